@@ -1,0 +1,157 @@
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.RazorPages;
+using Microsoft.EntityFrameworkCore;
+using QlmWebService;
+using QlmServerUtils;
+using QLMLicenseServer.Filters;
+using QlmWebService.Data;
+using SOAP.Model;
+using SOAP.Mvc.ModelBinding;
+
+/// <summary>
+/// Main program class
+/// </summary>
+var builder = WebApplication.CreateBuilder(args);
+
+// Add services to the container
+// Configure SOAP body model binder
+builder.Services.AddControllers(options =>
+{
+    // Insert the custom binder provider at the beginning
+    options.ModelBinderProviders.Insert(0, new SoapRequestBodyBinderProvider());
+    options.ModelBinderProviders.Insert(0, new SoapRequestEnvelopeModelBinderProvider());
+    options.ModelBinderProviders.Insert(0, new SafeEnumModelBinderProvider());
+});
+builder.Services.AddApiVersioning(a =>
+{
+    a.DefaultApiVersion = new Asp.Versioning.ApiVersion(1, 0);
+    a.AssumeDefaultVersionWhenUnspecified = true;
+    a.ReportApiVersions = true;
+    a.ApiVersionReader = new Asp.Versioning.MediaTypeApiVersionReader();
+});
+builder.Services.AddRazorPages();
+builder.Services.AddEndpointsApiExplorer();
+builder.Services.AddApiVersioning().AddApiExplorer(a =>
+{
+    a.GroupNameFormat = "'v'V";
+    a.SubstituteApiVersionInUrl = true;
+});
+builder.Services.AddOpenApi(options =>
+{
+    options.AddDocumentTransformer((document, context, cancellationToken) =>
+    {
+        document.Info.Title = "QLM License Server API";
+        document.Info.Version = "v1";
+        document.Info.Description = "Quick License Manager License Server API";
+        return Task.CompletedTask;
+    });
+});
+// Clear the fallback authorization policy so unauthenticated licensing REST
+// and SOAP requests are allowed; protected endpoints use explicit
+// [Authorize] attributes.
+builder.Services.Configure<AuthorizationOptions>(options => options.FallbackPolicy = null);
+
+builder.Services.AddDbContext<QlmDbContext>((options) =>
+{
+    options.UseSqlServer(builder.Configuration.GetConnectionString("DefaultConnection"));
+});
+
+var passwordSettings = await PasswordPolicyService.LoadSettingsAsync(builder.Configuration);
+
+builder.Services.AddDefaultIdentity<IdentityUser<Guid>>(options =>
+{
+    options.SignIn.RequireConfirmedAccount = false;
+    PasswordPolicyService.ConfigurePasswordOptions(options, passwordSettings);
+})
+    .AddRoles<IdentityRole<Guid>>()
+    .AddEntityFrameworkStores<QlmDbContext>();
+
+// Override password validators with dynamic configuration
+builder.Services.Configure<IdentityOptions>(options =>
+{
+    PasswordPolicyService.ConfigurePasswordOptions(options, passwordSettings);
+});
+
+// Register PasswordPolicyService
+builder.Services.AddScoped<PasswordPolicyService>();
+#if DEBUG
+builder.Services.AddDatabaseDeveloperPageExceptionFilter();
+#endif
+builder.Services.Configure<IdentityOptions>(options =>
+{
+    // Default User settings (is Global unique)
+    options.User.RequireUniqueEmail = true;
+
+});
+// Configure QlmServiceSettings and get ConnectionString
+builder.Services.Configure<QlmWebService.QlmWebServiceSettings>((a) =>
+{
+    // If ConnectionString is null or empty, use default connection string
+    if (string.IsNullOrEmpty(a.ConnectionString))
+    {
+        a.ConnectionString = builder.Configuration.GetConnectionString("DefaultConnection");
+    }
+}
+);
+
+#region CORS Configuration
+var allowedOrigins = builder.Configuration.GetSection("AllowedOrigins").Value ?? "*";
+var allowedHeaders = builder.Configuration.GetSection("AllowedRequestHeaders").Value ?? "*";
+var allowedMethods = builder.Configuration.GetSection("AllowedHttpMethods").Value ?? "*";
+
+static string[] SplitSemicolonList(string? value)
+{
+    value ??= string.Empty;
+    return value.Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+}
+
+builder.Services.Configure<Microsoft.AspNetCore.Cors.Infrastructure.CorsOptions>(options =>
+{
+    options.AddPolicy("AllowedOrigins", policy =>
+    {
+        if (allowedOrigins.Trim() == "*")
+            policy.AllowAnyOrigin();
+        else
+            policy.WithOrigins(SplitSemicolonList(allowedOrigins));
+
+        if (string.IsNullOrWhiteSpace(allowedHeaders) || allowedHeaders.Trim() == "*")
+            policy.AllowAnyHeader();
+        else
+            policy.WithHeaders(SplitSemicolonList(allowedHeaders));
+
+        if (string.IsNullOrWhiteSpace(allowedMethods) || allowedMethods.Trim() == "*")
+            policy.AllowAnyMethod();
+        else
+            policy.WithMethods(SplitSemicolonList(allowedMethods));
+    });
+});
+#endregion
+
+// Register background services
+builder.Services.AddAdvancedBackgroundServices();
+
+// Add services to the container.
+builder.Services.AddRazorPages();
+
+var app = builder.Build();
+
+// Configure the HTTP request pipeline.
+if (!app.Environment.IsDevelopment())
+{
+    app.UseExceptionHandler("/Error");
+}
+
+app.UseMiddleware<RequestSizeLimitMiddleware>();
+app.UseRouting();
+
+app.UseCors();
+
+app.UseAuthentication();
+app.UseAuthorization();
+app.MapOpenApi();
+app.MapControllers();
+app.MapRazorPages();
+
+app.Run();

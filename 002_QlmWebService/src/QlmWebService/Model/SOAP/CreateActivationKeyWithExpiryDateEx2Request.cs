@@ -1,0 +1,120 @@
+using System.Xml.Serialization;
+using System;
+using QlmWebService.Business.Repository;
+using QlmWebService.Model;
+
+namespace QlmWebService.Model.SOAP
+{
+    /// <summary>
+    /// Matches CreateActivationKeyWithExpiryDateRequest except that features is a string rather
+    /// than an int array.
+    /// </summary>
+    public class CreateActivationKeyWithExpiryDateEx2Request
+    {
+        string eEmail_Field;
+        int productID_Field;
+        int majorVersion_Field;
+        int minorVersion_Field;
+        /// <summary>
+        /// A string, not int[]: callers must encode the feature set as text. No format is enforced
+        /// here.
+        /// </summary>
+        string features_Field;
+        /// <summary>
+        /// Defaults to 0. Not validated in this class.
+        /// </summary>
+        int quantity_Field;
+        bool useMultipleActivationsKey_Field;
+        /// <summary>
+        /// Free text that this class never reads or checks.
+        /// </summary>
+        string qlmVersion_Field;
+        string vendor_Field;
+        string userData1_Field;
+        string affiliateID_Field;
+        /// <summary>
+        /// Defaults to DateTime.MinValue, and expiryDuration defaults to 0, when either is omitted.
+        /// </summary>
+        DateTime expiryDate_Field;
+        int expiryDuration_Field;
+
+
+        public string eEmail
+        {
+            get { return this.eEmail_Field; }
+            set { this.eEmail_Field = value; }
+        }
+
+        public int productID
+        {
+            get { return this.productID_Field; }
+            set { this.productID_Field = value; }
+        }
+
+        public int majorVersion
+        {
+            get { return this.majorVersion_Field; }
+            set { this.majorVersion_Field = value; }
+        }
+
+        public int minorVersion
+        {
+            get { return this.minorVersion_Field; }
+            set { this.minorVersion_Field = value; }
+        }
+
+        public string features
+        {
+            get { return this.features_Field; }
+            set { this.features_Field = value; }
+        }
+
+        public int quantity
+        {
+            get { return this.quantity_Field; }
+            set { this.quantity_Field = value; }
+        }
+
+        public bool useMultipleActivationsKey
+        {
+            get { return this.useMultipleActivationsKey_Field; }
+            set { this.useMultipleActivationsKey_Field = value; }
+        }
+
+        public string qlmVersion
+        {
+            get { return this.qlmVersion_Field; }
+            set { this.qlmVersion_Field = value; }
+        }
+
+        public string vendor
+        {
+            get { return this.vendor_Field; }
+            set { this.vendor_Field = value; }
+        }
+
+        public string userData1
+        {
+            get { return this.userData1_Field; }
+            set { this.userData1_Field = value; }
+        }
+
+        public string affiliateID
+        {
+            get { return this.affiliateID_Field; }
+            set { this.affiliateID_Field = value; }
+        }
+
+        public DateTime expiryDate
+        {
+            get { return this.expiryDate_Field; }
+            set { this.expiryDate_Field = value; }
+        }
+
+        public int expiryDuration
+        {
+            get { return this.expiryDuration_Field; }
+            set { this.expiryDuration_Field = value; }
+        }
+    }
+}

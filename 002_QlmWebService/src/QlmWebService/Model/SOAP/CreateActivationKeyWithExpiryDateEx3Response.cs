@@ -1,0 +1,9 @@
+namespace QlmWebService.Model.SOAP
+{
+    /// <summary>
+    /// Declares no members and relies entirely on XmlResponse.
+    /// </summary>
+    public class CreateActivationKeyWithExpiryDateEx3Response : XmlResponse
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using System.ServiceModel;
+
+namespace QlmWebService.Model.SOAP;
+/// <summary>
+/// Carries only the filter text for the user data lookup.
+/// </summary>
+public class GetUserDataRequest
+{
+    private string _eFilter;
+
+
+    public string eFilter
+    {
+        get { return this._eFilter; }
+        set { this._eFilter = value; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace QlmWebService.Model.SOAP
+{
+    /// <summary>
+    /// Derives from XmlResult and declares nothing of its own.
+    /// </summary>
+    public class GetVendorIDResponse : XmlResult
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace QlmWebService.Model.SOAP
+{
+    /// <summary>
+    /// Derives from XmlResults and declares no members.
+    /// </summary>
+    public class IssueActivationKeyResponse : XmlResults
+    {
+    }
+}

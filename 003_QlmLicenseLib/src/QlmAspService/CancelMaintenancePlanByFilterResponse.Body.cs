@@ -1,0 +1,22 @@
+namespace QlmAspService
+{
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName = "CancelMaintenancePlanByFilterResponse", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
+    public class CancelMaintenancePlanByFilterResponse
+    {
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
+        public string result;
+
+        public CancelMaintenancePlanByFilterResponse()
+        {
+        }
+
+        public CancelMaintenancePlanByFilterResponse(string result)
+        {
+            this.result = result;
+        }
+    }
+}

@@ -1,0 +1,222 @@
+namespace QlmAspService {
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetActivationKeyFromOrder", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    public class GetActivationKeyFromOrderRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string eOrder;
+        
+        public GetActivationKeyFromOrderRequest() {
+        }
+        
+        public GetActivationKeyFromOrderRequest(QlmSoapHeader QlmSoapHeader, string eOrder) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eOrder = eOrder;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetActivationKeyFromOrderResponse", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    public class GetActivationKeyFromOrderResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string response;
+        
+        public GetActivationKeyFromOrderResponse() {
+        }
+        
+        public GetActivationKeyFromOrderResponse(string response) {
+            this.response = response;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetActivationKeyFromUserData", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    public class GetActivationKeyFromUserDataRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string eUserData;
+        
+        public GetActivationKeyFromUserDataRequest() {
+        }
+        
+        public GetActivationKeyFromUserDataRequest(QlmSoapHeader QlmSoapHeader, string eUserData) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eUserData = eUserData;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetActivationKeyFromUserDataResponse", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    public class GetActivationKeyFromUserDataResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string response;
+        
+        public GetActivationKeyFromUserDataResponse() {
+        }
+        
+        public GetActivationKeyFromUserDataResponse(string response) {
+            this.response = response;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetActivatedSystems", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public class GetActivatedSystemsRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string eActivationKey;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        public string dataSet;
+        
+        public GetActivatedSystemsRequest() {
+        }
+        
+        public GetActivatedSystemsRequest(QlmSoapHeader QlmSoapHeader, string eActivationKey, string dataSet) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eActivationKey = eActivationKey;
+            this.dataSet = dataSet;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetActivatedSystemsResponse", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public class GetActivatedSystemsResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string dataSet;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        public string result;
+        
+        public GetActivatedSystemsResponse() {
+        }
+        
+        public GetActivatedSystemsResponse(string dataSet, string result) {
+            this.dataSet = dataSet;
+            this.result = result;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetActivationLogResponse", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public class GetActivationLogResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string dataSet;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        public string result;
+        
+        public GetActivationLogResponse() {
+        }
+        
+        public GetActivationLogResponse(string dataSet, string result) {
+            this.dataSet = dataSet;
+            this.result = result;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetGenericEmailProviders", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public class GetGenericEmailProvidersRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string[] genericEmailProviders;
+        
+        public GetGenericEmailProvidersRequest() {
+        }
+        
+        public GetGenericEmailProvidersRequest(QlmSoapHeader QlmSoapHeader, string[] genericEmailProviders) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.genericEmailProviders = genericEmailProviders;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetGenericEmailProvidersResponse", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public class GetGenericEmailProvidersResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string[] genericEmailProviders;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        public string result;
+        
+        public GetGenericEmailProvidersResponse() {
+        }
+        
+        public GetGenericEmailProvidersResponse(string[] genericEmailProviders, string result) {
+            this.genericEmailProviders = genericEmailProviders;
+            this.result = result;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetBannedEmailProviders", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public class GetBannedEmailProvidersRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string[] bannedEmailProviders;
+        
+        public GetBannedEmailProvidersRequest() {
+        }
+        
+        public GetBannedEmailProvidersRequest(QlmSoapHeader QlmSoapHeader, string[] bannedEmailProviders) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.bannedEmailProviders = bannedEmailProviders;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetBannedEmailProvidersResponse", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public class GetBannedEmailProvidersResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string[] bannedEmailProviders;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        public string result;
+        
+        public GetBannedEmailProvidersResponse() {
+        }
+        
+        public GetBannedEmailProvidersResponse(string[] bannedEmailProviders, string result) {
+            this.bannedEmailProviders = bannedEmailProviders;
+            this.result = result;
+        }
+    }
+}

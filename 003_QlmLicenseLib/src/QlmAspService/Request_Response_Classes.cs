@@ -1,0 +1,281 @@
+namespace QlmAspService {
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="RequestAuthorizationCodeForActivation", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)]
+    public class RequestAuthorizationCodeForActivationRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.interactive-studios.net/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)]
+        public string eEmail;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=1)]
+        public string mobile;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=2)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=3)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=4)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=5)]
+        public int minorVersion;
+        
+        public RequestAuthorizationCodeForActivationRequest() {
+        }
+        
+        public RequestAuthorizationCodeForActivationRequest(QlmSoapHeader QlmSoapHeader, string eEmail, string mobile, string pcid, int productID, int majorVersion, int minorVersion) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eEmail = eEmail;
+            this.mobile = mobile;
+            this.pcid = pcid;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="RequestAuthorizationCodeForActivationResponse", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)]
+    public class RequestAuthorizationCodeForActivationResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)]
+        public string response;
+        
+        public RequestAuthorizationCodeForActivationResponse() {
+        }
+        
+        public RequestAuthorizationCodeForActivationResponse(string response) {
+            this.response = response;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="RequestAuthorizationCodeForActivationEx", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)]
+    public class RequestAuthorizationCodeForActivationExRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.interactive-studios.net/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)]
+        public string eEmail;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=1)]
+        public string mobile;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=2)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=3)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=4)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=5)]
+        public int minorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=6)]
+        public int authProvider;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=7)]
+        public string accessToken;
+        
+        public RequestAuthorizationCodeForActivationExRequest() {
+        }
+        
+        public RequestAuthorizationCodeForActivationExRequest(QlmSoapHeader QlmSoapHeader, string eEmail, string mobile, string pcid, int productID, int majorVersion, int minorVersion, int authProvider, string accessToken) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eEmail = eEmail;
+            this.mobile = mobile;
+            this.pcid = pcid;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+            this.authProvider = authProvider;
+            this.accessToken = accessToken;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="RequestAuthorizationCodeForActivationExResponse", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)]
+    public class RequestAuthorizationCodeForActivationExResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)]
+        public string response;
+        
+        public RequestAuthorizationCodeForActivationExResponse() {
+        }
+        
+        public RequestAuthorizationCodeForActivationExResponse(string response) {
+            this.response = response;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateKeyByAuthorizationCode", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)]
+    public class ActivateKeyByAuthorizationCodeRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.interactive-studios.net/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)]
+        public string eAuthCode;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=1)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=2)]
+        public string computerName;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=3)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=4)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=5)]
+        public int minorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=6)]
+        public string qlmVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=7)]
+        public string userData1;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=8)]
+        public string affiliateID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=9)]
+        public int computerType;
+        
+        public ActivateKeyByAuthorizationCodeRequest() {
+        }
+        
+        public ActivateKeyByAuthorizationCodeRequest(QlmSoapHeader QlmSoapHeader, string eAuthCode, string pcid, string computerName, int productID, int majorVersion, int minorVersion, string qlmVersion, string userData1, string affiliateID, int computerType) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eAuthCode = eAuthCode;
+            this.pcid = pcid;
+            this.computerName = computerName;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+            this.qlmVersion = qlmVersion;
+            this.userData1 = userData1;
+            this.affiliateID = affiliateID;
+            this.computerType = computerType;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateKeyByAuthorizationCodeResponse", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)]
+    public class ActivateKeyByAuthorizationCodeResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)]
+        public string response;
+        
+        public ActivateKeyByAuthorizationCodeResponse() {
+        }
+        
+        public ActivateKeyByAuthorizationCodeResponse(string response) {
+            this.response = response;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateKeyByAuthorizationCodeEx", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)]
+    public class ActivateKeyByAuthorizationCodeExRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.interactive-studios.net/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)]
+        public string eAuthCode;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=1)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=2)]
+        public string computerName;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=3)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=4)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=5)]
+        public int minorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=6)]
+        public string qlmVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=7)]
+        public string userData1;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=8)]
+        public string affiliateID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=9)]
+        public int computerType;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=10)]
+        public string email;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=11)]
+        public string appVersion;
+        
+        public ActivateKeyByAuthorizationCodeExRequest() {
+        }
+        
+        public ActivateKeyByAuthorizationCodeExRequest(QlmSoapHeader QlmSoapHeader, string eAuthCode, string pcid, string computerName, int productID, int majorVersion, int minorVersion, string qlmVersion, string userData1, string affiliateID, int computerType, string email, string appVersion) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eAuthCode = eAuthCode;
+            this.pcid = pcid;
+            this.computerName = computerName;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+            this.qlmVersion = qlmVersion;
+            this.userData1 = userData1;
+            this.affiliateID = affiliateID;
+            this.computerType = computerType;
+            this.email = email;
+            this.appVersion = appVersion;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateKeyByAuthorizationCodeExResponse", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)]
+    public class ActivateKeyByAuthorizationCodeExResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)]
+        public string response;
+        
+        public ActivateKeyByAuthorizationCodeExResponse() {
+        }
+        
+        public ActivateKeyByAuthorizationCodeExResponse(string response) {
+            this.response = response;
+        }
+    }
+}

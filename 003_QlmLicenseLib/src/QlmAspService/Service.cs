@@ -1,0 +1,291 @@
+namespace QlmAspService {
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateKeyForUserEx4", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class ActivateKeyForUserEx4Request {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
+        public QlmAspService.QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string eActivationKey;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
+        public string email;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
+        public string computerName;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)]
+        public int minorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=7)]
+        public string qlmVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=8)]
+        public string userData1;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=9)]
+        public string affiliateID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=10)]
+        public int computerType;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=11)]
+        public bool privacyConsent;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=12)]
+        public string clientVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=13)]
+        public bool incrementActivationCount;
+        
+        public ActivateKeyForUserEx4Request() {
+        }
+        
+        public ActivateKeyForUserEx4Request(QlmAspService.QlmSoapHeader QlmSoapHeader, string eActivationKey, string email, string pcid, string computerName, int productID, int majorVersion, int minorVersion, string qlmVersion, string userData1, string affiliateID, int computerType, bool privacyConsent, string clientVersion, bool incrementActivationCount) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eActivationKey = eActivationKey;
+            this.email = email;
+            this.pcid = pcid;
+            this.computerName = computerName;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+            this.qlmVersion = qlmVersion;
+            this.userData1 = userData1;
+            this.affiliateID = affiliateID;
+            this.computerType = computerType;
+            this.privacyConsent = privacyConsent;
+            this.clientVersion = clientVersion;
+            this.incrementActivationCount = incrementActivationCount;
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateKeyForUserEx4Response", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class ActivateKeyForUserEx4Response {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string response;
+        
+        public ActivateKeyForUserEx4Response() {
+        }
+        
+        public ActivateKeyForUserEx4Response(string response) {
+            this.response = response;
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateKeyForUserEx5", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class ActivateKeyForUserEx5Request {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
+        public QlmAspService.QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string eActivationKey;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
+        public string email;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
+        public string computerName;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)]
+        public int minorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=7)]
+        public string qlmVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=8)]
+        public string userData1;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=9)]
+        public string affiliateID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=10)]
+        public int computerType;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=11)]
+        public bool privacyConsent;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=12)]
+        public string clientVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=13)]
+        public bool incrementActivationCount;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=14)]
+        public string enforceProductProperties;
+        
+        public ActivateKeyForUserEx5Request() {
+        }
+        
+        public ActivateKeyForUserEx5Request(QlmAspService.QlmSoapHeader QlmSoapHeader, string eActivationKey, string email, string pcid, string computerName, int productID, int majorVersion, int minorVersion, string qlmVersion, string userData1, string affiliateID, int computerType, bool privacyConsent, string clientVersion, bool incrementActivationCount, string enforceProductProperties) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eActivationKey = eActivationKey;
+            this.email = email;
+            this.pcid = pcid;
+            this.computerName = computerName;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+            this.qlmVersion = qlmVersion;
+            this.userData1 = userData1;
+            this.affiliateID = affiliateID;
+            this.computerType = computerType;
+            this.privacyConsent = privacyConsent;
+            this.clientVersion = clientVersion;
+            this.incrementActivationCount = incrementActivationCount;
+            this.enforceProductProperties = enforceProductProperties;
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateKeyForUserEx5Response", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class ActivateKeyForUserEx5Response {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string response;
+        
+        public ActivateKeyForUserEx5Response() {
+        }
+        
+        public ActivateKeyForUserEx5Response(string response) {
+            this.response = response;
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateLicenseKeyFromArgs", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class ActivateLicenseKeyFromArgsRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
+        public QlmAspService.QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string eActivationKey;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
+        public QlmAspService.QlmArguments qlmArguments;
+        
+        public ActivateLicenseKeyFromArgsRequest() {
+        }
+        
+        public ActivateLicenseKeyFromArgsRequest(QlmAspService.QlmSoapHeader QlmSoapHeader, string eActivationKey, QlmAspService.QlmArguments qlmArguments) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eActivationKey = eActivationKey;
+            this.qlmArguments = qlmArguments;
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateLicenseKeyFromArgsResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class ActivateLicenseKeyFromArgsResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string response;
+        
+        public ActivateLicenseKeyFromArgsResponse() {
+        }
+        
+        public ActivateLicenseKeyFromArgsResponse(string response) {
+            this.response = response;
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ReactivateLicense", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class ReactivateLicenseRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
+        public QlmAspService.QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string eActivationKey;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
+        public int minorVersion;
+        
+        public ReactivateLicenseRequest() {
+        }
+        
+        public ReactivateLicenseRequest(QlmAspService.QlmSoapHeader QlmSoapHeader, string eActivationKey, string pcid, int productID, int majorVersion, int minorVersion) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eActivationKey = eActivationKey;
+            this.pcid = pcid;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ReactivateLicenseResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class ReactivateLicenseResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string response;
+        
+        public ReactivateLicenseResponse() {
+        }
+        
+        public ReactivateLicenseResponse(string response) {
+            this.response = response;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace QlmAspService {
+    using System.Xml.Serialization;
+    using System.ServiceModel;
+    using System.ComponentModel;
+    
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="UpdateCustomerOrganization", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    public class UpdateCustomerOrganizationRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.vendor.example/qlmweb")]
+        public QlmAspService.QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        public string eOrganization;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        public string customerEmail;
+        
+        public UpdateCustomerOrganizationRequest() {
+        }
+        
+        public UpdateCustomerOrganizationRequest(QlmAspService.QlmSoapHeader QlmSoapHeader, string eOrganization, string customerEmail) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eOrganization = eOrganization;
+            this.customerEmail = customerEmail;
+        }
+    }
+}

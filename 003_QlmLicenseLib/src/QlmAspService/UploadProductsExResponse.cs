@@ -1,0 +1,21 @@
+namespace QlmAspService
+{
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName = "UploadProductsExResponse", WrapperNamespace = "http://www.license-vendor.example/qlmweb", IsWrapped = true)]
+    public class UploadProductsExResponse
+    {
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.license-vendor.example/qlmweb", Order = 0)]
+        public string result;
+
+        public UploadProductsExResponse()
+        {
+        }
+
+        public UploadProductsExResponse(string result)
+        {
+            this.result = result;
+        }
+    }
+}

@@ -1,0 +1,318 @@
+using DorleNor;
+using QlmLicenseLib;
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+namespace DorleNor
+{
+  [ToolboxItem(false)]
+  [ToolboxBitmap(typeof (Panel))]
+  internal class RoundedPanel : Panel
+  {
+    private BorderStyle borderType = BorderStyle.None;
+    private Color primaryBackColor = Color.FromKnownColor(KnownColor.Window);
+    private Color secondaryBackColor = Color.FromKnownColor(KnownColor.Window);
+    private LinearGradientMode gradientMode = LinearGradientMode.None;
+    private Color borderColor = Color.FromKnownColor(KnownColor.WindowFrame);
+    private int borderWidth = 1;
+    private int cornerRadius;
+    private CornerCurveMode cornerCurve = CornerCurveMode.All;
+
+    [Category("Appearance")]
+    [Description("The primary background color used to display text and graphics in the control.")]
+    [DefaultValue(typeof (Color), "Window")]
+    public Color PrimaryBackColor
+    {
+      get => this.primaryBackColor;
+      set
+      {
+        this.primaryBackColor = value;
+        if (!ios.anbk((Control) this))
+          return;
+        iol.anaw((Control) this);
+      }
+    }
+
+    [Category("Appearance")]
+    [Description("The secondary background color used to paint the control.")]
+    [DefaultValue(typeof (Color), "Window")]
+    public Color SecondaryBackColor
+    {
+      get => this.secondaryBackColor;
+      set
+      {
+        this.secondaryBackColor = value;
+        if (!ios.anbk((Control) this))
+          return;
+        iol.anaw((Control) this);
+      }
+    }
+
+    [Category("Appearance")]
+    [Description("The gradient direction used to paint the control.")]
+    [DefaultValue(typeof (LinearGradientMode), "None")]
+    public LinearGradientMode GradientMode
+    {
+      get => this.gradientMode;
+      set
+      {
+        this.gradientMode = value;
+        if (!ios.anbk((Control) this))
+          return;
+        iol.anaw((Control) this);
+      }
+    }
+
+    [Category("Appearance")]
+    [DefaultValue(typeof (BorderStyle), "None")]
+    [Description("The border style used to paint the control.")]
+    public BorderStyle BorderType
+    {
+      get => this.borderType;
+      set
+      {
+        this.borderType = value;
+        if (!ios.anbk((Control) this))
+          return;
+        iol.anaw((Control) this);
+      }
+    }
+
+    [DefaultValue(typeof (Color), "WindowFrame")]
+    [Category("Appearance")]
+    [Description("The border color used to paint the control.")]
+    public Color BorderColor
+    {
+      get => this.borderColor;
+      set
+      {
+        this.borderColor = value;
+        if (!ios.anbk((Control) this))
+          return;
+        iol.anaw((Control) this);
+      }
+    }
+
+    [Description("The width of the border used to paint the control.")]
+    [Category("Appearance")]
+    [DefaultValue(typeof (int), "1")]
+    public int BorderWidth
+    {
+      get => this.borderWidth;
+      set
+      {
+        this.borderWidth = value;
+        if (!ios.anbk((Control) this))
+          return;
+        iol.anaw((Control) this);
+      }
+    }
+
+    [Description("The radius of the curve used to paint the corners of the control.")]
+    [DefaultValue(typeof (int), "0")]
+    [Category("Appearance")]
+    public int CornerRadius
+    {
+      get => this.cornerRadius;
+      set
+      {
+        this.cornerRadius = value;
+        if (!ios.anbk((Control) this))
+          return;
+        iol.anaw((Control) this);
+      }
+    }
+
+    private int EffectiveCornerRadius
+    {
+      get
+      {
+        int num = 0;
+        // With no rounded corners the effective radius stays 0, and the border path falls back to
+        // a plain rectangle.
+        if (this.cornerCurve != CornerCurveMode.None)
+        {
+          Rectangle rectangle = iqi.aneo((Control) this);
+          // Radius is capped at half the width, so two opposite arcs never overlap; e.g. width 50,
+          // radius 40 gives 25.
+          if (this.cornerRadius > iqc.anec(ref rectangle) / 2)
+            num = iqj.aneq(iqc.anec(ref rectangle) / 2);
+          else
+            num = this.cornerRadius;
+          // Caps the width-limited radius again at half the height, so a wide short panel still
+          // fits: height 20 turns 25 into 10.
+          rectangle = iqi.aneo((Control) this);
+          if (num > iqd.anee(ref rectangle) / 2)
+            num = iqj.aneq(iqd.anee(ref rectangle) / 2);
+        }
+        return num;
+      }
+    }
+
+    [Category("Appearance")]
+    [DefaultValue(typeof (CornerCurveMode), "All")]
+    [Description("The style of the curves to be drawn on the control.")]
+    public CornerCurveMode CornerCurve
+    {
+      get => this.cornerCurve;
+      set
+      {
+        this.cornerCurve = value;
+        if (!ios.anbk((Control) this))
+          return;
+        iol.anaw((Control) this);
+      }
+    }
+
+    public RoundedPanel()
+    {
+      iqm.anew((Control) this);
+      iqn.aney((Control) this);
+    }
+
+    private void InitializeStyles()
+    {
+      // The panel repaints on resize because the rounded path and the gradient both depend on the
+      // client size.
+      ControlStyleApplier.anba((Control) this, ControlStyles.ResizeRedraw, true);
+      ControlStyleApplier.anba((Control) this, ControlStyles.UserMouse, true);
+      ControlStyleApplier.anba((Control) this, ControlStyles.SupportsTransparentBackColor, true);
+      // User painting with double buffering draws the whole background in one pass, which avoids
+      // flicker.
+      ControlStyleApplier.anba((Control) this, ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.DoubleBuffer, true);
+      ControlStyleApplier.anba((Control) this, ControlStyles.ContainerControl, false);
+      iqo.anfa((Control) this);
+    }
+
+    private void InitializeAppearance()
+    {
+      oz.vei((Control) this);
+      iqq.anfe((Control) this, ColorPalette.anfc());
+      iqr.anfg((Control) this, BorderStyle.None);
+      ru.vjs((Control) this, false);
+    }
+
+    protected override void OnPaintBackground(PaintEventArgs a)
+    {
+      try
+      {
+        ior.anbi((Control) this, a);
+        ipv.ando(iou.anbo(a), System.Drawing.Drawing2D.SmoothingMode.AntiAlias);
+        GraphicsPath anfi = iqs.anfi((Control) this);
+        Rectangle rectangle = iqi.aneo((Control) this);
+        Rectangle clientRectangle = iqi.aneo((Control) this);
+        // A zero-size client area would give a zero-size gradient rectangle, which the gradient
+        // brush does not accept, so each zero dimension is padded by one pixel.
+        if (iqc.anec(ref clientRectangle) == 0)
+          iqt.anfk(ref rectangle, iqc.anec(ref rectangle) + 1);
+        clientRectangle = iqi.aneo((Control) this);
+        if (iqd.anee(ref clientRectangle) == 0)
+          iqu.anfm(ref rectangle, iqd.anee(ref rectangle) + 1);
+        // With no gradient mode, both ends use the primary colour, so the fill is solid and the
+        // vertical direction has no visible effect.
+        LinearGradientBrush anfo = this.gradientMode == LinearGradientMode.None
+          ? iqv.anfo(rectangle, this.primaryBackColor, this.primaryBackColor, System.Drawing.Drawing2D.LinearGradientMode.Vertical)
+          : iqv.anfo(rectangle, this.primaryBackColor, this.secondaryBackColor, (System.Drawing.Drawing2D.LinearGradientMode) this.gradientMode);
+        iqh.anem(iou.anbo(a), anfo, anfi);
+        iqw.anfq(anfo);
+        if (this.borderType == BorderStyle.FixedSingle)
+        {
+          Pen anfq = ipg.ancm(this.borderColor, this.borderWidth);
+          ipi.ancq(iou.anbo(a), anfq, anfi);
+          iqx.anfs(anfq);
+        }
+        else if (this.borderType == BorderStyle.Fixed3D)
+          iqy.anfu(iou.anbo(a), iqi.aneo((Control) this));
+        iqw.anfq(anfo);
+        iqz.anfw(anfi);
+      }
+      catch (Exception ex)
+      {
+      }
+    }
+
+    protected GraphicsPath CreateBorderPath()
+    {
+      GraphicsPath ancc = ipb.ancc();
+      // A 3D border is always a plain rectangle, with no rounded corners.
+      if (this.borderType == BorderStyle.Fixed3D)
+      {
+        ipe.anci(ancc, iqi.aneo((Control) this));
+      }
+      else
+      {
+        try
+        {
+          int num1 = 0;
+          Rectangle rectangle = iqi.aneo((Control) this);
+          int num2 = 0;
+          if (this.borderType == BorderStyle.FixedSingle)
+          {
+            // A wide pen is drawn centred on the path, so the path is pulled in by half the pen
+            // width; e.g. width 6 moves it 3 pixels, so the stroke stays in the control.
+            if (this.borderWidth > 1)
+              num2 = iqj.aneq(ira.anfy((Control) this) / 2);
+            num1 = irb.anga((Control) this);
+          }
+          else if (this.borderType == BorderStyle.None)
+            num1 = irb.anga((Control) this);
+          if (num1 == 0)
+          {
+            ipe.anci(ancc, irc.angc(rectangle, -num2, -num2));
+          }
+          else
+          {
+            // Right and bottom edges are one pixel inside the client size, less the inset, because
+            // a path drawn on the size itself would fall outside the visible area.
+            int num4 = iqc.anec(ref rectangle) - 1 - num2;
+            int num5 = iqd.anee(ref rectangle) - 1 - num2;
+            // A corner that is not selected gets a 1-pixel arc, which looks square but keeps the
+            // path made of four connected arcs; a selected corner gets a diameter of twice the
+            // radius.
+            int num8 = (cornerCurve & CornerCurveMode.TopRight) == CornerCurveMode.None ? 1 : num1 * 2;
+            // The arcs are added clockwise from the top right, starting at 270, 0, 90 and 180
+            // degrees, so that each arc follows on from the one before and closing the figure
+            // draws the straight edges between them.
+            ird.ange(ancc, num4 - num8, num2, num8, num8, 270f, 90f);
+            int num10 = (cornerCurve & CornerCurveMode.BottomRight) == CornerCurveMode.None ? 1 : num1 * 2;
+            ird.ange(ancc, num4 - num10, num5 - num10, num10, num10, 0.0f, 90f);
+            int num12 = (cornerCurve & CornerCurveMode.BottomLeft) == CornerCurveMode.None ? 1 : num1 * 2;
+            ird.ange(ancc, num2, num5 - num12, num12, num12, 90f, 90f);
+            int num14 = (cornerCurve & CornerCurveMode.TopLeft) == CornerCurveMode.None ? 1 : num1 * 2;
+            ird.ange(ancc, num2, num2, num14, num14, 180f, 90f);
+            ire.angg(ancc);
+          }
+        }
+        catch (Exception ex)
+        {
+          ipe.anci(ancc, iqi.aneo((Control) this));
+        }
+      }
+      return ancc;
+    }
+
+    /// <summary>
+    /// Draws a two-pixel 3D frame: the outer and inner top and left lines in one pair of colours,
+    /// and the inner and outer bottom and right lines in another, giving a sunken look.
+    /// </summary>
+    public static void DrawBorderCorners(Graphics a, Rectangle b)
+    {
+      // Anti-aliasing is switched off so these one-pixel lines stay sharp instead of blurring over
+      // two pixels.
+      ipv.ando(a, System.Drawing.Drawing2D.SmoothingMode.Default);
+      irg.angk(a, irf.angi(), iqa.andy(ref b), iqb.anea(ref b), iqc.anec(ref b) - 1, iqb.anea(ref b));
+      irg.angk(a, irf.angi(), iqa.andy(ref b), iqb.anea(ref b), iqa.andy(ref b), iqd.anee(ref b) - 1);
+      irg.angk(a, irh.angm(), iqa.andy(ref b) + 1, iqb.anea(ref b) + 1, iqc.anec(ref b) - 1, iqb.anea(ref b) + 1);
+      irg.angk(a, irh.angm(), iqa.andy(ref b) + 1, iqb.anea(ref b) + 1, iqa.andy(ref b) + 1, iqd.anee(ref b) - 1);
+      irg.angk(a, iri.ango(), iqa.andy(ref b) + 1, iqd.anee(ref b) - 2, iqc.anec(ref b) - 2, iqd.anee(ref b) - 2);
+      irg.angk(a, iri.ango(), iqc.anec(ref b) - 2, iqb.anea(ref b) + 1, iqc.anec(ref b) - 2, iqd.anee(ref b) - 2);
+      irg.angk(a, irj.angq(), iqa.andy(ref b), iqd.anee(ref b) - 1, iqc.anec(ref b) - 1, iqd.anee(ref b) - 1);
+      irg.angk(a, irj.angq(), iqc.anec(ref b) - 1, iqb.anea(ref b), iqc.anec(ref b) - 1, iqd.anee(ref b) - 1);
+    }
+
+    public static int ToRoundedPixels(double a) => irm.angw(irl.angu(irk.angs(InstanceHolder311.alxa(ref a))));
+  }
+}

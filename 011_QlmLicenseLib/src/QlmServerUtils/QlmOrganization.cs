@@ -1,0 +1,302 @@
+using System;
+using System.Data.OleDb;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using QlmLicenseLib;
+using QlmServerHelper;
+using CalneLio.CustomerOrganizationsDSTableAdapters;
+
+namespace QlmServerUtils
+{
+	/// <summary>
+	/// Summary description for QlmOrganization.
+	/// </summary>
+	public class QlmOrganization : IQlmOrganizationInfo, IComparable
+	{
+		/// <summary>
+		/// Customer organisation record; an ID of -1 marks one not yet saved, and -1 contact IDs
+		/// mean no contact is set.
+		/// </summary>
+		const string THIS_MODULE = "QlmOrganization";
+		private int organizationID = -1;
+		private string organizationNewID;
+        private string organizationName;
+        private int primaryContactID = -1;
+        private int secondaryContactID = -1;
+        private string userGroup;
+        private string notes;
+        private string domains;
+        private bool deleted = false;
+        private string primaryContactEmail = null;
+        private string secondaryContactEmail = null;
+        private string connectionString = string.Empty;
+        private bool selected = false;
+        private bool allowOrganizationUsersToAcquireLicenses = false;
+        private QlmContext qlmContext;
+
+
+        public QlmOrganization(QlmContext qlmContext)
+        {
+	        organizationID = -1;
+            this.qlmContext = qlmContext;
+        }
+        public QlmOrganization(QlmContext qlmContext, int organizationID, string organizationName, int primaryContactID, int secondaryContactID, string userGroup, string notes, string domains, bool allowOrganizationUsersToAcquireLicenses)
+        {
+            this.organizationID = organizationID;
+            this.organizationName = organizationName;
+            this.primaryContactID = primaryContactID;
+            this.secondaryContactID = secondaryContactID;
+            this.userGroup = userGroup;
+            this.notes = notes;
+            this.domains = domains;
+            this.allowOrganizationUsersToAcquireLicenses = allowOrganizationUsersToAcquireLicenses;
+            this.qlmContext = qlmContext;
+        }
+        public bool Selected
+        {
+            get
+            {
+	            return selected;
+            }
+            set
+            {
+	            selected = value;
+            }
+        }
+        public int OrganizationID
+        {
+            get
+            {
+				return organizationID;
+            }
+            set 
+	        {
+		        organizationID = value;
+	        }
+        }
+		/// <summary>
+		/// Getters return an empty string for null, but the setters call Trim on the value and so
+		/// throw on null.
+		/// </summary>
+		public string OrganizationNewID 
+		{
+			get
+			{
+				if (string.IsNullOrEmpty(organizationNewID) == true)
+				{
+					return string.Empty;
+				}
+				return organizationNewID.Trim();
+			}
+			set
+			{
+				organizationNewID = value.Trim();
+			}
+		}
+		public bool Deleted
+        {
+	        get
+	        {
+		        return deleted;
+	        }
+	        set
+	        {
+		        deleted = value;
+	        }
+        }
+	    public string OrganizationName
+	    {
+		    get
+		    {
+			    if (string.IsNullOrEmpty(organizationName) == true)
+			    {
+				    return string.Empty;
+			    }
+			    return organizationName.Trim();
+		    }
+		    set 
+		    {
+			    organizationName = value.Trim();
+		    }
+	    }
+		public override string ToString()
+		{
+			return this.OrganizationName;
+		}
+		/// <summary>
+		/// Write-only: the value goes to the shared context, so it changes the connection for
+		/// everything else that uses that context.
+		/// </summary>
+		public string ConnectionString
+		{
+			set
+			{
+                 if (qlmContext != null)
+                 {
+                     qlmContext.ConnectionString = value;
+                 }
+
+			}
+		}
+	    public int PrimaryContactID
+        {
+	        get
+	        {
+		        return primaryContactID;
+	        }
+	        set 
+	        {
+		        primaryContactID = value;
+	        }
+        }
+        public int SecondaryContactID
+        {
+	        get
+	        {
+		        return secondaryContactID;
+	        }
+	        set
+	        {
+		        secondaryContactID = value;
+	        }
+        }
+        public string UserGroupID
+        {
+	        get 
+	        {
+		        return userGroup;
+	        }
+	        set 
+	        {
+		        userGroup = value;
+	        }
+        }
+        public string OrganizationNotes
+        {
+	        get
+	        {
+		        return notes;
+	        }
+	        set 
+	        {
+		        notes = value;
+	        }
+        }
+        public string Domains
+        {
+	        get
+	        {
+		        return domains;
+	        }
+	        set
+	        {
+		        domains = value;
+	        }
+        }
+        public string PrimaryContactEmail
+        {
+	        get 
+	        {
+		        return primaryContactEmail;
+	        }
+	        set 
+	        {
+		        primaryContactEmail = value;
+	        }
+        }
+        public string SecondaryContactEmail
+        {
+	        get 
+	        {
+		        return secondaryContactEmail;
+	        }
+	        set 
+	        {
+		        secondaryContactEmail = value;
+	        }
+        }
+        public bool AllowOrganizationUsersToAcquireLicenses
+        {
+	        get 
+	        {
+		        return allowOrganizationUsersToAcquireLicenses;
+	        }
+	        set 
+	        {
+				allowOrganizationUsersToAcquireLicenses = value;
+	        }
+        }
+        /// <summary>
+        /// Deletes by the ID passed in, not by this instance's OrganizationID; true only when at
+        /// least one row was removed.
+        /// </summary>
+        public bool DeleteOrganization(int organizationID)
+        {
+            CustomerOrganizationsTableAdapter customerOrganizationAdapter = new CustomerOrganizationsTableAdapter();
+            if (qlmContext != null && string.IsNullOrEmpty(qlmContext.ConnectionString) == false)
+            {
+                customerOrganizationAdapter.Connection.ConnectionString = qlmContext.ConnectionString;
+            }
+
+            CalneLio.CustomerOrganizationsDS.CustomerOrganizationsDataTable organizationTable = new CalneLio.CustomerOrganizationsDS.CustomerOrganizationsDataTable();
+            long rowCount = customerOrganizationAdapter.DeleteOrganization(organizationID);
+            return (rowCount > 0);
+        }
+        public bool CheckDomainMatch(string email, bool useContactsToMatchDomain) {
+            bool result = false;
+            string domains = this.Domains;
+            if (string.IsNullOrEmpty(domains) == false) {
+                char[] delimiters = new char[] { ',' };
+                string[] domainList = domains.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
+                email = email.Trim();
+                foreach (string domain in domainList) {
+                    string domainTuneUp = domain;
+                    // Substring(0, 1) needs a non-empty entry; RemoveEmptyEntries keeps a lone
+                    // space, so a list such as "a, b" leaves " b" with its space.
+                    if (domainTuneUp.Substring(0, 1) != "%") {
+                        domainTuneUp = "^" + domain;
+                    }
+                    // This checks the second-to-last character, not the last. "%@x.com%" therefore
+                    // still gets "$" and needs the address to end in "%" after the rewrite; a
+                    // pattern one character long throws here.
+                    if (domainTuneUp.Substring(domainTuneUp.Length - 2, 1) != "%") {
+                        domainTuneUp = domainTuneUp + "$";
+                    }
+                    // Other characters keep their regex meaning, so "." in a domain matches any
+                    // character.
+                    domainTuneUp = domainTuneUp.Replace("%", ".*");
+                    // The match is case-sensitive.
+                    if (Regex.IsMatch(email, domainTuneUp) == true) {
+                        return true;
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Orders by display name, so sorted lists are alphabetical by OrganizationName; a null
+        /// other throws.
+        /// </summary>
+        public int CompareTo(object other)
+		{
+			return Comparer.Default.Compare(this.ToString(), other.ToString());
+		}
+		public QlmOrganizationInfo ConvertToQlmOrganizationInfo()
+		{
+            QlmOrganizationInfo organizationInfo = new QlmLicenseLib.QlmOrganizationInfo()
+            {
+                PrimaryContactID = this.PrimaryContactID,
+                SecondaryContactID = this.SecondaryContactID,
+                OrganizationName = this.OrganizationName,
+                OrganizationID = this.OrganizationID,
+                OrganizationNotes = this.OrganizationNotes,
+                AllowOrganizationUsersToAcquireLicenses = this.AllowOrganizationUsersToAcquireLicenses,
+                UserGroupID = this.UserGroupID,
+                Domains = this.Domains
+            };
+            return organizationInfo;
+         }
+    }
+}

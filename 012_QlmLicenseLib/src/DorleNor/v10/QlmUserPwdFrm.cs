@@ -1,0 +1,539 @@
+using System;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Drawing;
+using System.Security;
+
+namespace DorleNor.v10
+{
+  public class QlmUserPwdFrm : wizardPopupForm
+  {
+    /// <summary>
+    /// Takes the user name to show in the user field. InitializeComponent must run first, because
+    /// every control field is null until it has run.
+    /// </summary>
+    public QlmUserPwdFrm(string user)
+    {
+      InitializeComponent();
+      // These calls come after InitializeComponent, so they replace the texts it sets from the
+      // string table.
+      LabelTextWriter.szf(this.textBoxUser, user);
+      LabelTextWriter.szf(this.labelHeader, SelfHolder3792.xzk());
+      LabelTextWriter.szf(this.labelTitle, SelfHolder3802.xzm());
+      LabelTextWriter.szf(this.labelUser, SelfHolder3812.xzo());
+      LabelTextWriter.szf(this.labelPassword, SelfHolder3822.xzq());
+      LabelTextWriter.szf(this.buttonOk, SelfHolder2442.xpa());
+      LabelTextWriter.szf(this.buttonCancel, SelfHolder2452.xpc());
+      // Runs after the texts are set, once all panels and the header label exist.
+      LayoutApplier.wpt(this, this.panelTop, null, this.panelBottom, this.panelContent, this.labelHeader);
+    }
+    /// <summary>
+    /// Closing from the title bar reports Cancel, exactly as the Cancel button does, so callers
+    /// cannot tell the two apart.
+    /// </summary>
+    private void buttonClose_Click(object sender, EventArgs e)
+    {
+      DialogHelper.vmf(this, DialogResult.Cancel);
+      FormCloser.vmh(this);
+    }
+    private void buttonCancel_Click(object sender, EventArgs e)
+    {
+      DialogHelper.vmf(this, DialogResult.Cancel);
+      FormCloser.vmh(this);
+    }
+    private void buttonOk_Click(object sender, EventArgs e)
+    {
+      DialogHelper.vmf(this, DialogResult.OK);
+      FormCloser.vmh(this);
+    }
+    /// <summary>
+    /// Returns the field's current text, which may differ from the name passed to the constructor
+    /// if the user edited it.
+    /// </summary>
+    public string User
+    {
+      get { return this.textBoxUser.Text; }
+    }
+    /// <summary>
+    /// Built from the password field's text at the moment of each read. Read it before the form is
+    /// disposed.
+    /// </summary>
+    public SecureString Password
+    {
+      get { return SelfHolder539.uzb(this.textBoxPassword.Text); }
+    }
+    private void QlmUserPwdFrm_Load(object sender, EventArgs e)
+    {
+    }
+    /// <summary>
+    /// The theme properties below are set-only and hidden from designer serialization, so theme
+    /// values are never written into designer code. Each one fans a single value out to several
+    /// controls.
+    /// </summary>
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Color ForeColorControls
+    {
+      set
+      {
+        LabelForeColorWriter.tey(this.labelTitle, value);
+        LabelForeColorWriter.tey(this.labelUser, value);
+        LabelForeColorWriter.tey(this.labelPassword, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Color ForeColorText
+    {
+      set
+      {
+        LabelForeColorWriter.tey(this.textBoxUser, value);
+        LabelForeColorWriter.tey(this.textBoxPassword, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Color BackColorButtons
+    {
+      set
+      {
+        ButtonBackColorSetter.wpz(this.buttonOk, value);
+        ButtonBorderColorSetter.wqb(this.buttonOk, value);
+        ButtonBackColorSetter.wpz(this.buttonCancel, value);
+        ButtonBorderColorSetter.wqb(this.buttonCancel, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Color FormBackColor
+    {
+      // The same colour also goes to the close button's border, so that border matches the form
+      // background.
+      set
+      {
+        SelfHolder051.xad(this, value);
+        ButtonBorderSetter.wql(this.buttonClose, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Color BackColorText
+    {
+      set
+      {
+        SelfHolder2312.xoa(this.textBoxPassword, value);
+        SelfHolder2312.xoa(this.textBoxUser, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Color BorderColorText
+    {
+      set
+      {
+        SelfHolder025.wyd(this.textBoxPassword, value);
+        SelfHolder025.wyd(this.textBoxUser, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Color BorderColorButtons
+    {
+      // Applied to the form as well as to both buttons.
+      set
+      {
+        ButtonBorderColorSetter2.wqj(this, value);
+        ButtonBorderSetter.wql(this.buttonOk, value);
+        ButtonBorderSetter.wql(this.buttonCancel, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override int ButtonBorderRadius
+    {
+      set
+      {
+        SelfHolder088.xcz(this.buttonOk, value, 20);
+        SelfHolder088.xcz(this.buttonCancel, value, 20);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override int TextFieldBorderRadius
+    {
+      set
+      {
+        SelfHolder2322.xoc(this.textBoxUser, value);
+        SelfHolder2322.xoc(this.textBoxPassword, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Color ForeColorButtons
+    {
+      set { ButtonForeColorSetter.wqd(this.buttonOk, value);
+        ButtonForeColorSetter.wqd(this.buttonCancel, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Color HoverBackColorButtons
+    {
+      set
+      {
+        ButtonHoverBackColorSetter.wqf(this.buttonOk, value);
+        ButtonHoverBackColorSetter.wqf(this.buttonCancel, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Color HoverForeColorButtons
+    {
+      set
+      {
+        ButtonHoverForeColorSetter.wqh(this.buttonOk, value);
+        ButtonHoverForeColorSetter.wqh(this.buttonCancel, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Color HoverColor
+    {
+      // Also sets the hover back colour of both buttons. Whichever of this and
+      // HoverBackColorButtons is set last decides the buttons' hover colour.
+      set
+      {
+        SelfHolder024.wyb(this.textBoxPassword, value);
+        SelfHolder024.wyb(this.textBoxUser, value);
+        ButtonHoverBackColorSetter.wqf(this.buttonOk, value);
+        ButtonHoverBackColorSetter.wqf(this.buttonCancel, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Font ButtonsFont
+    {
+      set { this.buttonOk.Font = value;
+        this.buttonCancel.Font = value;
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Font LabelsFont
+    {
+      set
+      {
+        FontSetter.teu(this.labelTitle, value);
+        FontSetter.teu(this.labelUser, value);
+        FontSetter.teu(this.labelPassword, value);
+      }
+    }
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public override Font TextFont
+    {
+      set
+      {
+        FontSetter.teu(this.textBoxPassword, value);
+        FontSetter.teu(this.textBoxUser, value);
+      }
+    }
+    protected override void Dispose(bool disposing)
+    {
+      // components is null if InitializeComponent has not created it. base.Dispose always runs,
+      // whatever the branch.
+      if (disposing && (components != null))
+      {
+        StreamDisposer.tcm(components);
+      }
+      base.Dispose(disposing);
+    }
+    /// <summary>
+    /// Layout is suspended while the controls are configured and resumed in child-to-parent order
+    /// at the end. Both buttons are created disabled and hidden.
+    /// </summary>
+    void InitializeComponent()
+    {
+      components = new System.ComponentModel.Container();
+      buttonOk = new QlmButton();
+      buttonCancel = new QlmButton();
+      labelTitle = new Label();
+      labelHeader = new Label();
+      buttonClose = new QlmButton();
+      panelTop = new Panel();
+      panelBottom = new Panel();
+      tableLayoutPanel = new TableLayoutPanel();
+      labelUser = new Label();
+      textBoxUser = new TextField();
+      textBoxPassword = new TextField();
+      labelPassword = new Label();
+      panelContent = new Panel();
+      ControlReleaser.tdk(buttonOk);
+      ControlReleaser.tdk(buttonCancel);
+      ControlReleaser.tdk(buttonClose);
+      panelTop.SuspendLayout();
+      panelBottom.SuspendLayout();
+      tableLayoutPanel.SuspendLayout();
+      panelContent.SuspendLayout();
+      SuspendLayout();
+
+      ButtonVisibleSetter.wvz(buttonOk, false);
+      ButtonBackColorSetter.wpz(buttonOk, SystemColorProvider.tfk());
+      buttonOk.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+      buttonOk.AutoValidate = AutoValidate.Disable;
+      buttonOk.BackColor = SystemColorProvider.tfk();
+      ImageLayoutSetter.vvj(buttonOk, ImageLayout.Stretch);
+      ButtonBorderSetter.wql(buttonOk, BackColorProvider.tdo());
+      ButtonSizeSetter.wov(buttonOk, 20);
+      ButtonTextSetter2.wwd(buttonOk, StringTable.Resolve(52708));
+      BackgroundImageSetter.tgc(buttonOk, BackgroundImageLayoutProvider.tga());
+      ButtonTabSetter.wwf(buttonOk, BackColorProvider.tdo());
+      FlatStyleSetter.teq(buttonOk, FlatStyle.Flat);
+      buttonOk.Font = new Font(StringTable.Resolve(37542), 11F);
+      buttonOk.ForeColor = ColorFactory.tew();
+      SelfHolder001.wwh(buttonOk, SelfHolder454.usn());
+      SelfHolder002.wwj(buttonOk, null);
+      SelfHolder003.wwl(buttonOk, null);
+      SelfHolder004.wwn(buttonOk, null);
+      SelfHolder005.wwp(buttonOk, null);
+      SelfHolder006.wwr(buttonOk, 0);
+      SelfHolder007.wwt(buttonOk, 0);
+      SelfHolder008.wwv(buttonOk, true);
+      SelfHolder009.wwx(buttonOk, 0d);
+      SelfHolder010.wwz(buttonOk, true);
+      SelfHolder011.wxb(buttonOk, 50d);
+      SelfHolder012.wxd(buttonOk, null);
+      SelfHolder013.wxf(buttonOk, ContentAlignment.MiddleLeft);
+      buttonOk.ImeMode = ImeMode.Off;
+      SelfHolder014.wxh(buttonOk, false);
+      buttonOk.Location = new System.Drawing.Point(227, 2);
+      buttonOk.Margin = new Padding(4, 5, 4, 5);
+      buttonOk.Name = StringTable.Resolve(45739);
+      ButtonBorderColorSetter.wqb(buttonOk, SystemColorProvider.tfk());
+      ButtonHoverBackColorSetter.wqf(buttonOk, ButtonColorProvider.tfy());
+      ButtonHoverForeColorSetter.wqh(buttonOk, ColorFactory.tew());
+      SelfHolder015.wxj(buttonOk, false);
+      buttonOk.Size = new System.Drawing.Size(94, 28);
+      SelfHolder016.wxl(buttonOk, PictureBoxSizeMode.Normal);
+      buttonOk.TabIndex = 0;
+      buttonOk.Text = StringTable.Resolve(52708);
+      ButtonForeColorSetter.wqd(buttonOk, ColorFactory.tew());
+      SelfHolder017.wxn(buttonOk, new Font(StringTable.Resolve(37542), 11F));
+      SelfHolder018.wxp(buttonOk, TextImageRelation.ImageBeforeText);
+      EnabledSetter.tfc(buttonOk, false);
+      SelfHolder019.wxr(buttonOk, 0);
+      buttonOk.Click += new System.EventHandler(buttonOk_Click);
+      ButtonVisibleSetter.wvz(buttonCancel, false);
+      ButtonBackColorSetter.wpz(buttonCancel, SystemColorProvider.tfk());
+      buttonCancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+      buttonCancel.AutoValidate = AutoValidate.Disable;
+      buttonCancel.BackColor = SystemColorProvider.tfk();
+      ImageLayoutSetter.vvj(buttonCancel, ImageLayout.Stretch);
+      ButtonBorderSetter.wql(buttonCancel, BackColorProvider.tdo());
+      ButtonSizeSetter.wov(buttonCancel, 20);
+      ButtonTextSetter2.wwd(buttonCancel, StringTable.Resolve(43220));
+      BackgroundImageSetter.tgc(buttonCancel, BackgroundImageLayoutProvider.tga());
+      buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+      ButtonTabSetter.wwf(buttonCancel, BackColorProvider.tdo());
+      FlatStyleSetter.teq(buttonCancel, FlatStyle.Flat);
+      buttonCancel.Font = new Font(StringTable.Resolve(37542), 11F);
+      buttonCancel.ForeColor = ColorFactory.tew();
+      SelfHolder001.wwh(buttonCancel, SelfHolder454.usn());
+      SelfHolder002.wwj(buttonCancel, null);
+      SelfHolder003.wwl(buttonCancel, null);
+      SelfHolder004.wwn(buttonCancel, null);
+      SelfHolder005.wwp(buttonCancel, null);
+      SelfHolder006.wwr(buttonCancel, 0);
+      SelfHolder007.wwt(buttonCancel, 0);
+      SelfHolder008.wwv(buttonCancel, true);
+      SelfHolder009.wwx(buttonCancel, 0d);
+      SelfHolder010.wwz(buttonCancel, true);
+      SelfHolder011.wxb(buttonCancel, 50d);
+      SelfHolder012.wxd(buttonCancel, null);
+      SelfHolder013.wxf(buttonCancel, ContentAlignment.MiddleLeft);
+      buttonCancel.ImeMode = ImeMode.Off;
+      SelfHolder014.wxh(buttonCancel, false);
+      buttonCancel.Location = new System.Drawing.Point(329, 2);
+      buttonCancel.Margin = new Padding(4, 5, 4, 5);
+      buttonCancel.Name = StringTable.Resolve(43247);
+      ButtonBorderColorSetter.wqb(buttonCancel, SystemColorProvider.tfk());
+      ButtonHoverBackColorSetter.wqf(buttonCancel, ButtonColorProvider.tfy());
+      ButtonHoverForeColorSetter.wqh(buttonCancel, ColorFactory.tew());
+      SelfHolder015.wxj(buttonCancel, false);
+      buttonCancel.Size = new System.Drawing.Size(94, 28);
+      SelfHolder016.wxl(buttonCancel, PictureBoxSizeMode.Normal);
+      buttonCancel.TabIndex = 1;
+      buttonCancel.Text = StringTable.Resolve(43220);
+      ButtonForeColorSetter.wqd(buttonCancel, ColorFactory.tew());
+      SelfHolder017.wxn(buttonCancel, new Font(StringTable.Resolve(37542), 11F));
+      SelfHolder018.wxp(buttonCancel, TextImageRelation.ImageBeforeText);
+      EnabledSetter.tfc(buttonCancel, false);
+      SelfHolder019.wxr(buttonCancel, 0);
+      buttonCancel.Click += new System.EventHandler(buttonCancel_Click);
+      labelTitle.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+      labelTitle.AutoSize = true;
+      labelTitle.BackColor = SelfHolder454.usn();
+      SelfHolder2832.xsa(tableLayoutPanel, labelTitle, 4);
+      labelTitle.Font = new Font(StringTable.Resolve(37542), 11F);
+      labelTitle.ForeColor = ColorProvider2.tfw();
+      labelTitle.Location = new System.Drawing.Point(3, 10);
+      labelTitle.Margin = new Padding(3, 10, 3, 20);
+      labelTitle.Name = StringTable.Resolve(45842);
+      labelTitle.Size = new System.Drawing.Size(430, 36);
+      labelTitle.TabIndex = 1;
+      labelTitle.Text = StringTable.Resolve(45944);
+      labelHeader.AutoSize = true;
+      labelHeader.BackColor = SelfHolder454.usn();
+      labelHeader.Font = new Font(StringTable.Resolve(37542), 12F);
+      labelHeader.ForeColor = ColorFactory.tew();
+      labelHeader.Location = new System.Drawing.Point(6, 9);
+      labelHeader.Name = StringTable.Resolve(45645);
+      labelHeader.Size = new System.Drawing.Size(176, 19);
+      labelHeader.TabIndex = 58;
+      labelHeader.Text = StringTable.Resolve(45804);
+      buttonClose.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+      buttonClose.BackColor = SelfHolder454.usn();
+      SelfHolder053.xah(buttonClose, SelfHolder200.xlp());
+      SelfHolder012.wxd(buttonClose, null);
+      buttonClose.Location = new System.Drawing.Point(400, 4);
+      buttonClose.Name = StringTable.Resolve(52620);
+      buttonClose.Size = new System.Drawing.Size(32, 32);
+      SelfHolder016.wxl(buttonClose, PictureBoxSizeMode.Zoom);
+      buttonClose.TabIndex = 75;
+      FlatAppearanceSetter.tfa(buttonClose, false);
+      SelfHolder019.wxr(buttonClose, 10);
+      buttonClose.Click += new System.EventHandler(buttonClose_Click);
+      panelTop.BackColor = ColorProvider3.tgk();
+      panelTop.Controls.Add(buttonClose);
+      panelTop.Controls.Add(labelHeader);
+      panelTop.Dock = DockStyle.Top;
+      panelTop.Location = new System.Drawing.Point(0, 0);
+      panelTop.Name = StringTable.Resolve(52242);
+      panelTop.Size = new System.Drawing.Size(436, 33);
+      panelTop.TabIndex = 76;
+      panelBottom.BackColor = ColorProvider3.tgk();
+      panelBottom.Controls.Add(buttonOk);
+      panelBottom.Controls.Add(buttonCancel);
+      panelBottom.Dock = DockStyle.Bottom;
+      panelBottom.Location = new System.Drawing.Point(0, 191);
+      panelBottom.Name = StringTable.Resolve(52268);
+      panelBottom.Size = new System.Drawing.Size(436, 33);
+      panelBottom.TabIndex = 78;
+      tableLayoutPanel.AutoSize = true;
+      SelfHolder2842.xsc(tableLayoutPanel, 4);
+      tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 10F));
+      tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 26F));
+      tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 54F));
+      tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 10F));
+      tableLayoutPanel.Controls.Add(labelTitle, 0, 0);
+      tableLayoutPanel.Controls.Add(labelUser, 1, 1);
+      tableLayoutPanel.Controls.Add(textBoxUser, 2, 1);
+      tableLayoutPanel.Controls.Add(textBoxPassword, 2, 2);
+      tableLayoutPanel.Controls.Add(labelPassword, 1, 2);
+      tableLayoutPanel.Dock = DockStyle.Fill;
+      tableLayoutPanel.Font = new Font(StringTable.Resolve(37542), 12F);
+      tableLayoutPanel.Location = new System.Drawing.Point(0, 0);
+      tableLayoutPanel.Name = StringTable.Resolve(37522);
+      SelfHolder2902.xso(tableLayoutPanel, 3);
+      tableLayoutPanel.RowStyles.Add(new RowStyle());
+      tableLayoutPanel.RowStyles.Add(new RowStyle());
+      tableLayoutPanel.RowStyles.Add(new RowStyle());
+      tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
+      tableLayoutPanel.Size = new System.Drawing.Size(436, 158);
+      tableLayoutPanel.TabIndex = 80;
+      labelUser.BackColor = SelfHolder454.usn();
+      labelUser.Font = new Font(StringTable.Resolve(37542), 11F);
+      labelUser.ForeColor = ColorProvider2.tfw();
+      labelUser.Location = new System.Drawing.Point(43, 72);
+      labelUser.Margin = new Padding(3, 6, 3, 3);
+      labelUser.Name = StringTable.Resolve(52681);
+      labelUser.Size = new System.Drawing.Size(86, 20);
+      labelUser.TabIndex = 4;
+      labelUser.Text = StringTable.Resolve(52733);
+      textBoxUser.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+      textBoxUser.BackColor = SystemColorProvider.tfk();
+      SelfHolder024.wyb(textBoxUser, ButtonColorProvider.tfy());
+      SelfHolder025.wyd(textBoxUser, SystemColorProvider.tfk());
+      SelfHolder027.wyh(textBoxUser, ButtonColorProvider.tfy());
+      SelfHolder028.wyj(textBoxUser, 1);
+      BackgroundImageSetter.tgc(textBoxUser, TextBoxCursorProvider.tgi());
+      SelfHolder031.wyp(textBoxUser, false);
+      SelfHolder2332.xoe(textBoxUser, false);
+      SelfHolder029.wyl(textBoxUser, false);
+      textBoxUser.Location = new System.Drawing.Point(147, 68);
+      textBoxUser.Margin = new Padding(2);
+      SelfHolder032.wyr(textBoxUser, "");
+      textBoxUser.Name = StringTable.Resolve(52250);
+      textBoxUser.Padding = new Padding(2);
+      SelfHolder033.wyt(textBoxUser, false);
+      textBoxUser.Size = new System.Drawing.Size(245, 32);
+      textBoxUser.TabIndex = 5;
+      SelfHolder030.wyn(textBoxUser, HorizontalAlignment.Left);
+      SelfHolder2312.xoa(textBoxUser, SelfHolder449.usd());
+      SelfHolder2342.xog(textBoxUser, System.Windows.Forms.BorderStyle.None);
+      SelfHolder034.wyv(textBoxUser, 32);
+      SelfHolder035.wyx(textBoxUser, new System.Drawing.Size(245, 32));
+      textBoxPassword.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+      textBoxPassword.BackColor = SystemColorProvider.tfk();
+      SelfHolder024.wyb(textBoxPassword, ButtonColorProvider.tfy());
+      SelfHolder025.wyd(textBoxPassword, SystemColorProvider.tfk());
+      SelfHolder027.wyh(textBoxPassword, ButtonColorProvider.tfy());
+      SelfHolder028.wyj(textBoxPassword, 1);
+      BackgroundImageSetter.tgc(textBoxPassword, TextBoxCursorProvider.tgi());
+      SelfHolder031.wyp(textBoxPassword, false);
+      SelfHolder2332.xoe(textBoxPassword, false);
+      SelfHolder029.wyl(textBoxPassword, true);
+      textBoxPassword.Location = new System.Drawing.Point(147, 104);
+      textBoxPassword.Margin = new Padding(2);
+      SelfHolder032.wyr(textBoxPassword, "");
+      textBoxPassword.Name = StringTable.Resolve(43205);
+      textBoxPassword.Padding = new Padding(2);
+      SelfHolder033.wyt(textBoxPassword, false);
+      textBoxPassword.Size = new System.Drawing.Size(245, 32);
+      textBoxPassword.TabIndex = 9;
+      SelfHolder030.wyn(textBoxPassword, HorizontalAlignment.Left);
+      SelfHolder2312.xoa(textBoxPassword, SelfHolder449.usd());
+      SelfHolder2342.xog(textBoxPassword, System.Windows.Forms.BorderStyle.None);
+      SelfHolder034.wyv(textBoxPassword, 32);
+      SelfHolder035.wyx(textBoxPassword, new System.Drawing.Size(245, 32));
+      labelPassword.BackColor = SelfHolder454.usn();
+      labelPassword.Font = new Font(StringTable.Resolve(37542), 11F);
+      labelPassword.ForeColor = ColorProvider2.tfw();
+      labelPassword.Location = new System.Drawing.Point(43, 108);
+      labelPassword.Margin = new Padding(3, 6, 3, 3);
+      labelPassword.Name = StringTable.Resolve(41378);
+      labelPassword.Size = new System.Drawing.Size(86, 20);
+      labelPassword.TabIndex = 8;
+      labelPassword.Text = StringTable.Resolve(41371);
+      panelContent.Controls.Add(tableLayoutPanel);
+      panelContent.Dock = DockStyle.Fill;
+      panelContent.Location = new System.Drawing.Point(0, 33);
+      panelContent.Name = StringTable.Resolve(52276);
+      panelContent.Size = new System.Drawing.Size(436, 158);
+      panelContent.TabIndex = 81;
+      DesignerBinder.vmv(this, buttonOk);
+      AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
+      AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
+      ControlAdder.vnb(this, buttonCancel);
+      ClientSize = new System.Drawing.Size(436, 224);
+      Controls.Add(panelContent);
+      Controls.Add(panelTop);
+      Controls.Add(panelBottom);
+      FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+      ControlLocalizer.thk(this, StringTable.Resolve(41361));
+      ResizeSetter.vnd(this, false);
+      StartPosition = FormStartPosition.CenterParent;
+      Text = StringTable.Resolve(41361);
+      Load += new System.EventHandler(QlmUserPwdFrm_Load);
+      ControlFocusSetter.thq(buttonOk);
+      ControlFocusSetter.thq(buttonCancel);
+      ControlFocusSetter.thq(buttonClose);
+      panelTop.ResumeLayout(false);
+      panelTop.PerformLayout();
+      panelBottom.ResumeLayout(false);
+      tableLayoutPanel.ResumeLayout(false);
+      tableLayoutPanel.PerformLayout();
+      panelContent.ResumeLayout(false);
+      panelContent.PerformLayout();
+      ResumeLayout(false);
+    }
+    private System.ComponentModel.IContainer components;
+    private QlmButton buttonCancel;
+    private QlmButton buttonOk;
+    internal Label labelTitle;
+    private Label labelHeader;
+    private QlmButton buttonClose;
+    private Panel panelTop;
+    private Panel panelBottom;
+    private TableLayoutPanel tableLayoutPanel;
+    internal Panel panelContent;
+    private Label labelUser;
+    internal TextField textBoxUser;
+    internal TextField textBoxPassword;
+    private Label labelPassword;
+  }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Holds no members.
+/// </summary>
+class Module1
+{
+}

@@ -1,0 +1,26 @@
+namespace QlmAspService {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="UpdateCustomerOrganization", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class UpdateCustomerOrganizationRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string eOrganization;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
+        public string customerEmail;
+        
+        public UpdateCustomerOrganizationRequest() {
+        }
+        
+        public UpdateCustomerOrganizationRequest(QlmSoapHeader QlmSoapHeader, string eOrganization, string customerEmail) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eOrganization = eOrganization;
+            this.customerEmail = customerEmail;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace QlmAspService {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="UpdateOrganizationContactsResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class UpdateOrganizationContactsResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string result;
+        
+        public UpdateOrganizationContactsResponse() {
+        }
+        
+        public UpdateOrganizationContactsResponse(string result) {
+            this.result = result;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Diagnostics;
+using System.Xml.Serialization;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.ServiceModel;
+
+namespace QlmAspService {
+    [DebuggerStepThroughAttribute()]
+    [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [EditorBrowsableAttribute(EditorBrowsableState.Advanced)]
+    [MessageContractAttribute(WrapperName="ActivateKeyByAuthorizationCodeExResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class ActivateKeyByAuthorizationCodeExResponse {
+        
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string response;
+        
+        public ActivateKeyByAuthorizationCodeExResponse() {
+        }
+        
+        public ActivateKeyByAuthorizationCodeExResponse(string response) {
+            this.response = response;
+        }
+    }
+}

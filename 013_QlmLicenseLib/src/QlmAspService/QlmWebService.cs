@@ -1,0 +1,285 @@
+namespace QlmAspService
+{
+    using System.Diagnostics;
+    using System.ServiceModel;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="DownloadQueries", WrapperNamespace="http://www.license-vendor.example/qlmweb", IsWrapped=true)]
+    public class DownloadQueriesRequest
+    {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.license-vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=0)]
+        public string eRequest;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=1)]
+        public string eDataSet;
+        
+        public DownloadQueriesRequest()
+        {
+        }
+        
+        public DownloadQueriesRequest(QlmSoapHeader QlmSoapHeader, string eRequest, string eDataSet)
+        {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eRequest = eRequest;
+            this.eDataSet = eDataSet;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="DownloadQueriesResponse", WrapperNamespace="http://www.license-vendor.example/qlmweb", IsWrapped=true)]
+    public class DownloadQueriesResponse
+    {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=0)]
+        public string eDataSet;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=1)]
+        public string result;
+        
+        public DownloadQueriesResponse()
+        {
+        }
+        
+        public DownloadQueriesResponse(string eDataSet, string result)
+        {
+            this.eDataSet = eDataSet;
+            this.result = result;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="DownloadQueriesEx", WrapperNamespace="http://www.license-vendor.example/qlmweb", IsWrapped=true)]
+    public class DownloadQueriesExRequest
+    {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.license-vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=0)]
+        public string eRequest;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=1)]
+        public System.DateTime lastQueriesUpdate;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=2)]
+        public string eDataSet;
+        
+        public DownloadQueriesExRequest()
+        {
+        }
+        
+        public DownloadQueriesExRequest(QlmSoapHeader QlmSoapHeader, string eRequest, System.DateTime lastQueriesUpdate, string eDataSet)
+        {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eRequest = eRequest;
+            this.lastQueriesUpdate = lastQueriesUpdate;
+            this.eDataSet = eDataSet;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="DownloadQueriesExResponse", WrapperNamespace="http://www.license-vendor.example/qlmweb", IsWrapped=true)]
+    public class DownloadQueriesExResponse
+    {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=0)]
+        public System.DateTime lastQueriesUpdate;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=1)]
+        public string eDataSet;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=2)]
+        public string result;
+        
+        public DownloadQueriesExResponse()
+        {
+        }
+        
+        public DownloadQueriesExResponse(System.DateTime lastQueriesUpdate, string eDataSet, string result)
+        {
+            this.lastQueriesUpdate = lastQueriesUpdate;
+            this.eDataSet = eDataSet;
+            this.result = result;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetVendorID", WrapperNamespace="http://www.license-vendor.example/qlmweb", IsWrapped=true)]
+    public class GetVendorIDRequest
+    {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.license-vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=0)]
+        public string user;
+        
+        public GetVendorIDRequest()
+        {
+        }
+        
+        public GetVendorIDRequest(QlmSoapHeader QlmSoapHeader, string user)
+        {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.user = user;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetVendorIDResponse", WrapperNamespace="http://www.license-vendor.example/qlmweb", IsWrapped=true)]
+    public class GetVendorIDResponse
+    {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=0)]
+        public string result;
+        
+        public GetVendorIDResponse()
+        {
+        }
+        
+        public GetVendorIDResponse(string result)
+        {
+            this.result = result;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetServerProperty", WrapperNamespace="http://www.license-vendor.example/qlmweb", IsWrapped=true)]
+    public class GetServerPropertyRequest
+    {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.license-vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=0)]
+        public string eProperty;
+        
+        public GetServerPropertyRequest()
+        {
+        }
+        
+        public GetServerPropertyRequest(QlmSoapHeader QlmSoapHeader, string eProperty)
+        {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eProperty = eProperty;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetServerPropertyResponse", WrapperNamespace="http://www.license-vendor.example/qlmweb", IsWrapped=true)]
+    public class GetServerPropertyResponse
+    {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=0)]
+        public string value;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=1)]
+        public string result;
+        
+        public GetServerPropertyResponse()
+        {
+        }
+        
+        public GetServerPropertyResponse(string value, string result)
+        {
+            this.value = value;
+            this.result = result;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetServerPropertyEx", WrapperNamespace="http://www.license-vendor.example/qlmweb", IsWrapped=true)]
+    public class GetServerPropertyExRequest
+    {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.license-vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=0)]
+        public string eProperty;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=1)]
+        public string category;
+        
+        public GetServerPropertyExRequest()
+        {
+        }
+        
+        public GetServerPropertyExRequest(QlmSoapHeader QlmSoapHeader, string eProperty, string category)
+        {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eProperty = eProperty;
+            this.category = category;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetServerPropertyExResponse", WrapperNamespace="http://www.license-vendor.example/qlmweb", IsWrapped=true)]
+    public class GetServerPropertyExResponse
+    {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=0)]
+        public string value;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=1)]
+        public string result;
+        
+        public GetServerPropertyExResponse()
+        {
+        }
+        
+        public GetServerPropertyExResponse(string value, string result)
+        {
+            this.value = value;
+            this.result = result;
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="DownloadVendors", WrapperNamespace="http://www.license-vendor.example/qlmweb", IsWrapped=true)]
+    public class DownloadVendorsRequest
+    {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.license-vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=0)]
+        public string eRequest;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=1)]
+        public System.DateTime lastVendorUpdate;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.license-vendor.example/qlmweb", Order=2)]
+        public string eDataSet;
+        
+        public DownloadVendorsRequest()
+        {
+        }
+        
+        public DownloadVendorsRequest(QlmSoapHeader QlmSoapHeader, string eRequest, System.DateTime lastVendorUpdate, string eDataSet)
+        {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eRequest = eRequest;
+            this.lastVendorUpdate = lastVendorUpdate;
+            this.eDataSet = eDataSet;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+namespace QlmAspService {
+    using System.Diagnostics;
+    using System.ServiceModel;
+
+
+    [DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [MessageContractAttribute(WrapperName="ReleaseKeyEx4Response", WrapperNamespace="http://www.licensing.example/qlmweb", IsWrapped=true)]
+    public class ReleaseKeyEx4Response {
+        
+        [MessageBodyMemberAttribute(Namespace= "http://www.licensing.example/qlmweb", Order=0)]
+        public string result;
+        
+        public ReleaseKeyEx4Response() {
+        }
+        
+        public ReleaseKeyEx4Response(string result) {
+            this.result = result;
+        }
+    }
+}

@@ -1,0 +1,217 @@
+namespace CalneLio.AffiliatesDsTableAdapters {
+    /// <summary>
+    ///Represents the connection and commands used to retrieve and save data.
+    ///</summary>
+    public partial class AffiliatesTableAdapter : global::System.ComponentModel.Component {
+
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "17.0.0.0")]
+        [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]
+        [global::System.ComponentModel.DataObjectMethodAttribute(global::System.ComponentModel.DataObjectMethodType.Insert, true)]
+        public virtual int Insert(string AffiliateID, string AffiliateName, string Products, global::System.Nullable<bool> CanCreateKeys, global::System.Nullable<bool> CanActivateKeys, global::System.Nullable<bool> CanReleaseKeys, global::System.Nullable<bool> CanDeleteKeys, global::System.Nullable<bool> CanRenewSubscription, global::System.Nullable<bool> CanCreateCustomers, global::System.Nullable<bool> CanDeleteCustomers, global::System.Nullable<bool> CanExportKeys, global::System.Nullable<bool> CanSetExpiryDuration, global::System.Nullable<bool> CanSetExpiryDate, global::System.Nullable<bool> CanSetMaintenancePlan, global::System.Nullable<bool> CanSetGenericLicense, global::System.Nullable<bool> CanRevokeKeys, global::System.Nullable<bool> CanSeeAllData, global::System.Nullable<bool> CanEditLicense, global::System.Nullable<bool> MaintenancePlanEnabledByDefault, global::System.Nullable<bool> CanSendMail, string Searches, string EmailTemplates, global::System.Nullable<bool> CanSetFeatures, global::System.Nullable<bool> CanSetProductProperties, global::System.Nullable<bool> CanSetFloatingSeats, global::System.Nullable<global::System.DateTime> MaxExpiryDate, global::System.Nullable<int> CustomerID, global::System.Nullable<bool> CanViewAnalytics, global::System.Nullable<bool> CanSeeAllOrganizations, global::System.Nullable<bool> CanLoginToMobileApp, global::System.Nullable<bool> CanAccessLicenseServerEncryptionKeys) {
+            if ((AffiliateID == null)) {
+                throw new global::System.ArgumentNullException(StringPool.GetString(422003));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(0)])).Value = ((string)(AffiliateID));
+            }
+            if ((AffiliateName == null)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(1)])).Value = global::System.DBNull.Value;
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(1)])).Value = ((string)(AffiliateName));
+            }
+            if ((Products == null)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(4)])).Value = global::System.DBNull.Value;
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(4)])).Value = ((string)(Products));
+            }
+            if ((CanCreateKeys.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(7)])).Value = ((bool)(CanCreateKeys.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(7)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanActivateKeys.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(8)])).Value = ((bool)(CanActivateKeys.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(8)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanReleaseKeys.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(6)])).Value = ((bool)(CanReleaseKeys.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(6)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanDeleteKeys.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(36)])).Value = ((bool)(CanDeleteKeys.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(36)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanRenewSubscription.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(37)])).Value = ((bool)(CanRenewSubscription.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(37)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanCreateCustomers.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(26)])).Value = ((bool)(CanCreateCustomers.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(26)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanDeleteCustomers.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(142)])).Value = ((bool)(CanDeleteCustomers.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(142)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanExportKeys.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(141)])).Value = ((bool)(CanExportKeys.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(141)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanSetExpiryDuration.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(147)])).Value = ((bool)(CanSetExpiryDuration.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(147)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanSetExpiryDate.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(119)])).Value = ((bool)(CanSetExpiryDate.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(119)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanSetMaintenancePlan.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(139)])).Value = ((bool)(CanSetMaintenancePlan.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(139)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanSetGenericLicense.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(638)])).Value = ((bool)(CanSetGenericLicense.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(638)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanRevokeKeys.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(271)])).Value = ((bool)(CanRevokeKeys.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(271)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanSeeAllData.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(705)])).Value = ((bool)(CanSeeAllData.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(705)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanEditLicense.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(245)])).Value = ((bool)(CanEditLicense.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(245)])).Value = global::System.DBNull.Value;
+            }
+            if ((MaintenancePlanEnabledByDefault.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(509)])).Value = ((bool)(MaintenancePlanEnabledByDefault.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(509)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanSendMail.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(140)])).Value = ((bool)(CanSendMail.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(140)])).Value = global::System.DBNull.Value;
+            }
+            if ((Searches == null)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(148)])).Value = global::System.DBNull.Value;
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(148)])).Value = ((string)(Searches));
+            }
+            if ((EmailTemplates == null)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(169)])).Value = global::System.DBNull.Value;
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(169)])).Value = ((string)(EmailTemplates));
+            }
+            if ((CanSetFeatures.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(260)])).Value = ((bool)(CanSetFeatures.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(260)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanSetProductProperties.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(254)])).Value = ((bool)(CanSetProductProperties.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(254)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanSetFloatingSeats.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(146)])).Value = ((bool)(CanSetFloatingSeats.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(146)])).Value = global::System.DBNull.Value;
+            }
+            if ((MaxExpiryDate.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(25)])).Value = ((object)(MaxExpiryDate.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(25)])).Value = global::System.DBNull.Value;
+            }
+            if ((CustomerID.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(170)])).Value = ((int)(CustomerID.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(170)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanViewAnalytics.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(327)])).Value = ((bool)(CanViewAnalytics.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(327)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanSeeAllOrganizations.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(653)])).Value = ((bool)(CanSeeAllOrganizations.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(653)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanLoginToMobileApp.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(161)])).Value = ((bool)(CanLoginToMobileApp.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(161)])).Value = global::System.DBNull.Value;
+            }
+            if ((CanAccessLicenseServerEncryptionKeys.HasValue == true)) {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(23)])).Value = ((bool)(CanAccessLicenseServerEncryptionKeys.Value));
+            }
+            else {
+                ((global::System.Data.OleDb.OleDbParameter)(this.Adapter.InsertCommand.Parameters[IntPool.GetInt32(23)])).Value = global::System.DBNull.Value;
+            }
+            global::System.Data.ConnectionState previousConnectionState = this.Adapter.InsertCommand.Connection.State;
+            if (((this.Adapter.InsertCommand.Connection.State & ((global::System.Data.ConnectionState)(IntPool.GetInt32(1)))) 
+                        != ((global::System.Data.ConnectionState)(IntPool.GetInt32(1))))) {
+                this.Adapter.InsertCommand.Connection.Open();
+            }
+            int returnValue;
+            try {
+                returnValue = this.Adapter.InsertCommand.ExecuteNonQuery();
+            }
+            finally {
+                if ((previousConnectionState == global::System.Data.ConnectionState.Closed)) {
+                    this.Adapter.InsertCommand.Connection.Close();
+                }
+            }
+            return returnValue;
+        }
+    }
+}
+
+#pragma warning restore 1591

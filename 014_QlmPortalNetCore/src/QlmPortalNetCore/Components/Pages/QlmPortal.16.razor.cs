@@ -1,0 +1,40 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.Extensions.Logging;
+using QlmAuthentication.Facebook;
+using QlmConstants;
+using QlmHelperLib;
+using QlmLicenseLib;
+using QlmModels.ViewModels;
+using QlmPortalMgrLib;
+using QlmPortalNetCore.Helpers;
+using QlmPortalNetCore.Services;
+using QlmPortalNetCore.Support;
+using QlmServerUtils;
+using QlmUILib.ViewModels;
+using QlmUILib.WebContent;
+using QlmUtils;
+using System;
+
+namespace QlmPortalNetCore.Components.Pages
+{
+    public partial class QlmPortal : ComponentBase, IAsyncDisposable
+    {
+        /// <summary>
+        /// Clearing the selection keeps a stale license from carrying over into the next time the
+        /// dialog opens.
+        /// </summary>
+        void CloseDeleteDialog()
+        {
+            ShowDeleteLicense = false;
+            SelectedLicenseToDelete = null;
+
+            var strRecord = BuildErrorRecord(this, $"Licenses changed by user './{CurrentWebUser.Key}'.", "");
+            LogEvent(strRecord, QlmApp.EventType.Info);
+
+            // Forces a redraw so the dialog disappears now rather than at the next render.
+            StateHasChanged();
+        }
+    }
+}

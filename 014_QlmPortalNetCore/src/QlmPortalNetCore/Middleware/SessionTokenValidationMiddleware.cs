@@ -1,0 +1,318 @@
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using Microsoft.AspNetCore.Identity;
+using QlmServerHelper.Data;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Data.SqlClient;
+using System.Data;
+using System.Linq;
+using System.Text.Encodings;
+using Microsoft.Extensions.Logging;
+
+namespace QlmPortalNetCore.Middleware
+{
+    /// <summary>
+    /// Middleware that validates the current session matches the SessionToken stored in QlmProfile.
+    /// If the token doesn't match, the user is logged out and redirected to the login page.
+    /// </summary>
+    public class SessionTokenValidationMiddleware
+    {
+        private const string sRESX = "SessionTokenValidationMiddleware";
+        private readonly RequestDelegate _next;
+        private readonly string _pathBase;
+
+        public SessionTokenValidationMiddleware(RequestDelegate next, IConfiguration configuration)
+        {
+            _next = next;
+            _pathBase = (configuration.GetValue<string>("AppSettings:PathBase") ?? string.Empty).TrimEnd('/');
+        }
+
+        public async Task InvokeAsync(
+            HttpContext context,
+            UserManager<ApplicationUser> userManager,
+            SignInManager<ApplicationUser> signInManager,
+            ApplicationDbContext dbContext)
+        {
+            try
+            {
+                string? requestedUrl = null;
+                if (context.Request.Query.TryGetValue("RequestedUrl", out var _req))
+                {
+                    requestedUrl = _req.ToString();
+                }
+                // Add a RequestedUrl taken from the Referer header when none is present
+                if (!TryPeekRequestedUrl(context, out var peekedPath))
+                {
+                    // Either no RequestedUrl or it's malformed. Try to find the caller name by
+                    // using the Referer header. 
+                    autoReferral(context);
+                }
+
+                // Handle special query string pattern: login?ReturnUrl=%2FAccount%2FLogin&Message=...
+                if (TryPeekRequestedUrl(context, out var path2) &&
+                    path2.Contains("login", StringComparison.OrdinalIgnoreCase))
+                {
+                    // Redirect to Login.cshtml without RequestedUrl parameter
+                    context.Request.Path = $"/{_pathBase}/Account/Login";
+                    context.Request.QueryString = new QueryString("");
+                    await _next(context);
+                    return;
+                }
+
+                // Skip validation for pages that are public
+                var path3 = context.Request.Path.Value ?? string.Empty;
+                if (path3.Contains("login", StringComparison.OrdinalIgnoreCase) 
+                    || path3.Contains("register", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("forgot", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("reset", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("resend", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("callback", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("QlmLogger", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("connectionTest", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("securitycode", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("resendemail", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("changepassword", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("profile", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("account", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("signalr", StringComparison.OrdinalIgnoreCase)
+                    || path3.Contains("connect", StringComparison.OrdinalIgnoreCase))
+                {
+                    await _next(context);
+                    return;
+                }
+
+                // Only validate if user is authenticated and has a session token
+                if (!signInManager.IsSignedIn(context.User))
+                {
+                    await _next(context);
+                    return;
+                }
+
+                // Get the user's email from the claim
+                var email = context.User?.FindFirst(System.Security.Claims.ClaimTypes.Email)?.Value;
+                
+                if (string.IsNullOrEmpty(email))
+                {
+                    await _next(context);
+                    return;
+                }
+
+                // Get the user from the database
+                var user = await userManager.FindByEmailAsync(email);
+                
+                if (user == null)
+                {
+                    // User not found, sign out
+                    await signInManager.SignOutAsync();
+                    context.Response.Redirect($"/{_pathBase}/Account/Login");
+                    return;
+                }
+
+                // Get the QlmProfile with.Customer and SessionToken - direct query
+                var qlmProfile = await dbContext.Set<QlmServerHelper.Data.QlmProfile>()
+                    .FromSqlRaw(
+                        "SELECT prf.* FROM dbo.Profiles AS prf INNER JOIN dbo.Customers cst ON prf.CustomerID = cst.Id WHERE prf.UserId = @UserId",
+                        new SqlParameter("@UserId", user.Id))
+                    .Include(p => p.Customer)
+                    .FirstOrDefaultAsync();
+
+                if (qlmProfile == null)
+                {
+                    // No profile found, sign out
+                    await signInManager.SignOutAsync();
+                    context.Response.Redirect($"/{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode($"/{_pathBase}/Account/Login?Message=")}");
+                    return;
+                }
+
+                // Get the current session token
+                var currentSessionToken = qlmProfile.Customer?.SessionToken;
+
+                if (string.IsNullOrEmpty(currentSessionToken))
+                {
+                	// Log and redirect if profile or customer is missing
+                    if (user != null)
+                    {
+                        _ = user.CreateLog(UserAuditActionDefs.ACT_Redirect,
+		                    new
+		                    {
+			                    Message = "",
+			                    Path = context.Request.Path,
+			                    RequestedUrl = requestedUrl,
+                                Detail = "qlmProfile.Customer was null. Redirect to Login page"
+		                    });
+                    }
+                    await signInManager.SignOutAsync();
+
+                    context.Response.Redirect($"/{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
+
+                    return;
+                }
+                // Get the session token from cookies
+                string? qlmSessionToken = null;
+                
+                if (context.Request.Cookies.TryGetValue("QlmSessionToken", out var tokenCookie))
+                {
+                    qlmSessionToken = tokenCookie;
+                }
+                
+                // If cookie doesn't have it, try the query string
+                if (string.IsNullOrEmpty(qlmSessionToken) && context.Request.Query.TryGetValue("QlmSessionToken", out var tokenValue))
+                {
+                    qlmSessionToken = tokenValue.ToString();
+                }
+
+                if (string.IsNullOrEmpty(qlmSessionToken))
+                {
+                	// No token found — log and sign the user out to avoid inconsistent session
+                    if (user != null)
+                    {
+                        _ = user.CreateLog(UserAuditActionDefs.ACT_Redirect,
+		                    new
+		                    {
+			                    Message = "",
+			                    Path = context.Request.Path,
+			                    RequestedUrl = requestedUrl,
+                                Detail = "Session could not be validated. Redirect to Login page"
+						    });
+                    }
+                    await signInManager.SignOutAsync();
+
+                    context.Response.Redirect($"/{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
+                    return;
+                }
+
+                // Compare tokens
+                if (!string.Equals(qlmSessionToken, currentSessionToken, StringComparison.Ordinal))
+                {
+                	// Token mismatch — log, sign out and redirect to login
+                    if (user != null)
+                    {
+                        _ = user.CreateLog(UserAuditActionDefs.ACT_Redirect,
+		                    new
+		                    {
+			                    Message = "",
+			                    Path = context.Request.Path,
+			                    RequestedUrl = requestedUrl,
+                                Detail = "Session token mismatch. Redirect to Login page"
+                        });
+                    }
+
+                    // Log the mismatch
+                    Console.WriteLine($"Token mismatch for {email}.");
+
+                    // Sign out the user
+                    await signInManager.SignOutAsync();
+
+                    // Redirect to login preserving original path using standard encoding
+                    context.Response.Redirect(user == null
+                        ? $"/{_pathBase}/Account/Login"
+                        : $"/{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
+                    return;
+                }
+
+                // If we got the token from the query string, store it in the cookie and redirect to clean URL
+                if (context.Request.Query.TryGetValue("QlmSessionToken", out var tokenFromQuery))
+                {
+                    // Set the cookie
+                    context.Response.Cookies.Append("QlmSessionToken", tokenFromQuery.ToString(), new CookieOptions
+                    {
+                        HttpOnly = true,
+                        Secure = false,
+                        SameSite = SameSiteMode.Lax,
+                        Path = $"/{_pathBase}"
+                    });
+
+                    // Remove the token from query string and redirect to clean URL
+                    var hasOtherQueryParams = context.Request.Query.Keys.Any(k => !k.Equals("QlmSessionToken", StringComparison.OrdinalIgnoreCase));
+                    var cleanPath = context.Request.Path.Value?.StartsWith($"/{_pathBase}") == true 
+                        ? context.Request.Path.Value 
+                        : $"/{_pathBase}{context.Request.Path.Value}";
+                    
+                    if (hasOtherQueryParams)
+                    {
+                        // Rebuild query string without QlmSessionToken
+                        var queryParams = context.Request.Query
+                            .Where(q => !q.Key.Equals("QlmSessionToken", StringComparison.OrdinalIgnoreCase))
+                            .Select(q => $"{q.Key}={Uri.EscapeDataString(q.Value.ToString())}");
+                        cleanPath += "?" + string.Join("&", queryParams);
+                    }
+                    
+                    context.Response.Redirect(cleanPath);
+                    return;
+                }
+
+                // Token matches, continue with request
+                await _next(context);
+            }
+            catch (Exception ex)
+            {
+	            var logger = context.RequestServices.GetService(typeof(ILoggerFactory)) as ILoggerFactory;
+	            var l = logger?.CreateLogger("SessionTokenValidationMiddleware");
+                string? requestedUrl = null;
+                if (context.Request.Query.TryGetValue("RequestedUrl", out var _req))
+                {
+                    requestedUrl = _req.ToString();
+                }
+
+                // On error, sign out user for security
+                l?.LogError(ex, sRESX);
+                await signInManager.SignOutAsync();
+	            context.Response.Redirect($"/{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
+            }
+        }
+        static void autoReferral(HttpContext context)
+        {
+	        var query = context.Request.Query;
+            //
+            // Add a RequestedUrl entry to the query string collection for the particular old versions that expect this without being told.  
+            //
+            if (query == null || !query.ContainsKey("RequestedUrl"))
+            {
+                var url = context.Request.Headers.Referer;
+                if (!string.IsNullOrEmpty(url))
+                {
+                    // Parse the original query string and add RequestedUrl
+                    var queryDict = System.Web.HttpUtility.ParseQueryString(context.Request.QueryString.Value?.TrimStart('?') ?? "");
+                    queryDict["RequestedUrl"] = url;
+                    
+                    // Rebuild the query string properly with escaping
+                    var newQueryString = "?" + string.Join("&", 
+                        queryDict.AllKeys.Select(key => $"{key}={System.Web.HttpUtility.UrlEncode(queryDict[key])}"));
+                    
+                    context.Response.Redirect(newQueryString);
+                    return;
+                }
+            }
+
+        }
+
+        /// <summary>
+        /// Attempts to read the RequestedUrl value from the current request's query string.
+        /// </summary>
+        static bool TryPeekRequestedUrl(HttpContext context, out string path)
+        {
+            path = "";
+            // standard query collection access; if the key is absent TryGetValue returns false.
+            if (context.Request.Query.TryGetValue("RequestedUrl", out var requestUrlValues))
+            {
+                path =  requestUrlValues.ToString();
+                return true;
+            }
+            return false;
+        }
+    }    
+
+    /// <summary>
+    /// Extension method to add SessionTokenValidationMiddleware to the pipeline
+    /// </summary>
+    public static class SessionTokenValidationMiddlewareExtensions
+    {
+        public static IApplicationBuilder UseSessionTokenValidation(this IApplicationBuilder builder)
+        {
+            return builder.UseMiddleware<SessionTokenValidationMiddleware>();
+        }
+    }
+
+
+}

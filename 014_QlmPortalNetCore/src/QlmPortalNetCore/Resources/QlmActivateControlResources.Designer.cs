@@ -1,0 +1,37 @@
+namespace QlmPortalNetCore.Resources {
+    
+    
+    /// <summary>
+    ///   Strongly-typed and parameterized string resources.
+    /// </summary>
+    public class QlmActivateControlResources {
+        private static readonly global::System.Resources.ResourceManager resourceMan = new global::System.Resources.ResourceManager("QlmPortalNetCore.Resources.QlmActivateControlResources_en", typeof(QlmActivateControlResources).Assembly);
+
+        public static string GetString(string key) {
+            try {
+                string val = QlmActivateControlResources.resourceMan.GetString(key, global::System.Globalization.CultureInfo.CurrentUICulture);
+                if (val == null)
+                    val = key;
+                return val;
+            }
+            catch
+            {
+                return key;
+            }
+            
+        }
+
+        public static string GetString(string key, global::System.Globalization.CultureInfo culture) {
+            try {
+                string val = QlmActivateControlResources.resourceMan.GetString(key, culture);
+                if (val == null)
+                    val = key;
+                return val;
+            }
+            catch
+            {
+                return key;
+            }
+        }
+    }
+}

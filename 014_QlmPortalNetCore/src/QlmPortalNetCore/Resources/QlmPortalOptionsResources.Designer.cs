@@ -1,0 +1,36 @@
+namespace QlmPortalNetCore.Resources {
+    
+    
+    /// <summary>
+    ///   Strongly-typed and parameterized string resources.
+    /// </summary>
+    public class QlmPortalOptionsResources {
+        private static readonly global::System.Resources.ResourceManager resourceMan = new global::System.Resources.ResourceManager(ResourceStrings.GetString(51732), typeof(QlmPortalOptionsResources).Assembly);
+
+        public static string GetString(string key) {
+            try {
+                string val = QlmPortalOptionsResources.resourceMan.GetString(key, global::System.Globalization.CultureInfo.CurrentUICulture);
+                if (val == null)
+                    val = key;
+                return val;
+            }
+            catch
+            {
+                return key;
+            }
+        }
+
+        public static string GetString(string key, global::System.Globalization.CultureInfo culture) {
+            try {
+                string val = QlmPortalOptionsResources.resourceMan.GetString(key, culture);
+                if (val == null)
+                    val = key;
+                return val;
+            }
+            catch
+            {
+                return key;
+            }
+        }
+    }
+}

@@ -1,0 +1,345 @@
+#pragma warning disable 1591
+
+namespace CalneLio.AffiliatesDsTableAdapters {
+    /// <summary>
+    ///Represents the connection and commands used to retrieve and save data.
+    ///</summary>
+    public partial class AffiliatesTableAdapter : global::System.ComponentModel.Component {
+        /// <summary>
+        /// Writes the given reseller settings through command 11 of CommandCollection and returns
+        /// the row count from ExecuteNonQuery. A return of 0 means the statement matched no row;
+        /// the method does not report that as an error. Every nullable argument that is null is
+        /// sent as SQL NULL, so passing null stores NULL rather than leaving the column as it was.
+        /// Only AffiliateID and Original_Param46 reject null.
+        /// </summary>
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "17.0.0.0")]
+        [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]
+        [global::System.ComponentModel.DataObjectMethodAttribute(global::System.ComponentModel.DataObjectMethodType.Update, false)]
+        public virtual int UpdateAffiliate(string AffiliateID, string AffiliateName, global::System.Nullable<long> MaxEvalKeysPerComputerID, global::System.Nullable<long> MaxPermKeysPerComputerID, global::System.Nullable<long> MaxTotalKeys, global::System.Nullable<long> NumKeysIssued, string Products, global::System.Nullable<bool> CanCreateKeys, global::System.Nullable<bool> CanActivateKeys, global::System.Nullable<bool> CanReleaseKeys, global::System.Nullable<bool> CanDeleteKeys, global::System.Nullable<bool> CanRenewSubscription, global::System.Nullable<bool> CanCreateCustomers, global::System.Nullable<bool> CanDeleteCustomers, global::System.Nullable<bool> CanExportKeys, global::System.Nullable<long> MaxActivationsPerKey, global::System.Nullable<bool> CanSetExpiryDuration, global::System.Nullable<long> DefaultExpiryDuration, global::System.Nullable<bool> CanSetExpiryDate, global::System.Nullable<bool> CanSetMaintenancePlan, global::System.Nullable<long> DefaultMaintenancePlan, global::System.Nullable<bool> CanSetGenericLicense, global::System.Nullable<bool> CanRevokeKeys, global::System.Nullable<bool> CanSeeAllData, global::System.Nullable<bool> CanEditLicense, global::System.Nullable<bool> MaintenancePlanEnabledByDefault, global::System.Nullable<bool> CanSendMail, string Searches, string EmailTemplates, global::System.Nullable<long> MaxPermKeys, global::System.Nullable<long> MaxTrialKeys, global::System.Nullable<long> MinTrialDuration, global::System.Nullable<long> MaxTrialDuration, global::System.Nullable<long> MaxActivationsInKey, global::System.Nullable<long> MaxKeysPerCustomer, global::System.Nullable<bool> CanSetFloatingSeats, global::System.Nullable<bool> CanSetFeatures, global::System.Nullable<bool> CanSetProductProperties, global::System.Nullable<global::System.DateTime> MaxExpiryDate, global::System.Nullable<long> MaxSubscriptionKeys, global::System.Nullable<int> CustomerID, global::System.Nullable<bool> CanViewAnalytics, global::System.Nullable<bool> CanSeeAllOrganizations, global::System.Nullable<bool> CanLoginToMobileApp, global::System.Nullable<bool> CanAccessLicenseServerEncryptionKeys, string Original_Param46) {
+            // OleDb binds parameters by position, not by name, so each index below must match the
+            // order of the placeholders in this command's SQL text. Adding, removing or reordering
+            // a parameter there means renumbering every assignment after it. The index 11 is also
+            // fixed, so reordering CommandCollection would run a different statement with these
+            // values.
+            global::System.Data.OleDb.OleDbCommand command = this.CommandCollection[11];
+            // A null AffiliateID throws before any parameter is touched or the connection is
+            // opened.
+            if ((AffiliateID == null)) {
+                throw new global::System.ArgumentNullException("AffiliateID");
+            }
+            else {
+                command.Parameters[0].Value = ((string)(AffiliateID));
+            }
+            if ((AffiliateName == null)) {
+                // DBNull.Value is required because a parameter whose Value is plain null is not
+                // sent as SQL NULL by the provider. The same applies to every other null branch
+                // below.
+                command.Parameters[1].Value = global::System.DBNull.Value;
+            }
+            else {
+                command.Parameters[1].Value = ((string)(AffiliateName));
+            }
+            if ((MaxEvalKeysPerComputerID.HasValue == true)) {
+                command.Parameters[2].Value = ((long)(MaxEvalKeysPerComputerID.Value));
+            }
+            else {
+                command.Parameters[2].Value = global::System.DBNull.Value;
+            }
+            if ((MaxPermKeysPerComputerID.HasValue == true)) {
+                command.Parameters[3].Value = ((long)(MaxPermKeysPerComputerID.Value));
+            }
+            else {
+                command.Parameters[3].Value = global::System.DBNull.Value;
+            }
+            if ((MaxTotalKeys.HasValue == true)) {
+                command.Parameters[4].Value = ((long)(MaxTotalKeys.Value));
+            }
+            else {
+                command.Parameters[4].Value = global::System.DBNull.Value;
+            }
+            if ((NumKeysIssued.HasValue == true)) {
+                command.Parameters[5].Value = ((long)(NumKeysIssued.Value));
+            }
+            else {
+                command.Parameters[5].Value = global::System.DBNull.Value;
+            }
+            if ((Products == null)) {
+                command.Parameters[6].Value = global::System.DBNull.Value;
+            }
+            else {
+                command.Parameters[6].Value = ((string)(Products));
+            }
+            if ((CanCreateKeys.HasValue == true)) {
+                command.Parameters[7].Value = ((bool)(CanCreateKeys.Value));
+            }
+            else {
+                command.Parameters[7].Value = global::System.DBNull.Value;
+            }
+            if ((CanActivateKeys.HasValue == true)) {
+                command.Parameters[8].Value = ((bool)(CanActivateKeys.Value));
+            }
+            else {
+                command.Parameters[8].Value = global::System.DBNull.Value;
+            }
+            if ((CanReleaseKeys.HasValue == true)) {
+                command.Parameters[9].Value = ((bool)(CanReleaseKeys.Value));
+            }
+            else {
+                command.Parameters[9].Value = global::System.DBNull.Value;
+            }
+            if ((CanDeleteKeys.HasValue == true)) {
+                command.Parameters[10].Value = ((bool)(CanDeleteKeys.Value));
+            }
+            else {
+                command.Parameters[10].Value = global::System.DBNull.Value;
+            }
+            if ((CanRenewSubscription.HasValue == true)) {
+                command.Parameters[11].Value = ((bool)(CanRenewSubscription.Value));
+            }
+            else {
+                command.Parameters[11].Value = global::System.DBNull.Value;
+            }
+            if ((CanCreateCustomers.HasValue == true)) {
+                command.Parameters[12].Value = ((bool)(CanCreateCustomers.Value));
+            }
+            else {
+                command.Parameters[12].Value = global::System.DBNull.Value;
+            }
+            if ((CanDeleteCustomers.HasValue == true)) {
+                command.Parameters[13].Value = ((bool)(CanDeleteCustomers.Value));
+            }
+            else {
+                command.Parameters[13].Value = global::System.DBNull.Value;
+            }
+            if ((CanExportKeys.HasValue == true)) {
+                command.Parameters[14].Value = ((bool)(CanExportKeys.Value));
+            }
+            else {
+                command.Parameters[14].Value = global::System.DBNull.Value;
+            }
+            if ((MaxActivationsPerKey.HasValue == true)) {
+                command.Parameters[15].Value = ((long)(MaxActivationsPerKey.Value));
+            }
+            else {
+                command.Parameters[15].Value = global::System.DBNull.Value;
+            }
+            if ((CanSetExpiryDuration.HasValue == true)) {
+                command.Parameters[16].Value = ((bool)(CanSetExpiryDuration.Value));
+            }
+            else {
+                command.Parameters[16].Value = global::System.DBNull.Value;
+            }
+            if ((DefaultExpiryDuration.HasValue == true)) {
+                command.Parameters[17].Value = ((long)(DefaultExpiryDuration.Value));
+            }
+            else {
+                command.Parameters[17].Value = global::System.DBNull.Value;
+            }
+            if ((CanSetExpiryDate.HasValue == true)) {
+                command.Parameters[18].Value = ((bool)(CanSetExpiryDate.Value));
+            }
+            else {
+                command.Parameters[18].Value = global::System.DBNull.Value;
+            }
+            if ((CanSetMaintenancePlan.HasValue == true)) {
+                command.Parameters[19].Value = ((bool)(CanSetMaintenancePlan.Value));
+            }
+            else {
+                command.Parameters[19].Value = global::System.DBNull.Value;
+            }
+            if ((DefaultMaintenancePlan.HasValue == true)) {
+                command.Parameters[20].Value = ((long)(DefaultMaintenancePlan.Value));
+            }
+            else {
+                command.Parameters[20].Value = global::System.DBNull.Value;
+            }
+            if ((CanSetGenericLicense.HasValue == true)) {
+                command.Parameters[21].Value = ((bool)(CanSetGenericLicense.Value));
+            }
+            else {
+                command.Parameters[21].Value = global::System.DBNull.Value;
+            }
+            if ((CanRevokeKeys.HasValue == true)) {
+                command.Parameters[22].Value = ((bool)(CanRevokeKeys.Value));
+            }
+            else {
+                command.Parameters[22].Value = global::System.DBNull.Value;
+            }
+            if ((CanSeeAllData.HasValue == true)) {
+                command.Parameters[23].Value = ((bool)(CanSeeAllData.Value));
+            }
+            else {
+                command.Parameters[23].Value = global::System.DBNull.Value;
+            }
+            if ((CanEditLicense.HasValue == true)) {
+                command.Parameters[24].Value = ((bool)(CanEditLicense.Value));
+            }
+            else {
+                command.Parameters[24].Value = global::System.DBNull.Value;
+            }
+            if ((MaintenancePlanEnabledByDefault.HasValue == true)) {
+                command.Parameters[25].Value = ((bool)(MaintenancePlanEnabledByDefault.Value));
+            }
+            else {
+                command.Parameters[25].Value = global::System.DBNull.Value;
+            }
+            if ((CanSendMail.HasValue == true)) {
+                command.Parameters[26].Value = ((bool)(CanSendMail.Value));
+            }
+            else {
+                command.Parameters[26].Value = global::System.DBNull.Value;
+            }
+            if ((Searches == null)) {
+                command.Parameters[27].Value = global::System.DBNull.Value;
+            }
+            else {
+                command.Parameters[27].Value = ((string)(Searches));
+            }
+            if ((EmailTemplates == null)) {
+                command.Parameters[28].Value = global::System.DBNull.Value;
+            }
+            else {
+                command.Parameters[28].Value = ((string)(EmailTemplates));
+            }
+            if ((MaxPermKeys.HasValue == true)) {
+                command.Parameters[29].Value = ((long)(MaxPermKeys.Value));
+            }
+            else {
+                command.Parameters[29].Value = global::System.DBNull.Value;
+            }
+            if ((MaxTrialKeys.HasValue == true)) {
+                command.Parameters[30].Value = ((long)(MaxTrialKeys.Value));
+            }
+            else {
+                command.Parameters[30].Value = global::System.DBNull.Value;
+            }
+            if ((MinTrialDuration.HasValue == true)) {
+                command.Parameters[31].Value = ((long)(MinTrialDuration.Value));
+            }
+            else {
+                command.Parameters[31].Value = global::System.DBNull.Value;
+            }
+            if ((MaxTrialDuration.HasValue == true)) {
+                command.Parameters[32].Value = ((long)(MaxTrialDuration.Value));
+            }
+            else {
+                command.Parameters[32].Value = global::System.DBNull.Value;
+            }
+            if ((MaxActivationsInKey.HasValue == true)) {
+                command.Parameters[33].Value = ((long)(MaxActivationsInKey.Value));
+            }
+            else {
+                command.Parameters[33].Value = global::System.DBNull.Value;
+            }
+            if ((MaxKeysPerCustomer.HasValue == true)) {
+                command.Parameters[34].Value = ((long)(MaxKeysPerCustomer.Value));
+            }
+            else {
+                command.Parameters[34].Value = global::System.DBNull.Value;
+            }
+            if ((CanSetFloatingSeats.HasValue == true)) {
+                command.Parameters[35].Value = ((bool)(CanSetFloatingSeats.Value));
+            }
+            else {
+                command.Parameters[35].Value = global::System.DBNull.Value;
+            }
+            if ((CanSetFeatures.HasValue == true)) {
+                command.Parameters[36].Value = ((bool)(CanSetFeatures.Value));
+            }
+            else {
+                command.Parameters[36].Value = global::System.DBNull.Value;
+            }
+            if ((CanSetProductProperties.HasValue == true)) {
+                command.Parameters[37].Value = ((bool)(CanSetProductProperties.Value));
+            }
+            else {
+                command.Parameters[37].Value = global::System.DBNull.Value;
+            }
+            if ((MaxExpiryDate.HasValue == true)) {
+                // The DateTime is passed as given, with no conversion of time zone or kind.
+                // Whatever Kind the caller supplies is what the provider receives.
+                command.Parameters[38].Value = ((global::System.DateTime)(MaxExpiryDate.Value));
+            }
+            else {
+                command.Parameters[38].Value = global::System.DBNull.Value;
+            }
+            if ((MaxSubscriptionKeys.HasValue == true)) {
+                command.Parameters[39].Value = ((long)(MaxSubscriptionKeys.Value));
+            }
+            else {
+                command.Parameters[39].Value = global::System.DBNull.Value;
+            }
+            if ((CustomerID.HasValue == true)) {
+                // CustomerID is the only int here; every other numeric limit is passed as long. A
+                // change of column type must keep this cast in step with the parameter's declared
+                // type.
+                command.Parameters[40].Value = ((int)(CustomerID.Value));
+            }
+            else {
+                command.Parameters[40].Value = global::System.DBNull.Value;
+            }
+            if ((CanViewAnalytics.HasValue == true)) {
+                command.Parameters[41].Value = ((bool)(CanViewAnalytics.Value));
+            }
+            else {
+                command.Parameters[41].Value = global::System.DBNull.Value;
+            }
+            if ((CanSeeAllOrganizations.HasValue == true)) {
+                command.Parameters[42].Value = ((bool)(CanSeeAllOrganizations.Value));
+            }
+            else {
+                command.Parameters[42].Value = global::System.DBNull.Value;
+            }
+            if ((CanLoginToMobileApp.HasValue == true)) {
+                command.Parameters[43].Value = ((bool)(CanLoginToMobileApp.Value));
+            }
+            else {
+                command.Parameters[43].Value = global::System.DBNull.Value;
+            }
+            if ((CanAccessLicenseServerEncryptionKeys.HasValue == true)) {
+                command.Parameters[44].Value = ((bool)(CanAccessLicenseServerEncryptionKeys.Value));
+            }
+            else {
+                command.Parameters[44].Value = global::System.DBNull.Value;
+            }
+            // This check runs after parameters 0 to 44 are already assigned. If it throws, those
+            // values remain on the shared command object until the next call overwrites them, but
+            // nothing is executed.
+            if ((Original_Param46 == null)) {
+                throw new global::System.ArgumentNullException("Original_Param46");
+            }
+            else {
+                // Parameters[45] fills the last placeholder. It is separate from AffiliateID, so
+                // the two may differ in the same call.
+                command.Parameters[45].Value = ((string)(Original_Param46));
+            }
+            // The state is saved before opening so the finally block can restore it. A connection
+            // the caller opened stays open, and one this method opened is closed again.
+            global::System.Data.ConnectionState previousConnectionState = command.Connection.State;
+            // ConnectionState is a flags enum, so this tests the Open bit rather than comparing
+            // the whole value. Any state without that bit is opened here.
+            if (((command.Connection.State & global::System.Data.ConnectionState.Open) 
+                        != global::System.Data.ConnectionState.Open)) {
+                command.Connection.Open();
+            }
+            int returnValue;
+            try {
+                // Any database error propagates to the caller after the finally block has restored
+                // the connection state.
+                returnValue = command.ExecuteNonQuery();
+            }
+            finally {
+                // Only a connection that was Closed before the call is closed. This also runs when
+                // ExecuteNonQuery throws, so a failed update never leaves a connection open that
+                // this method opened.
+                if ((previousConnectionState == global::System.Data.ConnectionState.Closed)) {
+                    command.Connection.Close();
+                }
+            }
+            return returnValue;
+        }
+    }
+}
+
+#pragma warning restore 1591

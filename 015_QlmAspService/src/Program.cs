@@ -1,0 +1,25 @@
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using QlmAgentSvc9;
+
+// The Worker is the only hosted service; the host runs until it stops or the application is
+// stopped.
+var builder = Host.CreateDefaultBuilder(args)
+    .ConfigureServices(
+        static services => services.AddHostedService<Worker>()
+    );
+
+if (
+    OperatingSystem.IsWindows()
+)
+{
+    // Windows service integration is added only on Windows, where the service name is read from
+    // resources.
+    builder.UseWindowsService(
+        static options => options.ServiceName = ResourceStrings.GetMessage(21584)
+    );
+}
+
+var host = builder.Build();
+
+await host.RunAsync();

@@ -1,0 +1,23 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.ServiceModel;
+
+namespace QlmAspService {
+    [DebuggerStepThrough()]
+    [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [EditorBrowsableAttribute(EditorBrowsableState.Advanced)]
+    [MessageContractAttribute(WrapperName="AnalyticsAddInstallResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class AnalyticsAddInstallResponse {
+        
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string response;
+        
+        public AnalyticsAddInstallResponse() {
+        }
+        
+        public AnalyticsAddInstallResponse(string response) {
+            this.response = response;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.ServiceModel;
+
+namespace QlmAspService {
+    [DebuggerStepThrough()]
+    [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [EditorBrowsableAttribute(EditorBrowsableState.Advanced)]
+    [MessageContractAttribute(WrapperName="AnalyticsUpdateInstallHttp", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class AnalyticsUpdateInstallHttpRequest {
+        
+        [MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        public AnalyticsUpdateInstallHttpRequest() {
+        }
+        
+        public AnalyticsUpdateInstallHttpRequest(QlmSoapHeader QlmSoapHeader) {
+            this.QlmSoapHeader = QlmSoapHeader;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.ServiceModel;
+
+namespace QlmAspService {
+    [DebuggerStepThrough()]
+    [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [EditorBrowsableAttribute(EditorBrowsableState.Advanced)]
+    [MessageContractAttribute(WrapperName="AnalyticsUpdateLastAccessedDateHttp", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
+    public class AnalyticsUpdateLastAccessedDateHttpRequest {
+        
+        [MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        public AnalyticsUpdateLastAccessedDateHttpRequest() {
+        }
+        
+        public AnalyticsUpdateLastAccessedDateHttpRequest(QlmSoapHeader QlmSoapHeader) {
+            this.QlmSoapHeader = QlmSoapHeader;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.ServiceModel;
+
+namespace QlmAspService;
+
+[GeneratedCode("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+[DebuggerStepThrough]
+[EditorBrowsable(EditorBrowsableState.Advanced)]
+[MessageContract(WrapperName = "CreateActivationKeyFromArgsResponse", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
+public class CreateActivationKeyFromArgsResponse
+{
+	[MessageBodyMember(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
+	public string response;
+
+	public CreateActivationKeyFromArgsResponse()
+	{
+	}
+
+	public CreateActivationKeyFromArgsResponse(string response)
+	{
+		this.response = response;
+	}
+}

@@ -1,0 +1,383 @@
+using System.Xml.Serialization;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+namespace QlmAspService {
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateKeyForUserEx5", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    public class ActivateKeyForUserEx5Request {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        public string eActivationKey;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=1)]
+        public string email;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=2)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=3)]
+        public string computerName;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=4)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=5)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=6)]
+        public int minorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=7)]
+        public string qlmVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=8)]
+        public string userData1;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=9)]
+        public string affiliateID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=10)]
+        public int computerType;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=11)]
+        public bool privacyConsent;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=12)]
+        public string clientVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=13)]
+        public bool incrementActivationCount;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=14)]
+        public string enforceProductProperties;
+        
+        public ActivateKeyForUserEx5Request() {
+        }
+        
+        public ActivateKeyForUserEx5Request(QlmSoapHeader QlmSoapHeader, string eActivationKey, string email, string pcid, string computerName, int productID, int majorVersion, int minorVersion, string qlmVersion, string userData1, string affiliateID, int computerType, bool privacyConsent, string clientVersion, bool incrementActivationCount, string enforceProductProperties) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eActivationKey = eActivationKey;
+            this.email = email;
+            this.pcid = pcid;
+            this.computerName = computerName;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+            this.qlmVersion = qlmVersion;
+            this.userData1 = userData1;
+            this.affiliateID = affiliateID;
+            this.computerType = computerType;
+            this.privacyConsent = privacyConsent;
+            this.clientVersion = clientVersion;
+            this.incrementActivationCount = incrementActivationCount;
+            this.enforceProductProperties = enforceProductProperties;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateKeyForUserEx5Response", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    public class ActivateKeyForUserEx5Response {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        public string response;
+        
+        public ActivateKeyForUserEx5Response() {
+        }
+        
+        public ActivateKeyForUserEx5Response(string response) {
+            this.response = response;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateLicenseKeyFromArgs", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    public class ActivateLicenseKeyFromArgsRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        public string eActivationKey;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=1)]
+        public QlmArguments qlmArguments;
+        
+        public ActivateLicenseKeyFromArgsRequest() {
+        }
+        
+        public ActivateLicenseKeyFromArgsRequest(QlmSoapHeader QlmSoapHeader, string eActivationKey, QlmArguments qlmArguments) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eActivationKey = eActivationKey;
+            this.qlmArguments = qlmArguments;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateLicenseKeyFromArgsResponse", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    public class ActivateLicenseKeyFromArgsResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        public string response;
+        
+        public ActivateLicenseKeyFromArgsResponse() {
+        }
+        
+        public ActivateLicenseKeyFromArgsResponse(string response) {
+            this.response = response;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ReactivateLicense", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    public class ReactivateLicenseRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        public string eActivationKey;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=1)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=2)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=3)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=4)]
+        public int minorVersion;
+        
+        public ReactivateLicenseRequest() {
+        }
+        
+        public ReactivateLicenseRequest(QlmSoapHeader QlmSoapHeader, string eActivationKey, string pcid, int productID, int majorVersion, int minorVersion) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eActivationKey = eActivationKey;
+            this.pcid = pcid;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ReactivateLicenseResponse", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    public class ReactivateLicenseResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        public string response;
+        
+        public ReactivateLicenseResponse() {
+        }
+        
+        public ReactivateLicenseResponse(string response) {
+            this.response = response;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ReactivateLicenseEx", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    public class ReactivateLicenseExRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        public string eActivationKey;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=1)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=2)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=3)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=4)]
+        public int minorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=5)]
+        public string clientVersion;
+        
+        public ReactivateLicenseExRequest() {
+        }
+        
+        public ReactivateLicenseExRequest(QlmSoapHeader QlmSoapHeader, string eActivationKey, string pcid, int productID, int majorVersion, int minorVersion, string clientVersion) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eActivationKey = eActivationKey;
+            this.pcid = pcid;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+            this.clientVersion = clientVersion;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ReactivateLicenseExResponse", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    public class ReactivateLicenseExResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        public string response;
+        
+        public ReactivateLicenseExResponse() {
+        }
+        
+        public ReactivateLicenseExResponse(string response) {
+            this.response = response;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ReactivateLicenseEx2", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    public class ReactivateLicenseEx2Request {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        public string eActivationKey;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=1)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=2)]
+        public string computerName;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=3)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=4)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=5)]
+        public int minorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=6)]
+        public string clientVersion;
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=7)]
+        public string qlmVersion;
+
+        public ReactivateLicenseEx2Request() {
+        }
+
+        public ReactivateLicenseEx2Request(QlmSoapHeader QlmSoapHeader, string eActivationKey, string pcid, string computerName, int productID, int majorVersion, int minorVersion, string clientVersion, string qlmVersion) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eActivationKey = eActivationKey;
+            this.pcid = pcid;
+            this.computerName = computerName;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+            this.clientVersion = clientVersion;
+            this.qlmVersion = qlmVersion;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ReactivateLicenseEx2Response", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    public class ReactivateLicenseEx2Response {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        public string response;
+        
+        public ReactivateLicenseEx2Response() {
+        }
+        
+        public ReactivateLicenseEx2Response(string response) {
+            this.response = response;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ActivateKeyByField", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    public class ActivateKeyByFieldRequest {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        public string eFieldName;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=1)]
+        public string fieldValue;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=2)]
+        public string email;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=3)]
+        public string pcid;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=4)]
+        public string computerName;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=5)]
+        public int productID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=6)]
+        public int majorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=7)]
+        public int minorVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=8)]
+        public string qlmVersion;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=9)]
+        public string userData1;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=10)]
+        public string affiliateID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=11)]
+        public int computerType;
+        
+        public ActivateKeyByFieldRequest() {
+        }
+        
+        public ActivateKeyByFieldRequest(QlmSoapHeader QlmSoapHeader, string eFieldName, string fieldValue, string email, string pcid, string computerName, int productID, int majorVersion, int minorVersion, string qlmVersion, string userData1, string affiliateID, int computerType) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eFieldName = eFieldName;
+            this.fieldValue = fieldValue;
+            this.email = email;
+            this.pcid = pcid;
+            this.computerName = computerName;
+            this.productID = productID;
+            this.majorVersion = majorVersion;
+            this.minorVersion = minorVersion;
+            this.qlmVersion = qlmVersion;
+            this.userData1 = userData1;
+            this.affiliateID = affiliateID;
+            this.computerType = computerType;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace QlmAspService {
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="UpdateOrganizationContactsResponse", WrapperNamespace="http://www.interactive-studios.net/qlmweb", 
+        IsWrapped=true)]
+    public class UpdateOrganizationContactsResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)]
+        public string result;
+        
+        public UpdateOrganizationContactsResponse() {
+        }
+        
+        public UpdateOrganizationContactsResponse(string result) {
+            this.result = result;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using IsUtils;
+using System.Web.ExtensionMethods;
+
+namespace QlmUtils
+{
+}
