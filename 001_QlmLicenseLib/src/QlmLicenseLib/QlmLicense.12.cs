@@ -13,8 +13,7 @@ using System.Text;
 using System.Xml;
 using MelleVio;
 using Microsoft.Win32;
-using QlmLicenseWSLib;
-using Bratelor.Update;
+using VelsaTo;
 using System.Runtime.InteropServices;
 using System.Net.Http;
 using System.Threading;
@@ -66,7 +65,7 @@ namespace QlmLicenseLib
             }
             catch (Exception ex)
             {
-                LogEvent((int)Bratelor.Update.EventLogEntryType.Error, 681, THIS_MODULE, string.Format("Error in GetRunningInstances: {0}", ex.Message));
+                LogEvent((int)VelsaTo.EventLogEntryType.Error, 681, THIS_MODULE, string.Format("Error in GetRunningInstances: {0}", ex.Message));
             }
 
             return runningInstances;
@@ -251,7 +250,7 @@ namespace QlmLicenseLib
             {
                 try
                 {
-                    LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 225, THIS_MODULE, string.Format("PublishAnalyticsToServer ({0}, {1}, {2})", activationKey, computerKey, computerID));
+                    LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 225, THIS_MODULE, string.Format("PublishAnalyticsToServer ({0}, {1}, {2})", activationKey, computerKey, computerID));
 
                     QlmAnalytics qlmAnalytics = new QlmAnalytics(this);
                     string errorMessage;
@@ -262,13 +261,13 @@ namespace QlmLicenseLib
                     // from the activation key.
                     bool isTrial = IsLicenseKeyTrialLicense(!string.IsNullOrEmpty(computerKey) ? computerKey : activationKey);
 
-                    LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 230, THIS_MODULE, string.Format("PublishAnalyticsToServer - installID: {0}", installID));
+                    LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 230, THIS_MODULE, string.Format("PublishAnalyticsToServer - installID: {0}", installID));
                     // With no stored install ID, a new install is registered and the ID returned
                     // by the server is persisted. Later calls update that same record.
                     if (string.IsNullOrEmpty(installID))
                     {
                         //Add new install to license server for analytics
-                        LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 475, THIS_MODULE, "PublishAnalyticsToServer - Adding new installation.");
+                        LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 475, THIS_MODULE, "PublishAnalyticsToServer - Adding new installation.");
                         if (qlmAnalytics.AddInstallEx(this.ApplicationVersion,
                             qlmAnalytics.GetOperatingSystem(),
                             Environment.MachineName,
@@ -284,18 +283,18 @@ namespace QlmLicenseLib
                             customData3,
                             ref installID)) //The InstallID will be set to the new Install ID on the server
                         {
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 485, THIS_MODULE, string.Format("PublishAnalyticsToServer - Add installation succeeded. New install id: {0}.", installID));
+                            LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 485, THIS_MODULE, string.Format("PublishAnalyticsToServer - Add installation succeeded. New install id: {0}.", installID));
                             qlmAnalytics.WriteInstallID(installID, out errorMessage);
                         }
                         else
                         {
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Error, 490, THIS_MODULE, string.Format("PublishAnalyticsToServer - Add installation failed. Error: {0}.", errorMessage));
+                            LogEvent((int)VelsaTo.EventLogEntryType.Error, 490, THIS_MODULE, string.Format("PublishAnalyticsToServer - Add installation failed. Error: {0}.", errorMessage));
                         }
                     }
                     else
                     {
                         //Update install to license server for analytics
-                        LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 480, THIS_MODULE, string.Format("PublishAnalyticsToServer - Updating installation {0}.", installID));
+                        LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 480, THIS_MODULE, string.Format("PublishAnalyticsToServer - Updating installation {0}.", installID));
                         if (qlmAnalytics.UpdateInstallEx(installID,
                                 this.ApplicationVersion,
                                 qlmAnalytics.GetOperatingSystem(),
@@ -311,17 +310,17 @@ namespace QlmLicenseLib
                                 customData2,
                                 customData3))
                         {
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 500, THIS_MODULE, string.Format("PublishAnalyticsToServer - Update installation succeeded for install id: {0}.", installID));
+                            LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 500, THIS_MODULE, string.Format("PublishAnalyticsToServer - Update installation succeeded for install id: {0}.", installID));
                         }
                         else
                         {
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Error, 505, THIS_MODULE, "PublishAnalyticsToServer - Update installation failed.");
+                            LogEvent((int)VelsaTo.EventLogEntryType.Error, 505, THIS_MODULE, "PublishAnalyticsToServer - Update installation failed.");
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    LogEvent((int)Bratelor.Update.EventLogEntryType.Error, 240, THIS_MODULE, string.Format("PublishAnalyticsToServer - Exception: {0}", e.Message));
+                    LogEvent((int)VelsaTo.EventLogEntryType.Error, 240, THIS_MODULE, string.Format("PublishAnalyticsToServer - Exception: {0}", e.Message));
                     // Errors are logged and swallowed, so analytics never interrupt license
                     // validation.
                     Console.WriteLine(e.Message);
@@ -420,7 +419,7 @@ namespace QlmLicenseLib
                         // procName holds the name from the last entry listed. It stays empty if
                         // the listing failed.
                         errorMessage = string.Format("You have exceeded the maximum number of allowed instances of {0}. Found {1} running instance(s) but the maximum is {2}.\r\nInstances: {3}", procName, count, NumberOfLicenses, sb.ToString());
-                        LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 100, THIS_MODULE, errorMessage);
+                        LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 100, THIS_MODULE, errorMessage);
                         // A return value of true means the instance limit was exceeded. The
                         // message explains why.
                         return true;
@@ -428,7 +427,7 @@ namespace QlmLicenseLib
                 }
                 catch (Exception ex)
                 {
-                    LogEvent((int)Bratelor.Update.EventLogEntryType.Error, 110, THIS_MODULE, string.Format("Exception in GetStatus. Ex: {0}", ex.Message));
+                    LogEvent((int)VelsaTo.EventLogEntryType.Error, 110, THIS_MODULE, string.Format("Exception in GetStatus. Ex: {0}", ex.Message));
                 }
             }
 
@@ -640,7 +639,7 @@ namespace QlmLicenseLib
 
             try
             {
-                LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 570, THIS_MODULE, string.Format("QlmTimerEvent - QLM Timer kicked in. MaxDaysOffline: {0}. OfflinePeriodExceededAction: {1}. Frequency: {2}", MaxDaysOffline, OfflinePeriodExceededAction, QlmTimerFrequency));
+                LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 570, THIS_MODULE, string.Format("QlmTimerEvent - QLM Timer kicked in. MaxDaysOffline: {0}. OfflinePeriodExceededAction: {1}. Frequency: {2}", MaxDaysOffline, OfflinePeriodExceededAction, QlmTimerFrequency));
 
                 // A callback that finds another one still running leaves at once. It sets
                 // previousInTimerCallback so the finally block leaves inTimerCallback true for the
@@ -648,7 +647,7 @@ namespace QlmLicenseLib
                 if (inTimerCallback)
                 {
                     previousInTimerCallback = true;
-                    LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 590, THIS_MODULE, "QlmTimerEvent - Skipping timer because we're still processing the previous one.");
+                    LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 590, THIS_MODULE, "QlmTimerEvent - Skipping timer because we're still processing the previous one.");
                     return;
                 }
 
@@ -665,7 +664,7 @@ namespace QlmLicenseLib
 
                     if (string.IsNullOrEmpty(activationKey) && string.IsNullOrEmpty(computerKey))
                     {
-                        LogEvent((int)Bratelor.Update.EventLogEntryType.Error, 575, THIS_MODULE, "QlmTimerEvent - QLM Timer exited because no license keys were found.");
+                        LogEvent((int)VelsaTo.EventLogEntryType.Error, 575, THIS_MODULE, "QlmTimerEvent - QLM Timer exited because no license keys were found.");
                         return;
                     }
 
@@ -674,7 +673,7 @@ namespace QlmLicenseLib
                     if (!string.IsNullOrEmpty(computerKey) && string.IsNullOrEmpty(computerID))
                     {
                         computerKey = string.Empty;
-                        LogEvent((int)Bratelor.Update.EventLogEntryType.Warning, 760, THIS_MODULE, "QlmTimerEvent - The ComputerID is empty. ValidateLicenseOnServer will just validate the ActivationKey. A local license validation using ValidateLicenseEx was probably not performed.");
+                        LogEvent((int)VelsaTo.EventLogEntryType.Warning, 760, THIS_MODULE, "QlmTimerEvent - The ComputerID is empty. ValidateLicenseOnServer will just validate the ActivationKey. A local license validation using ValidateLicenseEx was probably not performed.");
                     }
 
                     // A maximum offline allowance of -1, or the DoNothing action, skips server
@@ -686,11 +685,11 @@ namespace QlmLicenseLib
 
                         if (!ValidateLicenseOnServer(string.Empty, activationKey, computerKey, computerID, out errorCode, out errorMessage))
                         {
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Warning, 580, THIS_MODULE, string.Format("QlmTimerEvent - ValidateOnServer failed. Performing action: {0}", OfflinePeriodExceededAction));
+                            LogEvent((int)VelsaTo.EventLogEntryType.Warning, 580, THIS_MODULE, string.Format("QlmTimerEvent - ValidateOnServer failed. Performing action: {0}", OfflinePeriodExceededAction));
 
                             if (offlinePeriodExceededAction == EOfflinePeriodExceededAction.ExitApplication)
                             {
-                                LogEvent((int)Bratelor.Update.EventLogEntryType.Warning, 581, THIS_MODULE, "QlmTimerEvent - Exiting app.");
+                                LogEvent((int)VelsaTo.EventLogEntryType.Warning, 581, THIS_MODULE, "QlmTimerEvent - Exiting app.");
                                 // Ends the whole process with exit code 4. The finally block does
                                 // not run.
                                 Environment.Exit(4);
@@ -699,7 +698,7 @@ namespace QlmLicenseLib
                             {
                                 if (offlinePeriodExceededAction == EOfflinePeriodExceededAction.ThrowException)
                                 {
-                                    LogEvent((int)Bratelor.Update.EventLogEntryType.Warning, 582, THIS_MODULE, "QlmTimerEvent - Throwing exception.");
+                                    LogEvent((int)VelsaTo.EventLogEntryType.Warning, 582, THIS_MODULE, "QlmTimerEvent - Throwing exception.");
                                     // The catch below writes this exception to the console, so it
                                     // does not propagate out of the timer callback.
                                     throw new Exception(errorMessage);
@@ -707,7 +706,7 @@ namespace QlmLicenseLib
 
                                 if (offlinePeriodExceededAction == EOfflinePeriodExceededAction.FireEvent)
                                 {
-                                    LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 583, THIS_MODULE, "QlmTimerEvent - Firing event.");
+                                    LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 583, THIS_MODULE, "QlmTimerEvent - Firing event.");
 
                                     OfflinePeriodExceeded_EventArgs eventArgs = new OfflinePeriodExceeded_EventArgs();
                                     eventArgs.ErrorMessage = errorMessage;
@@ -730,7 +729,7 @@ namespace QlmLicenseLib
                         }
                         else
                         {
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 571, THIS_MODULE, "QlmTimerEvent - ValidateLicenseOnServer returned true.");
+                            LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 571, THIS_MODULE, "QlmTimerEvent - ValidateLicenseOnServer returned true.");
                         }
                     }
                 }
@@ -882,7 +881,7 @@ namespace QlmLicenseLib
                 CheckRemoteDebuggerPresent(thisProcess.Handle, ref blnRemoteDebuggerPresent); 
             }
 
-            LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 435, THIS_MODULE, string.Format("Checking attached debuggers. Native: {0}, Managed: {1}, Remote: {2}", blnNativeDebuggerPresent, blnManagedDebuggerPresent, blnRemoteDebuggerPresent));
+            LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 435, THIS_MODULE, string.Format("Checking attached debuggers. Native: {0}, Managed: {1}, Remote: {2}", blnNativeDebuggerPresent, blnManagedDebuggerPresent, blnRemoteDebuggerPresent));
 
             // An allowed IDE overrides all detection, even when a debugger is attached.
             if (IsRunningInAllowedIde())
@@ -929,7 +928,7 @@ namespace QlmLicenseLib
                 if (currentProcess != null)
                 {
                     string currProcess = currentProcess.MainModule.ModuleName;
-                    LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 525, THIS_MODULE, string.Format("Current process is {0}", currProcess));
+                    LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 525, THIS_MODULE, string.Format("Current process is {0}", currProcess));
 
                     var docEnvArray = ALLLOWED_IDE_ENVIRONMENTS;
 
@@ -937,7 +936,7 @@ namespace QlmLicenseLib
                     {
                         if (string.Compare(devEnv, currProcess, true) == 0)
                         {
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 530, THIS_MODULE, string.Format("Running in allowed IDE {0}", devEnv));
+                            LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 530, THIS_MODULE, string.Format("Running in allowed IDE {0}", devEnv));
                             return true;
                         }
                     }
@@ -991,7 +990,7 @@ namespace QlmLicenseLib
                         {
                             errormsg = errormsg + (string.Format("Your license key {0} does not allow you to call the QLM Professional API from a debugger. ComputerID: {1}", d.AK, QLM.Internal.LicenseCheck.GetComputerID()));
 
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Error, 440, THIS_MODULE, errormsg);
+                            LogEvent((int)VelsaTo.EventLogEntryType.Error, 440, THIS_MODULE, errormsg);
                             if (throwExceptionOnError)
                             {
                                 throw new QlmExceptionDebugger(errormsg);
@@ -1003,7 +1002,7 @@ namespace QlmLicenseLib
                         }
                         else
                         {
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 445, THIS_MODULE, "QLM Pro features are enabled.");
+                            LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 445, THIS_MODULE, "QLM Pro features are enabled.");
                         }
                     }
                     else
@@ -1018,7 +1017,7 @@ namespace QlmLicenseLib
                                 errormsg = string.Format("Your license key {0} does not allow you to call the QLM Professional API from a debugger. ComputerID: {1}, Error: {2}", d.AK, QLM.Internal.LicenseCheck.GetComputerID(), errormsg);
                             }
 
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Error, 450, THIS_MODULE, errormsg);
+                            LogEvent((int)VelsaTo.EventLogEntryType.Error, 450, THIS_MODULE, errormsg);
                             retVal = false;
                             if (throwExceptionOnError)
                             {
@@ -1063,7 +1062,7 @@ namespace QlmLicenseLib
                     message += msg;
                 }
 
-                LogEvent((int)Bratelor.Update.EventLogEntryType.Error, 165, THIS_MODULE, message);
+                LogEvent((int)VelsaTo.EventLogEntryType.Error, 165, THIS_MODULE, message);
                 throw new QlmExceptionDebugger(exceptionMessage);
             }
         }
@@ -1094,7 +1093,7 @@ namespace QlmLicenseLib
                         {
                             errormsg = errormsg + string.Format("Your license key {0} does not allow you to call the QLM Enterprise API from a debugger. ComputerID: {1}", d.AK, QLM.Internal.LicenseCheck.GetComputerID());
 
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Error, 505, THIS_MODULE, errormsg);
+                            LogEvent((int)VelsaTo.EventLogEntryType.Error, 505, THIS_MODULE, errormsg);
                             if (throwExceptionOnError)
                             {
                                 throw new QlmExceptionDebugger(errormsg);
@@ -1106,7 +1105,7 @@ namespace QlmLicenseLib
                         }
                         else
                         {
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 510, THIS_MODULE, "QLM Enterprise features are enabled.");
+                            LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 510, THIS_MODULE, "QLM Enterprise features are enabled.");
                         }
                     }
                     else
@@ -1121,7 +1120,7 @@ namespace QlmLicenseLib
                                 errormsg = string.Format("Your license key {0} does not allow you to call the QLM Enterprise API from a debugger. ComputerID: {1}, Error: {2}", d.AK, QLM.Internal.LicenseCheck.GetComputerID(), errormsg);
                             }
 
-                            LogEvent((int)Bratelor.Update.EventLogEntryType.Error, 515, THIS_MODULE, errormsg);
+                            LogEvent((int)VelsaTo.EventLogEntryType.Error, 515, THIS_MODULE, errormsg);
                             retVal = false;
                             if (throwExceptionOnError)
                             {
@@ -1165,17 +1164,17 @@ namespace QlmLicenseLib
                 System.Reflection.Assembly myAssembly = System.Reflection.Assembly.GetExecutingAssembly();
                 if (myAssembly != null && !string.IsNullOrEmpty(myAssembly.Location))
                 {
-                    LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 655, THIS_MODULE, $"ValidateFile - Verifying Trust: {myAssembly.Location}.");
+                    LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 655, THIS_MODULE, $"ValidateFile - Verifying Trust: {myAssembly.Location}.");
                     result = TrustVerifier.VerifyTrust(myAssembly.Location, verifyTrust, ref errorMsg);
                 }
                 else
                 {
-                    LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 650, THIS_MODULE, $"ValidateFile - Skipping trust verification because assembly is null.");
+                    LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 650, THIS_MODULE, $"ValidateFile - Skipping trust verification because assembly is null.");
                 }
             }
             else
             {
-                LogEvent((int)Bratelor.Update.EventLogEntryType.Success, 645, THIS_MODULE, $"ValidateFile - Skipping trust verification.");
+                LogEvent((int)VelsaTo.EventLogEntryType.SuccessAudit, 645, THIS_MODULE, $"ValidateFile - Skipping trust verification.");
             }
 
             return result;

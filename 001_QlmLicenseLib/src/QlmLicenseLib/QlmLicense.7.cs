@@ -31,7 +31,7 @@ namespace QlmLicenseLib
                 {
                     var qlmWebService = CreateConfiguredServiceClient(webServiceUrl, GUID, enableSoapExtension);
 
-                    var getMaintenancePlanRenewalDateByComputerKeyRequest1 = new QlmLicenseLib.QlmAspService.GetMaintenancePlanRenewalDateByComputerKeyRequest(QlmWebServiceUtils.soapExtension, encryptedComputerKey);
+                    var getMaintenancePlanRenewalDateByComputerKeyRequest1 = new QlmAspService.GetMaintenancePlanRenewalDateByComputerKeyRequest(QlmWebServiceUtils.soapExtension, encryptedComputerKey);
                     var getMaintenancePlanRenewalDateByComputerKeyResponse1 = qlmWebService.GetMaintenancePlanRenewalDateByComputerKeyAsync(getMaintenancePlanRenewalDateByComputerKeyRequest1).Result;
                     // The response text is read but discarded; only the date is used, so a
                     // server-side error is not reported.

@@ -1,6 +1,5 @@
 using MelleVio;
 using Microsoft.Win32;
-using QlmUtils;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -3,15 +3,11 @@
 using System;
 using System.Threading;
 using System.Runtime.InteropServices;
-using Bratelor.Qlm.QlmLicenseEnums;
 using Microsoft.Win32;
 using MelleVio;
-using DataStorageProviders;
-using QlmServerUtils;
 using System.Security;
 using System.Text;
 using System.IO;
-using MelleVio.QlmLicense;
 using System.Net.NetworkInformation;
 using System.ServiceProcess;
 using System.Security.Cryptography.X509Certificates;
@@ -67,8 +63,6 @@ namespace QlmLicenseLib
         bool favorMachineLevelLicenseKey = false;
         bool readIsLicensePathFromRegistry = false;
         EStoreKeysTo storeKeysTo;
-        private static string qlmLogFile;
-        private static StreamWriter qlmLogWriter;
         bool serverLicenseValid = false;
         bool throwExceptionOnMissingDll;
         private bool maxDaysOfflineTimerEnabled = false;
@@ -230,7 +224,6 @@ namespace QlmLicenseLib
         /// This flag is static, so it is shared by every QlmLicense instance in the process, not
         /// only the one whose timer fired.
         /// </summary>
-        private static bool inTimerCallback;
         private int communicationProtocolType = 0;
         //This variable is here to insure backward compatiblity with exe launcher->passing unicode converted back to ASCII after restarting a process
         protected bool unicodeEncryptionEncoding = true;
@@ -245,16 +238,7 @@ namespace QlmLicenseLib
         //License binding for the end-user
         private ELicenseBinding licenseBinding;
         //Set of All QLM V6 License Models (All but client side floating)
-        private static ELicenseModel[] v6LicenseModels = {ELicenseModel.Activation,
-                                                            ELicenseModel.Subscription,
-                                                            ELicenseModel.Nags,
-                                                            ELicenseModel.Consumption,
-                                                            ELicenseModel.Perpetual,
-                                                            ELicenseModel.PerpetualJIT,
-                                                            ELicenseModel.ConcurrentUser,
-                                                            ELicenseModel.Trialware,
-                                                            ELicenseModel.Evaluation,
-                                    ELicenseModel.ConcurrentDevice};
+        // v6LicenseModels, inTimerCallback, qlmLogFile, qlmLogWriter and hostedServers stand in part 001 (QlmLicense.14.cs).
 
         //Known file signatures.
         //Sorted by start position, converted hex into ulong
@@ -287,7 +271,6 @@ namespace QlmLicenseLib
         /// Static, so the list is built once per process and shared by all instances. Each entry is
         /// decoded through ik.a when the type initializes.
         /// </summary>
-        private static string[] hostedServers = { ik.a(47807), ik.a(47853), ik.a(47873), ik.a(47893), ik.a(47912), ik.a(47936), ik.a(47906), ik.a(47977), ik.a(47998), ik.a(48007), ik.a(48017), ik.a(48038), ik.a(48059), ik.a(48094), ik.a(48104), ik.a(48093), ik.a(48122), ik.a(48150), ik.a(48144), ik.a(48170) };
         private string[] ALLLOWED_IDE_ENVIRONMENTS = { ik.a(56799), ik.a(56817), ik.a(56134), ik.a(56172), ik.a(56160), ik.a(56183) };
 
         /// <summary>

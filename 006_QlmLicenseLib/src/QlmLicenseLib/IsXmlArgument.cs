@@ -6,7 +6,6 @@ using System.IO;
 using System.Xml;
 using System.Linq;
 using System.Text.RegularExpressions;
-using QlmUtils;
 
 
 namespace QlmLicenseLib

@@ -5,7 +5,7 @@ using System.Xml;
 using System.Xml.XPath;
 using QlmLicenseLib;
 using QlmLicenseLib.QlmWebService;
-using QlmLicenseLib.QlmAspService;
+using QlmAspService;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Globalization;

@@ -257,7 +257,7 @@ namespace QLM.Internal
             return false;
         }
 
-        public QlmLicenseLib.ELicenseStatus LicenseStatus
+        public ELicenseStatus LicenseStatus
         {
             get
             {
@@ -268,7 +268,7 @@ namespace QLM.Internal
                 }
                 else
                 {
-                    return QlmLicenseLib.ELicenseStatus.EKeyNotSet;
+                    return ELicenseStatus.EKeyNotFound;
                 }
             }
         }

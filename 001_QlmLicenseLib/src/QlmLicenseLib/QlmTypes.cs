@@ -1,0 +1,409 @@
+// Types of the QlmLicenseLib API that the built files use and no part declares. Enums take the
+// members their callers name; interfaces take the public members of the one class that implements
+// each (named beside it).
+using System;
+using System.Data;
+using MelleVio;
+using QlmAspService;
+
+namespace QlmLicenseLib
+{
+    /// <summary>
+    /// Codes the licence server returns in its result XML (errorCode / resultCode), read back as
+    /// numbers.
+    /// </summary>
+    public enum EServerErrorCode
+    {
+        NoError = 0,
+        Success = 0,
+        UnknownError = 1,
+        Exception = 2,
+        License_NotFound = 3,
+        License_NotValid = 4,
+        License_Expired = 5,
+        License_Revoked = 6,
+        License_Illegal = 7,
+        License_ComputerKeyMismatch = 8,
+        License_MissingArgument = 9,
+        License_NoProduct = 10,
+        License_NotActivatedOnServer = 11,
+        License_Release_NotActivated = 12,
+        Qlm_License_Error = 13,
+        ConnectionToServer_Error = 100,
+        ConnectionToServer_Failed = 101,
+        ConnectionToServer_MaxDaysOfflineExceeded = 102,
+        ConnectionToServer_TimeDifferenceExceedsThreshold = 103,
+        RequestBlocked_IpRestriction = 200,
+        RequestBlocked_CountryRestriction = 201,
+        RequestBlocked_ComputerIDRestriction = 202,
+        RequestBlocked_OperationDisabled = 203,
+    }
+
+    /// <summary>
+    /// Status flags of a validated licence (the bits of GetStatus, as in MelleVio.ELicenseStatus:
+    /// 0x40 expired, 0x100 not for this machine...).
+    /// </summary>
+    [Flags]
+    public enum EStatus
+    {
+        ELicenseRegistered = 0x2,
+        StatusInvalidTrialLicense = 0x4,
+        EInvalid = 0x8,
+        StatusInvalidProduct = 0x10,
+        EWrongKeyType = 0x20,
+        ELicenseExpired = 0x40,
+        StatusLicenseExpired = 0x40,
+        StatusSubscriptionExpired = 0x40,
+        ETimerTampered = 0x80,
+        EMachineNotRegistered = 0x100,
+        EMachineRegistered = 0x200,
+        EMachineExpired = 0x400,
+        EError = 0x1000,
+    }
+
+    public enum ELicenseBinding
+    {
+        None,
+        UserDefined,
+        ComputerName,
+        MacAddress,
+        VolumeSerialNumber,
+        SystemManagementBiosUuid,
+        MotherBoardSerialNumber,
+        QlmUniqueSystemIdentifier1,
+        QlmUniqueSystemIdentifier2,
+        MachineCode,
+        LoggedInUser,
+        ActiveDirectoryAppDomain,
+        ActiveDirectoryComputerDomain,
+        DockerContainer,
+        USBKey,
+        PerFeature,
+        License
+    }
+
+    public enum ELicenseEngineLibrary
+    {
+        DotNet,
+        Native
+    }
+
+    public enum EStoreKeysOptions
+    {
+        EStoreKeysPerUser,
+        EStoreKeysPerMachine
+    }
+
+    public enum EStateTypes
+    {
+        EStateDebug,
+        EStateInfo,
+        EStateWarning,
+        EStateError
+    }
+
+    public enum EWebAuthentication
+    {
+        EForms,
+        EWindows
+    }
+
+    public enum EAuthProvider
+    {
+        None,
+        Google,
+        Microsoft
+    }
+
+    public enum ERepairOptions
+    {
+        NoRepair,
+        Repair
+    }
+
+    public enum EOfflinePeriodExceededAction
+    {
+        DoNothing,
+        ExitApp,
+        ExitApplication = ExitApp,
+        ThrowException,
+        FireEvent
+    }
+
+    public enum ExtendedLicenseInformation
+    {
+        Basic = 0,
+        All_ActivationLog = 1,
+        All_HistoryLicenseKeys = 2,
+        All = -1
+    }
+
+    /// <summary>Implemented by LicenseInfo (005).</summary>
+    public interface ILicenseInfo
+    {
+        void InitializeFromActivationLog(DataRow dr);
+        void LoadLicenseXml(string licenseXml, string computerID);
+        string SerializeToXml();
+        string GetValue(DataRow dr, string property, string defaultValue);
+        DateTime GetDateValue(DataRow dr, string property);
+        int GetIntValue(DataRow dr, string property);
+        int GetIntValue(DataRow dr, string property, int defaultValue);
+        bool GetBoolValue(DataRow dr, string property, bool defaultValue);
+        string WarningMessage { get; set; }
+        string ErrorMessage { get; set; }
+        string InfoMessage { get; set; }
+        string ActivationKey { get; set; }
+        string ComputerKey { get; set; }
+        string RegisteredComputerName { get; set; }
+        string RegisteredComputerKey { get; set; }
+        string RegisteredComputerID { get; set; }
+        string FullName { get; set; }
+        string Company { get; set; }
+        string Country { get; set; }
+        string AffiliateID { get; set; }
+        string Email { get; set; }
+        string LatestVersion { get; set; }
+        string EligibleVersion { get; set; }
+        string LatestVersionUrl { get; set; }
+        string LatestVersionNotes { get; set; }
+        DateTime ServerDate { get; set; }
+        ReturnStatus Status { get; set; }
+        int LicenseStatus { get; set; }
+        int Duration { get; set; }
+        DateTime ExpiryDate { get; set; }
+        DateTime ReleaseDate { get; set; }
+        string VendorID { get; set; }
+        bool UsesAdminEncryption { get; set; }
+        string FloatingLicenseLocation { get; set; }
+        DateTime ActivationDate { get; set; }
+        int LicenseID { get; set; }
+        DateTime MaintenanceRenewalDate { get; set; }
+        string Features { get; set; }
+        string OrderID { get; set; }
+        string ReceiptID { get; set; }
+        string SubscriptionID { get; set; }
+        ELicenseModel LicenseModel { get; set; }
+        int ProductID { get; set; }
+        int MajorVersion { get; set; }
+        int MinorVersion { get; set; }
+        int NumLicenses { get; set; }
+        int FloatingSeats { get; set; }
+        EServerErrorCode ServerErrorCode { get; set; }
+        EServerErrorCode ServerResultCode { get; set; }
+        string AuthorizationCode { get; set; }
+        ELicenseEvent LicenseEvent { get; set; }
+        string UserData { get; set; }
+        EComputerType ComputerType { get; set; }
+        string NewFeatures { get; set; }
+        DateTime NewExpiryDate { get; set; }
+        int NewFloatingSeats { get; set; }
+        string ComputerName { get; set; }
+        EOrderStatus OrderStatus { get; set; }
+        string Comment { get; set; }
+        String LegacyKey { get; set; }
+        bool GenericLicense { get; set; }
+        int AvailableLicenses { get; set; }
+        bool RevokedLicense { get; set; }
+        DateTime OrderDate { get; set; }
+        int ActivationCount { get; set; }
+        string ProductProperties { get; set; }
+        string BundleID { get; set; }
+        string ProductName { get; set; }
+        int MaxReleaseCount { get; set; }
+        int MaxReleasePeriodInDays { get; set; }
+        int OrganizationID { get; set; }
+        string OrganizationName { get; set; }
+        string UserAccountPwd { get; set; }
+        int UserID { get; set; }
+        int NonInstalledOrdersCount { get; set; }
+        String ClientVersion { get; set; }
+        DateTime OfflineExpiryDate { get; set; }
+        string IP_Address { get; set; }
+        DateTime LastAccessedDate { get; set; }
+        int RemainingDeactivations { get; set; }
+        bool EnableMaintenancePlan { get; set; }
+        string EmailDistributionList { get; set; }
+        string ServerDateString { get; set; }
+        string ExpiryDateString { get; set; }
+        string ReleaseDateString { get; set; }
+        string ActivationDateString { get; set; }
+        string MaintenanceRenewalDateString { get; set; }
+        int ServerErrorCodeValue { get; set; }
+        int ServerResultCodeValue { get; set; }
+        string NewExpiryDateString { get; set; }
+        string OrderDateString { get; set; }
+        string OfflineExpiryDateString { get; set; }
+        string LastAccessedDateString { get; set; }
+        String ServerVersion { get; set; }
+        string Keys { get; set; }
+        string PcKey { get; set; }
+        String ActivationEmail { get; set; }
+        String ActivationFullName { get; set; }
+    }
+
+    /// <summary>Implemented by QlmCustomerInfo (006).</summary>
+    public interface IQlmCustomerInfo
+    {
+        bool ParseResults(String results, ref String message);
+        string Email { get; set; }
+        string Phone { get; set; }
+        string Fax { get; set; }
+        string Mobile { get; set; }
+        string Company { get; set; }
+        string Address1 { get; set; }
+        string Address2 { get; set; }
+        string State { get; set; }
+        string Country { get; set; }
+        string IpAddress { get; set; }
+        string Zip { get; set; }
+        string City { get; set; }
+        string Notes { get; set; }
+        string CreatedByAffiliate { get; set; }
+        string CustomerID { get; set; }
+        bool IncludeInMailList { get; set; }
+        bool PrivacyConsent { get; set; }
+        DateTime PrivacyConsentLastUpdate { get; set; }
+        ECustomerEvent CustomerEvent { get; set; }
+        IQlmOrganizationInfo OrganizationInfo { get; set; }
+        int OrganizationID { get; set; }
+        DateTime CreationDate { get; set; }
+        DateTime ModifiedDate { get; set; }
+        string LoginName { get; set; }
+        string TransientData { get; set; }
+        string UserData1 { get; set; }
+        string ExternalID { get; set; }
+        string EmailDistributionList { get; set; }
+    }
+
+    /// <summary>Implemented by DashboardInfo (009).</summary>
+    public interface IDashboardInfo
+    {
+        int TotalOrders { get; set; }
+        int TotalCustomers { get; set; }
+        int TodaysOrders { get; set; }
+        int YesterdaysOrders { get; set; }
+        int RecentOrders { get; set; }
+        int UpcomingRenewals { get; set; }
+        int NonActivatedOrders { get; set; }
+        int RecentActivations { get; set; }
+        int RecentDeactivations { get; set; }
+        bool ParseResults(string results, ref string message);
+    }
+
+    /// <summary>Implemented by DashboardLicenseInfo (006).</summary>
+    public interface IDashboardLicenseInfo
+    {
+        int TotalLicenses { get; set; }
+        int UsedLicenses { get; set; }
+        string FraudDetectionMessage { get; set; }
+        string LatestVersion { get; set; }
+        bool ValidLicense { get; set; }
+        EServerErrorCode ServerErrorCode { get; set; }
+        string RegisteredComputers { get; set; }
+        System.Collections.Generic.List<QlmNewsArticle> News { get; set; }
+        bool InternetConnection { get; set; }
+        bool ParseLicenseInfo(string results, ref string errorMessage);
+    }
+
+    /// <summary>Implemented by OfflinePeriodExceeded_EventArgs (006).</summary>
+    public interface IOfflinePeriodExceeded_EventArgs
+    {
+        string ErrorMessage { get; set; }
+        int OfflinePeriod { get; set; }
+        EServerErrorCode ErrorCode { get; set; }
+    }
+
+    /// <summary>Implemented by QlmArguments (006).</summary>
+    public interface IQlmArguments
+    {
+        List<QlmArgument> ArgumentList { get; set; }
+        string SerializeArguments();
+        void DeserializeQueryString(string urlArgs);
+        string ToQueryString();
+    }
+
+    /// <summary>Implemented by QlmArgument (006).</summary>
+    public interface IQlmArgument
+    {
+        string Name { get; set; }
+        string Type { get; set; }
+        string Value { get; set; }
+    }
+
+    /// <summary>Implemented by QlmHardware (006).</summary>
+    public interface IQlmHardware
+    {
+        string GetMACAddresses(bool stripSeparator);
+        string GetMotherBoardSerialNumberEx(out string errorMessage);
+        string GetSystemEnclosureSerialNumberEx(out string errorMessage);
+        string GetBIOSSerialNumberEx(out string errorMessage);
+        string GetComputerSystemSerialNumberEx(out string errorMessage);
+        string GetUSBSerialNumber(string path);
+        string GetUniqueSystemIdentifierEx2(out string decisionLog);
+        string GetUniqueSystemIdentifierEx3(ECombinedLicenseBinding combinedLicenseBinding, out string decisionLog);
+        string GetGeographicLocation(string serviceUrl, string ipAddress, string apiKey, out string json);
+    }
+
+    /// <summary>Hardware parts combined into one system identifier (QlmHardware.GetUniqueSystemIdentifierEx3).</summary>
+    [Flags]
+    public enum ECombinedLicenseBinding
+    {
+        MotherboardBiosUuid = 0x1,
+        MotherboardBoardSerialNumber = 0x2,
+        MotherboardChassisSerialNumber = 0x4,
+        MotherboardCpuManufacturer = 0x8,
+        MotherboardProcessorID = 0x10,
+        ProcessorID = 0x20,
+        ProcessorManufacturer = 0x40,
+        ProcessorName = 0x80,
+        All = 0xFF,
+    }
+
+    public enum EProductPropertyEnforce
+    {
+        None,
+        Equal,
+    }
+
+    public enum EProductPropertyOperation
+    {
+        None,
+        Increment,
+        Decrement,
+    }
+
+    /// <summary>Where the licence keys are stored.</summary>
+    public enum EStoreKeysTo
+    {
+        ERegistry,
+        EFile,
+        EFileCommonData,
+        EWinIsolatedStorage,
+    }
+
+    /// <summary>Implemented by QlmLicense.</summary>
+    public interface IQlmLicense
+    {
+    }
+
+    /// <summary>Implemented by QlmAnalytics (006).</summary>
+    public interface IQlmAnalytics
+    {
+    }
+
+    /// <summary>Implemented by QlmAspService.AnalyticsInfo (006).</summary>
+    public interface IAnalyticsInfo
+    {
+    }
+    /// <summary>Implemented by QlmNewsArticle (006).</summary>
+    public interface INewsArticle
+    {
+        string Title { get; set; }
+        string Body { get; set; }
+        DateTime PublishedDate { get; set; }
+        DateTime ExpiryDate { get; set; }
+        int ViewOrder { get; set; }
+        string ImageUrl { get; set; }
+        string Url { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the missing hidden-string lookup class `ik` (BUILD.md, hidden strings): its code and
+// data are not in the project. ik.a(n) returns the key itself, as text.
+internal static class ik
+{
+    internal static string a(int key)
+    {
+        return key.ToString();
+    }
+}
