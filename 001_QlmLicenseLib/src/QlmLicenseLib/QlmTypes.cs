@@ -141,6 +141,7 @@ namespace QlmLicenseLib
     /// <summary>Implemented by LicenseInfo (005).</summary>
     public interface ILicenseInfo
     {
+        void Initialize(DataRow dr);
         void InitializeFromActivationLog(DataRow dr);
         void LoadLicenseXml(string licenseXml, string computerID);
         string SerializeToXml();
@@ -405,5 +406,17 @@ namespace QlmLicenseLib
         int ViewOrder { get; set; }
         string ImageUrl { get; set; }
         string Url { get; set; }
+    }
+    /// <summary>Outcome of checking a licence against the server's record (LicenseInfo.LicenseStatus).</summary>
+    public enum LicenseStatus
+    {
+        NotSet = -1,
+        OK = 0,
+        Expired = 1,
+        ComputerIDMismatch = 2,
+        ComputerIDBlacklisted = 3,
+        KeyBlacklisted = 4,
+        MaintenanceBlacklisted = 5,
+        RevokedByDistributor = 6,
     }
 }

@@ -1081,5 +1081,41 @@ namespace QlmAspService {
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/DownloadOrganizations", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
         System.Threading.Tasks.Task<DownloadOrganizationsResponse> DownloadOrganizationsAsync(DownloadOrganizationsRequest request);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/UpdateUserInformation", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        System.Threading.Tasks.Task UpdateUserInformationAsync();
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/ValidateLicenseKey", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        System.Threading.Tasks.Task<string> ValidateLicenseKeyAsync(string activationKey, string computerKey, string computerID, string computerName, string qlmVersion, string userData1, string affiliateID, string email);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/ValidateLicenseKeyEx", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        System.Threading.Tasks.Task<string> ValidateLicenseKeyExAsync(string activationKey, string computerKey, string computerID, string computerName, string qlmVersion, string userData1, string affiliateID, string email, int productID, int majorVersion, int minorVersion, bool oaep, bool sign);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/ValidateLicenseKeyEx2", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        System.Threading.Tasks.Task<string> ValidateLicenseKeyEx2Async(string activationKey, string computerKey, string computerID, string computerName, string qlmVersion, string userData1, string aLogUserData1, string affiliateID, string email, int productID, int majorVersion, int minorVersion, bool oaep, bool sign);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/GetLicenseFile", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        System.Threading.Tasks.Task<string> GetLicenseFileAsync(string activationKey, string computerKey, string computerID, int productID, int majorVersion, int minorVersion, bool oaep, bool sign);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/GetActivationLog", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        System.Threading.Tasks.Task<GetActivationLogResponse> GetActivationLogAsync(GetActivationLogRequest request);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/GetActivatedSystems", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        System.Threading.Tasks.Task<GetActivatedSystemsResponse> GetActivatedSystemsAsync(GetActivatedSystemsRequest request);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/GetOrganizations", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        System.Threading.Tasks.Task<GetOrganizationsResponse> GetOrganizationsAsync(GetOrganizationsRequest request);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/DownloadUserAccounts", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        System.Threading.Tasks.Task<DownloadUserAccountsResponse> DownloadUserAccountsAsync(DownloadUserAccountsRequest request);
     }
 }

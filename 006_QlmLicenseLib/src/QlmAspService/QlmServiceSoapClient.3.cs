@@ -62,7 +62,7 @@ namespace QlmAspService {
         public System.Threading.Tasks.Task<QlmAspService.DeleteIllegalComputerResponse> DeleteIllegalComputerAsync(QlmAspService.QlmSoapHeader QlmSoapHeader, string eId) {
             QlmAspService.DeleteIllegalComputerRequest inValue = new QlmAspService.DeleteIllegalComputerRequest();
             inValue.QlmSoapHeader = QlmSoapHeader;
-            inValue.eId = eId;
+            inValue.IllegalComputerId = eId;
             System.Threading.Tasks.Task<QlmAspService.DeleteIllegalComputerResponse> retVal = ((QlmAspService.QlmServiceSoap)(this)).DeleteIllegalComputerAsync(inValue);
             return retVal;
         }
