@@ -1,5 +1,4 @@
 using System.Security.Cryptography;
-using QlmLicenseEncyrption;
 using System.Security;
 
 class LanguageNamePart

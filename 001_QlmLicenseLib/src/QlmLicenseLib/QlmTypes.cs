@@ -245,6 +245,7 @@ namespace QlmLicenseLib
     /// <summary>Implemented by QlmCustomerInfo (006).</summary>
     public interface IQlmCustomerInfo
     {
+        string FullName { get; set; }
         bool ParseResults(String results, ref String message);
         string Email { get; set; }
         string Phone { get; set; }
