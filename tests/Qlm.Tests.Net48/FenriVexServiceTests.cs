@@ -1,0 +1,68 @@
+using System;
+using System.Collections;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using log4net;
+using log4net.Appender;
+using log4net.Config;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using ZenvoTor;
+
+// Part 008: QuickBooks payment events handed to EventHandlerObj, with the stand-in QuickBooks
+// answering from stubs/QuickBooksSdk/sample/company.xml.
+public class FenriVexServiceTests
+{
+    static readonly string Qb = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qb");
+
+    public FenriVexServiceTests()
+    {
+        Environment.SetEnvironmentVariable("QBFC_COMPANY_FILE", Path.Combine(Qb, "company.xml"));
+    }
+
+    // getSalesOrder is the part of inform that reads QuickBooks; the post behind it waits on the
+    // licence check, which stays in force.
+    static object SalesOrder(string txnID)
+    {
+        var get = typeof(EventHandlerObj).GetMethod("getSalesOrder", BindingFlags.NonPublic | BindingFlags.Instance,
+            null, new[] { typeof(string) }, null);
+        return get.Invoke(new EventHandlerObj(), new object[] { txnID });
+    }
+
+    [Fact]
+    public void PaymentBecomesAnOrderWithTheInvoiceLines()
+    {
+        var order = JObject.FromObject(SalesOrder("PAY-1001"));
+
+        var statement = order["lines"].Single();
+        Assert.Equal("INV-2001", (string)statement["Description"]);
+        Assert.Equal("ada@analytical.test", (string)statement["Contact"]["Mobile"]);
+        var lines = statement["Lines"].Select(l => ((string)l["Notes"], (double)l["Total"])).ToArray();
+        Assert.Equal(new[] { ("Pro Licence", 3.0), ("Maintenance Plan", 1.0) }, lines);
+    }
+
+    [Fact]
+    public void PaymentWhoseInvoiceIsMissingMakesNoOrder()
+    {
+        Assert.Null(SalesOrder("PAY-1002"));
+    }
+
+    [Fact]
+    public void WithoutTheEnterpriseLicenceNothingIsPosted()
+    {
+        var settings = (SettingsBase)Type.GetType("QlmFenriVexService.Properties.Settings, QlmFenriVexService")
+            .GetProperty("Instance").GetValue(null);
+        settings["serviceURL"] = "http://127.0.0.1:9/QlmLicenseServerNetCore/api/v1/QlmApi";
+        var memory = new MemoryAppender();
+        BasicConfigurator.Configure(LogManager.GetRepository(typeof(EventHandlerObj).Assembly), memory);
+
+        new EventHandlerObj().inform(File.ReadAllText(Path.Combine(Qb, "payment-1001.xml")));
+
+        var logged = memory.GetEvents().Select(e => e.RenderedMessage).ToList();
+        Assert.Contains("Posting order.", logged);
+        Assert.Contains("The license is not valid.", logged);
+        Assert.DoesNotContain(logged, m => m.StartsWith("POST to server"));
+    }
+}
