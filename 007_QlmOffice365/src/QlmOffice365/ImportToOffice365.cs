@@ -125,7 +125,7 @@ namespace QlmOffice365
                     contacts.value = values;
                     
                     StringContent sContent = new StringContent(JsonConvert.SerializeObject(contacts.value[0]), System.Text.Encoding.GetEncoding("utf-8"), "application/json");
-                    var editContacts = _httpClient.PostAsync("https://graph.microsoft.com/v1.0/me/contacts", sContent).Result;
+                    var editContacts = _httpClient.PostAsync(Properties.Settings.Default.graphUrl + "/v1.0/me/contacts", sContent).Result;
 
 
                     if (editContacts.ReasonPhrase == "Unauthorized")
@@ -167,7 +167,7 @@ namespace QlmOffice365
                 Task.Run(() => GetAccessToken()).ContinueWith((t1) =>
                 {
                     _httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + _authResult.AccessToken);
-                    var getContacts = _httpClient.GetAsync("https://graph.microsoft.com/v1.0/me/contacts?$filter=emailAddresses/any(a:a/address eq '" + Uri.EscapeDataString((email ?? "").Replace("'", "''")) + "')").Result;
+                    var getContacts = _httpClient.GetAsync(Properties.Settings.Default.graphUrl + "/v1.0/me/contacts?$filter=emailAddresses/any(a:a/address eq '" + Uri.EscapeDataString((email ?? "").Replace("'", "''")) + "')").Result;
                     if (getContacts.ReasonPhrase == "Unauthorized")
                     {
                         MessageBox.Show("Unauthorized Access !", "Unauthorized", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -266,7 +266,7 @@ namespace QlmOffice365
                     {
                         StringContent sContent = new StringContent(JsonConvert.SerializeObject(contacts.value[0]), System.Text.Encoding.GetEncoding("utf-8"), "application/json");
 
-                        editContacts = await _httpClient.PatchAsync(new Uri($"https://graph.microsoft.com/v1.0/me/contacts/" + contact.Office365Id), sContent);
+                        editContacts = await _httpClient.SendAsync(new HttpRequestMessage(new HttpMethod("PATCH"), new Uri(Properties.Settings.Default.graphUrl + "/v1.0/me/contacts/" + contact.Office365Id)) { Content = sContent });
                     }
                     while (editContacts.ReasonPhrase == "Unauthorized");
 
@@ -300,7 +300,7 @@ namespace QlmOffice365
                     // Any non-empty value starts the loop. The empty string ends it after the last
                     // page.
                     string getNext = "1";
-                    string query = "https://graph.microsoft.com/v1.0/me/contacts";
+                    string query = Properties.Settings.Default.graphUrl + "/v1.0/me/contacts";
                     Contacts mycontacts = new Contacts();
                     while (getNext != "")
                     {
