@@ -31,6 +31,12 @@ public class FenriVexServiceTests
         return get.Invoke(new EventHandlerObj(), new object[] { txnID });
     }
 
+    static SettingsBase Settings()
+    {
+        return (SettingsBase)Type.GetType("QlmFenriVexService.Properties.Settings, QlmFenriVexService")
+            .GetProperty("Instance").GetValue(null);
+    }
+
     [Fact]
     public void PaymentBecomesAnOrderWithTheInvoiceLines()
     {
@@ -40,7 +46,24 @@ public class FenriVexServiceTests
         Assert.Equal("INV-2001", (string)statement["Description"]);
         Assert.Equal("ada@analytical.test", (string)statement["Contact"]["Mobile"]);
         var lines = statement["Lines"].Select(l => ((string)l["Notes"], (double)l["Total"])).ToArray();
-        Assert.Equal(new[] { ("Pro Licence", 3.0), ("Maintenance Plan", 1.0) }, lines);
+        Assert.Equal(new[] { ("Pro Licence", 3.0), ("Maintenance Plan", 1.0), ("Training Day", 1.0) }, lines);
+    }
+
+    [Fact]
+    public void WithQlmItemsOnlyTheItemsWithoutTheQlmFieldAreLeftOut()
+    {
+        var settings = Settings();
+        settings["processQlmItemsOnly"] = true;
+        try
+        {
+            var order = JObject.FromObject(SalesOrder("PAY-1001"));
+            var names = order["lines"].Single()["Lines"].Select(l => (string)l["Notes"]).ToArray();
+            Assert.Equal(new[] { "Pro Licence", "Maintenance Plan" }, names);
+        }
+        finally
+        {
+            settings["processQlmItemsOnly"] = false;
+        }
     }
 
     [Fact]
@@ -52,9 +75,7 @@ public class FenriVexServiceTests
     [Fact]
     public void WithoutTheEnterpriseLicenceNothingIsPosted()
     {
-        var settings = (SettingsBase)Type.GetType("QlmFenriVexService.Properties.Settings, QlmFenriVexService")
-            .GetProperty("Instance").GetValue(null);
-        settings["serviceURL"] = "http://127.0.0.1:9/QlmLicenseServerNetCore/api/v1/QlmApi";
+        Settings()["serviceURL"] = "http://127.0.0.1:9/QlmLicenseServerNetCore/api/v1/QlmApi";
         var memory = new MemoryAppender();
         BasicConfigurator.Configure(LogManager.GetRepository(typeof(EventHandlerObj).Assembly), memory);
 
