@@ -9,7 +9,6 @@ using System.Reflection;
 using Microsoft.Win32;
 using System.Diagnostics.CodeAnalysis;
 using IsUtils;
-using QlmServerUtils;
 
 namespace IsUtils
 {

@@ -131,7 +131,7 @@ namespace IsUtils
             return IsBool.IsNotSet;
         }
     }
-    public class IsCrypt
+    public partial class IsCrypt
     {
         const string cTag = "IsCrypt";
         public static byte[] Encrypt(byte[] clearData, byte[] Key, byte[] IV)
@@ -176,7 +176,7 @@ namespace IsUtils
                 // The error is logged with event id 10 only when a log exists, and it is rethrown
                 // either way.
                 if (IsApp.m_evtLog != null)
-                    IsApp.m_evtLog.WriteEntry(ex, 10, cTag);
+                    IsApp.m_evtLog.WriteException(ex, 10, cTag);
                 throw ex;
             }
             return clearData;

@@ -1,4 +1,4 @@
-namespace PelreBex;
+namespace IsUtils;
 
 /// <summary>
 /// Enum for image embedding options.

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 
 
-namespace PelreBex;
+namespace IsUtils;
 /// <summary>
 /// Static helpers for installer setup: config file edits, connection string masking, gzip text, IP
 /// allow lists, recipient parsing and key generation.
