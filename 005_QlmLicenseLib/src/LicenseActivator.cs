@@ -4,7 +4,7 @@ using System;
 using System.Diagnostics;
 using System.Reflection;
 
-internal class LicenseActivator : IsUtils.IsApp
+internal partial class LicenseActivator : IsUtils.IsApp
 {
 	private string[] m_Args;
 

@@ -16,7 +16,7 @@ using System.Security.Permissions;
  * Logs events to Windows NT Event Log, or writes them to a file
  **/ 
 
-public class IsEventLog : IDisposable 
+public partial class IsEventLog : IDisposable 
 {
 	private string m_strError;
 	private bool m_bError;

@@ -12,7 +12,7 @@ using IsUtils;
 
 namespace IsUtils
 {
-	public class IsApp
+	public partial class IsApp
 	{
 		private const string DefaultProductName = "IsApp";
 
