@@ -11,7 +11,7 @@ namespace QlmLicenseLib
 	{
 		public uint GetFingerprintForLogin(string userId, string password)
 		{
-			EnsureProfessionalApiAllowed();
+			EnsureProfessionalApiAllowed(string.Empty);
 			byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(userId + "\0" + password));
 			return BitConverter.ToUInt32(hash, 0);
 		}
