@@ -143,7 +143,7 @@ namespace ZallaTra
 
                 if (jk.DataType == SqlType.SqlNVarChar)
                 {
-                    if (sqlSyntax == ZallaTraFactory.SqlSyntax.MsSql)
+                    if (sqlSyntax == ZallaTraFactory.SqlSyntax.Sql)
                     {
                         sb.Append("N'");
                         sb.Append(jk.Value);
@@ -187,7 +187,7 @@ namespace ZallaTra
 
                 sb.Append(jk.FieldName);
 
-                if (jk.DataType == SqlType.SqlNVarChar && sqlSyntax == ZallaTraFactory.SqlSyntax.MsSql)
+                if (jk.DataType == SqlType.SqlNVarChar && sqlSyntax == ZallaTraFactory.SqlSyntax.Sql)
                 {
                     sb.Append(" = N'");
                     sb.Append(jk.Value);
@@ -217,7 +217,7 @@ namespace ZallaTra
                 jk2 = (SqlEntry)whereTypes[i];
                 sb.Append(jk2.FieldName);
 
-                if (jk2.DataType == SqlType.SqlNVarChar && sqlSyntax == ZallaTraFactory.SqlSyntax.MsSql)
+                if (jk2.DataType == SqlType.SqlNVarChar && sqlSyntax == ZallaTraFactory.SqlSyntax.Sql)
                 {
                     sb.Append(" = N'");
                     sb.Append(jk2.Value);
@@ -256,7 +256,7 @@ namespace ZallaTra
                 jk2 = (SqlEntry)whereTypes[i];
                 sb.Append(jk2.FieldName);
 
-                if (jk2.DataType == SqlType.SqlNVarChar && sqlSyntax == ZallaTraFactory.SqlSyntax.MsSql)
+                if (jk2.DataType == SqlType.SqlNVarChar && sqlSyntax == ZallaTraFactory.SqlSyntax.Sql)
                 {                 
                     sb.Append(" = N'");
                     sb.Append(jk2.Value);
@@ -291,7 +291,7 @@ namespace ZallaTra
                 sb.Append(jk2.FieldName);
                 sb.Append(jk2.ComparisonOperator);
 
-                if (jk2.DataType == SqlType.SqlNVarChar && sqlSyntax == ZallaTraFactory.SqlSyntax.MsSql)
+                if (jk2.DataType == SqlType.SqlNVarChar && sqlSyntax == ZallaTraFactory.SqlSyntax.Sql)
                 {
                     sb.Append("N'");
                     sb.Append(jk2.Value);

@@ -12,7 +12,6 @@ public partial class QlmDbContext : DbContext
 
             entity.Property(e => e.Id).ValueGeneratedOnAdd();
 
-            entity.HasOne(d => d.Customer).WithMany(p => p.ApiUsageLogs).HasConstraintName("FK_ApiUsageLog_uftb_Customer");
         });
 
         modelBuilder.Entity<ApiUsageMonthly>(entity =>
@@ -21,7 +20,6 @@ public partial class QlmDbContext : DbContext
 
             entity.Property(e => e.Id).ValueGeneratedOnAdd();
 
-            entity.HasOne(d => d.Customer).WithMany(p => p.ApiUsageMonthlies).HasConstraintName("FK_ApiUsageMonthly_uftb_Customer");
         });
     }
 }

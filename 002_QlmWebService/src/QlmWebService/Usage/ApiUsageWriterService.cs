@@ -33,9 +33,9 @@ namespace QlmWebService.Usage
         protected override async Task ExecuteAsync(CancellationToken stoppingToken)
         {
             var batch = new List<ApiUsageEvent>();
-            // Clamped to at least one second so that a zero or negative setting cannot turn the
+            // Clamped to at least one millisecond so that a zero or negative setting cannot turn the
             // wait into an immediate timeout on every pass.
-            var flushInterval = TimeSpan.FromSeconds(Math.Max(1, _options.FlushIntervalSeconds));
+            var flushInterval = TimeSpan.FromMilliseconds(Math.Max(1, _options.FlushIntervalMs));
             var reader = _recorder.Reader;
             // Clamped to at least one, because a batch size of zero would never read from the
             // channel.

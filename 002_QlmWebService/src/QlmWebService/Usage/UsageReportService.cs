@@ -1,5 +1,4 @@
 using Microsoft.EntityFrameworkCore;
-using QlmDbContext.Helpers;
 using QlmDbContext.Models;
 
 namespace QlmWebService.Usage;
@@ -8,7 +7,7 @@ namespace QlmWebService.Usage;
 /// Computes monthly API usage reports.
 ///
 /// Two modes:
-///   1. <see cref="ComputeAsync"/> — read-only aggregation straight from <c>ApiUsageEvent</c>.
+///   1. <see cref="ComputeAsync"/> — read-only aggregation straight from <c>ApiUsageLog</c>.
 ///      Used for ad-hoc reports and any month where the rollup hasn't happened yet.
 ///   2. <see cref="RollupMonthAsync"/> — materialises the result into <c>ApiUsageMonthly</c>
 ///      rows, idempotently.
@@ -29,7 +28,7 @@ public sealed class UsageReportService
 
     /// <summary>
     /// Compute the monthly report for the given year/month, optionally restricted to a
-    /// single customer. Reads only ApiUsageEvent — does not modify anything.
+    /// single customer. Reads only ApiUsageLog — does not modify anything.
     /// </summary>
     /// <param name="year">Calendar year (UTC).</param>
     /// <param name="month">Calendar month, 1-12 (UTC).</param>
@@ -45,8 +44,8 @@ public sealed class UsageReportService
         using var ctx = _dbContextFactory.Create();
 
         // Push the work into the database first to keep memory bounded for busy months.
-        var grouped = await ctx.ApiUsageEvents
-            .Where(x => x.TimestampUtc >= monthStartUtc && x.TimestampUtc < monthEndUtc)
+        var grouped = await ctx.ApiUsageLogs
+            .Where(x => x.RequestDateUtc >= monthStartUtc && x.RequestDateUtc < monthEndUtc)
             .Where(x => customer == null || x.Customer == customer)
             .GroupBy(x => new { x.Customer, x.Operation })
             .Select(g => new

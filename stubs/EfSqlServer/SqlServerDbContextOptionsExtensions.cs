@@ -1,0 +1,25 @@
+// Stand-in for Microsoft.EntityFrameworkCore.SqlServer: SQL Server is not to be had on these machines, so
+// UseSqlServer hands the connection string on to the MariaDB provider (Pomelo). Schemas such as "dbo" are
+// dropped from table names, since MariaDB has none.
+using System;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Pomelo.EntityFrameworkCore.MySql.Infrastructure;
+
+namespace Microsoft.EntityFrameworkCore
+{
+    public static class SqlServerDbContextOptionsExtensions
+    {
+        private static readonly ServerVersion MariaDb = new MariaDbServerVersion(new Version(10, 5));
+
+        public static DbContextOptionsBuilder UseSqlServer(this DbContextOptionsBuilder optionsBuilder, string connectionString)
+        {
+            return optionsBuilder.UseMySql(connectionString, MariaDb, o => o.SchemaBehavior(MySqlSchemaBehavior.Ignore));
+        }
+
+        public static DbContextOptionsBuilder<TContext> UseSqlServer<TContext>(this DbContextOptionsBuilder<TContext> optionsBuilder, string connectionString)
+            where TContext : DbContext
+        {
+            return (DbContextOptionsBuilder<TContext>)UseSqlServer((DbContextOptionsBuilder)optionsBuilder, connectionString);
+        }
+    }
+}

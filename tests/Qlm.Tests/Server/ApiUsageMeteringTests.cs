@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using QlmWebService;
+using QlmWebService.Usage;
+using Xunit;
+
+namespace Qlm.Tests.Server
+{
+    public class ApiUsageMeteringTests
+    {
+        // Job 19: a request through the pipeline that AddAdvancedBackgroundServices sets up is written to
+        // ApiUsageLog by the writer service and rolled up into ApiUsageMonthly.
+        [Fact]
+        public async Task RequestIsRecordedAndRolledUpPerCustomer()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/Usage/ApiUsageSchema.mariadb.sql");
+            var customer = "cust" + Guid.NewGuid().ToString("N").Substring(0, 12);
+
+            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+            {
+                ["ConnectionStrings:DefaultConnection"] = ServerDb.ConnectionString,
+                ["ApiUsageTracking:Enabled"] = "true",
+                ["ApiUsageTracking:FlushIntervalMs"] = "100",
+            }).Build();
+            var services = new ServiceCollection();
+            services.AddLogging();
+            services.AddSingleton<IConfiguration>(configuration);
+            services.AddAdvancedBackgroundServices();
+            using var provider = services.BuildServiceProvider();
+
+            var app = new ApplicationBuilder(provider);
+            foreach (var filter in provider.GetServices<IStartupFilter>())
+                filter.Configure(a => a.Run(ctx => { ctx.Response.StatusCode = 200; ctx.Response.ContentLength = 5; return Task.CompletedTask; }))(app);
+            var pipeline = app.Build();
+
+            // The writer runs as in the host; the roll-up is called here rather than by its scheduled service.
+            var hosted = provider.GetServices<IHostedService>().OfType<ApiUsageWriterService>().ToList();
+            foreach (var h in hosted) await h.StartAsync(CancellationToken.None);
+            try
+            {
+                var context = new DefaultHttpContext { RequestServices = provider };
+                context.Request.Method = "GET";
+                context.Request.Path = $"/{customer}/api/v1/QlmApi/PingHttp";
+                await pipeline(context);
+
+                long logged = 0;
+                for (int i = 0; i < 100 && logged == 0; i++)
+                {
+                    await Task.Delay(100);
+                    logged = Convert.ToInt64(ServerDb.Scalar("select count(*) from ApiUsageLog where Customer=@c and Operation='PingHttp' and ResponseBytes=5", ("@c", customer)));
+                }
+                Assert.Equal(1, logged);
+
+                var now = DateTime.UtcNow;
+                using (var scope = provider.CreateScope())
+                    await scope.ServiceProvider.GetRequiredService<UsageReportService>().RollupMonthAsync(now.Year, now.Month);
+                var calls = ServerDb.Scalar("select CallCount from ApiUsageMonthly where Customer=@c and Year=@y and Month=@m and Operation='PingHttp'",
+                    ("@c", customer), ("@y", now.Year), ("@m", now.Month));
+                Assert.Equal(1L, Convert.ToInt64(calls));
+            }
+            finally
+            {
+                foreach (var h in hosted) await h.StopAsync(CancellationToken.None);
+            }
+        }
+    }
+}
