@@ -6,7 +6,6 @@ using Microsoft.EntityFrameworkCore;
 using QlmWebService;
 using QlmServerUtils;
 using QLMLicenseServer.Filters;
-using QlmWebService.Data;
 using SOAP.Model;
 using SOAP.Mvc.ModelBinding;
 
@@ -53,20 +52,24 @@ builder.Services.AddOpenApi(options =>
 // [Authorize] attributes.
 builder.Services.Configure<AuthorizationOptions>(options => options.FallbackPolicy = null);
 
-builder.Services.AddDbContext<QlmDbContext>((options) =>
+builder.Services.AddDbContext<QlmDbContext.Models.QlmDbContext>((options) =>
+{
+    options.UseSqlServer(builder.Configuration.GetConnectionString("DefaultConnection"));
+});
+builder.Services.AddDbContext<QlmIdentityDbContext>((options) =>
 {
     options.UseSqlServer(builder.Configuration.GetConnectionString("DefaultConnection"));
 });
 
 var passwordSettings = await PasswordPolicyService.LoadSettingsAsync(builder.Configuration);
 
-builder.Services.AddDefaultIdentity<IdentityUser<Guid>>(options =>
+builder.Services.AddDefaultIdentity<QlmIdentityUser>(options =>
 {
     options.SignIn.RequireConfirmedAccount = false;
     PasswordPolicyService.ConfigurePasswordOptions(options, passwordSettings);
 })
-    .AddRoles<IdentityRole<Guid>>()
-    .AddEntityFrameworkStores<QlmDbContext>();
+    .AddRoles<IdentityRole>()
+    .AddEntityFrameworkStores<QlmIdentityDbContext>();
 
 // Override password validators with dynamic configuration
 builder.Services.Configure<IdentityOptions>(options =>

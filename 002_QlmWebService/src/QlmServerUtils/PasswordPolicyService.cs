@@ -152,6 +152,14 @@ public class PasswordPolicyService
     }
     
     /// <summary>
+    /// Load the password policy of the database named by the DefaultConnection setting
+    /// </summary>
+    public static Task<PasswordPolicySettings> LoadSettingsAsync(Microsoft.Extensions.Configuration.IConfiguration configuration)
+    {
+        return Task.Run(() => GetPasswordPolicyFromDatabase(configuration.GetConnectionString("DefaultConnection")));
+    }
+
+    /// <summary>
     /// Configure Identity options from password policy
     /// </summary>
     public static void ConfigurePasswordOptions(IdentityOptions options, PasswordPolicySettings settings)
