@@ -45,7 +45,7 @@ public class SOAPRequestEnvelopeModelBinder : IModelBinder
                 return;
             }
 
-            var envelopeType = soapController.SOAPVersion == SOAPControllerAttribute.SoapVersion.SOAP_1_1 ? typeof(SOAP1_1RequestEnvelope) : typeof(SOAP1_2RequestEnvelope);
+            var envelopeType = soapController.SOAPVersion == SOAPVersion.v1_1 ? typeof(SOAP1_1RequestEnvelope) : typeof(SOAP1_2RequestEnvelope);
 
             // Throws KeyNotFoundException if the provider did not register a binder for this
             // envelope type.

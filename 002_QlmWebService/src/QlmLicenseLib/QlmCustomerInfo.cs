@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Data;
 using System.Xml;
 using System.Xml.Serialization;
+using QlmAspService;
 
 
 namespace QlmLicenseLib

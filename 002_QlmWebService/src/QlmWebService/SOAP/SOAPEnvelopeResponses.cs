@@ -9,7 +9,7 @@ public static class SOAPEnvelopeResponses
     public static ObjectResult SOAPFault(global::SOAP.Model.SOAPVersion version, string faultstring = "", global::SOAP.Model.SOAPFaultDetail detail = null, PartyAtFault? faultcode = PartyAtFault.Server)
     {
         // Any version other than 1.1 is built as a SOAP 1.2 envelope.
-        if (version == global::SOAP.Model.SOAPVersion._1_1)
+        if (version == global::SOAP.Model.SOAPVersion.v1_1)
         {
             var env11 = new global::SOAP.Model.SOAP1_1ResponseEnvelope();
             return SOAPFault(env11, faultstring, detail, faultcode);
@@ -25,7 +25,7 @@ public static class SOAPEnvelopeResponses
 
     public static ObjectResult SOAPFault(global::SOAP.Model.SOAPVersion version, SOAP1_2FaultSubCodes faultcode, Uri node = null, Uri role = null, global::SOAP.Model.SOAPFaultDetail detail = null)
     {
-        if (version == global::SOAP.Model.SOAPVersion._1_1)
+        if (version == global::SOAP.Model.SOAPVersion.v1_1)
         {
             var env11 = new global::SOAP.Model.SOAP1_1ResponseEnvelope();
             // SOAP 1.1 has no subcodes, so the subcode is sent as its message text under a Client
@@ -46,7 +46,7 @@ public static class SOAPEnvelopeResponses
     public static ObjectResult SOAPFault(global::SOAP.Model.SOAP1_1ResponseEnvelope env, string faultstring = "", global::SOAP.Model.SOAPFaultDetail detail = null, PartyAtFault? faultcode = PartyAtFault.Server)
     {
         // Any faultcode other than Client, including null, maps to SERVER.
-        var fault = env.Body_Typed.CreateFault(faultcode == PartyAtFault.Client ? global::SOAP.Model.SOAP1_1Fault.SOAP1_1FaultCodes.CLIENT : global::SOAP.Model.SOAP1_1Fault.SOAP1_1FaultCodes.SERVER, faultstring);
+        var fault = env.Body_Typed.CreateFault(faultcode == PartyAtFault.Client ? global::SOAP.Model.SOAP1_1Fault.SOAP1_1FaultCodes.Client : global::SOAP.Model.SOAP1_1Fault.SOAP1_1FaultCodes.Server, faultstring);
         fault.detail = detail;
         return SOAPFaultResult(env);
     }

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using QlmWebService.Business.Repository;
 using QlmWebService.Model;
 
 namespace QlmWebService.Model.SOAP

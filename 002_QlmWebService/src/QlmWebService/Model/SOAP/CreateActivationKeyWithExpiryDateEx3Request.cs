@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using System;
-using QlmWebService.Business.Repository;
 using QlmWebService.Model;
 
 namespace QlmWebService.Model.SOAP

@@ -3,12 +3,8 @@ using System.Net.NetworkInformation;
 using System.Xml.Serialization;
 using System.Web;
 
-using QlmBase;
-using QlmEmailUtil;
-using QlmEvent;
-using QlmGlobals;
 using QlmLicenseLib;
-using QlmMaintenance;
+using ELicenseModel = QlmAspService.ELicenseModel;
 
 namespace QlmWebService.Model.SOAP
 {
