@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Data;
 using System.Xml;
 using System.Xml.Serialization;
-using QlmAspService;
 
 
 namespace QlmLicenseLib

@@ -1,6 +1,6 @@
 // The request messages of the SOAP operations that SOAPRequestBody names and part 002 lacks: one class per
 // operation, with the fields that WebServiceController reads, typed as the QlmLicenseService parameters they
-// are handed to.
+// are handed to (customer and organisation records as the SOAP data types QlmAspService.QlmCustomerInfo and QlmLicenseLib.QlmOrganizationInfo).
 using System;
 
 namespace QlmWebService.Model.SOAP
@@ -158,14 +158,14 @@ namespace QlmWebService.Model.SOAP
 
     public class AddUserEx4Request
     {
-        public QlmLicenseLib.QlmCustomerInfo customerInfo { get; set; }
+        public QlmAspService.QlmCustomerInfo customerInfo { get; set; }
         public bool updateIfExists { get; set; }
         public string createUserAccount { get; set; }
     }
 
     public class AddUserEx5Request
     {
-        public QlmLicenseLib.QlmCustomerInfo customerInfo { get; set; }
+        public QlmAspService.QlmCustomerInfo customerInfo { get; set; }
         public bool updateIfExists { get; set; }
         public bool createUserAccount { get; set; }
     }
@@ -532,7 +532,7 @@ namespace QlmWebService.Model.SOAP
     public class UpdateUserEx4Request
     {
         public string ePreviousEmail { get; set; }
-        public QlmLicenseLib.QlmCustomerInfo customerInfo { get; set; }
+        public QlmAspService.QlmCustomerInfo customerInfo { get; set; }
     }
 
     public class UpdateUserExRequest
