@@ -3,6 +3,7 @@
 // derived from the password, the text goes through the class's own AES Encrypt/Decrypt, and the cipher text is
 // carried as Base64.
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -27,8 +28,8 @@ namespace IsUtils
         private static void DeriveKey(string password, out byte[] key, out byte[] iv)
         {
             byte[] bytes = Rfc2898DeriveBytes.Pbkdf2(password, PasswordSalt, 10000, HashAlgorithmName.SHA256, 48);
-            key = bytes[..32];
-            iv = bytes[32..];
+            key = bytes.Take(32).ToArray();
+            iv = bytes.Skip(32).ToArray();
         }
     }
 }
