@@ -9,6 +9,19 @@ internal static class Net48Compat
     extension(OperatingSystem)
     {
         public static bool IsWindows() => Environment.OSVersion.Platform == PlatformID.Win32NT;
+        public static bool IsLinux() => Environment.OSVersion.Platform == PlatformID.Unix;
+        public static bool IsIOS() => false;
+        public static bool IsAndroid() => false;
+    }
+
+    extension(System.Net.HttpStatusCode)
+    {
+        public static System.Net.HttpStatusCode PermanentRedirect => (System.Net.HttpStatusCode)308;
+    }
+
+    extension(string s)
+    {
+        public bool Contains(char c) => s.IndexOf(c) >= 0;
     }
 
     extension(RandomNumberGenerator)
