@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Qlm.Tests.Server
 {
+    [Collection("ZallaTraEngine")]
     public class HostStartTests
     {
         // The licence server's start (part 002 Program.cs): its services (EF and identity stores on MariaDB, password

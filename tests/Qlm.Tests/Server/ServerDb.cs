@@ -10,6 +10,10 @@ namespace Qlm.Tests.Server
         public static string ConnectionString =>
             Environment.GetEnvironmentVariable("QLM_TEST_DB") ?? "Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm";
 
+        /// <summary>The same database through the ODBC driver that the server's ZallaTraFactory engine uses.</summary>
+        public static string OdbcConnectionString =>
+            Environment.GetEnvironmentVariable("QLM_TEST_ODBC") ?? "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm";
+
         public static string RepoFile(string relativePath)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);

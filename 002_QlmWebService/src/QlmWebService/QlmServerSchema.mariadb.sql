@@ -1,0 +1,559 @@
+-- Written for part 002: the database tables and views of the licence server that its typed DataSets read and write
+-- (CalneLio/*Ds.cs), in their plainest MariaDB form. Applied by .ci/run and the server tests; safe to apply twice.
+
+CREATE TABLE IF NOT EXISTS `ActivationAttempts` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `ActivationKey` VARCHAR(255),
+  `ComputerName` TEXT,
+  `ComputerID` VARCHAR(255),
+  `ActivationDate` DATETIME,
+  PRIMARY KEY (`ID`),
+  KEY `IX_ActivationAttempts_ActivationKey` (`ActivationKey`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `ActivationLog` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `ActivationKey` VARCHAR(255),
+  `ComputerKey` VARCHAR(255),
+  `ComputerName` TEXT,
+  `ComputerID` VARCHAR(255),
+  `ActivationDate` DATETIME,
+  `LastAccessedDate` DATETIME,
+  `ActivationCount` INT,
+  `UserData1` TEXT,
+  `IP_Address` TEXT,
+  `ComputerType` INT,
+  `PrivacyConsent` TINYINT(1),
+  `PrivacyConsentLastUpdate` DATETIME,
+  `ClientVersion` TEXT,
+  `UserID` INT,
+  `OfflineExpiryDate` DATETIME,
+  PRIMARY KEY (`ID`),
+  KEY `IX_ActivationLog_ActivationKey` (`ActivationKey`),
+  KEY `IX_ActivationLog_ComputerKey` (`ComputerKey`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `AffiliateKeys` (
+  `AffiliateID` VARCHAR(255) NOT NULL,
+  `ComputerID` VARCHAR(255),
+  `NumIssuedEvalKeys` BIGINT,
+  `NumIssuedPermKeys` BIGINT,
+  PRIMARY KEY (`AffiliateID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `Affiliates` (
+  `AffiliateID` VARCHAR(255) NOT NULL,
+  `AffiliateName` TEXT,
+  `MaxEvalKeysPerComputerID` BIGINT,
+  `MaxPermKeysPerComputerID` BIGINT,
+  `MaxTotalKeys` BIGINT,
+  `NumKeysIssued` BIGINT,
+  `Products` TEXT,
+  `CanCreateKeys` TINYINT(1),
+  `CanActivateKeys` TINYINT(1),
+  `CanReleaseKeys` TINYINT(1),
+  `CanDeleteKeys` TINYINT(1),
+  `CanRenewSubscription` TINYINT(1),
+  `CanCreateCustomers` TINYINT(1),
+  `CanDeleteCustomers` TINYINT(1),
+  `CanExportKeys` TINYINT(1),
+  `MaxActivationsPerKey` BIGINT,
+  `CanSetExpiryDuration` TINYINT(1),
+  `DefaultExpiryDuration` BIGINT,
+  `CanSetExpiryDate` TINYINT(1),
+  `CanSetMaintenancePlan` TINYINT(1),
+  `DefaultMaintenancePlan` BIGINT,
+  `CanSetGenericLicense` TINYINT(1),
+  `CanRevokeKeys` TINYINT(1),
+  `CanSeeAllData` TINYINT(1),
+  `CanEditLicense` TINYINT(1),
+  `MaintenancePlanEnabledByDefault` TINYINT(1),
+  `CanSendMail` TINYINT(1),
+  `Searches` TEXT,
+  `EmailTemplates` TEXT,
+  `MaxPermKeys` BIGINT,
+  `MaxTrialKeys` BIGINT,
+  `MaxTrialDuration` BIGINT,
+  `MinTrialDuration` BIGINT,
+  `MaxActivationsInKey` BIGINT,
+  `NumPermKeysIssued` BIGINT,
+  `NumTrialKeysIssued` BIGINT,
+  `MaxKeysPerCustomer` BIGINT,
+  `CanSetFloatingSeats` TINYINT(1),
+  `CanSetFeatures` TINYINT(1),
+  `CanSetProductProperties` TINYINT(1),
+  `MaxExpiryDate` DATETIME,
+  `MaxSubscriptionKeys` BIGINT,
+  `NumSubscriptionKeysIssued` BIGINT,
+  `CustomerID` INT,
+  `CanSeeAllOrganizations` TINYINT(1),
+  `CanViewAnalytics` TINYINT(1),
+  `CanLoginToMobileApp` TINYINT(1),
+  `CanAccessLicenseServerEncryptionKeys` TINYINT(1),
+  PRIMARY KEY (`AffiliateID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `AnalyticsInstalls` (
+  `InstallID` VARCHAR(255) NOT NULL,
+  `IPAddress` TEXT,
+  `SoftwareVersion` TEXT,
+  `OS` TEXT,
+  `Country` TEXT,
+  `Trial` TINYINT(1),
+  `ComputerName` TEXT,
+  `InstalledDate` DATETIME,
+  `UninstallDate` DATETIME,
+  `ExpiryDate` DATETIME,
+  `ActivationKey` VARCHAR(255),
+  `ComputerID` VARCHAR(255),
+  `ComputerKey` VARCHAR(255),
+  `ProductName` TEXT,
+  `ProductMajorVersion` TEXT,
+  `ProductMinorVersion` TEXT,
+  `LastAccessedDate` DATETIME,
+  `DaysUsed` BIGINT,
+  `CustomData1` TEXT,
+  `CustomData2` TEXT,
+  `CustomData3` TEXT,
+  `DaysUsedUpdated` DATETIME,
+  PRIMARY KEY (`InstallID`),
+  KEY `IX_AnalyticsInstalls_ActivationKey` (`ActivationKey`),
+  KEY `IX_AnalyticsInstalls_ComputerKey` (`ComputerKey`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `AnalyticsInstallsHistory` (
+  `InstallID` VARCHAR(255) NOT NULL,
+  `Ipaddress` TEXT,
+  `SoftwareVersion` TEXT,
+  `Os` TEXT,
+  `Country` TEXT,
+  `ComputerName` TEXT,
+  `InstalledDate` DATETIME,
+  `ActivationKey` VARCHAR(255),
+  `ComputerID` VARCHAR(255),
+  `ComputerKey` VARCHAR(255),
+  `ProductName` TEXT,
+  `ProductMajorVersion` TEXT,
+  `ProductMinorVersion` TEXT,
+  `CustomData1` TEXT,
+  `CustomData2` TEXT,
+  `CustomData3` TEXT,
+  `FullName` TEXT,
+  `Email` VARCHAR(255),
+  `Company` TEXT,
+  `OrganizationName` TEXT,
+  `LicenseModel` TEXT,
+  `Features` TEXT,
+  `AffiliateID` TEXT,
+  PRIMARY KEY (`InstallID`),
+  KEY `IX_AnalyticsInstallsHistory_ActivationKey` (`ActivationKey`),
+  KEY `IX_AnalyticsInstallsHistory_ComputerKey` (`ComputerKey`),
+  KEY `IX_AnalyticsInstallsHistory_Email` (`Email`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `AuditTrail` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `EventID` INT,
+  `EventCategory` TEXT,
+  `EventDescription` TEXT,
+  `EventDate` DATETIME,
+  `EventOwner` TEXT,
+  PRIMARY KEY (`ID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `AuthTempCodes` (
+  `ActivationKey` VARCHAR(255),
+  `AuthCode` VARCHAR(255) NOT NULL,
+  `ExpiryDate` DATETIME,
+  `FailedAttempts` INT,
+  PRIMARY KEY (`AuthCode`),
+  KEY `IX_AuthTempCodes_ActivationKey` (`ActivationKey`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `CommerceProviders` (
+  `Name` VARCHAR(255) NOT NULL,
+  `Class` TEXT,
+  `Dll` TEXT,
+  `User` TEXT,
+  `Pwd` TEXT,
+  `PwdEncrypted` INT,
+  `Enabled` TINYINT(1),
+  `Url` TEXT,
+  `ApiKey` TEXT,
+  `SharedKey` TEXT,
+  `QlmActivationKey` TEXT,
+  `QlmComputerKey` TEXT,
+  PRIMARY KEY (`Name`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `ComputerProperties` (
+  `ActivationKey` VARCHAR(255) NOT NULL,
+  `ComputerID` VARCHAR(255),
+  `Permissions` INT,
+  `ModifiedDate` DATETIME,
+  PRIMARY KEY (`ActivationKey`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `ComputerTypes` (
+  `ComputerTypeID` INT NOT NULL,
+  `ComputerTypeCaption` TEXT,
+  PRIMARY KEY (`ComputerTypeID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `CustomerOrganizations` (
+  `OrganizationID` BIGINT NOT NULL,
+  `OrganizationName` TEXT,
+  `PrimaryContactID` INT,
+  `SecondaryContactID` INT,
+  `UserGroupID` TEXT,
+  `Notes` TEXT,
+  `Domains` TEXT,
+  `AllowOrganizationUsersToAcquireLicenses` TINYINT(1),
+  PRIMARY KEY (`OrganizationID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `Customers` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `FullName` TEXT,
+  `Email` VARCHAR(255),
+  `Phone` TEXT,
+  `Fax` TEXT,
+  `Mobile` TEXT,
+  `Company` TEXT,
+  `Address1` TEXT,
+  `Address2` TEXT,
+  `State` TEXT,
+  `Country` TEXT,
+  `IPAddress` TEXT,
+  `Zip` TEXT,
+  `City` TEXT,
+  `IncludeInMailList` TINYINT(1),
+  `Notes` TEXT,
+  `CustomerID` INT,
+  `CreatedByAffiliate` TEXT,
+  `PrivacyConsent` TINYINT(1),
+  `PrivacyConsentLastUpdate` DATETIME,
+  `OrganizationID` INT,
+  `CreationDate` DATETIME,
+  `ModifiedDate` DATETIME,
+  `LoginName` TEXT,
+  `UserData1` TEXT,
+  `ExternalID` TEXT,
+  `EmailDistributionList` TEXT,
+  PRIMARY KEY (`ID`),
+  KEY `IX_Customers_Email` (`Email`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `DbInfo` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `DbVersion` TEXT,
+  `ProductVersion` TEXT,
+  `LastDbUpdate` DATETIME,
+  `LastProductUpdate` DATETIME,
+  `LastAffiliatesUpdate` DATETIME,
+  `LicenseKey` TEXT,
+  `PortalLicenseKey` TEXT,
+  `LoggingLevel` BIGINT,
+  `PortalLicenseKeys` TEXT,
+  `LastCustomersUpdate` DATETIME,
+  `LastOrganizationsUpdate` DATETIME,
+  `LastEmailTemplatesUpdate` DATETIME,
+  `DbVersionHistory` TEXT,
+  `LastSearchesUpdate` DATETIME,
+  PRIMARY KEY (`ID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `EmailTemplates` (
+  `TemplateName` VARCHAR(255) NOT NULL,
+  `EmailSubject` TEXT,
+  `EmailBody` TEXT,
+  `ModifiedDate` DATETIME,
+  PRIMARY KEY (`TemplateName`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `EventLog` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `Source` TEXT,
+  `EventID` BIGINT,
+  `Type` INT,
+  `LoggedDate` DATETIME,
+  `Category` VARCHAR(255),
+  `User` TEXT,
+  `Details` TEXT,
+  PRIMARY KEY (`ID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `IllegalComputers` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `UserID` INT,
+  `ActivationKey` VARCHAR(255),
+  `ComputerKey` VARCHAR(255),
+  `ComputerID` VARCHAR(255),
+  `LastAccessedDate` DATETIME,
+  `QlmVersion` TEXT,
+  `ComputerName` TEXT,
+  `Ipaddress` TEXT,
+  `Reason` TEXT,
+  PRIMARY KEY (`ID`),
+  KEY `IX_IllegalComputers_ActivationKey` (`ActivationKey`),
+  KEY `IX_IllegalComputers_ComputerKey` (`ComputerKey`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `LicenseKeys` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `ActivationKey` VARCHAR(255),
+  `ComputerKey` VARCHAR(255),
+  `ComputerID` VARCHAR(255),
+  `UserID` INT,
+  `ProductID` INT,
+  `MajorVersion` TEXT,
+  `MinorVersion` TEXT,
+  `OrderDate` DATETIME,
+  `ActivationDate` DATETIME,
+  `LastAccessedDate` DATETIME,
+  `CreationDate` DATETIME,
+  `ActivationCount` INT,
+  `OrderID` VARCHAR(255),
+  `Comment` TEXT,
+  `MaintenanceRenewalDate` DATETIME,
+  `MaintenancePlanNotification` TINYINT(1),
+  `SubscriptionExpiryDate` DATETIME,
+  `GenericLicense` TINYINT(1),
+  `ReleaseCount` INT,
+  `ReleaseDate` DATETIME,
+  `NumLicenses` INT,
+  `AvailableLicenses` INT,
+  `ComputerName` TEXT,
+  `ClientVersion` TEXT,
+  `Disabled` TINYINT(1),
+  `UserData1` TEXT,
+  `AffiliateID` TEXT,
+  `ReceiptID` VARCHAR(255),
+  `OrderStatus` BIGINT,
+  `FloatingSeats` INT,
+  `FloatingLicenseLocation` TEXT,
+  `Properties` TEXT,
+  `IP_Address` TEXT,
+  `Features` TEXT,
+  `SubscriptionDuration` INT,
+  `LicenseModel` BIGINT,
+  `ComputerType` INT,
+  `BundleID` TEXT,
+  `LegacyKey` VARCHAR(255),
+  `MaxReleaseCount` INT,
+  `MaxReleasePeriodInDays` INT,
+  `OrganizationID` INT,
+  `OfflineExpiryDate` DATETIME,
+  PRIMARY KEY (`ID`),
+  KEY `IX_LicenseKeys_ActivationKey` (`ActivationKey`),
+  KEY `IX_LicenseKeys_ComputerKey` (`ComputerKey`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `LicenseKeysHistory` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `ActivationKey` VARCHAR(255),
+  `ComputerKey` VARCHAR(255),
+  `ComputerID` VARCHAR(255),
+  `UserID` INT,
+  `ProductID` INT,
+  `MajorVersion` TEXT,
+  `MinorVersion` TEXT,
+  `OrderDate` DATETIME,
+  `ActivationDate` DATETIME,
+  `LastAccessedDate` DATETIME,
+  `CreationDate` DATETIME,
+  `ActivationCount` INT,
+  `OrderID` VARCHAR(255),
+  `Comment` TEXT,
+  `MaintenanceRenewalDate` DATETIME,
+  `MaintenancePlanNotification` TINYINT(1),
+  `SubscriptionExpiryDate` DATETIME,
+  `GenericLicense` TINYINT(1),
+  `ReleaseCount` INT,
+  `ReleaseDate` DATETIME,
+  `NumLicenses` INT,
+  `AvailableLicenses` INT,
+  `ComputerName` TEXT,
+  `ClientVersion` TEXT,
+  `Disabled` TINYINT(1),
+  `UserData1` TEXT,
+  `AffiliateID` TEXT,
+  `ReceiptID` VARCHAR(255),
+  `OrderStatus` BIGINT,
+  `FloatingSeats` INT,
+  `FloatingLicenseLocation` TEXT,
+  `Properties` TEXT,
+  `IP_Address` TEXT,
+  `Features` TEXT,
+  `SubscriptionDuration` INT,
+  `LicenseModel` BIGINT,
+  `ComputerType` INT,
+  `BundleID` TEXT,
+  `LegacyKey` VARCHAR(255),
+  `MaxReleaseCount` INT,
+  `MaxReleasePeriodInDays` INT,
+  `OrganizationID` INT,
+  `OfflineExpiryDate` DATETIME,
+  PRIMARY KEY (`ID`),
+  KEY `IX_LicenseKeysHistory_ActivationKey` (`ActivationKey`),
+  KEY `IX_LicenseKeysHistory_ComputerKey` (`ComputerKey`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `LicenseModels` (
+  `LicenseModelID` BIGINT NOT NULL,
+  `LicenseModelCaption` TEXT,
+  PRIMARY KEY (`LicenseModelID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `LicenseSettingsTemplates` (
+  `TemplateID` INT NOT NULL AUTO_INCREMENT,
+  `TemplateName` TEXT,
+  `TemplateCategory` TEXT,
+  `LicenseInfo` TEXT,
+  PRIMARY KEY (`TemplateID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `News` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `Title` TEXT,
+  `Url` TEXT,
+  `ImageUrl` TEXT,
+  `Body` TEXT,
+  `PublishDate` DATETIME,
+  `ExpiryDate` DATETIME,
+  `ViewOrder` INT,
+  PRIMARY KEY (`ID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `OrderStatus` (
+  `OrderStatusID` BIGINT NOT NULL,
+  `OrderStatusCaption` TEXT,
+  PRIMARY KEY (`OrderStatusID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `Products` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `ProductName` TEXT,
+  `Major` TEXT,
+  `Minor` TEXT,
+  `Key` TEXT,
+  `GUID` TEXT,
+  `Features` TEXT,
+  `LatestVersion` TEXT,
+  `LatestVersionUrl` TEXT,
+  `LatestVersionNotes` TEXT,
+  `ReleaseDate` DATETIME,
+  `PrivateKey` TEXT,
+  `PublicKey` TEXT,
+  `VendorID` TEXT,
+  `VendorProductID` TEXT,
+  `MasterPrivateKey` TEXT,
+  `MasterPublicKey` TEXT,
+  `ProductData` TEXT,
+  `ProductProperties` TEXT,
+  `IncludeInCheckForUpdates` TINYINT(1),
+  `IncludeOnCustomerSite` TINYINT(1),
+  `ModifiedDate` DATETIME,
+  `UniqueID` TEXT,
+  `Previous_EncryptionKeys` TEXT,
+  `Previous_MEncryptionKeys` TEXT,
+  `PuK` TEXT,
+  `PrK` TEXT,
+  `MPuK` TEXT,
+  `MPrK` TEXT,
+  PRIMARY KEY (`ID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `Queries` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `queryName` TEXT,
+  `tableName` TEXT,
+  `sqlStatement` TEXT,
+  `tooltip` TEXT,
+  `favorite` TINYINT(1),
+  `separator` TINYINT(1),
+  `image` TEXT,
+  `visibleToUserGroups` TEXT,
+  `localizedCaptions` TEXT,
+  PRIMARY KEY (`ID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `ServerProperties` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `Category` VARCHAR(255),
+  `PropertyName` VARCHAR(255),
+  `PropertyValue` TEXT,
+  `PropertyType` TEXT,
+  PRIMARY KEY (`ID`),
+  KEY `IX_ServerProperties_PropertyName` (`PropertyName`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `VendorKeys` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `VendorID` TEXT,
+  `ComputerID` VARCHAR(255),
+  `NumIssuedEvalKeys` BIGINT,
+  `NumIssuedPermKeys` BIGINT,
+  PRIMARY KEY (`ID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `Vendors` (
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `VendorID` TEXT,
+  `VendorName` TEXT,
+  `MaxEvalKeysPerComputerID` BIGINT,
+  `MaxPermKeysPerComputerID` BIGINT,
+  `MaxTotalKeys` BIGINT,
+  `NumKeysIssued` BIGINT,
+  PRIMARY KEY (`ID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `WebHooksLog` (
+  `WebHookUrl` TEXT,
+  `Payload` TEXT,
+  `Response` TEXT,
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  PRIMARY KEY (`ID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `WebHooksQueue` (
+  `WebHookUrl` TEXT,
+  `Payload` TEXT,
+  `ID` INT NOT NULL AUTO_INCREMENT,
+  `NumRetries` INT,
+  PRIMARY KEY (`ID`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE OR REPLACE VIEW `qryLicenseInfo` AS
+SELECT lk.ID AS LicenseID, lk.*, p.ProductName, p.VendorID, c.FullName, c.Email, c.Phone, c.Fax, c.Mobile, c.Company,
+  c.Address1, c.Address2, c.State, c.Country, c.Zip, c.City, c.IncludeInMailList, c.Notes, c.CustomerID,
+  c.CreatedByAffiliate, c.IPAddress AS Ipaddress1, c.PrivacyConsent, c.LoginName, o.OrganizationName,
+  o.Notes AS OrganizationNotes, co.OrganizationID AS CustomerOrganizationID, co.OrganizationName AS CustomerOrganizationName,
+  co.Notes AS CustomerOrganizationNotes, a.AffiliateName
+FROM LicenseKeys lk
+  LEFT JOIN Products p ON p.ID = lk.ProductID
+  LEFT JOIN Customers c ON c.ID = lk.UserID
+  LEFT JOIN CustomerOrganizations o ON o.OrganizationID = lk.OrganizationID
+  LEFT JOIN CustomerOrganizations co ON co.OrganizationID = c.OrganizationID
+  LEFT JOIN Affiliates a ON a.AffiliateID = lk.AffiliateID;
+
+CREATE OR REPLACE VIEW `qryActivationLog` AS
+SELECT al.*, lk.ProductID, p.ProductName, lk.MajorVersion, lk.MinorVersion, lk.OrderID, lk.OrderDate, lk.OrderStatus,
+  lk.CreationDate, lk.MaintenanceRenewalDate, lk.ReleaseCount, lk.ReleaseDate, lk.NumLicenses, lk.AvailableLicenses,
+  lk.Disabled, lk.SubscriptionExpiryDate, lk.SubscriptionDuration, lk.FloatingSeats, lk.FloatingLicenseLocation,
+  lk.ReceiptID, lk.Properties, lk.Features, lk.LicenseModel, lk.AffiliateID, lk.ActivationCount AS MasterActivationCount,
+  lk.MaintenancePlanNotification, lk.GenericLicense, c.FullName, c.Email, c.Phone, c.Fax, c.Mobile, c.Company,
+  c.Address1, c.Address2, c.Country, c.State, c.Zip, c.City, c.IncludeInMailList, c.Notes, c.CreatedByAffiliate,
+  ac.Email AS ActivationEmail, ac.FullName AS ActivationFullName
+FROM ActivationLog al
+  LEFT JOIN LicenseKeys lk ON lk.ActivationKey = al.ActivationKey
+  LEFT JOIN Products p ON p.ID = lk.ProductID
+  LEFT JOIN Customers c ON c.ID = lk.UserID
+  LEFT JOIN Customers ac ON ac.ID = al.UserID;
+
+CREATE OR REPLACE VIEW `qryOrganizations` AS
+SELECT o.OrganizationID, o.OrganizationName, o.PrimaryContactID, o.SecondaryContactID, pc.FullName AS PrimaryContact,
+  sc.FullName AS SecondaryContact, o.UserGroupID, o.Domains, o.Notes, o.AllowOrganizationUsersToAcquireLicenses
+FROM CustomerOrganizations o
+  LEFT JOIN Customers pc ON pc.ID = o.PrimaryContactID
+  LEFT JOIN Customers sc ON sc.ID = o.SecondaryContactID;
