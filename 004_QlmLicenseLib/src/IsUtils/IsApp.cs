@@ -9,11 +9,10 @@ using System.Reflection;
 using Microsoft.Win32;
 using System.Diagnostics.CodeAnalysis;
 using IsUtils;
-using QlmServerUtils;
 
 namespace IsUtils
 {
-	public class IsApp
+	public partial class IsApp
 	{
 		private const string DefaultProductName = "IsApp";
 
