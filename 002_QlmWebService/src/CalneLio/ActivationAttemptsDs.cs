@@ -31,5 +31,8 @@ namespace CalneLio.ActivationAttemptsDsTableAdapters
     public partial class ActivationAttemptsTableAdapter : QlmTableAdapter
     {
         public ActivationAttemptsTableAdapter() : base("ActivationAttempts", "ID") { }
+        public virtual int DeleteAll() => Execute("DELETE FROM ActivationAttempts");
+        public virtual int DeleteByID(int ID) => Execute("DELETE FROM ActivationAttempts WHERE ID = ?", ID);
+        public virtual int InsertActivationAttempt(string ActivationKey, string ComputerName, string ComputerID, System.DateTime ActivationDate) => InsertValues("ActivationKey,ComputerName,ComputerID,ActivationDate", ActivationKey, ComputerName, ComputerID, ActivationDate);
     }
 }

@@ -31,5 +31,7 @@ namespace CalneLio.AuditTrailDsTableAdapters
     public partial class AuditTrailTableAdapter : QlmTableAdapter
     {
         public AuditTrailTableAdapter() : base("AuditTrail", "ID") { }
+        public virtual int DeleteAll() => Execute("DELETE FROM AuditTrail");
+        public virtual int Insert(int EventID, string EventCategory, string EventDescription, System.DateTime EventDate, string EventOwner) => InsertValues("EventID,EventCategory,EventDescription,EventDate,EventOwner", EventID, EventCategory, EventDescription, EventDate, EventOwner);
     }
 }

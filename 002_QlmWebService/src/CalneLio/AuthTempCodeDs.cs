@@ -16,7 +16,7 @@ namespace CalneLio
 
         public partial class AuthTempCodesDataTable : QlmDataTable<AuthTempCodesRow>
         {
-            public AuthTempCodesDataTable() : base("AuthTempCodes", "ActivationKey,AuthCode,ExpiryDate:date,FailedAttempts:int") { }
+            public AuthTempCodesDataTable() : base("AuthTempCodes", "ActivationKey,AuthCode,ExpiryDate:date,FailedAttempts:int,ComputerID,AuthMethod:int,Email") { }
         }
 
         public partial class AuthTempCodesRow : QlmDataRow
@@ -35,5 +35,14 @@ namespace CalneLio.AuthTempCodeDsTableAdapters
     public partial class AuthTempCodesTableAdapter : QlmTableAdapter
     {
         public AuthTempCodesTableAdapter() : base("AuthTempCodes", "AuthCode", false) { }
+        public virtual AuthTempCodeDs.AuthTempCodesDataTable GetData() => GetWith<AuthTempCodeDs.AuthTempCodesDataTable>("");
+        public virtual int DeleteActivationEntries() => Execute("DELETE FROM AuthTempCodes WHERE ExpiryDate < UTC_TIMESTAMP()");
+        public virtual int DeleteActivationKey(string ActivationKey) => Execute("DELETE FROM AuthTempCodes WHERE ActivationKey = ?", ActivationKey);
+        public virtual int DeleteEntry(string AuthCode, string ActivationKey) => Execute("DELETE FROM AuthTempCodes WHERE AuthCode = ? AND ActivationKey = ?", AuthCode, ActivationKey);
+        public virtual AuthTempCodeDs.AuthTempCodesDataTable GetActivationKey(string AuthCode) => GetWith<AuthTempCodeDs.AuthTempCodesDataTable>("WHERE AuthCode = ?", AuthCode);
+        public virtual int? GetCountPerActivationKey(string ActivationKey) => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE ActivationKey = ?", ActivationKey));
+        public virtual AuthTempCodeDs.AuthTempCodesDataTable GetDataByActivationKey(string ActivationKey) => GetWith<AuthTempCodeDs.AuthTempCodesDataTable>("WHERE ActivationKey = ?", ActivationKey);
+        public virtual int Insert(string ActivationKey, string AuthCode, System.DateTime ExpiryDate, int FailedAttempts, string ComputerID, int AuthMethod, string Email) =>
+            InsertValues("ActivationKey,AuthCode,ExpiryDate,FailedAttempts,ComputerID,AuthMethod,Email", ActivationKey, AuthCode, ExpiryDate, FailedAttempts, ComputerID, AuthMethod, Email);
     }
 }

@@ -54,5 +54,15 @@ namespace CalneLio.CommerceProvidersDsTableAdapters
     public partial class CommerceProvidersTableAdapter : QlmTableAdapter
     {
         public CommerceProvidersTableAdapter() : base("CommerceProviders", "Name", false) { }
+        private const string Columns = "Name,Class,Dll,User,Pwd,PwdEncrypted,Enabled,Url,ApiKey,SharedKey,QlmActivationKey,QlmComputerKey";
+        public virtual int AddProvider(string Name, string Class, string Dll, string User, string Pwd, int PwdEncrypted, bool Enabled, string Url, string ApiKey, string SharedKey, string QlmActivationKey, string QlmComputerKey) => InsertValues(Columns, Name, Class, Dll, User, Pwd, PwdEncrypted, Enabled, Url, ApiKey, SharedKey, QlmActivationKey, QlmComputerKey);
+        public virtual int Insert(string Name, string Class, string Dll, string User, string Pwd, int PwdEncrypted, bool Enabled, string Url, string ApiKey, string SharedKey, string QlmActivationKey, string QlmComputerKey) => AddProvider(Name, Class, Dll, User, Pwd, PwdEncrypted, Enabled, Url, ApiKey, SharedKey, QlmActivationKey, QlmComputerKey);
+        public virtual int DeleteProvider(string Name) => Execute("DELETE FROM CommerceProviders WHERE Name = ?", Name);
+        public virtual CommerceProvidersDs.CommerceProvidersDataTable GetAllProviders() => GetWith<CommerceProvidersDs.CommerceProvidersDataTable>("ORDER BY Name");
+        public virtual CommerceProvidersDs.CommerceProvidersDataTable GetProvider(string Name) => GetWith<CommerceProvidersDs.CommerceProvidersDataTable>("WHERE Name = ?", Name);
+        public virtual int UpdateCommerceProvider(string Class, string Dll, string User, string Pwd, int PwdEncrypted, bool Enabled, string Url, string ApiKey, string SharedKey, string Name) =>
+            Execute("UPDATE CommerceProviders SET Class = ?, Dll = ?, User = ?, Pwd = ?, PwdEncrypted = ?, Enabled = ?, Url = ?, ApiKey = ?, SharedKey = ? WHERE Name = ?", Class, Dll, User, Pwd, PwdEncrypted, Enabled, Url, ApiKey, SharedKey, Name);
+        public virtual int UpdateDll(string Dll, string OldDll) => Execute("UPDATE CommerceProviders SET Dll = ? WHERE Dll = ?", Dll, OldDll);
+        public virtual int UpdateQlmLicenseKeys(string QlmActivationKey, string QlmComputerKey, string Name) => Execute("UPDATE CommerceProviders SET QlmActivationKey = ?, QlmComputerKey = ? WHERE Name = ?", QlmActivationKey, QlmComputerKey, Name);
     }
 }

@@ -32,5 +32,13 @@ namespace CalneLio.ComputerPropertiesDsTableAdapters
     public partial class ComputerPropertiesTableAdapter : QlmTableAdapter
     {
         public ComputerPropertiesTableAdapter() : base("ComputerProperties", "ActivationKey", false) { }
+        private const string ByComputer = " WHERE ActivationKey = ? AND ComputerID = ?";
+        public virtual int AddComputer(string ActivationKey, string ComputerID, int Permissions, System.DateTime ModifiedDate) => InsertValues("ActivationKey,ComputerID,Permissions,ModifiedDate", ActivationKey, ComputerID, Permissions, ModifiedDate);
+        public virtual int? ComputerExists(string ActivationKey, string ComputerID) => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ComputerProperties" + ByComputer, ActivationKey, ComputerID));
+        public virtual int DeleteComputer(string ActivationKey, string ComputerID) => Execute("DELETE FROM ComputerProperties" + ByComputer, ActivationKey, ComputerID);
+        public virtual ComputerPropertiesDs.ComputerPropertiesDataTable GetAllComputerProperties() => GetWith<ComputerPropertiesDs.ComputerPropertiesDataTable>("");
+        public virtual ComputerPropertiesDs.ComputerPropertiesDataTable GetComputerPropertiesByActivationKey(string ActivationKey) => GetWith<ComputerPropertiesDs.ComputerPropertiesDataTable>("WHERE ActivationKey = ?", ActivationKey);
+        public virtual ComputerPropertiesDs.ComputerPropertiesDataTable GetComputerProperty(string ActivationKey, string ComputerID) => GetWith<ComputerPropertiesDs.ComputerPropertiesDataTable>(ByComputer, ActivationKey, ComputerID);
+        public virtual int UpdateComputerProperty(int Permissions, System.DateTime ModifiedDate, string ActivationKey, string ComputerID) => Execute("UPDATE ComputerProperties SET Permissions = ?, ModifiedDate = ?" + ByComputer, Permissions, ModifiedDate, ActivationKey, ComputerID);
     }
 }

@@ -68,5 +68,29 @@ namespace CalneLio.CustomersDsTableAdapters
     public partial class CustomersTableAdapter : QlmTableAdapter
     {
         public CustomersTableAdapter() : base("Customers", "ID") { }
+        private CustomersDs.CustomersDataTable Get(string where, params object[] args) => GetWith<CustomersDs.CustomersDataTable>(where, args);
+        private int? Count(string sql, params object[] args) => System.Convert.ToInt32(Scalar(sql, args));
+        private const string NewCustomerColumns = "FullName,Email,Phone,Fax,Mobile,Company,Address1,Address2,State,Country,IPAddress,Zip,City,IncludeInMailList,Notes,CustomerID,CreatedByAffiliate,PrivacyConsent,PrivacyConsentLastUpdate";
+        public virtual int AddNewCustomer(string FullName, string Email, string Phone, string Fax, string Mobile, string Company, string Address1, string Address2, string State, string Country, string IPAddress, string Zip, string City, bool IncludeInMailList, string Notes, int CustomerID, string CreatedByAffiliate, bool PrivacyConsent, System.DateTime PrivacyConsentLastUpdate, System.DateTime CreationDate, string LoginName, string UserData1, string ExternalID, string EmailDistributionList) =>
+            InsertValues(NewCustomerColumns + ",CreationDate,LoginName,UserData1,ExternalID,EmailDistributionList", FullName, Email, Phone, Fax, Mobile, Company, Address1, Address2, State, Country, IPAddress, Zip, City, IncludeInMailList, Notes, CustomerID, CreatedByAffiliate, PrivacyConsent, PrivacyConsentLastUpdate, CreationDate, LoginName, UserData1, ExternalID, EmailDistributionList);
+        public virtual int AddNewCustomerWithOrg(string FullName, string Email, string Phone, string Fax, string Mobile, string Company, string Address1, string Address2, string State, string Country, string IPAddress, string Zip, string City, bool IncludeInMailList, string Notes, int CustomerID, string CreatedByAffiliate, bool PrivacyConsent, System.DateTime PrivacyConsentLastUpdate, int OrganizationID, System.DateTime CreationDate, string LoginName, string UserData1, string ExternalID, string EmailDistributionList) =>
+            InsertValues(NewCustomerColumns + ",OrganizationID,CreationDate,LoginName,UserData1,ExternalID,EmailDistributionList", FullName, Email, Phone, Fax, Mobile, Company, Address1, Address2, State, Country, IPAddress, Zip, City, IncludeInMailList, Notes, CustomerID, CreatedByAffiliate, PrivacyConsent, PrivacyConsentLastUpdate, OrganizationID, CreationDate, LoginName, UserData1, ExternalID, EmailDistributionList);
+        public virtual int ClearOrganization(int OrganizationID) => Execute("UPDATE Customers SET OrganizationID = NULL WHERE OrganizationID = ?", OrganizationID);
+        public virtual int DeleteCustomer(string Email) => Execute("DELETE FROM Customers WHERE Email = ?", Email);
+        public virtual int DeleteCustomerByID(int ID) => Execute("DELETE FROM Customers WHERE ID = ?", ID);
+        public virtual int DeleteNoneCustomers() => Execute("DELETE FROM Customers WHERE FullName = 'None' AND ID <> (SELECT MIN(ID) FROM (SELECT ID FROM Customers WHERE FullName = 'None') n)");
+        public virtual CustomersDs.CustomersDataTable GetCustomerByID(int ID) => Get("WHERE ID = ?", ID);
+        public virtual CustomersDs.CustomersDataTable GetCustomerInfo(string Email) => Get("WHERE Email = ?", Email);
+        public virtual int? GetFastCountSQL() => Count("SELECT COUNT(*) FROM Customers");
+        public virtual CustomersDs.CustomersDataTable GetLastCustomerID() => Get("ORDER BY ID DESC LIMIT 1");
+        public virtual CustomersDs.CustomersDataTable GetNoneCustomerID() => Get("WHERE FullName = 'None' ORDER BY ID LIMIT 1");
+        public virtual int? GetNumberOfNoneCustomer() => Count("SELECT COUNT(*) FROM Customers WHERE FullName = 'None'");
+        public virtual int? GetNumberOfNoneCustomersByName() => GetNumberOfNoneCustomer();
+        public virtual int? GetTotalCustomers() => Count("SELECT COUNT(*) FROM Customers");
+        public virtual int? GetTotalCustomersForUserGroup(string CreatedByAffiliate) => Count("SELECT COUNT(*) FROM Customers WHERE CreatedByAffiliate = ?", CreatedByAffiliate);
+        public virtual int InsertNoneCustomer() => Execute("INSERT INTO Customers (FullName, Email, CreationDate) VALUES ('None', '', NOW())");
+        public virtual int UpdateOrganizationByDomain(int OrganizationID, string Domain) => Execute("UPDATE Customers SET OrganizationID = ? WHERE Email LIKE CONCAT('%@', ?)", OrganizationID, Domain);
+        public virtual int UpdateOrganizationByEmail(int? OrganizationID, string Email) => Execute("UPDATE Customers SET OrganizationID = ? WHERE Email = ?", OrganizationID, Email);
+        public virtual int UpdatePrivacyConsent(bool PrivacyConsent, System.DateTime PrivacyConsentLastUpdate, string Email) => Execute("UPDATE Customers SET PrivacyConsent = ?, PrivacyConsentLastUpdate = ? WHERE Email = ?", PrivacyConsent, PrivacyConsentLastUpdate, Email);
     }
 }

@@ -43,5 +43,16 @@ namespace CalneLio.DbInfoDsTableAdapters
     public partial class DbInfoTableAdapter : QlmTableAdapter
     {
         public DbInfoTableAdapter() : base("DbInfo", "ID") { }
+        public virtual DbInfoDs.DbInfoDataTable GetData() => GetWith<DbInfoDs.DbInfoDataTable>("");
+        public virtual int InsertDbVersion(int ID, string DbVersion, System.DateTime LastDbUpdate) => Execute("INSERT INTO DbInfo (ID, DbVersion, LastDbUpdate) VALUES (?, ?, ?)", ID, DbVersion, LastDbUpdate);
+        public virtual int InsertProductInfo(int ID, string ProductVersion, System.DateTime LastProductUpdate) => Execute("INSERT INTO DbInfo (ID, ProductVersion, LastProductUpdate) VALUES (?, ?, ?)", ID, ProductVersion, LastProductUpdate);
+        public virtual int RegisterPortalCALs(string PortalLicenseKeys, int ID) => Execute("UPDATE DbInfo SET PortalLicenseKeys = ? WHERE ID = ?", PortalLicenseKeys, ID);
+        public virtual int RegisterPortalLicenseKey(string PortalLicenseKey, int ID) => Execute("UPDATE DbInfo SET PortalLicenseKey = ? WHERE ID = ?", PortalLicenseKey, ID);
+        public virtual int SetCustomersLastUpdate(System.DateTime LastCustomersUpdate) => Execute("UPDATE DbInfo SET LastCustomersUpdate = ?", LastCustomersUpdate);
+        public virtual int SetOrganizationsLastUpdate(System.DateTime LastOrganizationsUpdate) => Execute("UPDATE DbInfo SET LastOrganizationsUpdate = ?", LastOrganizationsUpdate);
+        public virtual int SetSearchesLastUpdate(System.DateTime LastSearchesUpdate) => Execute("UPDATE DbInfo SET LastSearchesUpdate = ?", LastSearchesUpdate);
+        public virtual int UpdateDbVersion(string DbVersion, System.DateTime LastDbUpdate, string DbVersionHistory) => Execute("UPDATE DbInfo SET DbVersion = ?, LastDbUpdate = ?, DbVersionHistory = ?", DbVersion, LastDbUpdate, DbVersionHistory);
+        public virtual int UpdateLoggingLevel(int LoggingLevel) => Execute("UPDATE DbInfo SET LoggingLevel = ?", LoggingLevel);
+        public virtual int UpdateProductInfo(System.DateTime LastProductUpdate, string ProductVersion) => Execute("UPDATE DbInfo SET LastProductUpdate = ?, ProductVersion = ?", LastProductUpdate, ProductVersion);
     }
 }

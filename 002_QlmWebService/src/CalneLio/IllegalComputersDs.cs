@@ -16,7 +16,7 @@ namespace CalneLio
 
         public partial class IllegalComputersDataTable : QlmDataTable<IllegalComputersRow>
         {
-            public IllegalComputersDataTable() : base("IllegalComputers", "ID:long,UserID:int,ActivationKey,ComputerKey,ComputerID,LastAccessedDate:date,QlmVersion,ComputerName,Ipaddress,Reason") { }
+            public IllegalComputersDataTable() : base("IllegalComputers", "ID:long,UserID:int,ActivationKey,ComputerKey,ComputerID,LastAccessedDate:date,QlmVersion,ComputerName,Ipaddress,Reason,ComputerType:int,ClientVersion") { }
         }
 
         public partial class IllegalComputersRow : QlmDataRow
@@ -31,5 +31,9 @@ namespace CalneLio.IllegalComputersDsTableAdapters
     public partial class IllegalComputersTableAdapter : QlmTableAdapter
     {
         public IllegalComputersTableAdapter() : base("IllegalComputers", "ID") { }
+        public virtual int DeleteComputer(long ID) => Execute("DELETE FROM IllegalComputers WHERE ID = ?", ID);
+        public virtual int InsertComputer(int UserID, string ActivationKey, string ComputerKey, string ComputerID, string ComputerName, System.DateTime LastAccessedDate, string QlmVersion, string Ipaddress, string Reason, int ComputerType, string ClientVersion) =>
+            InsertValues("UserID,ActivationKey,ComputerKey,ComputerID,ComputerName,LastAccessedDate,QlmVersion,Ipaddress,Reason,ComputerType,ClientVersion", UserID, ActivationKey, ComputerKey, ComputerID, ComputerName, LastAccessedDate, QlmVersion, Ipaddress, Reason, ComputerType, ClientVersion);
+        public virtual int UpdateUserID(int UserID, string ComputerKey) => Execute("UPDATE IllegalComputers SET UserID = ? WHERE ComputerKey = ?", UserID, ComputerKey);
     }
 }

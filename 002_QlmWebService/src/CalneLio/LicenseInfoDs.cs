@@ -121,5 +121,13 @@ namespace CalneLio.LicenseInfoDsTableAdapters
     public partial class qryLicenseInfoTableAdapter : QlmTableAdapter
     {
         public qryLicenseInfoTableAdapter() : base("qryLicenseInfo", "LicenseID") { }
+        public virtual int? CountOfPermanentLicensesWithExpiryCriteria() => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM qryLicenseInfo WHERE LicenseModel = 1 AND (SubscriptionExpiryDate IS NOT NULL OR SubscriptionDuration > 0)"));
+        public virtual int FillByAffiliateID(LicenseInfoDs.qryLicenseInfoDataTable dataTable, string AffiliateID) => FillWith(dataTable, "WHERE AffiliateID = ?", AffiliateID);
+        public virtual LicenseInfoDs.qryLicenseInfoDataTable GetEmptyRow() => GetWith<LicenseInfoDs.qryLicenseInfoDataTable>("WHERE 1 = 0");
+        public virtual LicenseInfoDs.qryLicenseInfoDataTable GetLicenseInfo(string ActivationKey) => GetWith<LicenseInfoDs.qryLicenseInfoDataTable>("WHERE ActivationKey = ?", ActivationKey);
+        public virtual LicenseInfoDs.qryLicenseInfoDataTable GetRecentOrders(System.DateTime OrderDate) => GetWith<LicenseInfoDs.qryLicenseInfoDataTable>("WHERE OrderDate >= ? ORDER BY OrderDate DESC", OrderDate);
+        public virtual LicenseInfoDs.qryLicenseInfoDataTable GetTopLicenses(int MaxRecords, int UserID, int CustomerOrganizationID) => GetWith<LicenseInfoDs.qryLicenseInfoDataTable>("WHERE UserID = ? OR CustomerOrganizationID = ? ORDER BY LicenseID DESC LIMIT ?", UserID, CustomerOrganizationID, MaxRecords);
+        public virtual int? GetTotalLicenses() => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM LicenseKeys"));
+        public virtual int? GetTotalLicensesForUserGroup(string AffiliateID) => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE AffiliateID = ?", AffiliateID));
     }
 }

@@ -31,5 +31,8 @@ namespace CalneLio.LicenseSettingsTemplatesDsTableAdapters
     public partial class LicenseSettingsTemplatesTableAdapter : QlmTableAdapter
     {
         public LicenseSettingsTemplatesTableAdapter() : base("LicenseSettingsTemplates", "TemplateID") { }
+        public virtual int AddTemplate(string TemplateName, string TemplateCategory, string LicenseInfo) => InsertValues("TemplateName,TemplateCategory,LicenseInfo", TemplateName, TemplateCategory, LicenseInfo);
+        public virtual int DeleteTemplate(int TemplateID) => Execute("DELETE FROM LicenseSettingsTemplates WHERE TemplateID = ?", TemplateID);
+        public virtual int UpdateTemplate(string TemplateName, string TemplateCategory, string LicenseInfo, int TemplateID) => Execute("UPDATE LicenseSettingsTemplates SET TemplateName = ?, TemplateCategory = ?, LicenseInfo = ? WHERE TemplateID = ?", TemplateName, TemplateCategory, LicenseInfo, TemplateID);
     }
 }

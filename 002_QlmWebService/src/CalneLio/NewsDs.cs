@@ -31,5 +31,7 @@ namespace CalneLio.NewsDsTableAdapters
     public partial class NewsTableAdapter : QlmTableAdapter
     {
         public NewsTableAdapter() : base("News", "ID") { }
+        public virtual NewsDs.NewsDataTable GetData() => GetWith<NewsDs.NewsDataTable>("ORDER BY ViewOrder");
+        public virtual int DropTable() => Execute("DROP TABLE IF EXISTS News");
     }
 }

@@ -43,5 +43,6 @@ namespace CalneLio.OrganizationsDSTableAdapters
     public partial class OrganizationsTableAdapter : QlmTableAdapter
     {
         public OrganizationsTableAdapter() : base("CustomerOrganizations", "OrganizationID", false) { }
+        public virtual OrganizationsDS.OrganizationsDataTable GetData() => GetWith<OrganizationsDS.OrganizationsDataTable>("");
     }
 }

@@ -74,6 +74,14 @@ namespace CalneLio.ProductsDsTableAdapters
 {
     public partial class ProductsTableAdapter : QlmTableAdapter
     {
-        public ProductsTableAdapter() : base("Products", "ID") { }
+        public ProductsTableAdapter() : base("Products", "ID", false) { }
+        private ProductsDs.ProductsDataTable Get(string where, params object[] args) => GetWith<ProductsDs.ProductsDataTable>(where, args);
+        public virtual int DeleteAllProducts() => Execute("DELETE FROM Products");
+        public virtual int DeleteProduct(int ID, string Major, string Minor) => Execute("DELETE FROM Products WHERE ID = ? AND Major = ? AND Minor = ?", ID, Major, Minor);
+        public virtual ProductsDs.ProductsDataTable GetAllProducts() => Get("ORDER BY ProductName");
+        public virtual ProductsDs.ProductsDataTable GetAllVersionsOfAProduct(int ID) => Get("WHERE ID = ?", ID);
+        public virtual ProductsDs.ProductsDataTable GetProductByVendorProductID(string VendorProductID) => Get("WHERE VendorProductID = ?", VendorProductID);
+        public virtual ProductsDs.ProductsDataTable GetProductInfo(int ID, string Major, string Minor) => Get("WHERE ID = ? AND Major = ? AND Minor = ?", ID, Major, Minor);
+        public virtual ProductsDs.ProductsDataTable GetProductInfo2(int ID, string Major, string Minor) => GetProductInfo(ID, Major, Minor);
     }
 }

@@ -33,5 +33,15 @@ namespace CalneLio.ServerPropertiesDsTableAdapters
     public partial class ServerPropertiesTableAdapter : QlmTableAdapter
     {
         public ServerPropertiesTableAdapter() : base("ServerProperties", "ID") { }
+        public virtual ServerPropertiesDs.ServerPropertiesDataTable GetData() => GetWith<ServerPropertiesDs.ServerPropertiesDataTable>("");
+        public virtual ServerPropertiesDs.ServerPropertiesDataTable GetValue(string PropertyName) => GetWith<ServerPropertiesDs.ServerPropertiesDataTable>("WHERE PropertyName = ?", PropertyName);
+        public virtual ServerPropertiesDs.ServerPropertiesDataTable GetValueEx(string PropertyName, string Category) => GetWith<ServerPropertiesDs.ServerPropertiesDataTable>("WHERE PropertyName = ? AND Category = ?", PropertyName, Category);
+        public virtual int AddValue(string PropertyName, string PropertyValue, string Category, string PropertyType) => InsertValues("PropertyName,PropertyValue,Category,PropertyType", PropertyName, PropertyValue, Category, PropertyType);
+        public virtual int DeleteCustomProperties() => Execute("DELETE FROM ServerProperties WHERE Category IS NULL OR Category = ''");
+        public virtual int? PropertyExists(string PropertyName) => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ServerProperties WHERE PropertyName = ?", PropertyName));
+        public virtual int? PropertyExistsEx(string PropertyName, string Category) => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ServerProperties WHERE PropertyName = ? AND Category = ?", PropertyName, Category));
+        public virtual int SetValue(string PropertyValue, string PropertyName) => Execute("UPDATE ServerProperties SET PropertyValue = ? WHERE PropertyName = ?", PropertyValue, PropertyName);
+        public virtual int SetValueEx(string PropertyValue, string PropertyName, string Category) => Execute("UPDATE ServerProperties SET PropertyValue = ? WHERE PropertyName = ? AND Category = ?", PropertyValue, PropertyName, Category);
+        public virtual int UpdateValue(string PropertyValue, string PropertyName, string Category) => SetValueEx(PropertyValue, PropertyName, Category);
     }
 }

@@ -16,7 +16,7 @@ namespace CalneLio
 
         public partial class WebHooksLogDataTable : QlmDataTable<WebHooksLogRow>
         {
-            public WebHooksLogDataTable() : base("WebHooksLog", "WebHookUrl,Payload,Response,ID:int") { }
+            public WebHooksLogDataTable() : base("WebHooksLog", "WebHookUrl,Payload,Response,ID:int,Status:int,LoggedDate:date") { }
         }
 
         public partial class WebHooksLogRow : QlmDataRow
@@ -31,5 +31,7 @@ namespace CalneLio.WebHooksLogDsTableAdapters
     public partial class WebHooksLogTableAdapter : QlmTableAdapter
     {
         public WebHooksLogTableAdapter() : base("WebHooksLog", "ID") { }
+        public virtual long? GetLastID() => Scalar("SELECT MAX(ID) FROM WebHooksLog") is object id ? System.Convert.ToInt64(id) : null;
+        public virtual int Insert(string WebHookUrl, int Status, System.DateTime LoggedDate, string Payload, string Response, long ID) => InsertValues("WebHookUrl,Status,LoggedDate,Payload,Response,ID", WebHookUrl, Status, LoggedDate, Payload, Response, ID);
     }
 }

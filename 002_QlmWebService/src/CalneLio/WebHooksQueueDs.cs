@@ -16,7 +16,7 @@ namespace CalneLio
 
         public partial class WebHooksQueueDataTable : QlmDataTable<WebHooksQueueRow>
         {
-            public WebHooksQueueDataTable() : base("WebHooksQueue", "WebHookUrl,Payload,ID:int,NumRetries:int") { }
+            public WebHooksQueueDataTable() : base("WebHooksQueue", "WebHookUrl,Payload,ID:int,NumRetries:int,LastAttempt:date") { }
         }
 
         public partial class WebHooksQueueRow : QlmDataRow
@@ -35,5 +35,10 @@ namespace CalneLio.WebHooksQueueDsTableAdapters
     public partial class WebHooksQueueTableAdapter : QlmTableAdapter
     {
         public WebHooksQueueTableAdapter() : base("WebHooksQueue", "ID") { }
+        public virtual int DeleteEntry(int ID) => Execute("DELETE FROM WebHooksQueue WHERE ID = ?", ID);
+        public virtual WebHooksQueueDs.WebHooksQueueDataTable GetEntriesToRetry(System.DateTime LastAttempt) => GetWith<WebHooksQueueDs.WebHooksQueueDataTable>("WHERE LastAttempt <= ?", LastAttempt);
+        public virtual long? GetLastID() => Scalar("SELECT MAX(ID) FROM WebHooksQueue") is object id ? System.Convert.ToInt64(id) : null;
+        public virtual int Insert(string WebHookUrl, int NumRetries, System.DateTime LastAttempt, string Payload, long ID) => InsertValues("WebHookUrl,NumRetries,LastAttempt,Payload,ID", WebHookUrl, NumRetries, LastAttempt, Payload, ID);
+        public virtual int UpdateRetries(System.DateTime LastAttempt, int ID) => Execute("UPDATE WebHooksQueue SET NumRetries = NumRetries + 1, LastAttempt = ? WHERE ID = ?", LastAttempt, ID);
     }
 }

@@ -45,5 +45,7 @@ namespace CalneLio.qryOrganizationsDsTableAdapters
     public partial class qryOrganizationsTableAdapter : QlmTableAdapter
     {
         public qryOrganizationsTableAdapter() : base("qryOrganizations", "OrganizationID", false) { }
+        public virtual qryOrganizationsDs.qryOrganizationsDataTable FindOrganizationByID(int OrganizationID) => GetWith<qryOrganizationsDs.qryOrganizationsDataTable>("WHERE OrganizationID = ?", OrganizationID);
+        public virtual qryOrganizationsDs.qryOrganizationsDataTable GetOrganizationsSortedByName() => GetWith<qryOrganizationsDs.qryOrganizationsDataTable>("ORDER BY OrganizationName");
     }
 }

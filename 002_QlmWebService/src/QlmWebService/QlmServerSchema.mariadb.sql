@@ -166,8 +166,12 @@ CREATE TABLE IF NOT EXISTS `AuthTempCodes` (
   `AuthCode` VARCHAR(255) NOT NULL,
   `ExpiryDate` DATETIME,
   `FailedAttempts` INT,
+  `ComputerID` VARCHAR(255),
+  `AuthMethod` INT,
+  `Email` VARCHAR(255),
   PRIMARY KEY (`AuthCode`),
-  KEY `IX_AuthTempCodes_ActivationKey` (`ActivationKey`)
+  KEY `IX_AuthTempCodes_ActivationKey` (`ActivationKey`),
+  KEY `IX_AuthTempCodes_Email` (`Email`)
 ) DEFAULT CHARSET=utf8mb4;
 
 CREATE TABLE IF NOT EXISTS `CommerceProviders` (
@@ -294,6 +298,8 @@ CREATE TABLE IF NOT EXISTS `IllegalComputers` (
   `ComputerName` TEXT,
   `Ipaddress` TEXT,
   `Reason` TEXT,
+  `ComputerType` INT,
+  `ClientVersion` TEXT,
   PRIMARY KEY (`ID`),
   KEY `IX_IllegalComputers_ActivationKey` (`ActivationKey`),
   KEY `IX_IllegalComputers_ComputerKey` (`ComputerKey`)
@@ -432,7 +438,7 @@ CREATE TABLE IF NOT EXISTS `OrderStatus` (
 ) DEFAULT CHARSET=utf8mb4;
 
 CREATE TABLE IF NOT EXISTS `Products` (
-  `ID` INT NOT NULL AUTO_INCREMENT,
+  `ID` INT NOT NULL,
   `ProductName` TEXT,
   `Major` TEXT,
   `Minor` TEXT,
@@ -461,7 +467,7 @@ CREATE TABLE IF NOT EXISTS `Products` (
   `PrK` TEXT,
   `MPuK` TEXT,
   `MPrK` TEXT,
-  PRIMARY KEY (`ID`)
+  KEY `IX_Products_ID` (`ID`)
 ) DEFAULT CHARSET=utf8mb4;
 
 CREATE TABLE IF NOT EXISTS `Queries` (
@@ -513,6 +519,8 @@ CREATE TABLE IF NOT EXISTS `WebHooksLog` (
   `Payload` TEXT,
   `Response` TEXT,
   `ID` INT NOT NULL AUTO_INCREMENT,
+  `Status` INT,
+  `LoggedDate` DATETIME,
   PRIMARY KEY (`ID`)
 ) DEFAULT CHARSET=utf8mb4;
 
@@ -521,6 +529,7 @@ CREATE TABLE IF NOT EXISTS `WebHooksQueue` (
   `Payload` TEXT,
   `ID` INT NOT NULL AUTO_INCREMENT,
   `NumRetries` INT,
+  `LastAttempt` DATETIME,
   PRIMARY KEY (`ID`)
 ) DEFAULT CHARSET=utf8mb4;
 
