@@ -33,5 +33,9 @@ namespace CalneLio.AffiliateKeysDsTableAdapters
     public partial class AffiliateKeysTableAdapter : QlmTableAdapter
     {
         public AffiliateKeysTableAdapter() : base("AffiliateKeys", "AffiliateID", false) { }
+        public virtual int DeleteByComputerID(string AffiliateID, string ComputerID) => Execute("DELETE FROM AffiliateKeys WHERE AffiliateID = ? AND ComputerID = ?", AffiliateID, ComputerID);
+        public virtual int FillByComputerID(AffiliateKeysDs.AffiliateKeysDataTable dataTable, string ComputerID) => FillWith(dataTable, "WHERE ComputerID = ?", ComputerID);
+        public virtual long InsertQuery(string AffiliateID, string ComputerID, long? NumIssuedEvalKeys, long? NumIssuedPermKeys) => InsertValues("AffiliateID,ComputerID,NumIssuedEvalKeys,NumIssuedPermKeys", AffiliateID, ComputerID, NumIssuedEvalKeys, NumIssuedPermKeys);
+        public virtual long UpdateNumberOfKeysIssued(long? NumIssuedEvalKeys, long? NumIssuedPermKeys, string AffiliateID, string ComputerID) => Execute("UPDATE AffiliateKeys SET NumIssuedEvalKeys = ?, NumIssuedPermKeys = ? WHERE AffiliateID = ? AND ComputerID = ?", NumIssuedEvalKeys, NumIssuedPermKeys, AffiliateID, ComputerID);
     }
 }

@@ -33,5 +33,7 @@ namespace CalneLio.AuditTrailDsTableAdapters
         public AuditTrailTableAdapter() : base("AuditTrail", "ID") { }
         public virtual int DeleteAll() => Execute("DELETE FROM AuditTrail");
         public virtual int Insert(int EventID, string EventCategory, string EventDescription, System.DateTime EventDate, string EventOwner) => InsertValues("EventID,EventCategory,EventDescription,EventDate,EventOwner", EventID, EventCategory, EventDescription, EventDate, EventOwner);
+
+        public virtual int UpgradePrivacyCategory() => Execute("UPDATE AuditTrail SET EventCategory = 'Privacy' WHERE EventCategory IS NULL OR EventCategory = ''");
     }
 }

@@ -31,5 +31,7 @@ namespace CalneLio.ComputerTypesDsTableAdapters
     public partial class ComputerTypesTableAdapter : QlmTableAdapter
     {
         public ComputerTypesTableAdapter() : base("ComputerTypes", "ComputerTypeID", false) { }
+        public virtual int? GetRecordCountByID(int ComputerTypeID) => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ComputerTypes WHERE ComputerTypeID = ?", ComputerTypeID));
+        public virtual int Insert(int ComputerTypeID, string ComputerTypeCaption) => InsertValues("ComputerTypeID,ComputerTypeCaption", ComputerTypeID, ComputerTypeCaption);
     }
 }

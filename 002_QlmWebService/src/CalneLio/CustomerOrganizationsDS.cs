@@ -45,5 +45,22 @@ namespace CalneLio.CustomerOrganizationsDSTableAdapters
     public partial class CustomerOrganizationsTableAdapter : QlmTableAdapter
     {
         public CustomerOrganizationsTableAdapter() : base("CustomerOrganizations", "OrganizationID", false) { }
+        private CustomerOrganizationsDS.CustomerOrganizationsDataTable Get(string where, params object[] args) => GetWith<CustomerOrganizationsDS.CustomerOrganizationsDataTable>(where, args);
+        public virtual CustomerOrganizationsDS.CustomerOrganizationsDataTable GetData() => Get("");
+        public virtual int AddOrganization(int OrganizationID, string OrganizationName, int PrimaryContactID, int SecondaryContactID, string UserGroupID, string Notes, string Domains, bool AllowOrganizationUsersToAcquireLicenses) =>
+            InsertValues("OrganizationID,OrganizationName,PrimaryContactID,SecondaryContactID,UserGroupID,Notes,Domains,AllowOrganizationUsersToAcquireLicenses", OrganizationID, OrganizationName, PrimaryContactID, SecondaryContactID, UserGroupID, Notes, Domains, AllowOrganizationUsersToAcquireLicenses);
+        public virtual int Insert(long OrganizationID, string OrganizationName, int? PrimaryContactID, int? SecondaryContactID, long? UserGroupID, string Notes, string Domains, bool AllowOrganizationUsersToAcquireLicenses) =>
+            InsertValues("OrganizationID,OrganizationName,PrimaryContactID,SecondaryContactID,UserGroupID,Notes,Domains,AllowOrganizationUsersToAcquireLicenses", OrganizationID, OrganizationName, PrimaryContactID, SecondaryContactID, UserGroupID, Notes, Domains, AllowOrganizationUsersToAcquireLicenses);
+        public virtual int? CountNoneRecord() => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM CustomerOrganizations WHERE OrganizationID = 0"));
+        public virtual int DeleteAll() => Execute("DELETE FROM CustomerOrganizations");
+        public virtual long DeleteOrganization(int OrganizationID) => Execute("DELETE FROM CustomerOrganizations WHERE OrganizationID = ?", OrganizationID);
+        public virtual CustomerOrganizationsDS.CustomerOrganizationsDataTable FindOrganizationByID(int OrganizationID) => Get("WHERE OrganizationID = ?", OrganizationID);
+        public virtual CustomerOrganizationsDS.CustomerOrganizationsDataTable FindOrganizationByName(string OrganizationName) => Get("WHERE OrganizationName = ?", OrganizationName);
+        public virtual object GetLastOrganizationID() => Scalar("SELECT MAX(OrganizationID) FROM CustomerOrganizations");
+        public virtual int? OrganizationExists(int OrganizationID) => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM CustomerOrganizations WHERE OrganizationID = ?", OrganizationID));
+        public virtual int UpdateOrganization(string OrganizationName, int PrimaryContactID, int SecondaryContactID, string UserGroupID, string Notes, string Domains, bool AllowOrganizationUsersToAcquireLicenses, int OrganizationID) =>
+            Execute("UPDATE CustomerOrganizations SET OrganizationName = ?, PrimaryContactID = ?, SecondaryContactID = ?, UserGroupID = ?, Notes = ?, Domains = ?, AllowOrganizationUsersToAcquireLicenses = ? WHERE OrganizationID = ?", OrganizationName, PrimaryContactID, SecondaryContactID, UserGroupID, Notes, Domains, AllowOrganizationUsersToAcquireLicenses, OrganizationID);
+        public virtual int UpdateOrganizationContacts(int PrimaryContactID, int SecondaryContactID, int OrganizationID) =>
+            Execute("UPDATE CustomerOrganizations SET PrimaryContactID = ?, SecondaryContactID = ? WHERE OrganizationID = ?", PrimaryContactID, SecondaryContactID, OrganizationID);
     }
 }

@@ -33,5 +33,8 @@ namespace CalneLio.LicenseKeysRepairDsTableAdapters
     public partial class LicenseKeysRepairTableAdapter : QlmTableAdapter
     {
         public LicenseKeysRepairTableAdapter() : base("LicenseKeys", "ID") { }
+        public virtual int DeleteLicenseByID(int ID) => Execute("DELETE FROM LicenseKeys WHERE ID = ?", ID);
+        public virtual LicenseKeysRepairDs.LicenseKeysRepairDataTable FindDuplicateActivationKeys() => GetWith<LicenseKeysRepairDs.LicenseKeysRepairDataTable>("SELECT MIN(ID) AS ID, ActivationKey FROM LicenseKeys GROUP BY ActivationKey HAVING COUNT(*) > 1");
+        public virtual LicenseKeysRepairDs.LicenseKeysRepairDataTable FindDuplicateKeysPerActivationKey(string ActivationKey) => GetWith<LicenseKeysRepairDs.LicenseKeysRepairDataTable>("WHERE ActivationKey = ? ORDER BY ID", ActivationKey);
     }
 }

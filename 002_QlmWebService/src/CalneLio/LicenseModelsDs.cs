@@ -31,5 +31,8 @@ namespace CalneLio.LicenseModelsDsTableAdapters
     public partial class LicenseModelsTableAdapter : QlmTableAdapter
     {
         public LicenseModelsTableAdapter() : base("LicenseModels", "LicenseModelID", false) { }
+        public virtual int DeleteAll() => Execute("DELETE FROM LicenseModels");
+        public virtual int? GetRecordsByStatusID(int LicenseModelID) => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM LicenseModels WHERE LicenseModelID = ?", LicenseModelID));
+        public virtual int InsertRecord(int LicenseModelID, string LicenseModelCaption) => InsertValues("LicenseModelID,LicenseModelCaption", LicenseModelID, LicenseModelCaption);
     }
 }

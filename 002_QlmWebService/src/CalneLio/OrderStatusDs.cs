@@ -31,5 +31,7 @@ namespace CalneLio.OrderStatusDsTableAdapters
     public partial class OrderStatusTableAdapter : QlmTableAdapter
     {
         public OrderStatusTableAdapter() : base("OrderStatus", "OrderStatusID", false) { }
+        public virtual int? GetRecordsWithStatusID(int OrderStatusID) => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM OrderStatus WHERE OrderStatusID = ?", OrderStatusID));
+        public virtual int InsertRecord(int OrderStatusID, string OrderStatusCaption) => InsertValues("OrderStatusID,OrderStatusCaption", OrderStatusID, OrderStatusCaption);
     }
 }

@@ -16,7 +16,7 @@ namespace CalneLio
 
         public partial class ProductsDataTable : QlmDataTable<ProductsRow>
         {
-            public ProductsDataTable() : base("Products", "ID:int,ProductName,Major,Minor,Key,GUID,Features,LatestVersion,LatestVersionUrl,LatestVersionNotes,ReleaseDate:date,PrivateKey,PublicKey,VendorID,VendorProductID,MasterPrivateKey,MasterPublicKey,ProductData,ProductProperties,IncludeInCheckForUpdates:bool,IncludeOnCustomerSite:bool,ModifiedDate:date,UniqueID,Previous_EncryptionKeys,Previous_MEncryptionKeys,PuK,PrK,MPuK,MPrK") { }
+            public ProductsDataTable() : base("Products", "ID:int,ProductName,Major,Minor,Key,GUID,Features,LatestVersion,LatestVersionUrl,LatestVersionNotes,ReleaseDate:date,PrivateKey,PublicKey,VendorID,VendorProductID,MasterPrivateKey,MasterPublicKey,ProductData,ProductProperties,IncludeInCheckForUpdates:bool,IncludeOnCustomerSite:bool,ModifiedDate:date,UniqueID,Previous_EncryptionKeys,Previous_MEncryptionKeys,PuK,PrK,MPuK,MPrK,Description,Author,Category,SKU,ReleaseCode,WebSiteUrl,License,Requirements,Platform,Language,Price,Price2,Price3,ProductUrl,Enabled:bool,Visible:bool,RegistryKey") { }
         }
 
         public partial class ProductsRow : QlmDataRow
@@ -83,5 +83,9 @@ namespace CalneLio.ProductsDsTableAdapters
         public virtual ProductsDs.ProductsDataTable GetProductByVendorProductID(string VendorProductID) => Get("WHERE VendorProductID = ?", VendorProductID);
         public virtual ProductsDs.ProductsDataTable GetProductInfo(int ID, string Major, string Minor) => Get("WHERE ID = ? AND Major = ? AND Minor = ?", ID, Major, Minor);
         public virtual ProductsDs.ProductsDataTable GetProductInfo2(int ID, string Major, string Minor) => GetProductInfo(ID, Major, Minor);
+        public virtual int InsertProduct(int ID, string ProductName, string Major, string Minor, string Description, string Author, string Category, string SKU, string ReleaseCode, string WebSiteUrl, System.DateTime? ReleaseDate, string License, string Requirements, string Platform, string Language, string Price, string Price2, string Price3, string ProductUrl, System.DateTime? ModifiedDate, string UniqueID) =>
+            InsertValues("ID,ProductName,Major,Minor,Description,Author,Category,SKU,ReleaseCode,WebSiteUrl,ReleaseDate,License,Requirements,Platform,Language,Price,Price2,Price3,ProductUrl,ModifiedDate,UniqueID", ID, ProductName, Major, Minor, Description, Author, Category, SKU, ReleaseCode, WebSiteUrl, ReleaseDate, License, Requirements, Platform, Language, Price, Price2, Price3, ProductUrl, ModifiedDate, UniqueID);
+        public virtual int InsertProduct2(int ID, string ProductName, string Major, string Minor, string Description, string Author, string Category, string SKU, string ReleaseCode, string WebSiteUrl, System.DateTime? ReleaseDate, string License, string Requirements, string Platform, string Language, string Price, string Price2, string Price3, string ProductUrl, bool Enabled, bool Visible, System.DateTime? ModifiedDate, string UniqueID, string ProductProperties, string RegistryKey) =>
+            InsertValues("ID,ProductName,Major,Minor,Description,Author,Category,SKU,ReleaseCode,WebSiteUrl,ReleaseDate,License,Requirements,Platform,Language,Price,Price2,Price3,ProductUrl,Enabled,Visible,ModifiedDate,UniqueID,ProductProperties,RegistryKey", ID, ProductName, Major, Minor, Description, Author, Category, SKU, ReleaseCode, WebSiteUrl, ReleaseDate, License, Requirements, Platform, Language, Price, Price2, Price3, ProductUrl, Enabled, Visible, ModifiedDate, UniqueID, ProductProperties, RegistryKey);
     }
 }

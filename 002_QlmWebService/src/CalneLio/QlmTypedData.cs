@@ -13,10 +13,11 @@ namespace CalneLio
 {
     /// <summary>A typed table: its columns ("Name:type" specs, type one of string int long bool date double decimal guid
     /// bytes; string when left out), its rows typed as TRow.</summary>
-    public class QlmDataTable<TRow> : DataTable, IEnumerable<TRow> where TRow : DataRow
+    public class QlmDataTable<TRow> : TypedTableBase<TRow> where TRow : DataRow
     {
-        public QlmDataTable(string tableName, string columns) : base(tableName)
+        public QlmDataTable(string tableName, string columns)
         {
+            TableName = tableName;
             foreach (string spec in columns.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
             {
                 string[] nt = spec.Split(':');
@@ -40,8 +41,6 @@ namespace CalneLio
         public void AddTypedRow(TRow row) => Rows.Add(row);
         public void RemoveTypedRow(TRow row) => Rows.Remove(row);
         public TRow FindBy(string column, object value) => this.FirstOrDefault(r => r.RowState != DataRowState.Deleted && Equals(r[column], value));
-        public IEnumerator<TRow> GetEnumerator() => Rows.Cast<TRow>().GetEnumerator();
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     /// <summary>A typed row: a column read as DBNull throws StrongTypingException, as generated typed rows do.</summary>

@@ -40,5 +40,7 @@ namespace CalneLio.QueriesDsTableAdapters
     public partial class QueriesTableAdapter : QlmTableAdapter
     {
         public QueriesTableAdapter() : base("Queries", "ID") { }
+        public virtual QueriesDs.QueriesDataTable GetData() => GetWith<QueriesDs.QueriesDataTable>("");
+        public virtual int UpdateSqlStatement(string sqlStatement, string queryName) => Execute("UPDATE Queries SET sqlStatement = ? WHERE queryName = ?", sqlStatement, queryName);
     }
 }

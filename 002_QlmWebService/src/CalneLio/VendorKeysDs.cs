@@ -33,5 +33,9 @@ namespace CalneLio.VendorKeysDsTableAdapters
     public partial class VendorKeysTableAdapter : QlmTableAdapter
     {
         public VendorKeysTableAdapter() : base("VendorKeys", "ID") { }
+        public virtual int DeleteByComputerID(string VendorID, string ComputerID) => Execute("DELETE FROM VendorKeys WHERE VendorID = ? AND ComputerID = ?", VendorID, ComputerID);
+        public virtual int FillByComputerID(VendorKeysDs.VendorKeysDataTable dataTable, string ComputerID) => FillWith(dataTable, "WHERE ComputerID = ?", ComputerID);
+        public virtual int Insert(string VendorID, string ComputerID, long NumIssuedEvalKeys, long NumIssuedPermKeys) => InsertValues("VendorID,ComputerID,NumIssuedEvalKeys,NumIssuedPermKeys", VendorID, ComputerID, NumIssuedEvalKeys, NumIssuedPermKeys);
+        public virtual int UpdateNumberOfKeysIssued(long NumIssuedEvalKeys, long NumIssuedPermKeys, string VendorID, string ComputerID) => Execute("UPDATE VendorKeys SET NumIssuedEvalKeys = ?, NumIssuedPermKeys = ? WHERE VendorID = ? AND ComputerID = ?", NumIssuedEvalKeys, NumIssuedPermKeys, VendorID, ComputerID);
     }
 }

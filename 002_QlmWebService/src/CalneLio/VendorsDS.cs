@@ -37,5 +37,13 @@ namespace CalneLio.VendorsDSTableAdapters
     public partial class VendorsTableAdapter : QlmTableAdapter
     {
         public VendorsTableAdapter() : base("Vendors", "ID") { }
+        public virtual int AddVendor(string VendorID, string VendorName, long MaxEvalKeysPerComputerID, long MaxPermKeysPerComputerID, long MaxTotalKeys, long NumKeysIssued) => InsertValues("VendorID,VendorName,MaxEvalKeysPerComputerID,MaxPermKeysPerComputerID,MaxTotalKeys,NumKeysIssued", VendorID, VendorName, MaxEvalKeysPerComputerID, MaxPermKeysPerComputerID, MaxTotalKeys, NumKeysIssued);
+        public virtual int DeleteAllVendors() => Execute("DELETE FROM Vendors");
+        public virtual int FillByVendorID(VendorsDS.VendorsDataTable dataTable, string VendorID) => FillWith(dataTable, "WHERE VendorID = ?", VendorID);
+        public virtual VendorsDS.VendorsDataTable GetData() => GetWith<VendorsDS.VendorsDataTable>("");
+        public virtual VendorsDS.VendorsDataTable GetDataByVendorID(string VendorID) => GetWith<VendorsDS.VendorsDataTable>("WHERE VendorID = ?", VendorID);
+        public virtual string GetLastVendorID() => Scalar("SELECT VendorID FROM Vendors ORDER BY ID DESC LIMIT 1") as string;
+        public virtual int InitializeNumKeysIssued() => Execute("UPDATE Vendors SET NumKeysIssued = 0 WHERE NumKeysIssued IS NULL");
+        public virtual int UpdateNumKeysIssued(long NumKeysIssued, string VendorID) => Execute("UPDATE Vendors SET NumKeysIssued = ? WHERE VendorID = ?", NumKeysIssued, VendorID);
     }
 }

@@ -38,7 +38,7 @@ CREATE TABLE IF NOT EXISTS `AffiliateKeys` (
   `ComputerID` VARCHAR(255),
   `NumIssuedEvalKeys` BIGINT,
   `NumIssuedPermKeys` BIGINT,
-  PRIMARY KEY (`AffiliateID`)
+  KEY `IX_AffiliateKeys_AffiliateID` (`AffiliateID`)
 ) DEFAULT CHARSET=utf8mb4;
 
 CREATE TABLE IF NOT EXISTS `Affiliates` (
@@ -90,6 +90,8 @@ CREATE TABLE IF NOT EXISTS `Affiliates` (
   `CanViewAnalytics` TINYINT(1),
   `CanLoginToMobileApp` TINYINT(1),
   `CanAccessLicenseServerEncryptionKeys` TINYINT(1),
+  `MaxReactivationsPerKey` BIGINT,
+  `DefaultMaintenancePlanDuration` BIGINT,
   PRIMARY KEY (`AffiliateID`)
 ) DEFAULT CHARSET=utf8mb4;
 
@@ -145,6 +147,12 @@ CREATE TABLE IF NOT EXISTS `AnalyticsInstallsHistory` (
   `LicenseModel` TEXT,
   `Features` TEXT,
   `AffiliateID` TEXT,
+  `Trial` TINYINT(1),
+  `UninstallDate` DATETIME,
+  `ExpiryDate` DATETIME,
+  `LastAccessedDate` DATETIME,
+  `DaysUsed` BIGINT,
+  `DaysUsedUpdated` DATETIME,
   PRIMARY KEY (`InstallID`),
   KEY `IX_AnalyticsInstallsHistory_ActivationKey` (`ActivationKey`),
   KEY `IX_AnalyticsInstallsHistory_ComputerKey` (`ComputerKey`),
@@ -195,7 +203,7 @@ CREATE TABLE IF NOT EXISTS `ComputerProperties` (
   `ComputerID` VARCHAR(255),
   `Permissions` INT,
   `ModifiedDate` DATETIME,
-  PRIMARY KEY (`ActivationKey`)
+  KEY `IX_ComputerProperties_ActivationKey` (`ActivationKey`)
 ) DEFAULT CHARSET=utf8mb4;
 
 CREATE TABLE IF NOT EXISTS `ComputerTypes` (
@@ -400,6 +408,8 @@ CREATE TABLE IF NOT EXISTS `LicenseKeysHistory` (
   `MaxReleasePeriodInDays` INT,
   `OrganizationID` INT,
   `OfflineExpiryDate` DATETIME,
+  `UserData3` TEXT,
+  `UpgradeEligibilityDate` DATETIME,
   PRIMARY KEY (`ID`),
   KEY `IX_LicenseKeysHistory_ActivationKey` (`ActivationKey`),
   KEY `IX_LicenseKeysHistory_ComputerKey` (`ComputerKey`)
@@ -467,6 +477,23 @@ CREATE TABLE IF NOT EXISTS `Products` (
   `PrK` TEXT,
   `MPuK` TEXT,
   `MPrK` TEXT,
+  `Description` TEXT,
+  `Author` TEXT,
+  `Category` VARCHAR(255),
+  `SKU` TEXT,
+  `ReleaseCode` TEXT,
+  `WebSiteUrl` TEXT,
+  `License` TEXT,
+  `Requirements` TEXT,
+  `Platform` TEXT,
+  `Language` TEXT,
+  `Price` TEXT,
+  `Price2` TEXT,
+  `Price3` TEXT,
+  `ProductUrl` TEXT,
+  `Enabled` TINYINT(1),
+  `Visible` TINYINT(1),
+  `RegistryKey` TEXT,
   KEY `IX_Products_ID` (`ID`)
 ) DEFAULT CHARSET=utf8mb4;
 
