@@ -129,7 +129,7 @@ class LicenseActivator
             // Determine the computer type (Physical / Virtual)
             QlmHardware hw = new QlmHardware();
             // Reported to the server as Physical or Virtual along with the activation.
-            EComputerType eComputerType = hw.RunningOnVM() ? EComputerType.Virtual : EComputerType.Physical;
+            EComputerType eComputerType = hw.RunningOnVM() ? EComputerType.VM : EComputerType.PC;
 
             // Perform the activation.
             qlmLicense.ActivateLicenseForUserEx4(

@@ -58,7 +58,15 @@ namespace QlmLicenseLib
         EMachineNotRegistered = 0x100,
         EMachineRegistered = 0x200,
         EMachineExpired = 0x400,
+        ELicenseBlackListed = 0x800,
         EError = 0x1000,
+        ELicenseDisabled = 0x2000,
+        ELicenseNotFound = 0x4000,
+        ELicenseKeyNotFound = 0x8000,
+        ELicensePerSeat = 0x10000,
+        ELicenseNotActivated = 0x20000,
+        ELicenseFloating = 0x40000,
+        ELicenseExpiredButActivated = 0x80000,
     }
 
     public enum ELicenseBinding
@@ -85,13 +93,15 @@ namespace QlmLicenseLib
     public enum ELicenseEngineLibrary
     {
         DotNet,
-        Native
+        Native,
+        Both
     }
 
     public enum EStoreKeysOptions
     {
         EStoreKeysPerUser,
-        EStoreKeysPerMachine
+        EStoreKeysPerMachine,
+        EStoreKeysPerUserAndMachine
     }
 
     public enum EStateTypes
@@ -370,6 +380,7 @@ namespace QlmLicenseLib
     public enum EProductPropertyOperation
     {
         None,
+        Default = None,
         Increment,
         Decrement,
     }

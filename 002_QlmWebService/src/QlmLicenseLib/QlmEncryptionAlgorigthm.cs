@@ -11,5 +11,8 @@ public enum QlmEncryptionAlgorigthm
   /// Aes is 0, the default value of the enum.
   /// </summary>
   Aes,
-  None
+  None,
+  Unknown,
+  RSA,
+  DES
 }

@@ -73,6 +73,10 @@ namespace MelleVio
         ///License key was revoked
         ///</summary>
         EKeyRevoked = 0x800,
+        
+        EKeyLocalTamperDetected = 0x1000,
+        
+        EKeyPlatformNotSupported = 0x2000,
     }
     
     /// <summary>
@@ -231,5 +235,27 @@ namespace MelleVio
         ///Subscription cloud computer key license
         ///</summary>
         SubscriptionCloudComputerKey = 89,
+        
+        Undefined = 0,
+        
+        Trial = 69,
+        
+        TrialComputerName = 68,
+        
+        EvaluationComputerKey = 86,
+        
+        EvaluationSessionActivation = 66,
+        
+        AnnualActivation = 70,
+        
+        AnnualComputerKey = 74,
+        
+        AnnualFloatingActivation = 77,
+        
+        AnnualFloatingComputerKey = 81,
+        
+        AnnualCloudActivation = 84,
+        
+        AnnualCloudComputerKey = 89,
     }
 }

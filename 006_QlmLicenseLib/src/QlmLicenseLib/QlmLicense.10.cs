@@ -12,8 +12,6 @@ using System.Security.Permissions;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml;
-using QlmUtils;
-using QlmLicenseLib.License;
 
 
 namespace QlmLicenseLib

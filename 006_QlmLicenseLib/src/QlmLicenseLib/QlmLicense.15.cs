@@ -253,52 +253,12 @@ namespace QlmLicenseLib
             if (myComputerType == EComputerType.None)
             {
                 QlmHardware hardware = new QlmHardware();
-                myComputerType = ((hardware.RunningOnVM() == true) ? EComputerType.VM : EComputerType.Computer);
+                myComputerType = ((hardware.RunningOnVM() == true) ? EComputerType.VM : EComputerType.PC);
             }
             return myComputerType;
         }
 
         #endregion // DetermineComputerType
-
-        public async System.Threading.Tasks.Task<PingData> PingAsync(string webServiceUrl, int timeoutMilliseconds)
-        {
-            PingData pingData = new PingData() { webServiceUrl = webServiceUrl, response = String.Empty, serverDate = DateTime.MinValue };
-
-            // The token only stops Task.Run from starting the work. Once Ping is running it is not
-            // interrupted, so a slow Ping still delays the return.
-            var cts = new CancellationTokenSource();
-            cts.CancelAfter(timeoutMilliseconds);
-
-            try
-            {
-                // Start the actual Ping operation as a task
-                await System.Threading.Tasks.Task.Run(() => Ping(webServiceUrl, out pingData.response, out pingData.serverDate), cts.Token).ConfigureAwait(false);
-            }
-            catch (OperationCanceledException)
-            {
-                // The source is never cancelled by anything other than CancelAfter, so a
-                // cancellation here is reported as a timeout.
-                if (cts.Token.IsCancellationRequested)
-                {
-                    pingData.response = $"The request timed out after {timeoutMilliseconds} ms.";
-                }
-                else
-                {
-                    pingData.response = "The request was canceled.";
-                }
-                // Clears any partial date that Ping may have written through the out parameter, so
-                // callers can treat MinValue as "no answer".
-                pingData.serverDate = DateTime.MinValue;
-            }
-            catch (Exception ex)
-            {
-                pingData.response = $"The request failed: {ex.Message}";
-                pingData.serverDate = DateTime.MinValue;
-            }
-            // Never throws for a failed ping. Failures are reported only as text in response, with
-            // serverDate set to MinValue.
-            return pingData;
-        }
 
     }
 }

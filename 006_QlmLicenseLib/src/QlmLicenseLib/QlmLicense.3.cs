@@ -4,7 +4,6 @@ using System.Net;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.Text;
-using QlmCommonLib;
 
 namespace QlmLicenseLib;
 

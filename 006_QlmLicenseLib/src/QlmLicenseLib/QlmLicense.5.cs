@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.Xml.Serialization;
 using Microsoft.Win32;
-using QlmLicenseLib.QlmAspService;
 using QlmLicenseLib.QlmWebService;
 
 namespace QlmLicenseLib

@@ -12,7 +12,6 @@ namespace QlmLicenseLib
     using System.ComponentModel;
 
     using System.Management;
-    using QlmLicenseLib.Properties;
 
     /// <summary>
     /// QLM License object to help you activate and validate a license

@@ -12,7 +12,7 @@ namespace QlmLicenseLib
     /// up without changes here, but a renamed key only shows up at run time.
     /// </summary>
     [DebuggerNonUserCode, GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
-    internal class Resources
+    internal partial class Resources
     {
         /// <summary>
         /// Stays null until ResourceManagerInstance is first read. Nothing else assigns it.

@@ -923,7 +923,7 @@ namespace QLM.Internal
 
                 string licenseData = string.Empty;
                 var hw = new QlmHardware();
-                EComputerType computerType = hw.RunningOnVM() ? EComputerType.VM : EComputerType.Standalone;
+                EComputerType computerType = hw.RunningOnVM() ? EComputerType.VM : EComputerType.PC;
                 tmp.ActivateLicenseForUserEx3(string.Empty, portalLicenseKey, string.Empty, computerID, computerName, tmp.Version, string.Empty, string.Empty, computerType, true, false, out licenseData);
                 string strStatus = string.Empty;
                 string strKey = string.Empty;
@@ -981,7 +981,7 @@ namespace QLM.Internal
 
                 string licenseData = string.Empty;
                 var hw = new QlmHardware();
-                EComputerType computerType = hw.RunningOnVM() ? EComputerType.VM : EComputerType.Standalone;
+                EComputerType computerType = hw.RunningOnVM() ? EComputerType.VM : EComputerType.PC;
                 tmp.ActivateLicenseForUserEx3(string.Empty, licenseKey, string.Empty, computerID, computerName, tmp.Version, string.Empty, string.Empty, computerType, true, false, out licenseData);
                 ILicenseInfo licenseInfo = new LicenseInfo();
                 string strStatus = string.Empty;
@@ -1070,7 +1070,7 @@ namespace QLM.Internal
 
                 string licenseData = string.Empty;
                 var hw = new QlmHardware();
-                EComputerType computerType = hw.RunningOnVM() ? EComputerType.VM : EComputerType.Standalone;
+                EComputerType computerType = hw.RunningOnVM() ? EComputerType.VM : EComputerType.PC;
 
                 // Use computerKey if available, otherwise use the activation key.
                 string useKey = computerKey;
@@ -1653,7 +1653,7 @@ namespace QLM.Internal
                         pak = ck;
                     }
                     QlmHardware hw = new QlmHardware();
-                    EComputerType computerType = hw.RunningOnVM() ? EComputerType.VM : EComputerType.Standalone;
+                    EComputerType computerType = hw.RunningOnVM() ? EComputerType.VM : EComputerType.PC;
                     string rtrnData = string.Empty;
                     tmp.ActivateLicenseForUserEx3(string.Empty, pak, string.Empty, computerID, computerName, __versionNumber, string.Empty, string.Empty, computerType, true, false, out rtrnData);
                     ILicenseInfo li = new LicenseInfo();
