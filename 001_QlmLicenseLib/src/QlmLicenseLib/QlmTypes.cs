@@ -405,8 +405,33 @@ namespace QlmLicenseLib
     }
 
     /// <summary>Implemented by QlmAspService.AnalyticsInfo (006).</summary>
+    /// <summary>Implemented by AnalyticsInfo (004).</summary>
     public interface IAnalyticsInfo
     {
+        string WarningMessage { get; set; }
+        string ErrorMessage { get; set; }
+        string InfoMessage { get; set; }
+        string InstallID { get; set; }
+        string ActivationKey { get; set; }
+        string ComputerKey { get; set; }
+        DateTime ExpiryDate { get; set; }
+        DateTime InstallDate { get; set; }
+        DateTime UninstallDate { get; set; }
+        DateTime LastAccessedDate { get; set; }
+        string SwVersion { get; set; }
+        string OsVersion { get; set; }
+        string ComputerName { get; set; }
+        string ComputerID { get; set; }
+        bool Trial { get; set; }
+        string ProductName { get; set; }
+        int MajorVersion { get; set; }
+        int MinorVersion { get; set; }
+        string CustomData1 { get; set; }
+        string CustomData2 { get; set; }
+        string CustomData3 { get; set; }
+        int IdleDays { get; set; }
+        int DaysInstalled { get; set; }
+        int DaysUsed { get; set; }
     }
     /// <summary>Implemented by QlmNewsArticle (006).</summary>
     public interface INewsArticle

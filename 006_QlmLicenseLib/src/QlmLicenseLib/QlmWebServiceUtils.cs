@@ -15,7 +15,7 @@ using System.ServiceModel.Security;
 namespace QlmLicenseLib
 {
     [Serializable]
-    public class QlmWebServiceUtils
+    public partial class QlmWebServiceUtils
     {
         /// <summary>Proxy Settings</summary>
         private string proxyUser;

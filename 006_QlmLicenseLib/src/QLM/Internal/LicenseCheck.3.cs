@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using QlmLicenseLib;
+using LicenseInfo = QlmLicenseLib.LicenseInfo;
 
 namespace QLM.Internal
 {
@@ -24,7 +25,7 @@ namespace QLM.Internal
 			if (!ret)
 			{
 				// Only EKeyInvalid starts the migration path. Other failures return as they are.
-				if (qlmLicense.GetStatus() == QlmLicenseLib.ELicenseStatus.EKeyInvalid)  // NOTE: Deactivate does not update  m_eStatus.
+				if (qlmLicense.GetStatus() == MelleVio.ELicenseStatus.EKeyInvalid)  // NOTE: Deactivate does not update  m_eStatus.
 				{
 					// Try with no folder or file name
 					bool oVs = qlmLicense.ValidateOnServer;

@@ -4,6 +4,7 @@ using Microsoft.Win32;
 using System.Diagnostics;
 using System.Collections.Generic;
 using QlmLicenseLib;
+using LicenseInfo = QlmLicenseLib.LicenseInfo;
 
 namespace QLM.Internal
 {
