@@ -55,7 +55,7 @@ namespace QlmLicenseLib
             LogEvent((int)type, eventID, module, msg);
         }
 
-        public static void LogEvent(System.Diagnostics.Tracing.EventLevel level, int eventID, string module, string msg)
+        public void LogEvent(System.Diagnostics.Tracing.EventLevel level, int eventID, string module, string msg)
         {
             VelsaTo.EventLogEntryType type = level <= System.Diagnostics.Tracing.EventLevel.Error && level != System.Diagnostics.Tracing.EventLevel.LogAlways ? VelsaTo.EventLogEntryType.Error
                 : level == System.Diagnostics.Tracing.EventLevel.Warning ? VelsaTo.EventLogEntryType.Warning : VelsaTo.EventLogEntryType.Information;

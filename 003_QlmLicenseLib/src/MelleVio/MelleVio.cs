@@ -244,7 +244,7 @@ namespace MelleVio
         
         EvaluationComputerKey = 86,
         
-        EvaluationSessionActivation = 66,
+        EvaluationSessionActivation = 72,
         
         AnnualActivation = 70,
         

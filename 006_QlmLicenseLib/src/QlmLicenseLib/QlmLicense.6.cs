@@ -50,7 +50,7 @@ namespace QlmLicenseLib
 				else
 				{
 					var ws = CreateConfiguredService(webServiceUrl, GUID, enableSoapExtension);
-					var request = new global::QlmLicense.QlmAspService.GetCompressedDataSetExRequest(QlmWebServiceUtils.soapExtension, encryptedTable, filter, maxRecords, compressedDataSet);
+					var request = new QlmAspService.GetCompressedDataSetExRequest(QlmWebServiceUtils.soapExtension, encryptedTable, filter, maxRecords, compressedDataSet);
 					try
 					{
 						var tran_result = ws.GetCompressedDataSetExAsync(request).Result;
@@ -68,7 +68,7 @@ namespace QlmLicenseLib
 						int hr = Marshal.GetHRForException(ae);
 						if (hr == COR_E_EXCEPTION)
 						{
-							var request2 = new global::QlmLicense.QlmAspService.GetCompressedDataSetRequest(QlmWebServiceUtils.soapExtension, encryptedTable, filter, compressedDataSet);
+							var request2 = new QlmAspService.GetCompressedDataSetRequest(QlmWebServiceUtils.soapExtension, encryptedTable, filter, compressedDataSet);
 							var ws_result = ws.GetCompressedDataSetAsync(request2).Result;
 							response = ws_result.result;
 							compressedDataSet = ws_result.compressedDataSet;
@@ -109,7 +109,7 @@ namespace QlmLicenseLib
 				else
 				{
 					var ws = CreateConfiguredService(webServiceUrl, GUID, enableSoapExtension);
-					var request = new global::QlmLicense.QlmAspService.GetTableDataForBackupRequest(QlmWebServiceUtils.soapExtension, encryptedTable, filter, maxRecords, compressedDataSet);
+					var request = new QlmAspService.GetTableDataForBackupRequest(QlmWebServiceUtils.soapExtension, encryptedTable, filter, maxRecords, compressedDataSet);
 					try
 					{
 						var tran_result = ws.GetTableDataForBackupAsync(request).Result;
@@ -124,7 +124,7 @@ namespace QlmLicenseLib
 						int hr = Marshal.GetHRForException(ae);
 						if (hr == COR_E_EXCEPTION)
 						{
-							var request2 = new global::QlmLicense.QlmAspService.GetCompressedDataSetRequest(QlmWebServiceUtils.soapExtension, encryptedTable, filter, compressedDataSet);
+							var request2 = new QlmAspService.GetCompressedDataSetRequest(QlmWebServiceUtils.soapExtension, encryptedTable, filter, compressedDataSet);
 							var ws_result = ws.GetCompressedDataSetAsync(request2).Result;
 							response = ws_result.result;
 							compressedDataSet = ws_result.compressedDataSet;
@@ -226,7 +226,7 @@ namespace QlmLicenseLib
 				else
 				{
 					var ws = CreateConfiguredService(webServiceUrl, GUID, enableSoapExtension);
-					var request = new global::QlmLicense.QlmAspService.GetActivationLogRequest(QlmWebServiceUtils.soapExtension, encryptedKey, dataSet);
+					var request = new QlmAspService.GetActivationLogRequest(QlmWebServiceUtils.soapExtension, encryptedKey, dataSet);
 					var ws_result = ws.GetActivationLogAsync(request).Result;
 					response = ws_result.result;
 					dataSet = ws_result.dataSet;
@@ -264,7 +264,7 @@ namespace QlmLicenseLib
 				else
 				{
 					var ws = CreateConfiguredService(webServiceUrl, GUID, enableSoapExtension);
-					var request = new global::QlmLicense.QlmAspService.GetActivatedSystemsRequest(QlmWebServiceUtils.soapExtension, encryptedKey, strDataSet);
+					var request = new QlmAspService.GetActivatedSystemsRequest(QlmWebServiceUtils.soapExtension, encryptedKey, strDataSet);
 					var ws_result = ws.GetActivatedSystemsAsync(request).Result;
 					response = ws_result.result;
 					strDataSet = ws_result.dataSet;
@@ -328,7 +328,7 @@ namespace QlmLicenseLib
 					else
 					{
 						var ws = this.CreateConfiguredService(web_service_url, GUID, enableSoapExtension);
-						var request = new global::QlmLicense.QlmAspService.GetServerInfoExRequest(QlmWebServiceUtils.soapExtension, qlmVersion, productVersion, productLastUpdate, affiliatesLastUpdate);
+						var request = new QlmAspService.GetServerInfoExRequest(QlmWebServiceUtils.soapExtension, qlmVersion, productVersion, productLastUpdate, affiliatesLastUpdate);
 						var tran_result = ws.GetServerInfoExAsync(request).Result;
 						qlmVersion = tran_result.dbVersion;
 						productVersion = tran_result.productVersion;
@@ -428,7 +428,7 @@ namespace QlmLicenseLib
 							// Ex3 is tried first. If it fails with a plain-Exception
 							// AggregateException, Ex2 is used instead. Ex2 has no
 							// portalLicenseKeys field, so that output stays empty.
-							var request = new global::QlmLicense.QlmAspService.GetServerInfoEx3Request(QlmWebServiceUtils.soapExtension, encryptedKey, qlmVersion, productVersion, productLastUpdate, affiliatesLastUpdate, serverLicenseKey, portalLicenseKey, webServiceVersion, portalLicenseKeys);
+							var request = new QlmAspService.GetServerInfoEx3Request(QlmWebServiceUtils.soapExtension, encryptedKey, qlmVersion, productVersion, productLastUpdate, affiliatesLastUpdate, serverLicenseKey, portalLicenseKey, webServiceVersion, portalLicenseKeys);
 							var tran_result = ws.GetServerInfoEx3Async(request).Result;
 							qlmVersion = tran_result.dbVersion;
 							productVersion = tran_result.productVersion;
@@ -445,7 +445,7 @@ namespace QlmLicenseLib
 							int hr = Marshal.GetHRForException(ae);
 							if (hr == COR_E_EXCEPTION)
 							{
-								var request2 = new global::QlmLicense.QlmAspService.GetServerInfoEx2Request(QlmWebServiceUtils.soapExtension, encryptedKey, qlmVersion, productVersion, productLastUpdate, affiliatesLastUpdate, serverLicenseKey, portalLicenseKey, webServiceVersion);
+								var request2 = new QlmAspService.GetServerInfoEx2Request(QlmWebServiceUtils.soapExtension, encryptedKey, qlmVersion, productVersion, productLastUpdate, affiliatesLastUpdate, serverLicenseKey, portalLicenseKey, webServiceVersion);
 
 								var tran_result = ws.GetServerInfoEx2Async(request2).Result;
 								qlmVersion = tran_result.dbVersion;
@@ -502,7 +502,7 @@ namespace QlmLicenseLib
 
 						try
 						{
-							var request = new global::QlmLicense.QlmAspService.GetServerInfoEx5Request(QlmWebServiceUtils.soapExtension, encryptedKey, info);
+							var request = new QlmAspService.GetServerInfoEx5Request(QlmWebServiceUtils.soapExtension, encryptedKey, info);
 
 							var tran_result = ws.GetServerInfoEx5Async(request).Result;
 							info = tran_result.serverInfoXml;
