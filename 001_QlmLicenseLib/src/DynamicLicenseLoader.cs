@@ -141,7 +141,7 @@ internal class DynamicLicenseLoader
         // put it back into the environment
         Environment.SetEnvironmentVariable("PATH", pathVar);
 
-        QlmLicense.LogEvent(EQlmLogEventLevel.Info, 25,
+        QlmLicense.LogEvent(System.Diagnostics.TraceLevel.Info, 25,
             ModuleName,
             string.Format("Set PATH env variable to {0}.", pathVar));
 
@@ -188,7 +188,7 @@ internal class DynamicLicenseLoader
             if (File.Exists(zFinalPath))
             {
                 // great, its already there... 
-                QlmLicense.LogEvent(EQlmLogEventLevel.Info, 20,
+                QlmLicense.LogEvent(System.Diagnostics.TraceLevel.Info, 20,
                     ModuleName,
                     string.Format("Found {0}.", zFinalPath));
 
@@ -211,7 +211,7 @@ internal class DynamicLicenseLoader
                 }
             }
             // if not load it from resource stream...
-            QlmLicense.LogEvent(EQlmLogEventLevel.Info, 30,
+            QlmLicense.LogEvent(System.Diagnostics.TraceLevel.Info, 30,
                 ModuleName,
                 string.Format("Did not find {0}. Will try to load the embedded resource.", zFinalPath));
             // File.Create truncates any file at the path. The resource is copied from its current

@@ -151,7 +151,7 @@ namespace QlmLicenseLib
 
                 if (PublishAnalytics)
                 {
-                    PublishAnalyticsToServer(activationKey, computerKey, computerID);
+                    PublishAnalyticsToServer(activationKey, computerKey, computerID, string.Empty, string.Empty, string.Empty);
                 }
 
                 if (string.IsNullOrEmpty(computerName))

@@ -292,10 +292,10 @@ namespace QlmLicenseLib
                     if (d.ValidateLicense(ref errormsg))
                     {
                         //QLM Pro Features
-                        retVal = d.HasProFeature();
+                        retVal = d.IsCoreFeatureEnabled();
                         if (!retVal)
                         {
-                            errormsg = errormsg + (string.Format("Your license key {0} does not allow you to call the QLM Professional API from a debugger. ComputerID: {1}", d.AK, QLM.Internal.LicenseCheck.GetComputerID()));
+                            errormsg = errormsg + (string.Format("Your license key {0} does not allow you to call the QLM Professional API from a debugger. ComputerID: {1}", d.ResolvedKey, QLM.Internal.LicenseCheck.GetComputerID()));
 
                             LogEvent((int)VelsaTo.EventLogEntryType.Error, 440, THIS_MODULE, errormsg);
                             if (throwExceptionOnError)
@@ -315,13 +315,13 @@ namespace QlmLicenseLib
                     else
                     {
                         {
-                            if (string.IsNullOrEmpty(d.AK))
+                            if (string.IsNullOrEmpty(d.ResolvedKey))
                             {
                                 errormsg = string.Format("No license key was found on your system. To use the QLM Professional API from a debugger, you need to activate a QLM Professional license on this system.");
                             }
                             else
                             {
-                                errormsg = string.Format("Your license key {0} does not allow you to call the QLM Professional API from a debugger. ComputerID: {1}, Error: {2}", d.AK, QLM.Internal.LicenseCheck.GetComputerID(), errormsg);
+                                errormsg = string.Format("Your license key {0} does not allow you to call the QLM Professional API from a debugger. ComputerID: {1}, Error: {2}", d.ResolvedKey, QLM.Internal.LicenseCheck.GetComputerID(), errormsg);
                             }
 
                             LogEvent((int)VelsaTo.EventLogEntryType.Error, 450, THIS_MODULE, errormsg);
@@ -368,10 +368,10 @@ namespace QlmLicenseLib
                     if (d.ValidateLicense(ref errormsg))
                     {
                         //QLM Enterprise Features
-                        retVal = d.HasEntFeature();
+                        retVal = d.IsEnterpriseFeatureEnabled();
                         if (!retVal)
                         {
-                            errormsg = errormsg + string.Format("Your license key {0} does not allow you to call the QLM Enterprise API from a debugger. ComputerID: {1}", d.AK, QLM.Internal.LicenseCheck.GetComputerID());
+                            errormsg = errormsg + string.Format("Your license key {0} does not allow you to call the QLM Enterprise API from a debugger. ComputerID: {1}", d.ResolvedKey, QLM.Internal.LicenseCheck.GetComputerID());
 
                             LogEvent((int)VelsaTo.EventLogEntryType.Error, 505, THIS_MODULE, errormsg);
                             if (throwExceptionOnError)
@@ -391,13 +391,13 @@ namespace QlmLicenseLib
                     else
                     {
                         {
-                            if (string.IsNullOrEmpty(d.AK))
+                            if (string.IsNullOrEmpty(d.ResolvedKey))
                             {
                                 errormsg = string.Format("No license key was found on your system. To use the QLM Enterprise API from a debugger, you need to activate a QLM Enterprise license on this system.");
                             }
                             else
                             {
-                                errormsg = string.Format("Your license key {0} does not allow you to call the QLM Enterprise API from a debugger. ComputerID: {1}, Error: {2}", d.AK, QLM.Internal.LicenseCheck.GetComputerID(), errormsg);
+                                errormsg = string.Format("Your license key {0} does not allow you to call the QLM Enterprise API from a debugger. ComputerID: {1}, Error: {2}", d.ResolvedKey, QLM.Internal.LicenseCheck.GetComputerID(), errormsg);
                             }
 
                             LogEvent((int)VelsaTo.EventLogEntryType.Error, 515, THIS_MODULE, errormsg);

@@ -38,6 +38,74 @@ namespace QlmLicenseLib
             GC.SuppressFinalize(this);
         }
 
+        /// <summary>
+        /// A licence object whose product is given by a settings file (LoadSettings) or a later
+        /// DefineProduct call; the QlmCli start and QlmProductProperties pass empty strings. When
+        /// DefineProductNs is set and a product name is given, the product is defined here with
+        /// that name, GUID and encryption key.
+        /// </summary>
+        public QlmLicense(bool DefineProductNs, string productName = "", string guid = "", string encryptionKey = "", bool validateIntegrity = false)
+        {
+            this.validateIntegrity = validateIntegrity;
+            InitializeLicenseManager();
+            if (!string.IsNullOrEmpty(guid))
+            {
+                this.guid = guid;
+            }
+            if (!string.IsNullOrEmpty(encryptionKey))
+            {
+                this.encryptionKey = encryptionKey;
+            }
+            if (DefineProductNs && !string.IsNullOrEmpty(productName))
+            {
+                DefineProduct(0, productName, 1, 0, this.encryptionKey, this.guid);
+            }
+        }
+
+        /// <summary>
+        /// A second licence object for the same product, used to decode a key without touching
+        /// the state of this one.
+        /// </summary>
+        public QlmLicense(QlmLicense license) : this(license, license.validateIntegrity)
+        {
+        }
+
+        public QlmLicense(QlmLicense license, bool validateIntegrity)
+        {
+            this.validateIntegrity = validateIntegrity;
+            InitializeLicenseManager();
+            this.licenseEngineLibrary = license.licenseEngineLibrary;
+            this.guid = license.guid;
+            this.encryptionKey = license.encryptionKey;
+            this.computerID = license.computerID;
+            DefineProduct(license.ProductID, license.ProductName, license.MajorVersion, license.MinorVersion, license.encryptionKey, license.guid);
+            this.Version = license.Version;
+            this.PublicKey = license.PublicKey;
+            this.BackwardCompatible = license.BackwardCompatible;
+            this.DefaultWebServiceUrl = license.DefaultWebServiceUrl;
+        }
+
+        /// <summary>Writes the version of the library to the log.</summary>
+        internal static void LogVersion()
+        {
+            LogEvent(System.Diagnostics.TraceLevel.Info, 1, THIS_MODULE, "QlmLicenseLib " + typeof(QlmLicense).Assembly.GetName().Version);
+        }
+
+        // A key decodes unless the engine marked it tampered (MelleVio.ELicenseStatus.EKeyTampered).
+        bool LicenseDecodedCorrectly
+        {
+            get { return (netLicenseMgr.Status & (int)MelleVio.ELicenseStatus.EKeyTampered) == 0; }
+        }
+
+        /// <summary>
+        /// The computer ID a key is made for: the one given, else this computer's under the
+        /// licence binding.
+        /// </summary>
+        string GetComputerID(string computerID)
+        {
+            return string.IsNullOrEmpty(computerID) ? GetComputerID(LicenseBinding) : computerID;
+        }
+
         /// <summary>Event types callers log with (cast to int); the values of EventLogEntryType.</summary>
         public enum EEventLogEntryType
         {

@@ -86,10 +86,10 @@ namespace QlmLicenseLib
             {
                 try
                 {
-                    using (SignatureVerifier verifier = new SignatureVerifier(SignatureVerifier.GetRsaKeyLength(publicKey)))
+                    using (RsaSigner verifier = new RsaSigner(RsaSigner.KeySizeFor(publicKey)))
                     {
-                        verifier.PublicKey = publicKey;
-                        valid = verifier.VerifySignedXmlString(xmlValue);
+                        verifier.KeyXml = publicKey;
+                        valid = verifier.VerifySignature(xmlValue);
                         if (!valid)
                         {
                             errorMessage = Resources.ValidateSignatureReturnedFalse;

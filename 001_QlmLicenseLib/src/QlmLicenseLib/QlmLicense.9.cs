@@ -61,7 +61,7 @@ namespace QlmLicenseLib
         #region Settings file
         private string GetLocalizedSetting(XmlNamespaceManager nsmgr, XmlNode docSettingsNode, string enKeyPath, string defaultValue = "")
         {
-            string noLangValue = this.GetNodeText(nsmgr, docSettingsNode, enKeyPath, string.Empty);
+            string noLangValue = GetStringSetting(nsmgr, docSettingsNode, enKeyPath, string.Empty);
             string enValue = String.Empty;
             if (!string.IsNullOrEmpty(noLangValue))
             {
@@ -74,7 +74,7 @@ namespace QlmLicenseLib
             {
                 // defaultValue is used as a second node path to look up, not as a literal fallback
                 // value.
-                enValue = this.GetNodeText(nsmgr, docSettingsNode, defaultValue, string.Empty);
+                enValue = GetStringSetting(nsmgr, docSettingsNode, defaultValue, string.Empty);
             }
             return enValue;
         }

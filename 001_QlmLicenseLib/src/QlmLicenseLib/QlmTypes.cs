@@ -397,6 +397,14 @@ namespace QlmLicenseLib
     /// <summary>Implemented by QlmLicense.</summary>
     public interface IQlmLicense
     {
+        string CommunicationEncryptionKey { get; }
+    }
+
+    /// <summary>Status bits of the .NET licence manager beyond MelleVio.ELicenseStatus.</summary>
+    [Flags]
+    public enum ENetLicenseStatus
+    {
+        DoNotNotifyServerOfLicenseStatusChange = 0x4000,
     }
 
     /// <summary>Implemented by QlmAnalytics (006).</summary>

@@ -1,4 +1,6 @@
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 namespace QlmLicenseLib
 {
     internal static partial class WebServiceTransport
@@ -25,7 +27,7 @@ namespace QlmLicenseLib
                     // Any failure while preparing the address is swallowed, and the trimmed URL is
                     // used unchanged. If the call returns null, the EndsWith check below throws
                     // NullReferenceException.
-                    effective = owner.WSUtils.InitializeCommunicationNetCore(effective, owner.GUID);
+                    effective = owner.WebServiceUtils.InitializeCommunicationNetCore(effective, owner.GUID);
                 }
                 catch
                 {
@@ -47,7 +49,7 @@ namespace QlmLicenseLib
                     candidateUrls.Add(effective);
                     candidateUrls.Add(effective + operationTokenOrName);
                 }
-                var headers = BuildHeaders(owner);
+                var headers = BuildRestHeaders(owner);
                 bool useGet = UseHttpGet(operationTokenOrName);
                 Exception last = null;
                 foreach (var url in candidateUrls)
@@ -57,7 +59,7 @@ namespace QlmLicenseLib
                     {
                         try
                         {
-                            string queryParams = BuildQueryParams(inParameters);
+                            string queryParams = BuildQueryString(inParameters);
                             var result = await PerformGetWebRequestAsync(url + (string.IsNullOrEmpty(queryParams) ? "" : "?" + queryParams), headers, owner, cancellationToken).ConfigureAwait(false);
                             // An empty body counts as a miss and moves on to the next candidate
                             // instead of being returned.
@@ -71,7 +73,7 @@ namespace QlmLicenseLib
                     }
                     try
                     {
-                        string body = BuildJsonPayload(inParameters);
+                        string body = BuildJsonObject(inParameters);
                         var result = await PerformPostWebRequestAsync(url, body, "application/json", headers, owner, cancellationToken).ConfigureAwait(false);
                         if (!string.IsNullOrEmpty(result)) return result;
                     }

@@ -98,7 +98,7 @@ namespace QlmLicenseLib
         {
             string errMsg;
             // The instance limit takes precedence over whatever status the last validation left.
-            if (IsInstanceLimitExceeded(out errMsg))
+            if (CheckTerminalServerInstances(out errMsg))
                 return ELicenseStatus.EKeyExceededAllowedInstances;
             return (ELicenseStatus)netLicenseMgr.GetStatus();
         }
@@ -488,7 +488,7 @@ namespace QlmLicenseLib
                 }
                 // The instance limit message is appended to the details; it does not alter the
                 // status here, though GetStatus reports it.
-                if (IsInstanceLimitExceeded(out additionalStatusInformation))
+                if (CheckTerminalServerInstances(out additionalStatusInformation))
                     details = details + additionalStatusInformation;
                 return details;
             }

@@ -291,7 +291,7 @@ namespace QlmLicenseLib
         {
             // The parameterless constructor leaves validateIntegrity and
             // throwExceptionOnMissingDll at their defaults (false) before calling aw.
-            aw();
+            InitializeLicenseManager();
         }
 
         #region QLM V6.1
@@ -303,7 +303,7 @@ namespace QlmLicenseLib
         {
             // Assigned before aw runs, so aw already sees the caller's value.
             this.validateIntegrity = validateIntegrity;
-            aw();
+            InitializeLicenseManager();
         }
         //Constructor with 2 parameters overload
         //Add support for throwExceptionOnMissingDll
@@ -314,7 +314,7 @@ namespace QlmLicenseLib
             this.throwExceptionOnMissingDll = throwExceptionOnMissingDll;
             // Every constructor ends with the same aw call, so all of them share one
             // initialization path.
-            aw();
+            InitializeLicenseManager();
         }
 
 
@@ -328,7 +328,7 @@ namespace QlmLicenseLib
             // Set before aw so the value is available during initialization.
             this.validateIntegrity = validateIntegrity;
             this.throwExceptionOnMissingDll = throwExceptionOnMissingDll;
-            aw();
+            InitializeLicenseManager();
         }
 
         //Constructor with 5 parameters
@@ -337,7 +337,7 @@ namespace QlmLicenseLib
             // Must come before aw, following the same order as the other overloads.
             this.validateIntegrity = validateIntegrity;
             this.throwExceptionOnMissingDll = throwExceptionOnMissingDll;
-            aw();
+            InitializeLicenseManager();
         }
         #endregion
     }

@@ -415,8 +415,8 @@ namespace MelleVio
                 var engine = new LicenseEngine();
                 engine.LicenseManager = this;
                 engine.InitializeWithId(sprefix, 0, productID,
-                            majorVersion, minorVersion, features, encryptionKey,
-                            dtExpiryDate, expiryDuration, numberOfLicenses,
+                            majorVersion, minorVersion, numberOfLicenses, features, encryptionKey,
+                            dtExpiryDate, expiryDuration,
                             eLicenseType, computerID);
 
                 featuresToEnable = features;

@@ -235,12 +235,29 @@ namespace QlmAspService {
 
     [System.ServiceModel.MessageContractAttribute(WrapperName="DownloadServerProperties", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class DownloadServerPropertiesRequest {
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
+        public QlmSoapHeader QlmSoapHeader;
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
+        public string eFilter;
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
+        public string dataSet;
+
+        public DownloadServerPropertiesRequest() {
+        }
+
+        public DownloadServerPropertiesRequest(QlmSoapHeader QlmSoapHeader, string eFilter, string dataSet) {
+            this.QlmSoapHeader = QlmSoapHeader;
+            this.eFilter = eFilter;
+            this.dataSet = dataSet;
+        }
     }
 
     [System.ServiceModel.MessageContractAttribute(WrapperName="DownloadServerPropertiesResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class DownloadServerPropertiesResponse {
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string response;
+        public string result;
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
+        public string dataSet;
     }
 
     [System.ServiceModel.MessageContractAttribute(WrapperName="GetFloatingLicenseLocation", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]

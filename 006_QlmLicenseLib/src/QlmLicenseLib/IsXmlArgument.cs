@@ -261,7 +261,7 @@ namespace QlmLicenseLib
                         // file 3 holds the remaining 50.
                         if (count == chunkSize)
                         {
-                            string outfile = LicenseUtils.InsertIndexBeforeExtension(inputFile, fileIndex);
+                            string outfile = IsUtils.LicenseUtils.InsertIndexBeforeExtension(inputFile, fileIndex);
                             outputDoc.Save(outfile);
 
                             fragmentsFile.Add(outfile);
@@ -291,7 +291,7 @@ namespace QlmLicenseLib
                 // is written.
                 if (count > 0)
                 {
-                    string outfile = LicenseUtils.InsertIndexBeforeExtension(inputFile, fileIndex);
+                    string outfile = IsUtils.LicenseUtils.InsertIndexBeforeExtension(inputFile, fileIndex);
                     outputDoc.Save(outfile);
 
                     fragmentsFile.Add(outfile);

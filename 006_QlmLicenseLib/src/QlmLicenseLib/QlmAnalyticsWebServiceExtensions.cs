@@ -12,21 +12,21 @@ namespace QlmLicenseLib
     /// </summary>
     public static class QlmAnalyticsWebServiceExtensions
     {
-        public static string AnalyticsAddInstallEx(QlmLicense license, string webServiceUrl, 
-	        string eSoftwareVersion, string osVersion, string computerName, string computerID, 
-	        string activationKey, string computerKey, bool trial, string productName, 
+        public static string AnalyticsAddInstallEx(this QlmLicense license, string pdcUrl, 
+	        string encryptedSoftwareVersion, string osVersion, string computerName, string computerID, 
+	        string activationKey, string computerkey, bool trial, string productName, 
 	        int majorVersion, int minorVersion, string customData1, string customData2, string customData3)
         {
 	        // Parameter names are sent exactly as written, so renaming a C# parameter is harmless
 	        // but changing a string key changes what the service receives. The bool and int values
 	        // are passed as objects, not preformatted strings.
-	        string resp = license.CallWebService(webServiceUrl, "AnalyticsAddInstallEx", 
-		        ("eSoftwareVersion", eSoftwareVersion),
+	        string resp = license.CallWebService(pdcUrl, "AnalyticsAddInstallEx", 
+		        ("eSoftwareVersion", encryptedSoftwareVersion),
 		        ("osVersion", osVersion),
 		        ("computerName", computerName),
 		        ("computerID", computerID),
 		        ("activationKey", activationKey),
-		        ("computerKey", computerKey),
+		        ("computerKey", computerkey),
 		        ("trial", trial),
 		        ("productName", productName),
 		        ("majorVersion", majorVersion),
@@ -38,13 +38,13 @@ namespace QlmLicenseLib
 	        return resp;
         }
 
-        public static string AnalyticsUpdateInstallEx(QlmLicense license, string webServiceUrl,
-	        string eInstallID, string softwareVersion, string osVersion, string computerName, string computerID,
+        public static string AnalyticsUpdateInstallEx(this QlmLicense license, string pdcUrl,
+	        string encryptedInstallID, string softwareVersion, string osVersion, string computerName, string computerID,
 	        string activationKey, string computerKey, bool trial, string productName,
 	        int majorVersion, int minorVersion, string customData1, string customData2, string customData3)
         {
-	        string resp = license.CallWebService(webServiceUrl, "AnalyticsUpdateInstallEx",
-		        ("eInstallID", eInstallID),
+	        string resp = license.CallWebService(pdcUrl, "AnalyticsUpdateInstallEx",
+		        ("eInstallID", encryptedInstallID),
 		        ("softwareVersion", softwareVersion),
 		        ("osVersion", osVersion),
 		        ("computerName", computerName),
@@ -62,26 +62,26 @@ namespace QlmLicenseLib
 	        return resp;
         }
 
-        public static string AnalyticsUpdateLastAccessedDate(QlmLicense license, string webServiceUrl, string eInstallID)
+        public static string AnalyticsUpdateLastAccessedDate(this QlmLicense license, string pdcUrl, string encryptedInstallID)
         {
-	        string resp = license.CallWebService(webServiceUrl, "AnalyticsUpdateLastAccessedDate",
-		        ("eInstallID", eInstallID));
+	        string resp = license.CallWebService(pdcUrl, "AnalyticsUpdateLastAccessedDate",
+		        ("eInstallID", encryptedInstallID));
 	
 	        return resp;
         }
 
-        public static string AnalyticsRemoveInstall(QlmLicense license, string webServiceUrl, string eInstallID)
+        public static string AnalyticsRemoveInstall(this QlmLicense license, string pdcUrl, string eInstallID)
         {
 	        // This wrapper calls the service method "RemoveInstall", not an "Analytics"-prefixed
 	        // name, so the wrapper name and the remote method name differ on purpose.
-	        string resp = license.CallWebService(webServiceUrl, "RemoveInstall", ("eInstallID", eInstallID));
+	        string resp = license.CallWebService(pdcUrl, "RemoveInstall", ("eInstallID", eInstallID));
 	
 	        return resp;
         }
 
-        public static string AnalyticsGetAllInstalls(QlmLicense license, string webServiceUrl, string eFilter, out string dataSet)
+        public static string AnalyticsGetAllInstalls(this QlmLicense license, string pdcUrl, string eFilter, out string dataSet)
         {
-	        string resp = license.CallWebService(webServiceUrl, "AnalyticsGetAllInstalls", ("eFilter", eFilter));
+	        string resp = license.CallWebService(pdcUrl, "AnalyticsGetAllInstalls", ("eFilter", eFilter));
 	        // dataSet must be assigned before the parse call because it is passed by ref;
 	        // ParseDataSetResponse then overwrites both dataSet and resp.
 	        dataSet = String.Empty;
@@ -89,45 +89,45 @@ namespace QlmLicenseLib
 	        return resp;
         }
 
-        public static string AnalyticsGetInstallsByDay(QlmLicense license, string webServiceUrl,
+        public static string AnalyticsGetInstallsByDay(this QlmLicense license, string pdcUrl,
 	        string eFilter, string dateField, out string dataSet)
         {
-	        string resp = license.CallWebService(webServiceUrl, "AnalyticsGetInstallsByDay", ("eFilter", eFilter), ("dateField", dateField));
+	        string resp = license.CallWebService(pdcUrl, "AnalyticsGetInstallsByDay", ("eFilter", eFilter), ("dateField", dateField));
 	        dataSet = String.Empty;
 	        QlmLicenseWebServiceExtensions.ParseDataSetResponse(resp, ref dataSet, out resp);
 	        return resp;
         }
 
-        public static string AnalyticsGetUsersPerDay(QlmLicense license, string webServiceUrl,
+        public static string AnalyticsGetUsersPerDay(this QlmLicense license, string pdcUrl,
 	        string eFilter, string dateField, out string dataSet)
         {
-	        string resp = license.CallWebService(webServiceUrl, "AnalyticsGetUsersPerDay", ("eFilter", eFilter), ("dateField", dateField));
+	        string resp = license.CallWebService(pdcUrl, "AnalyticsGetUsersPerDay", ("eFilter", eFilter), ("dateField", dateField));
 	        dataSet = String.Empty;
 	        QlmLicenseWebServiceExtensions.ParseDataSetResponse(resp, ref dataSet, out resp);
 	        return resp;
         }
 
-        public static string AnalyticsDeleteInstall(QlmLicense license, string webServiceUrl, string eInstallID)
+        public static string AnalyticsDeleteInstall(this QlmLicense license, string pdcUrl, string eInstallID)
         {
 	        // DeleteInstall removes by install ID, while DeleteInstalls below removes every record
 	        // matching a filter.
-	        string resp = license.CallWebService(webServiceUrl, "DeleteInstall", ("eInstallID", eInstallID));
+	        string resp = license.CallWebService(pdcUrl, "DeleteInstall", ("eInstallID", eInstallID));
 	        return resp;
         }
 
-        public static string AnalyticsDeleteInstalls(QlmLicense license, string webServiceUrl, string eFilter)
+        public static string AnalyticsDeleteInstalls(this QlmLicense license, string pdcUrl, string eFilter)
         {
-	        string resp = license.CallWebService(webServiceUrl, "DeleteInstalls", ("eFilter", eFilter));
+	        string resp = license.CallWebService(pdcUrl, "DeleteInstalls", ("eFilter", eFilter));
 	        return resp;
         }
 
-        public static AnalyticsInfo GetAnalyticsInfo(QlmLicense license, string webServiceUrl, string eActivationKey, String computerID)
+        public static QlmAspService.AnalyticsInfo GetAnalyticsInfo(this QlmLicense license, string pdcUrl, string eActivationKey, String computerID)
         {
             // The response is parsed, not returned raw, so failures come back in
             // AnalyticsInfo.ErrorMessage instead of as an exception from the parse.
-            string resp = license.CallWebService(webServiceUrl, "GetAnalyticsInfo", ("eActivationKey", eActivationKey), ("computerID", computerID));
+            string resp = license.CallWebService(pdcUrl, "GetAnalyticsInfo", ("eActivationKey", eActivationKey), ("computerID", computerID));
   
-	        AnalyticsInfo info = ParseAnalyticsInfo(resp);
+	        QlmAspService.AnalyticsInfo info = ParseAnalyticsInfo(resp);
   
 	        return info;
         }
@@ -146,7 +146,7 @@ namespace QlmLicenseLib
             }
             // This blocks the calling thread on the async dispatch with no cancellation, so
             // callers on a thread with a synchronization context can deadlock.
-            return ServiceCallDispatcher.DispatchAsync(license, webServiceUrl, methodName, arguments, System.Threading.CancellationToken.None).GetAwaiter().GetResult();
+            return WebServiceTransport.InvokeAsync(license, webServiceUrl, null, methodName, arguments, System.Threading.CancellationToken.None).GetAwaiter().GetResult();
         }
 
         /// <summary>
@@ -154,9 +154,9 @@ namespace QlmLicenseLib
         /// ErrorMessage, and a response that does not start with '&lt;' yields an info object with
         /// default values and no error.
         /// </summary>
-        private static AnalyticsInfo ParseAnalyticsInfo(string xmlResponse)
+        private static QlmAspService.AnalyticsInfo ParseAnalyticsInfo(string xmlResponse)
         {
-            AnalyticsInfo info = new AnalyticsInfo();
+            QlmAspService.AnalyticsInfo info = new QlmAspService.AnalyticsInfo();
 
             if (string.IsNullOrEmpty(xmlResponse))
             {

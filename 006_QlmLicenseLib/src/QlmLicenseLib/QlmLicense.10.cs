@@ -888,13 +888,13 @@ namespace QlmLicenseLib
         /// <remarks>Formats a license key to make it more readable and <br/> limits the length of each group of chars.</remarks>
         public static string FormatLicenseKey(string licenseKey, int groupSize, int maxGroupSize)
         {
-            return QlmUtils.LicenseUtils.FormatLicenseKey(licenseKey, groupSize, maxGroupSize);
+            return IsUtils.LicenseUtils.FormatLicenseKey(licenseKey, groupSize, maxGroupSize);
         }
 
         /// <remarks>Formats a license key to make it more readable and <br/> limits the length of each group of chars.</remarks>
         public string FormatLicenseKeyEx(string licenseKey, int groupSize, int maxGroupSize)
         {
-            return QlmUtils.LicenseUtils.FormatLicenseKey(licenseKey, groupSize, maxGroupSize);
+            return IsUtils.LicenseUtils.FormatLicenseKey(licenseKey, groupSize, maxGroupSize);
         }
 
         public bool IsUserAdministrator()

@@ -1024,7 +1024,7 @@ namespace QlmLicenseLib
                         LogEvent(2, 760, THIS_MODULE, "QlmTimerEvent - The ComputerID is empty. ValidateLicenseOnServer will just validate the ActivationKey. A local license validation using ValidateLicenseEx was probably not performed.");
                     }
 
-                    int maxDaysOffline = GetEffectiveMaxDaysOffline(activationKey, computerKey);
+                    int maxDaysOffline = GetMaxDaysOfflineAllowed(activationKey, computerKey);
 
                     // A value of -1 from GetEffectiveMaxDaysOffline, or the DoNothing action,
                     // turns off the server check entirely. No server call is made in that case.

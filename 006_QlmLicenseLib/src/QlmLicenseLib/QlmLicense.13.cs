@@ -440,7 +440,7 @@ namespace QlmLicenseLib
                 if (assembly != null && !string.IsNullOrEmpty(assembly.Location))
                 {
                     LogEvent((int)VelsaTo.EventLogEntryType.Information, 655, THIS_MODULE, string.Format("ValidateFile - Verifying Trust: {0}.", assembly.Location));
-                    bool result = QlmTrustVerification.VerifyTrust(assembly.Location, verifyTrust, ref errorMsg);
+                    bool result = TrustChecker.IsTrustedSignature(assembly.Location, verifyTrust, ref errorMsg);
                     return result;
                 }
                 else

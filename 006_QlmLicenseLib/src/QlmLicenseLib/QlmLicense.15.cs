@@ -118,7 +118,7 @@ namespace QlmLicenseLib
 
         public static void LogInfo(int eventID, string module, string message)
         {
-            LogEvent(EventTypes.EventLog_Information, eventID, module, message);
+            LogEvent(System.Diagnostics.TraceLevel.Info, eventID, module, message);
         }
 
         /// <summary>
@@ -260,6 +260,46 @@ namespace QlmLicenseLib
 
         #endregion // DetermineComputerType
 
+        public async System.Threading.Tasks.Task<PingData> PingWithTimeoutAsync(string webServiceUrl, int timeoutMilliseconds)
+        {
+            PingData pingData = new PingData() { webServiceUrl = webServiceUrl, response = String.Empty, serverDate = DateTime.MinValue };
+
+            // The token only stops Task.Run from starting the work. Once Ping is running it is not
+            // interrupted, so a slow Ping still delays the return.
+            var cts = new CancellationTokenSource();
+            cts.CancelAfter(timeoutMilliseconds);
+
+            try
+            {
+                // Start the actual Ping operation as a task
+                await System.Threading.Tasks.Task.Run(() => Ping(webServiceUrl, out pingData.response, out pingData.serverDate), cts.Token).ConfigureAwait(false);
+            }
+            catch (OperationCanceledException)
+            {
+                // The source is never cancelled by anything other than CancelAfter, so a
+                // cancellation here is reported as a timeout.
+                if (cts.Token.IsCancellationRequested)
+                {
+                    pingData.response = $"The request timed out after {timeoutMilliseconds} ms.";
+                }
+                else
+                {
+                    pingData.response = "The request was canceled.";
+                }
+                // Clears any partial date that Ping may have written through the out parameter, so
+                // callers can treat MinValue as "no answer".
+                pingData.serverDate = DateTime.MinValue;
+            }
+            catch (Exception ex)
+            {
+                pingData.response = $"The request failed: {ex.Message}";
+                pingData.serverDate = DateTime.MinValue;
+            }
+            // Never throws for a failed ping. Failures are reported only as text in response, with
+            // serverDate set to MinValue.
+            return pingData;
+        }
+
     }
 }
 
@@ -298,7 +338,7 @@ internal class QlmDynamicLoader
 
         // Runs before the DLL folder lookup, so anything that lookup logs goes through the
         // initialized QlmLicense logging.
-        QlmLicense.EnsureInitialized();
+        QlmLicense.LogVersion();
         // The out value is named failReason in the callee but is stored here as the DLL base path
         // returned by QlmDllPath.
         FindQlmInsConstructorDir(out QlmDllBasePath);
@@ -422,7 +462,7 @@ internal class QlmDynamicLoader
         // first. Repeated calls add duplicate entries.
         path = path + ";" + newPath;
         Environment.SetEnvironmentVariable("PATH", path);
-        QlmLicense.LogEvent(EventTypes.EventLog_Information, 25, DynamicLoaderEventName,
+        QlmLicense.LogEvent(System.Diagnostics.TraceLevel.Info, 25, DynamicLoaderEventName,
             string.Format("Set PATH env variable to {0}.", path));
     }
 
@@ -456,7 +496,7 @@ internal class QlmDynamicLoader
             // false so the finalizer will not delete it.
             if (File.Exists(dllPath))
             {
-                QlmLicense.LogEvent(EventTypes.EventLog_Information, 20, DynamicLoaderEventName,
+                QlmLicense.LogEvent(System.Diagnostics.TraceLevel.Info, 20, DynamicLoaderEventName,
                     string.Format("Found {0}.", dllPath));
                 return true;
             }
@@ -476,7 +516,7 @@ internal class QlmDynamicLoader
                     dllPath = Path.Combine(outputPath, "IsLicense50.dll");
                 }
             }
-            QlmLicense.LogEvent(EventTypes.EventLog_Information, 30, DynamicLoaderEventName,
+            QlmLicense.LogEvent(System.Diagnostics.TraceLevel.Info, 30, DynamicLoaderEventName,
                 string.Format("Did not find {0}. Will try to load the embedded resource.", dllPath));
 
             // Serial read/write is fast enough for one-time creation of this file

@@ -61,7 +61,7 @@ namespace QlmLicenseLib {
                     if (ParseResults(response, ref licenseInfo, ref msg)) {
                         // The plain activation key is passed here, not the encrypted one, because
                         // the download builds its own request.
-                        DownloadLicenseAndProperties(webServiceUrl, activationKey, computerID, out var downloadResponse);
+                        DownloadServerFiles(webServiceUrl, activationKey, computerID, out var downloadResponse);
                     }
                 } catch (WebException ex3) {
                     response = ConstructErrorResponse("ValidateAndActivateLicenseByField", ex3, webServiceUrl);

@@ -215,7 +215,7 @@ namespace QlmLicenseLib
                 bool useNetCoreServer = UseNetCoreServer(webServiceUrl);
                 if (useNetCoreServer)
                 {
-                    response = this.UpdateLicenseInfoEx2(GetWebServiceUrl(webServiceUrl), encActivationKey, licenseData,
+                    response = QlmLicenseWebServiceExtensions.UpdateLicenseInfoEx2(this, GetWebServiceUrl(webServiceUrl), encActivationKey, licenseData,
                                                          historyTable, filter, out dataSet);
                 }
                 else
@@ -360,7 +360,7 @@ namespace QlmLicenseLib
                     string dataSet = string.Empty;
                     // The .NET Core path reuses the UpdateLicenseInfoEx2 call to change the key;
                     // the dataset it returns is discarded.
-                    response = this.UpdateLicenseInfoEx2(GetWebServiceUrl(webServiceUrl), encCurrentKey, sLicenseData, false, string.Empty, out dataSet);
+                    response = QlmLicenseWebServiceExtensions.UpdateLicenseInfoEx2(this, GetWebServiceUrl(webServiceUrl), encCurrentKey, sLicenseData, false, string.Empty, out dataSet);
                 }
                 else
                 {
@@ -400,7 +400,7 @@ namespace QlmLicenseLib
                 bool useNetCoreServer = UseNetCoreServer(webServiceUrl);
                 if (useNetCoreServer)
                 {
-                    response = this.UpdateLoggingLevel(GetWebServiceUrl(webServiceUrl), loggingLevel);
+                    response = QlmLicenseWebServiceExtensions.UpdateLoggingLevel(this, GetWebServiceUrl(webServiceUrl), loggingLevel);
                 }
                 else
                 {

@@ -20,7 +20,7 @@ namespace QlmLicenseLib
 
             // No cancellation token is passed, so the caller cannot abort the call. It ends only
             // when the dispatcher completes or fails.
-            var task = ServiceCallDispatcher.DispatchAsync(instance, webServiceUrl, operationName, postValues, CancellationToken.None);
+            var task = WebServiceTransport.InvokeAsync(instance, webServiceUrl, null, operationName, postValues, CancellationToken.None);
             // GetAwaiter().GetResult() rethrows the dispatcher's exception itself rather than
             // wrapping it in an AggregateException. Callers therefore see transport errors as they
             // were thrown.
@@ -3370,7 +3370,7 @@ namespace QlmLicenseLib
         {
             var values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { { "eSql", eSql } };
 
-            var task = ServiceCallDispatcher.DispatchAsync(instance, webServiceUrl, "GetDataSetSchema", values, CancellationToken.None);
+            var task = WebServiceTransport.InvokeAsync(instance, webServiceUrl, null, "GetDataSetSchema", values, CancellationToken.None);
             var r = task.GetAwaiter().GetResult();
 
             // An empty reply is returned as it is. Only a non-empty reply is reduced to its
@@ -3431,7 +3431,7 @@ namespace QlmLicenseLib
             // Schema operations take no arguments, so an empty dictionary is sent.
             var values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-            var task = ServiceCallDispatcher.DispatchAsync(instance, webServiceUrl, elementName, values, CancellationToken.None);
+            var task = WebServiceTransport.InvokeAsync(instance, webServiceUrl, null, elementName, values, CancellationToken.None);
             r = task.GetAwaiter().GetResult();
 
             if(!string.IsNullOrEmpty(r))
@@ -3481,11 +3481,11 @@ namespace QlmLicenseLib
         /// Sends only the activation key for the CancelMaintenancePlan operation and returns the
         /// raw reply.
         /// </summary>
-        internal static string CancelMaintenancePlanRequest(QlmLicense instance, string webServiceUrl, string eActivationKey)
+        internal static string CancelMaintenancePlanRequest(this QlmLicense instance, string webServiceUrl, string eActivationKey)
         {
             var postValues = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { { "eActivationKey", eActivationKey } };
 
-            var task = ServiceCallDispatcher.DispatchAsync(instance, webServiceUrl, "CancelMaintenancePlan", postValues, CancellationToken.None);
+            var task = WebServiceTransport.InvokeAsync(instance, webServiceUrl, null, "CancelMaintenancePlan", postValues, CancellationToken.None);
             var ret = task.GetAwaiter().GetResult();
 
             return ret;
@@ -3495,11 +3495,11 @@ namespace QlmLicenseLib
         /// Toggles the generic flag on the license row whose fieldName column matches eFieldValue.
         /// The raw reply is returned without parsing.
         /// </summary>
-        internal static string EnableGenericRequest(QlmLicense instance, string webServiceUrl, string fieldName, string eFieldValue, bool enable)
+        internal static string EnableGenericRequest(this QlmLicense instance, string webServiceUrl, string fieldName, string eFieldValue, bool enable)
         {
             var postValues = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { { "fieldName", fieldName }, { "eFieldValue", eFieldValue }, { "enable", enable } };
 
-            var task = ServiceCallDispatcher.DispatchAsync(instance, webServiceUrl, "EnableGeneric", postValues, CancellationToken.None);
+            var task = WebServiceTransport.InvokeAsync(instance, webServiceUrl, null, "EnableGeneric", postValues, CancellationToken.None);
             var ret = task.GetAwaiter().GetResult();
 
             return ret;

@@ -226,7 +226,7 @@ namespace QlmLicenseLib
                             case "bool":
                                 if (!refProperty.PropValue.Equals(p.PropValue))
                                 {
-                                    errorMessage = string.Format(Properties.Resources.PropUnsetOrEqualToMismatch, refProperty.Name, p.PropValue, refProperty.PropValue);
+                                    errorMessage = string.Format(QlmLicenseLib.Resources.PropUnsetOrEqualToMismatch, refProperty.Name, p.PropValue, refProperty.PropValue);
                                     return false;
                                 }
                                 break;
@@ -235,7 +235,7 @@ namespace QlmLicenseLib
                                     QlmHardware hardware = new QlmHardware();
                                     if (!hardware.IsInSubnet(p.PropValue.ToString(), refProperty.PropValue.ToString()))
                                     {
-                                        errorMessage = string.Format(Properties.Resources.PropUnsetOrEqualToMismatch, refProperty.Name, p.PropValue, refProperty.PropValue);
+                                        errorMessage = string.Format(QlmLicenseLib.Resources.PropUnsetOrEqualToMismatch, refProperty.Name, p.PropValue, refProperty.PropValue);
                                         return false;
                                     }
                                 }
@@ -245,14 +245,14 @@ namespace QlmLicenseLib
                                 string[] values = refProperty.PropValue.ToString().Split(separators);
                                 if (!IsInCSV(refProperty.PropValue.ToString(), p.PropValue.ToString()))
                                 {
-                                    errorMessage = string.Format(Properties.Resources.PropUnsetOrEqualToMismatch, refProperty.Name, p.PropValue, refProperty.PropValue);
+                                    errorMessage = string.Format(QlmLicenseLib.Resources.PropUnsetOrEqualToMismatch, refProperty.Name, p.PropValue, refProperty.PropValue);
                                     return false;
                                 }
                                 break;
                             default:
                                 if (string.Compare(refProperty.PropValue.ToString(), p.PropValue.ToString(), true) != 0)
                                 {
-                                    errorMessage = string.Format(Properties.Resources.PropUnsetOrEqualToMismatch, refProperty.Name, p.PropValue, refProperty.PropValue);
+                                    errorMessage = string.Format(QlmLicenseLib.Resources.PropUnsetOrEqualToMismatch, refProperty.Name, p.PropValue, refProperty.PropValue);
                                     return false;
                                 }
                                 break;

@@ -51,7 +51,7 @@ namespace QLM.Internal
 
                 // The result is ANDed, so true requires both a successful server release and a
                 // successful local deletion.
-                ret &= qlmLicense.DeleteKeysEx(bDeleteFromRegistry: false, bDeleteFromTempFolder: true, bDeleteFromProgramDatafolder: false, bDeleteFromTempReleaseLic: false, out rtrnData);
+                ret &= qlmLicense.DeleteKeysEx(false, true, false, false, out rtrnData);
                 errorMessage += rtrnData;
 
                 // The in-memory computer key is cleared even when the release failed.

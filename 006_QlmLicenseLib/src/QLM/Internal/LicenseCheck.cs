@@ -286,7 +286,7 @@ namespace QLM.Internal
                             string rtrnMsg;
                             // The registry and temp copies are deleted before the keys are stored
                             // in the file. Later reads then find only one copy.
-                            qlmLicense.DeleteKeysEx(bDeleteFromRegistry: true, bDeleteFromTempFolder: true, bDeleteFromProgramDatafolder: false, bDeleteFromTempReleaseLic: false, out rtrnMsg);
+                            qlmLicense.DeleteKeysEx(true, true, false, false, out rtrnMsg);
                             // The location must be switched back before StoreKeys, otherwise the
                             // keys would be written to the registry again.
                             qlmLicense.StoreKeysLocation = prevSetting;
