@@ -42,6 +42,14 @@ internal static class Net48Compat
         }
     }
 
+    // Task.WaitAsync: the task's result, or a TimeoutException once the timeout runs out first.
+    public static async System.Threading.Tasks.Task<T> WaitAsync<T>(this System.Threading.Tasks.Task<T> task, TimeSpan timeout)
+    {
+        if (await System.Threading.Tasks.Task.WhenAny(task, System.Threading.Tasks.Task.Delay(timeout)) != task)
+            throw new TimeoutException();
+        return await task;
+    }
+
     extension(Rfc2898DeriveBytes)
     {
         public static byte[] Pbkdf2(string password, byte[] salt, int iterations, HashAlgorithmName hashAlgorithm, int outputLength)
