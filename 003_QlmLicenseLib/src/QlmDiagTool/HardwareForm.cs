@@ -102,7 +102,7 @@ namespace QlmDiagTool
 			try
 			{
 				Text = Text + "Operating System Name: ";
-				Text = Text + qlmHardware.OSName;
+				Text = Text + qlmHardware.GetOperatingSystem();
 			}
 			catch
 			{
@@ -120,7 +120,7 @@ namespace QlmDiagTool
 			try
 			{
 				Text = Text + Environment.NewLine + "Machine Name: ";
-				Text = Text + qlmHardware.ComputerName;
+				Text = Text + qlmHardware.GetMachineName();
 			}
 			catch
 			{
@@ -138,7 +138,7 @@ namespace QlmDiagTool
 			try
 			{
 				Text = Text + Environment.NewLine + "Machine MAC Address: ";
-				Text = Text + qlmHardware.MacAddress;
+				Text = Text + qlmHardware.GetMACAddresses();
 			}
 			catch
 			{
@@ -147,7 +147,7 @@ namespace QlmDiagTool
 			try
 			{
 				Text = Text + Environment.NewLine + "CPU: ";
-				Text = Text + qlmHardware.ProcessorId;
+				Text = Text + qlmHardware.GetFirstCPUID_Obsolete();
 			}
 			catch
 			{
@@ -156,7 +156,7 @@ namespace QlmDiagTool
 			try
 			{
 				Text = Text + Environment.NewLine + "Volume Serial Number: ";
-				Text = Text + qlmHardware.VolumeSerial;
+				Text = Text + qlmHardware.GetFirstVolumeSerialNumber();
 			}
 			catch
 			{
@@ -165,7 +165,7 @@ namespace QlmDiagTool
 			try
 			{
 				Text = Text + Environment.NewLine + "BIOS Serial Number: ";
-				Text = Text + qlmHardware.BiosSerialNumber;
+				Text = Text + qlmHardware.GetBIOSSerialNumber();
 			}
 			catch
 			{
@@ -174,7 +174,7 @@ namespace QlmDiagTool
 			try
 			{
 				Text = Text + Environment.NewLine + "Baseboard Serial Number: ";
-				Text = Text + qlmHardware.BaseBoardSerialNumber;
+				Text = Text + qlmHardware.GetMotherBoardSerialNumber();
 			}
 			catch
 			{
@@ -183,7 +183,7 @@ namespace QlmDiagTool
 			try
 			{
 				Text = Text + Environment.NewLine + "Is Virtual Machine: ";
-				Text = Text + qlmHardware.IsVirtualMachine;
+				Text = Text + qlmHardware.RunningOnVM();
 			}
 			catch
 			{
@@ -210,7 +210,7 @@ namespace QlmDiagTool
 			try
 			{
 				Text = Text + Environment.NewLine + "System ID: ";
-				Text = Text + qlmHardware.SystemId;
+				Text = Text + qlmHardware.GetUniqueSystemIdentifier1();
 			}
 			catch
 			{
@@ -246,7 +246,7 @@ namespace QlmDiagTool
 			try
 			{
 				Text = Text + StringTable.Get(945);
-				Text = Text + qlmHardware.GetActiveDirectoryDomain(StringTable.Get(855));
+				Text = Text + qlmHardware.GetActiveDirectoryComputerDomain(out _);
 			}
 			catch
 			{
@@ -255,7 +255,7 @@ namespace QlmDiagTool
 			try
 			{
 				Text = Text + StringTable.Get(891);
-				Text = Text + qlmHardware.AppDomainId;
+				Text = Text + qlmHardware.GetActiveDirectoryAppDomain(out _);
 			}
 			catch
 			{
@@ -497,7 +497,7 @@ namespace QlmDiagTool
 
 					// Reading the property on deviceObject fetches it from WMI at that point, so a
 					// bad path throws here and ends the scan.
-					reply = reply + string.Format(StringTable.Get(21013), drive, deviceObject[StringTable.Get(21442)].ToString(), qlmHardware.GetVolumeSerial(drive));
+					reply = reply + string.Format(StringTable.Get(21013), drive, deviceObject[StringTable.Get(21442)].ToString(), qlmHardware.GetVolumeSerialNumber(drive));
 				}
 			}
 			catch

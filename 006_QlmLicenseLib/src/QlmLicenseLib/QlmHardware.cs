@@ -24,7 +24,7 @@ namespace QlmLicenseLib
   /// </summary>
   [ComVisible(true), ProgId("Bratelor.QlmHardware"), Guid("81E3115F-9F8C-47C8-9AB6-2DA6F317CF01")]
   [Serializable]
-  public class QlmHardware : IQlmHardware
+  public partial class QlmHardware : IQlmHardware
   {
     const string WQL_ROOT_CIMV2 = @"root\CIMV2";
     const string WQL_SELECT_COMPUTER_SYSTEM = "SELECT * FROM Win32_ComputerSystem";
