@@ -174,7 +174,7 @@ class LicenseActivator
             }
 
             // Checks status bit 64 to split an expired licence (2) from other failures (1).
-            if (AnyFlagMatches(qlmLicense.GetStatus(), 64))
+            if (AnyFlagMatches((int)qlmLicense.GetStatus(), 64))
             {
                 Console.Error.WriteLine("Activation failed: license has expired. " + resultsMessage);
                 return 2;

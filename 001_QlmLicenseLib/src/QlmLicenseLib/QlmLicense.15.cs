@@ -2,6 +2,9 @@
 // declares. Written from their callers and from the other parts' copies of QlmLicense.
 using System;
 
+// The tests make a test product's signed settings file with the library's own (internal) signing code.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Qlm.Tests")]
+
 namespace QlmLicenseLib
 {
     public partial class QlmLicense
