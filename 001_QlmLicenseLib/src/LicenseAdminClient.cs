@@ -1,6 +1,7 @@
 using System;
 using cr = System.Collections.Generic;
 using QlmLicenseLib;
+using LicenseInfo = QlmLicenseLib.LicenseInfo;
 
 class LicenseAdminClient : QlmLicense
 {
@@ -54,7 +55,7 @@ class LicenseAdminClient : QlmLicense
           // The newer server is reached through the extension helpers. The legacy path builds a
           // client and blocks on .Result, so these calls are synchronous.
           if (UseNetCoreServer (webServiceUrl))
-            strWSRespose = QlmLicenseWebServiceExtensions.GetQuerySchema (this, GetWebServiceUrl (webServiceUrl), setType, ref dataset);
+            strWSRespose = QlmLicenseWebServiceExtensions.GetSchemaForTable (this, GetWebServiceUrl (webServiceUrl), setType, ref dataset);
           else
           {
             QlmLicenseLib.QlmWebService.QlmService qs = CreateConfiguredServiceClient (webServiceUrl, GUID, enableSoapExtension);
@@ -219,7 +220,7 @@ class LicenseAdminClient : QlmLicense
           string encrWhereClause = wsUtils.Encrypt (whereClause, wsUtils.AdminEncryptionKey, encryptionEncoding);
 
           if (UseNetCoreServer (webServiceUrl))
-            strWSRespose = QlmLicenseWebServiceExtensions.GetDataSetSchema (this, GetWebServiceUrl (webServiceUrl), encrWhereClause, ref dataset);
+            strWSRespose = QlmLicenseWebServiceExtensions.GetDataSetSchemaBySql (this, GetWebServiceUrl (webServiceUrl), encrWhereClause, ref dataset);
           else
           {
             QlmLicenseLib.QlmWebService.QlmService qs = CreateConfiguredServiceClient (webServiceUrl, GUID, enableSoapExtension);

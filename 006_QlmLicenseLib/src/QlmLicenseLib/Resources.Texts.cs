@@ -32,6 +32,7 @@ namespace QlmLicenseLib
         internal static string LocalizedText69 => "LocalizedText69";
         internal static string OfflineActivation_CheckOutFailed_Info => "The license could not be checked out for offline use.";
         internal static string PropUnsetOrEqualToMismatch => "The product property {0} has the value {1}; the license requires {2}.";
+        internal static string ServerCommunicationError_Process => "An error occurred while communicating with the license server.";
         internal static string ProductPropertyLicenseNotFound => "No license was found for the product property.";
         internal static string QlmLicense_QlmLicense_AkPkKeys_were_assigned => "The following keys were assigned: {0}";
         internal static string QlmLicense_QlmLicense_Licensed_To_Name => "License {0} is registered to {1} {2}.";
