@@ -37,6 +37,9 @@ namespace QlmLicenseLib
         RequestBlocked_CountryRestriction = 201,
         RequestBlocked_ComputerIDRestriction = 202,
         RequestBlocked_OperationDisabled = 203,
+        // The server writes 1901 when the customer it is asked to add exists already.
+        Customer_Exists = 1901,
+        QlmCustomerexistsAlready = 1901,
     }
 
     /// <summary>

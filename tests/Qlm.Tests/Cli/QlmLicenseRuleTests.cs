@@ -51,5 +51,22 @@ namespace Qlm.Tests.Cli
             Assert.False(license.ParseResults(response, ref info, ref message));
             Assert.Contains("127.0.0.1", response + message);
         }
+
+        // The release call of the deactivation job, likewise.
+        [Fact]
+        public void Release_ReachesTheTransport_AndReportsTheFailedCall()
+        {
+            const string url = "http://127.0.0.1:9/qlmservice/api";
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.DefineProduct(1, "TestProduct", 1, 0, "test-product-key", "{4F8D2D52-6F0C-4C62-9C2B-1E2A3B4C5D6E}");
+            license.WebServiceUtils.EncryptArgs = false;
+
+            license.ReleaseLicense(url, "TEST-KEY", "PC1", out string response);
+
+            ILicenseInfo info = new LicenseInfo();
+            string message = string.Empty;
+            Assert.False(license.ParseResults(response, ref info, ref message));
+            Assert.Contains("127.0.0.1", response + message);
+        }
     }
 }
