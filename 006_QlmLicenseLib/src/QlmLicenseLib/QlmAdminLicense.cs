@@ -278,14 +278,14 @@ namespace QlmLicenseLib
                     // maxResults limits the server to a single matching row, so the returned list
                     // holds at most one licence even if several share the address.
                     GetDataSetEx2(
-                        ServerAndPortAndSSL: ServerAndPortAndSSL,
-                        queryObject: "qryLicenseInfo",
-                        queryFields: theQueryFields,
-                        maxResults: 1,
-                        queryOptions: string.Empty,
-                        HistorySQL: string.Empty,
-                        dataSet: ref results,
-                        xmlQueryResults: out jsonResults
+                        ServerAndPortAndSSL,
+                        "qryLicenseInfo",
+                        theQueryFields,
+                        1,
+                        string.Empty,
+                        string.Empty,
+                        ref results,
+                        out jsonResults
                         );
 
                     ILicenseInfo licenseInfo = new LicenseInfo();

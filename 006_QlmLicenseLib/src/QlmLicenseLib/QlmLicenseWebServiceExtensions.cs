@@ -3366,7 +3366,7 @@ namespace QlmLicenseLib
         /// Calls the dispatcher directly, rather than through the helper, for the GetDataSetSchema
         /// operation.
         /// </summary>
-        internal static string GetDataSetSchemaBySql(QlmLicense instance, string webServiceUrl, string eSql, ref string dataSet)
+        internal static string GetDataSetSchemaBySql(this QlmLicense instance, string webServiceUrl, string eSql, ref string dataSet)
         {
             var values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { { "eSql", eSql } };
 
@@ -3387,7 +3387,7 @@ namespace QlmLicenseLib
         /// Maps a table name, or its query alias, to the service operation that returns its schema.
         /// The match is case-sensitive.
         /// </summary>
-        internal static string GetSchemaForTable(QlmLicense instance, string webServiceUrl, string tableName, ref string dataSet)
+        internal static string GetSchemaForTable(this QlmLicense instance, string webServiceUrl, string tableName, ref string dataSet)
         {
             var r = string.Empty;
             var elementName = string.Empty;
