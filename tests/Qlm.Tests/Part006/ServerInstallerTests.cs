@@ -1,0 +1,75 @@
+using System.IO;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Qlm.Tests
+{
+    /// <summary>
+    /// The server installer (part 006) from its start: Program.Main of the QlmServerInstaller assembly.
+    /// </summary>
+    [Collection("Console")]
+    public class ServerInstallerTests
+    {
+        private static int RunInstaller(params string[] args)
+        {
+            MethodInfo main = typeof(QlmServerInstaller.ServerInstaller).Assembly.EntryPoint;
+            return (int)main.Invoke(null, new object[] { args });
+        }
+
+        private static string NewMainDirectory()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "qlm-installer-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(dir, "QlmLicenseServer"));
+            return dir;
+        }
+
+        [Fact]
+        public void UpdateSettingsCarriesLegacyKeysIntoAppSettings()
+        {
+            string dir = NewMainDirectory();
+            File.WriteAllText(Path.Combine(dir, "QlmLicenseServer", "QlmLicenseServe.dll.config"),
+                "<configuration><appSettings><add key='QlmCommunicationEncryptionKey' value='{comm}'/>" +
+                "<add key='QlmAdminEncryptionKey' value='{admin}'/></appSettings><connectionStrings>" +
+                "<add name='qlmData' connectionString='Server=db1;Database=qlm'/></connectionStrings></configuration>");
+            string appSettings = Path.Combine(dir, "QlmLicenseServer", "appsettings.json");
+            File.WriteAllText(appSettings, "{ \"ConnectionStrings\": { \"QlmLicenseServer\": \"\" }, \"QlmSettings\": { \"communicationEncryptionKey\": \"\" } }");
+
+            Assert.Equal(0, RunInstaller("--update-settings", "--main-directory", "\"" + dir + "\""));
+
+            JsonNode root = JsonNode.Parse(File.ReadAllText(appSettings));
+            Assert.Equal("{comm}", (string)root["QlmSettings"]["communicationEncryptionKey"]);
+            Assert.Equal("{admin}", (string)root["QlmSettings"]["AdminEncryptionKey"]);
+            Assert.Equal("Server=db1;Database=qlm;|DataDirectory|", (string)root["ConnectionStrings"]["QlmLicenseServer"]);
+        }
+
+        [Fact]
+        public void UpdateSettingsGeneratesKeysWhenNoneAreKnown()
+        {
+            string dir = NewMainDirectory();
+            string appSettings = Path.Combine(dir, "QlmLicenseServer", "appsettings.json");
+            File.WriteAllText(appSettings, "{ \"QlmSettings\": { \"communicationEncryptionKey\": \"\" } }");
+
+            Assert.Equal(0, RunInstaller("--update-settings", "-d", dir));
+
+            string key = (string)JsonNode.Parse(File.ReadAllText(appSettings))["QlmSettings"]["communicationEncryptionKey"];
+            Assert.StartsWith("{", key);
+            Assert.EndsWith("}", key);
+            Assert.True(key.Length > 30);
+        }
+
+        [Fact]
+        public void UninstallSucceedsAndLogs()
+        {
+            string dir = NewMainDirectory();
+            Assert.Equal(0, RunInstaller("--uninstall", "--main-directory", dir));
+            Assert.Contains("Uninstallation completed.", File.ReadAllText(Path.Combine(dir, "qlmInstaller.log")));
+        }
+
+        [Fact]
+        public void AnUnknownOptionAloneIsNoAction()
+        {
+            Assert.Equal(1, RunInstaller("--bogus"));
+        }
+    }
+}
