@@ -525,6 +525,9 @@ public class ServerInstaller
         try
         {
             var webSvcUrl = _webServiceUrl;
+            // --upgrade-schema alone runs no settings step, so the command line's URL is read here.
+            if (string.IsNullOrEmpty(webSvcUrl))
+                webSvcUrl = _options.WebServiceUrl;
             if (string.IsNullOrEmpty(webSvcUrl))
             {
                 Log("Could not determine web service URL for schema upgrade.", EventLogEntryType.Warning);

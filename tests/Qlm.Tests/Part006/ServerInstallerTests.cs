@@ -67,6 +67,15 @@ namespace Qlm.Tests
         }
 
         [Fact]
+        public void UpgradeSchemaAloneTakesTheCommandLineUrl()
+        {
+            string dir = NewMainDirectory();
+            // Nothing listens on port 1 of this machine: the call is refused and the installer logs the result.
+            Assert.Equal(0, RunInstaller("--upgrade-schema", "-d", dir, "--webservice-url", "http://127.0.0.1:1/qlm/api"));
+            Assert.Contains("Upgrading database schema using: http://127.0.0.1:1/qlm/api", File.ReadAllText(Path.Combine(dir, "qlmInstaller.log")));
+        }
+
+        [Fact]
         public void AnUnknownOptionAloneIsNoAction()
         {
             Assert.Equal(1, RunInstaller("--bogus"));
