@@ -6,4 +6,9 @@ public static partial class ResourceStrings
 	{
 		return id.ToString();
 	}
+
+	public static string kol(int id)
+	{
+		return id.ToString();
+	}
 }
