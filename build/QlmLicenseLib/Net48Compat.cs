@@ -50,6 +50,20 @@ internal static class Net48Compat
         return await task;
     }
 
+    extension(SHA256)
+    {
+        public static byte[] HashData(byte[] source)
+        {
+            using (SHA256 sha = SHA256.Create()) return sha.ComputeHash(source);
+        }
+    }
+
+    extension(System.Runtime.InteropServices.MemoryMarshal)
+    {
+        public static unsafe ReadOnlySpan<T> CreateReadOnlySpan<T>(in T reference, int length) =>
+            new ReadOnlySpan<T>(System.Runtime.CompilerServices.Unsafe.AsPointer(ref System.Runtime.CompilerServices.Unsafe.AsRef(in reference)), length);
+    }
+
     extension(Rfc2898DeriveBytes)
     {
         public static byte[] Pbkdf2(string password, byte[] salt, int iterations, HashAlgorithmName hashAlgorithm, int outputLength)
