@@ -89,6 +89,7 @@ builder.Services.Configure<IdentityOptions>(options =>
 
 });
 // Configure QlmServiceSettings and get ConnectionString
+builder.Services.Configure<QlmWebService.QlmWebServiceSettings>(builder.Configuration.GetSection("QlmWebServiceSettings"));
 builder.Services.Configure<QlmWebService.QlmWebServiceSettings>((a) =>
 {
     // If ConnectionString is null or empty, use default connection string
