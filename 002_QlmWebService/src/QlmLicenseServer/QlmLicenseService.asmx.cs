@@ -38,9 +38,9 @@ namespace QlmLicenseServer
 					if (!licenseKeysRow.IsFeaturesNull())
 						newFeatures = licenseKeysRow.Features;
 
-					QlmLicenseLib.ELicenseModel newLicenseModel = QlmLicenseLib.ELicenseModel.none;
+					QlmAspService.ELicenseModel newLicenseModel = QlmAspService.ELicenseModel.none;
 					if (!licenseKeysRow.IsLicenseModelNull())
-						newLicenseModel = (QlmLicenseLib.ELicenseModel)licenseKeysRow.LicenseModel;
+						newLicenseModel = (QlmAspService.ELicenseModel)licenseKeysRow.LicenseModel;
 
 					if (!licenseKeysRow.IsSubscriptionExpiryDateNull())
 						expiryDate = licenseKeysRow.SubscriptionExpiryDate;
@@ -61,7 +61,7 @@ namespace QlmLicenseServer
 
 						// The computer-key license type is derived once from the new license model
 						// for the engine version, rather than taken from each existing key.
-						QlmLicenseLib.ELicenseType newLicenseType = license.GetComputerKeyLicenseTypeFromLicenseModel(newLicenseModel, engineVersion);
+						MelleVio.ELicenseType newLicenseType = license.GetComputerKeyLicenseTypeFromLicenseModel(newLicenseModel, engineVersion);
 
 						string computerKey = string.Empty;
 						string computerID = string.Empty;
@@ -151,7 +151,7 @@ namespace QlmLicenseServer
 		/// Returns an empty string on any failure (product not found or exception), after logging
 		/// it; callers test for empty rather than catching.
 		/// </summary>
-		private static string CreateComputerKeyLicense(QlmServerHelper.QlmContext qlmContext, string activationKey, string computerKey, string computerID, QlmLicenseLib.QlmLicense license, bool getFeaturesFromLicense, string newFeatures, int newFloatingSeats, QlmLicenseLib.ELicenseType newLicenseType, DateTime expiryDate, int duration)
+		private static string CreateComputerKeyLicense(QlmServerHelper.QlmContext qlmContext, string activationKey, string computerKey, string computerID, QlmLicenseLib.QlmLicense license, bool getFeaturesFromLicense, string newFeatures, int newFloatingSeats, MelleVio.ELicenseType newLicenseType, DateTime expiryDate, int duration)
 		{
 			string newLicenseKey = string.Empty;
 

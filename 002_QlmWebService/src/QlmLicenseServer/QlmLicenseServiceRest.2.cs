@@ -392,7 +392,7 @@ namespace QlmLicenseServer
         /// licenses from the affiliate. Errors are logged and written through isRequest, never
         /// thrown.
         /// </summary>
-        static bool ReleaseAffiliateLicense(QlmServerHelper.QlmContext context, string affiliateID, int productID, int majorVersion, int minorVersion, string activationKey, QlmLicenseLib.ELicenseModel licenseModel, Brilanor.IsResult isRequest)
+        static bool ReleaseAffiliateLicense(QlmServerHelper.QlmContext context, string affiliateID, int productID, int majorVersion, int minorVersion, string activationKey, QlmAspService.ELicenseModel licenseModel, Brilanor.IsResult isRequest)
 		{
             bool ret = false;
             try
@@ -438,7 +438,7 @@ namespace QlmLicenseServer
 							QlmRestService.QlmLicenseServiceRest.ValidateLicense(context, license, keysMgr, activationKey, 
 								string.Empty, false, DateTime.MinValue, out bIsTimeBasedKeyStatusException, ref qlmErrorNumber);
 
-							QlmLicenseLib.ELicenseStatus status = license.GetStatus();
+							MelleVio.ELicenseStatus status = license.GetStatus();
 								
 							// Licenses are removed only when the validated key carries a positive
 							// count. Otherwise the call only logs.
@@ -450,8 +450,8 @@ namespace QlmLicenseServer
 
 								// A commuter model becomes the cancel-and-replace exception model
 								// only when validation reported a time-based key status exception.
-								if (licenseModel == QlmLicenseLib.ELicenseModel.lmFloatingLicensesCommuter)
-									licenseModel = bIsTimeBasedKeyStatusException ? QlmLicenseLib.ELicenseModel.lmFloatingLicensesCommuterCancelAndReplaceException : QlmLicenseLib.ELicenseModel.lmFloatingLicensesCommuter;
+								if (licenseModel == QlmAspService.ELicenseModel.lmFloatingLicensesCommuter)
+									licenseModel = bIsTimeBasedKeyStatusException ? QlmAspService.ELicenseModel.lmFloatingLicensesCommuterCancelAndReplaceException : QlmAspService.ELicenseModel.lmFloatingLicensesCommuter;
 
 								customer.DeleteLicense(license.NumberOfLicenses, licenseModel);
 							}

@@ -168,7 +168,7 @@ namespace QlmRestService
                     DateTime expiryDate = DateTime.MinValue;
                     DateTime subscriptionRenewalDate = DateTime.MinValue;
                     bool maintenancePlanNotification = false;
-                    QlmLicenseLib.EOrderStatus OrderStatus = QlmLicenseLib.EOrderStatus.ENone;
+                    QlmAspService.EOrderStatus OrderStatus = QlmAspService.EOrderStatus.ENone;
                     int maintenancePlanFlag = -1;
                     bool alreadyActive = false;
                     bool offlineActivation = false;
@@ -177,7 +177,7 @@ namespace QlmRestService
                     int numLicenses = 0, availLicenses = 0;
                     var row1 = ((CalneLio.LicenseKeysDs.LicenseKeysRow)tbl.Rows[0]);
 
-                    QlmLicenseLib.ELicenseModel licenseModel = QlmLicenseLib.ELicenseModel.none;
+                    QlmAspService.ELicenseModel licenseModel = QlmAspService.ELicenseModel.none;
                     // The specific message from the check is replaced by a generic one before it
                     // is returned.
                     if (!CheckEnforcedProductProperties(qlmContext, enforceProductProperties, row1, out errorMessage))
@@ -199,7 +199,7 @@ namespace QlmRestService
                     subscriptionRenewalDate = GetRowDateTime(row1, "SubscriptionRenewalDate");
                     if (!row1.IsOrderStatusNull())
                     {
-                        OrderStatus = (QlmLicenseLib.EOrderStatus)row1.OrderStatus;
+                        OrderStatus = (QlmAspService.EOrderStatus)row1.OrderStatus;
                     }
 
                     if (!row1.IsMaintenancePlanNotificationNull())
@@ -241,7 +241,7 @@ namespace QlmRestService
                         {
                             // An invalid stored model is only logged, and licenseModel remains
                             // none.
-                            licenseModel = (QlmLicenseLib.ELicenseModel)row1.LicenseModel;
+                            licenseModel = (QlmAspService.ELicenseModel)row1.LicenseModel;
                         }
                         catch (Exception exdds44)
                         {
@@ -421,7 +421,7 @@ namespace QlmRestService
                             QlmLicenseLib.QlmLicense theLic = CreateConfiguredLicense(qlmContext, productID, productName, majorVersion, minorVersion, ek, string.Empty);
                             // The licence type depends on the model and on qlmVersion, so it must
                             // be computed after the version fallback above.
-                            QlmLicenseLib.ELicenseType pcType = theLic.GetComputerKeyLicenseTypeFromLicenseModel(licenseModel, qlmVersion);
+                            MelleVio.ELicenseType pcType = theLic.GetComputerKeyLicenseTypeFromLicenseModel(licenseModel, qlmVersion);
                             bool licenseValid;
                             // A template that fails validation is audited and reported as
                             // License_NotValid.
@@ -454,7 +454,7 @@ namespace QlmRestService
                                 if (row1.IsLicenseModelNull())
                                 {
                                     // If no license model is specified in the record then derive it from the license template
-                                    licenseModel = theLic.IsEvaluation() ? QlmLicenseLib.ELicenseModel.trial : QlmLicenseLib.ELicenseModel.none;
+                                    licenseModel = theLic.IsEvaluation() ? QlmAspService.ELicenseModel.trial : QlmAspService.ELicenseModel.none;
                                     LogEvent(qlmContext, "KeyActivationService", 8032, QlmLicenseLib.QlmEventType.Information, "Key Activation Service", "", "Overriding license model in the license key template to=" + licenseModel + " for activationKey=" + activationKey);
                                 }
 
@@ -500,7 +500,7 @@ namespace QlmRestService
                             }
 
                             // Check for Maintenance Plan Order
-                            if ((!((OrderStatus != QlmLicenseLib.EOrderStatus.EInProgress) | (maintenancePlanNotification == false)) == true))
+                            if ((!((OrderStatus != QlmAspService.EOrderStatus.EInProgress) | (maintenancePlanNotification == false)) == true))
                             {
                                 int plannumDays = GetServerProperty(qlmContext, "key_activation_service", QlmWebService.Properties.Settings.Default.maintenancePlanPeriodInDays);
                                 System.DateTime maintenancePlanStartDate = System.DateTime.Now;
@@ -568,7 +568,7 @@ namespace QlmRestService
                                 if (GetServerProperty(qlmContext, "key_activation_service", "enable_generic_keys_features", false) == true)
                                 {
                                     theLic.AllowGenericKeys = true;
-                                    publicKey = theLic.CreateLicenseKeyEx4(kfRspExpDate, maintenancePlanFlag, licenses, QlmLicenseLib.ELicenseType.PermanentGeneric, "", featureArray);
+                                    publicKey = theLic.CreateLicenseKeyEx4(kfRspExpDate, maintenancePlanFlag, licenses, MelleVio.ELicenseType.PermanentGeneric, "", featureArray);
                                     LogEvent(qlmContext, "KeyActivationService", 9845, QlmLicenseLib.QlmEventType.Information, "KeyActivationService", string.Empty, "Generating generic license key based on activation template:" + publicKey);
                                 }
                                 else
@@ -754,7 +754,7 @@ namespace QlmRestService
                         isResult.WriteStartElement("LICENSEMODEL");
                         isResult.WriteString(licenseModel.ToString());
                         isResult.WriteFullEndElement();
-                        PostLicenseRowHooks(qlmContext, QlmLicenseLib.ELicenseEvent.license_activated, "License activated", row1, majorVersion, minorVersion, userData1, pcid, publicKey, computerName, customerCompanyName, customerEmail, customerName, null);
+                        PostLicenseRowHooks(qlmContext, QlmAspService.ELicenseEvent.license_activated, "License activated", row1, majorVersion, minorVersion, userData1, pcid, publicKey, computerName, customerCompanyName, customerEmail, customerName, null);
                     }
                 }
                 finally

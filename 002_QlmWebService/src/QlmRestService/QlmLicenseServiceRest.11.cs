@@ -54,7 +54,7 @@ namespace QlmRestService
                 int lockCode = -1;
                 int licenseModel = 0;
                 IsUtils.IsBool productUpdateAvailable = IsUtils.IsBool.IsNotSet;
-                QlmLicenseLib.EOrderStatus orderStatus = QlmLicenseLib.EOrderStatus.ENone;
+                QlmAspService.EOrderStatus orderStatus = QlmAspService.EOrderStatus.ENone;
                 string queryString = string.Empty;
 
                 string format = GetServerProperty(qlmContext, StringTable.GetResourceString(241043), QlmWebService.Properties.Settings.Default.dateFormat);
@@ -230,7 +230,7 @@ namespace QlmRestService
                     reply = UpdateLicense(qlmContext, ep, isResult,
                         initialReceiptID, productID, majorVersion, minorVersion, computerID, featureID,
                         licenseExpiration, quantity, string.Empty, userData2, computerName,
-                        (QlmLicenseLib.ELicenseModel)licenseModel, productUpdateAvailable, productVersion,
+                        (QlmAspService.ELicenseModel)licenseModel, productUpdateAvailable, productVersion,
                         productEditionID, expirationExtension, out output);
 
                     reply2 = initialReceiptID;
@@ -294,7 +294,7 @@ namespace QlmRestService
             out string computerKey, out string computerID, out string computerName, out string qlmVersion,
             out string userData1, out string aLogUserData1, out string affiliateID, out string email, out bool oaep,
             out bool sign, out int productID, out int majorVersion, out int minorVersion, out bool activateIfNeeded,
-            out bool writeBOM, out QlmLicenseLib.EComputerType computerType)
+            out bool writeBOM, out QlmAspService.EComputerType computerType)
         {
             activationKey = "";
             computerKey = "";
@@ -312,7 +312,7 @@ namespace QlmRestService
             minorVersion = -1;
             activateIfNeeded = true;
             writeBOM = true;
-            computerType = QlmLicenseLib.EComputerType.None;
+            computerType = QlmAspService.EComputerType.None;
 
             Microsoft.AspNetCore.Http.HttpContext context = qlmContext.HttpContext;
 
@@ -450,7 +450,7 @@ namespace QlmRestService
                     {
                         // Enum.Parse accepts either a member name or a numeric string. A value
                         // that does not parse leaves None.
-                        computerType = (QlmLicenseLib.EComputerType)Enum.Parse(typeof(QlmLicenseLib.EComputerType), reply5);
+                        computerType = (QlmAspService.EComputerType)Enum.Parse(typeof(QlmAspService.EComputerType), reply5);
                     }
                     catch
                     {
@@ -547,7 +547,7 @@ namespace QlmRestService
                 string activationKey, computerKey, computerID, computerName, qlmVersion;
                 string userData1, userData2, affiliateID, email;
                 bool oaep, loadExternalXmlDoc;
-                QlmLicenseLib.EComputerType computerType;
+                QlmAspService.EComputerType computerType;
                 int productID, majorVersion, minorVersion;
 
                 // Validation runs only when parsing succeeds. Otherwise the parse errors already

@@ -35,7 +35,7 @@ namespace QlmRestService
 			QlmLicense license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
             // Stays EKeyUnknown until ValidateProductLicense or the fraud check overwrites it, and
             // this value is written as the final Status.
-            int i_status = (int)QlmLicenseLib.ELicenseStatus.EKeyUnknown;
+            int i_status = (int)MelleVio.ELicenseStatus.EKeyUnknown;
 			HttpContext httpContext = qlmContext.HttpContext;
 			QlmProduct _product = null;
 			string registeredComputerId = string.Empty;

@@ -76,7 +76,7 @@ public partial class QlmLicenseServiceRest
             CalneLio.LicenseKeysDs.LicenseKeysDataTable licenseInfo = adapter.GetLicenseInfo(activationKey);
             CalneLio.LicenseKeysDs.LicenseKeysRow row = null;
             QlmLicenseLib.LicenseInfo info = new QlmLicenseLib.LicenseInfo();
-            QlmLicenseLib.ELicenseModel none = QlmLicenseLib.ELicenseModel.none;
+            QlmAspService.ELicenseModel none = QlmAspService.ELicenseModel.none;
             if (licenseInfo.Rows.Count > 0)
             {
                 row = (CalneLio.LicenseKeysDs.LicenseKeysRow)licenseInfo[0];
@@ -87,7 +87,7 @@ public partial class QlmLicenseServiceRest
                     // of failing the upgrade.
                     try
                     {
-                        none = (QlmLicenseLib.ELicenseModel)row.LicenseModel;
+                        none = (QlmAspService.ELicenseModel)row.LicenseModel;
                     }
                     catch
                     {

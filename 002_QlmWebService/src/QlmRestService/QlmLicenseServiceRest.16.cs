@@ -57,7 +57,7 @@ namespace QlmRestService
             string features1;
             HttpContext context = QlmServerHelper.QlmContext.GetCurrentContext(qlmContext);
             string validatedActivationKey;
-            QlmLicenseLib.ELicenseModel optionalLicenseModel;
+            QlmAspService.ELicenseModel optionalLicenseModel;
 
             QlmLicense license;
             string sEK;
@@ -144,7 +144,7 @@ namespace QlmRestService
                     optionalLicenseModel = ELicenseModel.none;
                 else
                 {
-                    optionalLicenseModel = (QlmLicenseLib.ELicenseModel)keyRow.LicenseModel;
+                    optionalLicenseModel = (QlmAspService.ELicenseModel)keyRow.LicenseModel;
 
                     if (licenseModel == ELicenseModel.none)
                         licenseModel = optionalLicenseModel;

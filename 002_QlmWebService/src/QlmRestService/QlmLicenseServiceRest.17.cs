@@ -277,7 +277,7 @@ namespace QlmRestService
                 // goes out for a key that was not changed.
                 if (bSucceeded)
                 {
-                    SendLicenseEventNotification(qlmContext, QlmLicenseLib.ELicenseEvent.license_maintenanceplan_updated, "SendMailMaintenancePlanHasBeenChanged", activationKey, isResult);
+                    SendLicenseEventNotification(qlmContext, QlmAspService.ELicenseEvent.license_maintenanceplan_updated, "SendMailMaintenancePlanHasBeenChanged", activationKey, isResult);
                 }
             }
             catch (Exception e)

@@ -103,11 +103,11 @@ namespace QlmRestService
                 regKeyPasswordProtect = GetRowInt(dr1, "regKeyPasswordProtect");
                 productMgrXml = GetRowString(dr1, "productMgrXml");
 
-                licenseModel = QlmLicenseLib.ELicenseModel.none;
+                licenseModel = QlmAspService.ELicenseModel.none;
 
                 if (!dr1.IsLicenseModelNull())
                 {
-                    licenseModel = (QlmLicenseLib.ELicenseModel)dr1.LicenseModel;
+                    licenseModel = (QlmAspService.ELicenseModel)dr1.LicenseModel;
                 }
 
                 var serverAllowInfinite = GetServerProperty(qlmContext, "SERVER_ALLOW_INFINITE_EXPIRY_DATES", "false", false);
@@ -374,7 +374,7 @@ namespace QlmRestService
                     // was updated.
                     if (retVal)
                     {
-                        SendLicenseEventNotification(qlmContext, QlmLicenseLib.ELicenseEvent.license_subscription_updated, Lib.EVENT_LOG_UPDATE_LICENSE_KEY_SUB_COMPUTER_LOCKED_SERVER_CLOSE_USER_SESSION, activationKey, soapLicKeyIsResult);
+                        SendLicenseEventNotification(qlmContext, QlmAspService.ELicenseEvent.license_subscription_updated, Lib.EVENT_LOG_UPDATE_LICENSE_KEY_SUB_COMPUTER_LOCKED_SERVER_CLOSE_USER_SESSION, activationKey, soapLicKeyIsResult);
                     }
                     // This success message is set even when some rows failed; callers must rely on
                     // the return value.

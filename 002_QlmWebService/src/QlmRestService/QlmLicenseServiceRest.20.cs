@@ -287,10 +287,10 @@ namespace QlmRestService
 		///
 		/// 1.	Duration cannot be -1 (undetermined) when no expiry date is given
 		/// </summary>
-		private static bool IsLicenseExpiryValid(QlmServerHelper.QlmContext qlmContext, QlmLicenseLib.ELicenseModel licenseModel, DateTime expiryDate, int duration)
+		private static bool IsLicenseExpiryValid(QlmServerHelper.QlmContext qlmContext, QlmAspService.ELicenseModel licenseModel, DateTime expiryDate, int duration)
 		{
 			// Undefined and the raw value -1 skip all checks.
-			if (licenseModel == QlmLicenseLib.ELicenseModel.Undefined || licenseModel == (QlmLicenseLib.ELicenseModel)(-1))
+			if (licenseModel == QlmAspService.ELicenseModel.Undefined || licenseModel == (QlmAspService.ELicenseModel)(-1))
 				return true;
 
 			// When checkout is allowed the rules below do not apply and any combination is

@@ -88,7 +88,7 @@ namespace QlmRestService
         /// these checks.
         /// </summary>
         internal static bool CheckActivationKeyLicense(QlmServerHelper.QlmContext qlmContext, CalneLio.LicenseKeysDs.LicenseKeysRow key, string activationKey, string computerKey, int nProductID, int nMajorVersion, int nMinorVersion, QlmKeysManager keyMgr, string computerID, string productName, DateTime dtMaintenanceRenewal,
-                                            DateTime productReleaseDate, DateTime dtExpiryDate, QlmLicenseLib.ELicenseModel licenseModel, ref int[] features, ref bool differentVersion, ref bool expiredLicense, ref bool newLicenseModel, IsResult result,
+                                            DateTime productReleaseDate, DateTime dtExpiryDate, QlmAspService.ELicenseModel licenseModel, ref int[] features, ref bool differentVersion, ref bool expiredLicense, ref bool newLicenseModel, IsResult result,
                                             out string errorMessage, out QlmLicenseLib.EServerErrorCode errCode)
         {
             int r;

@@ -161,7 +161,7 @@ public static void _GetServerInfoEx3(QlmContext qlmContext, string clientLicense
 
 internal static string CreateLicenseKey(QlmContext qlmContext, DbConnection qlmConn, QlmLicense license, int numMultipleActivationsKeyLicenses, int floatingSeats, int[] features, DateTime expiryDate, int expiryDuration, ELicenseModel eModel)
 {
-    var activationType = QlmLicenseLib.ELicenseType.Activation;
+    var activationType = MelleVio.ELicenseType.Activation;
     var activationKey = string.Empty;
     try
     {

@@ -263,14 +263,14 @@ namespace QlmRestService
                     // A key with no row keeps licenseModel at none and goes down the subscription
                     // path.
                     CalneLio.LicenseKeysDs.LicenseKeysDataTable lkDataTable = lkTa.GetLicenseInfo(activationCode);
-                    QlmLicenseLib.ELicenseModel licenseModel = QlmLicenseLib.ELicenseModel.none;
+                    QlmAspService.ELicenseModel licenseModel = QlmAspService.ELicenseModel.none;
                     CalneLio.LicenseKeysDs.LicenseKeysRow lkDataRow = null;
                     if (lkDataTable != null && lkDataTable.Rows.Count > 0)
                     {
                         lkDataRow = (CalneLio.LicenseKeysDs.LicenseKeysRow)lkDataTable.Rows[0];
                         if (!lkDataRow.IsLicenseModelNull())
                         {
-                            licenseModel = (QlmLicenseLib.ELicenseModel)lkDataRow.LicenseModel;
+                            licenseModel = (QlmAspService.ELicenseModel)lkDataRow.LicenseModel;
                         }
                     }
                     if (QlmLicenseLib.QlmLicense.IsLicenseModelPermanentLicense(licenseModel) == true)

@@ -185,7 +185,7 @@ namespace QlmRestService
                             {
                                 // A license model value that does not parse is ignored and leaves
                                 // the model at 0.
-                                licenseModel = (int)Enum.Parse(typeof(QlmLicenseLib.ELicenseModel), row.LicenseModel);
+                                licenseModel = (int)Enum.Parse(typeof(QlmAspService.ELicenseModel), row.LicenseModel);
                             }
                             catch
                             {
@@ -335,7 +335,7 @@ namespace QlmRestService
                                     {
                                         // A computer type value that does not parse is ignored and
                                         // leaves the type at 0.
-                                        computerType = (int)Enum.Parse(typeof(QlmLicenseLib.EComputerType), row.ComputerType);
+                                        computerType = (int)Enum.Parse(typeof(QlmAspService.EComputerType), row.ComputerType);
                                     }
                                     catch
                                     {
@@ -371,7 +371,7 @@ namespace QlmRestService
                         {
                             // Cloud license models get no history entry, and the matching audit
                             // trail entry further down is skipped for them too.
-                            if (!QlmLicenseLib.QlmLicense.IsLicenseModelCloudLicense((QlmLicenseLib.ELicenseModel)licenseModel))
+                            if (!QlmLicenseLib.QlmLicense.IsLicenseModelCloudLicense((QlmAspService.ELicenseModel)licenseModel))
                             {
                                 try
                                 {
@@ -549,7 +549,7 @@ namespace QlmRestService
                     // This uses the same conditions as the history insert above: the server
                     // setting and the caller's flag must both be on, and cloud license models get
                     // no audit entry.
-                    if (logReleaseEnabled && logRelease && !QlmLicense.IsLicenseModelCloudLicense((QlmLicenseLib.ELicenseModel)licenseModel))
+                    if (logReleaseEnabled && logRelease && !QlmLicense.IsLicenseModelCloudLicense((QlmAspService.ELicenseModel)licenseModel))
                     {
                         WriteAuditTrail(qlmContext, _result, GetCallingUser(qlmContext), QlmServerUtils.QlmAuditTrailMgr.EAuditTrailIdentifier.Server_License_Deactivated);
                     }

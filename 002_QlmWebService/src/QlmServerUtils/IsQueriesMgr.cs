@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Xml;
 using System.IO;
 
-using QlmDbUtils;
+using static QlmServerUtils.QlmDbUtils;
 using QlmServerUtils.Properties;
 using CalneLio;
 using CalneLio.QueriesDsTableAdapters;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using QlmSharedLib;
-using QlmDbUtils;
+using static QlmServerUtils.QlmDbUtils;
 using QlmLicenseLib;
 
 namespace QlmServerUtils

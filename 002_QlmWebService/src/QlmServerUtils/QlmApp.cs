@@ -385,7 +385,7 @@ public class QlmApp : IsApp
     /// <param name="strMsg"></param>
     /// <returns></returns>
     public static bool CheckLicenseEx(ref string licenseKey, string strComputerID,
-        ref string strMac, ref QlmLicenseLib.ELicenseType eType,
+        ref string strMac, ref MelleVio.ELicenseType eType,
         ref string strMsg)
     {
         bool bRet = false;

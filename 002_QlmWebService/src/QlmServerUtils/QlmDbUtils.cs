@@ -27,7 +27,7 @@ namespace QlmServerUtils
             public string sqlWildCard = "*";
         }
  
-        public static bool InsertIllegalComputer(QlmContext qlmContext, int userID, string activationKey, string computerKey, string computerID, string computerName, DateTime lastAccessedDate, string qlmVersion, string ipAddress, string reason, QlmLicenseLib.EComputerType computerType, string clientVersion)
+        public static bool InsertIllegalComputer(QlmContext qlmContext, int userID, string activationKey, string computerKey, string computerID, string computerName, DateTime lastAccessedDate, string qlmVersion, string ipAddress, string reason, QlmAspService.EComputerType computerType, string clientVersion)
 		{
 			bool ret = false;
 			

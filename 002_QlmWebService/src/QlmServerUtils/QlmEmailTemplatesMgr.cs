@@ -10,7 +10,7 @@ using CalneLio;
 using CalneLio.LicenseInfoDsTableAdapters;
 using CalneLio.EventLogDsTableAdapters;
 using CalneLio.EmailTemplatesDsTableAdapters;
-using QlmProduct = QlmApp.QlmProduct;
+using QlmProduct = QlmServerUtils.QlmProduct;
 using QlmServerHelper;
 using Brilanor;
 using Microsoft.AspNetCore.Http;

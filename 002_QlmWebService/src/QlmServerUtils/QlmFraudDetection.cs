@@ -58,7 +58,7 @@ namespace QlmServerUtils
 		LicenseValidator licValidateActivationLic;
 		LicenseValidator licValidateComputerLic;
 
-		QlmLicenseLib.QlmProduct product;
+		QlmServerUtils.QlmProduct product;
 		QlmProductMgr prodManager;
 		QlmServerPropertyMgr spMgr;
 
@@ -130,7 +130,7 @@ namespace QlmServerUtils
 				return string.Empty;
 			}
 		}
-		public QlmLicenseLib.QlmProduct Product
+		public QlmServerUtils.QlmProduct Product
 		{
 			get { return this.product; }
 		}
@@ -155,7 +155,7 @@ namespace QlmServerUtils
 			}
 		}
 
-		public QlmLicenseLib.ELicenseType LicenseType
+		public MelleVio.ELicenseType LicenseType
 		{
 			get
 			{
@@ -163,7 +163,7 @@ namespace QlmServerUtils
 					if(null != licValidateActivationLic.license)
 						return licValidateActivationLic.license.LicenseType;
 
-				return QlmLicenseLib.ELicenseType.Activation;
+				return MelleVio.ELicenseType.Activation;
 			}
 		}
 		public int LicenseStatus
@@ -287,7 +287,7 @@ namespace QlmServerUtils
 		string computerName,
 		string qlmVersion,
 		bool autoActivate,
-		QlmLicenseLib.EComputerType computerType,
+		QlmAspService.EComputerType computerType,
 		string clientVersion,
 		bool requireComputerKeyMatch,
 		bool allowGenericKeys,
@@ -334,12 +334,12 @@ namespace QlmServerUtils
 					return false;
 				}
 
-				QlmLicenseLib.ELicenseModel licenseMode = QlmLicenseLib.ELicenseModel.none;
+				QlmAspService.ELicenseModel licenseMode = QlmAspService.ELicenseModel.none;
 				if (!(masterRecordDbRow.IsLicenseModelNull()))
 				{
 					try
 					{
-						licenseMode = (QlmLicenseLib.ELicenseModel)Enum.Parse(typeof(QlmLicenseLib.ELicenseModel), masterRecordDbRow.LicenseModel);
+						licenseMode = (QlmAspService.ELicenseModel)Enum.Parse(typeof(QlmAspService.ELicenseModel), masterRecordDbRow.LicenseModel);
 					}
 					catch
 					{
@@ -409,7 +409,7 @@ namespace QlmServerUtils
 					if(!(string.IsNullOrEmpty(computerKey)))
 					{
 						QlmLicenseLib.QlmLicense tempLicense = new QlmLicenseLib.QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
-						QlmLicenseLib.QlmProduct findProduct = QlmDbUtils.FindProduct(QlmContext, prodManager, activationKey, computerId, tempLicense);
+						QlmServerUtils.QlmProduct findProduct = QlmDbUtils.FindProduct(QlmContext, prodManager, activationKey, computerId, tempLicense);
 
 						if(null != findProduct)
 						{
@@ -670,7 +670,7 @@ namespace QlmServerUtils
 								{
 									if (!dr.IsLicenseModelNull())
 									{
-										QlmLicenseLib.ELicenseModel licenseModel = (QlmLicenseLib.ELicenseModel)(int)dr.LicenseModel;
+										QlmAspService.ELicenseModel licenseModel = (QlmAspService.ELicenseModel)(int)dr.LicenseModel;
 										isResult.WriteUniqueResultEx("licenseModel", licenseModel.ToString());
 									}
 									if (!dr.IsMaintenanceRenewalDateNull())
@@ -1351,7 +1351,7 @@ namespace QlmServerUtils
 			return result;
 		}
 
-		QlmLicenseLib.QlmLicense GetLicense(QlmLicenseLib.QlmProduct p)
+		QlmLicenseLib.QlmLicense GetLicense(QlmServerUtils.QlmProduct p)
 		{
 			QlmLicenseLib.QlmLicense l = new QlmLicenseLib.QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
 			l.CommunicationEncryptionKey = CommunicationEncryptionKey;

@@ -1,4 +1,4 @@
-using QlmApp;
+using static QlmServerUtils.QlmApp;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -471,7 +471,7 @@ namespace QlmServerUtils
             DateTime expiryDate = DateTime.MinValue;
             int numberOfActivationsPerKey = 1;
             int licenseModel = 0;
-            QlmLicenseLib.EOrderStatus orderStatus = QlmLicenseLib.EOrderStatus.ENone;
+            QlmAspService.EOrderStatus orderStatus = QlmAspService.EOrderStatus.ENone;
             string legacyKey = string.Empty;
             string deactivationCode = string.Empty;
             int maxReleaseCount = -3;
@@ -1197,7 +1197,7 @@ namespace QlmServerUtils
                         // enum names or numbers match. ParseSpecialCharacters is not applied to
                         // this field.
                         myStr = myStr.ToLower();
-                        licenseModel = (int)Enum.Parse(typeof(QlmLicenseLib.ELicenseModel), myStr);
+                        licenseModel = (int)Enum.Parse(typeof(QlmAspService.ELicenseModel), myStr);
                         hashArguments["is_licensemodel"] = licenseModel;
                     }
                 }
@@ -1246,7 +1246,7 @@ namespace QlmServerUtils
                     {
                         // Parsed as sent, with no lowercasing, so the name must match the enum's
                         // case exactly. A numeric string is also accepted by Enum.Parse.
-                        orderStatus = (QlmLicenseLib.EOrderStatus)Enum.Parse(typeof(QlmLicenseLib.EOrderStatus), myStr);
+                        orderStatus = (QlmAspService.EOrderStatus)Enum.Parse(typeof(QlmAspService.EOrderStatus), myStr);
                         hashArguments["is_orderstatus"] = orderStatus;
                     }
                 }
@@ -1562,7 +1562,7 @@ namespace QlmServerUtils
             ref string userData1, ref string affiliateID,
             ref bool useMultipleActivationsKey, ref string activationKey, ref int expiryDuration,
             ref DateTime expiryDate, ref bool floating, ref int quantity,
-            ref int numberOfActivationsPerKey, ref int licenseModel, ref IsUtils.IsBool revoke, ref QlmLicenseLib.EOrderStatus orderStatus)
+            ref int numberOfActivationsPerKey, ref int licenseModel, ref IsUtils.IsBool revoke, ref QlmAspService.EOrderStatus orderStatus)
         {
             if (hashArguments.Contains(StringTable.GetResourceString(256992)))
             {
@@ -1783,7 +1783,7 @@ namespace QlmServerUtils
                 {
                     // A direct unbox, so only a stored EOrderStatus works. A raw string leaves
                     // orderStatus unchanged.
-                    orderStatus = (QlmLicenseLib.EOrderStatus)hashArguments[StringTable.GetResourceString(212491)];
+                    orderStatus = (QlmAspService.EOrderStatus)hashArguments[StringTable.GetResourceString(212491)];
                 }
                 catch
                 {

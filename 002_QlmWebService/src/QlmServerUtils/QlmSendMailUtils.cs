@@ -9,7 +9,7 @@ using QlmLicenseLib;
 using QlmWebService;
 using QlmWebService.Model.AD.Microsoft;
 using QlmWebService.Provider;
-using QlmWebService.Resources;
+using static QlmWebService.Resources;
 using QlmWebService.Server;
 using QlmWebService.Wcf;
 using QlmWebService.Wcf.AD.Microsoft;

@@ -12,7 +12,7 @@ using CalneLio.EventLogDsTableAdapters;
 using CalneLio.ServerPropertiesDsTableAdapters;
 using IsUtils;
 using static CalneLio.ServerPropertiesDs;
-using static QlmApp;
+using static QlmServerUtils.QlmApp;
 
 
 namespace QlmServerUtils

@@ -99,7 +99,7 @@ namespace QlmServerUtils
         /// <param name="licenseType">license type</param>
         /// <param name="numLicenses">number of licenses</param>
         /// <param name="errorMessage">error message</param>
-        public bool AddLicenseKey(string computerID, QlmLicenseLib.ELicenseType licenseType, int numLicenses, ref string errorMessage)
+        public bool AddLicenseKey(string computerID, MelleVio.ELicenseType licenseType, int numLicenses, ref string errorMessage)
         {
             bool returnValue = false;
             long newComputerID;
@@ -111,7 +111,7 @@ namespace QlmServerUtils
             if (computerID.Length > 0)
             {
                 result = this.GetAffilateData(computerID, ref numEvalKeys, ref numPermKeys);
-                if (licenseType == QlmLicenseLib.ELicenseType.Trial)
+                if (licenseType == MelleVio.ELicenseType.Trial)
                 {
                     numEvalKeys++;
                 }
@@ -175,7 +175,7 @@ namespace QlmServerUtils
         /// <param name="licenseType">license type</param>
         /// <param name="errorMessage">error message</param>
         /// <returns>true if successful, otherwise false</returns>
-        public bool ReleaseLicense(string computerID, QlmLicenseLib.ELicenseType licenseType, ref string errorMessage)
+        public bool ReleaseLicense(string computerID, MelleVio.ELicenseType licenseType, ref string errorMessage)
         {
             long numEvalKeys = 0;
             long numPermKeys = 0;
@@ -184,7 +184,7 @@ namespace QlmServerUtils
             // is made and the call returns false. Counts are not clamped, so releasing from a row
             // whose count is already 0 stores -1.
             bool result = GetAffilateData(computerID, ref numEvalKeys, ref numPermKeys);
-            if (licenseType == QlmLicenseLib.ELicenseType.Trial)
+            if (licenseType == MelleVio.ELicenseType.Trial)
             {
                 numEvalKeys--;
             }

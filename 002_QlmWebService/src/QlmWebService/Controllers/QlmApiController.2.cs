@@ -251,7 +251,7 @@ namespace QlmWebService.Controllers
                 request.activationKey, request.computerKey, request.computerID, request.computerName,
                 request.qlmVersion, request.userData1, string.Empty, request.affiliateID, request.email,
                 request.productID, request.majorVersion, request.minorVersion, request.oaep, request.sign,
-                QlmLicenseLib.EComputerType.None, out xml);
+                QlmAspService.EComputerType.None, out xml);
 
             return Content(xml, "application/xml");
         }
@@ -266,7 +266,7 @@ namespace QlmWebService.Controllers
                 request.activationKey, request.computerKey, request.computerID, request.computerName,
                 request.qlmVersion, request.userData1, request.aLogUserData1, request.affiliateID, request.email,
                 request.productID, request.majorVersion, request.minorVersion, request.oaep, request.sign,
-                QlmLicenseLib.EComputerType.None, out xml);
+                QlmAspService.EComputerType.None, out xml);
 
             return Content(xml, "application/xml");
         }
@@ -284,7 +284,7 @@ namespace QlmWebService.Controllers
                 request.activationKey, request.computerKey, request.computerID, string.Empty,
                 QlmRestService.QlmLicenseServiceRest.GetServerQlmVersion(context), string.Empty, string.Empty,
                 string.Empty, string.Empty, request.productID, request.majorVersion, request.minorVersion,
-                request.oaep, request.sign, false, QlmLicenseLib.EComputerType.None, out xml);
+                request.oaep, request.sign, false, QlmAspService.EComputerType.None, out xml);
 
             return Content(xml, "application/xml");
         }

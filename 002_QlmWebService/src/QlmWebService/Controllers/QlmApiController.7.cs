@@ -33,7 +33,7 @@ namespace QlmWebService.Controllers
             // MODERNIZED: Core logic directly in service class
             QlmLicenseServer.QlmLicenseService.IsIllegalComputer(context, request.eActivationKey,
                 request.computerKey, request.computerID, request.computerName, request.qlmVersion,
-                true, QlmLicenseLib.EComputerType.None, string.Empty, out data);
+                true, QlmAspService.EComputerType.None, string.Empty, out data);
             // The service's result string is returned as the body as it stands. Clients read it as
             // XML, so the content type must stay application/xml.
             return Content(data, "application/xml");
@@ -54,7 +54,7 @@ namespace QlmWebService.Controllers
             // MODERNIZED: Core logic directly in service class
             QlmLicenseServer.QlmLicenseService.IsIllegalComputer(context, request.eActivationKey,
                 request.computerKey, request.computerID, request.computerName, request.qlmVersion,
-                request.autoActivate, QlmLicenseLib.EComputerType.None, string.Empty, out data);
+                request.autoActivate, QlmAspService.EComputerType.None, string.Empty, out data);
             return Content(data, "application/xml");
         }
 
@@ -72,7 +72,7 @@ namespace QlmWebService.Controllers
             // MODERNIZED: Core logic directly in service class
             QlmLicenseServer.QlmLicenseService.IsIllegalComputer(context, request.eActivationKey,
                 request.computerKey, request.computerID, request.computerName, request.qlmVersion,
-                request.autoActivate, (QlmLicenseLib.EComputerType)request.computerType, string.Empty, out data);
+                request.autoActivate, (QlmAspService.EComputerType)request.computerType, string.Empty, out data);
             return Content(data, "application/xml");
         }
 
@@ -90,7 +90,7 @@ namespace QlmWebService.Controllers
             // MODERNIZED: Core logic directly in service class
             QlmLicenseServer.QlmLicenseService.IsIllegalComputer(context, request.eActivationKey,
                 request.computerKey, request.computerID, request.computerName, request.qlmVersion,
-                request.autoActivate, (QlmLicenseLib.EComputerType)request.computerType,
+                request.autoActivate, (QlmAspService.EComputerType)request.computerType,
                 request.applicationVersion, out data);
             return Content(data, "application/xml");
         }

@@ -706,7 +706,7 @@ namespace QlmWebService.Controllers {
                 QlmWebService.Model.SOAP.ValidateLicenseKeyExRequest request = envelope.Body.ValidateLicenseKeyEx;
                 // The computer type is fixed to None, and the log user data is fixed to empty. A
                 // SOAP caller cannot set either one.
-                QlmLicenseServer.QlmLicenseService.ValidateLicenseKeyEx( qlmContext, request.activationKey, request.computerKey, request.computerID, request.computerName, request.qlmVersion, request.userData1, string.Empty, request.affiliateID, request.email, request.productID, request.majorVersion, request.minorVersion, request.oaep, request.sign, QlmLicenseLib.EComputerType.None, out result);
+                QlmLicenseServer.QlmLicenseService.ValidateLicenseKeyEx( qlmContext, request.activationKey, request.computerKey, request.computerID, request.computerName, request.qlmVersion, request.userData1, string.Empty, request.affiliateID, request.email, request.productID, request.majorVersion, request.minorVersion, request.oaep, request.sign, QlmAspService.EComputerType.None, out result);
 
             }
             catch (Exception ex) {
@@ -734,7 +734,7 @@ namespace QlmWebService.Controllers {
 
                 QlmWebService.Model.SOAP.ValidateLicenseKeyEx2Request request = envelope.Body.ValidateLicenseKeyEx2;
                 // The computer type stays fixed to None here, as in ValidateLicenseKeyEx.
-                QlmLicenseServer.QlmLicenseService.ValidateLicenseKeyEx(qlmContext, request.activationKey, request.computerKey, request.computerID, request.computerName, request.qlmVersion, request.userData1, request.aLogUserData1, request.affiliateID, request.email, request.productID, request.majorVersion, request.minorVersion, request.oaep, request.sign, QlmLicenseLib.EComputerType.None, out result);
+                QlmLicenseServer.QlmLicenseService.ValidateLicenseKeyEx(qlmContext, request.activationKey, request.computerKey, request.computerID, request.computerName, request.qlmVersion, request.userData1, request.aLogUserData1, request.affiliateID, request.email, request.productID, request.majorVersion, request.minorVersion, request.oaep, request.sign, QlmAspService.EComputerType.None, out result);
 
             }
             catch (Exception ex) {

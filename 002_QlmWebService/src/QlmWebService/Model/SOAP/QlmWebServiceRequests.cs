@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Web;
 
 using QlmLicenseLib;
-using ELicenseModel = QlmAspService.ELicenseModel;
 
 namespace QlmWebService.Model.SOAP
 {
