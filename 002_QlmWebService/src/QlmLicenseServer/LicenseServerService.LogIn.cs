@@ -1,5 +1,4 @@
 using System;
-using QlmServerUtils = QlmServerUtils;
 using sysDiag = System.Diagnostics;
 namespace QlmLicenseServer
 {

@@ -11,12 +11,6 @@ using QlmWebService.Core;
 using QlmWebService.Model;
 using QlmWebService.Services;
 using QRCoder;
-using static CalneLio.QlmGatewayDataSet;
-using static CalneLio.Queries;
-using static CalneLio.Queries.GetReportPageZipQuery;
-using static CalneLio.Queries.SellersLicenseQuery;
-using static QlmWebService.Model.ErrorResponse;
-using PAR = QlmLicenseServer.QlmRestService.ProductActivationRequest;
 using static QlmWebService.Model.SOAP.UploadEmailTemplatesResponse;
 namespace QlmLicenseServer
 {

@@ -4,7 +4,7 @@ using System.Data.Common;
 using System.Globalization;
 using System.Linq;
 using QlmLicenseLib;
-using QlmLicenseServer.QlmRestService;
+using QlmRestService;
 using QlmServerHelper;
 using QlmServerUtils;
 using Brilanor;
@@ -14,7 +14,7 @@ using CalneLio.LicenseKeysRepairDsTableAdapters;
 using QlmWebService;
 using QlmWebService.Model;
 using QlmWebService.Model.SOAP;
-using static QlmLicenseServer.QlmRestService.QlmLicenseServiceRest;
+using static QlmRestService.QlmLicenseServiceRest;
 namespace QlmLicenseServer
 {
     public partial class QlmLicenseService

@@ -15,7 +15,6 @@ using CalneLio.OrgDsTableAdapters;
 using CalneLio.ProductKeyDsTableAdapters;
 using CalneLio.ProductsDsTableAdapters;
 using QlmWebService.Model.SOAP;
-using PropertyArgs = CalneLio.LicenseDsTableAdapters.PropertyArgs;
 using QlmLicenseLib.License;
 using QlmRestService;
 using QlmWebService;
@@ -26,7 +25,6 @@ using Microsoft.AspNetCore.Mvc;
 using System.Runtime.CompilerServices;
 using QlmServerUtils;
 using Asp.Versioning.Builder;
-using ActivationAccessor = QlmActDb.ActivationAccessor;
 
 namespace QlmLicenseServer
 {

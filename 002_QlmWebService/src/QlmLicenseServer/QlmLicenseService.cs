@@ -13,7 +13,7 @@ using IsUtils;
 namespace QlmLicenseServer
 {
     // Core service for issuing new activation keys
-    public class QlmLicenseService
+    public partial class QlmLicenseService
     {
         private const string ServiceName = "QlmLicenseService";
 

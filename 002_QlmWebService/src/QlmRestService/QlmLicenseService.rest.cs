@@ -11,7 +11,6 @@ using QlmLicenseLib;
 using QlmServerUtils;
 using IsLib;
 using ZallaTra;
-using static QlmLicenseLib.QlmRegEx;
 using QlmProductLib;
 
 namespace QlmRestService

@@ -7,8 +7,6 @@ using CalneLio;
 using CalneLio.LicenseKeysDsTableAdapters;
 using CalneLio.LicenseInfoDsTableAdapters;
 using Brilanor;
-using static QlmRestService.QlmCommonWebServiceRest;
-using static CalneLio.Svc;
 
 namespace QlmRestService
 {

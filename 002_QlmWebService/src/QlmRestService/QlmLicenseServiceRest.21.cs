@@ -10,8 +10,6 @@ using QlmRestService;
 using QlmServerUtils;
 using CalneLio;
 using static QlmRestService.QlmLicenseServiceRest;
-using static QlmServerHelper.QlmLicenseServiceHelper;
-using static QlmServerHelper.QlmServerHelper;
 
 
 namespace QlmRestService

@@ -18,7 +18,6 @@ using IsUtils;
 
 #pragma warning disable CA1822 // Mark members as static
 
-using StringPT = IsUtils.IsStringPT;
 using MiscPT = IsUtils.IsMiscPT;
 
 namespace QlmRestService

@@ -694,3 +694,24 @@ namespace QlmWebService.Model.SOAP
     }
 
 }
+
+namespace QlmWebService.Model
+{
+    // Handed whole to QlmLicenseServiceRest.GetLatestEligibleVersionSOAP and RevokeLicenseSOAP.
+    public class GetLatestEligibleVersionSOAPRequest
+    {
+        public string ActivationKey { get; set; }
+        public string ComputerKey { get; set; }
+        public int ProductID { get; set; }
+        public int MajorVersion { get; set; }
+        public int MinorVersion { get; set; }
+    }
+
+    public class RevokeLicenseRequest
+    {
+        public string OrderId { get; set; }
+        public string ReceiptId { get; set; }
+        public string ActivationKey { get; set; }
+        public bool Revoke { get; set; }
+    }
+}
