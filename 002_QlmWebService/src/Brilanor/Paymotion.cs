@@ -16,7 +16,6 @@ using System.Globalization;
 using Microsoft.Extensions.Logging;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
-using static QlmWebService.Model.SAML.Error;
 
 
 

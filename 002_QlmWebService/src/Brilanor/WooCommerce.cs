@@ -6,8 +6,6 @@ using Brilanor;
 using QlmWebService.Model.SOAP;
 using Newtonsoft.Json;
 using QlmServerHelper;
-using static QlmServerHelper.ActivationRepository;
-using static QlmServerHelper.SerializeJson;
 using Parameters.Database.Entities;
 
 namespace Brilanor

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Microsoft.AspNetCore.Http;
 using QlmServerHelper;
-using static QlmServerHelper.SerializeJson;
 
 namespace Brilanor
 {

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using IsUtils;
 using Newtonsoft.Json.Linq;
-using static QlmUtils.QlmLib;
 using Brilanor;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using IsWebService;
-using static QlmLicenseLib.EncryptionHelper;
-using static QlmLicenseLib.EncryptionLib;
 using QRCoder;
 
 namespace QlmServerUtils

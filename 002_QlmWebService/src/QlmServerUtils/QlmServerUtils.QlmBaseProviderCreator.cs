@@ -109,7 +109,7 @@ namespace QlmServerUtils
 				// Comparison ignores case, so "qlmauthenticationprovider" matches too. Any other
 				// name yields null, which the caller turns into an exception.
 				if (CompareProvider(providerName, "<default>") || CompareProvider(providerName, "QlmAuthenticationProvider"))
-					ret = new Brilanor.QlmAuthenticationProvider(qlmContext);
+					ret = new QlmService2.QlmAuthenticationProvider(qlmContext);
 			}
 			catch (Exception)
 			{

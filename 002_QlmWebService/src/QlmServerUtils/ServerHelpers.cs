@@ -1,0 +1,142 @@
+// Written for part 002: small string and exception helpers that the server's files (QlmLicenseServer, QlmRestService,
+// QlmServerUtils, Brilanor, QlmService2, QlmPaypalIpn) call and no file holds, written from their calls and names:
+// only the members called. In the global namespace, where callers of every namespace find them; IsUtils.IsString
+// where its callers name it.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+public static class ExceptionFormatter
+{
+    /// <summary>The exception with its inner exceptions and stack, for the event log.</summary>
+    public static string GetExceptionText(Exception ex) => ex == null ? string.Empty : ex.ToString();
+}
+
+public static class LogUtils
+{
+    public static string GetErrorString(Exception ex) => Utils.GetAllMessages(ex);
+}
+
+public static class ExceptionMessageExtensions
+{
+    /// <summary>The messages of the exception and its inner exceptions.</summary>
+    public static string ErrMsg(this Exception ex) => Utils.GetAllMessages(ex);
+}
+
+public static class Utils
+{
+    /// <summary>The messages of the exception and of each inner exception, one after the other.</summary>
+    public static string GetAllMessages(Exception ex)
+    {
+        var sb = new StringBuilder();
+        for (Exception e = ex; e != null; e = e.InnerException)
+        {
+            if (sb.Length > 0)
+                sb.Append(' ');
+            sb.Append(e.Message);
+        }
+        return sb.ToString();
+    }
+
+    public static string GetExceptionDetails(Exception ex) => ExceptionFormatter.GetExceptionText(ex);
+
+    /// <summary>A cell or value as text; null and DBNull give "".</summary>
+    public static string GetStringValue(object value) => value == null || value == DBNull.Value ? string.Empty : value.ToString();
+
+    public static int GetInteger(object value)
+    {
+        if (value == null || value == DBNull.Value)
+            return 0;
+        return value is int i ? i : StrToInt(value.ToString());
+    }
+
+    public static int StrToInt(string value) => int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : 0;
+
+    public static int GetStringLength(string value) => value == null ? 0 : value.Length;
+
+    /// <summary>Doubles each single quote, for a value placed in SQL text.</summary>
+    public static string fixString(string value) => value == null ? string.Empty : value.Replace("'", "''");
+
+    /// <summary>True when one text contains the other (both already lower-cased by the caller).</summary>
+    public static bool StringMatch(string a, string b)
+    {
+        if (string.IsNullOrEmpty(a) || string.IsNullOrEmpty(b))
+            return false;
+        return a.Contains(b) || b.Contains(a);
+    }
+
+    /// <summary>Joins two names with a space, leaving out an empty one.</summary>
+    public static string ConcatToString(string first, string second)
+    {
+        if (string.IsNullOrEmpty(first))
+            return second ?? string.Empty;
+        if (string.IsNullOrEmpty(second))
+            return first;
+        return first + " " + second;
+    }
+}
+
+public static class StringUtils
+{
+    public const string Empty = "";
+
+    public static bool IsNullOrEmpty(string value) => string.IsNullOrEmpty(value);
+
+    public static bool IsNullOrWhiteSpace(string value) => string.IsNullOrWhiteSpace(value);
+
+    public static string Trim(string value) => value == null ? string.Empty : value.Trim();
+
+    /// <summary>Ordinal comparison that treats null as "".</summary>
+    public static new bool Equals(string a, string b) => string.Equals(a ?? string.Empty, b ?? string.Empty, StringComparison.Ordinal);
+
+    /// <summary>The value with each character a file name cannot hold replaced by '_'.</summary>
+    public static string CIMakeSafeForFileSystem(string value)
+    {
+        if (string.IsNullOrEmpty(value))
+            return value ?? string.Empty;
+        char[] invalid = Path.GetInvalidFileNameChars().Concat(new[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|' }).ToArray();
+        var sb = new StringBuilder(value.Length);
+        foreach (char c in value)
+            sb.Append(Array.IndexOf(invalid, c) >= 0 ? '_' : c);
+        return sb.ToString();
+    }
+}
+
+public static class StringEmptyChecker
+{
+    public static bool IsNullOrEmpty(string value) => string.IsNullOrEmpty(value);
+
+    public static bool sxf(string value) => string.IsNullOrEmpty(value);
+}
+
+public static class MessageFormatter
+{
+    public static string FormatSingle(string format, object arg) => string.Format(format ?? string.Empty, arg);
+}
+
+public static class StringFormatter
+{
+    public static string FormatTemplate(string format, params object[] args) => string.Format(format ?? string.Empty, args);
+}
+
+namespace IsUtils
+{
+    public static class IsString
+    {
+        public static bool IsNotSet(string value) => string.IsNullOrEmpty(value);
+
+        public static bool IsNullOrEmpty(string value) => string.IsNullOrEmpty(value);
+
+        public static bool StringIsEmptyOrNull(string value) => string.IsNullOrEmpty(value);
+
+        public static string StringTrim(string value) => value == null ? string.Empty : value.Trim();
+
+        public static string ToString(object value) => value == null || value == DBNull.Value ? string.Empty : value.ToString();
+
+        /// <summary>The value without control characters.</summary>
+        public static string StripNonPrintable(string value) =>
+            value == null ? string.Empty : new string(value.Where(c => !char.IsControl(c)).ToArray());
+    }
+}
