@@ -9,7 +9,6 @@ using QlmRestApiLogicLib.Model.DTO.Request;
 using QlmRestApiLogicLib.DAL.Services;
 using QlmRestApiLogicLib.Model.DTO.Response;
 using QlmServerHelper;
-using QlmWebService.Utils.Constants;
 using QlmRestApiLogicLib.Model.Database;
 
 namespace QlmRestService

@@ -104,7 +104,6 @@ namespace QlmWebService.Server { }
 namespace QlmWebService.Services { }
 namespace QlmWebService.Swagger { }
 namespace QlmWebService.Utilities { }
-namespace QlmWebService.Utils.Constants { }
 namespace QlmWebService.Wcf { }
 namespace QlmWebService.Wcf.AD.Microsoft { }
 namespace QlmWebService.qlmsvci { }

@@ -1,6 +1,8 @@
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
 using Xunit;
 
 namespace Qlm.Tests.Server
@@ -21,6 +23,23 @@ namespace Qlm.Tests.Server
 
             Assert.Equal(200, (int)response.StatusCode);
             Assert.Contains("QLM License Server API", await response.Content.ReadAsStringAsync());
+        }
+
+        // The server's own settings (QlmWebServiceSettings: DbEngine, connection string...) come from the configuration
+        // section of that name, which the services read through IOptions (QlmWebServiceHelper selects the ODBC engine
+        // from DbEngine); the connection string falls back to DefaultConnection only when the section sets none.
+        [Fact]
+        public void ServerSettingsComeFromTheirConfigurationSection()
+        {
+            using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString));
+
+            var settings = factory.Services.GetRequiredService<IOptions<QlmWebService.QlmWebServiceSettings>>().Value;
+
+            Assert.Equal("Odbc", settings.DbEngine);
+            Assert.Equal(ServerDb.OdbcConnectionString, settings.ConnectionString);
         }
     }
 }
