@@ -1,7 +1,10 @@
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Options;
 using Xunit;
 
@@ -34,7 +37,9 @@ namespace Qlm.Tests.Server
             using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
                 .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
                 .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString));
+                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                // Only the settings are looked at: the metering services stay off the shared database.
+                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
 
             var settings = factory.Services.GetRequiredService<IOptions<QlmWebService.QlmWebServiceSettings>>().Value;
 
