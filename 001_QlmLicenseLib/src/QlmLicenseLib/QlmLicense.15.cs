@@ -1,5 +1,5 @@
-// Members of QlmLicense that the built copy (part 006's pieces) needs and that none of its pieces
-// declares: IDisposable, which the class names. Written from the other parts' copies of QlmLicense.
+// Members of QlmLicense that the built pieces (006, 004, 001) call and that no copy of the class
+// declares. Written from their callers and from the other parts' copies of QlmLicense.
 using System;
 
 namespace QlmLicenseLib
@@ -36,6 +36,119 @@ namespace QlmLicenseLib
         {
             this.Dispose(true);
             GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// A licence object whose product is given by a settings file (LoadSettings) or a later
+        /// DefineProduct call; the QlmCli start and QlmProductProperties pass empty strings. When
+        /// DefineProductNs is set and a product name is given, the product is defined here with
+        /// that name, GUID and encryption key.
+        /// </summary>
+        public QlmLicense(bool DefineProductNs, string productName = "", string guid = "", string encryptionKey = "", bool validateIntegrity = false)
+        {
+            this.validateIntegrity = validateIntegrity;
+            InitializeLicenseManager();
+            if (!string.IsNullOrEmpty(guid))
+            {
+                this.guid = guid;
+            }
+            if (!string.IsNullOrEmpty(encryptionKey))
+            {
+                this.encryptionKey = encryptionKey;
+            }
+            if (DefineProductNs && !string.IsNullOrEmpty(productName))
+            {
+                DefineProduct(0, productName, 1, 0, this.encryptionKey, this.guid);
+            }
+        }
+
+        /// <summary>
+        /// A second licence object for the same product, used to decode a key without touching
+        /// the state of this one.
+        /// </summary>
+        public QlmLicense(QlmLicense license) : this(license, license.validateIntegrity)
+        {
+        }
+
+        public QlmLicense(QlmLicense license, bool validateIntegrity)
+        {
+            this.validateIntegrity = validateIntegrity;
+            InitializeLicenseManager();
+            this.licenseEngineLibrary = license.licenseEngineLibrary;
+            this.guid = license.guid;
+            this.encryptionKey = license.encryptionKey;
+            this.computerID = license.computerID;
+            DefineProduct(license.ProductID, license.ProductName, license.MajorVersion, license.MinorVersion, license.encryptionKey, license.guid);
+            this.Version = license.Version;
+            this.PublicKey = license.PublicKey;
+            this.BackwardCompatible = license.BackwardCompatible;
+            this.DefaultWebServiceUrl = license.DefaultWebServiceUrl;
+        }
+
+        /// <summary>Writes the version of the library to the log.</summary>
+        internal static void LogVersion()
+        {
+            LogEvent(System.Diagnostics.TraceLevel.Info, 1, THIS_MODULE, "QlmLicenseLib " + typeof(QlmLicense).Assembly.GetName().Version);
+        }
+
+        // A key decodes unless the engine marked it tampered (MelleVio.ELicenseStatus.EKeyTampered).
+        bool LicenseDecodedCorrectly
+        {
+            get { return (netLicenseMgr.Status & (int)MelleVio.ELicenseStatus.EKeyTampered) == 0; }
+        }
+
+        /// <summary>
+        /// The computer ID a key is made for: the one given, else this computer's under the
+        /// licence binding.
+        /// </summary>
+        string GetComputerID(string computerID)
+        {
+            return string.IsNullOrEmpty(computerID) ? GetComputerID(LicenseBinding) : computerID;
+        }
+
+        /// <summary>Event types callers log with (cast to int); the values of EventLogEntryType.</summary>
+        public enum EEventLogEntryType
+        {
+            ERROR = 1,
+            WARNING = 2,
+            INFORMATION = 4,
+            SUCCESS = 8,
+            FAILURE = 16,
+        }
+
+        public static void LogEvent(System.Diagnostics.TraceLevel level, int eventID, string module, string msg)
+        {
+            VelsaTo.EventLogEntryType type = level == System.Diagnostics.TraceLevel.Error ? VelsaTo.EventLogEntryType.Error
+                : level == System.Diagnostics.TraceLevel.Warning ? VelsaTo.EventLogEntryType.Warning : VelsaTo.EventLogEntryType.Information;
+            LogEvent((int)type, eventID, module, msg);
+        }
+
+        public void LogEvent(System.Diagnostics.Tracing.EventLevel level, int eventID, string module, string msg)
+        {
+            VelsaTo.EventLogEntryType type = level <= System.Diagnostics.Tracing.EventLevel.Error && level != System.Diagnostics.Tracing.EventLevel.LogAlways ? VelsaTo.EventLogEntryType.Error
+                : level == System.Diagnostics.Tracing.EventLevel.Warning ? VelsaTo.EventLogEntryType.Warning : VelsaTo.EventLogEntryType.Information;
+            LogEvent((int)type, eventID, module, msg);
+        }
+
+        public static void LogEvent(System.Diagnostics.EventLogEntryType type, int eventID, string module, string msg)
+        {
+            LogEvent((int)type, eventID, module, msg);
+        }
+
+        // The status bits of the engine (MelleVio.ELicenseStatus values).
+        static bool IsStatusReason(int status, int reason)
+        {
+            return (status & reason) == reason;
+        }
+
+        bool UseDotNetLib
+        {
+            get { return licenseEngineLibrary != ELicenseEngineLibrary.Native; }
+        }
+
+        bool UseDotNetLibOnly
+        {
+            get { return licenseEngineLibrary == ELicenseEngineLibrary.DotNet; }
         }
     }
 }
