@@ -566,5 +566,35 @@ namespace QLMPortal.API {
                 return ResourceManager.GetString("WebActivation_Title", resourceCulture);
             }
         }
+        
+        internal static string AccountLocked {
+            get {
+                return ResourceManager.GetString("AccountLocked", resourceCulture);
+            }
+        }
+        
+        internal static string AuthServiceError {
+            get {
+                return ResourceManager.GetString("AuthServiceError", resourceCulture);
+            }
+        }
+        
+        internal static string InvalidCredentials {
+            get {
+                return ResourceManager.GetString("InvalidCredentials", resourceCulture);
+            }
+        }
+        
+        internal static string NoCustomerFound {
+            get {
+                return ResourceManager.GetString("NoCustomerFound", resourceCulture);
+            }
+        }
+        
+        internal static string SignInNotAllowed {
+            get {
+                return ResourceManager.GetString("SignInNotAllowed", resourceCulture);
+            }
+        }
     }
 }

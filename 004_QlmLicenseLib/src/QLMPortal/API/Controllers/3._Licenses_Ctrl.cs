@@ -6,6 +6,7 @@ using Microsoft.EntityFrameworkCore;
 using QLMPortal.API.Helpers;
 using QLMPortal.API.Models;
 using QLMPortal.API.ViewModels;
+using Products = QLMPortal.API.ViewModels.Products;
 using CalneLio;
 using CalneLio.ProductsDsTableAdapters;
 using System;
@@ -398,7 +399,7 @@ namespace QLMPortal.API.Controllers
                     {
                         string responseMessage3 = "";
                         string lpk = null;
-                        if (ql.ValidateAndActivateLicenseOnServer(ql.DefaultWebServiceUrl, li.ActivationKey, string.Empty, string.Empty, computerId, majorVersion, ql.Version, minorVersion, string.Empty, QlmLicenseLib.EComputerType.None, out responseMessage))
+                        if (ql.ValidateAndActivateLicenseOnServer(ql.DefaultWebServiceUrl, li.ActivationKey, string.Empty, string.Empty, computerId, majorVersion, ql.Version, minorVersion, string.Empty, QlmAspService.EComputerType.None, out responseMessage))
                         {
                             QlmLicenseLib.ILicenseInfo li2 = new QlmLicenseLib.LicenseInfo();
                             string message = string.Empty;
@@ -421,7 +422,7 @@ namespace QLMPortal.API.Controllers
                     }
                     else
                     {
-                        ql.ActivateLicenseForUserEx2(ql.DefaultWebServiceUrl, li.ActivationKey, "", computerId, majorVersion, ql.Version, minorVersion, string.Empty, QlmLicenseLib.EComputerType.None, true, out responseMessage);
+                        ql.ActivateLicenseForUserEx2(ql.DefaultWebServiceUrl, li.ActivationKey, "", computerId, majorVersion, ql.Version, minorVersion, string.Empty, QlmAspService.EComputerType.None, true, out responseMessage);
                         QlmLicenseLib.ILicenseInfo li3 = new QlmLicenseLib.LicenseInfo();
                         string message4 = string.Empty;
 

@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Mvc;
 using System.IdentityModel.Tokens.Jwt;
 using DevExtreme.AspNet.Data.ResponseModel;
 using DevExtreme.AspNet.Data;
-using static QlmLicenseLib.QlmAdmin;
 using QlmLicenseLib;
 using QLMPortal.API.ViewModels;
 using QLMPortal.API.Helpers;

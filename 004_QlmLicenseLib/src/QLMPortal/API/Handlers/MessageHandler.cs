@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using QlmLicenseLib;
 using QlmServerUtils;
 using System.Security.Cryptography;
-using QlmUtilsLib;
 using QLMPortal.API.Helpers;
 
 namespace QLMPortal.API.Handlers

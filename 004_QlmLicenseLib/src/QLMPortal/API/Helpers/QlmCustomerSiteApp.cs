@@ -469,6 +469,15 @@ namespace QLMPortal.API.Helpers
             }
         }
 
+        /// <summary>
+        /// Written (AuthenticationHelper calls this form): a customer-site property as the licence server holds it;
+        /// empty when the server has none or cannot be reached.
+        /// </summary>
+        public static string GetServerProperty(QlmLicense license, string property)
+        {
+            return license.GetServerPropertyEx(string.Empty, QLMPortal.QLMConstants.sm_strPropertyCategoryCustomerSite, property, out _);
+        }
+
         public static bool GetServerProperty(string category, string property, bool configValue)
         {
             if (propertyMgr == null)

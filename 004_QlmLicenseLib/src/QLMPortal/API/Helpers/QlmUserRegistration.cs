@@ -66,7 +66,7 @@ namespace QLMPortal.API.Helpers
         public string UserData { get => m_UserData; set => m_UserData = value; }
         public string AffiliateID { get => m_AffiliateID; set => m_AffiliateID = value; }
         public bool Maintenance { get => m_Maintenance; set => m_Maintenance = value; }
-        public QlmLicenseLib.ELicenseModel LicenseModel { get => this.m_LicenseModel; set => this.m_LicenseModel = value; }
+        public QlmAspService.ELicenseModel LicenseModel { get => this.m_LicenseModel; set => this.m_LicenseModel = value; }
         public string CcEmail { get => m_CcEmail; set => m_CcEmail = value; }
         public string BccEmail { get => m_BccEmail; set => m_BccEmail = value; }
         public bool PrivacyConsent { get => this.m_PrivacyConsent; set => this.m_PrivacyConsent = value; }
@@ -103,7 +103,7 @@ namespace QLMPortal.API.Helpers
         private string m_UserData;
         private string m_AffiliateID;
         private bool m_Maintenance;
-        private QlmLicenseLib.ELicenseModel m_LicenseModel = QlmLicenseLib.ELicenseModel.trial;
+        private QlmAspService.ELicenseModel m_LicenseModel = QlmAspService.ELicenseModel.trial;
         private bool m_PrivacyConsent;
         private bool m_SubscribeToMailingList = true;
 
@@ -499,10 +499,10 @@ namespace QLMPortal.API.Helpers
             this.MinorVersion = QlmCustomerSiteApp.QueryInt(request, registrationArgs, "is_minorversion", 0);
             this.EmailLicense = QlmCustomerSiteApp.QueryBool(request, "is_sendmail", true);
 
-            QlmLicenseLib.ELicenseModel eLicenseModel = QlmLicenseLib.ELicenseModel.none;
+            QlmAspService.ELicenseModel eLicenseModel = QlmAspService.ELicenseModel.none;
             try
             {
-                eLicenseModel = (QlmLicenseLib.ELicenseModel)QlmCustomerSiteApp.QueryInt(request, registrationArgs, "is_licensemodel", 2);
+                eLicenseModel = (QlmAspService.ELicenseModel)QlmCustomerSiteApp.QueryInt(request, registrationArgs, "is_licensemodel", 2);
             }
             catch { } // if error try parsing as a string below
 
@@ -510,7 +510,7 @@ namespace QLMPortal.API.Helpers
             {
                 string licenseModelAsString = QlmCustomerSiteApp.QueryString(request, registrationArgs, "is_licensemodel");
                 if (!string.IsNullOrEmpty(licenseModelAsString))
-                    eLicenseModel = (QlmLicenseLib.ELicenseModel)System.Enum.Parse(typeof(QlmLicenseLib.ELicenseModel), licenseModelAsString);
+                    eLicenseModel = (QlmAspService.ELicenseModel)System.Enum.Parse(typeof(QlmAspService.ELicenseModel), licenseModelAsString);
             }
             catch { } // use the default if could not be obtained
 

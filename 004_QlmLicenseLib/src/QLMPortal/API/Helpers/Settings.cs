@@ -90,6 +90,7 @@ namespace QLMPortal.API.Helpers
                 // Empty when missing. The path is kept as text and is not checked for existence
                 // here.
                 emailLicenseKeysDefaultEmailTemplate = appSettings["emailLicenseKeysDefaultEmailTemplate"] ?? string.Empty;
+                whereClauseNotesField = appSettings["whereClauseNotesField"] ?? string.Empty;
 
                 // Database connection strings from GetConnectionString
                 qlmConnectionString = _configuration.GetConnectionString("QLMContext") ?? string.Empty;
@@ -344,6 +345,12 @@ namespace QLMPortal.API.Helpers
         /// </summary>
         /// <example>"../EmailTemplates/Template1.htm"</example>
         public static string emailLicenseKeysDefaultEmailTemplate { get; set; }
+
+        /// <summary>
+        /// Notes value that QlmUserRegistration leaves out when it looks for licences registered under the same
+        /// e-mail domain (written: read there and set nowhere). "whereClauseNotesField": "your-value-here"
+        /// </summary>
+        public static string whereClauseNotesField { get; set; }
 
         /// <summary>
         /// Connection string to the database. Loaded from ConnectionStrings:QLMContext in appsettings.json.

@@ -82,13 +82,18 @@ public class QlmDbContextCore : DbContext
             // procedure.
             command.CommandTimeout = 180;
             
-            var orgIDParam = new SqlParameter("@OrganizationID", SqlDbType.Int);
+            // Parameters from the connection's own provider (the context may run on another engine than SQL Server).
+            var orgIDParam = command.CreateParameter();
+            orgIDParam.ParameterName = "@OrganizationID";
+            orgIDParam.DbType = DbType.Int32;
             // The cast to object is needed so both branches of the conditional share a type with
             // DBNull.Value.
             orgIDParam.Value = organizationID.HasValue ? (object)organizationID.Value : DBNull.Value;
             command.Parameters.Add(orgIDParam);
             
-            var custIDParam = new SqlParameter("@CustomerID", SqlDbType.Int);
+            var custIDParam = command.CreateParameter();
+            custIDParam.ParameterName = "@CustomerID";
+            custIDParam.DbType = DbType.Int32;
             custIDParam.Value = customerID.HasValue ? (object)customerID.Value : DBNull.Value;
             command.Parameters.Add(custIDParam);
             

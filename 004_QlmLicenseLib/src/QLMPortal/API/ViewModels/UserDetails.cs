@@ -1,4 +1,3 @@
-using QLMPortal.API.Model;
 using QlmLicenseLib;
 
 namespace QLMPortal.API.ViewModels
