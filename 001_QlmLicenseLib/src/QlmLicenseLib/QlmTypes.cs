@@ -37,6 +37,9 @@ namespace QlmLicenseLib
         RequestBlocked_CountryRestriction = 201,
         RequestBlocked_ComputerIDRestriction = 202,
         RequestBlocked_OperationDisabled = 203,
+        // The server writes 1901 when the customer it is asked to add exists already.
+        Customer_Exists = 1901,
+        QlmCustomerexistsAlready = 1901,
     }
 
     /// <summary>
@@ -397,6 +400,14 @@ namespace QlmLicenseLib
     /// <summary>Implemented by QlmLicense.</summary>
     public interface IQlmLicense
     {
+        string CommunicationEncryptionKey { get; }
+    }
+
+    /// <summary>Status bits of the .NET licence manager beyond MelleVio.ELicenseStatus.</summary>
+    [Flags]
+    public enum ENetLicenseStatus
+    {
+        DoNotNotifyServerOfLicenseStatusChange = 0x4000,
     }
 
     /// <summary>Implemented by QlmAnalytics (006).</summary>
