@@ -442,8 +442,8 @@ namespace QlmAgentSvc
 				QlmUIUtils.ActionEmail.delayBetweenBatchEmailSendsInMilliseconds = Settings2.Default.EmailSendDelayInMilliseconds;
 				QlmUIUtils.ActionEmail.defaultEmailTemplateFolder = Settings2.Default.EmailTemplateFolder;
 				QlmUIUtils.ScheduledTask.ActionType action = Settings2.Default.EnableServerTasks
-					? QlmUIUtils.ScheduledTask.ActionType.ServerTask
-					: QlmUIUtils.ScheduledTask.ActionType.UserTask;
+					? QlmUIUtils.ScheduledTask.ActionType.Background
+					: QlmUIUtils.ScheduledTask.ActionType.UI;
 
 				QlmUIUtils.QlmScheduledTasksAction.RunScheduledTasks(
 						GetScheduledTasksMgr(), 
@@ -519,9 +519,9 @@ namespace QlmAgentSvc
 					return;
 				}
 				IsUtils.IsApp.m_evtLog.LogVerbose(string.Format(ResourceStrings.GetMessage(31321)), 5295, ResourceStrings.GetMessage(31398));
-				m_objBackupJobMgr.RunBackupJobs(
+				m_objBackupJobMgr.PerformBackups(
 					m_BackupTaskGroupsBgWorker,
-					Settings2.Default.BackupJobsActionType,
+					Settings2.Default.DelayBetweenBackups,
 					ref m_ScheduledTaskActionSystemInterval);
 			}
 			catch (Exception exc)
@@ -708,18 +708,18 @@ namespace QlmAgentSvc
 					e.Cancel = true;
 					return;
 				}
-				int cloudFloatingLicenseServerId = Settings2.Default.CloudFloatingLicenseServerId;
+				int cloudFloatingLicenseInactivityThreshold = Settings2.Default.CloudFloatingLicenseInactivityThresholdInMinutes;
 				string strProfileName = Settings2.Default.CloudFloatingLicenseProfile;
 				if (string.IsNullOrEmpty(strProfileName))
 				{
 					IsUtils.IsApp.m_evtLog.LogInformation(ResourceStrings.GetMessage(4702), 5740, ResourceStrings.GetMessage(4875));
 					return;
 				}
-				if (m_objWebServiceProfileMgr.Profiles.Count == 0)
+				if (m_objWebServiceProfileMgr.WebServiceProfiles.Count == 0)
 				{
-					m_objWebServiceProfileMgr.LoadProfiles();
+					m_objWebServiceProfileMgr.Load();
 				}
-				QlmServerUtils.WebServiceProfile activeWebServiceProfile = m_objWebServiceProfileMgr.GetWebServiceProfile(strProfileName);
+				QlmServerUtils.WebServiceProfile activeWebServiceProfile = m_objWebServiceProfileMgr.Find(strProfileName);
 				if (activeWebServiceProfile == null)
 				{
 					IsUtils.IsApp.m_evtLog.LogWarning(
@@ -727,7 +727,7 @@ namespace QlmAgentSvc
 						5741, ResourceStrings.GetMessage(4875));
 					return;
 				}
-				string strSqlDateQuote = activeWebServiceProfile.DbSettings.sqlDateQuote;
+				string strSqlDateQuote = activeWebServiceProfile.SQLSettings.sqlDateQuote;
 				if (string.IsNullOrEmpty(activeWebServiceProfile.Url))
 				{
 					IsUtils.IsApp.m_evtLog.LogInformation(
@@ -739,11 +739,11 @@ namespace QlmAgentSvc
 
 				QlmServerUtils.QlmCloudFloatingLicenseManager cloudFloatingLicenseManager = new QlmServerUtils.QlmCloudFloatingLicenseManager(
 					activeWebServiceProfile.Url,
-					activeWebServiceProfile.UserName,
-					activeWebServiceProfile.Password,
-					cloudFloatingLicenseServerId,
+					activeWebServiceProfile.CommunicationEncryptionKey,
+					activeWebServiceProfile.AdminEncryptionKey,
+					cloudFloatingLicenseInactivityThreshold,
 					strSqlDateQuote);
-				cloudFloatingLicenseManager.ProcessFloatingLicenses();
+				cloudFloatingLicenseManager.ReclaimInactiveLicenses();
 			}
 			catch (Exception exc)
 			{
@@ -816,7 +816,7 @@ namespace QlmAgentSvc
 				string.Format(ResourceStrings.GetMessage(706), Environment.UserName, Environment.MachineName),
 				5180, ResourceStrings.GetMessage(694));
 
-			m_objWebServiceProfileMgr.LoadProfiles();
+			m_objWebServiceProfileMgr.Load();
 			try
 			{
 				IsUtils.IsApp.m_evtLog.LogVerbose(ResourceStrings.GetMessage(800), 5195, ResourceStrings.GetMessage(694));
@@ -928,7 +928,7 @@ namespace QlmAgentSvc
 						if (strThisWmi == ResourceStrings.GetMessage(63942))
 						{
 							IsUtils.IsApp.m_evtLog.LogVerbose(ResourceStrings.GetMessage(63952), 5342, ResourceStrings.GetMessage(65200));
-							m_objBackupJobMgr.RefreshJobs();
+							m_objBackupJobMgr.Load();
 							return;
 						}
 						if (strThisWmi == ResourceStrings.GetMessage(63966))

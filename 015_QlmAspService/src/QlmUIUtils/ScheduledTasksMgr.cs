@@ -12,7 +12,7 @@ using System.Xml;
 
 namespace QlmUIUtils
 {
-	public class ScheduledTasksMgr
+	public partial class ScheduledTasksMgr
 	{
 		static private string m_appName = "ScheduledTasksMgr";
 		public List<ScheduledTask> scheduledTasks = null;
