@@ -74,6 +74,15 @@ namespace QlmAgentSvc
 		public bool BackupEnableBatchBackup { get; set; } = true;
 		public int BackupBatchSize { get; set; } = 15000;
 
+		// the SMTP account the scheduled e-mails go through
+		public string SmtpServer { get; set; } = "127.0.0.1";
+		public int SmtpPort { get; set; } = 25;
+		public bool SmtpRequiresSSL { get; set; }
+		public string SmtpUserName { get; set; } = string.Empty;
+		public string SmtpUserEmail { get; set; } = string.Empty;
+		public string SmtpLogonUser { get; set; } = string.Empty;
+		public string SmtpLogonPassword { get; set; } = string.Empty;
+
 		public string OsVersion => Environment.OSVersion.ToString();
 		public string AssemblyFileVersion => FileVersion(typeof(Settings2).Assembly);
 		public string AssemblyBuildTime => File.GetLastWriteTime(typeof(Settings2).Assembly.Location).ToString("u");

@@ -198,24 +198,24 @@ namespace QlmUIUtils
                         {
                             BackupSet _backupSet = new BackupSet();
 
-                            _backupSet.Folder = _folder;
-                            _backupSet.Name = Path.GetFileName(_folder);
+                            _backupSet.BackupLocation = _folder;
+                            _backupSet.BackupsetName = Path.GetFileName(_folder);
                             _backupSet.BackupJob = this;
 
                             // The name of a backup set folder is the timestamp of the backup.
-                            _backupSet.BackupDate = DateTime.ParseExact(_backupSet.Name, ResourceStrings.GetMessage(209768), CultureInfo.InvariantCulture);
+                            _backupSet.BackupTime = DateTime.ParseExact(_backupSet.BackupsetName, ResourceStrings.GetMessage(209768), CultureInfo.InvariantCulture);
 
                             // Each set starts with one placeholder file entry from a resource
                             // string; the real per-table files come from LoadBackupFiles.
                             BackupFile _backupFile = new BackupFile();
-                            _backupFile.FileName = ResourceStrings.GetMessage(209757);
+                            _backupFile.Filename = ResourceStrings.GetMessage(209757);
                             _backupSet.BackupFiles.Add(_backupFile);
 
                             // Scanning folders can move LastRun forward to the newest set found,
                             // even if that set came from another process.
-                            if (LastRun < _backupSet.BackupDate)
+                            if (LastRun < _backupSet.BackupTime)
                             {
-                                m_BackupLogger.LastRun = _backupSet.BackupDate;
+                                m_BackupLogger.LastRun = _backupSet.BackupTime;
                             }
 
                             m_BackupSets.Add(_backupSet);
@@ -462,15 +462,15 @@ namespace QlmUIUtils
                 foreach (BackupFile backupFile in backupSet.BackupFiles)
                 {
                     // We are only looping thru the files that were set at backup time.
-                    if (backupFile.BackupFileAllowed)
+                    if (backupFile.Selected)
                     {
-                        string tgtBackupFile = backupFile.FileName;
+                        string tgtBackupFile = backupFile.Filename;
 
                         string restoreMessage;
 
-                        BackupResult.BackupResultType tempRet = RestoreBackup(wsp, restoreToDRSite, backupFile.Table, tgtBackupFile, tableBackupTimeout, batchSize, out restoreMessage);
+                        BackupResult.BackupResultType tempRet = RestoreBackup(wsp, restoreToDRSite, backupFile.TableName, tgtBackupFile, tableBackupTimeout, batchSize, out restoreMessage);
 
-                        results.Add(new BackupResult(WebServiceProfileInfo.GetLoggableDescription(wsp), backupFile.Table, restoreMessage, tempRet));
+                        results.Add(new BackupResult(WebServiceProfileInfo.GetLoggableDescription(wsp), backupFile.TableName, restoreMessage, tempRet));
 
                         // Only Information counts as success. A Warning, such as rows restored
                         // with errors, makes the whole set return false.

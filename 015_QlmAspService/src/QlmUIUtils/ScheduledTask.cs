@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace QlmUIUtils
 {
-	public class ScheduledTask
+	public partial class ScheduledTask
 	{
 		public enum RunUnits
 		{
@@ -92,21 +92,21 @@ namespace QlmUIUtils
 		public void AddAction(Action action)
 		{
 			_actions.Add(action);
-			if (action.GetType() == typeof(ActionEmail) && _scheduledTaskLogger.ActionEmailLogger == null)
+			if (action.GetType() == typeof(ActionEmail) && _scheduledTaskLogger.EmailLogger == null)
 			{
-				_scheduledTaskLogger.ActionLoggers.Add(new ActionEmailLogger(_scheduledTaskLogger.LogDetails, action as ActionEmail));
+				_scheduledTaskLogger.ActionLoggers.Add(new ActionLogger(action));
 			}
-			if (action.GetType() == typeof(ActionAlert) && _scheduledTaskLogger.ActionAlertLogger == null)
+			if (action.GetType() == typeof(ActionAlert) && _scheduledTaskLogger.AlertLogger == null)
 			{
-				_scheduledTaskLogger.ActionLoggers.Add(new ActionAlertLogger(_scheduledTaskLogger.LogDetails, action as ActionAlert));
+				_scheduledTaskLogger.ActionLoggers.Add(new ActionLogger(action));
 			}
-			if (action.GetType() == typeof(ActionClearMaintenancePlan) && _scheduledTaskLogger.ActionClearMaintenancePlanLogger == null)
+			if (action.GetType() == typeof(ActionClearMaintenancePlan) && _scheduledTaskLogger.ClearMaintenancePlanLogger == null)
 			{
-				_scheduledTaskLogger.ActionLoggers.Add(new ActionClearMaintenancePlanLogger(_scheduledTaskLogger.LogDetails, action as ActionClearMaintenancePlan));
+				_scheduledTaskLogger.ActionLoggers.Add(new ActionLogger(action));
 			}
-			if (action.GetType() == typeof(ActionWebhook) && _scheduledTaskLogger.ActionWebhookLogger == null)
+			if (action.GetType() == typeof(ActionWebhook) && _scheduledTaskLogger.WebhookLogger == null)
 			{
-				_scheduledTaskLogger.ActionLoggers.Add(new ActionWebhookLogger(_scheduledTaskLogger.LogDetails, action as ActionWebhook));
+				_scheduledTaskLogger.ActionLoggers.Add(new ActionLogger(action));
 			}
 		}
 
@@ -129,7 +129,7 @@ namespace QlmUIUtils
 			ActionLogger result = null;
 			foreach (ActionLogger actionLogger in _scheduledTaskLogger.ActionLoggers)
 			{
-				if (actionLogger.Action == action)
+				if (actionLogger.LoggerAction == action)
 				{
 					result = actionLogger;
 					break;
@@ -260,7 +260,7 @@ namespace QlmUIUtils
 			bool result = false;
 			// Reset first so that every early return leaves a value set by this call, never one
 			// from an earlier check.
-			_scheduledTaskLogger.NextRunAt = DateTime.MaxValue;
+			_scheduledTaskLogger.NextRunDate = DateTime.MaxValue;
 			if (today.Hour == StartingAt.Hour)
 			{
 				if (today.Minute >= StartingAt.Minute)
@@ -284,14 +284,14 @@ namespace QlmUIUtils
 				sb.AppendLine();
 			}
 			DateTime runDate = new DateTime(today.Year, today.Month, today.Day, StartingAt.Hour, StartingAt.Minute, 0);
-			DateTime lastRunAt = _scheduledTaskLogger.LastRunAt;
+			DateTime lastRunAt = _scheduledTaskLogger.LastRun;
 			int runDay = runDate.DayOfYear;
 			int lastRunDay = lastRunAt.DayOfYear;
 			// Example: last run on day 100, run day 102, RunEvery 3 gives a difference of 2. Since
 			// 2 < 3, the next run is today plus 1 day at the start time, and the method returns
 			// false.
 			int runDaysDiff = runDay - lastRunDay;
-			sb.AppendFormat("lastRunDay: {0}, runDay: {1}, runDaysDiff: {2}, runEvery: {3}, lastRunAt: {4}", lastRunDay, runDay, runDaysDiff, RunEvery, _scheduledTaskLogger.LastRunAt);
+			sb.AppendFormat("lastRunDay: {0}, runDay: {1}, runDaysDiff: {2}, runEvery: {3}, lastRunAt: {4}", lastRunDay, runDay, runDaysDiff, RunEvery, _scheduledTaskLogger.LastRun);
 			sb.AppendLine();
 			// Only the size of the gap is used, so a last run on a later day of the year than
 			// today still counts as that many days away.
@@ -300,13 +300,13 @@ namespace QlmUIUtils
 			{
 				int daysRemaining = RunEvery - runDaysDiff;
 				DateTime nextRunDay = today.AddDays(daysRemaining);
-				_scheduledTaskLogger.NextRunAt = new DateTime(nextRunDay.Year, nextRunDay.Month, nextRunDay.Day, StartingAt.Hour, StartingAt.Minute, 0);
-				sb.AppendFormat("lastRun assigned next day - {0}", _scheduledTaskLogger.NextRunAt);
+				_scheduledTaskLogger.NextRunDate = new DateTime(nextRunDay.Year, nextRunDay.Month, nextRunDay.Day, StartingAt.Hour, StartingAt.Minute, 0);
+				sb.AppendFormat("lastRun assigned next day - {0}", _scheduledTaskLogger.NextRunDate);
 				return false;
 			}
 			// The interval has passed, so the next run is today at the start time, whether or not
 			// that time has been reached yet.
-			_scheduledTaskLogger.NextRunAt = new DateTime(today.Year, today.Month, today.Day, _startingAt.Hour, _startingAt.Minute, 0);
+			_scheduledTaskLogger.NextRunDate = new DateTime(today.Year, today.Month, today.Day, _startingAt.Hour, _startingAt.Minute, 0);
 			if (result)
 			{
 				sb.Append("runTime updated");
@@ -328,9 +328,9 @@ namespace QlmUIUtils
 				sb.Append("_lastRunAt.Enabled is false, ");
 				return false;
 			}
-			sb.AppendFormat("_lastRunAt: {0}", _scheduledTaskLogger.NextRunAt);
+			sb.AppendFormat("_lastRunAt: {0}", _scheduledTaskLogger.NextRunDate);
 			sb.AppendLine();
-			_scheduledTaskLogger.NextRunAt = DateTime.MaxValue;
+			_scheduledTaskLogger.NextRunDate = DateTime.MaxValue;
 			// The fixed start time applies only to the Days unit. With Hours or Minutes, a forced
 			// start time is ignored and only the time since the last run counts.
 			if (ForceStartTime && _runTimeUnit == RunUnits.Days)
@@ -343,47 +343,47 @@ namespace QlmUIUtils
 			{
 				// Example for Hours: RunEvery 6, last run 08:00, now 12:30 gives 4.5 hours. That
 				// is less than 6, so NextRunAt is 14:00 and the method returns false.
-				TimeSpan timeSpan = now.Subtract(_scheduledTaskLogger.LastRunAt);
+				TimeSpan timeSpan = now.Subtract(_scheduledTaskLogger.LastRun);
 				if (_runTimeUnit == RunUnits.Days)
 				{
 					// EnforceRunDate makes the task due regardless of elapsed time. It is not
 					// cleared here; CheckStartCriteria clears it.
-					if (timeSpan.TotalDays >= RunEvery || _scheduledTaskLogger.EnforceRunDate)
+					if (timeSpan.TotalDays >= RunEvery || _scheduledTaskLogger.ForceRunNow)
 					{
 						result = true;
-						_scheduledTaskLogger.NextRunAt = now;
+						_scheduledTaskLogger.NextRunDate = now;
 					}
 					else
 					{
-						_scheduledTaskLogger.NextRunAt = _scheduledTaskLogger.LastRunAt.AddDays(RunEvery);
+						_scheduledTaskLogger.NextRunDate = _scheduledTaskLogger.LastRun.AddDays(RunEvery);
 					}
 				}
 				else if (_runTimeUnit == RunUnits.Hours)
 				{
-					if (timeSpan.TotalHours >= RunEvery || _scheduledTaskLogger.EnforceRunDate)
+					if (timeSpan.TotalHours >= RunEvery || _scheduledTaskLogger.ForceRunNow)
 					{
 						result = true;
-						_scheduledTaskLogger.NextRunAt = now;
+						_scheduledTaskLogger.NextRunDate = now;
 					}
 					else
 					{
-						_scheduledTaskLogger.NextRunAt = _scheduledTaskLogger.LastRunAt.AddHours(RunEvery);
+						_scheduledTaskLogger.NextRunDate = _scheduledTaskLogger.LastRun.AddHours(RunEvery);
 					}
 				}
 				else if (_runTimeUnit == RunUnits.Minutes)
 				{
-					if (timeSpan.TotalMinutes >= RunEvery || _scheduledTaskLogger.EnforceRunDate)
+					if (timeSpan.TotalMinutes >= RunEvery || _scheduledTaskLogger.ForceRunNow)
 					{
 						result = true;
-						_scheduledTaskLogger.NextRunAt = now;
+						_scheduledTaskLogger.NextRunDate = now;
 					}
 					else
 					{
-						_scheduledTaskLogger.NextRunAt = _scheduledTaskLogger.LastRunAt.AddMinutes(RunEvery);
+						_scheduledTaskLogger.NextRunDate = _scheduledTaskLogger.LastRun.AddMinutes(RunEvery);
 					}
 				}
 			}
-			sb.AppendFormat("_lastRunAt: {0}", _scheduledTaskLogger.NextRunAt);
+			sb.AppendFormat("_lastRunAt: {0}", _scheduledTaskLogger.NextRunDate);
 			sb.AppendLine();
 			sb.AppendFormat("setting EnforceRunDate as {0}", result);
 			sb.AppendLine();
@@ -426,9 +426,9 @@ namespace QlmUIUtils
 			bool flag = true;
 			// A pending enforced run is consumed here: it returns true once and the flag is
 			// cleared.
-			if (_scheduledTaskLogger.EnforceRunDate)
+			if (_scheduledTaskLogger.ForceRunNow)
 			{
-				_scheduledTaskLogger.EnforceRunDate = false;
+				_scheduledTaskLogger.ForceRunNow = false;
 				return true;
 			}
 			TimeSpan value = new TimeSpan(0L);

@@ -3,7 +3,7 @@ namespace QlmUIUtils
     /// <summary>
     /// Tracks the run status of a scheduled task and its actions
     /// </summary>
-    public class ScheduledTaskLogger
+    public partial class ScheduledTaskLogger
     {
         private const string _eventLogSource = "ScheduledTaskLogger";
         private ScheduledTask adts;

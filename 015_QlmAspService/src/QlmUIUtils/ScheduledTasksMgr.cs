@@ -170,16 +170,16 @@ namespace QlmUIUtils
 			{
 				ScheduledTask st = new ScheduledTask(taskToDuplicate.Name +
 					Properties.Resources.OBJECTPROP_DUPLICATENAMEPOSTFIX,
-					taskToDuplicate.QueryUid,
-					taskToDuplicate.IsEnabled,
+					taskToDuplicate.Query,
+					taskToDuplicate.Enabled,
 					taskToDuplicate.RunEvery,
-					taskToDuplicate.RunUnit,
-					taskToDuplicate.StartAt,
-					taskToDuplicate.StartOn,
-					taskToDuplicate.WebServiceUid,
+					taskToDuplicate.RunTimeUnit,
+					taskToDuplicate.StartingAt,
+					taskToDuplicate.StartingOn,
+					taskToDuplicate.WebServiceProfile,
 					taskToDuplicate.SendMailTo,
 					taskToDuplicate.AggregateEmails,
-					taskToDuplicate.EmailFrom,
+					taskToDuplicate.WebHookUrl,
 					taskToDuplicate.ForceStartTime,
 					taskToDuplicate.Notes);
 
@@ -500,9 +500,9 @@ namespace QlmUIUtils
 							// A last_started value that cannot be parsed is ignored.
 							if (dtLastStarted != DateTime.MinValue)
 							{
-								if (scheduledTask.Logger != null)
+								if (scheduledTask.ScheduledTaskLogger != null)
 								{
-									scheduledTask.Logger.LastStarted = dtLastStarted;
+									scheduledTask.ScheduledTaskLogger.LastRun = dtLastStarted;
 									bModified = true;
 								}
 							}
@@ -556,19 +556,19 @@ namespace QlmUIUtils
 					tw.WriteElementString("name",
 						scheduledTask.Name);
 					tw.WriteElementString("query",
-						scheduledTask.QueryUid);
+						scheduledTask.Query);
 					tw.WriteElementString("enabled",
-						scheduledTask.IsEnabled.ToString());
+						scheduledTask.Enabled.ToString());
 					tw.WriteElementString("run_every",
 						scheduledTask.RunEvery.ToString());
 					tw.WriteElementString("run_unit",
-						((int)scheduledTask.RunUnit).ToString());
+						((int)scheduledTask.RunTimeUnit).ToString());
 					tw.WriteElementString("starting_on",
-						scheduledTask.StartOn.ToString("d"));
+						scheduledTask.StartingOn.ToString("d"));
 					tw.WriteElementString("starting_at",
-						scheduledTask.StartAt.ToString(Properties.Resources.SCHEDULEDTASK_STARTAT));
+						scheduledTask.StartingAt.ToString(Properties.Resources.SCHEDULEDTASK_STARTAT));
 					tw.WriteElementString("webserver_uid",
-						scheduledTask.WebServiceUid);
+						scheduledTask.WebServiceProfile);
 					tw.WriteElementString("send_mail_to",
 						scheduledTask.SendMailTo.ToString());
 					tw.WriteElementString("aggregate_emails",
@@ -717,13 +717,13 @@ namespace QlmUIUtils
 
 					IsApp.m_evtLog.WriteEntry(
 						String.Format("Loading the logs of task {0}", taskName), 95, m_appName);
-					ScheduledTaskLogger stl = st.Logger;
+					ScheduledTaskLogger stl = st.ScheduledTaskLogger;
 					if (stl == null)
 					{
 						stl = new ScheduledTaskLogger(st, false);
-						st.Logger = stl;
+						st.ScheduledTaskLogger = stl;
 					}
-					stl.RunNow = IsXmlNode.GetValue(xn, "run_now", false);
+					stl.ForceRunNow = IsXmlNode.GetValue(xn, "run_now", false);
 
 					bLastStartedUpdated = false;
 					sTempLog = IsXmlNode.GetValue(xn, "last_started");
@@ -733,15 +733,15 @@ namespace QlmUIUtils
 							ScheduledTaskLogger.DefaultFormatDate, null);
 						// LastStarted only moves forward. An older entry in the logs never
 						// replaces a newer time already in memory.
-						if (stl.LastStarted == DateTime.MinValue ||
-							dtLastStarted > stl.LastStarted)
+						if (stl.LastRun == DateTime.MinValue ||
+							dtLastStarted > stl.LastRun)
 						{
-							stl.LastStarted = dtLastStarted;
+							stl.LastRun = dtLastStarted;
 							bLastStartedUpdated = true;
 						}
 						IsApp.m_evtLog.WriteEntry(
 							String.Format("{0}: last started on {1}", taskName,
-							stl.LastStarted.ToString(ScheduledTaskLogger.DefaultFormatDate)), 100, m_appName);
+							stl.LastRun.ToString(ScheduledTaskLogger.DefaultFormatDate)), 100, m_appName);
 					}
 					else
 					{
@@ -752,15 +752,15 @@ namespace QlmUIUtils
 					sTempLog = IsXmlNode.GetValue(xn, "expected_time_to_run");
 					if (!String.IsNullOrEmpty(sTempLog))
 					{
-						stl.ExpectedTimeToRun = DateTime.ParseExact(sTempLog,
+						stl.NextRunDate = DateTime.ParseExact(sTempLog,
 							ScheduledTaskLogger.DefaultFormatDate, null);
 						// An expected run that is already in the past is counted as missed, and
 						// the next run is recomputed from now.
-						if (stl.ExpectedTimeToRun < DateTime.Now)
+						if (stl.NextRunDate < DateTime.Now)
 						{
-							DateTime dtMissedRun = stl.ExpectedTimeToRun;
+							DateTime dtMissedRun = stl.NextRunDate;
 							StringBuilder sbMsg = new StringBuilder();
-							st.UpdateExpectedTimeToRun(DateTime.Now, sbMsg);
+							st.ComputeNextRunDate(DateTime.Now, sbMsg);
 							if (!st.IsHidden)
 							{
 								IsApp.m_evtLog.WriteEntry(
@@ -773,14 +773,14 @@ namespace QlmUIUtils
 						{
 							IsApp.m_evtLog.WriteEntry(
 								String.Format("{0}: next run expected on {1}", taskName,
-								stl.ExpectedTimeToRun.ToString(ScheduledTaskLogger.DefaultFormatDate)),
+								stl.NextRunDate.ToString(ScheduledTaskLogger.DefaultFormatDate)),
 								111, m_appName);
 						}
 					}
 					else
 					{
 						StringBuilder sbMsg = new StringBuilder();
-						st.UpdateExpectedTimeToRun(DateTime.Now, sbMsg);
+						st.ComputeNextRunDate(DateTime.Now, sbMsg);
 						IsApp.m_evtLog.WriteError(
 							String.Format("{0}: no expected run time found in the logs. {1}", taskName, sbMsg.ToString()),
 							112, m_appName);
@@ -793,18 +793,18 @@ namespace QlmUIUtils
 						sTempLog = IsXmlNode.GetValue(xn, "status");
 						if (!String.IsNullOrEmpty(sTempLog))
 						{
-							stl.Status = (ActionLogger.TaskStatus)Enum.Parse(
+							stl.LastRunStatus = (ActionLogger.TaskStatus)Enum.Parse(
 								typeof(ActionLogger.TaskStatus), sTempLog);
 						}
-						stl.Message = IsXmlNode.GetValue(xn, "message");
+						stl.LastRunMessage = IsXmlNode.GetValue(xn, "message");
 
 						sTempLog = IsXmlNode.GetValue(xn, "finished_on");
 						if (sTempLog.Length > 0)
 						{
-							stl.FinishedOn = DateTime.ParseExact(sTempLog,
+							stl.LastError = DateTime.ParseExact(sTempLog,
 								ScheduledTaskLogger.DefaultFormatDate, null);
 						}
-						stl.ErrorMessage = IsXmlNode.GetValue(xn, "error_message");
+						stl.LastErrorMessage = IsXmlNode.GetValue(xn, "error_message");
 					}
 
 					// Email actions are run in the background
@@ -821,36 +821,36 @@ namespace QlmUIUtils
 							}
 							else
 							{
-								stl.EmailLogger.TaskName = st.Name;
+								stl.EmailLogger.Name = st.Name;
 							}
 
 							sTempLog = IsXmlNode.GetValue(xnEmail, "last_started");
 							if (!String.IsNullOrEmpty(sTempLog))
 							{
-								stl.EmailLogger.StartedOn = DateTime.ParseExact(sTempLog,
+								stl.EmailLogger.LastRun = DateTime.ParseExact(sTempLog,
 									ScheduledTaskLogger.DefaultFormatDate, null);
 							}
 
 							sTempLog = IsXmlNode.GetValue(xnEmail, "status");
 							if (!String.IsNullOrEmpty(sTempLog))
 							{
-								stl.EmailLogger.Status = (ActionLogger.TaskStatus)Enum.Parse(
+								stl.EmailLogger.LastRunStatus = (ActionLogger.TaskStatus)Enum.Parse(
 									typeof(ActionLogger.TaskStatus), sTempLog);
 							}
-							stl.EmailLogger.Message = IsXmlNode.GetValue(xnEmail, "message");
+							stl.EmailLogger.LastRunMessage = IsXmlNode.GetValue(xnEmail, "message");
 
 							sTempLog = IsXmlNode.GetValue(xnEmail, "finished_on");
 							if (!String.IsNullOrEmpty(sTempLog))
 							{
-								stl.EmailLogger.FinishedOn = DateTime.ParseExact(sTempLog,
+								stl.EmailLogger.LastError = DateTime.ParseExact(sTempLog,
 									ScheduledTaskLogger.DefaultFormatDate, null);
 							}
-							stl.EmailLogger.ErrorMessage = IsXmlNode.GetValue(xnEmail, "error_message");
+							stl.EmailLogger.LastErrorMessage = IsXmlNode.GetValue(xnEmail, "error_message");
 						}
 					}
 					else
 					{
-						stl.RemoveActionLogger(typeof(ActionEmail));
+						stl.DeleteActionLogger(typeof(ActionEmail));
 					}
 
 					// Alert actions are run in the UI
@@ -865,36 +865,36 @@ namespace QlmUIUtils
 							}
 							else
 							{
-								stl.AlertLogger.TaskName = st.Name;
+								stl.AlertLogger.Name = st.Name;
 							}
 
 							sTempLog = IsXmlNode.GetValue(xnAlert, "last_started");
 							if (!String.IsNullOrEmpty(sTempLog))
 							{
-								stl.AlertLogger.StartedOn = DateTime.ParseExact(sTempLog,
+								stl.AlertLogger.LastRun = DateTime.ParseExact(sTempLog,
 									ScheduledTaskLogger.DefaultFormatDate, null);
 							}
 
 							sTempLog = IsXmlNode.GetValue(xnAlert, "status");
 							if (!String.IsNullOrEmpty(sTempLog))
 							{
-								stl.AlertLogger.Status = (ActionLogger.TaskStatus)Enum.Parse(
+								stl.AlertLogger.LastRunStatus = (ActionLogger.TaskStatus)Enum.Parse(
 									typeof(ActionLogger.TaskStatus), sTempLog);
 							}
-							stl.AlertLogger.Message = IsXmlNode.GetValue(xnAlert, "message");
+							stl.AlertLogger.LastRunMessage = IsXmlNode.GetValue(xnAlert, "message");
 
 							sTempLog = IsXmlNode.GetValue(xnAlert, "finished_on");
 							if (!String.IsNullOrEmpty(sTempLog))
 							{
-								stl.AlertLogger.FinishedOn = DateTime.ParseExact(sTempLog,
+								stl.AlertLogger.LastError = DateTime.ParseExact(sTempLog,
 									ScheduledTaskLogger.DefaultFormatDate, null);
 							}
-							stl.AlertLogger.ErrorMessage = IsXmlNode.GetValue(xnAlert, "error_message");
+							stl.AlertLogger.LastErrorMessage = IsXmlNode.GetValue(xnAlert, "error_message");
 						}
 					}
 					else
 					{
-						stl.RemoveActionLogger(typeof(ActionAlert));
+						stl.DeleteActionLogger(typeof(ActionAlert));
 					}
 				}
 				retVal = true;
@@ -927,9 +927,9 @@ namespace QlmUIUtils
 				List<ScheduledTaskLogger> loggers = new List<ScheduledTaskLogger>(scheduledTasks.Count);
 				foreach (ScheduledTask st in scheduledTasks)
 				{
-					if (st.Logger != null)
+					if (st.ScheduledTaskLogger != null)
 					{
-						loggers.Add(st.Logger);
+						loggers.Add(st.ScheduledTaskLogger);
 					}
 				}
 				return loggers;
@@ -1022,24 +1022,24 @@ namespace QlmUIUtils
 					tw.WriteElementString("name",
 						scheduledTask.Name);
 					tw.WriteElementString("last_started",
-						scheduledTask.Logger.LastStarted.ToString(ScheduledTaskLogger.DefaultFormatDate));
+						scheduledTask.ScheduledTaskLogger.LastRun.ToString(ScheduledTaskLogger.DefaultFormatDate));
 					tw.WriteElementString("status",
-						scheduledTask.Logger.Status.ToString());
+						scheduledTask.ScheduledTaskLogger.LastRunStatus.ToString());
 					tw.WriteElementString("message",
-						scheduledTask.Logger.Message);
+						scheduledTask.ScheduledTaskLogger.LastRunMessage);
 					tw.WriteElementString("finished_on",
-						scheduledTask.Logger.FinishedOn.ToString(ScheduledTaskLogger.DefaultFormatDate));
+						scheduledTask.ScheduledTaskLogger.LastError.ToString(ScheduledTaskLogger.DefaultFormatDate));
 					tw.WriteElementString("error_message",
-						scheduledTask.Logger.ErrorMessage);
+						scheduledTask.ScheduledTaskLogger.LastErrorMessage);
 					tw.WriteElementString("run_now",
-						scheduledTask.Logger.RunNow.ToString());
+						scheduledTask.ScheduledTaskLogger.ForceRunNow.ToString());
 					tw.WriteElementString("expected_time_to_run",
-						scheduledTask.Logger.ExpectedTimeToRun.ToString(ScheduledTaskLogger.DefaultFormatDate));
+						scheduledTask.ScheduledTaskLogger.NextRunDate.ToString(ScheduledTaskLogger.DefaultFormatDate));
 
 					tw.WriteStartElement("action_loggers");
-					foreach (ActionLogger al in scheduledTask.Logger.ActionLoggers)
+					foreach (ActionLogger al in scheduledTask.ScheduledTaskLogger.ActionLoggers)
 					{
-						bool isAlert = al.Action is ActionAlert;
+						bool isAlert = al.LoggerAction is ActionAlert;
 						// The UI only records the alerts and the background everything else
 						if (actionTypesToProcess == ScheduledTask.ActionType.UI &&
 							!isAlert)
@@ -1049,17 +1049,17 @@ namespace QlmUIUtils
 
 						if (!(actionTypesToProcess == ScheduledTask.ActionType.Background && isAlert))
 						{
-							tw.WriteStartElement(al.Action.GetType().ToString());
+							tw.WriteStartElement(al.LoggerAction.GetType().ToString());
 							tw.WriteElementString("last_started",
-								al.StartedOn.ToString(ScheduledTaskLogger.DefaultFormatDate));
+								al.LastRun.ToString(ScheduledTaskLogger.DefaultFormatDate));
 							tw.WriteElementString("status",
-								al.Status.ToString());
+								al.LastRunStatus.ToString());
 							tw.WriteElementString("message",
-								al.Message);
+								al.LastRunMessage);
 							tw.WriteElementString("finished_on",
-								al.FinishedOn.ToString(ScheduledTaskLogger.DefaultFormatDate));
+								al.LastError.ToString(ScheduledTaskLogger.DefaultFormatDate));
 							tw.WriteElementString("error_message",
-								al.ErrorMessage);
+								al.LastErrorMessage);
 							tw.WriteEndElement();
 						}
 					}
@@ -1098,22 +1098,22 @@ namespace QlmUIUtils
 			{
 				foreach (ActionLogger al in stl.ActionLoggers)
 				{
-					if (al.Status == ActionLogger.TaskStatus.Failed)
+					if (al.LastRunStatus == ActionLogger.TaskStatus.Failed)
 					{
 						// A failure with no finish date cannot be placed in time, so it is left
 						// out.
-						if (al.FinishedOn != DateTime.MinValue)
+						if (al.LastError != DateTime.MinValue)
 						{
 							if (lastXDays != -1) // All Time
 							{
 								// The cutoff is midnight N days before today. For example, with
 								// lastXDays 7, a failure eight days old is dropped. -1 keeps all
 								// ages.
-								if (al.FinishedOn < dtToday.AddDays(-lastXDays)) // prior to last x days
+								if (al.LastError < dtToday.AddDays(-lastXDays)) // prior to last x days
 								{
 									IsApp.m_evtLog.WriteEntry(
-										String.Format("{0}: failure on {1} is too old, skipping", stl.Task.Name,
-										al.FinishedOn.ToString()),
+										String.Format("{0}: failure on {1} is too old, skipping", stl.ScheduledTask.Name,
+										al.LastError.ToString()),
 										135, m_appName);
 									continue;
 								}
@@ -1123,7 +1123,7 @@ namespace QlmUIUtils
 						else
 						{
 							IsApp.m_evtLog.WriteEntry(
-								String.Format("{0}: skipping a failure without a date", stl.Task.Name),
+								String.Format("{0}: skipping a failure without a date", stl.ScheduledTask.Name),
 								140, m_appName);
 						}
 					}
@@ -1135,7 +1135,7 @@ namespace QlmUIUtils
 			// Errors are sorted newest first, so Take keeps the most recent ones.
 			errors.Sort(delegate(ActionLogger a, ActionLogger b)
 			{
-				return DateTime.Compare(b.FinishedOn, a.FinishedOn);
+				return DateTime.Compare(b.LastError, a.LastError);
 			});
 			// -1 means no limit.
 			if (maxErrors != -1)
@@ -1189,7 +1189,7 @@ namespace QlmUIUtils
 		{
 			// Default is 30 seconds
 			TimeSpan ts = new TimeSpan(0, 0, 30);
-			ScheduledTask.RunUnits runUnit = scheduledTask.RunUnit;
+			ScheduledTask.RunUnits runUnit = scheduledTask.RunTimeUnit;
 			switch(runUnit)
 			{
 				case ScheduledTask.RunUnits.Days:
@@ -1215,16 +1215,16 @@ namespace QlmUIUtils
 			if (scheduledTasks.Count == 0 &&
 				st != null)
 			{
-				dtTime = st.Logger.ExpectedTimeToRun;
+				dtTime = st.ScheduledTaskLogger.NextRunDate;
 			}
 			else
 			{
 				// Find the next task to run
 				foreach (ScheduledTask scheduledTask in scheduledTasks)
 				{
-					if (scheduledTask.Logger.ExpectedTimeToRun < dtTime)
+					if (scheduledTask.ScheduledTaskLogger.NextRunDate < dtTime)
 					{
-						dtTime = scheduledTask.Logger.ExpectedTimeToRun;
+						dtTime = scheduledTask.ScheduledTaskLogger.NextRunDate;
 					}
 				}
 			}
@@ -1255,78 +1255,78 @@ namespace QlmUIUtils
 				// A daily task with ForceStartTime gets its time from UpdateExpectedTimeToRun, not
 				// from LastStarted.
 				if (scheduledTask.ForceStartTime &&
-					scheduledTask.RunUnit == ScheduledTask.RunUnits.Days)
+					scheduledTask.RunTimeUnit == ScheduledTask.RunUnits.Days)
 				{
 					StringBuilder sbMsg = new StringBuilder();
-					scheduledTask.UpdateExpectedTimeToRun(now, sbMsg);
+					scheduledTask.ComputeNextRunDate(now, sbMsg);
 				}
-				else if (scheduledTask.Logger.LastStarted == DateTime.MinValue)
+				else if (scheduledTask.ScheduledTaskLogger.LastRun == DateTime.MinValue)
 				{
 					// A start date in the future puts the first run on that day at StartAt's hour
 					// and minute, with seconds dropped.
-					if (scheduledTask.StartOn.Date > now.Date)
+					if (scheduledTask.StartingOn.Date > now.Date)
 					{
-						scheduledTask.Logger.ExpectedTimeToRun = new DateTime(scheduledTask.StartOn.Year,
-							scheduledTask.StartOn.Month,
-							scheduledTask.StartOn.Day,
-							scheduledTask.StartAt.Hour,
-							scheduledTask.StartAt.Minute,
+						scheduledTask.ScheduledTaskLogger.NextRunDate = new DateTime(scheduledTask.StartingOn.Year,
+							scheduledTask.StartingOn.Month,
+							scheduledTask.StartingOn.Day,
+							scheduledTask.StartingAt.Hour,
+							scheduledTask.StartingAt.Minute,
 							0);
 					}
-					else if (scheduledTask.RunUnit == ScheduledTask.RunUnits.Days)
+					else if (scheduledTask.RunTimeUnit == ScheduledTask.RunUnits.Days)
 					{
 						// For a daily task whose StartAt time has already passed today, the next
 						// run is the next hour at StartAt's minute. For example, with now at 14:40
 						// and StartAt 09:15, the next run is 15:15 today.
-						if (now.Hour > scheduledTask.StartAt.Hour ||
-							(now.Hour == scheduledTask.StartAt.Hour && now.Minute > scheduledTask.StartAt.Minute))
+						if (now.Hour > scheduledTask.StartingAt.Hour ||
+							(now.Hour == scheduledTask.StartingAt.Hour && now.Minute > scheduledTask.StartingAt.Minute))
 						{
-							scheduledTask.Logger.ExpectedTimeToRun = new DateTime(now.Year,
+							scheduledTask.ScheduledTaskLogger.NextRunDate = new DateTime(now.Year,
 								now.Month,
 								now.Day,
 								now.Hour,
-								scheduledTask.StartAt.Minute,
+								scheduledTask.StartingAt.Minute,
 								0).AddHours(1);
 						}
 						else
 						{
-							scheduledTask.Logger.ExpectedTimeToRun = new DateTime(now.Year,
+							scheduledTask.ScheduledTaskLogger.NextRunDate = new DateTime(now.Year,
 								now.Month,
 								now.Day,
-								scheduledTask.StartAt.Hour,
-								scheduledTask.StartAt.Minute,
+								scheduledTask.StartingAt.Hour,
+								scheduledTask.StartingAt.Minute,
 								0);
 						}
 					}
-					else if (scheduledTask.RunUnit == ScheduledTask.RunUnits.Hours)
+					else if (scheduledTask.RunTimeUnit == ScheduledTask.RunUnits.Hours)
 					{
 						// Once StartAt's minute has passed in this hour, the run moves to the next
 						// hour. For example, with now at 10:20 and StartAt minute 15, the next run
 						// is 11:15.
-						if (now.Minute > scheduledTask.StartAt.Minute)
+						if (now.Minute > scheduledTask.StartingAt.Minute)
 						{
-							scheduledTask.Logger.ExpectedTimeToRun = new DateTime(now.Year,
+							scheduledTask.ScheduledTaskLogger.NextRunDate = new DateTime(now.Year,
 								now.Month,
 								now.Day,
 								now.Hour,
-								scheduledTask.StartAt.Minute,
+								scheduledTask.StartingAt.Minute,
 								0).AddHours(1);
 						}
 						else
 						{
-							scheduledTask.Logger.ExpectedTimeToRun = new DateTime(now.Year,
+							scheduledTask.ScheduledTaskLogger.NextRunDate = new DateTime(now.Year,
 								now.Month,
 								now.Day,
-								scheduledTask.StartAt.Hour,
-								scheduledTask.StartAt.Minute,
+								scheduledTask.StartingAt.Hour,
+								scheduledTask.StartingAt.Minute,
 								0);
 						}
 					}
-					else if (scheduledTask.RunUnit == ScheduledTask.RunUnits.Minutes)
+					else if (scheduledTask.RunTimeUnit == ScheduledTask.RunUnits.Minutes)
 					{
 						// A minutes task that has never run is due at the start of the next whole
 						// minute. For example, 10:20:37 gives 10:21:00.
-						scheduledTask.Logger.ExpectedTimeToRun = new DateTime(now.Year,
+						scheduledTask.ScheduledTaskLogger.NextRunDate = new DateTime(now.Year,
 							now.Month,
 							now.Day,
 							now.Hour,
@@ -1339,14 +1339,14 @@ namespace QlmUIUtils
 					// Once the task has a LastStarted, the next run is one interval after it. For
 					// example, LastStarted 08:00 with every 2 hours gives 10:00.
 					TimeSpan ts = CalculateNextIteration(scheduledTask);
-					scheduledTask.Logger.ExpectedTimeToRun =
-						scheduledTask.Logger.LastStarted.Add(ts);
+					scheduledTask.ScheduledTaskLogger.NextRunDate =
+						scheduledTask.ScheduledTaskLogger.LastRun.Add(ts);
 				}
 
 				IsApp.m_evtLog.WriteEntry(
 					String.Format(Properties.Resources.SCHEDULEDTASK_NEXTTASKTIME,
 					scheduledTask.Name,
-					scheduledTask.Logger.ExpectedTimeToRun.ToString(ScheduledTaskLogger.DefaultFormatDate)), 119, m_appName);
+					scheduledTask.ScheduledTaskLogger.NextRunDate.ToString(ScheduledTaskLogger.DefaultFormatDate)), 119, m_appName);
 
 				CalculateNextTimerInterval(now, scheduledTask, ref nextTask);
 
@@ -1452,24 +1452,24 @@ namespace QlmUIUtils
 					IsApp.m_evtLog.WriteEntry(
 						String.Format(Properties.Resources.SCHEDULEDTASK_LOGGER_LASTSTARTED_FORMAT,
 						scheduledTask.Name,
-						scheduledTask.Logger.LastStarted.ToString(ScheduledTaskLogger.DefaultFormatDate)),
+						scheduledTask.ScheduledTaskLogger.LastRun.ToString(ScheduledTaskLogger.DefaultFormatDate)),
 						70, m_appName);
 
 					// Process only enabled tasks with actions
-					if (!scheduledTask.IsEnabled ||
+					if (!scheduledTask.Enabled ||
 						scheduledTask.Actions.Count <= 0)
 					{
 						continue;
 					}
 
 					if (actionTypesToProcess == ScheduledTask.ActionType.UI &&
-						!scheduledTask.HasUIActions)
+						!scheduledTask.ContainsUIActions)
 					{
 						continue;
 					}
 
 					if (actionTypesToProcess == ScheduledTask.ActionType.Background &&
-						!scheduledTask.HasBackgroundActions)
+						!scheduledTask.ContainsBackgroundActions)
 					{
 						continue;
 					}
@@ -1478,11 +1478,11 @@ namespace QlmUIUtils
 					// pass, rather than taken from a real run.
 					bool bLastStartedSet = false;
 					TimeSpan tsTimeBeforeRerunning;
-					switch (scheduledTask.RunUnit)
+					switch (scheduledTask.RunTimeUnit)
 					{
 						case ScheduledTask.RunUnits.Days:
-							tsTimeBeforeRerunning = dtNow - scheduledTask.Logger.LastStarted;
-							bool bForcedRun = scheduledTask.IsForcedRun(dtNow, ref reason);
+							tsTimeBeforeRerunning = dtNow - scheduledTask.ScheduledTaskLogger.LastRun;
+							bool bForcedRun = scheduledTask.CheckForceStartTimeCriteria(dtNow, out reason);
 							if (bForcedRun)
 							{
 								IsApp.m_evtLog.WriteEntry(reason, 116, m_appName);
@@ -1496,10 +1496,10 @@ namespace QlmUIUtils
 							// its last start, when run_now is set, or when IsForcedRun says so.
 							// CouldExecuteNow still has the final say.
 							if (tsTimeBeforeRerunning.TotalDays >= scheduledTask.RunEvery ||
-								scheduledTask.Logger.RunNow ||
+								scheduledTask.ScheduledTaskLogger.ForceRunNow ||
 								bForcedRun)
 							{
-								if (scheduledTask.CouldExecuteNow(dtNow, true, true))
+								if (scheduledTask.CheckStartCriteria(dtNow, true, true))
 								{
 									ProcessScheduledTask(worker, scheduledTask, actionTypesToProcess);
 									bLogsChanged = true;
@@ -1508,7 +1508,7 @@ namespace QlmUIUtils
 								{
 									IsApp.m_evtLog.WriteEntry(
 										String.Format(Properties.Resources.SCHEDULEDTASK_CANTRUNNOW,
-										scheduledTask.Name, scheduledTask.StartAt), 115, m_appName);
+										scheduledTask.Name, scheduledTask.StartingAt), 115, m_appName);
 								}
 							}
 							else
@@ -1521,7 +1521,7 @@ namespace QlmUIUtils
 							CalculateNextRuntime(scheduledTask, dtNow, bForcedRun, ref nextTask);
 							break;
 						case ScheduledTask.RunUnits.Hours:
-							if (scheduledTask.Logger.LastStarted == DateTime.MinValue)
+							if (scheduledTask.ScheduledTaskLogger.LastRun == DateTime.MinValue)
 							{
 								// An hourly task that has never run gets a backdated LastStarted
 								// only once today's StartAt time has been reached. Before that,
@@ -1529,8 +1529,8 @@ namespace QlmUIUtils
 								TimeSpan tsSinceStartAt = DateTime.Now - new DateTime(dtNow.Year,
 									dtNow.Month,
 									dtNow.Day,
-									scheduledTask.StartAt.Hour,
-									scheduledTask.StartAt.Minute,
+									scheduledTask.StartingAt.Hour,
+									scheduledTask.StartingAt.Minute,
 									0);
 								if ((long)tsSinceStartAt.TotalMinutes >= 0)
 								{
@@ -1538,17 +1538,17 @@ namespace QlmUIUtils
 									// RunEvery hours, so the elapsed-time check below passes at
 									// once. For example, with now at 10:05 and RunEvery 3,
 									// LastStarted becomes 07:05 and the elapsed time is 3 hours.
-									scheduledTask.Logger.LastStarted = dtNow.Subtract(new TimeSpan(0, scheduledTask.RunEvery, 0, 0));
+									scheduledTask.ScheduledTaskLogger.LastRun = dtNow.Subtract(new TimeSpan(0, scheduledTask.RunEvery, 0, 0));
 									bLogsChanged = true;
 									bLastStartedSet = true;
 								}
 							}
 
-							tsTimeBeforeRerunning = dtNow - scheduledTask.Logger.LastStarted;
+							tsTimeBeforeRerunning = dtNow - scheduledTask.ScheduledTaskLogger.LastRun;
 							if (tsTimeBeforeRerunning.TotalHours >= scheduledTask.RunEvery ||
-								scheduledTask.Logger.RunNow)
+								scheduledTask.ScheduledTaskLogger.ForceRunNow)
 							{
-								if (scheduledTask.CouldExecuteNow(dtNow, bLastStartedSet, true))
+								if (scheduledTask.CheckStartCriteria(dtNow, bLastStartedSet, true))
 								{
 									ProcessScheduledTask(worker, scheduledTask, actionTypesToProcess);
 									bLogsChanged = true;
@@ -1564,21 +1564,21 @@ namespace QlmUIUtils
 							CalculateNextRuntime(scheduledTask, dtNow, false, ref nextTask);
 							break;
 						case ScheduledTask.RunUnits.Minutes:
-							if (scheduledTask.Logger.LastStarted == DateTime.MinValue)
+							if (scheduledTask.ScheduledTaskLogger.LastRun == DateTime.MinValue)
 							{
 								// A minutes task that has never run is backdated by RunEvery
 								// minutes, so it runs on this pass. For example, with now at 10:20
 								// and RunEvery 15, LastStarted becomes 10:05.
-								scheduledTask.Logger.LastStarted = dtNow.Subtract(new TimeSpan(0, 0, scheduledTask.RunEvery, 0));
+								scheduledTask.ScheduledTaskLogger.LastRun = dtNow.Subtract(new TimeSpan(0, 0, scheduledTask.RunEvery, 0));
 								bLogsChanged = true;
 								bLastStartedSet = true;
 							}
 
-							tsTimeBeforeRerunning = dtNow - scheduledTask.Logger.LastStarted;
+							tsTimeBeforeRerunning = dtNow - scheduledTask.ScheduledTaskLogger.LastRun;
 							if (tsTimeBeforeRerunning.TotalMinutes >= scheduledTask.RunEvery ||
-								scheduledTask.Logger.RunNow)
+								scheduledTask.ScheduledTaskLogger.ForceRunNow)
 							{
-								if (scheduledTask.CouldExecuteNow(dtNow, bLastStartedSet, bLastStartedSet))
+								if (scheduledTask.CheckStartCriteria(dtNow, bLastStartedSet, bLastStartedSet))
 								{
 									ProcessScheduledTask(worker, scheduledTask, actionTypesToProcess);
 									bLogsChanged = true;
@@ -1626,7 +1626,7 @@ namespace QlmUIUtils
 			try
 			{
 				if (scheduledTask == null ||
-					scheduledTask.IsEnabled == false)
+					scheduledTask.Enabled == false)
 				{
 					return;
 				}
@@ -1639,7 +1639,7 @@ namespace QlmUIUtils
 				}
 
 				QlmServerUtils.WebServiceProfile wsProfile =
-					wsProfileMgr.FindWebServiceProfile(scheduledTask.WebServiceUid);
+					wsProfileMgr.FindWebServiceProfile(scheduledTask.WebServiceProfile);
 				if (wsProfile == null)
 				{
 					return;
@@ -1652,7 +1652,7 @@ namespace QlmUIUtils
 
 				// On demo license servers, minute intervals are raised to at least 5. Other units
 				// are left as they are.
-				if (scheduledTask.RunUnit == ScheduledTask.RunUnits.Minutes &&
+				if (scheduledTask.RunTimeUnit == ScheduledTask.RunUnits.Minutes &&
 					scheduledTask.RunEvery < 5)
 				{
 					scheduledTask.RunEvery = 5;
@@ -1834,7 +1834,7 @@ namespace QlmUIUtils
 			{
 				IsApp.m_evtLog.WriteEntry(
 					String.Format(Properties.Resources.PROCESSINGTASK01,
-					scheduledTask.Name, scheduledTask.QueryUid),
+					scheduledTask.Name, scheduledTask.Query),
 					45, m_appName);
 
 				QlmServerUtils.WebServiceProfileMgr wsProfileMgr =
@@ -1842,7 +1842,7 @@ namespace QlmUIUtils
 				if (wsProfileMgr != null)
 				{
 					QlmServerUtils.WebServiceProfile wsProfile =
-						wsProfileMgr.FindWebServiceProfile(scheduledTask.WebServiceUid);
+						wsProfileMgr.FindWebServiceProfile(scheduledTask.WebServiceProfile);
 					if (wsProfile != null)
 					{
 						QlmServerUtils.IsQueriesMgr queryMgr =
@@ -1853,16 +1853,16 @@ namespace QlmUIUtils
 							queryMgr.Load(wsProfile.QueriesFile,
 								wsProfile.SqlSettings.sqlDateTimeFormat);
 							QlmServerUtils.IsQuery query =
-								queryMgr.FindIsQuery(scheduledTask.QueryUid);
+								queryMgr.FindIsQuery(scheduledTask.Query);
 							if (query != null)
 							{
 								// On a first run, the start time is stamped now so the query has a
 								// time to work from.
-								if (scheduledTask.Logger.LastStarted == DateTime.MinValue)
+								if (scheduledTask.ScheduledTaskLogger.LastRun == DateTime.MinValue)
 								{
-									scheduledTask.Logger.LastStarted = DateTime.Now;
+									scheduledTask.ScheduledTaskLogger.LastRun = DateTime.Now;
 								}
-								DateTime dtLastStarted = scheduledTask.Logger.LastStarted;
+								DateTime dtLastStarted = scheduledTask.ScheduledTaskLogger.LastRun;
 								// The query is prepared with the start time in UTC.
 								dtStartedAt = dtLastStarted.ToUniversalTime();
 								sQuery = queryMgr.PrepareQuery(query.Query, dtStartedAt);
@@ -1889,18 +1889,18 @@ namespace QlmUIUtils
 							else
 							{
 								sMsg = String.Format(Properties.Resources.SENDEMAILSON_QUERYNOTFOUND,
-									scheduledTask.Name, scheduledTask.QueryUid);
+									scheduledTask.Name, scheduledTask.Query);
 								IsApp.m_evtLog.WriteWarning(
 									sMsg,
 									35, m_appName);
 								// When the query is missing, the run is still recorded as started
 								// and failed at this moment. The next run is then scheduled from
 								// here.
-								scheduledTask.Logger.FinishedOn = DateTime.Now;
-								scheduledTask.Logger.LastStarted = scheduledTask.Logger.FinishedOn;
-								scheduledTask.Logger.Message = sMsg;
-								scheduledTask.Logger.ErrorMessage = sMsg;
-								scheduledTask.Logger.Status = ActionLogger.TaskStatus.Failed;
+								scheduledTask.ScheduledTaskLogger.LastError = DateTime.Now;
+								scheduledTask.ScheduledTaskLogger.LastRun = scheduledTask.ScheduledTaskLogger.LastError;
+								scheduledTask.ScheduledTaskLogger.LastRunMessage = sMsg;
+								scheduledTask.ScheduledTaskLogger.LastErrorMessage = sMsg;
+								scheduledTask.ScheduledTaskLogger.LastRunStatus = ActionLogger.TaskStatus.Failed;
 							}
 						}
 						else
@@ -1910,10 +1910,10 @@ namespace QlmUIUtils
 							IsApp.m_evtLog.WriteWarning(
 								sMsg,
 								25, m_appName);
-							scheduledTask.Logger.FinishedOn = DateTime.Now;
-							scheduledTask.Logger.LastStarted = scheduledTask.Logger.FinishedOn;
-							scheduledTask.Logger.ErrorMessage = sMsg;
-							scheduledTask.Logger.Status = ActionLogger.TaskStatus.Failed;
+							scheduledTask.ScheduledTaskLogger.LastError = DateTime.Now;
+							scheduledTask.ScheduledTaskLogger.LastRun = scheduledTask.ScheduledTaskLogger.LastError;
+							scheduledTask.ScheduledTaskLogger.LastErrorMessage = sMsg;
+							scheduledTask.ScheduledTaskLogger.LastRunStatus = ActionLogger.TaskStatus.Failed;
 						}
 					}
 				}
@@ -1924,14 +1924,14 @@ namespace QlmUIUtils
 					IsApp.m_evtLog.WriteWarning(
 						sMsg,
 						30, m_appName);
-					scheduledTask.Logger.FinishedOn = DateTime.Now;
-					scheduledTask.Logger.LastStarted = scheduledTask.Logger.FinishedOn;
-					scheduledTask.Logger.ErrorMessage = sMsg;
-					scheduledTask.Logger.Status = ActionLogger.TaskStatus.Failed;
+					scheduledTask.ScheduledTaskLogger.LastError = DateTime.Now;
+					scheduledTask.ScheduledTaskLogger.LastRun = scheduledTask.ScheduledTaskLogger.LastError;
+					scheduledTask.ScheduledTaskLogger.LastErrorMessage = sMsg;
+					scheduledTask.ScheduledTaskLogger.LastRunStatus = ActionLogger.TaskStatus.Failed;
 				}
 
 				// Reset
-				scheduledTask.Logger.RunNow = false;
+				scheduledTask.ScheduledTaskLogger.ForceRunNow = false;
 			}
 			catch (Exception e)
 			{
@@ -2003,7 +2003,7 @@ namespace QlmUIUtils
 			foreach (ScheduledTask st in scheduledTasks)
 			{
 				QlmServerUtils.WebServiceProfile wsProfile =
-					wsProfileMgr.FindWebServiceProfile(st.WebServiceUid);
+					wsProfileMgr.FindWebServiceProfile(st.WebServiceProfile);
 				if (wsProfile == null)
 				{
 					continue;

@@ -1,0 +1,74 @@
+// Written for the build (issue 16): the action of a scheduled task (e-mail, alert, clearing maintenance plans,
+// webhook), which no part holds, from its callers: ScheduledTasksMgr loads each action from the tasks file, runs
+// it with the task's query on a licence server, duplicates and saves it; ScheduledTaskLogger keeps one logger per
+// action.
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Xml;
+
+namespace QlmUIUtils
+{
+	public abstract class Action
+	{
+		protected Action(string name, bool enabled)
+		{
+			Name = name;
+			Enabled = enabled;
+		}
+
+		// the name of the task the action belongs to
+		public string Name { get; set; }
+
+		public bool Enabled { get; set; }
+
+		public abstract bool Execute(BackgroundWorker worker, ScheduledTask scheduledTask,
+			QlmServerUtils.WebServiceProfile wsProfile, QlmServerUtils.IsQuery query, DateTime startedAt);
+
+		public abstract Action Duplicate();
+
+		// write the action as the element that ScheduledTasksMgr.Load reads back
+		public abstract void Save(XmlTextWriter tw);
+
+		// read an enabled flag as the tasks file holds it; none means enabled
+		protected static bool ParseEnabled(string enabled)
+		{
+			return string.IsNullOrEmpty(enabled) || Convert.ToBoolean(enabled);
+		}
+
+		// run the task's query on the licence server of the profile and return its rows
+		protected static DataTable RunQuery(QlmServerUtils.WebServiceProfile wsProfile, QlmServerUtils.IsQuery query)
+		{
+			QlmDataConnection connection = new QlmDataConnection(wsProfile, QlmLicenseLib.QlmProxyData.proxyData);
+			if (!connection.ExecuteQuery(query.Table, query.Sql, false, false, false, out string dataSet, out string result))
+			{
+				throw new InvalidOperationException(result);
+			}
+			DataSet ds = new DataSet();
+			if (!string.IsNullOrEmpty(dataSet))
+			{
+				ds.ReadXml(new StringReader(dataSet));
+			}
+			return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
+		}
+
+		// record the outcome of a run in the action's logger of the task
+		protected void LogRun(ScheduledTask scheduledTask, DateTime started, bool success, string message)
+		{
+			ActionLogger logger = scheduledTask.FindActionLogger(this);
+			if (logger == null)
+			{
+				return;
+			}
+			logger.LastRun = started;
+			logger.LastRunStatus = success ? ActionLogger.TaskStatus.Succeeded : ActionLogger.TaskStatus.Failed;
+			logger.LastRunMessage = message;
+			if (!success)
+			{
+				logger.LastError = DateTime.Now;
+				logger.LastErrorMessage = message;
+			}
+		}
+	}
+}

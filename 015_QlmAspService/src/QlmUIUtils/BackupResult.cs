@@ -1,0 +1,29 @@
+// Written for the build (issue 16): the result of one table's backup or restore, as BackupJob and BackupJobMgr
+// make and report it (no part holds the class).
+namespace QlmUIUtils
+{
+	public class BackupResult
+	{
+		public enum BackupResultType
+		{
+			None,
+			Information,
+			Warning,
+			Error
+		}
+
+		// prefix: the job or profile the result belongs to; table: the table backed up or restored
+		public BackupResult(string prefix, string table, string summary, BackupResultType resultType)
+		{
+			Prefix = prefix;
+			Table = table;
+			Summary = summary;
+			ResultType = resultType;
+		}
+
+		public string Prefix { get; }
+		public string Table { get; }
+		public string Summary { get; }
+		public BackupResultType ResultType { get; }
+	}
+}

@@ -1,0 +1,16 @@
+// Written for the build (issue 16): members that ScheduledTasksMgr reads from a task and its logger and that
+// ScheduledTask and ScheduledTaskLogger do not hold (pieces of both classes).
+namespace QlmUIUtils
+{
+	public partial class ScheduledTask
+	{
+		// a hidden task runs without its missed runs being logged
+		public bool IsHidden { get; set; }
+	}
+
+	public partial class ScheduledTaskLogger
+	{
+		// the form of the dates in the task logs (invariant, sortable, to the second)
+		public const string DefaultFormatDate = "yyyy-MM-dd HH:mm:ss";
+	}
+}
