@@ -88,7 +88,7 @@ namespace QlmAgentSvc
 		public string AssemblyBuildTime => File.GetLastWriteTime(typeof(Settings2).Assembly.Location).ToString("u");
 		public string AssemblyBinaryFolder => AppContext.BaseDirectory;
 		public string IsLibVersion => FileVersion(typeof(IsUtils.IsApp).Assembly);
-		public string QlmBusLibVersion => FileVersion(typeof(QlmServerUtils.WebServiceProfile).Assembly);
+		public string QlmBusLibVersion => FileVersion(typeof(QlmServerUtils.QlmUserAccount).Assembly);
 		// no PDF library ships with the agent
 		public string PdfUtilsVersion => string.Empty;
 
