@@ -484,7 +484,7 @@ namespace QlmAgentSvc
 			{
 				m_ScheduledTaskActionUserInterval = 30;
 				IsUtils.IsApp.m_evtLog.LogVerbose(
-					string.Format(ResourceStrings.GetMessage(30974), 5241, ResourceStrings.GetMessage(31047)));
+					string.Format(ResourceStrings.GetMessage(30974)), 5241, ResourceStrings.GetMessage(31047));
 			}
 
 			m_bScheduledTasksChangePending = false;

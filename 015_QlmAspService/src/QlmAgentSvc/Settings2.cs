@@ -83,6 +83,9 @@ namespace QlmAgentSvc
 		public string SmtpLogonUser { get; set; } = string.Empty;
 		public string SmtpLogonPassword { get; set; } = string.Empty;
 
+		// the agent's event log, written to this file
+		public string LogFilename { get; set; } = Path.Combine(Path.GetTempPath(), "QlmAgentSvc.log");
+
 		public string OsVersion => Environment.OSVersion.ToString();
 		public string AssemblyFileVersion => FileVersion(typeof(Settings2).Assembly);
 		public string AssemblyBuildTime => File.GetLastWriteTime(typeof(Settings2).Assembly.Location).ToString("u");

@@ -1,9 +1,10 @@
-// Written for the build (issue 16): the result of one table's backup or restore, as BackupJob and BackupJobMgr
-// make and report it (no part holds the class).
+// Written for the build (issue 16): the result of one table's backup or restore, as BackupJob makes it and
+// BackupJobMgr reports it to the administrators (no part holds the class).
 namespace QlmUIUtils
 {
 	public class BackupResult
 	{
+		// None results are left out of the report
 		public enum BackupResultType
 		{
 			None,

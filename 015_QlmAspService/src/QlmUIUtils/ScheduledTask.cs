@@ -64,7 +64,7 @@ namespace QlmUIUtils
 			_enabled = true;
 			_parentControl = parentControl;
 			_forceStartTime = true;
-			_scheduledTaskLogger = new ScheduledTaskLogger(this, enableLogger: true);
+			_scheduledTaskLogger = new ScheduledTaskLogger(this, createActions: true);
 		}
 
 		public ScheduledTask(string name, string query, bool enabled, int runEvery, RunUnits runTimeUnit, DateTime startingAt, DateTime startingOn, string webServiceProfile, int sendMailTo, int aggregateEmails, string webHookUrl, bool forceStartTime, string notes)
@@ -82,7 +82,7 @@ namespace QlmUIUtils
 			_startingOn = startingOn;
 			_webServiceProfile = webServiceProfile;
 			_sendMailTo = sendMailTo;
-			_scheduledTaskLogger = new ScheduledTaskLogger(this, enableLogger: true);
+			_scheduledTaskLogger = new ScheduledTaskLogger(this, createActions: true);
 		}
 
 		/// <summary>

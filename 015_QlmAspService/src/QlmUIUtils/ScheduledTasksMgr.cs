@@ -1645,7 +1645,7 @@ namespace QlmUIUtils
 					return;
 				}
 
-				if (!IsLicenseServerAdminMgr.IsDemoLicenseServer(wsProfile.LicenseServer))
+				if (!QlmServerUtils.QlmApp.IsDemoLicenseServer(wsProfile.LicenseServer))
 				{
 					return;
 				}
@@ -2011,7 +2011,7 @@ namespace QlmUIUtils
 
 				// Only tasks whose profile points at an accessible admin license server are moved
 				// to the new server.
-				if (!IsLicenseServerAdminMgr.IsAccessibleLicenseServerAdmin(
+				if (!QlmServerUtils.QlmApp.IsDemoLicenseServer(
 					wsProfile.LicenseServer))
 				{
 					continue;
