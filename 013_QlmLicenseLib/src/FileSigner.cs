@@ -152,7 +152,7 @@ internal class FileSigner
     }
   }
 
-  static bool doSign(string toBeSigned, string privateKeyFile, bool add90day,
+  internal static bool doSign(string toBeSigned, string privateKeyFile, bool add90day,
                                        IsRSACrypt.ESignatureAlgorithm signAlgorithm, out string err)
   {
     bool 	retRes = false;
@@ -177,7 +177,7 @@ internal class FileSigner
     return retRes;
   }
 
-  static void writeMessage()
+  internal static void writeMessage()
   {
     ErrorLogger2.vic(StringTable.uza(7201));
   }

@@ -51,7 +51,7 @@ namespace IsUtils {
 		private int _bitStrength = 1024; ///< Bit strength
 
 		private RSACryptoServiceProvider _csp; ///< RSACrypto service provider
-		private RSACng _cspCng; ///< RSACrypto service provider CNG class
+		private RSA _cspCng; ///< RSACrypto service provider CNG class (RSA.Create gives the CNG class on Windows)
 
 		/// Default 1024 bit public key used for encryption when no public key has been set
 		private const string c_DefaultPublicKey = "<RSAKeyValue>" + "<Modulus>" + 
@@ -72,8 +72,8 @@ namespace IsUtils {
 
 			cspParams.Flags = CspProviderFlags.UseMachineKeyStore;
 #pragma warning disable CA1416, CA1418
-            _csp = new RSACryptoServiceProvider(bitStrength, null);
-            _cspCng = new RSACng(bitStrength);
+            _csp = new RSACryptoServiceProvider(bitStrength);
+            _cspCng = RSA.Create(bitStrength);
             _csp.PersistKeyInCsp = false;
         }
 

@@ -3,8 +3,9 @@ using System.Security.Cryptography;
 namespace IsUtils
 {
     /// <summary>
-    /// Describes RSA PKCS#1 v1.5 signatures over SHA-256, giving the algorithm types by full name
-    /// so CryptoConfig can create them.
+    /// Describes RSA PKCS#1 v1.5 signatures over SHA-256, giving the algorithm types by name so
+    /// CryptoConfig can create them; the key type by assembly-qualified name, as SignedXml looks it
+    /// up with Type.GetType.
     /// </summary>
     public class RsaPkCs1Sha256SignatureDescription : SignatureDescription
     {
@@ -13,7 +14,7 @@ namespace IsUtils
         /// </summary>
         public RsaPkCs1Sha256SignatureDescription()
         {
-            KeyAlgorithm = typeof(RSACryptoServiceProvider).FullName;
+            KeyAlgorithm = typeof(RSACryptoServiceProvider).AssemblyQualifiedName;
             DigestAlgorithm = typeof(SHA256Managed).FullName;
             FormatterAlgorithm = typeof(RSAPKCS1SignatureFormatter).FullName;
             DeformatterAlgorithm = typeof(RSAPKCS1SignatureDeformatter).FullName;
