@@ -5,6 +5,7 @@ using System.Xml;
 using Microsoft.Win32;
 using System.IO;
 
+using PelreBex;
 namespace IsUtils
 {
 	/// <summary>
