@@ -183,10 +183,10 @@ namespace QlmServerUtils
          }
          // The current key strings are copied into this instance's key pairs instead of sharing
          // the source's pair objects.
-         this.KeysManager.EccKey.PrivateKey = product.KeysManager.EccKey.PrivateKey;
-         this.KeysManager.EccKey.PublicKey = product.KeysManager.EccKey.PublicKey;
-         this.KeysManager.RsaKey.PrivateKey = product.KeysManager.RsaKey.PrivateKey;
-         this.KeysManager.RsaKey.PublicKey = product.KeysManager.RsaKey.PublicKey;
+         this.KeysManager.EccKey.Prk = product.KeysManager.EccKey.Prk;
+         this.KeysManager.EccKey.Puk = product.KeysManager.EccKey.Puk;
+         this.KeysManager.RsaKey.Prk = product.KeysManager.RsaKey.Prk;
+         this.KeysManager.RsaKey.Puk = product.KeysManager.RsaKey.Puk;
       }
 
       /// <summary>
@@ -415,7 +415,7 @@ namespace QlmServerUtils
          bool result = false;
 
          errorMessage = string.Empty;
-         status = ELicenseStatus.EKeyNotSet;
+         status = ELicenseStatus.EKeyNotFound;
          license.DefineProduct ( ID, Name, MajorVersion, MinorVersion, EncryptionKey, GUID );
          license.PublicKey = PublicKey;
          license.PrivateKey = PrivateKey;
@@ -425,15 +425,15 @@ namespace QlmServerUtils
          // bit rather than by equality.
          status = license.GetStatus ();
          // Verify the license status. If it has any of the following flags, then this license is not valid
-         if ( IsMiscPT.CompareFlag ( (int)status, (int)ELicenseStatus.EKeyNotSet ) == false )
+         if ( IsMiscPT.CompareFlag ( (int)status, (int)ELicenseStatus.EKeyNotFound ) == false )
          {
-            if ( IsMiscPT.CompareFlag ( (int)status, (int)ELicenseStatus.EInvalidKeyBits ) == false )
+            if ( IsMiscPT.CompareFlag ( (int)status, (int)ELicenseStatus.EKeyInvalid ) == false )
             {
-               if ( IsMiscPT.CompareFlag ( (int)status, (int)ELicenseStatus.ETampered ) == false )
+               if ( IsMiscPT.CompareFlag ( (int)status, (int)ELicenseStatus.EKeyTampered ) == false )
                {
-                  if ( IsMiscPT.CompareFlag ( (int)status, (int)ELicenseStatus.ELicenseRevoked ) == false )
+                  if ( IsMiscPT.CompareFlag ( (int)status, (int)ELicenseStatus.EKeyRevoked ) == false )
                   {
-                     if ( IsMiscPT.CompareFlag ( (int)status, (int)ELicenseStatus.EExpired ) == false )
+                     if ( IsMiscPT.CompareFlag ( (int)status, (int)ELicenseStatus.EKeyExpired ) == false )
                      {
                         InitializeSelectedFeatures ( license );
                         result = true;
@@ -636,10 +636,10 @@ namespace QlmServerUtils
       /// </summary>
       public string PrivateKey
       {
-         get { return KeysManager.EccKey.PrivateKey; }
+         get { return KeysManager.EccKey.Prk; }
          // This reads and writes the ECC pair held by KeysManager, so replacing KeysManager
          // changes what this property returns.
-         set { if ( string.IsNullOrWhiteSpace ( value ) == false ) KeysManager.EccKey.PrivateKey = value.Trim (); else KeysManager.EccKey.PrivateKey = string.Empty; }
+         set { if ( string.IsNullOrWhiteSpace ( value ) == false ) KeysManager.EccKey.Prk = value.Trim (); else KeysManager.EccKey.Prk = string.Empty; }
       }
 
       /// <summary>
@@ -647,8 +647,8 @@ namespace QlmServerUtils
       /// </summary>
       public string PublicKey
       {
-         get { return KeysManager.EccKey.PublicKey; }
-         set { if ( string.IsNullOrWhiteSpace ( value ) == false ) KeysManager.EccKey.PublicKey = value.Trim (); else KeysManager.EccKey.PublicKey = string.Empty; }
+         get { return KeysManager.EccKey.Puk; }
+         set { if ( string.IsNullOrWhiteSpace ( value ) == false ) KeysManager.EccKey.Puk = value.Trim (); else KeysManager.EccKey.Puk = string.Empty; }
       }
 
       /// <summary>
@@ -675,8 +675,8 @@ namespace QlmServerUtils
       public string MobilePrivateKey
       {
          // This reads and writes the RSA pair held by KeysManager.
-         get { return KeysManager.RsaKey.PrivateKey; }
-         set { if ( string.IsNullOrWhiteSpace ( value ) == false ) KeysManager.RsaKey.PrivateKey = value.Trim (); else KeysManager.RsaKey.PrivateKey = string.Empty; }
+         get { return KeysManager.RsaKey.Prk; }
+         set { if ( string.IsNullOrWhiteSpace ( value ) == false ) KeysManager.RsaKey.Prk = value.Trim (); else KeysManager.RsaKey.Prk = string.Empty; }
       }
 
       /// <summary>
@@ -684,8 +684,8 @@ namespace QlmServerUtils
       /// </summary>
       public string MobilePublicKey
       {
-         get { return KeysManager.RsaKey.PublicKey; }
-         set { if ( string.IsNullOrWhiteSpace ( value ) == false ) KeysManager.RsaKey.PublicKey = value.Trim (); else KeysManager.RsaKey.PublicKey = string.Empty; }
+         get { return KeysManager.RsaKey.Puk; }
+         set { if ( string.IsNullOrWhiteSpace ( value ) == false ) KeysManager.RsaKey.Puk = value.Trim (); else KeysManager.RsaKey.Puk = string.Empty; }
       }
 
       public bool IncludeInCheckForUpdates

@@ -1796,8 +1796,8 @@ namespace QlmServerUtils
                // If the active keys do not match then try one of the previous ones
                foreach (QlmKeyPair keyPair in product.PreviousEncryptionKeys)
                {
-                  license.PublicKey = keyPair.PublicKey;
-                  license.PrivateKey = keyPair.PrivateKey;
+                  license.PublicKey = keyPair.Puk;
+                  license.PrivateKey = keyPair.Prk;
                   license.GetLicenseDetails(licenseKey, computerID);
                   status = (int)license.GetStatus();
 
@@ -1808,7 +1808,7 @@ namespace QlmServerUtils
                   {
                      // Records which old pair matched, with DateTime.MinValue as its date, so
                      // later work on this product uses the pair that actually validated the key.
-                     product.ActiveKeyPair = new QlmKeyPair(keyPair.PublicKey, keyPair.PrivateKey, DateTime.MinValue);
+                     product.ActiveKeyPair = new QlmKeyPair(keyPair.Puk, keyPair.Prk, DateTime.MinValue);
                      product.InitializeSelectedFeatures(license);
                      return product;
                   }
