@@ -593,7 +593,7 @@ namespace Brilanor
             // Only order-level values are reset; customer fields keep their previous values. A
             // quantity of -1 means no quantity was supplied (see GetQuantity).
             m_strKeys = String.Empty;
-            orderStatus = (int)QlmAspService.EOrderStatus.New; //New = 0x00000000
+            orderStatus = (int)QlmAspService.EOrderStatus.ENone; //New = 0x00000000
             maintenancePlan = 0;
             affiliateID = String.Empty;
             orderID = String.Empty;
@@ -814,13 +814,13 @@ namespace Brilanor
                             if (string.IsNullOrEmpty(strStatus))
                                 strStatus = RequestQueryString(m_context.Request, QlmStrings.orderStatusStringPurchaseOrder);
                             if (string.IsNullOrEmpty(strStatus))
-                                orderStatus = (int)QlmAspService.EOrderStatus.New;
+                                orderStatus = (int)QlmAspService.EOrderStatus.ENone;
                             else
                                 orderStatus = (int)Enum.Parse(typeof(QlmAspService.EOrderStatus), strStatus);
                         }
                         catch
                         {
-                            orderStatus = (int)QlmAspService.EOrderStatus.New;
+                            orderStatus = (int)QlmAspService.EOrderStatus.ENone;
                         }
                     }
                 }

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Configuration;
+using ConfigurationManager = System.Configuration.ConfigurationManager;
+using ConfigurationSection = System.Configuration.ConfigurationSection;
 using System.IO;
 using System.Reflection;
 using System.Xml;
@@ -23,6 +25,14 @@ public class QlmApp : IsApp
     private const string ClassName = "QlmApp";
 
     public const string IS_APP_FILENAME = "products.xml";
+    // The elements of a server result that the result parsers read: the result block is the document's root
+    // element; "result", "warning" and "error" are the elements Brilanor.IsResult writes; "ComputerKey" as the
+    // server writes it.
+    private const string IS_RESULTS_BLOCK_NAME = "/*";
+    private const string IS_FEATURE_ENABLED_NAME = "result";
+    private const string IS_WARNING_MESSAGE_NAME = "warning";
+    private const string IS_ERROR_MESSAGE_NAME = "error";
+    private const string IS_COMPUTER_KEY_NAME = "ComputerKey";
     /// <summary>
     /// These are image indexes used by the result parsers. IMG_OK is 0, so it must not be used to
     /// mean "no image", which is -1.
@@ -463,7 +473,7 @@ public class QlmApp : IsApp
                 {
                     IsApp.m_eLicenseStatus = IsApp.ELicenseState.LicenseExpired;
                 }
-                else if (IsMiscPT.IsTrue((int)LicenseCheck.LicenseStatus, (int)QLM.PT.LicenseStatus.ExceededAllowedInstances))
+                else if (IsMiscPT.IsTrue((int)LicenseCheck.LicenseStatus, (int)ELicenseStatus.EKeyExceededAllowedInstances))
                 {
                     IsApp.m_eLicenseStatus = IsApp.ELicenseState.LicenseExceededAllowedInstances;
                 }

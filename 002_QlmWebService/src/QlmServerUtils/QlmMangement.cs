@@ -77,6 +77,12 @@ namespace QlmServerUtils
         const string FieldSeparator = ";;";
         const string KeySeparator = "!!";
 
+        // The key that protects the private keys of the saved key sets, and its form as an encryption key
+        // (the server's own key, QlmLicenseLib.mf).
+        static string GetCompileTimeStr() => QlmLicenseLib.mf.phk();
+        static string TransformCompileTimeStr(string s) => QlmLicenseLib.mf.phl(s);
+        static string GetInnerException(Exception exc) => (exc.InnerException ?? exc).Message;
+
         QlmKeyPair eccKey = new QlmKeyPair();
         public QlmKeyPair EccKey
         {

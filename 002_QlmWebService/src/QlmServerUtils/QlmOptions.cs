@@ -23,6 +23,9 @@ namespace QlmServerUtils
 /// ******************************************************************************************************************************
 public partial class QlmOptions : IsUtils.IsOptions
 {
+    static bool IsBlockedComputerID(string computerID, string blockedID) =>
+        System.Text.RegularExpressions.Regex.IsMatch(computerID ?? string.Empty, blockedID);
+
     private const String opp = "QlmOptions";
 
     /// ***************************************************************************************************

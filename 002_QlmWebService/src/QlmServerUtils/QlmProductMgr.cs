@@ -149,7 +149,7 @@ namespace QlmServerUtils
          {
             // An empty or null value means the application setting is used.
             if (string.IsNullOrEmpty(m_strSqlDateValueFormat))
-               return QlmServerUtils.Properties.Settings.Default.sqlDateValueFormat;
+               return QlmWebService.Properties.Settings.Default.sqlDateValueFormat;
 
             return m_strSqlDateValueFormat;
          }

@@ -1,0 +1,50 @@
+// Written for part 002: small helpers that the server's core managers (QlmServerPropertyMgr, QlmKeysManager) call and
+// no file holds, written from their calls and from what the other parts' copies of those managers do in the same
+// places (Convert.ToBoolean/ToInt32, the node's attributes, UTF-8, the stack trace): only the members called.
+using System;
+using System.Text;
+using System.Xml;
+
+internal static class InstanceHolder025
+{
+    /// <summary>The encoding of encrypted server properties.</summary>
+    public static Encoding thc() => Encoding.UTF8;
+}
+
+internal static class InstanceHolder104
+{
+    public static XmlAttributeCollection tnf(XmlNode node) => node.Attributes;
+}
+
+internal static class InstanceHolder111
+{
+    public static bool tnt(object value) => Convert.ToBoolean(value);
+}
+
+internal static class InstanceHolder119
+{
+    public static int toj(object value) => Convert.ToInt32(value);
+}
+
+internal static class ExceptionTypeGetter
+{
+    public static string tbw(Exception ex) => ex.StackTrace;
+}
+
+namespace QlmServerUtils
+{
+    /// <summary>The trace of a server property being changed.</summary>
+    internal static class Logger
+    {
+        public static void swb(string property) => System.Diagnostics.Trace.WriteLine("Server property updated: " + property);
+    }
+}
+
+namespace IsUtils
+{
+    public static class IsDateTime
+    {
+        /// <summary>The form of the key-rotation dates in saved key sets (as part 004's copy writes them).</summary>
+        public const string SerializationFormat = "yyyy-MM-ddTHH:mm:ss.fffffffZ";
+    }
+}
