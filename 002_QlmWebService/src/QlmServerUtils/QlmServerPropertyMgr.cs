@@ -1024,7 +1024,7 @@ namespace QlmServerUtils
             DataRowCollection drc = ds.Tables[0].Rows;
 
             // now convert it back to XML
-            IsXmlArgument arg = new QlmLicenseLib.IsXmlArgument();
+            QlmLicenseLib.IsXmlArgument arg = new QlmLicenseLib.IsXmlArgument();
 
             if (drc != null)
             {
