@@ -42,7 +42,7 @@ namespace QlmRestService
                 {
                     foreach (QlmKeyPair keyPair in keyMgr.PreviousEccKeys)
                     {
-                        license.PublicKey = keyPair.PublicKey;
+                        license.PublicKey = keyPair.Puk;
                         // Retries always skip writes and expiry validation, whatever the caller
                         // passed, so an older-key check never persists anything.
                         returnMsg2 = license.ValidateLicenseEx2(licenseKey, computerID, true, true);
@@ -122,7 +122,7 @@ namespace QlmRestService
                                                          MinorVersion: {4}
                                                          ComputerID: {5}
                                                          ComputerKey: {6}
-                                                         EncryptionKey: {7}", r, keyMgr.EccKey.PublicKey, nProductID, nMajorVersion, nMinorVersion, computerID, computerKey, "********");
+                                                         EncryptionKey: {7}", r, keyMgr.EccKey.Puk, nProductID, nMajorVersion, nMinorVersion, computerID, computerKey, "********");
                 LogEvent(qlmContext, "#565625", 9690, QlmLicenseLib.QlmEventType.Information, "#564923",
                                        String.Empty, checkLicenseLog);
 

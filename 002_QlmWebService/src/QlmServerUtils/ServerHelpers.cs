@@ -1,5 +1,6 @@
 // Written for part 002: small string and exception helpers that the server's files (QlmLicenseServer, QlmRestService,
-// QlmServerUtils, Brilanor, QlmService2, QlmPaypalIpn) call and no file holds, written from their calls and names:
+// QlmServerUtils, Brilanor, QlmService2, QlmPaypalIpn) call and no file holds (and the VersionCheckResult enum of
+// QlmLicenseServiceRest), written from their calls and names:
 // only the members called. In the global namespace, where callers of every namespace find them; IsUtils.IsString
 // where its callers name it.
 using System;
@@ -23,6 +24,37 @@ public static class ExceptionMessageExtensions
 {
     /// <summary>The messages of the exception and its inner exceptions.</summary>
     public static string ErrMsg(this Exception ex) => Utils.GetAllMessages(ex);
+
+    /// <summary>The exception with its type, messages and stack trace.</summary>
+    public static string ToDetailedString(this Exception ex) => ExceptionFormatter.GetExceptionText(ex);
+}
+
+public static class StringHelpers
+{
+    /// <summary>The messages of the exception on one line (line breaks made spaces), for one-line log entries.</summary>
+    public static string CrLfRemove(Exception ex) => Utils.GetAllMessages(ex).Replace("\r\n", " ").Replace('\r', ' ').Replace('\n', ' ');
+
+    public static bool IsEmptyString(this string value) => string.IsNullOrEmpty(value);
+
+    public static bool IsNull(this System.Collections.Specialized.NameValueCollection values) => values == null;
+
+    /// <summary>Whether a version number given as text equals a stored one.</summary>
+    public static bool eq(this string value, object other) =>
+        string.Equals((value ?? string.Empty).Trim(), Convert.ToString(other, CultureInfo.InvariantCulture), StringComparison.Ordinal);
+}
+
+public static class UtilityHelpers
+{
+    /// <summary>The server's current date and time.</summary>
+    public static DateTime UtilityDateTime() => DateTime.Now;
+}
+
+/// <summary>How a key's major/minor version compares with the product's.</summary>
+public enum VersionCheckResult
+{
+    Undefined,
+    Newer,
+    Older,
 }
 
 public static class Utils

@@ -16,6 +16,11 @@ namespace QlmWebService
         public static Boolean licenseValid = false;
         public static String licenseMessage = string.Empty;
         public static Int32 loggingLevel = 3;
+        // The source and category names the server's events are logged under.
+        public const string QlmServiceSource = "QlmLicenseService";
+        public const string QlmServiceSourceAPI = "QlmApi";
+        public const string QlmWebServiceEventCategory = "QlmWebService";
+        public const string EventIdUpdateDataSetEx = "UpdateDataSetEx";
 
         private static bool refreshLoggingLevel = true;
         private static bool refreshServerProperties = true;
