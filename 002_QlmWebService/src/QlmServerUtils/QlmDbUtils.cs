@@ -1548,7 +1548,7 @@ namespace QlmServerUtils
         public static int GetRemainingDeactivations(QlmContext qlmContext, QlmLicenseLib.ILicenseInfo li, QlmServerPropertyMgr spMgr)
         {
             string activationKey = li.ActivationKey;
-            string computerID = li.ComputerID;
+            string computerID = li.RegisteredComputerID;
             int maxReleaseCount = spMgr.GetServerProperty(string.Empty, "options", "maxReleaseCount", -1);
             int maxReleasePeriodInDays = spMgr.GetServerProperty(string.Empty, "options", "maxReleasePeriodInDays", -1);
             if (li.MaxReleaseCount != -2)

@@ -11,6 +11,7 @@ using QlmServerHelper;
 using IsPluginUtils;
 using QlmServerUtils;
 using IsUtils;
+using PelreBex;
 
 namespace QlmServerUtils
 {    

@@ -452,7 +452,7 @@ namespace QlmServerUtils
 					// The audit record is written before the insert and is kept even if
 					// DbAddOrganization fails. DbAddOrganization assigns a fresh ID, so the ID
 					// recorded here is the in-memory one.
-					auditTrailMgr.AddAuditTrailRecord((int)QlmAuditTrailMgr.AuditTypeCode.OrganizationAdded,
+					auditTrailMgr.AddAuditTrailRecord((int)QlmAuditTrailMgr.EAuditTrailIdentifier.Server_Organization_Added,
 						"Audit Updated Organization",
 						$"Organization:{org.OrganizationName ?? "(null)"}, ID= {org.OrganizationID}",
 						QlmServerHelper.QlmContext.GetCallingUser(_serverContext));
@@ -473,7 +473,7 @@ namespace QlmServerUtils
 						//Delete Organization
 						customerOrganizationsTA.DeleteOrganization(org.OrganizationID);
 
-						auditTrailMgr.AddAuditTrailRecord((int)QlmAuditTrailMgr.AuditTypeCode.OrganizationDeleted,
+						auditTrailMgr.AddAuditTrailRecord((int)QlmAuditTrailMgr.EAuditTrailIdentifier.Server_Organization_Removed,
 							"Audit Deleted Organization",
 							$"Organization:{org.OrganizationName ?? "(null)"}, ID= {org.OrganizationID} (deleted)",
 							QlmServerHelper.QlmContext.GetCallingUser(_serverContext));
@@ -492,7 +492,7 @@ namespace QlmServerUtils
 							if (GetOrganizationChanges(org, existingOrg, out auditMessage))
 							{
 								// Only log the changes that occurred
-								auditTrailMgr.AddAuditTrailRecord((int)QlmAuditTrailMgr.AuditTypeCode.OrganizationModified,
+								auditTrailMgr.AddAuditTrailRecord((int)QlmAuditTrailMgr.EAuditTrailIdentifier.Server_Organization_Modified,
 									"Audit Updated Organization",
 									auditMessage,
 									QlmServerHelper.QlmContext.GetCallingUser(_serverContext));

@@ -1973,7 +1973,7 @@ namespace QlmServerUtils
                      license.Version = Properties.Resources.E100;
                   licenseResults += FormatProp(QlmServerUtilsResources.Res_EngineVersion, license.Version, displayFormat);
 
-                  string strLicenseType = license.LicenseType;
+                  string strLicenseType = license.LicenseType.ToString();
                   if (license.IsEvaluation())
                   {
                      if (license.Duration > 0)
@@ -1995,7 +1995,7 @@ namespace QlmServerUtils
                      }
                   }
 
-                  if (licenseModel != ELicenseModel.ELicenseModel_Individual)
+                  if (licenseModel != ELicenseModel.none)
                      licenseResults += FormatProp(QlmServerUtilsResources.Res_LicenseModel, licenseModel.ToString(), displayFormat);
 
                   bool bFirst = true;

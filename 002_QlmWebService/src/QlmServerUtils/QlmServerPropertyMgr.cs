@@ -209,7 +209,7 @@ namespace QlmServerUtils
 					// For example, O'Brien becomes 'O''Brien'.
 					String filter = "PropertyName = '" + property.Replace("'", "''") + "'";
 					if (!StringChecks.IsNullOrEmpty(category))
-						filter += " AND PropertyCategory = '" + category.Replace("'", "''") + "'";
+						filter += " AND Category = '" + category.Replace("'", "''") + "'";
 
 					ServerPropertiesRow[] rows = (ServerPropertiesRow[])serverPropertiesDataTable.Select(filter);
 
@@ -262,7 +262,7 @@ namespace QlmServerUtils
 					property = property.Replace("'", "''");
 					String filter = "PropertyName = '" + property + "'";
 					if (!StringChecks.IsNullOrEmpty(category))
-						filter += " AND PropertyCategory = '" + category.Replace("'", "''") + "'";
+						filter += " AND Category = '" + category.Replace("'", "''") + "'";
 						
 					ServerPropertiesRow[] rows = (ServerPropertiesRow[])serverPropertiesDataTable.Select(filter);
 
@@ -329,7 +329,7 @@ namespace QlmServerUtils
 				{
 					String filter = "PropertyName = '" + property.Trim().Replace("'", "''") + "'";
 					if (!StringChecks.IsNullOrEmpty(category))
-						filter += " AND PropertyCategory = '" + category.Trim().Replace("'", "''") + "'";
+						filter += " AND Category = '" + category.Trim().Replace("'", "''") + "'";
 
 					ServerPropertiesRow[] rows = (ServerPropertiesRow[])serverPropertiesDataTable.Select(filter);
 
@@ -377,7 +377,7 @@ namespace QlmServerUtils
 				{
 					String filter = "PropertyName = '" + property.Trim().Replace("'", "''") + "'";
 					if (!StringChecks.IsNullOrEmpty(category))
-						filter += " AND PropertyCategory = '" + category.Trim().Replace("'", "''") + "'";
+						filter += " AND Category = '" + category.Trim().Replace("'", "''") + "'";
 
 					ServerPropertiesRow[] rows = (ServerPropertiesRow[])serverPropertiesDataTable.Select(filter);
 
@@ -745,7 +745,7 @@ namespace QlmServerUtils
                             temp.Name = ValueConverter.ToText(dr["PropertyName"]);
                             temp.Type = ValueConverter.ToText(dr["PropertyType"]);
                             temp.Value = ValueConverter.ToText(dr["PropertyValue"]);
-                            temp.Category = ValueConverter.ToText(dr["PropertyCategory"]);
+                            temp.Category = ValueConverter.ToText(dr["Category"]);
 
                             serverProperties.Add(temp);
                         }
@@ -980,7 +980,7 @@ namespace QlmServerUtils
                                 // Category is compared case-sensitively and the name exactly. Only
                                 // the first match is changed; if none matches, the unchanged set
                                 // is still uploaded.
-                                if (StringChecks.IsNullOrEmpty(category) || (!StringChecks.IsNullOrEmpty(category) && category.Equals(ValueConverter.ToText(dr["PropertyCategory"]))))
+                                if (StringChecks.IsNullOrEmpty(category) || (!StringChecks.IsNullOrEmpty(category) && category.Equals(ValueConverter.ToText(dr["Category"]))))
                                 {
                                     if (property == prop)
                                     {
@@ -1024,7 +1024,7 @@ namespace QlmServerUtils
             DataRowCollection drc = ds.Tables[0].Rows;
 
             // now convert it back to XML
-            IsXmlArgument arg = new QlmLicenseLib.IsXmlArgument();
+            QlmLicenseLib.IsXmlArgument arg = new QlmLicenseLib.IsXmlArgument();
 
             if (drc != null)
             {

@@ -10,7 +10,7 @@ namespace IsUtils
 	/// Static helpers for reading, writing, creating and searching attributes and nodes in XML
 	/// settings documents. Read helpers fall back to a default instead of throwing.
 	/// </summary>
-	public class IsXmlUtils
+	public partial class IsXmlUtils
 	{
 		private const string MODULE = "IsXmlUtils";
 

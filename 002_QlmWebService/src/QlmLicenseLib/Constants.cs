@@ -1,0 +1,10 @@
+// Stand-in of a hidden value (BUILD.md, "Hidden strings and numbers"): the identifier of one product of the maker's
+// that QlmProductMgr repairs when it loads the products file. No file holds it; it is returned as its own name, so
+// no product of this code base matches it. Named only by the server, so built with it.
+namespace QlmLicenseLib
+{
+    public static class Constants
+    {
+        public const string EmailManagementID = nameof(EmailManagementID);
+    }
+}
