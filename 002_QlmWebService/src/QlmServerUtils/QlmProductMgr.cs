@@ -1995,7 +1995,7 @@ namespace QlmServerUtils
                      }
                   }
 
-                  if (licenseModel != ELicenseModel.ELicenseModel_Individual)
+                  if (licenseModel != ELicenseModel.none)
                      licenseResults += FormatProp(QlmServerUtilsResources.Res_LicenseModel, licenseModel.ToString(), displayFormat);
 
                   bool bFirst = true;
