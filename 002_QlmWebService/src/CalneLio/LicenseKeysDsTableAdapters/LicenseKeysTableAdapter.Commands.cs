@@ -176,6 +176,9 @@ namespace CalneLio.LicenseKeysDsTableAdapters
         public virtual int UpdateMaintenancePlan(DateTime LastAccessedDate, DateTime MaintenanceRenewalDate, string ActivationKey) =>
             Exec("UPDATE LicenseKeys SET LastAccessedDate = ?, MaintenanceRenewalDate = ? WHERE ActivationKey = ?", LastAccessedDate, MaintenanceRenewalDate, ActivationKey);
 
+        public virtual int SetMaintenanceRenewalDate(DateTime MaintenanceRenewalDate, string ActivationKey) =>
+            Exec("UPDATE LicenseKeys SET MaintenanceRenewalDate = ? WHERE ActivationKey = ?", MaintenanceRenewalDate, ActivationKey);
+
         public virtual int UpdateMaintenancePlanAndReceipt(DateTime LastAccessedDate, DateTime MaintenanceRenewalDate, string ReceiptID, string ActivationKey) =>
             Exec("UPDATE LicenseKeys SET LastAccessedDate = ?, MaintenanceRenewalDate = ?, ReceiptID = ? WHERE ActivationKey = ?", LastAccessedDate, MaintenanceRenewalDate, ReceiptID, ActivationKey);
 
