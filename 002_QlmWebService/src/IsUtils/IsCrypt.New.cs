@@ -3,6 +3,7 @@
 // each call draws its own salt, so the same text under the same password encrypts differently; the salt travels in
 // front of the cipher text, all carried as Base64.
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -27,15 +28,15 @@ namespace IsUtils
         public static string Decrypt_New(string cipherText, string password)
         {
             byte[] all = Convert.FromBase64String(cipherText);
-            DeriveKeyNew(password, all[..NewSaltSize], out byte[] key, out byte[] iv);
-            return Encoding.UTF8.GetString(Decrypt(all[NewSaltSize..], key, iv));
+            DeriveKeyNew(password, all.Take(NewSaltSize).ToArray(), out byte[] key, out byte[] iv);
+            return Encoding.UTF8.GetString(Decrypt(all.Skip(NewSaltSize).ToArray(), key, iv));
         }
 
         private static void DeriveKeyNew(string password, byte[] salt, out byte[] key, out byte[] iv)
         {
             byte[] bytes = Rfc2898DeriveBytes.Pbkdf2(password, salt, 100000, HashAlgorithmName.SHA256, 48);
-            key = bytes[..32];
-            iv = bytes[32..];
+            key = bytes.Take(32).ToArray();
+            iv = bytes.Skip(32).ToArray();
         }
     }
 }
