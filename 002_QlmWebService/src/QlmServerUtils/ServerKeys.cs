@@ -1,20 +1,13 @@
-// Written for part 002: the server's own data key, which the server's files name and no file holds. It protects the
-// products' private keys in the database and products file (QlmDbUtils, QlmApp, QlmProductMgr: mf, Misc), the
-// private keys of saved key sets (QlmKeysManager) and the encrypted server properties (QlmServerPropertyMgr:
-// SerialNumberInfo). Named only by the server, so built with it. phk gives the key's seed, phl turns a seed into the
-// encryption key (a SHA-256 digest, Base64). This is not a licence key: no licence check reads it.
-using System;
-using System.Security.Cryptography;
-using System.Text;
-
+// Stand-in for a hidden value (BUILD.md, Hidden strings): the server's data key, which the server's files name and no
+// file holds (QlmDbUtils, QlmApp, QlmProductMgr: mf, Misc; QlmKeysManager; QlmServerPropertyMgr: SerialNumberInfo).
+// Like the string-lookup stand-ins, each member returns its key: phk its own name, phl the seed it is given.
 namespace QlmLicenseLib
 {
     public static class mf
     {
-        public static string phk() => "QlmServer data key 1";
+        public static string phk() => "phk";
 
-        public static string phl(string seed) =>
-            Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(seed ?? string.Empty)));
+        public static string phl(string seed) => seed;
     }
 
     public static class Misc
