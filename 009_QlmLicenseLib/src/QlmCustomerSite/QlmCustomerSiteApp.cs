@@ -18,7 +18,7 @@ using Newtonsoft.Json;
 
 using IsUtils;
 
-using Dal;
+using ZallaTra;
 
 using CalneLio;
 using System.Security.Cryptography;

@@ -18,7 +18,7 @@ using QLM.Internal;
 
 namespace QlmCustomerSite
 {
-    using Dal;
+    using ZallaTra;
 
     /// <summary>
     /// Handles Qlm User/customer registration.
