@@ -627,7 +627,7 @@ namespace QlmCustomerSite
         /// <returns></returns>
         public static DbConnection GetConnection()
         {
-            System.Configuration.ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings["QlmASPLicenseInfo.Properties.Settings.qlmConnectionString"];
+            System.Configuration.ConnectionStringSettings settings = System.Configuration.ConfigurationManager.ConnectionStrings["QlmASPLicenseInfo.Properties.Settings.qlmConnectionString"];
             string providerName = string.Empty;
             if (settings != null)
             {
@@ -674,7 +674,7 @@ namespace QlmCustomerSite
             // throws.
             if (connStr.Length == 0)
             {
-                ConnectionStringSettingsCollection settingsCollection = ConfigurationManager.ConnectionStrings;
+                ConnectionStringSettingsCollection settingsCollection = System.Configuration.ConfigurationManager.ConnectionStrings;
                 if (settingsCollection.Count == 0)
                 {
                     // local db !

@@ -32,7 +32,7 @@ namespace QlmCustomerSite
         {
           license.DefineProduct(productId, productName, majorVersion, minorVersion, "", "");
 
-          license.ClientIpAddress = GetRemoteIpAddress();
+          license.ClientIpAddress = GetClientIPAddress();
 
           if (RegisterUserCore(license, ref licenseInfo, out message))
           {
@@ -93,7 +93,7 @@ namespace QlmCustomerSite
                 false,
                 licenseModel,
                 "",
-                QlmLicenseLib.EOrderStatus.ENone,
+                QlmAspService.EOrderStatus.ENone,
                 ProductProperties,
                 out string sXmlActivationResult);
               // activationKey is set only when parsing succeeds; the code after the lock uses an
@@ -103,10 +103,10 @@ namespace QlmCustomerSite
                 activationKey = licenseInfo.ActivationKey;
                 if (QlmCustomerSiteApp.GetServerProperty("torberel", "createDealFromTrialRegistration", false))
                 {
-                  // Requests from the web page hand the key to StartBackgroundValidation, while
+                  // Requests from the web page hand the key to PostEmailLicense (a background worker), while
                   // every other source creates the deal immediately, inside the lock.
                   if (dealSource == "webpage")
-                    StartBackgroundValidation(licenseInfo);
+                    PostEmailLicense(licenseInfo);
                   else
                     CreateTorbeRelDeal(licenseInfo, out string dealId);
                 }

@@ -16,7 +16,7 @@ namespace QlmCustomerSite
                 string strData = QlmCustomerSiteApp.QueryString(req, QlmWebService.Properties.Settings.Default.thirdPartyJsonTag);
                 // The raw payload is logged before parsing, so a payload that fails to parse can
                 // still be inspected.
-                QlmCustomerSiteApp.LogEvent("QlmUserRegistration", 225, QlmServerUtils.QlmApp.EventType.Information, "LoadContactFromJSON", QlmCustomerSiteApp.CallingUser(this.GetHttpContext()), strData);
+                QlmCustomerSiteApp.LogEvent("QlmUserRegistration", 225, QlmServerUtils.QlmApp.EventType.Information, "LoadContactFromJSON", QlmCustomerSiteApp.CallingUser(GetHttpContext()), strData);
                 // If no JSON value is sent, nothing is read, including the is_* query fallbacks.
                 if (!String.IsNullOrEmpty(strData))
                 {
@@ -37,7 +37,7 @@ namespace QlmCustomerSite
                     // parameter. The other fields fall back the same way.
                     if (String.IsNullOrEmpty(Email))
                         Email = QlmCustomerSiteApp.QueryString(req, "is_email");
-                    QlmCustomerSiteApp.LogEvent("QlmUserRegistration", 231, QlmServerUtils.QlmApp.EventType.Information, "LoadContactFromJSON", QlmCustomerSiteApp.CallingUser(this.GetHttpContext()), String.Format("Read field Name: {0}, Value: {1}", fldName, Email));
+                    QlmCustomerSiteApp.LogEvent("QlmUserRegistration", 231, QlmServerUtils.QlmApp.EventType.Information, "LoadContactFromJSON", QlmCustomerSiteApp.CallingUser(GetHttpContext()), String.Format("Read field Name: {0}, Value: {1}", fldName, Email));
 
 
                     // FirstName
@@ -110,7 +110,7 @@ namespace QlmCustomerSite
                 // Any failure, such as a missing JSON field, a malformed payload or too few
                 // configured fields, is only logged. Fields assigned before the failure keep their
                 // values, and later fields stay unset.
-                QlmCustomerSiteApp.LogEvent("QlmUserRegistration", 235, QlmServerUtils.QlmApp.EventType.Error, "QlmRegistration", QlmCustomerSiteApp.CallingUser(this.GetHttpContext()), exp.Message);
+                QlmCustomerSiteApp.LogEvent("QlmUserRegistration", 235, QlmServerUtils.QlmApp.EventType.Error, "QlmRegistration", QlmCustomerSiteApp.CallingUser(GetHttpContext()), exp.Message);
             }
         }
     }

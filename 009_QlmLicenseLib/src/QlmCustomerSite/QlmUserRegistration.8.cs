@@ -184,14 +184,14 @@ namespace QlmCustomerSite
             {
                 // Handlers are removed before being added so that repeated calls never attach them
                 // twice.
-                avk.DoWork -= BgWorker_DoWorkEmailLicense;
-                avk.DoWork += BgWorker_DoWorkEmailLicense;
-                avk.RunWorkerCompleted -= BgWorker_RunWorkerCompletedEmailLicense;
-                avk.RunWorkerCompleted += BgWorker_RunWorkerCompletedEmailLicense;
+                backgroundWorker.DoWork -= BgWorker_DoWorkEmailLicense;
+                backgroundWorker.DoWork += BgWorker_DoWorkEmailLicense;
+                backgroundWorker.RunWorkerCompleted -= BgWorker_RunWorkerCompletedEmailLicense;
+                backgroundWorker.RunWorkerCompleted += BgWorker_RunWorkerCompletedEmailLicense;
                 //
                 // Perform email license using a background thread
                 //
-                avk.RunWorkerAsync(license);
+                backgroundWorker.RunWorkerAsync(license);
             }
         }
 
@@ -218,21 +218,22 @@ namespace QlmCustomerSite
         public QlmProductMgr GetProductMgr(QlmContext qlmContext)
         {
             // The manager is created once and reused.
-            if (avf == null)
+            if (productManager == null)
             {
-                avf = new QlmProductMgr();
+                productManager = new QlmProductMgr();
             }
             //
             // Check if application has configured products in the database
             //
-            if (avf.Products.Count == 0)
+            if (productManager.Products.Count == 0)
             {
                 string productDataXml;
-                QlmDbUtils.LoadProductsFromDB(QlmCustomerSiteApp.GetContext(), avf, out productDataXml);
+                QlmDbUtils.LoadProductsFromDB(QlmCustomerSiteApp.GetContext(), productManager, out productDataXml);
             }
-            return avf;
+            return productManager;
         }
 
         private static object syncLock = new object();
+        private bool avj = false;
     }
 }

@@ -524,7 +524,7 @@ namespace QlmCustomerSite
                 organizationMgr = new QlmOrganizationMgr(QlmCustomerSiteApp.GetContext());
                 bool allowGenericEmailProviders = QlmCustomerSiteApp.GetServerProperty("customerSite", "allowGenericEmailProviders", QlmWebService.Properties.Settings.Default.allowGenericEmailProviders);
                 // Get the IP Address.
-                string ipAddress = GetRemoteIpAddress();
+                string ipAddress = GetClientIPAddress();
                 bool clientIsOnLocalhost = false;
 
                 // Call this before checking isLargeCommercial email address.
@@ -575,7 +575,7 @@ namespace QlmCustomerSite
                     return false;
                 }
 
-                if (IsRefererRejected(ipAddress, "security", "allowRegistrationByReferer", out message, clientIsOnLocalhost))
+                if (IsRefererNotAllowed(ipAddress, "security", "allowRegistrationByReferer", out message, clientIsOnLocalhost))
                 {
                     string details = string.Format("{0} attempted to request a trial but was rejected because the request did not originate from an allowed Referer/Origin.",
                                                              Email);

@@ -1056,6 +1056,17 @@ namespace QlmWebService.Properties {
             }
         }
         
+        /// <summary>
+        /// reCAPTCHA's verify service, where the pages check a captcha answer (a run points it at this machine).
+        /// </summary>
+        public string recaptchaVerifyUrl {
+            get {
+                if (SectionExists("AppSettings:recaptchaVerifyUrl"))
+                    return _config.GetValue<string>("AppSettings:recaptchaVerifyUrl");
+                return "https://www.google.com/recaptcha/api/siteverify";
+            }
+        }
+
         public string computerID {
             get {
                 if (SectionExists("AppSettings:computerID"))

@@ -538,7 +538,7 @@ namespace TelbeDex.Pages
 					};
 
 					var content = new FormUrlEncodedContent(values);
-                    var response = httpClient.PostAsync("https://www.google.com/recaptcha/api/siteverify", content).Result;
+                    var response = httpClient.PostAsync(QlmWebService.Properties.Settings.Default.recaptchaVerifyUrl, content).Result;
                     var responseString = response.Content.ReadAsStringAsync().Result;
                     bool isValid = responseString.Contains("\"success\": true");
                     

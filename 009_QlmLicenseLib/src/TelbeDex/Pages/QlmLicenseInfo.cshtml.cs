@@ -332,7 +332,7 @@ namespace TelbeDex.Pages
                 var productInfo = $"{licenseInfo.ProductName} {licenseInfo.MajorVersion}.{licenseInfo.MinorVersion}";
                 items.Add(new LicenseInfoItem(QlmCustomerSite.Resources.LicenseInfoProductName ?? "Product:", productInfo));
             }
-            if (licenseInfo.LicenseModel != ELicenseModel.None)
+            if (licenseInfo.LicenseModel != ELicenseModel.none)
             {
                 if (QlmCustomerSiteApp.GetServerProperty("customerSite", "licenseInfoPage_ShowLicenseModel", true))
                     items.Add(new LicenseInfoItem(QlmCustomerSite.Resources.LicenseInfoLicenseModel ?? "License Model:", licenseInfo.LicenseModel.ToString()));

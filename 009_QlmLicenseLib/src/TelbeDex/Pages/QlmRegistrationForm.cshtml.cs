@@ -833,7 +833,7 @@ namespace TelbeDex.Pages
                     var content = new System.Net.Http.FormUrlEncodedContent(parameters);
                     // .Result blocks the request thread until Google answers. Network, HTTP and
                     // parse errors all end in the catch, which counts as a failed captcha.
-                    var response = client.PostAsync("https://www.google.com/recaptcha/api/siteverify", content).Result;
+                    var response = client.PostAsync(QlmWebService.Properties.Settings.Default.recaptchaVerifyUrl, content).Result;
                     var responseString = response.Content.ReadAsStringAsync().Result;
                     
                     var recaptcha = System.Text.Json.JsonSerializer.Deserialize<GoogleRecaptchaResponse>(responseString);

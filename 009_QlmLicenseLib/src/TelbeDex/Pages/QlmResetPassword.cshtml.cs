@@ -317,7 +317,7 @@ namespace TelbeDex.Pages
                 };
 
                 var content = new FormUrlEncodedContent(parameters);
-                var result = client.PostAsync("https://www.google.com/recaptcha/api/siteverify", content).Result;
+                var result = client.PostAsync(QlmWebService.Properties.Settings.Default.recaptchaVerifyUrl, content).Result;
                 var stringResult = result.Content.ReadAsStringAsync().Result;
                 bool isSuccess = stringResult.Contains("\"success\": true")
                               || stringResult.Contains("\"success\":true");
@@ -484,22 +484,22 @@ namespace TelbeDex.Pages
             {
                 string appDataPath = Path.Combine(webHostEnvironment.ContentRootPath, "App_Data");
                 string templatePath = Path.Combine(appDataPath, "Customer.PasswordResetEmail.html");
-                if (File.Exists(templatePath))
+                if (System.IO.File.Exists(templatePath))
                 {
-                    return File.ReadAllText(templatePath);
+                    return System.IO.File.ReadAllText(templatePath);
                 }
 
                 templatePath = Path.Combine(appDataPath, "Customer.UserAccount.PwdReset.html");
-                if (File.Exists(templatePath))
+                if (System.IO.File.Exists(templatePath))
                 {
-                    return File.ReadAllText(templatePath);
+                    return System.IO.File.ReadAllText(templatePath);
                 }
 
                 // Fallback to the text template
                 templatePath = Path.Combine(appDataPath, "QlmForgotPasswordEmailBody.txt");
-                if (File.Exists(templatePath))
+                if (System.IO.File.Exists(templatePath))
                 {
-                    return File.ReadAllText(templatePath);
+                    return System.IO.File.ReadAllText(templatePath);
                 }
 
                 QlmCustomerSiteApp.LogEvent(c_LOGGING_HEADER, 50, EventType.Warning,

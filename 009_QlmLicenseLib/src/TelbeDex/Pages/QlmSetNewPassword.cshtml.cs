@@ -565,7 +565,7 @@ namespace TelbeDex.Pages
                     };
 
                     FormUrlEncodedContent content = new FormUrlEncodedContent(parameters);
-                    HttpResponseMessage apiResponse = client.PostAsync("https://www.google.com/recaptcha/api/siteverify", content).Result;
+                    HttpResponseMessage apiResponse = client.PostAsync(QlmWebService.Properties.Settings.Default.recaptchaVerifyUrl, content).Result;
                     string jsonResponse = apiResponse.Content.ReadAsStringAsync().Result;
 
                     bool success = jsonResponse.Contains("\"success\": true") || jsonResponse.Contains("\"success\":true");

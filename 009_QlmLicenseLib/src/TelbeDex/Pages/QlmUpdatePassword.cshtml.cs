@@ -623,7 +623,7 @@ namespace TelbeDex.Pages
                     };
 
                     FormUrlEncodedContent content = new FormUrlEncodedContent(values);
-                    HttpResponseMessage httpResponse = client.PostAsync("https://www.google.com/recaptcha/api/siteverify", content).Result;
+                    HttpResponseMessage httpResponse = client.PostAsync(QlmWebService.Properties.Settings.Default.recaptchaVerifyUrl, content).Result;
                     string responseString = httpResponse.Content.ReadAsStringAsync().Result;
 
                     // The verification reply is matched as text, not parsed as JSON. Only the two
