@@ -7,8 +7,6 @@ using CalneLio;
 using CalneLio.LicenseKeysDsTableAdapters;
 using CalneLio.LicenseInfoDsTableAdapters;
 using Brilanor;
-using static QlmRestService.QlmCommonWebServiceRest;
-using static CalneLio.Svc;
 
 namespace QlmRestService
 {
@@ -57,7 +55,7 @@ namespace QlmRestService
             string features1;
             HttpContext context = QlmServerHelper.QlmContext.GetCurrentContext(qlmContext);
             string validatedActivationKey;
-            QlmLicenseLib.ELicenseModel optionalLicenseModel;
+            QlmAspService.ELicenseModel optionalLicenseModel;
 
             QlmLicense license;
             string sEK;
@@ -144,7 +142,7 @@ namespace QlmRestService
                     optionalLicenseModel = ELicenseModel.none;
                 else
                 {
-                    optionalLicenseModel = (QlmLicenseLib.ELicenseModel)keyRow.LicenseModel;
+                    optionalLicenseModel = (QlmAspService.ELicenseModel)keyRow.LicenseModel;
 
                     if (licenseModel == ELicenseModel.none)
                         licenseModel = optionalLicenseModel;
