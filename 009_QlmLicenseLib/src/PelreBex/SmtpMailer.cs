@@ -4,7 +4,7 @@ using System.Text;
 using System.Net;
 using System.Net.Mail;
 
-namespace PelreBex
+namespace IsUtils
 {
     public class SmtpMailer
     {

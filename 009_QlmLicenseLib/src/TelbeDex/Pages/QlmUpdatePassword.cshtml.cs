@@ -398,7 +398,7 @@ namespace TelbeDex.Pages
                 // The input is looked up as a user name first and as an email only if that fails.
                 // If one account's user name equals another account's email, the user-name match
                 // wins.
-                QlmIdentityUser user = userMgr.FindUserByUserNameAsync(email).Result;
+                QlmIdentityUser user = userMgr.GetUserAsync(email).Result;
                 
                 if (user == null)
                 {
