@@ -191,7 +191,7 @@ public partial class QlmUserRegistration
 
         ProcessRegistration(request);
 
-        QlmCustomerSiteApp.LogEvent("QlmUserRegistration", 130, QlmApp.EventType.Debugging, "InitializeValues", QlmCustomerSiteApp.CallingUser(GetHttpContext()),
+        QlmCustomerSiteApp.LogEvent("QlmUserRegistration", 130, QlmApp.EventType.Verbose, "InitializeValues", QlmCustomerSiteApp.CallingUser(GetHttpContext()),
         string.Format("Successfully parsed arguments:  ProductName:{0}, ProductID: {1}, MajorVersion: {2}, MinorVersion: {3}, ExpDuration: {4}, ExpDate: {5}, NumKeysToCreate: {6}, NumFloatingSeats: {7}, UserData: {8}, AffiliateID: {9}",
             ProductName,
             ProductId,
