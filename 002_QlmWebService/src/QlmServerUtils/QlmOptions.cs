@@ -11,6 +11,7 @@ using QlmServerHelper;
 using IsPluginUtils;
 using QlmServerUtils;
 using IsUtils;
+using PelreBex;
 
 namespace QlmServerUtils
 {    
@@ -23,6 +24,9 @@ namespace QlmServerUtils
 /// ******************************************************************************************************************************
 public partial class QlmOptions : IsUtils.IsOptions
 {
+    static bool IsBlockedComputerID(string computerID, string blockedID) =>
+        System.Text.RegularExpressions.Regex.IsMatch(computerID ?? string.Empty, blockedID);
+
     private const String opp = "QlmOptions";
 
     /// ***************************************************************************************************

@@ -149,7 +149,7 @@ namespace QlmServerUtils
          {
             // An empty or null value means the application setting is used.
             if (string.IsNullOrEmpty(m_strSqlDateValueFormat))
-               return QlmServerUtils.Properties.Settings.Default.sqlDateValueFormat;
+               return QlmWebService.Properties.Settings.Default.sqlDateValueFormat;
 
             return m_strSqlDateValueFormat;
          }
@@ -1796,8 +1796,8 @@ namespace QlmServerUtils
                // If the active keys do not match then try one of the previous ones
                foreach (QlmKeyPair keyPair in product.PreviousEncryptionKeys)
                {
-                  license.PublicKey = keyPair.PublicKey;
-                  license.PrivateKey = keyPair.PrivateKey;
+                  license.PublicKey = keyPair.Puk;
+                  license.PrivateKey = keyPair.Prk;
                   license.GetLicenseDetails(licenseKey, computerID);
                   status = (int)license.GetStatus();
 
@@ -1808,7 +1808,7 @@ namespace QlmServerUtils
                   {
                      // Records which old pair matched, with DateTime.MinValue as its date, so
                      // later work on this product uses the pair that actually validated the key.
-                     product.ActiveKeyPair = new QlmKeyPair(keyPair.PublicKey, keyPair.PrivateKey, DateTime.MinValue);
+                     product.ActiveKeyPair = new QlmKeyPair(keyPair.Puk, keyPair.Prk, DateTime.MinValue);
                      product.InitializeSelectedFeatures(license);
                      return product;
                   }
@@ -1973,7 +1973,7 @@ namespace QlmServerUtils
                      license.Version = Properties.Resources.E100;
                   licenseResults += FormatProp(QlmServerUtilsResources.Res_EngineVersion, license.Version, displayFormat);
 
-                  string strLicenseType = license.LicenseType;
+                  string strLicenseType = license.LicenseType.ToString();
                   if (license.IsEvaluation())
                   {
                      if (license.Duration > 0)
@@ -1995,7 +1995,7 @@ namespace QlmServerUtils
                      }
                   }
 
-                  if (licenseModel != ELicenseModel.ELicenseModel_Individual)
+                  if (licenseModel != ELicenseModel.none)
                      licenseResults += FormatProp(QlmServerUtilsResources.Res_LicenseModel, licenseModel.ToString(), displayFormat);
 
                   bool bFirst = true;
