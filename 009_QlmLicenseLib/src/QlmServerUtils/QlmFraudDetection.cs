@@ -355,7 +355,7 @@ namespace QlmServerUtils
 				// If both activationKey and computerKey are empty: issue an Error 1 (MissingArguments)
 				if (string.IsNullOrEmpty(activationKey) && string.IsNullOrEmpty(computerKey))
 				{
-					serverErrorCode = EServerErrorCode.License_NotProvided;
+					serverErrorCode = EServerErrorCode.License_MissingArgument;
 					m_status = StatusValue.ErrorMissingArguments;
 					m_currentStatusImage = m_warningImage;
 					m_licenseKeyValidationMessage = QlmServerUtilsResources.MissingArguments;
@@ -430,7 +430,7 @@ namespace QlmServerUtils
 
 				if (!FindProduct(activationKey, computerKey, computerId))
 				{
-					serverErrorCode = EServerErrorCode.License_ProductNotFound;
+					serverErrorCode = EServerErrorCode.License_NoProduct;
 					m_currentStatusImage = m_errorImage;
 					m_licenseKeyValidationMessage = string.Format(QlmServerUtilsResources.ProductNotFound);
 					QlmDbUtils.LogEvent(m_qlmContext, QlmClassName, m_loggingLevel, 137, QlmEventType.Error, "FraudDetection.ValidateLicense", m_caller,
@@ -472,7 +472,7 @@ namespace QlmServerUtils
 							m_status = StatusValue.ErrorProductNotFound;
 							m_currentStatusImage = m_errorImage;
 							m_licenseKeyValidationMessage = QlmServerUtilsResources.ProductNotFound;
-							serverErrorCode = EServerErrorCode.License_ProductNotFound;
+							serverErrorCode = EServerErrorCode.License_NoProduct;
 							return false;
 						}
 					}
@@ -1495,7 +1495,7 @@ namespace QlmServerUtils
 		/// </summary>
 		private DataSet GetFilteredDataSet(string tableName, string filter, params (string Name, string Value)[] parameters)
 		{
-			DbCommand cmd = Dal.ZallaTraFactory.CreateCommand(m_connection);
+			DbCommand cmd = ZallaTra.ZallaTraFactory.CreateCommand(m_connection);
 			// Only fixed table names from this class are concatenated here. All caller-supplied
 			// values go through parameters.
 			cmd.CommandText = "SELECT * FROM " + tableName + filter;
@@ -1507,7 +1507,7 @@ namespace QlmServerUtils
 				cmd.Parameters.Add(parameter);
 			}
 			DataSet ds = new DataSet();
-			using (DbDataReader reader = Dal.ZallaTraFactory.ExecuteReader(cmd))
+			using (DbDataReader reader = ZallaTra.ZallaTraFactory.ExecuteReader(cmd))
 			{
 				// The table is loaded under tableName, and callers always read Tables[0].
 				ds.Load(reader, LoadOption.OverwriteChanges, tableName);
@@ -1655,7 +1655,7 @@ namespace QlmServerUtils
 			try
 			{
 				//We need to do this with ADO.NET direct.
-				System.Data.Common.DbCommand cmd = Dal.ZallaTraFactory.CreateCommand(m_connection);
+				System.Data.Common.DbCommand cmd = ZallaTra.ZallaTraFactory.CreateCommand(m_connection);
 
 				string parseQuery = IsOleDbConnection()
 					? "SELECT * FROM LicenseKeys where ActivationKey = ?"
@@ -1666,7 +1666,7 @@ namespace QlmServerUtils
 				parameter.ParameterName = "@ActivationKey";
 				parameter.Value = activationKey;
 				cmd.Parameters.Add(parameter);
-				System.Data.Common.DbDataReader reader = Dal.ZallaTraFactory.ExecuteReader(cmd);
+				System.Data.Common.DbDataReader reader = ZallaTra.ZallaTraFactory.ExecuteReader(cmd);
 				if (reader.Read())
 				{
 					try
