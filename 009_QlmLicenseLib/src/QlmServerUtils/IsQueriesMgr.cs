@@ -8,7 +8,7 @@ using System.IO;
 using System.Xml;
 using IsUtils;
 using CalneLio;
-using QlmDbUtils;
+using static QlmServerUtils.QlmDbUtils;
 using CalneLio.QueriesDsTableAdapters;
 
 namespace QlmServerUtils

@@ -1,0 +1,34 @@
+using System;
+using QlmServerHelper;
+using QlmServerUtils;
+using Xunit;
+using ZallaTra;
+
+namespace Qlm.Tests.Server
+{
+    [Collection("ZallaTraEngine")]
+    public class QueriesMgrTests
+    {
+        // The saved queries that the management tools and the agent's scheduled tasks run: IsQueriesMgr loads them from
+        // the Queries table on MariaDB, and formats a condition in the syntax of the database engine it is set to.
+        [Fact]
+        public void SavedQueryIsLoadedAndConditionsFormattedForMySql()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ZallaTraFactory.Initialize("odbc");
+            string name = "Revoked keys " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO Queries (queryName, tableName, sqlStatement, tooltip, favorite, `separator`, image, visibleToUserGroups, localizedCaptions) " +
+                "VALUES (@n, 'LicenseKeys', 'Revoked = 1', 'Lists revoked keys', 1, 0, '', '', '')", ("@n", name));
+
+            var mgr = new IsQueriesMgr(new QlmContext(ServerDb.OdbcConnectionString));
+            Assert.True(mgr.LoadQueriesFromDb(out string error), error);
+            IsQuery query = mgr.GetQuery(name);
+            Assert.NotNull(query);
+            Assert.Equal("Revoked = 1", query.Sql);
+
+            mgr.InitializeSqlSettings("MySql");
+            Assert.Equal(" Revoked = 1", mgr.FormatSql("System.Boolean", "Revoked", "=", "true"));
+            Assert.Equal(" Email like '%o''brien%'", mgr.FormatSql("System.String", "Email", "like", "o'brien"));
+        }
+    }
+}
