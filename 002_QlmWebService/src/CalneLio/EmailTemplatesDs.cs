@@ -35,7 +35,7 @@ namespace CalneLio.EmailTemplatesDsTableAdapters
     {
         public EmailTemplatesTableAdapter() : base("EmailTemplates", "TemplateName", false) { }
         public virtual EmailTemplatesDs.EmailTemplatesDataTable GetData() => GetWith<EmailTemplatesDs.EmailTemplatesDataTable>("");
-        public virtual int AddEmailTemplate(string TemplateName, string EmailSubject, string EmailBody, System.DateTime ModifiedDate) => InsertValues("TemplateName,EmailSubject,EmailBody,ModifiedDate", TemplateName, EmailSubject, EmailBody, ModifiedDate);
+        public virtual int AddEmailTemplate(string TemplateName, string EmailSubject, string EmailBody, System.DateTime? ModifiedDate) => InsertValues("TemplateName,EmailSubject,EmailBody,ModifiedDate", TemplateName, EmailSubject, EmailBody, ModifiedDate);
         public virtual int DeleteAll() => Execute("DELETE FROM EmailTemplates");
         public virtual EmailTemplatesDs.EmailTemplatesDataTable GetEmailTemplate(string TemplateName) => GetWith<EmailTemplatesDs.EmailTemplatesDataTable>("WHERE TemplateName = ?", TemplateName);
         public virtual EmailTemplatesDs.EmailTemplatesDataTable GetEmailTemplatesNames() => GetWith<EmailTemplatesDs.EmailTemplatesDataTable>("SELECT TemplateName FROM EmailTemplates ORDER BY TemplateName");

@@ -1527,7 +1527,7 @@ namespace QlmServerUtils
                 string smtpServer = m_propsMgr.GetServerProperty(context, "smtp", "smtpServer", string.Empty);
                 string smtpUser = m_propsMgr.GetServerProperty(context, "smtp", "smtpUser", string.Empty);
 
-                IsUtils.SmtpSender smtpMailer = new IsUtils.SmtpSender(fromDisplayName, from,
+                IsUtils.SmtpMailer smtpMailer = new IsUtils.SmtpMailer(fromDisplayName, from,
                                                     smtpServer,
                                                     m_propsMgr.GetServerProperty(context, "smtp", "smtpPort", 0),
                                                     m_propsMgr.GetServerProperty(context, "smtp", "smtpEnableSSL", false),

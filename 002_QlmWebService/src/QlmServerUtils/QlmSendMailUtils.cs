@@ -173,7 +173,7 @@ namespace QlmServerUtils
                 String smtpUser = _spMgr.GetServerPropertyNow(context, "smtp", "smtpUser", String.Empty);
                 String smtpPassword = _spMgr.GetServerPropertyNow(context, "smtp", "smtpPassword", String.Empty);
 
-                SmtpSender smtp = new SmtpSender(fromDisplayName, from, smtpServer, smtpPort, enableSSL, smtpUser, smtpPassword, true);
+                SmtpMailer smtp = new SmtpMailer(fromDisplayName, from, smtpServer, smtpPort, enableSSL, smtpUser, smtpPassword, true);
 
                 // send the mail
                 string eventComment = String.Format("Sending mail to: {0} from {1} using SMTP server {2}, port {3} with account {4}, SSL enabled: {5}", to, from, smtpServer, smtpPort, smtpUser, enableSSL);
@@ -241,7 +241,7 @@ namespace QlmServerUtils
                 string graphSender = _spMgr.GetServerPropertyNow(context, SoGraphMail.MICROSOFT_GRAPH_API, SoGraphMail.MICROSOFT_GRAPH_API_SENDER_EMAIL, string.Empty);
                 // The stored setting is read as an int and cast, defaulting to base64-embedded
                 // body images; an out-of-range number is cast without a check.
-                ImagesEmbedding imageHandling = (ImagesEmbedding)_spMgr.GetServerPropertyNow(context, SoGraphMail.MICROSOFT_GRAPH_API, SoGraphMail.MICROSOFT_GRAPH_API_IMAGE_HANLDING, (int)ImagesEmbedding.BodyImagesBase64Embedded);
+                ImagesEmbedding imageHandling = (ImagesEmbedding)_spMgr.GetServerPropertyNow(context, SoGraphMail.MICROSOFT_GRAPH_API, SoGraphMail.MICROSOFT_GRAPH_API_IMAGE_HANLDING, (int)ImagesEmbedding.InlineBase64);
 
                 SoGraphMail graphMail = new SoGraphMail(graphClientId, graphTenantId, graphSecret, graphSender, imageHandling);
                 // Invalid settings are thrown into the outer catch, so both event 60 and event 55
@@ -316,7 +316,7 @@ namespace QlmServerUtils
                 string gmailClientId = _spMgr.GetServerPropertyNow(context, SoGmailApi.GMAIL_API, SoGmailApi.GMAIL_API_CLIENT_ID, string.Empty);
                 string gmailSecret = _spMgr.GetServerPropertyNow(context, SoGmailApi.GMAIL_API, SoGmailApi.GMAIL_API_CLIENT_SECRET, string.Empty);
                 string gmailSender = _spMgr.GetServerPropertyNow(context, SoGmailApi.GMAIL_API, SoGmailApi.GMAIL_API_SENDER_EMAIL, string.Empty);
-                ImagesEmbedding imageHandling = (ImagesEmbedding)_spMgr.GetServerPropertyNow(context, SoGmailApi.GMAIL_API, SoGmailApi.GMAIL_API_IMAGE_HANLDING, (int)ImagesEmbedding.BodyImagesBase64Embedded);
+                ImagesEmbedding imageHandling = (ImagesEmbedding)_spMgr.GetServerPropertyNow(context, SoGmailApi.GMAIL_API, SoGmailApi.GMAIL_API_IMAGE_HANLDING, (int)ImagesEmbedding.InlineBase64);
                 // Defaults to the service-account flow when the setting is missing.
                 bool useServiceAccount = _spMgr.GetServerPropertyNow(context, SoGmailApi.GMAIL_API, SoGmailApi.GMAIL_API_USE_SERVICE_ACCOUNT, true);
 
