@@ -1,0 +1,33 @@
+using System;
+using QlmServerHelper;
+using QlmServerUtils;
+using Xunit;
+using ZallaTra;
+
+namespace Qlm.Tests.Server
+{
+    [Collection("ZallaTraEngine")]
+    public class ProductsLoadTests
+    {
+        // The server's product list, which key issuing and validation look products up in: QlmDbUtils loads the
+        // Products table from MariaDB into a QlmProductMgr, and the product is found by its id and version.
+        [Fact]
+        public void ProductsAreLoadedFromTheDatabaseAndFoundByIdAndVersion()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ZallaTraFactory.Initialize("odbc");
+            int id = 100000 + Random.Shared.Next(900000);
+            ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, PuK) VALUES (@id, @name, '2', '1', @guid, 'PUBLIC-KEY')",
+                ("@id", id), ("@name", "Demo " + id), ("@guid", Guid.NewGuid().ToString()));
+
+            var mgr = new QlmProductMgr();
+            Assert.True(QlmDbUtils.LoadProductsFromDB(new QlmContext(ServerDb.OdbcConnectionString), mgr, false, out string error), error);
+
+            QlmProduct product = mgr.FindProduct(id, 2, 1);
+            Assert.NotNull(product);
+            Assert.Equal("Demo " + id, product.Name);
+            Assert.Equal("PUBLIC-KEY", product.PublicKey);
+            Assert.Null(mgr.FindProduct(id, 3, 0));
+        }
+    }
+}
