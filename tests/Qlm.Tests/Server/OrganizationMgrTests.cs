@@ -1,0 +1,34 @@
+using System;
+using QlmServerHelper;
+using QlmServerUtils;
+using Xunit;
+using ZallaTra;
+
+namespace Qlm.Tests.Server
+{
+    [Collection("ZallaTraEngine")]
+    public class OrganizationMgrTests
+    {
+        // Customer organisations: QlmOrganizationMgr adds an organisation to MariaDB under the next id, finds it by
+        // name, and hands back the same id when the name is added again.
+        [Fact]
+        public void OrganizationIsAddedUnderANewIdAndFoundByName()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ZallaTraFactory.Initialize("odbc");
+            var context = new QlmContext(ServerDb.OdbcConnectionString);
+            var mgr = new QlmOrganizationMgr(context);
+            object last = ServerDb.Scalar("SELECT MAX(OrganizationID) FROM CustomerOrganizations");
+            string name = "Org " + Guid.NewGuid().ToString("N").Substring(0, 10);
+
+            int id = mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name, Domains = "example.org" });
+            // The first organisation of an empty table gets 0, each later one the highest id plus one.
+            Assert.Equal(last is DBNull ? 0 : Convert.ToInt64(last) + 1, id);
+
+            QlmOrganization found = mgr.DbFindOrganization(name);
+            Assert.NotNull(found);
+            Assert.Equal(id, found.OrganizationID);
+            Assert.Equal(id, mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name }));
+        }
+    }
+}
