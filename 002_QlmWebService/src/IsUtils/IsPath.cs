@@ -5,7 +5,7 @@ using System.IO;
 
 namespace IsUtils
 {
-    public static class IsPath
+    public static partial class IsPath
     {
         /// <summary>
         /// Copies an existing file to a backup beside it (the file name with the given suffix added, ".bak" style

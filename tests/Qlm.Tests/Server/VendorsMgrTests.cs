@@ -1,0 +1,32 @@
+using System;
+using QlmServerHelper;
+using QlmServerUtils;
+using Xunit;
+using ZallaTra;
+
+namespace Qlm.Tests.Server
+{
+    [Collection("ZallaTraEngine")]
+    public class VendorsMgrTests
+    {
+        // Vendors (resellers issuing keys under limits): QlmVendorsMgr adds a vendor to MariaDB and finds it by its id
+        // with its key limits.
+        [Fact]
+        public void VendorIsAddedAndFoundByIdWithItsLimits()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ZallaTraFactory.Initialize("odbc");
+            var context = new QlmContext(ServerDb.OdbcConnectionString);
+            var mgr = new QlmVendorsMgr(context);
+            string vendorID = "v" + Guid.NewGuid().ToString("N").Substring(0, 10);
+
+            mgr.DbAddVendor(new QlmVendor(context, vendorID, "Reseller " + vendorID, 2, 3, 50, 0));
+
+            QlmVendor found = mgr.DbFindVendor(vendorID.ToUpperInvariant());
+            Assert.NotNull(found);
+            Assert.Equal("Reseller " + vendorID, found.VendorName);
+            Assert.Equal(50, found.MaxTotalKeys);
+            Assert.Null(mgr.DbFindVendor("no-such-vendor"));
+        }
+    }
+}
