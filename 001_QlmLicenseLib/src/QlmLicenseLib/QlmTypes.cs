@@ -118,7 +118,8 @@ namespace QlmLicenseLib
     public enum EWebAuthentication
     {
         EForms,
-        EWindows
+        EWindows,
+        EAnonymous
     }
 
     public enum EAuthProvider
