@@ -398,7 +398,7 @@ namespace TelbeDex.Pages
                 // The input is looked up as a user name first and as an email only if that fails.
                 // If one account's user name equals another account's email, the user-name match
                 // wins.
-                QlmIdentityUser user = userMgr.FindUserByUserNameAsync(email).Result;
+                QlmIdentityUser user = userMgr.GetUserAsync(email).Result;
                 
                 if (user == null)
                 {
@@ -623,7 +623,7 @@ namespace TelbeDex.Pages
                     };
 
                     FormUrlEncodedContent content = new FormUrlEncodedContent(values);
-                    HttpResponseMessage httpResponse = client.PostAsync("https://www.google.com/recaptcha/api/siteverify", content).Result;
+                    HttpResponseMessage httpResponse = client.PostAsync(QlmWebService.Properties.Settings.Default.recaptchaVerifyUrl, content).Result;
                     string responseString = httpResponse.Content.ReadAsStringAsync().Result;
 
                     // The verification reply is matched as text, not parsed as JSON. Only the two
