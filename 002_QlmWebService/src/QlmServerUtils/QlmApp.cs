@@ -1559,7 +1559,9 @@ public class QlmApp : IsApp
         Error = 1,
         Warning = 2,
         Information = 4,
-        Verbose = 8
+        Verbose = 8,
+        // Counts that the portal API logs (the number of records a request returned); a flag of its own.
+        etCounter = 16
     }
     #endregion
 
