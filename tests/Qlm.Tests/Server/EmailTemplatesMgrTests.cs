@@ -1,0 +1,31 @@
+using System;
+using QlmServerHelper;
+using QlmServerUtils;
+using Xunit;
+using ZallaTra;
+
+namespace Qlm.Tests.Server
+{
+    [Collection("ZallaTraEngine")]
+    public class EmailTemplatesMgrTests
+    {
+        // The e-mail templates that the server mails licences and notices with: QlmEmailTemplatesMgr loads a template
+        // stored in MariaDB by its name (the .html one first, as HTML) with its subject.
+        [Fact]
+        public void TemplateIsLoadedFromTheDatabaseByName()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ZallaTraFactory.Initialize("odbc");
+            string name = "Welcome" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@n, 'Your licence', '<p>Dear %%CustomerName%%</p>')",
+                ("@n", name + ".html"));
+            var mgr = new QlmEmailTemplatesMgr(new QlmContext(ServerDb.OdbcConnectionString), "ek", "yyyy-MM-dd");
+
+            string body = mgr.LoadTemplate("tester", name, out bool html, out string subject);
+
+            Assert.Equal("<p>Dear %%CustomerName%%</p>", body);
+            Assert.True(html);
+            Assert.Equal("Your licence", subject);
+        }
+    }
+}
