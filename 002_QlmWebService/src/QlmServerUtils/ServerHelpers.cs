@@ -27,6 +27,40 @@ public static class ExceptionMessageExtensions
 
     /// <summary>The exception with its type, messages and stack trace.</summary>
     public static string ToDetailedString(this Exception ex) => ExceptionFormatter.GetExceptionText(ex);
+
+    /// <summary>The messages of the exception, as the REST responses show them to the caller.</summary>
+    public static string ToUserString(this Exception ex) => Utils.GetAllMessages(ex);
+}
+
+/// <summary>Field reads of the REST service's data readers (QlmLicenseServiceRest.32.cs): the field as text, "" for DBNull.</summary>
+public static class ReaderUtils
+{
+    public static string GetString(System.Data.Common.DbDataReader reader, string fieldName)
+    {
+        object value = reader[fieldName];
+        return value == null || value == DBNull.Value ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture);
+    }
+}
+
+/// <summary>Column reads of typed rows (QlmLicenseServiceRest.32.cs): the column's value, DBNull as stored.</summary>
+public static class DataRowUtils
+{
+    public static object GetValue(System.Data.DataRow row, string fieldName) => row[fieldName];
+}
+
+/// <summary>Conversions of the text values the REST service reads from readers and request tables.</summary>
+public static class MiscUtils
+{
+    public static int ToInt32(string value) => int.Parse(value.Trim(), CultureInfo.InvariantCulture);
+
+    /// <summary>"true"/"false" in any case, or a number (non-zero is true), as bit columns read as text give them.</summary>
+    public static bool ToBoolean(string value)
+    {
+        value = value.Trim();
+        if (bool.TryParse(value, out bool b))
+            return b;
+        return int.Parse(value, CultureInfo.InvariantCulture) != 0;
+    }
 }
 
 public static class StringHelpers
@@ -119,6 +153,10 @@ public static class StringUtils
     public static bool IsNullOrWhiteSpace(string value) => string.IsNullOrWhiteSpace(value);
 
     public static string Trim(string value) => value == null ? string.Empty : value.Trim();
+
+    /// <summary>A date read as text, taken as UTC when it names no zone.</summary>
+    public static DateTime ToUtcDateTime(string value) =>
+        DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
 
     /// <summary>Ordinal comparison that treats null as "".</summary>
     public static new bool Equals(string a, string b) => string.Equals(a ?? string.Empty, b ?? string.Empty, StringComparison.Ordinal);

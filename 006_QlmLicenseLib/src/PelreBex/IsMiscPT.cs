@@ -9,7 +9,7 @@ namespace IsUtils;
 /// Static helpers for installer setup: config file edits, connection string masking, gzip text, IP
 /// allow lists, recipient parsing and key generation.
 /// </summary>
-public class IsMiscPT
+public partial class IsMiscPT
 {
 	private const int OsAnyServer = 29;
 
