@@ -11,6 +11,13 @@ internal static class InstanceHolder025
     public static Encoding thc() => Encoding.UTF8;
 }
 
+/// <summary>The encoding LicenseKeyCache builds the server's licence key in (its neighbours' SetResourceEncoding calls
+/// pass Encoding.Unicode).</summary>
+internal static class InstanceHolder114
+{
+    public static Encoding tnz() => Encoding.Unicode;
+}
+
 internal static class InstanceHolder104
 {
     public static XmlAttributeCollection tnf(XmlNode node) => node.Attributes;

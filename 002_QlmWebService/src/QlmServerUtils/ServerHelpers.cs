@@ -32,6 +32,13 @@ public static class ExceptionMessageExtensions
     public static string ToUserString(this Exception ex) => Utils.GetAllMessages(ex);
 }
 
+/// <summary>The stored key texts of a product row (QlmLicenseServiceRest.28.cs GetEK): the text without the padding the
+/// column may keep, as QlmDbUtils reads the same Products columns (Key, PuK, Previous_EncryptionKeys).</summary>
+public static class KeyNormalizer
+{
+    public static string GotDecryptedInput(string value) => value == null ? null : value.Trim();
+}
+
 /// <summary>Field reads of the REST service's data readers (QlmLicenseServiceRest.32.cs): the field as text, "" for DBNull.</summary>
 public static class ReaderUtils
 {
@@ -193,6 +200,12 @@ public static class StringFormatter
 
 namespace IsUtils
 {
+    /// <summary>The exception as the server's logs show it (QlmLicenseServiceRest.28.cs): its messages.</summary>
+    public static class IsOthers
+    {
+        public static string DisplayException(Exception ex) => Utils.GetAllMessages(ex);
+    }
+
     public static class IsString
     {
         public static bool IsNotSet(string value) => string.IsNullOrEmpty(value);
