@@ -31,7 +31,7 @@ namespace CalneLio.EventLogDsTableAdapters
     public partial class EventLogTableAdapter : QlmTableAdapter
     {
         public EventLogTableAdapter() : base("EventLog", "ID") { }
-        public virtual int AddEvent(string Source, int EventID, int Type, System.DateTime LoggedDate, string Category, string User, string Details) => InsertValues("Source,EventID,Type,LoggedDate,Category,User,Details", Source, EventID, Type, LoggedDate, Category, User, Details);
+        public virtual int AddEvent(string Source, int? EventID, short? Type, System.DateTime? LoggedDate, string Category, string User, string Details) => InsertValues("Source,EventID,Type,LoggedDate,Category,User,Details", Source, EventID, Type, LoggedDate, Category, User, Details);
         public virtual int DeleteAllEvents() => Execute("DELETE FROM EventLog");
     }
 }

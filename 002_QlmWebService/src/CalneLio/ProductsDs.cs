@@ -81,6 +81,8 @@ namespace CalneLio.ProductsDsTableAdapters
         public virtual ProductsDs.ProductsDataTable GetAllProducts() => Get("ORDER BY ProductName");
         public virtual ProductsDs.ProductsDataTable GetAllVersionsOfAProduct(int ID) => Get("WHERE ID = ?", ID);
         public virtual ProductsDs.ProductsDataTable GetProductByVendorProductID(string VendorProductID) => Get("WHERE VendorProductID = ?", VendorProductID);
+        public virtual ProductsDs.ProductsDataTable GetProductForCustomerSite_Sql() => Get("SELECT ID, ProductName, Major AS MajorVersion, Minor AS MinorVersion, '' AS `All Products` FROM Products WHERE IncludeOnCustomerSite = ? ORDER BY ProductName", true);
+        public virtual ProductsDs.ProductsDataTable GetProductForCustomerSite_MsAccess() => GetProductForCustomerSite_Sql();
         public virtual ProductsDs.ProductsDataTable GetProductInfo(int ID, int Major, int Minor) => Get("WHERE ID = ? AND Major = ? AND Minor = ?", ID, Major, Minor);
         public virtual ProductsDs.ProductsDataTable GetProductInfo2(int ID, int Major, int Minor) => GetProductInfo(ID, Major, Minor);
         public virtual int InsertProduct(int ID, string ProductName, string Major, string Minor, string Description, string Author, string Category, string SKU, string ReleaseCode, string WebSiteUrl, System.DateTime? ReleaseDate, string License, string Requirements, string Platform, string Language, string Price, string Price2, string Price3, string ProductUrl, System.DateTime? ModifiedDate, string UniqueID) =>

@@ -718,8 +718,8 @@ namespace QLMPortal.API.Helpers
                 {
                     if (emailMatchesGeneric == false)   // generic providers like gmail or yahoo not checked with this setting on
                     {
-                        sbFind.Append(qryLicenseInfo.FormatSql(" LEFT OUTER JOIN customerinfo ON LicenseInfo.email = customerinfo.email"));
-                        sbFind.Append(qryLicenseInfo.FormatSql(" WHERE {0} {1} '{2}'", "customerinfo.email", "LIKE", whereClause));
+                        sbFind.Append(String.Format(" LEFT OUTER JOIN customerinfo ON LicenseInfo.email = customerinfo.email"));
+                        sbFind.Append(String.Format(" WHERE {0} {1} '{2}'", "customerinfo.email", "LIKE", whereClause));
                         filterWhereClause = true;
                     }
                 }
@@ -731,9 +731,9 @@ namespace QLMPortal.API.Helpers
                         try
                         {
                             if (filterWhereClause)
-                                sbFind.Append(qryLicenseInfo.FormatSql(" OR {0} {1} '{2}'", "customerinfo.email", "LIKE", whereClause));
+                                sbFind.Append(String.Format(" OR {0} {1} '{2}'", "customerinfo.email", "LIKE", whereClause));
                             else
-                                sbFind.Append(qryLicenseInfo.FormatSql(" LEFT OUTER JOIN customerinfo ON LicenseInfo.email = customerinfo.email"));
+                                sbFind.Append(String.Format(" LEFT OUTER JOIN customerinfo ON LicenseInfo.email = customerinfo.email"));
                             sbFind.Append(String.Format(" OR {0} LIKE '%{1}'", "customerinfo.email", whereClause));
                             filterWhereClause = true;
                         }
@@ -746,16 +746,16 @@ namespace QLMPortal.API.Helpers
                 else
                     sbFind.Append(" WHERE "); // open up a WHERE clause
 
-                sbFind.Append(qryLicenseInfo.FormatSql(" licenseinfo.notes <> '{0}'", Settings.whereClauseNotesField));
+                sbFind.Append(String.Format(" licenseinfo.notes <> '{0}'", Settings.whereClauseNotesField));
 
                 if (QlmCustomerSiteApp.GetServerProperty("customerSite", "preventMultipleRegistrationsPerProduct", Settings.preventMultipleRegistrationsPerProduct))
-                    if (ProductId != -1) sbFind.Append(qryLicenseInfo.FormatSql(" AND {0} {1} {2}", "licenseinfo.productid", "=", ProductId.ToString()));
+                    if (ProductId != -1) sbFind.Append(String.Format(" AND {0} {1} {2}", "licenseinfo.productid", "=", ProductId.ToString()));
 
                 if (QlmCustomerSiteApp.GetServerProperty("customerSite", "preventMultipleRegistrationsPerMajorVersion", Settings.preventMultipleRegistrationsPerMajorVersion))
-                    if (MajorVersion != -1) sbFind.Append(qryLicenseInfo.FormatSql(" AND {0} {1} {2}", "licenseinfo.majorversion", "=", MajorVersion.ToString()));
+                    if (MajorVersion != -1) sbFind.Append(String.Format(" AND {0} {1} {2}", "licenseinfo.majorversion", "=", MajorVersion.ToString()));
 
                 if (QlmCustomerSiteApp.GetServerProperty("customerSite", "preventMultipleRegistrationsPerMinorVersion", Settings.preventMultipleRegistrationsPerMinorVersion))
-                    if (MinorVersion != -1) sbFind.Append(qryLicenseInfo.FormatSql(" AND {0} {1} {2}", "licenseinfo.minorversion", "=", MinorVersion.ToString()));
+                    if (MinorVersion != -1) sbFind.Append(String.Format(" AND {0} {1} {2}", "licenseinfo.minorversion", "=", MinorVersion.ToString()));
 
                 string results = string.Empty;
                 string customSignature = string.Empty;
