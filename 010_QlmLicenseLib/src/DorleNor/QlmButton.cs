@@ -12,7 +12,7 @@ namespace DorleNor
 	/// values for the screens that set them and are not read while painting.
 	/// </summary>
 	[ToolboxItem(false)]
-	public class QlmButton : Button, ISupportInitialize, IDisposable
+	public partial class QlmButton : Button, ISupportInitialize, IDisposable
 	{
 		/// <summary>
 		/// Preset corner sizes for BorderRadius. The radius is used as the corner arc's width and

@@ -131,8 +131,8 @@ namespace CyreRen
 				// Settings are written before logging so the log shows the values actually used
 				// for this run.
 				this.resultTextBox.Text = this.resultTextBox.Text + string.Format(StringTable.Resolve(36337), this.license.DefaultWebServiceUrl);
-				this.resultTextBox.Text = this.resultTextBox.Text + string.Format(StringTable.Resolve(37317), this.license.UseProxy);
-				if (this.license.Ping(string.Empty, ref response, ref serverDate))
+				this.resultTextBox.Text = this.resultTextBox.Text + string.Format(StringTable.Resolve(37317), this.license.UseProxyServer);
+				if (this.license.Ping(string.Empty, out response, out serverDate))
 				{
 					this.resultTextBox.Text = this.resultTextBox.Text + string.Format(StringTable.Resolve(36886), step, response);
 					// The step counter numbers each logged line; it only advances after a line is
@@ -214,14 +214,14 @@ namespace CyreRen
 				this.license.ProxyUser = qlmProxySettingsFrm.ProxyUser;
 				this.license.ProxyDomain = qlmProxySettingsFrm.ProxyDomain;
 				this.license.ProxyPassword = new NetworkCredential(string.Empty, qlmProxySettingsFrm.ProxyPwd).Password;
-				this.license.UseProxy = true;
+				this.license.UseProxyServer = true;
 			}
 			else
 			{
 				this.license.ProxyUser = string.Empty;
 				this.license.ProxyDomain = string.Empty;
 				this.license.ProxyPassword = string.Empty;
-				this.license.UseProxy = false;
+				this.license.UseProxyServer = false;
 			}
 			// A proxy host turns the proxy on even when the enabled box was cleared, so host and
 			// port apply in both branches.
@@ -229,7 +229,7 @@ namespace CyreRen
 			{
 				this.license.ProxyHost = this.proxyHost;
 				this.license.ProxyPort = this.proxyPort;
-				this.license.UseProxy = true;
+				this.license.UseProxyServer = true;
 			}
 		}
 

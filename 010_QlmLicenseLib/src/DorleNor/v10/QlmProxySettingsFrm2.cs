@@ -60,7 +60,7 @@ namespace DorleNor.v10
             btnCancel.Text = Properties.Resources.Cancel;
             // This hands the title, button and content panels to the base popup form. The labels
             // are assigned first so that they are already in place for it.
-            initializePopupForm(pnlTitle, null, pnlButtons, ContentPanel, lblTitle);
+            InitControls(pnlTitle, null, pnlButtons, ContentPanel, lblTitle);
         }
 
         //******************** événements du formulaire ********************
@@ -355,8 +355,8 @@ namespace DorleNor.v10
             set
             {
                 // Both buttons get the same radius, so they always stay identical in shape.
-                btnCancel.setBorderRadius(value, 20); 
-                btnOK.setBorderRadius(value, 20);
+                SetButtonBorderRadius(btnCancel, value, 20);
+                SetButtonBorderRadius(btnOK, value, 20);
                
             }
         }

@@ -1,0 +1,28 @@
+// Written for the build: the QlmButton settings the dialogs of DorleNor.v10 set (their designers) and that the
+// built copy (010 QlmButton.cs) lacks; like its other settings they only store the values.
+using System.Drawing;
+
+namespace DorleNor
+{
+    public partial class QlmButton
+    {
+        public Color ActiveBackColor { get; set; }
+        public Color GlowColor { get; set; }
+        public Color NormalBackColor { get; set; }
+        public Color OnHoverBackColor { get; set; }
+        public Color OnHoverForeColor { get; set; }
+        public Color TextColor { get; set; }
+        public Image ButtonImage { get; set; }
+        public Image HoverImage { get; set; }
+        public Image IconDisabled { get; set; }
+        public Image IconHover { get; set; }
+        public Image IconNormal { get; set; }
+        public int IconPadding { get; set; }
+        public int IconSize { get; set; }
+        public double IdleOpacity { get; set; }
+        public bool IdleShadow { get; set; }
+        public double IdleTransparency { get; set; }
+        public bool IsToggle { get; set; }
+        public bool ShowFocus { get; set; }
+    }
+}
