@@ -5,10 +5,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
+using QlmLicenseLib;
 using QlmServerHelper;
 using QlmServerHelper.Data;
 
@@ -27,6 +29,26 @@ namespace QlmServerUtils
             this.licenseCount = licenseCount;
             this.loggingLevel = loggingLevel;
             IdentityManager = identityManager;
+        }
+
+        /// <summary>
+        /// The form the REST service calls (QlmLicenseServiceRest.22.cs): the Identity users are those of the request's
+        /// own services.
+        /// </summary>
+        public QlmUserAccountsMgr(QlmContext qlmContext, int licenseCount, int loggingLevel)
+            : this(qlmContext, licenseCount, loggingLevel, FromRequest(qlmContext))
+        {
+        }
+
+        private static QlmIdentityUserManager FromRequest(QlmContext qlmContext)
+        {
+            IServiceProvider services = qlmContext?.HttpContext?.RequestServices;
+            if (services == null)
+                return null;
+            return new QlmIdentityUserManager(
+                (UserManager<QlmIdentityUser>)services.GetService(typeof(UserManager<QlmIdentityUser>)),
+                (SignInManager<QlmIdentityUser>)services.GetService(typeof(SignInManager<QlmIdentityUser>)),
+                services);
         }
 
         public QlmIdentityUserManager IdentityManager { get; }
@@ -63,6 +85,58 @@ namespace QlmServerUtils
             }
             SaveProfile(user.Id, ua);
             return MembershipCreateStatus.Success;
+        }
+
+        /// <summary>
+        /// Creates the customer's own account (user name: the customer's login name, else the e-mail) with a new
+        /// password, handed back in <paramref name="password"/> for the caller to pass on.
+        /// </summary>
+        public MembershipCreateStatus AddAspUserAccount(IQlmCustomerInfo ci, out string password, ref string message)
+        {
+            password = NewPassword();
+            var ua = new QlmUserAccount
+            {
+                UserName = string.IsNullOrEmpty(ci.LoginName) ? ci.Email : ci.LoginName,
+                Password = password,
+                Email = ci.Email,
+                Mobile = ci.Mobile,
+                AffiliateID = ci.CreatedByAffiliate,
+                UserType = QlmUserAccount.EUserType.Customer,
+            };
+            return AddAspUserAccount(ua, ref message);
+        }
+
+        /// <summary>A password with each kind of character the Identity password rules ask for.</summary>
+        private static string NewPassword()
+        {
+            const string upper = "ABCDEFGHJKLMNPQRSTUVWXYZ", lower = "abcdefghijkmnopqrstuvwxyz", digits = "23456789", symbols = "!#$%*+-=?@";
+            string all = upper + lower + digits + symbols;
+            var chars = new char[16];
+            chars[0] = upper[RandomNumberGenerator.GetInt32(upper.Length)];
+            chars[1] = lower[RandomNumberGenerator.GetInt32(lower.Length)];
+            chars[2] = digits[RandomNumberGenerator.GetInt32(digits.Length)];
+            chars[3] = symbols[RandomNumberGenerator.GetInt32(symbols.Length)];
+            for (int i = 4; i < chars.Length; i++)
+                chars[i] = all[RandomNumberGenerator.GetInt32(all.Length)];
+            return new string(chars.OrderBy(_ => RandomNumberGenerator.GetInt32(int.MaxValue)).ToArray());
+        }
+
+        /// <summary>
+        /// Changes a user's password when the previous one (ua.PreviousPassword) matches (the customer site's password
+        /// update).
+        /// </summary>
+        public bool ChangeAspUserPassword(QlmUserAccount ua, ref string message)
+        {
+            var user = Users.FindByNameAsync(ua.UserName).GetAwaiter().GetResult();
+            if (user == null)
+            {
+                message = "The user " + ua.UserName + " does not exist.";
+                return false;
+            }
+            IdentityResult r = Users.ChangePasswordAsync(user, ua.PreviousPassword ?? string.Empty, ua.Password).GetAwaiter().GetResult();
+            if (!r.Succeeded)
+                message = Errors(r);
+            return r.Succeeded;
         }
 
         public bool UpdateAspUserAccount(QlmUserAccount ua, ref string message)

@@ -159,6 +159,125 @@ CREATE TABLE IF NOT EXISTS `AnalyticsInstallsHistory` (
   KEY `IX_AnalyticsInstallsHistory_Email` (`Email`)
 ) DEFAULT CHARSET=utf8mb4;
 
+-- The server's user accounts (QlmUserAccountsMgr, QlmIdentityUserManager): the ASP.NET Core Identity store of
+-- QlmIdentityDbContext as EF Core lays it out, with QlmIdentityUser's own columns and the QlmProfile table. The
+-- portal API's schema (004) creates the same Identity tables without the three QlmIdentityUser columns: added here
+-- when its table came first.
+CREATE TABLE IF NOT EXISTS `AspNetRoles` (
+  `Id` VARCHAR(255) NOT NULL,
+  `Name` VARCHAR(256),
+  `NormalizedName` VARCHAR(256),
+  `ConcurrencyStamp` LONGTEXT,
+  PRIMARY KEY (`Id`),
+  UNIQUE KEY `RoleNameIndex` (`NormalizedName`)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `AspNetUsers` (
+  `Id` VARCHAR(255) NOT NULL,
+  `SecurityQuestion` LONGTEXT,
+  `SecurityAnswer` LONGTEXT,
+  `AffiliateID` LONGTEXT,
+  `UserName` VARCHAR(256),
+  `NormalizedUserName` VARCHAR(256),
+  `Email` VARCHAR(256),
+  `NormalizedEmail` VARCHAR(256),
+  `EmailConfirmed` TINYINT(1) NOT NULL,
+  `PasswordHash` LONGTEXT,
+  `SecurityStamp` LONGTEXT,
+  `ConcurrencyStamp` LONGTEXT,
+  `PhoneNumber` LONGTEXT,
+  `PhoneNumberConfirmed` TINYINT(1) NOT NULL,
+  `TwoFactorEnabled` TINYINT(1) NOT NULL,
+  `LockoutEnd` DATETIME(6),
+  `LockoutEnabled` TINYINT(1) NOT NULL,
+  `AccessFailedCount` INT NOT NULL,
+  PRIMARY KEY (`Id`),
+  UNIQUE KEY `UserNameIndex` (`NormalizedUserName`),
+  KEY `EmailIndex` (`NormalizedEmail`)
+) DEFAULT CHARSET=utf8mb4;
+
+ALTER TABLE `AspNetUsers` ADD COLUMN IF NOT EXISTS `SecurityQuestion` LONGTEXT,
+  ADD COLUMN IF NOT EXISTS `SecurityAnswer` LONGTEXT, ADD COLUMN IF NOT EXISTS `AffiliateID` LONGTEXT;
+
+CREATE TABLE IF NOT EXISTS `AspNetRoleClaims` (
+  `Id` INT NOT NULL AUTO_INCREMENT,
+  `RoleId` VARCHAR(255) NOT NULL,
+  `ClaimType` LONGTEXT,
+  `ClaimValue` LONGTEXT,
+  PRIMARY KEY (`Id`),
+  KEY `IX_AspNetRoleClaims_RoleId` (`RoleId`),
+  FOREIGN KEY (`RoleId`) REFERENCES `AspNetRoles` (`Id`) ON DELETE CASCADE
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `AspNetUserClaims` (
+  `Id` INT NOT NULL AUTO_INCREMENT,
+  `UserId` VARCHAR(255) NOT NULL,
+  `ClaimType` LONGTEXT,
+  `ClaimValue` LONGTEXT,
+  PRIMARY KEY (`Id`),
+  KEY `IX_AspNetUserClaims_UserId` (`UserId`),
+  FOREIGN KEY (`UserId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `AspNetUserLogins` (
+  `LoginProvider` VARCHAR(255) NOT NULL,
+  `ProviderKey` VARCHAR(255) NOT NULL,
+  `ProviderDisplayName` LONGTEXT,
+  `UserId` VARCHAR(255) NOT NULL,
+  PRIMARY KEY (`LoginProvider`, `ProviderKey`),
+  KEY `IX_AspNetUserLogins_UserId` (`UserId`),
+  FOREIGN KEY (`UserId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `AspNetUserRoles` (
+  `UserId` VARCHAR(255) NOT NULL,
+  `RoleId` VARCHAR(255) NOT NULL,
+  PRIMARY KEY (`UserId`, `RoleId`),
+  KEY `IX_AspNetUserRoles_RoleId` (`RoleId`),
+  FOREIGN KEY (`RoleId`) REFERENCES `AspNetRoles` (`Id`) ON DELETE CASCADE,
+  FOREIGN KEY (`UserId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `AspNetUserTokens` (
+  `UserId` VARCHAR(255) NOT NULL,
+  `LoginProvider` VARCHAR(255) NOT NULL,
+  `Name` VARCHAR(255) NOT NULL,
+  `Value` LONGTEXT,
+  PRIMARY KEY (`UserId`, `LoginProvider`, `Name`),
+  FOREIGN KEY (`UserId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS `AspNet_QlmProfile` (
+  `Id` INT NOT NULL AUTO_INCREMENT,
+  `UserId` VARCHAR(255) NOT NULL,
+  `VendorID` LONGTEXT,
+  `UserType` INT,
+  `Mobile` LONGTEXT,
+  `ClientLayoutLicenses` LONGTEXT,
+  `ClientLayoutCustomers` LONGTEXT,
+  `ClientLayoutSplitter` LONGTEXT,
+  `ClientFilterLicenses` LONGTEXT,
+  `ClientFilterCustomers` LONGTEXT,
+  `Theme` LONGTEXT,
+  `PreferredLanguage` LONGTEXT,
+  `DefaultCreateLicenseKeyProperties` LONGTEXT,
+  `DefaultSearch` LONGTEXT,
+  `Language` LONGTEXT,
+  `ClientLayoutLicenseDetails` LONGTEXT,
+  `ClientLayoutOrganizations` LONGTEXT,
+  `LayoutAnalyticsGrid` LONGTEXT,
+  `ClientLayoutMailEditor` LONGTEXT,
+  `ClientLayoutEditProductProperties` LONGTEXT,
+  `ClientLayoutCreateProductProperties` LONGTEXT,
+  `LayoutSettings` LONGTEXT,
+  `PageSize` INT,
+  `LastModified` DATETIME(6),
+  `SessionToken` LONGTEXT,
+  PRIMARY KEY (`Id`),
+  UNIQUE KEY `IX_AspNet_QlmProfile_UserId` (`UserId`),
+  FOREIGN KEY (`UserId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE
+) DEFAULT CHARSET=utf8mb4;
+
 CREATE TABLE IF NOT EXISTS `AuditTrail` (
   `ID` INT NOT NULL AUTO_INCREMENT,
   `EventID` INT,

@@ -8,7 +8,7 @@ using CalneLio.AffiliateKeysDsTableAdapters;
 using CalneLio.AffiliatesDsTableAdapters;
 
 using QlmServerHelper;
-using QlmApp;
+using static QlmServerUtils.QlmApp;
 
 namespace QlmServerUtils
 {

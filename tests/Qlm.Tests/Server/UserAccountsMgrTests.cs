@@ -1,0 +1,67 @@
+using System;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using QlmServerHelper;
+using QlmServerUtils;
+using Xunit;
+
+namespace Qlm.Tests.Server
+{
+    [Collection("ZallaTraEngine")]
+    public class UserAccountsMgrTests
+    {
+        // The server's identity services (Program.cs: QlmIdentityUser over QlmIdentityDbContext on MariaDB), handed to the
+        // managers as WebServiceController does.
+        private static WebApplicationFactory<Program> Server() =>
+            new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+
+        private static QlmUserAccountsMgr Manager(IServiceProvider services) =>
+            new QlmUserAccountsMgr(new QlmContext(ServerDb.OdbcConnectionString), -1, 3,
+                new QlmIdentityUserManager(services.GetRequiredService<UserManager<QlmIdentityUser>>(),
+                    services.GetRequiredService<SignInManager<QlmIdentityUser>>(), services));
+
+        // User accounts (AddUser/UpdateUser of the admin tools, the server's AddAspUserAccount): an account is created
+        // in MariaDB's identity store with its vendor profile, read back, and a second account of the same name refused.
+        [Fact]
+        public void UserAccountIsCreatedAndReadBack()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            using var factory = Server();
+            using var scope = factory.Services.CreateScope();
+            QlmUserAccountsMgr mgr = Manager(scope.ServiceProvider);
+            string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            var ua = new QlmUserAccount { UserName = name, Password = "Pw-" + name + "!9", Email = name + "@example.test", VendorID = "V7", UserType = QlmUserAccount.EUserType.Reseller };
+            string message = string.Empty;
+
+            Assert.Equal(MembershipCreateStatus.Success, mgr.AddAspUserAccount(ua, ref message));
+
+            Assert.Equal(name + "@example.test", ServerDb.Scalar("SELECT Email FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
+            Assert.Equal("V7", mgr.GetVendorID(name));
+            Assert.Equal(MembershipCreateStatus.DuplicateUserName, mgr.AddAspUserAccount(ua, ref message));
+        }
+
+        // The customer site's password update: the new password is taken only when the previous one matches.
+        [Fact]
+        public void PasswordChangeNeedsThePreviousPassword()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            using var factory = Server();
+            using var scope = factory.Services.CreateScope();
+            QlmUserAccountsMgr mgr = Manager(scope.ServiceProvider);
+            string name = "p" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            string message = string.Empty;
+            mgr.AddAspUserAccount(new QlmUserAccount { UserName = name, Password = "Old-pass-1!", Email = name + "@example.test" }, ref message);
+
+            Assert.False(mgr.ChangeAspUserPassword(new QlmUserAccount { UserName = name, PreviousPassword = "wrong", Password = "New-pass-2!" }, ref message));
+            Assert.True(mgr.ChangeAspUserPassword(new QlmUserAccount { UserName = name, PreviousPassword = "Old-pass-1!", Password = "New-pass-2!" }, ref message));
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<QlmIdentityUser>>();
+            Assert.True(users.CheckPasswordAsync(users.FindByNameAsync(name).Result, "New-pass-2!").Result);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using QlmAspService;
+using QlmServerHelper;
+using QlmServerUtils;
+using Xunit;
+using ZallaTra;
+
+namespace Qlm.Tests.Server
+{
+    [Collection("ZallaTraEngine")]
+    public class UserGroupMgrTests
+    {
+        // User groups (affiliates issuing keys under limits): a group is added to MariaDB, found by its id with its
+        // limit, and once its keys reach the limit it may issue no more.
+        [Fact]
+        public void UserGroupIsAddedReadBackAndHeldToItsKeyLimit()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ZallaTraFactory.Initialize("odbc");
+            var context = new QlmContext(ServerDb.OdbcConnectionString);
+            var mgr = new QlmUserGroupMgr(context);
+            string id = "g" + Guid.NewGuid().ToString("N").Substring(0, 10);
+
+            Assert.Equal(1, mgr.DbAddUserGroup(new QlmUserGroup(context, id, id, -1, -1, 2, 0, string.Empty)));
+
+            QlmUserGroup group = mgr.DbFindAffiliate(id);
+            Assert.NotNull(group);
+            Assert.Equal(2, group.MaxTotalKeys);
+            Assert.True(group.CanGenerateKeys(2, ELicenseModel.permanent, out _, out _, out _, out _, out _, out _, out _));
+            group.UpdateNumberOfIssuedKeys(2, ELicenseModel.permanent);
+            Assert.False(group.CanGenerateKeys(1, ELicenseModel.permanent, out _, out _, out _, out long issued, out _, out _, out _));
+            Assert.Equal(2, issued);
+        }
+    }
+}
