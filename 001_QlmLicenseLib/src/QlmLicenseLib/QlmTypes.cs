@@ -458,6 +458,7 @@ namespace QlmLicenseLib
     {
         None,
         Equal,
+        Ignore,
     }
 
     public enum EProductPropertyOperation

@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Http;
+using Brilanor;
 using QlmService2;
 using QlmServerHelper;
 using QlmWebService.Aspnetcore;
@@ -23,7 +24,7 @@ public class QlmProviderCreator : QlmBaseProviderCreator
         try
         {
             if      (CompareProvider(providerName, "Regnow"))      provider = new RegNow(qlmContext);
-            else if (CompareProvider(providerName, "PayPal"))      provider = new Paypal1(qlmContext);
+            else if (CompareProvider(providerName, "PayPal"))      provider = new Paypal(qlmContext);
             else if (CompareProvider(providerName, "ShareIt"))     provider = new ShareIt(qlmContext);
             else if (CompareProvider(providerName, "plimus") ||
                      CompareProvider(providerName, "bluesnap"))    provider = new Plimus(qlmContext);
@@ -42,7 +43,7 @@ public class QlmProviderCreator : QlmBaseProviderCreator
             else if (CompareProvider(providerName, "chargify"))      provider = new Chargify(qlmContext);
             else if (CompareProvider(providerName, "salesforce"))    provider = new Salesforce(qlmContext);
             else if (CompareProvider(providerName, "paymotion"))     provider = new Paymotion(qlmContext);
-            else if (CompareProvider(providerName, "TorbeRel"))       provider = new TorbeRel(qlmContext);
+            else if (CompareProvider(providerName, "TorbeRel"))       provider = new Brilanor.TorbeRel(qlmContext);
             else
             {
                 provider = base.CreateProvider(qlmContext, context, providerName);

@@ -14,10 +14,7 @@ using Microsoft.AspNetCore.Http;
 
 using CalneLio;
 using QlmLicenseLib;
-using QlmEvalLib;
-using QlmProduct;
 using QlmServerHelper;
-using QlmServerComm;
 using QlmServerUtils;
 using Newtonsoft.Json;
 using CalneLio.EventLogDsTableAdapters;

@@ -1,9 +1,7 @@
 using Microsoft.AspNetCore.Http;
-using QlmDataAccessLibrary.SDK2.SalesTransaction;
 using QlmServerHelper;
 using System;
 using System.Collections;
-using Utilities;
 
 namespace Brilanor
 {

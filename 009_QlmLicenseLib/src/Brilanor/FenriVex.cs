@@ -7,11 +7,10 @@ using System.Web;
 
 using Microsoft.AspNetCore.Http;
 
-using LordenexCommon;
-using LordenexLicenseLib;
-using LordenexServerHelper;
-using LordenexServerLogic;
-using LordenexServerUtils;
+using QlmCommon;
+using QlmLicenseLib;
+using QlmServerHelper;
+using QlmServerUtils;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -27,18 +26,18 @@ namespace Brilanor
     /// </summary>
     public class FenriVex : ECommerceProvider
     {
-        LordenexServerPropertyMgr m_spMgr;
+        QlmServerPropertyMgr m_spMgr;
 
-        public FenriVex(LordenexContext lordenexContext)
+        public FenriVex(QlmContext lordenexContext)
             : base(lordenexContext)
         {
-            m_spMgr = new LordenexServerPropertyMgr(lordenexContext);
+            m_spMgr = new QlmServerPropertyMgr(lordenexContext);
         }
 
-        public FenriVex(LordenexContext lordenexContext, HttpContext m_context)
+        public FenriVex(QlmContext lordenexContext, HttpContext m_context)
             : base(lordenexContext, m_context)
         {
-            m_spMgr = new LordenexServerPropertyMgr(lordenexContext);
+            m_spMgr = new QlmServerPropertyMgr(lordenexContext);
         }
 
 
@@ -137,7 +136,7 @@ namespace Brilanor
         }
 
 
-        public override List<WebHookAction> WebHookHandler(string jsonString, LordenexLicense lordenexLicense, out string errorMessage, out string logMessage)
+        public override List<WebHookAction> WebHookHandler(string jsonString, QlmLicense lordenexLicense, out string errorMessage, out string logMessage)
         {
             errorMessage = String.Empty;
             logMessage = String.Empty;

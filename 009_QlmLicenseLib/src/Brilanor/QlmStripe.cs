@@ -7,7 +7,6 @@ using System.IO.Compression;
 using System.Collections.Specialized;
 using QlmServerHelper;
 using QlmLicenseLib;
-using QlmKeyLib;
 using QlmCommon;
 using Newtonsoft.Json;
 using Stripe;

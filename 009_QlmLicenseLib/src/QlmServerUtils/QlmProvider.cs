@@ -470,7 +470,7 @@ namespace QlmServerUtils
             int iQuantity = -1;
             int iActivationsPerKey = 1;
             int iLicenseModel = 0;
-            QlmLicenseLib.EOrderStatus orderStatus = QlmLicenseLib.EOrderStatus.ENone;
+            QlmAspService.EOrderStatus orderStatus = QlmAspService.EOrderStatus.ENone;
             string strLegacyKey = string.Empty;
             string strDeactivationCode = string.Empty;
             // These locals only carry a parsed value into the table. A key is stored only when its
@@ -1196,7 +1196,7 @@ namespace QlmServerUtils
                         // ELicenseModel names spelled in lowercase can match text. A numeric
                         // string is also accepted by Enum.Parse and is stored as that number.
                         strLicenseModel = strLicenseModel.ToLower();
-                        iLicenseModel = (int)Enum.Parse(typeof(QlmLicenseLib.ELicenseModel), strLicenseModel);
+                        iLicenseModel = (int)Enum.Parse(typeof(QlmAspService.ELicenseModel), strLicenseModel);
                         hashArguments["is_licensemodel"] = iLicenseModel;
                     }
                 }
@@ -1246,7 +1246,7 @@ namespace QlmServerUtils
                     // Validate if valid
                     if (!string.IsNullOrEmpty(strOrderStatus))
                     {
-                        orderStatus = (QlmLicenseLib.EOrderStatus)Enum.Parse(typeof(QlmLicenseLib.EOrderStatus),
+                        orderStatus = (QlmAspService.EOrderStatus)Enum.Parse(typeof(QlmAspService.EOrderStatus),
                                                                              strOrderStatus);
                         hashArguments["is_orderstatus"] = orderStatus;
                     }
@@ -1603,7 +1603,7 @@ namespace QlmServerUtils
                                                 ref int numberOfActivationsPerKey,
                                                 ref int licenseModel,
                                                 ref IsUtils.IsBool revoke,
-                                                ref QlmLicenseLib.EOrderStatus orderStatus
+                                                ref QlmAspService.EOrderStatus orderStatus
                                                )
         {
             // Each ref argument is changed only when its key is present and converts. Otherwise
@@ -1808,7 +1808,7 @@ namespace QlmServerUtils
                 {
                     // This is a direct unboxing cast, so only a boxed EOrderStatus is accepted. A
                     // string value, for example from TransferNvcToHashtable, is silently ignored.
-                    orderStatus = (QlmLicenseLib.EOrderStatus)hashArguments["is_orderstatus"];
+                    orderStatus = (QlmAspService.EOrderStatus)hashArguments["is_orderstatus"];
                 }
                 catch
                 {

@@ -402,7 +402,7 @@ namespace QlmServerUtils
 
                     // SqlConnection rejects a Provider= keyword, so it is removed from the shared
                     // connection string first.
-                    string cs = Dal.ZallaTraFactory.StripProviderFromConnectionString(m_connectionString);
+                    string cs = ZallaTra.ZallaTraFactory.StripProviderFromConnectionString(m_connectionString);
 
                     // Query the CommerceProviders table with a raw SQL query.
                     using (var connection = new System.Data.SqlClient.SqlConnection(cs))
@@ -449,7 +449,7 @@ namespace QlmServerUtils
                                     {
                                         try
                                         {
-                                            password = QlmLicenseLib.IsLangResource.SetResource(password, EncryptionKeyProvider.b(EncryptionKeyProvider.a()), System.Text.Encoding.Unicode);
+                                            password = QlmLicenseLib.IsLangResource.SetResource(password, QlmLicenseLib.mf.phl(QlmLicenseLib.mf.phk()), System.Text.Encoding.Unicode);
                                         }
                                         catch (Exception ex)
                                         {
@@ -588,7 +588,7 @@ namespace QlmServerUtils
                                 {
                                     try
                                     {
-                                        password = QlmLicenseLib.IsLangResource.SetResource(password, EncryptionKeyProvider.b(EncryptionKeyProvider.a()), System.Text.Encoding.Unicode);
+                                        password = QlmLicenseLib.IsLangResource.SetResource(password, QlmLicenseLib.mf.phl(QlmLicenseLib.mf.phk()), System.Text.Encoding.Unicode);
                                     }
                                     catch (Exception ex)
                                     {

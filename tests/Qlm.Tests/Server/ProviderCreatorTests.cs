@@ -1,0 +1,35 @@
+using System;
+using Brilanor;
+using QlmServerHelper;
+using QlmServerUtils;
+using Xunit;
+using ZallaTra;
+
+namespace Qlm.Tests.Server
+{
+    [Collection("ZallaTraEngine")]
+    public class ProviderCreatorTests
+    {
+        // E-commerce order webhooks: the provider named by the order is loaded from the CommerceProviders table
+        // (MariaDB) with its settings and created by QlmProviderCreator; a provider that is not enabled is refused.
+        [Fact]
+        public void EnabledProviderIsCreatedWithItsSettingsAndADisabledOneRefused()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ZallaTraFactory.Initialize("odbc");
+            string id = Guid.NewGuid().ToString("N").Substring(0, 8);
+            const string insert = "INSERT INTO CommerceProviders (Name, Enabled, Url, ApiKey, PwdEncrypted) VALUES (@n, @e, @u, @k, 0)";
+            ServerDb.Scalar(insert, ("@n", "fastspring" + id), ("@e", 1), ("@u", "http://127.0.0.1/fs"), ("@k", "key-" + id));
+            ServerDb.Scalar(insert, ("@n", "shareit" + id), ("@e", 0), ("@u", "http://127.0.0.1/si"), ("@k", "si"));
+            var context = new QlmContext(ServerDb.OdbcConnectionString);
+
+            ECommerceProvider provider = new QlmProviderCreator().GetECommerceProvider(context, null, "fastspring" + id, true);
+
+            Assert.IsType<FastSpring>(provider);
+            Assert.Equal("key-" + id, provider.ProviderApiKey);
+            Assert.Equal("http://127.0.0.1/fs", provider.ProviderUrl);
+            var refused = Assert.Throws<Exception>(() => new QlmProviderCreator().GetECommerceProvider(context, null, "shareit" + id, true));
+            Assert.Contains("not enabled", refused.Message);
+        }
+    }
+}
