@@ -1561,7 +1561,15 @@ public class QlmApp : IsApp
         Information = 4,
         Verbose = 8,
         // Counts that the portal API logs (the number of records a request returned); a flag of its own.
-        etCounter = 16
+        etCounter = 16,
+        // The other spellings the portal's and tools' files log with, each the level it stands for.
+        Debug = Verbose, DebugInformation = Verbose, DebugDetails = Verbose, DebugEvent = Verbose, Development = Verbose,
+        DETAIL = Verbose, etDebug = Verbose,
+        Info = Information, info = Information, INFORMATION = Information, etInformation = Information, eInfo = Information,
+        EntryIsFYI = Information, Event = Information, Success = Information, success = Information, SuccessAudit = Information,
+        warning = Warning, WARNING = Warning, eWarning = Warning, etWarning = Warning,
+        fail = Error, error = Error, ERROR = Error, etError = Error, eError = Error, ErrorDetails = Error, EventError = Error,
+        EntryFailure = Error, Critical = Error
     }
     #endregion
 
