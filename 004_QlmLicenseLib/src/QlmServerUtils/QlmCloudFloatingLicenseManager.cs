@@ -27,7 +27,7 @@ public readonly struct ReclaimResult(int reclaimed, int failed)
         => new(a.Reclaimed + b.Reclaimed, a.Failed + b.Failed);
 }
 
-public class QlmCloudFloatingLicenseManager
+public partial class QlmCloudFloatingLicenseManager
 {
     private const string ClassName = nameof(QlmCloudFloatingLicenseManager);
 

@@ -1,0 +1,40 @@
+using System;
+using QlmLicenseLib;
+using QlmServerHelper;
+using QlmServerUtils;
+using Xunit;
+using ZallaTra;
+
+namespace Qlm.Tests.Server
+{
+    [Collection("ZallaTraEngine")]
+    public class FraudDetectionTests
+    {
+        // Validation and activation pass through QlmFraudDetection: a revoked key (LicenseKeys.Disabled) is refused
+        // with License_Revoked and the revoked status, and a key the server never issued with License_NotFound (no result
+        // writer, as the customer site calls it).
+        [Fact]
+        public void RevokedAndUnknownKeysAreRefused()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ZallaTraFactory.Initialize("odbc");
+            string key = "R" + Guid.NewGuid().ToString("N").Substring(0, 20).ToUpperInvariant();
+            ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, Disabled, ProductID) VALUES (@k, 1, 1)", ("@k", key));
+            var context = new QlmContext(ServerDb.OdbcConnectionString);
+            var fraud = new QlmFraudDetection(context, string.Empty, string.Empty, null, null, null, 3, "test");
+
+            bool valid = fraud.ValidateLicense(key, string.Empty, "PC-1", "host1", "6", false, default, "6", false, false,
+                null, out int status, out EServerErrorCode code);
+
+            Assert.False(valid);
+            Assert.Equal(EServerErrorCode.License_Revoked, code);
+            Assert.Equal(2048, status);
+            Assert.Equal(QlmFraudDetection.StatusValue.ErrorKeyRevoked, fraud.Status);
+            Assert.Contains(key, fraud.LicenseKeyValidationMessage);
+
+            Assert.False(fraud.ValidateLicense("NO-SUCH-KEY-" + key, string.Empty, "PC-1", "host1", "6", false, default, "6", false, false,
+                null, out _, out code));
+            Assert.Equal(EServerErrorCode.License_NotFound, code);
+        }
+    }
+}
