@@ -63,6 +63,8 @@ public enum ELicenseModel
 	permanent_cloud = 7,
 	trial_cloud = 8,
 	subscription_cloud = 9,
+	permanent_hybrid = 10,
+	permanent_v7 = 11,
 };
 
 /// <summary>
