@@ -32,5 +32,12 @@ namespace Brilanor
         public const string sendingPK = "Sending the private key (product version {0}).";
         /// <summary>An unknown product: id, major, minor version.</summary>
         public const string ident_unknown = "Unknown product: id {0}, version {1}.{2}.";
+
+        /// <summary>Named texts of the REST service's log lines (QlmLicenseService.10.cs): a lookup by name of texts the
+        /// code base does not hold, so each returns its name (as the hidden-string stand-ins do).</summary>
+        internal static class ResourceUtils
+        {
+            public static string GetString(string name) => name;
+        }
     }
 }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using Brilanor;
+using Resources = Brilanor.Resources;
 using QlmLicenseLib;
 using QlmServerHelper;
 using QlmServerUtils;

@@ -1,3 +1,4 @@
+using IsUtils;
 using QlmRestService;
 using CalneLio.ProductsDsTableAdapters;
 using QlmWebService.Properties;

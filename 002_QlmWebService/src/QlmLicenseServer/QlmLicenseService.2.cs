@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 
 using ResourcesAccessor = QlmRestService.ResourcesAccessor;
+using Resources = QlmRestService.Resources;
 
 namespace QlmLicenseServer
 {

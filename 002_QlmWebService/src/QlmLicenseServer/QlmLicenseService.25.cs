@@ -1,3 +1,4 @@
+using Resources = QlmWebService.Properties.Resources;
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;

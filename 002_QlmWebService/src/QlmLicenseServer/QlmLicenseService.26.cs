@@ -4,6 +4,7 @@ using QLM.Internal;
 using QlmLicenseLib;
 using QlmRestService;
 using QlmServerHelper;
+using Constants = QlmServerHelper.Constants;
 using CalneLio;
 using CalneLio.EventLogDsTableAdapters;
 using CalneLio.DbInfoDsTableAdapters;

@@ -137,10 +137,10 @@ namespace QlmRestService
                 string msg;
                 QlmDbUtils.LoadProductsFromDB(qlmContext, Global.productMgr, out msg);
                 Global.RefreshProducts = false;
-                LogEvent(qlmContext, LicenseCheck.productManager_loaded_usingConfigs,
+                LogEvent(qlmContext, ServerLogNames.productManager_loaded_usingConfigs,
                                                   11120,
                                                   QlmEventType.Information, Resources.INITIALIZE,
-                                                  string.Empty, LicenseCheck.productManager_loaded_usingConfigs);
+                                                  string.Empty, ServerLogNames.productManager_loaded_usingConfigs);
             }
             return Global.productMgr;
         }

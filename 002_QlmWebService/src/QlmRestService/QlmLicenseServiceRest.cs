@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using Microsoft.AspNetCore.Http;
 using QlmLicenseLib;
 using QlmServerHelper;
+using Constants = QlmServerHelper.Constants;
 using QlmServerUtils;
 using QlmWebService;
 using Brilanor;
@@ -199,7 +200,7 @@ namespace QlmRestService
 
             try
             {
-                isResult.WriteStartElement(QlmServerHelper.Constants.activationKeyElement);
+                isResult.WriteStartElement(Constants.activationKeyElement);
                 isResult.WriteError(message, (int)errorCode);
             }
             catch

@@ -33,7 +33,7 @@ namespace QlmRestService
             catch (Exception ex)
             {
                 string errorMessage = string.Format(GetResource(IsStrings.DSI_ERROR_EMAILING_AUTH_CODE), email, IsUtils.IsException.GetExceptionMessage(ex));
-                LogEvent(qlmContext, QlmServerHelper.QlmOptions.OPT_SERVERPHONE, (int)Brilanor.QlmServiceEventID.EVENT_SVC_LICENSE_AUTHORIZATION_CODE_FAILED, QlmLicenseLib.QlmEventType.Error, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, errorMessage);
+                LogEvent(qlmContext, QlmServerHelper.QlmOptions.OPT_SERVERPHONE, (int)Brilanor.QlmServiceEventID.EVENT_SVC_LICENSE_AUTHORIZATION_CODE_FAILED, QlmLicenseLib.QlmEventType.Error, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, errorMessage);
                 result.WriteError(errorMessage, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_EMAIL_FAILED);
             }
             return ret;
@@ -54,7 +54,7 @@ namespace QlmRestService
             serverErrorCode = QlmLicenseLib.EServerErrorCode.NoError;
             try
             {
-                LogEvent(qlmContext, QlmServerHelper.QlmOptions.OPT_SERVERPHONE, (int)Brilanor.QlmServiceEventID.EVENT_SVC_LICENSE_AUTHORIZATION_CODE_INFO, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: About to send authorization code by SMS. mobile = {0}, activationKey = {1}", mobile, activationKey));
+                LogEvent(qlmContext, QlmServerHelper.QlmOptions.OPT_SERVERPHONE, (int)Brilanor.QlmServiceEventID.EVENT_SVC_LICENSE_AUTHORIZATION_CODE_INFO, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: About to send authorization code by SMS. mobile = {0}, activationKey = {1}", mobile, activationKey));
                 twilioSID = GetServerProperty(qlmContext, QlmServerHelper.QlmOptions.OPT_TWILIO_SID, "");
                 twilioToken = GetServerProperty(qlmContext, QlmServerHelper.QlmOptions.OPT_TWILIO_TOKEN, "");
                 twilioFromPhoneNumber = GetServerProperty(qlmContext, QlmServerHelper.QlmOptions.OPT_TWILIO_FROM_PHONE_NUMBER, "");
@@ -65,7 +65,7 @@ namespace QlmRestService
                 {
                     errorMessage = GetResource(IsStrings.DSI_SMSNOTCONFIGURED);
                     serverErrorCode = QlmLicenseLib.EServerErrorCode.Sms_Error_NotConfigured;
-                    LogEvent(qlmContext, QlmServerHelper.QlmOptions.OPT_SERVERPHONE, (int)Brilanor.QlmServiceEventID.EVENT_SVC_LICENSE_AUTHORIZATION_CODE_SMS_NOT_CONFIGURED, QlmLicenseLib.QlmEventType.Warning, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, errorMessage);
+                    LogEvent(qlmContext, QlmServerHelper.QlmOptions.OPT_SERVERPHONE, (int)Brilanor.QlmServiceEventID.EVENT_SVC_LICENSE_AUTHORIZATION_CODE_SMS_NOT_CONFIGURED, QlmLicenseLib.QlmEventType.Warning, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, errorMessage);
                 }
                 else
                 {
@@ -79,14 +79,14 @@ namespace QlmRestService
                     if (!sendSMS)
                     {
                         serverErrorCode = QlmLicenseLib.EServerErrorCode.Sms_Error_Sending;
-                        LogEvent(qlmContext, QlmServerHelper.QlmOptions.OPT_SERVERPHONE, (int)Brilanor.QlmServiceEventID.EVENT_SVC_LICENSE_AUTHORIZATION_CODE_SMS_FAILED, QlmLicenseLib.QlmEventType.Error, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, errorMessage);
+                        LogEvent(qlmContext, QlmServerHelper.QlmOptions.OPT_SERVERPHONE, (int)Brilanor.QlmServiceEventID.EVENT_SVC_LICENSE_AUTHORIZATION_CODE_SMS_FAILED, QlmLicenseLib.QlmEventType.Error, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, errorMessage);
                     }
                 }
             }
             catch (Exception ex)
             {
                 serverErrorCode = QlmLicenseLib.EServerErrorCode.Sms_Error_Sending;
-                LogEvent(qlmContext, QlmServerHelper.QlmOptions.OPT_SERVERPHONE, (int)Brilanor.QlmServiceEventID.EVENT_SVC_LICENSE_AUTHORIZATION_CODE_SMS_EXCEPTION, QlmLicenseLib.QlmEventType.Error, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, IsUtils.IsException.GetExceptionMessage(ex));
+                LogEvent(qlmContext, QlmServerHelper.QlmOptions.OPT_SERVERPHONE, (int)Brilanor.QlmServiceEventID.EVENT_SVC_LICENSE_AUTHORIZATION_CODE_SMS_EXCEPTION, QlmLicenseLib.QlmEventType.Error, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, IsUtils.IsException.GetExceptionMessage(ex));
                 errorMessage = IsUtils.IsException.GetExceptionMessage(ex);
             }
             return sendSMS;
@@ -120,7 +120,7 @@ namespace QlmRestService
             }
             else
             {
-                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_KEY_ACTIVATION_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_KEY_CUSTOMER_EXISTS, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: found a customer with email = {0}", email));
+                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_KEY_ACTIVATION_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_KEY_CUSTOMER_EXISTS, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: found a customer with email = {0}", email));
 
                 // get all licenses for this custmoer and this product 
                 table = new CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter();
@@ -133,7 +133,7 @@ namespace QlmRestService
                 // whichever table was fetched last.
                 if ((t == null) || (t.Rows.Count == 0))
                 {
-                    LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_KEY_ACTIVATION_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_KEY_CUSTOMER_HAS_NO_LICENSES, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: customer {0} has no license keys, checking the customer's organization", email));
+                    LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_KEY_ACTIVATION_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_KEY_CUSTOMER_HAS_NO_LICENSES, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: customer {0} has no license keys, checking the customer's organization", email));
 
                     // 2019-02-01 - Support SSO - 
                     // if customer is in an SSO enabled organization then return organization license key
@@ -161,7 +161,7 @@ namespace QlmRestService
                 {
                     if (t.Rows.Count > 0)
                     {
-                        LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_KEY_ACTIVATION_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_KEY_FOUND, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: customer has {0} license keys", t.Rows.Count));
+                        LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_KEY_ACTIVATION_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_KEY_FOUND, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: customer has {0} license keys", t.Rows.Count));
 
                         // find a valid license key - prority to license that is activated and not expired
                         licenseKey = FindComputerActivation(qlmContext, t.Rows, productID, majorVersion, minorVersion, pcid, email, result);
@@ -182,7 +182,7 @@ namespace QlmRestService
                         }
                         else
                         {
-                            LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_KEY_ACTIVATION_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_KEY_PRODUCT_ACTIVATED, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, string.Format("Information: license or license spare was previously activated"));
+                            LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_KEY_ACTIVATION_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_KEY_PRODUCT_ACTIVATED, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, string.Format("Information: license or license spare was previously activated"));
                         }
                     }
                     else
@@ -241,9 +241,9 @@ namespace QlmRestService
 
                 decEmail = String.Empty;
                 errorMessage = String.Empty;
-                if (ValidateRequest(qlmContext, eEmail, GetCommunicationEncryptionKey(), QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, ref decEmail, ref errorMessage, out serverErrorCode))
+                if (ValidateRequest(qlmContext, eEmail, GetCommunicationEncryptionKey(), QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, ref decEmail, ref errorMessage, out serverErrorCode))
                 {
-                    LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_REQUEST_RECEIVED, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: Received authorization code request. Email = {0}, Mobile = {1}, PCID = {2}, ProductID = {3}, Major = {4}, Minor = {5}", decEmail, mobile, pcid, productID, majorVersion, minorVersion));
+                    LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_REQUEST_RECEIVED, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: Received authorization code request. Email = {0}, Mobile = {1}, PCID = {2}, ProductID = {3}, Major = {4}, Minor = {5}", decEmail, mobile, pcid, productID, majorVersion, minorVersion));
 
                     // get product key by email
                     activationKey = FindLicenseKeyByEmail(qlmContext, decEmail, pcid, productID, majorVersion, minorVersion, result2, out customerMobile);
@@ -295,7 +295,7 @@ namespace QlmRestService
                                 result2.WriteResultEx(Brilanor.QlmResponseFragmentTags.AUTHORIZATION_CODE, authorizationCode);
                                 r = false;
                                 authMethod = QlmLicenseLib.AuthMethod.SocialMedia;
-                                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_REJECTED, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, "Information: The authorization code was returned to the authenticated user");
+                                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_REJECTED, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, "Information: The authorization code was returned to the authenticated user");
                             }
                         }
                         if (r)
@@ -303,7 +303,7 @@ namespace QlmRestService
                             if (String.IsNullOrEmpty(customerMobile))
                             {
                                 // the customer has no mobile number
-                                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_MANUALLY, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: The access code will be sent manually"));
+                                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_MANUALLY, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: The access code will be sent manually"));
 
                                 SendAuthorizationCodeEmail(qlmContext, decEmail, activationKey, authorizationCode, result2);
                                 message = string.Format(GetResource(IsStrings.DSI_RESULT_AUTHCODE_SENT_EMAIL), decEmail);
@@ -311,7 +311,7 @@ namespace QlmRestService
                             }
                             else
                             {
-                                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_SMS, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, "Information: The authorization code will be sent by SMS");
+                                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_SMS, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, "Information: The authorization code will be sent by SMS");
 
                                 // send the authorization code by SMS
                                 if (!SendAuthorizationCodeSms(qlmContext, customerMobile, activationKey, authorizationCode, out smsErrorMessage, out smsErrorCode))
@@ -347,7 +347,7 @@ namespace QlmRestService
                         // default of 10 a code issued at noon UTC on a given day expires at noon
                         // UTC ten days later. The fourth argument starts the attempt count at 0.
                         result = taAuthCodes.Insert(activationKey, authorizationCode, DateTime.UtcNow.AddDays(authCodeValidDays), 0, pcid, (int)authMethod, null);
-                        LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_DATABASE_ROWS, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: Inserted {0} new rows into AuthTempCodes table", result));
+                        LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_DATABASE_ROWS, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: Inserted {0} new rows into AuthTempCodes table", result));
 
                         // message stays empty when both deliveries failed or the code was returned
                         // directly, so no success text is written in those cases.
@@ -371,7 +371,7 @@ namespace QlmRestService
                 // activationKey is still empty if the failure happened before the lookup.
                 errorMessage = string.Format(GetResource(IsStrings.DSI_ERROR_AUTHCODE_FAILED), activationKey, IsUtils.IsException.GetExceptionMessage(ex) + ex.InnerException?.ToString());
                 result2.WriteError(errorMessage, (int)Brilanor.QlmServiceEventID.EVENT_SVC_EXCEPTION);
-                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_FAILED, QlmLicenseLib.QlmEventType.Error, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, errorMessage);
+                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_FAILED, QlmLicenseLib.QlmEventType.Error, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, errorMessage);
             }
             finally
             {
@@ -401,7 +401,7 @@ namespace QlmRestService
             try
             {
                 result.WriteStartElement(Brilanor.QlmResponseTags.ACTIVATE_KEY_BY_AUTHCODE);
-                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP2_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_RECEIVED, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, String.Format("Received activation request. PCID = {0}, ComputerName = {1}, ProductID = {2}, Major = {3}, Minor = {4}, Email = {5}", pcid, computerName, productID, majorVersion, minorVersion, email));
+                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP2_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_RECEIVED, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, String.Format("Received activation request. PCID = {0}, ComputerName = {1}, ProductID = {2}, Major = {3}, Minor = {4}, Email = {5}", pcid, computerName, productID, majorVersion, minorVersion, email));
 
                 if (!GetServerProperty(qlmContext, QlmServerHelper.QlmOptions.OPT_ALLOW_AUTHCODE_FOR_ACTIVATION, true))
                 {
@@ -410,7 +410,7 @@ namespace QlmRestService
 
                 decAuthorizationCode = String.Empty;
                 errorMessage = String.Empty;
-                if (ValidateRequest(qlmContext, eAuthCode, GetCommunicationEncryptionKey(), QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, ref decAuthorizationCode, ref errorMessage, out serverErrorCode))
+                if (ValidateRequest(qlmContext, eAuthCode, GetCommunicationEncryptionKey(), QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, ref decAuthorizationCode, ref errorMessage, out serverErrorCode))
                 {
                     // An empty decrypted code is rejected before any database lookup.
                     if (!String.IsNullOrEmpty(decAuthorizationCode))
@@ -461,7 +461,7 @@ namespace QlmRestService
             catch (Exception ex)
             {
                 errorMessage = string.Format(GetResource(IsStrings.DSI_ERROR_ACTIVATE_BY_AUTHCODE_FAILED), activationKey, IsUtils.IsException.GetExceptionMessage(ex));
-                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP2_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_RECEIVED_FAILED, QlmLicenseLib.QlmEventType.Error, QlmServerUtils.QlmServerUtils.OBJECT_REST_SERVICE, String.Empty, errorMessage);
+                LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP2_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_RECEIVED_FAILED, QlmLicenseLib.QlmEventType.Error, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, errorMessage);
                 result.WriteError(errorMessage, (int)Brilanor.QlmServiceEventID.EVENT_SVC_EXCEPTION);
             }
             finally

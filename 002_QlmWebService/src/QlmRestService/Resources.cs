@@ -6,6 +6,16 @@ namespace QlmRestService
 {
     internal static class Resources
     {
+        /// <summary>Element and operation names of the order look-ups (QlmLicenseService.2.cs).</summary>
+        internal static class QlmString1
+        {
+            public const string GetActivationKeyFromOrder = "GetActivationKeyFromOrder";
+            public const string GetActivationKeyFromOrderResponse = "GetActivationKeyFromOrderResponse";
+            public const string GetActivationKeyFromUserData = "GetActivationKeyFromUserData";
+            public const string GetActivationKeyFromUserDataResponse = "GetActivationKeyFromUserDataResponse";
+            public const string activationKeys = "activationKeys";
+            public const string exceptionDuringTheRequestError = "exceptionDuringTheRequestError";
+        }
         /// <summary>The event category of the start-up steps.</summary>
         public const string INITIALIZE = "Initialize";
 

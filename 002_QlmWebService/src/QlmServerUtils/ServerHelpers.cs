@@ -30,6 +30,18 @@ public static class ExceptionMessageExtensions
 
     /// <summary>The messages of the exception, as the REST responses show them to the caller.</summary>
     public static string ToUserString(this Exception ex) => Utils.GetAllMessages(ex);
+
+    /// <summary>The exception's type and message.</summary>
+    public static string ToStringWithType(this Exception ex) => ex == null ? string.Empty : ex.GetType().FullName + ": " + ex.Message;
+
+    /// <summary>The messages of the exception and its inner exceptions, then its stack trace.</summary>
+    public static string ToMessageAndCompleteStacktrace(this Exception ex) => ex == null ? string.Empty : Utils.GetAllMessages(ex) + Environment.NewLine + ex.StackTrace;
+
+    /// <summary>The messages of the exception and its inner exceptions.</summary>
+    public static string AllMessages(this Exception ex) => Utils.GetAllMessages(ex);
+
+    /// <summary>The exception in words: its type, messages and stack trace.</summary>
+    public static string ToWordyString(this Exception ex) => ExceptionFormatter.GetExceptionText(ex);
 }
 
 /// <summary>The stored key texts of a product row (QlmLicenseServiceRest.28.cs GetEK): the text without the padding the
@@ -37,6 +49,9 @@ public static class ExceptionMessageExtensions
 public static class KeyNormalizer
 {
     public static string GotDecryptedInput(string value) => value == null ? null : value.Trim();
+
+    /// <summary>A licence key as the tables hold it: trimmed, upper case.</summary>
+    public static string Normalize(string value) => value == null ? null : value.Trim().ToUpperInvariant();
 }
 
 /// <summary>Field reads of the REST service's data readers (QlmLicenseServiceRest.32.cs): the field as text, "" for DBNull.</summary>
@@ -209,6 +224,8 @@ namespace IsUtils
     public static class IsString
     {
         public static bool IsNotSet(string value) => string.IsNullOrEmpty(value);
+
+        public const string IsConstEmpty = "";
 
         public static bool IsNullOrEmpty(string value) => string.IsNullOrEmpty(value);
 
