@@ -205,7 +205,8 @@ namespace QlmLicenseLib
     {
         None,
         Google,
-        Microsoft
+        Microsoft,
+        Qlm
     }
 
     public enum ERepairOptions
@@ -228,6 +229,7 @@ namespace QlmLicenseLib
         Basic = 0,
         All_ActivationLog = 1,
         All_HistoryLicenseKeys = 2,
+        eDeactivations = 4,
         All = -1
     }
 

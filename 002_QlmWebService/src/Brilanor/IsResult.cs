@@ -10,7 +10,7 @@ namespace Brilanor
     using System.IO;
     using System.Text;
 
-    public class IsResult
+    public partial class IsResult
     {
         XmlTextWriter tw;
         MemoryStream ms;

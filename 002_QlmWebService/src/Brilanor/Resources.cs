@@ -38,6 +38,8 @@ namespace Brilanor
         internal static class ResourceUtils
         {
             public static string GetString(string name) => name;
+
+            public static string GetString(string name, params object[] args) => name + ": " + string.Join(", ", args);
         }
     }
 }

@@ -45,7 +45,7 @@ namespace CalneLio
             public bool IsProductMinorVersionNull() => IsNull("ProductMinorVersion");
             public System.DateTime LastAccessedDate { get => Get<System.DateTime>("LastAccessedDate"); set => Set("LastAccessedDate", value); }
             public bool IsLastAccessedDateNull() => IsNull("LastAccessedDate");
-            public long DaysUsed { get => Get<long>("DaysUsed"); set => Set("DaysUsed", value); }
+            public int DaysUsed { get => Get<int>("DaysUsed"); set => Set("DaysUsed", value); }
             public bool IsDaysUsedNull() => IsNull("DaysUsed");
             public string CustomData1 { get => Get<string>("CustomData1"); set => Set("CustomData1", value); }
             public bool IsCustomData1Null() => IsNull("CustomData1");

@@ -26,7 +26,7 @@ namespace CalneLio
             public bool IsDbVersionNull() => IsNull("DbVersion");
             public string PortalLicenseKey { get => Get<string>("PortalLicenseKey"); set => Set("PortalLicenseKey", value); }
             public bool IsPortalLicenseKeyNull() => IsNull("PortalLicenseKey");
-            public long LoggingLevel { get => Get<long>("LoggingLevel"); set => Set("LoggingLevel", value); }
+            public int LoggingLevel { get => Get<int>("LoggingLevel"); set => Set("LoggingLevel", value); }
             public bool IsLoggingLevelNull() => IsNull("LoggingLevel");
             public string PortalLicenseKeys { get => Get<string>("PortalLicenseKeys"); set => Set("PortalLicenseKeys", value); }
             public bool IsPortalLicenseKeysNull() => IsNull("PortalLicenseKeys");
@@ -46,7 +46,7 @@ namespace CalneLio.DbInfoDsTableAdapters
         public virtual DbInfoDs.DbInfoDataTable GetData() => GetWith<DbInfoDs.DbInfoDataTable>("");
         public virtual int InsertDbVersion(int ID, string DbVersion, System.DateTime LastDbUpdate) => Execute("INSERT INTO DbInfo (ID, DbVersion, LastDbUpdate) VALUES (?, ?, ?)", ID, DbVersion, LastDbUpdate);
         public virtual int InsertProductInfo(int ID, string ProductVersion, System.DateTime LastProductUpdate) => Execute("INSERT INTO DbInfo (ID, ProductVersion, LastProductUpdate) VALUES (?, ?, ?)", ID, ProductVersion, LastProductUpdate);
-        public virtual int RegisterPortalCALs(string PortalLicenseKeys, int ID) => Execute("UPDATE DbInfo SET PortalLicenseKeys = ? WHERE ID = ?", PortalLicenseKeys, ID);
+        public virtual int RegisterPortalCALs(string PortalLicenseKeys, long ID) => Execute("UPDATE DbInfo SET PortalLicenseKeys = ? WHERE ID = ?", PortalLicenseKeys, ID);
         public virtual int RegisterPortalLicenseKey(string PortalLicenseKey, int ID) => Execute("UPDATE DbInfo SET PortalLicenseKey = ? WHERE ID = ?", PortalLicenseKey, ID);
         public virtual int SetCustomersLastUpdate(System.DateTime LastCustomersUpdate) => Execute("UPDATE DbInfo SET LastCustomersUpdate = ?", LastCustomersUpdate);
         public virtual int SetOrganizationsLastUpdate(System.DateTime LastOrganizationsUpdate) => Execute("UPDATE DbInfo SET LastOrganizationsUpdate = ?", LastOrganizationsUpdate);

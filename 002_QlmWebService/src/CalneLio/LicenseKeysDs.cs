@@ -78,7 +78,7 @@ namespace CalneLio
             public bool IsAffiliateIDNull() => IsNull("AffiliateID");
             public string ReceiptID { get => Get<string>("ReceiptID"); set => Set("ReceiptID", value); }
             public bool IsReceiptIDNull() => IsNull("ReceiptID");
-            public long OrderStatus { get => Get<long>("OrderStatus"); set => Set("OrderStatus", value); }
+            public int OrderStatus { get => Get<int>("OrderStatus"); set => Set("OrderStatus", value); }
             public bool IsOrderStatusNull() => IsNull("OrderStatus");
             public int FloatingSeats { get => Get<int>("FloatingSeats"); set => Set("FloatingSeats", value); }
             public bool IsFloatingSeatsNull() => IsNull("FloatingSeats");
@@ -92,7 +92,7 @@ namespace CalneLio
             public bool IsFeaturesNull() => IsNull("Features");
             public int SubscriptionDuration { get => Get<int>("SubscriptionDuration"); set => Set("SubscriptionDuration", value); }
             public bool IsSubscriptionDurationNull() => IsNull("SubscriptionDuration");
-            public long LicenseModel { get => Get<long>("LicenseModel"); set => Set("LicenseModel", value); }
+            public int LicenseModel { get => Get<int>("LicenseModel"); set => Set("LicenseModel", value); }
             public bool IsLicenseModelNull() => IsNull("LicenseModel");
             public int ComputerType { get => Get<int>("ComputerType"); set => Set("ComputerType", value); }
             public bool IsComputerTypeNull() => IsNull("ComputerType");

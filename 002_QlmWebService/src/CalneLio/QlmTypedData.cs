@@ -86,10 +86,19 @@ namespace CalneLio
 
         public bool ClearBeforeFill { get; set; } = true;
 
+        private int commandTimeout = -1;
+
+        /// <summary>The timeout (seconds) of the adapter's commands (the server's queryTimeout setting).</summary>
+        public int SetCommandTimeout { set { commandTimeout = value; } }
+
+        /// <summary>Deletes every row of the table (the admin's full data-set upload replaces it).</summary>
+        public virtual int DeleteAll() => Execute($"DELETE FROM {table}");
+
         public DbCommand Command(string sql, object[] args)
         {
             DbCommand command = ZallaTraFactory.CreateCommand(Connection);
             command.CommandText = sql;
+            if (commandTimeout >= 0) command.CommandTimeout = commandTimeout;
             foreach (object arg in args)
             {
                 DbParameter parameter = command.CreateParameter();

@@ -3,7 +3,7 @@
 // no product of this code base matches it. Named only by the server, so built with it.
 namespace QlmLicenseLib
 {
-    public static class Constants
+    public static partial class Constants
     {
         public const string EmailManagementID = nameof(EmailManagementID);
     }

@@ -33,7 +33,7 @@ namespace QlmLicenseServer
                 if (!CheckLicense(null, out errorMsg)) return;
 
                 string bError = string.Empty; string filter = string.Empty;
-                bool bEncrypt = GetServerProperty(qlmContext, ServerPropertyNames.EncryptCommunication, bool.TrueString, false);
+                bool bEncrypt = QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.EncryptCommunication, bool.TrueString, false);
                 string filterKey = GetCommunicationEncryptionKey();
                 if (bEncrypt) filterKey = GetAdminEncryptionKey();
                 EServerErrorCode qErrorCode;
@@ -48,7 +48,7 @@ namespace QlmLicenseServer
 
                 if (!string.IsNullOrEmpty(filter)) if (!filter.ToUpper().StartsWith("WHERE ")) filter = "AND " + filter;
 
-                string nativeSyntax = GetServerProperty(qlmContext, ServerPropertyNames.NativeSyntax, QlmWebService.Properties.Settings.Default.sqlSyntax);
+                string nativeSyntax = QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.NativeSyntax, QlmWebService.Properties.Settings.Default.sqlSyntax);
                 string commandText;
                 if (nativeSyntax == "MSSQL")
                 {
@@ -109,7 +109,7 @@ namespace QlmLicenseServer
                 if (!CheckLicense(null, out errorMsg)) return;
 
                 string bError = string.Empty; string filter = string.Empty;
-                bool bEncrypt = GetServerProperty(qlmContext, ServerPropertyNames.EncryptCommunication, bool.TrueString, false);
+                bool bEncrypt = QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.EncryptCommunication, bool.TrueString, false);
                 string filterKey = GetCommunicationEncryptionKey();
                 if (bEncrypt) filterKey = GetAdminEncryptionKey();
                 EServerErrorCode qErrorCode;
@@ -202,7 +202,7 @@ namespace QlmLicenseServer
                     wsResponse.WriteError(bError, (int)qErrorCode); return;
                 }
 
-                if (!GetServerProperty(qlmContext, ServerPropertyNames.EnableAnalytics, ServerPropertyDefaultValues.EnableAnalytics, true))
+                if (!QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.EnableAnalytics, ServerPropertyDefaultValues.EnableAnalytics, true))
                 {
                     throw new QlmException(EServerErrorCode.RequestBlocked_OperationDisabled, wsResponse, "AnalyticsInstallsOpts");
                 }
@@ -244,7 +244,7 @@ namespace QlmLicenseServer
                     wsResponse.WriteError(bError, (int)qErrorCode); return;
                 }
 
-                if (!GetServerProperty(qlmContext, ServerPropertyNames.EnableAnalytics, ServerPropertyDefaultValues.EnableAnalytics, true))
+                if (!QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.EnableAnalytics, ServerPropertyDefaultValues.EnableAnalytics, true))
                 {
                     throw new QlmException(EServerErrorCode.RequestBlocked_OperationDisabled, wsResponse, "AnalyticsInstallsOpts");
                 }

@@ -258,7 +258,7 @@ namespace QlmLicenseServer
                             // The where clause is built in Access syntax only when the server
                             // property equals the Access marker string; otherwise SQL Server
                             // syntax is used.
-                            if (GetServerProperty(qlmContext, StringTable.GetResourceString(8545), Settings.Default.sqlSyntax) == StringTable.GetResourceString(8535))
+                            if (QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, StringTable.GetResourceString(8545), Settings.Default.sqlSyntax) == StringTable.GetResourceString(8535))
                             {
                                 sqlSyntax = ZallaTraFactory.SqlSyntax.MsAccess;
                             }
@@ -325,7 +325,7 @@ namespace QlmLicenseServer
         public static void ReactivateLicenseEx2(QlmContext qlmContext, string eActivationKey, string pcid, string computerName, 
             int productID, int majorVersion, int minorVersion, string clientVersion, string qlmVersion, out string response)
         {
-            bool updateComputerName = GetServerProperty(qlmContext, StringTable.GetResourceString(9839), StringTable.GetResourceString(11870), true);
+            bool updateComputerName = QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, StringTable.GetResourceString(9839), StringTable.GetResourceString(11870), true);
 
             LogEvent(qlmContext, StringTable.GetResourceString(12026), 6235, QlmEventType.Information, StringTable.GetResourceString(11956), String.Empty,
                 String.Concat(StringTable.GetResourceString(11645), computerName, StringTable.GetResourceString(11611), pcid));

@@ -3,12 +3,14 @@
 // UploadProductInfo reads (the products file's PRODUCTS/PRODUCT element with ID, Name, Major, Minor, GUID), the texts of
 // its log lines, and small text helpers.
 using System;
+using QlmServerHelper;
 
 namespace QlmLicenseServer
 {
     public partial class QlmLicenseService
     {
         private const string moduleName = "QlmLicenseService";
+        internal const string EventSource = "QlmLicenseService";
         private const string QlmLicenseServiceLog = "QlmLicenseService";
         private const string uploadProductInfoSource = "UploadProductInfo";
         private const string IsLicenseServerDateFormat = "//DateFormat";
@@ -69,6 +71,9 @@ namespace QlmLicenseServer
             try { return string.Format(format ?? string.Empty, args); }
             catch (FormatException) { return format + " " + string.Join(", ", args); }
         }
+
+        public static void LogEvent(QlmContext qlmContext, string source, uint eventID, QlmLicenseLib.QlmEventType type, string category, string user, string details)
+            => LogEvent(qlmContext, source, (int)eventID, type, category, user, details);
 
         private static string exceptionMessage(Exception ex) => ex?.Message ?? string.Empty;
         private static string LogException(Exception ex) => ex?.ToString() ?? string.Empty;

@@ -2775,7 +2775,7 @@ namespace QlmLicenseServer
                                                                                 orgRec.OrganizationName,
                                                                                 orgRec.IsPrimaryContactIDNull() ? (int?)null : orgRec.PrimaryContactID,
                                                                                 orgRec.IsSecondaryContactIDNull() ? (int?)null : orgRec.SecondaryContactID,
-                                                                                orgRec.IsUserGroupIDNull() ? (long?)null : orgRec.UserGroupID,
+                                                                                orgRec.IsUserGroupIDNull() ? (long?)null : long.Parse(orgRec.UserGroupID),
                                                                                 orgRec.IsNotesNull() ? (String)null : orgRec.Notes,
                                                                                 orgRec.IsDomainsNull() ? (String)null : orgRec.Domains,
                                                                                 false);

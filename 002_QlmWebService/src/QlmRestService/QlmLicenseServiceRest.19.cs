@@ -82,7 +82,7 @@ namespace QlmRestService
                             // An unknown affiliate is logged as information, not an error, and the
                             // method returns false without writing to isResult.
                             LogEvent(qlmContext, strLogServiceId, eventID: 920, QlmLicenseLib.QlmEventType.Information,
-                                     logCategory: strLogEventCategoryLog, string.Empty,
+                                     strLogEventCategoryLog, string.Empty,
                                      string.Format("AFFILIATE IS NOT AUTHORISED OR KNOWN BY THIS SERVER. Affiliate ID: {0}", affiliateID));
                         }
                     }
@@ -93,7 +93,7 @@ namespace QlmRestService
                 // Any exception is both logged and reported through isResult with code 3000, and
                 // the method still returns false.
                 LogEvent(qlmContext, strLogServiceId, eventID: 330, QlmLicenseLib.QlmEventType.Error,
-                         logCategory: strLogEventCategoryLogError, strProcedure: string.Empty,
+                         strLogEventCategoryLogError, string.Empty,
                          e.DecodeException());
                 isResult.WriteError(e,
                             string.Format(GetResource("ERROR: FAILED TO RELEASE THE AFFILIATE LICENSE. Affiliate ID: {0}"), affiliateID), 3000);
@@ -109,7 +109,7 @@ namespace QlmRestService
         /// </summary>
         public static void ReleaseKey(QlmContext qlmContext, string fieldName, string eFieldValue, string computerID, bool logRelease, out string result)
         {
-            ReleaseKeyEx4(qlmContext, fieldName, eFieldValue, computerID, computerKey: string.Empty, logRelease, convertToTrial: false, convertFromTrial: false, out result);
+            ReleaseKeyEx4(qlmContext, fieldName, eFieldValue, computerID, computerKey: string.Empty, logRelease, false, false, out result);
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace QlmRestService
         public static void ReleaseKeyEx(QlmContext qlmContext, string fieldName, string eFieldValue, string computerID, string computerKey,
                                 out string result)
         {
-            ReleaseKeyEx4(qlmContext, fieldName, eFieldValue, computerID: computerID, computerKey: computerKey, logRelease: true, convertToTrial: false, convertFromTrial: false, out result);
+            ReleaseKeyEx4(qlmContext, fieldName, eFieldValue, computerID: computerID, computerKey: computerKey, logRelease: true, false, false, out result);
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace QlmRestService
         public static void ReleaseKeyEx2(QlmContext qlmContext, string fieldName, string eFieldValue, string computerID, string computerKey, bool logRelease,
                                 out string result)
         {
-            ReleaseKeyEx4(qlmContext, fieldName, eFieldValue, computerID: computerID, computerKey: computerKey, logRelease: logRelease, convertToTrial: false, convertFromTrial: false, out result);
+            ReleaseKeyEx4(qlmContext, fieldName, eFieldValue, computerID: computerID, computerKey: computerKey, logRelease: logRelease, false, false, out result);
         }
     }
 }

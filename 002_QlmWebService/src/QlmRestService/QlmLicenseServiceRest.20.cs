@@ -1,3 +1,4 @@
+using Properties = QlmWebService.Properties;
 using Microsoft.AspNetCore.Http;
 using System;
 using System.Data;

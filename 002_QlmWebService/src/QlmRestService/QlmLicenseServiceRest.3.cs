@@ -106,7 +106,7 @@ namespace QlmRestService
                         EventProvider, string.Empty, String.Format("Adding {0} items.", queryTable.Rows.Count));
 
                     licenseInfoDataView = queryTable.DefaultView;
-                    sharedColumnArrays = new string[QlmWebService.Properties.Settings.Default.sharedFields.Length];
+                    sharedColumnArrays = new string[QlmWebService.Properties.Settings.Default.sharedFields.Count];
                     QlmWebService.Properties.Settings.Default.sharedFields.CopyTo(sharedColumnArrays, 0);
                     licenseInfoDataTable = licenseInfoDataView.ToTable(true, sharedColumnArrays);
                     

@@ -14,6 +14,7 @@ namespace QlmRestService
         private const string LOGMODULE = "QlmLicenseServiceRest";
         private const string LOGCATEGORY = "Licensing";
         private const string EventProvider = "QlmRestApi";
+        private const string EventHandler = "QlmRestApi";
         private const string QlmLogSource = "QlmLicenseServiceRest";
         private const string QlmServiceName = "QlmLicenseService";
         private const string WSLOGSOURCE = "QlmWebService";
@@ -35,7 +36,43 @@ namespace QlmRestService
         private const string KEY_BANNED_EMAIL_PROVIDERS = "bannedEmailProviders";
         private const string DEFAULT_BANNED_EMAIL_PROVIDERS = "";
         private const string KEY_DATA_TRANSFER_LOCALLY = "dataTransferLocally";
-        private const bool DEFAULT_DATA_TRANSFER_LOCALLY = true;
+        private const string DEFAULT_DATA_TRANSFER_LOCALLY = "true";
+
+        /// <summary>Whether the data sets the server hands out are encrypted with the newer scheme (setting useNewEncryption).</summary>
+        public static bool GetUseNewEncryption(QlmContext qlmContext)
+            => GetServerProperty(qlmContext, "useNewEncryption", QlmWebService.Properties.Settings.Default.useNewEncryption);
+
+        /// <summary>The product key name the organisation requests are validated under.</summary>
+        public const string ServiceProductKey = "QlmLicenseService";
+
+        /// <summary>After an affiliates upload: the cached server info (which holds LastAffiliatesUpdate) is read again.</summary>
+        public static void RefreshAffiliatesLastUpdate()
+        {
+            QlmWebService.Global.RefreshServerInfo = true;
+        }
+
+        /// <summary>After a configuration change: the cached server properties are read again.</summary>
+        public static void UpdateServerConfigurationTimestamp(QlmContext qlmContext)
+        {
+            QlmWebService.Global.RefreshServerProperties = true;
+        }
+
+        /// <summary>The database's schema version (DbInfo DbVersion), 0.0 when it has none.</summary>
+        public static Version GetDbVersion(QlmContext qlmContext)
+        {
+            CalneLio.DbInfoDs.DbInfoRow row = GetDbInfo(qlmContext);
+            return row != null && !row.IsDbVersionNull() && Version.TryParse(row.DbVersion, out Version v) ? v : new Version(0, 0);
+        }
+
+        public static string GetServerProperty(QlmContext qlmContext, string property) => GetServerProperty(qlmContext, property, string.Empty);
+
+        public static T GetServerProperty<T>(QlmContext qlmContext, string property, T configValue)
+        {
+            string value = GetServerProperty(qlmContext, property, Convert.ToString(configValue, System.Globalization.CultureInfo.InvariantCulture));
+            return (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public static string GetResource(string resourceName, params object[] args) => string.Format(GetResource(resourceName), args);
 
         private static string ExceptionToString(Exception ex) => ex?.ToString() ?? string.Empty;
         private static string ExceptionToXMLString(Exception ex) => System.Security.SecurityElement.Escape(ex?.ToString() ?? string.Empty);

@@ -6,6 +6,9 @@ namespace QlmRestService
 {
     internal static class Resources
     {
+        /// <summary>The event source of the e-mail verification's errors (QlmLicenseServiceRest.20.cs).</summary>
+        public const string LicenseKey = "LicenseKey";
+
         /// <summary>Element and operation names of the order look-ups (QlmLicenseService.2.cs).</summary>
         internal static class QlmString1
         {

@@ -94,7 +94,8 @@ internal static class DataUtils
 }
 internal static class DateFormatHelper
 {
-    public const string Date = "Date";
+    /// <summary>Today's date (the activation date the release-and-revoke route records).</summary>
+    public static DateTime Date => DateTime.Now.Date;
 }
 internal static class DateFormats
 {
@@ -133,7 +134,7 @@ internal static class EServerPropertyCodes
 }
 internal static class EventLogItems
 {
-    public const string GetProductInfo = "GetProductInfo";
+    public const int GetProductInfo = 3047;
 }
 internal static class Ex
 {
@@ -315,16 +316,16 @@ internal static class IsSql
         public static void UpdateConnection(System.Data.IDbConnection connection, string connectionString) => ServiceDb.SetConnectionString(connection, connectionString);
     }
 }
-internal enum KeyEvents
+internal static class KeyEvents
 {
-    ActivationProblemAffiliateError,
-    ActivationProblemAffiliateErrorEx,
-    ActivationProblemNoLicenses,
-    ActivationProblemUpdateAffiliateError,
-    CancelAndReplaceAffiliate,
-    ErrorReadingApplicationSettings,
-    QlmXecLicenseServer,
-    UpdatingAffiliateInternal,
+    public const int ActivationProblemAffiliateError = 2100;
+    public const int ActivationProblemAffiliateErrorEx = 2101;
+    public const int ActivationProblemNoLicenses = 2102;
+    public const int ActivationProblemUpdateAffiliateError = 2103;
+    public const int CancelAndReplaceAffiliate = 2104;
+    public const int ErrorReadingApplicationSettings = 2105;
+    public const int QlmXecLicenseServer = 2106;
+    public const int UpdatingAffiliateInternal = 2107;
 }
 internal static class LOG
 {
@@ -460,8 +461,8 @@ internal enum QlmHttpStatusCode
 }
 internal static class QlmLicenseServerErrors
 {
-    public const string GetServerDataErr = "GetServerDataErr";
-    public const string UpdateOrganizationErr = "UpdateOrganizationErr";
+    public const int GetServerDataErr = 3100;
+    public const int UpdateOrganizationErr = 3101;
 }
 internal static class QlmLicenseServerHostID
 {
@@ -874,8 +875,8 @@ namespace Brilanor
     }
     public static class ResultCode
     {
-        public const string EXCEPTION = "EXCEPTION";
-        public const string INVALID_PARAMETER = "INVALID_PARAMETER";
+        public const int EXCEPTION = 3000;
+        public const int INVALID_PARAMETER = 3001;
     }
 }
 namespace CalneLio
@@ -930,7 +931,7 @@ namespace QlmLicenseLib
 {
     public static class ActivationType
     {
-        public const string UserActivation = "UserActivation";
+        public const int UserActivation = 0;
     }
     public static class ActivityLogEntryType
     {
@@ -939,14 +940,15 @@ namespace QlmLicenseLib
     }
     public static class AppDef
     {
-        public const string sEncryptKey = "sEncryptKey";
+        /// <summary>The text encoding the stored provider passwords are encrypted in (as QlmIpn reads them back).</summary>
+        public static readonly System.Text.Encoding sEncryptKey = System.Text.Encoding.Unicode;
     }
-    public static class AuthMethod
+    public enum AuthMethod
     {
-        public const string Email = "Email";
-        public const string None = "None";
-        public const string SMS = "SMS";
-        public const string SocialMedia = "SocialMedia";
+        None,
+        Email,
+        SMS,
+        SocialMedia,
     }
     public static class General
     {
@@ -1077,6 +1079,12 @@ namespace QlmServerUtils
     }
     public static class QlmServerUtilsHelper
     {
+        /// <summary>An activation key as the XML key file holds it, without its StorageLocation element.</summary>
+        public static string RemoveStorageLocationFromXmlKey(string key)
+        {
+            if (string.IsNullOrEmpty(key) || !key.TrimStart().StartsWith("<")) return key;
+            return System.Text.RegularExpressions.Regex.Replace(key, @"<StorageLocation>.*?</StorageLocation>|<StorageLocation\s*/>", string.Empty, System.Text.RegularExpressions.RegexOptions.Singleline);
+        }
     }
     public static class QlmStringUtils
     {
@@ -1088,6 +1096,18 @@ namespace QlmWebService.Properties
 {
     public static class Resources
     {
+        public const string ActivatePortalLicenseSuccess = "The portal license key {0} was activated on {1}.";
+        public const string ActivatePortalLicenseRegisterIssue = "The portal license key {0} was activated on {1}, but it could not be registered.";
+        public const string GeneralPTShortDateTimeFormatString = "yyyy-MM-dd HH:mm";
+        public const string RestService = "QlmRestService";
+        public const string LicenseKey = "LicenseKey";
+        /// <summary>The schema scripts UpgradeDatabase runs (QlmLicenseService.28.cs): the index check counts the
+        /// database's indexes, the update script is the schema file's (applied by .ci/run), so here it only checks.</summary>
+        public static class QlmResources
+        {
+            public const string CONST_SQL_DB_INDEXES_CHECK = "SELECT COUNT(*) FROM information_schema.statistics WHERE table_schema = DATABASE()";
+            public const string CONST_SQL_DB_UPDATES = "SELECT COUNT(*) FROM DbInfo";
+        }
         public const string strErrorINVALID_PARAMS = "strErrorINVALID_PARAMS";
         public const string strErrorINVALID_PARAMS_BAD_USERNAME_PWD = "strErrorINVALID_PARAMS_BAD_USERNAME_PWD";
         public const string strErrorLOGIN_FAILED_ORGANIZATION_ALREADY_LOGGED_IN = "strErrorLOGIN_FAILED_ORGANIZATION_ALREADY_LOGGED_IN";
@@ -1142,4 +1162,29 @@ namespace QlmLicenseServer.Properties
         public const string WPFW123863 = "WPFW123863";
         public const string WPFW123866 = "WPFW123866";
     }
+}
+
+/// <summary>The error a REST operation raises when the request may not be served (no SSL, caller not allowed).</summary>
+internal class TsLicenseServerException : Exception
+{
+    public TsLicenseServerException(string message) : base(message) { }
+}
+
+/// <summary>The error the e-commerce webhook raises for a URL it cannot handle (QlmLicenseService.2.cs).</summary>
+internal class QLMException : Exception
+{
+    public QLMException(string message) : base(message) { }
+}
+
+/// <summary>Text helpers the service pieces call as extensions.</summary>
+internal static class ServiceStringExtensions
+{
+    public static int ToInt(this string s) => int.TryParse(s, out int v) ? v : 0;
+    public static bool SwitchCaseCompare(this string s, string value) => string.Equals(s?.Trim(), value, StringComparison.OrdinalIgnoreCase);
+    public static bool IsNotEmpty(this string s) => !string.IsNullOrEmpty(s);
+    public static string RemoveAll(this string s, string value) => s == null || string.IsNullOrEmpty(value) ? s : s.Replace(value, string.Empty);
+    public static string ToIsUtcDateString(this DateTime d) => d.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+    public static string DecodeException(this Exception ex) => ex?.ToString() ?? string.Empty;
+    public static void SafeCloseConnection(this System.Data.Common.DbConnection connection) { if (connection != null && connection.State != System.Data.ConnectionState.Closed) connection.Close(); }
+    public static void SafeClose(this System.Data.Common.DbConnection connection) => SafeCloseConnection(connection);
 }

@@ -8,7 +8,7 @@ namespace QlmServerHelper {
     /// Per-call state: connection string, HTTP context, caller identity and header-derived request
     /// context.
     /// </summary>
-    public class QlmContext
+    public partial class QlmContext
     {
         private string ConnectionStringVar = "";
         /// <summary>

@@ -11,7 +11,7 @@ namespace QlmServerUtils
 
 {
 	
-	public class QlmDbUtils
+	public partial class QlmDbUtils
     {
         private const string ClassName = "QlmDbUtils";
         public const int CUSTOMER_NOT_FOUND = -2;

@@ -10,7 +10,7 @@ using System.Runtime.CompilerServices;
 
 namespace QlmServerUtils
 {
-   public class QlmProduct : IComparable
+   public partial class QlmProduct : IComparable
    {
       const string Source = "QlmProduct";
       public const int MAX_FEATURES = 8;

@@ -10,7 +10,7 @@ using System.Text;
 
 namespace ZallaTra
 {
-    public class IsDbUtils
+    public partial class IsDbUtils
     {
         #region DDL commands
 

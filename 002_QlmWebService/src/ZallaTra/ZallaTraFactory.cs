@@ -11,7 +11,7 @@ using QlmLicenseLib;
 
 namespace ZallaTra
 {
-    public class ZallaTraFactory
+    public partial class ZallaTraFactory
     {
         public enum DbEngine { OleDb, Sql, Odbc }
 
@@ -42,7 +42,7 @@ namespace ZallaTra
                 _engine = DbEngine.OleDb;
         }
 
-        public enum SqlSyntax { Sql, MsAccess }
+        public enum SqlSyntax { Sql, MsAccess, SqlServer = Sql }
 
         /// <summary>
         /// MsAccess is the default until InitializeSyntax is called. Both settings are static, so

@@ -77,6 +77,13 @@ namespace MelleVio
         EKeyLocalTamperDetected = 0x1000,
         
         EKeyPlatformNotSupported = 0x2000,
+
+        // Named by the licence server's validation (002 QlmLicenseServiceRest.14.cs); no copy gives their values.
+        EKeyUnknown = 0x4000,
+        License_ValidationLibError = 0x8000,
+        License_ComputerIDNotRegistered = 0x10000,
+        License_EOL = 0x20000,
+        EKeyOutOfSeats = 0x40000,
     }
     
     /// <summary>

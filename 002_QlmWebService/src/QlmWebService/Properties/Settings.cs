@@ -11,7 +11,7 @@ namespace QlmWebService.Properties
     /// a later change to _config shows up on the next read. A missing or whitespace-only key gives
     /// the literal default written in that getter.
     /// </summary>
-    public class Settings
+    public partial class Settings
     {
         /// <summary>
         /// Every property reads through this one static instance, so assigning it changes what all

@@ -1,0 +1,17 @@
+// Written for part 002: the members of QlmLicenseLib.Constants that the licence service's pieces name as event sources
+// and categories (QlmLicenseService.26.cs, QlmLicenseServiceRest.22.cs) and no file holds (a piece of 3b's
+// Constants.cs, built in QlmServer).
+namespace QlmLicenseLib
+{
+    public static partial class Constants
+    {
+        public const string StrAdminUsr = "Admin";
+        public const string TagReleasePortalCAL = "ReleasePortalCAL";
+        public const string TagClearEvents = "ClearEvents";
+        public const string TagClearNotifications = "ClearNotifications";
+        public const string TagClearRegistrationAttempts = "ClearRegistrationAttempts";
+        public const string TagRemoveRegistrationAttempt = "RemoveRegistrationAttempt";
+        public const string TagUpdateLoggingLevel = "UpdateLoggingLevel";
+        public const string ServerPropertyCodeEnableRegLicense = "enableRegisterLicense";
+    }
+}
