@@ -17,7 +17,7 @@ namespace QlmLicenseLib
     [Guid("D8F5EE33-ADC1-4191-8346-3360AB1B2FF5")]
     [ComVisible(true)]
     [ToolboxItem(false)]
-    public class QlmCustomerInfo : IQlmCustomerInfo
+    public partial class QlmCustomerInfo : IQlmCustomerInfo
     {
         #region Implementation
 
