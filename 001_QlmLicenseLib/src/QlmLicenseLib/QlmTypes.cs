@@ -251,6 +251,7 @@ namespace QlmLicenseLib
         string RegisteredComputerName { get; set; }
         string RegisteredComputerKey { get; set; }
         string RegisteredComputerID { get; set; }
+        string ComputerID { get; set; }
         string FullName { get; set; }
         string Company { get; set; }
         string Country { get; set; }
@@ -481,6 +482,16 @@ namespace QlmLicenseLib
     public interface IQlmLicense
     {
         string CommunicationEncryptionKey { get; }
+        // Called through the interface by the floating licence (QlmFloatingLicenseMgr, QlmFloatingLicenseHelper).
+        int MajorVersion { get; }
+        int MinorVersion { get; }
+        ELicenseBinding LicenseBinding { get; set; }
+        bool ValidateOnServer { get; set; }
+        void LoadSettings(string settingsXmlFile);
+        ELicenseStatus GetStatus();
+        void ReactivateLicense(string webServiceUrl, string activationKey, string computerID, out string response);
+        bool ParseResults(string results, ref ILicenseInfo licenseInfo, ref string message);
+        bool ValidateLicenseOnServerEx2(string webServiceUrl, string activationKey, string computerKey, string computerID, string computerName, bool autoReactivate, ref ILicenseInfo li, out EServerErrorCode errorCode, out string returnMsg);
     }
 
     /// <summary>Status bits of the .NET licence manager beyond MelleVio.ELicenseStatus.</summary>

@@ -260,7 +260,7 @@ namespace QlmLicenseLib
             this.computerID = computerID;
             QlmHardware hw = new QlmHardware();
             // The VM or standalone type is sent with every activation made by this helper.
-            this.computerType = hw.RunningOnVM() ? EComputerType.comTypeVM : EComputerType.comTypeStandalone;
+            this.computerType = hw.RunningOnVM() ? EComputerType.VM : EComputerType.PC;
             // The timer starts here, so every Initalize call restarts it with the current delay
             // and frequency.
             StartTimer();

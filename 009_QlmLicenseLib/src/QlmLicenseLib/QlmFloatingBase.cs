@@ -169,7 +169,7 @@ namespace QlmLicenseLib
             {
                 // Exceptions are logged and never propagate, because an exception on a timer
                 // thread would have no caller to receive it.
-                QlmLicense.LogEvent((int)EventLogType.Error, 15, ThisModule, ex.Message);
+                QlmLicense.LogEvent((int)QlmLicense.EEventLogEntryType.ERROR, 15, ThisModule, ex.Message);
             }
             finally
             {
@@ -559,13 +559,13 @@ namespace QlmLicenseLib
             {
                 if (string.Compare(dbUri.Host, "localhost", true) == 0 || string.Compare(dbUri.Host, Environment.MachineName, true) == 0)
                 {
-                    QlmLicense.LogEvent((int)EventLogType.Information, 180, ThisModule, string.Format("IsFileRemote: The path {0} was detected as local.", dbUri.ToString()));
+                    QlmLicense.LogEvent((int)QlmLicense.EEventLogEntryType.INFORMATION, 180, ThisModule, string.Format("IsFileRemote: The path {0} was detected as local.", dbUri.ToString()));
                     return false;
                 }
             }
             catch (Exception ex)
             {
-                QlmLicense.LogEvent((int)EventLogType.Information, 185, ThisModule, string.Format("IsFileRemote: Exception checking path {0}. Error: {1}", dbUri.ToString(), ex.Message));
+                QlmLicense.LogEvent((int)QlmLicense.EEventLogEntryType.INFORMATION, 185, ThisModule, string.Format("IsFileRemote: Exception checking path {0}. Error: {1}", dbUri.ToString(), ex.Message));
             }
 
             return true;
@@ -723,7 +723,7 @@ namespace QlmLicenseLib
                             catch (Exception ex)
                             {
                                 result = false;
-                                QlmLicense.LogEvent((int)EventLogType.Error, 10, ThisModule, ex.Message);
+                                QlmLicense.LogEvent((int)QlmLicense.EEventLogEntryType.ERROR, 10, ThisModule, ex.Message);
                             }
                         }
                         else
@@ -736,7 +736,7 @@ namespace QlmLicenseLib
                 catch (Exception ex)
                 {
                     result = false;
-                    QlmLicense.LogEvent((int)EventLogType.Error, 5, ThisModule, ex.Message);
+                    QlmLicense.LogEvent((int)QlmLicense.EEventLogEntryType.ERROR, 5, ThisModule, ex.Message);
                 }
             }
 
@@ -788,7 +788,7 @@ namespace QlmLicenseLib
             catch (Exception ex)
             {
                 bResult = false;
-                QlmLicense.LogEvent((int)EventLogType.Error, 20, ThisModule, ex.Message);
+                QlmLicense.LogEvent((int)QlmLicense.EEventLogEntryType.ERROR, 20, ThisModule, ex.Message);
             }
             return (bResult);
         }
@@ -868,7 +868,7 @@ namespace QlmLicenseLib
         /// </summary>
         internal string UnprotectValue(string dbValue)
         {
-            if (validator.QlmLicense.EncryptionAlgorithm == EncryptionAlgorithm.CryptoRijndael)
+            if (validator.QlmLicense.EncryptionAlgorithm == QlmEncryptionAlgorigthm.Aes)
             {
                 return IsLangResource.GetResource(dbValue, validator.QlmLicense.CommunicationEncryptionKey, System.Text.Encoding.Unicode);
             }
@@ -881,7 +881,7 @@ namespace QlmLicenseLib
         /// </summary>
         internal string ProtectValue(string dbValue)
         {
-            if (validator.QlmLicense.EncryptionAlgorithm == EncryptionAlgorithm.CryptoRijndael)
+            if (validator.QlmLicense.EncryptionAlgorithm == QlmEncryptionAlgorigthm.Aes)
             {
                 return IsLangResource.SetResource(dbValue, validator.QlmLicense.CommunicationEncryptionKey, System.Text.Encoding.Unicode);
             }

@@ -1067,11 +1067,11 @@ namespace QlmLicenseLib
 				// The path is lowercased before encoding, and DecodeSetData lowercases its key the
 				// same way. A path that differs only in case therefore still decodes.
 				value = value.ToLower();
-				if (validator.QlmLicense.EncryptionAlgorithm == QlmLicense.QlmEncryption.TripleDes)
+				if (validator.QlmLicense.EncryptionAlgorithm == QlmEncryptionAlgorigthm.DES)
 				{
 					// With TripleDes the value is also part of its own key, so only a caller that
 					// already knows the path can decode it.
-					result = IsLangResource.GetResource(value, value + SecureTextComposer.SecureTextToString(SecureTextComposer.GetSecureText()), Encoding.Unicode);
+					result = IsLangResource.GetResource(value, value + LocaleEncodingProvider.ToPlainString(LocaleEncodingProvider.GetLocaleResource()), Encoding.Unicode);
 				}
 				else
 				{
@@ -1095,9 +1095,9 @@ namespace QlmLicenseLib
 			plainText = plainText.ToLower();
 			try
 			{
-				if (validator.QlmLicense.EncryptionAlgorithm == QlmLicense.QlmEncryption.TripleDes)
+				if (validator.QlmLicense.EncryptionAlgorithm == QlmEncryptionAlgorigthm.DES)
 				{
-					return IsLangResource.SetResource(value, plainText + SecureTextComposer.SecureTextToString(SecureTextComposer.GetSecureText()), Encoding.Unicode);
+					return IsLangResource.SetResource(value, plainText + LocaleEncodingProvider.ToPlainString(LocaleEncodingProvider.GetLocaleResource()), Encoding.Unicode);
 				}
 				return value;
 			}
@@ -1116,9 +1116,9 @@ namespace QlmLicenseLib
 		/// </summary>
 		private string EncodeGetData(string value)
 		{
-			if (validator.QlmLicense.EncryptionAlgorithm == QlmLicense.QlmEncryption.TripleDes)
+			if (validator.QlmLicense.EncryptionAlgorithm == QlmEncryptionAlgorigthm.DES)
 			{
-				return IsLangResource.GetResource(value, SecureTextComposer.SecureTextToString(SecureTextComposer.GetSecureText()), Encoding.Unicode);
+				return IsLangResource.GetResource(value, LocaleEncodingProvider.ToPlainString(LocaleEncodingProvider.GetLocaleResource()), Encoding.Unicode);
 			}
 
 			return value;
@@ -1126,9 +1126,9 @@ namespace QlmLicenseLib
 
 		private string DecodeGetData(string value)
 		{
-			if (validator.QlmLicense.EncryptionAlgorithm == QlmLicense.QlmEncryption.TripleDes)
+			if (validator.QlmLicense.EncryptionAlgorithm == QlmEncryptionAlgorigthm.DES)
 			{
-				return IsLangResource.SetResource(value, SecureTextComposer.SecureTextToString(SecureTextComposer.GetSecureText()), Encoding.Unicode);
+				return IsLangResource.SetResource(value, LocaleEncodingProvider.ToPlainString(LocaleEncodingProvider.GetLocaleResource()), Encoding.Unicode);
 			}
 
 			return value;
@@ -2120,7 +2120,7 @@ namespace QlmLicenseLib
             {
                 try
                 {
-                    if (useEncryption && validator.QlmLicense.EncryptionAlgorithm == QlmLicense.QlmEncryption.TripleDes)
+                    if (useEncryption && validator.QlmLicense.EncryptionAlgorithm == QlmEncryptionAlgorigthm.DES)
                     {
                         encodedValue = DecodeGetData(encodedValue);
                     }
@@ -2152,7 +2152,7 @@ namespace QlmLicenseLib
             {
                 try
                 {
-                    if (useEncryption && validator.QlmLicense.EncryptionAlgorithm == QlmLicense.QlmEncryption.TripleDes)
+                    if (useEncryption && validator.QlmLicense.EncryptionAlgorithm == QlmEncryptionAlgorigthm.DES)
                     {
                         encodedValue = DecodeGetData(encodedValue);
                     }
@@ -2184,7 +2184,7 @@ namespace QlmLicenseLib
             {
                 try
                 {
-                    if (useEncryption && validator.QlmLicense.EncryptionAlgorithm == QlmLicense.QlmEncryption.TripleDes)
+                    if (useEncryption && validator.QlmLicense.EncryptionAlgorithm == QlmEncryptionAlgorigthm.DES)
                     {
                         encodedValue = DecodeGetData(encodedValue);
                     }
@@ -2213,7 +2213,7 @@ namespace QlmLicenseLib
             {
                 try
                 {
-                    if (useEncryption && validator.QlmLicense.EncryptionAlgorithm == QlmLicense.QlmEncryption.TripleDes)
+                    if (useEncryption && validator.QlmLicense.EncryptionAlgorithm == QlmEncryptionAlgorigthm.DES)
                     {
                         result = DecodeGetData(result);
                     }

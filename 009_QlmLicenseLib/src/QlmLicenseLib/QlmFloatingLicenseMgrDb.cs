@@ -9,7 +9,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
 using System.Security;
-using Dal;
+using ZallaTra;
 using QlmLicenseLib;
 using QlmLicenseLib.qlmFloatingDataSetTableAdapters;
 
@@ -147,7 +147,7 @@ namespace QlmLicenseLib
         {
             // Always overwrites computerName with the machine name, whatever the constructor set.
             computerName = Environment.MachineName;
-            validator.QlmLicense.CheckEnterpriseApi(string.Empty);
+            validator.QlmLicense.EnsureEnterpriseApiAllowed(string.Empty);
         }
 
         private SecureString StringToSecureString(string password)
