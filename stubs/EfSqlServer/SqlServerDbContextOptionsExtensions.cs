@@ -1,7 +1,9 @@
 // Stand-in for Microsoft.EntityFrameworkCore.SqlServer: SQL Server is not to be had on these machines, so
 // UseSqlServer hands the connection string on to the MariaDB provider (Pomelo). Schemas such as "dbo" are
-// dropped from table names, since MariaDB has none.
+// dropped from table names, since MariaDB has none. An ODBC "Driver=" entry (a host whose one connection string also
+// feeds its ODBC adapters, as the customer site's does) is dropped, as the hosts drop an OLE DB "Provider=" entry.
 using System;
+using System.Linq;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Pomelo.EntityFrameworkCore.MySql.Infrastructure;
 
@@ -13,6 +15,8 @@ namespace Microsoft.EntityFrameworkCore
 
         public static DbContextOptionsBuilder UseSqlServer(this DbContextOptionsBuilder optionsBuilder, string connectionString)
         {
+            connectionString = string.Join(";", connectionString.Split(';')
+                .Where(x => !x.Trim().StartsWith("Driver=", StringComparison.OrdinalIgnoreCase)));
             return optionsBuilder.UseMySql(connectionString, MariaDb, o => o.SchemaBehavior(MySqlSchemaBehavior.Ignore));
         }
 

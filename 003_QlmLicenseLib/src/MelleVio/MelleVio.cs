@@ -77,6 +77,13 @@ namespace MelleVio
         EKeyLocalTamperDetected = 0x1000,
         
         EKeyPlatformNotSupported = 0x2000,
+
+        // Status bits of keys that this site does not activate (read by 009 QlmAutoActivation).
+        ServerLocking = 0x4000,
+        ServerV3 = 0x8000,
+        ConsumerAndValidation = 0x10000,
+        ConsumerSite = 0x20000,
+        ConsumerValidation = 0x40000,
     }
     
     /// <summary>

@@ -107,6 +107,9 @@ namespace QlmCustomerSite
         {
             try
             {
+                // The adapters' db engine, as GetConnection selects it (the process-wide default, OleDb, runs on Windows only).
+                ZallaTraFactory.Initialize(QlmWebService.Properties.Settings.Default.dbEngine);
+
                 // The context and the property manager are static, so every call re-creates them
                 // and replaces what earlier requests set up.
                 qlmContext = new QlmContext(GetConnectionString(), context);

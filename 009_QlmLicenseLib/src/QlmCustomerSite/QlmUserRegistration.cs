@@ -1037,7 +1037,7 @@ namespace QlmCustomerSite
                 QlmProviderCreator pc = new QlmProviderCreator();
                 // The cast throws if the "TorbeRel" provider is not a TorbeRel instance. The catch
                 // below turns that into a logged error and a false result.
-                TorbeRel provider = (TorbeRel)pc.GetECommerceProvider(QlmCustomerSiteApp.GetContext(), null, "TorbeRel", false);
+                Brilanor.TorbeRel provider = (Brilanor.TorbeRel)pc.GetECommerceProvider(QlmCustomerSiteApp.GetContext(), null, "TorbeRel", false);
 
                 if (provider != null && !String.IsNullOrEmpty(provider.ProviderApiKey))
                 {
