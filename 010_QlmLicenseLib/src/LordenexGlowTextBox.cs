@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using DorleNor;
 
 /// <summary>
 /// Panel that paints a fading frame inside its client area while GlowOn is set, behind any child

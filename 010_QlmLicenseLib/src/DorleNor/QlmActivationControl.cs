@@ -21,7 +21,7 @@ namespace DorleNor
             public string activationKey;
             public string computerKey;
             public string computerID;
-            public QlmLicenseLib.ELicenseStatus status;
+            public MelleVio.ELicenseStatus status;
             public string message;
         }
 
@@ -1705,9 +1705,9 @@ namespace DorleNor
             this.QlmActivationTextBoxActivation = new System.Windows.Forms.TextBox();
             this.QlmActivationLabelComputerID = new System.Windows.Forms.Label();
             this.groupBox = new System.Windows.Forms.GroupBox();
-            this.panelComputerKey = new QlmGlowTextBox();
-            this.panelComputerID = new QlmGlowTextBox();
-            this.panelActivationKey = new QlmGlowTextBox();
+            this.panelComputerKey = new LordenexGlowTextBox();
+            this.panelComputerID = new LordenexGlowTextBox();
+            this.panelActivationKey = new LordenexGlowTextBox();
             this.QlmFormBack = new RoundedPanel();
             this.headerPanel2 = new RoundedPanel();
             this.QlmActivationButtonActivate = new System.Windows.Forms.Button();
@@ -2001,8 +2001,8 @@ namespace DorleNor
         private System.Windows.Forms.ErrorProvider QlmErrorProvider;
         internal RoundedPanel headerPanel2;
         private System.Windows.Forms.ImageList QlmImageStatus;
-        private QlmGlowTextBox panelActivationKey;
-        private QlmGlowTextBox panelComputerKey;
-        private QlmGlowTextBox panelComputerID;
+        private LordenexGlowTextBox panelActivationKey;
+        private LordenexGlowTextBox panelComputerKey;
+        private LordenexGlowTextBox panelComputerID;
     }
 }

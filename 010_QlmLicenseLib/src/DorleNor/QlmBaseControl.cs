@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Text;
 using System.Windows.Forms;
-using StringEncryption;
 using System.Xml.Serialization;
 using IsUtils;
 using System.Security;

@@ -607,7 +607,7 @@ namespace DorleNor
 
 
         [Browsable(false)]
-        public QlmLicenseLib.ELicenseStatus QlmLicenseStatus
+        public MelleVio.ELicenseStatus QlmLicenseStatus
         {
             get
             {
@@ -623,12 +623,12 @@ namespace DorleNor
                             return QlmLicenseWrapper.GetLicenseStatus(license);
                         }
 
-                        return (QlmLicenseLib.ELicenseStatus)OwnerControl.licenseStatus;
+                        return (MelleVio.ELicenseStatus)OwnerControl.licenseStatus;
                     }
                 }
                 
                 // Reached when there is no engine or no owner control.
-                return QlmLicenseLib.ELicenseStatus.EKeyInvalid;
+                return MelleVio.ELicenseStatus.EKeyInvalid;
             }
 
             set
@@ -647,31 +647,31 @@ namespace DorleNor
         {
             get
             {
-                QlmLicenseLib.ELicenseStatus status = QlmLicenseStatus;
+                MelleVio.ELicenseStatus status = QlmLicenseStatus;
 
                 // Any one of these flags makes the license invalid, whatever other bits are set. A
                 // null license, or a missing OwnerControl, yields EKeyInvalid here, so both report
                 // not valid.
-                if (this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyInvalid) ||
-                    this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyProductInvalid) ||
-                    this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyVersionInvalid) ||
-                    this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyMachineInvalid) ||
-                    this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyTampered))
+                if (this.HasStatus(status, MelleVio.ELicenseStatus.EKeyInvalid) ||
+                    this.HasStatus(status, MelleVio.ELicenseStatus.EKeyProductInvalid) ||
+                    this.HasStatus(status, MelleVio.ELicenseStatus.EKeyVersionInvalid) ||
+                    this.HasStatus(status, MelleVio.ELicenseStatus.EKeyMachineInvalid) ||
+                    this.HasStatus(status, MelleVio.ELicenseStatus.EKeyTampered))
                 {
                     return false;
                 }
 
                 // A demo key alone is still valid. It is invalid only when it is both a demo and
                 // expired.
-                if (this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyDemo) &&
-                    this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyExpired))
+                if (this.HasStatus(status, MelleVio.ELicenseStatus.EKeyDemo) &&
+                    this.HasStatus(status, MelleVio.ELicenseStatus.EKeyExpired))
                 {
                     return false;
                 }
 
                 // PermanentGeneric is the assumed type when no engine exists, so the floating
                 // check below passes for it.
-                QlmLicenseLib.ELicenseType licType = QlmLicenseLib.ELicenseType.PermanentGeneric;
+                MelleVio.ELicenseType licType = MelleVio.ELicenseType.PermanentGeneric;
 
                 if (license != null)
                 {
@@ -680,7 +680,7 @@ namespace DorleNor
 
                 // Floating evaluation, NFR and subscription licenses are always reported as not
                 // valid here, even with a clean status.
-                if ((licType == QlmLicenseLib.ELicenseType.EvaluationFloating) || (licType == QlmLicenseLib.ELicenseType.NFRFloating) || (licType == QlmLicenseLib.ELicenseType.SubscriptionFloating))
+                if ((licType == MelleVio.ELicenseType.EvaluationFloating) || (licType == MelleVio.ELicenseType.NFRFloating) || (licType == MelleVio.ELicenseType.SubscriptionFloating))
                 {
                     return false;
                 }
@@ -693,7 +693,7 @@ namespace DorleNor
         /// <summary>
         /// Has status
         /// </summary>
-        private bool HasStatus(QlmLicenseLib.ELicenseStatus status, QlmLicenseLib.ELicenseStatus statusToCheck)
+        private bool HasStatus(MelleVio.ELicenseStatus status, MelleVio.ELicenseStatus statusToCheck)
         {
 
             // True when status and statusToCheck share exactly the bits of one of them. Examples:

@@ -45,7 +45,7 @@ namespace DorleNor
             // Set proxy parameters
             this.chkProxyEnabled.Checked = proxyEnabled;
             this.txtProxyDomain.Text = proxyDomain;
-            this.txtProxyPwd.Text = IsUtils.WindowsHosts.ConvertToUnsecureString(proxyPwd);
+            this.txtProxyPwd.Text = IsUtils.Strings.fromSecureString(proxyPwd);
             this.txtProxyUser.Text = proxyUser;
             this.txtProxyHost.Text = proxyHost;
             // NumericUpDown throws ArgumentOutOfRangeException when the value is outside the
@@ -75,7 +75,7 @@ namespace DorleNor
         /// <summary>
         /// Builds a new SecureString on every read, so each caller gets its own copy.
         /// </summary>
-        public SecureString ProxyPwd { get { return this.txtProxyPwd.Text.ToSecureString(); } }
+        public SecureString ProxyPwd { get { return IsUtils.Strings.toSecureString(this.txtProxyPwd.Text); } }
         public string ProxyDomain { get { return this.txtProxyDomain.Text; } }
         public string ProxyHost { get { return this.txtProxyHost.Text; } }
         /// <summary>
@@ -136,8 +136,8 @@ namespace DorleNor
         {
             set
             {
-                this.panelBody.BackColor2 = value;
-                this.panelHeader.BackColor2 = value;
+                this.panelBody.SecondaryBackColor = value;
+                this.panelHeader.SecondaryBackColor = value;
             }
         }
 
@@ -202,7 +202,7 @@ namespace DorleNor
             // panelBody
             //
             this.panelBody.BackColor = Color.White;
-            this.panelBody.BackColor2 = Color.LightSteelBlue;
+            this.panelBody.SecondaryBackColor = Color.LightSteelBlue;
             this.panelBody.BorderStyle = BorderStyle.FixedSingle;
             this.panelBody.Controls.Add(this.lblProxyHostInfo);
             this.panelBody.Controls.Add(this.lblPort);
@@ -358,7 +358,7 @@ namespace DorleNor
             // panelHeader
             //
             this.panelHeader.BackColor = Color.White;
-            this.panelHeader.BackColor2 = Color.LightSteelBlue;
+            this.panelHeader.SecondaryBackColor = Color.LightSteelBlue;
             this.panelHeader.BorderStyle = BorderStyle.FixedSingle;
             this.panelHeader.Controls.Add(this.picProxy);
             this.panelHeader.Controls.Add(this.lblTitle);

@@ -212,7 +212,7 @@ namespace DorleNor
                     // Keys of type PermanentGeneric are not bound to a computer. The computer key
                     // box is cleared so that an empty computer key is sent to the server and
                     // stored at 188.
-                    if (LicenseTypeReader.GetLicenseType(baseProps.license) == QlmLicenseLib.ELicenseType.PermanentGeneric)
+                    if (LicenseTypeReader.GetLicenseType(baseProps.license) == MelleVio.ELicenseType.PermanentGeneric)
                     {
                         computerKeyTxtBox.Text = string.Empty;
                     }
@@ -450,7 +450,7 @@ namespace DorleNor
                         // For a PermanentGeneric license the computer key box is left as it is.
                         // For other types the formatted key is copied into it, so the offline
                         // field shows the key that was validated.
-                        if (LicenseTypeReader.GetLicenseType(baseProps.license) != QlmLicenseLib.ELicenseType.PermanentGeneric)
+                        if (LicenseTypeReader.GetLicenseType(baseProps.license) != MelleVio.ELicenseType.PermanentGeneric)
                         {
                             computerKeyTxtBox.Text = FormatLicenseKey(licenseKey);
                         }

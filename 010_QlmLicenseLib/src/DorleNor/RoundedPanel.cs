@@ -126,7 +126,7 @@ namespace DorleNor
       }
     }
 
-    private int EffectiveCornerRadius
+    internal int EffectiveCornerRadius
     {
       get
       {
@@ -173,7 +173,7 @@ namespace DorleNor
       iqn.aney((Control) this);
     }
 
-    private void InitializeStyles()
+    internal void InitializeStyles()
     {
       // The panel repaints on resize because the rounded path and the gradient both depend on the
       // client size.
@@ -187,7 +187,7 @@ namespace DorleNor
       iqo.anfa((Control) this);
     }
 
-    private void InitializeAppearance()
+    internal void InitializeAppearance()
     {
       oz.vei((Control) this);
       iqq.anfe((Control) this, ColorPalette.anfc());
@@ -234,7 +234,7 @@ namespace DorleNor
       }
     }
 
-    protected GraphicsPath CreateBorderPath()
+    protected internal GraphicsPath CreateBorderPath()
     {
       GraphicsPath ancc = ipb.ancc();
       // A 3D border is always a plain rectangle, with no rounded corners.

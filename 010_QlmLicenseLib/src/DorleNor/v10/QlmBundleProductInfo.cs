@@ -1,5 +1,3 @@
-using DorleNor.HelperClasses;
-using QlmLicenseLib.Controls;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -229,7 +229,7 @@ namespace DorleNor.v10
 
             // The form is brought up to date and captioned before any page is chosen, so the first
             // page shown already reflects the current license status.
-            UpdateForm((QlmLicenseLib.ELicenseStatus)this.licenseStatus);
+            UpdateForm((MelleVio.ELicenseStatus)this.licenseStatus);
             this.UpdateCaption(this.GetCaption());
             // With no method page to choose from, the activation method page is told directly
             // whether to do online activation.

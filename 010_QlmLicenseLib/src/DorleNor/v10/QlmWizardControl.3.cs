@@ -84,9 +84,9 @@ namespace DorleNor.v10
                     if (referenceCount.GetReferenceCount(filteredActivationKey) > 0)
                         isFirstActivate = false;
 
-                    QlmLicenseLib.EComputerType computerType = QlmLicenseLib.EComputerType.Desktop;
+                    QlmAspService.EComputerType computerType = QlmAspService.EComputerType.Desktop;
                     if (QlmLicenseLib.General.IsMacOS)
-                        computerType = QlmLicenseLib.EComputerType.Mac;
+                        computerType = QlmAspService.EComputerType.Mac;
 
                     QlmLicenseLib.QlmLicense.ActivateWithTrialKey(
                             license, WebServiceUrl, filteredActivationKey, email, hardwareID,
@@ -123,7 +123,7 @@ namespace DorleNor.v10
                     {
                         OnActivationSucceeded();
 
-                        bool isDemo = HasLicenseStatus((QlmLicenseLib.ELicenseStatus)licenseStatus, QlmLicenseLib.ELicenseStatus.EKeyDemo);
+                        bool isDemo = HasLicenseStatus((MelleVio.ELicenseStatus)licenseStatus, MelleVio.ELicenseStatus.EKeyDemo);
                         string resultMessage = string.Empty;
                         if (isDemo && !string.IsNullOrEmpty(DemoLicenseMessage))
                             resultMessage = DemoLicenseMessage;
@@ -135,7 +135,7 @@ namespace DorleNor.v10
                         SetResultImage(SuccessImage, true);
                         SetResultColor(SuccessColor, true);
                         UpdateNavigationButtons();
-                        SetLicenseStatus((QlmLicenseLib.ELicenseStatus)licenseStatus);
+                        SetLicenseStatus((MelleVio.ELicenseStatus)licenseStatus);
                         CleanupLicense(license);
                         offlineActivationPage.serialTextBox.Text = licenseInfo.ComputerKey;
                         licenseInfo.ActivationKey = filteredActivationKey;
@@ -217,7 +217,7 @@ namespace DorleNor.v10
             // status and does no validation.
             if (!IsLicenseInitialized || QlmDesignMode)
             {
-                SetLicenseStatus(QlmLicenseLib.ELicenseStatus.EKeyDemo);
+                SetLicenseStatus(MelleVio.ELicenseStatus.EKeyDemo);
                 return;
             }
 
@@ -312,7 +312,7 @@ namespace DorleNor.v10
 
                         // The license model is taken only when the server returned a non-default
                         // one, so an empty reply keeps the current model.
-                        if (li.LicenseModel != default(QlmLicenseLib.ELicenseModel))
+                        if (li.LicenseModel != default(QlmAspService.ELicenseModel))
                         {
                             licenseModel = li.LicenseModel;
                         }
@@ -464,7 +464,7 @@ namespace DorleNor.v10
                 // Switching design mode on forces the demo status. Switching it off does not
                 // restore the earlier status.
                 if (designMode)
-                    SetLicenseStatus(QlmLicenseLib.ELicenseStatus.EKeyDemo);
+                    SetLicenseStatus(MelleVio.ELicenseStatus.EKeyDemo);
             }
         }
 

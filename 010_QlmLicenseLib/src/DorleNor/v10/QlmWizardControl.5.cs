@@ -357,7 +357,7 @@ namespace DorleNor.v10
 					text = ErrorMessageFormatter.Format(StringResources.GetString(125720), DefaultMessageGetter.Get(), message);
 					// For demo keys, a non-empty licence message replaces the default success
 					// text.
-					if (KeyStatusChecker.Is(this, (QlmLicenseLib.ELicenseStatus)licenseStatus, QlmLicenseLib.ELicenseStatus.EKeyDemo))
+					if (KeyStatusChecker.Is(this, (MelleVio.ELicenseStatus)licenseStatus, MelleVio.ELicenseStatus.EKeyDemo))
 					{
 						if (!StringEmptyChecker.IsEmpty(LicenseMessageGetter.Get(this)))
 						{

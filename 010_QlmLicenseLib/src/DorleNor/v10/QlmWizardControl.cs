@@ -100,7 +100,7 @@ namespace DorleNor.v10
         internal bool trialAllowed;
         internal bool floatingLicenseChecked;
         private ESupportedLocales languageCode;
-        private QlmLicenseLib.ELicenseModel licenseModel;
+        private QlmAspService.ELicenseModel licenseModel;
         internal bool isOnline;
         private bool isRegistered;
         private QlmLicenseLib.EIncrementActivationCount incrementActivationCount;

@@ -1,0 +1,59 @@
+// Written for the build: the small helpers that DorleNor's controls (CheckTextPanel, LordenexGlowTextBox, the
+// express validation control's designer) call and that no file of the code base holds. The colour providers give
+// the controls' default colours (system colours: the text, the accent of a check mark, a border, a panel's
+// back colour); the others hand on to the control they are given.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DorleNor
+{
+    internal static class ActiveColorProvider
+    {
+        public static Color GetColor() => SystemColors.ControlText;
+    }
+
+    internal static class AccentColorProvider
+    {
+        public static Color GetColor() => SystemColors.Highlight;
+    }
+
+    internal static class DefaultColorProvider
+    {
+        public static Color GetColor() => SystemColors.ControlDark;
+    }
+
+    internal static class ColorPalette2
+    {
+        public static Color GetColor() => SystemColors.Control;
+    }
+
+    /// <summary>Hooks a child control's focus (Enter) to the handler.</summary>
+    internal static class EventBinder
+    {
+        public static void Attach(Control control, EventHandler handler) => control.Enter += handler;
+    }
+
+    /// <summary>Hooks a child control's loss of focus (Leave) to the handler.</summary>
+    internal static class EventUnbinder
+    {
+        public static void Attach(Control control, EventHandler handler) => control.Leave += handler;
+    }
+
+    /// <summary>Turns the glow of the glow box on or off (it repaints itself).</summary>
+    internal static class EnabledSetter
+    {
+        public static void Set(LordenexGlowTextBox box, bool glow) => box.GlowOn = glow;
+    }
+
+    /// <summary>Sizes the first child added to the glow box as its resize handler does: the box less the glow's
+    /// 7-pixel margin.</summary>
+    internal static class ControlAddedNotifier
+    {
+        public static void Notify(LordenexGlowTextBox box, object sender, ControlEventArgs e)
+        {
+            if (box.Controls.Count > 0 && box.Controls[0] == e.Control)
+                e.Control.Size = new Size(box.Width - 7, box.Height - 7);
+        }
+    }
+}
