@@ -201,8 +201,8 @@ namespace GarmeFen
             {
                 string sErrorMsg = string.Empty;
 
-                QlmLicenseLib.ELicenseType nLicType = QlmLicenseLib.ELicenseType.Trial;
-                string sComputerId = IsUtils.IsUtilsHardware.GetComputerId();
+                MelleVio.ELicenseType nLicType = MelleVio.ELicenseType.Trial;
+                string sComputerId = QLM.Internal.LicenseCheck.GetComputerID();
                 string sLicenseExpiryDate = string.Empty;
                 string sActivationKey = string.Empty;
 

@@ -1,0 +1,103 @@
+// Written for the build (issue 12): the logging calls of part 011's tray program (GarmeFen.SysTrayFrm), a piece of
+// IsEventLog: the static Append*/SafelyAppend* helpers that write to a program's default log, HandleException, and
+// the settings the tray reads under other names than the built copy gives them (LogFilePath = LogFilename,
+// MaxLogFileSize = MaxLogSize, LogToEventViewer = LogToNTEventLog, EventLogLevel = LogLevel). LogFlags holds the
+// tray's levels (1 information, 2 warnings, 4 errors) and filters the Append helpers.
+using System;
+
+public partial class IsEventLog
+{
+	private int m_nLogFlags = 7;
+	private int m_nLogRetentionDays;
+
+	public int LogFlags
+	{
+		get { return m_nLogFlags; }
+		set { m_nLogFlags = value; }
+	}
+
+	public string LogFilePath
+	{
+		get { return LogFilename; }
+		set { LogFilename = value; }
+	}
+
+	public int MaxLogFileSize
+	{
+		get { return MaxLogSize; }
+		set { MaxLogSize = value; }
+	}
+
+	public int LogRetentionDays
+	{
+		get { return m_nLogRetentionDays; }
+		set { m_nLogRetentionDays = value; }
+	}
+
+	public bool LogToEventViewer
+	{
+		get { return LogToNTEventLog; }
+		set { LogToNTEventLog = value; }
+	}
+
+	public int EventLogLevel
+	{
+		get { return LogLevel; }
+		set { LogLevel = value; }
+	}
+
+	public bool HandleException(Exception e)
+	{
+		return WriteException(e);
+	}
+
+	public bool HandleException(Exception e, int eventID, string module)
+	{
+		return WriteException(e, eventID, module);
+	}
+
+	public static bool AppendToDefaultLogFile(IsEventLog log, string message)
+	{
+		return (log.LogFlags & 1) == 0 || log.WriteInformation(message);
+	}
+
+	public static bool AppendToDefaultLogFile(IsEventLog log, string message, int eventID, string module)
+	{
+		return (log.LogFlags & 1) == 0 || log.WriteInformation(message, eventID, module);
+	}
+
+	public static bool AppendWarningToDefaultLogFile(IsEventLog log, string message, int eventID, string module)
+	{
+		return (log.LogFlags & 2) == 0 || log.WriteWarning(message, eventID, module);
+	}
+
+	public static bool AppendErrorToDefaultLogFile(IsEventLog log, string message, int eventID, string module)
+	{
+		return (log.LogFlags & 4) == 0 || log.WriteError(message, eventID, module);
+	}
+
+	// The Safely* helpers are called from catch blocks: a missing log or a failing write is swallowed.
+	public static bool SafelyAppendToDefaultLogFile(IsEventLog log, Exception e, string message, int eventID, string module)
+	{
+		try
+		{
+			return log != null && ((log.LogFlags & 4) == 0 || log.WriteException(e, message, eventID, module));
+		}
+		catch
+		{
+			return false;
+		}
+	}
+
+	public static bool SafelyAppendTextToDefaultLogFile(IsEventLog log, string message)
+	{
+		try
+		{
+			return log != null && AppendToDefaultLogFile(log, message);
+		}
+		catch
+		{
+			return false;
+		}
+	}
+}
