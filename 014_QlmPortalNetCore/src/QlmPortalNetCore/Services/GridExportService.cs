@@ -8,7 +8,7 @@ using ClosedXML.Excel;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using QlmPortalNetCore.Components;
-using QlmPortalNetCore.Components.Pages.QlmPortal;
+using static QlmPortalNetCore.Components.Pages.QlmPortal;
 using QlmUtils;
 using QlmLicenseLib;
 using IsUtils;

@@ -2,7 +2,7 @@ using System.Data;
 using Microsoft.Data.SqlClient;
 using Microsoft.Extensions.Configuration;
 using QlmPortalNetCore.Components.Pages;
-using QlmPortalApp;
+using static QlmPortalNetCore.QlmPortalApp;
 using System.Text.RegularExpressions;
 
 namespace QlmPortalNetCore.Services;

@@ -1,5 +1,5 @@
 using Microsoft.Data.SqlClient;
-using QlmPortalApp;
+using static QlmPortalNetCore.QlmPortalApp;
 using QlmPortalNetCore.Components.Pages;
 using System.Text.RegularExpressions;
 

@@ -1,19 +1,11 @@
 using System;
-using DevExpress.Data.Diagram.Internal;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using QlmModels.Authentication;
-using QlmModels.Certificates;
 using QlmPortalNetCore.Services;
 using System.Linq.Expressions;
 using System.Net.Security;
-using static zenneRix.Lib.Security.SecSpFile;
-using static QlmPortalNetCore.Components.QlmPortalGlobalsDeclarations;
-using static QlmServerUtils.QlmDocMinder;
-using static QlmServerUtils.QlmLogClient;
-using static QlmServerUtils.QlmStartup;
 
 
 namespace QlmPortalNetCore.Components.Pages;

@@ -1,9 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using QlmLicenseLib;
 using QlmPortalNetCore.Services;
-using QlmServerUtils.QlmApp;
-using static QlmLicenseLib.QlmConstants;
-using static QlmServerUtils.QlmApp.ApplicationLogging;
+using static QlmServerUtils.QlmApp;
 
 namespace QlmPortalNetCore.Components.Pages
 {

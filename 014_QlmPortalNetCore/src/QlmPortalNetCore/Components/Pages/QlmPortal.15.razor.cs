@@ -3,8 +3,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
-using QlmPortalNetCore.Components.Layout.Buttons;
-using QlmPortalNetCore.Data;
 using QlmPortalNetCore.Services;
 using QlmLicenseLib;
 using QlmServerUtils;

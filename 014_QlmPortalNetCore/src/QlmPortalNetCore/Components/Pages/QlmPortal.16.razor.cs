@@ -2,18 +2,10 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.Extensions.Logging;
-using QlmAuthentication.Facebook;
-using QlmConstants;
-using QlmHelperLib;
 using QlmLicenseLib;
-using QlmModels.ViewModels;
-using QlmPortalMgrLib;
 using QlmPortalNetCore.Helpers;
 using QlmPortalNetCore.Services;
-using QlmPortalNetCore.Support;
 using QlmServerUtils;
-using QlmUILib.ViewModels;
-using QlmUILib.WebContent;
 using QlmUtils;
 using System;
 

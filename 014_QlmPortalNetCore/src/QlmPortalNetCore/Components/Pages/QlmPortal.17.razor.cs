@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using DevExpress.Blazor;
 using QlmPortalNetCore.Services;
-using QlmPortalNetCore.Utils;
 using System;
 using System.Collections.Generic;
 

@@ -10,7 +10,7 @@ namespace QlmPortalNetCore.Components.Pages
     using Microsoft.AspNetCore.Components.Web;
     using DevExpress.Blazor;
     using DevExpress.Data.Filtering;
-    using QlmPortalNetCore.Services.CustomerService;
+    using static QlmPortalNetCore.Services.CustomerService;
 
     public partial class QlmPortal : Microsoft.AspNetCore.Components.ComponentBase, IAsyncDisposable
     {

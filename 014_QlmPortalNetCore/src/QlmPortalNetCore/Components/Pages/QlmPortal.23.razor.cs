@@ -23,9 +23,6 @@ using CsvHelper;
 
 namespace QlmPortalNetCore.Components.Pages
 {
-    [Authorize]
-    [Route("/QlmPortal")]
-    [QlmPortal.PortalAccess]
     public partial class QlmPortal : ComponentBase, IAsyncDisposable
     {
         private void BuildLicenseGrid(RenderTreeBuilder builder)

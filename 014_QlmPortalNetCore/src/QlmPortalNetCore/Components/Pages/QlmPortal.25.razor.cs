@@ -9,8 +9,6 @@ namespace QlmPortalNetCore.Components.Pages
 {
     public partial class QlmPortal : ComponentBase, IAsyncDisposable
     {
-        DevExpress.Blazor.IGrid grid;
-
         private void BuildColumns(RenderTreeBuilder builder)
         {
             builder.OpenComponent<DxGridSelectionColumn>(0);

@@ -14,8 +14,6 @@ namespace QlmPortalNetCore.Components.Pages {
     using QlmPortalNetCore.Resources;
     using QlmPortalNetCore.Services;
     using DevExpress.Blazor;
-    using DevExpress.Blazor.Internal;
-    using DevExpress.Blazor.Themes;
     
     
     public partial class QlmPortal : Microsoft.AspNetCore.Components.ComponentBase, System.IAsyncDisposable {

@@ -5,10 +5,7 @@ namespace QlmPortalNetCore.Components.Pages;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ServiceLibrary.Helpers;
-using ServiceLibrary.Models;
 using QlmLicenseLib;
-using QlmLicenseLib.Models;
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Authorization;
 using System.Security.Claims;
@@ -17,7 +14,6 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
-using QlmCommon;
 using QlmPortalNetCore.Services;
 
 using QlmUtils;

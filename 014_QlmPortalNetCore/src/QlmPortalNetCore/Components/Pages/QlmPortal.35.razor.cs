@@ -1,6 +1,4 @@
 using ZallaTra;
-using QlmDataSourceLib;
-using QlmDocLib.QlmDataSource;
 using QlmLicenseLib;
 using QlmPortal;
 using QlmPortalNetCore.Services;

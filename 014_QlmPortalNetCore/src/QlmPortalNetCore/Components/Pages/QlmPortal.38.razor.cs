@@ -2,7 +2,7 @@ using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.EntityFrameworkCore;
 using QlmLicenseLib;
-using QlmPortalNetCore.Services.CustomerService;
+using static QlmPortalNetCore.Services.CustomerService;
 using System.Data;
 
 namespace QlmPortalNetCore.Components.Pages;
@@ -216,24 +216,6 @@ public partial class QlmPortal : ComponentBase, IAsyncDisposable
         await Task.CompletedTask;
     }
 
-    /// <summary>OnInitializedAsync</summary>
-    protected override async Task OnInitializedAsync()
-    {
-        try
-        {
-            QlmPortal.LogEvent("QlmPortal", 203, QlmPortalApp.EventType.massage, "OnInitializedAsync", "", "Component initialized");
-
-            // The steps run one after another. A failure stops the remaining steps and is logged,
-            // not rethrown, so the page still renders.
-            await DeleteCustomerAsync();
-            await RestoreCustomersAsync();
-            await ReloadOrganizationsAsync();
-        }
-        catch (Exception ex)
-        {
-            QlmPortal.LogEvent("QlmPortal", 196, QlmPortalApp.EventType.error, "OnInitializedAsync", "", $"Data load failed: {ex.Message}");
-        }
-    }
 
     #endregion
 }

@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using QlmLicenseLib;
-using QlmPortalApp;
+using static QlmPortalNetCore.QlmPortalApp;
 using Microsoft.AspNetCore.Components;
 
 namespace QlmPortalNetCore.Components.Pages

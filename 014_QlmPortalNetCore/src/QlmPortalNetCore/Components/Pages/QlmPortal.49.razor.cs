@@ -12,7 +12,6 @@ using QlmPortalNetCore.Components.Layout;
 using QlmPortalNetCore.Resources;
 using QlmPortalNetCore.Services;
 
-using QlmEndUserPortalLib;
 
 
 namespace QlmPortalNetCore.Components.Pages;

@@ -6,7 +6,7 @@ using QlmLicenseLib;
 using QlmPortalNetCore.Resources;
 using QlmPortalNetCore.Services;
 using QlmUtils;
-using QlmPortalApp;
+using static QlmPortalNetCore.QlmPortalApp;
 using IsUtils;
 using System.Linq;
 

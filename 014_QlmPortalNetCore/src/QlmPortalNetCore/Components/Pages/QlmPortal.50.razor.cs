@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using QlmServerUtils.QlmApp;
+using static QlmServerUtils.QlmApp;
 
 namespace QlmPortalNetCore.Components.Pages
 {

@@ -1,7 +1,7 @@
 using DevExpress.Blazor;
 using DevExpress.Data.Filtering;
 using Microsoft.AspNetCore.Components;
-using QlmServerUtils.QlmApp;
+using static QlmServerUtils.QlmApp;
 using System;
 using System.Threading.Tasks;
 

@@ -62,13 +62,6 @@ namespace QlmPortalNetCore.Components.Pages
             LogEvent(CurrentFunctionName, (int)ResultDataMgr.ErrorCode.PageSizeChanged, QlmPortalApp.EventType.Information, CurrentFunctionName, "", $"Page size set to {pageSize}.");
         }
 
-        private async Task ShowError(string errorText)
-        {
-            ErrorMessage = errorText;
-            ShowErrorPopup = true;
-            StateHasChanged();
-            LogEvent(CurrentFunctionName, (int)ResultDataMgr.ErrorCode.ShowErrorMessage, QlmPortalApp.EventType.Error, CurrentFunctionName, "", "Error: " + errorText);
-        }
 
         private async Task ShowSuccess(string successText)
         {

@@ -1,4 +1,4 @@
-using QlmPortalApp;
+using static QlmPortalNetCore.QlmPortalApp;
 using QlmPortalNetCore.Services;
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;

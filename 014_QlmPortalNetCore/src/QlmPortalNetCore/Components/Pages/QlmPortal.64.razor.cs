@@ -2,22 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using QlmPortalNetCore.Services.AccountsInfoService;
-using QlmPortalNetCore.Models.Accounts;
-using IsUtilsPkg;
 using QlmPortalNetCore.Services;
 using static QlmServerUtils.QlmApp;
 using QlmServerUtils;
 using QlmPortalNetCore.Components.Shared;
-using QlmPortalNetCore.Components.AppUtils;
-using zenneRix.Lib.Security;
-using QlmPortalNetCore.Services.LicenseInfoService;
+using static QlmPortalNetCore.Services.LicenseInfoService;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using DevExpress.Blazor;
-using DevExpress.Blazor.Grid;
-using DevExpress.Blazor.Popup.Internal;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 
@@ -27,9 +20,6 @@ namespace QlmPortalNetCore.Components.Pages;
 /// This class, at a minimum, must be public.
 /// </summary>
 /// <seealso cref="Microsoft.AspNetCore.Components.ComponentBase" />
-[Authorize]
-[Route("/QlmPortal")]
-[QlmPortal.PortalAccess]
 public partial class QlmPortal : ComponentBase, IAsyncDisposable
 {
     #region "onStateInitialized"

@@ -1,7 +1,7 @@
 using DevExpress.Blazor;
 using DevExpress.Data.Filtering;
 using Microsoft.AspNetCore.Components;
-using QlmPortalApp;
+using static QlmPortalNetCore.QlmPortalApp;
 using QlmPortalNetCore.Services;
 using System.Data;
 using System.Linq;

@@ -1,36 +1,16 @@
 using DevExpress.Blazor;
 using DevExpress.Data.Filtering;
-using DevExpress.Data.Helpers;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using iTextSharp.text.pdf.parser;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.Data.SqlClient;
-using QlmAppGeneral;
-using QlmAppGeneral.APIData;
-using QlmAuthentication;
-using QlmGeoLocate;
 using QlmLicenseLib;
-using QlmLicenseLib.API;
-using QlmLicenseLib.QlmAuth;
-using QlmLicenseLib.QlmBilling;
-using QlmNaming;
-using QlmPortalApp.Components;
-using QlmPortalApp.Components.Account;
-using QlmPortalData;
-using QlmPortalData.Models;
-using QlmPortalMessages;
-using QlmPortalNetCore.Components.Controls;
-using QlmReports;
-using QlmReports.Report;
-using QlmResultCodes;
 using QlmUtils;
 using System.IO.Compression;
-using static QlmNaming.QlmNamingAPI;
 using ViewData = System.ValueTuple<string, object?>;
 
 namespace QlmPortalNetCore.Components.Pages

@@ -1,11 +1,8 @@
 using System.Text.Json.Serialization;
 using QlmLicenseLib;
 using QlmPortalNetCore.Components.Shared;
-using QlmPortalNetCore.Data;
 using QlmPortalNetCore.Models;
 using QlmPortalNetCore.Services;
-using QlmPortalNetCore.Services.Account;
-using QlmReportAPI;
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using QlmLicenseLib;
-using QlmPortalApp;
+using static QlmPortalNetCore.QlmPortalApp;
 using QlmServerHelper.Data;
 
 namespace QlmPortalNetCore.Components.Pages

@@ -7,23 +7,6 @@ namespace QlmPortalNetCore.Components.Pages
     #line hidden
     public partial class QlmPortal : global::Microsoft.AspNetCore.Components.ComponentBase
     {
-        #pragma warning disable 1998
-        protected override async global::System.Threading.Tasks.Task OnInitializedAsync()
-        {
-            try
-            {
-                LogEvent(ResourceStrings.GetString(67581), BlobArrayReader.GetInt32(1001), (QlmServerUtils.QlmApp.EventType)BlobArrayReader.GetInt32(8), ResourceStrings.GetString(80015), "", ResourceStrings.GetString(80112));
-                await LoadLayoutAsync(ResourceStrings.GetString(80095));
-                LogEvent(ResourceStrings.GetString(67581), BlobArrayReader.GetInt32(1002), (QlmServerUtils.QlmApp.EventType)BlobArrayReader.GetInt32(8), ResourceStrings.GetString(80015), "", ResourceStrings.GetString(79908));
-            }
-            catch (Exception ex)
-            {
-                LogEvent(ResourceStrings.GetString(67581), BlobArrayReader.GetInt32(1003), (QlmServerUtils.QlmApp.EventType)BlobArrayReader.GetInt32(1), ResourceStrings.GetString(80015), "", ResourceStrings.GetString(79969) + ex.Message);
-                ShowErrorPopup = BlobArrayReader.GetInt32(1) != 0;
-                ErrorMessage = ResourceStrings.GetString(79969) + ex.Message;
-                StateHasChanged();
-            }
-        }
 
         private async global::System.Threading.Tasks.Task OnRestoreLayoutChanged(bool restoreLayout)
         {

@@ -3,19 +3,10 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using System.Security.Claims;
-using CommonData;
-using static QlmAppUIHelper.QlmUIHlprdb;
 using static QlmServerUtils.QlmApp;
 using QlmServerUtils;
 using QlmPortalNetCore.Models;
-using zenneRix.Lib.Security;
 using Microsoft.AspNetCore.Http;
-using static zenneRix.Lib.Security.SecSpFile;
-using static IsUtilsPkg.IsUtils;
-using static QlmServerUtils.QlmGsDef;
-using static QlmServerUtils.QlmStartup;
-using QlmAppUIProcessing;
-using static QlmAppUIProcessing.UIPrcHlpr;
 
 namespace QlmPortalNetCore.Components.Pages;
 

@@ -1,8 +1,6 @@
 using DevExpress.Blazor;
 using DevExpress.Data.Filtering;
 using QlmPortalNetCore.Components.Layout;
-using QlmPortalNetCore.Models.AppIdentity;
-using QlmPortalNetCore.Models.ViewModels;
 using QlmPortalNetCore.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
@@ -13,9 +11,6 @@ using System.Threading.Tasks;
 using QlmLicenseLib;
 using QlmServerUtils;
 using static QlmLicenseLib.ResultDataMgr;
-using static QlmUtils.QlmSettings;
-using static QlmServerUtils.QlmServerFn;
-using QlmPortalNetCore.Services.Interfaces;
 
 namespace QlmPortalNetCore.Components.Pages
 {

@@ -1,7 +1,7 @@
 using System.Globalization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using QlmPortalNetCore.Components.Pages.QlmPortal;
+using static QlmPortalNetCore.Components.Pages.QlmPortal;
 
 
 namespace QlmPortalNetCore.Components.Shared

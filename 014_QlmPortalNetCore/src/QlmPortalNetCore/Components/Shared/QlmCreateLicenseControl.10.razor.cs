@@ -1,9 +1,8 @@
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using QlmLicenseLib;
-using QlmPortalNetCore.Data;
 using QlmServerHelper.Data;
-using QlmServerUtils.QlmApp;
+using static QlmServerUtils.QlmApp;
 using QlmUtils;
 using QlmPortalNetCore.Services;
 

@@ -19,7 +19,6 @@ using DevExpress.Data;
 using DevExpress.Blazor;
 using QlmServerUtils;
 using QlmUtils;
-using QlmDocumentDesignSdk;
 
 namespace QlmPortalNetCore.Components.Shared
 {

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using QlmLicenseLib;
 using QlmPortal;
-using QlmPortalNetCore.Components.Grids;
 using QlmPortalNetCore.Services;
 using QlmServerUtils;
 using QlmUtils;

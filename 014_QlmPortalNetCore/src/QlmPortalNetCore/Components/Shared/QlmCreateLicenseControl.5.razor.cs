@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using System.Xml;
 using DevExpress.Blazor;
-using DevExpress.Blazor.Internal;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Sections;

@@ -1,6 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Http;
-using QlmServerUtils.QlmApp;
+using static QlmServerUtils.QlmApp;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,13 +1,9 @@
 using DevExpress.Blazor;
-using DevExpress.Blazor.Builders;
-using DevExpress.Blazor.Internal;
 using QlmLicenseLib;
 using QlmPortal;
-using QlmPortalNetCore.Extensions;
 using QlmPortalNetCore.Resources;
 using QlmPortalNetCore.Services;
 using QlmServerUtils;
-using QlmSQLDataLayer;
 using QlmUtils;
 using System;
 using System.Linq;

@@ -10,7 +10,6 @@ using QlmLicenseLib;
 using QlmPortalNetCore;
 using QlmPortalNetCore.Models;
 using QlmServerUtils;
-using QlmServices;
 using QlmUtils;
 
 namespace QlmPortalNetCore.Components.Shared;

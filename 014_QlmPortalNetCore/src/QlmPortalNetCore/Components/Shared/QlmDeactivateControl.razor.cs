@@ -6,7 +6,7 @@ using QlmLicenseLib;
 using QlmPortalNetCore.Resources;
 using QlmPortalNetCore.Components.Pages;
 using QlmPortalNetCore.Services;
-using QlmServerUtils.QlmApp;
+using static QlmServerUtils.QlmApp;
 
 namespace QlmPortalNetCore.Components.Shared;
 

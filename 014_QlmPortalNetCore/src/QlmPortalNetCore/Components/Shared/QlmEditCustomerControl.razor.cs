@@ -21,8 +21,7 @@ using JS = Microsoft.JSInterop;
 using QlmLicenseLib;
 using QlmServerUtils;
 using QlmUtils;
-using QlmPortalNetCore.Services.CustomerService;
-using static QlmUtils.QlmSettings;
+using static QlmPortalNetCore.Services.CustomerService;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using QlmPortalNetCore.Resources;
 

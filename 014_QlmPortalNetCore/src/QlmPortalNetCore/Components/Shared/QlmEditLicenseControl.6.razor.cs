@@ -27,7 +27,7 @@ namespace QlmPortalNetCore.Components.Shared
         /// <summary>
         /// Internal class used to store feature items for the multi-select checkbox display
         /// </summary>
-        public class FeatureItem
+        public partial class FeatureItem
         {
             /// <summary>
             /// Drives both the checkbox state and the "selected" CSS class on the feature row.

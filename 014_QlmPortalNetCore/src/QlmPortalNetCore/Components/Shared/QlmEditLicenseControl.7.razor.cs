@@ -83,11 +83,9 @@ namespace QlmPortalNetCore.Components.Shared
         /// <summary>
         /// Represents a feature with name and value
         /// </summary>
-        public class FeatureItem
+        public partial class FeatureItem
         {
-            public string Name { get; set; } = string.Empty;
             public string Value { get; set; } = string.Empty;
-            public bool IsSelected { get; set; } = false;
         }
 
         /// <summary>

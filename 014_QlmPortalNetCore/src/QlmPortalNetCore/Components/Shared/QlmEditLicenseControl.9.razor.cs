@@ -12,7 +12,6 @@ namespace QlmPortalNetCore.Components.Shared
     public partial class QlmEditLicenseControl : ComponentBase
     {
         // Scope attribute of the component's isolated styles
-        private const string CssScope = "b-22z10ndf5j";
 
         // ========== GRID TEMPLATES ==========
 

@@ -6,7 +6,7 @@ using QlmLicenseLib;
 using QlmPortalNetCore.Components.Pages;
 using QlmPortalNetCore.Resources;
 using QlmPortalNetCore.Services;
-using QlmServerUtils.QlmApp;
+using static QlmServerUtils.QlmApp;
 using System;
 using System.Linq.Expressions;
 using System.Security;

@@ -1,8 +1,5 @@
 using Microsoft.AspNetCore.Components;
-using QLMPortal.Models.Opm;
-using QlmApiSdk.Models;
-using QLMPortalNetCore.Shared;
-using QlmServerUtils.QlmApp;
+using static QlmServerUtils.QlmApp;
 using System;
 using System.Data;
 using System.IO;

@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 using ZallaTra;
 using Microsoft.AspNetCore.Components;
 using QlmPortalNetCore.Services;
-using QlmPortalNetCore.Services.LicenseInfoService;
+using static QlmPortalNetCore.Services.LicenseInfoService;
 using QlmServerUtils;
 using static QlmServerUtils.QlmApp;
 

@@ -1,5 +1,4 @@
 using ClosedXML.Excel;
-using DevExpress.Blazor.Office;
 using global::QlmLicenseLib;
 using global::QlmServerUtils;
 using global::QlmUtils;

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
-using QlmServerUtils.QlmApp;
+using static QlmServerUtils.QlmApp;
 using DevExpress.XtraRichEdit;
 using QlmPortalNetCore.Services;
 

@@ -5,17 +5,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using System.Threading.Tasks;
-using DevExpress.Blazor.Office;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Http;
 using Microsoft.JSInterop;
-using QlmFeaturesLib;
 using static QlmLicenseLib.ResultDataMgr;
 using static QlmServerUtils.QlmApp;
-using QlmPortalNetCore.Data;
-using QlmPortalNetCore.Components.Shared.Mail.PageComponents.EmailPreview;
 
 namespace QlmPortalNetCore.Components.Shared;
 

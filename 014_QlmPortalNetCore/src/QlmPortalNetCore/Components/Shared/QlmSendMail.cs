@@ -1,6 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using QlmPortalNetCore.Services;
-using QlmServerUtils.QlmApp;
+using static QlmServerUtils.QlmApp;
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -5,7 +5,7 @@ using QlmPortalNetCore.Services;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Hosting;
-using QlmServerUtils.QlmApp;
+using static QlmServerUtils.QlmApp;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.JSInterop;

@@ -14,7 +14,7 @@ using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
-using QlmPortalApp;
+using static QlmPortalNetCore.QlmPortalApp;
 using QlmPortalNetCore.Components.Account.Shared;
 using QlmPortalNetCore.Components.Pages;
 using QlmServerHelper.Data;
@@ -39,7 +39,7 @@ public class ForgotPassword : ComponentBase
     private NavigationManager NavigationManager { get; set; } = default!;
 
     [Inject]
-    private RedirectManager RedirectManager { get; set; } = default!;
+    private IdentityRedirectManager RedirectManager { get; set; } = default!;
 
     [Inject]
     private IConfiguration Configuration { get; set; } = default!;

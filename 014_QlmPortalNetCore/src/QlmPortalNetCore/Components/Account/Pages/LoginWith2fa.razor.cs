@@ -304,7 +304,7 @@ namespace QlmPortalNetCore.Components.Account.Pages
         private QlmPortalApp PortalApp { get; set; }= default!;
 
         [Inject]
-        private RedirectManager RedirectManager { get; set; }= default!;
+        private IdentityRedirectManager RedirectManager { get; set; }= default!;
 
         [Inject]
         private Microsoft.AspNetCore.Identity.UserManager<QlmServerHelper.Data.ApplicationUser> UserManager { get; set; }= default!;

@@ -29,7 +29,7 @@ public class VerifySecurityQuestion : ComponentBase
 {
     private const string CssScope = "b-qdw2vl3459";
 
-    private RedirectManager redirectManager;
+    private IdentityRedirectManager redirectManager;
     private QlmPortalApp portalApp;
     private string username;
     private bool success;
@@ -49,7 +49,7 @@ public class VerifySecurityQuestion : ComponentBase
     private NavigationManager NavigationManager { get; set; }
 
     [Inject]
-    private RedirectManager RedirectManager { get => redirectManager; set => redirectManager = value; }
+    private IdentityRedirectManager RedirectManager { get => redirectManager; set => redirectManager = value; }
 
     [Inject]
     private IConfiguration Configuration { get; set; }

@@ -185,7 +185,7 @@ public class ChangePassword : ComponentBase
     }
 
     [Inject]
-    private RedirectManager RedirectManager { get; set; } = default!;
+    private IdentityRedirectManager RedirectManager { get; set; } = default!;
 
     [Inject]
     private IdentityUserAccessor UserAccessor { get; set; } = default!;

@@ -25,7 +25,7 @@ public class GenerateRecoveryCodes : ComponentBase
     private ApplicationUser user = default!;
     private IEnumerable<string>? recoveryCodes;
 
-    [Inject] private RedirectManager RedirectManager { get; set; } = null!;
+    [Inject] private IdentityRedirectManager RedirectManager { get; set; } = null!;
     [Inject] private IdentityUserAccessor UserAccessor { get; set; } = null!;
     [Inject] private UserManager<ApplicationUser> UserManager { get; set; } = null!;
     [CascadingParameter]

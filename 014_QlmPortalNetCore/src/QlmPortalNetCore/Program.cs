@@ -1,0 +1,91 @@
+// Written for the build (the part holds no start): the portal's host. It registers the services that the
+// components inject, Identity for the portal's users (ApplicationUser, the Blazor sign-in) and for the licence
+// server's users (QlmIdentityUser, the portal's log-in check), the session token middleware and localisation, and
+// maps the Razor components and the two controllers.
+using System.Globalization;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.AspNetCore.Localization;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using QlmPortalNetCore.Components;
+using QlmPortalNetCore.Components.Account;
+using QlmPortalNetCore.Middleware;
+using QlmPortalNetCore.Services;
+using QlmServerHelper.Data;
+using QlmServerUtils;
+
+namespace QlmPortalNetCore
+{
+    public class Program
+    {
+        public static void Main(string[] args)
+        {
+            WebApplication app = CreateApp(args);
+            app.Run();
+        }
+
+        public static WebApplication CreateApp(string[] args)
+        {
+            WebApplicationBuilder builder = WebApplication.CreateBuilder(args);
+            IConfiguration configuration = builder.Configuration;
+            string identityConnection = configuration.GetConnectionString("DefaultConnection");
+
+            builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+            builder.Services.AddControllers();
+            builder.Services.AddHttpContextAccessor();
+            builder.Services.AddDistributedMemoryCache();
+            builder.Services.AddSession();
+            builder.Services.AddLocalization(options => options.ResourcesPath = "Resources");
+            builder.Services.AddCascadingAuthenticationState();
+
+            builder.Services.AddDbContext<ApplicationDbContext>(options => options.UseSqlServer(identityConnection));
+            builder.Services.AddDbContext<QlmIdentityDbContext>(options => options.UseSqlServer(identityConnection));
+            builder.Services.AddIdentity<ApplicationUser, IdentityRole>()
+                .AddEntityFrameworkStores<ApplicationDbContext>()
+                .AddDefaultTokenProviders();
+            builder.Services.AddIdentityCore<QlmIdentityUser>()
+                .AddRoles<IdentityRole>()
+                .AddEntityFrameworkStores<QlmIdentityDbContext>()
+                .AddSignInManager()
+                .AddDefaultTokenProviders();
+            builder.Services.ConfigureApplicationCookie(options => options.LoginPath = "/Account/Login");
+
+            builder.Services.AddSingleton(sp => new QlmPortalApp(configuration));
+            builder.Services.AddSingleton<ConcurrentSessionService>();
+            builder.Services.AddSingleton<TimeZoneService>();
+            builder.Services.AddScoped<QlmPortalSession>();
+            builder.Services.AddScoped<LicenseInfoService>();
+            builder.Services.AddScoped<CustomerService>();
+            builder.Services.AddScoped<OrganizationService>();
+            builder.Services.AddScoped<GridExportService>();
+            builder.Services.AddScoped<ThemeService>();
+            builder.Services.AddScoped<AffiliateService>();
+            builder.Services.AddScoped<SessionConfigurationService>();
+            builder.Services.AddScoped<MFACodeService>();
+            builder.Services.AddScoped<IdentityRedirectManager>();
+            builder.Services.AddScoped<IdentityUserAccessor>();
+
+            WebApplication app = builder.Build();
+
+            CultureInfo[] cultures = { new CultureInfo("en-US"), new CultureInfo("fr-FR"), new CultureInfo("de-DE"), new CultureInfo("es-ES") };
+            app.UseRequestLocalization(new RequestLocalizationOptions
+            {
+                DefaultRequestCulture = new RequestCulture("en-US"),
+                SupportedCultures = cultures,
+                SupportedUICultures = cultures,
+            });
+            app.UseStaticFiles();
+            app.UseSession();
+            app.UseAuthentication();
+            app.UseAuthorization();
+            app.UseMiddleware<SessionTokenValidationMiddleware>();
+            app.UseAntiforgery();
+            app.MapControllers();
+            app.MapRazorComponents<App>().AddInteractiveServerRenderMode();
+            return app;
+        }
+    }
+}
