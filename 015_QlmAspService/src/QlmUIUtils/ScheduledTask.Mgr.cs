@@ -6,6 +6,12 @@ namespace QlmUIUtils
 	{
 		// a hidden task runs without its missed runs being logged
 		public bool IsHidden { get; set; }
+
+		// a task reaches its licence server through its profile: moving it to another server names that profile
+		public static void SetLicenseServer(ScheduledTask st, string licenseServer)
+		{
+			st.WebServiceProfile = licenseServer;
+		}
 	}
 
 	public partial class ScheduledTaskLogger

@@ -1639,13 +1639,13 @@ namespace QlmUIUtils
 				}
 
 				QlmServerUtils.WebServiceProfile wsProfile =
-					wsProfileMgr.FindWebServiceProfile(scheduledTask.WebServiceProfile);
+					wsProfileMgr.Find(scheduledTask.WebServiceProfile);
 				if (wsProfile == null)
 				{
 					return;
 				}
 
-				if (!QlmServerUtils.QlmApp.IsDemoLicenseServer(wsProfile.LicenseServer))
+				if (!QlmServerUtils.QlmApp.IsDemoLicenseServer(wsProfile.Url))
 				{
 					return;
 				}
@@ -1713,7 +1713,7 @@ namespace QlmUIUtils
 			LicenseWebClient client = new LicenseWebClient();
 			client.BrowseUrl = wsProfile.BrowseUrl;
 			client.WebServiceUrl = wsProfile.WebServiceUrl;
-			client.LicenseServerUrl = wsProfile.LicenseServer;
+			client.LicenseServerUrl = wsProfile.Url;
 			client.SetProxyData(QlmProxyData.proxyData,
 				wsProfile.ProxySettings);
 			return client;
@@ -1754,7 +1754,7 @@ namespace QlmUIUtils
 				foreach (QlmServerUtils.WebServiceProfile wsProfile in wsProfileMgr.WebServiceProfiles)
 				{
 					nProfile++;
-					if (!wsProfile.PurgeEnabled)
+					if (wsProfile.DeleteLogsAfterXDays < 0)
 					{
 						continue;
 					}
@@ -1762,7 +1762,7 @@ namespace QlmUIUtils
 					LicenseWebClient client = CreateLicenseWebClient(wsProfile);
 					// A server that does not answer with its time is skipped and gets no delete
 					// query.
-					if (!client.GetServerTime(wsProfile.LicenseServer, ref sServerMsg, ref dtServer))
+					if (!client.GetServerTime(wsProfile.Url, ref sServerMsg, ref dtServer))
 					{
 						continue;
 					}
@@ -1775,7 +1775,7 @@ namespace QlmUIUtils
 					sServerMsg = String.Empty;
 					sSql = GetPurgeQuery(wsProfile);
 					sMsg = String.Format("{0} ({1}/{2}): removing the records older than {3} days. ",
-						wsProfile.Name, nProfile, wsProfileMgr.WebServiceProfiles.Count, wsProfile.PurgeOlderThanDays);
+						wsProfile.Name, nProfile, wsProfileMgr.WebServiceProfiles.Count, wsProfile.DeleteLogsAfterXDays);
 					// The query runs with an empty first argument. The server's response is logged
 					// in both cases.
 					if (client.ExecuteSql(String.Empty, sSql, ref sResponse))
@@ -1800,20 +1800,21 @@ namespace QlmUIUtils
 			QlmServerUtils.WebServiceProfile wsProfile)
 		{
 			// Values below 0 turn the purge off, and an empty query is returned.
-			if (wsProfile.PurgeOlderThanDays > -1)
+			if (wsProfile.DeleteLogsAfterXDays > -1)
 			{
 				try
 				{
 					QlmServerUtils.IsQueriesMgr queryMgr = new QlmServerUtils.IsQueriesMgr();
-					queryMgr.Load(wsProfile.QueriesFile,
-						wsProfile.SqlSettings.sqlDateTimeFormat);
+					queryMgr.InitializeSqlSettings(wsProfile.DbEngine,
+						wsProfile.SQLSettings.sqlDateTimeFormat);
+					queryMgr.LoadQueries(wsProfile.QueriesFile);
 					DateTime dtOldest = DateTime.Today;
 					// Rows dated before midnight N days ago are deleted. For example, with
 					// PurgeOlderThanDays 90, the cutoff is today minus 90 days.
-					dtOldest = dtOldest.Subtract(new TimeSpan(wsProfile.PurgeOlderThanDays, 0, 0, 0));
+					dtOldest = dtOldest.Subtract(new TimeSpan(wsProfile.DeleteLogsAfterXDays, 0, 0, 0));
 					// The cutoff is formatted the way the profile's SQL settings expect dates.
 					String sOldest = dtOldest.ToString(queryMgr.sqlSettings.sqlDateTimeFormat);
-					return queryMgr.BuildDeleteQuery("LicenseHistory", "Date", "<", sOldest);
+					return "DELETE FROM LicenseHistory WHERE" + queryMgr.FormatSql("System.DateTime", "Date", "<", sOldest);
 				}
 				catch (Exception e)
 				{
@@ -1842,18 +1843,18 @@ namespace QlmUIUtils
 				if (wsProfileMgr != null)
 				{
 					QlmServerUtils.WebServiceProfile wsProfile =
-						wsProfileMgr.FindWebServiceProfile(scheduledTask.WebServiceProfile);
+						wsProfileMgr.Find(scheduledTask.WebServiceProfile);
 					if (wsProfile != null)
 					{
 						QlmServerUtils.IsQueriesMgr queryMgr =
 							new QlmServerUtils.IsQueriesMgr();
-						queryMgr.ServerType = wsProfile.ServerType;
 						if (queryMgr != null)
 						{
-							queryMgr.Load(wsProfile.QueriesFile,
-								wsProfile.SqlSettings.sqlDateTimeFormat);
+							queryMgr.InitializeSqlSettings(wsProfile.DbEngine,
+								wsProfile.SQLSettings.sqlDateTimeFormat);
+							queryMgr.LoadQueries(wsProfile.QueriesFile);
 							QlmServerUtils.IsQuery query =
-								queryMgr.FindIsQuery(scheduledTask.Query);
+								queryMgr.GetQuery(scheduledTask.Query);
 							if (query != null)
 							{
 								// On a first run, the start time is stamped now so the query has a
@@ -1865,7 +1866,7 @@ namespace QlmUIUtils
 								DateTime dtLastStarted = scheduledTask.ScheduledTaskLogger.LastRun;
 								// The query is prepared with the start time in UTC.
 								dtStartedAt = dtLastStarted.ToUniversalTime();
-								sQuery = queryMgr.PrepareQuery(query.Query, dtStartedAt);
+								sQuery = queryMgr.ParseSql(query.Sql, dtStartedAt);
 								foreach (Action a in scheduledTask.Actions)
 								{
 									if (ActionIsRunnable(a, actionType))
@@ -2003,7 +2004,7 @@ namespace QlmUIUtils
 			foreach (ScheduledTask st in scheduledTasks)
 			{
 				QlmServerUtils.WebServiceProfile wsProfile =
-					wsProfileMgr.FindWebServiceProfile(st.WebServiceProfile);
+					wsProfileMgr.Find(st.WebServiceProfile);
 				if (wsProfile == null)
 				{
 					continue;
@@ -2012,7 +2013,7 @@ namespace QlmUIUtils
 				// Only tasks whose profile points at an accessible admin license server are moved
 				// to the new server.
 				if (!QlmServerUtils.QlmApp.IsDemoLicenseServer(
-					wsProfile.LicenseServer))
+					wsProfile.Url))
 				{
 					continue;
 				}
