@@ -179,11 +179,13 @@ namespace QlmLicenseLib
         Both
     }
 
+    // Flags: the stores test each bit ((options & EStoreKeysPerUser) == EStoreKeysPerUser).
+    [Flags]
     public enum EStoreKeysOptions
     {
-        EStoreKeysPerUser,
-        EStoreKeysPerMachine,
-        EStoreKeysPerUserAndMachine
+        EStoreKeysPerUser = 1,
+        EStoreKeysPerMachine = 2,
+        EStoreKeysPerUserAndMachine = EStoreKeysPerUser | EStoreKeysPerMachine
     }
 
     public enum EStateTypes
