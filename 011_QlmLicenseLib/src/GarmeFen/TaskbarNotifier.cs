@@ -15,7 +15,7 @@ namespace GarmeFen
         private Point m_closeLocation;
         private string m_title = string.Empty;
         private string m_content = string.Empty;
-        private readonly Timer m_timer = new Timer();
+        private readonly System.Windows.Forms.Timer m_timer = new System.Windows.Forms.Timer();
         private int m_showMs, m_stayMs, m_hideMs, m_elapsedMs;
 
         public TaskbarNotifier()
