@@ -104,6 +104,7 @@ namespace DevExpress.XtraBars.Alerter
         public DevExpress.Utils.AppearanceObject AppearanceCaption { get; } = new DevExpress.Utils.AppearanceObject();
         public DevExpress.Utils.AppearanceObject AppearanceText { get; } = new DevExpress.Utils.AppearanceObject();
         public bool AutoHeight { get; set; }
+        public bool AllowHtmlText { get; set; }
         public int FormMaxCount { get; set; }
         public AlertFormShowingEffect FormShowingEffect { get; set; }
         public ImageList ImageList { get; set; }

@@ -255,7 +255,7 @@ namespace GarmeFen
                 // same however the app was launched.
                 Directory.SetCurrentDirectory(Application.StartupPath);
 
-                IsUtils.IsApp.m_ResourceMgr = new System.Resources.ResourceManager(StringTable.Lookup(58074), System.Reflection.Assembly.GetExecutingAssembly());
+                IsUtils.IsApp.m_ResourceMgr = new IsUtils.IsResourceManager(StringTable.Lookup(58074), System.Reflection.Assembly.GetExecutingAssembly());
 
                 // The log must exist before the constructor, which logs through it at every stage.
                 IsUtils.IsApp.m_evtLog = new IsEventLog(IsUtils.IsApp.LOG_FILE, IsUtils.IsApp.EVENT_LOG_SOURCE, 1);
