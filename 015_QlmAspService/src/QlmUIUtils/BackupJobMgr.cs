@@ -38,7 +38,7 @@ namespace QlmUIUtils
 			// afterwards so that job lookups by profile name can find their profiles.
 			Initialize (_backupFolder, adminEmails, emailDateFormat, saveCompressed,
 				enableBatchBackup, emailProvider, batchSize);
-			m_profileMgr.Initialize ();
+			m_profileMgr.Load ();
 			m_runningFile = Path.Combine (IsUtils.IsApp.UserDir, "____BackupJobMgr_Running.txt");
 		}
 
@@ -207,11 +207,11 @@ namespace QlmUIUtils
 			// Reloads the profiles when none are loaded. Otherwise the lookup below would return
 			// null and the job would have no profile, and a job with no profile is never backed
 			// up.
-			if (m_profileMgr.Items.Count == 0) {
-				m_profileMgr.Initialize ();
+			if (m_profileMgr.WebServiceProfiles.Count == 0) {
+				m_profileMgr.Load ();
 			}
 			
-			QlmServerUtils.WebServiceProfile wsp = m_profileMgr.FindItemByName (webServiceProfile);
+			QlmServerUtils.WebServiceProfile wsp = m_profileMgr.Find (webServiceProfile);
 			
 			backupJobToAdd = new BackupJob (name, enabled, runEvery, runUnit, wsp,
 				autoRestoreToDR, alwaysBackupPrimary, m_backupFolder, m_saveCompressed, m_enableBatchBackup,
@@ -312,7 +312,7 @@ namespace QlmUIUtils
 		{
 			// A null target means the backup is restored to the job's own profile.
 			if (targetWS == null) {
-				targetWS = backupJob.WebServiceProfile;
+				targetWS = backupJob.WebSvcProfile;
 			}
 
 			return backupJob.RestoreBackup (targetWS, restoreToDrSite, backupSet, tableBackupTimeout, 
@@ -325,10 +325,10 @@ namespace QlmUIUtils
 			int tableBackupTimeout, int batchSize, ref string result)
 		{
 			if (targetWS == null) {
-				targetWS = backupJob.WebServiceProfile;
+				targetWS = backupJob.WebSvcProfile;
 			}
 
-			return backupJob.RestoreBackup (targetWS, restoreToDRSite, table, dataSetFile, tableBackupTimeout, batchSize, ref result);
+			return backupJob.RestoreBackup (targetWS, restoreToDRSite, table, dataSetFile, tableBackupTimeout, batchSize, out result);
 		}
 
 		public BackupJob FindBackupJob(string jobName)
@@ -420,9 +420,9 @@ namespace QlmUIUtils
 					// Hosted servers may not be backed up more than once a day. A shorter saved
 					// schedule is reset to every 1 day and a warning is logged, and the file
 					// itself is left unchanged until the next Save.
-					if (!ValidateHostedBackupFrequency (backupJob.WebServiceProfile, backupJob.RunUnit, backupJob.RunEvery, out sresult)) {
+					if (!ValidateHostedBackupFrequency (backupJob.WebSvcProfile, backupJob.RunTimeUnit, backupJob.RunEvery, out sresult)) {
 						backupJob.RunEvery = 1;
-						backupJob.RunUnit = BackupJob.RunUnits.Days;
+						backupJob.RunTimeUnit = BackupJob.RunUnits.Days;
 						GlobalEventLog.LogWarning (IsApp.m_evtLog, sresult, 5580, "BackupJobMgr::Load");
 					}
 				}
@@ -490,7 +490,7 @@ namespace QlmUIUtils
 					backupXML.WriteEndElement ();
 
 					backupXML.WriteStartElement ("RunUnit");
-					sVal = ((int)item.RunUnit).ToString ();
+					sVal = ((int)item.RunTimeUnit).ToString ();
 					backupXML.WriteCData (sVal);
 					backupXML.WriteEndElement ();
 
@@ -506,9 +506,9 @@ namespace QlmUIUtils
 
 					// The element is omitted when there is no profile. On load this reads as an
 					// empty name, which finds no profile.
-					if (item.WebServiceProfile != null) {
+					if (item.WebSvcProfile != null) {
 						backupXML.WriteStartElement ("WebServiceProfile");
-						sVal = item.WebServiceProfile.Name;
+						sVal = item.WebSvcProfile.Name;
 						backupXML.WriteCData (sVal);
 						backupXML.WriteEndElement ();
 					}
@@ -784,7 +784,7 @@ namespace QlmUIUtils
 				// effect without a restart.
 				Load ();
 
-				m_profileMgr.Initialize ();
+				m_profileMgr.Load ();
 
 				// The wait between jobs is at least 5 seconds, and is raised to 120 seconds when
 				// there are more than 10 jobs.
@@ -813,7 +813,7 @@ namespace QlmUIUtils
 					// job ran, so time spent running earlier jobs is not counted here.
 					ts = currentTime.Subtract (backupJob.GetLogHistory ().BackupDate);
 
-					aunit = backupJob.RunUnit;
+					aunit = backupJob.RunTimeUnit;
 
 					if (aunit == BackupJob.RunUnits.Days) {
 						// The elapsed time must be strictly greater than RunEvery. With RunEvery 1
@@ -845,7 +845,7 @@ namespace QlmUIUtils
 
 				foreach (BackupJob backupJob in backupJobs) {
 					if (IsBackupEnabled (backupJob, DateTime.Now, out nextRuntime)) {
-						aunit = backupJob.RunUnit;
+						aunit = backupJob.RunTimeUnit;
 
 						if (aunit == BackupJob.RunUnits.Days) {
 							nextRunDate = backupJob.GetLogHistory ().BackupDate.AddDays (backupJob.RunEvery);
@@ -958,7 +958,7 @@ namespace QlmUIUtils
 			bool bresult = false;
 
 			try {
-				QlmServerUtils.WebServiceProfile wsp = backupJob.WebServiceProfile;
+				QlmServerUtils.WebServiceProfile wsp = backupJob.WebSvcProfile;
 				if (wsp != null) {
 					string backupFolder = m_backupFolder;					
 
