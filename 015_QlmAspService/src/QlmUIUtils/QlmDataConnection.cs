@@ -72,8 +72,8 @@ namespace QlmUIUtils
 
                 if (wsp != null)
                 {
-                    queriesMgr = QlmServerUtils.QlmServerUtils.CreateQueriesMgr(null, wsp.sqlDateQuote, wsp.sqlDateFieldFormat,
-                        wsp.sqlDateTimeFormat, wsp.sqlDateValueFormat, wsp.dbEngine);
+                    queriesMgr = QlmServerUtils.QlmServerUtils.CreateQueriesMgr(null, wsp.SQLSettings.sqlDateQuote, wsp.SQLSettings.sqlDateFieldFormat,
+                        wsp.SQLSettings.sqlDateTimeFormat, wsp.SQLSettings.sqlDateValueFormat, wsp.DbEngine);
 
                     string message = string.Empty;
 
@@ -82,7 +82,7 @@ namespace QlmUIUtils
                 }
                 else
                 {
-                    queriesMgr = new QlmQueriesMgr(null);
+                    queriesMgr = new IsQueriesMgr(null);
                 }
             }
             catch (Exception ex)
@@ -130,9 +130,9 @@ namespace QlmUIUtils
                 {
                     if (affiliatesMgr != null)
                     {
-                        if (affiliatesMgr.Affiliates != null)
+                        if (affiliatesMgr.UserGroups != null)
                         {
-                            if (affiliatesMgr.Affiliates.Length > 0)
+                            if (affiliatesMgr.UserGroups.Count > 0)
                             {
                                 // The cached groups are kept only when they are not empty and are
                                 // at least as recent as the server's last change; force skips this
@@ -167,8 +167,8 @@ namespace QlmUIUtils
 
                 OLicenseServices.GetAffiliates(license, m_WebServiceProfile.Url, ref lastAffiliatesUpdate, ref affiliates, ref response);
 
-                affiliatesMgr.WriteToFile(tempFilePath, affiliates);
-                success = affiliatesMgr.ImportFromFile(tempFilePath);
+                affiliatesMgr.SaveToXml(tempFilePath, affiliates);
+                success = affiliatesMgr.LoadFromXml(tempFilePath);
             }
             catch (Exception ex)
             {
@@ -206,9 +206,9 @@ namespace QlmUIUtils
                 {
                     if (m_serverInfo != null)
                     {
-                        if (orgMgr.Establishments != null)
+                        if (orgMgr.Organizations != null)
                         {
-                            if (orgMgr.Establishments.Count > 0)
+                            if (orgMgr.Organizations.Count > 0)
                             {
                                 // The same freshness rule as for affiliates: a non-empty list at
                                 // least as recent as the server's last change is reused.
@@ -240,7 +240,7 @@ namespace QlmUIUtils
 
                 // Organizations are imported straight from the reply string; the temporary path is
                 // only cleaned up if it exists.
-                success = orgMgr.ImportCOU(organizations);
+                success = orgMgr.LoadFromDataSet(organizations);
             }
             catch (Exception ex)
             {
@@ -681,8 +681,8 @@ namespace QlmUIUtils
             {
                 // The list is replaced only after the server reply parses, so a failed request
                 // keeps the current organizations.
-                orgMgr.Establishments.Clear();
-                orgMgr.ImportCOU(organizations);
+                orgMgr.Organizations.Clear();
+                orgMgr.LoadFromDataSet(organizations);
             }
         }
 

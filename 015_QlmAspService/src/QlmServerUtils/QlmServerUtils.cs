@@ -1,0 +1,24 @@
+// Written for the build (issue 16): the factory helpers that part 015's QlmDataConnection calls as
+// QlmServerUtils.QlmServerUtils; none stands in any part. They create the built managers with the arguments given.
+namespace QlmServerUtils
+{
+	public static class QlmServerUtils
+	{
+		public static IsQueriesMgr CreateQueriesMgr(QlmServerHelper.QlmContext qlmContext, string sqlDateQuote,
+			string sqlDateFieldFormat, string sqlDateTimeFormat, string sqlDateValueFormat, string dbEngine)
+		{
+			return new IsQueriesMgr(qlmContext, sqlDateQuote, sqlDateFieldFormat, sqlDateTimeFormat, sqlDateValueFormat, dbEngine);
+		}
+
+		public static QlmOrganizationMgr CreateOrganizationMgr(QlmServerHelper.QlmContext qlmContext)
+		{
+			return new QlmOrganizationMgr(qlmContext);
+		}
+
+		// the credentials the profile logs on to its licence server with
+		public static QlmLicenseLib.WebServiceCredentials GetCurrentWSCredentialsData(WebServiceProfile wsp)
+		{
+			return wsp == null ? null : wsp.WSCredentials;
+		}
+	}
+}
