@@ -172,7 +172,7 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                response = response + IsUtils.GetBestValidExceptionMessage(ex);
+                response = response + ex.ErrMsg();
                 IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, ex, "Unable to initialize affiliates.", 5, "InitializeAffiliates()");
             }
             finally
@@ -244,7 +244,7 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                response = response + IsUtils.GetBestValidExceptionMessage(ex);
+                response = response + ex.ErrMsg();
                 IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, ex, "Unable to initialize organizations.", 5, "InitializeOrganizations()");
             }
             finally
@@ -297,7 +297,7 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                response = response + IsUtils.GetBestValidExceptionMessage(ex);
+                response = response + ex.ErrMsg();
                 IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, ex, "Unable to initialize vendors.", 5, "InitializeVendors()");
             }
 
@@ -385,7 +385,7 @@ namespace QlmUIUtils
             {
                 success = false;
 
-                errorMessage = errorMessage + IsUtils.GetBestValidExceptionMessage(ex);
+                errorMessage = errorMessage + ex.ErrMsg();
                 IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, ex, "Unable to initialize users.", 65, "InitializeUserAccounts()");
             }
 
@@ -407,7 +407,7 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                IsUtils.ShowError(IsUtils.GetBestValidExceptionMessage(ex), 15, "GetDashboardLicenseInfo()");
+                IsUtils.IsApp.WriteError(ex.ErrMsg(), 15, "GetDashboardLicenseInfo()");
             }
 
             return result;
@@ -566,8 +566,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to obtain list of fields from {0}. {1}", licLocal.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 15, "GetFieldList()");
+                errorMessage = string.Format("Unable to obtain list of fields from {0}. {1}", licLocal.OrganizationID, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 15, "GetFieldList()");
             }
 
             return options;
@@ -801,7 +801,7 @@ namespace QlmUIUtils
                 if (databaseVersion.Length == 0)
                 {
                     needsUpgrade = true;
-                    IsUtils.ShowError("The database version could not be determined.", 70, "DatabaseNeedsUpgrade()");
+                    IsUtils.IsApp.WriteError("The database version could not be determined.", 70, "DatabaseNeedsUpgrade()");
                 }
                 else if (!string.IsNullOrEmpty(productId))
                 {
@@ -815,14 +815,14 @@ namespace QlmUIUtils
                     if (needsUpgrade)
                     {
                         string errorMsg = string.Format("{0} {1}", serverVersion, version);
-                        IsUtils.ShowWarning(errorMsg, 75, "DatabaseNeedsUpgrade()");
+                        IsUtils.IsApp.WriteWarning(errorMsg, 75, "DatabaseNeedsUpgrade()");
                     }
                 }
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("{0} [{1}]", licLocal.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 35, "DatabaseNeedsUpgrade()");
+                errorMessage = string.Format("{0} [{1}]", licLocal.OrganizationID, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 35, "DatabaseNeedsUpgrade()");
             }
 
             return needsUpgrade;
@@ -885,8 +885,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                string errorMessage = string.Format("Unable to retrieve the products state from {0}. {1}", licLocal.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 40, "GetProductsState()");
+                string errorMessage = string.Format("Unable to retrieve the products state from {0}. {1}", licLocal.OrganizationID, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 40, "GetProductsState()");
             }
 
             // An exception leaves the default NeedsUpload.
@@ -933,8 +933,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to repair activation inconsistencies at {0}. {1}", license.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 45, "RepairActivationIconsistencies()");
+                errorMessage = string.Format("Unable to repair activation inconsistencies at {0}. {1}", license.OrganizationID, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 45, "RepairActivationIconsistencies()");
             }
 
             return result;
@@ -962,8 +962,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to upgrade the database at {0}. {1}", license.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 45, "UpgradeDatabase()");
+                errorMessage = string.Format("Unable to upgrade the database at {0}. {1}", license.OrganizationID, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 45, "UpgradeDatabase()");
             }
 
             return packageFolder;
@@ -995,8 +995,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to download products from {0}. {1}", license.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 50, "DownloadProducts()");
+                errorMessage = string.Format("Unable to download products from {0}. {1}", license.OrganizationID, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 50, "DownloadProducts()");
             }
 
             return inSync;
@@ -1049,8 +1049,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                string errorMessage = string.Format("{0} {1}", pagedQuery, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 70, "feedbackQuery()");
+                string errorMessage = string.Format("{0} {1}", pagedQuery, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 70, "feedbackQuery()");
             }
 
             // Returns -1 when the server reply fails to parse, has no rows, or an exception is
@@ -1202,8 +1202,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                result = string.Format("Unable to execute query: [{0}], \r\nException: [{1}], \r\nResult: [{2}], \r\nData Set: [{3}]", query, IsUtils.GetBestValidExceptionMessage(ex), result, dataSet);
-                IsUtils.ShowError(result, 60, "ExecuteQuery()");
+                result = string.Format("Unable to execute query: [{0}], \r\nException: [{1}], \r\nResult: [{2}], \r\nData Set: [{3}]", query, ex.ErrMsg(), result, dataSet);
+                IsUtils.IsApp.WriteError(result, 60, "ExecuteQuery()");
             }
 
             return success;
