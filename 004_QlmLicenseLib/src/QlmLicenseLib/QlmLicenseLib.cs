@@ -90,11 +90,7 @@ namespace QlmLicenseLib
         public const string DATE_ONLY_FORMAT = "yyyy-MM-dd";
         public const string TIME_ONLY_FORMAT = "HH:mm:ss";
         public const string RETURN_DATE_FORMAT = "yyyy-MM-dd HH:mm";
-        /// <summary>
-        /// Both entries are decoded at runtime through ik.a, and the second uses the same index as
-        /// engineVersion. If the two should stay equal, change both indexes together.
-        /// </summary>
-        string[] qlmVersions = new string[] { ik.a(54187), ik.a(56647) };
+        // qlmVersions: part 005's plain copy is built (005 QlmLicenseLib/QlmLicense.Versions.cs).
         /// <summary>
         /// IntPtr.Zero here means no native handle has been obtained yet.
         /// </summary>

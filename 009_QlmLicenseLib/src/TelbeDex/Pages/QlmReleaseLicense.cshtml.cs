@@ -346,7 +346,7 @@ namespace TelbeDex.Pages
                     pLicenseInfo.ActivationKey, string.Empty, pLicense);
                 if (pProduct == null)
                 {
-                    ErrorMessage = QlmCustomerSite.Resources.NoProductFoundForAk;
+                    ErrorMessage = string.Format(QlmCustomerSite.Resources.NoProductFoundForAk, pLicenseInfo.ActivationKey);
                     return;
                 }
 
