@@ -459,6 +459,7 @@ namespace QlmLicenseLib
     {
         None,
         Equal,
+        Ignore,
     }
 
     public enum EProductPropertyOperation
