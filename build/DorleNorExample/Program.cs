@@ -2,6 +2,9 @@
 // its own. It opens one of the library's dialogs, named by the first argument, and prints what the dialog returned:
 //   proxy   the proxy settings dialog (DorleNor.QlmProxySettingsFrm)
 //   proxy2  the wizard's proxy settings dialog (DorleNor.v10.QlmProxySettingsFrm2)
+//   express [url]  the express licence validation control (DorleNor.QlmExpressLicenseValidationControl) in a window,
+//           its licence server at url (default http://127.0.0.1:9/qlmservice/qlmservice.asmx, this machine); type a
+//           key and press its activate button: the window prints the control's message when it closes
 // A second argument "auto" closes the dialog with OK after its first paint (for runs without a person).
 using System;
 using System.Security;
@@ -33,8 +36,31 @@ namespace DorleNorExample
                     Console.WriteLine("{0}: enabled={1} user={2} domain={3} host={4} port={5}", result, dialog.ProxyEnabled, dialog.ProxyUser, dialog.ProxyDomain, dialog.ProxyHost, dialog.ProxyPort);
                     return 0;
                 }
+                case "express":
+                {
+                    DorleNor.QlmExpressLicenseValidationControl control;
+                    try
+                    {
+                        control = new DorleNor.QlmExpressLicenseValidationControl();
+                    }
+                    catch (Exception ex)
+                    {
+                        // Its designer reads its image lists from the control's resource file, which the code base lacks.
+                        Console.WriteLine("the control cannot be made: " + ex.Message);
+                        return 1;
+                    }
+                    control.QlmWebServiceUrl = args.Length > 1 ? args[1] : "http://127.0.0.1:9/qlmservice/qlmservice.asmx";
+                    string message = null;
+                    control.QlmActivate += (status, text) => message = status + ": " + text;
+                    var window = new Form { Text = "DorleNorExample", ClientSize = control.Size };
+                    control.Dock = DockStyle.Fill;
+                    window.Controls.Add(control);
+                    Application.Run(window);
+                    Console.WriteLine(message ?? "no activation");
+                    return 0;
+                }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url]");
                     return 3;
             }
         }

@@ -18,7 +18,7 @@ namespace DorleNor
     [ToolboxItem(false)]
     public class QlmBaseControl : UserControl
     {
-        public enum LicenseType { ComputerName, Generic, UserDefined }
+        public enum LicenseType { ComputerName, Generic, UserDefined, MachineCode }
 
         public QlmBaseControlProperties baseProps;
         public QlmBaseControlUIProperties basePropsUI;
@@ -200,47 +200,47 @@ namespace DorleNor
             // fields and leaves the license object and stored data untouched.
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
-                proxyEnabled = dlg.UseProxyServer;
-                proxyUser = dlg.UserName;
-                proxyDomain = dlg.DomainName;
+                proxyEnabled = dlg.ProxyEnabled;
+                proxyUser = dlg.ProxyUser;
+                proxyDomain = dlg.ProxyDomain;
                 // The field takes the dialog's SecureString rather than appending into the old
                 // one, so both the dialog and this control hold the same instance afterwards.
-                proxyPwd = dlg.Password;
-                proxyHost = dlg.HostName;
-                proxyPort = dlg.HostPort;
+                proxyPwd = dlg.ProxyPwd;
+                proxyHost = dlg.ProxyHost;
+                proxyPort = dlg.ProxyPort;
                 // When the proxy is off, the credentials are blanked on the license object, but
                 // the host and port set below can still be applied.
                 if ( proxyEnabled == true )
                 {
-                    baseProps.license.HttpProxyUser = dlg.UserName;
-                    baseProps.license.HttpProxyDomain = dlg.DomainName;
-                    baseProps.license.HttpProxyPassword = SecurityUtils.SecureStringToPlainText(dlg.Password);
-                    baseProps.license.UseProxy = true;
+                    baseProps.license.ProxyUser = dlg.ProxyUser;
+                    baseProps.license.ProxyDomain = dlg.ProxyDomain;
+                    baseProps.license.ProxyPassword = Strings.fromSecureString(dlg.ProxyPwd);
+                    baseProps.license.UseProxyServer = true;
                 }
                 else
                 {
-                    baseProps.license.HttpProxyUser = string.Empty;
-                    baseProps.license.HttpProxyDomain = string.Empty;
-                    baseProps.license.HttpProxyPassword = string.Empty;
-                    baseProps.license.UseProxy = false;
+                    baseProps.license.ProxyUser = string.Empty;
+                    baseProps.license.ProxyDomain = string.Empty;
+                    baseProps.license.ProxyPassword = string.Empty;
+                    baseProps.license.UseProxyServer = false;
                 }
 
                 // A non-blank host name turns UseProxy back on even when the user cleared the
                 // proxy checkbox, so a saved host alone is enough to route license traffic through
                 // the proxy.
-                if ( Strings.IsNullOrWhitespace(dlg.HostName) == false )
+                if ( Strings.IsNullOrWhitespace(dlg.ProxyHost) == false )
                 {
-                    baseProps.license.HttpProxyAddress = dlg.HostName;
-                    baseProps.license.HttpProxyPort = dlg.HostPort;
-                    baseProps.license.UseProxy = true;
+                    baseProps.license.ProxyHost = dlg.ProxyHost;
+                    baseProps.license.ProxyPort = dlg.ProxyPort;
+                    baseProps.license.UseProxyServer = true;
                 }
                 //----------------------------------------------------------------------------------------------------------
-                string proxyData = string.Format( StringResources.GetString(58482), dlg.UseProxyServer
-                                  ,dlg.UserName
-                                  ,dlg.DomainName
-                                  , SecurityUtils.SecureStringToPlainText(dlg.Password)
-                                  , dlg.HostName
-                                  ,dlg.HostPort );
+                string proxyData = string.Format( StringResources.GetString(58482), dlg.ProxyEnabled
+                                  ,dlg.ProxyUser
+                                  ,dlg.ProxyDomain
+                                  , Strings.fromSecureString(dlg.ProxyPwd)
+                                  , dlg.ProxyHost
+                                  ,dlg.ProxyPort );
 
                 bool result = true;
                 bool result3 = true;
@@ -249,7 +249,7 @@ namespace DorleNor
                 // The proxy record, password included, is encrypted with a key taken from this
                 // machine's info, so the stored value is tied to the computer it was written on.
                 proxyData = Serializer.EncryptClear( proxyData, SystemInfo.GetMachineInfo().GetMachineKey(), Encoding.UTF8 );
-                if ( QlmLicenseWrapper.StoreData( baseProps.license.RegistryCompanyKey + StringResources.GetString(58419), proxyData, (int) baseProps.PersistenceIntervalType, ref result, ref result3, ref errMsg) == false )
+                if ( QlmLicenseWrapper.StoreData( baseProps.license.GUID + StringResources.GetString(58419), proxyData, (int) baseProps.QlmStoreKeysOptions, ref result, ref result3, ref errMsg) == false )
                 {
                     // A failed store is only shown when the primary result failed, or when the
                     // secondary result failed and the license is set to report errors; otherwise
@@ -285,13 +285,13 @@ namespace DorleNor
             // headerPanel
             // 
             this.headerPanel.BackColor = Color.White;
-            this.headerPanel.BackColor2 = SystemColors.ActiveCaption;
+            this.headerPanel.SecondaryBackColor = SystemColors.ActiveCaption;
             this.headerPanel.BorderColor = Color.White;
             this.headerPanel.BorderStyle = BorderStyle.FixedSingle;
             this.headerPanel.Controls.Add(this.logoPictureBox);
             this.headerPanel.Controls.Add(this.headerLabel);
             this.headerPanel.CornerRadius = 8;
-            this.headerPanel.CornerMode = CornerCurveMode.TopLeft_TopRight;
+            this.headerPanel.CornerCurve = CornerCurveMode.TopLeft_TopRight;
             resources.ApplyResources(this.headerPanel, StringResources.GetString(59134));
             this.headerPanel.ForeColor = Color.Black;
             this.headerPanel.GradientMode = LinearGradientMode.Vertical;
@@ -328,7 +328,7 @@ namespace DorleNor
     XmlType( Namespace = "http://bratelor.co/schema/2" ),
     XmlRoot( "QlmBaseControlUIProperties", Namespace = "http://bratelor.co/schema/2", IsNullable = false )
     ]
-    public class QlmBaseControlUIProperties
+    public partial class QlmBaseControlUIProperties
     {
         internal bool dirty;
         QlmBaseControl owner;
@@ -442,7 +442,7 @@ namespace DorleNor
             {
                 if ( owner.headerPanel != null )
                 {
-                    return owner.headerPanel.BackColor2;
+                    return owner.headerPanel.SecondaryBackColor;
                 }
                 return Color.Empty;
             }
@@ -452,7 +452,7 @@ namespace DorleNor
                 {
                     // Setting the second color also resets the gradient to vertical, so any other
                     // gradient direction is lost.
-                    owner.headerPanel.BackColor2 = value;
+                    owner.headerPanel.SecondaryBackColor = value;
                     owner.headerPanel.GradientMode = LinearGradientMode.Vertical;
                 }
                 catch

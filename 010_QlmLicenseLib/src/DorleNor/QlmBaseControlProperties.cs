@@ -10,7 +10,7 @@ namespace DorleNor
     [TypeConverter(typeof(ExpandableObjectPropertiesConverter))]
     [XmlRootAttribute("QlmBaseControlProperties", Namespace = "http://bratelor.co/schema/2", IsNullable = false)]
     [XmlTypeAttribute(Namespace = "http://bratelor.co/schema/2")]
-    public class QlmBaseControlProperties
+    public partial class QlmBaseControlProperties
     {
         protected int minorVersion = 0;
         protected QlmBaseControl.LicenseType licenseType = QlmBaseControl.LicenseType.MachineCode;
@@ -564,7 +564,7 @@ namespace DorleNor
                 {
                     // The computer ID must be resolved before construction, because it is passed
                     // to the QlmLicense constructor.
-                    license = new QlmLicense(ResolveComputerId());
+                    license = new QlmLicense { ComputerIdentifier = ResolveComputerId() };
 
                     // This product identity call comes first, before the other settings are
                     // applied, because the calls below all configure this new engine instance.
@@ -573,6 +573,7 @@ namespace DorleNor
                     // Set the additional external data
                     CoreLicenseWrapperV2020005.SetCommunicationEncryptionKey(license, TypeUtils.ConvertToString(communicationEncryptionKey));
                     CoreLicenseWrapperV2020005.SetVersion(license, QlmVersion);
+                    license.DefaultWebServiceUrl = QlmWebServiceUrl;
                     CoreLicenseWrapperV2020005.SetPublicKey(license, QlmPublicKey);
                     QlmLicenseWrapper.SetStoreKeysTo(license, QlmStoreKeysLocation);
                     QlmLicenseWrapper.SetStoreKeysOptions(license, QlmStoreKeysOptions);
@@ -678,9 +679,9 @@ namespace DorleNor
                     licType = QlmLicenseWrapper.GetLicenseType(license);
                 }
 
-                // Floating evaluation, NFR and subscription licenses are always reported as not
+                // Floating trial and subscription licenses (the library's ELicenseType has no NFR floating type) are reported as not
                 // valid here, even with a clean status.
-                if ((licType == MelleVio.ELicenseType.EvaluationFloating) || (licType == MelleVio.ELicenseType.NFRFloating) || (licType == MelleVio.ELicenseType.SubscriptionFloating))
+                if ((licType == MelleVio.ELicenseType.TrialFloatingActivation) || (licType == MelleVio.ELicenseType.TrialFloatingComputerKey) || (licType == MelleVio.ELicenseType.SubscriptionFloatingActivation) || (licType == MelleVio.ELicenseType.SubscriptionFloatingComputerKey))
                 {
                     return false;
                 }

@@ -146,7 +146,7 @@ namespace DorleNor
 
                 // The status is treated as a bit set. Any of the bits 8, 16, 32, 256 or 128 marks
                 // the key as unusable. Bit 4 is usable only when bit 64 is clear.
-                if (IsValidCustomStatus(licenseStatus, 8) || IsValidCustomStatus(licenseStatus, 16) || IsValidCustomStatus(licenseStatus, 32) || IsValidCustomStatus(licenseStatus, 256) || IsValidCustomStatus(licenseStatus, 128))
+                if (IsTrue(licenseStatus, 8) || IsTrue(licenseStatus, 16) || IsTrue(licenseStatus, 32) || IsTrue(licenseStatus, 256) || IsTrue(licenseStatus, 128))
                 {
                     picLicenseKey.Image = ImageList1.Images[StringResources.GetString(126050)];
 
@@ -157,9 +157,9 @@ namespace DorleNor
 
                     bResult = false;
                 }
-                else if (IsValidCustomStatus(licenseStatus, 4))
+                else if (IsTrue(licenseStatus, 4))
                 {
-                    if (IsValidCustomStatus(licenseStatus, 64))
+                    if (IsTrue(licenseStatus, 64))
                     {
                         picLicenseKey.Image = ImageList1.Images[StringResources.GetString(126011)];
 
@@ -186,13 +186,13 @@ namespace DorleNor
                 // This check runs after the chain above. Bit 512 or bit 2 therefore overrides an
                 // earlier false result with true. Bit 512 also replaces picLckIcon even when
                 // updateStatus is false.
-                if (IsValidCustomStatus(licenseStatus, 512))
+                if (IsTrue(licenseStatus, 512))
                 {
                     picLicenseKey.Image = ImageList1.Images[StringResources.GetString(126971)];
                     picLckIcon.Image = ImageList2.Images[StringResources.GetString(126971)];
                     bResult = true;
                 }
-                else if (IsValidCustomStatus(licenseStatus, 2))
+                else if (IsTrue(licenseStatus, 2))
                 {
                     picLicenseKey.Image = ImageList1.Images[StringResources.GetString(126920)];
 
@@ -362,13 +362,13 @@ namespace DorleNor
         {
             get
             {
-                return panel1.BackColor2;
+                return panel1.SecondaryBackColor;
             }
             set
             {
                 try
                 {
-                    panel1.BackColor2 = value;
+                    panel1.SecondaryBackColor = value;
                 }
                 catch
                 {

@@ -59,8 +59,8 @@ namespace DorleNor
         [Category("Quick License Manager"), DescriptionAttribute("Encryption key associated with the product. Not required for QLM version 5 or higher."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string QlmEncryptionKey
         {
-            get { return baseProps.EncryptionKey; }
-            set { baseProps.EncryptionKey = value; }
+            get { return baseProps.QlmEncryptionKey; }
+            set { baseProps.QlmEncryptionKey = value; }
         }
 
         /// <summary>
@@ -70,8 +70,8 @@ namespace DorleNor
         [Category("Quick License Manager"), DescriptionAttribute("GUID associated to the product. The GUID can be found in the Define Products page in the QLM Console."), XmlIgnore, DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string QlmGUID
         {
-            get { return baseProps.GUID; }
-            set { baseProps.GUID = value; }
+            get { return baseProps.QlmGUID; }
+            set { baseProps.QlmGUID = value; }
         }
 
         [Category("Quick License Manager Web UI"), DescriptionAttribute("Background color to display on the header of the form."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
@@ -117,8 +117,8 @@ namespace DorleNor
         [Category("Quick License Manager"), DescriptionAttribute("Type of license key."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public QlmBaseControl.LicenseType QlmLicenseType
         {
-            get { return baseProps.LicenseType; }
-            set { baseProps.LicenseType = value; }
+            get { return baseProps.QlmLicenseType; }
+            set { baseProps.QlmLicenseType = value; }
         }
 
         [Category("Quick License Manager Web UI"), DescriptionAttribute("Font to use on the header of the form."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
@@ -171,92 +171,92 @@ namespace DorleNor
         [Category("Quick License Manager"), DescriptionAttribute("Major version of the product. The major version can be found in the Define Products page in the QLM Console."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public int QlmMajorVersion
         {
-            get { return baseProps.MajorVersion; }
-            set { baseProps.MajorVersion = value; }
+            get { return baseProps.QlmMajorVersion; }
+            set { baseProps.QlmMajorVersion = value; }
         }
 
         [Category("Quick License Manager"), DescriptionAttribute("Minor version of the product. The minor version can be found in the Define Products page in the QLM Console."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public int QlmMinorVersion
         {
-            get { return baseProps.MinorVersion; }
-            set { baseProps.MinorVersion = value; }
+            get { return baseProps.QlmMinorVersion; }
+            set { baseProps.QlmMinorVersion = value; }
         }
 
         [Category("Quick License Manager"), DescriptionAttribute("ID associated to the product. The product ID can be found in the Define Products page in the QLM Console."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public int QlmProductID
         {
-            get { return baseProps.ProductID; }
-            set { baseProps.ProductID = value; }
+            get { return baseProps.QlmProductID; }
+            set { baseProps.QlmProductID = value; }
         }
 
         [Category("Quick License Manager"), DescriptionAttribute("Name of the product."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string QlmProductName
         {
-            get { return baseProps.ProductName; }
-            set { baseProps.ProductName = value; }
+            get { return baseProps.QlmProductName; }
+            set { baseProps.QlmProductName = value; }
         }
 
         [Category("Quick License Manager"), DescriptionAttribute("Public Key. The public key can be found in the Keys tab on the Define Products page in the QLM Console."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string QlmPublicKey
         {
-            get { return baseProps.PublicKey; }
-            set { baseProps.PublicKey = value; }
+            get { return baseProps.QlmPublicKey; }
+            set { baseProps.QlmPublicKey = value; }
         }
 
         [Category("Quick License Manager"), DescriptionAttribute("Location where to store the license keys. Keys can be stored in a file on the end user system or in the registry."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public EStoreKeysTo QlmStoreKeysLocation
         {
-            get { return baseProps.StoreKeysLocation; }
-            set { baseProps.StoreKeysLocation = value; }
+            get { return baseProps.QlmStoreKeysLocation; }
+            set { baseProps.QlmStoreKeysLocation = value; }
         }
 
         [Category("Quick License Manager"), DescriptionAttribute("Option to specify whether the keys will be stored per user, per machine or both."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public EStoreKeysOptions QlmStoreKeysOptions
         {
-            get { return baseProps.StoreKeysOption; }
-            set { baseProps.StoreKeysOption = value; }
+            get { return baseProps.QlmStoreKeysOptions; }
+            set { baseProps.QlmStoreKeysOptions = value; }
         }
 
         [Category("Quick License Manager"), DescriptionAttribute("Validate the certificate of the QLM DLL."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public bool QlmValidateCertificate
         {
-            get { return baseProps.ValidateCertificate; }
-            set { baseProps.ValidateCertificate = value; }
+            get { return baseProps.QlmValidateCertificate; }
+            set { baseProps.QlmValidateCertificate = value; }
         }
 
         [Category("Quick License Manager"), DescriptionAttribute("Version of QLM Engine used to create license keys."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string QlmVersion
         {
-            get { return baseProps.Version; }
-            set { baseProps.Version = value; }
+            get { return baseProps.QlmVersion; }
+            set { baseProps.QlmVersion = value; }
         }
 
         [Category("Quick License Manager"), DescriptionAttribute("Key used to encrypt communication with the QLM License Server. The communication encryption key can be found in the Manage Keys tab in the Sites options."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string QlmCommunicationEncryptionKey
         {
-            get { return baseProps.CommunicationEncryptionKey; }
-            set { baseProps.CommunicationEncryptionKey = value; }
+            get { return baseProps.QlmCommunicationEncryptionKey; }
+            set { baseProps.QlmCommunicationEncryptionKey = value; }
         }
 
         [Category("Quick License Manager"), DescriptionAttribute("URL to the QLM License Server."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string QlmWebServiceUrl
         {
-            get { return baseProps.WebServiceUrl; }
-            set { baseProps.WebServiceUrl = value; }
+            get { return baseProps.QlmWebServiceUrl; }
+            set { baseProps.QlmWebServiceUrl = value; }
         }
 
         [Category("Quick License Manager"), DescriptionAttribute("Computer ID to use when generating computer bound key."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string QlmComputerID
         {
-            get { return baseProps.TmpComputerID; }
+            get { return baseProps.QlmComputerID; }
             set
             {
                 // The comparison is ordinal and case-sensitive. Only a value that differs from the
                 // stored one sets ComputerIDRequired, so setting the same ID again leaves the flag
                 // as it was. Nothing here ever resets the flag to false.
-                if (string.Compare(baseProps.TmpComputerID, value, false) != 0)
+                if (string.Compare(baseProps.QlmComputerID, value, false) != 0)
                 {
-                    baseProps.TmpComputerID = value;
+                    baseProps.QlmComputerID = value;
                     baseProps.ComputerIDRequired = true;
                 }
             }

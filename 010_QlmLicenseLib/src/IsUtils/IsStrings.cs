@@ -1,4 +1,5 @@
-// Written for the build: the SecureString helpers the proxy dialog (DorleNor.v10.QlmProxySettingsFrm2) calls.
+// Written for the build: the SecureString helpers the proxy dialog (DorleNor.v10.QlmProxySettingsFrm2) calls, and the
+// blank-text check of the licence controls (DorleNor.QlmBaseControl).
 using System;
 using System.Runtime.InteropServices;
 using System.Security;
@@ -20,6 +21,11 @@ namespace IsUtils
             {
                 Marshal.ZeroFreeGlobalAllocUnicode(ptr);
             }
+        }
+
+        public static bool IsNullOrWhitespace(string value)
+        {
+            return string.IsNullOrWhiteSpace(value);
         }
 
         public static SecureString toSecureString(this string value)

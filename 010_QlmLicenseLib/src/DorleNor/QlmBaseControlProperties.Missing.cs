@@ -1,0 +1,33 @@
+// Written for the build: the members of the licence controls' settings that their callers name and no copy holds.
+// QlmBaseControlUIProperties: the express validation control keeps its look and evaluation texts here.
+using System.Drawing;
+
+namespace DorleNor
+{
+    public partial class QlmBaseControlProperties
+    {
+        /// <summary>Set when the control is given a computer id of its own (QlmExpressLicenseValidationControl).</summary>
+        internal bool ComputerIDRequired;
+
+        /// <summary>Brings the licence engine up to date with the settings (the control calls it when shown).</summary>
+        public void UpdateStatus()
+        {
+            InitializeLicense();
+        }
+    }
+
+    public partial class QlmBaseControlUIProperties
+    {
+        internal Color pnlBackColor;
+        internal Color pnlBackColor2;
+        internal Font lblLogoFont;
+        internal Image imgLogoImage;
+        internal string lblLogoText;
+        internal bool layoutShowEval;
+        internal bool layoutTrialChecked;
+        internal string layoutTrialLicenseKey;
+        internal string txtEvalHaveKey;
+        internal string txtEvalTrial;
+        internal string txtEvalTrialHelp;
+    }
+}
