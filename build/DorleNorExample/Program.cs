@@ -5,6 +5,9 @@
 //   express [url]  the express licence validation control (DorleNor.QlmExpressLicenseValidationControl) in a window,
 //           its licence server at url (default http://127.0.0.1:9/qlmservice/qlmservice.asmx, this machine); type a
 //           key and press its activate button: the window prints the control's message when it closes
+//   facebook [token]  with a token: the Facebook sign-in's user lookup (EvveVex.Facebook.FacebookAuth.GetUserDetails)
+//           through the Facebook SDK stand-in, whose Graph address is FACEBOOK_GRAPH_URL (default this machine);
+//           without: the sign-in dialog (QlmAuthentication.Facebook.FacebookLoginDialog, a WebView2 browser)
 // A second argument "auto" closes the dialog with OK after its first paint (for runs without a person).
 using System;
 using System.Security;
@@ -59,8 +62,20 @@ namespace DorleNorExample
                     Console.WriteLine(message ?? "no activation");
                     return 0;
                 }
+                case "facebook":
+                {
+                    if (args.Length > 1)
+                    {
+                        var user = EvveVex.Facebook.FacebookAuth.GetUserDetails(args[1]).Result;
+                        Console.WriteLine("id={0} email={1} name={2} {3}", user.UserId, user.Email, user.FirstName, user.LastName);
+                        return 0;
+                    }
+                    var response = EvveVex.Facebook.FacebookAuth.Authenticate("example-app", "email", string.Empty).Result;
+                    Console.WriteLine(response == null ? "not signed in" : "signed in: " + response.Email);
+                    return 0;
+                }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | facebook [token]");
                     return 3;
             }
         }

@@ -2,6 +2,7 @@ using System;
 using Facebook;
 using Newtonsoft.Json;
 using EvveVex.Facebook;
+using QlmAuthentication.Facebook;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Web.WebView2.WinForms;
@@ -28,11 +29,11 @@ namespace EvveVex.Facebook
             try
             {
                 dynamic res = new FacebookClient(accessToken).Get("me?fields=id,email,first_name,last_name");
-                fr.Id = res.id;
+                fr.UserId = res.id;
                 fr.Email = res.email;
                 fr.FirstName = res["first_name"];
                 fr.LastName = res["last_name"];
-                fr.PictureUrl = $"https://graph.facebook.com/{res.id}/picture";
+                fr.profilePicUrl = $"https://graph.facebook.com/{res.id}/picture";
             }
             catch (FacebookApiException)
             {

@@ -140,7 +140,6 @@ namespace QlmAuthentication.Facebook
             this._webView2.MinimumSize = new System.Drawing.Size(20, 20);
             this._webView2.Size = new System.Drawing.Size(650, 627);
             this._webView2.TabIndex = 0;
-            this._webView2.Text = "Facebook Login";
             this._webView2.NavigationCompleted += webView2_NavigationCompleted;
 
             // 
