@@ -11,7 +11,7 @@ namespace DorleNor
 {
     [ToolboxItem(true)]
     [ToolboxBitmap(typeof(QlmActivationControl), "DorleNor.QlmActivationControl.bmp")]
-    public class QlmActivationControl : QlmBaseControl
+    public partial class QlmActivationControl : QlmBaseControl
     {
         /// <summary>
         /// Snapshot of the activation state passed to activation and offline-mode handlers.
@@ -81,14 +81,14 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string QlmComputerID
         {
-            get { return baseProps.QlmComputerIDProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmComputerID; /* DO NOT MODIFY */ }
             set
             {
                 // Ordinal comparison, so a change in case counts as a new ID. The flag set below
                 // makes a later VisibleChanged reload the data for this ID.
-                if (String.Compare(baseProps.QlmComputerIDProp, value) != 0)
+                if (String.Compare(baseProps.QlmComputerID, value) != 0)
                 {
-                    baseProps.QlmComputerIDProp = value;
+                    baseProps.QlmComputerID = value;
                     baseProps.QlmComputerIDWasSetByProperty = true;
                     // The text box may not exist yet, for example when the designer sets this
                     // property early. Any failure to update it is ignored, but the stored value is
@@ -313,7 +313,7 @@ namespace DorleNor
                 ActivateEventArgs args = new ActivateEventArgs();
                 args.activationKey = activationKey;
                 args.computerID = QlmComputerID;
-                args.computerKey = ComputerKey;
+                args.computerKey = QlmComputerKey;
                 args.message = QlmLabelResult.Text;
                 // StatusNotSet (-1) marks a status that was never stored. In that case the live
                 // status is read from the license instead.
@@ -349,7 +349,7 @@ namespace DorleNor
                 ActivateEventArgs args = new ActivateEventArgs();
                 args.activationKey = activationKey;
                 args.computerID = QlmComputerID;
-                args.computerKey = ComputerKey;
+                args.computerKey = QlmComputerKey;
                 args.message = QlmLabelResult.Text;
                 if (baseProps.Status != StatusNotSet)
                     args.status = baseProps.Status;
@@ -384,7 +384,7 @@ namespace DorleNor
             {
                 WriteKeysEventArgs args = new WriteKeysEventArgs();
                 args.activationKey = activationKey;
-                args.computerKey = ComputerKey;
+                args.computerKey = QlmComputerKey;
                 QlmWriteKeysEvent(sender, args);
             }
         }
@@ -530,8 +530,8 @@ namespace DorleNor
                 baseProps.InitializeLicense();
 
                 activationKeyText = QlmUtility.StripFormattingCharacters(QlmActivationTextBoxActivation.Text);
-                QlmUtility.ActivateLicense(baseProps.license, baseProps.QlmWebServiceUrlProp, activationKeyText, computerID,
-                    Environment.MachineName, baseProps.QlmVersionProp, qlmUserData, ref response);
+                QlmUtility.ActivateLicense(baseProps.license, baseProps.QlmWebServiceUrl, activationKeyText, computerID,
+                    Environment.MachineName, baseProps.QlmVersion, qlmUserData, ref response);
                 licenseInfo = new LicenseInfo();
                 message = string.Empty;
 
@@ -901,10 +901,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public bool QlmEnableSoapExtension
         {
-            get { return baseProps.QlmEnableSoapExtensionProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmEnableSoapExtension; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmEnableSoapExtensionProp =
+                baseProps.QlmEnableSoapExtension =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -914,10 +914,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string QlmEncryptionKey
         {
-            get { return baseProps.QlmEncryptionKeyProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmEncryptionKey; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmEncryptionKeyProp =
+                baseProps.QlmEncryptionKey =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -928,10 +928,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string QlmGUID
         {
-            get { return baseProps.QlmGUIDProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmGUID; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmGUIDProp =
+                baseProps.QlmGUID =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -941,12 +941,12 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public Color QlmHeaderBackColor
         {
-            get { return basePropsUI.QlmHeaderBackColorProp; /* DO NOT MODIFY */ }
+            get { return basePropsUI.QlmHeaderBackColor; /* DO NOT MODIFY */ }
             set
             {
                 try
                 {
-                    basePropsUI.QlmHeaderBackColorProp =
+                    basePropsUI.QlmHeaderBackColor =
                     value; /* DO NOT MODIFY */
                 }
                 catch
@@ -960,12 +960,12 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public Color QlmHeaderBackColor2
         {
-            get { return basePropsUI.QlmHeaderBackColor2Prop; /* DO NOT MODIFY */ }
+            get { return basePropsUI.QlmHeaderBackColor2; /* DO NOT MODIFY */ }
             set
             {
                 try
                 {
-                    basePropsUI.QlmHeaderBackColor2Prop =
+                    basePropsUI.QlmHeaderBackColor2 =
                     value; /* DO NOT MODIFY */
                 }
                 catch
@@ -979,10 +979,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public LicenseType QlmLicenseType
         {
-            get { return baseProps.QlmLicenseTypeProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmLicenseType; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmLicenseTypeProp =
+                baseProps.QlmLicenseType =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -992,10 +992,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public Font QlmLogoFont
         {
-            get { return basePropsUI.QlmLogoFontProp; /* DO NOT MODIFY */ }
+            get { return basePropsUI.QlmLogoFont; /* DO NOT MODIFY */ }
             set
             {
-                basePropsUI.QlmLogoFontProp =
+                basePropsUI.QlmLogoFont =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1005,12 +1005,12 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public Image QlmLogoImage
         {
-            get { return basePropsUI.QlmLogoImageProp; /* DO NOT MODIFY */ }
+            get { return basePropsUI.QlmLogoImage; /* DO NOT MODIFY */ }
             set
             {
                 try
                 {
-                    basePropsUI.QlmLogoImageProp =
+                    basePropsUI.QlmLogoImage =
                     value; /* DO NOT MODIFY */
                 }
                 catch
@@ -1024,10 +1024,10 @@ namespace DorleNor
         [DefaultValue(typeof(string), "License Activation Form")]
         public String QlmLogoText
         {
-            get { return basePropsUI.QlmLogoTextProp; /* DO NOT MODIFY */ }
+            get { return basePropsUI.QlmLogoText; /* DO NOT MODIFY */ }
             set
             {
-                basePropsUI.QlmLogoTextProp =
+                basePropsUI.QlmLogoText =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1037,10 +1037,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public int QlmMajorVersion
         {
-            get { return baseProps.QlmMajorVersionProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmMajorVersion; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmMajorVersionProp =
+                baseProps.QlmMajorVersion =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1050,10 +1050,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public int QlmMinorVersion
         {
-            get { return baseProps.QlmMinorVersionProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmMinorVersion; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmMinorVersionProp =
+                baseProps.QlmMinorVersion =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1063,10 +1063,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public int QlmProductID
         {
-            get { return baseProps.QlmProductIDProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmProductID; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmProductIDProp =
+                baseProps.QlmProductID =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1076,10 +1076,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public bool QlmFormatLicenseKey
         {
-            get { return baseProps.QlmFormatLicenseKeyProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmFormatLicenseKey; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmFormatLicenseKeyProp =
+                baseProps.QlmFormatLicenseKey =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1090,10 +1090,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public int QlmFormatLicenseKeyGroupSize
         {
-            get { return baseProps.QlmFormatLicenseKeyGroupSizeProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmFormatLicenseKeyGroupSize; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmFormatLicenseKeyGroupSizeProp =
+                baseProps.QlmFormatLicenseKeyGroupSize =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1104,10 +1104,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public int QlmFormatLicenseKeyMaxGroupSize
         {
-            get { return baseProps.QlmFormatLicenseKeyMaxGroupSizeProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmFormatLicenseKeyMaxGroupSize; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmFormatLicenseKeyMaxGroupSizeProp =
+                baseProps.QlmFormatLicenseKeyMaxGroupSize =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1117,10 +1117,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public String QlmProductName
         {
-            get { return baseProps.QlmProductNameProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmProductName; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmProductNameProp =
+                baseProps.QlmProductName =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1130,10 +1130,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public String QlmPublicKey
         {
-            get { return baseProps.QlmPublicKeyProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmPublicKey; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmPublicKeyProp =
+                baseProps.QlmPublicKey =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1143,10 +1143,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public QlmLicenseLib.EStoreKeysTo QlmStoreKeysLocation
         {
-            get { return baseProps.QlmStoreKeysLocationProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmStoreKeysLocation; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmStoreKeysLocationProp =
+                baseProps.QlmStoreKeysLocation =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1156,10 +1156,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public String QlmOverrideKeyStoreRegistry
         {
-            get { return baseProps.QlmOverrideKeyStoreRegistryProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmOverrideKeyStoreRegistry; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmOverrideKeyStoreRegistryProp =
+                baseProps.QlmOverrideKeyStoreRegistry =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1169,10 +1169,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public bool QlmEvaluationPerUser
         {
-            get { return baseProps.QlmEvaluationPerUserProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmEvaluationPerUser; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmEvaluationPerUserProp =
+                baseProps.QlmEvaluationPerUser =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1182,10 +1182,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public QlmLicenseLib.EStoreKeysOptions QlmStoreKeysOptions
         {
-            get { return baseProps.QlmStoreKeysOptionsProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmStoreKeysOptions; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmStoreKeysOptionsProp =
+                baseProps.QlmStoreKeysOptions =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1195,10 +1195,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public bool QlmFavorMachineLevelLicenseKey
         {
-            get { return baseProps.QlmFavorMachineLevelLicenseKeyProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmFavorMachineLevelLicenseKey; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmFavorMachineLevelLicenseKeyProp =
+                baseProps.QlmFavorMachineLevelLicenseKey =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1208,10 +1208,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public bool QlmValidateCertificate
         {
-            get { return baseProps.QlmValidateCertificateProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmValidateCertificate; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmValidateCertificateProp =
+                baseProps.QlmValidateCertificate =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1221,10 +1221,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public String QlmVersion
         {
-            get { return baseProps.QlmVersionProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmVersion; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmVersionProp =
+                baseProps.QlmVersion =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1234,10 +1234,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public String QlmCommunicationEncryptionKey
         {
-            get { return baseProps.QlmCommunicationEncryptionKeyProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmCommunicationEncryptionKey; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmCommunicationEncryptionKeyProp =
+                baseProps.QlmCommunicationEncryptionKey =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1247,10 +1247,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public String QlmWebServiceUrl
         {
-            get { return baseProps.QlmWebServiceUrlProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmWebServiceUrl; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmWebServiceUrlProp =
+                baseProps.QlmWebServiceUrl =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1261,10 +1261,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public String QlmStoreKeysCommonDataFilename
         {
-            get { return baseProps.QlmStoreKeysCommonDataFilenameProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmStoreKeysCommonDataFilename; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmStoreKeysCommonDataFilenameProp =
+                baseProps.QlmStoreKeysCommonDataFilename =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1274,10 +1274,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public String QlmStoreKeysCommonDataFolder
         {
-            get { return baseProps.QlmStoreKeysCommonDataFolderProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmStoreKeysCommonDataFolder; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmStoreKeysCommonDataFolderProp =
+                baseProps.QlmStoreKeysCommonDataFolder =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1287,10 +1287,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public Boolean QlmEnableMultiByte
         {
-            get { return baseProps.QlmEnableMultiByteProp; /* DO NOT MODIFY */ }
+            get { return baseProps.QlmEnableMultiByte; /* DO NOT MODIFY */ }
             set
             {
-                baseProps.QlmEnableMultiByteProp =
+                baseProps.QlmEnableMultiByte =
                 value; /* DO NOT MODIFY */
             }
         }
@@ -1300,12 +1300,12 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public Color QlmFormBackColor
         {
-            get { return QlmFormBack.QlmBackColor1; /* DO NOT MODIFY */ }
+            get { return QlmFormBack.PrimaryBackColor; /* DO NOT MODIFY */ }
             set
             {
                 try
                 {
-                    QlmFormBack.QlmBackColor1 =
+                    QlmFormBack.PrimaryBackColor =
                     value; /* DO NOT MODIFY */
                 }
                 catch
@@ -1319,12 +1319,12 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public Color QlmFormBackColor2
         {
-            get { return QlmFormBack.QlmBackColor2; /* DO NOT MODIFY */ }
+            get { return QlmFormBack.SecondaryBackColor; /* DO NOT MODIFY */ }
             set
             {
                 try
                 {
-                    QlmFormBack.QlmBackColor2 =
+                    QlmFormBack.SecondaryBackColor =
                     value; /* DO NOT MODIFY */
                 }
                 catch
@@ -1475,10 +1475,10 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public String QlmEvaluationTrialHelpText
         {
-            get { return basePropsUI.QlmEvaluationTrialHelpTextProp; /* DO NOT MODIFY */ }
+            get { return basePropsUI.QlmEvaluationTrialHelpText; /* DO NOT MODIFY */ }
             set
             {
-                basePropsUI.QlmEvaluationTrialHelpTextProp =
+                basePropsUI.QlmEvaluationTrialHelpText =
                 value; /* DO NOT MODIFY */
                 // Setting the trial help text also overwrites the result label shown to the user.
                 QlmLabelResult.Text = value;
@@ -1490,12 +1490,12 @@ namespace DorleNor
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public String QlmEvaluationLicenseKey
         {
-            get { return basePropsUI.QlmEvaluationLicenseKeyProp; /* DO NOT MODIFY */ }
+            get { return basePropsUI.QlmEvaluationLicenseKey; /* DO NOT MODIFY */ }
             set
             {
                 // The stored key is updated first. The text box update after it may fail before
                 // the controls exist; that failure is ignored.
-                basePropsUI.QlmEvaluationLicenseKeyProp = value;
+                basePropsUI.QlmEvaluationLicenseKey = value;
 
                 try
                 {
@@ -1568,7 +1568,7 @@ namespace DorleNor
 
         private void QlmActivationButtonProxy_Click(object sender, EventArgs e)
         {
-            QlmOpenProxyDialog(QlmFormBack.QlmBackColor1, QlmFormBack.QlmBackColor2);
+            ShowProxySettings(QlmFormBack.PrimaryBackColor, QlmFormBack.SecondaryBackColor);
         }
 
         private void QlmActivationTextBoxComputerKey_TextChanged(Object sender, EventArgs e)
@@ -1658,10 +1658,10 @@ namespace DorleNor
         /// </summary>
         private string FormatLicenseKey(string licenseKey)
         {
-            if (baseProps.QlmFormatLicenseKeyProp)
+            if (baseProps.QlmFormatLicenseKey)
             {
                 return QlmUtility.FormatLicenseKey(QlmUtility.StripFormattingCharacters(licenseKey),
-                    baseProps.QlmFormatLicenseKeyGroupSizeProp, baseProps.QlmFormatLicenseKeyMaxGroupSizeProp);
+                    baseProps.QlmFormatLicenseKeyGroupSize, baseProps.QlmFormatLicenseKeyMaxGroupSize);
             }
             return QlmUtility.StripFormattingCharacters(licenseKey);
         }
@@ -1857,8 +1857,8 @@ namespace DorleNor
             // 
             // QlmFormBack
             // 
-            this.QlmFormBack.QlmBackColor1 = System.Drawing.Color.White;
-            this.QlmFormBack.QlmBackColor2 = System.Drawing.SystemColors.Control;
+            this.QlmFormBack.PrimaryBackColor = System.Drawing.Color.White;
+            this.QlmFormBack.SecondaryBackColor = System.Drawing.SystemColors.Control;
             this.QlmFormBack.BorderColor = System.Drawing.Color.White;
             this.QlmFormBack.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.QlmFormBack.Controls.Add(this.headerPanel2);
@@ -1866,25 +1866,25 @@ namespace DorleNor
             this.QlmFormBack.Controls.Add(this.QlmActivationButtonActivate);
             this.QlmFormBack.Controls.Add(this.QlmActivationButtonOK);
             this.QlmFormBack.Controls.Add(this.QlmActivationButtonProxy);
-            this.QlmFormBack.Radius = 8;
-            this.QlmFormBack.CurveMode = CornerCurveMode.None;
+            this.QlmFormBack.CornerRadius = 8;
+            this.QlmFormBack.CornerCurve = CornerCurveMode.None;
             resources.ApplyResources(this.QlmFormBack, StringResources.GetString(68231));
-            this.QlmFormBack.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
+            this.QlmFormBack.GradientMode = LinearGradientMode.Vertical;
             this.QlmFormBack.Name = StringResources.GetString(68231);
             // 
             // headerPanel2
             // 
-            this.headerPanel2.QlmBackColor1 = System.Drawing.Color.White;
-            this.headerPanel2.QlmBackColor2 = System.Drawing.SystemColors.ActiveCaption;
+            this.headerPanel2.PrimaryBackColor = System.Drawing.Color.White;
+            this.headerPanel2.SecondaryBackColor = System.Drawing.SystemColors.ActiveCaption;
             this.headerPanel2.BorderColor = System.Drawing.Color.White;
             this.headerPanel2.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.headerPanel2.Controls.Add(this.QlmLabelResult);
             this.headerPanel2.Controls.Add(this.QlmPictureBoxOK);
-            this.headerPanel2.Radius = 8;
-            this.headerPanel2.CurveMode = CornerCurveMode.None;
+            this.headerPanel2.CornerRadius = 8;
+            this.headerPanel2.CornerCurve = CornerCurveMode.None;
             resources.ApplyResources(this.headerPanel2, StringResources.GetString(65932));
             this.headerPanel2.ForeColor = System.Drawing.SystemColors.ActiveCaptionText;
-            this.headerPanel2.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
+            this.headerPanel2.GradientMode = LinearGradientMode.Vertical;
             this.headerPanel2.Name = StringResources.GetString(65932);
             // 
             // QlmActivationButtonActivate

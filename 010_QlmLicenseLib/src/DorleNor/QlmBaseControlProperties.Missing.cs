@@ -1,5 +1,5 @@
 // Written for the build: the members of the licence controls' settings that their callers name and no copy holds.
-// QlmBaseControlUIProperties: the express validation control keeps its look and evaluation texts here.
+// QlmBaseControlUIProperties: the express validation and activation controls keep their look and evaluation texts here.
 using System.Drawing;
 
 namespace DorleNor
@@ -8,6 +8,13 @@ namespace DorleNor
     {
         /// <summary>Set when the control is given a computer id of its own (QlmExpressLicenseValidationControl).</summary>
         internal bool ComputerIDRequired;
+
+        /// <summary>The status of the last activation or validation made through the control; -1 until one is made
+        /// (QlmActivationControl).</summary>
+        internal MelleVio.ELicenseStatus Status = (MelleVio.ELicenseStatus)(-1);
+
+        /// <summary>Set when the control's computer id was given through its property (QlmActivationControl).</summary>
+        internal bool QlmComputerIDWasSetByProperty;
 
         /// <summary>Brings the licence engine up to date with the settings (the control calls it when shown).</summary>
         public void UpdateStatus()
@@ -29,5 +36,9 @@ namespace DorleNor
         internal string txtEvalHaveKey;
         internal string txtEvalTrial;
         internal string txtEvalTrialHelp;
+
+        /// <summary>The evaluation help text and key, as QlmActivationControl names them.</summary>
+        public string QlmEvaluationTrialHelpText { get { return txtEvalTrialHelp; } set { txtEvalTrialHelp = value; } }
+        public string QlmEvaluationLicenseKey { get { return layoutTrialLicenseKey; } set { layoutTrialLicenseKey = value; } }
     }
 }

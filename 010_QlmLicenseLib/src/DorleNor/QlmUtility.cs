@@ -1,0 +1,98 @@
+// Written for the build: the licence helpers that the activation control (DorleNor.QlmActivationControl) calls and no
+// file of the code base holds. Each hands on to the licence engine (QlmLicense) or the library's helpers. The proxy
+// record is the one QlmBaseControl.ShowProxySettings stores (under the licence's GUID, encrypted with this
+// computer's key), read back here.
+using System;
+using System.Security;
+using System.Text;
+using IsUtils;
+using MelleVio;
+using QlmLicenseLib;
+
+namespace DorleNor
+{
+    internal static class QlmUtility
+    {
+        /// <summary>The key without its group separators and blanks.</summary>
+        public static string StripFormattingCharacters(string key)
+        {
+            var sb = new StringBuilder();
+            foreach (char c in key ?? string.Empty)
+            {
+                if (c != '-' && !char.IsWhiteSpace(c))
+                    sb.Append(c);
+            }
+            return sb.ToString();
+        }
+
+        public static string FormatLicenseKey(string key, int groupSize, int maxGroupSize) => IsUtils.LicenseUtils.FormatLicenseKey(key, groupSize, maxGroupSize);
+
+        public static string GetComputerID(QlmBaseControlProperties props) => props.ResolveComputerId();
+        public static ELicenseStatus GetStatus(QlmLicense license) => license.GetStatus();
+        public static ELicenseType GetLicenseType(QlmLicense license) => license.LicenseType;
+        public static string GetStatusMessage(QlmLicense license, string licenseKey, int status) => ((ELicenseStatus)status).ToString();
+        public static bool IsKeyExceededAllowedInstances(QlmLicense license) => (license.GetStatus() & ELicenseStatus.EKeyExceededAllowedInstances) != 0;
+
+        /// <summary>Activation keys must be activated on the licence server; generic, computer-name and user-defined
+        /// keys are checked on this computer only.</summary>
+        public static bool RequiresActivation(QlmLicense license, ELicenseType type)
+        {
+            return type != ELicenseType.PermanentGeneric && type != ELicenseType.EvaluationGeneric
+                && type != ELicenseType.ComputerName && type != ELicenseType.EvaluationComputerName
+                && type != ELicenseType.UserDefined && type != ELicenseType.EvaluationUserDefined;
+        }
+
+        public static void ActivateLicense(QlmLicense license, string webServiceUrl, string activationKey, string computerID, string computerName, string qlmVersion, string userData, ref string response)
+        {
+            license.ActivateLicense(webServiceUrl, activationKey, computerID, computerName, qlmVersion, userData, out response);
+        }
+
+        public static bool ParseActivationResponse(QlmLicense license, string response, ref ILicenseInfo licenseInfo, ref string message) => license.ParseResults(response, ref licenseInfo, ref message);
+
+        public static string ValidateLicense(QlmLicense license, string licenseKey, string computerID) => license.ValidateLicenseEx(licenseKey, computerID);
+
+        /// <summary>Validates the computer key (else the activation key) on this computer and stores both keys when it
+        /// is a usable licence: permanent, or a demo that has not expired.</summary>
+        public static bool ValidateAndStoreKeys(QlmLicense license, string activationKey, string computerKey, string computerID, ref string message)
+        {
+            message = license.ValidateLicenseEx(string.IsNullOrEmpty(computerKey) ? activationKey : computerKey, computerID);
+            ELicenseStatus status = license.GetStatus();
+            bool usable = (status & ELicenseStatus.EKeyPermanent) != 0
+                || ((status & ELicenseStatus.EKeyDemo) != 0 && (status & ELicenseStatus.EKeyExpired) == 0);
+            if (!usable)
+                return false;
+            license.StoreKeys(activationKey, computerKey);
+            return true;
+        }
+
+        /// <summary>Asks the licence server whether the key is activated for this computer.</summary>
+        public static bool ValidateLicenseAssociations(QlmLicense license, string activationKey, string computerKey, ref bool isAssociated, ref bool isActivated, ref string message)
+        {
+            EServerErrorCode code;
+            bool ok = license.ValidateLicenseOnServer(license.DefaultWebServiceUrl, activationKey, computerKey, license.ComputerIdentifier, out code, out message);
+            isAssociated = ok;
+            isActivated = ok;
+            return ok;
+        }
+
+        public static bool GetActivationKeyAndComputerKey(QlmLicense license, ref string activationKey, ref string computerKey) => license.ReadKeys(ref activationKey, ref computerKey);
+
+        public static string GetKeysStorePath(QlmLicense license) => license.GUID;
+
+        /// <summary>The proxy record stored under the key, or empty.</summary>
+        public static string ReadProxySettings(string key) => RegistryStore.ReadValue(key, string.Empty) ?? string.Empty;
+
+        public static string GetProxyPassPhrase() => QlmLicenseWrapper.GetMachineCode();
+        public static Encoding GetEncoding() => Encoding.UTF8;
+        public static byte[] GetKeyBytes(string passPhrase) => GetEncoding().GetBytes(passPhrase);
+        public static string DecodeAndDecrypt(string text, byte[] key, Encoding encoding) => IsCrypt.Decrypt_New(text, encoding.GetString(key));
+        public static SecureString DecryptPassword(string password) => Strings.toSecureString(password);
+
+        public static void SetProxyUser(QlmLicense license, string value) => license.ProxyUser = value;
+        public static void SetProxyUserDomain(QlmLicense license, string value) => license.ProxyDomain = value;
+        public static void SetProxyUserPassword(QlmLicense license, string value) => license.ProxyPassword = value;
+        public static void SetProxyEnabled(QlmLicense license, bool value) => license.UseProxyServer = value;
+        public static void SetProxyServer(QlmLicense license, string value) => license.ProxyHost = value;
+        public static void SetProxyPort(QlmLicense license, int value) => license.ProxyPort = value;
+    }
+}
