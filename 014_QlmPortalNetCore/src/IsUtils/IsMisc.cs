@@ -227,11 +227,11 @@ namespace IsUtils
 					// Sizes are in bytes, and 0 or a negative value leaves the current setting
 					// unchanged. The minimum is set before the maximum.
 					IsApp.WriteInformation("Current working set: " + procApp.WorkingSet, 5, "");
-					procApp.MinWorkingSet = lnMinSize;
+					procApp.MinWorkingSet = (IntPtr)lnMinSize;
 				}
 				
 				if (lnMaxSize > 0)
-					procApp.MaxWorkingSet = lnMaxSize;
+					procApp.MaxWorkingSet = (IntPtr)lnMaxSize;
 				
 				IsApp.WriteInformation("Setting working set: " + procApp.WorkingSet, 5, "");
 			}
