@@ -63,7 +63,7 @@ namespace IsUtils
                     {
                         //New Version
 
-                        string strProt = strRaw[(iPos + 1)..];
+                        string strProt = strRaw.Substring(iPos + 1);
 
                         if (strProt.IndexOf("://") != -1)
                         {
@@ -79,7 +79,7 @@ namespace IsUtils
                             if ((iPortPos = strProt.IndexOf(':')) != -1)
                             {
                                 pNewProxy.strAddress = strProt.Substring(0, iPortPos);
-                                pNewProxy.strPort = strProt[(iPortPos + 1)..];
+                                pNewProxy.strPort = strProt.Substring(iPortPos + 1);
                             }
                             else
                             {
@@ -125,7 +125,7 @@ namespace IsUtils
 
                         if ((iPos = strRaw.IndexOf(':')) != -1)
                         {
-                            strPort = strRaw[(iPos + 1)..];
+                            strPort = strRaw.Substring(iPos + 1);
                             strRaw = strRaw.Substring(0, iPos);
                         }
 
