@@ -147,7 +147,7 @@ namespace QlmAuthentication.Azure
                         .Build();
             // Hooks the token cache to persistent storage so a later run can sign in silently
             // without prompting.
-            TokenCacheHelper.EnableSerialization(PublicClientApp.UserTokenCache);
+            TokenCacheHelper.RegisterCallbacks(PublicClientApp.UserTokenCache);
         }
 
         public async Task<string> GetHttpContentWithToken(string url, string token)

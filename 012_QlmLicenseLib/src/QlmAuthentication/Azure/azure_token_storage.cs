@@ -12,6 +12,9 @@ namespace QlmAuthentication.Azure
         public string Username { get; set; }
         public string Environment { get; set; }
         public string AccessToken { get; set; }
+        // Set by AzureAuth (the signed-in account's mail and id) and read by the sign-in dialog.
+        public string Email { get; set; }
+        public AccountId HomeAccountId { get; set; }
     }
 }
 
