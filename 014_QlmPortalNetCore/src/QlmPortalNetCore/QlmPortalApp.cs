@@ -1894,12 +1894,22 @@ namespace QlmPortalNetCore
         /// Converted to QlmApp.EventType by number (1, 2, 4, 8), so changing a value changes the
         /// type that gets logged.
         /// </summary>
+        // The portal's files name the event types under many spellings; each is the type it stands for.
+        public const int MSG_ERROR = (int)EventType.Error;
+        public const int MSG_INFO = (int)EventType.Information;
+
         public enum EventType
         {
             Error = 1,
             Warning = 2,
             Information = 4,
             Verbose = 8,
+            ERROR = Error, error = Error, Critical = Error, eCritical = Error, Exception = Error, ErrorEvent = Error, SimpleErrorEvent = Error,
+            WARNING = Warning, WARN = Warning, eWarning = Warning, Risky = Warning,
+            INFORMATION = Information, INFO = Information, Info = Information, eInformation = Information, Event = Information,
+            Operation = Information, Audit = Information, massage = Information, Success = Information,
+            SimpleSuccessEvent = Information, SavedInformationEvent = Information,
+            Debug = Verbose, verbose = Verbose, Trace = Verbose, TRACE = Verbose, Development = Verbose,
         }
     }
 }

@@ -6,6 +6,7 @@ using QlmPortalNetCore.Components.Pages;
 using QlmUtils;
 
 namespace QlmPortalNetCore.Services;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 /// <summary>
 /// Provides read-only access to customer rows in the <c>iUsers</c> table.

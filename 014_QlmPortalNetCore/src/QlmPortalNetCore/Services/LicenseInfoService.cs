@@ -6,6 +6,7 @@ using static QlmPortalNetCore.QlmPortalApp;
 using System.Text.RegularExpressions;
 
 namespace QlmPortalNetCore.Services;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 public sealed class LicenseInfoService
 {

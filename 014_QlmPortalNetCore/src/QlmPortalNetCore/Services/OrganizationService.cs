@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 
 namespace QlmPortalNetCore.Services
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     // ============================================================
     // OrganizationService.cs
     //

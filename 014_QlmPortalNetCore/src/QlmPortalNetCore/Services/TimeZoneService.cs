@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 
 namespace QlmPortalNetCore.Services
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     /// <summary>
     /// Service to manage timezone operations for the portal application
     /// Reads timezone configuration from the database and provides timezone conversion utilities

@@ -1,5 +1,4 @@
 using DevExpress.Blazor;
-using DevExpress.XtraRichEdit.Commands;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;

@@ -4,8 +4,6 @@ using Microsoft.Extensions.Localization;
 using DevExpress.Blazor;
 using DevExpress.Blazor.RichEdit;
 using DevExpress.XtraRichEdit;
-using DevExpress.XtraRichEdit.API.Native;
-using DevExpress.XtraRichEdit.Enums;
 using QlmPortalNetCore;
 using QlmPortalNetCore.Components;
 using QlmPortalNetCore.Services;

@@ -13,6 +13,7 @@ using System.Security.Claims;
 
 namespace QlmPortalNetCore.Components.Shared
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     /// <summary>
     /// Popup for changing the signed-in user's password. Only OnError and OnSuccess carry results
     /// to the host page. Validation and Identity failures stay inside the popup as _errorMessage.

@@ -9,6 +9,7 @@ using QlmPortalNetCore.Components.Pages;
 
 namespace QlmPortalNetCore.Components.Shared
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     public partial class QlmCreateLicenseControl : ComponentBase
     {
         /// <summary>

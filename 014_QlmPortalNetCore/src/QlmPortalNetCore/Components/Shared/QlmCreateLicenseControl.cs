@@ -14,6 +14,7 @@ using System;
 using System.Collections.Generic;
 
 namespace QlmPortalNetCore.Components.Shared;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 public partial class QlmCreateLicenseControl : ComponentBase
 {

@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using QlmPortalNetCore.Components.Pages;
 namespace QlmPortalNetCore.Components.Shared
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     /// <summary>
     /// Pop-up column chooser whose IsVisible and Columns are two-way bound to the host page. The
     /// ColumnInfo objects are shared with the host and changed in place, so ticks reach the host's

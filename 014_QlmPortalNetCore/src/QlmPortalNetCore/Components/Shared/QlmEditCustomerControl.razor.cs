@@ -27,6 +27,7 @@ using QlmPortalNetCore.Resources;
 
 namespace QlmPortalNetCore.Components.Shared
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     public partial class QlmEditCustomerControl : ComponentBase
     {
         private const string C = nameof(QlmEditCustomerControl);

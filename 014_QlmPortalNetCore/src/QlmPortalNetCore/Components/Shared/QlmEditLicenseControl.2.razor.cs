@@ -9,6 +9,7 @@ using QlmServerUtils;
 
 namespace QlmPortalNetCore.Components.Shared
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     public partial class QlmEditLicenseControl : ComponentBase
     {
         /// <summary>

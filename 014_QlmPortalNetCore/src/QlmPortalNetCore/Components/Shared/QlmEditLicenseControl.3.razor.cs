@@ -4,6 +4,7 @@ using QlmPortalNetCore.Components.Pages;
 using static QlmServerUtils.QlmApp;
 
 namespace QlmPortalNetCore.Components.Shared;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 public partial class QlmEditLicenseControl : ComponentBase
 {

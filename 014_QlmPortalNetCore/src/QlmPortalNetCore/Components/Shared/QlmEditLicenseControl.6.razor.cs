@@ -20,6 +20,7 @@ using System.Text.Json;
 
 namespace QlmPortalNetCore.Components.Shared
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     public partial class QlmEditLicenseControl : ComponentBase
     {
         #region Inner Classes

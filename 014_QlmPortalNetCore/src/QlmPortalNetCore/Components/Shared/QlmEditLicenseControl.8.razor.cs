@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Components.Web;
 using QlmPortalNetCore.Components.Pages;
 
 namespace QlmPortalNetCore.Components.Shared;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 public partial class QlmEditLicenseControl : ComponentBase
 {

@@ -14,6 +14,7 @@ using System.Threading.Tasks;
 using System.Xml;
 
 namespace QlmPortalNetCore.Components.Shared;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 /// <summary>
 /// Popup dialog for editing the details of an activation log entry

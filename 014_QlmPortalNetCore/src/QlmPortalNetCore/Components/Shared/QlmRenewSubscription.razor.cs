@@ -11,6 +11,7 @@ using EventType = QlmServerUtils.QlmApp.EventType;
 
 namespace QlmPortalNetCore.Components.Shared
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     public partial class QlmRenewSubscription : ComponentBase
     {
         private const string GccClassName = "QlmRenewSubscription";

@@ -10,6 +10,7 @@ using System;
 
 namespace QlmPortalNetCore.Components.Shared
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     /// <summary>
     /// Composant d'envoi d'email avec éditeur RichEdit.
     /// </summary>

@@ -43,7 +43,7 @@ namespace QlmPortalNetCore.Components.Shared
             await Task.CompletedTask;
         }
 
-        private async ValueTask DisposeModuleAsync()
+        public async ValueTask DisposeAsync()
         {
             try
             {

@@ -20,6 +20,7 @@ using QlmPortalNetCore.Components.Pages;
 using QlmServerHelper.Data;
 
 namespace QlmPortalNetCore.Components.Account.Pages;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 [Layout(typeof(AccountLayout))]
 [Route("/Account/ForgotPassword")]

@@ -19,6 +19,7 @@ using QlmPortalNetCore.Services;
 using QlmServerHelper.Data;
 namespace QlmPortalNetCore.Components.Account.Pages
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     [Microsoft.AspNetCore.Components.Route("/Account/LoginWith2fa")]
     [Microsoft.AspNetCore.Components.Layout(typeof(QlmPortalNetCore.Components.Account.Shared.AccountLayout))]
     public class LoginWith2fa : ComponentBase

@@ -21,6 +21,7 @@ using QlmUtils;
 
 namespace QlmPortalNetCore.Components.Account.Pages
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     [Layout(typeof(AccountLayout))]
     [Route("/Account/QlmMFA")]
     public class QlmMFA : ComponentBase

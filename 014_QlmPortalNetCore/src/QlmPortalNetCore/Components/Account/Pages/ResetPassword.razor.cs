@@ -12,6 +12,7 @@ using System.Text;
 using System.Linq;
 
 namespace QlmPortalNetCore.Components.Account.Pages;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 [Layout(typeof(AccountLayout))]
 [Route("/Account/ResetPassword")]

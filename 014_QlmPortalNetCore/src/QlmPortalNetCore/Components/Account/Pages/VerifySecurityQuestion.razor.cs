@@ -21,6 +21,7 @@ using System.Text;
 using System.Threading.Tasks;
 
 namespace QlmPortalNetCore.Components.Account.Pages;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 [Layout(typeof(AccountLayout))]
 [Route("/Account/VerifySecurityQuestion")]

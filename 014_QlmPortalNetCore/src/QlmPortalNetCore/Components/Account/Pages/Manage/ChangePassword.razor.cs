@@ -17,6 +17,7 @@ using QlmPortalNetCore.Components.Pages;
 using QlmPortalNetCore.Resources;
 
 namespace QlmPortalNetCore.Components.Account.Pages.Manage;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 
 [Authorize]
