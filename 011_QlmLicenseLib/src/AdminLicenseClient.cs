@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using DevExpress.XtraEditors;
+using DevExpress.XtraBars;
 
 
 class AdminLicenseClient : QlmLicenseLib.QlmLicense

@@ -1,4 +1,3 @@
-namespace QlmPortalNetCore {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
@@ -8,7 +7,7 @@ namespace QlmPortalNetCore {
     // with the /str option, or rebuild your VS project.
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    internal class QlmASPClientResources {
+    internal partial class QlmASPClientResources {
         
         /// <summary>
         /// Created on the first read of ResourceManager and reused afterwards. The field is static,
@@ -417,4 +416,3 @@ namespace QlmPortalNetCore {
             }
         }
     }
-}

@@ -1330,7 +1330,7 @@ namespace QlmPortalNetCore
                         {
                             if (!string.IsNullOrEmpty(licenseKey))
                             {
-                                AdminLicenseClient client = CreateLicenseServiceClient();
+                                LicenseAdminClient client = CreateLicenseServiceClient();
                                 LogEvent(
                                     ResourceStrings.GetString(5560),
                                     BlobArrayReader.GetInt32(74),
@@ -1723,7 +1723,7 @@ namespace QlmPortalNetCore
 
                     if (needsActivation)
                     {
-                        AdminLicenseClient client = CreateLicenseServiceClient();
+                        LicenseAdminClient client = CreateLicenseServiceClient();
                         LogEvent(
                             ResourceStrings.GetString(12607),
                             BlobArrayReader.GetInt32(88),
@@ -1846,9 +1846,9 @@ namespace QlmPortalNetCore
         /// A new client is built on every call with the current URL and keys, and nothing is
         /// cached.
         /// </summary>
-        internal AdminLicenseClient CreateLicenseServiceClient()
+        internal LicenseAdminClient CreateLicenseServiceClient()
         {
-            AdminLicenseClient returnValue = null;
+            LicenseAdminClient returnValue = null;
             LogEvent(
                 ResourceStrings.GetString(13615),
                 BlobArrayReader.GetInt32(96),
@@ -1860,7 +1860,7 @@ namespace QlmPortalNetCore
                     this.webServiceUrl
                 ));
 
-            returnValue = new AdminLicenseClient();
+            returnValue = new LicenseAdminClient();
             returnValue.DefaultWebServiceUrl = this.webServiceUrl;
             returnValue.CommunicationEncryptionKey = this.communicationEncryptionKey;
             returnValue.AdminEncryptionKey = this.adminEncryptionKey;

@@ -4,7 +4,7 @@ namespace QlmPortalNetCore.Resources {
     /// <summary>
     ///   Strongly-typed and parameterized string resources.
     /// </summary>
-    public class QlmLogonResources {
+    public partial class QlmLogonResources {
         private static readonly global::System.Resources.ResourceManager resourceMan = new global::System.Resources.ResourceManager("QlmPortalNetCore.Resources.QlmLogonResources_en", typeof(QlmLogonResources).Assembly);
 
         public static string GetString(string key) {

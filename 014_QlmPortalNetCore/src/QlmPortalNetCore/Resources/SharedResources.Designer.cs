@@ -4,7 +4,7 @@ namespace QlmPortalNetCore.Resources {
     /// <summary>
     ///   Strongly-typed and parameterized string resources.
     /// </summary>
-    public static class SharedResources {
+    public static partial class SharedResources {
         private static readonly global::System.Resources.ResourceManager resourceMan = new global::System.Resources.ResourceManager("QlmPortalNetCore.Resources.SharedResources_en", typeof(SharedResources).Assembly);
 
         public static string GetString(string key) {

@@ -31,11 +31,11 @@ public partial class BlazorWebProfile
 		_serviceScopeFactory = serviceScopeFactory;
 		_userManager = userManager;
 		_userId = GetCurrentUserId();
-		_userType = LoadUserType();
-		_affiliateID = LoadAffiliateID();
-		_vendorID = LoadVendorID();
-		_mobile = LoadMobile();
-		_userName = LoadUserName();
+		_userType = LoadUserType(_userId);
+		_affiliateID = LoadAffiliateID(_userId);
+		_vendorID = LoadVendorID(_userId);
+		_mobile = LoadMobile(_userId);
+		_userName = LoadUserName(_userId);
 	}
 
 	/// <summary>
