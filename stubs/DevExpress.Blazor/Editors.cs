@@ -415,7 +415,7 @@ namespace DevExpress.Blazor
         [CascadingParameter] public DxTabs Owner { get; set; }
         [Parameter] public string Text { get; set; }
         [Parameter] public RenderFragment ChildContent { get; set; }
-        [Parameter] public EventCallback<MouseEventArgs> Click { get; set; }
+        [Parameter] public EventCallback<TabClickEventArgs> Click { get; set; }
 
         protected bool IsActive => Owner == null || Owner.Tabs.IndexOf(this) == Owner.ActiveTabIndex;
 
@@ -429,7 +429,7 @@ namespace DevExpress.Blazor
             b.AddAttribute(s++, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, async e =>
             {
                 if (Owner != null) await Owner.Select(this);
-                await Click.InvokeAsync(e);
+                await Click.InvokeAsync(new TabClickEventArgs { TabIndex = Owner?.Tabs.IndexOf(this) ?? 0, MouseEventArgs = e });
             }));
             b.AddContent(30, Text);
             b.CloseElement();
@@ -438,6 +438,13 @@ namespace DevExpress.Blazor
     }
 
     public class DxTabPage : DxTab { }
+
+    /// <summary>What a tab's Click hands on: the index of the tab clicked.</summary>
+    public class TabClickEventArgs : EventArgs
+    {
+        public int TabIndex { get; set; }
+        public MouseEventArgs MouseEventArgs { get; set; }
+    }
 
     public class DxFormLayout : DxComponentBase
     {

@@ -32,6 +32,8 @@ namespace QlmPortalNetCore
             WebApplicationBuilder builder = WebApplication.CreateBuilder(args);
             IConfiguration configuration = builder.Configuration;
             string identityConnection = configuration.GetConnectionString("DefaultConnection");
+            // The portal's settings (QlmPortalApp reads them through Settings.Default) are the AppSettings section.
+            QlmWebService.Properties.Settings._config = configuration.GetSection("AppSettings");
 
             builder.Services.AddRazorComponents().AddInteractiveServerComponents();
             builder.Services.AddControllers();
