@@ -19,12 +19,18 @@ namespace DevExpress.Blazor
         public static ChartElementFormat FromLdmlString(string pattern) => new ChartElementFormat { Pattern = pattern };
     }
 
+    /// <summary>The point a tooltip is shown for.</summary>
     public class ChartTooltipData
+    {
+        public ChartSeriesPoint Point { get; set; }
+    }
+
+    public class ChartSeriesPoint
     {
         public object Argument { get; set; }
         public object Value { get; set; }
         public string SeriesName { get; set; }
-        public IEnumerable<object> Points { get; set; }
+        public IEnumerable<object> DataItems { get; set; }
     }
 
     public class ChartSeriesPointCustomizationSettings
@@ -32,6 +38,7 @@ namespace DevExpress.Blazor
         public object Argument { get; set; }
         public object Value { get; set; }
         public object DataItem { get; set; }
+        public ChartSeriesPoint Point { get; set; }
         public string PointColor { get; set; }
         public ChartSeriesPointCustomizationSettings PointAppearance => this;
         public string Color { get => PointColor; set => PointColor = value; }
@@ -85,6 +92,7 @@ namespace DevExpress.Blazor
             foreach (T item in Chart.Data)
             {
                 var point = new ChartSeriesPointCustomizationSettings { Argument = arg(item), Value = val(item), DataItem = item };
+                point.Point = new ChartSeriesPoint { Argument = point.Argument, Value = point.Value, SeriesName = Name, DataItems = new object[] { item } };
                 Chart.CustomizeSeriesPoint?.Invoke(point);
                 b.OpenElement(3, "li");
                 if (!string.IsNullOrEmpty(point.PointColor)) b.AddAttribute(4, "style", "color:" + point.PointColor);

@@ -16,6 +16,7 @@ namespace DevExpress.Blazor
 {
     public interface IGridColumn
     {
+        string Name { get; set; }
         string Caption { get; set; }
         bool Visible { get; set; }
         int VisibleIndex { get; set; }
@@ -151,6 +152,7 @@ namespace DevExpress.Blazor
     public abstract class DxGridColumn : ComponentBase, IGridColumn
     {
         [CascadingParameter] public DxGrid Grid { get; set; }
+        [Parameter] public string Name { get; set; }
         [Parameter] public string Caption { get; set; }
         [Parameter] public bool Visible { get; set; } = true;
         [Parameter] public int VisibleIndex { get; set; } = -1;

@@ -64,7 +64,7 @@ namespace QlmPortal
                     }
                     catch (System.Exception ex1)
                     {
-                        response += string.Format("{0}. Error: {1}", QlmPortalNetCore.QlmASPClientResources.Res_ErrGettingVendorID, ex1.Message);
+                        response += string.Format("{0}. Error: {1}", global::QlmASPClientResources.Res_ErrGettingVendorID, ex1.Message);
                     }
                     string msg = string.Empty;
 
@@ -91,13 +91,13 @@ namespace QlmPortal
                         }
                         catch (System.Exception ex2)
                         {
-                            response += string.Format("{0}. Error: {1}", QlmPortalNetCore.QlmASPClientResources.Res_ErrorProcessingProducts, ex2.Message);
+                            response += string.Format("{0}. Error: {1}", global::QlmASPClientResources.Res_ErrorProcessingProducts, ex2.Message);
                         }
                     }
 
                     if (ddl.Count == 0)
                     {
-                        response += QlmPortalNetCore.QlmASPClientResources.Res_NoProductsFound;
+                        response += global::QlmASPClientResources.Res_NoProductsFound;
                     }
                     else
                     {
@@ -121,7 +121,7 @@ namespace QlmPortal
             }
             catch (Exception ex)
             {
-                response = QlmPortalNetCore.QlmASPClientResources.Res_ErrorGettingProducts + " " + ex.Message;
+                response = global::QlmASPClientResources.Res_ErrorGettingProducts + " " + ex.Message;
             }
         }
 
@@ -161,12 +161,12 @@ namespace QlmPortal
                 }
                 else
                 {
-                    QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("GetProduct()", QlmPortalNetCore.QlmASPClientResources.Res_ErrGettingProducts, QlmApp.EventType.EventError, ASPClientStrings.INVALID_PROC_NAME_ERROR, "", "productMgr is null");
+                    QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("GetProduct()", global::QlmASPClientResources.Res_ErrGettingProducts, QlmApp.EventType.EventError, ASPClientStrings.INVALID_PROC_NAME_ERROR, "", "productMgr is null");
                 }
             }
             catch (Exception ex)
             {
-                QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("GetProduct()", QlmPortalNetCore.QlmASPClientResources.Res_ErrGettingProducts, QlmApp.EventType.EventError, ASPClientStrings.INVALID_PROC_NAME_ERROR, "", ex.Message);
+                QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("GetProduct()", global::QlmASPClientResources.Res_ErrGettingProducts, QlmApp.EventType.EventError, ASPClientStrings.INVALID_PROC_NAME_ERROR, "", ex.Message);
             }
             return null;
         }
@@ -200,12 +200,12 @@ namespace QlmPortal
                 }
                 else
                 {
-                    QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("GetProduct()", QlmPortalNetCore.QlmASPClientResources.Res_ErrGettingProducts, QlmApp.EventType.EventError, ASPClientStrings.INVALID_PROC_NAME_ERROR, "", "productMgr is null");
+                    QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("GetProduct()", global::QlmASPClientResources.Res_ErrGettingProducts, QlmApp.EventType.EventError, ASPClientStrings.INVALID_PROC_NAME_ERROR, "", "productMgr is null");
                 }
             }
             catch (Exception ex)
             {
-                QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("GetProduct()", QlmPortalNetCore.QlmASPClientResources.Res_ErrGettingProducts, QlmApp.EventType.EventError, ASPClientStrings.INVALID_PROC_NAME_ERROR, "", ex.Message);
+                QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("GetProduct()", global::QlmASPClientResources.Res_ErrGettingProducts, QlmApp.EventType.EventError, ASPClientStrings.INVALID_PROC_NAME_ERROR, "", ex.Message);
             }
             return null;
         }

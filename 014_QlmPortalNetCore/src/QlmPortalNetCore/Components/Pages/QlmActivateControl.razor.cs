@@ -293,8 +293,8 @@ public class QlmActivateControl : ComponentBase
             AvailableMachineTypes.Clear();
             // The combo lists the enum names so ActivateLicense can parse the chosen text back
             // into the enum.
-            Array types = Enum.GetValues(typeof(QlmLicenseLib.EComputerType));
-            foreach (QlmLicenseLib.EComputerType type in types)
+            Array types = Enum.GetValues(typeof(QlmAspService.EComputerType));
+            foreach (QlmAspService.EComputerType type in types)
             {
                 AvailableMachineTypes.Add(type.ToString());
             }
@@ -354,7 +354,7 @@ public class QlmActivateControl : ComponentBase
         string message = string.Empty;
         QlmPortalApp portalApp = GetPortalApp();
         // Stays at the enum's default value unless ComputerType parses.
-        QlmLicenseLib.EComputerType computerType = default;
+        QlmAspService.EComputerType computerType = default;
 
         try
         {
@@ -451,7 +451,7 @@ public class QlmActivateControl : ComponentBase
             {
                 // Enum.Parse here is case-sensitive. Any unparsable text, including one changed
                 // since LoadComputerTypes, falls back to the enum's default value.
-                computerType = (QlmLicenseLib.EComputerType)Enum.Parse(typeof(QlmLicenseLib.EComputerType), ComputerType);
+                computerType = (QlmAspService.EComputerType)Enum.Parse(typeof(QlmAspService.EComputerType), ComputerType);
             }
             catch
             {
@@ -521,7 +521,7 @@ public class QlmActivateControl : ComponentBase
                         engineVersion,
                         userData,
                         affiliateID,
-                        default(QlmLicenseLib.EComputerType),
+                        default(QlmAspService.EComputerType),
                         out response))
                 {
                     if (GetPortalApp().License.ParseResults(response, ref licenseInfo, ref message))
