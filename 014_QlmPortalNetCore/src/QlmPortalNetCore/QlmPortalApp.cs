@@ -1330,7 +1330,7 @@ namespace QlmPortalNetCore
                         {
                             if (!string.IsNullOrEmpty(licenseKey))
                             {
-                                AdminLicenseClient client = CreateLicenseServiceClient();
+                                LicenseAdminClient client = CreateLicenseServiceClient();
                                 LogEvent(
                                     ResourceStrings.GetString(5560),
                                     BlobArrayReader.GetInt32(74),
@@ -1723,7 +1723,7 @@ namespace QlmPortalNetCore
 
                     if (needsActivation)
                     {
-                        AdminLicenseClient client = CreateLicenseServiceClient();
+                        LicenseAdminClient client = CreateLicenseServiceClient();
                         LogEvent(
                             ResourceStrings.GetString(12607),
                             BlobArrayReader.GetInt32(88),
@@ -1846,9 +1846,9 @@ namespace QlmPortalNetCore
         /// A new client is built on every call with the current URL and keys, and nothing is
         /// cached.
         /// </summary>
-        internal AdminLicenseClient CreateLicenseServiceClient()
+        internal LicenseAdminClient CreateLicenseServiceClient()
         {
-            AdminLicenseClient returnValue = null;
+            LicenseAdminClient returnValue = null;
             LogEvent(
                 ResourceStrings.GetString(13615),
                 BlobArrayReader.GetInt32(96),
@@ -1860,7 +1860,7 @@ namespace QlmPortalNetCore
                     this.webServiceUrl
                 ));
 
-            returnValue = new AdminLicenseClient();
+            returnValue = new LicenseAdminClient();
             returnValue.DefaultWebServiceUrl = this.webServiceUrl;
             returnValue.CommunicationEncryptionKey = this.communicationEncryptionKey;
             returnValue.AdminEncryptionKey = this.adminEncryptionKey;
@@ -1894,12 +1894,22 @@ namespace QlmPortalNetCore
         /// Converted to QlmApp.EventType by number (1, 2, 4, 8), so changing a value changes the
         /// type that gets logged.
         /// </summary>
+        // The portal's files name the event types under many spellings; each is the type it stands for.
+        public const int MSG_ERROR = (int)EventType.Error;
+        public const int MSG_INFO = (int)EventType.Information;
+
         public enum EventType
         {
             Error = 1,
             Warning = 2,
             Information = 4,
             Verbose = 8,
+            ERROR = Error, error = Error, Critical = Error, eCritical = Error, Exception = Error, ErrorEvent = Error, SimpleErrorEvent = Error,
+            WARNING = Warning, WARN = Warning, eWarning = Warning, Risky = Warning,
+            INFORMATION = Information, INFO = Information, Info = Information, eInformation = Information, Event = Information,
+            Operation = Information, Audit = Information, massage = Information, Success = Information,
+            SimpleSuccessEvent = Information, SavedInformationEvent = Information,
+            Debug = Verbose, verbose = Verbose, Trace = Verbose, TRACE = Verbose, Development = Verbose,
         }
     }
 }
