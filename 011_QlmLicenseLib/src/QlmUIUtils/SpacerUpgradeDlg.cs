@@ -562,7 +562,7 @@ namespace QlmUIUtils
         /// </summary>
         public override string ToString()
         {
-            return mBackupJob.BackupJobName;
+            return mBackupJob.Name;
         }
     }
 }

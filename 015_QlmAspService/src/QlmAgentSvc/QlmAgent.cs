@@ -763,7 +763,7 @@ namespace QlmAgentSvc
 			}
 			int nInterval = Settings2.Default.CloudFloatingLicenseIntervalInMinutes;
 			int nMinimumInterval = 360;
-			m_CloudFloatingLicenseUserInterval = QlmServerUtils.QlmCloudFloatingLicenseManager.IsHostedServiceUrl(m_strCloudFloatingLicenseUrl)
+			m_CloudFloatingLicenseUserInterval = QlmLicenseLib.QlmLicense.IsBratelorHostedServer(m_strCloudFloatingLicenseUrl)
 				? Math.Max(nInterval, nMinimumInterval)
 				: nInterval;
 

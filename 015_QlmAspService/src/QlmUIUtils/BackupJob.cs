@@ -15,7 +15,7 @@ using QlmServerUtils;
 
 namespace QlmUIUtils
 {
-    public class BackupJob
+    public partial class BackupJob
     {
         private const string clsName = nameof(BackupJob);
 
@@ -146,7 +146,7 @@ namespace QlmUIUtils
         public List<BackupSet> BackupSets { get => GetBackupSets(false);  }
         public DateTime LastRun { get => m_BackupLogger.LastRun;  }
         public BackupLogger.BackupStatus LastRunStatus { get => m_BackupLogger.LastRunStatus;  }
-        public string LastRunMessage { get => m_BackupLogger.LastRunMessages; }
+        public string LastRunMessage { get => m_BackupLogger.LastRunMessage; }
         public bool AutoRestoreToDR { get => m_AutoRestoreToDR; set => m_AutoRestoreToDR = value; }
         public bool AlwaysBackupPrimary { get => m_AlwaysBackupPrimary; set => m_AlwaysBackupPrimary = value; }
         public int SyncErrorThreshold { get => m_SyncErrorThreshold; set => m_SyncErrorThreshold = value; }
@@ -318,35 +318,35 @@ namespace QlmUIUtils
                 {
                     try
                     {
-                        if (mTable.GenerateBackup)
+                        if (mTable.Included)
                         {
                             // Tables the server version does not support are skipped without a
                             // result entry and do not affect ret.
-                            if (mTable.IsSupportedByVersion(serverVersion))
+                            if (mTable.IsVersionCompatibleWithServer(serverVersion))
                             {
                                 tempRet = BackupTableData(wsp, mTable, tgtBackupFolder, tableBackupTimeout, batchSize, isValidApiVersion, serverVersion, out retMsg);
 
                                 if (tempRet)
                                 {
-                                    string resultMessage = string.Format(ResourceStrings.GetMessage(251432), WebServiceProfileInfo.GetLoggableDescription(wsp), mTable.Table, DateTime.Now);
+                                    string resultMessage = string.Format(ResourceStrings.GetMessage(251432), wsp.Name, mTable.TableName, DateTime.Now);
 
-                                    results.Add(new BackupResult(Name, mTable.Table, resultMessage, BackupResult.BackupResultType.Information));
+                                    results.Add(new BackupResult(Name, mTable.TableName, resultMessage, BackupResult.BackupResultType.Information));
 
                                     anyTableSucceeded = true;
                                 }
-                                else if (mTable.CriticalForBackup)
+                                else if (mTable.IgnoreErrors)
                                 {
                                     tempRet = true;
 
-                                    string resultMessage = string.Format(ResourceStrings.GetMessage(251458), WebServiceProfileInfo.GetLoggableDescription(wsp), mTable.Table, DateTime.Now);
+                                    string resultMessage = string.Format(ResourceStrings.GetMessage(251458), wsp.Name, mTable.TableName, DateTime.Now);
 
-                                    results.Add(new BackupResult(Name, mTable.Table, resultMessage + retMsg, BackupResult.BackupResultType.Warning));
+                                    results.Add(new BackupResult(Name, mTable.TableName, resultMessage + retMsg, BackupResult.BackupResultType.Warning));
                                 }
                                 else
                                 {
-                                    string resultMessage = string.Format(ResourceStrings.GetMessage(251458), WebServiceProfileInfo.GetLoggableDescription(wsp), mTable.Table, DateTime.Now);
+                                    string resultMessage = string.Format(ResourceStrings.GetMessage(251458), wsp.Name, mTable.TableName, DateTime.Now);
 
-                                    results.Add(new BackupResult(Name, mTable.Table, resultMessage + retMsg, BackupResult.BackupResultType.Error));
+                                    results.Add(new BackupResult(Name, mTable.TableName, resultMessage + retMsg, BackupResult.BackupResultType.Error));
                                 }
 
                                 // ret is only ever made false. One failed table, outside the
@@ -359,11 +359,11 @@ namespace QlmUIUtils
                     {
                         ret = false;
 
-                        results.Add(new BackupResult(Name, mTable.Table, Error.GetExceptionMsg(t), BackupResult.BackupResultType.Error));
+                        results.Add(new BackupResult(Name, mTable.TableName, t.ErrMsg(), BackupResult.BackupResultType.Error));
                     }
                 }
 
-                string aggregateMessages = BackupLogger.GetAggregateMessages(results);
+                string aggregateMessages = BackupResult.GetAggregateMessages(results);
 
                 // LastRun is moved forward only when at least one table was saved. A run where
                 // every table failed leaves the previous LastRun in place.
@@ -372,17 +372,17 @@ namespace QlmUIUtils
                     // Save the timestamp when the backup of all tables completed successfully.
                     m_BackupLogger.LastRun = backupDateTime;
                     m_BackupLogger.LastRunStatus = BackupLogger.BackupStatus.Succeeded;
-                    m_BackupLogger.LastRunMessages = ResourceStrings.GetMessage(251514);
+                    m_BackupLogger.LastRunMessage = ResourceStrings.GetMessage(251514);
                 }
                 else if (anyTableSucceeded)
                 {
-                    m_BackupLogger.LastRunMessages = aggregateMessages;
+                    m_BackupLogger.LastRunMessage = aggregateMessages;
                     m_BackupLogger.LastRun = backupDateTime;
                     m_BackupLogger.LastRunStatus = BackupLogger.BackupStatus.PartiallySucceeded;
                 }
                 else
                 {
-                    m_BackupLogger.LastRunMessages = aggregateMessages;
+                    m_BackupLogger.LastRunMessage = aggregateMessages;
                     m_BackupLogger.LastRunStatus = BackupLogger.BackupStatus.Failed;
 
                     nsIsEvtLog.IsEventLog.WriteError(IsApp.m_evtLog,
@@ -470,7 +470,7 @@ namespace QlmUIUtils
 
                         BackupResult.BackupResultType tempRet = RestoreBackup(wsp, restoreToDRSite, backupFile.TableName, tgtBackupFile, tableBackupTimeout, batchSize, out restoreMessage);
 
-                        results.Add(new BackupResult(WebServiceProfileInfo.GetLoggableDescription(wsp), backupFile.TableName, restoreMessage, tempRet));
+                        results.Add(new BackupResult(wsp.Name, backupFile.TableName, restoreMessage, tempRet));
 
                         // Only Information counts as success. A Warning, such as rows restored
                         // with errors, makes the whole set return false.
@@ -505,28 +505,26 @@ namespace QlmUIUtils
                     return true;
                 }
 
-                QlmLicenseLib.QlmLicense Lic = QlmLicense.NewQlmLicense(false, m_ProxyData.ProxyServer, m_ProxyData.ProxyLogin, m_ProxyData.ProxyPassword, false);
-                Lic.SetWebSvcSchema(wsp.WebSvcSchema);
-                Lic.SetUseNameOnly(WebServiceProfileInfo.GetUseNameOnly(wsp));
-                Lic.SetWebSvcTimeout(tableBackupTimeout * 60 * 1000);
+                QlmLicenseLib.QlmLicense Lic = new QlmDataConnection(wsp, m_ProxyData).GetLicenseObject(wsp);
+                Lic.Timeout = tableBackupTimeout * 60 * 1000;
 
                 if (restoreToDRSite)
-                    Lic.SetWebSvcUrl(WebServiceProfileInfo.GetDRUrl(wsp));
+                    Lic.DefaultWebServiceUrl = wsp.DisasterRecoveryUrl;
                 else
-                    Lic.SetWebSvcUrl(wsp.WebSvcUrl);
+                    Lic.DefaultWebServiceUrl = wsp.Url;
 
                 string errorLog = string.Empty;
 
                 // This method loads the file into an in-memory dataset then calls the API to create the records from it.
-                if (!Lic.RestoreDataSetFile(string.Empty, dataSetFile, table, batchSize, out errorLog))
+                if (!Lic.UpdateDataSet(string.Empty, dataSetFile, table, batchSize, out errorLog))
                 {
-                    result = $"Failed to restore File ({Path.GetFileName(dataSetFile)}) for Web Service ({WebServiceProfileInfo.GetLoggableDescription(wsp)})!  Error Message: {errorLog}";
+                    result = $"Failed to restore File ({Path.GetFileName(dataSetFile)}) for Web Service ({wsp.Name})!  Error Message: {errorLog}";
                     ret = false;
                 }
             }
             catch (Exception ex)
             {
-                result = $"Failed to restore for Web Service ({WebServiceProfileInfo.GetLoggableDescription(wsp)}), Table ({table}): {Error.GetExceptionMsg(ex)}";
+                result = $"Failed to restore for Web Service ({wsp.Name}), Table ({table}): {ex.ErrMsg()}";
 
                 nsIsEvtLog.IsEventLog.WriteError(IsApp.m_evtLog, result, 5754, ResourceStrings.GetMessage(253622));
                 ret = false;
@@ -556,18 +554,17 @@ namespace QlmUIUtils
                     return BackupResult.BackupResultType.Information;
                 }
 
-                QlmLicenseLib.QlmLicense Lic = QlmLicense.NewQlmLicense(false, m_ProxyData.ProxyServer, m_ProxyData.ProxyLogin, m_ProxyData.ProxyPassword, false);
+                QlmLicenseLib.QlmLicense Lic = new QlmDataConnection(wsp, m_ProxyData).GetLicenseObject(wsp);
 
                 // The timeout is given in minutes and sent in milliseconds; for example, 60
                 // becomes 3,600,000.
-                Lic.SetWebSvcTimeout(tableBackupTimeout * 60 * 1000);
+                Lic.Timeout = tableBackupTimeout * 60 * 1000;
 
                 if (restoreToDRSite)
-                    Lic.SetWebSvcUrl(WebServiceProfileInfo.GetDRUrl(wsp));
+                    Lic.DefaultWebServiceUrl = wsp.DisasterRecoveryUrl;
                 else
-                    Lic.SetWebSvcUrl(wsp.WebSvcUrl);
+                    Lic.DefaultWebServiceUrl = wsp.Url;
 
-                Lic.SetUseNameOnly(WebServiceProfileInfo.GetUseNameOnly(wsp));
 
                 DateTime tBeg = DateTime.Now;
 
@@ -576,7 +573,7 @@ namespace QlmUIUtils
 
                 // Log the start of the restore of a table
                 nsIsEvtLog.IsEventLog.WriteInformation(IsApp.m_evtLog,
-                                                       string.Format(ResourceStrings.GetMessage(252441), WebServiceProfileInfo.GetLoggableDescription(wsp), table, tBeg, Lic.GetWebSvcTimeout(), tableFileSize, dataSetFile),
+                                                       string.Format(ResourceStrings.GetMessage(252441), wsp.Name, table, tBeg, Lic.Timeout, tableFileSize, dataSetFile),
                                                        5751, "Function: RestoreBackup");
 
                 // The shared cancel flag is cleared before each table, so a cancel request applies
@@ -586,14 +583,14 @@ namespace QlmUIUtils
                 string errorLog = string.Empty;
 
                 // This method loads the file into an in-memory dataset then calls the API to create the records from it.
-                bool restoreResult = Lic.RestoreDataSetFile(string.Empty, dataSetFile, table, batchSize, out errorLog);
+                bool restoreResult = Lic.UpdateDataSet(string.Empty, dataSetFile, table, batchSize, out errorLog);
 
                 DateTime tEnd = DateTime.Now;
                 TimeSpan elapsedTime = tEnd - tBeg;
 
                 if (restoreResult)
                 {
-                    result = $"Restoring table ({table}) data from {Path.GetFileName(dataSetFile)} to Web Service ({WebServiceProfileInfo.GetLoggableDescription(wsp)}).";
+                    result = $"Restoring table ({table}) data from {Path.GetFileName(dataSetFile)} to Web Service ({wsp.Name}).";
 
                     // Rows can be restored while errors are still reported. That case is returned
                     // as Warning, which RestoreBackup(set) counts as not fully restored.
@@ -608,15 +605,15 @@ namespace QlmUIUtils
                     }
 
                     nsIsEvtLog.IsEventLog.WriteInformation(IsApp.m_evtLog,
-                                                           string.Format(ResourceStrings.GetMessage(252678), WebServiceProfileInfo.GetLoggableDescription(wsp), table, tEnd, restoreResult, elapsedTime.TotalSeconds),
+                                                           string.Format(ResourceStrings.GetMessage(252678), wsp.Name, table, tEnd, restoreResult, elapsedTime.TotalSeconds),
                                                            5752, "Function: RestoreBackup");
                 }
                 else
                 {
-                    result = $"Unable to restore from File ({Path.GetFileName(dataSetFile)}).  Web Service Target ({WebServiceProfileInfo.GetLoggableDescription(wsp)}), Error Message ({errorLog}).";
+                    result = $"Unable to restore from File ({Path.GetFileName(dataSetFile)}).  Web Service Target ({wsp.Name}), Error Message ({errorLog}).";
 
                     nsIsEvtLog.IsEventLog.WriteError(IsApp.m_evtLog,
-                                                     string.Format(ResourceStrings.GetMessage(252820), WebServiceProfileInfo.GetLoggableDescription(wsp), table, tEnd, result, elapsedTime.TotalSeconds),
+                                                     string.Format(ResourceStrings.GetMessage(252820), wsp.Name, table, tEnd, result, elapsedTime.TotalSeconds),
                                                      5753, "Function: RestoreBackup");
 
                     ret = BackupResult.BackupResultType.Error;
@@ -624,7 +621,7 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                result = $"Failed to restore for Web Service ({WebServiceProfileInfo.GetLoggableDescription(wsp)}), Table ({table}): {Error.GetExceptionMsg(ex)}";
+                result = $"Failed to restore for Web Service ({wsp.Name}), Table ({table}): {ex.ErrMsg()}";
 
                 nsIsEvtLog.IsEventLog.WriteError(IsApp.m_evtLog,
                                           result, 5754, "Function: RestoreBackup");
@@ -652,12 +649,12 @@ namespace QlmUIUtils
             if (AutoRestoreToDR)
             {
                 //If we have defined a DR site for the WebServiceProfile
-                if (!string.IsNullOrEmpty(WebServiceProfileInfo.GetDRUrl(wsp)))
+                if (!string.IsNullOrEmpty(wsp.DisasterRecoveryUrl))
                 {
                     // The DR site must not be the site the backup was taken from.
-                    if (string.Compare(wsp.WebSvcUrl, WebServiceProfileInfo.GetDRUrl(wsp), true) == 0)
+                    if (string.Compare(wsp.Url, wsp.DisasterRecoveryUrl, true) == 0)
                     {
-                        results.Add(new BackupResult(WebServiceProfileInfo.GetLoggableDescription(wsp), string.Empty, string.Format(ResourceStrings.GetMessage(246045), Name), BackupResult.BackupResultType.Warning));
+                        results.Add(new BackupResult(wsp.Name, string.Empty, string.Format(ResourceStrings.GetMessage(246045), Name), BackupResult.BackupResultType.Warning));
 
                         return false;
                     }
@@ -665,12 +662,11 @@ namespace QlmUIUtils
                     //Found a backup set to reference
                     BackupSet directoryBackupSet = new BackupSet();
 
-                    directoryBackupSet.Folder = thisBackupFolder;
-                    directoryBackupSet.IsLocal = true;
+                    directoryBackupSet.BackupLocation = thisBackupFolder;
                     directoryBackupSet.BackupJob = this;
                     // The file list comes from the set folder on disk, not from the tables backed
                     // up in this run.
-                    directoryBackupSet.LoadBackupFiles();
+                    directoryBackupSet.LoadFiles();
 
                     //Restore the data to the DR site
                     ret = (RestoreBackup(wsp, true, directoryBackupSet, tableBackupTimeout, batchSize, results));
@@ -678,7 +674,7 @@ namespace QlmUIUtils
                     if (!ret)
                     {
                         nsIsEvtLog.IsEventLog.WriteError(IsApp.m_evtLog,
-                                                  BackupLogger.GetAggregateMessages(results), 5735, "Function: RestoreToDRSite");
+                                                  BackupResult.GetAggregateMessages(results), 5735, "Function: RestoreToDRSite");
                     }
                 }
             }
@@ -710,26 +706,24 @@ namespace QlmUIUtils
                 }
                 else
                 {
-                    QlmLicenseLib.QlmLicense Lic = QlmLicense.NewQlmLicense(false, m_ProxyData.ProxyServer, m_ProxyData.ProxyLogin, m_ProxyData.ProxyPassword, false);
-                    Lic.SetWebSvcSchema(m_WebSvcProfile.WebSvcSchema);
-                    Lic.SetUseNameOnly(WebServiceProfileInfo.GetUseNameOnly(m_WebSvcProfile));
+                    QlmLicenseLib.QlmLicense Lic = new QlmDataConnection(m_WebSvcProfile, m_ProxyData).GetLicenseObject(m_WebSvcProfile);
 
                     try
                     {
                         // Get Primary Count
-                        m_PrimarySiteInfo = Lic.GetQlmDashboardInfo(WebServiceProfileInfo.GetPrimaryUrl(m_WebSvcProfile), 0, 0);
+                        m_PrimarySiteInfo = Lic.GetDashboardInfo(m_WebSvcProfile.Url, 0, 0);
 
                         ret = true;
 
                         // Now get DR Count
-                        if (!string.IsNullOrEmpty(WebServiceProfileInfo.GetDRUrl(m_WebSvcProfile)))
+                        if (!string.IsNullOrEmpty(m_WebSvcProfile.DisasterRecoveryUrl))
                         {
-                            m_DRSiteInfo = Lic.GetQlmDashboardInfo(WebServiceProfileInfo.GetDRUrl(m_WebSvcProfile), 0, 0);
+                            m_DRSiteInfo = Lic.GetDashboardInfo(m_WebSvcProfile.DisasterRecoveryUrl, 0, 0);
 
                             // Positive means the primary site has more serial numbers than DR. For
                             // example, 1200 against 1130 gives 70, which is above the default
                             // threshold of 50, so the result is an Error.
-                            int licenseDifference = m_PrimarySiteInfo.TotalSerialNumbers - m_DRSiteInfo.TotalSerialNumbers;
+                            int licenseDifference = m_PrimarySiteInfo.TotalOrders - m_DRSiteInfo.TotalOrders;
 
                             // Compare the difference between primary and DR
                             if (licenseDifference == 0)
@@ -764,13 +758,13 @@ namespace QlmUIUtils
                     }
                     catch (Exception t)
                     {
-                        errorMessage += Error.GetExceptionMsg(t);
+                        errorMessage += t.ErrMsg();
                     }
                 }
             }
             catch (Exception bex)
             {
-                errorMessage += Error.GetExceptionMsg(bex);
+                errorMessage += bex.ErrMsg();
             }
 
             return ret;
@@ -869,10 +863,8 @@ namespace QlmUIUtils
                 string textData = string.Empty;
                 string response = string.Empty;
 
-                QlmLicense Lic = QlmLicense.NewQlmLicense(false, m_ProxyData.ProxyServer, m_ProxyData.ProxyLogin, m_ProxyData.ProxyPassword, false);
-                Lic.SetWebSvcSchema(wsp.WebSvcSchema);
-                Lic.SetUseNameOnly(WebServiceProfileInfo.GetUseNameOnly(wsp));
-                Lic.SetWebSvcTimeout(tableBackupTimeout * 60 * 1000);
+                QlmLicense Lic = new QlmDataConnection(wsp, m_ProxyData).GetLicenseObject(wsp);
+                Lic.Timeout = tableBackupTimeout * 60 * 1000;
 
                 // Indicate the start of backing up this table
                 tBeg = DateTime.Now;
@@ -881,23 +873,23 @@ namespace QlmUIUtils
                 // CanBackupPerform checks the same choice of URL, so the reachability check and
                 // the backup use one site.
                 if (AlwaysBackupPrimary)
-                    Lic.SetWebSvcUrl(WebServiceProfileInfo.GetPrimaryUrl(wsp));
+                    Lic.DefaultWebServiceUrl = wsp.Url;
                 else
-                    Lic.SetWebSvcUrl(wsp.WebSvcUrl);
+                    Lic.DefaultWebServiceUrl = wsp.Url;
 
-                string webSvcId = WebServiceProfileInfo.GetLoggableDescription(wsp);
+                string webSvcId = wsp.Name;
 
                 nsIsEvtLog.IsEventLog.WriteInformation(IsApp.m_evtLog,
-                                                       string.Format(ResourceStrings.GetMessage(259409), webSvcId, table.Table, tBeg, validApiVersion),
+                                                       string.Format(ResourceStrings.GetMessage(259409), webSvcId, table.TableName, tBeg, validApiVersion),
                                                        5741, ResourceStrings.GetMessage(259961));
 
                 string errorMessage = string.Empty;
                 // The server version must be set on the table before VersionInformation is read
                 // below. VersionInformation can vary by server version, as AnalyticsInstalls does.
-                table.SetServerVersion(serverVersion);
+                table.SetBackupVersionInformation(serverVersion);
 
                 // Tables that support it are retrieved in batches to avoid Web Service timeouts.
-                if (table.VersionInformation.SupportsBatchBackup & validApiVersion)
+                if (table.CurrentBackupVersionInformation.PerformBackupInBatches & validApiVersion)
                 {
                     // If batch backup is turned off in the job, this falls through to the
                     // single-request path even for tables that support batching.
@@ -923,7 +915,7 @@ namespace QlmUIUtils
 
                         // textData is still empty on this path, so the length logged here is 0.
                         nsIsEvtLog.IsEventLog.WriteInformation(IsApp.m_evtLog,
-                                                               string.Format(ResourceStrings.GetMessage(259987), webSvcId, table.Table, tEnd, textData.Length, batchElapsedTime.TotalSeconds),
+                                                               string.Format(ResourceStrings.GetMessage(259987), webSvcId, table.TableName, tEnd, textData.Length, batchElapsedTime.TotalSeconds),
                                                                5742, ResourceStrings.GetMessage(259961));
 
                         // When no rows were fetched, ds is null and no file is written, but the
@@ -932,11 +924,11 @@ namespace QlmUIUtils
                         {
                             if (m_SaveCompressed)
                             {
-                                ret = SaveDataSetCompressed(table.Table, ds, backupFolder);
+                                ret = SaveDataSetCompressed(table.TableName, ds, backupFolder);
                             }
                             else
                             {
-                                ret = SaveDataSetAsXml(table.Table, ds, backupFolder);
+                                ret = SaveDataSetAsXml(table.TableName, ds, backupFolder);
                             }
                         }
 
@@ -950,7 +942,7 @@ namespace QlmUIUtils
                 {
                     // Passing -1 as the row count asks for the whole table in one request. If the
                     // compressed call throws, the plain-text call is used instead.
-                    Lic.GetCompressedDataFromTable(string.Empty, table.Table, string.Empty, -1, out compressedData, out response);
+                    Lic.GetTableDataForBackup(string.Empty, table.TableName, string.Empty, -1, out compressedData, out response);
 
                     // When saving compressed, the gzip bytes are kept as they are and written by
                     // SaveBinaryData. Otherwise they are unpacked so they can be saved as text.
@@ -961,7 +953,7 @@ namespace QlmUIUtils
                 }
                 catch (Exception)
                 {
-                    Lic.GetDataFromTable(string.Empty, table.Table, string.Empty, out textData, out response);
+                    Lic.GetCompressedDataSetEx(string.Empty, table.TableName, string.Empty, -1, ref textData, out response);
                 }
 
                 ILicenseInfo licenseInfo = new LicenseInfo();
@@ -983,18 +975,18 @@ namespace QlmUIUtils
                 TimeSpan elapsedTime = tEnd - tBeg;
 
                 nsIsEvtLog.IsEventLog.WriteInformation(IsApp.m_evtLog,
-                                                       string.Format(ResourceStrings.GetMessage(259987), webSvcId, table.Table, tEnd, textData.Length, elapsedTime.TotalSeconds),
+                                                       string.Format(ResourceStrings.GetMessage(259987), webSvcId, table.TableName, tEnd, textData.Length, elapsedTime.TotalSeconds),
                                                        5746, ResourceStrings.GetMessage(259961));
 
                 // Text wins over bytes. After the fallback call there are no compressed bytes, so
                 // that data is always saved as text.
                 if (!string.IsNullOrEmpty(textData))
                 {
-                    ret = SaveTextData(table.Table, textData, backupFolder);
+                    ret = SaveTextData(table.TableName, textData, backupFolder);
                 }
                 else if (compressedData != null)
                 {
-                    ret = SaveBinaryData(table.Table, compressedData, backupFolder);
+                    ret = SaveBinaryData(table.TableName, compressedData, backupFolder);
                 }
             }
             catch (Exception ex)
@@ -1002,7 +994,7 @@ namespace QlmUIUtils
                 tEnd = DateTime.Now;
                 TimeSpan failedElapsedTime = tEnd - tBeg;
 
-                string exMsg = string.Format(ResourceStrings.GetMessage(260081), table, failedElapsedTime.TotalSeconds, Error.GetExceptionMsg(ex));
+                string exMsg = string.Format(ResourceStrings.GetMessage(260081), table, failedElapsedTime.TotalSeconds, ex.ErrMsg());
 
                 nsIsEvtLog.IsEventLog.WriteError(IsApp.m_evtLog,
                                           exMsg, 5747, ResourceStrings.GetMessage(259961));
@@ -1093,7 +1085,7 @@ namespace QlmUIUtils
 
                 string dataText = string.Empty;
                 string response;
-                lic.GetDataFromTable(string.Empty, tableName, sqlClause, 1, out dataText, out response);
+                lic.GetCompressedDataSetEx(string.Empty, tableName, sqlClause, 1, ref dataText, out response);
 
                 ILicenseInfo licenseInfo = new LicenseInfo();
                 string message = string.Empty;
@@ -1103,7 +1095,7 @@ namespace QlmUIUtils
 
                 if (lic.ParseResults(response, ref licenseInfo, ref message))
                 {
-                    DataSet ds = DataSetUtils.ParseDataSet(dataText);
+                    DataSet ds = QlmXmlUtils.LoadDataSetFromXml(dataText);
 
                     if (ds != null && ds.Tables.Count > 0)
                     {
@@ -1120,7 +1112,7 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                string errorMessage = string.Format(ResourceStrings.GetMessage(245522), sqlClause, Error.GetExceptionMsg(ex));
+                string errorMessage = string.Format(ResourceStrings.GetMessage(245522), sqlClause, ex.ErrMsg());
 
                 nsIsEvtLog.IsEventLog.WriteError(IsApp.m_evtLog,
                                                  errorMessage, 5770, ResourceStrings.GetMessage(237377));
@@ -1138,15 +1130,15 @@ namespace QlmUIUtils
         {
             string sqlClause = string.Empty;
 
-            if (backupTable.VersionInformation.HasMaxIdColumn)
+            if (backupTable.CurrentBackupVersionInformation.NumericalPrimaryKey)
             {
                 if (endId == 0L)
                 {
-                    sqlClause = string.Format(ResourceStrings.GetMessage(284104), backupTable.VersionInformation.MaxIdColumn, startId);
+                    sqlClause = string.Format(ResourceStrings.GetMessage(284104), backupTable.CurrentBackupVersionInformation.TablePrimaryKey, startId);
                 }
                 else
                 {
-                    sqlClause = string.Format(ResourceStrings.GetMessage(286410), backupTable.VersionInformation.MaxIdColumn, endId, startId);
+                    sqlClause = string.Format(ResourceStrings.GetMessage(286410), backupTable.CurrentBackupVersionInformation.TablePrimaryKey, endId, startId);
                     // Clearing endId here means that, unless the caller sets endId from the
                     // returned rows, the loop condition in GetTableDataInBatches becomes false.
                     endId = 0L;
@@ -1156,7 +1148,7 @@ namespace QlmUIUtils
             {
                 // Tables without an id column use RowOffset and batchSize, so the page size
                 // matters only in this branch.
-                sqlClause = string.Format(ResourceStrings.GetMessage(286433), backupTable.VersionInformation.MaxIdColumn, backupTable.RowOffset, batchSize);
+                sqlClause = string.Format(ResourceStrings.GetMessage(286433), backupTable.CurrentBackupVersionInformation.TablePrimaryKey, backupTable.LastOffset, batchSize);
             }
 
             return sqlClause;
@@ -1181,7 +1173,7 @@ namespace QlmUIUtils
                 if (dt != null && dt.Rows.Count > 0 && batchSize != -1)
                 {
                     int lastRow = ds.Tables[0].Rows.Count - 1;
-                    object idValue = ds.Tables[0].Rows[lastRow][backupTable.VersionInformation.MaxIdColumn];
+                    object idValue = ds.Tables[0].Rows[lastRow][backupTable.CurrentBackupVersionInformation.TablePrimaryKey];
 
                     if (idValue != null)
                     {
@@ -1230,13 +1222,13 @@ namespace QlmUIUtils
             // -1 when the lookup fails or finds no rows. Tables without one resume from RowOffset,
             // which this method advances on the table object itself, so a second run on the same
             // BackupTable starts where the last one stopped.
-            if (backupTable.VersionInformation.HasMaxIdColumn)
+            if (backupTable.CurrentBackupVersionInformation.NumericalPrimaryKey)
             {
-                startId = GetGreatestIdValue(lic, backupTable.Table, backupTable.VersionInformation.MaxIdColumn);
+                startId = GetGreatestIdValue(lic, backupTable.TableName, backupTable.CurrentBackupVersionInformation.TablePrimaryKey);
             }
             else
             {
-                startId = backupTable.RowOffset;
+                startId = backupTable.LastOffset;
             }
 
             string sqlClause = string.Empty;
@@ -1263,7 +1255,7 @@ namespace QlmUIUtils
                     // With currentBatchSize -1, the request asks for every row in one response.
                     // GetHighestIdValue then returns -1 for that batch size, so the loop stops
                     // after one pass.
-                    lic.GetCompressedDataFromTable(string.Empty, backupTable.Table, sqlClause, currentBatchSize, out compressedData, out response);
+                    lic.GetTableDataForBackup(string.Empty, backupTable.TableName, sqlClause, currentBatchSize, out compressedData, out response);
 
                     if (compressedData != null)
                     {
@@ -1273,7 +1265,7 @@ namespace QlmUIUtils
                     ILicenseInfo licenseInfo = new LicenseInfo();
 
                     nsIsEvtLog.IsEventLog.WriteInformation(IsApp.m_evtLog,
-                                                           string.Format(ResourceStrings.GetMessage(286619), backupTable.Table, response), 5775, ResourceStrings.GetMessage(286719));
+                                                           string.Format(ResourceStrings.GetMessage(286619), backupTable.TableName, response), 5775, ResourceStrings.GetMessage(286719));
 
                     if (lic.ParseResults(response, ref licenseInfo, ref errorMessage))
                     {
@@ -1284,7 +1276,7 @@ namespace QlmUIUtils
                         // The loop ends here without an error.
                         if (textData.Length > 0)
                         {
-                            DataSet batchData = DataSetUtils.ParseDataSet(textData);
+                            DataSet batchData = QlmXmlUtils.LoadDataSetFromXml(textData);
 
                             if (batchData != null)
                             {
@@ -1297,7 +1289,7 @@ namespace QlmUIUtils
                                     break;
                                 }
 
-                                if (backupTable.VersionInformation.HasMaxIdColumn)
+                                if (backupTable.CurrentBackupVersionInformation.NumericalPrimaryKey)
                                 {
                                     // The id of the last row becomes the next start point. This
                                     // relies on the server returning each page ordered by that
@@ -1322,8 +1314,8 @@ namespace QlmUIUtils
                                     // Offset paging: RowOffset moves forward by the rows received.
                                     // For example, offset 0 with a 500-row page gives 500, which
                                     // is also used as the loop condition.
-                                    backupTable.RowOffset = backupTable.RowOffset + batchData.Tables[0].Rows.Count;
-                                    endId = backupTable.RowOffset;
+                                    backupTable.LastOffset = backupTable.LastOffset + batchData.Tables[0].Rows.Count;
+                                    endId = backupTable.LastOffset;
                                 }
 
                                 if (mergedData == null)
@@ -1340,7 +1332,7 @@ namespace QlmUIUtils
                         }
 
                         nsIsEvtLog.IsEventLog.WriteInformation(IsApp.m_evtLog,
-                                                               string.Format(ResourceStrings.GetMessage(285206), backupTable.Table, textData.Length), 5780, ResourceStrings.GetMessage(286719));
+                                                               string.Format(ResourceStrings.GetMessage(285206), backupTable.TableName, textData.Length), 5780, ResourceStrings.GetMessage(286719));
                     }
                 } while (endId > 0L || invalidId);
 
@@ -1353,7 +1345,7 @@ namespace QlmUIUtils
             {
                 nsIsEvtLog.IsEventLog.WriteError(IsApp.m_evtLog,
                                                  ex,
-                                                 string.Format(ResourceStrings.GetMessage(285277), backupTable.Table), 5785, ResourceStrings.GetMessage(286719));
+                                                 string.Format(ResourceStrings.GetMessage(285277), backupTable.TableName), 5785, ResourceStrings.GetMessage(286719));
             }
 
             return ret;
@@ -1595,19 +1587,17 @@ namespace QlmUIUtils
             {
                 DateTime serverDateTime = DateTime.MinValue;
 
-                QlmLicense Lic = QlmLicense.NewQlmLicense(false, m_ProxyData.ProxyServer, m_ProxyData.ProxyLogin, m_ProxyData.ProxyPassword, false);
-                Lic.SetWebSvcSchema(wsp.WebSvcSchema);
-                Lic.SetUseNameOnly(WebServiceProfileInfo.GetUseNameOnly(wsp));
+                QlmLicense Lic = new QlmDataConnection(wsp, m_ProxyData).GetLicenseObject(wsp);
 
                 string url;
 
                 if (AlwaysBackupPrimary)
                 {
-                    url = WebServiceProfileInfo.GetPrimaryUrl(wsp);
+                    url = wsp.Url;
                 }
                 else
                 {
-                    url = wsp.WebSvcUrl;
+                    url = wsp.Url;
                 }
 
                 if (string.IsNullOrEmpty(url))
@@ -1616,17 +1606,17 @@ namespace QlmUIUtils
                     return false;
                 }
 
-                // Only the chosen URL is pinged, but GetServerVersionEx below always queries
-                // wsp.WebSvcUrl. The two can differ when AlwaysBackupPrimary is set.
+                // Only the chosen URL is pinged, but GetServerInfo below always queries
+                // wsp.Url. The two can differ when AlwaysBackupPrimary is set.
                 ret = Lic.Ping(url, out errorMessage, out serverDateTime);
 
                 if (ret)
                 {
-                    string serverVersionText, serverInfo, dbVersion, dbProvider, apiVersionText, serverEdition;
+                    string serverVersionText, serverInfo, dbVersion, dbProvider, apiVersionText = null, serverEdition;
                     DateTime serverStartTime, serverBuildTime;
 
-                    if (Lic.GetServerVersionEx(wsp.WebSvcUrl, out serverVersionText, out serverInfo, out serverStartTime, out serverBuildTime,
-                                               out dbVersion, out dbProvider, out apiVersionText, out serverEdition))
+                    if (QlmLicenseWebServiceExtensions.ParseGetServerInfoResponse(Lic.GetServerInfo(wsp.Url), out dbVersion, out serverVersionText, out serverStartTime, out serverBuildTime,
+                                               out serverInfo))
                     {
                         if (string.IsNullOrEmpty(serverVersionText))
                         {
@@ -1649,7 +1639,7 @@ namespace QlmUIUtils
                             apiVersion = new Version(apiVersionText);
                         }
                     }
-                    else if (Lic.GetServerVersion(url, out serverVersionText, out serverInfo, out serverStartTime, out serverBuildTime))
+                    else if (QlmLicenseWebServiceExtensions.ParseServerInfoResponse(Lic.GetServerInfo(url), out serverVersionText, out serverStartTime, out serverBuildTime))
                     {
                         // A malformed version string throws here. The outer catch turns it into
                         // errorMessage, but ret is already true from the ping.
@@ -1660,7 +1650,7 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                errorMessage = Error.GetExceptionMsg(ex);
+                errorMessage = ex.ErrMsg();
             }
 
             return ret;

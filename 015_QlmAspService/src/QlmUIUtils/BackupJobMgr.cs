@@ -258,7 +258,7 @@ namespace QlmUIUtils
 				// so a lookup never sees a job whose files are half gone.
 				lock (s_lock) {
 					m_backupJobs.Remove (jobToRemove);
-					jobToRemove.RemoveFiles ();
+					jobToRemove.RemoveBackup ();
 				}
 				bresult = true;
 			}
@@ -415,7 +415,7 @@ namespace QlmUIUtils
 
 					// The threshold must be set before the frequency check below, and on every
 					// load, because the job objects are rebuilt each time.
-					backupJob.SetSyncErrorThreshold (syncErrorThreshold);
+					backupJob.SyncErrorThreshold = syncErrorThreshold;
 
 					// Hosted servers may not be backed up more than once a day. A shorter saved
 					// schedule is reset to every 1 day and a warning is logged, and the file
@@ -811,7 +811,7 @@ namespace QlmUIUtils
 
 					// Elapsed time is measured from currentTime, which was taken before the first
 					// job ran, so time spent running earlier jobs is not counted here.
-					ts = currentTime.Subtract (backupJob.GetLogHistory ().BackupDate);
+					ts = currentTime.Subtract (backupJob.BackupLogger.LastRun);
 
 					aunit = backupJob.RunTimeUnit;
 
@@ -848,11 +848,11 @@ namespace QlmUIUtils
 						aunit = backupJob.RunTimeUnit;
 
 						if (aunit == BackupJob.RunUnits.Days) {
-							nextRunDate = backupJob.GetLogHistory ().BackupDate.AddDays (backupJob.RunEvery);
+							nextRunDate = backupJob.BackupLogger.LastRun.AddDays (backupJob.RunEvery);
 						} else if (aunit == BackupJob.RunUnits.Hours) {
-							nextRunDate = backupJob.GetLogHistory ().BackupDate.AddHours (backupJob.RunEvery);
+							nextRunDate = backupJob.BackupLogger.LastRun.AddHours (backupJob.RunEvery);
 						} else if (aunit == BackupJob.RunUnits.Minutes) {
-							nextRunDate = backupJob.GetLogHistory ().BackupDate.AddMinutes (backupJob.RunEvery);
+							nextRunDate = backupJob.BackupLogger.LastRun.AddMinutes (backupJob.RunEvery);
 						}
 
 						ts = nextRunDate.Subtract (currentTime);
@@ -968,14 +968,14 @@ namespace QlmUIUtils
 					// The logs are reloaded just before the backup, so the last-run data from
 					// other passes is current.
 					LoadLogs ();
-					bresult = backupJob.UpdateAndSaveBackups (wsp, ref backupFolder, tableBackupTimeout, 
+					bresult = backupJob.PerformBackup (wsp, ref backupFolder, tableBackupTimeout, 
 						BatchSize, results);				
 					if (bresult) {
 						// The logs are saved before hashing, so the last-run time is kept even if
 						// the hashing step fails.
 						SaveLogs ();
 
-						bresult = backupJob.SaveAndHashBackups (wsp, backupFolder, tableBackupTimeout, 
+						bresult = backupJob.RestoreToDRSite (wsp, backupFolder, tableBackupTimeout, 
 							BatchSize, results);
 					}
 				}
@@ -1006,11 +1006,11 @@ namespace QlmUIUtils
 					Hashtable ht = new Hashtable ();	
 
 					foreach (BackupSet bs in job.GetBackupSets (reload)) {						
-						string key = bs.Date.ToString (ResourceStrings.GetMessage (325143));
+						string key = bs.BackupTime.ToString (ResourceStrings.GetMessage (325143));
 						if (ht.ContainsKey (key)) {													
 							BackupSet bs2 = (BackupSet)ht [key];
 							
-							if(DateTime.Compare (bs.Date, bs2.Date) > 0) {
+							if(DateTime.Compare (bs.BackupTime, bs2.BackupTime) > 0) {
 								ht.Remove (key);
 								ht.Add (key, bs);								
 							}
@@ -1068,14 +1068,14 @@ namespace QlmUIUtils
 					if (sdate.Length > 0) {
 						// The date format here must match the one used by SaveLogs. Otherwise
 						// ParseExact throws and the rest of the file is not read.
-						backupLogger.BackupDate = DateTime.ParseExact (sdate, ResourceStrings.GetMessage (321060), null);
+						backupLogger.LastRun = DateTime.ParseExact (sdate, ResourceStrings.GetMessage (321060), null);
 					}
 
 					if (!String.IsNullOrEmpty (sstatus)) {
-						backupLogger.Status = (BackupLogger.BackupStatus)Enum.Parse (typeof(BackupLogger.BackupStatus), sstatus);						
+						backupLogger.LastRunStatus = (BackupLogger.BackupStatus)Enum.Parse (typeof(BackupLogger.BackupStatus), sstatus);						
 					}
-					backupLogger.Progress = sprogress;
-					backupJob.AddHistory (backupLogger);		
+					backupLogger.LastRunMessage = sprogress;
+					backupJob.BackupLogger = backupLogger;		
 				}
 				bresult = true;
 			}
@@ -1105,7 +1105,7 @@ namespace QlmUIUtils
 
         foreach(BackupJob item in m_backupJobs)
 				{
-					BackupLogger logger = item.GetLogHistory ();
+					BackupLogger logger = item.BackupLogger;
 
 					xml.WriteStartElement ("BackupLog");
 
@@ -1114,15 +1114,15 @@ namespace QlmUIUtils
 					xml.WriteEndElement ();                
 
 					xml.WriteStartElement ("Date");
-					xml.WriteCData (logger.BackupDate.ToString (ResourceStrings.GetMessage (321219)));
+					xml.WriteCData (logger.LastRun.ToString (ResourceStrings.GetMessage (321219)));
 					xml.WriteEndElement ();                
 
 					xml.WriteStartElement ("Status");
-					xml.WriteCData (logger.Status.ToString ());
+					xml.WriteCData (logger.LastRunStatus.ToString ());
 					xml.WriteEndElement ();                  
 
 					xml.WriteStartElement ("Progress");                
-					xml.WriteCData (logger.Progress);
+					xml.WriteCData (logger.LastRunMessage);
 					xml.WriteEndElement ();
 
 					xml.WriteEndElement ();
@@ -1145,7 +1145,7 @@ namespace QlmUIUtils
 		}	
 
 	/// <summary>
-	/// Frequency limits apply only to profiles whose URL extension is one of the hosted extensions.
+	/// Frequency limits apply only to profiles whose URL is a hosted server's.
 	/// A null profile, an empty URL, or RunEvery of 0 always passes, and so does any exception
 	/// raised while checking.
 	/// </summary>
@@ -1158,11 +1158,8 @@ namespace QlmUIUtils
 		}
 
 		try {
-			string[] hostedExtensions = QlmServerUtils.WebServiceProfileMgr.GetHostedExtensions ();
-			for (int i = 0; i < hostedExtensions.Length; i++) {
-				if (String.Equals (Path.GetExtension (wsp.Url), hostedExtensions [i], StringComparison.OrdinalIgnoreCase)) {
+			if (QlmLicenseLib.QlmLicense.IsBratelorHostedServer (wsp.Url)) {
 					return ValidateBackupFrequency (runTimeUnit, runEvery, out errorMessage);
-				}
 			}
     } catch {
     }

@@ -1,5 +1,9 @@
 // Written for the build (issue 16): the result of one table's backup or restore, as BackupJob makes it and
-// BackupJobMgr reports it to the administrators (no part holds the class).
+// BackupJobMgr reports it to the administrators (no part holds the class); GetAggregateMessages (called by BackupJob
+// as BackupLogger's, which no copy holds) joins the results into the job's last-run message.
+using System.Collections.Generic;
+using System.Text;
+
 namespace QlmUIUtils
 {
 	public class BackupResult
@@ -26,5 +30,19 @@ namespace QlmUIUtils
 		public string Table { get; }
 		public string Summary { get; }
 		public BackupResultType ResultType { get; }
+
+		// one line per result that is not None: "<table>: <summary>"
+		public static string GetAggregateMessages(List<BackupResult> results)
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (BackupResult result in results)
+			{
+				if (result.ResultType != BackupResultType.None)
+				{
+					sb.AppendLine(string.IsNullOrEmpty(result.Table) ? result.Summary : result.Table + ": " + result.Summary);
+				}
+			}
+			return sb.ToString();
+		}
 	}
 }

@@ -165,7 +165,7 @@ namespace QlmUIUtils
                 DateTime lastAffiliatesUpdate = DateTime.MinValue;
                 string affiliates = string.Empty;
 
-                OLicenseServices.GetAffiliates(license, m_WebServiceProfile.Url, ref lastAffiliatesUpdate, ref affiliates, ref response);
+                response = license.DownloadAffiliates(m_WebServiceProfile.Url, string.Empty, ref lastAffiliatesUpdate, ref affiliates);
 
                 affiliatesMgr.SaveToXml(tempFilePath, affiliates);
                 success = affiliatesMgr.LoadFromXml(tempFilePath);
@@ -236,7 +236,7 @@ namespace QlmUIUtils
                 DateTime lastOrganizationsUpdate = DateTime.MinValue;
                 string organizations = string.Empty;
 
-                OLicenseServices.GetOrganizations(license, m_WebServiceProfile.Url, ref lastOrganizationsUpdate, ref organizations, ref response);
+                response = license.DownloadOrganizations(m_WebServiceProfile.Url, string.Empty, ref lastOrganizationsUpdate, ref organizations);
 
                 // Organizations are imported straight from the reply string; the temporary path is
                 // only cleaned up if it exists.
@@ -279,7 +279,7 @@ namespace QlmUIUtils
                 {
                     if (vendorsMgr != null)
                     {
-                        if (vendorsMgr.isLoaded())
+                        if (vendorsMgr.Initialized)
                         {
                             IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, TraceEventType.Verbose, ACTIONS, 125, "InitializeVendors(): No need to update the Vendors.");
                             return true;
@@ -291,9 +291,9 @@ namespace QlmUIUtils
 
                 QlmLicenseLib.QlmLicense license = GetLicenseObject();
 
-                success = vendorsMgr.Connect(license, m_WebServiceProfile.Url, ref response);
-                // FinishFill runs even when Connect fails.
-                vendorsMgr.FinishFill(true);
+                success = vendorsMgr.InitializeVendors(license, m_WebServiceProfile.Url, ref response);
+                // The manager is marked loaded even when the download fails.
+                vendorsMgr.Initialized = true;
             }
             catch (Exception ex)
             {
@@ -349,7 +349,7 @@ namespace QlmUIUtils
                 userAccountsMgr = new QlmUserAccountsMgr(null, -1, 3);
 
                 userAccounts = string.Empty;
-                OLicenseServices.GetUserAccounts(license, m_WebServiceProfile.Url, ref userAccounts, ref userAccountsResponse);
+                userAccountsResponse = license.DownloadUserAccounts(m_WebServiceProfile.Url, string.Empty, ref userAccounts);
 
                 message = string.Empty;
                 // The parse result sets success outright, discarding the affiliates outcome above;
@@ -403,7 +403,7 @@ namespace QlmUIUtils
 
             try
             {
-                result = OLicenseServices.GetDashboardLicenseInfo(OLicenseServices.CreateNewLicense(false, false), QlmLicenseLib.QlmProxyData.proxyData, activationKey, computerKey, computerID);
+                result = GetLicenseObject().GetDashboardLicenseInfo(m_WebServiceProfile.Url, activationKey, computerKey, computerID);
             }
             catch (Exception ex)
             {
@@ -512,29 +512,29 @@ namespace QlmUIUtils
                 {
                     // Proxy settings apply only when a proxy is enabled and a proxy address is
                     // given; the stored password is decrypted before use.
-                    if (proxyData.ProxyMessage != null && proxyData.ProxyMessage.Length > 0)
+                    if (proxyData.ProxyUser != null && proxyData.ProxyUser.Length > 0)
                     {
-                        license.ProxyMessage = proxyData.ProxyMessage;
+                        license.UseProxyServer = proxyData.UseProxy;
                         license.ProxyUser = proxyData.ProxyUser;
-                        license.ProxyPassword = StringCrypto.Decrypt(proxyData.ProxyPassword, IsUtils.IsApp.ISGUIDE);
+                        license.ProxyPassword = IsUtils.IsCrypt.Decrypt(proxyData.ProxyPwd, IsUtils.IsApp.ISGUIDE);
                     }
                 }
             }
-            if (proxyData != null && proxyData.HasAlternateServer())
+            if (proxyData != null && proxyData.UseProxyHost)
             {
-                if (!string.IsNullOrWhiteSpace(proxyData.AlternateServer))
+                if (!string.IsNullOrWhiteSpace(proxyData.ProxyHost))
                 {
-                    license.AlternateServer = proxyData.AlternateServer;
+                    license.ProxyHost = proxyData.ProxyHost;
                     int port = -1;
-                    // A port that does not parse leaves the license's alternate port unchanged.
-                    if (Int32.TryParse(proxyData.AlternatePort, out port))
+                    // A port that does not parse leaves the license's proxy port unchanged.
+                    if (Int32.TryParse(proxyData.ProxyPort, out port))
                     {
-                        license.AlternatePort = port;
+                        license.ProxyPort = port;
                     }
                 }
             }
             // Credentials are set whatever the proxy settings are, including a null proxy.
-            license.SetWebServiceCredentialsForWebServices(wsc);
+            license.WSCredentials = wsc;
         }
         
         #endregion
@@ -554,11 +554,11 @@ namespace QlmUIUtils
                 // An empty profile URL falls back to the connection's own profile; the admin key
                 // always comes from the connection's profile.
                 if (wsp.Url.Length != 0)
-                    licLocal.OrganizationID = wsp.Url;
+                    licLocal.DefaultWebServiceUrl = wsp.Url;
                 else
-                    licLocal.OrganizationID = this.m_WebServiceProfile.Url;
+                    licLocal.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
 
-                licLocal.AdminModeKey = this.m_WebServiceProfile.AdminEncryptionKey;
+                licLocal.AdminEncryptionKey = this.m_WebServiceProfile.AdminEncryptionKey;
 
                 SetupProxyServer(licLocal, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(wsp));
 
@@ -566,7 +566,7 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to obtain list of fields from {0}. {1}", licLocal.OrganizationID, ex.ErrMsg());
+                errorMessage = string.Format("Unable to obtain list of fields from {0}. {1}", licLocal.DefaultWebServiceUrl, ex.ErrMsg());
                 IsUtils.IsApp.WriteError(errorMessage, 15, "GetFieldList()");
             }
 
@@ -594,7 +594,7 @@ namespace QlmUIUtils
             try
             {
                 QlmLicenseLib.QlmLicense license = GetLicenseObject(this.m_WebServiceProfile);
-                ds = OLicenseServices.GetEmail(license, string.Empty);
+                ds = license.GetCustomerEmails(string.Empty);
             }
             catch (Exception ex)
             {
@@ -634,7 +634,7 @@ namespace QlmUIUtils
 
                 QlmLicenseLib.QlmLicense license = GetLicenseObject(m_WebServiceProfile);
                 msg = string.Empty;
-                ds = OLicenseServices.GetCustomerList(license, string.Empty, "", "", "", out msg);
+                ds = license.GetCustomersInfo(string.Empty, "", "", "", out msg);
 
                 // Local time marks the load and is compared with the server's update time the next
                 // time this runs.
@@ -672,7 +672,7 @@ namespace QlmUIUtils
             string organizations = string.Empty;
             string response = string.Empty;
 
-            OLicenseServices.GetOrganizations(license, string.Empty, ref lastOrganizationsUpdate, ref organizations, ref response);
+            response = license.DownloadOrganizations(string.Empty, string.Empty, ref lastOrganizationsUpdate, ref organizations);
 
             QlmLicenseLib.ILicenseInfo licInfo = LicenseInfoFactory.CreateLicenseInfo();
             string message = string.Empty;
@@ -694,8 +694,8 @@ namespace QlmUIUtils
             {
                 QlmLicenseLib.LicenseWebClient licLocal = new QlmLicenseLib.LicenseWebClient();
 
-                licLocal.OrganizationID = this.m_WebServiceProfile.Url;
-                licLocal.AdminModeKey = this.m_WebServiceProfile.AdminEncryptionKey;
+                licLocal.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
+                licLocal.AdminEncryptionKey = this.m_WebServiceProfile.AdminEncryptionKey;
 
                 SetupProxyServer(licLocal, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
@@ -709,9 +709,9 @@ namespace QlmUIUtils
                 {
                     byte[] data = File.ReadAllBytes(emailTemplatesBundle);
 
-                    string errorMessage;
+                    string errorMessage = string.Empty; QlmLicenseLib.ILicenseInfo licInfo = LicenseInfoFactory.CreateLicenseInfo();
 
-                    if (!OLicenseServices.UploadEmailTemplates(licLocal, string.Empty, data, out errorMessage))
+                    if (!licLocal.ParseResults(licLocal.UploadEmailTemplates(string.Empty, string.Empty, data), ref licInfo, ref errorMessage))
                         throw new ApplicationException(errorMessage);
 
                     success = true;
@@ -734,15 +734,15 @@ namespace QlmUIUtils
             {
                 QlmLicenseLib.LicenseWebClient licLocal = new QlmLicenseLib.LicenseWebClient();
 
-                licLocal.OrganizationID = this.m_WebServiceProfile.Url;
-                licLocal.AdminModeKey = this.m_WebServiceProfile.AdminEncryptionKey;
+                licLocal.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
+                licLocal.AdminEncryptionKey = this.m_WebServiceProfile.AdminEncryptionKey;
 
                 SetupProxyServer(licLocal, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
                 byte[] data = null;
-                string errorMessage;
+                string errorMessage = string.Empty; QlmLicenseLib.ILicenseInfo licInfo = LicenseInfoFactory.CreateLicenseInfo();
 
-                if (!OLicenseServices.DownloadEmailTemplates(licLocal, string.Empty, out data, out errorMessage))
+                if (!licLocal.ParseResults(licLocal.DownloadEmailTemplates(string.Empty, string.Empty, ref data), ref licInfo, ref errorMessage))
                     throw new ApplicationException(errorMessage);
                 bool clearEmailTemplatesFolder = false;
                 // An existing menu.xml marks a folder that already holds templates, and the
@@ -788,12 +788,12 @@ namespace QlmUIUtils
 
                 try
                 {
-                    OLicenseServices.GetServerVersion(licLocal, wsp.Url, out productId, out log, out newProductsUpdate, out lastCatalogUpdateAuthor, out vendorsCategories, out productFamilies, out databaseVersion, out licenseCategories);
+                    licLocal.GetServerInfoEx(wsp.Url, ref databaseVersion, ref productId, ref newProductsUpdate, ref lastCatalogUpdateAuthor);
                 }
                 catch
                 {
                     // old database without version information
-                    dbinfo.GetServerVersion(licLocal, string.Empty, out productId, out log, out newProductsUpdate, out lastCatalogUpdateAuthor);
+                    QlmLicenseWebServiceExtensions.ParseServerInfoResponse(licLocal.GetServerInfo(string.Empty), out productId, out newProductsUpdate, out lastCatalogUpdateAuthor);
                     databaseVersion = productId;
                 }
 
@@ -821,7 +821,7 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("{0} [{1}]", licLocal.OrganizationID, ex.ErrMsg());
+                errorMessage = string.Format("{0} [{1}]", licLocal.DefaultWebServiceUrl, ex.ErrMsg());
                 IsUtils.IsApp.WriteError(errorMessage, 35, "DatabaseNeedsUpgrade()");
             }
 
@@ -849,11 +849,11 @@ namespace QlmUIUtils
 
                 try
                 {
-                    OLicenseServices.GetServerVersion(licLocal, wsp.Url, out productId, out log, out newProductsUpdate, out lastCatalogUpdateAuthor, out vendorsCategories, out productFamilies, out databaseVersion, out licenseCategories);
+                    licLocal.GetServerInfoEx(wsp.Url, ref databaseVersion, ref productId, ref newProductsUpdate, ref lastCatalogUpdateAuthor);
                 }
                 catch
                 {
-                    dbinfo.GetServerVersion(licLocal, string.Empty, out productId, out log, out newProductsUpdate, out lastCatalogUpdateAuthor);
+                    QlmLicenseWebServiceExtensions.ParseServerInfoResponse(licLocal.GetServerInfo(string.Empty), out productId, out newProductsUpdate, out lastCatalogUpdateAuthor);
                 }
 
                 if (!string.IsNullOrWhiteSpace(databaseVersion))
@@ -885,7 +885,7 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                string errorMessage = string.Format("Unable to retrieve the products state from {0}. {1}", licLocal.OrganizationID, ex.ErrMsg());
+                string errorMessage = string.Format("Unable to retrieve the products state from {0}. {1}", licLocal.DefaultWebServiceUrl, ex.ErrMsg());
                 IsUtils.IsApp.WriteError(errorMessage, 40, "GetProductsState()");
             }
 
@@ -903,16 +903,16 @@ namespace QlmUIUtils
             try
             {
                 if (serviceUrl.Length != 0)
-                    license.OrganizationID = serviceUrl;
+                    license.DefaultWebServiceUrl = serviceUrl;
                 else
-                    license.OrganizationID = this.m_WebServiceProfile.Url;
+                    license.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
 
                 SetupProxyServer(license, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
                 string activationKeys = string.Empty;
                 string response = string.Empty;
 
-                OLicenseServices.ExecuteQuery(license, serviceUrl, "{RevokedKeys}", string.Empty, out activationKeys, out response);
+                license.GetCompressedDataSetEx(serviceUrl, "{RevokedKeys}", string.Empty, -1, ref activationKeys, out response);
 
                 DataSet revokedKeysLicenses = encode.TextToDataSet(activationKeys);
 
@@ -933,7 +933,7 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to repair activation inconsistencies at {0}. {1}", license.OrganizationID, ex.ErrMsg());
+                errorMessage = string.Format("Unable to repair activation inconsistencies at {0}. {1}", license.DefaultWebServiceUrl, ex.ErrMsg());
                 IsUtils.IsApp.WriteError(errorMessage, 45, "RepairActivationIconsistencies()");
             }
 
@@ -950,19 +950,19 @@ namespace QlmUIUtils
             try
             {
                 if (serviceUrl.Length != 0)
-                    license.OrganizationID = serviceUrl;
+                    license.DefaultWebServiceUrl = serviceUrl;
                 else
-                    license.OrganizationID = this.m_WebServiceProfile.Url;
+                    license.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
 
                 SetupProxyServer(license, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
                 // The server's reply string becomes the error message, and the package folder
                 // comes back through the ref argument.
-                errorMessage = OLicenseServices.UpgradeDatabase(license, string.Empty, IsUtils.IsApp.SOFTWARE_VERSION, repairOptions, ref packageFolder);
+                errorMessage = license.UpgradeDatabaseEx(string.Empty, IsUtils.IsApp.SOFTWARE_VERSION, (int)repairOptions);
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to upgrade the database at {0}. {1}", license.OrganizationID, ex.ErrMsg());
+                errorMessage = string.Format("Unable to upgrade the database at {0}. {1}", license.DefaultWebServiceUrl, ex.ErrMsg());
                 IsUtils.IsApp.WriteError(errorMessage, 45, "UpgradeDatabase()");
             }
 
@@ -985,17 +985,17 @@ namespace QlmUIUtils
             try
             {
                 if (serviceUrl.Length != 0)
-                    license.OrganizationID = serviceUrl;
+                    license.DefaultWebServiceUrl = serviceUrl;
                 else
-                    license.OrganizationID = this.m_WebServiceProfile.Url;
+                    license.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
 
                 SetupProxyServer(license, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
-                OLicenseServices.UpgradeDatabase(license, string.Empty, IsUtils.IsApp.SOFTWARE_VERSION, ERepairOptions.NoRepair, ref inSync);
+                inSync = license.UpgradeDatabaseEx(string.Empty, IsUtils.IsApp.SOFTWARE_VERSION, (int)ERepairOptions.NoRepair);
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to download products from {0}. {1}", license.OrganizationID, ex.ErrMsg());
+                errorMessage = string.Format("Unable to download products from {0}. {1}", license.DefaultWebServiceUrl, ex.ErrMsg());
                 IsUtils.IsApp.WriteError(errorMessage, 50, "DownloadProducts()");
             }
 
@@ -1027,7 +1027,7 @@ namespace QlmUIUtils
 
                 string dataSet = string.Empty;
 
-                OLicenseServices.PackageFolderQuery(license, string.Empty, table, pagedQuery, 1, out dataSet, out response);
+                license.GetCompressedDataSetEx(string.Empty, table, pagedQuery, 1, ref dataSet, out response);
 
                 licInfo = LicenseInfoFactory.CreateLicenseInfo();
                 message = string.Empty;
@@ -1107,7 +1107,7 @@ namespace QlmUIUtils
                         lastId = 0;
                     }
 
-                    OLicenseServices.PackageFolderQuery(license, string.Empty, table, pageQuery, 10000, out dataSet, out response);
+                    license.GetCompressedDataSetEx(string.Empty, table, pageQuery, 10000, ref dataSet, out response);
 
                     licInfo = LicenseInfoFactory.CreateLicenseInfo();
                     IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, TraceEventType.Information, ACTIONS, 75, string.Format("feedbackQuery(): Response {0}", response));
@@ -1182,10 +1182,10 @@ namespace QlmUIUtils
 
             try
             {
-                QlmLicenseLib.QlmLicense license = OLicenseServices.CreateLocalLicense(false, string.Empty, string.Empty, string.Empty, false);
+                QlmLicenseLib.QlmLicense license = new QlmLicenseLib.QlmLicense();
 
-                license.OrganizationID = this.m_WebServiceProfile.Url;
-                license.AdminModeKey = AdminEncryptionKey;
+                license.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
+                license.AdminEncryptionKey = AdminEncryptionKey;
 
                 SetupProxyServer(license, QlmLicenseLib.QlmProxyData.proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
@@ -1194,7 +1194,7 @@ namespace QlmUIUtils
                 if (getDataSetInBatches)
                     feedbackQuery(license, table, query, out dataSet, out result);
                 else
-                    OLicenseServices.ExecuteQuery(license, string.Empty, table, query, out dataSet, out result);
+                    license.GetCompressedDataSetEx(string.Empty, table, query, -1, ref dataSet, out result);
 
                 // Success means the call did not throw; a server reply reporting failure remains
                 // in result.
@@ -1220,11 +1220,11 @@ namespace QlmUIUtils
         {
             // A new license object is built on each call from the given profile's keys, URL and
             // credentials; a null profile throws.
-            QlmLicenseLib.QlmLicense licLocal = OLicenseServices.CreateLocalLicense(false, string.Empty, string.Empty, string.Empty, false);
+            QlmLicenseLib.QlmLicense licLocal = new QlmLicenseLib.QlmLicense();
             licLocal.InitNetworkAdapter(QlmServerUtils.QlmServerUtils.GetLocalMACAddress(wsp));
             licLocal.CommunicationEncryptionKey = wsp.CommunicationEncryptionKey;
-            licLocal.AdminModeKey = wsp.AdminEncryptionKey;
-            licLocal.OrganizationID = wsp.Url;
+            licLocal.AdminEncryptionKey = wsp.AdminEncryptionKey;
+            licLocal.DefaultWebServiceUrl = wsp.Url;
 
             // Load proxy server properties in license object and alternate webservice url
             SetupProxyServer(licLocal, QlmLicenseLib.QlmProxyData.proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(wsp));

@@ -1711,11 +1711,8 @@ namespace QlmUIUtils
 			QlmServerUtils.WebServiceProfile wsProfile)
 		{
 			LicenseWebClient client = new LicenseWebClient();
-			client.BrowseUrl = wsProfile.BrowseUrl;
-			client.WebServiceUrl = wsProfile.WebServiceUrl;
 			client.LicenseServerUrl = wsProfile.Url;
-			client.SetProxyData(QlmProxyData.proxyData,
-				wsProfile.ProxySettings);
+			QlmDataConnection.SetupProxyServer(client, QlmProxyData.proxyData, wsProfile.WSCredentials);
 			return client;
 		}
 
