@@ -211,6 +211,7 @@ namespace QlmOffice365
                 ///Getting the Access Token
                 Task.Run(() => GetAccessToken()).ContinueWith(async (t1) =>
                 {
+                    _httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + _authResult.AccessToken);
                     Contacts contacts = new Contacts();
                     Value value = new Value();
 
@@ -271,7 +272,7 @@ namespace QlmOffice365
                     while (editContacts.ReasonPhrase == "Unauthorized");
 
                     result = editContacts.Content.ReadAsStringAsync().Result;
-                }).Wait();
+                }).Unwrap().Wait();
             }
             catch (Exception ex)
             {

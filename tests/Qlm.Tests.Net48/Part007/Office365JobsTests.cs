@@ -1,0 +1,154 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using GraphContacts;
+using Newtonsoft.Json.Linq;
+using QlmOffice365;
+using Xunit;
+
+// Part 007: the two copies behind the enterprise check (which stays in force: the tests call the code it
+// guards). Office 365 is the Graph contacts stand-in (stubs/GraphContacts) on this machine; the sign-in is
+// the ADAL stand-in (stubs/AdalSignIn).
+public class Office365JobsTests : IDisposable
+{
+    readonly GraphContactsServer graph;
+    readonly HttpClient client = new HttpClient();
+
+    public Office365JobsTests()
+    {
+        graph = new GraphContactsServer("http://127.0.0.1:" + FreePort() + "/");
+        graph.Start();
+        client.DefaultRequestHeaders.Add("Authorization", "Bearer test");
+        Settings()["graphUrl"] = graph.Prefix.TrimEnd('/');
+    }
+
+    static Office365JobsTests()
+    {
+        // Program.InitializeApp registers the AutoMapper maps (once a process) before any copy runs.
+        typeof(MainFrm).Assembly.GetType("Program").GetMethod("InitializeApp", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+    }
+
+    public void Dispose()
+    {
+        graph.Dispose();
+        client.Dispose();
+    }
+
+    static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        var port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    static SettingsBase Settings()
+    {
+        return (SettingsBase)typeof(MainFrm).Assembly.GetType("QlmOffice365.Properties.Settings")
+            .GetProperty("Default").GetValue(null);
+    }
+
+    JObject AddToMailbox(string name, string email, string city)
+    {
+        var contact = new JObject
+        {
+            ["givenName"] = name,
+            ["emailAddresses"] = new JArray(new JObject { ["address"] = email, ["name"] = name }),
+            ["businessPhones"] = new JArray("+44 20 7946 0001"),
+            ["mobilePhone"] = "+44 7700 900001",
+            ["companyName"] = name + " Ltd",
+            ["businessAddress"] = new JObject { ["street"] = "1 High St", ["city"] = city, ["state"] = "", ["postalCode"] = "N1 9GU", ["countryOrRegion"] = "UK" },
+            ["homeAddress"] = new JObject { ["street"] = "2 Low St" },
+            ["personalNotes"] = "",
+        };
+        var reply = client.PostAsync(graph.Prefix + "v1.0/me/contacts", new StringContent(contact.ToString(), Encoding.UTF8, "application/json")).Result;
+        Assert.Equal(HttpStatusCode.Created, reply.StatusCode);
+        return JObject.Parse(reply.Content.ReadAsStringAsync().Result);
+    }
+
+    // The library encrypts the arguments with a key embedded in it that does not decrypt here (see the README,
+    // QlmCli): the copies send them plain, as the library does when EncryptArgs is off.
+    static AddContacts NewCopy()
+    {
+        var form = new AddContacts();
+        var license = (QlmLicenseLib.QlmLicense)typeof(AddContacts).GetField("_license", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        var utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(license);
+        utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
+        return form;
+    }
+
+    static string[] Results(AddContacts form)
+    {
+        return form.Controls.OfType<ListBox>().Single().Items.Cast<string>().ToArray();
+    }
+
+    [Fact]
+    public void Job1_EveryMailboxContactIsHandedToTheLicenceServer()
+    {
+        // 12 contacts: more than one page of the Graph listing.
+        for (int i = 0; i < 12; i++)
+            AddToMailbox("Contact " + i, "contact" + i + "@example.test", "London");
+        Settings()["licenseServerUrl"] = "http://127.0.0.1:" + FreePort() + "/QlmLicenseServer/api/v1/QlmApi";
+
+        using (var form = NewCopy())
+        {
+            form.AddContastsAsync(false).Wait();
+
+            var results = Results(form);
+            Assert.Equal(Enumerable.Range(0, 12).Select(i => "contact" + i + "@example.test"), results.Select(r => r.Split(':')[0]));
+            // No licence server listens there: the library's transport reports the refusal for each customer.
+            Assert.All(results, r => Assert.Contains("ConnectFailure (Connection refused) - ConnectFailure - URL: " + Settings()["licenseServerUrl"], r));
+        }
+    }
+
+    static Customer Customer(string email, string city, string office365Id = null)
+    {
+        return new Customer { FullName = "Ada Lovelace", Email = email, Phone = "+44 20 7946 0002", Fax = "+44 20 7946 0003",
+            Mobile = "+44 7700 900002", Company = "Analytical Engines", Address1 = "12 St James's Sq", Address2 = "Flat 3",
+            City = city, State = "", Zip = "SW1Y 4JH", Country = "UK", Notes = "from QLM", Office365Id = office365Id };
+    }
+
+    // Without /overwrite a customer whose email the mailbox holds is left as it stands, and the copy names the
+    // contact it found; a new email becomes a new contact.
+    [Fact]
+    public void ExportLeavesAnExistingContactAndCreatesANewOne()
+    {
+        var existing = AddToMailbox("Ada", "ada@example.test", "London");
+        var office365 = new ImportToOffice365(Settings()["o365AuthorityUrl"].ToString(), "");
+
+        var same = office365.ExportToOffice365(Customer("ada@example.test", "Cambridge")).Result;
+        var added = office365.ExportToOffice365(Customer("charles@example.test", "Cambridge")).Result;
+
+        Assert.True(same.ItemExists);
+        Assert.Equal("Email Already Exists;" + (string)existing["id"], same.Message);
+        Assert.False(added.ItemExists);
+        var contacts = graph.Contacts;
+        Assert.Equal(new[] { "London", "Cambridge" }, contacts.Select(c => (string)c["businessAddress"]["city"]));
+        Assert.Equal(new[] { "+44 20 7946 0003", "+44 20 7946 0002" }, contacts[1]["businessPhones"].Select(p => (string)p));
+        Assert.Equal("Flat 3", (string)contacts[1]["homeAddress"]["street"]);
+    }
+
+    // With /overwrite the contact found is replaced in place (signed in, as the other calls are), and the copy
+    // reports the contact as it now stands.
+    [Fact]
+    public void OverrideReplacesTheExistingContact()
+    {
+        var existing = AddToMailbox("Ada", "ada@example.test", "London");
+        var office365 = new ImportToOffice365(Settings()["o365AuthorityUrl"].ToString(), "");
+
+        var reply = office365.OverRideContacts(Customer("ada@example.test", "Cambridge", (string)existing["id"])).Result;
+
+        var contact = graph.Contacts.Single();
+        Assert.Equal((string)existing["id"], (string)contact["id"]);
+        Assert.Equal("Cambridge", (string)contact["businessAddress"]["city"]);
+        Assert.Equal("Analytical Engines", (string)contact["companyName"]);
+        Assert.Equal("Cambridge", (string)JObject.Parse(reply)["businessAddress"]["city"]);
+    }
+}
