@@ -78,12 +78,18 @@ namespace MelleVio
         
         EKeyPlatformNotSupported = 0x2000,
 
+        // Status bits of keys that this site does not activate (read by 009 QlmAutoActivation).
+        ServerLocking = 0x4000,
+        ServerV3 = 0x8000,
+        ConsumerAndValidation = 0x10000,
+        ConsumerSite = 0x20000,
+        ConsumerValidation = 0x40000,
         // Named by the licence server's validation (002 QlmLicenseServiceRest.14.cs); no copy gives their values.
-        EKeyUnknown = 0x4000,
-        License_ValidationLibError = 0x8000,
-        License_ComputerIDNotRegistered = 0x10000,
-        License_EOL = 0x20000,
-        EKeyOutOfSeats = 0x40000,
+        EKeyUnknown = 0x80000,
+        License_ValidationLibError = 0x100000,
+        License_ComputerIDNotRegistered = 0x200000,
+        License_EOL = 0x400000,
+        EKeyOutOfSeats = 0x800000,
     }
     
     /// <summary>

@@ -10,7 +10,7 @@ namespace DorleNor
     [TypeConverter(typeof(ExpandableObjectPropertiesConverter))]
     [XmlRootAttribute("QlmBaseControlProperties", Namespace = "http://bratelor.co/schema/2", IsNullable = false)]
     [XmlTypeAttribute(Namespace = "http://bratelor.co/schema/2")]
-    public class QlmBaseControlProperties
+    public partial class QlmBaseControlProperties
     {
         protected int minorVersion = 0;
         protected QlmBaseControl.LicenseType licenseType = QlmBaseControl.LicenseType.MachineCode;
@@ -564,7 +564,7 @@ namespace DorleNor
                 {
                     // The computer ID must be resolved before construction, because it is passed
                     // to the QlmLicense constructor.
-                    license = new QlmLicense(ResolveComputerId());
+                    license = new QlmLicense { ComputerIdentifier = ResolveComputerId() };
 
                     // This product identity call comes first, before the other settings are
                     // applied, because the calls below all configure this new engine instance.
@@ -573,6 +573,7 @@ namespace DorleNor
                     // Set the additional external data
                     CoreLicenseWrapperV2020005.SetCommunicationEncryptionKey(license, TypeUtils.ConvertToString(communicationEncryptionKey));
                     CoreLicenseWrapperV2020005.SetVersion(license, QlmVersion);
+                    license.DefaultWebServiceUrl = QlmWebServiceUrl;
                     CoreLicenseWrapperV2020005.SetPublicKey(license, QlmPublicKey);
                     QlmLicenseWrapper.SetStoreKeysTo(license, QlmStoreKeysLocation);
                     QlmLicenseWrapper.SetStoreKeysOptions(license, QlmStoreKeysOptions);
@@ -607,7 +608,7 @@ namespace DorleNor
 
 
         [Browsable(false)]
-        public QlmLicenseLib.ELicenseStatus QlmLicenseStatus
+        public MelleVio.ELicenseStatus QlmLicenseStatus
         {
             get
             {
@@ -623,12 +624,12 @@ namespace DorleNor
                             return QlmLicenseWrapper.GetLicenseStatus(license);
                         }
 
-                        return (QlmLicenseLib.ELicenseStatus)OwnerControl.licenseStatus;
+                        return (MelleVio.ELicenseStatus)OwnerControl.licenseStatus;
                     }
                 }
                 
                 // Reached when there is no engine or no owner control.
-                return QlmLicenseLib.ELicenseStatus.EKeyInvalid;
+                return MelleVio.ELicenseStatus.EKeyInvalid;
             }
 
             set
@@ -647,40 +648,40 @@ namespace DorleNor
         {
             get
             {
-                QlmLicenseLib.ELicenseStatus status = QlmLicenseStatus;
+                MelleVio.ELicenseStatus status = QlmLicenseStatus;
 
                 // Any one of these flags makes the license invalid, whatever other bits are set. A
                 // null license, or a missing OwnerControl, yields EKeyInvalid here, so both report
                 // not valid.
-                if (this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyInvalid) ||
-                    this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyProductInvalid) ||
-                    this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyVersionInvalid) ||
-                    this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyMachineInvalid) ||
-                    this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyTampered))
+                if (this.HasStatus(status, MelleVio.ELicenseStatus.EKeyInvalid) ||
+                    this.HasStatus(status, MelleVio.ELicenseStatus.EKeyProductInvalid) ||
+                    this.HasStatus(status, MelleVio.ELicenseStatus.EKeyVersionInvalid) ||
+                    this.HasStatus(status, MelleVio.ELicenseStatus.EKeyMachineInvalid) ||
+                    this.HasStatus(status, MelleVio.ELicenseStatus.EKeyTampered))
                 {
                     return false;
                 }
 
                 // A demo key alone is still valid. It is invalid only when it is both a demo and
                 // expired.
-                if (this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyDemo) &&
-                    this.HasStatus(status, QlmLicenseLib.ELicenseStatus.EKeyExpired))
+                if (this.HasStatus(status, MelleVio.ELicenseStatus.EKeyDemo) &&
+                    this.HasStatus(status, MelleVio.ELicenseStatus.EKeyExpired))
                 {
                     return false;
                 }
 
                 // PermanentGeneric is the assumed type when no engine exists, so the floating
                 // check below passes for it.
-                QlmLicenseLib.ELicenseType licType = QlmLicenseLib.ELicenseType.PermanentGeneric;
+                MelleVio.ELicenseType licType = MelleVio.ELicenseType.PermanentGeneric;
 
                 if (license != null)
                 {
                     licType = QlmLicenseWrapper.GetLicenseType(license);
                 }
 
-                // Floating evaluation, NFR and subscription licenses are always reported as not
+                // Floating trial and subscription licenses (the library's ELicenseType has no NFR floating type) are reported as not
                 // valid here, even with a clean status.
-                if ((licType == QlmLicenseLib.ELicenseType.EvaluationFloating) || (licType == QlmLicenseLib.ELicenseType.NFRFloating) || (licType == QlmLicenseLib.ELicenseType.SubscriptionFloating))
+                if ((licType == MelleVio.ELicenseType.TrialFloatingActivation) || (licType == MelleVio.ELicenseType.TrialFloatingComputerKey) || (licType == MelleVio.ELicenseType.SubscriptionFloatingActivation) || (licType == MelleVio.ELicenseType.SubscriptionFloatingComputerKey))
                 {
                     return false;
                 }
@@ -693,7 +694,7 @@ namespace DorleNor
         /// <summary>
         /// Has status
         /// </summary>
-        private bool HasStatus(QlmLicenseLib.ELicenseStatus status, QlmLicenseLib.ELicenseStatus statusToCheck)
+        private bool HasStatus(MelleVio.ELicenseStatus status, MelleVio.ELicenseStatus statusToCheck)
         {
 
             // True when status and statusToCheck share exactly the bits of one of them. Examples:

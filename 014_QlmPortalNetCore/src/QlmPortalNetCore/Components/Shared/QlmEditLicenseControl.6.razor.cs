@@ -20,6 +20,7 @@ using System.Text.Json;
 
 namespace QlmPortalNetCore.Components.Shared
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     public partial class QlmEditLicenseControl : ComponentBase
     {
         #region Inner Classes
@@ -27,7 +28,7 @@ namespace QlmPortalNetCore.Components.Shared
         /// <summary>
         /// Internal class used to store feature items for the multi-select checkbox display
         /// </summary>
-        public class FeatureItem
+        public partial class FeatureItem
         {
             /// <summary>
             /// Drives both the checkbox state and the "selected" CSS class on the feature row.

@@ -6,7 +6,7 @@ using QlmLicenseLib;
 using QlmPortalNetCore.Components.Pages;
 using QlmPortalNetCore.Resources;
 using QlmPortalNetCore.Services;
-using QlmServerUtils.QlmApp;
+using static QlmServerUtils.QlmApp;
 using System;
 using System.Linq.Expressions;
 using System.Security;
@@ -14,6 +14,7 @@ using System.Threading.Tasks;
 using System.Xml;
 
 namespace QlmPortalNetCore.Components.Shared;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 /// <summary>
 /// Popup dialog for editing the details of an activation log entry

@@ -19,6 +19,7 @@ using QlmPortalNetCore.Services;
 using QlmServerHelper.Data;
 namespace QlmPortalNetCore.Components.Account.Pages
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     [Microsoft.AspNetCore.Components.Route("/Account/LoginWith2fa")]
     [Microsoft.AspNetCore.Components.Layout(typeof(QlmPortalNetCore.Components.Account.Shared.AccountLayout))]
     public class LoginWith2fa : ComponentBase
@@ -304,7 +305,7 @@ namespace QlmPortalNetCore.Components.Account.Pages
         private QlmPortalApp PortalApp { get; set; }= default!;
 
         [Inject]
-        private RedirectManager RedirectManager { get; set; }= default!;
+        private IdentityRedirectManager RedirectManager { get; set; }= default!;
 
         [Inject]
         private Microsoft.AspNetCore.Identity.UserManager<QlmServerHelper.Data.ApplicationUser> UserManager { get; set; }= default!;

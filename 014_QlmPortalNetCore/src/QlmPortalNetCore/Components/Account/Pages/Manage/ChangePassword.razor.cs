@@ -17,6 +17,7 @@ using QlmPortalNetCore.Components.Pages;
 using QlmPortalNetCore.Resources;
 
 namespace QlmPortalNetCore.Components.Account.Pages.Manage;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 
 [Authorize]
@@ -185,7 +186,7 @@ public class ChangePassword : ComponentBase
     }
 
     [Inject]
-    private RedirectManager RedirectManager { get; set; } = default!;
+    private IdentityRedirectManager RedirectManager { get; set; } = default!;
 
     [Inject]
     private IdentityUserAccessor UserAccessor { get; set; } = default!;
