@@ -238,8 +238,6 @@ namespace QlmLicenseLib
     /// <summary>Implemented by LicenseInfo (005).</summary>
     public interface ILicenseInfo
     {
-        /// <summary>The computer the licence is registered to (LicenseInfo holds it; the server sets it, 002 QlmLicenseServiceRest.6.cs).</summary>
-        string ComputerID { get; set; }
         void Initialize(DataRow dr);
         void InitializeFromActivationLog(DataRow dr);
         void LoadLicenseXml(string licenseXml, string computerID);
