@@ -1,0 +1,265 @@
+extern alias customersite;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.WebUtilities;
+using Microsoft.Extensions.DependencyInjection;
+using Qlm.Tests.Server;
+using QlmServerUtils;
+using Xunit;
+
+namespace Qlm.Tests.Part009
+{
+    /// <summary>The customer site (part 009 Program.cs) in a test server, on the MariaDB database over the ODBC engine; the
+    /// licence server's URL points at a port of this machine where nothing listens.</summary>
+    public sealed class CustomerSite : WebApplicationFactory<customersite::Program>
+    {
+        protected override void ConfigureWebHost(IWebHostBuilder builder)
+        {
+            // The views stand beside the built site (its start-up routes a page only where Pages/<page>.cshtml stands).
+            string siteBin = AppContext.BaseDirectory.Replace(Path.Combine("tests", "Qlm.Tests"), Path.Combine("build", "QlmCustomerSite"));
+            builder.UseContentRoot(siteBin)
+                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.OdbcConnectionString)
+                .UseSetting("AppSettings:dbEngine", "Odbc")
+                .UseSetting("AppSettings:webServiceUrl", "http://127.0.0.1:9/qlmservice.asmx")
+                .UseSetting("AppSettings:recaptchaVerifyUrl", "http://127.0.0.1:9/recaptcha/api/siteverify");
+        }
+
+        /// <summary>Posts a page's form the way a browser does: the page first (its antiforgery token and cookie).</summary>
+        public static async Task<string> PostForm(HttpClient client, string page, params (string, string)[] fields)
+        {
+            string form = await client.GetStringAsync(page);
+            string token = Regex.Match(form, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+            var values = fields.Select(f => new KeyValuePair<string, string>(f.Item1, f.Item2)).Append(new("__RequestVerificationToken", token));
+            var response = await client.PostAsync(page, new FormUrlEncodedContent(values));
+            return WebUtility.HtmlDecode(await response.Content.ReadAsStringAsync());
+        }
+    }
+
+    [Collection("ZallaTraEngine")]
+    public class CustomerSiteTests : IClassFixture<CustomerSite>
+    {
+        private readonly CustomerSite site;
+
+        public CustomerSiteTests(CustomerSite site) => this.site = site;
+
+        // Start-up, routing and localisation: the middleware sends a language-suffixed address to the page that stands,
+        // and the home page shows the site's texts (QlmCustomerSite.Resources).
+        [Fact]
+        public async Task SiteSendsALocalisedAddressToItsPageAndShowsItsHomePage()
+        {
+            using var client = site.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+
+            var redirect = await client.GetAsync("/QlmEmailLicense_fr?is_avkey=K1");
+            string home = await client.GetStringAsync("/");
+
+            Assert.Equal(HttpStatusCode.Redirect, redirect.StatusCode);
+            Assert.Equal("/QlmEmailLicense?is_avkey=K1", redirect.Headers.Location!.OriginalString);
+            Assert.Contains("Get license details", home);
+        }
+
+        // Registration API: by default it asks for the vendor whose provider authenticates the request.
+        [Fact]
+        public async Task RegistrationApiAsksForTheVendorWhenAuthenticationIsRequired()
+        {
+            using var client = site.CreateClient();
+
+            string reply = await client.GetStringAsync("/QlmRegistration/Register?is_productid=1&is_majorversion=1&is_minorversion=0&is_email=a@example.org");
+
+            Assert.True(reply.Contains("You must specify the is_vendor argument"), reply);
+        }
+
+        // Registration API without authentication: a client whose IP address is blocked is refused before anything is
+        // registered, and the refusal is written to the audit trail.
+        [Fact]
+        public async Task RegistrationApiRefusesABlockedIpAddressAndAuditsIt()
+        {
+            string email = $"t{Guid.NewGuid():N}@example.org";
+            int noAuthentication = AddServerProperty("customerSite", "registrationMethodRequiresAuthentication", "false");
+            int property = AddServerProperty("security", "blockRegistrationByIPAddress", "203.0.113.7");
+            try
+            {
+                var context = await site.Server.SendAsync(c =>
+                {
+                    c.Request.Path = "/QlmRegistration/Register";
+                    c.Request.QueryString = new QueryString($"?is_productid=1&is_majorversion=1&is_minorversion=0&is_email={email}");
+                    c.Connection.RemoteIpAddress = IPAddress.Parse("203.0.113.7");
+                });
+                string reply = await new StreamReader(context.Response.Body).ReadToEndAsync();
+
+                Assert.Contains("does not permit free email addresses", reply);
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar(
+                    "SELECT COUNT(*) FROM AuditTrail WHERE EventCategory = 'CustomerSite.TrialRequest.Refused.BlockedIpAddress' AND EventDescription LIKE @e",
+                    ("@e", "%" + email + "%"))));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE ID IN (@a, @b)", ("@a", noAuthentication), ("@b", property));
+            }
+        }
+
+        // Registration form: a form without an e-mail address is sent back with the site's message.
+        [Fact]
+        public async Task RegistrationFormAsksForTheEmailAddress()
+        {
+            using var client = site.CreateClient();
+
+            string page = await CustomerSite.PostForm(client, "/QlmRegistrationForm", ("FullName", "Ann"), ("Email", ""));
+
+            Assert.Contains("Please supply an email address.", page);
+        }
+
+        // E-mail my licence keys: the licences of the address are found in the database and mailed; no mail server
+        // stands here, so the page reports the failure and the audit trail records it.
+        [Fact]
+        public async Task EmailLicenseFindsTheKeysOfTheAddressAndReportsTheMailFailure()
+        {
+            string email = $"t{Guid.NewGuid():N}@example.org";
+            long customer = Convert.ToInt64(ServerDb.Scalar("INSERT INTO Customers (FullName, Email) VALUES ('T', @e); SELECT LAST_INSERT_ID()", ("@e", email)));
+            ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, UserID, ProductID, MajorVersion, MinorVersion) VALUES (@k, @c, 1, 1, 0)",
+                ("@k", "T" + Guid.NewGuid().ToString("N")), ("@c", customer));
+            const string failures = "SELECT COUNT(*) FROM AuditTrail WHERE EventCategory = 'CustomerSite.EmailKeys.Failed'";
+            long before = Convert.ToInt64(ServerDb.Scalar(failures));
+            using var client = site.CreateClient();
+
+            string page = await CustomerSite.PostForm(client, "/QlmEmailLicense", ("EmailAddress", email));
+            string unknown = await CustomerSite.PostForm(client, "/QlmEmailLicense", ("EmailAddress", "x" + email));
+
+            Assert.DoesNotContain("No license was found", page);
+            Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar(failures)));
+            Assert.Contains("No license was found for email address x" + email, unknown);
+        }
+
+        // Licence information: the key is checked by the fraud detection against the licences in the database; a key
+        // it does not hold is reported as unknown, and a post without a key is marked.
+        [Fact]
+        public async Task LicenseInfoReportsAnUnknownKeyAndMarksAMissingOne()
+        {
+            using var client = site.CreateClient();
+
+            string page = await CustomerSite.PostForm(client, "/QlmLicenseInfo", ("ActivationKey", "ZZZZ-" + Guid.NewGuid().ToString("N")));
+            string empty = await CustomerSite.PostForm(client, "/QlmLicenseInfo", ("ActivationKey", " "));
+
+            Assert.Contains("Unknown activation key.", page);
+            Assert.Contains("field-validation-error", empty);
+        }
+
+        // Release a licence: the key is looked up on the licence server (not reached here), then its product by the key;
+        // a key of no product is refused with the key named in the message.
+        [Fact]
+        public async Task ReleaseLicenseReportsAKeyItCannotRelease()
+        {
+            using var client = site.CreateClient();
+
+            string empty = await CustomerSite.PostForm(client, "/QlmReleaseLicense", ("ActivationKey", ""), ("ComputerId", ""));
+            string page = await CustomerSite.PostForm(client, "/QlmReleaseLicense", ("ActivationKey", "AAAA-BBBB"), ("ComputerId", "PC-1"));
+
+            Assert.Contains("field-validation-error", empty);
+            Assert.Contains("No product was found for the activation key AAAABBBB", page);
+        }
+
+        // Set a new password: the reset link's token (made by the site's own user manager, as the reset page mails it)
+        // sets the customer's password in the Identity store.
+        [Fact]
+        public async Task SetNewPasswordWithTheResetTokenChangesThePassword()
+        {
+            string name = await CreateUser("Old-pass1!");
+            string token;
+            using (var scope = site.Services.CreateScope())
+            {
+                var users = scope.ServiceProvider.GetRequiredService<UserManager<QlmIdentityUser>>();
+                var user = await users.FindByNameAsync(name);
+                token = WebEncoders.Base64UrlEncode(System.Text.Encoding.UTF8.GetBytes(await users.GeneratePasswordResetTokenAsync(user!)));
+            }
+            using var client = site.CreateClient();
+
+            string page = await CustomerSite.PostForm(client, $"/QlmSetNewPassword?code={token}&is_username={name}",
+                ("Code", token), ("UserName", name), ("NewPassword", "New-pass2!"), ("ConfirmNewPassword", "New-pass2!"));
+
+            Assert.True(await CheckAndDeleteUser(name, "New-pass2!"), page);
+        }
+
+        private async Task<string> CreateUser(string password)
+        {
+            string name = "t" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            using var scope = site.Services.CreateScope();
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<QlmIdentityUser>>();
+            Assert.True((await users.CreateAsync(new QlmIdentityUser { UserName = name, Email = name + "@example.org" }, password)).Succeeded);
+            return name;
+        }
+
+        private async Task<bool> CheckAndDeleteUser(string name, string password)
+        {
+            using var scope = site.Services.CreateScope();
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<QlmIdentityUser>>();
+            var user = await users.FindByNameAsync(name);
+            bool ok = await users.CheckPasswordAsync(user!, password);
+            await users.DeleteAsync(user!);
+            return ok;
+        }
+
+        // Update the password: the customer's current password is replaced by the new one (QlmUserAccountsMgr over the
+        // Identity store).
+        [Fact]
+        public async Task UpdatePasswordChangesTheCustomersPassword()
+        {
+            string name = await CreateUser("Old-pass1!");
+            using var client = site.CreateClient();
+
+            string page = await CustomerSite.PostForm(client, "/QlmUpdatePassword", ("EmailAddress", name + "@example.org"),
+                ("PreviousPassword", "Old-pass1!"), ("NewPassword", "New-pass3!"), ("ConfirmNewPassword", "New-pass3!"));
+
+            Assert.True(await CheckAndDeleteUser(name, "New-pass3!"), page);
+        }
+
+        // Update the password: two different new passwords are refused before any account is touched.
+        [Fact]
+        public async Task UpdatePasswordRefusesMismatchedPasswords()
+        {
+            using var client = site.CreateClient();
+
+            string page = await CustomerSite.PostForm(client, "/QlmUpdatePassword", ("EmailAddress", "a@example.org"),
+                ("PreviousPassword", "x"), ("NewPassword", "Abc-123!x"), ("ConfirmNewPassword", "Abc-123!y"));
+
+            Assert.Contains("The passwords you entered are mismatched.", page);
+        }
+
+        // Web activation: a post without key and computer ID marks both fields.
+        [Fact]
+        public async Task WebActivationMarksTheMissingFields()
+        {
+            using var client = site.CreateClient();
+
+            string page = await CustomerSite.PostForm(client, "/QlmWebActivation", ("ActivationKey", ""), ("ComputerId", ""));
+
+            Assert.Equal(2, Regex.Matches(page, "<span class=\"error-asterisk\">\\*</span>").Count);
+        }
+
+        // Auto-activation through a URL: the key's product is looked up in the database first; a key no product
+        // matches is refused with that message.
+        [Fact]
+        public async Task AutoActivationRefusesAKeyWithoutAProduct()
+        {
+            using var client = site.CreateClient();
+
+            string page = WebUtility.HtmlDecode(await client.GetStringAsync("/QlmAutoActivation?is_avkey=ZZZZ-9999&is_pcid=PC-1&is_productid=99999&is_majorversion=1&is_minorversion=0"));
+
+            Assert.Contains("Did not find product that matches activation key ZZZZ9999.", page);
+        }
+
+        private static int AddServerProperty(string category, string name, string value) =>
+            Convert.ToInt32(ServerDb.Scalar(
+                "INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES (@c, @n, @v, 'string'); SELECT LAST_INSERT_ID()",
+                ("@c", category), ("@n", name), ("@v", value)));
+    }
+}
