@@ -72,8 +72,8 @@ namespace QlmUIUtils
 
                 if (wsp != null)
                 {
-                    queriesMgr = QlmServerUtils.QlmServerUtils.CreateQueriesMgr(null, wsp.sqlDateQuote, wsp.sqlDateFieldFormat,
-                        wsp.sqlDateTimeFormat, wsp.sqlDateValueFormat, wsp.dbEngine);
+                    queriesMgr = QlmServerUtils.QlmServerUtils.CreateQueriesMgr(null, wsp.SQLSettings.sqlDateQuote, wsp.SQLSettings.sqlDateFieldFormat,
+                        wsp.SQLSettings.sqlDateTimeFormat, wsp.SQLSettings.sqlDateValueFormat, wsp.DbEngine);
 
                     string message = string.Empty;
 
@@ -82,7 +82,7 @@ namespace QlmUIUtils
                 }
                 else
                 {
-                    queriesMgr = new QlmQueriesMgr(null);
+                    queriesMgr = new IsQueriesMgr(null);
                 }
             }
             catch (Exception ex)
@@ -130,9 +130,9 @@ namespace QlmUIUtils
                 {
                     if (affiliatesMgr != null)
                     {
-                        if (affiliatesMgr.Affiliates != null)
+                        if (affiliatesMgr.UserGroups != null)
                         {
-                            if (affiliatesMgr.Affiliates.Length > 0)
+                            if (affiliatesMgr.UserGroups.Count > 0)
                             {
                                 // The cached groups are kept only when they are not empty and are
                                 // at least as recent as the server's last change; force skips this
@@ -165,14 +165,14 @@ namespace QlmUIUtils
                 DateTime lastAffiliatesUpdate = DateTime.MinValue;
                 string affiliates = string.Empty;
 
-                OLicenseServices.GetAffiliates(license, m_WebServiceProfile.Url, ref lastAffiliatesUpdate, ref affiliates, ref response);
+                response = license.DownloadAffiliates(m_WebServiceProfile.Url, string.Empty, ref lastAffiliatesUpdate, ref affiliates);
 
-                affiliatesMgr.WriteToFile(tempFilePath, affiliates);
-                success = affiliatesMgr.ImportFromFile(tempFilePath);
+                affiliatesMgr.SaveToXml(tempFilePath, affiliates);
+                success = affiliatesMgr.LoadFromXml(tempFilePath);
             }
             catch (Exception ex)
             {
-                response = response + IsUtils.GetBestValidExceptionMessage(ex);
+                response = response + ex.ErrMsg();
                 IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, ex, "Unable to initialize affiliates.", 5, "InitializeAffiliates()");
             }
             finally
@@ -206,9 +206,9 @@ namespace QlmUIUtils
                 {
                     if (m_serverInfo != null)
                     {
-                        if (orgMgr.Establishments != null)
+                        if (orgMgr.Organizations != null)
                         {
-                            if (orgMgr.Establishments.Count > 0)
+                            if (orgMgr.Organizations.Count > 0)
                             {
                                 // The same freshness rule as for affiliates: a non-empty list at
                                 // least as recent as the server's last change is reused.
@@ -236,15 +236,15 @@ namespace QlmUIUtils
                 DateTime lastOrganizationsUpdate = DateTime.MinValue;
                 string organizations = string.Empty;
 
-                OLicenseServices.GetOrganizations(license, m_WebServiceProfile.Url, ref lastOrganizationsUpdate, ref organizations, ref response);
+                response = license.DownloadOrganizations(m_WebServiceProfile.Url, string.Empty, ref lastOrganizationsUpdate, ref organizations);
 
                 // Organizations are imported straight from the reply string; the temporary path is
                 // only cleaned up if it exists.
-                success = orgMgr.ImportCOU(organizations);
+                success = orgMgr.LoadFromDataSet(organizations);
             }
             catch (Exception ex)
             {
-                response = response + IsUtils.GetBestValidExceptionMessage(ex);
+                response = response + ex.ErrMsg();
                 IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, ex, "Unable to initialize organizations.", 5, "InitializeOrganizations()");
             }
             finally
@@ -279,7 +279,7 @@ namespace QlmUIUtils
                 {
                     if (vendorsMgr != null)
                     {
-                        if (vendorsMgr.isLoaded())
+                        if (vendorsMgr.Initialized)
                         {
                             IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, TraceEventType.Verbose, ACTIONS, 125, "InitializeVendors(): No need to update the Vendors.");
                             return true;
@@ -291,13 +291,13 @@ namespace QlmUIUtils
 
                 QlmLicenseLib.QlmLicense license = GetLicenseObject();
 
-                success = vendorsMgr.Connect(license, m_WebServiceProfile.Url, ref response);
-                // FinishFill runs even when Connect fails.
-                vendorsMgr.FinishFill(true);
+                success = vendorsMgr.InitializeVendors(license, m_WebServiceProfile.Url, ref response);
+                // The manager is marked loaded even when the download fails.
+                vendorsMgr.Initialized = true;
             }
             catch (Exception ex)
             {
-                response = response + IsUtils.GetBestValidExceptionMessage(ex);
+                response = response + ex.ErrMsg();
                 IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, ex, "Unable to initialize vendors.", 5, "InitializeVendors()");
             }
 
@@ -349,7 +349,7 @@ namespace QlmUIUtils
                 userAccountsMgr = new QlmUserAccountsMgr(null, -1, 3);
 
                 userAccounts = string.Empty;
-                OLicenseServices.GetUserAccounts(license, m_WebServiceProfile.Url, ref userAccounts, ref userAccountsResponse);
+                userAccountsResponse = license.DownloadUserAccounts(m_WebServiceProfile.Url, string.Empty, ref userAccounts);
 
                 message = string.Empty;
                 // The parse result sets success outright, discarding the affiliates outcome above;
@@ -385,7 +385,7 @@ namespace QlmUIUtils
             {
                 success = false;
 
-                errorMessage = errorMessage + IsUtils.GetBestValidExceptionMessage(ex);
+                errorMessage = errorMessage + ex.ErrMsg();
                 IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, ex, "Unable to initialize users.", 65, "InitializeUserAccounts()");
             }
 
@@ -403,11 +403,11 @@ namespace QlmUIUtils
 
             try
             {
-                result = OLicenseServices.GetDashboardLicenseInfo(OLicenseServices.CreateNewLicense(false, false), QlmLicenseLib.QlmProxyData.proxyData, activationKey, computerKey, computerID);
+                result = GetLicenseObject().GetDashboardLicenseInfo(m_WebServiceProfile.Url, activationKey, computerKey, computerID);
             }
             catch (Exception ex)
             {
-                IsUtils.ShowError(IsUtils.GetBestValidExceptionMessage(ex), 15, "GetDashboardLicenseInfo()");
+                IsUtils.IsApp.WriteError(ex.ErrMsg(), 15, "GetDashboardLicenseInfo()");
             }
 
             return result;
@@ -512,29 +512,29 @@ namespace QlmUIUtils
                 {
                     // Proxy settings apply only when a proxy is enabled and a proxy address is
                     // given; the stored password is decrypted before use.
-                    if (proxyData.ProxyMessage != null && proxyData.ProxyMessage.Length > 0)
+                    if (proxyData.ProxyUser != null && proxyData.ProxyUser.Length > 0)
                     {
-                        license.ProxyMessage = proxyData.ProxyMessage;
+                        license.UseProxyServer = proxyData.UseProxy;
                         license.ProxyUser = proxyData.ProxyUser;
-                        license.ProxyPassword = StringCrypto.Decrypt(proxyData.ProxyPassword, IsUtils.IsApp.ISGUIDE);
+                        license.ProxyPassword = IsUtils.IsCrypt.Decrypt(proxyData.ProxyPwd, IsUtils.IsApp.ISGUIDE);
                     }
                 }
             }
-            if (proxyData != null && proxyData.HasAlternateServer())
+            if (proxyData != null && proxyData.UseProxyHost)
             {
-                if (!string.IsNullOrWhiteSpace(proxyData.AlternateServer))
+                if (!string.IsNullOrWhiteSpace(proxyData.ProxyHost))
                 {
-                    license.AlternateServer = proxyData.AlternateServer;
+                    license.ProxyHost = proxyData.ProxyHost;
                     int port = -1;
-                    // A port that does not parse leaves the license's alternate port unchanged.
-                    if (Int32.TryParse(proxyData.AlternatePort, out port))
+                    // A port that does not parse leaves the license's proxy port unchanged.
+                    if (Int32.TryParse(proxyData.ProxyPort, out port))
                     {
-                        license.AlternatePort = port;
+                        license.ProxyPort = port;
                     }
                 }
             }
             // Credentials are set whatever the proxy settings are, including a null proxy.
-            license.SetWebServiceCredentialsForWebServices(wsc);
+            license.WSCredentials = wsc;
         }
         
         #endregion
@@ -554,11 +554,11 @@ namespace QlmUIUtils
                 // An empty profile URL falls back to the connection's own profile; the admin key
                 // always comes from the connection's profile.
                 if (wsp.Url.Length != 0)
-                    licLocal.OrganizationID = wsp.Url;
+                    licLocal.DefaultWebServiceUrl = wsp.Url;
                 else
-                    licLocal.OrganizationID = this.m_WebServiceProfile.Url;
+                    licLocal.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
 
-                licLocal.AdminModeKey = this.m_WebServiceProfile.AdminEncryptionKey;
+                licLocal.AdminEncryptionKey = this.m_WebServiceProfile.AdminEncryptionKey;
 
                 SetupProxyServer(licLocal, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(wsp));
 
@@ -566,8 +566,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to obtain list of fields from {0}. {1}", licLocal.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 15, "GetFieldList()");
+                errorMessage = string.Format("Unable to obtain list of fields from {0}. {1}", licLocal.DefaultWebServiceUrl, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 15, "GetFieldList()");
             }
 
             return options;
@@ -594,7 +594,7 @@ namespace QlmUIUtils
             try
             {
                 QlmLicenseLib.QlmLicense license = GetLicenseObject(this.m_WebServiceProfile);
-                ds = OLicenseServices.GetEmail(license, string.Empty);
+                ds = license.GetCustomerEmails(string.Empty);
             }
             catch (Exception ex)
             {
@@ -634,7 +634,7 @@ namespace QlmUIUtils
 
                 QlmLicenseLib.QlmLicense license = GetLicenseObject(m_WebServiceProfile);
                 msg = string.Empty;
-                ds = OLicenseServices.GetCustomerList(license, string.Empty, "", "", "", out msg);
+                ds = license.GetCustomersInfo(string.Empty, "", "", "", out msg);
 
                 // Local time marks the load and is compared with the server's update time the next
                 // time this runs.
@@ -672,7 +672,7 @@ namespace QlmUIUtils
             string organizations = string.Empty;
             string response = string.Empty;
 
-            OLicenseServices.GetOrganizations(license, string.Empty, ref lastOrganizationsUpdate, ref organizations, ref response);
+            response = license.DownloadOrganizations(string.Empty, string.Empty, ref lastOrganizationsUpdate, ref organizations);
 
             QlmLicenseLib.ILicenseInfo licInfo = LicenseInfoFactory.CreateLicenseInfo();
             string message = string.Empty;
@@ -681,8 +681,8 @@ namespace QlmUIUtils
             {
                 // The list is replaced only after the server reply parses, so a failed request
                 // keeps the current organizations.
-                orgMgr.Establishments.Clear();
-                orgMgr.ImportCOU(organizations);
+                orgMgr.Organizations.Clear();
+                orgMgr.LoadFromDataSet(organizations);
             }
         }
 
@@ -694,8 +694,8 @@ namespace QlmUIUtils
             {
                 QlmLicenseLib.LicenseWebClient licLocal = new QlmLicenseLib.LicenseWebClient();
 
-                licLocal.OrganizationID = this.m_WebServiceProfile.Url;
-                licLocal.AdminModeKey = this.m_WebServiceProfile.AdminEncryptionKey;
+                licLocal.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
+                licLocal.AdminEncryptionKey = this.m_WebServiceProfile.AdminEncryptionKey;
 
                 SetupProxyServer(licLocal, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
@@ -709,9 +709,9 @@ namespace QlmUIUtils
                 {
                     byte[] data = File.ReadAllBytes(emailTemplatesBundle);
 
-                    string errorMessage;
+                    string errorMessage = string.Empty; QlmLicenseLib.ILicenseInfo licInfo = LicenseInfoFactory.CreateLicenseInfo();
 
-                    if (!OLicenseServices.UploadEmailTemplates(licLocal, string.Empty, data, out errorMessage))
+                    if (!licLocal.ParseResults(licLocal.UploadEmailTemplates(string.Empty, string.Empty, data), ref licInfo, ref errorMessage))
                         throw new ApplicationException(errorMessage);
 
                     success = true;
@@ -734,15 +734,15 @@ namespace QlmUIUtils
             {
                 QlmLicenseLib.LicenseWebClient licLocal = new QlmLicenseLib.LicenseWebClient();
 
-                licLocal.OrganizationID = this.m_WebServiceProfile.Url;
-                licLocal.AdminModeKey = this.m_WebServiceProfile.AdminEncryptionKey;
+                licLocal.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
+                licLocal.AdminEncryptionKey = this.m_WebServiceProfile.AdminEncryptionKey;
 
                 SetupProxyServer(licLocal, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
                 byte[] data = null;
-                string errorMessage;
+                string errorMessage = string.Empty; QlmLicenseLib.ILicenseInfo licInfo = LicenseInfoFactory.CreateLicenseInfo();
 
-                if (!OLicenseServices.DownloadEmailTemplates(licLocal, string.Empty, out data, out errorMessage))
+                if (!licLocal.ParseResults(licLocal.DownloadEmailTemplates(string.Empty, string.Empty, ref data), ref licInfo, ref errorMessage))
                     throw new ApplicationException(errorMessage);
                 bool clearEmailTemplatesFolder = false;
                 // An existing menu.xml marks a folder that already holds templates, and the
@@ -788,12 +788,12 @@ namespace QlmUIUtils
 
                 try
                 {
-                    OLicenseServices.GetServerVersion(licLocal, wsp.Url, out productId, out log, out newProductsUpdate, out lastCatalogUpdateAuthor, out vendorsCategories, out productFamilies, out databaseVersion, out licenseCategories);
+                    licLocal.GetServerInfoEx(wsp.Url, ref databaseVersion, ref productId, ref newProductsUpdate, ref lastCatalogUpdateAuthor);
                 }
                 catch
                 {
                     // old database without version information
-                    dbinfo.GetServerVersion(licLocal, string.Empty, out productId, out log, out newProductsUpdate, out lastCatalogUpdateAuthor);
+                    QlmLicenseWebServiceExtensions.ParseServerInfoResponse(licLocal.GetServerInfo(string.Empty), out productId, out newProductsUpdate, out lastCatalogUpdateAuthor);
                     databaseVersion = productId;
                 }
 
@@ -801,7 +801,7 @@ namespace QlmUIUtils
                 if (databaseVersion.Length == 0)
                 {
                     needsUpgrade = true;
-                    IsUtils.ShowError("The database version could not be determined.", 70, "DatabaseNeedsUpgrade()");
+                    IsUtils.IsApp.WriteError("The database version could not be determined.", 70, "DatabaseNeedsUpgrade()");
                 }
                 else if (!string.IsNullOrEmpty(productId))
                 {
@@ -815,14 +815,14 @@ namespace QlmUIUtils
                     if (needsUpgrade)
                     {
                         string errorMsg = string.Format("{0} {1}", serverVersion, version);
-                        IsUtils.ShowWarning(errorMsg, 75, "DatabaseNeedsUpgrade()");
+                        IsUtils.IsApp.WriteWarning(errorMsg, 75, "DatabaseNeedsUpgrade()");
                     }
                 }
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("{0} [{1}]", licLocal.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 35, "DatabaseNeedsUpgrade()");
+                errorMessage = string.Format("{0} [{1}]", licLocal.DefaultWebServiceUrl, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 35, "DatabaseNeedsUpgrade()");
             }
 
             return needsUpgrade;
@@ -849,11 +849,11 @@ namespace QlmUIUtils
 
                 try
                 {
-                    OLicenseServices.GetServerVersion(licLocal, wsp.Url, out productId, out log, out newProductsUpdate, out lastCatalogUpdateAuthor, out vendorsCategories, out productFamilies, out databaseVersion, out licenseCategories);
+                    licLocal.GetServerInfoEx(wsp.Url, ref databaseVersion, ref productId, ref newProductsUpdate, ref lastCatalogUpdateAuthor);
                 }
                 catch
                 {
-                    dbinfo.GetServerVersion(licLocal, string.Empty, out productId, out log, out newProductsUpdate, out lastCatalogUpdateAuthor);
+                    QlmLicenseWebServiceExtensions.ParseServerInfoResponse(licLocal.GetServerInfo(string.Empty), out productId, out newProductsUpdate, out lastCatalogUpdateAuthor);
                 }
 
                 if (!string.IsNullOrWhiteSpace(databaseVersion))
@@ -885,8 +885,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                string errorMessage = string.Format("Unable to retrieve the products state from {0}. {1}", licLocal.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 40, "GetProductsState()");
+                string errorMessage = string.Format("Unable to retrieve the products state from {0}. {1}", licLocal.DefaultWebServiceUrl, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 40, "GetProductsState()");
             }
 
             // An exception leaves the default NeedsUpload.
@@ -903,16 +903,16 @@ namespace QlmUIUtils
             try
             {
                 if (serviceUrl.Length != 0)
-                    license.OrganizationID = serviceUrl;
+                    license.DefaultWebServiceUrl = serviceUrl;
                 else
-                    license.OrganizationID = this.m_WebServiceProfile.Url;
+                    license.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
 
                 SetupProxyServer(license, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
                 string activationKeys = string.Empty;
                 string response = string.Empty;
 
-                OLicenseServices.ExecuteQuery(license, serviceUrl, "{RevokedKeys}", string.Empty, out activationKeys, out response);
+                license.GetCompressedDataSetEx(serviceUrl, "{RevokedKeys}", string.Empty, -1, ref activationKeys, out response);
 
                 DataSet revokedKeysLicenses = encode.TextToDataSet(activationKeys);
 
@@ -933,8 +933,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to repair activation inconsistencies at {0}. {1}", license.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 45, "RepairActivationIconsistencies()");
+                errorMessage = string.Format("Unable to repair activation inconsistencies at {0}. {1}", license.DefaultWebServiceUrl, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 45, "RepairActivationIconsistencies()");
             }
 
             return result;
@@ -950,20 +950,20 @@ namespace QlmUIUtils
             try
             {
                 if (serviceUrl.Length != 0)
-                    license.OrganizationID = serviceUrl;
+                    license.DefaultWebServiceUrl = serviceUrl;
                 else
-                    license.OrganizationID = this.m_WebServiceProfile.Url;
+                    license.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
 
                 SetupProxyServer(license, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
                 // The server's reply string becomes the error message, and the package folder
                 // comes back through the ref argument.
-                errorMessage = OLicenseServices.UpgradeDatabase(license, string.Empty, IsUtils.IsApp.SOFTWARE_VERSION, repairOptions, ref packageFolder);
+                errorMessage = license.UpgradeDatabaseEx(string.Empty, IsUtils.IsApp.SOFTWARE_VERSION, (int)repairOptions);
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to upgrade the database at {0}. {1}", license.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 45, "UpgradeDatabase()");
+                errorMessage = string.Format("Unable to upgrade the database at {0}. {1}", license.DefaultWebServiceUrl, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 45, "UpgradeDatabase()");
             }
 
             return packageFolder;
@@ -985,18 +985,18 @@ namespace QlmUIUtils
             try
             {
                 if (serviceUrl.Length != 0)
-                    license.OrganizationID = serviceUrl;
+                    license.DefaultWebServiceUrl = serviceUrl;
                 else
-                    license.OrganizationID = this.m_WebServiceProfile.Url;
+                    license.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
 
                 SetupProxyServer(license, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
-                OLicenseServices.UpgradeDatabase(license, string.Empty, IsUtils.IsApp.SOFTWARE_VERSION, ERepairOptions.NoRepair, ref inSync);
+                inSync = license.UpgradeDatabaseEx(string.Empty, IsUtils.IsApp.SOFTWARE_VERSION, (int)ERepairOptions.NoRepair);
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("Unable to download products from {0}. {1}", license.OrganizationID, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 50, "DownloadProducts()");
+                errorMessage = string.Format("Unable to download products from {0}. {1}", license.DefaultWebServiceUrl, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 50, "DownloadProducts()");
             }
 
             return inSync;
@@ -1027,7 +1027,7 @@ namespace QlmUIUtils
 
                 string dataSet = string.Empty;
 
-                OLicenseServices.PackageFolderQuery(license, string.Empty, table, pagedQuery, 1, out dataSet, out response);
+                license.GetCompressedDataSetEx(string.Empty, table, pagedQuery, 1, ref dataSet, out response);
 
                 licInfo = LicenseInfoFactory.CreateLicenseInfo();
                 message = string.Empty;
@@ -1049,8 +1049,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                string errorMessage = string.Format("{0} {1}", pagedQuery, IsUtils.GetBestValidExceptionMessage(ex));
-                IsUtils.ShowError(errorMessage, 70, "feedbackQuery()");
+                string errorMessage = string.Format("{0} {1}", pagedQuery, ex.ErrMsg());
+                IsUtils.IsApp.WriteError(errorMessage, 70, "feedbackQuery()");
             }
 
             // Returns -1 when the server reply fails to parse, has no rows, or an exception is
@@ -1107,7 +1107,7 @@ namespace QlmUIUtils
                         lastId = 0;
                     }
 
-                    OLicenseServices.PackageFolderQuery(license, string.Empty, table, pageQuery, 10000, out dataSet, out response);
+                    license.GetCompressedDataSetEx(string.Empty, table, pageQuery, 10000, ref dataSet, out response);
 
                     licInfo = LicenseInfoFactory.CreateLicenseInfo();
                     IsTraceUtils.IsTrace(IsUtils.IsApp.m_evtLog, TraceEventType.Information, ACTIONS, 75, string.Format("feedbackQuery(): Response {0}", response));
@@ -1182,10 +1182,10 @@ namespace QlmUIUtils
 
             try
             {
-                QlmLicenseLib.QlmLicense license = OLicenseServices.CreateLocalLicense(false, string.Empty, string.Empty, string.Empty, false);
+                QlmLicenseLib.QlmLicense license = new QlmLicenseLib.QlmLicense();
 
-                license.OrganizationID = this.m_WebServiceProfile.Url;
-                license.AdminModeKey = AdminEncryptionKey;
+                license.DefaultWebServiceUrl = this.m_WebServiceProfile.Url;
+                license.AdminEncryptionKey = AdminEncryptionKey;
 
                 SetupProxyServer(license, QlmLicenseLib.QlmProxyData.proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(this.m_WebServiceProfile));
 
@@ -1194,7 +1194,7 @@ namespace QlmUIUtils
                 if (getDataSetInBatches)
                     feedbackQuery(license, table, query, out dataSet, out result);
                 else
-                    OLicenseServices.ExecuteQuery(license, string.Empty, table, query, out dataSet, out result);
+                    license.GetCompressedDataSetEx(string.Empty, table, query, -1, ref dataSet, out result);
 
                 // Success means the call did not throw; a server reply reporting failure remains
                 // in result.
@@ -1202,8 +1202,8 @@ namespace QlmUIUtils
             }
             catch (Exception ex)
             {
-                result = string.Format("Unable to execute query: [{0}], \r\nException: [{1}], \r\nResult: [{2}], \r\nData Set: [{3}]", query, IsUtils.GetBestValidExceptionMessage(ex), result, dataSet);
-                IsUtils.ShowError(result, 60, "ExecuteQuery()");
+                result = string.Format("Unable to execute query: [{0}], \r\nException: [{1}], \r\nResult: [{2}], \r\nData Set: [{3}]", query, ex.ErrMsg(), result, dataSet);
+                IsUtils.IsApp.WriteError(result, 60, "ExecuteQuery()");
             }
 
             return success;
@@ -1220,11 +1220,11 @@ namespace QlmUIUtils
         {
             // A new license object is built on each call from the given profile's keys, URL and
             // credentials; a null profile throws.
-            QlmLicenseLib.QlmLicense licLocal = OLicenseServices.CreateLocalLicense(false, string.Empty, string.Empty, string.Empty, false);
+            QlmLicenseLib.QlmLicense licLocal = new QlmLicenseLib.QlmLicense();
             licLocal.InitNetworkAdapter(QlmServerUtils.QlmServerUtils.GetLocalMACAddress(wsp));
             licLocal.CommunicationEncryptionKey = wsp.CommunicationEncryptionKey;
-            licLocal.AdminModeKey = wsp.AdminEncryptionKey;
-            licLocal.OrganizationID = wsp.Url;
+            licLocal.AdminEncryptionKey = wsp.AdminEncryptionKey;
+            licLocal.DefaultWebServiceUrl = wsp.Url;
 
             // Load proxy server properties in license object and alternate webservice url
             SetupProxyServer(licLocal, QlmLicenseLib.QlmProxyData.proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(wsp));

@@ -147,10 +147,11 @@ namespace Qlm.Tests.Part009
         {
             using var client = site.CreateClient();
 
-            string page = await CustomerSite.PostForm(client, "/QlmLicenseInfo", ("ActivationKey", "ZZZZ-" + Guid.NewGuid().ToString("N")));
+            string key = "ZZZZ" + Guid.NewGuid().ToString("N");
+            string page = await CustomerSite.PostForm(client, "/QlmLicenseInfo", ("ActivationKey", key));
             string empty = await CustomerSite.PostForm(client, "/QlmLicenseInfo", ("ActivationKey", " "));
 
-            Assert.Contains("Unknown activation key.", page);
+            Assert.Contains($"The license key {key} was not found.", page);
             Assert.Contains("field-validation-error", empty);
         }
 
