@@ -131,13 +131,19 @@ namespace Qlm.Tests.Part009
             const string failures = "SELECT COUNT(*) FROM AuditTrail WHERE EventCategory = 'CustomerSite.EmailKeys.Failed'";
             long before = Convert.ToInt64(ServerDb.Scalar(failures));
             using var client = site.CreateClient();
+            try
+            {
+                string page = await CustomerSite.PostForm(client, "/QlmEmailLicense", ("EmailAddress", email));
+                string unknown = await CustomerSite.PostForm(client, "/QlmEmailLicense", ("EmailAddress", "x" + email));
 
-            string page = await CustomerSite.PostForm(client, "/QlmEmailLicense", ("EmailAddress", email));
-            string unknown = await CustomerSite.PostForm(client, "/QlmEmailLicense", ("EmailAddress", "x" + email));
-
-            Assert.DoesNotContain("No license was found", page);
-            Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar(failures)));
-            Assert.Contains("No license was found for email address x" + email, unknown);
+                Assert.DoesNotContain("No license was found", page);
+                Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar(failures)));
+                Assert.Contains("No license was found for email address x" + email, unknown);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE ID = @c", ("@c", customer));
+            }
         }
 
         // Licence information: the key is checked by the fraud detection against the licences in the database; a key
