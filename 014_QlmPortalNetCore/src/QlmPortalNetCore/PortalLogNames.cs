@@ -1,6 +1,7 @@
-// Written for the build: the log-name and page-name holders that the portal's files name and no file holds (the
-// issue names them). Their values are not in the repository: each name is its own text, and each event id (a
-// member the callers pass as an id) a distinct number in the order the callers first name it.
+// Written for the build: the log-name, page-name and message-text holders that the portal's files name and no file
+// holds (the issue names several). Their values are not in the repository: each name or text is its own name (as a
+// resource lookup gives its key when the resource is missing), and each event id (a member the callers pass as an
+// id) a distinct number in the order the callers first name it.
 namespace QlmPortalNetCore
 {
     public static class AAppPortalPages
@@ -142,5 +143,64 @@ namespace QlmPortalNetCore
     public static class PortalLibLogProvider
     {
         public const string logName = "logName";
+    }
+
+    public static class LOGCATEGORIES
+    {
+        public const string QLM_PORTAL = "QLM_PORTAL";
+    }
+
+    public static class LOGSUBCATEGORIES
+    {
+        public const string DBQUERY = "DBQUERY";
+    }
+
+    public static class QlmPortalText
+    {
+        public const string DeleteCustomerOperation = "DeleteCustomerOperation";
+        public const string LicenseWithAKText = "LicenseWithAKText";
+        public const string DeleteLicenseOperation = "DeleteLicenseOperation";
+        public const string ErrorDeletingLicenseWithAKText = "ErrorDeletingLicenseWithAKText";
+        public const string ListErrorMessageText = "ListErrorMessageText";
+        public const string ActivationKeyIsMissing = "ActivationKeyIsMissing";
+        public const string ErrorMissingActivationKeyMsg = "ErrorMissingActivationKeyMsg";
+        public const string ErrorMessageText = "ErrorMessageText";
+        public const string SuccessMessageText = "SuccessMessageText";
+    }
+
+    public static class QlmResources
+    {
+        public const string Sh_Select = "Sh_Select";
+        public const string Sh_Standard = "Sh_Standard";
+        public const string Hm_AddActKey_btn = "Hm_AddActKey_btn";
+        public const string Hm_GetProdFeat = "Hm_GetProdFeat";
+        public const string Hm_GetProdFeatMsg2 = "Hm_GetProdFeatMsg2";
+        public const string Hm_loadProductFeaturesSuccess = "Hm_loadProductFeaturesSuccess";
+        public const string Hm_ProdNotFound = "Hm_ProdNotFound";
+    }
+
+    public static class UiResources
+    {
+        public const string Msg_ErrorGettingFeaturesValues = "Msg_ErrorGettingFeaturesValues";
+        public const string Msg_ProductNotFound = "Msg_ProductNotFound";
+        public const string Msg_FailedFindingProduct = "Msg_FailedFindingProduct";
+        public const string Msg_FailedFindingSelectedProduct = "Msg_FailedFindingSelectedProduct";
+        public const string Msg_MaximumLicenseKeysReached = "Msg_MaximumLicenseKeysReached";
+    }
+
+    public static class Constants
+    {
+        public const string sSESSION = "sSESSION";
+    }
+
+    public static class QlmAsm
+    {
+        public const string AsmCloud = "AsmCloud";
+    }
+
+    public static class QlmLogEvent
+    {
+        public const string PortalLogSrc = "PortalLogSrc";
+        public const string AppLoadAppLogEventMsg = "AppLoadAppLogEventMsg";
     }
 }
