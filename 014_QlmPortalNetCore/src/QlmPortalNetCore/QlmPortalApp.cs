@@ -1907,7 +1907,7 @@ namespace QlmPortalNetCore
             ERROR = Error, error = Error, Critical = Error, eCritical = Error, Exception = Error, ErrorEvent = Error, SimpleErrorEvent = Error,
             WARNING = Warning, WARN = Warning, eWarning = Warning, Risky = Warning,
             INFORMATION = Information, INFO = Information, Info = Information, eInformation = Information, Event = Information,
-            Operation = Information, Audit = Information, massage = Information, Success = Information,
+            Operation = Information, Audit = Information, massage = Information, Success = Information, Login = Information,
             SimpleSuccessEvent = Information, SavedInformationEvent = Information,
             Debug = Verbose, verbose = Verbose, Trace = Verbose, TRACE = Verbose, Development = Verbose,
         }

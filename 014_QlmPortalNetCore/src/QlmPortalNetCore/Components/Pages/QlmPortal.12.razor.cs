@@ -45,7 +45,7 @@ namespace QlmPortalNetCore.Components.Pages
                     string don = "";
 
                     // Only the state's length is logged, not its content; a null state logs 0.
-                    this.LogEvent(doj, dok, QlmPortalApp.EventType.Information, dom, don, $"Grid {scope} {gridState?.Length ?? 0}.");
+                    LogEvent(doj, dok, QlmPortalApp.EventType.Information, dom, don, $"Grid {scope} {gridState?.Length ?? 0}.");
                     // Runs without being awaited, so this method returns before the save ends and
                     // the catch below does not see its failures.
                     _ = Task.Run(() => SaveGridStateAsync(scope, gridState));
@@ -53,7 +53,7 @@ namespace QlmPortalNetCore.Components.Pages
             }
             catch (Exception ex)
             {
-                this.LogEvent(
+                LogEvent(
                     ResourceStrings.GetString(185372),
                     BlobArrayReader.GetInt32(761),
                     QlmPortalApp.EventType.Error,

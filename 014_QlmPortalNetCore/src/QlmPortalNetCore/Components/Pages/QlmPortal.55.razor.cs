@@ -87,7 +87,7 @@ public partial class QlmPortal
 
 	private async Task setEditButtonCss()
 	{
-		LogEvent(global::ResourceStrings.GetString(75092), global::BlobArrayReader.GetInt32(991), (global::QlmPortalApp.EventType)global::BlobArrayReader.GetInt32(8), global::ResourceStrings.GetString(75426), "", global::ResourceStrings.GetString(75455) + string.Join(global::ResourceStrings.GetString(89436), AvailableColumns));
+		LogEvent(global::ResourceStrings.GetString(75092), global::BlobArrayReader.GetInt32(991), (QlmPortalNetCore.QlmPortalApp.EventType)global::BlobArrayReader.GetInt32(8), global::ResourceStrings.GetString(75426), "", global::ResourceStrings.GetString(75455) + string.Join(global::ResourceStrings.GetString(89436), AvailableColumns));
 		await RunPendingOperationAsync();
 	}
 	private async Task updateEditMenu()
@@ -96,7 +96,7 @@ public partial class QlmPortal
 		var _selectedLicensesToApplyFilter = new List<string>(CheckedModels);
 		AvailableColumns = _selectedLicensesToApplyFilter;
 		IsExporting = false;
-		LogEvent(global::ResourceStrings.GetString(86095), global::BlobArrayReader.GetInt32(991), (global::QlmPortalApp.EventType)global::BlobArrayReader.GetInt32(8), global::ResourceStrings.GetString(84111), "", global::ResourceStrings.GetString(84028) + string.Join(global::ResourceStrings.GetString(84063), AvailableColumns));
+		LogEvent(global::ResourceStrings.GetString(86095), global::BlobArrayReader.GetInt32(991), (QlmPortalNetCore.QlmPortalApp.EventType)global::BlobArrayReader.GetInt32(8), global::ResourceStrings.GetString(84111), "", global::ResourceStrings.GetString(84028) + string.Join(global::ResourceStrings.GetString(84063), AvailableColumns));
 		// A re-render is requested before the pending operation is awaited.
 		StateHasChanged();
 		await RunPendingOperationAsync();
@@ -106,7 +106,7 @@ public partial class QlmPortal
 	{
 		// Null becomes an empty list, so the join below logs nothing instead of failing.
 		AvailableColumns = _selectedLicensesToApplyFilter ?? new List<string>();
-		LogEvent(global::ResourceStrings.GetString(65769), global::BlobArrayReader.GetInt32(991), (global::QlmPortalApp.EventType)global::BlobArrayReader.GetInt32(8), global::ResourceStrings.GetString(65746), "", global::ResourceStrings.GetString(65573) + string.Join(global::ResourceStrings.GetString(65547), AvailableColumns));
+		LogEvent(global::ResourceStrings.GetString(65769), global::BlobArrayReader.GetInt32(991), (QlmPortalNetCore.QlmPortalApp.EventType)global::BlobArrayReader.GetInt32(8), global::ResourceStrings.GetString(65746), "", global::ResourceStrings.GetString(65573) + string.Join(global::ResourceStrings.GetString(65547), AvailableColumns));
 		await RunPendingOperationAsync();
 	}
 

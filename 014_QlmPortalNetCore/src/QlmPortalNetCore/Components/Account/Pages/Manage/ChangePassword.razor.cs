@@ -154,7 +154,7 @@ public class ChangePassword : ComponentBase
             return;
         }
 
-        QlmPortal.LogEvent("Password changed", "Portal_Changepassword.aspx", global::QlmPortalApp.EventType.Login, user.UserName, "", "Profile section");
+        QlmPortal.LogEvent("Password changed", "Portal_Changepassword.aspx", QlmPortalNetCore.QlmPortalApp.EventType.Login, user.UserName, "", "Profile section");
 
         statusMessage = GetString("PasswordChangedSuccess");
     }
