@@ -461,6 +461,7 @@ namespace QlmLicenseLib
     {
         None,
         Equal,
+        Ignore,
     }
 
     public enum EProductPropertyOperation
