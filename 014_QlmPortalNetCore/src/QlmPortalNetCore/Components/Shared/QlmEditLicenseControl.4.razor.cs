@@ -47,7 +47,7 @@ namespace QlmPortalNetCore.Components.Shared
 
             try
             {
-                var selectedFeatures = FeaturesList.Where(f => f.IsChecked).ToList();
+                var selectedFeatures = FeaturesList.Where(f => f.IsSelected).ToList();
                 if (selectedFeatures.Any())
                 {
                     // Ids are concatenated with no separator, in FeaturesList order.

@@ -32,7 +32,7 @@ namespace QlmPortalNetCore.Components.Shared
                 {
                     try
                     {
-                        bundle.DocxBytes = await richEditor.ExportDocumentAsync(DocumentFormat.OpenXml);
+                        bundle.DocxBytes = await richEditor.ExportDocumentAsync(DevExpress.Blazor.RichEdit.DocumentFormat.OpenXml);
                         // The conversion runs on a pool thread so the component's render context
                         // is not blocked. An empty export is skipped.
                         if (bundle.DocxBytes != null && bundle.DocxBytes.Length != 0)
