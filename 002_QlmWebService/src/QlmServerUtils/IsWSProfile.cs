@@ -12,7 +12,7 @@ namespace QlmServerUtils
 /// Settings for one licensing web service profile. ToString returns the name, so lists display
 /// profiles by name.
 /// </summary>
-public class WebServiceProfile : IComparable
+public partial class WebServiceProfile : IComparable
 {
 	
 	/// <summary>

@@ -14,7 +14,7 @@ namespace QlmServerUtils
     [ProgId("Bratelor.QlmUserAccount")]
     [ComVisible(true)]
     [ToolboxItem(false)]
-    public class QlmUserAccount : IQlmUserAccount
+    public partial class QlmUserAccount : IQlmUserAccount
     {
         private string userName;
         private string password;

@@ -16,7 +16,7 @@ using QlmServerHelper.Data;
 
 namespace QlmServerUtils
 {
-    public class QlmUserAccountsMgr
+    public partial class QlmUserAccountsMgr
     {
         private readonly QlmContext qlmContext;
         private readonly int licenseCount;

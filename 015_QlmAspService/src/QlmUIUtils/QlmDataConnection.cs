@@ -376,7 +376,7 @@ namespace QlmUIUtils
                 // Store the account of the logged in user in the web service profile
                 if (QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(m_WebServiceProfile) != null)
                 {
-                    QlmServerUtils.QlmUserAccount acc = userAccountsMgr.GetQlmUserAccount(QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(m_WebServiceProfile).UserName);
+                    QlmServerUtils.QlmUserAccount acc = userAccountsMgr.GetQlmUserAccount(QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(m_WebServiceProfile).User);
                     if (acc != null)
                         m_WebServiceProfile.LoggedAccount = acc.writeToQuery();
                 }
@@ -562,7 +562,7 @@ namespace QlmUIUtils
 
                 SetupProxyServer(licLocal, m_proxyData, QlmServerUtils.QlmServerUtils.GetCurrentWSCredentialsData(wsp));
 
-                OLicenseServices.GetFieldList(licLocal, string.Empty, table, ref options, ref errorMessage);
+                errorMessage = licLocal.GetSchemaForTable(string.Empty, table, ref options);
             }
             catch (Exception ex)
             {
@@ -703,7 +703,7 @@ namespace QlmUIUtils
 
                 // The bundle file is built from the folder's content and written into that folder
                 // before its bytes are read and uploaded.
-                OLicenseServices.CreateEmailTemplatesBundle(null, this.m_WebServiceProfile.CommunicationEncryptionKey, string.Empty).CreateBundleFile(emailTemplatesBundle, emailTemplatesFolder);
+                new QlmEmailTemplatesMgr(null, this.m_WebServiceProfile.CommunicationEncryptionKey, string.Empty).PackageEmailTemplates(emailTemplatesBundle, emailTemplatesFolder);
 
                 using (StreamReader sReader = File.OpenText(emailTemplatesBundle))
                 {
@@ -751,7 +751,7 @@ namespace QlmUIUtils
                 {
                     clearEmailTemplatesFolder = true;
                 }
-                OLicenseServices.CreateEmailTemplatesBundle(null, this.m_WebServiceProfile.CommunicationEncryptionKey, string.Empty).ExtractBundleFile(data, emailTemplatesFolder, clearEmailTemplatesFolder);
+                new QlmEmailTemplatesMgr(null, this.m_WebServiceProfile.CommunicationEncryptionKey, string.Empty).UnpackageEmailTemplates(data, emailTemplatesFolder, clearEmailTemplatesFolder);
 
                 success = true;
             }
@@ -1221,7 +1221,6 @@ namespace QlmUIUtils
             // A new license object is built on each call from the given profile's keys, URL and
             // credentials; a null profile throws.
             QlmLicenseLib.QlmLicense licLocal = new QlmLicenseLib.QlmLicense();
-            licLocal.InitNetworkAdapter(QlmServerUtils.QlmServerUtils.GetLocalMACAddress(wsp));
             licLocal.CommunicationEncryptionKey = wsp.CommunicationEncryptionKey;
             licLocal.AdminEncryptionKey = wsp.AdminEncryptionKey;
             licLocal.DefaultWebServiceUrl = wsp.Url;
