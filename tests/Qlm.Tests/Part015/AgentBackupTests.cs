@@ -1,0 +1,39 @@
+// Part 015 (issue 16): the agent's backup job (job 3), from behind the agent's licence check: the test calls the job
+// the check guards. No licence server answers on this machine here, so the test holds the job to its rule for that
+// case: nothing is backed up and no set folder is made.
+extern alias agent;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using QlmServerUtils;
+using Xunit;
+using BackupJob = agent::QlmUIUtils.BackupJob;
+using BackupResult = agent::QlmUIUtils.BackupResult;
+
+namespace Qlm.Tests.Part015
+{
+	public class AgentBackupTests
+	{
+		[Fact]
+		public void Backup_ServerThatDoesNotAnswer_FailsWithoutMakingASet()
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int closedPort = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			string folder = Path.Combine(Path.GetTempPath(), "qlm-agent-backup-" + Path.GetRandomFileName());
+			WebServiceProfile wsp = new WebServiceProfile { Name = "local", Url = $"http://127.0.0.1:{closedPort}/qlmservice" };
+			BackupJob job = new BackupJob("nightly", folder);
+			List<BackupResult> results = new List<BackupResult>();
+			string setFolder = string.Empty;
+
+			bool done = job.PerformBackup(wsp, ref setFolder, 1, 100, results);
+
+			Assert.False(done);
+			BackupResult result = Assert.Single(results);
+			Assert.Equal(BackupResult.BackupResultType.Error, result.ResultType);
+			Assert.False(Directory.Exists(Path.Combine(folder, "nightly")));
+		}
+	}
+}
