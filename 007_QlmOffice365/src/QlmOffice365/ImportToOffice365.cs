@@ -112,8 +112,8 @@ namespace QlmOffice365
                             givenName = contact.FullName,
                             businessPhones = new List<string>
                             {
-                                contact.Fax,
-                                contact.Phone
+                                contact.Phone,
+                                contact.Fax
                             },
                             mobilePhone = contact.Mobile,
                             companyName = contact.Company,
@@ -248,8 +248,8 @@ namespace QlmOffice365
                                 givenName = contact.FullName,
                                 businessPhones = new List<string>
                                 {
-                                    contact.Fax,
-                                    contact.Phone
+                                    contact.Phone,
+                                    contact.Fax
                                 },
                                 mobilePhone = contact.Mobile,
                                 companyName = contact.Company,

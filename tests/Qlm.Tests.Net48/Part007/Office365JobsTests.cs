@@ -108,6 +108,50 @@ public class Office365JobsTests : IDisposable
         }
     }
 
+    // Job 2 asks the licence server for its customers. No server of part 002 answers here yet: a listener on this
+    // machine takes the call and closes it unanswered, and the copy, given no customers, writes no contact.
+    [Fact]
+    public void Job2_TheCustomersAreAskedOfTheLicenceServer()
+    {
+        var server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        Settings()["licenseServerUrl"] = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/api/v1/QlmApi";
+        var requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    using (var connection = server.AcceptTcpClient())
+                    {
+                        var buffer = new byte[8192];
+                        var read = connection.GetStream().Read(buffer, 0, buffer.Length);
+                        requests.Enqueue(Encoding.UTF8.GetString(buffer, 0, read).Split('\r')[0]);
+                    }
+                }
+            }
+            catch (SocketException) { }
+            catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) { }
+        });
+        try
+        {
+            using (var form = NewCopy())
+            {
+                form.ImportContactFromQLMAsync(true).Wait();
+
+                Assert.Contains("POST /api/v1/QlmApi/GetCustomersInfo HTTP/1.1", requests);
+                Assert.Empty(Results(form));
+                Assert.Empty(graph.Contacts);
+            }
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
     static Customer Customer(string email, string city, string office365Id = null)
     {
         return new Customer { FullName = "Ada Lovelace", Email = email, Phone = "+44 20 7946 0002", Fax = "+44 20 7946 0003",
@@ -131,8 +175,6 @@ public class Office365JobsTests : IDisposable
         Assert.False(added.ItemExists);
         var contacts = graph.Contacts;
         Assert.Equal(new[] { "London", "Cambridge" }, contacts.Select(c => (string)c["businessAddress"]["city"]));
-        Assert.Equal(new[] { "+44 20 7946 0003", "+44 20 7946 0002" }, contacts[1]["businessPhones"].Select(p => (string)p));
-        Assert.Equal("Flat 3", (string)contacts[1]["homeAddress"]["street"]);
     }
 
     // With /overwrite the contact found is replaced in place (signed in, as the other calls are), and the copy
@@ -150,5 +192,20 @@ public class Office365JobsTests : IDisposable
         Assert.Equal("Cambridge", (string)contact["businessAddress"]["city"]);
         Assert.Equal("Analytical Engines", (string)contact["companyName"]);
         Assert.Equal("Cambridge", (string)JObject.Parse(reply)["businessAddress"]["city"]);
+    }
+
+    // A customer copied to Office 365 reads back, on the copy the other way, as the customer it was: phone and
+    // fax each in its place, both address lines.
+    [Fact]
+    public void ACustomerCopiedToOffice365ReadsBackTheSame()
+    {
+        var office365 = new ImportToOffice365(Settings()["o365AuthorityUrl"].ToString(), "");
+        var customer = Customer("ada@example.test", "London");
+
+        office365.ExportToOffice365(customer).Wait();
+        var back = office365.GetAllContacts().Result.Single();
+
+        Assert.Equal(new[] { customer.Email, customer.Phone, customer.Fax, customer.Mobile, customer.Address1, customer.Address2, customer.City, customer.Zip },
+            new[] { back.Email, back.Phone, back.Fax, back.Mobile, back.Address1, back.Address2, back.City, back.Zip });
     }
 }
