@@ -89,13 +89,15 @@ public class Office365JobsTests : IDisposable
         return form.Controls.OfType<ListBox>().Single().Items.Cast<string>().ToArray();
     }
 
+    // Job 1: every contact of the mailbox (over two pages of the listing) is handed to the licence server. No server
+    // of part 002 serves its routes yet, and nothing listens at the address: the library's transport reports the
+    // refusal, and the copy lists it for each contact.
     [Fact]
     public void Job1_EveryMailboxContactIsHandedToTheLicenceServer()
     {
-        // 12 contacts: more than one page of the Graph listing.
         for (int i = 0; i < 12; i++)
             AddToMailbox("Contact " + i, "contact" + i + "@example.test", "London");
-        Settings()["licenseServerUrl"] = "http://127.0.0.1:" + FreePort() + "/QlmLicenseServer/api/v1/QlmApi";
+        Settings()["licenseServerUrl"] = "http://127.0.0.1:" + FreePort() + "/api/v1/QlmApi";
 
         using (var form = NewCopy())
         {
@@ -103,9 +105,55 @@ public class Office365JobsTests : IDisposable
 
             var results = Results(form);
             Assert.Equal(Enumerable.Range(0, 12).Select(i => "contact" + i + "@example.test"), results.Select(r => r.Split(':')[0]));
-            // No licence server listens there: the library's transport reports the refusal for each customer.
             Assert.All(results, r => Assert.Contains("ConnectFailure (Connection refused) - ConnectFailure - URL: " + Settings()["licenseServerUrl"], r));
         }
+    }
+
+    // A licence server's address on this machine that takes each call (request line, headers, body) and closes
+    // it unanswered.
+    static System.Collections.Concurrent.ConcurrentQueue<string> Listen(TcpListener server)
+    {
+        var requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    using (var connection = server.AcceptTcpClient())
+                    {
+                        var stream = connection.GetStream();
+                        var text = new StringBuilder();
+                        var buffer = new byte[8192];
+                        int length = -1;
+                        while (true)
+                        {
+                            var head = text.ToString();
+                            var end = head.IndexOf("\r\n\r\n");
+                            if (end >= 0)
+                            {
+                                if (length < 0)
+                                {
+                                    var m = System.Text.RegularExpressions.Regex.Match(head, @"Content-Length:\s*(\d+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                    length = m.Success ? int.Parse(m.Groups[1].Value) : 0;
+                                }
+                                if (Encoding.UTF8.GetByteCount(head.Substring(end + 4)) >= length)
+                                    break;
+                            }
+                            var read = stream.Read(buffer, 0, buffer.Length);
+                            if (read <= 0)
+                                break;
+                            text.Append(Encoding.UTF8.GetString(buffer, 0, read));
+                        }
+                        requests.Enqueue(text.ToString());
+                    }
+                }
+            }
+            catch (SocketException) { }
+            catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) { }
+        });
+        return requests;
     }
 
     // Job 2 asks the licence server for its customers. No server of part 002 answers here yet: a listener on this
@@ -116,32 +164,14 @@ public class Office365JobsTests : IDisposable
         var server = new TcpListener(IPAddress.Loopback, 0);
         server.Start();
         Settings()["licenseServerUrl"] = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/api/v1/QlmApi";
-        var requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
-        System.Threading.Tasks.Task.Run(() =>
-        {
-            try
-            {
-                while (true)
-                {
-                    using (var connection = server.AcceptTcpClient())
-                    {
-                        var buffer = new byte[8192];
-                        var read = connection.GetStream().Read(buffer, 0, buffer.Length);
-                        requests.Enqueue(Encoding.UTF8.GetString(buffer, 0, read).Split('\r')[0]);
-                    }
-                }
-            }
-            catch (SocketException) { }
-            catch (ObjectDisposedException) { }
-            catch (InvalidOperationException) { }
-        });
+        var requests = Listen(server);
         try
         {
             using (var form = NewCopy())
             {
                 form.ImportContactFromQLMAsync(true).Wait();
 
-                Assert.Contains("POST /api/v1/QlmApi/GetCustomersInfo HTTP/1.1", requests);
+                Assert.Contains(requests, r => r.StartsWith("POST /api/v1/QlmApi/GetCustomersInfo HTTP/1.1"));
                 Assert.Empty(Results(form));
                 Assert.Empty(graph.Contacts);
             }
