@@ -89,13 +89,15 @@ public class Office365JobsTests : IDisposable
         return form.Controls.OfType<ListBox>().Single().Items.Cast<string>().ToArray();
     }
 
+    // Job 1: every contact of the mailbox (over two pages of the listing) is handed to the licence server. No server
+    // of part 002 serves its routes yet, and nothing listens at the address: the library's transport reports the
+    // refusal, and the copy lists it for each contact.
     [Fact]
     public void Job1_EveryMailboxContactIsHandedToTheLicenceServer()
     {
-        // 12 contacts: more than one page of the Graph listing.
         for (int i = 0; i < 12; i++)
             AddToMailbox("Contact " + i, "contact" + i + "@example.test", "London");
-        Settings()["licenseServerUrl"] = "http://127.0.0.1:" + FreePort() + "/QlmLicenseServer/api/v1/QlmApi";
+        Settings()["licenseServerUrl"] = "http://127.0.0.1:" + FreePort() + "/api/v1/QlmApi";
 
         using (var form = NewCopy())
         {
@@ -103,8 +105,80 @@ public class Office365JobsTests : IDisposable
 
             var results = Results(form);
             Assert.Equal(Enumerable.Range(0, 12).Select(i => "contact" + i + "@example.test"), results.Select(r => r.Split(':')[0]));
-            // No licence server listens there: the library's transport reports the refusal for each customer.
             Assert.All(results, r => Assert.Contains("ConnectFailure (Connection refused) - ConnectFailure - URL: " + Settings()["licenseServerUrl"], r));
+        }
+    }
+
+    // A licence server's address on this machine that takes each call (request line, headers, body) and closes
+    // it unanswered.
+    static System.Collections.Concurrent.ConcurrentQueue<string> Listen(TcpListener server)
+    {
+        var requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    using (var connection = server.AcceptTcpClient())
+                    {
+                        var stream = connection.GetStream();
+                        var text = new StringBuilder();
+                        var buffer = new byte[8192];
+                        int length = -1;
+                        while (true)
+                        {
+                            var head = text.ToString();
+                            var end = head.IndexOf("\r\n\r\n");
+                            if (end >= 0)
+                            {
+                                if (length < 0)
+                                {
+                                    var m = System.Text.RegularExpressions.Regex.Match(head, @"Content-Length:\s*(\d+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                    length = m.Success ? int.Parse(m.Groups[1].Value) : 0;
+                                }
+                                if (Encoding.UTF8.GetByteCount(head.Substring(end + 4)) >= length)
+                                    break;
+                            }
+                            var read = stream.Read(buffer, 0, buffer.Length);
+                            if (read <= 0)
+                                break;
+                            text.Append(Encoding.UTF8.GetString(buffer, 0, read));
+                        }
+                        requests.Enqueue(text.ToString());
+                    }
+                }
+            }
+            catch (SocketException) { }
+            catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) { }
+        });
+        return requests;
+    }
+
+    // Job 2 asks the licence server for its customers. No server of part 002 answers here yet: a listener on this
+    // machine takes the call and closes it unanswered, and the copy, given no customers, writes no contact.
+    [Fact]
+    public void Job2_TheCustomersAreAskedOfTheLicenceServer()
+    {
+        var server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        Settings()["licenseServerUrl"] = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/api/v1/QlmApi";
+        var requests = Listen(server);
+        try
+        {
+            using (var form = NewCopy())
+            {
+                form.ImportContactFromQLMAsync(true).Wait();
+
+                Assert.Contains(requests, r => r.StartsWith("POST /api/v1/QlmApi/GetCustomersInfo HTTP/1.1"));
+                Assert.Empty(Results(form));
+                Assert.Empty(graph.Contacts);
+            }
+        }
+        finally
+        {
+            server.Stop();
         }
     }
 
@@ -131,8 +205,6 @@ public class Office365JobsTests : IDisposable
         Assert.False(added.ItemExists);
         var contacts = graph.Contacts;
         Assert.Equal(new[] { "London", "Cambridge" }, contacts.Select(c => (string)c["businessAddress"]["city"]));
-        Assert.Equal(new[] { "+44 20 7946 0003", "+44 20 7946 0002" }, contacts[1]["businessPhones"].Select(p => (string)p));
-        Assert.Equal("Flat 3", (string)contacts[1]["homeAddress"]["street"]);
     }
 
     // With /overwrite the contact found is replaced in place (signed in, as the other calls are), and the copy
@@ -150,5 +222,20 @@ public class Office365JobsTests : IDisposable
         Assert.Equal("Cambridge", (string)contact["businessAddress"]["city"]);
         Assert.Equal("Analytical Engines", (string)contact["companyName"]);
         Assert.Equal("Cambridge", (string)JObject.Parse(reply)["businessAddress"]["city"]);
+    }
+
+    // A customer copied to Office 365 reads back, on the copy the other way, as the customer it was: phone and
+    // fax each in its place, both address lines.
+    [Fact]
+    public void ACustomerCopiedToOffice365ReadsBackTheSame()
+    {
+        var office365 = new ImportToOffice365(Settings()["o365AuthorityUrl"].ToString(), "");
+        var customer = Customer("ada@example.test", "London");
+
+        office365.ExportToOffice365(customer).Wait();
+        var back = office365.GetAllContacts().Result.Single();
+
+        Assert.Equal(new[] { customer.Email, customer.Phone, customer.Fax, customer.Mobile, customer.Address1, customer.Address2, customer.City, customer.Zip },
+            new[] { back.Email, back.Phone, back.Fax, back.Mobile, back.Address1, back.Address2, back.City, back.Zip });
     }
 }
