@@ -63,8 +63,13 @@ public enum ELicenseModel
 	permanent_cloud = 7,
 	trial_cloud = 8,
 	subscription_cloud = 9,
-	permanent_hybrid = 10,
-	permanent_v7 = 11,
+	// Named by the licence server (002 QlmLicenseServiceRest.20.cs, QlmLicenseService/QlmLicenseServiceRest.2.cs); no copy gives their values.
+	lmFloatingLicensesCommuter = 10,
+	lmFloatingLicensesCommuterCancelAndReplaceException = 11,
+	Undefined = -1,
+	// Named by the server's QlmLicenseModelMgr (002).
+	permanent_hybrid = 12,
+	permanent_v7 = 13,
 };
 
 /// <summary>

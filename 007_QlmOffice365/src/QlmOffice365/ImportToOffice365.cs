@@ -112,8 +112,8 @@ namespace QlmOffice365
                             givenName = contact.FullName,
                             businessPhones = new List<string>
                             {
-                                contact.Fax,
-                                contact.Phone
+                                contact.Phone,
+                                contact.Fax
                             },
                             mobilePhone = contact.Mobile,
                             companyName = contact.Company,
@@ -211,6 +211,7 @@ namespace QlmOffice365
                 ///Getting the Access Token
                 Task.Run(() => GetAccessToken()).ContinueWith(async (t1) =>
                 {
+                    _httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + _authResult.AccessToken);
                     Contacts contacts = new Contacts();
                     Value value = new Value();
 
@@ -247,8 +248,8 @@ namespace QlmOffice365
                                 givenName = contact.FullName,
                                 businessPhones = new List<string>
                                 {
-                                    contact.Fax,
-                                    contact.Phone
+                                    contact.Phone,
+                                    contact.Fax
                                 },
                                 mobilePhone = contact.Mobile,
                                 companyName = contact.Company,
@@ -271,7 +272,7 @@ namespace QlmOffice365
                     while (editContacts.ReasonPhrase == "Unauthorized");
 
                     result = editContacts.Content.ReadAsStringAsync().Result;
-                }).Wait();
+                }).Unwrap().Wait();
             }
             catch (Exception ex)
             {

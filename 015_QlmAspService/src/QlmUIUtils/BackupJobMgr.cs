@@ -38,7 +38,7 @@ namespace QlmUIUtils
 			// afterwards so that job lookups by profile name can find their profiles.
 			Initialize (_backupFolder, adminEmails, emailDateFormat, saveCompressed,
 				enableBatchBackup, emailProvider, batchSize);
-			m_profileMgr.Initialize ();
+			m_profileMgr.Load ();
 			m_runningFile = Path.Combine (IsUtils.IsApp.UserDir, "____BackupJobMgr_Running.txt");
 		}
 
@@ -207,11 +207,11 @@ namespace QlmUIUtils
 			// Reloads the profiles when none are loaded. Otherwise the lookup below would return
 			// null and the job would have no profile, and a job with no profile is never backed
 			// up.
-			if (m_profileMgr.Items.Count == 0) {
-				m_profileMgr.Initialize ();
+			if (m_profileMgr.WebServiceProfiles.Count == 0) {
+				m_profileMgr.Load ();
 			}
 			
-			QlmServerUtils.WebServiceProfile wsp = m_profileMgr.FindItemByName (webServiceProfile);
+			QlmServerUtils.WebServiceProfile wsp = m_profileMgr.Find (webServiceProfile);
 			
 			backupJobToAdd = new BackupJob (name, enabled, runEvery, runUnit, wsp,
 				autoRestoreToDR, alwaysBackupPrimary, m_backupFolder, m_saveCompressed, m_enableBatchBackup,
@@ -258,7 +258,7 @@ namespace QlmUIUtils
 				// so a lookup never sees a job whose files are half gone.
 				lock (s_lock) {
 					m_backupJobs.Remove (jobToRemove);
-					jobToRemove.RemoveFiles ();
+					jobToRemove.RemoveBackup ();
 				}
 				bresult = true;
 			}
@@ -312,7 +312,7 @@ namespace QlmUIUtils
 		{
 			// A null target means the backup is restored to the job's own profile.
 			if (targetWS == null) {
-				targetWS = backupJob.WebServiceProfile;
+				targetWS = backupJob.WebSvcProfile;
 			}
 
 			return backupJob.RestoreBackup (targetWS, restoreToDrSite, backupSet, tableBackupTimeout, 
@@ -325,10 +325,10 @@ namespace QlmUIUtils
 			int tableBackupTimeout, int batchSize, ref string result)
 		{
 			if (targetWS == null) {
-				targetWS = backupJob.WebServiceProfile;
+				targetWS = backupJob.WebSvcProfile;
 			}
 
-			return backupJob.RestoreBackup (targetWS, restoreToDRSite, table, dataSetFile, tableBackupTimeout, batchSize, ref result);
+			return backupJob.RestoreBackup (targetWS, restoreToDRSite, table, dataSetFile, tableBackupTimeout, batchSize, out result);
 		}
 
 		public BackupJob FindBackupJob(string jobName)
@@ -415,14 +415,14 @@ namespace QlmUIUtils
 
 					// The threshold must be set before the frequency check below, and on every
 					// load, because the job objects are rebuilt each time.
-					backupJob.SetSyncErrorThreshold (syncErrorThreshold);
+					backupJob.SyncErrorThreshold = syncErrorThreshold;
 
 					// Hosted servers may not be backed up more than once a day. A shorter saved
 					// schedule is reset to every 1 day and a warning is logged, and the file
 					// itself is left unchanged until the next Save.
-					if (!ValidateHostedBackupFrequency (backupJob.WebServiceProfile, backupJob.RunUnit, backupJob.RunEvery, out sresult)) {
+					if (!ValidateHostedBackupFrequency (backupJob.WebSvcProfile, backupJob.RunTimeUnit, backupJob.RunEvery, out sresult)) {
 						backupJob.RunEvery = 1;
-						backupJob.RunUnit = BackupJob.RunUnits.Days;
+						backupJob.RunTimeUnit = BackupJob.RunUnits.Days;
 						GlobalEventLog.LogWarning (IsApp.m_evtLog, sresult, 5580, "BackupJobMgr::Load");
 					}
 				}
@@ -490,7 +490,7 @@ namespace QlmUIUtils
 					backupXML.WriteEndElement ();
 
 					backupXML.WriteStartElement ("RunUnit");
-					sVal = ((int)item.RunUnit).ToString ();
+					sVal = ((int)item.RunTimeUnit).ToString ();
 					backupXML.WriteCData (sVal);
 					backupXML.WriteEndElement ();
 
@@ -506,9 +506,9 @@ namespace QlmUIUtils
 
 					// The element is omitted when there is no profile. On load this reads as an
 					// empty name, which finds no profile.
-					if (item.WebServiceProfile != null) {
+					if (item.WebSvcProfile != null) {
 						backupXML.WriteStartElement ("WebServiceProfile");
-						sVal = item.WebServiceProfile.Name;
+						sVal = item.WebSvcProfile.Name;
 						backupXML.WriteCData (sVal);
 						backupXML.WriteEndElement ();
 					}
@@ -784,7 +784,7 @@ namespace QlmUIUtils
 				// effect without a restart.
 				Load ();
 
-				m_profileMgr.Initialize ();
+				m_profileMgr.Load ();
 
 				// The wait between jobs is at least 5 seconds, and is raised to 120 seconds when
 				// there are more than 10 jobs.
@@ -811,9 +811,9 @@ namespace QlmUIUtils
 
 					// Elapsed time is measured from currentTime, which was taken before the first
 					// job ran, so time spent running earlier jobs is not counted here.
-					ts = currentTime.Subtract (backupJob.GetLogHistory ().BackupDate);
+					ts = currentTime.Subtract (backupJob.BackupLogger.LastRun);
 
-					aunit = backupJob.RunUnit;
+					aunit = backupJob.RunTimeUnit;
 
 					if (aunit == BackupJob.RunUnits.Days) {
 						// The elapsed time must be strictly greater than RunEvery. With RunEvery 1
@@ -845,14 +845,14 @@ namespace QlmUIUtils
 
 				foreach (BackupJob backupJob in backupJobs) {
 					if (IsBackupEnabled (backupJob, DateTime.Now, out nextRuntime)) {
-						aunit = backupJob.RunUnit;
+						aunit = backupJob.RunTimeUnit;
 
 						if (aunit == BackupJob.RunUnits.Days) {
-							nextRunDate = backupJob.GetLogHistory ().BackupDate.AddDays (backupJob.RunEvery);
+							nextRunDate = backupJob.BackupLogger.LastRun.AddDays (backupJob.RunEvery);
 						} else if (aunit == BackupJob.RunUnits.Hours) {
-							nextRunDate = backupJob.GetLogHistory ().BackupDate.AddHours (backupJob.RunEvery);
+							nextRunDate = backupJob.BackupLogger.LastRun.AddHours (backupJob.RunEvery);
 						} else if (aunit == BackupJob.RunUnits.Minutes) {
-							nextRunDate = backupJob.GetLogHistory ().BackupDate.AddMinutes (backupJob.RunEvery);
+							nextRunDate = backupJob.BackupLogger.LastRun.AddMinutes (backupJob.RunEvery);
 						}
 
 						ts = nextRunDate.Subtract (currentTime);
@@ -958,7 +958,7 @@ namespace QlmUIUtils
 			bool bresult = false;
 
 			try {
-				QlmServerUtils.WebServiceProfile wsp = backupJob.WebServiceProfile;
+				QlmServerUtils.WebServiceProfile wsp = backupJob.WebSvcProfile;
 				if (wsp != null) {
 					string backupFolder = m_backupFolder;					
 
@@ -968,14 +968,14 @@ namespace QlmUIUtils
 					// The logs are reloaded just before the backup, so the last-run data from
 					// other passes is current.
 					LoadLogs ();
-					bresult = backupJob.UpdateAndSaveBackups (wsp, ref backupFolder, tableBackupTimeout, 
+					bresult = backupJob.PerformBackup (wsp, ref backupFolder, tableBackupTimeout, 
 						BatchSize, results);				
 					if (bresult) {
 						// The logs are saved before hashing, so the last-run time is kept even if
 						// the hashing step fails.
 						SaveLogs ();
 
-						bresult = backupJob.SaveAndHashBackups (wsp, backupFolder, tableBackupTimeout, 
+						bresult = backupJob.RestoreToDRSite (wsp, backupFolder, tableBackupTimeout, 
 							BatchSize, results);
 					}
 				}
@@ -1006,11 +1006,11 @@ namespace QlmUIUtils
 					Hashtable ht = new Hashtable ();	
 
 					foreach (BackupSet bs in job.GetBackupSets (reload)) {						
-						string key = bs.Date.ToString (ResourceStrings.GetMessage (325143));
+						string key = bs.BackupTime.ToString (ResourceStrings.GetMessage (325143));
 						if (ht.ContainsKey (key)) {													
 							BackupSet bs2 = (BackupSet)ht [key];
 							
-							if(DateTime.Compare (bs.Date, bs2.Date) > 0) {
+							if(DateTime.Compare (bs.BackupTime, bs2.BackupTime) > 0) {
 								ht.Remove (key);
 								ht.Add (key, bs);								
 							}
@@ -1068,14 +1068,14 @@ namespace QlmUIUtils
 					if (sdate.Length > 0) {
 						// The date format here must match the one used by SaveLogs. Otherwise
 						// ParseExact throws and the rest of the file is not read.
-						backupLogger.BackupDate = DateTime.ParseExact (sdate, ResourceStrings.GetMessage (321060), null);
+						backupLogger.LastRun = DateTime.ParseExact (sdate, ResourceStrings.GetMessage (321060), null);
 					}
 
 					if (!String.IsNullOrEmpty (sstatus)) {
-						backupLogger.Status = (BackupLogger.BackupStatus)Enum.Parse (typeof(BackupLogger.BackupStatus), sstatus);						
+						backupLogger.LastRunStatus = (BackupLogger.BackupStatus)Enum.Parse (typeof(BackupLogger.BackupStatus), sstatus);						
 					}
-					backupLogger.Progress = sprogress;
-					backupJob.AddHistory (backupLogger);		
+					backupLogger.LastRunMessage = sprogress;
+					backupJob.BackupLogger = backupLogger;		
 				}
 				bresult = true;
 			}
@@ -1105,7 +1105,7 @@ namespace QlmUIUtils
 
         foreach(BackupJob item in m_backupJobs)
 				{
-					BackupLogger logger = item.GetLogHistory ();
+					BackupLogger logger = item.BackupLogger;
 
 					xml.WriteStartElement ("BackupLog");
 
@@ -1114,15 +1114,15 @@ namespace QlmUIUtils
 					xml.WriteEndElement ();                
 
 					xml.WriteStartElement ("Date");
-					xml.WriteCData (logger.BackupDate.ToString (ResourceStrings.GetMessage (321219)));
+					xml.WriteCData (logger.LastRun.ToString (ResourceStrings.GetMessage (321219)));
 					xml.WriteEndElement ();                
 
 					xml.WriteStartElement ("Status");
-					xml.WriteCData (logger.Status.ToString ());
+					xml.WriteCData (logger.LastRunStatus.ToString ());
 					xml.WriteEndElement ();                  
 
 					xml.WriteStartElement ("Progress");                
-					xml.WriteCData (logger.Progress);
+					xml.WriteCData (logger.LastRunMessage);
 					xml.WriteEndElement ();
 
 					xml.WriteEndElement ();
@@ -1145,7 +1145,7 @@ namespace QlmUIUtils
 		}	
 
 	/// <summary>
-	/// Frequency limits apply only to profiles whose URL extension is one of the hosted extensions.
+	/// Frequency limits apply only to profiles whose URL is a hosted server's.
 	/// A null profile, an empty URL, or RunEvery of 0 always passes, and so does any exception
 	/// raised while checking.
 	/// </summary>
@@ -1158,11 +1158,8 @@ namespace QlmUIUtils
 		}
 
 		try {
-			string[] hostedExtensions = QlmServerUtils.WebServiceProfileMgr.GetHostedExtensions ();
-			for (int i = 0; i < hostedExtensions.Length; i++) {
-				if (String.Equals (Path.GetExtension (wsp.Url), hostedExtensions [i], StringComparison.OrdinalIgnoreCase)) {
+			if (QlmLicenseLib.QlmLicense.IsBratelorHostedServer (wsp.Url)) {
 					return ValidateBackupFrequency (runTimeUnit, runEvery, out errorMessage);
-				}
 			}
     } catch {
     }

@@ -2,10 +2,11 @@ using System.Data;
 using Microsoft.Data.SqlClient;
 using Microsoft.Extensions.Configuration;
 using QlmPortalNetCore.Components.Pages;
-using QlmPortalApp;
+using static QlmPortalNetCore.QlmPortalApp;
 using System.Text.RegularExpressions;
 
 namespace QlmPortalNetCore.Services;
+using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
 
 public sealed class LicenseInfoService
 {

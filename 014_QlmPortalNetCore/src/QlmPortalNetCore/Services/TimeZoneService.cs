@@ -1,10 +1,11 @@
 using Microsoft.Data.SqlClient;
-using QlmPortalApp;
+using static QlmPortalNetCore.QlmPortalApp;
 using QlmPortalNetCore.Components.Pages;
 using System.Text.RegularExpressions;
 
 namespace QlmPortalNetCore.Services
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     /// <summary>
     /// Service to manage timezone operations for the portal application
     /// Reads timezone configuration from the database and provides timezone conversion utilities

@@ -21,13 +21,13 @@ using JS = Microsoft.JSInterop;
 using QlmLicenseLib;
 using QlmServerUtils;
 using QlmUtils;
-using QlmPortalNetCore.Services.CustomerService;
-using static QlmUtils.QlmSettings;
+using static QlmPortalNetCore.Services.CustomerService;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using QlmPortalNetCore.Resources;
 
 namespace QlmPortalNetCore.Components.Shared
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     public partial class QlmEditCustomerControl : ComponentBase
     {
         private const string C = nameof(QlmEditCustomerControl);

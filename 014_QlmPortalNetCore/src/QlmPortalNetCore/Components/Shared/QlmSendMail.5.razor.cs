@@ -1,5 +1,4 @@
 using ClosedXML.Excel;
-using DevExpress.Blazor.Office;
 using global::QlmLicenseLib;
 using global::QlmServerUtils;
 using global::QlmUtils;
@@ -11,6 +10,7 @@ using System;
 
 namespace QlmPortalNetCore.Components.Shared
 {
+    using QlmPortal = QlmPortalNetCore.Components.Pages.QlmPortal;
     /// <summary>
     /// Composant d'envoi d'email avec éditeur RichEdit.
     /// </summary>
