@@ -63,9 +63,12 @@ public enum ELicenseModel
 	permanent_cloud = 7,
 	trial_cloud = 8,
 	subscription_cloud = 9,
-	// Named by the licence server (002 QlmLicenseServiceRest.20.cs, QlmLicenseService/QlmLicenseServiceRest.2.cs); no copy gives their values.
-	lmFloatingLicensesCommuter = 10,
-	lmFloatingLicensesCommuterCancelAndReplaceException = 11,
+	permanent_hybrid = 10,
+	permanent_v7 = 11,
+	// Named by the licence server (002 QlmLicenseServiceRest.20.cs, QlmLicenseService/QlmLicenseServiceRest.2.cs); no copy gives their values
+	// (after issue 3b's permanent_hybrid/permanent_v7, so that no two members share a value).
+	lmFloatingLicensesCommuter = 12,
+	lmFloatingLicensesCommuterCancelAndReplaceException = 13,
 	Undefined = -1,
 };
 
