@@ -104,7 +104,7 @@ namespace QlmRestService
                 {
                     byemailuser = qlmIdentityUserManager.GetUserAsync(username).GetAwaiter().GetResult();
                     if (byemailuser != null)
-                        orgID = byemailuser.OrganizationID;
+                        orgID = byemailuser.Email; // the Identity user holds no organisation: the account's e-mail, as the e-mail sign-in above passes it
                 }
                 // Activation only runs when a stored key is found for this computer and product
                 // version. An empty result ends the call with whatever FindLicenseKeyByEmail wrote

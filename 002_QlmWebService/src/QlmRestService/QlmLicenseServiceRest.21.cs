@@ -55,7 +55,7 @@ namespace QlmRestService
             // identified from the credentials embedded in the request before any key is issued.
             if (customerID == 0)
             {
-                QlmCustomerInfo customerCredentials = RestCommon.GetEmbeddedResellerCredentials();
+                var customerCredentials = RestCommon.GetEmbeddedResellerCredentials();
 
                 string _ret_;
                 bool _success_;

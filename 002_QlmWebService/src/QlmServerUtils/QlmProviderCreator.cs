@@ -12,7 +12,7 @@ using File = System.IO.File;
 
 namespace QlmServerUtils;
 
-public class QlmProviderCreator : QlmBaseProviderCreator
+public partial class QlmProviderCreator : QlmBaseProviderCreator
 {
     protected override ECommerceProvider? CreateProvider(
         QlmContext qlmContext,
