@@ -126,7 +126,6 @@ namespace QlmPaypalIpn
             myStringCollection.Add("quantity20");
             paypalVariables = myStringCollection;
 
-            QlmLicenseLib.IsLangResource.Init();
             EnablePaypalSecurityProtocol(CurrentHttpContext);
         }
 
@@ -485,7 +484,7 @@ namespace QlmPaypalIpn
                     fromDisplayName = pmgr.GetServerPropertyNow(context, "smtp", "smtpFromDisplayName", from);
                 }
 
-                IsUtils.SmtpSender smtpSender = new IsUtils.SmtpSender(fromDisplayName, from, pmgr.GetServerPropertyNow(context, "smtp", "smtpServer", ""),
+                IsUtils.SmtpMailer smtpSender = new IsUtils.SmtpMailer(fromDisplayName, from, pmgr.GetServerPropertyNow(context, "smtp", "smtpServer", ""),
                 pmgr.GetServerPropertyNow(context, "smtp", "smtpPort", 587), pmgr.GetServerPropertyNow(context, "smtp", "smtpEnableSSL", true),
                 smtpUsername, pmgr.GetServerPropertyNow(context, "smtp", "smtpPassword", ""), true);
 
@@ -1844,7 +1843,7 @@ namespace QlmPaypalIpn
                     {
                         if (isEncrypted)
                         {
-                            pwd = QlmLicenseLib.IsLangResource.SetResource(dbPwd, QlmLicenseLib.EncodedKeyProvider.ToPlainString(QlmLicenseLib.EncodedKeyProvider.GetCachedSecureKey()), Encoding.Unicode);
+                            pwd = QlmLicenseLib.IsLangResource.SetResource(dbPwd, QlmLicenseLib.mf.phl(QlmLicenseLib.mf.phk()), Encoding.Unicode);
                         }
                         else
                         {

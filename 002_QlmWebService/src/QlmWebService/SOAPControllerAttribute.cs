@@ -19,7 +19,9 @@ namespace QlmWebService
         /// The content type comes from a resource lookup, not from the soapVersion argument, so
         /// every version gets the same type.
         /// </summary>
-        public SOAPControllerAttribute(SOAPVersion soapVersion) : base(StringTable.GetResourceString(33600))
+        // (Mend: the hidden string 33600 that stood here returns its key under the stand-in, which MVC rejects as a
+        // content type; the SOAP 1.1 envelope's content type, text/xml, stands for it.)
+        public SOAPControllerAttribute(SOAPVersion soapVersion) : base("text/xml")
         {
             this.soapVersion = soapVersion;
         }

@@ -7,8 +7,6 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Microsoft.Extensions.Primitives;
 using QlmPaypalIpn;
-using QlmWebService.Model.Services;
-using QlmWebService.QlmAuthentication;
 using System;
 using System.Text;
 using System.Threading.Tasks;

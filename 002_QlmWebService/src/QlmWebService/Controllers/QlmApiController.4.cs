@@ -53,7 +53,7 @@ namespace QlmWebService.Controllers
             // This route always passes false for the account flag, so it never asks for the user
             // account to be deleted. DeleteUserEx forwards the caller's choice in the same
             // position.
-            QlmLicenseService.DeleteUser(context, jks, request.eCustomerEmail, false, out string returnString);
+            QlmLicenseService.DeleteUser(context, identityUserManager, request.eCustomerEmail, false, out string returnString);
             
             return Content(returnString, MediaTypeNames.Application.Xml);
         }
@@ -67,7 +67,7 @@ namespace QlmWebService.Controllers
             var connectionString = QlmLicenseServiceRest.GetConnectionString();
             var context = new QlmContext(connectionString, HttpContext);
             
-            QlmLicenseService.DeleteUser(context, jks, request.eCustomerEmail, request.deleteUserAccount, out string returnString);
+            QlmLicenseService.DeleteUser(context, identityUserManager, request.eCustomerEmail, request.deleteUserAccount, out string returnString);
             
             return Content(returnString, MediaTypeNames.Application.Xml);
         }
@@ -568,7 +568,7 @@ namespace QlmWebService.Controllers
             
             // Username and password come from the request body, and the caller sets the
             // activation-count behaviour here as on the Ex2 authorization-code route.
-            QlmLicenseServiceRest.ActivateKeyByBasicAuthentication(context, jks, request.username, request.ePwd,
+            QlmLicenseServiceRest.ActivateKeyByBasicAuthentication(context, identityUserManager, request.username, request.ePwd,
                 request.pcid, request.computerName, request.productID, request.majorVersion, request.minorVersion, 
                 request.qlmVersion, request.userData1, request.affiliateID, request.computerType, 
                 request.appVersion, request.incrementActivationCount, out string returnString);
@@ -587,7 +587,7 @@ namespace QlmWebService.Controllers
             
             // Password is read from the member named Password, whereas the basic-authentication
             // route reads ePwd.
-            QlmLicenseServiceRest.AuthenticateUser(context, jks, request.username, request.Password, out string returnString);
+            QlmLicenseServiceRest.AuthenticateUser(context, identityUserManager, request.username, request.Password, out string returnString);
             
             return Content(returnString, MediaTypeNames.Application.Xml);
         }

@@ -5,11 +5,8 @@ using System.Security;
 using System.Text;
 using Microsoft.AspNetCore.Authorization;
 using QlmLicenseLib;
-using QlmServerLib;
 using QlmServerHelper;
-using QlmServerUserManagement;
 using QlmLicenseServer;
-using QlmHttpMessageHandler;
 using QlmServerUtils;
 using QlmRestService;
 

@@ -768,7 +768,7 @@ namespace QlmWebService.Controllers
             string sConnectionString = QlmLicenseServiceRest.GetConnectionString();
             QlmContext qlmContext = new QlmContext(sConnectionString, HttpContext);
 
-            CustomerInfo customerInfo = request.customerInfo;
+            var customerInfo = request.customerInfo;
 
             string result;
             QlmLicenseServer.QlmLicenseService.AddUserEx2(qlmContext, customerInfo, request.updateIfExists, request.createUserAccount, out result);

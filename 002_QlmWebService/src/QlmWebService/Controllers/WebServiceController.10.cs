@@ -9,7 +9,6 @@ using QlmServerUtils;
 using QlmWebService.Model.SOAP;
 using QRCoder;
 using SOAP;
-using SOAP.Helper;
 using SOAP.Model;
 
 namespace QlmWebService.Controllers

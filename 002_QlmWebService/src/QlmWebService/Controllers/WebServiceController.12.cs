@@ -1,11 +1,7 @@
 using QlmLicenseLib;
 using QlmLicenseServer;
-using QlmLicenses;
-using QlmLicenses.Common;
-using QlmLicenseSettings;
 using QlmRestService;
 using QlmWebService.Model.SOAP;
-using QlmWebServiceParams;
 using Microsoft.AspNetCore.Mvc;
 using SOAP;
 using SOAP.Model;

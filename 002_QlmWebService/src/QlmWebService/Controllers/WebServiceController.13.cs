@@ -6,23 +6,14 @@ using Microsoft.AspNetCore.Authorization;
 using System.Buffers;
 using Asp.Versioning;
 using System.ServiceModel;
-using SOAP.Attributes;
 using SOAP.Model;
-using QlmWebService.Logic;
 using QlmWebService.Model.SOAP;
-using QlmWebService.Model.SOAP.FileSync;
-using QlmWebService.Model.FileSync;
-using QlmLicenseLib.QlmRest.Common;
-using QlmLicenseLib.QlmRest;
 using QlmLicenseLib;
 using QlmLicenseServer;
 using QlmWebService.Model;
 using QlmRestService;
 
-using QlmWebServiceNetCore;
-using QlmLicenseLib.Helpers;
 using Newtonsoft.Json;
-using QlmLicenseLib.Auth;
 
 namespace QlmWebService.Controllers
 {

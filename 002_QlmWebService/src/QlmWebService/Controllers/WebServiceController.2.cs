@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using QlmRestService;
 using QlmWebService.Model.SOAP;
-using SOAP.Attributes;
 using SOAP.Model;
 
 namespace QlmWebService.Controllers
@@ -18,7 +17,7 @@ namespace QlmWebService.Controllers
         /// </summary>
         [HttpPost]
         [Consumes("application/xml", "text/xml")]
-        [SOAP.Mvc.Filters.PayloadRequired]
+        [global::SOAP.Mvc.Filters.PayloadRequired]
         public IActionResult OperationSelector(SOAPRequestEnvelope env)
         {
             // The context must be initialized before the settings lookup below, because the server

@@ -4,7 +4,7 @@ namespace QlmWebService.Controllers
     using Microsoft.AspNetCore.Mvc;
     using QlmServerHelper;
     using SOAP;
-    using SOAP.Model;
+    using global::SOAP.Model;
 
     /// <summary>
     /// Defines the <see cref="WebServiceController"/> class.

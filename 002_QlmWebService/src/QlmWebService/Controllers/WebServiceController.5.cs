@@ -1,16 +1,13 @@
 using Microsoft.AspNetCore.Mvc;
 
 using Microsoft.Extensions.Configuration;
-using QlmDiagnosticsHelper;
 using QlmLicenseLib;
-using QlmLicenseModel;
 using QlmLicenseServer;
 using QlmServerHelper;
 using QlmServerUtils;
 
 using QlmWebService.Model.SOAP;
 
-using SOAP.Controllers;
 using SOAP.Model;
 
 using System.Collections.Specialized;

@@ -1,7 +1,6 @@
 using System;
 using Microsoft.AspNetCore.Mvc;
 using SOAP.Model;
-using SOAP.Util;
 
 namespace QlmWebService.Controllers
 {

@@ -11,8 +11,6 @@ using QlmServerUtils;
 using QlmServerHelper;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using account;
-using activationOperations;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Options;
@@ -21,10 +19,10 @@ using Microsoft.AspNetCore.Identity;
 
 namespace QlmWebService.Controllers
 {
-    [SOAPController(SOAP.Model.SOAPVersion.v1_1)]
+    [SOAPController(global::SOAP.Model.SOAPVersion.v1_1)]
     [AllowAnonymous]
 
-    public class WebServiceController : SOAPControllerBase
+    public partial class WebServiceController : SOAPControllerBase
     {
         public bool licenseValid;
         public ServerPropertiesDs.ServerPropertiesDataTable serverPropertiesDataTable;
