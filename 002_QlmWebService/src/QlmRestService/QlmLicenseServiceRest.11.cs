@@ -541,6 +541,7 @@ namespace QlmRestService
                 // written in the finally block.
                 if (CheckLicense(isResult, out err) == false)
                 {
+                    isResult.WriteError(err); // (mend: the refusal written, as the other callers of CheckLicense write it)
                     return;
                 }
 

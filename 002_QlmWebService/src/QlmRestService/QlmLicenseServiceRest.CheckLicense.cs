@@ -29,6 +29,8 @@ namespace QlmRestService
             try
             {
                 string licenseKey = string.Empty;
+                // The adapter's connection comes from the factory's engine (as GetConnection selects it first).
+                ZallaTra.ZallaTraFactory.Initialize(QlmWebService.QlmWebServiceHelper.DbEngine);
                 var adapter = new CalneLio.DbInfoDsTableAdapters.DbInfoTableAdapter();
                 adapter.Connection.ConnectionString = GetConnectionString();
                 var dbInfo = adapter.GetData();

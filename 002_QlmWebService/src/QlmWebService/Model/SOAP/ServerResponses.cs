@@ -115,7 +115,7 @@ namespace QlmWebService.Model.SOAP
 
     public class DownloadEmailTemplatesResponse : XmlResult
     {
-        public string emailTemplates { get; set; }
+        public byte[] emailTemplates { get; set; }
     }
 
     public class DownloadOrganizationsResponse : XmlResult
