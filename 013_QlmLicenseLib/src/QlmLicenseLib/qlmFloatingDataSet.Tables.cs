@@ -44,7 +44,6 @@ namespace QlmLicenseLib {
 
             public string UserData1 {
                 get { return (string)this["UserData1"]; }
-                set { this["UserData1"] = value; }
             }
 
             public bool IsUserData1Null() {
