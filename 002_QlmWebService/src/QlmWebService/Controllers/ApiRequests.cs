@@ -22,9 +22,9 @@ namespace QlmWebService.Controllers
     public class _UpdateUserEx2Request : QlmWebService.Model.SOAP.UpdateUserEx2Request { }
     public class _UpdateUserEx3Request : QlmWebService.Model.SOAP.UpdateUserEx3Request { }
     public class _SetMaintenancePlanRenewalDateRequest : QlmWebService.Model.SOAP.SetMaintenancePlanRenewalDateRequest { }
-    public class _RenewSubscriptionRequest : QlmWebService.Model.SOAP.RenewSubscriptionRequest { }
-    public class _RenewSubscriptionExRequest : QlmWebService.Model.SOAP.RenewSubscriptionExRequest { }
-    public class _RenewSubscriptionEx2Request : QlmWebService.Model.SOAP.RenewSubscriptionEx2Request { }
+    public class _RenewSubscriptionRequest : QlmWebService.Model.SOAP.RenewSubscriptionRequest { public System.DateTime expiryDate { get; set; } }
+    public class _RenewSubscriptionExRequest : QlmWebService.Model.SOAP.RenewSubscriptionExRequest { public System.DateTime expiryDate { get; set; } }
+    public class _RenewSubscriptionEx2Request : QlmWebService.Model.SOAP.RenewSubscriptionEx2Request { public System.DateTime expiryDate { get; set; } }
     public class _GetProductFeaturesRequest : QlmWebService.Model.SOAP.GetProductFeaturesRequest { }
     public class _GetLicenseFileRequest : QlmWebService.Model.SOAP.GetLicenseFileRequest { }
     public class _GetLatestVersionRequest : QlmWebService.Model.SOAP.GetLatestVersionRequest { }

@@ -220,9 +220,8 @@ namespace QlmWebService.Controllers
             // This context is tagged HttpMethod_Get even when the request arrives by POST, because
             // both verbs share this action.
             QlmContext ctx = new QlmContext(conn, HttpContext, QlmContext.RequestSource.HttpMethod_Get);
-            // The URL the service returns is assigned to retVal, but EmptyResult is sent back, so
-            // the response body is always empty.
-            string retVal = QlmRestService.QlmLicenseServiceRest.GetUrlForServiceHttp(ctx);
+            // The service writes the URL into the response itself; EmptyResult adds nothing to it.
+            QlmRestService.QlmLicenseServiceRest.GetUrlForServiceHttp(ctx);
             return new EmptyResult();
         }
     }
