@@ -48,7 +48,7 @@ namespace Brilanor
             if (includeProcessingInstruction)
             {
                 tw.WriteStartDocument();
-                tw.WriteRaw("Result");
+                tw.WriteRaw("\n");
             }
             // With noFormatting false, indentation is switched off explicitly, so the output
             // carries no added whitespace.
@@ -105,7 +105,7 @@ namespace Brilanor
             try
             {
                 tw.WriteFullEndElement();
-                tw.WriteRaw("result end");
+                tw.WriteRaw("\n");
             }
             catch { }
         }
@@ -124,7 +124,7 @@ namespace Brilanor
             tw.WriteStartElement("error");
             tw.WriteString(msg);
             tw.WriteFullEndElement();
-            tw.WriteRaw("error end");
+            tw.WriteRaw("\n");
             hasErrors = true;
         }
 
@@ -133,7 +133,7 @@ namespace Brilanor
             tw.WriteStartElement("error");
             tw.WriteString(msg);
             tw.WriteFullEndElement();
-            tw.WriteRaw("error end");
+            tw.WriteRaw("\n");
             hasErrors = true;
             // The error code is written as a sibling element after the error element, not nested
             // inside it.
@@ -145,7 +145,7 @@ namespace Brilanor
             tw.WriteStartElement("error_code");
             tw.WriteString(Convert.ToString(errorCode));
             tw.WriteFullEndElement();
-            tw.WriteRaw("error_code end");
+            tw.WriteRaw("\n");
         }
 
         public virtual void WriteResultCode(int resultCode)
@@ -153,7 +153,7 @@ namespace Brilanor
             tw.WriteStartElement("result_code");
             tw.WriteString(Convert.ToString(resultCode));
             tw.WriteFullEndElement();
-            tw.WriteRaw("result_code end");
+            tw.WriteRaw("\n");
         }
 
         public virtual void WriteResult(string msg)
@@ -165,7 +165,7 @@ namespace Brilanor
             tw.WriteStartElement("result");
             tw.WriteString(msg);
             tw.WriteFullEndElement();
-            tw.WriteRaw("result end");
+            tw.WriteRaw("\n");
         }
         public virtual void WriteResultEx2(string msg, int resultCode)
         {
@@ -180,7 +180,7 @@ namespace Brilanor
             if (!WriteStartElement(tag)) return;
             tw.WriteAttributeString(attName, attValue);
             tw.WriteFullEndElement();
-            tw.WriteRaw("result end");
+            tw.WriteRaw("\n");
         }
 
         public virtual void WriteAttribute(string attName, string attValue)
@@ -195,7 +195,7 @@ namespace Brilanor
             tw.WriteStartElement(tag);
             tw.WriteString(msg);
             tw.WriteFullEndElement();
-            tw.WriteRaw("result end");
+            tw.WriteRaw("\n");
         }
         public virtual void WriteUniqueResultEx(string tag, string msg)
         {
@@ -205,7 +205,7 @@ namespace Brilanor
             {
                 tw.WriteString(msg);
                 tw.WriteFullEndElement();
-                tw.WriteRaw("result end");
+                tw.WriteRaw("\n");
             }
         }
 
@@ -216,7 +216,7 @@ namespace Brilanor
             tw.WriteStartElement("warning");
             tw.WriteString(msg);
             tw.WriteFullEndElement();
-            tw.WriteRaw("result end");
+            tw.WriteRaw("\n");
         }
 
         public virtual void WriteError(Exception ex, string msg)
@@ -228,7 +228,7 @@ namespace Brilanor
             // markup characters in it are escaped by the writer.
             tw.WriteString(msg + "<p>E=" + ex);
             tw.WriteFullEndElement();
-            tw.WriteRaw("result end");
+            tw.WriteRaw("\n");
             hasErrors = true;
         }
         public virtual void WriteError(Exception ex, string msg, int errorCode)

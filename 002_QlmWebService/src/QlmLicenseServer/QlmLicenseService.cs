@@ -145,7 +145,7 @@ namespace QlmLicenseServer
                 // one still lets generic keys be issued.
                 if (!generic)
                 {
-                    if (Convert.ToInt32(QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, "enabled/NceActivationKey", "True", false)) == 0)
+                    if (Convert.ToInt32(QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, "enabled/NceActivationKey", true)) == 0)
                     {
                         result.WriteError(QlmRestService.QlmLicenseServiceRest.GetResource("ResourceID_IssueNceActivationKey_Unavailable"), 7);
                         return;

@@ -249,10 +249,10 @@ namespace QlmRestService
                         }
                     }
 
-                    // MinCOMValue marks a missing renewal date. The check compares dates only, so
+                    // MinSqlValue (what GetRowDateTime gives for no value) marks a missing renewal date. The check compares dates only, so
                     // a key whose renewal date is today can still be activated. It stops being
                     // activatable from the next day.
-                    if (subscriptionRenewalDate != IsUtils.IsDate.MinCOMValue)
+                    if (subscriptionRenewalDate != IsUtils.IsDate.MinSqlValue)
                     {
                         if (subscriptionRenewalDate.Date < System.DateTime.Now.Date)
                         {

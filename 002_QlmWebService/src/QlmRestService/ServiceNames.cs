@@ -675,7 +675,8 @@ internal static class QlmUtility
 }
 internal static class Qmn_Client
 {
-    public const string RetrievalField_EKEY = "RetrievalField_EKEY";
+    // the field the clients name when they release by key (ReleaseKeyEx4: fieldName "ActivationKey")
+    public const string RetrievalField_EKEY = "ActivationKey";
     public const string qmnAPI_ActivateLicenseKey1 = "qmnAPI_ActivateLicenseKey1";
 }
 internal static class R

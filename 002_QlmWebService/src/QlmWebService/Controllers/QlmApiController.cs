@@ -73,6 +73,7 @@ namespace QlmWebService.Controllers
         {
 
             QlmWebServiceHelper._config = config;
+            global::QlmWebService.Properties.Settings._config = configuration;
             if (identityUserManager == null)
             {
 

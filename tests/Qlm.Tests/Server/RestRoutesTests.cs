@@ -1,0 +1,180 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using Xunit;
+
+namespace Qlm.Tests.Server
+{
+    // The REST API of the licence server (part 002 QlmApiController, api/v1/QlmApi) through the host, on MariaDB.
+    // Every job stands behind the server's check of its own licence: the tests that go past it set
+    // Global.licenseValid (and the database engine) as a passed check leaves them. The host runs with the server
+    // setting encryptArgs off, so the requests carry their arguments as plain text.
+    [Collection("ZallaTraEngine")]
+    public class RestRoutesTests
+    {
+        private const string Api = "/api/v1/QlmApi/";
+
+        private static WebApplicationFactory<Program> Host() =>
+            new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                .UseSetting("encryptArgs", "false")
+                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+
+        private static async Task<string> Post(HttpClient client, string operation, string json)
+        {
+            var response = await client.PostAsync(Api + operation, new StringContent(json, Encoding.UTF8, "application/json"));
+            Assert.Equal(200, (int)response.StatusCode);
+            return await response.Content.ReadAsStringAsync();
+        }
+
+        /// <summary>Runs the body with the server's licence taken as valid (the state its passed check leaves).</summary>
+        private static async Task BehindTheLicenceCheck(Func<HttpClient, Task> body)
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            bool saved = QlmWebService.Global.licenseValid;
+            QlmWebService.Global.licenseValid = true;
+            try
+            {
+                using var factory = Host();
+                using var client = factory.CreateClient();
+                // after the host's start, which selects another engine for its password policy
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                await body(client);
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = saved;
+            }
+        }
+
+        /// <summary>A product version with its signing key pair (the V5 engine signs the keys it issues).</summary>
+        private static int NewProduct()
+        {
+            int id = 100000 + Random.Shared.Next(900000);
+            new EvmeVia.ObvaRa(5).GenerateKeyPair(out string prk, out string puk);
+            ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, `Key`, ReleaseDate, PuK, PrK) " +
+                "VALUES (@id, @name, '1', '0', @guid, '{B6163D99-F46A-4580-BB42-BF276A507A14}', '2024-01-01', @puk, @prk)",
+                ("@id", id), ("@name", "Rest " + id), ("@guid", Guid.NewGuid().ToString()), ("@puk", puk), ("@prk", prk));
+            return id;
+        }
+
+        private static string IssueJson(int product) =>
+            "{\"eEmail\":\"buyer" + product + "@example.com\",\"productId\":" + product + ",\"majorVersion\":1,\"minorVersion\":0," +
+            "\"quantity\":1,\"qlmVersion\":\"5.0.00\",\"expiryDate\":\"2030-01-01T00:00:00\",\"expiryDuration\":-1}";
+
+        // Ping: the REST PingHttp answers with the ping document naming the REST service's own URL.
+        [Fact]
+        public async Task PingHttpAnswersWithTheRestServiceUrl()
+        {
+            using var factory = Host();
+            using var client = factory.CreateClient();
+
+            string reply = await client.GetStringAsync(Api + "PingHttp");
+
+            Assert.Contains("<ServiceUrl>http://localhost/api/v1/QlmApi</ServiceUrl>", reply);
+        }
+
+        // From the start the server's licence check refuses the REST jobs (here the operations written for this
+        // API); the refusal is a well-formed result document (the result writer wrote stray text around its elements).
+        [Fact]
+        public async Task RestJobsAreRefusedWhileTheServerLicenceIsNotValid()
+        {
+            bool savedValid = QlmWebService.Global.licenseValid;
+            string savedMessage = QlmWebService.Global.licenseMessage;
+            try
+            {
+                QlmWebService.Global.licenseValid = false;
+                QlmWebService.Global.licenseMessage = "The license server has no license key.";
+                using var factory = Host();
+                using var client = factory.CreateClient();
+
+                string reply = await Post(client, "IsIllegalComputer", "{\"eActivationKey\":\"ABC\",\"computerID\":\"PC1\"}");
+
+                Assert.Equal("The license server has no license key.", XDocument.Parse(reply).Root.Element("error").Value);
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = savedValid;
+                QlmWebService.Global.licenseMessage = savedMessage;
+            }
+        }
+
+        // Issue keys: IssueActivationKey makes a key of the product version for the customer's e-mail, signed by the
+        // product's key pair, and stores it (a non-generic key: the server's switch for those is on unless set off).
+        [Fact]
+        public async Task IssueActivationKeyIssuesAndStoresAKey() => await BehindTheLicenceCheck(async client =>
+        {
+            int product = NewProduct();
+
+            string reply = await Post(client, "IssueActivationKey", IssueJson(product));
+
+            string key = XDocument.Parse(reply).Root.Value.Trim();
+            Assert.False(string.IsNullOrEmpty(key), reply);
+            Assert.Equal(key, ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID = @p", ("@p", product)));
+        });
+
+        // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
+        [Fact]
+        public async Task IsIllegalComputerReportsAListedComputer() => await BehindTheLicenceCheck(async client =>
+        {
+            string key = "ILLEGAL" + Random.Shared.Next(1000000);
+            ServerDb.Scalar("INSERT INTO IllegalComputers (UserID, ActivationKey, ComputerKey, ComputerID, ComputerName, LastAccessedDate, Reason) " +
+                "VALUES (-1, @k, '', 'PC-STOLEN', 'stolen', NOW(), 'test')", ("@k", key));
+
+            string reply = await Post(client, "IsIllegalComputer",
+                "{\"eActivationKey\":\"" + key + "\",\"computerKey\":\"\",\"computerID\":\"PC-STOLEN\",\"computerName\":\"x\",\"qlmVersion\":\"5.0.00\"}");
+
+            XElement root = XDocument.Parse(reply).Root;
+            Assert.True(((int)QlmLicenseLib.EServerErrorCode.License_Illegal).ToString() == root.Element("error_code")?.Value, reply);
+        });
+
+        // Install analytics: AnalyticsAddInstallHttp records the install the query string describes and answers
+        // with its new install id.
+        [Fact]
+        public async Task AnalyticsAddInstallHttpRecordsTheInstall() => await BehindTheLicenceCheck(async client =>
+        {
+            string computer = "PC-A" + Random.Shared.Next(1000000);
+
+            string reply = await client.GetStringAsync(Api + "AnalyticsAddInstallHttp?is_computerID=" + computer +
+                "&is_computerName=box&is_productname=Demo&is_majorversion=1&is_minorversion=0&is_swversion=1.0&is_avkey=K1&is_pckey=C1");
+
+            string installId = XDocument.Parse(reply).Root.Element("installid")?.Value;
+            Assert.True(installId != null, reply);
+            Assert.Equal(computer, ServerDb.Scalar("SELECT ComputerID FROM AnalyticsInstalls WHERE InstallID = @i", ("@i", installId)));
+        });
+
+        // Admin data sync: DownloadProducts hands the products (with the product just added) as a data set.
+        [Fact]
+        public async Task DownloadProductsHandsTheProducts() => await BehindTheLicenceCheck(async client =>
+        {
+            int product = NewProduct();
+
+            string reply = await Post(client, "DownloadProducts", "{\"eRequest\":\"DownloadProducts\"}");
+
+            Assert.True(!string.IsNullOrEmpty(XDocument.Parse(reply).Root.Element("eDataSet").Value), reply);
+            var dataSet = new System.Data.DataSet();
+            dataSet.ReadXml(new System.IO.StringReader(XDocument.Parse(reply).Root.Element("eDataSet").Value));
+            Assert.Single(dataSet.Tables["Products"].Select("ID = " + product));
+        });
+
+        // Log-in: a mobile app sign-in with a password that is not the account's is refused.
+        [Fact]
+        public async Task MobileAppLoginRefusesAWrongPassword() => await BehindTheLicenceCheck(async client =>
+        {
+            string reply = await Post(client, "MobileAppLogin",
+                "{\"userName\":\"nobody" + Random.Shared.Next(1000000) + "\",\"ePassword\":\"wrong\",\"deviceId\":\"d1\",\"deviceName\":\"phone\",\"forceLogin\":false}");
+
+            XElement root = XDocument.Parse(reply).Root;
+            Assert.Equal(((int)QlmLicenseLib.EServerErrorCode.Login_Error).ToString(), root.Element("error_code").Value);
+        });
+    }
+}
