@@ -5,6 +5,7 @@
 //   express [url]  the express licence validation control (DorleNor.QlmExpressLicenseValidationControl) in a window,
 //           its licence server at url (default http://127.0.0.1:9/qlmservice/qlmservice.asmx, this machine); type a
 //           key and press its activate button: the window prints the control's message when it closes
+//   web [url]  the web activation control (DorleNor.QlmWebBasicActivationControl) in a window, as express
 //   facebook [token]  with a token: the Facebook sign-in's user lookup (EvveVex.Facebook.FacebookAuth.GetUserDetails)
 //           through the Facebook SDK stand-in, whose Graph address is FACEBOOK_GRAPH_URL (default this machine);
 //           without: the sign-in dialog (QlmAuthentication.Facebook.FacebookLoginDialog, a WebView2 browser)
@@ -62,6 +63,28 @@ namespace DorleNorExample
                     Console.WriteLine(message ?? "no activation");
                     return 0;
                 }
+                case "web":
+                {
+                    DorleNor.QlmWebBasicActivationControl control;
+                    try
+                    {
+                        control = new DorleNor.QlmWebBasicActivationControl();
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("the control cannot be made: " + ex.Message);
+                        return 1;
+                    }
+                    control.QlmWebServiceUrl = args.Length > 1 ? args[1] : "http://127.0.0.1:9/qlmservice/qlmservice.asmx";
+                    string message = null;
+                    control.QlmActivate += (status, text) => message = status + ": " + text;
+                    var window = new Form { Text = "DorleNorExample", ClientSize = control.Size };
+                    control.Dock = DockStyle.Fill;
+                    window.Controls.Add(control);
+                    Application.Run(window);
+                    Console.WriteLine(message ?? "no activation");
+                    return 0;
+                }
                 case "facebook":
                 {
                     if (args.Length > 1)
@@ -75,7 +98,7 @@ namespace DorleNorExample
                     return 0;
                 }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | facebook [token]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | web [url] | facebook [token]");
                     return 3;
             }
         }

@@ -57,3 +57,38 @@ namespace DorleNor
         }
     }
 }
+
+namespace DorleNor
+{
+    // The default colours of the web activation control and the wizard's dialogs (system colours): the panels and
+    // the form, the header, the texts and the buttons. Each helper class gives one colour under the names its callers use.
+    internal static class ColorProvider3
+    {
+        public static Color GetColor() => SystemColors.Window;
+    }
+
+    internal static class SelfHolder408
+    {
+        public static Color GetColor() => SystemColors.Control;
+    }
+
+    internal static class FormColorProvider
+    {
+        public static Color GetColor() => SystemColors.Control;
+    }
+
+    internal static class BackColorProvider
+    {
+        public static Color GetColor() => SystemColors.Control;
+    }
+
+    internal static class ColorFactory
+    {
+        public static Color GetColor() => SystemColors.ControlText;
+    }
+
+    internal static class ColorProvider2
+    {
+        public static Color GetColor() => SystemColors.GrayText;
+    }
+}

@@ -32,7 +32,7 @@ namespace DorleNor
         internal string lblLogoText;
         internal bool layoutShowEval;
         internal bool layoutTrialChecked;
-        internal string layoutTrialLicenseKey;
+        internal string layoutTrialLicenseKey = string.Empty;
         internal string txtEvalHaveKey;
         internal string txtEvalTrial;
         internal string txtEvalTrialHelp;

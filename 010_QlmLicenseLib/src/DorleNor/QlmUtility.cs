@@ -1,4 +1,5 @@
-// Written for the build: the licence helpers that the activation control (DorleNor.QlmActivationControl) calls and no
+// Written for the build: the licence helpers that the activation controls (DorleNor.QlmActivationControl,
+// QlmWebBasicActivationControl) call and no
 // file of the code base holds. Each hands on to the licence engine (QlmLicense) or the library's helpers. The proxy
 // record is the one QlmBaseControl.ShowProxySettings stores (under the licence's GUID, encrypted with this
 // computer's key), read back here.
@@ -94,5 +95,34 @@ namespace DorleNor
         public static void SetProxyEnabled(QlmLicense license, bool value) => license.UseProxyServer = value;
         public static void SetProxyServer(QlmLicense license, string value) => license.ProxyHost = value;
         public static void SetProxyPort(QlmLicense license, int value) => license.ProxyPort = value;
+
+        // The web activation control's calls (QlmWebBasicActivationControl).
+        public static void InitializeLicenseObject(QlmBaseControlProperties props) => props.InitializeLicense();
+        public static ELicenseStatus GetIQlmLicenseObjectStatus(QlmLicense license) => license.GetStatus();
+        public static bool IsLicenseExpired(QlmLicense license) => (license.GetStatus() & ELicenseStatus.EKeyExpired) != 0;
+        public static string GetComputerName() => Environment.MachineName;
+
+        /// <summary>Checks the stored pair as at the program's start: the computer key (else the activation key) must
+        /// be a usable licence (status); allKeys tells whether both keys are there.</summary>
+        public static bool ValidateLicenseAtStartup(QlmLicense license, string activationKey, string computerKey, ref bool status, ref bool allKeys, ref string info)
+        {
+            info = license.ValidateLicenseEx(string.IsNullOrEmpty(computerKey) ? activationKey : computerKey, license.ComputerIdentifier);
+            ELicenseStatus licenseStatus = license.GetStatus();
+            status = (licenseStatus & ELicenseStatus.EKeyPermanent) != 0
+                || ((licenseStatus & ELicenseStatus.EKeyDemo) != 0 && (licenseStatus & ELicenseStatus.EKeyExpired) == 0);
+            allKeys = !string.IsNullOrEmpty(activationKey) && !string.IsNullOrEmpty(computerKey);
+            return status && allKeys;
+        }
+
+        /// <summary>The web activation control's messages (plain texts).</summary>
+        internal static class LibraryResources
+        {
+            public static string DesignTimeMessage() => "This action is not available in design mode.";
+            public static string LicenseKeyRequired() => "Please enter a license key.";
+            public static string ComputerKeyRequired() => "Please enter a computer key.";
+            public static string InvalidLicenseKey() => "The license key is not valid.";
+            public static string QlmWebActivationSuccess() => "The license was activated.";
+            public static string QlmWebActivationFailed() => "The license could not be activated.";
+        }
     }
 }

@@ -14,7 +14,7 @@ namespace DorleNor
     public class QlmWebBasicActivationControl : QlmBaseControl
     {
         public delegate void QlmCloseHandler();
-        public delegate void QlmActivateHandler(QlmLicenseLib.ELicenseStatus status, string message);
+        public delegate void QlmActivateHandler(ELicenseStatus status, string message);
         public delegate void QlmEvaluateHandler(bool evaluate);
         public delegate void QlmOfflineActivationHandler(bool offline);
 
@@ -49,14 +49,14 @@ namespace DorleNor
         #endregion
 
         #region Windows Controls
-        private GradientPanel qlmActivationPanel;
+        private RoundedPanel qlmActivationPanel;
         private System.Windows.Forms.Button qlmActivateButton;
         private System.Windows.Forms.Button qlmCloseButton;
         private System.Windows.Forms.Button qlmProxyButton;
         #endregion
 
         private ErrorProvider _formErrorProvider;
-        internal GradientPanel headerPanel3;
+        internal RoundedPanel headerPanel3;
         private System.Windows.Forms.ImageList imageList2;
 
         public QlmWebBasicActivationControl()
@@ -64,7 +64,7 @@ namespace DorleNor
             InitializeComponent();
 
             // The base helpers use this reference to reach the hosting control.
-            baseProps.parentControl = this;
+            baseProps.OwnerControl = this;
         }
 
         /// <summary>
@@ -241,13 +241,13 @@ namespace DorleNor
             {
                 // The value -1 cast to ELicenseStatus marks "no status recorded yet". In that case
                 // the status is read fresh from the license object, not taken from baseProps.
-                if (baseProps.licenseStatus != (QlmLicenseLib.ELicenseStatus)(-1))
+                if (baseProps.Status != (ELicenseStatus)(-1))
                 {
-                    QlmActivate_Delegate(baseProps.licenseStatus, _labelQlmLicenseStatus.Text);
+                    QlmActivate_Delegate(baseProps.Status, _labelQlmLicenseStatus.Text);
                 }
                 else
                 {
-                    QlmActivate_Delegate(QlmLibrary.GetIQlmLicenseObjectStatus(baseProps.license), _labelQlmLicenseStatus.Text);
+                    QlmActivate_Delegate(QlmUtility.GetIQlmLicenseObjectStatus(baseProps.license), _labelQlmLicenseStatus.Text);
                 }
             }
         }
@@ -294,12 +294,12 @@ namespace DorleNor
         {
             get
             {
-                return (basePropsUI.showEvaluation);
+                return (basePropsUI.layoutShowEval);
             }
 
             set
             {
-                basePropsUI.showEvaluation = value;
+                basePropsUI.layoutShowEval = value;
                 // When shown, the key entry group is hidden while the evaluation trial is the
                 // default, and the radio buttons are set from that default.
                 if (value == true)
@@ -334,12 +334,12 @@ namespace DorleNor
         {
             get
             {
-                return (basePropsUI.evaluationTrial);
+                return (basePropsUI.layoutTrialChecked);
             }
 
             set
             {
-                basePropsUI.evaluationTrial = value;
+                basePropsUI.layoutTrialChecked = value;
                 // The two options are always set to opposite values.
                 qlmRadioButtonEvaluate.Checked = value;
                 qlmRadioButtonHaveKey.Checked = !value;
@@ -358,12 +358,12 @@ namespace DorleNor
         {
             get
             {
-                return (basePropsUI.evaluationLicenseKey);
+                return (basePropsUI.layoutTrialLicenseKey);
             }
 
             set
             {
-                basePropsUI.evaluationLicenseKey = value;
+                basePropsUI.layoutTrialLicenseKey = value;
                 try
                 {
                     // The evaluation key is also written into the license key box, which fires its
@@ -389,12 +389,12 @@ namespace DorleNor
         {
             get
             {
-                return (basePropsUI.evaluationHaveKeyRadioButtonText);
+                return (basePropsUI.txtEvalHaveKey);
             }
 
             set
             {
-                basePropsUI.evaluationHaveKeyRadioButtonText = value;
+                basePropsUI.txtEvalHaveKey = value;
                 this.qlmRadioButtonHaveKey.Text = value;
             }
         }
@@ -412,12 +412,12 @@ namespace DorleNor
         {
             get
             {
-                return (basePropsUI.evaluationTrialRadioButtonText);
+                return (basePropsUI.txtEvalTrial);
             }
 
             set
             {
-                basePropsUI.evaluationTrialRadioButtonText = value;
+                basePropsUI.txtEvalTrial = value;
                 this.qlmRadioButtonEvaluate.Text = value;
             }
         }
@@ -435,12 +435,12 @@ namespace DorleNor
         {
             get
             {
-                return (basePropsUI.evaluationTrialHelpText);
+                return (basePropsUI.txtEvalTrialHelp);
             }
 
             set
             {
-                basePropsUI.evaluationTrialHelpText = value;
+                basePropsUI.txtEvalTrialHelp = value;
                 // The help text reuses the status label, so a later validation message overwrites
                 // it.
                 this._labelQlmLicenseStatus.Text = value;
@@ -459,14 +459,14 @@ namespace DorleNor
         {
             get
             {
-                return (qlmActivationPanel.BackgroundColor);
+                return (qlmActivationPanel.PrimaryBackColor);
             }
 
             set
             {
                 try
                 {
-                    qlmActivationPanel.BackgroundColor = value;
+                    qlmActivationPanel.PrimaryBackColor = value;
                 }
                 catch
                 {    // do nothing in case control cannot be filled at design time
@@ -486,14 +486,14 @@ namespace DorleNor
         {
             get
             {
-                return (qlmActivationPanel.BackgroundColor2);
+                return (qlmActivationPanel.SecondaryBackColor);
             }
 
             set
             {
                 try
                 {
-                    qlmActivationPanel.BackgroundColor2 = value;
+                    qlmActivationPanel.SecondaryBackColor = value;
                 }
                 catch
                 {    // do nothing in case control cannot be filled at design time
@@ -568,12 +568,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.encryptionKey);
+                return (baseProps.QlmEncryptionKey);
             }
 
             set
             {
-                baseProps.encryptionKey = value;
+                baseProps.QlmEncryptionKey = value;
             }
         }
 
@@ -591,12 +591,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.guid);
+                return (baseProps.QlmGUID);
             }
 
             set
             {
-                baseProps.guid = value;
+                baseProps.QlmGUID = value;
             }
         }
 
@@ -612,14 +612,14 @@ namespace DorleNor
         {
             get
             {
-                return (basePropsUI.backgroundHeaderColor1);
+                return (basePropsUI.pnlBackColor);
             }
 
             set
             {
                 try
                 {
-                    basePropsUI.backgroundHeaderColor1 = value;
+                    basePropsUI.pnlBackColor = value;
                 }
                 catch
                 {    // do nothing in case control cannot be filled at design time
@@ -639,14 +639,14 @@ namespace DorleNor
         {
             get
             {
-                return (basePropsUI.backgroundHeaderColor2);
+                return (basePropsUI.pnlBackColor2);
             }
 
             set
             {
                 try
                 {
-                    basePropsUI.backgroundHeaderColor2 = value;
+                    basePropsUI.pnlBackColor2 = value;
                 }
                 catch
                 {    // do nothing in case control cannot be filled at design time
@@ -666,12 +666,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.keyType);
+                return (baseProps.QlmLicenseType);
             }
 
             set
             {
-                baseProps.keyType = value;
+                baseProps.QlmLicenseType = value;
             }
         }
 
@@ -687,12 +687,12 @@ namespace DorleNor
         {
             get
             {
-                return basePropsUI.logoFont;
+                return basePropsUI.lblLogoFont;
             }
 
             set
             {
-                basePropsUI.logoFont = value;
+                basePropsUI.lblLogoFont = value;
             }
         }
 
@@ -708,14 +708,14 @@ namespace DorleNor
         {
             get
             {
-                return basePropsUI.logoImage;
+                return basePropsUI.imgLogoImage;
             }
 
             set
             {
                 try
                 {
-                    basePropsUI.logoImage = value;
+                    basePropsUI.imgLogoImage = value;
                 }
                 catch
                 {    // do nothing in case control cannot be filled at design time
@@ -757,12 +757,12 @@ namespace DorleNor
         {
             get
             {
-                return baseProps.majorVersion;
+                return baseProps.QlmMajorVersion;
             }
 
             set
             {
-                baseProps.majorVersion = value;
+                baseProps.QlmMajorVersion = value;
             }
         }
 
@@ -779,12 +779,12 @@ namespace DorleNor
         {
             get
             {
-                return baseProps.minorVersion;
+                return baseProps.QlmMinorVersion;
             }
 
             set
             {
-                baseProps.minorVersion = value;
+                baseProps.QlmMinorVersion = value;
             }
         }
 
@@ -801,12 +801,12 @@ namespace DorleNor
         {
             get
             {
-                return baseProps.productID;
+                return baseProps.QlmProductID;
             }
 
             set
             {
-                baseProps.productID = value;
+                baseProps.QlmProductID = value;
             }
         }
 
@@ -822,12 +822,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.productName);
+                return (baseProps.QlmProductName);
             }
 
             set
             {
-                baseProps.productName = value;
+                baseProps.QlmProductName = value;
             }
         }
 
@@ -843,12 +843,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.publicKey);
+                return (baseProps.QlmPublicKey);
             }
 
             set
             {
-                baseProps.publicKey = value;
+                baseProps.QlmPublicKey = value;
             }
         }
 
@@ -864,12 +864,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.storeKeysTo);
+                return (baseProps.QlmStoreKeysLocation);
             }
 
             set
             {
-                baseProps.storeKeysTo = value;
+                baseProps.QlmStoreKeysLocation = value;
             }
         }
 
@@ -885,12 +885,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.overrideKeyStoreRegistry);
+                return (baseProps.QlmOverrideKeyStoreRegistry);
             }
 
             set
             {
-                baseProps.overrideKeyStoreRegistry = value;
+                baseProps.QlmOverrideKeyStoreRegistry = value;
             }
         }
 
@@ -906,12 +906,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.isEvaluationPerUser);
+                return (baseProps.QlmEvaluationPerUser);
             }
 
             set
             {
-                baseProps.isEvaluationPerUser = value;
+                baseProps.QlmEvaluationPerUser = value;
             }
         }
 
@@ -927,12 +927,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.storeKeysOption);
+                return (baseProps.QlmStoreKeysOptions);
             }
 
             set
             {
-                baseProps.storeKeysOption = value;
+                baseProps.QlmStoreKeysOptions = value;
             }
         }
 
@@ -948,12 +948,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.bFavorMachineLevelLicenseKey);
+                return (baseProps.QlmFavorMachineLevelLicenseKey);
             }
 
             set
             {
-                baseProps.bFavorMachineLevelLicenseKey = value;
+                baseProps.QlmFavorMachineLevelLicenseKey = value;
             }
         }
 
@@ -969,12 +969,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.bValidateCertificate);
+                return (baseProps.QlmValidateCertificate);
             }
 
             set
             {
-                baseProps.bValidateCertificate = value;
+                baseProps.QlmValidateCertificate = value;
             }
         }
 
@@ -990,12 +990,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.qlmVersion);
+                return (baseProps.QlmVersion);
             }
 
             set
             {
-                baseProps.qlmVersion = value;
+                baseProps.QlmVersion = value;
             }
         }
 
@@ -1012,12 +1012,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.webCommunicationEncryptionKey);
+                return (baseProps.QlmCommunicationEncryptionKey);
             }
 
             set
             {
-                baseProps.webCommunicationEncryptionKey = value;
+                baseProps.QlmCommunicationEncryptionKey = value;
             }
         }
 
@@ -1033,12 +1033,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.webServiceUrl);
+                return (baseProps.QlmWebServiceUrl);
             }
 
             set
             {
-                baseProps.webServiceUrl = value;
+                baseProps.QlmWebServiceUrl = value;
             }
         }
 
@@ -1054,12 +1054,12 @@ namespace DorleNor
         {
             get
             {
-                return (baseProps.bEnableMultiByte);
+                return (baseProps.QlmEnableMultiByte);
             }
 
             set
             {
-                baseProps.bEnableMultiByte = value;
+                baseProps.QlmEnableMultiByte = value;
             }
         }
 
@@ -1075,17 +1075,17 @@ namespace DorleNor
         {
             get
             {
-                return baseProps.strCurComputerKey;
+                return baseProps.computerIdentifier;
             }
 
             set
             {
                 // The comparison is case-sensitive. Setting an unchanged ID does nothing, so it
                 // does not force the license to be regenerated.
-                if (String.Compare(baseProps.strCurComputerKey, value, false) != 0)
+                if (String.Compare(baseProps.computerIdentifier, value, false) != 0)
                 {
-                    baseProps.strCurComputerKey = value;
-                    baseProps.bReGenerateClientComputerKey = true;
+                    baseProps.computerIdentifier = value;
+                    baseProps.licenseDirty = true;
                     try
                     {
                         // Assigning Text can fail while the designer builds the control. The value
@@ -1112,7 +1112,7 @@ namespace DorleNor
             // from reading license storage.
             if (this.DesignMode)
             {
-                MessageBox.Show(this, QlmLibrary.LibraryResources.DesignTimeMessage(), StringTable.Resolve(34740), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(this, QlmUtility.LibraryResources.DesignTimeMessage(), StringTable.Resolve(34740), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             else
             {
@@ -1160,7 +1160,7 @@ namespace DorleNor
         {
             // The proxy dialog takes the panel's current gradient colors so that it matches the
             // panel.
-            this.ShowProxySettings(qlmActivationPanel.BackgroundColor, qlmActivationPanel.BackgroundColor2);
+            this.ShowProxySettings(qlmActivationPanel.PrimaryBackColor, qlmActivationPanel.SecondaryBackColor);
         }
 
         private void qlmRadioButtonHaveKey_CheckedChanged(object sender, EventArgs e)
@@ -1193,9 +1193,9 @@ namespace DorleNor
                 {
                     // A changed computer ID sets this flag, and the license object is rebuilt and
                     // keys reloaded the next time the control is shown.
-                    if (baseProps.bReGenerateClientComputerKey)
+                    if (baseProps.licenseDirty)
                     {
-                        QlmLibrary.InitializeLicenseObject(baseProps);
+                        QlmUtility.InitializeLicenseObject(baseProps);
                         this.LoadData(null, null);
                     }
                 }
@@ -1218,7 +1218,7 @@ namespace DorleNor
 
             try
             {
-                QlmLibrary.InitializeLicenseObject(baseProps);
+                QlmUtility.InitializeLicenseObject(baseProps);
 
                 // The evaluation key is used only when the evaluate option is both visible and
                 // checked. Otherwise the typed key is used, trimmed of surrounding spaces.
@@ -1238,13 +1238,13 @@ namespace DorleNor
 
                 if (string.IsNullOrEmpty(activationKey))
                 {
-                    _labelQlmLicenseStatus.Text = QlmLibrary.LibraryResources.LicenseKeyRequired();
+                    _labelQlmLicenseStatus.Text = QlmUtility.LibraryResources.LicenseKeyRequired();
                     _pictureBoxStatus.Image = imageList1.Images[StringTable.Resolve(34365)];
-                    _toolTip.SetToolTip(_pictureBox, QlmLibrary.LibraryResources.LicenseKeyRequired());
+                    _toolTip.SetToolTip(_pictureBox, QlmUtility.LibraryResources.LicenseKeyRequired());
                     return;
                 }
 
-                string computerID = QlmLibrary.GetComputerID(baseProps);
+                string computerID = QlmUtility.GetComputerID(baseProps);
                 cKey = string.Empty;
 
                 // Online activation never sends a user-typed computer key: the box is cleared and
@@ -1259,9 +1259,9 @@ namespace DorleNor
 
                     if (string.IsNullOrEmpty(cKey))
                     {
-                        _labelQlmLicenseStatus.Text = QlmLibrary.LibraryResources.ComputerKeyRequired();
+                        _labelQlmLicenseStatus.Text = QlmUtility.LibraryResources.ComputerKeyRequired();
                         _pictureBoxStatus.Image = imageList1.Images[StringTable.Resolve(34365)];
-                        _formErrorProvider.SetError(_textBoxComputerKey, QlmLibrary.LibraryResources.ComputerKeyRequired());
+                        _formErrorProvider.SetError(_textBoxComputerKey, QlmUtility.LibraryResources.ComputerKeyRequired());
                         return;
                     }
 
@@ -1270,10 +1270,10 @@ namespace DorleNor
                     // Otherwise the key is flagged and nothing further happens.
                     if (!this.ValidateLicenseKey(activationKey, true, true))
                     {
-                        int status = (int)QlmLibrary.GetIQlmLicenseObjectStatus(baseProps.license);
+                        int status = (int)QlmUtility.GetIQlmLicenseObjectStatus(baseProps.license);
                         if (!this.IsTrue(status, 64))
                         {
-                            _formErrorProvider.SetError(_textBoxLicenseKey, QlmLibrary.LibraryResources.InvalidLicenseKey());
+                            _formErrorProvider.SetError(_textBoxLicenseKey, QlmUtility.LibraryResources.InvalidLicenseKey());
                             return;
                         }
                     }
@@ -1283,11 +1283,11 @@ namespace DorleNor
 
                 // A true result can still carry a message, and that message replaces the default
                 // success text.
-                if (QlmLibrary.ActivateLicense(baseProps.license, activationKey, cKey, computerID, ref cErrorMessage))
+                if (QlmUtility.ValidateAndStoreKeys(baseProps.license, activationKey, cKey, computerID, ref cErrorMessage))
                 {
                     if (string.IsNullOrEmpty(cErrorMessage))
                     {
-                        _labelQlmLicenseStatus.Text = QlmLibrary.LibraryResources.QlmWebActivationSuccess();
+                        _labelQlmLicenseStatus.Text = QlmUtility.LibraryResources.QlmWebActivationSuccess();
                     }
                     else
                     {
@@ -1297,7 +1297,7 @@ namespace DorleNor
                     // Generic permanent licenses are not tied to a computer, so the computer key
                     // box is cleared. An empty computer key is then what gets validated and stored
                     // in computerKey.
-                    if (QlmLibrary.GetLicenseType(baseProps.license) == QlmLicenseLib.ELicenseType.PermanentGeneric)
+                    if (QlmUtility.GetLicenseType(baseProps.license) == ELicenseType.PermanentGeneric)
                     {
                         _textBoxComputerKey.Text = string.Empty;
                     }
@@ -1312,26 +1312,26 @@ namespace DorleNor
                     // The startup check updates bStatus and bGetAllKeys through ref. A false
                     // return is shown to the user only when the status is bad, or when not all
                     // keys were read and the license has expired.
-                    if (!QlmLibrary.ValidateLicenseAtStartup(baseProps.license, activationKey, _textBoxComputerKey.Text, ref bStatus, ref bGetAllKeys, ref info))
+                    if (!QlmUtility.ValidateLicenseAtStartup(baseProps.license, activationKey, _textBoxComputerKey.Text, ref bStatus, ref bGetAllKeys, ref info))
                     {
-                        if (!bStatus || (!bGetAllKeys && QlmLibrary.IsLicenseExpired(baseProps.license)))
+                        if (!bStatus || (!bGetAllKeys && QlmUtility.IsLicenseExpired(baseProps.license)))
                         {
                             MessageBox.Show(this, info, StringTable.Resolve(34418), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                     }
 
                     computerKey = _textBoxComputerKey.Text;
-                    _toolTip.SetToolTip(_pictureBox, QlmLibrary.LibraryResources.QlmWebActivationSuccess());
+                    _toolTip.SetToolTip(_pictureBox, QlmUtility.LibraryResources.QlmWebActivationSuccess());
                 }
-                else if (QlmLibrary.IsServerActivationRequired(baseProps.license, QlmLibrary.GetLicenseType(baseProps.license)) && qlmRadioButtonOnline.Checked)
+                else if (QlmUtility.RequiresActivation(baseProps.license, QlmUtility.GetLicenseType(baseProps.license)) && qlmRadioButtonOnline.Checked)
                 {
                     this.ActivateOnServer();
                 }
                 else
                 {
-                    _labelQlmLicenseStatus.Text = string.Concat(QlmLibrary.LibraryResources.QlmWebActivationFailed(), StringTable.Resolve(34381), cErrorMessage);
+                    _labelQlmLicenseStatus.Text = string.Concat(QlmUtility.LibraryResources.QlmWebActivationFailed(), StringTable.Resolve(34381), cErrorMessage);
                     _pictureBoxStatus.Image = imageList1.Images[StringTable.Resolve(34365)];
-                    _toolTip.SetToolTip(_pictureBox, QlmLibrary.LibraryResources.QlmWebActivationFailed());
+                    _toolTip.SetToolTip(_pictureBox, QlmUtility.LibraryResources.QlmWebActivationFailed());
 
                     // The error is attached to whichever box supplied the failing input. Online,
                     // cKey is empty, so the license key box gets it.
@@ -1347,9 +1347,9 @@ namespace DorleNor
             }
             catch (Exception ex)
             {
-                _labelQlmLicenseStatus.Text = string.Concat(QlmLibrary.LibraryResources.QlmWebActivationFailed(), StringTable.Resolve(34381), ex.Message);
+                _labelQlmLicenseStatus.Text = string.Concat(QlmUtility.LibraryResources.QlmWebActivationFailed(), StringTable.Resolve(34381), ex.Message);
                 _pictureBoxStatus.Image = imageList1.Images[StringTable.Resolve(34365)];
-                _toolTip.SetToolTip(_pictureBox, QlmLibrary.LibraryResources.QlmWebActivationFailed());
+                _toolTip.SetToolTip(_pictureBox, QlmUtility.LibraryResources.QlmWebActivationFailed());
             }
 
             // This runs after the try and after the catch, so hosts are notified even when
@@ -1368,30 +1368,30 @@ namespace DorleNor
             string cErrorMessage = string.Empty;
             bool bStatus = false, bGetAllKeys = false;
             string info = string.Empty;
-            string computerID = QlmLibrary.GetComputerID(baseProps);
+            string computerID = QlmUtility.GetComputerID(baseProps);
             string response = string.Empty;
 
             try
             {
-                QlmLibrary.InitializeLicenseObject(baseProps);
+                QlmUtility.InitializeLicenseObject(baseProps);
 
                 licenseKey = _textBoxLicenseKey.Text.Trim();
-                QlmLibrary.ActivateLicenseOnServer(baseProps.license, baseProps.webServiceUrl, licenseKey, computerID,
-                    QlmLibrary.GetComputerName(), baseProps.qlmVersion, qlmUserData, ref response);
-                licenseInfo = LicenseInfoFactory.Create();
+                QlmUtility.ActivateLicense(baseProps.license, baseProps.QlmWebServiceUrl, licenseKey, computerID,
+                    QlmUtility.GetComputerName(), baseProps.QlmVersion, qlmUserData, ref response);
+                licenseInfo = new QlmLicenseLib.LicenseInfo();
                 cErrorMessage = string.Empty;
 
-                if (KeyValidator.ParseResults(baseProps.license, response, ref licenseInfo, ref cErrorMessage))
+                if (QlmUtility.ParseActivationResponse(baseProps.license, response, ref licenseInfo, ref cErrorMessage))
                 {
                     // The computer key returned by the server is activated locally. The license
                     // status is recorded whether or not this succeeds, so OnQlmActivate reports
                     // it.
-                    bool activated = QlmLibrary.ActivateLicense(baseProps.license, licenseKey, licenseInfo.ComputerKey, computerID, ref cErrorMessage);
-                    baseProps.licenseStatus = QlmLibrary.GetIQlmLicenseObjectStatus(baseProps.license);
+                    bool activated = QlmUtility.ValidateAndStoreKeys(baseProps.license, licenseKey, licenseInfo.ComputerKey, computerID, ref cErrorMessage);
+                    baseProps.Status = QlmUtility.GetIQlmLicenseObjectStatus(baseProps.license);
 
                     if (activated)
                     {
-                        _labelQlmLicenseStatus.Text = QlmLibrary.LibraryResources.QlmWebActivationSuccess();
+                        _labelQlmLicenseStatus.Text = QlmUtility.LibraryResources.QlmWebActivationSuccess();
                         _textBoxComputerKey.Text = licenseInfo.ComputerKey;
                         _pictureBoxStatus.Image = imageList1.Images[StringTable.Resolve(38499)];
                         _pictureBox.Image = imageList2.Images[StringTable.Resolve(38499)];
@@ -1401,9 +1401,9 @@ namespace DorleNor
                         bGetAllKeys = true;
                         info = string.Empty;
 
-                        if (!QlmLibrary.ValidateLicenseAtStartup(baseProps.license, licenseInfo.ActivationKey, licenseInfo.ComputerKey, ref bStatus, ref bGetAllKeys, ref info))
+                        if (!QlmUtility.ValidateLicenseAtStartup(baseProps.license, licenseInfo.ActivationKey, licenseInfo.ComputerKey, ref bStatus, ref bGetAllKeys, ref info))
                         {
-                            if (!bStatus || (!bGetAllKeys && QlmLibrary.IsLicenseExpired(baseProps.license)))
+                            if (!bStatus || (!bGetAllKeys && QlmUtility.IsLicenseExpired(baseProps.license)))
                             {
                                 MessageBox.Show(info, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
@@ -1412,31 +1412,31 @@ namespace DorleNor
                         // On success, both stored keys take the values confirmed by the server.
                         activationKey = licenseInfo.ActivationKey;
                         computerKey = licenseInfo.ComputerKey;
-                        _toolTip.SetToolTip(_pictureBox, QlmLibrary.LibraryResources.QlmWebActivationSuccess());
+                        _toolTip.SetToolTip(_pictureBox, QlmUtility.LibraryResources.QlmWebActivationSuccess());
                         return;
                     }
 
-                    _labelQlmLicenseStatus.Text = string.Concat(QlmLibrary.LibraryResources.QlmWebActivationFailed(), StringTable.Resolve(38464), cErrorMessage);
+                    _labelQlmLicenseStatus.Text = string.Concat(QlmUtility.LibraryResources.QlmWebActivationFailed(), StringTable.Resolve(38464), cErrorMessage);
                     _pictureBoxStatus.Image = imageList1.Images[StringTable.Resolve(44191)];
-                    _toolTip.SetToolTip(_pictureBox, QlmLibrary.LibraryResources.QlmWebActivationFailed());
+                    _toolTip.SetToolTip(_pictureBox, QlmUtility.LibraryResources.QlmWebActivationFailed());
                     return;
                 }
 
                 // If the server response cannot be parsed, the status is recorded as exceeded
                 // allowed instances, and the parse error message is shown.
-                baseProps.licenseStatus = QlmLicenseLib.ELicenseStatus.EKeyExceededAllowedInstances;
-                _labelQlmLicenseStatus.Text = string.Concat(QlmLibrary.LibraryResources.QlmWebActivationFailed(), StringTable.Resolve(38464), cErrorMessage);
+                baseProps.Status = ELicenseStatus.EKeyExceededAllowedInstances;
+                _labelQlmLicenseStatus.Text = string.Concat(QlmUtility.LibraryResources.QlmWebActivationFailed(), StringTable.Resolve(38464), cErrorMessage);
                 _pictureBoxStatus.Image = imageList1.Images[StringTable.Resolve(44191)];
-                _toolTip.SetToolTip(_pictureBox, QlmLibrary.LibraryResources.QlmWebActivationFailed());
+                _toolTip.SetToolTip(_pictureBox, QlmUtility.LibraryResources.QlmWebActivationFailed());
             }
             catch (Exception ex)
             {
                 // Any exception during server activation is recorded as an invalid key, so hosts
                 // receive a definite status instead of the -1 sentinel.
-                baseProps.licenseStatus = QlmLicenseLib.ELicenseStatus.EKeyInvalid;
-                _labelQlmLicenseStatus.Text = string.Concat(QlmLibrary.LibraryResources.QlmWebActivationFailed(), StringTable.Resolve(38464), ex.Message);
+                baseProps.Status = ELicenseStatus.EKeyInvalid;
+                _labelQlmLicenseStatus.Text = string.Concat(QlmUtility.LibraryResources.QlmWebActivationFailed(), StringTable.Resolve(38464), ex.Message);
                 _pictureBoxStatus.Image = imageList1.Images[StringTable.Resolve(44191)];
-                _toolTip.SetToolTip(_pictureBox, QlmLibrary.LibraryResources.QlmWebActivationFailed());
+                _toolTip.SetToolTip(_pictureBox, QlmUtility.LibraryResources.QlmWebActivationFailed());
             }
         }
 
@@ -1469,14 +1469,14 @@ namespace DorleNor
             bool bStatus = true;
             try
             {
-                QlmLibrary.InitializeLicenseObject(baseProps);
-                QlmLibrary.ValidateLicense(baseProps.license, licenseKey, QlmLibrary.GetComputerID(baseProps));
+                QlmUtility.InitializeLicenseObject(baseProps);
+                QlmUtility.ValidateLicense(baseProps.license, licenseKey, QlmUtility.GetComputerID(baseProps));
 
-                QlmLicenseLib.ELicenseStatus licenseStatus = QlmLibrary.GetIQlmLicenseObjectStatus(baseProps.license);
+                ELicenseStatus licenseStatus = QlmUtility.GetIQlmLicenseObjectStatus(baseProps.license);
                 // The status is stored so that OnQlmActivate can report it later without
                 // validating again.
-                baseProps.licenseStatus = licenseStatus;
-                string label = QlmLibrary.GetValidationMessage(baseProps.license, licenseKey, (int)licenseStatus);
+                baseProps.Status = licenseStatus;
+                string label = QlmUtility.GetStatusMessage(baseProps.license, licenseKey, (int)licenseStatus);
                 int status = (int)licenseStatus;
 
                 // Server activation is allowed to override the failure flags only when invalid
@@ -1484,7 +1484,7 @@ namespace DorleNor
                 bool bNeedsServerActivation = allowInvalidVersion
                     && this.IsTrue(status, 32)
                     && !this.IsTrue(status, 16)
-                    && QlmLibrary.IsServerActivationRequired(baseProps.license, QlmLibrary.GetLicenseType(baseProps.license));
+                    && QlmUtility.RequiresActivation(baseProps.license, QlmUtility.GetLicenseType(baseProps.license));
 
                 if (!bNeedsServerActivation)
                 {
@@ -1530,11 +1530,11 @@ namespace DorleNor
                     // When server activation is required, this replaces the result above: the key
                     // passes, and the label shows the message for status 512 whatever the real
                     // status is.
-                    if (QlmLibrary.IsServerActivationRequired(baseProps.license, QlmLibrary.GetLicenseType(baseProps.license)))
+                    if (QlmUtility.RequiresActivation(baseProps.license, QlmUtility.GetLicenseType(baseProps.license)))
                     {
                         _pictureBox.Image = imageList2.Images[StringTable.Resolve(42728)];
                         _pictureBoxStatus.Image = imageList1.Images[StringTable.Resolve(42728)];
-                        label = QlmLibrary.GetValidationMessage(baseProps.license, licenseKey, 512);
+                        label = QlmUtility.GetStatusMessage(baseProps.license, licenseKey, 512);
                         bStatus = true;
                     }
                     else if (this.IsTrue(status, 2))
@@ -1544,10 +1544,10 @@ namespace DorleNor
                         {
                             _pictureBoxStatus.Image = imageList1.Images[StringTable.Resolve(44567)];
                         }
-                        label = QlmLibrary.LibraryResources.QlmWebActivationSuccess();
+                        label = QlmUtility.LibraryResources.QlmWebActivationSuccess();
                         // For keys other than generic permanent ones, the validated key is copied
                         // into the computer key box.
-                        if (QlmLibrary.GetLicenseType(baseProps.license) != QlmLicenseLib.ELicenseType.PermanentGeneric)
+                        if (QlmUtility.GetLicenseType(baseProps.license) != ELicenseType.PermanentGeneric)
                         {
                             _textBoxComputerKey.Text = this.FormatKey(licenseKey);
                         }
@@ -1598,7 +1598,7 @@ namespace DorleNor
             activationKey = string.Empty;
             computerKey = string.Empty;
             cKey = string.Empty;
-            QlmLibrary.ReadKeys(baseProps.license, ref activationKey, ref computerKey);
+            QlmUtility.GetActivationKeyAndComputerKey(baseProps.license, ref activationKey, ref computerKey);
             // A key is validated with invalid versions allowed when only an activation key is
             // stored. Once a computer key exists, that key is validated strictly instead.
             bAllowInvalidVersion = true;
@@ -1635,9 +1635,9 @@ namespace DorleNor
                     bGetAllKeys = true;
                     info = string.Empty;
 
-                    if (!QlmLibrary.ValidateLicenseAtStartup(baseProps.license, cKey, string.Empty, ref bStatus, ref bGetAllKeys, ref info))
+                    if (!QlmUtility.ValidateLicenseAtStartup(baseProps.license, cKey, string.Empty, ref bStatus, ref bGetAllKeys, ref info))
                     {
-                        if (!bStatus || (!bGetAllKeys && QlmLibrary.IsLicenseExpired(baseProps.license)))
+                        if (!bStatus || (!bGetAllKeys && QlmUtility.IsLicenseExpired(baseProps.license)))
                         {
                             MessageBox.Show(this, info, StringTable.Resolve(41922), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
@@ -1645,11 +1645,11 @@ namespace DorleNor
                 }
             }
 
-            _textBoxComputerID.Text = QlmLibrary.GetComputerID(baseProps);
+            _textBoxComputerID.Text = QlmUtility.GetComputerID(baseProps);
 
             try
             {
-                string proxyData = QlmLibrary.ReadSettings(string.Concat(QlmLibrary.GetSettingsPath(baseProps.license), StringTable.Resolve(41516)));
+                string proxyData = QlmUtility.ReadProxySettings(string.Concat(QlmUtility.GetKeysStorePath(baseProps.license), StringTable.Resolve(41516)));
 
                 if (proxyData.Length > 0)
                 {
@@ -1674,12 +1674,12 @@ namespace DorleNor
                         proxyDomain = proxySettings[2];
                         // The decrypted password is kept in proxyPwd, while the license object
                         // receives the still-encrypted field from proxySettings[3].
-                        proxyPwd = QlmLibrary.DecryptPassword(proxySettings[3]);
+                        proxyPwd = QlmUtility.DecryptPassword(proxySettings[3]);
 
-                        LicenseProxyWriter.SetUser(baseProps.license, proxyUser);
-                        LicenseProxyDomainSetter.SetDomain(baseProps.license, proxyDomain);
-                        LicenseProxyCredentialWriter.SetPassword(baseProps.license, proxySettings[3]);
-                        LicenseProxyEnabledSetter.SetEnabled(baseProps.license, proxyEnabled);
+                        QlmUtility.SetProxyUser(baseProps.license, proxyUser);
+                        QlmUtility.SetProxyUserDomain(baseProps.license, proxyDomain);
+                        QlmUtility.SetProxyUserPassword(baseProps.license, proxySettings[3]);
+                        QlmUtility.SetProxyEnabled(baseProps.license, proxyEnabled);
 
                         // The two extra fields are applied only when there are exactly 6. With 5,
                         // or with 7 or more, they are ignored.
@@ -1687,11 +1687,11 @@ namespace DorleNor
                         {
                             try
                             {
-                                LicenseInstallIdWriter.Write(baseProps.license, proxySettings[4]);
+                                QlmUtility.SetProxyServer(baseProps.license, proxySettings[4]);
                                 // The value is parsed as base 10 after trimming. A non-numeric
                                 // value throws, and the inner catch leaves the install id already
                                 // written while dropping only this value.
-                                LicenseFailureRecorder.Record(baseProps.license, Convert.ToInt32(proxySettings[5].Trim(), 10));
+                                QlmUtility.SetProxyPort(baseProps.license, Convert.ToInt32(proxySettings[5].Trim(), 10));
                             }
                             catch
                             {
@@ -1864,11 +1864,11 @@ namespace DorleNor
         /// </summary>
         private string FormatKey(string key)
         {
-            if (baseProps.formatKeys)
+            if (baseProps.QlmFormatLicenseKey)
             {
                 // The key is trimmed before grouping. A null key throws here, with or without
                 // formatting.
-                return QlmLibrary.FormatKey(key.Trim(), baseProps.keyFormatGroupSize, baseProps.keyFormatSeparator);
+                return QlmUtility.FormatLicenseKey(key.Trim(), baseProps.QlmFormatLicenseKeyGroupSize, baseProps.QlmFormatLicenseKeyMaxGroupSize);
             }
 
             return key.Trim();
@@ -1909,8 +1909,8 @@ namespace DorleNor
             this._textBoxLicenseKey = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
             this.qlmGroupBox = new System.Windows.Forms.GroupBox();
-            this.qlmActivationPanel = new GradientPanel();
-            this.headerPanel3 = new GradientPanel();
+            this.qlmActivationPanel = new RoundedPanel();
+            this.headerPanel3 = new RoundedPanel();
             this.qlmActivateButton = new System.Windows.Forms.Button();
             this.qlmCloseButton = new System.Windows.Forms.Button();
             this.qlmProxyButton = new System.Windows.Forms.Button();
@@ -2105,10 +2105,10 @@ namespace DorleNor
             // qlmActivationPanel
             // 
             resources.ApplyResources(this.qlmActivationPanel, StringTable.Resolve(63504));
-            this.qlmActivationPanel.BackgroundColor = SelfHolder408.GetColor();
-            this.qlmActivationPanel.BackgroundColor2 = FormColorProvider.GetColor();
+            this.qlmActivationPanel.PrimaryBackColor = SelfHolder408.GetColor();
+            this.qlmActivationPanel.SecondaryBackColor = FormColorProvider.GetColor();
             this.qlmActivationPanel.BorderColor = ColorProvider3.GetColor();
-            this.qlmActivationPanel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.qlmActivationPanel.BorderType = System.Windows.Forms.BorderStyle.FixedSingle;
             this.qlmActivationPanel.Controls.Add(this.headerPanel3);
             this.qlmActivationPanel.Controls.Add(this.qlmGroupBox);
             this.qlmActivationPanel.Controls.Add(this.qlmActivateButton);
@@ -2117,7 +2117,7 @@ namespace DorleNor
             this.qlmActivationPanel.Controls.Add(this.qlmRadioButtonHaveKey);
             this.qlmActivationPanel.Controls.Add(this.qlmRadioButtonEvaluate);
             this.qlmActivationPanel.CornerRadius = 8;
-            this.qlmActivationPanel.CornerMode = CornerCurveMode.BottomRight_BottomLeft;
+            this.qlmActivationPanel.CornerCurve = CornerCurveMode.BottomRight_BottomLeft;
             this._formErrorProvider.SetError(this.qlmActivationPanel, resources.GetString(StringTable.Resolve(9458)));
             this.qlmActivationPanel.GradientMode = LinearGradientMode.Vertical;
             this._formErrorProvider.SetIconAlignment(this.qlmActivationPanel, ((System.Windows.Forms.ErrorIconAlignment)(resources.GetObject(StringTable.Resolve(63841)))));
@@ -2128,14 +2128,14 @@ namespace DorleNor
             // headerPanel3
             // 
             resources.ApplyResources(this.headerPanel3, StringTable.Resolve(59023));
-            this.headerPanel3.BackgroundColor = ColorProvider3.GetColor();
-            this.headerPanel3.BackgroundColor2 = BackColorProvider.GetColor();
+            this.headerPanel3.PrimaryBackColor = ColorProvider3.GetColor();
+            this.headerPanel3.SecondaryBackColor = BackColorProvider.GetColor();
             this.headerPanel3.BorderColor = ColorProvider3.GetColor();
-            this.headerPanel3.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.headerPanel3.BorderType = System.Windows.Forms.BorderStyle.FixedSingle;
             this.headerPanel3.Controls.Add(this._labelQlmLicenseStatus);
             this.headerPanel3.Controls.Add(this._pictureBoxStatus);
             this.headerPanel3.CornerRadius = 8;
-            this.headerPanel3.CornerMode = CornerCurveMode.BottomRight_BottomLeft;
+            this.headerPanel3.CornerCurve = CornerCurveMode.BottomRight_BottomLeft;
             this._formErrorProvider.SetError(this.headerPanel3, resources.GetString(StringTable.Resolve(59437)));
             this.headerPanel3.ForeColor = ColorFactory.GetColor();
             this.headerPanel3.GradientMode = LinearGradientMode.Vertical;

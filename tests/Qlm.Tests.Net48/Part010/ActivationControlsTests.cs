@@ -1,0 +1,73 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+// Part 010, job 2 through the licence controls' own code: a key typed into the express validation control or the web
+// activation control is activated by the control's Activate; a key the licence engine does not accept, with the
+// licence server out of reach (a closed port of this machine), is refused and the control reports the refusal.
+public class ActivationControlsTests
+{
+    private const string Url = "http://127.0.0.1:9/qlmservice/qlmservice.asmx";
+    private const string Key = "AB3C0-D0XE0-F4G1H-2JK3L-M4N5P-6QR";
+
+    private static void Type(object control, string field, string text)
+    {
+        ((Control)control.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Text = text;
+    }
+
+    [Fact]
+    public void ExpressControlRefusesAKeyTheLicenceDoesNotAccept()
+    {
+        using (var control = new DorleNor.QlmExpressLicenseValidationControl())
+        {
+            control.QlmWebServiceUrl = Url;
+            control.baseProps.QlmVersion = string.Empty;
+            string message = null;
+            control.QlmActivate += (status, text) => message = text;
+            Type(control, "txtLicenseKey", Key);
+
+            control.Activate(null, EventArgs.Empty);
+
+            Assert.StartsWith("The license could not be activated.", message);
+        }
+    }
+
+    [Fact]
+    public void WebControlRefusesAKeyTheLicenceDoesNotAccept()
+    {
+        using (var control = new DorleNor.QlmWebBasicActivationControl())
+        {
+            control.QlmWebServiceUrl = Url;
+            control.QlmVersion = string.Empty;
+            MelleVio.ELicenseStatus? reported = null;
+            string message = null;
+            control.QlmActivate += (status, text) => { reported = status; message = text; };
+            Type(control, "_textBoxLicenseKey", Key);
+
+            control.Activate(null, EventArgs.Empty);
+            control.OnQlmActivate(control, EventArgs.Empty);
+
+            Assert.StartsWith("The license could not be activated.", message);
+            Assert.NotNull(reported);
+            Assert.Equal(0, (int)(reported.Value & MelleVio.ELicenseStatus.EKeyPermanent));
+        }
+    }
+
+    [Fact]
+    public void WebControlWithAnEmptyKeyAsksForOne()
+    {
+        using (var control = new DorleNor.QlmWebBasicActivationControl())
+        {
+            control.QlmWebServiceUrl = Url;
+            control.QlmVersion = string.Empty;
+            string message = null;
+            control.QlmActivate += (status, text) => message = text;
+
+            control.Activate(null, EventArgs.Empty);
+            control.OnQlmActivate(control, EventArgs.Empty);
+
+            Assert.Equal("Please enter a license key.", message);
+        }
+    }
+}
