@@ -40,6 +40,7 @@ namespace DevExpress.Blazor
         void LoadLayout(GridPersistentLayout layout);
         GridPersistentLayout SaveLayout();
         void GroupBy(string fieldName, int groupIndex = 0);
+        int GetGroupCount();
         void ClearSelection();
         void SelectAllOnPage(bool selected = true);
         IReadOnlyList<object> SelectedDataItems { get; }
@@ -65,7 +66,7 @@ namespace DevExpress.Blazor
         public bool Visible { get; set; } = true;
         public int VisibleIndex { get; set; }
         public string Width { get; set; }
-        public int GroupIndex { get; set; } = -1;
+        public int? GroupIndex { get; set; }
     }
 
     public class GridPersistentLayoutEventArgs : EventArgs
@@ -281,6 +282,8 @@ namespace DevExpress.Blazor
             foreach (DxGridDataColumn c in columns.OfType<DxGridDataColumn>().Where(c => c.FieldName == fieldName)) c.GroupIndex = groupIndex;
         }
 
+        public int GetGroupCount() => columns.OfType<DxGridDataColumn>().Count(c => c.GroupIndex >= 0);
+
         public void ClearSelection() => SetSelection(Array.Empty<object>());
         public void SelectAllOnPage(bool selected = true) => SetSelection(selected ? PageRows().ToList() : new List<object>());
 
@@ -295,7 +298,7 @@ namespace DevExpress.Blazor
         {
             var layout = new GridPersistentLayout { PageIndex = PageIndex, PageSize = PageSize, FilterCriteria = FilterCriteria?.ToString() };
             foreach (DxGridColumn c in columns)
-                layout.Columns.Add(new GridPersistentLayoutColumn { FieldName = (c as DxGridDataColumn)?.FieldName, Visible = c.Visible, VisibleIndex = c.VisibleIndex, Width = c.Width, GroupIndex = (c as DxGridDataColumn)?.GroupIndex ?? -1 });
+                layout.Columns.Add(new GridPersistentLayoutColumn { FieldName = (c as DxGridDataColumn)?.FieldName, Visible = c.Visible, VisibleIndex = c.VisibleIndex, Width = c.Width, GroupIndex = (c as DxGridDataColumn)?.GroupIndex is int g && g >= 0 ? g : null });
             return layout;
         }
 
@@ -307,7 +310,7 @@ namespace DevExpress.Blazor
             FilterCriteria = string.IsNullOrEmpty(layout.FilterCriteria) ? null : CriteriaOperator.Parse(layout.FilterCriteria);
             foreach (GridPersistentLayoutColumn saved in layout.Columns)
                 foreach (DxGridDataColumn c in columns.OfType<DxGridDataColumn>().Where(c => c.FieldName == saved.FieldName))
-                { c.Visible = saved.Visible; c.VisibleIndex = saved.VisibleIndex; c.Width = saved.Width; c.GroupIndex = saved.GroupIndex; }
+                { c.Visible = saved.Visible; c.VisibleIndex = saved.VisibleIndex; c.Width = saved.Width; c.GroupIndex = saved.GroupIndex ?? -1; }
             StateHasChanged();
         }
 

@@ -61,7 +61,7 @@ namespace QlmPortalNetCore.Components.Pages
             builder.AddComponentParameter(421, "SelectionMode", GridSelectionMode.Single);
             builder.AddComponentParameter(422, "AllowSelectRowByClick", true);
             builder.AddComponentParameter(423, "DetailRowTemplate", DetailRowTemplate);
-            builder.AddComponentParameter(424, "FilterCriteriaChanged", EventCallback.Factory.Create<GridFilterCriteriaChangedEventArgs>(this, ir));
+            builder.AddComponentParameter(424, "FilterCriteriaChanged", EventCallback.Factory.Create<GridFilterCriteriaChangedEventArgs>(this, OnFilterCriteriaChanged));
             // PageIndex is fed from ActivationSlotsUsed and written back by SetPageIndex. Without
             // that write-back, the next render would pass the old index in again and the grid
             // would jump back to the previous page.
@@ -97,7 +97,7 @@ namespace QlmPortalNetCore.Components.Pages
 
             builder.OpenComponent<DxButton>(803);
             builder.AddComponentParameter(804, "RenderStyle", ButtonRenderStyle.Primary);
-            builder.AddComponentParameter(805, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, @in));
+            builder.AddComponentParameter(805, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, OpenLicenseFilterBuilder));
             builder.AddComponentParameter(806, "Title", "Advanced Filter");
             builder.AddComponentParameter(807, "style", "min-width: 40px; padding: 8px; background: transparent; border: none; flex-shrink: 0;");
             builder.AddAttribute(808, "ChildContent", new RenderFragment<RenderFragment>(CreateFilterIconTemplate));
@@ -109,16 +109,16 @@ namespace QlmPortalNetCore.Components.Pages
             {
                 builder.OpenElement(816, "span");
                 // Clicking the text runs the same handler as the button beside it.
-                builder.AddAttribute(817, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, @in));
+                builder.AddAttribute(817, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, OpenLicenseFilterBuilder));
                 builder.AddAttribute(818, "class", "filter-description-text");
                 // min-width: 0 lets this flex item shrink below its text width. Without it the
                 // ellipsis never shows, and long text pushes the Clear button out of view.
                 builder.AddAttribute(819, "style", "white-space: nowrap; overflow: hidden; text-overflow: ellipsis; min-width: 0; text-decoration: none; cursor: pointer;");
                 // The title repeats the content, so hovering shows the full text when it is cut
                 // off.
-                builder.AddAttribute(820, "title", iu());
+                builder.AddAttribute(820, "title", GetFilterDescription());
                 builder.AddAttribute(821, "b-jw8ss7ice5");
-                builder.AddContent(822, iu());
+                builder.AddContent(822, GetFilterDescription());
                 builder.CloseElement();
             }
 
@@ -131,7 +131,7 @@ namespace QlmPortalNetCore.Components.Pages
                 builder.OpenComponent<DxButton>(823);
                 builder.AddComponentParameter(824, "Text", "Clear");
                 builder.AddComponentParameter(825, "RenderStyle", ButtonRenderStyle.Secondary);
-                builder.AddComponentParameter(826, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, iq));
+                builder.AddComponentParameter(826, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, OnClearFilterSetting));
                 builder.AddComponentParameter(827, "IconCssClass", "dx-icon-clear");
                 builder.AddComponentParameter(828, "CssClass", "filter-clear-btn");
                 builder.AddComponentParameter(829, "style", "flex-shrink: 0;");

@@ -528,12 +528,12 @@ namespace QlmPortalNetCore.Components.Pages
                 // click.
                 builder.AddAttribute(89, "Items", (RenderFragment)(items =>
                 {
-                    ExportItem(items, "PDF", ActivateLicenseAsync);
-                    ExportItem(items, "XLS", CheckLicenseAsync2);
-                    ExportItem(items, "XLSX", SyncSettingsAsync);
-                    ExportItem(items, "RTF", LoadProfileAsync);
-                    ExportItem(items, "CSV", LogoutAsync);
-                    ExportItem(items, "DOCX", OpenPortalAsync);
+                    ExportItem(items, "PDF", () => Export(".pdf"));
+                    ExportItem(items, "XLS", () => Export(".xls"));
+                    ExportItem(items, "XLSX", () => Export(".xlsx"));
+                    ExportItem(items, "RTF", () => Export(".rtf"));
+                    ExportItem(items, "CSV", () => Export(".csv"));
+                    ExportItem(items, "DOCX", () => Export(".docx"));
                 }));
                 builder.AddAttribute(90, "ChildContent", ToolbarButtonContent("/images/floppy_drive.png", "Export to", false));
                 builder.CloseComponent();

@@ -178,7 +178,7 @@ namespace QlmPortalNetCore.Components.Pages
                 // Each expanded detail grid therefore keeps its own saved column layout.
                 builder.AddAttribute(seq++, "LayoutAutoLoading", new Func<GridPersistentLayoutEventArgs, Task>(e => Task.Run(() => ApplyPersistedLayout(e, license.ActivationKey))));
                 builder.AddAttribute(seq++, "LayoutAutoSaving", new Func<GridPersistentLayoutEventArgs, Task>(e => Task.Run(() => ApplyPersistedLayoutAsync(e, license.ActivationKey))));
-                builder.AddAttribute(seq++, "CustomizeElement", new Action<GridCustomizeElementEventArgs>(OnCustomizeElement));
+                builder.AddAttribute(seq++, "CustomizeElement", new Action<GridCustomizeElementEventArgs>(CustomizeGridElement));
                 builder.AddAttribute(seq++, "Columns", new RenderFragment(BuildActivationColumns));
                 builder.CloseComponent();
             }

@@ -53,25 +53,25 @@ namespace QlmPortalNetCore.Components.Pages
             // The audit entry is recorded before the export runs, so it exists even if the export
             // fails.
             AddExportAuditTrail("");
-            await ExportAsync("");
+            await ExportLi("");
         }
 
         private async Task ExportSecondFormatAsync()
         {
             AddExportAuditTrail("");
-            await ExportAsync("");
+            await ExportLi("");
         }
 
         private async Task ExportThirdFormatAsync()
         {
             AddExportAuditTrail("");
-            await ExportAsync("");
+            await ExportLi("");
         }
 
         private async Task ExportFourthFormatAsync()
         {
             AddExportAuditTrail("");
-            await ExportAsync("");
+            await ExportLi("");
         }
     }
 }

@@ -146,7 +146,7 @@ public partial class QlmPortal : ComponentBase, IAsyncDisposable
         try
         {
             // With duplicate ids, the first match wins.
-            var customer = customerRecords.FirstOrDefault(c => c.CustomerId == customerId);
+            var customer = customerRecords.FirstOrDefault(c => c.CustomerID == customerId);
             if (customer != null)
             {
                 // Replaces any earlier selection with this single customer.

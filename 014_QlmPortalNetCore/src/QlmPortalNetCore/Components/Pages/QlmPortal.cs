@@ -286,7 +286,7 @@ namespace QlmPortalNetCore.Components.Pages
                 builder.AddAttribute(381, "class", "sidebar-resizer");
                 // Only mousedown is wired here. The rest of the drag is handled by
                 // OnSidebarResizeStart.
-                builder.AddAttribute<MouseEventArgs>(382, "onmousedown", EventCallback.Factory.Create<MouseEventArgs>(this, OnSidebarResizeStart));
+                builder.AddAttribute<MouseEventArgs>(382, "onmousedown", EventCallback.Factory.Create<MouseEventArgs>(this, StartSidebarResize));
                 builder.AddAttribute(383, scope);
                 builder.CloseElement();
                 // Closes the aside. The grid below is its sibling inside licenses-content.

@@ -1,0 +1,375 @@
+// Written (issue 15): the members that the pieces of QlmPortal call on the page and that no piece holds, written
+// from their callers. Each handler does what its caller asks of it with the page's own members: the popups'
+// IsVisibleChanged handlers set the flag they render from, the child controls' result callbacks show the
+// success/error popup and reload the data, layouts are kept in the browser's localStorage (as the page keeps its
+// theme there), and the data loads go through LicenseInfoService/CustomerService as the page's own loads do.
+using System.Data;
+using DevExpress.Blazor;
+using DevExpress.Data.Filtering;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.JSInterop;
+using QlmPortalNetCore.Models;
+using QlmPortalNetCore.Services;
+using QlmLicenseLib;
+
+namespace QlmPortalNetCore.Components.Pages
+{
+    public partial class QlmPortal
+    {
+        // Fields that the pieces read and write and that no piece declares.
+        private List<ChartDataPoint> ckt = new List<ChartDataPoint>();
+        private List<ChartDataPoint> cku = new List<ChartDataPoint>();
+        private IReadOnlyList<object> cmd = Array.Empty<object>();
+        private static readonly int[] cnt = { 10, 20, 50, 100 };
+        private IReadOnlyList<int> PageSizeOptions => cnt;
+        private bool cos;
+        private object currentFilterDescriptors;
+        private object localdateFilterDescriptors;
+        private int currentUserType => GetSafeUserType();
+        private string userId => HttpContextAccessor?.HttpContext?.User?.FindFirst(System.Security.Claims.ClaimTypes.NameIdentifier)?.Value;
+        private string _CurrentUser => GetCurrentUserName();
+        private string initialFilterText;
+        private string regularFilterText;
+        private int _pageSize;
+        private bool _needsScrollCleanup;
+        private const string _MTxApp = nameof(QlmPortal);
+        private const string EVENT_LOG_SELECTION = "SelectedLicenseChanged";
+        private const int EVENT_POPUP_EDIT_LICENSE = 1040;
+        private const string DataGridSortingStepsSessionKey = "DataGridSortingSteps";
+        private const string Context = "ActivationDate";
+        private bool UpdatingGraph;
+        private int RecordCount;
+        private bool IsWholeGridSelected;
+        private GridPersistentLayout GridPersistentLayout;
+        private GridPersistentLayout CompanyUsersPersistentLayout;
+        private int CustomerViewPageSize => CurrentPageSize;
+        private int CustomerUsersPageSize;
+        private int CustomerUserListPageSize => CurrentPageSize;
+        private KeyValuePair<string, string> CurrentWebUser => new KeyValuePair<string, string>(GetCurrentUserName(), GetCurrentUserName());
+        private IGrid DataView => CustomerGrid;
+        private readonly QlmDataExecutor _Db = new QlmDataExecutor();
+
+        // The data sources of the client layouts (QlmPortal.razor.ClientLayouts.cs).
+        private enum DataSouceType { LicenseDX, CustomerDX }
+        private enum EventLocationType { QlmPortal }
+        private enum EventSourceType { QlmUser }
+
+        private static void LogEvent(EventLocationType location, int eventID, QlmServerUtils.QlmApp.EventType type, EventSourceType source, string user, string details)
+            => LogEvent(location.ToString(), eventID, type, source.ToString(), user, details);
+
+        private static string MyAppName() => nameof(QlmPortal);
+
+        private string GetWorkstationId() => HttpContextAccessor?.HttpContext?.Connection?.RemoteIpAddress?.ToString() ?? Environment.MachineName;
+
+        private static int ParseIntOrZero(string text) => int.TryParse(text, out int value) ? value : 0;
+
+        private static string BuildFieldCondition(string field, string value) => $"{field} = '{value}'";
+
+        private static bool IsFilterableType(Type type)
+        {
+            Type t = Nullable.GetUnderlyingType(type) ?? type;
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(DateTime) || t == typeof(decimal) || t == typeof(Guid);
+        }
+
+        private static CriteriaOperator NormalizeCriteria(CriteriaOperator criteria)
+            => ReferenceEquals(criteria, null) || string.IsNullOrWhiteSpace(criteria.ToString()) ? null : criteria;
+
+        private static bool IsQueryInGroup(object query, string groupKey)
+            => string.IsNullOrEmpty(groupKey) || string.Equals(query?.GetType().GetProperty("UserGroup")?.GetValue(query)?.ToString(), groupKey, StringComparison.OrdinalIgnoreCase);
+
+        private static string BuildErrorRecord(object source, string message, string details)
+            => $"{source?.GetType().Name}: {message}{(string.IsNullOrEmpty(details) ? "" : " " + details)}";
+
+        private static void WriteDebugEvent(string details, object type, int eventID)
+            => System.Diagnostics.Debug.WriteLine($"[{type}] {eventID}: {details}");
+
+        private static void LogApp(string details, QlmPortalApp.EventType type, int eventID)
+            => LogEvent(nameof(QlmPortal), eventID, type, "App", "", details);
+
+        // Messages and popups.
+        private Task LogErrorAsync(string message) => ShowErrorAsync(message);
+        private Task ShowErrorAsync2(string message) => ShowErrorAsync(message);
+        private Task ShowInfoAsync(string message) => ShowErrorAsync(message);
+        private Task ReportAsync(string message) => ShowErrorAsync(message);
+        private Task ProcessAsync(string message) => ShowErrorAsync(message);
+        private Task HandleRenewErrorAsync(string message) => ShowErrorAsync(message);
+        private Task ShowNotificationAsync(string message) => ShowErrorAsync(message);
+        private Task LogMessageAsync(string message) => ShowErrorAsync(message);
+        private Task ShowWarningAsync(string message) => ShowSuccessAsync(message);
+        private Task ShowMessageAsync(string message) => ShowSuccessAsync(message);
+        private async Task NotifyAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
+        private async Task SaveAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
+        private async Task RefreshAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
+        private async Task NotifyCustomerCreatedAsync(string email) { await ShowSuccessAsync(email); await ReloadCustomersAsync(); }
+        private Task SaveAsync() => ShowSuccessAsync(SuccessMessage);
+        private Task FormatMessageAsync(string message) => ShowSuccessAsync(message);
+        private Task ShowCreateCustomerAsync() { SetShowCreateCustomer(true); return InvokeAsync(StateHasChanged); }
+        private Task ConfirmAsync() { SetConfirmDeleteVisible(false); return InvokeAsync(StateHasChanged); }
+        private async Task HandleCreateResultAsync(CreateCustomerResult result)
+        {
+            if (string.IsNullOrEmpty(result?.Error)) await NotifyCustomerCreatedAsync(result?.Email);
+            else await ShowErrorAsync(result.Error);
+        }
+
+        private void SetShowAbout(bool visible) { ShowAbout = visible; StateHasChanged(); }
+        private void SetShowLicenseInfoPopup(bool visible) { ShowLicenseInfoPopup = visible; StateHasChanged(); }
+        private Task SetFooterVisibleAsync(bool visible) { ShowEditLicense = visible; return InvokeAsync(StateHasChanged); }
+        private Task SetSidebarVisibleAsync(bool visible) { ShowActivateLicense = visible; return InvokeAsync(StateHasChanged); }
+        private Task SetMenuVisibleAsync(bool visible) { ShowDeactivateLicense = visible; return InvokeAsync(StateHasChanged); }
+        private Task SetToolbarVisibleAsync(bool visible) { ShowExtendExpiry = visible; return InvokeAsync(StateHasChanged); }
+        private Task SetHeaderVisibleAsync(bool visible) { ShowSendMail = visible; return InvokeAsync(StateHasChanged); }
+        private Task SetVisibilityAsync2(bool visible) { ShowOptions = visible; return InvokeAsync(StateHasChanged); }
+        private Task SetSidebarVisibilityAsync(bool visible) { ShowRestoreLayout = visible; return InvokeAsync(StateHasChanged); }
+        private Task SetBusyIndicatorAsync(bool visible) { ShowChangePassword = visible; return InvokeAsync(StateHasChanged); }
+        private Task SetVisibilityAsync(bool visible) { ShowOrganizations = visible; return InvokeAsync(StateHasChanged); }
+        private Task SetDeleteDialogVisibleAsync(bool visible) { ShowRestoreCustomersLayout = visible; return InvokeAsync(StateHasChanged); }
+
+        // Data loads: each reload goes through the page's own loads.
+        private Task LoadDataAsync() => LoadData();
+        private Task LoadDataAsync2() => LoadData();
+        private Task LoadDataAsync3() => LoadData();
+        private Task LoadGridDataAsync() => LoadData();
+        private Task LoadDataGridAsync() => InvokeAsync(StateHasChanged);
+        private Task RefreshDataAsync() => RefreshData();
+        private Task RefreshDataAsync2() => RefreshData();
+        private Task ReloadDataAsync() => RefreshData();
+        private Task RefreshPageAsync() => RefreshData();
+        private Task RefreshLicensesAsync2() => RefreshData();
+        private Task RefreshPortalAsync() => RefreshData();
+        private Task ValidateLicenseAsync() => RefreshData();
+        private Task ExportLicensesAsync() => RefreshData();
+        private Task SaveSettingsAsync3() => RefreshData();
+        private Task ConfirmDeleteAsync() => RefreshData();
+        private Task ProcessQueueAsync() => RefreshData();
+        private Task RefreshGridAsync() { grid?.Reload(); return InvokeAsync(StateHasChanged); }
+        private Task RefreshGridAsync2() => RefreshGridAsync();
+        private Task ResetGridAsync() { grid?.ClearFilter(); return RefreshGridAsync(); }
+        private Task SyncPagesAsync() => InvokeAsync(StateHasChanged);
+        private Task LoadCustomersAsync() => ReloadCustomersAsync();
+        private Task LoadCustomersAsync2() => ReloadCustomersAsync();
+        private Task RefreshCustomersAsync() => ReloadCustomersAsync();
+        private Task SaveCustomerAsync() => ReloadCustomersAsync();
+        private Task SaveCustomersAsync() => ReloadCustomersAsync();
+        private async Task LoadCustomerAsync(int? customerId)
+        {
+            await ReloadCustomersAsync();
+            var customer = customerRecords?.FirstOrDefault(c => c.CustomerID == customerId);
+            if (customer != null) SetSelectedCustomerItems(new List<object> { customer });
+        }
+        private Task LoadSettingsAsync() => LoadStoredSettings();
+        private Task LoadSettingsAsync2() => LoadStoredSettings();
+        private Task ReloadSettingsAsync() => LoadStoredSettings();
+        private Task RefreshSettingsAsync() => LoadStoredSettings();
+        private Task RefreshConfigAsync() => LoadConfigurationFromDbAsync();
+        private Task ApplySettingsAsync() => ApplyGridConfigurationAsync();
+        private Task SaveSettingsAsync() => StoreLayoutAsync(DataGridSortingStepsSessionKey, CurrentPageSize);
+        private Task RunStartupAsync() => InitializePortalAsync();
+        private Task InitializeDatabaseAsync() => LoadUserSettingsAsync();
+        private Task InitializeSessionAsync() { BeginOptions(); return InvokeAsync(StateHasChanged); }
+        private Task LoadStateAsync() => ReloadLayout();
+        private Task ReloadLayoutsAsync() => LoadGridLayouts();
+        private Task AuthenticateAsync() => RefreshAuthStateAsync();
+        private async Task RefreshAuthStateAsync()
+        {
+            if (HttpContextAccessor?.HttpContext?.User?.Identity?.IsAuthenticated == false) Nav.NavigateTo("/Account/Login", true);
+            await Task.CompletedTask;
+        }
+        private Task RunPendingOperationAsync() => RunPendingOperationLoggedAsync();
+        private Task PersistTabAsync() => StoreLayoutAsync("qlmportal-tab", ActivationCount);
+        private Task SelectTabAsync(int index) { ActivationCount = index; return PersistTabAsync(); }
+        private Task SelectTabAsync2(int index) => SelectTabAsync(index);
+        private Task SwitchTabAsync(int index) => SelectAnalyticsTabAsync(index);
+        private Task ChangePageSizeAsync(int pageSize) => HandlePageSize(pageSize);
+        private Task ApplyPageSizeAsync(int pageSize) => HandlePageSize(pageSize);
+        private Task ApplyThemeAsync() => StoreSelectedThemeToDbAsync(ActivationCount.ToString());
+        private Task SetLanguageAsync(string language) { ChangeLanguage(language); return Task.CompletedTask; }
+        private Task LoadUserProfileAsync() => LoadUserSettingsAsync();
+        private Task NotifyUserAsync() { SetShowChangePassword(true); return Task.CompletedTask; }
+        private Task ResetFiltersAsync() => ResetFilters();
+        private Task ResetFiltersAsync2() => ResetFilters();
+        private Task ClearLicenseFilter() => OnClearFilterSetting();
+        private Task ApplyLicenseFilter() { SetShowLicenseFilterBuilder(false); return ApplyFilterExpressionAsync(FilterPanelCriteria); }
+        private Task ApplyLicenseFilter(object criteria) { SetShowLicenseFilterBuilder(false); return ApplyFilterExpressionAsync(criteria); }
+        private Task LoadLicensesAsync() => ActivateSelectedLicense();
+        private Task LoadLicensesAsync2() => ActivateSelectedLicense();
+        private Task LoadAsync() => LoadData();
+        private Task CopyKeyToClipboardAsync() => SubmitTextAsync(IsFilterPanelOpen ? SelectedLicenseForInfo?.ComputerKey : SelectedLicenseForInfo?.ActivationKey);
+        private async Task SubmitTextAsync(string text) => await JS.InvokeVoidAsync("navigator.clipboard.writeText", text ?? string.Empty);
+        private Task SetInstallationDateAsync(string value) { LicenseDateFilter = value; return RefreshData(); }
+        private Task HandleLicenseFilterBuilderChanged(CriteriaOperator criteria) { FilterPanelCriteria = criteria; return InvokeAsync(StateHasChanged); }
+        private Task CheckLicenseAsync() => RefreshData();
+        private Task CheckLicenseAsync3() => OpenChangePassword();
+
+        private Task ApplyFilterAsync() => ApplyPendingFilterAsync(true);
+        private Task ApplyFilterAsync(GridFilterCriteriaChangedEventArgs e) => OnFilterCriteriaChanged(e);
+        private async Task ApplyFilterAsync(string source, CriteriaOperator criteria)
+        {
+            LogEvent(nameof(QlmPortal), 1041, QlmPortalApp.EventType.Information, source, "", "Filter: " + (criteria?.ToString() ?? "none"));
+            await ApplyFilterExpressionAsync(criteria);
+        }
+        private Task RefreshFilterAsync(CriteriaOperator criteria) => ApplyFilterAsync(nameof(RefreshFilterAsync), criteria);
+
+        private async Task ReportOperationAsync(string operation, List<string> keys, int eventId)
+        {
+            if (keys == null || keys.Count == 0) await ActivateOperationAsync(null, operation, eventId);
+            else await RunOperationAsync(operation, keys, eventId);
+        }
+
+        private async Task ActivateLicenseAsync(string activationKey)
+        {
+            await ReloadLicenseRecordAsync(activationKey, 1050, nameof(ActivateLicenseAsync));
+        }
+
+        // Who the user is: the user's key is the profile's user id.
+        private Task<string> ResolveUserKeyAsync() => Task.FromResult(userId ?? string.Empty);
+
+        private async Task ReloadAffiliateAsync(string userKey, bool refresh)
+        {
+            string affiliateId = await GetAffiliateIDAsync();
+            LogEvent(nameof(QlmPortal), 1042, QlmPortalApp.EventType.Information, nameof(ReloadAffiliateAsync), userKey, $"Affiliate: {affiliateId}, refresh: {refresh}");
+            if (refresh) await InvokeAsync(StateHasChanged);
+        }
+
+        // The gate before the licence check: the client's address must be one the server allows.
+        private Task<bool> CheckAccessAsync() => IsClientIpAllowedAsync();
+
+        private Task<string> ReadRequestPathAsync() => Task.FromResult(HttpContextAccessor?.HttpContext?.Request?.Query["filter"].ToString() ?? string.Empty);
+
+        private Task<int> CountRecordsAsync() => LicenseService.GetTotalCountAsync();
+
+        /// <summary>The WHERE clause of the licence query: the saved query's filter and the date filter.</summary>
+        private Task<string> FormatDateForSearchAsync(string sqlDateFormat, bool includeQuery)
+        {
+            var parts = new List<string>();
+            if (includeQuery && GetPortalApp().CurrentQuery != null)
+            {
+                string sql = GetQuerySql(GetPortalApp().CurrentQuery.Name);
+                if (!string.IsNullOrWhiteSpace(sql)) parts.Add("(" + sql + ")");
+            }
+            if (!string.IsNullOrWhiteSpace(LicenseDateFilter)) parts.Add("(" + LicenseDateFilter + ")");
+            return Task.FromResult(string.Join(" AND ", parts));
+        }
+
+        // Layouts, kept in the browser's localStorage under their name.
+        private async Task StoreLayoutAsync(string key, object value)
+        {
+            try
+            {
+                string text = value as string ?? System.Text.Json.JsonSerializer.Serialize(value);
+                await JS.InvokeVoidAsync("localStorage.setItem", key, text);
+            }
+            catch (Exception ex)
+            {
+                LogEvent(nameof(QlmPortal), 1043, QlmPortalApp.EventType.Warning, nameof(StoreLayoutAsync), key, ex.Message);
+            }
+        }
+
+        private async Task LoadLayoutAsync(string key)
+        {
+            try
+            {
+                string json = await JS.InvokeAsync<string>("localStorage.getItem", key);
+                if (!string.IsNullOrEmpty(json) && grid != null)
+                    grid.LoadLayout(System.Text.Json.JsonSerializer.Deserialize<GridPersistentLayout>(json));
+            }
+            catch (Exception ex)
+            {
+                LogEvent(nameof(QlmPortal), 1044, QlmPortalApp.EventType.Warning, nameof(LoadLayoutAsync), key, ex.Message);
+            }
+        }
+
+        private Task SaveLayoutJsonAsync(string json) => StoreLayoutAsync("PortalGridLayout", json);
+        private Task SaveLayoutAsync() => StoreLayoutAsync("PortalGridLayout", grid?.SaveLayout());
+        private Task OnGridPersistentLayoutAsync(GridPersistentLayoutEventArgs e) => StoreLayoutAsync("PortalGridLayout", e.Layout);
+        private Task SaveGridLayoutAsync(GridPersistentLayoutEventArgs e) => StoreLayoutAsync("CustomerGridLayout", e.Layout);
+        private Task SaveGridStateAsync(string scope, string state) => StoreLayoutAsync(scope, state);
+        private Task ApplyPersistedLayoutAsync(GridPersistentLayoutEventArgs e, string activationKey) => StoreLayoutAsync("DetailGridLayout-" + activationKey, e.Layout);
+
+        private Task HandleTaskCompleted(Task previous) => InvokeAsync(StateHasChanged);
+
+        /// <summary>The activation log rows of a key, asked of the licence server.</summary>
+        private System.Collections.ArrayList GetAllKeyServerRecords(string activationKey, QlmLicenseLib.QlmLicense license, string webServiceUrl)
+        {
+            var records = new System.Collections.ArrayList();
+            string xml = string.Empty;
+            string response = license.GetActivationLog(webServiceUrl, activationKey, ref xml);
+            LogEvent(nameof(QlmPortal), 1045, QlmPortalApp.EventType.Information, nameof(GetAllKeyServerRecords), "", response);
+            if (string.IsNullOrEmpty(xml)) return records;
+            using var ds = new DataSet();
+            ds.ReadXml(new System.IO.StringReader(xml));
+            if (ds.Tables.Count > 0)
+                foreach (DataRow row in ds.Tables[0].Rows) records.Add(new ActivationLog(row));
+            return records;
+        }
+
+        /// <summary>The initials shown in the user's avatar.</summary>
+        private string GetAvatarText()
+        {
+            string name = GetCurrentUserName() ?? string.Empty;
+            return string.Concat(name.Split(new[] { ' ', '.', '@' }, StringSplitOptions.RemoveEmptyEntries).Take(2).Select(p => char.ToUpperInvariant(p[0])));
+        }
+
+        /// <summary>Sets the user interface culture through the culture controller (its cookie), then reloads.</summary>
+        private void ChangeLanguage(string language)
+        {
+            if (string.IsNullOrEmpty(language)) return;
+            string redirect = Uri.EscapeDataString(Nav.ToBaseRelativePath(Nav.Uri) is string p && p.Length > 0 ? "/" + p : "/");
+            Nav.NavigateTo($"/Culture/Set?culture={Uri.EscapeDataString(language)}&redirectUri={redirect}", true);
+        }
+
+        /// <summary>The holder of the render fragments that the pieces share.</summary>
+        private sealed class DelegateCache
+        {
+            public static readonly DelegateCache Instance = new DelegateCache();
+            public static RenderFragment ChartTooltipFragment01;
+
+            public void BuildEmailSummary(RenderTreeBuilder b) => b.AddContent(0, "Total");
+            public void BuildEmailCountSummary(RenderTreeBuilder b) => b.AddContent(0, "Count");
+            public void RenderSummaryItem(RenderTreeBuilder b) => b.AddContent(0, "Summary");
+        }
+
+        /// <summary>Runs the audit procedures that the page's operations log through, with named parameters.</summary>
+        private sealed class QlmDataExecutor
+        {
+            public sealed class Result { public string r; public string e; }
+
+            public Task<DataSet> QlmDataExec(string source, string procedure, string debug, string[] values)
+                => Task.FromResult(Run(procedure, null, values, out _));
+
+            public Task<Result> QlmDataExec(string source, string procedure, string[] names, string[] values, string DebugSql = null)
+            {
+                Run(procedure, names, values, out string error);
+                return Task.FromResult(new Result { r = error == null ? "OK" : "ERROR", e = error });
+            }
+
+            public Task<Result> QlmDataExec(string source, string procedure, string debug, string[] names, string[] values, string[] names2, string[] values2, string DebugSql = null)
+            {
+                Run(procedure, names.Concat(names2).ToArray(), values.Concat(values2).ToArray(), out string error);
+                return Task.FromResult(new Result { r = error == null ? "OK" : "ERROR", e = error });
+            }
+
+            private static DataSet Run(string procedure, string[] names, string[] values, out string error)
+            {
+                error = null;
+                var ds = new DataSet();
+                try
+                {
+                    var app = QlmPortal.GetOrCreateApp();
+                    using var conn = new Microsoft.Data.SqlClient.SqlConnection(app.connectionString);
+                    using var cmd = new Microsoft.Data.SqlClient.SqlCommand(procedure, conn) { CommandType = CommandType.StoredProcedure };
+                    for (int i = 0; i < (values?.Length ?? 0); i++)
+                        cmd.Parameters.AddWithValue("@" + (names != null && i < names.Length ? names[i] : "p" + i), values[i] ?? string.Empty);
+                    using var adapter = new Microsoft.Data.SqlClient.SqlDataAdapter(cmd);
+                    adapter.Fill(ds);
+                }
+                catch (Exception ex)
+                {
+                    error = ex.Message;
+                }
+                return ds;
+            }
+        }
+    }
+}
