@@ -106,8 +106,7 @@ public partial class QlmPortal : ComponentBase, IAsyncDisposable
                 {
                     // A new template object is created per cell, holding this component and that
                     // cell's context.
-                    var template = new ActivationKeyCellTemplate { Owner = this, CellContext = context };
-                    return new RenderFragment(template.RenderLicenseLink);
+                    return ActivationKeyCellTemplate(context);
                 }));
             }
             else if (column.FieldName == "ComputerKey")
@@ -116,8 +115,7 @@ public partial class QlmPortal : ComponentBase, IAsyncDisposable
                 // a different source location.
                 builder.AddAttribute(9, "CellDisplayTemplate", (RenderFragment<GridDataColumnCellDisplayTemplateContext>)(context =>
                 {
-                    var template = new ComputerKeyCellTemplate { Owner = this, CellContext = context };
-                    return new RenderFragment(template.RenderLicenseColumnLink);
+                    return ComputerKeyCellTemplate(context);
                 }));
             }
 

@@ -264,7 +264,7 @@ namespace QlmPortalNetCore.Components.Pages
                 {
                     if (ChartDataPrevious != null && ChartDataPrevious.Any())
                         PieChart(body, ChartDataPrevious, "900px", "350px", 0.6, "License Model",
-                            tooltip => new InstallsTooltip2 { Tooltip = tooltip }.BuildInstallsTooltip);
+                            InstallsTooltip2);
                     else
                         Placeholder(body, "No license model data available for the selected filter.");
                 }, "Products installed by license model, based on the current filter.");
@@ -294,7 +294,7 @@ namespace QlmPortalNetCore.Components.Pages
                             // yyyy-MM-dd format without rotation.
                             ArgumentAxis(chart, ChartAxisDataType.String, null, "Installation Date", true, true);
                             ValueAxis(chart, "Customers");
-                            Tooltip(chart, tooltip => new InstallsTooltipAlt { Tooltip = tooltip }.BuildInstallsTooltipAlt);
+                            Tooltip(chart, InstallsTooltipAlt);
                         });
                         body.CloseElement();
                     }
@@ -316,7 +316,7 @@ namespace QlmPortalNetCore.Components.Pages
                             // no gap.
                             ArgumentAxis(chart, ChartAxisDataType.Numeric, ChartAxisType.Discrete, "Number of Days Installed", true, false);
                             ValueAxis(chart, "Customers");
-                            Tooltip(chart, tooltip => new DayCustomersTooltip { Tooltip = tooltip }.BuildDayCustomersTooltip);
+                            Tooltip(chart, DayCustomersTooltip);
                         });
                     else
                         Placeholder(body, "This view cannot display negative values. All values must be greater than or equal to zero.");
@@ -331,7 +331,7 @@ namespace QlmPortalNetCore.Components.Pages
                             HiddenLegend(chart);
                             ArgumentAxis(chart, ChartAxisDataType.String, null, "Last Accessed Date", true, true);
                             ValueAxis(chart, "Customers");
-                            Tooltip(chart, tooltip => new CustomersTooltip { Tooltip = tooltip }.BuildCustomersTooltip);
+                            Tooltip(chart, CustomersTooltip);
                         });
                     else
                         Placeholder(body, "No last accessed data available for the selected filter.");
@@ -361,7 +361,7 @@ namespace QlmPortalNetCore.Components.Pages
                             // defaults and only gets a title.
                             ArgumentAxis(chart, null, null, "Customer", false, false);
                             ValueAxis(chart, "Days Installed");
-                            Tooltip(chart, tooltip => new DaysInstalledTooltipContext { Tooltip = tooltip }.BuildDaysTooltip);
+                            Tooltip(chart, DaysInstalledTooltip);
                         });
                         body.CloseElement();
                     }

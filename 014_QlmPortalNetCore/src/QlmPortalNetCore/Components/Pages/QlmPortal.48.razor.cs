@@ -27,7 +27,7 @@ namespace QlmPortalNetCore.Components.Pages
                 // records.
                 var recordIds = SelectedDataViewItems
                     .Cast<DataViewRecord>()
-                    .Select(r => r.installId)
+                    .Select(r => r.InstallID)
                     .Where(p => !string.IsNullOrWhiteSpace(p))
                     .ToList();
 

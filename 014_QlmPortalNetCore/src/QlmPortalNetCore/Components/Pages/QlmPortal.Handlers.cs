@@ -48,16 +48,22 @@ namespace QlmPortalNetCore.Components.Pages
         private int CustomerUsersPageSize;
         private int CustomerUserListPageSize => CurrentPageSize;
         private KeyValuePair<string, string> CurrentWebUser => new KeyValuePair<string, string>(GetCurrentUserName(), GetCurrentUserName());
-        private IGrid DataView => CustomerGrid;
+        private DataViewRefresher DataView => new DataViewRefresher { Page = this };
+
+        private sealed class DataViewRefresher
+        {
+            public QlmPortal Page;
+            public Task RefreshDataAsync() => Page.LoadForm();
+        }
         private readonly QlmDataExecutor _Db = new QlmDataExecutor();
 
         // The data sources of the client layouts (QlmPortal.razor.ClientLayouts.cs).
-        private enum DataSouceType { LicenseDX, CustomerDX }
-        private enum EventLocationType { QlmPortal }
-        private enum EventSourceType { QlmUser }
+        private static class DataSouceType { public const string LicenseDX = "LicenseDX", CustomerDX = "CustomerDX"; }
+        private static class EventLocationType { public const string QlmPortal = nameof(QlmPortal); }
+        private static class EventSourceType { public const string QlmUser = nameof(QlmUser); }
 
-        private static void LogEvent(EventLocationType location, int eventID, QlmServerUtils.QlmApp.EventType type, EventSourceType source, string user, string details)
-            => LogEvent(location.ToString(), eventID, type, source.ToString(), user, details);
+        /// <summary>A log line with only its text and type (the page's source, no id).</summary>
+        private static void LogEvent(string details, QlmServerUtils.QlmApp.EventType type) => LogEvent(nameof(QlmPortal), 0, type, nameof(QlmPortal), "", details);
 
         private static string MyAppName() => nameof(QlmPortal);
 
@@ -324,10 +330,12 @@ namespace QlmPortalNetCore.Components.Pages
         {
             public static readonly DelegateCache Instance = new DelegateCache();
             public static RenderFragment ChartTooltipFragment01;
+            public static RenderFragment ChartTooltipFragment02;
 
             public void BuildEmailSummary(RenderTreeBuilder b) => b.AddContent(0, "Total");
             public void BuildEmailCountSummary(RenderTreeBuilder b) => b.AddContent(0, "Count");
             public void RenderSummaryItem(RenderTreeBuilder b) => b.AddContent(0, "Summary");
+            public void BuildActivationKeySummary(RenderTreeBuilder b) => b.AddContent(0, "Activation keys");
         }
 
         /// <summary>Runs the audit procedures that the page's operations log through, with named parameters.</summary>

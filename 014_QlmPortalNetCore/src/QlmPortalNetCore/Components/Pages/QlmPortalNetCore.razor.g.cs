@@ -108,7 +108,7 @@ namespace QlmPortalNetCore.Components.Pages
                     foreach (var item in selectedItems)
                     {
                         // Find the matching record in DataViewRecords
-                        var foundIndex = DataViewRecords?.FindIndex(r => r.installId == item);
+                        var foundIndex = DataViewRecords?.FindIndex(r => r.InstallID == item);
                         if (foundIndex >= BlobArrayReader.GetInt32(0))
                         {
                             if (DataViewRecords != null)
