@@ -48,7 +48,7 @@ namespace QlmPortalNetCore.Components.Pages
         {
             public ActivationLog Log;
 
-            public void BuildOfflineExpiryCell(RenderTreeBuilder b) => b.AddContent(0, Log?.OfflineActivationExpiryDate?.ToString() ?? string.Empty);
+            public void BuildOfflineExpiryCell(RenderTreeBuilder b) => b.AddContent(0, (Log == null || Log.OfflineExpiryDate == DateTime.MinValue ? string.Empty : Log.OfflineExpiryDate.ToShortDateString()));
         }
 
         private sealed class DetailRowContext
@@ -86,7 +86,8 @@ namespace QlmPortalNetCore.Components.Pages
             {
                 Owner.Page.CustomerCountry = Filter.FilterKey;
                 Owner.Page.CustomerCity = Filter.FilterKey;
-                await Owner.Page.NewQueryValue(Filter.FilterKey);
+                await Owner.Page.applyQueryFilter(Filter.FilterKey, false);
+                await Owner.Page.NewQueryValue();
             }
         }
 

@@ -113,7 +113,7 @@ namespace QlmPortalNetCore.Components.Shared {
                 string strNotes = this.BuildLicenseXml();
                 QlmLicenseLib.QlmLicense license = this.GetPortalApp().License;
                 string response;
-                bool result = license.UpdateLicenseInfo(this.GetPortalApp().bgf, keepActiveDate, strNotes, out response);
+                bool result = license.UpdateLicenseInfo(this.GetPortalApp().webServiceUrl, keepActiveDate, strNotes, out response);
                 QlmLicenseLib.ILicenseInfo licenseInfo = new QlmLicenseLib.LicenseInfo();
                 // Reset before parsing, so a failure message carries only what ParseResults puts
                 // there. It is read only when the update fails.

@@ -52,7 +52,7 @@ namespace QlmPortalNetCore.Components.Shared
                 {
                     // Ids are concatenated with no separator, in FeaturesList order.
                     // GetSelectedFeatures takes that joined string back apart into ids.
-                    string featureIds = string.Join("", selectedFeatures.Select(f => f.Id));
+                    string featureIds = string.Join("", selectedFeatures.Select(f => f.FeatureId));
                     int[] featureIdsArray = QlmProduct.GetSelectedFeatures(featureIds);
                     udpatedFeatures = this.GetPortalApp().License.ConvertFeaturesToString(featureIdsArray);
                     QlmPortal.LogEvent("EditLicense-clsEditLicenseControl", 482, QlmApp.EventType.Debug, "EditLicense", "", $"UpdateFeatures: {udpatedFeatures}");

@@ -20,6 +20,7 @@ using static QlmPortalNetCore.Components.Pages.QlmPortal;
 using static QlmPortalNetCore.Services.AffiliateService;
 using static QlmPortalNetCore.Services.TimeZoneService;
 using static QlmServerUtils.QlmLicenseModelMgr;
+using EventType = QlmPortalNetCore.QlmPortalApp.EventType;
 
 namespace QlmPortalNetCore.Components.Shared
 {
@@ -150,7 +151,7 @@ namespace QlmPortalNetCore.Components.Shared
                 try
                 {
                     // Get license model manager instance
-                    _licenseModelMgr = QlmLicenseModelMgr.GetInstance();
+                    _licenseModelMgr = new QlmLicenseModelMgr();
 
                     // Options, features and properties load before PopulateModel, which comes
                     // last. If any earlier step throws, the rest are skipped, the error is only
@@ -189,7 +190,7 @@ namespace QlmPortalNetCore.Components.Shared
                     // Enum.Parse throws on a null or unrecognised model name. The outer catch then
                     // logs a warning and the engine version stays an empty string, while the rest
                     // of the model is still filled.
-                    var licenseModel = (QlmLicenseLib.ELicenseModel)System.Enum.Parse(typeof(QlmLicenseLib.ELicenseModel), LicenseToEdit.LicenseModel);
+                    var licenseModel = (ELicenseModel)System.Enum.Parse(typeof(ELicenseModel), LicenseToEdit.LicenseModel);
 
                     string engineSetting = "";
                     try

@@ -1,0 +1,92 @@
+// Written (issue 15): the members of the licence editor that its pieces call and no piece holds, from their
+// callers: the key names of its keyboard handler, the form's loads (through the control's own loads), the
+// feature row and the Value column's cells.
+using DevExpress.Blazor;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
+
+namespace QlmPortalNetCore.Components.Shared;
+
+public partial class QlmEditLicenseControl : ComponentBase
+{
+    private static class KeyCode
+    {
+        public const string Enter = "Enter";
+        public const string Escape = "Escape";
+    }
+
+    private Task SaveChanges() => HandleValidSubmit();
+    private Task Close() => HideAsync();
+    private Task InitializeAsync() => LoadData();
+    private Task InitializeAsync2() => ProcessLicenseToEditAsync();
+    private Task ProcessLicenseAsync() => ProcessLicenseToEditAsync();
+    private Task RefreshDataAsync() => LoadData();
+    private void ApplyLicenseModelSettings() => RefreshLicenseModels();
+
+    private Task LoadFormOptions()
+    {
+        LoadEmails();
+        LoadUserGroups();
+        LoadOrganizations();
+        RefreshLicenseModels();
+        return Task.CompletedTask;
+    }
+
+    private Task LoadFeaturesList()
+    {
+        LoadFeatures(LicenseToEdit?.EnabledFeatures ?? string.Empty);
+        return Task.CompletedTask;
+    }
+
+    private Task LoadProductPropertiesList()
+    {
+        RefreshPropertyDescription();
+        return Task.CompletedTask;
+    }
+
+    /// <summary>One feature's row: its checkbox sets the feature, its label names it.</summary>
+    private sealed class FeatureItemScope
+    {
+        public QlmEditLicenseControl control;
+        public FeatureItem feature;
+
+        public void SetFeatureChecked(bool isChecked) => control.SetFeatureSelected(feature, isChecked);
+        public void BuildFeatureLabel(RenderTreeBuilder b) => b.AddContent(0, feature.Name);
+    }
+
+    private sealed partial class FilterCellTemplate
+    {
+        internal void RenderFilterCell(RenderTreeBuilder builder)
+        {
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", "filter-cell-with-icon");
+            builder.AddAttribute(2, ScopeAttribute);
+            Owner.AddFilterTextBox(builder, 3, FilterContext.FilterRowValue, v => FilterContext.FilterRowValue = v);
+            builder.CloseElement();
+        }
+    }
+
+    private sealed class CellDisplayTemplate
+    {
+        public GridDataColumnCellDisplayTemplateContext DisplayContext;
+        public QlmEditLicenseControl Owner;
+
+        internal void RenderCellDisplay(RenderTreeBuilder builder)
+        {
+            var item = (ProductPropertyItem)DisplayContext.DataItem;
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", "qlm-cell-display");
+            builder.AddAttribute(2, "onclick", EventCallback.Factory.Create<MouseEventArgs>(Owner, () => Owner.SelectProductProperty(item)));
+            builder.AddAttribute(3, ScopeAttribute);
+            builder.AddContent(4, item.Value);
+            builder.CloseElement();
+        }
+    }
+}
+
+public partial class QlmEditLicenseControl
+{
+    /// <summary>The audit text of an edit: the changed fields as the update sends them.</summary>
+    private static string BuildReasonXml(IsUtils.IsXmlArgument arguments) => arguments.GetStringFragment();
+}
