@@ -29,7 +29,7 @@ namespace QlmPortalNetCore.Components.Pages {
                             // Quotes are stripped, so 'ABC' and ABC both match. The comparison
                             // ignores case.
                             var productCode = valueOp.Value?.ToString()?.Replace("'", "");
-                            return LicenseData.Count(r => string.Equals(r.ProductCode, productCode, StringComparison.OrdinalIgnoreCase));
+                            return LicenseData.Count(r => string.Equals(r.ProductName, productCode, StringComparison.OrdinalIgnoreCase));
                         }
                     }
                 }
@@ -56,7 +56,7 @@ namespace QlmPortalNetCore.Components.Pages {
                     // A record is counted if it matches any collected code. When no non-empty code
                     // was found, this falls through to the total count.
                     if (productCodes.Count > 0) {
-                        return LicenseData.Count(r => productCodes.Contains(r.ProductCode));
+                        return LicenseData.Count(r => productCodes.Contains(r.ProductName));
                     }
                 }
 

@@ -229,7 +229,7 @@ namespace QlmPortalNetCore.Components.Pages
 
         private async Task RefreshStateAsync()
         {
-            CompressResults = await JS.InvokeAsync<bool>("isBrowserDSTActive");
+            CompressResults = await JS.InvokeAsync<bool>("isBrowserDSTActive", Array.Empty<object>());
 
             if (SelectedDataItems != null)
                 SelectedDataItems = null;

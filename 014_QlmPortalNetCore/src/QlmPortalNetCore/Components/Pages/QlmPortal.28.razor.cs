@@ -332,7 +332,7 @@ namespace QlmPortalNetCore.Components.Pages
         /// Category is the only string with no initializer and starts as null, unlike Label and
         /// Color.
         /// </summary>
-        public class ChartDataPoint
+        public partial class ChartDataPoint
         {
             public string Label
             {

@@ -12,6 +12,7 @@ using System.Security.Cryptography;
 using System.Text;
 
 namespace QlmPortalNetCore.Components.Pages;
+using LicenseRecord = QlmPortalNetCore.Services.LicenseInfoService.LicenseRecord;
 
 public partial class QlmPortal : ComponentBase, IAsyncDisposable
 {

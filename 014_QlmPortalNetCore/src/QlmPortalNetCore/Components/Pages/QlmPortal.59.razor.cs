@@ -62,7 +62,7 @@ namespace QlmPortalNetCore.Components.Pages
             try
             {
                 // When several records share a customer name, only the first match is selected.
-                var record = LicenseData.FirstOrDefault(license => license.Customer == customerName);
+                var record = LicenseData.FirstOrDefault(license => license.FullName == customerName);
                 if (record != null)
                 {
                     SelectedDataItems = new[] { record };

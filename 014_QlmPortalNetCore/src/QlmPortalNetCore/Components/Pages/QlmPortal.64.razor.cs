@@ -15,6 +15,7 @@ using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 
 namespace QlmPortalNetCore.Components.Pages;
+using LicenseRecord = QlmPortalNetCore.Services.LicenseInfoService.LicenseRecord;
 
 /// <summary>
 /// This class, at a minimum, must be public.
@@ -42,7 +43,7 @@ public partial class QlmPortal : ComponentBase, IAsyncDisposable
                 // Update the license data collection with the latest key-requested record state received from the server.
                 if (_licRecord != null)
                 {
-                    var _idx = LicenseData.FindIndex(_item => _item.ActivationKey.EncodeEqualsOrdinal(_activationKey) == true);
+                    var _idx = LicenseData.FindIndex(_item => string.Equals(_item.ActivationKey, _activationKey, StringComparison.Ordinal));
                     // Ensure that only one record is updated.
                     if (_idx >= 0)
                     {

@@ -68,7 +68,7 @@ namespace QlmPortalNetCore.Components.Pages
         private sealed class FilterApplier
         {
             public QlmPortal Page;
-            public SidebarGroup Filter;
+            public CollapsibleItem Filter;
 
             public void ApplyFilter()
             {
@@ -80,7 +80,7 @@ namespace QlmPortalNetCore.Components.Pages
         private sealed class FilterKeyLoader
         {
             public FilterApplier Owner;
-            public SidebarItem Filter;
+            public NavItem Filter;
 
             public async Task LoadByFilterKeyAsync()
             {

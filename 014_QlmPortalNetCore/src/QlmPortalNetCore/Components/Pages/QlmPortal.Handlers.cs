@@ -67,6 +67,9 @@ namespace QlmPortalNetCore.Components.Pages
 
         private static string MyAppName() => nameof(QlmPortal);
 
+        /// <summary>Logs why the user's affiliate was found invalid (AffiliateService.IsAffiliateValid).</summary>
+        private void LogInfoReason(string reason) => LogEvent(nameof(QlmPortal), 1046, QlmPortalApp.EventType.Information, "Affiliate", "", reason);
+
         private string GetWorkstationId() => HttpContextAccessor?.HttpContext?.Connection?.RemoteIpAddress?.ToString() ?? Environment.MachineName;
 
         private static int ParseIntOrZero(string text) => int.TryParse(text, out int value) ? value : 0;
@@ -109,7 +112,7 @@ namespace QlmPortalNetCore.Components.Pages
         private async Task SaveAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
         private async Task RefreshAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
         private async Task NotifyCustomerCreatedAsync(string email) { await ShowSuccessAsync(email); await ReloadCustomersAsync(); }
-        private Task SaveAsync() => ShowSuccessAsync(SuccessMessage);
+        private Task SaveAsync(MouseEventArgs e) => ShowSuccessAsync(SuccessMessage);
         private Task FormatMessageAsync(string message) => ShowSuccessAsync(message);
         private Task ShowCreateCustomerAsync() { SetShowCreateCustomer(true); return InvokeAsync(StateHasChanged); }
         private Task ConfirmAsync() { SetConfirmDeleteVisible(false); return InvokeAsync(StateHasChanged); }
@@ -323,6 +326,13 @@ namespace QlmPortalNetCore.Components.Pages
             if (string.IsNullOrEmpty(language)) return;
             string redirect = Uri.EscapeDataString(Nav.ToBaseRelativePath(Nav.Uri) is string p && p.Length > 0 ? "/" + p : "/");
             Nav.NavigateTo($"/Culture/Set?culture={Uri.EscapeDataString(language)}&redirectUri={redirect}", true);
+        }
+
+        /// <summary>The two highest ids per server that the activations chart keeps.</summary>
+        public partial class ChartDataPoint
+        {
+            public int MaxInstallId { get; set; }
+            public int MaxLicenseId { get; set; }
         }
 
         /// <summary>The holder of the render fragments that the pieces share.</summary>

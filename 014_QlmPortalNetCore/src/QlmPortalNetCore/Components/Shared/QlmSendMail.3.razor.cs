@@ -14,6 +14,7 @@ using static QlmServerUtils.QlmApp;
 
 namespace QlmPortalNetCore.Components.Shared
 {
+    using LicenseRecord = QlmPortalNetCore.Services.LicenseInfoService.LicenseRecord;
     public partial class QlmSendMail : ComponentBase, IAsyncDisposable
     {
         /// <summary>
