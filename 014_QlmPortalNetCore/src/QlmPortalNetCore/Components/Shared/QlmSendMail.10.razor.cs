@@ -25,7 +25,7 @@ namespace QlmPortalNetCore.Components.Shared
                     try
                     {
                         _cachedAffiliateID = PortalSession?.UserProfile?.AffiliateID;
-                        _cachedAffiliate = GetPortalApp().GetAffiliate(_cachedAffiliateID, PortalSession);
+                        _cachedAffiliate = GetPortalApp().GetCachedUserGroup(_cachedAffiliateID, PortalSession);
                         LogPortalEvent("QlmSendMail", BlobArrayReader.GetInt32(12), EventType.Information, ResourceStrings.GetString(106118), "", "Affiliate:" + _cachedAffiliateID);
                     }
                     catch (Exception ex)

@@ -188,7 +188,7 @@ namespace QlmPortalNetCore.Components.Shared
             DbConnection conn = null;
             try
             {
-                conn = CreateDbConnection(GetPortalApp().ConnectionString);
+                conn = CreateDbConnection(GetPortalApp().connectionString);
                 if (conn == null)
                 {
                     LogPortalEvent(ResourceStrings.GetString(116951), BlobArrayReader.GetInt32(44), EventType.Error,
@@ -275,7 +275,7 @@ namespace QlmPortalNetCore.Components.Shared
                 DbConnection conn = null; 
                 try
                 {
-                    conn = CreateDbConnection(GetPortalApp().ConnectionString);
+                    conn = CreateDbConnection(GetPortalApp().connectionString);
                     if (conn == null)
                     {
                         LogPortalEvent(ResourceStrings.GetString(123633), BlobArrayReader.GetInt32(74),

@@ -18,19 +18,19 @@ namespace QlmPortalNetCore.Components.Shared {
             // handlers never see null before a template has been applied.
             pendingTemplateName = string.Empty;
             attachmentNames = new List<string>();
-            originalTemplateBody = string.Empty;
-            originalTemplateSubject = string.Empty;
-            imageUrlToBase64 = new Dictionary<string, string>();
+            OriginalTemplateBody = string.Empty;
+            OriginalTemplateSubject = string.Empty;
+            ImageUrlToBase64 = new Dictionary<string, string>();
             fromAddress = string.Empty;
-            ccAddresses = string.Empty;
-            bccAddresses = string.Empty;
+            CCAddresses = string.Empty;
+            BCCAddresses = string.Empty;
             footerText = string.Empty;
-            htmlContent = string.Empty;
+            HtmlContent = string.Empty;
             senderEmail = string.Empty;
             mailBody = string.Empty;
             mailTitle = string.Empty;
             // isLoadingEditor starts from the value read here, before any parameter is set.
-            isLoadingEditor = BlobArrayReader.GetInt32(1) != 0;
+            _isLoadingEditor = BlobArrayReader.GetInt32(1) != 0;
             // Each component instance gets its own QlmSendMailUtils over its own new QlmContext.
             mailUtils = new QlmSendMailUtils(new QlmContext());
         }
