@@ -184,7 +184,7 @@ namespace QlmPortalNetCore.Components.Pages
                 LicenseData = new List<LicenseInfoService.LicenseRecord>();
                 LicenseData.Clear();
 
-                if (GetPortalApp().LicenseMgrOK == true)
+                if (GetPortalApp().LicenseValidated == true)
                 {
                     var activationRecords = FindLicenseByKey(string.Empty);
                     if (activationRecords != null && activationRecords.Count > 0)

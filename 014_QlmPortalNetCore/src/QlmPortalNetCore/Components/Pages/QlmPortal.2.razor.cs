@@ -160,7 +160,7 @@ namespace QlmPortalNetCore.Components.Pages
             try
             {
                 IsQueriesMgr isQueriesMgr = new();
-                isQueriesMgr.InitializeSqlSettings(DatabaseTypes.ExtDB.ToString(), GetPortalApp().DBConnection);
+                isQueriesMgr.InitializeSqlSettings(DatabaseTypes.ExtDB.ToString(), GetPortalApp().connectionString);
                 if (useDataViewDateFormat)
                 {
                     // DataView-style filters take dates as #MM/dd/yyyy# instead of the database's

@@ -227,7 +227,7 @@ namespace QlmPortalNetCore.Components.Pages
                 {
                     GetPortalApp().CurrentQuery = query;
                     // The default search is recorded only when ad is true.
-                    if (GetPortalApp().ad)
+                    if (GetPortalApp().useProfileQuery)
                     {
                         // Failing to store the default search is logged as a warning and does not
                         // stop the search.

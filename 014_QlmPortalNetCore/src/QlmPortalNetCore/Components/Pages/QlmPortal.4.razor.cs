@@ -19,7 +19,7 @@ namespace QlmPortalNetCore.Components.Pages
 
             try
             {
-                var context = new QlmServerHelper.QlmContext(this.GetPortalApp().RadzenRelay);
+                var context = new QlmServerHelper.QlmContext(this.GetPortalApp().connectionString);
 
                 // The load runs only while CachedDataSet is null, so later calls return the cached
                 // set and GridRowCount is not refreshed. Setting CachedDataSet to null forces a

@@ -289,7 +289,7 @@ namespace QlmPortalNetCore.Components.Shared
             else
             {
                 // A missing group fails without setting errorMessage.
-                WriteEvent("ValidateActivationsLimits", 9, QlmApp.EventType.etError, "Error", "", errorMessage + "Group not found by CustomerNetKey:" + GetPortalApp().LoginConnectionString);
+                WriteEvent("ValidateActivationsLimits", 9, QlmApp.EventType.etError, "Error", "", errorMessage + "Group not found by CustomerNetKey:" + GetPortalApp().connectionString);
                 return false;
             }
 
@@ -312,7 +312,7 @@ namespace QlmPortalNetCore.Components.Shared
             // the finally block that closes the connection.
             do
             {
-                var connectionString = GetPortalApp().LoginConnectionString;
+                var connectionString = GetPortalApp().connectionString;
                 DbConnection connection = OpenConnection(connectionString);
                 try
                 {
@@ -337,7 +337,7 @@ namespace QlmPortalNetCore.Components.Shared
                                 }
                             }
 
-                            netKey = GetPortalApp().GetNetKeyFromLoginCustomerNetKey(customerNetKey, PortalSession);
+                            netKey = GetPortalApp().GetCachedUserGroup(customerNetKey, PortalSession);
                         }
                         catch (Exception ex)
                         {
@@ -365,7 +365,7 @@ namespace QlmPortalNetCore.Components.Shared
                         // Any database type other than "sqlserver", compared case-insensitively,
                         // is queried with MySql syntax.
                         var eSqlSyntax = ZallaTraFactory.SqlSyntax.MSSQL;
-                        if (GetPortalApp().dbType.ToLower() != "sqlserver")
+                        if (GetPortalApp().sqlSyntax.ToLower() != "sqlserver")
                         {
                             eSqlSyntax = ZallaTraFactory.SqlSyntax.MySql;
                         }
@@ -493,7 +493,7 @@ namespace QlmPortalNetCore.Components.Shared
                 WriteEvent("GetSelectedLicenseModel", 800, QlmApp.EventType.etError, "Error", "", ex.Message);
             }
 
-            return ELicenseModel.elmSingleUser;
+            return ELicenseModel.permanent;
         }
     }
 }

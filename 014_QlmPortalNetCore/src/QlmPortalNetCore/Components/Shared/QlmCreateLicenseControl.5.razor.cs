@@ -27,8 +27,8 @@ namespace QlmPortalNetCore.Components.Shared
             Model = new CreateLicenseModel();
             try
             {
-                WriteEvent(nameof(QlmCreateLicenseControl), 1202, QlmServerUtils.QlmApp.EventType.Verbose, "OnParametersSetAsync", string.Empty, $"Called2: {PortalSession is null} : {PortalSession?.SessionUserName}.");
-                if (PortalSession != null && PortalSession.LoggedIn)
+                WriteEvent(nameof(QlmCreateLicenseControl), 1202, QlmServerUtils.QlmApp.EventType.Verbose, "OnParametersSetAsync", string.Empty, $"Called2: {PortalSession is null} : {PortalSession?.UserProfile?.UserName}.");
+                if (PortalSession != null && PortalSession.UserProfile != null)
                 {
                     // LoadAffiliateDefaults branches on the CanSet* flags, so anything that sets
                     // them has to run before it.
@@ -155,7 +155,7 @@ namespace QlmPortalNetCore.Components.Shared
 
         protected async void LicenseSettingsTemplates_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ApplyLicenseTemplate(Model.SelectedLicenseTemplate);
+            ApplyLicenseTemplate(SelectedTemplate);
         }
 
         private void ApplyLicenseTemplate(string templateName)
@@ -168,7 +168,7 @@ namespace QlmPortalNetCore.Components.Shared
             var template = licenseSettingsTemplates
                 .FirstOrDefault(t =>
                     string.Equals(
-                        t.Name,
+                        t.TemplateName,
                         templateName,
                         StringComparison.OrdinalIgnoreCase));
 
