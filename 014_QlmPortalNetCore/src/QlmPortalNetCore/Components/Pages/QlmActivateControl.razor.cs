@@ -871,22 +871,22 @@ public class QlmActivateControl : ComponentBase
             {
                 email = email.Trim();
 
-                var syntax = ZallaTra.ZallaTraFactory.SqlSyntax.SQLServer;
+                var syntax = ZallaTra.ZallaTraFactory.SqlSyntax.SqlServer;
                 // Any configured syntax other than the one resource value, compared lowercased,
                 // selects MySQL. SQL Server is used only on an exact match.
                 if (GetPortalApp().sqlSyntax.ToLower() != ResourceStrings.GetString(116272))
                 {
-                    syntax = ZallaTra.ZallaTraFactory.SqlSyntax.MySQL;
+                    syntax = ZallaTra.ZallaTraFactory.SqlSyntax.Sql;
                 }
 
                 var sqlBuilder = new ZallaTra.WelteVik(syntax);
-                sqlBuilder.AddWhereEntry(ResourceStrings.GetString(116276), productID.ToString(), ResourceStrings.GetString(116226), ZallaTra.WelteVik.SqlType.Numeric);
-                sqlBuilder.AddWhereEntry(ResourceStrings.GetString(116241), email, ResourceStrings.GetString(116226), ZallaTra.WelteVik.SqlType.String);
+                sqlBuilder.AddWhereEntry(ResourceStrings.GetString(116276), productID.ToString(), ResourceStrings.GetString(116226), ZallaTra.WelteVik.SqlType.SqlInt);
+                sqlBuilder.AddWhereEntry(ResourceStrings.GetString(116241), email, ResourceStrings.GetString(116226), ZallaTra.WelteVik.SqlType.SqlNVarChar);
                 // The activation-key condition is added only when a key is given. Without it the
                 // count covers every key for this product and email.
                 if (!string.IsNullOrEmpty(activationKey))
                 {
-                    sqlBuilder.AddWhereEntry(ResourceStrings.GetString(116251), activationKey, ResourceStrings.GetString(116226), ZallaTra.WelteVik.SqlType.String, ResourceStrings.GetString(116343));
+                    sqlBuilder.AddWhereEntry(ResourceStrings.GetString(116251), activationKey, ResourceStrings.GetString(116226), ZallaTra.WelteVik.SqlType.SqlNVarChar, ResourceStrings.GetString(116343));
                 }
 
                 string whereClause = sqlBuilder.GetWhereClause();

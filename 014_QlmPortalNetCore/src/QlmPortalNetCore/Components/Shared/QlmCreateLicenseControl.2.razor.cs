@@ -364,18 +364,18 @@ namespace QlmPortalNetCore.Components.Shared
 
                         // Any database type other than "sqlserver", compared case-insensitively,
                         // is queried with MySql syntax.
-                        var eSqlSyntax = ZallaTraFactory.SqlSyntax.MSSQL;
+                        var eSqlSyntax = ZallaTraFactory.SqlSyntax.SqlServer;
                         if (GetPortalApp().sqlSyntax.ToLower() != "sqlserver")
                         {
-                            eSqlSyntax = ZallaTraFactory.SqlSyntax.MySql;
+                            eSqlSyntax = ZallaTraFactory.SqlSyntax.Sql;
                         }
 
                         var sqlScriptBuilder = new WelteVik(eSqlSyntax);
-                        sqlScriptBuilder.AddWhereEntry("RegistrationEmail", email, "=", WelteVik.SqlType.stString);
-                        sqlScriptBuilder.AddWhereEntry("ProductID", productID.ToString(), "=", WelteVik.SqlType.stNumeric);
+                        sqlScriptBuilder.AddWhereEntry("RegistrationEmail", email, "=", WelteVik.SqlType.SqlNVarChar);
+                        sqlScriptBuilder.AddWhereEntry("ProductID", productID.ToString(), "=", WelteVik.SqlType.SqlInt);
 
                         if (!string.IsNullOrEmpty(activationKey))
-                            sqlScriptBuilder.AddWhereEntry("ActivationKey", activationKey, "=", WelteVik.SqlType.stString, "AND");
+                            sqlScriptBuilder.AddWhereEntry("ActivationKey", activationKey, "=", WelteVik.SqlType.SqlNVarChar, "AND");
 
                         var whereClause = sqlScriptBuilder.GetWhereClause();
 
