@@ -5,15 +5,15 @@ using QlmAuthentication.Azure;
 namespace OblaTor
 {
     /// <summary>
-    /// Carries progress for one file. DownloadedBytes counts up toward Size; for example, 512 of
+    /// Carries progress for one file. DownloadBytes counts up toward Size; for example, 512 of
     /// 2048 bytes is 25 percent.
     /// </summary>
     public class CloudDriveEventArgs : EventArgs
     {
         public long Size { get; set; }
-        public long DownloadedBytes { get; set; }
+        public long DownloadBytes { get; set; }
         public string Status { get; set; }
-        public string FileName { get; set; }
+        public string FileId { get; set; }
     }
 
     public class From
@@ -76,6 +76,6 @@ namespace OblaTor
 
 public class QlmCloudFileInfo
 {
-    public string Name { get; set; }
-    public long Size { get; set; }
+    public string FileName { get; set; }
+    public long FileLength { get; set; }
 }

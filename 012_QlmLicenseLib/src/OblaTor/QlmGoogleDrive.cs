@@ -19,7 +19,7 @@ using System.Web;
 
 namespace OblaTor
 {
-    public class QlmGoogleDrive : OblaTor
+    public partial class QlmGoogleDrive : OblaTor
     {
         private ServiceAccountCredential _credential;
         private string _appName;
