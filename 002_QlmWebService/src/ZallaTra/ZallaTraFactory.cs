@@ -208,7 +208,7 @@ namespace ZallaTra
 
                     return (command as OleDbCommand).ExecuteScalar();
                 default:
-                    return (command as OdbcCommand).ExecuteScalar();
+                    return BindNamedParameters(command as OdbcCommand).ExecuteScalar();
             }
         }
 

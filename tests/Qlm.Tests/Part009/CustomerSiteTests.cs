@@ -196,6 +196,27 @@ namespace Qlm.Tests.Part009
             Assert.True(await CheckAndDeleteUser(name, "New-pass2!"), page);
         }
 
+        // Reset password: the customer's e-mail address finds the account (the lookup's named @Email is bound by the
+        // ODBC engine), so the reset link is mailed; no mail server stands here, so the page reports the mail failure
+        // instead of the answer given for an unknown address.
+        [Fact]
+        public async Task ResetPasswordFindsTheAccountByItsEmailAddress()
+        {
+            string name = await CreateUser("Old-pass1!");
+            using var client = site.CreateClient();
+            try
+            {
+                string page = await CustomerSite.PostForm(client, "/QlmResetPassword", ("UserNameOrEmail", name + "@example.org"));
+
+                Assert.DoesNotContain("If an account exists with that username or email", page);
+                Assert.Contains("SmtpMailer.SendMail", page);
+            }
+            finally
+            {
+                await CheckAndDeleteUser(name, "Old-pass1!");
+            }
+        }
+
         private async Task<string> CreateUser(string password)
         {
             string name = "t" + Guid.NewGuid().ToString("N").Substring(0, 12);

@@ -439,7 +439,7 @@ namespace TelbeDex.Pages
                     parameter.ParameterName = "@Email";
                     parameter.Value = emailAddress;
                     command.Parameters.Add(parameter);
-                    object? result = command.ExecuteScalar();
+                    object? result = ZallaTra.ZallaTraFactory.ExecuteScalar(command);
                     return result?.ToString() ?? string.Empty;
                 }
             }
@@ -466,7 +466,7 @@ namespace TelbeDex.Pages
                     parameter.ParameterName = "@UserName";
                     parameter.Value = userName;
                     command.Parameters.Add(parameter);
-                    object? result = command.ExecuteScalar();
+                    object? result = ZallaTra.ZallaTraFactory.ExecuteScalar(command);
                     return result?.ToString() ?? string.Empty;
                 }
             }
