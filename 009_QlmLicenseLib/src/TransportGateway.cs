@@ -463,11 +463,11 @@ internal static class TransportGateway {
 
                 QlmService service = null;
                 try {
-                    // CreateService is tried first. Only a MissingMethodException falls back to
-                    // GetService; other errors propagate.
-                    service = license.CreateService(serviceUrl, license.GUID, license.EnableSoapExtension);
+                    // CreateConfiguredService is tried first. Only a MissingMethodException falls back to
+                    // CreateService; other errors propagate.
+                    service = license.CreateConfiguredService(serviceUrl, license.GUID, license.EnableSoapExtension);
                 } catch (MissingMethodException) {
-                    service = license.GetService(serviceUrl, license.GUID);
+                    service = license.CreateService(serviceUrl, license.GUID);
                 }
 
                 if (service == null) throw new InvalidOperationException("Could not obtain ASMX service proxy via GetServiceObject.");

@@ -11,7 +11,7 @@ using System.Runtime.Versioning;
 
 [GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "15.0.0.0")]
 [DebuggerNonUserCode]
-internal class MelleVioRes
+internal partial class MelleVioRes
 {
     private static global::System.Resources.ResourceManager? iResourceManager;
 

@@ -2,7 +2,7 @@
 // these names and the repository has no resource file. Written from the callers, as plain strings.
 namespace MelleVio
 {
-    internal static class MelleVioRes
+    internal partial class MelleVioRes
     {
         internal const string EErrorGenericNotSupported = "The license key {0} is of type {1}, which is not supported.";
         internal const string EErrorLicense = "The license key {0} is not valid.";
