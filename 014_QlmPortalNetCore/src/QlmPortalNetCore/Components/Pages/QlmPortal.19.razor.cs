@@ -184,7 +184,7 @@ namespace QlmPortalNetCore.Components.Pages
                 LicenseData = new List<LicenseInfoService.LicenseRecord>();
                 LicenseData.Clear();
 
-                if (GetPortalApp().LicenseMgrOK == true)
+                if (GetPortalApp().LicenseValidated == true)
                 {
                     var activationRecords = FindLicenseByKey(string.Empty);
                     if (activationRecords != null && activationRecords.Count > 0)
@@ -229,7 +229,7 @@ namespace QlmPortalNetCore.Components.Pages
 
         private async Task RefreshStateAsync()
         {
-            CompressResults = await Js.InvokeAsync<bool>("isBrowserDSTActive");
+            CompressResults = await JS.InvokeAsync<bool>("isBrowserDSTActive", Array.Empty<object>());
 
             if (SelectedDataItems != null)
                 SelectedDataItems = null;
