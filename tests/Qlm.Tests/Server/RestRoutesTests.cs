@@ -27,6 +27,7 @@ namespace Qlm.Tests.Server
                 .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
                 .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
                 .UseSetting("encryptArgs", "false")
+                .UseSetting("defaultQlmVersion", "6.0.00")
                 .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
 
         private static async Task<string> Post(HttpClient client, string operation, string json)
@@ -120,6 +121,53 @@ namespace Qlm.Tests.Server
             string key = XDocument.Parse(reply).Root.Value.Trim();
             Assert.False(string.IsNullOrEmpty(key), reply);
             Assert.Equal(key, ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID = @p", ("@p", product)));
+        });
+
+        // Activate: the activation of an issued key gets past the activation lock and the renewal-date check to the
+        // key's own check (the REST service's lock objects were never made, so every activation was refused as "in
+        // progress"; a key without renewal date counted as expired).
+        [Fact]
+        public async Task ActivateKeyExReachesTheKeyCheck() => await BehindTheLicenceCheck(async client =>
+        {
+            int product = NewProduct();
+            string key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+
+            string reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
+                "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+
+            // (the reply's root element is a hidden-string name, so it is read as text)
+            Assert.Contains("<ActivationKey>" + key + "</ActivationKey>", reply);
+            Assert.DoesNotContain("<error_code>" + (int)QlmLicenseLib.EServerErrorCode.License_ActivationOnSameDevice_InProgress + "</error_code>", reply);
+            Assert.DoesNotContain("KEY_CODE_LICENSE_EXPIRED", reply);
+        });
+
+        // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
+        // activated on is refused.
+        [Fact]
+        public async Task ReleaseKeyRefusesAComputerTheKeyIsNotActivatedOn() => await BehindTheLicenceCheck(async client =>
+        {
+            int product = NewProduct();
+            string key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+
+            string reply = await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-ELSEWHERE\"}");
+
+            XElement root = XDocument.Parse(reply).Root;
+            Assert.Equal(key, root.Element("LicenseKey")?.Value);
+            Assert.Equal("216", root.Element("error_code")?.Value);
+        });
+
+        // Customers: AddUser adds the customer under the next customer id.
+        [Fact]
+        public async Task AddUserAddsTheCustomer() => await BehindTheLicenceCheck(async client =>
+        {
+            int first = 100000 + Random.Shared.Next(900000);
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID) VALUES ('First Customer', @e, @c)", ("@e", "first" + first + "@example.com"), ("@c", first));
+            string email = "ann" + first + "@example.com";
+
+            string reply = await Post(client, "AddUser", "{\"customerName\":\"Ann Example\",\"eCustomerEmail\":\"" + email + "\",\"customerCompany\":\"\"}");
+
+            Assert.Equal(first + 1, Convert.ToInt32(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))));
+            Assert.Equal((first + 1).ToString(), XDocument.Parse(reply).Root.Element("userID")?.Value);
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
