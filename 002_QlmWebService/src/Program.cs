@@ -22,7 +22,7 @@ builder.Services.AddControllers(options =>
     options.ModelBinderProviders.Insert(0, new SoapRequestBodyBinderProvider());
     options.ModelBinderProviders.Insert(0, new SoapRequestEnvelopeModelBinderProvider());
     options.ModelBinderProviders.Insert(0, new SafeEnumModelBinderProvider());
-});
+}).AddXmlSerializerFormatters(); // the SOAP envelopes are read and written as XML
 builder.Services.AddApiVersioning(a =>
 {
     a.DefaultApiVersion = new Asp.Versioning.ApiVersion(1, 0);
@@ -62,6 +62,9 @@ builder.Services.AddDbContext<QlmIdentityDbContext>((options) =>
 });
 
 var passwordSettings = await PasswordPolicyService.LoadSettingsAsync(builder.Configuration);
+// The server's own database engine (QlmWebServiceSettings:DbEngine) for the operations that read before they connect
+// (the policy load above selects the SQL Server engine for itself).
+ZallaTra.ZallaTraFactory.Initialize(builder.Configuration["QlmWebServiceSettings:DbEngine"] ?? string.Empty);
 
 builder.Services.AddDefaultIdentity<QlmIdentityUser>(options =>
 {
@@ -156,6 +159,8 @@ app.UseAuthentication();
 app.UseAuthorization();
 app.MapOpenApi();
 app.MapControllers();
+// The SOAP endpoint: WebServiceController's operation selector answers posts to the service URL (its HTTP routes stand beneath it).
+app.MapControllerRoute("soap", "", new { controller = "WebService", action = "OperationSelector" });
 app.MapRazorPages();
 
 app.Run();

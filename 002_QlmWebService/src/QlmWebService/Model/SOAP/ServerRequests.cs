@@ -1,6 +1,6 @@
 // The request messages of the SOAP operations that SOAPRequestBody names and part 002 lacks: one class per
 // operation, with the fields that WebServiceController reads, typed as the QlmLicenseService parameters they
-// are handed to (customer and organisation records as the SOAP data types QlmAspService.QlmCustomerInfo and QlmLicenseLib.QlmOrganizationInfo).
+// are handed to (customer and organisation records as the library's QlmLicenseLib.QlmCustomerInfo and QlmOrganizationInfo, whose XML form is the SOAP data type's).
 using System;
 
 namespace QlmWebService.Model.SOAP
@@ -34,7 +34,7 @@ namespace QlmWebService.Model.SOAP
         public string affiliateID { get; set; }
         public int computerType { get; set; }
         public string clientVersion { get; set; }
-        public string privacyConsent { get; set; }
+        public bool privacyConsent { get; set; }
     }
 
     public class ActivateKeyForUserEx4Request
@@ -52,7 +52,7 @@ namespace QlmWebService.Model.SOAP
         public int computerType { get; set; }
         public bool incrementActivationCount { get; set; }
         public string clientVersion { get; set; }
-        public string privacyConsent { get; set; }
+        public bool privacyConsent { get; set; }
     }
 
     public class ActivateKeyForUserExRequest
@@ -158,14 +158,14 @@ namespace QlmWebService.Model.SOAP
 
     public class AddUserEx4Request
     {
-        public QlmAspService.QlmCustomerInfo customerInfo { get; set; }
+        public QlmLicenseLib.QlmCustomerInfo customerInfo { get; set; }
         public bool updateIfExists { get; set; }
         public string createUserAccount { get; set; }
     }
 
     public class AddUserEx5Request
     {
-        public QlmAspService.QlmCustomerInfo customerInfo { get; set; }
+        public QlmLicenseLib.QlmCustomerInfo customerInfo { get; set; }
         public bool updateIfExists { get; set; }
         public bool createUserAccount { get; set; }
     }
@@ -356,7 +356,7 @@ namespace QlmWebService.Model.SOAP
         public int majorVersion { get; set; }
         public int minorVersion { get; set; }
         public string accessToken { get; set; }
-        public string authProvider { get; set; }
+        public int authProvider { get; set; }
     }
 
     public class RequestAuthorizationCodeForActivationRequest
@@ -532,7 +532,7 @@ namespace QlmWebService.Model.SOAP
     public class UpdateUserEx4Request
     {
         public string ePreviousEmail { get; set; }
-        public QlmAspService.QlmCustomerInfo customerInfo { get; set; }
+        public QlmLicenseLib.QlmCustomerInfo customerInfo { get; set; }
     }
 
     public class UpdateUserExRequest
@@ -588,13 +588,13 @@ namespace QlmWebService.Model.SOAP
     public class UpgradeLicenseExRequest
     {
         public string eActivationKey { get; set; }
-        public string productID { get; set; }
-        public string majorVersion { get; set; }
-        public string minorVersion { get; set; }
+        public int productID { get; set; }
+        public int majorVersion { get; set; }
+        public int minorVersion { get; set; }
         public string qlmVersion { get; set; }
-        public string features { get; set; }
-        public string dtExpiry { get; set; }
-        public string expiryDuration { get; set; }
+        public int[] features { get; set; }
+        public DateTime dtExpiry { get; set; }
+        public int expiryDuration { get; set; }
         public string comment { get; set; }
     }
 

@@ -196,7 +196,7 @@ namespace QlmWebService.Model.SOAP
 
     public class GetAnalyticsInfoResponse
     {
-        public string AnalyticsInfo { get; set; }
+        public QlmLicenseLib.AnalyticsInfo AnalyticsInfo { get; set; }
     }
 
     public class GetAnalyticsInstallsSchemaResponse : XmlResult
@@ -211,17 +211,17 @@ namespace QlmWebService.Model.SOAP
 
     public class GetBannedEmailProvidersResponse : XmlResult
     {
-        public string bannedEmailProviders { get; set; }
+        public System.Collections.Specialized.StringCollection bannedEmailProviders { get; set; }
     }
 
     public class GetCompressedDataSetExResponse : XmlResult
     {
-        public string compressedDataSet { get; set; }
+        public byte[] compressedDataSet { get; set; }
     }
 
     public class GetCompressedDataSetResponse : XmlResult
     {
-        public string compressedDataSet { get; set; }
+        public byte[] compressedDataSet { get; set; }
     }
 
     public class GetCustomersEmailsResponse : XmlResult
