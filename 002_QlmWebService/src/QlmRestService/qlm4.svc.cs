@@ -11,8 +11,8 @@ namespace QlmRestService
 {
 	public partial class QlmLicenseServiceRest
 	{
-	    public static object lockUpdateRecord;
-		public static object lockActivation;
+	    public static object lockUpdateRecord = new object();
+		public static object lockActivation = new object();
         public const string RETURN_DATE_FORMAT = "yyyy-MM-dd HH:mm";
         const string NotSetMarker = "<NotSet>";
 
