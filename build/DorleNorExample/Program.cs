@@ -6,6 +6,8 @@
 //           its licence server at url (default http://127.0.0.1:9/qlmservice/qlmservice.asmx, this machine); type a
 //           key and press its activate button: the window prints the control's message when it closes
 //   web [url]  the web activation control (DorleNor.QlmWebBasicActivationControl) in a window, as express
+//   msgbox  the wizard's confirmation box (DorleNor.v10.QlmMsgBox): prints OK or Cancel
+//   userpwd [user]  the user name and password dialog (DorleNor.v10.QlmUserPwdFrm): prints the user and the password's length
 //   facebook [token]  with a token: the Facebook sign-in's user lookup (EvveVex.Facebook.FacebookAuth.GetUserDetails)
 //           through the Facebook SDK stand-in, whose Graph address is FACEBOOK_GRAPH_URL (default this machine);
 //           without: the sign-in dialog (QlmAuthentication.Facebook.FacebookLoginDialog, a WebView2 browser)
@@ -85,6 +87,19 @@ namespace DorleNorExample
                     Console.WriteLine(message ?? "no activation");
                     return 0;
                 }
+                case "msgbox":
+                {
+                    var dialog = new DorleNor.v10.QlmMsgBox("DorleNorExample", "Release the licence of this computer?");
+                    Console.WriteLine(Show(dialog, auto));
+                    return 0;
+                }
+                case "userpwd":
+                {
+                    var dialog = new DorleNor.v10.QlmUserPwdFrm(args.Length > 1 && !auto ? args[1] : "user");
+                    DialogResult result = Show(dialog, auto);
+                    Console.WriteLine("{0}: user={1} password length={2}", result, dialog.User, dialog.Password.Length);
+                    return 0;
+                }
                 case "facebook":
                 {
                     if (args.Length > 1)
@@ -98,7 +113,7 @@ namespace DorleNorExample
                     return 0;
                 }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | web [url] | facebook [token]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | web [url] | msgbox [auto] | userpwd [user|auto] | facebook [token]");
                     return 3;
             }
         }

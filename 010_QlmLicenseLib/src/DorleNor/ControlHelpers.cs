@@ -44,6 +44,8 @@ namespace DorleNor
     internal static class EnabledSetter
     {
         public static void Set(LordenexGlowTextBox box, bool glow) => box.GlowOn = glow;
+        /// <summary>The popup dialogs' buttons: their own back colour, not the visual style's.</summary>
+        public static void tfc(ButtonBase button, bool value) => button.UseVisualStyleBackColor = value;
     }
 
     /// <summary>Sizes the first child added to the glow box as its resize handler does: the box less the glow's
@@ -60,11 +62,13 @@ namespace DorleNor
 
 namespace DorleNor
 {
-    // The default colours of the web activation control and the wizard's dialogs (system colours): the panels and
-    // the form, the header, the texts and the buttons. Each helper class gives one colour under the names its callers use.
+    // The default colours of the web activation control (system colours: the panels and the form, the header, the
+    // texts) and, under their other names (tgk, tgg, tdo, tew, tfw), those of the wizard's popup dialogs (the colours of
+    // QlmAddBundleProduct's designer, see v10/PopupDialogHelpers.cs).
     internal static class ColorProvider3
     {
         public static Color GetColor() => SystemColors.Window;
+        public static Color tgk() => Color.LightSkyBlue;
     }
 
     internal static class SelfHolder408
@@ -75,20 +79,24 @@ namespace DorleNor
     internal static class FormColorProvider
     {
         public static Color GetColor() => SystemColors.Control;
+        public static Color tgg() => Color.AliceBlue;
     }
 
     internal static class BackColorProvider
     {
         public static Color GetColor() => SystemColors.Control;
+        public static Color tdo() => SystemColors.Highlight;
     }
 
     internal static class ColorFactory
     {
         public static Color GetColor() => SystemColors.ControlText;
+        public static Color tew() => Color.White;
     }
 
     internal static class ColorProvider2
     {
         public static Color GetColor() => SystemColors.GrayText;
+        public static Color tfw() => Color.White;
     }
 }

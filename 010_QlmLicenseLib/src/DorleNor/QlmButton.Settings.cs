@@ -24,5 +24,16 @@ namespace DorleNor
         public double IdleTransparency { get; set; }
         public bool IsToggle { get; set; }
         public bool ShowFocus { get; set; }
+
+        // The settings the wizard's popup dialogs (QlmMsgBox, QlmUserPwdFrm, QlmAddBundleProduct...) set in their designers.
+        public Color FocusColor { get; set; }
+        public Color GradientColor { get; set; }
+        public double GradientAngle { get; set; }
+        public Image PressedImage { get; set; }
+        public int ImagePadding { get; set; }
+        public bool RoundedCorners { get; set; }
+        public bool DrawBorder { get; set; }
+        public double HoverTransparency { get; set; }
+        public int TextOffset { get; set; }
     }
 }

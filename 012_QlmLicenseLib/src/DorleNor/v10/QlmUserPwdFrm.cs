@@ -25,7 +25,7 @@ namespace DorleNor.v10
       LabelTextWriter.szf(this.buttonOk, SelfHolder2442.xpa());
       LabelTextWriter.szf(this.buttonCancel, SelfHolder2452.xpc());
       // Runs after the texts are set, once all panels and the header label exist.
-      LayoutApplier.wpt(this, this.panelTop, null, this.panelBottom, this.panelContent, this.labelHeader);
+      InitControls(this.panelTop, null, this.panelBottom, this.panelContent, this.labelHeader);
     }
     /// <summary>
     /// Closing from the title bar reports Cancel, exactly as the Cancel button does, so callers
@@ -135,7 +135,7 @@ namespace DorleNor.v10
       // Applied to the form as well as to both buttons.
       set
       {
-        ButtonBorderColorSetter2.wqj(this, value);
+        base.BorderColorButtons = value;
         ButtonBorderSetter.wql(this.buttonOk, value);
         ButtonBorderSetter.wql(this.buttonCancel, value);
       }

@@ -31,7 +31,7 @@ namespace DorleNor.v10
             btnCancel.Text = SelfHolder060.xav();
             // Runs after the texts are assigned, so the layout pass sees the final title and
             // caption rather than the designer defaults.
-            LayoutApplier.wpt(this, pnlTitle, null, pnlBottom, pnlMessage, lblTitle);
+            InitControls(pnlTitle, null, pnlBottom, pnlMessage, lblTitle);
         }
 
         /// <summary>

@@ -1,0 +1,106 @@
+// Written for the build: the one-line helpers that the wizard's popup dialogs (part 012's QlmMsgBox, QlmUserPwdFrm and
+// the wizard's other dialogs) call and that no file of the code base holds. Their designers are those of
+// QlmAddBundleProduct (part 010), whose plain copy names each setting: every helper here sets the one QlmButton (or
+// control) setting that stands at its place there (AllowToggle, PressedColor, BorderRadius, ButtonText...), under the
+// name the built QlmButton gives it (IsToggle, Activecolor...); the colour helpers give that designer's colours.
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DorleNor.v10
+{
+    internal static class ButtonVisibleSetter { public static void wvz(QlmButton b, bool value) => b.IsToggle = value; }
+    internal static class ButtonBackColorSetter { public static void wpz(QlmButton b, Color value) => b.Activecolor = value; }
+    internal static class ButtonBorderColorSetter { public static void wqb(QlmButton b, Color value) => b.Normalcolor = value; }
+    internal static class ButtonForeColorSetter { public static void wqd(QlmButton b, Color value) => b.ForeColor = value; }
+    internal static class ButtonHoverBackColorSetter { public static void wqf(QlmButton b, Color value) => b.OnHovercolor = value; }
+    internal static class ButtonHoverForeColorSetter { public static void wqh(QlmButton b, Color value) => b.OnHoverTextColor = value; }
+    internal static class ButtonBorderSetter { public static void wql(QlmButton b, Color value) => b.BorderColor = value; }
+    internal static class ButtonSizeSetter { public static void wov(QlmButton b, int value) => b.BorderRadius = value; }
+    internal static class ButtonTextSetter2 { public static void wwd(QlmButton b, string value) => b.ButtonText = value; }
+    internal static class BackgroundImageSetter
+    {
+        public static void tgc(QlmButton b, Color value) => b.DisabledColor = value;
+        public static void tgc(Control c, Cursor value) => c.Cursor = value;
+    }
+    internal static class ButtonTabSetter { public static void wwf(QlmButton b, Color value) => b.FocusColor = value; }
+    internal static class ButtonAlignSetter { public static void wgz(QlmButton b, ContentAlignment value) => b.TextAlign = value; }
+    internal static class ImageLayoutSetter { public static void vvj(Control c, ImageLayout value) => c.BackgroundImageLayout = value; }
+    internal static class ResizeSetter { public static void vnd(Form f, bool value) => f.ShowInTaskbar = value; }
+    internal static class SelfHolder001 { public static void wwh(QlmButton b, Color value) => b.GradientColor = value; }
+    internal static class SelfHolder002 { public static void wwj(QlmButton b, Image value) => b.Image = value; }
+    internal static class SelfHolder003 { public static void wwl(QlmButton b, Image value) => b.HoverImage = value; }
+    internal static class SelfHolder004 { public static void wwn(QlmButton b, Image value) => b.PressedImage = value; }
+    internal static class SelfHolder005 { public static void wwp(QlmButton b, ImageList value) => b.ImageList = value; }
+    internal static class SelfHolder006 { public static void wwr(QlmButton b, int value) => b.ImageIndex = value; }
+    internal static class SelfHolder007 { public static void wwt(QlmButton b, int value) => b.ImagePadding = value; }
+    internal static class SelfHolder008 { public static void wwv(QlmButton b, bool value) => b.RoundedCorners = value; }
+    internal static class SelfHolder009 { public static void wwx(QlmButton b, double value) => b.GradientAngle = value; }
+    internal static class SelfHolder010 { public static void wwz(QlmButton b, bool value) => b.DrawBorder = value; }
+    internal static class SelfHolder011 { public static void wxb(QlmButton b, double value) => b.HoverTransparency = value; }
+    internal static class SelfHolder012 { public static void wxd(QlmButton b, Image value) => b.Iconimage = value; }
+    internal static class SelfHolder013 { public static void wxf(QlmButton b, ContentAlignment value) => b.ImageAlign = value; }
+    internal static class SelfHolder014 { public static void wxh(Control c, bool value) => c.CausesValidation = value; }
+    internal static class SelfHolder015 { public static void wxj(QlmButton b, bool value) => b.ShowFocus = value; }
+    internal static class SelfHolder016 { public static void wxl(QlmButton b, PictureBoxSizeMode value) => b.SizeMode = value; }
+    internal static class SelfHolder017 { public static void wxn(QlmButton b, Font value) => b.TextFont = value; }
+    internal static class SelfHolder018 { public static void wxp(ButtonBase b, TextImageRelation value) => b.TextImageRelation = value; }
+    internal static class SelfHolder019 { public static void wxr(QlmButton b, int value) => b.TextOffset = value; }
+    internal static class FlatStyleSetter { public static void teq(ButtonBase b, FlatStyle value) => b.FlatStyle = value; }
+    internal static class FlatAppearanceSetter { public static void tfa(ButtonBase b, bool value) => b.UseVisualStyleBackColor = value; }
+    internal static class SelfHolder053 { public static void xah(Control c, Image value) => c.BackgroundImage = value; }
+    internal static class SelfHolder088 { public static void xcz(QlmButton b, int radius, int max) => b.BorderRadius = System.Math.Min(radius, max); }
+
+    // The text fields of the dialogs (TextField): the settings part 012's wizard pages set by name, in the same order.
+    internal static class SelfHolder024 { public static void wyb(TextField t, Color value) => t.BorderColor = value; }
+    internal static class SelfHolder025 { public static void wyd(TextField t, Color value) => t.BorderFocusColor = value; }
+    internal static class SelfHolder027 { public static void wyh(TextField t, Color value) => t.BorderHoverColor = value; }
+    internal static class SelfHolder028 { public static void wyj(TextField t, int value) => t.BorderSize = value; }
+    internal static class SelfHolder029 { public static void wyl(TextField t, bool value) => t.IsPassword = value; }
+    internal static class SelfHolder030 { public static void wyn(TextField t, HorizontalAlignment value) => t.TextAlign = value; }
+    internal static class SelfHolder031 { public static void wyp(TextField t, bool value) => t.IsMultiline = value; }
+    internal static class SelfHolder032 { public static void wyr(TextField t, string value) => t.Mask = value; }
+    internal static class SelfHolder033 { public static void wyt(TextField t, bool value) => t.ReadOnly = value; }
+    internal static class SelfHolder034 { public static void wyv(TextField t, int value) => t.TextBoxHeight = value; }
+    internal static class SelfHolder035 { public static void wyx(TextField t, Size value) => t.TextBoxSize = value; }
+    internal static class SelfHolder2312 { public static void xoa(TextField t, Color value) => t.TextBoxBackColor = value; }
+    internal static class SelfHolder2322 { public static void xoc(TextField t, int value) => t.BorderRadius = value; }
+    internal static class SelfHolder2332 { public static void xoe(TextField t, bool value) => t.IsUnderlined = value; }
+    internal static class SelfHolder2342 { public static void xog(TextField t, BorderStyle value) => t.TextBoxBorderStyle = value; }
+
+    // Controls and forms.
+    internal static class LabelTextWriter { public static void szf(Control c, string value) => c.Text = value; }
+    internal static class LabelForeColorWriter { public static void tey(Control c, Color value) => c.ForeColor = value; }
+    internal static class FontSetter { public static void teu(Control c, Font value) => c.Font = value; }
+    internal static class SelfHolder051 { public static void xad(Control c, Color value) => c.BackColor = value; }
+    internal static class DialogHelper { public static void vmf(Form f, DialogResult value) => f.DialogResult = value; }
+    internal static class FormCloser { public static void vmh(Form f) => f.Close(); }
+    internal static class DesignerBinder { public static void vmv(Form f, IButtonControl value) => f.AcceptButton = value; }
+    internal static class ControlAdder { public static void vnb(Form f, IButtonControl value) => f.CancelButton = value; }
+    internal static class ControlLocalizer { public static void thk(Control c, string value) => c.Name = value; }
+    internal static class ControlReleaser { public static void tdk(System.ComponentModel.ISupportInitialize c) => c.BeginInit(); }
+    internal static class ControlFocusSetter { public static void thq(System.ComponentModel.ISupportInitialize c) => c.EndInit(); }
+    internal static class StreamDisposer { public static void tcm(System.IDisposable d) => d.Dispose(); }
+    internal static class SelfHolder2832 { public static void xsa(TableLayoutPanel p, Control c, int value) => p.SetColumnSpan(c, value); }
+    internal static class SelfHolder2842 { public static void xsc(TableLayoutPanel p, int value) => p.ColumnCount = value; }
+    internal static class SelfHolder2902 { public static void xso(TableLayoutPanel p, int value) => p.RowCount = value; }
+    internal static class SelfHolder539 { public static System.Security.SecureString uzb(string value) => IsUtils.Strings.toSecureString(value); }
+
+    // The dialogs' texts (plain).
+    internal static class SelfHolder059 { public static string xat() => "OK"; }
+    internal static class SelfHolder060 { public static string xav() => "Cancel"; }
+    internal static class SelfHolder2442 { public static string xpa() => "OK"; }
+    internal static class SelfHolder2452 { public static string xpc() => "Cancel"; }
+    internal static class SelfHolder3792 { public static string xzk() => "Sign in"; }
+    internal static class SelfHolder3802 { public static string xzm() => "Enter your user name and password."; }
+    internal static class SelfHolder3812 { public static string xzo() => "User name:"; }
+    internal static class SelfHolder3822 { public static string xzq() => "Password:"; }
+
+    // The colours of that designer: button and panel blue, white texts, the highlight as focus colour.
+    internal static class SelfHolder454 { public static Color usn() => Color.Transparent; }
+    internal static class BackgroundImageLayoutProvider { public static Color tga() => SystemColors.ControlDark; }
+    internal static class ButtonColorProvider { public static Color tfy() => SystemColors.Control; }
+    internal static class SystemColorProvider { public static Color tfk() => Color.LightSkyBlue; }
+    internal static class SelfHolder449 { public static Color usd() => SystemColors.Window; }
+    internal static class TextBoxCursorProvider { public static Cursor tgi() => Cursors.IBeam; }
+    internal static class SelfHolder200 { public static Image xlp() => DorleNor.Properties.Resources.close; }
+}

@@ -1,0 +1,29 @@
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+// Part 010 (with part 012's dialog): the wizard's user name and password dialog (DorleNor.v10.QlmUserPwdFrm, the
+// input of the user/password activation) hands back on OK what the person typed in; the password as a SecureString.
+public class UserPasswordDialogTests
+{
+    [Fact]
+    public void UserPasswordDialogHandsBackWhatWasTyped()
+    {
+        using (var dialog = new DorleNor.v10.QlmUserPwdFrm("someone"))
+        {
+            Control Field(string name) => (Control)typeof(DorleNor.v10.QlmUserPwdFrm)
+                .GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            dialog.Shown += (s, e) =>
+            {
+                Assert.Equal("someone", Field("textBoxUser").Text);
+                Field("textBoxUser").Text = "alice";
+                Field("textBoxPassword").Text = "s3cret";
+                ((Button)Field("buttonOk")).PerformClick();
+            };
+
+            Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+            Assert.Equal("alice", dialog.User);
+            Assert.Equal("s3cret", IsUtils.Strings.fromSecureString(dialog.Password));
+        }
+    }
+}
