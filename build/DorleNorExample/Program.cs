@@ -8,6 +8,8 @@
 //   web [url]  the web activation control (DorleNor.QlmWebBasicActivationControl) in a window, as express
 //   msgbox  the wizard's confirmation box (DorleNor.v10.QlmMsgBox): prints OK or Cancel
 //   userpwd [user]  the user name and password dialog (DorleNor.v10.QlmUserPwdFrm): prints the user and the password's length
+//   bundle  the bundle dialog (DorleNor.v10.QlmAddBundleProduct) on two products, one of them activated: prints the
+//           product chosen
 //   facebook [token]  with a token: the Facebook sign-in's user lookup (EvveVex.Facebook.FacebookAuth.GetUserDetails)
 //           through the Facebook SDK stand-in, whose Graph address is FACEBOOK_GRAPH_URL (default this machine);
 //           without: the sign-in dialog (QlmAuthentication.Facebook.FacebookLoginDialog, a WebView2 browser)
@@ -100,6 +102,18 @@ namespace DorleNorExample
                     Console.WriteLine("{0}: user={1} password length={2}", result, dialog.User, dialog.Password.Length);
                     return 0;
                 }
+                case "bundle":
+                {
+                    var products = new System.Collections.Generic.List<DorleNor.v10.BundleProduct>
+                    {
+                        new DorleNor.v10.BundleProduct { name = "Reader", activationKey = "A1B2C-D3E4F" },
+                        new DorleNor.v10.BundleProduct { name = "Editor" }
+                    };
+                    var dialog = new DorleNor.v10.QlmAddBundleProduct(products);
+                    DialogResult result = Show(dialog, auto);
+                    Console.WriteLine("{0}: {1}", result, dialog.SelectedProduct == null ? "no product" : dialog.SelectedProduct.name);
+                    return 0;
+                }
                 case "facebook":
                 {
                     if (args.Length > 1)
@@ -113,7 +127,7 @@ namespace DorleNorExample
                     return 0;
                 }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | web [url] | msgbox [auto] | userpwd [user|auto] | facebook [token]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | web [url] | msgbox [auto] | bundle [auto] | userpwd [user|auto] | facebook [token]");
                     return 3;
             }
         }

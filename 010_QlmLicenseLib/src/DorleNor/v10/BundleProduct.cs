@@ -33,13 +33,13 @@ namespace DorleNor.v10
         public void SetFeatures(QlmLicense license, string featuresDefinition)
         {
             // Get the features currently set on the license
-            string sFilter = license.Features;
+            string sFilter = license.GetFeaturesAsString();
 
             // Parse the full feature definition, then mark the features selected in the license
-            features = QlmLicenseLib.QlmFeatureInfo.ParseFeatures(featuresDefinition);
+            features = QlmLicenseLib.QlmFeatureInfo.ParseFeatureString(featuresDefinition);
             // The full definition is parsed first so every feature exists in the list; the license
             // string then only flags which ones are selected.
-            QlmLicenseLib.QlmFeatureInfo.SetSelectedFeatures(features, sFilter);
+            QlmLicenseLib.QlmFeatureInfo.SelectFeatures(features, sFilter);
         }
 
         public List<QlmFeatureInfo> SelectedFeatures
@@ -51,7 +51,7 @@ namespace DorleNor.v10
                 List<QlmFeatureInfo> features = new List<QlmFeatureInfo>();
                 foreach (QlmFeatureInfo info in this.features)
                 {
-                    if (info.selected == true)
+                    if (info.Selected == true)
                         features.Add(info);
                 }
                 return features;

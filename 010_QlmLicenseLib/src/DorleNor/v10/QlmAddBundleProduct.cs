@@ -1,5 +1,4 @@
 using QlmLicenseLib;
-using QlmLicenseLib.v10;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -65,10 +64,10 @@ namespace DorleNor.v10
 		{
 			set
 			{
-				okButton.PressedColor = value;
-				okButton.NormalColor = value;
-				cancelButton.PressedColor = value;
-				cancelButton.NormalColor = value;
+				okButton.Activecolor = value;
+				okButton.Normalcolor = value;
+				cancelButton.Activecolor = value;
+				cancelButton.Normalcolor = value;
 			}
 		}
 
@@ -95,8 +94,8 @@ namespace DorleNor.v10
 		{
 			set
 			{
-				okButton.HoverColor = value;
-				cancelButton.HoverColor = value;
+				okButton.OnHovercolor = value;
+				cancelButton.OnHovercolor = value;
 			}
 		}
 
@@ -105,8 +104,8 @@ namespace DorleNor.v10
 		{
 			set
 			{
-				okButton.HoverForeColor = value;
-				cancelButton.HoverForeColor = value;
+				okButton.OnHoverTextColor = value;
+				cancelButton.OnHoverTextColor = value;
 			}
 		}
 
@@ -115,8 +114,8 @@ namespace DorleNor.v10
 		{
 			set
 			{
-				okButton.HoverColor = value;
-				cancelButton.HoverColor = value;
+				okButton.OnHovercolor = value;
+				cancelButton.OnHovercolor = value;
 			}
 		}
 
@@ -126,7 +125,7 @@ namespace DorleNor.v10
 			set
 			{
 				// The button border colour also sets the form's own border.
-				base.BorderColor = value;
+				base.BorderColorButtons = value;
 				okButton.BorderColor = value;
 				cancelButton.BorderColor = value;
 			}
@@ -164,7 +163,7 @@ namespace DorleNor.v10
 			bundleProducts = products;
 			// The styling call comes after InitializeComponent because it needs the panels and
 			// caption label to exist.
-			DialogUtils.Dwm3FormStyle(this, titlePanel, null, bottomPanel, middlePanel, captionLabel);
+			InitControls(titlePanel, null, bottomPanel, middlePanel, captionLabel);
 		}
 
 		private void cancelButton_Click(object sender, EventArgs e)
@@ -248,8 +247,8 @@ namespace DorleNor.v10
 			bottomPanel.SuspendLayout();
 			middlePanel.SuspendLayout();
 			SuspendLayout();
-			okButton.AllowToggle = false;
-			okButton.PressedColor = SystemColors.Control;
+			okButton.IsToggle = false;
+			okButton.Activecolor = SystemColors.Control;
 			okButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			okButton.BackColor = Color.LightSkyBlue;
 			okButton.BackgroundImageLayout = ImageLayout.Stretch;
@@ -274,19 +273,19 @@ namespace DorleNor.v10
 			okButton.Location = new Point(277, 5);
 			okButton.Margin = new Padding(4, 5, 4, 5);
 			okButton.Name = "Ok_Button";
-			okButton.NormalColor = Color.LightSkyBlue;
-			okButton.HoverColor = SystemColors.Control;
-			okButton.HoverForeColor = Color.White;
-			okButton.ShowFocusCue = false;
+			okButton.Normalcolor = Color.LightSkyBlue;
+			okButton.OnHovercolor = SystemColors.Control;
+			okButton.OnHoverTextColor = Color.White;
+			okButton.ShowFocus = false;
 			okButton.Size = new Size(94, 28);
 			okButton.TabIndex = 56;
 			okButton.Text = "Ok";
-			okButton.TextAlignment = ContentAlignment.MiddleCenter;
+			okButton.TextAlign = ContentAlignment.MiddleCenter;
 			okButton.ForeColor = Color.White;
-			okButton.ButtonFont = new Font("Segoe UI", 11f);
+			okButton.TextFont = new Font("Segoe UI", 11f);
 			okButton.Click += okButton_Click;
-			cancelButton.AllowToggle = false;
-			cancelButton.PressedColor = SystemColors.Control;
+			cancelButton.IsToggle = false;
+			cancelButton.Activecolor = SystemColors.Control;
 			cancelButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			cancelButton.BackColor = Color.LightSkyBlue;
 			cancelButton.BackgroundImageLayout = ImageLayout.Stretch;
@@ -311,16 +310,16 @@ namespace DorleNor.v10
 			cancelButton.Location = new Point(379, 5);
 			cancelButton.Margin = new Padding(4, 5, 4, 5);
 			cancelButton.Name = "Cancel_Button";
-			cancelButton.NormalColor = Color.LightSkyBlue;
-			cancelButton.HoverColor = SystemColors.Control;
-			cancelButton.HoverForeColor = Color.White;
-			cancelButton.ShowFocusCue = false;
+			cancelButton.Normalcolor = Color.LightSkyBlue;
+			cancelButton.OnHovercolor = SystemColors.Control;
+			cancelButton.OnHoverTextColor = Color.White;
+			cancelButton.ShowFocus = false;
 			cancelButton.Size = new Size(94, 28);
 			cancelButton.TabIndex = 57;
 			cancelButton.Text = "Cancel";
-			cancelButton.TextAlignment = ContentAlignment.MiddleCenter;
+			cancelButton.TextAlign = ContentAlignment.MiddleCenter;
 			cancelButton.ForeColor = Color.White;
-			cancelButton.ButtonFont = new Font("Segoe UI", 11f);
+			cancelButton.TextFont = new Font("Segoe UI", 11f);
 			cancelButton.Click += cancelButton_Click;
 			titleLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			titleLabel.Font = new Font("Segoe UI", 11f);

@@ -1,5 +1,5 @@
-// Written for the build: the one-line helpers that the wizard's popup dialogs (part 012's QlmMsgBox, QlmUserPwdFrm and
-// the wizard's other dialogs) call and that no file of the code base holds. Their designers are those of
+// Written for the build: the one-line helpers that the wizard's popup dialogs (part 012's QlmMsgBox, QlmUserPwdFrm, 010's
+// QlmAddBundleProduct and the wizard's other dialogs) call and that no file of the code base holds. Their designers are those of
 // QlmAddBundleProduct (part 010), whose plain copy names each setting: every helper here sets the one QlmButton (or
 // control) setting that stands at its place there (AllowToggle, PressedColor, BorderRadius, ButtonText...), under the
 // name the built QlmButton gives it (IsToggle, Activecolor...); the colour helpers give that designer's colours.
@@ -103,4 +103,24 @@ namespace DorleNor.v10
     internal static class SelfHolder449 { public static Color usd() => SystemColors.Window; }
     internal static class TextBoxCursorProvider { public static Cursor tgi() => Cursors.IBeam; }
     internal static class SelfHolder200 { public static Image xlp() => DorleNor.Properties.Resources.close; }
+}
+
+namespace DorleNor.v10
+{
+    /// <summary>The bundle dialog's message box (QlmAddBundleProduct): caption before text.</summary>
+    internal static class DialogUtils
+    {
+        public static DialogResult ShowMessage(IWin32Window owner, string caption, string text, MessageBoxButtons buttons, MessageBoxIcon icon)
+            => MessageBox.Show(owner, text, caption, buttons, icon);
+    }
+}
+
+namespace QlmLicenseLib.v10.Resources.v16
+{
+    /// <summary>The bundle dialog's texts (its resource file is missing): plain texts.</summary>
+    internal static class Strings
+    {
+        public static string Message => "Message";
+        public static string AllRegistered => "All the products of the bundle are registered.";
+    }
 }
