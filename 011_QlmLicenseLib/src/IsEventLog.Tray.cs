@@ -1,25 +1,36 @@
 // Written for the build (issue 12): the logging calls of part 011's tray program (GarmeFen.SysTrayFrm), a piece of
 // IsEventLog: the static Append*/SafelyAppend* helpers that write to a program's default log, HandleException, and
-// the settings the tray reads under other names than the built copy gives them (LogFilePath = LogFilename,
-// MaxLogFileSize = MaxLogSize, LogToEventViewer = LogToNTEventLog, EventLogLevel = LogLevel). LogFlags holds the
-// tray's levels (1 information, 2 warnings, 4 errors) and filters the Append helpers.
+// the settings the tray reads under other names than the built copy gives them (LogFilePath = LogFilename, and a
+// path given turns the file log on, each line written as it comes; MaxLogFileSize = MaxLogSize, LogToEventViewer =
+// LogToNTEventLog). LogFlags holds the tray's levels (1 information, 2 warnings, 4 errors), filters the Append
+// helpers and sets the log's level; EventLogLevel is the level kept for the event viewer.
 using System;
 
 public partial class IsEventLog
 {
 	private int m_nLogFlags = 7;
 	private int m_nLogRetentionDays;
+	private int m_nEventLogLevel;
 
 	public int LogFlags
 	{
 		get { return m_nLogFlags; }
-		set { m_nLogFlags = value; }
+		set
+		{
+			m_nLogFlags = value;
+			LogLevel = ((value & 1) != 0 ? (int)ELogLevel.Information : 0) | ((value & 2) != 0 ? (int)ELogLevel.Warning : 0) | ((value & 4) != 0 ? (int)ELogLevel.Error : 0);
+		}
 	}
 
 	public string LogFilePath
 	{
 		get { return LogFilename; }
-		set { LogFilename = value; }
+		set
+		{
+			LogFilename = value;
+			System.Diagnostics.Trace.AutoFlush = true;
+			LogToFile = !string.IsNullOrEmpty(value);
+		}
 	}
 
 	public int MaxLogFileSize
@@ -42,8 +53,8 @@ public partial class IsEventLog
 
 	public int EventLogLevel
 	{
-		get { return LogLevel; }
-		set { LogLevel = value; }
+		get { return m_nEventLogLevel; }
+		set { m_nEventLogLevel = value; }
 	}
 
 	public bool HandleException(Exception e)

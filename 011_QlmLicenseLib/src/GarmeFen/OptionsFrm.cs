@@ -7,7 +7,7 @@ using DevExpress.XtraTab;
 
 namespace GarmeFen
 {
-    public class OptionsFrm : Form
+    public partial class OptionsFrm : Form
     {
         private QlmUIUtils.QlmDataConnection _dataConnection;
         private const string _stThisFormName = "OptionsFrm";

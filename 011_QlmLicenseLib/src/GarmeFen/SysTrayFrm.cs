@@ -255,6 +255,9 @@ namespace GarmeFen
                 // same however the app was launched.
                 Directory.SetCurrentDirectory(Application.StartupPath);
 
+                // The install and user folders (tasks, backup jobs, logs) come from IsApp, as in the agent's start.
+                IsUtils.IsApp.Initialize();
+
                 IsUtils.IsApp.m_ResourceMgr = new IsUtils.IsResourceManager(StringTable.Lookup(58074), System.Reflection.Assembly.GetExecutingAssembly());
 
                 // The log must exist before the constructor, which logs through it at every stage.
@@ -465,8 +468,10 @@ namespace GarmeFen
             {
                 try
                 {
-                    m_BackupTasksMgr = new QlmUIUtils.BackupJobMgr(Properties.Settings.Default.BackupServer, Properties.Settings.Default.BackupDatabase, Properties.Settings.Default.LicenseServerUrl, Properties.Settings.Default.BackupUser, Properties.Settings.Default.BackupPassword, (IsUtils.EmailAccountProvider)Properties.Settings.Default.BackupEmailProvider, Properties.Settings.Default.BackupRecipients);
-                    m_BackupTasksMgr.LoadBackupJobs();
+                    // The backup manager reads each licence server through the web service profile its job names
+                    // (BackupJobs.xml): the recipients get the reports; the default folder, date format and batch.
+                    m_BackupTasksMgr = new QlmUIUtils.BackupJobMgr(null, Properties.Settings.Default.BackupRecipients, null, false, true, (IsUtils.EmailAccountProvider)Properties.Settings.Default.BackupEmailProvider, 15000);
+                    m_BackupTasksMgr.Load();
 
                     try
                     {
@@ -1434,7 +1439,7 @@ namespace GarmeFen
 
                 // Passed by ref so the task manager can set the next delay in seconds;
                 // RunWorkerCompleted clamps it.
-                m_Scheduler.DoScheduledActions(worker, atActionType, ref m_SchedulerIntervalSec);
+                m_Scheduler.ProcessScheduledTasks(worker, atActionType, ref m_SchedulerIntervalSec);
             }
             catch (Exception exc)
             {
@@ -1567,7 +1572,7 @@ namespace GarmeFen
                 if (Properties.Settings.Default.EnableBackups && !Properties.Settings.Default.UseLocalDatabase)
                 {
                     // Also passed by ref so the backup manager can set the next delay in seconds.
-                    m_BackupTasksMgr.DoBackupJobs(bgWorkerBackup, Properties.Settings.Default.BackupOptions, ref m_BackupIntervalSec);
+                    m_BackupTasksMgr.PerformBackups(bgWorkerBackup, Properties.Settings.Default.BackupOptions, ref m_BackupIntervalSec);
                 }
             }
             catch (Exception exc)

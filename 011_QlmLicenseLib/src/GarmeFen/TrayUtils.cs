@@ -3,7 +3,10 @@
 // service, the secrets of its settings (through the library's IsCrypt text encryption, keyed by the key and salt
 // given), the start-up shortcut folder, and the SMTP and Graph mail settings it builds from its settings (the
 // library's SoSmtp and SoGraphMail, which IsApp holds, with the arguments in the order the tray gives them; without
-// authentication the SMTP client gets no logon).
+// authentication the SMTP client gets no logon). Also: the start-up shortcut (a link file naming the program, put in
+// or taken out of the user's and, when asked, the common start-up folder), the Gmail settings (the library's Gmail
+// client that IsApp holds: the user and password the settings keep are its client id and secret, the user its
+// sender), and the local database update, which no part holds and nothing describes: it reports that it can't run.
 using System;
 using System.Drawing;
 using System.IO;
@@ -92,6 +95,36 @@ namespace IsUtils
         {
             return Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup);
         }
+
+        // Adds (bAdd) or removes the link to the program in the user's start-up folder (bUser) and the common one
+        // (bCommon).
+        public static void FileShellLinkAdd(string commonLink, string userLink, string targetPath, string description, bool bUser, bool bAdd, bool bCommon)
+        {
+            foreach (string link in new[] { bUser ? userLink : null, bCommon ? commonLink : null })
+            {
+                if (string.IsNullOrEmpty(link))
+                {
+                    continue;
+                }
+                if (bAdd)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(link));
+                    File.WriteAllLines(link, new[] { targetPath, description });
+                }
+                else if (File.Exists(link))
+                {
+                    File.Delete(link);
+                }
+            }
+        }
+    }
+
+    public static class IsUtilsDatabase
+    {
+        public static void UpdateDatabase(string installDir)
+        {
+            throw new NotSupportedException("No update of the local database stands in " + installDir);
+        }
     }
 
     public class SmtpSettings : SoSmtp
@@ -106,6 +139,14 @@ namespace IsUtils
     {
         public GraphMailSettings(string tenantId, string clientId, string clientSecret, string sender, ImagesEmbedding imagesEmbedding)
             : base(clientId, tenantId, clientSecret, sender, imagesEmbedding)
+        {
+        }
+    }
+
+    public class GmailSettings : SoGmailApi
+    {
+        public GmailSettings(string user, string password, string displayName, bool enableSsl, ImagesEmbedding imagesEmbedding)
+            : base(user, password, user, false, imagesEmbedding)
         {
         }
     }

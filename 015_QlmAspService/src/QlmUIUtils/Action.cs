@@ -23,6 +23,9 @@ namespace QlmUIUtils
 
 		public bool Enabled { get; set; }
 
+		// the text of the action's last run, which a window shows with the alert (the tray's pop-up)
+		public string MessageContents { get; set; }
+
 		public abstract bool Execute(BackgroundWorker worker, ScheduledTask scheduledTask,
 			QlmServerUtils.WebServiceProfile wsProfile, QlmServerUtils.IsQuery query, DateTime startedAt);
 

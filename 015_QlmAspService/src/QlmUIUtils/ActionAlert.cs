@@ -22,6 +22,7 @@ namespace QlmUIUtils
 			{
 				DataTable rows = RunQuery(wsProfile, query);
 				string message = string.Format("{0}: {1} record(s) match the query {2}", Name, rows.Rows.Count, query.Name);
+				MessageContents = message;
 				worker?.ReportProgress(0, this);
 				IsUtils.IsApp.m_evtLog?.WriteInformation(message);
 				LogRun(scheduledTask, started, true, message);

@@ -90,9 +90,10 @@ namespace QlmUIUtils
 		public bool SendEmails(DataTable rows, out string message)
 		{
 			Settings2 settings = Settings2.Default;
-			IsUtils.SoSmtp smtp = new IsUtils.SoSmtp(settings.SmtpUserName, settings.SmtpUserEmail, settings.SmtpServer,
+			// the SMTP account the program set up (the tray's), else the agent's settings
+			IsUtils.SoSmtp smtp = IsUtils.IsApp.soSmtp ?? new IsUtils.SoSmtp(settings.SmtpUserName, settings.SmtpUserEmail, settings.SmtpServer,
 				settings.SmtpPort, settings.SmtpRequiresSSL, settings.SmtpLogonUser, settings.SmtpLogonPassword, true);
-			string from = string.IsNullOrEmpty(EmailFrom) ? settings.SmtpUserEmail : EmailFrom;
+			string from = string.IsNullOrEmpty(EmailFrom) ? smtp.UserEmail : EmailFrom;
 			int sent = 0;
 			message = string.Empty;
 			if (rows.Rows.Count == 0)

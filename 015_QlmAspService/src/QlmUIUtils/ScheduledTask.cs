@@ -19,7 +19,10 @@ namespace QlmUIUtils
 			None = 0,
 			UI = 1,
 			Background = 2,
-			All = 3
+			All = 3,
+			// the tray's (part 011) names: every action of the task, and its e-mail (background) and alert (UI) actions
+			FromTask = All,
+			EmailAndAlertOnly = UI | Background
 		}
 
 		private int _sendMailTo = 1;
