@@ -92,6 +92,7 @@ namespace QlmPortalNetCore
         public const string QlmInitialize = "QlmInitialize";
         public const string raNone = "raNone";
         public const string QlmEnd = "QlmEnd";
+        public const string raEmail = "raEmail";
     }
 
     public static class QlmMessageRes

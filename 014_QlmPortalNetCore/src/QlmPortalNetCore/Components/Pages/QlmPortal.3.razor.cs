@@ -35,7 +35,7 @@ public partial class QlmPortal : ComponentBase, IAsyncDisposable
     private string GetSelectedModelsText()
     {
         if (AvailableColumns == null || !AvailableColumns.Any())
-            return Resources.Str.Select;
+            return "Select";
 
         // A list holding only empty strings still joins to an empty string, so this check falls
         // back to the select prompt.
@@ -43,7 +43,7 @@ public partial class QlmPortal : ComponentBase, IAsyncDisposable
         if (!string.IsNullOrEmpty(joinedModels))
             return joinedModels;
 
-        return Resources.Str.Select;
+        return "Select";
     }
 
     /// <summary>

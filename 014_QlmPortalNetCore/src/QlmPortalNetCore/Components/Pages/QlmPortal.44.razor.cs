@@ -45,7 +45,7 @@ namespace QlmPortalNetCore.Components.Pages
                         await DbContext.QlmProfiles.AddAsync(QlmProfile);
 
                         await DbContext.SaveChangesAsync();
-                        LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventCode.INFORMATION, QlmServerUtils.QlmApp.EventType.INFORMATION, "Setting", "", $"Reset Called By: {userId}");
+                        LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventType.INFORMATION, QlmServerUtils.QlmApp.EventType.INFORMATION, "Setting", "", $"Reset Called By: {userId}");
                     }
 
                     // Apply Setting
@@ -64,7 +64,7 @@ namespace QlmPortalNetCore.Components.Pages
                         if (Int32.TryParse(ExportFolder, out qlmPageSize) && qlmPageSize >= 20 && qlmPageSize <= 80)
                         {
                             SidebarWidth = qlmPageSize;
-                            LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventCode.INFORMATION, QlmServerUtils.QlmApp.EventType.INFORMATION, "Setting", "", $"Hard-Code Page Size: {SidebarWidth}");
+                            LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventType.INFORMATION, QlmServerUtils.QlmApp.EventType.INFORMATION, "Setting", "", $"Hard-Code Page Size: {SidebarWidth}");
                         }
                     }
 
@@ -72,13 +72,13 @@ namespace QlmPortalNetCore.Components.Pages
                     LicenseTypeFilter = QlmProfile.ClientFilterCustomers;
 
                     // Logs only the lengths of the stored strings, never their contents.
-                    LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventCode.INFORMATION, QlmServerUtils.QlmApp.EventType.INFORMATION, "Setting", "",
+                    LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventType.INFORMATION, QlmServerUtils.QlmApp.EventType.INFORMATION, "Setting", "",
                         $"Load grid Setting: User = {userId}. Length: Layout = {(DefaultLayoutPath == null ? 0 : DefaultLayoutPath.Length)}, Filter = {(LicenseProductFilter == null ? 0 : LicenseProductFilter.Length)}; Customer Layout = {(ExportFormat == null ? 0 : ExportFormat.Length)}, Filter = {(LicenseTypeFilter == null ? 0 : LicenseTypeFilter.Length)}");
                 }
             }
             catch (Exception ex)
             {
-                LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventCode.ERROR, QlmServerUtils.QlmApp.EventType.ERROR, "Settings", "", $"Exception: {ex.Message}");
+                LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventType.ERROR, QlmServerUtils.QlmApp.EventType.ERROR, "Settings", "", $"Exception: {ex.Message}");
             }
 
         }
@@ -119,7 +119,7 @@ namespace QlmPortalNetCore.Components.Pages
                 ShowErrorPopup = true;
                 StateHasChanged();
 
-                LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventCode.ERROR, QlmServerUtils.QlmApp.EventType.ERROR, "Error", "", $"{errorMessage}");
+                LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventType.ERROR, QlmServerUtils.QlmApp.EventType.ERROR, "Error", "", $"{errorMessage}");
             }
         }
 
@@ -132,11 +132,11 @@ namespace QlmPortalNetCore.Components.Pages
                 string layoutJson = JsonSerializer.Serialize(e.Layout);
                 await SaveLayoutJsonAsync(layoutJson);
 
-                LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventCode.INFORMATION, QlmServerUtils.QlmApp.EventType.INFORMATION, "Layout", "", "Layout saved");
+                LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventType.INFORMATION, QlmServerUtils.QlmApp.EventType.INFORMATION, "Layout", "", "Layout saved");
             }
             catch (Exception ex)
             {
-                LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventCode.ERROR, QlmServerUtils.QlmApp.EventType.ERROR, "Layout", "", $"Exception: {ex.Message}");
+                LogEvent("QlmPortal", (int)QlmServerUtils.QlmApp.EventType.ERROR, QlmServerUtils.QlmApp.EventType.ERROR, "Layout", "", $"Exception: {ex.Message}");
             }
         }
     }

@@ -23,7 +23,7 @@ namespace QlmPortalNetCore.Components.Pages
         {
             ShowOptions = false;
 
-            LogEvent(QlmLicense.LNC_CloseOptions, (int)ResultDataMgr.ErrorCode.QlmAdminPortal, QlmPortalApp.EventType.Information, QlmLicense.LNC_Description, "", QlmLicense.LNC_OptionsIsClosed);
+            LogEvent("LNC_CloseOptions", (int)ResultDataMgr.ErrorCode.QlmAdminPortal, QlmPortalApp.EventType.Information, "LNC_Description", "", "LNC_OptionsIsClosed");
         }
 
         public async Task HandleShowOptionsChanged(bool value)

@@ -391,3 +391,34 @@ namespace QlmPortalNetCore.Components.Pages
         }
     }
 }
+
+namespace QlmPortalNetCore.Components.Pages
+{
+    public partial class QlmPortal
+    {
+        /// <summary>The event ids of the page's own log lines (QlmPortal.56).</summary>
+        private static class ResultDataMgr
+        {
+            public enum ErrorCode
+            {
+                CloseNewInvoiceDialog = 1060, QlmAdminPortal, OrganizationsLayoutChanged, PageSizeChanged, ShowSuccessMessage,
+                ReloadLayoutStart, ReloadLayoutEnd, ReloadLayoutError
+            }
+        }
+
+        /// <summary>The portal's settings the filter description reads: the longest criteria text shown whole.</summary>
+        private static class QlmSettings
+        {
+            public const int OptionSizeLevel1 = 100;
+        }
+
+        /// <summary>Texts the page looks up by key (no resource file of the part is in the repository: the key is the text).</summary>
+        private static readonly ResourceTexts QlmPortalLocalizer = new ResourceTexts();
+
+        private Task ReportOperationAsync(string operation, List<string> keys, string eventName)
+        {
+            LogEvent(nameof(QlmPortal), 1047, QlmPortalApp.EventType.Information, eventName, "", operation);
+            return ReportOperationAsync(operation, keys, 1047);
+        }
+    }
+}

@@ -573,7 +573,7 @@ namespace QlmPortalNetCore.Components.Shared
                 if (string.IsNullOrWhiteSpace(Email))
                 {
                     // A blank or whitespace-only e-mail is the only condition that blocks saving.
-                    MarkFieldInError(QlmUtils.QlmLiterals.raEmail);
+                    MarkFieldInError(QlmLiterals.raEmail);
                     isFormValid = false;
                 }
 
