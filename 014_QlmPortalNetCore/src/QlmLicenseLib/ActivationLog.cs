@@ -54,6 +54,9 @@ namespace QlmLicenseLib
 
 		#region Constructor
 
+		/// <summary>An empty record (the portal's licence editor opens on one).</summary>
+		public ActivationLog() { }
+
 		/// <summary> INTERNAL USE ONLY.  Initializer to retrieve an activation log record. </summary>
 		public ActivationLog(DataRow row)
 		{
@@ -92,7 +95,7 @@ namespace QlmLicenseLib
 			{
 				// ActivationKey holds only what was read before the failure. If the ID read
 				// throws, it is still null and the message shows no key.
-				QlmLicense.LogEvent("ERROR", DataTableName, "Error", "Error retrieving ActivationLog with ActivationKey=" + ActivationKey + " ERROR:" + ex.Message);
+				QlmLicense.LogEvent(System.Diagnostics.TraceLevel.Error, 0, DataTableName, "Error retrieving ActivationLog with ActivationKey=" + ActivationKey + " ERROR:" + ex.Message);
 			}
 		}
 		#endregion

@@ -244,7 +244,7 @@ namespace QlmPortal
             if (QlmApp.productMgr.Products.Count == 0)
             {
                 QlmDbUtils.loggingLevel = QlmUserGroupMgr.loggingLevel;
-                QlmApp.productMgr.SqlDateValueFormat = ConfigurationManager.AppSettings["SqlDateValueFormat"];
+                QlmApp.productMgr.SqlDateValueFormat = System.Configuration.ConfigurationManager.AppSettings["SqlDateValueFormat"];
                 QlmDbUtils.LoadProductsFromDB(context, QlmApp.productMgr, out errorMessage);
             }
         }

@@ -11,7 +11,7 @@ namespace QlmPortalNetCore.Services
     /// per instance with no locking, so an instance shared across sessions answers for whichever
     /// affiliate ID was requested last.
     /// </summary>
-    public class AffiliateService
+    public partial class AffiliateService
     {
         private const string _ = nameof(AffiliateService);
 

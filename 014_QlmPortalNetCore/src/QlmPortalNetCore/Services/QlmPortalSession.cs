@@ -18,7 +18,7 @@ namespace QlmPortalNetCore.Services
     /// Manages user session data in Blazor Server environment
     /// Stores user information, authentication state, and session state variables
     /// </summary>
-    public class QlmPortalSession
+    public partial class QlmPortalSession
     {
         #region Private Fields
 

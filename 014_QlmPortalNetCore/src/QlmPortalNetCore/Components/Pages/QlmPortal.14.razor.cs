@@ -129,9 +129,9 @@ namespace QlmPortalNetCore.Components.Pages {
                 // The audit record is in its own try so that a failure here is logged as a warning
                 // and does not skip the remaining cleanup and exit log.
                 try {
-                    QlmServerUtils.AuditTrailManager auditTrailMgr = ctx.AuditTrailMgr;
+                    QlmServerUtils.QlmAuditTrailMgr auditTrailMgr = ctx.AuditTrailMgr;
                     if (auditTrailMgr != null) {
-                        auditTrailMgr.AddAuditTrailRecord((int)QlmServerUtils.AuditTrailManager.AuditTrailFunction.SYSTEM_LOGOFF, GetWorkstationId(), QlmServerUtils.AuditTrailManager.EntityType.SYSTEM, logMessage);
+                        auditTrailMgr.AddAuditTrailRecord((int)AuditTrailFunction.SYSTEM_LOGOFF, GetWorkstationId(), EntityType.SYSTEM, logMessage);
                     }
                 } catch (Exception exc) {
                     LogEvent(ClassName, 777, QlmServerUtils.QlmApp.EventType.Warning, MName, "", GetWorkstationId() + ": Error adding audit trail record: " + exc.Message);

@@ -422,3 +422,24 @@ namespace QlmPortalNetCore.Components.Pages
         }
     }
 }
+
+namespace QlmPortalNetCore.Components.Pages
+{
+    public partial class QlmPortal
+    {
+        /// <summary>The audit record of a log-off from the landing page (QlmPortal.14).</summary>
+        private enum AuditTrailFunction { SYSTEM_LOGOFF = 126 }
+
+        private static class EntityType
+        {
+            public const string SYSTEM = "SYSTEM";
+        }
+    }
+
+    /// <summary>The descriptions of a licence and a customer that the page's audit records name (QlmPortal.49).</summary>
+    internal static class AuditTrailDescriptions
+    {
+        public static string GetLicenseDetailsString(this QlmServerUtils.QlmAuditTrailMgr mgr, string activationKey) => "ActivationKey: " + activationKey;
+        public static string GetCustomerDetailsString(this QlmServerUtils.QlmAuditTrailMgr mgr, string email) => "Customer: " + email;
+    }
+}

@@ -383,7 +383,7 @@ namespace QlmPortalNetCore.Components.Shared
                 string currentSelection = SelectedUserGroup;
 
                 QlmPortalApp app = GetApp();
-                QlmPortal.QlmProducts products = new QlmPortal.QlmProducts(app);
+                global::QlmPortal.QlmProducts products = new global::QlmPortal.QlmProducts(app);
                 List<SelectListItem> affiliates = new List<SelectListItem>();
                 // A non-empty lastReason is only logged. Whatever PopulateAffiliates put into
                 // affiliates is used as it is.
