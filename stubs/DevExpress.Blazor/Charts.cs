@@ -41,7 +41,7 @@ namespace DevExpress.Blazor
         public ChartSeriesPoint Point { get; set; }
         public string PointColor { get; set; }
         public ChartSeriesPointCustomizationSettings PointAppearance => this;
-        public string Color { get => PointColor; set => PointColor = value; }
+        public System.Drawing.Color Color { get => System.Drawing.ColorTranslator.FromHtml(PointColor ?? string.Empty); set => PointColor = System.Drawing.ColorTranslator.ToHtml(value); }
     }
 
     /// <summary>The chart that holds series; the series render against the chart's Data.</summary>

@@ -186,13 +186,13 @@ namespace QlmPortalNetCore.Components.Shared
                 defaultValues.Clear();
 
                 // Pull values from template fields
-                switch (template.LicenseType)
+                switch (TemplateLicenseTypeOf(template))
                 {
                     // Any other license type leaves defaultValues empty after the clear above.
-                    case QlmLicenseLib.QlmLicense.LicenseType.SNLMPerpetualLicense:
+                    case TemplateLicenseType.SNLMPerpetualLicense:
                         ApplyTemplateValues("QlmCreateLicense_NodeLocked", null);
                         break;
-                    case QlmLicenseLib.QlmLicense.LicenseType.UserLicenseTemplate:
+                    case TemplateLicenseType.UserLicenseTemplate:
                         PopulateDefaultsFromLicenseInfo(template.LicenseInfo);
                         break;
                 }

@@ -27,6 +27,13 @@ namespace QlmPortalNetCore.Components.Shared
 
         private static class QlmPortalPage { }
 
+        /// <summary>The kinds of licence-settings template the form applies (QlmCreateLicenseControl.5): the built
+        /// QlmLicense names its LicenseType property so, not a type, and the template holds its kind as its category.</summary>
+        private enum TemplateLicenseType { None, SNLMPerpetualLicense, UserLicenseTemplate }
+
+        private static TemplateLicenseType TemplateLicenseTypeOf(QlmLicenseSettingsTemplate template)
+            => Enum.TryParse(template?.TemplateCategory, true, out TemplateLicenseType type) ? type : TemplateLicenseType.None;
+
         /// <summary>The longest trial (days) a key may be made for unless the server allows more than a year.</summary>
         private static class SettingsEntry
         {
@@ -45,7 +52,35 @@ namespace QlmPortalNetCore.Components.Shared
         private Task ApplyTemplateAsync2(string template) => OnSelectTemplate(template);
         private void ApplyProductTemplate() => _ = ApplyProductTemplateAsync(Model.Product);
         private Task LoadDefaultsAsync() => LoadProfileAsync();
-        private void bb() => LoadFeatures();
+        private void bb() => RefreshProductProperties();
+
+        /// <summary>The properties grid shows the chosen product's properties with their default values.</summary>
+        private void RefreshProductProperties()
+        {
+            ProductPropertiesList = new List<ProductPropertyItem>();
+            QlmProduct product = string.IsNullOrEmpty(Model.Product) ? null : QlmApp.productMgr?.FindProduct(Model.Product);
+            if (product?.ProductProperties == null)
+                return;
+            foreach (IQlmProductProperty p in product.ProductProperties.GetSortedList())
+            {
+                ProductPropertiesList.Add(new ProductPropertyItem
+                {
+                    PropertyId = p.ID,
+                    Category = p.Category,
+                    Name = p.Name,
+                    PropertyType = p.Type,
+                    Description = p.Help,
+                    Value = Convert.ToString(p.PropValue ?? p.DefaultValue),
+                });
+            }
+        }
+
+        /// <summary>After the template's values are set, the form's field marks and messages start afresh.</summary>
+        private void UpdateDialogState()
+        {
+            ResetFieldFlags();
+            ClearMessages();
+        }
         private void ShowMessage(string message, bool isErrorShown, bool show) => SetMessage(false, message, isErrorShown && show);
 
         /// <summary>A template's values (JSON list) become the form's defaults.</summary>
