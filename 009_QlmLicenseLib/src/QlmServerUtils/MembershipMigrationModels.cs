@@ -401,7 +401,7 @@ namespace QlmServerUtils
 	/// One legacy user as shown before migration. AlreadyExistsInIdentity and WillBeMigrated are
 	/// set by the caller and are not worked out here.
 	/// </summary>
-	public class MembershipUserPreview
+	public partial class MembershipUserPreview
 	{
 		private string username = string.Empty;
 		private string email = string.Empty;

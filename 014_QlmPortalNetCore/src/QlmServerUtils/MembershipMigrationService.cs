@@ -333,7 +333,7 @@ namespace QlmServerUtils
                             Email = user.Email,
                             EmailConfirmed = true,
                             IsApproved = true,
-                            Roles = (await _userManager.GetRolesAsync(user)).ToArray()
+                            Roles = (await _userManager.GetRolesAsync(user)).ToList()
                         });
                     }
 

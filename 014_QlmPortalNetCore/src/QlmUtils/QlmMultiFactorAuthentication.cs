@@ -93,7 +93,7 @@ namespace QlmUtils {
                     bool sendEmail = true;
                     if (!string.IsNullOrEmpty(accessToken)) {
                         // verify requesting the activation key is the same user as the logged-in user
-                        if (string.Compare(new QlmAuthentication.QlmAuthenticationMgr().GetUserEmail(accessToken, authProvider).Result, email, true) == 0) {
+                        if (string.Compare(new QlmAuthentication.QlmAuthenticationMgr().GetUserEmail(accessToken, authProvider), email, true) == 0) {
                             isResult.WriteResultEx("MfaChallengeEmail", authorizationCode);
                             sendEmail = false;
                         }

@@ -114,7 +114,6 @@ namespace QlmPortalNetCore.Middleware
                     .FromSqlRaw(
                         "SELECT prf.* FROM dbo.Profiles AS prf INNER JOIN dbo.Customers cst ON prf.CustomerID = cst.Id WHERE prf.UserId = @UserId",
                         new SqlParameter("@UserId", user.Id))
-                    .Include(p => p.Customer)
                     .FirstOrDefaultAsync();
 
                 if (qlmProfile == null)
@@ -126,7 +125,7 @@ namespace QlmPortalNetCore.Middleware
                 }
 
                 // Get the current session token
-                var currentSessionToken = qlmProfile.Customer?.SessionToken;
+                var currentSessionToken = qlmProfile.SessionToken;
 
                 if (string.IsNullOrEmpty(currentSessionToken))
                 {

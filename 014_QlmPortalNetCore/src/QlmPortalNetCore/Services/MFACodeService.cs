@@ -173,7 +173,7 @@ public class MFACodeService
 
                 // A false return does not return early. The isResult text becomes the message, and
                 // control reaches the final return with IsError set.
-                if (mfa.SendAuthorizationCode(user.Email, strProfileMobile, user.Email, sendKeyFormat, String.Empty, EAuthProvider.LOCAL, isResult, out bool isMobileRequest, customerExcludeCompanyEmail, strMfaResponse) == false)
+                if (mfa.SendAuthorizationCode(user.Email, strProfileMobile, user.Email, sendKeyFormat, String.Empty, EAuthProvider.Qlm, isResult, out bool isMobileRequest, customerExcludeCompanyEmail, strMfaResponse) == false)
                 {
                     var strEvent = isResult.ToString();
                     result.Message = strEvent;
