@@ -196,7 +196,7 @@ namespace QlmRestService
                     numLicenses = row1.NumLicenses;
                     availLicenses = row1.AvailableLicenses;
                     expiryDate = GetRowDateTime(row1, "ExpiryDate");
-                    subscriptionRenewalDate = GetRowDateTime(row1, "SubscriptionRenewalDate");
+                    subscriptionRenewalDate = GetRowDateTime(row1, "SubscriptionExpiryDate");
                     if (!row1.IsOrderStatusNull())
                     {
                         OrderStatus = (QlmAspService.EOrderStatus)row1.OrderStatus;
@@ -249,7 +249,7 @@ namespace QlmRestService
                         }
                     }
 
-                    // MinSqlValue (what GetRowDateTime gives for no value) marks a missing renewal date. The check compares dates only, so
+                    // MinSqlValue (what GetRowDateTime gives for an empty column) marks a missing renewal date. The check compares dates only, so
                     // a key whose renewal date is today can still be activated. It stops being
                     // activatable from the next day.
                     if (subscriptionRenewalDate != IsUtils.IsDate.MinSqlValue)
