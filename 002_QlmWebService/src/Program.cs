@@ -161,6 +161,7 @@ app.MapOpenApi();
 app.MapControllers();
 // The SOAP endpoint: WebServiceController's operation selector answers posts to the service URL (its HTTP routes stand beneath it).
 app.MapControllerRoute("soap", "", new { controller = "WebService", action = "OperationSelector" });
+app.MapControllerRoute("soap.asmx", "{service}.asmx", new { controller = "WebService", action = "OperationSelector" }); // the clients' service URL (qlmservice.asmx)
 app.MapRazorPages();
 
 app.Run();

@@ -675,7 +675,7 @@ internal static class QlmUtility
 }
 internal static class Qmn_Client
 {
-    public const string RetrievalField_EKEY = "RetrievalField_EKEY";
+    public const string RetrievalField_EKEY = "ActivationKey"; // the field the clients release by (QlmLicense.ReleaseLicense sends "ActivationKey")
     public const string qmnAPI_ActivateLicenseKey1 = "qmnAPI_ActivateLicenseKey1";
 }
 internal static class R

@@ -712,3 +712,8 @@ SELECT o.OrganizationID, o.OrganizationName, o.PrimaryContactID, o.SecondaryCont
 FROM CustomerOrganizations o
   LEFT JOIN Customers pc ON pc.ID = o.PrimaryContactID
   LEFT JOIN Customers sc ON sc.ID = o.SecondaryContactID;
+
+-- The 'None' customer that the schema upgrade keeps (QlmLicenseService.svc.cs: exactly one row named None); new
+-- customers take the id after the last one (CustomersTableAdapter.GetLastCustomerID).
+INSERT INTO Customers (FullName, Email, CustomerID, CreationDate)
+SELECT 'None', '', 0, NOW() FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM Customers WHERE FullName = 'None');

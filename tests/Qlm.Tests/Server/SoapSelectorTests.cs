@@ -171,5 +171,103 @@ namespace Qlm.Tests.Server
                 RemoveProduct(productId);
             }
         }
+
+        // Job 5 through SOAP: ReleaseKeyEx releases an activated key by the field the clients send ("ActivationKey"):
+        // the computer is cleared from the licence and its seat given back.
+        [Fact]
+        public async Task ActivatedKeyIsReleased()
+        {
+            int productId = PrepareServer();
+            bool savedValid = QlmWebService.Global.licenseValid;
+            try
+            {
+                using var factory = Host();
+                using var client = factory.CreateClient();
+                QlmWebService.Global.licenseValid = true;
+                string key = KeyOf(await Post(client, IssueKey(productId)));
+                string computerKey = Regex.Match(await Post(client, Activate(key, productId, "PC-SOAP-3")), "<COMPUTERKEY>([A-Z0-9]+)</COMPUTERKEY>").Groups[1].Value;
+
+                string released = await Post(client, $"<ReleaseKeyEx xmlns=\"{Ns}\"><fieldName>ActivationKey</fieldName><eFieldValue>{key}</eFieldValue>" +
+                    $"<computerID>PC-SOAP-3</computerID><computerKey>{computerKey}</computerKey></ReleaseKeyEx>");
+
+                Assert.Contains("<result_code>0</result_code>", released);
+                Assert.IsType<DBNull>(ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT ReleaseCount FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = savedValid;
+                RemoveProduct(productId);
+            }
+        }
+
+        // Job 8 through SOAP: AddUserEx3 adds a customer with the number after the last one (the 'None' customer the
+        // schema holds is number 0), and a second add of the same e-mail is refused while updateIfExists is false.
+        [Fact]
+        public async Task CustomerIsAddedOnceByEmail()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            SetProperty("security", "enableLegacyWebService", "true");
+            bool savedValid = QlmWebService.Global.licenseValid;
+            string email = "soap" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test";
+            string add = $"<AddUserEx3 xmlns=\"{Ns}\"><customerName>Ada Buyer</customerName><eCustomerEmail>{email}</eCustomerEmail>" +
+                "<customerCompany>Acme</customerCompany><customerCountry>FR</customerCountry><includeInMailList>false</includeInMailList>" +
+                "<privacyConsent>true</privacyConsent><updateIfExists>false</updateIfExists><organizationID>0</organizationID></AddUserEx3>";
+            try
+            {
+                using var factory = Host();
+                using var client = factory.CreateClient();
+                QlmWebService.Global.licenseValid = true;
+
+                string added = await Post(client, add);
+                string again = await Post(client, add);
+
+                long number = Convert.ToInt64(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email=@e", ("@e", email)));
+                Assert.Contains($"<userID>{number}</userID>", added);
+                Assert.True(number > 0);
+                Assert.Contains("<error_code>1901</error_code>", again);
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email=@e", ("@e", email))));
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = savedValid;
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", email));
+            }
+        }
+
+        // Job 14: an order posted to QlmWebHookHandler as part 008 posts it (is_vendor=fenrivex, JSON body) reaches the
+        // FenriVex provider only behind the server licence check: refused, nothing is written; passed, the provider
+        // (loaded from CommerceProviders, the server's default vendor since the vendor argument's key is a hidden string)
+        // parses the order and answers with its response element.
+        [Fact]
+        public async Task WebHookOrderReachesTheProviderBehindTheServerLicenceCheck()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            string vendor = "fenrivex" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, Url, ApiKey, PwdEncrypted) VALUES (@n, 1, 'http://127.0.0.1:9/fv', 'fv', 0)", ("@n", vendor));
+            bool savedValid = QlmWebService.Global.licenseValid;
+            string savedMessage = QlmWebService.Global.licenseMessage;
+            const string order = "{\"Orders\":[{\"OrderStatus\":\"Paid\",\"OrderNumber\":\"FV-1\",\"OrderDetails\":[{\"Name\":\"Demo\",\"Quantity\":\"1.00\",\"Sku\":\"DEMO-SKU\"}]}]}";
+            try
+            {
+                using var factory = Host().WithWebHostBuilder(b => b.UseSetting("defaultVendor", vendor));
+                using var client = factory.CreateClient();
+
+                QlmWebService.Global.licenseValid = false;
+                QlmWebService.Global.licenseMessage = "The license of the license server is not valid (test).";
+                var refused = await client.PostAsync("/QlmWebHookHandler?is_vendor=fenrivex", new StringContent(order, Encoding.UTF8, "application/json"));
+                Assert.Equal(string.Empty, await refused.Content.ReadAsStringAsync());
+
+                QlmWebService.Global.licenseValid = true;
+                var passed = await client.PostAsync("/QlmWebHookHandler?is_vendor=fenrivex", new StringContent(order, Encoding.UTF8, "application/json"));
+                Assert.Contains("QlmWebHookHandlerResponse", await passed.Content.ReadAsStringAsync());
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = savedValid;
+                QlmWebService.Global.licenseMessage = savedMessage;
+                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
+            }
+        }
     }
 }
