@@ -195,15 +195,15 @@ namespace DorleNor.Authentication
                 var result = JsonSerializer.Deserialize<JsonElement>(resultContent);
 
                 response1.FullName = GetStringPropertyFromJson(result, "name");
-                response1.MailAddress = GetStringPropertyFromJson(result, "email");
+                response1.Email = GetStringPropertyFromJson(result, "email");
                 response1.Gender = GetStringPropertyFromJson(result, "gender");
                 response1.Gsm = GetStringPropertyFromJson(result, "phone");
                 // The user name is built only when the mail address matches the stored pattern;
                 // otherwise it stays unset.
-                if (!string.IsNullOrEmpty(response1.MailAddress) &&
-                    Regex.IsMatch(response1.MailAddress, StringResources.GetString(84294)))
+                if (!string.IsNullOrEmpty(response1.Email) &&
+                    Regex.IsMatch(response1.Email, StringResources.GetString(84294)))
                 {
-                    response1.UserName = $"{StringResources.GetString(82786)}{response1.MailAddress}{StringResources.GetString(82702)}";
+                    response1.UserName = $"{StringResources.GetString(82786)}{response1.Email}{StringResources.GetString(82702)}";
                 }
             }
             catch (Exception)

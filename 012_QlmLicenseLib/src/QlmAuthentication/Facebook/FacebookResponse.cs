@@ -12,5 +12,10 @@ namespace QlmAuthentication.Facebook
         public string profilePicUrl { get; set; }
 
         public string AccessToken { get; set; }
+        // The profile that the Facebook sign-in dialog (DorleNor's FacebookAuthenticatorFrm) reads as well.
+        public string FullName { get; set; }
+        public string Gender { get; set; }
+        public string Gsm { get; set; }
+        public string UserName { get; set; }
     }
 }
