@@ -68,12 +68,13 @@ namespace IsUtils.EmailU
 		public static bool SendEmail(string recipients, string subject, string body, string dateFormat, EmailAccountProvider provider)
 		{
 			QlmAgentSvc.Settings2 settings = QlmAgentSvc.Settings2.Default;
-			SoSmtp smtp = new SoSmtp(settings.SmtpUserName, settings.SmtpUserEmail, settings.SmtpServer,
+			// the SMTP account the program set up (the tray's), else the agent's settings
+			SoSmtp smtp = IsApp.soSmtp ?? new SoSmtp(settings.SmtpUserName, settings.SmtpUserEmail, settings.SmtpServer,
 				settings.SmtpPort, settings.SmtpRequiresSSL, settings.SmtpLogonUser, settings.SmtpLogonPassword, true);
 			bool ok = true;
 			foreach (string to in recipients.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				if (!smtp.SendMail(settings.SmtpUserEmail, settings.SmtpUserName, to.Trim(), string.Empty, string.Empty, subject, body,
+				if (!smtp.SendMail(smtp.UserEmail, smtp.UserName, to.Trim(), string.Empty, string.Empty, subject, body,
 					false, null, out string errorMessage, out string logMessage))
 				{
 					IsApp.m_evtLog?.WriteWarning(string.Format("{0} ({1}): {2}", to, provider, errorMessage), 5502, "EmailU.SendEmail");
