@@ -29,7 +29,7 @@ namespace QlmPortalNetCore.Components.Pages {
                             // Quotes are stripped, so 'ABC' and ABC both match. The comparison
                             // ignores case.
                             var productCode = valueOp.Value?.ToString()?.Replace("'", "");
-                            return LicenseData.Count(r => string.Equals(r.ProductCode, productCode, StringComparison.OrdinalIgnoreCase));
+                            return LicenseData.Count(r => string.Equals(r.ProductName, productCode, StringComparison.OrdinalIgnoreCase));
                         }
                     }
                 }
@@ -56,7 +56,7 @@ namespace QlmPortalNetCore.Components.Pages {
                     // A record is counted if it matches any collected code. When no non-empty code
                     // was found, this falls through to the total count.
                     if (productCodes.Count > 0) {
-                        return LicenseData.Count(r => productCodes.Contains(r.ProductCode));
+                        return LicenseData.Count(r => productCodes.Contains(r.ProductName));
                     }
                 }
 
@@ -129,9 +129,9 @@ namespace QlmPortalNetCore.Components.Pages {
                 // The audit record is in its own try so that a failure here is logged as a warning
                 // and does not skip the remaining cleanup and exit log.
                 try {
-                    QlmServerUtils.AuditTrailManager auditTrailMgr = ctx.AuditTrailMgr;
+                    QlmServerUtils.QlmAuditTrailMgr auditTrailMgr = ctx.AuditTrailMgr;
                     if (auditTrailMgr != null) {
-                        auditTrailMgr.AddAuditTrailRecord((int)QlmServerUtils.AuditTrailManager.AuditTrailFunction.SYSTEM_LOGOFF, GetWorkstationId(), QlmServerUtils.AuditTrailManager.EntityType.SYSTEM, logMessage);
+                        auditTrailMgr.AddAuditTrailRecord((int)AuditTrailFunction.SYSTEM_LOGOFF, GetWorkstationId(), EntityType.SYSTEM, logMessage);
                     }
                 } catch (Exception exc) {
                     LogEvent(ClassName, 777, QlmServerUtils.QlmApp.EventType.Warning, MName, "", GetWorkstationId() + ": Error adding audit trail record: " + exc.Message);

@@ -383,7 +383,7 @@ namespace QlmPortalNetCore.Components.Shared
                 string currentSelection = SelectedUserGroup;
 
                 QlmPortalApp app = GetApp();
-                QlmPortal.QlmProducts products = new QlmPortal.QlmProducts(app);
+                global::QlmPortal.QlmProducts products = new global::QlmPortal.QlmProducts(app);
                 List<SelectListItem> affiliates = new List<SelectListItem>();
                 // A non-empty lastReason is only logged. Whatever PopulateAffiliates put into
                 // affiliates is used as it is.
@@ -573,7 +573,7 @@ namespace QlmPortalNetCore.Components.Shared
                 if (string.IsNullOrWhiteSpace(Email))
                 {
                     // A blank or whitespace-only e-mail is the only condition that blocks saving.
-                    MarkFieldInError(QlmUtils.QlmLiterals.raEmail);
+                    MarkFieldInError(QlmLiterals.raEmail);
                     isFormValid = false;
                 }
 
