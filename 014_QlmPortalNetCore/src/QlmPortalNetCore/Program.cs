@@ -36,7 +36,8 @@ namespace QlmPortalNetCore
             QlmWebService.Properties.Settings._config = configuration.GetSection("AppSettings");
 
             builder.Services.AddRazorComponents().AddInteractiveServerComponents();
-            builder.Services.AddControllers();
+            // With views: the App component injects the file version provider (its asset links).
+            builder.Services.AddControllersWithViews();
             builder.Services.AddHttpContextAccessor();
             builder.Services.AddDistributedMemoryCache();
             builder.Services.AddSession();
@@ -69,6 +70,7 @@ namespace QlmPortalNetCore
             builder.Services.AddScoped<MFACodeService>();
             builder.Services.AddScoped<IdentityRedirectManager>();
             builder.Services.AddScoped<IdentityUserAccessor>();
+            builder.Services.AddScoped<IEmailSender<ApplicationUser>, IdentityEmailSender>();
 
             WebApplication app = builder.Build();
 

@@ -25,7 +25,9 @@ namespace QlmPortalNetCore.Middleware
         public SessionTokenValidationMiddleware(RequestDelegate next, IConfiguration configuration)
         {
             _next = next;
-            _pathBase = (configuration.GetValue<string>("AppSettings:PathBase") ?? string.Empty).TrimEnd('/');
+            // "/base" or empty: the redirects below were "/{base}/...", which gave "//Account/Login" (another host) at the root.
+            _pathBase = (configuration.GetValue<string>("AppSettings:PathBase") ?? string.Empty).Trim('/');
+            _pathBase = _pathBase.Length == 0 ? string.Empty : "/" + _pathBase;
         }
 
         public async Task InvokeAsync(
@@ -54,7 +56,7 @@ namespace QlmPortalNetCore.Middleware
                     path2.Contains("login", StringComparison.OrdinalIgnoreCase))
                 {
                     // Redirect to Login.cshtml without RequestedUrl parameter
-                    context.Request.Path = $"/{_pathBase}/Account/Login";
+                    context.Request.Path = $"{_pathBase}/Account/Login";
                     context.Request.QueryString = new QueryString("");
                     await _next(context);
                     return;
@@ -105,7 +107,7 @@ namespace QlmPortalNetCore.Middleware
                 {
                     // User not found, sign out
                     await signInManager.SignOutAsync();
-                    context.Response.Redirect($"/{_pathBase}/Account/Login");
+                    context.Response.Redirect($"{_pathBase}/Account/Login");
                     return;
                 }
 
@@ -120,7 +122,7 @@ namespace QlmPortalNetCore.Middleware
                 {
                     // No profile found, sign out
                     await signInManager.SignOutAsync();
-                    context.Response.Redirect($"/{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode($"/{_pathBase}/Account/Login?Message=")}");
+                    context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode($"{_pathBase}/Account/Login?Message=")}");
                     return;
                 }
 
@@ -143,7 +145,7 @@ namespace QlmPortalNetCore.Middleware
                     }
                     await signInManager.SignOutAsync();
 
-                    context.Response.Redirect($"/{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
+                    context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
 
                     return;
                 }
@@ -177,7 +179,7 @@ namespace QlmPortalNetCore.Middleware
                     }
                     await signInManager.SignOutAsync();
 
-                    context.Response.Redirect($"/{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
+                    context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
                     return;
                 }
 
@@ -205,8 +207,8 @@ namespace QlmPortalNetCore.Middleware
 
                     // Redirect to login preserving original path using standard encoding
                     context.Response.Redirect(user == null
-                        ? $"/{_pathBase}/Account/Login"
-                        : $"/{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
+                        ? $"{_pathBase}/Account/Login"
+                        : $"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
                     return;
                 }
 
@@ -257,7 +259,7 @@ namespace QlmPortalNetCore.Middleware
                 // On error, sign out user for security
                 l?.LogError(ex, sRESX);
                 await signInManager.SignOutAsync();
-	            context.Response.Redirect($"/{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
+	            context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
             }
         }
         static void autoReferral(HttpContext context)

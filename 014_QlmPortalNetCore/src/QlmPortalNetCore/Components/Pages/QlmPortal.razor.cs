@@ -205,7 +205,7 @@ namespace QlmPortalNetCore.Components.Pages
         private const int MaxTooltipWidth = 400;
         private CriteriaOperator TooltipCriteria;
         private static QlmPortalApp CurrentApp;
-        private static readonly object SyncLock;
+        private static readonly object SyncLock = new object();
         private DateTime? CacheExpiry;
         private bool IsRefreshPending;
         private static readonly HashSet<string> ExcludedFields;
