@@ -1,0 +1,115 @@
+extern alias portal;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using Qlm.Tests.Server;
+using Xunit;
+using ApplicationUser = QlmServerHelper.Data.ApplicationUser;
+using PortalProgram = portal::QlmPortalNetCore.Program;
+
+namespace Qlm.Tests.Part014
+{
+    /// <summary>The admin portal (part 014 Program.cs) in a test server on the MariaDB database; the licence server's URL
+    /// points at a port of this machine where nothing listens.</summary>
+    public sealed class Portal : WebApplicationFactory<PortalProgram>
+    {
+        protected override void ConfigureWebHost(IWebHostBuilder builder)
+        {
+            builder.UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                .UseSetting("ConnectionStrings:QlmLicenseConnection", ServerDb.OdbcConnectionString)
+                .UseSetting("AppSettings:webServiceUrl", "http://127.0.0.1:9/qlmservice.asmx")
+                .UseSetting("AppSettings:PathBase", "");
+        }
+
+        public HttpClient Browser() => CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+    }
+
+    [Collection("ZallaTraEngine")]
+    public class PortalTests : IClassFixture<Portal>
+    {
+        private readonly Portal portal;
+
+        public PortalTests(Portal portal) => this.portal = portal;
+
+        // Start: the log-in page renders its form; the portal page is behind the sign-in.
+        [Fact]
+        public async Task LogInPageRendersAndThePortalPageAsksForASignIn()
+        {
+            using HttpClient client = portal.Browser();
+            HttpResponseMessage login = await client.GetAsync("/Account/Login");
+            string html = await login.Content.ReadAsStringAsync();
+            Assert.Equal(HttpStatusCode.OK, login.StatusCode);
+            Assert.Contains("name=\"Input.Username\"", html);
+            Assert.Contains("name=\"Input.Password\"", html);
+
+            HttpResponseMessage page = await client.GetAsync("/QlmPortal");
+            Assert.Equal(HttpStatusCode.Redirect, page.StatusCode);
+            Assert.StartsWith("/Account/Login", page.Headers.Location.PathAndQuery);
+        }
+
+        // Job 1: a known user with the right password is stopped by the portal's own licence check
+        // (QlmPortalApp.CheckLicense): no licence is to be had here, so no sign-in cookie is issued.
+        [Fact]
+        public async Task LogOnIsRefusedByThePortalLicenceCheck()
+        {
+            string name = "portaltest" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (IServiceScope scope = portal.Services.CreateScope())
+            {
+                var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+                IdentityResult created = await users.CreateAsync(new ApplicationUser { UserName = name, Email = name + "@example.test" }, "Passw0rd!x");
+                Assert.True(created.Succeeded, string.Join(";", created.Errors.Select(e => e.Description)));
+            }
+
+            using HttpClient client = portal.Browser();
+            string form = await client.GetStringAsync("/Account/Login");
+            string token = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value;
+            var fields = new Dictionary<string, string>
+            {
+                ["_handler"] = "login",
+                ["Input.Username"] = name,
+                ["Input.Password"] = "Passw0rd!x",
+                ["Input.RememberMe"] = "false",
+                ["__RequestVerificationToken"] = token,
+            };
+            HttpResponseMessage posted = await client.PostAsync("/Account/Login", new FormUrlEncodedContent(fields));
+
+            // The page comes back with the check's refusal shown and no sign-in cookie.
+            string page = await posted.Content.ReadAsStringAsync();
+            Assert.Equal(HttpStatusCode.OK, posted.StatusCode);
+            Assert.Contains("alert alert-", page);
+            Assert.Contains("name=\"Input.Username\"", page);
+            Assert.DoesNotContain(posted.Headers.TryGetValues("Set-Cookie", out var cookies) ? cookies : Array.Empty<string>(),
+                c => c.StartsWith(".AspNetCore.Identity.Application="));
+        }
+
+        // Job 7: the culture controller sets the culture cookie and goes back to the local page.
+        [Fact]
+        public async Task CultureIsSetByItsCookie()
+        {
+            using HttpClient client = portal.Browser();
+            HttpResponseMessage response = await client.GetAsync("/Culture/Set?culture=fr-FR&redirectUri=%2FAccount%2FLogin");
+            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+            Assert.Equal("/Account/Login", response.Headers.Location.OriginalString);
+            Assert.Contains(response.Headers.GetValues("Set-Cookie"), c => c.Contains("c%3Dfr-FR"));
+        }
+
+        // Fault mended: at the site's root the session middleware sent a failed page to "//Account/Login", another host.
+        [Fact]
+        public async Task FailedAccountPageGoesBackToTheLocalLogInPage()
+        {
+            using HttpClient client = portal.Browser();
+            HttpResponseMessage response = await client.GetAsync("/Account/LoginWith2fa");
+            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+            Assert.StartsWith("/Account/Login?", response.Headers.Location.OriginalString);
+        }
+    }
+}
