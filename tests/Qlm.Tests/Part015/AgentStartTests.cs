@@ -1,0 +1,36 @@
+// Part 015 (issue 16): the agent's start (job 1). The agent checks the product's licence as it is made
+// (QlmAgent's constructor runs testProductLicense through PrepareManagers); no key is stored on this machine, so
+// the check refuses, the refusal is logged, and nothing the check guards is prepared.
+extern alias agent;
+using System.IO;
+using Xunit;
+using QlmAgent = agent::QlmAgentSvc.QlmAgent;
+
+namespace Qlm.Tests.Part015
+{
+	public class AgentStartTests
+	{
+		[Fact]
+		public void Start_LicenceCheckRefusesAndGuardsTheManagers()
+		{
+			global::IsEventLog before = IsUtils.IsApp.m_evtLog;
+			string log = Path.Combine(Path.GetTempPath(), "qlm-agent-start-" + Path.GetRandomFileName() + ".log");
+			System.Diagnostics.Trace.AutoFlush = true;
+			IsUtils.IsApp.m_evtLog = new global::IsEventLog(log, "QlmAgentSvc", 7) { LogToFile = true };
+			try
+			{
+				QlmAgent agentService = new QlmAgent();
+				IsUtils.IsApp.m_evtLog.LogToFile = false;
+				string written = File.ReadAllText(log);
+
+				Assert.False(agentService.IsSystemAccount);
+				Assert.Contains("ID: 5280", written);     // testProductLicense: the licence is not valid
+				Assert.DoesNotContain("ID: 5080", written); // the start banner, written only once the managers are ready
+			}
+			finally
+			{
+				IsUtils.IsApp.m_evtLog = before;
+			}
+		}
+	}
+}
