@@ -686,7 +686,7 @@ internal static class TransportGateway {
         /// Methods in SupportedMethods are sent as GET with a query string; every other method is
         /// POSTed as a JSON body. The lookup ignores case, so "pinghttp" also counts.
         /// </summary>
-        private static bool IsHttpMethod(string serverMethod) {
+        internal static bool IsHttpMethod(string serverMethod) {
             return !string.IsNullOrEmpty(serverMethod) && SupportedMethods.Contains(serverMethod);
         }
 

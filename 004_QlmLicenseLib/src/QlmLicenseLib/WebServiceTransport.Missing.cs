@@ -17,11 +17,12 @@ namespace QlmLicenseLib
             // repository, so the set is empty.
             private static readonly HashSet<string> sj = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
-            // The server's web service routes take both GET and POST; every call posts its
-            // arguments as a JSON object.
+            // The operations the server routes as GET (Ping, PingHttp, ValidateLicenseHttp...) take their
+            // arguments in the query string; every other call posts its arguments as a JSON object. The list
+            // is the REST transport's (TransportGateway.RestTransport, 009 TransportGateway.cs).
             private static bool UseHttpGet(string operationTokenOrName)
             {
-                return false;
+                return global::TransportGateway.RestTransport.IsHttpMethod(operationTokenOrName);
             }
 
             private static string EscapeJson(string value)
