@@ -19,7 +19,7 @@ namespace QlmLicenseLib
             }
 
             // OpenOrCreate keeps any existing stream content, which the append below relies on.
-            QlmAlternateStreams.AlternateDataStreamInfo ads = QlmAlternateStreams.FileSystem.GetAlternateDataStream(
+            Trinet.Core.IO.Ntfs.AlternateDataStreamInfo ads = Trinet.Core.IO.Ntfs.FileSystem.GetAlternateDataStream(
                 targetFile, streamName, FileMode.OpenOrCreate);
 
             using (FileStream fs = ads.OpenWrite())
@@ -42,14 +42,14 @@ namespace QlmLicenseLib
             FileInfo fileToOpen = new FileInfo(pdfViewerSrc);
             byte[] resource = null;
             // A missing stream makes the method return null rather than throw.
-            bool has_ads = QlmAlternateStreams.FileSystem.AlternateDataStreamExists(
+            bool has_ads = Trinet.Core.IO.Ntfs.FileSystem.AlternateDataStreamExists(
                 fileToOpen, streamName);
 
             // Check that the alternate stream exists before trying to access it.
             if (has_ads)
             {
-                QlmAlternateStreams.AlternateDataStreamInfo ads =
-                    QlmAlternateStreams.FileSystem.GetAlternateDataStream(
+                Trinet.Core.IO.Ntfs.AlternateDataStreamInfo ads =
+                    Trinet.Core.IO.Ntfs.FileSystem.GetAlternateDataStream(
                     fileToOpen, streamName, FileMode.Open);
 
                 using (FileStream fs = ads.OpenRead())
