@@ -86,6 +86,23 @@ namespace Qlm.PortalApi.Tests
             Assert.Equal(HttpStatusCode.OK, signedIn.StatusCode);
         }
 
+        // Job 2, activate: the licence object the activation makes takes the API's qlmVersion setting as its engine
+        // version (a default of "Full" is no version, and the Version setter threw for every activation); a key that
+        // no product matches is then answered as failed.
+        [Fact]
+        public async Task ActivateLicenseAnswersAKeyOfNoProductAsFailed()
+        {
+            var client = api.CreateClient();
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", api.TokenFor("activate@example.test"));
+
+            var response = await client.PostAsync("/api/Licenses/ActivateLicense",
+                new StringContent("{\"ActivationKey\":\"NOPRODUCT-KEY\",\"ComputerID\":\"PC-1\"}", System.Text.Encoding.UTF8, "application/json"));
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
+            Assert.Equal("Failed", json.RootElement.GetProperty("Result").GetString());
+        }
+
         // Job 2, licence details: the activations of a key (typed with or without dashes) come from the
         // qryActivationLog view, filtered, sorted and paged as the grid asks.
         [Fact]
