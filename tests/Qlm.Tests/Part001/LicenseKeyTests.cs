@@ -1,0 +1,57 @@
+using System;
+using QlmLicenseLib;
+using Xunit;
+
+namespace Qlm.Tests.Part001
+{
+    /// <summary>
+    /// The keys a customer's product is sold with: made by the library's own generator (CreateLicenseKeyEx4, as the
+    /// licence server issues them) under a test product's own key pair, and checked by ValidateLicenseEx.
+    /// The key holds the product ID in two digits (every copy of the engine reads two), so the test product is 42.
+    /// </summary>
+    public class LicenseKeyTests
+    {
+        private static QlmLicense Product(string privateKey, string publicKey)
+        {
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.DefineProduct(42, "TestProduct", 1, 0, "test-product-key", string.Empty);
+            license.PrivateKey = privateKey;
+            license.PublicKey = publicKey;
+            return license;
+        }
+
+        private static string NewKey(out string publicKey)
+        {
+            new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out publicKey);
+            return Product(privateKey, publicKey).CreateLicenseKeyEx4(DateTime.MinValue, -1, 1,
+                MelleVio.ELicenseType.PermanentActivation, string.Empty, new[] { 3, 0, 0, 0 });
+        }
+
+        [Fact]
+        public void GeneratedActivationKey_Validates_AndAwaitsActivation()
+        {
+            string key = NewKey(out string publicKey);
+            QlmLicense license = Product(string.Empty, publicKey);
+
+            license.ValidateLicenseEx(key, "PC1");
+
+            var status = (int)license.GetStatus();
+            Assert.Equal(0, status & (int)MelleVio.ELicenseStatus.EKeyInvalid);
+            Assert.NotEqual(0, status & (int)MelleVio.ELicenseStatus.EKeyNeedsActivation);
+            Assert.Equal(3, license.Features);
+        }
+
+        [Fact]
+        public void TamperedKey_IsRefused()
+        {
+            string key = NewKey(out string publicKey);
+            // the key's last character belongs to its signature
+            string tampered = key.Substring(0, key.Length - 1) + (key[^1] == 'A' ? 'B' : 'A');
+            QlmLicense license = Product(string.Empty, publicKey);
+
+            license.ValidateLicenseEx(tampered, "PC1");
+
+            Assert.NotEqual(0, (int)license.GetStatus() & (int)MelleVio.ELicenseStatus.EKeyInvalid);
+        }
+    }
+}
