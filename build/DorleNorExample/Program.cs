@@ -5,6 +5,7 @@
 //   express [url]  the express licence validation control (DorleNor.QlmExpressLicenseValidationControl) in a window,
 //           its licence server at url (default http://127.0.0.1:9/qlmservice/qlmservice.asmx, this machine); type a
 //           key and press its activate button: the window prints the control's message when it closes
+//   activation [url]  the activation control (DorleNor.QlmActivationControl) in a window, as express
 //   web [url]  the web activation control (DorleNor.QlmWebBasicActivationControl) in a window, as express
 //   msgbox  the wizard's confirmation box (DorleNor.v10.QlmMsgBox): prints OK or Cancel
 //   userpwd [user]  the user name and password dialog (DorleNor.v10.QlmUserPwdFrm): prints the user and the password's length
@@ -60,6 +61,28 @@ namespace DorleNorExample
                     control.QlmWebServiceUrl = args.Length > 1 ? args[1] : "http://127.0.0.1:9/qlmservice/qlmservice.asmx";
                     string message = null;
                     control.QlmActivate += (status, text) => message = status + ": " + text;
+                    var window = new Form { Text = "DorleNorExample", ClientSize = control.Size };
+                    control.Dock = DockStyle.Fill;
+                    window.Controls.Add(control);
+                    Application.Run(window);
+                    Console.WriteLine(message ?? "no activation");
+                    return 0;
+                }
+                case "activation":
+                {
+                    DorleNor.QlmActivationControl control;
+                    try
+                    {
+                        control = new DorleNor.QlmActivationControl();
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("the control cannot be made: " + ex.Message);
+                        return 1;
+                    }
+                    control.baseProps.QlmWebServiceUrl = args.Length > 1 ? args[1] : "http://127.0.0.1:9/qlmservice/qlmservice.asmx";
+                    string message = null;
+                    control.QlmActivate += (sender, e) => message = e.status + ": " + e.message;
                     var window = new Form { Text = "DorleNorExample", ClientSize = control.Size };
                     control.Dock = DockStyle.Fill;
                     window.Controls.Add(control);
@@ -127,7 +150,7 @@ namespace DorleNorExample
                     return 0;
                 }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | web [url] | msgbox [auto] | bundle [auto] | userpwd [user|auto] | facebook [token]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | userpwd [user|auto] | facebook [token]");
                     return 3;
             }
         }
