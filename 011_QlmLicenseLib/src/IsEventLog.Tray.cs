@@ -67,6 +67,12 @@ public partial class IsEventLog
 		return WriteException(e, eventID, module);
 	}
 
+	// with a comment (IsUtils.IsDisplay)
+	public bool HandleException(Exception e, string comment, int eventID, string module)
+	{
+		return WriteException(e, comment, eventID, module);
+	}
+
 	public static bool AppendToDefaultLogFile(IsEventLog log, string message)
 	{
 		return (log.LogFlags & 1) == 0 || log.WriteInformation(message);
