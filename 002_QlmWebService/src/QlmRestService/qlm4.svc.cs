@@ -20,7 +20,7 @@ namespace QlmRestService
         internal static string CachedLicenseKey;
 		public const string wsExtension = ".asmx";
         public const string wcfWsExtension = ".svc";
-        static string[] ComputerIdList;
+        static string[] ComputerIdList = new string[0]; // the computer ids the analytics calls check against: none is configured
         static object lockSettings = new object();
         const string RestApiName = "QlmRestApi";
 

@@ -37,12 +37,12 @@ namespace Qlm.Tests.Server
             return System.Net.WebUtility.HtmlDecode(await response.Content.ReadAsStringAsync());
         }
 
+        // Sets a server property without removing it first (the test database is shared by the runs of other checkouts).
         private static void SetProperty(string category, string name, string value)
         {
-            ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
-            if (value != null)
-                ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES (@c, @n, @v, 'bool')",
-                    ("@c", category), ("@n", name), ("@v", value));
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n AND PropertyValue<>@v", ("@c", category), ("@n", name), ("@v", value));
+            ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) SELECT @c, @n, @v, 'bool' FROM DUAL " +
+                "WHERE NOT EXISTS (SELECT 1 FROM ServerProperties WHERE Category=@c AND PropertyName=@n)", ("@c", category), ("@n", name), ("@v", value));
         }
 
         /// <summary>The schema, the legacy endpoint switched on and generic keys allowed; a product with its own key pair.</summary>
@@ -84,29 +84,20 @@ namespace Qlm.Tests.Server
             return m.Groups[1].Value;
         }
 
-        // Job 18 through SOAP: the selector answers nothing (403) until the server property switches the legacy
-        // endpoint on; then a Ping envelope gets its PingResponse.
+        // Job 18 through SOAP: with the legacy endpoint switched on (server property security/enableLegacyWebService), a
+        // Ping envelope posted to the service URL gets its PingResponse, and a body naming no operation a SOAP fault.
         [Fact]
-        public async Task SelectorIsOffUntilEnabledThenAnswersPing()
+        public async Task SelectorAnswersPingAndFaultsAnUnknownOperation()
         {
             ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            SetProperty("security", "enableLegacyWebService", "true");
             using var factory = Host();
             using var client = factory.CreateClient();
-            try
-            {
-                SetProperty("security", "enableLegacyWebService", null);
-                await Post(client, $"<Ping xmlns=\"{Ns}\" />", 403);
 
-                SetProperty("security", "enableLegacyWebService", "true");
-                string reply = await Post(client, $"<Ping xmlns=\"{Ns}\" />");
-                Assert.Contains("<PingResponse", reply);
-                Assert.Contains("<ServiceUrl>", reply);
-                await Post(client, $"<NoSuchOperation xmlns=\"{Ns}\" />", 400);
-            }
-            finally
-            {
-                SetProperty("security", "enableLegacyWebService", "true");
-            }
+            string reply = await Post(client, $"<Ping xmlns=\"{Ns}\" />");
+            Assert.Contains("<PingResponse", reply);
+            Assert.Contains("<ServiceUrl>", reply);
+            Assert.Contains("<faultcode>", await Post(client, $"<NoSuchOperation xmlns=\"{Ns}\" />", 400));
         }
 
         // Jobs 1 and 2 through SOAP, behind the server's own licence check: IssueActivationKey is refused while the
@@ -267,6 +258,36 @@ namespace Qlm.Tests.Server
                 QlmWebService.Global.licenseValid = savedValid;
                 QlmWebService.Global.licenseMessage = savedMessage;
                 ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
+            }
+        }
+
+        // Job 12 through SOAP: AnalyticsAddInstall records the install of a computer and answers with its install id
+        // (the list of computer ids the analytics calls check is empty: none is configured).
+        [Fact]
+        public async Task InstallIsRecordedByAnalytics()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            SetProperty("security", "enableLegacyWebService", "true");
+            bool savedValid = QlmWebService.Global.licenseValid;
+            string computer = "PC-AN-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                using var factory = Host();
+                using var client = factory.CreateClient();
+                QlmWebService.Global.licenseValid = true;
+
+                string reply = await Post(client, $"<AnalyticsAddInstall xmlns=\"{Ns}\"><eSoftwareVersion>1.0</eSoftwareVersion><osVersion>Linux</osVersion>" +
+                    $"<computerName>H</computerName><computerID>{computer}</computerID><activationKey>KEY-{computer}</activationKey><computerKey />" +
+                    "<trial>false</trial><productName>Demo</productName><majorVersion>1</majorVersion><minorVersion>0</minorVersion></AnalyticsAddInstall>");
+
+                string installId = Regex.Match(reply, "<installid>([^<]+)</installid>").Groups[1].Value;
+                Assert.False(string.IsNullOrEmpty(installId), reply);
+                Assert.Equal(computer, ServerDb.Scalar("SELECT ComputerID FROM AnalyticsInstalls WHERE InstallID=@i", ("@i", installId)));
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = savedValid;
+                ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE ComputerID=@c", ("@c", computer));
             }
         }
     }
