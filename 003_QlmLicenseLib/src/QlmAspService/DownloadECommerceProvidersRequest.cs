@@ -2,16 +2,16 @@ namespace QlmAspService
 {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [System.ServiceModel.MessageContractAttribute(WrapperName = "DownloadECommerceProviders", WrapperNamespace = "http://www.license-vendor.example/qlmweb", IsWrapped = true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName = "DownloadECommerceProviders", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
     public class DownloadECommerceProvidersRequest
     {
-        [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.license-vendor.example/qlmweb")]
+        [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.license-vendor.example/qlmweb", Order = 0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
         public string eRequest;
 
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.license-vendor.example/qlmweb", Order = 1)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
         public string eProvidersXml;
 
         public DownloadECommerceProvidersRequest()

@@ -2,13 +2,13 @@ namespace QlmAspService
 {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [System.ServiceModel.MessageContractAttribute(WrapperName = "DownloadECommerceProvidersResponse", WrapperNamespace = "http://www.license-vendor.example/qlmweb", IsWrapped = true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName = "DownloadECommerceProvidersResponse", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
     public class DownloadECommerceProvidersResponse
     {
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.license-vendor.example/qlmweb", Order = 0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
         public string eProvidersXml;
 
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.license-vendor.example/qlmweb", Order = 1)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
         public string result;
 
         public DownloadECommerceProvidersResponse()

@@ -7,20 +7,20 @@ namespace QlmAspService;
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
 [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-[System.ServiceModel.MessageContractAttribute(WrapperName = "GetAnalyticsInfo", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+[System.ServiceModel.MessageContractAttribute(WrapperName = "GetAnalyticsInfo", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
 public class GetAnalyticsInfoRequest
 {
 
     /// <remarks/>
-    [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.bramenex.net/qlmweb")]
+    [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb")]
     public QlmSoapHeader QlmSoapHeader;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
     public string eActivationKey;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 1)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
     public string computerID;
 
     public GetAnalyticsInfoRequest()
@@ -39,12 +39,12 @@ public class GetAnalyticsInfoRequest
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
 [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-[System.ServiceModel.MessageContractAttribute(WrapperName = "GetAnalyticsInfoResponse", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+[System.ServiceModel.MessageContractAttribute(WrapperName = "GetAnalyticsInfoResponse", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
 public class GetAnalyticsInfoResponse
 {
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
     public AnalyticsInfo ai;
 
     public GetAnalyticsInfoResponse()
@@ -60,28 +60,28 @@ public class GetAnalyticsInfoResponse
 /// <remarks/>
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.ServiceModel.MessageContractAttribute(WrapperName = "GetCustomerInfo", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+[System.ServiceModel.MessageContractAttribute(WrapperName = "GetCustomerInfo", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
 public class GetCustomerInfoRequest
 {
 
     /// <remarks/>
-    [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.bramenex.net/qlmweb")]
+    [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb")]
     public QlmSoapHeader QlmSoapHeader;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
     public string eFieldName;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 1)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
     public string fieldOperator;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 2)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 2)]
     public string fieldValue;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 3)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 3)]
     public string dataSet;
 
     public GetCustomerInfoRequest()
@@ -101,16 +101,16 @@ public class GetCustomerInfoRequest
 /// <remarks/>
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.ServiceModel.MessageContractAttribute(WrapperName = "GetCustomerInfoResponse", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+[System.ServiceModel.MessageContractAttribute(WrapperName = "GetCustomerInfoResponse", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
 public class GetCustomerInfoResponse
 {
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
     public string dataSet;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 1)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
     public string result;
 
     public GetCustomerInfoResponse()
@@ -127,28 +127,28 @@ public class GetCustomerInfoResponse
 /// <remarks/>
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.ServiceModel.MessageContractAttribute(WrapperName = "GetCustomersInfo", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+[System.ServiceModel.MessageContractAttribute(WrapperName = "GetCustomersInfo", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
 public class GetCustomersInfoRequest
 {
 
     /// <remarks/>
-    [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.bramenex.net/qlmweb")]
+    [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb")]
     public QlmSoapHeader QlmSoapHeader;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
     public string eFieldName;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 1)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
     public string fieldOperator;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 2)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 2)]
     public string fieldValue;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 3)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 3)]
     public string dataSet;
 
     public GetCustomersInfoRequest()
@@ -168,16 +168,16 @@ public class GetCustomersInfoRequest
 /// <remarks/>
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.ServiceModel.MessageContractAttribute(WrapperName = "GetCustomersInfoResponse", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+[System.ServiceModel.MessageContractAttribute(WrapperName = "GetCustomersInfoResponse", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
 public class GetCustomersInfoResponse
 {
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
     public string dataSet;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 1)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
     public string result;
 
     public GetCustomersInfoResponse()
@@ -194,32 +194,32 @@ public class GetCustomersInfoResponse
 /// <remarks/>
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.ServiceModel.MessageContractAttribute(WrapperName = "GetLicenseInfo", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+[System.ServiceModel.MessageContractAttribute(WrapperName = "GetLicenseInfo", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
 public class GetLicenseInfoRequest
 {
 
     /// <remarks/>
-    [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.bramenex.net/qlmweb")]
+    [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb")]
     public QlmSoapHeader QlmSoapHeader;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
     public string fieldName;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 1)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
     public string fieldOperator;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 2)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 2)]
     public string fieldValue;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 3)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 3)]
     public bool historyTable;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 4)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 4)]
     public string dataSet;
 
     public GetLicenseInfoRequest()
@@ -240,16 +240,16 @@ public class GetLicenseInfoRequest
 /// <remarks/>
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.ServiceModel.MessageContractAttribute(WrapperName = "GetLicenseInfoResponse", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+[System.ServiceModel.MessageContractAttribute(WrapperName = "GetLicenseInfoResponse", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
 public class GetLicenseInfoResponse
 {
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
     public string dataSet;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 1)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
     public string result;
 
     public GetLicenseInfoResponse()
@@ -266,24 +266,24 @@ public class GetLicenseInfoResponse
 /// <remarks/>
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.ServiceModel.MessageContractAttribute(WrapperName = "GetActivationLogLicenseInfo", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+[System.ServiceModel.MessageContractAttribute(WrapperName = "GetActivationLogLicenseInfo", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
 public class GetActivationLogLicenseInfoRequest
 {
 
     /// <remarks/>
-    [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.bramenex.net/qlmweb")]
+    [System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb")]
     public QlmSoapHeader QlmSoapHeader;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
     public string eActivationKey;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 1)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
     public string computerID;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 2)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 2)]
     public string dataSet;
 
     public GetActivationLogLicenseInfoRequest()
@@ -302,16 +302,16 @@ public class GetActivationLogLicenseInfoRequest
 /// <remarks/>
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.ServiceModel.MessageContractAttribute(WrapperName = "GetActivationLogLicenseInfoResponse", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+[System.ServiceModel.MessageContractAttribute(WrapperName = "GetActivationLogLicenseInfoResponse", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
 public class GetActivationLogLicenseInfoResponse
 {
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
     public string dataSet;
 
     /// <remarks/>
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 1)]
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
     public string result;
 
     public GetActivationLogLicenseInfoResponse()

@@ -3,7 +3,7 @@
 namespace QlmAspService
 {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName="GetAnalyticsInstallsSchema", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="GetAnalyticsInstallsSchema", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     public class GetAnalyticsInstallsSchemaRequest
     {
@@ -11,7 +11,7 @@ namespace QlmAspService
         /// This is sent as a SOAP header, not in the body. The namespace must equal the one the
         /// service expects, or the authentication header may not be recognised.
         /// </summary>
-        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
         /// <summary>
@@ -19,7 +19,7 @@ namespace QlmAspService
         /// body members changes the XML the service receives, so the values must keep matching the
         /// service's contract.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string dataSet;
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace QlmAspService
     }
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName="GetAnalyticsInstallsSchemaResponse", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="GetAnalyticsInstallsSchemaResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     public class GetAnalyticsInstallsSchemaResponse
     {
@@ -50,10 +50,10 @@ namespace QlmAspService
         /// The response repeats dataSet before result. Order 0 and 1 must match the sequence the
         /// service writes, or the values may not bind to these fields when the reply is read.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string dataSet;
 
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=1)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string result;
 
         public GetAnalyticsInstallsSchemaResponse()
@@ -68,21 +68,21 @@ namespace QlmAspService
     }
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName="GetDataSetSchema", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="GetDataSetSchema", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     public class GetDataSetSchemaRequest
     {
-        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
         /// <summary>
         /// eSql is written before dataSet, so its Order is lower. Swapping the two Order values
         /// swaps their positions on the wire.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string eSql;
 
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=1)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string dataSet;
 
         public GetDataSetSchemaRequest()
@@ -98,7 +98,7 @@ namespace QlmAspService
     }
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName="GetDataSetSchemaResponse", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="GetDataSetSchemaResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     public class GetDataSetSchemaResponse
     {
@@ -106,10 +106,10 @@ namespace QlmAspService
         /// As in the request, dataSet comes back ahead of result, so a caller reads both values
         /// from this one reply.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string dataSet;
 
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=1)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string result;
 
         public GetDataSetSchemaResponse()
@@ -128,7 +128,7 @@ namespace QlmAspService
     /// names of the two types in a pair differ only by the Response suffix.
     /// </summary>
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateDbConnection", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateDbConnection", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
     public class ValidateDbConnectionRequest
@@ -137,7 +137,7 @@ namespace QlmAspService
         /// This is the only member of the message, so the wrapper element is sent with an empty
         /// body. The header alone carries the call's data.
         /// </summary>
-        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
         public ValidateDbConnectionRequest()
@@ -151,7 +151,7 @@ namespace QlmAspService
     }
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateDbConnectionResponse", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateDbConnectionResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
     public class ValidateDbConnectionResponse
@@ -160,7 +160,7 @@ namespace QlmAspService
         /// This is a single string of results. Any structure inside it is defined by the service,
         /// not by this type.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string results;
 
         public ValidateDbConnectionResponse()
@@ -174,12 +174,12 @@ namespace QlmAspService
     }
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateQlmDll", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateQlmDll", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
     public class ValidateQlmDllRequest
     {
-        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
         public ValidateQlmDllRequest()
@@ -193,12 +193,12 @@ namespace QlmAspService
     }
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateQlmDllResponse", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateQlmDllResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
     public class ValidateQlmDllResponse
     {
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string results;
 
         public ValidateQlmDllResponse()
@@ -212,7 +212,7 @@ namespace QlmAspService
     }
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateProductsXml", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateProductsXml", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
     public class ValidateProductsXmlRequest
@@ -221,7 +221,7 @@ namespace QlmAspService
         /// The header must stay in the same namespace as the body wrapper. Each request type
         /// repeats that namespace on its own, so a namespace change must be made in every type.
         /// </summary>
-        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
         public ValidateProductsXmlRequest()
@@ -235,12 +235,12 @@ namespace QlmAspService
     }
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateProductsXmlResponse", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateProductsXmlResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
     public class ValidateProductsXmlResponse
     {
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.bramenex.net/qlmweb", Order=0)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string results;
 
         public ValidateProductsXmlResponse()
@@ -254,7 +254,7 @@ namespace QlmAspService
     }
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateQlmProviders", WrapperNamespace="http://www.bramenex.net/qlmweb", IsWrapped=true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="ValidateQlmProviders", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
     public class ValidateQlmProvidersRequest
@@ -263,7 +263,7 @@ namespace QlmAspService
         /// This request has the same shape as the other Validate requests: a header and an empty
         /// body. Only WrapperName tells the calls apart.
         /// </summary>
-        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.bramenex.net/qlmweb")]
+        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
         public ValidateQlmProvidersRequest()

@@ -8,19 +8,19 @@ namespace QlmAspService {
     
     [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetServerInfoExResponse", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetServerInfoExResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetServerInfoExResponse {
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string dbVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string productVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=2)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public System.DateTime dateLastProductUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=3)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public System.DateTime dateLastAffiliatesUpdate;
         
         public GetServerInfoExResponse() {
@@ -36,34 +36,34 @@ namespace QlmAspService {
     
     [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetServerInfoEx2", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetServerInfoEx2", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetServerInfoEx2Request {
         
-        [MessageHeaderAttribute(Namespace="http://www.vendor.example/qlmweb")]
+        [MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string eClientLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string dbVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=2)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public string productVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=3)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public System.DateTime dateLastProductUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=4)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
         public System.DateTime dateLastAffiliatesUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=5)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
         public string serverLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=6)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)]
         public string portalLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=7)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=7)]
         public string webServiceVersion;
         
         public GetServerInfoEx2Request() {
@@ -84,28 +84,28 @@ namespace QlmAspService {
     
     [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetServerInfoEx2Response", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetServerInfoEx2Response", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetServerInfoEx2Response {
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string dbVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string productVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=2)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public System.DateTime dateLastProductUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=3)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public System.DateTime dateLastAffiliatesUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=4)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
         public string serverLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=5)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
         public string portalLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=6)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)]
         public string webServiceVersion;
         
         public GetServerInfoEx2Response() {
@@ -124,37 +124,37 @@ namespace QlmAspService {
     
     [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetServerInfoEx3", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetServerInfoEx3", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetServerInfoEx3Request {
         
-        [MessageHeaderAttribute(Namespace="http://www.vendor.example/qlmweb")]
+        [MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string eClientLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string dbVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=2)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public string productVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=3)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public System.DateTime dateLastProductUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=4)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
         public System.DateTime dateLastAffiliatesUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=5)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
         public string serverLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=6)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)]
         public string portalLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=7)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=7)]
         public string webServiceVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=8)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=8)]
         public string portalLicenseKeys;
         
         public GetServerInfoEx3Request() {
@@ -176,31 +176,31 @@ namespace QlmAspService {
     
     [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetServerInfoEx3Response", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetServerInfoEx3Response", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetServerInfoEx3Response {
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string dbVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string productVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=2)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public System.DateTime dateLastProductUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=3)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public System.DateTime dateLastAffiliatesUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=4)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
         public string serverLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=5)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
         public string portalLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=6)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)]
         public string webServiceVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=7)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=7)]
         public string portalLicenseKeys;
         
         public GetServerInfoEx3Response() {
@@ -220,46 +220,46 @@ namespace QlmAspService {
     
     [GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetServerInfoEx4", WrapperNamespace="http://www.vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetServerInfoEx4", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetServerInfoEx4Request {
         
-        [MessageHeaderAttribute(Namespace="http://www.vendor.example/qlmweb")]
+        [MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string eClientLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string dbVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=2)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public string productVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=3)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public System.DateTime dateLastProductUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=4)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
         public System.DateTime dateLastAffiliatesUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=5)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
         public string serverLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=6)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)]
         public string portalLicenseKey;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=7)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=7)]
         public string webServiceVersion;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=8)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=8)]
         public string portalLicenseKeys;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=9)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=9)]
         public System.DateTime dateLastCustomersUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=10)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=10)]
         public System.DateTime dateLastOrganizationsUpdate;
         
-        [MessageBodyMemberAttribute(Namespace="http://www.vendor.example/qlmweb", Order=11)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=11)]
         public System.DateTime dateLastEmailTemplatesUpdate;
         
         public GetServerInfoEx4Request() {

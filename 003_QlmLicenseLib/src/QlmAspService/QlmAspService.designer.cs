@@ -4,21 +4,21 @@ namespace QlmAspService {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetDataSetFromFeatures", WrapperNamespace="http://www.service-vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetDataSetFromFeatures", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetDataSetFromFeaturesRequest {
-        [MessageHeaderAttribute(Namespace="http://www.service-vendor.example/qlmweb")]
+        [MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string eFeatures;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string licenseInfoXml;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=2)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public string featureOperator;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=3)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public string dataSet;
 
         public GetDataSetFromFeaturesRequest() {
@@ -35,12 +35,12 @@ namespace QlmAspService {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetDataSetFromFeaturesResponse", WrapperNamespace="http://www.service-vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetDataSetFromFeaturesResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetDataSetFromFeaturesResponse {
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string dataSet;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string result;
 
         public GetDataSetFromFeaturesResponse() {
@@ -54,18 +54,18 @@ namespace QlmAspService {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetDataSet", WrapperNamespace="http://www.service-vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetDataSet", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetDataSetRequest {
-        [MessageHeaderAttribute(Namespace="http://www.service-vendor.example/qlmweb")]
+        [MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string eTable;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string filter;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=2)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public string dataSet;
 
         public GetDataSetRequest() {
@@ -81,12 +81,12 @@ namespace QlmAspService {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetDataSetResponse", WrapperNamespace="http://www.service-vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetDataSetResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetDataSetResponse {
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string dataSet;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string result;
 
         public GetDataSetResponse() {
@@ -100,21 +100,21 @@ namespace QlmAspService {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetDataSetEx", WrapperNamespace="http://www.service-vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetDataSetEx", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetDataSetExRequest {
-        [MessageHeaderAttribute(Namespace="http://www.service-vendor.example/qlmweb")]
+        [MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string eTable;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string filter;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=2)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public int maxRecords;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=3)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public string dataSet;
 
         public GetDataSetExRequest() {
@@ -131,12 +131,12 @@ namespace QlmAspService {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetDataSetExResponse", WrapperNamespace="http://www.service-vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetDataSetExResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetDataSetExResponse {
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string dataSet;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string result;
 
         public GetDataSetExResponse() {
@@ -150,27 +150,27 @@ namespace QlmAspService {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetDataSetEx2", WrapperNamespace="http://www.service-vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetDataSetEx2", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetDataSetEx2Request {
-        [MessageHeaderAttribute(Namespace="http://www.service-vendor.example/qlmweb")]
+        [MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string eTable;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string filter;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=2)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public int maxRecords;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=3)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public string distinctFieldValue;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=4)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
         public string uniqueIDField;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=5)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
         public string dataSet;
 
         public GetDataSetEx2Request() {
@@ -189,12 +189,12 @@ namespace QlmAspService {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetDataSetEx2Response", WrapperNamespace="http://www.service-vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetDataSetEx2Response", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetDataSetEx2Response {
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string dataSet;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string result;
 
         public GetDataSetEx2Response() {
@@ -208,12 +208,12 @@ namespace QlmAspService {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetProductByVendorProductID", WrapperNamespace="http://www.service-vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetProductByVendorProductID", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetProductByVendorProductIDRequest {
-        [MessageHeaderAttribute(Namespace="http://www.service-vendor.example/qlmweb")]
+        [MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string vendorProductID;
 
         public GetProductByVendorProductIDRequest() {
@@ -227,18 +227,18 @@ namespace QlmAspService {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [DebuggerStepThroughAttribute()]
-    [MessageContractAttribute(WrapperName="GetProductByVendorProductIDResponse", WrapperNamespace="http://www.service-vendor.example/qlmweb", IsWrapped=true)]
+    [MessageContractAttribute(WrapperName="GetProductByVendorProductIDResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class GetProductByVendorProductIDResponse {
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=0)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public int productID;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=1)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public int major;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=2)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public int minor;
 
-        [MessageBodyMemberAttribute(Namespace="http://www.service-vendor.example/qlmweb", Order=3)]
+        [MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public string result;
 
         public GetProductByVendorProductIDResponse() {

@@ -14,17 +14,17 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="SubscribeToMailList", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="SubscribeToMailList", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class SubscribeToMailListRequest
     {
         
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.qlmweb.example/qlmweb")]
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string eCustomerEmail;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=1)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public bool includeInMailList;
         
         public SubscribeToMailListRequest()
@@ -42,11 +42,11 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="SubscribeToMailListResponse", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="SubscribeToMailListResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class SubscribeToMailListResponse
     {
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string response;
         
         public SubscribeToMailListResponse()
@@ -62,11 +62,11 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsAddInstallHttp", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsAddInstallHttp", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class AnalyticsAddInstallHttpRequest
     {
         
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.qlmweb.example/qlmweb")]
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
         
         public AnalyticsAddInstallHttpRequest()
@@ -82,7 +82,7 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsAddInstallHttpResponse", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsAddInstallHttpResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class AnalyticsAddInstallHttpResponse
     {
         
@@ -94,11 +94,11 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsUpdateInstallHttp", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsUpdateInstallHttp", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class AnalyticsUpdateInstallHttpRequest
     {
         
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.qlmweb.example/qlmweb")]
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
         
         public AnalyticsUpdateInstallHttpRequest()
@@ -114,7 +114,7 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsUpdateInstallHttpResponse", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsUpdateInstallHttpResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class AnalyticsUpdateInstallHttpResponse
     {
         
@@ -126,11 +126,11 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsUpdateLastAccessedDateHttp", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsUpdateLastAccessedDateHttp", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class AnalyticsUpdateLastAccessedDateHttpRequest
     {
         
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.qlmweb.example/qlmweb")]
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
         
         public AnalyticsUpdateLastAccessedDateHttpRequest()
@@ -146,7 +146,7 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsUpdateLastAccessedDateHttpResponse", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsUpdateLastAccessedDateHttpResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class AnalyticsUpdateLastAccessedDateHttpResponse
     {
         
@@ -158,11 +158,11 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsRemoveInstallHttp", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsRemoveInstallHttp", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class AnalyticsRemoveInstallHttpRequest
     {
         
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.qlmweb.example/qlmweb")]
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
         
         public AnalyticsRemoveInstallHttpRequest()
@@ -178,7 +178,7 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsRemoveInstallHttpResponse", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsRemoveInstallHttpResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class AnalyticsRemoveInstallHttpResponse
     {
         
@@ -190,41 +190,41 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="AddInstall", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AddInstall", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class AddInstallRequest
     {
         
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.qlmweb.example/qlmweb")]
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string eSoftwareVersion;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=1)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string osVersion;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=2)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public string computerName;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=3)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public string computerID;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=4)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
         public string activationKey;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=5)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
         public string computerKey;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=6)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)]
         public bool trial;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=7)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=7)]
         public string productName;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=8)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=8)]
         public int majorVersion;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=9)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=9)]
         public int minorVersion;
         
         public AddInstallRequest()
@@ -261,11 +261,11 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="AddInstallResponse", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AddInstallResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class AddInstallResponse
     {
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string response;
         
         public AddInstallResponse()
@@ -281,41 +281,41 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsAddInstall", WrapperNamespace="http://www.qlmweb.example/qlmweb", IsWrapped=true)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AnalyticsAddInstall", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class AnalyticsAddInstallRequest
     {
         
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.qlmweb.example/qlmweb")]
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string eSoftwareVersion;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=1)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
         public string osVersion;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=2)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
         public string computerName;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=3)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
         public string computerID;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=4)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
         public string activationKey;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=5)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
         public string computerKey;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=6)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)]
         public bool trial;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=7)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=7)]
         public string productName;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=8)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=8)]
         public int majorVersion;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.qlmweb.example/qlmweb", Order=9)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=9)]
         public int minorVersion;
         
         public AnalyticsAddInstallRequest()

@@ -3,7 +3,7 @@ namespace QlmAspService
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName = "GetFloatingLicenseLocationResponse", WrapperNamespace = "http://www.interactive-studios.net/qlmweb", IsWrapped = true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName = "GetFloatingLicenseLocationResponse", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
     public partial class GetFloatingLicenseLocationResponse
     {
         /// <summary>
@@ -11,7 +11,7 @@ namespace QlmAspService
         /// the element names and this order are what the service matches against, so renaming the
         /// field or changing its Order breaks the exchange even though the code still compiles.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.interactive-studios.net/qlmweb", Order = 0)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
         public string result;
 
         /// <summary>
@@ -28,14 +28,14 @@ namespace QlmAspService
         }
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="SetFloatingLicenseLocation", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)] 
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="SetFloatingLicenseLocation", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)] 
     public partial class SetFloatingLicenseLocationRequest {
         
         /// <summary>
         /// The header field travels as a SOAP header in the service namespace rather than inside
         /// the body wrapper, so it is sent separately from the ordered body members below.
         /// </summary>
-        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.interactive-studios.net/qlmweb")] 
+        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")] 
         public QlmAspService.QlmSoapHeader QlmSoapHeader;
         
         /// <summary>
@@ -43,10 +43,10 @@ namespace QlmAspService
         /// second. Their names must stay as they are, because the field name becomes the element
         /// name the service reads.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)] 
         public string eActivationKey;
         
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=1)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)] 
         public string location;
         
         public SetFloatingLicenseLocationRequest() {
@@ -63,10 +63,10 @@ namespace QlmAspService
         }
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="SetFloatingLicenseLocationResponse", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)] 
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="SetFloatingLicenseLocationResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)] 
     public partial class SetFloatingLicenseLocationResponse {
         
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)] 
         public string result;
         
         public SetFloatingLicenseLocationResponse() {
@@ -77,14 +77,14 @@ namespace QlmAspService
         }
     }
     
-    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="ArchiveLicenses", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)] 
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="ArchiveLicenses", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)] 
     public partial class ArchiveLicensesRequest {
         
         /// <summary>
         /// Like the other requests, this one carries the header alongside the body, so every call
         /// that builds it must supply one.
         /// </summary>
-        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.interactive-studios.net/qlmweb")] 
+        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")] 
         public QlmAspService.QlmSoapHeader QlmSoapHeader;
         
         /// <summary>
@@ -92,37 +92,37 @@ namespace QlmAspService
         /// joined into one value by whoever builds the request. The code here does not split or
         /// check it.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)] 
         public string eActivationKeys;
         
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=1)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)] 
         public bool revoked;
         
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=2)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)] 
         public bool expiredTrials;
         
         /// <summary>
         /// Order runs from 0 to 6 across seven members. Inserting a member means renumbering the
         /// ones after it, or the body no longer lines up with what the service expects.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=3)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)] 
         public int expiredDays;
         
         /// <summary>
         /// from and to are non-nullable DateTime values, so they are always sent. A request created
         /// with the parameterless constructor sends DateTime.MinValue for both unless they are set.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=4)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)] 
         public System.DateTime from;
         
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=5)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)] 
         public System.DateTime to;
         
         /// <summary>
         /// simulate is the last member at Order 6 and defaults to false. A request built without
         /// setting it is therefore sent as a real run, not a simulated one.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=6)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)] 
         public bool simulate;
         
         public ArchiveLicensesRequest() {
@@ -144,10 +144,10 @@ namespace QlmAspService
         }
     }
     
-    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="ArchiveLicensesResponse", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)] 
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="ArchiveLicensesResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)] 
     public partial class ArchiveLicensesResponse {
         
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)] 
         public string result;
         
         public ArchiveLicensesResponse() {
@@ -158,16 +158,16 @@ namespace QlmAspService
         }
     }
     
-    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="UnacrhiveLicenses", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)] 
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="UnacrhiveLicenses", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)] 
     public partial class UnacrhiveLicensesRequest {
         
-        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.interactive-studios.net/qlmweb")] 
+        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")] 
         public QlmAspService.QlmSoapHeader QlmSoapHeader;
         
         /// <summary>
         /// This is a single string of keys, in the same form as the archive request.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)] 
         public string eActivationKeys;
         
         public UnacrhiveLicensesRequest() {
@@ -179,10 +179,10 @@ namespace QlmAspService
         }
     }
     
-    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="UnacrhiveLicensesResponse", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)] 
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="UnacrhiveLicensesResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)] 
     public partial class UnacrhiveLicensesResponse {
         
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)] 
         public string result;
         
         public UnacrhiveLicensesResponse() {
@@ -195,24 +195,24 @@ namespace QlmAspService
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName = "DownloadComputerProperties", WrapperNamespace = "http://www.interactive-studios.net/qlmweb", IsWrapped = true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName = "DownloadComputerProperties", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
     public partial class DownloadComputerPropertiesRequest
     {
         /// <summary>
         /// This class lacks the EditorBrowsable attribute that its siblings carry, so it shows up
         /// in IntelliSense. That has no effect on what is sent.
         /// </summary>
-        [global::System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.interactive-studios.net/qlmweb")]
+        [global::System.ServiceModel.MessageHeaderAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb")]
         public QlmAspService.QlmSoapHeader QlmSoapHeader;
 
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.interactive-studios.net/qlmweb", Order = 0)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
         public string eActivationKey;
 
         /// <summary>
         /// eDataSet is sent in the request and also comes back as a member of the response, so the
         /// call carries a value out and returns one.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.interactive-studios.net/qlmweb", Order = 1)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
         public string eDataSet;
 
         public DownloadComputerPropertiesRequest()
@@ -229,17 +229,17 @@ namespace QlmAspService
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-    [global::System.ServiceModel.MessageContractAttribute(WrapperName = "DownloadComputerPropertiesResponse", WrapperNamespace = "http://www.interactive-studios.net/qlmweb", IsWrapped = true)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName = "DownloadComputerPropertiesResponse", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
     public partial class DownloadComputerPropertiesResponse
     {
         /// <summary>
         /// eDataSet comes before result, at Order 0 and 1. Readers take the returned data set from
         /// this field and the status text from result.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.interactive-studios.net/qlmweb", Order = 0)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
         public string eDataSet;
 
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.interactive-studios.net/qlmweb", Order = 1)]
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
         public string result;
 
         public DownloadComputerPropertiesResponse()
@@ -257,17 +257,17 @@ namespace QlmAspService
         }
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="UploadComputerProperties", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)] 
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="UploadComputerProperties", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)] 
     public partial class UploadComputerPropertiesRequest {
         
-        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.interactive-studios.net/qlmweb")] 
+        [global::System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")] 
         public QlmAspService.QlmSoapHeader QlmSoapHeader;
         
         /// <summary>
         /// ePropertiesXml is sent exactly as passed in. This class does no XML checking or encoding
         /// beyond what the serializer applies to any string.
         /// </summary>
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)] 
         public string ePropertiesXml;
         
         public UploadComputerPropertiesRequest() {
@@ -283,10 +283,10 @@ namespace QlmAspService
         }
     }
     
-    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="UploadComputerPropertiesResponse", WrapperNamespace="http://www.interactive-studios.net/qlmweb", IsWrapped=true)] 
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()] [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")] [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)] [global::System.ServiceModel.MessageContractAttribute(WrapperName="UploadComputerPropertiesResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)] 
     public partial class UploadComputerPropertiesResponse {
         
-        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.interactive-studios.net/qlmweb", Order=0)] 
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)] 
         public string result;
         
         public UploadComputerPropertiesResponse() {

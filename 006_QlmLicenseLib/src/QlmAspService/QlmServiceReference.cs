@@ -4,7 +4,7 @@ namespace QlmAspService;
 /// Specify the type of computer.
 /// </summary>
 [System.CodeDom.Compiler.GeneratedCode("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.Xml.Serialization.XmlType(Namespace = "http://www.bramenex.net/qlmweb")]
+[System.Xml.Serialization.XmlType(Namespace = "http://www.licensing-vendor.example/qlmweb")]
 public enum EComputerType
 {
 	None,
@@ -16,7 +16,7 @@ public enum EComputerType
 /// Specifies the event type for customer operation.
 /// </summary>
 [System.CodeDom.Compiler.GeneratedCode("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.Xml.Serialization.XmlType(Namespace = "http://www.bramenex.net/qlmweb")]
+[System.Xml.Serialization.XmlType(Namespace = "http://www.licensing-vendor.example/qlmweb")]
 public enum ECustomerEvent
 {
 	customer_none = 0,
@@ -29,7 +29,7 @@ public enum ECustomerEvent
 /// Specifies the event type for license operation.
 /// </summary>
 [System.CodeDom.Compiler.GeneratedCode("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.Xml.Serialization.XmlType(Namespace = "http://www.bramenex.net/qlmweb")]
+[System.Xml.Serialization.XmlType(Namespace = "http://www.licensing-vendor.example/qlmweb")]
 public enum ELicenseEvent
 {
 	license_none = 0,
@@ -50,7 +50,7 @@ public enum ELicenseEvent
 /// permanent_cloud/trial_cloud/subscription_cloud : with cloud management
 /// </summary>
 [System.CodeDom.Compiler.GeneratedCode("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.Xml.Serialization.XmlType(Namespace = "http://www.bramenex.net/qlmweb")]
+[System.Xml.Serialization.XmlType(Namespace = "http://www.licensing-vendor.example/qlmweb")]
 public enum ELicenseModel
 {
 	none = 0,
@@ -76,7 +76,7 @@ public enum ELicenseModel
 /// Order status
 /// </summary>
 [System.CodeDom.Compiler.GeneratedCode("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.Xml.Serialization.XmlType(Namespace = "http://www.bramenex.net/qlmweb")]
+[System.Xml.Serialization.XmlType(Namespace = "http://www.licensing-vendor.example/qlmweb")]
 public enum EOrderStatus
 {
     ENone = 0,
@@ -93,7 +93,7 @@ public enum EOrderStatus
 /// Type of the QLM users (vendor, resellers or customers)
 /// </summary>
 [System.CodeDom.Compiler.GeneratedCode("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.Xml.Serialization.XmlType(Namespace = "http://www.bramenex.net/qlmweb")]
+[System.Xml.Serialization.XmlType(Namespace = "http://www.licensing-vendor.example/qlmweb")]
 public enum EUserType
 {
     Vendor,
@@ -105,7 +105,7 @@ public enum EUserType
 /// Specifies the type of event.
 /// </summary>
 [System.CodeDom.Compiler.GeneratedCode("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
-[System.Xml.Serialization.XmlType(Namespace = "http://www.bramenex.net/qlmweb")]
+[System.Xml.Serialization.XmlType(Namespace = "http://www.licensing-vendor.example/qlmweb")]
 public enum QlmEventType
 {
 	Error		 =0,
