@@ -662,7 +662,8 @@ internal static class QlmStringHelper
 internal static class QlmStringTable
 {
     public const string QlmSourceName = "QlmSourceName";
-    public const string ReleaseLicenseInstancesIfNeeded = "ReleaseLicenseInstancesIfNeeded";
+    // The root of the release reply: the element every client's ParseResults reads (and the SOAP service writes).
+    public const string ReleaseLicenseInstancesIfNeeded = "ZenvoTor";
 }
 internal static class QlmStringUtils
 {

@@ -39,6 +39,10 @@ namespace Qlm.Tests.Server
                 license.ReleaseLicense(url, "TEST-KEY", "PC1", out string response);
 
                 Assert.Contains("<error>The license server has no license key.</error>", response);
+                ILicenseInfo info = new LicenseInfo();
+                string message = string.Empty;
+                Assert.False(license.ParseResults(response, ref info, ref message));
+                Assert.Contains("no license key", message);
             }
             finally
             {

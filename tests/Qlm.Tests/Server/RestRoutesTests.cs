@@ -60,7 +60,10 @@ namespace Qlm.Tests.Server
         /// <summary>A product version with its signing key pair (the V5 engine signs the keys it issues).</summary>
         private static int NewProduct()
         {
-            int id = 100000 + Random.Shared.Next(900000);
+            // Two digits: a licence key holds its product id in two digits (the key engine reads two).
+            int id = 10 + Random.Shared.Next(90);
+            ServerDb.Scalar("DELETE FROM Products WHERE ID=@id", ("@id", id));
+            ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID=@id", ("@id", id));
             new EvmeVia.ObvaRa(5).GenerateKeyPair(out string prk, out string puk);
             ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, `Key`, ReleaseDate, PuK, PrK) " +
                 "VALUES (@id, @name, '1', '0', @guid, '{B6163D99-F46A-4580-BB42-BF276A507A14}', '2024-01-01', @puk, @prk)",
@@ -123,11 +126,10 @@ namespace Qlm.Tests.Server
             Assert.Equal(key, ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID = @p", ("@p", product)));
         });
 
-        // Activate: the activation of an issued key gets past the activation lock and the renewal-date check to the
-        // key's own check (the REST service's lock objects were never made, so every activation was refused as "in
-        // progress"; a key without renewal date counted as expired).
+        // Activate: an issued key is activated and its computer key comes back (the REST service's lock objects were
+        // never made, so every activation was refused as "in progress"; a key without renewal date counted as expired).
         [Fact]
-        public async Task ActivateKeyExReachesTheKeyCheck() => await BehindTheLicenceCheck(async client =>
+        public async Task ActivateKeyExActivatesAnIssuedKey() => await BehindTheLicenceCheck(async client =>
         {
             int product = NewProduct();
             string key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
@@ -139,6 +141,7 @@ namespace Qlm.Tests.Server
             Assert.Contains("<ActivationKey>" + key + "</ActivationKey>", reply);
             Assert.DoesNotContain("<error_code>" + (int)QlmLicenseLib.EServerErrorCode.License_ActivationOnSameDevice_InProgress + "</error_code>", reply);
             Assert.DoesNotContain("KEY_CODE_LICENSE_EXPIRED", reply);
+            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
