@@ -145,9 +145,9 @@ namespace Qlm.Tests.Server
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
-        // activated on is refused.
+        // activated on is refused, the computer it was activated on is released.
         [Fact]
-        public async Task ReleaseKeyRefusesAComputerTheKeyIsNotActivatedOn() => await BehindTheLicenceCheck(async client =>
+        public async Task ReleaseKeyRefusesAnotherComputerAndReleasesTheActivatedOne() => await BehindTheLicenceCheck(async client =>
         {
             int product = NewProduct();
             string key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
@@ -157,6 +157,13 @@ namespace Qlm.Tests.Server
             XElement root = XDocument.Parse(reply).Root;
             Assert.Equal(key, root.Element("LicenseKey")?.Value);
             Assert.Equal("216", root.Element("error_code")?.Value);
+
+            await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
+                "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            reply = await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\"}");
+            root = XDocument.Parse(reply).Root;
+            Assert.Equal("0", root.Element("result_code")?.Value);
+            Assert.Equal("PC-" + product, root.Element("ComputerID")?.Value);
         });
 
         // Customers: AddUser adds the customer under the next customer id.
