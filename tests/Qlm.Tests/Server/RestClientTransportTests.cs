@@ -50,5 +50,44 @@ namespace Qlm.Tests.Server
                 QlmWebService.Global.licenseMessage = savedMessage;
             }
         }
+
+        // QlmCli's activation at library level: the library activates a key the server issued and gets its computer
+        // key back through the REST route (ActivateKeyEx), with the server's licence taken as valid.
+        [Fact]
+        public async System.Threading.Tasks.Task LibraryActivationThroughRestGetsTheComputerKey()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            bool savedValid = QlmWebService.Global.licenseValid;
+            QlmWebService.Global.licenseValid = true;
+            try
+            {
+                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                    .UseSetting("encryptArgs", "false")
+                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                factory.UseKestrel(0);
+                factory.StartServer();
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+                int product = RestRoutesTests.NewProduct();
+                using var http = new System.Net.Http.HttpClient();
+                var issued = await http.PostAsync(url + "/IssueActivationKey", new System.Net.Http.StringContent(
+                    RestRoutesTests.IssueJson(product), System.Text.Encoding.UTF8, "application/json"));
+                string key = System.Xml.Linq.XDocument.Parse(await issued.Content.ReadAsStringAsync()).Root.Value.Trim();
+
+                var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+                license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
+                license.WebServiceUtils.EncryptArgs = false;
+                license.ActivateLicense(url, key, "PC-LIB" + product, "box", "6.0.00", string.Empty, out string response);
+
+                Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", response);
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = savedValid;
+            }
+        }
     }
 }

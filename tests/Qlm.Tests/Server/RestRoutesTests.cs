@@ -58,7 +58,7 @@ namespace Qlm.Tests.Server
         }
 
         /// <summary>A product version with its signing key pair (the V5 engine signs the keys it issues).</summary>
-        private static int NewProduct()
+        internal static int NewProduct()
         {
             // Two digits: a licence key holds its product id in two digits (the key engine reads two).
             int id = 10 + Random.Shared.Next(90);
@@ -71,7 +71,7 @@ namespace Qlm.Tests.Server
             return id;
         }
 
-        private static string IssueJson(int product) =>
+        internal static string IssueJson(int product) =>
             "{\"eEmail\":\"buyer" + product + "@example.com\",\"productId\":" + product + ",\"majorVersion\":1,\"minorVersion\":0," +
             "\"quantity\":1,\"qlmVersion\":\"5.0.00\",\"expiryDate\":\"2030-01-01T00:00:00\",\"expiryDuration\":-1}";
 
