@@ -32,7 +32,7 @@ namespace QlmLicenseServer
             response = string.Empty;
             try
             {
-                result.WriteStartElement("IsIllegalComputer");
+                result.WriteStartElement("ZenvoTor"); // the root the clients' ParseResults reads
 
                 string error = string.Empty;
                 if (!QlmLicenseServiceRest.CheckLicense(result, out error))
@@ -90,7 +90,7 @@ namespace QlmLicenseServer
             response = string.Empty;
             try
             {
-                result.WriteStartElement("UpgradeLicenseEx");
+                result.WriteStartElement("ZenvoTor");
 
                 string error = string.Empty;
                 if (!QlmLicenseServiceRest.CheckLicense(result, out error))

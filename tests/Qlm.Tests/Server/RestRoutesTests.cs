@@ -192,6 +192,7 @@ namespace Qlm.Tests.Server
                 "{\"eActivationKey\":\"" + key + "\",\"computerKey\":\"\",\"computerID\":\"PC-STOLEN\",\"computerName\":\"x\",\"qlmVersion\":\"5.0.00\"}");
 
             XElement root = XDocument.Parse(reply).Root;
+            Assert.Equal("ZenvoTor", root.Name.LocalName);
             Assert.True(((int)QlmLicenseLib.EServerErrorCode.License_Illegal).ToString() == root.Element("error_code")?.Value, reply);
         });
 
