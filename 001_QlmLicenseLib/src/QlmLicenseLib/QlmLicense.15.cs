@@ -94,6 +94,35 @@ namespace QlmLicenseLib
             LogEvent(System.Diagnostics.TraceLevel.Info, 1, THIS_MODULE, "QlmLicenseLib " + typeof(QlmLicense).Assembly.GetName().Version);
         }
 
+        /// <summary>
+        /// The library's own log file, for callers without a licence object (DynamicLoader): the path that
+        /// InitializeLicenseManager takes from the LogFile value of the registry (user first, then machine;
+        /// Windows only), as "&lt;name&gt;.qlmlicenselib&lt;ext&gt;" beside it. Nothing is set when no value stands.
+        /// </summary>
+        internal static void InitializeLogFile()
+        {
+            try
+            {
+                if (!OperatingSystem.IsWindows())
+                {
+                    return;
+                }
+                string logFile = IsRegistryKey.GetStringValue(Microsoft.Win32.Registry.CurrentUser, "Software\\Bratelor", "LogFile");
+                if (string.IsNullOrEmpty(logFile))
+                {
+                    logFile = IsRegistryKey.GetStringValue(Microsoft.Win32.Registry.LocalMachine, "Software\\Bratelor", "LogFile");
+                }
+                if (!string.IsNullOrEmpty(logFile))
+                {
+                    string baseName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(logFile), System.IO.Path.GetFileNameWithoutExtension(logFile));
+                    QlmLogFile = baseName + ".qlmlicenselib" + System.IO.Path.GetExtension(logFile);
+                }
+            }
+            catch
+            {
+            }
+        }
+
         // A key decodes unless the engine marked it tampered (MelleVio.ELicenseStatus.EKeyTampered).
         bool LicenseDecodedCorrectly
         {

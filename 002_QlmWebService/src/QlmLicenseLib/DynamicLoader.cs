@@ -7,7 +7,6 @@ using System.Runtime.Versioning;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
 using Microsoft.Win32;
-using QlmLicenseLib.WebService;
 
 namespace QlmLicenseLib
 {

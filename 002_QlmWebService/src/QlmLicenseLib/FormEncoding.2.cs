@@ -14,7 +14,7 @@ namespace QlmLicenseLib
     {
         internal sealed partial class AsyncSoapCaller : FormEncoding.SoapClientBase
         {
-            public override async Task<string> InvokeAsync(string url, string action, IDictionary<string, object> arguments, CancellationToken token)
+            public async Task<string> InvokeAsync(string url, string action, IDictionary<string, object> arguments, CancellationToken token)
             {
                 // A license must be set before any call, since both invocation paths act on it.
                 if (this.license == null)
@@ -291,13 +291,13 @@ namespace QlmLicenseLib
                     QlmLicenseLib.QlmWebService.QlmService qlmService = null;
                     try
                     {
-                        // Some license builds lack CreateWebServiceClient. The older factory
+                        // Some license builds lack CreateConfiguredService. The older factory
                         // without the soap-extension flag is used then.
-                        qlmService = License.CreateWebServiceClient(OperationName, License.GUID, License.EnableSoapExtension);
+                        qlmService = License.CreateConfiguredService(OperationName, License.GUID, License.EnableSoapExtension);
                     }
                     catch (MissingMethodException)
                     {
-                        qlmService = License.CreateWebService(OperationName, License.GUID);
+                        qlmService = License.CreateService(OperationName, License.GUID);
                     }
                     if (qlmService == null)
                     {

@@ -115,7 +115,7 @@ namespace QlmLicenseLib
                         {
                         }
 
-                        string posted = await FormEncoding.PostRequestAsync(url, requestBody, StringTable.GetResourceString(26325), headers, license, cancellationToken).ConfigureAwait(false);
+                        string posted = await FormEncoding.InvokeWithSettingsAsync(url, StringTable.GetResourceString(26325), license, headers, requestBody, cancellationToken).ConfigureAwait(false);
                         if (!string.IsNullOrEmpty(posted))
                         {
                             return posted;
@@ -183,20 +183,6 @@ namespace QlmLicenseLib
 
                 return Invoke(License, a, f, e, g);
             }
-            [AsyncStateMachine(typeof(InvokeStateMachine))]
-            public Task<string> InvokeAsync(string a, string b, IDictionary<string, object> c, CancellationToken d)
-            {
-                InvokeStateMachine e = new InvokeStateMachine();
-                e.MethodBuilder = AsyncTaskMethodBuilder<string>.Create();
-                e.Owner = this;
-                e.Product = a;
-                e.Version = b;
-                e.Payload = c;
-                e.CancelToken = d;
-                e.State = -1;
-                e.MethodBuilder.Start(ref e);
-                return e.MethodBuilder.Task;
-            }
             /// <summary>
             /// Blocks on the async call with no cancellation, and the last argument is not used.
             /// Calling this from a thread with a synchronization context can deadlock.
@@ -245,21 +231,6 @@ namespace QlmLicenseLib
                     ret[StringTable.GetResourceString(105439)] = length.ClientIpAddress;
                 }
                 return ret;
-            }
-            [AsyncStateMachine(typeof(LicenseInvokeStateMachine))]
-            public Task<string> InvokeAsync(QlmLicense l, string a, string b, IDictionary<string, object> c, CancellationToken d)
-            {
-                LicenseInvokeStateMachine e = new LicenseInvokeStateMachine();
-                e.Builder = AsyncTaskMethodBuilder<string>.Create();
-                e.Code = a;
-                e.License = l;
-                e.Key = b;
-                e.Owner = this;
-                e.CancellationToken = d;
-                e.Fields = c;
-                e.State = -1;
-                e.Builder.Start(ref e);
-                return e.Builder.Task;
             }
         }
     }

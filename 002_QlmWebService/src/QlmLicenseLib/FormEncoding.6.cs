@@ -285,7 +285,7 @@ namespace QlmLicenseLib {
             /// <summary>
             /// Fails fast when no licence is set, before any request is sent.
             /// </summary>
-            public override async Task<string> InvokeAsync(string product, string version, IDictionary<string, object> payload, CancellationToken cancellationToken) {
+            public async Task<string> InvokeAsync(string product, string version, IDictionary<string, object> payload, CancellationToken cancellationToken) {
                 if (License == null) {
                     throw new InvalidOperationException(StringTable.GetResourceString(79198));
                 }

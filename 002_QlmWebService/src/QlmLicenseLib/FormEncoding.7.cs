@@ -17,7 +17,7 @@ namespace QlmLicenseLib
             /// every attempt fails, the last exception is rethrown. If every attempt returns empty
             /// without an exception, a generic exception is thrown instead.
             /// </summary>
-            public override async Task<string> InvokeAsync(QlmLicense license, string webServiceUrl, string methodName, IDictionary<string, object> parameters, CancellationToken cancellationToken)
+            public async Task<string> InvokeAsync(QlmLicense license, string webServiceUrl, string methodName, IDictionary<string, object> parameters, CancellationToken cancellationToken)
             {
                 var url = string.IsNullOrWhiteSpace(webServiceUrl) ? license.DefaultWebServiceUrl : webServiceUrl;
                 url = url?.Trim();
@@ -75,7 +75,7 @@ namespace QlmLicenseLib
                         try
                         {
                             var query = BuildQueryString(parameters);
-                            var getResult = await GetRequestAsync(endpoint + (string.IsNullOrEmpty(query) ? "" : StringTable.GetResourceString(81656) + query), headers, license, cancellationToken).ConfigureAwait(false);
+                            var getResult = await InvokeStringAsync(endpoint + (string.IsNullOrEmpty(query) ? "" : StringTable.GetResourceString(81656) + query), license, headers, cancellationToken).ConfigureAwait(false);
                             // An empty body counts as a miss, so the loop moves on to the next
                             // endpoint without recording an exception.
                             if (!string.IsNullOrEmpty(getResult))
@@ -96,7 +96,7 @@ namespace QlmLicenseLib
                     try
                     {
                         var json = BuildJsonObject(parameters);
-                        var postResult = await PostRequestAsync(endpoint, json, StringTable.GetResourceString(81623), headers, license, cancellationToken).ConfigureAwait(false);
+                        var postResult = await InvokeWithSettingsAsync(endpoint, StringTable.GetResourceString(81623), license, headers, json, cancellationToken).ConfigureAwait(false);
                         if (!string.IsNullOrEmpty(postResult))
                         {
                             return postResult;

@@ -36,23 +36,11 @@ namespace QlmLicenseLib
                 return Invoke(license, webServiceUrl, methodName, parameters, timeoutMs);
             }
 
-            public Task<string> InvokeAsync(string webServiceUrl, string methodName, IDictionary<string, object> parameters, CancellationToken ct)
-            {
-                return InvokeAsync(license, webServiceUrl, methodName, parameters, ct);
-            }
-
             public string Invoke(QlmLicense license, string webServiceUrl, string methodName, IDictionary<string, object> parameters, int timeoutMs)
             {
                 // Blocks the calling thread until the asynchronous call completes, and passes
                 // CancellationToken.None, so a synchronous call cannot be cancelled.
                 return InvokeAsync(license, webServiceUrl, methodName, parameters, CancellationToken.None).GetAwaiter().GetResult();
-            }
-
-            public async Task<string> InvokeAsync(QlmLicense license, string webServiceUrl, string methodName, IDictionary<string, object> parameters, CancellationToken ct)
-            {
-                var endpoint = NormalizeEndpoint(webServiceUrl);
-
-                return await ExecuteRequestAsync(license, endpoint, methodName, parameters, ct).ConfigureAwait(false);
             }
 
             private static string BuildRequestBody(string methodName, IDictionary<string, object> parameters)

@@ -1,0 +1,14 @@
+namespace QlmLicenseLib
+{
+    /// <summary>
+    /// Written from its callers (FormEncoding.2.cs, FormEncoding.6.cs), no file holds it: the comparer of the form
+    /// encoder's known method names. Ordinal, as FormEncoding.3.cs builds the same set ("The match is case-sensitive").
+    /// </summary>
+    internal static class Holder313
+    {
+        internal static System.StringComparer vxg()
+        {
+            return System.StringComparer.Ordinal;
+        }
+    }
+}
