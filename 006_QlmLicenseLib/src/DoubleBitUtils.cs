@@ -1,11 +1,11 @@
 internal static class DoubleBitUtils {
     public static void Decompose(double value, out int sign, out int exponent, out ulong mantissa, out bool isFinite) {
-        g bits;
-        bits.b = 0ul;
-        bits.a = value;
-        sign = 1 - ((int)(bits.b >> 62) & 2);
-        mantissa = bits.b & 0xFFFFFFFFFFFFF;
-        exponent = (int)(bits.b >> 52) & 0x7FF;
+        System.Numerics.DoubleUlong bits;
+        bits.UlongValue = 0ul;
+        bits.DoubleValue = value;
+        sign = 1 - ((int)(bits.UlongValue >> 62) & 2);
+        mantissa = bits.UlongValue & 0xFFFFFFFFFFFFF;
+        exponent = (int)(bits.UlongValue >> 52) & 0x7FF;
         if (exponent == 0) {
             isFinite = true;
             if (mantissa != 0) {
@@ -24,10 +24,10 @@ internal static class DoubleBitUtils {
     }
 
     public static double Compose(int sign, int exponent, ulong mantissa) {
-        g bits;
-        bits.a = 0;
+        System.Numerics.DoubleUlong bits;
+        bits.DoubleValue = 0;
         if (mantissa == 0) {
-            bits.b = (ulong)0;
+            bits.UlongValue = (ulong)0;
         } else {
             int shift = CountLeadingZeros64(mantissa) - 11;
             if (shift < 0) {
@@ -38,22 +38,22 @@ internal static class DoubleBitUtils {
             exponent -= shift;
             exponent += 1075;
             if (exponent >= 2047) {
-                bits.b = 0x7FF0000000000000ul;
+                bits.UlongValue = 0x7FF0000000000000ul;
             } else if (exponent <= 0) {
                 exponent--;
                 if (exponent < -52) {
-                    bits.b = 0;
+                    bits.UlongValue = 0;
                 } else {
-                    bits.b = mantissa >> -exponent;
+                    bits.UlongValue = mantissa >> -exponent;
                 }
             } else {
-                bits.b = mantissa & 0xFFFFFFFFFFFFF | ((ulong)exponent << 52);
+                bits.UlongValue = mantissa & 0xFFFFFFFFFFFFF | ((ulong)exponent << 52);
             }
         }
         if (sign < 0) {
-            bits.b |= 0x8000000000000000ul;
+            bits.UlongValue |= 0x8000000000000000ul;
         }
-        return bits.a;
+        return bits.DoubleValue;
     }
 
     public static void NegateWords(uint[] words) {

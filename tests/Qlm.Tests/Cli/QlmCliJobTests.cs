@@ -17,6 +17,16 @@ namespace Qlm.Tests.Cli
             Assert.Contains("/activationKey", run.Out);
         }
 
+        // A key and a settings file but neither /activate nor /deactivate: nothing to do, usage error.
+        [Fact]
+        public void MissingAction_IsAUsageError()
+        {
+            var run = QlmCliRunner.Run("/settings", "any.xml", "/activationKey", "TEST-KEY");
+
+            Assert.Equal(3, run.ExitCode);
+            Assert.Contains("Missing required arguments", run.Err);
+        }
+
         [Fact]
         public void MissingSettingsFile_IsAUsageError()
         {
