@@ -40,12 +40,15 @@ public class FenriVexServiceTests
     [Fact]
     public void PaymentBecomesAnOrderWithTheInvoiceLines()
     {
-        var order = JObject.FromObject(SalesOrder("PAY-1001"));
+        // The JSON that inform posts, in the form the server's FenriVex provider reads.
+        var order = JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(SalesOrder("PAY-1001")));
 
-        var statement = order["lines"].Single();
-        Assert.Equal("INV-2001", (string)statement["Description"]);
-        Assert.Equal("ada@analytical.test", (string)statement["Contact"]["Mobile"]);
-        var lines = statement["Lines"].Select(l => ((string)l["Notes"], (double)l["Total"])).ToArray();
+        var statement = order["Orders"].Single();
+        Assert.Equal(new[] { "Orders" }, order.Properties().Select(p => p.Name).ToArray());
+        Assert.Equal("1042", (string)statement["OrderNumber"]);
+        Assert.Equal("Paid", (string)statement["OrderStatus"]);
+        Assert.Equal("ada@analytical.test", (string)statement["BillingAddress"]["Email"]);
+        var lines = statement["OrderDetails"].Select(l => ((string)l["Sku"], (double)l["Quantity"])).ToArray();
         Assert.Equal(new[] { ("Pro Licence", 3.0), ("Maintenance Plan", 1.0), ("Training Day", 1.0) }, lines);
     }
 
@@ -56,8 +59,8 @@ public class FenriVexServiceTests
         settings["processQlmItemsOnly"] = true;
         try
         {
-            var order = JObject.FromObject(SalesOrder("PAY-1001"));
-            var names = order["lines"].Single()["Lines"].Select(l => (string)l["Notes"]).ToArray();
+            var order = JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(SalesOrder("PAY-1001")));
+            var names = order["Orders"].Single()["OrderDetails"].Select(l => (string)l["Name"]).ToArray();
             Assert.Equal(new[] { "Pro Licence", "Maintenance Plan" }, names);
         }
         finally

@@ -4,6 +4,7 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Text.Json.Serialization;
 using System.Xml;
+using DbInfo = QlmDbContext.Models.DbInfo;
 
 namespace QlmWebService;
 

@@ -1,0 +1,43 @@
+using System.Linq;
+using Brilanor;
+using QlmServerHelper;
+using Qlm.Tests.Server;
+using Xunit;
+using ZallaTra;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class FenriVexOrderTests
+    {
+        // Issue 9: the JSON that part 008's EventHandlerObj posts to QlmWebHookHandler?is_vendor=fenrivex for the sample
+        // QuickBooks payment PAY-1001 (stubs/QuickBooksSdk/sample; its shape is checked on the 008 side in
+        // tests/Qlm.Tests.Net48/FenriVexServiceTests.cs) is read by the server's FenriVex provider: the customer, and one
+        // new licence per licensed line with its quantity.
+        internal const string PostedOrder =
+            "{\"Orders\":[{\"OrderNumber\":\"1042\",\"OrderStatus\":\"Paid\",\"BillingAddress\":{\"Address1\":\"Analytical Ltd\"," +
+            "\"Address2\":\"12 Engine Row\",\"Address3\":null,\"City\":\"London\",\"Company\":\"Analytical Ltd\",\"CountryName\":\"UK\"," +
+            "\"Email\":\"ada@analytical.test\",\"FullName\":\"Ada Lovelace\",\"PhoneNumber\":\"+44 20 7946 0000\",\"PostalCode\":\"N1 7AA\"," +
+            "\"RegionName\":\"LDN\"},\"OrderDetails\":[" +
+            "{\"Name\":\"Pro Licence\",\"Quantity\":3.0,\"Sku\":\"Pro Licence\",\"SubscriptionID\":null,\"SubscriptionType\":null}," +
+            "{\"Name\":\"Maintenance Plan\",\"Quantity\":1.0,\"Sku\":\"Maintenance Plan\",\"SubscriptionID\":null,\"SubscriptionType\":null}," +
+            "{\"Name\":\"Training Day\",\"Quantity\":1.0,\"Sku\":\"Training Day\",\"SubscriptionID\":null,\"SubscriptionType\":null}]}]}";
+
+        [Fact]
+        public void PostedQuickBooksOrderGivesTheCustomerAndOneKeyRequestPerLine()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ZallaTraFactory.Initialize("odbc");
+            var provider = new FenriVex(new QlmContext(ServerDb.OdbcConnectionString));
+
+            var actions = provider.WebHookHandler(PostedOrder, null, out string error, out string log);
+
+            Assert.Equal(string.Empty, error);
+            var customer = Assert.Single(actions, a => a.name == "UpdateUserInformation");
+            Assert.Equal("ada@analytical.test", customer.nvc["Email"]);
+            Assert.Equal("Ada Lovelace", customer.nvc["name"]);
+            var keys = actions.Where(a => a.name == "GetActivationKey").Select(a => (a.nvc["orderNumber"], a.nvc["quantity"])).ToArray();
+            Assert.Equal(new[] { ("1042", "3"), ("1042", "1"), ("1042", "1") }, keys);
+        }
+    }
+}
