@@ -62,7 +62,8 @@ namespace QlmWebService.Controllers
                 // Runs synchronously; an exception thrown here goes to the catch below.
                 ipn.ProcessTransaction(HttpContext);
                 _logger.LogInformation(StringTable.GetResourceString(45807));
-                return Ok();
+                // ProcessTransaction writes the text of an error it reports into the response, which then stands.
+                return Response.HasStarted ? new EmptyResult() : Ok();
             }
             catch (Exception ex)
             {

@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class PayPalIpnTests
+    {
+        // Job 15: a PayPal notification posted to api/PayPalIpn/notify is sent back for verification to the verify URL
+        // (server property paypal/paypalUrl, here a listener on this machine answering VERIFIED); the verified order's
+        // item is mapped to its product arguments (a server property named as the item number) and handed to the key
+        // request of the licence server (paypal/qlmWebServiceUrl). The steps are read from the IPN's event log.
+        [Fact]
+        public async Task VerifiedNotificationMapsItsItemToTheKeyRequest()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            string id = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using var verify = new HttpListener();
+            verify.Prefixes.Add($"http://127.0.0.1:{port}/");
+            verify.Start();
+            Task<string> verified = Task.Run(() =>
+            {
+                var ctx = verify.GetContext();
+                string posted = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                byte[] answer = System.Text.Encoding.ASCII.GetBytes("VERIFIED");
+                ctx.Response.OutputStream.Write(answer, 0, answer.Length);
+                ctx.Response.Close();
+                return posted;
+            });
+            var properties = new[] { ("paypal", "paypalUrl", $"http://127.0.0.1:{port}/"), ("paypal", "qlmWebServiceUrl", "http://127.0.0.1:9/api/v1/QlmApi"),
+                ("paypal", "paypalLoggingLevel", "15"), ("", "IPN-" + id, $"&is_productid=42&is_majorversion=1&is_minorversion=0&is_userdata1={id}") };
+            foreach (var (category, name, _) in properties)
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+            foreach (var (category, name, value) in properties)
+                ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES (@c, @n, @v, 'string')",
+                    ("@c", category), ("@n", name), ("@v", value));
+            long lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT COALESCE(MAX(ID), 0) FROM EventLog"));
+            try
+            {
+                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var client = factory.CreateClient();
+                string form = $"txn_type=web_accept&payment_status=Completed&txn_id=TXN-{id}&payer_email=buyer%40example.test" +
+                    $"&business=seller%40example.test&item_name=Pro&item_number=IPN-{id}&quantity=2";
+
+                var response = await client.PostAsync("/api/PayPalIpn/notify", new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
+
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                Assert.Equal("cmd=_notify-validate&" + form, await verified);
+                string Logged(int eventId) => Convert.ToString(ServerDb.Scalar(
+                    "SELECT Details FROM EventLog WHERE Source='QlmPaypalIpn' AND EventID=@e AND ID>@id ORDER BY ID LIMIT 1", ("@e", eventId), ("@id", lastEvent)));
+                Assert.Equal("Paypal response:VERIFIED", Logged(30));
+                string keyRequest = Logged(104);
+                Assert.Contains("/GetActivationKeyWithExpiryDate?is_vendor=paypal", keyRequest);
+                Assert.Contains($"&is_productid=42&is_majorversion=1&is_minorversion=0&is_userdata1={id}&is_quantity=2", keyRequest);
+            }
+            finally
+            {
+                foreach (var (category, name, _) in properties)
+                    ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+            }
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class ReleaseLicenseHttpTests
+    {
+        // Job 5 through ReleaseLicenseHttp: the release is made through the server's default e-commerce extension (the
+        // defaultVendor setting naming an enabled CommerceProviders row; the built-in QlmAuthenticationProvider here,
+        // with no credentials); the extension loads, and the release reaches the server's own licence check and, past
+        // it, the release step.
+        [Fact]
+        public async Task ReleaseGoesThroughTheDefaultExtensionToTheLicenceCheck()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            string vendor = "QlmAuthenticationProvider-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", vendor));
+            bool savedValid = QlmWebService.Global.licenseValid;
+            string savedMessage = QlmWebService.Global.licenseMessage;
+            try
+            {
+                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                    .UseSetting("defaultVendor", vendor)
+                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var client = factory.CreateClient();
+                QlmWebService.Global.licenseValid = false;
+                QlmWebService.Global.licenseMessage = "The license of the license server is not valid (test).";
+
+                string refused = await client.GetStringAsync("/ReleaseLicenseHttp?is_avkey=ABC&is_pcid=PC1");
+
+                Assert.DoesNotContain("is not loaded", refused);
+                Assert.Contains("<error>The license of the license server is not valid (test).</error>", refused);
+
+                QlmWebService.Global.licenseValid = true;
+                string passed = await client.GetStringAsync("/ReleaseLicenseHttp?is_avkey=ABC&is_pcid=PC1");
+                // Past the check the release step answers itself (it names the key's field by a hidden value, which the
+                // release does not take: "OnlyEkeySupported").
+                Assert.DoesNotContain("not valid (test)", passed);
+                Assert.Contains("<ZenvoTor><error>", passed);
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = savedValid;
+                QlmWebService.Global.licenseMessage = savedMessage;
+                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
+            }
+        }
+    }
+}
