@@ -1,0 +1,58 @@
+using System;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using Brilanor;
+using Microsoft.AspNetCore.Http;
+using QlmServerHelper;
+using QlmServerUtils;
+using Qlm.Tests.Server;
+using Xunit;
+using ZallaTra;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class ShopifyOrderTests
+    {
+        // Job 14, the Shopify provider as the webhook handler gets it (QlmProviderCreator, settings from its
+        // CommerceProviders row, the request's context): an order signed with the row's shared key
+        // (X-Shopify-Hmac-Sha256) gives the customer and a key request per line; the same order with a signature
+        // made under another key gives no action.
+        [Fact]
+        public void SignedOrderGivesItsActionsAndAForgedOneNone()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ZallaTraFactory.Initialize("odbc");
+            string id = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted, SharedKey) VALUES (@n, 1, 0, @k)", ("@n", "shopify" + id), ("@k", "secret-" + id));
+            string order = $"<order><order-number>SH-{id}</order-number><customer><first-name>Ann</first-name><last-name>Lee</last-name>" +
+                "<email>ann@example.test</email></customer><line-items><line-item><product-id>1</product-id><variant-id>2</variant-id>" +
+                "<sku>&amp;is_productid=42&amp;is_majorversion=1&amp;is_minorversion=0</sku><quantity>3</quantity></line-item></line-items></order>";
+            string Sign(string key) => Convert.ToBase64String(new HMACSHA256(Encoding.UTF8.GetBytes(key)).ComputeHash(Encoding.UTF8.GetBytes(order)));
+            var context = new QlmContext(ServerDb.OdbcConnectionString);
+            try
+            {
+                var signed = new DefaultHttpContext();
+                signed.Request.Headers["X-Shopify-Hmac-Sha256"] = Sign("secret-" + id);
+                var actions = new QlmProviderCreator().GetECommerceProvider(context, signed, "shopify" + id, true).WebHookHandler(order, null, out string error, out _);
+
+                Assert.Equal(string.Empty, error);
+                Assert.Equal("ann@example.test", Assert.Single(actions, a => a.name == "UpdateUserInformation").nvc["email"]);
+                var key = Assert.Single(actions, a => a.name == "GetActivationKey");
+                Assert.Equal(new[] { "SH-" + id, "3", "42" }, new[] { key.nvc["orderNumber"], key.nvc["quantity"], key.nvc["is_productid"] });
+
+                var forged = new DefaultHttpContext();
+                forged.Request.Headers["X-Shopify-Hmac-Sha256"] = Sign("another-key");
+                var none = new QlmProviderCreator().GetECommerceProvider(context, forged, "shopify" + id, true).WebHookHandler(order, null, out string refused, out _);
+
+                Assert.Empty(none);
+                Assert.Contains("signature", refused);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", "shopify" + id));
+            }
+        }
+    }
+}
