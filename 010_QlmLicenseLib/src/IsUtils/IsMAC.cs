@@ -53,7 +53,7 @@ namespace IsUtils
             bInclude = true;
           if (bInclude)
           {
-            IsApp.m_evtLog.WriteInfo(string.Format(StringResources.GetString(36036), sManufacturer, sProductName), 365, StringResources.GetString(36084));
+            IsApp.m_evtLog.WriteInformation(string.Format(StringResources.GetString(36036), sManufacturer, sProductName), 365, StringResources.GetString(36084));
             m_qwAdapters.Enqueue(mgmtObject);
           }
         }
@@ -62,7 +62,7 @@ namespace IsUtils
       {
         // On failure the adapters queued so far are returned. The result is null if the failure
         // came before the queue was first created.
-        IsApp.m_evtLog.WriteError(ex, 370, StringResources.GetString(36084));
+        IsApp.m_evtLog.WriteException(ex, 370, StringResources.GetString(36084));
       }
       return m_qwAdapters;
     }
@@ -99,14 +99,14 @@ namespace IsUtils
               if (!slMACAddr.ContainsKey(sMACAddress))
                 slMACAddr.Add(sMACAddress, sMACAddress);
               else
-                IsApp.m_evtLog.WriteInfo(
+                IsApp.m_evtLog.WriteInformation(
                   string.Format(StringResources.GetString(35873), sMACAddress),
                   395,
                   StringResources.GetString(36804));
             }
             else
             {
-              IsApp.m_evtLog.WriteInfo(
+              IsApp.m_evtLog.WriteInformation(
                 string.Format(StringResources.GetString(36840), sDescription),
                 400,
                 StringResources.GetString(36804));
@@ -114,7 +114,7 @@ namespace IsUtils
           }
           catch (Exception ex)
           {
-            IsApp.m_evtLog.WriteError(ex, 405, StringResources.GetString(36804));
+            IsApp.m_evtLog.WriteException(ex, 405, StringResources.GetString(36804));
           }
         }
 
@@ -128,7 +128,7 @@ namespace IsUtils
       }
       catch (Exception ex)
       {
-        IsApp.m_evtLog.WriteError(ex, 420, StringResources.GetString(36804));
+        IsApp.m_evtLog.WriteException(ex, 420, StringResources.GetString(36804));
       }
 
       return sMACAddresses;
@@ -182,7 +182,7 @@ namespace IsUtils
         }
         else
         {
-          ManagementObject mgmtNicConfig = IsWMI.GetManagementObject(StringResources.GetString(33405), StringResources.GetString(33382), StringResources.GetString(33342), sDescription);
+          ManagementObject mgmtNicConfig = PelreBex.IsWMIUtils.GetManagementObject(StringResources.GetString(33405), StringResources.GetString(33382), StringResources.GetString(33342), sDescription);
           if (mgmtNicConfig != null)
           {
             bPhysical = (bool)mgmtNicConfig.GetPropertyValue(StringResources.GetString(48630));
@@ -198,10 +198,10 @@ namespace IsUtils
       catch (Exception ex)
       {
         // After an error the status is whatever was set before it, 0 if nothing was.
-        IsApp.m_evtLog.WriteError(ex, StringResources.GetString(48516), 310, StringResources.GetString(48550));
+        IsApp.m_evtLog.WriteException(ex, StringResources.GetString(48516), 310, StringResources.GetString(48550));
       }
 
-      IsApp.m_evtLog.WriteInfo(
+      IsApp.m_evtLog.WriteInformation(
         string.Format(StringResources.GetString(48476), sDescription, netConnectionStatus), 315, StringResources.GetString(48550));
       return netConnectionStatus;
     }

@@ -56,7 +56,7 @@ namespace IsUtils
             }
             catch (Exception ex)
             {
-                IsException.Report(ex, 5, "Error in LookupDataTypeByCaption()");
+                IsApp.WriteException(ex, 5, "Error in LookupDataTypeByCaption()");
             }
 
             // Null means no entry matched, or the lookup failed and the error was reported.
@@ -82,7 +82,7 @@ namespace IsUtils
             }
             catch (Exception ex)
             {
-                IsException.Report(ex, 10, "Error in LookupDataTypeByType()");
+                IsApp.WriteException(ex, 10, "Error in LookupDataTypeByType()");
             }
 
             return null;
@@ -165,7 +165,11 @@ namespace IsUtils
                 case "HKEY_CURRENT_USER":
                     return Registry.CurrentUser;
                 case "HKEY_DYN_DATA":
+#if NETFRAMEWORK
                     return Registry.DynData;
+#else
+                    return null; // the Windows 9x hive: .NET (Core) has no such key
+#endif
                 case "HKEY_PERFORMANCE_DATA":
                     return Registry.PerformanceData;
                 case "HKEY_USERS":
@@ -444,7 +448,7 @@ namespace IsUtils
                     }
                     catch (Exception ex)
                     {
-                        IsException.Report(ex, 15, "Error in FindKey()");
+                        IsApp.WriteException(ex, 15, "Error in FindKey()");
                     }
 
                     iLoop++;
@@ -454,7 +458,7 @@ namespace IsUtils
             {
                 // This catch also covers a start path that cannot be resolved or opened; the
                 // method then returns null.
-                IsException.Report(ex, 20, "Error in FindKey()");
+                IsApp.WriteException(ex, 20, "Error in FindKey()");
             }
 
             // Not Found

@@ -220,7 +220,7 @@ namespace PelreBex
 			{
 				string strMessage = string.Concat( "PelreBex.IsWMIUtils.WriteStringProperty( ", strProperty ); 
 				
-				IsExceptionLoggingUtils.LogException( exp, strMessage, 55, rfl );
+				IsExceptionUtils.LogException( exp, strMessage, 55, rfl );
 			}
 			
 			return value2return;
@@ -247,7 +247,7 @@ namespace PelreBex
 			{
 				string strMessage = string.Concat( "PelreBex.IsWMIUtils.WriteBoolProperty( ", strProperty ); 
 				
-				IsExceptionLoggingUtils.LogException( exp, strMessage, 65, rfl );
+				IsExceptionUtils.LogException( exp, strMessage, 65, rfl );
 			}
 			
 			return value2return;
@@ -274,7 +274,7 @@ namespace PelreBex
 			{
 				string strMessage = string.Concat( "PelreBex.IsWMIUtils.WriteUInt32Property( ", strProperty ); 
 				
-				IsExceptionLoggingUtils.LogException( exp, strMessage, 75, rfl );
+				IsExceptionUtils.LogException( exp, strMessage, 75, rfl );
 			}
 			
 			return value2return;
@@ -301,7 +301,7 @@ namespace PelreBex
 			{
 				string strMessage = string.Concat( "PelreBex.IsWMIUtils.WriteUInt16Property( ", strProperty ); 
 				
-				IsExceptionLoggingUtils.LogException( exp, strMessage, 85, rfl ); 
+				IsExceptionUtils.LogException( exp, strMessage, 85, rfl ); 
 			}
 			
 			return value2return;
@@ -331,7 +331,7 @@ namespace PelreBex
 			{
 				string strMessage = string.Concat( "PelreBex.IsWMIUtils.GetValueOfArrayOfStringsProperty( ", strProperty ); 
 				
-				IsExceptionLoggingUtils.LogException( exp, strMessage, 90, rfl );
+				IsExceptionUtils.LogException( exp, strMessage, 90, rfl );
 			}
 			
 			return strValue2Return;
@@ -372,7 +372,7 @@ namespace PelreBex
 			{
 				string strMessage = string.Concat( "PelreBex.IsWMIUtils.WriteStringProperty( ", strProperty ); 
 				
-				IsExceptionLoggingUtils.LogException( exp, strMessage, 100, rfl ); 
+				IsExceptionUtils.LogException( exp, strMessage, 100, rfl ); 
 			}
 			
 			return arr;
@@ -409,7 +409,7 @@ namespace PelreBex
 			{
 				string strMessage = string.Concat( "PelreBex.IsWMIUtils.WriteArrayOfUInt16Property( ", strProperty ); 
 				
-				IsExceptionLoggingUtils.LogException( exp, strMessage, 110, rfl ); 
+				IsExceptionUtils.LogException( exp, strMessage, 110, rfl ); 
 			}
 			
 			return arr;
