@@ -91,7 +91,7 @@ namespace IsOutlook
          }
          catch (System.Exception exp)
          {
-            IsApp.m_evtLog.WriteError(exp, 5, ClassName + ": General exception");
+            IsApp.m_evtLog.WriteException(exp, 5, ClassName + ": General exception");
          }
       }
 
@@ -137,13 +137,13 @@ namespace IsOutlook
                     {
                         regPrivateProfileKey = Registry.CurrentUser.OpenSubKey(StringTable.Lookup(54641));
                         subkeysNo = (regPrivateProfileKey == null) ? 0 : regPrivateProfileKey.SubKeyCount;
-                        IsApp.m_evtLog.WriteInfo("Found Win31 Profiles: " + subkeysNo, 60, "General exception");
+                        IsApp.m_evtLog.WriteInformation("Found Win31 Profiles: " + subkeysNo, 60, "General exception");
                     }
                     else
-                        IsApp.m_evtLog.WriteInfo("Found Win95 Profiles: " + subkeysNo, 65, "General exception");
+                        IsApp.m_evtLog.WriteInformation("Found Win95 Profiles: " + subkeysNo, 65, "General exception");
                 }
                 else
-                    IsApp.m_evtLog.WriteInfo("Found WinNT Profiles: " + subkeysNo, 70, "General exception");
+                    IsApp.m_evtLog.WriteInformation("Found WinNT Profiles: " + subkeysNo, 70, "General exception");
 
                 // After the last fallback the key can still be null, and the method then returns
                 // an empty list.
@@ -162,7 +162,7 @@ namespace IsOutlook
             }
             catch (System.Exception ex)
             {
-                IsApp.m_evtLog.WriteError(ex, 10, "General exception");
+                IsApp.m_evtLog.WriteException(ex, 10, "General exception");
             }
             return arrSubKeys;
         }
@@ -222,7 +222,7 @@ namespace IsOutlook
             }
             catch (System.Exception exp)
             {
-                IsApp.m_evtLog.WriteError(exp, 15, "Exception Getting Profiles");
+                IsApp.m_evtLog.WriteException(exp, 15, "Exception Getting Profiles");
             }
             return arrAccountInfo;
         }
@@ -276,7 +276,7 @@ namespace IsOutlook
             }
             catch (System.Exception exp)
             {
-                IsApp.m_evtLog.WriteError(exp, 20, "Exception Getting Profiles");
+                IsApp.m_evtLog.WriteException(exp, 20, "Exception Getting Profiles");
             }
             return arrAccountInfo;
         }
