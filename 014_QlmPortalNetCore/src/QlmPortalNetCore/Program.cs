@@ -17,6 +17,9 @@ using QlmPortalNetCore.Services;
 using QlmServerHelper.Data;
 using QlmServerUtils;
 
+// The tests set, by their own call, the state the portal's licence check leaves (QlmPortalApp.LicenseValidated).
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Qlm.Tests")]
+
 namespace QlmPortalNetCore
 {
     public class Program
@@ -68,6 +71,8 @@ namespace QlmPortalNetCore
             builder.Services.AddScoped<AffiliateService>();
             builder.Services.AddScoped<SessionConfigurationService>();
             builder.Services.AddScoped<MFACodeService>();
+            // The migration controller's service (MigrationController takes it; nothing registered it).
+            builder.Services.AddScoped<MembershipMigrationService>();
             builder.Services.AddScoped<IdentityRedirectManager>();
             builder.Services.AddScoped<IdentityUserAccessor>();
             builder.Services.AddScoped<IEmailSender<ApplicationUser>, IdentityEmailSender>();
