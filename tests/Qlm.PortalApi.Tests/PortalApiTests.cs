@@ -126,5 +126,30 @@ namespace Qlm.PortalApi.Tests
             Assert.Equal(1, rows.GetArrayLength());
             Assert.Equal("PC-B", rows[0].GetProperty("ComputerID").GetString());
         }
+
+        // Job 2, products: the products the customer site shows (IncludeOnCustomerSite) come from the database, each
+        // under its id.major.minor key, narrowed to the ids the caller lists.
+        [Fact]
+        public async Task ProductsListsTheCustomerSiteProductsAsked()
+        {
+            int shown = 5000 + Random.Shared.Next(40000), hidden = shown + 1, other = shown + 2;
+            foreach (var (id, onSite) in new[] { (shown, 1), (hidden, 0), (other, 1) })
+            {
+                Sql("DELETE FROM Products WHERE ID = @id", ("@id", id));
+                Sql("INSERT INTO Products (ID, ProductName, Major, Minor, IncludeOnCustomerSite) VALUES (@id, @n, '2', '1', @s)",
+                    ("@id", id), ("@n", "Portal product " + id), ("@s", onSite));
+            }
+            var client = api.CreateClient();
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", api.TokenFor("products@example.test"));
+
+            var response = await client.GetAsync($"/api/Licenses/Products?prods={shown},{hidden}");
+
+            string body = await response.Content.ReadAsStringAsync();
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            using var json = JsonDocument.Parse(body);
+            var products = json.RootElement;
+            Assert.Equal(1, products.GetArrayLength());
+            Assert.Equal($"{shown}.2.1", products[0].GetProperty("ProductID").GetString());
+        }
     }
 }

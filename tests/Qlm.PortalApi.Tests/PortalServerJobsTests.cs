@@ -1,0 +1,141 @@
+extern alias server;
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Filters;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using MySqlConnector;
+using QlmLicenseLib;
+using Xunit;
+
+namespace Qlm.PortalApi.Tests
+{
+    /// <summary>
+    /// The portal API's licence jobs against the licence server of part 002, both in this process: the server on a
+    /// real port (its own licence taken as valid by the test, Global.licenseValid), the API's webServiceUrl pointed at
+    /// it. The arguments go unencrypted on both sides (the server's encryptArgs setting; the licence objects the
+    /// controllers make, through a test filter): their encryption rests on a protected value of the library that
+    /// does not decrypt here.
+    /// </summary>
+    public class PortalServerJobsTests : IClassFixture<PortalServerJobsTests.Hosts>
+    {
+        public class Hosts : IDisposable
+        {
+            public readonly WebApplicationFactory<server::Program> Server;
+            public readonly Portal Api;
+            private readonly bool savedValid;
+
+            public Hosts()
+            {
+                savedValid = QlmWebService.Global.licenseValid;
+                QlmWebService.Global.licenseValid = true;
+                Server = new WebApplicationFactory<server::Program>().WithWebHostBuilder(b => b
+                    .UseSetting("ConnectionStrings:DefaultConnection", PortalApiTests.Api.Db)
+                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                    .UseSetting("QlmWebServiceSettings:ConnectionString", Odbc)
+                    .UseSetting("encryptArgs", "false")
+                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                Server.UseKestrel(0);
+                Server.StartServer();
+                string url = Server.ClientOptions.BaseAddress.ToString().TrimEnd('/');
+                Api = new Portal(url);
+            }
+
+            public static string Odbc => Environment.GetEnvironmentVariable("QLM_TEST_ODBC") ?? "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm";
+
+            public HttpClient ClientFor(string email)
+            {
+                var client = Api.CreateClient();
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Api.TokenFor(email));
+                return client;
+            }
+
+            public void Dispose()
+            {
+                Api.Dispose();
+                Server.Dispose();
+                QlmWebService.Global.licenseValid = savedValid;
+            }
+        }
+
+        /// <summary>The portal API with its webServiceUrl at the licence server.</summary>
+        public class Portal : PortalApiTests.Api
+        {
+            private readonly string url;
+            public Portal(string url) { this.url = url; }
+
+            protected override void ConfigureWebHost(IWebHostBuilder builder)
+            {
+                base.ConfigureWebHost(builder);
+                builder.UseSetting("APPSettings:webServiceUrl", url);
+                builder.ConfigureTestServices(s => s.Configure<MvcOptions>(o => o.Filters.Add(new PlainArguments())));
+            }
+        }
+
+        /// <summary>Sends the licence objects of the controller about to run their arguments unencrypted.</summary>
+        private class PlainArguments : IActionFilter
+        {
+            public void OnActionExecuting(ActionExecutingContext context)
+            {
+                foreach (var field in context.Controller.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+                    if (field.GetValue(context.Controller) is QlmLicense license)
+                        ((QlmWebServiceUtils)typeof(QlmLicense).GetProperty("WebServiceUtils", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                            .GetValue(license)).EncryptArgs = false;
+            }
+            public void OnActionExecuted(ActionExecutedContext context) { }
+        }
+
+        private readonly Hosts hosts;
+        public PortalServerJobsTests(Hosts hosts) { this.hosts = hosts; }
+
+        private static long Insert(string sql, params (string, object)[] args)
+        {
+            using var c = new MySqlConnection(PortalApiTests.Api.Db);
+            c.Open();
+            using var cmd = c.CreateCommand();
+            cmd.CommandText = sql;
+            foreach (var (n, v) in args) cmd.Parameters.AddWithValue(n, v);
+            cmd.ExecuteNonQuery();
+            return cmd.LastInsertedId;
+        }
+
+        // Job 4, a user's permissions: the signed-in customer is looked up on the licence server by e-mail (SOAP
+        // GetCustomersInfo), and the answer is read: a customer of no organisation may manage no users. (With the
+        // server out of reach the lookup throws and the API answers 500.)
+        [Fact]
+        public async Task UserPermissionsAreAskedOfTheLicenceServer()
+        {
+            string email = "loner" + Guid.NewGuid().ToString("N")[..8] + "@example.test";
+            Insert("INSERT INTO Customers (FullName, Email, OrganizationID) VALUES (@n, @e, -1)", ("@n", "Loner"), ("@e", email));
+
+            var response = await hosts.ClientFor(email).GetAsync("/api/Users/GetUserPermissions?username=x");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Equal("{\"Message\":\"Success\",\"Value\":false,\"IsOrgContact\":false}", await response.Content.ReadAsStringAsync());
+        }
+
+        // Job 3, update my organisation: the caller is looked up on the licence server first; one it does not find
+        // is refused. (With the server out of reach the call fails and the API answers "An error occured".)
+        [Fact]
+        public async Task OrganisationUpdateOfACustomerTheServerDoesNotKnowIsRefused()
+        {
+            var response = await hosts.ClientFor("nobody" + Guid.NewGuid().ToString("N")[..8] + "@example.test").PostAsync("/api/Organization/Update",
+                new StringContent("{\"PrimaryContactID\":1}", System.Text.Encoding.UTF8, "application/json"));
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
+            Assert.Equal("Failed", json.RootElement.GetProperty("status").GetString());
+            Assert.Equal("The logged in user does not exist.", json.RootElement.GetProperty("data").GetString());
+        }
+    }
+}
