@@ -10,17 +10,17 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [MessageContractAttribute(WrapperName = "UploadVendors", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+    [MessageContractAttribute(WrapperName = "UploadVendors", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
     public class UploadVendorsRequest
     {
 
-        [MessageHeaderAttribute(Namespace = "http://www.bramenex.net/qlmweb")]
+        [MessageHeaderAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb")]
         public QlmSoapHeader QlmSoapHeader;
 
-        [MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+        [MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
         public string eVendorsXml;
 
-        [MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 1)]
+        [MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 1)]
         public System.DateTime updatedUtcDate;
 
         public UploadVendorsRequest()

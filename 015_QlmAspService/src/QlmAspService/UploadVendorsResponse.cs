@@ -9,11 +9,11 @@ namespace QlmAspService
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "8.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [MessageContractAttribute(WrapperName = "UploadVendorsResponse", WrapperNamespace = "http://www.bramenex.net/qlmweb", IsWrapped = true)]
+    [MessageContractAttribute(WrapperName = "UploadVendorsResponse", WrapperNamespace = "http://www.licensing-vendor.example/qlmweb", IsWrapped = true)]
     public class UploadVendorsResponse
     {
 
-        [MessageBodyMemberAttribute(Namespace = "http://www.bramenex.net/qlmweb", Order = 0)]
+        [MessageBodyMemberAttribute(Namespace = "http://www.licensing-vendor.example/qlmweb", Order = 0)]
         public string result;
 
         public UploadVendorsResponse()

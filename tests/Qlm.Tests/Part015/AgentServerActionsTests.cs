@@ -1,0 +1,76 @@
+// Part 015 (issue 16): the scheduled actions that work on the licence server (job 2: alerts, clearing maintenance
+// plans), run from behind the agent's licence check: the test calls the action the check guards, inside a task as
+// the scheduled pass hands it over. Both ask the server of the task's profile through the library, whose arguments
+// stop at the key of the argument encryption (a hidden value: README, Part 015), so no request reaches a server; the
+// tests hold each action to its own rule for a server that gives no answer.
+extern alias agent;
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using QlmServerUtils;
+using Xunit;
+using ActionAlert = agent::QlmUIUtils.ActionAlert;
+using ActionClearMaintenancePlan = agent::QlmUIUtils.ActionClearMaintenancePlan;
+using ActionLogger = agent::QlmUIUtils.ActionLogger;
+using ScheduledTask = agent::QlmUIUtils.ScheduledTask;
+using ScheduledTasksMgr = agent::QlmUIUtils.ScheduledTasksMgr;
+
+namespace Qlm.Tests.Part015
+{
+	public class AgentServerActionsTests
+	{
+		static WebServiceProfile ClosedServer()
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return new WebServiceProfile { Name = "local", Url = $"http://127.0.0.1:{port}/api/v1/QlmApi" };
+		}
+
+		static ScheduledTask NewTask(agent::QlmUIUtils.Action action)
+		{
+			ScheduledTask task = new ScheduledTasksMgr(null).AddScheduledTask("Expiring", "Licenses expiring", "true", "1",
+				"", "", "", "local", 1, "", "", 0, false, "");
+			task.AddAction(action);
+			return task;
+		}
+
+		static readonly IsQuery Expiring = new IsQuery("Licenses expiring", "qlm_License",
+			"SELECT * FROM qlm_License WHERE MaintenancePlanExpiryDate < NOW()", "", false, false, "", "", "");
+
+		[Fact]
+		public void Alert_QueryThatGetsNoAnswer_IsLoggedAsAFailedRun()
+		{
+			ActionAlert alert = new ActionAlert("Expiring");
+			ScheduledTask task = NewTask(alert);
+			DateTime before = DateTime.Now.AddSeconds(-1);
+
+			bool ran = alert.Execute(null, task, ClosedServer(), Expiring, DateTime.Now);
+
+			ActionLogger logger = task.FindActionLogger(alert);
+			Assert.False(ran);
+			Assert.Null(alert.MessageContents); // no alert text is shown for records it never got
+			Assert.Equal(ActionLogger.TaskStatus.Failed, logger.LastRunStatus);
+			Assert.False(string.IsNullOrEmpty(logger.LastErrorMessage));
+			Assert.True(logger.LastRun >= before);
+		}
+
+		[Fact]
+		public void ClearMaintenancePlan_Enabled_AsksTheServerAndLogsItsFailure_Disabled_DoesNothing()
+		{
+			ActionClearMaintenancePlan disabled = new ActionClearMaintenancePlan("Expiring", "false");
+			ScheduledTask quiet = NewTask(disabled);
+			Assert.True(disabled.Execute(null, quiet, ClosedServer(), Expiring, DateTime.Now));
+			Assert.Equal(DateTime.MinValue, quiet.FindActionLogger(disabled).LastRun);
+
+			ActionClearMaintenancePlan clear = new ActionClearMaintenancePlan("Expiring", "true");
+			ScheduledTask task = NewTask(clear);
+			bool cleared = clear.Execute(null, task, ClosedServer(), Expiring, DateTime.Now);
+
+			Assert.False(cleared);
+			Assert.Equal(ActionLogger.TaskStatus.Failed, task.FindActionLogger(clear).LastRunStatus);
+		}
+	}
+}

@@ -1,0 +1,48 @@
+// Part 015 (issue 16): part 015's SOAP message types that the library builds (DeleteLicense, UploadVendors...) against
+// the licence server's SOAP endpoint on a port of this machine: the request's wrapper element is in the namespace
+// the server reads, so the operation is found and reads the request (they named another namespace and got a 400
+// fault). The server checks the key it is given with the hidden secret of the argument encryption, so a plain key is
+// refused there.
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part015
+{
+	[Collection("ZallaTraEngine")]
+	public class SoapWireTests
+	{
+		[Fact]
+		public async Task TheDeleteLicenseRequestReachesTheServersOperation()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='security' AND PropertyName='enableLegacyWebService'");
+			ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('security', 'enableLegacyWebService', 'true', 'bool')");
+			using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+				.UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+				.UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+				.UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+				.ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+			factory.UseKestrel(port);
+			factory.StartServer();
+
+			var client = new QlmLicenseLib.QlmWebService.QlmService(new BasicHttpBinding(), new EndpointAddress(factory.CreateClient().BaseAddress));
+			var response = await ((QlmAspService.QlmServiceSoap)client).DeleteLicenseAsync(new QlmAspService.DeleteLicenseRequest(new QlmAspService.QlmSoapHeader(), "ActivationKey", "TEST-KEY", false));
+
+			// the operation reads the key it was given: a plain one is refused by the request's check (the hidden secret)
+			Assert.Contains("ERROR READING POST", response.result);
+			Assert.Contains("x=TEST-KEY", response.result);
+		}
+	}
+}
