@@ -13,6 +13,10 @@ var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddQlmPortalApi(builder.Configuration);
 // The controllers open their own data context (qlmEntity), which reads its connection from here.
 qlmEntity.Initialize(builder.Configuration);
+// The typed adapters (server properties, products, event log, audit trail) open their connections through the
+// process-wide db engine: the configured one, as QlmCustomerSiteApp.GetConnection selects it.
+ZallaTra.ZallaTraFactory.Initialize(Settings.dbEngine);
+ZallaTra.ZallaTraFactory.InitializeSyntax(Settings.sqlSyntax);
 
 var app = builder.Build();
 app.UseCors();

@@ -8,6 +8,14 @@ namespace QLMPortal.API.Helpers
     {
         private const string SERVERCONNECTION = "serverConnection";
 
+        /// <summary>The address of an outside sign-in service: the APPSettings entry of that name where one is set (a
+        /// run points it at this machine), else the provider's own address.</summary>
+        private string Url(string setting, string providerAddress)
+        {
+            string configured = _configuration?["APPSettings:" + setting];
+            return string.IsNullOrEmpty(configured) ? providerAddress : configured;
+        }
+
         private static class PropertyNames
         {
             public const string AzureClientId = "azureClientId";

@@ -38,14 +38,14 @@ namespace QLMPortal.API.Helpers
                 {
                     case "microsoft":
                         return await ValidateAzureJwtAsync(
-                            discoveryUrl: "https://login.microsoftonline.com/organizations/v2.0/.well-known/openid-configuration",
+                            discoveryUrl: Url("microsoftDiscoveryUrl", "https://login.microsoftonline.com/organizations/v2.0/.well-known/openid-configuration"),
                             audience: QlmCustomerSiteApp.GetServerProperty(SERVERCONNECTION, PropertyNames.AzureClientId, string.Empty),
                             token: token,
                             requireVerifiedEmail: true);
 
                     case "apple":
                         return await ValidateAzureJwtAsync(
-                            discoveryUrl: "https://appleid.apple.com/.well-known/openid-configuration",
+                            discoveryUrl: Url("appleDiscoveryUrl", "https://appleid.apple.com/.well-known/openid-configuration"),
                             audience: QlmCustomerSiteApp.GetServerProperty(SERVERCONNECTION, PropertyNames.AppleClientId, string.Empty),
                             token: token,
                             requireVerifiedEmail: false,
@@ -82,7 +82,8 @@ namespace QLMPortal.API.Helpers
             // fetched again for each token.
             var configurationManager = new ConfigurationManager<OpenIdConnectConfiguration>(
                 discoveryUrl,
-                new OpenIdConnectConfigurationRetriever());
+                new OpenIdConnectConfigurationRetriever(),
+                new HttpDocumentRetriever { RequireHttps = discoveryUrl.StartsWith("https:", StringComparison.OrdinalIgnoreCase) });
             var configuration = await configurationManager.GetConfigurationAsync();
 
             var validationParameters = new TokenValidationParameters
@@ -163,7 +164,7 @@ namespace QLMPortal.API.Helpers
             // Both client ids are sent as one audience value joined by ';'. Both the token and the
             // audience are URL-escaped.
             var response = await HttpClient.GetAsync(
-                $"https://oauth2.googleapis.com/tokeninfo?id_token={Uri.EscapeDataString(token)}&audience={Uri.EscapeDataString($"{expectedClientId};{expectedWebClientId}")}");
+                $"{Url("googleTokenInfoUrl", "https://oauth2.googleapis.com/tokeninfo")}?id_token={Uri.EscapeDataString(token)}&audience={Uri.EscapeDataString($"{expectedClientId};{expectedWebClientId}")}");
             var json = await response.Content.ReadAsStringAsync();
 
             // A non-success status returns a failure that includes the status code and the
@@ -180,7 +181,7 @@ namespace QLMPortal.API.Helpers
                 return Fail("Google account could not be verified.");
 
             var tokenInfoResponse = await HttpClient.GetAsync(
-                $"https://oauth2.googleapis.com/tokeninfo?access_token={Uri.EscapeDataString(token)}");
+                $"{Url("googleTokenInfoUrl", "https://oauth2.googleapis.com/tokeninfo")}?access_token={Uri.EscapeDataString(token)}");
             var tokenInfoJson = await tokenInfoResponse.Content.ReadAsStringAsync();
 
             if (!tokenInfoResponse.IsSuccessStatusCode)
