@@ -217,6 +217,38 @@ namespace Qlm.Tests.Part009
             }
         }
 
+        // Reset password: a post without a user name or address is marked and mails nothing.
+        [Fact]
+        public async Task ResetPasswordMarksAMissingUserName()
+        {
+            using var client = site.CreateClient();
+
+            string page = await CustomerSite.PostForm(client, "/QlmResetPassword", ("UserNameOrEmail", ""));
+
+            Assert.Contains("field-validation-error", page);
+            Assert.DoesNotContain("SmtpMailer.SendMail", page);
+        }
+
+        // Set a new password: two different new passwords are refused, and the password stays as it was.
+        [Fact]
+        public async Task SetNewPasswordRefusesMismatchedPasswords()
+        {
+            string name = await CreateUser("Old-pass1!");
+            string token;
+            using (var scope = site.Services.CreateScope())
+            {
+                var users = scope.ServiceProvider.GetRequiredService<UserManager<QlmIdentityUser>>();
+                token = WebEncoders.Base64UrlEncode(System.Text.Encoding.UTF8.GetBytes(await users.GeneratePasswordResetTokenAsync((await users.FindByNameAsync(name))!)));
+            }
+            using var client = site.CreateClient();
+
+            string page = await CustomerSite.PostForm(client, $"/QlmSetNewPassword?code={token}&is_username={name}",
+                ("Code", token), ("UserName", name), ("NewPassword", "New-pass2!"), ("ConfirmNewPassword", "New-pass3!"));
+
+            Assert.Contains("The passwords you entered are mismatched.", page);
+            Assert.True(await CheckAndDeleteUser(name, "Old-pass1!"));
+        }
+
         private async Task<string> CreateUser(string password)
         {
             string name = "t" + Guid.NewGuid().ToString("N").Substring(0, 12);
