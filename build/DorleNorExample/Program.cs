@@ -11,6 +11,14 @@
 //   userpwd [user]  the user name and password dialog (DorleNor.v10.QlmUserPwdFrm): prints the user and the password's length
 //   bundle  the bundle dialog (DorleNor.v10.QlmAddBundleProduct) on two products, one of them activated: prints the
 //           product chosen
+//   bundleinfo  the bundle product information dialog (DorleNor.v10.QlmBundleProductInfo) on a product with no
+//           expiry date and three licences: prints what its labels show
+//   deactivate [url] [key]  the deactivation dialog (DorleNor.v10.QlmDeactivateFrm) for an activation key on this
+//           computer, its licence server at url (default this machine, port 9): prints the activations it listed. The
+//           arguments go plain (the library's EncryptArgs off): the key the library encrypts them with is a hidden value
+//   customer [url] [auto]  the customer information form (QlmLicenseLib.CustomerInformationFrm), its licence server
+//           at url (default this machine, port 9, REST): with auto it types a key and an e-mail address and presses OK;
+//           prints what the form returned and the server's reply (arguments plain, as for deactivate)
 //   facebook [token]  with a token: the Facebook sign-in's user lookup (EvveVex.Facebook.FacebookAuth.GetUserDetails)
 //           through the Facebook SDK stand-in, whose Graph address is FACEBOOK_GRAPH_URL (default this machine);
 //           without: the sign-in dialog (QlmAuthentication.Facebook.FacebookLoginDialog, a WebView2 browser)
@@ -137,6 +145,53 @@ namespace DorleNorExample
                     Console.WriteLine("{0}: {1}", result, dialog.SelectedProduct == null ? "no product" : dialog.SelectedProduct.name);
                     return 0;
                 }
+                case "bundleinfo":
+                {
+                    var product = new DorleNor.v10.BundleProduct { name = "Reader", numLicenses = 3, expiryDate = DateTime.MinValue };
+                    var dialog = new DorleNor.v10.QlmBundleProductInfo(product, true);
+                    DialogResult result = Show(dialog, auto);
+                    string Text(string label) => ((Label)typeof(DorleNor.v10.QlmBundleProductInfo).GetField(label,
+                        System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog)).Text;
+                    Console.WriteLine("{0}: {1} | {2} {3} | {4} {5}", result, Text("nameValueLabel"), Text("expiryCaption"),
+                        Text("expiryValueLabel"), Text("licensesCaption"), Text("licensesValueLabel"));
+                    return 0;
+                }
+                case "deactivate":
+                {
+                    var license = new QlmLicenseLib.QlmLicense();
+                    license.DefaultWebServiceUrl = args.Length > 1 && args[1] != "auto" ? args[1] : "http://127.0.0.1:9/qlmservice/qlmservice.asmx";
+                    object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils",
+                        System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(license);
+                    utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
+                    var dialog = new DorleNor.v10.QlmDeactivateFrm(license, args.Length > 2 ? args[2] : "A1B2C-D3E4F", Environment.MachineName);
+                    DialogResult result = Show(dialog, auto || (args.Length > 1 && args[args.Length - 1] == "auto"));
+                    var list = (ListView)typeof(DorleNor.v10.QlmDeactivateFrm).GetField("LicenseListView",
+                        System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+                    Console.WriteLine("{0}: {1} activation(s) listed", result, list.Items.Count);
+                    return 0;
+                }
+                case "customer":
+                {
+                    var license = new QlmLicenseLib.QlmLicense();
+                    object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils",
+                        System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(license);
+                    utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
+                    var form = new QlmLicenseLib.CustomerInformationFrm();
+                    bool typeIn = args[args.Length - 1] == "auto";
+                    if (typeIn)
+                        form.Shown += (s, e) =>
+                        {
+                            Control Field(string name) => (Control)typeof(QlmLicenseLib.CustomerInformationFrm).GetField(name,
+                                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                            Field("maskedTextBoxLicenseKey").Text = "A1B2C-D3E4F";
+                            Field("textBoxKeyEmail").Text = "user@example.test";
+                            ((Button)Field("buttonOk")).PerformClick();
+                        };
+                    string url = args.Length > 1 && args[1] != "auto" ? args[1] : "http://127.0.0.1:9/api/v1/QlmApi";
+                    bool ok = form.Show(license, url, Environment.MachineName, string.Empty, null, out string response);
+                    Console.WriteLine("{0}: {1}", ok ? "OK" : "Cancel", response);
+                    return 0;
+                }
                 case "facebook":
                 {
                     if (args.Length > 1)
@@ -150,7 +205,7 @@ namespace DorleNorExample
                     return 0;
                 }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | userpwd [user|auto] | facebook [token]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | userpwd [user|auto] | facebook [token]");
                     return 3;
             }
         }

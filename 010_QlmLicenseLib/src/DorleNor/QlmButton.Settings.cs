@@ -35,5 +35,25 @@ namespace DorleNor
         public bool DrawBorder { get; set; }
         public double HoverTransparency { get; set; }
         public int TextOffset { get; set; }
+
+        // The settings the bundle product information dialog (QlmBundleProductInfo) sets in its designer.
+        public Color DefaultColor { get; set; }
+        public Color HoverBorderColor { get; set; }
+        public int IconTop { get; set; }
+        public bool IdleEnabled { get; set; }
+
+        // The settings the deactivation dialog (QlmDeactivateFrm) sets in its designer; IsDefault is the button's own
+        // (ButtonBase.IsDefault, which Windows Forms keeps protected), made settable as the designer sets it.
+        public Color ActiveBorderColor { get; set; }
+        public Color SelectedBorderColor { get; set; }
+        public Image HoverBackgroundImage { get; set; }
+        public Image PressedBackgroundImage { get; set; }
+        public int BorderWidth { get; set; }
+        public int ImageOffset { get; set; }
+        public bool ShowImage { get; set; }
+        public bool UseGradient { get; set; }
+        public double GradientPercent { get; set; }
+        public int Value { get; set; }
+        public new bool IsDefault { get => base.IsDefault; set => base.IsDefault = value; }
     }
 }

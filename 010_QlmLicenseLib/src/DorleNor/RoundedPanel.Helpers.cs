@@ -25,7 +25,7 @@ namespace DorleNor
             typeof(Control).GetMethod("SetStyle", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { styles, value });
     }
 
-    internal static class ColorPalette { public static Color anfc() => Color.Transparent; }
+    internal static class ColorPalette { public static Color anfc() => Color.Transparent; public static Color GetColor() => Color.Transparent; }
     internal static class ios { public static bool anbk(Control c) => c.IsHandleCreated; }
     internal static class iol { public static void anaw(Control c) => c.Invalidate(); }
     internal static class iqi { public static Rectangle aneo(Control c) => c.ClientRectangle; }

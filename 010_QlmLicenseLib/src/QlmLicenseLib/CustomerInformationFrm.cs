@@ -99,8 +99,7 @@ namespace QlmLicenseLib
                 }
 
                 //提交购买订单
-                CustomerLicenseUtil.CreateLicenseOrder(
-                    this.license,
+                this.license.AddUser(
                     this.webServiceUrl,
                     this.textBoxOrderName.Text,
                     this.maskedTextBoxLicenseKey.Text,
@@ -119,32 +118,31 @@ namespace QlmLicenseLib
                     this.checkBoxOption.Checked,
                     out this.serverResponse);
 
-                info = LicenseInfoFactory.Create();
+                info = new LicenseInfo();
                 message = string.Empty;
                 // The key e-mail request goes out only when the order reply parses as accepted;
                 // otherwise the order reply itself is returned.
-                if (LicenseResponseParser.TryParse(this.license, this.serverResponse, ref info, ref message))
+                if (this.license.ParseResults(this.serverResponse, ref info, ref message))
                 {
-                    // Send takes the response by ref, so its reply overwrites the order reply that
+                    // The activation's reply overwrites the order reply that
                     // was just parsed.
-                    LicenseKeyRequest.Send(
-                        this.license,
+                    this.license.ActivateLicenseForUser(
                         this.webServiceUrl,
-                        this.textBoxKeyEmail.Text,
                         this.maskedTextBoxLicenseKey.Text,
+                        this.textBoxKeyEmail.Text,
                         this.computerId,
-                        ComputerNameProvider.GetComputerName(),
-                        LicenseNameReader.GetLicenseName(this.license),
+                        Environment.MachineName,
+                        this.license.Version,
                         this.userData1,
                         string.Empty,
-                        ref this.serverResponse);
+                        out this.serverResponse);
                 }
             }
             catch (Exception exception)
             {
                 // The formatted exception message replaces whatever the service had replied, so
                 // the caller gets it through the same out parameter.
-                this.serverResponse = ExceptionFormatter.ToMessage(exception);
+                this.serverResponse = exception.Message;
             }
             // OK is set on every path past validation, including after a caught exception or a
             // rejected order. Show therefore returns true, and the caller must read the response

@@ -1,9 +1,29 @@
-// Written for the build: the QlmLicense setting that part 010's licence controls read (DorleNor.QlmBaseControl) and
-// no copy holds: whether a failed machine-level store of the control's data is reported to the user.
+// Written for the build: the QlmLicense members that part 010's licence controls and dialogs call and no copy holds:
+// ReportErrors (read by DorleNor.QlmBaseControl: whether a failed machine-level store of the control's data is
+// reported to the user) and GetResourceString (the dialogs' texts by resource name: the library ships no resource
+// file holding them, so the texts the dialogs name are here in plain English; another name returns itself).
+using System.Collections.Generic;
+
 namespace QlmLicenseLib
 {
     public partial class QlmLicense
     {
         public bool ReportErrors { get; set; }
+
+        private static readonly Dictionary<string, string> controlTexts = new Dictionary<string, string>
+        {
+            { "LicensedTo", "Licensed to:" },
+            { "BundleProductInformationHeading", "Product information" },
+            { "LicenseIdCaption", "License ID:" },
+            { "ExpiryDateCaption", "Expiry date:" },
+            { "NumLicensesCaption", "Number of licenses:" },
+            { "OK", "OK" },
+            { "Unlimited", "Unlimited" },
+        };
+
+        internal static string GetResourceString(string name)
+        {
+            return controlTexts.TryGetValue(name, out string text) ? text : name;
+        }
     }
 }

@@ -1,4 +1,3 @@
-using DevExpress.XtraEditors;
 using System;
 using System.Windows.Forms;
 

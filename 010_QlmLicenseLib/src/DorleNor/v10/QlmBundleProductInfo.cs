@@ -51,14 +51,14 @@ namespace DorleNor.v10
 
             // Runs after InitializeComponent so the panels and heading label exist when the base
             // form applies its theme to them.
-            InitializeForm(panelLicensedTo, null, panelProductLicenseInformation, panel3, lblDetailsHeading);
+            InitControls(panelLicensedTo, null, panelProductLicenseInformation, panel3, lblDetailsHeading);
 
             List<QlmLicenseLib.QlmFeatureInfo> featuresList;
 
             // True lists only the selected features; false lists every feature of the product.
             if (showSelectedFeaturesOnly)
             {
-                featuresList = product.GetSelectedFeaturesList();
+                featuresList = product.SelectedFeatures;
             }
             else
             {
@@ -154,8 +154,8 @@ namespace DorleNor.v10
         {
             set
             {
-                qlmButton2.ActiveColor = value;
-                qlmButton2.NormalColor = value;
+                qlmButton2.Activecolor = value;
+                qlmButton2.Normalcolor = value;
                 // Column headers share the button background so the grid matches the OK button.
                 dataGridView1.ColumnHeadersDefaultCellStyle.BackColor = value;
             }
@@ -266,7 +266,7 @@ namespace DorleNor.v10
         {
             set
             {
-                qlmButton2.SetBorderRadius(value, 20);
+                SetButtonBorderRadius(qlmButton2, value, 20);
             }
         }
 
@@ -337,7 +337,7 @@ namespace DorleNor.v10
             // qlmButton2
             // 
             this.qlmButton2.Active = false;
-            this.qlmButton2.ActiveColor = System.Drawing.Color.SteelBlue;
+            this.qlmButton2.Activecolor = System.Drawing.Color.SteelBlue;
             this.qlmButton2.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.qlmButton2.AutoValidate = System.Windows.Forms.AutoValidate.Disable;
             this.qlmButton2.BackColor = System.Drawing.Color.SteelBlue;
@@ -352,10 +352,10 @@ namespace DorleNor.v10
             this.qlmButton2.ForeColor = System.Drawing.Color.White;
             this.qlmButton2.HoverBorderColor = System.Drawing.SystemColors.HighlightText;
             this.qlmButton2.HoverImage = null;
-            this.qlmButton2.Icon = null;
-            this.qlmButton2.IconActive = null;
+            this.qlmButton2.Iconimage = null;
+            this.qlmButton2.ImageActive = null;
             this.qlmButton2.IconHover = null;
-            this.qlmButton2.IconLeft = 0;
+            this.qlmButton2.IconMarginLeft = 0;
             this.qlmButton2.IconTop = 0;
             this.qlmButton2.IconVisible = true;
             this.qlmButton2.IconZoom = 0D;
@@ -368,10 +368,10 @@ namespace DorleNor.v10
             this.qlmButton2.Location = new System.Drawing.Point(402, 5);
             this.qlmButton2.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             this.qlmButton2.Name = StringResources.GetString(105015);
-            this.qlmButton2.NormalColor = System.Drawing.Color.SteelBlue;
+            this.qlmButton2.Normalcolor = System.Drawing.Color.SteelBlue;
             this.qlmButton2.OnHoverBackColor = System.Drawing.SystemColors.HotTrack;
             this.qlmButton2.OnHoverForeColor = System.Drawing.Color.White;
-            this.qlmButton2.ShowFocusRectangle = false;
+            this.qlmButton2.ShowFocus = false;
             this.qlmButton2.Size = new System.Drawing.Size(94, 28);
             this.qlmButton2.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Normal;
             this.qlmButton2.TabIndex = 56;
@@ -380,7 +380,7 @@ namespace DorleNor.v10
             this.qlmButton2.TextFont = new System.Drawing.Font(StringResources.GetString(105144), 11F);
             this.qlmButton2.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.qlmButton2.UseVisualStyleBackColor = false;
-            this.qlmButton2.ZoomLevel = 0;
+            this.qlmButton2.Zoom = 0;
             this.qlmButton2.Click += new System.EventHandler(this.qlmButton2_Click);
             // 
             // headerLabel

@@ -40,7 +40,7 @@ namespace DorleNor.v10
 			this.computerID = computerID;
 			this.CaptionLabel.Text = QlmResources.DeactivateCaption;
 			this.titleLabel.Text = QlmResources.DeactivateTitle;
-			this.SetupStyles(this.pnlTitle, null, this.pnlBottom, this.pnlProdctList, this.CaptionLabel);
+			this.InitControls(this.pnlTitle, null, this.pnlBottom, this.pnlProdctList, this.CaptionLabel);
 			// OwnerDraw must be on, or the Draw handlers below never run.
 			this.LicenseListView.OwnerDraw = true;
 			// This overrides the designer's false, so the highlight is hidden while the list lacks
@@ -102,8 +102,8 @@ namespace DorleNor.v10
 		{
 			set
 			{
-				this.btnYes.SelectedBackColor = value;
-				this.btnNo.SelectedBackColor = value;
+				this.btnYes.OnHovercolor = value;
+				this.btnNo.OnHovercolor = value;
 			}
 		}
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -111,8 +111,8 @@ namespace DorleNor.v10
 		{
 			set
 			{
-				this.btnYes.SelectedForeColor = value;
-				this.btnNo.SelectedForeColor = value;
+				this.btnYes.OnHoverTextColor = value;
+				this.btnNo.OnHoverTextColor = value;
 			}
 		}
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -120,8 +120,8 @@ namespace DorleNor.v10
 		{
 			set
 			{
-				this.btnYes.SelectedBackColor = value;
-				this.btnNo.SelectedBackColor = value;
+				this.btnYes.OnHovercolor = value;
+				this.btnNo.OnHovercolor = value;
 			}
 		}
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -137,7 +137,7 @@ namespace DorleNor.v10
 			set
 			{
 				// This sets the form's border colour as well as the two button borders.
-				this.BorderColor = value;
+				base.BorderColorButtons = value;
 				this.btnYes.BorderColor = value;
 				this.btnNo.BorderColor = value;
 			}
@@ -163,7 +163,7 @@ namespace DorleNor.v10
 			string tmpMessage;
 			// A null result skips filling, resizing and the empty-list message. The search prompt
 			// is still set.
-			QlmLicenseLib.ILicenseInfo[] tmpLicenseInfoCollection = this.license.GetActivatedLicenses(String.Empty, this.activationKey, out tmpMessage);
+			QlmLicenseLib.ILicenseInfo[] tmpLicenseInfoCollection = this.license.GetActivatedSystems(String.Empty, this.activationKey, out tmpMessage);
 			if (tmpLicenseInfoCollection != null)
 			{
 				foreach (QlmLicenseLib.ILicenseInfo tmpLicenseInfo in tmpLicenseInfoCollection)
@@ -175,8 +175,8 @@ namespace DorleNor.v10
 						// The item text is the ComputerID. btnYes_Click later passes this same
 						// text as the product ID argument to Deactivate.
 						ListViewItem tmpItem = new ListViewItem(tmpLicenseInfo.ComputerID, 0);
-						tmpItem.SubItems.Add(tmpLicenseInfo.Edition);
-						DateTime tmpExpirationDate = tmpLicenseInfo.ExpirationDate;
+						tmpItem.SubItems.Add(tmpLicenseInfo.LicenseModel.ToString());
+						DateTime tmpExpirationDate = tmpLicenseInfo.ExpiryDate;
 						tmpItem.SubItems.Add(LicenseDataEncoder.GetString(ref tmpExpirationDate));
 						tmpItem.SubItems.Add(tmpLicenseInfo.ActivationKey);
 						this.LicenseListView.Items.Add(tmpItem);
@@ -193,7 +193,7 @@ namespace DorleNor.v10
 					MessageBox.Show(this, QlmResources.NoActivatedLicenses, this.license.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 			}
-			QlmTextBoxHelper.SetPrompt(this.txtSearch, QlmResources.SearchPrompt, this.textForeColor);
+			this.txtSearch.Init(QlmResources.SearchPrompt, this.textForeColor);
 		}
 		private void btnYes_Click(Object sender, EventArgs e)
 		{
@@ -208,10 +208,10 @@ namespace DorleNor.v10
 					string tmpProductID = item.Text;
 					// The raw server response goes to DeactivationMessage to be interpreted. A
 					// false result shows the returned message as an error.
-					QlmLicenseLib.DeactivatePC.Deactivate(this.license, string.Empty, this.activationKey, tmpProductID, String.Empty, false, false, out tmpResponse);
+					this.license.ReleaseLicense(string.Empty, this.activationKey, tmpProductID, String.Empty, false, false, out tmpResponse);
 					tmpLicenseInfo = new QlmLicenseLib.LicenseInfo();
 					tmpMessage = String.Empty;
-					if (!this.license.DeactivationMessage(tmpResponse, ref tmpLicenseInfo, ref tmpMessage))
+					if (!this.license.ParseResults(tmpResponse, ref tmpLicenseInfo, ref tmpMessage))
 					{
 						MessageBox.Show(this, tmpMessage, this.license.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
@@ -482,14 +482,14 @@ namespace DorleNor.v10
 			this.btnYes.BackColor = ButtonColors.GetColor();
 			this.btnYes.BackgroundImageLayout = ImageLayout.Stretch;
 			this.btnYes.BorderColor = ActiveColorProvider.GetColor();
-			this.btnYes.CornerRadius = 20;
-			this.btnYes.Caption = StringResources.GetString(79881);
+			this.btnYes.BorderRadius = 20;
+			this.btnYes.ButtonText = StringResources.GetString(79881);
 			this.btnYes.Cursor = Cursors.Hand;
 			this.btnYes.DisabledColor = ActiveColorProvider.GetColor();
 			this.btnYes.FlatStyle = FlatStyle.Flat;
 			this.btnYes.Font = new Font("Microsoft Sans Serif", 11.0f);
 			this.btnYes.ForeColor = ColorPalette2.GetColor();
-			this.btnYes.GradientBottom = ColorPalette.GetColor();
+			this.btnYes.GradientColor = ColorPalette.GetColor();
 			this.btnYes.HoverImage = null;
 			this.btnYes.HoverBackgroundImage = null;
 			this.btnYes.PressedImage = null;
@@ -508,9 +508,9 @@ namespace DorleNor.v10
 			this.btnYes.Margin = new Padding(4, 5, 4, 5);
 			this.btnYes.Name = "btnYes";
 			this.btnYes.SelectedBorderColor = ButtonColors.GetColor();
-			this.btnYes.SelectedBackColor = HoverColors.GetColor();
-			this.btnYes.SelectedForeColor = ColorPalette2.GetColor();
-			this.btnYes.ShowFocusRectangle = false;
+			this.btnYes.OnHovercolor = HoverColors.GetColor();
+			this.btnYes.OnHoverTextColor = ColorPalette2.GetColor();
+			this.btnYes.ShowFocus = false;
 			this.btnYes.Size = new Size(94, 28);
 			this.btnYes.SizeMode = PictureBoxSizeMode.Normal;
 			this.btnYes.TabIndex = 56;
@@ -531,14 +531,14 @@ namespace DorleNor.v10
 			this.btnNo.BackColor = ButtonColors.GetColor();
 			this.btnNo.BackgroundImageLayout = ImageLayout.Stretch;
 			this.btnNo.BorderColor = ActiveColorProvider.GetColor();
-			this.btnNo.CornerRadius = 20;
-			this.btnNo.Caption = "CANCEL";
+			this.btnNo.BorderRadius = 20;
+			this.btnNo.ButtonText = "CANCEL";
 			this.btnNo.Cursor = Cursors.Hand;
 			this.btnNo.DisabledColor = ActiveColorProvider.GetColor();
 			this.btnNo.FlatStyle = FlatStyle.Flat;
 			this.btnNo.Font = new Font("Microsoft Sans Serif", 11.0f);
 			this.btnNo.ForeColor = ColorPalette2.GetColor();
-			this.btnNo.GradientBottom = ColorPalette.GetColor();
+			this.btnNo.GradientColor = ColorPalette.GetColor();
 			this.btnNo.HoverImage = null;
 			this.btnNo.HoverBackgroundImage = null;
 			this.btnNo.PressedImage = null;
@@ -557,9 +557,9 @@ namespace DorleNor.v10
 			this.btnNo.Margin = new Padding(4, 5, 4, 5);
 			this.btnNo.Name = "btnNo";
 			this.btnNo.SelectedBorderColor = ButtonColors.GetColor();
-			this.btnNo.SelectedBackColor = HoverColors.GetColor();
-			this.btnNo.SelectedForeColor = ColorPalette2.GetColor();
-			this.btnNo.ShowFocusRectangle = false;
+			this.btnNo.OnHovercolor = HoverColors.GetColor();
+			this.btnNo.OnHoverTextColor = ColorPalette2.GetColor();
+			this.btnNo.ShowFocus = false;
 			this.btnNo.Size = new Size(94, 28);
 			this.btnNo.SizeMode = PictureBoxSizeMode.Normal;
 			this.btnNo.TabIndex = 57;
