@@ -22,7 +22,11 @@ namespace DevExpress.Blazor
         [Parameter] public ButtonRenderStyleMode RenderStyleMode { get; set; }
         [Parameter] public bool SubmitFormOnClick { get; set; }
         [Parameter] public EventCallback<MouseEventArgs> Click { get; set; }
-        [Parameter] public RenderFragment ChildContent { get; set; }
+        /// <summary>The button's content: the pages hand a RenderFragment, or a RenderFragment&lt;RenderFragment&gt; (a
+        /// template; the stand-in passes it no context).</summary>
+        [Parameter] public object ChildContent { get; set; }
+
+        protected RenderFragment Content => ChildContent as RenderFragment ?? (ChildContent as RenderFragment<RenderFragment>)?.Invoke(null);
 
         protected override void BuildRenderTree(RenderTreeBuilder b)
         {
@@ -32,7 +36,7 @@ namespace DevExpress.Blazor
             if (!string.IsNullOrEmpty(Title ?? Tooltip)) b.AddAttribute(s++, "title", Title ?? Tooltip);
             if (Click.HasDelegate) b.AddAttribute(s++, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, e => Click.InvokeAsync(e)));
             if (!string.IsNullOrEmpty(IconCssClass)) { b.OpenElement(30, "span"); b.AddAttribute(31, "class", IconCssClass); b.CloseElement(); }
-            if (ChildContent != null) b.AddContent(32, ChildContent); else b.AddContent(33, Text);
+            if (ChildContent != null) b.AddContent(32, Content); else b.AddContent(33, Text);
             b.CloseElement();
         }
     }
@@ -363,7 +367,7 @@ namespace DevExpress.Blazor
             b.OpenElement(0, "div");
             b.AddAttribute(1, "class", "dxbl-dropdown-button " + CssClass);
             b.OpenElement(2, "span");
-            b.AddContent(3, ChildContent);
+            b.AddContent(3, Content);
             b.AddContent(4, Text);
             b.CloseElement();
             b.OpenElement(5, "div");

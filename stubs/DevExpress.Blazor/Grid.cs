@@ -158,7 +158,7 @@ namespace DevExpress.Blazor
         [Parameter] public bool Visible { get; set; } = true;
         [Parameter] public int VisibleIndex { get; set; } = -1;
         [Parameter] public string Width { get; set; }
-        [Parameter] public string MinWidth { get; set; }
+        [Parameter] public int MinWidth { get; set; }
         [Parameter(CaptureUnmatchedValues = true)] public IReadOnlyDictionary<string, object> Attributes { get; set; }
 
         protected override void OnInitialized() => Grid?.AddColumn(this);
@@ -202,7 +202,6 @@ namespace DevExpress.Blazor
         [Parameter] public bool ShowFilterRow { get; set; }
         [Parameter] public bool ShowGroupPanel { get; set; }
         [Parameter] public bool AllowColumnReorder { get; set; }
-        [Parameter] public bool AllowColumnResize { get; set; }
         [Parameter] public bool AllowSelectRowByClick { get; set; }
         [Parameter] public bool VirtualScrollingEnabled { get; set; }
         [Parameter] public string VerticalScrollBarMode { get; set; }

@@ -47,7 +47,7 @@ namespace QlmLicenseLib
                     if (result == LockResult.Held)
                     {
                         QlmLicense.LogEvent(1, 145, LogSource, string.Format("Could not lock master. File: {0}.", lockFile));
-                        throw new Exception(String.Format(Resources.FloatingCouldNotLock, lockFile));
+                        throw new Exception(String.Format(Resources.Res_Floating_CouldNotLock, lockFile));
                     }
                     return;
                 }
@@ -59,7 +59,7 @@ namespace QlmLicenseLib
                     if (num > maxRetries)
                     {
                         QlmLicense.LogEvent(1, 661, LogSource, string.Format("Wait until current lock is released. File: {0}", lockFile));
-                        throw new Exception(String.Format(Resources.FloatingCouldNotLock, lockFile));
+                        throw new Exception(String.Format(Resources.Res_Floating_CouldNotLock, lockFile));
                     }
                     num++;
                     Thread.Sleep(sleepInterval);

@@ -123,6 +123,24 @@ namespace Qlm.Tests.Part014
             Assert.Contains(user.AffiliateID, page);
         }
 
+        // Job 2 as far as it goes here: the portal page renders its licence grid, with its export menu, for the signed-in
+        // user (the rows come from LicenseInfoService's SQL Server connection, which this machine lacks: none).
+        [Fact]
+        public async Task PortalPageRendersItsLicenceGridForTheSignedInUser()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
+
+            HttpResponseMessage response = await client.GetAsync("/QlmPortal");
+            string page = await response.Content.ReadAsStringAsync();
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Contains("licenses-datagrid", page);
+            Assert.Contains("dxbl-dropdown-items", page);
+            Assert.Contains(user.UserName, page, StringComparison.OrdinalIgnoreCase);
+        }
+
         // Affiliates: what a portal user may do is read from the user group of the licence database that the user belongs to.
         [Fact]
         public async Task AffiliatePermissionsComeFromTheUsersGroup()

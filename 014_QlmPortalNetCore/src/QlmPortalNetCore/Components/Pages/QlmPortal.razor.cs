@@ -149,7 +149,7 @@ namespace QlmPortalNetCore.Components.Pages
 
         private const string PortalName = "QlmPortal";
 
-        private List<CollapsibleItem> GridRows;
+        private List<CollapsibleItem> GridRows = new List<CollapsibleItem>();
         private string LicenseEditorState;
         private bool IsLicenseEditorOpen;
         private IsQueriesMgr QueriesManager;
