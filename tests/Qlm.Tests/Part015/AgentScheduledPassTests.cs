@@ -1,8 +1,9 @@
 // Part 015 (issue 16): the agent's scheduled-tasks pass (job 2), as its timer's worker runs it from behind the
 // agent's licence check: QlmScheduledTasksAction.RunScheduledTasks loads the tasks file from the user folder, runs
 // each task that is due against its licence-server profile, records the run in the task's logger and hands back the
-// seconds to the next pass. Here the profile's saved queries hold no query of the task's name, so the run is
-// recorded as failed with that reason and the task's action is not reached.
+// seconds to the next pass. The task's query is the profile's saved query; its action (clearing the maintenance plans
+// of the licences it selects) asks the profile's licence server, where the library's arguments stop at the key of
+// the argument encryption (README, Part 015), so the run is recorded as failed.
 extern alias agent;
 using System;
 using System.IO;
@@ -30,9 +31,13 @@ namespace Qlm.Tests.Part015
 			ScheduledTasksMgr.SkipSpecialDailyTasks = true;
 			try
 			{
+				File.WriteAllText(Path.Combine(dir, "Queries.xml"),
+					"<queries><query><name>Licenses expiring</name><table>qlm_License</table>" +
+					"<sql>SELECT ActivationKey FROM qlm_License</sql></query></queries>");
 				File.WriteAllText(Path.Combine(dir, "WebService.xml"),
 					"<ExamWebServices><WebServiceProfile><Name>local</Name><Url>http://127.0.0.1:9/api/v1/QlmApi</Url>" +
-					"<DbEngine>MySql</DbEngine></WebServiceProfile></ExamWebServices>");
+					"<DbEngine>MySql</DbEngine><QueriesFile>" + Path.Combine(dir, "Queries.xml") + "</QueriesFile>" +
+					"</WebServiceProfile></ExamWebServices>");
 				ScheduledTasksMgr saved = new ScheduledTasksMgr(null);
 				ScheduledTask task = saved.AddScheduledTask("Expiring", "Licenses expiring", "true", "1", "", "", "", "local",
 					1, "", "", 0, false, "");
@@ -46,8 +51,9 @@ namespace Qlm.Tests.Part015
 
 				ScheduledTask ran = mgr.FindScheduledTask("Expiring");
 				Assert.NotNull(ran);
-				Assert.Equal(ActionLogger.TaskStatus.Failed, ran.ScheduledTaskLogger.LastRunStatus);
-				Assert.Contains("Licenses expiring", ran.ScheduledTaskLogger.LastErrorMessage);
+				ActionLogger actionRun = Assert.Single(ran.ScheduledTaskLogger.ActionLoggers);
+				Assert.Equal(ActionLogger.TaskStatus.Failed, actionRun.LastRunStatus);
+				Assert.False(string.IsNullOrEmpty(actionRun.LastErrorMessage));
 				Assert.True(ran.ScheduledTaskLogger.LastRun >= before);
 				Assert.InRange(nextRun, 1, 86400);
 			}

@@ -1,8 +1,8 @@
 // Part 015 (issue 16): the scheduled actions that work on the licence server (job 2: alerts, clearing maintenance
 // plans), run from behind the agent's licence check: the test calls the action the check guards, inside a task as
-// the scheduled pass hands it over. Both ask the server of the task's profile through the library, whose arguments
-// stop at the key of the argument encryption (a hidden value: README, Part 015), so no request reaches a server; the
-// tests hold each action to its own rule for a server that gives no answer.
+// the scheduled pass hands it over. The alert asks the server of the task's profile for the query's records through
+// the library, whose arguments stop at the key of the argument encryption (a hidden value: README, Part 015), so no
+// request reaches a server; the tests hold each action to its own rule.
 extern alias agent;
 using System;
 using System.IO;
@@ -57,20 +57,15 @@ namespace Qlm.Tests.Part015
 			Assert.True(logger.LastRun >= before);
 		}
 
+		// a disabled action is skipped without asking the server (the pass test runs an enabled one)
 		[Fact]
-		public void ClearMaintenancePlan_Enabled_AsksTheServerAndLogsItsFailure_Disabled_DoesNothing()
+		public void ClearMaintenancePlan_Disabled_DoesNothing()
 		{
 			ActionClearMaintenancePlan disabled = new ActionClearMaintenancePlan("Expiring", "false");
-			ScheduledTask quiet = NewTask(disabled);
-			Assert.True(disabled.Execute(null, quiet, ClosedServer(), Expiring, DateTime.Now));
-			Assert.Equal(DateTime.MinValue, quiet.FindActionLogger(disabled).LastRun);
+			ScheduledTask task = NewTask(disabled);
 
-			ActionClearMaintenancePlan clear = new ActionClearMaintenancePlan("Expiring", "true");
-			ScheduledTask task = NewTask(clear);
-			bool cleared = clear.Execute(null, task, ClosedServer(), Expiring, DateTime.Now);
-
-			Assert.False(cleared);
-			Assert.Equal(ActionLogger.TaskStatus.Failed, task.FindActionLogger(clear).LastRunStatus);
+			Assert.True(disabled.Execute(null, task, ClosedServer(), Expiring, DateTime.Now));
+			Assert.Equal(DateTime.MinValue, task.FindActionLogger(disabled).LastRun);
 		}
 	}
 }

@@ -3,8 +3,6 @@
 // the server reads, so the operation is found and reads the request (they named another namespace and got a 400
 // fault). The server checks the key it is given with the hidden secret of the argument encryption, so a plain key is
 // refused there.
-using System.Net;
-using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
@@ -23,10 +21,6 @@ namespace Qlm.Tests.Part015
 		[Fact]
 		public async Task TheDeleteLicenseRequestReachesTheServersOperation()
 		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
 			ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='security' AND PropertyName='enableLegacyWebService'");
 			ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('security', 'enableLegacyWebService', 'true', 'bool')");
 			using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
@@ -34,10 +28,10 @@ namespace Qlm.Tests.Part015
 				.UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
 				.UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
 				.ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
-			factory.UseKestrel(port);
+			factory.UseKestrel(0);
 			factory.StartServer();
 
-			var client = new QlmLicenseLib.QlmWebService.QlmService(new BasicHttpBinding(), new EndpointAddress(factory.CreateClient().BaseAddress));
+			var client = new QlmLicenseLib.QlmWebService.QlmService(new BasicHttpBinding(), new EndpointAddress(factory.ClientOptions.BaseAddress));
 			var response = await ((QlmAspService.QlmServiceSoap)client).DeleteLicenseAsync(new QlmAspService.DeleteLicenseRequest(new QlmAspService.QlmSoapHeader(), "ActivationKey", "TEST-KEY", false));
 
 			// the operation reads the key it was given: a plain one is refused by the request's check (the hidden secret)
