@@ -260,74 +260,6 @@ namespace QlmAspService {
         public string dataSet;
     }
 
-    [System.ServiceModel.MessageContractAttribute(WrapperName="GetFloatingLicenseLocation", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class GetFloatingLicenseLocationRequest {
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
-        public QlmSoapHeader QlmSoapHeader;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string eActivationKey;
-    }
-
-    [System.ServiceModel.MessageContractAttribute(WrapperName="IsIllegalComputerEx2", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class IsIllegalComputerEx2Request {
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
-        public QlmSoapHeader QlmSoapHeader;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string eActivationKey;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
-        public string computerKey;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
-        public string computerID;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
-        public string computerName;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
-        public string qlmVersion;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
-        public bool autoActivate;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)]
-        public int computerType;
-    }
-
-    [System.ServiceModel.MessageContractAttribute(WrapperName="IsIllegalComputerEx2Response", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class IsIllegalComputerEx2Response {
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string results;
-    }
-
-    [System.ServiceModel.MessageContractAttribute(WrapperName="IsIllegalComputerEx3", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class IsIllegalComputerEx3Request {
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
-        public QlmSoapHeader QlmSoapHeader;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string eActivationKey;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
-        public string computerKey;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
-        public string computerID;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=3)]
-        public string computerName;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=4)]
-        public string qlmVersion;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=5)]
-        public bool autoActivate;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=6)]
-        public int computerType;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=7)]
-        public string applicationVersion;
-    }
-
-    [System.ServiceModel.MessageContractAttribute(WrapperName="IsIllegalComputerEx3Response", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class IsIllegalComputerEx3Response {
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string results;
-    }
-
-    [System.ServiceModel.MessageContractAttribute(WrapperName="IsIllegalComputerExResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class IsIllegalComputerExResponse {
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string results;
-    }
-
     [System.ServiceModel.MessageContractAttribute(WrapperName="IssueActivationKeyEx5", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class IssueActivationKeyEx5Request {
         [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
@@ -382,30 +314,10 @@ namespace QlmAspService {
         public string results;
     }
 
-    [System.ServiceModel.MessageContractAttribute(WrapperName="SetServerProperties", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class SetServerPropertiesRequest {
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
-        public QlmSoapHeader QlmSoapHeader;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string ePropertiesXml;
-    }
-
     [System.ServiceModel.MessageContractAttribute(WrapperName="SetServerPropertiesResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class SetServerPropertiesResponse {
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string result;
-    }
-
-    [System.ServiceModel.MessageContractAttribute(WrapperName="SetServerProperty", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class SetServerPropertyRequest {
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
-        public QlmSoapHeader QlmSoapHeader;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string ePropertyName;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=1)]
-        public string propertyCategory;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=2)]
-        public string value;
     }
 
     [System.ServiceModel.MessageContractAttribute(WrapperName="UpdateUserEx2", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
@@ -618,26 +530,10 @@ namespace QlmAspService {
         public string response;
     }
 
-    [System.ServiceModel.MessageContractAttribute(WrapperName="UploadQueries", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class UploadQueriesRequest {
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
-        public QlmSoapHeader QlmSoapHeader;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string eQueriesXml;
-    }
-
     [System.ServiceModel.MessageContractAttribute(WrapperName="UploadQueriesResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class UploadQueriesResponse {
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string result;
-    }
-
-    [System.ServiceModel.MessageContractAttribute(WrapperName="UploadServerPropertiesEx", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class UploadServerPropertiesExRequest {
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
-        public QlmSoapHeader QlmSoapHeader;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string ePropertiesXml;
     }
 
     [System.ServiceModel.MessageContractAttribute(WrapperName="UploadServerPropertiesExResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
@@ -646,32 +542,10 @@ namespace QlmAspService {
         public string result;
     }
 
-    [System.ServiceModel.MessageContractAttribute(WrapperName="UploadServerProperties", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class UploadServerPropertiesRequest {
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
-        public QlmSoapHeader QlmSoapHeader;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string ePropertiesXml;
-    }
-
     [System.ServiceModel.MessageContractAttribute(WrapperName="UploadServerPropertiesResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
     public class UploadServerPropertiesResponse {
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
         public string result;
-    }
-
-    [System.ServiceModel.MessageContractAttribute(WrapperName="UsesAdminEncryption", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class UsesAdminEncryptionRequest {
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.licensing-vendor.example/qlmweb")]
-        public QlmSoapHeader QlmSoapHeader;
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string eMethodName;
-    }
-
-    [System.ServiceModel.MessageContractAttribute(WrapperName="UsesAdminEncryptionResponse", WrapperNamespace="http://www.licensing-vendor.example/qlmweb", IsWrapped=true)]
-    public class UsesAdminEncryptionResponse {
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.licensing-vendor.example/qlmweb", Order=0)]
-        public string results;
     }
 
 }
