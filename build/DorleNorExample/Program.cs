@@ -19,6 +19,8 @@
 //   customer [url] [auto]  the customer information form (QlmLicenseLib.CustomerInformationFrm), its licence server
 //           at url (default this machine, port 9, REST): with auto it types a key and an e-mail address and presses OK;
 //           prints what the form returned and the server's reply (arguments plain, as for deactivate)
+//   database [connection string] [auto]  the database connection dialog (DorleNor.v10.QlmConnectToDbFrm2) on a
+//           connection string (default Server=127.0.0.1;Database=qlm): prints the server and database it hands back
 //   facebook [token]  with a token: the Facebook sign-in's user lookup (EvveVex.Facebook.FacebookAuth.GetUserDetails)
 //           through the Facebook SDK stand-in, whose Graph address is FACEBOOK_GRAPH_URL (default this machine);
 //           without: the sign-in dialog (QlmAuthentication.Facebook.FacebookLoginDialog, a WebView2 browser)
@@ -192,6 +194,13 @@ namespace DorleNorExample
                     Console.WriteLine("{0}: {1}", ok ? "OK" : "Cancel", response);
                     return 0;
                 }
+                case "database":
+                {
+                    var dialog = new DorleNor.v10.QlmConnectToDbFrm2(args.Length > 1 && args[1] != "auto" ? args[1] : "Server=127.0.0.1;Database=qlm");
+                    DialogResult result = Show(dialog, args[args.Length - 1] == "auto");
+                    Console.WriteLine("{0}: server={1} database={2}", result, dialog.DatabaseServer, dialog.DatabaseName);
+                    return 0;
+                }
                 case "facebook":
                 {
                     if (args.Length > 1)
@@ -205,7 +214,7 @@ namespace DorleNorExample
                     return 0;
                 }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | userpwd [user|auto] | facebook [token]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token]");
                     return 3;
             }
         }

@@ -11,6 +11,7 @@ namespace DorleNor
     internal static class ActiveColorProvider
     {
         public static Color GetColor() => SystemColors.ControlText;
+        public static Color antm() => GetColor();
     }
 
     internal static class AccentColorProvider
@@ -21,11 +22,13 @@ namespace DorleNor
     internal static class DefaultColorProvider
     {
         public static Color GetColor() => SystemColors.ControlDark;
+        public static Color vgo() => GetColor();
     }
 
     internal static class ColorPalette2
     {
         public static Color GetColor() => SystemColors.Control;
+        public static Color anto() => GetColor();
     }
 
     /// <summary>Hooks a child control's focus (Enter) to the handler.</summary>

@@ -1,4 +1,3 @@
-using DevExpress.XtraEditors;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -47,7 +46,7 @@ namespace DorleNor.v10
             this.databaseLabel.Text = jzc.apwc();
             // This is called only after all controls are created and filled, because it is given
             // the header, button and content panels and the header label.
-            jni.aoyo(this, this.headerPanel, null, this.buttonPanel, this.contentPanel, this.headerLabel);
+            InitControls(this.headerPanel, null, this.buttonPanel, this.contentPanel, this.headerLabel);
         }
 
         /// <summary>
@@ -292,8 +291,8 @@ namespace DorleNor.v10
             set
             {
                 // The constant 20 is passed with the caller's radius to both buttons alike.
-                jtx.apls(this.saveButton, value, 20);
-                jtx.apls(this.cancelButton, value, 20);
+                SetButtonBorderRadius(this.saveButton, value, 20);
+                SetButtonBorderRadius(this.cancelButton, value, 20);
             }
         }
 
