@@ -21,8 +21,8 @@ namespace QlmUIUtils
 
         public enum RunUnits { Days, Hours, Minutes }
 
-        const string c_DefaultRunBetweenStart = "00:00:00.0000000";
-        const string c_DefaultRunBetweenEnd = "23:59:59.9999999";
+        const string c_DefaultRunBetweenStart = "0:00";
+        const string c_DefaultRunBetweenEnd = "23:59";
 
         #region Public Members
 

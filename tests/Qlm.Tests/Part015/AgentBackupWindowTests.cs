@@ -1,0 +1,40 @@
+// Part 015 (issue 16): the backup pass's rule for when a job is due (job 3): a job saved without a daily window keeps
+// the whole-day window, so it is due at any time of the day. The window's default was written in a form the backup
+// manager does not read ("00:00:00.0000000"), so such a job was never due.
+extern alias agent;
+using System;
+using System.IO;
+using IsUtils;
+using Xunit;
+using BackupJob = agent::QlmUIUtils.BackupJob;
+using BackupJobMgr = agent::QlmUIUtils.BackupJobMgr;
+
+namespace Qlm.Tests.Part015
+{
+	public class AgentBackupWindowTests
+	{
+		[Fact]
+		public void JobWithoutAWindow_IsDueDuringTheDay()
+		{
+			global::IsEventLog logBefore = IsApp.m_evtLog;
+			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-window-" + Path.GetRandomFileName());
+			Directory.CreateDirectory(dir);
+			IsApp.m_evtLog = new global::IsEventLog(Path.Combine(dir, "agent.log"), "QlmAgentSvc", 7);
+			try
+			{
+				BackupJobMgr mgr = new BackupJobMgr(dir, "", "", true, false, EmailAccountProvider.Smtp, 100);
+				BackupJob job = new BackupJob("nightly", true, 1, BackupJob.RunUnits.Days, null, false, false, dir, true, false, "", "");
+
+				bool due = mgr.IsBackupEnabled(job, DateTime.Today.AddHours(13), out TimeSpan nextRun);
+
+				Assert.True(due);
+				Assert.Equal(TimeSpan.Zero, nextRun);
+			}
+			finally
+			{
+				IsApp.m_evtLog = logBefore;
+				Directory.Delete(dir, true);
+			}
+		}
+	}
+}
