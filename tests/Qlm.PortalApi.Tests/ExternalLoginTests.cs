@@ -18,7 +18,7 @@ namespace Qlm.PortalApi.Tests
     /// </summary>
     public class ExternalLoginTests : IDisposable
     {
-        private readonly WebApplicationFactory<ExternalSignIn.Program> signIn = new();
+        private readonly WebApplicationFactory<ExternalSignIn.Program> signIn = new WebApplicationFactory<ExternalSignIn.Program>().WithWebHostBuilder(b => b.UseUrls("http://127.0.0.1:0"));
         private readonly string signInUrl;
         private readonly string clientId = "portal-client-" + Guid.NewGuid().ToString("N")[..8];
 

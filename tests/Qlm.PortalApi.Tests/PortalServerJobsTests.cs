@@ -40,6 +40,7 @@ namespace Qlm.PortalApi.Tests
                 savedValid = QlmWebService.Global.licenseValid;
                 QlmWebService.Global.licenseValid = true;
                 Server = new WebApplicationFactory<server::Program>().WithWebHostBuilder(b => b
+                    .UseUrls("http://127.0.0.1:0")
                     .UseSetting("ConnectionStrings:DefaultConnection", PortalApiTests.Api.Db)
                     .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
                     .UseSetting("QlmWebServiceSettings:ConnectionString", Odbc)

@@ -30,6 +30,7 @@ namespace Qlm.Tests.Part012
             ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='security' AND PropertyName='enableLegacyWebService'");
             ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('security', 'enableLegacyWebService', 'true', 'bool')");
             using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                .UseUrls("http://127.0.0.1:" + port)
                 .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
                 .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
                 .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)

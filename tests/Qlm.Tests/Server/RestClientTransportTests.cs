@@ -25,6 +25,7 @@ namespace Qlm.Tests.Server
                 QlmWebService.Global.licenseValid = false;
                 QlmWebService.Global.licenseMessage = "The license server has no license key.";
                 using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                    .UseUrls("http://127.0.0.1:0")
                     .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
                     .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
                     .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
@@ -62,6 +63,7 @@ namespace Qlm.Tests.Server
             try
             {
                 using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                    .UseUrls("http://127.0.0.1:0")
                     .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
                     .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
                     .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
