@@ -117,7 +117,8 @@ namespace Qlm.PortalApi.Tests
         public async Task UserPermissionsAreAskedOfTheLicenceServer()
         {
             string email = "loner" + Guid.NewGuid().ToString("N")[..8] + "@example.test";
-            Insert("INSERT INTO Customers (FullName, Email, OrganizationID) VALUES (@n, @e, -1)", ("@n", "Loner"), ("@e", email));
+            // The customer takes the number after the last one, as the server gives it (its next customer is numbered from the last row).
+            Insert("INSERT INTO Customers (FullName, Email, OrganizationID, CustomerID) SELECT @n, @e, -1, COALESCE(MAX(CustomerID), 0) + 1 FROM Customers", ("@n", "Loner"), ("@e", email));
 
             var response = await hosts.ClientFor(email).GetAsync("/api/Users/GetUserPermissions?username=x");
 
