@@ -401,9 +401,9 @@ namespace QlmRestService
                             {
                                 LogEvent(qlmContext, "QlmRestApi", 9575, QlmEventType.Information, "AddNewUser", string.Empty, string.Format("Preparing to update customerID {0}.", customerID));
 
-                                // UpdateUserEx4 expects the lookup email encrypted with the
-                                // communication key, like a remote call would send it.
-                                string encEmail = QlmApp.EncryptData(currentEmail, GetCommunicationEncryptionKey());
+                                // UpdateUserEx4 reads the lookup email as a remote call sends it:
+                                // encrypted with the communication key when the server encrypts its arguments.
+                                string encEmail = QlmWebService.Properties.Settings.Default.encryptArgs ? QlmApp.EncryptData(currentEmail, GetCommunicationEncryptionKey()) : currentEmail;
 
                                 string response = string.Empty;
                                 UpdateUserEx4(qlmContext, encEmail, ci, out response);
