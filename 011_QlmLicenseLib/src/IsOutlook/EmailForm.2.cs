@@ -29,7 +29,7 @@ public partial class EmailForm : DevExpress.XtraBars.Ribbon.RibbonForm
         QlmUtils.OutlookAccountData[]? infos = null;
         try
         {
-            IsUtils.IsApp.m_evtLog.LogInfo("EmailForm.LoadCombo: Starting", 170, "ctrlEmailForm.cs");
+            IsUtils.IsApp.m_evtLog.LogInformation("EmailForm.LoadCombo: Starting", 170, "ctrlEmailForm.cs");
 
             vip.Properties.Items.Clear();
             // A null result leaves vip empty and logs completion. An empty array also leaves it
@@ -37,7 +37,7 @@ public partial class EmailForm : DevExpress.XtraBars.Ribbon.RibbonForm
             infos = QlmUtils.OutlookAccountData.GetAccounts(contactCombo.Text);
             if (infos == null)
             {
-                IsUtils.IsApp.m_evtLog.LogInfo("EmailForm.LoadCombo: Completed", 80, "ctrlEmailForm.cs");
+                IsUtils.IsApp.m_evtLog.LogInformation("EmailForm.LoadCombo: Completed", 80, "ctrlEmailForm.cs");
                 return;
             }
 
@@ -65,12 +65,12 @@ public partial class EmailForm : DevExpress.XtraBars.Ribbon.RibbonForm
         {
             if (emailer.SmtpSettings != null && emailer.SmtpSettings.CanSend())
             {
-                IsUtils.IsApp.m_evtLog.LogInfo(StringTable.Lookup(43880), 175, "ctrlEmailForm.cs");
+                IsUtils.IsApp.m_evtLog.LogInformation(StringTable.Lookup(43880), 175, "ctrlEmailForm.cs");
                 iIndex = contactCombo.Properties.Items.Add(IsUtils.EmailAccountProvider.Smtp.ToString());
             }
             else
             {
-                IsUtils.IsApp.m_evtLog.LogInfo("EmailForm.GetEmailAccountGoogle: Empty info", 180, "ctrlEmailForm.cs");
+                IsUtils.IsApp.m_evtLog.LogInformation("EmailForm.GetEmailAccountGoogle: Empty info", 180, "ctrlEmailForm.cs");
             }
         }
         catch (Exception ex)
@@ -88,12 +88,12 @@ public partial class EmailForm : DevExpress.XtraBars.Ribbon.RibbonForm
         {
             if (emailer.GraphSettings != null && emailer.GraphSettings.CanSend())
             {
-                IsUtils.IsApp.m_evtLog.LogInfo(StringTable.Lookup(42768), 176, "ctrlEmailForm.cs");
+                IsUtils.IsApp.m_evtLog.LogInformation(StringTable.Lookup(42768), 176, "ctrlEmailForm.cs");
                 iIndex = contactCombo.Properties.Items.Add(IsUtils.EmailAccountProvider.MicrosoftGraphApi.ToString());
             }
             else
             {
-                IsUtils.IsApp.m_evtLog.LogInfo("EmailForm.GetEmailAccountOffice365: Empty info", 181, "ctrlEmailForm.cs");
+                IsUtils.IsApp.m_evtLog.LogInformation("EmailForm.GetEmailAccountOffice365: Empty info", 181, "ctrlEmailForm.cs");
             }
         }
         catch (Exception ex)
@@ -111,12 +111,12 @@ public partial class EmailForm : DevExpress.XtraBars.Ribbon.RibbonForm
         {
             if (emailer.GmailSettings != null && emailer.GmailSettings.CanSend())
             {
-                IsUtils.IsApp.m_evtLog.LogInfo(StringTable.Lookup(42667), 177, "ctrlEmailForm.cs");
+                IsUtils.IsApp.m_evtLog.LogInformation(StringTable.Lookup(42667), 177, "ctrlEmailForm.cs");
                 iIndex = contactCombo.Properties.Items.Add(IsUtils.EmailAccountProvider.GmailApi.ToString());
             }
             else
             {
-                IsUtils.IsApp.m_evtLog.LogInfo("EmailForm.GetEmailAccountOutLook: Empty info", 182, "ctrlEmailForm.cs");
+                IsUtils.IsApp.m_evtLog.LogInformation("EmailForm.GetEmailAccountOutLook: Empty info", 182, "ctrlEmailForm.cs");
             }
         }
         catch (Exception ex)
@@ -130,7 +130,7 @@ public partial class EmailForm : DevExpress.XtraBars.Ribbon.RibbonForm
     {
         try
         {
-            IsUtils.IsApp.m_evtLog.LogInfo("EmailForm.EmailForm_Load: Starting", 115, "ctrlEmailForm.cs");
+            IsUtils.IsApp.m_evtLog.LogInformation("EmailForm.EmailForm_Load: Starting", 115, "ctrlEmailForm.cs");
 
             Cursor = Cursors.WaitCursor;
 
@@ -304,7 +304,7 @@ public partial class EmailForm : DevExpress.XtraBars.Ribbon.RibbonForm
             bodyEditor.CreateNewDocument();
 
             sLogText = string.Format(StringTable.Lookup(36189), emailTemplate.Text, sBaseUri);
-            IsUtils.IsApp.m_evtLog.LogInfo(sLogText, 85, StringTable.Lookup(36156));
+            IsUtils.IsApp.m_evtLog.LogInformation(sLogText, 85, StringTable.Lookup(36156));
 
             bodyEditor.Document.LoadDocument(emailTemplate.Text, DevExpress.XtraRichEdit.DocumentFormat.Html, sBaseUri);
 
@@ -313,7 +313,7 @@ public partial class EmailForm : DevExpress.XtraBars.Ribbon.RibbonForm
             isBusy = IsUtils.IsData.IsFileInUse(emailTemplate.Text);
             bodyEditor.ReadOnly = isBusy;
 
-            if (!QlmUtils.QlmEmailer.ReadTemplateInfo(emailTemplate.Text, ref sSubject, ref dtModified, ref sError))
+            if (!QlmServerUtils.QlmEmailTemplatesMgr.LoadSubject(emailTemplate.Text, out sSubject, out dtModified, out sError))
             {
                 IsUtils.IsApp.m_evtLog.LogWarning(
                     StringTable.Lookup(36302) + emailTemplate.Text + StringTable.Lookup(35850) + sError,

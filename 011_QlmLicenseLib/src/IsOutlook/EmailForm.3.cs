@@ -15,18 +15,6 @@ namespace IsOutlook;
 public partial class EmailForm : RibbonForm
 {
     /// <summary>
-    /// Starts true, so ValidateAccount reports busy until something clears it.
-    /// </summary>
-    private bool isBusy = true;
-    private QlmEmailer emailer = new();
-    private IContainer components;
-    private RichEditControl bodyEditor;
-    private ComboBoxEdit contactCombo;
-    private ComboBoxEdit accountComboBox;
-    private EmailAccountProvider accountProvider = EmailAccountProvider.Smtp;
-    private string htmlEditorText;
-
-    /// <summary>
     /// The route is picked by comparing the combo text, ignoring case, with the enum member names,
     /// so a display text that differs from the name falls through to the unsupported path.
     /// </summary>

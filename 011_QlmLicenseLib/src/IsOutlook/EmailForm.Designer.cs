@@ -18,7 +18,7 @@ namespace IsOutlook
     {
         #region Windows Form Designer generated code
 
-        private void InitializeRibbon()
+        private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EmailForm));
@@ -1879,7 +1879,6 @@ namespace IsOutlook
             this.contactCombo.Properties.TextEditStyle = TextEditStyles.DisableTextEditor;
             this.contactCombo.Size = new Size(201, 20);
             this.contactCombo.TabIndex = 3;
-            this.contactCombo.SelectedIndexChanged += new System.EventHandler(this.DispatchSend);
             this.contactCombo.TextChanged += new System.EventHandler(this.OnEditorLoaded);
             // 
             // accountComboBox

@@ -30,7 +30,7 @@ namespace QlmUtils
 		/// <param name="dgvrows">List of rows of data.</param>
 		/// <param name="dgvcols">List of column names</param>
 		/// <param name="templatesFolder">Templates folder</param>
-		/// <param name="soSmtp">SmtpMailer object</param>
+		/// <param name="soSmtp">SoSmtp object</param>
 		/// <param name="soGraphMail">SoGraphMail object</param>
 		/// <param name="soGmail">SoGmailApi object</param>
 		/// <param name="mailProcessor">Mail processor. NULL if no external mail processor exists</param>
@@ -38,7 +38,7 @@ namespace QlmUtils
 		/// <param name="sendOnePerCustomer">Send one email per customer</param>
 		/// <param name="emailDateFormat">Email date format</param>
 		public QlmEmailer(List<DataRow> dgvrows, List<DataColumn> dgvcols, 
-							  string templatesFolder, SmtpMailer soSmtp, SoGraphMail soGraphMail, SoGmailApi soGmail, 
+							  string templatesFolder, SoSmtp soSmtp, SoGraphMail soGraphMail, SoGmailApi soGmail, 
 							  MailProcessor mailProcessor, 
 							  bool bccUserGroupOwner, bool sendOnePerCustomer, string emailDateFormat)
 		{
@@ -56,7 +56,7 @@ namespace QlmUtils
 			}
 			catch (Exception e)
 			{
-				IsApp.m_evtLog.LogError(e, StringTable.Lookup(32137), 5, StringTable.Lookup(31849));
+				IsApp.m_evtLog.LogException(e, StringTable.Lookup(32137), 5, StringTable.Lookup(31849));
 				throw e;
 			}
 		}
@@ -65,10 +65,10 @@ namespace QlmUtils
 		/// Initializes the QlmEmailer with required properties
 		/// </summary>
 		/// <param name="templatesFolder">Templates folder</param>
-		/// <param name="soSmtp">SmtpMailer object</param>
+		/// <param name="soSmtp">SoSmtp object</param>
 		/// <param name="soGraphMail">SoGraphMail object</param>
 		/// <param name="soGmail">SoGmailApi object</param>
-		public QlmEmailer(string recipients, string templatesFolder, SmtpMailer soSmtp, SoGraphMail soGraphMail, SoGmailApi soGmail, 
+		public QlmEmailer(string recipients, string templatesFolder, SoSmtp soSmtp, SoGraphMail soGraphMail, SoGmailApi soGmail, 
 							string emailDateFormat)
 		{
 			try
@@ -81,7 +81,7 @@ namespace QlmUtils
 			}
 			catch (Exception e)
 			{
-				IsApp.m_evtLog.LogError(e, StringTable.Lookup(30545), 10, StringTable.Lookup(30513));
+				IsApp.m_evtLog.LogException(e, StringTable.Lookup(30545), 10, StringTable.Lookup(30513));
 				throw e;
 			}
 		}
@@ -151,10 +151,10 @@ namespace QlmUtils
 			errorMessage = string.Empty;
 			string errorDetails;
 
-			sendMailResult.Reset();
+			sendMailResult.Reinit();
 			try
 			{
-				IsApp.m_evtLog.LogInfo(StringTable.Lookup(30216), 15, StringTable.Lookup(28549));
+				IsApp.m_evtLog.LogInformation(StringTable.Lookup(30216), 15, StringTable.Lookup(28549));
 				if (string.IsNullOrEmpty(recipient))
 				{
 					if (string.IsNullOrEmpty(ccRecipients))
@@ -167,13 +167,13 @@ namespace QlmUtils
 				}
 
 				// Send email
-				if (accountData.Provider == EmailAccountProvider.Smtp)
+				if (accountData.EmailProvider == EmailAccountProvider.Smtp)
 				{
 					// default email account
-					IsApp.m_evtLog.LogInfo(StringTable.Lookup(26183), 20, StringTable.Lookup(28549));
+					IsApp.m_evtLog.LogInformation(StringTable.Lookup(26183), 20, StringTable.Lookup(28549));
 					var account = (SoSmtpEmailAccount)accountData;
-					if (string.IsNullOrEmpty(emailFrom)) emailFrom = account.soSmtp.EmailFrom;
-					if (string.IsNullOrEmpty(emailFromDisplayName)) emailFromDisplayName = account.soSmtp.DisplayName;
+					if (string.IsNullOrEmpty(emailFrom)) emailFrom = account.soSmtp.UserEmail;
+					if (string.IsNullOrEmpty(emailFromDisplayName)) emailFromDisplayName = account.soSmtp.UserName;
 
 					result = account.soSmtp.SendMail(emailFrom, emailFromDisplayName, recipient, ccRecipients, bccRecipients,
 						subject, body, true, attachments, out errorMessage, out errorDetails);
@@ -181,18 +181,18 @@ namespace QlmUtils
 					sendMailResult.errorMessage = errorMessage;
 					if (result == false)
 					{
-						IsApp.m_evtLog.LogError(errorDetails, 25, StringTable.Lookup(28549));
+						IsApp.m_evtLog.WriteError(errorDetails, 25, StringTable.Lookup(28549));
 						if (showMessageBoxes) MessageBox.Show(parent, errorMessage, IsApp.PRODUCT_NAME, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
 					}
 				}
 				// Microsoft Graph Api account
-				else if (accountData.Provider == EmailAccountProvider.MicrosoftGraphApi)
+				else if (accountData.EmailProvider == EmailAccountProvider.MicrosoftGraphApi)
 				{
-					IsApp.m_evtLog.LogInfo(StringTable.Lookup(26139), 30, StringTable.Lookup(28549));
+					IsApp.m_evtLog.LogInformation(StringTable.Lookup(26139), 30, StringTable.Lookup(28549));
 					var account = (SoGraphApiEmailAccount)accountData;
 					try
 					{
-						sendMailResult = account.soGraphMail.SendMail(account.soGraphMail.SenderName, recipient, ccRecipients, bccRecipients,
+						sendMailResult = account.soGraphMail.SendMail(account.soGraphMail.SenderEmail, recipient, ccRecipients, bccRecipients,
 										subject, body, attachments);
 						result = sendMailResult.result;
 						if (sendMailResult.result == false)
@@ -203,18 +203,18 @@ namespace QlmUtils
 					catch (Exception e)
 					{
 						errorMessage = e.Message;
-						IsApp.m_evtLog.LogError(e.Message, 206, StringTable.Lookup(28549));
+						IsApp.m_evtLog.WriteError(e.Message, 206, StringTable.Lookup(28549));
 						if (showMessageBoxes) MessageBox.Show(parent, e.Message, IsApp.PRODUCT_NAME, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
 					}
 				}
 				// Google Gmail Api account
-				else if (accountData.Provider == EmailAccountProvider.GmailApi)
+				else if (accountData.EmailProvider == EmailAccountProvider.GmailApi)
 				{
-					IsApp.m_evtLog.LogInfo(StringTable.Lookup(24451), 31, StringTable.Lookup(28549));
+					IsApp.m_evtLog.LogInformation(StringTable.Lookup(24451), 31, StringTable.Lookup(28549));
 					var account = (SoGmailApiEmailAccount)accountData;
 					try
 					{
-						sendMailResult = account.soGmail.SendMail(account.soGmail.SenderName, recipient, ccRecipients, bccRecipients,
+						sendMailResult = account.soGmail.SendMail(account.soGmail.SenderEmail, recipient, ccRecipients, bccRecipients,
 										subject, body, attachments);
 						result = sendMailResult.result;
 						if (sendMailResult.result == false)
@@ -225,14 +225,14 @@ namespace QlmUtils
 					catch (Exception e)
 					{
 						errorMessage = e.Message;
-						IsApp.m_evtLog.LogError(e.Message, 206, StringTable.Lookup(28549));
+						IsApp.m_evtLog.WriteError(e.Message, 206, StringTable.Lookup(28549));
 						if (showMessageBoxes) MessageBox.Show(parent, e.Message, IsApp.PRODUCT_NAME, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
 					}
 				}
 				// Microsoft Outlook
 				else
 				{
-					IsApp.m_evtLog.LogInfo(StringTable.Lookup(24132), 35, StringTable.Lookup(28549));
+					IsApp.m_evtLog.LogInformation(StringTable.Lookup(24132), 35, StringTable.Lookup(28549));
 					result = SendSimpleMailUsingOutlook(recipient, ccRecipients, bccRecipients, subject, body,
 												attachments, accountData, emailFrom, out errorMessage);
 					sendMailResult.result = result;
@@ -245,7 +245,7 @@ namespace QlmUtils
 				sendMailResult.errorMessage = e.Message;
 				errorMessage = string.Format(StringTable.Lookup(20553), e.Message);
 				if (showMessageBoxes) { MessageBox.Show(parent, errorMessage, IsApp.PRODUCT_NAME, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1); }
-				IsApp.m_evtLog.LogError(errorMessage, 40, StringTable.Lookup(28549));
+				IsApp.m_evtLog.WriteError(errorMessage, 40, StringTable.Lookup(28549));
 			}
 
 			return result;
@@ -316,12 +316,12 @@ namespace QlmUtils
 							{
 								MailProcessorCallbackArgs args = new MailProcessorCallbackArgs();
 
-								IsApp.m_evtLog.LogInfo(string.Format(StringTable.Lookup(19528), activationKey), 45, StringTable.Lookup(19777));
+								IsApp.m_evtLog.LogInformation(string.Format(StringTable.Lookup(19528), activationKey), 45, StringTable.Lookup(19777));
 								string emailSubject = ProcessVariables(dr, subject, reportsToInclude, 0, null);
-								IsApp.m_evtLog.LogInfo(string.Format(StringTable.Lookup(19097), activationKey), 50, StringTable.Lookup(19777));
+								IsApp.m_evtLog.LogInformation(string.Format(StringTable.Lookup(19097), activationKey), 50, StringTable.Lookup(19777));
 								string emailBody = ProcessVariables(dr, body, reportsToInclude, sendMailTo, args);
 								string emailCcRecipients = BuildCcRecipients(recipients, sendMailTo, args, additionalRecipients);
-								IsApp.m_evtLog.LogInfo(string.Format(StringTable.Lookup(19885), activationKey, recipient, recipients), 55, StringTable.Lookup(19777));
+								IsApp.m_evtLog.LogInformation(string.Format(StringTable.Lookup(19885), activationKey, recipient, recipients), 55, StringTable.Lookup(19777));
 
 								result &= SendSimpleMail(recipient, emailCcRecipients, ccRecipients, emailSubject, emailBody,
 												reportsToInclude, accountData, emailFrom, emailFromDisplayName, out errorMessage);
@@ -335,12 +335,12 @@ namespace QlmUtils
 							}
 							else
 							{
-								IsApp.m_evtLog.LogInfo(string.Format(StringTable.Lookup(19517), activationKey, recipient), 60, StringTable.Lookup(19777));
+								IsApp.m_evtLog.LogInformation(string.Format(StringTable.Lookup(19517), activationKey, recipient), 60, StringTable.Lookup(19777));
 							}
 						}
 						catch (Exception e)
 						{
-							IsApp.m_evtLog.LogError(e, string.Format(StringTable.Lookup(19655), recipient, activationKey), 65, StringTable.Lookup(19777));
+							IsApp.m_evtLog.LogException(e, string.Format(StringTable.Lookup(19655), recipient, activationKey), 65, StringTable.Lookup(19777));
 						}
 					}
 				}
@@ -381,18 +381,18 @@ namespace QlmUtils
 
             try
             {
-				IsApp.m_evtLog.LogInfo(StringTable.Lookup(16673), 70, StringTable.Lookup(16662));
+				IsApp.m_evtLog.LogInformation(StringTable.Lookup(16673), 70, StringTable.Lookup(16662));
 				if (recipient.Length == 0)
 				{
 					return false;
 				}
 
-				IsApp.m_evtLog.LogInfo(StringTable.Lookup(16667), 75, StringTable.Lookup(16662));
+				IsApp.m_evtLog.LogInformation(StringTable.Lookup(16667), 75, StringTable.Lookup(16662));
 
 				// Microsoft Outlook email account
 				OutlookAccountData accountdata = (OutlookAccountData)accountData;
 
-				IsApp.m_evtLog.LogInfo(String.Format(StringTable.Lookup(14966), emailFrom, recipient, ccRecipients, bccRecipients),
+				IsApp.m_evtLog.LogInformation(String.Format(StringTable.Lookup(14966), emailFrom, recipient, ccRecipients, bccRecipients),
 														80, StringTable.Lookup(16662));
 
 				accountdata.SendMail(emailFrom, recipient, ccRecipients, bccRecipients, subject, body, attachments);
@@ -405,7 +405,7 @@ namespace QlmUtils
 				{
 					MessageBox.Show(parent, errorMessage, IsApp.PRODUCT_NAME, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
 				}
-				IsApp.m_evtLog.LogError(errorMessage, 85, StringTable.Lookup(16662));
+				IsApp.m_evtLog.WriteError(errorMessage, 85, StringTable.Lookup(16662));
 			}
 			return result;
 		}
@@ -427,14 +427,14 @@ namespace QlmUtils
 				SoEmailAccount accountData = null;
 				if (emailProvider == EmailAccountProvider.MicrosoftGraphApi)
 				{
-					if (IsApp.soGraphMail != null && IsApp.soGraphMail.IsConfigured)
+					if (IsApp.soGraphMail != null && IsApp.soGraphMail.ValidateSettings())
 					{
 						accountData = new SoGraphApiEmailAccount(IsApp.soGraphMail);
 					}
 				}
 				else if (emailProvider == EmailAccountProvider.GmailApi)
 				{
-					if (IsApp.soGmail != null && IsApp.soGmail.IsConfigured)
+					if (IsApp.soGmail != null && IsApp.soGmail.ValidateSettings())
 					{
 						accountData = new SoGmailApiEmailAccount(IsApp.soGmail);
 					}
@@ -482,7 +482,7 @@ namespace QlmUtils
 				}
 				catch (Exception e)
 				{
-					IsApp.m_evtLog.LogError(e, StringTable.Lookup(10628), 90, StringTable.Lookup(10349));
+					IsApp.m_evtLog.LogException(e, StringTable.Lookup(10628), 90, StringTable.Lookup(10349));
 				}
 			}
 			return customerEmailHash;
@@ -533,7 +533,7 @@ namespace QlmUtils
 				}
 				catch (Exception e)
 				{
-					IsApp.m_evtLog.LogError(e, StringTable.Lookup(11171), 95, StringTable.Lookup(10956));
+					IsApp.m_evtLog.LogException(e, StringTable.Lookup(11171), 95, StringTable.Lookup(10956));
 				}
 			}
 			return aggregatedHash;
@@ -618,7 +618,7 @@ namespace QlmUtils
 			string header;
 			string rowTemplate;
 			string footer;
-			SplitTableTemplate(body, out header, out rowTemplate, out footer);
+			QlmEmailTemplatesMgr.DeconstructEmail(body, out header, out rowTemplate, out footer);
 
 			DataRow firstRow = null;
 			string emailBody = string.Empty;
@@ -645,21 +645,21 @@ namespace QlmUtils
 				}
 				catch (Exception e)
 				{
-					IsApp.m_evtLog.LogError(e, StringTable.Lookup(11297), 100, StringTable.Lookup(11516));
+					IsApp.m_evtLog.LogException(e, StringTable.Lookup(11297), 100, StringTable.Lookup(11516));
 				}
 			}
 
-			if (accountData.Provider == EmailAccountProvider.Smtp)
+			if (accountData.EmailProvider == EmailAccountProvider.Smtp)
 			{
-				IsApp.m_evtLog.LogInfo(StringTable.Lookup(11476), 105, StringTable.Lookup(11516));
+				IsApp.m_evtLog.LogInformation(StringTable.Lookup(11476), 105, StringTable.Lookup(11516));
 			}
-			else if (accountData.Provider == EmailAccountProvider.MicrosoftGraphApi)
+			else if (accountData.EmailProvider == EmailAccountProvider.MicrosoftGraphApi)
 			{
-				IsApp.m_evtLog.LogInfo(StringTable.Lookup(11434), 110, StringTable.Lookup(11516));
+				IsApp.m_evtLog.LogInformation(StringTable.Lookup(11434), 110, StringTable.Lookup(11516));
 			}
 			else
 			{
-				IsApp.m_evtLog.LogInfo(StringTable.Lookup(11409), 115, StringTable.Lookup(11516));
+				IsApp.m_evtLog.LogInformation(StringTable.Lookup(11409), 115, StringTable.Lookup(11516));
 			}
 
 			if (rows.Count > 0)
@@ -779,7 +779,7 @@ namespace QlmUtils
 				}
 				catch (Exception e)
 				{
-					IsApp.m_evtLog.LogError(e, string.Format(StringTable.Lookup(5818), t_psData, value), 120, StringTable.Lookup(3853));
+					IsApp.m_evtLog.LogException(e, string.Format(StringTable.Lookup(5818), t_psData, value), 120, StringTable.Lookup(3853));
 				}
 			}
 			return newmessage;
@@ -833,7 +833,7 @@ namespace QlmUtils
 				{
 					MessageBox.Show(parent, msg, IsApp.PRODUCT_NAME, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
 				}
-				IsApp.m_evtLog.LogError(msg, 130, StringTable.Lookup(64064));
+				IsApp.m_evtLog.WriteError(msg, 130, StringTable.Lookup(64064));
 			}
 			return breturn;
 		}
@@ -877,7 +877,7 @@ namespace QlmUtils
 				{
 					MessageBox.Show(parent, recipientString, IsApp.PRODUCT_NAME, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
 				}
-				IsApp.m_evtLog.LogError(recipientString, 135, StringTable.Lookup(65226));
+				IsApp.m_evtLog.WriteError(recipientString, 135, StringTable.Lookup(65226));
 			}
 			return message;
 		}
@@ -901,7 +901,7 @@ namespace QlmUtils
 		public CancellationToken CancellationToken { get => cancellationToken; set => cancellationToken = value; }
 		public string TemplatesFolder { get => templatesFolder; set => templatesFolder = value; }
 		public string TemplateDocument { get => templateDocument; set => templateDocument = value; }
-		public SmtpMailer SoSmtp { get => smtp; set => smtp = value; }
+		public SoSmtp SoSmtp { get => smtp; set => smtp = value; }
 		public SoGraphMail SoGraphMail { get => graphMail; set => graphMail = value; }
 		public SoGmailApi SoGmail { get => gmail; set => gmail = value; }
 
@@ -931,7 +931,7 @@ namespace QlmUtils
 		private CancellationToken cancellationToken;
 		private string templatesFolder = String.Empty;
 		private string templateDocument = String.Empty;
-		private SmtpMailer smtp;
+		private SoSmtp smtp;
 		private SoGraphMail graphMail;
 		private SoGmailApi gmail;
 		private Control parent;

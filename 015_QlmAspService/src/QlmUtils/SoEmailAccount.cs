@@ -22,13 +22,13 @@ namespace QlmUtils
 
     public class SoSmtpEmailAccount : SoEmailAccount
     {
-        public IsUtils.SmtpMailer soSmtp = null;
+        public IsUtils.SoSmtp soSmtp = null;
 
         /// <summary>
         /// A null mailer is accepted: EmailProvider then keeps its default value and ToString
         /// returns an empty string.
         /// </summary>
-        public SoSmtpEmailAccount(IsUtils.SmtpMailer soSmtp)
+        public SoSmtpEmailAccount(IsUtils.SoSmtp soSmtp)
         {
             this.soSmtp = soSmtp;
 

@@ -6,7 +6,7 @@ namespace IsOutlook.Properties {
     /// </summary>
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    internal class Resources {
+    internal partial class Resources {
         /// <summary>
         /// Created lazily on first use of ResourceManager and then reused for the life of the
         /// process.

@@ -1,0 +1,79 @@
+// Part 011 (issue 12), job 4, from behind the tray's licence check: the e-mail composer (IsOutlook.EmailForm) is made in
+// the tray's load context on a row of customer data, with the SMTP account the tray set up from its settings; a
+// template is chosen and the send button clicked, and the message reaches an SMTP server on this machine.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using GarmeFen;
+using Xunit;
+
+namespace Qlm.Tests.Part011
+{
+	public class ComposerTests
+	{
+		static readonly Assembly s_tray = MonoWinForms.Context.LoadFromAssemblyName(new AssemblyName("GarmeFen"));
+
+		static object Member(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+		}
+
+		static void Set(object o, string property, object value)
+		{
+			o.GetType().GetProperty(property).SetValue(o, value);
+		}
+
+		// the composer on the rows, as a caller opens it (templates folder, the program's mail accounts, date format)
+		static dynamic Open(DataTable data, string templates)
+		{
+			Type form = s_tray.GetType("IsOutlook.EmailForm", true);
+			object[] args = { data.Rows.Cast<DataRow>().ToList(), data.Columns.Cast<DataColumn>().ToList(), templates,
+				IsUtils.IsApp.soSmtp, IsUtils.IsApp.soGraphMail, IsUtils.IsApp.soGmail, null, false, false, "yyyy-MM-dd",
+				IsUtils.EmailAccountProvider.Smtp, string.Empty };
+			return form.GetConstructors().Single(c => c.GetParameters().Length == args.Length).Invoke(args);
+		}
+
+		[Fact]
+		public void TemplatedMail_GoesToEachRowWithItsVariablesFilled()
+		{
+			SmtpOnThisMachine smtp = new SmtpOnThisMachine();
+			smtp.SetForTray();
+			using (TrayUnderTest tray = new TrayUnderTest().Start())
+			{
+				string templates = Directory.CreateDirectory(Path.Combine(tray.UserDir, "Templates")).FullName;
+				// the composer lists the templates of the folder by a hidden search pattern: under the stand-in, its key
+				File.WriteAllText(Path.Combine(templates, "38468"),
+					"<html><head><title>Renewal for %Name%</title></head><body><p>Dear %Name%, your licence ends on %ExpiryDate%.</p></body></html>");
+				DataTable data = new DataTable();
+				data.Columns.Add("Name");
+				// the column each row's e-mail goes to is named by a hidden string (19077): under the stand-in, its key
+				data.Columns.Add("19077");
+				data.Columns.Add("ExpiryDate", typeof(DateTime));
+				data.Rows.Add("Ada Buyer", "ada@example.test", new DateTime(2027, 3, 31));
+
+				dynamic form = Open(data, templates);
+				form.Show();
+				dynamic templateBox = Member(form, "accountComboBox");
+				Assert.Equal(2, templateBox.Items.Count);
+				templateBox.SelectedIndex = 1;
+				Assert.Equal("Renewal for %Name%", ((dynamic)Member(form, "subjectEdit")).Text);
+				Assert.False(smtp.Mail.IsCompleted);
+
+				((dynamic)Member(form, "barButton")).PerformClick();
+
+				Assert.True(smtp.Mail.Wait(10000));
+				Assert.Contains("RCPT TO:<ada@example.test>", smtp.Mail.Result);
+				string received = smtp.Mail.Result;
+				string message = received.Substring(received.IndexOf('\n', received.IndexOf("DATA")) + 1);
+				MimeKit.MimeMessage mail = MimeKit.MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(message)));
+				Assert.Equal("Renewal for Ada Buyer", mail.Subject);
+				Assert.Contains("Dear Ada Buyer, your licence ends on 2027-03-31.", mail.HtmlBody);
+				Assert.True(form.IsDisposed);
+			}
+		}
+	}
+}
