@@ -308,8 +308,10 @@ namespace DevExpress.XtraBars
 
     public class BarCheckItem : BarItem
     {
-        public bool Checked { get; set; }
+        private bool isChecked;
+        public bool Checked { get => isChecked; set { isChecked = value; CheckedChanged?.Invoke(this, EventArgs.Empty); } }
         public bool BindableChecked { get => Checked; set => Checked = value; }
+        public event EventHandler CheckedChanged;
         public BarCheckStyles CheckStyle { get; set; }
 
         public override void PerformClick()
@@ -435,6 +437,7 @@ namespace DevExpress.XtraBars.Ribbon
                     {
                         CheckBox box = new CheckBox { Text = item.Caption, Checked = check.Checked, AutoSize = true };
                         box.Click += (s, e) => { item.PerformClick(); box.Checked = check.Checked; };
+                        check.CheckedChanged += (s, e) => box.Checked = check.Checked;
                         button = box;
                     }
                     else

@@ -302,6 +302,7 @@ public partial class EmailForm : DevExpress.XtraBars.Ribbon.RibbonForm
             }
 
             bodyEditor.CreateNewDocument();
+            bodyEditor.Enabled = true;
 
             sLogText = string.Format(StringTable.Lookup(36189), emailTemplate.Text, sBaseUri);
             IsUtils.IsApp.m_evtLog.LogInformation(sLogText, 85, StringTable.Lookup(36156));

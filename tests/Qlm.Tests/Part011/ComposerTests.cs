@@ -75,5 +75,30 @@ namespace Qlm.Tests.Part011
 				Assert.True(form.IsDisposed);
 			}
 		}
+
+		// a template chosen after the blank entry (which the composer selects first, and which turns the editor off)
+		// is shown in an editor that can be edited
+		[Fact]
+		public void ChosenTemplate_CanBeEdited()
+		{
+			using (TrayUnderTest tray = new TrayUnderTest().Start())
+			{
+				string templates = Directory.CreateDirectory(Path.Combine(tray.UserDir, "Templates")).FullName;
+				File.WriteAllText(Path.Combine(templates, "38468"), "<html><head><title>Hello</title></head><body>Hello %Name%</body></html>");
+				DataTable data = new DataTable();
+				data.Columns.Add("Name");
+				data.Rows.Add("Ada Buyer");
+
+				dynamic form = Open(data, templates);
+				form.Show();
+				dynamic editor = Member(form, "bodyEditor");
+				Assert.False(editor.Enabled);
+				((dynamic)Member(form, "accountComboBox")).SelectedIndex = 1;
+
+				Assert.True(editor.Enabled);
+				Assert.Contains("Hello %Name%", (string)editor.Document.Text);
+				form.Close();
+			}
+		}
 	}
 }
