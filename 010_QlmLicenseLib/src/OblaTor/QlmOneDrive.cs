@@ -9,13 +9,14 @@ using System.Text;
 using System.Threading.Tasks;
 
 using Microsoft.Graph;
+using DriveItem = Microsoft.Graph.Models.DriveItem;
 using Microsoft.Identity.Client;
 using System.Web;
 using System.Net.Http;
 
 namespace OblaTor
 {
-    public class QlmOneDrive : OblaTor
+    public partial class QlmOneDrive : OblaTor
     {
         private static readonly object _cacheLock = new object();  // lock must be a static field
         public static readonly string CacheFilePath = System.Reflection.Assembly.GetExecutingAssembly().Location + ".msalcache.bin3";
@@ -257,21 +258,21 @@ namespace OblaTor
                         fileInfo.ContentType = ContentType(contentType);
 
                     if (!String.IsNullOrEmpty(contentLength))
-                        fileInfo.ContentLength = Convert.ToInt64(contentLength);
+                        fileInfo.FileLength = Convert.ToInt64(contentLength);
 
                     // A filename is derived only when the server sent no usable content type.
                     if (String.IsNullOrEmpty(fileInfo.ContentType))
                     {
                         if (IsDataSourceFolderId(url))
-                            fileInfo.Filename = GetDataSourceFolderFilename(url);
+                            fileInfo.FileName = GetDataSourceFolderFilename(url);
                     }
                 }
                 catch (Exception)
                 {
                     if (IsDataSourceFolderId(url))
                     {
-                        fileInfo.Filename = GetDataSourceFolderFilename(url);
-                        fileInfo.ContentLength = 0;
+                        fileInfo.FileName = GetDataSourceFolderFilename(url);
+                        fileInfo.FileLength = 0;
                     }
                 }
                 finally
@@ -311,16 +312,17 @@ namespace OblaTor
                     return Task.FromResult(0);
                 });
 
-                var graphClient = new GraphServiceClient("graphserviceclient", authenticationProvider, null);
+                var graphClient = new GraphServiceClient(authenticationProvider);
                 // Only the root folder's children are searched, with an exact, case-sensitive name
                 // match. .Result blocks inside this async method.
-                var driveItem = graphClient.Me.Drive.Root.Children.Request().GetAsync().Result.ToList().FirstOrDefault(x => String.Equals(x.Name, filename));
+                string driveId = graphClient.Me.Drive.GetAsync().Result.Id;
+                var driveItem = graphClient.Drives[driveId].Items["root"].Children.GetAsync().Result.Value.FirstOrDefault(x => String.Equals(x.Name, filename));
 
                 if (driveItem == null)
                     throw new FileNotFoundException("file could not be found");
 
                 string itemId = driveItem.Id;
-                DriveItem item = graphClient.Me.Drive.Items[itemId].Request().GetAsync().Result;
+                DriveItem item = graphClient.Drives[driveId].Items[itemId].GetAsync().Result;
 
                 object downloadUrl;
                 // The pre-authenticated download URL is read from AdditionalData. The chunk
@@ -370,9 +372,9 @@ namespace OblaTor
                     {
                         CloudDriveEventArgs eventArgs = new CloudDriveEventArgs
                         {
-                            Progress = progressBytes,
-                            Format = QlmCultures.TransferProgress,
-                            FileKey = filename,
+                            DownloadBytes = progressBytes,
+                            Status = QlmCultures.TransferProgress,
+                            FileId = filename,
                         };
                         CompleteProgress?.Invoke(this, eventArgs);
                     }
@@ -380,9 +382,9 @@ namespace OblaTor
                     {
                         CloudDriveEventArgs eventArgs = new CloudDriveEventArgs
                         {
-                            Progress = progressBytes,
-                            Format = QlmCultures.TransferWithProgress,
-                            FileKey = filename,
+                            DownloadBytes = progressBytes,
+                            Status = QlmCultures.TransferWithProgress,
+                            FileId = filename,
                         };
                         DownloadProgress?.Invoke(this, eventArgs);
                     }
@@ -423,14 +425,15 @@ namespace OblaTor
                     });
                 }
 
-                var graphClient = new GraphServiceClient("graphserviceclient", authenticationProvider, null);
-                var driveItem = graphClient.Me.Drive.Root.Children.Request().GetAsync().Result.ToList().FirstOrDefault(x => String.Equals(x.Name, filename));
+                var graphClient = new GraphServiceClient(authenticationProvider);
+                string driveId = graphClient.Me.Drive.GetAsync().Result.Id;
+                var driveItem = graphClient.Drives[driveId].Items["root"].Children.GetAsync().Result.Value.FirstOrDefault(x => String.Equals(x.Name, filename));
 
                 if (driveItem == null)
                     throw new FileNotFoundException("file could not be found");
 
                 string itemId = driveItem.Id;
-                DriveItem item = graphClient.Me.Drive.Items[itemId].Request().GetAsync().Result;
+                DriveItem item = graphClient.Drives[driveId].Items[itemId].GetAsync().Result;
 
                 object downloadUrl;
                 item.AdditionalData.TryGetValue("@microsoft.graph.downloadUrl", out downloadUrl);
@@ -474,9 +477,9 @@ namespace OblaTor
                     {
                         CloudDriveEventArgs eventArgs = new CloudDriveEventArgs
                         {
-                            Progress = progressBytes,
-                            Format = QlmCultures.TransferProgress,
-                            FileKey = filename,
+                            DownloadBytes = progressBytes,
+                            Status = QlmCultures.TransferProgress,
+                            FileId = filename,
                         };
                         CompleteProgress?.Invoke(this, eventArgs);
                     }
@@ -484,9 +487,9 @@ namespace OblaTor
                     {
                         CloudDriveEventArgs eventArgs = new CloudDriveEventArgs
                         {
-                            Progress = progressBytes,
-                            Format = QlmCultures.TransferWithProgress,
-                            FileKey = filename,
+                            DownloadBytes = progressBytes,
+                            Status = QlmCultures.TransferWithProgress,
+                            FileId = filename,
                         };
                         DownloadProgress?.Invoke(this, eventArgs);
                     }
@@ -517,11 +520,11 @@ namespace OblaTor
 
             // Authentication provider 
             DelegateAuthenticationProvider authenticationProvider = new DelegateAuthenticationProvider(AuthenticateRequestAsync);
-            var graphClient = new GraphServiceClient("graphserviceclient", authenticationProvider, null);
+            var graphClient = new GraphServiceClient(authenticationProvider);
 
             Stream stream = new MemoryStream(System.IO.File.ReadAllBytes(localPath));
             // A single PUT replaces any existing item at that path.
-            await graphClient.Drive.Root.ItemWithPath(uploadPath).Content.Request().PutAsync<DriveItem>(stream);
+            await graphClient.Drives[graphClient.Me.Drive.GetAsync().Result.Id].Root.ItemWithPath(uploadPath).Content.PutAsync(stream);
 
             // Failing to delete the local copy is ignored, so a completed upload still returns
             // true.
@@ -549,10 +552,10 @@ namespace OblaTor
             // Authentication provider 
             DelegateAuthenticationProvider authenticationProvider = new DelegateAuthenticationProvider(AuthenticateRequestTokenAsync);
 
-            var graphClient = new GraphServiceClient("graphserviceclient", authenticationProvider, null);
+            var graphClient = new GraphServiceClient(authenticationProvider);
 
             Stream stream = new MemoryStream(System.IO.File.ReadAllBytes(localPath));
-            await graphClient.Drive.Root.ItemWithPath(uploadPath).Content.Request().PutAsync<DriveItem>(stream);
+            await graphClient.Drives[graphClient.Me.Drive.GetAsync().Result.Id].Root.ItemWithPath(uploadPath).Content.PutAsync(stream);
 
             try
             {
@@ -589,14 +592,14 @@ namespace OblaTor
                 numtimes = -1;
                 remainder = -1;
 
-                if (fileInfo.ContentLength > 0)
+                if (fileInfo.FileLength > 0)
                 {
-                    ContentLength = fileInfo.ContentLength / parts;
+                    ContentLength = fileInfo.FileLength / parts;
                     if (ContentLength == 0)
                         ContentLength = 5 * 1024 * 1024; // Default 5 MiB
 
-                    numtimes = Convert.ToInt32(fileInfo.ContentLength / ContentLength);
-                    remainder = Convert.ToInt32(fileInfo.ContentLength % ContentLength);
+                    numtimes = Convert.ToInt32(fileInfo.FileLength / ContentLength);
+                    remainder = Convert.ToInt32(fileInfo.FileLength % ContentLength);
                     if (remainder > 0) { numtimes++; }
                 }
                 else
@@ -648,12 +651,12 @@ namespace OblaTor
                     int progressBytes = Convert.ToInt32(progress - 1);
                     // When the length is unknown, ContentLength is 0 here, so every chunk counts
                     // as complete.
-                    if (progressBytes >= fileInfo.ContentLength)
+                    if (progressBytes >= fileInfo.FileLength)
                     {
                         CloudDriveEventArgs eventArgs = new CloudDriveEventArgs
                         {
-                            Progress = progressBytes,
-                            Format = QlmCultures.TransferProgress,
+                            DownloadBytes = progressBytes,
+                            Status = QlmCultures.TransferProgress,
                         };
                         CompleteProgress?.Invoke(this, eventArgs);
                     }
@@ -661,8 +664,8 @@ namespace OblaTor
                     {
                         CloudDriveEventArgs eventArgs = new CloudDriveEventArgs
                         {
-                            Progress = progressBytes,
-                            Format = QlmCultures.TransferWithProgress,
+                            DownloadBytes = progressBytes,
+                            Status = QlmCultures.TransferWithProgress,
                         };
                         DownloadProgress?.Invoke(this, eventArgs);
                     }

@@ -78,4 +78,5 @@ public class QlmCloudFileInfo
 {
     public string FileName { get; set; }
     public long FileLength { get; set; }
+    public string ContentType { get; set; }
 }

@@ -511,7 +511,7 @@ namespace DorleNor.v10
         {
             // failureCode and signerSummary are filled in only by the trust check, and are read
             // only after it fails.
-            IsUtils.IsVerifyTrust.VerifyFailure failureCode = default;
+            PelreBex.IsVerifyTrust.VerifyFailure failureCode = default;
             string signerSummary = null;
             verifyErrorText = String.Empty;
             if (!verifyUpdateTrust) return true;
@@ -524,10 +524,10 @@ namespace DorleNor.v10
 
             switch (failureCode)
             {
-                case IsUtils.IsVerifyTrust.VerifyFailure.FileMissing:
+                case PelreBex.IsVerifyTrust.VerifyFailure.FileMissing:
                     verifyErrorText = SelfHolder178.xjx();
                     break;
-                case IsUtils.IsVerifyTrust.VerifyFailure.PublisherMismatch:
+                case PelreBex.IsVerifyTrust.VerifyFailure.PublisherMismatch:
                     verifyErrorText = MessageFormatter.szv(SelfHolder179.xjz(), signerSummary);
                     break;
                 default:
@@ -607,7 +607,7 @@ namespace DorleNor.v10
         {
             set
             {
-                ButtonBorderColorSetter2.wqj(this, value);
+                base.BorderColorButtons = value;
                 ButtonBorderSetter.wql(btnDownload, value);
                 ButtonBorderSetter.wql(btnInstall, value);
                 ButtonBorderSetter.wql(btnCancel, value);

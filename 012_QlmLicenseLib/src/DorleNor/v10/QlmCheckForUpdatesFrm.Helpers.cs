@@ -1,0 +1,234 @@
+// Written for the build (issue 13): the one-line helpers that the check-for-updates dialog (QlmCheckForUpdatesFrm.cs)
+// calls and that no file of the code base holds; the popup dialogs' shared ones are in PopupDialogHelpers.cs. Each is
+// written from its calls: the designer setters set the member the designer writes at that place (Name, Location, Size,
+// Dock...), the others do what the lines around them and their comments say (the web client's download, the
+// headers' file name, the file moves, the trust check of PelreBex.IsVerifyTrust, the cloud drives of OblaTor). The
+// dialog's texts are plain; its hidden strings stay StringTable.Resolve keys.
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+
+namespace DorleNor.v10
+{
+    // Designer: creating and laying out the controls.
+    internal static class ContainerFactory { public static IContainer vgb() => new Container(); }
+    internal static class TypeHandleProvider { public static Type tcq(RuntimeTypeHandle handle) => Type.GetTypeFromHandle(handle); }
+    internal static class ResourceManagerFactory { public static ComponentResourceManager tcs(Type type) => new ComponentResourceManager(type); }
+    internal static class PanelFactory { public static Panel tcu() => new Panel(); }
+    internal static class ButtonFactory { public static QlmButton wur() => new QlmButton(); }
+    internal static class LabelFactory { public static Label tcy() => new Label(); }
+    internal static class SelfHolder197 { public static QlmProgressBar xlj() => new QlmProgressBar(); }
+    internal static class SelfHolder198 { public static WebBrowser xll() => new WebBrowser(); }
+    internal static class ControlChildrenClearer { public static void tdi(Control c) => c.SuspendLayout(); }
+    internal static class ControlFormInitializer { public static void tdm(Control c) => c.SuspendLayout(); }
+    internal static class ControlAutoSizeSetter { public static void thm(Control c, bool performLayout) => c.ResumeLayout(performLayout); }
+    internal static class AutoScrollSetter { public static void ths(Control c, bool performLayout) => c.ResumeLayout(performLayout); }
+    internal static class ControlClearer { public static void tho(Control c) => c.PerformLayout(); }
+    internal static class PanelBackColorWriter { public static void tdq(Control c, Color value) => c.BackColor = value; }
+    internal static class ChildrenProvider { public static Control.ControlCollection tds(Control c) => c.Controls; }
+    internal static class ControlParentProvider { public static Control.ControlCollection the(Control c) => c.Controls; }
+    internal static class ControlAdder2 { public static void tdu(Control.ControlCollection controls, Control c) => controls.Add(c); }
+    internal static class DockSetter { public static void tdw(Control c, DockStyle value) => c.Dock = value; }
+    internal static class LocationSetter { public static void tdy(Control c, Point value) => c.Location = value; }
+    internal static class ControlNameSetter { public static void tec(Control c, string value) => c.Name = value; }
+    internal static class SizeSetter { public static void tee(Control c, Size value) => c.Size = value; }
+    internal static class TabIndexSetter { public static void teg(Control c, int value) => c.TabIndex = value; }
+    internal static class AnchorSetter { public static void tek(Control c, AnchorStyles value) => c.Anchor = value; }
+    internal static class AutoSizeSetter { public static void tfg(Control c, bool value) => c.AutoSize = value; }
+    internal static class ImeModeSetter { public static void tge(Control c, ImeMode value) => c.ImeMode = value; }
+    internal static class PaddingSetter2 { public static void tea(Control c, Padding value) => c.Padding = value; }
+    internal static class MarginSetter { public static void vvp(Control c, Padding value) => c.Margin = value; }
+    internal static class ClickHandlerBinder { public static void tfe(Control c, EventHandler handler) => c.Click += handler; }
+    internal static class AutoValidateSetter { public static void wwb(QlmButton b, AutoValidate value) => b.AutoValidate = value; }
+    internal static class ControlCollectionGetter { public static FlatButtonAppearance tem(ButtonBase b) => b.FlatAppearance; }
+    internal static class TabStopSetter { public static void teo(FlatButtonAppearance a, int value) => a.BorderSize = value; }
+    internal static class SelfHolder202 { public static void xlt(QlmButton b, bool value) => b.ShowImage = value; }
+    internal static class SelfHolder203 { public static void xlv(Label l, FlatStyle value) => l.FlatStyle = value; }
+    internal static class SelfHolder184 { public static void xkj(QlmProgressBar p, Color value) => p.BarColor = value; }
+    internal static class SelfHolder205 { public static void xlz(WebBrowser w, bool value) => w.IsWebBrowserContextMenuEnabled = value; }
+    internal static class SelfHolder206 { public static void xmb(Control c, Size value) => c.MinimumSize = value; }
+    internal static class SelfHolder207 { public static void xmd(WebBrowser w, WebBrowserDocumentCompletedEventHandler handler) => w.DocumentCompleted += handler; }
+    internal static class AutoScaleDimensionsSetter { public static void tgy(ContainerControl c, SizeF value) => c.AutoScaleDimensions = value; }
+    internal static class AutoScaleModeSetter { public static void tha(ContainerControl c, AutoScaleMode value) => c.AutoScaleMode = value; }
+    internal static class ClientSizeSetter { public static void thc(Form f, Size value) => f.ClientSize = value; }
+    internal static class BorderStyleSetter2 { public static void thg(Form f, FormBorderStyle value) => f.FormBorderStyle = value; }
+    internal static class StartPositionSetter { public static void vnf(Form f, FormStartPosition value) => f.StartPosition = value; }
+    internal static class LoadHandlerBinder { public static void vnj(Form f, EventHandler handler) => f.Load += handler; }
+    internal static class LayoutApplier { public static void wpt(wizardPopupForm f, Panel header, Panel left, Panel footer, Panel body, Label title) => f.InitControls(header, left, footer, body, title); }
+    internal static class SelfHolder054 { public static Font xaj(string family, float size, FontStyle style, GraphicsUnit unit) => new Font(family, size, style, unit); }
+    internal static class FontFactory { public static Font tes(string family, float size) => new Font(family, size); }
+
+    // Designer colours and images (those of the popup dialogs, PopupDialogHelpers.cs).
+    internal static class SelfHolder096 { public static Color xdp() => Color.AliceBlue; }
+    internal static class SelfHolder199 { public static Color xln() => Color.White; }
+    internal static class DefaultBrushProvider { public static Color wll() => SystemColors.Control; }
+    internal static class SelfHolder201 { public static Image xlr() => null; }
+    internal static class SelfHolder204 { public static Image xlx() => null; }
+
+    // Controls and the form.
+    internal static class ButtonEnabledSetter { public static void syn(Control c, bool value) => c.Enabled = value; }
+    internal static class ButtonVisibilitySetter { public static void tfm(Control c, bool value) => c.Visible = value; }
+    internal static class ButtonTextSetter { public static void vft(Control c, int value) => c.Left = value; }
+    internal static class SelfHolder406 { public static int uou(Control c) => c.Width; }
+    internal static class SelfHolder407 { public static int uow(Control c) => c.Height; }
+    internal static class SelfHolder419 { public static int upu(Control c) => c.Width; }
+    internal static class SelfHolder124 { public static Image xft(QlmButton b) => b.Image; }
+    internal static class SelfHolder125 { public static void xfv(Form f) => f.Hide(); }
+    internal static class SelfHolder128 { public static Form xgb(Form f) => f.Owner; }
+    internal static class OwnerHorizontalPositionProvider { public static int vpd(Form f) => f.Right; }
+    internal static class OwnerVerticalPositionProvider { public static int vox(Form f) => f.Bottom; }
+    internal static class SelfHolder129 { public static void xgd(Control c, int value) => c.Left = value; }
+    internal static class SelfHolder130 { public static void xgf(Control c, int value) => c.Top = value; }
+    internal static class SelfHolder133 { public static void xgl(ProgressBar p, int value) => p.Value = value; }
+    internal static class SelfHolder134 { public static int xgn(ProgressBar p) => p.Value; }
+    internal static class SelfHolder155 { public static void xid(ProgressBar p, int value) => p.Minimum = value; }
+    internal static class SelfHolder156 { public static void xif(ProgressBar p, int value) => p.Maximum = value; }
+    internal static class SelfHolder169 { public static void xjf(Control c, MethodInvoker method) => c.Invoke(method); }
+    internal static class SelfHolder482 { public static DialogResult uur(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => MessageBox.Show(owner, text, caption, buttons, icon); }
+    internal static class SelfHolder147 { public static DialogResult xhn(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) => MessageBox.Show(owner, text, caption, buttons, icon, defaultButton); }
+
+    // The release notes' browser.
+    internal static class SelfHolder185 { public static HtmlDocument xkl(WebBrowser w) => w.Document; }
+    internal static class SelfHolder186 { public static bool xkn(HtmlDocument a, HtmlDocument b) => a == b; }
+    internal static class SelfHolder187 { public static void xkp(WebBrowser w, string html) => w.DocumentText = html; }
+    internal static class SelfHolder188 { public static HtmlDocument xkr(HtmlDocument d, bool replaceInHistory) => d.OpenNew(replaceInHistory); }
+    internal static class SelfHolder189 { public static void xkt(HtmlDocument d, string html) => d.Write(html); }
+    internal static class SelfHolder190 { public static bool xkv(HtmlElement a, HtmlElement b) => a != b; }
+    internal static class SelfHolder191 { public static string xkx(HtmlElement e, string name) => e.GetAttribute(name); }
+    internal static class SelfHolder192
+    {
+        /// <summary>Starts a program or opens a document (a link) with its arguments, window style and the shell, and
+        /// waits for it to end when asked.</summary>
+        public static void xkz(string fileName, string arguments, bool waitForExit, ProcessWindowStyle windowStyle, bool useShellExecute)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(fileName, arguments) { WindowStyle = windowStyle, UseShellExecute = useShellExecute };
+            using (Process process = Process.Start(info))
+            {
+                if (waitForExit && process != null) process.WaitForExit();
+            }
+        }
+    }
+    internal static class SelfHolder193 { public static void xlb(HtmlElementEventArgs e, bool value) => e.ReturnValue = value; }
+    internal static class SelfHolder194 { public static HtmlElementCollection xld(HtmlDocument d, string tagName) => d.GetElementsByTagName(tagName); }
+    internal static class SelfHolder195 { public static System.Collections.IEnumerator xlf(HtmlElementCollection c) => c.GetEnumerator(); }
+    internal static class SelfHolder446 { public static bool MoveNext2(System.Collections.IEnumerator e) => e.MoveNext(); }
+    internal static class SelfHolder434 { public static object GetCurrent(System.Collections.IEnumerator e) => e.Current; }
+    internal static class SelfHolder196 { public static void xlh(HtmlElement e, HtmlElementEventHandler handler) => e.Click += handler; }
+
+    // The web download.
+    internal static class SelfHolder1962 { public static WebClient tyq() => new WebClient(); }
+    internal static class SelfHolder1972 { public static Uri tys(string url) => new Uri(url); }
+    internal static class SelfHolder222 { public static bool uaq(Uri uri) => uri.IsAbsoluteUri; }
+    internal static class SelfHolder126 { public static bool xfx(WebClient w) => w.IsBusy; }
+    internal static class SelfHolder127 { public static void xfz(WebClient w) => w.CancelAsync(); }
+    internal static class SelfHolder157 { public static void xih(WebClient w, AsyncCompletedEventHandler handler) => w.DownloadFileCompleted += handler; }
+    internal static class SelfHolder158 { public static void xij(WebClient w, DownloadProgressChangedEventHandler handler) => w.DownloadProgressChanged += handler; }
+    internal static class SelfHolder159 { public static void xil(WebClient w, Uri address, string fileName) => w.DownloadFileAsync(address, fileName); }
+    internal static class SelfHolder328 { public static WebHeaderCollection uiu(WebClient w) => w.ResponseHeaders; }
+    internal static class SelfHolder0602 { public static string tod(WebHeaderCollection headers, string name) => headers[name]; }
+    internal static class SelfHolder132 { public static int xgj(ProgressChangedEventArgs e) => e.ProgressPercentage; }
+    internal static class SelfHolder136 { public static long xgr(DownloadProgressChangedEventArgs e) => e.BytesReceived; }
+    internal static class SelfHolder139 { public static bool xgx(AsyncCompletedEventArgs e) => e.Cancelled; }
+    internal static class SelfHolder141 { public static Exception xhb(AsyncCompletedEventArgs e) => e.Error; }
+    internal static class SelfHolder291 { public static string ufy(string url) => Path.GetFileName(new Uri(url).LocalPath); }
+    internal static class SelfHolder171 { public static object xjj(string keyName, string valueName, object defaultValue) => Microsoft.Win32.Registry.GetValue(keyName, valueName, defaultValue); }
+
+    // Strings, files and exceptions.
+    internal static class ExceptionFormatter { public static string taw(Exception ex) => ex.Message; }
+    internal static class SelfHolder162 { public static Exception xir(Exception ex) => ex.InnerException; }
+    internal static class LicenseKeyValidator { public static bool tcg(string value) => string.IsNullOrEmpty(value); }
+    internal static class MessageFormatter { public static string szv(string format, object arg0) => string.Format(format, arg0); }
+    internal static class SelfHolder211 { public static string xmm(string format, object arg0, object arg1, object arg2) => string.Format(format, arg0, arg1, arg2); }
+    internal static class StringJoiner { public static string szx(string a, string b) => string.Concat(a, b); }
+    internal static class SelfHolder323 { public static string uik(string a, string b, string c) => string.Concat(a, b, c); }
+    internal static class SelfHolder0302 { public static string ToText(object value) => Convert.ToString(value); }
+    internal static class SelfHolder137 { public static string xgt(ref long value) => value.ToString(); }
+    internal static class StringNormalizer { public static string wsf(string value) => value.ToLowerInvariant(); }
+    internal static class SelfHolder317 { public static bool uhy(string value, string prefix) => value.StartsWith(prefix, StringComparison.Ordinal); }
+    internal static class SelfHolder310 { public static bool uhk(string value, string part) => value.Contains(part); }
+    internal static class SelfHolder142 { public static int xhd(string value, string part) => value.IndexOf(part, StringComparison.Ordinal); }
+    internal static class SelfHolder144 { public static string xhh(string value, int start, int length) => value.Substring(start, length); }
+    internal static class SelfHolder385 { public static int une(string value) => value.Length; }
+    internal static class SelfHolder340 { public static string ujs(string value) => value.Trim(); }
+    internal static class SelfHolder152 { public static string xhx(string value, char separator) => value.Replace(' ', separator); }
+    internal static class SelfHolder153
+    {
+        /// <summary>The cloud file's name with the characters a file name can't hold left out.</summary>
+        public static string xhz(Form owner, string name) => string.Concat(name.Split(Path.GetInvalidFileNameChars()));
+    }
+    internal static class SelfHolder143 { public static string xhf(string path) => Path.GetDirectoryName(path); }
+    internal static class SelfHolder145 { public static string xhj(string a, string b) => Path.Combine(a, b); }
+    internal static class SelfHolder1752 { public static bool txa(string path) => File.Exists(path); }
+    internal static class SelfHolder306 { public static void uhc(string path) => File.Delete(path); }
+    internal static class SelfHolder148 { public static void xhp(string source, string destination) => File.Move(source, destination); }
+    internal static class SelfHolder1832 { public static void txq(string path, byte[] data) => File.WriteAllBytes(path, data); }
+    internal static class SelfHolder0332 { public static void tma(string message) => Trace.WriteLine(message); }
+    internal static class SelfHolder175 { public static bool xjr(string program) => File.Exists(program); }
+
+    // The installer and its trust check.
+    internal static class SelfHolder0442 { public static ProcessStartInfo tmx() => new ProcessStartInfo(); }
+    internal static class SelfHolder0452 { public static void tmz(ProcessStartInfo p, string value) => p.FileName = value; }
+    internal static class SelfHolder172 { public static void xjl(ProcessStartInfo p, string value) => p.Arguments = value; }
+    internal static class SelfHolder0462 { public static void tnb(ProcessStartInfo p, bool value) => p.UseShellExecute = value; }
+    internal static class SelfHolder173 { public static void xjn(ProcessStartInfo p, bool value) => p.CreateNoWindow = value; }
+    internal static class SelfHolder174 { public static void xjp(ProcessStartInfo p, ProcessWindowStyle value) => p.WindowStyle = value; }
+    internal static class SelfHolder0472 { public static Process tnd(ProcessStartInfo p) => Process.Start(p); }
+    internal static class ExitHandler { public static void tbc(int exitCode) => Environment.Exit(exitCode); }
+    internal static class SelfHolder177
+    {
+        public static bool xjv(string filePath, string pinnedPublisher, ref PelreBex.IsVerifyTrust.VerifyFailure failure, ref string detail)
+            => PelreBex.IsVerifyTrust.IsFileTrusted(filePath, pinnedPublisher, out failure, out detail);
+    }
+
+    // The cloud drives (OblaTor) and the licence's product properties.
+    internal static class SelfHolder165
+    {
+        /// <summary>The value of the product property (category, name) in the given product properties XML;
+        /// empty, with the parse error in error, when it can't be read.</summary>
+        public static string xix(QlmLicenseLib.QlmLicense license, string productPropertiesXml, string category, string name, ref string error)
+        {
+            string message;
+            QlmLicenseLib.IQlmProductProperties properties = license.ParseProductProperties(productPropertiesXml, out message);
+            if (!string.IsNullOrEmpty(message)) error = string.Concat(error, message);
+            if (properties == null) return string.Empty;
+            foreach (QlmLicenseLib.IQlmProductProperty property in properties.GetProperties())
+            {
+                if (property.Category == category && property.Name == name) return Convert.ToString(property.PropValue);
+            }
+            return string.Empty;
+        }
+    }
+    internal static class LicenseInfoProvider { public static string wrn(QlmLicenseLib.QlmLicense license) => license.ProductName; }
+    internal static class SelfHolder166 { public static OblaTor.QlmGoogleDrive xiz() => new OblaTor.QlmGoogleDrive(); }
+    internal static class SelfHolder167 { public static void xjb(OblaTor.QlmGoogleDrive drive, string appName, string clientId, string clientSecret) => drive.Init(appName, clientId, clientSecret); }
+    internal static class SelfHolder168 { public static OblaTor.QlmOneDrive xjd(string clientId, bool readOnly) => new OblaTor.QlmOneDrive(clientId, readOnly); }
+    internal static class SelfHolder272 { public static QlmCloudFileInfo uem(OblaTor.OblaTor drive, string url) => drive.GetFileInfo(url); }
+    internal static class SelfHolder273 { public static long ueo(QlmCloudFileInfo info) => info.FileLength; }
+    internal static class SelfHolder331 { public static string uja(QlmCloudFileInfo info) => info.FileName; }
+    internal static class SelfHolder218 { public static void uai(QlmCloudFileInfo info, string value) => info.FileName = value; }
+    internal static class SelfHolder212 { public static Task<byte[]> xmo(OblaTor.OblaTor drive, string url) => drive.ReadBytesFromUrlAsync(url); }
+    internal static class SelfHolder209 { public static long xmh(OblaTor.CloudDriveEventArgs e) => e.DownloadBytes; }
+    internal static class SelfHolder210 { public static object xmj(OblaTor.CloudDriveEventArgs e) => e.Status; }
+
+    // The dialog's texts (plain).
+    internal static class SelfHolder120 { public static string xfl() => "Check for Updates"; }
+    internal static class SelfHolder121 { public static string xfn() => "Download"; }
+    internal static class SelfHolder122 { public static string xfp() => "Install"; }
+    internal static class SelfHolder123 { public static string xfr() => "Cancel"; }
+    internal static class SelfHolder135 { public static string xgp() => "Download complete"; }
+    internal static class SelfHolder138 { public static string xgv() => "KB"; }
+    internal static class SelfHolder146 { public static string xhl() => "The file {0} already exists. Do you want to replace it?"; }
+    internal static class SelfHolder150 { public static string xht() => "The download address of the update is not a valid URL."; }
+    internal static class SelfHolder160 { public static string xin() => "Downloading..."; }
+    internal static class SelfHolder178 { public static string xjx() => "The downloaded file could not be found."; }
+    internal static class SelfHolder179 { public static string xjz() => "The file is not signed by the expected publisher ({0})."; }
+    internal static class SelfHolder180 { public static string xkb() => "The file's signature is not trusted ({0})."; }
+    internal static class SelfHolder182 { public static string xkf() => "The update was not installed: {0}"; }
+    internal static class SelfHolder208 { public static string xmf() => "Download complete"; }
+    internal static class SelfHolder213 { public static string xmq() => "The download failed."; }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using QlmLicenseLib;
+using Xunit;
+
+// Part 012, issue 13 job 3: the check-for-updates dialog (DorleNor.v10.QlmCheckForUpdatesFrm) with the latest version,
+// download address and notes a check for updates hands it. Its download reads the downloads folder from the registry
+// under a hidden key (StringTable.Resolve gives its number), so it stops there with an error box before any request;
+// the installer runs only after the update file passes the trust check.
+public class CheckForUpdatesDialogTests
+{
+    static object Get(object o, string name) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+    // Closes each message box the dialog opens and keeps its text and caption.
+    static System.Windows.Forms.Timer CloseMessageBoxes(Form dialog, List<string> shown)
+    {
+        var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != dialog && f.Visible).ToList())
+            {
+                shown.Add(box.Text + ": " + Get(box, "msgbox_text"));
+                box.Close();
+            }
+        };
+        timer.Start();
+        return timer;
+    }
+
+    [Fact]
+    public void DownloadStopsAtTheHiddenDownloadsFolderKeyBeforeAnyRequest()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+        var shown = new List<string>();
+        bool downloadShown = false, progressEnabled = true;
+
+        using (var dialog = new DorleNor.v10.QlmCheckForUpdatesFrm(license, "2.1.5", "http://127.0.0.1:" + port + "/setup.exe",
+            "<html><body><p>Fixes</p></body></html>", false))
+        using (CloseMessageBoxes(dialog, shown))
+        {
+            dialog.Shown += (s, e) =>
+            {
+                ((Button)Get(dialog, "btnDownload")).PerformClick();
+                downloadShown = ((Control)Get(dialog, "btnDownload")).Visible;
+                progressEnabled = ((Control)Get(dialog, "progressBar1")).Enabled;
+                dialog.Close();
+            };
+            dialog.ShowDialog();
+
+            Assert.Single(shown);
+            Assert.StartsWith("Check for Updates: Keyname does not start with a valid registry root", shown[0]);
+            Assert.True(downloadShown);
+            Assert.False(progressEnabled);
+            Assert.False(((Control)Get(dialog, "btnInstall")).Enabled);
+            Assert.False(listener.Pending());
+        }
+        listener.Stop();
+    }
+
+    [Fact]
+    public void InstallRefusesAnUnsignedUpdateFile()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "qlm-update-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        string setup = Path.Combine(dir, "setup.sh");
+        string marker = Path.Combine(dir, "ran");
+        File.WriteAllText(setup, "#!/bin/sh\ntouch '" + marker + "'\n");
+        System.Diagnostics.Process.Start("chmod", "+x '" + setup + "'").WaitForExit();
+        var shown = new List<string>();
+        try
+        {
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            using (var dialog = new DorleNor.v10.QlmCheckForUpdatesFrm(license, "2.1.5", "http://127.0.0.1:9/setup.sh", string.Empty, false))
+            using (CloseMessageBoxes(dialog, shown))
+            {
+                typeof(DorleNor.v10.QlmCheckForUpdatesFrm).GetField("downloadPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, setup);
+                dialog.Shown += (s, e) =>
+                {
+                    var install = (Control)Get(dialog, "btnInstall");
+                    install.Enabled = true;
+                    ((Button)install).PerformClick();
+                    dialog.Close();
+                };
+                dialog.ShowDialog();
+            }
+            Thread.Sleep(500);
+            Assert.Single(shown);
+            Assert.StartsWith("Check for Updates: The update was not installed: ", shown[0]);
+            Assert.False(File.Exists(marker));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+}
