@@ -13,7 +13,7 @@ using Xunit;
 // Part 012, issue 13 job 3: the check-for-updates dialog (DorleNor.v10.QlmCheckForUpdatesFrm) with the latest version,
 // download address and notes a check for updates hands it. Its download reads the downloads folder from the registry
 // under a hidden key (StringTable.Resolve gives its number), so it stops there with an error box before any request;
-// the installer runs only after the update file passes the trust check.
+// Install shows once a file is downloaded; the installer runs only after the file passes the trust check.
 public class CheckForUpdatesDialogTests
 {
     static object Get(object o, string name) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
@@ -42,7 +42,7 @@ public class CheckForUpdatesDialogTests
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
         var shown = new List<string>();
-        bool downloadShown = false, progressEnabled = true;
+        bool downloadEnabled = false, progressShown = true, installShown = true;
 
         using (var dialog = new DorleNor.v10.QlmCheckForUpdatesFrm(license, "2.1.5", "http://127.0.0.1:" + port + "/setup.exe",
             "<html><body><p>Fixes</p></body></html>", false))
@@ -51,17 +51,18 @@ public class CheckForUpdatesDialogTests
             dialog.Shown += (s, e) =>
             {
                 ((Button)Get(dialog, "btnDownload")).PerformClick();
-                downloadShown = ((Control)Get(dialog, "btnDownload")).Visible;
-                progressEnabled = ((Control)Get(dialog, "progressBar1")).Enabled;
+                downloadEnabled = ((Control)Get(dialog, "btnDownload")).Enabled;
+                progressShown = ((Control)Get(dialog, "progressBar1")).Visible;
+                installShown = ((Control)Get(dialog, "btnInstall")).Visible;
                 dialog.Close();
             };
             dialog.ShowDialog();
 
             Assert.Single(shown);
             Assert.StartsWith("Check for Updates: Keyname does not start with a valid registry root", shown[0]);
-            Assert.True(downloadShown);
-            Assert.False(progressEnabled);
-            Assert.False(((Control)Get(dialog, "btnInstall")).Enabled);
+            Assert.True(downloadEnabled);
+            Assert.False(progressShown);
+            Assert.False(installShown);
             Assert.False(listener.Pending());
         }
         listener.Stop();
@@ -87,7 +88,7 @@ public class CheckForUpdatesDialogTests
                 dialog.Shown += (s, e) =>
                 {
                     var install = (Control)Get(dialog, "btnInstall");
-                    install.Enabled = true;
+                    install.Visible = true;   // as after a finished download
                     ((Button)install).PerformClick();
                     dialog.Close();
                 };

@@ -71,8 +71,11 @@ namespace DorleNor.v10
     internal static class SelfHolder204 { public static Image xlx() => null; }
 
     // Controls and the form.
-    internal static class ButtonEnabledSetter { public static void syn(Control c, bool value) => c.Enabled = value; }
-    internal static class ButtonVisibilitySetter { public static void tfm(Control c, bool value) => c.Visible = value; }
+    // The designer lays the progress label and bar over the centred download button and the install button at the right:
+    // syn shows and hides (the progress while downloading, Install once a file is there); tfm enables the download
+    // button, which moves to the left while the progress shows.
+    internal static class ButtonEnabledSetter { public static void syn(Control c, bool value) => c.Visible = value; }
+    internal static class ButtonVisibilitySetter { public static void tfm(Control c, bool value) => c.Enabled = value; }
     internal static class ButtonTextSetter { public static void vft(Control c, int value) => c.Left = value; }
     internal static class SelfHolder406 { public static int uou(Control c) => c.Width; }
     internal static class SelfHolder407 { public static int uow(Control c) => c.Height; }
