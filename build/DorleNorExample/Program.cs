@@ -24,6 +24,10 @@
 //   facebook [token]  with a token: the Facebook sign-in's user lookup (EvveVex.Facebook.FacebookAuth.GetUserDetails)
 //           through the Facebook SDK stand-in, whose Graph address is FACEBOOK_GRAPH_URL (default this machine);
 //           without: the sign-in dialog (QlmAuthentication.Facebook.FacebookLoginDialog, a WebView2 browser)
+//   updates [url] [productID] [major] [minor]  the check for updates of part 012's wizard: asks the licence server at
+//           url (default this machine, port 9, REST) for the product's latest version (QlmLicense.GetLatestVersion) and
+//           prints the reply; with a download address it opens the check-for-updates dialog (DorleNor.v10.QlmCheckForUpdatesFrm)
+//           on it, as the wizard's welcome page does (it opens none without one)
 // A second argument "auto" closes the dialog with OK after its first paint (for runs without a person).
 using System;
 using System.Security;
@@ -201,6 +205,19 @@ namespace DorleNorExample
                     Console.WriteLine("{0}: server={1} database={2}", result, dialog.DatabaseServer, dialog.DatabaseName);
                     return 0;
                 }
+                case "updates":
+                {
+                    var license = new QlmLicenseLib.QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+                    string url = args.Length > 1 ? args[1] : "http://127.0.0.1:9/api/v1/QlmApi";
+                    int Number(int i, int otherwise) => args.Length > i ? int.Parse(args[i]) : otherwise;
+                    string version = license.GetLatestVersion(url, Number(2, 1), Number(3, 1), Number(4, 0), out string downloadUrl, out string notes, out string response);
+                    Console.WriteLine("version={0} url={1} notes={2}\n{3}", version, downloadUrl, notes, response);
+                    if (string.IsNullOrEmpty(downloadUrl))
+                        return 1;
+                    var dialog = new DorleNor.v10.QlmCheckForUpdatesFrm(license, version, downloadUrl, notes, false);
+                    dialog.ShowDialog();
+                    return 0;
+                }
                 case "facebook":
                 {
                     if (args.Length > 1)
@@ -214,7 +231,7 @@ namespace DorleNorExample
                     return 0;
                 }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token] | updates [url] [productID] [major] [minor]");
                     return 3;
             }
         }

@@ -63,7 +63,8 @@ namespace DorleNor.v10
     internal static class SelfHolder054 { public static Font xaj(string family, float size, FontStyle style, GraphicsUnit unit) => new Font(family, size, style, unit); }
     internal static class FontFactory { public static Font tes(string family, float size) => new Font(family, size); }
 
-    // Designer colours and images (those of the popup dialogs, PopupDialogHelpers.cs).
+    // Designer colours (those of the popup dialogs, PopupDialogHelpers.cs) and the buttons' images: the dialog's resource
+    // file is not in the code base, so none (the DownloadImage/InstallImage settings can set them).
     internal static class SelfHolder096 { public static Color xdp() => Color.AliceBlue; }
     internal static class SelfHolder199 { public static Color xln() => Color.White; }
     internal static class DefaultBrushProvider { public static Color wll() => SystemColors.Control; }
