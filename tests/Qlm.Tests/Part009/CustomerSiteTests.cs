@@ -125,9 +125,7 @@ namespace Qlm.Tests.Part009
         public async Task EmailLicenseFindsTheKeysOfTheAddressAndReportsTheMailFailure()
         {
             string email = $"t{Guid.NewGuid():N}@example.org";
-            long customer = Convert.ToInt64(ServerDb.Scalar("INSERT INTO Customers (FullName, Email) VALUES ('T', @e); SELECT LAST_INSERT_ID()", ("@e", email)));
-            ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, UserID, ProductID, MajorVersion, MinorVersion) VALUES (@k, @c, 1, 1, 0)",
-                ("@k", "T" + Guid.NewGuid().ToString("N")), ("@c", customer));
+            long customer = AddCustomerWithKey(email, "T" + Guid.NewGuid().ToString("N"));
             const string failures = "SELECT COUNT(*) FROM AuditTrail WHERE EventCategory = 'CustomerSite.EmailKeys.Failed'";
             long before = Convert.ToInt64(ServerDb.Scalar(failures));
             using var client = site.CreateClient();
@@ -144,6 +142,44 @@ namespace Qlm.Tests.Part009
             {
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE ID = @c", ("@c", customer));
             }
+        }
+
+        // E-mail my licence keys: the licences of the address are mailed through the SMTP server the server properties
+        // name (a listener on this machine), in the template the request names, each key written in groups of five.
+        [Fact]
+        public async Task EmailLicenseMailsTheKeysOfTheAddress()
+        {
+            string email = $"t{Guid.NewGuid():N}@example.org";
+            string key = Guid.NewGuid().ToString("N").Substring(0, 20).ToUpperInvariant();
+            long customer = AddCustomerWithKey(email, key);
+            string template = "T" + Guid.NewGuid().ToString("N");
+            ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your keys', 'Keys: %ActivationKey%')", ("@t", template + ".html"));
+            var smtp = new Part011.SmtpOnThisMachine();
+            int[] properties = { AddServerProperty("smtp", "smtpServer", "127.0.0.1"), AddServerProperty("smtp", "smtpPort", smtp.Port.ToString()),
+                AddServerProperty("smtp", "smtpFrom", "site@localhost") };
+            using var client = site.CreateClient();
+            try
+            {
+                await CustomerSite.PostForm(client, $"/QlmEmailLicense?is_emailtemplate={template}", ("EmailAddress", email));
+                string mail = await smtp.Mail.WaitAsync(TimeSpan.FromSeconds(30));
+
+                Assert.Contains($"RCPT TO:<{email}>", mail);
+                Assert.Contains("Keys: " + Regex.Replace(key, ".{5}(?!$)", "$0-"), mail);
+            }
+            finally
+            {
+                ServerDb.Scalar($"DELETE FROM ServerProperties WHERE ID IN ({string.Join(",", properties)})");
+                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName = @t; DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE ID = @c",
+                    ("@t", template + ".html"), ("@c", customer));
+            }
+        }
+
+        // A customer (numbered after the last one, as the server numbers them) holding one licence key of product 1.
+        private static long AddCustomerWithKey(string email, string key)
+        {
+            long customer = Convert.ToInt64(ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID) SELECT 'T', @e, COALESCE(MAX(CustomerID), 0) + 1 FROM Customers; SELECT LAST_INSERT_ID()", ("@e", email)));
+            ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, UserID, ProductID, MajorVersion, MinorVersion) VALUES (@k, @c, 1, 1, 0)", ("@k", key), ("@c", customer));
+            return customer;
         }
 
         // Licence information: the key is checked by the fraud detection against the licences in the database; a key
