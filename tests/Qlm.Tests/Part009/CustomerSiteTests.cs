@@ -6,6 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
@@ -154,25 +156,54 @@ namespace Qlm.Tests.Part009
             long customer = AddCustomerWithKey(email, key);
             string template = "T" + Guid.NewGuid().ToString("N");
             ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your keys', 'Keys: %ActivationKey%')", ("@t", template + ".html"));
-            var smtp = new Part011.SmtpOnThisMachine();
-            int[] properties = { AddServerProperty("smtp", "smtpServer", "127.0.0.1"), AddServerProperty("smtp", "smtpPort", smtp.Port.ToString()),
-                AddServerProperty("smtp", "smtpFrom", "site@localhost") };
+            var smtp = new TcpListener(IPAddress.Loopback, 0);
+            smtp.Start();
+            Task<string> mail = MailTo(smtp, email);
+            const string unset = "DELETE FROM ServerProperties WHERE Category = 'smtp' AND PropertyName IN ('smtpServer', 'smtpPort', 'smtpFrom')";
+            ServerDb.Scalar(unset);
+            AddServerProperty("smtp", "smtpServer", "127.0.0.1");
+            AddServerProperty("smtp", "smtpPort", ((IPEndPoint)smtp.LocalEndpoint).Port.ToString());
+            AddServerProperty("smtp", "smtpFrom", "site@localhost");
             using var client = site.CreateClient();
             try
             {
                 await CustomerSite.PostForm(client, $"/QlmEmailLicense?is_emailtemplate={template}", ("EmailAddress", email));
-                string mail = await smtp.Mail.WaitAsync(TimeSpan.FromSeconds(30));
 
-                Assert.Contains($"RCPT TO:<{email}>", mail);
-                Assert.Contains("Keys: " + Regex.Replace(key, ".{5}(?!$)", "$0-"), mail);
+                Assert.Contains("Keys: " + Regex.Replace(key, ".{5}(?!$)", "$0-"), await mail.WaitAsync(TimeSpan.FromSeconds(30)));
             }
             finally
             {
-                ServerDb.Scalar($"DELETE FROM ServerProperties WHERE ID IN ({string.Join(",", properties)})");
+                smtp.Stop();
+                ServerDb.Scalar(unset);
                 ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName = @t; DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE ID = @c",
                     ("@t", template + ".html"), ("@c", customer));
             }
         }
+
+        // An SMTP server on this machine (as tests/Qlm.Tests/Part011/SmtpOnThisMachine.cs) that answers every session, since
+        // other runs on the shared database mail through it while its server properties stand, and hands back the mail
+        // sent to the recipient.
+        private static Task<string> MailTo(TcpListener listener, string recipient) => Task.Run(() =>
+        {
+            while (true)
+            {
+                using TcpClient client = listener.AcceptTcpClient();
+                using var reader = new StreamReader(client.GetStream(), Encoding.ASCII);
+                using var writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true };
+                var received = new StringBuilder();
+                writer.WriteLine("220 localhost");
+                for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT");)
+                {
+                    received.AppendLine(line);
+                    if (!line.StartsWith("DATA")) { writer.WriteLine("250 ok"); continue; }
+                    writer.WriteLine("354 go on");
+                    while ((line = reader.ReadLine()) != null && line != ".") received.AppendLine(line);
+                    writer.WriteLine("250 queued");
+                }
+                writer.WriteLine("221 bye");
+                if (received.ToString().Contains($"RCPT TO:<{recipient}>")) return received.ToString();
+            }
+        });
 
         // A customer (numbered after the last one, as the server numbers them) holding one licence key of product 1.
         private static long AddCustomerWithKey(string email, string key)
