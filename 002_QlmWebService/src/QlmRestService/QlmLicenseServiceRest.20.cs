@@ -70,9 +70,9 @@ namespace QlmRestService
 
             try
             {
-                // The SQL text is built by concatenating integers, so only numeric values reach
-                // it; the same text is echoed into error messages and the event log.
-                sql = "SELECT * FROM Products WHERE ProductID = " + productID;
+                // The filter of the saved query GetLatestVersion is built by concatenating integers, so
+                // only numeric values reach it; the same text is echoed into error messages and the event log.
+                sql = "ProductID = " + productID;
                 // -1 means "any version": the filter is omitted, so with both at -1 the newest
                 // release of the product is returned, e.g. (7, -1, -1) matches every row for
                 // product 7.

@@ -8,7 +8,7 @@ public partial class QlmProviderCreator
     private static readonly string[] ProviderNames =
     {
         "Regnow", "PayPal", "ShareIt", "plimus", "avangate", "fastspring", "xcart", "ultracart", "woocommerce",
-        "cleverbridge", "stripe", "zapier", "shopify", "magento", "fenrivex", "chargify", "salesforce", "paymotion", "TorbeRel",
+        "cleverbridge", "stripe", "zapier", "shopify", "magento", "fenrivex", "chargify", "salesforce", "paymotion", "TorbeRel", "swreg",
     };
 
     /// <summary>Creates each provider the creator names (no request context: each provider reads its settings when an

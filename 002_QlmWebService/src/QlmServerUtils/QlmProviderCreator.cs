@@ -44,6 +44,7 @@ public partial class QlmProviderCreator : QlmBaseProviderCreator
             else if (CompareProvider(providerName, "salesforce"))    provider = new Salesforce(qlmContext);
             else if (CompareProvider(providerName, "paymotion"))     provider = new Paymotion(qlmContext);
             else if (CompareProvider(providerName, "TorbeRel"))       provider = new Brilanor.TorbeRel(qlmContext);
+            else if (CompareProvider(providerName, "swreg"))         provider = new SWREG(qlmContext);
             else
             {
                 provider = base.CreateProvider(qlmContext, context, providerName);

@@ -717,3 +717,12 @@ FROM CustomerOrganizations o
 -- customers take the id after the last one (CustomersTableAdapter.GetLastCustomerID).
 INSERT INTO Customers (FullName, Email, CustomerID, CreationDate)
 SELECT 'None', '', 0, NOW() FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM Customers WHERE FullName = 'None');
+
+-- part 002 (session 5)
+-- The saved query GetLatestVersion that QlmLicenseServiceRest._GetLatestVersion filters (ReadDataSet): the product
+-- versions under the names it filters, orders and reads, taken from Products as the product manager reads them
+-- (QlmDbUtils.LoadProductsFromDB: ID, Major, Minor, ReleaseDate, LatestVersion, LatestVersionUrl, LatestVersionNotes).
+CREATE OR REPLACE VIEW `GetLatestVersion` AS
+SELECT p.ID AS ProductID, p.Major AS MajorVersion, p.Minor AS MinorVersion, p.ReleaseDate, p.LatestVersion,
+  p.LatestVersionUrl AS DownloadURL, p.LatestVersionNotes AS AdditionalInfo
+FROM Products p;

@@ -1,0 +1,64 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class LatestVersionTests
+    {
+        // Job: the latest version of a product (REST GetLatestVersion; GetLatestEligibleVersion without a key falls back
+        // to it, behind the server's licence check, which the test passes by setting Global.licenseValid itself). The
+        // reply is read with the client library's own parser.
+        [Fact]
+        public async Task LatestVersionComesFromTheNewestReleaseOfTheProduct()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            int id = 900000 + Random.Shared.Next(90000);
+            const string insert = "INSERT INTO Products (ID, ProductName, Major, Minor, GUID, ReleaseDate, LatestVersion, " +
+                "LatestVersionUrl, LatestVersionNotes) VALUES (@id, 'Latest', @major, '0', @guid, @date, @latest, @url, @notes)";
+            ServerDb.Scalar(insert, ("@id", id), ("@major", "1"), ("@guid", Guid.NewGuid().ToString()), ("@date", "2023-01-01"),
+                ("@latest", "1.5"), ("@url", "http://127.0.0.1/dl/1.5"), ("@notes", "old"));
+            ServerDb.Scalar(insert, ("@id", id), ("@major", "2"), ("@guid", Guid.NewGuid().ToString()), ("@date", "2024-06-01"),
+                ("@latest", "2.3"), ("@url", "http://127.0.0.1/dl/2.3"), ("@notes", "new"));
+            bool saved = QlmWebService.Global.licenseValid;
+            try
+            {
+                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var client = factory.CreateClient();
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                string body = "{\"productID\":" + id + ",\"majorVersion\":-1,\"minorVersion\":-1}";
+
+                string latest = await (await client.PostAsync("/api/v1/QlmApi/GetLatestVersion",
+                    new StringContent(body, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                Assert.True(QlmLicenseLib.QlmLicenseWebServiceExtensions.ParseGetLatestVersionResponse(latest,
+                    out string version, out string url, out _, out _), latest);
+                Assert.Equal("2.3", version);
+                Assert.Equal("http://127.0.0.1/dl/2.3", url);
+
+                QlmWebService.Global.licenseValid = true;
+                string eligible = await (await client.PostAsync("/api/v1/QlmApi/GetLatestEligibleVersion",
+                    new StringContent(body, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                QlmLicenseLib.QlmLicenseWebServiceExtensions.ParseGetLatestVersionResponse(eligible, out version, out _, out _, out _);
+                Assert.Equal("2.3", version);
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = saved;
+                ServerDb.Scalar("DELETE FROM Products WHERE ID=@id", ("@id", id));
+            }
+        }
+    }
+}

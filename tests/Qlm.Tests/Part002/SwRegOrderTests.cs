@@ -1,0 +1,52 @@
+using System;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class SwRegOrderTests
+    {
+        // Job: an order of the SWREG provider (the key request GetActivationKeyWithExpiryDate naming an enabled SWREG
+        // CommerceProviders row) is handed to the SWREG provider, which reads the order number from its own field (o_no)
+        // and wraps the issued key in its softshop element; behind the server's licence check (set by the test).
+        [Fact]
+        public async Task SwRegOrderBecomesAKeyWithItsOrderNumber()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            string vendor = "swreg" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", vendor));
+            int product = RestRoutesTests.NewProduct();
+            bool saved = QlmWebService.Global.licenseValid;
+            try
+            {
+                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                    .UseSetting("defaultQlmVersion", "6.0.00")
+                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var client = factory.CreateClient();
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                QlmWebService.Global.licenseValid = true;
+                string reply = await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_productid={product}" +
+                    $"&is_majorversion=1&is_minorversion=0&o_no={vendor}");
+                var match = System.Text.RegularExpressions.Regex.Match(reply, "^<softshop>([A-Z0-9]+)</softshop>");
+                Assert.True(match.Success, reply);
+                Assert.Equal(vendor, Convert.ToString(ServerDb.Scalar("SELECT OrderID FROM LicenseKeys WHERE ActivationKey=@k",
+                    ("@k", match.Groups[1].Value))));
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = saved;
+                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
+            }
+        }
+    }
+}
