@@ -1,5 +1,6 @@
 // Written for the build (issue 16): the factory helpers that part 015's QlmDataConnection calls as
-// QlmServerUtils.QlmServerUtils; none stands in any part. They create the built managers with the arguments given.
+// QlmServerUtils.QlmServerUtils, and the activation-option decoder its CodeGenerator calls; none stands in any
+// part. They create the built managers with the arguments given.
 namespace QlmServerUtils
 {
 	public static class QlmServerUtils
@@ -20,5 +21,18 @@ namespace QlmServerUtils
 		{
 			return wsp == null ? null : wsp.WSCredentials;
 		}
+
+		// the licence's server activation option bits (CodeGenerator writes them with their text)
+		public static ServerActivationOptions DecodeActivationOptions(int activationOptionsBits)
+		{
+			return (ServerActivationOptions)activationOptionsBits;
+		}
+	}
+
+	// The server activation options as bits; no file names them, so their text is the number.
+	[System.Flags]
+	public enum ServerActivationOptions
+	{
+		None = 0
 	}
 }

@@ -242,10 +242,10 @@ namespace QlmUIUtils
                             // The profile name and server URL are emitted only together, and only
                             // when the profile name is non-empty; a URL on its own is never
                             // written.
-                            if (string.IsNullOrEmpty(wsp.WSProfileName) == false)
+                            if (string.IsNullOrEmpty(wsp.Name) == false)
                             {
-                                result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.WSProfileName) + dirStringRight;
-                                result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.ServerUrl) + dirStringRight;
+                                result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.Name) + dirStringRight;
+                                result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.Url) + dirStringRight;
                             }
                             if (license != null)
                             {                                                            
@@ -256,9 +256,9 @@ namespace QlmUIUtils
                                 // Encryption keys appear only when an algorithm other than None is
                                 // set, and the password and salt are also dropped when empty. The
                                 // header then simply lacks those keys.
-                                if (license.Encryption != QlmEncryptionAlgorigthm.None)
+                                if (license.EncryptionAlgorithm != QlmEncryptionAlgorigthm.None)
                                 {
-                                    result += dirStringLeft + "ENCRYPTION_ALGORITHM=\"" + license.Encryption + "\"" + dirStringRight;
+                                    result += dirStringLeft + "ENCRYPTION_ALGORITHM=\"" + license.EncryptionAlgorithm + "\"" + dirStringRight;
                                     if (string.IsNullOrEmpty(license.EncryptionPassword) == false)
                                     {
                                         result += dirStringLeft + "ENCRYPTION_PASSWORD=" + license.EncryptionPassword + dirStringRight;
@@ -381,10 +381,10 @@ namespace QlmUIUtils
                             result += dirStringLeft + "PUE=" + license.PurchaseEmail + dirStringRight;
                             result += dirStringLeft + "CD=" + license.ClientData + dirStringRight;
                             result += dirStringLeft + "PRODUCT_FILE=" + product.ProductFile + dirStringRight;
-                              if (string.IsNullOrEmpty(wsp.WSProfileName) == false)
+                              if (string.IsNullOrEmpty(wsp.Name) == false)
                             {
-                                result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.WSProfileName) + dirStringRight;
-                                result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.ServerUrl) + dirStringRight;
+                                result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.Name) + dirStringRight;
+                                result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.Url) + dirStringRight;
                             }
 
                             if (license != null)
@@ -393,9 +393,9 @@ namespace QlmUIUtils
                                 result += dirStringLeft + "ENCRYPT_ADDITIONAL_BLOCK_MODE=" + QlmLicense.Cint(license.AdditionalEncryptBlockMode) + dirStringRight;
                                 result += dirStringLeft + "ENCRYPT_ADDITIONAL_FEEDBACK_SIZE=" + QlmLicense.Cint(license.AdditionalEncryptFeedbackSize) + dirStringRight;
 
-                                if (license.Encryption != QlmEncryptionAlgorigthm.None)
+                                if (license.EncryptionAlgorithm != QlmEncryptionAlgorigthm.None)
                                 {
-                                    result += dirStringLeft + "ENCRYPTION_ALGORITHM=\"" + license.Encryption + "\"" + dirStringRight;
+                                    result += dirStringLeft + "ENCRYPTION_ALGORITHM=\"" + license.EncryptionAlgorithm + "\"" + dirStringRight;
                                     if (string.IsNullOrEmpty(license.EncryptionPassword) == false)
                                     {
                                         result += dirStringLeft + "ENCRYPTION_PASSWORD=" + license.EncryptionPassword + dirStringRight;
@@ -496,10 +496,10 @@ namespace QlmUIUtils
                     result += dirStringLeft + "PUE=" + license.PurchaseEmail + dirStringRight;
                     result += dirStringLeft + "CD=" + license.ClientData + dirStringRight;
                     result += dirStringLeft + "PRODUCT_FILE=" + product.ProductFile + dirStringRight;
-                    if (string.IsNullOrEmpty(wsp.WSProfileName) == false)
+                    if (string.IsNullOrEmpty(wsp.Name) == false)
                     {
-                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.WSProfileName) + dirStringRight;
-                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.ServerUrl) + dirStringRight;
+                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.Name) + dirStringRight;
+                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.Url) + dirStringRight;
                     }
 
                     if (license != null)
@@ -508,14 +508,14 @@ namespace QlmUIUtils
                         // ENCRYPTION_ALGORITHM_EX and the library as ENCRYPTION_ALGORITHM_DLL_EX.
                         // These are in addition to the quoted ENCRYPTION_ALGORITHM written when an
                         // algorithm is set.
-                        result += dirStringLeft + "ENCRYPTION_ALGORITHM_EX=" + license.Encryption + dirStringRight;
+                        result += dirStringLeft + "ENCRYPTION_ALGORITHM_EX=" + license.EncryptionAlgorithm + dirStringRight;
                         result += dirStringLeft + "ENCRYPTION_ALGORITHM_DLL_EX=" + license.EncryptionLibrary + dirStringRight;
 
                         result += dirStringLeft + "SERVER_LIC_ID=" + QlmLicense.Cint(license.OnServerLicId) + dirStringRight;
                       
-                        if (license.Encryption != QlmEncryptionAlgorigthm.None)
+                        if (license.EncryptionAlgorithm != QlmEncryptionAlgorigthm.None)
                         {
-                            result += dirStringLeft + "ENCRYPTION_ALGORITHM=\"" + license.Encryption + "\"" + dirStringRight;
+                            result += dirStringLeft + "ENCRYPTION_ALGORITHM=\"" + license.EncryptionAlgorithm + "\"" + dirStringRight;
                             if (string.IsNullOrEmpty(license.EncryptionPassword) == false)
                             {
                                 result += dirStringLeft + "ENCRYPTION_PASSWORD=" + license.EncryptionPassword + dirStringRight;
@@ -622,20 +622,20 @@ namespace QlmUIUtils
                     result += dirStringLeft + "PUE=" + license.PurchaseEmail + dirStringRight;
                     result += dirStringLeft + "CD=" + license.ClientData + dirStringRight;
                     result += dirStringLeft + "PRODUCT_FILE=" + product.ProductFile + dirStringRight;
-                    if (string.IsNullOrEmpty(wsp.WSProfileName) == false)
+                    if (string.IsNullOrEmpty(wsp.Name) == false)
                     {
-                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.WSProfileName) + dirStringRight;
-                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.ServerUrl) + dirStringRight;
+                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.Name) + dirStringRight;
+                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.Url) + dirStringRight;
                     }
                     if (license != null)
                     {
-                        result += dirStringLeft + "ENCRYPTION_ALGORITHM_EX=" + license.Encryption + dirStringRight;
+                        result += dirStringLeft + "ENCRYPTION_ALGORITHM_EX=" + license.EncryptionAlgorithm + dirStringRight;
                         result += dirStringLeft + "ENCRYPTION_ALGORITHM_DLL_EX=" + license.EncryptionLibrary + dirStringRight;
                         result += dirStringLeft + "SERVER_LIC_ID=" + QlmLicense.Cint(license.OnServerLicId) + dirStringRight;
                        
-                        if (license.Encryption != QlmEncryptionAlgorigthm.None)
+                        if (license.EncryptionAlgorithm != QlmEncryptionAlgorigthm.None)
                         {
-                            result += dirStringLeft + "ENCRYPTION_ALGORITHM=\"" + license.Encryption + "\"" + dirStringRight;
+                            result += dirStringLeft + "ENCRYPTION_ALGORITHM=\"" + license.EncryptionAlgorithm + "\"" + dirStringRight;
                             if (string.IsNullOrEmpty(license.EncryptionPassword) == false)
                             {
                                 result += dirStringLeft + "ENCRYPTION_PASSWORD=" + license.EncryptionPassword + dirStringRight;
@@ -734,10 +734,10 @@ namespace QlmUIUtils
                     result += dirStringLeft + "PUE=" + license.PurchaseEmail + dirStringRight;
                     result += dirStringLeft + "CD=" + license.ClientData + dirStringRight;
                     result += dirStringLeft + "PRODUCT_FILE=" + product.ProductFile + dirStringRight;
-                    if (string.IsNullOrEmpty(wsp.WSProfileName) == false)
+                    if (string.IsNullOrEmpty(wsp.Name) == false)
                     {
-                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.WSProfileName) + dirStringRight;
-                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.ServerUrl) + dirStringRight;
+                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.Name) + dirStringRight;
+                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.Url) + dirStringRight;
                     }
                     if (license != null)
                     {
@@ -747,9 +747,9 @@ namespace QlmUIUtils
                         result += dirStringLeft + "STRKP2ND_LIC_ID=" + QlmLicense.Cint(license.OnServerLicId) + dirStringRight;
                        
 
-                        if (license.Encryption != QlmEncryptionAlgorigthm.None)
+                        if (license.EncryptionAlgorithm != QlmEncryptionAlgorigthm.None)
                         {
-                            result += dirStringLeft + "ENCRYPTIONALG2ND=\"" + license.Encryption + "\"" + dirStringRight;
+                            result += dirStringLeft + "ENCRYPTIONALG2ND=\"" + license.EncryptionAlgorithm + "\"" + dirStringRight;
                             if (string.IsNullOrEmpty(license.EncryptionPassword) == false)
                             {
                                 result += dirStringLeft + "ENCRYPTIONPWD2ND=" + license.EncryptionPassword + dirStringRight;
@@ -850,10 +850,10 @@ namespace QlmUIUtils
                     result += dirStringLeft + "PUE=" + license.PurchaseEmail + dirStringRight;
                     result += dirStringLeft + "CD=" + license.ClientData + dirStringRight;
                     result += dirStringLeft + "PRODUCT_FILE=" + product.ProductFile + dirStringRight;
-                    if (string.IsNullOrEmpty(wsp.WSProfileName) == false)
+                    if (string.IsNullOrEmpty(wsp.Name) == false)
                     {
-                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.WSProfileName) + dirStringRight;
-                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.ServerUrl) + dirStringRight;
+                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.Name) + dirStringRight;
+                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.Url) + dirStringRight;
                     }
                     if (license != null)
                     {
@@ -862,9 +862,9 @@ namespace QlmUIUtils
                         result += dirStringLeft + "STRKP2ND_LIC_ID=" + QlmLicense.Cint(license.OnServerLicId) + dirStringRight;
                      
 
-                        if (license.Encryption != QlmEncryptionAlgorigthm.None)
+                        if (license.EncryptionAlgorithm != QlmEncryptionAlgorigthm.None)
                         {
-                            result += dirStringLeft + "ENCRYPTIONALG2ND=\"" + license.Encryption + "\"" + dirStringRight;
+                            result += dirStringLeft + "ENCRYPTIONALG2ND=\"" + license.EncryptionAlgorithm + "\"" + dirStringRight;
 
                             if (string.IsNullOrEmpty(license.EncryptionPassword) == false)
                             {
@@ -966,22 +966,22 @@ namespace QlmUIUtils
                     result += dirStringLeft + "PUE=" + license.PurchaseEmail + dirStringRight;
                     result += dirStringLeft + "CD=" + license.ClientData + dirStringRight;
                     result += dirStringLeft + "PRODUCT_FILE=" + product.ProductFile + dirStringRight;
-                    if (string.IsNullOrEmpty(wsp.WSProfileName) == false)
+                    if (string.IsNullOrEmpty(wsp.Name) == false)
                     {
-                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.WSProfileName) + dirStringRight;
-                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.ServerUrl) + dirStringRight;
+                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.Name) + dirStringRight;
+                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.Url) + dirStringRight;
                     }
                     if (license != null)
                     {
                         // LICENSE_ENGINE_NAME is emitted only for the Qt targets.
-                        result += dirStringLeft + "LICENSE_ENGINE_NAME=" + license.EngineLibrary + dirStringRight;
+                        result += dirStringLeft + "LICENSE_ENGINE_NAME=" + license.LicenseEngineLibrary + dirStringRight;
                         
 
                         result += dirStringLeft + "STRKP2ND_LIC_ID=" + QlmLicense.Cint(license.OnServerLicId) + dirStringRight;
                        
-                        if (license.Encryption != QlmEncryptionAlgorigthm.None)
+                        if (license.EncryptionAlgorithm != QlmEncryptionAlgorigthm.None)
                         {
-                            result += dirStringLeft + "ENCRYPTION_ALGORITHM=\"" + license.Encryption + "\"" + dirStringRight;
+                            result += dirStringLeft + "ENCRYPTION_ALGORITHM=\"" + license.EncryptionAlgorithm + "\"" + dirStringRight;
                             if (string.IsNullOrEmpty(license.EncryptionPassword) == false)
                             {
                                 result += dirStringLeft + "ENCRYPTIONPWD2ND=" + license.EncryptionPassword + dirStringRight;
@@ -1084,10 +1084,10 @@ namespace QlmUIUtils
                     result += dirStringLeft + "PUE=" + license.PurchaseEmail + dirStringRight;
                     result += dirStringLeft + "CD=" + license.ClientData + dirStringRight;
                     result += dirStringLeft + "PRODUCT_FILE=" + product.ProductFile + dirStringRight;
-                    if (string.IsNullOrEmpty(wsp.WSProfileName) == false)
+                    if (string.IsNullOrEmpty(wsp.Name) == false)
                     {
-                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.WSProfileName) + dirStringRight;
-                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.ServerUrl) + dirStringRight;
+                        result += dirStringLeft + "WS_PROFILE_NAME=" + QlmUtils.ObfuscateString(wsp.Name) + dirStringRight;
+                        result += dirStringLeft + "WS_SERVER_URL=" + QlmUtils.ObfuscateString(wsp.Url) + dirStringRight;
                     }
                     if (license != null)
                     {
@@ -1096,9 +1096,9 @@ namespace QlmUIUtils
                         result += dirStringLeft + "STRKP2ND_LIC_ID=" + QlmLicense.Cint(license.OnServerLicId) + dirStringRight;
                      
 
-                        if (license.Encryption != QlmEncryptionAlgorigthm.None)
+                        if (license.EncryptionAlgorithm != QlmEncryptionAlgorigthm.None)
                         {
-                            result += dirStringLeft + "ENCRYPTIONALG2ND=\"" + license.Encryption + "\"" + dirStringRight;
+                            result += dirStringLeft + "ENCRYPTIONALG2ND=\"" + license.EncryptionAlgorithm + "\"" + dirStringRight;
 
                             if (string.IsNullOrEmpty(license.EncryptionPassword) == false)
                             {
