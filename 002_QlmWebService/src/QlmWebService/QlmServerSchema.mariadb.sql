@@ -717,3 +717,41 @@ FROM CustomerOrganizations o
 -- customers take the id after the last one (CustomersTableAdapter.GetLastCustomerID).
 INSERT INTO Customers (FullName, Email, CustomerID, CreationDate)
 SELECT 'None', '', 0, NOW() FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM Customers WHERE FullName = 'None');
+
+-- part 015 (session 5): the columns that the cloud floating-licence reclaim (QlmCloudFloatingLicenseManager, which the
+-- agent runs) filters the licences and activation slots on and that no table held: whether a licence floats, its
+-- status, when it was revoked and when it expires (LicenseKeys). The two views it reads are made again so that they
+-- show them (MariaDB fixes a view's columns when it is made).
+ALTER TABLE `LicenseKeys`
+  ADD COLUMN IF NOT EXISTS `IsFloating` TINYINT(1),
+  ADD COLUMN IF NOT EXISTS `LicenseStatus` VARCHAR(255),
+  ADD COLUMN IF NOT EXISTS `RevokedDate` DATETIME,
+  ADD COLUMN IF NOT EXISTS `ExpirationDate` DATETIME;
+
+CREATE OR REPLACE VIEW `qryLicenseInfo` AS
+SELECT lk.ID AS LicenseID, lk.*, p.ProductName, p.VendorID, c.FullName, c.Email, c.Phone, c.Fax, c.Mobile, c.Company,
+  c.Address1, c.Address2, c.State, c.Country, c.Zip, c.City, c.IncludeInMailList, c.Notes, c.CustomerID,
+  c.CreatedByAffiliate, c.IPAddress AS Ipaddress1, c.PrivacyConsent, c.LoginName, o.OrganizationName,
+  o.Notes AS OrganizationNotes, co.OrganizationID AS CustomerOrganizationID, co.OrganizationName AS CustomerOrganizationName,
+  co.Notes AS CustomerOrganizationNotes, a.AffiliateName
+FROM LicenseKeys lk
+  LEFT JOIN Products p ON p.ID = lk.ProductID
+  LEFT JOIN Customers c ON c.ID = lk.UserID
+  LEFT JOIN CustomerOrganizations o ON o.OrganizationID = lk.OrganizationID
+  LEFT JOIN CustomerOrganizations co ON co.OrganizationID = c.OrganizationID
+  LEFT JOIN Affiliates a ON a.AffiliateID = lk.AffiliateID;
+
+CREATE OR REPLACE VIEW `qryActivationLog` AS
+SELECT al.*, lk.ProductID, p.ProductName, lk.MajorVersion, lk.MinorVersion, lk.OrderID, lk.OrderDate, lk.OrderStatus,
+  lk.CreationDate, lk.MaintenanceRenewalDate, lk.ReleaseCount, lk.ReleaseDate, lk.NumLicenses, lk.AvailableLicenses,
+  lk.Disabled, lk.SubscriptionExpiryDate, lk.SubscriptionDuration, lk.FloatingSeats, lk.FloatingLicenseLocation,
+  lk.ReceiptID, lk.Properties, lk.Features, lk.LicenseModel, lk.AffiliateID, lk.ActivationCount AS MasterActivationCount,
+  lk.MaintenancePlanNotification, lk.GenericLicense, c.FullName, c.Email, c.Phone, c.Fax, c.Mobile, c.Company,
+  c.Address1, c.Address2, c.Country, c.State, c.Zip, c.City, c.IncludeInMailList, c.Notes, c.CreatedByAffiliate,
+  ac.Email AS ActivationEmail, ac.FullName AS ActivationFullName,
+  lk.IsFloating, lk.LicenseStatus, lk.RevokedDate, lk.ExpirationDate
+FROM ActivationLog al
+  LEFT JOIN LicenseKeys lk ON lk.ActivationKey = al.ActivationKey
+  LEFT JOIN Products p ON p.ID = lk.ProductID
+  LEFT JOIN Customers c ON c.ID = lk.UserID
+  LEFT JOIN Customers ac ON ac.ID = al.UserID;
