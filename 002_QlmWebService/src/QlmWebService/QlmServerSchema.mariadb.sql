@@ -477,6 +477,10 @@ CREATE TABLE IF NOT EXISTS `LicenseKeys` (
   `MaxReleasePeriodInDays` INT,
   `OrganizationID` INT,
   `OfflineExpiryDate` DATETIME,
+  `IsFloating` TINYINT(1),
+  `LicenseStatus` VARCHAR(255),
+  `RevokedDate` DATETIME,
+  `ExpirationDate` DATETIME,
   PRIMARY KEY (`ID`),
   KEY `IX_LicenseKeys_ActivationKey` (`ActivationKey`),
   KEY `IX_LicenseKeys_ComputerKey` (`ComputerKey`)
@@ -699,7 +703,8 @@ SELECT al.*, lk.ProductID, p.ProductName, lk.MajorVersion, lk.MinorVersion, lk.O
   lk.ReceiptID, lk.Properties, lk.Features, lk.LicenseModel, lk.AffiliateID, lk.ActivationCount AS MasterActivationCount,
   lk.MaintenancePlanNotification, lk.GenericLicense, c.FullName, c.Email, c.Phone, c.Fax, c.Mobile, c.Company,
   c.Address1, c.Address2, c.Country, c.State, c.Zip, c.City, c.IncludeInMailList, c.Notes, c.CreatedByAffiliate,
-  ac.Email AS ActivationEmail, ac.FullName AS ActivationFullName
+  ac.Email AS ActivationEmail, ac.FullName AS ActivationFullName,
+  lk.IsFloating, lk.LicenseStatus, lk.RevokedDate, lk.ExpirationDate
 FROM ActivationLog al
   LEFT JOIN LicenseKeys lk ON lk.ActivationKey = al.ActivationKey
   LEFT JOIN Products p ON p.ID = lk.ProductID
