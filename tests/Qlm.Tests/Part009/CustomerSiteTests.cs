@@ -6,6 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
@@ -125,9 +127,7 @@ namespace Qlm.Tests.Part009
         public async Task EmailLicenseFindsTheKeysOfTheAddressAndReportsTheMailFailure()
         {
             string email = $"t{Guid.NewGuid():N}@example.org";
-            long customer = Convert.ToInt64(ServerDb.Scalar("INSERT INTO Customers (FullName, Email) VALUES ('T', @e); SELECT LAST_INSERT_ID()", ("@e", email)));
-            ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, UserID, ProductID, MajorVersion, MinorVersion) VALUES (@k, @c, 1, 1, 0)",
-                ("@k", "T" + Guid.NewGuid().ToString("N")), ("@c", customer));
+            long customer = AddCustomerWithKey(email, "T" + Guid.NewGuid().ToString("N"));
             const string failures = "SELECT COUNT(*) FROM AuditTrail WHERE EventCategory = 'CustomerSite.EmailKeys.Failed'";
             long before = Convert.ToInt64(ServerDb.Scalar(failures));
             using var client = site.CreateClient();
@@ -144,6 +144,73 @@ namespace Qlm.Tests.Part009
             {
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE ID = @c", ("@c", customer));
             }
+        }
+
+        // E-mail my licence keys: the licences of the address are mailed through the SMTP server the server properties
+        // name (a listener on this machine), in the template the request names, each key written in groups of five.
+        [Fact]
+        public async Task EmailLicenseMailsTheKeysOfTheAddress()
+        {
+            string email = $"t{Guid.NewGuid():N}@example.org";
+            string key = Guid.NewGuid().ToString("N").Substring(0, 20).ToUpperInvariant();
+            long customer = AddCustomerWithKey(email, key);
+            string template = "T" + Guid.NewGuid().ToString("N");
+            ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your keys', 'Keys: %ActivationKey%')", ("@t", template + ".html"));
+            var smtp = new TcpListener(IPAddress.Loopback, 0);
+            smtp.Start();
+            Task<string> mail = MailTo(smtp, email);
+            const string unset = "DELETE FROM ServerProperties WHERE Category = 'smtp' AND PropertyName IN ('smtpServer', 'smtpPort', 'smtpFrom')";
+            ServerDb.Scalar(unset);
+            AddServerProperty("smtp", "smtpServer", "127.0.0.1");
+            AddServerProperty("smtp", "smtpPort", ((IPEndPoint)smtp.LocalEndpoint).Port.ToString());
+            AddServerProperty("smtp", "smtpFrom", "site@localhost");
+            using var client = site.CreateClient();
+            try
+            {
+                await CustomerSite.PostForm(client, $"/QlmEmailLicense?is_emailtemplate={template}", ("EmailAddress", email));
+
+                Assert.Contains("Keys: " + Regex.Replace(key, ".{5}(?!$)", "$0-"), await mail.WaitAsync(TimeSpan.FromSeconds(30)));
+            }
+            finally
+            {
+                smtp.Stop();
+                ServerDb.Scalar(unset);
+                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName = @t; DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE ID = @c",
+                    ("@t", template + ".html"), ("@c", customer));
+            }
+        }
+
+        // An SMTP server on this machine (as tests/Qlm.Tests/Part011/SmtpOnThisMachine.cs) that answers every session, since
+        // other runs on the shared database mail through it while its server properties stand, and hands back the mail
+        // sent to the recipient.
+        private static Task<string> MailTo(TcpListener listener, string recipient) => Task.Run(() =>
+        {
+            while (true)
+            {
+                using TcpClient client = listener.AcceptTcpClient();
+                using var reader = new StreamReader(client.GetStream(), Encoding.ASCII);
+                using var writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true };
+                var received = new StringBuilder();
+                writer.WriteLine("220 localhost");
+                for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT");)
+                {
+                    received.AppendLine(line);
+                    if (!line.StartsWith("DATA")) { writer.WriteLine("250 ok"); continue; }
+                    writer.WriteLine("354 go on");
+                    while ((line = reader.ReadLine()) != null && line != ".") received.AppendLine(line);
+                    writer.WriteLine("250 queued");
+                }
+                writer.WriteLine("221 bye");
+                if (received.ToString().Contains($"RCPT TO:<{recipient}>")) return received.ToString();
+            }
+        });
+
+        // A customer (numbered after the last one, as the server numbers them) holding one licence key of product 1.
+        private static long AddCustomerWithKey(string email, string key)
+        {
+            long customer = Convert.ToInt64(ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID) SELECT 'T', @e, COALESCE(MAX(CustomerID), 0) + 1 FROM Customers; SELECT LAST_INSERT_ID()", ("@e", email)));
+            ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, UserID, ProductID, MajorVersion, MinorVersion) VALUES (@k, @c, 1, 1, 0)", ("@k", key), ("@c", customer));
+            return customer;
         }
 
         // Licence information: the key is checked by the fraud detection against the licences in the database; a key
