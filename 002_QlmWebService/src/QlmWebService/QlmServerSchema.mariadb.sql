@@ -477,6 +477,10 @@ CREATE TABLE IF NOT EXISTS `LicenseKeys` (
   `MaxReleasePeriodInDays` INT,
   `OrganizationID` INT,
   `OfflineExpiryDate` DATETIME,
+  `IsFloating` TINYINT(1),
+  `LicenseStatus` VARCHAR(255),
+  `RevokedDate` DATETIME,
+  `ExpirationDate` DATETIME,
   PRIMARY KEY (`ID`),
   KEY `IX_LicenseKeys_ActivationKey` (`ActivationKey`),
   KEY `IX_LicenseKeys_ComputerKey` (`ComputerKey`)
@@ -699,7 +703,8 @@ SELECT al.*, lk.ProductID, p.ProductName, lk.MajorVersion, lk.MinorVersion, lk.O
   lk.ReceiptID, lk.Properties, lk.Features, lk.LicenseModel, lk.AffiliateID, lk.ActivationCount AS MasterActivationCount,
   lk.MaintenancePlanNotification, lk.GenericLicense, c.FullName, c.Email, c.Phone, c.Fax, c.Mobile, c.Company,
   c.Address1, c.Address2, c.Country, c.State, c.Zip, c.City, c.IncludeInMailList, c.Notes, c.CreatedByAffiliate,
-  ac.Email AS ActivationEmail, ac.FullName AS ActivationFullName
+  ac.Email AS ActivationEmail, ac.FullName AS ActivationFullName,
+  lk.IsFloating, lk.LicenseStatus, lk.RevokedDate, lk.ExpirationDate
 FROM ActivationLog al
   LEFT JOIN LicenseKeys lk ON lk.ActivationKey = al.ActivationKey
   LEFT JOIN Products p ON p.ID = lk.ProductID
@@ -717,3 +722,12 @@ FROM CustomerOrganizations o
 -- customers take the id after the last one (CustomersTableAdapter.GetLastCustomerID).
 INSERT INTO Customers (FullName, Email, CustomerID, CreationDate)
 SELECT 'None', '', 0, NOW() FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM Customers WHERE FullName = 'None');
+
+-- part 002 (session 5)
+-- The saved query GetLatestVersion that QlmLicenseServiceRest._GetLatestVersion filters (ReadDataSet): the product
+-- versions under the names it filters, orders and reads, taken from Products as the product manager reads them
+-- (QlmDbUtils.LoadProductsFromDB: ID, Major, Minor, ReleaseDate, LatestVersion, LatestVersionUrl, LatestVersionNotes).
+CREATE OR REPLACE VIEW `GetLatestVersion` AS
+SELECT p.ID AS ProductID, p.Major AS MajorVersion, p.Minor AS MinorVersion, p.ReleaseDate, p.LatestVersion,
+  p.LatestVersionUrl AS DownloadURL, p.LatestVersionNotes AS AdditionalInfo
+FROM Products p;
