@@ -337,9 +337,8 @@ namespace QlmRestService
 			result = "";
 			try
 			{
-				// The root element is named SOAP-GetLatestVersion even though this method is also
-				// called from the HTTP and SOAP eligible-version entry points.
-				isResult.WriteStartElement("SOAP-GetLatestVersion");
+				// The root the client's ParseResults reads, for the HTTP, SOAP and REST eligible-version entry points.
+				isResult.WriteStartElement("ZenvoTor");
 				var message = "";
 				if (!CheckLicense(isResult, out message))
 				{
@@ -462,7 +461,7 @@ namespace QlmRestService
 						isResult.WriteResult(string.Format(GetResource("Resources.LatestVersion"), productVersion.LatestVersion));
 						isResult.WriteResultEx("latestVersion", productVersion.LatestVersion);
 						isResult.WriteResultEx("latestVersionUrl", productVersion.LatestVersionUrl);
-						isResult.WriteResultEx("minorInstructionSet", productVersion.LatestVersionNotes);
+						isResult.WriteResultEx("latestVersionNotes", productVersion.LatestVersionNotes);
 						LogEvent(qlmContext, string.Empty, 8975, QlmEventType.Information, string.Empty, string.Empty, $"Version is released prior to Maintenance Renewal Date {maintenanceRenewalDate.ToString()}");
 					}
 					else

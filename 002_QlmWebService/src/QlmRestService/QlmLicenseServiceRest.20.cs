@@ -48,13 +48,13 @@ namespace QlmRestService
 
             try
             {
-                isResult.WriteStartElement("versionInfo");
+                isResult.WriteStartElement("ZenvoTor"); // the root the client's ParseResults reads
                 _GetLatestVersion(qlmContext, isResult, productID, majorVersion, minorVersion, out result);
             }
 
             finally
             {
-                // Closes versionInfo even when the inner call throws, so the XML stays balanced
+                // Closes the root even when the inner call throws, so the XML stays balanced
                 // before it is read.
                 isResult.WriteFullEndElement();
                 result = isResult.XmlString;
@@ -119,7 +119,7 @@ namespace QlmRestService
                     isResult.WriteResult(string.Format(GetResource("LatestVersionMessage"), latestVersion));
                     isResult.WriteResultEx(QlmLicenseLib.QlmConstants.COL_LATEST_VERSION, latestVersion);
                     isResult.WriteResultEx(QlmLicenseLib.QlmConstants.COL_DOWNLOAD_URL, downloadURL);
-                    isResult.WriteResultEx("AdditionalInfo", additionalInfo);
+                    isResult.WriteResultEx("latestVersionNotes", additionalInfo);
                     isResult.WriteResultEx("productID", productID.ToString());
                     // These echo the requested filters, so -1 is returned when no version was
                     // given, not the version of the row found.

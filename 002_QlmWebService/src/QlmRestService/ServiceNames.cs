@@ -967,8 +967,8 @@ namespace QlmLicenseLib
         public const string ActivationDateInt = "ActivationDateInt";
         public const string ActivationLogUserData1Int = "ActivationLogUserData1Int";
         public const string AvailableLicenses = "AvailableLicenses";
-        public const string COL_DOWNLOAD_URL = "DownloadUrl";
-        public const string COL_LATEST_VERSION = "LatestVersion";
+        public const string COL_DOWNLOAD_URL = "latestVersionUrl";
+        public const string COL_LATEST_VERSION = "latestVersion";
         public const string COL_MAJOR_VERSION = "COL_MAJOR_VERSION";
         public const string COL_MINOR_VERSION = "COL_MINOR_VERSION";
         public const string Company = "Company";

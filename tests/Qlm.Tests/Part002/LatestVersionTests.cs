@@ -17,7 +17,7 @@ namespace Qlm.Tests.Part002
     {
         // Job: the latest version of a product (REST GetLatestVersion; GetLatestEligibleVersion without a key falls back
         // to it, behind the server's licence check, which the test passes by setting Global.licenseValid itself). The
-        // reply is read with the client library's own parser.
+        // reply is read with the client library's own parsers.
         [Fact]
         public async Task LatestVersionComesFromTheNewestReleaseOfTheProduct()
         {
@@ -43,15 +43,16 @@ namespace Qlm.Tests.Part002
 
                 string latest = await (await client.PostAsync("/api/v1/QlmApi/GetLatestVersion",
                     new StringContent(body, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
-                Assert.True(QlmLicenseLib.QlmLicenseWebServiceExtensions.ParseGetLatestVersionResponse(latest,
-                    out string version, out string url, out _, out _), latest);
-                Assert.Equal("2.3", version);
-                Assert.Equal("http://127.0.0.1/dl/2.3", url);
+                QlmLicenseLib.ILicenseInfo info = new QlmLicenseLib.LicenseInfo();
+                string message = string.Empty;
+                Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(latest, ref info, ref message), latest);
+                Assert.Equal("2.3", info.LatestVersion);
+                Assert.Equal("http://127.0.0.1/dl/2.3", info.LatestVersionUrl);
 
                 QlmWebService.Global.licenseValid = true;
                 string eligible = await (await client.PostAsync("/api/v1/QlmApi/GetLatestEligibleVersion",
                     new StringContent(body, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
-                QlmLicenseLib.QlmLicenseWebServiceExtensions.ParseGetLatestVersionResponse(eligible, out version, out _, out _, out _);
+                QlmLicenseLib.QlmLicenseWebServiceExtensions.ParseGetLatestVersionResponse(eligible, out string version, out _, out _, out _);
                 Assert.Equal("2.3", version);
             }
             finally
