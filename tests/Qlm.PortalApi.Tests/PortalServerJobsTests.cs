@@ -139,5 +139,26 @@ namespace Qlm.PortalApi.Tests
             Assert.Equal("Failed", json.RootElement.GetProperty("status").GetString());
             Assert.Equal("The logged in user does not exist.", json.RootElement.GetProperty("data").GetString());
         }
+
+        // Job 2, download: the latest version a licence may have is asked of the licence server (GetLatestEligibleVersion
+        // by its activation key, whose maintenance runs past the release), and the API answers its download address
+        // (reason) and notes (lastdate). (With the server out of reach, or the reply unread, both stay empty.)
+        [Fact]
+        public async Task DownloadAnswersTheLatestVersionTheLicenceMayHave()
+        {
+            string email = "dl" + Guid.NewGuid().ToString("N")[..8] + "@example.test", key = "DL" + Guid.NewGuid().ToString("N")[..18].ToUpper();
+            int id = 700000 + Random.Shared.Next(90000);
+            Insert("INSERT INTO Customers (FullName, Email, OrganizationID, CustomerID) SELECT @n, @e, -1, COALESCE(MAX(CustomerID), 0) + 1 FROM Customers", ("@n", "Dl"), ("@e", email));
+            Insert("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, ReleaseDate, LatestVersion, LatestVersionUrl, LatestVersionNotes) " +
+                "VALUES (@id, 'Dl', '2', '0', @g, '2024-06-01', '2.3', 'http://127.0.0.1/dl/2.3', 'fixes')", ("@id", id), ("@g", Guid.NewGuid().ToString()));
+            Insert("INSERT INTO LicenseKeys (ActivationKey, ComputerKey, ProductID, MajorVersion, MinorVersion, UserID, MaintenanceRenewalDate) " +
+                "SELECT @k, 'PC1', @id, '2', '0', CustomerID, '2025-01-01' FROM Customers WHERE Email=@e", ("@k", key), ("@id", id), ("@e", email));
+
+            var response = await hosts.ClientFor(email).GetAsync($"/api/Licenses/DownloadLicense?activationKey={key}&computerKey=PC1&productID={id}&majorVersion=2&minorVersion=0");
+
+            using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
+            Assert.Equal("http://127.0.0.1/dl/2.3", json.RootElement.GetProperty("reason").GetString());
+            Assert.Equal("fixes", json.RootElement.GetProperty("lastdate").GetString());
+        }
     }
 }
