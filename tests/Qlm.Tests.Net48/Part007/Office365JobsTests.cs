@@ -1,11 +1,15 @@
 using System;
 using System.Configuration;
+using System.Data.Odbc;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using GraphContacts;
 using Newtonsoft.Json.Linq;
@@ -107,6 +111,60 @@ public class Office365JobsTests : IDisposable
             Assert.Equal(Enumerable.Range(0, 12).Select(i => "contact" + i + "@example.test"), results.Select(r => r.Split(':')[0]));
             Assert.All(results, r => Assert.Contains("ConnectFailure (Connection refused) - ConnectFailure - URL: " + Settings()["licenseServerUrl"], r));
         }
+    }
+
+    // Job 1 against part 002's own licence server, started from its build output as a process of its own (on a free
+    // port of this machine, arguments read plain, its appsettings.json: MariaDB qlm). AddUserEx5 does not call the
+    // server's licence check. The contact becomes a customer of the server's database.
+    [Fact]
+    public void Job1_AMailboxContactBecomesACustomerOfTheLicenceServer()
+    {
+        var email = "o365-" + Guid.NewGuid().ToString("N") + "@example.test";
+        AddToMailbox("Grace", email, "Arlington");
+        var url = "http://127.0.0.1:" + FreePort();
+        var output = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')); // tests/Qlm.Tests.Net48/bin/<Configuration>/net48
+        var start = new ProcessStartInfo("dotnet", "QlmWebService.dll --urls " + url + " --encryptArgs false")
+        {
+            WorkingDirectory = Path.Combine(output.Parent.Parent.Parent.Parent.Parent.FullName, "build", "QlmWebService", "bin", output.Parent.Name, "net10.0"),
+            UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true,
+        };
+        using (var server = Process.Start(start))
+        {
+            try
+            {
+                server.BeginOutputReadLine();
+                server.BeginErrorReadLine();
+                for (int i = 0; !Answers(url + "/PingHttp"); i++)
+                {
+                    Assert.False(server.HasExited || i == 120, "the licence server did not start");
+                    Thread.Sleep(500);
+                }
+                Settings()["licenseServerUrl"] = url + "/api/v1/QlmApi";
+                using (var form = NewCopy())
+                {
+                    form.AddContastsAsync(false).Wait();
+                    Assert.Equal(email, Results(form).Single().Split(':')[0]);
+                }
+                using (var db = new OdbcConnection("Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm"))
+                using (var query = new OdbcCommand("SELECT City FROM Customers WHERE Email = ?", db))
+                {
+                    db.Open();
+                    query.Parameters.AddWithValue("@e", email);
+                    Assert.Equal("Arlington", query.ExecuteScalar());
+                }
+            }
+            finally
+            {
+                server.Kill();
+                server.WaitForExit();
+            }
+        }
+    }
+
+    bool Answers(string address)
+    {
+        try { return client.GetAsync(address).Result.IsSuccessStatusCode; }
+        catch (AggregateException) { return false; }
     }
 
     // A licence server's address on this machine that takes each call (request line, headers, body) and closes
