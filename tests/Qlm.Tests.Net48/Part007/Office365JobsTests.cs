@@ -143,7 +143,9 @@ public class Office365JobsTests : IDisposable
                 using (var form = NewCopy())
                 {
                     form.AddContastsAsync(false).Wait();
-                    Assert.Equal(email, Results(form).Single().Split(':')[0]);
+                    var reply = Results(form).Single();
+                    Assert.StartsWith(email + ": ", reply);
+                    Assert.Contains("<result>Res_CustomerAdded</result>", reply);
                 }
                 using (var db = new OdbcConnection("Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm"))
                 using (var query = new OdbcCommand("SELECT City FROM Customers WHERE Email = ?", db))
@@ -155,7 +157,8 @@ public class Office365JobsTests : IDisposable
             }
             finally
             {
-                server.Kill();
+                if (!server.HasExited)
+                    server.Kill();
                 server.WaitForExit();
             }
         }
