@@ -1,7 +1,9 @@
 extern alias portal;
 
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -16,6 +18,8 @@ using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Qlm.Tests.Part011;
 using Qlm.Tests.Server;
 using QlmServerHelper;
 using QlmServerUtils;
@@ -44,8 +48,12 @@ namespace Qlm.Tests.Part014
             builder.UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
                 .UseSetting("ConnectionStrings:QlmLicenseConnection", ServerDb.OdbcConnectionString)
                 .UseSetting("AppSettings:webServiceUrl", "http://127.0.0.1:9/qlmservice.asmx")
-                .UseSetting("AppSettings:PathBase", "");
+                .UseSetting("AppSettings:PathBase", "")
+                .ConfigureLogging(logging => logging.AddProvider(Log));
         }
+
+        /// <summary>The errors the portal logs, by category.</summary>
+        public readonly ErrorLog Log = new ErrorLog();
 
         /// <summary>What QlmPortalApp.CheckLicense leaves when the portal's licence is valid (it then checks nothing more).</summary>
         public QlmPortalApp LicenceCheckPassed()
@@ -58,7 +66,7 @@ namespace Qlm.Tests.Part014
         }
 
         /// <summary>A user group (affiliate) in the licence database and a portal user of it; no e-mail unless given.</summary>
-        public async Task<ApplicationUser> UserOfANewGroup(string password, Action<QlmUserGroup> setGroup = null)
+        public async Task<ApplicationUser> UserOfANewGroup(string password, Action<QlmUserGroup> setGroup = null, Action<ApplicationUser> setUser = null)
         {
             ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
             ZallaTraFactory.Initialize("odbc");
@@ -71,6 +79,7 @@ namespace Qlm.Tests.Part014
             using IServiceScope scope = Services.CreateScope();
             var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
             var user = new ApplicationUser { UserName = "pu" + Guid.NewGuid().ToString("N").Substring(0, 8), AffiliateID = group };
+            setUser?.Invoke(user);
             IdentityResult created = await users.CreateAsync(user, password);
             Assert.True(created.Succeeded, string.Join(";", created.Errors.Select(e => e.Description)));
             return user;
@@ -90,6 +99,27 @@ namespace Qlm.Tests.Part014
                 ["__RequestVerificationToken"] = token,
             };
             return await client.PostAsync("/Account/Login", new FormUrlEncodedContent(fields));
+        }
+    }
+
+    /// <summary>Keeps the exceptions that the portal logs as errors, with their category.</summary>
+    public sealed class ErrorLog : ILoggerProvider
+    {
+        public readonly ConcurrentQueue<(string Category, Exception Error)> Errors = new ConcurrentQueue<(string, Exception)>();
+        public ILogger CreateLogger(string category) => new Logger(this, category);
+        public void Dispose() { }
+
+        private sealed class Logger : ILogger
+        {
+            private readonly ErrorLog log;
+            private readonly string category;
+            public Logger(ErrorLog log, string category) { this.log = log; this.category = category; }
+            public IDisposable BeginScope<TState>(TState state) => null;
+            public bool IsEnabled(LogLevel level) => level >= LogLevel.Error;
+            public void Log<TState>(LogLevel level, EventId id, TState state, Exception error, Func<TState, Exception, string> format)
+            {
+                if (error != null) log.Errors.Enqueue((category, error));
+            }
         }
     }
 
@@ -115,12 +145,79 @@ namespace Qlm.Tests.Part014
             Assert.True(posted.StatusCode == HttpStatusCode.Redirect, posted.StatusCode + " " + Regex.Match(body, "alert[^<]*<[^<]*").Value);
             Assert.EndsWith("/Home", posted.Headers.Location.AbsolutePath);
             Assert.Contains(posted.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
+            // The page log-on goes to answers: the portal page (no page served /Home).
+            HttpResponseMessage home = await client.GetAsync(posted.Headers.Location);
+            Assert.Equal(HttpStatusCode.OK, home.StatusCode);
+            Assert.Contains("licenses-datagrid", await home.Content.ReadAsStringAsync());
 
             HttpResponseMessage info = await client.GetAsync("/session-info");
             string page = await info.Content.ReadAsStringAsync();
             Assert.Equal(HttpStatusCode.OK, info.StatusCode);
             Assert.Contains(user.UserName, page);
             Assert.Contains(user.AffiliateID, page);
+        }
+
+        // Fault mended: past the account pages the session middleware reads the profile of a user with an e-mail address
+        // by a raw query, to which it handed a SQL Server parameter object; the configured MariaDB provider refused it, so
+        // the user was signed out before the query ran. The provider now runs it (on this database the given SQL's
+        // SQL Server table dbo.Profiles is not to be had: the database's refusal is what is left).
+        [Fact]
+        public async Task SessionMiddlewareRunsItsProfileQueryOnTheConfiguredProvider()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
+            portal.Log.Errors.Clear();
+
+            await client.GetAsync("/QlmPortal");
+            Assert.All(portal.Log.Errors.Where(e => e.Category == "SessionTokenValidationMiddleware"),
+                e => Assert.IsAssignableFrom<DbException>(e.Error));
+        }
+
+        // Job 1, multi-factor sign-in by e-mail: the password step sends a user with two-factor sign-in on to the second
+        // step; the MFA page mails a code with the template and SMTP server that the server's properties name (an SMTP
+        // server on this machine), and the code from the mail signs the user in.
+        [Fact]
+        public async Task MultiFactorSignInMailsACodeThatSignsTheUserIn()
+        {
+            portal.LicenceCheckPassed();
+            var smtp = new SmtpOnThisMachine();
+            string template = "MfaCode" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your code', 'Code: %AuthorizationCode%')", ("@t", template));
+            var properties = new[] { ("smtp", "smtpServer", "127.0.0.1"), ("smtp", "smtpPort", smtp.Port.ToString()), ("smtp", "smtpFrom", "portal@localhost"), ("Gateway", "SendEmailFormat", template) };
+            foreach (var (category, name, value) in properties)
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+                ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES (@c, @n, @v, 'string')", ("@c", category), ("@n", name), ("@v", value));
+            }
+            try
+            {
+                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.EmailConfirmed = true; u.TwoFactorEnabled = true; });
+                using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+                Assert.Contains("loginWith2fa", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.ToString());
+
+                string mfaPage = await client.GetStringAsync("/Account/QlmMFA");
+                Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)), Regex.Match(mfaPage, "alert[^<]*<[^<]*").Value);
+                Assert.Contains("RCPT TO:<" + user.Email + ">", smtp.Mail.Result);
+                string code = Regex.Match(smtp.Mail.Result, @"Code: (\d+)").Groups[1].Value;
+                Assert.NotEmpty(code);
+
+                string form = await client.GetStringAsync("/Account/QlmMFACodeInput");
+                var fields = new Dictionary<string, string>
+                {
+                    ["_handler"] = "mfaCodeInput",
+                    ["Input.Code"] = code,
+                    ["__RequestVerificationToken"] = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
+                };
+                HttpResponseMessage signedIn = await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields));
+                Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
+            }
+            finally
+            {
+                foreach (var (category, name, _) in properties)
+                    ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+            }
         }
 
         // Job 2 as far as it goes here: the portal page renders its licence grid, with its export menu, for the signed-in

@@ -114,8 +114,8 @@ namespace QlmPortalNetCore.Middleware
                 // Get the QlmProfile with.Customer and SessionToken - direct query
                 var qlmProfile = await dbContext.Set<QlmServerHelper.Data.QlmProfile>()
                     .FromSqlRaw(
-                        "SELECT prf.* FROM dbo.Profiles AS prf INNER JOIN dbo.Customers cst ON prf.CustomerID = cst.Id WHERE prf.UserId = @UserId",
-                        new SqlParameter("@UserId", user.Id))
+                        "SELECT prf.* FROM dbo.Profiles AS prf INNER JOIN dbo.Customers cst ON prf.CustomerID = cst.Id WHERE prf.UserId = {0}",
+                        user.Id)
                     .FirstOrDefaultAsync();
 
                 if (qlmProfile == null)

@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 
 namespace QlmPortalNetCore.Components.Pages
 {
+	[Microsoft.AspNetCore.Components.Route("/Home")]
 	public partial class QlmPortal
 	{
 		#region Private methods
