@@ -176,7 +176,7 @@ namespace Qlm.Tests.Part014
         }
 
         // Job 1, multi-factor sign-in by e-mail: the password step sends a user with two-factor sign-in on to the second
-        // step; the MFA page mails a code with the template and SMTP server that the server's properties name (an SMTP
+        // step's page (log-on sent the browser to "loginWith2fa" at the site's root, where no page stands); the MFA page mails a code with the template and SMTP server that the server's properties name (an SMTP
         // server on this machine), and the code from the mail signs the user in.
         [Fact]
         public async Task MultiFactorSignInMailsACodeThatSignsTheUserIn()
@@ -195,7 +195,9 @@ namespace Qlm.Tests.Part014
             {
                 ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.EmailConfirmed = true; u.TwoFactorEnabled = true; });
                 using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
-                Assert.Contains("loginWith2fa", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.ToString());
+                Uri secondStep = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+                Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(secondStep)).StatusCode);
 
                 string mfaPage = await client.GetStringAsync("/Account/QlmMFA");
                 Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)), Regex.Match(mfaPage, "alert[^<]*<[^<]*").Value);
@@ -218,6 +220,20 @@ namespace Qlm.Tests.Part014
                 foreach (var (category, name, _) in properties)
                     ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
             }
+        }
+
+        // Job 1, lockout: a locked-out user who gives the right password is sent to the lockout page, which answers (log-on
+        // sent the browser to "lockout" at the site's root, where no page stands).
+        [Fact]
+        public async Task LockedOutUserIsSentToTheLockoutPage()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.LockoutEnabled = true; u.LockoutEnd = DateTimeOffset.UtcNow.AddHours(1); });
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+
+            Uri lockout = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+            Assert.Equal("/Account/Lockout", lockout.AbsolutePath);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(lockout)).StatusCode);
         }
 
         // Job 2 as far as it goes here: the portal page renders its licence grid, with its export menu, for the signed-in

@@ -331,14 +331,14 @@ namespace QlmPortalNetCore.Components.Account.Pages
 				};
 				if (!string.IsNullOrEmpty(ActivationKey))
 					routeValues["is_avkey"] = ActivationKey;
-				string navigate = NavigationManager.GetUriWithQueryParameters("loginWith2fa", routeValues);
+				string navigate = NavigationManager.GetUriWithQueryParameters("Account/LoginWith2fa", routeValues);
 				string reDirectedUtl = new Uri(new Uri(NavigationManager.BaseUri), navigate).ToString();
 				NavigationManager.NavigateTo(reDirectedUtl, forceLoad: true);
 			}
 			else if (result.IsLockedOut)
 			{
                 QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent(QlmPortalModuleName, 1071, (QlmPortalApp.EventType)QlmPortalApp.MSG_ERROR, QlmLogonResources.GetLogonMsg(), "", "username=" + user.UserName + " is locked out.");
-				string reDirectedUrl = new Uri(new Uri(NavigationManager.BaseUri), "lockout").ToString();
+				string reDirectedUrl = new Uri(new Uri(NavigationManager.BaseUri), "Account/Lockout").ToString();
 				NavigationManager.NavigateTo(reDirectedUrl, forceLoad: true);
 			}
 			else
