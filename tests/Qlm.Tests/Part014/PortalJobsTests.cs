@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -15,6 +16,7 @@ using ClosedXML.Excel;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
+using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
@@ -26,6 +28,7 @@ using QlmServerUtils;
 using Xunit;
 using ZallaTra;
 using AffiliateService = portal::QlmPortalNetCore.Services.AffiliateService;
+using ForgotPassword = portal::QlmPortalNetCore.Components.Account.Pages.ForgotPassword;
 using ApplicationUser = QlmServerHelper.Data.ApplicationUser;
 using BlazorWebProfile = portal::QlmPortalNetCore.Services.BlazorWebProfile;
 using GridExportService = portal::QlmPortalNetCore.Services.GridExportService;
@@ -234,6 +237,39 @@ namespace Qlm.Tests.Part014
             Uri lockout = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
             Assert.Equal("/Account/Lockout", lockout.AbsolutePath);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(lockout)).StatusCode);
+        }
+
+        // Job 1, forgot password (an interactive page: its form handler is called as its circuit calls it): a user without a
+        // security question is sent on to the page that says the reset link was mailed, a user with one to the page that
+        // asks it; both pages answer (they were named "ResetLinkSent" and "SecurityQuestionReset", where no page stands).
+        [Fact]
+        public async Task ForgotPasswordSendsTheUserOnToAPageThatAnswers()
+        {
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            foreach (string question in new[] { null, "First pet?" })
+            {
+                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.SecurityQuestion = question; u.SecurityAnswer = question == null ? null : "Rex"; });
+                using IServiceScope scope = portal.Services.CreateScope();
+                var page = new ForgotPassword();
+                var navigation = new RecordingNavigation();
+                foreach (PropertyInfo injected in typeof(ForgotPassword).GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                    injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? navigation : scope.ServiceProvider.GetRequiredService(injected.PropertyType));
+                const BindingFlags member = BindingFlags.Instance | BindingFlags.NonPublic;
+                typeof(ForgotPassword).GetMethod("OnInitialized", member).Invoke(page, null);
+                object input = typeof(ForgotPassword).GetProperty("Input", member).GetValue(page);
+                input.GetType().GetProperty("Username").SetValue(input, user.UserName);
+                input.GetType().GetProperty("CaptchaCode").SetValue(input, typeof(ForgotPassword).GetField("_captchaCode", member).GetValue(page));
+
+                await (Task)typeof(ForgotPassword).GetMethod("OnValidSubmit", member).Invoke(page, null);
+                Assert.Null(input.GetType().GetProperty("ErrorMessage").GetValue(input));
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(navigation.Uri)).StatusCode);
+            }
+        }
+
+        private sealed class RecordingNavigation : NavigationManager
+        {
+            public RecordingNavigation() => Initialize("http://localhost/", "http://localhost/Account/ForgotPassword");
+            protected override void NavigateToCore(string uri, NavigationOptions options) => Uri = ToAbsoluteUri(uri).ToString();
         }
 
         // Job 2 as far as it goes here: the portal page renders its licence grid, with its export menu, for the signed-in

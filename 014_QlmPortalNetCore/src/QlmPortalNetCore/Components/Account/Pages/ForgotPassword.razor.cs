@@ -206,7 +206,7 @@ public class ForgotPassword : ComponentBase
                 "", $"User '{Input.Username}' has security question set, redirecting");
             // Redirect to security question page instead
             NavigationManager.NavigateTo(NavigationManager.GetUriWithQueryParameters(
-                "Account/SecurityQuestionReset",
+                "Account/VerifySecurityQuestion",
                 new Dictionary<string, object?> { ["username"] = Input.Username }));
             return;
         }
@@ -239,7 +239,7 @@ public class ForgotPassword : ComponentBase
                 "", $"Password reset email has been sent to: {user.Email}");
 
             // Redirect to reset link sent confirmation page
-            NavigationManager.NavigateTo("Account/ResetLinkSent");
+            NavigationManager.NavigateTo("Account/ForgotPasswordConfirmation");
         }
         catch (Exception ex)
         {
