@@ -272,6 +272,54 @@ namespace Qlm.Tests.Part014
             protected override void NavigateToCore(string uri, NavigationOptions options) => Uri = ToAbsoluteUri(uri).ToString();
         }
 
+        // Job 1, change password: the signed-in user's form changes the password.
+        [Fact]
+        public async Task ChangePasswordChangesTheSignedInUsersPassword()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
+
+            string form = await client.GetStringAsync("/Account/Manage/ChangePassword");
+            var fields = new Dictionary<string, string>
+            {
+                ["_handler"] = "change-password",
+                ["Input.OldPassword"] = Password,
+                ["Input.NewPassword"] = "N3w-Passw0rd",
+                ["Input.ConfirmPassword"] = "N3w-Passw0rd",
+                ["__RequestVerificationToken"] = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
+            };
+            HttpResponseMessage posted = await client.PostAsync("/Account/Manage/ChangePassword", new FormUrlEncodedContent(fields));
+
+            using IServiceScope scope = portal.Services.CreateScope();
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+            Assert.True(await users.CheckPasswordAsync(await users.FindByIdAsync(user.Id), "N3w-Passw0rd"));
+        }
+
+        // Job 1, recovery codes: a signed-in user with two-factor sign-in gets ten new recovery codes.
+        [Fact]
+        public async Task RecoveryCodesAreGeneratedForTheSignedInUser()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.TwoFactorEnabled = true);
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
+
+            string form = await client.GetStringAsync("/Account/Manage/GenerateRecoveryCodes");
+            var fields = new Dictionary<string, string>
+            {
+                ["_handler"] = "generate-recovery-codes",
+                ["__RequestVerificationToken"] = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
+            };
+            HttpResponseMessage posted = await client.PostAsync("/Account/Manage/GenerateRecoveryCodes", new FormUrlEncodedContent(fields));
+            Assert.Contains("You generated new recovery codes.", await posted.Content.ReadAsStringAsync());
+
+            using IServiceScope scope = portal.Services.CreateScope();
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+            Assert.Equal(10, await users.CountRecoveryCodesAsync(await users.FindByIdAsync(user.Id)));
+        }
+
         // Job 2 as far as it goes here: the portal page renders its licence grid, with its export menu, for the signed-in
         // user (the rows come from LicenseInfoService's SQL Server connection, which this machine lacks: none).
         [Fact]
