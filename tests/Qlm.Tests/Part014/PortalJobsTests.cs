@@ -29,6 +29,7 @@ using Xunit;
 using ZallaTra;
 using AffiliateService = portal::QlmPortalNetCore.Services.AffiliateService;
 using ForgotPassword = portal::QlmPortalNetCore.Components.Account.Pages.ForgotPassword;
+using ResetPassword = portal::QlmPortalNetCore.Components.Account.Pages.ResetPassword;
 using ApplicationUser = QlmServerHelper.Data.ApplicationUser;
 using BlazorWebProfile = portal::QlmPortalNetCore.Services.BlazorWebProfile;
 using GridExportService = portal::QlmPortalNetCore.Services.GridExportService;
@@ -264,6 +265,36 @@ namespace Qlm.Tests.Part014
                 Assert.Null(input.GetType().GetProperty("ErrorMessage").GetValue(input));
                 Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(navigation.Uri)).StatusCode);
             }
+        }
+
+        // Job 1, reset password: the page of the mailed link renders its form (its markup is the part's one Razor file),
+        // and its handler, called as its circuit calls it, sets the new password and goes on to a page that answers.
+        [Fact]
+        public async Task ResetPasswordSetsTheNewPasswordFromTheMailedCode()
+        {
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+            using IServiceScope scope = portal.Services.CreateScope();
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+            string code = Microsoft.AspNetCore.WebUtilities.WebEncoders.Base64UrlEncode(Encoding.UTF8.GetBytes(
+                await users.GeneratePasswordResetTokenAsync(await users.FindByIdAsync(user.Id))));
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            string form = await client.GetStringAsync("/Account/ResetPassword?code=" + code);
+            Assert.Contains("name=\"Input.Code\"", form);
+
+            var page = new ResetPassword();
+            var navigation = new RecordingNavigation();
+            const BindingFlags member = BindingFlags.Instance | BindingFlags.NonPublic;
+            foreach (PropertyInfo injected in typeof(ResetPassword).GetProperties(member).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? navigation : scope.ServiceProvider.GetRequiredService(injected.PropertyType));
+            typeof(ResetPassword).GetProperty("Code", member).SetValue(page, code);
+            typeof(ResetPassword).GetMethod("OnInitialized", member).Invoke(page, null);
+            object input = typeof(ResetPassword).GetProperty("Input", member).GetValue(page);
+            input.GetType().GetProperty("Email").SetValue(input, user.Email);
+            input.GetType().GetProperty("Password").SetValue(input, "R3set-Passw0rd");
+
+            await (Task)typeof(ResetPassword).GetMethod("ResetPasswordAsync", member).Invoke(page, null);
+            Assert.True(await users.CheckPasswordAsync(await users.FindByIdAsync(user.Id), "R3set-Passw0rd"));
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(navigation.Uri)).StatusCode);
         }
 
         private sealed class RecordingNavigation : NavigationManager
