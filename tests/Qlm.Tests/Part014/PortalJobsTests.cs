@@ -1,11 +1,14 @@
 extern alias portal;
 
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -13,15 +16,20 @@ using ClosedXML.Excel;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
+using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Qlm.Tests.Part011;
 using Qlm.Tests.Server;
 using QlmServerHelper;
 using QlmServerUtils;
 using Xunit;
 using ZallaTra;
 using AffiliateService = portal::QlmPortalNetCore.Services.AffiliateService;
+using ForgotPassword = portal::QlmPortalNetCore.Components.Account.Pages.ForgotPassword;
+using ResetPassword = portal::QlmPortalNetCore.Components.Account.Pages.ResetPassword;
 using ApplicationUser = QlmServerHelper.Data.ApplicationUser;
 using BlazorWebProfile = portal::QlmPortalNetCore.Services.BlazorWebProfile;
 using GridExportService = portal::QlmPortalNetCore.Services.GridExportService;
@@ -44,8 +52,12 @@ namespace Qlm.Tests.Part014
             builder.UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
                 .UseSetting("ConnectionStrings:QlmLicenseConnection", ServerDb.OdbcConnectionString)
                 .UseSetting("AppSettings:webServiceUrl", "http://127.0.0.1:9/qlmservice.asmx")
-                .UseSetting("AppSettings:PathBase", "");
+                .UseSetting("AppSettings:PathBase", "")
+                .ConfigureLogging(logging => logging.AddProvider(Log));
         }
+
+        /// <summary>The errors the portal logs, by category.</summary>
+        public readonly ErrorLog Log = new ErrorLog();
 
         /// <summary>What QlmPortalApp.CheckLicense leaves when the portal's licence is valid (it then checks nothing more).</summary>
         public QlmPortalApp LicenceCheckPassed()
@@ -58,7 +70,7 @@ namespace Qlm.Tests.Part014
         }
 
         /// <summary>A user group (affiliate) in the licence database and a portal user of it; no e-mail unless given.</summary>
-        public async Task<ApplicationUser> UserOfANewGroup(string password, Action<QlmUserGroup> setGroup = null)
+        public async Task<ApplicationUser> UserOfANewGroup(string password, Action<QlmUserGroup> setGroup = null, Action<ApplicationUser> setUser = null)
         {
             ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
             ZallaTraFactory.Initialize("odbc");
@@ -71,6 +83,7 @@ namespace Qlm.Tests.Part014
             using IServiceScope scope = Services.CreateScope();
             var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
             var user = new ApplicationUser { UserName = "pu" + Guid.NewGuid().ToString("N").Substring(0, 8), AffiliateID = group };
+            setUser?.Invoke(user);
             IdentityResult created = await users.CreateAsync(user, password);
             Assert.True(created.Succeeded, string.Join(";", created.Errors.Select(e => e.Description)));
             return user;
@@ -90,6 +103,27 @@ namespace Qlm.Tests.Part014
                 ["__RequestVerificationToken"] = token,
             };
             return await client.PostAsync("/Account/Login", new FormUrlEncodedContent(fields));
+        }
+    }
+
+    /// <summary>Keeps the exceptions that the portal logs as errors, with their category.</summary>
+    public sealed class ErrorLog : ILoggerProvider
+    {
+        public readonly ConcurrentQueue<(string Category, Exception Error)> Errors = new ConcurrentQueue<(string, Exception)>();
+        public ILogger CreateLogger(string category) => new Logger(this, category);
+        public void Dispose() { }
+
+        private sealed class Logger : ILogger
+        {
+            private readonly ErrorLog log;
+            private readonly string category;
+            public Logger(ErrorLog log, string category) { this.log = log; this.category = category; }
+            public IDisposable BeginScope<TState>(TState state) => null;
+            public bool IsEnabled(LogLevel level) => level >= LogLevel.Error;
+            public void Log<TState>(LogLevel level, EventId id, TState state, Exception error, Func<TState, Exception, string> format)
+            {
+                if (error != null) log.Errors.Enqueue((category, error));
+            }
         }
     }
 
@@ -115,12 +149,206 @@ namespace Qlm.Tests.Part014
             Assert.True(posted.StatusCode == HttpStatusCode.Redirect, posted.StatusCode + " " + Regex.Match(body, "alert[^<]*<[^<]*").Value);
             Assert.EndsWith("/Home", posted.Headers.Location.AbsolutePath);
             Assert.Contains(posted.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
+            // The page log-on goes to answers: the portal page (no page served /Home).
+            HttpResponseMessage home = await client.GetAsync(posted.Headers.Location);
+            Assert.Equal(HttpStatusCode.OK, home.StatusCode);
+            Assert.Contains("licenses-datagrid", await home.Content.ReadAsStringAsync());
 
             HttpResponseMessage info = await client.GetAsync("/session-info");
             string page = await info.Content.ReadAsStringAsync();
             Assert.Equal(HttpStatusCode.OK, info.StatusCode);
             Assert.Contains(user.UserName, page);
             Assert.Contains(user.AffiliateID, page);
+        }
+
+        // Fault mended: past the account pages the session middleware reads the profile of a user with an e-mail address
+        // by a raw query, to which it handed a SQL Server parameter object; the configured MariaDB provider refused it, so
+        // the user was signed out before the query ran. The provider now runs it (on this database the given SQL's
+        // SQL Server table dbo.Profiles is not to be had: the database's refusal is what is left).
+        [Fact]
+        public async Task SessionMiddlewareRunsItsProfileQueryOnTheConfiguredProvider()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
+            portal.Log.Errors.Clear();
+
+            await client.GetAsync("/QlmPortal");
+            Assert.All(portal.Log.Errors.Where(e => e.Category == "SessionTokenValidationMiddleware"),
+                e => Assert.IsAssignableFrom<DbException>(e.Error));
+        }
+
+        // Job 1, multi-factor sign-in by e-mail: the password step sends a user with two-factor sign-in on to the second
+        // step's page (log-on sent the browser to "loginWith2fa" at the site's root, where no page stands); the MFA page mails a code with the template and SMTP server that the server's properties name (an SMTP
+        // server on this machine), and the code from the mail signs the user in.
+        [Fact]
+        public async Task MultiFactorSignInMailsACodeThatSignsTheUserIn()
+        {
+            portal.LicenceCheckPassed();
+            var smtp = new SmtpOnThisMachine();
+            string template = "MfaCode" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your code', 'Code: %AuthorizationCode%')", ("@t", template));
+            var properties = new[] { ("smtp", "smtpServer", "127.0.0.1"), ("smtp", "smtpPort", smtp.Port.ToString()), ("smtp", "smtpFrom", "portal@localhost"), ("Gateway", "SendEmailFormat", template) };
+            foreach (var (category, name, value) in properties)
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+                ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES (@c, @n, @v, 'string')", ("@c", category), ("@n", name), ("@v", value));
+            }
+            try
+            {
+                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.EmailConfirmed = true; u.TwoFactorEnabled = true; });
+                using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+                Uri secondStep = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+                Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(secondStep)).StatusCode);
+
+                string mfaPage = await client.GetStringAsync("/Account/QlmMFA");
+                Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)), Regex.Match(mfaPage, "alert[^<]*<[^<]*").Value);
+                Assert.Contains("RCPT TO:<" + user.Email + ">", smtp.Mail.Result);
+                string code = Regex.Match(smtp.Mail.Result, @"Code: (\d+)").Groups[1].Value;
+                Assert.NotEmpty(code);
+
+                string form = await client.GetStringAsync("/Account/QlmMFACodeInput");
+                var fields = new Dictionary<string, string>
+                {
+                    ["_handler"] = "mfaCodeInput",
+                    ["Input.Code"] = code,
+                    ["__RequestVerificationToken"] = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
+                };
+                HttpResponseMessage signedIn = await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields));
+                Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
+            }
+            finally
+            {
+                foreach (var (category, name, _) in properties)
+                    ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+            }
+        }
+
+        // Job 1, lockout: a locked-out user who gives the right password is sent to the lockout page, which answers (log-on
+        // sent the browser to "lockout" at the site's root, where no page stands).
+        [Fact]
+        public async Task LockedOutUserIsSentToTheLockoutPage()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.LockoutEnabled = true; u.LockoutEnd = DateTimeOffset.UtcNow.AddHours(1); });
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+
+            Uri lockout = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+            Assert.Equal("/Account/Lockout", lockout.AbsolutePath);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(lockout)).StatusCode);
+        }
+
+        // Job 1, forgot password (an interactive page: its form handler is called as its circuit calls it): a user without a
+        // security question is sent on to the page that says the reset link was mailed, a user with one to the page that
+        // asks it; both pages answer (they were named "ResetLinkSent" and "SecurityQuestionReset", where no page stands).
+        [Fact]
+        public async Task ForgotPasswordSendsTheUserOnToAPageThatAnswers()
+        {
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            foreach (string question in new[] { null, "First pet?" })
+            {
+                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.SecurityQuestion = question; u.SecurityAnswer = question == null ? null : "Rex"; });
+                using IServiceScope scope = portal.Services.CreateScope();
+                var page = new ForgotPassword();
+                var navigation = new RecordingNavigation();
+                foreach (PropertyInfo injected in typeof(ForgotPassword).GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                    injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? navigation : scope.ServiceProvider.GetRequiredService(injected.PropertyType));
+                const BindingFlags member = BindingFlags.Instance | BindingFlags.NonPublic;
+                typeof(ForgotPassword).GetMethod("OnInitialized", member).Invoke(page, null);
+                object input = typeof(ForgotPassword).GetProperty("Input", member).GetValue(page);
+                input.GetType().GetProperty("Username").SetValue(input, user.UserName);
+                input.GetType().GetProperty("CaptchaCode").SetValue(input, typeof(ForgotPassword).GetField("_captchaCode", member).GetValue(page));
+
+                await (Task)typeof(ForgotPassword).GetMethod("OnValidSubmit", member).Invoke(page, null);
+                Assert.Null(input.GetType().GetProperty("ErrorMessage").GetValue(input));
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(navigation.Uri)).StatusCode);
+            }
+        }
+
+        // Job 1, reset password: the page of the mailed link renders its form (its markup is the part's one Razor file),
+        // and its handler, called as its circuit calls it, sets the new password and goes on to a page that answers.
+        [Fact]
+        public async Task ResetPasswordSetsTheNewPasswordFromTheMailedCode()
+        {
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+            using IServiceScope scope = portal.Services.CreateScope();
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+            string code = Microsoft.AspNetCore.WebUtilities.WebEncoders.Base64UrlEncode(Encoding.UTF8.GetBytes(
+                await users.GeneratePasswordResetTokenAsync(await users.FindByIdAsync(user.Id))));
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            string form = await client.GetStringAsync("/Account/ResetPassword?code=" + code);
+            Assert.Contains("name=\"Input.Code\"", form);
+
+            var page = new ResetPassword();
+            var navigation = new RecordingNavigation();
+            const BindingFlags member = BindingFlags.Instance | BindingFlags.NonPublic;
+            foreach (PropertyInfo injected in typeof(ResetPassword).GetProperties(member).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? navigation : scope.ServiceProvider.GetRequiredService(injected.PropertyType));
+            typeof(ResetPassword).GetProperty("Code", member).SetValue(page, code);
+            typeof(ResetPassword).GetMethod("OnInitialized", member).Invoke(page, null);
+            object input = typeof(ResetPassword).GetProperty("Input", member).GetValue(page);
+            input.GetType().GetProperty("Email").SetValue(input, user.Email);
+            input.GetType().GetProperty("Password").SetValue(input, "R3set-Passw0rd");
+
+            await (Task)typeof(ResetPassword).GetMethod("ResetPasswordAsync", member).Invoke(page, null);
+            Assert.True(await users.CheckPasswordAsync(await users.FindByIdAsync(user.Id), "R3set-Passw0rd"));
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(navigation.Uri)).StatusCode);
+        }
+
+        private sealed class RecordingNavigation : NavigationManager
+        {
+            public RecordingNavigation() => Initialize("http://localhost/", "http://localhost/Account/ForgotPassword");
+            protected override void NavigateToCore(string uri, NavigationOptions options) => Uri = ToAbsoluteUri(uri).ToString();
+        }
+
+        // Job 1, change password: the signed-in user's form changes the password.
+        [Fact]
+        public async Task ChangePasswordChangesTheSignedInUsersPassword()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
+
+            string form = await client.GetStringAsync("/Account/Manage/ChangePassword");
+            var fields = new Dictionary<string, string>
+            {
+                ["_handler"] = "change-password",
+                ["Input.OldPassword"] = Password,
+                ["Input.NewPassword"] = "N3w-Passw0rd",
+                ["Input.ConfirmPassword"] = "N3w-Passw0rd",
+                ["__RequestVerificationToken"] = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
+            };
+            HttpResponseMessage posted = await client.PostAsync("/Account/Manage/ChangePassword", new FormUrlEncodedContent(fields));
+
+            using IServiceScope scope = portal.Services.CreateScope();
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+            Assert.True(await users.CheckPasswordAsync(await users.FindByIdAsync(user.Id), "N3w-Passw0rd"));
+        }
+
+        // Job 1, recovery codes: a signed-in user with two-factor sign-in gets ten new recovery codes.
+        [Fact]
+        public async Task RecoveryCodesAreGeneratedForTheSignedInUser()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.TwoFactorEnabled = true);
+            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
+
+            string form = await client.GetStringAsync("/Account/Manage/GenerateRecoveryCodes");
+            var fields = new Dictionary<string, string>
+            {
+                ["_handler"] = "generate-recovery-codes",
+                ["__RequestVerificationToken"] = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
+            };
+            HttpResponseMessage posted = await client.PostAsync("/Account/Manage/GenerateRecoveryCodes", new FormUrlEncodedContent(fields));
+            Assert.Contains("You generated new recovery codes.", await posted.Content.ReadAsStringAsync());
+
+            using IServiceScope scope = portal.Services.CreateScope();
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+            Assert.Equal(10, await users.CountRecoveryCodesAsync(await users.FindByIdAsync(user.Id)));
         }
 
         // Job 2 as far as it goes here: the portal page renders its licence grid, with its export menu, for the signed-in
