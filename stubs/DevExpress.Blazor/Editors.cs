@@ -23,10 +23,18 @@ namespace DevExpress.Blazor
         [Parameter] public bool SubmitFormOnClick { get; set; }
         [Parameter] public EventCallback<MouseEventArgs> Click { get; set; }
         /// <summary>The button's content: the pages hand a RenderFragment, or a RenderFragment&lt;RenderFragment&gt; (a
-        /// template; the stand-in passes it no context).</summary>
-        [Parameter] public object ChildContent { get; set; }
+        /// template, as the Razor markup's Context names it; the stand-in passes it no context).</summary>
+        [Parameter] public RenderFragment<RenderFragment> ChildContent { get; set; }
+        private object content;
 
-        protected RenderFragment Content => ChildContent as RenderFragment ?? (ChildContent as RenderFragment<RenderFragment>)?.Invoke(null);
+        protected RenderFragment Content => content as RenderFragment ?? (content as RenderFragment<RenderFragment>)?.Invoke(null);
+
+        public override Task SetParametersAsync(ParameterView parameters)
+        {
+            var values = parameters.ToDictionary().ToDictionary(p => p.Key, p => p.Value);
+            content = values.Remove(nameof(ChildContent), out object given) ? given : null;
+            return base.SetParametersAsync(ParameterView.FromDictionary(values));
+        }
 
         protected override void BuildRenderTree(RenderTreeBuilder b)
         {
@@ -36,7 +44,7 @@ namespace DevExpress.Blazor
             if (!string.IsNullOrEmpty(Title ?? Tooltip)) b.AddAttribute(s++, "title", Title ?? Tooltip);
             if (Click.HasDelegate) b.AddAttribute(s++, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, e => Click.InvokeAsync(e)));
             if (!string.IsNullOrEmpty(IconCssClass)) { b.OpenElement(30, "span"); b.AddAttribute(31, "class", IconCssClass); b.CloseElement(); }
-            if (ChildContent != null) b.AddContent(32, Content); else b.AddContent(33, Text);
+            if (content != null) b.AddContent(32, Content); else b.AddContent(33, Text);
             b.CloseElement();
         }
     }
