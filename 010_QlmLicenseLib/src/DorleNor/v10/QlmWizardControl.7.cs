@@ -203,7 +203,7 @@ namespace DorleNor.v10
         {
             if (this.activateHandler != null)
             {
-                ActivateEventArgs evt = new ActivateEventArgs();
+                QlmActivationControl.ActivateEventArgs evt = new QlmActivationControl.ActivateEventArgs();
                 evt.computerKey = computerKey;
                 // The message is whatever the online activation page's label shows at the time the
                 // event is raised, so it must be raised after that label is updated.

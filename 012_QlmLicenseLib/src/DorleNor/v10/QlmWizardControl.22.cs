@@ -177,7 +177,7 @@ namespace DorleNor.v10
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="args"></param>
-        public delegate void QlmActivateHandler(object sender, ActivateEventArgs args);
+        public delegate void QlmActivateHandler(object sender, QlmActivationControl.ActivateEventArgs args);
 
         /// <summary>
         /// Buy Now handler

@@ -1,0 +1,46 @@
+// Written (session 6): the base of the wizard's pages, which no file of the code base holds. Its members are the ones
+// the pages override and read: the owning wizard (wizardParent, ParentWizard), the finish-button action and texts.
+using System.Windows.Forms;
+
+namespace DorleNor.v10
+{
+    public partial class QlmWizardPage : UserControl
+    {
+        /// <summary>What the wizard's primary button does on this page.</summary>
+        public enum EFinishButtonAction { Next, Finish, Cancel }
+
+        protected QlmWizardControl wizardParent;
+
+        public QlmWizardControl ParentWizard { get { return wizardParent; } }
+
+        public EFinishButtonAction FinishButtonAction { get; set; }
+
+        public static string NextButtonText { get; set; }
+
+        public static string FinishButtonText { get; set; }
+
+        public virtual void Initialize(QlmWizardControl parent)
+        {
+            wizardParent = parent;
+        }
+
+        public virtual void PostInitialize() { }
+
+        public virtual void PositionControls() { }
+
+        public virtual void NextPage() { }
+
+        public virtual void SetFinishButton() { }
+
+        public void SetFinishButtonAction(EFinishButtonAction action)
+        {
+            FinishButtonAction = action;
+            SetFinishButton();
+        }
+
+        /// <summary>The page's main content control, which takes the wizard's card colour.</summary>
+        protected virtual Control CardContentControl { get { return this; } }
+
+        protected virtual void OnCardBackColorApplied() { }
+    }
+}
