@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace DorleNor
 {
-    public class CodeTextBox : UserControl
+    public partial class CodeTextBox : UserControl
     {
         private readonly MaskedTextBox textBox = new MaskedTextBox();
         private Color borderColor = Color.SteelBlue;

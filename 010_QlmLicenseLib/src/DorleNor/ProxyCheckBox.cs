@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace DorleNor
 {
-    public class ProxyCheckBox : CheckBox
+    public partial class ProxyCheckBox : CheckBox
     {
         private Color onBackColor = SystemColors.ActiveBorder;
         private Color offBackColor = Color.WhiteSmoke;

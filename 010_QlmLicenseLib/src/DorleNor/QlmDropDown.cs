@@ -13,7 +13,7 @@ using IsUtils;
 namespace DorleNor
 {
     [ToolboxItem(false)]
-    public class QlmDropDown : QlmCustomComboBox, ISupportInitialize, IDisposable
+    public partial class QlmDropDown : QlmCustomComboBox, ISupportInitialize, IDisposable
     {
         /// <summary>
         /// Returns a region handle that the caller owns and must free with DeleteObject.

@@ -15,7 +15,7 @@ namespace DorleNor.v10
     /// state.
     /// </summary>
     [ToolboxItem(false)]
-    public class wizardPageBundle:QlmWizardPage
+    public partial class wizardPageBundle:QlmWizardPage
     {
         #region "Declarations"
         /// <summary>

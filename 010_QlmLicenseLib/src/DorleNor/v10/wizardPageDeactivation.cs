@@ -9,7 +9,7 @@ using QlmLicenseLib;
 namespace DorleNor.v10
 {
 	[ToolboxItem(false)]
-	public class wizardPageDeactivation : QlmWizardPage, IDisposable
+	public partial class wizardPageDeactivation : QlmWizardPage, IDisposable
 	{
 		private string textValue;
 

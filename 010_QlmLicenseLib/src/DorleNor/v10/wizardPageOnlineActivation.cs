@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace DorleNor.v10;
 
 [ToolboxItem(false)]
-public class wizardPageOnlineActivation : QlmWizardPage, IDisposable
+public partial class wizardPageOnlineActivation : QlmWizardPage, IDisposable
 {
 	public const string MATCH_EMAIL_REGEXP = "[A-Za-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\\.[A-Za-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[A-Za-z0-9](?:[A-Za-z0-9-]*[A-Za-z0-9])?\\.)+[A-Za-z0-9](?:[A-Z-a-z0-9-]*[A-Za-z0-9])?";
 

@@ -17,7 +17,7 @@ namespace DorleNor.v10
     /// step.
     /// </summary>
     [ToolboxItem(false)]
-    public class wizardPageWelcome : QlmWizardPage, IDisposable
+    public partial class wizardPageWelcome : QlmWizardPage, IDisposable
     {
         #region Constants
 

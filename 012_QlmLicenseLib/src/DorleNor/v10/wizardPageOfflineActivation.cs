@@ -1,7 +1,7 @@
 namespace DorleNor.v10
 {
     [global::System.ComponentModel.ToolboxItem(false)]
-    public class wizardPageOfflineActivation
+    public partial class wizardPageOfflineActivation
         : QlmWizardPage
     {
         protected override global::System.Windows.Forms.Control CardContentControl

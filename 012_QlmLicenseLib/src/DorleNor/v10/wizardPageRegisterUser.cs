@@ -11,7 +11,7 @@ using System.Xml;
 namespace DorleNor.v10
 {
     [ToolboxItem(false)]
-    public class wizardPageRegisterUser : QlmWizardPage
+    public partial class wizardPageRegisterUser : QlmWizardPage
     {
         public const string MATCH_EMAIL_REGEXP = @"[A-Za-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[A-Za-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[A-Za-z0-9](?:[A-Za-z0-9-]*[A-Za-z0-9])?\.)+[A-Za-z0-9](?:[A-Z-a-z0-9-]*[A-Za-z0-9])?";
 
