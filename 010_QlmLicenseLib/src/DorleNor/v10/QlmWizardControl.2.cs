@@ -64,9 +64,9 @@ namespace DorleNor.v10
             {
                 this.ApplyButtonStyles();
                 buttonNext.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-                buttonNext.BackColor = ColorPalette.ButtonBorderColor;
+                buttonNext.BackColor = borderColorButton;
                 buttonHelp.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-                buttonHelp.BackColor = ColorPalette.ButtonBorderColor;
+                buttonHelp.BackColor = borderColorButton;
 
                 this.MouseDown += OnDragStart;
                 this.MouseMove += OnDragMove;
@@ -138,12 +138,12 @@ namespace DorleNor.v10
                 // unchanged and the method returns false.
                 if (LicenseData.EverythingValidated(this.License, textContent, this.License.ComputerID, ref errorMsg))
                 {
-                    QlmLicenseLib.ILicenseInfo licInfo = new QlmLicenseLib.ClassLicenseInfo();
+                    QlmLicenseLib.ILicenseInfo licInfo = new QlmLicenseLib.LicenseInfo();
 
-                    licInfo.SetLicenseContents(textContent, this.computerID);
+                    licInfo.LoadLicenseXml(textContent, this.computerID);
                     activationKey = licInfo.ActivationKey;
                     computerKey = licInfo.ComputerKey;
-                    customerEmail = licInfo.CustomerEmail;
+                    customerEmail = licInfo.Email;
                     return true;
                 }
             }
@@ -155,7 +155,7 @@ namespace DorleNor.v10
             HtmlElement linkElement = sender as HtmlElement;
             if (linkElement != null)
             {
-                ProcessRunner.Run(linkElement.GetAttribute("href"), "", false, ProcessWindowStyle.Normal, true);
+                SelfHolder192.xkz(linkElement.GetAttribute("href"), "", false, ProcessWindowStyle.Normal, true);
                 // Returning false cancels the browser's own navigation, so the link opens only in
                 // the external process.
                 e.ReturnValue = false;
@@ -193,7 +193,7 @@ namespace DorleNor.v10
             {
                 if (page != null)
                 {
-                    page.InitializeComponent(this);
+                    page.Initialize(this);
                 }
             }
         }
@@ -222,7 +222,7 @@ namespace DorleNor.v10
                 {
                     if (page != null)
                     {
-                        page.FinalizeControlCreation();
+                        page.PostInitialize();
                     }
                 }
             }
@@ -242,30 +242,30 @@ namespace DorleNor.v10
             // existing license file, then welcome, EULA, floating license, activation method,
             // privacy policy, applet, online, offline and deactivation. Reordering these blocks
             // changes which page opens first. If none matches, no navigation happens.
-            if (!String.IsNullOrEmpty(this.LicenseFilePath))
+            if (!String.IsNullOrEmpty(this.licenseFilePath))
             {
-                if (File.Exists(this.LicenseFilePath))
+                if (File.Exists(this.licenseFilePath))
                 {
-                    this.NavigateTo(this.navigationState);
+                    this.ShowPage(this.navigationState);
                     return;
                 }
             }
 
             if (this.showWelcomePage)
             {
-                this.NavigateTo(this.activationAttempts);
+                this.ShowPage(this.activationAttempts);
                 return;
             }
 
             if (this.showEulaPage)
             {
-                this.NavigateTo(this.StepOneValue);
+                this.ShowPage(this.StepOneValue);
                 return;
             }
 
             if (this.showFloatingLicencePage)
             {
-                this.NavigateTo(this.StepEightValue);
+                this.ShowPage(this.StepEightValue);
                 return;
             }
 
@@ -273,37 +273,37 @@ namespace DorleNor.v10
             // enabled, since the user must then choose between them.
             if (this.showActivationMethodPage || (this.showOnlineActivationPage && this.showOfflineActivationPage))
             {
-                this.NavigateTo(this.StepTwoValue);
+                this.ShowPage(this.StepTwoValue);
                 return;
             }
 
             if (this.showPrivacyPolicyPage)
             {
-                this.NavigateTo(this.StepThreeValue);
+                this.ShowPage(this.StepThreeValue);
                 return;
             }
 
-            if (this.IsAppletWizard())
+            if (this.QlmShowUserRegistrationPage)
             {
-                this.NavigateTo(this.StepFourValue);
+                this.ShowPage(this.StepFourValue);
                 return;
             }
 
             if (this.showOnlineActivationPage)
             {
-                this.NavigateTo(this.StepFiveValue);
+                this.ShowPage(this.StepFiveValue);
                 return;
             }
 
             if (this.showOfflineActivationPage)
             {
-                this.NavigateTo(this.StepSixValue);
+                this.ShowPage(this.StepSixValue);
                 return;
             }
 
             if (this.showDeactivationPage)
             {
-                this.NavigateTo(this.StepSevenValue);
+                this.ShowPage(this.StepSevenValue);
                 return;
             }
         }

@@ -72,10 +72,10 @@ namespace DorleNor.v10
                 {
                     if (updateStatusOfAllPages)
                     {
-                        ImageListApplier.Apply(this, onlineActivationPage.infoIcon, ResultImages, image);
-                        ImageListApplier.Apply(this, offlineActivationPage.statusIcon, ResultImages, image);
+                        SetPictureImage(onlineActivationPage.infoIcon, ResultImages, image);
+                        SetPictureImage(offlineActivationPage.statusIcon, ResultImages, image);
                     }
-                    ImageListApplier.Apply(this, welcomePage.logoPictureBox, ResultImages, image);
+                    SetPictureImage(welcomePage.logoPictureBox, ResultImages, image);
                 }
             }
             catch (Exception ex)
@@ -101,8 +101,8 @@ namespace DorleNor.v10
                     }
                     else
                     {
-                        ImageListApplier.Apply(this, onlineActivationPage.helpIcon, ActivationImages, image);
-                        ImageListApplier.Apply(this, offlineActivationPage.iconBox, ActivationImages, image);
+                        SetPictureImage(onlineActivationPage.helpIcon, ActivationImages, image);
+                        SetPictureImage(offlineActivationPage.iconBox, ActivationImages, image);
                     }
                 }
             }
@@ -170,7 +170,7 @@ namespace DorleNor.v10
             }
         }
 
-        private void SetWelcomeButtons(bool visible)
+        internal void SetWelcomeButtons(bool visible)
         {
             if (welcomePage != null)
             {
@@ -356,7 +356,7 @@ namespace DorleNor.v10
                     if (StringEmptyChecker.IsNullOrEmpty(activationKey))
                         activationKey = ComputerIdProvider2.Get(this);
 
-                    licenseType = BindingResolver.Resolve(this.license, activationKey);
+                    licenseType = this.license.GetBindingFromFeature(activationKey);
                 }
             }
             switch (licenseType)
@@ -372,7 +372,7 @@ namespace DorleNor.v10
                     // hardware.
                     if (StringEmptyChecker.IsNullOrEmpty(this.ManualMacAddress))
                     {
-                        result = MacAddressReader.Read(this.HardwareInfo, true);
+                        result = this.HardwareInfo.GetFirstMACAddress(true);
                     }
                     else
                     {
@@ -381,30 +381,30 @@ namespace DorleNor.v10
                     break;
 
                 case ELicenseBinding.VolumeSerialNumber:
-                    result = VolumeSerialReader.Read(this.HardwareInfo, StringResources.GetString(127874));
+                    result = this.HardwareInfo.GetVolumeSerialNumber(StringResources.GetString(127874));
                     // The second volume query runs only when the first gives null or empty, so the
                     // first always wins when it yields a value.
                     if (StringEmptyChecker.IsNullOrEmpty(result))
                     {
-                        result = VolumeSerialReader.Read(this.HardwareInfo, StringResources.GetString(127923));
+                        result = this.HardwareInfo.GetVolumeSerialNumber(StringResources.GetString(127923));
                     }
                     break;
 
                 case ELicenseBinding.SystemManagementBiosUuid:
-                    result = BiosUuidReader.Read(this.HardwareInfo);
+                    result = this.HardwareInfo.GetSMBiosUUID();
                     break;
 
                 case ELicenseBinding.MotherBoardSerialNumber:
-                    result = MotherboardSerialReader.Read(this.HardwareInfo);
+                    result = this.HardwareInfo.GetMotherBoardSerialNumber();
                     break;
 
                 case ELicenseBinding.QlmUniqueSystemIdentifier1:
-                    result = SystemIdentifierReader.Read(this.HardwareInfo);
+                    result = this.HardwareInfo.GetUniqueSystemIdentifier1();
                     break;
 
                 case ELicenseBinding.QlmUniqueSystemIdentifier2:
                     string optionData = null;
-                    result = SecondarySystemIdentifierReader.Read(this.HardwareInfo, ref optionData);
+                    result = this.HardwareInfo.GetUniqueSystemIdentifierEx2(out optionData);
                     // This case logs when optionData is filled, while the directory and user cases
                     // below log only when the result itself is non-empty.
                     if (!StringEmptyChecker.IsNullOrEmpty(optionData))
@@ -415,7 +415,7 @@ namespace DorleNor.v10
 
                 case ELicenseBinding.ActiveDirectoryComputerDomain:
                     string optionalData = null;
-                    result = DomainNameReader.Read(this.HardwareInfo, ref optionalData);
+                    result = this.HardwareInfo.GetActiveDirectoryComputerDomain(out optionalData);
                     if (!StringEmptyChecker.IsNullOrEmpty(result))
                     {
                         DiagnosticLog.Write(2, 5, StringResources.GetString(127926), optionalData);
@@ -424,7 +424,7 @@ namespace DorleNor.v10
 
                 case ELicenseBinding.ActiveDirectoryAppDomain:
                     string optionalData2 = null;
-                    result = AppDomainReader.Read(this.HardwareInfo, ref optionalData2);
+                    result = this.HardwareInfo.GetActiveDirectoryAppDomain(out optionalData2);
                     if (!StringEmptyChecker.IsNullOrEmpty(result))
                     {
                         DiagnosticLog.Write(2, 10, StringResources.GetString(127926), optionalData2);
@@ -433,7 +433,7 @@ namespace DorleNor.v10
 
                 case ELicenseBinding.LoggedInUser:
                     string optionalData3 = null;
-                    result = LoggedUserReader.Read(this.HardwareInfo, ref optionalData3);
+                    result = this.HardwareInfo.GetLoggedInUser(out optionalData3);
                     if (!StringEmptyChecker.IsNullOrEmpty(result))
                     {
                         DiagnosticLog.Write(2, 150, StringResources.GetString(127926), optionalData3);
@@ -441,7 +441,7 @@ namespace DorleNor.v10
                     break;
 
                 case ELicenseBinding.USBKey:
-                    result = UsbKeyReader.Read(this.HardwareInfo);
+                    result = this.HardwareInfo.GetUSBSerialNumber();
                     if (!StringEmptyChecker.IsNullOrEmpty(result))
                     {
                         DiagnosticLog.Write(2, 155, StringResources.GetString(127926), StringResources.GetString(127911));

@@ -474,7 +474,7 @@ namespace DorleNor.v10
         private string lastKeyInput = string.Empty;
         private string errorMessage = string.Empty;
         private bool showHelp = true;
-        private Color accentColor = ThemeColors.vgu();
+        private Color accentColor = AccentColorProvider.GetColor();
         private string licenseKey = string.Empty;
         private string messageText = "";
         private DateTime lastCheckTime = DateTime.MinValue;
@@ -508,10 +508,10 @@ namespace DorleNor.v10
         public QlmWizardControl()
         {
             // Runs before the binder is handed this instance.
-            ApplicationBootstrap.aqhe();
+            ApplicationBootstrap.Initialize();
             // Passes the half-constructed control out during construction, so the binder must not
             // rely on anything a derived class sets up after this constructor.
-            WizardBinder.aqhg(this);
+            this.InitializeComponent();
         }
     }
 }

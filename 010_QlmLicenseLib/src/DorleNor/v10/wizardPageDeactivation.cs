@@ -47,7 +47,7 @@ namespace DorleNor.v10
 
 		public wizardPageDeactivation()
 		{
-			SharedSlot475.ataz(this);
+			InitializeComponent();
 			TextSetter.vjo(detailLabel, string.Empty);
 			TextSetter.vjo(optionLabel, SharedSlot476.atbb());
 			TextSetter.vjo(cancelButton, SharedSlot477.atbd());
@@ -86,7 +86,7 @@ namespace DorleNor.v10
 			}
 			// Base disposal runs on both paths, after owned components are released only when
 			// disposing is true.
-			iyo.anva(this, disposing);
+			base.Dispose(disposing);
 		}
 
 		public override void PostInitialize()
@@ -122,7 +122,7 @@ namespace DorleNor.v10
 			int num;
 			// The wizard is told to advance only when this flag is set; the click is forwarded
 			// first regardless.
-			if (wizardParent.tkg)
+			if (wizardParent.IsActivated)
 			{
 				num = 0;
 			}
@@ -155,7 +155,7 @@ namespace DorleNor.v10
 
 		public override void PositionControls()
 		{
-			izt.anxk(nextButton, AnchorStyles.Right);
+			AnchorSetter.tek(nextButton, AnchorStyles.Right);
 		}
 
 		private void searchBox_TextChanged(object a, EventArgs b)
@@ -174,53 +174,53 @@ namespace DorleNor.v10
 
 		private void InitializeComponent()
 		{
-			ComponentResourceManager componentResourceManager = ow.vec(TypeHandleProvider.vea(typeof(wizardPageDeactivation).TypeHandle));
+			ComponentResourceManager componentResourceManager = ResourceManagerFactory.tcs(TypeHandleProvider.tcq(typeof(wizardPageDeactivation).TypeHandle));
 			logoPicture = iws.anri();
-			optionLabel = iwt.anrk();
-			cancelButton = jps.apdi();
+			optionLabel = LabelFactory.tcy();
+			cancelButton = ButtonFactory.wur();
 			searchBox = jrq.aphe();
 			warningIcon = iws.anri();
 			thumbnail = iws.anri();
-			detailLabel = iwt.anrk();
-			descriptionLabel = iwt.anrk();
-			titleLabel = iwt.anrk();
+			detailLabel = LabelFactory.tcy();
+			descriptionLabel = LabelFactory.tcy();
+			titleLabel = LabelFactory.tcy();
 			layoutPanel = kas.apzi();
-			nextButton = jps.apdi();
-			oy.veg(logoPicture);
-			oy.veg(warningIcon);
-			oy.veg(thumbnail);
-			ixb.ansa(layoutPanel);
+			nextButton = ButtonFactory.wur();
+			ControlReleaser.tdk(logoPicture);
+			ControlReleaser.tdk(warningIcon);
+			ControlReleaser.tdk(thumbnail);
+			oz.vei(layoutPanel);
 			oz.vei(this);
 			itg.ankk(logoPicture, value: false);
 			ImageUpdater.anim(logoPicture, SharedSlot486.atbv());
-			pd.veq(logoPicture, new Point(13, 12));
-			jel.aogu(logoPicture, new Padding(8, 12, 8, 8));
-			ads.wgq(logoPicture, new Size(32, 32));
-			pe.ves(logoPicture, StringResources.GetString(88364));
-			rc.vii(logoPicture, new Size(32, 32));
+			LocationSetter.tdy(logoPicture, new Point(13, 12));
+			MarginSetter.vvp(logoPicture, new Padding(8, 12, 8, 8));
+			SelfHolder206.xmb(logoPicture, new Size(32, 32));
+			ControlNameSetter.tec(logoPicture, StringResources.GetString(88364));
+			SizeSetter.tee(logoPicture, new Size(32, 32));
 			keh.aqgm(logoPicture, PictureBoxSizeMode.StretchImage);
-			izy.anxu(logoPicture, 53);
+			TabIndexSetter.teg(logoPicture, 53);
 			ixg.ansk(logoPicture, value: false);
-			izu.anxm(optionLabel, value: true);
-			kat.apzk(layoutPanel, optionLabel, 3);
-			FontApplier.anvc(optionLabel, izs.anxi(StringResources.GetString(76524), 12f));
+			AutoSizeSetter.tfg(optionLabel, value: true);
+			SelfHolder2832.xsa(layoutPanel, optionLabel, 3);
+			FontApplier.anvc(optionLabel, FontFactory.tes(StringResources.GetString(76524), 12f));
 			ColorSetter.anls(optionLabel, ActiveColorProvider.antm());
-			pd.veq(optionLabel, new Point(8, 133));
-			pe.ves(optionLabel, StringResources.GetString(77126));
-			rc.vii(optionLabel, new Size(101, 19));
-			rd.vik(optionLabel, 2);
+			LocationSetter.tdy(optionLabel, new Point(8, 133));
+			ControlNameSetter.tec(optionLabel, StringResources.GetString(77126));
+			SizeSetter.tee(optionLabel, new Size(101, 19));
+			TabIndexSetter.teg(optionLabel, 2);
 			TextSetter.vjo(optionLabel, StringResources.GetString(77076));
 			jqj.apeq(cancelButton, value: false);
 			jnl.aoyu(cancelButton, jqk.apes());
-			izu.anxm(cancelButton, value: true);
-			BackColorApplier.vem(cancelButton, jqk.apes());
-			jeh.aogm(cancelButton, ImageLayout.Stretch);
+			AutoSizeSetter.tfg(cancelButton, value: true);
+			PanelBackColorWriter.tdq(cancelButton, jqk.apes());
+			ImageLayoutSetter.vvj(cancelButton, ImageLayout.Stretch);
 			ButtonRegionApplier.aoxs(cancelButton, 25);
 			jqm.apew(cancelButton, StringResources.GetString(76501));
-			kat.apzk(layoutPanel, cancelButton, 2);
+			SelfHolder2832.xsa(layoutPanel, cancelButton, 2);
 			jqo.apfa(cancelButton, jqn.apey());
 			jqp.apfc(cancelButton, ActiveColorProvider.antm());
-			FontApplier.anvc(cancelButton, izs.anxi(StringResources.GetString(76524), 12f));
+			FontApplier.anvc(cancelButton, FontFactory.tes(StringResources.GetString(76524), 12f));
 			jqq.apfe(cancelButton, ColorPalette.anfc());
 			jqr.apfg(cancelButton, null);
 			jqs.apfi(cancelButton, null);
@@ -232,40 +232,40 @@ namespace DorleNor.v10
 			jqy.apfu(cancelButton, 0.0);
 			jqz.apfw(cancelButton, value: true);
 			jra.apfy(cancelButton, 50.0);
-			jrd.apge(cancelButton, ImeMode.Off);
+			ImeModeSetter.tge(cancelButton, ImeMode.Off);
 			jre.apgg(cancelButton, value: false);
-			pd.veq(cancelButton, new Point(9, 198));
-			jel.aogu(cancelButton, new Padding(4, 5, 4, 5));
+			LocationSetter.tdy(cancelButton, new Point(9, 198));
+			MarginSetter.vvp(cancelButton, new Padding(4, 5, 4, 5));
 			SharedSlot100.aryd(cancelButton, new Size(0, 31));
-			ads.wgq(cancelButton, new Size(109, 31));
-			pe.ves(cancelButton, StringResources.GetString(86332));
+			SelfHolder206.xmb(cancelButton, new Size(109, 31));
+			ControlNameSetter.tec(cancelButton, StringResources.GetString(86332));
 			jnm.aoyw(cancelButton, jqk.apes());
 			jno.aoza(cancelButton, qk.vgy());
 			jnp.aozc(cancelButton, ColorPalette2.anto());
 			jrf.apgi(cancelButton, value: false);
-			rc.vii(cancelButton, new Size(139, 31));
-			rd.vik(cancelButton, 4);
+			SizeSetter.tee(cancelButton, new Size(139, 31));
+			TabIndexSetter.teg(cancelButton, 4);
 			TextSetter.vjo(cancelButton, StringResources.GetString(76501));
 			ContentAlignApplier.aoqo(cancelButton, ContentAlignment.MiddleCenter);
 			ButtonColorSetter.aoyy(cancelButton, ColorPalette2.anto());
-			ButtonFontSetter.apgm(cancelButton, izs.anxi(StringResources.GetString(76524), 12f));
-			ixw.antq(cancelButton, cancelButton_Click);
-			izt.anxk(searchBox, AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
-			BackColorApplier.vem(searchBox, ActiveColorProvider.antm());
+			ButtonFontSetter.apgm(cancelButton, FontFactory.tes(StringResources.GetString(76524), 12f));
+			ClickHandlerBinder.tfe(cancelButton, cancelButton_Click);
+			AnchorSetter.tek(searchBox, AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			PanelBackColorWriter.tdq(searchBox, ActiveColorProvider.antm());
 			jro.apha(searchBox, qk.vgy());
 			BorderColorSetter.aphc(searchBox, ActiveColorProvider.antm());
 			jrr.aphg(searchBox, qk.vgy());
 			jrs.aphi(searchBox, 1);
-			kat.apzk(layoutPanel, searchBox, 4);
+			SelfHolder2832.xsa(layoutPanel, searchBox, 4);
 			jqo.apfa(searchBox, jrt.aphk());
 			jrw.aphq(searchBox, value: false);
 			jru.aphm(searchBox, value: false);
-			pd.veq(searchBox, new Point(8, 155));
+			LocationSetter.tdy(searchBox, new Point(8, 155));
 			jrx.aphs(searchBox, "");
-			pe.ves(searchBox, StringResources.GetString(75151));
+			ControlNameSetter.tec(searchBox, StringResources.GetString(75151));
 			jry.aphu(searchBox, value: false);
-			rc.vii(searchBox, new Size(512, 32));
-			rd.vik(searchBox, 3);
+			SizeSetter.tee(searchBox, new Size(512, 32));
+			TabIndexSetter.teg(searchBox, 3);
 			jrv.apho(searchBox, HorizontalAlignment.Left);
 			jyt.apvk(searchBox, iqk.anes());
 			jyw.apvq(searchBox, BorderStyle.None);
@@ -274,54 +274,54 @@ namespace DorleNor.v10
 			klq.aqvc(searchBox, searchBox_TextChanged);
 			itg.ankk(warningIcon, value: false);
 			ImageUpdater.anim(warningIcon, SharedSlot487.atbx());
-			pd.veq(warningIcon, new Point(526, 160));
-			jel.aogu(warningIcon, new Padding(3, 8, 3, 3));
-			ads.wgq(warningIcon, new Size(24, 24));
-			pe.ves(warningIcon, StringResources.GetString(78823));
-			rc.vii(warningIcon, new Size(24, 24));
+			LocationSetter.tdy(warningIcon, new Point(526, 160));
+			MarginSetter.vvp(warningIcon, new Padding(3, 8, 3, 3));
+			SelfHolder206.xmb(warningIcon, new Size(24, 24));
+			ControlNameSetter.tec(warningIcon, StringResources.GetString(78823));
+			SizeSetter.tee(warningIcon, new Size(24, 24));
 			keh.aqgm(warningIcon, PictureBoxSizeMode.StretchImage);
-			izy.anxu(warningIcon, 44);
+			TabIndexSetter.teg(warningIcon, 44);
 			ixg.ansk(warningIcon, value: false);
 			itg.ankk(thumbnail, value: false);
 			ImageUpdater.anim(thumbnail, SharedSlot488.atbz());
-			pd.veq(thumbnail, new Point(5, 254));
-			jel.aogu(thumbnail, new Padding(0, 20, 0, 3));
-			pe.ves(thumbnail, StringResources.GetString(75162));
-			rc.vii(thumbnail, new Size(45, 45));
+			LocationSetter.tdy(thumbnail, new Point(5, 254));
+			MarginSetter.vvp(thumbnail, new Padding(0, 20, 0, 3));
+			ControlNameSetter.tec(thumbnail, StringResources.GetString(75162));
+			SizeSetter.tee(thumbnail, new Size(45, 45));
 			keh.aqgm(thumbnail, PictureBoxSizeMode.StretchImage);
-			izy.anxu(thumbnail, 43);
+			TabIndexSetter.teg(thumbnail, 43);
 			ixg.ansk(thumbnail, value: false);
-			izu.anxm(detailLabel, value: true);
-			kat.apzk(layoutPanel, detailLabel, 3);
-			FontApplier.anvc(detailLabel, izs.anxi(StringResources.GetString(76524), 12f));
+			AutoSizeSetter.tfg(detailLabel, value: true);
+			SelfHolder2832.xsa(layoutPanel, detailLabel, 3);
+			FontApplier.anvc(detailLabel, FontFactory.tes(StringResources.GetString(76524), 12f));
 			ColorSetter.anls(detailLabel, ActiveColorProvider.antm());
-			pd.veq(detailLabel, new Point(60, 259));
-			jel.aogu(detailLabel, new Padding(3, 25, 3, 0));
-			pe.ves(detailLabel, StringResources.GetString(74540));
-			rc.vii(detailLabel, new Size(119, 19));
-			rd.vik(detailLabel, 6);
+			LocationSetter.tdy(detailLabel, new Point(60, 259));
+			MarginSetter.vvp(detailLabel, new Padding(3, 25, 3, 0));
+			ControlNameSetter.tec(detailLabel, StringResources.GetString(74540));
+			SizeSetter.tee(detailLabel, new Size(119, 19));
+			TabIndexSetter.teg(detailLabel, 6);
 			TextSetter.vjo(detailLabel, StringResources.GetString(74324));
-			izu.anxm(descriptionLabel, value: true);
-			kat.apzk(layoutPanel, descriptionLabel, 5);
-			FontApplier.anvc(descriptionLabel, izs.anxi(StringResources.GetString(76524), 12f));
+			AutoSizeSetter.tfg(descriptionLabel, value: true);
+			SelfHolder2832.xsa(layoutPanel, descriptionLabel, 5);
+			FontApplier.anvc(descriptionLabel, FontFactory.tes(StringResources.GetString(76524), 12f));
 			ColorSetter.anls(descriptionLabel, ActiveColorProvider.antm());
-			pd.veq(descriptionLabel, new Point(8, 60));
-			jel.aogu(descriptionLabel, new Padding(3, 8, 3, 16));
-			pe.ves(descriptionLabel, StringResources.GetString(88260));
-			rc.vii(descriptionLabel, new Size(586, 57));
-			rd.vik(descriptionLabel, 1);
+			LocationSetter.tdy(descriptionLabel, new Point(8, 60));
+			MarginSetter.vvp(descriptionLabel, new Padding(3, 8, 3, 16));
+			ControlNameSetter.tec(descriptionLabel, StringResources.GetString(88260));
+			SizeSetter.tee(descriptionLabel, new Size(586, 57));
+			TabIndexSetter.teg(descriptionLabel, 1);
 			TextSetter.vjo(descriptionLabel, pg.vew(componentResourceManager, StringResources.GetString(88215)));
-			izu.anxm(titleLabel, value: true);
-			kat.apzk(layoutPanel, titleLabel, 2);
-			FontApplier.anvc(titleLabel, izs.anxi(StringResources.GetString(76524), 20f));
+			AutoSizeSetter.tfg(titleLabel, value: true);
+			SelfHolder2832.xsa(layoutPanel, titleLabel, 2);
+			FontApplier.anvc(titleLabel, FontFactory.tes(StringResources.GetString(76524), 20f));
 			ColorSetter.anls(titleLabel, ActiveColorProvider.antm());
-			pd.veq(titleLabel, new Point(65, 8));
-			jel.aogu(titleLabel, new Padding(8));
-			pe.ves(titleLabel, StringResources.GetString(78554));
-			rc.vii(titleLabel, new Size(216, 33));
-			rd.vik(titleLabel, 0);
+			LocationSetter.tdy(titleLabel, new Point(65, 8));
+			MarginSetter.vvp(titleLabel, new Padding(8));
+			ControlNameSetter.tec(titleLabel, StringResources.GetString(78554));
+			SizeSetter.tee(titleLabel, new Size(216, 33));
+			TabIndexSetter.teg(titleLabel, 0);
 			TextSetter.vjo(titleLabel, StringResources.GetString(78578));
-			kau.apzm(layoutPanel, 5);
+			SelfHolder2842.xsc(layoutPanel, 5);
 			kax.apzs(kav.apzo(layoutPanel), kaw.apzq(SizeType.Absolute, 52f));
 			kax.apzs(kav.apzo(layoutPanel), kaw.apzq(SizeType.Percent, 23.14f));
 			kax.apzs(kav.apzo(layoutPanel), kaw.apzq(SizeType.Percent, 53.27f));
@@ -337,11 +337,11 @@ namespace DorleNor.v10
 			kaz.apzw(kay.apzu(layoutPanel), searchBox, 0, 3);
 			kaz.apzw(kay.apzu(layoutPanel), cancelButton, 0, 4);
 			kaz.apzw(kay.apzu(layoutPanel), nextButton, 2, 4);
-			pc.veo(layoutPanel, DockStyle.Fill);
-			pd.veq(layoutPanel, new Point(0, 0));
-			pe.ves(layoutPanel, StringResources.GetString(74567));
-			jek.aogs(layoutPanel, new Padding(5, 0, 0, 0));
-			kba.apzy(layoutPanel, 6);
+			DockSetter.tdw(layoutPanel, DockStyle.Fill);
+			LocationSetter.tdy(layoutPanel, new Point(0, 0));
+			ControlNameSetter.tec(layoutPanel, StringResources.GetString(74567));
+			PaddingSetter2.tea(layoutPanel, new Padding(5, 0, 0, 0));
+			SelfHolder2902.xso(layoutPanel, 6);
 			kbd.aqae(kbb.aqaa(layoutPanel), kbc.aqac(SizeType.Absolute, 52f));
 			kbd.aqae(kbb.aqaa(layoutPanel), kbe.aqag());
 			kbd.aqae(kbb.aqaa(layoutPanel), kbe.aqag());
@@ -349,19 +349,19 @@ namespace DorleNor.v10
 			kbd.aqae(kbb.aqaa(layoutPanel), kbe.aqag());
 			kbd.aqae(kbb.aqaa(layoutPanel), kbe.aqag());
 			kbd.aqae(kbb.aqaa(layoutPanel), kbc.aqac(SizeType.Absolute, 20f));
-			rc.vii(layoutPanel, new Size(598, 452));
-			rd.vik(layoutPanel, 54);
+			SizeSetter.tee(layoutPanel, new Size(598, 452));
+			TabIndexSetter.teg(layoutPanel, 54);
 			jqj.apeq(nextButton, value: false);
 			jnl.aoyu(nextButton, jqk.apes());
-			izu.anxm(nextButton, value: true);
-			BackColorApplier.vem(nextButton, jqk.apes());
-			jeh.aogm(nextButton, ImageLayout.Stretch);
+			AutoSizeSetter.tfg(nextButton, value: true);
+			PanelBackColorWriter.tdq(nextButton, jqk.apes());
+			ImageLayoutSetter.vvj(nextButton, ImageLayout.Stretch);
 			ButtonRegionApplier.aoxs(nextButton, 25);
 			jqm.apew(nextButton, StringResources.GetString(74301));
-			kat.apzk(layoutPanel, nextButton, 2);
+			SelfHolder2832.xsa(layoutPanel, nextButton, 2);
 			jqo.apfa(nextButton, jqn.apey());
 			jqp.apfc(nextButton, ActiveColorProvider.antm());
-			FontApplier.anvc(nextButton, izs.anxi(StringResources.GetString(76524), 12f));
+			FontApplier.anvc(nextButton, FontFactory.tes(StringResources.GetString(76524), 12f));
 			jqq.apfe(nextButton, ColorPalette.anfc());
 			jqr.apfg(nextButton, null);
 			jqs.apfi(nextButton, null);
@@ -373,39 +373,39 @@ namespace DorleNor.v10
 			jqy.apfu(nextButton, 0.0);
 			jqz.apfw(nextButton, value: true);
 			jra.apfy(nextButton, 50.0);
-			jrd.apge(nextButton, ImeMode.Off);
+			ImeModeSetter.tge(nextButton, ImeMode.Off);
 			jre.apgg(nextButton, value: false);
-			pd.veq(nextButton, new Point(169, 198));
-			jel.aogu(nextButton, new Padding(4, 5, 4, 5));
+			LocationSetter.tdy(nextButton, new Point(169, 198));
+			MarginSetter.vvp(nextButton, new Padding(4, 5, 4, 5));
 			SharedSlot100.aryd(nextButton, new Size(0, 31));
-			ads.wgq(nextButton, new Size(109, 31));
-			pe.ves(nextButton, StringResources.GetString(74662));
+			SelfHolder206.xmb(nextButton, new Size(109, 31));
+			ControlNameSetter.tec(nextButton, StringResources.GetString(74662));
 			jnm.aoyw(nextButton, jqk.apes());
 			jno.aoza(nextButton, qk.vgy());
 			jnp.aozc(nextButton, ColorPalette2.anto());
 			jrf.apgi(nextButton, value: false);
-			rc.vii(nextButton, new Size(139, 31));
-			rd.vik(nextButton, 54);
+			SizeSetter.tee(nextButton, new Size(139, 31));
+			TabIndexSetter.teg(nextButton, 54);
 			TextSetter.vjo(nextButton, StringResources.GetString(74301));
 			ContentAlignApplier.aoqo(nextButton, ContentAlignment.MiddleCenter);
 			ButtonColorSetter.aoyy(nextButton, ColorPalette2.anto());
-			ButtonFontSetter.apgm(nextButton, izs.anxi(StringResources.GetString(76524), 12f));
-			ixw.antq(nextButton, nextButton_Click);
-			rk.viy(this, new SizeF(96f, 96f));
-			rl.vja(this, AutoScaleMode.Dpi);
-			BackColorApplier.vem(this, FormColors.vek());
-			ro.vjg(rn.vje(this), layoutPanel);
-			rr.vjm(this, StringResources.GetString(76447));
-			jei.aogo(this, new Padding(24, 20, 24, 56));
-			ipn.anda(this, new Size(598, 452));
+			ButtonFontSetter.apgm(nextButton, FontFactory.tes(StringResources.GetString(76524), 12f));
+			ClickHandlerBinder.tfe(nextButton, nextButton_Click);
+			AutoScaleDimensionsSetter.tgy(this, new SizeF(96f, 96f));
+			AutoScaleModeSetter.tha(this, AutoScaleMode.Dpi);
+			PanelBackColorWriter.tdq(this, FormColors.vek());
+			ControlAdder2.tdu(ChildrenProvider.tds(this), layoutPanel);
+			ControlNameSetter.tec(this, StringResources.GetString(76447));
+			PaddingSetter2.tea(this, new Padding(24, 20, 24, 56));
+			SizeSetter.tee(this, new Size(598, 452));
 			ixy.antu(this, OnPageLoad);
 			jkk.aoss(this, OnPageShown);
-			rt.vjq(logoPicture);
-			rt.vjq(warningIcon);
-			rt.vjq(thumbnail);
+			ControlFocusSetter.thq(logoPicture);
+			ControlFocusSetter.thq(warningIcon);
+			ControlFocusSetter.thq(thumbnail);
 			iyb.anua(layoutPanel, value: false);
-			iyc.anuc(layoutPanel);
-			ru.vjs(this, value: false);
+			ControlClearer.tho(layoutPanel);
+			ru.vjs(this, false);
 		}
 	}
 }

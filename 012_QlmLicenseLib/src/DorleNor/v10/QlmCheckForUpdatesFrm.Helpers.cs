@@ -143,7 +143,7 @@ namespace DorleNor.v10
     internal static class SelfHolder171 { public static object xjj(string keyName, string valueName, object defaultValue) => Microsoft.Win32.Registry.GetValue(keyName, valueName, defaultValue); }
 
     // Strings, files and exceptions.
-    internal static class ExceptionFormatter { public static string taw(Exception ex) => ex.Message; }
+    internal static partial class ExceptionFormatter { public static string taw(Exception ex) => ex.Message; }
     internal static class SelfHolder162 { public static Exception xir(Exception ex) => ex.InnerException; }
     internal static class LicenseKeyValidator { public static bool tcg(string value) => string.IsNullOrEmpty(value); }
     internal static class MessageFormatter { public static string szv(string format, object arg0) => string.Format(format, arg0); }

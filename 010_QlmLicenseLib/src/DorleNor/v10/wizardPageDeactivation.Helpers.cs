@@ -1,0 +1,115 @@
+// Written (session 6): the one-line helpers the deactivation page of the wizard (010 wizardPageDeactivation.cs) calls
+// and that stand nowhere in the code base (those that stand, e.g. LocationSetter.tdy, are named at the call). Each
+// stands for one member access of a control or of the wizard (012's copy of the page names the wizard's members:
+// the deactivation runs, the flag it sets, the finish button, the themed icons). The three designer images are
+// drawn plainly (the page's resource file is missing).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DorleNor.v10
+{
+    internal static class TextSetter
+    {
+        public static void SetText(Control c, string value) => c.Text = value;
+        public static void vjo(Control c, string value) => c.Text = value;
+    }
+
+    internal static class ImageUpdater
+    {
+        public static void SetImage(PictureBox p, Image value) => p.Image = value;
+        public static void Update(PictureBox p, Image value) => p.Image = value;
+        public static void anim(PictureBox p, Image value) => p.Image = value;
+    }
+
+    /// <summary>Enables or disables a control (the designer's Enabled; the wizard's back button).</summary>
+    internal static class itg { public static void ankk(Control c, bool value) => c.Enabled = value; }
+    internal static class pg { public static string vew(System.ComponentModel.ComponentResourceManager resources, string name) => resources.GetString(name); }
+    internal static class iyr { public static Image anvg(PictureBox p) => p.Image; }
+    internal static class iws { public static PictureBox anri() => new PictureBox(); }
+    internal static class jrq { public static CodeTextBox aphe() => new CodeTextBox(); }
+    internal static class kas { public static TableLayoutPanel apzi() => new TableLayoutPanel(); }
+    internal static class keh { public static void aqgm(PictureBox p, PictureBoxSizeMode value) => p.SizeMode = value; }
+    internal static class ixg { public static void ansk(Control c, bool value) => c.TabStop = value; }
+    internal static class SharedSlot100 { public static void aryd(Control c, Size value) => c.MaximumSize = value; }
+    internal static class iyb { public static void anua(Control c, bool value) => c.ResumeLayout(value); }
+    internal static class ixy { public static void antu(UserControl c, EventHandler handler) => c.Load += handler; }
+    internal static class jkk { public static void aoss(Control c, EventHandler handler) => c.VisibleChanged += handler; }
+
+    // The search box (a CodeTextBox).
+    internal static class jrr { public static void aphg(CodeTextBox t, Color value) => t.BorderFocusColor = value; }
+    internal static class jrs { public static void aphi(CodeTextBox t, int value) => t.BorderSize = value; }
+    internal static class jrw { public static void aphq(CodeTextBox t, bool value) => t.Multiline = value; }
+    internal static class jru { public static void aphm(CodeTextBox t, bool value) => t.IsPassword = value; }
+    internal static class jrx { public static void aphs(CodeTextBox t, string value) => t.Mask = value; }
+    internal static class jry { public static void aphu(CodeTextBox t, bool value) => t.ReadOnly = value; }
+    internal static class jrz { public static void aphw(CodeTextBox t, int value) => t.TextBoxHeight = value; }
+    internal static class jsa { public static void aphy(CodeTextBox t, Size value) => t.TextBoxSize = value; }
+    internal static class jyw { public static void apvq(CodeTextBox t, BorderStyle value) => t.TextBorderStyle = value; }
+    internal static class klq { public static void aqvc(CodeTextBox t, EventHandler handler) => t.TextChanged += handler; }
+    internal static class iqk { public static Color anes() => SystemColors.Window; }
+
+    // The table layout.
+    internal static class kav { public static TableLayoutColumnStyleCollection apzo(TableLayoutPanel p) => p.ColumnStyles; }
+    internal static class kaw { public static ColumnStyle apzq(SizeType type, float width) => new ColumnStyle(type, width); }
+    internal static class kax { public static int apzs(TableLayoutColumnStyleCollection c, ColumnStyle style) => c.Add(style); }
+    internal static class kay { public static TableLayoutControlCollection apzu(TableLayoutPanel p) => p.Controls; }
+    internal static class kaz { public static void apzw(TableLayoutControlCollection c, Control control, int column, int row) => c.Add(control, column, row); }
+    internal static class kbb { public static TableLayoutRowStyleCollection aqaa(TableLayoutPanel p) => p.RowStyles; }
+    internal static class kbc { public static RowStyle aqac(SizeType type, float height) => new RowStyle(type, height); }
+    internal static class kbd { public static int aqae(TableLayoutRowStyleCollection c, RowStyle style) => c.Add(style); }
+    internal static class kbe { public static RowStyle aqag() => new RowStyle(); }
+
+    // The page's texts (012's copy: Resources.DeactivationDetailText, CancelButtonText, DeactivationTitleText;
+    // FinishButtonText and CloseButtonText for the wizard's finish button).
+    internal static class SharedSlot476 { public static string atbb() => "Enter the activation key to release from this computer:"; }
+    internal static class SharedSlot477 { public static string atbd() => Properties.Resources.Cancel; }
+    internal static class SharedSlot478 { public static string atbf() => "Deactivate License"; }
+    internal static class SharedSlot482 { public static string atbn() => QlmWizardPage.FinishButtonText; }
+    internal static class jzh { public static string apwm() => Properties.Resources.CloseButtonText; }
+
+    // The wizard, as the page reaches it.
+    internal static class SharedSlot479 { public static QlmWizardControl atbh(QlmWizardPage page) => page.ParentWizard; }
+    internal static class khn { public static string aqmw(QlmWizardControl w) => w.QlmDeactivatePageCaption; }
+    internal static class SharedSlot480 { public static Image atbj(QlmWizardControl w, Image image) => w.GetThemedImage(image); }
+    internal static class SharedSlot481 { public static void atbl(QlmWizardControl w, object sender, EventArgs e) => w.Deactivate(sender, e); }
+    internal static class SharedSlot483 { public static void atbp(QlmWizardControl w, QlmWizardPage page, string text, bool show) => w.SetNextButton(page, text, show); }
+    /// <summary>Sets the action only: the page's SetFinishButton calls this, so it must not call SetFinishButton again.</summary>
+    internal static class SharedSlot484 { public static void atbr(QlmWizardPage page, QlmWizardPage.EFinishButtonAction action) => page.FinishButtonAction = action; }
+    /// <summary>The page's Cancel: the user goes on with the trial (012: UsingTrial), the wizard's Try event.</summary>
+    internal static class SharedSlot485 { public static void atbt(QlmWizardControl w) => w.OnQlmTry(w, EventArgs.Empty); }
+
+    /// <summary>Lays the page out again (its text or the wizard's settings changed).</summary>
+    internal static class DeactivationPageRefresher
+    {
+        public static void Refresh(QlmWizardPage page)
+        {
+            page.PositionControls();
+            page.PerformLayout();
+            page.Invalidate(true);
+        }
+
+        public static void aror(QlmWizardPage page) => Refresh(page);
+    }
+
+    // The designer's images: the logo (32 px), the warning (24 px) and the status thumbnail (45 px).
+    internal static class SharedSlot486 { public static Image atbv() => PlainIcon.Draw(32, SystemColors.Highlight); }
+    internal static class SharedSlot487 { public static Image atbx() => PlainIcon.Draw(24, Color.Orange); }
+    internal static class SharedSlot488 { public static Image atbz() => PlainIcon.Draw(45, SystemColors.ControlDark); }
+
+    /// <summary>A plain round icon of the given size and colour.</summary>
+    internal static class PlainIcon
+    {
+        public static Image Draw(int size, Color color)
+        {
+            Bitmap bitmap = new Bitmap(size, size);
+            using (Graphics g = Graphics.FromImage(bitmap))
+            using (Brush brush = new SolidBrush(color))
+            {
+                g.Clear(Color.Transparent);
+                g.FillEllipse(brush, 1, 1, size - 2, size - 2);
+            }
+            return bitmap;
+        }
+    }
+}
