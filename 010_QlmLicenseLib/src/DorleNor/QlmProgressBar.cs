@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace DorleNor
 {
     [ToolboxItem(false)]
-    public class QlmProgressBar : ProgressBar
+    public partial class QlmProgressBar : ProgressBar
     {
         private Color barColor = SystemColors.Highlight;
 

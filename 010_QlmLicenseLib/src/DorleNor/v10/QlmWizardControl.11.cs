@@ -85,9 +85,9 @@ namespace DorleNor.v10
 
                     registerUserPage.cancelButton.QlmHighlightColor = value;
                     registerUserPage.trialButton.QlmHighlightColor = value;
-                    registerUserPage.lastNameBox.QlmHighlightColor = value;
-                    registerUserPage.emailBox.QlmHighlightColor = value;
-                    registerUserPage.firstNameBox.QlmHighlightColor = value;
+                    registerUserPage.lastNameBox.HoverColor = value;
+                    registerUserPage.emailBox.HoverColor = value;
+                    registerUserPage.firstNameBox.HoverColor = value;
                     registerUserPage.companyBox.QlmHighlightColor = value;
                     registerUserPage.countryDropDown.QlmHighlightColor = value;
 
@@ -320,7 +320,7 @@ namespace DorleNor.v10
                     privacyPolicyPage.QlmBorderColor = value;
                     // The footer is refreshed before SetupWizard so the rebuilt wizard shows the
                     // new border.
-                    RefreshFooter();
+                    UpdateButtonPanelColor();
                     SetupWizard();
                 }
                 catch { }

@@ -445,19 +445,19 @@ namespace DorleNor.v10
 
                 if (floatingDbFormat == FloatingDbFormat.Xml)
                 {
-                    strDbType = Resources.Resources.FloatingLicenses_XmlFormat;
+                    strDbType = Properties.Resources.FloatingLicenses_XmlFormat;
                 }
                 else if (floatingDbFormat == FloatingDbFormat.MS_Access)
                 {
-                    strDbType = Resources.Resources.FloatingLicenses_MsAccessFormat;
+                    strDbType = Properties.Resources.FloatingLicenses_MsAccessFormat;
                 }
                 else if (floatingDbFormat == FloatingDbFormat.MS_SQL)
                 {
-                    strDbType = Resources.Resources.FloatingLicenses_MsSqlFormat;
+                    strDbType = Properties.Resources.FloatingLicenses_MsSqlFormat;
                 }
                 else
                 {
-                    strDbType = Resources.Resources.FloatingLicenses_XmlFormat;
+                    strDbType = Properties.Resources.FloatingLicenses_XmlFormat;
                 }
 
                 // Errors from updating the combo are swallowed, so setting the format from code or

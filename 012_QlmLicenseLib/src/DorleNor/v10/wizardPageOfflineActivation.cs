@@ -103,7 +103,7 @@ namespace DorleNor.v10
             }
             else
             {
-                InstanceHolder083.SetButtonText(this.wizardParent, this, SelfHolder2452.Get(), true);
+                InstanceHolder083.SetButtonText(this.wizardParent, this, SelfHolder2452.xpc(), true);
                 InstanceHolder084.SetAction(this, QlmWizardPage.EFinishButtonAction.Cancel);
             }
         }
@@ -146,7 +146,7 @@ namespace DorleNor.v10
                 // on every keystroke but never blocks a later retry of the same value.
                 last_scanned_text = this.KeyTextBox.Text;
 
-                string license_key = SelfHolder340.Parse(last_scanned_text);
+                string license_key = SelfHolder340.ujs(last_scanned_text);
                 bool is_trial = false;
                 string returnData = string.Empty;
                 bool license_data_parsed = false;
@@ -166,14 +166,14 @@ namespace DorleNor.v10
                     ref license_data_parsed
                 );
 
-                if (InstanceHolder079.GetWizard(this).activationSucceeded)
+                if (InstanceHolder079.GetWizard(this).activated)
                 {
                     ActivationCompletionHandler.Complete(InstanceHolder079.GetWizard(this));
 
                     // The same key is copied to the online activation and deactivation pages so
                     // that later wizard steps start from the key that was just activated.
-                    InstanceHolder079.GetWizard(this).onlineActivationPage.LicenseKeyTextBox.Text = license_key;
-                    InstanceHolder079.GetWizard(this).deactivationPage.LicenseKeyTextBox.Text = license_key;
+                    InstanceHolder079.GetWizard(this).onlineActivationPage.emailTextBox.Text = license_key;
+                    InstanceHolder079.GetWizard(this).deactivationPage.searchBox.Text = license_key;
 
                     // The license state is refreshed before the key is stored. The result text is
                     // then read last, after both steps have run.
@@ -336,7 +336,7 @@ namespace DorleNor.v10
             this.Step3Label.AutoSize = true;
             this.card_panel.SetColumnSpan(this.Step3Label, 4);
             this.Step3Label.Font = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 12F);
-            this.Step3Label.ForeColor = BackColorProvider.Get();
+            this.Step3Label.ForeColor = BackColorProvider.tdo();
             this.Step3Label.Location = new global::System.Drawing.Point(8, 125);
             this.Step3Label.Name = global::StringTable.Resolve(58068);
             this.Step3Label.Size = new global::System.Drawing.Size(101, 19);
@@ -348,7 +348,7 @@ namespace DorleNor.v10
             this.Step1Label.AutoSize = true;
             this.card_panel.SetColumnSpan(this.Step1Label, 4);
             this.Step1Label.Font = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 12F);
-            this.Step1Label.ForeColor = BackColorProvider.Get();
+            this.Step1Label.ForeColor = BackColorProvider.tdo();
             this.Step1Label.Location = new global::System.Drawing.Point(8, 185);
             this.Step1Label.Name = global::StringTable.Resolve(64793);
             this.Step1Label.Size = new global::System.Drawing.Size(134, 19);
@@ -360,7 +360,7 @@ namespace DorleNor.v10
             this.Step2Label.AutoSize = true;
             this.card_panel.SetColumnSpan(this.Step2Label, 2);
             this.Step2Label.Font = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 12F);
-            this.Step2Label.ForeColor = BackColorProvider.Get();
+            this.Step2Label.ForeColor = BackColorProvider.tdo();
             this.Step2Label.Location = new global::System.Drawing.Point(8, 245);
             this.Step2Label.Name = global::StringTable.Resolve(64471);
             this.Step2Label.Size = new global::System.Drawing.Size(99, 19);
@@ -370,21 +370,21 @@ namespace DorleNor.v10
             // PrimaryButton
             // 
             this.PrimaryButton.Active = false;
-            this.PrimaryButton.ActiveColor = SystemColorProvider.Get();
+            this.PrimaryButton.ActiveColor = SystemColorProvider.tfk();
             this.PrimaryButton.AutoSize = true;
             this.PrimaryButton.AutoValidate = global::System.Windows.Forms.AutoValidate.Disable;
-            this.PrimaryButton.BackColor = SystemColorProvider.Get();
+            this.PrimaryButton.BackColor = SystemColorProvider.tfk();
             this.PrimaryButton.BackgroundImageLayout = global::System.Windows.Forms.ImageLayout.Stretch;
-            this.PrimaryButton.BorderColor = BackColorProvider.Get();
+            this.PrimaryButton.BorderColor = BackColorProvider.tdo();
             this.PrimaryButton.BorderRadius = 25;
             this.PrimaryButton.ButtonText = global::StringTable.Resolve(64211);
             this.card_panel.SetColumnSpan(this.PrimaryButton, 2);
             this.PrimaryButton.Cursor = global::System.Windows.Forms.Cursors.Hand;
-            this.PrimaryButton.DisabledColor = BackColorProvider.Get();
+            this.PrimaryButton.DisabledColor = BackColorProvider.tdo();
             this.PrimaryButton.FlatStyle = global::System.Windows.Forms.FlatStyle.Flat;
             this.PrimaryButton.Font = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 12F);
-            this.PrimaryButton.ForeColor = ColorFactory.Get();
-            this.PrimaryButton.GHoverColor = SelfHolder454.Get();
+            this.PrimaryButton.ForeColor = ColorFactory.GetColor();
+            this.PrimaryButton.GHoverColor = SelfHolder454.usn();
             this.PrimaryButton.GIndeterProgressColor1 = null;
             this.PrimaryButton.GIndeterProgressColor2 = null;
             this.PrimaryButton.GIndeterProgressMoveDownColor = null;
@@ -404,15 +404,15 @@ namespace DorleNor.v10
             this.PrimaryButton.MaximumSize = new global::System.Drawing.Size(0, 31);
             this.PrimaryButton.MinimumSize = new global::System.Drawing.Size(109, 31);
             this.PrimaryButton.Name = global::StringTable.Resolve(3041);
-            this.PrimaryButton.OnHoverBorderColor = SystemColorProvider.Get();
+            this.PrimaryButton.OnHoverBorderColor = SystemColorProvider.tfk();
             this.PrimaryButton.OnHoverButtonColor = ButtonColorProvider.Get();
-            this.PrimaryButton.OnHoverTextColor = ColorFactory.Get();
+            this.PrimaryButton.OnHoverTextColor = ColorFactory.GetColor();
             this.PrimaryButton.ShowShadow = false;
             this.PrimaryButton.Size = new global::System.Drawing.Size(109, 31);
             this.PrimaryButton.SizeMode = global::System.Windows.Forms.PictureBoxSizeMode.Normal;
             this.PrimaryButton.TabIndex = 10;
             this.PrimaryButton.Text = global::StringTable.Resolve(64211);
-            this.PrimaryButton.TextColor = ColorFactory.Get();
+            this.PrimaryButton.TextColor = ColorFactory.GetColor();
             this.PrimaryButton.TextFont = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 12F);
             this.PrimaryButton.TextImageRelation = global::System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.PrimaryButton.UseVisualStyleBackColor = false;
@@ -422,9 +422,9 @@ namespace DorleNor.v10
             // SecondaryTextBox
             // 
             this.SecondaryTextBox.Anchor = global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left | global::System.Windows.Forms.AnchorStyles.Right;
-            this.SecondaryTextBox.BackColor = SystemColorProvider.Get();
+            this.SecondaryTextBox.BackColor = SystemColorProvider.tfk();
             this.SecondaryTextBox.BorderColor = ButtonColorProvider.Get();
-            this.SecondaryTextBox.BorderFocusColor = SystemColorProvider.Get();
+            this.SecondaryTextBox.BorderFocusColor = SystemColorProvider.tfk();
             this.SecondaryTextBox.BorderHoverColor = ButtonColorProvider.Get();
             this.SecondaryTextBox.BorderSize = 1;
             this.card_panel.SetColumnSpan(this.SecondaryTextBox, 4);
@@ -438,7 +438,7 @@ namespace DorleNor.v10
             this.SecondaryTextBox.Size = new global::System.Drawing.Size(518, 32);
             this.SecondaryTextBox.TabIndex = 9;
             this.SecondaryTextBox.TextAlign = global::System.Windows.Forms.HorizontalAlignment.Left;
-            this.SecondaryTextBox.TextBoxBackColor = SelfHolder449.Get();
+            this.SecondaryTextBox.TextBoxBackColor = SelfHolder449.usd();
             this.SecondaryTextBox.TextBoxBorderStyle = global::System.Windows.Forms.BorderStyle.None;
             this.SecondaryTextBox.TextBoxHeight = 32;
             this.SecondaryTextBox.TextBoxSize = new global::System.Drawing.Size(518, 32);
@@ -447,9 +447,9 @@ namespace DorleNor.v10
             // ResultTextBox
             // 
             this.ResultTextBox.Anchor = global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left | global::System.Windows.Forms.AnchorStyles.Right;
-            this.ResultTextBox.BackColor = SystemColorProvider.Get();
+            this.ResultTextBox.BackColor = SystemColorProvider.tfk();
             this.ResultTextBox.BorderColor = ButtonColorProvider.Get();
-            this.ResultTextBox.BorderFocusColor = SystemColorProvider.Get();
+            this.ResultTextBox.BorderFocusColor = SystemColorProvider.tfk();
             this.ResultTextBox.BorderHoverColor = ButtonColorProvider.Get();
             this.ResultTextBox.BorderSize = 1;
             this.card_panel.SetColumnSpan(this.ResultTextBox, 4);
@@ -463,7 +463,7 @@ namespace DorleNor.v10
             this.ResultTextBox.Size = new global::System.Drawing.Size(518, 32);
             this.ResultTextBox.TabIndex = 5;
             this.ResultTextBox.TextAlign = global::System.Windows.Forms.HorizontalAlignment.Left;
-            this.ResultTextBox.TextBoxBackColor = DefaultBrushProvider.Get();
+            this.ResultTextBox.TextBoxBackColor = DefaultBrushProvider.wll();
             this.ResultTextBox.TextBoxBorderStyle = global::System.Windows.Forms.BorderStyle.None;
             this.ResultTextBox.TextBoxHeight = 32;
             this.ResultTextBox.TextBoxSize = new global::System.Drawing.Size(518, 32);
@@ -471,9 +471,9 @@ namespace DorleNor.v10
             // KeyTextBox
             // 
             this.KeyTextBox.Anchor = global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left | global::System.Windows.Forms.AnchorStyles.Right;
-            this.KeyTextBox.BackColor = SystemColorProvider.Get();
+            this.KeyTextBox.BackColor = SystemColorProvider.tfk();
             this.KeyTextBox.BorderColor = ButtonColorProvider.Get();
-            this.KeyTextBox.BorderFocusColor = SystemColorProvider.Get();
+            this.KeyTextBox.BorderFocusColor = SystemColorProvider.tfk();
             this.KeyTextBox.BorderHoverColor = ButtonColorProvider.Get();
             this.KeyTextBox.BorderSize = 1;
             this.card_panel.SetColumnSpan(this.KeyTextBox, 4);
@@ -489,7 +489,7 @@ namespace DorleNor.v10
             this.KeyTextBox.Size = new global::System.Drawing.Size(518, 32);
             this.KeyTextBox.TabIndex = 3;
             this.KeyTextBox.TextAlign = global::System.Windows.Forms.HorizontalAlignment.Left;
-            this.KeyTextBox.TextBoxBackColor = SelfHolder449.Get();
+            this.KeyTextBox.TextBoxBackColor = SelfHolder449.usd();
             this.KeyTextBox.TextBoxBorderStyle = global::System.Windows.Forms.BorderStyle.None;
             this.KeyTextBox.TextBoxHeight = 32;
             this.KeyTextBox.TextBoxSize = new global::System.Drawing.Size(518, 32);
@@ -527,7 +527,7 @@ namespace DorleNor.v10
             this.StatusLabel.AutoSize = true;
             this.card_panel.SetColumnSpan(this.StatusLabel, 3);
             this.StatusLabel.Font = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 12F);
-            this.StatusLabel.ForeColor = BackColorProvider.Get();
+            this.StatusLabel.ForeColor = BackColorProvider.tdo();
             this.StatusLabel.Location = new global::System.Drawing.Point(72, 355);
             this.StatusLabel.Margin = new global::System.Windows.Forms.Padding(3, 5, 3, 0);
             this.StatusLabel.Name = global::StringTable.Resolve(64002);
@@ -539,7 +539,7 @@ namespace DorleNor.v10
             this.TitleLabel.AutoSize = true;
             this.card_panel.SetColumnSpan(this.TitleLabel, 4);
             this.TitleLabel.Font = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 12F);
-            this.TitleLabel.ForeColor = BackColorProvider.Get();
+            this.TitleLabel.ForeColor = BackColorProvider.tdo();
             this.TitleLabel.Location = new global::System.Drawing.Point(8, 60);
             this.TitleLabel.Margin = new global::System.Windows.Forms.Padding(3, 8, 3, 8);
             this.TitleLabel.Name = global::StringTable.Resolve(62963);
@@ -552,7 +552,7 @@ namespace DorleNor.v10
             this.HeadingLabel.AutoSize = true;
             this.card_panel.SetColumnSpan(this.HeadingLabel, 3);
             this.HeadingLabel.Font = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 20F);
-            this.HeadingLabel.ForeColor = BackColorProvider.Get();
+            this.HeadingLabel.ForeColor = BackColorProvider.tdo();
             this.HeadingLabel.Location = new global::System.Drawing.Point(77, 8);
             this.HeadingLabel.Margin = new global::System.Windows.Forms.Padding(8);
             this.HeadingLabel.Name = global::StringTable.Resolve(2596);
@@ -593,20 +593,20 @@ namespace DorleNor.v10
             // HelpButton
             // 
             this.HelpButton.Active = false;
-            this.HelpButton.ActiveColor = SelfHolder454.Get();
+            this.HelpButton.ActiveColor = SelfHolder454.usn();
             this.HelpButton.AutoValidate = global::System.Windows.Forms.AutoValidate.Disable;
-            this.HelpButton.BackColor = SelfHolder454.Get();
+            this.HelpButton.BackColor = SelfHolder454.usn();
             this.HelpButton.BackgroundImageLayout = global::System.Windows.Forms.ImageLayout.None;
-            this.HelpButton.BorderColor = BackColorProvider.Get();
+            this.HelpButton.BorderColor = BackColorProvider.tdo();
             this.HelpButton.BorderRadius = 12;
             this.HelpButton.ButtonText = "";
             this.HelpButton.Cursor = global::System.Windows.Forms.Cursors.Hand;
-            this.HelpButton.DisabledColor = SelfHolder454.Get();
+            this.HelpButton.DisabledColor = SelfHolder454.usn();
             this.HelpButton.FlatStyle = global::System.Windows.Forms.FlatStyle.Flat;
             this.HelpButton.Font = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 12F);
-            this.HelpButton.ForeColor = ColorFactory.Get();
-            this.HelpButton.GHoverColor = SelfHolder454.Get();
-            this.HelpButton.GIndeterProgressColor1 = AccentColorProvider.Get();
+            this.HelpButton.ForeColor = ColorFactory.GetColor();
+            this.HelpButton.GHoverColor = SelfHolder454.usn();
+            this.HelpButton.GIndeterProgressColor1 = AccentColorProvider.GetColor();
             this.HelpButton.GIndeterProgressColor2 = null;
             this.HelpButton.GIndeterProgressMoveDownColor = null;
             this.HelpButton.GIndeterProgressMoveUpColor = null;
@@ -616,7 +616,7 @@ namespace DorleNor.v10
             this.HelpButton.GProgress = 0.0;
             this.HelpButton.GProgressEnabled = true;
             this.HelpButton.GProgressOffset = 40.0;
-            this.HelpButton.GProgressOutlineColor = AccentColorProvider.Get();
+            this.HelpButton.GProgressOutlineColor = AccentColorProvider.GetColor();
             this.HelpButton.GProgressTextColor = null;
             this.HelpButton.ImageAlign = global::System.Drawing.ContentAlignment.MiddleLeft;
             this.HelpButton.ImeMode = global::System.Windows.Forms.ImeMode.Off;
@@ -625,15 +625,15 @@ namespace DorleNor.v10
             this.HelpButton.Margin = new global::System.Windows.Forms.Padding(0, 10, 4, 5);
             this.HelpButton.MinimumSize = new global::System.Drawing.Size(24, 24);
             this.HelpButton.Name = global::StringTable.Resolve(64448);
-            this.HelpButton.OnHoverBorderColor = SelfHolder454.Get();
-            this.HelpButton.OnHoverButtonColor = SelfHolder454.Get();
-            this.HelpButton.OnHoverTextColor = SelfHolder449.Get();
+            this.HelpButton.OnHoverBorderColor = SelfHolder454.usn();
+            this.HelpButton.OnHoverButtonColor = SelfHolder454.usn();
+            this.HelpButton.OnHoverTextColor = SelfHolder449.usd();
             this.HelpButton.Padding = new global::System.Windows.Forms.Padding(5);
             this.HelpButton.ShowShadow = false;
             this.HelpButton.Size = new global::System.Drawing.Size(25, 25);
             this.HelpButton.SizeMode = global::System.Windows.Forms.PictureBoxSizeMode.Normal;
             this.HelpButton.TabIndex = 54;
-            this.HelpButton.TextColor = ColorFactory.Get();
+            this.HelpButton.TextColor = ColorFactory.GetColor();
             this.HelpButton.TextFont = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 12F);
             this.HelpButton.TextImageRelation = global::System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.tool_tip.SetToolTip(this.HelpButton, global::StringTable.Resolve(64053));
@@ -688,7 +688,7 @@ namespace DorleNor.v10
             // 
             this.AutoScaleDimensions = new global::System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = global::System.Windows.Forms.AutoScaleMode.Dpi;
-            this.BackColor = FormColorProvider.Get();
+            this.BackColor = FormColorProvider.GetColor();
             this.Controls.Add(this.card_panel);
             this.Name = global::StringTable.Resolve(7410);
             this.Padding = new global::System.Windows.Forms.Padding(24, 20, 24, 56);

@@ -1,0 +1,37 @@
+// Written (session 6): what QlmWizardControl.8.cs (the wizard's licence properties) calls and stands nowhere in the
+// code base: the licence status flag test (HasLicenseStatus), the string helpers its setters use (StringHelper), the
+// step that follows a new activation key (SetActivationKeyHandler: the key is shown in the pages' key boxes through
+// SetActivationKeyText, as the wizard's key loading does) and ResolveText, the computer key text the offline page's
+// status box shows (TextResolver.Resolve, as ActivateOffline and GetActivationText use it).
+using System;
+
+namespace DorleNor.v10
+{
+    public partial class QlmWizardControl
+    {
+        /// <summary>True when every bit of flag is set in status (the statuses are bit flags).</summary>
+        internal static bool HasLicenseStatus(ELicenseStatus status, ELicenseStatus flag)
+        {
+            return (status & flag) == flag;
+        }
+
+        private static void SetActivationKeyHandler(QlmWizardControl wizard, string activationKey)
+        {
+            wizard.SetActivationKeyText(activationKey);
+        }
+
+        private string ResolveText(string text)
+        {
+            return TextResolver.Resolve(this, text);
+        }
+    }
+
+    /// <summary>The string tests of the wizard's property setters.</summary>
+    internal static class StringHelper
+    {
+        public static bool IsNullOrEmptyOrWhiteSpace(string value) => string.IsNullOrWhiteSpace(value);
+
+        /// <summary>Compares two strings (0 when equal), ignoring case when asked.</summary>
+        public static int StringCompare(string a, string b, bool ignoreCase) => string.Compare(a, b, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
+    }
+}
