@@ -9,7 +9,8 @@ public enum EComputerType
 {
 	None,
 	PC,
-	VM
+	VM,
+	Mac
 };
 
 /// <summary>

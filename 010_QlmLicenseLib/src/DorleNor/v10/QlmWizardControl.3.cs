@@ -23,7 +23,7 @@ namespace DorleNor.v10
             bool errorHandled = false;
             string postActivationError = null;
 
-            string hardwareID = ComputerID;
+            string hardwareID = QlmComputerID;
 
             string response = string.Empty;
 
@@ -37,7 +37,7 @@ namespace DorleNor.v10
 
                 if (string.IsNullOrEmpty(email))
                 {
-                    if (UseRegisteredUser == true)
+                    if (QlmShowUserRegistrationPage == true)
                         email = registerUserPage.emailBox.Text.Trim();
                 }
 
@@ -46,11 +46,11 @@ namespace DorleNor.v10
                 // Whether this activation counts against the license's activation limit depends on
                 // the configured policy. With NonCloudLicenses, cloud licenses never increment the
                 // count.
-                if (IncrementActivationCountMethod == QlmLicenseLib.EIncrementActivationCount.Always)
+                if (QlmIncrementActivationCount == QlmLicenseLib.EIncrementActivationCount.Always)
                 {
                     isFirstActivate = true;
                 }
-                else if (IncrementActivationCountMethod == QlmLicenseLib.EIncrementActivationCount.NonCloudLicenses)
+                else if (QlmIncrementActivationCount == QlmLicenseLib.EIncrementActivationCount.NonCloudLicenses)
                 {
                     isFirstActivate = !IsCloudLicense;
                 }
@@ -67,7 +67,7 @@ namespace DorleNor.v10
                     if (referenceCount.GetReferenceCount(email) > 0)
                         isFirstActivate = false;
 
-                    QlmLicenseLib.QlmLicense.ActivateWithAuthorizationCode(license, WebServiceUrl, licenseKey, hardwareID, ComputerName, license.Version, UserData, string.Empty, email, isFirstActivate, ref response);
+                    QlmLicenseLib.QlmLicense.ActivateWithAuthorizationCode(license, QlmWebServiceUrl, licenseKey, hardwareID, ComputerName, license.Version, QlmUserData, string.Empty, email, isFirstActivate, ref response);
                 }
                 else if (activationMethod == QlmLicenseLib.EActivationMethod.BasicAuthentication)
                 {
@@ -75,8 +75,8 @@ namespace DorleNor.v10
                         isFirstActivate = false;
 
                     QlmLicenseLib.QlmLicense.ActivateWithUserAccount(
-                        license, webServiceUrl, username, QlmLicenseLib.General.SecureStringToString(password), hardwareID,
-                        Environment.MachineName, QlmVersion, UserData,
+                        license, webServiceUrl, username, QlmLicenseLib.IsLangResource.SecureStringToString(password), hardwareID,
+                        Environment.MachineName, QlmVersion, QlmUserData,
                         string.Empty, isFirstActivate, ref response);
                 }
                 else
@@ -84,13 +84,13 @@ namespace DorleNor.v10
                     if (referenceCount.GetReferenceCount(filteredActivationKey) > 0)
                         isFirstActivate = false;
 
-                    QlmAspService.EComputerType computerType = QlmAspService.EComputerType.Desktop;
+                    QlmAspService.EComputerType computerType = QlmAspService.EComputerType.PC;
                     if (QlmLicenseLib.General.IsMacOS)
                         computerType = QlmAspService.EComputerType.Mac;
 
                     QlmLicenseLib.QlmLicense.ActivateWithTrialKey(
-                            license, WebServiceUrl, filteredActivationKey, email, hardwareID,
-                            ComputerName, license.Version, UserData,
+                            license, QlmWebServiceUrl, filteredActivationKey, email, hardwareID,
+                            ComputerName, license.Version, QlmUserData,
                             string.Empty, computerType, true, isFirstActivate, CountryCode, ref response);
                 }
 
@@ -105,12 +105,12 @@ namespace DorleNor.v10
 
                     // With UseEmailAsKey the field shows the e-mail or user name the user entered
                     // rather than the server key.
-                    if (activationMethod == QlmLicenseLib.EActivationMethod.AuthorizationCode && UseEmailAsKey)
-                        SetActivationKeyText(email);
-                    else if (activationMethod == QlmLicenseLib.EActivationMethod.BasicAuthentication && UseEmailAsKey)
-                        SetActivationKeyText(username);
+                    if (activationMethod == QlmLicenseLib.EActivationMethod.AuthorizationCode && QlmShowCustomerEmailInsteadOfActivationKey)
+                        UpdatePageText(email);
+                    else if (activationMethod == QlmLicenseLib.EActivationMethod.BasicAuthentication && QlmShowCustomerEmailInsteadOfActivationKey)
+                        UpdatePageText(username);
                     else
-                        SetActivationKeyText(filteredActivationKey);
+                        UpdatePageText(filteredActivationKey);
 
                     activated = license.ValidateActivation(filteredActivationKey, licenseInfo.ComputerKey, hardwareID, ref message);
                     licenseStatus = (int)license.GetStatus();
@@ -125,14 +125,14 @@ namespace DorleNor.v10
 
                         bool isDemo = HasLicenseStatus((MelleVio.ELicenseStatus)licenseStatus, MelleVio.ELicenseStatus.EKeyDemo);
                         string resultMessage = string.Empty;
-                        if (isDemo && !string.IsNullOrEmpty(DemoLicenseMessage))
-                            resultMessage = DemoLicenseMessage;
+                        if (isDemo && !string.IsNullOrEmpty(QlmMessageTrial))
+                            resultMessage = QlmMessageTrial;
                         else
                             resultMessage = string.Format(StringResources.GetString(117040), Properties.Resources.ActivationSucceeded, message);
 
-                        SetResultText(resultMessage, true);
+                        ShowActivationMessage(resultMessage, true);
                         welcomePage.subtitleLabel.Text = string.Format(Properties.Resources.ActivationSucceeded);
-                        SetResultImage(SuccessImage, true);
+                        SetResultImages(QlmResultSuccessImage48, true);
                         SetResultColor(SuccessColor, true);
                         UpdateNavigationButtons();
                         SetLicenseStatus((MelleVio.ELicenseStatus)licenseStatus);
@@ -167,8 +167,8 @@ namespace DorleNor.v10
                     else
                     {
                         string failureMessage = string.Format(StringResources.GetString(117040), Properties.Resources.ActivationFailed, message);
-                        SetResultText(failureMessage, true);
-                        SetResultImage(FailureImage, true);
+                        ShowActivationMessage(failureMessage, true);
+                        SetResultImages(QlmResultErrorImage48, true);
                         SetResultColor(FailureColor, true);
                     }
                 }
@@ -179,8 +179,8 @@ namespace DorleNor.v10
                     licenseStatus = 1024;
 
                     string failureMessage = string.Format(StringResources.GetString(117040), Properties.Resources.ActivationFailed, message);
-                    SetResultText(failureMessage, true);
-                    SetResultImage(FailureImage, true);
+                    ShowActivationMessage(failureMessage, true);
+                    SetResultImages(QlmResultErrorImage48, true);
                     SetResultColor(FailureColor, true);
 
                     SetButtonState(false);
@@ -193,8 +193,8 @@ namespace DorleNor.v10
                 licenseStatus = 8;
 
                 string errorMessage = string.Format(StringResources.GetString(117040), Properties.Resources.ActivationFailed, e.Message);
-                SetResultText(errorMessage, true);
-                SetResultImage(FailureImage, true);
+                ShowActivationMessage(errorMessage, true);
+                SetResultImages(QlmResultErrorImage48, true);
                 SetResultColor(FailureColor, true);
             }
             finally
@@ -227,24 +227,24 @@ namespace DorleNor.v10
 
             // Priority for the key shown: e-mail (when used as key), then the given activation
             // key, then the stored key. When none is present the control is left not activated.
-            if (!string.IsNullOrEmpty(email) && UseEmailAsKey)
+            if (!string.IsNullOrEmpty(email) && QlmShowCustomerEmailInsteadOfActivationKey)
             {
-                SetActivationKeyText(email);
+                UpdatePageText(email);
                 licenseAuthorizationCode = activationKey;
             }
             else if (!string.IsNullOrEmpty(activationKey))
             {
-                SetActivationKeyText(FormatKey(activationKey));
+                UpdatePageText(FormatKey(activationKey));
                 licenseAuthorizationCode = activationKey;
             }
             else if (!string.IsNullOrEmpty(licenseAuthorizationCode))
             {
                 usedStoredKey = true;
-                SetActivationKeyText(FormatKey(licenseAuthorizationCode));
+                UpdatePageText(FormatKey(licenseAuthorizationCode));
             }
             else
             {
-                SetActivationKeyText(string.Empty);
+                UpdatePageText(string.Empty);
                 activated = false;
             }
 
@@ -265,10 +265,10 @@ namespace DorleNor.v10
                 offlineActivationPage.serialTextBox.Text = string.Empty;
             }
 
-            offlineActivationPage.statusBox.Text = ResolveComputerID(computerKey);
+            offlineActivationPage.statusBox.Text = GetComputerIdentifier(computerKey);
 
             QlmButton btn = SecondaryButton;
-            btn.Visible = !string.IsNullOrEmpty(BuyNowUrl) || buyNowHandler != null;
+            btn.Visible = !string.IsNullOrEmpty(QlmBuyNowUrl) || buyNowHandler != null;
 
             bool isKeyValid = true;
             string alternateErrorMessage = string.Empty;
@@ -294,7 +294,7 @@ namespace DorleNor.v10
                         // For cloud licenses the server is asked to check the license. On failure,
                         // the server's error code picks the status: revoked, expired, or otherwise
                         // illegal. The wizard then resets and cannot go back.
-                        if (!QlmLicenseLib.QlmLicense.ResetCloudLicense(license, string.Empty, activationKey, computerKey, ResolveComputerID(computerKey), Environment.MachineName, false, ref li, ref sec, ref errorMessage))
+                        if (!QlmLicenseLib.QlmLicense.ResetCloudLicense(license, string.Empty, activationKey, computerKey, GetComputerIdentifier(computerKey), Environment.MachineName, false, ref li, ref sec, ref errorMessage))
                         {
                             if (sec == QlmLicenseLib.EServerErrorCode.License_Revoked)
                                 licenseStatus = 2048;
@@ -325,7 +325,7 @@ namespace DorleNor.v10
                 ResetKeyText(string.Empty);
             }
 
-            offlineActivationPage.statusBox.Text = ResolveComputerID(computerKey);
+            offlineActivationPage.statusBox.Text = GetComputerIdentifier(computerKey);
             RefreshWizard();
         }
 
@@ -343,7 +343,7 @@ namespace DorleNor.v10
                 string strProxySettings = File.ReadAllText(string.Concat(license.DataFolder, StringResources.GetString(117449)));
                 if (strProxySettings.Length > 0)
                 {
-                    strProxySettings = QlmLicenseLib.General.DecryptString(strProxySettings, WindowsIdentity.GetCurrent().Name, EncryptionKey);
+                    strProxySettings = EncryptUtils.Decrypt(strProxySettings, WindowsIdentity.GetCurrent().Name, encryptionKey);
 
                     string[] proxySettings = strProxySettings.Split(new char[] { ';' }, StringSplitOptions.None);
                     if (proxySettings.Length >= 4)
@@ -351,7 +351,7 @@ namespace DorleNor.v10
                         proxyEnabled = bool.Parse(proxySettings[0]);
                         proxyUser = proxySettings[1];
                         proxyDomain = proxySettings[2];
-                        proxyPwd = QlmLicenseLib.General.StringToSecureString(proxySettings[3]);
+                        proxyPwd = QlmLicenseLib.IsLangResource.StringToSecureString(proxySettings[3]);
                         license.ProxyUser = proxyUser;
                         license.ProxyDomain = proxyDomain;
                         license.ProxyPassword = proxySettings[3];
@@ -484,7 +484,7 @@ namespace DorleNor.v10
 
         private void ResetPages()
         {
-            SetResultText(string.Empty, true);
+            ShowActivationMessage(string.Empty, true);
             SetDetailsText(string.Empty, true);
             SetStatusText(string.Empty, true);
             UpdateNavigationButtons();

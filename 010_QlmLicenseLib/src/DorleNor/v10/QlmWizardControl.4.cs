@@ -109,7 +109,7 @@ namespace DorleNor.v10
 				ActivationStarter.Start(this);
 				DiagnosticLog.Write(4, 30, StringResources.GetString(115871), StringResources.GetString(114797));
 				LicenseActivator4.Activate(this, license, key, false, false);
-				licenseStatus = (int)LicenseStatusReader3.GetStatus(license);
+				licenseStatus = (int)LicenseStatusReader3.ReadStatus(license);
 				message = LicenseMessageFormatter.Format(license, key, licenseStatus);
 				DiagnosticLog.Write(4, 35, StringResources.GetString(115871), ErrorMessageFormatter.Format(StringResources.GetString(114809), licenseStatus, message));
 				// When verifyActivation is set, a status with bit 32 and without bit 16 is sent
@@ -302,7 +302,7 @@ namespace DorleNor.v10
 				}
 				ActivationStarter.Start(this);
 				response = LicenseActivator4.Activate(this, license, key, true, true);
-				licenseStatus = (int)LicenseStatusReader3.GetStatus(license);
+				licenseStatus = (int)LicenseStatusReader3.ReadStatus(license);
 				if (verifyActivation && StatusFlagTester.Test(this, licenseStatus, 32) && !StatusFlagTester.Test(this, licenseStatus, 16) && ActivationVerifier2.Verify(license, LicenseTypeReader.GetLicenseType(license)))
 				{
 					result = true;
@@ -380,7 +380,7 @@ namespace DorleNor.v10
 		private void UpdateRemainingDays(QlmLicense qlmLicense)
 		{
 			int num = default(int);
-			ELicenseStatus licenseStatus = LicenseStatusReader3.GetStatus(qlmLicense);
+			ELicenseStatus licenseStatus = LicenseStatusReader3.ReadStatus(qlmLicense);
 			if (KeyStatusChecker.Check(this, licenseStatus, ELicenseStatus.EKeyNeedsActivation))
 			{
 				ButtonStateSetter.SetState(this, false);
