@@ -19,9 +19,8 @@ namespace DorleNor.v10
 {
     public partial class QlmWizardControl
     {
-        /// <summary>The text colours of a successful and of a failed result.</summary>
-        private static readonly Color SuccessColor = Color.ForestGreen;
-        private static readonly Color FailureColor = Color.Firebrick;
+        /// <summary>The text colour of a failed result (SuccessColor, the wizard's result colour, is H8's piece).</summary>
+        private Color FailureColor => Color.Firebrick;
 
         /// <summary>The computer name sent with an activation, when the wizard is set to capture it.</summary>
         private string ComputerName => QlmCaptureComputerName ? Environment.MachineName : string.Empty;
