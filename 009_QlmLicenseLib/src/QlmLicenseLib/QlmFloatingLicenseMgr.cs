@@ -17,7 +17,7 @@ namespace QlmLicenseLib
 	[ProgId(@"Bratelor.QlmFloatingLicenseMgr")]
 	[ComVisible(true)]
 	[ToolboxItem(false)]
-	public class QlmFloatingLicenseMgr : QlmFloatingBase
+	public partial class QlmFloatingLicenseMgr : QlmFloatingBase
 	{
 		private const string QLMCLASS = "QlmFloatingLicenseMgr";
 		private const int LOG_LEVEL_ERROR = 1;

@@ -66,7 +66,7 @@ namespace DorleNor.v10
                     try
                     {
                         if (Directory.Exists(path))
-                            path = Path.Combine(path, this.wizardParent.FloatingDbFileName);
+                            path = Path.Combine(path, this.wizardParent.QlmFloatingLicenseFilename);
                         if (!File.Exists(path))
                             File.Copy(QlmLicenseLib.QlmFloatingLicenseMgr.XmlTemplatePath, path);
                     }
@@ -140,12 +140,12 @@ namespace DorleNor.v10
         {
             if (this.wizardParent.IsLastPage(this))
             {
-                this.wizardParent.SetNextButton(this, QlmWizardPage.FinishButtonText, this.wizardParent.nextButtonEnabled);
+                this.wizardParent.SetNextButton(this, QlmWizardPage.FinishButtonText, this.wizardParent.canGoNext);
                 this.FinishButtonAction = QlmWizardPage.EFinishButtonAction.Finish;
             }
             else
             {
-                this.wizardParent.SetNextButton(this, QlmWizardPage.NextButtonText, this.wizardParent.nextButtonEnabled);
+                this.wizardParent.SetNextButton(this, QlmWizardPage.NextButtonText, this.wizardParent.canGoNext);
                 this.FinishButtonAction = QlmWizardPage.EFinishButtonAction.Next;
             }
         }
@@ -167,13 +167,13 @@ namespace DorleNor.v10
                 string connection;
                 QlmLicenseLib.QlmFloatingLicenseMgr floatingMgr = new QlmLicenseLib.QlmFloatingLicenseMgr(string.Empty, this.wizardParent.license);
                 connection = string.Empty;
-                floatingMgr.GetDbConnection(ref connection);
+                floatingMgr.ReadFloatingLicenseLocation(ref connection);
 
                 this.PathTextBox.Text = connection;
                 this.headerIcon.Image = this.wizardParent.GetSkinnedImage(this.headerIcon.Image);
                 this.statusIcon.Image = this.wizardParent.GetSkinnedImage(this.statusIcon.Image);
                 this.infoIcon.Image = this.wizardParent.GetSkinnedImage(this.infoIcon.Image);
-                dbType = floatingMgr.GetDbType(connection);
+                dbType = floatingMgr.GuessFloatingDbType(connection);
                 this.databaseTypeCombo.SelectedIndex = this.GetDbTypeIndex(dbType);
                 // Clears the text highlight that setting SelectedIndex can leave behind.
                 this.databaseTypeCombo.SelectionLength = 0;

@@ -37,7 +37,7 @@ namespace DorleNor.v10
                     // Picking a folder always puts the wizard's floating file name in that folder
                     // into the path box. If the file is missing, it is created from the XML
                     // template.
-                    string dbPath = Path.Combine(this.folderBrowserDialog.SelectedPath, this.wizardParent.FloatingDbFileName);
+                    string dbPath = Path.Combine(this.folderBrowserDialog.SelectedPath, this.wizardParent.QlmFloatingLicenseFilename);
                     this.PathTextBox.Text = dbPath;
                     if (!File.Exists(dbPath))
                     {
@@ -72,7 +72,7 @@ namespace DorleNor.v10
                 connectForm.ApplySkin(this.wizardParent.SkinBackColor, this.wizardParent.SkinForeColor, this.wizardParent.SkinFont, this.wizardParent.HeaderBackColor, this.wizardParent.HeaderForeColor, this.wizardParent.HeaderFont, this.wizardParent.ButtonBackColor, this.wizardParent.ButtonForeColor, this.wizardParent.ButtonFont, this.wizardParent.ButtonBorderColor, this.wizardParent.ButtonHoverColor, this.wizardParent.TextBoxBackColor, this.wizardParent.TextBoxForeColor, this.wizardParent.TextBoxBorderColor, this.wizardParent.LinkColor, this.wizardParent.ErrorColor, this.wizardParent.SuccessColor, this.wizardParent.ButtonImage, new Color?(this.wizardParent.AccentColor), new int?(this.wizardParent.ButtonRadius), new int?(this.wizardParent.BorderSize));
                 if (connectForm.ShowDialog() == DialogResult.OK)
                 {
-                    this.PathTextBox.Text = string.Format(StringResources.GetString(97516), connectForm.ServerName, connectForm.DatabaseName);
+                    this.PathTextBox.Text = string.Format(StringResources.GetString(97516), connectForm.DatabaseServer, connectForm.DatabaseName);
                 }
             }
         }

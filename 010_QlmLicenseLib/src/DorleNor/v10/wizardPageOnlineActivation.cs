@@ -202,12 +202,12 @@ public partial class wizardPageOnlineActivation : QlmWizardPage, IDisposable
 			{
 				wizardParent.ResetActivationState();
 				wizardParent.offlineActivationPage.emailTextBox.Text = normalizedEmail;
-				wizardParent.deactivationPage.emailTextBox.Text = normalizedEmail;
+				wizardParent.deactivationPage.searchBox.Text = normalizedEmail;
 				wizardParent.Email = normalizedEmail;
 				wizardParent.UpdateLicenseInfo();
 				// Set after UpdateLicenseInfo so the offline page shows the computer key that call
 				// produced.
-				wizardParent.offlineActivationPage.computerKeyTextBox.Text = wizardParent.ComputerKey;
+				wizardParent.offlineActivationPage.SecondaryTextBox.Text = wizardParent.ComputerKey;
 			}
 		}
 	}
