@@ -13,7 +13,7 @@ namespace DorleNor.v10
             // one higher and navigationState starts at 0 instead of -1. For example, StepOneValue
             // is 2 here and 1 in the other branch. This condition must stay the same as the one in
             // AddPages.
-            if ((StringEmptyChecker.uyw(kfo.aqiy(this)) == false) && (FileExistence.woq(kfo.aqiy(this)) == true))
+            if ((StringEmptyChecker.IsNullOrEmpty(kfo.aqiy(this)) == false) && (FileExistence.Exists(kfo.aqiy(this)) == true))
             {
                 navigationState = 0;
                 activationAttempts = 1;
@@ -54,7 +54,7 @@ namespace DorleNor.v10
 
         public EConnectionStatus CheckConnection(out string result)
         {
-            ActivationStarter.aqus(this);
+            ActivationStarter.Start(this);
 
             result = string.Empty;
             DateTime lastChecked = default(DateTime);
@@ -80,7 +80,7 @@ namespace DorleNor.v10
 
             // This must match the check in InitializeStepIndexes. The bundle page at position 0 is
             // what the shifted step values account for.
-            if ((StringEmptyChecker.uyw(kfo.aqiy(this)) == false) && (FileExistence.woq(kfo.aqiy(this)) == true))
+            if ((StringEmptyChecker.IsNullOrEmpty(kfo.aqiy(this)) == false) && (FileExistence.Exists(kfo.aqiy(this)) == true))
             {
                 this.allPages.Add(this.bundlePage);
                 this.bundlePage.WizardControl = this;
@@ -124,7 +124,7 @@ namespace DorleNor.v10
 
         internal void SetNavigationEnabled(bool apply)
         {
-            BoolSetter.anma(backButton, apply);
+            ButtonVisibilitySetter.tfm(backButton, apply);
             irs.anhi(statusLabel);
         }
 
@@ -264,7 +264,7 @@ namespace DorleNor.v10
                 knb.aqxy(this.currentPage);
                 // This is only reached when currentPage is not null, so a missing page is returned
                 // without being shown.
-                BoolSetter.anma(currentPage, true);
+                ButtonVisibilitySetter.tfm(currentPage, true);
                 SharedSlot018.arrv(this.currentPage);
             }
             return this.currentPage;
@@ -294,7 +294,7 @@ namespace DorleNor.v10
         private void HandleFormClosed(object sender, EventArgs e)
         {
             // Nothing to do in design mode.
-            if (DesignModeChecker.arbc(this))
+            if (DesignModeChecker.IsDesignMode(this))
             {
                 return;
             }
@@ -343,7 +343,7 @@ namespace DorleNor.v10
             // returns false. Otherwise the control-level help runs.
             if ((currentPage != null) && (SharedSlot024.arsh(currentPage) == false))
             {
-                SharedSlot025.arsj(currentPage);
+                SharedSlot025.Invoke(currentPage);
                 return;
             }
 
@@ -362,10 +362,10 @@ namespace DorleNor.v10
                 // below runs every time the outer condition holds.
                 if (isActivating == false)
                 {
-                    isActivating = SharedSlot027.arsn(floatingLicense, activationKey, computerKey, TextResolver.arbk(this, computerKey));
+                    isActivating = SharedSlot027.arsn(floatingLicense, activationKey, computerKey, TextResolver.Resolve(this, computerKey));
                 }
 
-                SharedSlot028.arsp(floatingLicense, LicenseKeyReader3.vag(license), activationKey, floatingLicenseDbPath);
+                SharedSlot028.arsp(floatingLicense, LicenseKeyReader3.Read(license), activationKey, floatingLicenseDbPath);
                 return isActivating;
             }
             return true;
@@ -378,7 +378,7 @@ namespace DorleNor.v10
 
             // An empty path fails before any expansion, and the message comes from the resource
             // text.
-            if (StringEmptyChecker.uyw(floatingDbPath))
+            if (StringEmptyChecker.IsNullOrEmpty(floatingDbPath))
             {
                 message = SharedSlot029.arsr();
                 return false;
@@ -388,10 +388,10 @@ namespace DorleNor.v10
             // for existence.
             floatingDbPath = EnvironmentExpander.wxq(floatingDbPath);
 
-            if (SharedSlot030.arst(this, floatingDbPath))
+            if (SharedSlot030.Invoke(this, floatingDbPath))
             {
                 // Resolution is only tried for paths that do not contain this resource string.
-                if (StringContainsChecker.wqc(floatingDbPath, StringResources.GetString(138972)) == false)
+                if (StringContainsChecker.Contains(floatingDbPath, StringResources.GetString(138972)) == false)
                 {
                     string resolvedPath = string.Empty;
 
@@ -406,11 +406,11 @@ namespace DorleNor.v10
                         // Do nothing
                     }
 
-                    if (StringEmptyChecker.uyw(resolvedPath))
+                    if (StringEmptyChecker.IsNullOrEmpty(resolvedPath))
                     {
                         // Answering Yes keeps the unresolved path, which then goes on to the
                         // existence check.
-                        if (MessageDisplayer.vke(this, SharedSlot032.arsx(), jym.apuw(), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning) == DialogResult.No)
+                        if (MessageDisplayer.Show(this, SharedSlot032.arsx(), jym.apuw(), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning) == DialogResult.No)
                         {
                             errorMessage = SharedSlot032.arsx();
                             SharedSlot033.arsz(this, null, null);
@@ -425,13 +425,13 @@ namespace DorleNor.v10
 
                 // A missing file is reported three ways: through errorMessage, the SharedSlot033
                 // call and a message box.
-                if (FileExistence.woq(floatingDbPath) == false)
+                if (FileExistence.Exists(floatingDbPath) == false)
                 {
-                    string fileError = StringFormatter.wcg(SharedSlot034.artb(), floatingDbPath);
+                    string fileError = StringFormatter.Format(SharedSlot034.artb(), floatingDbPath);
 
                     errorMessage = fileError;
                     SharedSlot033.arsz(this, null, null);
-                    MessageDisplay.apps(this, fileError, jym.apuw(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                    MessageDisplay.ShowMessage(this, fileError, jym.apuw(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
                     return false;
                 }
             }
@@ -453,7 +453,7 @@ namespace DorleNor.v10
 
             // canGoNext is cleared first, so every early return leaves it false.
             canGoNext = false;
-            DiagnosticLog.xea(4, 180, StringResources.GetString(138918), StringFormatter.wcg(StringResources.GetString(138822), floatingLicenseDbPath));
+            DiagnosticLog.Write(4, 180, StringResources.GetString(138918), StringFormatter.Format(StringResources.GetString(138822), floatingLicenseDbPath));
             message = string.Empty;
 
             // On failure, message holds whatever the call wrote into it.
@@ -471,17 +471,17 @@ namespace DorleNor.v10
                 // The database file is only created when it is missing. A creation failure is
                 // reported through message and a dialog, and the method returns before
                 // floatingLicense is replaced.
-                if (FileExistence.woq(floatingLicenseDbPath) == false)
+                if (FileExistence.Exists(floatingLicenseDbPath) == false)
                 {
                     try
                     {
                         SharedSlot040.artn(SharedSlot039.artl(), floatingLicenseDbPath);
-                        DiagnosticLog.xea(4, 185, StringResources.GetString(138918), StringFormatter.wcg(StringResources.GetString(137619), floatingLicenseDbPath));
+                        DiagnosticLog.Write(4, 185, StringResources.GetString(138918), StringFormatter.Format(StringResources.GetString(137619), floatingLicenseDbPath));
                     }
                     catch (Exception ex)
                     {
-                        message = ExceptionFormatter.vbw(ex);
-                        MessageDisplayer.vke(this, ExceptionFormatter.vbw(ex), SharedSlot041.artp(this), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        message = ExceptionFormatter.taw(ex);
+                        MessageDisplayer.Show(this, ExceptionFormatter.taw(ex), SharedSlot041.artp(this), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return false;
                     }
                 }
@@ -505,20 +505,20 @@ namespace DorleNor.v10
                 {
                     // Both the cached key and the pass phrase must be non-empty for the license to
                     // count as activating.
-                    if ((StringEmptyChecker.uyw(cachedKey) == false) && (StringEmptyChecker.uyw(cachedPassPhrase) == false))
+                    if ((StringEmptyChecker.IsNullOrEmpty(cachedKey) == false) && (StringEmptyChecker.IsNullOrEmpty(cachedPassPhrase) == false))
                     {
                         isActivating = true;
-                        DiagnosticLog.xea(4, 190, StringResources.GetString(138918), ErrorMessageFormatter.wam(StringResources.GetString(137654), cachedKey, userName));
+                        DiagnosticLog.Write(4, 190, StringResources.GetString(138918), ErrorMessageFormatter.Format(StringResources.GetString(137654), cachedKey, userName));
                     }
                     else
                     {
-                        DiagnosticLog.xea(4, 190, StringResources.GetString(138918), StringFormatter.wcg(StringResources.GetString(137599), userName));
+                        DiagnosticLog.Write(4, 190, StringResources.GetString(138918), StringFormatter.Format(StringResources.GetString(137599), userName));
                         kgv.aqlm(this, true);
                     }
 
                     // An empty existing key forces usingNew to true. Otherwise canGoNext is set
                     // here, before the open call decides the final result.
-                    if (StringEmptyChecker.uyw(existingKey) == false)
+                    if (StringEmptyChecker.IsNullOrEmpty(existingKey) == false)
                     {
                         canGoNext = true;
                     }
@@ -559,7 +559,7 @@ namespace DorleNor.v10
                 }
                 else
                 {
-                    message = MessageJoiner.vku(SharedSlot045.artx(), wrongPass);
+                    message = MessageJoiner.Join(SharedSlot045.artx(), wrongPass);
                     errorMessage = message;
                     SharedSlot033.arsz(this, null, null);
                 }
@@ -567,10 +567,10 @@ namespace DorleNor.v10
             catch (Exception ex)
             {
                 // Exceptions here are reported to the user and returnStatus stays false.
-                errorMessage = ExceptionFormatter.vbw(ex);
+                errorMessage = ExceptionFormatter.taw(ex);
 
-                message = ExceptionFormatter.vbw(ex);    
-                MessageDisplay.apps(this, ExceptionFormatter.vbw(ex), jym.apuw(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1);            
+                message = ExceptionFormatter.taw(ex);    
+                MessageDisplay.ShowMessage(this, ExceptionFormatter.taw(ex), jym.apuw(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1);            
                 SharedSlot033.arsz(this, null, null);                
             }
 
@@ -595,7 +595,7 @@ namespace DorleNor.v10
 
                 // An empty path returns false with an empty message and leaves floatingLicense
                 // unchanged.
-                if (StringEmptyChecker.uyw(floatingLicenseDbPath))
+                if (StringEmptyChecker.IsNullOrEmpty(floatingLicenseDbPath))
                 {
                     return false;
                 }
@@ -624,9 +624,9 @@ namespace DorleNor.v10
             }
             catch (Exception ex)
             {
-                errorMessage = ExceptionFormatter.vbw(ex);
-                MessageDisplay.apps(this, ExceptionFormatter.vbw(ex), jym.apuw(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-                message = ExceptionFormatter.vbw(ex);
+                errorMessage = ExceptionFormatter.taw(ex);
+                MessageDisplay.ShowMessage(this, ExceptionFormatter.taw(ex), jym.apuw(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                message = ExceptionFormatter.taw(ex);
                 SharedSlot033.arsz(this, null, null);
             }
 

@@ -144,9 +144,9 @@ namespace DorleNor.v10
             int lics = 0;
             if (wizardParent != null)
             {
-                if (!String.IsNullOrEmpty(wizardParent.BundleSettingsFile))
+                if (!String.IsNullOrEmpty(wizardParent.QlmBundleFile))
                 {
-                    if (File.Exists(wizardParent.BundleSettingsFile))
+                    if (File.Exists(wizardParent.QlmBundleFile))
                     {
                         // Once rows exist, reloading happens only after an Add or Import. This
                         // stops every call from re-reading files and re-validating licenses.
@@ -166,7 +166,7 @@ namespace DorleNor.v10
                         if ((object) wizardParent.CurrentPage == (object) this)
                             this.Refresh();
                         DataSet settings = new DataSet();
-                        settings.ReadXml(wizardParent.BundleSettingsFile, XmlReadMode.InferSchema);
+                        settings.ReadXml(wizardParent.QlmBundleFile, XmlReadMode.InferSchema);
                         // The bundle file is read with an inferred schema. Only the first table is
                         // used, and each row needs Name, SettingsFile and ActivationKey columns.
                         foreach (DataRow dr in settings.Tables[0].Rows)
@@ -178,7 +178,7 @@ namespace DorleNor.v10
                                 // directory is tried again relative to the folder of the bundle
                                 // file.
                                 if (!Path.IsPathRooted(settingsFile))
-                                    settingsFile = Path.Combine(Path.GetDirectoryName(wizardParent.BundleSettingsFile),
+                                    settingsFile = Path.Combine(Path.GetDirectoryName(wizardParent.QlmBundleFile),
                                         settingsFile);
                             }
                             if (File.Exists(settingsFile))
@@ -226,14 +226,14 @@ namespace DorleNor.v10
                                     // The custom computer ID is used only when it is set and the
                                     // binding is UserDefined. Otherwise the ID comes from the
                                     // license for the configured binding.
-                                    if (String.IsNullOrEmpty(wizardParent.CustomComputerID) ||
-                                        wizardParent.LicenseBinding != ELicenseBinding.UserDefined)
+                                    if (String.IsNullOrEmpty(wizardParent.QlmComputerID) ||
+                                        wizardParent.QlmLicenseBinding != ELicenseBinding.UserDefined)
                                     {
-                                        computerID = wizardParent.license.GetComputerID(wizardParent.LicenseBinding);
+                                        computerID = wizardParent.license.GetComputerID(wizardParent.QlmLicenseBinding);
                                     }
                                     else
                                     {
-                                        computerID = wizardParent.CustomComputerID;
+                                        computerID = wizardParent.QlmComputerID;
                                     }
                                     bool needsActivation = false;
                                     string validationMessage = String.Empty;
@@ -256,11 +256,11 @@ namespace DorleNor.v10
                                     BundleProduct bp = new BundleProduct();
                                     bp.name = Convert.ToString(dr["Name"]);
                                     bp.activationKey = activationKey;
-                                    bp.canDeactivate = wizardParent.CanDeactivate;
+                                    bp.canDeactivate = wizardParent.QlmShowDeactivate;
                                     bp.expiryDate = wizardParent.license.ExpiryDate;
                                     bp.settingsFile = settingsFile;
                                     bp.numLicenses = lics;
-                                    bp.LoadFromLicense(wizardParent.license, wizardParent.IncludeFeatures);
+                                    bp.SetFeatures(wizardParent.license, wizardParent.QlmFeaturesDefinition);
                                     arrBundleProducts.Add(bp);
                                     if (!String.IsNullOrEmpty(activationKey) || !String.IsNullOrEmpty(computerKey))
                                     {
@@ -317,7 +317,7 @@ namespace DorleNor.v10
             var frm = new QlmAddBundleProduct(arrBundleProducts);
             if (frm.ShowDialog() == DialogResult.OK)
             {
-                product = frm.GetBundleProduct();
+                product = frm.SelectedProduct;
                 wizardParent.ClearLicense();
                 wizardParent.LoadSettings(product.settingsFile, String.Empty, false);
                 arrWizardPages = new List<QlmWizardPage>();
@@ -346,7 +346,7 @@ namespace DorleNor.v10
             {
                 string settingsFile = Convert.ToString(rows[0].Cells["SettingsFile"].Value);
                 wizardParent.SettingsFile = settingsFile;
-                args = wizardParent.Arguments;
+                args = wizardParent.CommandLineArgs;
                 if (args != null)
                 {
                     int index = -1;
@@ -354,13 +354,13 @@ namespace DorleNor.v10
                     // leaves in it carries over to the next one.
                     string activationKey = ArgumentParser.GetValue(args, "ActivationKey", ref index);
                     if (!String.IsNullOrEmpty(activationKey))
-                        wizardParent.ActivationKey = activationKey;
+                        wizardParent.QlmActivationKey = activationKey;
                     string computerKey = ArgumentParser.GetValue(args, "ComputerKey", ref index);
                     if (!String.IsNullOrEmpty(computerKey))
                         wizardParent.ComputerKey = computerKey;
                     string computerID = ArgumentParser.GetValue(args, "ComputerID", ref index);
                     if (!String.IsNullOrEmpty(computerID))
-                        wizardParent.ComputerID = computerID;
+                        wizardParent.QlmComputerID = computerID;
                 }
                 wizardParent.StoreKeys();
                 wizardParent.RunWizard(wizardParent.activationAttempts);
@@ -442,7 +442,7 @@ namespace DorleNor.v10
                 if (String.IsNullOrEmpty(compKey))
                     return false;
             }
-            returnMsg = LicenseUtils.GetMessage(license, compKey, computerID);
+            returnMsg = LicenseMessageBuilder.Build(license, compKey, computerID);
 
             int status = (int)license.GetStatus();
             if (IsTrue(status, (int)ELicenseStatus.EKeyInvalid)
@@ -584,7 +584,7 @@ namespace DorleNor.v10
             {
                 if (userValid)
                 {
-                    if (!String.IsNullOrEmpty(wizardParent.BundleSettingsFile))
+                    if (!String.IsNullOrEmpty(wizardParent.QlmBundleFile))
                         PostInitialize();
                 }
             }

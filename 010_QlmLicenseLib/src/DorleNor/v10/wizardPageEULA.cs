@@ -41,11 +41,11 @@ public partial class wizardPageEula : QlmWizardPage, IDisposable
         if (ParentWizard != null)
         {
             // Overrides the resource title set in the constructor with the wizard's own title.
-            titleLabel.Text = wizardParent.EulaTitle;
+            titleLabel.Text = wizardParent.QlmEULACaption;
             // Keeps script errors in the agreement HTML from raising dialogs.
             eulaBrowser.ScriptErrorsSuppressed = true;
-            eulaBrowser.DocumentText = ParentWizard.EulaText;
-            iconPictureBox.Image = ParentWizard.GetLogo(iconPictureBox.Image);
+            eulaBrowser.DocumentText = ParentWizard.QlmEULA;
+            iconPictureBox.Image = ParentWizard.GetThemedImage(iconPictureBox.Image);
         }
         // Runs after the text is loaded so the button state matches the acceptance flag.
         SetFinishButton();
@@ -81,7 +81,7 @@ public partial class wizardPageEula : QlmWizardPage, IDisposable
     /// </summary>
     public override void NextPage()
     {
-        if (wizardParent.SupportsFloatingLicense)
+        if (wizardParent.QlmShowFloatingLicensePage)
         {
             // A hidden checkbox counts as accepting the floating route.
             if (!wizardParent.floatingLicenseCheckBoxVisible || ParentWizard.welcomePage.floatingLicenseCheckBox.Checked)
@@ -90,7 +90,7 @@ public partial class wizardPageEula : QlmWizardPage, IDisposable
                 return;
             }
         }
-        if (wizardParent.ShowActivationKeyPage && wizardParent.ShowOfflineActivation && wizardParent.ShowOnlineActivation && !ParentWizard.HasActivationKey)
+        if (wizardParent.ShowActivationKeyPage && wizardParent.QlmShowOfflineActivationPage && wizardParent.QlmShowOnlineActivationPage && !ParentWizard.HasActivationKey)
         {
             wizardParent.GetPage(ParentWizard.StepTwoValue).ActivatePage();
             return;
@@ -105,12 +105,12 @@ public partial class wizardPageEula : QlmWizardPage, IDisposable
             wizardParent.GetPage(ParentWizard.StepFourValue).ActivatePage();
             return;
         }
-        if (wizardParent.ShowOnlineActivation && wizardParent.activationMethodPage.IsOnlineSelected)
+        if (wizardParent.QlmShowOnlineActivationPage && wizardParent.activationMethodPage.PerformOnlineActivation)
         {
             wizardParent.GetPage(ParentWizard.StepFiveValue).ActivatePage();
             return;
         }
-        if (wizardParent.ShowOfflineActivation && !wizardParent.activationMethodPage.IsOnlineSelected)
+        if (wizardParent.QlmShowOfflineActivationPage && !wizardParent.activationMethodPage.PerformOnlineActivation)
         {
             wizardParent.GetPage(ParentWizard.StepSixValue).ActivatePage();
             return;
@@ -123,7 +123,7 @@ public partial class wizardPageEula : QlmWizardPage, IDisposable
     {
         if (eulaAccepted)
         {
-            if (base.wizardParent.IsLastCard(this))
+            if (base.wizardParent.IsLastPage(this))
             {
                 base.wizardParent.SetFinishButtonAppearance(this, eCause.Finish, set: true);
                 SetFinishButton(EFinishButtonAction.Finish);

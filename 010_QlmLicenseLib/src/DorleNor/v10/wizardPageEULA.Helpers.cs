@@ -1,0 +1,40 @@
+// Written (session 6): what the licence-agreement page (wizardPageEULA.cs) calls and that stands nowhere in the code
+// base: the wizard's button causes (eCause), SetFinishButtonAppearance, HasActivationKey and the two page switches
+// its NextPage reads (ShowActivationKeyPage: the activation-method page's own setting; ShowComputerNamePage: the
+// computer-name capture), and the page's SetFinishButton(action), which records the action of the wizard's button.
+using System.Windows.Forms;
+
+namespace DorleNor.v10
+{
+    /// <summary>What the wizard's main button does for a page: go on, finish, or close the wizard.</summary>
+    public enum eCause { Next, Finish, Close }
+
+    public partial class QlmWizardControl
+    {
+        internal bool HasActivationKey => !string.IsNullOrEmpty(activationKey);
+
+        internal bool ShowActivationKeyPage => showActivationMethodPage;
+
+        internal bool ShowComputerNamePage => captureComputerName;
+
+        internal bool ShowActivationMethodPage => QlmShowActivationMethodPage;
+
+        /// <summary>Gives the wizard's main button the caption of the cause; only the page on show sets it.</summary>
+        internal void SetFinishButtonAppearance(QlmWizardPage page, eCause cause, bool set)
+        {
+            if (buttonNext == null || (currentPage != null && page != currentPage))
+                return;
+            string text = cause == eCause.Finish ? QlmWizardPage.FinishButtonText : cause == eCause.Next ? QlmWizardPage.NextButtonText : null;
+            buttonNext.Text = string.IsNullOrEmpty(text) ? cause.ToString() : text;
+            buttonNext.Enabled = set;
+        }
+    }
+
+    public partial class wizardPageEula
+    {
+        private void SetFinishButton(EFinishButtonAction action)
+        {
+            FinishButtonAction = action;
+        }
+    }
+}
