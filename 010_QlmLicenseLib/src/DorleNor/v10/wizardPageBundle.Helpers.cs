@@ -1,8 +1,8 @@
 // Written (session 6): what the bundle page (wizardPageBundle.cs) calls and that stands nowhere in the code base: the
 // wizard's members it drives per product (SettingsFile, LoadSettings, ClearLicense, SetActivationKey, ComputerKey,
 // StoreKeys, ActivateLicense, SetWizardPages/RunWizard) and the theme it hands to the grid and the details dialog
-// (one-line forwards to the wizard's Qlm* colours and fonts), the message box, the command-line argument lookup and
-// the details dialog's ApplyTheme. Written from the calls and the wizard's fields.
+// (one-line forwards to the wizard's Qlm* colours and fonts), the message box and the details dialog's ApplyTheme.
+// Written from the calls and the wizard's fields.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -15,27 +15,6 @@ namespace DorleNor.v10
     internal static class QlmMessageBox
     {
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => MessageBox.Show(text, caption, buttons, icon);
-    }
-
-    /// <summary>Command-line arguments of the form Name=Value or /Name:Value.</summary>
-    internal static class ArgumentParser
-    {
-        /// <summary>The value of the first argument named name (case ignored); index gets its position, -1 when absent.</summary>
-        public static string GetValue(string[] args, string name, ref int index)
-        {
-            index = -1;
-            for (int i = 0; i < args.Length; i++)
-            {
-                string arg = args[i].TrimStart('/', '-');
-                int sep = arg.IndexOfAny(new[] { '=', ':' });
-                if (sep > 0 && string.Compare(arg.Substring(0, sep), name, true) == 0)
-                {
-                    index = i;
-                    return arg.Substring(sep + 1).Trim('"');
-                }
-            }
-            return string.Empty;
-        }
     }
 
     internal static class QlmBundleProductInfoTheme

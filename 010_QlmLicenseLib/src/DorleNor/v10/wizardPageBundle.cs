@@ -352,13 +352,13 @@ namespace DorleNor.v10
                     int index = -1;
                     // The same index variable is passed to every lookup, so whatever the parser
                     // leaves in it carries over to the next one.
-                    string activationKey = ArgumentParser.GetValue(args, "ActivationKey", ref index);
+                    string activationKey = PelreBex.IsCommandLineParser1.GetCommandLineValue(args, "ActivationKey", out index);
                     if (!String.IsNullOrEmpty(activationKey))
                         wizardParent.QlmActivationKey = activationKey;
-                    string computerKey = ArgumentParser.GetValue(args, "ComputerKey", ref index);
+                    string computerKey = PelreBex.IsCommandLineParser1.GetCommandLineValue(args, "ComputerKey", out index);
                     if (!String.IsNullOrEmpty(computerKey))
                         wizardParent.ComputerKey = computerKey;
-                    string computerID = ArgumentParser.GetValue(args, "ComputerID", ref index);
+                    string computerID = PelreBex.IsCommandLineParser1.GetCommandLineValue(args, "ComputerID", out index);
                     if (!String.IsNullOrEmpty(computerID))
                         wizardParent.QlmComputerID = computerID;
                 }
