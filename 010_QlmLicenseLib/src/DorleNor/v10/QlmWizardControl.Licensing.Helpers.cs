@@ -145,7 +145,6 @@ namespace DorleNor.v10
         public static string Read(QlmHardware hardware) => hardware.RunningInDockerContainer() ? hardware.GetMachineName() : string.Empty;
     }
 
-    /// <summary>The licence's public key (what the offline check reads, as the offline activation's call does with
-    /// the wizard's key).</summary>
-    internal static class LicenseNameReader { public static string Read(QlmLicense license) => license.PublicKey; }
+    /// <summary>The licence's type (the offline check asks whether it is one that activates).</summary>
+    internal static class LicenseNameReader { public static ELicenseType Read(QlmLicense license) => license.LicenseType; }
 }
