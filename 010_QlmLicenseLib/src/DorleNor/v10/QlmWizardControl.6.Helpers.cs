@@ -15,7 +15,6 @@ namespace DorleNor.v10
     {
         internal static string Resolve(QlmWizardControl wizard, string activationKey) { return wizard.GetComputerIdentifier(activationKey); }
 
-        internal static string arbk(QlmWizardControl wizard, string key) { return Resolve(wizard, key); }
     }
 
     /// <summary>Keys are read from the store before deactivating when the wizard keeps them in a file.</summary>

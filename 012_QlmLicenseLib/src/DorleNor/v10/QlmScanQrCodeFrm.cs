@@ -44,8 +44,8 @@ namespace DorleNor.v10
 
             // The application path is built before formatting because it is one of the values
             // placed in the URL template.
-            string applicationPath = Globals.BuildApplicationPath(parent.ProductName, parent.ComputerName, parent.license.Filename, Application.StartupPath);
-            url = string.Format(Resources.SSQlmLicenseServerAsp5, baseUrl, webPage, parent.ProductName, parent.ComputerName, parent.IpAddress, parent.QlmVersion, parent.ServiceVersion, applicationPath, Globals.ProductLicensingModel);
+            string applicationPath = Globals.BuildApplicationPath(parent.ProductName, parent.ComputerName, parent.license.LicenseFilePath, Application.StartupPath);
+            url = string.Format(Resources.SSQlmLicenseServerAsp5, baseUrl, webPage, parent.ProductName, parent.ComputerName, parent.license.ClientIpAddress, parent.QlmVersion, parent.ServiceVersion, applicationPath, Globals.ProductLicensingModel);
             // Only one download flag is sent; when both are true, the license file flag wins.
             if (downloadLicenseFile)
             {
@@ -94,7 +94,7 @@ namespace DorleNor.v10
             btnClose.Text = Resources.Close;
             // Layout runs last, after the help and button texts are set, so it measures the final
             // strings.
-            FormLayout.Apply(this, pnlWeb, null, pnlFooter, pnlBody, lblHelp);
+            InitControls(pnlWeb, null, pnlFooter, pnlBody, lblHelp);
         }
 
         private void CreateQrCode()
@@ -104,8 +104,8 @@ namespace DorleNor.v10
 
             // The 128-pixel base is multiplied by the wizard's scale factor, so a factor of 1.25
             // gives 160 by 160. SetSize may then replace these values.
-            int w = Convert.ToInt32(iparent.scaleFactor * new decimal(128));
-            int h = Convert.ToInt32(iparent.scaleFactor * new decimal(128));
+            int w = Convert.ToInt32(iparent.ScaleFactor * new decimal(128));
+            int h = Convert.ToInt32(iparent.ScaleFactor * new decimal(128));
 
             // SetSize needs a live screen handle, which is why this runs from Shown rather than
             // the constructor.
@@ -203,11 +203,11 @@ namespace DorleNor.v10
         /// </summary>
         [System.ComponentModel.DesignerSerializationVisibility(
         System.ComponentModel.DesignerSerializationVisibility.Hidden)]
-        public override Color BorderColorButtons { set { BorderColor = value; btnClose.BorderColor = value; } }
+        public override Color BorderColorButtons { set { popupBorderColor = value; btnClose.BorderColor = value; } }
 
         [System.ComponentModel.DesignerSerializationVisibility(
         System.ComponentModel.DesignerSerializationVisibility.Hidden)]
-        public override int ButtonBorderRadius { set { btnClose.SetRound(value, 20); } }
+        public override int ButtonBorderRadius { set { SetButtonBorderRadius(btnClose, value, 20); } }
         #endregion
         #region UI Interface - Set Fonts
         [System.ComponentModel.DesignerSerializationVisibility(
