@@ -12,7 +12,8 @@ namespace DorleNor
     {
         public enum QlmComboBoxButtonState
         {
-            Flat
+            Flat,
+            Normal
         }
 
         public QlmCustomComboBox()

@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace DorleNor.Properties
 {
-    internal static class Resources
+    internal static partial class Resources
     {
         internal static string ProxySettingsTitle => "Proxy Settings";
         internal static string ProxySettingsDescription => "Enter the proxy server settings used to reach the licence server.";

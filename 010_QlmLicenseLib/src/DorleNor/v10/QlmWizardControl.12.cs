@@ -316,7 +316,7 @@ namespace DorleNor.v10
                     offlineActivationPage.messageLabel.ForeColor = value;
                     floatingLicensePage.messageLabel.ForeColor = value;
                     deactivationPage.detailLabel.ForeColor = value;
-                    registerUserPage.messageLabel.ForeColor = value;
+                    registerUserPage.statusLabel.ForeColor = value;
                     // The repaint runs only if every page assignment succeeded, because an
                     // exception jumps past it to the empty catch.
                     Refresh();

@@ -38,7 +38,7 @@ namespace DorleNor.v10
                     FontApplier.SetFont(onlineActivationPage.messageLabel, value);
                     FontApplier.SetFont(offlineActivationPage.messageLabel, value);
                     FontApplier.SetFont(floatingLicensePage.messageLabel, value);
-                    FontApplier.SetFont(registerUserPage.messageLabel, value);
+                    FontApplier.SetFont(registerUserPage.statusLabel, value);
                     LayoutRefresher.Refresh(this);
                 }
                 catch
@@ -242,13 +242,13 @@ namespace DorleNor.v10
                     {
                         ColorSetter.SetColor(welcomePage.headingLabel, value);
                     }
-                    ColorSetter.SetColor(registerUserPage.headingLabel, value);
-                    ColorSetter.SetColor(activationMethodPage.titleLabel, value);
+                    ColorSetter.SetColor(registerUserPage.titleLabel, value);
+                    ColorSetter.SetColor(activationMethodPage.HeadingLabel, value);
                     ColorSetter.SetColor(deactivationPage.titleLabel, value);
                     ColorSetter.SetColor(floatingLicensePage.titleLabel, value);
-                    ColorSetter.SetColor(offlineActivationPage.titleLabel, value);
+                    ColorSetter.SetColor(offlineActivationPage.HeadingLabel, value);
                     ColorSetter.SetColor(onlineActivationPage.titleLabel, value);
-                    ColorSetter.SetColor(registerUserPage.headingLabel, value);
+                    ColorSetter.SetColor(registerUserPage.titleLabel, value);
                     ColorSetter.SetColor(floatingLicensePage.titleLabel, value);
                     ColorSetter.SetColor(eulaPage.titleLabel, value);
                     ColorSetter.SetColor(privacyPolicyPage.titleLabel, value);
@@ -293,11 +293,11 @@ namespace DorleNor.v10
                     {
                         FontApplier.SetFont(welcomePage.headingLabel, value);
                     }
-                    FontApplier.SetFont(registerUserPage.headingLabel, value);
-                    FontApplier.SetFont(activationMethodPage.titleLabel, value);
+                    FontApplier.SetFont(registerUserPage.titleLabel, value);
+                    FontApplier.SetFont(activationMethodPage.HeadingLabel, value);
                     FontApplier.SetFont(deactivationPage.titleLabel, value);
                     FontApplier.SetFont(floatingLicensePage.titleLabel, value);
-                    FontApplier.SetFont(offlineActivationPage.titleLabel, value);
+                    FontApplier.SetFont(offlineActivationPage.HeadingLabel, value);
                     FontApplier.SetFont(onlineActivationPage.titleLabel, value);
                     FontApplier.SetFont(eulaPage.titleLabel, value);
                     FontApplier.SetFont(privacyPolicyPage.titleLabel, value);
@@ -388,12 +388,12 @@ namespace DorleNor.v10
         {
             // The getter reads the label directly and has no try, unlike the setter. It throws if
             // activationMethodPage is null.
-            get { return CaptionReader.GetText(activationMethodPage.titleLabel); }
+            get { return CaptionReader.GetText(activationMethodPage.HeadingLabel); }
             set
             {
                 try
                 {
-                    TextSetter.SetText(activationMethodPage.titleLabel, value);
+                    TextSetter.SetText(activationMethodPage.HeadingLabel, value);
                 }
                 catch
                 {
@@ -411,12 +411,12 @@ namespace DorleNor.v10
         Browsable(false)]
         public Color QlmActivationMethodTitleForeColor
         {
-            get { return ColorGetter.GetColor(activationMethodPage.titleLabel); }
+            get { return ColorGetter.GetColor(activationMethodPage.HeadingLabel); }
             set
             {
                 try
                 {
-                    ColorSetter.SetColor(activationMethodPage.titleLabel, value);
+                    ColorSetter.SetColor(activationMethodPage.HeadingLabel, value);
                     LayoutRefresher.Refresh(this);
                 }
                 catch
@@ -432,12 +432,12 @@ namespace DorleNor.v10
         Browsable(false)]
         public Font QlmActivationMethodTitleFont
         {
-            get { return FontGetter.GetFont(activationMethodPage.titleLabel); }
+            get { return FontGetter.GetFont(activationMethodPage.HeadingLabel); }
             set
             {
                 try
                 {
-                    FontApplier.SetFont(activationMethodPage.titleLabel, value);
+                    FontApplier.SetFont(activationMethodPage.HeadingLabel, value);
                     LayoutRefresher.Refresh(this);
                 }
                 catch

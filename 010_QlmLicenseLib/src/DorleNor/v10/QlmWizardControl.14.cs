@@ -79,7 +79,7 @@ namespace DorleNor.v10
             // null, this throws and the field is left unchanged.
             set 
             { 
-                offlineActivationPage.linkGetKey.Text = value; 
+                offlineActivationPage.WebLink.Text = value; 
                 howToGetComputerKeyCaption = value; 
             } 
         }
@@ -98,14 +98,14 @@ namespace DorleNor.v10
         /// </summary>
         [Category("1. QLM License Wizard - GUI Properties"), Description("End User License Agreement")]
         [DefaultValue("EULA")]
-        public string QlmEULACaption { get => eulaCaption; set { eulaPage.labelEULA.Text = value; linkEULA.Text = value; eulaCaption = value; } }
+        public string QlmEULACaption { get => eulaCaption; set { eulaPage.titleLabel.Text = value; linkEULA.Text = value; eulaCaption = value; } }
 
         [Category("1. QLM License Wizard - GUI Properties"), Description("Privacy Policy Caption")]
         [DefaultValue("Privacy Policy")]
         public string QlmPrivacyPolicyCaption { get => privacyPolicyCaption; 
             set 
             {
-                if (privacyPolicyPage.linkPrivacyPolicy != null) { privacyPolicyPage.linkPrivacyPolicy.Text = value; }
+                if (privacyPolicyPage.viewButton != null) { privacyPolicyPage.viewButton.Text = value; }
                 privacyPolicyCaption = value; 
             }
         }
@@ -118,10 +118,10 @@ namespace DorleNor.v10
                 privacyPolicy = value;
                 // Assigning the privacy HTML also makes its panel visible whenever the panel
                 // exists, regardless of QlmShowPrivacyPolicyPage.
-                if (privacyPolicyPage.htmlPanelPrivacyPolicy != null)
+                if (privacyPolicyPage.policyBrowser != null)
                 {
-                    privacyPolicyPage.htmlPanelPrivacyPolicy.Visible = true;
-                    privacyPolicyPage.htmlPanelPrivacyPolicy.Text = value;
+                    privacyPolicyPage.policyBrowser.Visible = true;
+                    privacyPolicyPage.policyBrowser.DocumentText = value;
                 }
             } 
         }
@@ -135,9 +135,9 @@ namespace DorleNor.v10
             set
             {
                 eula = value;
-                if (eulaPage.htmlPanelEULA != null)
+                if (eulaPage.eulaBrowser != null)
                 {
-                    eulaPage.htmlPanelEULA.Text = value;
+                    eulaPage.eulaBrowser.DocumentText = value;
                 }
             }
         }
@@ -275,9 +275,9 @@ namespace DorleNor.v10
                 // are the ones changed. A null offlineActivationPage is not guarded here.
                 if (onlineActivationPage.txtActivationKey != null)
                 {
-                    offlineActivationPage.txtLiteralEnterActivationCode.Visible = value;
-                    offlineActivationPage.txtActivationKey.Visible = value;
-                    offlineActivationPage.labelActivationKeyHint.Visible = value;
+                    offlineActivationPage.Step3Label.Visible = value;
+                    offlineActivationPage.KeyTextBox.Visible = value;
+                    offlineActivationPage.StatusIcon.Visible = value;
                 }
             } 
         }
@@ -386,9 +386,9 @@ namespace DorleNor.v10
             {
                 showOnlineActivationPage = value;
                 onlineActivationPage.Visible = value;
-                if (activationMethodPage.rbOnline != null)
+                if (activationMethodPage.OnlineButton != null)
                 {
-                    activationMethodPage.rbOnline.Visible = showOnlineActivationPage;
+                    activationMethodPage.OnlineButton.Visible = showOnlineActivationPage;
                 }
                 // Showing both the online and offline pages forces the method page back on through
                 // QlmActivationMethodPage, so the user has a way to choose between them.
@@ -409,9 +409,9 @@ namespace DorleNor.v10
             {
                 showOfflineActivationPage = value;
                 offlineActivationPage.Visible = value;
-                if (activationMethodPage.rbOffline != null)
+                if (activationMethodPage.OfflineButton != null)
                 {
-                    activationMethodPage.rbOffline.Visible = showOfflineActivationPage;
+                    activationMethodPage.OfflineButton.Visible = showOfflineActivationPage;
                 }
                 // This mirrors the online-page setter. Whichever of the two flags is set last, the
                 // method page ends up enabled once both are true.
@@ -563,34 +563,34 @@ namespace DorleNor.v10
         /// </summary>
         [Category("1. QLM License Wizard - GUI Properties"), Description("Caption of the Online Activation button")]
         [DefaultValue("Activate")]
-        public string QlmOnlineActivationCaption { get => onlineActivationPage.btnActivate.Text; set => onlineActivationPage.btnActivate.Text = value; }
+        public string QlmOnlineActivationCaption { get => onlineActivationPage.actionButton.Text; set => onlineActivationPage.actionButton.Text = value; }
 
         /// <summary>
         /// Specify the Online Activation Text box caption.
         /// </summary>
         [Category("1. QLM License Wizard - GUI Properties"), Description("Caption of the Online Activation text field")]
         [DefaultValue("Activation Key or Email Address")]
-        public string QlmOnlineActivationTextFieldCaption { get => onlineActivationPage.txtLiteralActivationKey1.Text; set => onlineActivationPage.txtLiteralActivationKey1.Text = value; }
+        public string QlmOnlineActivationTextFieldCaption { get => onlineActivationPage.linkLabel.Text; set => onlineActivationPage.linkLabel.Text = value; }
 
         /// <summary>
         /// Specify the Offline Activation Button caption.
         /// </summary>
         [Category("1. QLM License Wizard - GUI Properties"), Description("Caption of the Offline Activation button")]
         [DefaultValue("Activate")]
-        public string QlmOfflineActivationCaption { get => offlineActivationPage.btnActivate.Text; set => offlineActivationPage.btnActivate.Text = value; }
+        public string QlmOfflineActivationCaption { get => offlineActivationPage.PrimaryButton.Text; set => offlineActivationPage.PrimaryButton.Text = value; }
 
         /// <summary>
         /// Specify the text caption of the Deactivate button.
         /// </summary>
         [Category("1. QLM License Wizard - GUI Properties"), Description("Caption of the DeActivation button")]
         [DefaultValue("Deactivate")]
-        public string QlmDeactivateCaption { get => deactivationPage.btnDeactivate.Text;
+        public string QlmDeactivateCaption { get => deactivationPage.nextButton.Text;
             set 
             {
-                deactivationPage.btnDeactivate.Text = value;
+                deactivationPage.nextButton.Text = value;
                 // The button is widened to fit the new caption. The 1.25 factor is passed to
                 // ResizeButtonToFitText as a sizing multiplier.
-                ResizeButtonToFitText(deactivationPage.btnDeactivate, 1.25);
+                ResizeButtonToFitText(deactivationPage.nextButton, 1.25);
             } 
         }
 
@@ -607,21 +607,21 @@ namespace DorleNor.v10
         /// </summary>
         [Category("1. QLM License Wizard - GUI Properties"), Description("Caption of the DeActivation Page")]
         [DefaultValue("To deactivate your license from this computer, enter your Activation Key in the field below and click Deactivate. After deactivating the license from this computer, you will be able to activate it on another computer.")]
-        public string QlmDeactivatePageCaption { get => deactivationPage.txtLiteralDeactivate.Text; set => deactivationPage.txtLiteralDeactivate.Text = value; }
+        public string QlmDeactivatePageCaption { get => deactivationPage.descriptionLabel.Text; set => deactivationPage.descriptionLabel.Text = value; }
 
         /// <summary>
         /// Specify the Online Activation Page caption.
         /// </summary>
         [Category("1. QLM License Wizard - GUI Properties"), Description("Caption of the Online Activation Page")]
         [DefaultValue("Enter your Activation Key or Email Address below and click Activate. The License Wizard will then connect to the License Server to activate your license.")]
-        public string QlmOnlineActivationPageCaption { get => onlineActivationPage.txtLiteralActivationKey.Text; set => onlineActivationPage.txtLiteralActivationKey.Text = value; }
+        public string QlmOnlineActivationPageCaption { get => onlineActivationPage.descriptionLabel.Text; set => onlineActivationPage.descriptionLabel.Text = value; }
 
         /// <summary>
         /// Specify the User Registration Page caption
         /// </summary>
         [Category("1. QLM License Wizard - GUI Properties"), Description("Caption of the User Registration Page")]
         [DefaultValue("Enter your contact information below to register your license.")]
-        public string QlmRegisterUserPageCaption { get => registerUserPage.txtLiteralUserRegistration.Text; set => registerUserPage.txtLiteralUserRegistration.Text = value; }
+        public string QlmRegisterUserPageCaption { get => registerUserPage.headerLabel.Text; set => registerUserPage.headerLabel.Text = value; }
 
     }
 }

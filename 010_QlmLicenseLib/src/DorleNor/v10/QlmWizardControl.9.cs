@@ -223,7 +223,7 @@ namespace DorleNor.v10
 				validateLicenseOnServer = value;
 
 				if(license != null)
-					license.ValidateLicenseOnServer = value;
+					license.ValidateOnServer = value;
 			}
 		}
 		
@@ -702,13 +702,13 @@ namespace DorleNor.v10
 		{
 			get
 			{
-				return registerUserPage.headingLabel.Text;
+				return registerUserPage.titleLabel.Text;
 			}
 
 			// Same as the caption setter: a failure is swallowed and the title stays unchanged.
 			set
 			{
-				try { registerUserPage.headingLabel.Text = value; }
+				try { registerUserPage.titleLabel.Text = value; }
 				catch(Exception)
 				{
 					//Unable to set title

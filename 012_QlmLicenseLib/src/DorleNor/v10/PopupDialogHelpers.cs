@@ -98,8 +98,8 @@ namespace DorleNor.v10
     // The colours of that designer: button and panel blue, white texts, the highlight as focus colour.
     internal static class SelfHolder454 { public static Color usn() => Color.Transparent; }
     internal static class BackgroundImageLayoutProvider { public static Color tga() => SystemColors.ControlDark; }
-    internal static class ButtonColorProvider { public static Color tfy() => SystemColors.Control; }
-    internal static class SystemColorProvider { public static Color tfk() => Color.LightSkyBlue; }
+    internal static partial class ButtonColorProvider { public static Color tfy() => SystemColors.Control; }
+    internal static partial class SystemColorProvider { public static Color tfk() => Color.LightSkyBlue; }
     internal static class SelfHolder449 { public static Color usd() => SystemColors.Window; }
     internal static class TextBoxCursorProvider { public static Cursor tgi() => Cursors.IBeam; }
     internal static class SelfHolder200 { public static Image xlp() => DorleNor.Properties.Resources.close; }

@@ -383,7 +383,7 @@ namespace DorleNor.v10
             bool success = false;
 
             // Check the connection with QLM server:
-            if (wizardParent.ConnectionStatus == QlmWizardControl.EConnectionStatus.Undefined)
+            if (wizardParent.ConnectionStatus == QlmWizardControl.EConnectionStatus.NotSet)
             {
                 wizardParent.CheckConnectionWithQLMServer(ref result);
             }
@@ -461,8 +461,8 @@ namespace DorleNor.v10
                 wizardParent.StoreKeys(licenseInfo.ComputerKey, licenseInfo.ActivationKey, passwordBox.Text);
 
                 wizardParent.GetPage(wizardParent.currentPageIndex).ActivatePage();
-                wizardParent.welcomePage.activateButton.Enabled = false;
-                wizardParent.welcomePage.trialButton.Enabled = false;
+                wizardParent.welcomePage.primaryButton.Enabled = false;
+                wizardParent.welcomePage.secondaryButton.Enabled = false;
                 wizardParent.EnableBackButton(false);
             }
             else
@@ -665,7 +665,7 @@ namespace DorleNor.v10
                     complete = false;
                 }
 
-                if (wizardParent.ConnectionStatus == QlmWizardControl.EConnectionStatus.Undefined)
+                if (wizardParent.ConnectionStatus == QlmWizardControl.EConnectionStatus.NotSet)
                 {
                     wizardParent.CheckConnectionWithQLMServer(ref result);
                 }
@@ -677,10 +677,11 @@ namespace DorleNor.v10
                 else if (!string.IsNullOrEmpty(passwordBox.Text))
                 {
                     QlmLicenseLib.IQlmCustomerInfo customerInfo = CustomerInfoFactory.Create();
-                    customerInfo.Email = emailBox.Text;
-                    customerInfo.Password = passwordBox.Text;
-                    customerInfo.LastName = lastNameBox.Text;
-                    customerInfo.FirstName = firstNameBox.Text;
+                    // The boxes fill the record as in RegisterCustomer (emailBox: full name, passwordBox: email, lastNameBox: company, firstNameBox: phone).
+                    customerInfo.FullName = emailBox.Text;
+                    customerInfo.Email = passwordBox.Text;
+                    customerInfo.Company = lastNameBox.Text;
+                    customerInfo.Phone = firstNameBox.Text;
 
                     if (countryDropDown.SelectedItem != null)
                     {
