@@ -177,7 +177,7 @@ namespace DorleNor
         }
     }
 
-    internal static class KeyPathResolver
+    internal static partial class KeyPathResolver
     {
         public static bool ReadKeys(QlmLicense license, ref string activationKey, ref string computerKey) => license.ReadKeys(ref activationKey, ref computerKey);
     }

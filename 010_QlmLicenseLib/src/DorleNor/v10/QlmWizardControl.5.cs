@@ -82,7 +82,7 @@ namespace DorleNor.v10
 				else if (ActivationVerifier2.Verify(license, LicenseTypeReader.Read(license)))
 				{
 					lastError = MessageJoiner.Join(lastError, StringFormatter.Format(StringResources.GetString(126793), activationKey));
-					if (ActivationMethodRunner.Run(this, QlmLicenseLib.EActivationMethod.ActivationKey, string.Empty, string.Empty, null))
+					if (ActivateLicense(QlmLicenseLib.EActivationMethod.ActivationKey, string.Empty, string.Empty, null))
 					{
 						canGoBack = true;
 					}
@@ -331,7 +331,7 @@ namespace DorleNor.v10
 					}
 					else
 					{
-						int llstatus = (int)LicenseStatusReader3.Read(license);
+						int llstatus = (int)LicenseStatusReader3.ReadStatus(license);
 						// Bit 64 of the licence status lets the activation continue after a failed
 						// key check.
 						if (StatusFlagTester.Test(this, llstatus, 64))
@@ -351,10 +351,10 @@ namespace DorleNor.v10
 				message = string.Empty;
 				if (LicenseActivator.Activate(license, activationKey, computerKeyLock, activationResponse, ref message))
 				{
-					licenseStatus = (int)LicenseStatusReader3.Read(license);
+					licenseStatus = (int)LicenseStatusReader3.ReadStatus(license);
 					lastError = MessageJoiner.Join(lastError, ErrorMessageFormatter.Format(StringResources.GetString(125768), computerKeyLock, message));
 					string text;
-					text = ErrorMessageFormatter.Format(StringResources.GetString(125720), DefaultMessageGetter.Get(), message);
+					text = ErrorMessageFormatter.Format(StringResources.GetString(125720), DefaultMessageGetter.GetMessage(), message);
 					// For demo keys, a non-empty licence message replaces the default success
 					// text.
 					if (KeyStatusChecker.Is(this, (MelleVio.ELicenseStatus)licenseStatus, MelleVio.ELicenseStatus.EKeyDemo))
@@ -365,7 +365,7 @@ namespace DorleNor.v10
 						}
 					}
 					ResultWriter.Write(this, text, true);
-					TextSetter.SetText(welcomePage.subtitleLabel, MessageFormatter.Format(DefaultMessageGetter.Get()));
+					TextSetter.SetText(welcomePage.subtitleLabel, MessageFormatter.Format(DefaultMessageGetter.GetMessage()));
 					LicenseStatusNotifier.Notify(this);
 					PageBinder.Bind(this, PageBinderSource.Get(this), true);
 					PageUpdater.Update(this, PageUpdaterSource.Get(this), true);

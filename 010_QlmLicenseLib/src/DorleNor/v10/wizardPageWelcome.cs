@@ -509,8 +509,8 @@ namespace DorleNor.v10
                 {
                     // The three fields are filled through ref, so they stay empty when the service
                     // returns nothing. That leaves the download link inactive.
-                    UpdateClient.GetUpdateInfo(wizardParent.license, string.Empty, wizardParent.updatesServiceUrl, wizardParent.updatesApiVersion,
-                                               wizardParent.updatesAuthKey, wizardParent.updatesGetServerFileEx, wizardParent.updatesGetServerFileExSetup, ref this.szLatestVersion,
+                    UpdateClient.GetUpdateInfo(wizardParent.license, string.Empty, wizardParent.QlmProductID, wizardParent.QlmMajorVersion,
+                                               wizardParent.QlmMinorVersion, wizardParent.updatesGetServerFileEx, wizardParent.updatesGetServerFileExSetup, ref this.szLatestVersion,
                                                ref this.szDownloadUrl, ref this.szUpdateInfo, ref szError);
 
                     try
@@ -627,12 +627,12 @@ namespace DorleNor.v10
             if (wizardParent.IsLastPage(this) || (wizardParent.canGoBack && !wizardParent.floatingLicenseEnabled))
             {
                 wizardParent.SetCancelButton(this, Properties.Resources.CloseButtonText, true);
-                FinishButtonAction(QlmWizardPage.EFinishButtonAction.Finish);
+                FinishButtonAction = QlmWizardPage.EFinishButtonAction.Finish;
             }
             else
             {
                 wizardParent.SetCancelButton(this, Properties.Resources.CancelButtonText, true);
-                FinishButtonAction(QlmWizardPage.EFinishButtonAction.Cancel);
+                FinishButtonAction = QlmWizardPage.EFinishButtonAction.Cancel;
             }
         }
 
@@ -865,8 +865,8 @@ namespace DorleNor.v10
                 return;
 
             var dlg = new QlmCheckForUpdatesFrm(wizardParent.license, szLatestVersion, szDownloadUrl, szUpdateInfo,
-                                                wizardParent.updatesProvideIncorrectPasswordHelpOnlineUrl, wizardParent.updatesProvideUpgradeOptionsHelpOnlineUrl,
-                                                wizardParent.updatesProvideSetupHelpOnlineUrl);
+                                                wizardParent.QlmExitProcessAfterInstall, wizardParent.QlmCheckForUpdatesVerifyTrust,
+                                                wizardParent.QlmCheckForUpdatesPinnedPublisher);
 
             dlg.DisableAnimations = wizardParent.updatesDisableQlmObjectAnimations;
             dlg.ShowAutomaticUpdates = wizardParent.updatesShowAutomaticUpdates;

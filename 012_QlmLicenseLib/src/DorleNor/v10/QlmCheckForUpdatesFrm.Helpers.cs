@@ -145,7 +145,7 @@ namespace DorleNor.v10
     // Strings, files and exceptions.
     internal static class ExceptionFormatter { public static string taw(Exception ex) => ex.Message; }
     internal static class SelfHolder162 { public static Exception xir(Exception ex) => ex.InnerException; }
-    internal static class LicenseKeyValidator { public static bool tcg(string value) => string.IsNullOrEmpty(value); }
+    internal static partial class LicenseKeyValidator { public static bool tcg(string value) => string.IsNullOrEmpty(value); }
     internal static class MessageFormatter { public static string szv(string format, object arg0) => string.Format(format, arg0); }
     internal static class SelfHolder211 { public static string xmm(string format, object arg0, object arg1, object arg2) => string.Format(format, arg0, arg1, arg2); }
     internal static class StringJoiner { public static string szx(string a, string b) => string.Concat(a, b); }

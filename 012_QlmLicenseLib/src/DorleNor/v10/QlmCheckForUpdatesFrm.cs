@@ -10,7 +10,7 @@ using OblaTor;
 
 namespace DorleNor.v10
 {
-    public class QlmCheckForUpdatesFrm : wizardPopupForm
+    public partial class QlmCheckForUpdatesFrm : wizardPopupForm
     {
         bool exitProcessAfterInstall = true;
         bool verifyUpdateTrust = true;
