@@ -228,7 +228,7 @@ namespace DorleNor.v10
 
 namespace CyreRen.Properties
 {
-    internal static class Resources
+    internal static partial class Resources
     {
         internal static string RegisterUser_TitleLabel => "User Registration";
         internal static string RegisterUser_NameLabel => "Name:";
