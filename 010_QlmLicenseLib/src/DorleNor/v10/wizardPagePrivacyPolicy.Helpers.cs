@@ -35,9 +35,6 @@ namespace DorleNor.v10
 
         /// <summary>Finishing the wizard closes it (QlmClose).</summary>
         internal void Finish(object sender, EventArgs e) => OnQlmClose(sender, e);
-
-        /// <summary>Whether the page is the last of the wizard's pages.</summary>
-        internal bool IsLastPage(QlmWizardPage page) => allPages.Count > 0 && allPages[allPages.Count - 1] == page;
     }
 
     internal sealed class WizardFlowOptions
