@@ -97,17 +97,8 @@ namespace DorleNor.v10
 
     public partial class QlmWizardPage
     {
-        /// <summary>Makes this page the wizard's current page.</summary>
-        public void ActivatePage()
-        {
-            if (wizardParent != null)
-                wizardParent.ShowPage(wizardParent.PageIndexOf(this));
-        }
-    }
-
-    public partial class QlmWizardControl
-    {
-        internal int PageIndexOf(QlmWizardPage page) => allPages.IndexOf(page);
+        /// <summary>Makes this page the wizard's current page: the same as ShowPage() (H7's, wizardPageActivationMethod.Helpers.cs).</summary>
+        public void ActivatePage() => ShowPage();
     }
 
     public partial class wizardPageRegisterUser
