@@ -270,8 +270,8 @@ namespace DorleNor.v10
         {
             // Hidden from the property grid. There is no null check, so welcomePage must exist,
             // and the value is passed on as is, null included.
-            get { return welcomePage.QlmProductImage; }
-            set { welcomePage.QlmProductImage = value; }
+            get { return welcomePage.headingLabel.Image; }
+            set { welcomePage.headingLabel.Image = value; }
         }
 
         [Category("2. QLM License Wizard - Image Properties")]
@@ -281,18 +281,18 @@ namespace DorleNor.v10
         {
             // The getter is outside the try, so it throws if activationMethodPage is null, while a
             // failing set is silently ignored.
-            get { return activationMethodPage.iconBox.Image; }
+            get { return activationMethodPage.IconPictureBox.Image; }
             set
             {
                 try
                 {
                     if (value != null)
                     {
-                        this.activationMethodPage.iconBox.Image = value;
+                        this.activationMethodPage.IconPictureBox.Image = value;
                     }
                     else
                     {
-                        this.activationMethodPage.iconBox.Image = global::DorleNor.Properties.Resources.activate_method_blue;
+                        this.activationMethodPage.IconPictureBox.Image = global::DorleNor.Properties.Resources.activate_method_blue;
                     }
 
                     // The page is repainted after the change. Any failure, a null
@@ -411,18 +411,18 @@ namespace DorleNor.v10
         [DefaultValue(typeof(System.Drawing.Image), "DorleNor.QlmControlResourceBitmaps.cloud_offline_32x32_blue")]
         public System.Drawing.Image QlmActivateOfflinePageTitleImage
         {
-            get { return offlineActivationPage.logoIcon.Image; }
+            get { return offlineActivationPage.LogoPicture.Image; }
             set
             {
                 try
                 {
                     if (value != null)
                     {
-                        offlineActivationPage.logoIcon.Image = value;
+                        offlineActivationPage.LogoPicture.Image = value;
                     }
                     else
                     {
-                        offlineActivationPage.logoIcon.Image = global::DorleNor.Properties.Resources.cloud_offline_32x32_blue;
+                        offlineActivationPage.LogoPicture.Image = global::DorleNor.Properties.Resources.cloud_offline_32x32_blue;
                     }
                 }
                 catch
@@ -520,9 +520,9 @@ namespace DorleNor.v10
         public System.Drawing.Image QlmUserRegistrationPageTitle
         {
             // Hidden from the grid and from XML serialisation. It forwards to
-            // registerUserPage.LabelTitle without a null check.
-            get { return registerUserPage.LabelTitle; }
-            set { registerUserPage.LabelTitle = value; }
+            // registerUserPage.logoPicture.Image without a null check.
+            get { return registerUserPage.logoPicture.Image; }
+            set { registerUserPage.logoPicture.Image = value; }
         }
 
         [Category("2. QLM License Wizard - Image Properties")]
@@ -530,18 +530,18 @@ namespace DorleNor.v10
         [DefaultValue(typeof(System.Drawing.Image), "DorleNor.QlmControlResourceBitmaps.user_registration_blue")]
         public System.Drawing.Image QlmUserRegistrationPageTitleImage
         {
-            get { return registerUserPage.iconPicture.Image; }
+            get { return registerUserPage.logoPicture.Image; }
             set
             {
                 try
                 {
                     if (value != null)
                     {
-                        registerUserPage.iconPicture.Image = value;
+                        registerUserPage.logoPicture.Image = value;
                     }
                     else
                     {
-                        registerUserPage.iconPicture.Image = global::DorleNor.Properties.Resources.user_registration_blue;
+                        registerUserPage.logoPicture.Image = global::DorleNor.Properties.Resources.user_registration_blue;
                     }
                 }
                 catch

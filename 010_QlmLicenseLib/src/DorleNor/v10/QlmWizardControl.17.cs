@@ -1,3 +1,5 @@
+using QlmLicenseLib;
+
 namespace DorleNor.v10
 {
     public partial class QlmWizardControl : System.Windows.Forms.UserControl, System.ComponentModel.ISupportInitialize
@@ -309,11 +311,11 @@ namespace DorleNor.v10
         {
             if (initialized)
             {
-                ControlNameSetter.Set(this, StringResources.GetString(136803));
+                ControlNameSetter.tec(this, StringResources.GetString(136803));
                 return;
             }
 
-            ControlNameSetter.Set(this, StringResources.GetString(135503));
+            ControlNameSetter.tec(this, StringResources.GetString(135503));
             WizardInitializer.Initialize(this);
             SharedSlot063.Invoke(this);
         }
@@ -602,7 +604,7 @@ namespace DorleNor.v10
                 DisposableReleaser.Release(components);
             }
 
-            BaseDisposer.Dispose(this, disposing);
+            base.Dispose(disposing);
         }
     }
 }

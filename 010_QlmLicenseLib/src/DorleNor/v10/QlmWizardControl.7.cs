@@ -156,14 +156,14 @@ namespace DorleNor.v10
         public void OnQlmCancel(object sender, System.EventArgs e)
         {
             if (this.cancelHandler != null)
-                (this.cancelHandler)(this, e);
+                (this.cancelHandler)();
         }
 
         public void OnQlmClose(object sender, System.EventArgs e)
         {
             if (this.closeHandler != null)
             {
-                (this.closeHandler)(this, e);
+                (this.closeHandler)();
                 // The close handler is dropped after its first call, so each subscriber is told of
                 // closing at most once and a later call does nothing until a handler is attached
                 // again.
@@ -174,25 +174,25 @@ namespace DorleNor.v10
         public void OnQlmTry(object sender, System.EventArgs e)
         {
             if (this.tryHandler != null)
-                (this.tryHandler)(this, e);
+                (this.tryHandler)();
         }
 
         public void OnQlmHowToGetComputerKey(object sender, System.EventArgs e)
         {
             if (this.computerKeyHelpHandler != null)
-                (this.computerKeyHelpHandler)(this, e);
+                (this.computerKeyHelpHandler)();
         }
 
         public void OnQlmEULA(object sender, System.EventArgs e)
         {
             if (this.eulaHandler != null)
-                (this.eulaHandler)(this, e);
+                (this.eulaHandler)();
         }
 
         public void OnQlmBuyNow(object sender, System.EventArgs e)
         {
             if (this.buyNowHandler != null)
-                (this.buyNowHandler)(this, e);
+                (this.buyNowHandler)();
         }
 
         /// <summary>
