@@ -81,11 +81,7 @@ namespace DorleNor.v10
             currentPage = privacyPolicyPage;
         }
 
-        /// <summary>The page is the last one the wizard holds.</summary>
-        internal bool IsLastPage(QlmWizardPage page)
-        {
-            return allPages.Count > 0 && ReferenceEquals(allPages[allPages.Count - 1], page);
-        }
+        // IsLastPage(QlmWizardPage): written by H7 (wizardPagePrivacyPolicy.Helpers.cs) with the same body.
 
         /// <summary>Sets the text and state of the wizard's next/finish button while the page is the one shown.</summary>
         internal void UpdateFinishButton(QlmWizardPage page, string text, bool enabled)

@@ -13,7 +13,7 @@ using ZXing;
 
 namespace CyreRen.Properties
 {
-    internal static class Resources
+    internal static partial class Resources
     {
         internal static string SSQlmLicenseServerAsp5 => "{0}/{1}?productname={2}&computername={3}&ip={4}&qlmversion={5}&serviceversion={6}&path={7}&model={8}";
         internal static string SSAmpDownLoadLicenseFileEqualOne => "&downloadlicensefile=1";
@@ -85,7 +85,7 @@ namespace DorleNor.v10
 
     public partial class QlmWizardControl
     {
-        internal string ComputerName { get { return Environment.MachineName; } }
+        // ComputerName: H7's (QlmWizardControl.3.Helpers.cs).
 
         /// <summary>The licence library's version.</summary>
         internal string ServiceVersion { get { return typeof(QlmLicenseLib.QlmLicense).Assembly.GetName().Version.ToString(); } }
