@@ -104,7 +104,7 @@ namespace DorleNor.v10
     {
         public static bool Invoke(QlmLicenseLib.QlmLicense license, string webServiceUrl, string activationKey, string userData, ref string message) => license.SetUserData(webServiceUrl, activationKey, userData, out message);
     }
-    internal static class WizardStepNavigator { public static void GoToStep(QlmWizardControl w, int step) => w.NavigateTo(step); }
+    internal static class WizardStepNavigator { public static void GoToStep(QlmWizardControl w, int step) => w.ShowPage(step); }
     internal static class ProcessInfoFactory { public static ProcessStartInfo Create() => new ProcessStartInfo(); }
     internal static class ProcessFileNameSetter { public static void Set(ProcessStartInfo info, string fileName) => info.FileName = fileName; }
     internal static class ShellExecuteSetter { public static void Set(ProcessStartInfo info, bool value) => info.UseShellExecute = value; }
