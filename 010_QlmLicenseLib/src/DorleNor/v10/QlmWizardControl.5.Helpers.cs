@@ -250,8 +250,8 @@ namespace DorleNor.v10
         }
     }
 
-    /// <summary>The licence type is one that is activated (the key check applies to it).</summary>
-    internal static class OfflineEnabledCheck { public static bool IsEnabled(ELicenseType licenseType) => QlmLicense.IsAnActivationLicense(licenseType); }
+    /// <summary>Keys can be checked here: the licence's public key (which validates them) is set.</summary>
+    internal static class OfflineEnabledCheck { public static bool IsEnabled(string publicKey) => !string.IsNullOrEmpty(publicKey); }
 
     internal static class TrialLicenseKeyChecker
     {
