@@ -94,7 +94,8 @@ namespace DorleNor.v10
         private static class LicenseCountGetter
         {
             public static string GetCount(QlmWizardControl w) => w.QlmPublicKey;
-            public static string Get(QlmWizardControl w) => w.QlmPublicKey;
+            /// <summary>The type of the wizard's licence (.5's offline activation tests it with OfflineEnabledCheck).</summary>
+            public static ELicenseType Get(QlmWizardControl w) => w.license != null ? w.license.LicenseType : default(ELicenseType);
         }
         private static class LicenseInfoSetter { public static void Set(QlmLicense license, string publicKey) => license.PublicKey = publicKey; }
         private static class EngineNameGetter { public static string GetName(QlmWizardControl w) => w.QlmVersion; }

@@ -2,7 +2,7 @@
 // nowhere in the code base: its page template (the wizard's step numbers of the pages it goes on to, and the image
 // that may replace the designer's icon), the card layout, the pages' ShowPage, the wizard's page look-ups and
 // navigation (GetTemplatePage, IsPageValid, NextPage, FirstTime, the code-activation tests) and the library's button
-// texts (QlmLicenseLib.Res: the same texts as Properties.Resources.ActivateOnline/ActivateOffline).
+// texts (QlmLicenseLib.Res: the library's texts by name, QlmLicense.GetResourceString).
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -92,6 +92,7 @@ namespace QlmLicenseLib
     {
         public enum EStr { ActivateOnline, ActivateOffline }
 
-        public static string GS(EStr name) => name == EStr.ActivateOnline ? DorleNor.Properties.Resources.ActivateOnline : DorleNor.Properties.Resources.ActivateOffline;
+        /// <summary>The library's text of that name (QlmLicense.GetResourceString).</summary>
+        public static string GS(EStr name) => QlmLicense.GetResourceString(name.ToString());
     }
 }
