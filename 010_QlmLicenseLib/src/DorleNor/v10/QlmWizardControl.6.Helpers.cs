@@ -43,7 +43,7 @@ namespace DorleNor.v10
 
     internal static class AlreadyDeactivatedMessage { internal static string Get() { return "The licence is already deactivated on this computer."; } }
 
-    internal static class DeactivationFailedMessage { internal static string Get() { return "The licence could not be deactivated: the licence server cannot be reached."; } }
+    internal static class DeactivationFailedMessage { internal static string Get() { return "The licence could not be deactivated."; } }
 
     internal static class PromptText { internal static string Get() { return "The licence server cannot be reached. Deactivate by scanning a QR code with a mobile device (Yes) or on the web page (No)?"; } }
 
