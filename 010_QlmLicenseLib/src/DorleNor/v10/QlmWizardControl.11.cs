@@ -85,9 +85,9 @@ namespace DorleNor.v10
 
                     registerUserPage.cancelButton.QlmHighlightColor = value;
                     registerUserPage.trialButton.QlmHighlightColor = value;
-                    registerUserPage.lastNameBox.HoverColor = value;
-                    registerUserPage.emailBox.HoverColor = value;
-                    registerUserPage.firstNameBox.HoverColor = value;
+                    registerUserPage.lastNameBox.QlmHighlightColor = value;
+                    registerUserPage.emailBox.QlmHighlightColor = value;
+                    registerUserPage.firstNameBox.QlmHighlightColor = value;
                     registerUserPage.companyBox.QlmHighlightColor = value;
                     registerUserPage.countryDropDown.QlmHighlightColor = value;
 

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 namespace DorleNor.v10
 {
     [ToolboxItem(false)]
-    public class TextField : UserControl
+    public partial class TextField : UserControl
     {
         private readonly MaskedTextBox box = new MaskedTextBox();
         private Color borderColor = SystemColors.ControlDark;
