@@ -38,6 +38,9 @@ namespace QlmLicenseLib
         public DateTime SimulatedDate { get { return SimulatedDateTime; } set { SimulatedDateTime = value; } }
         public bool ReportPostActivationErrors { get { return ReportErrors; } }
 
+        /// <summary>The identifier of this computer the licence binds to.</summary>
+        public string ComputerID { get { return ComputerIdentifier; } }
+
         /// <summary>The status of the last validation.</summary>
         public ELicenseStatus LicenseStatus { get { return GetStatus(); } }
 

@@ -121,7 +121,13 @@ namespace DorleNor.v10
         public static Image GetState(QlmWizardControl wizard) => wizard.QlmResultErrorImage24;
     }
 
-    internal static class LicenseStatusNotifier { public static void Notify(QlmWizardControl wizard) => wizard.UpdateForm((ELicenseStatus)wizard.licenseStatus); }
+    internal static class LicenseStatusNotifier { public static void Notify(QlmWizardControl wizard) => wizard.UpdateFormForStatus(); }
+    public partial class QlmWizardControl
+    {
+        /// <summary>The form brought up to date for the licence status (UpdateForm, from outside the class).</summary>
+        internal void UpdateFormForStatus() => UpdateForm((ELicenseStatus)licenseStatus);
+    }
+
     internal static class ActivationCompletedNotifier
     {
         public static void Notify(QlmWizardControl wizard)
@@ -250,8 +256,8 @@ namespace DorleNor.v10
         }
     }
 
-    /// <summary>Keys can be checked here: the licence's public key (which validates them) is set.</summary>
-    internal static class OfflineEnabledCheck { public static bool IsEnabled(string publicKey) => !string.IsNullOrEmpty(publicKey); }
+    /// <summary>The licence type is one that is activated (the key check applies to it).</summary>
+    internal static class OfflineEnabledCheck { public static bool IsEnabled(ELicenseType licenseType) => QlmLicense.IsAnActivationLicense(licenseType); }
 
     internal static class TrialLicenseKeyChecker
     {
