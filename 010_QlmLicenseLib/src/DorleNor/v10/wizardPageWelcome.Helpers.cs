@@ -81,7 +81,7 @@ namespace DorleNor.v10
         /// <summary>Text and visibility of the cancel button while the given page is shown.</summary>
         internal void SetCancelButton(QlmWizardPage page, string text, bool visible)
         {
-            if (page != currentPage || buttonCancel == null)
+            if (buttonCancel == null || (currentPage != null && page != currentPage))
                 return;
 
             buttonCancel.Text = text;
