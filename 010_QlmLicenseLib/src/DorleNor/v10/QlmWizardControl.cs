@@ -132,7 +132,7 @@ namespace DorleNor.v10
         /// <summary>
         /// Index into the page sequence, kept in step with currentPage.
         /// </summary>
-        internal int currentPageIndex;
+        private int currentPageIndex;
         private QlmWizardPage currentPage;
         private string[] commandLineArgs;
         private QlmCloseHandler closeHandler;
