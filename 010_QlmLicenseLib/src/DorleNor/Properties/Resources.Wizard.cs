@@ -15,6 +15,9 @@ namespace DorleNor.Properties
         internal static string Caption => "License Wizard";
         internal static string CloseButtonText => "Close";
         internal static string CurrentVersionText => "Current version:";
+        internal static string FloatingLicenses_MsAccessFormat => "MS Access";
+        internal static string FloatingLicenses_MsSqlFormat => "MS SQL Server";
+        internal static string FloatingLicenses_XmlFormat => "XML";
         internal static string LicenseAgreement => "License Agreement";
         internal static string NoOffice365Account => "I don't have an Office 365 account";
         internal static string NoUpdatesText => "No updates available";

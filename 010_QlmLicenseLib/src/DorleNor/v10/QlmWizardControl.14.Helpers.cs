@@ -26,7 +26,7 @@ namespace DorleNor.v10
 
         /// <summary>Shows the Buy Now button as its visibility setting says for the licence in use: Always, or
         /// Trial while the licence is a trial.</summary>
-        private void UpdateBuyNowLink()
+        internal void UpdateBuyNowLink()
         {
             if (SecondaryButton == null)
                 return;
