@@ -460,7 +460,7 @@ namespace DorleNor.v10
 
                 wizardParent.StoreKeys(licenseInfo.ComputerKey, licenseInfo.ActivationKey, passwordBox.Text);
 
-                wizardParent.GetPage(wizardParent.currentPageIndex).ActivatePage();
+                wizardParent.CurrentPage.ActivatePage();
                 wizardParent.welcomePage.primaryButton.Enabled = false;
                 wizardParent.welcomePage.secondaryButton.Enabled = false;
                 wizardParent.EnableBackButton(false);
