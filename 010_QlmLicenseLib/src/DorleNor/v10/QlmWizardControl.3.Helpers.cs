@@ -51,6 +51,9 @@ namespace DorleNor.v10
             }
         }
 
+        /// <summary>Shows the key in the pages' key fields (UpdatePageText; called so by QlmWizardControl.8's helpers).</summary>
+        internal void SetActivationKeyText(string text) => UpdatePageText(text);
+
         /// <summary>Before an activation the saved proxy settings are applied to the licence.</summary>
         private void PrepareActivation() => ApplyProxySettings();
 

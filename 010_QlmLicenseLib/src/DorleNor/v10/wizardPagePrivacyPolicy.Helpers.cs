@@ -33,6 +33,9 @@ namespace DorleNor.v10
         /// <summary>The wizard's texts, as the pages read them.</summary>
         internal WizardFlowOptions wizardFlowOptions => new WizardFlowOptions(this);
 
+        /// <summary>Whether the page is the last of the wizard's pages (the pages' IsLastPage; H8 left it to this file).</summary>
+        internal bool IsLastPage(QlmWizardPage page) => allPages.Count > 0 && allPages[allPages.Count - 1] == page;
+
         /// <summary>Finishing the wizard closes it (QlmClose).</summary>
         internal void Finish(object sender, EventArgs e) => OnQlmClose(sender, e);
     }
