@@ -22,8 +22,8 @@ namespace DorleNor.v10
         /// <summary>The text colour of a failed result (SuccessColor, the wizard's result colour, is H8's piece).</summary>
         private Color FailureColor => Color.Firebrick;
 
-        /// <summary>The computer name sent with an activation, when the wizard is set to capture it.</summary>
-        private string ComputerName => QlmCaptureComputerName ? Environment.MachineName : string.Empty;
+        /// <summary>The computer name sent with an activation (and shown by the QR code dialog), when the wizard is set to capture it.</summary>
+        internal string ComputerName => QlmCaptureComputerName ? Environment.MachineName : string.Empty;
 
         /// <summary>The country of this computer's regional settings, sent with a trial activation.</summary>
         private string CountryCode => RegionInfo.CurrentRegion.TwoLetterISORegionName;
