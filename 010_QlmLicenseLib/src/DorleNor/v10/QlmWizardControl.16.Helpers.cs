@@ -77,7 +77,6 @@ namespace DorleNor.v10
     }
 
     // The floating-licence database: an Access/SQL database (QlmFloatingLicenseMgrDb) or an XML file (QlmFloatingLicenseMgr).
-    internal static class SharedSlot030 { public static bool Invoke(QlmWizardControl w, string path) => w.QlmFloatingLicenseDbFormat == FloatingDbFormat.MS_Access; }
     internal static class SharedSlot036 { public static bool artf(QlmWizardControl w, string path) => w.QlmFloatingLicenseDbFormat != FloatingDbFormat.Xml; }
     internal static class SharedSlot037 { public static string arth(QlmWizardControl w, string path) => QlmFloatingBase.GetDbProvider(w.QlmFloatingLicenseDbFormat == FloatingDbFormat.MS_SQL ? FloatingDbType.DbSql : FloatingDbType.DbMsAccess); }
     internal static class SharedSlot038 { public static QlmFloatingBase artj(string dbPath, string dbPassword, string dbProvider, QlmLicense license, string nodeName) => new QlmFloatingLicenseMgrDb(dbPath, dbPassword, dbProvider, license, nodeName); }
@@ -106,6 +105,9 @@ namespace DorleNor.v10
     {
         /// <summary>Shows the back button only when there is a page to go back to.</summary>
         private static class knc { public static void aqya(QlmWizardControl w, bool visible) => w.backButton.Visible = visible; }
+
+        /// <summary>Whether the path names a database file (the extension test of .17's FileContainsEitherMarker).</summary>
+        private static class SharedSlot030 { public static bool Invoke(QlmWizardControl w, string path) => w.FileContainsEitherMarker(path); }
 
         /// <summary>Checks the database path (TryValidateComputerKey) before it is opened.</summary>
         private static class SharedSlot035 { public static bool artd(QlmWizardControl w, string path, ref string message) => w.TryValidateComputerKey(path, out message); }

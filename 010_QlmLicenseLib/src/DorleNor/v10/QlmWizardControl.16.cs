@@ -13,7 +13,7 @@ namespace DorleNor.v10
             // one higher and navigationState starts at 0 instead of -1. For example, StepOneValue
             // is 2 here and 1 in the other branch. This condition must stay the same as the one in
             // AddPages.
-            if ((StringEmptyChecker.IsNullOrEmpty(kfo.aqiy(this)) == false) && (FileExistence.Exists(kfo.aqiy(this)) == true))
+            if ((StringEmptyChecker.uyw(kfo.aqiy(this)) == false) && (FileExistence.Exists(kfo.aqiy(this)) == true))
             {
                 navigationState = 0;
                 activationAttempts = 1;
@@ -54,7 +54,7 @@ namespace DorleNor.v10
 
         public EConnectionStatus CheckConnection(out string result)
         {
-            ActivationStarter.Start(this);
+            ActivationStarter.aqus(this);
 
             result = string.Empty;
             DateTime lastChecked = default(DateTime);
@@ -80,7 +80,7 @@ namespace DorleNor.v10
 
             // This must match the check in InitializeStepIndexes. The bundle page at position 0 is
             // what the shifted step values account for.
-            if ((StringEmptyChecker.IsNullOrEmpty(kfo.aqiy(this)) == false) && (FileExistence.Exists(kfo.aqiy(this)) == true))
+            if ((StringEmptyChecker.uyw(kfo.aqiy(this)) == false) && (FileExistence.Exists(kfo.aqiy(this)) == true))
             {
                 this.allPages.Add(this.bundlePage);
                 this.bundlePage.WizardControl = this;
@@ -124,7 +124,7 @@ namespace DorleNor.v10
 
         internal void SetNavigationEnabled(bool apply)
         {
-            ButtonVisibilitySetter.tfm(backButton, apply);
+            BoolSetter.anma(backButton, apply);
             irs.anhi(statusLabel);
         }
 
@@ -264,7 +264,7 @@ namespace DorleNor.v10
                 knb.aqxy(this.currentPage);
                 // This is only reached when currentPage is not null, so a missing page is returned
                 // without being shown.
-                ButtonVisibilitySetter.tfm(currentPage, true);
+                BoolSetter.anma(currentPage, true);
                 SharedSlot018.arrv(this.currentPage);
             }
             return this.currentPage;
@@ -294,7 +294,7 @@ namespace DorleNor.v10
         private void HandleFormClosed(object sender, EventArgs e)
         {
             // Nothing to do in design mode.
-            if (DesignModeChecker.IsDesignMode(this))
+            if (DesignModeChecker.arbc(this))
             {
                 return;
             }
@@ -378,7 +378,7 @@ namespace DorleNor.v10
 
             // An empty path fails before any expansion, and the message comes from the resource
             // text.
-            if (StringEmptyChecker.IsNullOrEmpty(floatingDbPath))
+            if (StringEmptyChecker.uyw(floatingDbPath))
             {
                 message = SharedSlot029.arsr();
                 return false;
@@ -391,7 +391,7 @@ namespace DorleNor.v10
             if (SharedSlot030.Invoke(this, floatingDbPath))
             {
                 // Resolution is only tried for paths that do not contain this resource string.
-                if (StringContainsChecker.Contains(floatingDbPath, StringResources.GetString(138972)) == false)
+                if (StringContainsChecker.wqc(floatingDbPath, StringResources.GetString(138972)) == false)
                 {
                     string resolvedPath = string.Empty;
 
@@ -406,7 +406,7 @@ namespace DorleNor.v10
                         // Do nothing
                     }
 
-                    if (StringEmptyChecker.IsNullOrEmpty(resolvedPath))
+                    if (StringEmptyChecker.uyw(resolvedPath))
                     {
                         // Answering Yes keeps the unresolved path, which then goes on to the
                         // existence check.
@@ -505,7 +505,7 @@ namespace DorleNor.v10
                 {
                     // Both the cached key and the pass phrase must be non-empty for the license to
                     // count as activating.
-                    if ((StringEmptyChecker.IsNullOrEmpty(cachedKey) == false) && (StringEmptyChecker.IsNullOrEmpty(cachedPassPhrase) == false))
+                    if ((StringEmptyChecker.uyw(cachedKey) == false) && (StringEmptyChecker.uyw(cachedPassPhrase) == false))
                     {
                         isActivating = true;
                         DiagnosticLog.Write(4, 190, StringResources.GetString(138918), ErrorMessageFormatter.Format(StringResources.GetString(137654), cachedKey, userName));
@@ -518,7 +518,7 @@ namespace DorleNor.v10
 
                     // An empty existing key forces usingNew to true. Otherwise canGoNext is set
                     // here, before the open call decides the final result.
-                    if (StringEmptyChecker.IsNullOrEmpty(existingKey) == false)
+                    if (StringEmptyChecker.uyw(existingKey) == false)
                     {
                         canGoNext = true;
                     }
@@ -595,7 +595,7 @@ namespace DorleNor.v10
 
                 // An empty path returns false with an empty message and leaves floatingLicense
                 // unchanged.
-                if (StringEmptyChecker.IsNullOrEmpty(floatingLicenseDbPath))
+                if (StringEmptyChecker.uyw(floatingLicenseDbPath))
                 {
                     return false;
                 }
