@@ -68,7 +68,6 @@ namespace DorleNor.v10
 
     public partial class QlmWizardControl
     {
-        private string settingsFile = string.Empty;
         private List<QlmWizardPage> wizardPagesToSkip;
 
         // The theme the bundle page and the floating-licence page hand on: the wizard's own colours and fonts.
@@ -94,16 +93,8 @@ namespace DorleNor.v10
         internal int ButtonRadius => QlmButtonBorderRadius;
         internal int BorderSize => QlmTextFieldBorderRadius;
 
-        /// <summary>The settings file of the product being handled; setting it loads it into the licence.</summary>
-        internal string SettingsFile
-        {
-            get { return settingsFile; }
-            set
-            {
-                settingsFile = value;
-                license.LoadSettings(value);
-            }
-        }
+        /// <summary>The settings file of the product being handled, which the licence's LoadSettingsFromFile reads.</summary>
+        internal string SettingsFile { get { return license.SettingsFile; } set { license.SettingsFile = value; } }
 
         internal string ComputerKey { get { return computerKey; } set { computerKey = value; } }
 
@@ -124,7 +115,7 @@ namespace DorleNor.v10
                 MessageDisplayer.Show(this, error, QlmProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            settingsFile = file;
+            license.SettingsFile = file;
             if (string.IsNullOrEmpty(settingsXml))
                 license.LoadSettings(file);
             else
