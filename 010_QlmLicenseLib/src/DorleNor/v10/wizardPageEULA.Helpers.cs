@@ -2,7 +2,6 @@
 // base: the wizard's button causes (eCause), SetFinishButtonAppearance, HasActivationKey and the two page switches
 // its NextPage reads (ShowActivationKeyPage: the activation-method page's own setting; ShowComputerNamePage: the
 // computer-name capture), and the page's SetFinishButton(action), which records the action of the wizard's button.
-using System.Windows.Forms;
 
 namespace DorleNor.v10
 {
@@ -19,14 +18,10 @@ namespace DorleNor.v10
 
         internal bool ShowActivationMethodPage => QlmShowActivationMethodPage;
 
-        /// <summary>Gives the wizard's main button the caption of the cause; only the page on show sets it.</summary>
+        /// <summary>Gives the wizard's main button the caption of the cause (H8's UpdateFinishButton: only the page on show sets it).</summary>
         internal void SetFinishButtonAppearance(QlmWizardPage page, eCause cause, bool set)
         {
-            if (buttonNext == null || (currentPage != null && page != currentPage))
-                return;
-            string text = cause == eCause.Finish ? QlmWizardPage.FinishButtonText : cause == eCause.Next ? QlmWizardPage.NextButtonText : null;
-            buttonNext.Text = string.IsNullOrEmpty(text) ? cause.ToString() : text;
-            buttonNext.Enabled = set;
+            UpdateFinishButton(page, cause == eCause.Finish ? FinishText : cause == eCause.Next ? NextText : "Close", set);
         }
     }
 
