@@ -120,14 +120,13 @@ namespace DorleNor.v10
             this.footerPanel.Controls.Add(this.panelFooter);
             this.footerPanel.Controls.Add(this.buttonPanel);
 
-            // The pages fill the main panel; ShowPage brings one forward.
+            // The pages fill the main panel, one over the other; ShowPage brings one forward.
             this.panelMain.Dock = DockStyle.Fill;
             QlmWizardPage[] pages = { welcomePage, bundlePage, eulaPage, floatingLicensePage, activationMethodPage, privacyPolicyPage,
                 registerUserPage, onlineActivationPage, offlineActivationPage, deactivationPage };
             foreach (QlmWizardPage page in pages)
             {
                 page.Dock = DockStyle.Fill;
-                page.Visible = false;
                 this.panelMain.Controls.Add(page);
             }
 

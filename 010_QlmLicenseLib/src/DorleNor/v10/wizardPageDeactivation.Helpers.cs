@@ -24,7 +24,21 @@ namespace DorleNor.v10
 
     /// <summary>Enables or disables a control (the designer's Enabled; the wizard's back button).</summary>
     internal static class itg { public static void ankk(Control c, bool value) => c.Enabled = value; }
-    internal static class pg { public static string vew(System.ComponentModel.ComponentResourceManager resources, string name) => resources.GetString(name); }
+    /// <summary>A text of the page's resource file; the file (wizardPageDeactivation.resx) is missing, so none then.</summary>
+    internal static class pg
+    {
+        public static string vew(System.ComponentModel.ComponentResourceManager resources, string name)
+        {
+            try
+            {
+                return resources.GetString(name);
+            }
+            catch (System.Resources.MissingManifestResourceException)
+            {
+                return null;
+            }
+        }
+    }
     internal static class iyr { public static Image anvg(PictureBox p) => p.Image; }
     internal static class iws { public static PictureBox anri() => new PictureBox(); }
     internal static class jrq { public static CodeTextBox aphe() => new CodeTextBox(); }
