@@ -82,8 +82,10 @@ namespace DorleNor
 
         public void EndInit()
         {
-            // Runs after designer initialization and selects the first entry.
-            SelectedIndex = 0;
+            // Runs after designer initialization and selects the first entry, when the designer
+            // gave it entries (a page may add them after InitializeComponent).
+            if (Items.Count > 0)
+                SelectedIndex = 0;
         }
 
         public void RegisterEvents()
