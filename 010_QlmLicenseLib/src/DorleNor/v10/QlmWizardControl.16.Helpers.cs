@@ -39,7 +39,8 @@ namespace DorleNor.v10
     internal static class kgv { public static void aqlm(QlmWizardControl w, bool value) => w.licenseDefinitionDirty = value; }
     internal static class SharedSlot020 { public static void arrz(QlmWizardControl w) => w.NavigateBack(); }
     internal static class SharedSlot021 { public static bool arsb(QlmWizardControl w) => w.QlmCloseFormOnFinish; }
-    internal static class SharedSlot026 { public static void arsl(QlmWizardControl w, object sender, EventArgs e) => w.ShowHelp(); }
+    /// <summary>The wizard's own help: the host's how-to-get-a-computer-key handler (ShowHelp comes here through HandleHelpRequested).</summary>
+    internal static class SharedSlot026 { public static void arsl(QlmWizardControl w, object sender, EventArgs e) => w.OnQlmHowToGetComputerKey(sender, e); }
     internal static class SharedSlot033 { public static void arsz(QlmWizardControl w, object sender, EventArgs e) => w.OnQlmRegisterFloatingLicense(sender, e); }
     internal static class SharedSlot041 { public static string artp(QlmWizardControl w) => w.QlmProductName; }
 
