@@ -28,6 +28,8 @@
 //           url (default this machine, port 9, REST) for the product's latest version (QlmLicense.GetLatestVersion) and
 //           prints the reply; with a download address it opens the check-for-updates dialog (DorleNor.v10.QlmCheckForUpdatesFrm)
 //           on it, as the wizard's welcome page does (it opens none without one)
+//   wizard [url] [auto]  the activation wizard (DorleNor.v10.QlmWizardControl) in a window, its licence server at url
+//           (default this machine, port 9, REST), product 1 version 1.0: prints the licence status it ends with
 // A second argument "auto" closes the dialog with OK after its first paint (for runs without a person).
 using System;
 using System.Security;
@@ -230,8 +232,27 @@ namespace DorleNorExample
                     Console.WriteLine(response == null ? "not signed in" : "signed in: " + response.Email);
                     return 0;
                 }
+                case "wizard":
+                {
+                    var wizard = new DorleNor.v10.QlmWizardControl();
+                    // As a form's designer makes it: its settings between BeginInit and EndInit, which sets it up.
+                    ((System.ComponentModel.ISupportInitialize)wizard).BeginInit();
+                    wizard.QlmWebServiceUrl = args.Length > 1 && args[1] != "auto" ? args[1] : "http://127.0.0.1:9/api/v1/QlmApi";
+                    wizard.QlmProductID = 1;
+                    wizard.QlmMajorVersion = 1;
+                    wizard.QlmMinorVersion = 0;
+                    ((System.ComponentModel.ISupportInitialize)wizard).EndInit();
+                    var window = new Form { Text = "DorleNorExample", ClientSize = wizard.Size };
+                    wizard.Dock = DockStyle.Fill;
+                    window.Controls.Add(wizard);
+                    wizard.QlmClose += window.Close;
+                    wizard.QlmCancel += window.Close;
+                    Show(window, args[args.Length - 1] == "auto");
+                    Console.WriteLine("status={0} key={1}", wizard.QlmLicenseStatus, wizard.QlmActivationKey);
+                    return 0;
+                }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token] | updates [url] [productID] [major] [minor]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token] | updates [url] [productID] [major] [minor] | wizard [url] [auto]");
                     return 3;
             }
         }

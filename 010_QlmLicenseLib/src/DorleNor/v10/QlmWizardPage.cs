@@ -35,7 +35,6 @@ namespace DorleNor.v10
         public void SetFinishButtonAction(EFinishButtonAction action)
         {
             FinishButtonAction = action;
-            SetFinishButton();
         }
 
         /// <summary>The page's main content control, which takes the wizard's card colour.</summary>
