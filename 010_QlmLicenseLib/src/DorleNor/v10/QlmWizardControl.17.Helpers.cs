@@ -184,7 +184,7 @@ namespace DorleNor.v10
     internal static class EncodingProvider4 { public static Encoding GetEncoding() => Encoding.UTF8; }
     internal static class EncodingProvider2 { public static Encoding GetEncoding() => Encoding.Unicode; }
     internal static class LicenseBindingReader { public static QlmLicenseLib.ELicenseBinding GetBinding(QlmWizardControl w) => w.QlmLicenseBinding; }
-    internal static class FeaturesReader { public static int GetFeatures(QlmWizardControl w) => w.license.Features; }
+    internal static class FeaturesReader { public static int GetFeatures(QlmWizardControl w) => w.license != null ? w.license.Features : 0; }
     internal static class FlagChecker { public static bool HasFlag(int value, int flag) => (value & flag) != 0; }
     internal static class SharedSlot086 { public static void Invoke(MouseEventHandler handler, object sender, MouseEventArgs e) => handler(sender, e); }
 
