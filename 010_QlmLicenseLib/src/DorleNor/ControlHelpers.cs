@@ -11,7 +11,10 @@ namespace DorleNor
     internal static class ActiveColorProvider
     {
         public static Color GetColor() => SystemColors.ControlText;
-        public static Color antm() => GetColor();
+        // The wizard pages' designers (the deactivation page, the database dialog) set it where the online page's plain
+        // designer sets Color.Transparent: a label's and a text box's colours the wizard's colour settings replace, the
+        // borders and disabled colour of buttons. Not the text colour above: a text box drawn with it is black.
+        public static Color antm() => Color.Transparent;
     }
 
     internal static class AccentColorProvider

@@ -9,7 +9,28 @@ namespace DorleNor.v10
         /// <summary>What the wizard's primary button does on this page.</summary>
         public enum EFinishButtonAction { Next, Finish, Cancel }
 
-        protected QlmWizardControl wizardParent;
+        private QlmWizardControl wizardField;
+
+        /// <summary>
+        /// The wizard the page belongs to: the one handed to it (Initialize, WizardControl), else the wizard that holds
+        /// it. A designer's settings between BeginInit and EndInit (the key, the e-mail) reach the pages' boxes before
+        /// EndInit hands the pages the wizard; their handlers then find it through their parents.
+        /// </summary>
+        protected QlmWizardControl wizardParent
+        {
+            get
+            {
+                for (Control control = Parent; wizardField == null && control != null; control = control.Parent)
+                {
+                    if (control is QlmWizardControl wizard)
+                    {
+                        return wizard;
+                    }
+                }
+                return wizardField;
+            }
+            set { wizardField = value; }
+        }
 
         public QlmWizardControl ParentWizard { get { return wizardParent; } }
 
