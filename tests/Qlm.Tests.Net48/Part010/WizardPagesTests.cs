@@ -1,0 +1,67 @@
+using System.ComponentModel;
+using System.Reflection;
+using System.Windows.Forms;
+using DorleNor.v10;
+using Xunit;
+
+// Part 010: the activation wizard (DorleNor.v10.QlmWizardControl) made as a form's designer makes it (BeginInit, its
+// settings, EndInit; the licence server on this machine, port 9, out of reach). It opens on its welcome page with no
+// way back; the welcome page's Next goes to the EULA page only when the wizard is set to show it, and Back returns.
+public class WizardPagesTests
+{
+    private static object Field(QlmWizardControl wizard, string name) =>
+        typeof(QlmWizardControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
+
+    private static Form Open(bool showEula, string evaluationKey, out QlmWizardControl wizard)
+    {
+        wizard = new QlmWizardControl();
+        ((ISupportInitialize)wizard).BeginInit();
+        wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
+        wizard.QlmProductID = 1;
+        wizard.QlmMajorVersion = 1;
+        wizard.QlmMinorVersion = 0;
+        wizard.QlmShowEULAPage = showEula;
+        if (evaluationKey != null)
+            wizard.QlmEvaluationLicenseKey = evaluationKey;
+        ((ISupportInitialize)wizard).EndInit();
+        var window = new Form { ClientSize = wizard.Size };
+        wizard.Dock = DockStyle.Fill;
+        window.Controls.Add(wizard);
+        window.Show();
+        return window;
+    }
+
+    [Theory]
+    [InlineData(true, "wizardPageEula")]
+    [InlineData(false, "wizardPageActivationMethod")]
+    public void WelcomeGoesToTheEulaPageOnlyWhenItIsShownAndBackReturns(bool showEula, string nextPage)
+    {
+        using (Open(showEula, null, out QlmWizardControl wizard))
+        {
+            var back = (Button)Field(wizard, "backButton");
+            var welcome = (QlmWizardPage)Field(wizard, "currentPage");
+            Assert.IsType<wizardPageWelcome>(welcome);
+            Assert.False(back.Visible);
+
+            welcome.NextPage();
+            Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);
+            Assert.True(back.Visible);
+
+            back.PerformClick();
+            Assert.Same(welcome, Field(wizard, "currentPage"));
+            Assert.False(back.Visible);
+        }
+    }
+
+    [Fact]
+    public void EvaluationKeySetBeforeEndInitReachesTheOfflinePage()
+    {
+        // The key goes to the online page's box first; its handler ran before the wizard handed the pages itself.
+        using (Open(false, "A1B2C-D3E4F", out QlmWizardControl wizard))
+        {
+            object offline = Field(wizard, "offlineActivationPage");
+            var keyBox = (Control)offline.GetType().GetField("KeyTextBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(offline);
+            Assert.Equal("A1B2C-D3E4F", keyBox.Text);
+        }
+    }
+}
