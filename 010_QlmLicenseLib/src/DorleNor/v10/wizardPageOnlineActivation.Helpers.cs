@@ -74,11 +74,11 @@ namespace DorleNor.v10
         /// <summary>Consent is asked when the wizard shows its privacy policy page.</summary>
         internal bool PrivacyConsentRequired { get { return showPrivacyPolicyPage; } }
 
+        /// <summary>Goes to the privacy policy page (through the wizard's navigation, so Back returns).</summary>
         internal void ShowPrivacyConsent()
         {
             if (privacyPolicyPage == null) return;
-            privacyPolicyPage.BringToFront();
-            currentPage = privacyPolicyPage;
+            privacyPolicyPage.ShowPage();
         }
 
         // IsLastPage(QlmWizardPage): written by H7 (wizardPagePrivacyPolicy.Helpers.cs) with the same body.
@@ -95,8 +95,7 @@ namespace DorleNor.v10
         internal void UseStandardEmail()
         {
             if (registerUserPage == null) return;
-            registerUserPage.BringToFront();
-            currentPage = registerUserPage;
+            registerUserPage.ShowPage();
         }
 
         /// <summary>A small green tick, shown beside an accepted address.</summary>
