@@ -1,6 +1,6 @@
 // Written (session 6): the one-line helpers that QlmWizardControl.4.cs (licence validation, the remaining-days bar,
 // the result messages) first calls, and that stand nowhere in the code base. They are nested in the wizard because
-// several forward to its private members (ApplyLicenseStatus, ApplyProxySettings, SetProgressValue, SetProgressStep,
+// several forward to its private members (ApplyLicenseStatus, InitializeLicense, SetProgressValue, SetProgressStep,
 // UpdateTrialButton, UpdateRemainingDays, ShowActivationMessage, IsTrue). The same helpers serve the wizard's other
 // pieces (.5, .6, .16, .Licensing), in the call shapes they use. Also here: the offline page's messageLabel, which is
 // its StatusLabel. LicenseStatusReader3.GetStatus was pointed at the built LicenseStatusReader3.ReadStatus.
@@ -19,7 +19,7 @@ namespace DorleNor.v10
         // Activation and status.
         private static class ActivationStarter
         {
-            public static void Start(QlmWizardControl w) => w.ApplyProxySettings();
+            public static void Start(QlmWizardControl w) => w.InitializeLicense();
             public static void aqus(QlmWizardControl w) => Start(w);
         }
         private static class ActivationRequester2

@@ -1,0 +1,38 @@
+// Written (session 6): the wizard's licence engine. Nothing in 010's wizard made its `license`; 012's version of the
+// wizard (QlmWizardControl.3.cs, not built) rebuilds it in InitializeLicense, called first by its activation,
+// validation and connection check (where 010 calls ActivationStarter.Start / aqus). Written here from that method and
+// from 010's settings, which mark licenseDefinitionDirty and hand their values to the engine under these names.
+using QlmLicenseLib;
+
+namespace DorleNor.v10
+{
+    public partial class QlmWizardControl
+    {
+        /// <summary>Makes the licence anew from the wizard's settings when none exists or a setting of its definition
+        /// changed; else the licence is kept as it stands.</summary>
+        protected virtual void InitializeLicense()
+        {
+            if (!licenseDefinitionDirty && license != null)
+                return;
+            license = new QlmLicense();
+            license.DefineProduct(productID, productName, majorVersion, minorVersion, encryptionKey, persistenceKey);
+            license.CommunicationEncryptionKey = communicationEncryptionKey;
+            license.QlmPublicKey = publicKey;
+            license.QlmRSAPublicKey = rsaPublicKey;
+            license.QlmPreviousPublicKeys = previousPublicKeys;
+            license.QlmPreviousRSAPublicKeys = previousRsaPublicKeys;
+            license.QlmLicenseBinding = licenseType;
+            license.QlmCommunicationProtocolType = communicationProtocolType;
+            license.QlmLicenseServerUrl = webServiceUrl;
+            license.LicenseEngineLibrary = ELicenseEngineLibrary.DotNet;
+            license.StoreKeysLocation = storeKeysTo;
+            license.StoreKeysOptions = storeKeysOption;
+            license.QlmEncryptLicenseKeysInStore = encryptLicenseKeysInStore ? QlmEncryptionAlgorigthm.Aes : QlmEncryptionAlgorigthm.None;
+            license.QlmEnableAnalytics = enableAnalytics;
+            license.EvaluationPerUser = evaluationPerUser;
+            license.SimulatedDate = simulatedDate;
+            license.SimulateNoConnectivity = simulateNoConnectivity;
+            licenseDefinitionDirty = false;
+        }
+    }
+}
