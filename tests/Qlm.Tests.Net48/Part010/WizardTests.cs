@@ -62,10 +62,7 @@ public class WizardTests
                     wizard.QlmMajorVersion = 1;
                     wizard.QlmMinorVersion = 0;
                     ((ISupportInitialize)wizard).EndInit();
-                    // The connection check makes the wizard's licence; the library encrypts the arguments with a hidden
-                    // key that does not decrypt here: they go plain.
-                    string result;
-                    wizard.CheckConnection(out result);
+                    // The library encrypts the arguments with a hidden key that does not decrypt here: they go plain.
                     object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", Any).GetValue(wizard.license);
                     utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
                     var page = Field(wizard, "onlineActivationPage");

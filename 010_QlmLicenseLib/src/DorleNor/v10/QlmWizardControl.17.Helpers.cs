@@ -124,7 +124,9 @@ namespace DorleNor.v10
     // Initialisation and logging.
     internal static class LoggingSwitch { public static bool IsEnabled(QlmWizardControl w) => w.Verbose; }
     internal static class EventLogWriter { public static bool Write(int eventId, string module, string message) => IsUtils.IsApp.WriteWarning(message, eventId, module); }
-    internal static class WizardInitializer { public static void Initialize(QlmWizardControl w) => w.PostInitialize(); }
+    // EndInit: the licence is made from the settings given (as 012's LoadData does first), then the pages are set up
+    // (their PostInitialize reads it: the registration page's user, the floating page's cookie, the bundle products).
+    internal static class WizardInitializer { public static void Initialize(QlmWizardControl w) { w.InitializeLicense(); w.PostInitialize(); } }
     internal static class SharedSlot063 { public static void Invoke(QlmWizardControl w) => w.PerformLayout(); }
     // The status label is centred in its panel.
     internal static class SharedSlot064

@@ -1,7 +1,8 @@
 // Written (session 6): the wizard's licence engine. Nothing in 010's wizard made its `license`; 012's version of the
 // wizard (QlmWizardControl.3.cs, not built) rebuilds it in InitializeLicense, called first by its activation,
-// validation and connection check (where 010 calls ActivationStarter.Start / aqus). Written here from that method and
-// from 010's settings, which mark licenseDefinitionDirty and hand their values to the engine under these names.
+// validation and connection check (where 010 calls ActivationStarter.Start / aqus) and by its LoadData before the keys
+// are read (here: EndInit's WizardInitializer, before the pages' PostInitialize). Written from that method and from
+// 010's settings, which mark licenseDefinitionDirty and hand their values to the engine under these names.
 using QlmLicenseLib;
 
 namespace DorleNor.v10
@@ -10,7 +11,7 @@ namespace DorleNor.v10
     {
         /// <summary>Makes the licence anew from the wizard's settings when none exists or a setting of its definition
         /// changed; else the licence is kept as it stands.</summary>
-        protected virtual void InitializeLicense()
+        protected internal virtual void InitializeLicense()
         {
             if (!licenseDefinitionDirty && license != null)
                 return;
