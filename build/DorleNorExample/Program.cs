@@ -30,6 +30,10 @@
 //           on it, as the wizard's welcome page does (it opens none without one)
 //   wizard [url] [auto]  the activation wizard (DorleNor.v10.QlmWizardControl) in a window, its licence server at url
 //           (default this machine, port 9, REST), product 1 version 1.0: prints the licence status it ends with
+//   licenseform [url] [auto]  the licence form (LanviTia.LicenseFrm, the wizard in a borderless window) on a settings
+//           XML made here (product 1 version 1.0, its licence server at url, default this machine, port 9, REST): prints
+//           the licence status its wizard ends with. The product ID goes plain in its E-element, which the library decodes
+//           with a hidden key: the decoding fails and the licence keeps no product (the settings loader stops there)
 // A second argument "auto" closes the dialog with OK after its first paint (for runs without a person).
 using System;
 using System.Security;
@@ -251,8 +255,20 @@ namespace DorleNorExample
                     Console.WriteLine("status={0} key={1}", wizard.QlmLicenseStatus, wizard.QlmActivationKey);
                     return 0;
                 }
+                case "licenseform":
+                {
+                    string url = args.Length > 1 && args[1] != "auto" ? args[1] : "http://127.0.0.1:9/api/v1/QlmApi";
+                    string settingsXml = "<?xml version=\"1.0\" encoding=\"utf-8\"?><QlmLicense QlmProductName=\"Example\">"
+                        + "<EQlmProductID>1</EQlmProductID><QlmMajorVersion>1</QlmMajorVersion><QlmMinorVersion>0</QlmMinorVersion>"
+                        + "<QlmWebServiceUrl>" + SecurityElement.Escape(url) + "</QlmWebServiceUrl></QlmLicense>";
+                    var form = new LanviTia.LicenseFrm(settingsXml);
+                    var wizard = (DorleNor.v10.QlmWizardControl)form.Controls[0];
+                    Show(form, args[args.Length - 1] == "auto");
+                    Console.WriteLine("status={0} key={1}", wizard.QlmLicenseStatus, wizard.QlmActivationKey);
+                    return 0;
+                }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token] | updates [url] [productID] [major] [minor] | wizard [url] [auto]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token] | updates [url] [productID] [major] [minor] | wizard [url] [auto] | licenseform [url] [auto]");
                     return 3;
             }
         }

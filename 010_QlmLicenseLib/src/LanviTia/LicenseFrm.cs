@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Security.Principal;
+using DorleNor;
 
 namespace LanviTia
 {
@@ -16,9 +17,9 @@ namespace LanviTia
             InitializeComponent();
             // Runs after InitializeComponent, which creates the control, so the given XML
             // overrides the designer values set there.
-            qlmWizardControl.LoadSettings(settingsXml);
+            qlmWizardControl.LoadSettings(null, settingsXml, false);
             // The wizard is set up only once the settings are loaded.
-            qlmWizardControl.InitializeWizard();
+            qlmWizardControl.PostInitialize();
         }
 
         /// <summary>
@@ -66,49 +67,49 @@ namespace LanviTia
             this.qlmWizardControl.Location = new System.Drawing.Point(0, 0);
             this.qlmWizardControl.Name = StringResources.GetString(5547);
             this.qlmWizardControl.ComputerKey = "";
-            this.qlmWizardControl.WelcomeText = resources.GetString(StringResources.GetString(7101));
-            this.qlmWizardControl.WelcomeFont = new System.Drawing.Font(StringResources.GetString(7037), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.qlmWizardControl.ShowBuyNow = true;
-            this.qlmWizardControl.ProductName = StringResources.GetString(5953);
-            this.qlmWizardControl.ProductImage = ((System.Drawing.Image)(resources.GetObject(StringResources.GetString(6004))));
-            this.qlmWizardControl.ProductVersion = StringResources.GetString(5944);
-            this.qlmWizardControl.CompanyName = StringResources.GetString(5575);
-            this.qlmWizardControl.ShowTryButton = false;
-            this.qlmWizardControl.ActivationKey = "";
-            this.qlmWizardControl.ComputerId = "";
+            this.qlmWizardControl.QlmWelcomePageCaption = resources.GetString(StringResources.GetString(7101));
+            this.qlmWizardControl.QlmFontLabels = new System.Drawing.Font(StringResources.GetString(7037), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.qlmWizardControl.QlmShowBuyNowButton = true;
+            this.qlmWizardControl.QlmProductName = StringResources.GetString(5953);
+            this.qlmWizardControl.QlmProductImage = ((System.Drawing.Image)(resources.GetObject(StringResources.GetString(6004))));
+            this.qlmWizardControl.QlmApplicationVersion = StringResources.GetString(5944);
+            this.qlmWizardControl.QlmCompanyName = StringResources.GetString(5575);
+            this.qlmWizardControl.QlmShowTryButton = false;
+            this.qlmWizardControl.QlmActivationKey = "";
+            this.qlmWizardControl.QlmComputerID = "";
             this.qlmWizardControl.CustomerName = StringResources.GetString(5580);
             this.qlmWizardControl.IsEvaluation = false;
-            this.qlmWizardControl.LicenseKey = "";
-            this.qlmWizardControl.LicenseKeyLabel = StringResources.GetString(5975);
-            this.qlmWizardControl.LicenseKeyFont = new System.Drawing.Font(StringResources.GetString(7037), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.qlmWizardControl.QlmActivationKey = "";
+            this.qlmWizardControl.QlmOnlineActivationTextFieldCaption = StringResources.GetString(5975);
+            this.qlmWizardControl.QlmFontText = new System.Drawing.Font(StringResources.GetString(7037), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.qlmWizardControl.Email = "";
-            this.qlmWizardControl.InstructionsText = resources.GetString(StringResources.GetString(5608));
-            this.qlmWizardControl.InstructionsFont = new System.Drawing.Font(StringResources.GetString(7037), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.qlmWizardControl.QlmOnlineActivationPageCaption = resources.GetString(StringResources.GetString(5608));
+            this.qlmWizardControl.QlmFontLabels = new System.Drawing.Font(StringResources.GetString(7037), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.qlmWizardControl.Proxy = null;
-            this.qlmWizardControl.HeaderForeColor = DefaultColorProvider.GetColor();
-            this.qlmWizardControl.HeaderBackColor = FormColors.GetColor();
-            this.qlmWizardControl.TitleForeColor = ThemeColors.GetColor();
+            this.qlmWizardControl.QlmFormHeaderForeColor = DefaultColorProvider.GetColor();
+            this.qlmWizardControl.QlmFormHeaderBackColor = FormColors.GetColor();
+            this.qlmWizardControl.QlmTitlesForeColor = ThemeColors.GetColor();
             this.qlmWizardControl.TitleBackColor = AccentColors.GetColor();
-            this.qlmWizardControl.Title = StringResources.GetString(6870);
-            this.qlmWizardControl.LicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
-            this.qlmWizardControl.FinishText = resources.GetString(StringResources.GetString(6114));
+            this.qlmWizardControl.QlmWizardTitle = StringResources.GetString(6870);
+            this.qlmWizardControl.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
+            this.qlmWizardControl.QlmFinishText = resources.GetString(StringResources.GetString(6114));
             this.qlmWizardControl.FinishTitle = StringResources.GetString(6050);
-            this.qlmWizardControl.HeaderImage = ((System.Drawing.Image)(resources.GetObject(StringResources.GetString(6817))));
-            this.qlmWizardControl.PurchaseUrl = StringResources.GetString(6685);
-            this.qlmWizardControl.WebServiceUrl = StringResources.GetString(6667);
-            this.qlmWizardControl.ActivateOnline = true;
-            this.qlmWizardControl.AllowDeactivation = false;
+            this.qlmWizardControl.QlmWizardLogo = ((System.Drawing.Image)(resources.GetObject(StringResources.GetString(6817))));
+            this.qlmWizardControl.QlmBuyNowUrl = StringResources.GetString(6685);
+            this.qlmWizardControl.QlmWebServiceUrl = StringResources.GetString(6667);
+            this.qlmWizardControl.QlmShowOnlineActivationPage = true;
+            this.qlmWizardControl.QlmShowDeactivationPage = false;
             this.qlmWizardControl.ReleaseDate = new System.DateTime(0L);
-            this.qlmWizardControl.PublicKey = StringResources.GetString(7426);
-            this.qlmWizardControl.License = null;
-            this.qlmWizardControl.ProductGuid = StringResources.GetString(7108);
+            this.qlmWizardControl.QlmPublicKey = StringResources.GetString(7426);
+            this.qlmWizardControl.license = null;
+            this.qlmWizardControl.QlmGUID = StringResources.GetString(7108);
             this.qlmWizardControl.SupportEmail = StringResources.GetString(7029);
             this.qlmWizardControl.SupportUrl = StringResources.GetString(6946);
             this.qlmWizardControl.DefaultQuantity = new decimal(new int[4]);
             this.qlmWizardControl.Size = new System.Drawing.Size(746, 511);
             this.qlmWizardControl.TabIndex = 0;
-            this.qlmWizardControl.UserData = "";
-            this.qlmWizardControl.ShowHelp = false;
+            this.qlmWizardControl.QlmUserData = "";
+            this.qlmWizardControl.QlmShowHelp = false;
             this.qlmWizardControl.QlmClose += new DorleNor.v10.QlmWizardControl.QlmCloseHandler(this.OnWizardClose);
             this.qlmWizardControl.QlmBuyNow += new DorleNor.v10.QlmWizardControl.QlmBuyNowHandler(this.OnWizardBuyNow);
             this.qlmWizardControl.QlmTry += new DorleNor.v10.QlmWizardControl.QlmTryHandler(this.OnWizardTry);
