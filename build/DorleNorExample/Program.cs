@@ -34,6 +34,10 @@
 //           XML made here (product 1 version 1.0, its licence server at url, default this machine, port 9, REST): prints
 //           the licence status its wizard ends with. The product ID goes plain in its E-element, which the library decodes
 //           with a hidden key: the decoding fails and the licence keeps no product (the settings loader stops there)
+//   auth [url] [email] [auto]  the sign-in popup (DorleNor.v10.QlmAuthenticationFrm) for an e-mail address (default
+//           user@example.com) and this computer, its licence server at url (default this machine, port 9, REST), on a
+//           wizard offering the basic and the vendor sign-in (Google, Facebook and Azure show only with their IDs set):
+//           prints how it closed, whether it verified the user, the provider, the authorization code and the last status
 // A second argument "auto" closes the dialog with OK after its first paint (for runs without a person).
 using System;
 using System.Security;
@@ -267,8 +271,21 @@ namespace DorleNorExample
                     Console.WriteLine("status={0} key={1}", wizard.QlmLicenseStatus, wizard.QlmActivationKey);
                     return 0;
                 }
+                case "auth":
+                {
+                    string url = args.Length > 1 && args[1] != "auto" ? args[1] : "http://127.0.0.1:9/api/v1/QlmApi";
+                    string email = args.Length > 2 && args[2] != "auto" ? args[2] : "user@example.com";
+                    // The popup reads only the wizard's sign-in options and colours: the wizard is made, not set up or shown.
+                    var wizard = new DorleNor.v10.QlmWizardControl();
+                    wizard.AuthenticationOptions = DorleNor.v10.EAuthenticationOptions.BasicAuthentication | DorleNor.v10.EAuthenticationOptions.QlmAuthentication;
+                    var license = new QlmLicenseLib.QlmLicense();
+                    var dialog = new DorleNor.v10.QlmAuthenticationFrm(wizard, license, url, email, Environment.MachineName);
+                    DialogResult result = Show(dialog, args[args.Length - 1] == "auto");
+                    Console.WriteLine("{0}: verified={1} provider={2} code={3} status={4}", result, dialog.Verified, dialog.AuthProvider, dialog.AuthorizationCode, dialog.LastStatus);
+                    return 0;
+                }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token] | updates [url] [productID] [major] [minor] | wizard [url] [auto] | licenseform [url] [auto]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token] | updates [url] [productID] [major] [minor] | wizard [url] [auto] | licenseform [url] [auto] | auth [url] [email] [auto]");
                     return 3;
             }
         }

@@ -208,7 +208,9 @@ namespace QlmLicenseLib
         None,
         Google,
         Microsoft,
-        Qlm
+        Qlm,
+        Facebook,
+        QlmBasicAuthentication
     }
 
     public enum ERepairOptions

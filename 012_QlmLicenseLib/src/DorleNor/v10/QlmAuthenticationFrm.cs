@@ -7,7 +7,7 @@ using QlmAuthentication.Azure;
 using QlmAuthentication.Facebook;
 using QlmAuthentication.Google;
 using QlmCommon;
-using DorleNor.v10.Properties;
+using Resources = DorleNor.Properties.Resources;
 using QlmLicenseLib;
 using QlmWizardForm;
 
@@ -81,17 +81,17 @@ namespace DorleNor.v10
             this.btnOK.Text = Resources.OK;
             this.btnCancel.Text = Resources.CANCEL;
 
-            QlmFunctions.CanvasCreate(this, this.pnlTitle, null, this.pnlButtons, this.bodyPanel, this.lblTitle);
+            InitControls(this.pnlTitle, null, this.pnlButtons, this.bodyPanel, this.lblTitle);
 
-            this.btnManual.IconActive = wizardControl.QlmAuthenticationIcon;
+            this.btnManual.IconActive = wizardControl.QlmAuthSendCodeImage;
             this.btnManual.ImageAlign = ContentAlignment.MiddleRight;
-            this.btnManual.IconActiveVisible = true;
-            this.btnManual.IconActivePadding = 8;
+            this.btnManual.IconVisible = true;
+            this.btnManual.IconPadding = 8;
 
-            this.btnIdentifyLater.IconActive = wizardControl.BasicAuthenticationIcon;
+            this.btnIdentifyLater.IconActive = wizardControl.QlmAuthUserPasswordImage;
             this.btnManual.ImageAlign = ContentAlignment.MiddleRight;
-            this.btnIdentifyLater.IconActiveVisible = true;
-            this.btnIdentifyLater.IconActivePadding = 8;
+            this.btnIdentifyLater.IconVisible = true;
+            this.btnIdentifyLater.IconPadding = 8;
         }
 
         /// <summary>
@@ -133,26 +133,26 @@ namespace DorleNor.v10
                 // The parsed message is handed to the code dialog, and that dialog gets the same
                 // theme values as the wizard.
                 QlmAuthorizationCodeFrm codeForm = new QlmAuthorizationCodeFrm(message);
-                codeForm.ApplyTheme(_wizardControl.ForeColorControls,
-                                    _wizardControl.ForeColorText,
-                                    _wizardControl.BackColorControls,
-                                    _wizardControl.BackColorButtons,
-                                    _wizardControl.FormBackColor,
-                                    _wizardControl.BackColorText,
-                                    _wizardControl.BorderColorText,
-                                    _wizardControl.BorderColorButtons,
-                                    _wizardControl.ForeColorButtons,
-                                    _wizardControl.HoverBackColorButtons,
-                                    _wizardControl.HoverForeColorButtons,
-                                    _wizardControl.HoverColor,
-                                    _wizardControl.ButtonsFont,
-                                    _wizardControl.LabelsFont,
-                                    _wizardControl.TextFont,
-                                    _wizardControl.TitleFont,
-                                    _wizardControl.TitleForeColor,
+                codeForm.ApplyTheme(_wizardControl.QlmForeColorControls,
+                                    _wizardControl.QlmForeColorText,
+                                    _wizardControl.QlmFormBackColor,
+                                    _wizardControl.QlmBackColorButtons,
+                                    _wizardControl.QlmFormBackColor,
+                                    _wizardControl.QlmBackColorText,
+                                    _wizardControl.QlmBorderColorText,
+                                    _wizardControl.QlmBorderColorButtons,
+                                    _wizardControl.QlmForeColorButtons,
+                                    _wizardControl.QlmHoverBackColorButtons,
+                                    _wizardControl.QlmHoverForeColorButtons,
+                                    _wizardControl.QlmHoverColor,
+                                    _wizardControl.QlmFontButtons,
+                                    _wizardControl.QlmFontLabels,
+                                    _wizardControl.QlmFontText,
+                                    _wizardControl.QlmTitlesFont,
+                                    _wizardControl.QlmTitlesForeColor,
                                     _wizardControl.TitleBackColor,
                                     _wizardControl.BorderColor,
-                                    _wizardControl.ButtonBorderRadius,
+                                    _wizardControl.QlmButtonBorderRadius,
                                     _wizardControl.BorderThickness);
 
                 // Cancelling the code dialog returns to this dialog without changing Verified or
@@ -243,7 +243,7 @@ namespace DorleNor.v10
                 GoogleResponse response = result.GetAwaiter().GetResult();
                 if (response != null)
                 {
-                    Verified = string.Compare(_email, response.Email, true) == 0;
+                    Verified = string.Compare(_email, response.email, true) == 0;
                     // For Google the stored token is the ID token, not an access token. The
                     // AccessToken property returns whichever token the last provider supplied.
                     _auth = response.IDToken;
@@ -289,7 +289,7 @@ namespace DorleNor.v10
 
                 // ExtendedPermissions ("email") is the scope requested, since the returned email
                 // is what gets compared.
-                var result = FacebookAuth.Authorize(FacebookAppId, ExtendedPermissions, this._facebookOAuthRedirectUri);
+                var result = EvveVex.Facebook.FacebookAuth.Authenticate(FacebookAppId, ExtendedPermissions, this._facebookOAuthRedirectUri);
                 await result;
 
                 FacebookResponse response = result.GetAwaiter().GetResult();
@@ -310,7 +310,7 @@ namespace DorleNor.v10
                 {
                     _lastStatus = Resources.MSG_EMAIL_MISMATCH;
                     // Signs out of Facebook before the mismatch message is shown.
-                    FacebookAuth.Logout();
+                    EvveVex.Facebook.FacebookAuth.Logout(EvveVex.Facebook.FacebookAuth.accessToken);
                     MessageBox.Show(this, Resources.MSG_EMAIL_MISMATCH, Resources.MSG_59, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
@@ -332,14 +332,14 @@ namespace DorleNor.v10
                 ClearComponents();
                 AzureAuth azureAuth = new AzureAuth(_azureClientID, _azureTenant);
                 
-                var result = azureAuth.Authorize();
+                var result = azureAuth.Authenticate();
                 await result;
                 AzureResponse response = result.GetAwaiter().GetResult();
                 if (response != null)
                 {
                     if (string.Compare(response.Email, _email, true) == 0)
                     {
-                        _authProvider = EAuthProvider.AzureAD;
+                        _authProvider = EAuthProvider.Microsoft;
                         _auth = response.AccessToken;
                         _verified = true;
                         WebServiceGetAuthorizationCode();
@@ -462,7 +462,7 @@ namespace DorleNor.v10
         {
             set
             {
-                this.BorderColor = value;
+                this.popupBorderColor = value;
 
                 btnOK.BorderColor = value;
                 btnCancel.BorderColor = value;
@@ -483,13 +483,13 @@ namespace DorleNor.v10
         {
             set
             {
-                btnOK.SetBorderRadius(value, 20);
-                btnCancel.SetBorderRadius(value, 20);
-                btnGoogle.SetBorderRadius(value, 40);
-                btnIdentifyLater.SetBorderRadius(value, 40);
-                btnFacebook.SetBorderRadius(value, 40);
-                btnAzure.SetBorderRadius(value, 40);
-                btnManual.SetBorderRadius(value, 40);
+                SetButtonBorderRadius(btnOK, value, 20);
+                SetButtonBorderRadius(btnCancel, value, 20);
+                SetButtonBorderRadius(btnGoogle, value, 40);
+                SetButtonBorderRadius(btnIdentifyLater, value, 40);
+                SetButtonBorderRadius(btnFacebook, value, 40);
+                SetButtonBorderRadius(btnAzure, value, 40);
+                SetButtonBorderRadius(btnManual, value, 40);
             }
         }
 
@@ -801,11 +801,11 @@ namespace DorleNor.v10
             this.btnOK.IconDisabled = null;
             this.btnOK.IconHover = null;
             this.btnOK.IconPressed = null;
-            this.btnOK.IconShiftX = 0;
-            this.btnOK.IconShiftY = 0;
+            this.btnOK.IconPaddingX = 0;
+            this.btnOK.IconPaddingY = 0;
             this.btnOK.IconVisible = true;
             this.btnOK.IconRotation = 0D;
-            this.btnOK.IconScaling = true;
+            this.btnOK.IconScale = true;
             this.btnOK.IconScalePercent = 50D;
             this.btnOK.Image = null;
             this.btnOK.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -850,11 +850,11 @@ namespace DorleNor.v10
             this.btnCancel.IconDisabled = null;
             this.btnCancel.IconHover = null;
             this.btnCancel.IconPressed = null;
-            this.btnCancel.IconShiftX = 0;
-            this.btnCancel.IconShiftY = 0;
+            this.btnCancel.IconPaddingX = 0;
+            this.btnCancel.IconPaddingY = 0;
             this.btnCancel.IconVisible = true;
             this.btnCancel.IconRotation = 0D;
-            this.btnCancel.IconScaling = true;
+            this.btnCancel.IconScale = true;
             this.btnCancel.IconScalePercent = 50D;
             this.btnCancel.Image = null;
             this.btnCancel.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -909,7 +909,7 @@ namespace DorleNor.v10
             // 
             this.btnHelp.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.btnHelp.BackColor = System.Drawing.Color.Transparent;
-            this.btnHelp.Icon = global::DorleNor.v10.Properties.Resources.close_icon;
+            this.btnHelp.Icon = global::DorleNor.Properties.Resources.close_icon;
             this.btnHelp.Image = null;
             this.btnHelp.Location = new System.Drawing.Point(469, 4);
             this.btnHelp.Name = "btnHelp";
@@ -974,7 +974,7 @@ namespace DorleNor.v10
             // 
             this.btnManual.BorderRadius = 45;
             this.btnManual.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.btnManual.Icon = global::DorleNor.v10.Properties.Resources.qlm_logo;
+            this.btnManual.Icon = global::DorleNor.Properties.Resources.qlm_logo;
             this.btnManual.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.btnManual.Location = new System.Drawing.Point(70, 35);
             this.btnManual.Name = "btnManual";
@@ -989,7 +989,7 @@ namespace DorleNor.v10
             // 
             this.btnAzure.BorderRadius = 45;
             this.btnAzure.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.btnAzure.Icon = global::DorleNor.v10.Properties.Resources.azuread_logo;
+            this.btnAzure.Icon = global::DorleNor.Properties.Resources.azuread_logo;
             this.btnAzure.Location = new System.Drawing.Point(70, 259);
             this.btnAzure.Name = "btnAzure";
             this.btnAzure.Size = new System.Drawing.Size(359, 50);
@@ -1001,7 +1001,7 @@ namespace DorleNor.v10
             // 
             this.btnFacebook.BorderRadius = 45;
             this.btnFacebook.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.btnFacebook.Icon = global::DorleNor.v10.Properties.Resources.facebook_logo;
+            this.btnFacebook.Icon = global::DorleNor.Properties.Resources.facebook_logo;
             this.btnFacebook.Location = new System.Drawing.Point(70, 203);
             this.btnFacebook.Name = "btnFacebook";
             this.btnFacebook.Size = new System.Drawing.Size(359, 50);
@@ -1013,7 +1013,7 @@ namespace DorleNor.v10
             // 
             this.btnGoogle.BorderRadius = 45;
             this.btnGoogle.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.btnGoogle.Icon = global::DorleNor.v10.Properties.Resources.google_logo;
+            this.btnGoogle.Icon = global::DorleNor.Properties.Resources.google_logo;
             this.btnGoogle.Location = new System.Drawing.Point(70, 147);
             this.btnGoogle.Name = "btnGoogle";
             this.btnGoogle.Size = new System.Drawing.Size(359, 50);
@@ -1025,7 +1025,7 @@ namespace DorleNor.v10
             // 
             this.btnIdentifyLater.BorderRadius = 45;
             this.btnIdentifyLater.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.btnIdentifyLater.Icon = global::DorleNor.v10.Properties.Resources.basic_logo;
+            this.btnIdentifyLater.Icon = global::DorleNor.Properties.Resources.basic_logo;
             this.btnIdentifyLater.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.btnIdentifyLater.Location = new System.Drawing.Point(70, 91);
             this.btnIdentifyLater.Name = "btnIdentifyLater";

@@ -4,7 +4,7 @@ namespace QlmAuthentication.Google
     /// Property names match the JSON field names of the provider's profile response, so renaming
     /// one stops it from being filled.
     /// </summary>
-    public class GoogleResponse
+    public partial class GoogleResponse
     {
         public string sub {get; set;}
         public string name { get; set; }
