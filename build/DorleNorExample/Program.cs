@@ -38,6 +38,7 @@
 //           user@example.com) and this computer, its licence server at url (default this machine, port 9, REST), on a
 //           wizard offering the basic and the vendor sign-in (Google, Facebook and Azure show only with their IDs set):
 //           prints how it closed, whether it verified the user, the provider, the authorization code and the last status
+//           (arguments plain, as for deactivate)
 // A second argument "auto" closes the dialog with OK after its first paint (for runs without a person).
 using System;
 using System.Security;
@@ -279,6 +280,8 @@ namespace DorleNorExample
                     var wizard = new DorleNor.v10.QlmWizardControl();
                     wizard.AuthenticationOptions = DorleNor.v10.EAuthenticationOptions.BasicAuthentication | DorleNor.v10.EAuthenticationOptions.QlmAuthentication;
                     var license = new QlmLicenseLib.QlmLicense();
+                    object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(license);
+                    utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
                     var dialog = new DorleNor.v10.QlmAuthenticationFrm(wizard, license, url, email, Environment.MachineName);
                     DialogResult result = Show(dialog, args[args.Length - 1] == "auto");
                     Console.WriteLine("{0}: verified={1} provider={2} code={3} status={4}", result, dialog.Verified, dialog.AuthProvider, dialog.AuthorizationCode, dialog.LastStatus);

@@ -76,11 +76,14 @@ namespace QlmWizardForm
             Font textFont, Font titleFont, Color titleForeColor, Color titleBackColor, Color borderColor, int buttonBorderRadius,
             int borderThickness)
         {
-            BackColor = formBackColor;
+            // A form and a text box take no transparent background (the wizard's text background may be): they keep theirs.
+            if (formBackColor.A == 255)
+                BackColor = formBackColor;
             messageLabel.ForeColor = foreColorControls;
             messageLabel.Font = labelsFont;
             codeTextBox.ForeColor = foreColorText;
-            codeTextBox.BackColor = backColorText;
+            if (backColorText.A == 255)
+                codeTextBox.BackColor = backColorText;
             codeTextBox.Font = textFont;
             foreach (QlmButton button in new[] { okButton, cancelButton })
             {
