@@ -33,7 +33,8 @@
 //   licenseform [url] [auto]  the licence form (LanviTia.LicenseFrm, the wizard in a borderless window) on a settings
 //           XML made here (product 1 version 1.0, its licence server at url, default this machine, port 9, REST): prints
 //           the licence status its wizard ends with. The product ID goes plain in its E-element, which the library decodes
-//           with a hidden key: the decoding fails and the licence keeps no product (the settings loader stops there)
+//           with a hidden key: the decoding fails and the licence keeps no product (the settings loader stops there, before
+//           the URL; the wizard keeps its designer's values, hidden-string lookups)
 //   auth [url] [email] [auto]  the sign-in popup (DorleNor.v10.QlmAuthenticationFrm) for an e-mail address (default
 //           user@example.com) and this computer, its licence server at url (default this machine, port 9, REST), on a
 //           wizard offering the basic and the vendor sign-in (Google, Facebook and Azure show only with their IDs set):
