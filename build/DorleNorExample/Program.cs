@@ -30,6 +30,16 @@
 //           on it, as the wizard's welcome page does (it opens none without one)
 //   wizard [url] [auto]  the activation wizard (DorleNor.v10.QlmWizardControl) in a window, its licence server at url
 //           (default this machine, port 9, REST), product 1 version 1.0: prints the licence status it ends with
+//   licenseform [url] [auto]  the licence form (LanviTia.LicenseFrm, the wizard in a borderless window) on a settings
+//           XML made here (product 1 version 1.0, its licence server at url, default this machine, port 9, REST): prints
+//           the licence status its wizard ends with. The product ID goes plain in its E-element, which the library decodes
+//           with a hidden key: the decoding fails and the licence keeps no product (the settings loader stops there, before
+//           the URL; the wizard keeps its designer's values, hidden-string lookups)
+//   auth [url] [email] [auto]  the sign-in popup (DorleNor.v10.QlmAuthenticationFrm) for an e-mail address (default
+//           user@example.com) and this computer, its licence server at url (default this machine, port 9, REST), on a
+//           wizard offering the basic and the vendor sign-in (Google, Facebook and Azure show only with their IDs set):
+//           prints how it closed, whether it verified the user, the provider, the authorization code and the last status
+//           (arguments plain, as for deactivate)
 // A second argument "auto" closes the dialog with OK after its first paint (for runs without a person).
 using System;
 using System.Security;
@@ -251,8 +261,35 @@ namespace DorleNorExample
                     Console.WriteLine("status={0} key={1}", wizard.QlmLicenseStatus, wizard.QlmActivationKey);
                     return 0;
                 }
+                case "licenseform":
+                {
+                    string url = args.Length > 1 && args[1] != "auto" ? args[1] : "http://127.0.0.1:9/api/v1/QlmApi";
+                    string settingsXml = "<?xml version=\"1.0\" encoding=\"utf-8\"?><QlmLicense QlmProductName=\"Example\">"
+                        + "<EQlmProductID>1</EQlmProductID><QlmMajorVersion>1</QlmMajorVersion><QlmMinorVersion>0</QlmMinorVersion>"
+                        + "<QlmWebServiceUrl>" + SecurityElement.Escape(url) + "</QlmWebServiceUrl></QlmLicense>";
+                    var form = new LanviTia.LicenseFrm(settingsXml);
+                    var wizard = (DorleNor.v10.QlmWizardControl)form.Controls[0];
+                    Show(form, args[args.Length - 1] == "auto");
+                    Console.WriteLine("status={0} key={1}", wizard.QlmLicenseStatus, wizard.QlmActivationKey);
+                    return 0;
+                }
+                case "auth":
+                {
+                    string url = args.Length > 1 && args[1] != "auto" ? args[1] : "http://127.0.0.1:9/api/v1/QlmApi";
+                    string email = args.Length > 2 && args[2] != "auto" ? args[2] : "user@example.com";
+                    // The popup reads only the wizard's sign-in options and colours: the wizard is made, not set up or shown.
+                    var wizard = new DorleNor.v10.QlmWizardControl();
+                    wizard.AuthenticationOptions = DorleNor.v10.EAuthenticationOptions.BasicAuthentication | DorleNor.v10.EAuthenticationOptions.QlmAuthentication;
+                    var license = new QlmLicenseLib.QlmLicense();
+                    object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(license);
+                    utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
+                    var dialog = new DorleNor.v10.QlmAuthenticationFrm(wizard, license, url, email, Environment.MachineName);
+                    DialogResult result = Show(dialog, args[args.Length - 1] == "auto");
+                    Console.WriteLine("{0}: verified={1} provider={2} code={3} status={4}", result, dialog.Verified, dialog.AuthProvider, dialog.AuthorizationCode, dialog.LastStatus);
+                    return 0;
+                }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token] | updates [url] [productID] [major] [minor] | wizard [url] [auto]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token] | updates [url] [productID] [major] [minor] | wizard [url] [auto] | licenseform [url] [auto] | auth [url] [email] [auto]");
                     return 3;
             }
         }
