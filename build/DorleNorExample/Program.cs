@@ -53,6 +53,10 @@ namespace DorleNorExample
         private static int Main(string[] args)
         {
             Application.EnableVisualStyles();
+            // Under mono a Windows-only call in a control's painting (the drop-down's Gdi32 region) throws: it is
+            // printed and the window stays open.
+            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+            Application.ThreadException += (s, e) => Console.Error.WriteLine(e.Exception.Message);
             string what = args.Length > 0 ? args[0] : "proxy2";
             bool auto = args.Length > 1 && args[1] == "auto";
             switch (what)

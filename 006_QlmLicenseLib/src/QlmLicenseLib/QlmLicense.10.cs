@@ -207,7 +207,7 @@ namespace QlmLicenseLib
                             // save encrypted
                             if (this.encryptionAlgorithm == QlmEncryptionAlgorigthm.Aes)
                             {
-                                LogEvent((int)EventLogEntryType.Information, 66, THIS_MODULE, string.Format("DeleteKeysEx - Encrypted", null));
+                                LogEvent((int)EventLogEntryType.Information, 66, THIS_MODULE, string.Format("DeleteKeysEx - Encrypted"));
                                 keyData = wsUtils.BuildEncryptedArgs(keyData, wsUtils.CommunicationEncryptionKey, encryptionEncoding);
                             }
                             // A StoreKeys call overwrites the existing value, so the key that was
@@ -257,7 +257,7 @@ namespace QlmLicenseLib
                         // save encrypted
                         if (this.encryptionAlgorithm == QlmEncryptionAlgorigthm.Aes)
                         {
-                            LogEvent((int)EventLogEntryType.Information, 66, THIS_MODULE, string.Format("DeleteKeysEx - Encrypted", null));
+                            LogEvent((int)EventLogEntryType.Information, 66, THIS_MODULE, string.Format("DeleteKeysEx - Encrypted"));
                             keyData = wsUtils.BuildEncryptedArgs(keyData, wsUtils.CommunicationEncryptionKey, encryptionEncoding);
                         }
                         // Writing the reduced pair replaces the whole common data file for this
@@ -321,7 +321,7 @@ namespace QlmLicenseLib
                     // read.
                     if (this.encryptionAlgorithm == QlmEncryptionAlgorigthm.Unknown || TryDecryptKeysFirst)
                     {
-                        LogEvent((int)EventLogEntryType.Information, 80, THIS_MODULE, string.Format("ReadKeys - Encrypted", null));
+                        LogEvent((int)EventLogEntryType.Information, 80, THIS_MODULE, string.Format("ReadKeys - Encrypted"));
                         string decrypted = string.Empty;
                         string oldKey = string.Empty;
                         if (wsUtils.TryDecryptResponse(data, wsUtils.CommunicationEncryptionKey, encryptionEncoding, ref decrypted, ref oldKey))
@@ -346,7 +346,7 @@ namespace QlmLicenseLib
             //Common data
             else if (storeKeysTo == EStoreKeysTo.EFileCommonData)
             {
-                LogEvent((int)EventLogEntryType.Information, 405, THIS_MODULE, string.Format("Reading keys from commonData.", null));
+                LogEvent((int)EventLogEntryType.Information, 405, THIS_MODULE, string.Format("Reading keys from commonData."));
 
                 string appName = GetStoreKeysCommonDataFolderPath();
                 string keyPath = GetStoreKeysCommonDataFileName();
@@ -356,7 +356,7 @@ namespace QlmLicenseLib
                 // data is always discarded.
                 if (this.encryptionAlgorithm == QlmEncryptionAlgorigthm.Aes)
                 {
-                    LogEvent((int)EventLogEntryType.Information, 410, THIS_MODULE, string.Format("ReadKeys - Encrypted", null));
+                    LogEvent((int)EventLogEntryType.Information, 410, THIS_MODULE, string.Format("ReadKeys - Encrypted"));
                     string decrypted = string.Empty;
                     string oldKey = string.Empty;
                     if (wsUtils.TryDecryptResponse(data, wsUtils.CommunicationEncryptionKey, encryptionEncoding, ref decrypted, ref oldKey))

@@ -68,8 +68,8 @@ namespace DorleNor.v10
             if (updateTextBox && onlineActivationPage != null) onlineActivationPage.emailTextBox.Text = Email;
         }
 
-        /// <summary>The wizard's activate button (QlmWizardControl.17.cs OnActivateClick).</summary>
-        internal void HandleActivateClick(object sender, EventArgs e) { OnActivateClick(sender, e); }
+        /// <summary>The online page's activate button: the wizard's online activation (QlmWizardControl.5.cs).</summary>
+        internal void HandleActivateClick(object sender, EventArgs e) { ActivateOnline(); }
 
         /// <summary>Consent is asked when the wizard shows its privacy policy page.</summary>
         internal bool PrivacyConsentRequired { get { return showPrivacyPolicyPage; } }
