@@ -6,7 +6,7 @@ using Xunit;
 
 // Part 010: the activation wizard (DorleNor.v10.QlmWizardControl) made as a form's designer makes it (BeginInit, its
 // settings, EndInit; the licence server on this machine, port 9, out of reach). It opens on its welcome page with no
-// way back; the welcome page's Next goes to the EULA page only when the wizard is set to show it, and Back returns.
+// way back; the footer's Next on the welcome page goes to the EULA page only when the wizard is set to show it, and Back returns.
 public class WizardPagesTests
 {
     private static object Field(QlmWizardControl wizard, string name) =>
@@ -43,7 +43,7 @@ public class WizardPagesTests
             Assert.IsType<wizardPageWelcome>(welcome);
             Assert.False(back.Visible);
 
-            welcome.NextPage();
+            ((Button)Field(wizard, "buttonNext")).PerformClick();
             Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);
             Assert.True(back.Visible);
 

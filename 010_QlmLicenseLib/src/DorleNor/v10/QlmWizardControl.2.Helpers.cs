@@ -100,9 +100,11 @@ namespace DorleNor.v10
             this.PrimaryButton.Text = tryButtonCaption;
             this.PrimaryButton.Click += OnQlmTry;
             this.backButton.Text = "< Back";
-            this.backButton.Click += (sender, e) => NavigateBack();
+            // The first commit's OnNextButtonClick goes back (to the welcome page while unregistered, else one page): the
+            // back button's handler under a shuffled name, as in 012's designer; Next moves the page on, as its own Next does.
+            this.backButton.Click += OnNextButtonClick;
             this.buttonNext.Text = "Next >";
-            this.buttonNext.Click += OnNextButtonClick;
+            this.buttonNext.Click += (sender, e) => NavigateUserInterface(CurrentPage);
             this.buttonCancel.Text = Properties.Resources.Cancel;
             this.buttonCancel.Click += HandleCloseRequest;
             this.layoutPanel.Dock = DockStyle.Fill;
