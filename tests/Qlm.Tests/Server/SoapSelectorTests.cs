@@ -51,11 +51,12 @@ namespace Qlm.Tests.Server
             ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
             SetProperty("security", "enableLegacyWebService", "true");
             SetProperty("key_activation_service", "enable_generic_keys_features", "true");
-            // A two-digit product id, unused so far (the tests remove their product again; keys of products with a
-            // three-digit id are not validated by the library's key engine as it stands).
-            int id;
+            // A two-digit product id, unused so far where one is left (keys of products with a three-digit id are not
+            // validated by the library's key engine as it stands); else a leftover of an earlier run is taken over.
+            int id, tries = 0;
             do id = 10 + Random.Shared.Next(90);
-            while (Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Products WHERE ID=@id", ("@id", id))) > 0);
+            while (Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Products WHERE ID=@id", ("@id", id))) > 0 && ++tries < 200);
+            RemoveProduct(id);
             new EvmeVia.ObvaRa(5).GenerateKeyPair(out string prk, out string puk);
             ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, `Key`, GUID, ReleaseDate, PuK, PrK, Enabled) " +
                 "VALUES (@id, @name, '1', '0', @key, @guid, '2026-01-01', @puk, @prk, 1)",
