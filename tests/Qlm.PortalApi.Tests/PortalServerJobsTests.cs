@@ -39,6 +39,10 @@ namespace Qlm.PortalApi.Tests
             {
                 savedValid = QlmWebService.Global.licenseValid;
                 QlmWebService.Global.licenseValid = true;
+                // The server's SOAP endpoint, which the API's licence objects call, answers only when switched on.
+                Insert("DELETE FROM ServerProperties WHERE Category='security' AND PropertyName='enableLegacyWebService' AND PropertyValue<>'true'");
+                Insert("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) SELECT 'security', 'enableLegacyWebService', 'true', 'bool' " +
+                    "FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM ServerProperties WHERE Category='security' AND PropertyName='enableLegacyWebService')");
                 Server = new WebApplicationFactory<server::Program>().WithWebHostBuilder(b => b
                     .UseUrls("http://127.0.0.1:0")
                     .UseSetting("ConnectionStrings:DefaultConnection", PortalApiTests.Api.Db)
