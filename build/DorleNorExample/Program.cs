@@ -40,6 +40,12 @@
 //           wizard offering the basic and the vendor sign-in (Google, Facebook and Azure show only with their IDs set):
 //           prints how it closed, whether it verified the user, the provider, the authorization code and the last status
 //           (arguments plain, as for deactivate)
+//   pdfpack <pdf> <licence.xml> <out.exe>  packs a PDF for the PDF reader (session 7): copies this program to out.exe
+//           (beside it, so that it finds its libraries) and appends the document, enciphered with the licence's
+//           DocumentKey, then the licence text (QlmExePacker.AddFile/AddData; the reader reads them back last first)
+//   pdfreader [/licpos:1]  the licence-protected PDF reader (LanviTia.QlmPdfReader) on the tails of this program file
+//           (run a copy made by pdfpack): its licence check looks for a key stored on this computer for the licence's
+//           product; without one it opens the About form and, once that is closed, exits (code 0) without the document
 // A second argument "auto" closes the dialog with OK after its first paint (for runs without a person).
 using System;
 using System.Security;
@@ -277,6 +283,25 @@ namespace DorleNorExample
                     Console.WriteLine("status={0} key={1}", wizard.QlmLicenseStatus, wizard.QlmActivationKey);
                     return 0;
                 }
+                case "pdfpack":
+                {
+                    string licence = System.IO.File.ReadAllText(args[2]);
+                    System.IO.File.Copy(typeof(Program).Assembly.Location, args[3], true);
+                    using (var packer = new QlmLicenseLib.QlmExePacker(args[3], false, false))
+                    {
+                        packer.AddFile(args[1], new QLM.LicenseSettings(licence).GetDocumentKey());
+                        packer.AddData(System.Text.Encoding.UTF8.GetBytes(licence));
+                    }
+                    Console.WriteLine("packed {0}", args[3]);
+                    return 0;
+                }
+                case "pdfreader":
+                {
+                    var rest = new string[args.Length - 1];
+                    Array.Copy(args, 1, rest, 0, rest.Length);
+                    Application.Run(new LanviTia.QlmPdfReader(rest));
+                    return 0;
+                }
                 case "auth":
                 {
                     string url = args.Length > 1 && args[1] != "auto" ? args[1] : "http://127.0.0.1:9/api/v1/QlmApi";
@@ -293,7 +318,7 @@ namespace DorleNorExample
                     return 0;
                 }
                 default:
-                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token] | updates [url] [productID] [major] [minor] | wizard [url] [auto] | licenseform [url] [auto] | auth [url] [email] [auto]");
+                    Console.WriteLine("usage: DorleNorExample.exe proxy|proxy2 [auto] | express [url] | activation [url] | web [url] | msgbox [auto] | bundle [auto] | bundleinfo [auto] | deactivate [url] [key] [auto] | customer [url] [auto] | database [connection string] [auto] | userpwd [user|auto] | facebook [token] | updates [url] [productID] [major] [minor] | wizard [url] [auto] | licenseform [url] [auto] | auth [url] [email] [auto] | pdfpack <pdf> <licence.xml> <out.exe> | pdfreader [/licpos:1]");
                     return 3;
             }
         }

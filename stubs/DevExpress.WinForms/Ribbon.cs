@@ -296,6 +296,9 @@ namespace DevExpress.XtraBars
         public BarItemImageOptions ImageOptions { get; } = new BarItemImageOptions();
         public SuperToolTip SuperTip { get; set; }
         public int LargeWidth { get; set; }
+        public BarShortcut ItemShortcut { get; set; }
+        public BarItemVisibility Visibility { get; set; }
+        public BarItemPaintStyle PaintStyle { get; set; }
         public event ItemClickEventHandler ItemClick;
 
         public virtual void PerformClick()
@@ -331,6 +334,7 @@ namespace DevExpress.XtraBars
     public class LinkPersistInfo
     {
         public LinkPersistInfo(BarItem item) { Item = item; }
+        public LinkPersistInfo(BarItem item, bool beginGroup) { Item = item; }
         public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, string caption, bool beginGroup, bool visible,
             bool mostRecentlyUsed, int width, object image, BarItemPaintStyle paintStyle, string keyTip, string dropDownKeyTip)
         {
@@ -364,6 +368,10 @@ namespace DevExpress.XtraBars.Ribbon
         public string Name { get; set; }
         public string Text { get; set; }
         public DefaultBoolean CaptionButtonVisible { get; set; }
+        // Hiding a group hides the ribbon's buttons of its items.
+        private bool visible = true;
+        internal readonly List<Control> Buttons = new List<Control>();
+        public bool Visible { get => visible; set { visible = value; Buttons.ForEach(b => b.Visible = value); } }
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
     }
 
@@ -407,6 +415,10 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonPageCollection Pages { get; } = new RibbonPageCollection();
         public DevExpress.XtraEditors.Repository.RepositoryItemCollection RepositoryItems { get; } = new DevExpress.XtraEditors.Repository.RepositoryItemCollection();
         public DefaultBoolean ShowDisplayOptionsMenuButton { get; set; }
+        public BarAndDockingController Controller { get; set; }
+        public RibbonControlStyle RibbonStyle { get; set; }
+        public DefaultBoolean ShowApplicationButton { get; set; }
+        public RibbonQuickAccessToolbarLocation ToolbarLocation { get; set; }
         public DefaultBoolean ShowExpandCollapseButton { get; set; }
         public DefaultBoolean ShowFullScreenButton { get; set; }
         public DefaultBoolean ShowPageHeadersInFormCaption { get; set; }
@@ -428,7 +440,7 @@ namespace DevExpress.XtraBars.Ribbon
             {
                 foreach (BarItem item in group.ItemLinks)
                 {
-                    if (string.IsNullOrEmpty(item.Caption))
+                    if (string.IsNullOrEmpty(item.Caption) || item.Visibility == BarItemVisibility.Never)
                     {
                         continue;
                     }
@@ -440,6 +452,22 @@ namespace DevExpress.XtraBars.Ribbon
                         check.CheckedChanged += (s, e) => box.Checked = check.Checked;
                         button = box;
                     }
+                    else if (item is BarSubItem sub)
+                    {
+                        // A sub-item drops down its links' items.
+                        Button drop = new Button { Text = item.Caption, AutoSize = true };
+                        drop.Click += (s, e) =>
+                        {
+                            ContextMenuStrip menu = new ContextMenuStrip();
+                            foreach (LinkPersistInfo link in sub.LinksPersistInfo)
+                            {
+                                BarItem linked = link.Item;
+                                menu.Items.Add(linked.Caption, null, (s2, e2) => linked.PerformClick());
+                            }
+                            menu.Show(drop, new Point(0, drop.Height));
+                        };
+                        button = drop;
+                    }
                     else
                     {
                         Button plain = new Button { Text = item.Caption, AutoSize = true };
@@ -447,6 +475,8 @@ namespace DevExpress.XtraBars.Ribbon
                         button = plain;
                     }
                     button.Name = item.Name;
+                    button.Visible = group.Visible;
+                    group.Buttons.Add(button);
                     Controls.Add(button);
                 }
             }

@@ -125,7 +125,7 @@ namespace LanviTia
 
             _licenseDate = 0L;
             _isAL = false;
-            _licenseData = _p.GetTail(0, ref _licenseDate, ref _isAL);
+            _licenseData = _p.ReadData(0, ref _licenseDate, out _isAL);
             // The flag is ORed in, so a flag set by any tail keeps the warning on. A later tail
             // cannot clear it.
             warningRequired |= _isAL;
@@ -150,7 +150,7 @@ namespace LanviTia
 
             // The same call is made a second time. Its result is taken to be the document, which
             // is why it has to follow the licence read.
-            documentData = _p.GetTail(0, ref _licenseDate, ref _isAL);
+            documentData = _p.ReadData(0, ref _licenseDate, out _isAL);
             warningRequired |= _isAL;
             if (showDiagnostics)
             {
@@ -162,7 +162,7 @@ namespace LanviTia
             if (documentData != null)
             {
                 licenseValidator.Settings.GetDocumentKey();
-                documentData = Info.Decipher(documentData, licenseValidator.Settings.GetDocumentKey());
+                documentData = IsLangResource.SetResource(documentData, licenseValidator.Settings.GetDocumentKey());
                 if (showDiagnostics)
                 {
                     QlmMessageBox.Show(this, StringResources.GetString(4718));

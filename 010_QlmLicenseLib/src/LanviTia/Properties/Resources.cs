@@ -5,7 +5,7 @@ using System.Drawing;
 
 namespace LanviTia.Properties
 {
-    internal static class Resources
+    internal static partial class Resources
     {
         internal static Bitmap Proxy
         {

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using DevExpress.XtraPdfViewer;
+using LanviTia;
+using QlmLicenseLib;
+using Xunit;
+
+// Part 010, job 4: the licence-protected PDF reader (LanviTia.QlmPdfReader) reads the licence and the enciphered document
+// packed at the end of its program file, deciphers the document with the licence's key, and its licence check (the key
+// stored on this computer for the licence's product) refuses when none is stored. The test begins behind the check: it
+// loads the deciphered document into the reader's viewer by its own call, as the check would once it passed. The reader's
+// designer stops at its file dialog's filter (a hidden string: an error box, closed here) before it hooks its Load handler.
+public class PdfReaderTests
+{
+    private const string Licence = "<QlmPdfLicense><Title>Test Manual</Title><ProductCode>7</ProductCode><ProductName>PdfReaderTest</ProductName>"
+        + "<MajorVersion>1</MajorVersion><MinorVersion>0</MinorVersion><EncryptionKey>{0F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}</EncryptionKey>"
+        + "<PersistenceKey>PdfReaderTest</PersistenceKey><DocumentKey>test-document-key</DocumentKey><LastValidIndex>0</LastValidIndex></QlmPdfLicense>";
+
+    private const string Pdf = "%PDF-1.4\n1 0 obj\n<< /Type /Catalog /Pages 2 0 R >>\nendobj\n"
+        + "2 0 obj\n<< /Type /Pages /Kids [3 0 R 5 0 R] /Count 2 >>\nendobj\n"
+        + "3 0 obj\n<< /Type /Page /Parent 2 0 R /Contents 4 0 R >>\nendobj\n"
+        + "4 0 obj\n<< /Length 44 >>\nstream\nBT /F1 24 Tf 72 700 Td (Licensed manual) Tj ET\nendstream\nendobj\n"
+        + "5 0 obj\n<< /Type /Page /Parent 2 0 R /Contents 6 0 R >>\nendobj\n"
+        + "6 0 obj\n<< /Length 48 >>\nstream\nBT /F1 18 Tf 72 700 Td [(Chapter ) -20 (two)] TJ ET\nendstream\nendobj\n"
+        + "trailer\n<< /Root 1 0 R >>\n%%EOF\n";
+
+    private static object Field(QlmPdfReader reader, string name) =>
+        typeof(QlmPdfReader).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(reader);
+
+    [Fact]
+    public void PackedDocumentIsDecipheredWithTheLicenceKeyAndTheCheckRefusesWithoutAStoredKey()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "pdfreader-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        string program = Path.Combine(folder, "Reader.exe");
+        string document = Path.Combine(folder, "manual.pdf");
+        File.WriteAllBytes(program, new byte[] { 0x4D, 0x5A, 0, 0 });
+        File.WriteAllText(document, Pdf, Encoding.ASCII);
+        using (var packer = new QlmExePacker(program, false, false))
+        {
+            packer.AddFile(document, "test-document-key");
+            packer.AddData(Encoding.UTF8.GetBytes(Licence));
+        }
+
+        var shown = new List<string>();
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !(f is QlmPdfReader)).ToList())
+            {
+                shown.Add(box.Text);
+                box.Close();
+            }
+        };
+        timer.Start();
+        try
+        {
+            using (var reader = new QlmPdfReader(new string[0]))
+            {
+                typeof(QlmPdfReader).GetField("exePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(reader, program);
+                typeof(QlmPdfReader).GetMethod("LoadPackedData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(reader, null);
+
+                var validator = (QLM.LicenseValidator)Field(reader, "licenseValidator");
+                Assert.Equal("Test Manual", validator.Settings.Title);
+                bool needsActivation = false;
+                string message = string.Empty;
+                Assert.False(validator.checkProduct(validator.Settings.ProductCode, ref needsActivation, ref message));
+
+                var data = (byte[])Field(reader, "documentData");
+                Assert.Equal(Pdf, Encoding.ASCII.GetString(data));
+                var viewer = (PdfViewer)Field(reader, "pdfViewer");
+                viewer.LoadDocument(new MemoryStream(data));
+                Assert.Equal(2, viewer.PageCount);
+                Assert.Contains("Licensed manual", viewer.Controls[0].Text);
+            }
+        }
+        finally
+        {
+            timer.Dispose();
+            Directory.Delete(folder, true);
+        }
+        Assert.NotEmpty(shown);
+    }
+}
