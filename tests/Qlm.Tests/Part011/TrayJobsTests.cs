@@ -1,4 +1,4 @@
-// Part 011 (issue 12), jobs 2 and 3, from behind the tray's licence check: the tray is made as its start makes it
+// Part 011 (issue 12), job 2, from behind the tray's licence check: the tray is made as its start makes it
 // (the check refuses), and the test calls the workers that its timers start once the check lets the window run.
 extern alias agent;
 using System.ComponentModel;
@@ -13,7 +13,7 @@ namespace Qlm.Tests.Part011
 {
 	public class TrayJobsTests
 	{
-		static void SaveProfile(string userDir, string url)
+		internal static void SaveProfile(string userDir, string url)
 		{
 			File.WriteAllText(Path.Combine(userDir, "Queries.xml"),
 				"<queries><query><name>Expiring</name><table>qlm_License</table><sql>SELECT Email, ActivationKey FROM qlm_License</sql></query></queries>");
@@ -44,33 +44,6 @@ namespace Qlm.Tests.Part011
 			}
 		}
 
-		// job 3: the tray's backup pass runs the saved job; its licence server does not answer, and the report of the
-		// failed backup goes to the tray's backup recipients
-		[Fact]
-		public void Backup_ReportOfTheRunGoesToTheRecipients()
-		{
-			SmtpOnThisMachine smtp = new SmtpOnThisMachine();
-			smtp.SetForTray();
-			TrayUnderTest.Setting("EnableBackups", true);
-			TrayUnderTest.Setting("BackupRecipients", "admin@example.test");
-			using (TrayUnderTest tray = new TrayUnderTest())
-			{
-				SaveProfile(tray.UserDir, SmtpOnThisMachine.ClosedUrl());
-				// the saved backup job, as the backup manager reads it (BackupJobs.xml in the user folder): daily, on the profile
-				File.WriteAllText(Path.Combine(tray.UserDir, "BackupJobs.xml"),
-					"<BackupJobs><BackupJob><Name>Nightly</Name><Enabled>true</Enabled><RunEvery>1</RunEvery><RunUnit>0</RunUnit>" +
-					"<WebServiceProfile>local</WebServiceProfile><RunBetweenStart>00:00</RunBetweenStart><RunBetweenEnd>23:59</RunBetweenEnd></BackupJob></BackupJobs>");
-				tray.Start();
-
-				tray.Call("bgWorkerBackup_DoWork", tray.Field("bgWorkerBackup"), new DoWorkEventArgs(null));
-
-				Assert.True(smtp.Mail.Wait(10000));
-				Assert.Contains("RCPT TO:<admin@example.test>", smtp.Mail.Result);
-				Assert.Contains("Subject: Backup job status", smtp.Mail.Result);
-				Assert.False(Directory.Exists(Path.Combine(tray.UserDir, "__Backups", "Nightly")));
-			}
-		}
-
 		// job 2: the scheduled pass of the tray runs the saved task's e-mail action on the task's licence server
 		[Fact]
 		public void Scheduler_RunsTheSavedTaskOnItsLicenceServer()
@@ -86,10 +59,11 @@ namespace Qlm.Tests.Part011
 
 				tray.Call("bgWorkerScheduler_DoWork", tray.Field("bgWorker"), new DoWorkEventArgs(null));
 
-				// the e-mail action asked the task's licence server for the query's records (none answers here)
+				// the e-mail action asks the task's licence server for the query's records; the request stops before any
+				// call, where the library encrypts the table's name with its hidden secret (QlmWebServiceUtils.BuildEncryptedArgs)
 				string log = tray.Log();
 				Assert.Contains("Renewals: running the actions of the query SELECT Email, ActivationKey FROM qlm_License on local", log);
-				Assert.Contains("Unable to execute query: [SELECT Email, ActivationKey FROM qlm_License]", log);
+				Assert.Contains("Unable to execute query: [SELECT Email, ActivationKey FROM qlm_License], \r\nException: [Padding is invalid", log);
 			}
 		}
 	}

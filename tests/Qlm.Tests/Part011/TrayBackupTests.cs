@@ -1,0 +1,63 @@
+// Written (session 7): part 011 (issue 12), job 3 (backup), from behind the tray's licence check: the tray's backup
+// pass runs the saved job on its profile's licence server, part 002's server on this machine (in-process, its
+// licence state left as it is: the ping route does not check it).
+using System.ComponentModel;
+using System.IO;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part011
+{
+	[Collection("ZallaTraEngine")]
+	public class TrayBackupTests
+	{
+		// the server answers the backup's ping; the backup stops reading that answer (its element names are hidden
+		// strings), backs up no table, and the report of the run goes to the tray's backup recipients
+		[Fact]
+		public void Backup_ReachesTheLicenceServerAndReportsTheRunToTheRecipients()
+		{
+			using var server = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+				.UseUrls("http://127.0.0.1:0")
+				.UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+				.UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+				.UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+				.ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+			server.UseKestrel(0);
+			server.StartServer();
+			SmtpOnThisMachine smtp = new SmtpOnThisMachine();
+			smtp.SetForTray();
+			TrayUnderTest.Setting("EnableBackups", true);
+			TrayUnderTest.Setting("BackupRecipients", "admin@example.test");
+			try
+			{
+				using (TrayUnderTest tray = new TrayUnderTest())
+				{
+					TrayJobsTests.SaveProfile(tray.UserDir, server.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi");
+					// the saved backup job, as the backup manager reads it (BackupJobs.xml in the user folder): daily, on the profile
+					File.WriteAllText(Path.Combine(tray.UserDir, "BackupJobs.xml"),
+						"<BackupJobs><BackupJob><Name>Nightly</Name><Enabled>true</Enabled><RunEvery>1</RunEvery><RunUnit>0</RunUnit>" +
+						"<WebServiceProfile>local</WebServiceProfile><RunBetweenStart>00:00</RunBetweenStart><RunBetweenEnd>23:59</RunBetweenEnd></BackupJob></BackupJobs>");
+					tray.Start();
+
+					tray.Call("bgWorkerBackup_DoWork", tray.Field("bgWorkerBackup"), new DoWorkEventArgs(null));
+
+					Assert.Contains("! Error testing WebService Version: Error parsing results: Name cannot begin with", tray.Log());
+					Assert.True(smtp.Mail.Wait(10000));
+					Assert.Contains("RCPT TO:<admin@example.test>", smtp.Mail.Result);
+					Assert.Contains("Subject: Backup job status", smtp.Mail.Result);
+					Assert.False(Directory.Exists(Path.Combine(tray.UserDir, "__Backups", "Nightly")));
+				}
+			}
+			finally
+			{
+				// the window leaves Windows Forms' synchronisation context on this thread: the server's stop would wait on it
+				System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+			}
+		}
+	}
+}
