@@ -182,5 +182,18 @@ namespace QlmLicenseLib
         {
             get { return licenseEngineLibrary == ELicenseEngineLibrary.DotNet; }
         }
+
+        // Written (session 7): the SOAP calls run the client's task-based operations with .Result, which wraps a
+        // failed call in an AggregateException; their callers catch the WebException of a failed transport. This
+        // hands them the transport failure (the WCF client's CommunicationException other than a server's fault, or
+        // its TimeoutException) as that WebException; null for any other exception.
+        internal static System.Net.WebException AsWebException(Exception ex)
+        {
+            Exception inner = ex is AggregateException ? ex.InnerException : ex;
+            if (inner is System.Net.WebException webException)
+                return webException;
+            return inner is (System.ServiceModel.CommunicationException and not System.ServiceModel.FaultException) or TimeoutException
+                ? inner.InnerException as System.Net.WebException ?? new System.Net.WebException(inner.Message, inner) : null;
+        }
     }
 }

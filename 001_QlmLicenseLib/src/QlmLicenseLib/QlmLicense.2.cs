@@ -871,7 +871,7 @@ namespace QlmLicenseLib
                     DownloadServerFiles(webServiceUrl, activationKey, computerID, out licenseFileContent);
                 }
             }
-            catch (WebException webException)
+            catch (Exception failure) when (AsWebException(failure) is WebException webException)
             {
                 response = ConstructErrorResponse(Resources.ExceptionMessage_UnableConnectToServer, webException, webServiceUrl);
             }

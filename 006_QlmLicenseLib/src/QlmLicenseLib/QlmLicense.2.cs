@@ -391,13 +391,11 @@ namespace QlmLicenseLib {
                     } catch (AggregateException ex2) {
                         int hResult2 = Marshal.GetHRForException(ex2);
                         if (hResult2 == -2146233088) {
-                            // An AggregateException thrown by this fallback is not caught and
-                            // leaves the method.
                             response = activationService.ReleaseKeyEx2Async(QlmWebServiceUtils.soapExtension, "ActivationKey", encActivationKey, computerID, computerKey, logRelease).Result.result;
                         }
                     }
                 }
-            } catch (WebException ex3) {
+            } catch (Exception failure) when (AsWebException(failure) is WebException ex3) {
                 response = ConstructErrorResponse("ReleaseKey", ex3, webServiceUrl);
             }
             // This step runs after both success and error replies. The local license file is
@@ -652,7 +650,7 @@ namespace QlmLicenseLib {
                     response = activationService.GetLicenseFileAsync(activationKey, computerKey, computerID, ProductID, MajorVersion, MinorVersion, true, true).Result;
                     result = true;
                 }
-            } catch (WebException ex) {
+            } catch (Exception failure) when (AsWebException(failure) is WebException ex) {
                 response = ConstructErrorResponse("GetLicenseFile", ex, webServiceUrl);
             }
             return result;

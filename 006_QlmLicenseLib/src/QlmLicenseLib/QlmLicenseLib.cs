@@ -960,7 +960,7 @@ namespace QlmLicenseLib
                     productProperties = response1.productProperties;
                 }
             }
-            catch (System.Net.WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is System.Net.WebException ex)
             {
                 response = ConstructErrorResponse(Resources.KeyResponseWebServiceError, ex, webServiceUrl);
             }

@@ -68,5 +68,28 @@ namespace Qlm.Tests.Cli
             Assert.False(license.ParseResults(response, ref info, ref message));
             Assert.Contains("127.0.0.1", response + message);
         }
+
+        // Written (session 7): over SOAP (a URL without /api) the calls run the client's task-based operations with
+        // .Result; an unreachable server's failure came wrapped in an AggregateException past the callers' catch of
+        // WebException and left the library. Now both jobs' calls report it as a failed call.
+        [Fact]
+        public void SoapCalls_ToAnUnreachableServer_ReportTheFailedCall()
+        {
+            const string url = "http://127.0.0.1:9/qlmservice.asmx";
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.DefineProduct(1, "TestProduct", 1, 0, "test-product-key", "{4F8D2D52-6F0C-4C62-9C2B-1E2A3B4C5D6E}");
+            license.WebServiceUtils.EncryptArgs = false;
+
+            license.ActivateLicenseForUserEx4(url, "TEST-KEY", string.Empty, "PC1", "PC1", license.Version,
+                string.Empty, string.Empty, QlmAspService.EComputerType.PC, true, false, string.Empty, out string activation);
+            license.ReleaseLicense(url, "TEST-KEY", "PC1", out string release);
+
+            ILicenseInfo info = new LicenseInfo();
+            string message = string.Empty;
+            Assert.False(license.ParseResults(activation, ref info, ref message));
+            Assert.Contains(url, message);
+            Assert.False(license.ParseResults(release, ref info, ref message));
+            Assert.Contains(url, message);
+        }
     }
 }
