@@ -1,17 +1,13 @@
 // Stand-in (session 7) for DevExpress's WinForms PDF viewer (not served by NuGet), with the members part 010's PDF reader
 // (LanviTia.QlmPdfReader) calls: the viewer, its ribbon page, bar items and bar controller, XtraForm and the bar and docking
-// controller. The viewer reads a PDF file or stream: it counts the pages (the objects of type /Page) and takes each page's
-// text from its content streams (plain or FlateDecode; the strings shown by Tj, TJ, ' and "), and shows one page's text at
-// a time with "Page n of N"; it draws no graphics or fonts. The bar controller makes the navigation and zoom items turn the
+// controller. The viewer reads a PDF file or stream with the served PDF reader (PdfPig): its pages and their words, and
+// shows one page's text at a time with "Page n of N"; it draws no graphics or fonts. The bar controller makes the navigation and zoom items turn the
 // page and set the text size; the right-click menu is offered to PopupMenuShowing before it shows.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
-using System.IO.Compression;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace DevExpress.XtraBars.Docking2010.Views
@@ -168,102 +164,20 @@ namespace DevExpress.XtraPdfViewer
         }
     }
 
-    // The pages and their text, read from the PDF's objects.
+    // The pages and their text, read by the served PDF reader (PdfPig).
     internal static class PdfText
     {
-        private static readonly Regex ObjectPattern = new Regex(@"(\d+)\s+\d+\s+obj\b(.*?)endobj", RegexOptions.Singleline);
-        private static readonly Regex PagePattern = new Regex(@"/Type\s*/Page(?![a-zA-Z])");
-        private static readonly Regex ContentsPattern = new Regex(@"/Contents\s*(\[[^\]]*\]|\d+\s+\d+\s+R)");
-        private static readonly Regex ReferencePattern = new Regex(@"(\d+)\s+\d+\s+R");
-        private static readonly Regex TextPattern = new Regex(@"\((?<s>(?:\\.|[^\\)])*)\)|(?<![A-Za-z*])(?<op>TJ|Tj|TD|Td|Tm|T\*|ET|'|"")(?![A-Za-z*])");
-
         public static List<string> ReadPages(byte[] data)
         {
-            string text = Encoding.GetEncoding("ISO-8859-1").GetString(data);
-            if (!text.StartsWith("%PDF"))
-            {
-                throw new InvalidDataException("The document is not a PDF file.");
-            }
-            Dictionary<string, string> objects = new Dictionary<string, string>();
-            foreach (Match m in ObjectPattern.Matches(text))
-            {
-                objects[m.Groups[1].Value] = m.Groups[2].Value;
-            }
             List<string> pages = new List<string>();
-            foreach (Match m in ObjectPattern.Matches(text))
+            using (UglyToad.PdfPig.PdfDocument document = UglyToad.PdfPig.PdfDocument.Open(data))
             {
-                string body = m.Groups[2].Value;
-                if (!PagePattern.IsMatch(body))
+                foreach (UglyToad.PdfPig.Content.Page page in document.GetPages())
                 {
-                    continue;
+                    pages.Add(UglyToad.PdfPig.DocumentLayoutAnalysis.TextExtractor.ContentOrderTextExtractor.GetText(page));
                 }
-                StringBuilder pageText = new StringBuilder();
-                Match contents = ContentsPattern.Match(body);
-                foreach (Match reference in ReferencePattern.Matches(contents.Success ? contents.Groups[1].Value : string.Empty))
-                {
-                    if (objects.TryGetValue(reference.Groups[1].Value, out string stream))
-                    {
-                        pageText.Append(ShownText(StreamData(stream)));
-                    }
-                }
-                pages.Add(pageText.ToString().Trim());
             }
             return pages;
-        }
-
-        private static string StreamData(string obj)
-        {
-            int start = obj.IndexOf("stream", StringComparison.Ordinal);
-            int end = obj.LastIndexOf("endstream", StringComparison.Ordinal);
-            if (start < 0 || end < start)
-            {
-                return string.Empty;
-            }
-            start += 6;
-            if (obj[start] == '\r') start++;
-            if (obj[start] == '\n') start++;
-            string raw = obj.Substring(start, end - start);
-            if (!obj.Substring(0, start).Contains("/FlateDecode"))
-            {
-                return raw;
-            }
-            byte[] bytes = Encoding.GetEncoding("ISO-8859-1").GetBytes(raw);
-            using (MemoryStream input = new MemoryStream(bytes, 2, bytes.Length - 2))
-            using (DeflateStream inflate = new DeflateStream(input, CompressionMode.Decompress))
-            using (StreamReader reader = new StreamReader(inflate, Encoding.GetEncoding("ISO-8859-1")))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        // The strings of the text-showing operators; a new line at each line move and text block end.
-        private static string ShownText(string content)
-        {
-            StringBuilder result = new StringBuilder();
-            StringBuilder pending = new StringBuilder();
-            foreach (Match m in TextPattern.Matches(content))
-            {
-                if (m.Groups["s"].Success)
-                {
-                    pending.Append(Regex.Replace(m.Groups["s"].Value, @"\\(.)", x => x.Groups[1].Value == "n" ? "\n" : x.Groups[1].Value));
-                    continue;
-                }
-                string op = m.Groups["op"].Value;
-                if (op == "'" || op == "\"")
-                {
-                    result.Append('\n');
-                }
-                if (op == "Tj" || op == "TJ" || op == "'" || op == "\"")
-                {
-                    result.Append(pending);
-                }
-                else if (result.Length > 0 && result[result.Length - 1] != '\n')
-                {
-                    result.Append('\n');
-                }
-                pending.Clear();
-            }
-            return result.ToString();
         }
     }
 }

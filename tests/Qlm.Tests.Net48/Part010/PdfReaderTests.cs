@@ -21,13 +21,15 @@ public class PdfReaderTests
         + "<MajorVersion>1</MajorVersion><MinorVersion>0</MinorVersion><EncryptionKey>{0F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}</EncryptionKey>"
         + "<PersistenceKey>PdfReaderTest</PersistenceKey><DocumentKey>test-document-key</DocumentKey><LastValidIndex>0</LastValidIndex></QlmPdfLicense>";
 
-    private const string Pdf = "%PDF-1.4\n1 0 obj\n<< /Type /Catalog /Pages 2 0 R >>\nendobj\n"
-        + "2 0 obj\n<< /Type /Pages /Kids [3 0 R 5 0 R] /Count 2 >>\nendobj\n"
-        + "3 0 obj\n<< /Type /Page /Parent 2 0 R /Contents 4 0 R >>\nendobj\n"
-        + "4 0 obj\n<< /Length 44 >>\nstream\nBT /F1 24 Tf 72 700 Td (Licensed manual) Tj ET\nendstream\nendobj\n"
-        + "5 0 obj\n<< /Type /Page /Parent 2 0 R /Contents 6 0 R >>\nendobj\n"
-        + "6 0 obj\n<< /Length 48 >>\nstream\nBT /F1 18 Tf 72 700 Td [(Chapter ) -20 (two)] TJ ET\nendstream\nendobj\n"
-        + "trailer\n<< /Root 1 0 R >>\n%%EOF\n";
+    // A two-page document, written with the PDF package the viewer stand-in reads with.
+    private static byte[] Pdf()
+    {
+        var builder = new UglyToad.PdfPig.Writer.PdfDocumentBuilder();
+        var font = builder.AddStandard14Font(UglyToad.PdfPig.Fonts.Standard14Fonts.Standard14Font.Helvetica);
+        builder.AddPage(UglyToad.PdfPig.Content.PageSize.A4).AddText("Licensed manual", 24, new UglyToad.PdfPig.Core.PdfPoint(72, 700), font);
+        builder.AddPage(UglyToad.PdfPig.Content.PageSize.A4).AddText("Chapter two", 18, new UglyToad.PdfPig.Core.PdfPoint(72, 700), font);
+        return builder.Build();
+    }
 
     private static object Field(QlmPdfReader reader, string name) =>
         typeof(QlmPdfReader).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(reader);
@@ -40,7 +42,8 @@ public class PdfReaderTests
         string program = Path.Combine(folder, "Reader.exe");
         string document = Path.Combine(folder, "manual.pdf");
         File.WriteAllBytes(program, new byte[] { 0x4D, 0x5A, 0, 0 });
-        File.WriteAllText(document, Pdf, Encoding.ASCII);
+        byte[] pdf = Pdf();
+        File.WriteAllBytes(document, pdf);
         using (var packer = new QlmExePacker(program, false, false))
         {
             packer.AddFile(document, "test-document-key");
@@ -72,7 +75,7 @@ public class PdfReaderTests
                 Assert.False(validator.checkProduct(validator.Settings.ProductCode, ref needsActivation, ref message));
 
                 var data = (byte[])Field(reader, "documentData");
-                Assert.Equal(Pdf, Encoding.ASCII.GetString(data));
+                Assert.Equal(pdf, data);
                 var viewer = (PdfViewer)Field(reader, "pdfViewer");
                 viewer.LoadDocument(new MemoryStream(data));
                 Assert.Equal(2, viewer.PageCount);
