@@ -171,7 +171,7 @@ namespace ZallaTra
                     OdbcCommand odbcCommand = command as OdbcCommand;
                     if (odbcCommand.Connection.State == System.Data.ConnectionState.Closed)
                         odbcCommand.Connection.Open();
-                    return odbcCommand.ExecuteReader();
+                    return BindNamedParameters(odbcCommand).ExecuteReader();
             }
         }
         public static int ExecuteNonQuery(DbCommand command)
