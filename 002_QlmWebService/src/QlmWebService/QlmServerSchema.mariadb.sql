@@ -731,3 +731,14 @@ CREATE OR REPLACE VIEW `GetLatestVersion` AS
 SELECT p.ID AS ProductID, p.Major AS MajorVersion, p.Minor AS MinorVersion, p.ReleaseDate, p.LatestVersion,
   p.LatestVersionUrl AS DownloadURL, p.LatestVersionNotes AS AdditionalInfo
 FROM Products p;
+
+-- part 014 (session 7)
+-- Profiles, which the portal's session middleware reads (SessionTokenValidationMiddleware: the profile of the
+-- signed-in user joined to its customer by CustomerID, for its SessionToken): each portal user's profile
+-- (AspNet_QlmProfile) with the customer of the user's e-mail address, the link the server makes between a customer
+-- and its account (QlmUserAccountsMgr.AddAspUserAccount).
+CREATE OR REPLACE VIEW `Profiles` AS
+SELECT prf.*, c.ID AS CustomerID
+FROM AspNet_QlmProfile prf
+  JOIN AspNetUsers u ON u.Id = prf.UserId
+  LEFT JOIN Customers c ON c.Email = u.Email;

@@ -161,22 +161,37 @@ namespace Qlm.Tests.Part014
             Assert.Contains(user.AffiliateID, page);
         }
 
-        // Fault mended: past the account pages the session middleware reads the profile of a user with an e-mail address
-        // by a raw query, to which it handed a SQL Server parameter object; the configured MariaDB provider refused it, so
-        // the user was signed out before the query ran. The provider now runs it (on this database the given SQL's
-        // SQL Server table dbo.Profiles is not to be had: the database's refusal is what is left).
+        // Job 1 past the account pages for a user with an e-mail address (the session middleware checks these): log-on
+        // hands its session token on with the page it goes to, the middleware keeps it as its cookie after finding it in
+        // the user's profile (the given SQL's dbo.Profiles, with the customer of the user's e-mail), and the portal page
+        // then renders its licence grid. Before, such a user was signed out and sent to the log-in page: the profile
+        // query met no table, and no token was ever handed to the browser.
         [Fact]
-        public async Task SessionMiddlewareRunsItsProfileQueryOnTheConfiguredProvider()
+        public async Task UserWithAnEmailAddressStaysSignedInPastTheAccountPages()
         {
             portal.LicenceCheckPassed();
             ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
-            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
-            Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
-            portal.Log.Errors.Clear();
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CreationDate) VALUES (@n, @e, NOW())", ("@n", user.UserName), ("@e", user.Email));
+            try
+            {
+                using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+                Uri home = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+                Assert.Contains("QlmSessionToken=", home.Query);
 
-            await client.GetAsync("/QlmPortal");
-            Assert.All(portal.Log.Errors.Where(e => e.Category == "SessionTokenValidationMiddleware"),
-                e => Assert.IsAssignableFrom<DbException>(e.Error));
+                HttpResponseMessage kept = await client.GetAsync(home);
+                Assert.Equal("/Home", kept.Headers.Location?.OriginalString);
+                Assert.Contains(kept.Headers.GetValues("Set-Cookie"), c => c.StartsWith("QlmSessionToken="));
+
+                HttpResponseMessage page = await client.GetAsync("/QlmPortal");
+                Assert.Equal(HttpStatusCode.OK, page.StatusCode);
+                Assert.Contains("licenses-datagrid", await page.Content.ReadAsStringAsync());
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
+                ServerDb.Scalar("DELETE FROM AspNetUsers WHERE Id = @id", ("@id", user.Id));
+                ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", user.AffiliateID));
+            }
         }
 
         // Job 1, multi-factor sign-in by e-mail: the password step sends a user with two-factor sign-in on to the second

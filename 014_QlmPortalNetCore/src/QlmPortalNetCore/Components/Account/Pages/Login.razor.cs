@@ -310,6 +310,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
                     string urlConnectString = returnUrl.Contains('?') ? "&" : "?";
                     returnUrl += urlConnectString + "is_avkey=" + Uri.EscapeDataString(ActivationKey);
                 }
+                // The session token goes with it: the session middleware keeps it as its QlmSessionToken cookie.
+                returnUrl += (returnUrl.Contains('?') ? "&" : "?") + "QlmSessionToken=" + Uri.EscapeDataString(sessionId);
                 string reDirectedUrl = new Uri(new Uri(NavigationManager.BaseUri), returnUrl).ToString();
 				NavigationManager.NavigateTo(reDirectedUrl, forceLoad: true);
 			}
@@ -360,6 +362,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
                     string urlConnectString = returnUrl.Contains('?') ? "&" : "?";
                     returnUrl += urlConnectString + "is_avkey=" + Uri.EscapeDataString(ActivationKey);
                 }
+                // The session token goes with it: the session middleware keeps it as its QlmSessionToken cookie.
+                returnUrl += (returnUrl.Contains('?') ? "&" : "?") + "QlmSessionToken=" + Uri.EscapeDataString(sessionId);
                 string reDirectedUrl = new Uri(new Uri(NavigationManager.BaseUri), returnUrl).ToString();
 				NavigationManager.NavigateTo(reDirectedUrl, forceLoad: true);
 			}
