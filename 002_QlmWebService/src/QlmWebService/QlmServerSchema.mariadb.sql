@@ -742,3 +742,7 @@ SELECT prf.*, c.ID AS CustomerID
 FROM AspNet_QlmProfile prf
   JOIN AspNetUsers u ON u.Id = prf.UserId
   LEFT JOIN Customers c ON c.Email = u.Email;
+-- The revocation flag of a licence key, which the server's revocation check reads (QlmLicenseServiceRest
+-- .IsLicenseKeyRevoked, before a subscription is renewed): a key without it counted as revoked. As a BIT, which the
+-- ODBC driver hands over as the boolean the check takes.
+ALTER TABLE `LicenseKeys` ADD COLUMN IF NOT EXISTS `Revoked` BIT(1) NOT NULL DEFAULT 0;

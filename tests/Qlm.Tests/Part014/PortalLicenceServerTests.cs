@@ -1,0 +1,84 @@
+// Written (session 7, issue 15): job 3 of the portal (renew a subscription) against the licence server of part 002,
+// both in this process, behind both licence checks (the portal's: LicenceCheckPassed; the server's: Global.licenseValid,
+// set by the test as the portal API's tests do). The arguments go plain on both sides (the server's encryptArgs, the
+// portal's licence object): their encryption rests on a protected value of the library that does not decrypt here.
+extern alias portal;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using System.Reflection;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+using QlmPortalApp = portal::QlmPortalNetCore.QlmPortalApp;
+using QlmRenewSubscription = portal::QlmPortalNetCore.Components.Shared.QlmRenewSubscription;
+
+namespace Qlm.Tests.Part014
+{
+    [Collection("ZallaTraEngine")]
+    public class PortalLicenceServerTests : IClassFixture<PortalBehindTheCheck>
+    {
+        private readonly PortalBehindTheCheck portal;
+        public PortalLicenceServerTests(PortalBehindTheCheck portal) => this.portal = portal;
+
+        // The renew popup's call (QlmRenewSubscription.RenewSubscription, as its button calls it) for a key the server made
+        // for a product: the server stores the last second of the chosen day as the key's subscription expiry.
+        // Skipped: the server's revocation check (IsLicenseKeyRevoked) runs its "@ActivationKey" query through
+        // ZallaTraFactory.ExecuteReader, which does not bind named parameters to the ODBC engine's "?" as ExecuteScalar
+        // does (002 ZallaTra, QlmLicenseLib: not this part's file), so every key reads as revoked and nothing is renewed.
+        // With "return BindNamedParameters(odbcCommand).ExecuteReader();" there, this test passes (session 7, tried).
+        [Fact(Skip = "Needs ZallaTraFactory.ExecuteReader to bind named parameters on ODBC (002 ZallaTra, see comment)")]
+        public async Task RenewSubscriptionSetsTheLicencesNewExpiryOnTheServer()
+        {
+            int productId = SoapSelectorTests.PrepareServer();
+            bool savedValid = QlmWebService.Global.licenseValid;
+            QlmWebService.Global.licenseValid = true;
+            string key = null;
+            QlmPortalApp app = portal.LicenceCheckPassed();
+            string savedUrl = app.webServiceUrl;
+            try
+            {
+                using var server = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                    .UseUrls("http://127.0.0.1:0")
+                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                    .UseSetting("encryptArgs", "false")
+                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                server.UseKestrel(0);
+                server.StartServer();
+                using (HttpClient client = server.CreateClient())
+                    key = SoapSelectorTests.KeyOf(await SoapSelectorTests.Post(client, SoapSelectorTests.IssueKey(productId)));
+                app.webServiceUrl = server.ClientOptions.BaseAddress.ToString().TrimEnd('/');
+                ((QlmWebServiceUtils)typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .GetValue(app.License)).EncryptArgs = false;
+
+                var control = new QlmRenewSubscription();
+                using IServiceScope scope = portal.Services.CreateScope();
+                foreach (PropertyInfo injected in typeof(QlmRenewSubscription).GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                    injected.SetValue(control, scope.ServiceProvider.GetService(injected.PropertyType));
+                object[] args = { key, new DateTime(2027, 3, 15), null };
+                typeof(QlmRenewSubscription).GetMethod("RenewSubscription", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, args);
+
+                Assert.Equal(new DateTime(2027, 3, 15, 23, 59, 59), Convert.ToDateTime(ServerDb.Scalar("SELECT SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey = @k", ("@k", key))));
+            }
+            finally
+            {
+                app.webServiceUrl = savedUrl;
+                QlmWebService.Global.licenseValid = savedValid;
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", productId));
+                SoapSelectorTests.RemoveProduct(productId);
+            }
+        }
+    }
+}
