@@ -159,6 +159,10 @@ namespace Qlm.Tests.Part014
             Assert.Equal(HttpStatusCode.OK, info.StatusCode);
             Assert.Contains(user.UserName, page);
             Assert.Contains(user.AffiliateID, page);
+            // The session token handed on with the portal's address is the sign-in's session token (the claim was named
+            // as the user id, and the page showed "NOT FOUND").
+            string token = System.Web.HttpUtility.ParseQueryString(posted.Headers.Location.Query)["QlmSessionToken"];
+            Assert.Matches("Session Token \\(from Cookie\\):</td>\\s*<td[^>]*>" + token + "<", page);
         }
 
         // Job 1 past the account pages for a user with an e-mail address (the session middleware checks these): log-on

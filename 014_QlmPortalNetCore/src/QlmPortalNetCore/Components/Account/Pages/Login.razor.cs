@@ -261,7 +261,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
 				return;
 			}
 
-			var claimsForSignIn = new List<Claim> { new Claim(ClaimTypes.NameIdentifier, sessionId) };
+			// The session token under the claim name the session reads (QlmPortalSession, /session-info; the MFA sign-in's).
+			var claimsForSignIn = new List<Claim> { new Claim("SessionToken", sessionId) };
 
 			if (PortalSession.UserProfile != null)
 			{
