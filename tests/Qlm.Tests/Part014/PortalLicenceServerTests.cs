@@ -33,11 +33,9 @@ namespace Qlm.Tests.Part014
 
         // The renew popup's call (QlmRenewSubscription.RenewSubscription, as its button calls it) for a key the server made
         // for a product: the server stores the last second of the chosen day as the key's subscription expiry.
-        // Skipped: the server's revocation check (IsLicenseKeyRevoked) runs its "@ActivationKey" query through
-        // ZallaTraFactory.ExecuteReader, which does not bind named parameters to the ODBC engine's "?" as ExecuteScalar
-        // does (002 ZallaTra, QlmLicenseLib: not this part's file), so every key reads as revoked and nothing is renewed.
-        // With "return BindNamedParameters(odbcCommand).ExecuteReader();" there, this test passes (session 7, tried).
-        [Fact(Skip = "Needs ZallaTraFactory.ExecuteReader to bind named parameters on ODBC (002 ZallaTra, see comment)")]
+        // (The server's revocation check reads the key by "@ActivationKey" through ZallaTraFactory.ExecuteReader, which
+        // bound no named parameters on ODBC: every key read as revoked and nothing was renewed.)
+        [Fact]
         public async Task RenewSubscriptionSetsTheLicencesNewExpiryOnTheServer()
         {
             int productId = SoapSelectorTests.PrepareServer();
