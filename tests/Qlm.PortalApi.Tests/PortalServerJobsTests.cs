@@ -164,5 +164,83 @@ namespace Qlm.PortalApi.Tests
             Assert.Equal("http://127.0.0.1/dl/2.3", json.RootElement.GetProperty("reason").GetString());
             Assert.Equal("fixes", json.RootElement.GetProperty("lastdate").GetString());
         }
+            // (Session 7.) A product of the test with its own key pair (a two-digit id, as the key engine reads it: a free
+        // one, else a leftover is taken over after 200 tries), a customer and a key of it made by the library's own
+        // generator; the test's rows are removed by the returned action.
+        private static (int id, string key, string email, Action remove) LicenceOfANewProduct(string prefix)
+        {
+            string email = prefix + Guid.NewGuid().ToString("N")[..8] + "@example.test";
+            int id, tries = 0;
+            using (var c = new MySqlConnection(PortalApiTests.Api.Db))
+            {
+                c.Open();
+                do id = 10 + Random.Shared.Next(90);
+                while (Convert.ToInt64(new MySqlCommand("SELECT COUNT(*) FROM Products WHERE ID=" + id, c).ExecuteScalar()) > 0 && ++tries < 200);
+            }
+            Insert("DELETE FROM Products WHERE ID=@id", ("@id", id));
+            new EvmeVia.ObvaRa(5).GenerateKeyPair(out string prk, out string puk);
+            string productKey = "{" + Guid.NewGuid() + "}";
+            Insert("INSERT INTO Products (ID, ProductName, Major, Minor, `Key`, GUID, ReleaseDate, PuK, PrK, Enabled) VALUES (@id, @n, '1', '0', @k, @g, '2026-01-01', @puk, @prk, 1)",
+                ("@id", id), ("@n", prefix + id), ("@k", productKey), ("@g", Guid.NewGuid().ToString()), ("@puk", puk), ("@prk", prk));
+            var product = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            product.DefineProduct(id, prefix + id, 1, 0, productKey, string.Empty);
+            product.PrivateKey = prk;
+            product.PublicKey = puk;
+            string key = product.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, new[] { 0, 0, 0, 0 });
+            Insert("INSERT INTO Customers (FullName, Email, OrganizationID, CustomerID) SELECT @n, @e, -1, COALESCE(MAX(CustomerID), 0) + 1 FROM Customers", ("@n", prefix), ("@e", email));
+            Insert("INSERT INTO LicenseKeys (ActivationKey, ProductID, MajorVersion, MinorVersion, UserID) SELECT @k, @id, '1', '0', CustomerID FROM Customers WHERE Email=@e", ("@k", key), ("@id", id), ("@e", email));
+            return (id, key, email, () =>
+            {
+                Insert("DELETE FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
+                Insert("DELETE FROM Customers WHERE Email=@e", ("@e", email));
+                Insert("DELETE FROM Products WHERE ID=@id", ("@id", id));
+                Insert("DELETE FROM EventLog WHERE Details LIKE @k", ("@k", "%" + key + "%"));
+            });
+        }
+
+        // Job 2, activate (session 7): a key of a product the server holds is found with its product (by the
+        // "id.major.minor" the form sends), validated by the library against the product's keys, and handed to the
+        // licence server's activation; that call encrypts its arguments with the library's protected value, which
+        // does not decrypt here (the licence object is the action's own, out of the test filter's reach), and the API
+        // logs the failure as an exception of the activation (event 35), not as a key not found (80) or not valid (30).
+        [Fact]
+        public async Task ActivationOfAValidKeyReachesTheLicenceServerCall()
+        {
+            var (id, key, email, remove) = LicenceOfANewProduct("act");
+            try
+            {
+                var response = await hosts.ClientFor(email).PostAsync("/api/Licenses/ActivateLicense",
+                    new StringContent("{\"ActivationKey\":\"" + key + "\",\"ComputerID\":\"PC1\",\"Product\":\"" + id + ".1.0\"}", System.Text.Encoding.UTF8, "application/json"));
+
+                using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
+                Assert.Equal("Failed", json.RootElement.GetProperty("Message").GetString());
+                using var c = new MySqlConnection(PortalApiTests.Api.Db);
+                c.Open();
+                var cmd = new MySqlCommand("SELECT GROUP_CONCAT(EventID) FROM EventLog WHERE Source='LicensesController' AND Details LIKE @k", c);
+                cmd.Parameters.AddWithValue("@k", "%" + key + "%");
+                Assert.Equal("35", Convert.ToString(cmd.ExecuteScalar()));
+            }
+            finally { remove(); }
+        }
+
+        // Job 2, deactivate (session 7): the key's product is found from the key itself, the key validated, and the
+        // release asked of the licence server; that call stops at the library's protected value (as activation), and
+        // the API answers the error with the key, the computer and the reason (its text, written for the part, had
+        // dropped all three).
+        [Fact]
+        public async Task DeactivationOfAValidKeyReachesTheReleaseAndTellsWhyItFailed()
+        {
+            var (_, key, email, remove) = LicenceOfANewProduct("deact");
+            try
+            {
+                var response = await hosts.ClientFor(email).PostAsync("/api/Licenses/DeActivateLicense",
+                    new StringContent("{\"ActivationKey\":\"" + key + "\",\"ComputerID\":\"PC1\"}", System.Text.Encoding.UTF8, "application/json"));
+
+                using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
+                Assert.Equal("Failed", json.RootElement.GetProperty("Message").GetString());
+                Assert.StartsWith($"Error deactivating the license key {key} on computer PC1: ", json.RootElement.GetProperty("Result").GetString());
+            }
+            finally { remove(); }
+        }
     }
 }
