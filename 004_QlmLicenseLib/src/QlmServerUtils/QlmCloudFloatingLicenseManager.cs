@@ -32,9 +32,9 @@ public partial class QlmCloudFloatingLicenseManager
     private const string ClassName = nameof(QlmCloudFloatingLicenseManager);
 
     /// <summary>
-    /// Filter identifying floating cloud license models by their exact string tokens.
+    /// Filter identifying floating cloud license models; the server stores a licence's model as its ELicenseModel number.
     /// </summary>
-    private const string FloatingCloudModelFilter = "LicenseModel IN ('permanent_cloud', 'trial_cloud', 'subscription_cloud')";
+    private static readonly string FloatingCloudModelFilter = $"LicenseModel IN ({(int)QlmAspService.ELicenseModel.permanent_cloud}, {(int)QlmAspService.ELicenseModel.trial_cloud}, {(int)QlmAspService.ELicenseModel.subscription_cloud})";
     private const string LicenseInfoTableName = "qryLicenseInfo";
     private const string ActivationLogTableName = "qryActivationLog";
     private const string LicenseIdColumn = "LicenseID";

@@ -14,10 +14,11 @@ using Settings2 = agent::QlmAgentSvc.Settings2;
 
 namespace Qlm.Tests.Part015
 {
+	[Collection("AgentSmtpSettings")]
 	public class AgentEmailTests
 	{
 		// answers one SMTP session and hands back what the client sent
-		static Task<string> TakeOneMail(TcpListener listener)
+		internal static Task<string> TakeOneMail(TcpListener listener)
 		{
 			return Task.Run(() =>
 			{

@@ -1,0 +1,76 @@
+// Written (session 7, issue 16): the agent's backup pass (job 3) as its backup worker runs it from behind the
+// agent's licence check (BackupJobMgr set up by ActionBackupServer from the agent's settings, PerformBackups with a
+// worker that reports progress): a due job whose licence server does not answer fails, and the pass mails its report
+// to the administrators of the settings through the SMTP server of the settings (a listener of the test on this
+// machine). The report's header and rows are hidden strings (README, Part 015), so the test holds the mail's
+// recipient and subject.
+extern alias agent;
+using System.ComponentModel;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Xunit;
+using ActionBackupServer = agent::QlmUIUtils.ActionBackupServer;
+using BackupJobMgr = agent::QlmUIUtils.BackupJobMgr;
+using Settings2 = agent::QlmAgentSvc.Settings2;
+
+namespace Qlm.Tests.Part015
+{
+	[Collection("AgentSmtpSettings")]
+	public class AgentBackupMailTests
+	{
+		[Fact]
+		public void BackupPass_FailedJob_IsMailedToTheAdministrators()
+		{
+			global::IsEventLog logBefore = IsUtils.IsApp.m_evtLog;
+			string userDirBefore = IsUtils.IsApp.UserDir;
+			Settings2 settings = Settings2.Default;
+			(string server, int port, string from, string logon, string admins, string folder) before =
+				(settings.SmtpServer, settings.SmtpPort, settings.SmtpUserEmail, settings.SmtpLogonUser, settings.BackupAdminEmails, settings.BackupFolder);
+			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-backupmail-" + Path.GetRandomFileName());
+			Directory.CreateDirectory(dir);
+			TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+			closed.Start();
+			int closedPort = ((IPEndPoint)closed.LocalEndpoint).Port;
+			closed.Stop();
+			TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);
+			smtp.Start();
+			try
+			{
+				IsUtils.IsApp.m_evtLog = new global::IsEventLog(Path.Combine(dir, "agent.log"), "QlmAgentSvc", 7);
+				IsUtils.IsApp.UserDir = dir;
+				File.WriteAllText(Path.Combine(dir, "WebService.xml"),
+					"<ExamWebServices><WebServiceProfile><Name>local</Name><Url>http://127.0.0.1:" + closedPort +
+					"/api/v1/QlmApi</Url><DbEngine>MySql</DbEngine></WebServiceProfile></ExamWebServices>");
+				settings.SmtpServer = "127.0.0.1";
+				settings.SmtpPort = ((IPEndPoint)smtp.LocalEndpoint).Port;
+				settings.SmtpUserEmail = "agent@localhost";
+				settings.SmtpLogonUser = string.Empty;
+				settings.BackupAdminEmails = "admin@localhost";
+				settings.BackupFolder = Path.Combine(dir, "backups");
+				Task<string> mail = AgentEmailTests.TakeOneMail(smtp);
+
+				BackupJobMgr mgr = ActionBackupServer.BackupJobMgrInit(string.Empty, string.Empty, string.Empty, string.Empty, 0,
+					IsUtils.EmailAccountProvider.Smtp, string.Empty);
+				Assert.NotNull(mgr.AddBackupJob("nightly", "true", "1", "", "local", "", "", "", "").WebSvcProfile);
+				int nextRun = 0;
+				mgr.PerformBackups(new BackgroundWorker { WorkerReportsProgress = true }, 0, ref nextRun);
+
+				Assert.True(mail.Wait(10000));
+				Assert.Contains("RCPT TO:<admin@localhost>", mail.Result);
+				Assert.Contains("Subject: Backup job status", mail.Result);
+				Assert.False(Directory.Exists(Path.Combine(dir, "backups", "nightly"))); // nothing was backed up
+			}
+			finally
+			{
+				smtp.Stop();
+				(settings.SmtpServer, settings.SmtpPort, settings.SmtpUserEmail, settings.SmtpLogonUser, settings.BackupAdminEmails,
+					settings.BackupFolder) = before;
+				IsUtils.IsApp.UserDir = userDirBefore;
+				IsUtils.IsApp.m_evtLog = logBefore;
+				Directory.Delete(dir, true);
+			}
+		}
+	}
+}
