@@ -261,7 +261,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
 				return;
 			}
 
-			var claimsForSignIn = new List<Claim> { new Claim(ClaimTypes.NameIdentifier, sessionId) };
+			// The session token under the claim name the session reads (QlmPortalSession, /session-info; the MFA sign-in's).
+			var claimsForSignIn = new List<Claim> { new Claim("SessionToken", sessionId) };
 
 			if (PortalSession.UserProfile != null)
 			{
@@ -310,6 +311,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
                     string urlConnectString = returnUrl.Contains('?') ? "&" : "?";
                     returnUrl += urlConnectString + "is_avkey=" + Uri.EscapeDataString(ActivationKey);
                 }
+                // The session token goes with it: the session middleware keeps it as its QlmSessionToken cookie.
+                returnUrl += (returnUrl.Contains('?') ? "&" : "?") + "QlmSessionToken=" + Uri.EscapeDataString(sessionId);
                 string reDirectedUrl = new Uri(new Uri(NavigationManager.BaseUri), returnUrl).ToString();
 				NavigationManager.NavigateTo(reDirectedUrl, forceLoad: true);
 			}
@@ -360,6 +363,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
                     string urlConnectString = returnUrl.Contains('?') ? "&" : "?";
                     returnUrl += urlConnectString + "is_avkey=" + Uri.EscapeDataString(ActivationKey);
                 }
+                // The session token goes with it: the session middleware keeps it as its QlmSessionToken cookie.
+                returnUrl += (returnUrl.Contains('?') ? "&" : "?") + "QlmSessionToken=" + Uri.EscapeDataString(sessionId);
                 string reDirectedUrl = new Uri(new Uri(NavigationManager.BaseUri), returnUrl).ToString();
 				NavigationManager.NavigateTo(reDirectedUrl, forceLoad: true);
 			}
