@@ -154,7 +154,7 @@ namespace QlmRestService
                     sqlCommand = "UPDATE Customers SET Registration=1, NoSendRegistration=" + Convert.ToInt32(includeInMailList).ToString() + " WHERE QlmUsers = @QlmUsers";
 
                     cmd.CommandText = sqlCommand;
-                    cmd.ExecuteNonQuery();
+                    ZallaTra.ZallaTraFactory.ExecuteNonQuery(cmd);
 
                     if (includeInMailList)
                     {

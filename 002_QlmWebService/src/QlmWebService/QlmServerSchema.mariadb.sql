@@ -746,3 +746,9 @@ FROM AspNet_QlmProfile prf
 -- .IsLicenseKeyRevoked, before a subscription is renewed): a key without it counted as revoked. As a BIT, which the
 -- ODBC driver hands over as the boolean the check takes.
 ALTER TABLE `LicenseKeys` ADD COLUMN IF NOT EXISTS `Revoked` BIT(1) NOT NULL DEFAULT 0;
+
+-- part 002 (session 7)
+-- The customer's mail-list columns that SubscribeToMailList reads and writes (QlmLicenseServiceRest.SubscribeToMailList:
+-- the customer found by QlmUsers, the address it is handed, gets Registration 1 and NoSendRegistration 0/1).
+ALTER TABLE `Customers` ADD COLUMN IF NOT EXISTS `QlmUsers` VARCHAR(255) NULL,
+  ADD COLUMN IF NOT EXISTS `Registration` INT NULL, ADD COLUMN IF NOT EXISTS `NoSendRegistration` INT NULL;

@@ -190,7 +190,7 @@ namespace ZallaTra
 
                     return (command as OleDbCommand).ExecuteNonQuery();
                 default:
-                    return (command as OdbcCommand).ExecuteNonQuery();
+                    return BindNamedParameters(command as OdbcCommand).ExecuteNonQuery();
             }
         }
 
