@@ -1088,14 +1088,17 @@ namespace QlmAspService {
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/ValidateLicenseKey", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
         System.Threading.Tasks.Task<string> ValidateLicenseKeyAsync(string activationKey, string computerKey, string computerID, string computerName, string qlmVersion, string userData1, string affiliateID, string email);
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/ValidateLicenseKeyEx", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
         System.Threading.Tasks.Task<string> ValidateLicenseKeyExAsync(string activationKey, string computerKey, string computerID, string computerName, string qlmVersion, string userData1, string affiliateID, string email, int productID, int majorVersion, int minorVersion, bool oaep, bool sign);
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/ValidateLicenseKeyEx2", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
         System.Threading.Tasks.Task<string> ValidateLicenseKeyEx2Async(string activationKey, string computerKey, string computerID, string computerName, string qlmVersion, string userData1, string aLogUserData1, string affiliateID, string email, int productID, int majorVersion, int minorVersion, bool oaep, bool sign);
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/GetLicenseFile", ReplyAction="*")]

@@ -39,13 +39,17 @@ namespace QlmCustomerSite
                 }
             }
 
-            foreach (string genericProvider in allowedDomainList)
+            // The configuration fallback returns null where the setting is absent (as for the banned list).
+            if (allowedDomainList != null)
             {
-                // An empty provider entry would match every domain, because every string contains
-                // the empty string.
-                if (emailDomain.Contains(genericProvider.ToLower()))
+                foreach (string genericProvider in allowedDomainList)
                 {
-                    return true;
+                    // An empty provider entry would match every domain, because every string contains
+                    // the empty string.
+                    if (emailDomain.Contains(genericProvider.ToLower()))
+                    {
+                        return true;
+                    }
                 }
             }
 

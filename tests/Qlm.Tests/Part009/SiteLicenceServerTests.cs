@@ -1,0 +1,133 @@
+// Written (session 7, issue 10): the customer site's licence-server jobs against the licence server of part 002, both in
+// this process, behind the server's own licence check (Global.licenseValid, set by the test as the portal API's tests do).
+// The arguments go plain on both sides (the server's encryptArgs setting; the licence object the site's own code makes,
+// through the library's WebServiceUtils.EncryptArgs): their encryption rests on a protected value of the library that does
+// not decrypt here. The site makes its licence objects as locals, so the test calls the site's code from the point that
+// takes the licence object.
+extern alias customersite;
+
+using System;
+using System.Reflection;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+using QlmUserRegistration = customersite::QlmCustomerSite.QlmUserRegistration;
+
+namespace Qlm.Tests.Part009
+{
+    public sealed class SiteAndServer : IDisposable
+    {
+        public readonly WebApplicationFactory<Program> Server;
+        public readonly WebApplicationFactory<customersite::Program> Site;
+        private readonly bool savedValid;
+
+        public SiteAndServer()
+        {
+            savedValid = QlmWebService.Global.licenseValid;
+            QlmWebService.Global.licenseValid = true;
+            Server = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                .UseUrls("http://127.0.0.1:0")
+                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                .UseSetting("encryptArgs", "false")
+                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+            Server.UseKestrel(0);
+            Server.StartServer();
+            string url = Server.ClientOptions.BaseAddress.ToString().TrimEnd('/');
+            Site = new CustomerSite().WithWebHostBuilder(b => b.UseSetting("AppSettings:webServiceUrl", url)
+                .ConfigureTestServices(s => s.AddSingleton<IStartupFilter>(new InRequest())));
+        }
+
+        private static Func<HttpContext, string> job;
+
+        /// <summary>Runs a job of the site inside one of its requests (the site keeps the request's context in statics),
+        /// after the site's own per-request start-up, and answers its result.</summary>
+        public async Task<string> Run(Func<HttpContext, string> siteJob)
+        {
+            job = siteJob;
+            using var client = Site.CreateClient();
+            return await client.GetStringAsync("/part009-test");
+        }
+
+        private class InRequest : IStartupFilter
+        {
+            public Action<IApplicationBuilder> Configure(Action<IApplicationBuilder> next) => app =>
+            {
+                app.Use(async (context, following) =>
+                {
+                    if (context.Request.Path != "/part009-test") { await following(); return; }
+                    customersite::QlmCustomerSite.QlmCustomerSiteApp.Initialize(context.Request, null, context);
+                    await context.Response.WriteAsync(job(context));
+                });
+                next(app);
+            };
+        }
+
+        /// <summary>Sends a licence object the site made with plain arguments.</summary>
+        public static QlmLicense Plain(QlmLicense license)
+        {
+            ((QlmWebServiceUtils)typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(license)).EncryptArgs = false;
+            return license;
+        }
+
+        public void Dispose()
+        {
+            Site.Dispose();
+            Server.Dispose();
+            QlmWebService.Global.licenseValid = savedValid;
+        }
+    }
+
+    [Collection("ZallaTraEngine")]
+    public class SiteLicenceServerTests : IClassFixture<SiteAndServer>
+    {
+        private readonly SiteAndServer hosts;
+        public SiteLicenceServerTests(SiteAndServer hosts) => this.hosts = hosts;
+
+        // Registration (the API's Register, from the licence object it makes): the customer is added on the licence server
+        // (AddUserEx), the eligibility query is asked (GetDataSetEx; the server's query is a hidden string and fails) and a
+        // key is made for the product for that customer. (Where the generic e-mail providers were set nowhere, the
+        // eligibility check threw before asking.)
+        [Fact]
+        public async Task RegistrationAddsTheUserAndMakesAKeyOnTheLicenceServer()
+        {
+            int productId = SoapSelectorTests.PrepareServer();
+            string email = $"r{Guid.NewGuid():N}@example.org";
+            try
+            {
+                long keysBefore = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", productId)));
+                string reply = await hosts.Run(context =>
+                {
+                    context.Request.QueryString = new QueryString($"?is_productid={productId}&is_majorversion=1&is_minorversion=0&is_email={email}&is_fullname=Reg");
+                    var reg = new QlmUserRegistration();
+                    reg.InitializeValues(context.Request, true);
+                    var license = SiteAndServer.Plain((QlmLicense)typeof(QlmUserRegistration).GetMethod("CreateLicense", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(reg, null));
+                    bool ok = reg.Register(license, out ILicenseInfo info, out string message);
+                    return ok + " " + message + " " + reg.ActivationKey;
+                });
+
+                // The server's reply names the key under a hidden reply name, which the library's parse does not read: the
+                // site reports no key (reply False) though the server made it.
+                Assert.Equal(keysBefore + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", productId))));
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email = @e", ("@e", email))));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", productId));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));
+                SoapSelectorTests.RemoveProduct(productId);
+            }
+        }
+    }
+}
