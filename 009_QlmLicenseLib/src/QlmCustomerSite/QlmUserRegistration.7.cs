@@ -39,17 +39,14 @@ namespace QlmCustomerSite
                 }
             }
 
-            // The configuration fallback returns null where the setting is absent (as for the banned list).
-            if (allowedDomainList != null)
+            // (the configuration fallback is null where the setting is absent, as the banned list guards against)
+            foreach (string genericProvider in allowedDomainList ?? new System.Collections.Specialized.StringCollection())
             {
-                foreach (string genericProvider in allowedDomainList)
+                // An empty provider entry would match every domain, because every string contains
+                // the empty string.
+                if (emailDomain.Contains(genericProvider.ToLower()))
                 {
-                    // An empty provider entry would match every domain, because every string contains
-                    // the empty string.
-                    if (emailDomain.Contains(genericProvider.ToLower()))
-                    {
-                        return true;
-                    }
+                    return true;
                 }
             }
 
