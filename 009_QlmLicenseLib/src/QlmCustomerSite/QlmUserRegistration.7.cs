@@ -39,7 +39,8 @@ namespace QlmCustomerSite
                 }
             }
 
-            foreach (string genericProvider in allowedDomainList)
+            // (the configuration fallback is null where the setting is absent, as the banned list guards against)
+            foreach (string genericProvider in allowedDomainList ?? new System.Collections.Specialized.StringCollection())
             {
                 // An empty provider entry would match every domain, because every string contains
                 // the empty string.
