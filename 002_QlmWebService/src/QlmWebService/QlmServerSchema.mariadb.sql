@@ -752,3 +752,9 @@ ALTER TABLE `LicenseKeys` ADD COLUMN IF NOT EXISTS `Revoked` BIT(1) NOT NULL DEF
 -- the customer found by QlmUsers, the address it is handed, gets Registration 1 and NoSendRegistration 0/1).
 ALTER TABLE `Customers` ADD COLUMN IF NOT EXISTS `QlmUsers` VARCHAR(255) NULL,
   ADD COLUMN IF NOT EXISTS `Registration` INT NULL, ADD COLUMN IF NOT EXISTS `NoSendRegistration` INT NULL;
+-- The analytics view that AnalyticsGetInstallsByDay and AnalyticsGetUsersPerDay count from (QlmLicenseService.30.cs:
+-- ID, InstalledDate or ActivationDate, UserID, CreationDate): each recorded install with its licence key's dates and user.
+CREATE OR REPLACE VIEW `vw_qlm_analytics` AS
+SELECT a.InstallID AS ID, a.*, k.ActivationDate, k.UserID, k.CreationDate
+FROM AnalyticsInstalls a
+  LEFT JOIN LicenseKeys k ON k.ActivationKey = a.ActivationKey;

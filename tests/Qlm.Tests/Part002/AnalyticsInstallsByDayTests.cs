@@ -1,0 +1,54 @@
+// Written (session 7, issue 3): REST AnalyticsGetInstallsByDay through the host, behind the server's licence check.
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class AnalyticsInstallsByDayTests
+    {
+        // Job 12: the installs counted by their install date, from the view vw_qlm_analytics (no schema held it: the
+        // reply was the SQL error "doesn't exist").
+        [Fact]
+        public async Task InstallsAreCountedFromTheAnalyticsView()
+        {
+            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            string product = "ByDay" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            for (int i = 0; i < 2; i++)
+                ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, ProductName, InstalledDate) VALUES (@id, @p, '2026-03-04')",
+                    ("@id", Guid.NewGuid().ToString()), ("@p", product));
+            bool saved = QlmWebService.Global.licenseValid;
+            QlmWebService.Global.licenseValid = true;
+            try
+            {
+                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                    .UseSetting("encryptArgs", "false")
+                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var client = factory.CreateClient();
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                string reply = await (await client.PostAsync("/api/v1/QlmApi/AnalyticsGetInstallsByDay", new StringContent(
+                    "{\"eFilter\":\"ProductName = '" + product + "'\",\"dateField\":\"InstalledDate\"}", Encoding.UTF8, "application/json")))
+                    .Content.ReadAsStringAsync();
+                Assert.DoesNotContain("<Error>", reply);
+                Assert.Matches("CountInstalls(>|&gt;)2(<|&lt;)", reply);
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = saved;
+                ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE ProductName=@p", ("@p", product));
+            }
+        }
+    }
+}
