@@ -56,5 +56,23 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
             }
         }
+
+        // GetLicensesHttp (REST route) on an error: the handler writes its error reply to the response itself, then hands
+        // the same text back; the route answered it again on the started response, and the reply broke off ("Error
+        // while copying content to a stream"). Here the server asks for SSL, which a plain request lacks.
+        [Fact]
+        public async Task GetLicensesHttpAnswersItsErrorOnce()
+        {
+            using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+            using var client = factory.CreateClient();
+
+            string reply = await client.GetStringAsync("/api/v1/QlmApi/GetLicensesHttp");
+
+            Assert.Contains("This operation requires ssl.", reply);
+        }
     }
 }

@@ -500,8 +500,9 @@ namespace QlmWebService.Controllers
             // result is returned as content here instead of being written by the handler.
             var xml = QlmRestService.QlmLicenseServiceRest.GetLicensesHttp(context, false);
             // Null, empty or whitespace-only output gives an empty body. It is logged at level 5,
-            // while a non-empty result is logged at level 10 with its character count.
-            if (string.IsNullOrWhiteSpace(xml))
+            // while a non-empty result is logged at level 10 with its character count. (An error reply the
+            // handler has written itself stands too.)
+            if (string.IsNullOrWhiteSpace(xml) || this.HttpContext.Response.HasStarted)
             {
                 QlmRestService.QlmLicenseServiceRest.LogEvent(context, "QlmApiController", 5,
                     QlmLicenseLib.QlmEventType.Information, "QlmApiController", string.Empty, "returning empty response");
