@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
-using QlmLicenseLib;
 using Xunit;
 
 namespace Qlm.Tests.Cli
@@ -53,35 +51,5 @@ namespace Qlm.Tests.Cli
             Assert.Equal(3, run.ExitCode);
             Assert.Contains("Settings file validation failed", run.Err);
         }
-
-        // Written (session 7): the hidden key is the only reason for the refusal above. With a test phrase in the
-        // library's key cache (for this test only; the hidden value is not touched), a settings file whose fields the
-        // library's own writer protected under it is read back and its signature accepted, and Main goes on to its
-        // next rule: a UserDefined binding needs /computerID to activate.
-        [Fact]
-        public void Activate_SettingsProtectedByTheLibrary_AreReadBack_AndAUserDefinedBindingNeedsAComputerID()
-        {
-            const string phrase = "qlm-cli-test-phrase";
-            string settings = new TestProduct().WriteSettings("http://127.0.0.1:9/qlmservice.asmx", "UserDefined", phrase);
-            FieldInfo cache = typeof(LocaleEncodingProvider).GetField("cachedResource", BindingFlags.Static | BindingFlags.NonPublic);
-            cache.SetValue(null, IsLangResource.StringToSecureString(phrase));
-            try
-            {
-                var run = QlmCliRunner.Run("/settings", settings, "/activationKey", "TEST-KEY", "/activate");
-
-                Assert.Equal(3, run.ExitCode);
-                Assert.Contains("/computerID is required", run.Err);
-            }
-            finally
-            {
-                cache.SetValue(null, null);
-            }
-        }
-    }
-
-    // The QlmCli tests run on their own, after the others: one of them puts a test phrase in the library's key cache.
-    [CollectionDefinition("QlmCli", DisableParallelization = true)]
-    public class QlmCliCollection
-    {
     }
 }

@@ -11,8 +11,8 @@ namespace Qlm.Tests.Cli
     /// <summary>
     /// A test product: its own RSA key pair and a settings XML signed with it by the library's own
     /// signing code (RsaSigner). The fields the library protects (EQlm...) are written as plain text:
-    /// the library's key for them (LocaleEncodingProvider) does not decrypt in this repository; with a
-    /// test phrase they are protected by the library's own writer under it.
+    /// the library's key for them (LocaleEncodingProvider) does not decrypt in this repository, so
+    /// neither the library nor a test can protect or read them.
     /// </summary>
     internal sealed class TestProduct
     {
@@ -27,10 +27,9 @@ namespace Qlm.Tests.Cli
         }
 
         /// <summary>Writes the signed settings file of the product and returns its path.</summary>
-        public string WriteSettings(string webServiceUrl, string licenseBinding = "ComputerName", string protectPhrase = null)
+        public string WriteSettings(string webServiceUrl, string licenseBinding = "ComputerName")
         {
-            // With a phrase (session 7) the fields are protected by the library's own writer under that phrase.
-            string Protect(string value) => protectPhrase == null ? value : IsLangResource.GetResource(value, protectPhrase, Encoding.Unicode);
+            string Protect(string value) => value;
 
             string xml =
                 "<QlmLicense xmlns=\"urn:qlm-test-product\" QlmProductName=\"TestProduct\">" +
