@@ -758,3 +758,13 @@ CREATE OR REPLACE VIEW `vw_qlm_analytics` AS
 SELECT a.InstallID AS ID, a.*, k.ActivationDate, k.UserID, k.CreationDate
 FROM AnalyticsInstalls a
   LEFT JOIN LicenseKeys k ON k.ActivationKey = a.ActivationKey;
+
+-- part 002 (session 8)
+-- The server's own row of DbInfo (ID 0: the row that QlmLicenseService's portal steps register their keys in,
+-- RegisterPortalLicenseKey/RegisterPortalCALs(.., 0), and that UpdateLoggingLevel, DownloadQueries and the portal
+-- CAL count read). The code inserts it only in the database upgrade (UpdateDatabaseVersion) and a product upload
+-- (SaveProductInfo), so on a new database every reader found no row. It holds no licence key: the server's licence
+-- check still refuses until one is registered. (ID 0 kept as given: NO_AUTO_VALUE_ON_ZERO for this one statement.)
+SET SESSION sql_mode = CONCAT(@@SESSION.sql_mode, ',NO_AUTO_VALUE_ON_ZERO');
+INSERT INTO DbInfo (ID) SELECT 0 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM DbInfo);
+SET SESSION sql_mode = REPLACE(@@SESSION.sql_mode, ',NO_AUTO_VALUE_ON_ZERO', '');
