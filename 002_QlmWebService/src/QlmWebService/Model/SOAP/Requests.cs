@@ -734,7 +734,7 @@ namespace QlmWebService.Model.SOAP
 	}
 	/// <summary>
 	/// The password is held in a plain string field with no masking. Its property name is
-	/// capitalized, unlike the other properties in this file.
+	/// capitalized, unlike the other properties in this file; on the wire it is the clients' ePwd.
 	/// </summary>
 	public class AuthenticateUserRequest
 	{
@@ -753,6 +753,7 @@ namespace QlmWebService.Model.SOAP
 			}
 		}
 
+		[System.Xml.Serialization.XmlElement("ePwd")]
 		public string Password
 		{
 			get
