@@ -196,6 +196,7 @@ namespace QlmWebService.Model.SOAP
 
     public class GetAnalyticsInfoResponse
     {
+        [System.Xml.Serialization.XmlElement("ai")] // the body member the clients' GetAnalyticsInfoResponse reads
         public QlmLicenseLib.AnalyticsInfo AnalyticsInfo { get; set; }
     }
 
