@@ -301,7 +301,10 @@ internal static class IsBase
 {
     public static class IsObj
     {
-        public static string FormatString(string format, params object[] args) => args == null || args.Length == 0 ? format : format + ": " + string.Join(", ", args);
+        // A format naming its arguments ("delete from ActivationAttempts where {0}") is filled in; a text without
+        // placeholders (the resource keys) gets its arguments after it.
+        public static string FormatString(string format, params object[] args) => args == null || args.Length == 0 ? format :
+            format.Contains("{0") ? string.Format(System.Globalization.CultureInfo.InvariantCulture, format, args) : format + ": " + string.Join(", ", args);
     }
 }
 internal static class IsConvert
