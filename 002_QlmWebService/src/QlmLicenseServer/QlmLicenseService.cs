@@ -320,7 +320,7 @@ namespace QlmLicenseServer
             
             try
             {
-                result.WriteStartElement("ValidateLicenseKey");
+                result.WriteStartElement("ZenvoTor");
 
                 // The settings flag writeBOM is passed through, so this output's byte order mark
                 // follows the server configuration, not the caller.

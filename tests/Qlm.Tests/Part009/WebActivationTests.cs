@@ -1,0 +1,59 @@
+// Written (session 8, issues 3 and 10): web activation of the customer site (QlmWebActivation / QlmAutoActivation, job 2/3)
+// against the licence server of part 002, both in this process (the fixture of SiteLicenceServerTests). The site's own
+// code makes the licence object for the key's product (GetLicenseObject) and asks the server for the licence file
+// (DownloadLicenseFile: ValidateLicenseKeyEx over SOAP, then the library's ParseResults and LoadLicenseXml).
+// The server keeps its products in a process-wide cache (Global.productMgr), which its own product import marks for
+// reloading (Global.RefreshProducts); the test writes its product row straight into the database, so it sets the same
+// mark after writing and after removing it (no reflection).
+extern alias customersite;
+
+using System;
+using System.Threading.Tasks;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+using QlmCustomerSiteApp = customersite::QlmCustomerSite.QlmCustomerSiteApp;
+
+namespace Qlm.Tests.Part009
+{
+    [Collection("ZallaTraEngine")]
+    public class WebActivationTests : IClassFixture<SiteAndServer>
+    {
+        private readonly SiteAndServer hosts;
+        public WebActivationTests(SiteAndServer hosts) => this.hosts = hosts;
+
+        // The server answers ValidateLicenseKeyEx under the root the library reads (ZenvoTor; it wrote ValidateLicenseKey,
+        // which left the licence file the site got unread): the site gets the key's licence file and reads its product.
+        // (No computer is bound: see README Part 009, session 8.)
+        [Fact]
+        public async Task WebActivationGetsTheLicenceFileOfTheKey()
+        {
+            int productId = SoapSelectorTests.PrepareServer();
+            QlmWebService.Global.RefreshProducts = true;
+            try
+            {
+                string key;
+                using (var client = hosts.Server.CreateClient())
+                    key = SoapSelectorTests.KeyOf(await SoapSelectorTests.Post(client, SoapSelectorTests.IssueKey(productId)));
+
+                string reply = await hosts.Run(context =>
+                {
+                    QlmLicense license = QlmCustomerSiteApp.GetLicenseObject(QlmCustomerSiteApp.GetContext(), key, productId, 1, 0, string.Empty, out string error);
+                    ILicenseInfo info = QlmCustomerSiteApp.DownloadLicenseFile(SiteAndServer.Plain(license), new LicenseInfo { ActivationKey = key },
+                        "PC-WEB-1", "HOST-WEB-1", string.Empty, string.Empty, out string licenceFile, out string message);
+                    return $"{info.ProductID}|{message}|{licenceFile}";
+                });
+
+                string[] parts = reply.Split('|', 3);
+                Assert.Equal(productId.ToString(), parts[0]);
+                Assert.Contains($"<avkey>{key}</avkey>", parts[2]);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", productId));
+                SoapSelectorTests.RemoveProduct(productId);
+                QlmWebService.Global.RefreshProducts = true;
+            }
+        }
+    }
+}
