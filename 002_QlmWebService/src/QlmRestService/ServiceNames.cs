@@ -960,6 +960,7 @@ namespace QlmLicenseLib
     {
         public static string GetExceptionMessage(Exception ex) => ex?.Message ?? string.Empty;
     }
+    // Element names of the ValidateLicenseKey reply (QlmLicenseServiceRest.14.cs): the names the library's readers read.
     public static class QlmConstants
     {
         /// <summary>The version of the licence library the server runs with.</summary>
@@ -971,39 +972,39 @@ namespace QlmLicenseLib
         public const string COL_LATEST_VERSION = "latestVersion";
         public const string COL_MAJOR_VERSION = "COL_MAJOR_VERSION";
         public const string COL_MINOR_VERSION = "COL_MINOR_VERSION";
-        public const string Company = "Company";
-        public const string ComputerID = "ComputerID";
-        public const string ComputerName = "ComputerName";
+        public const string Company = "userCompany";
+        public const string ComputerID = "computerID";
+        public const string ComputerName = "computerName";
         public const string ComputerTypeInt = "ComputerTypeInt";
         public const string DateFormat = "DateFormat";
-        public const string Email = "Email";
+        public const string Email = "userEmail";
         public const string EvaluationDaysInt = "EvaluationDaysInt";
         public const string ExpiryDateInt = "ExpiryDateInt";
         public const string FeaturesInt = "FeaturesInt";
         public const string FloatingSeatsInt = "FloatingSeatsInt";
-        public const string Fullname = "Fullname";
+        public const string Fullname = "userFullName";
         public const string LS_ALLOWCHECKOUT_DEFAULTVALUE = "LS_ALLOWCHECKOUT_DEFAULTVALUE";
         public const string LS_PROP_ALLOWCHECKOUT = "LS_PROP_ALLOWCHECKOUT";
         public const string LicenseInfoInt = "LicenseInfoInt";
-        public const string LicenseKey = "LicenseKey";
+        public const string LicenseKey = "pckey";
         public const string LicenseKeyInt = "LicenseKeyInt";
         public const string MaintenanceExpiryDateInt = "MaintenanceExpiryDateInt";
-        public const string MajorVersion = "MajorVersion";
-        public const string MinorVersion = "MinorVersion";
+        public const string MajorVersion = "majorVersion";
+        public const string MinorVersion = "minorVersion";
         public const string OrgCustomerNo = "OrgCustomerNo";
         public const string OrgaNumComputers = "OrgaNumComputers";
-        public const string OrganizationName = "OrganizationName";
+        public const string OrganizationName = "userOrganizationName";
         public const string OrganizationNameInt = "OrganizationNameInt";
         public const string PrintingProccessInt = "PrintingProccessInt";
         public const string ProcessNode = "ProcessNode";
         public const string ProductDataInt = "ProductDataInt";
-        public const string ProductID = "ProductID";
-        public const string ProductName = "ProductName";
-        public const string RegisteredComputerID = "RegisteredComputerID";
-        public const string RegisteredComputerKey = "RegisteredComputerKey";
-        public const string RegisteredComputerName = "RegisteredComputerName";
+        public const string ProductID = "productID";
+        public const string ProductName = "productName";
+        public const string RegisteredComputerID = "registeredComputerID";
+        public const string RegisteredComputerKey = "registeredComputerKey";
+        public const string RegisteredComputerName = "registeredComputerName";
         public const string ServerSysDateTimeInt = "ServerSysDateTimeInt";
-        public const string Status = "Status";
+        public const string Status = "status";
         public const string UserData1Int = "UserData1Int";
         public const string UsersCountInt = "UsersCountInt";
     }

@@ -24,7 +24,8 @@ namespace Qlm.Tests.Part009
 
         // The server answers ValidateLicenseKeyEx under the root the library reads (ZenvoTor; it wrote ValidateLicenseKey,
         // which left the licence file the site got unread): the site gets the key's licence file and reads its product.
-        // (No computer is bound: see README Part 009, session 8.)
+        // Its elements carry the names the library reads (computerID, status, pckey...; the server's written names were
+        // ComputerID, Status, LicenseKey...). (No computer is bound: see README Part 009, session 8.)
         [Fact]
         public async Task WebActivationGetsTheLicenceFileOfTheKey()
         {
@@ -41,11 +42,12 @@ namespace Qlm.Tests.Part009
                     QlmLicense license = QlmCustomerSiteApp.GetLicenseObject(QlmCustomerSiteApp.GetContext(), key, productId, 1, 0, string.Empty, out string error);
                     ILicenseInfo info = QlmCustomerSiteApp.DownloadLicenseFile(SiteAndServer.Plain(license), new LicenseInfo { ActivationKey = key },
                         "PC-WEB-1", "HOST-WEB-1", string.Empty, string.Empty, out string licenceFile, out string message);
-                    return $"{info.ProductID}|{message}|{licenceFile}";
+                    return $"{info.ProductID}|{info.RegisteredComputerID}|{licenceFile}";
                 });
 
                 string[] parts = reply.Split('|', 3);
                 Assert.Equal(productId.ToString(), parts[0]);
+                Assert.Equal("PC-WEB-1", parts[1]);
                 Assert.Contains($"<avkey>{key}</avkey>", parts[2]);
             }
             finally
