@@ -1,6 +1,4 @@
 using System.Drawing;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -12,10 +10,7 @@ public class NetworkTesterTests
     [Fact]
     public void TestButtonShowsFailedCallToClosedLocalPort()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        int port = OnThisMachine.FreePort();
 
         using (var window = new CyreRen.NetworkTester())
         {

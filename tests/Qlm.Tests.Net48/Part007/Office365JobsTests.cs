@@ -1,15 +1,12 @@
 using System;
 using System.Configuration;
 using System.Data.Odbc;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using GraphContacts;
 using Newtonsoft.Json.Linq;
@@ -26,7 +23,7 @@ public class Office365JobsTests : IDisposable
 
     public Office365JobsTests()
     {
-        graph = new GraphContactsServer("http://127.0.0.1:" + FreePort() + "/");
+        graph = new GraphContactsServer("http://127.0.0.1:" + OnThisMachine.FreePort() + "/");
         graph.Start();
         client.DefaultRequestHeaders.Add("Authorization", "Bearer test");
         Settings()["graphUrl"] = graph.Prefix.TrimEnd('/');
@@ -42,15 +39,6 @@ public class Office365JobsTests : IDisposable
     {
         graph.Dispose();
         client.Dispose();
-    }
-
-    static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        var port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
     }
 
     static SettingsBase Settings()
@@ -101,7 +89,7 @@ public class Office365JobsTests : IDisposable
     {
         for (int i = 0; i < 12; i++)
             AddToMailbox("Contact " + i, "contact" + i + "@example.test", "London");
-        Settings()["licenseServerUrl"] = "http://127.0.0.1:" + FreePort() + "/api/v1/QlmApi";
+        Settings()["licenseServerUrl"] = "http://127.0.0.1:" + OnThisMachine.FreePort() + "/api/v1/QlmApi";
 
         using (var form = NewCopy())
         {
@@ -121,53 +109,24 @@ public class Office365JobsTests : IDisposable
     {
         var email = "o365-" + Guid.NewGuid().ToString("N") + "@example.test";
         AddToMailbox("Grace", email, "Arlington");
-        var url = "http://127.0.0.1:" + FreePort();
-        var output = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')); // tests/Qlm.Tests.Net48/bin/<Configuration>/net48
-        var start = new ProcessStartInfo("dotnet", "QlmWebService.dll --urls " + url + " --encryptArgs false")
+        using (var server = new LicenceServerProcess(" --encryptArgs false"))
         {
-            WorkingDirectory = Path.Combine(output.Parent.Parent.Parent.Parent.Parent.FullName, "build", "QlmWebService", "bin", output.Parent.Name, "net10.0"),
-            UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true,
-        };
-        using (var server = Process.Start(start))
-        {
-            try
+            Settings()["licenseServerUrl"] = server.Url + "/api/v1/QlmApi";
+            using (var form = NewCopy())
             {
-                server.BeginOutputReadLine();
-                server.BeginErrorReadLine();
-                for (int i = 0; !Answers(url + "/PingHttp"); i++)
-                {
-                    Assert.False(server.HasExited || i == 120, "the licence server did not start");
-                    Thread.Sleep(500);
-                }
-                Settings()["licenseServerUrl"] = url + "/api/v1/QlmApi";
-                using (var form = NewCopy())
-                {
-                    form.AddContastsAsync(false).Wait();
-                    var reply = Results(form).Single();
-                    Assert.StartsWith(email + ": ", reply);
-                    Assert.Contains("<result>Res_CustomerAdded</result>", reply);
-                }
-                using (var db = new OdbcConnection("Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm"))
-                using (var query = new OdbcCommand("SELECT City FROM Customers WHERE Email = ?", db))
-                {
-                    db.Open();
-                    query.Parameters.AddWithValue("@e", email);
-                    Assert.Equal("Arlington", query.ExecuteScalar());
-                }
+                form.AddContastsAsync(false).Wait();
+                var reply = Results(form).Single();
+                Assert.StartsWith(email + ": ", reply);
+                Assert.Contains("<result>Res_CustomerAdded</result>", reply);
             }
-            finally
+            using (var db = new OdbcConnection("Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm"))
+            using (var query = new OdbcCommand("SELECT City FROM Customers WHERE Email = ?", db))
             {
-                if (!server.HasExited)
-                    server.Kill();
-                server.WaitForExit();
+                db.Open();
+                query.Parameters.AddWithValue("@e", email);
+                Assert.Equal("Arlington", query.ExecuteScalar());
             }
         }
-    }
-
-    bool Answers(string address)
-    {
-        try { return client.GetAsync(address).Result.IsSuccessStatusCode; }
-        catch (AggregateException) { return false; }
     }
 
     // A licence server's address on this machine that takes each call (request line, headers, body) and closes

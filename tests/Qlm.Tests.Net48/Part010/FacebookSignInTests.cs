@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Xunit;
@@ -11,19 +10,10 @@ using Xunit;
 [Collection("FacebookGraphUrl")]
 public class FacebookSignInTests
 {
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
     [Fact]
     public void UserLookupReadsTheSignedInUserFromTheGraph()
     {
-        int port = FreePort();
+        int port = OnThisMachine.FreePort();
         var server = new HttpListener();
         server.Prefixes.Add("http://127.0.0.1:" + port + "/");
         server.Start();
@@ -59,7 +49,7 @@ public class FacebookSignInTests
     [Fact]
     public void UnreachableGraphGivesAnEmptyUser()
     {
-        Environment.SetEnvironmentVariable("FACEBOOK_GRAPH_URL", "http://127.0.0.1:" + FreePort() + "/");
+        Environment.SetEnvironmentVariable("FACEBOOK_GRAPH_URL", "http://127.0.0.1:" + OnThisMachine.FreePort() + "/");
         try
         {
             var user = EvveVex.Facebook.FacebookAuth.GetUserDetails("token-1").Result;

@@ -2,11 +2,7 @@
 using System;
 using System.ComponentModel;
 using System.Data.Odbc;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -39,42 +35,21 @@ public class WizardCheckForUpdatesTests
     public void WelcomePageLinkOpensTheDialogOnTheServersLatestVersion()
     {
         int id = 2120000 + new Random().Next(10000);
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        var url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        var output = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')); // tests/Qlm.Tests.Net48/bin/<Configuration>/net48
-        var start = new ProcessStartInfo("dotnet", "QlmWebService.dll --urls " + url)
-        {
-            WorkingDirectory = Path.Combine(output.Parent.Parent.Parent.Parent.Parent.FullName, "build", "QlmWebService", "bin", output.Parent.Name, "net10.0"),
-            UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true,
-        };
         Sql("DELETE FROM Products WHERE ID = ?", id);
         Sql("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, ReleaseDate, LatestVersion, LatestVersionUrl, LatestVersionNotes) " +
             "VALUES (?, 'Updates', '1', '0', ?, ?, '2.1.5', 'http://127.0.0.1:9/setup.exe', 'Fixes the report page')",
             id, Guid.NewGuid().ToString(), new DateTime(2026, 6, 1));
-        using (var server = Process.Start(start))
-        using (var client = new WebClient())
+        try
         {
-            try
+            using (var server = new LicenceServerProcess())
             {
-                server.BeginOutputReadLine();
-                server.BeginErrorReadLine();
-                for (int i = 0; ; i++)
-                {
-                    try { client.DownloadString(url + "/PingHttp"); break; }
-                    catch (WebException) { }
-                    Assert.False(server.HasExited || i == 120, "the licence server did not start");
-                    Thread.Sleep(500);
-                }
-
                 string[] opened = null;
                 using (var window = new Form())
                 using (var wizard = new QlmWizardControl())
                 {
                     // As a form's designer makes it: EndInit sets up the pages, and the welcome page checks for updates.
                     ((ISupportInitialize)wizard).BeginInit();
-                    wizard.QlmWebServiceUrl = url + "/api/v1/QlmApi";
+                    wizard.QlmWebServiceUrl = server.Url + "/api/v1/QlmApi";
                     wizard.QlmProductID = id;
                     wizard.QlmMajorVersion = 1;
                     wizard.QlmMinorVersion = 0;
@@ -105,13 +80,10 @@ public class WizardCheckForUpdatesTests
                 }
                 Assert.Equal(new[] { "2.1.5", "http://127.0.0.1:9/setup.exe", "Fixes the report page" }, opened);
             }
-            finally
-            {
-                if (!server.HasExited)
-                    server.Kill();
-                server.WaitForExit();
-                Sql("DELETE FROM Products WHERE ID = ?", id);
-            }
+        }
+        finally
+        {
+            Sql("DELETE FROM Products WHERE ID = ?", id);
         }
     }
 }

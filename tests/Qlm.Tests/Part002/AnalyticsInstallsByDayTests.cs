@@ -3,11 +3,6 @@ using System;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -21,21 +16,15 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task InstallsAreCountedFromTheAnalyticsView()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ServerDb.LoadSchema();
             string product = "ByDay" + Guid.NewGuid().ToString("N").Substring(0, 12);
             for (int i = 0; i < 2; i++)
                 ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, ProductName, InstalledDate) VALUES (@id, @p, '2026-03-04')",
                     ("@id", Guid.NewGuid().ToString()), ("@p", product));
-            bool saved = QlmWebService.Global.licenseValid;
-            QlmWebService.Global.licenseValid = true;
+            using var licence = ServerHost.KeepLicence(true);
             try
             {
-                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                    .UseSetting("encryptArgs", "false")
-                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var factory = ServerHost.Create("encryptArgs", "false");
                 using var client = factory.CreateClient();
                 ZallaTra.ZallaTraFactory.Initialize("odbc");
                 string reply = await (await client.PostAsync("/api/v1/QlmApi/AnalyticsGetInstallsByDay", new StringContent(
@@ -46,7 +35,6 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
-                QlmWebService.Global.licenseValid = saved;
                 ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE ProductName=@p", ("@p", product));
             }
         }

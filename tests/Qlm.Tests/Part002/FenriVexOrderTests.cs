@@ -3,7 +3,6 @@ using Brilanor;
 using QlmServerHelper;
 using Qlm.Tests.Server;
 using Xunit;
-using ZallaTra;
 
 namespace Qlm.Tests.Part002
 {
@@ -26,8 +25,7 @@ namespace Qlm.Tests.Part002
         [Fact]
         public void PostedQuickBooksOrderGivesTheCustomerAndOneKeyRequestPerLine()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             var provider = new FenriVex(new QlmContext(ServerDb.OdbcConnectionString));
 
             var actions = provider.WebHookHandler(PostedOrder, null, out string error, out string log);

@@ -2,11 +2,6 @@ using System;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -21,7 +16,7 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task LatestVersionComesFromTheNewestReleaseOfTheProduct()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ServerDb.LoadSchema();
             int id = 900000 + Random.Shared.Next(90000);
             const string insert = "INSERT INTO Products (ID, ProductName, Major, Minor, GUID, ReleaseDate, LatestVersion, " +
                 "LatestVersionUrl, LatestVersionNotes) VALUES (@id, 'Latest', @major, '0', @guid, @date, @latest, @url, @notes)";
@@ -29,14 +24,10 @@ namespace Qlm.Tests.Part002
                 ("@latest", "1.5"), ("@url", "http://127.0.0.1/dl/1.5"), ("@notes", "old"));
             ServerDb.Scalar(insert, ("@id", id), ("@major", "2"), ("@guid", Guid.NewGuid().ToString()), ("@date", "2024-06-01"),
                 ("@latest", "2.3"), ("@url", "http://127.0.0.1/dl/2.3"), ("@notes", "new"));
-            bool saved = QlmWebService.Global.licenseValid;
+            using var licence = ServerHost.KeepLicence();
             try
             {
-                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var factory = ServerHost.Create();
                 using var client = factory.CreateClient();
                 ZallaTra.ZallaTraFactory.Initialize("odbc");
                 string body = "{\"productID\":" + id + ",\"majorVersion\":-1,\"minorVersion\":-1}";
@@ -57,7 +48,6 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
-                QlmWebService.Global.licenseValid = saved;
                 ServerDb.Scalar("DELETE FROM Products WHERE ID=@id", ("@id", id));
             }
         }

@@ -2,13 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -24,12 +18,9 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task VerifiedNotificationMapsItsItemToTheKeyRequest()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ServerDb.LoadSchema();
             string id = Guid.NewGuid().ToString("N").Substring(0, 8);
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = OnThisMachine.FreePort();
             using var verify = new HttpListener();
             verify.Prefixes.Add($"http://127.0.0.1:{port}/");
             verify.Start();
@@ -52,11 +43,7 @@ namespace Qlm.Tests.Part002
             long lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT COALESCE(MAX(ID), 0) FROM EventLog"));
             try
             {
-                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var factory = ServerHost.Create();
                 using var client = factory.CreateClient();
                 string form = $"txn_type=web_accept&payment_status=Completed&txn_id=TXN-{id}&payer_email=buyer%40example.test" +
                     $"&business=seller%40example.test&item_name=Pro&item_number=IPN-{id}&quantity=2";

@@ -1,10 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -20,22 +15,15 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task ReleaseGoesThroughTheDefaultExtensionToTheLicenceCheck()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ServerDb.LoadSchema();
             string vendor = "QlmAuthenticationProvider-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", vendor));
-            bool savedValid = QlmWebService.Global.licenseValid;
-            string savedMessage = QlmWebService.Global.licenseMessage;
+            using var licence = ServerHost.KeepLicence();
             try
             {
-                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                    .UseSetting("defaultVendor", vendor)
-                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var factory = ServerHost.Create("defaultVendor", vendor);
                 using var client = factory.CreateClient();
-                QlmWebService.Global.licenseValid = false;
-                QlmWebService.Global.licenseMessage = "The license of the license server is not valid (test).";
+                ServerHost.RefuseLicence();
 
                 string refused = await client.GetStringAsync("/ReleaseLicenseHttp?is_avkey=ABC&is_pcid=PC1");
 
@@ -51,8 +39,6 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
-                QlmWebService.Global.licenseValid = savedValid;
-                QlmWebService.Global.licenseMessage = savedMessage;
                 ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
             }
         }
@@ -63,11 +49,7 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task GetLicensesHttpAnswersItsErrorOnce()
         {
-            using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+            using var factory = ServerHost.Create();
             using var client = factory.CreateClient();
 
             string reply = await client.GetStringAsync("/api/v1/QlmApi/GetLicensesHttp");

@@ -8,7 +8,6 @@ using QlmServerHelper;
 using QlmServerUtils;
 using Qlm.Tests.Server;
 using Xunit;
-using ZallaTra;
 
 namespace Qlm.Tests.Part002
 {
@@ -22,8 +21,7 @@ namespace Qlm.Tests.Part002
         [Fact]
         public void SignedOrderGivesItsActionsAndAForgedOneNone()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             string id = Guid.NewGuid().ToString("N").Substring(0, 8);
             ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted, SharedKey) VALUES (@n, 1, 0, @k)", ("@n", "shopify" + id), ("@k", "secret-" + id));
             string order = $"<order><order-number>SH-{id}</order-number><customer><first-name>Ann</first-name><last-name>Lee</last-name>" +

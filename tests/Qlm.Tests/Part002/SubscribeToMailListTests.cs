@@ -3,11 +3,6 @@ using System;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -22,20 +17,14 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task UnsubscribeMarksTheCustomersRow()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ServerDb.LoadSchema();
             string email = "mail" + Guid.NewGuid().ToString("N") + "@example.com";
             ServerDb.Scalar("INSERT INTO Customers (FullName, Email, QlmUsers, Registration, NoSendRegistration) " +
                 "VALUES ('Mail List', @e, @e, 0, 1)", ("@e", email));
-            bool saved = QlmWebService.Global.licenseValid;
-            QlmWebService.Global.licenseValid = true;
+            using var licence = ServerHost.KeepLicence(true);
             try
             {
-                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                    .UseSetting("encryptArgs", "false")
-                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var factory = ServerHost.Create("encryptArgs", "false");
                 using var client = factory.CreateClient();
                 ZallaTra.ZallaTraFactory.Initialize("odbc");
                 string reply = await (await client.PostAsync("/api/v1/QlmApi/SubscribeToMailList", new StringContent(
@@ -47,7 +36,6 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
-                QlmWebService.Global.licenseValid = saved;
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", email));
             }
         }

@@ -1,9 +1,4 @@
 using System;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using QlmLicenseLib;
 using Xunit;
@@ -20,22 +15,15 @@ namespace Qlm.Tests.Part006
         [Fact]
         public void LibraryGetsTheLatestVersionUrlAndNotesFromTheServer()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ServerDb.LoadSchema();
             int id = 900000 + Random.Shared.Next(90000);
             ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, ReleaseDate, LatestVersion, LatestVersionUrl, " +
                 "LatestVersionNotes) VALUES (@id, 'Latest', '2', '0', @guid, '2024-06-01', '2.3', 'http://127.0.0.1/dl/2.3', 'fixes')",
                 ("@id", id), ("@guid", Guid.NewGuid().ToString()));
-            bool saved = QlmWebService.Global.licenseValid;
+            using var licence = ServerHost.KeepLicence();
             try
             {
-                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                    .UseUrls("http://127.0.0.1:0")
-                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
-                factory.UseKestrel(0);
-                factory.StartServer();
+                using var factory = ServerHost.Listening(0);
                 ZallaTra.ZallaTraFactory.Initialize("odbc");
                 string root = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/');
                 var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
@@ -57,7 +45,6 @@ namespace Qlm.Tests.Part006
             }
             finally
             {
-                QlmWebService.Global.licenseValid = saved;
                 ServerDb.Scalar("DELETE FROM Products WHERE ID=@id", ("@id", id));
             }
         }

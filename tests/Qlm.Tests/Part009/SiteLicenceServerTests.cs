@@ -15,8 +15,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using QlmLicenseLib;
 using Qlm.Tests.Server;
 using Xunit;
@@ -28,21 +26,11 @@ namespace Qlm.Tests.Part009
     {
         public readonly WebApplicationFactory<Program> Server;
         public readonly WebApplicationFactory<customersite::Program> Site;
-        private readonly bool savedValid;
+        private readonly IDisposable licence = ServerHost.KeepLicence(true);
 
         public SiteAndServer()
         {
-            savedValid = QlmWebService.Global.licenseValid;
-            QlmWebService.Global.licenseValid = true;
-            Server = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                .UseUrls("http://127.0.0.1:0")
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                .UseSetting("encryptArgs", "false")
-                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
-            Server.UseKestrel(0);
-            Server.StartServer();
+            Server = ServerHost.Listening(0, "encryptArgs", "false");
             string url = Server.ClientOptions.BaseAddress.ToString().TrimEnd('/');
             Site = new CustomerSite().WithWebHostBuilder(b => b.UseSetting("AppSettings:webServiceUrl", url)
                 .ConfigureTestServices(s => s.AddSingleton<IStartupFilter>(new InRequest())));
@@ -85,7 +73,7 @@ namespace Qlm.Tests.Part009
         {
             Site.Dispose();
             Server.Dispose();
-            QlmWebService.Global.licenseValid = savedValid;
+            licence.Dispose();
         }
     }
 

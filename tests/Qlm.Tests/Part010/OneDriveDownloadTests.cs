@@ -1,8 +1,8 @@
 using System;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Qlm.Tests.Server;
 using Xunit;
 
 namespace Qlm.Tests.Part010
@@ -15,10 +15,7 @@ namespace Qlm.Tests.Part010
         [Fact]
         public async Task ReadOnlyDriveDownloadsASharedFileByItsEncodedLink()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = OnThisMachine.FreePort();
             byte[] content = Encoding.UTF8.GetBytes("setup 2.1.5");
             string requested = null;
             using var server = new HttpListener();

@@ -3,11 +3,6 @@
 // licence state left as it is: the ping route does not check it).
 using System.ComponentModel;
 using System.IO;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -21,14 +16,7 @@ namespace Qlm.Tests.Part011
 		[Fact]
 		public void Backup_ReachesTheLicenceServerAndReportsTheRunToTheRecipients()
 		{
-			using var server = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-				.UseUrls("http://127.0.0.1:0")
-				.UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-				.UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-				.UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-				.ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
-			server.UseKestrel(0);
-			server.StartServer();
+			using var server = ServerHost.Listening(0);
 			SmtpOnThisMachine smtp = new SmtpOnThisMachine();
 			smtp.SetForTray();
 			TrayUnderTest.Setting("EnableBackups", true);

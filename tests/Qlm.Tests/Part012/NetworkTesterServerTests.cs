@@ -1,11 +1,5 @@
 using System.Net;
-using System.Net.Sockets;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using QlmLicenseLib;
 using Xunit;
@@ -21,19 +15,9 @@ namespace Qlm.Tests.Part012
         [Fact]
         public void PingReachesTheLicenceServersRestRoute()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = OnThisMachine.FreePort();
 
-            using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                .UseUrls("http://127.0.0.1:" + port)
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
-            factory.UseKestrel();
-            factory.StartServer();
+            using var factory = ServerHost.Listening(port);
 
             string url = "http://127.0.0.1:" + port + "/api/v1/QlmApi";
             var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);

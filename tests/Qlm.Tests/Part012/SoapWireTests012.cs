@@ -1,14 +1,6 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -23,20 +15,8 @@ namespace Qlm.Tests.Part012
         [Fact]
         public async Task TheLibrarysCreateKeyRequestReachesTheServersOperation()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='security' AND PropertyName='enableLegacyWebService'");
-            ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('security', 'enableLegacyWebService', 'true', 'bool')");
-            using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                .UseUrls("http://127.0.0.1:" + port)
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
-            factory.UseKestrel(port);
-            factory.StartServer();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            using var factory = ServerHost.Listening(0);
 
             var client = new QlmLicenseLib.QlmWebService.QlmService(new BasicHttpBinding(), new EndpointAddress(factory.CreateClient().BaseAddress));
             var reply = await ((QlmAspService.QlmServiceSoap)client).CreateActivationKeyWithExpiryDateAsync(

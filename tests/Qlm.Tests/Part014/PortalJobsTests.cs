@@ -26,7 +26,6 @@ using Qlm.Tests.Server;
 using QlmServerHelper;
 using QlmServerUtils;
 using Xunit;
-using ZallaTra;
 using AffiliateService = portal::QlmPortalNetCore.Services.AffiliateService;
 using ForgotPassword = portal::QlmPortalNetCore.Components.Account.Pages.ForgotPassword;
 using ResetPassword = portal::QlmPortalNetCore.Components.Account.Pages.ResetPassword;
@@ -72,8 +71,7 @@ namespace Qlm.Tests.Part014
         /// <summary>A user group (affiliate) in the licence database and a portal user of it; no e-mail unless given.</summary>
         public async Task<ApplicationUser> UserOfANewGroup(string password, Action<QlmUserGroup> setGroup = null, Action<ApplicationUser> setUser = null)
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             var context = new QlmContext(ServerDb.OdbcConnectionString);
             string group = "pg" + Guid.NewGuid().ToString("N").Substring(0, 10);
             var userGroup = new QlmUserGroup(context, group, group, -1, -1, 100, 0, string.Empty);

@@ -11,12 +11,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Reflection;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using QlmLicenseLib;
 using Qlm.Tests.Server;
 using Xunit;
@@ -39,22 +34,13 @@ namespace Qlm.Tests.Part014
         public async Task RenewSubscriptionSetsTheLicencesNewExpiryOnTheServer()
         {
             int productId = SoapSelectorTests.PrepareServer();
-            bool savedValid = QlmWebService.Global.licenseValid;
-            QlmWebService.Global.licenseValid = true;
+            using var licence = ServerHost.KeepLicence(true);
             string key = null;
             QlmPortalApp app = portal.LicenceCheckPassed();
             string savedUrl = app.webServiceUrl;
             try
             {
-                using var server = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                    .UseUrls("http://127.0.0.1:0")
-                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                    .UseSetting("encryptArgs", "false")
-                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
-                server.UseKestrel(0);
-                server.StartServer();
+                using var server = ServerHost.Listening(0, "encryptArgs", "false");
                 using (HttpClient client = server.CreateClient())
                     key = SoapSelectorTests.KeyOf(await SoapSelectorTests.Post(client, SoapSelectorTests.IssueKey(productId)));
                 app.webServiceUrl = server.ClientOptions.BaseAddress.ToString().TrimEnd('/');
@@ -73,7 +59,6 @@ namespace Qlm.Tests.Part014
             finally
             {
                 app.webServiceUrl = savedUrl;
-                QlmWebService.Global.licenseValid = savedValid;
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", productId));
                 SoapSelectorTests.RemoveProduct(productId);
             }

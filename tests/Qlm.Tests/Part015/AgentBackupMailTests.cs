@@ -10,6 +10,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using Qlm.Tests.Server;
 using Xunit;
 using ActionBackupServer = agent::QlmUIUtils.ActionBackupServer;
 using BackupJobMgr = agent::QlmUIUtils.BackupJobMgr;
@@ -30,10 +31,7 @@ namespace Qlm.Tests.Part015
 				(settings.SmtpServer, settings.SmtpPort, settings.SmtpUserEmail, settings.SmtpLogonUser, settings.BackupAdminEmails, settings.BackupFolder);
 			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-backupmail-" + Path.GetRandomFileName());
 			Directory.CreateDirectory(dir);
-			TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
-			closed.Start();
-			int closedPort = ((IPEndPoint)closed.LocalEndpoint).Port;
-			closed.Stop();
+			int closedPort = OnThisMachine.FreePort();
 			TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);
 			smtp.Start();
 			try
@@ -49,7 +47,7 @@ namespace Qlm.Tests.Part015
 				settings.SmtpLogonUser = string.Empty;
 				settings.BackupAdminEmails = "admin@localhost";
 				settings.BackupFolder = Path.Combine(dir, "backups");
-				Task<string> mail = AgentEmailTests.TakeOneMail(smtp);
+				Task<string> mail = OnThisMachine.TakeOneMail(smtp);
 
 				BackupJobMgr mgr = ActionBackupServer.BackupJobMgrInit(string.Empty, string.Empty, string.Empty, string.Empty, 0,
 					IsUtils.EmailAccountProvider.Smtp, string.Empty);

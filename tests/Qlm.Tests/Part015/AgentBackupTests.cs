@@ -4,9 +4,8 @@
 extern alias agent;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using QlmServerUtils;
+using Qlm.Tests.Server;
 using Xunit;
 using BackupJob = agent::QlmUIUtils.BackupJob;
 using BackupResult = agent::QlmUIUtils.BackupResult;
@@ -18,10 +17,7 @@ namespace Qlm.Tests.Part015
 		[Fact]
 		public void Backup_ServerThatDoesNotAnswer_FailsWithoutMakingASet()
 		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int closedPort = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
+			int closedPort = OnThisMachine.FreePort();
 			string folder = Path.Combine(Path.GetTempPath(), "qlm-agent-backup-" + Path.GetRandomFileName());
 			WebServiceProfile wsp = new WebServiceProfile { Name = "local", Url = $"http://127.0.0.1:{closedPort}/qlmservice" };
 			BackupJob job = new BackupJob("nightly", folder);

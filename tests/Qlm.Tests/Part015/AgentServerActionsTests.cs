@@ -6,9 +6,8 @@
 extern alias agent;
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using QlmServerUtils;
+using Qlm.Tests.Server;
 using Xunit;
 using ActionAlert = agent::QlmUIUtils.ActionAlert;
 using ActionClearMaintenancePlan = agent::QlmUIUtils.ActionClearMaintenancePlan;
@@ -22,11 +21,7 @@ namespace Qlm.Tests.Part015
 	{
 		static WebServiceProfile ClosedServer()
 		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return new WebServiceProfile { Name = "local", Url = $"http://127.0.0.1:{port}/api/v1/QlmApi" };
+			return new WebServiceProfile { Name = "local", Url = $"http://127.0.0.1:{OnThisMachine.FreePort()}/api/v1/QlmApi" };
 		}
 
 		static ScheduledTask NewTask(agent::QlmUIUtils.Action action)

@@ -3,25 +3,16 @@
 extern alias agent;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using ActionWebhook = agent::QlmUIUtils.ActionWebhook;
+using Qlm.Tests.Server;
 using Xunit;
 
 namespace Qlm.Tests.Part015
 {
 	public class AgentWebhookTests
 	{
-		static int FreePort()
-		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
-		}
-
 		// a listener on this machine answers one request with the given status and hands back the body it received
 		static Task<string> ServeOnce(HttpListener listener, int status)
 		{
@@ -42,7 +33,7 @@ namespace Qlm.Tests.Part015
 		[Fact]
 		public void Webhook_PostsThePayloadToTheEndpoint()
 		{
-			int port = FreePort();
+			int port = OnThisMachine.FreePort();
 			using HttpListener listener = new HttpListener();
 			listener.Prefixes.Add($"http://127.0.0.1:{port}/hook/");
 			listener.Start();
@@ -61,7 +52,7 @@ namespace Qlm.Tests.Part015
 		[Fact]
 		public void Webhook_EndpointError_IsReportedAsAFailure()
 		{
-			int port = FreePort();
+			int port = OnThisMachine.FreePort();
 			using HttpListener listener = new HttpListener();
 			listener.Prefixes.Add($"http://127.0.0.1:{port}/hook/");
 			listener.Start();

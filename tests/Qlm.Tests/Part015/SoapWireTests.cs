@@ -10,11 +10,6 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -38,13 +33,8 @@ namespace Qlm.Tests.Part015
 		[Fact]
 		public async Task TheDeleteLicenseRequestReachesTheServersOperation()
 		{
-			ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='security' AND PropertyName='enableLegacyWebService'");
-			ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('security', 'enableLegacyWebService', 'true', 'bool')");
-			using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-				.UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-				.UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-				.UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-				.ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+			ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+			using var factory = ServerHost.Create();
 			var client = new QlmLicenseLib.QlmWebService.QlmService(new BasicHttpBinding(), new EndpointAddress(factory.ClientOptions.BaseAddress));
 			client.Endpoint.EndpointBehaviors.Add(new InProcessHandler(factory.Server.CreateHandler()));
 			var response = await ((QlmAspService.QlmServiceSoap)client).DeleteLicenseAsync(new QlmAspService.DeleteLicenseRequest(new QlmAspService.QlmSoapHeader(), "ActivationKey", "TEST-KEY", false));

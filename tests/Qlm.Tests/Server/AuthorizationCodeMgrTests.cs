@@ -2,7 +2,6 @@ using System;
 using QlmServerHelper;
 using QlmServerUtils;
 using Xunit;
-using ZallaTra;
 using static QlmServerUtils.QlmAuthorizationCodeMgr;
 
 namespace Qlm.Tests.Server
@@ -15,8 +14,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void CodeGivesItsKeyUntilItExpiresOrFailsTooOften()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             string id = Guid.NewGuid().ToString("N").Substring(0, 10);
             const string insert = "INSERT INTO AuthTempCodes (AuthCode, ActivationKey, ExpiryDate, FailedAttempts) VALUES (@c, @k, @d, @f)";
             ServerDb.Scalar(insert, ("@c", "ok" + id), ("@k", "AK-" + id), ("@d", DateTime.Now.AddMinutes(10)), ("@f", 0));

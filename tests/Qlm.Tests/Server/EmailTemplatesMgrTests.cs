@@ -2,7 +2,6 @@ using System;
 using QlmServerHelper;
 using QlmServerUtils;
 using Xunit;
-using ZallaTra;
 
 namespace Qlm.Tests.Server
 {
@@ -14,8 +13,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void TemplateIsLoadedFromTheDatabaseByName()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             string name = "Welcome" + Guid.NewGuid().ToString("N").Substring(0, 8);
             ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@n, 'Your licence', '<p>Dear %%CustomerName%%</p>')",
                 ("@n", name + ".html"));

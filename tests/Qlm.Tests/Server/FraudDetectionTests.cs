@@ -3,7 +3,6 @@ using QlmLicenseLib;
 using QlmServerHelper;
 using QlmServerUtils;
 using Xunit;
-using ZallaTra;
 
 namespace Qlm.Tests.Server
 {
@@ -16,8 +15,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void RevokedAndUnknownKeysAreRefused()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             string key = "R" + Guid.NewGuid().ToString("N").Substring(0, 20).ToUpperInvariant();
             ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, Disabled, ProductID) VALUES (@k, 1, 1)", ("@k", key));
             var context = new QlmContext(ServerDb.OdbcConnectionString);

@@ -1,10 +1,4 @@
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Xunit;
 
 namespace Qlm.Tests.Server
@@ -13,18 +7,11 @@ namespace Qlm.Tests.Server
     [Collection("ZallaTraEngine")]
     public class HostRoutesTests
     {
-        private static WebApplicationFactory<Program> Host() =>
-            new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
-
         // PingHttp answers with the server's ping result (an XML document naming the service URL).
         [Fact]
         public async Task PingHttpAnswers()
         {
-            using var factory = Host();
+            using var factory = ServerHost.Create();
             using var client = factory.CreateClient();
 
             var response = await client.GetAsync("/PingHttp");
@@ -39,28 +26,18 @@ namespace Qlm.Tests.Server
         [Fact]
         public async Task GuardedRouteRefusesUntilTheServerLicenceIsValid()
         {
-            bool savedValid = QlmWebService.Global.licenseValid;
-            string savedMessage = QlmWebService.Global.licenseMessage;
-            try
-            {
-                using var factory = Host();
-                using var client = factory.CreateClient();
+            using var licence = ServerHost.KeepLicence();
+            using var factory = ServerHost.Create();
+            using var client = factory.CreateClient();
 
-                QlmWebService.Global.licenseValid = false;
-                QlmWebService.Global.licenseMessage = "The license of the license server is not valid (test).";
-                string refused = await client.GetStringAsync("/ValidateLicenseHttp?is_avkey=NOKEY&is_pcid=PC1");
-                Assert.Contains("<error>The license of the license server is not valid (test).</error>", refused);
+            ServerHost.RefuseLicence();
+            string refused = await client.GetStringAsync("/ValidateLicenseHttp?is_avkey=NOKEY&is_pcid=PC1");
+            Assert.Contains("<error>The license of the license server is not valid (test).</error>", refused);
 
-                QlmWebService.Global.licenseValid = true;
-                string passed = await client.GetStringAsync("/ValidateLicenseHttp?is_avkey=NOKEY&is_pcid=PC1");
-                Assert.DoesNotContain("license of the license server", passed);
-                Assert.NotEqual(refused, passed);
-            }
-            finally
-            {
-                QlmWebService.Global.licenseValid = savedValid;
-                QlmWebService.Global.licenseMessage = savedMessage;
-            }
+            QlmWebService.Global.licenseValid = true;
+            string passed = await client.GetStringAsync("/ValidateLicenseHttp?is_avkey=NOKEY&is_pcid=PC1");
+            Assert.DoesNotContain("license of the license server", passed);
+            Assert.NotEqual(refused, passed);
         }
     }
 }

@@ -1,10 +1,7 @@
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Options;
 using Xunit;
 
@@ -34,12 +31,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void ServerSettingsComeFromTheirConfigurationSection()
         {
-            using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                // Only the settings are looked at: the metering services stay off the shared database.
-                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+            using var factory = ServerHost.Create();
 
             var settings = factory.Services.GetRequiredService<IOptions<QlmWebService.QlmWebServiceSettings>>().Value;
 

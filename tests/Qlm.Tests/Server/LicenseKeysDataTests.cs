@@ -14,8 +14,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void LicenseKeyIsInsertedReadAndUpdatedByItsAdapter()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             var adapter = new LicenseKeysTableAdapter();
             adapter.Connection.ConnectionString = ServerDb.OdbcConnectionString;
             string key = "T" + Guid.NewGuid().ToString("N").Substring(0, 20).ToUpperInvariant();

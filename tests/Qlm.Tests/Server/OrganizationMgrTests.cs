@@ -2,7 +2,6 @@ using System;
 using QlmServerHelper;
 using QlmServerUtils;
 using Xunit;
-using ZallaTra;
 
 namespace Qlm.Tests.Server
 {
@@ -14,8 +13,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void OrganizationIsAddedUnderANewIdAndFoundByName()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             var context = new QlmContext(ServerDb.OdbcConnectionString);
             var mgr = new QlmOrganizationMgr(context);
             object last = ServerDb.Scalar("SELECT MAX(OrganizationID) FROM CustomerOrganizations");

@@ -2,7 +2,6 @@ using System;
 using QlmServerHelper;
 using QlmServerUtils;
 using Xunit;
-using ZallaTra;
 
 namespace Qlm.Tests.Server
 {
@@ -14,8 +13,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void ProductsAreLoadedFromTheDatabaseAndFoundByIdAndVersion()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             int id = 100000 + Random.Shared.Next(900000);
             ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, PuK) VALUES (@id, @name, '2', '1', @guid, 'PUBLIC-KEY')",
                 ("@id", id), ("@name", "Demo " + id), ("@guid", Guid.NewGuid().ToString()));

@@ -3,7 +3,6 @@ using Brilanor;
 using QlmServerHelper;
 using QlmServerUtils;
 using Xunit;
-using ZallaTra;
 
 namespace Qlm.Tests.Server
 {
@@ -15,8 +14,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void EnabledProviderIsCreatedWithItsSettingsAndADisabledOneRefused()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             string id = Guid.NewGuid().ToString("N").Substring(0, 8);
             const string insert = "INSERT INTO CommerceProviders (Name, Enabled, Url, ApiKey, PwdEncrypted) VALUES (@n, @e, @u, @k, 0)";
             ServerDb.Scalar(insert, ("@n", "fastspring" + id), ("@e", 1), ("@u", "http://127.0.0.1/fs"), ("@k", "key-" + id));

@@ -2,7 +2,6 @@ using System;
 using QlmServerHelper;
 using QlmServerUtils;
 using Xunit;
-using ZallaTra;
 
 namespace Qlm.Tests.Server
 {
@@ -14,8 +13,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void SavedQueryIsLoadedAndConditionsFormattedForMySql()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             string name = "Revoked keys " + Guid.NewGuid().ToString("N").Substring(0, 8);
             ServerDb.Scalar("INSERT INTO Queries (queryName, tableName, sqlStatement, tooltip, favorite, `separator`, image, visibleToUserGroups, localizedCaptions) " +
                 "VALUES (@n, 'LicenseKeys', 'Revoked = 1', 'Lists revoked keys', 1, 0, '', '', '')", ("@n", name));

@@ -1,9 +1,4 @@
 using System;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using QlmLicenseLib;
 using Xunit;
 
@@ -18,38 +13,21 @@ namespace Qlm.Tests.Server
         [Fact]
         public void LibraryReleaseReachesTheRestRouteAndGetsTheServersRefusal()
         {
-            bool savedValid = QlmWebService.Global.licenseValid;
-            string savedMessage = QlmWebService.Global.licenseMessage;
-            try
-            {
-                QlmWebService.Global.licenseValid = false;
-                QlmWebService.Global.licenseMessage = "The license server has no license key.";
-                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                    .UseUrls("http://127.0.0.1:0")
-                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
-                factory.UseKestrel(0);
-                factory.StartServer();
-                string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            using var licence = ServerHost.KeepLicence();
+            ServerHost.RefuseLicence("The license server has no license key.");
+            using var factory = ServerHost.Listening(0);
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
 
-                var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
-                license.DefineProduct(1, "TestProduct", 1, 0, "test-product-key", "{4F8D2D52-6F0C-4C62-9C2B-1E2A3B4C5D6E}");
-                license.WebServiceUtils.EncryptArgs = false;
-                license.ReleaseLicense(url, "TEST-KEY", "PC1", out string response);
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.DefineProduct(1, "TestProduct", 1, 0, "test-product-key", "{4F8D2D52-6F0C-4C62-9C2B-1E2A3B4C5D6E}");
+            license.WebServiceUtils.EncryptArgs = false;
+            license.ReleaseLicense(url, "TEST-KEY", "PC1", out string response);
 
-                Assert.Contains("<error>The license server has no license key.</error>", response);
-                ILicenseInfo info = new LicenseInfo();
-                string message = string.Empty;
-                Assert.False(license.ParseResults(response, ref info, ref message));
-                Assert.Contains("no license key", message);
-            }
-            finally
-            {
-                QlmWebService.Global.licenseValid = savedValid;
-                QlmWebService.Global.licenseMessage = savedMessage;
-            }
+            Assert.Contains("<error>The license server has no license key.</error>", response);
+            ILicenseInfo info = new LicenseInfo();
+            string message = string.Empty;
+            Assert.False(license.ParseResults(response, ref info, ref message));
+            Assert.Contains("no license key", message);
         }
 
         // QlmCli's activation at library level: the library activates a key the server issued and gets its computer
@@ -57,39 +35,23 @@ namespace Qlm.Tests.Server
         [Fact]
         public async System.Threading.Tasks.Task LibraryActivationThroughRestGetsTheComputerKey()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            bool savedValid = QlmWebService.Global.licenseValid;
-            QlmWebService.Global.licenseValid = true;
-            try
-            {
-                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                    .UseUrls("http://127.0.0.1:0")
-                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                    .UseSetting("encryptArgs", "false")
-                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
-                factory.UseKestrel(0);
-                factory.StartServer();
-                ZallaTra.ZallaTraFactory.Initialize("odbc");
-                string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
-                int product = RestRoutesTests.NewProduct();
-                using var http = new System.Net.Http.HttpClient();
-                var issued = await http.PostAsync(url + "/IssueActivationKey", new System.Net.Http.StringContent(
-                    RestRoutesTests.IssueJson(product), System.Text.Encoding.UTF8, "application/json"));
-                string key = System.Xml.Linq.XDocument.Parse(await issued.Content.ReadAsStringAsync()).Root.Value.Trim();
+            ServerDb.LoadSchema();
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            int product = RestRoutesTests.NewProduct();
+            using var http = new System.Net.Http.HttpClient();
+            var issued = await http.PostAsync(url + "/IssueActivationKey", new System.Net.Http.StringContent(
+                RestRoutesTests.IssueJson(product), System.Text.Encoding.UTF8, "application/json"));
+            string key = System.Xml.Linq.XDocument.Parse(await issued.Content.ReadAsStringAsync()).Root.Value.Trim();
 
-                var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
-                license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
-                license.WebServiceUtils.EncryptArgs = false;
-                license.ActivateLicense(url, key, "PC-LIB" + product, "box", "6.0.00", string.Empty, out string response);
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
+            license.WebServiceUtils.EncryptArgs = false;
+            license.ActivateLicense(url, key, "PC-LIB" + product, "box", "6.0.00", string.Empty, out string response);
 
-                Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", response);
-            }
-            finally
-            {
-                QlmWebService.Global.licenseValid = savedValid;
-            }
+            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", response);
         }
     }
 }

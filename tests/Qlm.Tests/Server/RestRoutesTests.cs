@@ -3,11 +3,7 @@ using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Xunit;
 
 namespace Qlm.Tests.Server
@@ -21,14 +17,7 @@ namespace Qlm.Tests.Server
     {
         private const string Api = "/api/v1/QlmApi/";
 
-        private static WebApplicationFactory<Program> Host() =>
-            new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                .UseSetting("encryptArgs", "false")
-                .UseSetting("defaultQlmVersion", "6.0.00")
-                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+        private static WebApplicationFactory<Program> Host() => ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00");
 
         private static async Task<string> Post(HttpClient client, string operation, string json)
         {
@@ -40,21 +29,13 @@ namespace Qlm.Tests.Server
         /// <summary>Runs the body with the server's licence taken as valid (the state its passed check leaves).</summary>
         private static async Task BehindTheLicenceCheck(Func<HttpClient, Task> body)
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            bool saved = QlmWebService.Global.licenseValid;
-            QlmWebService.Global.licenseValid = true;
-            try
-            {
-                using var factory = Host();
-                using var client = factory.CreateClient();
-                // after the host's start, which selects another engine for its password policy
-                ZallaTra.ZallaTraFactory.Initialize("odbc");
-                await body(client);
-            }
-            finally
-            {
-                QlmWebService.Global.licenseValid = saved;
-            }
+            ServerDb.LoadSchema();
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = Host();
+            using var client = factory.CreateClient();
+            // after the host's start, which selects another engine for its password policy
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            await body(client);
         }
 
         /// <summary>A product version with its signing key pair (the V5 engine signs the keys it issues).</summary>
@@ -92,24 +73,14 @@ namespace Qlm.Tests.Server
         [Fact]
         public async Task RestJobsAreRefusedWhileTheServerLicenceIsNotValid()
         {
-            bool savedValid = QlmWebService.Global.licenseValid;
-            string savedMessage = QlmWebService.Global.licenseMessage;
-            try
-            {
-                QlmWebService.Global.licenseValid = false;
-                QlmWebService.Global.licenseMessage = "The license server has no license key.";
-                using var factory = Host();
-                using var client = factory.CreateClient();
+            using var licence = ServerHost.KeepLicence();
+            ServerHost.RefuseLicence("The license server has no license key.");
+            using var factory = Host();
+            using var client = factory.CreateClient();
 
-                string reply = await Post(client, "IsIllegalComputer", "{\"eActivationKey\":\"ABC\",\"computerID\":\"PC1\"}");
+            string reply = await Post(client, "IsIllegalComputer", "{\"eActivationKey\":\"ABC\",\"computerID\":\"PC1\"}");
 
-                Assert.Equal("The license server has no license key.", XDocument.Parse(reply).Root.Element("error").Value);
-            }
-            finally
-            {
-                QlmWebService.Global.licenseValid = savedValid;
-                QlmWebService.Global.licenseMessage = savedMessage;
-            }
+            Assert.Equal("The license server has no license key.", XDocument.Parse(reply).Root.Element("error").Value);
         }
 
         // Issue keys: IssueActivationKey makes a key of the product version for the customer's e-mail, signed by the

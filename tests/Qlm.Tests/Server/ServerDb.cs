@@ -30,6 +30,21 @@ namespace Qlm.Tests.Server
             cmd.ExecuteNonQuery();
         }
 
+        // Written (session 8): the schema load (and engine choice), and the server property set, that many tests repeated.
+        public static void LoadSchema(bool odbc = false)
+        {
+            RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            if (odbc) ZallaTra.ZallaTraFactory.Initialize("odbc");
+        }
+
+        /// <summary>Sets a server property without removing it first (the test database is shared by the runs of other checkouts).</summary>
+        public static void SetProperty(string category, string name, string value)
+        {
+            Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n AND PropertyValue<>@v", ("@c", category), ("@n", name), ("@v", value));
+            Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) SELECT @c, @n, @v, 'bool' FROM DUAL " +
+                "WHERE NOT EXISTS (SELECT 1 FROM ServerProperties WHERE Category=@c AND PropertyName=@n)", ("@c", category), ("@n", name), ("@v", value));
+        }
+
         public static object Scalar(string sql, params (string Name, object Value)[] parameters)
         {
             using var connection = new MySqlConnection(ConnectionString);

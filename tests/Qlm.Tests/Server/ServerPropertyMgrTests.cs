@@ -2,7 +2,6 @@ using System;
 using QlmServerHelper;
 using QlmServerUtils;
 using Xunit;
-using ZallaTra;
 
 namespace Qlm.Tests.Server
 {
@@ -14,8 +13,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void ServerPropertyIsWrittenAuditedAndReadBack()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             string category = "t" + Guid.NewGuid().ToString("N").Substring(0, 12);
             ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES (@c, 'smtpServer', 'old.example', 'string')",
                 ("@c", category));

@@ -5,10 +5,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Xunit;
 
 namespace Qlm.Tests.Server
@@ -20,13 +16,7 @@ namespace Qlm.Tests.Server
     {
         private const string Ns = "http://www.licensing-vendor.example/qlmweb";
 
-        private static WebApplicationFactory<Program> Host() =>
-            new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                .UseSetting("encryptArgs", "false")
-                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+        private static WebApplicationFactory<Program> Host() => ServerHost.Create("encryptArgs", "false");
 
         internal static async Task<string> Post(HttpClient client, string operation, int expectedStatus = 200)
         {
@@ -37,20 +27,12 @@ namespace Qlm.Tests.Server
             return System.Net.WebUtility.HtmlDecode(await response.Content.ReadAsStringAsync());
         }
 
-        // Sets a server property without removing it first (the test database is shared by the runs of other checkouts).
-        private static void SetProperty(string category, string name, string value)
-        {
-            ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n AND PropertyValue<>@v", ("@c", category), ("@n", name), ("@v", value));
-            ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) SELECT @c, @n, @v, 'bool' FROM DUAL " +
-                "WHERE NOT EXISTS (SELECT 1 FROM ServerProperties WHERE Category=@c AND PropertyName=@n)", ("@c", category), ("@n", name), ("@v", value));
-        }
-
         /// <summary>The schema, the legacy endpoint switched on and generic keys allowed; a product with its own key pair.</summary>
         internal static int PrepareServer()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            SetProperty("security", "enableLegacyWebService", "true");
-            SetProperty("key_activation_service", "enable_generic_keys_features", "true");
+            ServerDb.LoadSchema();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            ServerDb.SetProperty("key_activation_service", "enable_generic_keys_features", "true");
             // A two-digit product id, unused so far where one is left (keys of products with a three-digit id are not
             // validated by the library's key engine as it stands); else a leftover of an earlier run is taken over.
             int id, tries = 0;
@@ -90,8 +72,8 @@ namespace Qlm.Tests.Server
         [Fact]
         public async Task SelectorAnswersPingAndFaultsAnUnknownOperation()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            SetProperty("security", "enableLegacyWebService", "true");
+            ServerDb.LoadSchema();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
             using var factory = Host();
             using var client = factory.CreateClient();
 
@@ -108,15 +90,13 @@ namespace Qlm.Tests.Server
         public async Task KeyIsIssuedAndActivatedBehindTheServerLicenceCheck()
         {
             int productId = PrepareServer();
-            bool savedValid = QlmWebService.Global.licenseValid;
-            string savedMessage = QlmWebService.Global.licenseMessage;
+            using var licence = ServerHost.KeepLicence();
             try
             {
                 using var factory = Host();
                 using var client = factory.CreateClient();
 
-                QlmWebService.Global.licenseValid = false;
-                QlmWebService.Global.licenseMessage = "The license of the license server is not valid (test).";
+                ServerHost.RefuseLicence();
                 string refused = await Post(client, IssueKey(productId));
                 Assert.Contains("The license of the license server is not valid (test).", refused);
 
@@ -132,8 +112,6 @@ namespace Qlm.Tests.Server
             }
             finally
             {
-                QlmWebService.Global.licenseValid = savedValid;
-                QlmWebService.Global.licenseMessage = savedMessage;
                 RemoveProduct(productId);
             }
         }
@@ -144,7 +122,7 @@ namespace Qlm.Tests.Server
         public async Task KeyWhoseSubscriptionExpiredIsNotActivated()
         {
             int productId = PrepareServer();
-            bool savedValid = QlmWebService.Global.licenseValid;
+            using var licence = ServerHost.KeepLicence();
             try
             {
                 using var factory = Host();
@@ -159,7 +137,6 @@ namespace Qlm.Tests.Server
             }
             finally
             {
-                QlmWebService.Global.licenseValid = savedValid;
                 RemoveProduct(productId);
             }
         }
@@ -170,7 +147,7 @@ namespace Qlm.Tests.Server
         public async Task ActivatedKeyIsReleased()
         {
             int productId = PrepareServer();
-            bool savedValid = QlmWebService.Global.licenseValid;
+            using var licence = ServerHost.KeepLicence();
             try
             {
                 using var factory = Host();
@@ -188,7 +165,6 @@ namespace Qlm.Tests.Server
             }
             finally
             {
-                QlmWebService.Global.licenseValid = savedValid;
                 RemoveProduct(productId);
             }
         }
@@ -198,9 +174,9 @@ namespace Qlm.Tests.Server
         [Fact]
         public async Task CustomerIsAddedOnceByEmail()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            SetProperty("security", "enableLegacyWebService", "true");
-            bool savedValid = QlmWebService.Global.licenseValid;
+            ServerDb.LoadSchema();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            using var licence = ServerHost.KeepLicence();
             string email = "soap" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test";
             string add = $"<AddUserEx3 xmlns=\"{Ns}\"><customerName>Ada Buyer</customerName><eCustomerEmail>{email}</eCustomerEmail>" +
                 "<customerCompany>Acme</customerCompany><customerCountry>FR</customerCountry><includeInMailList>false</includeInMailList>" +
@@ -222,7 +198,6 @@ namespace Qlm.Tests.Server
             }
             finally
             {
-                QlmWebService.Global.licenseValid = savedValid;
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", email));
             }
         }
@@ -234,19 +209,17 @@ namespace Qlm.Tests.Server
         [Fact]
         public async Task WebHookOrderReachesTheProviderBehindTheServerLicenceCheck()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ServerDb.LoadSchema();
             string vendor = "fenrivex" + Guid.NewGuid().ToString("N").Substring(0, 8);
             ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, Url, ApiKey, PwdEncrypted) VALUES (@n, 1, 'http://127.0.0.1:9/fv', 'fv', 0)", ("@n", vendor));
-            bool savedValid = QlmWebService.Global.licenseValid;
-            string savedMessage = QlmWebService.Global.licenseMessage;
+            using var licence = ServerHost.KeepLicence();
             const string order = "{\"Orders\":[{\"OrderStatus\":\"Paid\",\"OrderNumber\":\"FV-1\",\"OrderDetails\":[{\"Name\":\"Demo\",\"Quantity\":\"1.00\",\"Sku\":\"DEMO-SKU\"}]}]}";
             try
             {
                 using var factory = Host().WithWebHostBuilder(b => b.UseSetting("defaultVendor", vendor));
                 using var client = factory.CreateClient();
 
-                QlmWebService.Global.licenseValid = false;
-                QlmWebService.Global.licenseMessage = "The license of the license server is not valid (test).";
+                ServerHost.RefuseLicence();
                 var refused = await client.PostAsync("/QlmWebHookHandler?is_vendor=fenrivex", new StringContent(order, Encoding.UTF8, "application/json"));
                 Assert.Equal(string.Empty, await refused.Content.ReadAsStringAsync());
 
@@ -256,8 +229,6 @@ namespace Qlm.Tests.Server
             }
             finally
             {
-                QlmWebService.Global.licenseValid = savedValid;
-                QlmWebService.Global.licenseMessage = savedMessage;
                 ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
             }
         }
@@ -267,9 +238,9 @@ namespace Qlm.Tests.Server
         [Fact]
         public async Task InstallIsRecordedByAnalytics()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            SetProperty("security", "enableLegacyWebService", "true");
-            bool savedValid = QlmWebService.Global.licenseValid;
+            ServerDb.LoadSchema();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            using var licence = ServerHost.KeepLicence();
             string computer = "PC-AN-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
@@ -287,7 +258,6 @@ namespace Qlm.Tests.Server
             }
             finally
             {
-                QlmWebService.Global.licenseValid = savedValid;
                 ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE ComputerID=@c", ("@c", computer));
             }
         }

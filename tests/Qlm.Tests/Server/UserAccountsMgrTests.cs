@@ -31,7 +31,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void UserAccountIsCreatedAndReadBack()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ServerDb.LoadSchema();
             using var factory = Server();
             using var scope = factory.Services.CreateScope();
             QlmUserAccountsMgr mgr = Manager(scope.ServiceProvider);
@@ -50,7 +50,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void PasswordChangeNeedsThePreviousPassword()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ServerDb.LoadSchema();
             using var factory = Server();
             using var scope = factory.Services.CreateScope();
             QlmUserAccountsMgr mgr = Manager(scope.ServiceProvider);

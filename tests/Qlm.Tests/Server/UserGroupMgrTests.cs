@@ -3,7 +3,6 @@ using QlmAspService;
 using QlmServerHelper;
 using QlmServerUtils;
 using Xunit;
-using ZallaTra;
 
 namespace Qlm.Tests.Server
 {
@@ -15,8 +14,7 @@ namespace Qlm.Tests.Server
         [Fact]
         public void UserGroupIsAddedReadBackAndHeldToItsKeyLimit()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            ZallaTraFactory.Initialize("odbc");
+            ServerDb.LoadSchema(odbc: true);
             var context = new QlmContext(ServerDb.OdbcConnectionString);
             var mgr = new QlmUserGroupMgr(context);
             string id = "g" + Guid.NewGuid().ToString("N").Substring(0, 10);
