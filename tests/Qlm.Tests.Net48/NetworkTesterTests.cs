@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
+using Qlm.Tests.Server;
 using Xunit;
 
 // Part 012: the network tester window. Its test button pings the licence server at the address typed in; here a

@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using GraphContacts;
 using Newtonsoft.Json.Linq;
 using QlmOffice365;
+using Qlm.Tests.Server;
 using Xunit;
 
 // Part 007: the two copies behind the enterprise check (which stays in force: the tests call the code it

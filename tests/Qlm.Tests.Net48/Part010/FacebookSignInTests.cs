@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
+using Qlm.Tests.Server;
 using Xunit;
 
 // Part 010, job 5: sign in with Facebook. The sign-in's user lookup (EvveVex.Facebook.FacebookAuth.GetUserDetails)

@@ -1,4 +1,3 @@
-using System.ServiceModel;
 using System.Threading.Tasks;
 using Qlm.Tests.Server;
 using Xunit;
@@ -14,10 +13,8 @@ namespace Qlm.Tests.Part003
         [Fact]
         public async Task TheClientsBannedProvidersRequestIsAnsweredByTheServer()
         {
-            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
             using var factory = ServerHost.Listening(0);
-
-            var client = new QlmLicenseLib.QlmWebService.QlmService(new BasicHttpBinding(), new EndpointAddress(factory.CreateClient().BaseAddress));
+            var client = ServerHost.SoapClient(factory);
             var response = await client.GetBannedEmailProvidersAsync(new QlmAspService.GetBannedEmailProvidersRequest(new QlmAspService.QlmSoapHeader(), null));
 
             Assert.Contains("<GetBannedEmailProviders>", response.result);

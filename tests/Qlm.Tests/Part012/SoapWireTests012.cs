@@ -1,5 +1,4 @@
 using System;
-using System.ServiceModel;
 using System.Threading.Tasks;
 using Qlm.Tests.Server;
 using Xunit;
@@ -15,10 +14,8 @@ namespace Qlm.Tests.Part012
         [Fact]
         public async Task TheLibrarysCreateKeyRequestReachesTheServersOperation()
         {
-            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
             using var factory = ServerHost.Listening(0);
-
-            var client = new QlmLicenseLib.QlmWebService.QlmService(new BasicHttpBinding(), new EndpointAddress(factory.CreateClient().BaseAddress));
+            var client = ServerHost.SoapClient(factory);
             var reply = await ((QlmAspService.QlmServiceSoap)client).CreateActivationKeyWithExpiryDateAsync(
                 new QlmAspService.CreateActivationKeyWithExpiryDateRequest(new QlmAspService.QlmSoapHeader(), "", 12, 1, 0,
                     new int[0], 1, false, "6.0.00", "", "", "", DateTime.UtcNow.AddDays(30), 30));

@@ -55,6 +55,8 @@ namespace Qlm.Tests.Part014
                 .ConfigureLogging(logging => logging.AddProvider(Log));
         }
 
+        public HttpClient Browser() => CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+
         /// <summary>The errors the portal logs, by category.</summary>
         public readonly ErrorLog Log = new ErrorLog();
 
@@ -140,7 +142,7 @@ namespace Qlm.Tests.Part014
         {
             portal.LicenceCheckPassed();
             ApplicationUser user = await portal.UserOfANewGroup(Password);
-            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            using HttpClient client = portal.Browser();
 
             HttpResponseMessage posted = await portal.LogOn(client, user.UserName, Password);
             string body = await posted.Content.ReadAsStringAsync();
@@ -176,7 +178,7 @@ namespace Qlm.Tests.Part014
             ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CreationDate) VALUES (@n, @e, NOW())", ("@n", user.UserName), ("@e", user.Email));
             try
             {
-                using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+                using HttpClient client = portal.Browser();
                 Uri home = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
                 Assert.Contains("QlmSessionToken=", home.Query);
 
@@ -215,7 +217,7 @@ namespace Qlm.Tests.Part014
             try
             {
                 ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.EmailConfirmed = true; u.TwoFactorEnabled = true; });
-                using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+                using HttpClient client = portal.Browser();
                 Uri secondStep = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
                 Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
                 Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(secondStep)).StatusCode);
@@ -250,7 +252,7 @@ namespace Qlm.Tests.Part014
         {
             portal.LicenceCheckPassed();
             ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.LockoutEnabled = true; u.LockoutEnd = DateTimeOffset.UtcNow.AddHours(1); });
-            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            using HttpClient client = portal.Browser();
 
             Uri lockout = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
             Assert.Equal("/Account/Lockout", lockout.AbsolutePath);
@@ -263,7 +265,7 @@ namespace Qlm.Tests.Part014
         [Fact]
         public async Task ForgotPasswordSendsTheUserOnToAPageThatAnswers()
         {
-            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            using HttpClient client = portal.Browser();
             foreach (string question in new[] { null, "First pet?" })
             {
                 ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.SecurityQuestion = question; u.SecurityAnswer = question == null ? null : "Rex"; });
@@ -294,7 +296,7 @@ namespace Qlm.Tests.Part014
             var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
             string code = Microsoft.AspNetCore.WebUtilities.WebEncoders.Base64UrlEncode(Encoding.UTF8.GetBytes(
                 await users.GeneratePasswordResetTokenAsync(await users.FindByIdAsync(user.Id))));
-            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            using HttpClient client = portal.Browser();
             string form = await client.GetStringAsync("/Account/ResetPassword?code=" + code);
             Assert.Contains("name=\"Input.Code\"", form);
 
@@ -326,7 +328,7 @@ namespace Qlm.Tests.Part014
         {
             portal.LicenceCheckPassed();
             ApplicationUser user = await portal.UserOfANewGroup(Password);
-            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            using HttpClient client = portal.Browser();
             Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
 
             string form = await client.GetStringAsync("/Account/Manage/ChangePassword");
@@ -351,7 +353,7 @@ namespace Qlm.Tests.Part014
         {
             portal.LicenceCheckPassed();
             ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.TwoFactorEnabled = true);
-            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            using HttpClient client = portal.Browser();
             Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
 
             string form = await client.GetStringAsync("/Account/Manage/GenerateRecoveryCodes");
@@ -375,7 +377,7 @@ namespace Qlm.Tests.Part014
         {
             portal.LicenceCheckPassed();
             ApplicationUser user = await portal.UserOfANewGroup(Password);
-            using HttpClient client = portal.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            using HttpClient client = portal.Browser();
             Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
 
             HttpResponseMessage response = await client.GetAsync("/QlmPortal");

@@ -1,7 +1,8 @@
 // Written (session 8): the blocks the tests of several parts repeated, kept once: part 002's licence server started in
-// this process on the test database (ODBC engine, hosted services off), and the server's cached licence state
-// (Global.licenseValid and licenseMessage) set by a test and given back after it.
+// this process on the test database (ODBC engine, hosted services off), the library's SOAP client of it, and the server's
+// cached licence state (Global.licenseValid and licenseMessage) set by a test and given back after it.
 using System;
+using System.ServiceModel;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.AspNetCore.TestHost;
@@ -35,6 +36,13 @@ namespace Qlm.Tests.Server
                     .ConfigureTestServices(s => s.RemoveAll<IHostedService>());
                 for (int i = 0; i < settings.Length; i += 2) b.UseSetting(settings[i], settings[i + 1]);
             });
+
+        /// <summary>The library's SOAP client of the server's legacy endpoint (switched on by its server property).</summary>
+        public static QlmLicenseLib.QlmWebService.QlmService SoapClient(WebApplicationFactory<Program> server)
+        {
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            return new QlmLicenseLib.QlmWebService.QlmService(new BasicHttpBinding(), new EndpointAddress(server.ClientOptions.BaseAddress));
+        }
 
         /// <summary>Keeps the server's licence state (setting licenseValid where given) and gives it back on Dispose.</summary>
         public static IDisposable KeepLicence(bool? valid = null)

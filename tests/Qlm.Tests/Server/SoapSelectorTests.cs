@@ -67,6 +67,23 @@ namespace Qlm.Tests.Server
             return m.Groups[1].Value;
         }
 
+        /// <summary>Runs the body against the server with a prepared product (removed after it) and the server's licence state kept.</summary>
+        private static async Task WithProduct(Func<HttpClient, int, Task> body)
+        {
+            int productId = PrepareServer();
+            using var licence = ServerHost.KeepLicence();
+            try
+            {
+                using var factory = Host();
+                using var client = factory.CreateClient();
+                await body(client, productId);
+            }
+            finally
+            {
+                RemoveProduct(productId);
+            }
+        }
+
         // Job 18 through SOAP: with the legacy endpoint switched on (server property security/enableLegacyWebService), a
         // Ping envelope posted to the service URL gets its PingResponse, and a body naming no operation a SOAP fault.
         [Fact]
@@ -87,87 +104,53 @@ namespace Qlm.Tests.Server
         // check refuses; once the test sets the state a passed check leaves, a key is issued and stored, and
         // ActivateKeyEx activates it on a computer (a computer key comes back and the row records the computer).
         [Fact]
-        public async Task KeyIsIssuedAndActivatedBehindTheServerLicenceCheck()
+        public async Task KeyIsIssuedAndActivatedBehindTheServerLicenceCheck() => await WithProduct(async (client, productId) =>
         {
-            int productId = PrepareServer();
-            using var licence = ServerHost.KeepLicence();
-            try
-            {
-                using var factory = Host();
-                using var client = factory.CreateClient();
+            ServerHost.RefuseLicence();
+            string refused = await Post(client, IssueKey(productId));
+            Assert.Contains("The license of the license server is not valid (test).", refused);
 
-                ServerHost.RefuseLicence();
-                string refused = await Post(client, IssueKey(productId));
-                Assert.Contains("The license of the license server is not valid (test).", refused);
+            QlmWebService.Global.licenseValid = true;
+            string key = KeyOf(await Post(client, IssueKey(productId)));
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ActivationKey=@k AND ProductID=@p",
+                ("@k", key), ("@p", productId))));
 
-                QlmWebService.Global.licenseValid = true;
-                string key = KeyOf(await Post(client, IssueKey(productId)));
-                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ActivationKey=@k AND ProductID=@p",
-                    ("@k", key), ("@p", productId))));
-
-                string activated = await Post(client, Activate(key, productId, "PC-SOAP-1"));
-                Assert.True(Regex.IsMatch(activated, "<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>"), activated);
-                Assert.DoesNotContain("<error>", activated);
-                Assert.Equal("PC-SOAP-1", ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
-            }
-            finally
-            {
-                RemoveProduct(productId);
-            }
-        }
+            string activated = await Post(client, Activate(key, productId, "PC-SOAP-1"));
+            Assert.True(Regex.IsMatch(activated, "<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>"), activated);
+            Assert.DoesNotContain("<error>", activated);
+            Assert.Equal("PC-SOAP-1", ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+        });
 
         // The activation reads the key's subscription expiry date (the LicenseKeys column SubscriptionExpiryDate): a key
         // whose subscription ended yesterday is refused with the expiry, while a key without one (above) activates.
         [Fact]
-        public async Task KeyWhoseSubscriptionExpiredIsNotActivated()
+        public async Task KeyWhoseSubscriptionExpiredIsNotActivated() => await WithProduct(async (client, productId) =>
         {
-            int productId = PrepareServer();
-            using var licence = ServerHost.KeepLicence();
-            try
-            {
-                using var factory = Host();
-                using var client = factory.CreateClient();
-                QlmWebService.Global.licenseValid = true;
-                string key = KeyOf(await Post(client, IssueKey(productId)));
-                ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d WHERE ActivationKey=@k", ("@d", DateTime.Today.AddDays(-1)), ("@k", key));
+            QlmWebService.Global.licenseValid = true;
+            string key = KeyOf(await Post(client, IssueKey(productId)));
+            ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d WHERE ActivationKey=@k", ("@d", DateTime.Today.AddDays(-1)), ("@k", key));
 
-                string refused = await Post(client, Activate(key, productId, "PC-SOAP-2"));
-                Assert.Contains("KEY_CODE_LICENSE_EXPIRED", refused);
-                Assert.DoesNotContain("<COMPUTERKEY>", refused);
-            }
-            finally
-            {
-                RemoveProduct(productId);
-            }
-        }
+            string refused = await Post(client, Activate(key, productId, "PC-SOAP-2"));
+            Assert.Contains("KEY_CODE_LICENSE_EXPIRED", refused);
+            Assert.DoesNotContain("<COMPUTERKEY>", refused);
+        });
 
         // Job 5 through SOAP: ReleaseKeyEx releases an activated key by the field the clients send ("ActivationKey"):
         // the computer is cleared from the licence and its seat given back.
         [Fact]
-        public async Task ActivatedKeyIsReleased()
+        public async Task ActivatedKeyIsReleased() => await WithProduct(async (client, productId) =>
         {
-            int productId = PrepareServer();
-            using var licence = ServerHost.KeepLicence();
-            try
-            {
-                using var factory = Host();
-                using var client = factory.CreateClient();
-                QlmWebService.Global.licenseValid = true;
-                string key = KeyOf(await Post(client, IssueKey(productId)));
-                string computerKey = Regex.Match(await Post(client, Activate(key, productId, "PC-SOAP-3")), "<COMPUTERKEY>([A-Z0-9]+)</COMPUTERKEY>").Groups[1].Value;
+            QlmWebService.Global.licenseValid = true;
+            string key = KeyOf(await Post(client, IssueKey(productId)));
+            string computerKey = Regex.Match(await Post(client, Activate(key, productId, "PC-SOAP-3")), "<COMPUTERKEY>([A-Z0-9]+)</COMPUTERKEY>").Groups[1].Value;
 
-                string released = await Post(client, $"<ReleaseKeyEx xmlns=\"{Ns}\"><fieldName>ActivationKey</fieldName><eFieldValue>{key}</eFieldValue>" +
-                    $"<computerID>PC-SOAP-3</computerID><computerKey>{computerKey}</computerKey></ReleaseKeyEx>");
+            string released = await Post(client, $"<ReleaseKeyEx xmlns=\"{Ns}\"><fieldName>ActivationKey</fieldName><eFieldValue>{key}</eFieldValue>" +
+                $"<computerID>PC-SOAP-3</computerID><computerKey>{computerKey}</computerKey></ReleaseKeyEx>");
 
-                Assert.Contains("<result_code>0</result_code>", released);
-                Assert.IsType<DBNull>(ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
-                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT ReleaseCount FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));
-            }
-            finally
-            {
-                RemoveProduct(productId);
-            }
-        }
+            Assert.Contains("<result_code>0</result_code>", released);
+            Assert.IsType<DBNull>(ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT ReleaseCount FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));
+        });
 
         // Job 8 through SOAP: AddUserEx3 adds a customer with the number after the last one (the 'None' customer the
         // schema holds is number 0), and a second add of the same e-mail is refused while updateIfExists is false.

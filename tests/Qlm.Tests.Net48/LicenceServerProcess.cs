@@ -1,25 +1,12 @@
-// Written (session 8): what the net48 tests repeated to stand in for servers on this machine, kept once: a free port,
-// and part 002's licence server started from its build output (a process of its own) until its ping answers.
+// Written (session 8): what the net48 tests repeated, kept once: part 002's licence server started from its build output
+// (a process of its own) until its ping answers. (The free port comes from tests/Qlm.Tests/Server/OnThisMachine.cs.)
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
+using Qlm.Tests.Server;
 using Xunit;
-
-static class OnThisMachine
-{
-    /// <summary>A free port of this machine (taken and let go: nothing listens there).</summary>
-    public static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-}
 
 /// <summary>The licence server on a free port (Url), with its own appsettings.json (MariaDB qlm); stopped on Dispose.</summary>
 sealed class LicenceServerProcess : IDisposable
