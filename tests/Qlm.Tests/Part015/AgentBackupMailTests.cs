@@ -24,19 +24,17 @@ namespace Qlm.Tests.Part015
 		[Fact]
 		public void BackupPass_FailedJob_IsMailedToTheAdministrators()
 		{
-			global::IsEventLog logBefore = IsUtils.IsApp.m_evtLog;
-			string userDirBefore = IsUtils.IsApp.UserDir;
 			Settings2 settings = Settings2.Default;
 			(string server, int port, string from, string logon, string admins, string folder) before =
 				(settings.SmtpServer, settings.SmtpPort, settings.SmtpUserEmail, settings.SmtpLogonUser, settings.BackupAdminEmails, settings.BackupFolder);
 			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-backupmail-" + Path.GetRandomFileName());
 			Directory.CreateDirectory(dir);
+			using var eventLog = new KeptEventLog(Path.Combine(dir, "agent.log"));
 			int closedPort = OnThisMachine.FreePort();
 			TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);
 			smtp.Start();
 			try
 			{
-				IsUtils.IsApp.m_evtLog = new global::IsEventLog(Path.Combine(dir, "agent.log"), "QlmAgentSvc", 7);
 				IsUtils.IsApp.UserDir = dir;
 				File.WriteAllText(Path.Combine(dir, "WebService.xml"),
 					"<ExamWebServices><WebServiceProfile><Name>local</Name><Url>http://127.0.0.1:" + closedPort +
@@ -65,8 +63,6 @@ namespace Qlm.Tests.Part015
 				smtp.Stop();
 				(settings.SmtpServer, settings.SmtpPort, settings.SmtpUserEmail, settings.SmtpLogonUser, settings.BackupAdminEmails,
 					settings.BackupFolder) = before;
-				IsUtils.IsApp.UserDir = userDirBefore;
-				IsUtils.IsApp.m_evtLog = logBefore;
 				Directory.Delete(dir, true);
 			}
 		}

@@ -5,6 +5,7 @@ extern alias agent;
 using System;
 using System.IO;
 using IsUtils;
+using Qlm.Tests.Server;
 using Xunit;
 using BackupJob = agent::QlmUIUtils.BackupJob;
 using BackupJobMgr = agent::QlmUIUtils.BackupJobMgr;
@@ -16,10 +17,9 @@ namespace Qlm.Tests.Part015
 		[Fact]
 		public void JobWithoutAWindow_IsDueDuringTheDay()
 		{
-			global::IsEventLog logBefore = IsApp.m_evtLog;
 			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-window-" + Path.GetRandomFileName());
 			Directory.CreateDirectory(dir);
-			IsApp.m_evtLog = new global::IsEventLog(Path.Combine(dir, "agent.log"), "QlmAgentSvc", 7);
+			using var eventLog = new KeptEventLog(Path.Combine(dir, "agent.log"));
 			try
 			{
 				BackupJobMgr mgr = new BackupJobMgr(dir, "", "", true, false, EmailAccountProvider.Smtp, 100);
@@ -32,7 +32,6 @@ namespace Qlm.Tests.Part015
 			}
 			finally
 			{
-				IsApp.m_evtLog = logBefore;
 				Directory.Delete(dir, true);
 			}
 		}

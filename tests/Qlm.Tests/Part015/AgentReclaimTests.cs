@@ -6,6 +6,7 @@
 extern alias agent;
 using System.IO;
 using QlmServerUtils;
+using Qlm.Tests.Server;
 using Xunit;
 
 namespace Qlm.Tests.Part015
@@ -15,29 +16,21 @@ namespace Qlm.Tests.Part015
 		[Fact]
 		public void Reclaim_FailedReads_ReclaimNothingAndBothTablesAreTried()
 		{
-			global::IsEventLog before = IsUtils.IsApp.m_evtLog;
 			string log = Path.Combine(Path.GetTempPath(), "qlm-agent-reclaim-" + Path.GetRandomFileName() + ".log");
 			System.Diagnostics.Trace.AutoFlush = true;
-			IsUtils.IsApp.m_evtLog = new global::IsEventLog(log, "QlmAgentSvc", 7) { LogToFile = true };
-			try
-			{
-				WebServiceProfile wsp = new WebServiceProfile { Name = "cloud", Url = "http://127.0.0.1:9/api/v1/QlmApi" };
-				QlmCloudFloatingLicenseManager manager = new QlmCloudFloatingLicenseManager(wsp.Url,
-					wsp.CommunicationEncryptionKey, wsp.AdminEncryptionKey, 30, wsp.SQLSettings.sqlDateQuote);
+			using var eventLog = new KeptEventLog(log, toFile: true);
+			WebServiceProfile wsp = new WebServiceProfile { Name = "cloud", Url = "http://127.0.0.1:9/api/v1/QlmApi" };
+			QlmCloudFloatingLicenseManager manager = new QlmCloudFloatingLicenseManager(wsp.Url,
+				wsp.CommunicationEncryptionKey, wsp.AdminEncryptionKey, 30, wsp.SQLSettings.sqlDateQuote);
 
-				ReclaimResult result = manager.ReclaimInactiveLicenses();
-				IsUtils.IsApp.m_evtLog.LogToFile = false;
-				string written = File.ReadAllText(log);
+			ReclaimResult result = manager.ReclaimInactiveLicenses();
+			IsUtils.IsApp.m_evtLog.LogToFile = false;
+			string written = File.ReadAllText(log);
 
-				Assert.Equal(0, result.Total);
-				Assert.Contains("ID: 5708", written); // the licence table's read failed
-				Assert.Contains("ID: 5716", written); // and the activation log was still read
-				Assert.Contains("ID: 5706", written); // the run's end is logged
-			}
-			finally
-			{
-				IsUtils.IsApp.m_evtLog = before;
-			}
+			Assert.Equal(0, result.Total);
+			Assert.Contains("ID: 5708", written); // the licence table's read failed
+			Assert.Contains("ID: 5716", written); // and the activation log was still read
+			Assert.Contains("ID: 5706", written); // the run's end is logged
 		}
 	}
 }

@@ -7,6 +7,7 @@
 extern alias agent;
 using System;
 using System.IO;
+using Qlm.Tests.Server;
 using Xunit;
 using ActionClearMaintenancePlan = agent::QlmUIUtils.ActionClearMaintenancePlan;
 using ActionLogger = agent::QlmUIUtils.ActionLogger;
@@ -21,12 +22,10 @@ namespace Qlm.Tests.Part015
 		[Fact]
 		public void ScheduledPass_RunsTheDueTaskAndRecordsItsFailure()
 		{
-			global::IsEventLog logBefore = IsUtils.IsApp.m_evtLog;
-			string userDirBefore = IsUtils.IsApp.UserDir;
 			bool skipBefore = ScheduledTasksMgr.SkipSpecialDailyTasks;
 			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-pass-" + Path.GetRandomFileName());
 			Directory.CreateDirectory(dir);
-			IsUtils.IsApp.m_evtLog = new global::IsEventLog(Path.Combine(dir, "agent.log"), "QlmAgentSvc", 7);
+			using var eventLog = new KeptEventLog(Path.Combine(dir, "agent.log"));
 			IsUtils.IsApp.UserDir = dir;
 			ScheduledTasksMgr.SkipSpecialDailyTasks = true;
 			try
@@ -60,8 +59,6 @@ namespace Qlm.Tests.Part015
 			finally
 			{
 				ScheduledTasksMgr.SkipSpecialDailyTasks = skipBefore;
-				IsUtils.IsApp.UserDir = userDirBefore;
-				IsUtils.IsApp.m_evtLog = logBefore;
 				Directory.Delete(dir, true);
 			}
 		}

@@ -3,6 +3,7 @@
 // the check refuses, the refusal is logged, and nothing the check guards is prepared.
 extern alias agent;
 using System.IO;
+using Qlm.Tests.Server;
 using Xunit;
 using QlmAgent = agent::QlmAgentSvc.QlmAgent;
 
@@ -13,24 +14,16 @@ namespace Qlm.Tests.Part015
 		[Fact]
 		public void Start_LicenceCheckRefusesAndGuardsTheManagers()
 		{
-			global::IsEventLog before = IsUtils.IsApp.m_evtLog;
 			string log = Path.Combine(Path.GetTempPath(), "qlm-agent-start-" + Path.GetRandomFileName() + ".log");
 			System.Diagnostics.Trace.AutoFlush = true;
-			IsUtils.IsApp.m_evtLog = new global::IsEventLog(log, "QlmAgentSvc", 7) { LogToFile = true };
-			try
-			{
-				QlmAgent agentService = new QlmAgent();
-				IsUtils.IsApp.m_evtLog.LogToFile = false;
-				string written = File.ReadAllText(log);
+			using var eventLog = new KeptEventLog(log, toFile: true);
+			QlmAgent agentService = new QlmAgent();
+			IsUtils.IsApp.m_evtLog.LogToFile = false;
+			string written = File.ReadAllText(log);
 
-				Assert.False(agentService.IsSystemAccount);
-				Assert.Contains("ID: 5280", written);     // testProductLicense: the licence is not valid
-				Assert.DoesNotContain("ID: 5080", written); // the start banner, written only once the managers are ready
-			}
-			finally
-			{
-				IsUtils.IsApp.m_evtLog = before;
-			}
+			Assert.False(agentService.IsSystemAccount);
+			Assert.Contains("ID: 5280", written);     // testProductLicense: the licence is not valid
+			Assert.DoesNotContain("ID: 5080", written); // the start banner, written only once the managers are ready
 		}
 	}
 }
