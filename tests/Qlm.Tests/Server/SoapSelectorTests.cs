@@ -5,10 +5,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Xunit;
 
 namespace Qlm.Tests.Server
@@ -20,13 +16,7 @@ namespace Qlm.Tests.Server
     {
         private const string Ns = "http://www.licensing-vendor.example/qlmweb";
 
-        private static WebApplicationFactory<Program> Host() =>
-            new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                .UseSetting("encryptArgs", "false")
-                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+        private static WebApplicationFactory<Program> Host() => ServerHost.Create("encryptArgs", "false");
 
         internal static async Task<string> Post(HttpClient client, string operation, int expectedStatus = 200)
         {
@@ -37,20 +27,12 @@ namespace Qlm.Tests.Server
             return System.Net.WebUtility.HtmlDecode(await response.Content.ReadAsStringAsync());
         }
 
-        // Sets a server property without removing it first (the test database is shared by the runs of other checkouts).
-        private static void SetProperty(string category, string name, string value)
-        {
-            ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n AND PropertyValue<>@v", ("@c", category), ("@n", name), ("@v", value));
-            ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) SELECT @c, @n, @v, 'bool' FROM DUAL " +
-                "WHERE NOT EXISTS (SELECT 1 FROM ServerProperties WHERE Category=@c AND PropertyName=@n)", ("@c", category), ("@n", name), ("@v", value));
-        }
-
         /// <summary>The schema, the legacy endpoint switched on and generic keys allowed; a product with its own key pair.</summary>
         internal static int PrepareServer()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            SetProperty("security", "enableLegacyWebService", "true");
-            SetProperty("key_activation_service", "enable_generic_keys_features", "true");
+            ServerDb.LoadSchema();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            ServerDb.SetProperty("key_activation_service", "enable_generic_keys_features", "true");
             // A two-digit product id, unused so far where one is left (keys of products with a three-digit id are not
             // validated by the library's key engine as it stands); else a leftover of an earlier run is taken over.
             int id, tries = 0;
@@ -85,13 +67,30 @@ namespace Qlm.Tests.Server
             return m.Groups[1].Value;
         }
 
+        /// <summary>Runs the body against the server with a prepared product (removed after it) and the server's licence state kept.</summary>
+        private static async Task WithProduct(Func<HttpClient, int, Task> body)
+        {
+            int productId = PrepareServer();
+            using var licence = ServerHost.KeepLicence();
+            try
+            {
+                using var factory = Host();
+                using var client = factory.CreateClient();
+                await body(client, productId);
+            }
+            finally
+            {
+                RemoveProduct(productId);
+            }
+        }
+
         // Job 18 through SOAP: with the legacy endpoint switched on (server property security/enableLegacyWebService), a
         // Ping envelope posted to the service URL gets its PingResponse, and a body naming no operation a SOAP fault.
         [Fact]
         public async Task SelectorAnswersPingAndFaultsAnUnknownOperation()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            SetProperty("security", "enableLegacyWebService", "true");
+            ServerDb.LoadSchema();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
             using var factory = Host();
             using var client = factory.CreateClient();
 
@@ -105,102 +104,62 @@ namespace Qlm.Tests.Server
         // check refuses; once the test sets the state a passed check leaves, a key is issued and stored, and
         // ActivateKeyEx activates it on a computer (a computer key comes back and the row records the computer).
         [Fact]
-        public async Task KeyIsIssuedAndActivatedBehindTheServerLicenceCheck()
+        public async Task KeyIsIssuedAndActivatedBehindTheServerLicenceCheck() => await WithProduct(async (client, productId) =>
         {
-            int productId = PrepareServer();
-            bool savedValid = QlmWebService.Global.licenseValid;
-            string savedMessage = QlmWebService.Global.licenseMessage;
-            try
-            {
-                using var factory = Host();
-                using var client = factory.CreateClient();
+            ServerHost.RefuseLicence();
+            string refused = await Post(client, IssueKey(productId));
+            Assert.Contains("The license of the license server is not valid (test).", refused);
 
-                QlmWebService.Global.licenseValid = false;
-                QlmWebService.Global.licenseMessage = "The license of the license server is not valid (test).";
-                string refused = await Post(client, IssueKey(productId));
-                Assert.Contains("The license of the license server is not valid (test).", refused);
+            QlmWebService.Global.licenseValid = true;
+            string key = KeyOf(await Post(client, IssueKey(productId)));
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ActivationKey=@k AND ProductID=@p",
+                ("@k", key), ("@p", productId))));
 
-                QlmWebService.Global.licenseValid = true;
-                string key = KeyOf(await Post(client, IssueKey(productId)));
-                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ActivationKey=@k AND ProductID=@p",
-                    ("@k", key), ("@p", productId))));
-
-                string activated = await Post(client, Activate(key, productId, "PC-SOAP-1"));
-                Assert.True(Regex.IsMatch(activated, "<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>"), activated);
-                Assert.DoesNotContain("<error>", activated);
-                Assert.Equal("PC-SOAP-1", ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
-            }
-            finally
-            {
-                QlmWebService.Global.licenseValid = savedValid;
-                QlmWebService.Global.licenseMessage = savedMessage;
-                RemoveProduct(productId);
-            }
-        }
+            string activated = await Post(client, Activate(key, productId, "PC-SOAP-1"));
+            Assert.True(Regex.IsMatch(activated, "<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>"), activated);
+            Assert.DoesNotContain("<error>", activated);
+            Assert.Equal("PC-SOAP-1", ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+        });
 
         // The activation reads the key's subscription expiry date (the LicenseKeys column SubscriptionExpiryDate): a key
         // whose subscription ended yesterday is refused with the expiry, while a key without one (above) activates.
         [Fact]
-        public async Task KeyWhoseSubscriptionExpiredIsNotActivated()
+        public async Task KeyWhoseSubscriptionExpiredIsNotActivated() => await WithProduct(async (client, productId) =>
         {
-            int productId = PrepareServer();
-            bool savedValid = QlmWebService.Global.licenseValid;
-            try
-            {
-                using var factory = Host();
-                using var client = factory.CreateClient();
-                QlmWebService.Global.licenseValid = true;
-                string key = KeyOf(await Post(client, IssueKey(productId)));
-                ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d WHERE ActivationKey=@k", ("@d", DateTime.Today.AddDays(-1)), ("@k", key));
+            QlmWebService.Global.licenseValid = true;
+            string key = KeyOf(await Post(client, IssueKey(productId)));
+            ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d WHERE ActivationKey=@k", ("@d", DateTime.Today.AddDays(-1)), ("@k", key));
 
-                string refused = await Post(client, Activate(key, productId, "PC-SOAP-2"));
-                Assert.Contains("KEY_CODE_LICENSE_EXPIRED", refused);
-                Assert.DoesNotContain("<COMPUTERKEY>", refused);
-            }
-            finally
-            {
-                QlmWebService.Global.licenseValid = savedValid;
-                RemoveProduct(productId);
-            }
-        }
+            string refused = await Post(client, Activate(key, productId, "PC-SOAP-2"));
+            Assert.Contains("KEY_CODE_LICENSE_EXPIRED", refused);
+            Assert.DoesNotContain("<COMPUTERKEY>", refused);
+        });
 
         // Job 5 through SOAP: ReleaseKeyEx releases an activated key by the field the clients send ("ActivationKey"):
         // the computer is cleared from the licence and its seat given back.
         [Fact]
-        public async Task ActivatedKeyIsReleased()
+        public async Task ActivatedKeyIsReleased() => await WithProduct(async (client, productId) =>
         {
-            int productId = PrepareServer();
-            bool savedValid = QlmWebService.Global.licenseValid;
-            try
-            {
-                using var factory = Host();
-                using var client = factory.CreateClient();
-                QlmWebService.Global.licenseValid = true;
-                string key = KeyOf(await Post(client, IssueKey(productId)));
-                string computerKey = Regex.Match(await Post(client, Activate(key, productId, "PC-SOAP-3")), "<COMPUTERKEY>([A-Z0-9]+)</COMPUTERKEY>").Groups[1].Value;
+            QlmWebService.Global.licenseValid = true;
+            string key = KeyOf(await Post(client, IssueKey(productId)));
+            string computerKey = Regex.Match(await Post(client, Activate(key, productId, "PC-SOAP-3")), "<COMPUTERKEY>([A-Z0-9]+)</COMPUTERKEY>").Groups[1].Value;
 
-                string released = await Post(client, $"<ReleaseKeyEx xmlns=\"{Ns}\"><fieldName>ActivationKey</fieldName><eFieldValue>{key}</eFieldValue>" +
-                    $"<computerID>PC-SOAP-3</computerID><computerKey>{computerKey}</computerKey></ReleaseKeyEx>");
+            string released = await Post(client, $"<ReleaseKeyEx xmlns=\"{Ns}\"><fieldName>ActivationKey</fieldName><eFieldValue>{key}</eFieldValue>" +
+                $"<computerID>PC-SOAP-3</computerID><computerKey>{computerKey}</computerKey></ReleaseKeyEx>");
 
-                Assert.Contains("<result_code>0</result_code>", released);
-                Assert.IsType<DBNull>(ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
-                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT ReleaseCount FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));
-            }
-            finally
-            {
-                QlmWebService.Global.licenseValid = savedValid;
-                RemoveProduct(productId);
-            }
-        }
+            Assert.Contains("<result_code>0</result_code>", released);
+            Assert.IsType<DBNull>(ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT ReleaseCount FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));
+        });
 
         // Job 8 through SOAP: AddUserEx3 adds a customer with the number after the last one (the 'None' customer the
         // schema holds is number 0), and a second add of the same e-mail is refused while updateIfExists is false.
         [Fact]
         public async Task CustomerIsAddedOnceByEmail()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            SetProperty("security", "enableLegacyWebService", "true");
-            bool savedValid = QlmWebService.Global.licenseValid;
+            ServerDb.LoadSchema();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            using var licence = ServerHost.KeepLicence();
             string email = "soap" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test";
             string add = $"<AddUserEx3 xmlns=\"{Ns}\"><customerName>Ada Buyer</customerName><eCustomerEmail>{email}</eCustomerEmail>" +
                 "<customerCompany>Acme</customerCompany><customerCountry>FR</customerCountry><includeInMailList>false</includeInMailList>" +
@@ -222,7 +181,6 @@ namespace Qlm.Tests.Server
             }
             finally
             {
-                QlmWebService.Global.licenseValid = savedValid;
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", email));
             }
         }
@@ -234,19 +192,17 @@ namespace Qlm.Tests.Server
         [Fact]
         public async Task WebHookOrderReachesTheProviderBehindTheServerLicenceCheck()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
+            ServerDb.LoadSchema();
             string vendor = "fenrivex" + Guid.NewGuid().ToString("N").Substring(0, 8);
             ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, Url, ApiKey, PwdEncrypted) VALUES (@n, 1, 'http://127.0.0.1:9/fv', 'fv', 0)", ("@n", vendor));
-            bool savedValid = QlmWebService.Global.licenseValid;
-            string savedMessage = QlmWebService.Global.licenseMessage;
+            using var licence = ServerHost.KeepLicence();
             const string order = "{\"Orders\":[{\"OrderStatus\":\"Paid\",\"OrderNumber\":\"FV-1\",\"OrderDetails\":[{\"Name\":\"Demo\",\"Quantity\":\"1.00\",\"Sku\":\"DEMO-SKU\"}]}]}";
             try
             {
                 using var factory = Host().WithWebHostBuilder(b => b.UseSetting("defaultVendor", vendor));
                 using var client = factory.CreateClient();
 
-                QlmWebService.Global.licenseValid = false;
-                QlmWebService.Global.licenseMessage = "The license of the license server is not valid (test).";
+                ServerHost.RefuseLicence();
                 var refused = await client.PostAsync("/QlmWebHookHandler?is_vendor=fenrivex", new StringContent(order, Encoding.UTF8, "application/json"));
                 Assert.Equal(string.Empty, await refused.Content.ReadAsStringAsync());
 
@@ -256,8 +212,6 @@ namespace Qlm.Tests.Server
             }
             finally
             {
-                QlmWebService.Global.licenseValid = savedValid;
-                QlmWebService.Global.licenseMessage = savedMessage;
                 ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
             }
         }
@@ -267,9 +221,9 @@ namespace Qlm.Tests.Server
         [Fact]
         public async Task InstallIsRecordedByAnalytics()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            SetProperty("security", "enableLegacyWebService", "true");
-            bool savedValid = QlmWebService.Global.licenseValid;
+            ServerDb.LoadSchema();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            using var licence = ServerHost.KeepLicence();
             string computer = "PC-AN-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
@@ -287,7 +241,6 @@ namespace Qlm.Tests.Server
             }
             finally
             {
-                QlmWebService.Global.licenseValid = savedValid;
                 ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE ComputerID=@c", ("@c", computer));
             }
         }
