@@ -116,12 +116,13 @@ namespace QlmRestService
         private static bool IsCallerAllowed(QlmContext qlmContext, string ipAddress, string source, string propertyName, out string message)
             => IsCallerAllowed(qlmContext, ipAddress, source, propertyName, string.Empty, out message);
 
-        /// <summary>Each property named in the comma-separated list must stand in the licence's product properties.</summary>
+        /// <summary>Each property named in the comma-separated list must stand in the licence's product properties (the key's
+        /// Properties column, as GetProductProperties reads them).</summary>
         private static bool CheckEnforcedProductProperties(QlmContext qlmContext, string enforceProductProperties, CalneLio.LicenseKeysDs.LicenseKeysRow row, out string errorMessage)
         {
             errorMessage = string.Empty;
             if (string.IsNullOrWhiteSpace(enforceProductProperties)) return true;
-            string props = row.IsNull("ProductProperties") ? string.Empty : Convert.ToString(row["ProductProperties"]);
+            string props = row.IsNull("Properties") ? string.Empty : Convert.ToString(row["Properties"]);
             foreach (string name in enforceProductProperties.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
             {
                 if (props.IndexOf(name, StringComparison.OrdinalIgnoreCase) < 0)

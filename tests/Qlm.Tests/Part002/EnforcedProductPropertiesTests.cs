@@ -1,0 +1,70 @@
+// Written (session 8, issue 3): activation with enforced product properties (SOAP ActivateKeyForUserEx5), behind the
+// server's licence check.
+using System;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class EnforcedProductPropertiesTests
+    {
+        private const string Ns = "http://www.licensing-vendor.example/qlmweb";
+
+        private static string ActivateEx5(string key, int productId, string enforce) =>
+            $"<ActivateKeyForUserEx5 xmlns=\"{Ns}\"><eActivationKey>{key}</eActivationKey><email>buyer@example.test</email>" +
+            $"<pcid>PC-EPP</pcid><computerName>HOST-EPP</computerName><productID>{productId}</productID><majorVersion>1</majorVersion>" +
+            "<minorVersion>0</minorVersion><qlmVersion>6.0.00</qlmVersion><userData1 /><affiliateID /><computerType>0</computerType>" +
+            "<privacyConsent>false</privacyConsent><clientVersion>6.0.00</clientVersion><incrementActivationCount>true</incrementActivationCount>" +
+            $"<enforceProductProperties>{enforce}</enforceProductProperties></ActivateKeyForUserEx5>";
+
+        // Job 2 (activation) with enforced product properties: a property the key's own product properties (its
+        // LicenseKeys "Properties", as GetProductProperties reads them) name passes, one they lack is refused with
+        // "missing product properties". The written check read a "ProductProperties" column, which the key's row does
+        // not hold, so every activation that enforced a property failed with "Column 'ProductProperties' does not belong".
+        [Fact]
+        public async Task EnforcedPropertiesAreReadFromTheKey()
+        {
+            int productId = SoapSelectorTests.PrepareServer();
+            QlmWebService.Global.RefreshProducts = true;
+            bool saved = QlmWebService.Global.licenseValid;
+            QlmWebService.Global.licenseValid = true;
+            string key = null;
+            try
+            {
+                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                    .UseSetting("encryptArgs", "false")
+                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var client = factory.CreateClient();
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                key = SoapSelectorTests.KeyOf(await SoapSelectorTests.Post(client, SoapSelectorTests.IssueKey(productId)));
+                ServerDb.Scalar("UPDATE LicenseKeys SET Properties=@p WHERE ActivationKey=@k",
+                    ("@p", "<productProperties><propertyGroup name=\"Edition\"><property name=\"Seats\" type=\"int\" value=\"5\" /></propertyGroup></productProperties>"), ("@k", key));
+
+                string refused = await SoapSelectorTests.Post(client, ActivateEx5(key, productId, "Modules"));
+                Assert.Contains("missing product properties", refused);
+                string passed = await SoapSelectorTests.Post(client, ActivateEx5(key, productId, "Seats"));
+                Assert.DoesNotContain("missing product properties", passed);
+                Assert.DoesNotContain("does not belong", passed);
+                Assert.DoesNotContain("<error", passed);
+            }
+            finally
+            {
+                QlmWebService.Global.licenseValid = saved;
+                if (key != null) ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
+                if (key != null) ServerDb.Scalar("DELETE FROM ActivationLog WHERE ActivationKey=@k", ("@k", key));
+                SoapSelectorTests.RemoveProduct(productId);
+                QlmWebService.Global.RefreshProducts = true;
+            }
+        }
+    }
+}
