@@ -2,11 +2,6 @@
 // server's licence check.
 using System;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -33,17 +28,11 @@ namespace Qlm.Tests.Part002
         {
             int productId = SoapSelectorTests.PrepareServer();
             QlmWebService.Global.RefreshProducts = true;
-            bool saved = QlmWebService.Global.licenseValid;
-            QlmWebService.Global.licenseValid = true;
+            using var licence = ServerHost.KeepLicence(true);
             string key = null;
             try
             {
-                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                    .UseSetting("encryptArgs", "false")
-                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var factory = ServerHost.Create("encryptArgs", "false");
                 using var client = factory.CreateClient();
                 ZallaTra.ZallaTraFactory.Initialize("odbc");
                 key = SoapSelectorTests.KeyOf(await SoapSelectorTests.Post(client, SoapSelectorTests.IssueKey(productId)));
@@ -59,7 +48,6 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
-                QlmWebService.Global.licenseValid = saved;
                 if (key != null) ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
                 if (key != null) ServerDb.Scalar("DELETE FROM ActivationLog WHERE ActivationKey=@k", ("@k", key));
                 SoapSelectorTests.RemoveProduct(productId);

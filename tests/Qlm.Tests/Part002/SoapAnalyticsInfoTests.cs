@@ -3,11 +3,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -24,28 +19,17 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task InstallComesBackUnderTheClientsElement()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            object legacy = ServerDb.Scalar("SELECT PropertyValue FROM ServerProperties WHERE Category='security' AND PropertyName='enableLegacyWebService'");
-            if (legacy == null)
-                ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('security', 'enableLegacyWebService', 'true', 'bool')");
-            else
-                ServerDb.Scalar("UPDATE ServerProperties SET PropertyValue='true' WHERE Category='security' AND PropertyName='enableLegacyWebService'");
+            ServerDb.LoadSchema(odbc: true);
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
             string id = Guid.NewGuid().ToString("N");
             string key = "AI" + id.Substring(0, 20).ToUpperInvariant();
             ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, ActivationKey, ComputerID, ComputerName, InstalledDate, LastAccessedDate) " +
                 "VALUES (@id, @k, 'PC-AI', 'HOST-AI', '2026-12-01', '2026-12-10')", ("@id", id), ("@k", key));
-            bool saved = QlmWebService.Global.licenseValid;
-            QlmWebService.Global.licenseValid = true;
+            using var licence = ServerHost.KeepLicence(true);
             try
             {
-                using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                    .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                    .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                    .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                    .UseSetting("encryptArgs", "false")
-                    .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+                using var factory = ServerHost.Create("encryptArgs", "false");
                 using var client = factory.CreateClient();
-                ZallaTra.ZallaTraFactory.Initialize("odbc");
                 string reply = await SoapSelectorTests.Post(client,
                     $"<GetAnalyticsInfo xmlns=\"{Ns}\"><eActivationKey>{key}</eActivationKey><computerID>PC-AI</computerID></GetAnalyticsInfo>");
 
@@ -58,12 +42,7 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
-                QlmWebService.Global.licenseValid = saved;
                 ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE InstallID=@id", ("@id", id));
-                if (legacy == null)
-                    ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='security' AND PropertyName='enableLegacyWebService'");
-                else
-                    ServerDb.Scalar("UPDATE ServerProperties SET PropertyValue=@v WHERE Category='security' AND PropertyName='enableLegacyWebService'", ("@v", legacy));
             }
         }
     }

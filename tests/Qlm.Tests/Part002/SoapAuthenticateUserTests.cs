@@ -1,13 +1,8 @@
 // Written (session 8, issue 3): SOAP AuthenticateUser as the clients send it, behind the server's licence check.
 using System;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Identity;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -24,28 +19,17 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task ClientsPasswordElementIsChecked()
         {
-            ServerDb.RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");
-            object legacy = ServerDb.Scalar("SELECT PropertyValue FROM ServerProperties WHERE Category='security' AND PropertyName='enableLegacyWebService'");
-            if (legacy == null)
-                ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('security', 'enableLegacyWebService', 'true', 'bool')");
-            else
-                ServerDb.Scalar("UPDATE ServerProperties SET PropertyValue='true' WHERE Category='security' AND PropertyName='enableLegacyWebService'");
+            ServerDb.LoadSchema(odbc: true);
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
             string name = "auth" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            bool saved = QlmWebService.Global.licenseValid;
-            QlmWebService.Global.licenseValid = true;
-            using var factory = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                .UseSetting("encryptArgs", "false")
-                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Create("encryptArgs", "false");
             using var scope = factory.Services.CreateScope();
             var users = scope.ServiceProvider.GetRequiredService<UserManager<QlmServerUtils.QlmIdentityUser>>();
             try
             {
                 Assert.True(users.CreateAsync(new QlmServerUtils.QlmIdentityUser { UserName = name, Email = name + "@example.test" }, "Pw-" + name + "!9").Result.Succeeded);
                 using var client = factory.CreateClient();
-                ZallaTra.ZallaTraFactory.Initialize("odbc");
                 string Authenticate(string password) =>
                     $"<AuthenticateUser xmlns=\"{Ns}\"><username>{name}</username><ePwd>{password}</ePwd></AuthenticateUser>";
 
@@ -57,13 +41,8 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
-                QlmWebService.Global.licenseValid = saved;
                 var user = users.FindByNameAsync(name).Result;
                 if (user != null) users.DeleteAsync(user).Wait();
-                if (legacy == null)
-                    ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='security' AND PropertyName='enableLegacyWebService'");
-                else
-                    ServerDb.Scalar("UPDATE ServerProperties SET PropertyValue=@v WHERE Category='security' AND PropertyName='enableLegacyWebService'", ("@v", legacy));
             }
         }
     }
