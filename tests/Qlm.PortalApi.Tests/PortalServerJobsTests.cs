@@ -56,7 +56,7 @@ namespace Qlm.PortalApi.Tests
                 Api = new Portal(url);
             }
 
-            public static string Odbc => Environment.GetEnvironmentVariable("QLM_TEST_ODBC") ?? "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm";
+            public static string Odbc => Environment.GetEnvironmentVariable("QLM_TEST_ODBC") ?? "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm;Option=2";
 
             public HttpClient ClientFor(string email)
             {

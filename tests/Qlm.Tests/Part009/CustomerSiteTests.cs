@@ -31,7 +31,7 @@ namespace Qlm.Tests.Part009
             // The views stand beside the built site (its start-up routes a page only where Pages/<page>.cshtml stands).
             string siteBin = AppContext.BaseDirectory.Replace(Path.Combine("tests", "Qlm.Tests"), Path.Combine("build", "QlmCustomerSite"));
             builder.UseContentRoot(siteBin)
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.OdbcConnectionString)
+                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.OdbcConnectionString.Replace(";Option=2", ""))
                 .UseSetting("AppSettings:dbEngine", "Odbc")
                 .UseSetting("AppSettings:webServiceUrl", "http://127.0.0.1:9/qlmservice.asmx")
                 .UseSetting("AppSettings:recaptchaVerifyUrl", "http://127.0.0.1:9/recaptcha/api/siteverify");

@@ -12,7 +12,7 @@ namespace Qlm.Tests.Server
 
         /// <summary>The same database through the ODBC driver that the server's ZallaTraFactory engine uses.</summary>
         public static string OdbcConnectionString =>
-            Environment.GetEnvironmentVariable("QLM_TEST_ODBC") ?? "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm";
+            Environment.GetEnvironmentVariable("QLM_TEST_ODBC") ?? "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm;Option=2";
 
         public static string RepoFile(string relativePath)
         {

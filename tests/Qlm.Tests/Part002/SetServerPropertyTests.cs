@@ -1,0 +1,39 @@
+// Written (session 8, issue 3): REST SetServerProperty through the host, behind the server's licence check.
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class SetServerPropertyTests
+    {
+        // The server takes an UPDATE's row count as SQL Server gives it (rows matched): setting a property to the value
+        // it holds is a success. MariaDB's ODBC driver counts changed rows unless its connection string asks for found
+        // rows (Option=2), and answered "update failed".
+        [Fact]
+        public async Task SettingAPropertyToItsValueSucceeds()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            string name = "same" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            ServerDb.SetProperty("tests", name, "true");
+            using var licence = ServerHost.KeepLicence(true);
+            try
+            {
+                using var factory = ServerHost.Create("encryptArgs", "false");
+                using var client = factory.CreateClient();
+                string reply = await (await client.PostAsync("/api/v1/QlmApi/SetServerProperty", new StringContent(
+                    "{\"ePropertyName\":\"" + name + "\",\"propertyCategory\":\"tests\",\"value\":\"true\"}", Encoding.UTF8, "application/json")))
+                    .Content.ReadAsStringAsync();
+                Assert.DoesNotContain("<error", reply);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='tests' AND PropertyName=@n", ("@n", name));
+            }
+        }
+    }
+}
