@@ -240,7 +240,7 @@ namespace QlmPortal
         {
             errorMessage = string.Empty;
 
-            QlmContext context = new();
+            QlmContext context = new(portalApp.connectionString);
             if (QlmApp.productMgr.Products.Count == 0)
             {
                 QlmDbUtils.loggingLevel = QlmUserGroupMgr.loggingLevel;

@@ -942,10 +942,10 @@ public class QlmCreateCustomerControl : ComponentBase
 					// reply never fetches anything outside the string itself.
 					doc.XmlResolver = null;
 					doc.LoadXml(licenseResults);
-					System.Xml.XmlNode? node = doc.SelectSingleNode(@"qlmlicense");
+					System.Xml.XmlNode? node = doc.SelectSingleNode(@"ZenvoTor");
 					if (node != null)
 						{
-						System.Xml.XmlNode? customerIdNode = node.SelectSingleNode(@"custid");
+						System.Xml.XmlNode? customerIdNode = node.SelectSingleNode(@"userID");
 						if (customerIdNode != null)
 							{
 							string customerIdStr = customerIdNode.InnerText;

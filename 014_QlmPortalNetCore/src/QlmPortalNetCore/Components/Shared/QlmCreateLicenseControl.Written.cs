@@ -61,7 +61,7 @@ namespace QlmPortalNetCore.Components.Shared
             QlmProduct product = string.IsNullOrEmpty(Model.Product) ? null : QlmApp.productMgr?.FindProduct(Model.Product);
             if (product?.ProductProperties == null)
                 return;
-            foreach (IQlmProductProperty p in product.ProductProperties.GetSortedList())
+            foreach (IQlmProductProperty p in product.ProductProperties.GetSortedList() ?? Array.Empty<IQlmProductProperty>())
             {
                 ProductPropertiesList.Add(new ProductPropertyItem
                 {

@@ -56,7 +56,7 @@ public partial class QlmCreateLicenseControl : ComponentBase
     private string pendingLicenseKey;
     private string pendingLicenseNote;
     private bool isLoaded2;
-    private Dictionary<string, bool> featureEnabled;
+    private Dictionary<string, bool> featureEnabled = new();
     private string pendingFilter;
     private string pendingSearch;
 
@@ -105,14 +105,14 @@ public partial class QlmCreateLicenseControl : ComponentBase
     private string SelectedTemplate { get; set; }
     private List<FeatureItem> FeaturesList { get; set; } = new();
     private bool IsSelectCustomerVisible { get; set; } = false;
-    private List<string> Products { get; set; }
-    private Dictionary<string, string> ProductValues { get; set; }
-    private List<string> Emails { get; set; }
-    private List<string> LicenseModels { get; set; }
-    private List<string> Organizations { get; set; }
-    private List<string> UserGroups { get; set; }
-    private List<string> SettingsTemplates { get; set; }
-    private List<string> EngineVersions { get; set; }
+    private List<string> Products { get; set; } = new();
+    private Dictionary<string, string> ProductValues { get; set; } = new();
+    private List<string> Emails { get; set; } = new();
+    private List<string> LicenseModels { get; set; } = new();
+    private List<string> Organizations { get; set; } = new();
+    private List<string> UserGroups { get; set; } = new();
+    private List<string> SettingsTemplates { get; set; } = new();
+    private List<string> EngineVersions { get; set; } = new();
     private List<ProductPropertyItem> ProductPropertiesList { get; set; } = new();
     private IReadOnlyList<object> SelectedProductProperties
     {

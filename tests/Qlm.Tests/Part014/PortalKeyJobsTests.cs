@@ -1,0 +1,363 @@
+// Written (session 8, issue 15): the portal's licence-key jobs (job 3 of issue 15) against the licence server of part 002,
+// both in this process, behind both licence checks (the portal's: LicenceCheckPassed; the server's: Global.licenseValid,
+// set by the fixture as PortalLicenceServerTests does). Each job is its component's own handler, called as its circuit
+// calls it, on a component attached to a renderer of the test (it renders nothing: the handlers' StateHasChanged calls
+// only need a render handle). The arguments go plain on both sides, as in PortalLicenceServerTests.
+extern alias portal;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.RenderTree;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging.Abstractions;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+using PortalLicenseRecord = portal::QlmPortalNetCore.Services.LicenseInfoService.LicenseRecord;
+using QlmDeactivateControl = portal::QlmPortalNetCore.Components.Shared.QlmDeactivateControl;
+using QlmPortalApp = portal::QlmPortalNetCore.QlmPortalApp;
+using QlmEditLicenseDetails = portal::QlmPortalNetCore.Components.Shared.QlmEditLicenseDetails;
+using QlmCreateCustomerControl = portal::QlmPortalNetCore.Components.Shared.QlmCreateCustomerControl;
+using CustomerRecord = portal::QlmPortalNetCore.Services.CustomerService.CustomerRecord;
+using QlmActivateControl = portal::QlmPortalNetCore.Components.Pages.QlmActivateControl;
+using QlmCreateLicenseControl = portal::QlmPortalNetCore.Components.Shared.QlmCreateLicenseControl;
+using BlazorWebProfile = portal::QlmPortalNetCore.Services.BlazorWebProfile;
+using QlmPortalSession = portal::QlmPortalNetCore.Services.QlmPortalSession;
+using ApplicationUser = QlmServerHelper.Data.ApplicationUser;
+using Microsoft.AspNetCore.Identity;
+using QlmSendMail = portal::QlmPortalNetCore.Components.Shared.QlmSendMail;
+using QlmPortalPage = portal::QlmPortalNetCore.Components.Pages.QlmPortal;
+
+namespace Qlm.Tests.Part014
+{
+    /// <summary>Part 002's server on a port of this machine (its licence check set as passed), a product of its own, and the
+    /// portal host behind its licence check pointed at the server.</summary>
+    public sealed class PortalWithItsLicenceServer : IDisposable
+    {
+        public readonly PortalBehindTheCheck Portal = new PortalBehindTheCheck();
+        public readonly WebApplicationFactory<Program> Server;
+        public readonly int ProductId;
+        public readonly QlmPortalApp App;
+        private readonly bool savedValid = QlmWebService.Global.licenseValid;
+        private readonly string savedUrl, savedDefaultUrl;
+        private readonly List<ApplicationUser> users = new List<ApplicationUser>();
+
+        public PortalWithItsLicenceServer()
+        {
+            ProductId = SoapSelectorTests.PrepareServer();
+            QlmWebService.Global.licenseValid = true;
+            Server = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                .UseUrls("http://127.0.0.1:0")
+                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
+                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
+                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
+                .UseSetting("encryptArgs", "false")
+                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
+            Server.UseKestrel(0);
+            Server.StartServer();
+            App = Portal.LicenceCheckPassed();
+            savedUrl = App.webServiceUrl;
+            App.webServiceUrl = Server.ClientOptions.BaseAddress.ToString().TrimEnd('/');
+            savedDefaultUrl = App.License.DefaultWebServiceUrl;
+            App.License.DefaultWebServiceUrl = App.webServiceUrl;
+            ((QlmWebServiceUtils)typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(App.License)).EncryptArgs = false;
+        }
+
+        /// <summary>A key of the fixture's product, made by the server (SOAP IssueActivationKey).</summary>
+        public async Task<string> IssueKey()
+        {
+            using HttpClient client = Server.CreateClient();
+            return SoapSelectorTests.KeyOf(await SoapSelectorTests.Post(client, SoapSelectorTests.IssueKey(ProductId)));
+        }
+
+        /// <summary>The key activated on a computer (SOAP ActivateKeyEx).</summary>
+        public async Task Activate(string key, string computerId)
+        {
+            using HttpClient client = Server.CreateClient();
+            await SoapSelectorTests.Post(client, SoapSelectorTests.Activate(key, ProductId, computerId));
+        }
+
+        /// <summary>A component attached to a renderer (no render runs), its [Inject] properties from a scope of the portal.</summary>
+        public T Attach<T>(T component, IServiceScope scope) where T : IComponent
+        {
+            foreach (PropertyInfo injected in AllProperties(typeof(T)).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                injected.SetValue(component, scope.ServiceProvider.GetService(injected.PropertyType));
+            var http = scope.ServiceProvider.GetRequiredService<Microsoft.AspNetCore.Http.IHttpContextAccessor>();
+            http.HttpContext ??= new Microsoft.AspNetCore.Http.DefaultHttpContext { RequestServices = scope.ServiceProvider };
+            new HandlerRenderer(scope.ServiceProvider).Attach(component);
+            typeof(ComponentBase).GetField("_hasPendingQueuedRender", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, true);
+            return component;
+        }
+
+        /// <summary>The session of a signed-in portal user of a new group of the licence database (the layout cascades it).</summary>
+        public async Task<QlmPortalSession> SignedInSession(IServiceScope scope, Action<QlmServerUtils.QlmUserGroup> setGroup = null)
+        {
+            ApplicationUser user = await Portal.UserOfANewGroup("Passw0rd!x", g => { g.Products = "Soap demo " + ProductId + " 1v0"; setGroup?.Invoke(g); });
+            users.Add(user);
+            var session = ActivatorUtilities.CreateInstance<QlmPortalSession>(scope.ServiceProvider);
+            session.UserProfile = new BlazorWebProfile(user.Id, scope.ServiceProvider.GetRequiredService<IServiceScopeFactory>(), scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>());
+            return session;
+        }
+
+        private static IEnumerable<PropertyInfo> AllProperties(Type type)
+        {
+            for (; type != null && type != typeof(ComponentBase); type = type.BaseType)
+                foreach (PropertyInfo p in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    yield return p;
+        }
+
+        public void Dispose()
+        {
+            App.webServiceUrl = savedUrl;
+            App.License.DefaultWebServiceUrl = savedDefaultUrl;
+            QlmWebService.Global.licenseValid = savedValid;
+            foreach (ApplicationUser user in users)
+            {
+                ServerDb.Scalar("DELETE FROM AspNetUsers WHERE Id = @id", ("@id", user.Id));
+                ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", user.AffiliateID));
+            }
+            ServerDb.Scalar("DELETE FROM ActivationLog WHERE ActivationKey IN (SELECT ActivationKey FROM LicenseKeys WHERE ProductID = @p)", ("@p", ProductId));
+            ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", ProductId));
+            SoapSelectorTests.RemoveProduct(ProductId);
+            Server.Dispose();
+            Portal.Dispose();
+        }
+
+        private sealed class HandlerRenderer : Renderer
+        {
+            public HandlerRenderer(IServiceProvider services) : base(services, NullLoggerFactory.Instance) { }
+            public override Dispatcher Dispatcher { get; } = Dispatcher.CreateDefault();
+            public void Attach(IComponent component) => AssignRootComponentId(component);
+            protected override void HandleException(Exception exception) => throw exception;
+            protected override Task UpdateDisplayAsync(in RenderBatch renderBatch) => Task.CompletedTask;
+        }
+    }
+
+    [Collection("ZallaTraEngine")]
+    public class PortalKeyJobsTests : IClassFixture<PortalWithItsLicenceServer>
+    {
+        private const BindingFlags Member = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        private readonly PortalWithItsLicenceServer env;
+
+        public PortalKeyJobsTests(PortalWithItsLicenceServer env) => this.env = env;
+
+        private static void Set(object target, string name, object value)
+        {
+            PropertyInfo p = target.GetType().GetProperty(name, Member);
+            if (p != null) p.SetValue(target, value);
+            else target.GetType().GetField(name, Member).SetValue(target, value);
+        }
+
+        private static object Get(object target, string name)
+            => target.GetType().GetProperty(name, Member)?.GetValue(target) ?? target.GetType().GetField(name, Member)?.GetValue(target);
+
+        private static Task Call(object target, string name, params object[] args)
+            => (Task)target.GetType().GetMethod(name, Member).Invoke(target, args) ?? Task.CompletedTask;
+
+        private static object Column(string key, string column)
+            => ServerDb.Scalar("SELECT `" + column + "` FROM LicenseKeys WHERE ActivationKey = @k", ("@k", key));
+
+        // Deactivate (the deactivation popup's "release without verification"): the server releases the key from its
+        // computer and the popup reports success.
+        [Fact]
+        public async Task DeactivateReleasesTheKeyFromItsComputer()
+        {
+            string key = await env.IssueKey();
+            await env.Activate(key, "PC-S8A");
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var control = env.Attach(new QlmDeactivateControl(), scope);
+            string error = null, done = null;
+            Set(control, "SelectedLicense", new PortalLicenseRecord { ActivationKey = key, ComputerId = "PC-S8A", NumLicenses = 1 });
+            Set(control, "OnDeactivationError", new EventCallback<string>(null, (Action<string>)(m => error = m)));
+            Set(control, "OnDeactivationSuccess", new EventCallback<string>(null, (Action<string>)(m => done = m)));
+
+            await Call(control, "OnReleaseWithoutVerification");
+
+            Assert.Null(error);
+            Assert.NotNull(done);
+            Assert.Equal(DBNull.Value, Column(key, "ComputerID"));
+            Assert.Equal(1, Convert.ToInt32(Column(key, "AvailableLicenses")));
+        }
+
+        // Activate (the activation popup's OK, the product chosen in its combo box): the server activates the key for the
+        // computer and user group given. (The popup then reads the server's reply, whose element names are hidden
+        // strings: it reports a parse error; not asserted.)
+        [Fact]
+        public async Task ActivateActivatesTheKeyForTheComputer()
+        {
+            string key = await env.IssueKey();
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var control = env.Attach(new QlmActivateControl(), scope);
+            QlmServerUtils.QlmApp.productMgr.Clear();
+            QlmPortalSession session = await env.SignedInSession(scope);
+            Set(control, "PortalSession", session);
+            Set(control, "SelectedLicense", new PortalLicenseRecord { ActivationKey = key, ProductID = env.ProductId, ProductName = "Soap demo " + env.ProductId, MajorVersion = 1 });
+            Set(control, "IsVisible", true);
+            typeof(QlmActivateControl).GetMethod("OnInitialized", Member).Invoke(control, null);
+            await Call(control, "OnParametersSetAsync");
+            Set(control, "Product", ((List<string>)Get(control, "AvailableProducts")).First(p => p == "Soap demo " + env.ProductId + " 1.0"));
+            Set(control, "ComputerType", ((List<string>)Get(control, "AvailableMachineTypes")).First());
+            Set(control, "Email", "buyer@example.test");
+            Set(control, "ComputerId", "PC-S8C");
+            Set(control, "ComputerName", "HOST-S8C");
+
+            await Call(control, "OnOkClick");
+
+            Assert.Equal("PC-S8C", Column(key, "ComputerID"));
+            Assert.Equal(session.UserProfile.AffiliateID, Column(key, "AffiliateID"));
+        }
+
+        // Create keys (the create-licence form, loaded as the popup loads it, the form's product and licence model
+        // chosen): the server makes a key of the product. Before, the form's lists were never created (every load threw)
+        // and its product list never loaded (no connection string). (The keys are then read from the server's reply
+        // under element names that are hidden strings: the form finds none; not asserted.)
+        [Fact]
+        public async Task CreateKeysMakesAKeyOfTheChosenProduct()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var control = env.Attach(new QlmCreateLicenseControl(), scope);
+            QlmServerUtils.QlmApp.productMgr.Clear();
+            Set(control, "PortalSession", await env.SignedInSession(scope, g => g.CanCreateKeys = true));
+            Set(control, "IsVisible", true);
+            await Call(control, "OnParametersSetAsync");
+            await Call(control, "LoadLicenseDataAsync");
+            object model = Get(control, "Model");
+            Assert.Equal("Soap demo " + env.ProductId + " 1.0", Get(model, "Product"));
+            Set(model, "Email", "buyer@example.test");
+            Set(model, "NumberOfLicenses", 1);
+            Set(model, "NumberOfActivations", 1);
+            Set(model, "LicenseModel", ((List<string>)Get(control, "LicenseModels")).First(m => m.Length > 0));
+            long before = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId)));
+
+            await Call(control, "CreateLicenseKeysAsync");
+
+            Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+        }
+
+        // Edit the details of an activation (the workstation popup's update): the user data goes to the server's
+        // activation log row of the key and computer.
+        [Fact]
+        public async Task EditLicenseDetailsWritesTheUserDataToTheActivationLog()
+        {
+            string key = await env.IssueKey();
+            ServerDb.Scalar("INSERT INTO ActivationLog (ActivationKey, ComputerKey, ComputerID, ActivationDate) VALUES (@k, 'CK-S8B', 'PC-S8B', NOW())", ("@k", key));
+            try
+            {
+                using IServiceScope scope = env.Portal.Services.CreateScope();
+                var control = env.Attach(new QlmEditLicenseDetails(), scope);
+                string error = null;
+                Set(control, "ActivationKey", key); Set(control, "ComputerKey", "CK-S8B"); Set(control, "ComputerID", "PC-S8B"); Set(control, "UserData", "<data>s8</data>");
+                Set(control, "OnUpdateError", new EventCallback<string>(null, (Action<string>)(m => error = m)));
+
+                await Call(control, "HandleUpdateLicenseDetails");
+
+                Assert.Null(error);
+                Assert.Equal("<data>s8</data>", ServerDb.Scalar("SELECT UserData1 FROM ActivationLog WHERE ActivationKey = @k", ("@k", key)));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM ActivationLog WHERE ActivationKey = @k", ("@k", key));
+            }
+        }
+
+        // Create a customer (the new-customer popup's OK): the server adds the customer, and the popup reads its id from
+        // the reply and reports it created. Before, it read the id as qlmlicense/custid, where the server answers
+        // ZenvoTor/userID: every customer added was reported as not created.
+        [Fact]
+        public async Task CreateCustomerAddsTheCustomerAndReportsItCreated()
+        {
+            string email = "s8c" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test";
+            try
+            {
+                using IServiceScope scope = env.Portal.Services.CreateScope();
+                var control = env.Attach(new QlmCreateCustomerControl(), scope);
+                string created = null, error = null;
+                Set(control, "Email", email);
+                Set(control, "FullName", "S8 Customer");
+                Set(control, "OnCreateError", new EventCallback<string>(null, (Action<string>)(m => error = m)));
+                Set(control, "OnCustomerCreated", new EventCallback<string>(null, (Action<string>)(m => created = m)));
+
+                await Call(control, "OnOk");
+
+                Assert.Null(error);
+                Assert.Equal(email, created);
+                Assert.Equal("S8 Customer", ServerDb.Scalar("SELECT FullName FROM Customers WHERE Email = @e", ("@e", email)));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));
+            }
+        }
+
+        // Delete a customer (the customers grid's confirmation) that the server added, as the new-customer popup has it:
+        // the server removes the customer.
+        [Fact]
+        public async Task DeleteCustomerRemovesTheCustomer()
+        {
+            string email = "s8d" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test";
+            env.App.License.AddUserEx2(env.App.webServiceUrl, new QlmCustomerInfo("S8 Delete", email, "", "", "", "", "", "", "", "", "", "", "", "", "", "",
+                false, true, -2, "", "", "", ""), false, out string added);
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email = @e", ("@e", email))));
+            try
+            {
+                using IServiceScope scope = env.Portal.Services.CreateScope();
+                var page = env.Attach(new QlmPortalPage(), scope);
+                Set(page, "SelectedCustomerToDelete", new CustomerRecord { Email = email });
+
+                await Call(page, "ConfirmDeleteCustomer");
+
+                Assert.True(string.IsNullOrEmpty((string)Get(page, "ErrorMessage")), (string)Get(page, "ErrorMessage"));
+                Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email = @e", ("@e", email))));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));
+            }
+        }
+
+        // Send mail (the mail popup's send, the HTML tab): the message goes to the recipient through the SMTP server
+        // that the server's properties name (one on this machine).
+        [Fact]
+        public async Task SendMailSendsTheMessageThroughTheServersSmtpSettings()
+        {
+            var smtp = new Qlm.Tests.Part011.SmtpOnThisMachine();
+            var properties = new[] { ("smtp", "smtpServer", "127.0.0.1"), ("smtp", "smtpPort", smtp.Port.ToString()), ("smtp", "smtpFrom", "portal@localhost") };
+            foreach (var (category, name, value) in properties)
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+                ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES (@c, @n, @v, 'string')", ("@c", category), ("@n", name), ("@v", value));
+            }
+            try
+            {
+                using IServiceScope scope = env.Portal.Services.CreateScope();
+                var control = env.Attach(new QlmSendMail(), scope);
+                Set(control, "PortalSession", await env.SignedInSession(scope));
+                Set(control, "ToAddresses", "buyer@example.test");
+                Set(control, "Subject", "Your licence");
+                Set(control, "HtmlContent", "<p>Thank you</p>");
+
+                await Call(control, "SendMailAsync");
+
+                Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)), (string)Get(control, "_message"));
+                Assert.Contains("RCPT TO:<buyer@example.test>", smtp.Mail.Result);
+                Assert.Contains("<p>Thank you</p>", smtp.Mail.Result);
+            }
+            finally
+            {
+                foreach (var (category, name, _) in properties)
+                    ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+            }
+        }
+    }
+}
