@@ -1,8 +1,7 @@
 using System.Drawing;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
+using Qlm.Tests.Server;
 using Xunit;
 
 // Part 012: the network tester window. Its test button pings the licence server at the address typed in; here a
@@ -12,10 +11,7 @@ public class NetworkTesterTests
     [Fact]
     public void TestButtonShowsFailedCallToClosedLocalPort()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        int port = OnThisMachine.FreePort();
 
         using (var window = new CyreRen.NetworkTester())
         {
