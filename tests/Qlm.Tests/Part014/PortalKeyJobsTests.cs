@@ -1,6 +1,6 @@
 // Written (session 8, issue 15): the portal's licence-key jobs (job 3 of issue 15) against the licence server of part 002,
 // both in this process, behind both licence checks (the portal's: LicenceCheckPassed; the server's: Global.licenseValid,
-// set by the fixture as PortalLicenceServerTests does). Each job is its component's own handler, called as its circuit
+// set by the fixture through ServerHost.KeepLicence). Each job is its component's own handler, called as its circuit
 // calls it, on a component attached to a renderer of the test (it renders nothing: the handlers' StateHasChanged calls
 // only need a render handle). The arguments go plain on both sides, as in PortalLicenceServerTests.
 extern alias portal;
@@ -48,23 +48,15 @@ namespace Qlm.Tests.Part014
         public readonly WebApplicationFactory<Program> Server;
         public readonly int ProductId;
         public readonly QlmPortalApp App;
-        private readonly bool savedValid = QlmWebService.Global.licenseValid;
+        private readonly IDisposable licence;
         private readonly string savedUrl, savedDefaultUrl;
         private readonly List<ApplicationUser> users = new List<ApplicationUser>();
 
         public PortalWithItsLicenceServer()
         {
             ProductId = SoapSelectorTests.PrepareServer();
-            QlmWebService.Global.licenseValid = true;
-            Server = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
-                .UseUrls("http://127.0.0.1:0")
-                .UseSetting("ConnectionStrings:DefaultConnection", ServerDb.ConnectionString)
-                .UseSetting("QlmWebServiceSettings:DbEngine", "Odbc")
-                .UseSetting("QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString)
-                .UseSetting("encryptArgs", "false")
-                .ConfigureTestServices(s => s.RemoveAll<IHostedService>()));
-            Server.UseKestrel(0);
-            Server.StartServer();
+            licence = ServerHost.KeepLicence(true);
+            Server = ServerHost.Listening(0, "encryptArgs", "false");
             App = Portal.LicenceCheckPassed();
             savedUrl = App.webServiceUrl;
             App.webServiceUrl = Server.ClientOptions.BaseAddress.ToString().TrimEnd('/');
@@ -121,7 +113,7 @@ namespace Qlm.Tests.Part014
         {
             App.webServiceUrl = savedUrl;
             App.License.DefaultWebServiceUrl = savedDefaultUrl;
-            QlmWebService.Global.licenseValid = savedValid;
+            licence.Dispose();
             foreach (ApplicationUser user in users)
             {
                 ServerDb.Scalar("DELETE FROM AspNetUsers WHERE Id = @id", ("@id", user.Id));
