@@ -303,7 +303,7 @@ namespace QlmPortalNetCore.Components.Pages
         {
             var records = new System.Collections.ArrayList();
             string xml = string.Empty;
-            string response = license.GetActivationLog(webServiceUrl, activationKey, ref xml);
+            license.GetActivationLog(webServiceUrl, activationKey, ref xml, out string response);
             LogEvent(nameof(QlmPortal), 1045, QlmPortalApp.EventType.Information, nameof(GetAllKeyServerRecords), "", response);
             if (string.IsNullOrEmpty(xml)) return records;
             using var ds = new DataSet();
