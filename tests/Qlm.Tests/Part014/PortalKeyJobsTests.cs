@@ -13,12 +13,8 @@ using System.Reflection;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.RenderTree;
-using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging.Abstractions;
 using QlmLicenseLib;
 using Qlm.Tests.Server;
@@ -80,7 +76,8 @@ namespace Qlm.Tests.Part014
             await SoapSelectorTests.Post(client, SoapSelectorTests.Activate(key, ProductId, computerId));
         }
 
-        /// <summary>A component attached to a renderer (no render runs), its [Inject] properties from a scope of the portal.</summary>
+        /// <summary>A component attached to a renderer (no render runs), its [Inject] properties from a scope of the portal, the
+        /// scope's HTTP context standing as the circuit's.</summary>
         public T Attach<T>(T component, IServiceScope scope) where T : IComponent
         {
             foreach (PropertyInfo injected in AllProperties(typeof(T)).Where(p => p.IsDefined(typeof(InjectAttribute))))
