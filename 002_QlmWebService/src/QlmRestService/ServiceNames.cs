@@ -97,9 +97,10 @@ internal static class DateFormatHelper
     /// <summary>Today's date (the activation date the release-and-revoke route records).</summary>
     public static DateTime Date => DateTime.Now.Date;
 }
+// The dates of the ValidateLicenseKey reply: the first format the library's LicenseInfo.ParseDate reads.
 internal static class DateFormats
 {
-    public const string DateTimeFormat = "DateTimeFormat";
+    public const string DateTimeFormat = "yyyy-MM-dd HH:mm:ss";
 }
 internal static class DbUtils
 {
@@ -531,14 +532,15 @@ internal static class QlmMessages
 }
 internal static class QlmMetaData
 {
+    // The DbInfo row's columns, as the first commit's model QlmDbContext.Models.DbInfo names them.
     public static class MetaDataTable
     {
-        public const string DBVersion = "DBVersion";
-        public const string DateLastAffiliatesUpdate = "DateLastAffiliatesUpdate";
-        public const string DateLastCustomersUpdate = "DateLastCustomersUpdate";
-        public const string DateLastEmailTemplatesUpdate = "DateLastEmailTemplatesUpdate";
-        public const string DateLastOrganizationsUpdate = "DateLastOrganizationsUpdate";
-        public const string DateLastProductUpdate = "DateLastProductUpdate";
+        public const string DBVersion = "DbVersion";
+        public const string DateLastAffiliatesUpdate = "LastAffiliatesUpdate";
+        public const string DateLastCustomersUpdate = "LastCustomersUpdate";
+        public const string DateLastEmailTemplatesUpdate = "LastEmailTemplatesUpdate";
+        public const string DateLastOrganizationsUpdate = "LastOrganizationsUpdate";
+        public const string DateLastProductUpdate = "LastProductUpdate";
         public const string LicenseKey = "LicenseKey";
         public const string PortalLicenseKey = "PortalLicenseKey";
         public const string PortalLicenseKeys = "PortalLicenseKeys";
@@ -961,13 +963,15 @@ namespace QlmLicenseLib
         public static string GetExceptionMessage(Exception ex) => ex?.Message ?? string.Empty;
     }
     // Element names of the ValidateLicenseKey reply (QlmLicenseServiceRest.14.cs): the names the library's readers read.
+    // The *Int elements as the server's QlmFraudDetection writes the same licence fields into the same reply (features,
+    // duration, expiryDate...) and LicenseInfo.LoadLicenseXml reads them.
     public static class QlmConstants
     {
         /// <summary>The version of the licence library the server runs with.</summary>
         public static Version AppVersion => typeof(QlmLicense).Assembly.GetName().Version;
-        public const string ActivationDateInt = "ActivationDateInt";
+        public const string ActivationDateInt = "activationDate";
         public const string ActivationLogUserData1Int = "ActivationLogUserData1Int";
-        public const string AvailableLicenses = "AvailableLicenses";
+        public const string AvailableLicenses = "availableLicenses";
         public const string COL_DOWNLOAD_URL = "latestVersionUrl";
         public const string COL_LATEST_VERSION = "latestVersion";
         public const string COL_MAJOR_VERSION = "COL_MAJOR_VERSION";
@@ -975,20 +979,20 @@ namespace QlmLicenseLib
         public const string Company = "userCompany";
         public const string ComputerID = "computerID";
         public const string ComputerName = "computerName";
-        public const string ComputerTypeInt = "ComputerTypeInt";
+        public const string ComputerTypeInt = "computerType";
         public const string DateFormat = "DateFormat";
         public const string Email = "userEmail";
-        public const string EvaluationDaysInt = "EvaluationDaysInt";
-        public const string ExpiryDateInt = "ExpiryDateInt";
-        public const string FeaturesInt = "FeaturesInt";
-        public const string FloatingSeatsInt = "FloatingSeatsInt";
+        public const string EvaluationDaysInt = "duration";
+        public const string ExpiryDateInt = "expiryDate";
+        public const string FeaturesInt = "features";
+        public const string FloatingSeatsInt = "floatingSeats";
         public const string Fullname = "userFullName";
         public const string LS_ALLOWCHECKOUT_DEFAULTVALUE = "LS_ALLOWCHECKOUT_DEFAULTVALUE";
         public const string LS_PROP_ALLOWCHECKOUT = "LS_PROP_ALLOWCHECKOUT";
         public const string LicenseInfoInt = "LicenseInfoInt";
         public const string LicenseKey = "pckey";
         public const string LicenseKeyInt = "LicenseKeyInt";
-        public const string MaintenanceExpiryDateInt = "MaintenanceExpiryDateInt";
+        public const string MaintenanceExpiryDateInt = "maintenanceRenewalDate";
         public const string MajorVersion = "majorVersion";
         public const string MinorVersion = "minorVersion";
         public const string OrgCustomerNo = "OrgCustomerNo";
@@ -1005,7 +1009,7 @@ namespace QlmLicenseLib
         public const string RegisteredComputerName = "registeredComputerName";
         public const string ServerSysDateTimeInt = "ServerSysDateTimeInt";
         public const string Status = "status";
-        public const string UserData1Int = "UserData1Int";
+        public const string UserData1Int = "userData";
         public const string UsersCountInt = "UsersCountInt";
     }
     public static class QlmUtility

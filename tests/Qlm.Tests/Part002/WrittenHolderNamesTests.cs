@@ -1,0 +1,87 @@
+// Written (session 8, issue 3, branch s8-hold): replies and rows whose names the server took from holders written in
+// session 3 (each value its own name), now the names the first commit's readers read: the licence file of a key
+// (ValidateLicenseKey's licence fields, read by the library's LicenseInfo.LoadLicenseXml) and the server info (the
+// DbInfo row's columns, as the first commit's model QlmDbContext.Models.DbInfo names them).
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class WrittenHolderNamesTests
+    {
+        private const string Ns = "http://www.licensing-vendor.example/qlmweb";
+
+        // The licence file of a key with an expiry date (REST GetLicenseFile) read by the library: its expiry date and
+        // duration come through (the server wrote them as ExpiryDateInt, EvaluationDaysInt..., in a format of its own name).
+        [Fact]
+        public async Task LicenceFileCarriesTheKeysExpiryDate()
+        {
+            int productId = SoapSelectorTests.PrepareServer();
+            QlmWebService.Global.RefreshProducts = true;
+            using var licence = ServerHost.KeepLicence(true);
+            try
+            {
+                using var factory = ServerHost.Create("encryptArgs", "false");
+                using var client = factory.CreateClient();
+                string key = SoapSelectorTests.KeyOf(await SoapSelectorTests.Post(client,
+                    $"<IssueActivationKey xmlns=\"{Ns}\"><eEmail>buyer@example.test</eEmail><productId>{productId}</productId><majorVersion>1</majorVersion>" +
+                    "<minorVersion>0</minorVersion><quantity>1</quantity><maintenance>false</maintenance><generic>true</generic>" +
+                    "<multipleActivationsKey>false</multipleActivationsKey><qlmVersion>6.0.00</qlmVersion><features><int>0</int></features>" +
+                    "<userData1 /><affiliateID /><expiryDate>2031-03-04T00:00:00</expiryDate><expiryDuration>-1</expiryDuration></IssueActivationKey>"));
+
+                // A row without a subscription date: the expiry the licence file gives is the key's own.
+                ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate = NULL WHERE ActivationKey = @k", ("@k", key));
+
+                string body = $"{{\"activationKey\":\"{key}\",\"computerID\":\"PC-HOLD-1\",\"productID\":{productId},\"majorVersion\":1,\"minorVersion\":0}}";
+                var response = await client.PostAsync("/api/v1/QlmApi/GetLicenseFile", new StringContent(body, Encoding.UTF8, "application/json"));
+                string xml = await response.Content.ReadAsStringAsync();
+
+                var info = new LicenseInfo();
+                info.LoadLicenseXml(xml, "PC-HOLD-1");
+                Assert.Equal(new DateTime(2031, 3, 4), info.ExpiryDate.Date);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", productId));
+                SoapSelectorTests.RemoveProduct(productId);
+                QlmWebService.Global.RefreshProducts = true;
+            }
+        }
+
+        // The server info (REST GetServerInfoEx3, which the management tools read to decide whether to download products)
+        // gives the DbInfo row's last product update (it read columns DateLastProductUpdate..., which the row does not
+        // hold: the date stayed empty and the licence keys after it were skipped).
+        [Fact]
+        public async Task ServerInfoGivesTheLastProductUpdate()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            var update = new DateTime(2030, 5, 6, 7, 8, 9);
+            // The DbInfo rows (none in a new database) keep their own dates: an added row is removed, a kept row given back.
+            bool added = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM DbInfo")) == 0;
+            object kept = added ? null : ServerDb.Scalar("SELECT LastProductUpdate FROM DbInfo ORDER BY ID LIMIT 1");
+            if (added) ServerDb.Scalar("INSERT INTO DbInfo (DbVersion, LastProductUpdate) VALUES ('1.0', @d)", ("@d", update));
+            else ServerDb.Scalar("UPDATE DbInfo SET LastProductUpdate = @d", ("@d", update));
+            try
+            {
+                using var factory = ServerHost.Create("encryptArgs", "false");
+                using var client = factory.CreateClient();
+                var response = await client.PostAsync("/api/v1/QlmApi/GetServerInfoEx3", new StringContent("{\"eClientLicenseKey\":\"\"}", Encoding.UTF8, "application/json"));
+                var doc = new XmlDocument();
+                doc.LoadXml(await response.Content.ReadAsStringAsync());
+                Assert.Equal("2030-05-06 07:08:09", doc.SelectSingleNode("/QlmResponse/DateLastProductUpdate")?.InnerText);
+            }
+            finally
+            {
+                if (added) ServerDb.Scalar("DELETE FROM DbInfo WHERE LastProductUpdate = @d", ("@d", update));
+                else ServerDb.Scalar("UPDATE DbInfo SET LastProductUpdate = @k", ("@k", kept ?? DBNull.Value));
+            }
+        }
+    }
+}
