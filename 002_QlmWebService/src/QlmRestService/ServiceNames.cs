@@ -841,10 +841,12 @@ namespace Brilanor
         public const string ACTIVATION_KEY = "ACTIVATION_KEY";
         public const string AUTHORIZATION_CODE = "AUTHORIZATION_CODE";
     }
+    // The roots of the two authorization-code replies (QlmLicenseServiceRest.svc.cs): the root the library's ParseResults
+    // reads (the wizard's QlmAuthenticationFrm parses the first reply with it) and the server's other replies write.
     public static class QlmResponseTags
     {
-        public const string ACTIVATE_KEY_BY_AUTHCODE = "ACTIVATE_KEY_BY_AUTHCODE";
-        public const string GENERATE_AUTHCODE = "GENERATE_AUTHCODE";
+        public const string ACTIVATE_KEY_BY_AUTHCODE = "ZenvoTor";
+        public const string GENERATE_AUTHCODE = "ZenvoTor";
     }
     public static class QlmRestEventID
     {

@@ -1,7 +1,8 @@
 // Written (session 8, issue 3, branch s8-hold): replies and rows whose names the server took from holders written in
 // session 3 (each value its own name), now the names the first commit's readers read: the licence file of a key
 // (ValidateLicenseKey's licence fields, read by the library's LicenseInfo.LoadLicenseXml) and the server info (the
-// DbInfo row's columns, as the first commit's model QlmDbContext.Models.DbInfo names them).
+// DbInfo row's columns, as the first commit's model QlmDbContext.Models.DbInfo names them), and the authorization-code reply
+// (its root, read by the library's ParseResults as the activation wizard's QlmAuthenticationFrm reads it).
 using System;
 using System.Net.Http;
 using System.Text;
@@ -82,6 +83,26 @@ namespace Qlm.Tests.Part002
                 if (added) ServerDb.Scalar("DELETE FROM DbInfo WHERE LastProductUpdate = @d", ("@d", update));
                 else ServerDb.Scalar("UPDATE DbInfo SET LastProductUpdate = @k", ("@k", kept ?? DBNull.Value));
             }
+        }
+
+        // Two-step activation, step 1 (REST RequestAuthorizationCodeForActivation) for an e-mail that holds no licence: the
+        // library's ParseResults, as the wizard's QlmAuthenticationFrm calls it, reads the server's refusal (under the root
+        // GENERATE_AUTHCODE it read nothing and reported success with no code).
+        [Fact]
+        public async Task AuthorizationCodeRefusalIsReadByTheLibrary()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Create("encryptArgs", "false");
+            using var client = factory.CreateClient();
+            string body = $"{{\"eEmail\":\"nobody-{Guid.NewGuid():N}@example.test\",\"mobile\":\"\",\"pcid\":\"PC-HOLD-2\",\"productID\":1,\"majorVersion\":1,\"minorVersion\":0}}";
+            var response = await client.PostAsync("/api/v1/QlmApi/RequestAuthorizationCodeForActivation", new StringContent(body, Encoding.UTF8, "application/json"));
+            string reply = await response.Content.ReadAsStringAsync();
+
+            ILicenseInfo info = new LicenseInfo();
+            string message = string.Empty;
+            Assert.False(new QlmLicense().ParseResults(reply, ref info, ref message), reply);
+            Assert.False(string.IsNullOrEmpty(message), reply);
         }
     }
 }
