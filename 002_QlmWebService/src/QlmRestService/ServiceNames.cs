@@ -265,7 +265,8 @@ internal static class IsAssetData
             }
             public static class LicenseKeysHistory
             {
-                public const string ComputerStatusTableName = "ComputerStatusTableName";
+                // The table the branch of UpdateDataSetEx fills, under the name the backup job restores it (part 015 BackupJob).
+                public const string ComputerStatusTableName = "LicenseKeysHistory";
             }
             public static class LicenseSettingsTemplates
             {

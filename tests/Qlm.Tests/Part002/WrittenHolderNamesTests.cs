@@ -2,8 +2,12 @@
 // session 3 (each value its own name), now the names the first commit's readers read: the licence file of a key
 // (ValidateLicenseKey's licence fields, read by the library's LicenseInfo.LoadLicenseXml) and the server info (the
 // DbInfo row's columns, as the first commit's model QlmDbContext.Models.DbInfo names them), and the authorization-code reply
-// (its root, read by the library's ParseResults as the activation wizard's QlmAuthenticationFrm reads it).
+// (its root, read by the library's ParseResults as the activation wizard's QlmAuthenticationFrm reads it), and the upload
+// of the licence history table (UpdateDataSetEx under the name the backup job of part 015 restores it).
 using System;
+using System.Data;
+using System.IO;
+using System.IO.Compression;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -103,6 +107,38 @@ namespace Qlm.Tests.Part002
             string message = string.Empty;
             Assert.False(new QlmLicense().ParseResults(reply, ref info, ref message), reply);
             Assert.False(string.IsNullOrEmpty(message), reply);
+        }
+
+        // Data sync: a LicenseKeysHistory data set uploaded (REST UpdateDataSetEx, appended, under the table name the
+        // backup job restores it) lands in the table (the server compared the name with "ComputerStatusTableName").
+        [Fact]
+        public async Task LicenceHistoryUploadLandsInItsTable()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            string key = "HOLD" + Guid.NewGuid().ToString("N").Substring(0, 20).ToUpperInvariant();
+            var ds = new DataSet("NewDataSet");
+            DataTable table = ds.Tables.Add("LicenseKeysHistory");
+            table.Columns.Add("ActivationKey");
+            table.Columns.Add("ComputerID");
+            table.Rows.Add(key, "PC-HOLD-3");
+            var xml = new StringWriter();
+            ds.WriteXml(xml, XmlWriteMode.WriteSchema);
+            var packed = new MemoryStream();
+            using (var gzip = new GZipStream(packed, CompressionMode.Compress, true))
+                gzip.Write(Encoding.UTF8.GetBytes(xml.ToString()));
+            try
+            {
+                using var factory = ServerHost.Create("encryptArgs", "false");
+                using var client = factory.CreateClient();
+                string body = $"{{\"eTable\":\"LicenseKeysHistory\",\"compressedDataSet\":\"{Convert.ToBase64String(packed.ToArray())}\",\"append\":true}}";
+                var response = await client.PostAsync("/api/v1/QlmApi/UpdateDataSetEx", new StringContent(body, Encoding.UTF8, "application/json"));
+                string reply = await response.Content.ReadAsStringAsync();
+                Assert.True(Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeysHistory WHERE ActivationKey = @k AND ComputerID = 'PC-HOLD-3'", ("@k", key))) == 1, reply);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeysHistory WHERE ActivationKey = @k", ("@k", key));
+            }
         }
     }
 }
