@@ -1,0 +1,144 @@
+// Written (session 8, issue 3, branch s8-hold): replies and rows whose names the server took from holders written in
+// session 3 (each value its own name), now the names the first commit's readers read: the licence file of a key
+// (ValidateLicenseKey's licence fields, read by the library's LicenseInfo.LoadLicenseXml) and the server info (the
+// DbInfo row's columns, as the first commit's model QlmDbContext.Models.DbInfo names them), and the authorization-code reply
+// (its root, read by the library's ParseResults as the activation wizard's QlmAuthenticationFrm reads it), and the upload
+// of the licence history table (UpdateDataSetEx under the name the backup job of part 015 restores it).
+using System;
+using System.Data;
+using System.IO;
+using System.IO.Compression;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class WrittenHolderNamesTests
+    {
+        private const string Ns = "http://www.licensing-vendor.example/qlmweb";
+
+        // The licence file of a key with an expiry date (REST GetLicenseFile) read by the library: its expiry date and
+        // duration come through (the server wrote them as ExpiryDateInt, EvaluationDaysInt..., in a format of its own name).
+        [Fact]
+        public async Task LicenceFileCarriesTheKeysExpiryDate()
+        {
+            int productId = SoapSelectorTests.PrepareServer();
+            QlmWebService.Global.RefreshProducts = true;
+            using var licence = ServerHost.KeepLicence(true);
+            try
+            {
+                using var factory = ServerHost.Create("encryptArgs", "false");
+                using var client = factory.CreateClient();
+                string key = SoapSelectorTests.KeyOf(await SoapSelectorTests.Post(client,
+                    $"<IssueActivationKey xmlns=\"{Ns}\"><eEmail>buyer@example.test</eEmail><productId>{productId}</productId><majorVersion>1</majorVersion>" +
+                    "<minorVersion>0</minorVersion><quantity>1</quantity><maintenance>false</maintenance><generic>true</generic>" +
+                    "<multipleActivationsKey>false</multipleActivationsKey><qlmVersion>6.0.00</qlmVersion><features><int>0</int></features>" +
+                    "<userData1 /><affiliateID /><expiryDate>2031-03-04T00:00:00</expiryDate><expiryDuration>-1</expiryDuration></IssueActivationKey>"));
+
+                // A row without a subscription date: the expiry the licence file gives is the key's own.
+                ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate = NULL WHERE ActivationKey = @k", ("@k", key));
+
+                string body = $"{{\"activationKey\":\"{key}\",\"computerID\":\"PC-HOLD-1\",\"productID\":{productId},\"majorVersion\":1,\"minorVersion\":0}}";
+                var response = await client.PostAsync("/api/v1/QlmApi/GetLicenseFile", new StringContent(body, Encoding.UTF8, "application/json"));
+                string xml = await response.Content.ReadAsStringAsync();
+
+                var info = new LicenseInfo();
+                info.LoadLicenseXml(xml, "PC-HOLD-1");
+                Assert.Equal(new DateTime(2031, 3, 4), info.ExpiryDate.Date);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", productId));
+                SoapSelectorTests.RemoveProduct(productId);
+                QlmWebService.Global.RefreshProducts = true;
+            }
+        }
+
+        // The server info (REST GetServerInfoEx3, which the management tools read to decide whether to download products)
+        // gives the DbInfo row's last product update (it read columns DateLastProductUpdate..., which the row does not
+        // hold: the date stayed empty and the licence keys after it were skipped).
+        [Fact]
+        public async Task ServerInfoGivesTheLastProductUpdate()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            var update = new DateTime(2030, 5, 6, 7, 8, 9);
+            // The DbInfo rows (none in a new database) keep their own dates: an added row is removed, a kept row given back.
+            bool added = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM DbInfo")) == 0;
+            object kept = added ? null : ServerDb.Scalar("SELECT LastProductUpdate FROM DbInfo ORDER BY ID LIMIT 1");
+            if (added) ServerDb.Scalar("INSERT INTO DbInfo (DbVersion, LastProductUpdate) VALUES ('1.0', @d)", ("@d", update));
+            else ServerDb.Scalar("UPDATE DbInfo SET LastProductUpdate = @d", ("@d", update));
+            try
+            {
+                using var factory = ServerHost.Create("encryptArgs", "false");
+                using var client = factory.CreateClient();
+                var response = await client.PostAsync("/api/v1/QlmApi/GetServerInfoEx3", new StringContent("{\"eClientLicenseKey\":\"\"}", Encoding.UTF8, "application/json"));
+                var doc = new XmlDocument();
+                doc.LoadXml(await response.Content.ReadAsStringAsync());
+                Assert.Equal("2030-05-06 07:08:09", doc.SelectSingleNode("/QlmResponse/DateLastProductUpdate")?.InnerText);
+            }
+            finally
+            {
+                if (added) ServerDb.Scalar("DELETE FROM DbInfo WHERE LastProductUpdate = @d", ("@d", update));
+                else ServerDb.Scalar("UPDATE DbInfo SET LastProductUpdate = @k", ("@k", kept ?? DBNull.Value));
+            }
+        }
+
+        // Two-step activation, step 1 (REST RequestAuthorizationCodeForActivation) for an e-mail that holds no licence: the
+        // library's ParseResults, as the wizard's QlmAuthenticationFrm calls it, reads the server's refusal (under the root
+        // GENERATE_AUTHCODE it read nothing and reported success with no code).
+        [Fact]
+        public async Task AuthorizationCodeRefusalIsReadByTheLibrary()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Create("encryptArgs", "false");
+            using var client = factory.CreateClient();
+            string body = $"{{\"eEmail\":\"nobody-{Guid.NewGuid():N}@example.test\",\"mobile\":\"\",\"pcid\":\"PC-HOLD-2\",\"productID\":1,\"majorVersion\":1,\"minorVersion\":0}}";
+            var response = await client.PostAsync("/api/v1/QlmApi/RequestAuthorizationCodeForActivation", new StringContent(body, Encoding.UTF8, "application/json"));
+            string reply = await response.Content.ReadAsStringAsync();
+
+            ILicenseInfo info = new LicenseInfo();
+            string message = string.Empty;
+            Assert.False(new QlmLicense().ParseResults(reply, ref info, ref message), reply);
+            Assert.False(string.IsNullOrEmpty(message), reply);
+        }
+
+        // Data sync: a LicenseKeysHistory data set uploaded (REST UpdateDataSetEx, appended, under the table name the
+        // backup job restores it) lands in the table (the server compared the name with "ComputerStatusTableName").
+        [Fact]
+        public async Task LicenceHistoryUploadLandsInItsTable()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            string key = "HOLD" + Guid.NewGuid().ToString("N").Substring(0, 20).ToUpperInvariant();
+            var ds = new DataSet("NewDataSet");
+            DataTable table = ds.Tables.Add("LicenseKeysHistory");
+            table.Columns.Add("ActivationKey");
+            table.Columns.Add("ComputerID");
+            table.Rows.Add(key, "PC-HOLD-3");
+            var xml = new StringWriter();
+            ds.WriteXml(xml, XmlWriteMode.WriteSchema);
+            var packed = new MemoryStream();
+            using (var gzip = new GZipStream(packed, CompressionMode.Compress, true))
+                gzip.Write(Encoding.UTF8.GetBytes(xml.ToString()));
+            try
+            {
+                using var factory = ServerHost.Create("encryptArgs", "false");
+                using var client = factory.CreateClient();
+                string body = $"{{\"eTable\":\"LicenseKeysHistory\",\"compressedDataSet\":\"{Convert.ToBase64String(packed.ToArray())}\",\"append\":true}}";
+                var response = await client.PostAsync("/api/v1/QlmApi/UpdateDataSetEx", new StringContent(body, Encoding.UTF8, "application/json"));
+                string reply = await response.Content.ReadAsStringAsync();
+                Assert.True(Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeysHistory WHERE ActivationKey = @k AND ComputerID = 'PC-HOLD-3'", ("@k", key))) == 1, reply);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeysHistory WHERE ActivationKey = @k", ("@k", key));
+            }
+        }
+    }
+}
