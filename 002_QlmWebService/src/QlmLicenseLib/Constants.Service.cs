@@ -1,6 +1,7 @@
 // Written for part 002: the members of QlmLicenseLib.Constants that the licence service's pieces name as event sources
 // and categories (QlmLicenseService.26.cs, QlmLicenseServiceRest.22.cs) and no file holds (a piece of 3b's
-// Constants.cs, built in QlmServer).
+// Constants.cs, built in QlmServer); the server property that ReleasePortalCAL checks is the one its sibling portal
+// operations (QlmLicenseService.25.cs) read under the same setting's default: RegisterLicense.
 namespace QlmLicenseLib
 {
     public static partial class Constants
@@ -12,6 +13,6 @@ namespace QlmLicenseLib
         public const string TagClearRegistrationAttempts = "ClearRegistrationAttempts";
         public const string TagRemoveRegistrationAttempt = "RemoveRegistrationAttempt";
         public const string TagUpdateLoggingLevel = "UpdateLoggingLevel";
-        public const string ServerPropertyCodeEnableRegLicense = "enableRegisterLicense";
+        public const string ServerPropertyCodeEnableRegLicense = "RegisterLicense";
     }
 }

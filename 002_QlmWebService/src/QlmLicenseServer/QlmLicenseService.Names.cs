@@ -1,7 +1,8 @@
 // Written for the build (no file of the code base holds them): members of QlmLicenseService that its pieces name and
 // no piece declares, written from their callers: log sources, the attribute names of the products XML that
-// UploadProductInfo reads (the products file's PRODUCTS/PRODUCT element with ID, Name, Major, Minor, GUID), the texts of
-// its log lines, and small text helpers.
+// UploadProductInfo reads (the products file's PRODUCTS/PRODUCT element with ID, Name, Major, Minor; its unique id and
+// modified date under UniqueID and ModifiedDate, as QlmProductMgr.Save writes them), the texts of its log lines, and
+// small text helpers.
 using System;
 using QlmServerHelper;
 
@@ -23,8 +24,8 @@ namespace QlmLicenseServer
         private const string QrsDefaultMajorVersion = "1";
         private const string QrsMinorVersion = "Minor";
         private const string QrsDefaultMinorVersion = "0";
-        private const string QrsUniqueId = "GUID";
-        private const string QrsModified = "Modified";
+        private const string QrsUniqueId = "UniqueID";
+        private const string QrsModified = "ModifiedDate";
         private const string QrsServerModifiedFormat = "yyyy-MM-dd HH:mm:ss";
         private const string QrsDefaultDateFormat = "yyyy-MM-dd HH:mm:ss";
         private const string QrsStatus = "Status";

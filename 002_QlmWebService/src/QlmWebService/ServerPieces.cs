@@ -36,8 +36,9 @@ namespace Brilanor
 {
     public partial class IsResult
     {
-        /// <summary>The root element name of an admin result.</summary>
-        public const string acResult = "result";
+        /// <summary>The root element name of an admin result (ValidateDbConnection, ValidateQlmDll, GetDataSetSchema): the
+        /// root the admin client's ParseResults reads (LicenseAdminClient.ValidateDbConnection/ValidateQlmDll).</summary>
+        public const string acResult = "ZenvoTor";
 
         /// <summary>The result XML written so far.</summary>
         public string XmlString => GetResult();
