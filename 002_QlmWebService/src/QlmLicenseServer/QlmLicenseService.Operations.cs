@@ -143,7 +143,7 @@ namespace QlmLicenseServer
             result = string.Empty;
             try
             {
-                qlmResult.WriteStartElement("QlmResult");
+                qlmResult.WriteStartElement("ZenvoTor"); // the root QlmProductMgr.DownloadProduct's ParseResults reads
 
                 string error = string.Empty;
                 if (!QlmLicenseServiceRest.CheckLicense(qlmResult, out error))

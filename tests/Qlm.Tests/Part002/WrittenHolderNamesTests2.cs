@@ -3,7 +3,7 @@
 // products upload (a products file in the form the server's own QlmProductMgr.Save writes it: its unique id and modified date
 // land in the product row) and the portal CAL release's switch (the server property RegisterLicense, which the
 // sibling portal operations read under the same setting), and the database check's reply (its root, read by the
-// admin client's ParseResults).
+// admin client's ParseResults) and the products download's (read by QlmProductMgr.DownloadProduct's ParseResults).
 using System;
 using System.Net.Http;
 using System.Text;
@@ -73,6 +73,26 @@ namespace Qlm.Tests.Part002
             QlmLicenseLib.ILicenseInfo info = new QlmLicenseLib.LicenseInfo();
             string message = string.Empty;
             Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(reply, ref info, ref message), reply);
+            Assert.False(string.IsNullOrEmpty(message), reply);
+        }
+
+        // The products download (REST DownloadProducts) behind the server's licence check, read as QlmProductMgr.DownloadProduct
+        // reads it (ParseResults on the result): the refusal is read as one (under the root "QlmResult" it read as success).
+        [Fact]
+        public async Task ProductsDownloadRefusalIsReadByTheProductManager()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(false);
+            using var factory = ServerHost.Create("encryptArgs", "false");
+            using var client = factory.CreateClient();
+            var response = await client.PostAsync("/api/v1/QlmApi/DownloadProducts", new StringContent("{\"eRequest\":\"DownloadProducts\"}", Encoding.UTF8, "application/json"));
+            string reply = await response.Content.ReadAsStringAsync();
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml(reply);
+
+            QlmLicenseLib.ILicenseInfo info = new QlmLicenseLib.LicenseInfo();
+            string message = string.Empty;
+            Assert.False(new QlmLicenseLib.QlmLicense().ParseResults(doc.DocumentElement.LastChild.OuterXml, ref info, ref message), reply);
             Assert.False(string.IsNullOrEmpty(message), reply);
         }
 
