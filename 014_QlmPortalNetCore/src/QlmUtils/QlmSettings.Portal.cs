@@ -7,8 +7,8 @@ namespace QlmUtils
 {
     public static class QlmSettings
     {
-        /// <summary>The audit-trail event ids the portal records under.</summary>
-        public enum AuditTrailEvent { DeactivateLicense = 127 }
+        /// <summary>The audit-trail event ids the portal records under: the server's stored ids (QlmAuditTrailMgr).</summary>
+        public enum AuditTrailEvent { DeactivateLicense = (int)QlmServerUtils.QlmAuditTrailMgr.EAuditTrailIdentifier.Portal_License_Deactivate }
 
         public static string GetSetting(string name) => System.Configuration.ConfigurationManager.AppSettings[name];
 

@@ -427,8 +427,8 @@ namespace QlmPortalNetCore.Components.Pages
 {
     public partial class QlmPortal
     {
-        /// <summary>The audit record of a log-off from the landing page (QlmPortal.14).</summary>
-        private enum AuditTrailFunction { SYSTEM_LOGOFF = 126 }
+        /// <summary>The audit record of a log-off from the landing page (QlmPortal.14), under the server's stored id.</summary>
+        private enum AuditTrailFunction { SYSTEM_LOGOFF = (int)QlmServerUtils.QlmAuditTrailMgr.EAuditTrailIdentifier.Portal_Authentication_Logout }
 
         private static class EntityType
         {
