@@ -133,7 +133,7 @@ namespace QlmLicenseServer
 
         /// <summary>
         /// Downloads the products (the request is the command encrypted with the admin key): the Products table as a
-        /// data set, encrypted with the admin key when the server encrypts its arguments, and the date of the last
+        /// data set with the column names the product manager reads, encrypted with the admin key when the server encrypts its arguments, and the date of the last
         /// product update.
         /// </summary>
         public static void DownloadProducts(QlmContext qlmContext, string eRequest, ref DateTime lastProductUpdate, ref string eDataSet, out string result)
@@ -164,7 +164,13 @@ namespace QlmLicenseServer
                 var adapter = new CalneLio.ProductsDsTableAdapters.ProductsTableAdapter();
                 adapter.Connection.ConnectionString = qlmContext.ConnectionString;
                 DataSet ds = new DataSet("ProductsDs");
-                ds.Tables.Add(adapter.GetAllProducts());
+                DataTable products = adapter.GetAllProducts();
+                // Under the names QlmProductMgr.LoadFromDataSet reads (the stored ID, ProductName and Key are the product's
+                // id, name and encryption key, as QlmDbUtils reads a product row).
+                products.Columns["ID"].ColumnName = "ProductID";
+                products.Columns["ProductName"].ColumnName = QlmProductMgr.XML_ATT_NAME;
+                products.Columns["Key"].ColumnName = "EncryptionKey";
+                ds.Tables.Add(products);
                 string data = DataSetToXml(qlmContext, ds);
 
                 eDataSet = QlmWebService.Properties.Settings.Default.encryptArgs

@@ -193,7 +193,7 @@ namespace Qlm.Tests.Server
             Assert.True(!string.IsNullOrEmpty(XDocument.Parse(reply).Root.Element("eDataSet").Value), reply);
             var dataSet = new System.Data.DataSet();
             dataSet.ReadXml(new System.IO.StringReader(XDocument.Parse(reply).Root.Element("eDataSet").Value));
-            Assert.Single(dataSet.Tables["Products"].Select("ID = " + product));
+            Assert.Single(dataSet.Tables["Products"].Select("ProductID = " + product));
         });
 
         // Log-in: a mobile app sign-in with a password that is not the account's is refused.
