@@ -405,7 +405,7 @@ namespace QlmLicenseServer
             {
                 LogEvent(qlmContext, "QlmLicWebService", 5060, QlmEventType.Information, "RenewSubscription", string.Empty, "RenewSubscription method is called");
                 
-                result.WriteStartElement("RenewSubscription");
+                result.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 // verify that the sign in cookie or auth keu is valid
                 string error = string.Empty;
