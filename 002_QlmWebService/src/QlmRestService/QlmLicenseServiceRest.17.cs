@@ -212,7 +212,7 @@ namespace QlmRestService
 
             try
             {
-                isResult.WriteStartElement("RenewMaintenancePlanEx");
+                isResult.WriteStartElement("ZenvoTor"); // the root ParseResults reads (the library and the e-commerce renewals)
                 string licenseResult = string.Empty;
                 if (CheckLicense(isResult, out licenseResult) == false)
                 {
