@@ -32,7 +32,7 @@ namespace QlmLicenseServer
 
             try
             {
-                qlmResult.WriteStartElement("QlmResult");
+                qlmResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 // Check if web service is licensed
 
