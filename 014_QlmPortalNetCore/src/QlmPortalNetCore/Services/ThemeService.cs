@@ -5,7 +5,7 @@ namespace QlmPortalNetCore.Services
 {
     /// <summary>
     /// Holds one theme and one font size per instance, starting at the defaults until a Load method
-    /// or setter changes them. Only signed-in users with a "UserId" claim are read from or written
+    /// or setter changes them. Only signed-in users with a user id claim (NameIdentifier) are read from or written
     /// to the database.
     /// </summary>
     public class ThemeService
@@ -97,7 +97,7 @@ namespace QlmPortalNetCore.Services
                 if (httpContext?.User.Identity?.IsAuthenticated != true)
                     return;
 
-                var userId = httpContext.User.FindFirst("UserId")?.Value;
+                var userId = httpContext.User.FindFirst(System.Security.Claims.ClaimTypes.NameIdentifier)?.Value;
                 if (string.IsNullOrEmpty(userId))
                     return;
 
@@ -130,7 +130,7 @@ namespace QlmPortalNetCore.Services
                 if (httpContext?.User.Identity?.IsAuthenticated != true)
                     return null;
 
-                var userId = httpContext.User.FindFirst("UserId")?.Value;
+                var userId = httpContext.User.FindFirst(System.Security.Claims.ClaimTypes.NameIdentifier)?.Value;
                 if (string.IsNullOrEmpty(userId))
                     return null;
 
@@ -171,7 +171,7 @@ namespace QlmPortalNetCore.Services
                 if (httpContext?.User.Identity?.IsAuthenticated != true)
                     return null;
 
-                var userId = httpContext.User.FindFirst("UserId")?.Value;
+                var userId = httpContext.User.FindFirst(System.Security.Claims.ClaimTypes.NameIdentifier)?.Value;
                 if (string.IsNullOrEmpty(userId))
                     return null;
 
@@ -201,7 +201,7 @@ namespace QlmPortalNetCore.Services
                 if (httpContext?.User.Identity?.IsAuthenticated != true)
                     return;
 
-                var userId = httpContext.User.FindFirst("UserId")?.Value;
+                var userId = httpContext.User.FindFirst(System.Security.Claims.ClaimTypes.NameIdentifier)?.Value;
                 if (string.IsNullOrEmpty(userId))
                     return;
 

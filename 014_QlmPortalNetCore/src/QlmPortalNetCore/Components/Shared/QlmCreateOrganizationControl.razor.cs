@@ -459,7 +459,7 @@ namespace QlmPortalNetCore.Components.Shared
           string.Empty, "[CREATE_ORG] Adding organization to database");
 
         // Create organization using QlmOrganizationMgr with QlmOrganization
-        var org = new QlmServerUtils.QlmOrganization(context, newOrgID, orgName, primaryCustomerId, secondaryCustomerId, userGroup, domains, notes, allowOrganizationUsersToAcquireLicenses);
+        var org = new QlmServerUtils.QlmOrganization(context, newOrgID, orgName, primaryCustomerId, secondaryCustomerId, userGroup, notes, domains, allowOrganizationUsersToAcquireLicenses);
         int orgID = organizationMgr.DbAddOrganization(org);
 
         // The audit record is written only for a successful insert and only when an AuditTrailMgr
