@@ -747,8 +747,8 @@ namespace QlmServerUtils
                         primaryContactID,
                         secondaryContactID,
                         userGroup,
-                        domains,
                         notes,
+                        domains,
                         allowLicenseAcquire
                       );
                     // The constructor has no e-mail parameters, so the e-mail addresses are set
@@ -795,7 +795,7 @@ namespace QlmServerUtils
                           
                     allowLicenseAcquire = IsUtils.IsXmlUtils.GetBoolAttribute(node, "AllowLicenseAcquire", false);
 
-                    org = new QlmOrganization(_serverContext, orgID, orgName, primaryContactID, secondaryContactID, userGroup, domains, notes, allowLicenseAcquire);
+                    org = new QlmOrganization(_serverContext, orgID, orgName, primaryContactID, secondaryContactID, userGroup, notes, domains, allowLicenseAcquire);
                     org.Deleted = deleted;
                     // NewID is kept as a string and is only carried through to the XML output.
                     org.OrganizationNewID = orgNewID;

@@ -68,6 +68,7 @@ namespace Qlm.Tests.Part014
                 var listed = ((List<OrganizationRecord>)Get(control, "Organizations")).Single(o => o.OrganizationName == name);
                 Assert.Equal((int)id, listed.OrganizationID);
                 Assert.Equal(7, listed.PrimaryContactID);
+                Assert.Equal(("notes", "example.test"), (listed.Notes, listed.Domains));
             }
             finally
             {
