@@ -37,7 +37,9 @@
 //           the URL; the wizard keeps its designer's values, hidden-string lookups)
 //   auth [url] [email] [auto]  the sign-in popup (DorleNor.v10.QlmAuthenticationFrm) for an e-mail address (default
 //           user@example.com) and this computer, its licence server at url (default this machine, port 9, REST), on a
-//           wizard offering the basic and the vendor sign-in (Google, Facebook and Azure show only with their IDs set):
+//           wizard offering the basic and the vendor sign-in (Google, Facebook and Azure show only with their IDs set:
+//           the settings GOOGLE_CLIENT_ID, GOOGLE_AUTHORIZATION_URL, GOOGLE_TOKEN_URL, FACEBOOK_APP_ID, AZURE_CLIENT_ID,
+//           AZURE_TENANT in the environment):
 //           prints how it closed, whether it verified the user, the provider, the authorization code and the last status
 //           (arguments plain, as for deactivate)
 //   pdfpack <pdf> <licence.xml> <out.exe>  packs a PDF for the PDF reader (session 7): copies this program to out.exe
@@ -313,6 +315,13 @@ namespace DorleNorExample
                     object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(license);
                     utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
                     var dialog = new DorleNor.v10.QlmAuthenticationFrm(wizard, license, url, email, Environment.MachineName);
+                    // Session 9: the providers' IDs and addresses from settings (environment), so their buttons show.
+                    dialog.GoogleClientID = Environment.GetEnvironmentVariable("GOOGLE_CLIENT_ID");
+                    dialog.GoogleAuthorizationEndpoint = Environment.GetEnvironmentVariable("GOOGLE_AUTHORIZATION_URL");
+                    QlmAuthentication.Google.GoogleAuth.TokenEndpoint = Environment.GetEnvironmentVariable("GOOGLE_TOKEN_URL") ?? QlmAuthentication.Google.GoogleAuth.TokenEndpoint;
+                    dialog.FacebookAppId = Environment.GetEnvironmentVariable("FACEBOOK_APP_ID");
+                    dialog.AzureClientID = Environment.GetEnvironmentVariable("AZURE_CLIENT_ID");
+                    dialog.AzureTenant = Environment.GetEnvironmentVariable("AZURE_TENANT");
                     DialogResult result = Show(dialog, args[args.Length - 1] == "auto");
                     Console.WriteLine("{0}: verified={1} provider={2} code={3} status={4}", result, dialog.Verified, dialog.AuthProvider, dialog.AuthorizationCode, dialog.LastStatus);
                     return 0;

@@ -86,7 +86,7 @@ namespace QlmAuthentication.Facebook
 
         private void webBrowser1_DocumentCompleted(object sender, EventArgs e)
         {
-
+            _webView2.Source = _loginUrl;
         }
 
         public static async Task InitializeWebView2(WebView2 webView2Control)
