@@ -12,13 +12,14 @@ public class WizardTests
 
     static object Field(object o, string name) => o.GetType().GetField(name, Any).GetValue(o);
 
-    // An empty key gets the wizard's own message; a typed key is looked up on the licence server, which knows no such
-    // licence, and the wizard shows the server's answer on the online activation page.
+    // The online page's Activate button: with an empty key it gets the wizard's own message; a typed key is looked up on
+    // the licence server, which knows no such licence, and the wizard shows the server's answer on the online page.
     [Fact]
     public void Job1_ActivationAsksTheLicenceServerAndShowsItsAnswer()
     {
         using (var server = new LicenceServerProcess(" --encryptArgs false"))
         using (var wizard = new QlmWizardControl())
+        using (var window = new Form { ClientSize = wizard.Size })
         {
             ((ISupportInitialize)wizard).BeginInit();
             wizard.QlmWebServiceUrl = server.Url + "/api/v1/QlmApi";
@@ -29,18 +30,20 @@ public class WizardTests
             // The library encrypts the arguments with a hidden key that does not decrypt here: they go plain.
             object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", Any).GetValue(wizard.license);
             utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
-            var page = Field(wizard, "onlineActivationPage");
+            var page = (QlmWizardPage)Field(wizard, "onlineActivationPage");
             var key = (Control)Field(page, "emailTextBox");
             var message = (Label)Field(page, "messageLabel");
-            // The page's Activate button is to start the wizard's online activation (its handler still points
-            // at the buy-now flow): the test calls that activation as the button would.
+            var activate = (Button)Field(page, "actionButton");
+            window.Controls.Add(wizard);
+            window.Show();
+            page.ShowPage();
 
             key.Text = "";
-            wizard.ActivateOnline();
+            activate.PerformClick();
             Assert.Equal("Please enter a license key.", message.Text);
 
             key.Text = "A1B2C-D3E4F-G5H6J-K7L8M-N9P0Q";
-            wizard.ActivateOnline();
+            activate.PerformClick();
             Assert.Contains("Res_ActivationKeyNotFound", message.Text);
         }
     }
