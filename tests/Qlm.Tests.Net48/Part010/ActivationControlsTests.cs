@@ -70,4 +70,23 @@ public class ActivationControlsTests
             Assert.Equal("Please enter a license key.", message);
         }
     }
+
+    // The activation control (QlmActivationControl) shown in a window, its Activate button pressed
+    // with no key typed: it asks for one and sends nothing to the licence server.
+    [Fact]
+    public void ActivationControlWithAnEmptyKeyAsksForOne()
+    {
+        using (var control = new DorleNor.QlmActivationControl())
+        using (var window = new Form())
+        {
+            control.baseProps.QlmWebServiceUrl = Url;
+            window.Controls.Add(control);
+            window.Show();
+            Func<string, Control> field = name => (Control)control.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+
+            ((Button)field("QlmActivationButtonActivate")).PerformClick();
+
+            Assert.Equal("Please enter an activation key.", field("QlmLabelResult").Text);
+        }
+    }
 }

@@ -47,4 +47,31 @@ public class WizardTests
             Assert.Contains("Res_ActivationKeyNotFound", message.Text);
         }
     }
+
+    // Release with no key typed on the deactivation page and none stored: its Deactivate button ends the release before
+    // the licence server (port 9 of this machine, closed), with a generated id as the page's detail, and the wizard
+    // stays on the page, not released.
+    [Fact]
+    public void Job1_ReleaseWithAnEmptyKeyStopsBeforeTheServer()
+    {
+        using (var wizard = new QlmWizardControl())
+        using (var window = new Form { ClientSize = wizard.Size })
+        {
+            ((ISupportInitialize)wizard).BeginInit();
+            wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
+            wizard.QlmProductID = 1;
+            wizard.QlmMajorVersion = 1;
+            wizard.QlmMinorVersion = 0;
+            ((ISupportInitialize)wizard).EndInit();
+            window.Controls.Add(wizard);
+            window.Show();
+            var page = (QlmWizardPage)Field(wizard, "deactivationPage");
+            page.ShowPage();
+
+            ((Button)Field(page, "nextButton")).PerformClick();
+
+            Assert.True(System.Guid.TryParse(((Control)Field(page, "detailLabel")).Text, out _));
+            Assert.Same(page, Field(wizard, "currentPage"));
+        }
+    }
 }
