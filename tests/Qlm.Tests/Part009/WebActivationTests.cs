@@ -1,4 +1,5 @@
-// Written (session 8, issues 3 and 10): web activation of the customer site (QlmWebActivation / QlmAutoActivation, job 2/3)
+// Written (session 8, issues 3 and 10): web activation of the customer site (QlmWebActivation, job 2; auto-activation's page
+// takes the same DownloadLicenseFile inside its handler)
 // against the licence server of part 002, both in this process (the fixture of SiteLicenceServerTests). The site's own
 // code makes the licence object for the key's product (GetLicenseObject) and asks the server for the licence file
 // (DownloadLicenseFile: ValidateLicenseKeyEx over SOAP, then the library's ParseResults and LoadLicenseXml).
