@@ -712,8 +712,8 @@ FROM ActivationLog al
   LEFT JOIN Customers ac ON ac.ID = al.UserID;
 
 CREATE OR REPLACE VIEW `qryOrganizations` AS
-SELECT o.OrganizationID, o.OrganizationName, o.PrimaryContactID, o.SecondaryContactID, pc.FullName AS PrimaryContact,
-  sc.FullName AS SecondaryContact, o.UserGroupID, o.Domains, o.Notes, o.AllowOrganizationUsersToAcquireLicenses
+SELECT o.OrganizationID, o.OrganizationName, o.PrimaryContactID, o.SecondaryContactID, pc.Email AS PrimaryContact,
+  sc.Email AS SecondaryContact, o.UserGroupID, o.Domains, o.Notes, o.AllowOrganizationUsersToAcquireLicenses
 FROM CustomerOrganizations o
   LEFT JOIN Customers pc ON pc.ID = o.PrimaryContactID
   LEFT JOIN Customers sc ON sc.ID = o.SecondaryContactID;

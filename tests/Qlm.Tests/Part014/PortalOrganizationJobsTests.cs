@@ -48,13 +48,15 @@ namespace Qlm.Tests.Part014
         }
 
         // The organisations popup (opened by a user group that may see all organisations) lists the organisations of the
-        // licence database. (Their contacts' e-mail addresses are then asked of the server with GetDataSetEx, whose select
-        // is a hidden string: the lookup finds none; not asserted.)
+        // licence database, each with its primary contact's e-mail address (the view qryOrganizations; the address is also
+        // asked of the server with GetDataSetEx, whose select is a hidden string and finds none).
         [Fact]
         public async Task OrganisationsPopupListsTheOrganisationsOfTheDatabase()
         {
             string name = "S9 List " + Guid.NewGuid().ToString("N").Substring(0, 8);
             long id = NewOrganization(name);
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CreationDate) VALUES (@n, 'contact@example.test', NOW())", ("@n", name));
+            ServerDb.Scalar("UPDATE CustomerOrganizations SET PrimaryContactID = (SELECT ID FROM Customers WHERE FullName = @n) WHERE OrganizationID = @i", ("@n", name), ("@i", id));
             try
             {
                 using IServiceScope scope = env.Portal.Services.CreateScope();
@@ -67,12 +69,13 @@ namespace Qlm.Tests.Part014
 
                 var listed = ((List<OrganizationRecord>)Get(control, "Organizations")).Single(o => o.OrganizationName == name);
                 Assert.Equal((int)id, listed.OrganizationID);
-                Assert.Equal(7, listed.PrimaryContactID);
+                Assert.Equal("contact@example.test", listed.PrimaryContactEmail);
                 Assert.Equal(("notes", "example.test"), (listed.Notes, listed.Domains));
             }
             finally
             {
                 ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationName = @n", ("@n", name));
+                ServerDb.Scalar("DELETE FROM Customers WHERE FullName = @n", ("@n", name));
             }
         }
 
