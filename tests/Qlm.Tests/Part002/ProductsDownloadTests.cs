@@ -4,6 +4,8 @@
 // test takes DownloadProduct's steps with the library's argument encryption off: QlmLicense.DownloadProducts (REST),
 // ParseResults, QlmProductMgr.LoadFromDataSet.
 using System;
+using System.Data;
+using System.IO;
 using QlmLicenseLib;
 using QlmServerUtils;
 using Qlm.Tests.Server;
@@ -39,8 +41,15 @@ namespace Qlm.Tests.Part002
                 string message = string.Empty;
                 Assert.True(license.ParseResults(results, ref info, ref message), results);
 
+                // The shared table holds other tests' products too, whose names and versions may repeat (the manager's list
+                // takes each once): only this test's row of the downloaded data set is loaded.
+                var downloaded = new DataSet();
+                downloaded.ReadXml(new StringReader(dataSet));
+                foreach (DataRow other in downloaded.Tables[0].Select("ProductID <> " + id)) other.Delete();
+                var mine = new StringWriter();
+                downloaded.WriteXml(mine, XmlWriteMode.WriteSchema);
                 var products = new QlmProductMgr();
-                products.LoadFromDataSet(dataSet);
+                products.LoadFromDataSet(mine.ToString());
                 QlmProduct product = products.FindProduct(id, 3, 1);
                 Assert.NotNull(product);
                 Assert.Equal("Download " + id, product.Name);
