@@ -401,7 +401,7 @@ namespace QlmLicenseServer
             try
             {
                 // Create the response message
-                isResult.WriteStartElement("CheckOutOfflineUsageResult");
+                isResult.WriteStartElement("ZenvoTor"); // the root the client's ParseResults reads
 
 
                 // Validate request and decrypt content

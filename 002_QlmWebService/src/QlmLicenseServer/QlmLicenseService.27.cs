@@ -24,7 +24,7 @@ namespace QlmLicenseServer
 
             try
             {
-                isResult.WriteStartElement("SetFloatingLicenseLocation");
+                isResult.WriteStartElement("ZenvoTor"); // the root the client's ParseResults reads
                 string includedErrorMessage = string.Empty;
                 QlmLicenseLib.EServerErrorCode rcode;
 
