@@ -24,7 +24,7 @@ namespace QlmLicenseServer
 
             try
             {
-                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
+                isResult.WriteStartElement("ZenvoTor"); // the root the client's ParseResults reads
                 string includedErrorMessage = string.Empty;
                 QlmLicenseLib.EServerErrorCode rcode;
 
