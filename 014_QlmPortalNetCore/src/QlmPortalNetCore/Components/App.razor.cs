@@ -18,6 +18,13 @@ namespace QlmPortalNetCore.Components
     {
         private ThemeService themeService;
 
+        // The user's saved theme and font size (the options popup's choice) before the document is rendered.
+        protected override async System.Threading.Tasks.Task OnInitializedAsync()
+        {
+            await ThemeService.LoadThemeFromDatabaseAsync();
+            await ThemeService.LoadFontSizeFromDatabaseAsync();
+        }
+
         /// <summary>
         /// Sequence numbers are fixed literals that Blazor's diffing uses to match frames between
         /// renders. Give new frames new numbers and don't reuse existing ones.

@@ -35,8 +35,8 @@ namespace QlmPortalNetCore.Services
         public string GetCurrentTheme()
         {
             // SetThemeAsync stores any name unchecked, so the list check happens here on read. An
-            // unknown name yields DefaultTheme.
-            return IsValidTheme(_currentTheme) ? _currentTheme : DefaultTheme;
+            // unknown name yields DefaultTheme; a known one is given as its key ("Purple" is "purple").
+            return IsValidTheme(_currentTheme) ? _currentTheme.ToLowerInvariant() : DefaultTheme;
         }
 
         public string GetCurrentFontSize()
@@ -46,8 +46,7 @@ namespace QlmPortalNetCore.Services
 
         private static bool IsValidTheme(string? theme)
         {
-            // Lookup ignores case, so "Purple" passes, but the name is kept and returned with the
-            // caller's casing.
+            // Lookup ignores case, so "Purple" passes.
             return !string.IsNullOrEmpty(theme) && ValidThemes.Contains(theme);
         }
 

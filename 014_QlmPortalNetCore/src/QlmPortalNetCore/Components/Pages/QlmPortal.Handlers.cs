@@ -2,7 +2,8 @@
 // from their callers. Each handler does what its caller asks of it with the page's own members: the popups'
 // IsVisibleChanged handlers set the flag they render from, the child controls' result callbacks show the
 // success/error popup and reload the data, layouts are kept in the browser's localStorage (as the page keeps its
-// theme there), and the data loads go through LicenseInfoService/CustomerService as the page's own loads do.
+// theme there; the licence detail rows' layout in the user's profile, session 9), and the data loads go through
+// LicenseInfoService/CustomerService as the page's own loads do.
 using System.Data;
 using DevExpress.Blazor;
 using DevExpress.Data.Filtering;
@@ -294,7 +295,28 @@ namespace QlmPortalNetCore.Components.Pages
         private Task OnGridPersistentLayoutAsync(GridPersistentLayoutEventArgs e) => StoreLayoutAsync("PortalGridLayout", e.Layout);
         private Task SaveGridLayoutAsync(GridPersistentLayoutEventArgs e) => StoreLayoutAsync("CustomerGridLayout", e.Layout);
         private Task SaveGridStateAsync(string scope, string state) => StoreLayoutAsync(scope, state);
-        private Task ApplyPersistedLayoutAsync(GridPersistentLayoutEventArgs e, string activationKey) => StoreLayoutAsync("DetailGridLayout-" + activationKey, e.Layout);
+        // The licence detail rows' layout goes to the user's profile (ClientLayoutLicenseDetails, as JSON), where
+        // LoadUserSettingsAsync reads it for ApplyPersistedLayout: one layout for every licence, as that reader has it.
+        private async Task ApplyPersistedLayoutAsync(GridPersistentLayoutEventArgs e, string activationKey)
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(LicenseDateFilter) || e.Layout == null) return;
+                LicenseSortOrder = System.Text.Json.JsonSerializer.Serialize(e.Layout);
+                using var scope = ServiceScopeFactory.CreateScope();
+                var db = scope.ServiceProvider.GetRequiredService<QlmServerHelper.Data.ApplicationDbContext>();
+                var profile = await Microsoft.EntityFrameworkCore.EntityFrameworkQueryableExtensions.FirstOrDefaultAsync(db.QlmProfiles, p => p.UserId == LicenseDateFilter);
+                if (profile == null)
+                    await db.QlmProfiles.AddAsync(profile = new QlmServerHelper.Data.QlmProfile { UserId = LicenseDateFilter });
+                profile.ClientLayoutLicenseDetails = LicenseSortOrder;
+                profile.LastModified = DateTime.UtcNow;
+                await db.SaveChangesAsync();
+            }
+            catch (Exception ex)
+            {
+                LogEvent(nameof(QlmPortal), 1043, QlmPortalApp.EventType.Warning, nameof(ApplyPersistedLayoutAsync), activationKey, ex.Message);
+            }
+        }
 
         private Task HandleTaskCompleted(Task previous) => InvokeAsync(StateHasChanged);
 
