@@ -1,0 +1,141 @@
+// Written (session 9, issue 3): the server's mail through its REST routes, behind its licence check (the test's own
+// call), with an SMTP server on this machine: the two-step activation (job 3: the library asks for an authorization
+// code for its customer's address, the server mails it, the library activates with the code from the mail) and the
+// server's SendMail operation (job 16) on a key whose rows hold every column the server's own jobs fill.
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Microsoft.AspNetCore.Mvc.Testing;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class AuthorizationCodeMailTests
+    {
+        // Job 3: the code is mailed (the customer has a mobile number, but no SMS account is set, so the server falls
+        // back to e-mail) in the template the server names, stored for the computer that asked, and taken by the
+        // activation that sends it back: it is used up, a second activation with it is refused as unknown.
+        [Fact]
+        public async Task CodeMailedByTheServerIsTakenByTheActivation() => await OnServer(async (url, http, product, key) =>
+        {
+            string email = $"ac{Guid.NewGuid():N}@example.test", pc = "PC-AC" + product, template = "S9Code" + product;
+            string added = await Post(http, url + "/AddUser", "{\"customerName\":\"Buyer\",\"eCustomerEmail\":\"" + email +
+                "\",\"customerMobile\":\"+15551234567\",\"includeInMailList\":false}");
+            Assert.Contains("<userID>", added);
+            // the key sold to the customer: its UserID is the customer number the server gives (QlmDbUtils.FindUserByEmail)
+            ServerDb.Scalar("UPDATE LicenseKeys SET UserID=(SELECT CustomerID FROM Customers WHERE Email=@e) WHERE ActivationKey=@k", ("@e", email), ("@k", key));
+            ServerDb.SetProperty("", QlmServerHelper.QlmOptions.OPT_EMAILSERVER_LOGIN, template);
+            ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your code', '<p>Code: %AuthorizationCode%.</p>')", ("@t", template + ".html"));
+            try
+            {
+                var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+                license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
+                license.WebServiceUtils.EncryptArgs = false;
+
+                string mail = await Mail(() => { license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out _); return Task.CompletedTask; });
+
+                Assert.Contains("RCPT TO:<" + email + ">", mail);
+                string code = Regex.Match(mail, "Code: ([0-9]+)\\.").Groups[1].Value;
+                Assert.Equal((long)AuthMethod.Email, Convert.ToInt64(ServerDb.Scalar("SELECT AuthMethod FROM AuthTempCodes WHERE AuthCode=@c AND ComputerID=@p", ("@c", code), ("@p", pc))));
+                license.ActivateLicenseByAuthorizationCodeEx2(url, code, pc, "box", "6.0.00", string.Empty, string.Empty, email, true, out string first);
+                license.ActivateLicenseByAuthorizationCodeEx2(url, code, pc, "box", "6.0.00", string.Empty, string.Empty, email, true, out string second);
+
+                Assert.DoesNotContain("DSI_AUTHCODE", first);
+                Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE AuthCode=@c", ("@c", code))));
+                Assert.Contains("DSI_AUTHCODE_NOT_FOUND", second);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE ComputerID=@p; DELETE FROM Customers WHERE Email=@e; DELETE FROM EmailTemplates WHERE TemplateName=@t; " +
+                    "DELETE FROM ServerProperties WHERE Category='' AND PropertyName=@n", ("@p", pc), ("@e", email), ("@t", template + ".html"), ("@n", QlmServerHelper.QlmOptions.OPT_EMAILSERVER_LOGIN));
+            }
+        });
+
+        // Job 16: SendMail mails the named template, filled from the key's licence record (the customer's name, the
+        // product, the key in groups of five), to the key's customer.
+        [Fact]
+        public async Task SendMailMailsTheTemplateOfTheKeyToItsCustomer() => await OnServer(async (url, http, product, key) =>
+        {
+            string email = $"sm{Guid.NewGuid():N}@example.test", template = "S9Order" + product;
+            // every column a customer row made by the server holds; its row number and its customer number alike (the key's
+            // UserID is the customer number, which the schema's qryLicenseInfo joins as the row number: README, session 9)
+            int customer = 800000 + Random.Shared.Next(90000);
+            ServerDb.Scalar("INSERT INTO Customers (ID, FullName, Email, Phone, Fax, Mobile, Company, Address1, Address2, State, Country, IPAddress, Zip, City, " +
+                "IncludeInMailList, Notes, CustomerID, CreatedByAffiliate, PrivacyConsent, PrivacyConsentLastUpdate, CreationDate, ModifiedDate, LoginName, UserData1, ExternalID, EmailDistributionList) " +
+                "VALUES (@id, 'Ada Buyer', @e, '555-0100', '555-0101', '555-0102', 'Buyer Ltd', '1 Main St', 'Suite 2', 'ON', 'Canada', '127.0.0.1', 'K1A0B1', 'Ottawa', " +
+                "0, 'none', @id, '', 1, NOW(), NOW(), NOW(), @e, '', '', '')", ("@id", customer), ("@e", email));
+            ServerDb.Scalar("UPDATE LicenseKeys SET UserID=@c WHERE ActivationKey=@k", ("@c", customer), ("@k", key));
+            ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your %ProductName% licence', " +
+                "'<p>Dear %FullName%, your key: %ActivationKey%</p>')", ("@t", template + ".html"));
+            try
+            {
+                string reply = null;
+                string mail = await Mail(async () => reply = await Post(http, url + "/SendMail",
+                    "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
+
+                Assert.DoesNotContain("<error", reply);
+                Assert.Contains("RCPT TO:<" + email + ">", mail);
+                Assert.Contains("Subject: Your Rest " + product + " licence", mail);
+                Assert.Contains("Dear Ada Buyer, your key: " + Regex.Replace(key, ".{5}(?!$)", "$0-"), mail);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM Customers WHERE ID=@c; DELETE FROM EmailTemplates WHERE TemplateName=@t", ("@c", customer), ("@t", template + ".html"));
+            }
+        });
+
+        /// <summary>The server on a port of this machine with its licence taken as valid, a product and a key issued by its REST route.</summary>
+        private static async Task OnServer(Func<string, HttpClient, int, string, Task> body)
+        {
+            ServerDb.LoadSchema();
+            using var licence = ServerHost.KeepLicence(true);
+            using WebApplicationFactory<Program> factory = ServerHost.Listening(0, "encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            int product = RestRoutesTests.NewProduct();
+            using var http = new HttpClient();
+            string key = XDocument.Parse(await Post(http, url + "/IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
+            try
+            {
+                await body(url, http, product, key);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID=@p; DELETE FROM Products WHERE ID=@p", ("@p", product));
+                QlmWebService.Global.RefreshProducts = true;
+            }
+        }
+
+        private static async Task<string> Post(HttpClient http, string url, string json) =>
+            await (await http.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+
+        /// <summary>The mail the server sends while the call runs, through the SMTP settings pointing at a listener here.</summary>
+        private static async Task<string> Mail(Func<Task> call)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task<string> mail = OnThisMachine.TakeOneMail(listener);
+            var properties = new[] { ("smtpServer", "127.0.0.1"), ("smtpPort", ((IPEndPoint)listener.LocalEndpoint).Port.ToString()), ("smtpFrom", "server@localhost") };
+            foreach (var (name, value) in properties) ServerDb.SetProperty("smtp", name, value);
+            try
+            {
+                await call();
+                Assert.True(mail == await Task.WhenAny(mail, Task.Delay(15000)), "no mail came");
+                return mail.Result;
+            }
+            finally
+            {
+                listener.Stop();
+                foreach (var (name, _) in properties) ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='smtp' AND PropertyName=@n", ("@n", name));
+            }
+        }
+    }
+}
