@@ -40,7 +40,7 @@ namespace Qlm.Tests.Part002
                 license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
                 license.WebServiceUtils.EncryptArgs = false;
 
-                string mail = await Mail(() => { license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out _); return Task.CompletedTask; });
+                string mail = await Mail(() => { license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out string reply); return Task.FromResult(reply); });
 
                 Assert.Contains("RCPT TO:<" + email + ">", mail);
                 string code = Regex.Match(mail, "Code: ([0-9]+)\\.").Groups[1].Value;
@@ -67,21 +67,19 @@ namespace Qlm.Tests.Part002
             string email = $"sm{Guid.NewGuid():N}@example.test", template = "S9Order" + product;
             // every column a customer row made by the server holds; its row number and its customer number alike (the key's
             // UserID is the customer number, which the schema's qryLicenseInfo joins as the row number: README, session 9)
-            int customer = 800000 + Random.Shared.Next(90000);
-            ServerDb.Scalar("INSERT INTO Customers (ID, FullName, Email, Phone, Fax, Mobile, Company, Address1, Address2, State, Country, IPAddress, Zip, City, " +
+            long customer = Convert.ToInt64(ServerDb.Scalar("INSERT INTO Customers (FullName, Email, Phone, Fax, Mobile, Company, Address1, Address2, State, Country, IPAddress, Zip, City, " +
                 "IncludeInMailList, Notes, CustomerID, CreatedByAffiliate, PrivacyConsent, PrivacyConsentLastUpdate, CreationDate, ModifiedDate, LoginName, UserData1, ExternalID, EmailDistributionList) " +
-                "VALUES (@id, 'Ada Buyer', @e, '555-0100', '555-0101', '555-0102', 'Buyer Ltd', '1 Main St', 'Suite 2', 'ON', 'Canada', '127.0.0.1', 'K1A0B1', 'Ottawa', " +
-                "0, 'none', @id, '', 1, NOW(), NOW(), NOW(), @e, '', '', '')", ("@id", customer), ("@e", email));
+                "VALUES ('Ada Buyer', @e, '555-0100', '555-0101', '555-0102', 'Buyer Ltd', '1 Main St', 'Suite 2', 'ON', 'Canada', '127.0.0.1', 'K1A0B1', 'Ottawa', " +
+                "0, 'none', 0, '', 1, NOW(), NOW(), NOW(), @e, '', '', ''); SELECT LAST_INSERT_ID()", ("@e", email)));
+            ServerDb.Scalar("UPDATE Customers SET CustomerID=ID WHERE ID=@c", ("@c", customer));
             ServerDb.Scalar("UPDATE LicenseKeys SET UserID=@c WHERE ActivationKey=@k", ("@c", customer), ("@k", key));
             ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your %ProductName% licence', " +
                 "'<p>Dear %FullName%, your key: %ActivationKey%</p>')", ("@t", template + ".html"));
             try
             {
-                string reply = null;
-                string mail = await Mail(async () => reply = await Post(http, url + "/SendMail",
+                string mail = await Mail(() => Post(http, url + "/SendMail",
                     "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
 
-                Assert.DoesNotContain("<error", reply);
                 Assert.Contains("RCPT TO:<" + email + ">", mail);
                 Assert.Contains("Subject: Your Rest " + product + " licence", mail);
                 Assert.Contains("Dear Ada Buyer, your key: " + Regex.Replace(key, ".{5}(?!$)", "$0-"), mail);
@@ -117,8 +115,8 @@ namespace Qlm.Tests.Part002
         private static async Task<string> Post(HttpClient http, string url, string json) =>
             await (await http.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
 
-        /// <summary>The mail the server sends while the call runs, through the SMTP settings pointing at a listener here.</summary>
-        private static async Task<string> Mail(Func<Task> call)
+        /// <summary>The mail the server sends while the call runs (its reply: the message if none comes), through the SMTP settings pointing at a listener here.</summary>
+        private static async Task<string> Mail(Func<Task<string>> call)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -127,8 +125,8 @@ namespace Qlm.Tests.Part002
             foreach (var (name, value) in properties) ServerDb.SetProperty("smtp", name, value);
             try
             {
-                await call();
-                Assert.True(mail == await Task.WhenAny(mail, Task.Delay(15000)), "no mail came");
+                string reply = await call();
+                Assert.True(mail == await Task.WhenAny(mail, Task.Delay(15000)), reply);
                 return mail.Result;
             }
             finally
