@@ -4,6 +4,7 @@ using System;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Http;
+using Microsoft.EntityFrameworkCore;
 using QlmLicenseLib;
 using QlmServerHelper;
 using QlmServerHelper.Data;
@@ -73,7 +74,8 @@ public class MFACodeService
 
 
         // Get user from session user ID
-        var user = await _signInManager.UserManager.FindByIdAsync(session.UserId);
+        // With the user's profile: its mobile is where an SMS code goes.
+        var user = await _signInManager.UserManager.Users.Include(u => u.Profile).FirstOrDefaultAsync(u => u.Id == session.UserId);
         // An ID with no matching user also sends the caller back to login.
         if (user == null)
         {

@@ -215,10 +215,10 @@ namespace QlmPortalNetCore.Components.Account.Pages
             if (result.Succeeded)
             {
                 // Two-factor sign-in has already issued a cookie. It is cleared and a new one
-                // issued so that the principal carries a SessionID claim equal to the token stored
+                // issued so that the principal carries a SessionToken claim equal to the token stored
                 // on the profile below.
                 await SignInManager.SignOutAsync();
-                await SignInManager.SignInWithClaimsAsync(user, RememberMe, new List<Claim> { new Claim(@"SessionID", sessionId) });
+                await SignInManager.SignInWithClaimsAsync(user, RememberMe, new List<Claim> { new Claim(@"SessionToken", sessionId) });
                 // The scope gives this block its own ApplicationDbContext, which is disposed when
                 // the block ends.
                 using (IServiceScope scope = ScopeFactory.CreateScope())

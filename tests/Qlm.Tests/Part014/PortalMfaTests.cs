@@ -1,0 +1,227 @@
+// Written (session 9): job 1's multi-factor paths not tried before (authenticator app, SMS) and the security question's
+// verification, behind the licence check as PortalJobsTests drives them (its host, fixture and licence state).
+extern alias portal;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.Extensions.DependencyInjection;
+using Qlm.Tests.Server;
+using QlmServerHelper.Data;
+using Xunit;
+
+namespace Qlm.Tests.Part014
+{
+    [Collection("ZallaTraEngine")]
+    public class PortalMfaTests : IClassFixture<PortalBehindTheCheck>
+    {
+        private const string Password = "Passw0rd!x";
+        private readonly PortalBehindTheCheck portal;
+
+        public PortalMfaTests(PortalBehindTheCheck portal) => this.portal = portal;
+
+        private static async Task<HttpResponseMessage> PostForm(HttpClient client, string page, string handler, Dictionary<string, string> fields)
+        {
+            string form = await client.GetStringAsync(page);
+            fields["_handler"] = handler;
+            fields["__RequestVerificationToken"] = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value;
+            return await client.PostAsync(page, new FormUrlEncodedContent(fields));
+        }
+
+        // Job 1, authenticator app: a user with two-factor sign-in and an authenticator key is sent from the password step
+        // to the second step, and the code an authenticator app computes from the key (TOTP, Otp.NET) signs the user in.
+        [Fact]
+        public async Task AuthenticatorCodeFromTheUsersKeySignsTheUserIn()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.TwoFactorEnabled = true);
+            string key;
+            using (IServiceScope scope = portal.Services.CreateScope())
+            {
+                var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+                ApplicationUser stored = await users.FindByIdAsync(user.Id);
+                await users.ResetAuthenticatorKeyAsync(stored);
+                key = await users.GetAuthenticatorKeyAsync(stored);
+            }
+            using HttpClient client = portal.Browser();
+            Uri secondStep = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+            Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
+
+            string code = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(key)).ComputeTotp();
+            HttpResponseMessage signedIn = await PostForm(client, secondStep.PathAndQuery, "login-with-2fa",
+                new Dictionary<string, string> { ["Input.TwoFactorCode"] = code.Substring(0, 3) + " " + code.Substring(3) });
+            Assert.Equal(HttpStatusCode.Redirect, signedIn.StatusCode);
+            Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
+            // The sign-in's session token is the session's (the claim was written as "SessionID", which nothing reads).
+            string page = await client.GetStringAsync("/session-info");
+            Assert.Contains(user.UserName, page);
+            Assert.DoesNotMatch("Session Token \\(from Cookie\\):</td>\\s*<td[^>]*>NOT FOUND<", page);
+        }
+
+        /// <summary>A stand-in of the SMS service's REST API on this machine: keeps the first message posted to it.</summary>
+        private sealed class SmsServiceOnThisMachine : IDisposable
+        {
+            private readonly HttpListener listener = new HttpListener();
+            public readonly Task<string> Message;
+            public readonly Uri Address;
+
+            public SmsServiceOnThisMachine()
+            {
+                var free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                Address = new Uri($"http://127.0.0.1:{((IPEndPoint)free.LocalEndpoint).Port}/");
+                free.Stop();
+                listener.Prefixes.Add(Address.ToString());
+                listener.Start();
+                Message = Take();
+            }
+
+            private async Task<string> Take()
+            {
+                HttpListenerContext context = await listener.GetContextAsync();
+                string form = await new System.IO.StreamReader(context.Request.InputStream).ReadToEndAsync();
+                byte[] reply = System.Text.Encoding.UTF8.GetBytes("{\"sid\":\"SM" + Guid.NewGuid().ToString("N") + "\",\"status\":\"queued\"}");
+                context.Response.StatusCode = 201;
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(reply);
+                context.Response.Close();
+                return context.Request.Url.AbsolutePath + "?" + WebUtility.UrlDecode(form);
+            }
+
+            public void Dispose() => listener.Close();
+        }
+
+        /// <summary>The SMS library's HTTP client sent to the stand-in instead of the service's address.</summary>
+        private sealed class ToThisMachine : DelegatingHandler
+        {
+            private readonly Uri address;
+            public ToThisMachine(Uri address) : base(new HttpClientHandler()) => this.address = address;
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                request.RequestUri = new Uri(address, request.RequestUri.PathAndQuery);
+                return base.SendAsync(request, cancellationToken);
+            }
+        }
+
+        // Job 1, SMS: with the server's MFA code type set to texting (flag 4) and the SMS account's properties, the MFA page
+        // texts the code to the user's mobile (the SMS service's API here a listener on this machine), and the texted code
+        // signs the user in. Before, the user's profile (its mobile) was never loaded, so no code was ever texted.
+        [Fact]
+        public async Task MultiFactorSignInTextsACodeThatSignsTheUserIn()
+        {
+            var app = portal.LicenceCheckPassed();
+            string sid = "AC" + Guid.NewGuid().ToString("N");
+            var properties = new[] { ("Gateway", "MFACodeType", "4"), ("ServerPropertyName", "Twilio_AccountSID", sid),
+                ("ServerPropertyName", "Twilio_AccountAuthToken", "token"), ("ServerPropertyName", "Twilio_Phone", "+15550000001") };
+            foreach (var (category, name, value) in properties)
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+                ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES (@c, @n, @v, 'string')", ("@c", category), ("@n", name), ("@v", value));
+            }
+            // The SMS account's properties are read from the manager's cache: it reloads them as after a change of them.
+            Assert.True(app.spMgr.InitServerProperties(true, out string reload), reload);
+            using var sms = new SmsServiceOnThisMachine();
+            Twilio.TwilioClient.Init(sid, "token");
+            Twilio.TwilioClient.SetRestClient(new Twilio.Clients.TwilioRestClient(sid, "token",
+                httpClient: new Twilio.Http.SystemNetHttpClient(new HttpClient(new ToThisMachine(sms.Address)))));
+            try
+            {
+                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u =>
+                {
+                    u.Email = u.UserName + "@example.test";
+                    u.EmailConfirmed = true;
+                    u.TwoFactorEnabled = true;
+                    u.Profile = new QlmProfile { Mobile = "+15550000002" };
+                });
+                using HttpClient client = portal.Browser();
+                Assert.Equal("/Account/LoginWith2fa", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.AbsolutePath);
+
+                string mfaPage = await client.GetStringAsync("/Account/QlmMFA");
+                Assert.True(sms.Message == await Task.WhenAny(sms.Message, Task.Delay(10000)), Regex.Match(mfaPage, "alert[^<]*<[^<]*").Value);
+                Assert.Contains("/Accounts/" + sid + "/Messages.json", sms.Message.Result);
+                Assert.Contains("To=+15550000002", sms.Message.Result);
+                string code = Regex.Match(sms.Message.Result, @"Your authorization code is: (\d+)").Groups[1].Value;
+                Assert.NotEmpty(code);
+
+                HttpResponseMessage signedIn = await PostForm(client, "/Account/QlmMFACodeInput", "mfaCodeInput", new Dictionary<string, string> { ["Input.Code"] = code });
+                Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
+            }
+            finally
+            {
+                Twilio.TwilioClient.Invalidate();
+                foreach (var (category, name, _) in properties)
+                    ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+                app.spMgr.InitServerProperties(true, out _);
+            }
+        }
+
+        private sealed class RecordingNavigation : NavigationManager
+        {
+            public RecordingNavigation() => Initialize("http://localhost/", "http://localhost/Account/VerifySecurityQuestion");
+            protected override void NavigateToCore(string uri, NavigationOptions options) => Uri = ToAbsoluteUri(uri).ToString();
+        }
+
+        // Job 1, security question (an interactive page: its form handler is called as its circuit calls it): a wrong
+        // answer counts as a failed attempt and is refused; the right one (kept hashed, as the page checks it) is accepted,
+        // clears the failed attempts and mails the user through the SMTP server the server's properties name (its
+        // template, subject and link placeholders are hidden strings: the mail carries their keys).
+        [Fact]
+        public async Task SecurityQuestionAnsweredRightIsAcceptedAndWrongIsRefused()
+        {
+            var smtp = new Part011.SmtpOnThisMachine();
+            var properties = new[] { ("smtp", "smtpServer", "127.0.0.1"), ("smtp", "smtpPort", smtp.Port.ToString()), ("smtp", "smtpFrom", "portal@localhost") };
+            foreach (var (category, name, value) in properties)
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+                ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES (@c, @n, @v, 'string')", ("@c", category), ("@n", name), ("@v", value));
+            }
+            try
+            {
+                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u =>
+                {
+                    u.Email = u.UserName + "@example.test";
+                    u.SecurityQuestion = "First pet?";
+                    u.SecurityAnswer = new PasswordHasher<ApplicationUser>().HashPassword(u, "rex");
+                });
+                using IServiceScope scope = portal.Services.CreateScope();
+                var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+                const BindingFlags member = BindingFlags.Instance | BindingFlags.NonPublic;
+                Type type = typeof(portal::QlmPortalNetCore.Components.Account.Pages.VerifySecurityQuestion);
+                foreach (string answer in new[] { "Cat", " Rex " })
+                {
+                    object page = Activator.CreateInstance(type);
+                    foreach (PropertyInfo injected in type.GetProperties(member).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                        injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? new RecordingNavigation() : scope.ServiceProvider.GetRequiredService(injected.PropertyType));
+                    type.GetProperty("Username", member).SetValue(page, user.UserName);
+                    await (Task)type.GetMethod("OnInitializedAsync", member).Invoke(page, null);
+                    object input = type.GetProperty("Input", member).GetValue(page);
+                    input.GetType().GetProperty("Answer").SetValue(input, answer);
+
+                    await (Task)type.GetMethod("VerifyAnswerAsync", member).Invoke(page, null);
+                    string error = (string)type.GetProperty("ErrorMessage", member).GetValue(page);
+                    int failed = (await users.FindByIdAsync(user.Id)).AccessFailedCount;
+                    if (answer == "Cat")
+                        Assert.Equal(("Security answer is incorrect. Please try again.", 1), (error, failed));
+                    else
+                        Assert.Equal((null, 0), (error, failed));
+                }
+                Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)));
+                Assert.Contains("RCPT TO:<" + user.Email + ">", smtp.Mail.Result);
+            }
+            finally
+            {
+                foreach (var (category, name, _) in properties)
+                    ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+            }
+        }
+    }
+}
