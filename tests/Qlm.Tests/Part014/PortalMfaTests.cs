@@ -37,6 +37,16 @@ namespace Qlm.Tests.Part014
             return await client.PostAsync(page, new FormUrlEncodedContent(fields));
         }
 
+        /// <summary>Removes the user, its group, profile and MFA codes (a code is the key of its table: none is left to collide).</summary>
+        private static void Remove(ApplicationUser user)
+        {
+            if (user == null) return;
+            ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE ActivationKey = @e", ("@e", user.Email ?? user.Id));
+            ServerDb.Scalar("DELETE FROM AspNet_QlmProfile WHERE UserId = @id", ("@id", user.Id));
+            ServerDb.Scalar("DELETE FROM AspNetUsers WHERE Id = @id", ("@id", user.Id));
+            ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", user.AffiliateID));
+        }
+
         // Job 1, authenticator app: a user with two-factor sign-in and an authenticator key is sent from the password step
         // to the second step, and the code an authenticator app computes from the key (TOTP, Otp.NET) signs the user in.
         [Fact]
@@ -44,27 +54,34 @@ namespace Qlm.Tests.Part014
         {
             portal.LicenceCheckPassed();
             ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.TwoFactorEnabled = true);
-            string key;
-            using (IServiceScope scope = portal.Services.CreateScope())
+            try
             {
-                var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
-                ApplicationUser stored = await users.FindByIdAsync(user.Id);
-                await users.ResetAuthenticatorKeyAsync(stored);
-                key = await users.GetAuthenticatorKeyAsync(stored);
-            }
-            using HttpClient client = portal.Browser();
-            Uri secondStep = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
-            Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
+                string key;
+                using (IServiceScope scope = portal.Services.CreateScope())
+                {
+                    var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+                    ApplicationUser stored = await users.FindByIdAsync(user.Id);
+                    await users.ResetAuthenticatorKeyAsync(stored);
+                    key = await users.GetAuthenticatorKeyAsync(stored);
+                }
+                using HttpClient client = portal.Browser();
+                Uri secondStep = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+                Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
 
-            string code = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(key)).ComputeTotp();
-            HttpResponseMessage signedIn = await PostForm(client, secondStep.PathAndQuery, "login-with-2fa",
-                new Dictionary<string, string> { ["Input.TwoFactorCode"] = code.Substring(0, 3) + " " + code.Substring(3) });
-            Assert.Equal(HttpStatusCode.Redirect, signedIn.StatusCode);
-            Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
-            // The sign-in's session token is the session's (the claim was written as "SessionID", which nothing reads).
-            string page = await client.GetStringAsync("/session-info");
-            Assert.Contains(user.UserName, page);
-            Assert.DoesNotMatch("Session Token \\(from Cookie\\):</td>\\s*<td[^>]*>NOT FOUND<", page);
+                string code = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(key)).ComputeTotp();
+                HttpResponseMessage signedIn = await PostForm(client, secondStep.PathAndQuery, "login-with-2fa",
+                    new Dictionary<string, string> { ["Input.TwoFactorCode"] = code.Substring(0, 3) + " " + code.Substring(3) });
+                Assert.Equal(HttpStatusCode.Redirect, signedIn.StatusCode);
+                Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
+                // The sign-in's session token is the session's (the claim was written as "SessionID", which nothing reads).
+                string page = await client.GetStringAsync("/session-info");
+                Assert.Contains(user.UserName, page);
+                Assert.DoesNotMatch("Session Token \\(from Cookie\\):</td>\\s*<td[^>]*>NOT FOUND<", page);
+            }
+            finally
+            {
+                Remove(user);
+            }
         }
 
         /// <summary>A stand-in of the SMS service's REST API on this machine: keeps the first message posted to it.</summary>
@@ -133,9 +150,10 @@ namespace Qlm.Tests.Part014
             Twilio.TwilioClient.Init(sid, "token");
             Twilio.TwilioClient.SetRestClient(new Twilio.Clients.TwilioRestClient(sid, "token",
                 httpClient: new Twilio.Http.SystemNetHttpClient(new HttpClient(new ToThisMachine(sms.Address)))));
+            ApplicationUser user = null;
             try
             {
-                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u =>
+                user = await portal.UserOfANewGroup(Password, setUser: u =>
                 {
                     u.Email = u.UserName + "@example.test";
                     u.EmailConfirmed = true;
@@ -161,6 +179,7 @@ namespace Qlm.Tests.Part014
                 foreach (var (category, name, _) in properties)
                     ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
                 app.spMgr.InitServerProperties(true, out _);
+                Remove(user);
             }
         }
 
@@ -184,9 +203,10 @@ namespace Qlm.Tests.Part014
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
                 ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES (@c, @n, @v, 'string')", ("@c", category), ("@n", name), ("@v", value));
             }
+            ApplicationUser user = null;
             try
             {
-                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u =>
+                user = await portal.UserOfANewGroup(Password, setUser: u =>
                 {
                     u.Email = u.UserName + "@example.test";
                     u.SecurityQuestion = "First pet?";
@@ -221,6 +241,7 @@ namespace Qlm.Tests.Part014
             {
                 foreach (var (category, name, _) in properties)
                     ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
+                Remove(user);
             }
         }
     }
