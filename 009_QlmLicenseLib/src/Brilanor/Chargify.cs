@@ -424,9 +424,9 @@ namespace Brilanor
                 string newSignature = ECommerceProvider.CalcHMACSHA256Hash(arguments, ProviderSharedKey);
                 log.AppendFormat("Signature: {0}, CalculatedSignature: {1}",
                     signature, newSignature);
-                // The comparison is an exact, case-sensitive string match, so both sides must use
-                // the same hex case. A missing header gives null and always fails.
-                if (newSignature == signature) return true;
+                // The hex case is not compared (the built base writes upper case, the header lower
+                // case). A missing header gives null and always fails.
+                if (string.Equals(newSignature, signature, StringComparison.OrdinalIgnoreCase)) return true;
             }
             catch(Exception ex)
             {
