@@ -12,48 +12,13 @@ namespace Qlm.Tests.Part002
     [Collection("ZallaTraEngine")]
     public class RenewalRepliesTests
     {
-        // The server's refusal reaches the caller as a failure with its message (the reply's root was RenewSubscription,
-        // which ParseResults does not read: success with no message).
-        [Fact]
-        public void RefusedRenewalFails()
-        {
-            ServerDb.LoadSchema(odbc: true);
-            using var licence = ServerHost.KeepLicence();
-            ServerHost.RefuseLicence();
-            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
-            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
-            license.WebServiceUtils.EncryptArgs = false;
-
-            bool renewed = license.RenewSubscription(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi",
-                "NOKEY" + Guid.NewGuid().ToString("N"), DateTime.Today.AddYears(1), out string message);
-
-            Assert.False(renewed);
-            Assert.Contains("not valid (test)", message);
-        }
-
-        // The same for a maintenance plan renewal (root RenewMaintenancePlanEx; the server's own e-commerce renewals read
-        // the reply with ParseResults too).
-        [Fact]
-        public void RefusedMaintenancePlanRenewalFails()
-        {
-            ServerDb.LoadSchema(odbc: true);
-            using var licence = ServerHost.KeepLicence();
-            ServerHost.RefuseLicence();
-            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
-            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
-            license.WebServiceUtils.EncryptArgs = false;
-
-            bool renewed = license.RenewMaintenancePlanEx(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi",
-                "NOKEY" + Guid.NewGuid().ToString("N"), DateTime.Today.AddYears(1), out string message);
-
-            Assert.False(renewed);
-            Assert.Contains("not valid (test)", message);
-        }
-
-        // The same for cancelling the maintenance plans a filter selects (root QlmResult; the agent's clear-maintenance-plan
+        // The server's refusal reaches the caller as a failure with its message, for a subscription renewal (the reply's
+        // root was RenewSubscription, which ParseResults does not read: success with no message), a maintenance plan
+        // renewal (root RenewMaintenancePlanEx; the server's own e-commerce renewals read the reply with ParseResults too)
+        // and the cancelling of the maintenance plans a filter selects (root QlmResult; the agent's clear-maintenance-plan
         // action calls it).
         [Fact]
-        public void RefusedMaintenancePlanCancellationFails()
+        public void RefusedRenewalsAndCancellationFail()
         {
             ServerDb.LoadSchema(odbc: true);
             using var licence = ServerHost.KeepLicence();
@@ -61,11 +26,13 @@ namespace Qlm.Tests.Part002
             using var factory = ServerHost.Listening(0, "encryptArgs", "false");
             var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
             license.WebServiceUtils.EncryptArgs = false;
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", key = "NOKEY" + Guid.NewGuid().ToString("N");
 
-            bool cancelled = license.CancelMaintenancePlanByFilter(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi",
-                "ActivationKey = 'NOKEY'", out string response);
-
-            Assert.False(cancelled, response);
+            Assert.False(license.RenewSubscription(url, key, DateTime.Today.AddYears(1), out string message));
+            Assert.Contains("not valid (test)", message);
+            Assert.False(license.RenewMaintenancePlanEx(url, key, DateTime.Today.AddYears(1), out message));
+            Assert.Contains("not valid (test)", message);
+            Assert.False(license.CancelMaintenancePlanByFilter(url, "ActivationKey = 'NOKEY'", out string response), response);
         }
     }
 }
