@@ -84,6 +84,60 @@ namespace Qlm.Tests.Part014
             }
         }
 
+        // Job 1, recovery code (written in session 9): after the password step, LoginWith2fa's "log in with a recovery code"
+        // link leads to a page (before, none stood) where one of the user's recovery codes signs the user in, with the
+        // session token the other sign-ins give; the same code is refused the second time.
+        [Fact]
+        public async Task RecoveryCodeSignsTheUserInOnce()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.TwoFactorEnabled = true);
+            try
+            {
+                string code;
+                using (IServiceScope scope = portal.Services.CreateScope())
+                {
+                    var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+                    ApplicationUser stored = await users.FindByIdAsync(user.Id);
+                    await users.ResetAuthenticatorKeyAsync(stored);
+                    code = (await users.GenerateNewTwoFactorRecoveryCodesAsync(stored, 10)).First();
+                }
+                foreach (bool firstUse in new[] { true, false })
+                {
+                    using HttpClient client = portal.Browser();
+                    Uri secondStep = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+                    Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
+                    string link = Regex.Match(await client.GetStringAsync(secondStep.PathAndQuery), "href=\"(Account/LoginWithRecoveryCode[^\"]*)\"").Groups[1].Value;
+                    Assert.NotEmpty(link);
+
+                    HttpResponseMessage posted = await PostForm(client, "/" + WebUtility.HtmlDecode(link), "login-with-recovery-code",
+                        new Dictionary<string, string> { ["Input.RecoveryCode"] = code });
+                    if (firstUse)
+                    {
+                        Assert.Equal(HttpStatusCode.Redirect, posted.StatusCode);
+                        // The session's token is the one kept on the profile and registered as the live session.
+                        string token = (string)ServerDb.Scalar("SELECT SessionToken FROM AspNet_QlmProfile WHERE UserId = @id", ("@id", user.Id));
+                        string page = await client.GetStringAsync("/session-info");
+                        Assert.Contains(user.UserName, page);
+                        Assert.Matches("Session Token \\(from Cookie\\):</td>\\s*<td[^>]*>" + token + "<", page);
+                        // The session ends (else the next log-on is held as a concurrent one and skips the second step).
+                        var sessions = portal.Services.GetRequiredService<portal::QlmPortalNetCore.Services.ConcurrentSessionService>();
+                        Assert.True(sessions.HasActiveSession(token));
+                        sessions.UnregisterSession(token);
+                    }
+                    else
+                    {
+                        Assert.Contains("Error: Invalid recovery code entered.", await posted.Content.ReadAsStringAsync());
+                        Assert.False(posted.Headers.TryGetValues("Set-Cookie", out var cookies) && cookies.Any(c => c.StartsWith(".AspNetCore.Identity.Application=")));
+                    }
+                }
+            }
+            finally
+            {
+                Remove(user);
+            }
+        }
+
         /// <summary>A stand-in of the SMS service's REST API on this machine: keeps the first message posted to it.</summary>
         private sealed class SmsServiceOnThisMachine : IDisposable
         {
