@@ -1,0 +1,76 @@
+// Written (session 9): the server's outgoing webhooks (QlmWebHook*, WebHooksQueue) tried through the REST AddUser event.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class OutgoingWebHookTests
+    {
+        // A customer added through the REST API posts customer_created to the URL of the server property of that name;
+        // a post that fails (nothing listens yet) is queued in WebHooksQueue, and the next webhook the server sends
+        // first resends the queued one (QlmWebHook's constructor), then takes it off the queue.
+        [Fact]
+        public async Task FailedCustomerPostIsQueuedAndResentWithTheNextEvent()
+        {
+            ServerDb.LoadSchema();
+            int port = OnThisMachine.FreePort();
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 10), hook = $"http://127.0.0.1:{port}/hook{tag}/";
+            string first = $"wh1{tag}@example.test", second = $"wh2{tag}@example.test";
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+            using var client = factory.CreateClient();
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            ServerDb.SetProperty("", "customer_created", hook);
+            ServerDb.SetProperty("", "webHookRetryInterval", "0");
+            var received = new ConcurrentQueue<string>();
+            using var listener = new HttpListener();
+            try
+            {
+                await AddUser(client, first);
+                Assert.Contains(first, (string)ServerDb.Scalar("SELECT Payload FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook)));
+
+                listener.Prefixes.Add(hook);
+                listener.Start();
+                _ = Task.Run(async () =>
+                {
+                    while (listener.IsListening)
+                    {
+                        var context = await listener.GetContextAsync();
+                        using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                            received.Enqueue(context.Request.Headers["X-KeyAuth-Signature"] + " " + await reader.ReadToEndAsync());
+                        context.Response.StatusCode = 200;
+                        context.Response.Close();
+                    }
+                });
+                await AddUser(client, second);
+
+                Assert.Contains(received, r => r.StartsWith("0x") && r.Contains("\"Email\":\"" + first + "\"") && r.Contains("\"CustomerEvent\":1"));
+                Assert.Contains(received, r => r.Contains("\"Email\":\"" + second + "\""));
+                Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook))));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName IN ('customer_created', 'webHookRetryInterval')");
+                ServerDb.Scalar("DELETE FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook));
+                ServerDb.Scalar("DELETE FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@a, @b)", ("@a", first), ("@b", second));
+            }
+        }
+
+        private static async Task AddUser(HttpClient client, string email)
+        {
+            var response = await client.PostAsync("/api/v1/QlmApi/AddUser", new StringContent(
+                "{\"customerName\":\"Hook Buyer\",\"eCustomerEmail\":\"" + email + "\",\"customerCompany\":\"\"}", Encoding.UTF8, "application/json"));
+            Assert.Contains("<userID>", await response.Content.ReadAsStringAsync());
+        }
+    }
+}
