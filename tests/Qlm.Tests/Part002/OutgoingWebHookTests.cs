@@ -1,4 +1,5 @@
-// Written (session 9): the server's outgoing webhooks (QlmWebHook*, WebHooksQueue) tried through the REST AddUser event.
+// Written (session 9): the server's outgoing webhooks (QlmWebHook*, WebHooksQueue) tried through the REST AddUser and
+// ActivateKeyEx events.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -32,25 +33,13 @@ namespace Qlm.Tests.Part002
             ServerDb.SetProperty("", "customer_created", hook);
             ServerDb.SetProperty("", "webHookRetryInterval", "0");
             var received = new ConcurrentQueue<string>();
-            using var listener = new HttpListener();
+            HttpListener listener = null;
             try
             {
                 await AddUser(client, first);
                 Assert.Contains(first, (string)ServerDb.Scalar("SELECT Payload FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook)));
 
-                listener.Prefixes.Add(hook);
-                listener.Start();
-                _ = Task.Run(async () =>
-                {
-                    while (listener.IsListening)
-                    {
-                        var context = await listener.GetContextAsync();
-                        using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-                            received.Enqueue(context.Request.Headers["X-KeyAuth-Signature"] + " " + await reader.ReadToEndAsync());
-                        context.Response.StatusCode = 200;
-                        context.Response.Close();
-                    }
-                });
+                listener = Listen(hook, received);
                 await AddUser(client, second);
 
                 Assert.Contains(received, r => r.StartsWith("0x") && r.Contains("\"Email\":\"" + first + "\"") && r.Contains("\"CustomerEvent\":1"));
@@ -59,11 +48,72 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
+                listener?.Close();
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName IN ('customer_created', 'webHookRetryInterval')");
                 ServerDb.Scalar("DELETE FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook));
                 ServerDb.Scalar("DELETE FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook));
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@a, @b)", ("@a", first), ("@b", second));
             }
+        }
+
+        // An activation posts "License activated" with the licence's customer: the name and company of the key's customer
+        // where the payload names them (the activation handed the company as the full name and the name as the company).
+        [Fact]
+        public async Task ActivationPostsTheCustomersNameAndCompany()
+        {
+            ServerDb.LoadSchema();
+            int port = OnThisMachine.FreePort();
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 10), hook = $"http://127.0.0.1:{port}/act{tag}/";
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+            using var client = factory.CreateClient();
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            int product = Server.RestRoutesTests.NewProduct();
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, Company, CreationDate) VALUES (@n, @e, 'Acme Tools', NOW())", ("@n", "Ann " + tag), ("@e", tag + "@example.test"));
+            ServerDb.SetProperty("", "License activated", hook);
+            var received = new ConcurrentQueue<string>();
+            using var listener = Listen(hook, received);
+            try
+            {
+                var issued = await client.PostAsync("/api/v1/QlmApi/IssueActivationKey", new StringContent(Server.RestRoutesTests.IssueJson(product), Encoding.UTF8, "application/json"));
+                string key = System.Xml.Linq.XDocument.Parse(await issued.Content.ReadAsStringAsync()).Root.Value.Trim();
+                ServerDb.Scalar("UPDATE LicenseKeys SET UserID = (SELECT ID FROM Customers WHERE Email = @e) WHERE ActivationKey = @k", ("@e", tag + "@example.test"), ("@k", key));
+
+                await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent("{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + tag +
+                    "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}", Encoding.UTF8, "application/json"));
+
+                string post = Assert.Single(received);
+                Assert.Contains("\"Company\":\"Acme Tools\"", post);
+                Assert.DoesNotContain("\"FullName\":\"Acme Tools\"", post);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName='License activated'");
+                ServerDb.Scalar("DELETE FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook));
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID=@p", ("@p", product));
+                ServerDb.Scalar("DELETE FROM Products WHERE ID=@p", ("@p", product));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", tag + "@example.test"));
+            }
+        }
+
+        // A subscriber on this machine that keeps each post's signature header and body.
+        private static HttpListener Listen(string prefix, ConcurrentQueue<string> received)
+        {
+            var listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            _ = Task.Run(async () =>
+            {
+                while (listener.IsListening)
+                {
+                    var context = await listener.GetContextAsync();
+                    using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                        received.Enqueue(context.Request.Headers["X-KeyAuth-Signature"] + " " + await reader.ReadToEndAsync());
+                    context.Response.StatusCode = 200;
+                    context.Response.Close();
+                }
+            });
+            return listener;
         }
 
         private static async Task AddUser(HttpClient client, string email)
