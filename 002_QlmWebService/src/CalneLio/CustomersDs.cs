@@ -79,7 +79,7 @@ namespace CalneLio.CustomersDsTableAdapters
         public virtual int DeleteCustomer(string Email) => Execute("DELETE FROM Customers WHERE Email = ?", Email);
         public virtual int DeleteCustomerByID(int ID) => Execute("DELETE FROM Customers WHERE ID = ?", ID);
         public virtual int DeleteNoneCustomers() => Execute("DELETE FROM Customers WHERE FullName = 'None' AND ID <> (SELECT MIN(ID) FROM (SELECT ID FROM Customers WHERE FullName = 'None') n)");
-        public virtual CustomersDs.CustomersDataTable GetCustomerByID(int ID) => Get("WHERE ID = ?", ID);
+        public virtual CustomersDs.CustomersDataTable GetCustomerByID(int CustomerID) => Get("WHERE CustomerID = ?", CustomerID);
         public virtual CustomersDs.CustomersDataTable GetCustomerInfo(string Email) => Get("WHERE Email = ?", Email);
         public virtual int? GetFastCountSQL() => Count("SELECT COUNT(*) FROM Customers");
         public virtual CustomersDs.CustomersDataTable GetLastCustomerID() => Get("ORDER BY ID DESC LIMIT 1");

@@ -691,7 +691,7 @@ SELECT lk.ID AS LicenseID, lk.*, p.ProductName, p.VendorID, c.FullName, c.Email,
   co.Notes AS CustomerOrganizationNotes, a.AffiliateName
 FROM LicenseKeys lk
   LEFT JOIN Products p ON p.ID = lk.ProductID
-  LEFT JOIN Customers c ON c.ID = lk.UserID
+  LEFT JOIN Customers c ON c.CustomerID = lk.UserID
   LEFT JOIN CustomerOrganizations o ON o.OrganizationID = lk.OrganizationID
   LEFT JOIN CustomerOrganizations co ON co.OrganizationID = c.OrganizationID
   LEFT JOIN Affiliates a ON a.AffiliateID = lk.AffiliateID;
@@ -708,15 +708,15 @@ SELECT al.*, lk.ProductID, p.ProductName, lk.MajorVersion, lk.MinorVersion, lk.O
 FROM ActivationLog al
   LEFT JOIN LicenseKeys lk ON lk.ActivationKey = al.ActivationKey
   LEFT JOIN Products p ON p.ID = lk.ProductID
-  LEFT JOIN Customers c ON c.ID = lk.UserID
-  LEFT JOIN Customers ac ON ac.ID = al.UserID;
+  LEFT JOIN Customers c ON c.CustomerID = lk.UserID
+  LEFT JOIN Customers ac ON ac.CustomerID = al.UserID;
 
 CREATE OR REPLACE VIEW `qryOrganizations` AS
 SELECT o.OrganizationID, o.OrganizationName, o.PrimaryContactID, o.SecondaryContactID, pc.Email AS PrimaryContact,
   sc.Email AS SecondaryContact, o.UserGroupID, o.Domains, o.Notes, o.AllowOrganizationUsersToAcquireLicenses
 FROM CustomerOrganizations o
-  LEFT JOIN Customers pc ON pc.ID = o.PrimaryContactID
-  LEFT JOIN Customers sc ON sc.ID = o.SecondaryContactID;
+  LEFT JOIN Customers pc ON pc.CustomerID = o.PrimaryContactID
+  LEFT JOIN Customers sc ON sc.CustomerID = o.SecondaryContactID;
 
 -- The 'None' customer that the schema upgrade keeps (QlmLicenseService.svc.cs: exactly one row named None); new
 -- customers take the id after the last one (CustomersTableAdapter.GetLastCustomerID).

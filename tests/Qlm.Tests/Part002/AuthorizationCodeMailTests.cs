@@ -65,13 +65,12 @@ namespace Qlm.Tests.Part002
         public async Task SendMailMailsTheTemplateOfTheKeyToItsCustomer() => await OnServer(async (url, http, product, key) =>
         {
             string email = $"sm{Guid.NewGuid():N}@example.test", template = "S9Order" + product;
-            // every column a customer row made by the server holds; its row number and its customer number alike (the key's
-            // UserID is the customer number, which the schema's qryLicenseInfo joins as the row number: README, session 9)
-            long customer = Convert.ToInt64(ServerDb.Scalar("INSERT INTO Customers (FullName, Email, Phone, Fax, Mobile, Company, Address1, Address2, State, Country, IPAddress, Zip, City, " +
+            // every column a customer row made by the server holds; the key's UserID is its customer number (a range of its own)
+            long customer = 902_100_000 + Random.Shared.Next(1_000_000);
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, Phone, Fax, Mobile, Company, Address1, Address2, State, Country, IPAddress, Zip, City, " +
                 "IncludeInMailList, Notes, CustomerID, CreatedByAffiliate, PrivacyConsent, PrivacyConsentLastUpdate, CreationDate, ModifiedDate, LoginName, UserData1, ExternalID, EmailDistributionList) " +
                 "VALUES ('Ada Buyer', @e, '555-0100', '555-0101', '555-0102', 'Buyer Ltd', '1 Main St', 'Suite 2', 'ON', 'Canada', '127.0.0.1', 'K1A0B1', 'Ottawa', " +
-                "0, 'none', 0, '', 1, NOW(), NOW(), NOW(), @e, '', '', ''); SELECT LAST_INSERT_ID()", ("@e", email)));
-            ServerDb.Scalar("UPDATE Customers SET CustomerID=ID WHERE ID=@c", ("@c", customer));
+                "0, 'none', @c, '', 1, NOW(), NOW(), NOW(), @e, '', '', '')", ("@e", email), ("@c", customer));
             ServerDb.Scalar("UPDATE LicenseKeys SET UserID=@c WHERE ActivationKey=@k", ("@c", customer), ("@k", key));
             ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your %ProductName% licence', " +
                 "'<p>Dear %FullName%, your key: %ActivationKey%</p>')", ("@t", template + ".html"));
@@ -86,7 +85,7 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM Customers WHERE ID=@c; DELETE FROM EmailTemplates WHERE TemplateName=@t", ("@c", customer), ("@t", template + ".html"));
+                ServerDb.Scalar("DELETE FROM Customers WHERE CustomerID=@c; DELETE FROM EmailTemplates WHERE TemplateName=@t", ("@c", customer), ("@t", template + ".html"));
             }
         });
 

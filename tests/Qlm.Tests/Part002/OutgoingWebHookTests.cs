@@ -69,7 +69,8 @@ namespace Qlm.Tests.Part002
             using var client = factory.CreateClient();
             ZallaTra.ZallaTraFactory.Initialize("odbc");
             int product = Server.RestRoutesTests.NewProduct();
-            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, Company, CreationDate) VALUES (@n, @e, 'Acme Tools', NOW())", ("@n", "Ann " + tag), ("@e", tag + "@example.test"));
+            int customer = 902_000_000 + Random.Shared.Next(1_000_000);
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, Company, CustomerID, CreationDate) VALUES (@n, @e, 'Acme Tools', @c, NOW())", ("@n", "Ann " + tag), ("@e", tag + "@example.test"), ("@c", customer));
             ServerDb.SetProperty("", "License activated", hook);
             var received = new ConcurrentQueue<string>();
             using var listener = Listen(hook, received);
@@ -77,7 +78,7 @@ namespace Qlm.Tests.Part002
             {
                 var issued = await client.PostAsync("/api/v1/QlmApi/IssueActivationKey", new StringContent(Server.RestRoutesTests.IssueJson(product), Encoding.UTF8, "application/json"));
                 string key = System.Xml.Linq.XDocument.Parse(await issued.Content.ReadAsStringAsync()).Root.Value.Trim();
-                ServerDb.Scalar("UPDATE LicenseKeys SET UserID = (SELECT ID FROM Customers WHERE Email = @e) WHERE ActivationKey = @k", ("@e", tag + "@example.test"), ("@k", key));
+                ServerDb.Scalar("UPDATE LicenseKeys SET UserID = @c WHERE ActivationKey = @k", ("@c", customer), ("@k", key));
 
                 await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent("{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + tag +
                     "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}", Encoding.UTF8, "application/json"));

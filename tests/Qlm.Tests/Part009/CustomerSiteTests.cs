@@ -142,7 +142,7 @@ namespace Qlm.Tests.Part009
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE ID = @c", ("@c", customer));
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE CustomerID = @c", ("@c", customer));
             }
         }
 
@@ -175,7 +175,7 @@ namespace Qlm.Tests.Part009
             {
                 smtp.Stop();
                 ServerDb.Scalar(unset);
-                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName = @t; DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE ID = @c",
+                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName = @t; DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE CustomerID = @c",
                     ("@t", template + ".html"), ("@c", customer));
             }
         }
@@ -205,10 +205,12 @@ namespace Qlm.Tests.Part009
             }
         });
 
-        // A customer (numbered after the last one, as the server numbers them) holding one licence key of product 1.
+        // A customer (its customer number, which a key's UserID holds, taken from a range of its own) holding one licence
+        // key of product 1.
         private static long AddCustomerWithKey(string email, string key)
         {
-            long customer = Convert.ToInt64(ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID) SELECT 'T', @e, COALESCE(MAX(CustomerID), 0) + 1 FROM Customers; SELECT LAST_INSERT_ID()", ("@e", email)));
+            long customer = 909_000_000 + Random.Shared.Next(1_000_000);
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID) VALUES ('T', @e, @c)", ("@e", email), ("@c", customer));
             ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, UserID, ProductID, MajorVersion, MinorVersion) VALUES (@k, @c, 1, 1, 0)", ("@k", key), ("@c", customer));
             return customer;
         }

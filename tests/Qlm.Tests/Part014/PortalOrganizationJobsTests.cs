@@ -55,8 +55,8 @@ namespace Qlm.Tests.Part014
         {
             string name = "S9 List " + Guid.NewGuid().ToString("N").Substring(0, 8);
             long id = NewOrganization(name);
-            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CreationDate) VALUES (@n, 'contact@example.test', NOW())", ("@n", name));
-            ServerDb.Scalar("UPDATE CustomerOrganizations SET PrimaryContactID = (SELECT ID FROM Customers WHERE FullName = @n) WHERE OrganizationID = @i", ("@n", name), ("@i", id));
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID, CreationDate) VALUES (@n, 'contact@example.test', @i, NOW())", ("@n", name), ("@i", id));
+            ServerDb.Scalar("UPDATE CustomerOrganizations SET PrimaryContactID = @i WHERE OrganizationID = @i", ("@i", id));
             try
             {
                 using IServiceScope scope = env.Portal.Services.CreateScope();

@@ -102,12 +102,12 @@ BEGIN
     CAST(lk.LicenseModel AS CHAR) AS LicenseModel, CAST(lk.OrderStatus AS CHAR) AS OrderStatus,
     CAST(lk.ComputerType AS CHAR) AS ComputerType, lk.AffiliateID,
     c.FullName, c.Email, c.Phone, c.Fax, c.Mobile, c.Company, c.Address1, c.Address2, c.State, c.Country, c.Zip, c.City,
-    c.IncludeInMailList, c.Notes, c.ID AS CustomerID, c.CreatedByAffiliate, c.IPAddress, c.PrivacyConsent, c.LoginName,
+    c.IncludeInMailList, c.Notes, c.CustomerID, c.CreatedByAffiliate, c.IPAddress, c.PrivacyConsent, c.LoginName,
     co.OrganizationID AS CustomerOrganizationID, co.OrganizationName AS CustomerOrganizationName,
     co.Notes AS CustomerOrganizationNotes
   FROM LicenseKeys lk
     LEFT JOIN Products p ON p.ID = lk.ProductID
-    LEFT JOIN Customers c ON c.ID = lk.UserID
+    LEFT JOIN Customers c ON c.CustomerID = lk.UserID
     LEFT JOIN CustomerOrganizations co ON co.OrganizationID = c.OrganizationID
     LEFT JOIN CustomerOrganizations lo ON lo.OrganizationID = lk.OrganizationID
   WHERE (`OrganizationID` IS NULL OR c.OrganizationID = `OrganizationID`)
