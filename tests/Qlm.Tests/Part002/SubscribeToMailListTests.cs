@@ -19,8 +19,8 @@ namespace Qlm.Tests.Part002
         {
             ServerDb.LoadSchema();
             string email = "mail" + Guid.NewGuid().ToString("N") + "@example.com";
-            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, QlmUsers, Registration, NoSendRegistration) " +
-                "VALUES ('Mail List', @e, @e, 0, 1)", ("@e", email));
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, QlmUsers, Registration, NoSendRegistration, CustomerID) " +
+                "VALUES ('Mail List', @e, @e, 0, 1, @c)", ("@e", email), ("@c", 902_300_000 + Random.Shared.Next(100_000)));
             using var licence = ServerHost.KeepLicence(true);
             try
             {

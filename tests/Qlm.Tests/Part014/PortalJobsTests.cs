@@ -175,7 +175,7 @@ namespace Qlm.Tests.Part014
         {
             portal.LicenceCheckPassed();
             ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
-            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CreationDate) VALUES (@n, @e, NOW())", ("@n", user.UserName), ("@e", user.Email));
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID, CreationDate) VALUES (@n, @e, @c, NOW())", ("@n", user.UserName), ("@e", user.Email), ("@c", 914_500_000 + Random.Shared.Next(100_000)));
             try
             {
                 using HttpClient client = portal.Browser();
