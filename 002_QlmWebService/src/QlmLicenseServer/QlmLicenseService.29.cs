@@ -293,7 +293,7 @@ namespace QlmLicenseServer
                 LogEvent(qlmContext, "QlmLicenseService.AnalyticsGetAllInstalls", 5555, QlmEventType.Information, "AddInMonitor", string.Empty, "Start");  
 
                 string msg = string.Empty;
-                rs.WriteStartElement("AnalyticsGetAllInstalls");
+                rs.WriteStartElement("ZenvoTor");
                 if (!(QlmRestService.QlmLicenseServiceRest.CheckLicense(null, out msg)))
                 {
                     return;

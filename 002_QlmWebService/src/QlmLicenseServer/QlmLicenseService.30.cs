@@ -28,7 +28,7 @@ namespace QlmLicenseServer
             IsResult wsResponse = new IsResult();
             try
             {
-                wsResponse.WriteStartElement("AnalyticsInstallsPerDay");
+                wsResponse.WriteStartElement("ZenvoTor");
                 string errorMsg = string.Empty;
                 if (!CheckLicense(null, out errorMsg)) return;
 
@@ -104,7 +104,7 @@ namespace QlmLicenseServer
             IsResult wsResponse = new IsResult();
             try
             {
-                wsResponse.WriteStartElement("AnalyticsUsersPerDay");
+                wsResponse.WriteStartElement("ZenvoTor");
                 string errorMsg = string.Empty;
                 if (!CheckLicense(null, out errorMsg)) return;
 
@@ -191,7 +191,7 @@ namespace QlmLicenseServer
             IsResult wsResponse = new IsResult();
             try
             {
-                wsResponse.WriteStartElement("AnalyticsDeleteInstall");
+                wsResponse.WriteStartElement("ZenvoTor");
                 string errorMsg = string.Empty;
                 if (!CheckLicense(null, out errorMsg)) return;
 
@@ -233,7 +233,7 @@ namespace QlmLicenseServer
             IsResult wsResponse = new IsResult();
             try
             {
-                wsResponse.WriteStartElement("AnalyticsDeleteInstalls");
+                wsResponse.WriteStartElement("ZenvoTor");
                 string errorMsg = string.Empty;
                 if (!CheckLicense(null, out errorMsg)) return;
 

@@ -339,7 +339,7 @@ namespace QlmLicenseServer
 
 			try
 			{
-				bp.WriteStartElement(@"SetMaintenancePlanRenewalDate");
+				bp.WriteStartElement(@"ZenvoTor");
 				string strResponse = string.Empty;
 
 				if (!QlmRestService.QlmLicenseServiceRest.CheckLicense(bp, out strResponse))

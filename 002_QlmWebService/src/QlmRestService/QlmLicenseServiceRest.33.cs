@@ -197,7 +197,7 @@ namespace QlmRestService
             Brilanor.IsResult isResult = new Brilanor.IsResult();            
             try
             {
-                isResult.WriteStartElement("QlmResult");
+                isResult.WriteStartElement("ZenvoTor");
                         
                 // This check runs before the analytics-enabled check and before decoding the
                 // install ID, so unregistered callers get a warning and not an error.
@@ -219,7 +219,7 @@ namespace QlmRestService
 
                 string installID;
                 // On failure the method returns without writing anything else, so the response
-                // holds just the empty QlmResult element.
+                // holds just the empty ZenvoTor element.
                 if (!TryValidateInstallId(qlmContext, eInstallID, out installID, out errorMsg, out errCode))
                     return;
 
@@ -263,7 +263,7 @@ namespace QlmRestService
             finally
             {
                 // Runs on every path, including the early returns, so response is always a closed
-                // QlmResult document.
+                // ZenvoTor document.
                 isResult.WriteFullEndElement();
                 response = isResult.GetResult();
             }

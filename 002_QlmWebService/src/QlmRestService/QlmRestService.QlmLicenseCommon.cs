@@ -301,7 +301,7 @@ namespace QlmRestService
         public static void AnalyticsUpdateLastAccessedDate(QlmContext qlmContext, string eInstallID, out string response)
         {
             IsResult isResult = new IsResult();
-            isResult.WriteStartElement("AnalyticsUpdateLastAccessedDate");
+            isResult.WriteStartElement("ZenvoTor");
 
             try
             {
@@ -400,7 +400,7 @@ namespace QlmRestService
         public static void AnalyticsRemoveInstall(QlmContext qlmContext, string eInstallID, out string response)
         {
             IsResult isResult = new IsResult();
-            isResult.WriteStartElement("AnalyticsRemoveInstall");
+            isResult.WriteStartElement("ZenvoTor");
 
             try
             {

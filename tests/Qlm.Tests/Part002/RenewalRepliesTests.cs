@@ -33,6 +33,9 @@ namespace Qlm.Tests.Part002
             Assert.False(license.RenewMaintenancePlanEx(url, key, DateTime.Today.AddYears(1), out message));
             Assert.Contains("not valid (test)", message);
             Assert.False(license.CancelMaintenancePlanByFilter(url, "ActivationKey = 'NOKEY'", out string response), response);
+            // Session 10: a maintenance date set on a refused request (root SetMaintenancePlanRenewalDate: success, no message).
+            Assert.False(license.SetMaintenancePlanRenewalDate(url, key, DateTime.Today.AddYears(1), out message));
+            Assert.Contains("not valid (test)", message);
         }
     }
 }

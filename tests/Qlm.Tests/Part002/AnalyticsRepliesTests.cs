@@ -1,0 +1,49 @@
+// Written (session 10, issue 3, branch s10-002b): job 12 (install analytics) as the client library reads the server's
+// replies: QlmAnalytics (the library's argument encryption off, as the server's) against the licence server started on
+// this machine, its own licence taken as valid by the test's call.
+using System;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class AnalyticsRepliesTests
+    {
+        // The server's refusal of an install it does not hold reaches the caller as a failure with its message, and the
+        // installs the server counts are handed to the caller: the replies stood under roots that QlmAnalytics.ParseResults
+        // does not read (AnalyticsUpdateLastAccessedDate, AnalyticsRemoveInstall, AnalyticsDeleteInstall(s), QlmResult:
+        // success with no message or warning; the lists' AnalyticsGetAllInstalls, AnalyticsInstallsPerDay,
+        // AnalyticsUsersPerDay: no result the list reader took, so no list and no message).
+        [Fact]
+        public void UnknownInstallsFailAndTheInstallsAreListed()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string url = license.DefaultWebServiceUrl = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            var analytics = new QlmAnalytics(license);
+            string install = "NOINSTALL" + Random.Shared.Next(1000000), message = string.Empty;
+
+            Assert.False(analytics.UpdateLastAccessedDate(install));
+            Assert.False(analytics.RemoveInstall(install, out message));
+            Assert.Contains(install, message);
+            Assert.False(analytics.DeleteInstall(install, out message));
+            Assert.False(string.IsNullOrWhiteSpace(message));
+            // (the library sends DeleteInstalls' date as yyyy-MM-dd HH:mm, the server reads MM/dd/yyyy: its form here)
+            Assert.False(analytics.ParseResults(license.AnalyticsDeleteInstalls(url, "01/01/1990"), null, ref message));
+            var update = new AnalyticsInfo();
+            analytics.ParseResults(license.AnalyticsUpdateInstallEx(url, install, "1.0", "os", "pc", "PC1", string.Empty,
+                string.Empty, false, "product", 1, 0, null, null, null), update, ref message);
+            Assert.False(string.IsNullOrEmpty(update.WarningMessage));
+            Assert.NotNull(analytics.GetInstalls(string.Empty, out message));
+            Assert.NotNull(analytics.GetInstallsByDay(string.Empty, "InstalledDate", out message));
+            Assert.Null(analytics.GetUsersPerDay(string.Empty, "InstalledDate", out message));
+            Assert.False(string.IsNullOrWhiteSpace(message));
+        }
+    }
+}
