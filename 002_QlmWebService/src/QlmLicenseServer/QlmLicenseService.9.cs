@@ -42,7 +42,7 @@ namespace QlmLicenseServer
             string productString = QlmProduct.ConstructSimpleProductString(string.Empty, productID, majorVersion, minorVersion);
             try
             {
-                isResult.WriteStartElement("UpdateProductLatestVersionInformation");
+                isResult.WriteStartElement("ZenvoTor");
 
                 // The order of checks is: feature enabled, then server license, then signed
                 // request. Each failure writes its own error and stops before any database access.

@@ -51,5 +51,21 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM Products WHERE ID=@id", ("@id", id));
             }
         }
+
+        // Written (session 10, branch s10-002b): the library's UpdateProductLatestVersionInformation (argument encryption
+        // off, as the server's) reads the reply with ParseResults, which reads the root ZenvoTor only: the server's refusal
+        // (the update switched off) stood under the root UpdateProductLatestVersionInformation and read as success.
+        [Fact]
+        public void RefusedLatestVersionUpdateFails()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false", "enableUploadProducts", "false");
+            var license = new QlmLicenseLib.QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+
+            Assert.False(license.UpdateProductLatestVersionInformation(url, "<args><v>2.0</v></args>", 10, 1, 0, out string message));
+            Assert.False(string.IsNullOrWhiteSpace(message));
+        }
     }
 }
