@@ -223,7 +223,7 @@ namespace Brilanor
         {
             if (msg == null)
                 return;
-            tw.WriteStartElement("Error");
+            tw.WriteStartElement("error");
             // The exception's full text is appended after the message inside the element, and
             // markup characters in it are escaped by the writer.
             tw.WriteString(msg + "<p>E=" + ex);

@@ -190,7 +190,7 @@ namespace QlmLicenseServer
                 CalneLio.ServerPropertiesDsTableAdapters.ServerPropertiesTableAdapter serverSettingsTableAdapter = new CalneLio.ServerPropertiesDsTableAdapters.ServerPropertiesTableAdapter();
                 serverSettingsTableAdapter.Connection.ConnectionString = qlmContext.ConnectionString;
                 LogEvent(qlmContext, Resources.ResourceUtils.GetString("SllEventCategory_RestService"), 2750, QlmLicenseLib.QlmEventType.Information, Resources.ResourceUtils.GetString("SllEventSource_RestService"), string.Empty, Resources.ResourceUtils.GetString("adapterConnection", serverSettingsTableAdapter.Connection.DataSource));
-                isResult.WriteStartElement("error_details");
+                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 // Both the ExtendedServerProperties server property (defaulting to true when
                 // absent, going by the third argument) and the enableUploadServerProperties
                 // setting must allow uploads; otherwise error 7 is returned and nothing is
@@ -202,8 +202,6 @@ namespace QlmLicenseServer
                 else
                 {
                     string exceptionResult;
-                    // When the license check fails, nothing is written here beyond what
-                    // CheckLicense itself adds to isResult.
                     if (QlmRestService.QlmLicenseServiceRest.CheckLicense(isResult, out exceptionResult))
                     {
                         string loadError;
@@ -293,9 +291,13 @@ namespace QlmLicenseServer
                             isResult.WriteError(requestId, (int)errorCode);
                         }
                     }
+                    else
+                    {
+                        isResult.WriteError(exceptionResult);
+                    }
 
                     // Every path leaves through the finally block, which always closes the
-                    // error_details element and fills result.
+                    // ZenvoTor element and fills result.
                     return;
                 }
             }
@@ -307,7 +309,7 @@ namespace QlmLicenseServer
             finally
             {
                 // Runs on every exit, including the early return for an empty payload, so result
-                // is always a complete error_details document.
+                // is always a complete ZenvoTor document.
                 isResult.WriteFullEndElement();
                 result = isResult.ToString();
             }
@@ -331,7 +333,7 @@ namespace QlmLicenseServer
             try
             {
                 LogEvent(qlmContext, Resources.ResourceUtils.GetString("SllEventCategory_UploadServerPropertiesEx"), 5730, QlmLicenseLib.QlmEventType.Information, Resources.ResourceUtils.GetString("SllEventSource_RestService"), string.Empty, Resources.ResourceUtils.GetString("procedureUploadServerProperties"));
-                isResult.WriteStartElement("error_details");
+                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 if (!QlmWebService.Properties.Settings.Default.enableUploadServerProperties)
                 {
                     isResult.WriteError(QlmRestService.QlmLicenseServiceRest.GetResource("ServerErrorRequestNotAuthorized"), 7);
@@ -391,6 +393,10 @@ namespace QlmLicenseServer
                         {
                             isResult.WriteError(requestId, (int)errorCode);
                         }
+                    }
+                    else
+                    {
+                        isResult.WriteError(exceptionResult);
                     }
 
                     return;

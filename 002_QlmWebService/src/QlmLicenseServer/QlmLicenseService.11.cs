@@ -25,7 +25,7 @@ namespace QlmLicenseServer
                 LogEvent(qlmContext, moduleName, (int)QlmLogEventID.IdEventID.SetServerPropertiesStart, QlmLicenseLib.QlmEventType.Information, QlmServiceConstants.AdminKeyFullAccess, String.Empty, "SetServerProperties()");
 
                 // Create the response message
-                response.WriteStartElement("SetServerPropertiesResult");
+                response.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 // The settings switch is checked before the license and the request, so when
                 // uploads are disabled the request is rejected without decrypting anything.
@@ -40,8 +40,7 @@ namespace QlmLicenseServer
                 // Check license
                 if (QlmRestService.QlmLicenseServiceRest.CheckLicense(response, out webServiceAccessKey) == false)
                 {
-                    // CheckLicense writes its own error into the response, so returning is enough
-                    // here; the finally block still closes the element and fills result.
+                    response.WriteError(webServiceAccessKey);
                     return;
                 }
 
@@ -234,7 +233,7 @@ namespace QlmLicenseServer
                 LogEvent(qlmContext, $"{moduleName}.{nameof(SetServerProperty)}", (int)QlmLogEventID.IdEventID.SetServerPropertyStart, QlmLicenseLib.QlmEventType.Information, QlmServiceConstants.AdminKeyFullAccess, String.Empty, $"{nameof(SetServerProperty)}()");
 
                 // Create the response message
-                response.WriteStartElement("SetServerPropertyResult");
+                response.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 // Uses the same switch as the bulk upload; disabling uploads also disables
                 // single-property updates.
@@ -249,6 +248,7 @@ namespace QlmLicenseServer
                 // Check license
                 if (QlmRestService.QlmLicenseServiceRest.CheckLicense(response, out webServiceAccessKey) == false)
                 {
+                    response.WriteError(webServiceAccessKey);
                     return;
                 }
 
@@ -319,7 +319,7 @@ namespace QlmLicenseServer
 
 
                 // Create the response message
-                response.WriteStartElement("UploadComputerPropertiesResult");
+                response.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
 
                 // Check license
@@ -329,6 +329,7 @@ namespace QlmLicenseServer
                 // enableUploadServerProperties.
                 if (QlmRestService.QlmLicenseServiceRest.CheckLicense(response, out webServiceAccessKey) == false)
                 {
+                    response.WriteError(webServiceAccessKey);
                     return;
                 }
 

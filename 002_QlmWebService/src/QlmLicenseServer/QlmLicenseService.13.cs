@@ -124,9 +124,9 @@ namespace QlmLicenseServer
                 }
                 //------------------
                 string featureState = string.Empty;
-                // CheckLicense writes its own error into xr on failure, so returning is enough.
                 if (!(QlmLicenseServiceRest.CheckLicense(xr, out featureState)))
                 {
+                    xr.WriteError(featureState);
                     return;
                 }
                 //------------------
@@ -197,6 +197,7 @@ namespace QlmLicenseServer
                 // depends on this order.
                 if (!(QlmLicenseServiceRest.CheckLicense(xr, out featureState)))
                 {
+                    xr.WriteError(featureState);
                     return;
                 }
                 //------------------
@@ -284,6 +285,7 @@ namespace QlmLicenseServer
                 string featureState = string.Empty;
                 if (!(QlmLicenseServiceRest.CheckLicense(xr, out featureState)))
                 {
+                    xr.WriteError(featureState);
                     return;
                 }
                 //------------------
@@ -358,11 +360,12 @@ namespace QlmLicenseServer
             IsResult xr = new IsResult();
             try
             {
-                xr.WriteStartElement("DeleteUserAccountResult");
+                xr.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 //-------------------------------
                 string featureState = string.Empty;
                 if (!(QlmLicenseServiceRest.CheckLicense(xr, out featureState)))
                 {
+                    xr.WriteError(featureState);
                     return;
                 }
                 //------------------

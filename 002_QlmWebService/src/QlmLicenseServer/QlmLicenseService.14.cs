@@ -14,7 +14,7 @@ namespace QlmLicenseServer
     public partial class QlmLicenseService
     {
         /// <summary>
-        /// Applies an encrypted affiliates list. Result is always a single UploadAffiliates
+        /// Applies an encrypted affiliates list. Result is always a single ZenvoTor
         /// element: the finally block closes it and assigns result on every path, early returns
         /// included.
         /// </summary>
@@ -26,7 +26,7 @@ namespace QlmLicenseServer
             {
                 LogEvent(qlmContext, EFixedEventSource.QlmLicenseService, 2620, QlmLicenseLib.QlmEventType.Information, EFixedRecords.QlmLicenseService, 
                     String.Empty, "[M:UploadAffiliates]");
-                resXml.WriteStartElement("UploadAffiliates");
+                resXml.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 // check for service availble
                 if (QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, EServerPropertyCodes.EnableUploadAffiliates,
                     Settings.Default.enableUploadAffiliates) == false)
@@ -37,9 +37,8 @@ namespace QlmLicenseServer
                     return;
                 }
                 string errorMsg = String.Empty;
-                // On failure this returns without adding its own error, so the response holds only
-                // what CheckLicense wrote into resXml.
-                if (QlmRestService.QlmLicenseServiceRest.CheckLicense(resXml, out errorMsg) == false) return;
+                // CheckLicense hands its refusal back in errorMsg; it is written here.
+                if (QlmRestService.QlmLicenseServiceRest.CheckLicense(resXml, out errorMsg) == false) { resXml.WriteError(errorMsg); return; }
                 // now check encryption token
                 string fileContent = String.Empty;
                 string encResult = String.Empty;
@@ -114,7 +113,7 @@ namespace QlmLicenseServer
             {
                 LogEvent(qlmContext, EFixedEventSource.QlmLicMgrRestService, 5375, QlmLicenseLib.QlmEventType.Information, EFixedRecords.QlmLicenseService, 
                     String.Empty, "[M:UploadOrganizations]");
-                resXml.WriteStartElement("UploadOrganizations");
+                resXml.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 // check for service availble
                 if (QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, EServerPropertyCodes.EnableUploadOrganizations,
                     true) == false)
@@ -124,7 +123,7 @@ namespace QlmLicenseServer
                     return;
                 }
                 string errorMsg = String.Empty;
-                if (QlmRestService.QlmLicenseServiceRest.CheckLicense(resXml, out errorMsg) == false) return;
+                if (QlmRestService.QlmLicenseServiceRest.CheckLicense(resXml, out errorMsg) == false) { resXml.WriteError(errorMsg); return; }
                 // now check encryption token
                 string fileContent = String.Empty;
                 string encResult = String.Empty;
@@ -183,7 +182,7 @@ namespace QlmLicenseServer
             var resXml = new IsResult();
             try
             {
-                resXml.WriteStartElement("UploadVendors");
+                resXml.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 // check for service availble
                 if (QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, EServerPropertyCodes.EnableUploadVendors,
                     Settings.Default.enableUploadVendors) == false)
@@ -192,7 +191,7 @@ namespace QlmLicenseServer
                     return;
                 }
                 string errorMsg = String.Empty;
-                if (QlmRestService.QlmLicenseServiceRest.CheckLicense(resXml, out errorMsg) == false) return;
+                if (QlmRestService.QlmLicenseServiceRest.CheckLicense(resXml, out errorMsg) == false) { resXml.WriteError(errorMsg); return; }
                 // now check encryption token
                 string fileContent = String.Empty;
                 string encResult = String.Empty;
@@ -245,7 +244,7 @@ namespace QlmLicenseServer
             var resXml = new IsResult();
             try
             {
-                resXml.WriteStartElement("UploadECommerceProviders");
+                resXml.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 if (QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, EServerPropertyCodes.EnableUploadECommerceProviders,
                     Settings.Default.enableUploadECommerceProviders) == false)
                 {
@@ -253,7 +252,7 @@ namespace QlmLicenseServer
                     return;
                 }
                 string errorMsg = String.Empty;
-                if (QlmRestService.QlmLicenseServiceRest.CheckLicense(resXml, out errorMsg) == false) return;
+                if (QlmRestService.QlmLicenseServiceRest.CheckLicense(resXml, out errorMsg) == false) { resXml.WriteError(errorMsg); return; }
                 // now check encryption token
                 string fileContent = String.Empty;
                 string encResult = String.Empty;

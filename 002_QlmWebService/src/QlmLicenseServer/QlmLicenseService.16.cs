@@ -220,7 +220,7 @@ public partial class QlmLicenseService
         var activationKey = string.Empty;
         try
         {
-            responseXml.WriteStartElement("SetUserData");
+            responseXml.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
             var eResult = string.Empty;
             if (!QlmRestService.QlmLicenseServiceRest.CheckLicense(responseXml, out eResult))
@@ -291,7 +291,7 @@ public partial class QlmLicenseService
         var activationKey = string.Empty;
         try
         {
-            responseXml.WriteStartElement("SetUserDataInActivationLog");
+            responseXml.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
             var eResult = string.Empty;
             if (!QlmRestService.QlmLicenseServiceRest.CheckLicense(responseXml, out eResult))

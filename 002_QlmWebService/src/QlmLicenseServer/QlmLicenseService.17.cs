@@ -172,7 +172,7 @@ namespace QlmLicenseServer
             result = string.Empty;
             try
             {
-                txtResult.WriteStartElement("UploadEmailTemplates");
+                txtResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 // Uploads are refused unless enableUploadEmailTemplates is on. The server property
                 // is read first, and the application setting is its default. A disabled upload is
@@ -226,7 +226,7 @@ namespace QlmLicenseServer
             result = string.Empty;
             try
             {
-                txtResult.WriteStartElement("DownloadEmailTemplates");
+                txtResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 string sjContext = string.Empty;
                 string sError = string.Empty;
@@ -270,7 +270,7 @@ namespace QlmLicenseServer
             emailTemplatesNames = string.Empty;
             try
             {
-                txtResult.WriteStartElement("DownloadEmailTemplatesName");
+                txtResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 string jContext = string.Empty;
                 string sError = string.Empty;

@@ -43,7 +43,7 @@ namespace QlmLicenseServer
                 LogEvent(qlmContext, Global.EventIdUpdateDataSetEx, 2780, QlmEventType.Information, Category.Dataset, string.Empty, "Method '" + nameof(UpdateDataSetEx) + "'");
                 // The matching end element is written in the finally block, so every path leaves
                 // the XML balanced. This includes both early returns and the exception path.
-                xmlResult.WriteStartElement("UpdateDataSetEx");
+                xmlResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 // The enable switch is checked before the request is validated or the payload
                 // touched. A disabled method does no decompression and opens no connection.
                 if (!QlmLicenseServiceRest.GetServerProperty(qlmContext, "Web Service", QlmWebService.Properties.Settings.Default.enableUploadProducts))

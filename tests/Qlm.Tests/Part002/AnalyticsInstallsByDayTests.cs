@@ -30,7 +30,7 @@ namespace Qlm.Tests.Part002
                 string reply = await (await client.PostAsync("/api/v1/QlmApi/AnalyticsGetInstallsByDay", new StringContent(
                     "{\"eFilter\":\"ProductName = '" + product + "'\",\"dateField\":\"InstalledDate\"}", Encoding.UTF8, "application/json")))
                     .Content.ReadAsStringAsync();
-                Assert.DoesNotContain("<Error>", reply);
+                Assert.DoesNotContain("<error>", reply);
                 Assert.Matches("CountInstalls(>|&gt;)2(<|&lt;)", reply);
             }
             finally

@@ -123,7 +123,7 @@ namespace Qlm.Tests.Part002
                 string reply = await SoapSelectorTests.Post(client,
                     $"<DeleteActivationAttempts xmlns=\"{Ns}\"><eFilter>ComputerID = '{gone}'</eFilter></DeleteActivationAttempts>");
 
-                Assert.DoesNotContain("<Error", reply);
+                Assert.DoesNotContain("<error", reply);
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationAttempts WHERE ComputerID=@a", ("@a", gone))));
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationAttempts WHERE ComputerID=@b", ("@b", kept))));
             }

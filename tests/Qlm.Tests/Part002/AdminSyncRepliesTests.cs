@@ -1,0 +1,76 @@
+// Written (session 10, issue 3, branch s10-002a): jobs 8 and 9 (user data, user accounts, admin data sync) as the client
+// library reads the server's replies: each call below decides with ParseResults (root ZenvoTor), against the licence
+// server started on this machine with the library's argument encryption off, as the server's.
+using System;
+using System.IO;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class AdminSyncRepliesTests
+    {
+        // A refused upload, setting, user account change, user data change, data set restore or e-mail template transfer
+        // reaches the caller as a failure. Their replies stood under roots of their own (UploadAffiliates, error_details,
+        // SetServerPropertyResult, DeleteUserAccountResult, SetUserData, UpdateDataSetEx, UploadEmailTemplates ...), which
+        // ParseResults does not read, and the uploads, settings and user accounts answered the server's own licence
+        // refusal with no error at all (CheckLicense hands it back to be written): a refusal read as success. The agent's
+        // restore (BackupJob) and template transfer, the wizard's SetUserData and the portal's SetUserDataInActivationLog
+        // take their outcome from these replies.
+        [Fact]
+        public void RefusedAdminRepliesFail()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence();
+            ServerHost.RefuseLicence();
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", key = "NOKEY" + Guid.NewGuid().ToString("N");
+
+            Assert.False(license.UploadAffiliates(url, "<Affiliates/>", DateTime.UtcNow, out _), "UploadAffiliates");
+            Assert.False(license.UploadOrganizations(url, "<Organizations/>", DateTime.UtcNow, out _), "UploadOrganizations");
+            Assert.False(license.UploadVendors(url, "<Vendors/>", DateTime.UtcNow, out _), "UploadVendors");
+            Assert.False(license.UploadECommerceProviders(url, "<Providers/>", out _), "UploadECommerceProviders");
+            Assert.False(license.UploadComputerProperties(url, "<ComputerProperties/>", out _), "UploadComputerProperties");
+            Assert.False(license.UploadServerProperties(url, "<ServerProperties/>", out _), "UploadServerProperties");
+            Assert.False(license.UploadServerPropertiesEx(url, "<ServerProperties/>", out _), "UploadServerPropertiesEx");
+            Assert.False(license.SetServerProperties(url, "<ServerProperties/>", out _), "SetServerProperties");
+            Assert.False(license.SetServerProperty(url, "tests", "refused", "true"), "SetServerProperty");
+            var account = new QlmAspService.QlmUserAccount();
+            Assert.False(license.UploadUserAccounts(url, "<UserAccounts/>", out _), "UploadUserAccounts");
+            Assert.False(license.CreateUserAccount(url, "nobody" + key, account, out _), "CreateUserAccount");
+            Assert.False(license.UpdateUserAccount(url, "nobody" + key, account, out _), "UpdateUserAccount");
+            Assert.False(license.DeleteUserAccount(url, "nobody" + key, out _), "DeleteUserAccount");
+            Assert.False(license.SetUserData(url, key, "data", out string message), "SetUserData");
+            Assert.Contains("not valid (test)", message);
+            Assert.False(license.SetUserDataInActivationLog(url, key, "PC1", "data", out _), "SetUserDataInActivationLog");
+
+            string file = Path.Combine(Path.GetTempPath(), key + ".gz");
+            File.WriteAllText(file, "not a data set");
+            try
+            {
+                Assert.False(license.UpdateDataSet(url, file, "Customers", 100, out _), "UpdateDataSet");
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+
+            // The e-mail templates are not behind the licence check. Their downloads succeed (over REST the library takes the
+            // reply's ZenvoTor element out of the response: under the old roots it found none and read an empty reply, a
+            // failure), and a server that encrypts its arguments refuses a plain upload; the agent's template transfer
+            // reads both so.
+            ILicenseInfo info = new LicenseInfo();
+            byte[] templates = null;
+            string names = string.Empty;
+            Assert.True(license.ParseResults(license.DownloadEmailTemplates(url, string.Empty, ref templates), ref info, ref message), "DownloadEmailTemplates");
+            Assert.True(license.ParseResults(license.DownloadEmailTemplatesNames(url, string.Empty, ref names), ref info, ref message), "DownloadEmailTemplatesNames");
+            using var encrypting = ServerHost.Listening(0, "encryptArgs", "true");
+            url = encrypting.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            Assert.False(license.ParseResults(license.UploadEmailTemplates(url, string.Empty, new byte[] { 1, 2, 3 }), ref info, ref message), "UploadEmailTemplates");
+        }
+    }
+}
