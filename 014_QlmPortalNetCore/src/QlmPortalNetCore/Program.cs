@@ -1,9 +1,10 @@
 // Written for the build (the part holds no start): the portal's host. It registers the services that the
 // components inject, Identity for the portal's users (ApplicationUser, the Blazor sign-in) and for the licence
 // server's users (QlmIdentityUser, the portal's log-in check), the session token middleware and localisation, and
-// maps the Razor components and the two controllers.
+// maps the Razor components, the two controllers and the log-out page.
 using System.Globalization;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Localization;
 using Microsoft.EntityFrameworkCore;
@@ -58,6 +59,9 @@ namespace QlmPortalNetCore
                 .AddSignInManager()
                 .AddDefaultTokenProviders();
             builder.Services.ConfigureApplicationCookie(options => options.LoginPath = "/Account/Login");
+            // The part's password hasher (Identity's hashes, and the old membership hashes that the migration converts and
+            // log-on checks), as part 004's start registers it.
+            builder.Services.AddScoped<IPasswordHasher<ApplicationUser>, MembershipPasswordHasher<ApplicationUser>>();
 
             builder.Services.AddSingleton(sp => new QlmPortalApp(configuration));
             builder.Services.AddSingleton<ConcurrentSessionService>();
@@ -93,6 +97,13 @@ namespace QlmPortalNetCore
             app.UseMiddleware<SessionTokenValidationMiddleware>();
             app.UseAntiforgery();
             app.MapControllers();
+            // The log-out page that the portal page's log-out and the session timeout send the browser to (no part holds it):
+            // the user is signed out and sent to the log-in page.
+            app.MapGet("/Account/Logout", async (SignInManager<ApplicationUser> signInManager) =>
+            {
+                await signInManager.SignOutAsync();
+                return Results.LocalRedirect("~/Account/Login");
+            });
             app.MapRazorComponents<App>().AddInteractiveServerRenderMode();
             return app;
         }

@@ -333,6 +333,8 @@ namespace QlmServerUtils
                             Email = user.Email,
                             EmailConfirmed = true,
                             IsApproved = true,
+                            // Every user listed has no profile: the migration gives it one (the controller counts these).
+                            WillBeMigrated = true,
                             Roles = (await _userManager.GetRolesAsync(user)).ToList()
                         });
                     }

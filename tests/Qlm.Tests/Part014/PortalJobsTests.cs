@@ -237,12 +237,46 @@ namespace Qlm.Tests.Part014
                 };
                 HttpResponseMessage signedIn = await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields));
                 Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
+                // The session token is handed on with the page it goes to, as after the password log-on (the session middleware's cookie).
+                string token = (string)ServerDb.Scalar("SELECT SessionToken FROM AspNet_QlmProfile WHERE UserId = @id", ("@id", user.Id));
+                Assert.Equal(token, System.Web.HttpUtility.ParseQueryString(signedIn.Headers.Location.Query)["QlmSessionToken"]);
             }
             finally
             {
                 foreach (var (category, name, _) in properties)
                     ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
             }
+        }
+
+        // Job 1, log-out (the portal page's handler, as its circuit calls it): the log-on's session ends, the browser sent to
+        // the log-out page is signed out, and the user's next log-on signs in. Before, the handler ended the session named
+        // by the user's name (the live sessions are kept by session token), so every later log-on of the user was held as a
+        // concurrent one and not signed in; and no page served /Account/Logout (the browser stayed signed in).
+        [Fact]
+        public async Task LogOutEndsTheSessionAndTheUserLogsOnAgain()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            using HttpClient client = portal.Browser();
+            string token = System.Web.HttpUtility.ParseQueryString((await portal.LogOn(client, user.UserName, Password)).Headers.Location.Query)["QlmSessionToken"];
+
+            var navigation = new PortalMfaTests.RecordingNavigation();
+            using (IServiceScope scope = portal.Services.CreateScope())
+            {
+                // The circuit's request: the signed-in user with the log-on's session token.
+                var signedIn = new System.Security.Claims.ClaimsIdentity(new[] { new System.Security.Claims.Claim(System.Security.Claims.ClaimTypes.NameIdentifier, user.Id), new System.Security.Claims.Claim("SessionToken", token) }, "Identity.Application");
+                scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext { User = new System.Security.Claims.ClaimsPrincipal(signedIn), RequestServices = scope.ServiceProvider };
+                var page = new portal::QlmPortalNetCore.Components.Pages.QlmPortal();
+                foreach (PropertyInfo injected in page.GetType().GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                    injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? navigation : scope.ServiceProvider.GetService(injected.PropertyType));
+                await (Task)page.GetType().GetMethod("LogoutAsync2", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null);
+            }
+            Assert.Equal("/Account/Login", (await client.GetAsync(navigation.Uri)).Headers.Location?.OriginalString);
+            Assert.Equal("/Account/Login", (await client.GetAsync("/QlmPortal")).Headers.Location?.AbsolutePath);
+
+            portal.LicenceCheckPassed();
+            using HttpClient again = portal.Browser();
+            Assert.Contains("QlmSessionToken=", (await portal.LogOn(again, user.UserName, Password)).Headers.Location.OriginalString);
         }
 
         // Job 1, lockout: a locked-out user who gives the right password is sent to the lockout page, which answers (log-on
@@ -448,6 +482,8 @@ namespace Qlm.Tests.Part014
             var user = new QlmIdentityUser { UserName = "mu" + Guid.NewGuid().ToString("N").Substring(0, 8) };
             Assert.True((await serverUsers.CreateAsync(user, Password)).Succeeded);
             var controller = ActivatorUtilities.CreateInstance<MigrationController>(services);
+            // The preview lists the user as one the migration gives a profile (the flag was never set: each counted as having one).
+            Assert.True(((portal::QlmServerUtils.MembershipUserPreview)((OkObjectResult)await controller.GetUserMigrationStatus(user.UserName)).Value).WillBeMigrated);
 
             var dryRun = (OkObjectResult)await controller.PerformDryRun(new MembershipMigrationOptions { DryRun = true });
             Assert.Contains(user.UserName, ((MembershipMigrationResult)dryRun.Value).MigratedUsernames);
@@ -457,6 +493,29 @@ namespace Qlm.Tests.Part014
             var executed = await controller.ExecuteMigration(new MembershipMigrationOptions { DryRun = false });
             Assert.IsType<OkObjectResult>(executed);
             Assert.Contains(db.QlmProfiles.Select(p => p.UserId).ToList(), id => id == user.Id);
+        }
+
+        // Job 6, a membership user's password: the controller converts the old membership hash (SHA1 of salt and password,
+        // format 1) into the user's store, and the user then logs on with the old password. Before, the part's membership
+        // hasher was registered nowhere: the log-on's check went to Identity's default hasher, which can't read the
+        // converted hash, so a migrated user could never log on.
+        [Fact]
+        public async Task ConvertedMembershipPasswordLogsTheUserOn()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            const string oldPassword = "Membership1!";
+            byte[] salt = Guid.NewGuid().ToByteArray();
+            byte[] hash = System.Security.Cryptography.SHA1.HashData(salt.Concat(Encoding.Unicode.GetBytes(oldPassword)).ToArray());
+            using (IServiceScope scope = portal.Services.CreateScope())
+            {
+                var controller = ActivatorUtilities.CreateInstance<MigrationController>(scope.ServiceProvider);
+                var request = new portal::QlmPortalNetCore.Controllers.PasswordConversionRequest
+                    { UserId = user.Id, MembershipPasswordHash = Convert.ToBase64String(hash), MembershipPasswordSalt = Convert.ToBase64String(salt), PasswordFormat = 1 };
+                Assert.IsType<OkObjectResult>(await controller.ConvertUserPassword(request));
+            }
+            using HttpClient client = portal.Browser();
+            Assert.Contains("QlmSessionToken=", (await portal.LogOn(client, user.UserName, oldPassword)).Headers.Location.OriginalString);
         }
     }
 }

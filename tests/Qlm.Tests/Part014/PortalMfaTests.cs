@@ -42,6 +42,7 @@ namespace Qlm.Tests.Part014
         {
             if (user == null) return;
             ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE ActivationKey = @e", ("@e", user.Email ?? user.Id));
+            if (user.Email != null) ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
             ServerDb.Scalar("DELETE FROM AspNet_QlmProfile WHERE UserId = @id", ("@id", user.Id));
             ServerDb.Scalar("DELETE FROM AspNetUsers WHERE Id = @id", ("@id", user.Id));
             ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", user.AffiliateID));
@@ -49,11 +50,15 @@ namespace Qlm.Tests.Part014
 
         // Job 1, authenticator app: a user with two-factor sign-in and an authenticator key is sent from the password step
         // to the second step, and the code an authenticator app computes from the key (TOTP, Otp.NET) signs the user in.
+        // The user (with an e-mail address and its customer, whom the session middleware checks) then stays signed in past
+        // the account pages: the sign-in hands its session token on with the page it goes to, as the password log-on does
+        // (before, it handed none, and the middleware signed the user out at the first page).
         [Fact]
         public async Task AuthenticatorCodeFromTheUsersKeySignsTheUserIn()
         {
             portal.LicenceCheckPassed();
-            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.TwoFactorEnabled = true);
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.TwoFactorEnabled = true; u.Email = u.UserName + "@example.test"; });
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID, CreationDate) VALUES (@n, @e, @c, NOW())", ("@n", user.UserName), ("@e", user.Email), ("@c", 914_600_000 + Random.Shared.Next(100_000)));
             try
             {
                 string key;
@@ -73,6 +78,10 @@ namespace Qlm.Tests.Part014
                     new Dictionary<string, string> { ["Input.TwoFactorCode"] = code.Substring(0, 3) + " " + code.Substring(3) });
                 Assert.Equal(HttpStatusCode.Redirect, signedIn.StatusCode);
                 Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
+                await client.GetAsync(signedIn.Headers.Location);
+                HttpResponseMessage portalPage = await client.GetAsync("/QlmPortal");
+                Assert.Equal(HttpStatusCode.OK, portalPage.StatusCode);
+                Assert.Contains("licenses-datagrid", await portalPage.Content.ReadAsStringAsync());
                 // The sign-in's session token is the session's (the claim was written as "SessionID", which nothing reads).
                 string page = await client.GetStringAsync("/session-info");
                 Assert.Contains(user.UserName, page);
@@ -117,6 +126,7 @@ namespace Qlm.Tests.Part014
                         Assert.Equal(HttpStatusCode.Redirect, posted.StatusCode);
                         // The session's token is the one kept on the profile and registered as the live session.
                         string token = (string)ServerDb.Scalar("SELECT SessionToken FROM AspNet_QlmProfile WHERE UserId = @id", ("@id", user.Id));
+                        Assert.Equal(token, System.Web.HttpUtility.ParseQueryString(posted.Headers.Location.Query)["QlmSessionToken"]);
                         string page = await client.GetStringAsync("/session-info");
                         Assert.Contains(user.UserName, page);
                         Assert.Matches("Session Token \\(from Cookie\\):</td>\\s*<td[^>]*>" + token + "<", page);
@@ -237,7 +247,7 @@ namespace Qlm.Tests.Part014
             }
         }
 
-        private sealed class RecordingNavigation : NavigationManager
+        internal sealed class RecordingNavigation : NavigationManager
         {
             public RecordingNavigation() => Initialize("http://localhost/", "http://localhost/Account/VerifySecurityQuestion");
             protected override void NavigateToCore(string uri, NavigationOptions options) => Uri = ToAbsoluteUri(uri).ToString();

@@ -102,11 +102,9 @@ namespace QlmPortalNetCore.Components.Pages {
                     logMessage = GetCurrentUserName();
                 }
 
-                // This is null when there is no HttpContext or no Name claim, and it is passed on
-                // to UnregisterSession as is.
-                var currentUserName = HttpContextAccessor?.HttpContext?.User?.FindFirst(System.Security.Claims.ClaimTypes.Name)?.Value;
-
-                ConcurrentSession.UnregisterSession(currentUserName);
+                // The live sessions are kept by session token (the sign-ins register it; the user name was passed here,
+                // so the session stayed live and the user's next log-on was held as a concurrent one).
+                ConcurrentSession.UnregisterSession(PortalSession?.SessionToken);
 
                 LogEvent(ClassName, 90, QlmServerUtils.QlmApp.EventType.Information, MName, "", logMessage + ": " + GetWorkstationId() + ": Exit app from landing page to login page");
 

@@ -273,6 +273,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
                         }
                     }
 
+                    // The session token goes with it, as after the password log-on: the session middleware keeps it as its QlmSessionToken cookie.
+                    returnUrlWithAvKey += (returnUrlWithAvKey?.Contains('?') == true ? @"&" : @"?") + @"QlmSessionToken=" + Uri.EscapeDataString(sessionId);
                     RedirectManager.RedirectTo(returnUrlWithAvKey);
                 }
             }

@@ -131,7 +131,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
                 }
                 ConcurrentSession.RegisterSession(sessionId);
                 QlmPortal.LogEvent(@"QlmPortal", 72, QlmPortalApp.EventType.Info, @"Login", @"", @"User '" + userId + @"' logged in with a recovery code");
-                RedirectManager.RedirectTo(ReturnUrl);
+                // The session token goes with it, as after the password log-on: the session middleware keeps it as its QlmSessionToken cookie.
+                RedirectManager.RedirectTo(ReturnUrl + (ReturnUrl?.Contains('?') == true ? @"&" : @"?") + @"QlmSessionToken=" + Uri.EscapeDataString(sessionId));
             }
             else if (result.IsLockedOut)
             {

@@ -560,6 +560,10 @@ namespace QlmPortalNetCore.Components.Account.Pages
                     redirectUrlPath += $"{separator}is_avkey={Uri.EscapeDataString(ActivationKey)}";
                 }
 
+                // The session token goes with it, as after the password log-on: the session middleware keeps it as its QlmSessionToken cookie.
+                if (!string.IsNullOrEmpty(sessionToken))
+                    redirectUrlPath += (redirectUrlPath.Contains('?') ? "&" : "?") + "QlmSessionToken=" + Uri.EscapeDataString(sessionToken);
+
                 // The path is resolved against BaseUri. A relative path is therefore placed under
                 // the app's base, and a leading slash is placed at the host root.
                 redirectUrl = new Uri(new Uri(NavigationManager.BaseUri), redirectUrlPath).ToString();
