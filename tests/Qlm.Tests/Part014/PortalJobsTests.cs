@@ -61,9 +61,9 @@ namespace Qlm.Tests.Part014
         public readonly ErrorLog Log = new ErrorLog();
 
         /// <summary>What QlmPortalApp.CheckLicense leaves when the portal's licence is valid (it then checks nothing more).</summary>
-        public QlmPortalApp LicenceCheckPassed()
+        public QlmPortalApp LicenceCheckPassed(IServiceProvider host = null)
         {
-            QlmPortalApp app = Services.GetRequiredService<QlmPortalApp>();
+            QlmPortalApp app = (host ?? Services).GetRequiredService<QlmPortalApp>();
             app.PortalLicenseValid = true;
             app.LicenseValidated = true;
             app.ResetAffiliateGroup();
@@ -195,6 +195,28 @@ namespace Qlm.Tests.Part014
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
                 ServerDb.Scalar("DELETE FROM AspNetUsers WHERE Id = @id", ("@id", user.Id));
                 ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", user.AffiliateID));
+            }
+        }
+
+        // The same under a path base (the setting AppSettings:PathBase): the middleware keeps the token as a cookie of the base and
+        // sends the browser on to the clean address under it. Before, both were "//base" (the clean address another host).
+        [Fact]
+        public async Task SessionTokenIsKeptUnderThePathBase()
+        {
+            using WebApplicationFactory<PortalProgram> host = portal.WithWebHostBuilder(b => b.UseSetting("AppSettings:PathBase", "qlm"));
+            portal.LicenceCheckPassed(host.Services);
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID, CreationDate) VALUES (@n, @e, @c, NOW())", ("@n", user.UserName), ("@e", user.Email), ("@c", 914_700_000 + Random.Shared.Next(100_000)));
+            try
+            {
+                using HttpClient client = host.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+                HttpResponseMessage kept = await client.GetAsync((await portal.LogOn(client, user.UserName, Password)).Headers.Location);
+                Assert.Equal("/qlm/Home", kept.Headers.Location?.OriginalString);
+                Assert.Contains(kept.Headers.GetValues("Set-Cookie"), c => c.StartsWith("QlmSessionToken=") && c.Contains("path=/qlm/"));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
             }
         }
 

@@ -25,7 +25,8 @@ namespace QlmPortalNetCore.Middleware
         public SessionTokenValidationMiddleware(RequestDelegate next, IConfiguration configuration)
         {
             _next = next;
-            // "/base" or empty: the redirects below were "/{base}/...", which gave "//Account/Login" (another host) at the root.
+            // "/base" or empty: the redirects below were "/{base}/...", which gave "//Account/Login" (another host) at the root
+            // (and the token cookie's path and clean address "//base").
             _pathBase = (configuration.GetValue<string>("AppSettings:PathBase") ?? string.Empty).Trim('/');
             _pathBase = _pathBase.Length == 0 ? string.Empty : "/" + _pathBase;
         }
@@ -221,14 +222,14 @@ namespace QlmPortalNetCore.Middleware
                         HttpOnly = true,
                         Secure = false,
                         SameSite = SameSiteMode.Lax,
-                        Path = $"/{_pathBase}"
+                        Path = $"{_pathBase}/"
                     });
 
                     // Remove the token from query string and redirect to clean URL
                     var hasOtherQueryParams = context.Request.Query.Keys.Any(k => !k.Equals("QlmSessionToken", StringComparison.OrdinalIgnoreCase));
-                    var cleanPath = context.Request.Path.Value?.StartsWith($"/{_pathBase}") == true 
+                    var cleanPath = context.Request.Path.Value?.StartsWith($"{_pathBase}/") == true 
                         ? context.Request.Path.Value 
-                        : $"/{_pathBase}{context.Request.Path.Value}";
+                        : $"{_pathBase}{context.Request.Path.Value}";
                     
                     if (hasOtherQueryParams)
                     {
