@@ -585,9 +585,7 @@ namespace QlmWebService.Controllers
             var connectionString = QlmLicenseServiceRest.GetConnectionString();
             var context = new QlmContext(connectionString, HttpContext);
             
-            // Password is read from the member named Password, whereas the basic-authentication
-            // route reads ePwd.
-            QlmLicenseServiceRest.AuthenticateUser(context, identityUserManager, request.username, request.Password, out string returnString);
+            QlmLicenseServiceRest.AuthenticateUser(context, identityUserManager, request.username, request.ePwd, out string returnString);
             
             return Content(returnString, MediaTypeNames.Application.Xml);
         }

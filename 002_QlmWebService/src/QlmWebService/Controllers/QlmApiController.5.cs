@@ -440,8 +440,8 @@ namespace QlmWebService.Controllers
 
             string reply;
             // Create and Update share _UserAccountRequest and forward both the encrypted account
-            // and the plain userAccount field.
-            QlmLicenseService.CreateUserAccount(ctx, identityUserManager, request.eUserAccount, request.userAccount, out reply);
+            // and the account object (ua).
+            QlmLicenseService.CreateUserAccount(ctx, identityUserManager, request.eUserAccount, request.ua, out reply);
 
             return Content(reply, "application/xml");
         }
@@ -453,7 +453,7 @@ namespace QlmWebService.Controllers
             QlmContext ctx = new QlmContext(connectionString, HttpContext);
 
             string reply;
-            QlmLicenseService.UpdateUserAccount(ctx, identityUserManager, request.eUserAccount, request.userAccount, out reply);
+            QlmLicenseService.UpdateUserAccount(ctx, identityUserManager, request.eUserAccount, request.ua, out reply);
 
             return Content(reply, "application/xml");
         }
@@ -620,7 +620,7 @@ namespace QlmWebService.Controllers
             QlmContext ctx = new QlmContext(connectionString, HttpContext);
 
             string reply;
-            QlmLicenseService.DeleteIllegalComputer(ctx, request.Id, out reply);
+            QlmLicenseService.DeleteIllegalComputer(ctx, request.eId, out reply);
 
             return Content(reply, "application/xml");
         }

@@ -629,7 +629,7 @@ namespace QlmWebService.Controllers
             // Call the internal function
             string result;
             // Deletes one attempt by its ID rather than by filter.
-            QlmLicenseService.DeleteActivationAttempt(context_, request.AttemptID, out result);
+            QlmLicenseService.DeleteActivationAttempt(context_, request.eID, out result);
             // Return the result
             return Content(result, "application/xml");
         }

@@ -446,7 +446,7 @@ namespace QlmWebService.Controllers
         ///<summary>
         /// The user's unencrypted password.
         ///</summary>
-        public string Password { get; set; } = null!;
+        public string ePwd { get; set; } = null!;
     }
     ///<summary>
     /// Request to call the QlmPurchase.QlmWebService.IsLicenseKeyValid method.

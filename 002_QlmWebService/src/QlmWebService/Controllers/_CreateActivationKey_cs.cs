@@ -514,7 +514,7 @@ namespace QlmWebService.Controllers
             set { keyUserAccount = value; }
         }
 
-        public QlmUserAccount userAccount { get; set; }
+        public QlmUserAccount ua { get; set; }
     }
 
     /// <summary>

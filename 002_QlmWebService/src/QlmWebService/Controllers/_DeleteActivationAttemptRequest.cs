@@ -7,7 +7,7 @@ namespace QlmWebService.Controllers
     {
         private string attemptIDField;
 
-        public string AttemptID
+        public string eID
         {
             get
             {

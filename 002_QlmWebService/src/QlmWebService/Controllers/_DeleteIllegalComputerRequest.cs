@@ -7,7 +7,7 @@ namespace QlmWebService.Controllers
     {
         private string idField;
 
-        public string Id
+        public string eId
         {
             get
             {

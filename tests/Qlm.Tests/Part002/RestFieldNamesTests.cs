@@ -1,0 +1,56 @@
+// Written (session 10, issue 3, branch s10-002d): the REST operations whose request classes named a field otherwise than
+// the client library posts it (and the SOAP message of the same operation names it): the library's calls against the
+// licence server started on this machine, behind the server's licence check (the test's own call), arguments plain.
+using System;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.Extensions.DependencyInjection;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class RestFieldNamesTests
+    {
+        // Jobs 9 and 11 over REST: the library deletes an illegal computer (eId) and an activation attempt (eID) by row id
+        // and checks an account's password (ePwd). The request classes read Id, AttemptID and Password, so the id arrived
+        // empty (nothing deleted) and every password was refused.
+        [Fact]
+        public void LibraryFieldsReachTheServer()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            string tag = "REST-" + Guid.NewGuid().ToString("N").Substring(0, 12), name = "rest" + tag.Substring(5, 10);
+            long computer = Convert.ToInt64(ServerDb.Scalar("INSERT INTO IllegalComputers (ActivationKey, ComputerID) VALUES ('KEY-ILL', @c); " +
+                "SELECT LAST_INSERT_ID()", ("@c", tag)));
+            int attempt = Convert.ToInt32(ServerDb.Scalar("INSERT INTO ActivationAttempts (ActivationKey, ComputerID, ActivationDate) VALUES " +
+                "('KEY-ATT', @c, NOW()); SELECT LAST_INSERT_ID()", ("@c", tag)));
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+
+            license.DeleteIllegalComputer(url, computer, out _);
+            Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM IllegalComputers WHERE ID=@i", ("@i", computer))));
+            var admin = new QlmAdminLicense(license);
+            admin.WebServiceUtils.EncryptArgs = false;
+            Assert.True(admin.DeleteActivationAttempt(url, attempt, out string message), message);
+            Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationAttempts WHERE ID=@i", ("@i", attempt))));
+
+            using var scope = factory.Services.CreateScope();
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<QlmServerUtils.QlmIdentityUser>>();
+            try
+            {
+                Assert.True(users.CreateAsync(new QlmServerUtils.QlmIdentityUser { UserName = name, Email = name + "@example.test" }, "Pw-" + name + "!9").Result.Succeeded);
+                license.AuthenticateUser(url, name, "Pw-" + name + "!9", out string reply);
+                Assert.Contains("AuthenticationSucceeded", reply);
+            }
+            finally
+            {
+                var user = users.FindByNameAsync(name).Result;
+                if (user != null) users.DeleteAsync(user).Wait();
+            }
+        }
+    }
+}
