@@ -425,7 +425,7 @@ namespace QlmLicenseServer
 
         /// <summary>
         /// Unlocks the login named in the validated request. It follows the same check order as
-        /// delete and uses its own root element.
+        /// delete.
         /// </summary>
         public static void UnlockUserAccount(QlmContext qlmContext, QlmIdentityUserManager qlmIdentityUserManager,
             string eUuserAccountXml, out string result)
@@ -433,11 +433,12 @@ namespace QlmLicenseServer
             IsResult xr = new IsResult();
             try
             {
-                xr.WriteStartElement("UnlockUserAccountResult");
+                xr.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 //-------------------------------
                 string featureState = string.Empty;
                 if (!(QlmLicenseServiceRest.CheckLicense(xr, out featureState)))
                 {
+                    xr.WriteError(featureState);
                     return;
                 }
                 //------------------

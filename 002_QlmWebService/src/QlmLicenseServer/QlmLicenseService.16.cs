@@ -359,7 +359,7 @@ public partial class QlmLicenseService
         var activationKey = string.Empty;
         try
         {
-            responseXml.WriteStartElement("GetProductProperties");
+            responseXml.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
             var eResult = string.Empty;
             if (!QlmRestService.QlmLicenseServiceRest.ValidateRequest(qlmContext, eActivationKey,
                     QlmRestService.QlmLicenseServiceRest.GetCommunicationEncryptionKey(), "GetProductProperties",

@@ -27,7 +27,7 @@ namespace QlmLicenseServer
         /// Stores the given productProperties string against one license key. The key arrives
         /// encrypted in eActivationKey and is decrypted by ValidateRequest before any database work
         /// is done. The response is always produced in the finally block, so every exit path,
-        /// including the early returns and the catch, yields a closed SetProductProperties element.
+        /// including the early returns and the catch, yields a closed root element.
         /// </summary>
         public static void SetProductProperties(QlmContext qlmContext, string eActivationKey, string productProperties, out string response)
         {
@@ -37,7 +37,7 @@ namespace QlmLicenseServer
             string activationKey = string.Empty;
             try
             {
-                txtResult.WriteStartElement("SetProductProperties");
+                txtResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 string sJson = string.Empty;
 
                 if (!QlmLicenseServiceRest.CheckLicense(txtResult, out sJson))
@@ -121,7 +121,7 @@ namespace QlmLicenseServer
             try
             {
                 result = string.Empty;
-                txtResult.WriteStartElement("GetOrder");
+                txtResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 dataSet = string.Empty;
                 string sError = string.Empty;
                 QlmLicenseLib.EServerErrorCode iErrorCode;
@@ -310,7 +310,7 @@ namespace QlmLicenseServer
             result = string.Empty;
             try
             {
-                txtResult.WriteStartElement("SendMail");
+                txtResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 string jEmail = string.Empty;
                 string sError = string.Empty;
                 QlmLicenseLib.EServerErrorCode iErrorCode;

@@ -38,7 +38,7 @@ namespace QlmLicenseServer
 
 			try
 			{
-				xmlWriter.WriteStartElement("ValidateQlmProductsXml");
+				xmlWriter.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
 				connection = QlmLicenseServiceRest.GetConnection(qlmContext);
 				string sql = "SELECT SVALUE FROM SERVICE_CONFIG WHERE SKEY = 'ProcessingServices'";
@@ -161,7 +161,7 @@ namespace QlmLicenseServer
 
 			try
 			{
-				xmlWriter.WriteStartElement("ValidateEncryption");
+				xmlWriter.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
 				// Both keys are always checked, even after the first one fails, so the caller sees
 				// every invalid key in a single response.

@@ -173,7 +173,7 @@ namespace QlmLicenseServer
             result = string.Empty;
             try
             {
-                aOutputResult.WriteStartElement("ActivateExtensionLicense");
+                aOutputResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 if (!QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, "ExtensionLicenseValidationEnabled", QlmWebService.Properties.Settings.Default.enableRegisterLicense))
                 {
@@ -294,7 +294,7 @@ namespace QlmLicenseServer
             result = string.Empty;
             try
             {
-                aOutputResult.WriteStartElement("ValidateExtensionLicense");
+                aOutputResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 if (!QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, "ExtensionLicenseValidationEnabled", QlmWebService.Properties.Settings.Default.enableRegisterLicense))
                 {
@@ -405,7 +405,7 @@ namespace QlmLicenseServer
             Brilanor.IsResult aOutputResult = new Brilanor.IsResult();
             try
             {
-                aOutputResult.WriteStartElement("ActivatePortalLicenseKey");
+                aOutputResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 if (!QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, "portalEnabled", QlmWebService.Properties.Settings.Default.enableRegisterLicense))
                 {

@@ -194,7 +194,7 @@ namespace QlmLicenseServer
 
                 // The response element is opened before any check. Each early return therefore
                 // still writes its error inside it, and the finally block closes it.
-                isResult.WriteStartElement("LicenseServer.ReleaseLicenseResponse");
+                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 // When license registration through the web service is turned off, the request is
                 // refused with code 7 before the encrypted payload is even decrypted.
@@ -313,7 +313,7 @@ namespace QlmLicenseServer
             {
                 #region Code to Allow/Disallow license registration via the web service
 
-                isResult.WriteStartElement("LicenseServer.ActivateLicenseResponse");
+                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 if (!QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, "RegisterLicense", Settings.Default.enableRegisterLicense))
                 {

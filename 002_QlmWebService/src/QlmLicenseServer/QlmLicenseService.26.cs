@@ -21,7 +21,7 @@ namespace QlmLicenseServer
 
             try
             {
-                isResult.WriteStartElement(QlmLicenseLib.Constants.TagReleasePortalCAL);
+                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 if (!QlmLicenseServiceRest.GetServerProperty(qlmContext, QlmLicenseLib.Constants.ServerPropertyCodeEnableRegLicense, QlmWebService.Properties.Settings.Default.enableRegisterLicense))
                 {
@@ -93,7 +93,7 @@ namespace QlmLicenseServer
             try
             {
 
-                isResult.WriteStartElement(Constants.TagUpdateLoggingLevel);
+                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 DbInfoTableAdapter dbInfoTableAdapter = new DbInfoTableAdapter();
                 ZallaTra.ZallaTraFactory.SetConnection(dbInfoTableAdapter.Connection, qlmContext.ConnectionString);
@@ -131,7 +131,7 @@ namespace QlmLicenseServer
 
             try
             {
-                isResult.WriteStartElement(QlmLicenseLib.Constants.TagClearEvents);
+                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 string errMsg = String.Empty;
                 if (!QlmLicenseServiceRest.CheckLicense(isResult, out errMsg))
@@ -206,7 +206,7 @@ namespace QlmLicenseServer
 
             try
             {
-                isResult.WriteStartElement(QlmLicenseLib.Constants.TagClearNotifications);
+                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 string errMsg = String.Empty;
                 if (!QlmLicenseServiceRest.CheckLicense(isResult, out errMsg))
@@ -282,7 +282,7 @@ namespace QlmLicenseServer
 
             try
             {
-                isResult.WriteStartElement(QlmLicenseLib.Constants.TagClearRegistrationAttempts);
+                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 string errMsg = String.Empty;
                 if (!QlmLicenseServiceRest.CheckLicense(isResult, out errMsg))
@@ -358,7 +358,7 @@ namespace QlmLicenseServer
 
             try
             {
-                isResult.WriteStartElement(QlmLicenseLib.Constants.TagRemoveRegistrationAttempt);
+                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 string errMsg = String.Empty;
                 if (!QlmLicenseServiceRest.CheckLicense(isResult, out errMsg))

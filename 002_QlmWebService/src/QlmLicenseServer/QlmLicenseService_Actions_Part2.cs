@@ -32,7 +32,7 @@ namespace QlmLicenseServer
 
             try
             {
-                qlmResult.WriteStartElement("ResolveIllegalComputerResult");
+                qlmResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 if (!QlmLicenseServiceRest.ValidateRequest(qlmContext, eActivationKey, QlmLicenseServiceRest.GetAdminEncryptionKey(), "ResolveIllegalComputer", ref activationKey, ref requestResult, out errorCode))
                 {
@@ -88,7 +88,7 @@ namespace QlmLicenseServer
 
             try
             {
-                qlmResult.WriteStartElement("DeleteIllegalComputerResult");
+                qlmResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 if (!QlmLicenseServiceRest.ValidateRequest(qlmContext, eId, QlmLicenseServiceRest.GetAdminEncryptionKey(), "DeleteIllegalComputer", ref primaryKey, ref requestResult, out errorCode))
                 {
@@ -149,7 +149,7 @@ namespace QlmLicenseServer
 
             try
             {
-                qlmResult.WriteStartElement("EnableGenericResult");
+                qlmResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 if (!QlmLicenseServiceRest.ValidateRequest(qlmContext, eFieldValue, QlmLicenseServiceRest.GetAdminEncryptionKey(), "EnableGeneric", ref fieldValue, ref requestResult, out errorCode))
                 {

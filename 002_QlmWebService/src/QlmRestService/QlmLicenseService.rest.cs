@@ -38,7 +38,7 @@ namespace QlmRestService
 
             try
             {
-                qlmResult.WriteStartElement("GetActivatedSystems");
+                qlmResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 string activationKey = string.Empty;
                 string errMessage = string.Empty;
@@ -441,7 +441,7 @@ namespace QlmRestService
 
             try
             {
-                qlmResult.WriteStartElement("GetDataSet");
+                qlmResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
 
                 adminEncryptionKey = GetAdminEncryptionKey();
                 if (!ValidateRequest(qlmContext, eTable, adminEncryptionKey, "GetDataSet", ref table, ref errorMessage, out qlmErrorCode))
@@ -538,7 +538,7 @@ namespace QlmRestService
 
             var qlmResult = new Brilanor.IsResult();
  
-            qlmResult.WriteStartElement("GetDataSet");
+            qlmResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
             qlmResult.WriteError("Application error");
             qlmResult.WriteFullEndElement();
             result = qlmResult.GetResult();

@@ -110,10 +110,10 @@ namespace QlmRestService
             Brilanor.IsResult isResult = new Brilanor.IsResult();
             try
             {
-                isResult.WriteStartElement("SubscribeToMailList");
+                isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 string result = string.Empty;
                 // A failed license check returns with no error written, so the response holds only
-                // the empty SubscribeToMailList element.
+                // the empty root element.
                 if (CheckLicense(null, out result) == false) return;
                 string requestErrorMessage = string.Empty;
                 string requestDecrypted = "";

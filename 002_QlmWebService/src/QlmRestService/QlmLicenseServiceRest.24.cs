@@ -30,7 +30,7 @@ namespace QlmRestService
 
             try
             {
-                result.WriteStartElement("UpgradeProductProperties");
+                result.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 string errorMessage = string.Empty;
 
                 // The admin key must validate before any data is read. On failure the error is
