@@ -1315,9 +1315,7 @@ namespace QlmLicenseLib
             bool oaep,
             bool sign)
         {
-            // Also targets ValidateLicenseKeyEx. It adds aLogUserData1 to the otherwise identical
-            // argument set.
-            return CallQlmWebServiceByName(instance, webServiceUrl, "ValidateLicenseKeyEx",
+            return CallQlmWebServiceByName(instance, webServiceUrl, "ValidateLicenseKeyEx2",
                 ("activationKey", activationKey),
                 ("computerKey", computerKey),
                 ("computerID", computerID),

@@ -1,0 +1,50 @@
+// Written (session 10, issue 3, branch s10-002e): the client library's REST calls posted under the operation of their own
+// name (job 4: validate a licence), against the licence server started on this machine behind its licence check (the
+// test's own call), arguments plain.
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class LibraryOperationNamesTests
+    {
+        // A key of two licences (set on its row: the server's IssueActivationKey issues one seat, see README) activated on a
+        // computer, validated there by the library's ValidateLicenseKeyEx2 with the activation's own user data: the key's
+        // activation log row of that computer holds it. The library posted the call as ValidateLicenseKeyEx, whose route
+        // drops aLogUserData1.
+        [Fact]
+        public void ValidateLicenseKeyEx2WritesTheActivationUserData()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            int product = RestRoutesTests.NewProduct();
+            QlmWebService.Global.RefreshProducts = true;
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", pc = "PC-OPN-" + product;
+            using var client = new HttpClient();
+            string Post(string operation, string json) =>
+                client.PostAsync(url + "/" + operation, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+
+            string key = XDocument.Parse(Post("IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
+            ServerDb.Scalar("UPDATE LicenseKeys SET NumLicenses=2, AvailableLicenses=2 WHERE ActivationKey=@k", ("@k", key));
+            string reply = Post("ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"" + pc + "\",\"computerName\":\"box\",\"productID\":" +
+                product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            string computerKey = Regex.Match(reply, "<COMPUTERKEY>([A-Z0-9]+)</COMPUTERKEY>").Groups[1].Value;
+
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            license.ValidateLicenseKeyEx2(url, key, computerKey, pc, "box", "6.0.00", string.Empty, "seat-data", string.Empty, string.Empty,
+                product, 1, 0, false, false);
+
+            Assert.Equal("seat-data", ServerDb.Scalar("SELECT UserData1 FROM ActivationLog WHERE ActivationKey=@k AND ComputerID=@c",
+                ("@k", key), ("@c", pc)) as string);
+        }
+    }
+}
