@@ -178,11 +178,10 @@ namespace QlmLicenseServer
                 {
                     eCommerceProvider = new Brilanor.ECommerceProvider(qlmContext, result);
                     eCommerceProvider.SetResultWriter(result);
-                    // The provider's Quantity holds the seat count, not the number of keys to
-                    // issue.
-                    eCommerceProvider.Quantity = numSeats;
-
                     eCommerceProvider.WriteStart(Brilanor.ECommerceProvider.EWriteType.CreateKey);
+                    // The provider's Quantity holds the seat count, not the number of keys to
+                    // issue (set after WriteStart, which resets it).
+                    eCommerceProvider.Quantity = numSeats;
                     eCommerceProvider.MaintenancePlan = maintenance ? 1 : 0;
                     eCommerceProvider.FloatingSeats = numFloatingSeats;
                     eCommerceProvider.CustomerEmail = email;

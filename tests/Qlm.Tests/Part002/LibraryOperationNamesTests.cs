@@ -14,7 +14,7 @@ namespace Qlm.Tests.Part002
     [Collection("ZallaTraEngine")]
     public class LibraryOperationNamesTests
     {
-        // A key of two licences (set on its row: the server's IssueActivationKey issues one seat, see README) activated on a
+        // A key of two licences (set on its row) activated on a
         // computer, validated there by the library's ValidateLicenseKeyEx2 with the activation's own user data: the key's
         // activation log row of that computer holds it. The library posted the call as ValidateLicenseKeyEx, whose route
         // drops aLogUserData1.

@@ -84,17 +84,19 @@ namespace Qlm.Tests.Server
         }
 
         // Issue keys: IssueActivationKey makes a key of the product version for the customer's e-mail, signed by the
-        // product's key pair, and stores it (a non-generic key: the server's switch for those is on unless set off).
+        // product's key pair, and stores it (a non-generic key: the server's switch for those is on unless set off); a key
+        // of several activations holds the seats asked for (the quantity was set before WriteStart reset it: one seat).
         [Fact]
         public async Task IssueActivationKeyIssuesAndStoresAKey() => await BehindTheLicenceCheck(async client =>
         {
             int product = NewProduct();
 
-            string reply = await Post(client, "IssueActivationKey", IssueJson(product));
+            string reply = await Post(client, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1", "\"quantity\":3,\"multipleActivationsKey\":true"));
 
             string key = XDocument.Parse(reply).Root.Value.Trim();
             Assert.False(string.IsNullOrEmpty(key), reply);
             Assert.Equal(key, ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID = @p", ("@p", product)));
+            Assert.Equal("3", ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
         });
 
         // Activate: an issued key is activated and its computer key comes back (the REST service's lock objects were
