@@ -38,6 +38,8 @@ namespace QlmPortalNetCore
             string identityConnection = configuration.GetConnectionString("DefaultConnection");
             // The portal's settings (QlmPortalApp reads them through Settings.Default) are the AppSettings section.
             QlmWebService.Properties.Settings._config = configuration.GetSection("AppSettings");
+            // The licence database's engine (its setting dbEngine), as the server's and the customer site's starts select it.
+            ZallaTra.ZallaTraFactory.Initialize(QlmWebService.Properties.Settings.Default.dbEngine);
 
             builder.Services.AddRazorComponents().AddInteractiveServerComponents();
             // With views: the App component injects the file version provider (its asset links).

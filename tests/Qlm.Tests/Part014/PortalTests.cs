@@ -91,6 +91,38 @@ namespace Qlm.Tests.Part014
                 c => c.StartsWith(".AspNetCore.Identity.Application="));
         }
 
+        // Fault mended: the start selected no database engine (its settings' AppSettings:dbEngine, Odbc, was read by nothing), so
+        // in a new process the licence database was reached through OleDb, which has no connection off Windows: a refused
+        // log-on (wrong password) was not written to the licence database's event log.
+        [Fact]
+        public async Task WrongPasswordIsWrittenToTheEventLogOfTheLicenceDatabase()
+        {
+            string name = "portalengine" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ZallaTra.ZallaTraFactory.Initialize(string.Empty); // a new process's engine
+            try
+            {
+                using var host = new Portal();
+                using (IServiceScope scope = host.Services.CreateScope())
+                    await scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>()
+                        .CreateAsync(new ApplicationUser { UserName = name, Email = name + "@example.test" }, "Passw0rd!x");
+                using HttpClient client = host.Browser();
+                string form = await client.GetStringAsync("/Account/Login");
+                await client.PostAsync("/Account/Login", new FormUrlEncodedContent(new Dictionary<string, string>
+                {
+                    ["_handler"] = "login",
+                    ["Input.Username"] = name,
+                    ["Input.Password"] = "Wrong0ne!x",
+                    ["__RequestVerificationToken"] = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
+                }));
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM EventLog WHERE Details LIKE @d", ("@d", "%username=" + name + "%"))));
+            }
+            finally
+            {
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                ServerDb.Scalar("DELETE FROM AspNetUsers WHERE UserName = @n", ("@n", name));
+            }
+        }
+
         // Job 7: the culture controller sets the culture cookie and goes back to the local page.
         [Fact]
         public async Task CultureIsSetByItsCookie()
