@@ -1,7 +1,11 @@
 // Written (session 8, issue 3): activation with enforced product properties (SOAP ActivateKeyForUserEx5), behind the
 // server's licence check.
 using System;
+using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
+using System.Xml.Linq;
+using QlmLicenseLib;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -53,6 +57,30 @@ namespace Qlm.Tests.Part002
                 SoapSelectorTests.RemoveProduct(productId);
                 QlmWebService.Global.RefreshProducts = true;
             }
+        }
+
+        // Job 4: a key with no properties of its own gets its product's (GetProductProperties looks the product up by the
+        // key's product and version, which the written select did not give: the server failed before it found them).
+        [Fact]
+        public void KeyWithoutPropertiesGetsItsProductsProperties()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            int product = RestRoutesTests.NewProduct();
+            ServerDb.Scalar("UPDATE Products SET ProductProperties=@p WHERE ID=@id", ("@p", "<productProperties><propertyGroup name=\"Edition\" /></productProperties>"), ("@id", product));
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            using var client = new HttpClient();
+            string key = XDocument.Parse(client.PostAsync(url + "/IssueActivationKey", new StringContent(RestRoutesTests.IssueJson(product), Encoding.UTF8, "application/json"))
+                .Result.Content.ReadAsStringAsync().Result).Root.Value.Trim();
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+
+            string properties = license.GetProductProperties(url, key, out string response);
+
+            // (the signing step after it selects a node under a hidden path: the reply also holds that error)
+            Assert.Contains("propertyGroup name=\"Edition\"", properties);
         }
     }
 }
