@@ -26,7 +26,7 @@ namespace QlmLicenseServer
                 // error code it reports is rethrown so that the QlmException handler logs it.
                 if (!QlmRestService.QlmLicenseServiceRest.ValidateRequest (qlmContext, ePassword, QlmRestService.QlmLicenseServiceRest.GetCommunicationEncryptionKey (), "MobileAppVerifySession", ref password, ref error, out errorCode))
                 {
-                    throw new QlmServerUtils.QlmException (errorCode, result, string.Empty);
+                    throw new QlmServerUtils.QlmException (errorCode, result, error);
                 }
                 if (string.IsNullOrEmpty (username) || string.IsNullOrEmpty (password) || string.IsNullOrEmpty (deviceId))
                 {
@@ -102,7 +102,7 @@ namespace QlmLicenseServer
             string username = string.Empty;
             try
             {
-                result.WriteStartElement ("MobileAppLogout");
+                result.WriteStartElement ("ZenvoTor");
 
                 if ((string.IsNullOrEmpty (eUsername) || string.IsNullOrEmpty (deviceId) || string.IsNullOrEmpty (sessionToken)))
                 {
@@ -160,7 +160,7 @@ namespace QlmLicenseServer
             string username = string.Empty;
             try
             {
-                result.WriteStartElement ("MobileAppResetSessions");
+                result.WriteStartElement ("ZenvoTor");
 
                 string error = string.Empty;
                 EServerErrorCode errorCode;

@@ -17,7 +17,9 @@ namespace Qlm.Tests.Part002
         // SetProductProperties, SendMail, ValidateEncryption, ActivateExtensionLicense, ValidateExtensionLicense,
         // ActivatePortalLicenseKey, LicenseServer.ActivateLicenseResponse/ReleaseLicenseResponse, ReleasePortalCAL,
         // ClearEvents, ClearNotifications, ClearRegistrationAttempts, RemoveRegistrationAttempt, ...Result and
-        // UpgradeProductProperties each was read as success (UnlockUserAccount also wrote no refusal at all). An unknown
+        // UpgradeProductProperties each was read as success (UnlockUserAccount also wrote no refusal at all), so were the mobile
+        // app's logout and session reset (roots MobileAppLogout, MobileAppResetSessions) and its session check, whose refusal
+        // wrote no error (session 10, branch s10-002g). An unknown
         // customer's mail-list change fails, and an unknown key has no activated systems (under the root
         // GetActivatedSystems the library took the reply itself for the data set and listed it).
         [Fact]
@@ -55,6 +57,9 @@ namespace Qlm.Tests.Part002
                 Assert.False(admin.DeleteAuditTrail(url, "1=0", out _), "DeleteAuditTrail");
                 Assert.False(admin.DeleteActivationAttempts(url, key, out _), "DeleteActivationAttempts");
                 Assert.False(admin.DeleteActivationAttempt(url, 1, out _), "DeleteActivationAttempt");
+                Assert.False(license.MobileAppLogout(url, "nobody", "dev", "token", out _, out _), "MobileAppLogout");
+                Assert.False(license.MobileAppVerifySession(url, "nobody", "pw", "dev", "box", out _, out _, out _), "MobileAppVerifySession");
+                Assert.False(admin.MobileAppResetSessions(url, "nobody", out _), "MobileAppResetSessions");
             }
 
             using var valid = ServerHost.KeepLicence(true);
