@@ -469,9 +469,9 @@ namespace DorleNor
                     computerKey = QlmActivationTextBoxComputerKey.Text;
 
                     // When the host has subscribed to QlmWriteKeys, the host owns key storage and
-                    // the association check is skipped. Otherwise the control runs the check
-                    // itself. A dialog appears only when the key is not associated, or when it is
-                    // not activated and the allowed instances are exceeded.
+                    // the control's own store is skipped. Otherwise the control writes the keys
+                    // itself. A dialog appears only when the user-level write failed, or when the
+                    // machine-level write failed and the allowed instances are exceeded.
                     if (QlmWriteKeysEvent == null)
                     {
                         if (QlmUtility.ValidateLicenseAssociations(baseProps.license, activationKey, computerKey, ref isAssociated, ref isActivated, ref associationMessage) == false)
@@ -772,7 +772,7 @@ namespace DorleNor
 
             bool validate = false;
             // With neither key stored, the evaluation key is used instead. Only in this case does
-            // validate become true, so the association check below runs for evaluation keys only.
+            // validate become true, so the key store below runs for evaluation keys only.
             if (String.IsNullOrEmpty(activationKeyUC))
             {
                 activationKeyUC = QlmEvaluationLicenseKey;
@@ -788,8 +788,8 @@ namespace DorleNor
             }
             if (String.IsNullOrEmpty(activationKeyUC) == false)
             {
-                // Only an accepted evaluation key reaches the association check. Keys read from
-                // storage are validated but their associations are not checked here.
+                // Only an accepted evaluation key reaches the key store. Keys read from storage
+                // are validated but not written again here.
                 if (ValidateLicenseKey(activationKeyUC, useComputerKey, true) && validate)
                 {
                     bool isAssociated = true;

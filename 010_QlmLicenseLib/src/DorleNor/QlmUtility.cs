@@ -66,15 +66,10 @@ namespace DorleNor
             return true;
         }
 
-        /// <summary>Asks the licence server whether the key is activated for this computer.</summary>
+        /// <summary>Writes the keys to the local key store (012's copy of the control calls StoreKeysEx here): the flags
+        /// tell whether the user-level and machine-level writes succeeded, the message why they failed.</summary>
         public static bool ValidateLicenseAssociations(QlmLicense license, string activationKey, string computerKey, ref bool isAssociated, ref bool isActivated, ref string message)
-        {
-            EServerErrorCode code;
-            bool ok = license.ValidateLicenseOnServer(license.DefaultWebServiceUrl, activationKey, computerKey, license.ComputerIdentifier, out code, out message);
-            isAssociated = ok;
-            isActivated = ok;
-            return ok;
-        }
+            => license.StoreKeysEx(activationKey, computerKey, out isAssociated, out isActivated, out message);
 
         public static bool GetActivationKeyAndComputerKey(QlmLicense license, ref string activationKey, ref string computerKey) => license.ReadKeys(ref activationKey, ref computerKey);
 

@@ -5,7 +5,8 @@
 // error text, the reader's message box, its viewer, its stored window settings and the About button's picture.
 // The packed licence is an XML text (the code base holds no packed document, so its form is written here):
 // <QlmPdfLicense><Title/><ProductCode/><ProductName/><MajorVersion/><MinorVersion/><EncryptionKey/><PersistenceKey/>
-// <DocumentKey/><LastValidIndex/></QlmPdfLicense>.
+// <PublicKey/><DocumentKey/><LastValidIndex/></QlmPdfLicense> (the public key of the product's key pair, which the
+// library validates its keys with).
 using System;
 using System.Configuration;
 using System.Drawing;
@@ -40,6 +41,7 @@ namespace QLM
         public int MinorVersion => ReadNumber("MinorVersion");
         public string EncryptionKey => Read("EncryptionKey");
         public string PersistenceKey => Read("PersistenceKey");
+        public string PublicKey => Read("PublicKey");
 
         /// <summary>The key the packed document is enciphered with.</summary>
         public string GetDocumentKey() => Read("DocumentKey");
@@ -57,6 +59,7 @@ namespace QLM
         {
             Settings = new LicenseSettings(licenseText);
             license.AllowGenericKeys = allowGenericKeys;
+            license.PublicKey = Settings.PublicKey;
         }
 
         public LicenseSettings Settings { get; }

@@ -89,4 +89,44 @@ public class ActivationControlsTests
             Assert.Equal("Please enter an activation key.", field("QlmLabelResult").Text);
         }
     }
+
+    // The control's LoadData with no keys stored takes its evaluation key; one the licence accepts (made for the
+    // control's product by the library's own generator: an evaluation bound to this computer's name, checked here with
+    // no licence server) is written to the local key store, as the control's comment says, unless the host stores keys.
+    [Fact]
+    public void ActivationControlStoresAValidEvaluationKeyAtLoad()
+    {
+        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+        var maker = new QlmLicenseLib.QlmLicense();
+        maker.DefineProduct(42, "ControlTest", 1, 0, "{0F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}", string.Empty);
+        maker.PrivateKey = privateKey;
+        maker.PublicKey = publicKey;
+        string key = maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
+        using (var control = new DorleNor.QlmActivationControl())
+        {
+            control.baseProps.QlmWebServiceUrl = Url;
+            control.QlmProductID = 42;
+            control.QlmProductName = "ControlTest";
+            control.QlmMajorVersion = 1;
+            control.QlmMinorVersion = 0;
+            control.QlmEncryptionKey = "{0F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}";
+            control.QlmPublicKey = publicKey;
+            control.QlmVersion = string.Empty;
+            // the file store: the default registry store writes nothing off Windows
+            control.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+            control.QlmEvaluationLicenseKey = key;
+            try
+            {
+                control.LoadData(null, EventArgs.Empty);
+
+                string stored = string.Empty, computerKey = string.Empty;
+                control.baseProps.license.ReadKeys(ref stored, ref computerKey);
+                Assert.Equal(key, stored);
+            }
+            finally
+            {
+                control.baseProps.license.DeleteKeys();
+            }
+        }
+    }
 }

@@ -89,4 +89,42 @@ public class PdfReaderTests
         }
         Assert.NotEmpty(shown);
     }
+
+    // The About form's activation (job 4) with a key made for the document's product by the library's own generator
+    // under the product's key pair: the form stores it and the reader's check then passes. The packed licence names the
+    // product's public key; before the validator took it, every key of the product was refused as not valid.
+    // The key is permanent and generic: it needs no activation on a licence server.
+    [Fact]
+    public void AboutFormStoresAGeneratedKeyAndTheCheckPasses()
+    {
+        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+        string licence = Licence.Replace("<ProductCode>7<", "<ProductCode>42<").Replace("<PersistenceKey>PdfReaderTest<",
+            "<PublicKey>" + System.Security.SecurityElement.Escape(publicKey) + "</PublicKey><PersistenceKey>PdfReaderKeyTest<");
+        var maker = new QlmLicense { AllowGenericKeys = true };
+        maker.DefineProduct(42, "PdfReaderTest", 1, 0, "{0F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}", "PdfReaderKeyTest");
+        maker.PrivateKey = privateKey;
+        maker.PublicKey = publicKey;
+        string key = maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentGeneric, string.Empty, new[] { 0, 0, 0, 0 });
+        // The keys go to the file store: the default registry store writes nothing off Windows.
+        var validator = new QLM.LicenseValidator(licence, true);
+        validator.license.StoreKeysLocation = EStoreKeysTo.EFile;
+        try
+        {
+            using (var about = new QLM.QlmAboutForm(licence))
+            {
+                ((QLM.LicenseValidator)typeof(QLM.QlmAboutForm).GetField("validator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(about))
+                    .license.StoreKeysLocation = EStoreKeysTo.EFile;
+                typeof(QLM.QlmAboutForm).GetMethod("Activate", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null)
+                    .Invoke(about, new object[] { key });
+            }
+            bool needsActivation = false;
+            string message = string.Empty;
+            Assert.True(validator.checkProduct(validator.Settings.ProductCode, ref needsActivation, ref message), message);
+            Assert.False(validator.checkExpiration());
+        }
+        finally
+        {
+            validator.license.DeleteKeys();
+        }
+    }
 }
