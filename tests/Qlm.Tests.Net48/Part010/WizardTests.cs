@@ -74,4 +74,55 @@ public class WizardTests
             Assert.Same(page, Field(wizard, "currentPage"));
         }
     }
+    // Offline activation: the activation key and its computer key for this computer's name, made for a test product by
+    // the library's own generator as the licence server makes them, typed on the offline page; its Activate button
+    // validates them with no licence server (port 9 of this machine, closed) and stores them in the file key store
+    // (an activation key still to be activated was taken for one already activated here, and refused).
+    [Fact]
+    public void Job1_OfflineActivationStoresTheTypedKeys()
+    {
+        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+        var maker = new QlmLicenseLib.QlmLicense();
+        maker.DefineProduct(43, "WizardOffline", 1, 0, null, string.Empty);
+        maker.PrivateKey = privateKey;
+        maker.PublicKey = publicKey;
+        int[] features = { 0, 0, 0, 0 };
+        string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
+        string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
+        using (var wizard = new QlmWizardControl())
+        using (var window = new Form { ClientSize = wizard.Size })
+        {
+            ((ISupportInitialize)wizard).BeginInit();
+            wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
+            wizard.QlmProductID = 43;
+            wizard.QlmProductName = "WizardOffline";
+            wizard.QlmMajorVersion = 1;
+            wizard.QlmMinorVersion = 0;
+            wizard.QlmPublicKey = publicKey;
+            wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
+            // the file store, under this test's own name: the default registry store writes nothing off Windows
+            wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+            wizard.QlmGUID = "WizardOfflineKeyTest";
+            ((ISupportInitialize)wizard).EndInit();
+            window.Controls.Add(wizard);
+            window.Show();
+            var page = (QlmWizardPage)Field(wizard, "offlineActivationPage");
+            page.ShowPage();
+            try
+            {
+                ((Control)Field(page, "KeyTextBox")).Text = activationKey;
+                ((Control)Field(page, "SecondaryTextBox")).Text = computerKey;
+                ((Button)Field(page, "PrimaryButton")).PerformClick();
+
+                string storedActivationKey = string.Empty, storedComputerKey = string.Empty;
+                wizard.license.ReadKeys(ref storedActivationKey, ref storedComputerKey);
+                Assert.Equal(activationKey, storedActivationKey);
+                Assert.Equal(computerKey, storedComputerKey);
+            }
+            finally
+            {
+                wizard.license.DeleteKeys();
+            }
+        }
+    }
 }

@@ -321,11 +321,12 @@ namespace DorleNor.v10
 {
     internal static partial class LicenseKeyValidator
     {
-        /// <summary>The key validates on this computer (a usable permanent or evaluation key).</summary>
+        /// <summary>The key validates on this computer (a usable permanent or evaluation key, not waiting for activation).</summary>
         public static bool Validate(QlmLicense license, string key)
         {
             license.ValidateLicense(key);
-            return LicenseStatusBits.IsValid(license.GetStatus());
+            ELicenseStatus status = license.GetStatus();
+            return LicenseStatusBits.IsValid(status) && ((int)status & (int)ELicenseStatus.EKeyNeedsActivation) == 0;
         }
     }
 }
