@@ -53,13 +53,14 @@ namespace DorleNor
         public static string ValidateLicense(QlmLicense license, string licenseKey, string computerID) => license.ValidateLicenseEx(licenseKey, computerID);
 
         /// <summary>Validates the computer key (else the activation key) on this computer and stores both keys when it
-        /// is a usable licence: permanent, or a demo that has not expired.</summary>
+        /// is a usable licence: permanent, or a demo that has not expired, and not waiting for activation.</summary>
         public static bool ValidateAndStoreKeys(QlmLicense license, string activationKey, string computerKey, string computerID, ref string message)
         {
             message = license.ValidateLicenseEx(string.IsNullOrEmpty(computerKey) ? activationKey : computerKey, computerID);
             ELicenseStatus status = license.GetStatus();
-            bool usable = (status & ELicenseStatus.EKeyPermanent) != 0
-                || ((status & ELicenseStatus.EKeyDemo) != 0 && (status & ELicenseStatus.EKeyExpired) == 0);
+            bool usable = ((status & ELicenseStatus.EKeyPermanent) != 0
+                || ((status & ELicenseStatus.EKeyDemo) != 0 && (status & ELicenseStatus.EKeyExpired) == 0))
+                && (status & ELicenseStatus.EKeyNeedsActivation) == 0;
             if (!usable)
                 return false;
             license.StoreKeys(activationKey, computerKey);

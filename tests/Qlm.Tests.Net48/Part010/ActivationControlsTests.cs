@@ -129,4 +129,47 @@ public class ActivationControlsTests
             }
         }
     }
+
+    // Online activation through the web control of an activation key made for the control's product by the library's
+    // own generator: valid here but still to be activated, so the control sends it to the licence server (out of
+    // reach: refused) and stores nothing. The key check took a key waiting for activation as usable, stored it and
+    // reported success without asking the server.
+    [Fact]
+    public void WebControlSendsAKeyThatNeedsActivationToTheServer()
+    {
+        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+        var maker = new QlmLicenseLib.QlmLicense();
+        maker.DefineProduct(45, "WebControlTest", 1, 0, null, string.Empty);
+        maker.PrivateKey = privateKey;
+        maker.PublicKey = publicKey;
+        string key = maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, new[] { 0, 0, 0, 0 });
+        using (var control = new DorleNor.QlmWebBasicActivationControl())
+        {
+            control.QlmWebServiceUrl = Url;
+            control.QlmVersion = string.Empty;
+            control.QlmProductID = 45;
+            control.QlmProductName = "WebControlTest";
+            control.QlmMajorVersion = 1;
+            control.QlmMinorVersion = 0;
+            control.QlmPublicKey = publicKey;
+            // the file store: the default registry store writes nothing off Windows
+            control.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+            string message = null;
+            control.QlmActivate += (status, text) => message = text;
+            Type(control, "_textBoxLicenseKey", key);
+            try
+            {
+                control.Activate(null, EventArgs.Empty);
+
+                Assert.StartsWith("The license could not be activated.", message);
+                string stored = string.Empty, computerKey = string.Empty;
+                control.baseProps.license.ReadKeys(ref stored, ref computerKey);
+                Assert.Equal(string.Empty, stored);
+            }
+            finally
+            {
+                control.baseProps.license.DeleteKeys();
+            }
+        }
+    }
 }

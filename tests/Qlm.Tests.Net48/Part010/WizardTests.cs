@@ -125,4 +125,52 @@ public class WizardTests
             }
         }
     }
+
+    // The wizard's QlmAllowGenericKeys, set as a host's designer sets it (between BeginInit and EndInit, before the
+    // licence is made): a permanent generic key for the wizard's product (made by the library's own generator), typed
+    // on the offline page as its computer key, validates with no licence server and is stored. The licence made at
+    // EndInit did not take the setting, so the key was refused as invalid.
+    [Fact]
+    public void Job1_OfflineActivationTakesAGenericKeyWhenTheHostAllowsThem()
+    {
+        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+        var maker = new QlmLicenseLib.QlmLicense { AllowGenericKeys = true };
+        maker.DefineProduct(44, "WizardGeneric", 1, 0, null, string.Empty);
+        maker.PrivateKey = privateKey;
+        maker.PublicKey = publicKey;
+        string key = maker.CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentGeneric, string.Empty, new[] { 0, 0, 0, 0 });
+        using (var wizard = new QlmWizardControl())
+        using (var window = new Form { ClientSize = wizard.Size })
+        {
+            ((ISupportInitialize)wizard).BeginInit();
+            wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
+            wizard.QlmProductID = 44;
+            wizard.QlmProductName = "WizardGeneric";
+            wizard.QlmMajorVersion = 1;
+            wizard.QlmMinorVersion = 0;
+            wizard.QlmPublicKey = publicKey;
+            wizard.QlmAllowGenericKeys = true;
+            wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+            wizard.QlmGUID = "WizardGenericKeyTest";
+            ((ISupportInitialize)wizard).EndInit();
+            window.Controls.Add(wizard);
+            window.Show();
+            var page = (QlmWizardPage)Field(wizard, "offlineActivationPage");
+            page.ShowPage();
+            try
+            {
+                ((Control)Field(page, "KeyTextBox")).Text = key;
+                ((Control)Field(page, "SecondaryTextBox")).Text = key;
+                ((Button)Field(page, "PrimaryButton")).PerformClick();
+
+                string storedActivationKey = string.Empty, storedComputerKey = string.Empty;
+                wizard.license.ReadKeys(ref storedActivationKey, ref storedComputerKey);
+                Assert.Equal(key, storedComputerKey);
+            }
+            finally
+            {
+                wizard.license.DeleteKeys();
+            }
+        }
+    }
 }

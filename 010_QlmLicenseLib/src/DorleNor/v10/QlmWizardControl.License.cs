@@ -31,6 +31,7 @@ namespace DorleNor.v10
             license.QlmEncryptLicenseKeysInStore = encryptLicenseKeysInStore ? QlmEncryptionAlgorigthm.Aes : QlmEncryptionAlgorigthm.None;
             license.QlmEnableAnalytics = enableAnalytics;
             license.EvaluationPerUser = evaluationPerUser;
+            license.AllowGenericKeys = QlmAllowGenericKeys;
             license.SimulatedDate = simulatedDate;
             license.SimulateNoConnectivity = simulateNoConnectivity;
             licenseDefinitionDirty = false;
