@@ -255,7 +255,7 @@ namespace QlmLicenseServer
                 if (string.IsNullOrEmpty(installedDate)) iInstalls = adapter.DeleteAll();
                 else
                 {
-                    DateTime dInstalledDate = DateTime.ParseExact(installedDate, "MM/dd/yyyy", CultureInfo.InvariantCulture);
+                    DateTime dInstalledDate = DateTime.ParseExact(installedDate, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
                     iInstalls = adapter.DeleteInstallByDate(dInstalledDate);
                 }
                 if (iInstalls >= 1) wsResponse.WriteResult(string.Format(QlmLicenseServiceRest.GetResource("AnalyticsDeletedInstalls"), iInstalls));

@@ -34,8 +34,7 @@ namespace Qlm.Tests.Part002
             Assert.Contains(install, message);
             Assert.False(analytics.DeleteInstall(install, out message));
             Assert.False(string.IsNullOrWhiteSpace(message));
-            // (the library sends DeleteInstalls' date as yyyy-MM-dd HH:mm, the server reads MM/dd/yyyy: its form here)
-            Assert.False(analytics.ParseResults(license.AnalyticsDeleteInstalls(url, "01/01/1990"), null, ref message));
+            Assert.False(analytics.ParseResults(license.AnalyticsDeleteInstalls(url, "1970-01-01 00:00"), null, ref message));
             var update = new AnalyticsInfo();
             analytics.ParseResults(license.AnalyticsUpdateInstallEx(url, install, "1.0", "os", "pc", "PC1", string.Empty,
                 string.Empty, false, "product", 1, 0, null, null, null), update, ref message);
@@ -44,6 +43,26 @@ namespace Qlm.Tests.Part002
             Assert.NotNull(analytics.GetInstallsByDay(string.Empty, "InstalledDate", out message));
             Assert.Null(analytics.GetUsersPerDay(string.Empty, "InstalledDate", out message));
             Assert.False(string.IsNullOrWhiteSpace(message));
+        }
+
+        // Session 11: the library's DeleteInstalls deletes the installs made before its date. It sends the date as
+        // yyyy-MM-dd HH:mm (as every copy that names the format in plain text); the server parsed MM/dd/yyyy and answered
+        // every dated call with a format error, deleting nothing.
+        [Fact]
+        public void DeleteInstallsDeletesTheInstallsBeforeItsDate()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            license.DefaultWebServiceUrl = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            string install = "OLDINSTALL" + Random.Shared.Next(1000000);
+            ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, InstalledDate) VALUES (@id, '1971-01-01 10:00')", ("@id", install));
+
+            Assert.True(new QlmAnalytics(license).DeleteInstalls(new DateTime(1971, 1, 2), out string message), message);
+            Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AnalyticsInstalls WHERE InstallID=@id", ("@id", install))));
         }
     }
 }

@@ -46,5 +46,22 @@ namespace Qlm.Tests.Part002
             Assert.Equal("seat-data", ServerDb.Scalar("SELECT UserData1 FROM ActivationLog WHERE ActivationKey=@k AND ComputerID=@c",
                 ("@k", key), ("@c", pc)) as string);
         }
+
+        // Job 18 (session 11): the library's TestUrl posts TestUrl, whose route took GET only (405: a reachable server reported
+        // as not valid); and the route answered its text again on the response that the service had started with the query
+        // string (a GET broke off). Each request now gets one reply: the echoed query string, then the service's text.
+        [Fact]
+        public void TestUrlAnswersTheLibraryAndAGetOnce()
+        {
+            using var factory = ServerHost.Listening(0);
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+
+            Assert.True(license.TestUrl(url, out string response), response);
+            using var client = new HttpClient();
+            string reply = client.GetStringAsync(url + "/TestUrl?probe=1").Result;
+            Assert.StartsWith("probe=1", reply);
+            Assert.True(reply.Length > "probe=1".Length, reply);
+        }
     }
 }

@@ -646,20 +646,23 @@ namespace QlmWebService.Controllers
 
         /// <summary>
         /// Test the web service connection
-        /// GET /api/v1/QlmApi/TestUrl
+        /// GET or POST /api/v1/QlmApi/TestUrl
         /// </summary>
         [HttpGet("TestUrl")]
+        [HttpPost("TestUrl")]
         public IActionResult TestUrl()
         {
             var webServicePath = QlmLicenseServiceRest.GetConnectionString();
             var qlmContext = new QlmContext(webServicePath, HttpContext);
             string qlmResponse;
             
-            // A GET with no body, it reports only what the service returns for this context.
+            // A request with no body, it reports only what the service returns for this context.
             // Useful to check the connection string and routing.
             QlmLicenseService.TestUrl(qlmContext, out qlmResponse);
             
-            return Content(qlmResponse, "application/xml");
+            // The service has started the response with the query string: its text follows there.
+            QlmLicenseServiceRest.HttpContextWrite(HttpContext, qlmResponse);
+            return new EmptyResult();
         }
 
         // ==================== Create Activation Keys ====================
