@@ -142,7 +142,7 @@ namespace Brilanor
 
         public virtual void WriteErrorCode(int errorCode)
         {
-            tw.WriteStartElement("error_code");
+            tw.WriteStartElement("errorCode"); // the element every reader reads (ParseResults, LoadLicenseXml)
             tw.WriteString(Convert.ToString(errorCode));
             tw.WriteFullEndElement();
             tw.WriteRaw("\n");

@@ -94,7 +94,7 @@ namespace Qlm.Tests.Part002
                 Assert.Contains("AuthenticationSucceeded", accepted);
                 Assert.DoesNotContain("<error", accepted);
                 string refused = await SoapSelectorTests.Post(client, Authenticate("wrong-password"));
-                Assert.Contains("<error_code>2103</error_code>", refused);
+                Assert.Contains("<errorCode>2103</errorCode>", refused);
             }
             finally
             {

@@ -112,7 +112,7 @@ namespace Qlm.Tests.Server
 
             // (the reply's root element is a hidden-string name, so it is read as text)
             Assert.Contains("<ActivationKey>" + key + "</ActivationKey>", reply);
-            Assert.DoesNotContain("<error_code>" + (int)QlmLicenseLib.EServerErrorCode.License_ActivationOnSameDevice_InProgress + "</error_code>", reply);
+            Assert.DoesNotContain("<errorCode>" + (int)QlmLicenseLib.EServerErrorCode.License_ActivationOnSameDevice_InProgress + "</errorCode>", reply);
             Assert.DoesNotContain("KEY_CODE_LICENSE_EXPIRED", reply);
             Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
         });
@@ -129,7 +129,7 @@ namespace Qlm.Tests.Server
 
             XElement root = XDocument.Parse(reply).Root;
             Assert.Equal(key, root.Element("LicenseKey")?.Value);
-            Assert.Equal("216", root.Element("error_code")?.Value);
+            Assert.Equal("216", root.Element("errorCode")?.Value);
 
             await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
@@ -166,7 +166,7 @@ namespace Qlm.Tests.Server
 
             XElement root = XDocument.Parse(reply).Root;
             Assert.Equal("ZenvoTor", root.Name.LocalName);
-            Assert.True(((int)QlmLicenseLib.EServerErrorCode.License_Illegal).ToString() == root.Element("error_code")?.Value, reply);
+            Assert.True(((int)QlmLicenseLib.EServerErrorCode.License_Illegal).ToString() == root.Element("errorCode")?.Value, reply);
         });
 
         // Install analytics: AnalyticsAddInstallHttp records the install the query string describes and answers
@@ -206,7 +206,7 @@ namespace Qlm.Tests.Server
                 "{\"userName\":\"nobody" + Random.Shared.Next(1000000) + "\",\"ePassword\":\"wrong\",\"deviceId\":\"d1\",\"deviceName\":\"phone\",\"forceLogin\":false}");
 
             XElement root = XDocument.Parse(reply).Root;
-            Assert.Equal(((int)QlmLicenseLib.EServerErrorCode.Login_Error).ToString(), root.Element("error_code").Value);
+            Assert.Equal(((int)QlmLicenseLib.EServerErrorCode.Login_Error).ToString(), root.Element("errorCode").Value);
         });
     }
 }

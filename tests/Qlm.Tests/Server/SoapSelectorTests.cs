@@ -176,7 +176,7 @@ namespace Qlm.Tests.Server
                 long number = Convert.ToInt64(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email=@e", ("@e", email)));
                 Assert.Contains($"<userID>{number}</userID>", added);
                 Assert.True(number > 0);
-                Assert.Contains("<error_code>1901</error_code>", again);
+                Assert.Contains("<errorCode>1901</errorCode>", again);
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email=@e", ("@e", email))));
             }
             finally

@@ -1,0 +1,39 @@
+// Written (session 11, issue 3, branch s11-002b): the child elements of the server's replies under the names the client
+// library reads them (the reply elements sweep), against the licence server started on this machine behind its licence
+// check (the test's own call), arguments plain.
+using System;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class ReplyElementNamesTests
+    {
+        // Validate (the library's ValidateLicenseOnServer steps): a computer the illegal-computer list holds for the key
+        // comes back to the library with its server error code, which decides whether the client deletes its keys. The
+        // server wrote the code as error_code; every reader (ParseResults, LoadLicenseXml, the library's own error reply)
+        // reads errorCode, so the code stayed NoError.
+        [Fact]
+        public void IllegalComputerCodeReachesTheLibrary()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", key = "ILLEGAL" + Guid.NewGuid().ToString("N");
+            ServerDb.Scalar("INSERT INTO IllegalComputers (UserID, ActivationKey, ComputerKey, ComputerID, ComputerName, LastAccessedDate, Reason) " +
+                "VALUES (-1, @k, '', 'PC-STOLEN', 'stolen', NOW(), 'test')", ("@k", key));
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+
+            license.IsIllegalComputerEx3(url, key, string.Empty, "PC-STOLEN", "stolen", "6.0.00", false, QlmAspService.EComputerType.None, "1.0", out string reply);
+            ILicenseInfo info = new LicenseInfo();
+            string message = string.Empty;
+
+            Assert.False(license.ParseResults(reply, ref info, ref message), reply);
+            Assert.Equal(EServerErrorCode.License_Illegal, info.ServerErrorCode);
+        }
+    }
+}
