@@ -457,7 +457,7 @@ namespace QlmRestService
 					if (productVersion != null)
 					{
 						isResult.WriteResult(string.Format(GetResource("Resources.CurrentVersion"), productVersion.FullVersion));
-						isResult.WriteResultEx("currentVersion", productVersion.FullVersion);
+						isResult.WriteResultEx("eligibleVersion", productVersion.FullVersion); // the name every ParseResults copy reads
 						isResult.WriteResult(string.Format(GetResource("Resources.LatestVersion"), productVersion.LatestVersion));
 						isResult.WriteResultEx("latestVersion", productVersion.LatestVersion);
 						isResult.WriteResultEx("latestVersionUrl", productVersion.LatestVersionUrl);

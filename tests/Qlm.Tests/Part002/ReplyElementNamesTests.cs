@@ -35,5 +35,27 @@ namespace Qlm.Tests.Part002
             Assert.False(license.ParseResults(reply, ref info, ref message), reply);
             Assert.Equal(EServerErrorCode.License_Illegal, info.ServerErrorCode);
         }
+
+        // Upgrades (job 6): the version a key's maintenance plan entitles it to (the newest version released before its
+        // renewal date) comes back to the library's GetEligibleVersion. The server wrote it as currentVersion; every copy
+        // of ParseResults and LicenseInfo read eligibleVersion, so the library's answer was always empty.
+        [Fact]
+        public void EligibleVersionReachesTheLibrary()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            int product = RestRoutesTests.NewProduct();
+            ServerDb.Scalar("UPDATE Products SET IncludeInCheckForUpdates=1 WHERE ID=@p", ("@p", product));
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", key = "ELIGIBLE" + Guid.NewGuid().ToString("N");
+            ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, ProductID, MaintenanceRenewalDate) VALUES (@k, @p, '2030-01-01')", ("@k", key), ("@p", product));
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+
+            string eligible = license.GetEligibleVersion(url, key, string.Empty, product, 1, 0, out _, out _, out _, out string reply);
+
+            Assert.True(eligible == "1v0", reply);
+        }
     }
 }
