@@ -152,12 +152,12 @@ namespace QlmPortalNetCore.Components.Pages
         private Task ExportLicensesAsync() => RefreshData();
         private Task SaveSettingsAsync3() => RefreshData();
         private Task ConfirmDeleteAsync() => RefreshData();
-        private Task ProcessQueueAsync() => RefreshData();
+        private Task ProcessQueueAsync() => LoadLicenseDataAsync();
         private Task RefreshGridAsync() { grid?.Reload(); return InvokeAsync(StateHasChanged); }
         private Task RefreshGridAsync2() => RefreshGridAsync();
         private Task ResetGridAsync() { grid?.ClearFilter(); return RefreshGridAsync(); }
         private Task SyncPagesAsync() => InvokeAsync(StateHasChanged);
-        private Task LoadCustomersAsync() => ReloadCustomersAsync();
+        private Task LoadCustomersAsync() => LoadData();
         private Task LoadCustomersAsync2() => ReloadCustomersAsync();
         private Task RefreshCustomersAsync() => ReloadCustomersAsync();
         private Task SaveCustomerAsync() => ReloadCustomersAsync();
@@ -217,7 +217,7 @@ namespace QlmPortalNetCore.Components.Pages
         private async Task ApplyFilterAsync(string source, CriteriaOperator criteria)
         {
             LogEvent(nameof(QlmPortal), 1041, QlmPortalApp.EventType.Information, source, "", "Filter: " + (criteria?.ToString() ?? "none"));
-            await ApplyFilterExpressionAsync(criteria);
+            await InvokeAsync(StateHasChanged);
         }
         private Task RefreshFilterAsync(CriteriaOperator criteria) => ApplyFilterAsync(nameof(RefreshFilterAsync), criteria);
 

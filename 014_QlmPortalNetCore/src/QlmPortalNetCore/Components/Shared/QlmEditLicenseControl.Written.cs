@@ -1,6 +1,7 @@
 // Written (issue 15): the members of the licence editor that its pieces call and no piece holds, from their
-// callers: the key names of its keyboard handler, the form's loads (through the control's own loads), the
-// feature row and the Value column's cells.
+// callers: the key names of its keyboard handler, the footer's Update and Cancel (the form's own save and close,
+// as its Ctrl+Enter and Escape), the form's loads (through the control's own loads), the feature row and the Value
+// column's cells.
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -18,8 +19,8 @@ public partial class QlmEditLicenseControl : ComponentBase
 
     private Task SaveChanges() => HandleValidSubmit();
     private Task Close() => HideAsync();
-    private Task InitializeAsync() => LoadData();
-    private Task InitializeAsync2() => ProcessLicenseToEditAsync();
+    private Task InitializeAsync() => HandleValidSubmit();
+    private Task InitializeAsync2() => HideAsync();
     private Task ProcessLicenseAsync() => ProcessLicenseToEditAsync();
     private Task RefreshDataAsync() => LoadData();
     private void ApplyLicenseModelSettings() => RefreshLicenseModels();

@@ -1,0 +1,136 @@
+// Written (session 11, issue 15): job 2 (the data view and its export, the licence grid's refresh and filter, the
+// customers' reload) and the licence editor's footer (job 3), each from the page's or component's own handler, behind
+// both licence checks as PortalKeyJobsTests has them (its fixture; a component attached to a renderer of the test).
+extern alias portal;
+
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using DevExpress.Data.Filtering;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.JSInterop;
+using Qlm.Tests.Server;
+using Xunit;
+using PortalLicenseRecord = portal::QlmPortalNetCore.Services.LicenseInfoService.LicenseRecord;
+using QlmEditLicenseControl = portal::QlmPortalNetCore.Components.Shared.QlmEditLicenseControl;
+using QlmPortalPage = portal::QlmPortalNetCore.Components.Pages.QlmPortal;
+
+namespace Qlm.Tests.Part014
+{
+    [Collection("ZallaTraEngine")]
+    public class PortalPageHandlersTests : IClassFixture<PortalWithItsLicenceServer>
+    {
+        private const BindingFlags Member = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        private readonly PortalWithItsLicenceServer env;
+
+        public PortalPageHandlersTests(PortalWithItsLicenceServer env) => this.env = env;
+
+        private static void Set(object target, string name, object value)
+        {
+            PropertyInfo p = target.GetType().GetProperty(name, Member);
+            if (p != null) p.SetValue(target, value);
+            else target.GetType().GetField(name, Member).SetValue(target, value);
+        }
+
+        private static object Get(object target, string name)
+            => target.GetType().GetProperty(name, Member)?.GetValue(target) ?? target.GetType().GetField(name, Member)?.GetValue(target);
+
+        private static Task Call(object target, string name, params object[] args)
+            => (Task)target.GetType().GetMethod(name, Member, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(target, args);
+
+        /// <summary>The browser's side of the page's script calls: keeps the last one.</summary>
+        private sealed class BrowserScript : IJSRuntime
+        {
+            public string Identifier;
+            public object[] Args;
+            public ValueTask<T> InvokeAsync<T>(string identifier, object[] args) { Identifier = identifier; Args = args; return default; }
+            public ValueTask<T> InvokeAsync<T>(string identifier, CancellationToken cancellationToken, object[] args) => InvokeAsync<T>(identifier, args);
+        }
+
+        // The data view (the page's LoadForm, then its export to CSV): the installs the licence server reports are listed
+        // and written to the file handed to the browser. Before, the view's count of orders not installed went through the
+        // library's transport with no address, which takes SOAP at <server>/NetService (served by nothing): the view
+        // showed an error popup and listed nothing, and the export found no records.
+        [Fact]
+        public async Task DataViewListsTheInstallsAndExportsThemToCsv()
+        {
+            string install = "S11-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, ComputerName, InstalledDate, ProductName, ProductMajorVersion) VALUES (@i, 'HOST-S11', NOW(), 'S11 product', '1')", ("@i", install));
+            try
+            {
+                using IServiceScope scope = env.Portal.Services.CreateScope();
+                var page = env.Attach(new QlmPortalPage(), scope);
+                Set(page, "PortalSession", await env.SignedInSession(scope, g => g.CanSeeAllData = true));
+                env.App.ResetAffiliateGroup(); // as the portal page does for a new user (the app keeps the last group found)
+                var browser = new BrowserScript();
+                Set(page, "JS", browser);
+
+                await Call(page, "LoadForm");
+                await Call(page, "Export", ".csv");
+
+                Assert.True(string.IsNullOrEmpty((string)Get(page, "ErrorMessage")), (string)Get(page, "ErrorMessage"));
+                Assert.Equal("downloadBase64File", browser.Identifier);
+                string csv = Encoding.UTF8.GetString(Convert.FromBase64String((string)browser.Args[0]));
+                Assert.Contains("\"" + install + "\"", csv);
+                Assert.Contains("\"HOST-S11\"", csv);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE InstallID = @i", ("@i", install));
+            }
+        }
+
+        // The licence grid's refresh (ribbon), the filter builder's Apply, and the customers' reload (after the customer
+        // editor saves): each runs its load. Before, each of these written handlers called a page member that called it
+        // back (ProcessQueueAsync and RefreshData, ApplyFilterAsync and ApplyFilterExpressionAsync, LoadCustomersAsync and
+        // ReloadCustomersAsync): the first click overflowed the stack and ended the portal's process. (The licence list is
+        // SQL Server-only as given: no rows here.)
+        [Fact]
+        public async Task LicenceGridRefreshFilterAndCustomersReloadRunTheirLoads()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            CriteriaOperator criteria = CriteriaOperator.Parse("[ActivationKey] = 'AK-S11'");
+
+            await Call(page, "ProcessQueueAsync");
+            await Call(page, "ApplyLicenseFilter", criteria);
+            await Call(page, "RefreshCustomersAsync");
+
+            Assert.Equal("Total Licenses Loaded: 0", Get(page, "LicenseEditorState"));
+            Assert.Same(criteria, Get(page, "FilterPanelCriteria"));
+            Assert.Equal(false, Get(page, "ShowLicenseFilterBuilder"));
+            Assert.Equal(true, Get(page, "IsFilterVisible"));
+        }
+
+        // Edit a licence, the editor's footer: Update runs the form's save (here its own check: a licence model is
+        // required) and Cancel closes the editor, as its Ctrl+Enter and Escape do. Before, Update went to LoadData and
+        // Cancel to ProcessLicenseToEditAsync, each of which a written member called back: either click overflowed the
+        // stack and ended the portal's process. (A save with a licence model stops at the licence XML, whose element
+        // names are hidden strings.)
+        [Fact]
+        public async Task EditLicenceUpdateSavesAndCancelCloses()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var editor = env.Attach(new QlmEditLicenseControl(), scope);
+            string error = null;
+            bool? visible = null;
+            Set(editor, "PortalSession", await env.SignedInSession(scope));
+            Set(editor, "LicenseToEdit", new PortalLicenseRecord { ActivationKey = "AK-S11-EDIT", ProductID = env.ProductId, MajorVersion = 1, NumLicenses = 1 });
+            Set(editor, "IsVisible", true);
+            Set(editor, "OnUpdateError", new EventCallback<string>(null, (Action<string>)(m => error = m)));
+            Set(editor, "IsVisibleChanged", new EventCallback<bool>(null, (Action<bool>)(v => visible = v)));
+            await Call(editor, "OnParametersSetAsync");
+
+            await Call(editor, "InitializeAsync");
+            Assert.Equal("License Model is required.", error);
+            Assert.Null(visible);
+
+            await Call(editor, "InitializeAsync2");
+            Assert.Equal(false, visible);
+        }
+    }
+}
