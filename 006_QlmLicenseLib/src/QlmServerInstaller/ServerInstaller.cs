@@ -323,7 +323,7 @@ public class ServerInstaller
         {
             // When no connection string is known from any source, legacy extraction runs here too,
             // so the command-line overrides also apply when this is called directly.
-            if (string.IsNullOrEmpty(_dbConnection) && string.IsNullOrEmpty(_options.ConnectionString))
+            if (string.IsNullOrEmpty(_dbConnection))
             {
                ExtractSettings();
             }

@@ -44,15 +44,18 @@ namespace Qlm.Tests
         }
 
         [Fact]
-        public void UpdateSettingsGeneratesKeysWhenNoneAreKnown()
+        public void UpdateSettingsTakesTheCommandLineConnectionAndGeneratesKeys()
         {
             string dir = NewMainDirectory();
             string appSettings = Path.Combine(dir, "QlmLicenseServer", "appsettings.json");
-            File.WriteAllText(appSettings, "{ \"QlmSettings\": { \"communicationEncryptionKey\": \"\" } }");
+            File.WriteAllText(appSettings, "{ \"ConnectionStrings\": { \"QlmLicenseServer\": \"\" }, \"QlmSettings\": { \"communicationEncryptionKey\": \"\" } }");
 
-            Assert.Equal(0, RunInstaller("--update-settings", "-d", dir));
+            // The connection string given on the command line is written too (its usage's example).
+            Assert.Equal(0, RunInstaller("--update-settings", "-d", dir, "--connection-string", "Server=db2;Database=qlm"));
 
-            string key = (string)JsonNode.Parse(File.ReadAllText(appSettings))["QlmSettings"]["communicationEncryptionKey"];
+            JsonNode root = JsonNode.Parse(File.ReadAllText(appSettings));
+            Assert.StartsWith("Server=db2;Database=qlm", (string)root["ConnectionStrings"]["QlmLicenseServer"]);
+            string key = (string)root["QlmSettings"]["communicationEncryptionKey"];
             Assert.StartsWith("{", key);
             Assert.EndsWith("}", key);
             Assert.True(key.Length > 30);
