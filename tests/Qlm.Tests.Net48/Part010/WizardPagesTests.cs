@@ -12,7 +12,7 @@ public class WizardPagesTests
     private static object Field(QlmWizardControl wizard, string name) =>
         typeof(QlmWizardControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
 
-    private static Form Open(bool showEula, string evaluationKey, out QlmWizardControl wizard)
+    private static Form Open(bool showEula, string evaluationKey, out QlmWizardControl wizard, System.Action<QlmWizardControl> settings = null)
     {
         wizard = new QlmWizardControl();
         ((ISupportInitialize)wizard).BeginInit();
@@ -23,6 +23,7 @@ public class WizardPagesTests
         wizard.QlmShowEULAPage = showEula;
         if (evaluationKey != null)
             wizard.QlmEvaluationLicenseKey = evaluationKey;
+        settings?.Invoke(wizard);
         ((ISupportInitialize)wizard).EndInit();
         var window = new Form { ClientSize = wizard.Size };
         wizard.Dock = DockStyle.Fill;
@@ -50,6 +51,24 @@ public class WizardPagesTests
             back.PerformClick();
             Assert.Same(welcome, Field(wizard, "currentPage"));
             Assert.False(back.Visible);
+        }
+    }
+
+    // The host shows the user registration page always (and online activation only, so no activation method page): the
+    // footer's Next on the welcome page goes to it. The welcome page's step test read a field nothing sets, so it went on
+    // to the online activation page.
+    [Fact]
+    public void WelcomeGoesToTheRegistrationPageWhenTheHostShowsIt()
+    {
+        using (Open(false, null, out QlmWizardControl wizard, w =>
+        {
+            w.QlmShowOfflineActivationPage = false;
+            w.QlmShowActivationMethodPage = false;
+            w.QlmUserRegistrationPageVisibility = QlmWizardControl.EUserRegistrationPageVisibility.Always;
+        }))
+        {
+            ((Button)Field(wizard, "buttonNext")).PerformClick();
+            Assert.Equal("wizardPageRegisterUser", Field(wizard, "currentPage").GetType().Name);
         }
     }
 

@@ -173,4 +173,54 @@ public class WizardTests
             }
         }
     }
+
+    // Offline activation with no activation key (the wizard set not to ask for one, QlmShowOfflineActivationKey off): a
+    // computer key for this computer's name (made by the library's own generator for a test product) is stored, and the
+    // page's finish button then goes on (Next) instead of Cancel. The page read canClose, a flag that the activation never
+    // set (012's wizard sets canClose where 010's sets canGoBack), so it stayed at Cancel.
+    [Fact]
+    public void Job1_OfflineActivationWithOnlyAComputerKeyLetsTheWizardGoOn()
+    {
+        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+        var maker = new QlmLicenseLib.QlmLicense();
+        maker.DefineProduct(45, "WizardComputerKey", 1, 0, null, string.Empty);
+        maker.PrivateKey = privateKey;
+        maker.PublicKey = publicKey;
+        string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 });
+        using (var wizard = new QlmWizardControl())
+        using (var window = new Form { ClientSize = wizard.Size })
+        {
+            ((ISupportInitialize)wizard).BeginInit();
+            wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
+            wizard.QlmProductID = 45;
+            wizard.QlmProductName = "WizardComputerKey";
+            wizard.QlmMajorVersion = 1;
+            wizard.QlmMinorVersion = 0;
+            wizard.QlmPublicKey = publicKey;
+            wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
+            wizard.QlmShowOfflineActivationKey = false;
+            wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+            wizard.QlmGUID = "WizardComputerKeyTest";
+            ((ISupportInitialize)wizard).EndInit();
+            window.Controls.Add(wizard);
+            window.Show();
+            var page = (QlmWizardPage)Field(wizard, "offlineActivationPage");
+            page.ShowPage();
+            try
+            {
+                ((Control)Field(page, "SecondaryTextBox")).Text = computerKey;
+                ((Button)Field(page, "PrimaryButton")).PerformClick();
+
+                string storedActivationKey = string.Empty, storedComputerKey = string.Empty;
+                wizard.license.ReadKeys(ref storedActivationKey, ref storedComputerKey);
+                Assert.Equal(computerKey, storedComputerKey);
+                page.SetFinishButton();
+                Assert.Equal(QlmWizardPage.EFinishButtonAction.Next, page.FinishButtonAction);
+            }
+            finally
+            {
+                wizard.license.DeleteKeys();
+            }
+        }
+    }
 }

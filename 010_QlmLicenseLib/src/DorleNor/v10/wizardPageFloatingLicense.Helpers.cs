@@ -45,7 +45,7 @@ namespace DorleNor.v10
 
         internal bool OfflineActivationEnabled { get { return showOfflineActivationPage; } }
 
-        internal bool ShowRegistration { get { return showUserRegistrationPage; } }
+        internal bool ShowRegistration { get { return QlmShowUserRegistrationPage; } }
 
         internal bool ShowActivation { get { return showActivationMethodPage; } }
 

@@ -102,12 +102,13 @@ namespace DorleNor.v10
         internal bool floatingLicenseEnabled { get { return showFloatingLicencePage; } }
         internal bool floatingLicenseOptional { get { return floatingLicenseCheckBoxVisible; } }
         // Steps by page (AddPages, InitializeStepIndexes): one EULA, two activation method, three privacy policy,
-        // four user registration, five online and six offline activation.
+        // four user registration, five online and six offline activation. The registration page shows as its visibility
+        // setting says (QlmShowUserRegistrationPage, as the wizard's start page is chosen; the field is set by nothing).
         internal bool startWithStepOne { get { return showEulaPage; } }
         internal bool combinedLicensing { get { return QlmShowActivationMethodPage; } }
         internal bool stepTwoDisabled { get { return !showActivationMethodPage; } }
         internal bool stepThreeEnabled { get { return showPrivacyPolicyPage; } }
-        internal bool stepFourEnabled { get { return showUserRegistrationPage; } }
+        internal bool stepFourEnabled { get { return QlmShowUserRegistrationPage; } }
         internal bool stepFiveEnabled { get { return showOnlineActivationPage; } }
         internal bool stepSixEnabled { get { return showOfflineActivationPage; } }
 

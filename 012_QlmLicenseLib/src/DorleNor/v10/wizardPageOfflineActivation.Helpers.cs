@@ -3,9 +3,9 @@
 // the wizard member of part 010 that does the same (the page was written against part 012's wizard, whose members
 // part 010's wizard holds under other names: ProcessLicenseActivation, ActivateOffline, GetActivationText, the
 // theme colours and fonts that wizardPopupForm.InitSettings takes, in its order...). The page's texts are plain;
-// its images are the wizard's resources. Also the wizard's canClose flag (part 012's wizard's field: the finish
-// button offers Cancel until an activation completes) and LastKeyInput (the key text last typed, which the
-// wizard's deactivation event reports).
+// its images are the wizard's resources. Also the wizard's canClose flag (part 012's wizard's name for part 010's
+// canGoBack, set at the same places: the finish button offers Cancel until an activation completes) and
+// LastKeyInput (the key text last typed, which the wizard's deactivation event reports).
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -15,9 +15,9 @@ namespace DorleNor.v10
 {
     public partial class QlmWizardControl
     {
-        /// <summary>False until an activation on the offline page completes: the page's finish button offers Cancel
-        /// while it is false.</summary>
-        internal bool canClose;
+        /// <summary>False until an activation completes: the page's finish button offers Cancel while it is false
+        /// (012's wizard sets canClose where 010's sets canGoBack).</summary>
+        internal bool canClose { get { return canGoBack; } set { canGoBack = value; } }
 
         /// <summary>The key text last typed on the offline page (the deactivation event's message).</summary>
         internal string LastKeyInput
