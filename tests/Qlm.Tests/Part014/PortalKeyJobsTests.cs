@@ -208,9 +208,10 @@ namespace Qlm.Tests.Part014
         }
 
         // Create keys (the create-licence form, loaded as the popup loads it, the form's product and licence model
-        // chosen): the server makes a key of the product. Before, the form's lists were never created (every load threw)
-        // and its product list never loaded (no connection string). (The keys are then read from the server's reply
-        // under element names that are hidden strings: the form finds none; not asserted.)
+        // chosen, then its OK): the server makes a key of the product; Cancel then closes the form and makes none.
+        // Before, the form's lists were never created (every load threw) and its product list never loaded (no
+        // connection string); OK reloaded the form and Cancel made the keys. (The keys are then read from the server's
+        // reply under element names that are hidden strings: the form finds none; not asserted.)
         [Fact]
         public async Task CreateKeysMakesAKeyOfTheChosenProduct()
         {
@@ -227,10 +228,16 @@ namespace Qlm.Tests.Part014
             Set(model, "NumberOfLicenses", 1);
             Set(model, "NumberOfActivations", 1);
             Set(model, "LicenseModel", ((List<string>)Get(control, "LicenseModels")).First(m => m.Length > 0));
+            bool? visible = null;
+            Set(control, "IsVisibleChanged", new EventCallback<bool>(null, (Action<bool>)(v => visible = v)));
             long before = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId)));
 
-            await Call(control, "CreateLicenseKeysAsync");
+            await Call(control, "LoadProductsAsync");
+            Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            Assert.Null(visible);
 
+            await Call(control, "SubmitAsync");
+            Assert.Equal(false, visible);
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
         }
 
@@ -289,8 +296,9 @@ namespace Qlm.Tests.Part014
             }
         }
 
-        // Delete a customer (the customers grid's confirmation) that the server added, as the new-customer popup has it:
-        // the server removes the customer.
+        // Delete a customer (the OK of the customers grid's confirmation) that the server added, as the new-customer
+        // popup has it: the server removes the customer and the confirmation closes. Before, OK only reloaded the
+        // customers (nothing called the page's ConfirmDeleteCustomer).
         [Fact]
         public async Task DeleteCustomerRemovesTheCustomer()
         {
@@ -303,10 +311,12 @@ namespace Qlm.Tests.Part014
                 using IServiceScope scope = env.Portal.Services.CreateScope();
                 var page = env.Attach(new QlmPortalPage(), scope);
                 Set(page, "SelectedCustomerToDelete", new CustomerRecord { Email = email });
+                Set(page, "ShowDeleteCustomer", true);
 
-                await Call(page, "ConfirmDeleteCustomer");
+                await Call(page, "LoadCustomersAsync2");
 
                 Assert.True(string.IsNullOrEmpty((string)Get(page, "ErrorMessage")), (string)Get(page, "ErrorMessage"));
+                Assert.Equal(false, Get(page, "ShowDeleteCustomer"));
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email = @e", ("@e", email))));
             }
             finally

@@ -1,6 +1,8 @@
 // Written (session 11, issue 15): job 2 (the data view and its export, the licence grid's refresh and filter, the
-// customers' reload) and the licence editor's footer (job 3), each from the page's or component's own handler, behind
-// both licence checks as PortalKeyJobsTests has them (its fixture; a component attached to a renderer of the test).
+// customers' reload), the licence editor's footer, the licence deletion's OK and the mail popup's tabs (job 3), the
+// page's answer to a customer created (job 4), and the page's error and success popups, each from the page's or
+// component's own handler, behind both licence checks as PortalKeyJobsTests has them (its fixture; a component
+// attached to a renderer of the test).
 extern alias portal;
 
 using System;
@@ -18,6 +20,7 @@ using Xunit;
 using PortalLicenseRecord = portal::QlmPortalNetCore.Services.LicenseInfoService.LicenseRecord;
 using QlmEditLicenseControl = portal::QlmPortalNetCore.Components.Shared.QlmEditLicenseControl;
 using QlmPortalPage = portal::QlmPortalNetCore.Components.Pages.QlmPortal;
+using QlmSendMail = portal::QlmPortalNetCore.Components.Shared.QlmSendMail;
 
 namespace Qlm.Tests.Part014
 {
@@ -131,6 +134,80 @@ namespace Qlm.Tests.Part014
 
             await Call(editor, "InitializeAsync2");
             Assert.Equal(false, visible);
+        }
+
+        // Delete a licence, the OK of the page's confirmation: the deletion goes to the licence server and the confirmation
+        // closes with its result (the server's DELETE statements are hidden strings that MariaDB refuses: the page reports
+        // the failure and the key stays). Before, OK opened the activation popup for the grid's selection (none here: an
+        // error popup over the open confirmation) and nothing called the page's ConfirmDeleteLicense.
+        [Fact]
+        public async Task DeleteLicenceOkSendsTheDeletionAndClosesTheConfirmation()
+        {
+            string key = await env.IssueKey();
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            Set(page, "SelectedLicenseToDelete", new PortalLicenseRecord { ActivationKey = key });
+            Set(page, "ShowDeleteLicense", true);
+
+            await Call(page, "LoadLicensesAsync2");
+
+            Assert.Equal(false, Get(page, "ShowDeleteLicense"));
+            Assert.Null(Get(page, "SelectedLicenseToDelete"));
+            Assert.Equal("ErrorDeletingItem", Get(page, "ErrorMessage"));
+        }
+
+        // Create a customer, the page's answer to the new-customer popup's success: the success popup names the customer
+        // and the customers grid is filtered to it. Before, the success popup showed the bare e-mail address and the
+        // grid kept its filter (nothing called the page's HandleCreateCustomerSuccess).
+        [Fact]
+        public async Task CreatedCustomerIsShownInTheCustomersGrid()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+
+            await Call(page, "NotifyCustomerCreatedAsync", "s11new@example.test");
+
+            Assert.Equal("Customer 's11new@example.test' created successfully.", Get(page, "SuccessMessage"));
+            Assert.Equal(CriteriaOperator.Parse("[Email] = ?", "s11new@example.test").ToString(), Get(page, "CustomerFilterCriteria")?.ToString());
+        }
+
+        // The OK of the page's error and success popups closes them. Before, the error popup's OK reloaded the stored
+        // settings and the success popup's OK the licence list; both popups stayed open.
+        [Fact]
+        public async Task ErrorAndSuccessPopupsCloseOnOk()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            Set(page, "ShowErrorPopup", true);
+            Set(page, "ShowSuccessPopup", true);
+
+            await Call(page, "LoadSettingsAsync2");
+            await Call(page, "RefreshPortalAsync");
+
+            Assert.Equal(false, Get(page, "ShowErrorPopup"));
+            Assert.Equal(false, Get(page, "ShowSuccessPopup"));
+        }
+
+        // Send mail, the popup's Design/Preview tabs (once the editor has loaded its document): the preview opens and the
+        // design tab comes back. Before, each change
+        // went straight to SwitchTabAsync, which marks a switch as running and leaves the mark to the component's
+        // OnTabChangedAsync (which nothing called): after the first change every later one was refused.
+        [Fact]
+        public async Task MailTabsSwitchToThePreviewAndBack()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var mail = env.Attach(new QlmSendMail(), scope);
+            Set(mail, "PortalSession", await env.SignedInSession(scope));
+            Set(mail, "Subject", "Your licence");
+            Set(mail, "mailTitle", "Your licence");
+            Set(mail, "HtmlContent", "<p>Thank you</p>");
+            await Call(mail, "NotifyRecipientsAsync", new DevExpress.Blazor.RichEdit.Document(null)); // the editor has loaded its document
+
+            await Call(mail, "SendToIndexAsync", 1);
+            Assert.Equal(1, Get(mail, "ActiveEditorTab"));
+
+            await Call(mail, "SendToIndexAsync", 0);
+            Assert.Equal(0, Get(mail, "ActiveEditorTab"));
         }
     }
 }

@@ -112,7 +112,7 @@ namespace QlmPortalNetCore.Components.Pages
         private async Task NotifyAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
         private async Task SaveAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
         private async Task RefreshAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
-        private async Task NotifyCustomerCreatedAsync(string email) { await ShowSuccessAsync(email); await ReloadCustomersAsync(); }
+        private Task NotifyCustomerCreatedAsync(string email) => HandleCreateCustomerSuccess(email);
         private Task SaveAsync(MouseEventArgs e) => ShowSuccessAsync(SuccessMessage);
         private Task FormatMessageAsync(string message) => ShowSuccessAsync(message);
         private Task ShowCreateCustomerAsync() { SetShowCreateCustomer(true); return InvokeAsync(StateHasChanged); }
@@ -147,7 +147,7 @@ namespace QlmPortalNetCore.Components.Pages
         private Task ReloadDataAsync() => RefreshData();
         private Task RefreshPageAsync() => RefreshData();
         private Task RefreshLicensesAsync2() => RefreshData();
-        private Task RefreshPortalAsync() => RefreshData();
+        private Task RefreshPortalAsync() => CloseSuccessPopup();
         private Task ValidateLicenseAsync() => RefreshData();
         private Task ExportLicensesAsync() => RefreshData();
         private Task SaveSettingsAsync3() => RefreshData();
@@ -158,7 +158,7 @@ namespace QlmPortalNetCore.Components.Pages
         private Task ResetGridAsync() { grid?.ClearFilter(); return RefreshGridAsync(); }
         private Task SyncPagesAsync() => InvokeAsync(StateHasChanged);
         private Task LoadCustomersAsync() => LoadData();
-        private Task LoadCustomersAsync2() => ReloadCustomersAsync();
+        private Task LoadCustomersAsync2() => ConfirmDeleteCustomer();
         private Task RefreshCustomersAsync() => ReloadCustomersAsync();
         private Task SaveCustomerAsync() => ReloadCustomersAsync();
         private Task SaveCustomersAsync() => ReloadCustomersAsync();
@@ -169,7 +169,7 @@ namespace QlmPortalNetCore.Components.Pages
             if (customer != null) SetSelectedCustomerItems(new List<object> { customer });
         }
         private Task LoadSettingsAsync() => LoadStoredSettings();
-        private Task LoadSettingsAsync2() => LoadStoredSettings();
+        private Task LoadSettingsAsync2() => CloseErrorPopupAsync();
         private Task ReloadSettingsAsync() => LoadStoredSettings();
         private Task RefreshSettingsAsync() => LoadStoredSettings();
         private Task RefreshConfigAsync() => LoadConfigurationFromDbAsync();
@@ -203,7 +203,7 @@ namespace QlmPortalNetCore.Components.Pages
         private Task ApplyLicenseFilter() { SetShowLicenseFilterBuilder(false); return ApplyFilterExpressionAsync(FilterPanelCriteria); }
         private Task ApplyLicenseFilter(object criteria) { SetShowLicenseFilterBuilder(false); return ApplyFilterExpressionAsync(criteria); }
         private Task LoadLicensesAsync() => ActivateSelectedLicense();
-        private Task LoadLicensesAsync2() => ActivateSelectedLicense();
+        private Task LoadLicensesAsync2() => ConfirmDeleteLicense();
         private Task LoadAsync() => LoadData();
         private Task CopyKeyToClipboardAsync() => SubmitTextAsync(IsFilterPanelOpen ? SelectedLicenseForInfo?.ComputerKey : SelectedLicenseForInfo?.ActivationKey);
         private async Task SubmitTextAsync(string text) => await JS.InvokeVoidAsync("navigator.clipboard.writeText", text ?? string.Empty);

@@ -43,9 +43,9 @@ namespace QlmPortalNetCore.Components.Shared
         /// <summary>Loads the user's group, whose rights the CanSet* flags read.</summary>
         private void ApplyAffiliateSecuritySettings() => GetPortalApp().GetCachedUserGroup(PortalSession?.UserProfile?.AffiliateID, PortalSession);
 
-        private Task SubmitAsync() => CreateLicenseKeysAsync();
+        private Task SubmitAsync() => CheckVisibility();
         private Task CreateLicenseAsync() => CreateLicenseKeysAsync();
-        private Task LoadProductsAsync() => LoadProductListAsync();
+        private Task LoadProductsAsync() => CreateLicenseKeysAsync();
         private Task InitializeAsync() => LoadLicenseDataAsync();
         private Task HandleKeyDown(KeyboardEventArgs e) => OnKeyUp(e);
         private Task ApplyTemplateAsync(string template) => OnSelectTemplate(template);

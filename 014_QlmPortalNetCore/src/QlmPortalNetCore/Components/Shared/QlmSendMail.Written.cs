@@ -30,7 +30,7 @@ namespace QlmPortalNetCore.Components.Shared
         }
 
         private Task RenderTemplateAsync(string templateName) => ChargerLeTemplate(templateName);
-        private Task SendToIndexAsync(int index) => SwitchTabAsync(index);
+        private Task SendToIndexAsync(int index) => OnTabChangedAsync(index);
         /// <summary>The editor's ribbon is kept as the editor builds it.</summary>
         private Task ConfigureRibbonAsync(DevExpress.Blazor.Office.IRibbon ribbon) => Task.CompletedTask;
 
