@@ -188,6 +188,40 @@ namespace Qlm.Tests.Part014
             Assert.Equal(false, Get(page, "ShowSuccessPopup"));
         }
 
+        // Browse licences, a saved query of the sidebar: its click searches with that query (the page's OnCustomerSearch)
+        // and the item is marked as the one chosen. Before, the click parsed the query's SQL with its name as the date
+        // format, threw the result away and then cleared the query and the mark (NewQueryValue).
+        [Fact]
+        public async Task SidebarQueryClickSearchesWithThatQuery()
+        {
+            var query = new QlmServerUtils.IsQuery("S11 sidebar query", "LicenseKeys", "", "", true, false, "", "", "");
+            env.App.GetQueriesMgr().Queries.Add(query);
+            try
+            {
+                using IServiceScope scope = env.Portal.Services.CreateScope();
+                var page = env.Attach(new QlmPortalPage(), scope);
+                Set(page, "PortalSession", await env.SignedInSession(scope));
+                scope.ServiceProvider.GetRequiredService<Microsoft.AspNetCore.Http.IHttpContextAccessor>().HttpContext.User =
+                    new System.Security.Claims.ClaimsPrincipal(new System.Security.Claims.ClaimsIdentity("signed in"));
+                Type nested(string name) => typeof(QlmPortalPage).GetNestedType(name, BindingFlags.NonPublic);
+                object group = Activator.CreateInstance(nested("FilterApplier"));
+                Set(group, "Page", page);
+                object item = Activator.CreateInstance(nested("FilterKeyLoader"));
+                Set(item, "Owner", group);
+                Set(item, "Filter", Activator.CreateInstance(nested("NavItem"), query.Name, query.Name, null));
+
+                await Call(item, "LoadByFilterKeyAsync");
+
+                Assert.Equal(query.Name, Get(page, "CustomerCountry"));
+                Assert.Same(query, env.App.CurrentQuery);
+            }
+            finally
+            {
+                env.App.CurrentQuery = null;
+                env.App.GetQueriesMgr().Queries.Remove(query);
+            }
+        }
+
         // Send mail, the popup's Design/Preview tabs (once the editor has loaded its document): the preview opens and the
         // design tab comes back. Before, each change
         // went straight to SwitchTabAsync, which marks a switch as running and leaves the mark to the component's

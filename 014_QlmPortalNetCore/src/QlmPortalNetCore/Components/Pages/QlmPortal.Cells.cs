@@ -82,13 +82,7 @@ namespace QlmPortalNetCore.Components.Pages
             public FilterApplier Owner;
             public NavItem Filter;
 
-            public async Task LoadByFilterKeyAsync()
-            {
-                Owner.Page.CustomerCountry = Filter.FilterKey;
-                Owner.Page.CustomerCity = Filter.FilterKey;
-                await Owner.Page.applyQueryFilter(Filter.FilterKey, false);
-                await Owner.Page.NewQueryValue();
-            }
+            public Task LoadByFilterKeyAsync() => Owner.Page.OnCustomerSearch(Filter.FilterKey);
         }
 
         private sealed class FilterToggleHandler
