@@ -86,9 +86,9 @@ namespace CalneLio.LicenseKeysDsTableAdapters
             Exec("UPDATE LicenseKeys SET ComputerKey = ?, ComputerID = ?, ComputerName = ?, ActivationCount = ?, AvailableLicenses = ?, UserID = ?, UserData1 = ?, AffiliateID = ?, ActivationDate = ?, LastAccessedDate = ?, IP_Address = ?, ComputerType = ?, MajorVersion = ?, MinorVersion = ?, ClientVersion = ? WHERE ActivationKey = ?",
                 ComputerKey, ComputerID, ComputerName, ActivationCount, AvailableLicenses, UserID, UserData1, AffiliateID, ActivationDate, LastAccessedDate, IP_Address, ComputerType, MajorVersion, MinorVersion, ClientVersion, ActivationKey);
 
-        public virtual int UpdateActivationInfo(int ActivationCount, int AvailableLicenses, DateTime ActivationDate, DateTime LastAccessedDate, int ProductID, int MajorVersion, int MinorVersion, string ActivationKey) =>
-            Exec("UPDATE LicenseKeys SET ActivationCount = ?, AvailableLicenses = ?, ActivationDate = ?, LastAccessedDate = ?, ProductID = ?, MajorVersion = ?, MinorVersion = ? WHERE ActivationKey = ?",
-                ActivationCount, AvailableLicenses, ActivationDate, LastAccessedDate, ProductID, MajorVersion, MinorVersion, ActivationKey);
+        public virtual int UpdateActivationInfo(int ActivationCount, int AvailableLicenses, DateTime ActivationDate, DateTime LastAccessedDate, int UserID, int MajorVersion, int MinorVersion, string ActivationKey) =>
+            Exec("UPDATE LicenseKeys SET ActivationCount = ?, AvailableLicenses = ?, ActivationDate = ?, LastAccessedDate = ?, UserID = ?, MajorVersion = ?, MinorVersion = ? WHERE ActivationKey = ?",
+                ActivationCount, AvailableLicenses, ActivationDate, LastAccessedDate, UserID, MajorVersion, MinorVersion, ActivationKey);
 
         public virtual int UpdateActivationTimestampForMAK(int ActivationCount, DateTime ActivationDate, DateTime LastAccessedDate, string ActivationKey) =>
             Exec("UPDATE LicenseKeys SET ActivationCount = ?, ActivationDate = ?, LastAccessedDate = ? WHERE ActivationKey = ?", ActivationCount, ActivationDate, LastAccessedDate, ActivationKey);
@@ -97,9 +97,9 @@ namespace CalneLio.LicenseKeysDsTableAdapters
             Exec("UPDATE LicenseKeys SET ActivationCount = ?, ActivationDate = ?, LastAccessedDate = ?, IP_Address = ?, ClientVersion = ?, ComputerName = ? WHERE ActivationKey = ?",
                 ActivationCount, ActivationDate, LastAccessedDate, IP_Address, ClientVersion, ComputerName, ActivationKey);
 
-        public virtual int UpdateActivationKey(string ComputerKey, int? ProductID, int? MajorVersion, int? MinorVersion, DateTime? CreationDate, string Comment, long OrderStatus, string Features, int NumLicenses, int AvailableLicenses, DateTime? SubscriptionExpiryDate, int SubscriptionDuration, string UserData1, long LicenseModel, bool Disabled, string AffiliateID, int FloatingSeats, string ActivationKey) =>
-            Exec("UPDATE LicenseKeys SET ComputerKey = ?, ProductID = ?, MajorVersion = ?, MinorVersion = ?, CreationDate = ?, Comment = ?, OrderStatus = ?, Features = ?, NumLicenses = ?, AvailableLicenses = ?, SubscriptionExpiryDate = ?, SubscriptionDuration = ?, UserData1 = ?, LicenseModel = ?, Disabled = ?, AffiliateID = ?, FloatingSeats = ? WHERE ActivationKey = ?",
-                ComputerKey, ProductID, MajorVersion, MinorVersion, CreationDate, Comment, OrderStatus, Features, NumLicenses, AvailableLicenses, SubscriptionExpiryDate, SubscriptionDuration, UserData1, LicenseModel, Disabled, AffiliateID, FloatingSeats, ActivationKey);
+        public virtual int UpdateActivationKey(string ActivationKey, int? ProductID, int? MajorVersion, int? MinorVersion, DateTime? LastAccessedDate, string Comment, long OrderStatus, string Features, int NumLicenses, int AvailableLicenses, DateTime? SubscriptionExpiryDate, int SubscriptionDuration, string UserData1, long LicenseModel, bool Disabled, string AffiliateID, int FloatingSeats, string Original_ActivationKey) =>
+            Exec("UPDATE LicenseKeys SET ActivationKey = ?, ProductID = ?, MajorVersion = ?, MinorVersion = ?, LastAccessedDate = ?, Comment = ?, OrderStatus = ?, Features = ?, NumLicenses = ?, AvailableLicenses = ?, SubscriptionExpiryDate = ?, SubscriptionDuration = ?, UserData1 = ?, LicenseModel = ?, Disabled = ?, AffiliateID = ?, FloatingSeats = ? WHERE ActivationKey = ?",
+                ActivationKey, ProductID, MajorVersion, MinorVersion, LastAccessedDate, Comment, OrderStatus, Features, NumLicenses, AvailableLicenses, SubscriptionExpiryDate, SubscriptionDuration, UserData1, LicenseModel, Disabled, AffiliateID, FloatingSeats, Original_ActivationKey);
 
         public virtual int AssociateUserToLicense(int UserID, string ActivationKey) =>
             Exec("UPDATE LicenseKeys SET UserID = ? WHERE ActivationKey = ?", UserID, ActivationKey);
@@ -124,7 +124,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
         public virtual int ResetMaintenanceRenewal() => Exec("UPDATE LicenseKeys SET MaintenancePlanNotification = 0 WHERE MaintenancePlanNotification IS NULL");
 
         public virtual int ReleaseLicenseKey(DateTime ReleaseDate, int ReleaseCount, DateTime LastAccessedDate, int AvailableLicenses, string ActivationKey) =>
-            Exec("UPDATE LicenseKeys SET ComputerID = NULL, ComputerName = NULL, ActivationCount = 0, ReleaseDate = ?, ReleaseCount = COALESCE(ReleaseCount, 0) + ?, LastAccessedDate = ?, AvailableLicenses = ? WHERE ActivationKey = ?",
+            Exec("UPDATE LicenseKeys SET ComputerID = NULL, ComputerName = NULL, ActivationCount = 0, ReleaseDate = ?, ReleaseCount = ?, LastAccessedDate = ?, AvailableLicenses = ? WHERE ActivationKey = ?",
                 ReleaseDate, ReleaseCount, LastAccessedDate, AvailableLicenses, ActivationKey);
 
         public virtual int ReleaseLicenseKeyInstance(DateTime ReleaseDate, int ReleaseCount, DateTime LastAccessedDate, int ActivationCount, string ActivationKey) =>

@@ -1,0 +1,96 @@
+// Written (session 11, issue 3): the SQL of the written LicenseKeys adapter (CalneLio LicenseKeysTableAdapter.Commands.cs)
+// against what its callers hand it, through the REST API behind the server's licence check (the test's own
+// Global.licenseValid), the host with encryptArgs off, on the test database.
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class WrittenAdapterSqlTests
+    {
+        private const string Api = "/api/v1/QlmApi/";
+
+        private static async Task<string> Post(HttpClient client, string operation, string json) =>
+            await (await client.PostAsync(Api + operation, new StringContent(json, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+
+        private static string Activate(string key, int product) => "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
+            "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}";
+
+        private static object Column(string column, string key) =>
+            ServerDb.Scalar("SELECT " + column + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
+
+        private static async Task WithServer(Func<HttpClient, int, Task> body)
+        {
+            ServerDb.LoadSchema();
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+            using var client = factory.CreateClient();
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            int product = RestRoutesTests.NewProduct();
+            QlmWebService.Global.RefreshProducts = true;
+            try { await body(client, product); }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID=@p", ("@p", product));
+                ServerDb.Scalar("DELETE FROM Products WHERE ID=@p", ("@p", product));
+                QlmWebService.Global.RefreshProducts = true;
+            }
+        }
+
+        // Job 2: activating a key of several seats updates the key row's counters with the key's customer
+        // (UpdateActivationInfo's fifth value is the row's UserID, as every other copy of the adapter names it); the written
+        // SQL stored it as the key's ProductID, so the key lost its product on its first activation.
+        [Fact]
+        public async Task ActivatingASeatKeepsTheKeysProduct() => await WithServer(async (client, product) =>
+        {
+            string key = XDocument.Parse(await Post(client, "IssueActivationKey",
+                RestRoutesTests.IssueJson(product).Replace("\"quantity\":1", "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+
+            string reply = await Post(client, "ActivateKeyEx", Activate(key, product));
+
+            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+            Assert.Equal(product, Convert.ToInt32(Column("ProductID", key)));
+        });
+
+        // Job 6: an upgrade replaces the key by its new one (UpdateActivationKey's first value is the new activation key, its
+        // last the old: the other copies of the adapter name them ActivationKey and Original_ActivationKey); the written SQL
+        // set the new key as the row's computer key and left the old key standing.
+        [Fact]
+        public async Task UpgradeReplacesTheKey() => await WithServer(async (client, product) =>
+        {
+            string key = XDocument.Parse(await Post(client, "IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
+
+            string reply = await Post(client, "UpgradeLicenseEx", "{\"eActivationKey\":\"" + key + "\",\"productID\":" + product +
+                ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"5.0.00\",\"expiryDuration\":-1,\"comment\":\"upgrade\"}");
+
+            Assert.True(!reply.Contains("<error>"), reply);
+            Assert.Null(Column("ActivationKey", key));
+            object upgraded = ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID=@p", ("@p", product));
+            Assert.NotEqual(key, upgraded);
+            Assert.Contains(upgraded.ToString(), reply);
+        });
+
+        // Job 5: each release counts once (the release computes the row's count plus one and hands it on, as its
+        // comment says: "a stored ReleaseCount of 4 ... become 5"); the written SQL added it to the stored count again.
+        [Fact]
+        public async Task EachReleaseCountsOnce() => await WithServer(async (client, product) =>
+        {
+            string key = XDocument.Parse(await Post(client, "IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
+            string release = "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\"}";
+
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", Activate(key, product)));
+                Assert.Equal("0", XDocument.Parse(await Post(client, "ReleaseKey", release)).Root.Element("result_code")?.Value);
+            }
+
+            Assert.Equal(2, Convert.ToInt32(Column("ReleaseCount", key)));
+        });
+    }
+}
