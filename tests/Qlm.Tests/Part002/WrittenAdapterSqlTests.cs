@@ -92,5 +92,26 @@ namespace Qlm.Tests.Part002
 
             Assert.Equal(2, Convert.ToInt32(Column("ReleaseCount", key)));
         });
+
+        // Job 6 (update a licence): a key of several seats cut to one takes its activation back from the activation log
+        // onto the key row with the date it was activated (RestoreLicenseFromActivation hands "now" as the last access and
+        // the logged date as the activation, the order the other copies of ActivateOneLicense(WithUserData) take them in);
+        // the written adapter took the two in each other's place.
+        [Fact]
+        public async Task KeyCutToOneSeatKeepsItsActivationDate() => await WithServer(async (client, product) =>
+        {
+            string key = XDocument.Parse(await Post(client, "IssueActivationKey",
+                RestRoutesTests.IssueJson(product).Replace("\"quantity\":1", "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+            await Post(client, "ActivateKeyEx", Activate(key, product));
+            ServerDb.Scalar("UPDATE ActivationLog SET ActivationDate='2020-01-02 03:04:05' WHERE ActivationKey=@k", ("@k", key));
+
+            string reply = await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + key +
+                "\",\"xmlData\":\"<x NumLicenses='1' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\",\"qlmVersion\":\"6.0.00\"}");
+
+            Assert.True(!reply.Contains("<error>"), reply);
+            Assert.Equal("PC-" + product, Column("ComputerID", key));
+            Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), Convert.ToDateTime(Column("ActivationDate", key)));
+            ServerDb.Scalar("DELETE FROM ActivationLog WHERE ActivationKey=@k", ("@k", key));
+        });
     }
 }
