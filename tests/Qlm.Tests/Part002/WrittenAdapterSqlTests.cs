@@ -113,5 +113,20 @@ namespace Qlm.Tests.Part002
             Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), Convert.ToDateTime(Column("ActivationDate", key)));
             ServerDb.Scalar("DELETE FROM ActivationLog WHERE ActivationKey=@k", ("@k", key));
         });
+        // Job 6: an upgrade of a key of several seats clears its activations with the time of the change as the key's last
+        // access (ClearActivation's date: LastAccessedDate in the other copies of the adapter); the written SQL stored it
+        // as a release date of a key never released.
+        [Fact]
+        public async Task UpgradedSeatKeyIsNotReleased() => await WithServer(async (client, product) =>
+        {
+            string key = XDocument.Parse(await Post(client, "IssueActivationKey",
+                RestRoutesTests.IssueJson(product).Replace("\"quantity\":1", "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+
+            string reply = await Post(client, "UpgradeLicenseEx", "{\"eActivationKey\":\"" + key + "\",\"productID\":" + product +
+                ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"5.0.00\",\"expiryDuration\":-1,\"comment\":\"upgrade\"}");
+
+            Assert.True(!reply.Contains("<error>"), reply);
+            Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT ReleaseDate FROM LicenseKeys WHERE ProductID=@p", ("@p", product)));
+        });
     }
 }

@@ -104,8 +104,8 @@ namespace CalneLio.LicenseKeysDsTableAdapters
         public virtual int AssociateUserToLicense(int UserID, string ActivationKey) =>
             Exec("UPDATE LicenseKeys SET UserID = ? WHERE ActivationKey = ?", UserID, ActivationKey);
 
-        public virtual int ClearActivation(DateTime? ReleaseDate, int? AvailableLicenses, string ActivationKey) =>
-            Exec("UPDATE LicenseKeys SET ComputerID = NULL, ComputerName = NULL, ActivationDate = NULL, ActivationCount = 0, ReleaseDate = ?, AvailableLicenses = ? WHERE ActivationKey = ?", ReleaseDate, AvailableLicenses, ActivationKey);
+        public virtual int ClearActivation(DateTime? LastAccessedDate, int? AvailableLicenses, string ActivationKey) =>
+            Exec("UPDATE LicenseKeys SET ComputerID = NULL, ComputerName = NULL, ActivationDate = NULL, ActivationCount = 0, LastAccessedDate = ?, AvailableLicenses = ? WHERE ActivationKey = ?", LastAccessedDate, AvailableLicenses, ActivationKey);
 
         public virtual int ClearExpiryCriteria(DateTime LastAccessedDate, string ActivationKey) =>
             Exec("UPDATE LicenseKeys SET SubscriptionExpiryDate = NULL, SubscriptionDuration = NULL, LastAccessedDate = ? WHERE ActivationKey = ?", LastAccessedDate, ActivationKey);
