@@ -22,6 +22,12 @@ namespace Qlm.Tests.Part002
         private static string Activate(string key, int product) => "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
             "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}";
 
+        private static async Task<string> Issue(HttpClient client, int product, int seats) => XDocument.Parse(await Post(client, "IssueActivationKey",
+            RestRoutesTests.IssueJson(product).Replace("\"quantity\":1", "\"quantity\":" + seats + (seats > 1 ? ",\"multipleActivationsKey\":true" : "")))).Root.Value.Trim();
+
+        private static Task<string> Upgrade(HttpClient client, string key, int product) => Post(client, "UpgradeLicenseEx", "{\"eActivationKey\":\"" + key +
+            "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"5.0.00\",\"expiryDuration\":-1,\"comment\":\"upgrade\"}");
+
         private static object Column(string column, string key) =>
             ServerDb.Scalar("SELECT " + column + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
 
@@ -49,8 +55,7 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task ActivatingASeatKeepsTheKeysProduct() => await WithServer(async (client, product) =>
         {
-            string key = XDocument.Parse(await Post(client, "IssueActivationKey",
-                RestRoutesTests.IssueJson(product).Replace("\"quantity\":1", "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+            string key = await Issue(client, product, 3);
 
             string reply = await Post(client, "ActivateKeyEx", Activate(key, product));
 
@@ -64,10 +69,9 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task UpgradeReplacesTheKey() => await WithServer(async (client, product) =>
         {
-            string key = XDocument.Parse(await Post(client, "IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
+            string key = await Issue(client, product, 1);
 
-            string reply = await Post(client, "UpgradeLicenseEx", "{\"eActivationKey\":\"" + key + "\",\"productID\":" + product +
-                ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"5.0.00\",\"expiryDuration\":-1,\"comment\":\"upgrade\"}");
+            string reply = await Upgrade(client, key, product);
 
             Assert.True(!reply.Contains("<error>"), reply);
             Assert.Null(Column("ActivationKey", key));
@@ -81,7 +85,7 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task EachReleaseCountsOnce() => await WithServer(async (client, product) =>
         {
-            string key = XDocument.Parse(await Post(client, "IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
+            string key = await Issue(client, product, 1);
             string release = "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\"}";
 
             for (int i = 0; i < 2; i++)
@@ -100,8 +104,7 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task KeyCutToOneSeatKeepsItsActivationDate() => await WithServer(async (client, product) =>
         {
-            string key = XDocument.Parse(await Post(client, "IssueActivationKey",
-                RestRoutesTests.IssueJson(product).Replace("\"quantity\":1", "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+            string key = await Issue(client, product, 3);
             await Post(client, "ActivateKeyEx", Activate(key, product));
             ServerDb.Scalar("UPDATE ActivationLog SET ActivationDate='2020-01-02 03:04:05' WHERE ActivationKey=@k", ("@k", key));
 
@@ -119,11 +122,9 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task UpgradedSeatKeyIsNotReleased() => await WithServer(async (client, product) =>
         {
-            string key = XDocument.Parse(await Post(client, "IssueActivationKey",
-                RestRoutesTests.IssueJson(product).Replace("\"quantity\":1", "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+            string key = await Issue(client, product, 3);
 
-            string reply = await Post(client, "UpgradeLicenseEx", "{\"eActivationKey\":\"" + key + "\",\"productID\":" + product +
-                ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"5.0.00\",\"expiryDuration\":-1,\"comment\":\"upgrade\"}");
+            string reply = await Upgrade(client, key, product);
 
             Assert.True(!reply.Contains("<error>"), reply);
             Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT ReleaseDate FROM LicenseKeys WHERE ProductID=@p", ("@p", product)));
