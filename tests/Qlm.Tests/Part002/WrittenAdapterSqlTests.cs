@@ -1,0 +1,133 @@
+// Written (session 11, issue 3): the SQL of the written LicenseKeys adapter (CalneLio LicenseKeysTableAdapter.Commands.cs)
+// against what its callers hand it, through the REST API behind the server's licence check (the test's own
+// Global.licenseValid), the host with encryptArgs off, on the test database.
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class WrittenAdapterSqlTests
+    {
+        private const string Api = "/api/v1/QlmApi/";
+
+        private static async Task<string> Post(HttpClient client, string operation, string json) =>
+            await (await client.PostAsync(Api + operation, new StringContent(json, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+
+        private static string Activate(string key, int product) => "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
+            "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}";
+
+        private static async Task<string> Issue(HttpClient client, int product, int seats) => XDocument.Parse(await Post(client, "IssueActivationKey",
+            RestRoutesTests.IssueJson(product).Replace("\"quantity\":1", "\"quantity\":" + seats + (seats > 1 ? ",\"multipleActivationsKey\":true" : "")))).Root.Value.Trim();
+
+        private static Task<string> Upgrade(HttpClient client, string key, int product) => Post(client, "UpgradeLicenseEx", "{\"eActivationKey\":\"" + key +
+            "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"5.0.00\",\"expiryDuration\":-1,\"comment\":\"upgrade\"}");
+
+        private static object Column(string column, string key) =>
+            ServerDb.Scalar("SELECT " + column + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
+
+        private static async Task WithServer(Func<HttpClient, int, Task> body)
+        {
+            ServerDb.LoadSchema();
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+            using var client = factory.CreateClient();
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            int product = RestRoutesTests.NewProduct();
+            QlmWebService.Global.RefreshProducts = true;
+            try { await body(client, product); }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID=@p", ("@p", product));
+                ServerDb.Scalar("DELETE FROM Products WHERE ID=@p", ("@p", product));
+                QlmWebService.Global.RefreshProducts = true;
+            }
+        }
+
+        // Job 2: activating a key of several seats updates the key row's counters with the key's customer
+        // (UpdateActivationInfo's fifth value is the row's UserID, as every other copy of the adapter names it); the written
+        // SQL stored it as the key's ProductID, so the key lost its product on its first activation.
+        [Fact]
+        public async Task ActivatingASeatKeepsTheKeysProduct() => await WithServer(async (client, product) =>
+        {
+            string key = await Issue(client, product, 3);
+
+            string reply = await Post(client, "ActivateKeyEx", Activate(key, product));
+
+            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+            Assert.Equal(product, Convert.ToInt32(Column("ProductID", key)));
+        });
+
+        // Job 6: an upgrade replaces the key by its new one (UpdateActivationKey's first value is the new activation key, its
+        // last the old: the other copies of the adapter name them ActivationKey and Original_ActivationKey); the written SQL
+        // set the new key as the row's computer key and left the old key standing.
+        [Fact]
+        public async Task UpgradeReplacesTheKey() => await WithServer(async (client, product) =>
+        {
+            string key = await Issue(client, product, 1);
+
+            string reply = await Upgrade(client, key, product);
+
+            Assert.True(!reply.Contains("<error>"), reply);
+            Assert.Null(Column("ActivationKey", key));
+            object upgraded = ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID=@p", ("@p", product));
+            Assert.NotEqual(key, upgraded);
+            Assert.Contains(upgraded.ToString(), reply);
+        });
+
+        // Job 5: each release counts once (the release computes the row's count plus one and hands it on, as its
+        // comment says: "a stored ReleaseCount of 4 ... become 5"); the written SQL added it to the stored count again.
+        [Fact]
+        public async Task EachReleaseCountsOnce() => await WithServer(async (client, product) =>
+        {
+            string key = await Issue(client, product, 1);
+            string release = "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\"}";
+
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", Activate(key, product)));
+                Assert.Equal("0", XDocument.Parse(await Post(client, "ReleaseKey", release)).Root.Element("result_code")?.Value);
+            }
+
+            Assert.Equal(2, Convert.ToInt32(Column("ReleaseCount", key)));
+        });
+
+        // Job 6 (update a licence): a key of several seats cut to one takes its activation back from the activation log
+        // onto the key row with the date it was activated (RestoreLicenseFromActivation hands "now" as the last access and
+        // the logged date as the activation, the order the other copies of ActivateOneLicense(WithUserData) take them in);
+        // the written adapter took the two in each other's place.
+        [Fact]
+        public async Task KeyCutToOneSeatKeepsItsActivationDate() => await WithServer(async (client, product) =>
+        {
+            string key = await Issue(client, product, 3);
+            await Post(client, "ActivateKeyEx", Activate(key, product));
+            ServerDb.Scalar("UPDATE ActivationLog SET ActivationDate='2020-01-02 03:04:05' WHERE ActivationKey=@k", ("@k", key));
+
+            string reply = await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + key +
+                "\",\"xmlData\":\"<x NumLicenses='1' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\",\"qlmVersion\":\"6.0.00\"}");
+
+            Assert.True(!reply.Contains("<error>"), reply);
+            Assert.Equal("PC-" + product, Column("ComputerID", key));
+            Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), Convert.ToDateTime(Column("ActivationDate", key)));
+            ServerDb.Scalar("DELETE FROM ActivationLog WHERE ActivationKey=@k", ("@k", key));
+        });
+        // Job 6: an upgrade of a key of several seats clears its activations with the time of the change as the key's last
+        // access (ClearActivation's date: LastAccessedDate in the other copies of the adapter); the written SQL stored it
+        // as a release date of a key never released.
+        [Fact]
+        public async Task UpgradedSeatKeyIsNotReleased() => await WithServer(async (client, product) =>
+        {
+            string key = await Issue(client, product, 3);
+
+            string reply = await Upgrade(client, key, product);
+
+            Assert.True(!reply.Contains("<error>"), reply);
+            Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT ReleaseDate FROM LicenseKeys WHERE ProductID=@p", ("@p", product)));
+        });
+    }
+}
