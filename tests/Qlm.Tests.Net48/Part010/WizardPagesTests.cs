@@ -72,6 +72,46 @@ public class WizardPagesTests
         }
     }
 
+    // The host shows the EULA and online activation only (no privacy or registration page): accepting the EULA goes on to
+    // the online page. The EULA page's step tests read the computer-name capture (privacy step) and the activation method
+    // setting (registration step), so it went to the hidden privacy page.
+    [Fact]
+    public void AcceptingTheEulaSkipsThePagesTheHostHides()
+    {
+        using (Open(true, null, out QlmWizardControl wizard, w => w.QlmShowOfflineActivationPage = false))
+        {
+            ((Button)Field(wizard, "buttonNext")).PerformClick();
+            object eula = Field(wizard, "currentPage");
+            ((Button)eula.GetType().GetField("printButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(eula)).PerformClick();
+            Assert.Equal("wizardPageOnlineActivation", Field(wizard, "currentPage").GetType().Name);
+        }
+    }
+
+    // The host shows the registration page and one way of activation (and no deactivation page): Next on the registration
+    // page goes to that activation page. It stayed there: the page's step tests read the activation method and
+    // deactivation settings, and its offline step took the deactivation page's place.
+    [Theory]
+    [InlineData(false, "wizardPageOfflineActivation")]
+    [InlineData(true, "wizardPageOnlineActivation")]
+    public void RegistrationGoesOnToTheActivationPageTheHostShows(bool online, string nextPage)
+    {
+        using (Open(false, null, out QlmWizardControl wizard, w =>
+        {
+            w.QlmShowOnlineActivationPage = online;
+            w.QlmShowOfflineActivationPage = !online;
+            w.QlmShowActivationMethodPage = false;
+            w.QlmShowDeactivationPage = false;
+            w.QlmUserRegistrationPageVisibility = QlmWizardControl.EUserRegistrationPageVisibility.Always;
+        }))
+        {
+            var next = (Button)Field(wizard, "buttonNext");
+            next.PerformClick();
+            Assert.Equal("wizardPageRegisterUser", Field(wizard, "currentPage").GetType().Name);
+            next.PerformClick();
+            Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);
+        }
+    }
+
     [Fact]
     public void EvaluationKeySetBeforeEndInitReachesTheOfflinePage()
     {

@@ -1,7 +1,8 @@
 // Written (session 6): what the licence-agreement page (wizardPageEULA.cs) calls and that stands nowhere in the code
 // base: the wizard's button causes (eCause), SetFinishButtonAppearance, HasActivationKey and the two page switches
 // its NextPage reads (ShowActivationKeyPage: the activation-method page's own setting; ShowComputerNamePage: the
-// computer-name capture), and the page's SetFinishButton(action), which records the action of the wizard's button.
+// privacy-policy page's, step three as on the welcome page), and the page's SetFinishButton(action), which records the
+// action of the wizard's button.
 
 namespace DorleNor.v10
 {
@@ -14,9 +15,10 @@ namespace DorleNor.v10
 
         internal bool ShowActivationKeyPage => showActivationMethodPage;
 
-        internal bool ShowComputerNamePage => captureComputerName;
+        internal bool ShowComputerNamePage => showPrivacyPolicyPage;
 
-        internal bool ShowActivationMethodPage => QlmShowActivationMethodPage;
+        /// <summary>Read by the registration page (012's) before it goes on to the online activation page.</summary>
+        internal bool ShowActivationMethodPage => QlmShowOnlineActivationPage;
 
         /// <summary>Gives the wizard's main button the caption of the cause (H8's UpdateFinishButton: only the page on show sets it).</summary>
         internal void SetFinishButtonAppearance(QlmWizardPage page, eCause cause, bool set)

@@ -100,7 +100,7 @@ public partial class wizardPageEula : QlmWizardPage, IDisposable
             wizardParent.GetPage(ParentWizard.StepThreeValue).ActivatePage();
             return;
         }
-        if (wizardParent.ShowActivationMethodPage)
+        if (wizardParent.QlmShowUserRegistrationPage)
         {
             wizardParent.GetPage(ParentWizard.StepFourValue).ActivatePage();
             return;

@@ -26,9 +26,11 @@ namespace DorleNor.v10
         internal bool LastNameRequired => userRegistrationCompanyRequired;
         internal bool CountryRequired => userRegistrationCountryRequired;
 
-        internal bool ShowDeactivationPage => QlmShowDeactivationPage;
+        // The page's Next goes to the online or the offline activation page (012's page order, QlmWizardControl.18.cs: its
+        // fifthPageIndex and pageIndexDeactivation are the online and offline pages' places), as the privacy page's does.
+        internal bool ShowDeactivationPage => QlmShowOfflineActivationPage;
         internal int fifthPageIndex => StepFiveValue;
-        internal int pageIndexDeactivation => StepSevenValue;
+        internal int pageIndexDeactivation => StepSixValue;
 
         internal QlmLicense License => license;
         internal string ProductKey => activationKey;
