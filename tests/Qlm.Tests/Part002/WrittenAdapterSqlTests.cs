@@ -129,5 +129,34 @@ namespace Qlm.Tests.Part002
             Assert.True(!reply.Contains("<error>"), reply);
             Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT ReleaseDate FROM LicenseKeys WHERE ProductID=@p", ("@p", product)));
         });
+
+        // Job 9: an uploaded user group keeps its reactivations per key and its default maintenance plan where the group's
+        // reader takes them (DbFindAffiliate, AreDifferent: the columns MaxActivationsPerKey and DefaultMaintenancePlan, as
+        // 009's copy of the adapter writes them); the written SQL stored them in columns that nothing reads.
+        [Fact]
+        public async Task UploadedUserGroupKeepsItsLimits()
+        {
+            ServerDb.LoadSchema();
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Create("encryptArgs", "false", "enableUploadAffiliates", "true");
+            using var client = factory.CreateClient();
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            string group = "G91" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                foreach (int limit in new[] { 2, 3 })
+                {
+                    string xml = "<affiliates><affiliate id='" + group + "' name='" + group + "' MaxActivationsPerKey='" + limit + "' DefaultMaintenancePlan='30' /></affiliates>";
+                    string reply = await Post(client, "UploadAffiliates", "{\"eAffiliatesXml\":\"" + xml + "\",\"updatedUtcDate\":\"2026-01-01T00:00:00\"}");
+                    Assert.True(!reply.Contains("<error>"), reply);
+                    Assert.Equal(limit, Convert.ToInt32(ServerDb.Scalar("SELECT MaxActivationsPerKey FROM Affiliates WHERE AffiliateID=@g", ("@g", group))));
+                    Assert.Equal(30, Convert.ToInt32(ServerDb.Scalar("SELECT DefaultMaintenancePlan FROM Affiliates WHERE AffiliateID=@g", ("@g", group))));
+                }
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID=@g", ("@g", group));
+            }
+        }
     }
 }
