@@ -63,8 +63,8 @@ namespace IsUtils.EmailU
 {
 	public static class EmailU
 	{
-		// mail the text to the recipients (separated by ';' or ',') through the agent's SMTP server; the date format
-		// is the one the log's dates were written with
+		// mail the text (the report's HTML table) to the recipients (separated by ';' or ',') through the agent's SMTP
+		// server; the date format is the one the log's dates were written with
 		public static bool SendEmail(string recipients, string subject, string body, string dateFormat, EmailAccountProvider provider)
 		{
 			QlmAgentSvc.Settings2 settings = QlmAgentSvc.Settings2.Default;
@@ -75,7 +75,7 @@ namespace IsUtils.EmailU
 			foreach (string to in recipients.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
 			{
 				if (!smtp.SendMail(smtp.UserEmail, smtp.UserName, to.Trim(), string.Empty, string.Empty, subject, body,
-					false, null, out string errorMessage, out string logMessage))
+					true, null, out string errorMessage, out string logMessage))
 				{
 					IsApp.m_evtLog?.WriteWarning(string.Format("{0} ({1}): {2}", to, provider, errorMessage), 5502, "EmailU.SendEmail");
 					ok = false;

@@ -56,6 +56,7 @@ namespace Qlm.Tests.Part015
 				Assert.True(mail.Wait(10000));
 				Assert.Contains("RCPT TO:<admin@localhost>", mail.Result);
 				Assert.Contains("Subject: Backup job status", mail.Result);
+				Assert.Contains("Content-Type: text/html", mail.Result); // the report is an HTML table
 				Assert.False(Directory.Exists(Path.Combine(dir, "backups", "nightly"))); // nothing was backed up
 			}
 			finally
