@@ -74,153 +74,116 @@ public class WizardTests
             Assert.Same(page, Field(wizard, "currentPage"));
         }
     }
-    // Offline activation: the activation key and its computer key for this computer's name, made for a test product by
-    // the library's own generator as the licence server makes them, typed on the offline page; its Activate button
-    // validates them with no licence server (port 9 of this machine, closed) and stores them in the file key store
-    // (an activation key still to be activated was taken for one already activated here, and refused).
+    // A test product's key maker: the library's own generator, as the licence server makes keys for a customer's product.
+    static QlmLicenseLib.QlmLicense KeyMaker(int productID, string name, out string publicKey, bool generic = false)
+    {
+        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out publicKey);
+        var maker = new QlmLicenseLib.QlmLicense { AllowGenericKeys = generic };
+        maker.DefineProduct(productID, name, 1, 0, null, string.Empty);
+        maker.PrivateKey = privateKey;
+        maker.PublicKey = publicKey;
+        return maker;
+    }
+
+    // The wizard for that product, set as a host's designer sets it (host: the test's own settings, before EndInit), on
+    // its offline page with no licence server (port 9 of this machine, closed): the keys typed there, Activate pressed;
+    // check reads the outcome; the stored keys are deleted after.
+    static void ActivateOffline(int productID, string name, string publicKey, string activationKey, string computerKey,
+        System.Action<QlmWizardControl> host, System.Action<QlmWizardControl, QlmWizardPage> check)
+    {
+        using (var wizard = new QlmWizardControl())
+        using (var window = new Form { ClientSize = wizard.Size })
+        {
+            ((ISupportInitialize)wizard).BeginInit();
+            wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
+            wizard.QlmProductID = productID;
+            wizard.QlmProductName = name;
+            wizard.QlmMajorVersion = 1;
+            wizard.QlmMinorVersion = 0;
+            wizard.QlmPublicKey = publicKey;
+            // the file store, under this test's own name: the default registry store writes nothing off Windows
+            wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+            wizard.QlmGUID = name + "Test";
+            host(wizard);
+            ((ISupportInitialize)wizard).EndInit();
+            window.Controls.Add(wizard);
+            window.Show();
+            var page = (QlmWizardPage)Field(wizard, "offlineActivationPage");
+            page.ShowPage();
+            try
+            {
+                if (activationKey != null)
+                    ((Control)Field(page, "KeyTextBox")).Text = activationKey;
+                ((Control)Field(page, "SecondaryTextBox")).Text = computerKey;
+                ((Button)Field(page, "PrimaryButton")).PerformClick();
+                check(wizard, page);
+            }
+            finally
+            {
+                wizard.license.DeleteKeys();
+            }
+        }
+    }
+
+    static string StoredComputerKey(QlmWizardControl wizard, out string storedActivationKey)
+    {
+        string storedComputerKey = string.Empty;
+        storedActivationKey = string.Empty;
+        wizard.license.ReadKeys(ref storedActivationKey, ref storedComputerKey);
+        return storedComputerKey;
+    }
+
+    // Offline activation: the activation key and its computer key for this computer's name, made for a test product,
+    // typed on the offline page; its Activate button validates them with no licence server and stores them in the file
+    // key store (an activation key still to be activated was taken for one already activated here, and refused).
     [Fact]
     public void Job1_OfflineActivationStoresTheTypedKeys()
     {
-        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
-        var maker = new QlmLicenseLib.QlmLicense();
-        maker.DefineProduct(43, "WizardOffline", 1, 0, null, string.Empty);
-        maker.PrivateKey = privateKey;
-        maker.PublicKey = publicKey;
+        var maker = KeyMaker(43, "WizardOffline", out string publicKey);
         int[] features = { 0, 0, 0, 0 };
         string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
         string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
-        using (var wizard = new QlmWizardControl())
-        using (var window = new Form { ClientSize = wizard.Size })
-        {
-            ((ISupportInitialize)wizard).BeginInit();
-            wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
-            wizard.QlmProductID = 43;
-            wizard.QlmProductName = "WizardOffline";
-            wizard.QlmMajorVersion = 1;
-            wizard.QlmMinorVersion = 0;
-            wizard.QlmPublicKey = publicKey;
-            wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
-            // the file store, under this test's own name: the default registry store writes nothing off Windows
-            wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
-            wizard.QlmGUID = "WizardOfflineKeyTest";
-            ((ISupportInitialize)wizard).EndInit();
-            window.Controls.Add(wizard);
-            window.Show();
-            var page = (QlmWizardPage)Field(wizard, "offlineActivationPage");
-            page.ShowPage();
-            try
+        ActivateOffline(43, "WizardOffline", publicKey, activationKey, computerKey,
+            wizard => wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName,
+            (wizard, page) =>
             {
-                ((Control)Field(page, "KeyTextBox")).Text = activationKey;
-                ((Control)Field(page, "SecondaryTextBox")).Text = computerKey;
-                ((Button)Field(page, "PrimaryButton")).PerformClick();
-
-                string storedActivationKey = string.Empty, storedComputerKey = string.Empty;
-                wizard.license.ReadKeys(ref storedActivationKey, ref storedComputerKey);
+                Assert.Equal(computerKey, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(activationKey, storedActivationKey);
-                Assert.Equal(computerKey, storedComputerKey);
-            }
-            finally
-            {
-                wizard.license.DeleteKeys();
-            }
-        }
+            });
     }
 
-    // The wizard's QlmAllowGenericKeys, set as a host's designer sets it (between BeginInit and EndInit, before the
-    // licence is made): a permanent generic key for the wizard's product (made by the library's own generator), typed
-    // on the offline page as its computer key, validates with no licence server and is stored. The licence made at
-    // EndInit did not take the setting, so the key was refused as invalid.
+    // The wizard's QlmAllowGenericKeys, set as a host's designer sets it (before the licence is made): a permanent
+    // generic key for the wizard's product, typed on the offline page as its computer key, validates with no licence
+    // server and is stored. The licence made at EndInit did not take the setting, so the key was refused as invalid.
     [Fact]
     public void Job1_OfflineActivationTakesAGenericKeyWhenTheHostAllowsThem()
     {
-        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
-        var maker = new QlmLicenseLib.QlmLicense { AllowGenericKeys = true };
-        maker.DefineProduct(44, "WizardGeneric", 1, 0, null, string.Empty);
-        maker.PrivateKey = privateKey;
-        maker.PublicKey = publicKey;
-        string key = maker.CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentGeneric, string.Empty, new[] { 0, 0, 0, 0 });
-        using (var wizard = new QlmWizardControl())
-        using (var window = new Form { ClientSize = wizard.Size })
-        {
-            ((ISupportInitialize)wizard).BeginInit();
-            wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
-            wizard.QlmProductID = 44;
-            wizard.QlmProductName = "WizardGeneric";
-            wizard.QlmMajorVersion = 1;
-            wizard.QlmMinorVersion = 0;
-            wizard.QlmPublicKey = publicKey;
-            wizard.QlmAllowGenericKeys = true;
-            wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
-            wizard.QlmGUID = "WizardGenericKeyTest";
-            ((ISupportInitialize)wizard).EndInit();
-            window.Controls.Add(wizard);
-            window.Show();
-            var page = (QlmWizardPage)Field(wizard, "offlineActivationPage");
-            page.ShowPage();
-            try
-            {
-                ((Control)Field(page, "KeyTextBox")).Text = key;
-                ((Control)Field(page, "SecondaryTextBox")).Text = key;
-                ((Button)Field(page, "PrimaryButton")).PerformClick();
-
-                string storedActivationKey = string.Empty, storedComputerKey = string.Empty;
-                wizard.license.ReadKeys(ref storedActivationKey, ref storedComputerKey);
-                Assert.Equal(key, storedComputerKey);
-            }
-            finally
-            {
-                wizard.license.DeleteKeys();
-            }
-        }
+        string key = KeyMaker(44, "WizardGeneric", out string publicKey, generic: true)
+            .CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentGeneric, string.Empty, new[] { 0, 0, 0, 0 });
+        ActivateOffline(44, "WizardGeneric", publicKey, key, key, wizard => wizard.QlmAllowGenericKeys = true,
+            (wizard, page) => Assert.Equal(key, StoredComputerKey(wizard, out _)));
     }
 
     // Offline activation with no activation key (the wizard set not to ask for one, QlmShowOfflineActivationKey off): a
-    // computer key for this computer's name (made by the library's own generator for a test product) is stored, and the
-    // page's finish button then goes on (Next) instead of Cancel. The page read canClose, a flag that the activation never
-    // set (012's wizard sets canClose where 010's sets canGoBack), so it stayed at Cancel.
+    // computer key for this computer's name is stored, and the page's finish button then goes on (Next) instead of
+    // Cancel. The page read canClose, a flag that the activation never set (012's wizard sets canClose where 010's sets
+    // canGoBack), so it stayed at Cancel.
     [Fact]
     public void Job1_OfflineActivationWithOnlyAComputerKeyLetsTheWizardGoOn()
     {
-        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
-        var maker = new QlmLicenseLib.QlmLicense();
-        maker.DefineProduct(45, "WizardComputerKey", 1, 0, null, string.Empty);
-        maker.PrivateKey = privateKey;
-        maker.PublicKey = publicKey;
-        string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 });
-        using (var wizard = new QlmWizardControl())
-        using (var window = new Form { ClientSize = wizard.Size })
-        {
-            ((ISupportInitialize)wizard).BeginInit();
-            wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
-            wizard.QlmProductID = 45;
-            wizard.QlmProductName = "WizardComputerKey";
-            wizard.QlmMajorVersion = 1;
-            wizard.QlmMinorVersion = 0;
-            wizard.QlmPublicKey = publicKey;
-            wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
-            wizard.QlmShowOfflineActivationKey = false;
-            wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
-            wizard.QlmGUID = "WizardComputerKeyTest";
-            ((ISupportInitialize)wizard).EndInit();
-            window.Controls.Add(wizard);
-            window.Show();
-            var page = (QlmWizardPage)Field(wizard, "offlineActivationPage");
-            page.ShowPage();
-            try
+        string computerKey = KeyMaker(45, "WizardComputerKey", out string publicKey)
+            .CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 });
+        ActivateOffline(45, "WizardComputerKey", publicKey, null, computerKey,
+            wizard =>
             {
-                ((Control)Field(page, "SecondaryTextBox")).Text = computerKey;
-                ((Button)Field(page, "PrimaryButton")).PerformClick();
-
-                string storedActivationKey = string.Empty, storedComputerKey = string.Empty;
-                wizard.license.ReadKeys(ref storedActivationKey, ref storedComputerKey);
-                Assert.Equal(computerKey, storedComputerKey);
+                wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
+                wizard.QlmShowOfflineActivationKey = false;
+            },
+            (wizard, page) =>
+            {
+                Assert.Equal(computerKey, StoredComputerKey(wizard, out _));
                 page.SetFinishButton();
                 Assert.Equal(QlmWizardPage.EFinishButtonAction.Next, page.FinishButtonAction);
-            }
-            finally
-            {
-                wizard.license.DeleteKeys();
-            }
-        }
+            });
     }
 }

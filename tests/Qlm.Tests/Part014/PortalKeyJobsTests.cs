@@ -141,14 +141,14 @@ namespace Qlm.Tests.Part014
 
         public PortalKeyJobsTests(PortalWithItsLicenceServer env) => this.env = env;
 
-        private static void Set(object target, string name, object value)
+        internal static void Set(object target, string name, object value)
         {
             PropertyInfo p = target.GetType().GetProperty(name, Member);
             if (p != null) p.SetValue(target, value);
             else target.GetType().GetField(name, Member).SetValue(target, value);
         }
 
-        private static object Get(object target, string name)
+        internal static object Get(object target, string name)
             => target.GetType().GetProperty(name, Member)?.GetValue(target) ?? target.GetType().GetField(name, Member)?.GetValue(target);
 
         private static Task Call(object target, string name, params object[] args)

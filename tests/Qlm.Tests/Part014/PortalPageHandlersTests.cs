@@ -32,15 +32,9 @@ namespace Qlm.Tests.Part014
 
         public PortalPageHandlersTests(PortalWithItsLicenceServer env) => this.env = env;
 
-        private static void Set(object target, string name, object value)
-        {
-            PropertyInfo p = target.GetType().GetProperty(name, Member);
-            if (p != null) p.SetValue(target, value);
-            else target.GetType().GetField(name, Member).SetValue(target, value);
-        }
+        private static void Set(object target, string name, object value) => PortalKeyJobsTests.Set(target, name, value);
 
-        private static object Get(object target, string name)
-            => target.GetType().GetProperty(name, Member)?.GetValue(target) ?? target.GetType().GetField(name, Member)?.GetValue(target);
+        private static object Get(object target, string name) => PortalKeyJobsTests.Get(target, name);
 
         private static Task Call(object target, string name, params object[] args)
             => (Task)target.GetType().GetMethod(name, Member, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(target, args);
