@@ -744,8 +744,9 @@ FROM AspNet_QlmProfile prf
   LEFT JOIN Customers c ON c.Email = u.Email;
 -- The revocation flag of a licence key, which the server's revocation check reads (QlmLicenseServiceRest
 -- .IsLicenseKeyRevoked, before a subscription is renewed): a key without it counted as revoked. As a BIT, which the
--- ODBC driver hands over as the boolean the check takes.
-ALTER TABLE `LicenseKeys` ADD COLUMN IF NOT EXISTS `Revoked` BIT(1) NOT NULL DEFAULT 0;
+-- ODBC driver hands over as the boolean the check takes. It is the key's Disabled flag, which the revocation writes
+-- (LicenseKeysTableAdapter.RevokeLicense*) and the server reads as revoked; nothing writes a column of its own.
+ALTER TABLE `LicenseKeys` DROP COLUMN IF EXISTS `Revoked`, ADD COLUMN `Revoked` BIT(1) AS (IFNULL(`Disabled`, 0)) VIRTUAL;
 
 -- part 002 (session 7)
 -- The customer's mail-list columns that SubscribeToMailList reads and writes (QlmLicenseServiceRest.SubscribeToMailList:
