@@ -984,18 +984,22 @@ namespace QlmAspService {
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/LogIn", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
         System.Threading.Tasks.Task<string> LogInAsync(string userName, string ePassword);
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/MobileAppLogin", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
         System.Threading.Tasks.Task<string> MobileAppLoginAsync(string userName, string ePassword, string deviceId, string deviceName, bool forceLogin);
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/MobileAppVerifySession", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
         System.Threading.Tasks.Task<string> MobileAppVerifySessionAsync(string userName, string ePassword, string deviceId);
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/MobileAppVerifySessionEx", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
         System.Threading.Tasks.Task<string> MobileAppVerifySessionExAsync(string userName, string ePassword, string deviceId, string deviceName);
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/GetActivationKey", ReplyAction="*")]
@@ -1036,10 +1040,12 @@ namespace QlmAspService {
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/MobileAppLogout", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
         System.Threading.Tasks.Task<string> MobileAppLogoutAsync(string eUserName, string deviceId, string sessionToken);
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/MobileAppResetSessions", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
         System.Threading.Tasks.Task<string> MobileAppResetSessionsAsync(string eUserName);
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/PingHttp", ReplyAction="*")]
@@ -1103,6 +1109,7 @@ namespace QlmAspService {
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/GetLicenseFile", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
         System.Threading.Tasks.Task<string> GetLicenseFileAsync(string activationKey, string computerKey, string computerID, int productID, int majorVersion, int minorVersion, bool oaep, bool sign);
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.licensing-vendor.example/qlmweb/GetActivationLog", ReplyAction="*")]

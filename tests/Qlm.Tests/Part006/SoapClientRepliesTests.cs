@@ -1,0 +1,33 @@
+using System;
+using Qlm.Tests.Server;
+using QlmLicenseLib;
+using Xunit;
+
+namespace Qlm.Tests.Part006
+{
+    [Collection("ZallaTraEngine")]
+    public class SoapClientRepliesTests
+    {
+        // Job: log-in (mobile app) over SOAP. The library's own QlmLicense.MobileAppLogin against the part 002 server's SOAP
+        // endpoint on this machine (switched on by its server property; behind the server's licence check, which the test
+        // passes by setting Global.licenseValid itself) with a password of no account: the server's refusal reaches the
+        // caller with its code (the contract read the reply under MobileAppLoginResult, the server writes response).
+        [Fact]
+        public void MobileAppLoginOverSoapGetsTheServersRefusal()
+        {
+            ServerDb.LoadSchema();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+
+            bool signedIn = license.MobileAppLogin(factory.ClientOptions.BaseAddress.ToString(), "nobody" + Random.Shared.Next(1000000),
+                "wrong", "d1", "phone", false, out _, out string message, out EServerErrorCode code);
+
+            Assert.False(signedIn);
+            Assert.True(code == EServerErrorCode.Login_Error, code + " " + message);
+        }
+    }
+}
