@@ -29,5 +29,23 @@ namespace Qlm.Tests.Part006
             Assert.False(signedIn);
             Assert.True(code == EServerErrorCode.Login_Error, code + " " + message);
         }
+
+        // The server's logging level set over SOAP (the library's QlmLicense.UpdateLoggingLevel): part 011's message file,
+        // built into the library, named another wire namespace than the server reads, so the request found no operation.
+        [Fact]
+        public void LoggingLevelSetOverSoapIsStored()
+        {
+            ServerDb.LoadSchema();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            int level = Random.Shared.Next(100, 1000);
+
+            Assert.True(license.UpdateLoggingLevel(factory.ClientOptions.BaseAddress.ToString(), level));
+            Assert.Equal(level, Convert.ToInt32(ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo WHERE ID = 0")));
+        }
     }
 }
