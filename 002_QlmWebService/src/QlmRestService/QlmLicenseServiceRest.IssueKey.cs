@@ -104,7 +104,7 @@ namespace QlmRestService
                         MaintenancePlanNotification: maintenancePlan, GenericLicense: generic, ReleaseCount: 0, ReleaseDate: null,
                         NumLicenses: seats, AvailableLicenses: seats, ComputerName: string.Empty, ClientVersion: string.Empty,
                         Disabled: false, UserData1: userData1 ?? string.Empty, AffiliateID: affiliateID ?? string.Empty,
-                        ReceiptID: string.Empty, SubscriptionExpiryDate: expiryDate > DateTime.MinValue ? expiryDate : null,
+                        ReceiptID: ep?.ReceiptID ?? string.Empty, SubscriptionExpiryDate: expiryDate > DateTime.MinValue ? expiryDate : null,
                         FloatingSeats: floatingSeats, FloatingLicenseLocation: string.Empty,
                         Features: license.ConvertFeaturesToString(features), IP_Address: string.Empty,
                         Properties: productProperties ?? string.Empty, LicenseModel: licenseModel, SubscriptionDuration: expiryDuration,

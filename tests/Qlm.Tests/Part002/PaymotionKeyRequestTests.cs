@@ -1,0 +1,39 @@
+using System;
+using System.Threading.Tasks;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class PaymotionKeyRequestTests
+    {
+        // The key request of a Paymotion subscription order (orderNumber, subscriptionID) stores the key with the
+        // subscription as its receipt id, by which renewals, revocations and maintenance plans find the order's keys
+        // (GetActivationKeysFromReceiptID); behind the server's licence check (set by the test).
+        [Fact]
+        public async Task KeyIsStoredWithTheOrdersReceiptId()
+        {
+            ServerDb.LoadSchema();
+            string vendor = "paymotion" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", vendor));
+            int product = RestRoutesTests.NewProduct();
+            using var licence = ServerHost.KeepLicence();
+            try
+            {
+                using var factory = ServerHost.Create("defaultQlmVersion", "6.0.00");
+                using var client = factory.CreateClient();
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                QlmWebService.Global.licenseValid = true;
+                string reply = await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_productid={product}" +
+                    $"&is_majorversion=1&is_minorversion=0&orderNumber=O-{vendor}&subscriptionID=S-{vendor}");
+                Assert.Equal("S-" + vendor, Convert.ToString(ServerDb.Scalar("SELECT ReceiptID FROM LicenseKeys WHERE OrderID=@o",
+                    ("@o", "O-" + vendor))));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
+            }
+        }
+    }
+}
