@@ -186,4 +186,26 @@ public class WizardTests
                 Assert.Equal(QlmWizardPage.EFinishButtonAction.Next, page.FinishButtonAction);
             });
     }
+
+    // A host that keeps the keys in a common data folder of its own (QlmStoreKeysLocation EFileCommonData and
+    // QlmStoreKeysCommonDataFolder, set before EndInit): the keys of an offline activation are stored there. The licence
+    // made at EndInit did not take the folder, so they went to a folder named after the product.
+    [Fact]
+    public void Job1_OfflineActivationStoresTheKeysInTheHostsCommonDataFolder()
+    {
+        string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "WizardCommonData46");
+        var maker = KeyMaker(46, "WizardCommonData", out string publicKey);
+        int[] features = { 0, 0, 0, 0 };
+        string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
+        string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
+        ActivateOffline(46, "WizardCommonData", publicKey, activationKey, computerKey,
+            wizard =>
+            {
+                wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
+                wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFileCommonData;
+                wizard.QlmStoreKeysCommonDataFolder = folder;
+                wizard.QlmEncryptLicenseKeysInStore = false; // encrypted, they would need the hidden key
+            },
+            (wizard, page) => Assert.Contains(computerKey, System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "license.txt"))));
+    }
 }

@@ -28,6 +28,8 @@ namespace DorleNor.v10
             license.LicenseEngineLibrary = ELicenseEngineLibrary.DotNet;
             license.StoreKeysLocation = storeKeysTo;
             license.StoreKeysOptions = storeKeysOption;
+            license.QlmStoreKeysCommonDataFolder = storeKeysCommonDataFolder;
+            license.QlmStoreKeysCommonDataFilename = storeKeysCommonDataFilename;
             license.QlmEncryptLicenseKeysInStore = encryptLicenseKeysInStore ? QlmEncryptionAlgorigthm.Aes : QlmEncryptionAlgorigthm.None;
             license.QlmEnableAnalytics = enableAnalytics;
             license.EvaluationPerUser = evaluationPerUser;
