@@ -41,7 +41,7 @@ namespace QlmLicenseLib
 			try
 			{
 				var encryptedRequest =
-					wsUtils.BuildEncryptedArgs("DownloadVendors", wsUtils.AdminEncryptionKey, encryptionEncoding);
+					wsUtils.BuildEncryptedArgs(vendorProductID, wsUtils.AdminEncryptionKey, encryptionEncoding);
 
 				// The choice between the web API and the SOAP service is made from the URL on
 				// every call, so one instance can reach either kind of server.

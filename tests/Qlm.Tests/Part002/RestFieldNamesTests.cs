@@ -52,5 +52,23 @@ namespace Qlm.Tests.Part002
                 if (user != null) users.DeleteAsync(user).Wait();
             }
         }
+
+        // Job 9 over REST (session 12): the library looks a product up by its vendor product id. Its REST branch sent the
+        // encrypted text "DownloadVendors" in the vendorProductID field (the SOAP branch sends the id), so no product was found.
+        [Fact]
+        public void VendorProductIdReachesTheServer()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            int product = RestRoutesTests.NewProduct();
+            ServerDb.Scalar("UPDATE Products SET VendorProductID=@v WHERE ID=@id", ("@v", "VP-" + product), ("@id", product));
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+
+            license.GetProductByVendorProductID(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", "VP-" + product,
+                out int found, out _, out _);
+
+            Assert.Equal(product, found);
+        }
     }
 }
