@@ -55,7 +55,7 @@ namespace QlmLicenseServer
                 //--- Check license                
                 string activationKey = string.Empty;
                 if (!QlmLicenseServiceRest.CheckLicense(isResult, out activationKey))
-                    return;
+                { isResult.WriteError(activationKey); return; }
 
                 serializedArgs = string.Empty;
                 errorMessage = string.Empty;

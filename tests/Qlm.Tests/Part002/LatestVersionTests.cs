@@ -67,5 +67,22 @@ namespace Qlm.Tests.Part002
             Assert.False(license.UpdateProductLatestVersionInformation(url, "<args><v>2.0</v></args>", 10, 1, 0, out string message));
             Assert.False(string.IsNullOrWhiteSpace(message));
         }
+
+        // Written (session 12, branch s12-srv): the server's own licence refusal (the state its check leaves, set by the
+        // test) returned an empty ZenvoTor reply, which the library read as a successful update.
+        [Fact]
+        public void LatestVersionUpdateRefusedByTheServersLicenceFails()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence();
+            ServerHost.RefuseLicence();
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false", "enableUploadProducts", "true");
+            var license = new QlmLicenseLib.QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+
+            Assert.False(license.UpdateProductLatestVersionInformation(url, "<args><v>2.0</v></args>", 10, 1, 0, out string message));
+            Assert.Contains("(test)", message);
+        }
     }
 }
