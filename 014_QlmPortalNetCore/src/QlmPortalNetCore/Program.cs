@@ -82,6 +82,8 @@ namespace QlmPortalNetCore
             builder.Services.AddScoped<IdentityRedirectManager>();
             builder.Services.AddScoped<IdentityUserAccessor>();
             builder.Services.AddScoped<IEmailSender<ApplicationUser>, IdentityEmailSender>();
+            // The new-customer popup (in the create-licence form too) injects an HttpClient: nothing registered one.
+            builder.Services.AddHttpClient();
 
             WebApplication app = builder.Build();
 

@@ -210,8 +210,10 @@ namespace Qlm.Tests.Part014
         // Create keys (the create-licence form, loaded as the popup loads it, the form's product and licence model
         // chosen, then its OK): the server makes a key of the product; Cancel then closes the form and makes none.
         // Before, the form's lists were never created (every load threw) and its product list never loaded (no
-        // connection string); OK reloaded the form and Cancel made the keys. (The keys are then read from the server's
-        // reply under element names that are hidden strings: the form finds none; not asserted.)
+        // connection string); OK reloaded the form and Cancel made the keys. A refusal of the server goes to the page's
+        // error popup (OnError); before, the form's written ShowMessage took it as a success message and nothing showed.
+        // (The keys are then read from the server's reply under element names that are hidden strings: the form finds
+        // none and shows that reply as its error too; not asserted.)
         [Fact]
         public async Task CreateKeysMakesAKeyOfTheChosenProduct()
         {
@@ -230,7 +232,16 @@ namespace Qlm.Tests.Part014
             Set(model, "LicenseModel", ((List<string>)Get(control, "LicenseModels")).First(m => m.Length > 0));
             bool? visible = null;
             Set(control, "IsVisibleChanged", new EventCallback<bool>(null, (Action<bool>)(v => visible = v)));
+            string error = null;
+            Set(control, "OnError", new EventCallback<string>(null, (Action<string>)(m => error = m)));
             long before = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId)));
+
+            using (ServerHost.KeepLicence())
+            {
+                ServerHost.RefuseLicence();
+                await Call(control, "LoadProductsAsync");
+            }
+            Assert.Contains("The license of the license server is not valid (test).", error);
 
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
@@ -239,6 +250,22 @@ namespace Qlm.Tests.Part014
             await Call(control, "SubmitAsync");
             Assert.Equal(false, visible);
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+        }
+
+        // The create-licence popup renders as the page opens it, with its new-customer popup. Before, nothing registered
+        // the HttpClient that the new-customer popup injects: opening either popup failed.
+        [Fact]
+        public async Task CreateLicencePopupRendersWithItsNewCustomerPopup()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var http = scope.ServiceProvider.GetRequiredService<Microsoft.AspNetCore.Http.IHttpContextAccessor>();
+            http.HttpContext = new Microsoft.AspNetCore.Http.DefaultHttpContext { RequestServices = scope.ServiceProvider };
+            await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, NullLoggerFactory.Instance);
+
+            string html = await renderer.Dispatcher.InvokeAsync(async () => (await renderer.RenderComponentAsync<QlmCreateLicenseControl>(
+                ParameterView.FromDictionary(new Dictionary<string, object> { ["IsVisible"] = true }))).ToHtmlString());
+
+            Assert.Contains("pcCreateLicenseResource1.HeaderText", html);
         }
 
         // Edit the details of an activation (the workstation popup's update): the user data goes to the server's

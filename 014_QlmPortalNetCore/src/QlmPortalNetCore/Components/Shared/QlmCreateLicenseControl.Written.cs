@@ -81,7 +81,7 @@ namespace QlmPortalNetCore.Components.Shared
             ResetFieldFlags();
             ClearMessages();
         }
-        private void ShowMessage(string message, bool isErrorShown, bool show) => SetMessage(false, message, isErrorShown && show);
+        private void ShowMessage(string message, bool isErrorShown, bool show) => SetMessage(show, message, isErrorShown);
 
         /// <summary>A template's values (JSON list) become the form's defaults.</summary>
         private Task ApplyTemplateJsonAsync(string json)
