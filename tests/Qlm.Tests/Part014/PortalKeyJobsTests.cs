@@ -208,9 +208,9 @@ namespace Qlm.Tests.Part014
         }
 
         // Create keys (the create-licence form, loaded as the popup loads it, the form's product and licence model
-        // chosen, then its OK): the server makes a key of the product; Cancel then closes the form and makes none.
+        // chosen, then its OK): the server makes a key of the product and model; Cancel then closes the form and makes none.
         // Before, the form's lists were never created (every load threw) and its product list never loaded (no
-        // connection string); OK reloaded the form and Cancel made the keys. A refusal of the server goes to the page's
+        // connection string); OK reloaded the form, Cancel made the keys, and the written call dropped the model. A refusal of the server goes to the page's
         // error popup (OnError); before, the form's written ShowMessage took it as a success message and nothing showed.
         // (The keys are then read from the server's reply under element names that are hidden strings: the form finds
         // none and shows that reply as its error too; not asserted.)
@@ -229,7 +229,7 @@ namespace Qlm.Tests.Part014
             Set(model, "Email", "buyer@example.test");
             Set(model, "NumberOfLicenses", 1);
             Set(model, "NumberOfActivations", 1);
-            Set(model, "LicenseModel", ((List<string>)Get(control, "LicenseModels")).First(m => m.Length > 0));
+            Set(model, "LicenseModel", "Trial floating");
             bool? visible = null;
             Set(control, "IsVisibleChanged", new EventCallback<bool>(null, (Action<bool>)(v => visible = v)));
             string error = null;
@@ -245,6 +245,9 @@ namespace Qlm.Tests.Part014
 
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            var models = new QlmServerUtils.QlmLicenseModelMgr();
+            models.InitializeStatuses();
+            Assert.Equal(models.FindStatus("Trial floating").Id, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
             Assert.Null(visible);
 
             await Call(control, "SubmitAsync");
