@@ -1,0 +1,65 @@
+// Written (session 12, issue 3): the rows that job 5's archive and unarchive leave, through the library's
+// ArchiveLicenses/UnarchiveLicenses over REST against the licence server on a port (the library's and the server's
+// argument encryption off), behind the server's licence check (the test's own Global.licenseValid).
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using QlmLicenseLib;
+using Qlm.Tests.Server;
+using Xunit;
+
+namespace Qlm.Tests.Part002
+{
+    [Collection("ZallaTraEngine")]
+    public class ArchivedKeyRowsTests
+    {
+        private const string Columns = "CONCAT_WS('|', ComputerKey, ComputerID, UserID, ProductID, MajorVersion, MinorVersion, OrderDate, " +
+            "ActivationCount, NumLicenses, AvailableLicenses, ComputerName, SubscriptionExpiryDate, SubscriptionDuration, LicenseModel)";
+
+        // An archived key comes back as it was archived: the archive copies the key row into LicenseKeysHistory under the
+        // key row's column names (MigrateLicenseKey), the unarchive inserts it again from there (InsertLicenseKeyHistory);
+        // the unarchive read columns of other names (Product, Version, LicensedVersions, ...) that the history table does
+        // not hold, so the key came back without its product, computer, dates, seats and licence model.
+        [Fact]
+        public async Task UnarchivedKeyComesBackAsArchived()
+        {
+            ServerDb.LoadSchema();
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            int product = RestRoutesTests.NewProduct();
+            QlmWebService.Global.RefreshProducts = true;
+            using var http = new HttpClient();
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string key = XDocument.Parse(await Post(http, url + "/IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
+            try
+            {
+                await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
+                    "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+                object archived = ServerDb.Scalar("SELECT " + Columns + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
+
+                license.ArchiveLicenses(url, key, false, false, 0, DateTime.MinValue, DateTime.MaxValue, false, out string reply);
+                Assert.Contains("<LICENSE_COUNT>1</LICENSE_COUNT>", reply);
+                // the archive's removal of the live row is DeleteLicense's hidden SQL, which does not run here: done as it would
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
+                license.UnarchiveLicenses(url, key, out reply);
+
+                Assert.DoesNotContain("<error>", reply);
+                Assert.Equal(archived, ServerDb.Scalar("SELECT " + Columns + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeysHistory WHERE ActivationKey=@k; DELETE FROM LicenseKeys WHERE ActivationKey=@k OR ProductID=@p; " +
+                    "DELETE FROM Products WHERE ID=@p", ("@k", key), ("@p", product));
+                QlmWebService.Global.RefreshProducts = true;
+            }
+        }
+
+        private static async Task<string> Post(HttpClient http, string url, string json) =>
+            await (await http.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+    }
+}
