@@ -149,7 +149,7 @@ namespace CalneLio
         public int InsertValues(string columns, params object[] values)
         {
             string marks = string.Join(",", columns.Split(',').Select(c => "?"));
-            return Execute($"INSERT INTO {table} ({columns}) VALUES ({marks})", values);
+            return Execute($"INSERT INTO {table} ({string.Join(",", columns.Split(',').Select(c => "`" + c.Trim() + "`"))}) VALUES ({marks})", values); // `Key`, `separator`: reserved words
         }
 
         /// <summary>Writes the added, changed and deleted rows of the table to the database, by the key column.</summary>
@@ -211,6 +211,8 @@ namespace CalneLio
             adapter.InsertCommand = FromMethod(adapterType, "Insert", table, connection);
             adapter.UpdateCommand = FromMethod(adapterType, "Update", table, connection);
             adapter.DeleteCommand = FromMethod(adapterType, "Delete", table, connection);
+            if (adapter is System.Data.Odbc.OdbcDataAdapter odbc) // an ODBC parameter keeps the type of its first value (a null: text) for the next rows
+                odbc.RowUpdating += (sender, e) => { foreach (DbParameter parameter in e.Command.Parameters) parameter.ResetDbType(); };
             if (adapter.DeleteCommand == null)
             {
                 adapter.DeleteCommand = Create(connection, $"DELETE FROM {table} WHERE {key} = ?");
