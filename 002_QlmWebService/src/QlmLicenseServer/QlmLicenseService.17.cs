@@ -335,8 +335,8 @@ namespace QlmLicenseServer
                 qlmmailAction.sendMail = true;
                 actions.Add(qlmmailAction);
 
-                QlmEmailTemplatesMgr templatesMgr = new QlmEmailTemplatesMgr(qlmContext, QlmWebService.Properties.Settings.Default.communicationEncryptionKey, emailAccount);
-                SoSendMailResult mailResult = templatesMgr.EmailOrderInformation(qlmContext.HttpContext, actions, emailTemplateName, bcc, reply, QlmLicenseServiceRest.LoggingLevel);
+                QlmEmailTemplatesMgr templatesMgr = new QlmEmailTemplatesMgr(qlmContext, QlmWebService.Properties.Settings.Default.communicationEncryptionKey, string.Empty);
+                SoSendMailResult mailResult = templatesMgr.EmailOrderInformation(qlmContext.HttpContext, actions, emailTemplateName, reply, bcc, QlmLicenseServiceRest.LoggingLevel);
                 // A successful send reports the manager's message text as the result. A failed
                 // send wraps that same text in an error with code 2327.
                 if (mailResult.result)

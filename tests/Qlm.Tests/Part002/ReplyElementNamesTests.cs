@@ -57,5 +57,33 @@ namespace Qlm.Tests.Part002
 
             Assert.True(eligible == "1v0", reply);
         }
+    
+        // Job 8 over REST (session 12): an organisation read through the library's GetOrganization keeps its user group and
+        // its members' right to acquire licences (the SOAP reply carries both); the REST reply left both out, so the library
+        // read an empty group and no right.
+        [Fact]
+        public void OrganizationsGroupAndRightReachTheLibrary()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            int id = 812_300_000 + Random.Shared.Next(1_000_000);
+            ServerDb.Scalar("INSERT INTO CustomerOrganizations (OrganizationID, OrganizationName, UserGroupID, AllowOrganizationUsersToAcquireLicenses) " +
+                "VALUES (@i, @n, 'Resellers', 1)", ("@i", id), ("@n", "Org" + id));
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            try
+            {
+                IQlmOrganizationInfo org = license.GetOrganization(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", id, "Org" + id);
+
+                Assert.Equal("Resellers", org.UserGroupID);
+                Assert.True(org.AllowOrganizationUsersToAcquireLicenses);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID=@i", ("@i", id));
+            }
+        }
     }
 }

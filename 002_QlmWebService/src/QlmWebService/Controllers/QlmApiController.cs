@@ -371,6 +371,8 @@ namespace QlmWebService.Controllers
                 sb.Append($"<PrimaryContactID>{orgInfo.PrimaryContactID}</PrimaryContactID>");
                 sb.Append($"<SecondaryContactID>{orgInfo.SecondaryContactID}</SecondaryContactID>");
                 sb.Append($"<OrganizationNotes>{SecurityElement.Escape(orgInfo.OrganizationNotes?.ToString() ?? string.Empty)}</OrganizationNotes>");
+                sb.Append($"<UserGroupID>{SecurityElement.Escape(orgInfo.UserGroupID ?? string.Empty)}</UserGroupID>");
+                sb.Append($"<AllowOrganizationUsersToAcquireLicenses>{orgInfo.AllowOrganizationUsersToAcquireLicenses}</AllowOrganizationUsersToAcquireLicenses>");
                 sb.Append("</OrganizationInfo>");
             }
 
