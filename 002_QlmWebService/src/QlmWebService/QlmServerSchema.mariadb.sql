@@ -718,6 +718,11 @@ FROM CustomerOrganizations o
   LEFT JOIN Customers pc ON pc.CustomerID = o.PrimaryContactID
   LEFT JOIN Customers sc ON sc.CustomerID = o.SecondaryContactID;
 
+-- part 002 (session 12)
+-- The organisations under the name GetOrganizations' given SQL reads them (QlmLicenseService.8.cs: SELECT * FROM
+-- Organizations); the server keeps them in CustomerOrganizations, where the written OrganizationsDS adapter reads them too.
+CREATE OR REPLACE VIEW `Organizations` AS SELECT * FROM CustomerOrganizations;
+
 -- The 'None' customer that the schema upgrade keeps (QlmLicenseService.svc.cs: exactly one row named None); new
 -- customers take the id after the last one (CustomersTableAdapter.GetLastCustomerID).
 INSERT INTO Customers (FullName, Email, CustomerID, CreationDate)

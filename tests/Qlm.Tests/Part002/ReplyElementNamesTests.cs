@@ -60,7 +60,8 @@ namespace Qlm.Tests.Part002
     
         // Job 8 over REST (session 12): an organisation read through the library's GetOrganization keeps its user group and
         // its members' right to acquire licences (the SOAP reply carries both); the REST reply left both out, so the library
-        // read an empty group and no right.
+        // read an empty group and no right. The organisation list (GetOrganizations, posted as the library posts it) holds
+        // it: its given SQL reads the table Organizations, which the schema did not hold, so every list was empty.
         [Fact]
         public void OrganizationsGroupAndRightReachTheLibrary()
         {
@@ -73,12 +74,17 @@ namespace Qlm.Tests.Part002
                 "VALUES (@i, @n, 'Resellers', 1)", ("@i", id), ("@n", "Org" + id));
             var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
             license.WebServiceUtils.EncryptArgs = false;
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
             try
             {
-                IQlmOrganizationInfo org = license.GetOrganization(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", id, "Org" + id);
+                IQlmOrganizationInfo org = license.GetOrganization(url, id, "Org" + id);
 
                 Assert.Equal("Resellers", org.UserGroupID);
                 Assert.True(org.AllowOrganizationUsersToAcquireLicenses);
+                using var http = new System.Net.Http.HttpClient();
+                string list = http.PostAsync(url + "/GetOrganizations", new System.Net.Http.StringContent("{\"eFilter\":\"OrganizationID=" + id + "\"}",
+                    System.Text.Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+                Assert.Contains("&lt;OrganizationName&gt;Org" + id + "&lt;/OrganizationName&gt;", list);
             }
             finally
             {
