@@ -74,7 +74,8 @@ namespace CalneLio.AnalyticsInstallsDsTableAdapters
         public virtual int DeleteInstallByDate(System.DateTime InstalledDate) => Execute("DELETE FROM AnalyticsInstalls WHERE InstalledDate < ?", InstalledDate);
         public virtual AnalyticsInstallsDs.AnalyticsInstallsDataTable GetDataWithCalculatedFields() => Get("SELECT *, DATEDIFF(COALESCE(LastAccessedDate, InstalledDate), InstalledDate) AS DaysSinceInstall FROM AnalyticsInstalls");
         public virtual AnalyticsInstallsDs.AnalyticsInstallsDataTable GetInstallInfo(string InstallID) => Get("WHERE InstallID = ?", InstallID);
-        public virtual AnalyticsInstallsDs.AnalyticsInstallsDataTable GetLicenseInfoByActivationKey(string ActivationKey, string ComputerID) => Get("WHERE ActivationKey = ? AND ComputerID = ?", ActivationKey, ComputerID);
+        public virtual AnalyticsInstallsDs.AnalyticsInstallsDataTable GetLicenseInfoByActivationKey(string ActivationKey, string ComputerID) =>
+            Get("SELECT *, DATEDIFF(NOW(), LastAccessedDate) AS IdleDays, DATEDIFF(NOW(), InstalledDate) AS DaysInstalled FROM AnalyticsInstalls WHERE ActivationKey = ? AND ComputerID = ?", ActivationKey, ComputerID);
         public virtual int RemoveInstall(System.DateTime UninstallDate, string InstallID) => Execute("UPDATE AnalyticsInstalls SET UninstallDate = ? WHERE InstallID = ?", UninstallDate, InstallID);
         public virtual int StripDashesFromActivationKey() => Execute("UPDATE AnalyticsInstalls SET ActivationKey = REPLACE(ActivationKey, '-', '') WHERE ActivationKey LIKE '%-%'");
         public virtual int UpdateDaysUsed(int DaysUsed, System.DateTime DaysUsedUpdated, string InstallID) => Execute("UPDATE AnalyticsInstalls SET DaysUsed = ?, DaysUsedUpdated = ? WHERE InstallID = ?", DaysUsed, DaysUsedUpdated, InstallID);

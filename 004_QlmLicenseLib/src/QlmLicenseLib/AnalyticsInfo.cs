@@ -22,9 +22,6 @@ namespace QlmLicenseLib
 
         public string InfoMessage { get; set; } = string.Empty;
 
-        private string _installID = string.Empty;
-        public string InstallID { get { return _installID; } set { _installID = value; } }
-
         private string _activationKey = string.Empty;
         public string ActivationKey { get { return _activationKey; } set { _activationKey = value; } }
 
@@ -65,6 +62,9 @@ namespace QlmLicenseLib
         public string CustomData2 { get; set; }
 
         public string CustomData3 { get; set; }
+
+        private string _installID = string.Empty;
+        public string InstallID { get { return _installID; } set { _installID = value; } }
 
         /// <summary>
         /// Number of Idle days since launch.

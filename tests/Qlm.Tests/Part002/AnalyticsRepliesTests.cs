@@ -45,6 +45,26 @@ namespace Qlm.Tests.Part002
             Assert.False(string.IsNullOrWhiteSpace(message));
         }
 
+        // Session 12: the library's AnalyticsGetInfo gets the install recorded for a key and computer. The server read the
+        // day counts IdleDays and DaysInstalled that its query did not give, so it stopped after the key and dates.
+        [Fact]
+        public void GetInfoAnswersTheInstallOfTheKeyAndComputer()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            license.DefaultWebServiceUrl = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            string install = "INFO" + Random.Shared.Next(1000000), key = "KEY" + install;
+            ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, ActivationKey, ComputerID, ComputerName, SoftwareVersion, InstalledDate, " +
+                "LastAccessedDate) VALUES (@id, @k, 'PC-INFO', 'HOST-INFO', '2.5', NOW() - INTERVAL 9 DAY, NOW() - INTERVAL 2 DAY)", ("@id", install), ("@k", key));
+
+            Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out AnalyticsInfo ai, out string message), message);
+            Assert.Equal((install, "HOST-INFO", "2.5", 9), (ai.InstallID, ai.ComputerName, ai.SwVersion, ai.DaysInstalled));
+        }
+
         // Session 11: the library's DeleteInstalls deletes the installs made before its date. It sends the date as
         // yyyy-MM-dd HH:mm (as every copy that names the format in plain text); the server parsed MM/dd/yyyy and answered
         // every dated call with a format error, deleting nothing.

@@ -30,6 +30,28 @@ namespace Qlm.Tests.Part006
             Assert.True(code == EServerErrorCode.Login_Error, code + " " + message);
         }
 
+        // Job 12 over SOAP: the library's AnalyticsGetInfo reads the install of a key and computer. The server's message
+        // class (part 004's AnalyticsInfo) wrote InstallID before ActivationKey, where the client's contract reads it after
+        // CustomData3, so the client's ordered reader took nothing after the messages.
+        [Fact]
+        public void AnalyticsInfoOverSoapReachesTheCaller()
+        {
+            ServerDb.LoadSchema();
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            license.DefaultWebServiceUrl = factory.ClientOptions.BaseAddress.ToString();
+            string install = "SOAPINFO" + Random.Shared.Next(1000000), key = "KEY" + install;
+            ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, ActivationKey, ComputerID, ComputerName, InstalledDate, LastAccessedDate) " +
+                "VALUES (@id, @k, 'PC-SOAP', 'HOST-SOAP', '2026-12-01', '2026-12-10')", ("@id", install), ("@k", key));
+
+            Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-SOAP", out AnalyticsInfo ai, out string message), message);
+            Assert.Equal((key, "HOST-SOAP", install), (ai.ActivationKey, ai.ComputerName, ai.InstallID));
+        }
+
         // The server's logging level set over SOAP (the library's QlmLicense.UpdateLoggingLevel): part 011's message file,
         // built into the library, named another wire namespace than the server reads, so the request found no operation.
         [Fact]
