@@ -577,6 +577,8 @@ namespace DorleNor
                     CoreLicenseWrapperV2020005.SetPublicKey(license, QlmPublicKey);
                     QlmLicenseWrapper.SetStoreKeysTo(license, QlmStoreKeysLocation);
                     QlmLicenseWrapper.SetStoreKeysOptions(license, QlmStoreKeysOptions);
+                    CoreLicenseWrapperV2020005.SetStoreKeysFolderName(license, QlmStoreKeysCommonDataFolder);
+                    CoreLicenseWrapperV2030002.SetStoreKeysFileName(license, QlmStoreKeysCommonDataFilename);
                     QlmLicenseWrapper.SetEvaluationPerUser(license, QlmEvaluationPerUser);
 
                     CoreLicenseWrapperV2020005.SetOverrideKeyStoreRegistry(license, QlmOverrideKeyStoreRegistry);

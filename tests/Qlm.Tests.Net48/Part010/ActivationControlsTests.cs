@@ -172,4 +172,45 @@ public class ActivationControlsTests
             }
         }
     }
+
+    // A host that keeps the keys in a common data folder of its own (QlmStoreKeysLocation EFileCommonData and
+    // QlmStoreKeysCommonDataFolder, set as its designer sets them, before the licence is made): a key activated through
+    // the activation control (for this computer's name, made for a test product: checked here, no server) is stored
+    // there. The licence made by InitializeLicense did not take the folder, so every product's keys went to one file.
+    [Fact]
+    public void ActivationControlStoresTheKeyInTheHostsCommonDataFolder()
+    {
+        string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ControlCommonData48");
+        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+        var maker = new QlmLicenseLib.QlmLicense();
+        maker.DefineProduct(48, "ControlCommonData", 1, 0, null, string.Empty);
+        maker.PrivateKey = privateKey;
+        maker.PublicKey = publicKey;
+        string key = maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
+        using (var control = new DorleNor.QlmActivationControl())
+        {
+            control.baseProps.QlmWebServiceUrl = Url;
+            control.QlmProductID = 48;
+            control.QlmMajorVersion = 1;
+            control.QlmMinorVersion = 0;
+            control.QlmPublicKey = publicKey;
+            control.QlmVersion = string.Empty;
+            control.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFileCommonData;
+            control.QlmStoreKeysCommonDataFolder = folder;
+            control.baseProps.InitializeLicense();
+            // kept unencrypted: encrypted, they would need the hidden key
+            control.baseProps.license.QlmEncryptLicenseKeysInStore = QlmLicenseLib.QlmEncryptionAlgorigthm.None;
+            Type(control, "QlmActivationTextBoxActivation", key);
+            try
+            {
+                control.Activate(null, EventArgs.Empty);
+
+                Assert.Contains(key, System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "license.txt")));
+            }
+            finally
+            {
+                control.baseProps.license.DeleteKeys();
+            }
+        }
+    }
 }
