@@ -222,7 +222,8 @@ namespace Qlm.Tests.Part014
 
         // Job 1, multi-factor sign-in by e-mail: the password step sends a user with two-factor sign-in on to the second
         // step's page (log-on sent the browser to "loginWith2fa" at the site's root, where no page stands); the MFA page mails a code with the template and SMTP server that the server's properties name (an SMTP
-        // server on this machine), and the code from the mail signs the user in.
+        // server on this machine), and the code from the mail signs the user in, once: its row is removed. Before, an e-mail
+        // with a dash was refused (the code is kept under the e-mail without dashes), and a used code signed in again.
         [Fact]
         public async Task MultiFactorSignInMailsACodeThatSignsTheUserIn()
         {
@@ -238,7 +239,7 @@ namespace Qlm.Tests.Part014
             }
             try
             {
-                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.EmailConfirmed = true; u.TwoFactorEnabled = true; });
+                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "-mfa@example.test"; u.EmailConfirmed = true; u.TwoFactorEnabled = true; });
                 using HttpClient client = portal.Browser();
                 Uri secondStep = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
                 Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
@@ -262,6 +263,7 @@ namespace Qlm.Tests.Part014
                 // The session token is handed on with the page it goes to, as after the password log-on (the session middleware's cookie).
                 string token = (string)ServerDb.Scalar("SELECT SessionToken FROM AspNet_QlmProfile WHERE UserId = @id", ("@id", user.Id));
                 Assert.Equal(token, System.Web.HttpUtility.ParseQueryString(signedIn.Headers.Location.Query)["QlmSessionToken"]);
+                Assert.Null(ServerDb.Scalar("SELECT ActivationKey FROM AuthTempCodes WHERE AuthCode = @c", ("@c", code)));
             }
             finally
             {

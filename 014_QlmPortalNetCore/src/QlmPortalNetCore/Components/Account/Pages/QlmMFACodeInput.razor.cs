@@ -641,8 +641,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
                 if (codeResult == QlmServerUtils.QlmAuthorizationCodeMgr.EAuthorizationCodeResult.Success)
                 {
                     // A code that exists but was issued to a different email is rejected. The
-                    // email comparison ignores case.
-                    if (string.Compare(email, codeOwnerEmail, StringComparison.OrdinalIgnoreCase) != 0)
+                    // email comparison ignores case; the code is kept under the email without its dashes (as the sender keys it).
+                    if (string.Compare(email?.Replace("-", ""), codeOwnerEmail, StringComparison.OrdinalIgnoreCase) != 0)
                     {
                         errorMsg = I.L("mfamismatch_mfa/mfacodeinput.razor?port=0");
                         isResult.WriteError(errorMsg);
@@ -650,6 +650,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
                     else
                     {
                         result = true;
+                        // A code signs in once (as the server's REST sign-in removes it after its use).
+                        authCodeMgr.DeleteAuthorizationCode(authCode, codeOwnerEmail, out _);
                     }
                 }
                 else
