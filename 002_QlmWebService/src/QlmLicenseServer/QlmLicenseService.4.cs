@@ -634,11 +634,11 @@ namespace QlmLicenseServer
 
                         QlmLicenseServiceRest.RefreshCustomersLastUpdate(qlmContext);
 
-                        // Event emails default to on. The webhook goes out only when a copy
-                        // address list is configured.
+                        // Event emails default to on. The webhook goes to the URL(s) of the
+                        // customer_deleted property, as the other customer events read theirs.
                         if (QlmLicenseServiceRest.GetServerProperty(qlmContext, "SendEventEmails", true))
                         {
-                            string copyEmails = QlmLicenseServiceRest.GetServerProperty(qlmContext, "SendEventEmailsCopy", "");
+                            string copyEmails = QlmLicenseServiceRest.GetServerProperty(qlmContext, "customer_deleted", "");
                             if (string.IsNullOrEmpty(copyEmails) == false)
                             {
                                 QlmLicenseServiceRest.SendCustomerRowWebhook(qlmContext, copyEmails, ECustomerEvent.customer_deleted, customerRow);

@@ -97,6 +97,38 @@ namespace Qlm.Tests.Part002
             }
         }
 
+        // A customer deleted through the REST API posts customer_deleted to the URL of the server property of that name,
+        // as customer_created and customer_modified are read (DeleteUser read it from the SendEventEmailsCopy list).
+        [Fact]
+        public async Task DeletedCustomerIsPostedToTheCustomerDeletedUrl()
+        {
+            ServerDb.LoadSchema();
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 10), hook = $"http://127.0.0.1:{OnThisMachine.FreePort()}/del{tag}/";
+            string email = $"whd{tag}@example.test";
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+            using var client = factory.CreateClient();
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            ServerDb.SetProperty("", "customer_deleted", hook);
+            var received = new ConcurrentQueue<string>();
+            using var listener = Listen(hook, received);
+            try
+            {
+                await AddUser(client, email);
+                await client.PostAsync("/api/v1/QlmApi/DeleteUser", new StringContent("{\"eCustomerEmail\":\"" + email + "\"}", Encoding.UTF8, "application/json"));
+
+                string post = Assert.Single(received);
+                Assert.Contains("\"Email\":\"" + email + "\"", post);
+                Assert.Contains("\"CustomerEvent\":2", post);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName='customer_deleted'");
+                ServerDb.Scalar("DELETE FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", email));
+            }
+        }
+
         // A subscriber on this machine that keeps each post's signature header and body.
         private static HttpListener Listen(string prefix, ConcurrentQueue<string> received)
         {
