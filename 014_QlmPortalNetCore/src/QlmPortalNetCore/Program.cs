@@ -82,7 +82,7 @@ namespace QlmPortalNetCore
             builder.Services.AddScoped<IdentityRedirectManager>();
             builder.Services.AddScoped<IdentityUserAccessor>();
             builder.Services.AddScoped<IEmailSender<ApplicationUser>, IdentityEmailSender>();
-            // The new-customer popup (in the create-licence form too) injects an HttpClient: nothing registered one.
+            // The new-customer popup (in the create-licence form too) injects an HttpClient.
             builder.Services.AddHttpClient();
 
             WebApplication app = builder.Build();
