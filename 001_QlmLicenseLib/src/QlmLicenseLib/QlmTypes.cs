@@ -27,7 +27,8 @@ namespace QlmLicenseLib
         License_MissingArgument = 9,
         License_NoProduct = 10,
         License_NotActivatedOnServer = 11,
-        License_Release_NotActivated = 12,
+        // The server's release writes 216 for a key this computer holds no activation of.
+        License_Release_NotActivated = 216,
         Qlm_License_Error = 13,
         ConnectionToServer_Error = 100,
         ConnectionToServer_Failed = 101,
