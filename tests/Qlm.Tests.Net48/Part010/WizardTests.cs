@@ -208,4 +208,49 @@ public class WizardTests
             },
             (wizard, page) => Assert.Contains(computerKey, System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "license.txt"))));
     }
+
+    // Release of the stored keys (as an offline activation stores them) through the deactivation page's Deactivate
+    // button, with the licence server out of reach (port 9): the wizard's question and the web page's verification form
+    // are closed, and the release is taken as done. The wizard deletes the activation key when deactivating by default
+    // (QlmDeleteActivationKeyWhenDeactivating), so no key is left in the store (the release deleted the computer key only).
+    [Fact]
+    public void Job1_ReleaseDeletesTheActivationKeyWhenTheHostAsks()
+    {
+        var maker = KeyMaker(47, "WizardRelease", out string publicKey);
+        int[] features = { 0, 0, 0, 0 };
+        string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
+        string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
+        using (var wizard = new QlmWizardControl())
+        {
+            ((ISupportInitialize)wizard).BeginInit();
+            wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
+            wizard.QlmProductID = 47;
+            wizard.QlmMajorVersion = 1;
+            wizard.QlmMinorVersion = 0;
+            wizard.QlmPublicKey = publicKey;
+            wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
+            wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+            wizard.QlmGUID = "WizardReleaseTest";
+            ((ISupportInitialize)wizard).EndInit();
+            wizard.license.StoreKeys(activationKey, computerKey);
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+                    f.Close();
+            };
+            timer.Start();
+            try
+            {
+                ((Button)Field(Field(wizard, "deactivationPage"), "nextButton")).PerformClick();
+                Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
+                Assert.Equal(string.Empty, storedActivationKey);
+            }
+            finally
+            {
+                timer.Stop();
+                wizard.license.DeleteKeys();
+            }
+        }
+    }
 }

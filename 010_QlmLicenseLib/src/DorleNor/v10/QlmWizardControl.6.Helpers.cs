@@ -145,13 +145,13 @@ namespace DorleNor.v10
         }
     }
 
-    /// <summary>Clears the stored computer key, and the wizard's when it is the one given.</summary>
+    /// <summary>Clears the stored computer key (and the activation key when the wizard deletes it on deactivating), and the wizard's computer key when it is the one given.</summary>
     internal static class ComputerKeyRemover
     {
         internal static void Remove(QlmWizardControl wizard, string computerKey)
         {
             string error;
-            wizard.license.DeleteKeysEx(false, true, false, false, out error);
+            wizard.license.DeleteKeysEx(wizard.QlmDeleteActivationKeyWhenDeactivating, true, false, false, out error);
             if (wizard.QlmComputerKey == computerKey) wizard.QlmComputerKey = string.Empty;
         }
     }
