@@ -89,19 +89,20 @@ namespace Qlm.Tests.Part014
             return user;
         }
 
-        /// <summary>Posts the log-in form as a browser does.</summary>
-        public async Task<HttpResponseMessage> LogOn(HttpClient client, string userName, string password)
+        /// <summary>Posts the log-in form as a browser does (with "remember me" ticked: the form's fields of it in their order).</summary>
+        public async Task<HttpResponseMessage> LogOn(HttpClient client, string userName, string password, bool rememberMe = false)
         {
             string form = await client.GetStringAsync("/Account/Login");
             string token = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value;
-            var fields = new Dictionary<string, string>
+            var fields = new List<KeyValuePair<string, string>>
             {
-                ["_handler"] = "login",
-                ["Input.Username"] = userName,
-                ["Input.Password"] = password,
-                ["Input.RememberMe"] = "false",
-                ["__RequestVerificationToken"] = token,
+                new("_handler", "login"),
+                new("Input.Username", userName),
+                new("Input.Password", password),
+                new("__RequestVerificationToken", token),
             };
+            foreach (Match box in Regex.Matches(form, "<input type=\"(\\w+)\" name=\"Input.RememberMe\"[^>]* value=\"(\\w+)\""))
+                if (rememberMe || box.Groups[1].Value == "hidden") fields.Add(new("Input.RememberMe", box.Groups[2].Value));
             return await client.PostAsync("/Account/Login", new FormUrlEncodedContent(fields));
         }
     }
@@ -318,15 +319,16 @@ namespace Qlm.Tests.Part014
         }
 
         // Job 1, forgot password (an interactive page: its form handler is called as its circuit calls it): a user without a
-        // security question is sent on to the page that says the reset link was mailed, a user with one to the page that
-        // asks it; both pages answer (they were named "ResetLinkSent" and "SecurityQuestionReset", where no page stands).
+        // security question is mailed the reset link (the SMTP server the server's properties name, here on this machine),
+        // whose page renders the reset form, and is sent on to the page that says the link was mailed; a user with one goes
+        // to the page that asks it; both pages answer (they were named "ResetLinkSent" and "SecurityQuestionReset", where no
+        // page stands). A mail that can't be sent (nothing listens at the port) is reported on the page, which stays; before,
+        // the mail sender dropped the failure and the page said the link was mailed.
         [Fact]
         public async Task ForgotPasswordSendsTheUserOnToAPageThatAnswers()
         {
-            using HttpClient client = portal.Browser();
-            foreach (string question in new[] { null, "First pet?" })
+            async Task<(string Error, string Page)> Submit(string userName)
             {
-                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.SecurityQuestion = question; u.SecurityAnswer = question == null ? null : "Rex"; });
                 using IServiceScope scope = portal.Services.CreateScope();
                 var page = new ForgotPassword();
                 var navigation = new RecordingNavigation();
@@ -335,13 +337,58 @@ namespace Qlm.Tests.Part014
                 const BindingFlags member = BindingFlags.Instance | BindingFlags.NonPublic;
                 typeof(ForgotPassword).GetMethod("OnInitialized", member).Invoke(page, null);
                 object input = typeof(ForgotPassword).GetProperty("Input", member).GetValue(page);
-                input.GetType().GetProperty("Username").SetValue(input, user.UserName);
+                input.GetType().GetProperty("Username").SetValue(input, userName);
                 input.GetType().GetProperty("CaptchaCode").SetValue(input, typeof(ForgotPassword).GetField("_captchaCode", member).GetValue(page));
-
                 await (Task)typeof(ForgotPassword).GetMethod("OnValidSubmit", member).Invoke(page, null);
-                Assert.Null(input.GetType().GetProperty("ErrorMessage").GetValue(input));
-                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(navigation.Uri)).StatusCode);
+                return ((string)input.GetType().GetProperty("ErrorMessage").GetValue(input), navigation.Uri);
             }
+            void SmtpAt(int port)
+            {
+                foreach (var (name, value) in new[] { ("smtpServer", "127.0.0.1"), ("smtpPort", port.ToString()), ("smtpFrom", "portal@localhost") })
+                {
+                    ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='smtp' AND PropertyName=@n", ("@n", name));
+                    ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('smtp', @n, @v, 'string')", ("@n", name), ("@v", value));
+                }
+            }
+            using HttpClient client = portal.Browser();
+            var smtp = new SmtpOnThisMachine();
+            try
+            {
+                ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+                SmtpAt(OnThisMachine.FreePort());
+                Assert.Equal(("Unable to send password reset email. Please try again later.", "http://localhost/Account/ForgotPassword"), await Submit(user.UserName));
+
+                SmtpAt(smtp.Port);
+                var (error, page) = await Submit(user.UserName);
+                Assert.Null(error);
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(page)).StatusCode);
+                Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)));
+                Assert.Contains("RCPT TO:<" + user.Email + ">", smtp.Mail.Result);
+                var link = new Uri(WebUtility.HtmlDecode(Regex.Match(smtp.Mail.Result, "href='([^']+)'").Groups[1].Value));
+                Assert.Contains("name=\"Input.Code\"", await client.GetStringAsync(link.PathAndQuery));
+
+                ApplicationUser asked = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.SecurityQuestion = "First pet?"; u.SecurityAnswer = "Rex"; });
+                (error, page) = await Submit(asked.UserName);
+                Assert.Null(error);
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(page)).StatusCode);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='smtp' AND PropertyName IN ('smtpServer', 'smtpPort', 'smtpFrom')");
+            }
+        }
+
+        // Job 1, "remember me": a log-on with the box ticked keeps the sign-in past the browser session (its cookie has an
+        // expiry). Before, the form posted its hidden "false" before the box, the form binding took the first value, and
+        // every sign-in ended with the browser session.
+        [Fact]
+        public async Task RememberMeTickedKeepsTheSignInPastTheBrowserSession()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            using HttpClient client = portal.Browser();
+            HttpResponseMessage posted = await portal.LogOn(client, user.UserName, Password, rememberMe: true);
+            Assert.Contains("expires=", posted.Headers.GetValues("Set-Cookie").Last(c => c.StartsWith(".AspNetCore.Identity.Application=")));
         }
 
         // Job 1, reset password: the page of the mailed link renders its form (its markup is the part's one Razor file),

@@ -1,7 +1,8 @@
 // Written for the build (the account pages inject IEmailSender<ApplicationUser>, and no part holds one): the
 // Identity mails of the portal's users (confirmation link, password-reset link or code) go out through the
 // licence server's mail path, QlmSendMailUtils.SendMail with the portal's server properties (the mail account
-// configured on the server; on this machine it points at a local SMTP host). A failed send is logged.
+// configured on the server; on this machine it points at a local SMTP host). A failed send is logged and thrown, as
+// the security-question page's own sender throws it: the forgot-password page then shows its error.
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
@@ -36,7 +37,10 @@ namespace QlmPortalNetCore.Components.Account
             var mailUtils = new QlmSendMailUtils(portalApp.GetQlmContext(context));
             var result = mailUtils.SendMail(portalApp.spMgr, context, "", "", to, "", "", subject, body, null);
             if (!result.result)
+            {
                 QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent(nameof(IdentityEmailSender), 1106, QlmPortalApp.EventType.Error, subject, to, result.errorMessage);
+                throw new InvalidOperationException(result.errorMessage);
+            }
             return Task.CompletedTask;
         }
     }

@@ -649,7 +649,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
 				formBuilder.OpenElement(82, "label");
 				formBuilder.AddAttribute(83, "class", "remember-me");
 				formBuilder.AddAttribute(84, ScopeAttribute);
-				formBuilder.AddMarkupContent(85, "<input type=\"hidden\" name=\"Input.RememberMe\" value=\"false\" b-e02xvlf6zy>\n                        \n                        <input type=\"checkbox\" name=\"Input.RememberMe\" id=\"rememberMeCheckbox\" value=\"true\" @(Input.RememberMe ? \"checked\" : \"\") b-e02xvlf6zy>\n                        ");
+				// The box before its hidden "false": the form binding takes the first value posted, so a ticked box is read as true.
+				formBuilder.AddMarkupContent(85, "<input type=\"checkbox\" name=\"Input.RememberMe\" id=\"rememberMeCheckbox\" value=\"true\" @(Input.RememberMe ? \"checked\" : \"\") b-e02xvlf6zy>\n                        \n                        <input type=\"hidden\" name=\"Input.RememberMe\" value=\"false\" b-e02xvlf6zy>\n                        ");
 				formBuilder.OpenElement(86, "span");
 				formBuilder.AddAttribute(87, ScopeAttribute);
 				formBuilder.AddContent(88, QlmLogonResources.GetString("Login1Resource1.RememberMeText"));
