@@ -304,18 +304,22 @@ namespace Qlm.Tests.Part014
             Assert.Contains("QlmSessionToken=", (await portal.LogOn(again, user.UserName, Password)).Headers.Location.OriginalString);
         }
 
-        // Job 1, lockout: a locked-out user who gives the right password is sent to the lockout page, which answers (log-on
-        // sent the browser to "lockout" at the site's root, where no page stands).
+        // Job 1, lockout: a locked-out user who gives the right password, by user name or by e-mail, is sent to the lockout
+        // page, which answers (log-on sent the browser to "lockout" at the site's root, where no page stands). Before, a log-on
+        // by e-mail was signed in: the sign-in looked the user up by name only, failed, and the page's fallback signed in.
         [Fact]
         public async Task LockedOutUserIsSentToTheLockoutPage()
         {
             portal.LicenceCheckPassed();
-            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.LockoutEnabled = true; u.LockoutEnd = DateTimeOffset.UtcNow.AddHours(1); });
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.LockoutEnabled = true; u.LockoutEnd = DateTimeOffset.UtcNow.AddHours(1); });
             using HttpClient client = portal.Browser();
 
-            Uri lockout = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
-            Assert.Equal("/Account/Lockout", lockout.AbsolutePath);
-            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(lockout)).StatusCode);
+            foreach (string name in new[] { user.UserName, user.Email })
+            {
+                Uri lockout = (await portal.LogOn(client, name, Password)).Headers.Location;
+                Assert.Equal("/Account/Lockout", lockout.AbsolutePath);
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(lockout)).StatusCode);
+            }
         }
 
         // Job 1, forgot password (an interactive page: its form handler is called as its circuit calls it): a user without a

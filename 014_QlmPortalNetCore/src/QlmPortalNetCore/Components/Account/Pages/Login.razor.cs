@@ -273,7 +273,9 @@ namespace QlmPortalNetCore.Components.Account.Pages
 				claimsForSignIn.Add(new Claim("UserType", PortalSession.UserProfile.UserType.ToString()));
 			}
 
-			var result = await SignInManager.PasswordSignInAsync(Input.Username, Input.Password, Input.RememberMe, lockoutOnFailure: true);
+			// The user found above (by name or e-mail): the name form looks up the name only, so a log-on by e-mail failed here and
+			// went to the fallback below, past the second step and the lockout.
+			var result = await SignInManager.PasswordSignInAsync(user, Input.Password, Input.RememberMe, lockoutOnFailure: true);
 
 			if (result.Succeeded)
 			{
