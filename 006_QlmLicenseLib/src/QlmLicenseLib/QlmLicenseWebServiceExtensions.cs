@@ -2634,15 +2634,19 @@ namespace QlmLicenseLib
             string computerName,
             string xmlData)
         {
-            // This builds a filter literal: single quotes are doubled so that the value stays
+            // This builds a filter literal that the server appends to the key's condition (as the
+            // SOAP branch's " and ..." fragments): single quotes are doubled so that the value stays
             // inside the quotes. For example, O'Neil becomes ComputerID='O''Neil'. A null
             // computerID gives ComputerID=''.
-            return CallQlmWebServiceByName(instance, webServiceUrl, "UpdateLicenseInfoEx2",
+            string result = CallQlmWebServiceByName(instance, webServiceUrl, "UpdateLicenseInfoEx2",
                 ("eActivationKey", eActivationKey),
                 ("xmlData", xmlData),
                 ("tableName", "ActivationLog"),
-                ("filter", "ComputerID='" + computerID?.Replace("'", "''") + "'"),
+                ("filter", " and ComputerID='" + computerID?.Replace("'", "''") + "'"),
                 ("qlmVersion", "6.0.00"));
+            string dataSet = string.Empty;
+            ParseDataSetResponse(result, ref dataSet, out result);
+            return result;
         }
 
         public static string UpdateLicenseKey(this QlmLicense instance, string webServiceUrl, string eCurrentKey, string eNewKey)

@@ -70,5 +70,25 @@ namespace Qlm.Tests.Part002
 
             Assert.Equal(product, found);
         }
+
+        // Job 4 over REST (session 13): the library updates one computer's activation-log row. Its REST branch sent the
+        // computer filter without the " and " the server's SQL joins it with (its SOAP branch sends one), so the update
+        // failed on every row, and the wrapped reply was not unwrapped, so the refusal read as success.
+        [Fact]
+        public void ActivationLogRowOfTheComputerIsUpdated()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            string key = "KEYALOG" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            ServerDb.Scalar("INSERT INTO ActivationLog (ActivationKey, ComputerID, UserData1) VALUES (@k, 'PC-A', 'old'), (@k, 'PC-B', 'old')", ("@k", key));
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+
+            Assert.False(license.UpdateActivationLogInfo(url, key, "PC-A", string.Empty, string.Empty, "<licenseArguments />", out _));
+            Assert.True(license.UpdateActivationLogInfo(url, key, "PC-A", string.Empty, string.Empty, "<licenseArguments UserData1=\"'new'\" />", out string reply), reply);
+            Assert.Equal("new|old", ServerDb.Scalar("SELECT GROUP_CONCAT(UserData1 ORDER BY ComputerID SEPARATOR '|') FROM ActivationLog WHERE ActivationKey=@k", ("@k", key)));
+        }
     }
 }
