@@ -56,5 +56,30 @@ namespace Qlm.Tests.Part002
 
             Assert.Contains("This operation requires ssl.", reply);
         }
+
+        // The link that turns off a key's maintenance plan notices (the legacy root route): the service clears the
+        // flag and writes its message; the route then answered Ok("") on the started response, and the reply broke
+        // off ("Error while copying content to a stream").
+        [Fact]
+        public async Task MaintenancePlanNoticesAreTurnedOffWithAnAnswer()
+        {
+            ServerDb.LoadSchema();
+            string key = "DMPN" + Guid.NewGuid().ToString("N").Substring(0, 12).ToUpperInvariant();
+            ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, ProductID, MaintenancePlanNotification) VALUES (@k, 0, 1)", ("@k", key));
+            try
+            {
+                using var factory = ServerHost.Create();
+                using var client = factory.CreateClient();
+
+                string reply = await client.GetStringAsync("/DisableMaintenancePlanNotificationHttp?activationKey=" + key);
+
+                Assert.Contains("Success", reply);
+                Assert.False(Convert.ToBoolean(ServerDb.Scalar("SELECT MaintenancePlanNotification FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
+            }
+        }
     }
 }

@@ -694,9 +694,8 @@ namespace QlmWebService.Controllers
             {
                 QlmWebServiceHelper.WriteEventLog("WebServiceController", 1470, QlmEventType.Error, "DisableMaintenancePlanNotificationHttp", string.Empty, ex.Message);
             }
-            // Always returns OK with an empty string, because results is never assigned; success
-            // and failure look the same to the caller.
-            return Ok(results);
+            // The service writes its message into the response itself, as for the other HTTP routes.
+            return new EmptyResult();
         }
 
         /// <summary>
