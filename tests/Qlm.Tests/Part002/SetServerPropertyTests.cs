@@ -35,5 +35,20 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='tests' AND PropertyName=@n", ("@n", name));
             }
         }
+
+        // A list setting of the installed server (appsettings: "bannedEmailProviders": [ ... ]) is what the server
+        // answers when no server property overrides it. The settings took a key as set only when it held a plain
+        // value, which a list never does, so every configured list (e-mail providers, sharedFields ...) was ignored.
+        [Fact]
+        public async Task InstalledListSettingIsAnswered()
+        {
+            using var factory = ServerHost.Create("encryptArgs", "false", "bannedEmailProviders:0", "@banned-list.example");
+            using var client = factory.CreateClient();
+
+            string reply = await (await client.PostAsync("/api/v1/QlmApi/GetBannedEmailProviders",
+                new StringContent("{}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+
+            Assert.Contains("@banned-list.example", reply);
+        }
     }
 }

@@ -36,14 +36,14 @@ namespace QlmWebService.Properties
 
         /// <summary>
         /// A key counts as configured only when _config is set and the key's value is not null,
-        /// empty or whitespace. So a value of "   " falls back to the default exactly as a missing
-        /// key does.
+        /// empty or whitespace, or the key holds a list (array children). So a value of "   " falls
+        /// back to the default exactly as a missing key does.
         /// </summary>
         private static bool hasConfigValue(String tag)
         {
             // If _config has never been assigned, this returns false, and every property then
             // yields its built-in default instead of throwing.
-            if ((_config != null) && (!String.IsNullOrWhiteSpace(_config[tag])))
+            if ((_config != null) && (!String.IsNullOrWhiteSpace(_config[tag]) || System.Linq.Enumerable.Any(_config.GetSection(tag).GetChildren())))
             {
                 return true;
             }
@@ -95,8 +95,6 @@ namespace QlmWebService.Properties
         {
             get
             {
-                // The presence test reads the key as a single string, while the list is read as a
-                // section.
                 if (hasConfigValue("genericEmailProviders"))
                 {
                     var coll = new StringCollection();
@@ -119,8 +117,6 @@ namespace QlmWebService.Properties
         {
             get
             {
-                // This follows the same pattern as genericEmailProviders: the presence test is on
-                // the key's string value, and the list comes from the section.
                 if (hasConfigValue("bannedEmailProviders"))
                 {
                     var coll = new StringCollection();
@@ -1992,8 +1988,6 @@ namespace QlmWebService.Properties
         {
             get
             {
-                // The presence test reads the key as a plain string value, while the items are
-                // read from the same key as a section of array children.
                 if (hasConfigValue("registrationArgs"))
                 {
                     // Get<string[]> can return null when the section has no bound children. The
