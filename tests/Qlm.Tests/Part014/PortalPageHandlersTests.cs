@@ -150,6 +150,44 @@ namespace Qlm.Tests.Part014
             Assert.Equal("ErrorDeletingItem", Get(page, "ErrorMessage"));
         }
 
+        /// <summary>A row selected in the licence grid (its SelectedDataItemsChanged handler).</summary>
+        private static void Select(QlmPortalPage page, PortalLicenseRecord licence)
+            => typeof(QlmPortalPage).GetMethod("SetSelectedDataItems", Member).Invoke(page, new object[] { new object[] { licence } });
+
+        // Renew a subscription from the page: the licence selected in the grid goes to the renew popup that the ribbon's
+        // button opens. Before, the page's selection read the first row of the previous selection, which is null until a
+        // row is selected: the grid's first selection threw, so no licence could be selected for any ribbon action.
+        [Fact]
+        public void LicenceSelectedInTheGridGoesToTheRenewPopup()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            var licence = new PortalLicenseRecord { ActivationKey = "AK-S13-RENEW" };
+
+            Select(page, licence);
+            typeof(QlmPortalPage).GetMethod("BeginExtendExpiry", Member).Invoke(page, null);
+
+            Assert.Same(licence, Get(page, "SelectedLicenseToExtend"));
+            Assert.Equal(true, Get(page, "ShowExtendExpiry"));
+        }
+
+        // Deactivate, the licence ribbon's button: the page looks up the licence selected in the grid to open the
+        // deactivation popup for it. Before, the button only refreshed the list: the member that opens the popup
+        // (QlmPortal.61's) was not built. (The lookup is the licence list's, SQL Server-only as given: here it finds no
+        // licence and the page says so.)
+        [Fact]
+        public async Task DeactivateButtonLooksUpTheSelectedLicence()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            Select(page, new PortalLicenseRecord { ActivationKey = "AK-S13-DEACT" });
+
+            await Call(page, "RefreshLicensesAsync2");
+
+            Assert.Equal(true, Get(page, "ShowErrorPopup"));
+            Assert.Contains("AK-S13-DEACT", (string)Get(page, "ErrorMessage"));
+        }
+
         // Create a customer, the page's answer to the new-customer popup's success: the success popup names the customer
         // and the customers grid is filtered to it. Before, the success popup showed the bare e-mail address and the
         // grid kept its filter (nothing called the page's HandleCreateCustomerSuccess).

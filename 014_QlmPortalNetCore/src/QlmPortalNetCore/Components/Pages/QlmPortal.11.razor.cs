@@ -37,7 +37,7 @@ namespace QlmPortalNetCore.Components.Pages
             get => SelectedRows;
             set
             {
-                var newItem = SelectedRows.FirstOrDefault();
+                var newItem = SelectedRows?.FirstOrDefault();
                 var incomingItem = value?.FirstOrDefault();
 
                 if (!ReferenceEquals(newItem, incomingItem))

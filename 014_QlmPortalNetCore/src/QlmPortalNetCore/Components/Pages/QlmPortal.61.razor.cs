@@ -9,35 +9,7 @@ namespace QlmPortalNetCore.Components.Pages;
 
 public partial class QlmPortal : ComponentBase, IAsyncDisposable
 {
-    private async Task OpenColumnChooser()
-    {
-        try
-        {
-            LogEvent(ResourceStrings.GetString(85910), BlobArrayReader.GetInt32(1047), QlmApp.EventType.Information, ResourceStrings.GetString(85866), "", ResourceStrings.GetString(85847));
-            if (grid2 != null)
-            {
-                grid2.ShowColumnChooser();
-                FilterPanelWidth++;
-                StateHasChanged();
-                LogEvent(ResourceStrings.GetString(85910), BlobArrayReader.GetInt32(1048), QlmApp.EventType.Information, ResourceStrings.GetString(85866), "", ResourceStrings.GetString(82105));
-            }
-            else
-            {
-                LogEvent(ResourceStrings.GetString(85910), BlobArrayReader.GetInt32(1049), QlmApp.EventType.Warning, ResourceStrings.GetString(85866), "", ResourceStrings.GetString(81973));
-                ErrorMessage = ResourceStrings.GetString(82431);
-                ShowErrorPopup = true;
-                StateHasChanged();
-            }
-        }
-        catch (Exception ex)
-        {
-            LogEvent(ResourceStrings.GetString(85910), BlobArrayReader.GetInt32(1050), QlmApp.EventType.Error, ResourceStrings.GetString(85866), "", ResourceStrings.GetString(82192) + ex.Message);
-            ErrorMessage = ResourceStrings.GetString(82192) + ex.Message;
-            ShowErrorPopup = true;
-            StateHasChanged();
-        }
-    }
-    private async Task DeactivateLicense()
+    private async Task DeactivateSelectedLicense()
     {
         LogEvent(ResourceStrings.GetString(78103), BlobArrayReader.GetInt32(1051), QlmApp.EventType.Information, ResourceStrings.GetString(78163), "", ResourceStrings.GetString(78582));
         // An empty or null selection stops here before any service call.
@@ -117,21 +89,6 @@ public partial class QlmPortal : ComponentBase, IAsyncDisposable
             ShowErrorPopup = true;
             StateHasChanged();
             LogEvent(ResourceStrings.GetString(78103), BlobArrayReader.GetInt32(693), QlmApp.EventType.Error, ResourceStrings.GetString(78163), "", ResourceStrings.GetString(77314) + licenseOfActivation.ActivationKey + ResourceStrings.GetString(77421) + ex.Message);
-        }
-    }
-    private async Task ShowErrorAsync(string errorText)
-    {
-        try
-        {
-            LogEvent(ResourceStrings.GetString(74398), BlobArrayReader.GetInt32(1053), QlmApp.EventType.Error, ResourceStrings.GetString(74468), "", errorText);
-            ErrorMessage = errorText;
-            ShowErrorPopup = true;
-            StateHasChanged();
-        }
-        catch (Exception ex)
-        {
-            // If showing the error fails, the failure is only logged and no popup is raised.
-            LogEvent(ResourceStrings.GetString(74398), BlobArrayReader.GetInt32(308), QlmApp.EventType.Error, ResourceStrings.GetString(74485), "", ResourceStrings.GetString(74447) + ex.Message);
         }
     }
 }

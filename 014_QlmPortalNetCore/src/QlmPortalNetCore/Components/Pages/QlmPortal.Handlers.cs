@@ -136,6 +136,9 @@ namespace QlmPortalNetCore.Components.Pages
         private Task SetVisibilityAsync(bool visible) { ShowOrganizations = visible; return InvokeAsync(StateHasChanged); }
         private Task SetDeleteDialogVisibleAsync(bool visible) { ShowRestoreCustomersLayout = visible; return InvokeAsync(StateHasChanged); }
 
+        // The Deactivate ribbon button: the page's opener of the deactivation popup.
+        private Task RefreshLicensesAsync2() => DeactivateSelectedLicense();
+
         // Data loads: each reload goes through the page's own loads.
         private Task LoadDataAsync() => LoadData();
         private Task LoadDataAsync2() => LoadData();
@@ -146,7 +149,6 @@ namespace QlmPortalNetCore.Components.Pages
         private Task RefreshDataAsync2() => RefreshData();
         private Task ReloadDataAsync() => RefreshData();
         private Task RefreshPageAsync() => RefreshData();
-        private Task RefreshLicensesAsync2() => RefreshData();
         private Task RefreshPortalAsync() => CloseSuccessPopup();
         private Task ValidateLicenseAsync() => RefreshData();
         private Task ExportLicensesAsync() => RefreshData();
