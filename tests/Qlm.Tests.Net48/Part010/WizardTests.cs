@@ -253,4 +253,54 @@ public class WizardTests
             }
         }
     }
+
+    // The registration page's trial request (its public RequestTrialLicense, which a host calls once the user is
+    // registered), online, with an activation key stored and not yet activated (no computer key): the request goes to
+    // the licence server (here a listener of this test on this machine). The page read the stored keys into each
+    // other's place (ReadKeys takes the activation key first), took the activation key for a computer key, and sent nothing.
+    [Fact]
+    public void Job1_TrialRequestGoesToTheServerWhileNoComputerKeyIsStored()
+    {
+        string activationKey = KeyMaker(61, "WizardTrialRequest", out string publicKey)
+            .CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, new[] { 0, 0, 0, 0 });
+        int port = Qlm.Tests.Server.OnThisMachine.FreePort();
+        var server = new System.Net.HttpListener();
+        server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        server.Start();
+        var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            while (server.IsListening)
+            {
+                System.Net.HttpListenerContext context = server.GetContext();
+                asked.Enqueue(context.Request.Url.AbsolutePath);
+                context.Response.Close();
+            }
+        });
+        using (var wizard = new QlmWizardControl())
+        {
+            ((ISupportInitialize)wizard).BeginInit();
+            wizard.QlmWebServiceUrl = "http://127.0.0.1:" + port + "/api/v1/QlmApi";
+            wizard.QlmProductID = 61;
+            wizard.QlmMajorVersion = 1;
+            wizard.QlmMinorVersion = 0;
+            wizard.QlmPublicKey = publicKey;
+            wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+            wizard.QlmGUID = "WizardTrialRequestTest";
+            ((ISupportInitialize)wizard).EndInit();
+            wizard.license.StoreKeys(activationKey, string.Empty);
+            wizard.ConnectionStatus = QlmWizardControl.EConnectionStatus.Online; // as the server's ping leaves it
+            try
+            {
+                string result = null;
+                ((wizardPageRegisterUser)Field(wizard, "registerUserPage")).RequestTrialLicense(ref result);
+                Assert.Contains("/api/v1/QlmApi/ActivateKey", asked);
+            }
+            finally
+            {
+                wizard.license.DeleteKeys();
+                server.Stop();
+            }
+        }
+    }
 }

@@ -431,7 +431,7 @@ namespace DorleNor.v10
             string activationKey = string.Empty;
 
             // Read the keys already stored:
-            wizardParent.license.ReadKeys(ref computerKey, ref activationKey);
+            wizardParent.license.ReadKeys(ref activationKey, ref computerKey);
 
             if (!string.IsNullOrEmpty(computerKey) && !wizardParent.AllowReactivation)
             {
