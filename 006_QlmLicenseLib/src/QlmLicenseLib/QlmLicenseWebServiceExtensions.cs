@@ -2593,9 +2593,9 @@ namespace QlmLicenseLib
 
         public static string UpdateLicenseInfoEx(this QlmLicense instance, string webServiceUrl, string eActivationKey, string xmlData, bool historyTable, string filter)
         {
-            // historyTable selects the table name sent to the service: ActivationLog when true,
-            // LicenseKeys otherwise.
-            string tableName = historyTable ? "ActivationLog" : "LicenseKeys";
+            // historyTable selects the table name sent to the service, as the SOAP branch does:
+            // LicenseKeysHistory when true, LicenseKeys otherwise.
+            string tableName = historyTable ? "LicenseKeysHistory" : "LicenseKeys";
             string result = CallQlmWebServiceByName(instance, webServiceUrl, "UpdateLicenseInfoEx",
                 ("eActivationKey", eActivationKey),
                 ("xmlData", xmlData),
@@ -2614,7 +2614,7 @@ namespace QlmLicenseLib
             // dataSet starts empty so that it is definitely assigned, even if the reply carries no
             // dataset.
             dataSet = string.Empty;
-            string tableName = historyTable ? "ActivationLog" : "LicenseKeys";
+            string tableName = historyTable ? "LicenseKeysHistory" : "LicenseKeys";
             string result = CallQlmWebServiceByName(instance, webServiceUrl, "UpdateLicenseInfoEx2",
                 ("eActivationKey", eActivationKey),
                 ("xmlData", xmlData),
@@ -2634,15 +2634,16 @@ namespace QlmLicenseLib
             string computerName,
             string xmlData)
         {
-            // This builds a filter literal that the server appends to the key's condition (as the
-            // SOAP branch's " and ..." fragments): single quotes are doubled so that the value stays
-            // inside the quotes. For example, O'Neil becomes ComputerID='O''Neil'. A null
-            // computerID gives ComputerID=''.
+            // This builds the filter that the server appends to the key's condition as the SOAP
+            // branch does: one " and ..." fragment for each of the computer key, ID and name given,
+            // single quotes doubled so that a value stays inside its quotes (O'Neil becomes
+            // ComputerID='O''Neil').
+            string Part(string column, string value) => string.IsNullOrEmpty(value) ? string.Empty : string.Format(" and ActivationLog.{0}='{1}' ", column, value.Replace("'", "''"));
             string result = CallQlmWebServiceByName(instance, webServiceUrl, "UpdateLicenseInfoEx2",
                 ("eActivationKey", eActivationKey),
                 ("xmlData", xmlData),
                 ("tableName", "ActivationLog"),
-                ("filter", " and ComputerID='" + computerID?.Replace("'", "''") + "'"),
+                ("filter", Part("ComputerKey", computerKey) + Part("ComputerID", computerID) + Part("ComputerName", computerName)),
                 ("qlmVersion", "6.0.00"));
             string dataSet = string.Empty;
             ParseDataSetResponse(result, ref dataSet, out result);

@@ -73,13 +73,14 @@ namespace Qlm.Tests.Part002
 
         // Job 4 over REST (session 13): the library updates one computer's activation-log row. Its REST branch sent the
         // computer filter without the " and " the server's SQL joins it with (its SOAP branch sends one), so the update
-        // failed on every row, and the wrapped reply was not unwrapped, so the refusal read as success.
+        // failed on every row, and the wrapped reply was not unwrapped, so the refusal read as success. It also left out the
+        // computer key and name that the SOAP branch filters by, so a computer given by its key alone was never found.
         [Fact]
         public void ActivationLogRowOfTheComputerIsUpdated()
         {
             ServerDb.LoadSchema(odbc: true);
             string key = "KEYALOG" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            ServerDb.Scalar("INSERT INTO ActivationLog (ActivationKey, ComputerID, UserData1) VALUES (@k, 'PC-A', 'old'), (@k, 'PC-B', 'old')", ("@k", key));
+            ServerDb.Scalar("INSERT INTO ActivationLog (ActivationKey, ComputerID, ComputerKey, UserData1) VALUES (@k, 'PC-A', 'CK-A', 'old'), (@k, 'PC-B', 'CK-B', 'old')", ("@k", key));
             using var licence = ServerHost.KeepLicence(true);
             using var factory = ServerHost.Listening(0, "encryptArgs", "false");
             var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
@@ -88,7 +89,30 @@ namespace Qlm.Tests.Part002
 
             Assert.False(license.UpdateActivationLogInfo(url, key, "PC-A", string.Empty, string.Empty, "<licenseArguments />", out _));
             Assert.True(license.UpdateActivationLogInfo(url, key, "PC-A", string.Empty, string.Empty, "<licenseArguments UserData1=\"'new'\" />", out string reply), reply);
-            Assert.Equal("new|old", ServerDb.Scalar("SELECT GROUP_CONCAT(UserData1 ORDER BY ComputerID SEPARATOR '|') FROM ActivationLog WHERE ActivationKey=@k", ("@k", key)));
+            Assert.True(license.UpdateActivationLogInfo(url, key, string.Empty, "CK-B", string.Empty, "<licenseArguments UserData1=\"'bykey'\" />", out reply), reply);
+            Assert.Equal("new|bykey", ServerDb.Scalar("SELECT GROUP_CONCAT(UserData1 ORDER BY ComputerID SEPARATOR '|') FROM ActivationLog WHERE ActivationKey=@k", ("@k", key)));
+        }
+
+        // Job 5 over REST (session 13): the library updates a key's rows in the history table (historyTable true). Its REST
+        // branch named the table ActivationLog where the SOAP branch (and the server's own history calls) name
+        // LicenseKeysHistory, so the key's activation-log rows were changed and its history rows were not.
+        [Fact]
+        public void HistoryRowsOfTheKeyAreUpdated()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            string key = "KEYHIST" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, UserData1) VALUES (@k, 'PC-A', 'old'), (@k, 'PC-B', 'old'); " +
+                "INSERT INTO ActivationLog (ActivationKey, ComputerID, UserData1) VALUES (@k, 'PC-A', 'old')", ("@k", key));
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+
+            Assert.True(license.UpdateLicenseInfoEx(url, key, "<licenseArguments UserData1=\"'new'\" />", true, string.Empty, out string reply), reply);
+            license.UpdateLicenseInfoEx2(url, key, "<licenseArguments UserData1=\"'new2'\" />", true, " and ComputerID='PC-B'", out _);
+            Assert.Equal("new|new2 old", ServerDb.Scalar("SELECT CONCAT((SELECT GROUP_CONCAT(UserData1 ORDER BY ComputerID SEPARATOR '|') FROM LicenseKeysHistory " +
+                "WHERE ActivationKey=@k), ' ', (SELECT UserData1 FROM ActivationLog WHERE ActivationKey=@k))", ("@k", key)));
         }
     }
 }
