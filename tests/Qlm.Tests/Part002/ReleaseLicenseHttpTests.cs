@@ -56,5 +56,23 @@ namespace Qlm.Tests.Part002
 
             Assert.Contains("This operation requires ssl.", reply);
         }
+
+        // Job 6 through the SOAP host's plain HTTP route DisableMaintenancePlanNotificationHttp: the service writes its
+        // message to the response itself; the route answered again on the started response and the reply broke off
+        // ("Error while copying content to a stream"), as GetLicensesHttp's REST route did.
+        [Fact]
+        public async Task DisableMaintenancePlanNotificationHttpAnswersOnce()
+        {
+            ServerDb.LoadSchema();
+            string key = "DMPN" + Guid.NewGuid().ToString("N").Substring(0, 12).ToUpperInvariant();
+            ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, ProductID, MaintenancePlanNotification) VALUES (@k, 1, 1)", ("@k", key));
+            using var factory = ServerHost.Create();
+            using var client = factory.CreateClient();
+
+            string reply = await client.GetStringAsync("/DisableMaintenancePlanNotificationHttp?activationKey=" + key);
+
+            Assert.Contains("DisableMaintenancePlanNotificationHttp_Success", reply);
+            Assert.Equal(0, Convert.ToInt32(ServerDb.Scalar("SELECT MaintenancePlanNotification FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));
+        }
     }
 }

@@ -694,9 +694,8 @@ namespace QlmWebService.Controllers
             {
                 QlmWebServiceHelper.WriteEventLog("WebServiceController", 1470, QlmEventType.Error, "DisableMaintenancePlanNotificationHttp", string.Empty, ex.Message);
             }
-            // Always returns OK with an empty string, because results is never assigned; success
-            // and failure look the same to the caller.
-            return Ok(results);
+            // The service writes its message to the response itself (as the REST route, no second answer).
+            return new EmptyResult();
         }
 
         /// <summary>
