@@ -74,5 +74,30 @@ namespace Qlm.Tests.Part002
             Assert.Contains("DisableMaintenancePlanNotificationHttp_Success", reply);
             Assert.Equal(0, Convert.ToInt32(ServerDb.Scalar("SELECT MaintenancePlanNotification FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));
         }
+
+        // Job 4 through the SOAP host's plain HTTP route GetActivationLogHttp: the service writes its reply itself only
+        // when extended data is asked for, and otherwise hands it back (the REST route answers it); the route dropped it
+        // and answered an empty body.
+        [Fact]
+        public async Task GetActivationLogHttpAnswersItsReply()
+        {
+            ServerDb.LoadSchema();
+            string vendor = "QlmAuthenticationProvider-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", vendor));
+            using var licence = ServerHost.KeepLicence(true);
+            try
+            {
+                using var factory = ServerHost.Create("defaultVendor", vendor, "encryptArgs", "false", "getActivationLogHttpRequiresStrictAuthentication", "false");
+                using var client = factory.CreateClient();
+
+                string reply = await client.GetStringAsync("/GetActivationLogHttp?filter=*");
+
+                Assert.Contains("<recordCount>", reply);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
+            }
+        }
     }
 }

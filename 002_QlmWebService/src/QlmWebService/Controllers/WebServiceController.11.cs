@@ -538,7 +538,10 @@ namespace QlmWebService.Controllers
             {
                 // do work
                 qlmContext.AddToRequestQuery("is_writetocontext", "true");
-                QlmLicenseServiceRest.GetActivationLogHttp(qlmContext);
+                dataSet = QlmLicenseServiceRest.GetActivationLogHttp(qlmContext);
+                // The service writes its reply itself only when extended data is asked for; otherwise it hands it
+                // back, and the REST route answers it: so here.
+                if (!HttpContext.Response.HasStarted) QlmLicenseServiceRest.HttpContextWrite(HttpContext, dataSet);
 
             }
             catch (Exception ex)
