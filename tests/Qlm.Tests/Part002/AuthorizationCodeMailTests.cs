@@ -95,6 +95,28 @@ namespace Qlm.Tests.Part002
             }
         });
 
+        // Job 3 over SOAP (the library's path to a server URL without /api): the activation by authorization code
+        // (ActivateKeyByAuthorizationCodeEx2) handed the service empty strings for the e-mail and the client's version and
+        // always counted the activation, where the REST route hands on what was sent; its request also named the version
+        // applicationVersion, which the client sends as appVersion. The client's version now lands on the activation.
+        [Fact]
+        public async Task ActivationByCodeOverSoapStoresTheClientVersion() => await OnServer(async (url, http, product, key) =>
+        {
+            string pc = "PC-SOAPAC" + product, code = "77" + Random.Shared.Next(1000000);
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            ServerDb.Scalar("INSERT INTO AuthTempCodes (AuthCode, ActivationKey, ExpiryDate, FailedAttempts) VALUES (@c, @k, @d, 0)", ("@c", code), ("@k", key), ("@d", DateTime.Now.AddMinutes(10)));
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
+            license.WebServiceUtils.EncryptArgs = false;
+            license.ApplicationVersion = "7.7." + product;
+
+            license.ActivateLicenseByAuthorizationCodeEx2(url.Replace("/api/v1/QlmApi", string.Empty), code, pc, "box", "6.0.00", string.Empty, string.Empty, string.Empty, true, out string reply);
+
+            Assert.DoesNotContain("<error>", reply);
+            Assert.Equal("7.7." + product, ServerDb.Scalar("SELECT ClientVersion FROM LicenseKeys WHERE ActivationKey=@k AND ComputerID=@p", ("@k", key), ("@p", pc)));
+            await Task.CompletedTask;
+        });
+
         /// <summary>The server on a port of this machine with its licence taken as valid, a product and a key issued by its REST route.</summary>
         private static async Task OnServer(Func<string, HttpClient, int, string, Task> body)
         {

@@ -379,8 +379,8 @@ namespace QlmWebService.Controllers
         #region === ActivateKeyByAuthorizationCodeEx ===
 
         /// <summary>
-        /// Makes exactly the same call, with the same fixed trailing arguments, as
-        /// ActivateKeyByAuthorizationCode. Only the request and response element names differ.
+        /// The call of ActivateKeyByAuthorizationCode with the e-mail and the client's version that this form
+        /// sends (as the REST route hands them on).
         /// </summary>
         private IActionResult ActivateKeyByAuthorizationCodeEx(SOAPRequestEnvelope soapRequest)
         {
@@ -407,8 +407,8 @@ namespace QlmWebService.Controllers
                     req.userData1,
                     req.affiliateID,
                     req.computerType,
-                    string.Empty,
-                    string.Empty,
+                    req.email,
+                    req.appVersion,
                     true,
                     out response);
             }
@@ -428,8 +428,7 @@ namespace QlmWebService.Controllers
         #region === ActivateKeyByAuthorizationCodeEx2 ===
 
         /// <summary>
-        /// Identical in behaviour to the other two authorization code handlers. A change to one of
-        /// the three call sites should normally be made to all of them.
+        /// As ActivateKeyByAuthorizationCodeEx, and the caller's choice whether the activation is counted.
         /// </summary>
         private IActionResult ActivateKeyByAuthorizationCodeEx2(SOAPRequestEnvelope soapRequest)
         {
@@ -456,9 +455,9 @@ namespace QlmWebService.Controllers
                     req.userData1,
                     req.affiliateID,
                     req.computerType,
-                    string.Empty,
-                    string.Empty,
-                    true,
+                    req.email,
+                    req.appVersion,
+                    req.incrementActivationCount,
                      out response);
             }
             catch (Exception ex)

@@ -14,7 +14,7 @@ namespace QlmWebService.Model.SOAP
       get { return _email; }
       set { _email = value; }
     }
-    public string applicationVersion
+    public string appVersion
     {
       get { return _applicationVersion; }
       set { _applicationVersion = value; }
