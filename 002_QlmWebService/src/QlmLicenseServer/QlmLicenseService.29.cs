@@ -296,6 +296,7 @@ namespace QlmLicenseServer
                 rs.WriteStartElement("ZenvoTor");
                 if (!(QlmRestService.QlmLicenseServiceRest.CheckLicense(null, out msg)))
                 {
+                    rs.WriteError(msg);
                     return;
                 };
                 msg = string.Empty;

@@ -30,7 +30,7 @@ namespace QlmLicenseServer
             {
                 wsResponse.WriteStartElement("ZenvoTor");
                 string errorMsg = string.Empty;
-                if (!CheckLicense(null, out errorMsg)) return;
+                if (!CheckLicense(null, out errorMsg)) { wsResponse.WriteError(errorMsg); return; }
 
                 string bError = string.Empty; string filter = string.Empty;
                 bool bEncrypt = QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.EncryptCommunication, bool.TrueString, false);
@@ -106,7 +106,7 @@ namespace QlmLicenseServer
             {
                 wsResponse.WriteStartElement("ZenvoTor");
                 string errorMsg = string.Empty;
-                if (!CheckLicense(null, out errorMsg)) return;
+                if (!CheckLicense(null, out errorMsg)) { wsResponse.WriteError(errorMsg); return; }
 
                 string bError = string.Empty; string filter = string.Empty;
                 bool bEncrypt = QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.EncryptCommunication, bool.TrueString, false);
@@ -193,7 +193,7 @@ namespace QlmLicenseServer
             {
                 wsResponse.WriteStartElement("ZenvoTor");
                 string errorMsg = string.Empty;
-                if (!CheckLicense(null, out errorMsg)) return;
+                if (!CheckLicense(null, out errorMsg)) { wsResponse.WriteError(errorMsg); return; }
 
                 string bError = string.Empty; string installID = string.Empty;
                 EServerErrorCode qErrorCode;
@@ -235,7 +235,7 @@ namespace QlmLicenseServer
             {
                 wsResponse.WriteStartElement("ZenvoTor");
                 string errorMsg = string.Empty;
-                if (!CheckLicense(null, out errorMsg)) return;
+                if (!CheckLicense(null, out errorMsg)) { wsResponse.WriteError(errorMsg); return; }
 
                 string bError = string.Empty; string installedDate = string.Empty;
                 EServerErrorCode qErrorCode;

@@ -112,9 +112,8 @@ namespace QlmRestService
             {
                 isResult.WriteStartElement("ZenvoTor"); // the root the library's ParseResults reads
                 string result = string.Empty;
-                // A failed license check returns with no error written, so the response holds only
-                // the empty root element.
-                if (CheckLicense(null, out result) == false) return;
+                // A failed license check writes its refusal.
+                if (CheckLicense(null, out result) == false) { isResult.WriteError(result); return; }
                 string requestErrorMessage = string.Empty;
                 string requestDecrypted = "";
                 QlmLicenseLib.EServerErrorCode eServerErrorCode;

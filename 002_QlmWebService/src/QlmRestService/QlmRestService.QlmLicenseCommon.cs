@@ -308,9 +308,8 @@ namespace QlmRestService
                 String callingMethodName = MethodBase.GetCurrentMethod().Name;
                 LogEvent(qlmContext, QlmServiceName, (int)QlmEvents.AnaUpdateLastAccessedDateRequestReceived, QlmEventType.Information, callingMethodName, string.Empty, eInstallID);
                 string error = string.Empty;
-                // A return here still runs the finally block, so the response holds the start and
-                // end elements with no result.
-                if (!CheckLicense(null, out error)) return;
+                // A return here still runs the finally block, so the response holds the refusal.
+                if (!CheckLicense(null, out error)) { isResult.WriteError(error); return; }
 
                 // When analytics is disabled, the exception is caught below and turned into an
                 // error response.

@@ -84,5 +84,36 @@ namespace Qlm.Tests.Part002
             Assert.True(new QlmAnalytics(license).DeleteInstalls(new DateTime(1971, 1, 2), out string message), message);
             Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AnalyticsInstalls WHERE InstallID=@id", ("@id", install))));
         }
+
+        // The server's licence refusal reaches the caller of the analytics calls (and of SubscribeToMailList): they
+        // returned on it with nothing written, so the library read an empty reply as done (a delete that deleted nothing,
+        // the lists without their message), as UpdateProductLatestVersionInformation did before session 12.
+        [Fact]
+        public void CallsRefusedByTheServersLicenceFail()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence();
+            ServerHost.RefuseLicence();
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string url = license.DefaultWebServiceUrl = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            var analytics = new QlmAnalytics(license);
+            string install = "REFUSED" + Random.Shared.Next(1000000), message = string.Empty;
+            ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, InstalledDate) VALUES (@id, '1971-01-01 10:00')", ("@id", install));
+
+            Assert.False(analytics.UpdateLastAccessedDate(install));
+            Assert.False(analytics.DeleteInstall(install, out message));
+            Assert.False(analytics.DeleteInstalls(new DateTime(1971, 1, 2), out message));
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AnalyticsInstalls WHERE InstallID=@id", ("@id", install))));
+            analytics.GetInstalls(string.Empty, out message);
+            Assert.Contains("not valid (test)", message);
+            analytics.GetInstallsByDay(string.Empty, "InstalledDate", out message);
+            Assert.Contains("not valid (test)", message);
+            analytics.GetUsersPerDay(string.Empty, "InstalledDate", out message);
+            Assert.Contains("not valid (test)", message);
+            Assert.False(license.SubscribeToMailList(url, "refused@example.test", false, out message));
+        }
     }
 }
