@@ -98,17 +98,11 @@ namespace DorleNor
         public static bool IsLicenseExpired(QlmLicense license) => (license.GetStatus() & ELicenseStatus.EKeyExpired) != 0;
         public static string GetComputerName() => Environment.MachineName;
 
-        /// <summary>Checks the stored pair as at the program's start: the computer key (else the activation key) must
-        /// be a usable licence (status); allKeys tells whether both keys are there.</summary>
+        /// <summary>Writes the keys to the local key store (012's activation control calls StoreKeysEx at this place, as
+        /// ValidateLicenseAssociations does): status and allKeys tell whether the user-level and machine-level writes
+        /// succeeded, info why they failed.</summary>
         public static bool ValidateLicenseAtStartup(QlmLicense license, string activationKey, string computerKey, ref bool status, ref bool allKeys, ref string info)
-        {
-            info = license.ValidateLicenseEx(string.IsNullOrEmpty(computerKey) ? activationKey : computerKey, license.ComputerIdentifier);
-            ELicenseStatus licenseStatus = license.GetStatus();
-            status = (licenseStatus & ELicenseStatus.EKeyPermanent) != 0
-                || ((licenseStatus & ELicenseStatus.EKeyDemo) != 0 && (licenseStatus & ELicenseStatus.EKeyExpired) == 0);
-            allKeys = !string.IsNullOrEmpty(activationKey) && !string.IsNullOrEmpty(computerKey);
-            return status && allKeys;
-        }
+            => license.StoreKeysEx(activationKey, computerKey, out status, out allKeys, out info);
 
         /// <summary>The web activation control's messages (plain texts).</summary>
         internal static class LibraryResources

@@ -213,4 +213,44 @@ public class ActivationControlsTests
             }
         }
     }
+
+    // The web control's LoadData with no keys stored takes its evaluation key; a valid one (made for the control's product
+    // by the library's own generator, checked here with no licence server) is written to the local key store, as the
+    // activation control's LoadData writes it. The step after the key check was written as a second key check, so the
+    // web control never stored it.
+    [Fact]
+    public void WebControlStoresAValidEvaluationKeyAtLoad()
+    {
+        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+        var maker = new QlmLicenseLib.QlmLicense();
+        maker.DefineProduct(62, "WebControlEvaluation", 1, 0, null, string.Empty);
+        maker.PrivateKey = privateKey;
+        maker.PublicKey = publicKey;
+        string key = maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
+        using (var control = new DorleNor.QlmWebBasicActivationControl())
+        {
+            control.QlmWebServiceUrl = Url;
+            control.QlmVersion = string.Empty;
+            control.QlmProductID = 62;
+            control.QlmProductName = "WebControlEvaluation";
+            control.QlmMajorVersion = 1;
+            control.QlmMinorVersion = 0;
+            control.QlmPublicKey = publicKey;
+            // the file store: the default registry store writes nothing off Windows
+            control.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+            control.QlmEvaluationLicenseKey = key;
+            try
+            {
+                control.LoadData(null, EventArgs.Empty);
+
+                string stored = string.Empty, computerKey = string.Empty;
+                control.baseProps.license.ReadKeys(ref stored, ref computerKey);
+                Assert.Equal(key, stored);
+            }
+            finally
+            {
+                control.baseProps.license.DeleteKeys();
+            }
+        }
+    }
 }
