@@ -580,6 +580,7 @@ namespace DorleNor
                     CoreLicenseWrapperV2020005.SetStoreKeysFolderName(license, QlmStoreKeysCommonDataFolder);
                     CoreLicenseWrapperV2030002.SetStoreKeysFileName(license, QlmStoreKeysCommonDataFilename);
                     QlmLicenseWrapper.SetEvaluationPerUser(license, QlmEvaluationPerUser);
+                    CoreLicenseWrapperV2030005.SetFavorMachineLevelLicenseKey(license, QlmFavorMachineLevelLicenseKey);
 
                     CoreLicenseWrapperV2020005.SetOverrideKeyStoreRegistry(license, QlmOverrideKeyStoreRegistry);
 

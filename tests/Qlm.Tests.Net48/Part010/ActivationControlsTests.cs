@@ -253,4 +253,51 @@ public class ActivationControlsTests
             }
         }
     }
+
+    // A host that favours the key stored at the machine level (QlmFavorMachineLevelLicenseKey, set as its designer sets
+    // it, before the licence is made), with one key stored for the user and another for the machine (file store, keys for
+    // a test product from the library's own generator): the activation control's LoadData reads the machine's key. The
+    // licence made by InitializeLicense did not take the setting, so the user's key was read.
+    [Fact]
+    public void ActivationControlReadsTheMachineKeyWhenTheHostFavoursIt()
+    {
+        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+        var maker = new QlmLicenseLib.QlmLicense();
+        maker.DefineProduct(63, "ControlMachineKey", 1, 0, null, string.Empty);
+        maker.PrivateKey = privateKey;
+        maker.PublicKey = publicKey;
+        string machineKey = maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
+        string userKey = maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(60), -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
+        using (var control = new DorleNor.QlmActivationControl())
+        {
+            control.baseProps.QlmWebServiceUrl = Url;
+            control.QlmProductID = 63;
+            control.QlmMajorVersion = 1;
+            control.QlmMinorVersion = 0;
+            control.QlmPublicKey = publicKey;
+            control.QlmVersion = string.Empty;
+            control.QlmGUID = "ControlMachineKeyTest";
+            control.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+            control.QlmStoreKeysOptions = QlmLicenseLib.EStoreKeysOptions.EStoreKeysPerUserAndMachine;
+            control.QlmFavorMachineLevelLicenseKey = true;
+            control.baseProps.InitializeLicense();
+            QlmLicenseLib.QlmLicense license = control.baseProps.license;
+            try
+            {
+                license.StoreKeysOptions = QlmLicenseLib.EStoreKeysOptions.EStoreKeysPerMachine;
+                license.StoreKeys(machineKey, string.Empty);
+                license.StoreKeysOptions = QlmLicenseLib.EStoreKeysOptions.EStoreKeysPerUser;
+                license.StoreKeys(userKey, string.Empty);
+                license.StoreKeysOptions = QlmLicenseLib.EStoreKeysOptions.EStoreKeysPerUserAndMachine;
+
+                control.LoadData(null, EventArgs.Empty);
+
+                Assert.Equal(machineKey, control.QlmActivationKey);
+            }
+            finally
+            {
+                license.DeleteKeys();
+            }
+        }
+    }
 }
