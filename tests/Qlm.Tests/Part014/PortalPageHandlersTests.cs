@@ -188,6 +188,26 @@ namespace Qlm.Tests.Part014
             Assert.Contains("AK-S13-DEACT", (string)Get(page, "ErrorMessage"));
         }
 
+        // Browse licences, the analytics' licence-model list: it opens with the models chosen, a ticked model is applied by
+        // Ok and the analytics reload with it. Before, the list's first opening threw (it copied the models chosen, null
+        // until one was applied), and Ok only showed the success popup (the page's updateEditMenu was called by nothing;
+        // its reload was a written handler that called itself back); the reload threw on its tab cache, never created.
+        [Fact]
+        public async Task LicenceModelTickedInTheAnalyticsListIsAppliedByOk()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            Set(page, "JS", new BrowserScript());
+
+            typeof(QlmPortalPage).GetMethod("ResetCheckedModels", Member).Invoke(page, null);
+            typeof(QlmPortalPage).GetMethod("SetModelChecked", Member).Invoke(page, new object[] { "Trial", true });
+            await Call(page, "SaveAsync", new Microsoft.AspNetCore.Components.Web.MouseEventArgs());
+
+            Assert.Equal(new[] { "Trial" }, (System.Collections.Generic.IEnumerable<string>)Get(page, "AvailableColumns"));
+            Assert.Equal(false, Get(page, "ShowSuccessPopup"));
+            Assert.True((bool)Get(page, "IsLoading"), (string)Get(page, "ErrorMessage"));
+        }
+
         // Create a customer, the page's answer to the new-customer popup's success: the success popup names the customer
         // and the customers grid is filtered to it. Before, the success popup showed the bare e-mail address and the
         // grid kept its filter (nothing called the page's HandleCreateCustomerSuccess).

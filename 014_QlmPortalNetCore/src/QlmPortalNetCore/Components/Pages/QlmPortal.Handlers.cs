@@ -113,7 +113,8 @@ namespace QlmPortalNetCore.Components.Pages
         private async Task SaveAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
         private async Task RefreshAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
         private Task NotifyCustomerCreatedAsync(string email) => HandleCreateCustomerSuccess(email);
-        private Task SaveAsync(MouseEventArgs e) => ShowSuccessAsync(SuccessMessage);
+        // The Ok of the analytics' licence-model list: the page's own updateEditMenu applies the models ticked.
+        private Task SaveAsync(MouseEventArgs e) => updateEditMenu();
         private Task FormatMessageAsync(string message) => ShowSuccessAsync(message);
         private Task ShowCreateCustomerAsync() { SetShowCreateCustomer(true); return InvokeAsync(StateHasChanged); }
         private Task ConfirmAsync() { SetConfirmDeleteVisible(false); return InvokeAsync(StateHasChanged); }
@@ -188,7 +189,8 @@ namespace QlmPortalNetCore.Components.Pages
             if (HttpContextAccessor?.HttpContext?.User?.Identity?.IsAuthenticated == false) Nav.NavigateTo("/Account/Login", true);
             await Task.CompletedTask;
         }
-        private Task RunPendingOperationAsync() => RunPendingOperationLoggedAsync();
+        // The analytics' reload with the models and installation date chosen (RunPendingOperationLoggedAsync logs around this).
+        private Task RunPendingOperationAsync() => GetRecordsAsync();
         private Task PersistTabAsync() => StoreLayoutAsync("qlmportal-tab", ActivationCount);
         private Task SelectTabAsync(int index) { ActivationCount = index; return PersistTabAsync(); }
         private Task SelectTabAsync2(int index) => SelectTabAsync(index);

@@ -23,14 +23,15 @@ namespace QlmPortalNetCore.Components.Pages
     {
         private bool IsLoading;
         private bool IsRefreshing;
-        private IEnumerable<string> AvailableColumns;
+        // None chosen at first: the list's opening and Cancel copy it, and the reload's log joins it.
+        private IEnumerable<string> AvailableColumns = new List<string>();
         private List<string> CheckedModels;
         private bool IsExporting;
         private string DefaultFilter;
 
         private const string InstalledDateField = "InstalledDate";
 
-        private Dictionary<int, ActivationEntry> ActivationCache;
+        private Dictionary<int, ActivationEntry> ActivationCache = new Dictionary<int, ActivationEntry>();
         private int TotalRecords;
         private int FilteredRecords;
         private int PageIndex;
