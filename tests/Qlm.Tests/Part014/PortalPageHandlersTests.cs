@@ -208,6 +208,24 @@ namespace Qlm.Tests.Part014
             Assert.True((bool)Get(page, "IsLoading"), (string)Get(page, "ErrorMessage"));
         }
 
+        // Export licences, the licence ribbon's export menu: each of its first four items runs the page's export of the
+        // licences (the export takes the grid's rows: none here, the list is SQL Server-only as given). Before, the items
+        // opened the change-password popup, reloaded the user's settings and stored the tab's index as the user's theme.
+        [Fact]
+        public async Task LicenceExportMenuItemsRunTheLicenceExport()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+
+            foreach (string item in new[] { "CheckLicenseAsync3", "LoadUserProfileAsync", "ApplyThemeAsync", "NotifyUserAsync" })
+            {
+                Set(page, "ErrorMessage", null);
+                await Call(page, item);
+                Assert.Equal("No records found in : LicenseData", Get(page, "ErrorMessage"));
+            }
+            Assert.Equal(false, Get(page, "ShowChangePassword"));
+        }
+
         // Create a customer, the page's answer to the new-customer popup's success: the success popup names the customer
         // and the customers grid is filtered to it. Before, the success popup showed the bare e-mail address and the
         // grid kept its filter (nothing called the page's HandleCreateCustomerSuccess).

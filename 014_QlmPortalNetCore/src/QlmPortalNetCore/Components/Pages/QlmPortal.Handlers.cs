@@ -197,10 +197,10 @@ namespace QlmPortalNetCore.Components.Pages
         private Task SwitchTabAsync(int index) => SelectAnalyticsTabAsync(index);
         private Task ChangePageSizeAsync(int pageSize) => HandlePageSize(pageSize);
         private Task ApplyPageSizeAsync(int pageSize) => HandlePageSize(pageSize);
-        private Task ApplyThemeAsync() => StoreSelectedThemeToDbAsync(ActivationCount.ToString());
+        private Task ApplyThemeAsync() => ExportThirdFormatAsync();
         private Task SetLanguageAsync(string language) { ChangeLanguage(language); return Task.CompletedTask; }
-        private Task LoadUserProfileAsync() => LoadUserSettingsAsync();
-        private Task NotifyUserAsync() { SetShowChangePassword(true); return Task.CompletedTask; }
+        private Task LoadUserProfileAsync() => ExportSecondFormatAsync();
+        private Task NotifyUserAsync() => ExportFourthFormatAsync();
         private Task ResetFiltersAsync() => ResetFilters();
         private Task ResetFiltersAsync2() => ResetFilters();
         private Task ClearLicenseFilter() => OnClearFilterSetting();
@@ -214,7 +214,8 @@ namespace QlmPortalNetCore.Components.Pages
         private Task SetInstallationDateAsync(string value) { LicenseDateFilter = value; return RefreshData(); }
         private Task HandleLicenseFilterBuilderChanged(CriteriaOperator criteria) { FilterPanelCriteria = criteria; return InvokeAsync(StateHasChanged); }
         private Task CheckLicenseAsync() => RefreshData();
-        private Task CheckLicenseAsync3() => OpenChangePassword();
+        // The licence ribbon's export menu, its first four items: the page's own exports of the licences.
+        private Task CheckLicenseAsync3() => ExportFirstFormatAsync();
 
         private Task ApplyFilterAsync() => ApplyPendingFilterAsync(true);
         private Task ApplyFilterAsync(GridFilterCriteriaChangedEventArgs e) => OnFilterCriteriaChanged(e);
