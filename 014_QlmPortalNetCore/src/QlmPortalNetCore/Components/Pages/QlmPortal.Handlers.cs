@@ -113,7 +113,8 @@ namespace QlmPortalNetCore.Components.Pages
         private async Task SaveAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
         private async Task RefreshAsync(string message) { await ShowSuccessAsync(message); await RefreshData(); }
         private Task NotifyCustomerCreatedAsync(string email) => HandleCreateCustomerSuccess(email);
-        private Task SaveAsync(MouseEventArgs e) => ShowSuccessAsync(SuccessMessage);
+        // The Ok of the analytics' licence-model list: the page's own updateEditMenu applies the models ticked.
+        private Task SaveAsync(MouseEventArgs e) => updateEditMenu();
         private Task FormatMessageAsync(string message) => ShowSuccessAsync(message);
         private Task ShowCreateCustomerAsync() { SetShowCreateCustomer(true); return InvokeAsync(StateHasChanged); }
         private Task ConfirmAsync() { SetConfirmDeleteVisible(false); return InvokeAsync(StateHasChanged); }
@@ -188,17 +189,18 @@ namespace QlmPortalNetCore.Components.Pages
             if (HttpContextAccessor?.HttpContext?.User?.Identity?.IsAuthenticated == false) Nav.NavigateTo("/Account/Login", true);
             await Task.CompletedTask;
         }
-        private Task RunPendingOperationAsync() => RunPendingOperationLoggedAsync();
+        // The analytics' reload with the models and installation date chosen (RunPendingOperationLoggedAsync logs around this).
+        private Task RunPendingOperationAsync() => GetRecordsAsync();
         private Task PersistTabAsync() => StoreLayoutAsync("qlmportal-tab", ActivationCount);
         private Task SelectTabAsync(int index) { ActivationCount = index; return PersistTabAsync(); }
         private Task SelectTabAsync2(int index) => SelectTabAsync(index);
         private Task SwitchTabAsync(int index) => SelectAnalyticsTabAsync(index);
         private Task ChangePageSizeAsync(int pageSize) => HandlePageSize(pageSize);
         private Task ApplyPageSizeAsync(int pageSize) => HandlePageSize(pageSize);
-        private Task ApplyThemeAsync() => StoreSelectedThemeToDbAsync(ActivationCount.ToString());
+        private Task ApplyThemeAsync() => ExportThirdFormatAsync();
         private Task SetLanguageAsync(string language) { ChangeLanguage(language); return Task.CompletedTask; }
-        private Task LoadUserProfileAsync() => LoadUserSettingsAsync();
-        private Task NotifyUserAsync() { SetShowChangePassword(true); return Task.CompletedTask; }
+        private Task LoadUserProfileAsync() => ExportSecondFormatAsync();
+        private Task NotifyUserAsync() => ExportFourthFormatAsync();
         private Task ResetFiltersAsync() => ResetFilters();
         private Task ResetFiltersAsync2() => ResetFilters();
         private Task ClearLicenseFilter() => OnClearFilterSetting();
@@ -212,7 +214,8 @@ namespace QlmPortalNetCore.Components.Pages
         private Task SetInstallationDateAsync(string value) { LicenseDateFilter = value; return RefreshData(); }
         private Task HandleLicenseFilterBuilderChanged(CriteriaOperator criteria) { FilterPanelCriteria = criteria; return InvokeAsync(StateHasChanged); }
         private Task CheckLicenseAsync() => RefreshData();
-        private Task CheckLicenseAsync3() => OpenChangePassword();
+        // The licence ribbon's export menu, its first four items: the page's own exports of the licences.
+        private Task CheckLicenseAsync3() => ExportFirstFormatAsync();
 
         private Task ApplyFilterAsync() => ApplyPendingFilterAsync(true);
         private Task ApplyFilterAsync(GridFilterCriteriaChangedEventArgs e) => OnFilterCriteriaChanged(e);
