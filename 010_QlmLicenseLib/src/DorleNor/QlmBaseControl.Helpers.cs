@@ -158,7 +158,8 @@ namespace DorleNor
         }
 
         /// <summary>Activates the key on the licence server; on success the server's computer key is stored with
-        /// the activation key (as the command-line activator does). The message is the server's.</summary>
+        /// the activation key when it is a usable licence here (as the activation controls check it). The message is
+        /// the server's refusal, else the engine's check of the key.</summary>
         public static bool Activate(QlmLicense license, string activationKey, string computerKey, string computerID, ref string message)
         {
             string response;
@@ -166,8 +167,7 @@ namespace DorleNor
             ILicenseInfo info = new LicenseInfo();
             if (!license.ParseResults(response, ref info, ref message))
                 return false;
-            license.StoreKeys(activationKey, info.ComputerKey);
-            return true;
+            return QlmUtility.ValidateAndStoreKeys(license, activationKey, info.ComputerKey, computerID, ref message);
         }
 
         /// <summary>Stores the keys per user and per machine; the flags tell which store succeeded.</summary>

@@ -254,6 +254,29 @@ public class WizardTests
         }
     }
 
+    // A licence server of the test's own on this machine (http://127.0.0.1:<free port>/api/v1/QlmApi): it records the
+    // path of each request (in asked, when given) and answers it with reply(path).
+    static System.Net.HttpListener LicenceServerOfTheTest(System.Func<string, string> reply, System.Collections.Concurrent.ConcurrentQueue<string> asked, out string url)
+    {
+        int port = Qlm.Tests.Server.OnThisMachine.FreePort();
+        var server = new System.Net.HttpListener();
+        server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        server.Start();
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            while (server.IsListening)
+            {
+                System.Net.HttpListenerContext context = server.GetContext();
+                asked?.Enqueue(context.Request.Url.AbsolutePath);
+                byte[] answer = System.Text.Encoding.UTF8.GetBytes(reply(context.Request.Url.AbsolutePath));
+                context.Response.OutputStream.Write(answer, 0, answer.Length);
+                context.Response.Close();
+            }
+        });
+        url = "http://127.0.0.1:" + port + "/api/v1/QlmApi";
+        return server;
+    }
+
     // The registration page's trial request (its public RequestTrialLicense, which a host calls once the user is
     // registered), online, with an activation key stored and not yet activated (no computer key): the request goes to
     // the licence server (here a listener of this test on this machine). The page read the stored keys into each
@@ -263,24 +286,12 @@ public class WizardTests
     {
         string activationKey = KeyMaker(61, "WizardTrialRequest", out string publicKey)
             .CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, new[] { 0, 0, 0, 0 });
-        int port = Qlm.Tests.Server.OnThisMachine.FreePort();
-        var server = new System.Net.HttpListener();
-        server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        server.Start();
         var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
-        System.Threading.Tasks.Task.Run(() =>
-        {
-            while (server.IsListening)
-            {
-                System.Net.HttpListenerContext context = server.GetContext();
-                asked.Enqueue(context.Request.Url.AbsolutePath);
-                context.Response.Close();
-            }
-        });
+        var server = LicenceServerOfTheTest(path => string.Empty, asked, out string url);
         using (var wizard = new QlmWizardControl())
         {
             ((ISupportInitialize)wizard).BeginInit();
-            wizard.QlmWebServiceUrl = "http://127.0.0.1:" + port + "/api/v1/QlmApi";
+            wizard.QlmWebServiceUrl = url;
             wizard.QlmProductID = 61;
             wizard.QlmMajorVersion = 1;
             wizard.QlmMinorVersion = 0;
@@ -295,6 +306,107 @@ public class WizardTests
                 string result = null;
                 ((wizardPageRegisterUser)Field(wizard, "registerUserPage")).RequestTrialLicense(ref result);
                 Assert.Contains("/api/v1/QlmApi/ActivateKey", asked);
+            }
+            finally
+            {
+                wizard.license.DeleteKeys();
+                server.Stop();
+            }
+        }
+    }
+
+    // The wizard for a test product, set as a host's designer sets it, on the test's own licence server (url): the file
+    // key store under its own name, bound to this computer's name, the arguments sent plain (the library encrypts them
+    // with a hidden key that does not decrypt here).
+    static QlmWizardControl WizardOnTheTestsServer(int productID, string name, string publicKey, string url)
+    {
+        var wizard = new QlmWizardControl();
+        ((ISupportInitialize)wizard).BeginInit();
+        wizard.QlmWebServiceUrl = url;
+        wizard.QlmProductID = productID;
+        wizard.QlmMajorVersion = 1;
+        wizard.QlmMinorVersion = 0;
+        wizard.QlmPublicKey = publicKey;
+        wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
+        wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+        wizard.QlmGUID = name + "Test";
+        ((ISupportInitialize)wizard).EndInit();
+        object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", Any).GetValue(wizard.license);
+        utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
+        return wizard;
+    }
+
+    // Online activation of an activation key made for a test product: the licence server (the test's own) knows the key
+    // and answers its activation with a computer key that is no licence here (an evaluation key for this computer that
+    // expired three days ago, from the library's generator). The wizard shows the failure and stores nothing; it stored
+    // the server's computer key unchecked and reported the activation as done.
+    [Fact]
+    public void Job1_OnlineActivationStoresNoComputerKeyThatIsNotALicenceHere()
+    {
+        var maker = KeyMaker(62, "WizardOnlineExpired", out string publicKey);
+        int[] features = { 0, 0, 0, 0 };
+        string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
+        string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(-3), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, features);
+        var server = LicenceServerOfTheTest(path =>
+            path.EndsWith("/GetLicenseKeyInformationEx") ? "<QlmResponse><NewDataSet><Table><ActivationKey>" + activationKey + "</ActivationKey></Table></NewDataSet></QlmResponse>"
+            : path.EndsWith("/ActivateKeyForUserEx5") ? "<ZenvoTor><result>Activated</result><pckey>" + computerKey + "</pckey></ZenvoTor>"
+            : string.Empty, null, out string url);
+        using (var wizard = WizardOnTheTestsServer(62, "WizardOnlineExpired", publicKey, url))
+        using (var window = new Form { ClientSize = wizard.Size })
+        {
+            var page = (QlmWizardPage)Field(wizard, "onlineActivationPage");
+            window.Controls.Add(wizard);
+            window.Show();
+            page.ShowPage();
+            var timer = new Timer { Interval = 200 }; // closes the wizard's message box about a key not valid here
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+                    if (f != window)
+                        f.Close();
+            };
+            timer.Start();
+            try
+            {
+                ((Control)Field(page, "emailTextBox")).Text = activationKey;
+                ((Button)Field(page, "actionButton")).PerformClick();
+
+                Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
+                Assert.Equal(string.Empty, storedActivationKey);
+            }
+            finally
+            {
+                timer.Stop();
+                wizard.license.DeleteKeys();
+                server.Stop();
+            }
+        }
+    }
+
+    // Release of the stored keys through the deactivation page's Deactivate button, refused by the licence server (the
+    // test's own: it answers the ping, then refuses the release): the page shows the server's reason with the error
+    // images and the keys stay stored. The page put the success images over the error ones after any server answer.
+    [Fact]
+    public void Job1_ReleaseTheServerRefusesShowsTheErrorImagesAndKeepsTheKeys()
+    {
+        var maker = KeyMaker(63, "WizardReleaseRefused", out string publicKey);
+        int[] features = { 0, 0, 0, 0 };
+        string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
+        string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
+        var server = LicenceServerOfTheTest(path =>
+            path.EndsWith("/Ping") ? "<ZenvoTor><result>OK</result></ZenvoTor>"
+            : "<ZenvoTor><error>The license is not activated on this computer.</error></ZenvoTor>", null, out string url);
+        using (var wizard = WizardOnTheTestsServer(63, "WizardReleaseRefused", publicKey, url))
+        {
+            wizard.license.StoreKeys(activationKey, computerKey);
+            var page = Field(wizard, "deactivationPage");
+            try
+            {
+                ((Button)Field(page, "nextButton")).PerformClick();
+
+                Assert.Contains("The license is not activated on this computer.", ((Control)Field(page, "detailLabel")).Text);
+                Assert.Same(wizard.QlmResultErrorImage24, ((PictureBox)Field(page, "warningIcon")).Image);
+                Assert.Equal(computerKey, StoredComputerKey(wizard, out _));
             }
             finally
             {

@@ -176,7 +176,7 @@ namespace DorleNor.v10
     // ---- the licence engine ----
 
     /// <summary>Activates a key. Without a computer key the licence server activates it and its computer key is
-    /// stored (LicenseUtils.Activate, the licence controls' activation). With one (offline activation) the computer
+    /// stored when it is usable here (LicenseUtils.Activate, the licence controls' activation). With one (offline activation) the computer
     /// key is validated here for the computer id and stored with the activation key when it is valid.</summary>
     internal static class LicenseActivator
     {

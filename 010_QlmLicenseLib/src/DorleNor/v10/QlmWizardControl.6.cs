@@ -148,8 +148,12 @@ namespace DorleNor.v10
                         message = DeactivatedMessage.Get();
                     }
                     TextSetter.SetText(deactivationPage.detailLabel, message);
-                    ImageUpdater.Update(deactivationPage.warningIcon, PageUpdaterSource.Get(this));
-                    ImageUpdater.Update(deactivationPage.thumbnail, PageBinderSource.Get(this));
+                    // The success images only when released: a refusal keeps the error images set above.
+                    if (IsActivated)
+                    {
+                        ImageUpdater.Update(deactivationPage.warningIcon, PageUpdaterSource.Get(this));
+                        ImageUpdater.Update(deactivationPage.thumbnail, PageBinderSource.Get(this));
+                    }
                 }
                 else if (released)
                 {
