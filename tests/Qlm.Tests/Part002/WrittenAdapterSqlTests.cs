@@ -97,6 +97,22 @@ namespace Qlm.Tests.Part002
             Assert.Equal(2, Convert.ToInt32(Column("ReleaseCount", key)));
         });
 
+        // Job 5: a key of one seat released from its computer is activated on another (the release clears the computer's
+        // key with its ID, as the first commit's copy of the adapter does); the written SQL left the old computer key on
+        // the row, and the next activation checked it against the new computer and refused the key as not valid.
+        [Fact]
+        public async Task ReleasedKeyIsActivatedOnAnotherComputer() => await WithServer(async (client, product) =>
+        {
+            string key = await Issue(client, product, 1);
+            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", Activate(key, product)));
+            await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\"}");
+
+            string reply = await Post(client, "ActivateKeyEx", Activate(key, product).Replace("PC-", "PC2-"));
+
+            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+            Assert.Equal("PC2-" + product, Column("ComputerID", key));
+        });
+
         // Job 6 (update a licence): a key of several seats cut to one takes its activation back from the activation log
         // onto the key row with the date it was activated (RestoreLicenseFromActivation hands "now" as the last access and
         // the logged date as the activation, the order the other copies of ActivateOneLicense(WithUserData) take them in);

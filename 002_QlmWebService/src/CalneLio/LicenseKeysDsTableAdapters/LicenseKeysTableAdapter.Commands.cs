@@ -124,7 +124,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
         public virtual int ResetMaintenanceRenewal() => Exec("UPDATE LicenseKeys SET MaintenancePlanNotification = 0 WHERE MaintenancePlanNotification IS NULL");
 
         public virtual int ReleaseLicenseKey(DateTime ReleaseDate, int ReleaseCount, DateTime LastAccessedDate, int AvailableLicenses, string ActivationKey) =>
-            Exec("UPDATE LicenseKeys SET ComputerID = NULL, ComputerName = NULL, ActivationCount = 0, ReleaseDate = ?, ReleaseCount = ?, LastAccessedDate = ?, AvailableLicenses = ? WHERE ActivationKey = ?",
+            Exec("UPDATE LicenseKeys SET ComputerKey = NULL, ComputerID = NULL, ComputerName = NULL, ActivationCount = 0, ReleaseDate = ?, ReleaseCount = ?, LastAccessedDate = ?, AvailableLicenses = ? WHERE ActivationKey = ?",
                 ReleaseDate, ReleaseCount, LastAccessedDate, AvailableLicenses, ActivationKey);
 
         public virtual int ReleaseLicenseKeyInstance(DateTime ReleaseDate, int ReleaseCount, DateTime LastAccessedDate, int ActivationCount, string ActivationKey) =>
