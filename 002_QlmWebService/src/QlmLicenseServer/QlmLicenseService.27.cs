@@ -59,6 +59,7 @@ namespace QlmLicenseServer
                 catch (Exception exSet)
                 {
                     LogEvent(qlmContext, "QlmLicenseService", 2725, QlmLicenseLib.QlmEventType.Error, mf, string.Empty, exSet.Message);
+                    isResult.WriteError(exSet.Message, (int)QlmLicenseLib.EServerErrorCode.InternalServerError);
                 }
 
                 return;

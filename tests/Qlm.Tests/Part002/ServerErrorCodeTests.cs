@@ -36,5 +36,20 @@ namespace Qlm.Tests.Part002
             Assert.True(seat.CheckinLicense(out string first), first);
             Assert.True(seat.CheckinLicense(out string second), second);
         }
+
+        // Floating licences (job 7): the location of a floating key set while the server cannot reach its database. The
+        // update's failure was only logged and the reply closed empty, which the library read as success.
+        [Fact]
+        public void FloatingLocationNotStoredFails()
+        {
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false",
+                "QlmWebServiceSettings:ConnectionString", "Driver={MariaDB Unicode};Server=127.0.0.1;Port=1;Database=qlm;User=qlm;Password=qlm;Option=2");
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+
+            Assert.False(license.SetFloatingLicenseLocation(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi",
+                "NOKEY" + Guid.NewGuid().ToString("N"), "office", out string response), response);
+        }
     }
 }
