@@ -258,6 +258,54 @@ namespace Qlm.Tests.Part014
             Assert.Equal(false, Get(page, "ShowSuccessPopup"));
         }
 
+        // Send mail, the page's answer to a mail the mail popup sent: the success popup tells that it went (the page's
+        // CloseSendMailPopup). Before, the page only reloaded the licence list, and a mail sent showed nothing.
+        [Fact]
+        public async Task MailSentShowsTheSuccessPopup()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            Set(page, "ShowSendMail", true);
+
+            await Call(page, "ValidateLicenseAsync");
+
+            Assert.Equal(true, Get(page, "ShowSuccessPopup"));
+            Assert.Equal(false, Get(page, "ShowSendMail"));
+        }
+
+        // The data view's Delete button asks to confirm its selected rows (the page's OnUpdatePrimaryCommand opens the
+        // "Confirm Delete" prompt, which nothing else opens). Before, the button loaded the customers tab's list.
+        [Fact]
+        public async Task DataViewDeleteAsksToConfirmTheSelectedRows()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            Set(page, "SelectedDataViewItems", new object[] { new QlmPortalPage.DataViewRecord { InstallID = "S13-INSTALL-2" } });
+
+            await Call(page, "LoadDataAsync2");
+
+            Assert.Equal(true, Get(page, "IsCustomerGridBusy"));
+            Assert.Equal("Do you want to Update 1 record?", Get(page, "CustomerSearchText"));
+        }
+
+        // The data view's update prompt ("Do you want to Update 1 record?"): its Yes runs the update that the prompt stored
+        // (the page's UserClickYesCmdPrimary, No's partner ResetState): the view reloads, its selection is cleared and the
+        // prompt closes. Before, Yes reloaded the stored settings and the prompt stayed open.
+        [Fact]
+        public async Task UpdatePromptYesRunsTheUpdateAndCloses()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            Set(page, "SelectedDataViewItems", new object[] { new QlmPortalPage.DataViewRecord { InstallID = "S13-INSTALL-1" } });
+            await Call(page, "OnUpdatePrimaryCommand");
+            Assert.Equal(true, Get(page, "IsCustomerGridBusy"));
+
+            await Call(page, "ReloadSettingsAsync");
+
+            Assert.Equal(false, Get(page, "IsCustomerGridBusy"));
+            Assert.Empty((System.Collections.Generic.IReadOnlyList<object>)Get(page, "SelectedDataViewItems"));
+        }
+
         // Browse licences, a saved query of the sidebar: its click searches with that query (the page's OnCustomerSearch)
         // and the item is marked as the one chosen. Before, the click parsed the query's SQL with its name as the date
         // format, threw the result away and then cleared the query and the mark (NewQueryValue).

@@ -142,7 +142,8 @@ namespace QlmPortalNetCore.Components.Pages
 
         // Data loads: each reload goes through the page's own loads.
         private Task LoadDataAsync() => LoadData();
-        private Task LoadDataAsync2() => LoadData();
+        // The data view's Delete button: the page's own OnUpdatePrimaryCommand opens the "Confirm Delete" prompt.
+        private Task LoadDataAsync2() => OnUpdatePrimaryCommand();
         private Task LoadDataAsync3() => LoadData();
         private Task LoadGridDataAsync() => LoadData();
         private Task LoadDataGridAsync() => InvokeAsync(StateHasChanged);
@@ -151,7 +152,8 @@ namespace QlmPortalNetCore.Components.Pages
         private Task ReloadDataAsync() => RefreshData();
         private Task RefreshPageAsync() => RefreshData();
         private Task RefreshPortalAsync() => CloseSuccessPopup();
-        private Task ValidateLicenseAsync() => RefreshData();
+        // The mail popup's answer to a mail sent: the page's own CloseSendMailPopup (the success popup).
+        private Task ValidateLicenseAsync() => CloseSendMailPopup();
         private Task ExportLicensesAsync() => RefreshData();
         private Task SaveSettingsAsync3() => RefreshData();
         private Task ConfirmDeleteAsync() => RefreshData();
@@ -173,7 +175,8 @@ namespace QlmPortalNetCore.Components.Pages
         }
         private Task LoadSettingsAsync() => LoadStoredSettings();
         private Task LoadSettingsAsync2() => CloseErrorPopupAsync();
-        private Task ReloadSettingsAsync() => LoadStoredSettings();
+        // The Yes of the data view's update prompt (No runs ResetState): the page's own UserClickYesCmdPrimary.
+        private Task ReloadSettingsAsync() => UserClickYesCmdPrimary();
         private Task RefreshSettingsAsync() => LoadStoredSettings();
         private Task RefreshConfigAsync() => LoadConfigurationFromDbAsync();
         private Task ApplySettingsAsync() => ApplyGridConfigurationAsync();
