@@ -273,6 +273,24 @@ namespace Qlm.Tests.Part014
             Assert.Equal(false, Get(page, "ShowSendMail"));
         }
 
+        // The licence information popup's copy button copies the key it shows and closes the popup (the page's CopyKeyAsync).
+        // Before, it copied the key and the popup stayed open.
+        [Fact]
+        public async Task LicenceInfoCopyCopiesTheKeyAndCloses()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            var browser = new BrowserScript();
+            Set(page, "JS", browser);
+            Set(page, "SelectedLicenseForInfo", new PortalLicenseRecord { ActivationKey = "AK-S13-COPY" });
+            Set(page, "ShowLicenseInfoPopup", true);
+
+            await Call(page, "CopyKeyToClipboardAsync");
+
+            Assert.Equal(new object[] { "AK-S13-COPY" }, browser.Args);
+            Assert.Equal(false, Get(page, "ShowLicenseInfoPopup"));
+        }
+
         // The data view's Delete button asks to confirm its selected rows (the page's OnUpdatePrimaryCommand opens the
         // "Confirm Delete" prompt, which nothing else opens). Before, the button loaded the customers tab's list.
         [Fact]

@@ -212,7 +212,8 @@ namespace QlmPortalNetCore.Components.Pages
         private Task LoadLicensesAsync() => ActivateSelectedLicense();
         private Task LoadLicensesAsync2() => ConfirmDeleteLicense();
         private Task LoadAsync() => LoadData();
-        private Task CopyKeyToClipboardAsync() => SubmitTextAsync(IsFilterPanelOpen ? SelectedLicenseForInfo?.ComputerKey : SelectedLicenseForInfo?.ActivationKey);
+        // The licence information popup's copy button: the page's own CopyKeyAsync (copies the key shown, closes the popup).
+        private Task CopyKeyToClipboardAsync() => CopyKeyAsync();
         private async Task SubmitTextAsync(string text) => await JS.InvokeVoidAsync("navigator.clipboard.writeText", text ?? string.Empty);
         private Task SetInstallationDateAsync(string value) { LicenseDateFilter = value; return RefreshData(); }
         private Task HandleLicenseFilterBuilderChanged(CriteriaOperator criteria) { FilterPanelCriteria = criteria; return InvokeAsync(StateHasChanged); }
