@@ -130,8 +130,8 @@ public class Office365JobsTests : IDisposable
         }
     }
 
-    // A licence server's address on this machine that takes each call (request line, headers, body) and closes
-    // it unanswered.
+    // A licence server's address on this machine that takes each call (request line, headers, body) and answers
+    // it with an empty reply.
     static System.Collections.Concurrent.ConcurrentQueue<string> Listen(TcpListener server)
     {
         var requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
@@ -167,6 +167,10 @@ public class Office365JobsTests : IDisposable
                             text.Append(Encoding.UTF8.GetString(buffer, 0, read));
                         }
                         requests.Enqueue(text.ToString());
+                        // An empty answer: a connection closed unanswered reached mono's client now as an end of
+                        // stream, now as an abort, which the library does not catch.
+                        var empty = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                        stream.Write(empty, 0, empty.Length);
                     }
                 }
             }
@@ -178,7 +182,7 @@ public class Office365JobsTests : IDisposable
     }
 
     // Job 2 asks the licence server for its customers. No server of part 002 answers here yet: a listener on this
-    // machine takes the call and closes it unanswered, and the copy, given no customers, writes no contact.
+    // machine takes the call and answers it empty, and the copy, given no customers, writes no contact.
     [Fact]
     public void Job2_TheCustomersAreAskedOfTheLicenceServer()
     {
