@@ -60,9 +60,10 @@ namespace Qlm.Tests.Part002
         });
 
         // Job 16: SendMail mails the named template, filled from the key's licence record (the customer's name, the
-        // product, the key in groups of five, the order date in the manager's date format), to the key's customer, the
-        // server's bcc address as a blind copy (session 12: the dates were formatted with the mail account's name and the
-        // bcc address went out as a visible Cc).
+        // product, the key in groups of five, the order date in the manager's date format, the names of the key's
+        // features), to the key's customer, the server's bcc address as a blind copy (session 12: the dates were formatted
+        // with the mail account's name and the bcc address went out as a visible Cc; session 13: the feature names were
+        // looked up in a product list nothing on the server loaded, so every key read "no features selected").
         [Fact]
         public async Task SendMailMailsTheTemplateOfTheKeyToItsCustomer() => await OnServer(async (url, http, product, key) =>
         {
@@ -73,9 +74,10 @@ namespace Qlm.Tests.Part002
                 "IncludeInMailList, Notes, CustomerID, CreatedByAffiliate, PrivacyConsent, PrivacyConsentLastUpdate, CreationDate, ModifiedDate, LoginName, UserData1, ExternalID, EmailDistributionList) " +
                 "VALUES ('Ada Buyer', @e, '555-0100', '555-0101', '555-0102', 'Buyer Ltd', '1 Main St', 'Suite 2', 'ON', 'Canada', '127.0.0.1', 'K1A0B1', 'Ottawa', " +
                 "0, 'none', @c, '', 1, NOW(), NOW(), NOW(), @e, '', '', '')", ("@e", email), ("@c", customer));
-            ServerDb.Scalar("UPDATE LicenseKeys SET UserID=@c, OrderDate='2025-03-04' WHERE ActivationKey=@k", ("@c", customer), ("@k", key));
+            ServerDb.Scalar("UPDATE LicenseKeys SET UserID=@c, OrderDate='2025-03-04', Features='0:3' WHERE ActivationKey=@k", ("@c", customer), ("@k", key));
+            ServerDb.Scalar("UPDATE Products SET Features='0:1:Pro;0:2:Cloud' WHERE ID=@p", ("@p", product));
             ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your %ProductName% licence', " +
-                "'<p>Dear %FullName%, your key: %ActivationKey% of %OrderDate%</p>')", ("@t", template + ".html"));
+                "'<p>Dear %FullName%, your key: %ActivationKey% of %OrderDate% with %EnabledFeatures%</p>')", ("@t", template + ".html"));
             ServerDb.SetProperty("NotificationEmailAccount", "bcc", "copies" + product + "@example.test");
             try
             {
@@ -84,7 +86,7 @@ namespace Qlm.Tests.Part002
 
                 Assert.Contains("RCPT TO:<" + email + ">", mail);
                 Assert.Contains("Subject: Your Rest " + product + " licence", mail);
-                Assert.Contains("Dear Ada Buyer, your key: " + Regex.Replace(key, ".{5}(?!$)", "$0-") + " of March 4, 2025", mail);
+                Assert.Contains("Dear Ada Buyer, your key: " + Regex.Replace(key, ".{5}(?!$)", "$0-") + " of March 4, 2025 with Pro | Cloud", mail.Replace("=" + Environment.NewLine, string.Empty));
                 Assert.Contains("RCPT TO:<copies" + product + "@example.test>", mail);
                 Assert.DoesNotContain("Cc: copies", mail);
             }
