@@ -136,18 +136,11 @@ namespace QlmLicenseLib
             return (status & (int)(ELicenseStatus.EKeyPermanent | ELicenseStatus.EKeyDemo)) != 0 && (status & unusable) == 0;
         }
 
-        /// <summary>After an activation: the licence file and the product properties are downloaded when the engine is
-        /// set to. A failure is reported (skipErrorReport false, errorHandled false) with the server's message.</summary>
+        /// <summary>After an activation: the keys and the e-mail are stored (012's wizard calls StoreKeysEx2 here); the
+        /// flags tell whether the user-level and machine-level writes succeeded, errorMessage why they failed.</summary>
         public bool PostActivation(string activationKey, string computerKey, string email, ref bool skipErrorReport, ref bool errorHandled, ref string errorMessage)
         {
-            bool ok = true;
-            if (DownloadLicenseFile)
-                ok = DownloadLicenseFileFromServer(DefaultWebServiceUrl, activationKey, ComputerIdentifier, out errorMessage);
-            if (ok && DownloadProductProperties)
-                ok = DownloadProductPropertiesFromServer(DefaultWebServiceUrl, activationKey, out errorMessage);
-            skipErrorReport = ok;
-            errorHandled = false;
-            return ok;
+            return StoreKeysEx2(activationKey, computerKey, email, out skipErrorReport, out errorHandled, out errorMessage);
         }
 
         /// <summary>Validates a cloud licence on the licence server (ValidateLicenseOnServerEx2): errorCode tells why it failed.</summary>

@@ -383,6 +383,51 @@ public class WizardTests
         }
     }
 
+    // Online activation of an activation key made for a test product, on the test's own licence server, which counts the
+    // activations asked: refused first, the key is asked once and nothing is stored; accepted next (a computer key for
+    // this computer's name), it is asked once more and the pair is stored. The first step activated on the server where
+    // it checks the key here, so a refused key was asked twice; and the second step's success stored nothing.
+    [Fact]
+    public void Job1_OnlineActivationAsksTheServerOnceAndStoresTheKeysOnlyWhenValid()
+    {
+        var maker = KeyMaker(64, "WizardOnlineOnce", out string publicKey);
+        int[] features = { 0, 0, 0, 0 };
+        string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
+        string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
+        var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        string activation = "<ZenvoTor><error>The license was revoked.</error></ZenvoTor>";
+        var server = LicenceServerOfTheTest(path =>
+            path.EndsWith("/GetLicenseKeyInformationEx") ? "<QlmResponse><NewDataSet><Table><ActivationKey>" + activationKey + "</ActivationKey></Table></NewDataSet></QlmResponse>"
+            : path.Contains("/Activate") ? activation : string.Empty, asked, out string url);
+        using (var wizard = WizardOnTheTestsServer(64, "WizardOnlineOnce", publicKey, url))
+        using (var window = new Form { ClientSize = wizard.Size })
+        {
+            var page = (QlmWizardPage)Field(wizard, "onlineActivationPage");
+            window.Controls.Add(wizard);
+            window.Show();
+            page.ShowPage();
+            try
+            {
+                ((Control)Field(page, "emailTextBox")).Text = activationKey;
+                ((Button)Field(page, "actionButton")).PerformClick();
+                Assert.Single(asked, path => path.Contains("/Activate"));
+                Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
+                Assert.Equal(string.Empty, storedActivationKey);
+
+                activation = "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>";
+                ((Button)Field(page, "actionButton")).PerformClick();
+                Assert.Equal(2, System.Linq.Enumerable.Count(asked, path => path.Contains("/Activate")));
+                Assert.Equal(computerKey, StoredComputerKey(wizard, out storedActivationKey));
+                Assert.Equal(activationKey, storedActivationKey);
+            }
+            finally
+            {
+                wizard.license.DeleteKeys();
+                server.Stop();
+            }
+        }
+    }
+
     // Release of the stored keys through the deactivation page's Deactivate button, refused by the licence server (the
     // test's own: it answers the ping, then refuses the release): the page shows the server's reason with the error
     // images and the keys stay stored. The page put the success images over the error ones after any server answer.

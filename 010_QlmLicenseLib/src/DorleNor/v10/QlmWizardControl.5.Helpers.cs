@@ -175,15 +175,16 @@ namespace DorleNor.v10
 
     // ---- the licence engine ----
 
-    /// <summary>Activates a key. Without a computer key the licence server activates it and its computer key is
-    /// stored when it is usable here (LicenseUtils.Activate, the licence controls' activation). With one (offline activation) the computer
-    /// key is validated here for the computer id and stored with the activation key when it is valid.</summary>
+    /// <summary>Checks a key here and stores it when it is a usable licence, as the activation control's first step
+    /// (QlmUtility.ValidateAndStoreKeys): without a computer key the activation key itself (a key still to be activated
+    /// fails, and the wizard then activates it on the server). With one (offline activation) the computer key is
+    /// validated here for the computer id and stored with the activation key when it is valid.</summary>
     internal static class LicenseActivator
     {
         public static bool Activate(QlmLicense license, string activationKey, string computerKey, string computerID, ref string message)
         {
             if (string.IsNullOrEmpty(computerKey))
-                return LicenseUtils.Activate(license, activationKey, computerKey, computerID, ref message);
+                return QlmUtility.ValidateAndStoreKeys(license, activationKey, computerKey, computerID, ref message);
             license.ValidateLicenseEx(computerKey, computerID);
             ELicenseStatus status = license.GetStatus();
             message = status.ToString();
