@@ -315,6 +315,35 @@ public class WizardTests
         }
     }
 
+    // The Buy Now button with the store page shown in the wizard and the licence fetched back (QlmBuyNowInApp,
+    // QlmBuyNowInAppRetrieveActivationKey): after the page is closed the wizard asks the licence server (the test's own)
+    // for the licence bought under the id it gave the page. The button ran a written helper that only opened the address
+    // through the shell, and nothing was asked.
+    [Fact]
+    public void Job1_BuyNowInTheWizardAsksTheServerForTheLicenceBought()
+    {
+        var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        var server = LicenceServerOfTheTest(path => string.Empty, asked, out string url);
+        using (var wizard = WizardOnTheTestsServer(64, "WizardBuyNow", string.Empty, url))
+        using (var closer = new Timer { Interval = 200 })
+        {
+            wizard.QlmBuyNowUrl = url.Replace("/api/v1/QlmApi", "/buy");
+            wizard.QlmBuyNowInApp = true;
+            wizard.QlmBuyNowInAppRetrieveActivationKey = true;
+            closer.Tick += (o, e) => { foreach (Form f in Application.OpenForms) if (f is QlmBrowserFrm) { f.Close(); break; } };
+            closer.Start();
+            try
+            {
+                typeof(Control).GetMethod("OnClick", Any).Invoke(Field(wizard, "SecondaryButton"), new object[] { System.EventArgs.Empty });
+                Assert.Contains(asked, path => path.EndsWith("/GetActivationKeyFromUserData"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+    }
+
     // The wizard for a test product, set as a host's designer sets it, on the test's own licence server (url): the file
     // key store under its own name, bound to this computer's name, the arguments sent plain (the library encrypts them
     // with a hidden key that does not decrypt here).

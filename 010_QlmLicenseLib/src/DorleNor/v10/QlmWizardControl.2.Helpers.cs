@@ -96,7 +96,8 @@ namespace DorleNor.v10
             this.linkEULA.LinkClicked += OnLinkLabelClicked;
             this.panelFooter.Controls.Add(this.linkEULA);
             this.SecondaryButton.Text = buyNowCaption;
-            this.SecondaryButton.Click += OnBackButtonClick;
+            // The Buy Now button runs the first commit's buy-now handler, as 012's designer binds its buyNowButton.
+            this.SecondaryButton.Click += OnActivateClick;
             this.PrimaryButton.Text = tryButtonCaption;
             this.PrimaryButton.Click += OnQlmTry;
             this.backButton.Text = "< Back";
