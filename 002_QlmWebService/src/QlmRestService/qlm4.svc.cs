@@ -177,6 +177,7 @@ namespace QlmRestService
 
             try
             {
+                isResult.WriteStartElement(StringTable.GetResourceString(57299));
                 // The server's own license is checked inside the try. A failure here becomes a
                 // result error instead of an unhandled exception.
                 if (!CheckLicense(null, out strResult))
@@ -205,7 +206,6 @@ namespace QlmRestService
                         writeResponse = Convert.ToBoolean(strDeliveryMethodSendActivationMessageRef);
                     }
                 }
-                isResult.WriteStartElement(StringTable.GetResourceString(57299));
                 if (!GetServerProperty(qlmContext, "EnableGetActivationKey", QlmWebService.Properties.Settings.Default.enableGetActivationKey))
                 {
                     throw new QlmException(EServerErrorCode.RequestBlocked_OperationDisabled, isResult, "Operation disabled.");

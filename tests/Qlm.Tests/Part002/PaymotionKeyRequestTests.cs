@@ -35,5 +35,23 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
             }
         }
+
+        // A key request refused by the server's own licence (the state the test's call leaves) answers the refusal,
+        // which the order's sender reads (the refusal was lost: the error was written before the result root, and threw).
+        [Fact]
+        public async Task KeyRequestRefusedByTheServersLicenceIsAnswered()
+        {
+            ServerDb.LoadSchema();
+            int product = RestRoutesTests.NewProduct();
+            using var licence = ServerHost.KeepLicence();
+            using var factory = ServerHost.Create("defaultQlmVersion", "6.0.00");
+            using var client = factory.CreateClient();
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            ServerHost.RefuseLicence();
+            string order = "O-" + Guid.NewGuid().ToString("N");
+            string reply = await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_productid={product}" +
+                $"&is_majorversion=1&is_minorversion=0&orderNumber={order}");
+            Assert.Contains("The license of the license server is not valid (test).", reply);
+        }
     }
 }
