@@ -157,18 +157,10 @@ namespace DorleNor
                 || type == ELicenseType.TrialFloatingComputerKey || type == ELicenseType.SubscriptionFloatingComputerKey;
         }
 
-        /// <summary>Activates the key on the licence server; on success the server's computer key is stored with
-        /// the activation key when it is a usable licence here (as the activation controls check it). The message is
-        /// the server's refusal, else the engine's check of the key.</summary>
+        /// <summary>Checks the key here and stores it when it is a usable licence, as the activation control's first
+        /// step (QlmUtility.ValidateAndStoreKeys, called there in the same form); the message is the engine's check.</summary>
         public static bool Activate(QlmLicense license, string activationKey, string computerKey, string computerID, ref string message)
-        {
-            string response;
-            license.ActivateLicense(license.DefaultWebServiceUrl, activationKey, computerID, Environment.MachineName, license.Version, string.Empty, out response);
-            ILicenseInfo info = new LicenseInfo();
-            if (!license.ParseResults(response, ref info, ref message))
-                return false;
-            return QlmUtility.ValidateAndStoreKeys(license, activationKey, info.ComputerKey, computerID, ref message);
-        }
+            => QlmUtility.ValidateAndStoreKeys(license, activationKey, computerKey, computerID, ref message);
 
         /// <summary>Stores the keys per user and per machine; the flags tell which store succeeded.</summary>
         public static bool Activate(QlmLicense license, string activationKey, string computerKey, ref bool userStored, ref bool machineStored, ref string error)

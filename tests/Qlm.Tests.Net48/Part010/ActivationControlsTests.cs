@@ -33,6 +33,52 @@ public class ActivationControlsTests
         }
     }
 
+    // A key that is a licence here (for this computer's name, made for a test product by the library's own generator)
+    // typed into the express control, with the test's own licence server counting requests: the key is checked here and
+    // stored (file store), and the server is not asked. The first call was written as a server activation, so a key
+    // valid here was refused whenever the server did not activate it.
+    [Fact]
+    public void ExpressControlStoresAKeyValidHereWithoutAskingTheServer()
+    {
+        new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+        var maker = new QlmLicenseLib.QlmLicense();
+        maker.DefineProduct(67, "ExpressControlTest", 1, 0, null, string.Empty);
+        maker.PrivateKey = privateKey;
+        maker.PublicKey = publicKey;
+        string key = maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
+        var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        var server = WizardTests.LicenceServerOfTheTest(path => string.Empty, asked, out string url);
+        using (var control = new DorleNor.QlmExpressLicenseValidationControl())
+        {
+            control.QlmWebServiceUrl = url;
+            control.baseProps.QlmVersion = string.Empty;
+            control.QlmProductID = 67;
+            control.QlmMajorVersion = 1;
+            control.QlmMinorVersion = 0;
+            control.QlmPublicKey = publicKey;
+            // the file store: the default registry store writes nothing off Windows
+            control.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+            string message = null;
+            control.QlmActivate += (status, text) => message = text;
+            Type(control, "txtLicenseKey", key);
+            try
+            {
+                control.Activate(null, EventArgs.Empty);
+
+                Assert.DoesNotContain("could not be activated", message);
+                string stored = string.Empty, computerKey = string.Empty;
+                control.baseProps.license.ReadKeys(ref stored, ref computerKey);
+                Assert.Equal(key, stored);
+                Assert.Empty(asked);
+            }
+            finally
+            {
+                control.baseProps.license.DeleteKeys();
+                server.Stop();
+            }
+        }
+    }
+
     [Fact]
     public void WebControlRefusesAKeyTheLicenceDoesNotAccept()
     {

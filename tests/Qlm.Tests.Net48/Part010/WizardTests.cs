@@ -256,7 +256,7 @@ public class WizardTests
 
     // A licence server of the test's own on this machine (http://127.0.0.1:<free port>/api/v1/QlmApi): it records the
     // path of each request (in asked, when given) and answers it with reply(path).
-    static System.Net.HttpListener LicenceServerOfTheTest(System.Func<string, string> reply, System.Collections.Concurrent.ConcurrentQueue<string> asked, out string url)
+    internal static System.Net.HttpListener LicenceServerOfTheTest(System.Func<string, string> reply, System.Collections.Concurrent.ConcurrentQueue<string> asked, out string url)
     {
         int port = Qlm.Tests.Server.OnThisMachine.FreePort();
         var server = new System.Net.HttpListener();
