@@ -31,7 +31,7 @@ namespace QlmServerUtils
 
         public Task<QlmIdentityUser> FindUserByEmailAsync(string email) => userManager.FindByEmailAsync(email);
 
-        /// <summary>True when the user exists, is not locked out and the password matches.</summary>
+        /// <summary>True when the user exists, is not locked out and the password matches; a wrong password counts toward the lockout.</summary>
         public async Task<bool> ValidateUserAsync(string username, string password, QlmServerHelper.QlmContext qlmContext = null)
         {
             if (string.IsNullOrEmpty(username) || password == null)
@@ -39,7 +39,9 @@ namespace QlmServerUtils
             var user = await userManager.FindByNameAsync(username);
             if (user == null || await userManager.IsLockedOutAsync(user))
                 return false;
-            return await userManager.CheckPasswordAsync(user, password);
+            bool valid = await userManager.CheckPasswordAsync(user, password);
+            await (valid ? userManager.ResetAccessFailedCountAsync(user) : userManager.AccessFailedAsync(user)); // a wrong password counts toward the lockout
+            return valid;
         }
 
         public async Task<QlmProfile> GetProfileByUserIdAsync(string userId)

@@ -53,6 +53,35 @@ namespace Qlm.Tests.Part002
             }
         }
 
+        // Job 11 (session 13): a wrong password given to AuthenticateUser counted toward no lockout (CheckPasswordAsync alone),
+        // so the Identity lockout (5 failures) never locked an account, and the right password was still accepted after them.
+        [Fact]
+        public void WrongPasswordsLockTheAccount()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            string name = "lock" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            using var scope = factory.Services.CreateScope();
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<QlmServerUtils.QlmIdentityUser>>();
+            try
+            {
+                Assert.True(users.CreateAsync(new QlmServerUtils.QlmIdentityUser { UserName = name, Email = name + "@example.test" }, "Pw-" + name + "!9").Result.Succeeded);
+                for (int i = 0; i < 5; i++) license.AuthenticateUser(url, name, "wrong-" + i, out _);
+                license.AuthenticateUser(url, name, "Pw-" + name + "!9", out string reply);
+                Assert.DoesNotContain("AuthenticationSucceeded", reply);
+                Assert.NotNull(ServerDb.Scalar("SELECT LockoutEnd FROM AspNetUsers WHERE UserName=@n", ("@n", name)) as DateTime?);
+            }
+            finally
+            {
+                var user = users.FindByNameAsync(name).Result;
+                if (user != null) users.DeleteAsync(user).Wait();
+            }
+        }
+
         // Job 9 over REST (session 12): the library looks a product up by its vendor product id. Its REST branch sent the
         // encrypted text "DownloadVendors" in the vendorProductID field (the SOAP branch sends the id), so no product was found.
         [Fact]
