@@ -102,10 +102,11 @@ namespace QlmPortalNetCore
             app.UseAntiforgery();
             app.MapControllers();
             // The log-out page that the portal page's log-out and the session timeout send the browser to (no part holds it):
-            // the user is signed out and sent to the log-in page.
-            app.MapGet("/Account/Logout", async (SignInManager<ApplicationUser> signInManager) =>
+            // the user is signed out, the session middleware's token cookie (on its path) dropped, and sent to the log-in page.
+            app.MapGet("/Account/Logout", async (HttpContext context, SignInManager<ApplicationUser> signInManager) =>
             {
                 await signInManager.SignOutAsync();
+                context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = ("/" + (configuration.GetValue<string>("AppSettings:PathBase") ?? "").Trim('/') + "/").Replace("//", "/") });
                 return Results.LocalRedirect("~/Account/Login");
             });
             app.MapRazorComponents<App>().AddInteractiveServerRenderMode();

@@ -281,9 +281,12 @@ namespace Qlm.Tests.Part014
         public async Task LogOutEndsTheSessionAndTheUserLogsOnAgain()
         {
             portal.LicenceCheckPassed();
-            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID, CreationDate) VALUES (@n, @e, @c, NOW())", ("@n", user.UserName), ("@e", user.Email), ("@c", 914_900_000 + Random.Shared.Next(100_000)));
             using HttpClient client = portal.Browser();
-            string token = System.Web.HttpUtility.ParseQueryString((await portal.LogOn(client, user.UserName, Password)).Headers.Location.Query)["QlmSessionToken"];
+            Uri home = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+            string token = System.Web.HttpUtility.ParseQueryString(home.Query)["QlmSessionToken"];
+            await client.GetAsync(home);
 
             var navigation = new PortalMfaTests.RecordingNavigation();
             using (IServiceScope scope = portal.Services.CreateScope())
@@ -299,9 +302,12 @@ namespace Qlm.Tests.Part014
             Assert.Equal("/Account/Login", (await client.GetAsync(navigation.Uri)).Headers.Location?.OriginalString);
             Assert.Equal("/Account/Login", (await client.GetAsync("/QlmPortal")).Headers.Location?.AbsolutePath);
 
+            // The next log-on in the same browser reaches the portal (the log-out left the old token's cookie, which the session
+            // middleware read before the new token and signed the user out).
             portal.LicenceCheckPassed();
-            using HttpClient again = portal.Browser();
-            Assert.Contains("QlmSessionToken=", (await portal.LogOn(again, user.UserName, Password)).Headers.Location.OriginalString);
+            Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, user.UserName, Password)).Headers.Location)).Headers.Location?.OriginalString);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
+            ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
         }
 
         // Job 1, lockout: a locked-out user who gives the right password, by user name or by e-mail, is sent to the lockout
