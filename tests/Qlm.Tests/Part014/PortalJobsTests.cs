@@ -190,6 +190,11 @@ namespace Qlm.Tests.Part014
                 HttpResponseMessage page = await client.GetAsync("/QlmPortal");
                 Assert.Equal(HttpStatusCode.OK, page.StatusCode);
                 Assert.Contains("licenses-datagrid", await page.Content.ReadAsStringAsync());
+
+                // An address with another (stale) token keeps the checked cookie: the middleware stored the address's token,
+                // and the next page signed the user out.
+                Assert.Equal("/QlmPortal", (await client.GetAsync("/QlmPortal?QlmSessionToken=" + Guid.NewGuid())).Headers.Location?.OriginalString);
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
             }
             finally
             {

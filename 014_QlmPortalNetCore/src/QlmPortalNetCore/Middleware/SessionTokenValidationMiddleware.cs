@@ -216,8 +216,8 @@ namespace QlmPortalNetCore.Middleware
                 // If we got the token from the query string, store it in the cookie and redirect to clean URL
                 if (context.Request.Query.TryGetValue("QlmSessionToken", out var tokenFromQuery))
                 {
-                    // Set the cookie
-                    context.Response.Cookies.Append("QlmSessionToken", tokenFromQuery.ToString(), new CookieOptions
+                    // Set the cookie to the token checked above (the cookie's, if the browser had one: the address's own may be stale)
+                    context.Response.Cookies.Append("QlmSessionToken", qlmSessionToken, new CookieOptions
                     {
                         HttpOnly = true,
                         Secure = false,
