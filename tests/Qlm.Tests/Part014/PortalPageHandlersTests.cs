@@ -358,6 +358,24 @@ namespace Qlm.Tests.Part014
             }
         }
 
+        // The data view's installation-date combo: the range picked is the one the combo shows and the installs' date
+        // filter reads (a cut-off 30 days back), and the profile's user id (LicenseDateFilter, under which the grid
+        // layouts are kept) stays. Before, the range was stored in place of the user id and no date filter was built.
+        [Fact]
+        public async Task InstallationDateRangeFiltersTheInstallsAndKeepsTheUserId()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            Set(page, "LicenseDateFilter", "user-s13");
+
+            await Call(page, "ApplyTextAsync", "Expiring within one month");
+
+            Assert.Equal("Expiring within one month", Get(page, "DefaultFilter"));
+            Assert.Equal("user-s13", Get(page, "LicenseDateFilter"));
+            string filter = (string)page.GetType().GetMethod("BuildDateFilter", Member).Invoke(page, new object[] { "InstalledDate", false, false });
+            Assert.Contains(DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd"), filter);
+        }
+
         // Send mail, the popup's Design/Preview tabs (once the editor has loaded its document): the preview opens and the
         // design tab comes back. Before, each change
         // went straight to SwitchTabAsync, which marks a switch as running and leaves the mark to the component's

@@ -215,7 +215,8 @@ namespace QlmPortalNetCore.Components.Pages
         // The licence information popup's copy button: the page's own CopyKeyAsync (copies the key shown, closes the popup).
         private Task CopyKeyToClipboardAsync() => CopyKeyAsync();
         private async Task SubmitTextAsync(string text) => await JS.InvokeVoidAsync("navigator.clipboard.writeText", text ?? string.Empty);
-        private Task SetInstallationDateAsync(string value) { LicenseDateFilter = value; return RefreshData(); }
+        // The installation-date combo: the range it shows and BuildDateFilter reads (LicenseDateFilter is the profile's user id).
+        private Task SetInstallationDateAsync(string value) { DefaultFilter = value; return RefreshData(); }
         private Task HandleLicenseFilterBuilderChanged(CriteriaOperator criteria) { FilterPanelCriteria = criteria; return InvokeAsync(StateHasChanged); }
         private Task CheckLicenseAsync() => RefreshData();
         // The licence ribbon's export menu, its first four items: the page's own exports of the licences.
