@@ -43,7 +43,7 @@ namespace DevExpress.Data.Filtering
         public OperandValue(object value) { Value = value; }
         public object Value { get; set; }
         public override object Evaluate(object row) => Value;
-        public override string ToString() => Value == null ? "null" : Value is string s ? "'" + s.Replace("'", "''") + "'" : Convert.ToString(Value, CultureInfo.InvariantCulture);
+        public override string ToString() => Value == null ? "null" : Value is string s ? "'" + s.Replace("'", "''") + "'" : Value is DateTime d ? "#" + d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "#" : Convert.ToString(Value, CultureInfo.InvariantCulture);
     }
 
     public class BinaryOperator : CriteriaOperator
