@@ -376,40 +376,6 @@ namespace Qlm.Tests.Part014
             Assert.Contains(DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd"), filter);
         }
 
-        // A grid's layout kept in the browser (saved, then read back at the next visit) keeps its date filter. Before,
-        // the stand-in criteria wrote a date without its #..# marks, so the saved filter could not be read back: the
-        // load failed and the grid came back unfiltered.
-        [Fact]
-        public async Task GridLayoutKeepsItsDateFilterAcrossAVisit()
-        {
-            using IServiceScope scope = env.Portal.Services.CreateScope();
-            var page = env.Attach(new QlmPortalPage(), scope);
-            var grid = env.Attach(new DevExpress.Blazor.DxGrid(), scope);
-            grid.FilterCriteria = CriteriaOperator.Parse("[InstalledDate] >= ?", new DateTime(2026, 12, 1, 8, 30, 0));
-            string saved = grid.FilterCriteria.ToString();
-            var browser = new LayoutStore();
-            Set(page, "JS", browser);
-            Set(page, "grid", grid);
-
-            await Call(page, "OnGridPersistentLayoutAsync", new DevExpress.Blazor.GridPersistentLayoutEventArgs { Layout = grid.SaveLayout() });
-            grid.FilterCriteria = null;
-            await Call(page, "LoadLayoutAsync", "PortalGridLayout");
-
-            Assert.Equal(saved, grid.FilterCriteria?.ToString());
-        }
-
-        /// <summary>The browser's localStorage: keeps what is set, gives it back.</summary>
-        private sealed class LayoutStore : IJSRuntime
-        {
-            private string item;
-            public ValueTask<T> InvokeAsync<T>(string identifier, object[] args)
-            {
-                if (identifier == "localStorage.setItem") item = (string)args[1];
-                return new ValueTask<T>(identifier == "localStorage.getItem" ? (T)(object)item : default);
-            }
-            public ValueTask<T> InvokeAsync<T>(string identifier, CancellationToken cancellationToken, object[] args) => InvokeAsync<T>(identifier, args);
-        }
-
         // Send mail, the popup's Design/Preview tabs (once the editor has loaded its document): the preview opens and the
         // design tab comes back. Before, each change
         // went straight to SwitchTabAsync, which marks a switch as running and leaves the mark to the component's

@@ -36,7 +36,7 @@ namespace QlmWebService.Properties
 
         /// <summary>
         /// A key counts as configured only when _config is set and the key's value is not null,
-        /// empty or whitespace, or the key holds a list (array children). So a value of "   " falls
+        /// empty or whitespace, or the key holds child entries (a list). So a value of "   " falls
         /// back to the default exactly as a missing key does.
         /// </summary>
         private static bool hasConfigValue(String tag)

@@ -192,7 +192,7 @@ namespace QlmPortalNetCore.Components.Pages
             if (HttpContextAccessor?.HttpContext?.User?.Identity?.IsAuthenticated == false) Nav.NavigateTo("/Account/Login", true);
             await Task.CompletedTask;
         }
-        // The analytics' reload with the models and installation date chosen (RunPendingOperationLoggedAsync logs around this).
+        // The analytics' reload with the models and installation date chosen.
         private Task RunPendingOperationAsync() => GetRecordsAsync();
         private Task PersistTabAsync() => StoreLayoutAsync("qlmportal-tab", ActivationCount);
         private Task SelectTabAsync(int index) { ActivationCount = index; return PersistTabAsync(); }
