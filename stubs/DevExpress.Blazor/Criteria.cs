@@ -59,6 +59,7 @@ namespace DevExpress.Data.Filtering
             object l = LeftOperand?.Evaluate(row), r = RightOperand?.Evaluate(row);
             if (OperatorType == BinaryOperatorType.Like)
                 return l != null && r != null && System.Text.RegularExpressions.Regex.IsMatch(l.ToString(), "^" + System.Text.RegularExpressions.Regex.Escape(r.ToString()).Replace("%", ".*").Replace("_", ".") + "$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            if ((l == null || r == null) && OperatorType != BinaryOperatorType.Equal && OperatorType != BinaryOperatorType.NotEqual) return false;
             int c = Compare(l, r);
             switch (OperatorType)
             {
@@ -74,6 +75,7 @@ namespace DevExpress.Data.Filtering
         internal static int Compare(object l, object r)
         {
             if (l == null || r == null) return l == null && r == null ? 0 : (l == null ? -1 : 1);
+            if ((r is decimal || r is double) && (l is int || l is long)) l = Convert.ChangeType(l, r.GetType(), CultureInfo.InvariantCulture);
             if (l is IComparable && l.GetType() != r.GetType())
             {
                 try { r = Convert.ChangeType(r, l.GetType(), CultureInfo.InvariantCulture); }

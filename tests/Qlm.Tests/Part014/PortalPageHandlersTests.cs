@@ -398,6 +398,54 @@ namespace Qlm.Tests.Part014
             Assert.Equal(saved, grid.FilterCriteria?.ToString());
         }
 
+        // The data view's installs, with a filter given to its grid as the page applies a pending one (ApplyPendingFilterAsync):
+        // the install ids shown, and those SQL picks with the same condition.
+        private async Task<(string Shown, string Sql)> InstallsFiltered(string criteria, string sql)
+        {
+            string tag = "S13-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, InstalledDate, ProductName, ProductMajorVersion) VALUES " +
+                "(CONCAT(@t,'1'), '2026-11-01', 'A', '1'), (CONCAT(@t,'2'), '2026-12-05', 'B', '2'), (CONCAT(@t,'3'), NULL, NULL, '3')", ("@t", tag));
+            try
+            {
+                using IServiceScope scope = env.Portal.Services.CreateScope();
+                var page = env.Attach(new QlmPortalPage(), scope);
+                Set(page, "PortalSession", await env.SignedInSession(scope, g => g.CanSeeAllData = true));
+                env.App.ResetAffiliateGroup();
+                await Call(page, "LoadForm");
+                var grid = env.Attach(new DevExpress.Blazor.DxGrid(), scope);
+                grid.Data = Get(page, "DataViewRecords");
+                Set(page, "grid2", grid);
+                Set(page, "TooltipCriteria", CriteriaOperator.Parse("StartsWith([InstallID], ?) And " + criteria, tag));
+
+                await Call(page, "ApplyPendingFilterAsync", false);
+
+                string shown = string.Join(",", Enumerable.Range(0, grid.GetVisibleRowCount()).Select(i => (string)DevExpress.Blazor.DataValues.Get(grid.GetDataItem(i), "InstallID")).OrderBy(id => id));
+                return (shown, Convert.ToString(ServerDb.Scalar("SELECT GROUP_CONCAT(InstallID ORDER BY InstallID) FROM AnalyticsInstalls WHERE InstallID LIKE CONCAT(@t,'%') AND " + sql, ("@t", tag))));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE InstallID LIKE CONCAT(@t,'%')", ("@t", tag));
+            }
+        }
+
+        // A date filter "installed before" shows the installs SQL picks. Before, the stand-in grid took a missing value as
+        // less than any other, so installs with no date (and rows with no value, for any "less than") were shown too.
+        [Fact]
+        public async Task InstallsBeforeADateLeaveOutThoseWithNoDate()
+        {
+            var (shown, sql) = await InstallsFiltered("[InstalledDate] < #2026-12-01#", "InstalledDate < '2026-12-01'");
+            Assert.Equal(sql, shown);
+        }
+
+        // A whole-number column against a decimal value ("major version above 1.5") shows the installs SQL picks. Before,
+        // the stand-in grid rounded the value to the column's type (1.5 to 2), and version 2 was left out.
+        [Fact]
+        public async Task VersionAboveADecimalValueComparesWithoutRounding()
+        {
+            var (shown, sql) = await InstallsFiltered("[ProductMajorVersion] > 1.5", "ProductMajorVersion > 1.5");
+            Assert.Equal(sql, shown);
+        }
+
         /// <summary>The browser's localStorage: keeps what is set, gives it back.</summary>
         private sealed class LayoutStore : IJSRuntime
         {
