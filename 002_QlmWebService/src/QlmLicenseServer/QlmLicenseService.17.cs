@@ -196,7 +196,13 @@ namespace QlmLicenseServer
                 // Templates are handled with the communication encryption key from the application
                 // settings, even though the request itself was validated with the admin key.
                 QlmEmailTemplatesMgr templatesMgr = new QlmEmailTemplatesMgr(qlmContext, QlmWebService.Properties.Settings.Default.communicationEncryptionKey, string.Empty);
-                templatesMgr.UnpackageEmailTemplates(emailTemplates);
+                // The manager logs its own failure (a package it cannot read, a database it cannot reach) and answers
+                // false: written as the error, so the caller does not read a success with nothing stored.
+                if (!templatesMgr.UnpackageEmailTemplates(emailTemplates))
+                {
+                    txtResult.WriteError(QlmLicenseServiceRest.GetResource("GeneralError"), 3000);
+                    return;
+                }
                 // The configuration timestamp is bumped only after the templates unpack without
                 // throwing. A failed upload therefore does not mark the configuration as changed.
                 QlmLicenseServiceRest.UpdateServerConfigurationTimestamp(qlmContext);

@@ -72,5 +72,22 @@ namespace Qlm.Tests.Part002
             url = encrypting.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
             Assert.False(license.ParseResults(license.UploadEmailTemplates(url, string.Empty, new byte[] { 1, 2, 3 }), ref info, ref message), "UploadEmailTemplates");
         }
+
+        // Session 13: an e-mail template upload that stored nothing (here the server's database cannot be opened; also a
+        // package it cannot read) answered an empty reply, which the library reads as success: the manager's false was dropped.
+        [Fact]
+        public void TemplateUploadThatStoresNothingFails()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false", "QlmWebServiceSettings:ConnectionString",
+                ServerDb.OdbcConnectionString.Replace("Password=qlm", "Password=wrong"));
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            ILicenseInfo info = new LicenseInfo();
+            string message = string.Empty;
+
+            Assert.False(license.ParseResults(license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi",
+                string.Empty, new byte[] { 1, 2, 3 }), ref info, ref message));
+        }
     }
 }
