@@ -245,8 +245,9 @@ namespace QlmLicenseServer
 
                 QlmEmailTemplatesMgr templatesMgr = new QlmEmailTemplatesMgr(qlmContext, QlmWebService.Properties.Settings.Default.communicationEncryptionKey, string.Empty);
                 // emailTemplates is filled by reference. On validation failure or an exception it
-                // keeps whatever value the caller passed in.
-                templatesMgr.PackageEmailTemplates(ref emailTemplates);
+                // keeps whatever value the caller passed in; the manager's false (a database it cannot reach) is the error.
+                if (!templatesMgr.PackageEmailTemplates(ref emailTemplates))
+                    txtResult.WriteError(QlmLicenseServiceRest.GetResource("GeneralError"), 3000);
             }
             catch (Exception ex)
             {
@@ -288,8 +289,10 @@ namespace QlmLicenseServer
                 }
 
                 QlmEmailTemplatesMgr templatesMgr = new QlmEmailTemplatesMgr(qlmContext, QlmWebService.Properties.Settings.Default.communicationEncryptionKey, string.Empty);
-                templatesMgr.GetEmailTemplatesName(out emailTemplatesNames);
-                txtResult.WriteResult(String.Format("Success"));
+                if (!templatesMgr.GetEmailTemplatesName(out emailTemplatesNames))
+                    txtResult.WriteError("GeneralError", 3000);
+                else
+                    txtResult.WriteResult(String.Format("Success"));
             }
             catch (Exception ex)
             {

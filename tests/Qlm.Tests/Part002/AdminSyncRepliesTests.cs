@@ -89,5 +89,24 @@ namespace Qlm.Tests.Part002
             Assert.False(license.ParseResults(license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi",
                 string.Empty, new byte[] { 1, 2, 3 }), ref info, ref message));
         }
+
+        // Session 13: the template download and the download of their names dropped the manager's false the same way (here
+        // the database cannot be opened) and answered no templates as an empty reply and no names as "Success".
+        [Fact]
+        public void TemplateDownloadThatReadsNothingFails()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false", "QlmWebServiceSettings:ConnectionString",
+                ServerDb.OdbcConnectionString.Replace("Password=qlm", "Password=wrong"));
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            ILicenseInfo info = new LicenseInfo();
+            string message = string.Empty, names = string.Empty;
+            byte[] templates = null;
+
+            Assert.False(license.ParseResults(license.DownloadEmailTemplates(url, string.Empty, ref templates), ref info, ref message));
+            Assert.False(license.ParseResults(license.DownloadEmailTemplatesNames(url, string.Empty, ref names), ref info, ref message));
+        }
     }
 }
