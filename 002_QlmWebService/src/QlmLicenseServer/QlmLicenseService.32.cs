@@ -178,7 +178,12 @@ namespace QlmLicenseServer
 				// An empty decrypted username makes both helpers act on every user. The helpers
 				// log and report their own failures through the out string rather than throwing.
 				DeleteSessionRecords (qlmContext, out otherQueryResult, username);
-				DeleteSessionHistory (qlmContext, out otherQueryResult, username);
+				DeleteSessionHistory (qlmContext, out string historyResult, username);
+                if (otherQueryResult.StartsWith ("Query failed") || historyResult.StartsWith ("Query failed"))
+                {
+                    result.WriteError ("Reset sessions failed due to system error", 2105);
+                    return;
+                }
                 result.WriteResult ("Sessions reset successfully");
                 return;
             }

@@ -108,5 +108,22 @@ namespace Qlm.Tests.Part002
             Assert.False(license.ParseResults(license.DownloadEmailTemplates(url, string.Empty, ref templates), ref info, ref message));
             Assert.False(license.ParseResults(license.DownloadEmailTemplatesNames(url, string.Empty, ref names), ref info, ref message));
         }
+
+        // Session 13: the mobile app's session reset dropped its helpers' "Query failed" (here the ASP.NET user store, which
+        // it opens with SqlConnection, cannot be opened) and answered "Sessions reset successfully" for no session reset.
+        [Fact]
+        public void SessionResetThatResetsNothingFails()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            var admin = new QlmAdminLicense(license);
+            admin.WebServiceUtils.EncryptArgs = false;
+
+            Assert.False(admin.MobileAppResetSessions(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi",
+                "nobody", out string message), message);
+        }
     }
 }
