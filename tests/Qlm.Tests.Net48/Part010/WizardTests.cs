@@ -457,6 +457,66 @@ public class WizardTests
         }
     }
 
+    // Online activation of a key that is a licence here (for this computer's name, test product 71), known to the test's
+    // own licence server, with the key store unwritable (its file, license.txt in the store's folder, is a folder): the
+    // wizard tells that the keys could not be stored. Its store step (the activation control's StoreKeysEx, in the same
+    // form and with the same test of its flags) was written as a second key check, so the activation was reported as done.
+    [Fact]
+    public void Job1_OnlineActivationTellsWhenTheKeysCannotBeStored()
+    {
+        string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "WizardUnwritable71");
+        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "license.txt"));
+        string key = KeyMaker(71, "WizardUnwritable", out string publicKey).CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1,
+            MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 });
+        var server = LicenceServerOfTheTest(path => path.EndsWith("/GetLicenseKeyInformationEx")
+            ? "<QlmResponse><NewDataSet><Table><ActivationKey>" + key + "</ActivationKey></Table></NewDataSet></QlmResponse>" : string.Empty, null, out string url);
+        var boxes = new System.Collections.Generic.List<string>();
+        bool done = false;
+        using (var wizard = WizardOnTheTestsServer(71, "WizardUnwritable", publicKey, url))
+        using (var window = new Form { ClientSize = wizard.Size })
+        using (var timer = new Timer { Interval = 100 })
+        {
+            wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFileCommonData;
+            wizard.QlmStoreKeysCommonDataFolder = folder;
+            var page = (QlmWizardPage)Field(wizard, "onlineActivationPage");
+            window.Controls.Add(wizard);
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+                    if (f != window && f.Visible)
+                    {
+                        boxes.Add((string)Field(f, "msgbox_text"));
+                        f.Close();
+                    }
+                if (done)
+                    window.Close();
+            };
+            timer.Start();
+            // the drop-down's paint calls Windows' Gdi32, which mono lacks: unhandled, its error closes every form
+            System.Threading.ThreadExceptionEventHandler painted = (s, e) => { };
+            Application.ThreadException += painted;
+            window.Shown += (s, e) =>
+            {
+                page.ShowPage();
+                ((Control)Field(page, "emailTextBox")).Text = key;
+                ((Button)Field(page, "actionButton")).PerformClick();
+                done = true;
+            };
+            try
+            {
+                window.ShowDialog();
+
+                Assert.Equal(new[] { "The license keys could not be stored." }, boxes);
+            }
+            finally
+            {
+                Application.ThreadException -= painted;
+                server.Stop();
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+    }
+
     // Release of the stored keys through the deactivation page's Deactivate button, refused by the licence server (the
     // test's own: it answers the ping, then refuses the release): the page shows the server's reason with the error
     // images and the keys stay stored. The page put the success images over the error ones after any server answer.

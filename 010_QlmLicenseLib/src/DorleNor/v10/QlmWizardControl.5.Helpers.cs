@@ -54,7 +54,7 @@ namespace DorleNor.v10
     internal static class EmptyComputerKeyMessage { public static string Get() => "Please enter a computer key."; }
     internal static class InvalidComputerKeyMessage { public static string Get() => "The computer key is not valid."; }
     internal static class OfflineActionMessage { public static string Get() => "This activation key is already activated."; }
-    internal static class DeniedMessage { public static string Get() => "The license is not valid on this computer."; }
+    internal static class DeniedMessage { public static string Get() => "The license keys could not be stored."; }
     internal static class CaptionProvider { public static string Get() => Application.ProductName; }
     internal static class ComputerNameProvider
     {
@@ -195,25 +195,12 @@ namespace DorleNor.v10
         }
     }
 
-    /// <summary>Validates the key held for this licence (the given computer key, else the stored one) after an
-    /// activation: valid is false for an unusable key, needsActivation tells that the key is not activated.</summary>
+    /// <summary>Stores the keys after an activation, as the activation control's store step (StoreKeysEx, in the same
+    /// form and with the same test of its flags): userLevel and machineLevel tell which writes succeeded, message why not.</summary>
     internal static class ComputerKeyChecker
     {
-        public static bool Check(QlmLicense license, string activationKey, string computerKey, ref bool isValid, ref bool needsActivation, ref string message)
-        {
-            if (string.IsNullOrEmpty(computerKey))
-            {
-                string storedActivationKey = string.Empty;
-                license.ReadKeys(ref storedActivationKey, ref computerKey);
-            }
-            message = license.ValidateLicense(string.IsNullOrEmpty(computerKey) ? activationKey : computerKey);
-            ELicenseStatus status = license.GetStatus();
-            isValid = LicenseStatusBits.IsValid(status);
-            needsActivation = ((int)status & (int)ELicenseStatus.EKeyNeedsActivation) != 0;
-            if (string.IsNullOrEmpty(message))
-                message = status.ToString();
-            return isValid && !needsActivation;
-        }
+        public static bool Check(QlmLicense license, string activationKey, string computerKey, ref bool userLevel, ref bool machineLevel, ref string message)
+            => license.StoreKeysEx(activationKey, computerKey, out userLevel, out machineLevel, out message);
     }
 
     /// <summary>The licence's key has expired.</summary>

@@ -69,9 +69,8 @@ namespace DorleNor.v10
 					canGoBack = true;
 					if (!ComputerKeyChecker.Check(license, activationKey, computerKeyLock, ref isNetBanned, ref isVpnBanned, ref deniedMessage))
 					{
-						// The denial box is shown unless the net-ban flag is set. When the net-ban
-						// flag is set, it is still shown if the VPN-ban flag is clear and the
-						// licence option is set.
+						// The box is shown when the user-level store failed, or the machine-level
+						// store failed and the licence has expired.
 						if (!isNetBanned || (!isVpnBanned && LicenseOptionChecker.IsSet(license)))
 						{
 							MessageDisplayer.Show(this, DeniedMessage.Get(), CaptionProvider.Get(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
