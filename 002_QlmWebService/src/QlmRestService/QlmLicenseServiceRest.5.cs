@@ -200,6 +200,8 @@ namespace QlmRestService
             int recordCount;
             string errorMessage;
             recordCount = GetDataSetEx(qlmContext, encryptedFilter, filter, -1, string.Empty, string.Empty, ref ds, out errorMessage);
+            if (errorMessage.Contains("<error>"))
+                throw new Exception(errorMessage);
             var metadata = QlmResponseBuilder.CreateMetadata(recordCount, -1, 0L);
             var xml = QlmResponseBuilder.BuildXmlResponse(metadata, ds);
             if (writeResponseToContext)

@@ -84,7 +84,8 @@ namespace Qlm.Tests.Part002
 
         // Job 4 through the SOAP host's plain HTTP route GetActivationLogHttp: the service writes its reply itself only
         // when extended data is asked for, and otherwise hands it back (the REST route answers it); the route dropped it
-        // and answered an empty body.
+        // and answered an empty body. Session 13: its XML form kept GetDataSetEx's error unread and answered a failed read
+        // as an empty list (here every read fails: the query's SQL is a hidden string, whose stand-in is its key).
         [Fact]
         public async Task GetActivationLogHttpAnswersItsReply()
         {
@@ -99,7 +100,8 @@ namespace Qlm.Tests.Part002
 
                 string reply = await client.GetStringAsync("/GetActivationLogHttp?filter=*");
 
-                Assert.Contains("<recordCount>", reply);
+                Assert.Contains("recordCount", reply);
+                Assert.Contains("LicenseServiceError.ERR", reply);
             }
             finally
             {
