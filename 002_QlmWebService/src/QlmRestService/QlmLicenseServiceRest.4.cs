@@ -132,6 +132,8 @@ namespace QlmRestService
             string encryption = QlmServerUtils.QlmApp.EncryptData(table, GetAdminEncryptionKey());
             string results = string.Empty;
             int numRetrieved = GetDataSetEx(qlmContext, encryption, filter, batchSize, string.Empty, string.Empty, ref results, out string errorMessage);
+            if (errorMessage.Contains("<error>"))
+                throw new Exception(errorMessage);
 
             // Create response using helper class
             var metadata = QlmResponseBuilder.CreateMetadata(numRetrieved, batchSize, offset);
@@ -517,6 +519,8 @@ namespace QlmRestService
                 {
                     string encryption = QlmServerUtils.QlmApp.EncryptData(table, GetAdminEncryptionKey());
                     GetDataSetEx(qlmContext, encryption, qlmFilter, batchSize, string.Empty, string.Empty, ref xmlString, out dataErrorMessage);
+                    if (dataErrorMessage.Contains("<error>"))
+                        throw new Exception(dataErrorMessage);
 
                     // IMPORTANT: Set response properties AFTER calling GetDataSetEx to ensure they're not overridden
                     context.Response.ContentType = "application/xml";

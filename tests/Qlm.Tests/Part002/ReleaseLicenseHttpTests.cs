@@ -108,5 +108,34 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
             }
         }
+
+        // Session 14, the twins of the mend above: the XML forms of RetrieveActivationKeyHttp (on by its server property) and
+        // GetLicensesHttp (on by UseSsl) kept GetDataSetEx's error unread and answered a failed read (here every read) with
+        // an empty body or an empty list. Both read the extension's password from the request.
+        [Theory]
+        [InlineData("AllowRetrieveActivationKeyApi", "/api/v1/QlmApi/RetrieveActivationKeyHttp?GUID=abc&")]
+        [InlineData("UseSsl", "/GetLicensesHttp?")]
+        public async Task XmlFormsAnswerAFailedRead(string property, string route)
+        {
+            ServerDb.LoadSchema();
+            string vendor = "QlmAuthenticationProvider-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted, Pwd) VALUES (@n, 1, 0, 'pw14')", ("@n", vendor));
+            ServerDb.SetProperty("", property, "true");
+            using var licence = ServerHost.KeepLicence(true);
+            try
+            {
+                using var factory = ServerHost.Create("defaultVendor", vendor, "encryptArgs", "false", "getLicensesHttpRequiresStrictAuthentication", "false");
+                using var client = factory.CreateClient();
+
+                string reply = await client.GetStringAsync(route + QlmStrings.passwordStringPurchaseOrder + "=pw14");
+
+                Assert.Contains("LicenseServiceError.ERR", reply);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName=@p", ("@p", property));
+                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
+            }
+        }
     }
 }
