@@ -415,7 +415,7 @@ namespace QlmServerUtils
                     else if (queryPieces[0] == "sa")
                     {
                         IsUtils.IsBool mak = IsUtils.IsBool.ConvertToIsBool(queryPieces[1]);
-                        hashArguments["is_multipleActivationsKey"]= mak;
+                        hashArguments["is_usemultipleactivationskey"] = mak;
                     }
                     else if (queryPieces[0] == "eu")
                     {

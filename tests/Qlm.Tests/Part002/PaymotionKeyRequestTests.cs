@@ -36,6 +36,34 @@ namespace Qlm.Tests.Part002
             }
         }
 
+        // The compact user_text form of the key request ("pid=..&mj=..&sa=N") asks for single-activation keys as
+        // is_usemultipleactivationskey=N does: the order of 3 gets a key of one seat (its "sa" value was stored under a
+        // key nothing reads, so the key took the 3 seats).
+        [Fact]
+        public async Task CompactUserTextAsksForSingleActivationKeys()
+        {
+            ServerDb.LoadSchema();
+            string vendor = "paymotion" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", vendor));
+            int product = RestRoutesTests.NewProduct();
+            using var licence = ServerHost.KeepLicence();
+            try
+            {
+                using var factory = ServerHost.Create("defaultQlmVersion", "6.0.00");
+                using var client = factory.CreateClient();
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                QlmWebService.Global.licenseValid = true;
+                string order = "O-" + vendor;
+                await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_quantity=3&orderNumber={order}" +
+                    "&user_text=" + Uri.EscapeDataString($"pid={product}&mj=1&mn=0&sa=N"));
+                Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE OrderID=@o", ("@o", order))));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
+            }
+        }
+
         // A key request refused by the server's own licence (the state the test's call leaves) answers the refusal,
         // which the order's sender reads (the refusal was lost: the error was written before the result root, and threw).
         [Fact]
