@@ -881,7 +881,7 @@ namespace QlmLicenseLib
                     response = service.CreateActivationKeyWithExpiryDateEx4Async(QlmWebServiceUtils.soapExtension, encryptedEmail, ProductID, MajorVersion, MinorVersion, features, numKeysToCreate, numSeats, numFloatingSeats, useMultipleActivationsKey, qlmVersion, vendor, userData1, affiliateID, expiryDate, expiryDuration, maintenance, genericLicense, (int)licenseModel).Result.response;
                 }
             }
-            catch (WebException objException)
+            catch (Exception failure) when (AsWebException(failure) is WebException objException)
             {
                 response = ConstructErrorResponse(Resources.ag, objException, webServiceUrl);
             }

@@ -212,6 +212,7 @@ namespace Qlm.Tests.Part014
         // Before, the form's lists were never created (every load threw) and its product list never loaded (no
         // connection string); OK reloaded the form, Cancel made the keys, and the written call dropped the model. A refusal of the server goes to the page's
         // error popup (OnError); before, the form's written ShowMessage took it as a success message and nothing showed.
+        // So does an unreachable server; before, the library's SOAP call threw past its catch and the form only logged it.
         // (The keys are then read from the server's reply under element names that are hidden strings: the form finds
         // none and shows that reply as its error too; not asserted.)
         [Fact]
@@ -242,6 +243,11 @@ namespace Qlm.Tests.Part014
                 await Call(control, "LoadProductsAsync");
             }
             Assert.Contains("The license of the license server is not valid (test).", error);
+            string url = env.App.webServiceUrl, closed = "http://127.0.0.1:" + OnThisMachine.FreePort();
+            env.App.webServiceUrl = closed;
+            try { await Call(control, "LoadProductsAsync"); }
+            finally { env.App.webServiceUrl = url; }
+            Assert.Contains("URL: " + closed, error);
 
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
