@@ -21,6 +21,8 @@ using PortalLicenseRecord = portal::QlmPortalNetCore.Services.LicenseInfoService
 using QlmEditLicenseControl = portal::QlmPortalNetCore.Components.Shared.QlmEditLicenseControl;
 using QlmPortalPage = portal::QlmPortalNetCore.Components.Pages.QlmPortal;
 using QlmSendMail = portal::QlmPortalNetCore.Components.Shared.QlmSendMail;
+using MainLayout = portal::QlmPortalNetCore.Components.Layout.MainLayout;
+using SessionKickoutWatcher = portal::QlmPortalNetCore.Components.Shared.SessionKickoutWatcher;
 
 namespace Qlm.Tests.Part014
 {
@@ -396,6 +398,42 @@ namespace Qlm.Tests.Part014
 
             await Call(mail, "SendToIndexAsync", 0);
             Assert.Equal(0, Get(mail, "ActiveEditorTab"));
+        }
+
+        // Job 1, a session taken over by another log-on: the kick-out watcher of the first browser (with the log-in address
+        // its layout gives it) sends that browser to the log-in page with the concurrent log-in notice, which the page shows.
+        // Before, the watcher went to the layout's address alone (the layout always gives one), and the notice, which the
+        // page reads from the address's concurrentLogin value, never showed.
+        [Fact]
+        public async Task SessionTakenOverSendsTheBrowserToTheLogInPageWithTheNotice()
+        {
+            QlmServerHelper.Data.ApplicationUser user = await env.Portal.UserOfANewGroup("Passw0rd!x");
+            ServerDb.Scalar("INSERT INTO AspNet_QlmProfile (UserId, SessionToken) VALUES (@u, 'token of the other log-on')", ("@u", user.Id));
+            try
+            {
+                using IServiceScope scope = env.Portal.Services.CreateScope();
+                var navigation = new PortalMfaTests.RecordingNavigation();
+                var layout = new MainLayout();
+                Set(layout, "Configuration", scope.ServiceProvider.GetRequiredService<Microsoft.Extensions.Configuration.IConfiguration>());
+                Set(layout, "NavigationManager", navigation);
+                typeof(MainLayout).GetMethod("OnInitialized", Member).Invoke(layout, null);
+                var watcher = env.Attach(new SessionKickoutWatcher(), scope);
+                Set(watcher, "NavigationManager", navigation);
+                Set(watcher, "UserId", user.Id);
+                Set(watcher, "SessionToken", "token of this browser");
+                Set(watcher, "LoginUrl", Get(layout, "loginUrl"));
+
+                await Call(watcher, "PollOnceAsync");
+
+                using var browser = env.Portal.Browser();
+                Assert.Contains("ConcurrentLoginResource", await browser.GetStringAsync(navigation.Uri));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM AspNet_QlmProfile WHERE UserId = @u", ("@u", user.Id));
+                ServerDb.Scalar("DELETE FROM AspNetUsers WHERE Id = @u", ("@u", user.Id));
+                ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", user.AffiliateID));
+            }
         }
     }
 }

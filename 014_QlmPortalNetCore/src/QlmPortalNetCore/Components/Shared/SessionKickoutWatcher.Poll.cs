@@ -1,7 +1,7 @@
 // Written for the build: the timer of SessionKickoutWatcher runs PollOnceAsync, which no piece holds. One pass reads
 // the session token that the user's profile now holds; when another log-on has taken it over (the token differs),
-// the watcher stops and sends the browser to the log-in page (LoginUrl, else the log-in page with the concurrent
-// log-in notice that Login.razor shows).
+// the watcher stops and sends the browser to the log-in page (LoginUrl, else the part's) with the concurrent log-in
+// notice that Login.razor shows (its concurrentLogin value).
 using System;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
@@ -27,7 +27,7 @@ namespace QlmPortalNetCore.Components.Shared
                 kicked = true;
                 timer?.Dispose();
                 _logger?.LogInformation("SessionKickoutWatcher: session of {UserId} taken over by another log-on", UserId);
-                await InvokeAsync(() => NavigationManager.NavigateTo(LoginUrl ?? "Account/Login?concurrentLogin=true", forceLoad: true));
+                await InvokeAsync(() => NavigationManager.NavigateTo((LoginUrl ?? "Account/Login") + "?concurrentLogin=true", forceLoad: true));
             }
             catch (Exception ex)
             {
