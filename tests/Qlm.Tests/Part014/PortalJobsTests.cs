@@ -90,7 +90,7 @@ namespace Qlm.Tests.Part014
         }
 
         /// <summary>Posts the log-in form as a browser does (with "remember me" ticked: the form's fields of it in their order).</summary>
-        public async Task<HttpResponseMessage> LogOn(HttpClient client, string userName, string password, bool rememberMe = false)
+        public async Task<HttpResponseMessage> LogOn(HttpClient client, string userName, string password, bool rememberMe = false, Uri referer = null)
         {
             string form = await client.GetStringAsync("/Account/Login");
             string token = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value;
@@ -103,7 +103,9 @@ namespace Qlm.Tests.Part014
             };
             foreach (Match box in Regex.Matches(form, "<input type=\"(\\w+)\" name=\"Input.RememberMe\"[^>]* value=\"(\\w+)\""))
                 if (rememberMe || box.Groups[1].Value == "hidden") fields.Add(new("Input.RememberMe", box.Groups[2].Value));
-            return await client.PostAsync("/Account/Login", new FormUrlEncodedContent(fields));
+            var post = new HttpRequestMessage(HttpMethod.Post, "/Account/Login") { Content = new FormUrlEncodedContent(fields) };
+            post.Headers.Referrer = referer;
+            return await client.SendAsync(post);
         }
     }
 
@@ -313,6 +315,20 @@ namespace Qlm.Tests.Part014
             Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, user.UserName, Password)).Headers.Location)).Headers.Location?.OriginalString);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
             ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
+        }
+
+        // Job 1, a log-on while another browser holds the user's session: the audit row of the blocked client names the page
+        // it came from (the referer's last part). Before, it took the referer's first part, the scheme ("PreviousPage=http:").
+        [Fact]
+        public async Task ConcurrentLogOnIsAuditedWithThePageItCameFrom()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            using HttpClient first = portal.Browser(), second = portal.Browser();
+            await first.GetAsync((await portal.LogOn(first, user.UserName, Password)).Headers.Location);
+            portal.LicenceCheckPassed();
+            await portal.LogOn(second, user.UserName, Password, referer: new Uri("http://localhost/Account/Login"));
+            Assert.Contains("PreviousPage=Login", Convert.ToString(ServerDb.Scalar("SELECT EventDescription FROM AuditTrail WHERE EventDescription LIKE @u", ("@u", "Login blocked from client username=" + user.UserName + ",%"))));
         }
 
         // Job 1, lockout: a locked-out user who gives the right password, by user name or by e-mail, is sent to the lockout

@@ -198,7 +198,7 @@ namespace QlmPortalNetCore.Components.Account.Pages
 				string deviceInfo = ParseDeviceFromUserAgent(userAgent);
                 string acceptLanguage = HttpContext.Request.Headers["Accept-Language"].FirstOrDefault() ?? string.Empty;
 				string referer = HttpContext.Request.Headers["Referer"].FirstOrDefault() ?? string.Empty;
-				string currentPage = referer.Split('/').FirstOrDefault()?.Trim() ?? "unknown";
+				string currentPage = referer.Split('/').LastOrDefault()?.Trim() ?? "unknown";
 
 				string logDetails = $"DeniedClient={clientIp} ({deviceInfo}), PreviousPage={currentPage}";
 				if (!string.IsNullOrEmpty(acceptLanguage))
