@@ -41,6 +41,9 @@ namespace QlmPortalNetCore
             // The licence database's engine (its setting dbEngine), as the server's and the customer site's starts select it.
             ZallaTra.ZallaTraFactory.Initialize(QlmWebService.Properties.Settings.Default.dbEngine);
 
+            // The page's scripts (014's wwwroot, the framework's blazor.web.js) where the build found them, in every environment
+            // (`dotnet run` starts as Production, which serves only a published wwwroot).
+            builder.WebHost.UseStaticWebAssets();
             builder.Services.AddRazorComponents().AddInteractiveServerComponents();
             // With views: the App component injects the file version provider (its asset links).
             builder.Services.AddControllersWithViews();

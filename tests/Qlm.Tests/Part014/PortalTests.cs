@@ -134,6 +134,26 @@ namespace Qlm.Tests.Part014
             Assert.Contains(response.Headers.GetValues("Set-Cookie"), c => c.Contains("c%3Dfr-FR"));
         }
 
+        // Fault mended: the portal did not serve the scripts its document links: the framework's blazor.web.js (the SDK adds it only
+        // for .razor content items, which the build lists none of) and js/file-download.js (the part held no wwwroot), whose
+        // downloadBase64File the data view's export hands its file to (PortalPageHandlersTests.DataViewListsTheInstallsAndExportsThemToCsv).
+        // In a browser the portal page started no circuit; with one, the export showed its error popup ("Could not find
+        // 'downloadBase64File'") and saved no file.
+        [Fact]
+        public async Task PageServesTheScriptsTheExportRunsOn()
+        {
+            using HttpClient client = portal.Browser();
+            string document = await client.GetStringAsync("/Account/Login");
+            var served = new Dictionary<string, string>();
+            foreach (Match link in Regex.Matches(document, "<script src=\"([^\"]+)\""))
+            {
+                HttpResponseMessage script = await client.GetAsync("/" + link.Groups[1].Value);
+                if (script.IsSuccessStatusCode) served[link.Groups[1].Value] = await script.Content.ReadAsStringAsync();
+            }
+            Assert.Contains("_framework/blazor.web.js", served.Keys);
+            Assert.Contains(served.Values, script => script.Contains("window.downloadBase64File = function ("));
+        }
+
         // Fault mended: at the site's root the session middleware sent a failed page to "//Account/Login", another host.
         [Fact]
         public async Task FailedAccountPageGoesBackToTheLocalLogInPage()
