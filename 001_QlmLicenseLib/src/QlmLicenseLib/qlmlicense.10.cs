@@ -143,7 +143,7 @@ public partial class QlmLicense : IQlmLicense, IDisposable
                 // the date. The status outputs from the first call are overwritten by the second
                 // call and are never checked.
                 StoreCookie(daysOffline.ToString(), "DO", 0, out valid, out stored, out errorMessage);
-                StoreCookie(currentDate.ToString(DATE_FORMAT), "DO", 1, out valid, out stored, out errorMessage);
+                StoreCookie(currentDate.ToString(DATE_FORMAT, CultureInfo.InvariantCulture), "DO", 1, out valid, out stored, out errorMessage);
 
                 LogEvent(4, 565, THIS_MODULE, ("StoreDaysOffline - Stored DaysOffline: " + daysOffline + ", currentDate: " + currentDate.ToString(DATE_FORMAT, CultureInfo.InvariantCulture)));
 

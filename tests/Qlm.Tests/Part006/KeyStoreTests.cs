@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.IsolatedStorage;
 using QlmLicenseLib;
 using Xunit;
@@ -19,6 +20,30 @@ namespace Qlm.Tests
             IsolatedStorageFile user = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly | IsolatedStorageScope.Roaming, null, null);
             Assert.Equal(string.Empty, IsStore.ReadDataFromStore(user, name));
             IsStore.ClearData(name, EStoreKeysOptions.EStoreKeysPerUserAndMachine, out string _);
+        }
+
+        // The days-offline check (ValidateLicenseOnServer with the server out of reach): StoreDaysOffline keeps the last
+        // date in the "DO" cookie, GetDaysOffline parses it as invariant yyyy-MM-dd HH:mm:ss. Under a culture whose time
+        // separator is '.' (da-DK) the date was written 18.05.03, failed to parse, and no day offline was counted.
+        [Fact]
+        public void DaysOfflineAreCountedUnderTheUsersCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            QlmLicense license = new QlmLicense { GUID = "qlmtest" + Guid.NewGuid().ToString("N"), StoreKeysLocation = EStoreKeysTo.EFile,
+                EncryptionAlgorithm = QlmEncryptionAlgorigthm.None };
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("da-DK");
+                license.SimulatedDateTime = new DateTime(2026, 12, 1, 18, 5, 3);
+                license.StoreDaysOffline(0);
+                license.SimulatedDateTime = new DateTime(2026, 12, 4, 18, 5, 3);
+                Assert.Equal(3, license.GetDaysOffline());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                IsStore.ClearData(license.GUID + ".DO", EStoreKeysOptions.EStoreKeysPerUserAndMachine, out string _);
+            }
         }
     }
 }
