@@ -37,5 +37,37 @@ namespace Qlm.Tests.Part002
             Assert.False(license.SetMaintenancePlanRenewalDate(url, key, DateTime.Today.AddYears(1), out message));
             Assert.Contains("not valid (test)", message);
         }
+
+        // A key's maintenance renewal date read back (QlmLicense.GetMaintenancePlanRenewalDate over REST) from a server
+        // running under a culture whose time separator is '.' (da-DK): the reply wrote the date in that culture
+        // (12.00.00), and the library, which reads it invariant, got no date.
+        [Fact]
+        public async System.Threading.Tasks.Task RenewalDateReadFromAServerUnderAnotherCulture()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("da-DK");
+            try
+            {
+                using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+                using var http = new System.Net.Http.HttpClient();
+                var issued = await http.PostAsync(url + "/IssueActivationKey", new System.Net.Http.StringContent(
+                    RestRoutesTests.IssueJson(RestRoutesTests.NewProduct()), System.Text.Encoding.UTF8, "application/json"));
+                string key = System.Xml.Linq.XDocument.Parse(await issued.Content.ReadAsStringAsync()).Root.Value.Trim();
+                DateTime renewal = new DateTime(2027, 3, 4, 12, 0, 0);
+                ServerDb.Scalar("UPDATE LicenseKeys SET MaintenanceRenewalDate=@d WHERE ActivationKey=@k", ("@d", renewal), ("@k", key));
+                var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+                license.WebServiceUtils.EncryptArgs = false;
+
+                Assert.Equal(renewal, license.GetMaintenancePlanRenewalDate(url, key));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
     }
 }

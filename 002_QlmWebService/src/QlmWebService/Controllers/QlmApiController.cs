@@ -169,7 +169,7 @@ namespace QlmWebService.Controllers
             StringBuilder sb = new StringBuilder();
             sb.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
             sb.Append("<QlmResponse>");
-            sb.Append($"<{elementName}>{dateValue.ToString("yyyy-MM-dd HH:mm:ss")}</{elementName}>");
+            sb.Append($"<{elementName}>{dateValue.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</{elementName}>");
             AppendResultFragment(sb, resultFragment);
             sb.Append("</QlmResponse>");
             return Content(sb.ToString(), "application/xml");
