@@ -163,13 +163,13 @@ namespace QlmLicenseServer
                     if (expiredTrials)
                     {
                         DateTime expiredFrom;
-                        // A positive expiredDays moves the reference date forward by that many
-                        // days. For example, 30 gives now plus 30 days. Zero or a negative value
+                        // A positive expiredDays takes the keys expired at least that many days
+                        // ago. For example, 30 gives now minus 30 days. Zero or a negative value
                         // uses the current time.
                         if (expiredDays > 0)
                         {
                             DateTime now = DateTime.Now;
-                            expiredFrom = now.Add(new TimeSpan(expiredDays, 0, 0, 0));
+                            expiredFrom = now.Subtract(new TimeSpan(expiredDays, 0, 0, 0));
                         }
                         else
                         {

@@ -59,6 +59,42 @@ namespace Qlm.Tests.Part002
             }
         }
 
+        // Archiving expired trials with expiredDays takes the keys expired at least that many days ago; the server moved
+        // the date forward instead (now plus the days), so a key still valid for ten days was archived as expired.
+        // Simulated: the reply counts the keys and nothing is archived; the order date is one no other test uses.
+        [Fact]
+        public async Task ExpiredDaysTakesKeysExpiredThatLongAgo()
+        {
+            ServerDb.LoadSchema();
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            int product = RestRoutesTests.NewProduct();
+            QlmWebService.Global.RefreshProducts = true;
+            using var http = new HttpClient();
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string key = XDocument.Parse(await Post(http, url + "/IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
+            var ordered = new DateTime(2003, 2, 1, 12, 0, 0);
+            try
+            {
+                foreach (var (expiresInDays, count) in new[] { (10, 0), (-40, 1) })
+                {
+                    ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d, OrderDate=@o WHERE ActivationKey=@k",
+                        ("@d", DateTime.Now.AddDays(expiresInDays)), ("@o", ordered), ("@k", key));
+                    license.ArchiveLicenses(url, string.Empty, false, true, 30, ordered.AddHours(-1), ordered.AddHours(1), true, out string reply);
+                    Assert.Contains("<LICENSE_COUNT>" + count + "</LICENSE_COUNT>", reply);
+                }
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey=@k OR ProductID=@p; DELETE FROM Products WHERE ID=@p",
+                    ("@k", key), ("@p", product));
+                QlmWebService.Global.RefreshProducts = true;
+            }
+        }
+
         private static async Task<string> Post(HttpClient http, string url, string json) =>
             await (await http.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
     }
