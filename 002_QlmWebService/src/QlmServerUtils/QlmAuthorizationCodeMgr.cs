@@ -79,7 +79,7 @@ public class QlmAuthorizationCodeMgr
 				{
 					foreach (CalneLio.AuthTempCodeDs.AuthTempCodesRow row in dataTable.Rows)
 					{
-						if (row.ExpiryDate >= DateTime.Now)
+						if (row.ExpiryDate >= DateTime.UtcNow)
 						{
 							// The comparison is strictly greater, so a code with exactly
 							// maxFailedAttempts failures is still accepted; with the default of 5,
@@ -162,8 +162,8 @@ public class QlmAuthorizationCodeMgr
 				foreach (CalneLio.AuthTempCodeDs.AuthTempCodesRow row in dataTable.Rows)
 				{
 					DateTime expiryDate = row.ExpiryDate;
-					// Compares against local time, so stored expiry dates must be local as well.
-					if (expiryDate < DateTime.Now)
+					// Compares against UTC, as the codes' expiry dates are stored.
+					if (expiryDate < DateTime.UtcNow)
 					{
 						// Rows holding the minimum SQL date are skipped, so a code with that
 						// expiry is never removed by the sweep.

@@ -195,7 +195,8 @@ namespace Qlm.Tests.Part014
 
         // Job 1, SMS: with the server's MFA code type set to texting (flag 4) and the SMS account's properties, the MFA page
         // texts the code to the user's mobile (the SMS service's API here a listener on this machine), and the texted code
-        // signs the user in. Before, the user's profile (its mobile) was never loaded, so no code was ever texted.
+        // signs the user in. Before, the user's profile (its mobile) was never loaded, so no code was ever texted; and east of
+        // UTC+3 the code was refused as expired.
         [Fact]
         public async Task MultiFactorSignInTextsACodeThatSignsTheUserIn()
         {
@@ -234,11 +235,16 @@ namespace Qlm.Tests.Part014
                 string code = Regex.Match(sms.Message.Result, @"Your authorization code is: (\d+)").Groups[1].Value;
                 Assert.NotEmpty(code);
 
+                // On a machine four hours east of UTC: the code's expiry is kept in UTC, and was compared with local time.
+                object zones = typeof(TimeZoneInfo).GetField("s_cachedData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                zones.GetType().GetField("_localTimeZone", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(zones, TimeZoneInfo.CreateCustomTimeZone("UTC+4", TimeSpan.FromHours(4), "UTC+4", "UTC+4"));
                 HttpResponseMessage signedIn = await PostForm(client, "/Account/QlmMFACodeInput", "mfaCodeInput", new Dictionary<string, string> { ["Input.Code"] = code });
                 Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
             }
             finally
             {
+                TimeZoneInfo.ClearCachedData();
                 Twilio.TwilioClient.Invalidate();
                 foreach (var (category, name, _) in properties)
                     ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
