@@ -8,6 +8,7 @@ using Xunit;
 // Part 010: the sign-in popup (DorleNor.v10.QlmAuthenticationFrm, 012's copy). Its basic path ("enter the activation
 // code later") lets the wizard check the e-mail address and the computer ID on this machine: it closes with OK and the
 // user verified when they pass, with Cancel and the user not verified when they do not.
+[Collection("FacebookGraphUrl")]
 public class AuthenticationPopupTests
 {
     private static QlmAuthenticationFrm ClickBasicSignIn(string email)
@@ -36,5 +37,55 @@ public class AuthenticationPopupTests
         Assert.Equal(DialogResult.Cancel, dialog.DialogResult);
         Assert.False(dialog.Verified);
         Assert.Equal(EAuthProvider.None, dialog.AuthProvider);
+    }
+
+    // The Facebook sign-in (the login dialog's callback handed a token, as WebView2 does not run under mono) for the
+    // popup's own e-mail, on a listener of the test that answers both the Graph user lookup and, as the licence server,
+    // the authorization-code request with the code under the element the library reads (authorizationCode): the popup
+    // hands that code on. It read the code from the licence info's computer key, which the reply does not set, so the
+    // code was always empty (010's copy of the popup reads AuthorizationCode).
+    [Fact]
+    public void FacebookSignInHandsOnTheAuthorizationCodeTheServerSends()
+    {
+        var server = WizardTests.LicenceServerOfTheTest(path => path.StartsWith("/me")
+            ? "{\"id\":\"1001\",\"email\":\"ann@example.org\"}"
+            : "<ZenvoTor><result>Signed in.</result><authorizationCode>654321</authorizationCode></ZenvoTor>", null, out string url);
+        System.Environment.SetEnvironmentVariable("FACEBOOK_GRAPH_URL", url.Replace("api/v1/QlmApi", string.Empty));
+        var license = new QlmLicense();
+        object utils = typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(license);
+        utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
+        var dialog = new QlmAuthenticationFrm(new QlmWizardControl(), license, url, "ann@example.org", "PC-ONE") { FacebookAppId = "app-1" };
+        var button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnFacebook", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form login in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<QlmAuthentication.Facebook.FacebookLoginDialog>(Application.OpenForms)))
+            {
+                if (!login.Visible)
+                    continue;
+                new Facebook.FacebookClient().TryParseOAuthCallbackUrl(new System.Uri("http://127.0.0.1:9/callback#access_token=token-7"), out Facebook.FacebookOAuthResult result);
+                ((QlmAuthentication.Facebook.FacebookLoginDialog)login).FacebookOAuthResult = result;
+                login.Close();
+            }
+        };
+        dialog.Shown += (s, e) => dialog.BeginInvoke(new System.Action(button.PerformClick));
+        timer.Start();
+        // the login dialog's browser (WebView2) paints through Windows' BeginPaint, which mono lacks: unhandled, its
+        // error closes every form in a modal loop
+        System.Threading.ThreadExceptionEventHandler painted = (s, e) => { };
+        Application.ThreadException += painted;
+        try
+        {
+            Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+            Assert.Equal(EAuthProvider.Facebook, dialog.AuthProvider);
+            Assert.Equal("654321", dialog.AuthorizationCode);
+        }
+        finally
+        {
+            timer.Dispose();
+            Application.ThreadException -= painted;
+            System.Environment.SetEnvironmentVariable("FACEBOOK_GRAPH_URL", null);
+            server.Stop();
+        }
     }
 }

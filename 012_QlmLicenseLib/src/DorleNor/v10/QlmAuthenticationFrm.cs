@@ -388,9 +388,8 @@ namespace DorleNor.v10
         }
 
         /// <summary>
-        /// Sends the provider and its token to the web service. On success the license's
-        /// ComputerKey becomes the authorization code. On failure the code stays empty from
-        /// ClearComponents.
+        /// Sends the provider and its token to the web service. On success the reply's
+        /// authorization code is kept. On failure the code stays empty from ClearComponents.
         /// </summary>
         private void WebServiceGetAuthorizationCode()
         {
@@ -401,7 +400,7 @@ namespace DorleNor.v10
             string message = string.Empty;
             if (_license.ParseResults(response, ref licenseInfo, ref message))
             {
-                _authorizationCode = licenseInfo.ComputerKey;
+                _authorizationCode = licenseInfo.AuthorizationCode;
             }
             else
             {
