@@ -331,6 +331,22 @@ namespace Qlm.Tests.Part014
             Assert.Contains("PreviousPage=Login", Convert.ToString(ServerDb.Scalar("SELECT EventDescription FROM AuditTrail WHERE EventDescription LIKE @u", ("@u", "Login blocked from client username=" + user.UserName + ",%"))));
         }
 
+        // Job 1, a wrong password posted from the log-in page as a browser posts it (with the page as Referer): the page
+        // answers with its refusal. Before, the session middleware answered the post with a redirect to its own address with
+        // a RequestedUrl from the Referer, which the browser follows as a GET: the refusal was never shown.
+        [Fact]
+        public async Task WrongPasswordPostedFromTheLogInPageShowsTheRefusal()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            using HttpClient client = portal.Browser();
+
+            HttpResponseMessage answer = await portal.LogOn(client, user.UserName, "Wrong0ne!x", referer: new Uri(client.BaseAddress, "/Account/Login"));
+
+            Assert.Equal(HttpStatusCode.OK, answer.StatusCode);
+            Assert.Contains("LoginFailureResource", await answer.Content.ReadAsStringAsync());
+        }
+
         // Job 1, lockout: a locked-out user who gives the right password, by user name or by e-mail, is sent to the lockout
         // page, which answers (log-on sent the browser to "lockout" at the site's root, where no page stands). Before, a log-on
         // by e-mail was signed in: the sign-in looked the user up by name only, failed, and the page's fallback signed in.

@@ -93,6 +93,46 @@ namespace Qlm.Tests.Part014
             }
         }
 
+        // Job 1, authenticator app, as a browser takes it: it posts the log-on form from its page (the Referer) and lands on
+        // the second step with that page as RequestedUrl (the session middleware adds it); the step's form posts back to the
+        // step, and the app's code signs the user in. Before, the middleware took any address whose RequestedUrl names the
+        // log-in page for the log-in page itself and set the request's path to it: the step's form posted to the log-in
+        // page, which refused it (400, no form of that name).
+        [Fact]
+        public async Task SecondStepReachedFromTheLogInPageTakesTheCode()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.TwoFactorEnabled = true);
+            try
+            {
+                string key;
+                using (IServiceScope scope = portal.Services.CreateScope())
+                {
+                    var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+                    ApplicationUser stored = await users.FindByIdAsync(user.Id);
+                    await users.ResetAuthenticatorKeyAsync(stored);
+                    key = await users.GetAuthenticatorKeyAsync(stored);
+                }
+                using HttpClient client = portal.Browser();
+                var logInPage = new Uri(client.BaseAddress, "/Account/Login");
+                Uri secondStep = (await portal.LogOn(client, user.UserName, Password, referer: logInPage)).Headers.Location;
+                string step = await client.GetStringAsync(secondStep.PathAndQuery + "&RequestedUrl=" + Uri.EscapeDataString(logInPage.ToString()));
+
+                string action = System.Net.WebUtility.HtmlDecode(Regex.Match(step, "<form[^>]* action=\"([^\"]*)\"").Groups[1].Value);
+                HttpResponseMessage signedIn = await client.PostAsync(action, new FormUrlEncodedContent(new Dictionary<string, string>
+                {
+                    ["_handler"] = "login-with-2fa",
+                    ["Input.TwoFactorCode"] = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(key)).ComputeTotp(),
+                    ["__RequestVerificationToken"] = Regex.Match(step, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
+                }));
+                Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
+            }
+            finally
+            {
+                Remove(user);
+            }
+        }
+
         // Job 1, recovery code (written in session 9): after the password step, LoginWith2fa's "log in with a recovery code"
         // link leads to a page (before, none stood) where one of the user's recovery codes signs the user in, with the
         // session token the other sign-ins give; the same code is refused the second time.

@@ -210,6 +210,39 @@ namespace Qlm.Tests.Part014
             Assert.True((bool)Get(page, "IsLoading"), (string)Get(page, "ErrorMessage"));
         }
 
+        // Browse licences, the analytics tab as a browser's click renders it (its sub-tabs, filters and first view). Before,
+        // its lists (tabs, models offered, installation dates) were never created: the render threw and the circuit ended.
+        [Fact]
+        public async Task AnalyticsTabRendersItsFirstView()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);
+            RenderFragment analytics = b => typeof(QlmPortalPage).GetMethod("RenderAnalyticsPage", Member).Invoke(page, new object[] { b });
+
+            string html = await renderer.Dispatcher.InvokeAsync(async () => (await renderer.RenderComponentAsync<CascadingValue<int>>(
+                ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = analytics }))).ToHtmlString());
+
+            Assert.Contains("Conversion Flow", html);
+        }
+
+        // Every job on the page: what the page does after a render asks for no further render of the page. Before, it reset
+        // the grid by rendering the page again, so in a browser the circuit rendered without end (the page kept a core busy,
+        // and the new-customer popup reloaded its lists at each pass, so no click was answered).
+        [Fact]
+        public async Task PageAsksForNoRenderAfterRendering()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            int renders = 0;
+            typeof(ComponentBase).GetField("_renderFragment", Member).SetValue(page, (RenderFragment)(b => renders++));
+            typeof(ComponentBase).GetField("_hasPendingQueuedRender", Member).SetValue(page, false);
+
+            await (Task)typeof(QlmPortalPage).GetMethod("OnAfterRenderAsync", Member).Invoke(page, new object[] { false });
+
+            Assert.Equal(0, renders);
+        }
+
         // Export licences, the licence ribbon's export menu: each of its first four items runs the page's export of the
         // licences (the export takes the grid's rows: none here, the list is SQL Server-only as given). Before, the items
         // opened the change-password popup, reloaded the user's settings and stored the tab's index as the user's theme.

@@ -44,8 +44,9 @@ namespace QlmPortalNetCore.Middleware
                 {
                     requestedUrl = _req.ToString();
                 }
-                // Add a RequestedUrl taken from the Referer header when none is present
-                if (!TryPeekRequestedUrl(context, out var peekedPath))
+                // Add a RequestedUrl taken from the Referer header when none is present (to a page's GET: the browser
+                // follows the redirect as a GET, so a posted form's answer would be lost)
+                if (HttpMethods.IsGet(context.Request.Method) && !TryPeekRequestedUrl(context, out var peekedPath))
                 {
                     // Either no RequestedUrl or it's malformed. Try to find the caller name by
                     // using the Referer header. 
@@ -56,8 +57,8 @@ namespace QlmPortalNetCore.Middleware
                 if (TryPeekRequestedUrl(context, out var path2) &&
                     path2.Contains("login", StringComparison.OrdinalIgnoreCase))
                 {
-                    // Redirect to Login.cshtml without RequestedUrl parameter
-                    context.Request.Path = $"{_pathBase}/Account/Login";
+                    // The page asked for goes on without RequestedUrl parameter (its endpoint is already chosen: a path set
+                    // to the log-in page only sent the page's forms there)
                     context.Request.QueryString = new QueryString("");
                     await _next(context);
                     return;

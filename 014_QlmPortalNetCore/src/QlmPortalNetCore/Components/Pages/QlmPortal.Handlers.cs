@@ -160,7 +160,9 @@ namespace QlmPortalNetCore.Components.Pages
         private Task ProcessQueueAsync() => LoadLicenseDataAsync();
         private Task RefreshGridAsync() { grid?.Reload(); return InvokeAsync(StateHasChanged); }
         private Task RefreshGridAsync2() => RefreshGridAsync();
-        private Task ResetGridAsync() { grid?.ClearFilter(); return RefreshGridAsync(); }
+        // Runs after every render (OnAfterRenderAsync): the grid alone is drawn again. A page render asked here (or the
+        // cleared filter's callback, which renders the page) started the next pass at once: the circuit rendered without end.
+        private Task ResetGridAsync() { grid?.Reload(); return Task.CompletedTask; }
         private Task SyncPagesAsync() => InvokeAsync(StateHasChanged);
         private Task LoadCustomersAsync() => LoadData();
         private Task LoadCustomersAsync2() => ConfirmDeleteCustomer();

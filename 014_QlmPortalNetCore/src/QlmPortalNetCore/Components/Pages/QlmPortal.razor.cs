@@ -56,10 +56,11 @@ namespace QlmPortalNetCore.Components.Pages
         private string SelectedRegion;
         private string FilterText;
         private static readonly string[] ChartColorPalette;
-        private List<string> ColumnHeaders;
-        private List<string> CustomerNames;
+        // The analytics page's lists (models offered, installation dates, tabs): none written in the part.
+        private List<string> ColumnHeaders = new List<string>();
+        private List<string> CustomerNames = new List<string>();
         private int SelectedYear;
-        private List<string> ExportColumns;
+        private List<string> ExportColumns = new List<string>();
         private List<ChartDataPoint> ChartDataFiltered;
         private List<ChartDataPoint> ChartDataPrevious;
         private QlmAnalytics Analytics;
