@@ -840,10 +840,11 @@ namespace Brilanor
         public const string OrderDate = "OrderDate";
         public const string SubscriptionExpiryDate = "SubscriptionExpiryDate";
     }
+    // The elements of the authorization-code reply; the code under the name the library's ParseResults reads it.
     public static class QlmResponseFragmentTags
     {
         public const string ACTIVATION_KEY = "ACTIVATION_KEY";
-        public const string AUTHORIZATION_CODE = "AUTHORIZATION_CODE";
+        public const string AUTHORIZATION_CODE = "authorizationCode";
     }
     // The roots of the two authorization-code replies (QlmLicenseServiceRest.svc.cs): the root the library's ParseResults
     // reads (the wizard's QlmAuthenticationFrm parses the first reply with it) and the server's other replies write.

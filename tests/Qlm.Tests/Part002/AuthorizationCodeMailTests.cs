@@ -59,6 +59,46 @@ namespace Qlm.Tests.Part002
             }
         });
 
+        // Job 3 with a social sign-in: a token whose user (the provider's user-info endpoint, a listener here) has the
+        // customer's address gets the code in the reply itself, under the element the library reads as the code (before,
+        // under one it does not read). (The reply also carries the key search's error on the column no table holds.)
+        [Fact]
+        public async Task CodeReturnedToASignedInCustomerIsReadByTheLibrary() => await OnServer(async (url, http, product, key) =>
+        {
+            string email = $"sc{Guid.NewGuid():N}@example.test", pc = "PC-SC" + product, userInfo = QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl;
+            await Post(http, url + "/AddUser", "{\"customerName\":\"Buyer\",\"eCustomerEmail\":\"" + email + "\",\"includeInMailList\":false}");
+            ServerDb.Scalar("UPDATE LicenseKeys SET UserID=(SELECT CustomerID FROM Customers WHERE Email=@e) WHERE ActivationKey=@k", ("@e", email), ("@k", key));
+            int port = OnThisMachine.FreePort();
+            using var provider = new HttpListener();
+            provider.Prefixes.Add($"http://127.0.0.1:{port}/");
+            provider.Start();
+            _ = Task.Run(() =>
+            {
+                var ctx = provider.GetContext();
+                byte[] answer = Encoding.UTF8.GetBytes("{\"email\":\"" + email + "\"}");
+                ctx.Response.OutputStream.Write(answer, 0, answer.Length);
+                ctx.Response.Close();
+            });
+            QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl = $"http://127.0.0.1:{port}/";
+            try
+            {
+                var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+                license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
+                license.WebServiceUtils.EncryptArgs = false;
+                license.RequestAuthorizationCodeForActivationEx(url, email, string.Empty, pc, EAuthProvider.Google, "token", out string reply);
+
+                ILicenseInfo info = new LicenseInfo();
+                string message = string.Empty;
+                license.ParseResults(reply, ref info, ref message);
+                Assert.Equal(ServerDb.Scalar("SELECT AuthCode FROM AuthTempCodes WHERE ComputerID=@p", ("@p", pc))?.ToString(), info.AuthorizationCode);
+            }
+            finally
+            {
+                QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl = userInfo;
+                ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE ComputerID=@p; DELETE FROM Customers WHERE Email=@e", ("@p", pc), ("@e", email));
+            }
+        });
+
         // Job 16: SendMail mails the named template, filled from the key's licence record (the customer's name, the
         // product, the key in groups of five, the order date in the manager's date format, the names of the key's
         // features), to the key's customer, the server's bcc address as a blind copy (session 12: the dates were formatted
