@@ -56,7 +56,7 @@ namespace CalneLio
             Type type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
             if (value is T typed) return typed;
             if (type == typeof(Guid)) return (T)(object)Guid.Parse(value.ToString());
-            return (T)Convert.ChangeType(value, type);
+            return (T)Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         protected void Set(string column, object value) => this[column] = value ?? DBNull.Value;

@@ -6,6 +6,7 @@
 // of the licence history table (UpdateDataSetEx under the name the backup job of part 015 restores it).
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Net.Http;
@@ -26,7 +27,9 @@ namespace Qlm.Tests.Part002
         // The licence file of a key with an expiry date (REST GetLicenseFile) read by the library: its expiry date and
         // duration come through (the server wrote them as ExpiryDateInt, EvaluationDaysInt..., in a format of its own name).
         [Fact]
-        public async Task LicenceFileCarriesTheKeysExpiryDate()
+        public Task LicenceFileCarriesTheKeysExpiryDate() => LicenceFileExpiry(null);
+
+        private async Task LicenceFileExpiry(string culture)
         {
             int productId = SoapSelectorTests.PrepareServer();
             QlmWebService.Global.RefreshProducts = true;
@@ -35,6 +38,7 @@ namespace Qlm.Tests.Part002
             {
                 using var factory = ServerHost.Create("encryptArgs", "false");
                 using var client = factory.CreateClient();
+                if (culture != null) client.DefaultRequestHeaders.Add("X-QLM-Culture", culture);
                 string key = SoapSelectorTests.KeyOf(await SoapSelectorTests.Post(client,
                     $"<IssueActivationKey xmlns=\"{Ns}\"><eEmail>buyer@example.test</eEmail><productId>{productId}</productId><majorVersion>1</majorVersion>" +
                     "<minorVersion>0</minorVersion><quantity>1</quantity><maintenance>false</maintenance><generic>true</generic>" +
@@ -58,6 +62,17 @@ namespace Qlm.Tests.Part002
                 SoapSelectorTests.RemoveProduct(productId);
                 QlmWebService.Global.RefreshProducts = true;
             }
+        }
+
+        // The same licence file from a server under a culture with a minus sign of its own (fi-FI, U+2212; the client's
+        // X-QLM-Culture sets it): the licence info view's LicenseModel (-1) was typed as text, filled in that culture, and
+        // the library's Enum.Parse threw, ending LoadLicenseXml before the expiry date.
+        [Fact]
+        public async Task LicenceFileReadFromAServerUnderAnotherCulture()
+        {
+            var (culture, uiCulture) = (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture);
+            try { await LicenceFileExpiry("fi-FI"); }
+            finally { (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture) = (culture, uiCulture); }
         }
 
         // The server info (REST GetServerInfoEx3, which the management tools read to decide whether to download products)

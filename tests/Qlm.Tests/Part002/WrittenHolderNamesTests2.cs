@@ -5,6 +5,7 @@
 // sibling portal operations read under the same setting), and the database check's reply (its root, read by the
 // admin client's ParseResults) and the products download's (read by QlmProductMgr.DownloadProduct's ParseResults).
 using System;
+using System.Globalization;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -79,12 +80,26 @@ namespace Qlm.Tests.Part002
         // The products download (REST DownloadProducts) behind the server's licence check, read as QlmProductMgr.DownloadProduct
         // reads it (ParseResults on the result): the refusal is read as one (under the root "QlmResult" it read as success).
         [Fact]
-        public async Task ProductsDownloadRefusalIsReadByTheProductManager()
+        public Task ProductsDownloadRefusalIsReadByTheProductManager() => ProductsDownloadRefusal(null);
+
+        // The same refusal from a server under a culture of another calendar (ar-SA, Umm al-Qura, as the client's X-QLM-Culture
+        // sets it): the reply's LastProductUpdate (MinValue) was written in that calendar, which cannot hold it (HTTP 500);
+        // the library reads the date invariant, as the controller's WrapDateTimeResponse writes it.
+        [Fact]
+        public async Task ProductsDownloadRefusalFromAServerUnderAnotherCulture()
+        {
+            var (culture, uiCulture) = (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture);
+            try { await ProductsDownloadRefusal("ar-SA"); }
+            finally { (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture) = (culture, uiCulture); }
+        }
+
+        private async Task ProductsDownloadRefusal(string culture)
         {
             ServerDb.LoadSchema(odbc: true);
             using var licence = ServerHost.KeepLicence(false);
             using var factory = ServerHost.Create("encryptArgs", "false");
             using var client = factory.CreateClient();
+            if (culture != null) client.DefaultRequestHeaders.Add("X-QLM-Culture", culture);
             var response = await client.PostAsync("/api/v1/QlmApi/DownloadProducts", new StringContent("{\"eRequest\":\"DownloadProducts\"}", Encoding.UTF8, "application/json"));
             string reply = await response.Content.ReadAsStringAsync();
             var doc = new System.Xml.XmlDocument();

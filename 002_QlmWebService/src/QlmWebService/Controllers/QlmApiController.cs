@@ -281,7 +281,7 @@ namespace QlmWebService.Controllers
             StringBuilder sb = new StringBuilder();
             sb.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
             sb.Append("<QlmResponse>");
-            sb.Append($"<{dateElementName}>{dateValue.ToString("yyyy-MM-dd HH:mm:ss")}</{dateElementName}>");
+            sb.Append($"<{dateElementName}>{dateValue.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</{dateElementName}>");
             sb.Append("<eDataSet>");
             sb.Append(SecurityElement.Escape(encryptedDataSet ?? string.Empty));
             sb.Append("</eDataSet>");
