@@ -200,7 +200,7 @@ namespace QlmRestService
             isTrial = false;
             try
             {
-                LogEvent(qlmContext, "QlmLicenseServiceRest", 9860, QlmLicenseLib.QlmEventType.Verbose, "ValidateLicense", string.Empty, $"validate license {licenseKey} computerID {computerID} ignore version {ignoreVersion} expiry date {dtDbExpiryDate}");
+                LogEvent(qlmContext, "QlmLicenseServiceRest", 9860, QlmLicenseLib.QlmEventType.Verbose, "ValidateLicense", string.Empty, $"validate license {licenseKey} computerID {computerID} ignore version {ignoreVersion} expiry date {dtDbExpiryDate.ToString(System.Globalization.CultureInfo.InvariantCulture)}");
 
                 // IsDate.MinAspValue stands for no expiry date stored in the database. It is
                 // passed on so that the status check knows the date is absent.

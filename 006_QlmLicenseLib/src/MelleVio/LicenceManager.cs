@@ -1375,7 +1375,7 @@ namespace MelleVio
                 bool persistData = true;
                 if (string.IsNullOrEmpty(persistenceKey) | skipWrite)
                 {
-                    LogInfo($"ProcessDemoLicense:305 - Persitence is OFF. Persistence Key Length= {persistenceKey?.Length ?? 0}, skipWrite: {skipWrite}, simulatedDate: {SimulatedDateTime.ToShortDateString()}");
+                    LogInfo($"ProcessDemoLicense:305 - Persitence is OFF. Persistence Key Length= {persistenceKey?.Length ?? 0}, skipWrite: {skipWrite}, simulatedDate: {SimulatedDateTime.ToString("d", System.Globalization.CultureInfo.InvariantCulture)}");
                     persistData = false;
                 }
                 else

@@ -63,6 +63,18 @@ namespace Qlm.Tests.Part002
             Assert.Equal(product, Convert.ToInt32(Column("ProductID", key)));
         });
 
+        // Job 2 from a client of another calendar (X-QLM-Culture ar-SA, Umm al-Qura, 1900-2077, which the server applies):
+        // the validation's log line wrote the unset simulated date in that calendar, which cannot hold it, and every
+        // activation was refused.
+        [Fact]
+        public async Task KeyIsActivatedForAClientOfAnotherCalendar() => await WithServer(async (client, product) =>
+        {
+            string key = await Issue(client, product, 1);
+            client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
+            try { Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", Activate(key, product))); }
+            finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null; }
+        });
+
         // Job 6: an upgrade replaces the key by its new one (UpdateActivationKey's first value is the new activation key, its
         // last the old: the other copies of the adapter name them ActivationKey and Original_ActivationKey); the written SQL
         // set the new key as the row's computer key and left the old key standing.

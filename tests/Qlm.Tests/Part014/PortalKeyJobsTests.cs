@@ -201,7 +201,11 @@ namespace Qlm.Tests.Part014
             Set(control, "ComputerId", "PC-S8C");
             Set(control, "ComputerName", "HOST-S8C");
 
-            await Call(control, "OnOkClick");
+            // On machines of another calendar (ar-SA, Umm al-Qura, 1900-2077): the server's validation wrote the key's unset
+            // expiry date into its log line in that calendar, which cannot hold it, and refused the activation.
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("ar-SA");
+            try { await Call(control, "OnOkClick"); }
+            finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null; }
 
             Assert.Equal("PC-S8C", Column(key, "ComputerID"));
             Assert.Equal(session.UserProfile.AffiliateID, Column(key, "AffiliateID"));
