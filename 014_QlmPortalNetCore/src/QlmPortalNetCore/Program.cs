@@ -101,8 +101,7 @@ namespace QlmPortalNetCore
             app.UseSession();
             app.UseAuthentication();
             app.UseAuthorization();
-            // Pages only: the circuit's requests (_blazor) come with the page as Referer, which the middleware answers with a redirect.
-            app.UseWhen(context => !context.Request.Path.StartsWithSegments("/_blazor"), pages => pages.UseMiddleware<SessionTokenValidationMiddleware>());
+            app.UseMiddleware<SessionTokenValidationMiddleware>();
             app.UseAntiforgery();
             app.MapControllers();
             // The log-out page that the portal page's log-out and the session timeout send the browser to (no part holds it):

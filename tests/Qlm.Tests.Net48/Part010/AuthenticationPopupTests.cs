@@ -50,7 +50,6 @@ public class AuthenticationPopupTests
         var server = WizardTests.LicenceServerOfTheTest(path => path.StartsWith("/me")
             ? "{\"id\":\"1001\",\"email\":\"ann@example.org\"}"
             : "<ZenvoTor><result>Signed in.</result><authorizationCode>654321</authorizationCode></ZenvoTor>", null, out string url);
-        System.Environment.SetEnvironmentVariable("FACEBOOK_GRAPH_URL", url.Replace("api/v1/QlmApi", string.Empty));
         var license = new QlmLicense();
         object utils = typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(license);
         utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
@@ -76,6 +75,7 @@ public class AuthenticationPopupTests
         Application.ThreadException += painted;
         try
         {
+            System.Environment.SetEnvironmentVariable("FACEBOOK_GRAPH_URL", url.Replace("api/v1/QlmApi", string.Empty));
             Assert.Equal(DialogResult.OK, dialog.ShowDialog());
             Assert.Equal(EAuthProvider.Facebook, dialog.AuthProvider);
             Assert.Equal("654321", dialog.AuthorizationCode);

@@ -23,47 +23,40 @@ namespace Qlm.Tests.Part002
         // the unarchive read columns of other names (Product, Version, LicensedVersions, ...) that the history table does
         // not hold, so the key came back without its product, computer, dates, seats and licence model.
         [Fact]
-        public async Task UnarchivedKeyComesBackAsArchived()
+        public async Task UnarchivedKeyComesBackAsArchived() => await WithKey(async (url, http, license, product, key) =>
         {
-            ServerDb.LoadSchema();
-            using var licence = ServerHost.KeepLicence(true);
-            using var factory = ServerHost.Listening(0, "encryptArgs", "false", "defaultQlmVersion", "6.0.00");
-            ZallaTra.ZallaTraFactory.Initialize("odbc");
-            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
-            int product = RestRoutesTests.NewProduct();
-            QlmWebService.Global.RefreshProducts = true;
-            using var http = new HttpClient();
-            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
-            license.WebServiceUtils.EncryptArgs = false;
-            string key = XDocument.Parse(await Post(http, url + "/IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
-            try
-            {
-                await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
-                    "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
-                object archived = ServerDb.Scalar("SELECT " + Columns + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
+            await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
+                "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            object archived = ServerDb.Scalar("SELECT " + Columns + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
 
-                license.ArchiveLicenses(url, key, false, false, 0, DateTime.MinValue, DateTime.MaxValue, false, out string reply);
-                Assert.Contains("<LICENSE_COUNT>1</LICENSE_COUNT>", reply);
-                // the archive's removal of the live row is DeleteLicense's hidden SQL, which does not run here: done as it would
-                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
-                license.UnarchiveLicenses(url, key, out reply);
+            license.ArchiveLicenses(url, key, false, false, 0, DateTime.MinValue, DateTime.MaxValue, false, out string reply);
+            Assert.Contains("<LICENSE_COUNT>1</LICENSE_COUNT>", reply);
+            // the archive's removal of the live row is DeleteLicense's hidden SQL, which does not run here: done as it would
+            ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
+            license.UnarchiveLicenses(url, key, out reply);
 
-                Assert.DoesNotContain("<error>", reply);
-                Assert.Equal(archived, ServerDb.Scalar("SELECT " + Columns + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
-            }
-            finally
-            {
-                ServerDb.Scalar("DELETE FROM LicenseKeysHistory WHERE ActivationKey=@k; DELETE FROM LicenseKeys WHERE ActivationKey=@k OR ProductID=@p; " +
-                    "DELETE FROM Products WHERE ID=@p", ("@k", key), ("@p", product));
-                QlmWebService.Global.RefreshProducts = true;
-            }
-        }
+            Assert.DoesNotContain("<error>", reply);
+            Assert.Equal(archived, ServerDb.Scalar("SELECT " + Columns + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+        });
 
         // Archiving expired trials with expiredDays takes the keys expired at least that many days ago; the server moved
         // the date forward instead (now plus the days), so a key still valid for ten days was archived as expired.
         // Simulated: the reply counts the keys and nothing is archived; the order date is one no other test uses.
         [Fact]
-        public async Task ExpiredDaysTakesKeysExpiredThatLongAgo()
+        public async Task ExpiredDaysTakesKeysExpiredThatLongAgo() => await WithKey(async (url, http, license, product, key) =>
+        {
+            var ordered = new DateTime(2003, 2, 1, 12, 0, 0);
+            foreach (var (expiresInDays, count) in new[] { (10, 0), (-40, 1) })
+            {
+                ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d, OrderDate=@o WHERE ActivationKey=@k",
+                    ("@d", DateTime.Now.AddDays(expiresInDays)), ("@o", ordered), ("@k", key));
+                license.ArchiveLicenses(url, string.Empty, false, true, 30, ordered.AddHours(-1), ordered.AddHours(1), true, out string reply);
+                Assert.Contains("<LICENSE_COUNT>" + count + "</LICENSE_COUNT>", reply);
+            }
+        });
+
+        /// <summary>The server on a port behind its licence check (the test's own call), a product and a key issued by its REST route.</summary>
+        private static async Task WithKey(Func<string, HttpClient, QlmLicense, int, string, Task> body)
         {
             ServerDb.LoadSchema();
             using var licence = ServerHost.KeepLicence(true);
@@ -76,21 +69,14 @@ namespace Qlm.Tests.Part002
             var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
             license.WebServiceUtils.EncryptArgs = false;
             string key = XDocument.Parse(await Post(http, url + "/IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
-            var ordered = new DateTime(2003, 2, 1, 12, 0, 0);
             try
             {
-                foreach (var (expiresInDays, count) in new[] { (10, 0), (-40, 1) })
-                {
-                    ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d, OrderDate=@o WHERE ActivationKey=@k",
-                        ("@d", DateTime.Now.AddDays(expiresInDays)), ("@o", ordered), ("@k", key));
-                    license.ArchiveLicenses(url, string.Empty, false, true, 30, ordered.AddHours(-1), ordered.AddHours(1), true, out string reply);
-                    Assert.Contains("<LICENSE_COUNT>" + count + "</LICENSE_COUNT>", reply);
-                }
+                await body(url, http, license, product, key);
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey=@k OR ProductID=@p; DELETE FROM Products WHERE ID=@p",
-                    ("@k", key), ("@p", product));
+                ServerDb.Scalar("DELETE FROM LicenseKeysHistory WHERE ActivationKey=@k; DELETE FROM LicenseKeys WHERE ActivationKey=@k OR ProductID=@p; " +
+                    "DELETE FROM Products WHERE ID=@p", ("@k", key), ("@p", product));
                 QlmWebService.Global.RefreshProducts = true;
             }
         }

@@ -12,57 +12,25 @@ namespace Qlm.Tests.Part002
         // subscription as its receipt id, by which renewals, revocations and maintenance plans find the order's keys
         // (GetActivationKeysFromReceiptID); behind the server's licence check (set by the test).
         [Fact]
-        public async Task KeyIsStoredWithTheOrdersReceiptId()
+        public async Task KeyIsStoredWithTheOrdersReceiptId() => await ProviderOrder("paymotion", async (client, vendor, product) =>
         {
-            ServerDb.LoadSchema();
-            string vendor = "paymotion" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", vendor));
-            int product = RestRoutesTests.NewProduct();
-            using var licence = ServerHost.KeepLicence();
-            try
-            {
-                using var factory = ServerHost.Create("defaultQlmVersion", "6.0.00");
-                using var client = factory.CreateClient();
-                ZallaTra.ZallaTraFactory.Initialize("odbc");
-                QlmWebService.Global.licenseValid = true;
-                string reply = await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_productid={product}" +
-                    $"&is_majorversion=1&is_minorversion=0&orderNumber=O-{vendor}&subscriptionID=S-{vendor}");
-                Assert.Equal("S-" + vendor, Convert.ToString(ServerDb.Scalar("SELECT ReceiptID FROM LicenseKeys WHERE OrderID=@o",
-                    ("@o", "O-" + vendor))));
-            }
-            finally
-            {
-                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
-            }
-        }
+            string reply = await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_productid={product}" +
+                $"&is_majorversion=1&is_minorversion=0&orderNumber=O-{vendor}&subscriptionID=S-{vendor}");
+            Assert.Equal("S-" + vendor, Convert.ToString(ServerDb.Scalar("SELECT ReceiptID FROM LicenseKeys WHERE OrderID=@o",
+                ("@o", "O-" + vendor))));
+        });
 
         // The compact user_text form of the key request ("pid=..&mj=..&sa=N") asks for single-activation keys as
         // is_usemultipleactivationskey=N does: the order of 3 gets a key of one seat (its "sa" value was stored under a
         // key nothing reads, so the key took the 3 seats).
         [Fact]
-        public async Task CompactUserTextAsksForSingleActivationKeys()
+        public async Task CompactUserTextAsksForSingleActivationKeys() => await ProviderOrder("paymotion", async (client, vendor, product) =>
         {
-            ServerDb.LoadSchema();
-            string vendor = "paymotion" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", vendor));
-            int product = RestRoutesTests.NewProduct();
-            using var licence = ServerHost.KeepLicence();
-            try
-            {
-                using var factory = ServerHost.Create("defaultQlmVersion", "6.0.00");
-                using var client = factory.CreateClient();
-                ZallaTra.ZallaTraFactory.Initialize("odbc");
-                QlmWebService.Global.licenseValid = true;
-                string order = "O-" + vendor;
-                await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_quantity=3&orderNumber={order}" +
-                    "&user_text=" + Uri.EscapeDataString($"pid={product}&mj=1&mn=0&sa=N"));
-                Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE OrderID=@o", ("@o", order))));
-            }
-            finally
-            {
-                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
-            }
-        }
+            string order = "O-" + vendor;
+            await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_quantity=3&orderNumber={order}" +
+                "&user_text=" + Uri.EscapeDataString($"pid={product}&mj=1&mn=0&sa=N"));
+            Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE OrderID=@o", ("@o", order))));
+        });
 
         // A key request refused by the server's own licence (the state the test's call leaves) answers the refusal,
         // which the order's sender reads (the refusal was lost: the error was written before the result root, and threw).
@@ -80,6 +48,28 @@ namespace Qlm.Tests.Part002
             string reply = await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_productid={product}" +
                 $"&is_majorversion=1&is_minorversion=0&orderNumber={order}");
             Assert.Contains("The license of the license server is not valid (test).", reply);
+        }
+
+        /// <summary>An enabled CommerceProviders row of the provider's kind, a product and the server behind its licence check (the test's own call).</summary>
+        internal static async Task ProviderOrder(string provider, Func<System.Net.Http.HttpClient, string, int, Task> body)
+        {
+            ServerDb.LoadSchema();
+            string vendor = provider + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", vendor));
+            int product = RestRoutesTests.NewProduct();
+            using var licence = ServerHost.KeepLicence();
+            try
+            {
+                using var factory = ServerHost.Create("defaultQlmVersion", "6.0.00");
+                using var client = factory.CreateClient();
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                QlmWebService.Global.licenseValid = true;
+                await body(client, vendor, product);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
+            }
         }
     }
 }

@@ -12,30 +12,14 @@ namespace Qlm.Tests.Part002
         // CommerceProviders row) is handed to the SWREG provider, which reads the order number from its own field (o_no)
         // and wraps the issued key in its softshop element; behind the server's licence check (set by the test).
         [Fact]
-        public async Task SwRegOrderBecomesAKeyWithItsOrderNumber()
+        public async Task SwRegOrderBecomesAKeyWithItsOrderNumber() => await PaymotionKeyRequestTests.ProviderOrder("swreg", async (client, vendor, product) =>
         {
-            ServerDb.LoadSchema();
-            string vendor = "swreg" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", vendor));
-            int product = RestRoutesTests.NewProduct();
-            using var licence = ServerHost.KeepLicence();
-            try
-            {
-                using var factory = ServerHost.Create("defaultQlmVersion", "6.0.00");
-                using var client = factory.CreateClient();
-                ZallaTra.ZallaTraFactory.Initialize("odbc");
-                QlmWebService.Global.licenseValid = true;
-                string reply = await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_productid={product}" +
-                    $"&is_majorversion=1&is_minorversion=0&o_no={vendor}");
-                var match = System.Text.RegularExpressions.Regex.Match(reply, "^<softshop>([A-Z0-9]+)</softshop>");
-                Assert.True(match.Success, reply);
-                Assert.Equal(vendor, Convert.ToString(ServerDb.Scalar("SELECT OrderID FROM LicenseKeys WHERE ActivationKey=@k",
-                    ("@k", match.Groups[1].Value))));
-            }
-            finally
-            {
-                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
-            }
-        }
+            string reply = await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_productid={product}" +
+                $"&is_majorversion=1&is_minorversion=0&o_no={vendor}");
+            var match = System.Text.RegularExpressions.Regex.Match(reply, "^<softshop>([A-Z0-9]+)</softshop>");
+            Assert.True(match.Success, reply);
+            Assert.Equal(vendor, Convert.ToString(ServerDb.Scalar("SELECT OrderID FROM LicenseKeys WHERE ActivationKey=@k",
+                ("@k", match.Groups[1].Value))));
+        });
     }
 }

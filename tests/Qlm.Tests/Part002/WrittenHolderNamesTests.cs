@@ -25,9 +25,16 @@ namespace Qlm.Tests.Part002
         private const string Ns = "http://www.licensing-vendor.example/qlmweb";
 
         // The licence file of a key with an expiry date (REST GetLicenseFile) read by the library: its expiry date and
-        // duration come through (the server wrote them as ExpiryDateInt, EvaluationDaysInt..., in a format of its own name).
+        // duration come through (the server wrote them as ExpiryDateInt, EvaluationDaysInt..., in a format of its own name),
+        // also from a server under a culture with a minus sign of its own (fi-FI, U+2212; the client's X-QLM-Culture sets
+        // it): the licence info view's LicenseModel (-1) was typed as text, filled in that culture, and the library's
+        // Enum.Parse threw, ending LoadLicenseXml before the expiry date.
         [Fact]
-        public Task LicenceFileCarriesTheKeysExpiryDate() => LicenceFileExpiry(null);
+        public async Task LicenceFileCarriesTheKeysExpiryDate()
+        {
+            try { await LicenceFileExpiry("fi-FI"); }
+            finally { CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = null; }
+        }
 
         private async Task LicenceFileExpiry(string culture)
         {
@@ -62,17 +69,6 @@ namespace Qlm.Tests.Part002
                 SoapSelectorTests.RemoveProduct(productId);
                 QlmWebService.Global.RefreshProducts = true;
             }
-        }
-
-        // The same licence file from a server under a culture with a minus sign of its own (fi-FI, U+2212; the client's
-        // X-QLM-Culture sets it): the licence info view's LicenseModel (-1) was typed as text, filled in that culture, and
-        // the library's Enum.Parse threw, ending LoadLicenseXml before the expiry date.
-        [Fact]
-        public async Task LicenceFileReadFromAServerUnderAnotherCulture()
-        {
-            var (culture, uiCulture) = (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture);
-            try { await LicenceFileExpiry("fi-FI"); }
-            finally { (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture) = (culture, uiCulture); }
         }
 
         // The server info (REST GetServerInfoEx3, which the management tools read to decide whether to download products)

@@ -78,19 +78,15 @@ namespace Qlm.Tests.Part002
         }
 
         // The products download (REST DownloadProducts) behind the server's licence check, read as QlmProductMgr.DownloadProduct
-        // reads it (ParseResults on the result): the refusal is read as one (under the root "QlmResult" it read as success).
+        // reads it (ParseResults on the result): the refusal is read as one (under the root "QlmResult" it read as success),
+        // also from a server under a culture of another calendar (ar-SA, Umm al-Qura, as the client's X-QLM-Culture sets it):
+        // the reply's LastProductUpdate (MinValue) was written in that calendar, which cannot hold it (HTTP 500); the library
+        // reads the date invariant, as the controller's WrapDateTimeResponse writes it.
         [Fact]
-        public Task ProductsDownloadRefusalIsReadByTheProductManager() => ProductsDownloadRefusal(null);
-
-        // The same refusal from a server under a culture of another calendar (ar-SA, Umm al-Qura, as the client's X-QLM-Culture
-        // sets it): the reply's LastProductUpdate (MinValue) was written in that calendar, which cannot hold it (HTTP 500);
-        // the library reads the date invariant, as the controller's WrapDateTimeResponse writes it.
-        [Fact]
-        public async Task ProductsDownloadRefusalFromAServerUnderAnotherCulture()
+        public async Task ProductsDownloadRefusalIsReadByTheProductManager()
         {
-            var (culture, uiCulture) = (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture);
             try { await ProductsDownloadRefusal("ar-SA"); }
-            finally { (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture) = (culture, uiCulture); }
+            finally { CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = null; }
         }
 
         private async Task ProductsDownloadRefusal(string culture)

@@ -52,7 +52,10 @@ namespace Qlm.Tests.Part014
         // to the second step, and the code an authenticator app computes from the key (TOTP, Otp.NET) signs the user in.
         // The user (with an e-mail address and its customer, whom the session middleware checks) then stays signed in past
         // the account pages: the sign-in hands its session token on with the page it goes to, as the password log-on does
-        // (before, it handed none, and the middleware signed the user out at the first page).
+        // (before, it handed none, and the middleware signed the user out at the first page). As a browser takes it: the
+        // log-on form is posted from its page (the Referer), the second step is reached with that page as RequestedUrl (the
+        // session middleware adds it), and the step's form posts to its own address; before, the middleware set the path of
+        // any request whose RequestedUrl names the log-in page to the log-in page, so the step's form posted there (400).
         [Fact]
         public async Task AuthenticatorCodeFromTheUsersKeySignsTheUserIn()
         {
@@ -70,12 +73,19 @@ namespace Qlm.Tests.Part014
                     key = await users.GetAuthenticatorKeyAsync(stored);
                 }
                 using HttpClient client = portal.Browser();
-                Uri secondStep = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+                var logInPage = new Uri(client.BaseAddress, "/Account/Login");
+                Uri secondStep = (await portal.LogOn(client, user.UserName, Password, referer: logInPage)).Headers.Location;
                 Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
+                string step = await client.GetStringAsync(secondStep.PathAndQuery + "&RequestedUrl=" + Uri.EscapeDataString(logInPage.ToString()));
 
                 string code = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(key)).ComputeTotp();
-                HttpResponseMessage signedIn = await PostForm(client, secondStep.PathAndQuery, "login-with-2fa",
-                    new Dictionary<string, string> { ["Input.TwoFactorCode"] = code.Substring(0, 3) + " " + code.Substring(3) });
+                string action = WebUtility.HtmlDecode(Regex.Match(step, "<form[^>]* action=\"([^\"]*)\"").Groups[1].Value);
+                HttpResponseMessage signedIn = await client.PostAsync(action, new FormUrlEncodedContent(new Dictionary<string, string>
+                {
+                    ["_handler"] = "login-with-2fa",
+                    ["Input.TwoFactorCode"] = code.Substring(0, 3) + " " + code.Substring(3),
+                    ["__RequestVerificationToken"] = Regex.Match(step, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
+                }));
                 Assert.Equal(HttpStatusCode.Redirect, signedIn.StatusCode);
                 Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
                 await client.GetAsync(signedIn.Headers.Location);
@@ -86,46 +96,6 @@ namespace Qlm.Tests.Part014
                 string page = await client.GetStringAsync("/session-info");
                 Assert.Contains(user.UserName, page);
                 Assert.DoesNotMatch("Session Token \\(from Cookie\\):</td>\\s*<td[^>]*>NOT FOUND<", page);
-            }
-            finally
-            {
-                Remove(user);
-            }
-        }
-
-        // Job 1, authenticator app, as a browser takes it: it posts the log-on form from its page (the Referer) and lands on
-        // the second step with that page as RequestedUrl (the session middleware adds it); the step's form posts back to the
-        // step, and the app's code signs the user in. Before, the middleware took any address whose RequestedUrl names the
-        // log-in page for the log-in page itself and set the request's path to it: the step's form posted to the log-in
-        // page, which refused it (400, no form of that name).
-        [Fact]
-        public async Task SecondStepReachedFromTheLogInPageTakesTheCode()
-        {
-            portal.LicenceCheckPassed();
-            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.TwoFactorEnabled = true);
-            try
-            {
-                string key;
-                using (IServiceScope scope = portal.Services.CreateScope())
-                {
-                    var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
-                    ApplicationUser stored = await users.FindByIdAsync(user.Id);
-                    await users.ResetAuthenticatorKeyAsync(stored);
-                    key = await users.GetAuthenticatorKeyAsync(stored);
-                }
-                using HttpClient client = portal.Browser();
-                var logInPage = new Uri(client.BaseAddress, "/Account/Login");
-                Uri secondStep = (await portal.LogOn(client, user.UserName, Password, referer: logInPage)).Headers.Location;
-                string step = await client.GetStringAsync(secondStep.PathAndQuery + "&RequestedUrl=" + Uri.EscapeDataString(logInPage.ToString()));
-
-                string action = System.Net.WebUtility.HtmlDecode(Regex.Match(step, "<form[^>]* action=\"([^\"]*)\"").Groups[1].Value);
-                HttpResponseMessage signedIn = await client.PostAsync(action, new FormUrlEncodedContent(new Dictionary<string, string>
-                {
-                    ["_handler"] = "login-with-2fa",
-                    ["Input.TwoFactorCode"] = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(key)).ComputeTotp(),
-                    ["__RequestVerificationToken"] = Regex.Match(step, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
-                }));
-                Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
             }
             finally
             {

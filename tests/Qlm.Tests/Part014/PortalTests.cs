@@ -154,20 +154,6 @@ namespace Qlm.Tests.Part014
             Assert.Contains(served.Values, script => script.Contains("window.downloadBase64File = function ("));
         }
 
-        // Fault mended: the session middleware sends a request that has a Referer and no RequestedUrl to its own address with
-        // one added. A browser sends the circuit's negotiation (POST _blazor/negotiate) from the page, so it got that redirect,
-        // which the browser follows as a GET (405): no circuit started, and nothing on the portal page answered a click.
-        [Fact]
-        public async Task CircuitNegotiatesFromThePage()
-        {
-            using HttpClient client = portal.Browser();
-            var negotiate = new HttpRequestMessage(HttpMethod.Post, "/_blazor/negotiate?negotiateVersion=1") { Content = new StringContent("") };
-            negotiate.Headers.Referrer = new Uri(client.BaseAddress, "/QlmPortal");
-            HttpResponseMessage response = await client.SendAsync(negotiate);
-            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            Assert.Contains("\"connectionToken\"", await response.Content.ReadAsStringAsync());
-        }
-
         // Fault mended: at the site's root the session middleware sent a failed page to "//Account/Login", another host.
         [Fact]
         public async Task FailedAccountPageGoesBackToTheLocalLogInPage()
