@@ -118,7 +118,7 @@ namespace QlmLicenseServer
                 {
                     // The same text is reused in the audit record, so the audit shows the exact
                     // filters that produced the count.
-                    string logTxt = string.Format("unenc:{4}, revoked:{0}, expiredTrials:{1}, from:{2}, to:{3}, simulate:{5}", revoked, expiredTrials, from, to, unenc, simulate);
+                    string logTxt = string.Format(System.Globalization.CultureInfo.InvariantCulture, "unenc:{4}, revoked:{0}, expiredTrials:{1}, from:{2}, to:{3}, simulate:{5}", revoked, expiredTrials, from, to, unenc, simulate);
                     QlmLicenseService.LogEvent(qlmContext, "QlmLicenseService", 5490, QlmLicenseLib.QlmEventType.Information, mf, string.Empty, logTxt);
 
                     CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter thisAdapter

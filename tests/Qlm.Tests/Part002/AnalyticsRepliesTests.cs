@@ -63,6 +63,11 @@ namespace Qlm.Tests.Part002
 
             Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out AnalyticsInfo ai, out string message), message);
             Assert.Equal((install, "HOST-INFO", "2.5", 9), (ai.InstallID, ai.ComputerName, ai.SwVersion, ai.DaysInstalled));
+            // Session 14: from a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server applies) the
+            // reply wrote the unset expiry and uninstall dates in that calendar, which cannot hold them: HTTP 500.
+            license.CultureName = "ar-SA";
+            try { Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out ai, out message), message); }
+            finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null; }
         }
 
         // Session 11: the library's DeleteInstalls deletes the installs made before its date. It sends the date as

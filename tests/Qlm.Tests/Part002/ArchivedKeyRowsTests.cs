@@ -42,6 +42,9 @@ namespace Qlm.Tests.Part002
                     "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
                 object archived = ServerDb.Scalar("SELECT " + Columns + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
 
+                // Session 14: archived for a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server
+                // applies): the archive's log line wrote the open date range in that calendar, which cannot hold it.
+                license.CultureName = "ar-SA";
                 license.ArchiveLicenses(url, key, false, false, 0, DateTime.MinValue, DateTime.MaxValue, false, out string reply);
                 Assert.Contains("<LICENSE_COUNT>1</LICENSE_COUNT>", reply);
                 // the archive's removal of the live row is DeleteLicense's hidden SQL, which does not run here: done as it would
@@ -53,6 +56,7 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
+                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null;
                 ServerDb.Scalar("DELETE FROM LicenseKeysHistory WHERE ActivationKey=@k; DELETE FROM LicenseKeys WHERE ActivationKey=@k OR ProductID=@p; " +
                     "DELETE FROM Products WHERE ID=@p", ("@k", key), ("@p", product));
                 QlmWebService.Global.RefreshProducts = true;

@@ -96,9 +96,15 @@ namespace Qlm.Tests.Part002
                 var doc = new XmlDocument();
                 doc.LoadXml(await response.Content.ReadAsStringAsync());
                 Assert.Equal("2030-05-06 07:08:09", doc.SelectSingleNode("/QlmResponse/DateLastProductUpdate")?.InnerText);
+                // Session 14: asked by a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server applies),
+                // the reply wrote the unset last affiliates update in that calendar, which cannot hold it: HTTP 500.
+                client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
+                response = await client.PostAsync("/api/v1/QlmApi/GetServerInfoEx3", new StringContent("{\"eClientLicenseKey\":\"\"}", Encoding.UTF8, "application/json"));
+                Assert.True(response.IsSuccessStatusCode, await response.Content.ReadAsStringAsync());
             }
             finally
             {
+                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = null;
                 if (added) ServerDb.Scalar("DELETE FROM DbInfo WHERE LastProductUpdate = @d", ("@d", update));
                 else ServerDb.Scalar("UPDATE DbInfo SET LastProductUpdate = @k", ("@k", kept ?? DBNull.Value));
             }

@@ -405,9 +405,9 @@ namespace QlmWebService.Controllers
                 sb.Append($"<ProductName>{SecurityElement.Escape(ai.ProductName ?? string.Empty)}</ProductName>");
                 sb.Append($"<MajorVersion>{ai.MajorVersion}</MajorVersion>");
                 sb.Append($"<MinorVersion>{ai.MinorVersion}</MinorVersion>");
-                sb.Append($"<ExpiryDate>{ai.ExpiryDate.ToString("yyyy-MM-dd HH:mm:ss")}</ExpiryDate>");
+                sb.Append($"<ExpiryDate>{ai.ExpiryDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</ExpiryDate>");
                 sb.Append($"<InstallDate>{ai.InstallDate.ToString("yyyy-MM-dd HH:mm:ss")}</InstallDate>");
-                sb.Append($"<UninstallDate>{ai.UninstallDate.ToString("yyyy-MM-dd HH:mm:ss")}</UninstallDate>");
+                sb.Append($"<UninstallDate>{ai.UninstallDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</UninstallDate>");
                 sb.Append($"<LastAccessedDate>{ai.LastAccessedDate.ToString("yyyy-MM-dd HH:mm:ss")}</LastAccessedDate>");
                 sb.Append($"<IdleDays>{ai.IdleDays}</IdleDays>");
                 sb.Append($"<DaysInstalled>{ai.DaysInstalled}</DaysInstalled>");
