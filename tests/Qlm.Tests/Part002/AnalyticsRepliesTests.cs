@@ -64,9 +64,15 @@ namespace Qlm.Tests.Part002
             Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out AnalyticsInfo ai, out string message), message);
             Assert.Equal((install, "HOST-INFO", "2.5", 9), (ai.InstallID, ai.ComputerName, ai.SwVersion, ai.DaysInstalled));
             // Session 14: from a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server applies) the
-            // reply wrote the unset expiry and uninstall dates in that calendar, which cannot hold them: HTTP 500.
+            // reply wrote the unset expiry and uninstall dates in that calendar, which cannot hold them: HTTP 500; and its
+            // install and last-access dates in that calendar's years, which the library reads invariant.
+            var dates = (ai.InstallDate, ai.LastAccessedDate);
             license.CultureName = "ar-SA";
-            try { Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out ai, out message), message); }
+            try
+            {
+                Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out ai, out message), message);
+                Assert.Equal(dates, (ai.InstallDate, ai.LastAccessedDate));
+            }
             finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null; }
         }
 

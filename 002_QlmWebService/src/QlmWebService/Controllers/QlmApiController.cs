@@ -406,9 +406,9 @@ namespace QlmWebService.Controllers
                 sb.Append($"<MajorVersion>{ai.MajorVersion}</MajorVersion>");
                 sb.Append($"<MinorVersion>{ai.MinorVersion}</MinorVersion>");
                 sb.Append($"<ExpiryDate>{ai.ExpiryDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</ExpiryDate>");
-                sb.Append($"<InstallDate>{ai.InstallDate.ToString("yyyy-MM-dd HH:mm:ss")}</InstallDate>");
+                sb.Append($"<InstallDate>{ai.InstallDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</InstallDate>");
                 sb.Append($"<UninstallDate>{ai.UninstallDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</UninstallDate>");
-                sb.Append($"<LastAccessedDate>{ai.LastAccessedDate.ToString("yyyy-MM-dd HH:mm:ss")}</LastAccessedDate>");
+                sb.Append($"<LastAccessedDate>{ai.LastAccessedDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</LastAccessedDate>");
                 sb.Append($"<IdleDays>{ai.IdleDays}</IdleDays>");
                 sb.Append($"<DaysInstalled>{ai.DaysInstalled}</DaysInstalled>");
                 sb.Append($"<DaysUsed>{ai.DaysUsed}</DaysUsed>");
