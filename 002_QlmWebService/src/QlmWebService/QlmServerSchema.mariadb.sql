@@ -397,7 +397,7 @@ CREATE TABLE IF NOT EXISTS `DbInfo` (
 CREATE TABLE IF NOT EXISTS `EmailTemplates` (
   `TemplateName` VARCHAR(255) NOT NULL,
   `EmailSubject` TEXT,
-  `EmailBody` TEXT,
+  `EmailBody` LONGTEXT,
   `ModifiedDate` DATETIME,
   PRIMARY KEY (`TemplateName`)
 ) DEFAULT CHARSET=utf8mb4;
@@ -774,3 +774,9 @@ FROM AnalyticsInstalls a
 SET SESSION sql_mode = CONCAT(@@SESSION.sql_mode, ',NO_AUTO_VALUE_ON_ZERO');
 INSERT INTO DbInfo (ID) SELECT 0 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM DbInfo);
 SET SESSION sql_mode = REPLACE(@@SESSION.sql_mode, ',NO_AUTO_VALUE_ON_ZERO', '');
+
+-- part 002 (session 15)
+-- An e-mail template's body as the mailer takes it, with its images inline (<img src="data:image/...;base64,...>",
+-- SmtpSender.ProcessInlineImages): a TEXT of 64 KB refused a template with a logo, and the upload
+-- (QlmEmailTemplatesMgr.UnpackageEmailTemplates) went on without it. Widened on a database made before.
+ALTER TABLE `EmailTemplates` MODIFY `EmailBody` LONGTEXT;

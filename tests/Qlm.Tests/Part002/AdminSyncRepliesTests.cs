@@ -109,6 +109,38 @@ namespace Qlm.Tests.Part002
             Assert.False(license.ParseResults(license.DownloadEmailTemplatesNames(url, string.Empty, ref names), ref info, ref message));
         }
 
+        // Session 15: a template whose logo is inline (a data: image, as the mailer takes it) is uploaded whole. The
+        // schema's 64 KB body refused it, and the upload answered success without it.
+        [Fact]
+        public void UploadedTemplateKeepsItsInlineImage()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string folder = Directory.CreateTempSubdirectory("templates").FullName, package = folder + ".pkg";
+            byte[] logo = new byte[60000];
+            Random.Shared.NextBytes(logo);
+            string body = "<html><head>Your licence</head><body><img src=\"data:image/png;base64," + Convert.ToBase64String(logo) + "\"/></body></html>";
+            File.WriteAllText(Path.Combine(folder, "LogoMail.html"), body);
+            try
+            {
+                Assert.True(new QlmServerUtils.QlmEmailTemplatesMgr(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString), "ek", string.Empty)
+                    .PackageEmailTemplates(package, folder));
+                ILicenseInfo info = new LicenseInfo();
+                string message = string.Empty;
+                Assert.True(license.ParseResults(license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi",
+                    string.Empty, File.ReadAllBytes(package)), ref info, ref message), message);
+                Assert.True(Equals(body, ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName='LogoMail.html'")), "template not stored whole");
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName IN ('LogoMail.html', '.rels')");
+                Directory.Delete(folder, true);
+                File.Delete(package);
+            }
+        }
+
         // Session 13: the mobile app's session reset dropped its helpers' "Query failed" (here the ASP.NET user store, which
         // it opens with SqlConnection, cannot be opened) and answered "Sessions reset successfully" for no session reset.
         [Fact]
