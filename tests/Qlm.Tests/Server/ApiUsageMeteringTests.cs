@@ -45,20 +45,28 @@ namespace Qlm.Tests.Server
             // The writer runs as in the host; the roll-up is called here rather than by its scheduled service.
             var hosted = provider.GetServices<IHostedService>().OfType<ApiUsageWriterService>().ToList();
             foreach (var h in hosted) await h.StartAsync(CancellationToken.None);
-            try
+            // Session 15: a customer, operation and path longer than the schema's 200 and 2000 characters (a path of one
+            // segment, as long as a request line may be) were refused, and the writer kept saving that batch again:
+            // nothing more was metered.
+            string page = customer + new string('p', 2100);
+            async Task<long> Logged(string path, string who, string operation)
             {
                 var context = new DefaultHttpContext { RequestServices = provider };
                 context.Request.Method = "GET";
-                context.Request.Path = $"/{customer}/api/v1/QlmApi/PingHttp";
+                context.Request.Path = path;
                 await pipeline(context);
-
                 long logged = 0;
                 for (int i = 0; i < 100 && logged == 0; i++)
                 {
                     await Task.Delay(100);
-                    logged = Convert.ToInt64(ServerDb.Scalar("select count(*) from ApiUsageLog where Customer=@c and Operation='PingHttp' and ResponseBytes=5", ("@c", customer)));
+                    logged = Convert.ToInt64(ServerDb.Scalar("select count(*) from ApiUsageLog where Customer=@c and Operation=@o and ResponseBytes=5", ("@c", who), ("@o", operation)));
                 }
-                Assert.Equal(1, logged);
+                return logged;
+            }
+            try
+            {
+                Assert.Equal(1, await Logged("/" + page, page, page));
+                Assert.Equal(1, await Logged($"/{customer}/api/v1/QlmApi/PingHttp", customer, "PingHttp"));
 
                 var now = DateTime.UtcNow;
                 using (var scope = provider.CreateScope())
@@ -66,6 +74,7 @@ namespace Qlm.Tests.Server
                 var calls = ServerDb.Scalar("select CallCount from ApiUsageMonthly where Customer=@c and Year=@y and Month=@m and Operation='PingHttp'",
                     ("@c", customer), ("@y", now.Year), ("@m", now.Month));
                 Assert.Equal(1L, Convert.ToInt64(calls));
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("select CallCount from ApiUsageMonthly where Customer=@c and Operation=@c", ("@c", page))));
             }
             finally
             {

@@ -1,10 +1,10 @@
 -- Tables of the API usage metering (ApiUsageWriterService, UsageReportService), MariaDB/MySQL form.
 CREATE TABLE IF NOT EXISTS ApiUsageLog (
     Id BIGINT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    Customer VARCHAR(200) NULL,
-    Operation VARCHAR(200) NULL,
+    Customer TEXT NULL,
+    Operation TEXT NULL,
     HttpMethod VARCHAR(16) NULL,
-    RequestPath VARCHAR(2000) NULL,
+    RequestPath TEXT NULL,
     RequestDateUtc DATETIME(6) NOT NULL,
     StatusCode INT NOT NULL,
     DurationMs BIGINT NOT NULL,
@@ -16,13 +16,20 @@ CREATE TABLE IF NOT EXISTS ApiUsageLog (
 
 CREATE TABLE IF NOT EXISTS ApiUsageMonthly (
     Id BIGINT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    Customer VARCHAR(200) NOT NULL,
+    Customer TEXT NOT NULL,
     Year INT NOT NULL,
     Month INT NOT NULL,
-    Operation VARCHAR(200) NULL,
+    Operation TEXT NULL,
     CallCount BIGINT NOT NULL,
     TotalRequestBytes BIGINT NOT NULL,
     TotalResponseBytes BIGINT NOT NULL,
     GeneratedDateUtc DATETIME(6) NOT NULL,
     UNIQUE KEY UX_ApiUsageMonthly_Key (Customer, Year, Month, Operation)
 );
+
+-- Session 15: the customer, operation and path are the request's own path segments and path (ApiUsageContextResolver), as
+-- long as a request line may be; a value too long for its column was refused, and the writer keeps a failed batch to save
+-- again, so from that request on nothing was metered. TEXT (the unique key above becomes a hash); widened on a database
+-- made before.
+ALTER TABLE ApiUsageLog MODIFY Customer TEXT NULL, MODIFY Operation TEXT NULL, MODIFY RequestPath TEXT NULL;
+ALTER TABLE ApiUsageMonthly MODIFY Customer TEXT NOT NULL, MODIFY Operation TEXT NULL;
