@@ -70,10 +70,12 @@ namespace QlmLicenseLib
             return IsActivationLicense(licenseType);
         }
 
-        /// <summary>Generic keys are allowed only when the engine allows them; other types always are.</summary>
+        /// <summary>The floating trial and subscription types, which the wizard's QlmIsLicenseValid counts as not valid (as
+        /// its twin in the licence controls' QlmBaseControlProperties does).</summary>
         public bool LicenseTypeAllowed(ELicenseType licenseType)
         {
-            return !IsGenericLicense(licenseType) || AllowGenericKeys;
+            return licenseType == ELicenseType.TrialFloatingActivation || licenseType == ELicenseType.TrialFloatingComputerKey
+                || licenseType == ELicenseType.SubscriptionFloatingActivation || licenseType == ELicenseType.SubscriptionFloatingComputerKey;
         }
 
         public static ILicenseInfo CreateLicenseInfoInterface()

@@ -135,7 +135,9 @@ public class WizardTests
 
     // Offline activation: the activation key and its computer key for this computer's name, made for a test product,
     // typed on the offline page; its Activate button validates them with no licence server and stores them in the file
-    // key store (an activation key still to be activated was taken for one already activated here, and refused).
+    // key store (an activation key still to be activated was taken for one already activated here, and refused), and
+    // the wizard then tells its host that the licence is valid (QlmIsLicenseValid, which said no to every licence type
+    // but a generic one).
     [Fact]
     public void Job1_OfflineActivationStoresTheTypedKeys()
     {
@@ -149,6 +151,7 @@ public class WizardTests
             {
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(activationKey, storedActivationKey);
+                Assert.True(wizard.QlmIsLicenseValid, wizard.QlmLicenseStatus.ToString());
             });
     }
 
