@@ -64,6 +64,14 @@ namespace QlmPortalNetCore
                 .AddSignInManager()
                 .AddDefaultTokenProviders();
             builder.Services.ConfigureApplicationCookie(options => options.LoginPath = "/Account/Login");
+            // Identity renews the signed-in principal from the store (every 30 minutes): the sign-ins' own claims (the session
+            // token, the affiliate) go on with it, else the session and the log-off lost the token and the session stayed live.
+            builder.Services.Configure<SecurityStampValidatorOptions>(options => options.OnRefreshingPrincipal = context =>
+            {
+                var renewed = (System.Security.Claims.ClaimsIdentity)context.NewPrincipal.Identity;
+                renewed.AddClaims(context.CurrentPrincipal.Claims.Where(claim => !renewed.HasClaim(c => c.Type == claim.Type)).ToList());
+                return Task.CompletedTask;
+            });
             // The part's password hasher (Identity's hashes, and the old membership hashes that the migration converts and
             // log-on checks), as part 004's start registers it.
             builder.Services.AddScoped<IPasswordHasher<ApplicationUser>, MembershipPasswordHasher<ApplicationUser>>();
@@ -105,9 +113,11 @@ namespace QlmPortalNetCore
             app.UseAntiforgery();
             app.MapControllers();
             // The log-out page that the portal page's log-out and the session timeout send the browser to (no part holds it):
-            // the user is signed out, the session middleware's token cookie (on its path) dropped, and sent to the log-in page.
-            app.MapGet("/Account/Logout", async (HttpContext context, SignInManager<ApplicationUser> signInManager) =>
+            // the user's session ends (the timeout comes here straight), the user is signed out, the session middleware's
+            // token cookie (on its path) dropped, and sent to the log-in page.
+            app.MapGet("/Account/Logout", async (HttpContext context, SignInManager<ApplicationUser> signInManager, ConcurrentSessionService sessions) =>
             {
+                sessions.UnregisterSession(context.User.FindFirst("SessionToken")?.Value);
                 await signInManager.SignOutAsync();
                 context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = ("/" + (configuration.GetValue<string>("AppSettings:PathBase") ?? "").Trim('/') + "/").Replace("//", "/") });
                 return Results.LocalRedirect("~/Account/Login");

@@ -314,7 +314,31 @@ namespace Qlm.Tests.Part014
             portal.LicenceCheckPassed();
             Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, user.UserName, Password)).Headers.Location)).Headers.Location?.OriginalString);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
+
+            // The session timeout sends the browser to the log-out page straight: the session ends there too. Before, it stayed
+            // live, and the user's next log-on was held as a concurrent one (not signed in) until the portal restarted.
+            await client.GetAsync("/Account/Logout");
+            portal.LicenceCheckPassed();
+            Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, user.UserName, Password)).Headers.Location)).Headers.Location?.OriginalString);
             ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
+        }
+
+        // Job 1, log-off after Identity renewed the signed-in principal (every 30 minutes; here at each request): the session
+        // ends, and the user's next log-on signs in. Before, the renewal dropped the sign-in's session token claim, so the
+        // log-off ended no session and the next log-on was held as a concurrent one (not signed in).
+        [Fact]
+        public async Task LogOffAfterTheSignInWasRenewedEndsTheSession()
+        {
+            using WebApplicationFactory<PortalProgram> host = portal.WithWebHostBuilder(b => b.ConfigureServices(s => s.Configure<SecurityStampValidatorOptions>(o => o.ValidationInterval = TimeSpan.Zero)));
+            portal.LicenceCheckPassed(host.Services);
+            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            using HttpClient client = host.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            await portal.LogOn(client, user.UserName, Password);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
+
+            await client.GetAsync("/Account/Logout");
+            portal.LicenceCheckPassed(host.Services);
+            Assert.Contains("QlmSessionToken=", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.OriginalString);
         }
 
         // Job 1, a log-on while another browser holds the user's session: the audit row of the blocked client names the page
