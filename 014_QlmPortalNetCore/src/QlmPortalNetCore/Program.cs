@@ -64,12 +64,13 @@ namespace QlmPortalNetCore
                 .AddSignInManager()
                 .AddDefaultTokenProviders();
             builder.Services.ConfigureApplicationCookie(options => options.LoginPath = "/Account/Login");
-            // Identity renews the signed-in principal from the store (every 30 minutes): the sign-ins' own claims (the session
+            // Identity renews the signed-in principal from the store (every 30 minutes): the claims the sign-ins add (the session
             // token, the affiliate) go on with it, else the session and the log-off lost the token and the session stayed live.
             builder.Services.Configure<SecurityStampValidatorOptions>(options => options.OnRefreshingPrincipal = context =>
             {
                 var renewed = (System.Security.Claims.ClaimsIdentity)context.NewPrincipal.Identity;
-                renewed.AddClaims(context.CurrentPrincipal.Claims.Where(claim => !renewed.HasClaim(c => c.Type == claim.Type)).ToList());
+                renewed.AddClaims(context.CurrentPrincipal.Claims.Where(claim => new[] { "SessionToken", "AffiliateID", "VendorID", "UserType" }.Contains(claim.Type)
+                    && !renewed.HasClaim(c => c.Type == claim.Type)).ToList());
                 return Task.CompletedTask;
             });
             // The part's password hasher (Identity's hashes, and the old membership hashes that the migration converts and
