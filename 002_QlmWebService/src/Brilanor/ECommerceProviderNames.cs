@@ -31,11 +31,11 @@ public static class TextUtilities
 
 public static class XmlUtilities
 {
-    /// <summary>The inner XML of the child element <paramref name="tag"/>, or empty when there is none.</summary>
+    /// <summary>The text of the child element <paramref name="tag"/>, or empty when there is none.</summary>
     public static string GetElementValue(XmlNode node, string tag)
     {
         XmlNode child = node?.SelectSingleNode(tag);
-        return child == null ? string.Empty : child.InnerXml;
+        return child == null ? string.Empty : child.InnerText;
     }
 
     public static string EnumerationAntiXssEncoder(string value)

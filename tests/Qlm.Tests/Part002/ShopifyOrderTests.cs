@@ -52,5 +52,31 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", "shopify" + id));
             }
         }
+
+        // The customer of a Shopify order whose company holds '&' and '<' is handed on encoded once for HTML (the
+        // provider's anti-XSS encoder), so that it reads back as sent: the element's inner XML (its text already escaped)
+        // was encoded again, and "Lee & <Sons>" became "Lee &amp;amp; &amp;lt;Sons&amp;gt;".
+        [Fact]
+        public void CustomerCompanyIsEncodedOnce()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            string id = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted, SharedKey) VALUES (@n, 1, 0, @k)", ("@n", "shopify" + id), ("@k", "secret-" + id));
+            string order = $"<order><order-number>SH-{id}</order-number><customer><first-name>Ann</first-name><email>ann@example.test</email>" +
+                "<default-address><company>Lee &amp; &lt;Sons&gt;</company></default-address></customer></order>";
+            var signed = new DefaultHttpContext();
+            signed.Request.Headers["X-Shopify-Hmac-Sha256"] = Convert.ToBase64String(new HMACSHA256(Encoding.UTF8.GetBytes("secret-" + id)).ComputeHash(Encoding.UTF8.GetBytes(order)));
+            try
+            {
+                var actions = new QlmProviderCreator().GetECommerceProvider(new QlmContext(ServerDb.OdbcConnectionString), signed, "shopify" + id, true)
+                    .WebHookHandler(order, null, out _, out _);
+
+                Assert.Equal("Lee & <Sons>", System.Net.WebUtility.HtmlDecode(Assert.Single(actions, a => a.name == "UpdateUserInformation").nvc["company"]));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", "shopify" + id));
+            }
+        }
     }
 }
