@@ -359,7 +359,7 @@ namespace QlmRestService
                         // The customer fields stay empty when no customer is found for customerID.
                         if (TryGetCustomerById(qlmContext, customerID, ref customerRow))
                         {
-                            customerName = GetCustomerString(customerRow, "FirstName");
+                            customerName = GetCustomerString(customerRow, "FullName");
                             customerCompanyName = GetCustomerString(customerRow, "Company");
                             customerEmail = GetCustomerString(customerRow, "Email");
                         }
