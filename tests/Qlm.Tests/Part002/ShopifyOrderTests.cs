@@ -17,7 +17,8 @@ namespace Qlm.Tests.Part002
         // Job 14, the Shopify provider as the webhook handler gets it (QlmProviderCreator, settings from its
         // CommerceProviders row, the request's context): an order signed with the row's shared key
         // (X-Shopify-Hmac-Sha256) gives the customer and a key request per line; the same order with a signature
-        // made under another key gives no action.
+        // made under another key gives no action. A company holding '&' and '<' is handed on encoded once for HTML (the
+        // provider's anti-XSS encoder): the element's inner XML was encoded again ("Lee &amp;amp; &amp;lt;Sons&amp;gt;").
         [Fact]
         public void SignedOrderGivesItsActionsAndAForgedOneNone()
         {
@@ -25,7 +26,7 @@ namespace Qlm.Tests.Part002
             string id = Guid.NewGuid().ToString("N").Substring(0, 8);
             ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted, SharedKey) VALUES (@n, 1, 0, @k)", ("@n", "shopify" + id), ("@k", "secret-" + id));
             string order = $"<order><order-number>SH-{id}</order-number><customer><first-name>Ann</first-name><last-name>Lee</last-name>" +
-                "<email>ann@example.test</email></customer><line-items><line-item><product-id>1</product-id><variant-id>2</variant-id>" +
+                "<email>ann@example.test</email><default-address><company>Lee &amp; &lt;Sons&gt;</company></default-address></customer><line-items><line-item><product-id>1</product-id><variant-id>2</variant-id>" +
                 "<sku>&amp;is_productid=42&amp;is_majorversion=1&amp;is_minorversion=0</sku><quantity>3</quantity></line-item></line-items></order>";
             string Sign(string key) => Convert.ToBase64String(new HMACSHA256(Encoding.UTF8.GetBytes(key)).ComputeHash(Encoding.UTF8.GetBytes(order)));
             var context = new QlmContext(ServerDb.OdbcConnectionString);
@@ -36,7 +37,9 @@ namespace Qlm.Tests.Part002
                 var actions = new QlmProviderCreator().GetECommerceProvider(context, signed, "shopify" + id, true).WebHookHandler(order, null, out string error, out _);
 
                 Assert.Equal(string.Empty, error);
-                Assert.Equal("ann@example.test", Assert.Single(actions, a => a.name == "UpdateUserInformation").nvc["email"]);
+                var user = Assert.Single(actions, a => a.name == "UpdateUserInformation");
+                Assert.Equal("ann@example.test", user.nvc["email"]);
+                Assert.Equal("Lee & <Sons>", System.Net.WebUtility.HtmlDecode(user.nvc["company"]));
                 var key = Assert.Single(actions, a => a.name == "GetActivationKey");
                 Assert.Equal(new[] { "SH-" + id, "3", "42" }, new[] { key.nvc["orderNumber"], key.nvc["quantity"], key.nvc["is_productid"] });
 
@@ -46,32 +49,6 @@ namespace Qlm.Tests.Part002
 
                 Assert.Empty(none);
                 Assert.Contains("signature", refused);
-            }
-            finally
-            {
-                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", "shopify" + id));
-            }
-        }
-
-        // The customer of a Shopify order whose company holds '&' and '<' is handed on encoded once for HTML (the
-        // provider's anti-XSS encoder), so that it reads back as sent: the element's inner XML (its text already escaped)
-        // was encoded again, and "Lee & <Sons>" became "Lee &amp;amp; &amp;lt;Sons&amp;gt;".
-        [Fact]
-        public void CustomerCompanyIsEncodedOnce()
-        {
-            ServerDb.LoadSchema(odbc: true);
-            string id = Guid.NewGuid().ToString("N").Substring(0, 8);
-            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted, SharedKey) VALUES (@n, 1, 0, @k)", ("@n", "shopify" + id), ("@k", "secret-" + id));
-            string order = $"<order><order-number>SH-{id}</order-number><customer><first-name>Ann</first-name><email>ann@example.test</email>" +
-                "<default-address><company>Lee &amp; &lt;Sons&gt;</company></default-address></customer></order>";
-            var signed = new DefaultHttpContext();
-            signed.Request.Headers["X-Shopify-Hmac-Sha256"] = Convert.ToBase64String(new HMACSHA256(Encoding.UTF8.GetBytes("secret-" + id)).ComputeHash(Encoding.UTF8.GetBytes(order)));
-            try
-            {
-                var actions = new QlmProviderCreator().GetECommerceProvider(new QlmContext(ServerDb.OdbcConnectionString), signed, "shopify" + id, true)
-                    .WebHookHandler(order, null, out _, out _);
-
-                Assert.Equal("Lee & <Sons>", System.Net.WebUtility.HtmlDecode(Assert.Single(actions, a => a.name == "UpdateUserInformation").nvc["company"]));
             }
             finally
             {
