@@ -243,7 +243,7 @@ namespace QlmRestService
                                         if (!row2.IsOfflineExpiryDateNull())
                                         {
                                             offlineExpiryDate = row2.OfflineExpiryDate;
-                                            TimeSpan expx = offlineExpiryDate - DateTime.Now;
+                                            TimeSpan expx = offlineExpiryDate - DateTime.UtcNow;
                                             if (expx.TotalDays > 0)
                                             {
                                                 objIsResult.WriteError(string.Format(GetResource("LicenseHasExpired_Template3"), activation_key, computerID, offlineExpiryDate.ToString(QlmConstants.USER_DATE_FORMAT)), 228);
@@ -295,7 +295,7 @@ namespace QlmRestService
                             if (!row.IsOfflineExpiryDateNull())
                             {
                                 offlineExpiryDate = row.OfflineExpiryDate;
-                                TimeSpan expirya = offlineExpiryDate - DateTime.Now;
+                                TimeSpan expirya = offlineExpiryDate - DateTime.UtcNow;
                                 if (expirya.TotalDays > 0)
                                 {
                                     objIsResult.WriteError(string.Format(GetResource("Release_Failed_License_Has_Expired_Template2"), activation_key, offlineExpiryDate.ToString(QlmConstants.USER_DATE_FORMAT)), 228);

@@ -3,6 +3,7 @@
 // argument encryption off), behind the server's licence check (the test's own Global.licenseValid).
 using System;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -55,6 +56,33 @@ namespace Qlm.Tests.Part002
                     ("@d", DateTime.Now.AddDays(expiresInDays)), ("@o", ordered), ("@k", key));
                 license.ArchiveLicenses(url, string.Empty, false, true, 30, ordered.AddHours(-1), ordered.AddHours(1), true, out string reply);
                 Assert.Contains("<LICENSE_COUNT>" + count + "</LICENSE_COUNT>", reply);
+            }
+        });
+
+        // Session 15: a seat checked out for offline use is released again once its check-out has ended. The library's
+        // cloud floating licence checks out until UtcNow plus the period and releases the seats whose offline expiry lies
+        // before UtcNow; the server's release compared that expiry with local time, so on a machine eight hours west of
+        // UTC a check-out that ended half an hour ago was refused as still running (east of UTC, one still running was
+        // released).
+        [Fact]
+        public async Task SeatIsReleasedOnceItsOfflineCheckOutHasEnded() => await WithKey(async (url, http, license, product, key) =>
+        {
+            await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
+                "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-" + product, DateTime.UtcNow.AddMinutes(-30), out string checkedOut), checkedOut);
+            try
+            {
+                object zones = typeof(TimeZoneInfo).GetField("s_cachedData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                zones.GetType().GetField("_localTimeZone", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(zones, TimeZoneInfo.CreateCustomTimeZone("UTC-8", TimeSpan.FromHours(-8), "UTC-8", "UTC-8"));
+                license.ReleaseLicense(url, key, "PC-" + product, out string released);
+
+                Assert.DoesNotContain("<error>", released);
+                Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+            }
+            finally
+            {
+                TimeZoneInfo.ClearCachedData();
             }
         });
 

@@ -146,7 +146,7 @@ namespace Qlm.Tests.Part002
         {
             string pc = "PC-SOAPAC" + product, code = "77" + Random.Shared.Next(1000000);
             ServerDb.SetProperty("security", "enableLegacyWebService", "true");
-            ServerDb.Scalar("INSERT INTO AuthTempCodes (AuthCode, ActivationKey, ExpiryDate, FailedAttempts) VALUES (@c, @k, @d, 0)", ("@c", code), ("@k", key), ("@d", DateTime.Now.AddMinutes(10)));
+            ServerDb.Scalar("INSERT INTO AuthTempCodes (AuthCode, ActivationKey, ExpiryDate, FailedAttempts) VALUES (@c, @k, @d, 0)", ("@c", code), ("@k", key), ("@d", DateTime.UtcNow.AddMinutes(10)));
             var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
             license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
             license.WebServiceUtils.EncryptArgs = false;

@@ -17,9 +17,9 @@ namespace Qlm.Tests.Server
             ServerDb.LoadSchema(odbc: true);
             string id = Guid.NewGuid().ToString("N").Substring(0, 10);
             const string insert = "INSERT INTO AuthTempCodes (AuthCode, ActivationKey, ExpiryDate, FailedAttempts) VALUES (@c, @k, @d, @f)";
-            ServerDb.Scalar(insert, ("@c", "ok" + id), ("@k", "AK-" + id), ("@d", DateTime.Now.AddMinutes(10)), ("@f", 0));
-            ServerDb.Scalar(insert, ("@c", "old" + id), ("@k", "AK-" + id), ("@d", DateTime.Now.AddMinutes(-10)), ("@f", 0));
-            ServerDb.Scalar(insert, ("@c", "bad" + id), ("@k", "AK-" + id), ("@d", DateTime.Now.AddMinutes(10)), ("@f", 6));
+            ServerDb.Scalar(insert, ("@c", "ok" + id), ("@k", "AK-" + id), ("@d", DateTime.UtcNow.AddMinutes(10)), ("@f", 0));
+            ServerDb.Scalar(insert, ("@c", "old" + id), ("@k", "AK-" + id), ("@d", DateTime.UtcNow.AddMinutes(-10)), ("@f", 0));
+            ServerDb.Scalar(insert, ("@c", "bad" + id), ("@k", "AK-" + id), ("@d", DateTime.UtcNow.AddMinutes(10)), ("@f", 6));
             var mgr = new QlmAuthorizationCodeMgr(new QlmContext(ServerDb.OdbcConnectionString), 5, 3);
 
             Assert.Equal(EAuthorizationCodeResult.Expired, mgr.GetActivationKey("old" + id, out _, out _));
