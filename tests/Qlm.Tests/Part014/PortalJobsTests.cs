@@ -89,10 +89,12 @@ namespace Qlm.Tests.Part014
             return user;
         }
 
-        /// <summary>Posts the log-in form as a browser does (with "remember me" ticked: the form's fields of it in their order).</summary>
-        public async Task<HttpResponseMessage> LogOn(HttpClient client, string userName, string password, bool rememberMe = false, Uri referer = null)
+        /// <summary>Posts the log-in form as a browser does (with "remember me" ticked: the form's fields of it in their order;
+        /// with a return address: the log-in page as the portal's sign-in redirect names it).</summary>
+        public async Task<HttpResponseMessage> LogOn(HttpClient client, string userName, string password, bool rememberMe = false, Uri referer = null, string returnUrl = null)
         {
-            string form = await client.GetStringAsync("/Account/Login");
+            string page = "/Account/Login" + (returnUrl == null ? "" : "?ReturnUrl=" + Uri.EscapeDataString(returnUrl));
+            string form = await client.GetStringAsync(page);
             string token = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value;
             var fields = new List<KeyValuePair<string, string>>
             {
@@ -103,7 +105,7 @@ namespace Qlm.Tests.Part014
             };
             foreach (Match box in Regex.Matches(form, "<input type=\"(\\w+)\" name=\"Input.RememberMe\"[^>]* value=\"(\\w+)\""))
                 if (rememberMe || box.Groups[1].Value == "hidden") fields.Add(new("Input.RememberMe", box.Groups[2].Value));
-            var post = new HttpRequestMessage(HttpMethod.Post, "/Account/Login") { Content = new FormUrlEncodedContent(fields) };
+            var post = new HttpRequestMessage(HttpMethod.Post, page) { Content = new FormUrlEncodedContent(fields) };
             post.Headers.Referrer = referer;
             return await client.SendAsync(post);
         }

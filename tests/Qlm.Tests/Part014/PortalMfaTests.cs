@@ -105,7 +105,10 @@ namespace Qlm.Tests.Part014
 
         // Job 1, recovery code (written in session 9): after the password step, LoginWith2fa's "log in with a recovery code"
         // link leads to a page (before, none stood) where one of the user's recovery codes signs the user in, with the
-        // session token the other sign-ins give; the same code is refused the second time.
+        // session token the other sign-ins give, and sends the user on to the page asked for (its address with a space, a
+        // letter outside ASCII and an '&'); the same code is refused the second time. Before, the link carried that address
+        // unescaped, so it was cut at its '&', and the account pages' redirect threw on an address that is not a
+        // well-formed relative one (a space, 'ë'): the session middleware signed the user out.
         [Fact]
         public async Task RecoveryCodeSignsTheUserInOnce()
         {
@@ -124,7 +127,7 @@ namespace Qlm.Tests.Part014
                 foreach (bool firstUse in new[] { true, false })
                 {
                     using HttpClient client = portal.Browser();
-                    Uri secondStep = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+                    Uri secondStep = (await portal.LogOn(client, user.UserName, Password, returnUrl: "/QlmPortal?x=Zoë O'Brien&y=a%2Bb")).Headers.Location;
                     Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
                     string link = Regex.Match(await client.GetStringAsync(secondStep.PathAndQuery), "href=\"(Account/LoginWithRecoveryCode[^\"]*)\"").Groups[1].Value;
                     Assert.NotEmpty(link);
@@ -134,6 +137,8 @@ namespace Qlm.Tests.Part014
                     if (firstUse)
                     {
                         Assert.Equal(HttpStatusCode.Redirect, posted.StatusCode);
+                        var asked = System.Web.HttpUtility.ParseQueryString(posted.Headers.Location.Query);
+                        Assert.Equal(("/QlmPortal", "Zoë O'Brien", "a+b"), (posted.Headers.Location.AbsolutePath, asked["x"], asked["y"]));
                         // The session's token is the one kept on the profile and registered as the live session.
                         string token = (string)ServerDb.Scalar("SELECT SessionToken FROM AspNet_QlmProfile WHERE UserId = @id", ("@id", user.Id));
                         Assert.Equal(token, System.Web.HttpUtility.ParseQueryString(posted.Headers.Location.Query)["QlmSessionToken"]);

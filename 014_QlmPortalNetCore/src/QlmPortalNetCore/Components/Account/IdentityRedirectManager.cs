@@ -27,13 +27,14 @@ namespace QlmPortalNetCore.Components.Account
             this.navigationManager = navigationManager;
         }
 
-        /// <summary>Only relative URIs are followed; an absolute one goes to the base page.</summary>
+        /// <summary>Only addresses under the base are followed (another host throws). One that is not a well-formed relative
+        /// address, such as a return address with a space or a letter outside ASCII, is taken against the base, escaped.</summary>
         [DoesNotReturn]
         public void RedirectTo(string uri)
         {
             uri ??= "";
             if (!Uri.IsWellFormedUriString(uri, UriKind.Relative))
-                uri = navigationManager.ToBaseRelativePath(uri);
+                uri = navigationManager.ToBaseRelativePath(navigationManager.ToAbsoluteUri(uri).AbsoluteUri);
             // During static rendering NavigateTo throws a NavigationException, which the framework handles as a redirect.
             navigationManager.NavigateTo(uri);
             throw new InvalidOperationException($"{nameof(IdentityRedirectManager)} can only be used during static rendering.");

@@ -57,9 +57,9 @@ namespace QlmPortalNetCore.Components.Account.Pages
             builder.OpenElement(22, "span");
             builder.AddContent(23, "You can ");
             builder.OpenElement(24, "a");
-            // The return URL is passed on so that the recovery-code login sends the user back to
-            // the same place.
-            builder.AddAttribute(25, "href", "Account/LoginWithRecoveryCode?ReturnUrl=" + ReturnUrl);
+            // The return URL is passed on (escaped as the query value the page reads) so that the
+            // recovery-code login sends the user back to the same place.
+            builder.AddAttribute(25, "href", "Account/LoginWithRecoveryCode?ReturnUrl=" + Uri.EscapeDataString(ReturnUrl ?? ""));
             builder.AddContent(26, "log in with a recovery code");
             builder.CloseElement();
             builder.CloseElement();
