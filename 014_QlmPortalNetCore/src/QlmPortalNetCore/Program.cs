@@ -77,7 +77,9 @@ namespace QlmPortalNetCore
             // log-on checks), as part 004's start registers it.
             builder.Services.AddScoped<IPasswordHasher<ApplicationUser>, MembershipPasswordHasher<ApplicationUser>>();
 
-            builder.Services.AddSingleton(sp => new QlmPortalApp(configuration));
+            // One per circuit: it keeps the user's group, query, organisation and licence state (the pages' shared one for
+            // logging is QlmPortal's static).
+            builder.Services.AddScoped(sp => new QlmPortalApp(configuration));
             builder.Services.AddSingleton<ConcurrentSessionService>();
             builder.Services.AddSingleton<TimeZoneService>();
             builder.Services.AddScoped<QlmPortalSession>();

@@ -19,6 +19,7 @@ using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Qlm.Tests.Part011;
@@ -52,7 +53,25 @@ namespace Qlm.Tests.Part014
                 .UseSetting("ConnectionStrings:QlmLicenseConnection", ServerDb.OdbcConnectionString)
                 .UseSetting("AppSettings:webServiceUrl", "http://127.0.0.1:9/qlmservice.asmx")
                 .UseSetting("AppSettings:PathBase", "")
-                .ConfigureLogging(logging => logging.AddProvider(Log));
+                .ConfigureLogging(logging => logging.AddProvider(Log))
+                .ConfigureTestServices(services =>
+                {
+                    // Each QlmPortalApp the portal makes, with the lifetime its start gives it, takes what the tests set.
+                    ServiceDescriptor made = services.Last(d => d.ServiceType == typeof(QlmPortalApp));
+                    services.Add(ServiceDescriptor.Describe(typeof(QlmPortalApp), sp => Prepared((QlmPortalApp)made.ImplementationFactory(sp)), made.Lifetime));
+                });
+        }
+
+        private bool checkPassed;
+
+        /// <summary>Set on each QlmPortalApp the portal makes (the licence server's address of a fixture).</summary>
+        public Action<QlmPortalApp> EachApp;
+
+        private QlmPortalApp Prepared(QlmPortalApp app)
+        {
+            app.PortalLicenseValid = app.LicenseValidated = checkPassed;
+            EachApp?.Invoke(app);
+            return app;
         }
 
         public HttpClient Browser() => CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
@@ -63,7 +82,8 @@ namespace Qlm.Tests.Part014
         /// <summary>What QlmPortalApp.CheckLicense leaves when the portal's licence is valid (it then checks nothing more).</summary>
         public QlmPortalApp LicenceCheckPassed(IServiceProvider host = null)
         {
-            QlmPortalApp app = (host ?? Services).GetRequiredService<QlmPortalApp>();
+            checkPassed = true;
+            QlmPortalApp app = (host ?? Services.CreateScope().ServiceProvider).GetRequiredService<QlmPortalApp>();
             app.PortalLicenseValid = true;
             app.LicenseValidated = true;
             app.ResetAffiliateGroup();
@@ -212,7 +232,7 @@ namespace Qlm.Tests.Part014
         public async Task SessionTokenIsKeptUnderThePathBase()
         {
             using WebApplicationFactory<PortalProgram> host = portal.WithWebHostBuilder(b => b.UseSetting("AppSettings:PathBase", "qlm"));
-            portal.LicenceCheckPassed(host.Services);
+            portal.LicenceCheckPassed(host.Services.CreateScope().ServiceProvider);
             ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
             ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID, CreationDate) VALUES (@n, @e, @c, NOW())", ("@n", user.UserName), ("@e", user.Email), ("@c", 914_700_000 + Random.Shared.Next(100_000)));
             try
@@ -330,14 +350,14 @@ namespace Qlm.Tests.Part014
         public async Task LogOffAfterTheSignInWasRenewedEndsTheSession()
         {
             using WebApplicationFactory<PortalProgram> host = portal.WithWebHostBuilder(b => b.ConfigureServices(s => s.Configure<SecurityStampValidatorOptions>(o => o.ValidationInterval = TimeSpan.Zero)));
-            portal.LicenceCheckPassed(host.Services);
+            portal.LicenceCheckPassed(host.Services.CreateScope().ServiceProvider);
             ApplicationUser user = await portal.UserOfANewGroup(Password);
             using HttpClient client = host.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
             await portal.LogOn(client, user.UserName, Password);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
 
             await client.GetAsync("/Account/Logout");
-            portal.LicenceCheckPassed(host.Services);
+            portal.LicenceCheckPassed(host.Services.CreateScope().ServiceProvider);
             Assert.Contains("QlmSessionToken=", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.OriginalString);
         }
 
@@ -582,6 +602,28 @@ namespace Qlm.Tests.Part014
             session.UserProfile = new BlazorWebProfile(user.Id, services.GetRequiredService<IServiceScopeFactory>(), users);
             Assert.True(affiliates.CanCreateKeys(session));
             Assert.False(affiliates.CanExportKeys(session));
+        }
+
+        // Two users signed in at once, one of a group that may create keys and one of a group that may not: each has the
+        // rights of the own group. Before, the start kept one QlmPortalApp for all users, and its cached group (the first
+        // one found) was every later user's: the second user had the first one's rights.
+        [Fact]
+        public async Task TwoUsersAtOnceEachHaveTheirOwnGroupsRights()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser admin = await portal.UserOfANewGroup(Password, g => g.CanCreateKeys = true);
+            ApplicationUser clerk = await portal.UserOfANewGroup(Password, g => g.CanCreateKeys = false);
+            bool canCreateKeys(ApplicationUser user, IServiceScope scope)
+            {
+                var session = scope.ServiceProvider.GetRequiredService<QlmPortalSession>();
+                session.UserProfile = new BlazorWebProfile(user.Id, scope.ServiceProvider.GetRequiredService<IServiceScopeFactory>(),
+                    scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>());
+                return scope.ServiceProvider.GetRequiredService<AffiliateService>().CanCreateKeys(session);
+            }
+
+            using IServiceScope first = portal.Services.CreateScope(), second = portal.Services.CreateScope();
+            Assert.True(canCreateKeys(admin, first));
+            Assert.False(canCreateKeys(clerk, second));
         }
 
         // Grid export: the licences shown are written to Excel, CSV and PDF with the visible columns in their order.

@@ -45,7 +45,6 @@ namespace Qlm.Tests.Part014
         public readonly int ProductId;
         public readonly QlmPortalApp App;
         private readonly IDisposable licence;
-        private readonly string savedUrl, savedDefaultUrl;
         private readonly List<ApplicationUser> users = new List<ApplicationUser>();
 
         public PortalWithItsLicenceServer()
@@ -53,13 +52,14 @@ namespace Qlm.Tests.Part014
             ProductId = SoapSelectorTests.PrepareServer();
             licence = ServerHost.KeepLicence(true);
             Server = ServerHost.Listening(0, "encryptArgs", "false");
+            Portal.EachApp = app =>
+            {
+                app.webServiceUrl = Server.ClientOptions.BaseAddress.ToString().TrimEnd('/');
+                app.License.DefaultWebServiceUrl = app.webServiceUrl;
+                ((QlmWebServiceUtils)typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .GetValue(app.License)).EncryptArgs = false;
+            };
             App = Portal.LicenceCheckPassed();
-            savedUrl = App.webServiceUrl;
-            App.webServiceUrl = Server.ClientOptions.BaseAddress.ToString().TrimEnd('/');
-            savedDefaultUrl = App.License.DefaultWebServiceUrl;
-            App.License.DefaultWebServiceUrl = App.webServiceUrl;
-            ((QlmWebServiceUtils)typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(App.License)).EncryptArgs = false;
         }
 
         /// <summary>A key of the fixture's product, made by the server (SOAP IssueActivationKey).</summary>
@@ -108,8 +108,6 @@ namespace Qlm.Tests.Part014
 
         public void Dispose()
         {
-            App.webServiceUrl = savedUrl;
-            App.License.DefaultWebServiceUrl = savedDefaultUrl;
             licence.Dispose();
             foreach (ApplicationUser user in users)
             {
@@ -247,10 +245,11 @@ namespace Qlm.Tests.Part014
                 await Call(control, "LoadProductsAsync");
             }
             Assert.Contains("The license of the license server is not valid (test).", error);
-            string url = env.App.webServiceUrl, closed = "http://127.0.0.1:" + OnThisMachine.FreePort();
-            env.App.webServiceUrl = closed;
+            QlmPortalApp app = scope.ServiceProvider.GetRequiredService<QlmPortalApp>();
+            string url = app.webServiceUrl, closed = "http://127.0.0.1:" + OnThisMachine.FreePort();
+            app.webServiceUrl = closed;
             try { await Call(control, "LoadProductsAsync"); }
-            finally { env.App.webServiceUrl = url; }
+            finally { app.webServiceUrl = url; }
             Assert.Contains("URL: " + closed, error);
 
             await Call(control, "LoadProductsAsync");

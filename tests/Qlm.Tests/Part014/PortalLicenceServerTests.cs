@@ -36,7 +36,8 @@ namespace Qlm.Tests.Part014
             int productId = SoapSelectorTests.PrepareServer();
             using var licence = ServerHost.KeepLicence(true);
             string key = null;
-            QlmPortalApp app = portal.LicenceCheckPassed();
+            using IServiceScope scope = portal.Services.CreateScope();
+            QlmPortalApp app = portal.LicenceCheckPassed(scope.ServiceProvider);
             string savedUrl = app.webServiceUrl;
             try
             {
@@ -48,7 +49,6 @@ namespace Qlm.Tests.Part014
                     .GetValue(app.License)).EncryptArgs = false;
 
                 var control = new QlmRenewSubscription();
-                using IServiceScope scope = portal.Services.CreateScope();
                 foreach (PropertyInfo injected in typeof(QlmRenewSubscription).GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
                     injected.SetValue(control, scope.ServiceProvider.GetService(injected.PropertyType));
                 object[] args = { key, new DateTime(2027, 3, 15), null };

@@ -62,7 +62,6 @@ namespace Qlm.Tests.Part014
                 using IServiceScope scope = env.Portal.Services.CreateScope();
                 var control = env.Attach(new QlmOrganizationsControl(), scope);
                 Set(control, "PortalSession", await env.SignedInSession(scope, g => g.CanSeeAllOrganizations = true));
-                env.App.ResetAffiliateGroup(); // as the portal page does for a new user (the app keeps the last group found)
                 Set(control, "IsVisible", true);
 
                 await Call(control, "OnParametersSetAsync");

@@ -64,7 +64,6 @@ namespace Qlm.Tests.Part014
                 using IServiceScope scope = env.Portal.Services.CreateScope();
                 var page = env.Attach(new QlmPortalPage(), scope);
                 Set(page, "PortalSession", await env.SignedInSession(scope, g => g.CanSeeAllData = true));
-                env.App.ResetAffiliateGroup(); // as the portal page does for a new user (the app keeps the last group found)
                 var browser = new BrowserScript();
                 Set(page, "JS", browser);
 
@@ -366,10 +365,11 @@ namespace Qlm.Tests.Part014
         public async Task SidebarQueryClickSearchesWithThatQuery()
         {
             var query = new QlmServerUtils.IsQuery("S11 sidebar query", "LicenseKeys", "", "", true, false, "", "", "");
-            env.App.GetQueriesMgr().Queries.Add(query);
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var app = scope.ServiceProvider.GetRequiredService<portal::QlmPortalNetCore.QlmPortalApp>();
+            app.GetQueriesMgr().Queries.Add(query);
             try
             {
-                using IServiceScope scope = env.Portal.Services.CreateScope();
                 var page = env.Attach(new QlmPortalPage(), scope);
                 Set(page, "PortalSession", await env.SignedInSession(scope));
                 scope.ServiceProvider.GetRequiredService<Microsoft.AspNetCore.Http.IHttpContextAccessor>().HttpContext.User =
@@ -384,12 +384,12 @@ namespace Qlm.Tests.Part014
                 await Call(item, "LoadByFilterKeyAsync");
 
                 Assert.Equal(query.Name, Get(page, "CustomerCountry"));
-                Assert.Same(query, env.App.CurrentQuery);
+                Assert.Same(query, app.CurrentQuery);
             }
             finally
             {
-                env.App.CurrentQuery = null;
-                env.App.GetQueriesMgr().Queries.Remove(query);
+                app.CurrentQuery = null;
+                app.GetQueriesMgr().Queries.Remove(query);
             }
         }
 
