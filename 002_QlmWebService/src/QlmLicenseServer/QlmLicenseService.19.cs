@@ -111,6 +111,7 @@ namespace QlmLicenseServer
                     // Update returns the number of rows the adapter wrote. That number becomes the
                     // count in the result text and in the "count" attribute.
                     updcount = daProducts.Update(Products);
+                    Global.RefreshProducts = true;
                 }
 
                 // --------------------------------------------------

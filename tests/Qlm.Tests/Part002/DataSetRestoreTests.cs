@@ -4,7 +4,12 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml.Linq;
 using IsUtils;
+using Microsoft.AspNetCore.Mvc.Testing;
 using QlmLicenseLib;
 using Qlm.Tests.Server;
 using Xunit;
@@ -15,10 +20,11 @@ namespace Qlm.Tests.Part002
     public class DataSetRestoreTests
     {
         // The rows of a backup (the table as SELECT * hands it, named Table), gzipped, sent through the library's own call.
-        private static string Restore(string table, DataTable rows)
+        private static string Restore(string table, DataTable rows, WebApplicationFactory<Program> server = null)
         {
             ServerDb.LoadSchema(odbc: true);
-            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            using var own = server == null ? ServerHost.Listening(0, "encryptArgs", "false") : null;
+            var factory = server ?? own;
             var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
             license.WebServiceUtils.EncryptArgs = false;
             var backup = new DataSet();
@@ -72,5 +78,47 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey LIKE @k", ("@k", key + "%"));
             }
         }
+
+        // A product restored while the server holds its products (Global.productMgr, loaded by a validation): a key of it was
+        // refused as LICENSE_INVALID_NO_MODEL, as the restore left that cache standing (the product import drops it).
+        [Fact]
+        public async Task KeyOfARestoredProductIsValidated()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var server = ServerHost.Listening(0, "encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+            using var client = server.CreateClient();
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            int held = RestRoutesTests.NewProduct(), id;
+            do id = 10 + Random.Shared.Next(90); while (id == held);
+            SoapSelectorTests.RemoveProduct(id);
+            new EvmeVia.ObvaRa(5).GenerateKeyPair(out string prk, out string puk);
+            var rows = new DataTable("Table");
+            foreach (string column in new[] { "ProductName", "Major", "Minor", "GUID", "Key", "PuK", "PrK" }) rows.Columns.Add(column);
+            rows.Columns.Add("ID", typeof(int));
+            rows.Columns.Add("ReleaseDate", typeof(DateTime));
+            rows.Rows.Add("Restored " + id, "1", "0", Guid.NewGuid().ToString(), "{B6163D99-F46A-4580-BB42-BF276A507A14}", puk, prk, id, new DateTime(2024, 1, 1));
+            QlmWebService.Global.RefreshProducts = true;
+            try
+            {
+                await Validate(client, await Issue(client, held), held);
+                string reply = Restore("Products", rows, server);
+
+                Assert.Contains("<productID>" + id + "</productID>", await Validate(client, await Issue(client, id), id) + reply);
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID IN (@a, @b)", ("@a", held), ("@b", id));
+                ServerDb.Scalar("DELETE FROM Products WHERE ID IN (@a, @b)", ("@a", held), ("@b", id));
+                QlmWebService.Global.RefreshProducts = true;
+            }
+        }
+
+        private static async Task<string> Issue(HttpClient client, int product) => XDocument.Parse(await (await client.PostAsync("/api/v1/QlmApi/IssueActivationKey",
+            new StringContent(RestRoutesTests.IssueJson(product), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync()).Root.Value.Trim();
+
+        private static async Task<string> Validate(HttpClient client, string key, int product) => await (await client.PostAsync("/api/v1/QlmApi/ValidateLicenseKeyEx",
+            new StringContent("{\"activationKey\":\"" + key + "\",\"computerID\":\"PC1\",\"qlmVersion\":\"6.0.00\",\"productID\":" + product +
+                ",\"majorVersion\":1,\"minorVersion\":0}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
     }
 }
