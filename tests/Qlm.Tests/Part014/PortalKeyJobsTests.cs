@@ -365,7 +365,9 @@ namespace Qlm.Tests.Part014
         }
 
         // Send mail (the mail popup's send, the HTML tab): the message goes to the recipient through the SMTP server
-        // that the server's properties name (one on this machine).
+        // that the server's properties name (one on this machine), also with the page's selection empty (the grid's
+        // cleared selection reaches the popup as an empty list). Before, an empty selection threw (its first licence
+        // read by index) and no mail went out.
         [Fact]
         public async Task SendMailSendsTheMessageThroughTheServersSmtpSettings()
         {
@@ -381,6 +383,7 @@ namespace Qlm.Tests.Part014
                 using IServiceScope scope = env.Portal.Services.CreateScope();
                 var control = env.Attach(new QlmSendMail(), scope);
                 Set(control, "PortalSession", await env.SignedInSession(scope));
+                Set(control, "SelectedLicenses", new List<PortalLicenseRecord>());
                 Set(control, "ToAddresses", "buyer@example.test");
                 Set(control, "Subject", "Your licence");
                 Set(control, "HtmlContent", "<p>Thank you</p>");

@@ -142,9 +142,9 @@ namespace QlmPortalNetCore.Components.Shared
                 bool hasLicenseAltMessage = body.Contains(ResourceStrings.GetString(104104));
                 var attachments = new List<string>();
 
-                // Only the first selected licence supplies keys. A null selection or a null entry
-                // gives empty strings.
-                string activationKey = SelectedLicenses?[0]?.ActivationKey ?? string.Empty;
+                // Only the first selected licence supplies keys. A null or empty selection or a null
+                // entry gives empty strings.
+                string activationKey = SelectedLicenses?.FirstOrDefault()?.ActivationKey ?? string.Empty;
 
                 if (hasLicenseAttachment || hasLicenseMessage || hasLicenseAltMessage)
                 {
@@ -156,8 +156,8 @@ namespace QlmPortalNetCore.Components.Shared
                     string webServiceUrl = portalApp.License.DefaultWebServiceUrl;
                     string encryptionKey = portalApp.License.CommunicationEncryptionKey;
 
-                    string computerKey = SelectedLicenses?[0]?.ComputerKey ?? string.Empty;
-                    string computerId = SelectedLicenses?[0]?.ComputerId ?? string.Empty;
+                    string computerKey = SelectedLicenses?.FirstOrDefault()?.ComputerKey ?? string.Empty;
+                    string computerId = SelectedLicenses?.FirstOrDefault()?.ComputerId ?? string.Empty;
 
                     if (hasLicenseMessage || hasLicenseAltMessage)
                     {
