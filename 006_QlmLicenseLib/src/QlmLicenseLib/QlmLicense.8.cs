@@ -423,7 +423,7 @@ namespace QlmLicenseLib
                 else
                 {
                     var ws = CreateConfiguredService(webServiceUrl, this.GUID, this.enableSoapExtension);
-                    var results = ws.RemoteLogEventAsync(QlmWebServiceUtils.soapExtension, ikey, eventID, (QlmAspService.QlmEventType)type, category, details).Result;
+                    var results = ws.RemoteLogEventAsync(QlmWebServiceUtils.soapExtension, ikey, eventID, (QlmAspService.QlmEventType)Enum.Parse(typeof(QlmAspService.QlmEventType), type.ToString()), category, details).Result;
                 }
             }
             catch (System.Net.WebException)
