@@ -19,6 +19,7 @@ using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.Mvc.Testing.Handlers;
 using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -361,6 +362,36 @@ namespace Qlm.Tests.Part014
             await client.GetAsync("/Account/Logout");
             portal.LicenceCheckPassed(host.Services.CreateScope().ServiceProvider);
             Assert.Contains("QlmSessionToken=", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.OriginalString);
+        }
+
+        // Job 1 across a restart of the portal (a host made again on the same database and key ring; the live sessions are kept
+        // in memory): the browser signed in before stays signed in, another browser's log-on then takes the session over and logs
+        // off, and the first browser's user logs on again. Before, the session middleware signed it out for the old token but kept
+        // that token's cookie, which it reads before a new log-on's token: each log-on in that browser was signed out at its first
+        // page (and its session left live, so the user's log-ons from anywhere were then held as concurrent).
+        [Fact]
+        public async Task BrowserWhoseSessionWasTakenOverAfterARestartLogsOnAgain()
+        {
+            portal.LicenceCheckPassed();
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID, CreationDate) VALUES (@n, @e, @c, NOW())", ("@n", user.UserName), ("@e", user.Email), ("@c", 914_800_000 + Random.Shared.Next(100_000)));
+            var cookies = new CookieContainer();
+            using HttpClient before = portal.CreateDefaultClient(new Uri("http://localhost"), new CookieContainerHandler(cookies));
+            await before.GetAsync((await portal.LogOn(before, user.UserName, Password)).Headers.Location);
+
+            using WebApplicationFactory<PortalProgram> restarted = portal.WithWebHostBuilder(_ => { });
+            portal.LicenceCheckPassed(restarted.Services.CreateScope().ServiceProvider);
+            using HttpClient first = restarted.CreateDefaultClient(new Uri("http://localhost"), new CookieContainerHandler(cookies));
+            using HttpClient second = restarted.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            Assert.Equal(HttpStatusCode.OK, (await first.GetAsync("/QlmPortal")).StatusCode);
+            await second.GetAsync((await portal.LogOn(second, user.UserName, Password)).Headers.Location);
+            Assert.StartsWith("/Account/Login?", (await first.GetAsync("/QlmPortal")).Headers.Location?.OriginalString);
+            await second.GetAsync("/Account/Logout");
+
+            portal.LicenceCheckPassed(restarted.Services.CreateScope().ServiceProvider);
+            await first.GetAsync((await portal.LogOn(first, user.UserName, Password)).Headers.Location);
+            Assert.Equal(HttpStatusCode.OK, (await first.GetAsync("/QlmPortal")).StatusCode);
+            ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
         }
 
         // Job 1, a log-on while another browser holds the user's session: the audit row of the blocked client names the page

@@ -204,8 +204,9 @@ namespace QlmPortalNetCore.Middleware
                     // Log the mismatch
                     Console.WriteLine($"Token mismatch for {email}.");
 
-                    // Sign out the user
+                    // Sign out the user, with the stale token's cookie (read before a new log-on's token, it signed that out too)
                     await signInManager.SignOutAsync();
+                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
 
                     // Redirect to login preserving original path using standard encoding
                     context.Response.Redirect(user == null
