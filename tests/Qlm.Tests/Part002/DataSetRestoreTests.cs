@@ -35,28 +35,6 @@ namespace Qlm.Tests.Part002
                 IsMiscPT.CompressData(xml.ToString()), true);
         }
 
-        // The Products insert named the column Key (and Queries' separator) bare, a reserved word of MariaDB: every restored
-        // product failed with a syntax error.
-        [Fact]
-        public void RestoredProductIsStored()
-        {
-            int id = 640000 + Random.Shared.Next(9000);
-            var rows = new DataTable("Table");
-            rows.Columns.Add("ID", typeof(int));
-            rows.Columns.Add("ProductName");
-            rows.Columns.Add("Key");
-            rows.Rows.Add(id, "Restored " + id, "{K" + id + "}");
-            try
-            {
-                string reply = Restore("Products", rows);
-                Assert.True(("{K" + id + "}").Equals(ServerDb.Scalar("SELECT `Key` FROM Products WHERE ID=@id", ("@id", id))), reply);
-            }
-            finally
-            {
-                ServerDb.Scalar("DELETE FROM Products WHERE ID=@id", ("@id", id));
-            }
-        }
-
         // The LicenseKeys (also LicenseKeysHistory, Affiliates) adapter sends each row through the same ODBC parameters, which
         // kept the type of their first value: a key without GenericLicense before one with it failed (Boolean to Char[]).
         [Fact]
@@ -79,8 +57,10 @@ namespace Qlm.Tests.Part002
             }
         }
 
-        // A product restored while the server holds its products (Global.productMgr, loaded by a validation): a key of it was
-        // refused as LICENSE_INVALID_NO_MODEL, as the restore left that cache standing (the product import drops it).
+        // A product restored while the server holds its products (Global.productMgr, loaded by a validation) is stored (the
+        // Products insert named the column Key bare, a reserved word of MariaDB: every restored product failed with a syntax
+        // error), and a key of it is validated: it was refused as LICENSE_INVALID_NO_MODEL, as the restore left that cache
+        // standing (the product import drops it).
         [Fact]
         public async Task KeyOfARestoredProductIsValidated()
         {
@@ -103,8 +83,10 @@ namespace Qlm.Tests.Part002
             {
                 await Validate(client, await Issue(client, held), held);
                 string reply = Restore("Products", rows, server);
+                Assert.True("{B6163D99-F46A-4580-BB42-BF276A507A14}".Equals(ServerDb.Scalar("SELECT `Key` FROM Products WHERE ID=@id", ("@id", id))), reply);
 
-                Assert.Contains("<productID>" + id + "</productID>", await Validate(client, await Issue(client, id), id) + reply);
+                string validated = await Validate(client, await Issue(client, id), id);
+                Assert.True(validated.Contains("<productID>" + id + "</productID>"), validated);
             }
             finally
             {

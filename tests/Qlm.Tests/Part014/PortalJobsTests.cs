@@ -360,7 +360,6 @@ namespace Qlm.Tests.Part014
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
 
             await client.GetAsync("/Account/Logout");
-            portal.LicenceCheckPassed(host.Services.CreateScope().ServiceProvider);
             Assert.Contains("QlmSessionToken=", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.OriginalString);
         }
 
@@ -617,46 +616,29 @@ namespace Qlm.Tests.Part014
             Assert.Contains(user.UserName, page, StringComparison.OrdinalIgnoreCase);
         }
 
-        // Affiliates: what a portal user may do is read from the user group of the licence database that the user belongs to.
-        [Fact]
-        public async Task AffiliatePermissionsComeFromTheUsersGroup()
-        {
-            QlmPortalApp app = portal.LicenceCheckPassed();
-            ApplicationUser user = await portal.UserOfANewGroup(Password, g => { g.CanCreateKeys = true; g.CanExportKeys = false; });
-
-            using IServiceScope scope = portal.Services.CreateScope();
-            IServiceProvider services = scope.ServiceProvider;
-            var users = services.GetRequiredService<UserManager<ApplicationUser>>();
-            var session = new QlmPortalSession(services.GetRequiredService<IHttpContextAccessor>(),
-                services.GetRequiredService<IServiceScopeFactory>(), users, app);
-            var affiliates = new AffiliateService(services.GetRequiredService<IHttpContextAccessor>(), app);
-            Assert.False(affiliates.CanCreateKeys(session));
-
-            session.UserProfile = new BlazorWebProfile(user.Id, services.GetRequiredService<IServiceScopeFactory>(), users);
-            Assert.True(affiliates.CanCreateKeys(session));
-            Assert.False(affiliates.CanExportKeys(session));
-        }
-
-        // Two users signed in at once, one of a group that may create keys and one of a group that may not: each has the
-        // rights of the own group. Before, the start kept one QlmPortalApp for all users, and its cached group (the first
+        // Affiliates: what a portal user may do is read from the user group of the licence database that the user belongs to
+        // (nothing before the profile is known), for each of two users at once, one of a group that may create keys and one
+        // of a group that may not. Before, the start kept one QlmPortalApp for all users, and its cached group (the first
         // one found) was every later user's: the second user had the first one's rights.
         [Fact]
         public async Task TwoUsersAtOnceEachHaveTheirOwnGroupsRights()
         {
             portal.LicenceCheckPassed();
-            ApplicationUser admin = await portal.UserOfANewGroup(Password, g => g.CanCreateKeys = true);
+            ApplicationUser admin = await portal.UserOfANewGroup(Password, g => { g.CanCreateKeys = true; g.CanExportKeys = false; });
             ApplicationUser clerk = await portal.UserOfANewGroup(Password, g => g.CanCreateKeys = false);
-            bool canCreateKeys(ApplicationUser user, IServiceScope scope)
+            (bool, bool) rights(ApplicationUser user, IServiceScope scope)
             {
                 var session = scope.ServiceProvider.GetRequiredService<QlmPortalSession>();
+                var affiliates = scope.ServiceProvider.GetRequiredService<AffiliateService>();
+                Assert.False(affiliates.CanCreateKeys(session));
                 session.UserProfile = new BlazorWebProfile(user.Id, scope.ServiceProvider.GetRequiredService<IServiceScopeFactory>(),
                     scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>());
-                return scope.ServiceProvider.GetRequiredService<AffiliateService>().CanCreateKeys(session);
+                return (affiliates.CanCreateKeys(session), affiliates.CanExportKeys(session));
             }
 
             using IServiceScope first = portal.Services.CreateScope(), second = portal.Services.CreateScope();
-            Assert.True(canCreateKeys(admin, first));
-            Assert.False(canCreateKeys(clerk, second));
+            Assert.Equal((true, false), rights(admin, first));
+            Assert.False(rights(clerk, second).Item1);
         }
 
         // Grid export: the licences shown are written to Excel, CSV and PDF with the visible columns in their order.

@@ -116,14 +116,15 @@ namespace Qlm.Tests.Part014
             ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.TwoFactorEnabled = true);
             try
             {
-                string code;
+                string[] codes;
                 using (IServiceScope scope = portal.Services.CreateScope())
                 {
                     var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
                     ApplicationUser stored = await users.FindByIdAsync(user.Id);
                     await users.ResetAuthenticatorKeyAsync(stored);
-                    code = (await users.GenerateNewTwoFactorRecoveryCodesAsync(stored, 10)).First();
+                    codes = (await users.GenerateNewTwoFactorRecoveryCodesAsync(stored, 10)).ToArray();
                 }
+                string code = codes[0];
                 foreach (bool firstUse in new[] { true, false })
                 {
                     using HttpClient client = portal.Browser();
@@ -155,6 +156,15 @@ namespace Qlm.Tests.Part014
                         Assert.Contains("Error: Invalid recovery code entered.", await posted.Content.ReadAsStringAsync());
                         Assert.False(posted.Headers.TryGetValues("Set-Cookie", out var cookies) && cookies.Any(c => c.StartsWith(".AspNetCore.Identity.Application=")));
                     }
+                }
+                // A return address that is not well-formed and leaves the host ('/\/' is read as '//') is not followed there.
+                using (HttpClient client = portal.Browser())
+                {
+                    Uri secondStep = (await portal.LogOn(client, user.UserName, Password, returnUrl: "/\\/evil.example/a b")).Headers.Location;
+                    string link = Regex.Match(await client.GetStringAsync(secondStep.PathAndQuery), "href=\"(Account/LoginWithRecoveryCode[^\"]*)\"").Groups[1].Value;
+                    HttpResponseMessage posted = await PostForm(client, "/" + WebUtility.HtmlDecode(link), "login-with-recovery-code",
+                        new Dictionary<string, string> { ["Input.RecoveryCode"] = codes[1] });
+                    Assert.Equal("localhost", new Uri(new Uri("http://localhost/"), posted.Headers.Location).Host);
                 }
             }
             finally

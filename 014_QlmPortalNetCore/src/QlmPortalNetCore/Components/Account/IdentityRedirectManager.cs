@@ -28,13 +28,14 @@ namespace QlmPortalNetCore.Components.Account
         }
 
         /// <summary>Only addresses under the base are followed (another host throws). One that is not a well-formed relative
-        /// address, such as a return address with a space or a letter outside ASCII, is taken against the base, escaped.</summary>
+        /// address, such as a return address with a space or a letter outside ASCII, is taken against the base, escaped, and
+        /// stays under it (a leading '//' left by the base would name another host).</summary>
         [DoesNotReturn]
         public void RedirectTo(string uri)
         {
             uri ??= "";
             if (!Uri.IsWellFormedUriString(uri, UriKind.Relative))
-                uri = navigationManager.ToBaseRelativePath(navigationManager.ToAbsoluteUri(uri).AbsoluteUri);
+                uri = navigationManager.ToBaseRelativePath(navigationManager.ToAbsoluteUri(uri).AbsoluteUri).TrimStart('/');
             // During static rendering NavigateTo throws a NavigationException, which the framework handles as a redirect.
             navigationManager.NavigateTo(uri);
             throw new InvalidOperationException($"{nameof(IdentityRedirectManager)} can only be used during static rendering.");
