@@ -54,6 +54,9 @@ namespace Qlm.Tests.Part006
 
         // The server's logging level set over SOAP (the library's QlmLicense.UpdateLoggingLevel): part 011's message file,
         // built into the library, named another wire namespace than the server reads, so the request found no operation.
+        // Then an event the library logs on the server (QlmLicense.LogEvent, job 11) is stored with its type: the library's
+        // types are powers of two and the contract's are numbered from 0, and the type was cast by number, so an error
+        // went as a warning and an information event threw.
         [Fact]
         public void LoggingLevelSetOverSoapIsStored()
         {
@@ -64,27 +67,11 @@ namespace Qlm.Tests.Part006
             ZallaTra.ZallaTraFactory.Initialize("odbc");
             var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
             license.WebServiceUtils.EncryptArgs = false;
-            int level = Random.Shared.Next(100, 1000);
+            int level = Random.Shared.Next(50, 500) * 2 + 1;
+            string category = "SoapEvent" + Random.Shared.Next(1000000);
 
             Assert.True(license.UpdateLoggingLevel(factory.ClientOptions.BaseAddress.ToString(), level));
             Assert.Equal(level, Convert.ToInt32(ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo WHERE ID = 0")));
-        }
-
-        // Job 11 over SOAP: an event the library logs on the server (QlmLicense.LogEvent) is stored with its type. The
-        // library's types are powers of two and the contract's are numbered from 0, and the type was cast by number, so
-        // an error went as a warning (left out at the schema's logging level) and an information event threw.
-        [Fact]
-        public void EventLoggedOverSoapKeepsItsType()
-        {
-            ServerDb.LoadSchema();
-            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
-            using var licence = ServerHost.KeepLicence(true);
-            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
-            ZallaTra.ZallaTraFactory.Initialize("odbc");
-            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
-            license.WebServiceUtils.EncryptArgs = false;
-            string category = "SoapEvent" + Random.Shared.Next(1000000);
-
             Assert.True(license.LogEvent(factory.ClientOptions.BaseAddress.ToString(), "client", 4242, QlmEventType.Error, category, "failed"));
             Assert.Equal((int)QlmEventType.Error, Convert.ToInt32(ServerDb.Scalar("SELECT Type FROM EventLog WHERE Category = @c", ("@c", category))));
         }
