@@ -394,6 +394,7 @@ namespace QlmLicenseServer
                     // The flag is set only after the DbInfo rows are written. It is not set if
                     // Update throws.
                     Global.RefreshServerInfo = true;
+                    Global.RefreshLoggingLevel = true;
 
                 }
 

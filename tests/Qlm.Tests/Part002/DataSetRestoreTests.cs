@@ -27,12 +27,17 @@ namespace Qlm.Tests.Part002
             var factory = server ?? own;
             var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
             license.WebServiceUtils.EncryptArgs = false;
+            return license.UpdateDataSetEx(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", table,
+                Compressed(rows), true);
+        }
+
+        private static byte[] Compressed(DataTable rows)
+        {
             var backup = new DataSet();
             backup.Tables.Add(rows);
             var xml = new StringWriter();
             backup.WriteXml(xml, XmlWriteMode.WriteSchema);
-            return license.UpdateDataSetEx(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", table,
-                IsMiscPT.CompressData(xml.ToString()), true);
+            return IsMiscPT.CompressData(xml.ToString());
         }
 
         // The LicenseKeys (also LicenseKeysHistory, Affiliates) adapter sends each row through the same ODBC parameters, which
@@ -93,6 +98,44 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID IN (@a, @b)", ("@a", held), ("@b", id));
                 ServerDb.Scalar("DELETE FROM Products WHERE ID IN (@a, @b)", ("@a", held), ("@b", id));
                 QlmWebService.Global.RefreshProducts = true;
+            }
+        }
+
+        // A restored DbInfo row's logging level is the one the server logs by: the restore left the cached level standing (as
+        // UpdateLoggingLevel, its twin, drops it), so an information event went unstored until a restart.
+        [Fact]
+        public void RestoredLoggingLevelIsUsed()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var server = ServerHost.Listening(0, "encryptArgs", "false");
+            string url = server.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string category = "RestoredLevel" + Random.Shared.Next(1000000);
+            object old = ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo WHERE ID = 0");
+            var rows = new DataTable("Table");
+            rows.Columns.Add("ID", typeof(int));
+            rows.Columns.Add("LoggingLevel", typeof(int));
+            string[] kept = { "DbVersion", "ProductVersion", "LicenseKey", "PortalLicenseKey", "PortalLicenseKeys", "DbVersionHistory", "LastDbUpdate",
+                "LastProductUpdate", "LastAffiliatesUpdate", "LastCustomersUpdate", "LastOrganizationsUpdate", "LastEmailTemplatesUpdate", "LastSearchesUpdate" };
+            foreach (string column in kept) rows.Columns.Add(column, column.StartsWith("Last") ? typeof(DateTime) : typeof(string));
+            rows.Rows.Add(0, 15);
+            foreach (string column in kept) rows.Rows[0][column] = ServerDb.Scalar("SELECT " + column + " FROM DbInfo WHERE ID = 0") ?? DBNull.Value;
+            try
+            {
+                ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = 1 WHERE ID = 0");
+                QlmWebService.Global.RefreshLoggingLevel = true;
+                license.LogEvent(url, "client", 4243, QlmEventType.Error, category, "at level 1");
+                string reply = license.UpdateDataSetEx(url, "DbInfo", Compressed(rows), false);
+                Assert.True(15 == Convert.ToInt32(ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo")), reply);
+                license.LogEvent(url, "client", 4244, QlmEventType.Information, category, "at level 15");
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM EventLog WHERE Category = @c AND EventID = 4244", ("@c", category))));
+            }
+            finally
+            {
+                ServerDb.Scalar("UPDATE DbInfo SET ID = 0, LoggingLevel = @l", ("@l", old)); // the restore's insert numbers the row anew
+                QlmWebService.Global.RefreshLoggingLevel = true;
             }
         }
 
