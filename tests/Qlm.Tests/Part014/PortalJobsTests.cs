@@ -343,6 +343,12 @@ namespace Qlm.Tests.Part014
             await client.GetAsync("/Account/Logout");
             portal.LicenceCheckPassed();
             Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, user.UserName, Password)).Headers.Location)).Headers.Location?.OriginalString);
+
+            // A page that throws under the session middleware (the culture controller with no return address): the middleware
+            // signs the user out, and the session ends with it. Before, it stayed live and the next log-on was held as concurrent.
+            Assert.StartsWith("/Account/Login?", (await client.GetAsync("/Culture/Set?culture=fr-FR")).Headers.Location?.OriginalString);
+            portal.LicenceCheckPassed();
+            Assert.Contains("QlmSessionToken=", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.OriginalString);
             ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
         }
 

@@ -35,7 +35,8 @@ namespace QlmPortalNetCore.Middleware
             HttpContext context,
             UserManager<ApplicationUser> userManager,
             SignInManager<ApplicationUser> signInManager,
-            ApplicationDbContext dbContext)
+            ApplicationDbContext dbContext,
+            QlmPortalNetCore.Services.ConcurrentSessionService sessions)
         {
             try
             {
@@ -259,8 +260,9 @@ namespace QlmPortalNetCore.Middleware
                     requestedUrl = _req.ToString();
                 }
 
-                // On error, sign out user for security
+                // On error, sign out user for security (and end the session: left live, the next log-on was held as concurrent)
                 l?.LogError(ex, sRESX);
+                sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                 await signInManager.SignOutAsync();
 	            context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
             }
