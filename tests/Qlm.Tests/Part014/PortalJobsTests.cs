@@ -345,10 +345,13 @@ namespace Qlm.Tests.Part014
             Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, user.UserName, Password)).Headers.Location)).Headers.Location?.OriginalString);
 
             // A page that throws under the session middleware (the culture controller with no return address): the middleware
-            // signs the user out, and the session ends with it. Before, it stayed live and the next log-on was held as concurrent.
+            // signs the user out, and the session ends with it. Before, it stayed live and the next log-on was held as concurrent;
+            // and its token's cookie stayed, which the middleware read before the new log-on's token and signed that out too.
             Assert.StartsWith("/Account/Login?", (await client.GetAsync("/Culture/Set?culture=fr-FR")).Headers.Location?.OriginalString);
             portal.LicenceCheckPassed();
-            Assert.Contains("QlmSessionToken=", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.OriginalString);
+            Uri again = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+            Assert.Contains("QlmSessionToken=", again.OriginalString);
+            Assert.Equal("/Home", (await client.GetAsync(again)).Headers.Location?.OriginalString);
             ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
         }
 

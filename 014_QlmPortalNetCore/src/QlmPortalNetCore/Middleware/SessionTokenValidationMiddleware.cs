@@ -260,10 +260,12 @@ namespace QlmPortalNetCore.Middleware
                     requestedUrl = _req.ToString();
                 }
 
-                // On error, sign out user for security (and end the session: left live, the next log-on was held as concurrent)
+                // On error, sign out user for security (and end the session: left live, the next log-on was held as concurrent),
+                // with the token's cookie (read before a new log-on's token, it signed that out too)
                 l?.LogError(ex, sRESX);
                 sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                 await signInManager.SignOutAsync();
+                context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
 	            context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
             }
         }
