@@ -352,6 +352,15 @@ namespace Qlm.Tests.Part014
             Uri again = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
             Assert.Contains("QlmSessionToken=", again.OriginalString);
             Assert.Equal("/Home", (await client.GetAsync(again)).Headers.Location?.OriginalString);
+
+            // A browser that kept the sign-in but not the session's token cookie (a session cookie, gone with the closed browser,
+            // while a remembered sign-in stays): the middleware signs the user out, and the session ends with it (it stayed live).
+            await client.GetAsync("/Account/Logout");
+            portal.LicenceCheckPassed();
+            await portal.LogOn(client, user.UserName, Password);
+            Assert.StartsWith("/Account/Login?", (await client.GetAsync("/QlmPortal")).Headers.Location?.OriginalString);
+            portal.LicenceCheckPassed();
+            Assert.Contains("QlmSessionToken=", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.OriginalString);
             ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
         }
 

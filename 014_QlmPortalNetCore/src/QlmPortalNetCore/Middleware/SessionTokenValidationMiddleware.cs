@@ -180,6 +180,7 @@ namespace QlmPortalNetCore.Middleware
                                 Detail = "Session could not be validated. Redirect to Login page"
 						    });
                     }
+                    sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                     await signInManager.SignOutAsync();
 
                     context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
