@@ -35,7 +35,8 @@ namespace QlmPortalNetCore.Middleware
             HttpContext context,
             UserManager<ApplicationUser> userManager,
             SignInManager<ApplicationUser> signInManager,
-            ApplicationDbContext dbContext)
+            ApplicationDbContext dbContext,
+            QlmPortalNetCore.Services.ConcurrentSessionService sessions)
         {
             try
             {
@@ -179,6 +180,7 @@ namespace QlmPortalNetCore.Middleware
                                 Detail = "Session could not be validated. Redirect to Login page"
 						    });
                     }
+                    sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                     await signInManager.SignOutAsync();
 
                     context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
@@ -259,9 +261,12 @@ namespace QlmPortalNetCore.Middleware
                     requestedUrl = _req.ToString();
                 }
 
-                // On error, sign out user for security
+                // On error, sign out user for security (and end the session: left live, the next log-on was held as concurrent),
+                // with the token's cookie (read before a new log-on's token, it signed that out too)
                 l?.LogError(ex, sRESX);
+                sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                 await signInManager.SignOutAsync();
+                context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
 	            context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
             }
         }
