@@ -34,14 +34,9 @@ namespace DorleNor
         public static string GetStatusMessage(QlmLicense license, string licenseKey, int status) => ((ELicenseStatus)status).ToString();
         public static bool IsKeyExceededAllowedInstances(QlmLicense license) => (license.GetStatus() & ELicenseStatus.EKeyExceededAllowedInstances) != 0;
 
-        /// <summary>Activation keys must be activated on the licence server; generic, computer-name and user-defined
-        /// keys are checked on this computer only.</summary>
-        public static bool RequiresActivation(QlmLicense license, ELicenseType type)
-        {
-            return type != ELicenseType.PermanentGeneric && type != ELicenseType.EvaluationGeneric
-                && type != ELicenseType.ComputerName && type != ELicenseType.EvaluationComputerName
-                && type != ELicenseType.UserDefined && type != ELicenseType.EvaluationUserDefined;
-        }
+        /// <summary>Activation keys must be activated on the licence server; generic, computer-name, user-defined and
+        /// computer keys (floating and cloud ones too) are checked on this computer only (the engine's IsActivationLicense).</summary>
+        public static bool RequiresActivation(QlmLicense license, ELicenseType type) => license.IsActivationLicense(type);
 
         public static void ActivateLicense(QlmLicense license, string webServiceUrl, string activationKey, string computerID, string computerName, string qlmVersion, string userData, ref string response)
         {

@@ -139,6 +139,7 @@ public class ActivationControlsTests
     // The control's LoadData with no keys stored takes its evaluation key; one the licence accepts (made for the
     // control's product by the library's own generator: an evaluation bound to this computer's name, checked here with
     // no licence server) is written to the local key store, as the control's comment says, unless the host stores keys.
+    // A floating computer key valid here is then reported as a licence, not as a key still to be activated.
     [Fact]
     public void ActivationControlStoresAValidEvaluationKeyAtLoad()
     {
@@ -168,6 +169,11 @@ public class ActivationControlsTests
                 string stored = string.Empty, computerKey = string.Empty;
                 control.baseProps.license.ReadKeys(ref stored, ref computerKey);
                 Assert.Equal(key, stored);
+
+                // a floating computer key, valid here, is taken as a licence (it was told to need activation)
+                string floating = maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentFloatingComputerKey, Environment.MachineName, new[] { 0, 0, 0, 0 });
+                Assert.True(control.ValidateLicenseKey(floating, true));
+                Assert.Equal("The license was updated.", ((Control)typeof(DorleNor.QlmActivationControl).GetField("QlmLabelResult", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Text);
             }
             finally
             {
