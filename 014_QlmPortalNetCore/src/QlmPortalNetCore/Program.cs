@@ -100,6 +100,12 @@ namespace QlmPortalNetCore
             builder.Services.AddHttpClient();
 
             WebApplication app = builder.Build();
+            // The portal under its path base (AppSettings:PathBase, under which the session middleware and the log-out page send
+            // the browser and keep the token's cookie), as the customer site's start takes it; routing after it.
+            string pathBase = configuration.GetValue<string>("AppSettings:PathBase")?.Trim('/');
+            if (!string.IsNullOrEmpty(pathBase))
+                app.UsePathBase("/" + pathBase);
+            app.UseRouting();
 
             CultureInfo[] cultures = { new CultureInfo("en-US"), new CultureInfo("fr-FR"), new CultureInfo("de-DE"), new CultureInfo("es-ES") };
             app.UseRequestLocalization(new RequestLocalizationOptions

@@ -112,9 +112,9 @@ namespace Qlm.Tests.Part014
 
         /// <summary>Posts the log-in form as a browser does (with "remember me" ticked: the form's fields of it in their order;
         /// with a return address: the log-in page as the portal's sign-in redirect names it).</summary>
-        public async Task<HttpResponseMessage> LogOn(HttpClient client, string userName, string password, bool rememberMe = false, Uri referer = null, string returnUrl = null)
+        public async Task<HttpResponseMessage> LogOn(HttpClient client, string userName, string password, bool rememberMe = false, Uri referer = null, string returnUrl = null, string page = "/Account/Login")
         {
-            string page = "/Account/Login" + (returnUrl == null ? "" : "?ReturnUrl=" + Uri.EscapeDataString(returnUrl));
+            page += returnUrl == null ? "" : "?ReturnUrl=" + Uri.EscapeDataString(returnUrl);
             string form = await client.GetStringAsync(page);
             string token = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value;
             var fields = new List<KeyValuePair<string, string>>
@@ -230,7 +230,10 @@ namespace Qlm.Tests.Part014
         }
 
         // The same under a path base (the setting AppSettings:PathBase): the middleware keeps the token as a cookie of the base and
-        // sends the browser on to the clean address under it. Before, both were "//base" (the clean address another host).
+        // sends the browser on to the clean address under it. Before, both were "//base" (the clean address another host). The
+        // start serves the portal under the base (it did not: that address answered 404), and the page's language change and
+        // log-out stay under it (they went to the host root, without the base's sign-in cookie: back to the log-in page, and
+        // no sign-out).
         [Fact]
         public async Task SessionTokenIsKeptUnderThePathBase()
         {
@@ -241,9 +244,29 @@ namespace Qlm.Tests.Part014
             try
             {
                 using HttpClient client = host.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
-                HttpResponseMessage kept = await client.GetAsync((await portal.LogOn(client, user.UserName, Password)).Headers.Location);
+                HttpResponseMessage kept = await client.GetAsync((await portal.LogOn(client, user.UserName, Password, page: "/qlm/Account/Login")).Headers.Location);
                 Assert.Equal("/qlm/Home", kept.Headers.Location?.OriginalString);
                 Assert.Contains(kept.Headers.GetValues("Set-Cookie"), c => c.StartsWith("QlmSessionToken=") && c.Contains("path=/qlm/"));
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/qlm/Home")).StatusCode);
+
+                // The page's language change, then its log-out (the sign-in cookie is the base's).
+                string token = (string)ServerDb.Scalar("SELECT SessionToken FROM AspNet_QlmProfile WHERE UserId = @id", ("@id", user.Id));
+                foreach (string handler in new[] { "ChangeLanguage", "LogoutAsync2" })
+                {
+                    var navigation = new PortalMfaTests.RecordingNavigation("http://localhost/qlm/", "http://localhost/qlm/QlmPortal");
+                    using (IServiceScope scope = host.Services.CreateScope())
+                    {
+                        var signedIn = new System.Security.Claims.ClaimsIdentity(new[] { new System.Security.Claims.Claim(System.Security.Claims.ClaimTypes.NameIdentifier, user.Id), new System.Security.Claims.Claim("SessionToken", token) }, "Identity.Application");
+                        scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext { User = new System.Security.Claims.ClaimsPrincipal(signedIn), RequestServices = scope.ServiceProvider };
+                        var page = new portal::QlmPortalNetCore.Components.Pages.QlmPortal();
+                        foreach (PropertyInfo injected in page.GetType().GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                            injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? navigation : scope.ServiceProvider.GetService(injected.PropertyType));
+                        MethodInfo method = page.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic);
+                        await (method.Invoke(page, method.GetParameters().Length == 0 ? null : new object[] { "fr-FR" }) as Task ?? Task.CompletedTask);
+                    }
+                    Assert.Equal("/qlm/" + (handler == "LogoutAsync2" ? "Account/Login" : "QlmPortal"), (await client.GetAsync(navigation.Uri)).Headers.Location?.OriginalString);
+                }
+                Assert.StartsWith("/qlm/Account/Login", (await client.GetAsync("/qlm/QlmPortal")).Headers.Location?.AbsolutePath);
             }
             finally
             {

@@ -280,7 +280,7 @@ namespace Qlm.Tests.Part014
 
         internal sealed class RecordingNavigation : NavigationManager
         {
-            public RecordingNavigation() => Initialize("http://localhost/", "http://localhost/Account/VerifySecurityQuestion");
+            public RecordingNavigation(string baseUri = "http://localhost/", string uri = "http://localhost/Account/VerifySecurityQuestion") => Initialize(baseUri, uri);
             protected override void NavigateToCore(string uri, NavigationOptions options) => Uri = ToAbsoluteUri(uri).ToString();
         }
 

@@ -140,10 +140,10 @@ namespace QlmPortalNetCore.Components.Pages {
             catch (Exception exc) {
                 LogEvent(ClassName, 777, QlmServerUtils.QlmApp.EventType.Error, MName, "", GetWorkstationId() + ": Error logging the user audit trail log file: " + exc.Message);
             }
-            // The leading slash resolves the path against the host root, so any path segment in
-            // BaseUri is dropped. This navigation sits outside the try block, so it runs even when
+            // Resolved against BaseUri, under the portal's path base (a leading slash went to the host root, where the
+            // sign-in cookie of the base is not sent). This navigation sits outside the try block, so it runs even when
             // the cleanup above throws.
-            var targetUri = new Uri(new Uri(NavigationManager.BaseUri), "/Account/Logout");
+            var targetUri = new Uri(new Uri(NavigationManager.BaseUri), "Account/Logout");
             var targetUriString = targetUri.ToString();
             // forceLoad true makes a full browser request, so the server-side logout endpoint runs
             // instead of client-side routing.

@@ -358,8 +358,8 @@ namespace QlmPortalNetCore.Components.Pages
         private void ChangeLanguage(string language)
         {
             if (string.IsNullOrEmpty(language)) return;
-            string redirect = Uri.EscapeDataString(Nav.ToBaseRelativePath(Nav.Uri) is string p && p.Length > 0 ? "/" + p : "/");
-            Nav.NavigateTo($"/Culture/Set?culture={Uri.EscapeDataString(language)}&redirectUri={redirect}", true);
+            string redirect = Uri.EscapeDataString(new Uri(Nav.Uri).PathAndQuery);
+            Nav.NavigateTo($"Culture/Set?culture={Uri.EscapeDataString(language)}&redirectUri={redirect}", true);
         }
 
         /// <summary>The two highest ids per server that the activations chart keeps.</summary>
