@@ -83,6 +83,8 @@ namespace QlmServerUtils
                     return MembershipCreateStatus.InvalidPassword;
                 return MembershipCreateStatus.ProviderError;
             }
+            if (ua.IsLocked)
+                Users.SetLockoutEndDateAsync(user, DateTimeOffset.MaxValue).GetAwaiter().GetResult();
             SaveProfile(user.Id, ua);
             return MembershipCreateStatus.Success;
         }
@@ -151,8 +153,8 @@ namespace QlmServerUtils
             user.UserName = ua.UserName;
             user.Email = ua.Email;
             user.PhoneNumber = ua.Mobile;
-            user.SecurityQuestion = ua.SecurityQuestion ?? string.Empty;
-            user.SecurityAnswer = ua.SecurityAnswer ?? string.Empty;
+            user.SecurityQuestion = ua.SecurityQuestion ?? user.SecurityQuestion; // none sent (the download has none): kept, as the password
+            user.SecurityAnswer = ua.SecurityAnswer ?? user.SecurityAnswer;
             user.AffiliateID = ua.AffiliateID ?? string.Empty;
             IdentityResult r = Users.UpdateAsync(user).GetAwaiter().GetResult();
             if (r.Succeeded && !string.IsNullOrEmpty(ua.Password))

@@ -36,7 +36,8 @@ namespace Qlm.Tests.Server
             using var scope = factory.Services.CreateScope();
             QlmUserAccountsMgr mgr = Manager(scope.ServiceProvider);
             string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            var ua = new QlmUserAccount { UserName = name, Password = "Pw-" + name + "!9", Email = name + "@example.test", VendorID = "V7", UserType = QlmUserAccount.EUserType.Reseller };
+            var ua = new QlmUserAccount { UserName = name, Password = "Pw-" + name + "!9", Email = name + "@example.test", VendorID = "V7",
+                UserType = QlmUserAccount.EUserType.Reseller, SecurityQuestion = "Q?", IsLocked = true };
             string message = string.Empty;
 
             Assert.Equal(MembershipCreateStatus.Success, mgr.AddAspUserAccount(ua, ref message));
@@ -44,6 +45,11 @@ namespace Qlm.Tests.Server
             Assert.Equal(name + "@example.test", ServerDb.Scalar("SELECT Email FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
             Assert.Equal("V7", mgr.GetVendorID(name));
             Assert.Equal(MembershipCreateStatus.DuplicateUserName, mgr.AddAspUserAccount(ua, ref message));
+            // Session 17: a new account of an upload is stored locked as sent (it was open), and the account downloaded
+            // (no security question in the data set) and uploaded back keeps its question (it was blanked).
+            Assert.NotEqual(DBNull.Value, ServerDb.Scalar("SELECT LockoutEnd FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
+            Assert.True(mgr.UpdateAspUserAccount(new QlmUserAccount { UserName = name, Email = ua.Email, VendorID = "V7" }, ref message), message);
+            Assert.Equal("Q?", ServerDb.Scalar("SELECT SecurityQuestion FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
         }
 
         // The customer site's password update: the new password is taken only when the previous one matches.
