@@ -115,6 +115,17 @@ namespace Qlm.Tests.Server
             Assert.DoesNotContain("<errorCode>" + (int)QlmLicenseLib.EServerErrorCode.License_ActivationOnSameDevice_InProgress + "</errorCode>", reply);
             Assert.DoesNotContain("KEY_CODE_LICENSE_EXPIRED", reply);
             Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+
+            // Session 17: a 1.0 key whose maintenance plan runs until the day 2.0 was released is activated for 2.0 (the
+            // renewal was read under a column no table holds, ExpiryDate, so every such key was refused a newer version).
+            key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            ServerDb.Scalar("UPDATE LicenseKeys SET MaintenanceRenewalDate='2024-06-01' WHERE ActivationKey=@k", ("@k", key));
+            ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, `Key`, ReleaseDate, PuK, PrK) SELECT ID, " +
+                "ProductName, '2', '0', UUID(), `Key`, '2024-06-01', PuK, PrK FROM Products WHERE ID=@p", ("@p", product));
+            QlmWebService.Global.RefreshProducts = true;
+            reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC2-" + product +
+                "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":2,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
