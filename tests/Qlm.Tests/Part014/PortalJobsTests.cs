@@ -457,6 +457,11 @@ namespace Qlm.Tests.Part014
                 Assert.Equal("/Account/Lockout", lockout.AbsolutePath);
                 Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(lockout)).StatusCode);
             }
+
+            // Wrong passwords up to Identity's count (5) lock the user out: the right one is then sent there too.
+            ApplicationUser guessed = await portal.UserOfANewGroup(Password);
+            for (int i = 0; i < 5; i++) await portal.LogOn(client, guessed.UserName, "Wrong0ne!x");
+            Assert.Equal("/Account/Lockout", (await portal.LogOn(client, guessed.UserName, Password)).Headers.Location.AbsolutePath);
         }
 
         // Job 1, forgot password (an interactive page: its form handler is called as its circuit calls it): a user without a
