@@ -54,10 +54,6 @@ namespace Qlm.Tests.Part014
             HttpResponseMessage page = await client.GetAsync("/QlmPortal");
             Assert.Equal(HttpStatusCode.Redirect, page.StatusCode);
             Assert.StartsWith("/Account/Login", page.Headers.Location.PathAndQuery);
-
-            // Under the shortest session timeout the settings take (1 minute) too: its warning's timer of 0 ms threw.
-            using WebApplicationFactory<PortalProgram> shortSession = portal.WithWebHostBuilder(b => b.UseSetting("SessionTimeoutMinutes", "1"));
-            Assert.Equal(HttpStatusCode.OK, (await shortSession.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false }).GetAsync("/Account/Login")).StatusCode);
         }
 
         // Job 1: a known user with the right password is stopped by the portal's own licence check

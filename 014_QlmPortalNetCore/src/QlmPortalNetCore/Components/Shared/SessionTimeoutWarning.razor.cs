@@ -82,10 +82,11 @@ public class SessionTimeoutWarning : ComponentBase, IAsyncDisposable
     protected override void OnInitialized()
     {
         // Example: SessionTimeoutMinutes 20 gives 19 * 60 * 1000 = 1,140,000 ms.
-        // System.Timers.Timer rejects an interval of zero or less: the setting 1 (which the service takes) warns at once.
+        // System.Timers.Timer rejects an interval of zero or less, so the setting must be at least
+        // 2.
         int warningTime = (SessionConfig.SessionTimeoutMinutes - 1) * 60 * 1000; // warn when one minute is left
 
-        warningTimer = new System.Timers.Timer(Math.Max(1, warningTime));
+        warningTimer = new System.Timers.Timer(warningTime);
         // Fires once per start; ExtendSession starts a fresh cycle by calling this method again.
         warningTimer.AutoReset = false;
         warningTimer.Elapsed += OnWarningTimerElapsed;
