@@ -195,7 +195,7 @@ namespace QlmRestService
 
                     numLicenses = row1.NumLicenses;
                     availLicenses = row1.AvailableLicenses;
-                    expiryDate = GetRowDateTime(row1, "ExpiryDate");
+                    expiryDate = GetRowDateTime(row1, "MaintenanceRenewalDate");
                     subscriptionRenewalDate = GetRowDateTime(row1, "SubscriptionExpiryDate");
                     if (!row1.IsOrderStatusNull())
                     {
