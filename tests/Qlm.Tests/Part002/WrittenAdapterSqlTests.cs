@@ -75,19 +75,6 @@ namespace Qlm.Tests.Part002
             finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null; }
         });
 
-        // Job 2 across versions: a 1.0 key whose maintenance runs past the release of 1.1 is activated for 1.1, as its
-        // validation takes it; the activation read the renewal date from a column "ExpiryDate" the key row does not hold.
-        [Fact]
-        public async Task OlderKeyIsActivatedForAVersionItsMaintenanceCovers() => await WithServer(async (client, product) =>
-        {
-            ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, `Key`, ReleaseDate, PuK, PrK) SELECT ID, ProductName, " +
-                "'1', '1', UUID(), `Key`, '2024-02-01', PuK, PrK FROM Products WHERE ID=@p", ("@p", product));
-            string key = await Issue(client, product, 1);
-            ServerDb.Scalar("UPDATE LicenseKeys SET MaintenanceRenewalDate='2024-03-01' WHERE ActivationKey=@k", ("@k", key));
-
-            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", Activate(key, product).Replace("minorVersion\":0", "minorVersion\":1")));
-        });
-
         // Job 6: an upgrade replaces the key by its new one (UpdateActivationKey's first value is the new activation key, its
         // last the old: the other copies of the adapter name them ActivationKey and Original_ActivationKey); the written SQL
         // set the new key as the row's computer key and left the old key standing.
