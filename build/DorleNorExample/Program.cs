@@ -193,7 +193,7 @@ namespace DorleNorExample
                     object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils",
                         System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(license);
                     utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
-                    var dialog = new DorleNor.v10.QlmDeactivateFrm(license, args.Length > 2 ? args[2] : "A1B2C-D3E4F", Environment.MachineName);
+                    var dialog = new DorleNor.v10.QlmDeactivateFrm(license, args.Length > 2 && args[2] != "auto" ? args[2] : "A1B2C-D3E4F", Environment.MachineName);
                     DialogResult result = Show(dialog, auto || (args.Length > 1 && args[args.Length - 1] == "auto"));
                     var list = (ListView)typeof(DorleNor.v10.QlmDeactivateFrm).GetField("LicenseListView",
                         System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
