@@ -137,7 +137,8 @@ public class WizardTests
     // typed on the offline page; its Activate button validates them with no licence server and stores them in the file
     // key store (an activation key still to be activated was taken for one already activated here, and refused), and
     // the wizard then tells its host that the licence is valid (QlmIsLicenseValid, which said no to every licence type
-    // but a generic one).
+    // but a generic one). The host's QlmExpiryDateRoundHoursUp off: 30 days left, the part day not rounded up (the
+    // licence made at EndInit did not take the setting: 31).
     [Fact]
     public void Job1_OfflineActivationStoresTheTypedKeys()
     {
@@ -146,12 +147,13 @@ public class WizardTests
         string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
         string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
         ActivateOffline(43, "WizardOffline", publicKey, activationKey, computerKey,
-            wizard => wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName,
+            wizard => { wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName; wizard.QlmExpiryDateRoundHoursUp = false; },
             (wizard, page) =>
             {
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(activationKey, storedActivationKey);
                 Assert.True(wizard.QlmIsLicenseValid, wizard.QlmLicenseStatus.ToString());
+                Assert.Equal(30, wizard.license.DaysLeft);
             });
     }
 

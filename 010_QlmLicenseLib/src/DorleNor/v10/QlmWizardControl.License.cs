@@ -35,6 +35,7 @@ namespace DorleNor.v10
             license.EvaluationPerUser = evaluationPerUser;
             license.AllowGenericKeys = QlmAllowGenericKeys;
             license.SimulatedDate = simulatedDate;
+            license.ExpiryDateRoundHoursUp = expiryDateRoundHoursUp;
             license.SimulateNoConnectivity = simulateNoConnectivity;
             licenseDefinitionDirty = false;
         }
