@@ -147,13 +147,19 @@ public class WizardTests
         string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
         string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
         ActivateOffline(43, "WizardOffline", publicKey, activationKey, computerKey,
-            wizard => { wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName; wizard.QlmExpiryDateRoundHoursUp = false; },
+            wizard => { wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName; wizard.QlmExpiryDateRoundHoursUp = false; wizard.QlmMessageExpired = "Expired."; },
             (wizard, page) =>
             {
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(activationKey, storedActivationKey);
                 Assert.True(wizard.QlmIsLicenseValid, wizard.QlmLicenseStatus.ToString());
                 Assert.Equal(30, wizard.license.DaysLeft);
+                // a key that expired yesterday typed next: the welcome page shows the host's QlmMessageExpired (it showed
+                // the computer key)
+                string expired = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, features);
+                ((Control)Field(page, "KeyTextBox")).Text = expired;
+                ((Button)Field(page, "PrimaryButton")).PerformClick();
+                Assert.Equal("Expired.", ((Control)Field(Field(wizard, "welcomePage"), "welcomeLabel")).Text);
             });
     }
 

@@ -174,8 +174,8 @@ namespace DorleNor.v10
 								{
 									PageUpdater.Update(this, ProductKeyGetter.GetKey(this), updateAllPages);
 								}
-								// The key is read twice. The welcome label changes only when the
-								// key is non-empty, so a missing key never blanks it.
+								// The expired message is read twice. The welcome label changes only
+								// when it is non-empty, so a missing message never blanks it.
 								if (!StringEmptyChecker.IsNullOrEmpty(LicenseKeyGetter.GetKey(this)))
 								{
 									TextSetter.SetText(welcomePage.welcomeLabel, LicenseKeyGetter.GetKey(this));

@@ -80,11 +80,11 @@ namespace DorleNor.v10
         public static string Get(QlmWizardControl wizard) => wizard.QlmActivationKey;
         public static Image GetKey(QlmWizardControl wizard) => wizard.QlmResultWarningImage48;
     }
-    /// <summary>The computer key (licence key) the wizard holds.</summary>
+    /// <summary>The computer key (licence key) the wizard holds (Get); the host's expired message (GetKey).</summary>
     internal static class LicenseKeyGetter
     {
         public static string Get(QlmWizardControl wizard) => wizard.QlmComputerKey;
-        public static string GetKey(QlmWizardControl wizard) => wizard.QlmComputerKey;
+        public static string GetKey(QlmWizardControl wizard) => wizard.QlmMessageExpired;
     }
     internal static class ComputerIdProvider2 { public static string Get(QlmWizardControl wizard) => wizard.QlmActivationKey; }
     /// <summary>The computer identifier the activation binds to.</summary>
