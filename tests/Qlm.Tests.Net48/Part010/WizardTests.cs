@@ -147,7 +147,7 @@ public class WizardTests
         string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
         string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
         ActivateOffline(43, "WizardOffline", publicKey, activationKey, computerKey,
-            wizard => { wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName; wizard.QlmExpiryDateRoundHoursUp = false; wizard.QlmMessageExpired = "Expired."; },
+            wizard => { wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName; wizard.QlmExpiryDateRoundHoursUp = false; wizard.QlmMessageExpired = "Expired."; wizard.QlmTrialKeyDuration = 0; },
             (wizard, page) =>
             {
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out string storedActivationKey));
@@ -160,6 +160,11 @@ public class WizardTests
                 ((Control)Field(page, "KeyTextBox")).Text = expired;
                 ((Button)Field(page, "PrimaryButton")).PerformClick();
                 Assert.Equal("Expired.", ((Control)Field(Field(wizard, "welcomePage"), "welcomeLabel")).Text);
+                // then one expiring in 10 days, no trial duration set: the days come from its dates (they did only for an
+                // expiry at the "no date" epoch: 0 days)
+                ((Control)Field(page, "KeyTextBox")).Text = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(10), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, features);
+                ((Button)Field(page, "PrimaryButton")).PerformClick();
+                Assert.Equal("Trial: 10 days remaining", ((Control)Field(Field(wizard, "welcomePage"), "welcomeLabel")).Text);
             });
     }
 

@@ -389,10 +389,10 @@ namespace DorleNor.v10
 			int num2 = 0;
 			// A positive license count takes precedence over the control's default count.
 			num2 = ((LicenseCountReader.GetCount(qlmLicense) <= 0) ? DefaultCountGetter.GetCount(this) : LicenseCountReader.GetCount(qlmLicense));
-			// The date-based count is used only when the expiry matches referenceDate and no count
+			// The date-based count is used only when the expiry differs from referenceDate and no count
 			// was found. A missing license date (MinValue) is measured from now. For example, 10
 			// days to expiry gives 10.
-			if (DateComparer3.AreEqual(ExpiryDateReader.GetExpiryDate(qlmLicense), referenceDate))
+			if (!DateComparer3.AreEqual(ExpiryDateReader.GetExpiryDate(qlmLicense), referenceDate))
 			{
 				DateTime dateTime = LicenseDateReader2.GetDate(qlmLicense);
 				if (DateChecker.AreEqual(dateTime, DateTime.MinValue))
