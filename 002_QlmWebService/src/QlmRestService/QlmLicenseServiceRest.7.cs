@@ -289,12 +289,9 @@ namespace QlmRestService
 
                             QlmLicenseLib.ILicenseInfo upgradePlanInfo = new QlmLicenseLib.LicenseInfo();
                             string msg = string.Empty;
-                            // The parse result is not used further here.
                             qlmLicense.ParseResults(results, ref upgradePlanInfo, ref msg);
 
-                            // Passes message, which holds whatever text an earlier key or step
-                            // left there, not this key's results.
-                            ep.WriteMaintenanceRenewalResponse(activationCode, message);
+                            ep.WriteMaintenanceRenewalResponse(activationCode, msg);
 
                             continue;
                         }

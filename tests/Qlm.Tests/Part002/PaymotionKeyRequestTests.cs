@@ -10,7 +10,8 @@ namespace Qlm.Tests.Part002
     {
         // The key request of a Paymotion subscription order (orderNumber, subscriptionID) stores the key with the
         // subscription as its receipt id, by which renewals, revocations and maintenance plans find the order's keys
-        // (GetActivationKeysFromReceiptID); behind the server's licence check (set by the test).
+        // (GetActivationKeysFromReceiptID); behind the server's licence check (set by the test). The provider's renewal
+        // (RenewSubscriptionHttp) of such a key made permanent, with a plan, answers the plan renewal's own reply (was empty).
         [Fact]
         public async Task KeyIsStoredWithTheOrdersReceiptId() => await ProviderOrder("paymotion", async (client, vendor, product) =>
         {
@@ -18,6 +19,9 @@ namespace Qlm.Tests.Part002
                 $"&is_majorversion=1&is_minorversion=0&orderNumber=O-{vendor}&subscriptionID=S-{vendor}");
             Assert.Equal("S-" + vendor, Convert.ToString(ServerDb.Scalar("SELECT ReceiptID FROM LicenseKeys WHERE OrderID=@o",
                 ("@o", "O-" + vendor))));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=@m, MaintenanceRenewalDate=@d WHERE OrderID=@o",
+                ("@m", 1), ("@d", new DateTime(2027, 1, 1)), ("@o", "O-" + vendor));
+            Assert.Contains("RenewMaintenancePlan", await client.GetStringAsync($"/RenewSubscriptionHttp?is_vendor={vendor}&subscriptionID=S-{vendor}"));
         });
 
         // The compact user_text form of the key request ("pid=..&mj=..&sa=N") asks for single-activation keys as
