@@ -189,6 +189,36 @@ namespace Qlm.Tests.Part014
             Assert.Contains("AK-S13-DEACT", (string)Get(page, "ErrorMessage"));
         }
 
+        // A licence's detail row asks the server for that key's activations (none here: its select is a hidden string), and
+        // an activation row's Edit link opens the details popup with that row. Before, the row showed a written summary (key,
+        // seats) and asked for nothing, and the link ran the after-step that closes the popup.
+        [Fact]
+        public async Task LicenceDetailRowAsksForItsActivationsAndEditOpensThatRow()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var page = env.Attach(new QlmPortalPage(), scope);
+            var detail = (RenderFragment<DevExpress.Blazor.GridDetailRowTemplateContext>)typeof(QlmPortalPage).GetProperty("DetailRowTemplate", Member).GetValue(page);
+            await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);
+            RenderFragment row = detail(new DevExpress.Blazor.GridDetailRowTemplateContext { DataItem = new PortalLicenseRecord { ActivationKey = "AK-S17-ROW", NumLicenses = 2 } });
+            string html = await renderer.Dispatcher.InvokeAsync(async () => (await renderer.RenderComponentAsync<CascadingValue<int>>(
+                ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = row }))).ToHtmlString());
+            Assert.Contains("No activation logs found for this license.", html);
+
+            var log = new portal::QlmLicenseLib.ActivationLog { ActivationKey = "AK-S17-ROW", ComputerKey = "CK-S17-B" };
+            object Frame(Action<Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder> build, string name, int skip)
+            {
+                var b = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
+                build(b);
+                var frames = b.GetFrames();
+                return frames.Array.Take(frames.Count).Where(f => f.AttributeName == name).ElementAt(skip).AttributeValue;
+            }
+            var editCell = (RenderFragment<DevExpress.Blazor.GridDataColumnCellDisplayTemplateContext>)Frame(b => typeof(QlmPortalPage).GetMethod("BuildActivationColumns", Member).Invoke(page, new object[] { b }), "CellDisplayTemplate", 1);
+            await ((EventCallback)Frame(editCell(new DevExpress.Blazor.GridDataColumnCellDisplayTemplateContext { DataItem = log }).Invoke, "onclick", 0)).InvokeAsync(null);
+
+            Assert.Equal(true, Get(page, "ShowEditLicenseDetails"));
+            Assert.Same(log, Get(page, "SelectedActivationLogToEdit"));
+        }
+
         // Browse licences, the analytics' licence-model list: it opens with the models chosen, a ticked model is applied by
         // Ok and the analytics reload with it. Before, the list's first opening threw (it copied the models chosen, null
         // until one was applied), and Ok only showed the success popup (the page's updateEditMenu was called by nothing;

@@ -38,7 +38,7 @@ namespace QlmPortalNetCore.Components.Pages
             {
                 b.OpenElement(0, "a");
                 b.AddAttribute(1, "href", "javascript:void(0)");
-                b.AddAttribute(2, "onclick", EventCallback.Factory.Create<MouseEventArgs>(Page, async () => { Page.SelectLicenseRecord(Log); await Page.EditActivationLog(); }));
+                b.AddAttribute(2, "onclick", EventCallback.Factory.Create<MouseEventArgs>(Page, () => Page.BeginEditLicense(Log)));
                 b.AddContent(3, "Edit");
                 b.CloseElement();
             }
@@ -56,13 +56,7 @@ namespace QlmPortalNetCore.Components.Pages
             public QlmPortal Page;
             public LicenseInfoService.LicenseRecord license;
 
-            public void BuildDetailRow(RenderTreeBuilder b)
-            {
-                b.OpenElement(0, "div");
-                b.AddAttribute(1, "class", "license-detail-row");
-                b.AddContent(2, $"{license?.ActivationKey}: {license?.AvailableLicenses} / {license?.NumLicenses}");
-                b.CloseElement();
-            }
+            public void BuildDetailRow(RenderTreeBuilder b) => Page.BuildDetailRow(license)(b);
         }
 
         private sealed class FilterApplier
