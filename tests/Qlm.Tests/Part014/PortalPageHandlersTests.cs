@@ -217,6 +217,16 @@ namespace Qlm.Tests.Part014
 
             Assert.Equal(true, Get(page, "ShowEditLicenseDetails"));
             Assert.Same(log, Get(page, "SelectedActivationLogToEdit"));
+
+            // The radio of an activation of a licence not selected selects that licence and keeps the activation chosen
+            // (before, the new selection cleared it, so the radio showed unchecked and Deactivate asked for one).
+            var licence = new PortalLicenseRecord { ActivationKey = "AK-S17-ROW", NumLicenses = 2 };
+            Set(page, "LicenseData", new System.Collections.Generic.List<PortalLicenseRecord> { new PortalLicenseRecord { ActivationKey = "AK-S17-OTHER" }, licence });
+            Select(page, ((System.Collections.Generic.List<PortalLicenseRecord>)Get(page, "LicenseData"))[0]);
+            var radioCell = (RenderFragment<DevExpress.Blazor.GridDataColumnCellDisplayTemplateContext>)Frame(b => typeof(QlmPortalPage).GetMethod("BuildActivationColumns", Member).Invoke(page, new object[] { b }), "CellDisplayTemplate", 0);
+            await ((EventCallback)Frame(radioCell(new DevExpress.Blazor.GridDataColumnCellDisplayTemplateContext { DataItem = log }).Invoke, "onclick", 0)).InvokeAsync(null);
+            Assert.Same(licence, ((System.Collections.Generic.IReadOnlyList<object>)Get(page, "SelectedDataItems"))[0]);
+            Assert.Same(log, Get(page, "_selectedActivationLogInDetail"));
         }
 
         // Browse licences, the analytics' licence-model list: it opens with the models chosen, a ticked model is applied by

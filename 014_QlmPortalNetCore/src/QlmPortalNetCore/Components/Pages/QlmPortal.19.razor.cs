@@ -134,6 +134,7 @@ namespace QlmPortalNetCore.Components.Pages
                         LogEvent("QlmPortal.ShowConfigureComputer", 411, EventType.DebugDetails, "QlmPortal", "", $"cid={dataItem.ActivationKey}");
                     }
                 }
+                _selectedActivationLogInDetail = a; // again: a new selection above clears it
                 InvokeAsync(StateHasChanged);
             }
             catch (Exception ex)
