@@ -53,7 +53,7 @@ namespace QlmLicenseServer
 
                 var adapter = new CalneLio.IllegalComputersDsTableAdapters.IllegalComputersTableAdapter();
                 adapter.Connection.ConnectionString = qlmContext.ConnectionString;
-                object listed = adapter.Scalar("SELECT COUNT(*) FROM IllegalComputers WHERE ActivationKey = ? AND (ComputerID = ? OR ComputerKey = ? OR ComputerName = ?)",
+                object listed = adapter.Scalar("SELECT COUNT(*) FROM IllegalComputers WHERE ActivationKey = ? AND (ComputerID = NULLIF(?, '') OR ComputerKey = NULLIF(?, '') OR ComputerName = NULLIF(?, ''))",
                     activationKey, computerID ?? string.Empty, computerKey ?? string.Empty, computerName ?? string.Empty);
                 if (Convert.ToInt32(listed) > 0)
                 {

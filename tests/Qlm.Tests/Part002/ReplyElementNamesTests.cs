@@ -34,6 +34,13 @@ namespace Qlm.Tests.Part002
 
             Assert.False(license.ParseResults(reply, ref info, ref message), reply);
             Assert.Equal(EServerErrorCode.License_Illegal, info.ServerErrorCode);
+
+            // Session 17: a computer the list does not hold, with no computer key yet, is not refused as illegal (the
+            // listing's empty key matched it, so lifting a computer's listing did not help while another stood).
+            license.IsIllegalComputerEx3(url, key, string.Empty, "PC-OTHER", "other", "6.0.00", false, QlmAspService.EComputerType.None, "1.0", out reply);
+            info = new LicenseInfo();
+            license.ParseResults(reply, ref info, ref message);
+            Assert.NotEqual(EServerErrorCode.License_Illegal, info.ServerErrorCode);
         }
 
         // Upgrades (job 6): the version a key's maintenance plan entitles it to (the newest version released before its
