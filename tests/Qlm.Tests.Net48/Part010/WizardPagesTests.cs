@@ -51,6 +51,12 @@ public class WizardPagesTests
             back.PerformClick();
             Assert.Same(welcome, Field(wizard, "currentPage"));
             Assert.False(back.Visible);
+
+            // Cancel ends the wizard through its close handler (it went back a page, so LicenseFrm could not be closed).
+            bool closed = false;
+            wizard.QlmClose += () => closed = true;
+            ((Button)Field(wizard, "buttonCancel")).PerformClick();
+            Assert.True(closed);
         }
     }
 

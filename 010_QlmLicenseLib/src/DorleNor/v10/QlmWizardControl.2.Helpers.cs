@@ -107,7 +107,7 @@ namespace DorleNor.v10
             this.buttonNext.Text = "Next >";
             this.buttonNext.Click += (sender, e) => NavigateUserInterface(CurrentPage);
             this.buttonCancel.Text = Properties.Resources.Cancel;
-            this.buttonCancel.Click += HandleCloseRequest;
+            this.buttonCancel.Click += HandleFormClosed;
             this.layoutPanel.Dock = DockStyle.Fill;
             this.layoutPanel.ColumnCount = 5;
             this.layoutPanel.RowCount = 1;
