@@ -337,7 +337,7 @@ namespace Qlm.Tests.Part014
 
         // Delete a customer (the OK of the customers grid's confirmation) that the server added, as the new-customer
         // popup has it: the server removes the customer and the confirmation closes. Before, OK only reloaded the
-        // customers (nothing called the page's ConfirmDeleteCustomer).
+        // customers (nothing called the page's ConfirmDeleteCustomer). The grid then kept the deleted customer, selected.
         [Fact]
         public async Task DeleteCustomerRemovesTheCustomer()
         {
@@ -349,10 +349,18 @@ namespace Qlm.Tests.Part014
             {
                 using IServiceScope scope = env.Portal.Services.CreateScope();
                 var page = env.Attach(new QlmPortalPage(), scope);
-                Set(page, "SelectedCustomerToDelete", new CustomerRecord { Email = email });
+                var deleted = new CustomerRecord { Email = email };
+                var other = new CustomerRecord { Email = "other-" + email };
+                Set(page, "customerRecords", new List<CustomerRecord> { deleted, other });
+                Set(page, "SelectedCustomerItems", new object[] { deleted });
+                Set(page, "SelectedCustomerToDelete", deleted);
                 Set(page, "ShowDeleteCustomer", true);
 
                 await Call(page, "LoadCustomersAsync2");
+
+                // The customers grid drops the deleted customer (the other stays) and its selection.
+                Assert.Equal(new[] { other }, (List<CustomerRecord>)Get(page, "customerRecords"));
+                Assert.Empty((IReadOnlyList<object>)Get(page, "SelectedCustomerItems"));
 
                 Assert.True(string.IsNullOrEmpty((string)Get(page, "ErrorMessage")), (string)Get(page, "ErrorMessage"));
                 Assert.Equal(false, Get(page, "ShowDeleteCustomer"));

@@ -449,10 +449,13 @@ namespace QlmPortalNetCore.Components.Pages
         /// <summary>Texts the page looks up by key (no resource file of the part is in the repository: the key is the text).</summary>
         private static readonly ResourceTexts QlmPortalLocalizer = new ResourceTexts();
 
-        private Task ReportOperationAsync(string operation, List<string> keys, string eventName)
+        // Called by the customer deletion alone: the page's own ModifyCustomerSelection then drops the deleted customers
+        // from the customers grid and its selection (the grid kept them, selected).
+        private async Task ReportOperationAsync(string operation, List<string> keys, string eventName)
         {
             LogEvent(nameof(QlmPortal), 1047, QlmPortalApp.EventType.Information, eventName, "", operation);
-            return ReportOperationAsync(operation, keys, 1047);
+            await ReportOperationAsync(operation, keys, 1047);
+            await ModifyCustomerSelection(1047, "delete", keys);
         }
     }
 }
