@@ -383,8 +383,27 @@ namespace Qlm.Tests.Part014
             await portal.LogOn(client, user.UserName, Password);
             Assert.StartsWith("/Account/Login?", (await client.GetAsync("/QlmPortal")).Headers.Location?.OriginalString);
             portal.LicenceCheckPassed();
-            Assert.Contains("QlmSessionToken=", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.OriginalString);
+            Uri last = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+            Assert.Contains("QlmSessionToken=", last.OriginalString);
+
+            // The signed-in user's customer deleted, then (back, signed in again) the user: the next page signs the user out and
+            // the session ends; the next log-on in the browser (the user's own, another user's) reaches the portal. Before, those
+            // sign-outs left the token's cookie (read first: the new log-on was signed out too), and the first left the session live
+            // (the user's next log-on was held as concurrent).
+            string customer = "INSERT INTO Customers (FullName, Email, CustomerID, CreationDate) VALUES (@e, @e, @c, NOW())";
+            await client.GetAsync(last);
             ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
+            Assert.StartsWith("/Account/Login", (await client.GetAsync("/QlmPortal")).Headers.Location?.OriginalString);
+            ServerDb.Scalar(customer, ("@e", user.Email), ("@c", 914_990_000 + Random.Shared.Next(10_000)));
+            portal.LicenceCheckPassed();
+            Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, user.UserName, Password)).Headers.Location)).Headers.Location?.OriginalString);
+            ServerDb.Scalar("DELETE FROM AspNetUsers WHERE Id = @id", ("@id", user.Id));
+            Assert.Equal("/Account/Login", (await client.GetAsync("/QlmPortal")).Headers.Location?.OriginalString);
+            ApplicationUser other = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+            ServerDb.Scalar(customer, ("@e", other.Email), ("@c", 914_980_000 + Random.Shared.Next(10_000)));
+            portal.LicenceCheckPassed();
+            Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, other.UserName, Password)).Headers.Location)).Headers.Location?.OriginalString);
+            ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, @o)", ("@e", user.Email), ("@o", other.Email));
         }
 
         // Job 1, log-off after Identity renewed the signed-in principal (every 30 minutes; here at each request): the session

@@ -108,8 +108,9 @@ namespace QlmPortalNetCore.Middleware
                 
                 if (user == null)
                 {
-                    // User not found, sign out
+                    // User not found (deleted), sign out, with the token's cookie (read first, it signed out the next log-on)
                     await signInManager.SignOutAsync();
+                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
                     context.Response.Redirect($"{_pathBase}/Account/Login");
                     return;
                 }
@@ -123,8 +124,10 @@ namespace QlmPortalNetCore.Middleware
 
                 if (qlmProfile == null)
                 {
-                    // No profile found, sign out
+                    // No profile found (its customer deleted): the session ends, signed out with the token's cookie (as above)
+                    sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                     await signInManager.SignOutAsync();
+                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
                     context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode($"{_pathBase}/Account/Login?Message=")}");
                     return;
                 }
