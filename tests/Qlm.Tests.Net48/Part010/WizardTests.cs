@@ -50,7 +50,8 @@ public class WizardTests
 
     // Release with no key typed on the deactivation page and none stored: its Deactivate button ends the release before
     // the licence server (port 9 of this machine, closed), with a generated id as the page's detail, and the wizard
-    // stays on the page, not released.
+    // stays on the page, not released. The host's licence settings, set before EndInit, reach the licence made there
+    // (their setters reach only a licence that exists; the licence kept the library's defaults).
     [Fact]
     public void Job1_ReleaseWithAnEmptyKeyStopsBeforeTheServer()
     {
@@ -62,7 +63,22 @@ public class WizardTests
             wizard.QlmProductID = 1;
             wizard.QlmMajorVersion = 1;
             wizard.QlmMinorVersion = 0;
+            object[] host = { "Reg", true, false, true, true, 60, false, false, 5000, 7, QlmLicenseLib.EOfflinePeriodExceededAction.ExitApp, "2.1.3", "http://127.0.0.1:9/r.xml", "F", "P", 48, "db", true, "lf.xml", true, "pp.xml" };
+            wizard.QlmOverrideKeyStoreRegistry = "Reg"; wizard.QlmFavorMachineLevelLicenseKey = true; wizard.QlmEnableMultiByte = false;
+            wizard.QlmLimitTerminalServerInstances = true; wizard.QlmValidateLicenseOnServer = true; wizard.QlmMaxServerSideValidationFrequency = 60;
+            wizard.QlmEnableSoapExtension = false; wizard.QlmEnableClientLanguageDetection = false; wizard.QlmTimeout = 5000; wizard.QlmMaxDaysOffline = 7;
+            wizard.QlmOfflinePeriodExceededAction = QlmLicenseLib.EOfflinePeriodExceededAction.ExitApp; wizard.QlmApplicationVersion = "2.1.3";
+            wizard.QlmRedirectorUrl = "http://127.0.0.1:9/r.xml"; wizard.QlmLicenseBindingPerFeature = "F"; wizard.QlmFloatingDbPassword = "P";
+            wizard.QlmFloatingLicenseMaxOfflineDuration = 48; wizard.QlmFloatingLicenseDbPath = "db";
+            wizard.QlmDownloadLicenseFile = true; wizard.QlmLicenseFilePath = "lf.xml"; wizard.QlmDownloadProductProperties = true; wizard.QlmProductPropertiesPath = "pp.xml";
             ((ISupportInitialize)wizard).EndInit();
+            var l = wizard.license;
+            Assert.Equal(host, new object[] { l.OverrideKeyStoreRegistry, l.FavorMachineLevelLicenseKey, l.EnableMultiByte, l.LimitTerminalServerInstances,
+                l.ValidateOnServer, l.MaxServerSideValidationFrequency, l.EnableSoapExtension, l.EnableClientLanguageDetection, l.Timeout, l.MaxDaysOffline,
+                l.OfflinePeriodExceededAction, l.ApplicationVersion, l.QlmRedirectorUrl, l.QlmLicenseBindingPerFeature, l.QlmFloatingDbPassword,
+                l.QlmFloatingLicenseMaxOfflineDuration, l.QlmFloatingLicenseDbPath,
+                l.DownloadLicenseFileAfterActivation, l.LicenseFilePath, l.DownloadProductPropertiesAfterActivation, l.ProductPropertiesFilePath });
+            Assert.True(l.DisasterRecoveryEnabled);
             window.Controls.Add(wizard);
             window.Show();
             var page = (QlmWizardPage)Field(wizard, "deactivationPage");

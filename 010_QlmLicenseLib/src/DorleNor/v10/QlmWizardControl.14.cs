@@ -23,8 +23,7 @@ namespace DorleNor.v10
         [Category("5. QLM License Properties"), Description("When true, the license file is downloaded during the activation process. If QlmLicenseFilePath is not set, the license file is stored in a QLM cookie on the system. You can retrieve it by calling ReadCookie(\"LF\", 0, out string lf); If QlmLicenseFilePath is set, the license file is stored in the specified path.")]
         [DefaultValue(false)]
         public bool QlmDownloadLicenseFile { get => downloadLicenseFile; 
-            // The setting is pushed to the license object when one exists. If the license is
-            // created later, this stored value has to be applied to it separately.
+            // The setting is pushed to the license object when one exists.
             set 
             {
                 downloadLicenseFile = value;
@@ -50,8 +49,7 @@ namespace DorleNor.v10
         public bool QlmDownloadProductProperties
         {
             get => downloadProductProperties;
-            // This is forwarded to the license object only when one is present, so it has the same
-            // ordering concern as QlmDownloadLicenseFile.
+            // This is forwarded to the license object only when one is present.
             set
             {
                 downloadProductProperties = value;

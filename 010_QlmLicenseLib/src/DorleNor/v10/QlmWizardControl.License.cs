@@ -37,6 +37,28 @@ namespace DorleNor.v10
             license.SimulatedDate = simulatedDate;
             license.ExpiryDateRoundHoursUp = expiryDateRoundHoursUp;
             license.SimulateNoConnectivity = simulateNoConnectivity;
+            license.OverrideKeyStoreRegistry = overrideKeyStoreRegistry;
+            license.FavorMachineLevelLicenseKey = favorMachineLevelLicenseKey;
+            license.EnableMultiByte = enableMultiByte;
+            license.LimitTerminalServerInstances = limitTerminalServerInstances;
+            license.ValidateOnServer = validateLicenseOnServer;
+            license.MaxServerSideValidationFrequency = maxServerSideValidationFrequency;
+            license.EnableSoapExtension = enableSoapExtension;
+            license.EnableClientLanguageDetection = enableClientLanguageDetection;
+            license.Timeout = QlmTimeout;
+            license.MaxDaysOffline = maxDaysOffline;
+            license.OfflinePeriodExceededAction = offlinePeriodExceededAction;
+            license.ApplicationVersion = applicationVersion;
+            license.QlmRedirectorUrl = redirectorUrl;
+            license.DisasterRecoveryEnabled = !StringHelper.IsNullOrEmptyOrWhiteSpace(redirectorUrl);
+            license.QlmLicenseBindingPerFeature = licenseBindingPerFeature;
+            license.QlmFloatingDbPassword = floatingDbPassword;
+            license.QlmFloatingLicenseMaxOfflineDuration = floatingLicenseMaxOfflineDuration;
+            license.QlmFloatingLicenseDbPath = floatingLicenseDbPath;
+            license.DownloadLicenseFileAfterActivation = downloadLicenseFile;
+            license.LicenseFilePath = licenseFilePath;
+            license.DownloadProductPropertiesAfterActivation = downloadProductProperties;
+            license.ProductPropertiesFilePath = productPropertiesPath;
             licenseDefinitionDirty = false;
         }
     }
