@@ -308,8 +308,8 @@ namespace QlmPaypalIpn
                             if (!urlArgs.Contains("is_quantity"))
                             {
                                 urlArgs = urlArgs + "&is_quantity=" + quantity;
-                                activationKeys.Add(new ItemData(urlArgs, i, itemName));
                             }
+                            activationKeys.Add(new ItemData(urlArgs, i, itemName));
                         }
                     }
                 }

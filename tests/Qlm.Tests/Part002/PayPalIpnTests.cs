@@ -14,7 +14,8 @@ namespace Qlm.Tests.Part002
         // Job 15: a PayPal notification posted to api/PayPalIpn/notify is sent back for verification to the verify URL
         // (server property paypal/paypalUrl, here a listener on this machine answering VERIFIED); the verified order's
         // item is mapped to its product arguments (a server property named as the item number) and handed to the key
-        // request of the licence server (paypal/qlmWebServiceUrl). The steps are read from the IPN's event log.
+        // request of the licence server (paypal/qlmWebServiceUrl). The steps are read from the IPN's event log. A cart's item
+        // whose arguments name their own quantity is requested too (it was dropped, so no key and no line in the order mail).
         [Fact]
         public async Task VerifiedNotificationMapsItsItemToTheKeyRequest()
         {
@@ -31,10 +32,12 @@ namespace Qlm.Tests.Part002
                 byte[] answer = System.Text.Encoding.ASCII.GetBytes("VERIFIED");
                 ctx.Response.OutputStream.Write(answer, 0, answer.Length);
                 ctx.Response.Close();
+                _ = Task.Run(() => { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes("VERIFIED")); cart.Response.Close(); });
                 return posted;
             });
             var properties = new[] { ("paypal", "paypalUrl", $"http://127.0.0.1:{port}/"), ("paypal", "qlmWebServiceUrl", "http://127.0.0.1:9/api/v1/QlmApi"),
-                ("paypal", "paypalLoggingLevel", "15"), ("", "IPN-" + id, $"&is_productid=42&is_majorversion=1&is_minorversion=0&is_userdata1={id}") };
+                ("paypal", "paypalLoggingLevel", "15"), ("", "IPN-" + id, $"&is_productid=42&is_majorversion=1&is_minorversion=0&is_userdata1={id}"),
+                ("", "IPN-Q" + id, "&is_productid=43&is_quantity=5") };
             foreach (var (category, name, _) in properties)
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
             foreach (var (category, name, value) in properties)
@@ -58,6 +61,10 @@ namespace Qlm.Tests.Part002
                 string keyRequest = Logged(104);
                 Assert.Contains("/GetActivationKeyWithExpiryDate?is_vendor=paypal", keyRequest);
                 Assert.Contains($"&is_productid=42&is_majorversion=1&is_minorversion=0&is_userdata1={id}&is_quantity=2", keyRequest);
+                lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT MAX(ID) FROM EventLog"));
+                await client.PostAsync("/api/PayPalIpn/notify", new StringContent($"txn_type=cart&payment_status=Completed&txn_id=TXN-Q{id}&item_name1=Pro&item_number1=IPN-Q{id}",
+                    System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
+                Assert.EndsWith("&is_productid=43&is_quantity=5", Logged(104));
             }
             finally
             {
