@@ -81,6 +81,12 @@ namespace Qlm.Tests.Part014
                 string page = await browser.GetStringAsync("/QlmPortal");
                 Assert.Contains("<body class=\"font-size-18 theme-purple\"", page);
                 Assert.Contains("href=\"css/themes/purple.css\"", page);
+
+                // Opened again (a new circuit), the popup shows the saved choice (it showed the service's defaults: 16).
+                var again = AsUser(new QlmPortalOptionsControl(), await Principal(user), scopes);
+                await Call(again, "OnInitialized");
+                await Call(again, "OnInitializedAsync");
+                Assert.Equal("18", typeof(QlmPortalOptionsControl).GetProperty("SelectedFontSize", Member).GetValue(again));
             }
             finally
             {

@@ -63,10 +63,13 @@ private const string ClassName = "QlmPortalOptionsControl";
 		/// <summary>
 		/// Initialize component and set current theme settings
 		/// </summary>
-		protected override void OnInitialized() {
+		protected override async Task OnInitializedAsync() {
 			// A failure here is only logged. Any selection not yet read keeps its default, so the
 			// dialog still opens. If reading the theme throws, the font size is never read.
 			try {
+				// The circuit's ThemeService starts at the defaults: the user's saved choice first.
+				await ThemeService.LoadThemeFromDatabaseAsync();
+				await ThemeService.LoadFontSizeFromDatabaseAsync();
 				string currentThemeFromStorage = ThemeService.GetCurrentTheme();
 				
 				// Map stored theme names to dropdown values
