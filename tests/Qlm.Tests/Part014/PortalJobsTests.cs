@@ -229,6 +229,17 @@ namespace Qlm.Tests.Part014
             }
         }
 
+        /// <summary>The portal page of a circuit whose request is the signed-in user with the log-on's session token.</summary>
+        private static portal::QlmPortalNetCore.Components.Pages.QlmPortal SignedInPage(IServiceScope scope, string userId, string token, NavigationManager navigation)
+        {
+            var signedIn = new System.Security.Claims.ClaimsIdentity(new[] { new System.Security.Claims.Claim(System.Security.Claims.ClaimTypes.NameIdentifier, userId), new System.Security.Claims.Claim("SessionToken", token) }, "Identity.Application");
+            scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext { User = new System.Security.Claims.ClaimsPrincipal(signedIn), RequestServices = scope.ServiceProvider };
+            var page = new portal::QlmPortalNetCore.Components.Pages.QlmPortal();
+            foreach (PropertyInfo injected in page.GetType().GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? navigation : scope.ServiceProvider.GetService(injected.PropertyType));
+            return page;
+        }
+
         // The same under a path base (the setting AppSettings:PathBase): the middleware keeps the token as a cookie of the base and
         // sends the browser on to the clean address under it. Before, both were "//base" (the clean address another host). The
         // start serves the portal under the base (it did not: that address answered 404), and the page's language change and
@@ -256,11 +267,7 @@ namespace Qlm.Tests.Part014
                     var navigation = new PortalMfaTests.RecordingNavigation("http://localhost/qlm/", "http://localhost/qlm/QlmPortal");
                     using (IServiceScope scope = host.Services.CreateScope())
                     {
-                        var signedIn = new System.Security.Claims.ClaimsIdentity(new[] { new System.Security.Claims.Claim(System.Security.Claims.ClaimTypes.NameIdentifier, user.Id), new System.Security.Claims.Claim("SessionToken", token) }, "Identity.Application");
-                        scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext { User = new System.Security.Claims.ClaimsPrincipal(signedIn), RequestServices = scope.ServiceProvider };
-                        var page = new portal::QlmPortalNetCore.Components.Pages.QlmPortal();
-                        foreach (PropertyInfo injected in page.GetType().GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
-                            injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? navigation : scope.ServiceProvider.GetService(injected.PropertyType));
+                        var page = SignedInPage(scope, user.Id, token, navigation);
                         MethodInfo method = page.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic);
                         await (method.Invoke(page, method.GetParameters().Length == 0 ? null : new object[] { "fr-FR" }) as Task ?? Task.CompletedTask);
                     }
@@ -344,12 +351,7 @@ namespace Qlm.Tests.Part014
             var navigation = new PortalMfaTests.RecordingNavigation();
             using (IServiceScope scope = portal.Services.CreateScope())
             {
-                // The circuit's request: the signed-in user with the log-on's session token.
-                var signedIn = new System.Security.Claims.ClaimsIdentity(new[] { new System.Security.Claims.Claim(System.Security.Claims.ClaimTypes.NameIdentifier, user.Id), new System.Security.Claims.Claim("SessionToken", token) }, "Identity.Application");
-                scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext { User = new System.Security.Claims.ClaimsPrincipal(signedIn), RequestServices = scope.ServiceProvider };
-                var page = new portal::QlmPortalNetCore.Components.Pages.QlmPortal();
-                foreach (PropertyInfo injected in page.GetType().GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
-                    injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? navigation : scope.ServiceProvider.GetService(injected.PropertyType));
+                var page = SignedInPage(scope, user.Id, token, navigation);
                 await (Task)page.GetType().GetMethod("LogoutAsync2", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null);
             }
             Assert.Equal("/Account/Login", (await client.GetAsync(navigation.Uri)).Headers.Location?.OriginalString);
