@@ -227,6 +227,12 @@ namespace Qlm.Tests.Part014
             await ((EventCallback)Frame(radioCell(new DevExpress.Blazor.GridDataColumnCellDisplayTemplateContext { DataItem = log }).Invoke, "onclick", 0)).InvokeAsync(null);
             Assert.Same(licence, ((System.Collections.Generic.IReadOnlyList<object>)Get(page, "SelectedDataItems"))[0]);
             Assert.Same(log, Get(page, "_selectedActivationLogInDetail"));
+
+            // The offline expiry cell in the column's format (before: the culture's short date, the written holder's).
+            log.OfflineExpiryDate = new DateTime(2026, 12, 31);
+            var expiry = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
+            ((RenderFragment<DevExpress.Blazor.GridDataColumnCellDisplayTemplateContext>)Frame(b => typeof(QlmPortalPage).GetMethod("BuildActivationColumns", Member).Invoke(page, new object[] { b }), "CellDisplayTemplate", 2))(new DevExpress.Blazor.GridDataColumnCellDisplayTemplateContext { DataItem = log })(expiry);
+            Assert.Equal("2026-12-31", expiry.GetFrames().Array[0].TextContent);
         }
 
         // Browse licences, the analytics' licence-model list: it opens with the models chosen, a ticked model is applied by

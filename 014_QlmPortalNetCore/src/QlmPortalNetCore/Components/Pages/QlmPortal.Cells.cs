@@ -48,7 +48,7 @@ namespace QlmPortalNetCore.Components.Pages
         {
             public ActivationLog Log;
 
-            public void BuildOfflineExpiryCell(RenderTreeBuilder b) => b.AddContent(0, (Log == null || Log.OfflineExpiryDate == DateTime.MinValue ? string.Empty : Log.OfflineExpiryDate.ToShortDateString()));
+            public void BuildOfflineExpiryCell(RenderTreeBuilder b) => QlmPortal.BuildOfflineExpiryCell(Log)(b);
         }
 
         private sealed class DetailRowContext
