@@ -62,12 +62,13 @@ public class WizardPagesTests
 
     // The host shows the user registration page always (and online activation only, so no activation method page): the
     // footer's Next on the welcome page goes to it. The welcome page's step test read a field nothing sets, so it went on
-    // to the online activation page.
+    // to the online activation page. The host's title stays: the page's messages went to the wizard's title.
     [Fact]
     public void WelcomeGoesToTheRegistrationPageWhenTheHostShowsIt()
     {
         using (Open(false, null, out QlmWizardControl wizard, w =>
         {
+            w.QlmWizardTitle = "MY WIZARD";
             w.QlmShowOfflineActivationPage = false;
             w.QlmShowActivationMethodPage = false;
             w.QlmUserRegistrationPageVisibility = QlmWizardControl.EUserRegistrationPageVisibility.Always;
@@ -75,6 +76,7 @@ public class WizardPagesTests
         {
             ((Button)Field(wizard, "buttonNext")).PerformClick();
             Assert.Equal("wizardPageRegisterUser", Field(wizard, "currentPage").GetType().Name);
+            Assert.Equal("MY WIZARD", wizard.QlmWizardTitle);
         }
     }
 

@@ -67,8 +67,8 @@ namespace DorleNor.v10
 
         internal void SetPageMessage(QlmWizardPage page, string message, bool success)
         {
-            statusLabel.Text = message;
-            statusLabel.ForeColor = success ? SystemColors.ControlText : Color.Red;
+            registerUserPage.statusLabel.Text = message;
+            registerUserPage.statusLabel.ForeColor = success ? SystemColors.ControlText : Color.Red;
         }
 
         /// <summary>Shows the result picture on the welcome page (welcome) or on the registration page.</summary>
