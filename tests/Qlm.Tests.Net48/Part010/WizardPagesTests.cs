@@ -58,6 +58,9 @@ public class WizardPagesTests
             ((Button)Field(wizard, "buttonCancel")).PerformClick();
             Assert.True(closed);
         }
+        // The host hides the welcome page (before EndInit, as a designer sets it; it threw): it opens on that next page.
+        using (Open(showEula, null, out QlmWizardControl wizard, w => w.QlmShowWelcomePage = false))
+            Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);
     }
 
     // The host shows the user registration page always (and online activation only, so no activation method page): the

@@ -34,10 +34,10 @@ namespace DorleNor.v10
                 || (showBuyNowButton == EShowButton.Trial && IsTrialLicense(this));
         }
 
-        /// <summary>Moves the wizard on from the given page (as the page's own Next does).</summary>
+        /// <summary>Moves the wizard on from the given page (as the page's own Next does), once the pages are listed.</summary>
         private void NavigateUserInterface(QlmWizardPage page)
         {
-            if (page != null && page.ParentWizard != null)
+            if (page != null && allPages.Contains(page))
                 page.NextPage();
         }
 
