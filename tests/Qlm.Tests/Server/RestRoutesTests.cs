@@ -17,7 +17,8 @@ namespace Qlm.Tests.Server
     {
         private const string Api = "/api/v1/QlmApi/";
 
-        private static WebApplicationFactory<Program> Host() => ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+        private static WebApplicationFactory<Program> Host() => ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00",
+            "enforceMaxTrialsWhenActivating", "true", "numberOfTrialLicensesAllowedPerClient", "1");
 
         private static async Task<string> Post(HttpClient client, string operation, string json)
         {
@@ -125,6 +126,14 @@ namespace Qlm.Tests.Server
             QlmWebService.Global.RefreshProducts = true;
             reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC2-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":2,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+
+            // Session 17: a trial key is activated on a computer that sends no name (the trial count took any other key of the
+            // product with an empty computer name, an issued one too, for an earlier trial of it: TrialExceeded).
+            for (int i = 0; i < 2; i++) key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ProductID=@p", ("@p", product));
+            reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC3-" + product +
+                "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
             Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
         });
 
