@@ -128,13 +128,15 @@ namespace Qlm.Tests.Server
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":2,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
             Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
 
-            // Session 17: a trial key is activated on a computer that sends no name (the trial count took any other key of the
-            // product with an empty computer name, an issued one too, for an earlier trial of it: TrialExceeded).
-            for (int i = 0; i < 2; i++) key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            // Session 17: trial keys are activated on two computers that send no name (the trial count took any other key of
+            // the product, or activation of a 3-seat key, with an empty computer name for an earlier trial: TrialExceeded).
+            string seats = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1",
+                "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+            key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ProductID=@p", ("@p", product));
-            reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC3-" + product +
-                "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
-            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+            foreach (var (k, pc) in new[] { (seats, "PC3-"), (key, "PC4-") })
+                Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
+                    "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
