@@ -17,7 +17,8 @@ namespace Qlm.Tests.Server
     {
         private const string Api = "/api/v1/QlmApi/";
 
-        private static WebApplicationFactory<Program> Host() => ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00");
+        private static WebApplicationFactory<Program> Host() => ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00",
+            "enforceMaxTrialsWhenActivating", "true", "numberOfTrialLicensesAllowedPerClient", "1");
 
         private static async Task<string> Post(HttpClient client, string operation, string json)
         {
@@ -126,6 +127,16 @@ namespace Qlm.Tests.Server
             reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC2-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":2,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
             Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+
+            // Session 17: trial keys are activated on two computers that send no name (the trial count took any other key of
+            // the product, or activation of a 3-seat key, with an empty computer name for an earlier trial: TrialExceeded).
+            string seats = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1",
+                "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+            key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ProductID=@p", ("@p", product));
+            foreach (var (k, pc) in new[] { (seats, "PC3-"), (key, "PC4-") })
+                Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
+                    "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
