@@ -447,7 +447,8 @@ public class WizardTests
     // Online activation of an activation key made for a test product, on the test's own licence server, which counts the
     // activations asked: refused first, the key is asked once and nothing is stored; accepted next (a computer key for
     // this computer's name), it is asked once more and the pair is stored. The first step activated on the server where
-    // it checks the key here, so a refused key was asked twice; and the second step's success stored nothing.
+    // it checks the key here, so a refused key was asked twice; and the second step's success stored nothing. The
+    // success's text kept the refusal's colour.
     [Fact]
     public void Job1_OnlineActivationAsksTheServerOnceAndStoresTheKeysOnlyWhenValid()
     {
@@ -469,15 +470,20 @@ public class WizardTests
             page.ShowPage();
             try
             {
+                var result = (Control)Field(page, "messageLabel");
+                var color = wizard.QlmForeColorResult;
                 ((Control)Field(page, "emailTextBox")).Text = activationKey;
                 ((Button)Field(page, "actionButton")).PerformClick();
                 Assert.Single(asked, path => path.Contains("/Activate"));
+                Assert.NotEqual(color, result.ForeColor);
                 Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(string.Empty, storedActivationKey);
 
                 activation = "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>";
                 ((Button)Field(page, "actionButton")).PerformClick();
                 Assert.Equal(2, System.Linq.Enumerable.Count(asked, path => path.Contains("/Activate")));
+                // shown in the host's result colour, not the refusal's (read back from the label as the success colour)
+                Assert.Equal(color, result.ForeColor);
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out storedActivationKey));
                 Assert.Equal(activationKey, storedActivationKey);
             }

@@ -21,6 +21,8 @@ namespace DorleNor.v10
     {
         /// <summary>The text colour of a failed result (SuccessColor, the wizard's result colour, is H8's piece).</summary>
         private Color FailureColor => Color.Firebrick;
+        /// <summary>The result colour before the first result coloured the labels QlmForeColorResult reads (SuccessColor).</summary>
+        private Color? resultColor;
 
         /// <summary>The computer name sent with an activation (and shown by the QR code dialog), when the wizard is set to capture it.</summary>
         internal string ComputerName => QlmCaptureComputerName ? Environment.MachineName : string.Empty;
@@ -77,6 +79,7 @@ namespace DorleNor.v10
 
         private void SetResultColor(Color color, bool updateStatusOfAllPages)
         {
+            if (resultColor == null) resultColor = QlmForeColorResult;
             if (welcomePage != null)
                 welcomePage.subtitleLabel.ForeColor = color;
             if (updateStatusOfAllPages)

@@ -101,7 +101,7 @@ namespace DorleNor.v10
 
         internal Color ErrorColor { get { return Color.Firebrick; } }
 
-        internal Color SuccessColor { get { return QlmForeColorResult; } }
+        internal Color SuccessColor { get { return resultColor ?? QlmForeColorResult; } }
 
         internal Image ButtonImage { get { return null; } }
     }
