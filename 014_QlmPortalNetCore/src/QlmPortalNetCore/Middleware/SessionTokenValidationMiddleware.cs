@@ -108,7 +108,7 @@ namespace QlmPortalNetCore.Middleware
                 
                 if (user == null)
                 {
-                    // User not found (deleted), sign out, with the token's cookie (read first, it signed out the next log-on)
+                    // User not found, sign out
                     await signInManager.SignOutAsync();
                     context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
                     context.Response.Redirect($"{_pathBase}/Account/Login");
@@ -124,7 +124,7 @@ namespace QlmPortalNetCore.Middleware
 
                 if (qlmProfile == null)
                 {
-                    // No profile found (its customer deleted): the session ends, signed out with the token's cookie (as above)
+                    // No profile found, sign out
                     sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                     await signInManager.SignOutAsync();
                     context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
@@ -209,7 +209,7 @@ namespace QlmPortalNetCore.Middleware
                     // Log the mismatch
                     Console.WriteLine($"Token mismatch for {email}.");
 
-                    // Sign out the user, with the stale token's cookie (read before a new log-on's token, it signed that out too)
+                    // Sign out the user
                     await signInManager.SignOutAsync();
                     context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
 
@@ -264,8 +264,7 @@ namespace QlmPortalNetCore.Middleware
                     requestedUrl = _req.ToString();
                 }
 
-                // On error, sign out user for security (and end the session: left live, the next log-on was held as concurrent),
-                // with the token's cookie (read before a new log-on's token, it signed that out too)
+                // On error, sign out user for security
                 l?.LogError(ex, sRESX);
                 sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                 await signInManager.SignOutAsync();
