@@ -58,9 +58,13 @@ public class WizardPagesTests
             ((Button)Field(wizard, "buttonCancel")).PerformClick();
             Assert.True(closed);
         }
-        // The host hides the welcome page (before EndInit, as a designer sets it; it threw): it opens on that next page.
+        // The host hides the welcome page (before EndInit, as a designer sets it; it threw): it opens on that next page,
+        // with no Back (it went back to the hidden welcome page).
         using (Open(showEula, null, out QlmWizardControl wizard, w => w.QlmShowWelcomePage = false))
+        {
             Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);
+            Assert.False(((Button)Field(wizard, "backButton")).Visible);
+        }
     }
 
     // The host shows the user registration page always (and online activation only, so no activation method page): the

@@ -39,10 +39,11 @@ namespace DorleNor.v10
 
     public partial class QlmWizardPage
     {
-        /// <summary>Shows this page in its wizard.</summary>
+        /// <summary>Shows this page in its wizard once the wizard shows a page: the welcome page's PostInitialize ends with
+        /// it while the wizard is set up, which put that page in the history before the start page (Back to a hidden page).</summary>
         public void ShowPage()
         {
-            if (wizardParent != null)
+            if (wizardParent != null && wizardParent.CurrentPage != null)
                 wizardParent.NextPage(this, FinishButtonAction, true);
         }
 
