@@ -39,12 +39,12 @@ namespace DorleNor.v10
 
     public partial class QlmWizardPage
     {
-        /// <summary>Shows this page in its wizard once the wizard shows a page: the welcome page's PostInitialize ends with
-        /// it while the wizard is set up, which put that page in the history before the start page (Back to a hidden page).</summary>
+        /// <summary>Shows this page in its wizard; out of the history while the wizard shows no page yet (the welcome page's
+        /// PostInitialize ends with it as the wizard is set up: it stood before the start page, Back went to it hidden).</summary>
         public void ShowPage()
         {
-            if (wizardParent != null && wizardParent.CurrentPage != null)
-                wizardParent.NextPage(this, FinishButtonAction, true);
+            if (wizardParent != null)
+                wizardParent.NextPage(this, FinishButtonAction, wizardParent.CurrentPage != null);
         }
 
         protected void ShowPage(QlmWizardPage page)
