@@ -20,8 +20,8 @@ namespace QlmLicenseServer
     public partial class QlmLicenseService
     {
         /// <summary>
-        /// Looks the computer up in the illegal computer list: an entry of the key for the same computer ID, computer key
-        /// or computer name is an error (the client reads an error as "illegal"). A computer that is not listed has its
+        /// Looks the computer up in the illegal computer list: an entry of the key for the same computer ID is an error
+        /// (the client reads an error as "illegal"). A computer that is not listed has its
         /// key validated, which lists it when the key is bound to another computer, and activates it when autoActivate.
         /// </summary>
         public static void IsIllegalComputer(QlmContext qlmContext, string eActivationKey, string computerKey, string computerID,
@@ -53,8 +53,8 @@ namespace QlmLicenseServer
 
                 var adapter = new CalneLio.IllegalComputersDsTableAdapters.IllegalComputersTableAdapter();
                 adapter.Connection.ConnectionString = qlmContext.ConnectionString;
-                object listed = adapter.Scalar("SELECT COUNT(*) FROM IllegalComputers WHERE ActivationKey = ? AND (ComputerID = NULLIF(?, '') OR ComputerKey = NULLIF(?, '') OR ComputerName = NULLIF(?, ''))",
-                    activationKey, computerID ?? string.Empty, computerKey ?? string.Empty, computerName ?? string.Empty);
+                object listed = adapter.Scalar("SELECT COUNT(*) FROM IllegalComputers WHERE ActivationKey = ? AND ComputerID = NULLIF(?, '')",
+                    activationKey, computerID ?? string.Empty);
                 if (Convert.ToInt32(listed) > 0)
                 {
                     string message = string.Format("The computer {0} ({1}) is listed as illegal for the key {2}.", computerName, computerID, activationKey);

@@ -189,6 +189,17 @@ namespace Qlm.Tests.Server
             XElement root = XDocument.Parse(reply).Root;
             Assert.Equal("ZenvoTor", root.Name.LocalName);
             Assert.True(((int)QlmLicenseLib.EServerErrorCode.License_Illegal).ToString() == root.Element("errorCode")?.Value, reply);
+
+            // Session 18: a copy of a one-seat key's licence (its computer key) on another computer of the same name is
+            // listed; the computer the key is activated on is not refused as illegal (the listing matched its key and name).
+            int product = NewProduct();
+            key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            string ck = System.Text.RegularExpressions.Regex.Match(await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key +
+                "\",\"pcid\":\"PC-A\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"), "<COMPUTERKEY>(\\w+)<").Groups[1].Value;
+            string copy = "{\"eActivationKey\":\"" + key + "\",\"computerKey\":\"" + ck + "\",\"computerID\":\"PC-COPY\",\"computerName\":\"box\",\"qlmVersion\":\"5.0.00\"}";
+            await Post(client, "IsIllegalComputer", copy);
+            Assert.Contains("<errorCode>7</errorCode>", await Post(client, "IsIllegalComputer", copy));
+            Assert.DoesNotContain("<errorCode>7</errorCode>", await Post(client, "IsIllegalComputer", copy.Replace("PC-COPY", "PC-A")));
         });
 
         // Install analytics: AnalyticsAddInstallHttp records the install the query string describes and answers
