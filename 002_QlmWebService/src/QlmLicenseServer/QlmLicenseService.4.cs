@@ -415,8 +415,7 @@ namespace QlmLicenseServer
 
         /// <summary>
         /// Takes each field as a separate parameter, decrypts the email with the communication key,
-        /// and never creates a user account. includeInMailList is accepted but unused, because the
-        /// value passed for submitting mail is always true.
+        /// and never creates a user account.
         /// </summary>
         public static void AddUserEx(QlmContext qlmContext, string customerName, string eCustomerEmail, string customerPhone, string customerFax, string customerMobile, string customerCompany,
                                 string customerAddress1, string customerAddress2, string customerCity, string customerState, string customerZip, string customerCountry,
@@ -474,7 +473,7 @@ namespace QlmLicenseServer
                     customerNotes,
                     affiliateID,
                     string.Empty,
-                    true, //submit mail
+                    includeInMailList,
                     privacyConsent,
                     organizationID,
                     string.Empty, //customerEmail2

@@ -178,6 +178,8 @@ namespace Qlm.Tests.Server
                 Assert.True(number > 0);
                 Assert.Contains("<errorCode>1901</errorCode>", again);
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email=@e", ("@e", email))));
+                // Session 18: the customer asked to stay off the mailing list (the field forms stored every customer on it).
+                Assert.False(Convert.ToBoolean(ServerDb.Scalar("SELECT IncludeInMailList FROM Customers WHERE Email=@e", ("@e", email))));
             }
             finally
             {
