@@ -96,6 +96,9 @@ namespace Qlm.Tests.Part014
                 string page = await client.GetStringAsync("/session-info");
                 Assert.Contains(user.UserName, page);
                 Assert.DoesNotMatch("Session Token \\(from Cookie\\):</td>\\s*<td[^>]*>NOT FOUND<", page);
+                // Log-out ends the password step too: the MFA page then mails no code for it (it did, and that code alone signed in).
+                await client.GetAsync("/Account/Logout");
+                Assert.Equal("/Account/Login", (await client.GetAsync("/Account/QlmMFA")).Headers.Location?.AbsolutePath);
             }
             finally
             {
