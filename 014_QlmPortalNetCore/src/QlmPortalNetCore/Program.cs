@@ -123,13 +123,11 @@ namespace QlmPortalNetCore
             app.MapControllers();
             // The log-out page that the portal page's log-out and the session timeout send the browser to (no part holds it):
             // the user's session ends (the timeout comes here straight), the user is signed out, the session middleware's
-            // token cookie (on its path) dropped, the pending password step of the MFA code pages ended (as the sign-out ends
-            // Identity's own), and sent to the log-in page.
+            // token cookie (on its path) dropped, and sent to the log-in page.
             app.MapGet("/Account/Logout", async (HttpContext context, SignInManager<ApplicationUser> signInManager, ConcurrentSessionService sessions) =>
             {
                 sessions.UnregisterSession(context.User.FindFirst("SessionToken")?.Value);
                 await signInManager.SignOutAsync();
-                QlmPortalSession.ClearFromSession(context);
                 context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = ("/" + (configuration.GetValue<string>("AppSettings:PathBase") ?? "").Trim('/') + "/").Replace("//", "/") });
                 return Results.LocalRedirect("~/Account/Login");
             });

@@ -96,7 +96,8 @@ namespace Qlm.Tests.Part014
                 string page = await client.GetStringAsync("/session-info");
                 Assert.Contains(user.UserName, page);
                 Assert.DoesNotMatch("Session Token \\(from Cookie\\):</td>\\s*<td[^>]*>NOT FOUND<", page);
-                // Log-out ends the password step too: the MFA page then mails no code for it (it did, and that code alone signed in).
+                // The sign-in used the password step's pending sign-in: after log-out the MFA page mails no code for it (it did, and
+                // that code alone signed the user in again).
                 await client.GetAsync("/Account/Logout");
                 Assert.Equal("/Account/Login", (await client.GetAsync("/Account/QlmMFA")).Headers.Location?.AbsolutePath);
             }
@@ -153,6 +154,8 @@ namespace Qlm.Tests.Part014
                         var sessions = portal.Services.GetRequiredService<portal::QlmPortalNetCore.Services.ConcurrentSessionService>();
                         Assert.True(sessions.HasActiveSession(token));
                         sessions.UnregisterSession(token);
+                        // The password step's pending sign-in is used: the MFA page sends no code for it.
+                        Assert.Equal("/Account/Login", (await client.GetAsync("/Account/QlmMFA")).Headers.Location?.AbsolutePath);
                     }
                     else
                     {

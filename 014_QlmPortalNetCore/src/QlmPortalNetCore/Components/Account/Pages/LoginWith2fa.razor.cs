@@ -219,6 +219,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
                 // on the profile below.
                 await SignInManager.SignOutAsync();
                 await SignInManager.SignInWithClaimsAsync(user, RememberMe, new List<Claim> { new Claim(@"SessionToken", sessionId) });
+                // The password step's pending sign-in is used (as the MFA code page clears it): else it signed in again with a mailed code alone.
+                QlmPortalSession.ClearFromSession(SignInManager.Context);
                 // The scope gives this block its own ApplicationDbContext, which is disposed when
                 // the block ends.
                 using (IServiceScope scope = ScopeFactory.CreateScope())

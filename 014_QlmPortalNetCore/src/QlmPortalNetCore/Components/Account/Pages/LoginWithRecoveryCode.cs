@@ -119,6 +119,7 @@ namespace QlmPortalNetCore.Components.Account.Pages
                 string sessionId = Guid.NewGuid().ToString();
                 await SignInManager.SignOutAsync();
                 await SignInManager.SignInWithClaimsAsync(user, false, new List<Claim> { new Claim(@"SessionToken", sessionId) });
+                QlmPortalNetCore.Services.QlmPortalSession.ClearFromSession(SignInManager.Context);
                 using (IServiceScope scope = ScopeFactory.CreateScope())
                 {
                     ApplicationDbContext db = scope.ServiceProvider.GetRequiredService<ApplicationDbContext>();
