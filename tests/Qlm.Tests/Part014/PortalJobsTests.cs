@@ -467,6 +467,13 @@ namespace Qlm.Tests.Part014
             portal.LicenceCheckPassed();
             await portal.LogOn(second, user.UserName, Password, referer: new Uri("http://localhost/Account/Login"));
             Assert.Contains("PreviousPage=Login", Convert.ToString(ServerDb.Scalar("SELECT EventDescription FROM AuditTrail WHERE EventDescription LIKE @u", ("@u", "Login blocked from client username=" + user.UserName + ",%"))));
+            // The blocked log-on's pending sign-in (kept for the MFA code pages) ends with the next log-on there: after it and a
+            // log-out the MFA page sends no code for it (it did, and that code alone signed the user in).
+            await first.GetAsync("/Account/Logout");
+            portal.LicenceCheckPassed();
+            await portal.LogOn(second, user.UserName, Password);
+            await second.GetAsync("/Account/Logout");
+            Assert.Equal("/Account/Login", (await second.GetAsync("/Account/QlmMFA")).Headers.Location?.AbsolutePath);
         }
 
         // Job 1, a wrong password posted from the log-in page as a browser posts it (with the page as Referer): the page

@@ -289,6 +289,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
 				await SignInManager.SignOutAsync();
 
 				await SignInManager.SignInWithClaimsAsync(user, Input.RememberMe, claimsForSignIn);
+				// A pending sign-in left by an earlier log-on (held as concurrent) is not this one's: else a mailed code alone signed in.
+				QlmPortalSession.ClearFromSession(HttpContext);
 
 				await SwitchToSpidAsync(user.Id, sessionId, 3);
 
