@@ -89,7 +89,7 @@ namespace CalneLio.CustomersDsTableAdapters
         public virtual int? GetTotalCustomers() => Count("SELECT COUNT(*) FROM Customers");
         public virtual int? GetTotalCustomersForUserGroup(string CreatedByAffiliate) => Count("SELECT COUNT(*) FROM Customers WHERE CreatedByAffiliate = ?", CreatedByAffiliate);
         public virtual int InsertNoneCustomer() => Execute("INSERT INTO Customers (FullName, Email, CustomerID, CreationDate) VALUES ('None', '', 0, NOW())");
-        public virtual int UpdateOrganizationByDomain(int OrganizationID, string Domain) => Execute("UPDATE Customers SET OrganizationID = ? WHERE Email LIKE CONCAT('%@', ?)", OrganizationID, Domain);
+        public virtual int UpdateOrganizationByDomain(int OrganizationID, string Domain) => Execute("UPDATE Customers SET OrganizationID = ? WHERE Email LIKE ?", OrganizationID, Domain);
         public virtual int UpdateOrganizationByEmail(int? OrganizationID, string Email) => Execute("UPDATE Customers SET OrganizationID = ? WHERE Email = ?", OrganizationID, Email);
         public virtual int UpdatePrivacyConsent(bool PrivacyConsent, System.DateTime PrivacyConsentLastUpdate, string Email) => Execute("UPDATE Customers SET PrivacyConsent = ?, PrivacyConsentLastUpdate = ? WHERE Email = ?", PrivacyConsent, PrivacyConsentLastUpdate, Email);
     }

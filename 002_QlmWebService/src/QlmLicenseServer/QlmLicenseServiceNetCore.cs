@@ -274,7 +274,7 @@ namespace QlmLicenseServer
 
         /// <summary>
         /// Assigns to the organization every customer whose email domain matches one of the
-        /// organization's domains. org.Domains is a comma-separated list, such as "a.com,b.org",
+        /// organization's domains. org.Domains is a comma-separated list, such as "%@a.com,%@b.org",
         /// which gives two updates whose row counts are added together.
         /// </summary>
         public static void UpdateCustomersOrganizationByDomain(QlmContext qlmContext, string eOrganization, out string result)

@@ -173,6 +173,13 @@ namespace Qlm.Tests.Server
 
             Assert.Equal(first + 1, Convert.ToInt32(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))));
             Assert.Equal((first + 1).ToString(), XDocument.Parse(reply).Root.Element("userID")?.Value);
+
+            // Session 18: an organisation's domains are patterns ('%' a wildcard, as AddUser's domain match reads them);
+            // UpdateCustomersOrganizationByDomain put '%@' before each, so it joined no customer.
+            ServerDb.Scalar("INSERT INTO CustomerOrganizations (OrganizationID, OrganizationName, Domains) VALUES (@c, @c, @d)",
+                ("@c", first), ("@d", "%" + first + "@example.com"));
+            await Post(client, "UpdateCustomersOrganizationByDomain", "{\"eOrganization\":\"" + first + "\"}");
+            Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
