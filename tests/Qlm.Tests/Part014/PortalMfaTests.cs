@@ -55,7 +55,8 @@ namespace Qlm.Tests.Part014
         // (before, it handed none, and the middleware signed the user out at the first page). As a browser takes it: the
         // log-on form is posted from its page (the Referer), the second step is reached with that page as RequestedUrl (the
         // session middleware adds it), and the step's form posts to its own address; before, the middleware set the path of
-        // any request whose RequestedUrl names the log-in page to the log-in page, so the step's form posted there (400).
+        // any request whose RequestedUrl names the log-in page to the log-in page, so the step's form posted there (400); and it
+        // dropped that request's whole query, so the step lost the page asked for and "remember me" (it signed in to "/", 404).
         [Fact]
         public async Task AuthenticatorCodeFromTheUsersKeySignsTheUserIn()
         {
@@ -74,7 +75,7 @@ namespace Qlm.Tests.Part014
                 }
                 using HttpClient client = portal.Browser();
                 var logInPage = new Uri(client.BaseAddress, "/Account/Login");
-                Uri secondStep = (await portal.LogOn(client, user.UserName, Password, referer: logInPage)).Headers.Location;
+                Uri secondStep = (await portal.LogOn(client, user.UserName, Password, true, logInPage, "/QlmPortal?filter=x")).Headers.Location;
                 Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
                 string step = await client.GetStringAsync(secondStep.PathAndQuery + "&RequestedUrl=" + Uri.EscapeDataString(logInPage.ToString()));
 
@@ -87,7 +88,8 @@ namespace Qlm.Tests.Part014
                     ["__RequestVerificationToken"] = Regex.Match(step, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
                 }));
                 Assert.Equal(HttpStatusCode.Redirect, signedIn.StatusCode);
-                Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
+                Assert.StartsWith("/QlmPortal?filter=x&QlmSessionToken=", signedIn.Headers.Location.PathAndQuery);
+                Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => Regex.IsMatch(c, "^.AspNetCore.Identity.Application=[^;]+; expires="));
                 await client.GetAsync(signedIn.Headers.Location);
                 HttpResponseMessage portalPage = await client.GetAsync("/QlmPortal");
                 Assert.Equal(HttpStatusCode.OK, portalPage.StatusCode);

@@ -59,8 +59,9 @@ namespace QlmPortalNetCore.Middleware
                     path2.Contains("login", StringComparison.OrdinalIgnoreCase))
                 {
                     // The page asked for goes on without RequestedUrl parameter (its endpoint is already chosen: a path set
-                    // to the log-in page only sent the page's forms there)
-                    context.Request.QueryString = new QueryString("");
+                    // to the log-in page only sent the page's forms there); its other parameters stay (the whole query went: the
+                    // second sign-in step lost its return address and "remember me")
+                    context.Request.QueryString = QueryString.Create(context.Request.Query.Where(q => !q.Key.Equals("RequestedUrl", StringComparison.OrdinalIgnoreCase)));
                     await _next(context);
                     return;
                 }
