@@ -220,6 +220,12 @@ namespace Qlm.Tests.Part014
                 // and the next page signed the user out.
                 Assert.Equal("/QlmPortal", (await client.GetAsync("/QlmPortal?QlmSessionToken=" + Guid.NewGuid())).Headers.Location?.OriginalString);
                 Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
+
+                // A log-on that goes back to an account page (the change-password page asked for while logged off): the token is kept
+                // there too (the middleware checks no account page: none was kept, and the next page signed the user out).
+                await client.GetAsync("/Account/Logout");
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync((await portal.LogOn(client, user.UserName, Password, returnUrl: "/Account/Manage/ChangePassword")).Headers.Location)).StatusCode);
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
             }
             finally
             {
