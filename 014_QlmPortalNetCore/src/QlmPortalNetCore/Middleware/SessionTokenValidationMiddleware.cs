@@ -59,8 +59,9 @@ namespace QlmPortalNetCore.Middleware
                     path2.Contains("login", StringComparison.OrdinalIgnoreCase))
                 {
                     // The page asked for goes on without RequestedUrl parameter (its endpoint is already chosen: a path set
-                    // to the log-in page only sent the page's forms there)
-                    context.Request.QueryString = new QueryString("");
+                    // to the log-in page only sent the page's forms there); its other parameters stay (the whole query went: the
+                    // second sign-in step lost its return address and "remember me")
+                    context.Request.QueryString = QueryString.Create(context.Request.Query.Where(q => !q.Key.Equals("RequestedUrl", StringComparison.OrdinalIgnoreCase)));
                     await _next(context);
                     return;
                 }
@@ -83,6 +84,10 @@ namespace QlmPortalNetCore.Middleware
                     || path3.Contains("signalr", StringComparison.OrdinalIgnoreCase)
                     || path3.Contains("connect", StringComparison.OrdinalIgnoreCase))
                 {
+                    // A sign-in's token handed on to such a page (a log-on back to the change-password page) is kept as below: the
+                    // next page found no cookie and signed the user out.
+                    if (signInManager.IsSignedIn(context.User) && context.Request.Query.TryGetValue("QlmSessionToken", out var signInToken))
+                        context.Response.Cookies.Append("QlmSessionToken", signInToken.ToString(), new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, Path = $"{_pathBase}/" });
                     await _next(context);
                     return;
                 }
