@@ -30,6 +30,7 @@ namespace Qlm.Tests.Server
                 ["ConnectionStrings:DefaultConnection"] = ServerDb.ConnectionString,
                 ["ApiUsageTracking:Enabled"] = "true",
                 ["ApiUsageTracking:FlushIntervalMs"] = "100",
+                ["ApiUsageTracking:DefaultCustomer"] = customer,
             }).Build();
             var services = new ServiceCollection();
             services.AddLogging();
@@ -49,17 +50,18 @@ namespace Qlm.Tests.Server
             // segment, as long as a request line may be) were refused, and the writer kept saving that batch again:
             // nothing more was metered.
             string page = customer + new string('p', 2100);
-            async Task<long> Logged(string path, string who, string operation)
+            async Task<long> Logged(string path, string who, string operation, string soapAction = null, int want = 1)
             {
                 var context = new DefaultHttpContext { RequestServices = provider };
                 context.Request.Method = "GET";
                 context.Request.Path = path;
+                if (soapAction != null) context.Request.Headers["SOAPAction"] = soapAction;
                 await pipeline(context);
                 long logged = 0;
-                for (int i = 0; i < 100 && logged == 0; i++)
+                for (int i = 0; i < 100 && logged < want; i++)
                 {
                     await Task.Delay(100);
-                    logged = Convert.ToInt64(ServerDb.Scalar("select count(*) from ApiUsageLog where Customer=@c and Operation=@o and ResponseBytes=5", ("@c", who), ("@o", operation)));
+                    logged = Convert.ToInt64(ServerDb.Scalar("select count(*) from ApiUsageLog where Customer=@c and IFNULL(Operation,'')=@o and ResponseBytes=5", ("@c", who), ("@o", operation)));
                 }
                 return logged;
             }
@@ -67,14 +69,20 @@ namespace Qlm.Tests.Server
             {
                 Assert.Equal(1, await Logged("/" + page, page, page));
                 Assert.Equal(1, await Logged($"/{customer}/api/v1/QlmApi/PingHttp", customer, "PingHttp"));
+                // Session 18: GET / (no operation) and GET / with an empty SOAPAction ("") are rolled up into one row; the
+                // roll-up stored two, and its next run threw (the scheduled roll-up's throw stops the host).
+                Assert.Equal(1, await Logged("/", customer, ""));
+                Assert.Equal(2, await Logged("/", customer, "", "\"\"", 2));
 
                 var now = DateTime.UtcNow;
-                using (var scope = provider.CreateScope())
-                    await scope.ServiceProvider.GetRequiredService<UsageReportService>().RollupMonthAsync(now.Year, now.Month);
+                for (int i = 0; i < 2; i++)
+                    using (var scope = provider.CreateScope())
+                        await scope.ServiceProvider.GetRequiredService<UsageReportService>().RollupMonthAsync(now.Year, now.Month);
                 var calls = ServerDb.Scalar("select CallCount from ApiUsageMonthly where Customer=@c and Year=@y and Month=@m and Operation='PingHttp'",
                     ("@c", customer), ("@y", now.Year), ("@m", now.Month));
                 Assert.Equal(1L, Convert.ToInt64(calls));
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("select CallCount from ApiUsageMonthly where Customer=@c and Operation=@c", ("@c", page))));
+                Assert.Equal("1/2", ServerDb.Scalar("select concat(count(*),'/',sum(CallCount)) from ApiUsageMonthly where Customer=@c and IFNULL(Operation,'')=''", ("@c", customer)));
             }
             finally
             {

@@ -110,8 +110,17 @@ public sealed class UsageReportService
             foreach (var line in customerReport.Operations)
             {
                 // Null and empty operation names share one key here, so an event group with either
-                // value updates the same stored row instead of adding a second.
-                if (!existingByKey.TryGetValue((customerReport.Customer, line.Operation ?? string.Empty), out var row))
+                // value updates the same stored row instead of adding a second (a row added in this run
+                // is keyed too, and the second group adds to it: one timestamp marks this run's rows).
+                var key = (customerReport.Customer, line.Operation ?? string.Empty);
+                if (existingByKey.TryGetValue(key, out var row) && row.GeneratedDateUtc == now)
+                {
+                    row.CallCount += line.CallCount;
+                    row.TotalRequestBytes += line.TotalRequestBytes;
+                    row.TotalResponseBytes += line.TotalResponseBytes;
+                    continue;
+                }
+                if (row == null)
                 {
                     row = new ApiUsageMonthly
                     {
@@ -121,6 +130,7 @@ public sealed class UsageReportService
                         Operation = line.Operation
                     };
                     ctx.ApiUsageMonthlies.Add(row);
+                    existingByKey[key] = row;
                 }
 
                 // Rows for an existing key are overwritten, not incremented; rerunning mid-month
