@@ -92,7 +92,7 @@ namespace QlmPortalNetCore
         public const string QlmInitialize = "QlmInitialize";
         public const string raNone = "raNone";
         public const string QlmEnd = "QlmEnd";
-        public const string raEmail = "raEmail";
+        public const string raEmail = "Email"; // the field the edit-customer form marks and reads
     }
 
     public static class QlmMessageRes

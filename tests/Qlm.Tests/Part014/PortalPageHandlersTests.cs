@@ -9,6 +9,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using DevExpress.Data.Filtering;
@@ -19,6 +20,8 @@ using Qlm.Tests.Server;
 using Xunit;
 using PortalLicenseRecord = portal::QlmPortalNetCore.Services.LicenseInfoService.LicenseRecord;
 using QlmEditLicenseControl = portal::QlmPortalNetCore.Components.Shared.QlmEditLicenseControl;
+using QlmEditCustomerControl = portal::QlmPortalNetCore.Components.Shared.QlmEditCustomerControl;
+using CustomerRecord = portal::QlmPortalNetCore.Services.CustomerService.CustomerRecord;
 using QlmPortalPage = portal::QlmPortalNetCore.Components.Pages.QlmPortal;
 using QlmSendMail = portal::QlmPortalNetCore.Components.Shared.QlmSendMail;
 using MainLayout = portal::QlmPortalNetCore.Components.Layout.MainLayout;
@@ -129,6 +132,45 @@ namespace Qlm.Tests.Part014
 
             await Call(editor, "InitializeAsync2");
             Assert.Equal(false, visible);
+        }
+
+        /// <summary>A popup of the page rendered as the page opens it; its handlers run on its circuit, its markup is read after.</summary>
+        private static async Task<(T Popup, Dispatcher Circuit, Func<Task<string>> Html)> Open<T>(IServiceScope scope, string name, object value) where T : IComponent
+        {
+            scope.ServiceProvider.GetRequiredService<Microsoft.AspNetCore.Http.IHttpContextAccessor>().HttpContext = new Microsoft.AspNetCore.Http.DefaultHttpContext { RequestServices = scope.ServiceProvider };
+            var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);
+            T popup = default;
+            RenderFragment opened = b => { b.OpenComponent<T>(0); b.AddComponentParameter(1, "IsVisible", true); b.AddComponentParameter(2, name, value); b.AddComponentReferenceCapture(3, c => popup = (T)c); b.CloseComponent(); };
+            var root = await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<CascadingValue<int>>(
+                ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = opened })));
+            return (popup, renderer.Dispatcher, () => renderer.Dispatcher.InvokeAsync(root.ToHtmlString));
+        }
+
+        // Edit licence, the form's checks: every editor shows, and Update with no e-mail, licence model or seats and a negative
+        // release period marks those four fields. Before, six editors (licence model, seats, floating seats, release count and
+        // period, e-mail) carried "d-none" (hidden) whatever the checks found, and two marks went under names no editor reads.
+        [Fact]
+        public async Task EditLicenceShowsItsFieldsAndMarksTheOnesRefused()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var (editor, circuit, html) = await Open<QlmEditLicenseControl>(scope, "LicenseToEdit",
+                new PortalLicenseRecord { ActivationKey = "AK-S18-FORM", ProductID = env.ProductId, MajorVersion = 1, NumLicenses = 0, MaxReleasePeriodInDays = -1 });
+            Assert.DoesNotContain("d-none", await html());
+
+            await circuit.InvokeAsync(() => Call(editor, "InitializeAsync"));
+            Assert.Equal(4, Regex.Matches(await html(), "is-invalid").Count);
+        }
+
+        // Edit customer, the form's one check: Save with the e-mail cleared is refused and marks the e-mail box. Before, the
+        // mark went under another name than the box reads, and the box's class ran into it ("form-controlfield-error").
+        [Fact]
+        public async Task EditCustomerMarksTheEmptyEmail()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var (editor, circuit, html) = await Open<QlmEditCustomerControl>(scope, "CustomerToEdit", new CustomerRecord { FullName = "S18 Form" });
+
+            await circuit.InvokeAsync(() => Call(editor, "SaveChanges"));
+            Assert.Contains(" form-control field-error\"", await html());
         }
 
         // Delete a licence, the OK of the page's confirmation: the deletion goes to the licence server and the confirmation

@@ -836,7 +836,7 @@ namespace QlmPortalNetCore.Components.Shared
                 editor.AddComponentParameter(10, "ValueExpression", (Expression<Func<string?>>)(() => SelectedOrganization));
                 editor.CloseComponent();
             });
-            RenderFormGroup(builder, 16, "txtEmailResource1.Caption", true, TextBoxEditor("form-control" + GetFieldErrorClass("Email"), Email, value => Email = value, () => Email));
+            RenderFormGroup(builder, 16, "txtEmailResource1.Caption", true, TextBoxEditor("form-control " + GetFieldErrorClass("Email"), Email, value => Email = value, () => Email));
             RenderFormGroup(builder, 17, "txtEmailDistributionListResource1.Caption", false, TextBoxEditor("form-control", EmailDistributionList, value => EmailDistributionList = value, () => EmailDistributionList));
             RenderFormGroup(builder, 18, "txtPhoneResource1.Caption", false, TextBoxEditor("form-control", Phone, value => Phone = value, () => Phone));
             RenderFormGroup(builder, 19, "txtMobileResource1.Caption", false, TextBoxEditor("form-control", Mobile, value => Mobile = value, () => Mobile));

@@ -174,7 +174,7 @@ namespace QlmPortalNetCore.Components.Shared
             if (Model.NumLicenses <= 0)
             {
                 OnUpdateError.InvokeAsync("Number of Licenses must be greater than zero.");
-                MarkField("License Seats");
+                MarkField("NumLicenses");
                 isValid = false;
             }
 
@@ -197,7 +197,7 @@ namespace QlmPortalNetCore.Components.Shared
             if (Model.MaxReleasePeriodInDays < 0)
             {
                 OnUpdateError.InvokeAsync("Max Release Period must be non-negative.");
-                MarkField("MaxReleasePeriod");
+                MarkField("MaxReleasePeriodInDays");
                 isValid = false;
             }
 

@@ -106,18 +106,15 @@ namespace QlmPortalNetCore.Components.Shared
         private QlmLicenseModelMgr? _licenseModelMgr { get => licenseModelMgr; set => licenseModelMgr = value; }
 
         private void MarkField(string fieldName) => featureSelectionMap[fieldName] = true;
-        /// <summary>
-        /// A field with no entry counts as set, so only an explicit false stored for it makes it
-        /// unset; MarkField can only store true.
-        /// </summary>
+        /// <summary>Whether the last validation marked the field (before, every field counted as set and its editor was hidden).</summary>
         private bool IsFieldSet(string fieldName) =>
-            !featureSelectionMap.TryGetValue(fieldName, out bool v) || v;
+            featureSelectionMap.TryGetValue(fieldName, out bool v) && v;
         private void ClearFieldStates() => featureSelectionMap.Clear();
 
         // ── Validation helpers ──────────────────────────────────────
 
         private string GetFieldMessage(string fieldName) =>
-            IsFieldSet(fieldName) ? "d-none" : "";
+            IsFieldSet(fieldName) ? "is-invalid" : "";
 
         /// <summary>Whether this operator is allowed to revoke license keys.</summary>
         private bool CanRevokeKeys => AffiliateService?.CanRevokeKeys(PortalSession) ?? false;
