@@ -22,6 +22,7 @@ using PortalLicenseRecord = portal::QlmPortalNetCore.Services.LicenseInfoService
 using QlmEditLicenseControl = portal::QlmPortalNetCore.Components.Shared.QlmEditLicenseControl;
 using QlmEditCustomerControl = portal::QlmPortalNetCore.Components.Shared.QlmEditCustomerControl;
 using CustomerRecord = portal::QlmPortalNetCore.Services.CustomerService.CustomerRecord;
+using QlmRenewSubscription = portal::QlmPortalNetCore.Components.Shared.QlmRenewSubscription;
 using QlmPortalPage = portal::QlmPortalNetCore.Components.Pages.QlmPortal;
 using QlmSendMail = portal::QlmPortalNetCore.Components.Shared.QlmSendMail;
 using MainLayout = portal::QlmPortalNetCore.Components.Layout.MainLayout;
@@ -171,6 +172,26 @@ namespace Qlm.Tests.Part014
 
             await circuit.InvokeAsync(() => Call(editor, "SaveChanges"));
             Assert.Contains(" form-control field-error\"", await html());
+        }
+
+        // Renew subscription, the popup's check: OK with the date cleared is refused, and the box stays empty and marked when the
+        // page renders again for its error popup (handing the popup its parameters again). Before, each parameter pass put
+        // today + 7 days back into the box and cleared the mark, so the mark never showed.
+        [Fact]
+        public async Task RenewRefusedKeepsTheClearedDateMarked()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var licence = new PortalLicenseRecord { ActivationKey = "AK-S18-RENEW" };
+            var (popup, circuit, html) = await Open<QlmRenewSubscription>(scope, "SelectedLicense", licence);
+            Set(popup, "ExpiryDate", null);
+
+            await circuit.InvokeAsync(async () =>
+            {
+                await Call(popup, "HandleOkClick");
+                await popup.SetParametersAsync(ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["IsVisible"] = true, ["SelectedLicense"] = licence }));
+            });
+            Assert.Null(Get(popup, "ExpiryDate"));
+            Assert.Contains("field-invalid", await html());
         }
 
         // Delete a licence, the OK of the page's confirmation: the deletion goes to the licence server and the confirmation

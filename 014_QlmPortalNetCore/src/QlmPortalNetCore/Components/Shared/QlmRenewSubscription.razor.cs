@@ -50,10 +50,10 @@ namespace QlmPortalNetCore.Components.Shared
         private bool showAlert = false;
         private bool showValidationError = false;
 
-        protected override void OnParametersSet()
+        protected override void OnInitialized()
         {
-            // This runs on every parameter update while the popup is visible, not only when it
-            // first opens. Each update logs another open entry and re-seeds ExpiryDate.
+            // Once per opening (the page adds the popup when it opens). It ran at every parameter
+            // pass, so the page's render for a refusal's error popup re-seeded the date and cleared the mark.
             if (IsVisible && SelectedLicense != null)
             {
                 // Log popup open
