@@ -125,7 +125,7 @@ namespace Qlm.Tests.Part014
             Set(editor, "IsVisible", true);
             Set(editor, "OnUpdateError", new EventCallback<string>(null, (Action<string>)(m => error = m)));
             Set(editor, "IsVisibleChanged", new EventCallback<bool>(null, (Action<bool>)(v => visible = v)));
-            await Call(editor, "OnParametersSetAsync");
+            await Call(editor, "OnInitializedAsync");
 
             await Call(editor, "InitializeAsync");
             Assert.Equal("License Model is required.", error);
@@ -147,18 +147,25 @@ namespace Qlm.Tests.Part014
             return (popup, renderer.Dispatcher, () => renderer.Dispatcher.InvokeAsync(root.ToHtmlString));
         }
 
-        // Edit licence, the form's checks: every editor shows, and Update with no e-mail, licence model or seats and a negative
-        // release period marks those four fields. Before, six editors (licence model, seats, floating seats, release count and
-        // period, e-mail) carried "d-none" (hidden) whatever the checks found, and two marks went under names no editor reads.
+        // Edit licence, the form's checks: every editor shows, and Update with the e-mail cleared, no licence model or seats and a
+        // negative release period marks those four fields, which keep what was typed when the page renders again for its error
+        // popup. Before, six editors (licence model, seats, floating seats, release count and period, e-mail) carried "d-none"
+        // (hidden) whatever the checks found, two marks went under names no editor reads, and that render refilled the form.
         [Fact]
         public async Task EditLicenceShowsItsFieldsAndMarksTheOnesRefused()
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
-            var (editor, circuit, html) = await Open<QlmEditLicenseControl>(scope, "LicenseToEdit",
-                new PortalLicenseRecord { ActivationKey = "AK-S18-FORM", ProductID = env.ProductId, MajorVersion = 1, NumLicenses = 0, MaxReleasePeriodInDays = -1 });
+            var licence = new PortalLicenseRecord { ActivationKey = "AK-S18-FORM", ProductID = env.ProductId, MajorVersion = 1, NumLicenses = 0, MaxReleasePeriodInDays = -1, Email = "s18@example.test" };
+            var (editor, circuit, html) = await Open<QlmEditLicenseControl>(scope, "LicenseToEdit", licence);
             Assert.DoesNotContain("d-none", await html());
+            Set(Get(editor, "Model"), "Email", "");
 
-            await circuit.InvokeAsync(() => Call(editor, "InitializeAsync"));
+            await circuit.InvokeAsync(async () =>
+            {
+                await Call(editor, "InitializeAsync");
+                await editor.SetParametersAsync(ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["IsVisible"] = true, ["LicenseToEdit"] = licence }));
+            });
+            Assert.Equal("", Get(Get(editor, "Model"), "Email"));
             Assert.Equal(4, Regex.Matches(await html(), "is-invalid").Count);
         }
 

@@ -138,10 +138,10 @@ namespace QlmPortalNetCore.Components.Shared
             }
         }
 
-        protected override async Task OnParametersSetAsync()
+        protected override async Task OnInitializedAsync()
         {
-            // This runs each time the parent sets parameters, and while visible it rebuilds the
-            // form from LicenseToEdit every time, replacing the previous Model.
+            // Once per opening (the page adds the editor when it opens). It ran at every parameter
+            // pass, so the page's render for a refusal's error popup refilled the form from LicenseToEdit.
             if (IsVisible)
             {
 
