@@ -225,6 +225,7 @@ namespace Qlm.Tests.Part014
             QlmServerUtils.QlmApp.productMgr.Clear();
             Set(control, "PortalSession", await env.SignedInSession(scope, g => g.CanCreateKeys = true));
             Set(control, "IsVisible", true);
+            await Call(control, "OnInitializedAsync");
             await Call(control, "OnParametersSetAsync");
             await Call(control, "LoadLicenseDataAsync");
             object model = Get(control, "Model");
@@ -245,6 +246,9 @@ namespace Qlm.Tests.Part014
                 await Call(control, "LoadProductsAsync");
             }
             Assert.Contains("The license of the license server is not valid (test).", error);
+            // The page renders again for its error popup (the form's parameter pass): the form keeps what was typed.
+            await Call(control, "OnParametersSetAsync");
+            Assert.Same(model, Get(control, "Model"));
             QlmPortalApp app = scope.ServiceProvider.GetRequiredService<QlmPortalApp>();
             string url = app.webServiceUrl, closed = "http://127.0.0.1:" + OnThisMachine.FreePort();
             app.webServiceUrl = closed;

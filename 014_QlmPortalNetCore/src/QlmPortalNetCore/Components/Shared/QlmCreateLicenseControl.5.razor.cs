@@ -17,13 +17,13 @@ namespace QlmPortalNetCore.Components.Shared
 {
     public partial class QlmCreateLicenseControl : ComponentBase
     {
-        protected override async Task OnParametersSetAsync()
+        protected override async Task OnInitializedAsync()
         {
             // Task.Delay(0) is already complete, so this await finishes at once and the rest of
             // the method runs synchronously.
             await Task.Delay(0).ConfigureAwait(false);
-            // A fresh model on every parameter set discards whatever the form held before, so each
-            // re-render from the parent resets all fields to their defaults.
+            // A fresh model once per opening (the page adds the form when it opens). It ran at every
+            // parameter pass, so the page's render for an error popup reset every field.
             Model = new CreateLicenseModel();
             try
             {
