@@ -268,8 +268,10 @@ namespace Qlm.Tests.Part014
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
         }
 
-        // The create-licence popup renders as the page opens it, with its new-customer popup. Before, nothing registered
-        // the HttpClient that the new-customer popup injects: opening either popup failed.
+        // The create-licence popup renders as the page opens it, with its new-customer popup; OK with the fields it opens with
+        // (no product, licence model, licences or activations) is refused and marks those four. Before, nothing registered the
+        // HttpClient that the new-customer popup injects: opening either popup failed; and nothing called SetFieldFlag, the
+        // marks' setter, so a refusal showed nothing.
         [Fact]
         public async Task CreateLicencePopupRendersWithItsNewCustomerPopup()
         {
@@ -277,11 +279,16 @@ namespace Qlm.Tests.Part014
             var http = scope.ServiceProvider.GetRequiredService<Microsoft.AspNetCore.Http.IHttpContextAccessor>();
             http.HttpContext = new Microsoft.AspNetCore.Http.DefaultHttpContext { RequestServices = scope.ServiceProvider };
             await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, NullLoggerFactory.Instance);
+            QlmCreateLicenseControl form = null;
+            RenderFragment opened = b => { b.OpenComponent<QlmCreateLicenseControl>(0); b.AddComponentParameter(1, "IsVisible", true); b.AddComponentReferenceCapture(2, c => form = (QlmCreateLicenseControl)c); b.CloseComponent(); };
+            var session = await env.SignedInSession(scope, g => g.CanCreateKeys = true);
 
-            string html = await renderer.Dispatcher.InvokeAsync(async () => (await renderer.RenderComponentAsync<QlmCreateLicenseControl>(
-                ParameterView.FromDictionary(new Dictionary<string, object> { ["IsVisible"] = true }))).ToHtmlString());
+            var page = await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<CascadingValue<QlmPortalSession>>(
+                ParameterView.FromDictionary(new Dictionary<string, object> { ["Name"] = "PortalSession", ["Value"] = session, ["ChildContent"] = opened })));
+            Assert.Contains("pcCreateLicenseResource1.HeaderText", await renderer.Dispatcher.InvokeAsync(page.ToHtmlString));
 
-            Assert.Contains("pcCreateLicenseResource1.HeaderText", html);
+            await renderer.Dispatcher.InvokeAsync(() => Call(form, "CreateLicenseKeysAsync"));
+            Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(await renderer.Dispatcher.InvokeAsync(page.ToHtmlString), "is-invalid").Count);
         }
 
         // Edit the details of an activation (the workstation popup's update): the user data goes to the server's

@@ -195,13 +195,15 @@ namespace QlmPortalNetCore.Components.Shared
 
         private bool IsModelValid()
         {
-            if (string.IsNullOrWhiteSpace(Model.Product)) return false;
-            if (string.IsNullOrWhiteSpace(Model.LicenseModel)) return false;
+            // Each field refused is marked for its editor (GetFieldCssClass); before, nothing called SetFieldFlag.
+            featureEnabled.Clear();
+            if (string.IsNullOrWhiteSpace(Model.Product)) SetFieldFlag("Product");
+            if (string.IsNullOrWhiteSpace(Model.LicenseModel)) SetFieldFlag("LicenseModel");
             // Licenses and activations must be at least 1. Floating seats may be 0.
-            if (Model.NumberOfLicenses <= 0) return false;
-            if (Model.NumberOfActivations <= 0) return false;
-            if (Model.FloatingSeats < 0) return false;
-            return true;
+            if (Model.NumberOfLicenses <= 0) SetFieldFlag("NumberOfLicenses");
+            if (Model.NumberOfActivations <= 0) SetFieldFlag("NumberOfActivations");
+            if (Model.FloatingSeats < 0) SetFieldFlag("FloatingSeats");
+            return featureEnabled.Count == 0;
         }
 
         private bool IsSupportedLicenseModel(string licenseModel)
