@@ -147,12 +147,12 @@ public static class Utils
     /// <summary>Doubles each single quote, for a value placed in SQL text.</summary>
     public static string fixString(string value) => value == null ? string.Empty : value.Replace("'", "''");
 
-    /// <summary>True when one text contains the other (both already lower-cased by the caller).</summary>
+    /// <summary>True when the first text (an organisation's name) contains the second (both already lower-cased by the caller).</summary>
     public static bool StringMatch(string a, string b)
     {
         if (string.IsNullOrEmpty(a) || string.IsNullOrEmpty(b))
             return false;
-        return a.Contains(b) || b.Contains(a);
+        return a.Contains(b);
     }
 
     /// <summary>Joins two names with a space, leaving out an empty one.</summary>

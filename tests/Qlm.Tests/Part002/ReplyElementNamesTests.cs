@@ -92,10 +92,15 @@ namespace Qlm.Tests.Part002
                 string list = http.PostAsync(url + "/GetOrganizations", new System.Net.Http.StringContent("{\"eFilter\":\"OrganizationID=" + id + "\"}",
                     System.Text.Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
                 Assert.Contains("&lt;OrganizationName&gt;Org" + id + "&lt;/OrganizationName&gt;", list);
+
+                // Session 18: a name of 8 letters or more finds the organisation whose name holds it, not one whose
+                // name it holds ("Org<id> Two" gave "Org<id>").
+                ServerDb.Scalar("INSERT INTO CustomerOrganizations (OrganizationID, OrganizationName) VALUES (@i + 1, @n)", ("@i", id), ("@n", "Org" + id + " Two"));
+                Assert.Equal(id + 1, license.GetOrganization(url, -1, "Org" + id + " Two").OrganizationID);
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID=@i", ("@i", id));
+                ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID IN (@i, @i + 1)", ("@i", id));
             }
         }
     }
