@@ -308,11 +308,15 @@ namespace Qlm.Tests.Part014
 
         // Create a customer (the new-customer popup's OK): the server adds the customer, and the popup reads its id from
         // the reply and reports it created. Before, it read the id as qlmlicense/custid, where the server answers
-        // ZenvoTor/userID: every customer added was reported as not created.
+        // ZenvoTor/userID: every customer added was reported as not created. The organisation chosen is the one of that
+        // name (before, "Northwind" where "Northwind Traders" was chosen: the manager's search takes a name held in another).
         [Fact]
         public async Task CreateCustomerAddsTheCustomerAndReportsItCreated()
         {
-            string email = "s8c" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test";
+            string email = "s8c" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test", org = "S18 Northwind " + email;
+            long orgId = 918_000_000 + Random.Shared.Next(1_000_000);
+            foreach (var (id, name) in new[] { (orgId, org), (orgId + 1, org + " Traders") })
+                ServerDb.Scalar("INSERT INTO CustomerOrganizations VALUES (@i, @n, -1, -1, '', '', '', 0)", ("@i", id), ("@n", name));
             try
             {
                 using IServiceScope scope = env.Portal.Services.CreateScope();
@@ -320,6 +324,7 @@ namespace Qlm.Tests.Part014
                 string created = null, error = null;
                 Set(control, "Email", email);
                 Set(control, "FullName", "S8 Customer");
+                Set(control, "SelectedOrganization", org + " Traders");
                 Set(control, "OnCreateError", new EventCallback<string>(null, (Action<string>)(m => error = m)));
                 Set(control, "OnCustomerCreated", new EventCallback<string>(null, (Action<string>)(m => created = m)));
 
@@ -328,10 +333,12 @@ namespace Qlm.Tests.Part014
                 Assert.Null(error);
                 Assert.Equal(email, created);
                 Assert.Equal("S8 Customer", ServerDb.Scalar("SELECT FullName FROM Customers WHERE Email = @e", ("@e", email)));
+                Assert.Equal(orgId + 1, Convert.ToInt64(ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", email))));
             }
             finally
             {
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));
+                ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID IN (@i, @i + 1)", ("@i", orgId));
             }
         }
 

@@ -859,7 +859,10 @@ public class QlmCreateCustomerControl : ComponentBase
 			// Find the organization ID from the name if selected			
 			if (!string.IsNullOrEmpty(SelectedOrganization) && SelectedOrganization != @"")
 				{
-				QlmOrganization? org = PortalApp.GetOrgMgr(false).FindOrganization(-1, SelectedOrganization);
+				// The organisation of exactly the name chosen first: the manager's name search takes the first whose name
+				// holds the other ("Northwind" for "Northwind Traders").
+				QlmOrganizationMgr orgMgr = PortalApp.GetOrgMgr(false);
+				QlmOrganization? org = orgMgr.Organizations.Find(o => o.OrganizationName == SelectedOrganization) ?? orgMgr.FindOrganization(-1, SelectedOrganization);
 				if (org != null)
 					{
 					customerID = org.OrganizationID;
