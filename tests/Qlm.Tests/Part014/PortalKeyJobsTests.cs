@@ -90,9 +90,9 @@ namespace Qlm.Tests.Part014
         }
 
         /// <summary>The session of a signed-in portal user of a new group of the licence database (the layout cascades it).</summary>
-        public async Task<QlmPortalSession> SignedInSession(IServiceScope scope, Action<QlmServerUtils.QlmUserGroup> setGroup = null)
+        public async Task<QlmPortalSession> SignedInSession(IServiceScope scope, Action<QlmServerUtils.QlmUserGroup> setGroup = null, Action<ApplicationUser> setUser = null)
         {
-            ApplicationUser user = await Portal.UserOfANewGroup("Passw0rd!x", g => { g.Products = "Soap demo " + ProductId + " 1v0"; setGroup?.Invoke(g); });
+            ApplicationUser user = await Portal.UserOfANewGroup("Passw0rd!x", g => { g.Products = "Soap demo " + ProductId + " 1v0"; setGroup?.Invoke(g); }, setUser);
             users.Add(user);
             var session = ActivatorUtilities.CreateInstance<QlmPortalSession>(scope.ServiceProvider);
             session.UserProfile = new BlazorWebProfile(user.Id, scope.ServiceProvider.GetRequiredService<IServiceScopeFactory>(), scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>());
@@ -262,6 +262,22 @@ namespace Qlm.Tests.Part014
             await Call(control, "SubmitAsync");
             Assert.Equal(false, visible);
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+
+            // A user of the group "None" is shown the user-group picker: the key is made under the group chosen (before,
+            // under "None").
+            ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = 'None'");
+            using IServiceScope scope2 = env.Portal.Services.CreateScope();
+            var picker = env.Attach(new QlmCreateLicenseControl(), scope2);
+            Set(picker, "PortalSession", await env.SignedInSession(scope2, g => { g.AffiliateID = "None"; g.CanCreateKeys = true; }, u => u.AffiliateID = "None"));
+            Set(picker, "IsVisible", true);
+            await Call(picker, "OnParametersSetAsync");
+            await Call(picker, "LoadLicenseDataAsync");
+            string group = ((QlmPortalSession)Get(control, "PortalSession")).UserProfile.AffiliateID;
+            foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 1), ("NumberOfActivations", 1), ("LicenseModel", "Trial floating") })
+                Set(Get(picker, "Model"), name, value);
+            await Call(picker, "LoadProductsAsync");
+            Assert.Equal(before + 2, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            Assert.Equal(group, ServerDb.Scalar("SELECT AffiliateID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
         }
 
         // The create-licence popup renders as the page opens it, with its new-customer popup. Before, nothing registered

@@ -1,6 +1,6 @@
 // Written (issue 15): the members of the licence-creation control that its pieces call and no piece holds, from
 // their callers. The keys are made by the licence server (QlmLicense.CreateActivationKeyWithExpiryDateEx4 at the
-// portal's webServiceUrl, for the product and licence model chosen in the form); the other handlers call the control's own pieces.
+// portal's webServiceUrl, for the product, licence model and user group chosen in the form); the other handlers call the control's own pieces.
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
@@ -114,7 +114,8 @@ namespace QlmPortalNetCore.Components.Shared
             license.DefineProduct(product.ID, product.Name, product.MajorVersion, product.MinorVersion, product.EncryptionKey, product.GUID);
             license.CreateActivationKeyWithExpiryDateEx4(app.webServiceUrl, Model.Email, Model.Features ?? string.Empty,
                 Math.Max(1, Model.NumberOfLicenses), Math.Max(1, Model.NumberOfActivations), Model.FloatingSeats, Model.NumberOfActivations > 1,
-                string.Empty, string.Empty, Model.UserData ?? string.Empty, PortalSession?.UserProfile?.AffiliateID ?? string.Empty,
+                string.Empty, string.Empty, Model.UserData ?? string.Empty,
+                _userGroupVisible && !string.IsNullOrEmpty(Model.UserGroup) ? Model.UserGroup : PortalSession?.UserProfile?.AffiliateID ?? string.Empty,
                 Model.ExpiryDate ?? DateTime.MinValue, Model.ExpiresInDays, Model.EnableMaintenancePlan, Model.IsGenericLicense,
                 (ELicenseModel)(_licenseModelMgr?.FindStatus(Model.LicenseModel ?? string.Empty)?.Id ?? -1), out string response);
             keys.AddRange(ParseCreatedKeys(response));
