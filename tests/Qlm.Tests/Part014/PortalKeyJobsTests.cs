@@ -90,9 +90,9 @@ namespace Qlm.Tests.Part014
         }
 
         /// <summary>The session of a signed-in portal user of a new group of the licence database (the layout cascades it).</summary>
-        public async Task<QlmPortalSession> SignedInSession(IServiceScope scope, Action<QlmServerUtils.QlmUserGroup> setGroup = null)
+        public async Task<QlmPortalSession> SignedInSession(IServiceScope scope, Action<QlmServerUtils.QlmUserGroup> setGroup = null, Action<ApplicationUser> setUser = null)
         {
-            ApplicationUser user = await Portal.UserOfANewGroup("Passw0rd!x", g => { g.Products = "Soap demo " + ProductId + " 1v0"; setGroup?.Invoke(g); });
+            ApplicationUser user = await Portal.UserOfANewGroup("Passw0rd!x", g => { g.Products = "Soap demo " + ProductId + " 1v0"; setGroup?.Invoke(g); }, setUser);
             users.Add(user);
             var session = ActivatorUtilities.CreateInstance<QlmPortalSession>(scope.ServiceProvider);
             session.UserProfile = new BlazorWebProfile(user.Id, scope.ServiceProvider.GetRequiredService<IServiceScopeFactory>(), scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>());
@@ -266,6 +266,22 @@ namespace Qlm.Tests.Part014
             await Call(control, "SubmitAsync");
             Assert.Equal(false, visible);
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+
+            // A user of the group "None" is shown the user-group picker: the key is made under the group chosen (before,
+            // under "None").
+            ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = 'None'");
+            using IServiceScope scope2 = env.Portal.Services.CreateScope();
+            var picker = env.Attach(new QlmCreateLicenseControl(), scope2);
+            Set(picker, "PortalSession", await env.SignedInSession(scope2, g => { g.AffiliateID = "None"; g.CanCreateKeys = true; }, u => u.AffiliateID = "None"));
+            Set(picker, "IsVisible", true);
+            await Call(picker, "OnParametersSetAsync");
+            await Call(picker, "LoadLicenseDataAsync");
+            string group = ((QlmPortalSession)Get(control, "PortalSession")).UserProfile.AffiliateID;
+            foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 1), ("NumberOfActivations", 1), ("LicenseModel", "Trial floating") })
+                Set(Get(picker, "Model"), name, value);
+            await Call(picker, "LoadProductsAsync");
+            Assert.Equal(before + 2, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            Assert.Equal(group, ServerDb.Scalar("SELECT AffiliateID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
         }
 
         // The create-licence popup renders as the page opens it, with its new-customer popup; OK with the fields it opens with
@@ -319,11 +335,15 @@ namespace Qlm.Tests.Part014
 
         // Create a customer (the new-customer popup's OK): the server adds the customer, and the popup reads its id from
         // the reply and reports it created. Before, it read the id as qlmlicense/custid, where the server answers
-        // ZenvoTor/userID: every customer added was reported as not created.
+        // ZenvoTor/userID: every customer added was reported as not created. The organisation chosen is the one of that
+        // name (before, "Northwind" where "Northwind Traders" was chosen: the manager's search takes a name held in another).
         [Fact]
         public async Task CreateCustomerAddsTheCustomerAndReportsItCreated()
         {
-            string email = "s8c" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test";
+            string email = "s8c" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test", org = "S18 Northwind " + email;
+            long orgId = 918_000_000 + Random.Shared.Next(1_000_000);
+            foreach (var (id, name) in new[] { (orgId, org), (orgId + 1, org + " Traders") })
+                ServerDb.Scalar("INSERT INTO CustomerOrganizations VALUES (@i, @n, -1, -1, '', '', '', 0)", ("@i", id), ("@n", name));
             try
             {
                 using IServiceScope scope = env.Portal.Services.CreateScope();
@@ -331,6 +351,7 @@ namespace Qlm.Tests.Part014
                 string created = null, error = null;
                 Set(control, "Email", email);
                 Set(control, "FullName", "S8 Customer");
+                Set(control, "SelectedOrganization", org + " Traders");
                 Set(control, "OnCreateError", new EventCallback<string>(null, (Action<string>)(m => error = m)));
                 Set(control, "OnCustomerCreated", new EventCallback<string>(null, (Action<string>)(m => created = m)));
 
@@ -339,10 +360,12 @@ namespace Qlm.Tests.Part014
                 Assert.Null(error);
                 Assert.Equal(email, created);
                 Assert.Equal("S8 Customer", ServerDb.Scalar("SELECT FullName FROM Customers WHERE Email = @e", ("@e", email)));
+                Assert.Equal(orgId + 1, Convert.ToInt64(ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", email))));
             }
             finally
             {
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));
+                ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID IN (@i, @i + 1)", ("@i", orgId));
             }
         }
 
