@@ -100,7 +100,7 @@ namespace QlmRestService
                 LicenseKeysDs.LicenseKeysRow dr1 = (LicenseKeysDs.LicenseKeysRow)dt.Rows[0];
 
                 computerLocking = GetRowIntOrDefault(dr1, "computerLocking", 1);
-                regKeyPasswordProtect = GetRowInt(dr1, "regKeyPasswordProtect");
+                regKeyPasswordProtect = GetRowInt(dr1, "NumLicenses");
                 productMgrXml = GetRowString(dr1, "productMgrXml");
 
                 licenseModel = QlmAspService.ELicenseModel.none;

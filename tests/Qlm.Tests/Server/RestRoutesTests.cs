@@ -137,6 +137,18 @@ namespace Qlm.Tests.Server
             foreach (var (k, pc) in new[] { (seats, "PC3-"), (key, "PC4-") })
                 Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
+
+            // Session 18: a one-seat key's renewal rebuilds the computer key the library reads (the seat count was read under
+            // a name no column holds, so only ActivationLog's keys, which a one-seat key has none of, were rebuilt).
+            string prk = (string)ServerDb.Scalar("SELECT PrK FROM Products WHERE ID=@p AND Major='1'", ("@p", product));
+            ServerDb.Scalar("UPDATE Products SET PrK=@k WHERE ID=@p", ("@k", IsUtils.IsCrypt.Encrypt(prk, QlmLicenseLib.mf.phl(QlmLicenseLib.mf.phk()))), ("@p", product));
+            QlmWebService.Global.RefreshProducts = true;
+            await Post(client, "RenewSubscriptionEx2", "{\"eActivationKey\":\"" + key + "\",\"expiryDate\":\"2031-06-01T00:00:00\"}");
+            var license = new QlmLicenseLib.QlmLicense(false, "", "", "", false);
+            license.DefineProduct(product, "Rest", 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", "");
+            license.PublicKey = (string)ServerDb.Scalar("SELECT PuK FROM Products WHERE ID=@p AND Major='1'", ("@p", product));
+            license.ValidateLicenseEx((string)ServerDb.Scalar("SELECT ComputerKey FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)), "PC4-" + product);
+            Assert.Equal(new DateTime(2031, 6, 1), license.ExpiryDate.Date);
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
