@@ -450,6 +450,7 @@ namespace DorleNor
                 // that comes back is shown as it is.
                 if (QlmUtility.ValidateAndStoreKeys(baseProps.license, activationKey, userKey, computerID, ref message) == true)
                 {
+                    baseProps.Status = QlmUtility.GetStatus(baseProps.license);
                     if (String.IsNullOrEmpty(message))
                     {
                         QlmLabelResult.Text = defaultMsgLicenseUpdatedOK;

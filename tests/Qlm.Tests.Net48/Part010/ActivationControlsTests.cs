@@ -258,6 +258,15 @@ public class ActivationControlsTests
                 control.Activate(null, EventArgs.Empty);
 
                 Assert.Contains(key, System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "license.txt")));
+                // offline: an activation key and this computer's key; the host is told the licence's status (it was
+                // the activation key's: still to be activated)
+                MelleVio.ELicenseStatus told = 0;
+                control.QlmActivate += (sender, args) => told = args.status;
+                Type(control, "QlmActivationTextBoxActivation", maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, new[] { 0, 0, 0, 0 }));
+                ((RadioButton)typeof(DorleNor.QlmActivationControl).GetField("QlmRadioButtonOffline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
+                Type(control, "QlmActivationTextBoxComputerKey", key);
+                control.Activate(null, EventArgs.Empty);
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo, told);
             }
             finally
             {
