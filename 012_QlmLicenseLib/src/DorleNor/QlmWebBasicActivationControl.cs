@@ -1285,6 +1285,7 @@ namespace DorleNor
                 // success text.
                 if (QlmUtility.ValidateAndStoreKeys(baseProps.license, activationKey, cKey, computerID, ref cErrorMessage))
                 {
+                    baseProps.Status = QlmUtility.GetIQlmLicenseObjectStatus(baseProps.license);
                     if (string.IsNullOrEmpty(cErrorMessage))
                     {
                         _labelQlmLicenseStatus.Text = QlmUtility.LibraryResources.QlmWebActivationSuccess();

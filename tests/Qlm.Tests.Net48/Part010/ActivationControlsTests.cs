@@ -217,6 +217,13 @@ public class ActivationControlsTests
                 string stored = string.Empty, computerKey = string.Empty;
                 control.baseProps.license.ReadKeys(ref stored, ref computerKey);
                 Assert.Equal(string.Empty, stored);
+                // offline with this computer's key: the host is told the licence's status (it was the key's: 516)
+                MelleVio.ELicenseStatus told = 0;
+                control.QlmActivate += (status, text) => told = status;
+                ((RadioButton)typeof(DorleNor.QlmWebBasicActivationControl).GetField("qlmRadioButtonOffline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
+                Type(control, "_textBoxComputerKey", maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }));
+                control.Activate(null, EventArgs.Empty);
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyPermanent, told);
             }
             finally
             {
