@@ -203,16 +203,22 @@ public class WizardTests
     [Fact]
     public void Job1_OfflineActivationWithOnlyAComputerKeyLetsTheWizardGoOn()
     {
-        string computerKey = KeyMaker(45, "WizardComputerKey", out string publicKey)
-            .CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 });
-        ActivateOffline(45, "WizardComputerKey", publicKey, null, computerKey,
+        var maker = KeyMaker(45, "WizardComputerKey", out string publicKey);
+        string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 });
+        MelleVio.ELicenseStatus told = 0;
+        // first one expired yesterday: refused, the host is told the licence's status (it was 1, no status)
+        ActivateOffline(45, "WizardComputerKey", publicKey, null, maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 }),
             wizard =>
             {
                 wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
                 wizard.QlmShowOfflineActivationKey = false;
+                wizard.QlmActivate += (sender, args) => told = args.status;
             },
             (wizard, page) =>
             {
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo | MelleVio.ELicenseStatus.EKeyExpired, told);
+                ((Control)Field(page, "SecondaryTextBox")).Text = computerKey;
+                ((Button)Field(page, "PrimaryButton")).PerformClick();
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out _));
                 page.SetFinishButton();
                 Assert.Equal(QlmWizardPage.EFinishButtonAction.Next, page.FinishButtonAction);
