@@ -405,6 +405,7 @@ namespace DorleNor.v10
 				}
 				else
 				{
+					licenseStatus = (int)LicenseStatusReader3.ReadStatus(license);
 					string text;
 					text = ErrorMessageFormatter.Format(StringResources.GetString(125720), ErrorCaptionGetter.Get(), message);
 					ResultWriter.Write(this, text, true);

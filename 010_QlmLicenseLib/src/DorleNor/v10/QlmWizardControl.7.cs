@@ -208,9 +208,10 @@ namespace DorleNor.v10
                 // The message is whatever the online activation page's label shows at the time the
                 // event is raised, so it must be raised after that label is updated.
                 evt.message = onlineActivationPage.messageLabel.Text;
-                // A stored status is passed on as is; 1 (none stored) reads the licence's, and
-                // if there is no licence the status keeps its default value.
-                if (licenseStatus != 1)
+                // A stored status of 1 is passed on as is and wins over the licence object.
+                // Otherwise the status comes from the licence, and if there is no licence the
+                // status keeps its default value.
+                if (licenseStatus == 1)
                     evt.status = (ELicenseStatus)(licenseStatus);
                 else
                     if (license != null)
