@@ -226,6 +226,9 @@ namespace Qlm.Tests.Part014
                 await client.GetAsync("/Account/Logout");
                 Assert.Equal(HttpStatusCode.OK, (await client.GetAsync((await portal.LogOn(client, user.UserName, Password, returnUrl: "/Account/Manage/ChangePassword")).Headers.Location)).StatusCode);
                 Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
+                // and a stale token on such a page keeps the cookie too (it was stored, and the next page signed the user out).
+                await client.GetAsync("/Account/Manage/ChangePassword?QlmSessionToken=" + Guid.NewGuid());
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
             }
             finally
             {

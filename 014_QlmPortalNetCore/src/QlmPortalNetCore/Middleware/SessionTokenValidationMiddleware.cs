@@ -84,10 +84,10 @@ namespace QlmPortalNetCore.Middleware
                     || path3.Contains("signalr", StringComparison.OrdinalIgnoreCase)
                     || path3.Contains("connect", StringComparison.OrdinalIgnoreCase))
                 {
-                    // A sign-in's token handed on to such a page (a log-on back to the change-password page) is kept as below: the
-                    // next page found no cookie and signed the user out.
+                    // A sign-in's token handed on to such a page (a log-on back to the change-password page) is kept as below (the
+                    // cookie's first, the address's may be stale): the next page found no cookie and signed the user out.
                     if (signInManager.IsSignedIn(context.User) && context.Request.Query.TryGetValue("QlmSessionToken", out var signInToken))
-                        context.Response.Cookies.Append("QlmSessionToken", signInToken.ToString(), new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, Path = $"{_pathBase}/" });
+                        context.Response.Cookies.Append("QlmSessionToken", context.Request.Cookies["QlmSessionToken"] ?? signInToken.ToString(), new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, Path = $"{_pathBase}/" });
                     await _next(context);
                     return;
                 }
