@@ -25,5 +25,23 @@ public class UserPasswordDialogTests
             Assert.Equal("alice", dialog.User);
             Assert.Equal("s3cret", IsUtils.Strings.fromSecureString(dialog.Password));
         }
+        // By keys: the password, Tab, Enter gives OK (Tab went on to the header's close button, whose Enter gave Cancel).
+        using (var dialog = new DorleNor.v10.QlmUserPwdFrm("someone"))
+        {
+            dialog.Shown += (s, e) =>
+            {
+                var box = (Control)typeof(DorleNor.v10.QlmUserPwdFrm).GetField("textBoxPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                box.Focus();
+                box.Text = "s3cret";
+                foreach (var key in new[] { Keys.Tab, Keys.Enter })
+                {
+                    Control c = dialog;
+                    while (c is ContainerControl cc && cc.ActiveControl != null) c = cc.ActiveControl;
+                    typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { key });
+                }
+                if (dialog.Visible) dialog.Close();
+            };
+            Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+        }
     }
 }

@@ -46,7 +46,8 @@ namespace DorleNor.v10
     internal static class SelfHolder018 { public static void wxp(ButtonBase b, TextImageRelation value) => b.TextImageRelation = value; }
     internal static class SelfHolder019 { public static void wxr(QlmButton b, int value) => b.TextOffset = value; }
     internal static class FlatStyleSetter { public static void teq(ButtonBase b, FlatStyle value) => b.FlatStyle = value; }
-    internal static class FlatAppearanceSetter { public static void tfa(ButtonBase b, bool value) => b.UseVisualStyleBackColor = value; }
+    // TabStop: the slot after TabIndex, where the plain designers (QlmProxySettingsFrm2, QlmAuthenticationFrm) set their close button's.
+    internal static class FlatAppearanceSetter { public static void tfa(ButtonBase b, bool value) => b.TabStop = value; }
     internal static class SelfHolder053 { public static void xah(Control c, Image value) => c.BackgroundImage = value; }
     internal static class SelfHolder088 { public static void xcz(QlmButton b, int radius, int max) => b.BorderRadius = System.Math.Min(radius, max); }
 
