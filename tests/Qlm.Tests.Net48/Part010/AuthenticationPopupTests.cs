@@ -39,6 +39,48 @@ public class AuthenticationPopupTests
         Assert.Equal(EAuthProvider.None, dialog.AuthProvider);
     }
 
+    // The vendor's sign-in: the server sends a code, typed into the code dialog; Tab, Enter give OK and the popup hands
+    // the code on (Tab went to Cancel, shown right of OK).
+    [Fact]
+    public void VendorSignInTakesTheCodeTypedThenTabAndEnter()
+    {
+        var server = WizardTests.LicenceServerOfTheTest(path => "<ZenvoTor><result>Code sent.</result></ZenvoTor>", null, out string url);
+        var license = new QlmLicense();
+        object utils = typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(license);
+        utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
+        var wizard = new QlmWizardControl { AuthenticationOptions = EAuthenticationOptions.QlmAuthentication };
+        var dialog = new QlmAuthenticationFrm(wizard, license, url, "ann@example.org", "PC-ONE");
+        var button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnManual", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+        var timer = new Timer { Interval = 100 };
+        int ticks = 0;
+        timer.Tick += (s, e) =>
+        {
+            if (++ticks == 50)
+                dialog.Close();
+            foreach (Form code in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+            {
+                if (code.GetType().Name != "QlmAuthorizationCodeFrm" || !code.Visible)
+                    continue;
+                var box = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<TextBox>(code.Controls));
+                box.Focus();
+                box.Text = "123456";
+                UserPasswordDialogTests.Press(code, Keys.Tab, Keys.Enter);
+            }
+        };
+        dialog.Shown += (s, e) => dialog.BeginInvoke(new System.Action(button.PerformClick));
+        timer.Start();
+        try
+        {
+            Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+            Assert.Equal("123456", dialog.AuthorizationCode);
+        }
+        finally
+        {
+            timer.Dispose();
+            server.Stop();
+        }
+    }
+
     // The Facebook sign-in (the login dialog's callback handed a token, as WebView2 does not run under mono) for the
     // popup's own e-mail, on a listener of the test that answers both the Graph user lookup and, as the licence server,
     // the authorization-code request with the code under the element the library reads (authorizationCode): the popup

@@ -33,15 +33,21 @@ public class UserPasswordDialogTests
                 var box = (Control)typeof(DorleNor.v10.QlmUserPwdFrm).GetField("textBoxPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
                 box.Focus();
                 box.Text = "s3cret";
-                foreach (var key in new[] { Keys.Tab, Keys.Enter })
-                {
-                    Control c = dialog;
-                    while (c is ContainerControl cc && cc.ActiveControl != null) c = cc.ActiveControl;
-                    typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { key });
-                }
-                if (dialog.Visible) dialog.Close();
+                Press(dialog, Keys.Tab, Keys.Enter);
             };
             Assert.Equal(DialogResult.OK, dialog.ShowDialog());
         }
+    }
+
+    // Each key as the focused control gets it (through ProcessDialogKey); a dialog the keys leave open is closed (Cancel).
+    internal static void Press(Form dialog, params Keys[] keys)
+    {
+        foreach (var key in keys)
+        {
+            Control c = dialog;
+            while (c is ContainerControl cc && cc.ActiveControl != null) c = cc.ActiveControl;
+            typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { key });
+        }
+        if (dialog.Visible) dialog.Close();
     }
 }

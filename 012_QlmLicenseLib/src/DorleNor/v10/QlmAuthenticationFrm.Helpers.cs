@@ -49,8 +49,8 @@ namespace QlmWizardForm
     {
         private readonly Label messageLabel = new Label { Dock = DockStyle.Top, Height = 60 };
         private readonly TextBox codeTextBox = new TextBox { Dock = DockStyle.Top };
-        private readonly QlmButton okButton = new QlmButton { Text = "OK", Width = 94, Height = 28 };
-        private readonly QlmButton cancelButton = new QlmButton { Text = "Cancel", Width = 94, Height = 28 };
+        private readonly QlmButton okButton = new QlmButton { Text = "OK", Width = 94, Height = 28, TabIndex = 0 };
+        private readonly QlmButton cancelButton = new QlmButton { Text = "Cancel", Width = 94, Height = 28, TabIndex = 1 };
 
         public QlmAuthorizationCodeFrm(string message)
         {
