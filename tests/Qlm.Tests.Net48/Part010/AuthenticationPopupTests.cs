@@ -55,10 +55,11 @@ public class AuthenticationPopupTests
         int ticks = 0;
         timer.Tick += (s, e) =>
         {
-            if (++ticks == 50)
-                dialog.Close();
+            bool late = ++ticks > 100;
             foreach (Form code in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
             {
+                if (late)
+                    code.Close(); // a message box or the popup left open
                 if (code.GetType().Name != "QlmAuthorizationCodeFrm" || !code.Visible)
                     continue;
                 var box = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<TextBox>(code.Controls));
