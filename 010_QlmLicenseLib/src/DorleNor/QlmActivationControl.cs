@@ -496,6 +496,7 @@ namespace DorleNor
                 }
                 else
                 {
+                    baseProps.Status = QlmUtility.GetStatus(baseProps.license);
                     QlmLabelResult.Text = defaultMsgErrorActivating + ": " + message;
                     QlmPictureBoxOK.Image = imageList32x32.Images[StringResources.GetString(60610)];
                     toolTip1.SetToolTip(QlmPictureBoxStatus, defaultMsgErrorActivating);

@@ -1330,6 +1330,7 @@ namespace DorleNor
                 }
                 else
                 {
+                    baseProps.Status = QlmUtility.GetIQlmLicenseObjectStatus(baseProps.license);
                     _labelQlmLicenseStatus.Text = string.Concat(QlmUtility.LibraryResources.QlmWebActivationFailed(), StringTable.Resolve(34381), cErrorMessage);
                     _pictureBoxStatus.Image = imageList1.Images[StringTable.Resolve(34365)];
                     _toolTip.SetToolTip(_pictureBox, QlmUtility.LibraryResources.QlmWebActivationFailed());

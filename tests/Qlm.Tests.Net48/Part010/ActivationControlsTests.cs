@@ -217,13 +217,17 @@ public class ActivationControlsTests
                 string stored = string.Empty, computerKey = string.Empty;
                 control.baseProps.license.ReadKeys(ref stored, ref computerKey);
                 Assert.Equal(string.Empty, stored);
-                // offline with this computer's key: the host is told the licence's status (it was the key's: 516)
+                // offline with this computer's key: the host is told the licence's status (it was the key's: 514)
                 MelleVio.ELicenseStatus told = 0;
                 control.QlmActivate += (status, text) => told = status;
                 ((RadioButton)typeof(DorleNor.QlmWebBasicActivationControl).GetField("qlmRadioButtonOffline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
                 Type(control, "_textBoxComputerKey", maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }));
                 control.Activate(null, EventArgs.Empty);
                 Assert.Equal(MelleVio.ELicenseStatus.EKeyPermanent, told);
+                // then an expired computer key: refused, the licence's status (it was the key's: 514)
+                Type(control, "_textBoxComputerKey", maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }));
+                control.Activate(null, EventArgs.Empty);
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo | MelleVio.ELicenseStatus.EKeyExpired, told);
             }
             finally
             {
@@ -274,6 +278,10 @@ public class ActivationControlsTests
                 Type(control, "QlmActivationTextBoxComputerKey", key);
                 control.Activate(null, EventArgs.Empty);
                 Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo, told);
+                // then an expired computer key: refused, the licence's status (it was the activation key's: 516)
+                Type(control, "QlmActivationTextBoxComputerKey", maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }));
+                control.Activate(null, EventArgs.Empty);
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo | MelleVio.ELicenseStatus.EKeyExpired, told);
             }
             finally
             {
