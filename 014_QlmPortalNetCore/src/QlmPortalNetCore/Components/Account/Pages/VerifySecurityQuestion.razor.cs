@@ -165,7 +165,8 @@ public class VerifySecurityQuestion : ComponentBase
         if (!string.IsNullOrWhiteSpace(Input.Answer) && !string.IsNullOrEmpty(user.SecurityAnswer))
         {
             var answer = Input.Answer.Trim();
-            if (QlmServerUtils.MembershipPasswordHasher<ApplicationUser>.IsIdentityFormat(user.SecurityAnswer))
+            // The answers' test (the passwords' one took an old membership answer for Identity's hash, whose check threw).
+            if (!QlmServerUtils.MembershipPasswordHasher<ApplicationUser>.IsHashedSecurityAnswer(user.SecurityAnswer))
             {
                 // Identity-format hashes are checked against the trimmed, lower-cased answer, so
                 // such a hash has to have been made from lower-cased text or no typed answer will
