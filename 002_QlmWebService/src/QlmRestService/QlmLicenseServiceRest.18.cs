@@ -101,7 +101,7 @@ namespace QlmRestService
 
                 computerLocking = GetRowIntOrDefault(dr1, "computerLocking", 1);
                 regKeyPasswordProtect = GetRowInt(dr1, "NumLicenses");
-                productMgrXml = GetRowString(dr1, "productMgrXml");
+                productMgrXml = GetRowString(dr1, "Features");
 
                 licenseModel = QlmAspService.ELicenseModel.none;
 

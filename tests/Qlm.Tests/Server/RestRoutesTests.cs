@@ -133,13 +133,14 @@ namespace Qlm.Tests.Server
             string seats = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1",
                 "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
             key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
-            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ProductID=@p", ("@p", product));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01', Features='0:1' WHERE ProductID=@p", ("@p", product));
             foreach (var (k, pc) in new[] { (seats, "PC3-"), (key, "PC4-") })
                 Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
 
             // Session 18: a one-seat key's renewal rebuilds the computer key the library reads (the seat count was read under
-            // a name no column holds, so only ActivationLog's keys, which a one-seat key has none of, were rebuilt).
+            // a name no column holds, so only ActivationLog's keys, which a one-seat key has none of, were rebuilt), with the
+            // key's features as the activation gave them (they were read under a name no column holds: none).
             string prk = (string)ServerDb.Scalar("SELECT PrK FROM Products WHERE ID=@p AND Major='1'", ("@p", product));
             ServerDb.Scalar("UPDATE Products SET PrK=@k WHERE ID=@p", ("@k", IsUtils.IsCrypt.Encrypt(prk, QlmLicenseLib.mf.phl(QlmLicenseLib.mf.phk()))), ("@p", product));
             QlmWebService.Global.RefreshProducts = true;
@@ -149,6 +150,7 @@ namespace Qlm.Tests.Server
             license.PublicKey = (string)ServerDb.Scalar("SELECT PuK FROM Products WHERE ID=@p AND Major='1'", ("@p", product));
             license.ValidateLicenseEx((string)ServerDb.Scalar("SELECT ComputerKey FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)), "PC4-" + product);
             Assert.Equal(new DateTime(2031, 6, 1), license.ExpiryDate.Date);
+            Assert.True(license.IsFeatureEnabledEx(0, 1));
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
