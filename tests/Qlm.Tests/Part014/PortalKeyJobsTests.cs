@@ -274,6 +274,7 @@ namespace Qlm.Tests.Part014
             var picker = env.Attach(new QlmCreateLicenseControl(), scope2);
             Set(picker, "PortalSession", await env.SignedInSession(scope2, g => { g.AffiliateID = "None"; g.CanCreateKeys = true; }, u => u.AffiliateID = "None"));
             Set(picker, "IsVisible", true);
+            await Call(picker, "OnInitializedAsync");
             await Call(picker, "OnParametersSetAsync");
             await Call(picker, "LoadLicenseDataAsync");
             string group = ((QlmPortalSession)Get(control, "PortalSession")).UserProfile.AffiliateID;
@@ -336,13 +337,13 @@ namespace Qlm.Tests.Part014
         // Create a customer (the new-customer popup's OK): the server adds the customer, and the popup reads its id from
         // the reply and reports it created. Before, it read the id as qlmlicense/custid, where the server answers
         // ZenvoTor/userID: every customer added was reported as not created. The organisation chosen is the one of that
-        // name (before, "Northwind" where "Northwind Traders" was chosen: the manager's search takes a name held in another).
+        // name (before, "Old Northwind" where "Northwind" was chosen: the manager's search takes the first name holding it).
         [Fact]
         public async Task CreateCustomerAddsTheCustomerAndReportsItCreated()
         {
             string email = "s8c" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test", org = "S18 Northwind " + email;
             long orgId = 918_000_000 + Random.Shared.Next(1_000_000);
-            foreach (var (id, name) in new[] { (orgId, org), (orgId + 1, org + " Traders") })
+            foreach (var (id, name) in new[] { (orgId, "Old " + org), (orgId + 1, org) })
                 ServerDb.Scalar("INSERT INTO CustomerOrganizations VALUES (@i, @n, -1, -1, '', '', '', 0)", ("@i", id), ("@n", name));
             try
             {
@@ -351,7 +352,7 @@ namespace Qlm.Tests.Part014
                 string created = null, error = null;
                 Set(control, "Email", email);
                 Set(control, "FullName", "S8 Customer");
-                Set(control, "SelectedOrganization", org + " Traders");
+                Set(control, "SelectedOrganization", org);
                 Set(control, "OnCreateError", new EventCallback<string>(null, (Action<string>)(m => error = m)));
                 Set(control, "OnCustomerCreated", new EventCallback<string>(null, (Action<string>)(m => created = m)));
 

@@ -860,7 +860,7 @@ public class QlmCreateCustomerControl : ComponentBase
 			if (!string.IsNullOrEmpty(SelectedOrganization) && SelectedOrganization != @"")
 				{
 				// The organisation of exactly the name chosen first: the manager's name search takes the first whose name
-				// holds the other ("Northwind" for "Northwind Traders").
+				// holds the other ("Old Northwind" for "Northwind").
 				QlmOrganizationMgr orgMgr = PortalApp.GetOrgMgr(false);
 				QlmOrganization? org = orgMgr.Organizations.Find(o => o.OrganizationName == SelectedOrganization) ?? orgMgr.FindOrganization(-1, SelectedOrganization);
 				if (org != null)
