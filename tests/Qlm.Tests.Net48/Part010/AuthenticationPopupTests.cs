@@ -39,54 +39,12 @@ public class AuthenticationPopupTests
         Assert.Equal(EAuthProvider.None, dialog.AuthProvider);
     }
 
-    // The vendor's sign-in: the server sends a code, typed into the code dialog; Tab, Enter give OK and the popup hands
-    // the code on (Tab went to Cancel, shown right of OK).
-    [Fact]
-    public void VendorSignInTakesTheCodeTypedThenTabAndEnter()
-    {
-        var server = WizardTests.LicenceServerOfTheTest(path => "<ZenvoTor><result>Code sent.</result></ZenvoTor>", null, out string url);
-        var license = new QlmLicense();
-        object utils = typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(license);
-        utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
-        var wizard = new QlmWizardControl { AuthenticationOptions = EAuthenticationOptions.QlmAuthentication };
-        var dialog = new QlmAuthenticationFrm(wizard, license, url, "ann@example.org", "PC-ONE");
-        var button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnManual", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-        var timer = new Timer { Interval = 100 };
-        int ticks = 0;
-        timer.Tick += (s, e) =>
-        {
-            bool late = ++ticks > 100;
-            foreach (Form code in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
-            {
-                if (late)
-                    code.Close(); // a message box or the popup left open
-                if (code.GetType().Name != "QlmAuthorizationCodeFrm" || !code.Visible)
-                    continue;
-                var box = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<TextBox>(code.Controls));
-                box.Focus();
-                box.Text = "123456";
-                UserPasswordDialogTests.Press(code, Keys.Tab, Keys.Enter);
-            }
-        };
-        dialog.Shown += (s, e) => dialog.BeginInvoke(new System.Action(button.PerformClick));
-        timer.Start();
-        try
-        {
-            Assert.Equal(DialogResult.OK, dialog.ShowDialog());
-            Assert.Equal("123456", dialog.AuthorizationCode);
-        }
-        finally
-        {
-            timer.Dispose();
-            server.Stop();
-        }
-    }
-
     // The Facebook sign-in (the login dialog's callback handed a token, as WebView2 does not run under mono) for the
     // popup's own e-mail, on a listener of the test that answers both the Graph user lookup and, as the licence server,
     // the authorization-code request with the code under the element the library reads (authorizationCode): the popup
     // hands that code on. It read the code from the licence info's computer key, which the reply does not set, so the
-    // code was always empty (010's copy of the popup reads AuthorizationCode).
+    // code was always empty (010's copy of the popup reads AuthorizationCode). Then the vendor's sign-in: the code typed
+    // into the code dialog, Tab, Enter give OK and the popup hands it on (Tab went to Cancel, shown right of OK).
     [Fact]
     public void FacebookSignInHandsOnTheAuthorizationCodeTheServerSends()
     {
@@ -99,18 +57,30 @@ public class AuthenticationPopupTests
         var dialog = new QlmAuthenticationFrm(new QlmWizardControl(), license, url, "ann@example.org", "PC-ONE") { FacebookAppId = "app-1" };
         var button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnFacebook", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
         var timer = new Timer { Interval = 100 };
+        int ticks = 0;
         timer.Tick += (s, e) =>
         {
-            foreach (Form login in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<QlmAuthentication.Facebook.FacebookLoginDialog>(Application.OpenForms)))
+            bool late = ++ticks > 100;
+            foreach (Form login in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
             {
-                if (!login.Visible)
+                if (late)
+                    login.Close(); // a message box or a popup left open
+                if (login.GetType().Name == "QlmAuthorizationCodeFrm" && login.Visible)
+                {
+                    var box = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<TextBox>(login.Controls));
+                    box.Focus();
+                    box.Text = "123456";
+                    UserPasswordDialogTests.Press(login, Keys.Tab, Keys.Enter);
+                }
+                if (!login.Visible || !(login is QlmAuthentication.Facebook.FacebookLoginDialog))
                     continue;
                 new Facebook.FacebookClient().TryParseOAuthCallbackUrl(new System.Uri("http://127.0.0.1:9/callback#access_token=token-7"), out Facebook.FacebookOAuthResult result);
                 ((QlmAuthentication.Facebook.FacebookLoginDialog)login).FacebookOAuthResult = result;
                 login.Close();
             }
         };
-        dialog.Shown += (s, e) => dialog.BeginInvoke(new System.Action(button.PerformClick));
+        System.EventHandler click = (s, e) => dialog.BeginInvoke(new System.Action(button.PerformClick));
+        dialog.Shown += click;
         timer.Start();
         // the login dialog's browser (WebView2) paints through Windows' BeginPaint, which mono lacks: unhandled, its
         // error closes every form in a modal loop
@@ -122,6 +92,11 @@ public class AuthenticationPopupTests
             Assert.Equal(DialogResult.OK, dialog.ShowDialog());
             Assert.Equal(EAuthProvider.Facebook, dialog.AuthProvider);
             Assert.Equal("654321", dialog.AuthorizationCode);
+            dialog = new QlmAuthenticationFrm(new QlmWizardControl { AuthenticationOptions = EAuthenticationOptions.QlmAuthentication }, license, url, "ann@example.org", "PC-ONE");
+            button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnManual", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            dialog.Shown += click;
+            Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+            Assert.Equal("123456", dialog.AuthorizationCode);
         }
         finally
         {
