@@ -90,7 +90,9 @@ namespace Qlm.Tests.Part014
         // editor saves): each runs its load. Before, each of these written handlers called a page member that called it
         // back (ProcessQueueAsync and RefreshData, ApplyFilterAsync and ApplyFilterExpressionAsync, LoadCustomersAsync and
         // ReloadCustomersAsync): the first click overflowed the stack and ended the portal's process. (The licence list is
-        // SQL Server-only as given: no rows here.)
+        // SQL Server-only as given: no rows here.) Edits in the customers' and the licences' filter builders left by Close
+        // filter no licences; Apply applies the licence builder's edit (before, the edits went to the licences' applied
+        // filter, which Close kept and Apply replaced with the builder's old criteria).
         [Fact]
         public async Task LicenceGridRefreshFilterAndCustomersReloadRunTheirLoads()
         {
@@ -99,7 +101,13 @@ namespace Qlm.Tests.Part014
             CriteriaOperator criteria = CriteriaOperator.Parse("[ActivationKey] = 'AK-S11'");
 
             await Call(page, "ProcessQueueAsync");
-            await Call(page, "ApplyLicenseFilter", criteria);
+            var b = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
+            ((RenderFragment)typeof(QlmPortalPage).GetMethod("RenderFilterBuilderContent", Member).Invoke(page, new object[] { null }))(b);
+            await ((EventCallback<CriteriaOperator>)b.GetFrames().Array.First(f => f.AttributeName == "FilterCriteriaChanged").AttributeValue).InvokeAsync(criteria);
+            await Call(page, "HandleLicenseFilterBuilderChanged", criteria);
+            typeof(QlmPortalPage).GetMethod("HideLicenseFilterBuilder", Member).Invoke(page, null);
+            Assert.Null(Get(page, "FilterPanelCriteria"));
+            await Call(page, "ApplyLicenseFilter", Get(page, "FilterPanelSortCriteria"));
             await Call(page, "RefreshCustomersAsync");
 
             Assert.Equal("Total Licenses Loaded: 0", Get(page, "LicenseEditorState"));

@@ -28,7 +28,7 @@ namespace QlmPortalNetCore.Components.Pages
             builder.AddAttribute(3, PopupCssScope);
             builder.OpenComponent<DxFilterBuilder>(4);
             builder.AddComponentParameter(5, "FilterCriteria", CustomerFilterCriteria);
-            builder.AddComponentParameter(6, "FilterCriteriaChanged", EventCallback.Factory.Create<CriteriaOperator>(this, ApplyFilterExpressionAsync));
+            builder.AddComponentParameter(6, "FilterCriteriaChanged", EventCallback.Factory.Create<CriteriaOperator>(this, OnCustomerFilterCriteriaChanged));
             builder.AddAttribute(7, "Fields", (RenderFragment)(fields => fields.AddContent(8, GetCustomerFilterFields())));
             // Keying by ActiveTabIndex makes Blazor discard and recreate the filter builder
             // whenever the tab changes instead of reusing it. No internal editor state carries

@@ -219,7 +219,7 @@ namespace QlmPortalNetCore.Components.Pages
         private async Task SubmitTextAsync(string text) => await JS.InvokeVoidAsync("navigator.clipboard.writeText", text ?? string.Empty);
         // The installation-date combo: the range it shows and BuildDateFilter reads (LicenseDateFilter is the profile's user id).
         private Task SetInstallationDateAsync(string value) { DefaultFilter = value; return RefreshData(); }
-        private Task HandleLicenseFilterBuilderChanged(CriteriaOperator criteria) { FilterPanelCriteria = criteria; return InvokeAsync(StateHasChanged); }
+        private Task HandleLicenseFilterBuilderChanged(CriteriaOperator criteria) { FilterPanelSortCriteria = criteria; return InvokeAsync(StateHasChanged); }
         private Task CheckLicenseAsync() => RefreshData();
         // The licence ribbon's export menu, its first four items: the page's own exports of the licences.
         private Task CheckLicenseAsync3() => ExportFirstFormatAsync();
