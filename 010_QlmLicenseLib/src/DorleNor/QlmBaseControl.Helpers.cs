@@ -112,12 +112,12 @@ namespace DorleNor
         public static void SetValidateCertificate(QlmLicense license, bool value) { }
     }
 
-    /// <summary>Defines the product (id, version, keys) on the engine.</summary>
+    /// <summary>Defines the product (id, name, version, keys) on the engine.</summary>
     internal static class CoreLicenseWrapperV2030009
     {
-        public static void SetCreateLicenseOptions(QlmLicense license, int productId, int majorVersion, int minorVersion, string publicKey, string encryptionKey, string persistenceKey)
+        public static void SetCreateLicenseOptions(QlmLicense license, int productId, string productName, int majorVersion, int minorVersion, string publicKey, string encryptionKey, string persistenceKey)
         {
-            license.DefineProduct(productId, string.Empty, majorVersion, minorVersion, encryptionKey, persistenceKey);
+            license.DefineProduct(productId, productName, majorVersion, minorVersion, encryptionKey, persistenceKey);
             license.PublicKey = publicKey;
         }
     }

@@ -568,7 +568,7 @@ namespace DorleNor
 
                     // This product identity call comes first, before the other settings are
                     // applied, because the calls below all configure this new engine instance.
-                    CoreLicenseWrapperV2030009.SetCreateLicenseOptions(license, QlmProductID, QlmMajorVersion, QlmMinorVersion, publicKey, TypeUtils.ConvertToString(encryptionKey), TypeUtils.ConvertToString(persistenceKey));
+                    CoreLicenseWrapperV2030009.SetCreateLicenseOptions(license, QlmProductID, QlmProductName, QlmMajorVersion, QlmMinorVersion, publicKey, TypeUtils.ConvertToString(encryptionKey), TypeUtils.ConvertToString(persistenceKey));
 
                     // Set the additional external data
                     CoreLicenseWrapperV2020005.SetCommunicationEncryptionKey(license, TypeUtils.ConvertToString(communicationEncryptionKey));

@@ -243,6 +243,7 @@ public class ActivationControlsTests
     [Fact]
     public void ActivationControlStoresTheKeyInTheHostsCommonDataFolder()
     {
+        // the folder named by the host's product name (so two products keep their keys apart): it was "" in the licence
         string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ControlCommonData48");
         new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
         var maker = new QlmLicenseLib.QlmLicense();
@@ -259,7 +260,8 @@ public class ActivationControlsTests
             control.QlmPublicKey = publicKey;
             control.QlmVersion = string.Empty;
             control.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFileCommonData;
-            control.QlmStoreKeysCommonDataFolder = folder;
+            control.QlmProductName = "ControlCommonData48";
+            control.QlmStoreKeysCommonDataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "%ProductName%");
             control.baseProps.InitializeLicense();
             // kept unencrypted: encrypted, they would need the hidden key
             control.baseProps.license.QlmEncryptLicenseKeysInStore = QlmLicenseLib.QlmEncryptionAlgorigthm.None;
