@@ -91,7 +91,7 @@ namespace Qlm.Tests.Part014
         // back (ProcessQueueAsync and RefreshData, ApplyFilterAsync and ApplyFilterExpressionAsync, LoadCustomersAsync and
         // ReloadCustomersAsync): the first click overflowed the stack and ended the portal's process. (The licence list is
         // SQL Server-only as given: no rows here.) Edits in the customers' and the licences' filter builders left by Close
-        // filter no licences; Apply applies the licence builder's edit (before, the edits went to the licences' applied
+        // filter no licences, nor does the customers' filter row (before, it went to the licences'); Apply applies the licence builder's edit (before, the edits went to the licences' applied
         // filter, which Close kept and Apply replaced with the builder's old criteria).
         [Fact]
         public async Task LicenceGridRefreshFilterAndCustomersReloadRunTheirLoads()
@@ -105,6 +105,9 @@ namespace Qlm.Tests.Part014
             ((RenderFragment)typeof(QlmPortalPage).GetMethod("RenderFilterBuilderContent", Member).Invoke(page, new object[] { null }))(b);
             await ((EventCallback<CriteriaOperator>)b.GetFrames().Array.First(f => f.AttributeName == "FilterCriteriaChanged").AttributeValue).InvokeAsync(criteria);
             await Call(page, "HandleLicenseFilterBuilderChanged", criteria);
+            b = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
+            typeof(QlmPortalPage).GetMethod("RenderCustomerGrid", Member).Invoke(page, new object[] { b });
+            await ((EventCallback<DevExpress.Blazor.GridFilterCriteriaChangedEventArgs>)b.GetFrames().Array.First(f => f.AttributeName == "FilterCriteriaChanged").AttributeValue).InvokeAsync(new(criteria));
             typeof(QlmPortalPage).GetMethod("HideLicenseFilterBuilder", Member).Invoke(page, null);
             Assert.Null(Get(page, "FilterPanelCriteria"));
             await Call(page, "ApplyLicenseFilter", Get(page, "FilterPanelSortCriteria"));

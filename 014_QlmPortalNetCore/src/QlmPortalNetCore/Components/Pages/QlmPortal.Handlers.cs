@@ -225,7 +225,7 @@ namespace QlmPortalNetCore.Components.Pages
         private Task CheckLicenseAsync3() => ExportFirstFormatAsync();
 
         private Task ApplyFilterAsync() => ApplyPendingFilterAsync(true);
-        private Task ApplyFilterAsync(GridFilterCriteriaChangedEventArgs e) => OnFilterCriteriaChanged(e);
+        private Task ApplyFilterAsync(GridFilterCriteriaChangedEventArgs e) => OnCustomerListFilterChanged(e);
         private async Task ApplyFilterAsync(string source, CriteriaOperator criteria)
         {
             LogEvent(nameof(QlmPortal), 1041, QlmPortalApp.EventType.Information, source, "", "Filter: " + (criteria?.ToString() ?? "none"));
