@@ -91,8 +91,9 @@ namespace Qlm.Tests.Part014
         // back (ProcessQueueAsync and RefreshData, ApplyFilterAsync and ApplyFilterExpressionAsync, LoadCustomersAsync and
         // ReloadCustomersAsync): the first click overflowed the stack and ended the portal's process. (The licence list is
         // SQL Server-only as given: no rows here.) Edits in the customers' and the licences' filter builders left by Close
-        // filter no licences, nor does the customers' filter row (before, it went to the licences'); Apply applies the licence builder's edit (before, the edits went to the licences' applied
-        // filter, which Close kept and Apply replaced with the builder's old criteria).
+        // filter no licences, nor does the customers' filter row (before, it went to the licences'); the customers' Apply
+        // applies their builder's edit (before, it only logged); Apply applies the licence builder's edit (before, the
+        // edits went to the licences' applied filter, which Close kept and Apply replaced with the builder's old criteria).
         [Fact]
         public async Task LicenceGridRefreshFilterAndCustomersReloadRunTheirLoads()
         {
@@ -104,6 +105,8 @@ namespace Qlm.Tests.Part014
             var b = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
             ((RenderFragment)typeof(QlmPortalPage).GetMethod("RenderFilterBuilderContent", Member).Invoke(page, new object[] { null }))(b);
             await ((EventCallback<CriteriaOperator>)b.GetFrames().Array.First(f => f.AttributeName == "FilterCriteriaChanged").AttributeValue).InvokeAsync(criteria);
+            await ((EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>)b.GetFrames().Array.First(f => f.AttributeName == "Click").AttributeValue).InvokeAsync();
+            Assert.Same(criteria, Get(page, "filterCriteria"));
             await Call(page, "HandleLicenseFilterBuilderChanged", criteria);
             b = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
             typeof(QlmPortalPage).GetMethod("RenderCustomerGrid", Member).Invoke(page, new object[] { b });
