@@ -51,7 +51,7 @@ namespace QlmPortalNetCore.Components.Pages
             builder.AddComponentParameter(17, "RenderStyle", ButtonRenderStyle.Primary);
             // The lambda captures this, not the current value, so Apply reads
             // CustomerFilterCriteria at click time rather than at render time.
-            builder.AddComponentParameter(18, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnCustomerFilterChanged(CustomerFilterCriteria)));
+            builder.AddComponentParameter(18, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, () => RefreshFilterAsync(CustomerFilterCriteria)));
             builder.AddComponentParameter(19, "CssClass", "filter-apply-btn");
             builder.AddComponentParameter(20, "style", "min-width: 100px;");
             builder.CloseComponent();

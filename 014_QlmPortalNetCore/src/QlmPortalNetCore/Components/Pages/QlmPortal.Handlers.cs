@@ -231,7 +231,8 @@ namespace QlmPortalNetCore.Components.Pages
             LogEvent(nameof(QlmPortal), 1041, QlmPortalApp.EventType.Information, source, "", "Filter: " + (criteria?.ToString() ?? "none"));
             await InvokeAsync(StateHasChanged);
         }
-        private Task RefreshFilterAsync(CriteriaOperator criteria) => ApplyFilterAsync(nameof(RefreshFilterAsync), criteria);
+        // The customers' filter builder's Apply: the page's own customer handler (it only logged: the filter stayed empty).
+        private Task RefreshFilterAsync(CriteriaOperator criteria) => OnCustomerFilterChanged(criteria);
 
         private async Task ReportOperationAsync(string operation, List<string> keys, int eventId)
         {
