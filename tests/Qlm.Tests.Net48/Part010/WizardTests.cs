@@ -454,7 +454,7 @@ public class WizardTests
     // activations asked: refused first, the key is asked once and nothing is stored; accepted next (a computer key for
     // this computer's name), it is asked once more and the pair is stored. The first step activated on the server where
     // it checks the key here, so a refused key was asked twice; and the second step's success stored nothing. The
-    // success's text kept the refusal's colour.
+    // success's text kept the refusal's colour. A key with no end date activated over it hides the trial's days.
     [Fact]
     public void Job1_OnlineActivationAsksTheServerOnceAndStoresTheKeysOnlyWhenValid()
     {
@@ -492,6 +492,13 @@ public class WizardTests
                 Assert.Equal(color, result.ForeColor);
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out storedActivationKey));
                 Assert.Equal(activationKey, storedActivationKey);
+                // bought over it: the welcome page read "Trial: 0 days remaining"
+                activationKey = maker.CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
+                activation = "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + maker.CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features) + "</pckey></ZenvoTor>";
+                ((Control)Field(page, "emailTextBox")).Text = activationKey;
+                ((Button)Field(page, "actionButton")).PerformClick();
+                Assert.True(wizard.QlmIsLicenseValid);
+                Assert.False(((Control)Field(Field(wizard, "welcomePage"), "welcomeLabel")).Visible);
             }
             finally
             {

@@ -70,8 +70,8 @@ namespace DorleNor.v10
     /// <summary>A trial (evaluation) key.</summary>
     internal static class LicenseStatusCheck { public static bool Check(QlmWizardControl w, ELicenseStatus status) => (status & ELicenseStatus.EKeyDemo) == ELicenseStatus.EKeyDemo; }
 
-    /// <summary>A key that licenses the product: permanent or evaluation.</summary>
-    internal static class ActivationChecker { public static bool Check(QlmWizardControl w, ELicenseStatus status) => (status & (ELicenseStatus.EKeyPermanent | ELicenseStatus.EKeyDemo)) != 0; }
+    /// <summary>A key whose days the welcome page counts: an evaluation key (to the engine, any key with an end date).</summary>
+    internal static class ActivationChecker { public static bool Check(QlmWizardControl w, ELicenseStatus status) => (status & ELicenseStatus.EKeyDemo) != 0; }
 
     /// <summary>The welcome page's remaining-days display (progress bar and label) shows only for an activated key.</summary>
     internal static class ButtonStateSetter
