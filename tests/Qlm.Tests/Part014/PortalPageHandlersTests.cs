@@ -472,10 +472,13 @@ namespace Qlm.Tests.Part014
 
         // The data view's update prompt ("Do you want to Update 1 record?"): its Yes runs the update that the prompt stored
         // (the page's UserClickYesCmdPrimary, No's partner ResetState): the view reloads, its selection is cleared and the
-        // prompt closes. Before, Yes reloaded the stored settings and the prompt stayed open.
+        // prompt closes. Before, Yes reloaded the stored settings and the prompt stayed open. Yes deletes the installs
+        // selected, the other stays (the page's HandleDeleteSelected; before, called by nothing: none was deleted).
         [Fact]
         public async Task UpdatePromptYesRunsTheUpdateAndCloses()
         {
+            foreach (string id in new[] { "S13-INSTALL-1", "S19-INSTALL-2" })
+                ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, InstalledDate) VALUES (@i, NOW())", ("@i", id));
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var page = env.Attach(new QlmPortalPage(), scope);
             Set(page, "SelectedDataViewItems", new object[] { new QlmPortalPage.DataViewRecord { InstallID = "S13-INSTALL-1" } });
@@ -486,6 +489,8 @@ namespace Qlm.Tests.Part014
 
             Assert.Equal(false, Get(page, "IsCustomerGridBusy"));
             Assert.Empty((System.Collections.Generic.IReadOnlyList<object>)Get(page, "SelectedDataViewItems"));
+            Assert.Equal("S19-INSTALL-2", ServerDb.Scalar("SELECT GROUP_CONCAT(InstallID) FROM AnalyticsInstalls WHERE InstallID LIKE 'S1%-INSTALL-%'"));
+            ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE InstallID = 'S19-INSTALL-2'");
         }
 
         // Browse licences, a saved query of the sidebar: its click searches with that query (the page's OnCustomerSearch)

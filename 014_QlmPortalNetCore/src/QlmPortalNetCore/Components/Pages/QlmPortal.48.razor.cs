@@ -58,6 +58,7 @@ namespace QlmPortalNetCore.Components.Pages
                         {
                             Console.WriteLine("[UpdatePrimary][POST] Execute post-action");
 
+                            await HandleDeleteSelected(recordIds);
                             await DataView.RefreshDataAsync();
 
                             SelectedDataViewItems = Array.Empty<object>();
