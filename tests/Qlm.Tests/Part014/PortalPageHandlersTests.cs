@@ -526,15 +526,21 @@ namespace Qlm.Tests.Part014
         // The data view's installation-date combo: the range picked is the one the combo shows and the installs' date
         // filter reads (a cut-off 30 days back), and the profile's user id (LicenseDateFilter, under which the grid
         // layouts are kept) stays. Before, the range was stored in place of the user id and no date filter was built.
+        // The analytics' Refresh, then the range, each reload the tab shown for the range (before, they reloaded the
+        // customers' and the licences' lists).
         [Fact]
         public async Task InstallationDateRangeFiltersTheInstallsAndKeepsTheUserId()
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var page = env.Attach(new QlmPortalPage(), scope);
             Set(page, "LicenseDateFilter", "user-s13");
+            var tabs = (System.Collections.IDictionary)Get(page, "ActivationCache");
 
+            await Call(page, "LoadAsync");
+            Assert.True(tabs.Contains(0));
             await Call(page, "ApplyTextAsync", "Expiring within one month");
 
+            Assert.Equal("Expiring within one month", Get(tabs[0], "InstallationDate"));
             Assert.Equal("Expiring within one month", Get(page, "DefaultFilter"));
             Assert.Equal("user-s13", Get(page, "LicenseDateFilter"));
             string filter = (string)page.GetType().GetMethod("BuildDateFilter", Member).Invoke(page, new object[] { "InstalledDate", false, false });

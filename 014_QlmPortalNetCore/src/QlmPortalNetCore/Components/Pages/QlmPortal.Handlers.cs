@@ -213,12 +213,14 @@ namespace QlmPortalNetCore.Components.Pages
         private Task ApplyLicenseFilter(object criteria) { SetShowLicenseFilterBuilder(false); return ApplyFilterExpressionAsync(criteria); }
         private Task LoadLicensesAsync() => ActivateSelectedLicense();
         private Task LoadLicensesAsync2() => ConfirmDeleteLicense();
-        private Task LoadAsync() => LoadData();
+        // The analytics' Refresh: their reload with the models and installation date chosen (it loaded the customers' list).
+        private Task LoadAsync() => RunPendingOperationAsync();
         // The licence information popup's copy button: the page's own CopyKeyAsync (copies the key shown, closes the popup).
         private Task CopyKeyToClipboardAsync() => CopyKeyAsync();
         private async Task SubmitTextAsync(string text) => await JS.InvokeVoidAsync("navigator.clipboard.writeText", text ?? string.Empty);
-        // The installation-date combo: the range it shows and BuildDateFilter reads (LicenseDateFilter is the profile's user id).
-        private Task SetInstallationDateAsync(string value) { DefaultFilter = value; return RefreshData(); }
+        // The installation-date combo: the page's own OnKeyChanged sets the range it shows and BuildDateFilter reads, then
+        // reloads the analytics (it reloaded the licence list, which reads no range).
+        private Task SetInstallationDateAsync(string value) => OnKeyChanged(value);
         private Task HandleLicenseFilterBuilderChanged(CriteriaOperator criteria) { FilterPanelSortCriteria = criteria; return InvokeAsync(StateHasChanged); }
         private Task CheckLicenseAsync() => RefreshData();
         // The licence ribbon's export menu, its first four items: the page's own exports of the licences.
