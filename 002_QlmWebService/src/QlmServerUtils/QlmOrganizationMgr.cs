@@ -103,7 +103,7 @@ namespace QlmServerUtils
 
             CustomerOrganizationsTableAdapter customerOrganizationsTA = new CustomerOrganizationsTableAdapter();
 
-            organizationName = Utils.fixString(organizationName); // replace single quote with double quote.
+            organizationName = Utils.fixString(organizationName);
            
             if (_serverContext != null && !String.IsNullOrEmpty(_serverContext.ConnectionString))
             {

@@ -144,8 +144,8 @@ public static class Utils
 
     public static int GetStringLength(string value) => value == null ? 0 : value.Length;
 
-    /// <summary>Doubles each single quote, for a value placed in SQL text.</summary>
-    public static string fixString(string value) => value == null ? string.Empty : value.Replace("'", "''");
+    /// <summary>The value trimmed (the other parts' copies trim where 002 calls this; doubling quotes missed names with one).</summary>
+    public static string fixString(string value) => value == null ? string.Empty : value.Trim();
 
     /// <summary>True when the first text (an organisation's name) contains the second (both already lower-cased by the caller).</summary>
     public static bool StringMatch(string a, string b)

@@ -97,10 +97,13 @@ namespace Qlm.Tests.Part002
                 // name it holds ("Org<id> Two" gave "Org<id>").
                 ServerDb.Scalar("INSERT INTO CustomerOrganizations (OrganizationID, OrganizationName) VALUES (@i + 1, @n)", ("@i", id), ("@n", "Org" + id + " Two"));
                 Assert.Equal(id + 1, license.GetOrganization(url, -1, "Org" + id + " Two").OrganizationID);
+                // Session 19: a name holding a quote is found (its quotes were doubled for SQL before the compare).
+                ServerDb.Scalar("INSERT INTO CustomerOrganizations (OrganizationID, OrganizationName) VALUES (@i + 2, @n)", ("@i", id), ("@n", "O'Reilly" + id));
+                Assert.Equal(id + 2, license.GetOrganization(url, -1, "O'Reilly" + id)?.OrganizationID);
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID IN (@i, @i + 1)", ("@i", id));
+                ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID IN (@i, @i + 1, @i + 2)", ("@i", id));
             }
         }
     }
