@@ -63,6 +63,9 @@ namespace Qlm.Tests.Part002
 
             Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out AnalyticsInfo ai, out string message), message);
             Assert.Equal((install, "HOST-INFO", "2.5", 9), (ai.InstallID, ai.ComputerName, ai.SwVersion, ai.DaysInstalled));
+            // Session 19: for a computer with no install the REST reply left out the server's message, read as success.
+            Assert.False(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-NONE", out _, out message));
+            Assert.Contains(key, message);
             // Session 14: from a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server applies) the
             // reply wrote the unset expiry and uninstall dates in that calendar, which cannot hold them: HTTP 500; and its
             // install and last-access dates in that calendar's years, which the library reads invariant.

@@ -415,6 +415,7 @@ namespace QlmWebService.Controllers
                 sb.Append($"<CustomData1>{SecurityElement.Escape(ai.CustomData1 ?? string.Empty)}</CustomData1>");
                 sb.Append($"<CustomData2>{SecurityElement.Escape(ai.CustomData2 ?? string.Empty)}</CustomData2>");
                 sb.Append($"<CustomData3>{SecurityElement.Escape(ai.CustomData3 ?? string.Empty)}</CustomData3>");
+                sb.Append($"<ErrorMessage>{SecurityElement.Escape(ai.ErrorMessage ?? string.Empty)}</ErrorMessage>");
                 sb.Append("</AnalyticsInfo>");
             }
 
