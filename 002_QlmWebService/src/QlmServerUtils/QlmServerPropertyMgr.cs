@@ -419,7 +419,7 @@ namespace QlmServerUtils
 			{
 				try
 				{
-					property = property.Trim().Replace("'", "''");
+					property = property.Trim();
 					ServerPropertiesTableAdapter ta = new ServerPropertiesTableAdapter();
 					if (this.qlmContext != null && !StringChecks.IsNullOrEmpty(this.qlmContext.ConnectionString))
 						ta.Connection.ConnectionString = this.qlmContext.ConnectionString;

@@ -32,12 +32,12 @@ namespace Qlm.Tests.Part002
                 byte[] answer = System.Text.Encoding.ASCII.GetBytes("VERIFIED");
                 ctx.Response.OutputStream.Write(answer, 0, answer.Length);
                 ctx.Response.Close();
-                _ = Task.Run(() => { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes("VERIFIED")); cart.Response.Close(); });
+                _ = Task.Run(() => { for (int i = 0; i < 2; i++) { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes("VERIFIED")); cart.Response.Close(); } });
                 return posted;
             });
             var properties = new[] { ("paypal", "paypalUrl", $"http://127.0.0.1:{port}/"), ("paypal", "qlmWebServiceUrl", "http://127.0.0.1:9/api/v1/QlmApi"),
                 ("paypal", "paypalLoggingLevel", "15"), ("", "IPN-" + id, $"&is_productid=42&is_majorversion=1&is_minorversion=0&is_userdata1={id}"),
-                ("", "IPN-Q" + id, "&is_productid=43&is_quantity=5") };
+                ("", "IPN-Q" + id, "&is_productid=43&is_quantity=5"), ("", "IPN-O'" + id, "&is_productid=44") };
             foreach (var (category, name, _) in properties)
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
             foreach (var (category, name, value) in properties)
@@ -65,6 +65,11 @@ namespace Qlm.Tests.Part002
                 await client.PostAsync("/api/PayPalIpn/notify", new StringContent($"txn_type=cart&payment_status=Completed&txn_id=TXN-Q{id}&item_name1=Pro&item_number1=IPN-Q{id}",
                     System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
                 Assert.EndsWith("&is_productid=43&is_quantity=5", Logged(104));
+                // Session 19: an item number holding a quote finds its property (the quote was doubled for a parameter).
+                lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT MAX(ID) FROM EventLog"));
+                await client.PostAsync("/api/PayPalIpn/notify", new StringContent($"txn_type=web_accept&payment_status=Completed&txn_id=TXN-O{id}&item_number=IPN-O%27{id}",
+                    System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
+                Assert.Contains("&is_productid=44", Logged(104));
             }
             finally
             {
