@@ -513,7 +513,7 @@ namespace QlmRestService
                             {
                                 // The trial limit per device applies only to trial models and only
                                 // while the setting is on.
-                                if (GetServerProperty(qlmContext, "key_activation_service", QlmWebService.Properties.Settings.Default.enforceMaxTrialsWhenActivating))
+                                if (GetServerProperty(qlmContext, "key_activation_service", "enforceMaxTrialsWhenActivating", QlmWebService.Properties.Settings.Default.enforceMaxTrialsWhenActivating))
                                 {
                                     LogEvent(qlmContext, "KeyActivationService", 2015, QlmLicenseLib.QlmEventType.Information, "KeyActivationService", string.Empty, "Checking number of trials per device");
                                     if (ExceedsNumberOfTrialLicensesPerClient(qlmContext, activationKey, pcid, computerName, productID, out validationResult))

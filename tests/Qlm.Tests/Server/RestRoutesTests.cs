@@ -138,6 +138,17 @@ namespace Qlm.Tests.Server
                 Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
 
+            // Session 19: the admin's trial switch (SetServerProperties, key_activation_service/enforceMaxTrialsWhenActivating)
+            // set off lets a second trial through on one computer (it was read under the category's name alone: TrialExceeded).
+            await Post(client, "SetServerProperties", "{\"ePropertiesXml\":\"<QlmLicense><Public><ServerProp Cat='key_activation_service' " +
+                "Name='enforceMaxTrialsWhenActivating' Val='false' Type='bool'/></Public></QlmLicense>\"}");
+            string trial = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey=@k", ("@k", trial));
+            reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + trial + "\",\"pcid\":\"PC4-" + product +
+                "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}");
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName='enforceMaxTrialsWhenActivating'");
+            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+
             // Session 18: a one-seat key's renewal rebuilds the computer key the library reads (the seat count was read under
             // a name no column holds, so only ActivationLog's keys, which a one-seat key has none of, were rebuilt), with the
             // key's features as the activation gave them (they were read under a name no column holds: none).
