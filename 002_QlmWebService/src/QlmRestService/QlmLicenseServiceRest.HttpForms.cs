@@ -107,7 +107,7 @@ namespace QlmRestService
                     isResult.WriteError(err);
                     return;
                 }
-                if (GetServerProperty(qlmContext, "EnableAnalytics", "true", true) == false)
+                if (GetServerProperty(qlmContext, "EnableAnalytics", true) == false)
                 {
                     isResult.WriteError(QlmConstants.QLMMessage_AnalyticsDisabled, (int)EServerErrorCode.RequestBlocked_OperationDisabled);
                     return;

@@ -313,7 +313,7 @@ namespace QlmRestService
 
                 // When analytics is disabled, the exception is caught below and turned into an
                 // error response.
-                if (GetServerProperty(qlmContext, "EnableAnalytics", "true", true)==false)
+                if (GetServerProperty(qlmContext, "EnableAnalytics", true)==false)
                 {
                     throw new QlmException(EServerErrorCode.RequestBlocked_OperationDisabled, isResult, QlmConstants.QLMMessage_AnalyticsDisabled);
                 }
@@ -406,7 +406,7 @@ namespace QlmRestService
                 string error = string.Empty;
                 if (!CheckLicense(null, out error)) return;
 
-                if (GetServerProperty(qlmContext, "EnableAnalytics", "true", true) == false)
+                if (GetServerProperty(qlmContext, "EnableAnalytics", true) == false)
                 {
                     throw new QlmException(EServerErrorCode.RequestBlocked_OperationDisabled, isResult, QlmConstants.QLMMessage_AnalyticsDisabled);
                 }

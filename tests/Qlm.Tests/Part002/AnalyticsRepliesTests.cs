@@ -43,6 +43,15 @@ namespace Qlm.Tests.Part002
             Assert.NotNull(analytics.GetInstallsByDay(string.Empty, "InstalledDate", out message));
             Assert.Null(analytics.GetUsersPerDay(string.Empty, "InstalledDate", out message));
             Assert.False(string.IsNullOrWhiteSpace(message));
+
+            // Session 19: analytics switched off by the admin (server property EnableAnalytics, SetServerProperties) refuses
+            // the updates (the switch was read as a property "true" of a category EnableAnalytics: never set).
+            license.SetServerProperties(url, "<QlmLicense><Public><ServerProp Cat='' Name='EnableAnalytics' Val='false'/></Public></QlmLicense>", out _);
+            analytics.RemoveInstall(install, out message);
+            string[] replies = { message, license.AnalyticsUpdateLastAccessedDate(url, install), new System.Net.Http.HttpClient()
+                .GetStringAsync(url + "/AnalyticsRemoveInstallHttp?is_installid=" + install).Result };
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName='EnableAnalytics'");
+            Assert.All(replies, r => Assert.Contains("QLMMessage_AnalyticsDisabled", r));
         }
 
         // Session 12: the library's AnalyticsGetInfo gets the install recorded for a key and computer. The server read the
