@@ -459,7 +459,7 @@ namespace QlmRestService
                                 }
 
                                 // Check if expiration date needs to be overridden due to settings
-                                bool useDurationToSetExpiryDateWhenActivating = GetServerProperty(qlmContext, "key_activation_service", QlmWebService.Properties.Settings.Default.useDurationToSetExpiryDateWhenActivating);
+                                bool useDurationToSetExpiryDateWhenActivating = GetServerProperty(qlmContext, "key_activation_service", "useDurationToSetExpiryDateWhenActivating", QlmWebService.Properties.Settings.Default.useDurationToSetExpiryDateWhenActivating);
                                 // A stored subscription renewal date takes priority over the
                                 // template expiry. It also sets the duration to -1, so the
                                 // duration rule below cannot move it.
@@ -502,7 +502,7 @@ namespace QlmRestService
                             // Check for Maintenance Plan Order
                             if ((!((OrderStatus != QlmAspService.EOrderStatus.EInProgress) | (maintenancePlanNotification == false)) == true))
                             {
-                                int plannumDays = GetServerProperty(qlmContext, "key_activation_service", QlmWebService.Properties.Settings.Default.maintenancePlanPeriodInDays);
+                                int plannumDays = GetServerProperty(qlmContext, "key_activation_service", "maintenancePlanPeriodInDays", QlmWebService.Properties.Settings.Default.maintenancePlanPeriodInDays);
                                 System.DateTime maintenancePlanStartDate = System.DateTime.Now;
                                 maintenancePlanExpiryDate = maintenancePlanStartDate.AddDays(plannumDays);
                                 maintenancePlanUpdated = true;

@@ -138,16 +138,25 @@ namespace Qlm.Tests.Server
                 Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
 
-            // Session 19: the admin's trial switch (SetServerProperties, key_activation_service/enforceMaxTrialsWhenActivating)
-            // set off lets a second trial through on one computer (it was read under the category's name alone: TrialExceeded).
+            // Session 19: the admin's settings (SetServerProperties, key_activation_service/enforceMaxTrialsWhenActivating and
+            // useDurationToSetExpiryDateWhenActivating off, maintenancePlanPeriodInDays 90) let a second trial through on one
+            // computer, leave a 30-day subscription its own expiry and give a plan of 90 days (all three were read under the
+            // category's name alone: TrialExceeded, cut to 30 days, 365).
             await Post(client, "SetServerProperties", "{\"ePropertiesXml\":\"<QlmLicense><Public><ServerProp Cat='key_activation_service' " +
-                "Name='enforceMaxTrialsWhenActivating' Val='false' Type='bool'/></Public></QlmLicense>\"}");
+                "Name='enforceMaxTrialsWhenActivating' Val='false'/><ServerProp Cat='key_activation_service' Name='useDurationToSetExpiryDateWhenActivating' Val='false'/>" +
+                "<ServerProp Cat='key_activation_service' Name='maintenancePlanPeriodInDays' Val='90'/></Public></QlmLicense>\"}");
             string trial = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            string sub = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey=@k", ("@k", trial));
-            reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + trial + "\",\"pcid\":\"PC4-" + product +
-                "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}");
-            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName='enforceMaxTrialsWhenActivating'");
-            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=3, SubscriptionDuration=30, SubscriptionExpiryDate=NULL, OrderStatus=2, MaintenancePlanNotification=1 WHERE ActivationKey=@k", ("@k", sub));
+            string both = string.Empty;
+            foreach (var (k, pc) in new[] { (trial, "PC4-"), (sub, "PC5-") })
+                both += await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"" + pc + product +
+                    "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}");
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='key_activation_service' AND PropertyName IN ('enforceMaxTrialsWhenActivating', 'useDurationToSetExpiryDateWhenActivating', 'maintenancePlanPeriodInDays')");
+            Assert.DoesNotContain("TrialExceeded", both);
+            Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", sub)));
+            Assert.Equal("90", ServerDb.Scalar("SELECT DATEDIFF(MaintenanceRenewalDate, CURDATE()) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", sub)).ToString());
 
             // Session 18: a one-seat key's renewal rebuilds the computer key the library reads (the seat count was read under
             // a name no column holds, so only ActivationLog's keys, which a one-seat key has none of, were rebuilt), with the
