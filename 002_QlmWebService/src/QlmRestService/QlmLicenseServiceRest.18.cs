@@ -110,7 +110,7 @@ namespace QlmRestService
                     licenseModel = (QlmAspService.ELicenseModel)dr1.LicenseModel;
                 }
 
-                var serverAllowInfinite = GetServerProperty(qlmContext, "SERVER_ALLOW_INFINITE_EXPIRY_DATES", "false", false);
+                var serverAllowInfinite = GetServerProperty(qlmContext, "SERVER_ALLOW_INFINITE_EXPIRY_DATES", false);
 
 
                 if (!QlmLicense.IsLicenseModelPermanentLicense(licenseModel))

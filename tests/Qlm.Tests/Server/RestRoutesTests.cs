@@ -171,6 +171,12 @@ namespace Qlm.Tests.Server
             license.ValidateLicenseEx((string)ServerDb.Scalar("SELECT ComputerKey FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)), "PC4-" + product);
             Assert.Equal(new DateTime(2031, 6, 1), license.ExpiryDate.Date);
             Assert.True(license.IsFeatureEnabledEx(0, 1));
+
+            // Session 19: with the admin's SERVER_ALLOW_INFINITE_EXPIRY_DATES true a subscription is renewed without end.
+            await Post(client, "SetServerProperties", "{\"ePropertiesXml\":\"<QlmLicense><Public><ServerProp Cat='' Name='SERVER_ALLOW_INFINITE_EXPIRY_DATES' Val='true'/></Public></QlmLicense>\"}");
+            reply = await Post(client, "RenewSubscriptionEx2", "{\"eActivationKey\":\"" + key + "\",\"expiryDate\":\"1901-01-01T00:00:00\"}");
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName='SERVER_ALLOW_INFINITE_EXPIRY_DATES'");
+            Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
