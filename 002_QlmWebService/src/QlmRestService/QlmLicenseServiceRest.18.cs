@@ -273,7 +273,7 @@ namespace QlmRestService
                         // expiry was already updated.
                         if (genericLicense)
                         {
-                            if (!GetServerProperty(qlmContext, "ALLOW_SAAP_CONSUMER_KEY_REGISTRATION", "true", false))
+                            if (!GetServerProperty(qlmContext, "ALLOW_SAAP_CONSUMER_KEY_REGISTRATION", false))
                             {
                                 returnMessage = GetResource("Licensing.ConsumerKeyRegistrationPreventedByServer");
                                 LogEvent(qlmContext, Lib.SERVER_SERVICE_SOURCE, 1356, QlmEventType.Error, Lib.LICENSING_EVENT_TYPE, string.Empty, returnMessage);

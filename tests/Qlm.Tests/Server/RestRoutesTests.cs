@@ -172,10 +172,14 @@ namespace Qlm.Tests.Server
             Assert.Equal(new DateTime(2031, 6, 1), license.ExpiryDate.Date);
             Assert.True(license.IsFeatureEnabledEx(0, 1));
 
-            // Session 19: with the admin's SERVER_ALLOW_INFINITE_EXPIRY_DATES true a subscription is renewed without end.
-            await Post(client, "SetServerProperties", "{\"ePropertiesXml\":\"<QlmLicense><Public><ServerProp Cat='' Name='SERVER_ALLOW_INFINITE_EXPIRY_DATES' Val='true'/></Public></QlmLicense>\"}");
+            // Session 19: with the admin's SERVER_ALLOW_INFINITE_EXPIRY_DATES and ALLOW_SAAP_CONSUMER_KEY_REGISTRATION true a
+            // generic key's subscription is renewed without end (both were read as a property "false"/"true" of a category named so).
+            await Post(client, "SetServerProperties", "{\"ePropertiesXml\":\"<QlmLicense><Public><ServerProp Cat='' Name='SERVER_ALLOW_INFINITE_EXPIRY_DATES' Val='true'/>" +
+                "<ServerProp Cat='' Name='ALLOW_SAAP_CONSUMER_KEY_REGISTRATION' Val='true'/></Public></QlmLicense>\"}");
+            ServerDb.Scalar("UPDATE LicenseKeys SET GenericLicense=1 WHERE ActivationKey=@k", ("@k", key));
             reply = await Post(client, "RenewSubscriptionEx2", "{\"eActivationKey\":\"" + key + "\",\"expiryDate\":\"1901-01-01T00:00:00\"}");
-            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName='SERVER_ALLOW_INFINITE_EXPIRY_DATES'");
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('SERVER_ALLOW_INFINITE_EXPIRY_DATES', 'ALLOW_SAAP_CONSUMER_KEY_REGISTRATION')");
+            Assert.Contains("SubcriptionUpdated", reply);
             Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
         });
 
