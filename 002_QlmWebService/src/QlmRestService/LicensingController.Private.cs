@@ -459,7 +459,7 @@ namespace QlmRestService
                                 }
 
                                 // Check if expiration date needs to be overridden due to settings
-                                bool useDurationToSetExpiryDateWhenActivating = GetServerProperty(qlmContext, "key_activation_service", QlmWebService.Properties.Settings.Default.useDurationToSetExpiryDateWhenActivating);
+                                bool useDurationToSetExpiryDateWhenActivating = GetServerProperty(qlmContext, "key_activation_service", "useDurationToSetExpiryDateWhenActivating", QlmWebService.Properties.Settings.Default.useDurationToSetExpiryDateWhenActivating);
                                 // A stored subscription renewal date takes priority over the
                                 // template expiry. It also sets the duration to -1, so the
                                 // duration rule below cannot move it.
@@ -502,7 +502,7 @@ namespace QlmRestService
                             // Check for Maintenance Plan Order
                             if ((!((OrderStatus != QlmAspService.EOrderStatus.EInProgress) | (maintenancePlanNotification == false)) == true))
                             {
-                                int plannumDays = GetServerProperty(qlmContext, "key_activation_service", QlmWebService.Properties.Settings.Default.maintenancePlanPeriodInDays);
+                                int plannumDays = GetServerProperty(qlmContext, "key_activation_service", "maintenancePlanPeriodInDays", QlmWebService.Properties.Settings.Default.maintenancePlanPeriodInDays);
                                 System.DateTime maintenancePlanStartDate = System.DateTime.Now;
                                 maintenancePlanExpiryDate = maintenancePlanStartDate.AddDays(plannumDays);
                                 maintenancePlanUpdated = true;
@@ -513,7 +513,7 @@ namespace QlmRestService
                             {
                                 // The trial limit per device applies only to trial models and only
                                 // while the setting is on.
-                                if (GetServerProperty(qlmContext, "key_activation_service", QlmWebService.Properties.Settings.Default.enforceMaxTrialsWhenActivating))
+                                if (GetServerProperty(qlmContext, "key_activation_service", "enforceMaxTrialsWhenActivating", QlmWebService.Properties.Settings.Default.enforceMaxTrialsWhenActivating))
                                 {
                                     LogEvent(qlmContext, "KeyActivationService", 2015, QlmLicenseLib.QlmEventType.Information, "KeyActivationService", string.Empty, "Checking number of trials per device");
                                     if (ExceedsNumberOfTrialLicensesPerClient(qlmContext, activationKey, pcid, computerName, productID, out validationResult))

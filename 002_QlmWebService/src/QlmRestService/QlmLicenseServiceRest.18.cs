@@ -110,7 +110,7 @@ namespace QlmRestService
                     licenseModel = (QlmAspService.ELicenseModel)dr1.LicenseModel;
                 }
 
-                var serverAllowInfinite = GetServerProperty(qlmContext, "SERVER_ALLOW_INFINITE_EXPIRY_DATES", "false", false);
+                var serverAllowInfinite = GetServerProperty(qlmContext, "SERVER_ALLOW_INFINITE_EXPIRY_DATES", false);
 
 
                 if (!QlmLicense.IsLicenseModelPermanentLicense(licenseModel))
@@ -273,7 +273,7 @@ namespace QlmRestService
                         // expiry was already updated.
                         if (genericLicense)
                         {
-                            if (!GetServerProperty(qlmContext, "ALLOW_SAAP_CONSUMER_KEY_REGISTRATION", "true", false))
+                            if (!GetServerProperty(qlmContext, "ALLOW_SAAP_CONSUMER_KEY_REGISTRATION", false))
                             {
                                 returnMessage = GetResource("Licensing.ConsumerKeyRegistrationPreventedByServer");
                                 LogEvent(qlmContext, Lib.SERVER_SERVICE_SOURCE, 1356, QlmEventType.Error, Lib.LICENSING_EVENT_TYPE, string.Empty, returnMessage);

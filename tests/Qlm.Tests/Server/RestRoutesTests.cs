@@ -138,6 +138,26 @@ namespace Qlm.Tests.Server
                 Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
 
+            // Session 19: the admin's settings (SetServerProperties, key_activation_service/enforceMaxTrialsWhenActivating and
+            // useDurationToSetExpiryDateWhenActivating off, maintenancePlanPeriodInDays 90) let a second trial through on one
+            // computer, leave a 30-day subscription its own expiry and give a plan of 90 days (all three were read under the
+            // category's name alone: TrialExceeded, cut to 30 days, 365).
+            await Post(client, "SetServerProperties", "{\"ePropertiesXml\":\"<QlmLicense><Public><ServerProp Cat='key_activation_service' " +
+                "Name='enforceMaxTrialsWhenActivating' Val='false'/><ServerProp Cat='key_activation_service' Name='useDurationToSetExpiryDateWhenActivating' Val='false'/>" +
+                "<ServerProp Cat='key_activation_service' Name='maintenancePlanPeriodInDays' Val='90'/></Public></QlmLicense>\"}");
+            string trial = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            string sub = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey=@k", ("@k", trial));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=3, SubscriptionDuration=30, SubscriptionExpiryDate=NULL, OrderStatus=2, MaintenancePlanNotification=1 WHERE ActivationKey=@k", ("@k", sub));
+            string both = string.Empty;
+            foreach (var (k, pc) in new[] { (trial, "PC4-"), (sub, "PC5-") })
+                both += await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"" + pc + product +
+                    "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}");
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='key_activation_service' AND PropertyName IN ('enforceMaxTrialsWhenActivating', 'useDurationToSetExpiryDateWhenActivating', 'maintenancePlanPeriodInDays')");
+            Assert.DoesNotContain("TrialExceeded", both);
+            Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", sub)));
+            Assert.Equal("90", ServerDb.Scalar("SELECT DATEDIFF(MaintenanceRenewalDate, CURDATE()) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", sub)).ToString());
+
             // Session 18: a one-seat key's renewal rebuilds the computer key the library reads (the seat count was read under
             // a name no column holds, so only ActivationLog's keys, which a one-seat key has none of, were rebuilt), with the
             // key's features as the activation gave them (they were read under a name no column holds: none).
@@ -151,6 +171,16 @@ namespace Qlm.Tests.Server
             license.ValidateLicenseEx((string)ServerDb.Scalar("SELECT ComputerKey FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)), "PC4-" + product);
             Assert.Equal(new DateTime(2031, 6, 1), license.ExpiryDate.Date);
             Assert.True(license.IsFeatureEnabledEx(0, 1));
+
+            // Session 19: with the admin's SERVER_ALLOW_INFINITE_EXPIRY_DATES and ALLOW_SAAP_CONSUMER_KEY_REGISTRATION true a
+            // generic key's subscription is renewed without end (both were read as a property "false"/"true" of a category named so).
+            await Post(client, "SetServerProperties", "{\"ePropertiesXml\":\"<QlmLicense><Public><ServerProp Cat='' Name='SERVER_ALLOW_INFINITE_EXPIRY_DATES' Val='true'/>" +
+                "<ServerProp Cat='' Name='ALLOW_SAAP_CONSUMER_KEY_REGISTRATION' Val='true'/></Public></QlmLicense>\"}");
+            ServerDb.Scalar("UPDATE LicenseKeys SET GenericLicense=1 WHERE ActivationKey=@k", ("@k", key));
+            reply = await Post(client, "RenewSubscriptionEx2", "{\"eActivationKey\":\"" + key + "\",\"expiryDate\":\"1901-01-01T00:00:00\"}");
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('SERVER_ALLOW_INFINITE_EXPIRY_DATES', 'ALLOW_SAAP_CONSUMER_KEY_REGISTRATION')");
+            Assert.Contains("SubcriptionUpdated", reply);
+            Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
