@@ -40,6 +40,10 @@ namespace IsUtils
         {
             try
             {
+                // The recipients' splitter hands MimeKit's form ("Tom Jerry" <a@b>): read back by MimeKit, the name loses its
+                // quotes and a name holding "<x>" is no address (the pattern below kept both and took the first <...>).
+                if (MimeKit.MailboxAddress.TryParse(friendlyEmail, out var mailbox))
+                    return (mailbox.Name, mailbox.Address);
                 // Match format "Display Name <email@domain>"
                 var match = System.Text.RegularExpressions.Regex.Match(friendlyEmail, @"(.*?)<(\S+)>");
                 if (match.Success)

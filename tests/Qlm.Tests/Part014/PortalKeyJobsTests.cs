@@ -410,7 +410,8 @@ namespace Qlm.Tests.Part014
         // Send mail (the mail popup's send, the HTML tab): the message goes to the recipient through the SMTP server
         // that the server's properties name (one on this machine), also with the page's selection empty (the grid's
         // cleared selection reaches the popup as an empty list). Before, an empty selection threw (its first licence
-        // read by index) and no mail went out.
+        // read by index) and no mail went out. A recipient's display name holding "<...>" went out as the address
+        // (RCPT TO:<Sales>), and every display name kept its quotes.
         [Fact]
         public async Task SendMailSendsTheMessageThroughTheServersSmtpSettings()
         {
@@ -427,7 +428,7 @@ namespace Qlm.Tests.Part014
                 var control = env.Attach(new QlmSendMail(), scope);
                 Set(control, "PortalSession", await env.SignedInSession(scope));
                 Set(control, "SelectedLicenses", new List<PortalLicenseRecord>());
-                Set(control, "ToAddresses", "buyer@example.test");
+                Set(control, "ToAddresses", "\"Tom & Jerry <Sales>\" <buyer@example.test>");
                 Set(control, "Subject", "Your licence");
                 Set(control, "HtmlContent", "<p>Thank you</p>");
 
@@ -435,6 +436,7 @@ namespace Qlm.Tests.Part014
 
                 Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)), (string)Get(control, "_message"));
                 Assert.Contains("RCPT TO:<buyer@example.test>", smtp.Mail.Result);
+                Assert.Contains("To: \"Tom & Jerry <Sales>\" <buyer@example.test>", smtp.Mail.Result);
                 Assert.Contains("<p>Thank you</p>", smtp.Mail.Result);
             }
             finally
