@@ -454,7 +454,8 @@ public class WizardTests
     // activations asked: refused first, the key is asked once and nothing is stored; accepted next (a computer key for
     // this computer's name), it is asked once more and the pair is stored. The first step activated on the server where
     // it checks the key here, so a refused key was asked twice; and the second step's success stored nothing. The
-    // success's text kept the refusal's colour. A key with no end date activated over it hides the trial's days.
+    // success's text kept the refusal's colour. A key with no end date activated over it hides the trial's days. The
+    // e-mail stored with the keys is the one typed on the registration page (it took the page's name box).
     [Fact]
     public void Job1_OnlineActivationAsksTheServerOnceAndStoresTheKeysOnlyWhenValid()
     {
@@ -473,6 +474,9 @@ public class WizardTests
             var page = (QlmWizardPage)Field(wizard, "onlineActivationPage");
             window.Controls.Add(wizard);
             window.Show();
+            wizard.QlmUserRegistrationPageVisibility = QlmWizardControl.EUserRegistrationPageVisibility.Always;
+            ((Control)Field(Field(wizard, "registerUserPage"), "emailBox")).Text = "Jane Roe"; // the name box
+            ((Control)Field(Field(wizard, "registerUserPage"), "passwordBox")).Text = "jane@example.test";
             page.ShowPage();
             try
             {
@@ -492,6 +496,9 @@ public class WizardTests
                 Assert.Equal(color, result.ForeColor);
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out storedActivationKey));
                 Assert.Equal(activationKey, storedActivationKey);
+                string email = string.Empty;
+                wizard.license.ReadKeysEx(ref storedActivationKey, ref storedActivationKey, ref email);
+                Assert.Equal("jane@example.test", email);
                 // bought over it: the welcome page read "Trial: 0 days remaining"
                 activationKey = maker.CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
                 activation = "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + maker.CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features) + "</pckey></ZenvoTor>";
