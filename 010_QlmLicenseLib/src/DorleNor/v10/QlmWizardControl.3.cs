@@ -38,7 +38,7 @@ namespace DorleNor.v10
                 if (string.IsNullOrEmpty(email))
                 {
                     if (QlmShowUserRegistrationPage == true)
-                        email = registerUserPage.passwordBox.Text.Trim(); // the built (012's) page's e-mail box
+                        email = registerUserPage.passwordBox.Text.Trim(); // the built (012's) page's e-mail box, as 012's wizard reads it
                 }
 
                 bool isFirstActivate = false;
