@@ -55,6 +55,10 @@ namespace IsUtils
 		{
 			try
 			{
+				// The recipients' splitter hands MimeKit's form ("Tom Jerry" <a@b>): MimeKit reads it back (the
+				// pattern below kept the quotes and took the first <...>, so a name holding "<x>" mailed x).
+				if (MailboxAddress.TryParse(friendlyEmail, out var mailbox))
+					return (mailbox.Name, mailbox.Address);
 				// Matches "Display Name <user@host>": group 1 is the text before the first '<'
 				// (kept with any trailing space), group 2 the non-whitespace address inside the
 				// brackets. Any other input is returned whole as the address with an empty display

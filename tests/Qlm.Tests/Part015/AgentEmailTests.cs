@@ -30,7 +30,7 @@ namespace Qlm.Tests.Part015
 			DataTable rows = new DataTable();
 			rows.Columns.Add("Email");
 			rows.Columns.Add("ActivationKey");
-			rows.Rows.Add("buyer@example.test", "AK-RENEW-0042");
+			rows.Rows.Add("\"Tom & Jerry <Sales>\" <buyer@example.test>", "AK-RENEW-0042");
 			ActionEmail action = new ActionEmail("Renewal reminder");
 
 			bool sent = action.SendEmails(rows, out string message);
@@ -39,6 +39,7 @@ namespace Qlm.Tests.Part015
 			Assert.True(sent, message);
 			Assert.True(mail.Wait(10000));
 			Assert.Contains("RCPT TO:<buyer@example.test>", mail.Result);
+			Assert.Contains("To: \"Tom & Jerry <Sales>\" <buyer@example.test>", mail.Result);
 			Assert.Contains("AK-RENEW-0042", mail.Result);
 		}
 	}
