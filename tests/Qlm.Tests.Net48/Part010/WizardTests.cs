@@ -319,13 +319,15 @@ public class WizardTests
     // registered), online, with an activation key stored and not yet activated (no computer key): the request goes to
     // the licence server (here a listener of this test on this machine). The page read the stored keys into each
     // other's place (ReadKeys takes the activation key first), took the activation key for a computer key, and sent nothing.
+    // Activated, the keys stay stored with the page's e-mail (the wizard stored them again without it).
     [Fact]
     public void Job1_TrialRequestGoesToTheServerWhileNoComputerKeyIsStored()
     {
-        string activationKey = KeyMaker(61, "WizardTrialRequest", out string publicKey)
-            .CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, new[] { 0, 0, 0, 0 });
+        var maker = KeyMaker(61, "WizardTrialRequest", out string publicKey);
+        string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, new[] { 0, 0, 0, 0 });
+        string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 });
         var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
-        var server = LicenceServerOfTheTest(path => string.Empty, asked, out string url);
+        var server = LicenceServerOfTheTest(path => "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>", asked, out string url);
         using (var wizard = new QlmWizardControl())
         {
             ((ISupportInitialize)wizard).BeginInit();
@@ -339,11 +341,15 @@ public class WizardTests
             ((ISupportInitialize)wizard).EndInit();
             wizard.license.StoreKeys(activationKey, string.Empty);
             wizard.ConnectionStatus = QlmWizardControl.EConnectionStatus.Online; // as the server's ping leaves it
+            ((Control)Field(Field(wizard, "registerUserPage"), "passwordBox")).Text = "jane@example.test"; // its e-mail box
             try
             {
                 string result = null;
                 ((wizardPageRegisterUser)Field(wizard, "registerUserPage")).RequestTrialLicense(ref result);
                 Assert.Contains("/api/v1/QlmApi/ActivateKey", asked);
+                string email = string.Empty;
+                wizard.license.ReadKeysEx(ref activationKey, ref computerKey, ref email);
+                Assert.Equal("jane@example.test", email);
             }
             finally
             {

@@ -133,11 +133,11 @@ namespace DorleNor.v10
             license.StoreKeys(activationKey, computerKey);
         }
 
-        internal void StoreKeys(string computerKey, string activationKey, string password)
+        internal void StoreKeys(string computerKey, string activationKey, string email)
         {
             this.computerKey = computerKey;
             this.activationKey = activationKey;
-            StoreKeys();
+            license.StoreKeysEx2(activationKey, computerKey, email, out _, out _, out _);
         }
 
         /// <summary>Activates the key of the online activation page with it (the bundle page's automatic activation).</summary>
