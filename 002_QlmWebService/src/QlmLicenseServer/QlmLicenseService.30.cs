@@ -202,7 +202,7 @@ namespace QlmLicenseServer
                     wsResponse.WriteError(bError, (int)qErrorCode); return;
                 }
 
-                if (!QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.EnableAnalytics, ServerPropertyDefaultValues.EnableAnalytics, true))
+                if (!QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.EnableAnalytics, true))
                 {
                     throw new QlmException(EServerErrorCode.RequestBlocked_OperationDisabled, wsResponse, "AnalyticsInstallsOpts");
                 }
@@ -244,7 +244,7 @@ namespace QlmLicenseServer
                     wsResponse.WriteError(bError, (int)qErrorCode); return;
                 }
 
-                if (!QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.EnableAnalytics, ServerPropertyDefaultValues.EnableAnalytics, true))
+                if (!QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.EnableAnalytics, true))
                 {
                     throw new QlmException(EServerErrorCode.RequestBlocked_OperationDisabled, wsResponse, "AnalyticsInstallsOpts");
                 }

@@ -45,13 +45,18 @@ namespace Qlm.Tests.Part002
             Assert.False(string.IsNullOrWhiteSpace(message));
 
             // Session 19: analytics switched off by the admin (server property EnableAnalytics, SetServerProperties) refuses
-            // the updates (the switch was read as a property "true" of a category EnableAnalytics: never set).
+            // the updates and deletes (the switch was read as a property "true" (or "EnableAnalytics") of a category EnableAnalytics).
             license.SetServerProperties(url, "<QlmLicense><Public><ServerProp Cat='' Name='EnableAnalytics' Val='false'/></Public></QlmLicense>", out _);
             analytics.RemoveInstall(install, out message);
+            ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, InstalledDate) VALUES (@id, '1971-01-01 10:00')", ("@id", install));
+            analytics.DeleteInstall(install, out _);
+            analytics.DeleteInstalls(new DateTime(1971, 1, 2), out _);
+            object kept = ServerDb.Scalar("SELECT COUNT(*) FROM AnalyticsInstalls WHERE InstallID=@id", ("@id", install));
             string[] replies = { message, license.AnalyticsUpdateLastAccessedDate(url, install), new System.Net.Http.HttpClient()
                 .GetStringAsync(url + "/AnalyticsRemoveInstallHttp?is_installid=" + install).Result };
             ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName='EnableAnalytics'");
             Assert.All(replies, r => Assert.Contains("QLMMessage_AnalyticsDisabled", r));
+            Assert.Equal(1L, Convert.ToInt64(kept));
         }
 
         // Session 12: the library's AnalyticsGetInfo gets the install recorded for a key and computer. The server read the
