@@ -153,7 +153,7 @@ namespace QlmRestService
             {
                 qlmResult.WriteStartElement("GetGenericEmailProviders");
 
-                var genericEmailProvidersStr = GetServerProperty(qlmContext, KEY_GENERIC_EMAIL_PROVIDERS, DEFAULT_GENERIC_EMAIL_PROVIDERS, string.Empty);
+                var genericEmailProvidersStr = GetServerProperty(qlmContext, KEY_GENERIC_EMAIL_PROVIDERS, string.Empty);
                 if ((string.IsNullOrEmpty(genericEmailProvidersStr))) 
                 {
                     // Use the installed value
@@ -205,7 +205,7 @@ namespace QlmRestService
             {
                 qlmResult.WriteStartElement("GetBannedEmailProviders");
 
-                var bannedEmailProvidersStr = GetServerProperty(qlmContext, KEY_BANNED_EMAIL_PROVIDERS, DEFAULT_BANNED_EMAIL_PROVIDERS, string.Empty);
+                var bannedEmailProvidersStr = GetServerProperty(qlmContext, KEY_BANNED_EMAIL_PROVIDERS, string.Empty);
                 if ((string.IsNullOrEmpty(bannedEmailProvidersStr))) 
                 {
                     // Use the installed value
