@@ -529,7 +529,7 @@ namespace QlmRestService
         {
             result = string.Empty;
 
-            var dataTransferLocally = GetServerProperty(qlmContext, KEY_DATA_TRANSFER_LOCALLY, DEFAULT_DATA_TRANSFER_LOCALLY, true);
+            var dataTransferLocally = GetServerProperty(qlmContext, KEY_DATA_TRANSFER_LOCALLY, true);
             if (dataTransferLocally)
             {
                 GetCompressedDataSetEx(qlmContext, eTable, filter, maxRecords, ref compressedDataSet, out result);
