@@ -153,7 +153,7 @@ namespace QlmRestService
             {
                 qlmResult.WriteStartElement("GetGenericEmailProviders");
 
-                var genericEmailProvidersStr = GetServerProperty(qlmContext, KEY_GENERIC_EMAIL_PROVIDERS, DEFAULT_GENERIC_EMAIL_PROVIDERS, string.Empty);
+                var genericEmailProvidersStr = GetServerProperty(qlmContext, KEY_GENERIC_EMAIL_PROVIDERS, string.Empty);
                 if ((string.IsNullOrEmpty(genericEmailProvidersStr))) 
                 {
                     // Use the installed value
@@ -205,7 +205,7 @@ namespace QlmRestService
             {
                 qlmResult.WriteStartElement("GetBannedEmailProviders");
 
-                var bannedEmailProvidersStr = GetServerProperty(qlmContext, KEY_BANNED_EMAIL_PROVIDERS, DEFAULT_BANNED_EMAIL_PROVIDERS, string.Empty);
+                var bannedEmailProvidersStr = GetServerProperty(qlmContext, KEY_BANNED_EMAIL_PROVIDERS, string.Empty);
                 if ((string.IsNullOrEmpty(bannedEmailProvidersStr))) 
                 {
                     // Use the installed value
@@ -529,7 +529,7 @@ namespace QlmRestService
         {
             result = string.Empty;
 
-            var dataTransferLocally = GetServerProperty(qlmContext, KEY_DATA_TRANSFER_LOCALLY, DEFAULT_DATA_TRANSFER_LOCALLY, true);
+            var dataTransferLocally = GetServerProperty(qlmContext, KEY_DATA_TRANSFER_LOCALLY, true);
             if (dataTransferLocally)
             {
                 GetCompressedDataSetEx(qlmContext, eTable, filter, maxRecords, ref compressedDataSet, out result);
