@@ -745,6 +745,7 @@ namespace QlmLicenseLib
             // unconditionally.
             if (string.IsNullOrEmpty(LicenseFilePath))
             {
+                DeleteCookie("LF");
                 DeleteCookie("LicenseFile");
                 ret = true;
             }

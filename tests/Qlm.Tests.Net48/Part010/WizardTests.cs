@@ -571,6 +571,7 @@ public class WizardTests
     // Release of the stored keys through the deactivation page's Deactivate button, refused by the licence server (the
     // test's own: it answers the ping, then refuses the release): the page shows the server's reason with the error
     // images and the keys stay stored. The page put the success images over the error ones after any server answer.
+    // Then accepted, the licence file downloaded after activation (kept as a cookie) goes with it: it was left.
     [Fact]
     public void Job1_ReleaseTheServerRefusesShowsTheErrorImagesAndKeepsTheKeys()
     {
@@ -578,11 +579,14 @@ public class WizardTests
         int[] features = { 0, 0, 0, 0 };
         string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
         string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
+        string release = "<ZenvoTor><error>The license is not activated on this computer.</error></ZenvoTor>";
         var server = LicenceServerOfTheTest(path =>
-            path.EndsWith("/Ping") ? "<ZenvoTor><result>OK</result></ZenvoTor>"
-            : "<ZenvoTor><error>The license is not activated on this computer.</error></ZenvoTor>", null, out string url);
+            path.EndsWith("/Ping") ? "<ZenvoTor><result>OK</result></ZenvoTor>" : path.EndsWith("/GetLicenseFile") ? "<ZenvoTor/>" : release, null, out string url);
         using (var wizard = WizardOnTheTestsServer(63, "WizardReleaseRefused", publicKey, url))
         {
+            wizard.QlmDownloadLicenseFile = true;
+            wizard.QlmEncryptLicenseKeysInStore = false; // encrypted, it would need the hidden key
+            wizard.license.DownloadLicenseFileFromServer(url, activationKey, System.Environment.MachineName, out _);
             wizard.license.StoreKeys(activationKey, computerKey);
             var page = Field(wizard, "deactivationPage");
             try
@@ -592,6 +596,10 @@ public class WizardTests
                 Assert.Contains("The license is not activated on this computer.", ((Control)Field(page, "detailLabel")).Text);
                 Assert.Same(wizard.QlmResultErrorImage24, ((PictureBox)Field(page, "warningIcon")).Image);
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out _));
+
+                release = "<ZenvoTor><result>Released.</result></ZenvoTor>";
+                ((Button)Field(page, "nextButton")).PerformClick();
+                Assert.Equal(string.Empty, wizard.license.ReadActivatedLicenseFile());
             }
             finally
             {
