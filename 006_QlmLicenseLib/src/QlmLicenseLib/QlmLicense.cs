@@ -1055,7 +1055,7 @@ namespace QlmLicenseLib
 
                 }
             }
-            catch (WebException objException)
+            catch (Exception failure) when (AsWebException(failure) is WebException objException)
             {
                 response = ConstructErrorResponse(Resources.ag, objException, webServiceUrl);
             }

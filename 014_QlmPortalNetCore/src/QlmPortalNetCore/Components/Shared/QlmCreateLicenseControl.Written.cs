@@ -1,5 +1,5 @@
 // Written (issue 15): the members of the licence-creation control that its pieces call and no piece holds, from
-// their callers. The keys are made by the licence server (QlmLicense.CreateActivationKeyWithExpiryDateEx4 at the
+// their callers. The keys are made by the licence server (QlmLicense.CreateActivationKeyWithExpiryDateEx9 at the
 // portal's webServiceUrl, for the product, licence model and user group chosen in the form); the other handlers call the control's own pieces.
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Components;
@@ -112,12 +112,13 @@ namespace QlmPortalNetCore.Components.Shared
             var app = GetPortalApp();
             QlmLicense license = app.License;
             license.DefineProduct(product.ID, product.Name, product.MajorVersion, product.MinorVersion, product.EncryptionKey, product.GUID);
-            license.CreateActivationKeyWithExpiryDateEx4(app.webServiceUrl, Model.Email, Model.Features ?? string.Empty,
+            license.CreateActivationKeyWithExpiryDateEx9(app.webServiceUrl, Model.Email, QlmProduct.GetSelectedFeatures(Model.Features),
                 Math.Max(1, Model.NumberOfLicenses), Math.Max(1, Model.NumberOfActivations), Model.FloatingSeats, Model.NumberOfActivations > 1,
                 string.Empty, string.Empty, Model.UserData ?? string.Empty,
                 _userGroupVisible && !string.IsNullOrEmpty(Model.UserGroup) ? Model.UserGroup : PortalSession?.UserProfile?.AffiliateID ?? string.Empty,
-                Model.ExpiryDate ?? DateTime.MinValue, Model.ExpiresInDays, Model.EnableMaintenancePlan, Model.IsGenericLicense,
-                (ELicenseModel)(_licenseModelMgr?.FindStatus(Model.LicenseModel ?? string.Empty)?.Id ?? -1), out string response);
+                Model.ExpiryDate ?? DateTime.MinValue, Model.ExpiresInDays, Model.EnableMaintenancePlan ? Model.MaintenancePlanDate ?? DateTime.MinValue : DateTime.MinValue,
+                Model.IsGenericLicense, (ELicenseModel)(_licenseModelMgr?.FindStatus(Model.LicenseModel ?? string.Empty)?.Id ?? -1),
+                string.Empty, (QlmAspService.EOrderStatus)(-1), string.Empty, string.Empty, out string response);
             keys.AddRange(ParseCreatedKeys(response));
             if (keys.Count == 0)
                 ShowMessage(response, true, true);
