@@ -362,10 +362,20 @@ namespace Qlm.Tests.Part014
                 Assert.Equal(email, created);
                 Assert.Equal("S8 Customer", ServerDb.Scalar("SELECT FullName FROM Customers WHERE Email = @e", ("@e", email)));
                 Assert.Equal(orgId + 1, Convert.ToInt64(ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", email))));
+
+                // No organisation chosen, the admin's DraretorHosted false: the server makes none for the company (before, the
+                // switch was read as a property "0" of a category DraretorHosted: never set, so one was made).
+                env.App.License.SetServerProperties(env.App.webServiceUrl, "<QlmLicense><Public><ServerProp Cat='' Name='DraretorHosted' Val='false'/></Public></QlmLicense>", out _);
+                control = env.Attach(new QlmCreateCustomerControl(), scope);
+                Set(control, "Email", "s19" + email); Set(control, "Company", org + " Inc");
+                await Call(control, "OnOk");
+                Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName = 'DraretorHosted'");
+                ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationName = @n", ("@n", org + " Inc"));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, CONCAT('s19', @e))", ("@e", email));
                 ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID IN (@i, @i + 1)", ("@i", orgId));
             }
         }

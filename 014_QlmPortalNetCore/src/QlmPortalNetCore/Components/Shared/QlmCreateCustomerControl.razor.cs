@@ -878,7 +878,7 @@ public class QlmCreateCustomerControl : ComponentBase
 				HttpContext? httpContext = HttpContextAccessor?.HttpContext;
 				if (httpContext != null)
 					{
-					isHosted = PortalApp.spMgr.GetServerPropertyNow(httpContext, @"DraretorHosted", "0", true);
+					isHosted = PortalApp.spMgr.GetServerPropertyNow(httpContext, "", @"DraretorHosted", true);
 					}
 
 				customerID = isHosted ? -2 : -1;
