@@ -2,7 +2,7 @@
 // (IssueActivationKey, which every key-issuing operation reaches) calls and no file holds, written from that call:
 // the issue itself (IssueActivationKeySelf), the reseller session/credentials (RestCommon) and the reseller lookup
 // (QlmCustomerManager). This server keeps no reseller sessions or reseller logins: no reseller is authenticated
-// and no credentials are embedded, so the key is issued for the vendor itself (customer id 0); credentials that do
+// and no credentials are embedded, so the key is issued for the vendor itself (reseller id 0); credentials that do
 // name a reseller are refused, since nothing here can check them.
 using System;
 using System.Collections;
@@ -58,7 +58,7 @@ namespace QlmRestService
     public partial class QlmLicenseServiceRest
     {
         /// <summary>
-        /// Issues numKeysToIssue activation keys of the product version for customerID: each key made by CreateLicenseKey
+        /// Issues numKeysToIssue activation keys of the product version for the provider's customer (else customerID): each key made by CreateLicenseKey
         /// (.29.cs) under the product's keys (GetEK, as UpgradeLicense defines the licence), stored as a LicenseKeys row
         /// and written to the provider's result (WriteKeyStart/WriteKey/WriteKeyEnd). False (with the error written) on failure.
         /// </summary>
@@ -91,12 +91,16 @@ namespace QlmRestService
                 var adapter = new CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter();
                 adapter.Connection.ConnectionString = GetConnectionString();
 
+                // The key's user: the customer of the e-mail the caller set on the provider, else the reseller's id.
+                CalneLio.CustomersDs.CustomersRow row = null; string err = string.Empty;
+                int userID = QlmServerUtils.QlmDbUtils.FindUserByEmail(qlmContext, ep?.CustomerEmail ?? string.Empty, ref row, ref err);
+                if (userID < 0) userID = customerID;
                 ep?.WriteKeyStart(productID, majorVersion, minorVersion);
                 for (int i = 0; i < Math.Max(numKeysToIssue, 1); i++)
                 {
                     string key = CreateLicenseKey(qlmContext, connection, license, seats, floatingSeats, features, expiryDate, expiryDuration, model);
                     DateTime now = DateTime.UtcNow;
-                    adapter.Insert(ActivationKey: key, ComputerKey: string.Empty, ComputerID: string.Empty, UserID: customerID,
+                    adapter.Insert(ActivationKey: key, ComputerKey: string.Empty, ComputerID: string.Empty, UserID: userID,
                         ProductID: productID, MajorVersion: majorVersion.ToString(), MinorVersion: minorVersion.ToString(),
                         OrderDate: now, ActivationDate: null, LastAccessedDate: null, CreationDate: now, ActivationCount: 0,
                         OrderID: ep?.OrderID ?? string.Empty, Comment: comment ?? string.Empty,

@@ -91,6 +91,8 @@ namespace Qlm.Tests.Server
         public async Task IssueActivationKeyIssuesAndStoresAKey() => await BehindTheLicenceCheck(async client =>
         {
             int product = NewProduct();
+            string email = "buyer" + product + "@example.com";
+            await Post(client, "AddUser", "{\"customerName\":\"Buyer\",\"eCustomerEmail\":\"" + email + "\",\"includeInMailList\":false}");
 
             string reply = await Post(client, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1", "\"quantity\":3,\"multipleActivationsKey\":true"));
 
@@ -98,6 +100,10 @@ namespace Qlm.Tests.Server
             Assert.False(string.IsNullOrEmpty(key), reply);
             Assert.Equal(key, ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID = @p", ("@p", product)));
             Assert.Equal("3", ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
+            // Session 19: the key is the existing customer's (it was stored with UserID 0)
+            Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))?.ToString(),
+                ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
+            ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));
         });
 
         // Activate: an issued key is activated and its computer key comes back (the REST service's lock objects were
