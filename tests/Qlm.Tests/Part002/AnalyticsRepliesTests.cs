@@ -55,6 +55,7 @@ namespace Qlm.Tests.Part002
             string[] replies = { message, license.AnalyticsUpdateLastAccessedDate(url, install), new System.Net.Http.HttpClient()
                 .GetStringAsync(url + "/AnalyticsRemoveInstallHttp?is_installid=" + install).Result };
             ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName='EnableAnalytics'");
+            ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE InstallID=@id", ("@id", install));
             Assert.All(replies, r => Assert.Contains("QLMMessage_AnalyticsDisabled", r));
             Assert.Equal(1L, Convert.ToInt64(kept));
         }
