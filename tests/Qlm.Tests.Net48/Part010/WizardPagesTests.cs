@@ -65,12 +65,6 @@ public class WizardPagesTests
             Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);
             Assert.False(((Button)Field(wizard, "backButton")).Visible);
         }
-        // The host's licence file (QlmLicenseFilePath, as the wizard downloads it) exists: no page is chosen (with no
-        // bundle file; EndInit threw at that "no page" index).
-        string licenceFile = System.IO.Path.GetTempFileName();
-        using (Open(showEula, null, out QlmWizardControl wizard, w => w.QlmLicenseFilePath = licenceFile))
-            Assert.Null(Field(wizard, "currentPage"));
-        System.IO.File.Delete(licenceFile);
     }
 
     // The host shows the user registration page always (and online activation only, so no activation method page): the

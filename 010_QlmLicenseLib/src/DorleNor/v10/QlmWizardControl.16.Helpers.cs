@@ -16,7 +16,7 @@ namespace DorleNor.v10
     // Page lists.
     internal static class kfh { public static int aqik(List<QlmWizardPage> list) => list.Count; }
     internal static class SharedSlot015 { public static void arrp(List<QlmWizardPage> list, QlmWizardPage page) => list.Add(page); }
-    internal static class SharedSlot016 { public static QlmWizardPage arrr(List<QlmWizardPage> list, int index) => index < 0 ? null : list[index]; }
+    internal static class SharedSlot016 { public static QlmWizardPage arrr(List<QlmWizardPage> list, int index) => list[index]; }
     internal static class SharedSlot017 { public static void arrt(List<QlmWizardPage> list, int index) => list.RemoveAt(index); }
     internal static class SharedSlot019 { public static bool arrx(List<QlmWizardPage> list, QlmWizardPage page) => list.Remove(page); }
 
