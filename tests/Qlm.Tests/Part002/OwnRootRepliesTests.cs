@@ -99,24 +99,5 @@ namespace Qlm.Tests.Part002
             license.GetActivatedSystems(url, key, out message);
             Assert.False(string.IsNullOrEmpty(message), "GetActivatedSystems");
         }
-
-        // Session 19: with the admin's dataTransferLocally false (SetServerProperties) the backup hands out no data set (it was
-        // read as a property "true" of a category dataTransferLocally: never found, so always on).
-        [Fact]
-        public void BackupSwitchedOffByTheAdminHandsOutNoDataSet()
-        {
-            ServerDb.LoadSchema(odbc: true);
-            using var licence = ServerHost.KeepLicence(true);
-            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
-            ZallaTra.ZallaTraFactory.Initialize("odbc");
-            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
-            license.WebServiceUtils.EncryptArgs = false;
-            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
-            license.SetServerProperties(url, "<QlmLicense><Public><ServerProp Cat='' Name='dataTransferLocally' Val='false'/></Public></QlmLicense>", out _);
-            license.GetTableDataForBackup(url, "Customers", string.Empty, -1, out byte[] data, out string response);
-            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName='dataTransferLocally'");
-            Assert.Null(data);
-            Assert.Contains("Application error", response);
-        }
     }
 }

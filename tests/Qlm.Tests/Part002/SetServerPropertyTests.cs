@@ -50,17 +50,21 @@ namespace Qlm.Tests.Part002
 
             Assert.Contains("@banned-list.example", reply);
 
-            // Session 19: the admin's lists (SetServerProperties) are answered in their place (each was read as a category of
-            // its name with the default list as the property: never found).
+            // Session 19: the admin's lists (SetServerProperties) are answered in their place, and the backup switched off hands
+            // out no data set (each was read as a category of its name with the default as the property: never found).
             ServerDb.LoadSchema(odbc: true);
             using var licence = ServerHost.KeepLicence(true);
             await client.PostAsync("/api/v1/QlmApi/SetServerProperties", new StringContent("{\"ePropertiesXml\":\"<QlmLicense><Public>" +
                 "<ServerProp Cat='' Name='bannedEmailProviders' Val='@b.example'/><ServerProp Cat='' Name='genericEmailProviders' Val='@g.example'/>" +
+                "<ServerProp Cat='' Name='dataTransferLocally' Val='false'/>" +
                 "</Public></QlmLicense>\"}", Encoding.UTF8, "application/json"));
             foreach (string list in new[] { "Banned", "Generic" })
                 reply += await (await client.PostAsync("/api/v1/QlmApi/Get" + list + "EmailProviders",
                     new StringContent("{}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
-            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('bannedEmailProviders', 'genericEmailProviders')");
+            string backup = await (await client.PostAsync("/api/v1/QlmApi/GetTableDataForBackup",
+                new StringContent("{\"eTable\":\"Customers\",\"filter\":\"\",\"maxRecords\":-1}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('bannedEmailProviders', 'genericEmailProviders', 'dataTransferLocally')");
+            Assert.Contains("Application error", backup);
             Assert.Contains("@b.example", reply);
             Assert.Contains("@g.example", reply);
         }
