@@ -554,16 +554,17 @@ namespace QlmLicenseLib
         string ImageUrl { get; set; }
         string Url { get; set; }
     }
-    /// <summary>Outcome of checking a licence against the server's record (LicenseInfo.LicenseStatus).</summary>
+    /// <summary>Outcome of checking a licence against the server's record (LicenseInfo.LicenseStatus: the licence
+    /// file's status, ELicenseStatus flags); the blocking ones are flags off ELicenseStatus's permanent/demo bits.</summary>
     public enum LicenseStatus
     {
         NotSet = -1,
         OK = 0,
         Expired = 1,
-        ComputerIDMismatch = 2,
-        ComputerIDBlacklisted = 3,
-        KeyBlacklisted = 4,
-        MaintenanceBlacklisted = 5,
-        RevokedByDistributor = 6,
+        ComputerIDMismatch = 0x100,
+        ComputerIDBlacklisted = 0x1000000,
+        KeyBlacklisted = 0x2000000,
+        MaintenanceBlacklisted = 0x4000000,
+        RevokedByDistributor = 0x800,
     }
 }

@@ -28,7 +28,8 @@ namespace Qlm.Tests.Part002
         // duration come through (the server wrote them as ExpiryDateInt, EvaluationDaysInt..., in a format of its own name),
         // also from a server under a culture with a minus sign of its own (fi-FI, U+2212; the client's X-QLM-Culture sets
         // it): the licence info view's LicenseModel (-1) was typed as text, filled in that culture, and the library's
-        // Enum.Parse threw, ending LoadLicenseXml before the expiry date.
+        // Enum.Parse threw, ending LoadLicenseXml before the expiry date. Session 19: the file's status (ELicenseStatus, here
+        // 516) read as Error: the library's LicenseStatus flags took values of a session's own (2, 4 = permanent, demo).
         [Fact]
         public async Task LicenceFileCarriesTheKeysExpiryDate()
         {
@@ -62,6 +63,7 @@ namespace Qlm.Tests.Part002
                 var info = new LicenseInfo();
                 info.LoadLicenseXml(xml, "PC-HOLD-1");
                 Assert.Equal(new DateTime(2031, 3, 4), info.ExpiryDate.Date);
+                Assert.Equal(ReturnStatus.Success, info.Status);
             }
             finally
             {
