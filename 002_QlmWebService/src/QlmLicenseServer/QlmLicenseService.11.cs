@@ -278,6 +278,7 @@ namespace QlmLicenseServer
                 }
                 else
                 {
+                    QlmWebService.Global.RefreshServerProperties = true;
                     response.WriteResult(String.Format(QlmRestService.QlmLicenseServiceRest.GetResource("L_SetServerProperty_OK"), propertyCategory, clearPropertyName));
                 }
             }

@@ -29,10 +29,22 @@ namespace Qlm.Tests.Part002
                     "{\"ePropertyName\":\"" + name + "\",\"propertyCategory\":\"tests\",\"value\":\"true\"}", Encoding.UTF8, "application/json")))
                     .Content.ReadAsStringAsync();
                 Assert.DoesNotContain("<error", reply);
+
+                // Session 19: the new value is in effect at once: the blocked computer IDs (hidden names: the stand-in's
+                // numbers), read from the cached properties, refuse the computer now named (the cache kept the old list).
+                ServerDb.SetProperty("69066", "79729", "PC-OLD");
+                QlmWebService.Global.RefreshServerProperties = true;
+                string activate = "{\"eActivationKey\":\"X\",\"pcid\":\"PC-NEW\",\"computerName\":\"box\"}";
+                await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent(activate, Encoding.UTF8, "application/json"));
+                await client.PostAsync("/api/v1/QlmApi/SetServerProperty", new StringContent(
+                    "{\"ePropertyName\":\"79729\",\"propertyCategory\":\"69066\",\"value\":\"PC-NEW\"}", Encoding.UTF8, "application/json"));
+                reply = await (await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent(activate, Encoding.UTF8, "application/json")))
+                    .Content.ReadAsStringAsync();
+                Assert.Contains("<errorCode>9</errorCode>", reply);
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='tests' AND PropertyName=@n", ("@n", name));
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category IN ('tests', '69066') AND PropertyName IN (@n, '79729')", ("@n", name));
             }
         }
 
