@@ -130,7 +130,7 @@ namespace QlmLicenseLib
     public enum EStatus
     {
         ELicenseRegistered = 0x2,
-        StatusInvalidTrialLicense = 0x4,
+        StatusInvalidTrialLicense = 0x1000000,
         EInvalid = 0x8,
         StatusInvalidProduct = 0x10,
         EWrongKeyType = 0x20,

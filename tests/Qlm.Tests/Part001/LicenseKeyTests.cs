@@ -41,6 +41,20 @@ namespace Qlm.Tests.Part001
             Assert.Equal(3, license.Features);
         }
 
+        // ValidateLicenseOnServer checks the key itself first: a trial key in force (EKeyDemo) was refused as not valid.
+        [Fact]
+        public void TrialKey_PassesTheKeyCheckOfValidateOnServer()
+        {
+            new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+            string key = Product(privateKey, publicKey).CreateLicenseKeyEx4(DateTime.Today.AddDays(30), -1, 1,
+                MelleVio.ELicenseType.TrialActivation, string.Empty, new[] { 0, 0, 0, 0 });
+            QlmLicense license = Product(string.Empty, publicKey);
+            license.ValidateOnServer = true;
+            ILicenseInfo info = null;
+            license.ValidateLicenseOnServerEx2("http://127.0.0.1:6010/x", key, string.Empty, "PC1", "PC1", false, ref info, out EServerErrorCode code, out string msg);
+            Assert.True(code != EServerErrorCode.License_NotValid, msg);
+        }
+
         [Fact]
         public void TamperedKey_IsRefused()
         {
