@@ -32,11 +32,8 @@ namespace QlmRestService
         private const string Res_TrialExceeded = "TrialExceeded";
         private const string Res_Purchase = "ActivationKey";
         private const string KEY_GENERIC_EMAIL_PROVIDERS = "genericEmailProviders";
-        private const string DEFAULT_GENERIC_EMAIL_PROVIDERS = "gmail.com,yahoo.com,hotmail.com,outlook.com,aol.com,icloud.com";
         private const string KEY_BANNED_EMAIL_PROVIDERS = "bannedEmailProviders";
-        private const string DEFAULT_BANNED_EMAIL_PROVIDERS = "";
         private const string KEY_DATA_TRANSFER_LOCALLY = "dataTransferLocally";
-        private const string DEFAULT_DATA_TRANSFER_LOCALLY = "true";
 
         /// <summary>Whether the data sets the server hands out are encrypted with the newer scheme (setting useNewEncryption).</summary>
         public static bool GetUseNewEncryption(QlmContext qlmContext)

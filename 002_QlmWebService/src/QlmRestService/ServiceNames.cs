@@ -723,7 +723,6 @@ internal static class ServerPropertyConstants
 }
 internal static class ServerPropertyDefaultValues
 {
-    public const string EnableAnalytics = "EnableAnalytics";
     public const string NativeSyntax = "NativeSyntax";
 }
 internal static class ServerPropertyNames
