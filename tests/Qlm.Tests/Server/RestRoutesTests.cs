@@ -140,6 +140,9 @@ namespace Qlm.Tests.Server
                 "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
             key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01', Features='0:1' WHERE ProductID=@p", ("@p", product));
+            // Session 20: nor by another computer's nameless trial in the key history (the history's twin of the mend).
+            ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, SubscriptionExpiryDate, Disabled) " +
+                "VALUES ('OLD', @pc, '', @p, '2030-01-01', 0)", ("@pc", "PC9-" + product), ("@p", product));
             foreach (var (k, pc) in new[] { (seats, "PC3-"), (key, "PC4-") })
                 Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
