@@ -60,14 +60,14 @@ namespace QlmServerUtils
                 AddStatus(-1, "");
                 AddStatus(0, "Permanent V7");
                 AddStatus(1, "Permanent hybrid");
-                AddStatus(7, "Permanent floating");
-                AddStatus(4, "Permanent cloud");
-                AddStatus(3, "Subscription floating");
+                AddStatus(7, "Permanent cloud");
+                AddStatus(4, "Permanent floating");
+                AddStatus(3, "Subscription hybrid");
                 AddStatus(9, "Subscription cloud");
-                AddStatus(6, "Subscription hybrid");
-                AddStatus(2, "Trial floating");
+                AddStatus(6, "Subscription floating");
+                AddStatus(2, "Trial hybrid");
                 AddStatus(8, "Trial cloud");
-                AddStatus(5, "Trial hybrid");
+                AddStatus(5, "Trial floating");
             }
         }
 

@@ -261,9 +261,8 @@ namespace Qlm.Tests.Part014
 
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
-            var models = new QlmServerUtils.QlmLicenseModelMgr();
-            models.InitializeStatuses();
-            Assert.Equal(models.FindStatus("Trial floating").Id, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
+            // Session 20: a trial_floating key (the server's list gave "Trial floating" to trial, 2: captions swapped).
+            Assert.Equal((int)QlmAspService.ELicenseModel.trial_floating, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
             Assert.Equal(new DateTime(2031, 5, 6), ServerDb.Scalar("SELECT DATE(MaintenanceRenewalDate) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Null(visible);
 
