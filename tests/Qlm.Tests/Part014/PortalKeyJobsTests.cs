@@ -237,6 +237,7 @@ namespace Qlm.Tests.Part014
             // With a maintenance plan: its date is stored as the key's renewal date (before, the plan went as a flag only: none).
             Set(model, "EnableMaintenancePlan", true);
             Set(model, "MaintenancePlanDate", (DateTime?)new DateTime(2031, 5, 6));
+            Set(model, "Comments", "S20 comment"); // the Comments tab's memo (before, the key got none)
             bool? visible = null;
             Set(control, "IsVisibleChanged", new EventCallback<bool>(null, (Action<bool>)(v => visible = v)));
             string error = null;
@@ -265,6 +266,7 @@ namespace Qlm.Tests.Part014
             models.InitializeStatuses();
             Assert.Equal(models.FindStatus("Trial floating").Id, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
             Assert.Equal(new DateTime(2031, 5, 6), ServerDb.Scalar("SELECT DATE(MaintenanceRenewalDate) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
+            Assert.Equal("S20 comment", ServerDb.Scalar("SELECT Comment FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Null(visible);
 
             await Call(control, "SubmitAsync");
