@@ -240,7 +240,7 @@ public partial class QlmLicenseServiceRest
                     info.UserData,
                     (long)info.LicenseModel,
                     info.RevokedLicense,
-                    affiliateID,
+                    info.AffiliateID,
                     info.FloatingSeats,
                     activationKey);
             }
@@ -263,7 +263,7 @@ public partial class QlmLicenseServiceRest
                     info.UserData,
                     (long)info.LicenseModel,
                     info.RevokedLicense,
-                    affiliateID,
+                    info.AffiliateID,
                     info.FloatingSeats,
                     activationKey);
             }

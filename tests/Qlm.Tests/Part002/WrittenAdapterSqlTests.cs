@@ -82,6 +82,7 @@ namespace Qlm.Tests.Part002
         public async Task UpgradeReplacesTheKey() => await WithServer(async (client, product) =>
         {
             string key = await Issue(client, product, 1);
+            ServerDb.Scalar("UPDATE LicenseKeys SET AffiliateID='AFF1' WHERE ActivationKey=@k", ("@k", key));
 
             string reply = await Upgrade(client, key, product);
 
@@ -90,6 +91,8 @@ namespace Qlm.Tests.Part002
             object upgraded = ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID=@p", ("@p", product));
             Assert.NotEqual(key, upgraded);
             Assert.Contains(upgraded.ToString(), reply);
+            // Session 20: the key keeps its affiliate (the upgrade wrote the caller's empty one, not the row's it had kept)
+            Assert.Equal("AFF1", Column("AffiliateID", upgraded.ToString()));
         });
 
         // Job 5: each release counts once (the release computes the row's count plus one and hands it on, as its
