@@ -366,6 +366,11 @@ namespace Qlm.Tests.Part014
                 Assert.Equal(email, created);
                 Assert.Equal("S8 Customer", ServerDb.Scalar("SELECT FullName FROM Customers WHERE Email = @e", ("@e", email)));
                 Assert.Equal(orgId + 1, Convert.ToInt64(ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", email))));
+                // The name typed in another case (the box takes typed text; the manager's search ignores case): that one too.
+                control = env.Attach(new QlmCreateCustomerControl(), scope);
+                Set(control, "Email", "s20" + email); Set(control, "SelectedOrganization", org.ToUpperInvariant());
+                await Call(control, "OnOk");
+                Assert.Equal(orgId + 1, Convert.ToInt64(ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s20" + email))));
 
                 // No organisation chosen, the admin's DraretorHosted false: the server makes none for the company (before, the
                 // switch was read as a property "0" of a category DraretorHosted: never set, so one was made).
@@ -379,7 +384,7 @@ namespace Qlm.Tests.Part014
             {
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName = 'DraretorHosted'");
                 ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationName = @n", ("@n", org + " Inc"));
-                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, CONCAT('s19', @e))", ("@e", email));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, CONCAT('s19', @e), CONCAT('s20', @e))", ("@e", email));
                 ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID IN (@i, @i + 1)", ("@i", orgId));
             }
         }
