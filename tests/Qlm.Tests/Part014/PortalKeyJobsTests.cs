@@ -366,9 +366,9 @@ namespace Qlm.Tests.Part014
                 Assert.Equal(email, created);
                 Assert.Equal("S8 Customer", ServerDb.Scalar("SELECT FullName FROM Customers WHERE Email = @e", ("@e", email)));
                 Assert.Equal(orgId + 1, Convert.ToInt64(ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", email))));
-                // The name typed in another case (the box takes typed text; the manager's search ignores case): that one too.
+                // The name typed in another case, with spaces (the box takes typed text; the manager trims and ignores case): that one too.
                 control = env.Attach(new QlmCreateCustomerControl(), scope);
-                Set(control, "Email", "s20" + email); Set(control, "SelectedOrganization", org.ToUpperInvariant());
+                Set(control, "Email", "s20" + email); Set(control, "SelectedOrganization", " " + org.ToUpperInvariant() + " ");
                 await Call(control, "OnOk");
                 Assert.Equal(orgId + 1, Convert.ToInt64(ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s20" + email))));
 

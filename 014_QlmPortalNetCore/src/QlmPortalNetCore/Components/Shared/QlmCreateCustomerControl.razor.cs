@@ -859,10 +859,10 @@ public class QlmCreateCustomerControl : ComponentBase
 			// Find the organization ID from the name if selected			
 			if (!string.IsNullOrEmpty(SelectedOrganization) && SelectedOrganization != @"")
 				{
-				// The organisation of exactly the name chosen first (case aside, as the manager compares names): the manager's
-				// name search takes the first whose name holds the other ("Old Northwind" for "Northwind").
+				// The organisation of exactly the name chosen first (trimmed, case aside, as the manager compares names): the
+				// manager's name search takes the first whose name holds the other ("Old Northwind" for "Northwind").
 				QlmOrganizationMgr orgMgr = PortalApp.GetOrgMgr(false);
-				QlmOrganization? org = orgMgr.Organizations.Find(o => string.Equals(o.OrganizationName, SelectedOrganization, StringComparison.OrdinalIgnoreCase)) ?? orgMgr.FindOrganization(-1, SelectedOrganization);
+				QlmOrganization? org = orgMgr.Organizations.Find(o => string.Equals(o.OrganizationName, SelectedOrganization.Trim(), StringComparison.OrdinalIgnoreCase)) ?? orgMgr.FindOrganization(-1, SelectedOrganization);
 				if (org != null)
 					{
 					customerID = org.OrganizationID;
