@@ -1079,7 +1079,7 @@ namespace QlmServerUtils
 					row = (CalneLio.LicenseKeysDs.LicenseKeysRow)licenseKeysTbl.Rows[0];
 					try
 					{
-						if (!row.IsSubscriptionDurationNull())
+						if (!row.IsSubscriptionExpiryDateNull())
 						{
 							expiryDate = (System.DateTime)row.SubscriptionExpiryDate;
 						}

@@ -45,6 +45,12 @@ namespace Qlm.Tests.Part002
 
             Assert.Equal("seat-data", ServerDb.Scalar("SELECT UserData1 FROM ActivationLog WHERE ActivationKey=@k AND ComputerID=@c",
                 ("@k", key), ("@c", pc)) as string);
+
+            // Session 20: a key ended in the past with no duration (a renewal after the downgrade cleared both leaves it so) is
+            // refused as expired (the fraud check read the end date only when the duration was set: valid, no date).
+            ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionDuration=NULL, SubscriptionExpiryDate='2020-01-01' WHERE ActivationKey=@k", ("@k", key));
+            Assert.Contains("<errorCode>5</errorCode>", Post("ValidateLicenseKeyEx", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" +
+                computerKey + "\",\"computerID\":\"" + pc + "\",\"productID\":-1,\"majorVersion\":-1,\"minorVersion\":-1}"));
         }
 
         // Job 18 (session 11): the library's TestUrl posts TestUrl, whose route took GET only (405: a reachable server reported
