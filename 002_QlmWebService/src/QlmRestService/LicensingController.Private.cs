@@ -115,7 +115,7 @@ namespace QlmRestService
 
                 // The response carries the key exactly as received, before ResolveConfigValue and
                 // stripping change it.
-                isResult.WriteResultEx("ActivationKey", activationKey);
+                isResult.WriteResultEx("avkey", activationKey);
                 activationKey = ResolveConfigValue(activationKey);
                 activationKey = IsUtils.IsString.StripNonPrintable(activationKey);
                 // A key that resolves to nothing is reported as not found and gives the details of
@@ -695,7 +695,7 @@ namespace QlmRestService
                     // licence-activated hooks run last.
                     if (!activationFailed)
                     {
-                        isResult.WriteStartElement("COMPUTERKEY");
+                        isResult.WriteStartElement("pckey");
                         {
                             isResult.WriteString(publicKey);
                         }

@@ -156,6 +156,12 @@ namespace Qlm.Tests.Part002
 
             Assert.DoesNotContain("<error>", reply);
             Assert.Equal("7.7." + product, ServerDb.Scalar("SELECT ClientVersion FROM LicenseKeys WHERE ActivationKey=@k AND ComputerID=@p", ("@k", key), ("@p", pc)));
+            // Session 20: the keys come back under the names every reader reads (written ActivationKey/COMPUTERKEY: empty keys).
+            ILicenseInfo info = new LicenseInfo();
+            string message = string.Empty;
+            Assert.True(license.ParseResults(reply, ref info, ref message), reply);
+            Assert.Equal((key, ServerDb.Scalar("SELECT ComputerKey FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))?.ToString()), (info.ActivationKey, info.ComputerKey));
+            Assert.NotEmpty(info.ComputerKey);
             await Task.CompletedTask;
         });
 

@@ -36,7 +36,7 @@ namespace Qlm.Tests.Part002
             ServerDb.Scalar("UPDATE LicenseKeys SET NumLicenses=2, AvailableLicenses=2 WHERE ActivationKey=@k", ("@k", key));
             string reply = Post("ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"" + pc + "\",\"computerName\":\"box\",\"productID\":" +
                 product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
-            string computerKey = Regex.Match(reply, "<COMPUTERKEY>([A-Z0-9]+)</COMPUTERKEY>").Groups[1].Value;
+            string computerKey = Regex.Match(reply, "<pckey>([A-Z0-9]+)</pckey>").Groups[1].Value;
 
             var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
             license.WebServiceUtils.EncryptArgs = false;

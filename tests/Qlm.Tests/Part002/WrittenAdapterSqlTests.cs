@@ -59,7 +59,7 @@ namespace Qlm.Tests.Part002
 
             string reply = await Post(client, "ActivateKeyEx", Activate(key, product));
 
-            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
             Assert.Equal(product, Convert.ToInt32(Column("ProductID", key)));
         });
 
@@ -71,7 +71,7 @@ namespace Qlm.Tests.Part002
         {
             string key = await Issue(client, product, 1);
             client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
-            try { Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", Activate(key, product))); }
+            try { Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(key, product))); }
             finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null; }
         });
 
@@ -105,7 +105,7 @@ namespace Qlm.Tests.Part002
 
             for (int i = 0; i < 2; i++)
             {
-                Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", Activate(key, product)));
+                Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(key, product)));
                 Assert.Equal("0", XDocument.Parse(await Post(client, "ReleaseKey", release)).Root.Element("result_code")?.Value);
             }
 
@@ -119,12 +119,12 @@ namespace Qlm.Tests.Part002
         public async Task ReleasedKeyIsActivatedOnAnotherComputer() => await WithServer(async (client, product) =>
         {
             string key = await Issue(client, product, 1);
-            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", Activate(key, product)));
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(key, product)));
             await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\"}");
 
             string reply = await Post(client, "ActivateKeyEx", Activate(key, product).Replace("PC-", "PC2-"));
 
-            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
             Assert.Equal("PC2-" + product, Column("ComputerID", key));
         });
 

@@ -51,7 +51,7 @@ namespace Qlm.Tests.Server
             license.WebServiceUtils.EncryptArgs = false;
             license.ActivateLicense(url, key, "PC-LIB" + product, "box", "6.0.00", string.Empty, out string response);
 
-            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", response);
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", response);
         }
     }
 }

@@ -118,10 +118,10 @@ namespace Qlm.Tests.Server
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
 
             // (the reply's root element is a hidden-string name, so it is read as text)
-            Assert.Contains("<ActivationKey>" + key + "</ActivationKey>", reply);
+            Assert.Contains("<avkey>" + key + "</avkey>", reply);
             Assert.DoesNotContain("<errorCode>" + (int)QlmLicenseLib.EServerErrorCode.License_ActivationOnSameDevice_InProgress + "</errorCode>", reply);
             Assert.DoesNotContain("KEY_CODE_LICENSE_EXPIRED", reply);
-            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
 
             // Session 17: a 1.0 key whose maintenance plan runs until the day 2.0 was released is activated for 2.0 (the
             // renewal was read under a column no table holds, ExpiryDate, so every such key was refused a newer version).
@@ -132,7 +132,7 @@ namespace Qlm.Tests.Server
             QlmWebService.Global.RefreshProducts = true;
             reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC2-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":2,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
-            Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", reply);
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
 
             // Session 17: trial keys are activated on two computers that send no name (the trial count took any other key of
             // the product, or activation of a 3-seat key, with an empty computer name for an earlier trial: TrialExceeded).
@@ -144,7 +144,7 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, SubscriptionExpiryDate, Disabled) " +
                 "VALUES ('OLD', @pc, '', @p, '2030-01-01', 0)", ("@pc", "PC9-" + product), ("@p", product));
             foreach (var (k, pc) in new[] { (seats, "PC3-"), (key, "PC4-") })
-                Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
+                Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
 
             // Session 19: the admin's settings (SetServerProperties, key_activation_service/enforceMaxTrialsWhenActivating and
@@ -255,7 +255,7 @@ namespace Qlm.Tests.Server
             int product = NewProduct();
             key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
             string ck = System.Text.RegularExpressions.Regex.Match(await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key +
-                "\",\"pcid\":\"PC-A\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"), "<COMPUTERKEY>(\\w+)<").Groups[1].Value;
+                "\",\"pcid\":\"PC-A\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"), "<pckey>(\\w+)<").Groups[1].Value;
             string copy = "{\"eActivationKey\":\"" + key + "\",\"computerKey\":\"" + ck + "\",\"computerID\":\"PC-COPY\",\"computerName\":\"box\",\"qlmVersion\":\"5.0.00\"}";
             await Post(client, "IsIllegalComputer", copy);
             Assert.Contains("<errorCode>7</errorCode>", await Post(client, "IsIllegalComputer", copy));

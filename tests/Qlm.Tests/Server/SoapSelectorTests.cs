@@ -116,7 +116,7 @@ namespace Qlm.Tests.Server
                 ("@k", key), ("@p", productId))));
 
             string activated = await Post(client, Activate(key, productId, "PC-SOAP-1"));
-            Assert.True(Regex.IsMatch(activated, "<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>"), activated);
+            Assert.True(Regex.IsMatch(activated, "<pckey>[A-Z0-9]+</pckey>"), activated);
             Assert.DoesNotContain("<error>", activated);
             Assert.Equal("PC-SOAP-1", ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
         });
@@ -132,7 +132,7 @@ namespace Qlm.Tests.Server
 
             string refused = await Post(client, Activate(key, productId, "PC-SOAP-2"));
             Assert.Contains("KEY_CODE_LICENSE_EXPIRED", refused);
-            Assert.DoesNotContain("<COMPUTERKEY>", refused);
+            Assert.DoesNotContain("<pckey>", refused);
         });
 
         // Job 5 through SOAP: ReleaseKeyEx releases an activated key by the field the clients send ("ActivationKey"):
@@ -142,7 +142,7 @@ namespace Qlm.Tests.Server
         {
             QlmWebService.Global.licenseValid = true;
             string key = KeyOf(await Post(client, IssueKey(productId)));
-            string computerKey = Regex.Match(await Post(client, Activate(key, productId, "PC-SOAP-3")), "<COMPUTERKEY>([A-Z0-9]+)</COMPUTERKEY>").Groups[1].Value;
+            string computerKey = Regex.Match(await Post(client, Activate(key, productId, "PC-SOAP-3")), "<pckey>([A-Z0-9]+)</pckey>").Groups[1].Value;
 
             string released = await Post(client, $"<ReleaseKeyEx xmlns=\"{Ns}\"><fieldName>ActivationKey</fieldName><eFieldValue>{key}</eFieldValue>" +
                 $"<computerID>PC-SOAP-3</computerID><computerKey>{computerKey}</computerKey></ReleaseKeyEx>");
