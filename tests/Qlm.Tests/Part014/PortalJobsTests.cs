@@ -455,7 +455,8 @@ namespace Qlm.Tests.Part014
             using HttpClient second = restarted.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
             Assert.Equal(HttpStatusCode.OK, (await first.GetAsync("/QlmPortal")).StatusCode);
             await second.GetAsync((await portal.LogOn(second, user.UserName, Password)).Headers.Location);
-            Assert.StartsWith("/Account/Login?", (await first.GetAsync("/QlmPortal")).Headers.Location?.OriginalString);
+            // Its page as a browser reaches it from the log-in page (RequestedUrl from the Referer) is checked too (it was shown).
+            Assert.StartsWith("/Account/Login?", (await first.GetAsync("/QlmPortal?RequestedUrl=%2FAccount%2FLogin")).Headers.Location?.OriginalString);
             await second.GetAsync("/Account/Logout");
 
             portal.LicenceCheckPassed(restarted.Services.CreateScope().ServiceProvider);

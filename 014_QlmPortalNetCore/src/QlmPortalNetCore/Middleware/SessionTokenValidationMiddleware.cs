@@ -60,10 +60,9 @@ namespace QlmPortalNetCore.Middleware
                 {
                     // The page asked for goes on without RequestedUrl parameter (its endpoint is already chosen: a path set
                     // to the log-in page only sent the page's forms there); its other parameters stay (the whole query went: the
-                    // second sign-in step lost its return address and "remember me")
+                    // second sign-in step lost its return address and "remember me"). It is checked below as any page (it went
+                    // on unchecked: a session taken over still showed the pages a browser reached from the log-in page).
                     context.Request.QueryString = QueryString.Create(context.Request.Query.Where(q => !q.Key.Equals("RequestedUrl", StringComparison.OrdinalIgnoreCase)));
-                    await _next(context);
-                    return;
                 }
 
                 // Skip validation for pages that are public
