@@ -63,7 +63,23 @@ namespace QlmPortalNetCore
                 .AddEntityFrameworkStores<QlmIdentityDbContext>()
                 .AddSignInManager()
                 .AddDefaultTokenProviders();
-            builder.Services.ConfigureApplicationCookie(options => options.LoginPath = "/Account/Login");
+            // The session middleware's token cookie, on its path (under the path base).
+            string tokenCookiePath = ("/" + (configuration.GetValue<string>("AppSettings:PathBase") ?? "").Trim('/') + "/").Replace("//", "/");
+            builder.Services.ConfigureApplicationCookie(options =>
+            {
+                options.LoginPath = "/Account/Login";
+                // Identity's stamp check signs out a user whose stamp changed (a password change): the session ends with it (it stayed
+                // live, and the user's next log-on was held as concurrent) and its token cookie goes (the next log-on was signed out).
+                options.Events.OnValidatePrincipal = async context =>
+                {
+                    string token = context.Principal?.FindFirst("SessionToken")?.Value;
+                    await SecurityStampValidator.ValidatePrincipalAsync(context);
+                    if (context.Principal != null)
+                        return;
+                    context.HttpContext.RequestServices.GetRequiredService<ConcurrentSessionService>().UnregisterSession(token);
+                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = tokenCookiePath });
+                };
+            });
             // Identity renews the signed-in principal from the store (every 30 minutes): the claims the sign-ins add (the session
             // token, the affiliate) go on with it, else the session and the log-off lost the token and the session stayed live.
             builder.Services.Configure<SecurityStampValidatorOptions>(options => options.OnRefreshingPrincipal = context =>
@@ -128,7 +144,7 @@ namespace QlmPortalNetCore
             {
                 sessions.UnregisterSession(context.User.FindFirst("SessionToken")?.Value);
                 await signInManager.SignOutAsync();
-                context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = ("/" + (configuration.GetValue<string>("AppSettings:PathBase") ?? "").Trim('/') + "/").Replace("//", "/") });
+                context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = tokenCookiePath });
                 return Results.LocalRedirect("~/Account/Login");
             });
             app.MapRazorComponents<App>().AddInteractiveServerRenderMode();

@@ -418,20 +418,34 @@ namespace Qlm.Tests.Part014
         }
 
         // Job 1, log-off after Identity renewed the signed-in principal (every 30 minutes; here at each request): the session
-        // ends, and the user's next log-on signs in. Before, the renewal dropped the sign-in's session token claim, so the
+        // ends, and the user's next log-on signs in (a user with an e-mail address, whose token the session middleware checks). Before, the renewal dropped the sign-in's session token claim, so the
         // log-off ended no session and the next log-on was held as a concurrent one (not signed in).
         [Fact]
         public async Task LogOffAfterTheSignInWasRenewedEndsTheSession()
         {
             using WebApplicationFactory<PortalProgram> host = portal.WithWebHostBuilder(b => b.ConfigureServices(s => s.Configure<SecurityStampValidatorOptions>(o => o.ValidationInterval = TimeSpan.Zero)));
             portal.LicenceCheckPassed(host.Services.CreateScope().ServiceProvider);
-            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID, CreationDate) VALUES (@e, @e, @c, NOW())", ("@e", user.Email), ("@c", 914_700_000 + Random.Shared.Next(100_000)));
             using HttpClient client = host.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
-            await portal.LogOn(client, user.UserName, Password);
+            await client.GetAsync((await portal.LogOn(client, user.UserName, Password)).Headers.Location);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
 
             await client.GetAsync("/Account/Logout");
-            Assert.Contains("QlmSessionToken=", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.OriginalString);
+            Uri again = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
+            Assert.Contains("QlmSessionToken=", again.OriginalString);
+
+            // A password change: the renewal signs the user out, the session ends and its token cookie goes, and the new password logs
+            // on. Before, the session stayed live (the log-on was held as concurrent) and the cookie signed the next log-on out.
+            await client.GetAsync(again);
+            using (IServiceScope scope = host.Services.CreateScope())
+            {
+                var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+                await users.ChangePasswordAsync(await users.FindByIdAsync(user.Id), Password, "N3w-Passw0rd");
+            }
+            Assert.Equal("/Account/Login", (await client.GetAsync("/QlmPortal")).Headers.Location?.AbsolutePath);
+            Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, user.UserName, "N3w-Passw0rd")).Headers.Location)).Headers.Location?.OriginalString);
+            ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
         }
 
         // Job 1 across a restart of the portal (a host made again on the same database and key ring; the live sessions are kept
