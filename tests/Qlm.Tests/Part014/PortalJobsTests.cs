@@ -682,12 +682,14 @@ namespace Qlm.Tests.Part014
         }
 
         // Job 2 as far as it goes here: the portal page renders its licence grid, with its export menu, for the signed-in
-        // user (the rows come from LicenseInfoService's SQL Server connection, which this machine lacks: none).
+        // user (the rows come from LicenseInfoService's SQL Server connection, which this machine lacks: none), with the ribbon
+        // buttons its group allows. Before, the page's start ran only for addresses under /QlmPortals (no page's): the
+        // user had no profile, so create was hidden from a group that may create, and delete shown to one that may not.
         [Fact]
         public async Task PortalPageRendersItsLicenceGridForTheSignedInUser()
         {
             portal.LicenceCheckPassed();
-            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            ApplicationUser user = await portal.UserOfANewGroup(Password, g => { g.CanCreateKeys = true; g.CanDeleteKeys = false; });
             using HttpClient client = portal.Browser();
             Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
 
@@ -697,6 +699,8 @@ namespace Qlm.Tests.Part014
             Assert.Contains("licenses-datagrid", page);
             Assert.Contains("dxbl-dropdown-items", page);
             Assert.Contains(user.UserName, page, StringComparison.OrdinalIgnoreCase);
+            Assert.Contains("RibbonButtonItemResource1.Text", page);
+            Assert.DoesNotContain("RibbonButtonItemResource5.Text", page);
         }
 
         // Affiliates: what a portal user may do is read from the user group of the licence database that the user belongs to

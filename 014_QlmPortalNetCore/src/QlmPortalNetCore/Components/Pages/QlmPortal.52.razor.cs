@@ -17,7 +17,7 @@ namespace QlmPortalNetCore.Components.Pages
                 var httpContext = HttpContextAccessor?.HttpContext;
                 // The path check runs only when an HTTP context exists; without one,
                 // initialization continues for any path.
-                if (httpContext != null && !httpContext.Request.Path.StartsWithSegments("/QlmPortals", StringComparison.OrdinalIgnoreCase))
+                if (httpContext != null && httpContext.Request.Path.StartsWithSegments("/QlmPortals", StringComparison.OrdinalIgnoreCase))
                 {
                     return;
                 }
