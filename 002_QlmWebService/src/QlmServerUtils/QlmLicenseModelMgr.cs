@@ -52,8 +52,8 @@ namespace QlmServerUtils
                 AddStatus(-1, "");
                 AddStatus(0, "Permanent V7");
                 AddStatus(1, "Permanent hybrid");
-                AddStatus(2, "Trial floating");
-                AddStatus(3, "Subscription floating");
+                AddStatus(2, "Trial hybrid");
+                AddStatus(3, "Subscription hybrid");
             }
             else
             {

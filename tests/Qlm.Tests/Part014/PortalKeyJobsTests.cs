@@ -283,11 +283,14 @@ namespace Qlm.Tests.Part014
             await Call(picker, "OnParametersSetAsync");
             await Call(picker, "LoadLicenseDataAsync");
             string group = ((QlmPortalSession)Get(control, "PortalSession")).UserProfile.AffiliateID;
-            foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 1), ("NumberOfActivations", 1), ("LicenseModel", "Trial floating") })
+            // Session 20: engine 6's list as the full one: "Trial hybrid" is trial, 2 (its "Trial floating" was trial).
+            await Call(picker, "SetEngineVersion", "6");
+            foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 1), ("NumberOfActivations", 1), ("LicenseModel", "Trial hybrid") })
                 Set(Get(picker, "Model"), name, value);
             await Call(picker, "LoadProductsAsync");
             Assert.Equal(before + 2, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Assert.Equal(group, ServerDb.Scalar("SELECT AffiliateID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
+            Assert.Equal(2, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
         }
 
         // The create-licence popup renders as the page opens it, with its new-customer popup; OK with the fields it opens with
