@@ -270,7 +270,7 @@ namespace Brilanor
 
         /// <summary>
         /// Produces at most one UpdateUserInformation action, followed by one GetActivationKey
-        /// action per line-items node. If an exception occurs partway through, the actions gathered
+        /// action per line-item. If an exception occurs partway through, the actions gathered
         /// so far are still returned, and the message is added to errorMessage.
         /// </summary>
         public override List<WebHookAction> WebHookHandler(string xml, QlmLicenseLib.QlmLicense qlmLicense, out string errorMessage, out string logMessage)
@@ -313,15 +313,14 @@ namespace Brilanor
                     actions.Add(action);
                 }
 
-                // Each line-items element yields one action, but only its first line-item child's
-                // sku and quantity are read.
-                XmlNodeList lineItems = xmlDoc.SelectNodes("order/line-items");
+                // Each line-item yields one action.
+                XmlNodeList lineItems = xmlDoc.SelectNodes("order/line-items/line-item");
                 foreach (XmlNode lineItem in lineItems)
                 {
                     logBuilder.AppendFormat($"Processing first item");
                     logBuilder.AppendLine();
 
-                    string lineString = lineItem.SelectSingleNode("line-item/sku").InnerText;
+                    string lineString = lineItem.SelectSingleNode("sku").InnerText;
                     // A single leading '&' or '?' is removed so the SKU parses as a query string.
                     // For example, "?pid=5&ver=2" gives pid=5 and ver=2.
                     if (lineString.StartsWith("&") || lineString.StartsWith("?"))
@@ -332,7 +331,7 @@ namespace Brilanor
                     logBuilder.AppendFormat($"Parsed Url Args: {lineString}");
                     logBuilder.AppendLine();
 
-                    string quantityString = lineItem.SelectSingleNode("line-item/quantity").InnerText; 
+                    string quantityString = lineItem.SelectSingleNode("quantity").InnerText; 
                     // Well, we take this in at the end of the URL with calculated value. 
                     logBuilder.AppendFormat($"Parsed quantity: {quantityString}");
                     logBuilder.AppendLine();

@@ -11,7 +11,7 @@ namespace Qlm.Tests.Part002
     public class MagentoOrderTests
     {
         // Job 14, the Magento provider (the one QlmProviderCreator makes for "magento"): an order notification in the
-        // XML its WebHookHandler reads gives the customer and, per line-items element, a key request carrying the
+        // XML its WebHookHandler reads gives the customer and, per line-item, a key request carrying the
         // order number, the quantity and the product arguments held in the line's SKU.
         [Fact]
         public void OrderGivesTheCustomerAndAKeyRequestWithTheSkuArguments()
@@ -32,6 +32,11 @@ namespace Qlm.Tests.Part002
             var key = Assert.Single(actions, a => a.name == "GetActivationKey");
             Assert.Equal("is_productid=42&is_majorversion=1&is_minorversion=0", key.urlArgs);
             Assert.Equal(new[] { "100000042", "2", "42" }, new[] { key.nvc["orderNumber"], key.nvc["quantity"], key.nvc["is_productid"] });
+
+            // Two line items: a key request each.
+            actions = new Magento(new QlmContext(ServerDb.OdbcConnectionString)).WebHookHandler(order.Replace("</line-items>",
+                "<line-item><sku>?is_productid=43</sku><quantity>1</quantity></line-item></line-items>"), null, out error, out log);
+            Assert.Equal(new[] { "42", "43" }, actions.Where(a => a.name == "GetActivationKey").Select(a => a.nvc["is_productid"]));
         }
     }
 }
