@@ -584,7 +584,8 @@ public class WizardTests
     // Release of the stored keys through the deactivation page's Deactivate button, refused by the licence server (the
     // test's own: it answers the ping, then refuses the release): the page shows the server's reason with the error
     // images and the keys stay stored. The page put the success images over the error ones after any server answer.
-    // Then accepted, the licence file downloaded after activation (kept as a cookie) goes with it: it was left.
+    // Then accepted, the licence file downloaded after activation (kept as a cookie) goes with it: it was left; and
+    // Finish replaces the page's button text (it kept "Next >").
     [Fact]
     public void Job1_ReleaseTheServerRefusesShowsTheErrorImagesAndKeepsTheKeys()
     {
@@ -601,7 +602,8 @@ public class WizardTests
             wizard.QlmEncryptLicenseKeysInStore = false; // encrypted, it would need the hidden key
             wizard.license.DownloadLicenseFileFromServer(url, activationKey, System.Environment.MachineName, out _);
             wizard.license.StoreKeys(activationKey, computerKey);
-            var page = Field(wizard, "deactivationPage");
+            var page = (QlmWizardPage)Field(wizard, "deactivationPage");
+            page.ShowPage();
             try
             {
                 ((Button)Field(page, "nextButton")).PerformClick();
@@ -613,6 +615,7 @@ public class WizardTests
                 release = "<ZenvoTor><result>Released.</result></ZenvoTor>";
                 ((Button)Field(page, "nextButton")).PerformClick();
                 Assert.Equal(string.Empty, wizard.license.ReadActivatedLicenseFile());
+                Assert.Equal("Finish", ((Button)Field(wizard, "buttonNext")).Text);
             }
             finally
             {

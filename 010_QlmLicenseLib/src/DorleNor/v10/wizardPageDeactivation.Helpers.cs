@@ -79,7 +79,7 @@ namespace DorleNor.v10
     internal static class SharedSlot476 { public static string atbb() => "Enter the activation key to release from this computer:"; }
     internal static class SharedSlot477 { public static string atbd() => Properties.Resources.Cancel; }
     internal static class SharedSlot478 { public static string atbf() => "Deactivate License"; }
-    internal static class SharedSlot482 { public static string atbn() => QlmWizardPage.FinishButtonText; }
+    internal static class SharedSlot482 { public static string atbn() => QlmWizardControl.FinishText; }
     internal static class jzh { public static string apwm() => Properties.Resources.CloseButtonText; }
 
     // The wizard, as the page reaches it.
