@@ -238,6 +238,7 @@ namespace Qlm.Tests.Part014
             Set(model, "EnableMaintenancePlan", true);
             Set(model, "MaintenancePlanDate", (DateTime?)new DateTime(2031, 5, 6));
             Set(model, "Comments", "S20 comment"); // the Comments tab's memo (before, the key got none)
+            Set(model, "OrderId", "S20 order"); // the Order ID box (before, the key got none)
             bool? visible = null;
             Set(control, "IsVisibleChanged", new EventCallback<bool>(null, (Action<bool>)(v => visible = v)));
             string error = null;
@@ -266,6 +267,7 @@ namespace Qlm.Tests.Part014
             Assert.Equal((int)QlmAspService.ELicenseModel.trial_floating, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
             Assert.Equal(new DateTime(2031, 5, 6), ServerDb.Scalar("SELECT DATE(MaintenanceRenewalDate) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 comment", ServerDb.Scalar("SELECT Comment FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
+            Assert.Equal("S20 order", ServerDb.Scalar("SELECT OrderID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Null(visible);
 
             await Call(control, "SubmitAsync");

@@ -118,7 +118,7 @@ namespace QlmPortalNetCore.Components.Shared
                 _userGroupVisible && !string.IsNullOrEmpty(Model.UserGroup) ? Model.UserGroup : PortalSession?.UserProfile?.AffiliateID ?? string.Empty,
                 Model.ExpiryDate ?? DateTime.MinValue, Model.ExpiresInDays, Model.EnableMaintenancePlan ? Model.MaintenancePlanDate ?? DateTime.MinValue : DateTime.MinValue,
                 Model.IsGenericLicense, (ELicenseModel)(_licenseModelMgr?.FindStatus(Model.LicenseModel ?? string.Empty)?.Id ?? -1),
-                Model.Comments ?? string.Empty, (QlmAspService.EOrderStatus)(-1), string.Empty, string.Empty, out string response);
+                Model.Comments ?? string.Empty, (QlmAspService.EOrderStatus)(-1), string.Empty, Model.OrderId ?? string.Empty, out string response);
             keys.AddRange(ParseCreatedKeys(response));
             if (keys.Count == 0)
                 ShowMessage(response, true, true);
