@@ -5,7 +5,8 @@ using DorleNor.v10;
 using Xunit;
 
 // Part 010: the wizard's bundle dialog (DorleNor.v10.QlmAddBundleProduct) offers only the bundle's products that have
-// no activation key yet, and hands back on OK the one chosen.
+// no activation key yet, and hands back on OK the one chosen. From the wizard's bundle page, set up twice as 010's host
+// LanviTia.LicenseFrm sets it up (EndInit, then PostInitialize), it offers each product of the bundle file once.
 public class BundleDialogTests
 {
     [Fact]
@@ -16,10 +17,10 @@ public class BundleDialogTests
             new BundleProduct { name = "Reader", activationKey = "A1B2C-D3E4F" },
             new BundleProduct { name = "Editor" }
         };
+        var offered = new List<string>();
         using (var dialog = new QlmAddBundleProduct(products))
         {
             object Field(string name) => typeof(QlmAddBundleProduct).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-            var offered = new List<string>();
             dialog.Shown += (s, e) =>
             {
                 foreach (object item in ((ComboBox)Field("productComboBox")).Items)
@@ -31,5 +32,53 @@ public class BundleDialogTests
             Assert.Equal(new[] { "Editor" }, offered);
             Assert.Same(products[1], dialog.SelectedProduct);
         }
+
+        var signer = new IsUtils.IsRSACrypt(string.Empty, 1024);
+        signer.GenerateKeys(out string privateKey, out string publicKey);
+        signer.PrivateKey = privateKey;
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Bundle" + System.Guid.NewGuid().ToString("N")), bundle = "<Bundle>";
+        System.IO.Directory.CreateDirectory(dir);
+        foreach (string name in new[] { "Reader", "Editor" })
+        {
+            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, name + ".xml"), signer.SignXml("<S QlmProductName=\"" + name + "\"/>", false, IsUtils.IsRSACrypt.ESignatureAlgorithm.Sha256));
+            bundle += "<P><Name>" + name + "</Name><SettingsFile>" + name + ".xml</SettingsFile><ActivationKey/></P>";
+        }
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "bundle.xml"), bundle + "</Bundle>");
+        var wizard = new QlmWizardControl();
+        ((System.ComponentModel.ISupportInitialize)wizard).BeginInit();
+        wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
+        wizard.QlmRSAPublicKey = publicKey;
+        wizard.QlmBundleFile = System.IO.Path.Combine(dir, "bundle.xml");
+        ((System.ComponentModel.ISupportInitialize)wizard).EndInit();
+        wizard.PostInitialize();
+        offered.Clear();
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form form in Application.OpenForms)
+                if (form is QlmAddBundleProduct dialog)
+                {
+                    timer.Stop();
+                    var items = (ComboBox)typeof(QlmAddBundleProduct).GetField("productComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    foreach (object item in items.Items)
+                        offered.Add((string)item);
+                    dialog.Close();
+                    return;
+                }
+        };
+        System.Threading.ThreadExceptionEventHandler painted = (s, e) => { }; // the drop-down's Gdi32 region, Windows only
+        Application.ThreadException += painted;
+        using (var window = new Form { ClientSize = wizard.Size })
+        {
+            window.Controls.Add(wizard);
+            window.Show();
+            var page = (QlmWizardPage)typeof(QlmWizardControl).GetField("bundlePage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
+            page.ShowPage();
+            timer.Start();
+            ((Button)page.GetType().GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
+        }
+        Application.ThreadException -= painted;
+        System.IO.Directory.Delete(dir, true);
+        Assert.Equal(new[] { "Reader", "Editor" }, offered);
     }
 }

@@ -19,7 +19,7 @@ namespace DorleNor.v10
     {
         #region "Declarations"
         /// <summary>
-        /// Entries are only ever appended here, and lookups by name return the first
+        /// Refilled with the grid on each reload; lookups by name return the first
         /// case-insensitive match.
         /// </summary>
         List<BundleProduct> arrBundleProducts = new List<BundleProduct>();
@@ -160,6 +160,7 @@ namespace DorleNor.v10
                         // keeps it as the last column.
                         RemoveDetailsColumn();
                         dtInstalled.Clear();
+                        arrBundleProducts.Clear();
                         gridInstalled.DataSource = null;
                         // Repaints only when this page is showing, so the cleared grid is visible
                         // while the licenses are checked.
