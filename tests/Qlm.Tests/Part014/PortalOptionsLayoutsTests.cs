@@ -45,6 +45,18 @@ namespace Qlm.Tests.Part014
             return env.Attach(component, scope);
         }
 
+        /// <summary>The browser's localStorage, as the page's script calls reach it.</summary>
+        private sealed class LocalStorage : Microsoft.JSInterop.IJSRuntime
+        {
+            private readonly Dictionary<string, string> kept = new Dictionary<string, string>();
+            public ValueTask<T> InvokeAsync<T>(string identifier, object[] args)
+            {
+                if (args.Length > 1) kept[(string)args[0]] = (string)args[1];
+                return new ValueTask<T>(args.Length == 1 && kept.TryGetValue((string)args[0], out string v) ? (T)(object)v : default);
+            }
+            public ValueTask<T> InvokeAsync<T>(string identifier, System.Threading.CancellationToken token, object[] args) => InvokeAsync<T>(identifier, args);
+        }
+
         private async Task<ClaimsPrincipal> Principal(ApplicationUser user)
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
@@ -98,7 +110,7 @@ namespace Qlm.Tests.Part014
         // Layouts: the licence detail rows' grid saves its layout through the page's LayoutAutoSaving handler; on the next
         // visit the page's own restore (LoadUserSettingsAsync, then the grid's LayoutAutoLoading ApplyPersistedLayout)
         // gives the grid that layout. Before, the handler kept it in the browser's localStorage, which the restore never
-        // reads (it reads the profile's ClientLayoutLicenseDetails).
+        // reads (it reads the profile's ClientLayoutLicenseDetails). The active tab too, kept in localStorage as written.
         [Fact]
         public async Task DetailRowsLayoutSavedIsRestoredOnTheNextVisit()
         {
@@ -121,6 +133,15 @@ namespace Qlm.Tests.Part014
                 Assert.NotNull(loading.Layout);
                 GridPersistentLayoutColumn column = Assert.Single(loading.Layout.Columns);
                 Assert.Equal(("ComputerID", 2, "123px"), (column.FieldName, column.VisibleIndex, column.Width));
+
+                // The tab chosen is the one the next visit's start opens (the start read it as "qlmportal-theme", which nothing writes).
+                var storage = new LocalStorage();
+                typeof(QlmPortal).GetProperty("JS", Member).SetValue(visit, storage);
+                await Call(visit, "SelectTabAsync", 1);
+                var third = AsUser(new QlmPortal(), signedIn, scopes);
+                typeof(QlmPortal).GetProperty("JS", Member).SetValue(third, storage);
+                await Call(third, "OnInitializedAsync");
+                Assert.Equal(1, typeof(QlmPortal).GetField("ActivationCount", Member).GetValue(third));
             }
             finally
             {
