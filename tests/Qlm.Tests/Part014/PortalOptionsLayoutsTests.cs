@@ -134,7 +134,7 @@ namespace Qlm.Tests.Part014
                 GridPersistentLayoutColumn column = Assert.Single(loading.Layout.Columns);
                 Assert.Equal(("ComputerID", 2, "123px"), (column.FieldName, column.VisibleIndex, column.Width));
 
-                // The tab chosen is the one the next visit's start opens (the start read it as "qlmportal-theme", which nothing writes).
+                // The tab chosen is the one the next visit's start opens (it was kept as "qlmportal-tab", which nothing reads).
                 var storage = new LocalStorage();
                 typeof(QlmPortal).GetProperty("JS", Member).SetValue(visit, storage);
                 await Call(visit, "SelectTabAsync", 1);

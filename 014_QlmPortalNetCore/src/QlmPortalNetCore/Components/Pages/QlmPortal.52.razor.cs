@@ -45,8 +45,8 @@ namespace QlmPortalNetCore.Components.Pages
                 // are caught so the page still loads without the saved theme.
                 try
                 {
-                    // Read the persisted tab (SelectTabAsync keeps it) from localStorage
-                    var savedTheme = await JS.InvokeAsync<string>("localStorage.getItem", "qlmportal-tab");
+                    // Read persisted theme preference from localStorage
+                    var savedTheme = await JS.InvokeAsync<string>("localStorage.getItem", "qlmportal-theme");
                     // Only a stored value that parses to 0 through 4 is applied, so "7" or "dark"
                     // leaves ActivationCount unchanged.
                     if (!string.IsNullOrEmpty(savedTheme) && int.TryParse(savedTheme, out var themeIndex) && themeIndex >= 0 && themeIndex <= 4)

@@ -196,7 +196,7 @@ namespace QlmPortalNetCore.Components.Pages
         }
         // The analytics' reload with the models and installation date chosen.
         private Task RunPendingOperationAsync() => GetRecordsAsync();
-        private Task PersistTabAsync() => StoreLayoutAsync("qlmportal-tab", ActivationCount);
+        private Task PersistTabAsync() => StoreLayoutAsync("qlmportal-theme", ActivationCount);
         private Task SelectTabAsync(int index) { ActivationCount = index; return PersistTabAsync(); }
         private Task SelectTabAsync2(int index) => SelectTabAsync(index);
         private Task SwitchTabAsync(int index) => SelectAnalyticsTabAsync(index);
