@@ -471,7 +471,7 @@ namespace QlmRestService
             else
             {
                 computerKey = licInfo.ComputerKey;
-                numActivationsForLicenseKey = licInfo.NumLicenses;
+                numActivationsForLicenseKey = licInfo.ActivationCount;
                 activatingOnSameComputer = true;
                 // A client version given by the caller is kept; the stored one is used only when
                 // none was sent.

@@ -190,6 +190,21 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('SERVER_ALLOW_INFINITE_EXPIRY_DATES', 'ALLOW_SAAP_CONSUMER_KEY_REGISTRATION')");
             Assert.Contains("SubcriptionUpdated", reply);
             Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+
+            // Session 20: with at most 2 activations per system a 3-seat key is activated twice on one computer, then refused
+            // (the limit was compared with the key's seats, 3, so the second activation was refused).
+            using var limited = ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00", "maxActivationsPerSystem", "2", "maxActivationsEnforcedOnVMsOnly", "false");
+            using var client2 = limited.CreateClient();
+            ServerDb.Scalar("UPDATE Products SET PrK=@k WHERE ID=@p", ("@k", prk), ("@p", product));
+            QlmWebService.Global.RefreshProducts = true;
+            key = XDocument.Parse(await Post(client2, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1",
+                "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+            string replies = string.Empty;
+            for (int i = 0; i < 3; i++)
+                replies += await Post(client2, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC6-" + product +
+                    "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(replies, "<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>").Count);
+            Assert.Contains("<errorCode>" + (int)QlmLicenseLib.EServerErrorCode.License_ExceededMaxActivationsPerSystem + "</errorCode>", replies);
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
