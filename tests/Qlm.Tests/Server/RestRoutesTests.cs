@@ -141,8 +141,8 @@ namespace Qlm.Tests.Server
             key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01', Features='0:1' WHERE ProductID=@p", ("@p", product));
             // Session 20: nor by another computer's nameless trial in the key history (the history's twin of the mend).
-            ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, SubscriptionExpiryDate, Disabled) " +
-                "VALUES ('OLD', @pc, '', @p, '2030-01-01', 0)", ("@pc", "PC9-" + product), ("@p", product));
+            ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate, Disabled) " +
+                "VALUES ('OLD', @pc, '', @p, 2, '2030-01-01', 0)", ("@pc", "PC9-" + product), ("@p", product));
             foreach (var (k, pc) in new[] { (seats, "PC3-"), (key, "PC4-") })
                 Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
@@ -191,12 +191,31 @@ namespace Qlm.Tests.Server
             Assert.Contains("SubcriptionUpdated", reply);
             Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
 
+            ServerDb.Scalar("UPDATE Products SET PrK=@k WHERE ID=@p", ("@k", prk), ("@p", product));
+            QlmWebService.Global.RefreshProducts = true;
+            // Session 20: subscriptions on a computer (a key, a seat, a released key) are no trials: its first trial is
+            // activated, by computer ID alone too (the trial sources took any key with an end date: TrialExceeded).
+            foreach (var (pc, byId) in new[] { ("PC7-", "true"), ("PC8-", "false") })
+            {
+                ServerDb.SetProperty("ServerPropSection_Registration", "ServerPropName_CloseTrialsAfterMinDaysBetweenTrials", byId);
+                string[] k = new string[3];
+                for (int i = 0; i < 3; i++)
+                    k[i] = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+                ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=3, SubscriptionExpiryDate='2030-01-01', ComputerID=@pc WHERE ActivationKey IN (@a, @b)",
+                    ("@pc", pc + product), ("@a", k[0]), ("@b", k[1]));
+                ServerDb.Scalar("INSERT INTO ActivationLog (ActivationKey, ComputerID, ComputerName) VALUES (@k, @pc, @pc)", ("@k", k[1]), ("@pc", pc + product));
+                ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate, Disabled) " +
+                    "VALUES ('OLD', @pc, @pc, @p, 3, '2030-01-01', 0)", ("@pc", pc + product), ("@p", product));
+                ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey=@k", ("@k", k[2]));
+                Assert.Matches("<COMPUTERKEY>[A-Z0-9]+</COMPUTERKEY>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k[2] +
+                    "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"" + pc + product + "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
+            }
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName='ServerPropName_CloseTrialsAfterMinDaysBetweenTrials'");
+
             // Session 20: with at most 2 activations per system a 3-seat key is activated twice on one computer, then refused
             // (the limit was compared with the key's seats, 3, so the second activation was refused).
             using var limited = ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00", "maxActivationsPerSystem", "2", "maxActivationsEnforcedOnVMsOnly", "false");
             using var client2 = limited.CreateClient();
-            ServerDb.Scalar("UPDATE Products SET PrK=@k WHERE ID=@p", ("@k", prk), ("@p", product));
-            QlmWebService.Global.RefreshProducts = true;
             key = XDocument.Parse(await Post(client2, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1",
                 "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
             string replies = string.Empty;
