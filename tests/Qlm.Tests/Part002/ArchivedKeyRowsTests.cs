@@ -50,10 +50,11 @@ namespace Qlm.Tests.Part002
         public async Task ExpiredDaysTakesKeysExpiredThatLongAgo() => await WithKey(async (url, http, license, product, key) =>
         {
             var ordered = new DateTime(2003, 2, 1, 12, 0, 0);
-            foreach (var (expiresInDays, count) in new[] { (10, 0), (-40, 1) })
+            // Session 20: an expired subscription (model 3) is no trial (the written query took keys of any model).
+            foreach (var (expiresInDays, model, count) in new[] { (10, 2, 0), (-40, 2, 1), (-40, 3, 0) })
             {
-                ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d, OrderDate=@o WHERE ActivationKey=@k",
-                    ("@d", DateTime.Now.AddDays(expiresInDays)), ("@o", ordered), ("@k", key));
+                ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d, OrderDate=@o, LicenseModel=@m WHERE ActivationKey=@k",
+                    ("@d", DateTime.Now.AddDays(expiresInDays)), ("@o", ordered), ("@m", model), ("@k", key));
                 license.ArchiveLicenses(url, string.Empty, false, true, 30, ordered.AddHours(-1), ordered.AddHours(1), true, out string reply);
                 Assert.Contains("<LICENSE_COUNT>" + count + "</LICENSE_COUNT>", reply);
             }

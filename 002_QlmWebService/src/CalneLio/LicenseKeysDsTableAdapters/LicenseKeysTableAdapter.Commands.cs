@@ -47,7 +47,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                     c[16] = Q(Sel + "OrderID = ?", 1);
                     c[17] = Q(Sel + "ReceiptID = ?", 1);
                     c[18] = Q(Sel + "1 = 0", 0);
-                    c[19] = Q(Sel + "SubscriptionExpiryDate < ? AND OrderDate >= ? AND OrderDate <= ?", 3);
+                    c[19] = Q(Sel + "LicenseModel = 2 AND SubscriptionExpiryDate < ? AND OrderDate >= ? AND OrderDate <= ?", 3);
                     c[21] = Q(Sel + "UserID = ? AND ProductID = ? AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ? OR SubscriptionExpiryDate = ?)", 4);
                     c[22] = Q(Sel + "ActivationKey = ?", 1);
                     c[23] = Q(Sel + "OrganizationID = ? AND ProductID = ? AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ?)", 3);
