@@ -39,6 +39,11 @@ namespace Qlm.Tests.Part002
                 var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
                 license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
                 license.WebServiceUtils.EncryptArgs = false;
+                // Session 20: a revoked key is not offered: no code is made (the key search took revoked keys too)
+                ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=1 WHERE ActivationKey=@k", ("@k", key));
+                license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out string refused);
+                ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=0 WHERE ActivationKey=@k", ("@k", key));
+                Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE ComputerID=@p", ("@p", pc))));
 
                 string mail = await Mail(() => { license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out string reply); return Task.FromResult(reply); });
 

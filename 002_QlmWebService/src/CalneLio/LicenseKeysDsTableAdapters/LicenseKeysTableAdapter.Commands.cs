@@ -48,7 +48,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                     c[17] = Q(Sel + "ReceiptID = ?", 1);
                     c[18] = Q(Sel + "1 = 0", 0);
                     c[19] = Q(Sel + "LicenseModel = 2 AND SubscriptionExpiryDate < ? AND OrderDate >= ? AND OrderDate <= ?", 3);
-                    c[21] = Q(Sel + "UserID = ? AND ProductID = ? AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ? OR SubscriptionExpiryDate = ?)", 4);
+                    c[21] = Q(Sel + "UserID = ? AND ProductID = ? AND Disabled = 0 AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ? OR SubscriptionExpiryDate = ?)", 4);
                     c[22] = Q(Sel + "ActivationKey = ?", 1);
                     c[23] = Q(Sel + "OrganizationID = ? AND ProductID = ? AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ?)", 3);
                     c[24] = Q("SELECT ID, ActivationKey, MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey = ?", 1);
