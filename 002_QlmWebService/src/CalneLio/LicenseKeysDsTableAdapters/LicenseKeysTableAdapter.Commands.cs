@@ -47,8 +47,8 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                     c[16] = Q(Sel + "OrderID = ?", 1);
                     c[17] = Q(Sel + "ReceiptID = ?", 1);
                     c[18] = Q(Sel + "1 = 0", 0);
-                    c[19] = Q(Sel + "SubscriptionExpiryDate < ? AND OrderDate >= ? AND OrderDate <= ?", 3);
-                    c[21] = Q(Sel + "UserID = ? AND ProductID = ? AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ? OR SubscriptionExpiryDate = ?)", 4);
+                    c[19] = Q(Sel + "LicenseModel = 2 AND SubscriptionExpiryDate < ? AND OrderDate >= ? AND OrderDate <= ?", 3);
+                    c[21] = Q(Sel + "UserID = ? AND ProductID = ? AND Disabled = 0 AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ? OR SubscriptionExpiryDate = ?)", 4);
                     c[22] = Q(Sel + "ActivationKey = ?", 1);
                     c[23] = Q(Sel + "OrganizationID = ? AND ProductID = ? AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ?)", 3);
                     c[24] = Q("SELECT ID, ActivationKey, MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey = ?", 1);
@@ -58,8 +58,8 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                     c[29] = Q(Sel + "Disabled = 1 AND OrderDate >= ? AND OrderDate <= ?", 2);
                     c[30] = Q("SELECT ID, ActivationKey, SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey = ?", 1);
                     c[31] = Q("SELECT ID, ActivationKey, SubscriptionExpiryDate FROM LicenseKeys WHERE ComputerKey = ?", 1);
-                    c[32] = Q(Sel + "(ComputerID = ? OR ComputerName = NULLIF(?, '')) AND ProductID = ? AND ActivationKey <> ? AND SubscriptionExpiryDate IS NOT NULL", 4);
-                    c[33] = Q(Sel + "ComputerID = ? AND ProductID = ? AND ActivationKey <> ? AND SubscriptionExpiryDate IS NOT NULL", 3);
+                    c[32] = Q(Sel + "(ComputerID = ? OR ComputerName = NULLIF(?, '')) AND ProductID = ? AND ActivationKey <> ? AND LicenseModel = 2", 4);
+                    c[33] = Q(Sel + "ComputerID = ? AND ProductID = ? AND ActivationKey <> ? AND LicenseModel = 2", 3);
                     commandCollection = c;
                 }
                 return commandCollection;
