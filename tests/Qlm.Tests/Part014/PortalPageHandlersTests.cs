@@ -147,6 +147,12 @@ namespace Qlm.Tests.Part014
 
             await Call(editor, "InitializeAsync2");
             Assert.Equal(false, visible);
+
+            // Session 20: a key stored as model 2 opens with that model's caption (before, the first: "Permanent V7").
+            Set(editor, "LicenseToEdit", new PortalLicenseRecord { ActivationKey = "AK-S11-EDIT", ProductID = env.ProductId, LicenseModel = "2" });
+            Set(editor, "IsVisible", true);
+            await Call(editor, "OnInitializedAsync");
+            Assert.Equal("Trial hybrid", Get(Get(editor, "Model"), "LicenseModel"));
         }
 
         /// <summary>A popup of the page rendered as the page opens it; its handlers run on its circuit, its markup is read after.</summary>

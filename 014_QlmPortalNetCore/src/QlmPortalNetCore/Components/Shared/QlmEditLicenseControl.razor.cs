@@ -231,7 +231,8 @@ namespace QlmPortalNetCore.Components.Shared
                 ComputerKey = LicenseToEdit.ComputerKey,
                 ComputerID = LicenseToEdit.ComputerId,
                 ComputerName = LicenseToEdit.ComputerName,
-                LicenseModel = LicenseToEdit.LicenseModel,
+                // The row holds the model's id; the combo lists captions.
+                LicenseModel = _licenseModelMgr?.LicenseModelList.Find(m => m.Id.ToString() == LicenseToEdit.LicenseModel)?.Caption ?? LicenseToEdit.LicenseModel,
                 OrderDate = localOrderDate,
                 MaintenanceRenewalDate = localMaintenanceDate,
                 OrderID = LicenseToEdit.OrderId,
