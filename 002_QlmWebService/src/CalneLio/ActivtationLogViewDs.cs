@@ -32,7 +32,7 @@ namespace CalneLio.ActivtationLogViewDsTableAdapters
     public partial class qryActivationLogTableAdapter : QlmTableAdapter
     {
         public qryActivationLogTableAdapter() : base("qryActivationLog", "ID") { }
-        public virtual ActivtationLogViewDs.qryActivationLogDataTable GetTrialLicensesOfComputer(string ComputerID, string ComputerName, string ActivationKey) => GetWith<ActivtationLogViewDs.qryActivationLogDataTable>("WHERE (ComputerID = ? OR ComputerName = NULLIF(?, '')) AND ActivationKey <> ? AND LicenseModel = 2", ComputerID, ComputerName, ActivationKey);
+        public virtual ActivtationLogViewDs.qryActivationLogDataTable GetTrialLicensesOfComputer(string ComputerID, string ComputerName, string ActivationKey) => GetWith<ActivtationLogViewDs.qryActivationLogDataTable>("WHERE ComputerID = ? AND ComputerName = ? AND ActivationKey <> ? AND LicenseModel = 2", ComputerID, ComputerName, ActivationKey);
         public virtual ActivtationLogViewDs.qryActivationLogDataTable GetTrialLicensesOfComputerID(string ComputerID, string ActivationKey) => GetWith<ActivtationLogViewDs.qryActivationLogDataTable>("WHERE ComputerID = ? AND ActivationKey <> ? AND LicenseModel = 2", ComputerID, ActivationKey);
     }
 }

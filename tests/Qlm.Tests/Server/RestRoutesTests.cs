@@ -143,9 +143,12 @@ namespace Qlm.Tests.Server
             // Session 20: nor by another computer's nameless trial in the key history (the history's twin of the mend).
             ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate, Disabled) " +
                 "VALUES ('OLD', @pc, '', @p, 2, '2030-01-01', 0)", ("@pc", "PC9-" + product), ("@p", product));
-            foreach (var (k, pc) in new[] { (seats, "PC3-"), (key, "PC4-") })
+            // Session 20: nor by another computer's trial under the same name, "box" (the sources matched ID or name, not both).
+            string named = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey=@k", ("@k", named));
+            foreach (var (k, pc, name) in new[] { (seats, "PC3-", ""), (key, "PC4-", ""), (named, "PCA-", "box") })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
-                    "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
+                    "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"" + name + "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
 
             // Session 19: the admin's settings (SetServerProperties, key_activation_service/enforceMaxTrialsWhenActivating and
             // useDurationToSetExpiryDateWhenActivating off, maintenancePlanPeriodInDays 90) let a second trial through on one

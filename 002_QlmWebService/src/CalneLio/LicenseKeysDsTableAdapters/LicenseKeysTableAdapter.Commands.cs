@@ -58,7 +58,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                     c[29] = Q(Sel + "Disabled = 1 AND OrderDate >= ? AND OrderDate <= ?", 2);
                     c[30] = Q("SELECT ID, ActivationKey, SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey = ?", 1);
                     c[31] = Q("SELECT ID, ActivationKey, SubscriptionExpiryDate FROM LicenseKeys WHERE ComputerKey = ?", 1);
-                    c[32] = Q(Sel + "(ComputerID = ? OR ComputerName = NULLIF(?, '')) AND ProductID = ? AND ActivationKey <> ? AND LicenseModel = 2", 4);
+                    c[32] = Q(Sel + "ComputerID = ? AND ComputerName = ? AND ProductID = ? AND ActivationKey <> ? AND LicenseModel = 2", 4);
                     c[33] = Q(Sel + "ComputerID = ? AND ProductID = ? AND ActivationKey <> ? AND LicenseModel = 2", 3);
                     commandCollection = c;
                 }
