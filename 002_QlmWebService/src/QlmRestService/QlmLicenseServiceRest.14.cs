@@ -438,14 +438,13 @@ namespace QlmRestService
                 }
 
                 // The blocked-computer check runs even after earlier errors, and it overrides them
-                // with its own error and status. Note that this Status is written as the enum
-                // name, while elsewhere it is written as a number.
+                // with its own error and status.
                 if (QlmServerUtils.QlmOptions.IsComputerIDBlocked(qlmContext, GetServerPropertyMgr(qlmContext), computerID, LoggingLevel))
                 {
                     serverErrorCode = EServerErrorCode.RequestBlocked_ComputerIDRestriction;
                     string message2 = string.Format(GetResource(QlmDbUtils.QLMSERVER_COMPUTERID_BLOCKED), computerID);
                     isResult.WriteError(message2, (int)serverErrorCode);
-                    isResult.WriteResultEx(QlmLicenseLib.QlmConstants.Status, ELicenseStatus.EKeyMachineInvalid.ToString());
+                    isResult.WriteResultEx(QlmLicenseLib.QlmConstants.Status, ((int)ELicenseStatus.EKeyMachineInvalid).ToString());
                     LogEvent(qlmContext, LOGMODULE, 9820, QlmEventType.Warning, LOGCATEGORY, string.Empty, message2);
                     return;
                 }

@@ -45,6 +45,17 @@ namespace Qlm.Tests.Part002
 
             Assert.Equal("seat-data", ServerDb.Scalar("SELECT UserData1 FROM ActivationLog WHERE ActivationKey=@k AND ComputerID=@c",
                 ("@k", key), ("@c", pc)) as string);
+
+            // Session 20: a computer of the blocked-ID list (hidden names: the stand-in's numbers) gets its status as the
+            // number the library reads (it was the enum's name, read as 0).
+            ServerDb.SetProperty("69066", "79729", pc + "B");
+            QlmWebService.Global.RefreshServerProperties = true;
+            reply = license.ValidateLicenseKeyEx2(url, key, string.Empty, pc + "B", "box2", "6.0.00", string.Empty, string.Empty,
+                string.Empty, string.Empty, product, 1, 0, false, false);
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category = '69066'");
+            var info = new LicenseInfo();
+            info.LoadLicenseXml(reply, pc + "B");
+            Assert.True(256 == info.LicenseStatus, reply);
         }
 
         // Job 18 (session 11): the library's TestUrl posts TestUrl, whose route took GET only (405: a reachable server reported
