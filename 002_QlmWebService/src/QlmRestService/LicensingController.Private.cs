@@ -719,19 +719,19 @@ namespace QlmRestService
                         }
 
                         isResult.WriteFullEndElement();
-                        isResult.WriteStartElement("CUSTOMERNAME");
+                        isResult.WriteStartElement("userFullName");
                         {
                             isResult.WriteString(customerName);
                         }
 
                         isResult.WriteFullEndElement();
-                        isResult.WriteStartElement("CUSTOMERCOMPANY");
+                        isResult.WriteStartElement("userCompany");
                         {
                             isResult.WriteString(customerCompanyName);
                         }
 
                         isResult.WriteFullEndElement();
-                        isResult.WriteStartElement("CUSTOMEREMAIL");
+                        isResult.WriteStartElement("userEmail");
                         {
                             isResult.WriteString(customerEmail);
                         }

@@ -147,6 +147,7 @@ namespace Qlm.Tests.Part002
             string pc = "PC-SOAPAC" + product, code = "77" + Random.Shared.Next(1000000);
             ServerDb.SetProperty("security", "enableLegacyWebService", "true");
             ServerDb.Scalar("INSERT INTO AuthTempCodes (AuthCode, ActivationKey, ExpiryDate, FailedAttempts) VALUES (@c, @k, @d, 0)", ("@c", code), ("@k", key), ("@d", DateTime.UtcNow.AddMinutes(10)));
+            ServerDb.Scalar("DELETE FROM Customers WHERE CustomerID=@c; INSERT INTO Customers (FullName, Email, Company, CustomerID, CreationDate) VALUES ('Ann', @e, 'Acme', @c, NOW()); UPDATE LicenseKeys SET UserID=@c WHERE ActivationKey=@k", ("@e", code + "@example.test"), ("@c", 903_000_000 + product), ("@k", key));
             var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
             license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
             license.WebServiceUtils.EncryptArgs = false;
@@ -162,6 +163,9 @@ namespace Qlm.Tests.Part002
             Assert.True(license.ParseResults(reply, ref info, ref message), reply);
             Assert.Equal((key, ServerDb.Scalar("SELECT ComputerKey FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))?.ToString()), (info.ActivationKey, info.ComputerKey));
             Assert.NotEmpty(info.ComputerKey);
+            // and the key's customer (written CUSTOMERNAME/CUSTOMERCOMPANY/CUSTOMEREMAIL: empty).
+            Assert.Equal(("Ann", "Acme", code + "@example.test"), (info.FullName, info.Company, info.Email));
+            ServerDb.Scalar("DELETE FROM Customers WHERE CustomerID=@c", ("@c", 903_000_000 + product));
             await Task.CompletedTask;
         });
 

@@ -58,7 +58,7 @@ namespace Qlm.Tests.Part002
 
         // An activation posts "License activated" with the licence's customer: the name and company of the key's customer
         // where the payload names them (the activation handed the company as the full name and the name as the company), and
-        // the reply's CUSTOMERNAME (the name was read under FirstName, a column no Customers table holds).
+        // the reply's userFullName (the name was read under FirstName, a column no Customers table holds).
         [Fact]
         public async Task ActivationPostsTheCustomersNameAndCompany()
         {
@@ -83,7 +83,7 @@ namespace Qlm.Tests.Part002
 
                 var activated = await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent("{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + tag +
                     "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}", Encoding.UTF8, "application/json"));
-                Assert.Contains("<CUSTOMERNAME>Ann " + tag + "</CUSTOMERNAME>", await activated.Content.ReadAsStringAsync());
+                Assert.Contains("<userFullName>Ann " + tag + "</userFullName>", await activated.Content.ReadAsStringAsync());
 
                 string post = Assert.Single(received);
                 Assert.Contains("\"Company\":\"Acme Tools\"", post);
