@@ -83,8 +83,8 @@ namespace QLM
         /// <summary>True when the key last checked has expired.</summary>
         public bool checkExpiration() => (license.GetStatus() & ELicenseStatus.EKeyExpired) != 0;
 
-        /// <summary>The whole days since the key last checked expired.</summary>
-        public int getValidDaysAfterExpiration() => Math.Max(0, (int)(DateTime.Now - license.ExpiryDate).TotalDays);
+        /// <summary>The whole days since the key last checked expired (the engine's days left, negative once expired).</summary>
+        public int getValidDaysAfterExpiration() => Math.Max(0, -license.DaysLeft);
     }
 
     /// <summary>The reader's About form: the document's title and product, and where the user enters an activation key
