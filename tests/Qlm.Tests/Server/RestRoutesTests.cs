@@ -212,6 +212,18 @@ namespace Qlm.Tests.Server
             root = XDocument.Parse(reply).Root;
             Assert.Equal("0", root.Element("result_code")?.Value);
             Assert.Equal("PC-" + product, root.Element("ComputerID")?.Value);
+
+            // Session 20: a released trial still counts on its computer (the release's history row took the key's end date as
+            // UpgradeEligibilityDate, which nothing reads, not as SubscriptionExpiryDate, which the trial count reads).
+            foreach (string step in new[] { "ReleaseKey", "" })
+            {
+                key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+                ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, Features='0:1' WHERE ActivationKey=@k", ("@k", key));
+                reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PCT-" + product +
+                    "\",\"computerName\":\"tbox\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}");
+                if (step != "") await Post(client, step, "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PCT-" + product + "\"}");
+            }
+            Assert.Contains("TrialExceeded", reply);
         });
 
         // Customers: AddUser adds the customer under the next customer id.
