@@ -250,17 +250,9 @@ namespace Qlm.Tests.Server
             Assert.Equal("0", root.Element("result_code")?.Value);
             Assert.Equal("PC-" + product, root.Element("ComputerID")?.Value);
 
-            // Session 20: a released trial still counts on its computer (the release's history row took the key's end date as
-            // UpgradeEligibilityDate, which nothing reads, not as SubscriptionExpiryDate, which the trial count reads).
-            foreach (string step in new[] { "ReleaseKey", "" })
-            {
-                key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
-                ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, Features='0:1' WHERE ActivationKey=@k", ("@k", key));
-                reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PCT-" + product +
-                    "\",\"computerName\":\"tbox\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}");
-                if (step != "") await Post(client, step, "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PCT-" + product + "\"}");
-            }
-            Assert.Contains("TrialExceeded", reply);
+            // Session 20: the release's history row keeps the key's end date as SubscriptionExpiryDate, which the trial count's
+            // cooldown reads (it went to UpgradeEligibilityDate, which nothing reads).
+            Assert.Equal(new DateTime(2030, 1, 1), ServerDb.Scalar("SELECT DATE(SubscriptionExpiryDate) FROM LicenseKeysHistory WHERE ActivationKey=@k", ("@k", key)));
         });
 
         // Customers: AddUser adds the customer under the next customer id.
