@@ -70,7 +70,12 @@ namespace Qlm.Tests.Part002
         {
             await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
-            Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-" + product, DateTime.UtcNow.AddMinutes(-30), out string checkedOut), checkedOut);
+            // Session 20: an activation again ends a running check-out (its release was refused till the check-out's end).
+            Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-" + product, DateTime.UtcNow.AddDays(1), out string checkedOut), checkedOut);
+            await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
+                "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OfflineExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+            Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-" + product, DateTime.UtcNow.AddMinutes(-30), out checkedOut), checkedOut);
             try
             {
                 object zones = typeof(TimeZoneInfo).GetField("s_cachedData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);

@@ -94,7 +94,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
             Exec("UPDATE LicenseKeys SET ActivationCount = ?, ActivationDate = ?, LastAccessedDate = ? WHERE ActivationKey = ?", ActivationCount, ActivationDate, LastAccessedDate, ActivationKey);
 
         public virtual int UpdateActivationTimestampForSAK(int ActivationCount, DateTime ActivationDate, DateTime LastAccessedDate, string IP_Address, string ClientVersion, string ComputerName, string ActivationKey) =>
-            Exec("UPDATE LicenseKeys SET ActivationCount = ?, ActivationDate = ?, LastAccessedDate = ?, IP_Address = ?, ClientVersion = ?, ComputerName = ? WHERE ActivationKey = ?",
+            Exec("UPDATE LicenseKeys SET ActivationCount = ?, ActivationDate = ?, LastAccessedDate = ?, IP_Address = ?, ClientVersion = ?, ComputerName = ?, OfflineExpiryDate = NULL WHERE ActivationKey = ?",
                 ActivationCount, ActivationDate, LastAccessedDate, IP_Address, ClientVersion, ComputerName, ActivationKey);
 
         public virtual int UpdateActivationKey(string ActivationKey, int? ProductID, int? MajorVersion, int? MinorVersion, DateTime? LastAccessedDate, string Comment, long OrderStatus, string Features, int NumLicenses, int AvailableLicenses, DateTime? SubscriptionExpiryDate, int SubscriptionDuration, string UserData1, long LicenseModel, bool Disabled, string AffiliateID, int FloatingSeats, string Original_ActivationKey) =>
