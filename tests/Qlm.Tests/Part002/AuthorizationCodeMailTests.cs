@@ -42,7 +42,13 @@ namespace Qlm.Tests.Part002
                 // Session 20: a revoked key is not offered: no code is made (the key search took revoked keys too)
                 ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=1 WHERE ActivationKey=@k", ("@k", key));
                 license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out string refused);
-                ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=0 WHERE ActivationKey=@k", ("@k", key));
+                // nor the organisation's revoked key, when the customer has none (its twin search, command 23)
+                ServerDb.Scalar("INSERT INTO CustomerOrganizations (OrganizationID, OrganizationName, AllowOrganizationUsersToAcquireLicenses) VALUES (@o, 'Org', 1); " +
+                    "UPDATE Customers SET OrganizationID=@o WHERE Email=@e; UPDATE LicenseKeys SET UserID=NULL, OrganizationID=@o WHERE ActivationKey=@k",
+                    ("@o", 900000 + product), ("@e", email), ("@k", key));
+                license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out refused);
+                ServerDb.Scalar("UPDATE LicenseKeys SET UserID=(SELECT CustomerID FROM Customers WHERE Email=@e), Disabled=0 WHERE ActivationKey=@k; " +
+                    "DELETE FROM CustomerOrganizations WHERE OrganizationID=@o", ("@o", 900000 + product), ("@e", email), ("@k", key));
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE ComputerID=@p", ("@p", pc))));
 
                 string mail = await Mail(() => { license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out string reply); return Task.FromResult(reply); });

@@ -50,7 +50,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                     c[19] = Q(Sel + "LicenseModel = 2 AND SubscriptionExpiryDate < ? AND OrderDate >= ? AND OrderDate <= ?", 3);
                     c[21] = Q(Sel + "UserID = ? AND ProductID = ? AND Disabled = 0 AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ? OR SubscriptionExpiryDate = ?)", 4);
                     c[22] = Q(Sel + "ActivationKey = ?", 1);
-                    c[23] = Q(Sel + "OrganizationID = ? AND ProductID = ? AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ?)", 3);
+                    c[23] = Q(Sel + "OrganizationID = ? AND ProductID = ? AND Disabled = 0 AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ?)", 3);
                     c[24] = Q("SELECT ID, ActivationKey, MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey = ?", 1);
                     c[25] = Q("SELECT ID, ActivationKey, MaintenanceRenewalDate FROM LicenseKeys WHERE ComputerKey = ?", 1);
                     c[26] = Q(Sel + "OrderDate >= ? AND OrderDate <= ? AND LicenseModel = ? AND (ActivationCount IS NULL OR ActivationCount = 0)", 3);
