@@ -50,7 +50,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                     c[19] = Q(Sel + "LicenseModel = 2 AND SubscriptionExpiryDate < ? AND OrderDate >= ? AND OrderDate <= ?", 3);
                     c[21] = Q(Sel + "UserID = ? AND ProductID = ? AND Disabled = 0 AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ? OR SubscriptionExpiryDate = ?)", 4);
                     c[22] = Q(Sel + "ActivationKey = ?", 1);
-                    c[23] = Q(Sel + "OrganizationID = ? AND ProductID = ? AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ?)", 3);
+                    c[23] = Q(Sel + "OrganizationID = ? AND ProductID = ? AND Disabled = 0 AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ?)", 3);
                     c[24] = Q("SELECT ID, ActivationKey, MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey = ?", 1);
                     c[25] = Q("SELECT ID, ActivationKey, MaintenanceRenewalDate FROM LicenseKeys WHERE ComputerKey = ?", 1);
                     c[26] = Q(Sel + "OrderDate >= ? AND OrderDate <= ? AND LicenseModel = ? AND (ActivationCount IS NULL OR ActivationCount = 0)", 3);
@@ -94,7 +94,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
             Exec("UPDATE LicenseKeys SET ActivationCount = ?, ActivationDate = ?, LastAccessedDate = ? WHERE ActivationKey = ?", ActivationCount, ActivationDate, LastAccessedDate, ActivationKey);
 
         public virtual int UpdateActivationTimestampForSAK(int ActivationCount, DateTime ActivationDate, DateTime LastAccessedDate, string IP_Address, string ClientVersion, string ComputerName, string ActivationKey) =>
-            Exec("UPDATE LicenseKeys SET ActivationCount = ?, ActivationDate = ?, LastAccessedDate = ?, IP_Address = ?, ClientVersion = ?, ComputerName = ? WHERE ActivationKey = ?",
+            Exec("UPDATE LicenseKeys SET ActivationCount = ?, ActivationDate = ?, LastAccessedDate = ?, IP_Address = ?, ClientVersion = ?, ComputerName = ?, OfflineExpiryDate = NULL WHERE ActivationKey = ?",
                 ActivationCount, ActivationDate, LastAccessedDate, IP_Address, ClientVersion, ComputerName, ActivationKey);
 
         public virtual int UpdateActivationKey(string ActivationKey, int? ProductID, int? MajorVersion, int? MinorVersion, DateTime? LastAccessedDate, string Comment, long OrderStatus, string Features, int NumLicenses, int AvailableLicenses, DateTime? SubscriptionExpiryDate, int SubscriptionDuration, string UserData1, long LicenseModel, bool Disabled, string AffiliateID, int FloatingSeats, string Original_ActivationKey) =>
