@@ -12,14 +12,14 @@ public class DeactivateDialogTests
     private static T Field<T>(QlmDeactivateFrm dialog, string name) =>
         (T)typeof(QlmDeactivateFrm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
 
-    private static QlmDeactivateFrm NewDialog()
+    private static QlmDeactivateFrm NewDialog(string url = "http://127.0.0.1:9", string key = "A1B2C-D3E4F")
     {
         var license = new QlmLicenseLib.QlmLicense();
-        license.DefaultWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
+        license.DefaultWebServiceUrl = url + "/api/v1/QlmApi";
         // The library encrypts the arguments with a hidden key that does not decrypt here: they go plain.
         object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(license);
         utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
-        return new QlmDeactivateFrm(license, "A1B2C-D3E4F", "PC-ONE");
+        return new QlmDeactivateFrm(license, key, "PC-ONE");
     }
 
     [Fact]
@@ -28,8 +28,8 @@ public class DeactivateDialogTests
         using (var dialog = NewDialog())
         {
             var list = Field<ListView>(dialog, "LicenseListView");
-            list.Items.Add(new ListViewItem(new[] { "PC-ONE", "permanent", "1/3/2027", "A1B2C-D3E4F" }));
-            list.Items.Add(new ListViewItem(new[] { "PC-TWO", "permanent", "1/3/2027", "Z9Y8X-W7V6U" }));
+            list.Items.Add(new ListViewItem(new[] { "PC-ONE", "permanent", "A1B2C-D3E4F", "1/3/2027" }));
+            list.Items.Add(new ListViewItem(new[] { "PC-TWO", "permanent", "Z9Y8X-W7V6U", "1/3/2027" }));
             var search = Field<TextBox>(dialog, "txtSearch");
 
             search.Text = "Z9Y8X";
@@ -48,6 +48,37 @@ public class DeactivateDialogTests
             dialog.Shown += (s, e) => dialog.Close();
             dialog.ShowDialog();
             Assert.Empty(Field<ListView>(dialog, "LicenseListView").Items);
+        }
+    }
+
+    // Part 002's licence server lists the key's activation on this computer: each cell under its own column.
+    [Fact]
+    public void ListsTheServersActivationUnderItsColumns()
+    {
+        string key = "A1B2C" + new System.Random().Next(100000, 999999);
+        using (var db = new System.Data.Odbc.OdbcConnection("Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm"))
+        using (var sql = new System.Data.Odbc.OdbcCommand("INSERT INTO LicenseKeys (ActivationKey, ComputerKey, ComputerName, ComputerID, ActivationDate, LastAccessedDate, " +
+            "ActivationCount, UserData1, IP_Address, ComputerType, ClientVersion, UserID, NumLicenses) VALUES (?, 'CK', 'PC', 'PC-ONE', NOW(), NOW(), 1, '', '', 0, '', 0, 1)", db))
+        {
+            sql.Parameters.AddWithValue("?", key);
+            db.Open();
+            sql.ExecuteNonQuery();
+            try
+            {
+                using (var server = new LicenceServerProcess(" --encryptArgs false"))
+                using (var dialog = NewDialog(server.Url, key))
+                {
+                    dialog.Shown += (s, e) => dialog.Close();
+                    dialog.ShowDialog();
+                    var list = Field<ListView>(dialog, "LicenseListView");
+                    Assert.Equal(key, Assert.Single(list.Items.Cast<ListViewItem>()).SubItems[list.Columns.IndexOf(Field<ColumnHeader>(dialog, "colActivationKey"))].Text);
+                }
+            }
+            finally
+            {
+                sql.CommandText = "DELETE FROM LicenseKeys WHERE ActivationKey = ?";
+                sql.ExecuteNonQuery();
+            }
         }
     }
 }
