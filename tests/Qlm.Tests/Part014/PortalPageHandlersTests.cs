@@ -187,6 +187,27 @@ namespace Qlm.Tests.Part014
             });
             Assert.Equal("", Get(Get(editor, "Model"), "Email"));
             Assert.Equal(4, Regex.Matches(await html(), "is-invalid").Count);
+
+            // Session 21: the properties tab's filter funnels (category, name, expiry date) each open their column's menu, as
+            // the grid renders their filter cells. Before, each toggled a menu under another name ("Backup"...): none opened.
+            static Microsoft.AspNetCore.Components.RenderTree.RenderTreeFrame[] Attrs(RenderFragment f)
+            {
+                var b = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
+                f(b);
+                var frames = b.GetFrames();
+                return frames.Array.Take(frames.Count).Where(x => x.FrameType == Microsoft.AspNetCore.Components.RenderTree.RenderTreeFrameType.Attribute).ToArray();
+            }
+            var cells = Attrs(b => editor.GetType().GetMethod("RenderPropertyColumns", Member).Invoke(editor, new object[] { b }))
+                .Where(f => f.AttributeName == "FilterRowCellTemplate")
+                .Select(f => ((RenderFragment<DevExpress.Blazor.GridDataColumnFilterRowCellTemplateContext>)f.AttributeValue)(new()))
+                .Where(c => Attrs(c).Any(f => f.AttributeName == "onclick")).ToArray();
+            Assert.Equal(3, cells.Length);
+            foreach (var cell in cells)
+            {
+                var funnel = (Action)Attrs(cell).First(f => f.AttributeName == "onclick").AttributeValue;
+                await circuit.InvokeAsync(funnel);
+                Assert.Contains(Attrs(cell), f => "filter-dropdown-menu".Equals(f.AttributeValue));
+            }
         }
 
         // Edit customer, the form's one check: Save with the e-mail cleared is refused and marks the e-mail box. Before, the

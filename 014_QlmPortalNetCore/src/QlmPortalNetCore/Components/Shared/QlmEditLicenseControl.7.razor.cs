@@ -173,14 +173,14 @@ namespace QlmPortalNetCore.Components.Shared
         /// Each handler takes no parameters and passes fixed arguments, so the markup can bind it
         /// directly. The Convert and Archive entries pass an empty second argument.
         /// </summary>
-        private void RunOperation1() => ToggleFilterDropdown("Backup");
+        private void RunOperation1() => ToggleFilterDropdown("Category");
         private void RunOperation2() => ApplyColumnFilter("Edit", "License Properties");
         private void RunOperation3() => ApplyColumnFilter("Paste", "Value");
         private void RunOperation4() => ApplyColumnFilter("Description", "Property Description");
         private void RunOperation5() => ApplyColumnFilter("Category", "Category");
         private void RunOperation6() => ApplyColumnFilter("Name", "Name");
         private void RunOperation7() => ApplyColumnFilter("Type", "Type");
-        private void RunOperation8() => ToggleFilterDropdown("Refresh");
+        private void RunOperation8() => ToggleFilterDropdown("Name");
         private void RunOperation9() => ApplyColumnFilter("Edit", "Edit Row");
         private void RunOperation10() => ApplyColumnFilter("New", "New Row");
         private void RunOperation11() => ApplyColumnFilter("Delete", "Delete Row");
@@ -193,7 +193,7 @@ namespace QlmPortalNetCore.Components.Shared
         private void RunOperation18() => ApplyColumnFilter("ConvertToMC", string.Empty);
         private void RunOperation19() => ApplyColumnFilter("ConvertFromMC", string.Empty);
         private void RunOperation20() => ApplyColumnFilter("Archive", string.Empty);
-        private void RunOperation21() => ToggleFilterDropdown("Overview");
+        private void RunOperation21() => ToggleFilterDropdown("ExpiryDate");
         private void RunOperation22() => ApplyColumnFilter("Undo", "Undo Changes");
         private void RunOperation23() => ApplyColumnFilter("Discard", "Discard All");
         private void SetSelectedPropertyDescription(string __value) => SelectedPropertyDescription = __value;
