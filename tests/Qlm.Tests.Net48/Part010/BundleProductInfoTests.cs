@@ -20,6 +20,7 @@ public class BundleProductInfoTests
             Assert.Equal("Reader", LabelText(dialog, "nameValueLabel"));
             Assert.Equal("Unlimited", LabelText(dialog, "expiryValueLabel"));
             Assert.Equal("3", LabelText(dialog, "licensesValueLabel"));
+            Assert.Equal("Number of licenses:", LabelText(dialog, "licensesCaption")); // beside the count (it was beside the name)
         }
 
         var expiring = new BundleProduct { name = "Editor", numLicenses = 1, expiryDate = new DateTime(2027, 3, 1) };

@@ -43,9 +43,9 @@ namespace DorleNor.v10
 
             lblLicensedTo.Text = QlmLicenseLib.QlmLicense.GetResourceString("LicensedTo");
             lblDetailsHeading.Text = QlmLicenseLib.QlmLicense.GetResourceString("BundleProductInformationHeading");
-            licensesCaption.Text = QlmLicenseLib.QlmLicense.GetResourceString("LicenseIdCaption");
+            licensesCaption.Text = QlmLicenseLib.QlmLicense.GetResourceString("NumLicensesCaption");
             expiryCaption.Text = QlmLicenseLib.QlmLicense.GetResourceString("ExpiryDateCaption");
-            headerLabel.Text = QlmLicenseLib.QlmLicense.GetResourceString("NumLicensesCaption");
+            headerLabel.Text = QlmLicenseLib.QlmLicense.GetResourceString("LicenseIdCaption");
             qlmButton2.Text = QlmLicenseLib.QlmLicense.GetResourceString("OK");
             _product = product;
 
