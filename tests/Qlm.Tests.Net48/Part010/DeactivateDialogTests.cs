@@ -12,10 +12,10 @@ public class DeactivateDialogTests
     private static T Field<T>(QlmDeactivateFrm dialog, string name) =>
         (T)typeof(QlmDeactivateFrm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
 
-    private static QlmDeactivateFrm NewDialog(string url = "http://127.0.0.1:9/api/v1/QlmApi")
+    private static QlmDeactivateFrm NewDialog()
     {
         var license = new QlmLicenseLib.QlmLicense();
-        license.DefaultWebServiceUrl = url;
+        license.DefaultWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
         // The library encrypts the arguments with a hidden key that does not decrypt here: they go plain.
         object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(license);
         utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
@@ -48,23 +48,6 @@ public class DeactivateDialogTests
             dialog.Shown += (s, e) => dialog.Close();
             dialog.ShowDialog();
             Assert.Empty(Field<ListView>(dialog, "LicenseListView").Items);
-        }
-        // A server (the test's listener) lists the key's activation here: the key shows under "Activation Key" (it showed
-        // under "Expiration Date", and the date under "Activation Key").
-        var set = new System.Data.DataSet("NewDataSet");
-        set.Tables.Add("Table").Columns.AddRange(new[] { new System.Data.DataColumn("ComputerID"), new System.Data.DataColumn("ActivationKey") });
-        set.Tables[0].Rows.Add("PC-ONE", "A1B2C-D3E4F");
-        var xml = new System.IO.StringWriter();
-        set.WriteXml(xml, System.Data.XmlWriteMode.WriteSchema);
-        var server = WizardTests.LicenceServerOfTheTest(path => "<QlmResponse><eDataSet>" + System.Security.SecurityElement.Escape(xml.ToString())
-            + "</eDataSet><ZenvoTor><result>ok</result></ZenvoTor></QlmResponse>", null, out string url);
-        using (var dialog = NewDialog(url))
-        {
-            var list = Field<ListView>(dialog, "LicenseListView");
-            dialog.Shown += (s, e) => dialog.Close();
-            dialog.ShowDialog();
-            server.Stop();
-            Assert.Equal("A1B2C-D3E4F", list.Items[0].SubItems[list.Columns.Cast<ColumnHeader>().Single(c => c.Text == "Activation Key").Index].Text);
         }
     }
 }

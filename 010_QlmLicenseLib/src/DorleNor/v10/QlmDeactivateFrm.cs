@@ -176,9 +176,9 @@ namespace DorleNor.v10
 						// text as the product ID argument to Deactivate.
 						ListViewItem tmpItem = new ListViewItem(tmpLicenseInfo.ComputerID, 0);
 						tmpItem.SubItems.Add(tmpLicenseInfo.LicenseModel.ToString());
-						tmpItem.SubItems.Add(tmpLicenseInfo.ActivationKey);
 						DateTime tmpExpirationDate = tmpLicenseInfo.ExpiryDate;
 						tmpItem.SubItems.Add(LicenseDataEncoder.GetString(ref tmpExpirationDate));
+						tmpItem.SubItems.Add(tmpLicenseInfo.ActivationKey);
 						this.LicenseListView.Items.Add(tmpItem);
 					}
 				}
