@@ -410,9 +410,7 @@ namespace QlmRestService
 							maintenanceRenewalDate = oLicenseRow.MaintenanceRenewalDate;
 					}
 
-					// The computer key is looked up only inside the activation-key branch. A
-					// request that sends only a computer key never reaches this step and always
-					// gets the unrestricted latest version.
+				}
 					if (maintenanceRenewalDate == DateTime.MinValue)
 					{
 						// Get maintenance renewal date by computer key
@@ -431,7 +429,6 @@ namespace QlmRestService
 							}
 						}
 					}
-				}
 
 				if (maintenanceRenewalDate == DateTime.MinValue)
 				{

@@ -45,9 +45,20 @@ namespace Qlm.Tests.Part002
                     new StringContent(body, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
                 QlmLicenseLib.QlmLicenseWebServiceExtensions.ParseGetLatestVersionResponse(eligible, out string version, out _, out _, out _);
                 Assert.Equal("2.3", version);
+
+                // A key asked by its computer key alone (GetLatestEligibleVersionHttp takes either key) is held to its
+                // maintenance date too: the computer-key lookup stood inside the activation-key branch.
+                ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, ComputerKey, ProductID, MaintenanceRenewalDate) " +
+                    "VALUES (@k, @k, @id, '2024-03-01')", ("@k", "CK" + id), ("@id", id));
+                eligible = await (await client.PostAsync("/api/v1/QlmApi/GetLatestEligibleVersion", new StringContent(
+                    "{\"computerKey\":\"CK" + id + "\"," + body.Substring(1), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                info = new QlmLicenseLib.LicenseInfo();
+                Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(eligible, ref info, ref message), eligible);
+                Assert.Equal("1v0", info.EligibleVersion);
             }
             finally
             {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID=@id", ("@id", id));
                 ServerDb.Scalar("DELETE FROM Products WHERE ID=@id", ("@id", id));
             }
         }
