@@ -189,10 +189,8 @@ namespace Qlm.Tests.Part014
             QlmServerUtils.QlmApp.productMgr.Clear();
             QlmPortalSession session = await env.SignedInSession(scope);
             Set(control, "PortalSession", session);
-            Set(control, "SelectedLicense", new PortalLicenseRecord { ActivationKey = key, ProductID = env.ProductId, ProductName = "Soap demo " + env.ProductId, MajorVersion = 1 });
-            Set(control, "IsVisible", true);
-            typeof(QlmActivateControl).GetMethod("OnInitialized", Member).Invoke(control, null);
-            await Call(control, "OnParametersSetAsync");
+            var opened = ParameterView.FromDictionary(new Dictionary<string, object> { ["IsVisible"] = true, ["SelectedLicense"] = new PortalLicenseRecord { ActivationKey = key, ProductID = env.ProductId, ProductName = "Soap demo " + env.ProductId, MajorVersion = 1 } });
+            await control.SetParametersAsync(opened);
             Set(control, "Product", ((List<string>)Get(control, "AvailableProducts")).First(p => p == "Soap demo " + env.ProductId + " 1.0"));
             Set(control, "ComputerType", ((List<string>)Get(control, "AvailableMachineTypes")).First());
             Set(control, "Email", "buyer@example.test");
@@ -207,6 +205,8 @@ namespace Qlm.Tests.Part014
 
             Assert.Equal("PC-S8C", Column(key, "ComputerID"));
             Assert.Equal(session.UserProfile.AffiliateID, Column(key, "AffiliateID"));
+            await control.SetParametersAsync(opened); // the page's render for the reply's error popup: what was typed stays
+            Assert.Equal("PC-S8C", Get(control, "ComputerId"));
         }
 
         // Create keys (the create-licence form, loaded as the popup loads it, the form's product and licence model
@@ -337,6 +337,16 @@ namespace Qlm.Tests.Part014
 
                 Assert.Null(error);
                 Assert.Equal("<data>s8</data>", ServerDb.Scalar("SELECT UserData1 FROM ActivationLog WHERE ActivationKey = @k", ("@k", key)));
+
+                // Refused (no such computer): what was typed and the alert stay through the page's render for its error popup.
+                var refused = env.Attach(new QlmEditLicenseDetails(), scope);
+                var opened = ParameterView.FromDictionary(new Dictionary<string, object> { ["IsVisible"] = true, ["ActivationLogToEdit"] = new portal::QlmLicenseLib.ActivationLog { ActivationKey = key, ComputerKey = "CK-S21", ComputerID = "PC-S21", UserData1 = "old" } });
+                await refused.SetParametersAsync(opened);
+                Set(refused, "UserData", "typed");
+                await Call(refused, "HandleUpdateLicenseDetails");
+                await refused.SetParametersAsync(opened);
+                Assert.Equal("typed", Get(refused, "UserData"));
+                Assert.Equal(true, Get(refused, "hasValidationError"));
             }
             finally
             {

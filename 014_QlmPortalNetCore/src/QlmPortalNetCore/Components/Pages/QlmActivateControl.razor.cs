@@ -150,7 +150,7 @@ public class QlmActivateControl : ComponentBase
         LoadComputerTypes();
     }
 
-    protected override async Task OnParametersSetAsync()
+    protected override async Task OnInitializedAsync()
     {
         // Stops here while hidden or when no license is selected. Products and emails are
         // therefore loaded only when the popup is first shown, not when the page is built.
@@ -169,8 +169,8 @@ public class QlmActivateControl : ComponentBase
             LoadEmails();
         }
 
-        // Runs on every parameter update while the popup is visible, so each update reloads all
-        // fields from SelectedLicense and replaces edits made in the form.
+        // Once per opening (the page adds the popup when it opens). It ran at every parameter pass, so the
+        // page's render for a refusal's error popup put the licence's values back over what was typed.
         ActivationKey = SelectedLicense.ActivationKey ?? string.Empty;
         Email = SelectedLicense.Email ?? string.Empty;
         ComputerId = SelectedLicense.ComputerId ?? string.Empty;
@@ -212,7 +212,7 @@ public class QlmActivateControl : ComponentBase
             LogAuditTrailEvent(ResourceStrings.GetString(111254), BlobArrayReader.GetInt32(278), QlmServerUtils.QlmApp.EventType.success, ResourceStrings.GetString(111341), "", ResourceStrings.GetString(111296));
 
             // Loads once per instance. Later calls keep the first list, including any product
-            // OnParametersSetAsync added.
+            // OnInitializedAsync added.
             if (AvailableProducts.Count > 0)
             {
                 LogAuditTrailEvent(ResourceStrings.GetString(111254), BlobArrayReader.GetInt32(259), QlmServerUtils.QlmApp.EventType.success, ResourceStrings.GetString(111341), "", ResourceStrings.GetString(108581) + AvailableProducts.Count + ResourceStrings.GetString(108665));
@@ -980,7 +980,7 @@ public class QlmActivateControl : ComponentBase
     private async Task OnCancelClick()
     {
         // Resets the first tab for the next time the popup opens; the field values are reloaded
-        // then by OnParametersSetAsync.
+        // then by OnInitializedAsync.
         IsVisible = false;
         _activeTabIndex = 0;
         await IsVisibleChanged.InvokeAsync(IsVisible);

@@ -118,15 +118,14 @@ public partial class QlmEditLicenseDetails : ComponentBase
         "Server"
     };
 
-    protected override void OnParametersSet()
+    protected override void OnInitialized()
     {
-        base.OnParametersSet();
+        base.OnInitialized();
         // Populate form when popup becomes visible with data
         if (IsVisible && ActivationLogToEdit != null)
         {
-            // This runs on every parameter update while the popup is visible, not only when it
-            // opens. Each time the parent re-renders with IsVisible true, the form is reloaded
-            // from ActivationLogToEdit and any edits in progress are replaced.
+            // Once per opening (the page adds the popup when it opens). It ran at every parameter
+            // pass, so the page's render for a refusal's error popup refilled the form and cleared the alert.
             LoadActivationLogData();
         }
     }
@@ -138,7 +137,7 @@ public partial class QlmEditLicenseDetails : ComponentBase
     {
         try
         {
-            // OnParametersSet already checks for null, so this branch only logs if the method is
+            // OnInitialized already checks for null, so this branch only logs if the method is
             // reached some other way.
             if (ActivationLogToEdit == null)
             {
