@@ -319,7 +319,8 @@ public class WizardTests
     // registered), online, with an activation key stored and not yet activated (no computer key): the request goes to
     // the licence server (here a listener of this test on this machine). The page read the stored keys into each
     // other's place (ReadKeys takes the activation key first), took the activation key for a computer key, and sent nothing.
-    // Activated, the keys stay stored with the page's e-mail (the wizard stored them again without it).
+    // Activated, the keys stay stored with the page's e-mail (the wizard stored them again without it), and the host's
+    // QlmActivate carries them (it was raised before they were kept: empty).
     [Fact]
     public void Job1_TrialRequestGoesToTheServerWhileNoComputerKeyIsStored()
     {
@@ -342,11 +343,14 @@ public class WizardTests
             wizard.license.StoreKeys(activationKey, string.Empty);
             wizard.ConnectionStatus = QlmWizardControl.EConnectionStatus.Online; // as the server's ping leaves it
             ((Control)Field(Field(wizard, "registerUserPage"), "passwordBox")).Text = "jane@example.test"; // its e-mail box
+            string told = null;
+            wizard.QlmActivate += (sender, args) => told = args.computerKey;
             try
             {
                 string result = null;
                 ((wizardPageRegisterUser)Field(wizard, "registerUserPage")).RequestTrialLicense(ref result);
                 Assert.Contains("/api/v1/QlmApi/ActivateKey", asked);
+                Assert.Equal(computerKey, told); // the host was told before the keys were kept: none
                 string email = string.Empty;
                 wizard.license.ReadKeysEx(ref activationKey, ref computerKey, ref email);
                 Assert.Equal("jane@example.test", email);

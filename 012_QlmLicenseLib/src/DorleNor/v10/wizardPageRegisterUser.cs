@@ -446,7 +446,6 @@ namespace DorleNor.v10
 
             if (KeyValidator.ProcessRequest(wizardParent.license, request, ref licenseInfo, ref response))
             {
-                wizardParent.OnLicenseActivated();
                 success = true;
 
                 bool needsActivation = false;
@@ -459,6 +458,7 @@ namespace DorleNor.v10
                 }
 
                 wizardParent.StoreKeys(licenseInfo.ComputerKey, licenseInfo.ActivationKey, passwordBox.Text);
+                wizardParent.OnLicenseActivated();
 
                 wizardParent.CurrentPage.ActivatePage();
                 wizardParent.welcomePage.primaryButton.Enabled = false;
