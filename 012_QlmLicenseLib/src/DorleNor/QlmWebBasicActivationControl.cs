@@ -1086,6 +1086,7 @@ namespace DorleNor
                 {
                     baseProps.computerIdentifier = value;
                     baseProps.licenseDirty = true;
+                    baseProps.QlmComputerIDWasSetByProperty = true;
                     try
                     {
                         // Assigning Text can fail while the designer builds the control. The value
@@ -1192,8 +1193,9 @@ namespace DorleNor
                 if (this.Visible)
                 {
                     // A changed computer ID sets this flag, and the license object is rebuilt and
-                    // keys reloaded the next time the control is shown.
-                    if (baseProps.licenseDirty)
+                    // keys reloaded the next time the control is shown (the base's handler, first,
+                    // clears licenseDirty).
+                    if (baseProps.QlmComputerIDWasSetByProperty)
                     {
                         QlmUtility.InitializeLicenseObject(baseProps);
                         this.LoadData(null, null);

@@ -295,7 +295,7 @@ public class ActivationControlsTests
     // The web control's LoadData with no keys stored takes its evaluation key; a valid one (made for the control's product
     // by the library's own generator, checked here with no licence server) is written to the local key store, as the
     // activation control's LoadData writes it. The step after the key check was written as a second key check, so the
-    // web control never stored it.
+    // web control never stored it. A computer id the host gives it later is used when it is shown again.
     [Fact]
     public void WebControlStoresAValidEvaluationKeyAtLoad()
     {
@@ -324,6 +324,18 @@ public class ActivationControlsTests
                 string stored = string.Empty, computerKey = string.Empty;
                 control.baseProps.license.ReadKeys(ref stored, ref computerKey);
                 Assert.Equal(key, stored);
+                // shown with another computer id, then given this computer's name and shown again: it reloads and checks
+                // the key with it (the base's handler cleared the flag first, so the first check's result stayed)
+                control.QlmLicenseType = DorleNor.QlmBaseControl.LicenseType.UserDefined;
+                control.QlmComputerID = "OTHER";
+                var window = new Form();
+                window.Controls.Add(control);
+                window.Show();
+                control.QlmComputerID = Environment.MachineName;
+                control.Visible = false;
+                control.Visible = true;
+                Assert.Equal("EKeyDemo", ((Control)typeof(DorleNor.QlmWebBasicActivationControl).GetField("_labelQlmLicenseStatus", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Text);
+                window.Dispose();
             }
             finally
             {
