@@ -285,6 +285,7 @@ namespace QlmRestService
                 {
                     string existingAffiliate = string.Empty;
                     CalneLio.CustomersDs.CustomersRow row = null;
+                    int madeOrganizationID = -1;
 
                     // Return codes that the code below relies on: -2 means not found (insert
                     // path), -1 is treated as a lookup failure, and any other value is an existing
@@ -365,8 +366,8 @@ namespace QlmRestService
                                     string AppScopeData = string.Empty;
                                     // The current customerID is recorded as the organization's
                                     // creator. On the insert path this is still the -2 lookup
-                                    // result, because the new ID is only assigned later.
-                                    ci.OrganizationID = qlmOrgMgr.DbAddOrganization(new QlmOrganization(qlmContext, -1, ci.Company, customerID, -1, ci.CreatedByAffiliate, string.Empty, AppScopeData, false));
+                                    // result: the insert below names the new number once it is given.
+                                    ci.OrganizationID = madeOrganizationID = qlmOrgMgr.DbAddOrganization(new QlmOrganization(qlmContext, -1, ci.Company, customerID, -1, ci.CreatedByAffiliate, string.Empty, AppScopeData, false));
 
                                     RefreshOrganizationsLastUpdate(qlmContext);
                                 }
@@ -474,6 +475,12 @@ namespace QlmRestService
                             if (result > 0)
                             {
                                 RefreshCustomersLastUpdate(qlmContext);
+                                if (madeOrganizationID >= 0)
+                                {
+                                    var orgsAdapter = new CalneLio.CustomerOrganizationsDSTableAdapters.CustomerOrganizationsTableAdapter();
+                                    orgsAdapter.Connection.ConnectionString = GetConnectionString();
+                                    orgsAdapter.UpdateOrganizationContacts(customerID, -1, madeOrganizationID);
+                                }
 
                                 bool autoCreateUserAccount = GetServerProperty(qlmContext, "authentication", "autoCreateUserAccount", false);
                                 // The non-short-circuit | evaluates both operands. Either the

@@ -160,7 +160,7 @@ namespace Qlm.Tests.Server
             ServerDb.LoadSchema();
             ServerDb.SetProperty("security", "enableLegacyWebService", "true");
             using var licence = ServerHost.KeepLicence();
-            string email = "soap" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test";
+            string email = "soap" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test", other = "o@" + email.Replace("@example", "");
             string add = $"<AddUserEx3 xmlns=\"{Ns}\"><customerName>Ada Buyer</customerName><eCustomerEmail>{email}</eCustomerEmail>" +
                 "<customerCompany>Acme</customerCompany><customerCountry>FR</customerCountry><includeInMailList>false</includeInMailList>" +
                 "<privacyConsent>true</privacyConsent><updateIfExists>false</updateIfExists><organizationID>0</organizationID></AddUserEx3>";
@@ -180,10 +180,17 @@ namespace Qlm.Tests.Server
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email=@e", ("@e", email))));
                 // Session 18: the customer asked to stay off the mailing list (the field forms stored every customer on it).
                 Assert.False(Convert.ToBoolean(ServerDb.Scalar("SELECT IncludeInMailList FROM Customers WHERE Email=@e", ("@e", email))));
+
+                // Session 21: an organisation made for a new customer (-2) names it as primary contact (it named -2, the
+                // number the customer had before the insert gave it one).
+                await Post(client, add.Replace(email, other).Replace(">0<", ">-2<").Replace("Acme", other));
+                Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email=@e", ("@e", other)),
+                    ServerDb.Scalar("SELECT PrimaryContactID FROM CustomerOrganizations WHERE OrganizationName=@o", ("@o", other)));
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", email));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, @o)", ("@e", email), ("@o", other));
+                ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationName=@o", ("@o", other));
             }
         }
 
