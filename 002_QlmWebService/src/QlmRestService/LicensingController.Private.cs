@@ -692,7 +692,7 @@ namespace QlmRestService
 
                     // The success response is written only when every step above completed.
                     // ORDERID and RECEIPTID are included only when they are set, and the
-                    // licence-activated hooks run last.
+                    // licence-activated hooks run last, with the key row as the activation left it.
                     if (!activationFailed)
                     {
                         isResult.WriteStartElement("pckey");
@@ -754,7 +754,7 @@ namespace QlmRestService
                         isResult.WriteStartElement("LICENSEMODEL");
                         isResult.WriteString(licenseModel.ToString());
                         isResult.WriteFullEndElement();
-                        PostLicenseRowHooks(qlmContext, QlmAspService.ELicenseEvent.license_activated, "License activated", row1, majorVersion, minorVersion, userData1, pcid, publicKey, computerName, customerName, customerEmail, customerCompanyName, null);
+                        PostLicenseRowHooks(qlmContext, QlmAspService.ELicenseEvent.license_activated, "License activated", ta.GetLicenseInfo(activationKey).Rows[0], majorVersion, minorVersion, userData1, pcid, publicKey, computerName, customerName, customerEmail, customerCompanyName, null);
                     }
                 }
                 finally

@@ -88,6 +88,8 @@ namespace Qlm.Tests.Part002
                 string post = Assert.Single(received);
                 Assert.Contains("\"Company\":\"Acme Tools\"", post);
                 Assert.Contains("\"FullName\":\"Ann " + tag + "\"", post);
+                // Session 21: the licence as the activation left it (the row read before it: no activation counted)
+                Assert.Contains("\"ActivationCount\":1,", post);
             }
             finally
             {
