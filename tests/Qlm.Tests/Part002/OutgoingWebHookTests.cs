@@ -90,10 +90,14 @@ namespace Qlm.Tests.Part002
                 Assert.Contains("\"FullName\":\"Ann " + tag + "\"", post);
                 // Session 21: the licence as the activation left it (the row read before it: no activation counted)
                 Assert.Contains("\"ActivationCount\":1,", post);
+                // and the release posts "Released" with the seat freed (its row too was read before the release)
+                ServerDb.SetProperty("", "Released", hook);
+                await client.PostAsync("/api/v1/QlmApi/ReleaseKey", new StringContent("{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + tag + "\"}", Encoding.UTF8, "application/json"));
+                Assert.Contains("\"AvailableLicenses\":1,", received.ToArray()[^1]);
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName='License activated'");
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName IN ('License activated', 'Released')");
                 ServerDb.Scalar("DELETE FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook));
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID=@p", ("@p", product));
                 ServerDb.Scalar("DELETE FROM Products WHERE ID=@p", ("@p", product));
