@@ -218,6 +218,8 @@ public partial class QlmLicenseServiceRest
             {
                 LogEvent(qlmContext, StringTable.GetResourceString(344183), 999, QlmLicenseLib.QlmEventType.Information, StringTable.GetResourceString(344194), string.Empty, MessageFormatter.FormatSingle(GetResourceForLog(qlmContext, StringTable.GetResourceString(345971)), str));
             }
+            // The old key's record goes to the history before the update below replaces it.
+            bool migrated = GetServerProperty(qlmContext, StringTable.GetResourceString(345707), true) && MigrateLicenseKey(qlmContext, activationKey, activationKey, 4);
             int updatedRows = -1;
             // A DateTime.MinValue expiry is written as a database null rather than as the sentinel
             // date.
@@ -285,7 +287,7 @@ public partial class QlmLicenseServiceRest
             // isResult gets no success result.
             if (updatedRows == 1 && GetServerProperty(qlmContext, StringTable.GetResourceString(345707), true))
             {
-                if (MigrateLicenseKey(qlmContext, str, activationKey, 4))
+                if (migrated)
                 {
                     if (license.IsEvaluation())
                     {

@@ -82,7 +82,7 @@ namespace Qlm.Tests.Part002
         public async Task UpgradeReplacesTheKey() => await WithServer(async (client, product) =>
         {
             string key = await Issue(client, product, 1);
-            ServerDb.Scalar("UPDATE LicenseKeys SET AffiliateID='AFF1' WHERE ActivationKey=@k", ("@k", key));
+            ServerDb.Scalar("UPDATE LicenseKeys SET AffiliateID='AFF1', Comment='before' WHERE ActivationKey=@k", ("@k", key));
 
             string reply = await Upgrade(client, key, product);
 
@@ -93,6 +93,8 @@ namespace Qlm.Tests.Part002
             Assert.Contains(upgraded.ToString(), reply);
             // Session 20: the key keeps its affiliate (the upgrade wrote the caller's empty one, not the row's it had kept)
             Assert.Equal("AFF1", Column("AffiliateID", upgraded.ToString()));
+            // Session 21: the history keeps the old key's record (it was copied from the upgraded row, after the update)
+            Assert.Equal("before", ServerDb.Scalar("SELECT Comment FROM LicenseKeysHistory WHERE ActivationKey=@k", ("@k", key)));
         });
 
         // Job 5: each release counts once (the release computes the row's count plus one and hands it on, as its
