@@ -338,9 +338,6 @@ namespace QlmRestService
                     writeBOM = QlmWebService.Properties.Settings.Default.writeBOM;
                 }
 
-                isResult = new IsResult(true, false, writeBOM);
-                isResult.WriteStartElement(StringTable.GetResourceString(259718));
-
                 LogEvent(qlmContext, StringTable.GetResourceString(261857), 1270, QlmLicenseLib.QlmEventType.Information, StringTable.GetResourceString(261846), "",
                     StringTable.GetResourceString(255282));
 

@@ -38,6 +38,8 @@ namespace Qlm.Tests.Server
             string passed = await client.GetStringAsync("/ValidateLicenseHttp?is_avkey=NOKEY&is_pcid=PC1");
             Assert.DoesNotContain("license of the license server", passed);
             Assert.NotEqual(refused, passed);
+            // Session 21: the request names no key (its names are hidden), and the parse's error reaches the reply.
+            Assert.Contains("<error", passed);
         }
     }
 }
