@@ -293,8 +293,9 @@ public class WizardTests
     }
 
     // A licence server of the test's own on this machine (http://127.0.0.1:<free port>/api/v1/QlmApi): it records the
-    // path of each request (in asked, when given) and answers it with reply(path).
-    internal static System.Net.HttpListener LicenceServerOfTheTest(System.Func<string, string> reply, System.Collections.Concurrent.ConcurrentQueue<string> asked, out string url)
+    // path of each request (in asked, when given) and body (in bodies) and answers it with reply(path).
+    internal static System.Net.HttpListener LicenceServerOfTheTest(System.Func<string, string> reply, System.Collections.Concurrent.ConcurrentQueue<string> asked, out string url,
+        System.Collections.Concurrent.ConcurrentQueue<string> bodies = null)
     {
         int port = Qlm.Tests.Server.OnThisMachine.FreePort();
         var server = new System.Net.HttpListener();
@@ -306,6 +307,7 @@ public class WizardTests
             {
                 System.Net.HttpListenerContext context = server.GetContext();
                 asked?.Enqueue(context.Request.Url.AbsolutePath);
+                bodies?.Enqueue(new System.IO.StreamReader(context.Request.InputStream).ReadToEnd());
                 byte[] answer = System.Text.Encoding.UTF8.GetBytes(reply(context.Request.Url.AbsolutePath));
                 context.Response.OutputStream.Write(answer, 0, answer.Length);
                 context.Response.Close();
@@ -391,7 +393,8 @@ public class WizardTests
     // The wizard for a test product, set as a host's designer sets it, on the test's own licence server (url): the file
     // key store under its own name, bound to this computer's name, the arguments sent plain (the library encrypts them
     // with a hidden key that does not decrypt here).
-    static QlmWizardControl WizardOnTheTestsServer(int productID, string name, string publicKey, string url)
+    static QlmWizardControl WizardOnTheTestsServer(int productID, string name, string publicKey, string url,
+        QlmLicenseLib.ELicenseBinding binding = QlmLicenseLib.ELicenseBinding.ComputerName)
     {
         var wizard = new QlmWizardControl();
         ((ISupportInitialize)wizard).BeginInit();
@@ -400,7 +403,7 @@ public class WizardTests
         wizard.QlmMajorVersion = 1;
         wizard.QlmMinorVersion = 0;
         wizard.QlmPublicKey = publicKey;
-        wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
+        wizard.QlmLicenseBinding = binding;
         wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
         wizard.QlmGUID = name + "Test";
         ((ISupportInitialize)wizard).EndInit();
@@ -413,6 +416,8 @@ public class WizardTests
     // and answers its activation with a computer key that is no licence here (an evaluation key for this computer that
     // expired three days ago, from the library's generator). The wizard shows the failure and stores nothing; it stored
     // the server's computer key unchecked and reported the activation as done.
+    // Bound to the system's identifier, the activation sends it: it sent the host's computer ID (none set), not the
+    // identifier the wizard checks keys with, and part 002's server refuses a blank one ("PCID cannot be blank.").
     [Fact]
     public void Job1_OnlineActivationStoresNoComputerKeyThatIsNotALicenceHere()
     {
@@ -420,10 +425,11 @@ public class WizardTests
         int[] features = { 0, 0, 0, 0 };
         string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
         string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(-3), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, features);
+        var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
         var server = LicenceServerOfTheTest(path =>
             path.EndsWith("/GetLicenseKeyInformationEx") ? "<QlmResponse><NewDataSet><Table><ActivationKey>" + activationKey + "</ActivationKey></Table></NewDataSet></QlmResponse>"
             : path.EndsWith("/ActivateKeyForUserEx5") ? "<ZenvoTor><result>Activated</result><pckey>" + computerKey + "</pckey></ZenvoTor>"
-            : string.Empty, null, out string url);
+            : string.Empty, null, out string url, bodies);
         using (var wizard = WizardOnTheTestsServer(62, "WizardOnlineExpired", publicKey, url))
         using (var window = new Form { ClientSize = wizard.Size })
         {
@@ -446,6 +452,18 @@ public class WizardTests
 
                 Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(string.Empty, storedActivationKey);
+
+                string id = new QlmLicenseLib.QlmHardware().GetUniqueSystemIdentifier1();
+                using (var bound = WizardOnTheTestsServer(62, "WizardOnlineExpired", publicKey, url, QlmLicenseLib.ELicenseBinding.QlmUniqueSystemIdentifier1))
+                {
+                    window.Controls.Add(bound);
+                    page = (QlmWizardPage)Field(bound, "onlineActivationPage");
+                    page.ShowPage();
+                    ((Control)Field(page, "emailTextBox")).Text = activationKey;
+                    while (bodies.TryDequeue(out _)) { }
+                    ((Button)Field(page, "actionButton")).PerformClick();
+                    Assert.Contains(bodies, body => body.Contains("\"pcid\":\"" + id + "\""));
+                }
             }
             finally
             {

@@ -1,7 +1,7 @@
 // Written (session 6): the wizard members that QlmWizardControl.3.cs (online activation, LoadKeys, the proxy settings)
 // calls and that stand nowhere in the code base under any name: the result colours and texts, the key formatting, the
 // reference-count look-ups and the library's IsMacOS test. Calls whose member stands under another name were pointed
-// at it in QlmWizardControl.3.cs instead (ComputerID -> QlmComputerID, UserData -> QlmUserData, WebServiceUrl ->
+// at it in QlmWizardControl.3.cs instead (ComputerID -> GetComputerIdentifier, UserData -> QlmUserData, WebServiceUrl ->
 // QlmWebServiceUrl, BuyNowUrl -> QlmBuyNowUrl, IncrementActivationCountMethod -> QlmIncrementActivationCount,
 // UseEmailAsKey -> QlmShowCustomerEmailInsteadOfActivationKey, UseRegisteredUser -> QlmShowUserRegistrationPage,
 // DemoLicenseMessage -> QlmMessageTrial, SetActivationKeyText -> UpdatePageText, SetResultText ->

@@ -23,7 +23,7 @@ namespace DorleNor.v10
             bool errorHandled = false;
             string postActivationError = null;
 
-            string hardwareID = QlmComputerID;
+            string hardwareID = GetComputerIdentifier(activationKey);
 
             string response = string.Empty;
 
