@@ -122,10 +122,10 @@ namespace IsUtils
         public static IsBool ConvertToIsBool(string val)
         {
             // Matching ignores case; any other text, including null, gives IsNotSet.
-            if ((String.Compare(val, "1", true) == 0) || (String.Compare(val, "Y", true) == 0))
+            if ((String.Compare(val, "1", true) == 0) || (String.Compare(val, "Y", true) == 0) || (String.Compare(val, "true", true) == 0))
                 return IsBool.IsTrue;
 
-            if ((String.Compare(val, "N", true) == 0) || (String.Compare(val, "0", true) == 0))
+            if ((String.Compare(val, "N", true) == 0) || (String.Compare(val, "0", true) == 0) || (String.Compare(val, "false", true) == 0))
                 return IsBool.IsFalse;
 
             return IsBool.IsNotSet;

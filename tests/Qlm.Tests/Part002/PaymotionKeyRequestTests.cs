@@ -34,6 +34,10 @@ namespace Qlm.Tests.Part002
             await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_quantity=3&orderNumber={order}" +
                 "&user_text=" + Uri.EscapeDataString($"pid={product}&mj=1&mn=0&sa=N"));
             Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE OrderID=@o", ("@o", order))));
+            // Session 21: the plain field's "false" (the form of the request's other flags) was read as not set: 3 seats.
+            await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_quantity=3&orderNumber={order}F" +
+                $"&is_productid={product}&is_majorversion=1&is_minorversion=0&is_usemultipleactivationskey=false");
+            Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE OrderID=@o", ("@o", order + "F"))));
         });
 
         // A key request refused by the server's own licence (the state the test's call leaves) answers the refusal,
