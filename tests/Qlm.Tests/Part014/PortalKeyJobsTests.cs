@@ -473,6 +473,12 @@ namespace Qlm.Tests.Part014
                 Assert.Contains("RCPT TO:<buyer@example.test>", smtp.Mail.Result);
                 Assert.Contains("To: \"Tom & Jerry <Sales>\" <buyer@example.test>", smtp.Mail.Result);
                 Assert.Contains("<p>Thank you</p>", smtp.Mail.Result);
+
+                // A mail the SMTP server refuses: the mailer's own events go to the licence database's EventLog.
+                ServerDb.Scalar("DELETE FROM EventLog WHERE Source='QlmSendMailUtils'");
+                ServerDb.Scalar("UPDATE ServerProperties SET PropertyValue='9' WHERE Category='smtp' AND PropertyName='smtpPort'");
+                await Call(control, "SendMailAsync");
+                Assert.NotEqual(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM EventLog WHERE Source='QlmSendMailUtils' AND EventID=20")));
             }
             finally
             {

@@ -31,8 +31,9 @@ namespace QlmPortalNetCore.Components.Shared {
             mailTitle = string.Empty;
             // isLoadingEditor starts from the value read here, before any parameter is set.
             _isLoadingEditor = BlobArrayReader.GetInt32(1) != 0;
-            // Each component instance gets its own QlmSendMailUtils over its own new QlmContext.
-            mailUtils = new QlmSendMailUtils(new QlmContext());
+            // Each component instance gets its own QlmSendMailUtils over its own new QlmContext, on the licence database (it had
+            // none: the mailer's events were never written).
+            mailUtils = new QlmSendMailUtils(new QlmContext(QlmPortalApp.GetConnectionString()));
         }
         /// <summary>
         /// Turns HtmlContent into OpenXml document bytes for the editor. A fresh
