@@ -754,7 +754,7 @@ namespace QlmRestService
                         isResult.WriteStartElement("LICENSEMODEL");
                         isResult.WriteString(licenseModel.ToString());
                         isResult.WriteFullEndElement();
-                        PostLicenseRowHooks(qlmContext, QlmAspService.ELicenseEvent.license_activated, "License activated", row1, majorVersion, minorVersion, userData1, pcid, publicKey, computerName, customerName, customerEmail, customerCompanyName, null);
+                        PostLicenseRowHooks(qlmContext, QlmAspService.ELicenseEvent.license_activated, "License activated", ta.GetLicenseInfo(activationKey).Rows[0], majorVersion, minorVersion, userData1, pcid, publicKey, computerName, customerName, customerEmail, customerCompanyName, null);
                     }
                 }
                 finally

@@ -688,8 +688,7 @@ namespace QlmRestService
         {
             try
             {
-                // The log text says license_released whatever customerEvent is passed.
-                LogEvent(qlmContext, "QlmRestApi", 9150, QlmEventType.Information, "InvokeCustomerWebhook", string.Empty, string.Format("Triggering license_released webhook: {0}", webhookUrl));
+                LogEvent(qlmContext, "QlmRestApi", 9150, QlmEventType.Information, "InvokeCustomerWebhook", string.Empty, string.Format("Triggering {0} webhook: {1}", customerEvent.ToString(), webhookUrl));
                 // The event is written onto the caller's customer object before it is sent.
                 ci.CustomerEvent = customerEvent;
                 QlmServerUtils.QlmWebHookCustomer qlmWebHookCustomer = new QlmServerUtils.QlmWebHookCustomer(qlmContext, GetServerProperty(qlmContext, "loggingLevel", 3), GetServerProperty(qlmContext, "webHookMaxRetries", 5), GetServerProperty(qlmContext, "webHookRetryInterval", 0x3c), GetServerProperty(qlmContext, "webHookSecretKey", "WEBHOOK-SECRET-KEY-PLACEHOLDER"));

@@ -543,7 +543,7 @@ namespace QlmRestService
 
                     ReleaseAffilateKey(qlmContext, affiliateID, productID, majorVersion, minorVersion, computerID, computerKey, objIsResult);
 
-                    PostLicenseRowHooks(qlmContext, ELicenseEvent.license_released, "Released", row, majorVersion, minorVersion,
+                    PostLicenseRowHooks(qlmContext, ELicenseEvent.license_released, "Released", licenseInfoAdapter.GetLicenseInfo(activation_key).Rows[0], majorVersion, minorVersion,
                         user_data_1, computerID, computerKey, computerName, string.Empty, string.Empty, string.Empty, objIsResult);
 
                     // This uses the same conditions as the history insert above: the server

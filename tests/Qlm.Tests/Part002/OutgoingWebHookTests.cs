@@ -18,7 +18,8 @@ namespace Qlm.Tests.Part002
     {
         // A customer added through the REST API posts customer_created to the URL of the server property of that name;
         // a post that fails (nothing listens yet) is queued in WebHooksQueue, and the next webhook the server sends
-        // first resends the queued one (QlmWebHook's constructor), then takes it off the queue.
+        // first resends the queued one (QlmWebHook's constructor), then takes it off the queue. Session 21: the event log names
+        // the customer event (it said license_released).
         [Fact]
         public async Task FailedCustomerPostIsQueuedAndResentWithTheNextEvent()
         {
@@ -34,10 +35,14 @@ namespace Qlm.Tests.Part002
             ServerDb.SetProperty("", "webHookRetryInterval", "0");
             var received = new ConcurrentQueue<string>();
             HttpListener listener = null;
+            object level = ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo WHERE ID = 0");
             try
             {
+                ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = 15 WHERE ID = 0");
+                QlmWebService.Global.RefreshLoggingLevel = true;
                 await AddUser(client, first);
                 Assert.Contains(first, (string)ServerDb.Scalar("SELECT Payload FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook)));
+                Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID=9150 AND Details=@d", ("@d", "Triggering customer_created webhook: " + hook)));
 
                 listener = Listen(hook, received);
                 await AddUser(client, second);
@@ -48,6 +53,8 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
+                ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = @l WHERE ID = 0", ("@l", level));
+                QlmWebService.Global.RefreshLoggingLevel = true;
                 listener?.Close();
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName IN ('customer_created', 'webHookRetryInterval')");
                 ServerDb.Scalar("DELETE FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook));
@@ -58,7 +65,8 @@ namespace Qlm.Tests.Part002
 
         // An activation posts "License activated" with the licence's customer: the name and company of the key's customer
         // where the payload names them (the activation handed the company as the full name and the name as the company), and
-        // the reply's userFullName (the name was read under FirstName, a column no Customers table holds).
+        // the reply's userFullName (the name was read under FirstName, a column no Customers table holds). Session 21: the
+        // activation's and the release's posts carry the key as the operation left it (both sent the row read before it).
         [Fact]
         public async Task ActivationPostsTheCustomersNameAndCompany()
         {
@@ -73,6 +81,7 @@ namespace Qlm.Tests.Part002
             int customer = 902_000_000 + Random.Shared.Next(1_000_000);
             ServerDb.Scalar("INSERT INTO Customers (FullName, Email, Company, CustomerID, CreationDate) VALUES (@n, @e, 'Acme Tools', @c, NOW())", ("@n", "Ann " + tag), ("@e", tag + "@example.test"), ("@c", customer));
             ServerDb.SetProperty("", "License activated", hook);
+            ServerDb.SetProperty("", "Released", hook);
             var received = new ConcurrentQueue<string>();
             using var listener = Listen(hook, received);
             try
@@ -88,10 +97,16 @@ namespace Qlm.Tests.Part002
                 string post = Assert.Single(received);
                 Assert.Contains("\"Company\":\"Acme Tools\"", post);
                 Assert.Contains("\"FullName\":\"Ann " + tag + "\"", post);
+                Assert.Contains("\"ActivationCount\":1", post);
+
+                await client.PostAsync("/api/v1/QlmApi/ReleaseKey", new StringContent("{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + tag + "\"}", Encoding.UTF8, "application/json"));
+                post = received.Last();
+                Assert.Contains("\"LicenseEvent\":3", post);
+                Assert.Contains("\"AvailableLicenses\":1", post);
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName='License activated'");
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName IN ('License activated', 'Released')");
                 ServerDb.Scalar("DELETE FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook));
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID=@p", ("@p", product));
                 ServerDb.Scalar("DELETE FROM Products WHERE ID=@p", ("@p", product));
