@@ -18,7 +18,8 @@ namespace Qlm.Tests.Part002
     {
         // A customer added through the REST API posts customer_created to the URL of the server property of that name;
         // a post that fails (nothing listens yet) is queued in WebHooksQueue, and the next webhook the server sends
-        // first resends the queued one (QlmWebHook's constructor), then takes it off the queue.
+        // first resends the queued one (QlmWebHook's constructor), then takes it off the queue. Session 21: the event log names
+        // the customer event (it said license_released).
         [Fact]
         public async Task FailedCustomerPostIsQueuedAndResentWithTheNextEvent()
         {
@@ -34,10 +35,14 @@ namespace Qlm.Tests.Part002
             ServerDb.SetProperty("", "webHookRetryInterval", "0");
             var received = new ConcurrentQueue<string>();
             HttpListener listener = null;
+            object level = ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo WHERE ID = 0");
             try
             {
+                ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = 15 WHERE ID = 0");
+                QlmWebService.Global.RefreshLoggingLevel = true;
                 await AddUser(client, first);
                 Assert.Contains(first, (string)ServerDb.Scalar("SELECT Payload FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook)));
+                Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID=9150 AND Details=@d", ("@d", "Triggering customer_created webhook: " + hook)));
 
                 listener = Listen(hook, received);
                 await AddUser(client, second);
@@ -48,6 +53,8 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
+                ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = @l WHERE ID = 0", ("@l", level));
+                QlmWebService.Global.RefreshLoggingLevel = true;
                 listener?.Close();
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName IN ('customer_created', 'webHookRetryInterval')");
                 ServerDb.Scalar("DELETE FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook));
