@@ -157,8 +157,8 @@ namespace DorleNor
                 || type == ELicenseType.TrialFloatingComputerKey || type == ELicenseType.SubscriptionFloatingComputerKey;
         }
 
-        /// <summary>Checks the key here and stores it when it is a usable licence, as the activation control's first
-        /// step (QlmUtility.ValidateAndStoreKeys, called there in the same form); the message is the engine's check.</summary>
+        /// <summary>Checks the key here (a usable licence?), as the activation control's first step
+        /// (QlmUtility.ValidateAndStoreKeys, called there in the same form; the next step stores); the message is the engine's check.</summary>
         public static bool Activate(QlmLicense license, string activationKey, string computerKey, string computerID, ref string message)
             => QlmUtility.ValidateAndStoreKeys(license, activationKey, computerKey, computerID, ref message);
 

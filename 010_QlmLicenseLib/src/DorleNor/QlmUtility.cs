@@ -47,8 +47,9 @@ namespace DorleNor
 
         public static string ValidateLicense(QlmLicense license, string licenseKey, string computerID) => license.ValidateLicenseEx(licenseKey, computerID);
 
-        /// <summary>Validates the computer key (else the activation key) on this computer and stores both keys when it
-        /// is a usable licence: permanent, or a demo that has not expired, and not waiting for activation.</summary>
+        /// <summary>Validates the computer key (else the activation key) on this computer: true for a usable licence
+        /// (permanent, or a demo that has not expired, and not waiting for activation). Callers store the keys after
+        /// (012's activation control: ValidateLicenseKeys, then StoreKeysEx unless the host writes them).</summary>
         public static bool ValidateAndStoreKeys(QlmLicense license, string activationKey, string computerKey, string computerID, ref string message)
         {
             message = license.ValidateLicenseEx(string.IsNullOrEmpty(computerKey) ? activationKey : computerKey, computerID);
@@ -56,10 +57,7 @@ namespace DorleNor
             bool usable = ((status & ELicenseStatus.EKeyPermanent) != 0
                 || ((status & ELicenseStatus.EKeyDemo) != 0 && (status & ELicenseStatus.EKeyExpired) == 0))
                 && (status & ELicenseStatus.EKeyNeedsActivation) == 0;
-            if (!usable)
-                return false;
-            license.StoreKeys(activationKey, computerKey);
-            return true;
+            return usable;
         }
 
         /// <summary>Writes the keys to the local key store (012's copy of the control calls StoreKeysEx here): the flags

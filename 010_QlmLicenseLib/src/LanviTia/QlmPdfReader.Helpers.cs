@@ -116,6 +116,8 @@ namespace QLM
             validator.license.DefineProduct(validator.Settings.ProductCode, validator.Settings.ProductName, validator.Settings.MajorVersion,
                 validator.Settings.MinorVersion, validator.Settings.EncryptionKey, validator.Settings.PersistenceKey);
             bool stored = QlmUtility.ValidateAndStoreKeys(validator.license, activationKey, string.Empty, validator.license.ComputerIdentifier, ref message);
+            if (stored)
+                validator.license.StoreKeys(activationKey, string.Empty);
             messageLabel.Text = stored ? "The license key was stored." : message;
         }
     }

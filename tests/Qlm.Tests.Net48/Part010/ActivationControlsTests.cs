@@ -266,11 +266,20 @@ public class ActivationControlsTests
             // kept unencrypted: encrypted, they would need the hidden key
             control.baseProps.license.QlmEncryptLicenseKeysInStore = QlmLicenseLib.QlmEncryptionAlgorigthm.None;
             Type(control, "QlmActivationTextBoxActivation", key);
+            string file = System.IO.Path.Combine(folder, "license.txt");
             try
             {
+                // a host that writes the keys itself (QlmWriteKeys) is told to; the control stores none
+                bool written = false;
+                DorleNor.QlmActivationControl.QlmWriteKeysHandler host = (sender, args) => written = true;
+                control.QlmWriteKeys += host;
+                control.Activate(null, EventArgs.Empty);
+                Assert.True(written);
+                Assert.False(System.IO.File.Exists(file) && System.IO.File.ReadAllText(file).Contains(key));
+                control.QlmWriteKeys -= host;
                 control.Activate(null, EventArgs.Empty);
 
-                Assert.Contains(key, System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "license.txt")));
+                Assert.Contains(key, System.IO.File.ReadAllText(file));
                 // offline: an activation key and this computer's key; the host is told the licence's status (it was
                 // the activation key's: still to be activated)
                 MelleVio.ELicenseStatus told = 0;

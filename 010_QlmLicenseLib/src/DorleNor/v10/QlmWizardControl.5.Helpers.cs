@@ -175,8 +175,8 @@ namespace DorleNor.v10
 
     // ---- the licence engine ----
 
-    /// <summary>Checks a key here and stores it when it is a usable licence, as the activation control's first step
-    /// (QlmUtility.ValidateAndStoreKeys): without a computer key the activation key itself (a key still to be activated
+    /// <summary>Checks a key here, as the activation control's first step (QlmUtility.ValidateAndStoreKeys; the
+    /// caller's next step stores): without a computer key the activation key itself (a key still to be activated
     /// fails, and the wizard then activates it on the server). With one (offline activation) the computer key is
     /// validated here for the computer id and stored with the activation key when it is valid.</summary>
     internal static class LicenseActivator
