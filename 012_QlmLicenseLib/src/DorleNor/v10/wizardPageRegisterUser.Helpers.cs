@@ -36,6 +36,7 @@ namespace DorleNor.v10
         internal string ProductKey => activationKey;
         internal string ComputerIdentifier => computerID;
         internal ESupportedLocales Locale => QlmLanguageCode;
+        internal new string ProductName => QlmProductName;
         internal int ProductID => QlmProductID;
         internal int MajorVersion => QlmMajorVersion;
         internal int MinorVersion => QlmMinorVersion;
