@@ -335,7 +335,7 @@ namespace QlmRestService
                                         if (numNumReleases >= affiliate.MaxReactivationsPerKey)
                                         {
                                             // Exceeded number of releases per license key
-                                            errorMessage = string.Format(GetResource("Cannot activate the license with key={0} because the number of reactivations has exceeded the maximum ({1}) allowed for this activation Key"), activationKey, affiliate.AffiliateName);
+                                            errorMessage = string.Format(GetResource("Cannot activate the license with key={0} because the number of reactivations has exceeded the maximum ({1}) allowed for this activation Key"), activationKey, affiliate.MaxReactivationsPerKey);
                                             WriteActivationAuditRecord(qlmContext, activationKey, pcid, computerName, errorMessage, QlmAuditTrailMgr.EAuditTrailIdentifier.Server_Activation_FailedAttempt_ExceededMaxActivations);
                                             throw new QlmServerUtils.QlmException(QlmLicenseLib.EServerErrorCode.License_ExceededMaxReleases, isResult, errorMessage);
                                         }

@@ -112,6 +112,11 @@ namespace Qlm.Tests.Part002
             }
 
             Assert.Equal(2, Convert.ToInt32(Column("ReleaseCount", key)));
+            // Session 21: its group allowing 2 reactivations, the next is refused naming that maximum (it named the group)
+            ServerDb.Scalar("INSERT INTO Affiliates (AffiliateID, MaxActivationsPerKey) VALUES (@g, 2)", ("@g", "G" + key));
+            ServerDb.Scalar("UPDATE LicenseKeys SET AffiliateID=@g WHERE ActivationKey=@k", ("@g", "G" + key), ("@k", key));
+            try { Assert.Contains("maximum (2)", await Post(client, "ActivateKeyEx", Activate(key, product))); }
+            finally { ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID=@g", ("@g", "G" + key)); }
         });
 
         // Job 5: a key of one seat released from its computer is activated on another (the release clears the computer's
