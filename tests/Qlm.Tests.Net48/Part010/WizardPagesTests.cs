@@ -138,4 +138,24 @@ public class WizardPagesTests
             Assert.Equal("A1B2C-D3E4F", keyBox.Text);
         }
     }
+
+    // The floating licence page's connection test with a folder as the store: the host left the store's file name at
+    // the designer's default (qlmFloating.xml, so its InitializeComponent sets none). The store is made in the folder
+    // under that name and passes. The wizard's name started empty: the folder itself was tested ("not valid").
+    [Fact]
+    public void FloatingStoreTestedInAFolderIsMadeThereUnderTheDefaultName()
+    {
+        string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
+        System.IO.Directory.CreateDirectory(folder);
+        using (Open(false, null, out QlmWizardControl wizard))
+        {
+            object page = Field(wizard, "floatingLicensePage");
+            FieldInfo box(string name) => page.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+            ((Control)box("PathTextBox").GetValue(page)).Text = folder;
+            page.GetType().GetMethod("testConnectionButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[2]);
+            Assert.Equal("The floating licence store can be used.", ((Control)box("messageLabel").GetValue(page)).Text);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(folder, "qlmFloating.xml")));
+        }
+        System.IO.Directory.Delete(folder, true);
+    }
 }

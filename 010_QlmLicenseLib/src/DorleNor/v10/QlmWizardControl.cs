@@ -330,7 +330,7 @@ namespace DorleNor.v10
         protected string exeWrapperFilenameExtension = "-Ex";
         internal string resourceBaseName = string.Empty;
         internal string resourceFileName = string.Empty;
-        protected string floatingLicenseFilename = "";
+        protected string floatingLicenseFilename = "qlmFloating.xml";
         /// <summary>
         /// Alpha 255 makes the colour fully opaque, and the remaining arguments are red, green and
         /// blue in the range 0 to 255.
