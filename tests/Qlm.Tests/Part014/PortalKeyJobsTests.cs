@@ -307,7 +307,8 @@ namespace Qlm.Tests.Part014
             http.HttpContext = new Microsoft.AspNetCore.Http.DefaultHttpContext { RequestServices = scope.ServiceProvider };
             await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, NullLoggerFactory.Instance);
             QlmCreateLicenseControl form = null;
-            RenderFragment opened = b => { b.OpenComponent<QlmCreateLicenseControl>(0); b.AddComponentParameter(1, "IsVisible", true); b.AddComponentReferenceCapture(2, c => form = (QlmCreateLicenseControl)c); b.CloseComponent(); };
+            string error = null;
+            RenderFragment opened = b => { b.OpenComponent<QlmCreateLicenseControl>(0); b.AddComponentParameter(1, "IsVisible", true); b.AddComponentParameter(2, "OnError", new EventCallback<string>(null, (Action<string>)(m => error = m))); b.AddComponentReferenceCapture(3, c => form = (QlmCreateLicenseControl)c); b.CloseComponent(); };
             var session = await env.SignedInSession(scope, g => g.CanCreateKeys = true);
 
             var page = await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<CascadingValue<QlmPortalSession>>(
@@ -316,6 +317,21 @@ namespace Qlm.Tests.Part014
 
             await renderer.Dispatcher.InvokeAsync(() => Call(form, "CreateLicenseKeysAsync"));
             Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(await renderer.Dispatcher.InvokeAsync(page.ToHtmlString), "is-invalid").Count);
+
+            // Its new-customer popup refused (the e-mail is a customer's already): the form reports it to the page (before,
+            // the popup closed and nothing told).
+            string email = "s21" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test";
+            env.App.License.AddUserEx2(env.App.webServiceUrl, new QlmCustomerInfo("S21", email, "", "", "", "", "", "", "", "", "", "", "", "", "", "", false, true, -2, "", "", "", ""), false, out _);
+            try
+            {
+                object html = typeof(Microsoft.AspNetCore.Components.Web.HtmlRenderer).GetField("_passiveHtmlRenderer", Member).GetValue(renderer);
+                var states = (System.Collections.IDictionary)typeof(Renderer).GetField("_componentStateById", Member).GetValue(html);
+                var customer = states.Values.Cast<object>().Select(s => Get(s, "Component")).OfType<QlmCreateCustomerControl>().Single();
+                Set(customer, "Email", email);
+                await renderer.Dispatcher.InvokeAsync(() => Call(customer, "OnOk"));
+                Assert.Contains("AlreadyExists", error);
+            }
+            finally { ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email)); }
         }
 
         // Edit the details of an activation (the workstation popup's update): the user data goes to the server's

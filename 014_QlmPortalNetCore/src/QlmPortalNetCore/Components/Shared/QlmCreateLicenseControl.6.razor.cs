@@ -51,10 +51,11 @@ namespace QlmPortalNetCore.Components.Shared
             builder.CloseComponent();
 
             builder.OpenComponent<QlmCreateCustomerControl>(30);
-            // A newly created customer is reported by its string value through OnCustomerCreated.
+            // A newly created customer is reported by its string value through OnCustomerCreated, a refusal to the form's OnError.
             builder.AddComponentParameter(31, "OnCustomerCreated", EventCallback.Factory.Create<string>(this, OnCustomerCreated));
             builder.AddComponentParameter(32, "IsVisible", IsCreateCustomerVisible);
             builder.AddComponentParameter(33, "IsVisibleChanged", EventCallback.Factory.Create<bool>(this, SetIsCreateCustomerVisible));
+            builder.AddComponentParameter(34, "OnCreateError", OnError);
             builder.CloseComponent();
         }
 
