@@ -248,9 +248,16 @@ namespace Qlm.Tests.Part014
             Twilio.TwilioClient.Init(sid, "token");
             Twilio.TwilioClient.SetRestClient(new Twilio.Clients.TwilioRestClient(sid, "token",
                 httpClient: new Twilio.Http.SystemNetHttpClient(new HttpClient(new ToThisMachine(sms.Address)))));
-            ApplicationUser user = null;
+            ApplicationUser user = null, noMail = null;
             try
             {
+                // A user with no e-mail address is told so by name (before, by the address it lacks: "user Unknown").
+                noMail = await portal.UserOfANewGroup(Password, setUser: u => (u.TwoFactorEnabled, u.PhoneNumber, u.PhoneNumberConfirmed) = (true, "+15550000003", true));
+                using (HttpClient other = portal.Browser())
+                {
+                    await portal.LogOn(other, noMail.UserName, Password);
+                    Assert.Contains("associated to user " + noMail.UserName, await other.GetStringAsync("/Account/QlmMFA"));
+                }
                 user = await portal.UserOfANewGroup(Password, setUser: u =>
                 {
                     u.Email = u.UserName + "@example.test";
@@ -283,6 +290,7 @@ namespace Qlm.Tests.Part014
                     ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
                 app.spMgr.InitServerProperties(true, out _);
                 Remove(user);
+                Remove(noMail);
             }
         }
 

@@ -204,7 +204,7 @@ public class MFACodeService
             else
             {
                 //NO USER NOR MOBILE FOUND
-                String strEvent = String.Format("No email or mobile number is associated to user {0}", user.Email ?? "Unknown");
+                String strEvent = String.Format("No email or mobile number is associated to user {0}", user.UserName ?? "Unknown");
                 result.Message = strEvent;
                 result.IsError = true;
                 QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("SendCodeForUserAsync", (int)(EErrorCode.Ok - 60), QlmPortalApp.EventType.Error, "Session", "", "SendCodeForUserAsync - Error - User not found.");
