@@ -318,11 +318,11 @@ namespace QlmRestService
                 var ta = new CalneLio.LicenseKeysHistoryDsTableAdapters.LicenseKeysHistoryTableAdapter();
                 ta.Connection.ConnectionString = qlmContext.ConnectionString;
 
-                // Only the first returned row is used if the key has several history rows.
+                // The last history row (the archive's copy) is used if the key has several.
                 var dtLicenseKeysHistory = ta.GetDataByActivationKey(activationKey);
                 if (ta != null && dtLicenseKeysHistory.Rows.Count > 0)
                 {
-                    var licKeyHistory = (LicenseKeysHistoryDs.LicenseKeysHistoryRow)dtLicenseKeysHistory.Rows[0];
+                    var licKeyHistory = (LicenseKeysHistoryDs.LicenseKeysHistoryRow)dtLicenseKeysHistory.Rows[dtLicenseKeysHistory.Rows.Count - 1];
                     CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter taLicenseKeys = new CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter();
                     // The insert gets its connection string from GetConnectionString, not from
                     // qlmContext as the history lookup does.

@@ -28,6 +28,10 @@ namespace Qlm.Tests.Part002
         {
             await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            // Session 21: released and activated elsewhere first, the release's history row is not the one restored
+            license.ReleaseLicense(url, key, "PC-" + product, out string released);
+            await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC2-" + product +
+                "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
             object archived = ServerDb.Scalar("SELECT " + Columns + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
 
             // Session 14: archived for a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server
