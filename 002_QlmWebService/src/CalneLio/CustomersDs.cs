@@ -82,7 +82,7 @@ namespace CalneLio.CustomersDsTableAdapters
         public virtual CustomersDs.CustomersDataTable GetCustomerByID(int CustomerID) => Get("WHERE CustomerID = ?", CustomerID);
         public virtual CustomersDs.CustomersDataTable GetCustomerInfo(string Email) => Get("WHERE Email = ?", Email);
         public virtual int? GetFastCountSQL() => Count("SELECT COUNT(*) FROM Customers");
-        public virtual CustomersDs.CustomersDataTable GetLastCustomerID() => Get("ORDER BY ID DESC LIMIT 1");
+        public virtual CustomersDs.CustomersDataTable GetLastCustomerID() => Get("ORDER BY CustomerID DESC LIMIT 1");
         public virtual CustomersDs.CustomersDataTable GetNoneCustomerID() => Get("WHERE FullName = 'None' ORDER BY ID LIMIT 1");
         public virtual int? GetNumberOfNoneCustomer() => Count("SELECT COUNT(*) FROM Customers WHERE FullName = 'None'");
         public virtual int? GetNumberOfNoneCustomersByName() => GetNumberOfNoneCustomer();

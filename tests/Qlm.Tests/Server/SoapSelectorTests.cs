@@ -180,6 +180,10 @@ namespace Qlm.Tests.Server
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email=@e", ("@e", email))));
                 // Session 18: the customer asked to stay off the mailing list (the field forms stored every customer on it).
                 Assert.False(Convert.ToBoolean(ServerDb.Scalar("SELECT IncludeInMailList FROM Customers WHERE Email=@e", ("@e", email))));
+                // Session 22: a customer of a lower number stored after it (a backup appended) does not give its number again
+                ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID) VALUES ('Old', @o, @n)", ("@o", "old" + email), ("@n", number - 1));
+                await Post(client, add.Replace(email, "new" + email));
+                Assert.True(Convert.ToInt64(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email=@e", ("@e", "new" + email))) > number);
 
                 // Session 21: an organisation made for a new customer (-2) names it as primary contact (it named -2, the
                 // number the customer had before the insert gave it one).
@@ -189,7 +193,7 @@ namespace Qlm.Tests.Server
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, @o)", ("@e", email), ("@o", other));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, @o) OR Email LIKE @l", ("@e", email), ("@o", other), ("@l", "%" + email));
                 ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationName=@o", ("@o", other));
             }
         }
