@@ -305,8 +305,8 @@ namespace QlmRestService
                                 // the customer has no mobile number
                                 LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_MANUALLY, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: The access code will be sent manually"));
 
-                                SendAuthorizationCodeEmail(qlmContext, decEmail, activationKey, authorizationCode, result2);
-                                message = string.Format(GetResource(IsStrings.DSI_RESULT_AUTHCODE_SENT_EMAIL), decEmail);
+                                if (SendAuthorizationCodeEmail(qlmContext, decEmail, activationKey, authorizationCode, result2))
+                                    message = string.Format(GetResource(IsStrings.DSI_RESULT_AUTHCODE_SENT_EMAIL), decEmail);
                                 authMethod = QlmLicenseLib.AuthMethod.Email;
                             }
                             else

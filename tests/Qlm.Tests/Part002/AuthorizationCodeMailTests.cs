@@ -50,6 +50,14 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("UPDATE LicenseKeys SET UserID=(SELECT CustomerID FROM Customers WHERE Email=@e), Disabled=0 WHERE ActivationKey=@k; " +
                     "DELETE FROM CustomerOrganizations WHERE OrganizationID=@o", ("@o", 900000 + product), ("@e", email), ("@k", key));
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE ComputerID=@p", ("@p", pc))));
+                // Session 22: a customer without a mobile number whose mail fails is not told the code was mailed
+                ServerDb.Scalar("UPDATE Customers SET Mobile='' WHERE Email=@e", ("@e", email));
+                ServerDb.SetProperty("smtp", "smtpServer", "127.0.0.1");
+                ServerDb.SetProperty("smtp", "smtpPort", "1");
+                license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc + "M", out string unsent);
+                Assert.DoesNotContain("DSI_RESULT_AUTHCODE_SENT_EMAIL", unsent);
+                ServerDb.Scalar("UPDATE Customers SET Mobile='+15551234567' WHERE Email=@e; DELETE FROM AuthTempCodes WHERE ComputerID=@p; " +
+                    "DELETE FROM ServerProperties WHERE Category='smtp'", ("@e", email), ("@p", pc + "M"));
 
                 string mail = await Mail(() => { license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out string reply); return Task.FromResult(reply); });
 
