@@ -63,6 +63,7 @@ namespace QlmRestService
                     // but they need the same credential-based authentication as standard API requests
                     LogEvent(qlmContext, "QlmRestApi", 11266, QlmEventType.Debug, ComServerMethod.AuthorizeRequest, string.Empty, "Cloudflare-originated request detected - enabling credential-based authentication bypass");
                     skipStrictAuthentication = true;
+                    bSuccess = true;
                 }
                 else
                 {

@@ -130,6 +130,9 @@ namespace Qlm.Tests.Part002
                 string reply = await client.GetStringAsync(route + QlmStrings.passwordStringPurchaseOrder + "=pw14");
 
                 Assert.Contains("LicenseServiceError.ERR", reply);
+                // Session 22: so is the same request forwarded by Cloudflare (its header; GetLicensesHttp refused it, with no error)
+                client.DefaultRequestHeaders.Add("CF-Connecting-IP", "192.0.2.7");
+                Assert.Contains("LicenseServiceError.ERR", await client.GetStringAsync(route + QlmStrings.passwordStringPurchaseOrder + "=pw14"));
             }
             finally
             {
