@@ -257,8 +257,8 @@ namespace QlmRestService
                 {
                     string headerKey = QlmServerHelper.QlmContext.HttpContextGetKeys(httpContext, headersIndex);
                     if ((IsUtils.StringUtilities.AreDifferent(headerKey, QlmHttpHeaders.AuthHashHeader))
-                        || (IsUtils.StringUtilities.AreDifferent(headerKey, QlmHttpHeaders.OriginalUrlHeader))
-                        || (IsUtils.StringUtilities.AreDifferent(headerKey, QlmHttpHeaders.HostHeader))
+                        && (IsUtils.StringUtilities.AreDifferent(headerKey, QlmHttpHeaders.OriginalUrlHeader))
+                        && (IsUtils.StringUtilities.AreDifferent(headerKey, QlmHttpHeaders.HostHeader))
                         )
                     {
                         if ((gracePeriod == 1) //version 0 convention

@@ -22,6 +22,21 @@ namespace Qlm.Tests.Part002
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=@m, MaintenanceRenewalDate=@d WHERE OrderID=@o",
                 ("@m", 1), ("@d", new DateTime(2027, 1, 1)), ("@o", "O-" + vendor));
             Assert.Contains("RenewMaintenancePlan", await client.GetStringAsync($"/RenewSubscriptionHttp?is_vendor={vendor}&subscriptionID=S-{vendor}"));
+            // Session 22: the route on the signed list; a request signed (HMAC-SHA256, the row's API key, of its URL and its
+            // other headers) was refused: the hash header was put in the text it signs.
+            ServerDb.Scalar("UPDATE CommerceProviders SET ApiKey='k' WHERE Name=@n", ("@n", vendor));
+            ServerDb.SetProperty("Method Security", "Forbidden Methods", "GetActivationKeyWithExpiryDate");
+            try
+            {
+                string url = $"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_productid={product}&is_majorversion=1&is_minorversion=0&orderNumber=H-{vendor}";
+                var signed = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url);
+                signed.Headers.Add("TimeStampHeader", DateTime.UtcNow.ToString("s"));
+                signed.Headers.Add("AuthHashHeader", Convert.ToHexString(System.Security.Cryptography.HMACSHA256.HashData("k"u8.ToArray(),
+                    System.Text.Encoding.UTF8.GetBytes("http://localhost" + url + "&Host=localhost"))));
+                await client.SendAsync(signed);
+                Assert.Equal(1L, ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE OrderID=@o", ("@o", "H-" + vendor)));
+            }
+            finally { ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='Method Security'"); }
         });
 
         // The compact user_text form of the key request ("pid=..&mj=..&sa=N") asks for single-activation keys as
