@@ -516,7 +516,7 @@ namespace Brilanor
                     string httpMethod = context.Request.Method;
                     string signedRequestUrl = BuildSignedRequestUrl(context);
                     signedRequestUrl = FixQueryString(signedRequestUrl);
-                    string httpBody = ReadWebHookInput();
+                    string httpBody = ReadBodyFromRequest(context.Request);
 
                     string toSign = ProviderSharedKey + httpMethod + signedRequestUrl + httpBody;
                     string calculatedSignature = ECommerceProvider.CalcHMACSHA256Hash(toSign);
@@ -590,7 +590,7 @@ namespace Brilanor
                         !string.Equals(httpMethod, "HEAD", StringComparison.OrdinalIgnoreCase) &&
                         !string.Equals(httpMethod, "DELETE", StringComparison.OrdinalIgnoreCase))
                     {
-                        httpBody = ReadWebHookInput();
+                        httpBody = ReadBodyFromRequest(context.Request);
                     }
 
                     string toSign = httpMethod + signedRequestUrl + httpBody + timestamp;
