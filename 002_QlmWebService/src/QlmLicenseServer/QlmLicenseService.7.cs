@@ -251,7 +251,7 @@ namespace QlmLicenseServer
 								strValue = strValue.Replace("-", "");
 								strValue = strValue.Trim();
 
-                                string db_key = strValue;
+                                string db_key = strValue.Trim('\'');
 
 								if(db_key.StartsWith("N'"))
 								{

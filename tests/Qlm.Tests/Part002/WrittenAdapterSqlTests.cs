@@ -153,6 +153,11 @@ namespace Qlm.Tests.Part002
             Assert.Equal("PC-" + product, Column("ComputerID", key));
             Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), Convert.ToDateTime(Column("ActivationDate", key)));
             ServerDb.Scalar("DELETE FROM ActivationLog WHERE ActivationKey=@k", ("@k", key));
+            // Session 22: the key is not changed to another key's value given as a quoted literal (only N'..' was unquoted)
+            string other = await Issue(client, product, 1);
+            await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + key + "\",\"xmlData\":\"<x ActivationKey=\\\"'" + other +
+                "'\\\" />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\",\"qlmVersion\":\"6.0.00\"}");
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", other))));
         });
         // Job 6: an upgrade of a key of several seats clears its activations with the time of the change as the key's last
         // access (ClearActivation's date: LastAccessedDate in the other copies of the adapter); the written SQL stored it
