@@ -45,9 +45,9 @@ internal static class Net48Compat
     // Task.WaitAsync: the task's result, or a TimeoutException once the timeout runs out first.
     public static async System.Threading.Tasks.Task<T> WaitAsync<T>(this System.Threading.Tasks.Task<T> task, TimeSpan timeout)
     {
-        if (await System.Threading.Tasks.Task.WhenAny(task, System.Threading.Tasks.Task.Delay(timeout)) != task)
+        if (await System.Threading.Tasks.Task.WhenAny(task, System.Threading.Tasks.Task.Delay(timeout)).ConfigureAwait(false) != task)
             throw new TimeoutException();
-        return await task;
+        return await task.ConfigureAwait(false);
     }
 
     extension(SHA256)

@@ -569,7 +569,7 @@ namespace QlmLicenseLib
         {
             // WaitAsync throws a TimeoutException once the timeout, in seconds, runs out. The
             // exception is passed to the caller.
-            PingData? data = await PingWithTimeoutAsync(webServiceUrl, timeout).WaitAsync(TimeSpan.FromSeconds(timeout));
+            PingData? data = await PingWithTimeoutAsync(webServiceUrl, timeout).WaitAsync(TimeSpan.FromSeconds(timeout)).ConfigureAwait(false);
 
             return data;
         }

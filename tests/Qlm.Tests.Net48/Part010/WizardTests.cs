@@ -646,4 +646,36 @@ public class WizardTests
             }
         }
     }
+
+    // A host's wizard (LoadKeys is its member for hosts) loading a cloud key, checked on the licence server (port 9 here,
+    // closed) with the host's timeout: the library's ping blocked the wizard's thread on a task whose last steps were
+    // queued to that thread, so the wizard hung for good (the thread never ended).
+    class CloudKeyHost : QlmWizardControl { internal void Load(string key) => LoadKeys(key, string.Empty, string.Empty); }
+
+    [Fact]
+    public void Job1_CloudKeyCheckedOnTheServerWithTheHostsTimeoutDoesNotHang()
+    {
+        string key = KeyMaker(66, "WizardCloud", out string publicKey).CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1,
+            MelleVio.ELicenseType.PermanentCloudActivation, string.Empty, new[] { 0, 0, 0, 0 });
+        bool cloud = false;
+        var host = new System.Threading.Thread(() =>
+        {
+            using (var wizard = new CloudKeyHost())
+            {
+                ((ISupportInitialize)wizard).BeginInit();
+                wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
+                wizard.QlmProductID = 66; wizard.QlmMajorVersion = 1; wizard.QlmMinorVersion = 0; wizard.QlmPublicKey = publicKey;
+                wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile; wizard.QlmGUID = "WizardCloudTest";
+                wizard.QlmValidateLicenseOnServer = true; wizard.QlmTimeout = 5;
+                ((ISupportInitialize)wizard).EndInit();
+                wizard.Load(key);
+                cloud = wizard.license.IsCloudLicense;
+                wizard.license.DeleteKeys();
+            }
+        }) { IsBackground = true };
+        host.SetApartmentState(System.Threading.ApartmentState.STA);
+        host.Start();
+        Assert.True(host.Join(30000));
+        Assert.True(cloud);
+    }
 }
