@@ -324,7 +324,7 @@ namespace QlmServerUtils
 
                 foreach (var user in allUsers)
                 {
-                    if (!profileUserIdSet.Contains(user.Id))
+                    // Every user is listed, as the other copies list them (the controller counts those with a profile, finds any user).
                     {
                         preview.Add(new MembershipUserPreview
                         {
@@ -333,8 +333,7 @@ namespace QlmServerUtils
                             Email = user.Email,
                             EmailConfirmed = true,
                             IsApproved = true,
-                            // Every user listed has no profile: the migration gives it one (the controller counts these).
-                            WillBeMigrated = true,
+                            WillBeMigrated = !profileUserIdSet.Contains(user.Id),
                             Roles = (await _userManager.GetRolesAsync(user)).ToList()
                         });
                     }

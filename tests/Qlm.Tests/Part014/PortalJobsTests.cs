@@ -794,6 +794,9 @@ namespace Qlm.Tests.Part014
             var executed = await controller.ExecuteMigration(new MembershipMigrationOptions { DryRun = false });
             Assert.IsType<OkObjectResult>(executed);
             Assert.Contains(db.QlmProfiles.Select(p => p.UserId).ToList(), id => id == user.Id);
+            // The user, now with a profile, is still listed, as one not to migrate (before, the preview left such users out:
+            // "not found", and the preview's count of users with a profile was always 0).
+            Assert.False(((portal::QlmServerUtils.MembershipUserPreview)((OkObjectResult)await controller.GetUserMigrationStatus(user.UserName)).Value).WillBeMigrated);
         }
 
         // Job 6, a membership user's password: the controller converts the old membership hash (SHA1 of salt and password,
