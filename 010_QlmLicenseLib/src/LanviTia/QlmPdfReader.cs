@@ -121,7 +121,7 @@ namespace LanviTia
             long _licenseDate = 0L;
             bool _isAL = false;
             byte[] _licenseData = null;
-            QlmExePacker _p = new QlmExePacker(exePath, false, true);
+            using QlmExePacker _p = new QlmExePacker(exePath, false, true);
 
             _licenseDate = 0L;
             _isAL = false;

@@ -67,6 +67,8 @@ public class PdfReaderTests
             {
                 typeof(QlmPdfReader).GetField("exePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(reader, program);
                 typeof(QlmPdfReader).GetMethod("LoadPackedData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(reader, null);
+                // the reader has let go of its program file: packing it again is not refused ("Sharing violation": its packer stayed open)
+                using (new QlmExePacker(program, false, false)) { }
 
                 var validator = (QLM.LicenseValidator)Field(reader, "licenseValidator");
                 Assert.Equal("Test Manual", validator.Settings.Title);
