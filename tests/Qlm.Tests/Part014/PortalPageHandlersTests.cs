@@ -27,6 +27,7 @@ using QlmPortalPage = portal::QlmPortalNetCore.Components.Pages.QlmPortal;
 using QlmSendMail = portal::QlmPortalNetCore.Components.Shared.QlmSendMail;
 using MainLayout = portal::QlmPortalNetCore.Components.Layout.MainLayout;
 using SessionKickoutWatcher = portal::QlmPortalNetCore.Components.Shared.SessionKickoutWatcher;
+using SessionTimeoutWarning = portal::QlmPortalNetCore.Components.Shared.SessionTimeoutWarning;
 
 namespace Qlm.Tests.Part014
 {
@@ -599,6 +600,41 @@ namespace Qlm.Tests.Part014
 
             await Call(mail, "SendToIndexAsync", 0);
             Assert.Equal(0, Get(mail, "ActiveEditorTab"));
+
+            // Nothing typed, to the preview and back: no document is loaded, so the editor is not left loading (before, its
+            // mark stayed: "Loading..." over a hidden editor, and every later change was refused).
+            await Call(mail, "NotifyRecipientsAsync", new DevExpress.Blazor.RichEdit.Document(null));
+            Set(mail, "HtmlContent", "");
+            foreach (int tab in new[] { 1, 0, 1 })
+                await Call(mail, "SendToIndexAsync", tab);
+            Assert.Equal(1, Get(mail, "ActiveEditorTab"));
+        }
+
+        /// <summary>The user reads the notice ("session extended") for two seconds.</summary>
+        private sealed class SlowNotice : IJSRuntime
+        {
+            public async ValueTask<T> InvokeAsync<T>(string identifier, object[] args) { await Task.Delay(2000); return default; }
+            public ValueTask<T> InvokeAsync<T>(string identifier, CancellationToken cancellationToken, object[] args) => InvokeAsync<T>(identifier, args);
+        }
+
+        // Job 1, the session-timeout warning: OK in the countdown's last second keeps the user signed in while its notice is
+        // open. Before, the countdown was stopped only after the notice: it ran on, reached zero and logged the user out.
+        [Fact]
+        public async Task SessionWarningOkStopsTheCountdownBeforeItsNotice()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            var warning = env.Attach(new SessionTimeoutWarning(), scope);
+            var navigation = new PortalMfaTests.RecordingNavigation();
+            Set(warning, "NavigationManager", navigation);
+            Set(warning, "JS", new SlowNotice());
+            typeof(SessionTimeoutWarning).GetMethod("OnInitialized", Member).Invoke(warning, null);
+            typeof(SessionTimeoutWarning).GetMethod("OnWarningTimerElapsed", Member).Invoke(warning, new object[] { null, null });
+            Set(warning, "countdown", 1);
+
+            await Call(warning, "ExtendSession");
+            await warning.DisposeAsync();
+
+            Assert.DoesNotContain("Logout", navigation.Uri);
         }
 
         // Job 1, a session taken over by another log-on: the kick-out watcher of the first browser (with the log-in address

@@ -242,6 +242,9 @@ namespace QlmPortalNetCore.Components.Shared
                             attachmentBytes = null;
                         }
                     }
+                    // Nothing to load: no document comes to clear the mark (it stayed, every later tab change refused).
+                    else
+                        _isLoadingEditor = false;
                 }
                 else if (targetTab == 1)
                 {

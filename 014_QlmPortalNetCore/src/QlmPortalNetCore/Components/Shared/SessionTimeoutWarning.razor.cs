@@ -127,6 +127,9 @@ public class SessionTimeoutWarning : ComponentBase, IAsyncDisposable
 
     private async Task ExtendSession()
     {
+        // Stop timers (before the alert, which waits for the user: the countdown went on and logged the user out)
+        warningTimer?.Stop();
+        countdownTimer?.Stop();
         try
         {
             // Failures here are swallowed so that hiding the popup and restarting the timers still
@@ -137,10 +140,6 @@ public class SessionTimeoutWarning : ComponentBase, IAsyncDisposable
         {
         }
         showWarning = false;
-
-        // Stop timers
-        warningTimer?.Stop();
-        countdownTimer?.Stop();
 
         // Restart the main warning timer by reinitializing
         OnInitialized();
