@@ -597,6 +597,12 @@ namespace Qlm.Tests.Part014
 
             await Call(mail, "SendToIndexAsync", 1);
             Assert.Equal(1, Get(mail, "ActiveEditorTab"));
+            // After its render the preview shows the mail (before, nothing filled its area).
+            var script = new BrowserScript();
+            Set(mail, "JS", script);
+            Set(mail, "previewDiv", new ElementReference("preview", new RenderedElements()));
+            await (Task)typeof(QlmSendMail).GetMethod("OnAfterRenderAsync", Member).Invoke(mail, new object[] { false });
+            Assert.Contains("Thank you", (string)script.Args[1]);
 
             await Call(mail, "SendToIndexAsync", 0);
             Assert.Equal(0, Get(mail, "ActiveEditorTab"));
@@ -609,6 +615,8 @@ namespace Qlm.Tests.Part014
                 await Call(mail, "SendToIndexAsync", tab);
             Assert.Equal(1, Get(mail, "ActiveEditorTab"));
         }
+
+        private sealed class RenderedElements : ElementReferenceContext { }
 
         /// <summary>The user reads the notice ("session extended") for two seconds.</summary>
         private sealed class SlowNotice : IJSRuntime

@@ -22,6 +22,9 @@ namespace QlmPortalNetCore.Components.Shared
                 if (ActiveEditorTab != 0)
                 {
                     LogPortalEvent("OnAfterRenderAsync", 790, EventType.Information, "QlmSendMail.razor.cs", "", $"ActiveEditorTab={ActiveEditorTab}");
+                    // The preview shows the mail through App's setInnerHTML (its helper for this preview; nothing called it, the tab stayed empty).
+                    if (ActiveEditorTab == 1 && previewDiv.Context != null)
+                        await JS.InvokeVoidAsync("setInnerHTML", previewDiv, HtmlContent);
                     return;
                 }
 
