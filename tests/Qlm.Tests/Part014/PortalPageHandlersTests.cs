@@ -618,10 +618,10 @@ namespace Qlm.Tests.Part014
 
         private sealed class RenderedElements : ElementReferenceContext { }
 
-        /// <summary>The user reads the notice ("session extended") for two seconds.</summary>
+        /// <summary>The user reads the notice ("session extended") for three seconds.</summary>
         private sealed class SlowNotice : IJSRuntime
         {
-            public async ValueTask<T> InvokeAsync<T>(string identifier, object[] args) { await Task.Delay(2000); return default; }
+            public async ValueTask<T> InvokeAsync<T>(string identifier, object[] args) { await Task.Delay(3000); return default; }
             public ValueTask<T> InvokeAsync<T>(string identifier, CancellationToken cancellationToken, object[] args) => InvokeAsync<T>(identifier, args);
         }
 
