@@ -328,6 +328,13 @@ namespace Qlm.Tests.Part014
                     ["Input.Code"] = code,
                     ["__RequestVerificationToken"] = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
                 };
+                // A code of another e-mail is refused with the page's text (it showed the whole XML reply: it sought `Text`, not `error`).
+                ServerDb.Scalar("INSERT INTO AuthTempCodes (ActivationKey, AuthCode, ExpiryDate, FailedAttempts) VALUES ('other@example.test', @c, UTC_TIMESTAMP() + INTERVAL 1 HOUR, 0)", ("@c", "x" + code));
+                fields["Input.Code"] = "x" + code;
+                string refused = await (await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields))).Content.ReadAsStringAsync();
+                ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE AuthCode = @c", ("@c", "x" + code));
+                Assert.Matches("role=\"alert\"[^>]*>mfamismatch[^<]*<", refused);
+                fields["Input.Code"] = code;
                 HttpResponseMessage signedIn = await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields));
                 Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
                 // The session token is handed on with the page it goes to, as after the password log-on (the session middleware's cookie).

@@ -392,7 +392,7 @@ namespace QlmPortalNetCore.Components.Account.Pages
                             var xmlDoc = new System.Xml.XmlDocument();
                             xmlDoc.XmlResolver = null; // Prevent XXE attacks
                             xmlDoc.LoadXml(errorText);
-                            var textElement = xmlDoc.SelectSingleNode("//Text");
+                            var textElement = xmlDoc.SelectSingleNode("//error");
                             if (textElement is not null)
                             {
                                 errorText = textElement.InnerText;
