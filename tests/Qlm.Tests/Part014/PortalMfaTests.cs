@@ -297,7 +297,8 @@ namespace Qlm.Tests.Part014
         internal sealed class RecordingNavigation : NavigationManager
         {
             public RecordingNavigation(string baseUri = "http://localhost/", string uri = "http://localhost/Account/VerifySecurityQuestion") => Initialize(baseUri, uri);
-            protected override void NavigateToCore(string uri, NavigationOptions options) => Uri = ToAbsoluteUri(uri).ToString();
+            public int Count;
+            protected override void NavigateToCore(string uri, NavigationOptions options) { Uri = ToAbsoluteUri(uri).ToString(); Count++; }
         }
 
         // Job 1, security question (an interactive page: its form handler is called as its circuit calls it): a wrong

@@ -121,6 +121,17 @@ namespace Qlm.Tests.Part014
             Assert.Same(criteria, Get(page, "FilterPanelCriteria"));
             Assert.Equal(false, Get(page, "ShowLicenseFilterBuilder"));
             Assert.Equal(true, Get(page, "IsFilterVisible"));
+            // The licence and customer grids' summaries count keys and e-mails (before, written texts: no count).
+            foreach (var (grid, field) in new[] { ("BuildLicenseGrid", "ActivationKey"), ("RenderCustomerGrid", "Email") })
+            {
+                typeof(QlmPortalPage).GetMethod(grid, Member).Invoke(page, new object[] { b = new() });
+                foreach (var summary in b.GetFrames().Array.Where(f => f.AttributeName is "TotalSummary" or "GroupSummary"))
+                {
+                    var s = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
+                    ((RenderFragment)summary.AttributeValue)(s);
+                    Assert.Contains(s.GetFrames().Array, f => f.AttributeName == "FieldName" && field.Equals(f.AttributeValue));
+                }
+            }
         }
 
         // Edit a licence, the editor's footer: Update runs the form's save (here its own check: a licence model is
@@ -643,6 +654,14 @@ namespace Qlm.Tests.Part014
             await warning.DisposeAsync();
 
             Assert.DoesNotContain("Logout", navigation.Uri);
+            // Left to reach zero, it logs the user out once (before, its countdown ran on: a log-out each second).
+            var expiring = env.Attach(new SessionTimeoutWarning(), scope);
+            Set(expiring, "NavigationManager", navigation);
+            typeof(SessionTimeoutWarning).GetMethod("OnWarningTimerElapsed", Member).Invoke(expiring, new object[] { null, null });
+            Set(expiring, "countdown", 1);
+            await Task.Delay(3500);
+            await expiring.DisposeAsync();
+            Assert.Equal(1, navigation.Count);
         }
 
         // Job 1, a session taken over by another log-on: the kick-out watcher of the first browser (with the log-in address

@@ -379,10 +379,11 @@ namespace QlmPortalNetCore.Components.Pages
             public static RenderFragment ChartTooltipFragment01;
             public static RenderFragment ChartTooltipFragment02;
 
-            public void BuildEmailSummary(RenderTreeBuilder b) => b.AddContent(0, "Total");
-            public void BuildEmailCountSummary(RenderTreeBuilder b) => b.AddContent(0, "Count");
-            public void RenderSummaryItem(RenderTreeBuilder b) => b.AddContent(0, "Summary");
-            public void BuildActivationKeySummary(RenderTreeBuilder b) => b.AddContent(0, "Activation keys");
+            // The grids' summaries: the page's own count items (texts stood here, no count reached the grids).
+            public void BuildEmailSummary(RenderTreeBuilder b) => BuildCountSummary("Email")(b);
+            public void BuildEmailCountSummary(RenderTreeBuilder b) => BuildCountSummary("Email")(b);
+            public void RenderSummaryItem(RenderTreeBuilder b) => QlmPortal.RenderSummaryItem(b);
+            public void BuildActivationKeySummary(RenderTreeBuilder b) => BuildCountSummary("ActivationKey")(b);
         }
 
         /// <summary>Runs the audit procedures that the page's operations log through, with named parameters.</summary>

@@ -117,6 +117,8 @@ public class SessionTimeoutWarning : ComponentBase, IAsyncDisposable
         // matching the one-minute lead.
         if (countdown <= 0)
         {
+            // Stopped at zero (it ran on: the log-out repeated each second until the circuit ended)
+            countdownTimer?.Stop();
             InvokeAsync(LogoutUser);
         }
         else
