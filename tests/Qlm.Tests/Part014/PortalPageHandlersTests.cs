@@ -625,6 +625,12 @@ namespace Qlm.Tests.Part014
             foreach (int tab in new[] { 1, 0, 1 })
                 await Call(mail, "SendToIndexAsync", tab);
             Assert.Equal(1, Get(mail, "ActiveEditorTab"));
+            // A template name typed into its box, then cleared: no document comes, so the editor is not left loading (before,
+            // "Loading..." stayed and every later change was refused).
+            foreach (string template in new[] { "x", "" })
+                await Call(mail, "OnTemplateSelected", template);
+            await Call(mail, "SendToIndexAsync", 0);
+            Assert.Equal(0, Get(mail, "ActiveEditorTab"));
         }
 
         private sealed class RenderedElements : ElementReferenceContext { }

@@ -27,8 +27,8 @@ namespace QlmPortalNetCore.Components.Shared
             }
 
             // The busy flag is set before the try so the finally always clears it, while a call
-            // rejected above returns without touching it. Only the empty-data, not-found and error
-            // paths reset _isLoadingEditor here; both success paths leave it set.
+            // rejected above returns without touching it. Only a found template leaves _isLoadingEditor
+            // set (its document clears it).
             _isProcessingTemplate = true;
 
             try
@@ -65,6 +65,8 @@ namespace QlmPortalNetCore.Components.Shared
                     }
 
                     LogPortalEvent(nameof(ChargerLeTemplate), 120, EventType.Information, nameof(QlmSendMail), "", "No template selected; editor content cleared");
+                    // No document comes to clear the mark (it stayed, every later tab change refused).
+                    _isLoadingEditor = false;
                     StateHasChanged();
                     return;
                 }
