@@ -187,13 +187,23 @@ public class WizardTests
     // The wizard's QlmAllowGenericKeys, set as a host's designer sets it (before the licence is made): a permanent
     // generic key for the wizard's product, typed on the offline page as its computer key, validates with no licence
     // server and is stored. The licence made at EndInit did not take the setting, so the key was refused as invalid.
+    // The activation's log (trace) joins its parts as they stand (hidden texts: their numbers); the written joiner put a
+    // line break between them, as into the Buy Now URL before its request id (012's copy: string.Concat).
     [Fact]
     public void Job1_OfflineActivationTakesAGenericKeyWhenTheHostAllowsThem()
     {
         string key = KeyMaker(44, "WizardGeneric", out string publicKey, generic: true)
             .CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentGeneric, string.Empty, new[] { 0, 0, 0, 0 });
-        ActivateOffline(44, "WizardGeneric", publicKey, key, key, wizard => wizard.QlmAllowGenericKeys = true,
-            (wizard, page) => Assert.Equal(key, StoredComputerKey(wizard, out _)));
+        var log = new System.IO.StringWriter();
+        var listener = new System.Diagnostics.TextWriterTraceListener(log);
+        System.Diagnostics.Trace.Listeners.Add(listener);
+        try
+        {
+            ActivateOffline(44, "WizardGeneric", publicKey, key, key, wizard => wizard.QlmAllowGenericKeys = true,
+                (wizard, page) => Assert.Equal(key, StoredComputerKey(wizard, out _)));
+        }
+        finally { System.Diagnostics.Trace.Listeners.Remove(listener); }
+        Assert.Contains("125352125290125768", log.ToString());
     }
 
     // Offline activation with no activation key (the wizard set not to ask for one, QlmShowOfflineActivationKey off): a

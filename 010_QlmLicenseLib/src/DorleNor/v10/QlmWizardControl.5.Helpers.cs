@@ -38,14 +38,14 @@ namespace DorleNor.v10
     internal static class ErrorMessageFormatter { public static string Format(string format, object arg0, object arg1) => string.Format(format, arg0, arg1); }
     internal static class StringJoiner2 { public static string Join(string a, string separator, string b) => a + separator + b; }
 
-    /// <summary>Appends a line to a message: an empty part adds nothing (the rule of the wizard's JoinMessages).</summary>
+    /// <summary>Appends a part to a text as it stands (the copies concatenate: 012's Buy Now URL and request id).</summary>
     internal static class MessageJoiner
     {
         public static string Join(string text, string line)
         {
             if (string.IsNullOrEmpty(line))
                 return text;
-            return string.IsNullOrEmpty(text) ? line : text + Environment.NewLine + line;
+            return string.IsNullOrEmpty(text) ? line : text + line;
         }
     }
 
