@@ -787,19 +787,18 @@ namespace QlmLicenseServer
                 }
 
                 if (Org != null)
-                {
                     org.OrganizationID = Org.OrganizationID;
-                    organizationMgr.DbUpdateOrganization(org);
-
-
+                // The update's count is read, as AddOrganization reads its new ID: a store that fails answers the error.
+                if (Org != null && organizationMgr.DbUpdateOrganization(org) > 0)
+                {
                     sResultDetails = string.Format(QlmLicenseServiceRest.GetResource("Res_OrganizationUpdated"), Org.OrganizationName);
                     isResult.WriteResult(sResultDetails);
                 }
                 else
                 {
                     sResultDetails = string.Format(QlmLicenseServiceRest.GetResource("Res_ErrorUpdatingOrganization"), org.OrganizationName);
-                    // A missing organization reports ErAddingOrganization, the same code used when
-                    // adding fails.
+                    // A missing organization or a failed update reports ErAddingOrganization, the same
+                    // code used when adding fails.
                     isResult.WriteError(sResultDetails, (int)EServerErrorCode.ErAddingOrganization);
                 }
             }

@@ -274,6 +274,9 @@ namespace Qlm.Tests.Server
                 ("@c", first), ("@d", "%" + first + "@example.com"));
             await Post(client, "UpdateCustomersOrganizationByDomain", "{\"eOrganization\":\"" + first + "\"}");
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
+            // Session 22: an organisation update the store refuses (notes past the column's size) answers an error, not "updated"
+            Assert.Contains("<error>", await Post(client, "UpdateOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first +
+                ",\"OrganizationName\":\"" + first + "\",\"OrganizationNotes\":\"" + new string('n', 70000) + "\"}}"));
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
