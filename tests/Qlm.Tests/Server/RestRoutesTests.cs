@@ -259,7 +259,8 @@ namespace Qlm.Tests.Server
         [Fact]
         public async Task AddUserAddsTheCustomer() => await BehindTheLicenceCheck(async client =>
         {
-            int first = 100000 + Random.Shared.Next(900000);
+            // above every number stored (a new customer is numbered after the highest, session 22)
+            int first = Convert.ToInt32(ServerDb.Scalar("SELECT COALESCE(MAX(CustomerID), 0) FROM Customers")) + 1 + Random.Shared.Next(1000);
             ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID) VALUES ('First Customer', @e, @c)", ("@e", "first" + first + "@example.com"), ("@c", first));
             string email = "ann" + first + "@example.com";
 
