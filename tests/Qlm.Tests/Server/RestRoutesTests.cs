@@ -259,7 +259,8 @@ namespace Qlm.Tests.Server
         [Fact]
         public async Task AddUserAddsTheCustomer() => await BehindTheLicenceCheck(async client =>
         {
-            int first = 100000 + Random.Shared.Next(900000);
+            // above every number stored (a new customer is numbered after the highest, session 22)
+            int first = Convert.ToInt32(ServerDb.Scalar("SELECT COALESCE(MAX(CustomerID), 0) FROM Customers")) + 1 + Random.Shared.Next(1000);
             ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID) VALUES ('First Customer', @e, @c)", ("@e", "first" + first + "@example.com"), ("@c", first));
             string email = "ann" + first + "@example.com";
 
@@ -274,6 +275,9 @@ namespace Qlm.Tests.Server
                 ("@c", first), ("@d", "%" + first + "@example.com"));
             await Post(client, "UpdateCustomersOrganizationByDomain", "{\"eOrganization\":\"" + first + "\"}");
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
+            // Session 22: an organisation update the store refuses (notes past the column's size) answers an error, not "updated"
+            Assert.Contains("<error>", await Post(client, "UpdateOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first +
+                ",\"OrganizationName\":\"" + first + "\",\"OrganizationNotes\":\"" + new string('n', 70000) + "\"}}"));
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
