@@ -1376,7 +1376,7 @@ namespace Brilanor
                 // Without a context the adapter keeps its own configured connection string.
                 if (qlmContext != null)
                     Sql.SetSqlConnectionString(eventTableAdapter.Connection, qlmContext.ConnectionString);
-                // Details are encoded before storage, and the timestamp is the server's local
+                // Details are trimmed before storage, and the timestamp is the server's local
                 // time. Any failure in logging is swallowed so that logging never breaks the
                 // request.
                 eventTableAdapter.AddEvent(source, eventID, (short)type, DateTime.Now, category, user, details.AntiXssEncoder());

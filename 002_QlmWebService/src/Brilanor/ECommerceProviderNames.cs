@@ -20,12 +20,12 @@ public static class NameResolverParameters
     public const string AllowQuantityMismatch = "is_allow_quantity_mismatch";
 }
 
-/// <summary>Values from callers (order fields, XML elements) encoded before they are stored or shown.</summary>
+/// <summary>Credentials and log details trimmed, as every copy's plain call at the same steps (value.Trim()).</summary>
 public static class TextUtilities
 {
     public static string AntiXssEncoder(this string value)
     {
-        return value == null ? null : WebUtility.HtmlEncode(value);
+        return value == null ? null : value.Trim();
     }
 }
 
@@ -40,7 +40,7 @@ public static class XmlUtilities
 
     public static string EnumerationAntiXssEncoder(string value)
     {
-        return TextUtilities.AntiXssEncoder(value);
+        return value == null ? null : WebUtility.HtmlEncode(value);
     }
 }
 

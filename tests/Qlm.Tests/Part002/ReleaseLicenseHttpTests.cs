@@ -133,6 +133,9 @@ namespace Qlm.Tests.Part002
                 // Session 22: so is the same request forwarded by Cloudflare (its header; GetLicensesHttp refused it, with no error)
                 client.DefaultRequestHeaders.Add("CF-Connecting-IP", "192.0.2.7");
                 Assert.Contains("LicenseServiceError.ERR", await client.GetStringAsync(route + QlmStrings.passwordStringPurchaseOrder + "=pw14"));
+                // Session 22: so does a password holding '&' (the stored one was HTML-encoded, the request's not: refused)
+                ServerDb.Scalar("UPDATE CommerceProviders SET Pwd='p&14' WHERE Name=@n", ("@n", vendor));
+                Assert.Contains("LicenseServiceError.ERR", await client.GetStringAsync(route + QlmStrings.passwordStringPurchaseOrder + "=p%2614"));
             }
             finally
             {
