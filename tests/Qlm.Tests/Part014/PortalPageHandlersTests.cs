@@ -626,11 +626,15 @@ namespace Qlm.Tests.Part014
                 await Call(mail, "SendToIndexAsync", tab);
             Assert.Equal(1, Get(mail, "ActiveEditorTab"));
             // A template name typed into its box, then cleared: no document comes, so the editor is not left loading (before,
-            // "Loading..." stayed and every later change was refused).
+            // "Loading..." stayed and every later change was refused); the editor and the mail's content are cleared (before,
+            // both kept the previous document).
+            Set(mail, "HtmlContent", "<p>Thank you</p>");
             foreach (string template in new[] { "x", "" })
                 await Call(mail, "OnTemplateSelected", template);
             await Call(mail, "SendToIndexAsync", 0);
             Assert.Equal(0, Get(mail, "ActiveEditorTab"));
+            Assert.Equal("", Get(mail, "HtmlContent"));
+            Assert.Empty((byte[])Get(mail, "attachmentBytes"));
         }
 
         private sealed class RenderedElements : ElementReferenceContext { }

@@ -102,11 +102,11 @@ namespace QlmPortalNetCore.Components.Shared
             public string WrapPlainLink(Match match) => match.Value;
         }
 
-        /// <summary>Copies the rich editor's document into the mail body.</summary>
+        /// <summary>No template: clears the editor's document and content, as the caller's failure branch does.</summary>
         private void SyncRichEditorContent()
         {
-            mailBody = HtmlContent ?? string.Empty;
-            mailTitle = Subject ?? string.Empty;
+            HtmlContent = string.Empty;
+            ClearDocumentBytes();
         }
 
         /// <summary>The builder of the template combo box (Razor's type-inference helper for the markup).</summary>
