@@ -130,12 +130,12 @@ namespace QlmLicenseLib
         }
 
         /// <summary>
-        /// The computer ID a key is made for: the one given, else this computer's under the
-        /// licence binding.
+        /// The computer ID a key is made for: the one given (Base64 when not ASCII, as every copy's
+        /// step), else this computer's under the licence binding.
         /// </summary>
         string GetComputerID(string computerID)
         {
-            return string.IsNullOrEmpty(computerID) ? GetComputerID(LicenseBinding) : computerID;
+            return string.IsNullOrEmpty(computerID) ? GetComputerID(LicenseBinding) : EncodeBase64IfMultibyte(computerID);
         }
 
         /// <summary>Event types callers log with (cast to int); the values of EventLogEntryType.</summary>

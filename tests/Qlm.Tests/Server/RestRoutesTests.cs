@@ -123,6 +123,17 @@ namespace Qlm.Tests.Server
             Assert.DoesNotContain("KEY_CODE_LICENSE_EXPIRED", reply);
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
 
+            // Session 22: the computer key of "Jürgen-PC" is refused on "Järgen-PC" (the library's written step gave the
+            // engine the ID as such, where every copy Base64-encodes a non-ASCII one: the engine read both alike).
+            key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"Jürgen-PC\",\"computerName\":\"box\",\"productID\":" +
+                product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            var client1 = new QlmLicenseLib.QlmLicense(false, "", "", "", false);
+            client1.DefineProduct(product, "Rest", 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", "");
+            client1.PublicKey = (string)ServerDb.Scalar("SELECT PuK FROM Products WHERE ID=@p", ("@p", product));
+            client1.ValidateLicenseEx(System.Text.RegularExpressions.Regex.Match(reply, "<pckey>([A-Z0-9]+)</pckey>").Groups[1].Value, "Järgen-PC");
+            Assert.NotEqual(0, (int)client1.GetStatus() & (int)MelleVio.ELicenseStatus.EKeyInvalid);
+
             // Session 17: a 1.0 key whose maintenance plan runs until the day 2.0 was released is activated for 2.0 (the
             // renewal was read under a column no table holds, ExpiryDate, so every such key was refused a newer version).
             key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
