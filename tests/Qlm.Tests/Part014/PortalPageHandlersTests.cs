@@ -161,10 +161,15 @@ namespace Qlm.Tests.Part014
             Assert.Equal(false, visible);
 
             // Session 20: a key stored as model 2 opens with that model's caption (before, the first: "Permanent V7").
-            Set(editor, "LicenseToEdit", new PortalLicenseRecord { ActivationKey = "AK-S11-EDIT", ProductID = env.ProductId, LicenseModel = "2" });
+            // Session 22: its product properties fill the properties tab (before, nothing loaded them: the tab was empty).
+            var props = new QlmLicenseLib.QlmProductProperties();
+            props.AddProductProperty(Guid.NewGuid().ToString(), "Limits", "Seats", "System.Int32", "", "7");
+            Set(editor, "LicenseToEdit", new PortalLicenseRecord { ActivationKey = "AK-S11-EDIT", ProductID = env.ProductId, LicenseModel = "2", Properties = props.Serialize() });
             Set(editor, "IsVisible", true);
             await Call(editor, "OnInitializedAsync");
             Assert.Equal("Trial hybrid", Get(Get(editor, "Model"), "LicenseModel"));
+            var row = Assert.Single((System.Collections.Generic.List<QlmEditLicenseControl.ProductPropertyItem>)Get(editor, "ProductPropertiesList"));
+            Assert.Equal("Limits Seats 7", $"{row.Category} {row.Name} {row.Value}");
         }
 
         /// <summary>A popup of the page rendered as the page opens it; its handlers run on its circuit, its markup is read after.</summary>

@@ -40,8 +40,14 @@ public partial class QlmEditLicenseControl : ComponentBase
         return Task.CompletedTask;
     }
 
+    /// <summary>The properties tab: the key's product properties, as the save writes them back.</summary>
     private Task LoadProductPropertiesList()
     {
+        ProductPropertiesList = new QlmLicenseLib.QlmProductProperties(LicenseToEdit?.Properties).Properties.Select(p => new ProductPropertyItem
+        {
+            PropertyId = p.ID, Category = p.Category, Name = p.Name, PropertyType = p.Type, Description = p.Help,
+            Value = Convert.ToString(p.PropValue), ExpiryDate = p.ExpiryDate == DateTime.MinValue ? null : p.ExpiryDate,
+        }).ToList();
         RefreshPropertyDescription();
         return Task.CompletedTask;
     }
