@@ -48,6 +48,7 @@ namespace CalneLio.DbInfoDsTableAdapters
         public virtual int InsertProductInfo(int ID, string ProductVersion, System.DateTime LastProductUpdate) => Execute("INSERT INTO DbInfo (ID, ProductVersion, LastProductUpdate) VALUES (?, ?, ?)", ID, ProductVersion, LastProductUpdate);
         public virtual int RegisterPortalCALs(string PortalLicenseKeys, long ID) => Execute("UPDATE DbInfo SET PortalLicenseKeys = ? WHERE ID = ?", PortalLicenseKeys, ID);
         public virtual int RegisterPortalLicenseKey(string PortalLicenseKey, int ID) => Execute("UPDATE DbInfo SET PortalLicenseKey = ? WHERE ID = ?", PortalLicenseKey, ID);
+        public virtual int SetAffiliatesLastUpdate(System.DateTime LastAffiliatesUpdate) => Execute("UPDATE DbInfo SET LastAffiliatesUpdate = ?", LastAffiliatesUpdate);
         public virtual int SetCustomersLastUpdate(System.DateTime LastCustomersUpdate) => Execute("UPDATE DbInfo SET LastCustomersUpdate = ?", LastCustomersUpdate);
         public virtual int SetOrganizationsLastUpdate(System.DateTime LastOrganizationsUpdate) => Execute("UPDATE DbInfo SET LastOrganizationsUpdate = ?", LastOrganizationsUpdate);
         public virtual int SetSearchesLastUpdate(System.DateTime LastSearchesUpdate) => Execute("UPDATE DbInfo SET LastSearchesUpdate = ?", LastSearchesUpdate);

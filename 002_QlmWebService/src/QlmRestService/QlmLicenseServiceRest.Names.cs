@@ -42,9 +42,17 @@ namespace QlmRestService
         /// <summary>The product key name the organisation requests are validated under.</summary>
         public const string ServiceProductKey = "QlmLicenseService";
 
-        /// <summary>After an affiliates upload: the cached server info (which holds LastAffiliatesUpdate) is read again.</summary>
+        /// <summary>After an affiliates upload: LastAffiliatesUpdate is stamped (as RefreshOrganizationsLastUpdate stamps its
+        /// own) and the cached server info read again.</summary>
         public static void RefreshAffiliatesLastUpdate()
         {
+            try
+            {
+                var dbInfoTableAdapter = new CalneLio.DbInfoDsTableAdapters.DbInfoTableAdapter();
+                dbInfoTableAdapter.Connection.ConnectionString = GetConnectionString();
+                dbInfoTableAdapter.SetAffiliatesLastUpdate(DateTime.UtcNow);
+            }
+            catch {/* as its twins */}
             QlmWebService.Global.RefreshServerInfo = true;
         }
 

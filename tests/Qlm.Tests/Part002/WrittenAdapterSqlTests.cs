@@ -185,6 +185,7 @@ namespace Qlm.Tests.Part002
             using var client = factory.CreateClient();
             ZallaTra.ZallaTraFactory.Initialize("odbc");
             string group = "G91" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            DateTime started = DateTime.UtcNow.AddSeconds(-2);
             try
             {
                 foreach (int limit in new[] { 2, 3 })
@@ -195,6 +196,8 @@ namespace Qlm.Tests.Part002
                     Assert.Equal(limit, Convert.ToInt32(ServerDb.Scalar("SELECT MaxActivationsPerKey FROM Affiliates WHERE AffiliateID=@g", ("@g", group))));
                     Assert.Equal(30, Convert.ToInt32(ServerDb.Scalar("SELECT DefaultMaintenancePlan FROM Affiliates WHERE AffiliateID=@g", ("@g", group))));
                 }
+                // GetServerInfo's dateLastAffiliatesUpdate: the upload stamps it, as the organisations' upload its own
+                Assert.True(ServerDb.Scalar("SELECT MAX(LastAffiliatesUpdate) FROM DbInfo") is DateTime at && at > started, "LastAffiliatesUpdate");
             }
             finally
             {
