@@ -104,7 +104,7 @@ namespace QlmRestService
                         ProductID: productID, MajorVersion: majorVersion.ToString(), MinorVersion: minorVersion.ToString(),
                         OrderDate: now, ActivationDate: null, LastAccessedDate: null, CreationDate: now, ActivationCount: 0,
                         OrderID: ep?.OrderID ?? string.Empty, Comment: comment ?? string.Empty,
-                        MaintenanceRenewalDate: maintenancePlan && maintenancePlanExpiryDate > DateTime.MinValue ? maintenancePlanExpiryDate : null,
+                        MaintenanceRenewalDate: maintenancePlan && maintenancePlanExpiryDate > DateTime.MinValue ? maintenancePlanExpiryDate : ComputeLicenseExpiry(qlmContext, hashArguments, ep, maintenancePlan, expiryDate, licenseModel),
                         MaintenancePlanNotification: maintenancePlan, GenericLicense: generic, ReleaseCount: 0, ReleaseDate: null,
                         NumLicenses: seats, AvailableLicenses: seats, ComputerName: string.Empty, ClientVersion: string.Empty,
                         Disabled: false, UserData1: userData1 ?? string.Empty, AffiliateID: affiliateID ?? string.Empty,

@@ -94,12 +94,14 @@ namespace Qlm.Tests.Server
             string email = "buyer" + product + "@example.com";
             await Post(client, "AddUser", "{\"customerName\":\"Buyer\",\"eCustomerEmail\":\"" + email + "\",\"includeInMailList\":false}");
 
-            string reply = await Post(client, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1", "\"quantity\":3,\"multipleActivationsKey\":true"));
+            string reply = await Post(client, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1", "\"quantity\":3,\"multipleActivationsKey\":true,\"maintenance\":true"));
 
             string key = XDocument.Parse(reply).Root.Value.Trim();
             Assert.False(string.IsNullOrEmpty(key), reply);
             Assert.Equal(key, ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID = @p", ("@p", product)));
             Assert.Equal("3", ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
+            // Session 22: a key sold with a maintenance plan gets its plan's end (written IssueActivationKeySelf stored none)
+            Assert.IsType<DateTime>(ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ProductID = @p", ("@p", product)));
             // Session 19: the key is the existing customer's (it was stored with UserID 0)
             Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))?.ToString(),
                 ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
