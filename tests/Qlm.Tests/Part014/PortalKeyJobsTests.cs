@@ -223,7 +223,7 @@ namespace Qlm.Tests.Part014
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var control = env.Attach(new QlmCreateLicenseControl(), scope);
             QlmServerUtils.QlmApp.productMgr.Clear();
-            Set(control, "PortalSession", await env.SignedInSession(scope, g => g.CanCreateKeys = true));
+            Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; }));
             Set(control, "IsVisible", true);
             await Call(control, "OnInitializedAsync");
             await Call(control, "OnParametersSetAsync");
@@ -260,6 +260,11 @@ namespace Qlm.Tests.Part014
             try { await Call(control, "LoadProductsAsync"); }
             finally { app.webServiceUrl = url; }
             Assert.Contains("URL: " + closed, error);
+            // Session 22: 2 activations over the group's 1 a key: refused, no key (before, nothing called the form's limit checks).
+            Set(model, "NumberOfActivations", 2);
+            await Call(control, "LoadProductsAsync");
+            Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            Set(model, "NumberOfActivations", 1);
 
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));

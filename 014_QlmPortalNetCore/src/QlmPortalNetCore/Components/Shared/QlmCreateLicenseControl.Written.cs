@@ -109,6 +109,9 @@ namespace QlmPortalNetCore.Components.Shared
         {
             if (!TryResolveProduct(out QlmProduct product))
                 return false;
+            ELicenseModel model = (ELicenseModel)(_licenseModelMgr?.FindStatus(Model.LicenseModel ?? string.Empty)?.Id ?? -1);
+            if (!ValidateLicenseRequest(AffiliateService.GetCurrentAffiliate(PortalSession), product, Model.NumberOfLicenses, Model.NumberOfActivations, 0, Model.FloatingSeats, Model.Email, string.Empty, model, out _))
+                return false;
             var app = GetPortalApp();
             QlmLicense license = app.License;
             license.DefineProduct(product.ID, product.Name, product.MajorVersion, product.MinorVersion, product.EncryptionKey, product.GUID);
@@ -117,7 +120,7 @@ namespace QlmPortalNetCore.Components.Shared
                 string.Empty, string.Empty, Model.UserData ?? string.Empty,
                 _userGroupVisible && !string.IsNullOrEmpty(Model.UserGroup) ? Model.UserGroup : PortalSession?.UserProfile?.AffiliateID ?? string.Empty,
                 Model.ExpiryDate ?? DateTime.MinValue, Model.ExpiresInDays, Model.EnableMaintenancePlan ? Model.MaintenancePlanDate ?? DateTime.MinValue : DateTime.MinValue,
-                Model.IsGenericLicense, (ELicenseModel)(_licenseModelMgr?.FindStatus(Model.LicenseModel ?? string.Empty)?.Id ?? -1),
+                Model.IsGenericLicense, model,
                 Model.Comments ?? string.Empty, (QlmAspService.EOrderStatus)(-1), string.Empty, Model.OrderId ?? string.Empty, out string response);
             keys.AddRange(ParseCreatedKeys(response));
             if (keys.Count == 0)
