@@ -1,5 +1,5 @@
 // Written for the build: the members of the activation control (DorleNor.QlmActivationControl) that its code names and
-// no copy holds: its messages (plain texts) and the reset of its fields.
+// no copy holds: its messages (plain texts) and LoadData's mode step.
 namespace DorleNor
 {
     public partial class QlmActivationControl
@@ -11,15 +11,7 @@ namespace DorleNor
         private string defaultMsgInvalidLicenseKey = "The license key is not valid.";
         private string defaultMsgLicenseUpdatedOK = "The license was updated.";
 
-        /// <summary>Clears the result shown by the control; with clearKeys also the key fields.</summary>
-        private void ResetControls(bool clearKeys)
-        {
-            if (clearKeys)
-            {
-                QlmActivationTextBoxActivation.Text = string.Empty;
-                QlmActivationTextBoxComputerKey.Text = string.Empty;
-            }
-            QlmLabelResult.Text = string.Empty;
-        }
+        /// <summary>LoadData's first step: the activation mode (012's copies call SetActivationMode(true) here).</summary>
+        private void ResetControls(bool online) => SetActivationMode(online);
     }
 }

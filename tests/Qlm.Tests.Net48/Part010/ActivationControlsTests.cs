@@ -118,7 +118,8 @@ public class ActivationControlsTests
     }
 
     // The activation control (QlmActivationControl) shown in a window, its Activate button pressed
-    // with no key typed: it asks for one and sends nothing to the licence server.
+    // with no key typed: it asks for one and sends nothing to the licence server. Loaded, it is in
+    // online mode: the computer key box is read-only (it was left editable).
     [Fact]
     public void ActivationControlWithAnEmptyKeyAsksForOne()
     {
@@ -130,6 +131,7 @@ public class ActivationControlsTests
             window.Show();
             Func<string, Control> field = name => (Control)control.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
 
+            Assert.True(((TextBox)field("QlmActivationTextBoxComputerKey")).ReadOnly); // loaded in online mode
             ((Button)field("QlmActivationButtonActivate")).PerformClick();
 
             Assert.Equal("Please enter an activation key.", field("QlmLabelResult").Text);
