@@ -271,7 +271,7 @@ namespace DevExpress.Blazor
         public void SetFilterCriteria(CriteriaOperator criteria)
         {
             FilterCriteria = criteria;
-            PageIndex = 0;
+            if (PageIndex != 0) { PageIndex = 0; _ = PageIndexChanged.InvokeAsync(0); }
             StateHasChanged();
             _ = FilterCriteriaChanged.InvokeAsync(new GridFilterCriteriaChangedEventArgs(criteria) { Grid = this });
         }
