@@ -1539,7 +1539,7 @@ namespace QlmLicenseLib
         // contains "12345678".
         foreach (string invalidSystemIdentifierContains in invalidUniqueSystemIdentifiersContains1)
         {
-          if (identifier.Contains(invalidSystemIdentifierContains))
+          if (identifier.Contains(invalidSystemIdentifierContains.ToLower()))
           {
             return false;
           }
