@@ -82,8 +82,11 @@ public class WizardPagesTests
         }))
         {
             ((Button)Field(wizard, "buttonNext")).PerformClick();
-            Assert.Equal("wizardPageRegisterUser", Field(wizard, "currentPage").GetType().Name);
+            object page = Field(wizard, "currentPage");
+            Assert.Equal("wizardPageRegisterUser", page.GetType().Name);
             Assert.Equal("MY WIZARD", wizard.QlmWizardTitle);
+            // no country stored: none chosen (the empty stored name matched the first country as a prefix)
+            Assert.Equal(-1, ((ComboBox)page.GetType().GetField("countryDropDown", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).SelectedIndex);
         }
     }
 

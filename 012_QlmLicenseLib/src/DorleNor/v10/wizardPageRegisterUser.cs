@@ -835,7 +835,7 @@ namespace DorleNor.v10
 
         private void SelectItemByName(QlmDropDown cbo, string item)
         {
-            int index = cbo.FindString(item);
+            int index = cbo.FindStringExact(item);
             if (index != -1)
             {
                 cbo.SelectedIndex = index;
