@@ -155,6 +155,14 @@ public class WizardPagesTests
             page.GetType().GetMethod("testConnectionButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[2]);
             Assert.Equal("The floating licence store can be used.", ((Control)box("messageLabel").GetValue(page)).Text);
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(folder, "qlmFloating.xml")));
+            // shown, a store that fails its test (SQL Server, nothing listening): the wizard's Next reads Next, enabled. The
+            // page passes the pages' base's Next text, which started null, so the button kept "Close" (the hidden EULA page's).
+            ((QlmWizardPage)page).ShowPage();
+            ((ComboBox)box("databaseTypeCombo").GetValue(page)).SelectedIndex = 2;
+            ((Control)box("PathTextBox").GetValue(page)).Text = "Server=127.0.0.1;Port=9;Database=qlm";
+            page.GetType().GetMethod("testConnectionButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[2]);
+            Assert.StartsWith("The floating licence store is not valid", ((Control)box("messageLabel").GetValue(page)).Text);
+            Assert.Equal("Next", ((Button)Field(wizard, "buttonNext")).Text);
         }
         System.IO.Directory.Delete(folder, true);
     }

@@ -36,9 +36,9 @@ namespace DorleNor.v10
 
         public EFinishButtonAction FinishButtonAction { get; set; }
 
-        public static string NextButtonText { get; set; }
+        public static string NextButtonText { get; set; } = "Next";
 
-        public static string FinishButtonText { get; set; }
+        public static string FinishButtonText { get; set; } = "Finish";
 
         public virtual void Initialize(QlmWizardControl parent)
         {
