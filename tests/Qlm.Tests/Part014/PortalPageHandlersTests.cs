@@ -246,8 +246,11 @@ namespace Qlm.Tests.Part014
         public async Task RenewRefusedKeepsTheClearedDateMarked()
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
-            var licence = new PortalLicenseRecord { ActivationKey = "AK-S18-RENEW" };
+            // Session 23: a subscription ending today (the server keeps the day's last second) opens on today + 7 days (it
+            // opened on today: a renewal that changed nothing).
+            var licence = new PortalLicenseRecord { ActivationKey = "AK-S18-RENEW", SubscriptionExpiryDate = DateTime.Today.AddDays(1).AddSeconds(-1) };
             var (popup, circuit, html) = await Open<QlmRenewSubscription>(scope, "SelectedLicense", licence);
+            Assert.Equal(DateTime.Today.AddDays(7), Get(popup, "ExpiryDate"));
             Set(popup, "ExpiryDate", null);
 
             await circuit.InvokeAsync(async () =>

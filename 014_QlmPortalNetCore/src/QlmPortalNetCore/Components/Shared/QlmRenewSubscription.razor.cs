@@ -61,7 +61,7 @@ namespace QlmPortalNetCore.Components.Shared
                     GccCategory.UI, "", "Popup opened for license: " + SelectedLicense.ActivationKey + ", Current Expiry: " + (SelectedLicense.SubscriptionExpiryDate?.ToString("yyyy-MM-dd") ?? "N/A"));
 
                 // Initialize expiry date from license or default to 7 days from now
-                if (SelectedLicense.SubscriptionExpiryDate.HasValue && SelectedLicense.SubscriptionExpiryDate.Value > DateTime.Today)
+                if (SelectedLicense.SubscriptionExpiryDate.HasValue && SelectedLicense.SubscriptionExpiryDate.Value.Date > DateTime.Today)
                 {
                     // A future expiry is kept but stripped to its date. A missing, past or today's
                     // expiry falls back to today plus 7 days.
