@@ -55,6 +55,14 @@ namespace Qlm.Tests.Part002
                 info = new QlmLicenseLib.LicenseInfo();
                 Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(eligible, ref info, ref message), eligible);
                 Assert.Equal("1v0", info.EligibleVersion);
+
+                // Session 23: the key as a client holds it, with dashes (the library sends it as given), is the stored key
+                // (the written NormalizeActivationKey kept them: no row, so the newest version, 2.3, was offered).
+                eligible = await (await client.PostAsync("/api/v1/QlmApi/GetLatestEligibleVersion", new StringContent(
+                    "{\"activationKey\":\"ck" + id.ToString().Insert(3, "-") + "\"," + body.Substring(1), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                info = new QlmLicenseLib.LicenseInfo();
+                Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(eligible, ref info, ref message), eligible);
+                Assert.Equal("1v0", info.EligibleVersion);
             }
             finally
             {
