@@ -43,6 +43,8 @@ public class WizardPagesTests
             var welcome = (QlmWizardPage)Field(wizard, "currentPage");
             Assert.IsType<wizardPageWelcome>(welcome);
             Assert.False(back.Visible);
+            // No key yet: Buy Now shows (the default Trial; the buttons' written refresh after the trial rule hid it).
+            Assert.True(((Control)Field(wizard, "SecondaryButton")).Visible);
 
             ((Button)Field(wizard, "buttonNext")).PerformClick();
             Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);

@@ -24,14 +24,13 @@ namespace DorleNor.v10
         private static bool IsLicenseExpired(int status)
             => (status & (int)MelleVio.ELicenseStatus.EKeyExpired) != 0;
 
-        /// <summary>Shows the Buy Now button as its visibility setting says for the licence in use: Always, or
-        /// Trial while the licence is a trial.</summary>
+        /// <summary>Fits the Buy Now and Try buttons to their captions once their visibility or caption is set (012's
+        /// setters lay out again at this step; the visibility is the callers').</summary>
         internal void UpdateBuyNowLink()
         {
             if (SecondaryButton == null)
                 return;
-            SecondaryButton.Visible = showBuyNowButton == EShowButton.Always
-                || (showBuyNowButton == EShowButton.Trial && IsTrialLicense(this));
+            UpdateNavigationButtons();
         }
 
         /// <summary>Moves the wizard on from the given page (as the page's own Next does), once the pages are listed.</summary>
