@@ -227,6 +227,8 @@ public class WizardTests
             (wizard, page) =>
             {
                 Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo | MelleVio.ELicenseStatus.EKeyExpired, told);
+                // the 48 px error image on the result icon, the 24 px one on the small icon (both went to the result icon)
+                Assert.Equal(new[] { wizard.QlmResultErrorImage48, wizard.QlmResultErrorImage24 }, new[] { ((PictureBox)Field(page, "StatusIcon")).Image, ((PictureBox)Field(page, "InfoIcon")).Image });
                 ((Control)Field(page, "SecondaryTextBox")).Text = computerKey;
                 ((Button)Field(page, "PrimaryButton")).PerformClick();
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out _));
@@ -647,6 +649,7 @@ public class WizardTests
                 release = "<ZenvoTor><result>Released.</result></ZenvoTor>";
                 ((Button)Field(page, "nextButton")).PerformClick();
                 Assert.Equal(string.Empty, wizard.license.ReadActivatedLicenseFile());
+                Assert.Same(wizard.QlmResultSuccessImage24, ((PictureBox)Field(page, "warningIcon")).Image); // the 24 px slot (had the 48 px image)
                 Assert.Equal("Finish", ((Button)Field(wizard, "buttonNext")).Text);
             }
             finally

@@ -50,14 +50,14 @@ namespace DorleNor.v10
         private static class OfflineKeyProvider { public static string GetKey(QlmWizardControl w, string key) => w.computerKey; }
         private static class GuidGenerator { public static string Generate() => Guid.NewGuid().ToString(); }
 
-        // The result images and texts of the pages.
-        private static class PageUpdater { public static void Update(QlmWizardControl w, Image image, bool updateAllPages) => w.SetResultImages(image, updateAllPages); }
-        private static class PageUpdaterSource
+        // The pages' images: 48 px on the result icons (PageBinder), 24 px on the activation icons (PageUpdater).
+        private static class PageUpdater { public static void Update(QlmWizardControl w, Image image, bool updateAllPages) => w.SetActivationImages(image, updateAllPages); }
+        private static class PageBinderSource
         {
             public static Image GetSource(QlmWizardControl w) => w.QlmResultSuccessImage48;
             public static Image Get(QlmWizardControl w) => w.QlmResultSuccessImage48;
         }
-        private static class PageBinderSource
+        private static class PageUpdaterSource
         {
             public static Image GetSource(QlmWizardControl w) => w.QlmResultSuccessImage24;
             public static Image Get(QlmWizardControl w) => w.QlmResultSuccessImage24;
