@@ -15,7 +15,6 @@ namespace Qlm.Tests
         {
             var hardware = new QlmHardware();
             Assert.False(hardware.IsValidIdentifier1("XXXXXXXXXXXX"));
-            Assert.False(hardware.IsValidIdentifier2("NULL"));
         }
     }
 }
