@@ -153,7 +153,7 @@ if (!app.Environment.IsDevelopment())
 app.UseMiddleware<RequestSizeLimitMiddleware>();
 app.UseRouting();
 
-app.UseCors();
+app.UseCors("AllowedOrigins");
 
 app.UseAuthentication();
 app.UseAuthorization();

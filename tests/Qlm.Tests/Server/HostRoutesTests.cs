@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -18,6 +19,9 @@ namespace Qlm.Tests.Server
 
             Assert.Equal(200, (int)response.StatusCode);
             Assert.Contains("<?xml", await response.Content.ReadAsStringAsync());
+            // Session 23: a page of another origin may read it (the AllowedOrigins policy, "*" unless set; it was never used)
+            client.DefaultRequestHeaders.Add("Origin", "http://shop.example");
+            Assert.Equal("*", (await client.GetAsync("/PingHttp")).Headers.GetValues("Access-Control-Allow-Origin").Single());
         }
 
         // ValidateLicenseHttp is guarded by the server's check of its own licence (CheckLicense, cached in
