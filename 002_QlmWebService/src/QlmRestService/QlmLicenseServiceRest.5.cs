@@ -172,8 +172,7 @@ namespace QlmRestService
                 LogEvent(qlmContext, "QlmRestApi", 9505, QlmEventType.Error, "GetActivationLogHttp", string.Empty, ex.Message);
                 if (context != null)
                 {
-                    HttpResponse writeResponse = context.Response;
-                    writeResponse.Headers.Append("Error", ex.Message);
+                    HttpContextAddHeader(context, "Error", ex.Message); // a text Kestrel refuses as a header (line breaks) is left out
                 }
                 response = QlmResponseBuilder.BuildJsonErrorResponse(ex.Message, -1);
                 if (context != null)

@@ -102,6 +102,9 @@ namespace Qlm.Tests.Part002
 
                 Assert.Contains("recordCount", reply);
                 Assert.Contains("LicenseServiceError.ERR", reply);
+                // Session 23: so does the server on Kestrel, which refused the error's line breaks as an Error header (empty reply)
+                using var kestrel = ServerHost.Listening(0, "defaultVendor", vendor, "encryptArgs", "false", "getActivationLogHttpRequiresStrictAuthentication", "false");
+                Assert.Contains("LicenseServiceError.ERR", await new System.Net.Http.HttpClient().GetStringAsync(kestrel.ClientOptions.BaseAddress + "GetActivationLogHttp?filter=*"));
             }
             finally
             {
