@@ -97,7 +97,8 @@ namespace Qlm.Tests.Server
             string reply = await Post(client, $"<Ping xmlns=\"{Ns}\" />");
             Assert.Contains("<PingResponse", reply);
             Assert.Contains("<ServiceUrl>", reply);
-            Assert.Contains("<faultcode>", await Post(client, $"<NoSuchOperation xmlns=\"{Ns}\" />", 400));
+            // Session 23: answered 500, as SOAP faults are (at 400 the library's WCF client threw a protocol error, the fault lost)
+            Assert.Contains("<faultcode>", await Post(client, $"<NoSuchOperation xmlns=\"{Ns}\" />", 500));
         }
 
         // Jobs 1 and 2 through SOAP, behind the server's own licence check: IssueActivationKey is refused while the

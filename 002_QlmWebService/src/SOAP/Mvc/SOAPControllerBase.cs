@@ -50,7 +50,7 @@ namespace SOAP.Mvc
                 body11.CreateFault(SOAP1_1Fault.SOAP1_1FaultCodes.Client, message);
             else if (envelope.Body is SOAP1_2ResponseBody body12)
                 body12.CreateFault(SOAP1_2Fault.SOAP1_2FaultCodes.Sender, new Reason(message));
-            return BadRequest(envelope);
+            return StatusCode(500, envelope); // SOAP over HTTP answers a fault 500, as SOAPEnvelopeResponses does
         }
     }
 }
