@@ -43,6 +43,8 @@ public class WizardPagesTests
             var welcome = (QlmWizardPage)Field(wizard, "currentPage");
             Assert.IsType<wizardPageWelcome>(welcome);
             Assert.False(back.Visible);
+            // the EULA page, hidden by the host before any page was shown, set its "Close" on Next
+            Assert.Equal("Next >", ((Button)Field(wizard, "buttonNext")).Text);
 
             ((Button)Field(wizard, "buttonNext")).PerformClick();
             Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);

@@ -86,7 +86,7 @@ namespace DorleNor.v10
         /// <summary>Sets the text and state of the wizard's next/finish button while the page is the one shown.</summary>
         internal void UpdateFinishButton(QlmWizardPage page, string text, bool enabled)
         {
-            if (buttonNext == null || (currentPage != null && !ReferenceEquals(currentPage, page))) return;
+            if (buttonNext == null || !ReferenceEquals(currentPage, page)) return;
             if (text != null) buttonNext.Text = text;
             buttonNext.Enabled = enabled;
         }
