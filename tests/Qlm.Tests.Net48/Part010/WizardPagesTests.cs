@@ -45,6 +45,8 @@ public class WizardPagesTests
             Assert.False(back.Visible);
             // No key yet: Buy Now shows (the default Trial; the buttons' written refresh after the trial rule hid it).
             Assert.True(((Control)Field(wizard, "SecondaryButton")).Visible);
+            // the EULA page, hidden by the host before any page was shown, set its "Close" on Next
+            Assert.Equal("Next >", ((Button)Field(wizard, "buttonNext")).Text);
 
             ((Button)Field(wizard, "buttonNext")).PerformClick();
             Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);
