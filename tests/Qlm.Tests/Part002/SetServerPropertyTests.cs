@@ -30,6 +30,16 @@ namespace Qlm.Tests.Part002
                     .Content.ReadAsStringAsync();
                 Assert.DoesNotContain("<error", reply);
 
+                // Session 23: read back under the new argument encryption as the library sends it (BuildEncryptedArgs'
+                // GetResource_New of "name!ticks"); the written IsCrypt.Decrypt_New read another scheme and refused it.
+                using (var encrypting = ServerHost.Create("encryptArgs", "true", "useNewEncryption", "true", "communicationEncryptionKey", "k23"))
+                {
+                    string arg = QlmLicenseLib.IsLangResource.GetResource_New(name + "!" + DateTime.UtcNow.Ticks, "k23");
+                    reply = await (await encrypting.CreateClient().PostAsync("/api/v1/QlmApi/GetServerProperty", new StringContent(
+                        "{\"eProperty\":\"" + arg + "\"}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                    Assert.Contains("<Value>true</Value>", reply);
+                }
+
                 // Session 19: the new value is in effect at once: the blocked computer IDs (hidden names: the stand-in's
                 // numbers), read from the cached properties, refuse the computer now named (the cache kept the old list).
                 ServerDb.SetProperty("69066", "79729", "PC-OLD");
