@@ -162,6 +162,10 @@ namespace Qlm.Tests.Server
             foreach (var (k, pc, name) in new[] { (seats, "PC3-", ""), (key, "PC4-", ""), (named, "PCA-", "box") })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"" + name + "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
+            // Session 23: an activated 3-seat key is no non-installed order (the written count read ActivationCount, 0 on its row)
+            ServerDb.Scalar("UPDATE LicenseKeys SET OrderDate='2099-01-01' WHERE ActivationKey=@k", ("@k", seats));
+            Assert.Contains("<result>0</result>", await Post(client, "GetNonInstalledOrdersCount",
+                "{\"licenseModel\":2,\"minDate\":\"2099-01-01T00:00:00\",\"maxDate\":\"2099-01-01T00:00:00\"}"));
 
             // Session 19: the admin's settings (SetServerProperties, key_activation_service/enforceMaxTrialsWhenActivating and
             // useDurationToSetExpiryDateWhenActivating off, maintenancePlanPeriodInDays 90) let a second trial through on one

@@ -74,7 +74,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
         public virtual int? GetFastCountSQL() => Convert.ToInt32(Query.Scalar("SELECT COUNT(*) FROM LicenseKeys"));
 
         public virtual int? GetNonInstalledOrdersCount(DateTime MinOrderDate, DateTime MaxOrderDate, int LicenseModel) =>
-            Convert.ToInt32(Query.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE OrderDate >= ? AND OrderDate <= ? AND LicenseModel = ? AND (ActivationCount IS NULL OR ActivationCount = 0)", MinOrderDate, MaxOrderDate, LicenseModel));
+            Convert.ToInt32(Query.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE OrderDate >= ? AND OrderDate <= ? AND LicenseModel = ? AND (ActivationCount IS NULL OR ActivationCount = 0) AND (AvailableLicenses IS NULL OR NumLicenses IS NULL OR AvailableLicenses >= NumLicenses)", MinOrderDate, MaxOrderDate, LicenseModel));
 
         public virtual int ActivateOneLicense(string ComputerKey, string ComputerID, string ComputerName, int ActivationCount, int AvailableLicenses, int UserID, string AffiliateID, DateTime LastAccessedDate, DateTime ActivationDate, string IP_Address, int ComputerType, int MajorVersion, int MinorVersion, string ClientVersion, string ActivationKey) =>
             Exec("UPDATE LicenseKeys SET ComputerKey = ?, ComputerID = ?, ComputerName = ?, ActivationCount = ?, AvailableLicenses = ?, UserID = ?, AffiliateID = ?, ActivationDate = ?, LastAccessedDate = ?, IP_Address = ?, ComputerType = ?, MajorVersion = ?, MinorVersion = ?, ClientVersion = ? WHERE ActivationKey = ?",
