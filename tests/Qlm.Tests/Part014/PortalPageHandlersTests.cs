@@ -539,7 +539,8 @@ namespace Qlm.Tests.Part014
 
         // Browse licences, a saved query of the sidebar: its click searches with that query (the page's OnCustomerSearch)
         // and the item is marked as the one chosen. Before, the click parsed the query's SQL with its name as the date
-        // format, threw the result away and then cleared the query and the mark (NewQueryValue).
+        // format, threw the result away and then cleared the query and the mark (NewQueryValue). The licence list is
+        // read again with the query (a list held before, as a SQL Server load leaves it, is replaced).
         [Fact]
         public async Task SidebarQueryClickSearchesWithThatQuery()
         {
@@ -559,11 +560,15 @@ namespace Qlm.Tests.Part014
                 object item = Activator.CreateInstance(nested("FilterKeyLoader"));
                 Set(item, "Owner", group);
                 Set(item, "Filter", Activator.CreateInstance(nested("NavItem"), query.Name, query.Name, null));
+                var before = new PortalLicenseRecord { ActivationKey = "AK-S23-BEFORE" };
+                Set(page, "LicenseData", new System.Collections.Generic.List<PortalLicenseRecord> { before });
 
                 await Call(item, "LoadByFilterKeyAsync");
 
                 Assert.Equal(query.Name, Get(page, "CustomerCountry"));
                 Assert.Same(query, app.CurrentQuery);
+                // The licences are read again for the query (before, AuthenticateAsync only checked the sign-in).
+                Assert.DoesNotContain(before, (System.Collections.Generic.List<PortalLicenseRecord>)Get(page, "LicenseData"));
             }
             finally
             {

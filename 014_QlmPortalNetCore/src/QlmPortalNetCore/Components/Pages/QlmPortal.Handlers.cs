@@ -188,7 +188,8 @@ namespace QlmPortalNetCore.Components.Pages
         private Task InitializeSessionAsync() { BeginOptions(); return InvokeAsync(StateHasChanged); }
         private Task LoadStateAsync() => ReloadLayout();
         private Task ReloadLayoutsAsync() => LoadGridLayouts();
-        private Task AuthenticateAsync() => RefreshAuthStateAsync();
+        // After a saved query, a cleared filter or a page size is set: the licence list read again (the query's branch).
+        private Task AuthenticateAsync() => LoadLicenseDataAsync();
         private async Task RefreshAuthStateAsync()
         {
             if (HttpContextAccessor?.HttpContext?.User?.Identity?.IsAuthenticated == false) Nav.NavigateTo("/Account/Login", true);
