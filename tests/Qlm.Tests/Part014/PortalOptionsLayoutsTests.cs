@@ -111,6 +111,7 @@ namespace Qlm.Tests.Part014
         // visit the page's own restore (LoadUserSettingsAsync, then the grid's LayoutAutoLoading ApplyPersistedLayout)
         // gives the grid that layout. Before, the handler kept it in the browser's localStorage, which the restore never
         // reads (it reads the profile's ClientLayoutLicenseDetails). The active tab too, kept in localStorage as written.
+        // The next visit's start reads the layouts (before, its ReloadLayoutsAsync only counted grid2's groups).
         [Fact]
         public async Task DetailRowsLayoutSavedIsRestoredOnTheNextVisit()
         {
@@ -125,8 +126,9 @@ namespace Qlm.Tests.Part014
                 await Call(visit, "LoadUserSettingsAsync");
                 await Call(visit, "ApplyPersistedLayoutAsync", new GridPersistentLayoutEventArgs { Layout = saved }, "AK-S9-LAYOUT");
 
+                env.Portal.LicenceCheckPassed();
                 var next = AsUser(new QlmPortal(), signedIn, scopes);
-                await Call(next, "LoadUserSettingsAsync");
+                await Call(next, "OnInitializedAsync");
                 var loading = new GridPersistentLayoutEventArgs();
                 typeof(QlmPortal).GetMethod("ApplyPersistedLayout", Member).Invoke(next, new object[] { loading, "AK-S9-LAYOUT" });
 

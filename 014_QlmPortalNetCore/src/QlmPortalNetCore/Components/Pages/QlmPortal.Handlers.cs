@@ -187,7 +187,8 @@ namespace QlmPortalNetCore.Components.Pages
         private Task InitializeDatabaseAsync() => LoadUserSettingsAsync();
         private Task InitializeSessionAsync() { BeginOptions(); return InvokeAsync(StateHasChanged); }
         private Task LoadStateAsync() => ReloadLayout();
-        private Task ReloadLayoutsAsync() => LoadGridLayouts();
+        // The page's start: the user's layouts, filters and splitter from the profile (the restores read them).
+        private Task ReloadLayoutsAsync() => LoadUserSettingsAsync();
         // After a saved query, a cleared filter or a page size is set: the licence list read again (the query's branch).
         private Task AuthenticateAsync() => LoadLicenseDataAsync();
         private async Task RefreshAuthStateAsync()
