@@ -129,6 +129,8 @@ namespace Qlm.Tests.Part014
                 env.Portal.LicenceCheckPassed();
                 var next = AsUser(new QlmPortal(), signedIn, scopes);
                 await Call(next, "OnInitializedAsync");
+                // Its licence query holds no user id as a condition (the page keeps the id in LicenseDateFilter).
+                Assert.DoesNotContain(user.Id, (string)typeof(QlmPortal).GetField("LicenseEditorState", Member).GetValue(next));
                 var loading = new GridPersistentLayoutEventArgs();
                 typeof(QlmPortal).GetMethod("ApplyPersistedLayout", Member).Invoke(next, new object[] { loading, "AK-S9-LAYOUT" });
 

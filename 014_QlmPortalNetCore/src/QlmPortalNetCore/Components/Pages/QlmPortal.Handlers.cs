@@ -266,7 +266,7 @@ namespace QlmPortalNetCore.Components.Pages
 
         private Task<int> CountRecordsAsync() => LicenseService.GetTotalCountAsync();
 
-        /// <summary>The WHERE clause of the licence query: the saved query's filter and the date filter.</summary>
+        /// <summary>The WHERE clause of the licence query: the saved query's filter (LicenseDateFilter is the user's id).</summary>
         private Task<string> FormatDateForSearchAsync(string sqlDateFormat, bool includeQuery)
         {
             var parts = new List<string>();
@@ -275,7 +275,6 @@ namespace QlmPortalNetCore.Components.Pages
                 string sql = GetQuerySql(GetPortalApp().CurrentQuery.Name);
                 if (!string.IsNullOrWhiteSpace(sql)) parts.Add("(" + sql + ")");
             }
-            if (!string.IsNullOrWhiteSpace(LicenseDateFilter)) parts.Add("(" + LicenseDateFilter + ")");
             return Task.FromResult(string.Join(" AND ", parts));
         }
 
