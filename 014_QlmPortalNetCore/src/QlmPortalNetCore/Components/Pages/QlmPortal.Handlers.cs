@@ -187,8 +187,10 @@ namespace QlmPortalNetCore.Components.Pages
         private Task InitializeDatabaseAsync() => LoadUserSettingsAsync();
         private Task InitializeSessionAsync() { BeginOptions(); return InvokeAsync(StateHasChanged); }
         private Task LoadStateAsync() => ReloadLayout();
-        private Task ReloadLayoutsAsync() => LoadGridLayouts();
-        private Task AuthenticateAsync() => RefreshAuthStateAsync();
+        // The page's start: the user's layouts, filters and splitter from the profile (the restores read them).
+        private Task ReloadLayoutsAsync() => LoadUserSettingsAsync();
+        // After a saved query, a cleared filter or a page size is set: the licence list read again (the query's branch).
+        private Task AuthenticateAsync() => LoadLicenseDataAsync();
         private async Task RefreshAuthStateAsync()
         {
             if (HttpContextAccessor?.HttpContext?.User?.Identity?.IsAuthenticated == false) Nav.NavigateTo("/Account/Login", true);
@@ -264,7 +266,7 @@ namespace QlmPortalNetCore.Components.Pages
 
         private Task<int> CountRecordsAsync() => LicenseService.GetTotalCountAsync();
 
-        /// <summary>The WHERE clause of the licence query: the saved query's filter and the date filter.</summary>
+        /// <summary>The WHERE clause of the licence query: the saved query's filter (LicenseDateFilter is the user's id).</summary>
         private Task<string> FormatDateForSearchAsync(string sqlDateFormat, bool includeQuery)
         {
             var parts = new List<string>();
@@ -273,7 +275,6 @@ namespace QlmPortalNetCore.Components.Pages
                 string sql = GetQuerySql(GetPortalApp().CurrentQuery.Name);
                 if (!string.IsNullOrWhiteSpace(sql)) parts.Add("(" + sql + ")");
             }
-            if (!string.IsNullOrWhiteSpace(LicenseDateFilter)) parts.Add("(" + LicenseDateFilter + ")");
             return Task.FromResult(string.Join(" AND ", parts));
         }
 
