@@ -1,8 +1,8 @@
 // Stand-in for the QuickBooks Desktop SDK interop QBFC13Lib: QuickBooks is a host program that is not
 // to be had here. It holds only the members that part 008 calls, written from those calls. The company
 // is an XML file (the path given to BeginSession, or else the QBFC_COMPANY_FILE environment variable)
-// whose root holds ReceivePaymentRet, InvoiceRet, CustomerRet, ItemServiceRet and ItemNonInventoryRet
-// elements; each query answers with the elements whose TxnID or ListID it asks for.
+// whose root holds ReceivePaymentRet, InvoiceRet, CustomerRet and item (ItemServiceRet, ItemNonInventoryRet,
+// ItemInventoryRet...) elements; each query answers with the elements whose TxnID or ListID it asks for.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -305,7 +305,8 @@ namespace QBFC13Lib
         public QBQuery AppendItemQueryRq()
         {
             return Append(new QBQuery(ENResponseType.rtItemQueryRs,
-                QBQuery.Maker<IORItemRetList, IORItemRet>((e, o) => new IORItemRet(e, o)), "ItemServiceRet", "ItemNonInventoryRet"));
+                QBQuery.Maker<IORItemRetList, IORItemRet>((e, o) => new IORItemRet(e, o)), "ItemServiceRet", "ItemNonInventoryRet",
+                "ItemInventoryRet", "ItemInventoryAssemblyRet", "ItemOtherChargeRet", "ItemDiscountRet", "ItemSubtotalRet", "ItemGroupRet"));
         }
 
         public IItemServiceQuery AppendItemServiceQueryRq() { return Append(new IItemServiceQuery()); }

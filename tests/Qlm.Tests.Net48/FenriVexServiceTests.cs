@@ -50,6 +50,15 @@ public class FenriVexServiceTests
         Assert.Equal("ada@analytical.test", (string)statement["BillingAddress"]["Email"]);
         var lines = statement["OrderDetails"].Select(l => ((string)l["Sku"], (double)l["Quantity"])).ToArray();
         Assert.Equal(new[] { ("Pro Licence", 3.0), ("Maintenance Plan", 1.0), ("Training Day", 1.0) }, lines);
+
+        // A line of another item kind first (an inventory part): QuickBooks' item query answers it too, and the lines after it stay.
+        string company = Path.Combine(Path.GetTempPath(), "qb-inventory.xml");
+        File.WriteAllText(company, File.ReadAllText(Path.Combine(Qb, "company.xml")).Replace("<InvoiceLineRet><TxnLineID>L-1", "<InvoiceLineRet><ItemRef>" +
+            "<ListID>ITEM-USB</ListID></ItemRef><Quantity>1</Quantity></InvoiceLineRet><InvoiceLineRet><TxnLineID>L-1")
+            .Replace("</Company>", "<ItemInventoryRet><ListID>ITEM-USB</ListID></ItemInventoryRet></Company>"));
+        Environment.SetEnvironmentVariable("QBFC_COMPANY_FILE", company);
+        order = JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(SalesOrder("PAY-1001")));
+        Assert.Equal(lines, order["Orders"].Single()["OrderDetails"].Select(l => ((string)l["Sku"], (double)l["Quantity"])).ToArray());
     }
 
     [Fact]
