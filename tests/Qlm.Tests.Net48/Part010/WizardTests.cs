@@ -227,8 +227,9 @@ public class WizardTests
             (wizard, page) =>
             {
                 Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo | MelleVio.ELicenseStatus.EKeyExpired, told);
-                // the 48 px error image on the result icon, the 24 px one on the small icon (both went to the result icon)
-                Assert.Equal(new[] { wizard.QlmResultErrorImage48, wizard.QlmResultErrorImage24 }, new[] { ((PictureBox)Field(page, "StatusIcon")).Image, ((PictureBox)Field(page, "InfoIcon")).Image });
+                // the 48 px error image on the result icon (InfoIcon), the 24 px one on the key's icon (StatusIcon); both went to one
+                // icon, and the page's two icons were taken the other way round
+                Assert.Equal(new[] { wizard.QlmResultErrorImage48, wizard.QlmResultErrorImage24 }, new[] { ((PictureBox)Field(page, "InfoIcon")).Image, ((PictureBox)Field(page, "StatusIcon")).Image });
                 ((Control)Field(page, "SecondaryTextBox")).Text = computerKey;
                 ((Button)Field(page, "PrimaryButton")).PerformClick();
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out _));

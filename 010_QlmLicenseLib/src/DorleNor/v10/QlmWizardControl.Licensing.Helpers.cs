@@ -3,7 +3,7 @@
 // QlmLicense.GetBindingFromFeature, the wizard's SetPictureImage): string and flag tests over the licence status, the
 // Try/Buy Now button settings (QlmTryButtonVisibility, QlmBuyNowButtonVisibility), design time (012's copy of the
 // wizard: LicenseManager.UsageMode, or a Visual Studio process), and the offline page's two icons under the names the
-// wizard gives them (012's page calls them StatusIcon and InfoIcon).
+// wizard gives them (012's page calls them InfoIcon and StatusIcon).
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -14,9 +14,9 @@ namespace DorleNor.v10
 {
     public partial class wizardPageOfflineActivation
     {
-        internal PictureBox statusIcon { get { return StatusIcon; } }
+        internal PictureBox statusIcon { get { return InfoIcon; } }
 
-        internal PictureBox iconBox { get { return InfoIcon; } }
+        internal PictureBox iconBox { get { return StatusIcon; } }
     }
 
     internal static class StringEmptyChecker
