@@ -669,9 +669,10 @@ public class WizardTests
     [Fact]
     public void Job1_CloudKeyCheckedOnTheServerWithTheHostsTimeoutDoesNotHang()
     {
-        string key = KeyMaker(66, "WizardCloud", out string publicKey).CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1,
-            MelleVio.ELicenseType.PermanentCloudActivation, string.Empty, new[] { 0, 0, 0, 0 });
+        var maker = KeyMaker(66, "WizardCloud", out string publicKey);
+        string key = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentCloudActivation, string.Empty, new[] { 0, 0, 0, 0 });
         bool cloud = false;
+        object[] icons = null;
         var host = new System.Threading.Thread(() =>
         {
             using (var wizard = new CloudKeyHost())
@@ -684,6 +685,11 @@ public class WizardTests
                 ((ISupportInitialize)wizard).EndInit();
                 wizard.Load(key);
                 cloud = wizard.license.IsCloudLicense;
+                // a trial key for this computer that expired yesterday: the offline page's key icon (StatusIcon) takes the
+                // 24 px warning image, the result icon (InfoIcon) the 48 px one (both had the 48 px one)
+                wizard.Load(maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 }));
+                var page = Field(wizard, "offlineActivationPage");
+                icons = new object[] { wizard.QlmResultWarningImage24, wizard.QlmResultWarningImage48, ((PictureBox)Field(page, "StatusIcon")).Image, ((PictureBox)Field(page, "InfoIcon")).Image };
                 wizard.license.DeleteKeys();
             }
         }) { IsBackground = true };
@@ -691,5 +697,6 @@ public class WizardTests
         host.Start();
         Assert.True(host.Join(30000));
         Assert.True(cloud);
+        Assert.Equal(new[] { icons[0], icons[1] }, new[] { icons[2], icons[3] });
     }
 }

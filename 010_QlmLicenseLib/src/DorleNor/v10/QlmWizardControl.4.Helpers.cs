@@ -62,7 +62,7 @@ namespace DorleNor.v10
             public static Image GetSource(QlmWizardControl w) => w.QlmResultSuccessImage24;
             public static Image Get(QlmWizardControl w) => w.QlmResultSuccessImage24;
         }
-        private static class ProductKeyGetter { public static Image GetKey(QlmWizardControl w) => w.QlmResultWarningImage48; }
+        private static class ProductKeyGetter { public static Image GetKey(QlmWizardControl w) => w.QlmResultWarningImage24; }
         private static class MessageWriter { public static void Write(QlmWizardControl w, string message, bool updateAllPages) => w.ShowActivationMessage(message, updateAllPages); }
         private static class TextClearer { public static void Clear(QlmWizardControl w, string text, bool updateAllPages) => w.SetStatusText(text, updateAllPages); }
         private static class TooltipSetter { public static void SetToolTip(ToolTip toolTip, Control control, string text) => toolTip.SetToolTip(control, text); }
