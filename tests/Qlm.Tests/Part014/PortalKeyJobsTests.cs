@@ -265,6 +265,12 @@ namespace Qlm.Tests.Part014
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Set(model, "NumberOfActivations", 1);
+            // Session 23: the group's 100 keys (MaxTotalKeys) all issued: refused, no key (before, only trial limits were asked).
+            string group = ((QlmPortalSession)Get(control, "PortalSession")).UserProfile.AffiliateID;
+            ServerDb.Scalar("UPDATE Affiliates SET NumKeysIssued = 100 WHERE AffiliateID = @g", ("@g", group));
+            await Call(control, "LoadProductsAsync");
+            Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            ServerDb.Scalar("UPDATE Affiliates SET NumKeysIssued = 0 WHERE AffiliateID = @g", ("@g", group));
 
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
@@ -289,7 +295,6 @@ namespace Qlm.Tests.Part014
             await Call(picker, "OnInitializedAsync");
             await Call(picker, "OnParametersSetAsync");
             await Call(picker, "LoadLicenseDataAsync");
-            string group = ((QlmPortalSession)Get(control, "PortalSession")).UserProfile.AffiliateID;
             // Session 20: engine 6's list as the full one: "Trial hybrid" is trial, 2 (its "Trial floating" was trial).
             await Call(picker, "SetEngineVersion", "6");
             foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 1), ("NumberOfActivations", 1), ("LicenseModel", "Trial hybrid") })

@@ -94,11 +94,17 @@ namespace QlmPortalNetCore.Components.Shared
         /// <summary>The user may create keys once the portal knows who they are.</summary>
         private bool y() => PortalSession?.UserProfile != null;
 
-        /// <summary>The affiliate's own limits on the keys: a trial stays within the trial limits.</summary>
+        /// <summary>The affiliate's own limits on the keys: the group's key counts (its CanGenerateKeys, the increase as the
+        /// keys to make), and a trial stays within the trial limits.</summary>
         private bool ValidateAffiliate(QlmUserGroup affiliate, string computerID, ELicenseModel licenseModel, int increaseActivations, ref string errorMessage)
         {
             if (!Services.AffiliateService.IsAffiliateValid(affiliate, m => { }))
                 return true;
+            if (!affiliate.CanGenerateKeys(increaseActivations, licenseModel, out _, out _, out _, out _, out _, out _, out _))
+            {
+                errorMessage = QlmASPClientResources.Res_NoMoreKeys;
+                return false;
+            }
             if (licenseModel == ELicenseModel.trial)
                 return ValidateTrialLimits(affiliate, Model.ExpiresInDays, Model.ExpiryDate ?? DateTime.MinValue, ref errorMessage);
             return true;
