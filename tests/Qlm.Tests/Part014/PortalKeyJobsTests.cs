@@ -223,7 +223,7 @@ namespace Qlm.Tests.Part014
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var control = env.Attach(new QlmCreateLicenseControl(), scope);
             QlmServerUtils.QlmApp.productMgr.Clear();
-            Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; }));
+            Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; g.MaxTrialDuration = 30; }));
             Set(control, "IsVisible", true);
             await Call(control, "OnInitializedAsync");
             await Call(control, "OnParametersSetAsync");
@@ -271,6 +271,11 @@ namespace Qlm.Tests.Part014
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             ServerDb.Scalar("UPDATE Affiliates SET NumKeysIssued = 0 WHERE AffiliateID = @g", ("@g", group));
+            // A 60-day trial floating key past the group's 30 days: refused (before, only the model "trial" was held to them).
+            Set(model, "ExpiresInDays", 60);
+            await Call(control, "LoadProductsAsync");
+            Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            Set(model, "ExpiresInDays", 0);
 
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));

@@ -95,7 +95,7 @@ namespace QlmPortalNetCore.Components.Shared
         private bool y() => PortalSession?.UserProfile != null;
 
         /// <summary>The affiliate's own limits on the keys: the group's key counts (its CanGenerateKeys, the increase as the
-        /// keys to make), and a trial stays within the trial limits.</summary>
+        /// keys to make), and a trial (each model the library calls one) stays within the trial limits.</summary>
         private bool ValidateAffiliate(QlmUserGroup affiliate, string computerID, ELicenseModel licenseModel, int increaseActivations, ref string errorMessage)
         {
             if (!Services.AffiliateService.IsAffiliateValid(affiliate, m => { }))
@@ -105,7 +105,7 @@ namespace QlmPortalNetCore.Components.Shared
                 errorMessage = QlmASPClientResources.Res_NoMoreKeys;
                 return false;
             }
-            if (licenseModel == ELicenseModel.trial)
+            if (QlmLicense.IsLicenseModelTrialLicense(licenseModel))
                 return ValidateTrialLimits(affiliate, Model.ExpiresInDays, Model.ExpiryDate ?? DateTime.MinValue, ref errorMessage);
             return true;
         }
