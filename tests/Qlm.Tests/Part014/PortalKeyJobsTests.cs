@@ -223,7 +223,7 @@ namespace Qlm.Tests.Part014
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var control = env.Attach(new QlmCreateLicenseControl(), scope);
             QlmServerUtils.QlmApp.productMgr.Clear();
-            Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; }));
+            Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; g.MaxTrialDuration = 30; }));
             Set(control, "IsVisible", true);
             await Call(control, "OnInitializedAsync");
             await Call(control, "OnParametersSetAsync");
@@ -265,6 +265,17 @@ namespace Qlm.Tests.Part014
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Set(model, "NumberOfActivations", 1);
+            // Session 23: the group's 100 keys (MaxTotalKeys) all issued: refused, no key (before, only trial limits were asked).
+            string group = ((QlmPortalSession)Get(control, "PortalSession")).UserProfile.AffiliateID;
+            ServerDb.Scalar("UPDATE Affiliates SET NumKeysIssued = 100 WHERE AffiliateID = @g", ("@g", group));
+            await Call(control, "LoadProductsAsync");
+            Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            ServerDb.Scalar("UPDATE Affiliates SET NumKeysIssued = 0 WHERE AffiliateID = @g", ("@g", group));
+            // A 60-day trial floating key past the group's 30 days: refused (before, only the model "trial" was held to them).
+            Set(model, "ExpiresInDays", 60);
+            await Call(control, "LoadProductsAsync");
+            Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            Set(model, "ExpiresInDays", 0);
 
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
@@ -289,7 +300,6 @@ namespace Qlm.Tests.Part014
             await Call(picker, "OnInitializedAsync");
             await Call(picker, "OnParametersSetAsync");
             await Call(picker, "LoadLicenseDataAsync");
-            string group = ((QlmPortalSession)Get(control, "PortalSession")).UserProfile.AffiliateID;
             // Session 20: engine 6's list as the full one: "Trial hybrid" is trial, 2 (its "Trial floating" was trial).
             await Call(picker, "SetEngineVersion", "6");
             foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 1), ("NumberOfActivations", 1), ("LicenseModel", "Trial hybrid") })
