@@ -143,6 +143,15 @@ namespace Qlm.Tests.Part014
                     Assert.Contains(s.GetFrames().Array, f => f.AttributeName == "FieldName" && field.Equals(f.AttributeValue));
                 }
             }
+            // Session 23: the customers' Clear after a filter shows every customer again (before, the grid kept the filter).
+            Set(page, "customerRecords", Enumerable.Range(0, 3).Select(i => new CustomerRecord { Email = "c" + i }).ToList());
+            RenderFragment customers = y => typeof(QlmPortalPage).GetMethod("RenderCustomerGrid", Member).Invoke(page, new object[] { y });
+            await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<CascadingValue<int>>(
+                ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = customers })));
+            await renderer.Dispatcher.InvokeAsync(() => Call(page, "RefreshFilterAsync", CriteriaOperator.Parse("[Email] = 'c0'")));
+            Assert.Equal(1, ((DevExpress.Blazor.DxGrid)Get(page, "grid")).GetVisibleRowCount());
+            await renderer.Dispatcher.InvokeAsync(() => Call(page, "ResetFiltersAsync"));
+            Assert.Equal(3, ((DevExpress.Blazor.DxGrid)Get(page, "grid")).GetVisibleRowCount());
         }
 
         // Edit a licence, the editor's footer: Update runs the form's save (here its own check: a licence model is

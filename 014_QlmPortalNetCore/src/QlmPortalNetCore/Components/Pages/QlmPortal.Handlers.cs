@@ -233,6 +233,7 @@ namespace QlmPortalNetCore.Components.Pages
         private async Task ApplyFilterAsync(string source, CriteriaOperator criteria)
         {
             LogEvent(nameof(QlmPortal), 1041, QlmPortalApp.EventType.Information, source, "", "Filter: " + (criteria?.ToString() ?? "none"));
+            if (source == "mpgCustomer") grid?.SetFilterCriteria(criteria); // the customers' Clear (ResetFilters): their grid
             await InvokeAsync(StateHasChanged);
         }
         // The customers' filter builder's Apply: the page's own customer handler (it only logged: the filter stayed empty).
