@@ -90,9 +90,9 @@ namespace QlmRestService
                 {
                     DataRow row = ds.Tables[0].Rows[0];
 
-                    // Unlike the two columns below, a missing or non-string value here throws and
-                    // falls to the outer catch, which writes error 3000 instead of a result.
-                    latestVersion = (string)row[QlmLicenseLib.QlmConstants.COL_LATEST_VERSION];
+                    // A missing column throws (error 3000); a NULL (a product as its upload leaves it) reads
+                    // as empty, as the product manager reads it (QlmProductMgr: Convert.ToString).
+                    latestVersion = Convert.ToString(row[QlmLicenseLib.QlmConstants.COL_LATEST_VERSION]);
 
                     // A missing column or DBNull makes the cast throw; the reply then carries an
                     // empty URL rather than failing.

@@ -63,6 +63,14 @@ namespace Qlm.Tests.Part002
                 info = new QlmLicenseLib.LicenseInfo();
                 Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(eligible, ref info, ref message), eligible);
                 Assert.Equal("1v0", info.EligibleVersion);
+
+                // Session 23: a release as the product upload leaves it (LatestVersion NULL) answers an empty latest version
+                // (the cast of the NULL threw: error 3000), as the maintenance branch's product manager reads the column.
+                ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, ReleaseDate) VALUES (@id, 'Latest', '3', '0', @guid, " +
+                    "'2025-01-01')", ("@id", id), ("@guid", Guid.NewGuid().ToString()));
+                latest = await (await client.PostAsync("/api/v1/QlmApi/GetLatestVersion", new StringContent(
+                    body.Replace("-1,", "3,"), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(latest, ref info, ref message), latest);
             }
             finally
             {
