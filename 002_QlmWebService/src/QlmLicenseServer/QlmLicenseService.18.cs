@@ -45,10 +45,11 @@ namespace QlmLicenseServer
                     // whatever the server's culture is.
                     isResult.WriteString(productsRow.ReleaseDate.ToString("U", System.Globalization.CultureInfo.GetCultureInfo("en-US")));
                     isResult.WriteFullEndElement();
-                    isResult.WriteResultEx("Features", productsRow.Features);
-                    isResult.WriteResultEx("LatestVersion", productsRow.LatestVersion);
-                    isResult.WriteResultEx("LatestVersionUrl", productsRow.LatestVersionUrl);
-                    isResult.WriteResultEx("LatestVersionNotes", productsRow.LatestVersionNotes);
+                    // NULL (a product as its upload leaves it) reads as empty, as QlmProductMgr reads these columns.
+                    isResult.WriteResultEx("Features", Convert.ToString(productsRow["Features"]));
+                    isResult.WriteResultEx("LatestVersion", Convert.ToString(productsRow["LatestVersion"]));
+                    isResult.WriteResultEx("LatestVersionUrl", Convert.ToString(productsRow["LatestVersionUrl"]));
+                    isResult.WriteResultEx("LatestVersionNotes", Convert.ToString(productsRow["LatestVersionNotes"]));
                     // ProductData is nullable, so the Data element is written only when it has a
                     // value; the other fields are written unconditionally.
                     if (!productsRow.IsProductDataNull())

@@ -27,7 +27,7 @@ namespace Qlm.Tests.Part002
             using var licence = ServerHost.KeepLicence();
             try
             {
-                using var factory = ServerHost.Create();
+                using var factory = ServerHost.Create("encryptArgs", "false");
                 using var client = factory.CreateClient();
                 ZallaTra.ZallaTraFactory.Initialize("odbc");
                 string body = "{\"productID\":" + id + ",\"majorVersion\":-1,\"minorVersion\":-1}";
@@ -71,6 +71,10 @@ namespace Qlm.Tests.Part002
                 latest = await (await client.PostAsync("/api/v1/QlmApi/GetLatestVersion", new StringContent(
                     body.Replace("-1,", "3,"), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
                 Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(latest, ref info, ref message), latest);
+                // GetProductInfo read its NULL Features and latest-version columns typed (error 3000).
+                latest = await (await client.PostAsync("/api/v1/QlmApi/GetProductInfo", new StringContent("{\"eProductName\":\"Latest\",\"productID\":" +
+                    id + ",\"major\":3,\"minor\":0}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                Assert.True(latest.Contains("<LatestVersionNotes></LatestVersionNotes>"), latest);
             }
             finally
             {
