@@ -27,7 +27,7 @@ namespace Qlm.Tests.Part002
             using var licence = ServerHost.KeepLicence();
             try
             {
-                using var factory = ServerHost.Create();
+                using var factory = ServerHost.Create("encryptArgs", "false");
                 using var client = factory.CreateClient();
                 ZallaTra.ZallaTraFactory.Initialize("odbc");
                 string body = "{\"productID\":" + id + ",\"majorVersion\":-1,\"minorVersion\":-1}";
@@ -63,6 +63,18 @@ namespace Qlm.Tests.Part002
                 info = new QlmLicenseLib.LicenseInfo();
                 Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(eligible, ref info, ref message), eligible);
                 Assert.Equal("1v0", info.EligibleVersion);
+
+                // Session 23: a release as the product upload leaves it (LatestVersion NULL) answers an empty latest version
+                // (the cast of the NULL threw: error 3000), as the maintenance branch's product manager reads the column.
+                ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, ReleaseDate) VALUES (@id, 'Latest', '3', '0', @guid, " +
+                    "'2025-01-01')", ("@id", id), ("@guid", Guid.NewGuid().ToString()));
+                latest = await (await client.PostAsync("/api/v1/QlmApi/GetLatestVersion", new StringContent(
+                    body.Replace("-1,", "3,"), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(latest, ref info, ref message), latest);
+                // GetProductInfo read its NULL Features and latest-version columns typed (error 3000).
+                latest = await (await client.PostAsync("/api/v1/QlmApi/GetProductInfo", new StringContent("{\"eProductName\":\"Latest\",\"productID\":" +
+                    id + ",\"major\":3,\"minor\":0}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                Assert.True(latest.Contains("<LatestVersionNotes></LatestVersionNotes>"), latest);
             }
             finally
             {
