@@ -44,6 +44,7 @@ namespace Qlm.Tests.Server
                 "VALUES (@id, @name, '1', '0', @key, @guid, '2026-01-01', @puk, @prk, 1)",
                 ("@id", id), ("@name", "Soap demo " + id), ("@key", "{" + Guid.NewGuid() + "}"), ("@guid", Guid.NewGuid().ToString()),
                 ("@puk", puk), ("@prk", prk));
+            QlmWebService.Global.RefreshProducts = true; // the row is the database's own: the server reads its products again
             return id;
         }
 
