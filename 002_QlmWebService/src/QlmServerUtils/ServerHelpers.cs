@@ -50,8 +50,8 @@ public static class KeyNormalizer
 {
     public static string GotDecryptedInput(string value) => value == null ? null : value.Trim();
 
-    /// <summary>A licence key as the tables hold it: trimmed, upper case.</summary>
-    public static string Normalize(string value) => value == null ? null : value.Trim().ToUpperInvariant();
+    /// <summary>A licence key as the tables hold it: trimmed, no dashes, upper case.</summary>
+    public static string Normalize(string value) => value == null ? null : value.Trim().Replace("-", "").ToUpperInvariant();
 }
 
 /// <summary>Field reads of the REST service's data readers (QlmLicenseServiceRest.32.cs): the field as text, "" for DBNull.</summary>

@@ -63,6 +63,8 @@ namespace Qlm.Tests.Part002
                 license.WebServiceUtils.EncryptArgs = false;
 
                 Assert.Equal(renewal, license.GetMaintenancePlanRenewalDate(url, key));
+                // Session 23: the key as the user has it (dashed), sent by the library as given, was not found (MinValue).
+                Assert.Equal(renewal, license.GetMaintenancePlanRenewalDate(url, key.Insert(10, "-").Insert(5, "-")));
             }
             finally
             {
