@@ -385,7 +385,7 @@ namespace QlmRestService
 					activationKey = QlmLicense.NormalizeActivationKey(activationKey);
 				}
 
-				computerKey = ResolveConfigValue(computerKey);
+				computerKey = ResolveConfigValue(computerKey)?.Replace("-", "");
 
 				adapter = new LicenseKeysTableAdapter();
 				QlmDbUtils.SetConnectionString(adapter.Connection, GetConnectionString());

@@ -63,6 +63,12 @@ namespace Qlm.Tests.Part002
                 info = new QlmLicenseLib.LicenseInfo();
                 Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(eligible, ref info, ref message), eligible);
                 Assert.Equal("1v0", info.EligibleVersion);
+                // So the computer key alone, dashed (it was looked up as sent: the newest version offered).
+                eligible = await (await client.PostAsync("/api/v1/QlmApi/GetLatestEligibleVersion", new StringContent(
+                    "{\"computerKey\":\"CK" + id.ToString().Insert(3, "-") + "\"," + body.Substring(1), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                info = new QlmLicenseLib.LicenseInfo();
+                Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(eligible, ref info, ref message), eligible);
+                Assert.Equal("1v0", info.EligibleVersion);
             }
             finally
             {
