@@ -117,6 +117,9 @@ namespace QlmRestService
                     ep?.WriteKey(key);
                 }
                 ep?.WriteKeyEnd();
+                // The user group's issued licences (its limits read them; the release of an affiliate's key lowers them).
+                if (!string.IsNullOrEmpty(affiliateID))
+                    UpdateIssuedLicenseKeys(qlmContext, new QlmServerUtils.QlmUserGroupMgr(qlmContext).DbFindAffiliate(affiliateID), Math.Max(numKeysToIssue, 1) * seats, model);
                 return true;
             }
             catch (Exception ex)

@@ -279,6 +279,8 @@ namespace Qlm.Tests.Part014
 
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            // The group's issued count holds the key (before, nothing raised it, so its limits were never reached).
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT NumKeysIssued FROM Affiliates WHERE AffiliateID = @g", ("@g", group))));
             // Session 20: a trial_floating key (the server's list gave "Trial floating" to trial, 2: captions swapped).
             Assert.Equal((int)QlmAspService.ELicenseModel.trial_floating, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
             Assert.Equal(new DateTime(2031, 5, 6), ServerDb.Scalar("SELECT DATE(MaintenanceRenewalDate) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
