@@ -319,9 +319,8 @@ namespace DorleNor.v10
             get => showCheckForUpdates; set 
             {
                 showCheckForUpdates = value; 
-                // The welcome page is updated directly only at design time, so the designer
-                // preview reflects the setting. At run time only the stored flag changes.
-                if (DesignMode)
+                // At run time the welcome page's update lines follow at once (012's copy: !DesignMode).
+                if (!DesignMode)
                 {
                     welcomePage.ShowCheckForUpdates = value;
                 }
