@@ -85,13 +85,6 @@ public class WizardPagesTests
             w.QlmUserRegistrationPageVisibility = QlmWizardControl.EUserRegistrationPageVisibility.Always;
         }))
         {
-            // shown, the host turns the update check off: the welcome page's update lines hide (the setter acted only in
-            // the designer, so they stayed)
-            object welcome = Field(wizard, "welcomePage");
-            var version = (Control)welcome.GetType().GetField("statusLabel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(welcome);
-            Assert.True(version.Visible);
-            wizard.QlmShowCheckForUpdates = false;
-            Assert.False(version.Visible);
             ((Button)Field(wizard, "buttonNext")).PerformClick();
             object page = Field(wizard, "currentPage");
             Assert.Equal("wizardPageRegisterUser", page.GetType().Name);

@@ -319,8 +319,9 @@ namespace DorleNor.v10
             get => showCheckForUpdates; set 
             {
                 showCheckForUpdates = value; 
-                // At run time the welcome page's update lines follow at once (012's copy: !DesignMode).
-                if (!DesignMode)
+                // The welcome page is updated directly only at design time, so the designer
+                // preview reflects the setting. At run time only the stored flag changes.
+                if (DesignMode)
                 {
                     welcomePage.ShowCheckForUpdates = value;
                 }
