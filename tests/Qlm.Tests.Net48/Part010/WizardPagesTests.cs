@@ -69,6 +69,13 @@ public class WizardPagesTests
             Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);
             Assert.False(((Button)Field(wizard, "backButton")).Visible);
         }
+        // 010's host LicenseFrm sets the wizard up again once its settings are loaded, before the form shows: no Back
+        // either (the privacy page's set-up went to that page then, so the history held it before the welcome page).
+        using (var form = new LanviTia.LicenseFrm("<QlmLicense/>"))
+        {
+            form.Show();
+            Assert.False(((Button)Field((QlmWizardControl)form.Controls[0], "backButton")).Visible);
+        }
     }
 
     // The host shows the user registration page always (and online activation only, so no activation method page): the

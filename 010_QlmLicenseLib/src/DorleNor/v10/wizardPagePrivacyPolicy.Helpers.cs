@@ -77,8 +77,9 @@ namespace DorleNor.v10
     internal static class ModernStyleValidatorUtils
     {
         /// <summary>The page the wizard goes on with: the current page updates its finish button, another page is
-        /// shown once the wizard is on screen. The page's PostInitialize ends with it while the wizard is set up (EndInit):
-        /// showing the page then put it in the history before the start page (Back shown on the first page).</summary>
+        /// shown once the wizard is on screen. The page's PostInitialize ends with it while the wizard is set up (EndInit,
+        /// or LicenseFrm's own PostInitialize before the form shows): showing the page then put it in the history before
+        /// the start page (Back shown on the first page).</summary>
         public static void SetWizardProcessing(QlmWizardPage page)
         {
             QlmWizardControl wizard = page?.ParentWizard;
@@ -86,7 +87,7 @@ namespace DorleNor.v10
                 return;
             if (wizard.CurrentPage == page)
                 page.SetFinishButton();
-            else if (wizard.CurrentPage != null && wizard.IsHandleCreated)
+            else if (wizard.CurrentPage != null && wizard.IsHandleCreated && wizard.Visible)
                 wizard.NextPage(page, page.FinishButtonAction, true);
         }
 
