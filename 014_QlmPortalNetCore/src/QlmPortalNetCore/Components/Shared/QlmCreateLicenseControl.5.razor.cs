@@ -22,9 +22,8 @@ namespace QlmPortalNetCore.Components.Shared
             // Task.Delay(0) is already complete, so this await finishes at once and the rest of
             // the method runs synchronously.
             await Task.Delay(0).ConfigureAwait(false);
-            // A fresh model once per opening (the page adds the form when it opens). It ran at every
-            // parameter pass, so the page's render for an error popup reset every field.
-            Model = new CreateLicenseModel();
+            // The model is OnInitialized's ResetModel, once per opening (the page adds the form when it
+            // opens); a bare model here dropped its product, counts and licence model.
             try
             {
                 WriteEvent(nameof(QlmCreateLicenseControl), 1202, QlmServerUtils.QlmApp.EventType.Verbose, "OnParametersSetAsync", string.Empty, $"Called2: {PortalSession is null} : {PortalSession?.UserProfile?.UserName}.");
