@@ -705,6 +705,21 @@ namespace Qlm.Tests.Part014
             await Task.Delay(3500);
             await expiring.DisposeAsync();
             Assert.Equal(1, navigation.Count);
+            // Session 24: the page's own warning, at its log-out, writes the user's audit record (before, it stood outside the
+            // page's session cascade: no session, no record).
+            var page = env.Attach(new QlmPortalPage(), scope);
+            Set(page, "PortalSession", await env.SignedInSession(scope));
+            await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);
+            RenderFragment whole = y => typeof(QlmPortalPage).GetMethod("BuildRenderTree", Member).Invoke(page, new object[] { y });
+            await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<CascadingValue<int>>(
+                ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = whole })));
+            var states = (System.Collections.IDictionary)typeof(Microsoft.AspNetCore.Components.RenderTree.Renderer).GetField("_componentStateById", Member).GetValue(typeof(Microsoft.AspNetCore.Components.Web.HtmlRenderer).GetField("_passiveHtmlRenderer", Member).GetValue(renderer));
+            var own = states.Values.Cast<object>().Select(s => Get(s, "Component")).OfType<SessionTimeoutWarning>().Single();
+            Set(own, "NavigationManager", navigation);
+            typeof(SessionTimeoutWarning).GetMethod("LogoutUser", Member).Invoke(own, null);
+            await own.DisposeAsync();
+            string user = ((portal::QlmPortalNetCore.Services.QlmPortalSession)Get(page, "PortalSession")).UserProfile.UserName;
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuditTrail WHERE EventID = 110 AND EventOwner = @u", ("@u", user))));
         }
 
         // Job 1, a session taken over by another log-on: the kick-out watcher of the first browser (with the log-in address

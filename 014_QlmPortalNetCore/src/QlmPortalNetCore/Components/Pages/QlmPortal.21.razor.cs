@@ -49,15 +49,15 @@ namespace QlmPortalNetCore.Components.Pages
         builder.AddAttribute(1, "ChildContent", new RenderFragment(BuildPageTitleContent));
         builder.CloseComponent();
         builder.AddMarkupContent(3, "\r\n\r\n\r\n");
-        builder.OpenComponent<SessionTimeoutWarning>(4);
-        builder.CloseComponent();
         builder.AddMarkupContent(5, "\r\n\r\n    ");
         builder.OpenComponent<CascadingValue<QlmPortalSession>>(6);
         builder.AddComponentParameter(7, "Value", PortalSession);
         // Consumers must ask for this exact name in their cascading parameter. Renaming it here
         // leaves them without a session.
         builder.AddComponentParameter(8, "Name", "PortalSession");
-        builder.AddComponentParameter(9, "ChildContent", new RenderFragment(RenderPortal));
+        // The session warning inside the cascade (it stood before it: its PortalSession was never given, so a timeout
+        // log-out wrote no audit record).
+        builder.AddComponentParameter(9, "ChildContent", new RenderFragment(b => { b.OpenComponent<SessionTimeoutWarning>(4); b.CloseComponent(); RenderPortal(b); }));
         builder.CloseComponent();
       }
 
