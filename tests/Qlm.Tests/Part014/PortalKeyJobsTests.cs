@@ -276,6 +276,11 @@ namespace Qlm.Tests.Part014
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Set(model, "ExpiresInDays", 0);
+            // Session 24: a property typed in the properties grid goes into the key (before, the written OK sent none).
+            object item = Activator.CreateInstance(control.GetType().GetNestedType("ProductPropertyItem"));
+            foreach (var (name, value) in new[] { ("PropertyId", "p24"), ("Category", "c24"), ("Name", "n24"), ("Value", "S24 value") })
+                Set(item, name, value);
+            ((System.Collections.IList)Get(control, "ProductPropertiesList")).Add(item);
 
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
@@ -286,6 +291,7 @@ namespace Qlm.Tests.Part014
             Assert.Equal(new DateTime(2031, 5, 6), ServerDb.Scalar("SELECT DATE(MaintenanceRenewalDate) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 comment", ServerDb.Scalar("SELECT Comment FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 order", ServerDb.Scalar("SELECT OrderID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
+            Assert.Contains("S24 value", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Null(visible);
 
             await Call(control, "SubmitAsync");

@@ -121,13 +121,15 @@ namespace QlmPortalNetCore.Components.Shared
             var app = GetPortalApp();
             QlmLicense license = app.License;
             license.DefineProduct(product.ID, product.Name, product.MajorVersion, product.MinorVersion, product.EncryptionKey, product.GUID);
+            var properties = new QlmLicenseLib.QlmProductProperties(); // the properties grid's values, as edit licence saves them
+            ProductPropertiesList.ForEach(p => properties.AddProductProperty(p.PropertyId, p.Category, p.Name, p.PropertyType, string.Empty, p.Value));
             license.CreateActivationKeyWithExpiryDateEx9(app.webServiceUrl, Model.Email, QlmProduct.GetSelectedFeatures(Model.Features),
                 Math.Max(1, Model.NumberOfLicenses), Math.Max(1, Model.NumberOfActivations), Model.FloatingSeats, Model.NumberOfActivations > 1,
                 string.Empty, string.Empty, Model.UserData ?? string.Empty,
                 _userGroupVisible && !string.IsNullOrEmpty(Model.UserGroup) ? Model.UserGroup : PortalSession?.UserProfile?.AffiliateID ?? string.Empty,
                 Model.ExpiryDate ?? DateTime.MinValue, Model.ExpiresInDays, Model.EnableMaintenancePlan ? Model.MaintenancePlanDate ?? DateTime.MinValue : DateTime.MinValue,
                 Model.IsGenericLicense, model,
-                Model.Comments ?? string.Empty, (QlmAspService.EOrderStatus)(-1), string.Empty, Model.OrderId ?? string.Empty, out string response);
+                Model.Comments ?? string.Empty, (QlmAspService.EOrderStatus)(-1), ProductPropertiesList.Count > 0 ? properties.Serialize() : string.Empty, Model.OrderId ?? string.Empty, out string response);
             keys.AddRange(ParseCreatedKeys(response));
             if (keys.Count == 0)
                 ShowMessage(response, true, true);
