@@ -312,7 +312,7 @@ namespace Qlm.Tests.Part014
             Assert.Equal(2, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
         }
 
-        // The create-licence popup renders as the page opens it, with its new-customer popup; OK with the fields it opens with
+        // The create-licence popup renders as the page opens it, with its new-customer popup; OK with a bare model
         // (no product, licence model, licences or activations) is refused and marks those four. Before, nothing registered the
         // HttpClient that the new-customer popup injects: opening either popup failed; and nothing called SetFieldFlag, the
         // marks' setter, so a refusal showed nothing.
