@@ -152,9 +152,9 @@ namespace QlmRestService
 				if (string.IsNullOrEmpty(encEmail)) encEmail = "false";
 				addToList = (bool)IsBool.ConvertToIsBool(encEmail);
 
-				// The address is encrypted with the communication key before the call, so
-				// SubscribeToMailList receives ciphertext.
-				encEmail = QlmApp.EncryptData(email, GetCommunicationEncryptionKey());
+				// The address is encrypted with the communication key when the server encrypts its
+				// arguments, as SubscribeToMailList reads it.
+				encEmail = QlmWebService.Properties.Settings.Default.encryptArgs ? QlmApp.EncryptData(email, GetCommunicationEncryptionKey()) : email;
 				SubscribeToMailList(qlmContext, encEmail, addToList, out response);
 
 				addToAnnounceList = false;

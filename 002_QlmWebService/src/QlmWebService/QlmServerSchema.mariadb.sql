@@ -755,8 +755,9 @@ ALTER TABLE `LicenseKeys` DROP COLUMN IF EXISTS `Revoked`, ADD COLUMN `Revoked` 
 
 -- part 002 (session 7)
 -- The customer's mail-list columns that SubscribeToMailList reads and writes (QlmLicenseServiceRest.SubscribeToMailList:
--- the customer found by QlmUsers, the address it is handed, gets Registration 1 and NoSendRegistration 0/1).
-ALTER TABLE `Customers` ADD COLUMN IF NOT EXISTS `QlmUsers` VARCHAR(255) NULL,
+-- the customer found by QlmUsers, the address it is handed, gets Registration 1 and NoSendRegistration 0/1). QlmUsers is
+-- the customer's Email (session 24: a plain column nothing wrote, so no customer the server added was found).
+ALTER TABLE `Customers` DROP COLUMN IF EXISTS `QlmUsers`, ADD COLUMN `QlmUsers` VARCHAR(255) AS (`Email`) VIRTUAL,
   ADD COLUMN IF NOT EXISTS `Registration` INT NULL, ADD COLUMN IF NOT EXISTS `NoSendRegistration` INT NULL;
 -- The analytics view that AnalyticsGetInstallsByDay and AnalyticsGetUsersPerDay count from (QlmLicenseService.30.cs:
 -- ID, InstalledDate or ActivationDate, UserID, CreationDate): each recorded install with its licence key's dates and user.
