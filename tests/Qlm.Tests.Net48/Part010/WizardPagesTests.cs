@@ -56,6 +56,20 @@ public class WizardPagesTests
             Assert.Same(welcome, Field(wizard, "currentPage"));
             Assert.False(back.Visible);
 
+            // The footer's EULA link opens the host's EULA address (here a script noting its run) and raises its EULA
+            // event (it opened the how-to-get-a-computer-key address and raised that event).
+            string seen = System.IO.Path.GetTempFileName(), page = seen + ".sh";
+            System.IO.File.WriteAllText(page, "#!/bin/sh\necho eula > " + seen + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + page).WaitForExit();
+            bool eula = false;
+            wizard.QlmEULAEvent += () => eula = true;
+            wizard.QlmEULAUrl = page;
+            typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Field(wizard, "linkEULA"), new object[] { new LinkLabelLinkClickedEventArgs(new LinkLabel.Link()) });
+            for (int i = 0; i < 50 && new System.IO.FileInfo(seen).Length == 0; i++) System.Threading.Thread.Sleep(100);
+            Assert.True(eula);
+            Assert.Equal("eula\n", System.IO.File.ReadAllText(seen));
+
             // Cancel ends the wizard through its close handler (it went back a page, so LicenseFrm could not be closed).
             bool closed = false;
             wizard.QlmClose += () => closed = true;

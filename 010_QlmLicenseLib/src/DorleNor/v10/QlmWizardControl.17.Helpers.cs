@@ -179,9 +179,9 @@ namespace DorleNor.v10
     internal static class ImageListImagesReader { public static ImageList.ImageCollection GetImages(ImageList list) => list.Images; }
     internal static class ImageCollectionIndexer { public static Image GetByKey(ImageList.ImageCollection images, string key) => images[key]; }
 
-    // The "how to get a computer key" link: its address, then the host's event.
-    internal static class SharedSlot084 { public static string Invoke(QlmWizardControl w) => w.QlmHowToGetComputerKeyUrl; }
-    internal static class SharedSlot085 { public static void Invoke(QlmWizardControl w, object sender, EventArgs e) => w.OnQlmHowToGetComputerKey(sender, e); }
+    // The footer's EULA link (linkEULA): its address, then the host's event.
+    internal static class SharedSlot084 { public static string Invoke(QlmWizardControl w) => w.QlmEULAUrl; }
+    internal static class SharedSlot085 { public static void Invoke(QlmWizardControl w, object sender, EventArgs e) => w.OnQlmEULA(sender, e); }
 
     internal static class EncodingProvider4 { public static Encoding GetEncoding() => Encoding.UTF8; }
     internal static class EncodingProvider2 { public static Encoding GetEncoding() => Encoding.Unicode; }
