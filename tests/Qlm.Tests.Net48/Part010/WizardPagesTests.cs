@@ -57,18 +57,23 @@ public class WizardPagesTests
             Assert.False(back.Visible);
 
             // The footer's EULA link opens the host's EULA address (here a script noting its run) and raises its EULA
-            // event (it opened the how-to-get-a-computer-key address and raised that event).
+            // event (it opened the how-to-get-a-computer-key address and raised that event); the offline page's how-to
+            // link expands the environment variables in its address, as the property says (it only trimmed it).
             string seen = System.IO.Path.GetTempFileName(), page = seen + ".sh";
-            System.IO.File.WriteAllText(page, "#!/bin/sh\necho eula > " + seen + "\n");
+            System.IO.File.WriteAllText(page, "#!/bin/sh\necho opened >> " + seen + "\n");
             System.Diagnostics.Process.Start("chmod", "+x " + page).WaitForExit();
             bool eula = false;
             wizard.QlmEULAEvent += () => eula = true;
             wizard.QlmEULAUrl = page;
-            typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Field(wizard, "linkEULA"), new object[] { new LinkLabelLinkClickedEventArgs(new LinkLabel.Link()) });
-            for (int i = 0; i < 50 && new System.IO.FileInfo(seen).Length == 0; i++) System.Threading.Thread.Sleep(100);
+            System.Environment.SetEnvironmentVariable("QLM_TEST_DOCS", System.IO.Path.GetDirectoryName(page));
+            wizard.QlmHowToGetComputerKeyUrl = "%QLM_TEST_DOCS%/" + System.IO.Path.GetFileName(page);
+            object offline = Field(wizard, "offlineActivationPage");
+            foreach (object link in new[] { Field(wizard, "linkEULA"), offline.GetType().GetField("WebLink", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(offline) })
+                typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(new LinkLabel.Link()) });
+            for (int i = 0; i < 50 && System.IO.File.ReadAllText(seen).Length < 14; i++) System.Threading.Thread.Sleep(100);
             Assert.True(eula);
-            Assert.Equal("eula\n", System.IO.File.ReadAllText(seen));
+            Assert.Equal("opened\nopened\n", System.IO.File.ReadAllText(seen));
 
             // Cancel ends the wizard through its close handler (it went back a page, so LicenseFrm could not be closed).
             bool closed = false;

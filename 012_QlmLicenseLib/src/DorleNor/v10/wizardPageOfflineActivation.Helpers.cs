@@ -128,7 +128,8 @@ namespace DorleNor.v10
         public static void ForwardHelpClick(QlmWizardControl wizard, object sender, LinkLabelLinkClickedEventArgs e) => wizard.OnQlmHowToGetComputerKey(sender, e);
     }
     internal static class HelpUrlProvider { public static string Get(QlmWizardControl wizard) => wizard.QlmHowToGetComputerKeyUrl; }
-    internal static class SelfHolder1882 { public static string Format(string url) => url.Trim(); }
+    // Environment variables expanded, as the property says (009's copy of 012's other SelfHolder1882 call expands them).
+    internal static class SelfHolder1882 { public static string Format(string url) => Environment.ExpandEnvironmentVariables(url); }
 
     // The QR code form: the licence server address it builds its page address from, its title (empty: the form's
     // own), the download options, and the wizard's theme in the order of wizardPopupForm.InitSettings.
