@@ -74,6 +74,7 @@ public class WizardPagesTests
             for (int i = 0; i < 50 && System.IO.File.ReadAllText(seen).Length < 14; i++) System.Threading.Thread.Sleep(100);
             Assert.True(eula);
             Assert.Equal("opened\nopened\n", System.IO.File.ReadAllText(seen));
+            System.IO.File.Delete(page); System.IO.File.Delete(seen);
 
             // Cancel ends the wizard through its close handler (it went back a page, so LicenseFrm could not be closed).
             bool closed = false;
