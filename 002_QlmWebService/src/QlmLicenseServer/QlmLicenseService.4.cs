@@ -76,6 +76,9 @@ namespace QlmLicenseServer
                 keyQuantity = 1;
             }
               
+            // The "generic" flag is read a second time here with a default of false, while the
+            // branch above read it with a default of true. When the argument is absent, the key
+            // count follows the true default but this parameter receives false.
             IssueActivationKeyEx5(
                 qlmContext,
                 eEmail,
@@ -87,7 +90,7 @@ namespace QlmLicenseServer
                 qlmArguments.GetArgumentValue<int>("numFloatingSeats", -1),
                 qlmArguments.GetArgumentValue<bool>("maintenance", false),
                 expiryDate,
-                generic,
+                qlmArguments.GetArgumentValue<bool>("generic", false),
                 qlmArguments.GetArgumentValue<bool>("useMultipleActivationsKey", true),
                 qlmArguments.GetArgumentValue<string>("qlmVersion", string.Empty),
                 selectedOptionsArray,

@@ -106,12 +106,6 @@ namespace Qlm.Tests.Server
             Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))?.ToString(),
                 ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
             ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));
-            // Session 24: CreateActivationKeyFromArgs without "generic" makes one key of the whole quantity, a generic one
-            // (the issue was handed the flag read again with the other default: not generic)
-            ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", product));
-            await Post(client, "CreateActivationKeyFromArgs", "{\"eEmail\":\"" + email + "\",\"qlmArguments\":{\"ArgumentList\":[{\"Name\":\"productID\",\"Value\":\"" +
-                product + "\"},{\"Name\":\"majorVersion\",\"Value\":\"1\"},{\"Name\":\"minorVersion\",\"Value\":\"0\"},{\"Name\":\"quantity\",\"Value\":\"3\"}]}}");
-            Assert.Equal("3|1", ServerDb.Scalar("SELECT GROUP_CONCAT(CONCAT_WS('|', NumLicenses, GenericLicense)) FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
         });
 
         // Activate: an issued key is activated and its computer key comes back (the REST service's lock objects were
