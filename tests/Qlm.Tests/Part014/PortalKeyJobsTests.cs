@@ -175,6 +175,11 @@ namespace Qlm.Tests.Part014
             Assert.NotNull(done);
             Assert.Equal(DBNull.Value, Column(key, "ComputerID"));
             Assert.Equal(1, Convert.ToInt32(Column(key, "AvailableLicenses")));
+            // Session 24: "Verify and release" logs the release too (before, it sent its skip flag as logRelease: no history row).
+            await env.Activate(key, "PC-S8A");
+            Set(control, "DeactivationCode", "S24");
+            await Call(control, "OnVerifyAndRelease");
+            Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeysHistory WHERE ActivationKey = @k", ("@k", key))));
         }
 
         // Activate (the activation popup's OK, the product chosen in its combo box): the server activates the key for the
@@ -292,6 +297,12 @@ namespace Qlm.Tests.Part014
             Assert.Equal("S20 comment", ServerDb.Scalar("SELECT Comment FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 order", ServerDb.Scalar("SELECT OrderID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Contains("S24 value", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
+            // Session 24: the key itself is a floating one (before, the OK sent no engine version: a plain activation key).
+            var made = new QlmLicense(false, "", "", "", false);
+            made.DefineProduct(env.ProductId, "Soap demo " + env.ProductId, 1, 0, (string)ServerDb.Scalar("SELECT `Key` FROM Products WHERE ID=@p", ("@p", env.ProductId)), "");
+            made.PublicKey = (string)ServerDb.Scalar("SELECT PuK FROM Products WHERE ID=@p", ("@p", env.ProductId));
+            made.ValidateLicenseEx((string)ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)), "PC1");
+            Assert.Contains("Floating", made.LicenseType.ToString());
             Assert.Null(visible);
 
             await Call(control, "SubmitAsync");

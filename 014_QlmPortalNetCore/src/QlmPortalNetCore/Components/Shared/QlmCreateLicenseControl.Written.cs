@@ -125,7 +125,7 @@ namespace QlmPortalNetCore.Components.Shared
             ProductPropertiesList.ForEach(p => properties.AddProductProperty(p.PropertyId, p.Category, p.Name, p.PropertyType, string.Empty, p.Value));
             license.CreateActivationKeyWithExpiryDateEx9(app.webServiceUrl, Model.Email, QlmProduct.GetSelectedFeatures(Model.Features),
                 Math.Max(1, Model.NumberOfLicenses), Math.Max(1, Model.NumberOfActivations), Model.FloatingSeats, Model.NumberOfActivations > 1,
-                string.Empty, string.Empty, Model.UserData ?? string.Empty,
+                license.Version, string.Empty, Model.UserData ?? string.Empty,
                 _userGroupVisible && !string.IsNullOrEmpty(Model.UserGroup) ? Model.UserGroup : PortalSession?.UserProfile?.AffiliateID ?? string.Empty,
                 Model.ExpiryDate ?? DateTime.MinValue, Model.ExpiresInDays, Model.EnableMaintenancePlan ? Model.MaintenancePlanDate ?? DateTime.MinValue : DateTime.MinValue,
                 Model.IsGenericLicense, model,

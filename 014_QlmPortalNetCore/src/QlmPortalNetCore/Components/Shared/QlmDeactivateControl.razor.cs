@@ -191,9 +191,9 @@ public class QlmDeactivateControl : ComponentBase
             QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent(QLM_LOG, 440, EventType.Success, nameof(VerifyAndReleaseLicense), "", 
                 $"Executing ReleaseLicense for key: {SelectedLicense.ActivationKey}, computerId: {computerId}, skipVerification: {skipVerification}");
             
-            // Call ReleaseLicense with skipVerification parameter
+            // The release is logged either way (the flag here is logRelease; skipVerification went there: a verified release logged none)
             license.ReleaseLicense(string.Empty, SelectedLicense.ActivationKey ?? string.Empty,
-                computerId, computerKey, skipVerification, false, out string xmlRes);
+                computerId, computerKey, true, false, out string xmlRes);
 
             string strErr = string.Empty;
             ILicenseInfo li = new LicenseInfo();
