@@ -117,13 +117,13 @@ namespace QlmLicenseLib
                 incrementActivationCount, out response);
         }
 
-        /// <summary>Activates an activation (or trial) key for a user. The server's call takes no country; it is not sent.</summary>
+        /// <summary>Activates an activation (or trial) key for a user, with the product properties the server enforces.</summary>
         public static void ActivateWithTrialKey(QlmLicense license, string webServiceUrl, string activationKey, string email, string computerID, string computerName,
             string qlmVersion, string userData, string affiliateID, QlmAspService.EComputerType computerType, bool privacyConsent, bool incrementActivationCount,
-            string countryCode, ref string response)
+            string enforceProductProperties, ref string response)
         {
-            license.ActivateLicenseForUserEx3(webServiceUrl, activationKey, email, computerID, computerName, qlmVersion, userData, affiliateID, computerType,
-                privacyConsent, incrementActivationCount, out response);
+            license.ActivateLicenseForUserEx4(webServiceUrl, activationKey, email, computerID, computerName, qlmVersion, userData, affiliateID, computerType,
+                privacyConsent, incrementActivationCount, enforceProductProperties, out response);
         }
 
         /// <summary>The computer key the server returned validates here for the computer id; message is the engine's.</summary>

@@ -496,7 +496,8 @@ public class WizardTests
     // this computer's name), it is asked once more and the pair is stored. The first step activated on the server where
     // it checks the key here, so a refused key was asked twice; and the second step's success stored nothing. The
     // success's text kept the refusal's colour. A key with no end date activated over it hides the trial's days. The
-    // e-mail stored with the keys is the one typed on the registration page (it took the page's name box).
+    // e-mail stored with the keys is the one typed on the registration page (it took the page's name box). The host's
+    // enforced product properties go with the activation (they were dropped).
     [Fact]
     public void Job1_OnlineActivationAsksTheServerOnceAndStoresTheKeysOnlyWhenValid()
     {
@@ -505,10 +506,11 @@ public class WizardTests
         string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
         string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
         var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
         string activation = "<ZenvoTor><error>The license was revoked.</error></ZenvoTor>";
         var server = LicenceServerOfTheTest(path =>
             path.EndsWith("/GetLicenseKeyInformationEx") ? "<QlmResponse><NewDataSet><Table><ActivationKey>" + activationKey + "</ActivationKey></Table></NewDataSet></QlmResponse>"
-            : path.Contains("/Activate") ? activation : string.Empty, asked, out string url);
+            : path.Contains("/Activate") ? activation : string.Empty, asked, out string url, bodies);
         using (var wizard = WizardOnTheTestsServer(64, "WizardOnlineOnce", publicKey, url))
         using (var window = new Form { ClientSize = wizard.Size })
         {
@@ -516,6 +518,7 @@ public class WizardTests
             window.Controls.Add(wizard);
             window.Show();
             wizard.QlmUserRegistrationPageVisibility = QlmWizardControl.EUserRegistrationPageVisibility.Always;
+            wizard.QlmEnforcedProductProperties = "Seats";
             ((Control)Field(Field(wizard, "registerUserPage"), "emailBox")).Text = "Jane Roe"; // the name box
             ((Control)Field(Field(wizard, "registerUserPage"), "passwordBox")).Text = "jane@example.test";
             page.ShowPage();
@@ -526,6 +529,7 @@ public class WizardTests
                 ((Control)Field(page, "emailTextBox")).Text = activationKey;
                 ((Button)Field(page, "actionButton")).PerformClick();
                 Assert.Single(asked, path => path.Contains("/Activate"));
+                Assert.Contains(bodies, body => body.Contains("\"enforceProductProperties\":\"Seats\""));
                 Assert.NotEqual(color, result.ForeColor);
                 Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(string.Empty, storedActivationKey);

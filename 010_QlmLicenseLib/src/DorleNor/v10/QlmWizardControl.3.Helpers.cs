@@ -12,7 +12,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace DorleNor.v10
@@ -26,9 +25,6 @@ namespace DorleNor.v10
 
         /// <summary>The computer name sent with an activation (and shown by the QR code dialog), when the wizard is set to capture it.</summary>
         internal string ComputerName => QlmCaptureComputerName ? Environment.MachineName : string.Empty;
-
-        /// <summary>The country of this computer's regional settings, sent with a trial activation.</summary>
-        private string CountryCode => RegionInfo.CurrentRegion.TwoLetterISORegionName;
 
         private bool IsCloudLicense => license != null && license.IsCloudLicense;
 

@@ -91,7 +91,7 @@ namespace DorleNor.v10
                     QlmLicenseLib.QlmLicense.ActivateWithTrialKey(
                             license, QlmWebServiceUrl, filteredActivationKey, email, hardwareID,
                             ComputerName, license.Version, QlmUserData,
-                            string.Empty, computerType, true, isFirstActivate, CountryCode, ref response);
+                            string.Empty, computerType, true, isFirstActivate, QlmEnforcedProductProperties, ref response);
                 }
 
                 licenseInfo = QlmLicenseLib.QlmLicense.CreateLicenseInfoInterface();
