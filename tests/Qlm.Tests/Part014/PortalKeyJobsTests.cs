@@ -222,6 +222,8 @@ namespace Qlm.Tests.Part014
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var control = env.Attach(new QlmCreateLicenseControl(), scope);
+            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\"/></ProductProperties>"), ("@p", env.ProductId));
+            int other = SoapSelectorTests.PrepareServer();
             QlmServerUtils.QlmApp.productMgr.Clear();
             Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; g.MaxTrialDuration = 30; }));
             Set(control, "IsVisible", true);
@@ -276,11 +278,14 @@ namespace Qlm.Tests.Part014
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Set(model, "ExpiresInDays", 0);
-            // Session 24: a property typed in the properties grid goes into the key (before, the written OK sent none).
-            object item = Activator.CreateInstance(control.GetType().GetNestedType("ProductPropertyItem"));
-            foreach (var (name, value) in new[] { ("PropertyId", "p24"), ("Category", "c24"), ("Name", "n24"), ("Value", "S24 value") })
-                Set(item, name, value);
-            ((System.Collections.IList)Get(control, "ProductPropertiesList")).Add(item);
+            // Session 24: a property typed in the properties grid goes into the key (before, the written OK sent none), with
+            // its expiry date (before, dropped); the grid is the chosen product's (before, choosing one kept the last one's).
+            await Call(control, "SetProduct", "Soap demo " + other + " 1.0");
+            Assert.Empty((System.Collections.IList)Get(control, "ProductPropertiesList"));
+            await Call(control, "SetProduct", "Soap demo " + env.ProductId + " 1.0");
+            object item = Assert.Single((System.Collections.IList)Get(control, "ProductPropertiesList"));
+            Set(item, "Value", "S24 value");
+            Set(item, "ExpiryDate", (DateTime?)new DateTime(2030, 1, 2));
 
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
@@ -291,7 +296,7 @@ namespace Qlm.Tests.Part014
             Assert.Equal(new DateTime(2031, 5, 6), ServerDb.Scalar("SELECT DATE(MaintenanceRenewalDate) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 comment", ServerDb.Scalar("SELECT Comment FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 order", ServerDb.Scalar("SELECT OrderID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
-            Assert.Contains("S24 value", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
+            Assert.Matches("S24 value.*expiryDate=.2030-01-02", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Null(visible);
 
             await Call(control, "SubmitAsync");
@@ -316,6 +321,7 @@ namespace Qlm.Tests.Part014
             Assert.Equal(before + 2, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Assert.Equal(group, ServerDb.Scalar("SELECT AffiliateID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal(2, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
+            SoapSelectorTests.RemoveProduct(other);
         }
 
         // The create-licence popup renders as the page opens it, with its new-customer popup; OK with the fields it opens with

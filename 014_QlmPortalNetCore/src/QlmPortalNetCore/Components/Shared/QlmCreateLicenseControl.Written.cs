@@ -122,7 +122,8 @@ namespace QlmPortalNetCore.Components.Shared
             QlmLicense license = app.License;
             license.DefineProduct(product.ID, product.Name, product.MajorVersion, product.MinorVersion, product.EncryptionKey, product.GUID);
             var properties = new QlmLicenseLib.QlmProductProperties(); // the properties grid's values, as edit licence saves them
-            ProductPropertiesList.ForEach(p => properties.AddProductProperty(p.PropertyId, p.Category, p.Name, p.PropertyType, string.Empty, p.Value));
+            ProductPropertiesList.ForEach(p => { var q = properties.AddProductProperty(p.PropertyId, p.Category, p.Name, p.PropertyType, string.Empty, p.Value);
+                if (p.ExpiryDate != null) q.ExpiryDate = p.ExpiryDate.Value; });
             license.CreateActivationKeyWithExpiryDateEx9(app.webServiceUrl, Model.Email, QlmProduct.GetSelectedFeatures(Model.Features),
                 Math.Max(1, Model.NumberOfLicenses), Math.Max(1, Model.NumberOfActivations), Model.FloatingSeats, Model.NumberOfActivations > 1,
                 string.Empty, string.Empty, Model.UserData ?? string.Empty,

@@ -41,6 +41,7 @@ namespace QlmPortalNetCore.Components.Shared
             Model.Product = productName;
             SavedProductSelection = productName;
             LoadFeatures();
+            RefreshProductProperties();
             ApplyProductTemplate();
             StateHasChanged();
         }
