@@ -70,7 +70,7 @@ namespace QlmPortalNetCore.Components.Shared
                     Name = p.Name,
                     PropertyType = p.Type,
                     Description = p.Help,
-                    Value = Convert.ToString(p.PropValue ?? p.DefaultValue),
+                    Value = Convert.ToString(p.DefaultValue ?? p.PropValue),
                 });
             }
         }
