@@ -72,9 +72,10 @@ public class WizardPagesTests
                 typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(new LinkLabel.Link()) });
             for (int i = 0; i < 50 && System.IO.File.ReadAllText(seen).Length < 14; i++) System.Threading.Thread.Sleep(100);
-            Assert.True(eula);
-            Assert.Equal("opened\nopened\n", System.IO.File.ReadAllText(seen));
+            string opened = System.IO.File.ReadAllText(seen);
             System.IO.File.Delete(page); System.IO.File.Delete(seen);
+            Assert.True(eula);
+            Assert.Equal("opened\nopened\n", opened);
 
             // Cancel ends the wizard through its close handler (it went back a page, so LicenseFrm could not be closed).
             bool closed = false;
