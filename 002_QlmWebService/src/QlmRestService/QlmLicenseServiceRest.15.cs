@@ -272,7 +272,7 @@ public partial class QlmLicenseServiceRest
             string str6 = string.Empty;
 
             // Upgrade product properties
-            string encProdPrp = QlmServerUtils.QlmApp.EncryptData(str6, GetAdminEncryptionKey());
+            string encProdPrp = QlmWebService.Properties.Settings.Default.encryptArgs ? QlmServerUtils.QlmApp.EncryptData(str6, GetAdminEncryptionKey()) : str6;
             UpgradeProductProperties(qlmContext, encProdPrp, str, productID, majorVersion, minorVersion, out string _polprp);
 
             // Custom properties are copied to the new key only when they were supplied and the old

@@ -251,7 +251,7 @@ namespace QlmRestService
             // Encrypting an empty property set produces the value passed on to reset the stored
             // product properties for this version.
             string s_EncryptedProps = string.Empty;
-            string s_ProductProps = QlmApp.EncryptData(s_EncryptedProps, GetAdminEncryptionKey());
+            string s_ProductProps = QlmWebService.Properties.Settings.Default.encryptArgs ? QlmApp.EncryptData(s_EncryptedProps, GetAdminEncryptionKey()) : s_EncryptedProps;
             UpgradeProductProperties(ctx, s_ProductProps, activationKey, productID, majorVersion, minorVersion, out s_ProductProps);
           }
         }

@@ -83,6 +83,9 @@ namespace Qlm.Tests.Part002
         {
             string key = await Issue(client, product, 1);
             ServerDb.Scalar("UPDATE LicenseKeys SET AffiliateID='AFF1', Comment='before' WHERE ActivationKey=@k", ("@k", key));
+            ServerDb.Scalar("UPDATE Products SET ProductProperties='<ProductProperties><Property ID=\"a1\" name=\"Tier\" category=\"Ed\" " +
+                "defaultValue=\"b\" value=\"b\" type=\"string\" help=\"\" /></ProductProperties>' WHERE ID=@p", ("@p", product));
+            QlmWebService.Global.RefreshProducts = true;
 
             string reply = await Upgrade(client, key, product);
 
@@ -95,6 +98,9 @@ namespace Qlm.Tests.Part002
             Assert.Equal("AFF1", Column("AffiliateID", upgraded.ToString()));
             // Session 21: the history keeps the old key's record (it was copied from the upgraded row, after the update)
             Assert.Equal("before", ServerDb.Scalar("SELECT Comment FROM LicenseKeysHistory WHERE ActivationKey=@k", ("@k", key)));
+            // Session 24: and the product's properties (the upgrade encrypted its own property filter, which with encryptArgs
+            // off became the row filter as sent: "Missing operand")
+            Assert.Contains("Tier", Column("Properties", upgraded.ToString()).ToString());
         });
 
         // Job 5: each release counts once (the release computes the row's count plus one and hands it on, as its

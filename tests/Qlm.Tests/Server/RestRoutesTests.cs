@@ -146,12 +146,15 @@ namespace Qlm.Tests.Server
             // renewal was read under a column no table holds, ExpiryDate, so every such key was refused a newer version).
             key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
             ServerDb.Scalar("UPDATE LicenseKeys SET MaintenanceRenewalDate='2024-06-01' WHERE ActivationKey=@k", ("@k", key));
-            ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, `Key`, ReleaseDate, PuK, PrK) SELECT ID, " +
-                "ProductName, '2', '0', UUID(), `Key`, '2024-06-01', PuK, PrK FROM Products WHERE ID=@p", ("@p", product));
+            ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, `Key`, ReleaseDate, PuK, PrK, ProductProperties) SELECT ID, " +
+                "ProductName, '2', '0', UUID(), `Key`, '2024-06-01', PuK, PrK, '<ProductProperties><Property ID=\"a1\" name=\"Tier\" category=\"Ed\" " +
+                "defaultValue=\"b\" value=\"b\" type=\"string\" help=\"\" /></ProductProperties>' FROM Products WHERE ID=@p", ("@p", product));
             QlmWebService.Global.RefreshProducts = true;
             reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC2-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":2,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
+            // Session 24: the key takes 2.0's properties (its filter, encrypted by the server itself, was read as sent: "Missing operand")
+            Assert.Contains("Tier", ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)).ToString());
 
             // Session 17: trial keys are activated on two computers that send no name (the trial count took any other key of
             // the product, or activation of a 3-seat key, with an empty computer name for an earlier trial: TrialExceeded).
