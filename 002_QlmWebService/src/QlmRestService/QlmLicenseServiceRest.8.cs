@@ -541,8 +541,8 @@ namespace QlmRestService
                 var privacyConsent = (Boolean)IsUtils.IsBool.ConvertToIsBool(strNvc);
 
                 // The e-mail is encrypted with the communication key, the same key that
-                // UpdatePrivacyConsent passes to ValidateRequest, when the server encrypts its arguments.
-                String eCustomerEmailEncrypted = QlmWebService.Properties.Settings.Default.encryptArgs ? QlmApp.EncryptData(eCustomerEmail, GetCommunicationEncryptionKey()) : eCustomerEmail;
+                // UpdatePrivacyConsent passes to ValidateRequest.
+                String eCustomerEmailEncrypted = QlmApp.EncryptData(eCustomerEmail, GetCommunicationEncryptionKey());
                 UpdatePrivacyConsent(qlmContext, eCustomerEmailEncrypted, privacyConsent, out updatePrivacyConsentResponse);
 
                 bool parseResponse = false;

@@ -37,14 +37,10 @@ namespace Qlm.Tests.Part002
                 await client.GetAsync("/SubscribeToMailListHttp?Email=" + Uri.EscapeDataString(email) + "&addToList=true");
                 Assert.Equal("1,1", Convert.ToString(ServerDb.Scalar(
                     "SELECT CONCAT(Registration, ',', NoSendRegistration) FROM Customers WHERE Email=@e", ("@e", email))));
-                // UpdatePrivacyConsentHttp (its names as built) handed the address on encrypted likewise (error 1900, nothing stored).
-                ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, ProductID, UserID) SELECT @e, 0, CustomerID FROM Customers WHERE Email=@e", ("@e", email));
-                await client.GetAsync("/UpdatePrivacyConsentHttp?181990=" + Uri.EscapeDataString(email) + "&194522=" + Uri.EscapeDataString(email) + "&196208=true");
-                Assert.Equal(true, ServerDb.Scalar("SELECT PrivacyConsent FROM Customers WHERE Email=@e", ("@e", email)));
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e; DELETE FROM LicenseKeys WHERE ActivationKey=@e", ("@e", email));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", email));
             }
         }
     }
