@@ -52,6 +52,7 @@ public class BundleDialogTests
         ((System.ComponentModel.ISupportInitialize)wizard).EndInit();
         wizard.PostInitialize();
         offered.Clear();
+        bool accept = false;
         var timer = new Timer { Interval = 100 };
         timer.Tick += (s, e) =>
         {
@@ -62,7 +63,10 @@ public class BundleDialogTests
                     var items = (ComboBox)typeof(QlmAddBundleProduct).GetField("productComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
                     foreach (object item in items.Items)
                         offered.Add((string)item);
-                    dialog.Close();
+                    if (accept)
+                        ((Button)typeof(QlmAddBundleProduct).GetField("okButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+                    else
+                        dialog.Close();
                     return;
                 }
         };
@@ -76,9 +80,16 @@ public class BundleDialogTests
             page.ShowPage();
             timer.Start();
             ((Button)page.GetType().GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
+            Assert.Equal(new[] { "Reader", "Editor" }, offered);
+            // A product added (OK) sets the wizard up again (RunWizard): Back leads to the bundle page, not to the hidden
+            // privacy page (its set-up went to it).
+            accept = true;
+            timer.Start();
+            ((Button)page.GetType().GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
+            ((Button)typeof(QlmWizardControl).GetField("backButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard)).PerformClick();
+            Assert.Same(page, typeof(QlmWizardControl).GetField("currentPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard));
         }
         Application.ThreadException -= painted;
         System.IO.Directory.Delete(dir, true);
-        Assert.Equal(new[] { "Reader", "Editor" }, offered);
     }
 }

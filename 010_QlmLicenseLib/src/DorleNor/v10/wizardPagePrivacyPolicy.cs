@@ -53,7 +53,9 @@ namespace DorleNor.v10
         iconPictureBox.Image = IconUtils.GetImageFromResource(wizardPageData, iconPictureBox.Name);
       }
       Refresh();
-      ModernStyleValidatorUtils.SetWizardProcessing(this);
+      // Set up again while shown (the bundle page's RunWizard) it went to this page too (Back led to it): only its buttons.
+      if (wizardParent?.CurrentPage == this)
+        ModernStyleValidatorUtils.SetWizardProcessing(this);
     }
 
     private void wizardPageLicenseAgreement_VisibleChanged(object sender, System.EventArgs e)
