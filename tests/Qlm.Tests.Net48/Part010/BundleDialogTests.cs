@@ -53,6 +53,9 @@ public class BundleDialogTests
         wizard.PostInitialize();
         offered.Clear();
         bool accept = false;
+        object backTo = null;
+        QlmWizardPage page = null;
+        string[] offeredFirst = null;
         var timer = new Timer { Interval = 100 };
         timer.Tick += (s, e) =>
         {
@@ -76,20 +79,22 @@ public class BundleDialogTests
         {
             window.Controls.Add(wizard);
             window.Show();
-            var page = (QlmWizardPage)typeof(QlmWizardControl).GetField("bundlePage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
+            page = (QlmWizardPage)typeof(QlmWizardControl).GetField("bundlePage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
             page.ShowPage();
             timer.Start();
             ((Button)page.GetType().GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
-            Assert.Equal(new[] { "Reader", "Editor" }, offered);
+            offeredFirst = offered.ToArray();
             // A product added (OK) sets the wizard up again (RunWizard): Back leads to the bundle page, not to the hidden
             // privacy page (its set-up went to it).
             accept = true;
             timer.Start();
             ((Button)page.GetType().GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
             ((Button)typeof(QlmWizardControl).GetField("backButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard)).PerformClick();
-            Assert.Same(page, typeof(QlmWizardControl).GetField("currentPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard));
+            backTo = typeof(QlmWizardControl).GetField("currentPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
         }
         Application.ThreadException -= painted;
         System.IO.Directory.Delete(dir, true);
+        Assert.Equal(new[] { "Reader", "Editor" }, offeredFirst);
+        Assert.Same(page, backTo);
     }
 }
