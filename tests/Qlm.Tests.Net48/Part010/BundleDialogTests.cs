@@ -52,6 +52,10 @@ public class BundleDialogTests
         ((System.ComponentModel.ISupportInitialize)wizard).EndInit();
         wizard.PostInitialize();
         offered.Clear();
+        bool accept = false;
+        object backTo = null;
+        QlmWizardPage page = null;
+        string[] offeredFirst = null;
         var timer = new Timer { Interval = 100 };
         timer.Tick += (s, e) =>
         {
@@ -62,7 +66,10 @@ public class BundleDialogTests
                     var items = (ComboBox)typeof(QlmAddBundleProduct).GetField("productComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
                     foreach (object item in items.Items)
                         offered.Add((string)item);
-                    dialog.Close();
+                    if (accept)
+                        ((Button)typeof(QlmAddBundleProduct).GetField("okButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+                    else
+                        dialog.Close();
                     return;
                 }
         };
@@ -72,13 +79,22 @@ public class BundleDialogTests
         {
             window.Controls.Add(wizard);
             window.Show();
-            var page = (QlmWizardPage)typeof(QlmWizardControl).GetField("bundlePage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
+            page = (QlmWizardPage)typeof(QlmWizardControl).GetField("bundlePage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
             page.ShowPage();
             timer.Start();
             ((Button)page.GetType().GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
+            offeredFirst = offered.ToArray();
+            // A product added (OK) sets the wizard up again (RunWizard): Back leads to the bundle page, not to the hidden
+            // privacy page (its set-up went to it).
+            accept = true;
+            timer.Start();
+            ((Button)page.GetType().GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
+            ((Button)typeof(QlmWizardControl).GetField("backButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard)).PerformClick();
+            backTo = typeof(QlmWizardControl).GetField("currentPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
         }
         Application.ThreadException -= painted;
         System.IO.Directory.Delete(dir, true);
-        Assert.Equal(new[] { "Reader", "Editor" }, offered);
+        Assert.Equal(new[] { "Reader", "Editor" }, offeredFirst);
+        Assert.Same(page, backTo);
     }
 }
