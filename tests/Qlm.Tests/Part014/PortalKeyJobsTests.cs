@@ -227,7 +227,7 @@ namespace Qlm.Tests.Part014
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var control = env.Attach(new QlmCreateLicenseControl(), scope);
-            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/></ProductProperties>"), ("@p", env.ProductId));
+            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/><Property ID=\"p25\" name=\"n25\" type=\"string\" value=\"S24 v\"/></ProductProperties>"), ("@p", env.ProductId));
             int other = SoapSelectorTests.PrepareServer();
             QlmServerUtils.QlmApp.productMgr.Clear();
             Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; g.MaxTrialDuration = 30; }));
@@ -288,8 +288,9 @@ namespace Qlm.Tests.Part014
             await Call(control, "SetProduct", "Soap demo " + other + " 1.0");
             Assert.Empty((System.Collections.IList)Get(control, "ProductPropertiesList"));
             await Call(control, "SetProduct", "Soap demo " + env.ProductId + " 1.0");
-            object item = Assert.Single((System.Collections.IList)Get(control, "ProductPropertiesList"));
-            Assert.Equal("S24 default", Get(item, "Value")); // its definition's default (before, "": the empty value read first)
+            var props = (System.Collections.IList)Get(control, "ProductPropertiesList");
+            object item = props[0]; // its definition's default (before, "": the empty value read first), or its value (before, "")
+            Assert.Equal(("S24 default", "S24 v"), ((string)Get(item, "Value"), (string)Get(props[1], "Value")));
             Set(item, "Value", "S24 value");
             Set(item, "ExpiryDate", (DateTime?)new DateTime(2030, 1, 2));
 

@@ -70,7 +70,7 @@ namespace QlmPortalNetCore.Components.Shared
                     Name = p.Name,
                     PropertyType = p.Type,
                     Description = p.Help,
-                    Value = Convert.ToString(p.DefaultValue ?? p.PropValue),
+                    Value = Convert.ToString(p.PropValue) is { Length: > 0 } v ? v : Convert.ToString(p.DefaultValue),
                 });
             }
         }
