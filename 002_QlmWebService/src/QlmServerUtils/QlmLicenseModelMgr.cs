@@ -141,7 +141,7 @@ namespace QlmServerUtils
         }
 
         /// <summary>
-        /// Only when the default is below 6 is a better version looked for: V6 models force "6",
+        /// Only when the default is below 6 is a better version looked for: V6 models force "6.0.00",
         /// otherwise the computer key is preferred over the activation key. Example: default "5",
         /// no V6 model, empty computer key, non-empty activation key, so the version comes from the
         /// activation key.
@@ -152,7 +152,7 @@ namespace QlmServerUtils
             if (!QlmLicenseLib.QlmLicense.IsEngineVersion6OrHigher(defaultVersion))
             {
                 if (QlmLicenseLib.QlmLicense.IsV6LicenseModel(licenseModel))
-                    result = "6";
+                    result = "6.0.00";
                 else if (!string.IsNullOrEmpty(computerKey))
                     result = QlmLicenseLib.QlmLicense.GetEngineVersionFromComputerKey(licenseModel, computerKey);
                 else if (!string.IsNullOrEmpty(activationKey))

@@ -190,6 +190,10 @@ namespace Qlm.Tests.Part014
             Assert.Equal("Trial hybrid", Get(Get(editor, "Model"), "LicenseModel"));
             var row = Assert.Single((System.Collections.Generic.List<QlmEditLicenseControl.ProductPropertyItem>)Get(editor, "ProductPropertiesList"));
             Assert.Equal("Limits Seats 7", $"{row.Category} {row.Name} {row.Value}");
+            // Session 24: a floating key keeps its model (before, its engine "6" listed none: "Permanent V7").
+            Set(editor, "LicenseToEdit", new PortalLicenseRecord { ActivationKey = "AK-S11-EDIT", ProductID = env.ProductId, LicenseModel = "5" });
+            await Call(editor, "OnInitializedAsync");
+            Assert.Equal("Trial floating", Get(Get(editor, "Model"), "LicenseModel"));
         }
 
         /// <summary>A popup of the page rendered as the page opens it; its handlers run on its circuit, its markup is read after.</summary>
