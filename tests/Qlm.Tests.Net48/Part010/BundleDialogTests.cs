@@ -49,11 +49,12 @@ public class BundleDialogTests
         wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
         wizard.QlmRSAPublicKey = publicKey;
         wizard.QlmBundleFile = System.IO.Path.Combine(dir, "bundle.xml");
+        wizard.QlmShowWelcomePage = false;
         ((System.ComponentModel.ISupportInitialize)wizard).EndInit();
         wizard.PostInitialize();
         offered.Clear();
         bool accept = false;
-        object backTo = null;
+        object backTo = null, ranOn = null;
         QlmWizardPage page = null;
         string[] offeredFirst = null;
         var timer = new Timer { Interval = 100 };
@@ -84,17 +85,19 @@ public class BundleDialogTests
             timer.Start();
             ((Button)page.GetType().GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
             offeredFirst = offered.ToArray();
-            // A product added (OK) sets the wizard up again (RunWizard): Back leads to the bundle page, not to the hidden
-            // privacy page (its set-up went to it).
+            // A product added (OK) sets the wizard up again (RunWizard): it goes on past the welcome page the host hides (it
+            // showed it), and Back leads to the bundle page, not to the hidden privacy page (its set-up went to it).
             accept = true;
             timer.Start();
             ((Button)page.GetType().GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
+            ranOn = typeof(QlmWizardControl).GetField("currentPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
             ((Button)typeof(QlmWizardControl).GetField("backButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard)).PerformClick();
             backTo = typeof(QlmWizardControl).GetField("currentPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
         }
         Application.ThreadException -= painted;
         System.IO.Directory.Delete(dir, true);
         Assert.Equal(new[] { "Reader", "Editor" }, offeredFirst);
+        Assert.IsType<wizardPageActivationMethod>(ranOn);
         Assert.Same(page, backTo);
     }
 }

@@ -89,6 +89,9 @@ public class WizardPagesTests
         {
             Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);
             Assert.False(((Button)Field(wizard, "backButton")).Visible);
+            // set up again (as LicenseFrm does): no Back either (the welcome page's set-up showed it, so Back led to it)
+            wizard.PostInitialize();
+            Assert.False(((Button)Field(wizard, "backButton")).Visible);
         }
         // 010's host LicenseFrm sets the wizard up again once its settings are loaded, before the form shows: no Back
         // either (the privacy page's set-up went to that page then, so the history held it before the welcome page).

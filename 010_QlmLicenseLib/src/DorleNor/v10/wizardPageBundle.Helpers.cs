@@ -152,7 +152,8 @@ namespace DorleNor.v10
             wizardPagesToSkip = pagesToSkip;
         }
 
-        /// <summary>Reloads every page but the ones set aside, then shows the page at startPageIndex.</summary>
+        /// <summary>Reloads every page but the ones set aside, then shows the page at startPageIndex; the welcome page's
+        /// index, with that page hidden by the host, goes on past it (as its setter and the start rule do).</summary>
         internal void RunWizard(int startPageIndex)
         {
             foreach (QlmWizardPage page in allPages)
@@ -160,7 +161,10 @@ namespace DorleNor.v10
                 if (page != null && (wizardPagesToSkip == null || !wizardPagesToSkip.Contains(page)))
                     page.PostInitialize();
             }
-            ShowPage(startPageIndex);
+            if (startPageIndex == activationAttempts && !showWelcomePage)
+                NavigateUserInterface(welcomePage);
+            else
+                ShowPage(startPageIndex);
         }
     }
 }

@@ -552,7 +552,9 @@ namespace DorleNor.v10
                 AttachLogo();
             }
 
-            ShowPage();
+            // Hidden by the host, a set-up does not show it (set up again, Back led to it), as the wizard's start rule.
+            if (wizardParent == null || wizardParent.QlmShowWelcomePage)
+                ShowPage();
         }
 
         public override void NextPage()
