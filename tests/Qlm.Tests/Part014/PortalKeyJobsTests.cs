@@ -227,7 +227,7 @@ namespace Qlm.Tests.Part014
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var control = env.Attach(new QlmCreateLicenseControl(), scope);
-            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/><Property ID=\"p25\" name=\"n25\" type=\"string\" value=\"S24 v\"/></ProductProperties>"), ("@p", env.ProductId));
+            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/><Property ID=\"p25\" name=\"n25\" type=\"string\" value=\"S24 v\"/><Property ID=\"p26\" name=\"n26\" type=\"int\"/></ProductProperties>"), ("@p", env.ProductId));
             int other = SoapSelectorTests.PrepareServer();
             QlmServerUtils.QlmApp.productMgr.Clear();
             Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; g.MaxTrialDuration = 30; }));
@@ -304,6 +304,8 @@ namespace Qlm.Tests.Part014
             Assert.Equal("S20 comment", ServerDb.Scalar("SELECT Comment FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 order", ServerDb.Scalar("SELECT OrderID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Matches("S24 value.*expiryDate=.2030-01-02", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
+            // Session 25: an int row left empty (no value, no default) goes as 0 (before, its "" threw: no key, no message).
+            Assert.Contains("name=\"n26\" category=\"\" value=\"0\"", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             // Session 24: the key itself is a floating one (before, the OK sent no engine version: a plain activation key).
             var made = new QlmLicense(false, "", "", "", false);
             made.DefineProduct(env.ProductId, "Soap demo " + env.ProductId, 1, 0, (string)ServerDb.Scalar("SELECT `Key` FROM Products WHERE ID=@p", ("@p", env.ProductId)), "");
