@@ -707,7 +707,7 @@ SELECT al.*, lk.ProductID, p.ProductName, lk.MajorVersion, lk.MinorVersion, lk.O
   lk.IsFloating, lk.LicenseStatus, lk.RevokedDate, lk.ExpirationDate
 FROM ActivationLog al
   LEFT JOIN LicenseKeys lk ON lk.ActivationKey = al.ActivationKey
-  LEFT JOIN Products p ON p.ID = lk.ProductID
+  LEFT JOIN Products p ON p.ID = lk.ProductID AND p.Major = lk.MajorVersion AND p.Minor = lk.MinorVersion
   LEFT JOIN Customers c ON c.CustomerID = lk.UserID
   LEFT JOIN Customers ac ON ac.CustomerID = al.UserID;
 
@@ -781,3 +781,8 @@ SET SESSION sql_mode = REPLACE(@@SESSION.sql_mode, ',NO_AUTO_VALUE_ON_ZERO', '')
 -- SmtpSender.ProcessInlineImages): a TEXT of 64 KB refused a template with a logo, and the upload
 -- (QlmEmailTemplatesMgr.UnpackageEmailTemplates) went on without it. Widened on a database made before.
 ALTER TABLE `EmailTemplates` MODIFY `EmailBody` LONGTEXT;
+
+-- part 002 (session 25)
+-- A computer's activation of a key of several seats is found by its computer ID, which SQL Server compares with accents
+-- (Jürgen-PC is not Jurgen-PC) and MariaDB's default collation without: the second computer was answered as the first.
+ALTER TABLE `ActivationLog` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;

@@ -61,6 +61,11 @@ namespace Qlm.Tests.Part002
 
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
             Assert.Equal(product, Convert.ToInt32(Column("ProductID", key)));
+
+            // Session 25: computers whose IDs differ by an accent take a seat each (MariaDB's default collation compared the
+            // IDs without accents: Jurgen-PC was taken for Jürgen-PC and its key refused, "not valid").
+            foreach (string pc in new[] { "Jürgen-PC", "Jurgen-PC" })
+                Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(key, product).Replace("PC-" + product, pc)));
         });
 
         // Job 2 from a client of another calendar (X-QLM-Culture ar-SA, Umm al-Qura, 1900-2077, which the server applies):

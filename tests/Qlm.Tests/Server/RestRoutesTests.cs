@@ -247,6 +247,19 @@ namespace Qlm.Tests.Server
                     "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
             Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(replies, "<pckey>[A-Z0-9]+</pckey>").Count);
             Assert.Contains("<errorCode>" + (int)QlmLicenseLib.EServerErrorCode.License_ExceededMaxActivationsPerSystem + "</errorCode>", replies);
+
+            // Session 25: with two trials allowed per computer, a 3-seat trial of this product of two versions and a second trial
+            // are activated on one computer (the activation log's view joined each version's row: one trial counted twice).
+            using var twoTrials = ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00",
+                "enforceMaxTrialsWhenActivating", "true", "numberOfTrialLicensesAllowedPerClient", "2");
+            using var client3 = twoTrials.CreateClient();
+            seats = XDocument.Parse(await Post(client3, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1",
+                "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+            key = XDocument.Parse(await Post(client3, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", seats), ("@b", key));
+            foreach (string k in new[] { seats, key })
+                Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client3, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"PCB-" +
+                    product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
