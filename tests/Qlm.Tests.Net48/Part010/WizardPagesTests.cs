@@ -93,6 +93,11 @@ public class WizardPagesTests
             wizard.PostInitialize();
             Assert.False(((Button)Field(wizard, "backButton")).Visible);
         }
+        // It hides every page (no start rule holds): the welcome page stays, as its Next keeps it (session 25: none showed).
+        if (!showEula)
+            using (Open(false, null, out QlmWizardControl wizard, w => { w.QlmShowWelcomePage = false; w.QlmShowActivationMethodPage = false;
+                w.QlmShowOnlineActivationPage = false; w.QlmShowOfflineActivationPage = false; w.QlmShowDeactivationPage = false; }))
+                Assert.IsType<wizardPageWelcome>(Field(wizard, "currentPage"));
         // 010's host LicenseFrm sets the wizard up again once its settings are loaded, before the form shows: no Back
         // either (the privacy page's set-up went to that page then, so the history held it before the welcome page).
         using (var form = new LanviTia.LicenseFrm("<QlmLicense/>"))

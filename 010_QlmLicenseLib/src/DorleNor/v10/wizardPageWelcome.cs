@@ -552,8 +552,9 @@ namespace DorleNor.v10
                 AttachLogo();
             }
 
-            // Hidden by the host, a set-up does not show it (set up again, Back led to it), as the wizard's start rule.
-            if (wizardParent == null || wizardParent.QlmShowWelcomePage)
+            // Hidden by the host, it shows only while the wizard has no page yet (the start rule goes on; every page hidden, it
+            // stays, as its Next does): set up again, it went into the history, and Back led to it.
+            if (wizardParent == null || wizardParent.QlmShowWelcomePage || wizardParent.CurrentPage == null)
                 ShowPage();
         }
 
