@@ -786,3 +786,7 @@ ALTER TABLE `EmailTemplates` MODIFY `EmailBody` LONGTEXT;
 -- A computer's activation of a key of several seats is found by its computer ID, which SQL Server compares with accents
 -- (Jürgen-PC is not Jurgen-PC) and MariaDB's default collation without: the second computer was answered as the first.
 ALTER TABLE `ActivationLog` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
+-- So are a computer's trials, in the keys and their history (session 25, review: Jurgen-PC was refused its first trial
+-- as Jürgen-PC's second, TrialExceeded).
+ALTER TABLE `LicenseKeys` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
+ALTER TABLE `LicenseKeysHistory` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;

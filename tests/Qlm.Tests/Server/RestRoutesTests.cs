@@ -260,6 +260,17 @@ namespace Qlm.Tests.Server
             foreach (string k in new[] { seats, key })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client3, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"PCB-" +
                     product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
+
+            // Session 25 (review): with one trial allowed, Jürgen-PC and Jurgen-PC are not refused their first trials for each other's
+            // or Jùrgen-PC's in the key history (keys and history compared computer IDs without accents, as the log did: TrialExceeded).
+            var (first, second) = (XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim(),
+                XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim());
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
+            ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate, Disabled) " +
+                "VALUES ('OLD', @pc, 'box', @p, 2, '2030-01-01', 0)", ("@pc", "Jùrgen-PC" + product), ("@p", product));
+            foreach (var (k, pc) in new[] { (first, "Jürgen-PC"), (second, "Jurgen-PC") })
+                Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"" + pc +
+                    product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
