@@ -539,6 +539,7 @@ namespace QlmRestService
                 if (CheckLicense(isResult, out err) == false)
                 {
                     isResult.WriteError(err); // (mend: the refusal written, as the other callers of CheckLicense write it)
+                    sign = false; // (mend: not signed, so the finally block closes the root)
                     return;
                 }
 
@@ -560,6 +561,10 @@ namespace QlmRestService
                         userData1, userData2, affiliateID, email,
                         oaep, sign, productID, majorVersion, minorVersion,
                         loadExternalXmlDoc, writeBOM, computerType);
+                }
+                else
+                {
+                    sign = false; // (mend: the parse's refusal is not signed either)
                 }
             }
             catch (Exception ex)

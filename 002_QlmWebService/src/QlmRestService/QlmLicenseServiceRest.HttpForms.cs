@@ -31,6 +31,7 @@ namespace QlmRestService
                 if (CheckLicense(isResult, out err) == false)
                 {
                     isResult.WriteError(err);
+                    sign = false; // not signed: the finally block closes the root
                     return;
                 }
 
@@ -51,6 +52,8 @@ namespace QlmRestService
                         userData1, userData2, affiliateID, email, oaep, sign, productID, majorVersion, minorVersion,
                         false, writeBOM, computerType);
                 }
+                else
+                    sign = false; // the parse's refusal, not signed either
             }
             catch (Exception ex)
             {

@@ -24,6 +24,9 @@ namespace Qlm.Tests.Server
             Assert.Equal("*", (await client.GetAsync("/PingHttp")).Headers.GetValues("Access-Control-Allow-Origin").Single());
         }
 
+        // A reply whose root element (the first after the XML declaration) is closed at its end.
+        private const string RootClosed = @"\?>\s*<(\w+)>[\s\S]*</\1>\s*$";
+
         // ValidateLicenseHttp is guarded by the server's check of its own licence (CheckLicense, cached in
         // Global.licenseValid): while the licence is not valid the route answers with the refusal; once it is
         // (set here by the test, as a passed check leaves it) the request gets past the check to its own arguments.
@@ -37,6 +40,9 @@ namespace Qlm.Tests.Server
             ServerHost.RefuseLicence();
             string refused = await client.GetStringAsync("/ValidateLicenseHttp?is_avkey=NOKEY&is_pcid=PC1");
             Assert.Contains("<error>The license of the license server is not valid (test).</error>", refused);
+            // Session 25: the refusal closes its root, as does its twin GetLicenseFileHttp's (both left open: no document)
+            Assert.Matches(RootClosed, refused);
+            Assert.Matches(RootClosed, await client.GetStringAsync("/GetLicenseFileHttp?is_avkey=NOKEY&is_pcid=PC1"));
 
             QlmWebService.Global.licenseValid = true;
             string passed = await client.GetStringAsync("/ValidateLicenseHttp?is_avkey=NOKEY&is_pcid=PC1");
@@ -44,6 +50,9 @@ namespace Qlm.Tests.Server
             Assert.NotEqual(refused, passed);
             // Session 21: the request names no key (its names are hidden), and the parse's error reaches the reply.
             Assert.Contains("<error", passed);
+            // Session 25: so do the parse's refusals
+            Assert.Matches(RootClosed, passed);
+            Assert.Matches(RootClosed, await client.GetStringAsync("/GetLicenseFileHttp?is_avkey=NOKEY&is_pcid=PC1"));
         }
     }
 }
