@@ -295,6 +295,7 @@ public class ActivationControlsTests
                 Type(control, "QlmActivationTextBoxComputerKey", maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }));
                 control.Activate(null, EventArgs.Empty);
                 Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo | MelleVio.ELicenseStatus.EKeyExpired, told);
+                Assert.StartsWith("Error activating the license", ((Control)typeof(DorleNor.QlmActivationControl).GetField("QlmLabelResult", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Text);
             }
             finally
             {

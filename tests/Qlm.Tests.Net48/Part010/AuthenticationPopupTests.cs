@@ -48,9 +48,10 @@ public class AuthenticationPopupTests
     [Fact]
     public void FacebookSignInHandsOnTheAuthorizationCodeTheServerSends()
     {
+        var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
         var server = WizardTests.LicenceServerOfTheTest(path => path.StartsWith("/me")
             ? "{\"id\":\"1001\",\"email\":\"ann@example.org\"}"
-            : "<ZenvoTor><result>Signed in.</result><authorizationCode>654321</authorizationCode></ZenvoTor>", null, out string url);
+            : "<ZenvoTor><result>Signed in.</result><authorizationCode>654321</authorizationCode></ZenvoTor>", null, out string url, bodies);
         var license = new QlmLicense();
         object utils = typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(license);
         utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
@@ -92,6 +93,7 @@ public class AuthenticationPopupTests
             Assert.Equal(DialogResult.OK, dialog.ShowDialog());
             Assert.Equal(EAuthProvider.Facebook, dialog.AuthProvider);
             Assert.Equal("654321", dialog.AuthorizationCode);
+            Assert.Contains(bodies, body => body.Contains("token-7")); // the sign-in's token goes with the request
             dialog = new QlmAuthenticationFrm(new QlmWizardControl { AuthenticationOptions = EAuthenticationOptions.QlmAuthentication }, license, url, "ann@example.org", "PC-ONE");
             button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnManual", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
             dialog.Shown += click;

@@ -17,6 +17,7 @@ public class BaseControlProxyTests
             control.baseProps.QlmVersion = string.Empty;
             control.baseProps.InitializeLicense();
             var timer = new Timer { Interval = 200 };
+            string reopened = null;
             timer.Tick += (s, e) =>
             {
                 var dialog = Application.OpenForms.Count > 0 ? Application.OpenForms[Application.OpenForms.Count - 1] as DorleNor.QlmProxySettingsFrm : null;
@@ -25,6 +26,12 @@ public class BaseControlProxyTests
                 timer.Stop();
                 Control Field(string name) => (Control)typeof(DorleNor.QlmProxySettingsFrm)
                     .GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                if (reopened == string.Empty)
+                {
+                    reopened = Field("txtProxyHost").Text;
+                    ((Button)Field("btnCancel")).PerformClick();
+                    return;
+                }
                 ((CheckBox)Field("chkProxyEnabled")).Checked = true;
                 Field("txtProxyUser").Text = "proxyuser";
                 Field("txtProxyDomain").Text = "office";
@@ -36,8 +43,9 @@ public class BaseControlProxyTests
             };
             timer.Start();
 
-            typeof(DorleNor.QlmBaseControl).GetMethod("ShowProxySettings", BindingFlags.NonPublic | BindingFlags.Instance)
+            System.Action show = () => typeof(DorleNor.QlmBaseControl).GetMethod("ShowProxySettings", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(control, new object[] { System.Drawing.Color.White, System.Drawing.Color.White });
+            show();
 
             QlmLicenseLib.QlmLicense license = control.QlmLicenseObject;
             Assert.True(license.UseProxyServer);
@@ -46,6 +54,11 @@ public class BaseControlProxyTests
             Assert.Equal("pw", license.ProxyPassword);
             Assert.Equal("127.0.0.1", license.ProxyHost);
             Assert.Equal(3128, license.ProxyPort);
+            // opened again, the dialog shows the settings set
+            reopened = string.Empty;
+            timer.Start();
+            show();
+            Assert.Equal("127.0.0.1", reopened);
         }
     }
 }

@@ -9,12 +9,14 @@ public class ProxySettingsTests
     [Fact]
     public void ProxyDialogHandsBackWhatWasTyped()
     {
-        using (var dialog = new DorleNor.v10.QlmProxySettingsFrm2(false, "", "", IsUtils.Strings.toSecureString(""), "", 0))
+        using (var dialog = new DorleNor.v10.QlmProxySettingsFrm2(false, "olduser", "", IsUtils.Strings.toSecureString(""), "", 0))
         {
             Control Field(string name) => (Control)typeof(DorleNor.v10.QlmProxySettingsFrm2)
                 .GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            string opened = null;
             dialog.Shown += (s, e) =>
             {
+                opened = Field("UserTextBox").Text;
                 ((CheckBox)Field("chkEnabled")).Checked = true;
                 Field("UserTextBox").Text = "proxyuser";
                 Field("DomainTextBox").Text = "office";
@@ -25,6 +27,7 @@ public class ProxySettingsTests
             };
 
             Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+            Assert.Equal("olduser", opened);
             Assert.True(dialog.ProxyEnabled);
             Assert.Equal("proxyuser", dialog.ProxyUser);
             Assert.Equal("office", dialog.ProxyDomain);
