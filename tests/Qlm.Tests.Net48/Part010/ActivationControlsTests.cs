@@ -223,9 +223,12 @@ public class ActivationControlsTests
                 MelleVio.ELicenseStatus told = 0;
                 control.QlmActivate += (status, text) => told = status;
                 ((RadioButton)typeof(DorleNor.QlmWebBasicActivationControl).GetField("qlmRadioButtonOffline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
-                Type(control, "_textBoxComputerKey", maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }));
+                string thisComputersKey = maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
+                Type(control, "_textBoxComputerKey", thisComputersKey);
                 control.Activate(null, EventArgs.Empty);
                 Assert.Equal(MelleVio.ELicenseStatus.EKeyPermanent, told);
+                control.baseProps.license.ReadKeys(ref stored, ref computerKey);
+                Assert.Equal(thisComputersKey, computerKey); // and stored
                 // then an expired computer key: refused, the licence's status (it was the key's: 514)
                 Type(control, "_textBoxComputerKey", maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }));
                 control.Activate(null, EventArgs.Empty);
@@ -296,6 +299,16 @@ public class ActivationControlsTests
                 control.Activate(null, EventArgs.Empty);
                 Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo | MelleVio.ELicenseStatus.EKeyExpired, told);
                 Assert.StartsWith("Error activating the license", ((Control)typeof(DorleNor.QlmActivationControl).GetField("QlmLabelResult", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Text);
+                // online, a key still to be activated: the test's own licence server activates it, its computer key is stored
+                string serverKey = maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(60), -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
+                var server = WizardTests.LicenceServerOfTheTest(path => "<ZenvoTor><result>Activated</result><pckey>" + serverKey + "</pckey></ZenvoTor>", null, out string url);
+                control.baseProps.QlmWebServiceUrl = url;
+                object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control.baseProps.license);
+                utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false); // encrypted, they would need the hidden key
+                ((RadioButton)typeof(DorleNor.QlmActivationControl).GetField("QlmRadioButtonOnline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
+                control.Activate(null, EventArgs.Empty);
+                server.Stop();
+                Assert.Contains(serverKey, System.IO.File.ReadAllText(file));
             }
             finally
             {
