@@ -690,7 +690,7 @@ SELECT lk.ID AS LicenseID, lk.*, p.ProductName, p.VendorID, c.FullName, c.Email,
   o.Notes AS OrganizationNotes, co.OrganizationID AS CustomerOrganizationID, co.OrganizationName AS CustomerOrganizationName,
   co.Notes AS CustomerOrganizationNotes, a.AffiliateName
 FROM LicenseKeys lk
-  LEFT JOIN Products p ON p.ID = lk.ProductID
+  LEFT JOIN Products p ON p.ID = lk.ProductID AND p.Major = lk.MajorVersion AND p.Minor = lk.MinorVersion
   LEFT JOIN Customers c ON c.CustomerID = lk.UserID
   LEFT JOIN CustomerOrganizations o ON o.OrganizationID = lk.OrganizationID
   LEFT JOIN CustomerOrganizations co ON co.OrganizationID = c.OrganizationID

@@ -154,6 +154,10 @@ namespace Qlm.Tests.Part009
             string email = $"t{Guid.NewGuid():N}@example.org";
             string key = Guid.NewGuid().ToString("N").Substring(0, 20).ToUpperInvariant();
             long customer = AddCustomerWithKey(email, key);
+            // Session 25: the key is of a product of two versions, numbered as the customer (the licence-info view joined each
+            // version's row: the key was mailed twice).
+            ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor) VALUES (@c, 'T', '1', '0'), (@c, 'T', '2', '0'); " +
+                "UPDATE LicenseKeys SET ProductID = @c WHERE UserID = @c", ("@c", customer));
             string template = "T" + Guid.NewGuid().ToString("N");
             ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your keys', 'Keys: %ActivationKey%')", ("@t", template + ".html"));
             var smtp = new TcpListener(IPAddress.Loopback, 0);
@@ -169,13 +173,13 @@ namespace Qlm.Tests.Part009
             {
                 await CustomerSite.PostForm(client, $"/QlmEmailLicense?is_emailtemplate={template}", ("EmailAddress", email));
 
-                Assert.Contains("Keys: " + Regex.Replace(key, ".{5}(?!$)", "$0-"), await mail.WaitAsync(TimeSpan.FromSeconds(30)));
+                Assert.Single(Regex.Matches(await mail.WaitAsync(TimeSpan.FromSeconds(30)), "Keys: " + Regex.Replace(key, ".{5}(?!$)", "$0-")));
             }
             finally
             {
                 smtp.Stop();
                 ServerDb.Scalar(unset);
-                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName = @t; DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE CustomerID = @c",
+                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName = @t; DELETE FROM LicenseKeys WHERE UserID = @c; DELETE FROM Customers WHERE CustomerID = @c; DELETE FROM Products WHERE ID = @c",
                     ("@t", template + ".html"), ("@c", customer));
             }
         }
