@@ -81,12 +81,15 @@ namespace Qlm.Tests.Part014
 
                 string code = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(key)).ComputeTotp();
                 string action = WebUtility.HtmlDecode(Regex.Match(step, "<form[^>]* action=\"([^\"]*)\"").Groups[1].Value);
-                HttpResponseMessage signedIn = await client.PostAsync(action, new FormUrlEncodedContent(new Dictionary<string, string>
+                Task<HttpResponseMessage> Post(string twoFactorCode) => client.PostAsync(action, new FormUrlEncodedContent(new Dictionary<string, string>
                 {
                     ["_handler"] = "login-with-2fa",
-                    ["Input.TwoFactorCode"] = code.Substring(0, 3) + " " + code.Substring(3),
+                    ["Input.TwoFactorCode"] = twoFactorCode,
                     ["__RequestVerificationToken"] = Regex.Match(step, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
                 }));
+                // A wrong code is refused on the step's page.
+                Assert.Contains("Error: Invalid authenticator code.", await (await Post(((int.Parse(code) + 500_000) % 1_000_000).ToString("D6"))).Content.ReadAsStringAsync());
+                HttpResponseMessage signedIn = await Post(code.Substring(0, 3) + " " + code.Substring(3));
                 Assert.Equal(HttpStatusCode.Redirect, signedIn.StatusCode);
                 Assert.StartsWith("/QlmPortal?filter=x&QlmSessionToken=", signedIn.Headers.Location.PathAndQuery);
                 Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => Regex.IsMatch(c, "^.AspNetCore.Identity.Application=[^;]+; expires="));

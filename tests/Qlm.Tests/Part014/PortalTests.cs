@@ -86,6 +86,8 @@ namespace Qlm.Tests.Part014
             string page = await posted.Content.ReadAsStringAsync();
             Assert.Equal(HttpStatusCode.OK, posted.StatusCode);
             Assert.Contains("alert alert-", page);
+            // The refusal is the licence check's: the user group's check, which comes after it, is not reached.
+            Assert.DoesNotContain("GroupValidationFailure", page);
             Assert.Contains("name=\"Input.Username\"", page);
             Assert.DoesNotContain(posted.Headers.TryGetValues("Set-Cookie", out var cookies) ? cookies : Array.Empty<string>(),
                 c => c.StartsWith(".AspNetCore.Identity.Application="));
@@ -131,7 +133,7 @@ namespace Qlm.Tests.Part014
             HttpResponseMessage response = await client.GetAsync("/Culture/Set?culture=fr-FR&redirectUri=%2FAccount%2FLogin");
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
             Assert.Equal("/Account/Login", response.Headers.Location.OriginalString);
-            Assert.Contains(response.Headers.GetValues("Set-Cookie"), c => c.Contains("c%3Dfr-FR"));
+            Assert.Contains(response.Headers.GetValues("Set-Cookie"), c => c.Contains("c%3Dfr-FR%7Cuic%3Dfr-FR"));
         }
 
         // Fault mended: the portal did not serve the scripts its document links: the framework's blazor.web.js (the SDK adds it only
