@@ -765,18 +765,22 @@ namespace Qlm.Tests.Part014
             string[] csv = Encoding.UTF8.GetString(export.ExportToCsv(rows, columns, "yyyy-MM-dd")).TrimStart('\uFEFF')
                 .Split("\r\n", StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(3, csv.Length);
+            Assert.Equal("\"Email\",\"Activation Key\",\"Subscription Expiry Date\"", csv[0]);
             Assert.Equal("\"one@example.test\",\"AK-ONE\",\"\t2027/03/04\"", csv[1]);
             Assert.Equal("\"two@example.test\",\"AK-TWO\",\"\"", csv[2]);
 
             using (var book = new XLWorkbook(new MemoryStream(export.ExportToXlsx(rows, columns, "yyyy-MM-dd"))))
             {
                 IXLWorksheet sheet = book.Worksheet(1);
+                Assert.Equal(("Activation Key", "AK-ONE"), (sheet.Cell(1, 2).GetString(), sheet.Cell(2, 2).GetString()));
                 Assert.Equal("AK-TWO", sheet.Cell(3, 2).GetString());
                 Assert.Equal("two@example.test", sheet.Cell(3, 1).GetString());
             }
 
             byte[] pdf = export.ExportToPdf(rows, columns, "yyyy-MM-dd");
             Assert.Equal("%PDF", Encoding.ASCII.GetString(pdf, 0, 4));
+            string page = Encoding.ASCII.GetString(new iTextSharp.text.pdf.PdfReader(pdf).GetPageContent(1));
+            Assert.All(new[] { "(Activation Key)", "(AK-ONE)", "(two@example.test)" }, text => Assert.Contains(text, page));
         }
 
         // Job 6: the migration controller reports the licence server's users without a profile, and the migration
