@@ -132,6 +132,8 @@ namespace Qlm.Tests.Part014
                 ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = licences })));
             await renderer.Dispatcher.InvokeAsync(() => Call(page, "ApplyLicenseFilter", CriteriaOperator.Parse("[ActivationKey] = 'AK-S23-0'")));
             Assert.Equal(0, Get(page, "ActivationSlotsUsed"));
+            // The licence grid shows only the licence the filter names.
+            Assert.Equal(1, ((DevExpress.Blazor.IGrid)Get(page, "grid2")).GetVisibleRowCount());
             // The licence and customer grids' summaries count keys and e-mails (before, written texts: no count).
             foreach (var (grid, field) in new[] { ("BuildLicenseGrid", "ActivationKey"), ("RenderCustomerGrid", "Email") })
             {
