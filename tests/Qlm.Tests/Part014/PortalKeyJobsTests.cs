@@ -328,10 +328,12 @@ namespace Qlm.Tests.Part014
             await Call(picker, "LoadLicenseDataAsync");
             // Session 20: engine 6's list as the full one: "Trial hybrid" is trial, 2 (its "Trial floating" was trial).
             await Call(picker, "SetEngineVersion", "6");
-            foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 1), ("NumberOfActivations", 1), ("LicenseModel", "Trial hybrid") })
+            foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 2), ("NumberOfActivations", 3), ("LicenseModel", "Trial hybrid") })
                 Set(Get(picker, "Model"), name, value);
             await Call(picker, "LoadProductsAsync");
-            Assert.Equal(before + 2, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            // Two keys of three activations each.
+            Assert.Equal(3, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
+            Assert.Equal(before + 3, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Assert.Equal(group, ServerDb.Scalar("SELECT AffiliateID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal(2, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
             SoapSelectorTests.RemoveProduct(other);
