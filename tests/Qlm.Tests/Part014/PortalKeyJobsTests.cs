@@ -209,6 +209,7 @@ namespace Qlm.Tests.Part014
             finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null; }
 
             Assert.Equal("PC-S8C", Column(key, "ComputerID"));
+            Assert.Equal("HOST-S8C", Column(key, "ComputerName"));
             Assert.Equal(session.UserProfile.AffiliateID, Column(key, "AffiliateID"));
             await control.SetParametersAsync(opened); // the page's render for the reply's error popup: what was typed stays
             Assert.Equal("PC-S8C", Get(control, "ComputerId"));
