@@ -538,6 +538,7 @@ namespace Qlm.Tests.Part014
                 Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)), (string)Get(control, "_message"));
                 Assert.Contains("RCPT TO:<buyer@example.test>", smtp.Mail.Result);
                 Assert.Contains("To: \"Tom & Jerry <Sales>\" <buyer@example.test>", smtp.Mail.Result);
+                Assert.Contains("Subject: Your licence", smtp.Mail.Result);
                 Assert.Contains("<p>Thank you</p>", smtp.Mail.Result);
 
                 // A mail the SMTP server refuses: the mailer's own events go to the licence database's EventLog.
