@@ -458,9 +458,10 @@ namespace Qlm.Tests.Part014
                 // switch was read as a property "0" of a category DraretorHosted: never set, so one was made).
                 env.App.License.SetServerProperties(env.App.webServiceUrl, "<QlmLicense><Public><ServerProp Cat='' Name='DraretorHosted' Val='false'/></Public></QlmLicense>", out _);
                 control = env.Attach(new QlmCreateCustomerControl(), scope);
-                Set(control, "Email", "s19" + email); Set(control, "Company", org + " Inc");
+                Set(control, "Email", "s19" + email); Set(control, "Company", org + " Inc"); Set(control, "Phone", "555 0119");
                 await Call(control, "OnOk");
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
+                Assert.Equal(org + " Inc/555 0119", ServerDb.Scalar("SELECT CONCAT(Company, '/', Phone) FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
             }
             finally
             {
