@@ -209,6 +209,7 @@ namespace Qlm.Tests.Part014
             finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null; }
 
             Assert.Equal("PC-S8C", Column(key, "ComputerID"));
+            Assert.Equal("HOST-S8C", Column(key, "ComputerName"));
             Assert.Equal(session.UserProfile.AffiliateID, Column(key, "AffiliateID"));
             await control.SetParametersAsync(opened); // the page's render for the reply's error popup: what was typed stays
             Assert.Equal("PC-S8C", Get(control, "ComputerId"));
@@ -330,10 +331,12 @@ namespace Qlm.Tests.Part014
             await Call(picker, "LoadLicenseDataAsync");
             // Session 20: engine 6's list as the full one: "Trial hybrid" is trial, 2 (its "Trial floating" was trial).
             await Call(picker, "SetEngineVersion", "6");
-            foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 1), ("NumberOfActivations", 1), ("LicenseModel", "Trial hybrid") })
+            foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 2), ("NumberOfActivations", 3), ("LicenseModel", "Trial hybrid") })
                 Set(Get(picker, "Model"), name, value);
             await Call(picker, "LoadProductsAsync");
-            Assert.Equal(before + 2, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            // Two keys of three activations each.
+            Assert.Equal(3, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
+            Assert.Equal(before + 3, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Assert.Equal(group, ServerDb.Scalar("SELECT AffiliateID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal(2, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
             SoapSelectorTests.RemoveProduct(other);
@@ -457,9 +460,10 @@ namespace Qlm.Tests.Part014
                 // switch was read as a property "0" of a category DraretorHosted: never set, so one was made).
                 env.App.License.SetServerProperties(env.App.webServiceUrl, "<QlmLicense><Public><ServerProp Cat='' Name='DraretorHosted' Val='false'/></Public></QlmLicense>", out _);
                 control = env.Attach(new QlmCreateCustomerControl(), scope);
-                Set(control, "Email", "s19" + email); Set(control, "Company", org + " Inc");
+                Set(control, "Email", "s19" + email); Set(control, "Company", org + " Inc"); Set(control, "Phone", "555 0119");
                 await Call(control, "OnOk");
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
+                Assert.Equal(org + " Inc/555 0119", ServerDb.Scalar("SELECT CONCAT(Company, '/', Phone) FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
             }
             finally
             {
@@ -537,6 +541,7 @@ namespace Qlm.Tests.Part014
                 Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)), (string)Get(control, "_message"));
                 Assert.Contains("RCPT TO:<buyer@example.test>", smtp.Mail.Result);
                 Assert.Contains("To: \"Tom & Jerry <Sales>\" <buyer@example.test>", smtp.Mail.Result);
+                Assert.Contains("Subject: Your licence", smtp.Mail.Result);
                 Assert.Contains("<p>Thank you</p>", smtp.Mail.Result);
 
                 // A mail the SMTP server refuses: the mailer's own events go to the licence database's EventLog.
