@@ -790,3 +790,6 @@ ALTER TABLE `ActivationLog` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca
 -- as Jürgen-PC's second, TrialExceeded).
 ALTER TABLE `LicenseKeys` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
 ALTER TABLE `LicenseKeysHistory` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
+-- And a key's illegal computers (session 25, review: after Jurgen-PC asked for Jürgen-PC's key and was listed, Jürgen-PC
+-- was refused its own key as the illegal computer).
+ALTER TABLE `IllegalComputers` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;

@@ -259,5 +259,22 @@ namespace Qlm.Tests.Server
                 ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE ComputerID=@c", ("@c", computer));
             }
         }
+
+        // IsIllegalComputer through SOAP: a computer asking for a key bound to another is listed as illegal for it, and
+        // the key's own computer is not, though its ID differs only by an accent (session 25, review: the list compared
+        // computer IDs without accents, and Jürgen-PC was refused its own key once Jurgen-PC had asked for it).
+        [Fact]
+        public async Task OnlyTheComputerAskingForAnotherComputersKeyIsListedIllegal() => await WithProduct(async (client, productId) =>
+        {
+            QlmWebService.Global.licenseValid = true;
+            string key = KeyOf(await Post(client, IssueKey(productId)));
+            await Post(client, Activate(key, productId, "Jürgen-PC"));
+            string Ask(string computerID) => $"<IsIllegalComputer xmlns=\"{Ns}\"><eActivationKey>{key}</eActivationKey><computerKey />" +
+                $"<computerID>{computerID}</computerID><computerName>box</computerName><qlmVersion>6.0.00</qlmVersion></IsIllegalComputer>";
+
+            Assert.Contains("<error>RegisteredComputer</error>", await Post(client, Ask("Jurgen-PC")));
+            Assert.Contains("is listed as illegal", await Post(client, Ask("Jurgen-PC")));
+            Assert.DoesNotContain("is listed as illegal", await Post(client, Ask("Jürgen-PC")));
+        });
     }
 }
