@@ -399,10 +399,12 @@ namespace Qlm.Tests.Part014
             await client.GetAsync("/Account/Logout");
             portal.LicenceCheckPassed();
             await portal.LogOn(client, user.UserName, Password);
-            Assert.StartsWith("/Account/Login?", (await client.GetAsync("/QlmPortal")).Headers.Location?.OriginalString);
+            Uri signedOut = (await client.GetAsync("/QlmPortal?ctx=1")).Headers.Location;
+            Assert.StartsWith("/Account/Login?", signedOut?.OriginalString);
             portal.LicenceCheckPassed();
-            Uri last = (await portal.LogOn(client, user.UserName, Password)).Headers.Location;
-            Assert.Contains("QlmSessionToken=", last.OriginalString);
+            // The log-on there goes back to the page asked for (it was handed as an empty RequestedUrl, read by nothing: /Home).
+            Uri last = (await portal.LogOn(client, user.UserName, Password, page: signedOut.OriginalString)).Headers.Location;
+            Assert.StartsWith("/QlmPortal?ctx=1&QlmSessionToken=", last.PathAndQuery);
 
             // The signed-in user's customer deleted, then (back, signed in again) the user: the next page signs the user out and
             // the session ends; the next log-on in the browser (the user's own, another user's) reaches the portal. Before, those

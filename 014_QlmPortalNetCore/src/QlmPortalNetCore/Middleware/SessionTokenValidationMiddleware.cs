@@ -190,7 +190,9 @@ namespace QlmPortalNetCore.Middleware
                     sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                     await signInManager.SignOutAsync();
 
-                    context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
+                    // The page asked for, under the name the log-in page returns to after the log-on (RequestedUrl, read by nothing,
+                    // was empty for an address typed or kept after a browser restart: the log-on went to /Home).
+                    context.Response.Redirect($"{_pathBase}/Account/Login?ReturnUrl={System.Web.HttpUtility.UrlEncode($"{_pathBase}{context.Request.Path}{context.Request.QueryString}")}&Message=");
                     return;
                 }
 
