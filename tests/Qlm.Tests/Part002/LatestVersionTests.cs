@@ -39,6 +39,11 @@ namespace Qlm.Tests.Part002
                 Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(latest, ref info, ref message), latest);
                 Assert.Equal("2.3", info.LatestVersion);
                 Assert.Equal("http://127.0.0.1/dl/2.3", info.LatestVersionUrl);
+                // Session 25: a major version asked for gets its own release's
+                latest = await (await client.PostAsync("/api/v1/QlmApi/GetLatestVersion", new StringContent(body.Replace("\"majorVersion\":-1",
+                    "\"majorVersion\":1"), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(latest, ref info, ref message), latest);
+                Assert.Equal("1.5", info.LatestVersion);
 
                 QlmWebService.Global.licenseValid = true;
                 string eligible = await (await client.PostAsync("/api/v1/QlmApi/GetLatestEligibleVersion",

@@ -125,6 +125,7 @@ namespace Qlm.Tests.Part002
             using var client = factory.CreateClient();
             ZallaTra.ZallaTraFactory.Initialize("odbc");
             ServerDb.SetProperty("", "customer_deleted", hook);
+            ServerDb.SetProperty("", "webHookSecretKey", "secret" + tag);
             var received = new ConcurrentQueue<string>();
             using var listener = Listen(hook, received);
             try
@@ -135,10 +136,12 @@ namespace Qlm.Tests.Part002
                 string post = Assert.Single(received);
                 Assert.Contains("\"Email\":\"" + email + "\"", post);
                 Assert.Contains("\"CustomerEvent\":2", post);
+                // Session 25: signed with the server's webhook secret
+                Assert.Equal(QlmServerUtils.QlmWebHook.getHashSha256(post[(post.IndexOf(' ') + 1)..] + "secret" + tag), post[..post.IndexOf(' ')]);
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName='customer_deleted'");
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName IN ('customer_deleted', 'webHookSecretKey')");
                 ServerDb.Scalar("DELETE FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook));
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", email));
             }

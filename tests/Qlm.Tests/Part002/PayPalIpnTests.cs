@@ -32,7 +32,7 @@ namespace Qlm.Tests.Part002
                 byte[] answer = System.Text.Encoding.ASCII.GetBytes("VERIFIED");
                 ctx.Response.OutputStream.Write(answer, 0, answer.Length);
                 ctx.Response.Close();
-                _ = Task.Run(() => { for (int i = 0; i < 2; i++) { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes("VERIFIED")); cart.Response.Close(); } });
+                _ = Task.Run(() => { for (int i = 0; i < 3; i++) { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes(i < 2 ? "VERIFIED" : "INVALID")); cart.Response.Close(); } });
                 return posted;
             });
             var properties = new[] { ("paypal", "paypalUrl", $"http://127.0.0.1:{port}/"), ("paypal", "qlmWebServiceUrl", "http://127.0.0.1:9/api/v1/QlmApi"),
@@ -70,6 +70,12 @@ namespace Qlm.Tests.Part002
                 await client.PostAsync("/api/PayPalIpn/notify", new StringContent($"txn_type=web_accept&payment_status=Completed&txn_id=TXN-O{id}&item_number=IPN-O%27{id}",
                     System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
                 Assert.Contains("&is_productid=44", Logged(104));
+                // Session 25: a notification PayPal does not verify asks for no key
+                lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT MAX(ID) FROM EventLog"));
+                await client.PostAsync("/api/PayPalIpn/notify", new StringContent(form.Replace("TXN-", "TXN-I"),
+                    System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
+                Assert.Equal("Paypal response:INVALID", Logged(30));
+                Assert.Equal(string.Empty, Logged(104));
             }
             finally
             {

@@ -39,13 +39,19 @@ namespace Qlm.Tests.Part002
                 Assert.Contains(">HKBand<", location);
                 Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-S9", until, out string checkedOut), checkedOut);
                 Assert.Equal(until, ServerDb.Scalar("SELECT OfflineExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+                // Session 25: a key of two seats keeps it on the computer's activation-log row
+                ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, NumLicenses) VALUES (@k, 2); " +
+                    "INSERT INTO ActivationLog (ActivationKey, ComputerID) VALUES (@k, 'PC-S9')", ("@k", key + "M"));
+                Assert.True(license.CheckOutForOfflineUsage(url, key + "M", "PC-S9", until, out checkedOut), checkedOut);
+                Assert.Equal(until, ServerDb.Scalar("SELECT OfflineExpiryDate FROM ActivationLog WHERE ActivationKey=@k", ("@k", key + "M")));
 
                 Assert.False(license.SetFloatingLicenseLocation(url, key + "X", "HKBand", out _));
                 Assert.False(license.CheckOutForOfflineUsage(url, key + "X", "PC-S9", until, out _));
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey IN (@k, @m); DELETE FROM ActivationLog WHERE ActivationKey=@m",
+                    ("@k", key), ("@m", key + "M"));
             }
         }
 

@@ -81,6 +81,9 @@ namespace Qlm.Tests.Server
                 var calls = ServerDb.Scalar("select CallCount from ApiUsageMonthly where Customer=@c and Year=@y and Month=@m and Operation='PingHttp'",
                     ("@c", customer), ("@y", now.Year), ("@m", now.Month));
                 Assert.Equal(1L, Convert.ToInt64(calls));
+                // Session 25: with the bytes of its reply
+                Assert.Equal(5L, Convert.ToInt64(ServerDb.Scalar("select TotalResponseBytes from ApiUsageMonthly where Customer=@c and Operation='PingHttp'",
+                    ("@c", customer))));
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("select CallCount from ApiUsageMonthly where Customer=@c and Operation=@c", ("@c", page))));
                 Assert.Equal("1/2", ServerDb.Scalar("select concat(count(*),'/',sum(CallCount)) from ApiUsageMonthly where Customer=@c and IFNULL(Operation,'')=''", ("@c", customer)));
             }

@@ -67,6 +67,8 @@ namespace Qlm.Tests.Server
             string reply = await client.GetStringAsync(Api + "PingHttp");
 
             Assert.Contains("<ServiceUrl>http://localhost/api/v1/QlmApi</ServiceUrl>", reply);
+            // Session 25: with no error
+            Assert.DoesNotContain("<error>", reply);
         }
 
         // From the start the server's licence check refuses the REST jobs (here the operations written for this
@@ -288,6 +290,8 @@ namespace Qlm.Tests.Server
 
             Assert.Equal(first + 1, Convert.ToInt32(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))));
             Assert.Equal((first + 1).ToString(), XDocument.Parse(reply).Root.Element("userID")?.Value);
+            // Session 25: under the name it was added with
+            Assert.Equal("Ann Example", ServerDb.Scalar("SELECT FullName FROM Customers WHERE Email = @e", ("@e", email)));
 
             // Session 18: an organisation's domains are patterns ('%' a wildcard, as AddUser's domain match reads them);
             // UpdateCustomersOrganizationByDomain put '%@' before each, so it joined no customer.
@@ -340,6 +344,8 @@ namespace Qlm.Tests.Server
             string installId = XDocument.Parse(reply).Root.Element("installid")?.Value;
             Assert.True(installId != null, reply);
             Assert.Equal(computer, ServerDb.Scalar("SELECT ComputerID FROM AnalyticsInstalls WHERE InstallID = @i", ("@i", installId)));
+            // Session 25: with the key it was made for
+            Assert.Equal("K1", ServerDb.Scalar("SELECT ActivationKey FROM AnalyticsInstalls WHERE InstallID = @i", ("@i", installId)));
         });
 
         // Admin data sync: DownloadProducts hands the products (with the product just added) as a data set.
