@@ -191,7 +191,7 @@ namespace QlmPortalNetCore.Middleware
                     await signInManager.SignOutAsync();
 
                     // The page asked for, under the name the log-in page returns to after the log-on (RequestedUrl, read by nothing,
-                    // was empty for an address typed or kept after a browser restart: the log-on went to /Home).
+                    // held the Referer's page, the log-in page in an address kept after a log-on, or nothing: the log-on went to /Home).
                     context.Response.Redirect($"{_pathBase}/Account/Login?ReturnUrl={System.Web.HttpUtility.UrlEncode($"{_pathBase}{context.Request.Path}{context.Request.QueryString}")}&Message=");
                     return;
                 }
