@@ -66,6 +66,8 @@ public class AuthenticationPopupTests
             {
                 if (late)
                     login.Close(); // a message box or a popup left open
+                else if (login.GetType().Name == "MessageBoxForm")
+                    ticks = 100; // a message box shown: the next tick closes it and the popup
                 if (login.GetType().Name == "QlmAuthorizationCodeFrm" && login.Visible)
                 {
                     var box = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<TextBox>(login.Controls));
