@@ -793,3 +793,9 @@ ALTER TABLE `LicenseKeysHistory` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb
 -- And a key's illegal computers (session 25, review: after Jurgen-PC asked for Jürgen-PC's key and was listed, Jürgen-PC
 -- was refused its own key as the illegal computer).
 ALTER TABLE `IllegalComputers` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
+-- And a computer's recorded installs (session 25, collation2: GetAnalyticsInfo of Jürgen-PC answered Jurgen-PC's install).
+ALTER TABLE `AnalyticsInstalls` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
+-- And a customer's e-mail, with the portal accounts' that the Profiles view joins it to (session 25, collation2: AddUser
+-- of ánn@example.com was answered as ann@example.com's customer and added none).
+ALTER TABLE `Customers` MODIFY `Email` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
+ALTER TABLE `AspNetUsers` MODIFY `Email` VARCHAR(256) COLLATE utf8mb4_uca1400_as_ci;

@@ -81,6 +81,8 @@ namespace Qlm.Tests.Part002
             // Session 19: for a computer with no install the REST reply left out the server's message, read as success.
             Assert.False(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-NONE", out _, out message));
             Assert.Contains(key, message);
+            // Session 25: a computer whose ID differs by an accent only was answered the other's install (MariaDB's collation).
+            Assert.False(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-ÍNFO", out AnalyticsInfo other, out message), other.InstallID);
             // Session 14: from a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server applies) the
             // reply wrote the unset expiry and uninstall dates in that calendar, which cannot hold them: HTTP 500; and its
             // install and last-access dates in that calendar's years, which the library reads invariant.

@@ -322,6 +322,9 @@ namespace Qlm.Tests.Server
             // Session 22: an organisation update the store refuses (notes past the column's size) answers an error, not "updated"
             Assert.Contains("<error>", await Post(client, "UpdateOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first +
                 ",\"OrganizationName\":\"" + first + "\",\"OrganizationNotes\":\"" + new string('n', 70000) + "\"}}"));
+            // Session 25: an address differing by an accent only was refused as the customer's (MariaDB's collation).
+            reply = await Post(client, "AddUser", "{\"customerName\":\"Ánn Example\",\"eCustomerEmail\":\"ánn" + first + "@example.com\"}");
+            Assert.Equal((first + 2).ToString(), XDocument.Parse(reply).Root.Element("userID")?.Value);
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
