@@ -45,6 +45,9 @@ namespace Qlm.Tests.Server
             Assert.Equal(name + "@example.test", ServerDb.Scalar("SELECT Email FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
             Assert.Equal("V7", mgr.GetVendorID(name));
             Assert.Equal(MembershipCreateStatus.DuplicateUserName, mgr.AddAspUserAccount(ua, ref message));
+            // Session 25: another account of an e-mail differing by an accent only was refused as the same (MariaDB's collation).
+            Assert.Equal(MembershipCreateStatus.Success, mgr.AddAspUserAccount(new QlmUserAccount { UserName = name + "b",
+                Password = ua.Password, Email = "ú" + ua.Email.Substring(1) }, ref message));
             // Session 17: a new account of an upload is stored locked as sent (it was open), and the account downloaded
             // (no security question in the data set) and uploaded back keeps its question (it was blanked).
             Assert.NotEqual(DBNull.Value, ServerDb.Scalar("SELECT LockoutEnd FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
