@@ -796,7 +796,9 @@ ALTER TABLE `IllegalComputers` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_
 -- And a computer's recorded installs (session 25, collation2: GetAnalyticsInfo of Jürgen-PC answered Jurgen-PC's install).
 ALTER TABLE `AnalyticsInstalls` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
 -- And a customer's e-mail, with the accounts' that the Profiles view joins it to (session 25, collation2: AddUser of
--- ánn@example.com was answered as ann@example.com's customer and added none; an account of ú...@ refused as u...@'s).
-ALTER TABLE `Customers` MODIFY `Email` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
+-- ánn@example.com was answered as ann@example.com's customer and added none; an account of ú...@ refused as u...@'s;
+-- SubscribeToMailList of máil...@ took mail...@ off the list).
+ALTER TABLE `Customers` MODIFY `Email` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci,
+  MODIFY `QlmUsers` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci AS (`Email`) VIRTUAL;
 ALTER TABLE `AspNetUsers` MODIFY `Email` VARCHAR(256) COLLATE utf8mb4_uca1400_as_ci,
   MODIFY `NormalizedEmail` VARCHAR(256) COLLATE utf8mb4_uca1400_as_ci;

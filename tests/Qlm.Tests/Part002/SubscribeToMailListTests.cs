@@ -37,6 +37,9 @@ namespace Qlm.Tests.Part002
                 await client.GetAsync("/SubscribeToMailListHttp?Email=" + Uri.EscapeDataString(email) + "&addToList=true");
                 Assert.Equal("1,1", Convert.ToString(ServerDb.Scalar(
                     "SELECT CONCAT(Registration, ',', NoSendRegistration) FROM Customers WHERE Email=@e", ("@e", email))));
+                // Session 25: an address differing by an accent only left the list for this customer (MariaDB's collation).
+                await client.GetAsync("/SubscribeToMailListHttp?Email=" + Uri.EscapeDataString("má" + email.Substring(2)) + "&addToList=false");
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT NoSendRegistration FROM Customers WHERE Email=@e", ("@e", email))));
             }
             finally
             {
