@@ -643,8 +643,9 @@ internal static class QlmServerProperties
 internal static class QlmServiceConstants
 {
     public const string AdminKeyFullAccess = "AdminKeyFullAccess";
-    public const string AuditTrailServerPropertyChanged = "AuditTrailServerPropertyChanged";
-    public const string AuditTrailServerPropertyChangedNoValues = "AuditTrailServerPropertyChangedNoValues";
+    // The audit texts of SetServerProperties, as QlmServerPropertyMgr's own property audit words them.
+    public const string AuditTrailServerPropertyChanged = "'{0}' changed from '{1}' to '{2}'";
+    public const string AuditTrailServerPropertyChangedNoValues = "'{0}' changed";
     public const string AuditTrailSource = "AuditTrailSource";
     public const string ExtensionLibName = "ExtensionLibName";
     public const string WebsitesLibName = "WebsitesLibName";

@@ -85,10 +85,16 @@ namespace Qlm.Tests.Part002
                     new StringContent("{}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
             string backup = await (await client.PostAsync("/api/v1/QlmApi/GetTableDataForBackup",
                 new StringContent("{\"eTable\":\"Customers\",\"filter\":\"\",\"maxRecords\":-1}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+            // Session 25: a changed value's audit row names the property and both values (it held its constant's name alone).
+            string changed = "@c" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".example";
+            await client.PostAsync("/api/v1/QlmApi/SetServerProperties", new StringContent("{\"ePropertiesXml\":\"<QlmLicense><Public>" +
+                "<ServerProp Cat='' Name='bannedEmailProviders' Val='" + changed + "'/></Public></QlmLicense>\"}", Encoding.UTF8, "application/json"));
+            object audited = ServerDb.Scalar("SELECT COUNT(*) FROM AuditTrail WHERE EventDescription LIKE @d", ("@d", "%'bannedEmailProviders' changed from '@b.example' to '" + changed + "'%"));
             ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('bannedEmailProviders', 'genericEmailProviders', 'dataTransferLocally')");
             Assert.Contains("Application error", backup);
             Assert.Contains("@b.example", reply);
             Assert.Contains("@g.example", reply);
+            Assert.Equal(1L, audited);
         }
     }
 }
