@@ -179,9 +179,9 @@ namespace QlmLicenseServer
                 connectionstr = IsMiscPT.HideConnectionStringInfo(QlmLicenseServiceRest.GetConnectionString());
                 dbconn = QlmLicenseServiceRest.GetConnection(qlmContext);
 
-                // A null connection is reported as error 2000, while an exception is reported as
-                // 3000 and also logged.
-                if (dbconn != null)
+                // A null or unopened connection is reported as error 2000, while an exception is
+                // reported as 3000 and also logged.
+                if (dbconn != null && dbconn.State == System.Data.ConnectionState.Open)
                     isResult.WriteResult(string.Format(QlmLicenseServiceRest.GetResource("qlmws_msg_connstrok"), connectionstr));
                 else
                     isResult.WriteError(string.Format(QlmLicenseServiceRest.GetResource("qlmws_msg_connstrerr"), connectionstr), 2000);

@@ -75,6 +75,12 @@ namespace Qlm.Tests.Part002
             string message = string.Empty;
             Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(reply, ref info, ref message), reply);
             Assert.False(string.IsNullOrEmpty(message), reply);
+
+            // A database it cannot open (a wrong password) is an error (the unopened connection was answered as good).
+            using var wrongPassword = ServerHost.Create("encryptArgs", "false", "QlmWebServiceSettings:ConnectionString", ServerDb.OdbcConnectionString.Replace("Password=", "Password=wrong"));
+            response = await wrongPassword.CreateClient().PostAsync("/api/v1/QlmApi/ValidateDbConnection", new StringContent("{}", Encoding.UTF8, "application/json"));
+            reply = await response.Content.ReadAsStringAsync();
+            Assert.False(new QlmLicenseLib.QlmLicense().ParseResults(reply, ref info, ref message), reply);
         }
 
         // The products download (REST DownloadProducts) behind the server's licence check, read as QlmProductMgr.DownloadProduct
