@@ -596,6 +596,13 @@ namespace Qlm.Tests.Part014
                 Assert.Contains("RCPT TO:<" + user.Email + ">", smtp.Mail.Result);
                 var link = new Uri(WebUtility.HtmlDecode(Regex.Match(smtp.Mail.Result, "href='([^']+)'").Groups[1].Value));
                 Assert.Contains("name=\"Input.Code\"", await client.GetStringAsync(link.PathAndQuery));
+                // The link's code is the user's reset token: it sets the user's password.
+                using (IServiceScope scope = portal.Services.CreateScope())
+                {
+                    var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+                    string token = Encoding.UTF8.GetString(Microsoft.AspNetCore.WebUtilities.WebEncoders.Base64UrlDecode(System.Web.HttpUtility.ParseQueryString(link.Query)["code"]));
+                    Assert.True((await users.ResetPasswordAsync(await users.FindByIdAsync(user.Id), token, "R3set-Passw0rd")).Succeeded);
+                }
 
                 ApplicationUser asked = await portal.UserOfANewGroup(Password, setUser: u => { u.Email = u.UserName + "@example.test"; u.SecurityQuestion = "First pet?"; u.SecurityAnswer = "Rex"; });
                 (error, page) = await Submit(asked.UserName);
@@ -795,9 +802,12 @@ namespace Qlm.Tests.Part014
             var serverUsers = services.GetRequiredService<UserManager<QlmIdentityUser>>();
             var user = new QlmIdentityUser { UserName = "mu" + Guid.NewGuid().ToString("N").Substring(0, 8) };
             Assert.True((await serverUsers.CreateAsync(user, Password)).Succeeded);
+            await services.GetRequiredService<RoleManager<IdentityRole>>().CreateAsync(new IdentityRole("Role" + user.UserName));
+            await serverUsers.AddToRoleAsync(user, "Role" + user.UserName);
             var controller = ActivatorUtilities.CreateInstance<MigrationController>(services);
-            // The preview lists the user as one the migration gives a profile (the flag was never set: each counted as having one).
-            Assert.True(((portal::QlmServerUtils.MembershipUserPreview)((OkObjectResult)await controller.GetUserMigrationStatus(user.UserName)).Value).WillBeMigrated);
+            // The preview lists the user, with its role, as one the migration gives a profile (the flag was never set: each counted as having one).
+            var preview = (portal::QlmServerUtils.MembershipUserPreview)((OkObjectResult)await controller.GetUserMigrationStatus(user.UserName)).Value;
+            Assert.Equal((true, "Role" + user.UserName), (preview.WillBeMigrated, Assert.Single(preview.Roles)));
 
             var dryRun = (OkObjectResult)await controller.PerformDryRun(new MembershipMigrationOptions { DryRun = true });
             Assert.Contains(user.UserName, ((MembershipMigrationResult)dryRun.Value).MigratedUsernames);

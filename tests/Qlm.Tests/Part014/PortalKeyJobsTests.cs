@@ -534,6 +534,7 @@ namespace Qlm.Tests.Part014
                 Set(control, "SelectedLicenses", new List<PortalLicenseRecord>());
                 Set(control, "ToAddresses", "\"Tom & Jerry <Sales>\" <buyer@example.test>");
                 Set(control, "Subject", "Your licence");
+                Set(control, "CCAddresses", "copy@example.test");
                 Set(control, "HtmlContent", "<p>Thank you</p>");
 
                 await Call(control, "SendMailAsync");
@@ -542,6 +543,7 @@ namespace Qlm.Tests.Part014
                 Assert.Contains("RCPT TO:<buyer@example.test>", smtp.Mail.Result);
                 Assert.Contains("To: \"Tom & Jerry <Sales>\" <buyer@example.test>", smtp.Mail.Result);
                 Assert.Contains("Subject: Your licence", smtp.Mail.Result);
+                Assert.Contains("Cc: copy@example.test", smtp.Mail.Result);
                 Assert.Contains("<p>Thank you</p>", smtp.Mail.Result);
 
                 // A mail the SMTP server refuses: the mailer's own events go to the licence database's EventLog.

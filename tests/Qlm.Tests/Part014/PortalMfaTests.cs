@@ -331,7 +331,7 @@ namespace Qlm.Tests.Part014
                 var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
                 const BindingFlags member = BindingFlags.Instance | BindingFlags.NonPublic;
                 Type type = typeof(portal::QlmPortalNetCore.Components.Account.Pages.VerifySecurityQuestion);
-                foreach (string answer in new[] { "Cat", " Rex ", "cat", "REX" })
+                foreach (string answer in new[] { "Cat", " Rex ", "cat", "REX", "rex" })
                 {
                     if (answer == "cat")
                     {
@@ -340,6 +340,13 @@ namespace Qlm.Tests.Part014
                         ApplicationUser old = await users.FindByIdAsync(user.Id);
                         old.SecurityAnswer = "$MIGRATED$rex";
                         await users.UpdateAsync(old);
+                    }
+                    if (answer == "rex")
+                    {
+                        // A locked-out user's right answer is refused.
+                        ApplicationUser locked = await users.FindByIdAsync(user.Id);
+                        (locked.LockoutEnabled, locked.LockoutEnd) = (true, DateTimeOffset.UtcNow.AddHours(1));
+                        await users.UpdateAsync(locked);
                     }
                     object page = Activator.CreateInstance(type);
                     foreach (PropertyInfo injected in type.GetProperties(member).Where(p => p.IsDefined(typeof(InjectAttribute))))
@@ -354,6 +361,8 @@ namespace Qlm.Tests.Part014
                     int failed = (await users.FindByIdAsync(user.Id)).AccessFailedCount;
                     if (answer.ToLower() == "cat")
                         Assert.Equal(("Security answer is incorrect. Please try again.", 1), (error, failed));
+                    else if (answer == "rex")
+                        Assert.Equal("Too many failed attempts. Please try again later.", error);
                     else
                         Assert.Equal((answer == "REX" ? error : null, 0), (error, failed));
                 }

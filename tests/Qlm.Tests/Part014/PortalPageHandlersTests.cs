@@ -80,6 +80,15 @@ namespace Qlm.Tests.Part014
                 string csv = Encoding.UTF8.GetString(Convert.FromBase64String((string)browser.Args[0]));
                 Assert.Contains("\"" + install + "\"", csv);
                 Assert.Contains("\"HOST-S11\"", csv);
+                // The grid (rendered as the analytics tab's data view renders it) filtered: the export holds only the rows it shows.
+                Set(page, "SelectedYear", 6);
+                await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);
+                RenderFragment analytics = b => typeof(QlmPortalPage).GetMethod("RenderAnalyticsPage", Member).Invoke(page, new object[] { b });
+                await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<CascadingValue<int>>(
+                    ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = analytics })));
+                await renderer.Dispatcher.InvokeAsync(() => ((DevExpress.Blazor.DxGrid)Get(page, "CustomerGrid")).SetFilterCriteria(CriteriaOperator.Parse("[InstallID] = 'none'")));
+                await Call(page, "Export", ".csv");
+                Assert.DoesNotContain(install, Encoding.UTF8.GetString(Convert.FromBase64String((string)browser.Args[0])));
             }
             finally
             {
