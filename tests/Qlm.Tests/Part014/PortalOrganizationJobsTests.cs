@@ -121,18 +121,21 @@ namespace Qlm.Tests.Part014
             {
                 using IServiceScope scope = env.Portal.Services.CreateScope();
                 var control = env.Attach(new QlmEditOrganizationControl(), scope);
-                Set(control, "PortalSession", await env.SignedInSession(scope));
+                QlmPortalSession session = await env.SignedInSession(scope);
+                Set(control, "PortalSession", session);
                 Set(control, "OrganizationToEdit", new OrganizationRecord { OrganizationID = (int)id, OrganizationName = name, Notes = "notes", Domains = "example.test" });
                 typeof(QlmEditOrganizationControl).GetMethod("OnInitialized", Member).Invoke(control, null);
                 Set(control, "IsVisible", true);
                 await Call(control, "OnParametersSetAsync");
                 Set(control, "OrganizationName", edited);
                 Set(control, "Domains", "example.org");
+                Set(control, "SelectedUserGroup", session.UserProfile.AffiliateID);
 
                 await Call(control, "OnOkButtonClickAsync");
 
                 Assert.Equal("example.org", Organization("Domains", edited));
                 Assert.Equal("notes", Organization("Notes", edited));
+                Assert.Equal(session.UserProfile.AffiliateID, Organization("UserGroupID", edited));
             }
             finally
             {
