@@ -70,6 +70,8 @@ public class ActivationControlsTests
                 control.baseProps.license.ReadKeys(ref stored, ref computerKey);
                 Assert.Equal(key, stored);
                 Assert.Empty(asked);
+                // a trial key that expired yesterday: the control's check refuses it
+                Assert.False(control.ValidateLicenseKey(maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }), true));
             }
             finally
             {
@@ -309,6 +311,12 @@ public class ActivationControlsTests
                 control.Activate(null, EventArgs.Empty);
                 server.Stop();
                 Assert.Contains(serverKey, System.IO.File.ReadAllText(file));
+                // offline again, an activation key that is no key with this computer's key: refused as not valid
+                ((RadioButton)typeof(DorleNor.QlmActivationControl).GetField("QlmRadioButtonOffline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
+                Type(control, "QlmActivationTextBoxActivation", "NOT-A-KEY");
+                Type(control, "QlmActivationTextBoxComputerKey", key);
+                control.Activate(null, EventArgs.Empty);
+                Assert.Equal("The license key is not valid.", ((Control)typeof(DorleNor.QlmActivationControl).GetField("QlmLabelResult", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Text);
             }
             finally
             {

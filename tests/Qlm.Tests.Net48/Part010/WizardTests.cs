@@ -181,6 +181,10 @@ public class WizardTests
                 ((Control)Field(page, "KeyTextBox")).Text = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(10), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, features);
                 ((Button)Field(page, "PrimaryButton")).PerformClick();
                 Assert.Equal("Trial: 10 days remaining", ((Control)Field(Field(wizard, "welcomePage"), "welcomeLabel")).Text);
+                // the activation key box emptied (the host asks for the key): nothing is activated, the error image shows
+                ((Control)Field(page, "KeyTextBox")).Text = string.Empty;
+                ((Button)Field(page, "PrimaryButton")).PerformClick();
+                Assert.Equal(wizard.QlmResultErrorImage48, ((PictureBox)Field(page, "InfoIcon")).Image);
             });
     }
 
@@ -320,7 +324,7 @@ public class WizardTests
             {
                 System.Net.HttpListenerContext context = server.GetContext();
                 asked?.Enqueue(context.Request.Url.AbsolutePath);
-                bodies?.Enqueue(new System.IO.StreamReader(context.Request.InputStream).ReadToEnd());
+                bodies?.Enqueue(context.Request.Url.Query + new System.IO.StreamReader(context.Request.InputStream).ReadToEnd()); // the query, then the body
                 byte[] answer = System.Text.Encoding.UTF8.GetBytes(reply(context.Request.Url.AbsolutePath));
                 context.Response.OutputStream.Write(answer, 0, answer.Length);
                 context.Response.Close();
@@ -343,7 +347,8 @@ public class WizardTests
         string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, new[] { 0, 0, 0, 0 });
         string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 });
         var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
-        var server = LicenceServerOfTheTest(path => "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>", asked, out string url);
+        var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        var server = LicenceServerOfTheTest(path => "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>", asked, out string url, bodies);
         using (var wizard = new QlmWizardControl())
         {
             ((ISupportInitialize)wizard).BeginInit();
@@ -354,8 +359,11 @@ public class WizardTests
             wizard.QlmPublicKey = publicKey;
             wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
             wizard.QlmGUID = "WizardTrialRequestTest";
+            wizard.QlmUserData = "data-1";
             ((ISupportInitialize)wizard).EndInit();
             wizard.license.StoreKeys(activationKey, string.Empty);
+            object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", Any).GetValue(wizard.license);
+            utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false); // encrypted, they would need the hidden key
             wizard.ConnectionStatus = QlmWizardControl.EConnectionStatus.Online; // as the server's ping leaves it
             ((Control)Field(Field(wizard, "registerUserPage"), "passwordBox")).Text = "jane@example.test"; // its e-mail box
             string told = null;
@@ -365,6 +373,7 @@ public class WizardTests
                 string result = null;
                 ((wizardPageRegisterUser)Field(wizard, "registerUserPage")).RequestTrialLicense(ref result);
                 Assert.Contains("/api/v1/QlmApi/ActivateKey", asked);
+                Assert.Contains(bodies, query => query.Contains("jane%40example.test") && query.Contains("userData1=data-1")); // the page's user data go with it
                 Assert.Equal(computerKey, told); // the host was told before the keys were kept: none
                 string email = string.Empty;
                 wizard.license.ReadKeysEx(ref activationKey, ref computerKey, ref email);
