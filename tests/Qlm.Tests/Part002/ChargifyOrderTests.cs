@@ -37,6 +37,12 @@ namespace Qlm.Tests.Part002
                 Assert.Equal(string.Empty, error);
                 var key = Assert.Single(actions, a => a.name == "GetActivationKey");
                 Assert.Equal(new[] { "T-" + id, "77" }, new[] { key.nvc["orderid"], key.nvc["subscriptionid"] });
+                Assert.Equal("ann@example.test", Assert.Single(actions, a => a.name == "UpdateUserInformation").nvc["Email"]);
+
+                // Signed under another key: refused, no action.
+                http.Request.Headers["X-Chargify-Webhook-Signature-Hmac-Sha-256"] =
+                    Convert.ToHexString(new HMACSHA256(Encoding.UTF8.GetBytes("another-key")).ComputeHash(Encoding.UTF8.GetBytes(order)));
+                Assert.Null(provider.WebHookHandler(order, null, out error, out _));
             }
             finally
             {

@@ -36,6 +36,12 @@ namespace Qlm.Tests.Part002
             Assert.Equal("Ada Lovelace", customer.nvc["name"]);
             var keys = actions.Where(a => a.name == "GetActivationKey").Select(a => (a.nvc["orderNumber"], a.nvc["quantity"])).ToArray();
             Assert.Equal(new[] { ("1042", "3"), ("1042", "1"), ("1042", "1") }, keys);
+
+            // A line's SKU maps to its product through the server's "custom" property of that name.
+            ServerDb.SetProperty("custom", "Pro Licence", "is_productid=42");
+            actions = new FenriVex(new QlmContext(ServerDb.OdbcConnectionString)).WebHookHandler(PostedOrder, null, out error, out log);
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='custom'");
+            Assert.Equal("is_productid=42", actions.First(a => a.name == "GetActivationKey").urlArgs);
         }
     }
 }

@@ -19,6 +19,7 @@ namespace Qlm.Tests.Part002
                 $"&is_majorversion=1&is_minorversion=0&orderNumber=O-{vendor}&subscriptionID=S-{vendor}");
             Assert.Equal("S-" + vendor, Convert.ToString(ServerDb.Scalar("SELECT ReceiptID FROM LicenseKeys WHERE OrderID=@o",
                 ("@o", "O-" + vendor))));
+            Assert.StartsWith(Convert.ToString(ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE OrderID=@o", ("@o", "O-" + vendor))), reply);
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=@m, MaintenanceRenewalDate=@d WHERE OrderID=@o",
                 ("@m", 1), ("@d", new DateTime(2027, 1, 1)), ("@o", "O-" + vendor));
             Assert.Contains("RenewMaintenancePlan", await client.GetStringAsync($"/RenewSubscriptionHttp?is_vendor={vendor}&subscriptionID=S-{vendor}"));
