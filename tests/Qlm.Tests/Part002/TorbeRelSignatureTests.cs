@@ -43,6 +43,8 @@ namespace Qlm.Tests.Part002
                 Assert.True(Check("X-TorbeRel-Signature-v3", Convert.ToBase64String(HMACSHA256.HashData("sk"u8.ToArray(),
                     Encoding.UTF8.GetBytes("POST" + url + body + "4102444800000")))));
                 Assert.True(Check("X-TorbeRel-Signature", Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes("skPOST" + url + body))).ToLowerInvariant(), "v2"));
+                Assert.False(Check("X-TorbeRel-Signature-v3", Convert.ToBase64String(HMACSHA256.HashData("other"u8.ToArray(),
+                    Encoding.UTF8.GetBytes("POST" + url + body + "4102444800000")))));
             }
             finally
             {
