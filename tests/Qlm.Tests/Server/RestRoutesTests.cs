@@ -349,6 +349,7 @@ namespace Qlm.Tests.Server
             key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
             string ck = System.Text.RegularExpressions.Regex.Match(await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key +
                 "\",\"pcid\":\"PC-A\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"), "<pckey>(\\w+)<").Groups[1].Value;
+            Assert.Contains(">0</", await Post(client, "GetRemainingActivations", "{\"eActivationKey\":\"" + key + "\"}")); // its seat taken
             string copy = "{\"eActivationKey\":\"" + key + "\",\"computerKey\":\"" + ck + "\",\"computerID\":\"PC-COPY\",\"computerName\":\"box\",\"qlmVersion\":\"5.0.00\"}";
             await Post(client, "IsIllegalComputer", copy);
             Assert.Contains("<errorCode>7</errorCode>", await Post(client, "IsIllegalComputer", copy));
