@@ -74,6 +74,8 @@ namespace Qlm.Tests.Part002
                 license.AuthenticateUser(url, name, "Pw-" + name + "!9", out string reply);
                 Assert.DoesNotContain("AuthenticationSucceeded", reply);
                 Assert.NotNull(ServerDb.Scalar("SELECT LockoutEnd FROM AspNetUsers WHERE UserName=@n", ("@n", name)) as DateTime?);
+                Assert.True(license.UnlockUserAccount(url, name, out string unlocked), unlocked);
+                Assert.Null(ServerDb.Scalar("SELECT LockoutEnd FROM AspNetUsers WHERE UserName=@n", ("@n", name)) as DateTime?);
             }
             finally
             {
