@@ -316,7 +316,7 @@ public class WizardTests
     {
         int port = Qlm.Tests.Server.OnThisMachine.FreePort();
         var server = new System.Net.HttpListener();
-        server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        server.Prefixes.Add("http://*:" + port + "/"); // any host name: it also answers as a proxy
         server.Start();
         System.Threading.Tasks.Task.Run(() =>
         {
@@ -336,7 +336,8 @@ public class WizardTests
 
     // The registration page's trial request (its public RequestTrialLicense, which a host calls once the user is
     // registered), online, with an activation key stored and not yet activated (no computer key): the request goes to
-    // the licence server (here a listener of this test on this machine). The page read the stored keys into each
+    // the licence server (here a listener of this test on this machine), through the licence's proxy (the same listener;
+    // the page's written helper sent it direct, past the proxy). The page read the stored keys into each
     // other's place (ReadKeys takes the activation key first), took the activation key for a computer key, and sent nothing.
     // Activated, the keys stay stored with the page's e-mail (the wizard stored them again without it), and the host's
     // QlmActivate carries them (it was raised before they were kept: empty).
@@ -352,7 +353,7 @@ public class WizardTests
         using (var wizard = new QlmWizardControl())
         {
             ((ISupportInitialize)wizard).BeginInit();
-            wizard.QlmWebServiceUrl = url;
+            wizard.QlmWebServiceUrl = url.Replace("127.0.0.1", "licence.server.test"); // a name only the proxy (the test's server) reaches
             wizard.QlmProductID = 61;
             wizard.QlmMajorVersion = 1;
             wizard.QlmMinorVersion = 0;
@@ -362,6 +363,9 @@ public class WizardTests
             wizard.QlmUserData = "data-1";
             ((ISupportInitialize)wizard).EndInit();
             wizard.license.StoreKeys(activationKey, string.Empty);
+            wizard.license.UseProxyServer = wizard.license.UseProxyHost = true; // as the proxy settings leave it
+            wizard.license.ProxyHost = "127.0.0.1";
+            wizard.license.ProxyPort = new System.Uri(url).Port;
             object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", Any).GetValue(wizard.license);
             utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false); // encrypted, they would need the hidden key
             wizard.ConnectionStatus = QlmWizardControl.EConnectionStatus.Online; // as the server's ping leaves it

@@ -149,8 +149,8 @@ namespace DorleNor.v10
 
     internal static class KeyValidator
     {
-        /// <summary>Sends a request made by the licence (its address on the licence server) and reads the
-        /// server's reply into licenseInfo; response is the reply's message.</summary>
+        /// <summary>Sends a request made by the licence (its address on the licence server), through the licence's proxy
+        /// when it has one, and reads the server's reply into licenseInfo; response is the reply's message.</summary>
         public static bool ProcessRequest(QlmLicense license, string request, ref ILicenseInfo licenseInfo, ref string response)
         {
             if (string.IsNullOrEmpty(request))
@@ -158,7 +158,7 @@ namespace DorleNor.v10
             string reply;
             try
             {
-                using (WebClient client = new WebClient())
+                using (WebClient client = new WebClient { Proxy = license.WebServiceUtils.GetNetCoreProxy() ?? WebRequest.DefaultWebProxy })
                     reply = client.DownloadString(request);
             }
             catch (WebException ex)
