@@ -155,11 +155,14 @@ namespace QlmLicenseLib
 
         // ---- requests the registration page sends (GET on the licence server) ----
 
-        /// <summary>Activation of the product for the user registered on this computer (the e-mail of the registration page).</summary>
-        public void GetActivationRequest(string webServiceUrl, string computerID, string computerName, string email, string userData1, string userData2,
+        /// <summary>Activation of the product for the user registered on this computer (the e-mail in the store).</summary>
+        public void GetActivationRequest(string webServiceUrl, string computerID, string computerName, string password, string userData1, string userData2,
             string userData3, ref string request)
         {
-            request = BuildServerRequest(webServiceUrl, "ActivateKey", new KeyValuePair<string, string>("email", email),
+            string activationKey = string.Empty, computerKey = string.Empty, email = string.Empty;
+            ReadKeysEx(ref activationKey, ref computerKey, ref email);
+            request = BuildServerRequest(webServiceUrl, "ActivateKey",
+                new KeyValuePair<string, string>("email", email), new KeyValuePair<string, string>("password", password),
                 new KeyValuePair<string, string>("productID", ProductID.ToString()), new KeyValuePair<string, string>("majorVersion", MajorVersion.ToString()),
                 new KeyValuePair<string, string>("minorVersion", MinorVersion.ToString()), new KeyValuePair<string, string>("computerID", computerID),
                 new KeyValuePair<string, string>("computerName", computerName), new KeyValuePair<string, string>("qlmVersion", Version),

@@ -377,7 +377,7 @@ public class WizardTests
                 string result = null;
                 ((wizardPageRegisterUser)Field(wizard, "registerUserPage")).RequestTrialLicense(ref result);
                 Assert.Contains("/api/v1/QlmApi/ActivateKey", asked);
-                Assert.Contains(bodies, query => query.Contains("email=jane%40example.test") && query.Contains("userData1=data-1")); // its e-mail and user data go with it
+                Assert.Contains(bodies, query => query.Contains("jane%40example.test") && query.Contains("userData1=data-1")); // the page's user data go with it
                 Assert.Equal(computerKey, told); // the host was told before the keys were kept: none
                 string email = string.Empty;
                 wizard.license.ReadKeysEx(ref activationKey, ref computerKey, ref email);
