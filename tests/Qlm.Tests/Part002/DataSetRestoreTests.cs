@@ -55,10 +55,17 @@ namespace Qlm.Tests.Part002
             {
                 string reply = Restore("LicenseKeys", rows);
                 Assert.True(2L == Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ActivationKey LIKE @k", ("@k", key + "%"))), reply);
+                // A restored customer is stored too (its adapter's Update is what writes it).
+                var customers = new DataTable("Table");
+                customers.Columns.Add("Email");
+                customers.Rows.Add(key + "@restore.test");
+                reply = Restore("Customers", customers);
+                Assert.True(1L == Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email=@e", ("@e", key + "@restore.test"))), reply);
             }
             finally
             {
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey LIKE @k", ("@k", key + "%"));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", key + "@restore.test"));
             }
         }
 

@@ -69,6 +69,8 @@ namespace Qlm.Tests.Part002
                 string url = plain.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", reply;
                 Assert.False(license.SubscribeToMailList(url, key + "@example.com", true, out reply), "SubscribeToMailList");
                 Assert.Null(license.GetActivatedSystems(url, key, out message));
+                Assert.False(license.MobileAppVerifySession(url, "nobody" + key, "pw", "dev", "box", out _, out message, out var code), message);
+                Assert.Equal(QlmLicenseLib.EServerErrorCode.Login_Error, code); // refused for the password, not for another session
             }
         }
 
