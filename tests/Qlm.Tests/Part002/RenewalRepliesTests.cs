@@ -65,6 +65,9 @@ namespace Qlm.Tests.Part002
                 Assert.Equal(renewal, license.GetMaintenancePlanRenewalDate(url, key));
                 // Session 23: the key as the user has it (dashed), sent by the library as given, was not found (MinValue).
                 Assert.Equal(renewal, license.GetMaintenancePlanRenewalDate(url, key.Insert(10, "-").Insert(5, "-")));
+                // A cancelled maintenance plan has no renewal date left.
+                license.CancelMaintenancePlan(url, key, out _);
+                Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
             }
             finally
             {
