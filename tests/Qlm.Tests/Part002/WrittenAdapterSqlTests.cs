@@ -25,8 +25,8 @@ namespace Qlm.Tests.Part002
         private static async Task<string> Issue(HttpClient client, int product, int seats) => XDocument.Parse(await Post(client, "IssueActivationKey",
             RestRoutesTests.IssueJson(product).Replace("\"quantity\":1", "\"quantity\":" + seats + (seats > 1 ? ",\"multipleActivationsKey\":true" : "")))).Root.Value.Trim();
 
-        private static Task<string> Upgrade(HttpClient client, string key, int product) => Post(client, "UpgradeLicenseEx", "{\"eActivationKey\":\"" + key +
-            "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"5.0.00\",\"expiryDuration\":-1,\"comment\":\"upgrade\"}");
+        private static Task<string> Upgrade(HttpClient client, string key, int product, int major = 1) => Post(client, "UpgradeLicenseEx", "{\"eActivationKey\":\"" + key +
+            "\",\"productID\":" + product + ",\"majorVersion\":" + major + ",\"minorVersion\":0,\"qlmVersion\":\"5.0.00\",\"expiryDuration\":-1,\"comment\":\"upgrade\"}");
 
         private static object Column(string column, string key) =>
             ServerDb.Scalar("SELECT " + column + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
@@ -106,6 +106,12 @@ namespace Qlm.Tests.Part002
             // Session 24: and the product's properties (the upgrade encrypted its own property filter, which with encryptArgs
             // off became the row filter as sent: "Missing operand")
             Assert.Contains("Tier", Column("Properties", upgraded.ToString()).ToString());
+            // Session 25: an upgrade to another version (the product's 2.0 row added) writes that version
+            ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, `Key`, ReleaseDate, PuK, PrK) SELECT ID, ProductName, " +
+                "'2', Minor, GUID, `Key`, ReleaseDate, PuK, PrK FROM Products WHERE ID=@p", ("@p", product));
+            QlmWebService.Global.RefreshProducts = true;
+            reply = await Upgrade(client, upgraded.ToString(), product, 2);
+            Assert.True("2".Equals(ServerDb.Scalar("SELECT MajorVersion FROM LicenseKeys WHERE ProductID=@p", ("@p", product))), reply);
         });
 
         // Job 5: each release counts once (the release computes the row's count plus one and hands it on, as its
