@@ -114,6 +114,21 @@ namespace Qlm.Tests.Part002
             Assert.True("2".Equals(ServerDb.Scalar("SELECT MajorVersion FROM LicenseKeys WHERE ProductID=@p", ("@p", product))), reply);
         });
 
+        // Job 6 (session 25): a reactivation on the key's computer hands back its computer key, counts no new activation and
+        // writes the computer's new name.
+        [Fact]
+        public async Task ReactivationCountsNoActivation() => await WithServer(async (client, product) =>
+        {
+            string key = await Issue(client, product, 1);
+            string computerKey = System.Text.RegularExpressions.Regex.Match(await Post(client, "ActivateKeyEx", Activate(key, product)), "<pckey>\\w+</pckey>").Value;
+
+            string reply = await Post(client, "ReactivateLicenseEx2", Activate(key, product).Replace("box", "box2"));
+
+            Assert.Contains(computerKey, reply);
+            Assert.Equal(1, Convert.ToInt32(Column("ActivationCount", key)));
+            Assert.Equal("box2", Column("ComputerName", key));
+        });
+
         // Job 5: each release counts once (the release computes the row's count plus one and hands it on, as its
         // comment says: "a stored ReleaseCount of 4 ... become 5"); the written SQL added it to the stored count again.
         [Fact]
