@@ -682,6 +682,12 @@ namespace Qlm.Tests.Part014
                 ["Input.ConfirmPassword"] = "N3w-Passw0rd",
                 ["__RequestVerificationToken"] = Regex.Match(form, "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value,
             };
+            await client.PostAsync("/Account/Manage/ChangePassword", new FormUrlEncodedContent(new Dictionary<string, string>(fields) { ["Input.OldPassword"] = "Wr0ng-Passw0rd" }));
+            using (IServiceScope before = portal.Services.CreateScope()) // a wrong current password changes nothing
+            {
+                var unchanged = before.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+                Assert.True(await unchanged.CheckPasswordAsync(await unchanged.FindByIdAsync(user.Id), Password));
+            }
             HttpResponseMessage posted = await client.PostAsync("/Account/Manage/ChangePassword", new FormUrlEncodedContent(fields));
 
             using IServiceScope scope = portal.Services.CreateScope();

@@ -196,6 +196,7 @@ namespace Qlm.Tests.Part014
             Set(control, "PortalSession", session);
             var opened = ParameterView.FromDictionary(new Dictionary<string, object> { ["IsVisible"] = true, ["SelectedLicense"] = new PortalLicenseRecord { ActivationKey = key, ProductID = env.ProductId, ProductName = "Soap demo " + env.ProductId, MajorVersion = 1 } });
             await control.SetParametersAsync(opened);
+            Set(control, "ActivationKey", key = await env.IssueKey()); // the key typed in the popup is the one activated
             Set(control, "Product", ((List<string>)Get(control, "AvailableProducts")).First(p => p == "Soap demo " + env.ProductId + " 1.0"));
             Set(control, "ComputerType", ((List<string>)Get(control, "AvailableMachineTypes")).First());
             Set(control, "Email", "buyer@example.test");
