@@ -180,6 +180,15 @@ namespace Qlm.Tests.Part014
             Set(control, "DeactivationCode", "S24");
             await Call(control, "OnVerifyAndRelease");
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeysHistory WHERE ActivationKey = @k", ("@k", key))));
+            // A key of two seats: the seat chosen (its activation row in the detail row) is released, the other stays.
+            string seats = await env.IssueKey();
+            ServerDb.Scalar("UPDATE LicenseKeys SET NumLicenses = 2, AvailableLicenses = 2 WHERE ActivationKey = @k", ("@k", seats));
+            await env.Activate(seats, "PC-S25A");
+            await env.Activate(seats, "PC-S25B");
+            Set(control, "SelectedLicense", new PortalLicenseRecord { ActivationKey = seats, NumLicenses = 2 });
+            Set(control, "SelectedActivationLog", new portal::QlmLicenseLib.ActivationLog { ComputerID = "PC-S25B", ComputerKey = (string)ServerDb.Scalar("SELECT ComputerKey FROM ActivationLog WHERE ComputerID = 'PC-S25B' AND ActivationKey = @k", ("@k", seats)) });
+            await Call(control, "OnReleaseWithoutVerification");
+            Assert.Equal("PC-S25A", ServerDb.Scalar("SELECT GROUP_CONCAT(ComputerID) FROM ActivationLog WHERE ActivationKey = @k", ("@k", seats)));
         }
 
         // Activate (the activation popup's OK, the product chosen in its combo box): the server activates the key for the
