@@ -66,6 +66,10 @@ namespace Qlm.Tests.Part002
             // IDs without accents: Jurgen-PC was taken for Jürgen-PC and its key refused, "not valid").
             foreach (string pc in new[] { "Jürgen-PC", "Jurgen-PC" })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(key, product).Replace("PC-" + product, pc)));
+            // Session 25: a revoked key is not activated
+            string revoked = await Issue(client, product, 1);
+            ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=1 WHERE ActivationKey=@k", ("@k", revoked));
+            Assert.DoesNotMatch("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(revoked, product)));
         });
 
         // Job 2 from a client of another calendar (X-QLM-Culture ar-SA, Umm al-Qura, 1900-2077, which the server applies):

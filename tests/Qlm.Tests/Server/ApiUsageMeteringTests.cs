@@ -69,6 +69,8 @@ namespace Qlm.Tests.Server
             {
                 Assert.Equal(1, await Logged("/" + page, page, page));
                 Assert.Equal(1, await Logged($"/{customer}/api/v1/QlmApi/PingHttp", customer, "PingHttp"));
+                // Session 25: with the reply's status
+                Assert.Equal(200, Convert.ToInt32(ServerDb.Scalar("select StatusCode from ApiUsageLog where Customer=@c and Operation='PingHttp'", ("@c", customer))));
                 // Session 18: GET / (no operation) and GET / with an empty SOAPAction ("") are rolled up into one row; the
                 // roll-up stored two, and its next run threw (the scheduled roll-up's throw stops the host).
                 Assert.Equal(1, await Logged("/", customer, ""));

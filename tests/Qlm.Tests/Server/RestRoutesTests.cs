@@ -374,6 +374,8 @@ namespace Qlm.Tests.Server
             Assert.Equal(computer, ServerDb.Scalar("SELECT ComputerID FROM AnalyticsInstalls WHERE InstallID = @i", ("@i", installId)));
             // Session 25: with the key it was made for
             Assert.Equal("K1", ServerDb.Scalar("SELECT ActivationKey FROM AnalyticsInstalls WHERE InstallID = @i", ("@i", installId)));
+            // Session 25: and the software version
+            Assert.Equal("1.0", ServerDb.Scalar("SELECT SoftwareVersion FROM AnalyticsInstalls WHERE InstallID = @i", ("@i", installId)));
         });
 
         // Admin data sync: DownloadProducts hands the products (with the product just added) as a data set.
