@@ -148,6 +148,8 @@ namespace Qlm.Tests.Part002
                 Assert.Contains("Dear Ada Buyer, your key: " + Regex.Replace(key, ".{5}(?!$)", "$0-") + " of March 4, 2025 with Pro | Cloud", mail.Replace("=" + Environment.NewLine, string.Empty));
                 Assert.Contains("RCPT TO:<copies" + product + "@example.test>", mail);
                 Assert.DoesNotContain("Cc: copies", mail);
+                // Session 25: from the server's sender, under its name
+                Assert.Contains("From: \"server@localhost\" <server@localhost>", mail);
             }
             finally
             {
