@@ -30,8 +30,11 @@ namespace Qlm.Tests.Part002
             string install = "NOINSTALL" + Random.Shared.Next(1000000), message = string.Empty;
 
             Assert.False(analytics.UpdateLastAccessedDate(install));
+            ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, InstalledDate) VALUES (@id, NOW())", ("@id", install + "K"));
             Assert.False(analytics.RemoveInstall(install, out message));
             Assert.Contains(install, message);
+            // Session 25: and no other install is marked removed
+            Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT UninstallDate FROM AnalyticsInstalls WHERE InstallID=@id", ("@id", install + "K")));
             Assert.False(analytics.DeleteInstall(install, out message));
             Assert.False(string.IsNullOrWhiteSpace(message));
             Assert.False(analytics.ParseResults(license.AnalyticsDeleteInstalls(url, "1970-01-01 00:00"), null, ref message));
@@ -55,7 +58,7 @@ namespace Qlm.Tests.Part002
             string[] replies = { message, license.AnalyticsUpdateLastAccessedDate(url, install), new System.Net.Http.HttpClient()
                 .GetStringAsync(url + "/AnalyticsRemoveInstallHttp?is_installid=" + install).Result };
             ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName='EnableAnalytics'");
-            ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE InstallID=@id", ("@id", install));
+            ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE InstallID IN (@id, @k)", ("@id", install), ("@k", install + "K"));
             Assert.All(replies, r => Assert.Contains("QLMMessage_AnalyticsDisabled", r));
             Assert.Equal(1L, Convert.ToInt64(kept));
         }
