@@ -72,6 +72,9 @@ public class ActivationControlsTests
                 Assert.Empty(asked);
                 // a trial key that expired yesterday: the control's check refuses it
                 Assert.False(control.ValidateLicenseKey(maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }), true));
+                // and the key's tooltip tells its status (a number: the engine's ELicenseStatus has no [Flags])
+                Func<string, object> field = name => control.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+                Assert.Equal(((int)control.baseProps.license.GetStatus()).ToString(), ((ToolTip)field("tt")).GetToolTip((Control)field("picLicenseKey")));
             }
             finally
             {

@@ -28,7 +28,7 @@ public class BaseControlProxyTests
                     .GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
                 if (reopened == string.Empty)
                 {
-                    reopened = Field("txtProxyHost").Text;
+                    reopened = Field("txtProxyHost").Text + " " + Field("txtProxyPwd").Text + ((TextBox)Field("txtProxyPwd")).PasswordChar;
                     ((Button)Field("btnCancel")).PerformClick();
                     return;
                 }
@@ -54,11 +54,11 @@ public class BaseControlProxyTests
             Assert.Equal("pw", license.ProxyPassword);
             Assert.Equal("127.0.0.1", license.ProxyHost);
             Assert.Equal(3128, license.ProxyPort);
-            // opened again, the dialog shows the settings set
+            // opened again, the dialog shows the settings set, the password masked
             reopened = string.Empty;
             timer.Start();
             show();
-            Assert.Equal("127.0.0.1", reopened);
+            Assert.Equal("127.0.0.1 pw*", reopened);
         }
     }
 }

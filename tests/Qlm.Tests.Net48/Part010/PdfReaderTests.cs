@@ -107,6 +107,9 @@ public class PdfReaderTests
         maker.PrivateKey = privateKey;
         maker.PublicKey = publicKey;
         string key = maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentGeneric, string.Empty, new[] { 0, 0, 0, 0 });
+        maker.DefineProduct(43, "PdfReaderTest", 1, 0, "{0F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}", "PdfReaderKeyTest");
+        string otherProducts = maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentGeneric, string.Empty, new[] { 0, 0, 0, 0 });
+        maker.DefineProduct(42, "PdfReaderTest", 1, 0, "{0F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}", "PdfReaderKeyTest");
         // The keys go to the file store: the default registry store writes nothing off Windows.
         var validator = new QLM.LicenseValidator(licence, true);
         validator.license.StoreKeysLocation = EStoreKeysTo.EFile;
@@ -116,8 +119,11 @@ public class PdfReaderTests
             {
                 ((QLM.LicenseValidator)typeof(QLM.QlmAboutForm).GetField("validator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(about))
                     .license.StoreKeysLocation = EStoreKeysTo.EFile;
-                typeof(QLM.QlmAboutForm).GetMethod("Activate", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null)
-                    .Invoke(about, new object[] { key });
+                MethodInfo activate = typeof(QLM.QlmAboutForm).GetMethod("Activate", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null);
+                // another product's key first: refused, and the form says so
+                activate.Invoke(about, new object[] { otherProducts });
+                Assert.NotEqual("The license key was stored.", ((Label)typeof(QLM.QlmAboutForm).GetField("messageLabel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(about)).Text);
+                activate.Invoke(about, new object[] { key });
             }
             bool needsActivation = false;
             string message = string.Empty;
