@@ -239,10 +239,15 @@ namespace QlmServerUtils
         public void DbDeleteOrganization(IQlmOrganizationInfo org)
         {
             CustomerOrganizationsTableAdapter customerOrganizationsTA = new CustomerOrganizationsTableAdapter();
+            // Its customers are taken out of it first, as the upload's delete does (SaveToDb): an organization
+            // added later under the same ID took them in.
+            CustomersTableAdapter customersTA = new CustomersTableAdapter();
             if (_serverContext != null && !String.IsNullOrEmpty(_serverContext.ConnectionString))
             {
                 customerOrganizationsTA.Connection.ConnectionString = _serverContext.ConnectionString;
+                customersTA.Connection.ConnectionString = _serverContext.ConnectionString;
             }
+            customersTA.ClearOrganization(org.OrganizationID);
             customerOrganizationsTA.DeleteOrganization(org.OrganizationID);
         }
 		
