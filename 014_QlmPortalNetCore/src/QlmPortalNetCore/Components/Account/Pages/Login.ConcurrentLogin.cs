@@ -14,7 +14,9 @@ namespace QlmPortalNetCore.Components.Account.Pages
         private async Task<bool> CheckConcurrentLoginAsync()
         {
             ApplicationUser user = await UserManager.FindByNameAsync(Input.Username) ?? await UserManager.FindByEmailAsync(Input.Username);
-            if (user == null)
+            // A locked-out user's log-on goes on to the sign-in, which sends it to the lockout page (held here, its kept session
+            // data let the mailed MFA code sign it in).
+            if (user == null || await UserManager.IsLockedOutAsync(user))
                 return false;
             using var scope = ServiceScopeFactory.CreateScope();
             var dbContext = scope.ServiceProvider.GetRequiredService<ApplicationDbContext>();
