@@ -764,6 +764,17 @@ namespace Qlm.Tests.Part014
 
                 using var browser = env.Portal.Browser();
                 Assert.Contains("ConcurrentLoginResource", await browser.GetStringAsync(navigation.Uri));
+
+                // The user deleted (its profile goes with it): the watcher of its page sends it to the log-in page, without the
+                // notice. Before, it went on, and the page served the deleted user.
+                ServerDb.Scalar("DELETE FROM AspNetUsers WHERE Id = @u", ("@u", user.Id));
+                var deleted = env.Attach(new SessionKickoutWatcher(), scope);
+                Set(deleted, "NavigationManager", navigation = new PortalMfaTests.RecordingNavigation());
+                Set(deleted, "UserId", user.Id);
+                Set(deleted, "SessionToken", "token of the other log-on");
+                Set(deleted, "LoginUrl", Get(layout, "loginUrl"));
+                await Call(deleted, "PollOnceAsync");
+                Assert.EndsWith("/Account/Login", navigation.Uri);
             }
             finally
             {
