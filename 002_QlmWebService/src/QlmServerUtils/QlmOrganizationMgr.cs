@@ -233,14 +233,12 @@ namespace QlmServerUtils
 
 
         /// <summary>
-        /// Deletes only the organization row. Customers that point at this organization are not
-        /// cleared here, unlike the deleted-organization path in TransferOrganizationToDb.
+        /// Deletes the organization row, its customers first taken out of it as in the deleted-organization
+        /// path of TransferOrganizationToDb (left in, they joined the next organization added, under the same ID).
         /// </summary>
         public void DbDeleteOrganization(IQlmOrganizationInfo org)
         {
             CustomerOrganizationsTableAdapter customerOrganizationsTA = new CustomerOrganizationsTableAdapter();
-            // Its customers are taken out of it first, as the upload's delete does (SaveToDb): an organization
-            // added later under the same ID took them in.
             CustomersTableAdapter customersTA = new CustomersTableAdapter();
             if (_serverContext != null && !String.IsNullOrEmpty(_serverContext.ConnectionString))
             {
