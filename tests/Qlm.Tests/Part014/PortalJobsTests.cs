@@ -546,6 +546,10 @@ namespace Qlm.Tests.Part014
             ApplicationUser guessed = await portal.UserOfANewGroup(Password);
             for (int i = 0; i < 5; i++) await portal.LogOn(client, guessed.UserName, "Wrong0ne!x");
             Assert.Equal("/Account/Lockout", (await portal.LogOn(client, guessed.UserName, Password)).Headers.Location.AbsolutePath);
+            // Wrong passwords while locked out are not counted: the lockout ends when it was set to (it was set again at each fifth).
+            object lockoutEnd = ServerDb.Scalar("SELECT LockoutEnd FROM AspNetUsers WHERE Id = @id", ("@id", guessed.Id));
+            for (int i = 0; i < 5; i++) await portal.LogOn(client, guessed.UserName, "Wrong0ne!x");
+            Assert.Equal(lockoutEnd, ServerDb.Scalar("SELECT LockoutEnd FROM AspNetUsers WHERE Id = @id", ("@id", guessed.Id)));
         }
 
         // Job 1, forgot password (an interactive page: its form handler is called as its circuit calls it): a user without a

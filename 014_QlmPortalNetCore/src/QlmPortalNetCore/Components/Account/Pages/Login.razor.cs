@@ -138,8 +138,10 @@ namespace QlmPortalNetCore.Components.Account.Pages
 			bool passwordValid = await UserManager.CheckPasswordAsync(user, Input.Password);
 			if (!passwordValid)
 			{
-				// Counted, as the sign-in below (lockoutOnFailure) means: this return came first, so no failure locked out.
-				await UserManager.AccessFailedAsync(user);
+				// Counted, as the sign-in below (lockoutOnFailure) means: this return came first, so no failure locked out. As there,
+				// not while the user is locked out (each fifth one locked the user out again: the lockout never ended under tries).
+				if (!await UserManager.IsLockedOutAsync(user))
+					await UserManager.AccessFailedAsync(user);
                 QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent(QlmPortalModuleName, 1063, (QlmPortalApp.EventType)QlmPortalApp.MSG_ERROR, QlmLogonResources.GetLogonMsg(), "", "LoginUser: Invalid password for username=" + user.UserName + ".");
 				errorMessage = QlmLogonResources.GetString("LoginFailureResource");
 				return;
