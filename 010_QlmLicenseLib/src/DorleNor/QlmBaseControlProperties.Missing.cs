@@ -10,8 +10,12 @@ namespace DorleNor
         internal bool ComputerIDRequired;
 
         /// <summary>The status of the last activation or validation made through the control; -1 until one is made
-        /// (QlmActivationControl).</summary>
-        internal MelleVio.ELicenseStatus Status = (MelleVio.ELicenseStatus)(-1);
+        /// (QlmActivationControl). Kept on the owner control, where QlmLicenseStatus reads it for the host.</summary>
+        internal MelleVio.ELicenseStatus Status
+        {
+            get { return OwnerControl == null ? (MelleVio.ELicenseStatus)(-1) : (MelleVio.ELicenseStatus)OwnerControl.licenseStatus; }
+            set { QlmLicenseStatus = value; }
+        }
 
         /// <summary>Set when the control's computer id was given through its property (QlmActivationControl).</summary>
         internal bool QlmComputerIDWasSetByProperty;

@@ -314,6 +314,10 @@ public class ActivationControlsTests
                 control.Activate(null, EventArgs.Empty);
                 server.Stop();
                 Assert.Contains(serverKey, System.IO.File.ReadAllText(file));
+                // again, the server gone: the host reads the status the control tells (it read the licence's: 516)
+                control.Activate(null, EventArgs.Empty);
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyExceededAllowedInstances, told);
+                Assert.Equal(told, control.baseProps.QlmLicenseStatus);
                 // offline again, an activation key that is no key with this computer's key: refused as not valid
                 ((RadioButton)typeof(DorleNor.QlmActivationControl).GetField("QlmRadioButtonOffline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
                 Type(control, "QlmActivationTextBoxActivation", "NOT-A-KEY");
