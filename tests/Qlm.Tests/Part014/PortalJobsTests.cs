@@ -17,6 +17,7 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.AspNetCore.Mvc.Testing.Handlers;
@@ -31,6 +32,7 @@ using Xunit;
 using AffiliateService = portal::QlmPortalNetCore.Services.AffiliateService;
 using ForgotPassword = portal::QlmPortalNetCore.Components.Account.Pages.ForgotPassword;
 using ResetPassword = portal::QlmPortalNetCore.Components.Account.Pages.ResetPassword;
+using QlmChangePassword = portal::QlmPortalNetCore.Components.Shared.QlmChangePassword;
 using ApplicationUser = QlmServerHelper.Data.ApplicationUser;
 using BlazorWebProfile = portal::QlmPortalNetCore.Services.BlazorWebProfile;
 using GridExportService = portal::QlmPortalNetCore.Services.GridExportService;
@@ -698,11 +700,34 @@ namespace Qlm.Tests.Part014
                 var unchanged = before.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
                 Assert.True(await unchanged.CheckPasswordAsync(await unchanged.FindByIdAsync(user.Id), Password));
             }
+            // The portal page's popup, in a circuit that read the user before (opened once), changes it with the current password.
+            using IServiceScope circuit = portal.Services.CreateScope();
+            ((IHostEnvironmentAuthenticationStateProvider)circuit.ServiceProvider.GetRequiredService<AuthenticationStateProvider>()).SetAuthenticationState(
+                Task.FromResult(new AuthenticationState(await circuit.ServiceProvider.GetRequiredService<SignInManager<ApplicationUser>>().CreateUserPrincipalAsync(user))));
+            async Task<string> Popup(string current)
+            {
+                var popup = new QlmChangePassword();
+                foreach (PropertyInfo injected in typeof(QlmChangePassword).GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                    injected.SetValue(popup, circuit.ServiceProvider.GetRequiredService(injected.PropertyType));
+                await (Task)typeof(QlmChangePassword).GetMethod("OnParametersSetAsync", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(popup, null);
+                if (current == null) return null;
+                object input = typeof(QlmChangePassword).GetProperty("Input", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup);
+                input.GetType().GetProperty("OldPassword").SetValue(input, current);
+                input.GetType().GetProperty("NewPassword").SetValue(input, "P0pup-Passw0rd");
+                await (Task)typeof(QlmChangePassword).GetMethod("OnSubmit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(popup, null);
+                return (string)typeof(QlmChangePassword).GetField("_errorMessage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup);
+            }
+            await Popup(null);
             HttpResponseMessage posted = await client.PostAsync("/Account/Manage/ChangePassword", new FormUrlEncodedContent(fields));
 
             using IServiceScope scope = portal.Services.CreateScope();
             var users = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
             Assert.True(await users.CheckPasswordAsync(await users.FindByIdAsync(user.Id), "N3w-Passw0rd"));
+            // It was refused ("Incorrect password": checked against the password the circuit first read).
+            Assert.Null(await Popup("N3w-Passw0rd"));
+            using IServiceScope after = portal.Services.CreateScope();
+            var changed = after.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+            Assert.True(await changed.CheckPasswordAsync(await changed.FindByIdAsync(user.Id), "P0pup-Passw0rd"));
         }
 
         // Job 1, recovery codes: a signed-in user with two-factor sign-in gets ten new recovery codes.

@@ -27,6 +27,10 @@ namespace QlmPortalNetCore.Components.Shared
         [Inject]
         private UserManager<ApplicationUser> UserManager { get; set; } = default!;
 
+        // The circuit's context, which keeps the user read at the popup's first opening (the store's own).
+        [Inject]
+        private ApplicationDbContext DbContext { get; set; } = default!;
+
         [Inject]
         private SignInManager<ApplicationUser> SignInManager { get; set; } = default!;
 
@@ -113,6 +117,9 @@ namespace QlmPortalNetCore.Components.Shared
                 // the change then fails.
                 QlmPortal.LogEvent(App_name, BlobArrayReader.GetInt32(205), QlmServerUtils.QlmApp.EventType.Debug, "OnSubmit", "", "User changed password for: " + (_user.Email == null ? _user.UserName : _user.Email));
 
+                // The user as stored now: the circuit kept it as first read, so after a change elsewhere the
+                // current password was refused.
+                await DbContext.Entry(_user).ReloadAsync();
                 // Identity applies its own password rules here, on top of the length check in
                 // ChangePasswordModel.
                 var result = await UserManager.ChangePasswordAsync(_user, Input.OldPassword, Input.NewPassword);
