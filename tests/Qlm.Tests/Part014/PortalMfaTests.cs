@@ -343,10 +343,13 @@ namespace Qlm.Tests.Part014
                     }
                     if (answer == "rex")
                     {
-                        // A locked-out user's right answer is refused.
-                        ApplicationUser locked = await users.FindByIdAsync(user.Id);
+                        // A locked-out user's right answer is refused, locked by another request (it went through: the page's
+                        // circuit kept the user as it had read it).
+                        using IServiceScope other = portal.Services.CreateScope();
+                        var others = other.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+                        ApplicationUser locked = await others.FindByIdAsync(user.Id);
                         (locked.LockoutEnabled, locked.LockoutEnd) = (true, DateTimeOffset.UtcNow.AddHours(1));
-                        await users.UpdateAsync(locked);
+                        await others.UpdateAsync(locked);
                     }
                     object page = Activator.CreateInstance(type);
                     foreach (PropertyInfo injected in type.GetProperties(member).Where(p => p.IsDefined(typeof(InjectAttribute))))

@@ -43,6 +43,10 @@ public class VerifySecurityQuestion : ComponentBase
     [Inject]
     private UserManager<ApplicationUser> UserManager { get; set; }
 
+    // The circuit's context, which keeps the user read when the page opened (the store's own).
+    [Inject]
+    private ApplicationDbContext DbContext { get; set; }
+
     [Inject]
     private IEmailSender<ApplicationUser> EmailSender { get; set; }
 
@@ -149,6 +153,9 @@ public class VerifySecurityQuestion : ComponentBase
 
         QlmPortal.LogEvent(ResourceStrings.GetString(93554), BlobArrayReader.GetInt32(56), QlmPortalApp.EventType.Debug, ResourceStrings.GetString(93900), "", ResourceStrings.GetString(90350) + Username);
 
+        // The user as stored now: the circuit kept it as read when the page opened, so a lockout set
+        // since let the right answer through and wrong answers went uncounted.
+        await DbContext.Entry(user).ReloadAsync();
         // The lockout check comes before the answer is compared, so a locked account never has its
         // answer evaluated and the failed-access count stops growing until the lockout ends.
         if (await UserManager.IsLockedOutAsync(user))
