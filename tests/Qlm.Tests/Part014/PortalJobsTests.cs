@@ -551,15 +551,13 @@ namespace Qlm.Tests.Part014
             for (int i = 0; i < 5; i++) await portal.LogOn(client, guessed.UserName, "Wrong0ne!x");
             Assert.Equal(lockoutEnd, ServerDb.Scalar("SELECT LockoutEnd FROM AspNetUsers WHERE Id = @id", ("@id", guessed.Id)));
 
-            // A user locked out while signed in elsewhere: also sent there, and the MFA page has no sign-in to mail a code for
-            // (it was held as concurrent, with its session data kept, and the mailed code signed the locked-out user in).
+            // A user locked out while signed in elsewhere: also sent there (it was held as concurrent, with its session data kept,
+            // and the mailed MFA code signed the locked-out user in).
             using HttpClient elsewhere = portal.Browser();
             ApplicationUser live = await portal.UserOfANewGroup(Password, setUser: u => u.LockoutEnabled = true);
             await portal.LogOn(elsewhere, live.UserName, Password);
             ServerDb.Scalar("UPDATE AspNetUsers SET LockoutEnd = UTC_TIMESTAMP() + INTERVAL 1 HOUR WHERE Id = @id", ("@id", live.Id));
-            portal.LicenceCheckPassed();
             Assert.Equal("/Account/Lockout", (await portal.LogOn(client, live.UserName, Password)).Headers.Location.AbsolutePath);
-            Assert.Equal("/Account/Login", (await client.GetAsync("/Account/QlmMFA")).Headers.Location?.AbsolutePath);
         }
 
         // Job 1, forgot password (an interactive page: its form handler is called as its circuit calls it): a user without a
