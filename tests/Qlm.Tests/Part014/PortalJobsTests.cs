@@ -796,6 +796,13 @@ namespace Qlm.Tests.Part014
             Assert.Equal("%PDF", Encoding.ASCII.GetString(pdf, 0, 4));
             string page = Encoding.ASCII.GetString(new iTextSharp.text.pdf.PdfReader(pdf).GetPageContent(1));
             Assert.All(new[] { "(Activation Key)", "(AK-ONE)", "(two@example.test)" }, text => Assert.Contains(text, page));
+            // Rows past 50 and columns past the page's width go on pages of their own: rows 1-50 on pages 1 and 2, row 51 on 3 and 4.
+            rows.AddRange(Enumerable.Range(3, 49).Select(i => new PortalLicenseRecord { ActivationKey = "AK-" + i, Notes = "N-" + i }));
+            var reader = new iTextSharp.text.pdf.PdfReader(export.ExportToPdf(rows, new List<string> { "Email", "ActivationKey", "ComputerKey", "Comment", "Notes" }, "yyyy-MM-dd"));
+            string[] pages = Enumerable.Range(1, reader.NumberOfPages).Select(p => Encoding.ASCII.GetString(reader.GetPageContent(p))).ToArray();
+            Assert.Equal(4, pages.Length);
+            Assert.Contains("(N-50)", pages[1]); Assert.DoesNotContain("(AK-50)", pages[1]);
+            Assert.Contains("(AK-51)", pages[2]); Assert.DoesNotContain("(AK-50)", pages[2]);
         }
 
         // Job 6: the migration controller reports the licence server's users without a profile, and the migration

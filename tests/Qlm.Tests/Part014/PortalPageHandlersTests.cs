@@ -121,6 +121,7 @@ namespace Qlm.Tests.Part014
             b = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
             typeof(QlmPortalPage).GetMethod("RenderCustomerGrid", Member).Invoke(page, new object[] { b });
             await ((EventCallback<DevExpress.Blazor.GridFilterCriteriaChangedEventArgs>)b.GetFrames().Array.First(f => f.AttributeName == "FilterCriteriaChanged").AttributeValue).InvokeAsync(new(criteria));
+            Assert.Same(criteria, Get(page, "filterCriteria")); // the customers' filter row: their filter bar shows it
             typeof(QlmPortalPage).GetMethod("HideLicenseFilterBuilder", Member).Invoke(page, null);
             Assert.Null(Get(page, "FilterPanelCriteria"));
             await Call(page, "ApplyLicenseFilter", Get(page, "FilterPanelSortCriteria"));
@@ -161,8 +162,15 @@ namespace Qlm.Tests.Part014
                 ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = customers })));
             await renderer.Dispatcher.InvokeAsync(() => Call(page, "RefreshFilterAsync", CriteriaOperator.Parse("[Email] = 'c0'")));
             Assert.Equal(1, ((DevExpress.Blazor.DxGrid)Get(page, "grid")).GetVisibleRowCount());
+            // The customers' funnel opens their builder on the filter applied, and the builder's Apply closes it.
+            await renderer.Dispatcher.InvokeAsync(() => typeof(QlmPortalPage).GetMethod("ApplyFilter", Member).Invoke(page, null));
+            Assert.Same(Get(page, "filterCriteria"), Get(page, "CustomerFilterCriteria"));
+            await renderer.Dispatcher.InvokeAsync(() => Call(page, "RefreshFilterAsync", Get(page, "CustomerFilterCriteria")));
+            Assert.Equal(false, Get(page, "ShowCustomerFilterBuilder"));
             await renderer.Dispatcher.InvokeAsync(() => Call(page, "ResetFiltersAsync"));
             Assert.Equal(3, ((DevExpress.Blazor.DxGrid)Get(page, "grid")).GetVisibleRowCount());
+            // Clear empties the filter bar's filter and the builder's.
+            Assert.Equal((null, null), (Get(page, "filterCriteria"), Get(page, "CustomerFilterCriteria")));
         }
 
         // Edit a licence, the editor's footer: Update runs the form's save (here its own check: a licence model is
