@@ -822,14 +822,22 @@ namespace Qlm.Tests.Part014
             var preview = (portal::QlmServerUtils.MembershipUserPreview)((OkObjectResult)await controller.GetUserMigrationStatus(user.UserName)).Value;
             Assert.Equal((true, "Role" + user.UserName), (preview.WillBeMigrated, Assert.Single(preview.Roles)));
 
-            var dryRun = (OkObjectResult)await controller.PerformDryRun(new MembershipMigrationOptions { DryRun = true });
+            // The status counts the users without a profile (this one among them), the preview lists as many as asked.
+            Func<Task<string>> status = async () => System.Text.Json.JsonSerializer.Serialize(((OkObjectResult)await controller.GetMigrationStatus()).Value);
+            Assert.Contains("\"MigrationRequired\":true", await status());
+            Assert.Contains("\"PreviewCount\":1,", System.Text.Json.JsonSerializer.Serialize(((OkObjectResult)await controller.GetMigrationPreview(1)).Value));
+            // Each endpoint runs in its own mode whatever the body asks (dry run posted false, execute posted true).
+            var dryRun = (OkObjectResult)await controller.PerformDryRun(new MembershipMigrationOptions { DryRun = false });
             Assert.Contains(user.UserName, ((MembershipMigrationResult)dryRun.Value).MigratedUsernames);
             var db = services.GetRequiredService<QlmIdentityDbContext>();
             Assert.DoesNotContain(db.QlmProfiles.Select(p => p.UserId).ToList(), id => id == user.Id);
 
-            var executed = await controller.ExecuteMigration(new MembershipMigrationOptions { DryRun = false });
+            IActionResult executed; // a request of its own, as over HTTP (its own database context)
+            using (IServiceScope request = portal.Services.CreateScope())
+                executed = await ActivatorUtilities.CreateInstance<MigrationController>(request.ServiceProvider).ExecuteMigration(new MembershipMigrationOptions { DryRun = true, DefaultVendorId = "V-MU", DefaultUserType = 2 });
             Assert.IsType<OkObjectResult>(executed);
-            Assert.Contains(db.QlmProfiles.Select(p => p.UserId).ToList(), id => id == user.Id);
+            Assert.Equal(("V-MU", 2), db.QlmProfiles.Where(p => p.UserId == user.Id).AsEnumerable().Select(p => (p.VendorID, p.UserType.Value)).Single());
+            Assert.Contains("\"UsersWithoutProfile\":0,\"MigrationRequired\":false", await status());
             // The user, now with a profile, is still listed, as one not to migrate (before, the preview left such users out:
             // "not found", and the preview's count of users with a profile was always 0).
             Assert.False(((portal::QlmServerUtils.MembershipUserPreview)((OkObjectResult)await controller.GetUserMigrationStatus(user.UserName)).Value).WillBeMigrated);
@@ -856,6 +864,12 @@ namespace Qlm.Tests.Part014
             }
             using HttpClient client = portal.Browser();
             Assert.Contains("QlmSessionToken=", (await portal.LogOn(client, user.UserName, oldPassword)).Headers.Location.OriginalString);
+            // A clear-text membership password (format 0) is converted too: the user's password is then that one.
+            using IServiceScope again = portal.Services.CreateScope();
+            var clear = new portal::QlmPortalNetCore.Controllers.PasswordConversionRequest { UserId = user.Id, MembershipPasswordHash = "Clear1!x", PasswordFormat = 0 };
+            Assert.IsType<OkObjectResult>(await ActivatorUtilities.CreateInstance<MigrationController>(again.ServiceProvider).ConvertUserPassword(clear));
+            var users = again.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+            Assert.True(await users.CheckPasswordAsync(await users.FindByIdAsync(user.Id), "Clear1!x"));
         }
     }
 }
