@@ -133,7 +133,11 @@ namespace Qlm.Tests.Part014
             HttpResponseMessage response = await client.GetAsync("/Culture/Set?culture=fr-FR&redirectUri=%2FAccount%2FLogin");
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
             Assert.Equal("/Account/Login", response.Headers.Location.OriginalString);
-            Assert.Contains(response.Headers.GetValues("Set-Cookie"), c => c.Contains("c%3Dfr-FR%7Cuic%3Dfr-FR"));
+            Assert.Contains(response.Headers.GetValues("Set-Cookie"), c => c.Contains("c%3Dfr-FR%7Cuic%3Dfr-FR") && c.Contains("expires="));
+            // No culture given: the cookie is deleted (the default culture again); an address of another site is not followed.
+            response = await client.GetAsync("/Culture/Set?culture=&redirectUri=%2F");
+            Assert.Contains(response.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Culture=;"));
+            Assert.DoesNotContain("example.test", (await client.GetAsync("/Culture/Set?culture=fr-FR&redirectUri=https%3A%2F%2Fexample.test%2F")).Headers.Location.OriginalString);
         }
 
         // Fault mended: the portal did not serve the scripts its document links: the framework's blazor.web.js (the SDK adds it only
