@@ -471,9 +471,12 @@ namespace Qlm.Tests.Part014
                 env.App.License.SetServerProperties(env.App.webServiceUrl, "<QlmLicense><Public><ServerProp Cat='' Name='DraretorHosted' Val='false'/></Public></QlmLicense>", out _);
                 control = env.Attach(new QlmCreateCustomerControl(), scope);
                 Set(control, "Email", "s19" + email); Set(control, "Company", org + " Inc"); Set(control, "Phone", "555 0119");
+                // Each other field of the form goes to its own column.
+                foreach (string field in new[] { "Fax", "Mobile", "Address1", "Address2", "SelectedCountry", "SelectedState", "City", "Zip", "Notes", "UserData", "ExternalID" }) Set(control, field, field + "19");
                 await Call(control, "OnOk");
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
-                Assert.Equal(org + " Inc/555 0119", ServerDb.Scalar("SELECT CONCAT(Company, '/', Phone) FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
+                Assert.Equal(org + " Inc/555 0119/Fax19/Mobile19/Address119/Address219/SelectedCountry19/SelectedState19/City19/Zip19/Notes19/UserData19/ExternalID19",
+                    ServerDb.Scalar("SELECT CONCAT_WS('/', Company, Phone, Fax, Mobile, Address1, Address2, Country, State, City, Zip, Notes, UserData1, ExternalID) FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
             }
             finally
             {
