@@ -257,6 +257,7 @@ namespace Qlm.Tests.Part014
             Set(model, "MaintenancePlanDate", (DateTime?)new DateTime(2031, 5, 6));
             Set(model, "Comments", "S20 comment"); // the Comments tab's memo (before, the key got none)
             Set(model, "OrderId", "S20 order"); // the Order ID box (before, the key got none)
+            Set(model, "UserData", "S26 data"); Set(model, "ExpiryDate", (DateTime?)DateTime.Today.AddDays(20)); // the key's user data and expiry date
             bool? visible = null;
             Set(control, "IsVisibleChanged", new EventCallback<bool>(null, (Action<bool>)(v => visible = v)));
             string error = null;
@@ -315,6 +316,7 @@ namespace Qlm.Tests.Part014
             Assert.Equal("S20 comment", ServerDb.Scalar("SELECT Comment FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 order", ServerDb.Scalar("SELECT OrderID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Matches("S24 value.*expiryDate=.2030-01-02", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
+            Assert.Equal("S26 data/" + DateTime.Today.AddDays(20).ToString("yyyy-MM-dd"), ServerDb.Scalar("SELECT CONCAT(UserData1, '/', DATE(SubscriptionExpiryDate)) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             // Session 25: an int row left empty (no value, no default) goes as 0 (before, its "" threw: no key, no message).
             Assert.Contains("name=\"n26\" category=\"\" value=\"0\"", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             // Session 24: the key itself is a floating one (before, the OK sent no engine version: a plain activation key).
