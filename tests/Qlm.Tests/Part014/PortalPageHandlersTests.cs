@@ -488,11 +488,18 @@ namespace Qlm.Tests.Part014
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var page = env.Attach(new QlmPortalPage(), scope);
+            // The customers grid shown, with another customer in it.
+            Set(page, "customerRecords", new System.Collections.Generic.List<CustomerRecord> { new() { Email = "s11new@example.test" }, new() { Email = "s11other@example.test" } });
+            await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);
+            RenderFragment customers = y => typeof(QlmPortalPage).GetMethod("RenderCustomerGrid", Member).Invoke(page, new object[] { y });
+            await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<CascadingValue<int>>(
+                ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = customers })));
 
-            await Call(page, "NotifyCustomerCreatedAsync", "s11new@example.test");
+            await renderer.Dispatcher.InvokeAsync(() => Call(page, "NotifyCustomerCreatedAsync", "s11new@example.test"));
 
             Assert.Equal("Customer 's11new@example.test' created successfully.", Get(page, "SuccessMessage"));
             Assert.Equal(CriteriaOperator.Parse("[Email] = ?", "s11new@example.test").ToString(), Get(page, "CustomerFilterCriteria")?.ToString());
+            Assert.Equal(1, ((DevExpress.Blazor.DxGrid)Get(page, "grid")).GetVisibleRowCount());
         }
 
         // The OK of the page's error and success popups closes them. Before, the error popup's OK reloaded the stored
