@@ -59,13 +59,15 @@ public class ActivationControlsTests
             // the file store: the default registry store writes nothing off Windows
             control.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
             string message = null;
-            control.QlmActivate += (status, text) => message = text;
+            MelleVio.ELicenseStatus told = 0;
+            control.QlmActivate += (status, text) => { told = status; message = text; };
             Type(control, "txtLicenseKey", key);
             try
             {
                 control.Activate(null, EventArgs.Empty);
 
                 Assert.DoesNotContain("could not be activated", message);
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo, told); // the host is told the licence's status (an expiry: a trial)
                 string stored = string.Empty, computerKey = string.Empty;
                 control.baseProps.license.ReadKeys(ref stored, ref computerKey);
                 Assert.Equal(key, stored);
