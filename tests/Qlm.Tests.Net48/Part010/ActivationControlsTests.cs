@@ -72,11 +72,16 @@ public class ActivationControlsTests
                 control.baseProps.license.ReadKeys(ref stored, ref computerKey);
                 Assert.Equal(key, stored);
                 Assert.Empty(asked);
+                Assert.True(control.ValidateLicenseKey(maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }), true));
                 // a trial key that expired yesterday: the control's check refuses it
                 Assert.False(control.ValidateLicenseKey(maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }), true));
                 // and the key's tooltip tells its status (a number: the engine's ELicenseStatus has no [Flags])
                 Func<string, object> field = name => control.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
                 Assert.Equal(((int)control.baseProps.license.GetStatus()).ToString(), ((ToolTip)field("tt")).GetToolTip((Control)field("picLicenseKey")));
+                // loaded again with its box empty, the control shows the stored key
+                Type(control, "txtLicenseKey", string.Empty);
+                control.LoadData(null, EventArgs.Empty);
+                Assert.Equal(key, ((Control)field("txtLicenseKey")).Text);
             }
             finally
             {
@@ -104,6 +109,12 @@ public class ActivationControlsTests
             Assert.StartsWith("The license could not be activated.", message);
             Assert.NotNull(reported);
             Assert.Equal(0, (int)(reported.Value & MelleVio.ELicenseStatus.EKeyPermanent));
+            // offline, with a computer key typed: the key box is marked not valid
+            Func<string, object> field = name => typeof(DorleNor.QlmWebBasicActivationControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+            ((RadioButton)field("qlmRadioButtonOffline")).Checked = true;
+            Type(control, "_textBoxComputerKey", Key);
+            control.Activate(null, EventArgs.Empty);
+            Assert.Equal("The license key is not valid.", ((ErrorProvider)field("_formErrorProvider")).GetError((Control)field("_textBoxLicenseKey")));
         }
     }
 
@@ -316,6 +327,7 @@ public class ActivationControlsTests
                 control.Activate(null, EventArgs.Empty);
                 server.Stop();
                 Assert.Contains(serverKey, System.IO.File.ReadAllText(file));
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo, told); // it was the expired key's
                 // offline again, an activation key that is no key with this computer's key: refused as not valid
                 ((RadioButton)typeof(DorleNor.QlmActivationControl).GetField("QlmRadioButtonOffline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
                 Type(control, "QlmActivationTextBoxActivation", "NOT-A-KEY");

@@ -101,6 +101,7 @@ public class AuthenticationPopupTests
             dialog.Shown += click;
             Assert.Equal(DialogResult.OK, dialog.ShowDialog());
             Assert.Equal("123456", dialog.AuthorizationCode);
+            Assert.Equal(new object[] { true, EAuthProvider.Qlm }, new object[] { dialog.Verified, dialog.AuthProvider });
             // signed in to Facebook as another user than the popup's (the Graph gives ann's address): not verified
             dialog = new QlmAuthenticationFrm(new QlmWizardControl(), license, url, "bob@example.org", "PC-ONE") { FacebookAppId = "app-1" };
             button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnFacebook", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);

@@ -28,7 +28,8 @@ public class BaseControlProxyTests
                     .GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
                 if (reopened == string.Empty)
                 {
-                    reopened = Field("txtProxyHost").Text + " " + Field("txtProxyPwd").Text + ((TextBox)Field("txtProxyPwd")).PasswordChar;
+                    reopened = ((CheckBox)Field("chkProxyEnabled")).Checked + " " + Field("txtProxyUser").Text + " " + Field("txtProxyHost").Text + ":"
+                        + ((NumericUpDown)Field("numPort")).Value + " " + Field("txtProxyPwd").Text + ((TextBox)Field("txtProxyPwd")).PasswordChar;
                     ((Button)Field("btnCancel")).PerformClick();
                     return;
                 }
@@ -54,11 +55,11 @@ public class BaseControlProxyTests
             Assert.Equal("pw", license.ProxyPassword);
             Assert.Equal("127.0.0.1", license.ProxyHost);
             Assert.Equal(3128, license.ProxyPort);
-            // opened again, the dialog shows the settings set, the password masked
+            // opened again, the dialog shows the settings set (the proxy on), the password masked
             reopened = string.Empty;
             timer.Start();
             show();
-            Assert.Equal("127.0.0.1 pw*", reopened);
+            Assert.Equal("True proxyuser 127.0.0.1:3128 pw*", reopened);
         }
     }
 }

@@ -22,6 +22,7 @@ public class FacebookLoginDialogTests
 
         Assert.NotNull(opened);
         Assert.Equal(dialog._loginUrl, opened);
-        Assert.Contains("client_id=app-1", opened.Query);
+        // the app, where the login returns to, the token in the reply, and the e-mail asked for (the sign-in compares it)
+        Assert.Equal("?client_id=app-1&redirect_uri=" + Uri.EscapeDataString("http://127.0.0.1:9/callback") + "&response_type=token&display=popup&scope=email", opened.Query);
     }
 }

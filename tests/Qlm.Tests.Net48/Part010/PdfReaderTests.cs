@@ -131,7 +131,7 @@ public class PdfReaderTests
             Assert.False(validator.checkExpiration());
             // a 20-day trial, run 25 days later: 5 days past expiry (they counted from the end date it lacks: year 1)
             validator.license.StoreKeys(maker.CreateLicenseKeyEx4(DateTime.MinValue, 20, 1, MelleVio.ELicenseType.EvaluationGeneric, string.Empty, new[] { 0, 0, 0, 0 }), string.Empty);
-            validator.checkProduct(validator.Settings.ProductCode, ref needsActivation, ref message);
+            Assert.True(validator.checkProduct(validator.Settings.ProductCode, ref needsActivation, ref message), message); // a trial in force passes
             validator.license.SimulatedDate = DateTime.Now.AddDays(25);
             validator.checkProduct(validator.Settings.ProductCode, ref needsActivation, ref message);
             Assert.True(validator.checkExpiration());

@@ -9,14 +9,15 @@ public class ProxySettingsTests
     [Fact]
     public void ProxyDialogHandsBackWhatWasTyped()
     {
-        using (var dialog = new DorleNor.v10.QlmProxySettingsFrm2(false, "olduser", "", IsUtils.Strings.toSecureString("oldpw"), "", 0))
+        using (var dialog = new DorleNor.v10.QlmProxySettingsFrm2(true, "olduser", "olddomain", IsUtils.Strings.toSecureString("oldpw"), "oldhost", 8080))
         {
             Control Field(string name) => (Control)typeof(DorleNor.v10.QlmProxySettingsFrm2)
                 .GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
             string opened = null;
             dialog.Shown += (s, e) =>
             {
-                opened = Field("UserTextBox").Text + " " + Field("PasswordTextBox").Text;
+                opened = ((CheckBox)Field("chkEnabled")).Checked + " " + Field("UserTextBox").Text + "@" + Field("DomainTextBox").Text + " " + Field("PasswordTextBox").Text
+                    + " " + ((CheckBox)Field("chkUseProxyHost")).Checked + " " + Field("HostTextBox").Text;
                 ((CheckBox)Field("chkEnabled")).Checked = true;
                 Field("UserTextBox").Text = "proxyuser";
                 Field("DomainTextBox").Text = "office";
@@ -27,7 +28,7 @@ public class ProxySettingsTests
             };
 
             Assert.Equal(DialogResult.OK, dialog.ShowDialog());
-            Assert.Equal("olduser oldpw", opened);
+            Assert.Equal("True olduser@olddomain oldpw True oldhost", opened);
             Assert.True(dialog.ProxyEnabled);
             Assert.Equal("proxyuser", dialog.ProxyUser);
             Assert.Equal("office", dialog.ProxyDomain);

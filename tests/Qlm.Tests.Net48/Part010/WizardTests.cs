@@ -231,12 +231,14 @@ public class WizardTests
             (wizard, page) =>
             {
                 Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo | MelleVio.ELicenseStatus.EKeyExpired, told);
+                Assert.False(wizard.QlmIsLicenseValid); // and no valid licence for it
                 // the 48 px error image on the result icon (InfoIcon), the 24 px one on the key's icon (StatusIcon); both went to one
                 // icon, and the page's two icons were taken the other way round
                 Assert.Equal(new[] { wizard.QlmResultErrorImage48, wizard.QlmResultErrorImage24 }, new[] { ((PictureBox)Field(page, "InfoIcon")).Image, ((PictureBox)Field(page, "StatusIcon")).Image });
                 ((Control)Field(page, "SecondaryTextBox")).Text = computerKey;
                 ((Button)Field(page, "PrimaryButton")).PerformClick();
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out _));
+                Assert.Equal(computerKey, ((Control)Field(Field(wizard, "deactivationPage"), "searchBox")).Text); // the key a release takes
                 page.SetFinishButton();
                 Assert.Equal(QlmWizardPage.EFinishButtonAction.Next, page.FinishButtonAction);
             });
@@ -298,6 +300,7 @@ public class WizardTests
             try
             {
                 ((Button)Field(Field(wizard, "deactivationPage"), "nextButton")).PerformClick();
+                Assert.EndsWith("The licence was deactivated.", ((Control)Field(Field(wizard, "deactivationPage"), "detailLabel")).Text);
                 Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(string.Empty, storedActivationKey);
             }
@@ -480,6 +483,7 @@ public class WizardTests
                 ((Control)Field(page, "emailTextBox")).Text = activationKey;
                 ((Button)Field(page, "actionButton")).PerformClick();
 
+                Assert.Same(wizard.QlmResultErrorImage48, ((PictureBox)Field(page, "infoIcon")).Image);
                 Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(string.Empty, storedActivationKey);
 
@@ -532,6 +536,7 @@ public class WizardTests
             window.Show();
             wizard.QlmUserRegistrationPageVisibility = QlmWizardControl.EUserRegistrationPageVisibility.Always;
             wizard.QlmEnforcedProductProperties = "Seats";
+            wizard.QlmMessageTrial = "Trial.";
             ((Control)Field(Field(wizard, "registerUserPage"), "emailBox")).Text = "Jane Roe"; // the name box
             ((Control)Field(Field(wizard, "registerUserPage"), "passwordBox")).Text = "jane@example.test";
             page.ShowPage();
@@ -544,14 +549,17 @@ public class WizardTests
                 Assert.Single(asked, path => path.Contains("/Activate"));
                 Assert.Contains(bodies, body => body.Contains("\"enforceProductProperties\":\"Seats\""));
                 Assert.NotEqual(color, result.ForeColor);
+                Assert.Same(wizard.QlmResultErrorImage48, ((PictureBox)Field(page, "infoIcon")).Image);
                 Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(string.Empty, storedActivationKey);
 
                 activation = "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>";
                 ((Button)Field(page, "actionButton")).PerformClick();
                 Assert.Equal(2, System.Linq.Enumerable.Count(asked, path => path.Contains("/Activate")));
-                // shown in the host's result colour, not the refusal's (read back from the label as the success colour)
+                // shown in the host's result colour, not the refusal's (read back from the label as the success colour); a
+                // computer key with an end date is a trial: the host's trial text
                 Assert.Equal(color, result.ForeColor);
+                Assert.Equal("Trial.", result.Text);
                 Assert.Equal(computerKey, StoredComputerKey(wizard, out storedActivationKey));
                 Assert.Equal(activationKey, storedActivationKey);
                 string email = string.Empty;
