@@ -59,22 +59,29 @@ public class ActivationControlsTests
             // the file store: the default registry store writes nothing off Windows
             control.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
             string message = null;
-            control.QlmActivate += (status, text) => message = text;
+            MelleVio.ELicenseStatus told = 0;
+            control.QlmActivate += (status, text) => { told = status; message = text; };
             Type(control, "txtLicenseKey", key);
             try
             {
                 control.Activate(null, EventArgs.Empty);
 
                 Assert.DoesNotContain("could not be activated", message);
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo, told); // the host is told the licence's status (an expiry: a trial)
                 string stored = string.Empty, computerKey = string.Empty;
                 control.baseProps.license.ReadKeys(ref stored, ref computerKey);
                 Assert.Equal(key, stored);
                 Assert.Empty(asked);
+                Assert.True(control.ValidateLicenseKey(maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }), true));
                 // a trial key that expired yesterday: the control's check refuses it
                 Assert.False(control.ValidateLicenseKey(maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }), true));
                 // and the key's tooltip tells its status (a number: the engine's ELicenseStatus has no [Flags])
                 Func<string, object> field = name => control.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
                 Assert.Equal(((int)control.baseProps.license.GetStatus()).ToString(), ((ToolTip)field("tt")).GetToolTip((Control)field("picLicenseKey")));
+                // loaded again with its box empty, the control shows the stored key
+                Type(control, "txtLicenseKey", string.Empty);
+                control.LoadData(null, EventArgs.Empty);
+                Assert.Equal(key, ((Control)field("txtLicenseKey")).Text);
             }
             finally
             {
@@ -102,6 +109,12 @@ public class ActivationControlsTests
             Assert.StartsWith("The license could not be activated.", message);
             Assert.NotNull(reported);
             Assert.Equal(0, (int)(reported.Value & MelleVio.ELicenseStatus.EKeyPermanent));
+            // offline, with a computer key typed: the key box is marked not valid
+            Func<string, object> field = name => typeof(DorleNor.QlmWebBasicActivationControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+            ((RadioButton)field("qlmRadioButtonOffline")).Checked = true;
+            Type(control, "_textBoxComputerKey", Key);
+            control.Activate(null, EventArgs.Empty);
+            Assert.Equal("The license key is not valid.", ((ErrorProvider)field("_formErrorProvider")).GetError((Control)field("_textBoxLicenseKey")));
         }
     }
 
@@ -314,6 +327,7 @@ public class ActivationControlsTests
                 control.Activate(null, EventArgs.Empty);
                 server.Stop();
                 Assert.Contains(serverKey, System.IO.File.ReadAllText(file));
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo, told); // it was the expired key's
                 // again, the server gone: the host reads the status the control tells (it read the licence's: 516)
                 control.Activate(null, EventArgs.Empty);
                 Assert.Equal(MelleVio.ELicenseStatus.EKeyExceededAllowedInstances, told);
