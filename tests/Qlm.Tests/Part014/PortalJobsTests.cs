@@ -665,10 +665,20 @@ namespace Qlm.Tests.Part014
             typeof(ResetPassword).GetMethod("OnInitialized", member).Invoke(page, null);
             object input = typeof(ResetPassword).GetProperty("Input", member).GetValue(page);
             input.GetType().GetProperty("Email").SetValue(input, user.Email);
+            input.GetType().GetProperty("Password").SetValue(input, "weak");
+            await (Task)typeof(ResetPassword).GetMethod("ResetPasswordAsync", member).Invoke(page, null);
+            // Refused; then a wrong log-on in another tab changes the user, and the page's circuit resets with a good password
+            // (it failed on "Optimistic concurrency failure": the circuit kept the user as first read).
+            using (IServiceScope other = portal.Services.CreateScope())
+            {
+                var others = other.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+                await others.AccessFailedAsync(await others.FindByIdAsync(user.Id));
+            }
             input.GetType().GetProperty("Password").SetValue(input, "R3set-Passw0rd");
 
             await (Task)typeof(ResetPassword).GetMethod("ResetPasswordAsync", member).Invoke(page, null);
             Assert.True(await users.CheckPasswordAsync(await users.FindByIdAsync(user.Id), "R3set-Passw0rd"));
+            Assert.EndsWith("ResetPasswordConfirmation", navigation.Uri);
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(navigation.Uri)).StatusCode);
         }
 

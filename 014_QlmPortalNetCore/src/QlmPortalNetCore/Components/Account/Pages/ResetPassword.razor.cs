@@ -22,6 +22,8 @@ public partial class ResetPassword : ComponentBase
 
     [Inject] private NavigationManager NavigationManager { get; set; } = default!;
     [Inject] private UserManager<ApplicationUser> UserManager { get; set; } = default!;
+    // The circuit's context, which keeps the user read at the first submit (the store's own).
+    [Inject] private ApplicationDbContext DbContext { get; set; } = default!;
     [Inject] private Microsoft.Extensions.Configuration.IConfiguration Configuration { get; set; } = default!;
 
     [SupplyParameterFromForm]
@@ -73,6 +75,9 @@ public partial class ResetPassword : ComponentBase
         }
         else
         {
+            // The user as stored now: the circuit kept it as first read, so after a change elsewhere
+            // a reset after a refused one failed on a concurrency error.
+            await DbContext.Entry(user).ReloadAsync();
             var userPasswordHash = user.PasswordHash ?? string.Empty;
             // Read the stored hash before resetting, because ResetPasswordAsync replaces
             // PasswordHash, and checking afterwards would see the new format. A null hash is
