@@ -104,6 +104,9 @@ namespace Qlm.Tests.Server
             Assert.Equal("3", ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
             // Session 22: a key sold with a maintenance plan gets its plan's end (written IssueActivationKeySelf stored none)
             Assert.IsType<DateTime>(ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ProductID = @p", ("@p", product)));
+            // Session 26: IssueActivationKeyEx issues the number of keys asked for, each with its user data
+            await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"numKeysToIssue\":2,\"orderID\":\"\",\"userData1\":\"ud" + product + "\""));
+            Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE UserData1 = @u", ("@u", "ud" + product))));
             // Session 19: the key is the existing customer's (it was stored with UserID 0)
             Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))?.ToString(),
                 ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
@@ -332,6 +335,12 @@ namespace Qlm.Tests.Server
             // Session 25: an address differing by an accent only was refused as the customer's (MariaDB's collation).
             reply = await Post(client, "AddUser", "{\"customerName\":\"Ánn Example\",\"eCustomerEmail\":\"ánn" + first + "@example.com\"}");
             Assert.Equal((first + 2).ToString(), XDocument.Parse(reply).Root.Element("userID")?.Value);
+            // Session 26: a deleted customer's keys are taken from them; user data set on no key is refused
+            ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, UserID) VALUES (@k, @c)", ("@k", "DEL" + first), ("@c", first));
+            await Post(client, "DeleteUser", "{\"eCustomerEmail\":\"first" + first + "@example.com\"}");
+            Assert.NotEqual(first.ToString(), ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ActivationKey = @k", ("@k", "DEL" + first))?.ToString());
+            ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey = @k", ("@k", "DEL" + first));
+            Assert.Contains("<error>", await Post(client, "SetUserData", "{\"eActivationKey\":\"DEL" + first + "\",\"userData\":\"x\"}"));
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
