@@ -32,7 +32,7 @@ namespace Qlm.Tests.Part002
                 byte[] answer = System.Text.Encoding.ASCII.GetBytes("VERIFIED");
                 ctx.Response.OutputStream.Write(answer, 0, answer.Length);
                 ctx.Response.Close();
-                _ = Task.Run(() => { for (int i = 0; i < 3; i++) { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes(i < 2 ? "VERIFIED" : "INVALID")); cart.Response.Close(); } });
+                _ = Task.Run(() => { for (int i = 0; i < 4; i++) { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes(i != 2 ? "VERIFIED" : "INVALID")); cart.Response.Close(); } });
                 return posted;
             });
             var properties = new[] { ("paypal", "paypalUrl", $"http://127.0.0.1:{port}/"), ("paypal", "qlmWebServiceUrl", "http://127.0.0.1:9/api/v1/QlmApi"),
@@ -75,6 +75,12 @@ namespace Qlm.Tests.Part002
                 await client.PostAsync("/api/PayPalIpn/notify", new StringContent(form.Replace("TXN-", "TXN-I"),
                     System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
                 Assert.Equal("Paypal response:INVALID", Logged(30));
+                Assert.Equal(string.Empty, Logged(104));
+                // Session 26: nor does a verified payment still pending
+                lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT MAX(ID) FROM EventLog"));
+                await client.PostAsync("/api/PayPalIpn/notify", new StringContent(form.Replace("TXN-", "TXN-P").Replace("Completed", "Pending"),
+                    System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
+                Assert.Equal("Paypal response:VERIFIED", Logged(30));
                 Assert.Equal(string.Empty, Logged(104));
             }
             finally

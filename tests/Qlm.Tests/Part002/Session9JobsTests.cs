@@ -41,9 +41,11 @@ namespace Qlm.Tests.Part002
                 Assert.Equal(until, ServerDb.Scalar("SELECT OfflineExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
                 // Session 25: a key of two seats keeps it on the computer's activation-log row
                 ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, NumLicenses) VALUES (@k, 2); " +
-                    "INSERT INTO ActivationLog (ActivationKey, ComputerID) VALUES (@k, 'PC-S9')", ("@k", key + "M"));
+                    "INSERT INTO ActivationLog (ActivationKey, ComputerID) VALUES (@k, 'PC-S9'), (@k, 'PC-S8')", ("@k", key + "M"));
                 Assert.True(license.CheckOutForOfflineUsage(url, key + "M", "PC-S9", until, out checkedOut), checkedOut);
-                Assert.Equal(until, ServerDb.Scalar("SELECT OfflineExpiryDate FROM ActivationLog WHERE ActivationKey=@k", ("@k", key + "M")));
+                Assert.Equal(until, ServerDb.Scalar("SELECT OfflineExpiryDate FROM ActivationLog WHERE ActivationKey=@k AND ComputerID='PC-S9'", ("@k", key + "M")));
+                // Session 26: and only on that computer's row
+                Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OfflineExpiryDate FROM ActivationLog WHERE ActivationKey=@k AND ComputerID='PC-S8'", ("@k", key + "M")));
 
                 Assert.False(license.SetFloatingLicenseLocation(url, key + "X", "HKBand", out _));
                 Assert.False(license.CheckOutForOfflineUsage(url, key + "X", "PC-S9", until, out _));

@@ -66,6 +66,12 @@ namespace Qlm.Tests.Part002
             // IDs without accents: Jurgen-PC was taken for Jürgen-PC and its key refused, "not valid").
             foreach (string pc in new[] { "Jürgen-PC", "Jurgen-PC" })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(key, product).Replace("PC-" + product, pc)));
+            // Session 26: a validation under a new computer name renames only that computer's seat; a release frees only its own
+            await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" + System.Text.RegularExpressions.Regex.Match(reply,
+                "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"PC-" + product + "\",\"computerName\":\"box2\",\"qlmVersion\":\"6.0.00\"}");
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k AND ComputerName='box2'", ("@k", key))));
+            await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"Jurgen-PC\"}");
+            Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k", ("@k", key))));
             // Session 25: a revoked key is not activated
             string revoked = await Issue(client, product, 1);
             ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=1 WHERE ActivationKey=@k", ("@k", revoked));
