@@ -24,6 +24,10 @@ namespace Qlm.Tests.Server
             Assert.Equal("<p>Dear %%CustomerName%%</p>", body);
             Assert.True(html);
             Assert.Equal("Your licence", subject);
+            // Session 26: one stored without ".html" is found under its own name, as plain text
+            ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@n, 'Plain', 'Dear you')", ("@n", name + ".txt"));
+            Assert.Equal("Dear you", mgr.LoadTemplate("tester", name + ".txt", out html, out _));
+            Assert.False(html);
         }
     }
 }

@@ -22,6 +22,8 @@ namespace Qlm.Tests.Server
             // Session 23: a page of another origin may read it (the AllowedOrigins policy, "*" unless set; it was never used)
             client.DefaultRequestHeaders.Add("Origin", "http://shop.example");
             Assert.Equal("*", (await client.GetAsync("/PingHttp")).Headers.GetValues("Access-Control-Allow-Origin").Single());
+            // Session 26: the IPN's health route answers healthy
+            Assert.Contains("\"healthy\"", await client.GetStringAsync("/api/PayPalIpn/health"));
         }
 
         // A reply whose root element (the first after the XML declaration) is closed at its end.
