@@ -45,6 +45,8 @@ namespace Qlm.Tests.Part002
                 Assert.True(users.CreateAsync(new QlmServerUtils.QlmIdentityUser { UserName = name, Email = name + "@example.test" }, "Pw-" + name + "!9").Result.Succeeded);
                 license.AuthenticateUser(url, name, "Pw-" + name + "!9", out string reply);
                 Assert.Contains("AuthenticationSucceeded", reply);
+                // Session 26: LogIn takes the right password
+                Assert.Contains("<result>" + name + "</result>", QlmLicenseWebServiceExtensions.LogIn(license, url, name, "Pw-" + name + "!9"));
             }
             finally
             {
