@@ -65,6 +65,12 @@ namespace Qlm.Tests.Part002
                 Assert.Equal(renewal, license.GetMaintenancePlanRenewalDate(url, key));
                 // Session 23: the key as the user has it (dashed), sent by the library as given, was not found (MinValue).
                 Assert.Equal(renewal, license.GetMaintenancePlanRenewalDate(url, key.Insert(10, "-").Insert(5, "-")));
+                // Session 26: a date set, then a renewal, is stored
+                string Renewal() => Convert.ToDateTime(ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))).ToString("yyyy-MM-dd");
+                Assert.True(license.SetMaintenancePlanRenewalDate(url, key, new DateTime(2028, 5, 6), out string set), set);
+                Assert.Equal("2028-05-06", Renewal());
+                Assert.True(license.RenewMaintenancePlanEx(url, key, new DateTime(2029, 5, 6), out set), set);
+                Assert.Equal("2029-05-06", Renewal());
                 // A cancelled maintenance plan has no renewal date left.
                 license.CancelMaintenancePlan(url, key, out _);
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
