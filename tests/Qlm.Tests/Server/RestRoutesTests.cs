@@ -331,6 +331,11 @@ namespace Qlm.Tests.Server
                 ("@c", first), ("@d", "%" + first + "@example.com"));
             await Post(client, "UpdateCustomersOrganizationByDomain", "{\"eOrganization\":\"" + first + "\"}");
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
+            // Session 26: a customer taken out of it (no organisation given) leaves it; its contacts are stored as given
+            await Post(client, "UpdateCustomerOrganization", "{\"eOrganization\":\"\",\"customerEmail\":\"" + email + "\"}");
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
+            await Post(client, "UpdateOrganizationContacts", "{\"eOrganization\":\"" + first + "\",\"primaryContactID\":5,\"secondaryContactID\":6}");
+            Assert.Equal("5/6", ServerDb.Scalar("SELECT CONCAT(PrimaryContactID, '/', SecondaryContactID) FROM CustomerOrganizations WHERE OrganizationID = @c", ("@c", first)));
             // Session 22: an organisation update the store refuses (notes past the column's size) answers an error, not "updated"
             Assert.Contains("<error>", await Post(client, "UpdateOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first +
                 ",\"OrganizationName\":\"" + first + "\",\"OrganizationNotes\":\"" + new string('n', 70000) + "\"}}"));
