@@ -61,6 +61,8 @@ namespace Qlm.Tests.Part002
 
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
             Assert.Equal(product, Convert.ToInt32(Column("ProductID", key)));
+            // Session 26: the seat is logged with the computer's name
+            Assert.Equal("box", ServerDb.Scalar("SELECT ComputerName FROM ActivationLog WHERE ActivationKey=@k", ("@k", key)));
 
             // Session 25: computers whose IDs differ by an accent take a seat each (MariaDB's default collation compared the
             // IDs without accents: Jurgen-PC was taken for Jürgen-PC and its key refused, "not valid").
