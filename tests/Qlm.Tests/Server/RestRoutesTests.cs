@@ -104,6 +104,14 @@ namespace Qlm.Tests.Server
             Assert.Equal("3", ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
             // Session 22: a key sold with a maintenance plan gets its plan's end (written IssueActivationKeySelf stored none)
             Assert.IsType<DateTime>(ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ProductID = @p", ("@p", product)));
+            // Session 26: IssueActivationKeyEx issues the number of keys asked for, each with its user data
+            await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"numKeysToIssue\":2,\"orderID\":\"\",\"userData1\":\"ud" + product + "\""));
+            Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE UserData1 = @u", ("@u", "ud" + product))));
+            // and the key looked up by that user data is the one not disabled
+            string disabled = (string)ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE UserData1 = @u LIMIT 1", ("@u", "ud" + product));
+            ServerDb.Scalar("UPDATE LicenseKeys SET Disabled = 1 WHERE ActivationKey = @k", ("@k", disabled));
+            Assert.Contains("<result>" + ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE UserData1 = @u AND Disabled = 0", ("@u", "ud" + product)) + "</result>",
+                await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "\"}"));
             // Session 19: the key is the existing customer's (it was stored with UserID 0)
             Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))?.ToString(),
                 ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
@@ -323,15 +331,30 @@ namespace Qlm.Tests.Server
                 ("@c", first), ("@d", "%" + first + "@example.com"));
             await Post(client, "UpdateCustomersOrganizationByDomain", "{\"eOrganization\":\"" + first + "\"}");
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
+            // Session 26: a customer taken out of it (no organisation given) leaves it; its contacts are stored as given
+            await Post(client, "UpdateCustomerOrganization", "{\"eOrganization\":\"\",\"customerEmail\":\"" + email + "\"}");
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
+            await Post(client, "UpdateOrganizationContacts", "{\"eOrganization\":\"" + first + "\",\"primaryContactID\":5,\"secondaryContactID\":6}");
+            Assert.Equal("5/6", ServerDb.Scalar("SELECT CONCAT(PrimaryContactID, '/', SecondaryContactID) FROM CustomerOrganizations WHERE OrganizationID = @c", ("@c", first)));
             // Session 22: an organisation update the store refuses (notes past the column's size) answers an error, not "updated"
             Assert.Contains("<error>", await Post(client, "UpdateOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first +
                 ",\"OrganizationName\":\"" + first + "\",\"OrganizationNotes\":\"" + new string('n', 70000) + "\"}}"));
+            // Session 26: one it takes stores the notes given
+            await Post(client, "UpdateOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first + ",\"OrganizationName\":\"" + first +
+                "\",\"OrganizationNotes\":\"notes\",\"Domains\":\"%" + first + "@example.com\"}}");
+            Assert.Equal("notes", ServerDb.Scalar("SELECT Notes FROM CustomerOrganizations WHERE OrganizationID = @c", ("@c", first)));
             // Session 26: a deleted organisation keeps none of its customers (an organisation added later under its ID took them in)
             await Post(client, "DeleteOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first + ",\"OrganizationName\":\"" + first + "\"}}");
             Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
             // Session 25: an address differing by an accent only was refused as the customer's (MariaDB's collation).
             reply = await Post(client, "AddUser", "{\"customerName\":\"Ánn Example\",\"eCustomerEmail\":\"ánn" + first + "@example.com\"}");
             Assert.Equal((first + 2).ToString(), XDocument.Parse(reply).Root.Element("userID")?.Value);
+            // Session 26: a deleted customer's keys are taken from them; user data set on no key is refused
+            ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, UserID) VALUES (@k, @c)", ("@k", "DEL" + first), ("@c", first));
+            await Post(client, "DeleteUser", "{\"eCustomerEmail\":\"first" + first + "@example.com\"}");
+            Assert.NotEqual(first.ToString(), ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ActivationKey = @k", ("@k", "DEL" + first))?.ToString());
+            ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey = @k", ("@k", "DEL" + first));
+            Assert.Contains("<error>", await Post(client, "SetUserData", "{\"eActivationKey\":\"DEL" + first + "\",\"userData\":\"x\"}"));
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
