@@ -859,7 +859,8 @@ namespace Qlm.Tests.Part014
             var preview = (portal::QlmServerUtils.MembershipUserPreview)((OkObjectResult)await controller.GetUserMigrationStatus(user.UserName)).Value;
             Assert.Equal((true, "Role" + user.UserName), (preview.WillBeMigrated, Assert.Single(preview.Roles)));
 
-            // The status counts the users without a profile (this one among them), the preview lists as many as asked.
+            // The status counts the users without a profile (this one among them), the preview lists as many as asked (one of two).
+            Assert.True((await serverUsers.CreateAsync(new QlmIdentityUser { UserName = "mu" + Guid.NewGuid().ToString("N").Substring(0, 8) }, Password)).Succeeded);
             Func<Task<string>> status = async () => System.Text.Json.JsonSerializer.Serialize(((OkObjectResult)await controller.GetMigrationStatus()).Value);
             Assert.Contains("\"MigrationRequired\":true", await status());
             Assert.Contains("\"PreviewCount\":1,", System.Text.Json.JsonSerializer.Serialize(((OkObjectResult)await controller.GetMigrationPreview(1)).Value));

@@ -120,8 +120,9 @@ namespace Qlm.Tests.Part014
             await Call(page, "HandleLicenseFilterBuilderChanged", criteria);
             b = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
             typeof(QlmPortalPage).GetMethod("RenderCustomerGrid", Member).Invoke(page, new object[] { b });
-            await ((EventCallback<DevExpress.Blazor.GridFilterCriteriaChangedEventArgs>)b.GetFrames().Array.First(f => f.AttributeName == "FilterCriteriaChanged").AttributeValue).InvokeAsync(new(criteria));
-            Assert.Same(criteria, Get(page, "filterCriteria")); // the customers' filter row: their filter bar shows it
+            CriteriaOperator row = CriteriaOperator.Parse("[Email] = 'row'"); // the customers' filter row: their filter bar shows it
+            await ((EventCallback<DevExpress.Blazor.GridFilterCriteriaChangedEventArgs>)b.GetFrames().Array.First(f => f.AttributeName == "FilterCriteriaChanged").AttributeValue).InvokeAsync(new(row));
+            Assert.Same(row, Get(page, "filterCriteria"));
             typeof(QlmPortalPage).GetMethod("HideLicenseFilterBuilder", Member).Invoke(page, null);
             Assert.Null(Get(page, "FilterPanelCriteria"));
             await Call(page, "ApplyLicenseFilter", Get(page, "FilterPanelSortCriteria"));
