@@ -606,8 +606,6 @@ namespace QlmRestService
                                     }
                                     else
                                     {
-                                        // update the main key table
-                                        ta.UpdateActivationInfo(0, availLicenses, dtStart, dtStart, tmpProcKeyID, majorVersion, minorVersion, activationKey);
                                         // The per-device activation count is raised by 1 only when
                                         // the caller asked for it.
                                         int incrementValue = incrementActivationCount ? 1 : 0;
@@ -622,6 +620,8 @@ namespace QlmRestService
                                         {
                                             activationFailed = !ActivateMultipleActivationsKeyLicense(qlmContext, activationKey, pcid, publicKey, computerName, userData1, remoteAddr, computerType, privacyConsent, clientVersion, customerID, incrementValue);
                                         }
+                                        // update the main key table, once the computer's record is written (a refused record took a seat)
+                                        ta.UpdateActivationInfo(0, availLicenses, dtStart, dtStart, tmpProcKeyID, majorVersion, minorVersion, activationKey);
                                     }
 
                                     // The expiry date is written only when the duration rule moved
@@ -653,6 +653,7 @@ namespace QlmRestService
                             {
                                 errorMessage = string.Format(GetResource("License activation failed for key={0} for others clients. Exception: {1}"), activationKey, exc55.ToString());
                                 isResult.WriteError(errorMessage, 3000);
+                                activationFailed = true;
                                 LogEvent(qlmContext, "KeyActivationService", 235, QlmLicenseLib.QlmEventType.Error, "Key Activation Service", "", errorMessage);
                             }
                         }
