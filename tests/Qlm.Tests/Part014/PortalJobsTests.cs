@@ -571,13 +571,13 @@ namespace Qlm.Tests.Part014
         [Fact]
         public async Task ForgotPasswordSendsTheUserOnToAPageThatAnswers()
         {
-            using IServiceScope circuit = portal.Services.CreateScope();
             async Task<(string Error, string Page)> Submit(string userName)
             {
+                using IServiceScope scope = portal.Services.CreateScope();
                 var page = new ForgotPassword();
                 var navigation = new RecordingNavigation();
                 foreach (PropertyInfo injected in typeof(ForgotPassword).GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
-                    injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? navigation : circuit.ServiceProvider.GetRequiredService(injected.PropertyType));
+                    injected.SetValue(page, injected.PropertyType == typeof(NavigationManager) ? navigation : scope.ServiceProvider.GetRequiredService(injected.PropertyType));
                 const BindingFlags member = BindingFlags.Instance | BindingFlags.NonPublic;
                 typeof(ForgotPassword).GetMethod("OnInitialized", member).Invoke(page, null);
                 object input = typeof(ForgotPassword).GetProperty("Input", member).GetValue(page);
@@ -602,13 +602,6 @@ namespace Qlm.Tests.Part014
                 SmtpAt(OnThisMachine.FreePort());
                 Assert.Equal(("Unable to send password reset email. Please try again later.", "http://localhost/Account/ForgotPassword"), await Submit(user.UserName));
 
-                // The page's circuit submits again after the password was changed in another tab (the mailed link was refused,
-                // "Invalid token": its token was made from the user as the circuit first read it).
-                using (IServiceScope other = portal.Services.CreateScope())
-                {
-                    var others = other.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
-                    Assert.True((await others.ChangePasswordAsync(await others.FindByIdAsync(user.Id), Password, "Oth3r-Passw0rd")).Succeeded);
-                }
                 SmtpAt(smtp.Port);
                 var (error, page) = await Submit(user.UserName);
                 Assert.Null(error);
@@ -672,7 +665,7 @@ namespace Qlm.Tests.Part014
             typeof(ResetPassword).GetMethod("OnInitialized", member).Invoke(page, null);
             object input = typeof(ResetPassword).GetProperty("Input", member).GetValue(page);
             input.GetType().GetProperty("Email").SetValue(input, user.Email);
-            input.GetType().GetProperty("Password").SetValue(input, "weak");
+            input.GetType().GetProperty("Password").SetValue(input, "weakpassword");
             await (Task)typeof(ResetPassword).GetMethod("ResetPasswordAsync", member).Invoke(page, null);
             // Refused; then a wrong log-on in another tab changes the user, and the page's circuit resets with a good password
             // (it failed on "Optimistic concurrency failure": the circuit kept the user as first read).

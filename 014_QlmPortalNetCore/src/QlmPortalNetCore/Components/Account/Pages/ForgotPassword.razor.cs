@@ -33,10 +33,6 @@ public class ForgotPassword : ComponentBase
     [Inject]
     private UserManager<ApplicationUser> UserManager { get; set; } = default!;
 
-    // The circuit's context, which keeps the user read at the first submit (the store's own).
-    [Inject]
-    private ApplicationDbContext DbContext { get; set; } = default!;
-
     [Inject]
     private IEmailSender<ApplicationUser> EmailSender { get; set; } = default!;
 
@@ -198,9 +194,6 @@ public class ForgotPassword : ComponentBase
             GenerateCaptcha(); // Refresh captcha
             return;
         }
-        // The user as stored now: the circuit kept it as first read, so after a change elsewhere a
-        // second submit mailed a link whose token was refused.
-        await DbContext.Entry(user).ReloadAsync();
 
         QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent(
             "QlmForgotPassword", 38, EventType.Debug, "User found for password reset",
