@@ -620,7 +620,7 @@ namespace QlmRestService
                                         {
                                             activationFailed = !ActivateMultipleActivationsKeyLicense(qlmContext, activationKey, pcid, publicKey, computerName, userData1, remoteAddr, computerType, privacyConsent, clientVersion, customerID, incrementValue);
                                         }
-                                        // update the main key table, once the computer's record is written (a refused record took a seat)
+                                        // update the main key table once the computer's record is written: a record the store refuses throws and takes no seat
                                         ta.UpdateActivationInfo(0, availLicenses, dtStart, dtStart, tmpProcKeyID, majorVersion, minorVersion, activationKey);
                                     }
 
