@@ -117,7 +117,7 @@ namespace QLM
                 validator.Settings.MinorVersion, validator.Settings.EncryptionKey, validator.Settings.PersistenceKey);
             bool stored = QlmUtility.ValidateAndStoreKeys(validator.license, activationKey, string.Empty, validator.license.ComputerIdentifier, ref message);
             if (stored)
-                validator.license.StoreKeys(activationKey, string.Empty);
+                stored = validator.license.StoreKeysEx(activationKey, string.Empty, out _, out _, out message);
             messageLabel.Text = stored ? "The license key was stored." : message;
         }
     }

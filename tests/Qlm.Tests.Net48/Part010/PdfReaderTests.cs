@@ -117,12 +117,25 @@ public class PdfReaderTests
         {
             using (var about = new QLM.QlmAboutForm(licence))
             {
-                ((QLM.LicenseValidator)typeof(QLM.QlmAboutForm).GetField("validator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(about))
-                    .license.StoreKeysLocation = EStoreKeysTo.EFile;
+                QlmLicense license = ((QLM.LicenseValidator)typeof(QLM.QlmAboutForm).GetField("validator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(about)).license;
                 MethodInfo activate = typeof(QLM.QlmAboutForm).GetMethod("Activate", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null);
+                var told = (Label)typeof(QLM.QlmAboutForm).GetField("messageLabel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(about);
                 // another product's key first: refused, and the form says so
                 activate.Invoke(about, new object[] { otherProducts });
-                Assert.NotEqual("The license key was stored.", ((Label)typeof(QLM.QlmAboutForm).GetField("messageLabel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(about)).Text);
+                Assert.NotEqual("The license key was stored.", told.Text);
+                // the key store unwritable (its file is a folder; kept unencrypted: encrypted, it would need the hidden
+                // key): the form tells the store's error (it told the key was stored, and the reader's check then failed)
+                string folder = Path.Combine(Path.GetTempPath(), "PdfAboutUnwritable42");
+                Directory.CreateDirectory(Path.Combine(folder, "license.txt"));
+                QlmEncryptionAlgorigthm encryption = license.QlmEncryptLicenseKeysInStore;
+                license.QlmEncryptLicenseKeysInStore = QlmEncryptionAlgorigthm.None;
+                license.StoreKeysLocation = EStoreKeysTo.EFileCommonData;
+                license.StoreKeysCommonDataFolder = folder;
+                activate.Invoke(about, new object[] { key });
+                Directory.Delete(folder, true);
+                Assert.Contains("denied", told.Text);
+                license.QlmEncryptLicenseKeysInStore = encryption;
+                license.StoreKeysLocation = EStoreKeysTo.EFile;
                 activate.Invoke(about, new object[] { key });
             }
             bool needsActivation = false;
