@@ -113,6 +113,7 @@ public class PdfReaderTests
         // The keys go to the file store: the default registry store writes nothing off Windows.
         var validator = new QLM.LicenseValidator(licence, true);
         validator.license.StoreKeysLocation = EStoreKeysTo.EFile;
+        string folder = Path.Combine(Path.GetTempPath(), "PdfAboutUnwritable42");
         try
         {
             using (var about = new QLM.QlmAboutForm(licence))
@@ -125,14 +126,12 @@ public class PdfReaderTests
                 Assert.NotEqual("The license key was stored.", told.Text);
                 // the key store unwritable (its file is a folder; kept unencrypted: encrypted, it would need the hidden
                 // key): the form tells the store's error (it told the key was stored, and the reader's check then failed)
-                string folder = Path.Combine(Path.GetTempPath(), "PdfAboutUnwritable42");
                 Directory.CreateDirectory(Path.Combine(folder, "license.txt"));
                 QlmEncryptionAlgorigthm encryption = license.QlmEncryptLicenseKeysInStore;
                 license.QlmEncryptLicenseKeysInStore = QlmEncryptionAlgorigthm.None;
                 license.StoreKeysLocation = EStoreKeysTo.EFileCommonData;
                 license.StoreKeysCommonDataFolder = folder;
                 activate.Invoke(about, new object[] { key });
-                Directory.Delete(folder, true);
                 Assert.Contains("denied", told.Text);
                 license.QlmEncryptLicenseKeysInStore = encryption;
                 license.StoreKeysLocation = EStoreKeysTo.EFile;
@@ -153,6 +152,8 @@ public class PdfReaderTests
         finally
         {
             validator.license.DeleteKeys();
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
         }
     }
 }
