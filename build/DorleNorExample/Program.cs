@@ -100,6 +100,7 @@ namespace DorleNorExample
                     string message = null;
                     control.QlmActivate += (status, text) => message = status + ": " + text;
                     var window = new Form { Text = "DorleNorExample", ClientSize = control.Size };
+                    control.QlmClose += window.Close;
                     control.Dock = DockStyle.Fill;
                     window.Controls.Add(control);
                     Application.Run(window);
@@ -122,6 +123,7 @@ namespace DorleNorExample
                     string message = null;
                     control.QlmActivate += (sender, e) => message = e.status + ": " + e.message;
                     var window = new Form { Text = "DorleNorExample", ClientSize = control.Size };
+                    control.QlmClose += window.Close;
                     control.Dock = DockStyle.Fill;
                     window.Controls.Add(control);
                     Application.Run(window);
@@ -144,6 +146,7 @@ namespace DorleNorExample
                     string message = null;
                     control.QlmActivate += (status, text) => message = status + ": " + text;
                     var window = new Form { Text = "DorleNorExample", ClientSize = control.Size };
+                    control.QlmClose += window.Close;
                     control.Dock = DockStyle.Fill;
                     window.Controls.Add(control);
                     Application.Run(window);
