@@ -479,12 +479,20 @@ namespace Qlm.Tests.Part014
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
                 Assert.Equal(org + " Inc/555 0119/Fax19/Mobile19/Address119/Address219/SelectedCountry19/SelectedState19/City19/Zip19/Notes19/UserData19/ExternalID19",
                     ServerDb.Scalar("SELECT CONCAT_WS('/', Company, Phone, Fax, Mobile, Address1, Address2, Country, State, City, Zip, Notes, UserData1, ExternalID) FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
+                // Session 27: opened after another tab deleted an organisation, the form no longer offers it, and a customer is not
+                // linked to it (before, its organisations were the page's first load: the customer got the deleted organisation's id).
+                ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID = @i", ("@i", orgId));
+                control = env.Attach(new QlmCreateCustomerControl(), scope);
+                Set(control, "IsVisible", true); Set(control, "Email", "s27" + email); Set(control, "SelectedOrganization", "Old " + org);
+                await Call(control, "OnParametersSetAsync");
+                await Call(control, "OnOk");
+                Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s27" + email)));
             }
             finally
             {
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName = 'DraretorHosted'");
                 ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationName = @n", ("@n", org + " Inc"));
-                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, CONCAT('s19', @e), CONCAT('s20', @e))", ("@e", email));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, CONCAT('s19', @e), CONCAT('s20', @e), CONCAT('s27', @e))", ("@e", email));
                 ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID IN (@i, @i + 1)", ("@i", orgId));
             }
         }

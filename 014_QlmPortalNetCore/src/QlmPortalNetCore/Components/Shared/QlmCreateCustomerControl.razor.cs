@@ -343,7 +343,8 @@ public class QlmCreateCustomerControl : ComponentBase
 				}
 
 			// Get list of organizations that this affiliate can see
-			List<QlmOrganization> foundOrgs = PortalApp.GetVisibleOrganizations(affiliate, PortalSession, false);
+			// Read again at each opening, as the other lists are: the circuit kept the page's first load (another tab's changes unseen).
+			List<QlmOrganization> foundOrgs = PortalApp.GetVisibleOrganizations(affiliate, PortalSession, true);
 
 			// The empty first entry stands for no organization. Names are sorted and blank ones
 			// dropped, and the logged count subtracts one for that entry.
