@@ -74,6 +74,8 @@ namespace Qlm.Tests.Part002
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k AND ComputerName='box2'", ("@k", key))));
             await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"Jurgen-PC\"}");
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k", ("@k", key))));
+            // Session 27: and marks the key released (order status 8, as the first commit's release statement)
+            Assert.Equal(8L, Convert.ToInt64(Column("OrderStatus", key)));
             // Session 26: a computer whose seat record the store refuses (an ID longer than its column) takes no seat and no key
             object free = Column("AvailableLicenses", key);
             string refused = await Post(client, "ActivateKeyEx", Activate(key, product).Replace("PC-" + product, new string('Z', 300)));

@@ -307,6 +307,9 @@ namespace Qlm.Tests.Server
             // Session 20: the release's history row keeps the key's end date as SubscriptionExpiryDate, which the trial count's
             // cooldown reads (it went to UpgradeEligibilityDate, which nothing reads).
             Assert.Equal(new DateTime(2030, 1, 1), ServerDb.Scalar("SELECT DATE(SubscriptionExpiryDate) FROM LicenseKeysHistory WHERE ActivationKey=@k", ("@k", key)));
+            // Session 27: the released key's order status is 8, as the first commit's release statements (part 009's copy of
+            // the adapter) and the upgrade's status rows have it (the written statement left it as issued: 0)
+            Assert.Contains("<orderStatus>8</orderStatus>", await Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
         });
 
         // Customers: AddUser adds the customer under the next customer id.

@@ -124,14 +124,14 @@ namespace CalneLio.LicenseKeysDsTableAdapters
         public virtual int ResetMaintenanceRenewal() => Exec("UPDATE LicenseKeys SET MaintenancePlanNotification = 0 WHERE MaintenancePlanNotification IS NULL");
 
         public virtual int ReleaseLicenseKey(DateTime ReleaseDate, int ReleaseCount, DateTime LastAccessedDate, int AvailableLicenses, string ActivationKey) =>
-            Exec("UPDATE LicenseKeys SET ComputerKey = NULL, ComputerID = NULL, ComputerName = NULL, ActivationCount = 0, ReleaseDate = ?, ReleaseCount = ?, LastAccessedDate = ?, AvailableLicenses = ? WHERE ActivationKey = ?",
+            Exec("UPDATE LicenseKeys SET ComputerKey = NULL, ComputerID = NULL, ComputerName = NULL, ActivationCount = 0, ReleaseDate = ?, ReleaseCount = ?, LastAccessedDate = ?, AvailableLicenses = ?, OrderStatus = 8 WHERE ActivationKey = ?",
                 ReleaseDate, ReleaseCount, LastAccessedDate, AvailableLicenses, ActivationKey);
 
         public virtual int ReleaseLicenseKeyInstance(DateTime ReleaseDate, int ReleaseCount, DateTime LastAccessedDate, int ActivationCount, string ActivationKey) =>
             Exec("UPDATE LicenseKeys SET ReleaseDate = ?, ReleaseCount = ?, LastAccessedDate = ?, ActivationCount = ? WHERE ActivationKey = ?", ReleaseDate, ReleaseCount, LastAccessedDate, ActivationCount, ActivationKey);
 
         public virtual int ReleaseMultipleActivationsLicenseKey(DateTime ReleaseDate, int ReleaseCount, DateTime LastAccessedDate, int AvailableLicenses, int ActivationCount, string ActivationKey) =>
-            Exec("UPDATE LicenseKeys SET ReleaseDate = ?, ReleaseCount = ?, LastAccessedDate = ?, AvailableLicenses = ?, ActivationCount = ? WHERE ActivationKey = ?",
+            Exec("UPDATE LicenseKeys SET ReleaseDate = ?, ReleaseCount = ?, LastAccessedDate = ?, AvailableLicenses = ?, ActivationCount = ?, OrderStatus = 8 WHERE ActivationKey = ?",
                 ReleaseDate, ReleaseCount, LastAccessedDate, AvailableLicenses, ActivationCount, ActivationKey);
 
         public virtual int RevokeLicense(bool Disabled, DateTime LastAccessedDate, string ActivationKey) =>
