@@ -537,6 +537,7 @@ namespace QlmLicenseServer
                     if (!append)
                         daServerProperties.DeleteAll();
                     updcount = daServerProperties.Update(ServerProperties);
+                    Global.RefreshServerProperties = true;
                 }
 
                 // --------------------------------------------------

@@ -111,7 +111,7 @@ namespace Qlm.Tests.Part002
         // A restored DbInfo row's logging level is the one the server logs by: the restore left the cached level standing (as
         // UpdateLoggingLevel, its twin, drops it), so an information event went unstored until a restart.
         [Fact]
-        public void RestoredLoggingLevelIsUsed()
+        public async Task RestoredLoggingLevelIsUsed()
         {
             ServerDb.LoadSchema(odbc: true);
             using var licence = ServerHost.KeepLicence(true);
@@ -138,11 +138,27 @@ namespace Qlm.Tests.Part002
                 Assert.True(15 == Convert.ToInt32(ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo")), reply);
                 license.LogEvent(url, "client", 4244, QlmEventType.Information, category, "at level 15");
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM EventLog WHERE Category = @c AND EventID = 4244", ("@c", category))));
+
+                // Session 27: a restored server property is in effect at once: the blocked computer IDs (hidden names, as in
+                // SetServerPropertyTests), read from the cached properties, refuse the computer the restored row names.
+                var properties = new DataTable("Table");
+                foreach (string column in new[] { "Category", "PropertyName", "PropertyValue", "PropertyType" }) properties.Columns.Add(column);
+                properties.Rows.Add("69066", "79729", "PC-RESTORED", "string");
+                string activate = "{\"eActivationKey\":\"X\",\"pcid\":\"PC-RESTORED\",\"computerName\":\"box\"}";
+                using var client = server.CreateClient();
+                ServerDb.SetProperty("tests", "restoredProperties", "true"); // a cache that is not empty (an empty one is read again)
+                await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent(activate, Encoding.UTF8, "application/json"));
+                reply = license.UpdateDataSetEx(url, "ServerProperties", Compressed(properties), true);
+                string refused = await (await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent(activate, Encoding.UTF8, "application/json")))
+                    .Content.ReadAsStringAsync();
+                Assert.True(refused.Contains("<errorCode>9</errorCode>"), reply + refused);
             }
             finally
             {
                 ServerDb.Scalar("UPDATE DbInfo SET ID = 0, LoggingLevel = @l", ("@l", old)); // the restore's insert numbers the row anew
                 QlmWebService.Global.RefreshLoggingLevel = true;
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE CONCAT(Category, '/', PropertyName) IN ('69066/79729', 'tests/restoredProperties')");
+                QlmWebService.Global.RefreshServerProperties = true;
             }
         }
 
