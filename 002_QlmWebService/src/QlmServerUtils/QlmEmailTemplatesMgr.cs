@@ -1167,8 +1167,9 @@ namespace QlmServerUtils
                 int majorVersion = Convert.ToInt32(dr["MajorVersion"]);
                 int minorVersion = Convert.ToInt32(dr["MinorVersion"]);
                 string productFeatures = dr["Features"].ToString();
-                // The product list the names come from is loaded here as QlmDbUtils loads it (nothing else fills it on the server).
-                if (QlmApp.productMgr.FindProduct(productId, majorVersion, minorVersion) == null) QlmDbUtils.LoadProductsFromDB(m_context, QlmApp.productMgr, out _);
+                // The product list the names come from is loaded here as QlmDbUtils loads it (nothing else fills it on the server,
+                // nor drops it when a product's features change), for each mail.
+                QlmDbUtils.LoadProductsFromDB(m_context, QlmApp.productMgr, out _);
 
                 dr["EnabledFeatures"] = QlmProduct.GetEnabledFeatures(productId, majorVersion, minorVersion, productFeatures, ",");
             }

@@ -150,6 +150,13 @@ namespace Qlm.Tests.Part002
                 Assert.DoesNotContain("Cc: copies", mail);
                 // Session 25: from the server's sender, under its name
                 Assert.Contains("From: \"server@localhost\" <server@localhost>", mail);
+                // Session 27: features renamed after a mail (as the product restore leaves them) are named anew in the next
+                // (the mail's product list was kept as first read: the old names)
+                ServerDb.Scalar("UPDATE Products SET Features='0:1:Premium;0:2:Cloud' WHERE ID=@p", ("@p", product));
+                QlmWebService.Global.RefreshProducts = true;
+                mail = await Mail(() => Post(http, url + "/SendMail",
+                    "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
+                Assert.Contains("with Premium | Cloud", mail.Replace("=" + Environment.NewLine, string.Empty));
             }
             finally
             {
