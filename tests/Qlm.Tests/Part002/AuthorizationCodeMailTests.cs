@@ -153,7 +153,6 @@ namespace Qlm.Tests.Part002
                 // Session 27: features renamed after a mail (as the product restore leaves them) are named anew in the next
                 // (the mail's product list was kept as first read: the old names)
                 ServerDb.Scalar("UPDATE Products SET Features='0:1:Premium;0:2:Cloud' WHERE ID=@p", ("@p", product));
-                QlmWebService.Global.RefreshProducts = true;
                 mail = await Mail(() => Post(http, url + "/SendMail",
                     "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
                 Assert.Contains("with Premium | Cloud", mail.Replace("=" + Environment.NewLine, string.Empty));
