@@ -310,6 +310,15 @@ namespace Qlm.Tests.Server
             // Session 27: the released key's order status is 8, as the first commit's release statements (part 009's copy of
             // the adapter) and the upgrade's status rows have it (the written statement left it as issued: 0)
             Assert.Contains("<orderStatus>8</orderStatus>", await Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
+            // Session 27 (review): so does a release with activation counting on, of a key its computer activated twice (it
+            // keeps the seat, one activation less): the first commit's statement sets 8, the written one left 0
+            key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            string activation = "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product + "\",\"computerName\":\"box\",\"productID\":" + product +
+                ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}";
+            await Post(client, "ActivateKeyEx", activation);
+            await Post(client, "ActivateKeyEx", activation);
+            await Post(client, "ReleaseKeyEx3", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\",\"useActivationCount\":true}");
+            Assert.Contains("<orderStatus>8</orderStatus>", await Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
         });
 
         // Customers: AddUser adds the customer under the next customer id.

@@ -128,7 +128,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                 ReleaseDate, ReleaseCount, LastAccessedDate, AvailableLicenses, ActivationKey);
 
         public virtual int ReleaseLicenseKeyInstance(DateTime ReleaseDate, int ReleaseCount, DateTime LastAccessedDate, int ActivationCount, string ActivationKey) =>
-            Exec("UPDATE LicenseKeys SET ReleaseDate = ?, ReleaseCount = ?, LastAccessedDate = ?, ActivationCount = ? WHERE ActivationKey = ?", ReleaseDate, ReleaseCount, LastAccessedDate, ActivationCount, ActivationKey);
+            Exec("UPDATE LicenseKeys SET ReleaseDate = ?, ReleaseCount = ?, LastAccessedDate = ?, ActivationCount = ?, OrderStatus = 8 WHERE ActivationKey = ?", ReleaseDate, ReleaseCount, LastAccessedDate, ActivationCount, ActivationKey);
 
         public virtual int ReleaseMultipleActivationsLicenseKey(DateTime ReleaseDate, int ReleaseCount, DateTime LastAccessedDate, int AvailableLicenses, int ActivationCount, string ActivationKey) =>
             Exec("UPDATE LicenseKeys SET ReleaseDate = ?, ReleaseCount = ?, LastAccessedDate = ?, AvailableLicenses = ?, ActivationCount = ?, OrderStatus = 8 WHERE ActivationKey = ?",
