@@ -802,3 +802,11 @@ ALTER TABLE `Customers` MODIFY `Email` VARCHAR(255) COLLATE utf8mb4_uca1400_as_c
   MODIFY `QlmUsers` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci AS (`Email`) VIRTUAL;
 ALTER TABLE `AspNetUsers` MODIFY `Email` VARCHAR(256) COLLATE utf8mb4_uca1400_as_ci,
   MODIFY `NormalizedEmail` VARCHAR(256) COLLATE utf8mb4_uca1400_as_ci;
+
+-- part 002 (session 27)
+-- An organisation's notes are a memo in the first commit's typed qryLicenseInfo (OrganizationNotes: 536870910 characters;
+-- the product's LONGTEXT, NVARCHAR(MAX) on SQL Server): a TEXT of 64 KB refused longer notes (Add/UpdateOrganization).
+ALTER TABLE `CustomerOrganizations` MODIFY `Notes` LONGTEXT;
+-- A logged event's details hold an e-commerce order as read (ReadWebHookRequest: whole, or its first 63,999 characters):
+-- a TEXT of 64 KB refused an order of 40,000 non-ASCII characters, and the order went unlogged.
+ALTER TABLE `EventLog` MODIFY `Details` LONGTEXT;

@@ -50,10 +50,10 @@ namespace Qlm.Tests.Server
             // segment, as long as a request line may be) were refused, and the writer kept saving that batch again:
             // nothing more was metered.
             string page = customer + new string('p', 2100);
-            async Task<long> Logged(string path, string who, string operation, string soapAction = null, int want = 1)
+            async Task<long> Logged(string path, string who, string operation, string soapAction = null, int want = 1, string method = "GET")
             {
                 var context = new DefaultHttpContext { RequestServices = provider };
-                context.Request.Method = "GET";
+                context.Request.Method = method;
                 context.Request.Path = path;
                 if (soapAction != null) context.Request.Headers["SOAPAction"] = soapAction;
                 await pipeline(context);
@@ -88,6 +88,8 @@ namespace Qlm.Tests.Server
                     ("@c", customer))));
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("select CallCount from ApiUsageMonthly where Customer=@c and Operation=@c", ("@c", page))));
                 Assert.Equal("1/2", ServerDb.Scalar("select concat(count(*),'/',sum(CallCount)) from ApiUsageMonthly where Customer=@c and IFNULL(Operation,'')=''", ("@c", customer)));
+                // Session 27: a request of a method past 16 characters was refused, and nothing more was metered
+                Assert.Equal(1, await Logged($"/{customer}/api/v1/QlmApi/GetLicenses", customer, "GetLicenses", method: "UPDATEREDIRECTREF"));
             }
             finally
             {

@@ -336,13 +336,14 @@ namespace Qlm.Tests.Server
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
             await Post(client, "UpdateOrganizationContacts", "{\"eOrganization\":\"" + first + "\",\"primaryContactID\":5,\"secondaryContactID\":6}");
             Assert.Equal("5/6", ServerDb.Scalar("SELECT CONCAT(PrimaryContactID, '/', SecondaryContactID) FROM CustomerOrganizations WHERE OrganizationID = @c", ("@c", first)));
-            // Session 22: an organisation update the store refuses (notes past the column's size) answers an error, not "updated"
+            // Session 22: an organisation update the store refuses (domains past the column's size) answers an error, not "updated"
             Assert.Contains("<error>", await Post(client, "UpdateOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first +
-                ",\"OrganizationName\":\"" + first + "\",\"OrganizationNotes\":\"" + new string('n', 70000) + "\"}}"));
-            // Session 26: one it takes stores the notes given
+                ",\"OrganizationName\":\"" + first + "\",\"Domains\":\"" + new string('n', 70000) + "\"}}"));
+            // Session 26: one it takes stores the notes given (session 27: past 64 KB too, the first commit's memo)
+            string notes = "notes" + new string('n', 70000);
             await Post(client, "UpdateOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first + ",\"OrganizationName\":\"" + first +
-                "\",\"OrganizationNotes\":\"notes\",\"Domains\":\"%" + first + "@example.com\"}}");
-            Assert.Equal("notes", ServerDb.Scalar("SELECT Notes FROM CustomerOrganizations WHERE OrganizationID = @c", ("@c", first)));
+                "\",\"OrganizationNotes\":\"" + notes + "\",\"Domains\":\"%" + first + "@example.com\"}}");
+            Assert.True(notes.Equals(ServerDb.Scalar("SELECT Notes FROM CustomerOrganizations WHERE OrganizationID = @c", ("@c", first))));
             // Session 26: a deleted organisation keeps none of its customers (an organisation added later under its ID took them in)
             await Post(client, "DeleteOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first + ",\"OrganizationName\":\"" + first + "\"}}");
             Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));

@@ -212,6 +212,7 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, Url, ApiKey, PwdEncrypted) VALUES (@n, 1, 'http://127.0.0.1:9/fv', 'fv', 0)", ("@n", vendor));
             using var licence = ServerHost.KeepLicence();
             const string order = "{\"Orders\":[{\"OrderStatus\":\"Paid\",\"OrderNumber\":\"FV-1\",\"OrderDetails\":[{\"Name\":\"Demo\",\"Quantity\":\"1.00\",\"Sku\":\"DEMO-SKU\"}]}]}";
+            object level = ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo WHERE ID = 0");
             try
             {
                 using var factory = Host().WithWebHostBuilder(b => b.UseSetting("defaultVendor", vendor));
@@ -224,9 +225,17 @@ namespace Qlm.Tests.Server
                 QlmWebService.Global.licenseValid = true;
                 var passed = await client.PostAsync("/QlmWebHookHandler?is_vendor=fenrivex", new StringContent(order, Encoding.UTF8, "application/json"));
                 Assert.Contains("QlmWebHookHandlerResponse", await passed.Content.ReadAsStringAsync());
+                // Session 27: with information logged, the order is logged as read (40,000 non-ASCII characters: past a TEXT's 64 KB)
+                ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = 15 WHERE ID = 0");
+                QlmWebService.Global.RefreshLoggingLevel = true;
+                string named = order.Replace("Demo", new string('ö', 40000));
+                await client.PostAsync("/QlmWebHookHandler?is_vendor=fenrivex", new StringContent(named, Encoding.UTF8, "application/json"));
+                Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 4097 AND Details = @d", ("@d", named)));
             }
             finally
             {
+                ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = @l WHERE ID = 0", ("@l", level));
+                QlmWebService.Global.RefreshLoggingLevel = true;
                 ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
             }
         }

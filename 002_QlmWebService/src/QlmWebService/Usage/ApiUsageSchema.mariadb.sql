@@ -33,3 +33,6 @@ CREATE TABLE IF NOT EXISTS ApiUsageMonthly (
 -- made before.
 ALTER TABLE ApiUsageLog MODIFY Customer TEXT NULL, MODIFY Operation TEXT NULL, MODIFY RequestPath TEXT NULL;
 ALTER TABLE ApiUsageMonthly MODIFY Customer TEXT NOT NULL, MODIFY Operation TEXT NULL;
+-- Session 27: the request's method likewise (any token; UPDATEREDIRECTREF, a registered one, has 17 characters, past
+-- VARCHAR(16)); the first commit's model of the table sets no length (nvarchar(max) by EF Core's convention).
+ALTER TABLE ApiUsageLog MODIFY HttpMethod TEXT NULL;
