@@ -1167,8 +1167,8 @@ namespace QlmServerUtils
                 int majorVersion = Convert.ToInt32(dr["MajorVersion"]);
                 int minorVersion = Convert.ToInt32(dr["MinorVersion"]);
                 string productFeatures = dr["Features"].ToString();
-                // The product list the names come from is loaded here as QlmDbUtils loads it (nothing else fills it on the server,
-                // nor drops it when a product's features change), for each mail.
+                // The product list the names come from is loaded here as QlmDbUtils loads it (its other readers load it only when
+                // empty, and nothing drops it when a product's features change), again for each row filled.
                 QlmDbUtils.LoadProductsFromDB(m_context, QlmApp.productMgr, out _);
 
                 dr["EnabledFeatures"] = QlmProduct.GetEnabledFeatures(productId, majorVersion, minorVersion, productFeatures, ",");
