@@ -791,6 +791,10 @@ namespace DorleNor.v10
                 {
                     computerID = value;
                     licenseDefinitionDirty = true;
+                    // Keys bound to this ID: the offline page's computer ID box shows it. The box is filled at
+                    // EndInit, and this ID is set in code after it.
+                    if (licenseType == ELicenseBinding.UserDefined && null != offlineActivationPage)
+                        offlineActivationPage.statusBox.Text = value;
                 }
             }
         }
