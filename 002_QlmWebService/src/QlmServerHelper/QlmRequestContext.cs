@@ -47,8 +47,8 @@ public class QlmRequestContext
     }
 
     /// <summary>
-    /// Sets the process-wide defaults for new threads as well as the current thread's formatting
-    /// culture. The current UI culture is not changed. An unknown culture name is ignored.
+    /// Sets the request's formatting and UI culture (as the other parts' copies do: the process-wide
+    /// defaults were kept by every later request without the header). An unknown culture name is ignored.
     /// </summary>
     public void ApplyCulture()
     {
@@ -57,8 +57,7 @@ public class QlmRequestContext
             try
             {
                 var ci = new CultureInfo(CultureName);
-                CultureInfo.DefaultThreadCurrentCulture = ci;
-                CultureInfo.DefaultThreadCurrentUICulture = ci;
+                CultureInfo.CurrentUICulture = ci;
                 Thread.CurrentThread.CurrentCulture = ci;
             }
             catch

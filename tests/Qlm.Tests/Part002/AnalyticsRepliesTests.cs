@@ -91,12 +91,8 @@ namespace Qlm.Tests.Part002
             // install and last-access dates in that calendar's years, which the library reads invariant.
             var dates = (ai.InstallDate, ai.LastAccessedDate);
             license.CultureName = "ar-SA";
-            try
-            {
-                Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out ai, out message), message);
-                Assert.Equal(dates, (ai.InstallDate, ai.LastAccessedDate));
-            }
-            finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null; }
+            Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out ai, out message), message);
+            Assert.Equal(dates, (ai.InstallDate, ai.LastAccessedDate));
         }
 
         // Session 11: the library's DeleteInstalls deletes the installs made before its date. It sends the date as

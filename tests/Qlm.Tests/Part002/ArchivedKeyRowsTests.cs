@@ -116,7 +116,6 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
-                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null;
                 ServerDb.Scalar("DELETE FROM LicenseKeysHistory WHERE ActivationKey=@k; DELETE FROM LicenseKeys WHERE ActivationKey=@k OR ProductID=@p; " +
                     "DELETE FROM Products WHERE ID=@p", ("@k", key), ("@p", product));
                 QlmWebService.Global.RefreshProducts = true;

@@ -77,8 +77,6 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
-                // The server applies the culture the library sends (X-QLM-Culture) as the whole process's default.
-                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null;
                 System.Globalization.CultureInfo.CurrentCulture = culture;
             }
         }

@@ -92,8 +92,7 @@ namespace Qlm.Tests.Part002
         {
             string key = await Issue(client, product, 1);
             client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
-            try { Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(key, product))); }
-            finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null; }
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(key, product)));
         });
 
         // Job 6: an upgrade replaces the key by its new one (UpdateActivationKey's first value is the new activation key, its

@@ -6,7 +6,6 @@
 // of the licence history table (UpdateDataSetEx under the name the backup job of part 015 restores it).
 using System;
 using System.Data;
-using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Net.Http;
@@ -33,8 +32,7 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task LicenceFileCarriesTheKeysExpiryDate()
         {
-            try { await LicenceFileExpiry("fi-FI"); }
-            finally { CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = null; }
+            await LicenceFileExpiry("fi-FI");
         }
 
         private async Task LicenceFileExpiry(string culture)
@@ -99,10 +97,15 @@ namespace Qlm.Tests.Part002
                 client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
                 response = await client.PostAsync("/api/v1/QlmApi/GetServerInfoEx3", new StringContent("{\"eClientLicenseKey\":\"\"}", Encoding.UTF8, "application/json"));
                 Assert.True(response.IsSuccessStatusCode, await response.Content.ReadAsStringAsync());
+                // Session 27: the next client, which names no culture, is answered invariant (that culture stood as the
+                // whole server's: 1452-01-04)
+                client.DefaultRequestHeaders.Remove("X-QLM-Culture");
+                response = await client.PostAsync("/api/v1/QlmApi/GetServerInfoEx3", new StringContent("{\"eClientLicenseKey\":\"\"}", Encoding.UTF8, "application/json"));
+                doc.LoadXml(await response.Content.ReadAsStringAsync());
+                Assert.Equal("2030-05-06 07:08:09", doc.SelectSingleNode("/QlmResponse/DateLastProductUpdate")?.InnerText);
             }
             finally
             {
-                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = null;
                 if (added) ServerDb.Scalar("DELETE FROM DbInfo WHERE LastProductUpdate = @d", ("@d", update));
                 else ServerDb.Scalar("UPDATE DbInfo SET LastProductUpdate = @k", ("@k", kept ?? DBNull.Value));
             }

@@ -5,7 +5,6 @@
 // sibling portal operations read under the same setting), and the database check's reply (its root, read by the
 // admin client's ParseResults) and the products download's (read by QlmProductMgr.DownloadProduct's ParseResults).
 using System;
-using System.Globalization;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -91,8 +90,7 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task ProductsDownloadRefusalIsReadByTheProductManager()
         {
-            try { await ProductsDownloadRefusal("ar-SA"); }
-            finally { CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = null; }
+            await ProductsDownloadRefusal("ar-SA");
         }
 
         private async Task ProductsDownloadRefusal(string culture)
