@@ -404,7 +404,7 @@ namespace QlmRestService
             try
             {
                 string error = string.Empty;
-                if (!CheckLicense(null, out error)) return;
+                if (!CheckLicense(null, out error)) { isResult.WriteError(error); return; }
 
                 if (GetServerProperty(qlmContext, "EnableAnalytics", true) == false)
                 {

@@ -139,6 +139,7 @@ namespace Qlm.Tests.Part002
 
             Assert.False(analytics.UpdateLastAccessedDate(install));
             Assert.False(analytics.DeleteInstall(install, out message));
+            Assert.False(analytics.RemoveInstall(install, out message));
             Assert.False(analytics.DeleteInstalls(new DateTime(1971, 1, 2), out message));
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AnalyticsInstalls WHERE InstallID=@id", ("@id", install))));
             analytics.GetInstalls(string.Empty, out message);
