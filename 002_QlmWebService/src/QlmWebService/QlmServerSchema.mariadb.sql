@@ -282,7 +282,7 @@ CREATE TABLE IF NOT EXISTS `AuditTrail` (
   `ID` INT NOT NULL AUTO_INCREMENT,
   `EventID` INT,
   `EventCategory` TEXT,
-  `EventDescription` TEXT,
+  `EventDescription` LONGTEXT,
   `EventDate` DATETIME,
   `EventOwner` TEXT,
   PRIMARY KEY (`ID`)

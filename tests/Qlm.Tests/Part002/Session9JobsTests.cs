@@ -78,6 +78,8 @@ namespace Qlm.Tests.Part002
                 Assert.Contains("<result>OK</result>", reply);
                 Assert.Equal("4242|keys exported|admin", ServerDb.Scalar(
                     "SELECT CONCAT_WS('|', EventID, EventDescription, EventOwner) FROM AuditTrail WHERE EventCategory=@c", ("@c", category)));
+                // Session 27: a description over 64 KB is stored (the first commit's adapter takes it unbounded; before, refused)
+                Assert.Contains("<result>OK</result>", QlmLicenseWebServiceExtensions.LogToAuditTrail(license, url, category, new string('d', 70000), "admin", 4243));
             }
             finally
             {
