@@ -69,6 +69,7 @@ namespace QlmRestService
             int numberOfActivationsPerKey, int licenseModel, string productProperties)
         {
             DbConnection connection = null;
+            bool keysOpen = false; // WriteKeyStart's element, closed before an error so that the reply stays one document
             try
             {
                 connection = GetConnection(qlmContext);
@@ -96,6 +97,7 @@ namespace QlmRestService
                 int userID = QlmServerUtils.QlmDbUtils.FindUserByEmail(qlmContext, ep?.CustomerEmail ?? string.Empty, ref row, ref err);
                 if (userID < 0) userID = customerID;
                 ep?.WriteKeyStart(productID, majorVersion, minorVersion);
+                keysOpen = true;
                 for (int i = 0; i < Math.Max(numKeysToIssue, 1); i++)
                 {
                     string key = CreateLicenseKey(qlmContext, connection, license, seats, floatingSeats, features, expiryDate, expiryDuration, model);
@@ -117,6 +119,7 @@ namespace QlmRestService
                     ep?.WriteKey(key);
                 }
                 ep?.WriteKeyEnd();
+                keysOpen = false;
                 // The user group's issued licences (its limits read them; the release of an affiliate's key lowers them).
                 if (!string.IsNullOrEmpty(affiliateID))
                     UpdateIssuedLicenseKeys(qlmContext, new QlmServerUtils.QlmUserGroupMgr(qlmContext).DbFindAffiliate(affiliateID), Math.Max(numKeysToIssue, 1) * seats, model);
@@ -125,6 +128,7 @@ namespace QlmRestService
             catch (Exception ex)
             {
                 LogEvent(qlmContext, WSLOGSOURCE, 165, QlmEventType.Error, LOGCATEGORY, string.Empty, ex.ToString());
+                if (keysOpen) ep?.WriteKeyEnd();
                 ep?.WriteError(ex, "IssueActivationKey");
                 return false;
             }

@@ -107,6 +107,8 @@ namespace Qlm.Tests.Server
             // Session 26: IssueActivationKeyEx issues the number of keys asked for, each with its user data
             await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"numKeysToIssue\":2,\"orderID\":\"\",\"userData1\":\"ud" + product + "\""));
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE UserData1 = @u", ("@u", "ud" + product))));
+            // Session 27: a key the store refuses (an order ID over its column) answers a document with the error (before, unclosed)
+            Assert.NotNull(XDocument.Parse(await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"orderID\":\"" + new string('o', 300) + "\""))).Root.Element("error"));
             // and the key looked up by that user data is the one not disabled
             string disabled = (string)ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE UserData1 = @u LIMIT 1", ("@u", "ud" + product));
             ServerDb.Scalar("UPDATE LicenseKeys SET Disabled = 1 WHERE ActivationKey = @k", ("@k", disabled));
