@@ -15,7 +15,8 @@
 //           expiry date and three licences: prints what its labels show
 //   deactivate [url] [key]  the deactivation dialog (DorleNor.v10.QlmDeactivateFrm) for an activation key on this
 //           computer, its licence server at url (default this machine, port 9): prints the activations it listed. The
-//           arguments go plain (the library's EncryptArgs off): the key the library encrypts them with is a hidden value
+//           arguments go plain (the library's EncryptArgs off): the key the library encrypts them with is a hidden value.
+//           For part 002's server give its REST address (its SOAP reply lists nothing here).
 //   customer [url] [auto]  the customer information form (QlmLicenseLib.CustomerInformationFrm), its licence server
 //           at url (default this machine, port 9, REST): with auto it types a key and an e-mail address and presses OK;
 //           prints what the form returned and the server's reply (arguments plain, as for deactivate)
@@ -30,11 +31,13 @@
 //           on it, as the wizard's welcome page does (it opens none without one)
 //   wizard [url] [auto]  the activation wizard (DorleNor.v10.QlmWizardControl) in a window, its licence server at url
 //           (default this machine, port 9, REST), product 1 version 1.0: prints the licence status it ends with
+//           (after the country list that the library prints for its registration page)
 //   licenseform [url] [auto]  the licence form (LanviTia.LicenseFrm, the wizard in a borderless window) on a settings
 //           XML made here (product 1 version 1.0, its licence server at url, default this machine, port 9, REST): prints
 //           the licence status its wizard ends with. The product ID goes plain in its E-element, which the library decodes
 //           with a hidden key: the decoding fails and the licence keeps no product (the settings loader stops there, before
 //           the URL; the wizard keeps its designer's values, hidden-string lookups)
+//           The country list comes first, as for wizard.
 //   auth [url] [email] [auto]  the sign-in popup (DorleNor.v10.QlmAuthenticationFrm) for an e-mail address (default
 //           user@example.com) and this computer, its licence server at url (default this machine, port 9, REST), on a
 //           wizard offering the basic and the vendor sign-in (Google, Facebook and Azure show only with their IDs set:
@@ -43,7 +46,7 @@
 //           prints how it closed, whether it verified the user, the provider, the authorization code and the last status
 //           (arguments plain, as for deactivate)
 //   pdfpack <pdf> <licence.xml> <out.exe>  packs a PDF for the PDF reader (session 7): copies this program to out.exe
-//           (beside it, so that it finds its libraries) and appends the document, enciphered with the licence's
+//           (to lie beside it, so that it finds its libraries) and appends the document, enciphered with the licence's
 //           DocumentKey, then the licence text (QlmExePacker.AddFile/AddData; the reader reads them back last first)
 //   pdfreader [/licpos:1]  the licence-protected PDF reader (LanviTia.QlmPdfReader) on the tails of this program file
 //           (run a copy made by pdfpack): its licence check looks for a key stored on this computer for the licence's
