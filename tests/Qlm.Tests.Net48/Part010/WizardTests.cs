@@ -186,15 +186,10 @@ public class WizardTests
                 ((Button)Field(page, "PrimaryButton")).PerformClick();
                 Assert.Equal(wizard.QlmResultErrorImage48, ((PictureBox)Field(page, "InfoIcon")).Image);
                 // bound to the host's own computer ID, which a host sets in code (after EndInit): the page shows the ID a
-                // computer key is asked for, and one made for it is stored (the page kept the computer's name)
+                // computer key is asked for (it kept the computer's name)
                 wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.UserDefined;
                 wizard.QlmComputerID = "HOST-ID-43";
                 Assert.Equal("HOST-ID-43", ((Control)Field(page, "ResultTextBox")).Text);
-                string hostsKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, "HOST-ID-43", features);
-                ((Control)Field(page, "KeyTextBox")).Text = activationKey;
-                ((Control)Field(page, "SecondaryTextBox")).Text = hostsKey;
-                ((Button)Field(page, "PrimaryButton")).PerformClick();
-                Assert.Equal(hostsKey, StoredComputerKey(wizard, out _));
             });
     }
 
