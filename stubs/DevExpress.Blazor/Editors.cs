@@ -75,6 +75,7 @@ namespace DevExpress.Blazor
             if (!string.IsNullOrEmpty(Placeholder ?? NullText)) b.AddAttribute(s++, "placeholder", Placeholder ?? NullText);
             b.AddAttribute(s++, BindValueMode == BindValueMode.OnInput ? "oninput" : "onchange",
                 EventCallback.Factory.Create<ChangeEventArgs>(this, e => SetText(e.Value?.ToString())));
+            b.SetUpdatesAttributeName("value");
             b.CloseElement();
             if (Buttons != null) b.AddContent(40, Buttons);
             b.CloseElement();
@@ -101,6 +102,7 @@ namespace DevExpress.Blazor
             b.AddAttribute(s++, "value", Text);
             b.AddAttribute(s++, BindValueMode == BindValueMode.OnInput ? "oninput" : "onchange",
                 EventCallback.Factory.Create<ChangeEventArgs>(this, e => { Text = e.Value?.ToString(); return TextChanged.InvokeAsync(Text); }));
+            b.SetUpdatesAttributeName("value");
             b.CloseElement();
         }
     }
