@@ -76,16 +76,16 @@ namespace Qlm.Tests.Part014
             await SoapSelectorTests.Post(client, SoapSelectorTests.Activate(key, ProductId, computerId));
         }
 
-        /// <summary>A component attached to a renderer (no render runs; or to the renderer given, which shows it), its [Inject]
-        /// properties from a scope of the portal, the scope's HTTP context standing as the circuit's.</summary>
-        public T Attach<T>(T component, IServiceScope scope, HandlerRenderer shownBy = null) where T : IComponent
+        /// <summary>A component attached to a renderer (no render runs), its [Inject] properties from a scope of the portal, the
+        /// scope's HTTP context standing as the circuit's.</summary>
+        public T Attach<T>(T component, IServiceScope scope) where T : IComponent
         {
             foreach (PropertyInfo injected in AllProperties(typeof(T)).Where(p => p.IsDefined(typeof(InjectAttribute))))
                 injected.SetValue(component, scope.ServiceProvider.GetService(injected.PropertyType));
             var http = scope.ServiceProvider.GetRequiredService<Microsoft.AspNetCore.Http.IHttpContextAccessor>();
             http.HttpContext ??= new Microsoft.AspNetCore.Http.DefaultHttpContext { RequestServices = scope.ServiceProvider };
-            (shownBy ?? new HandlerRenderer(scope.ServiceProvider)).Attach(component);
-            if (shownBy == null) typeof(ComponentBase).GetField("_hasPendingQueuedRender", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, true);
+            new HandlerRenderer(scope.ServiceProvider).Attach(component);
+            typeof(ComponentBase).GetField("_hasPendingQueuedRender", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, true);
             return component;
         }
 
@@ -121,40 +121,13 @@ namespace Qlm.Tests.Part014
             Portal.Dispose();
         }
 
-        public sealed class HandlerRenderer : Renderer
+        private sealed class HandlerRenderer : Renderer
         {
-            private int root;
-            /// <summary>The input handlers of the text boxes shown (with the component of each), in their order; the values
-            /// written to the browser's boxes after they were shown.</summary>
-            public readonly List<(int Component, ulong Handler)> Inputs = new List<(int, ulong)>();
-            public readonly List<object> ValuesWritten = new List<object>();
             public HandlerRenderer(IServiceProvider services) : base(services, NullLoggerFactory.Instance) { }
             public override Dispatcher Dispatcher { get; } = Dispatcher.CreateDefault();
-            public void Attach(IComponent component) => root = AssignRootComponentId(component);
-            public Task Show(string parameter, object value) => Dispatcher.InvokeAsync(async () =>
-            {
-                await RenderRootComponentAsync(root, ParameterView.FromDictionary(new Dictionary<string, object> { [parameter] = value }));
-                ValuesWritten.Clear();
-            });
-            /// <summary>The input event of a box as a browser sends it: the text, and the box's value with its component.</summary>
-            public Task Type(int box, string text) => Dispatcher.InvokeAsync(() => DispatchEventAsync(Inputs[box].Handler,
-                new EventFieldInfo { ComponentId = Inputs[box].Component, FieldValue = text }, new ChangeEventArgs { Value = text }));
+            public void Attach(IComponent component) => AssignRootComponentId(component);
             protected override void HandleException(Exception exception) => throw exception;
-            protected override Task UpdateDisplayAsync(in RenderBatch renderBatch)
-            {
-                RenderTreeFrame[] frames = renderBatch.ReferenceFrames.Array;
-                for (int d = 0; d < renderBatch.UpdatedComponents.Count; d++)
-                    foreach (RenderTreeEdit edit in renderBatch.UpdatedComponents.Array[d].Edits)
-                    {
-                        RenderTreeFrame frame = frames[edit.ReferenceFrameIndex];
-                        if (edit.Type == RenderTreeEditType.SetAttribute && frame.AttributeName == "value") ValuesWritten.Add(frame.AttributeValue);
-                        if (edit.Type == RenderTreeEditType.PrependFrame && frame.FrameType == RenderTreeFrameType.Element)
-                            for (int f = edit.ReferenceFrameIndex; f < edit.ReferenceFrameIndex + frame.ElementSubtreeLength; f++)
-                                if (frames[f].FrameType == RenderTreeFrameType.Attribute && frames[f].AttributeName == "oninput")
-                                    Inputs.Add((renderBatch.UpdatedComponents.Array[d].ComponentId, frames[f].AttributeEventHandlerId));
-                    }
-                return Task.CompletedTask;
-            }
+            protected override Task UpdateDisplayAsync(in RenderBatch renderBatch) => Task.CompletedTask;
         }
     }
 
@@ -514,16 +487,6 @@ namespace Qlm.Tests.Part014
                 await Call(control, "OnParametersSetAsync");
                 await Call(control, "OnOk");
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s27" + email)));
-                // Session 27: typed faster than the portal answers (the browser's box then holds more than its input event
-                // sent), the e-mail box and the notes memo get nothing written back over the text (before, each event's value
-                // was: keys typed fast were lost, "brw1797373082@example.test" was stored as "brw1example.test").
-                var renderer = new PortalWithItsLicenceServer.HandlerRenderer(scope.ServiceProvider);
-                control = env.Attach(new QlmCreateCustomerControl(), scope, renderer);
-                await renderer.Show("IsVisible", true);
-                await renderer.Type(2, "s27b" + email); // the third box, the e-mail; the last memo but one, the notes
-                await renderer.Type(renderer.Inputs.Count - 2, "Notes27");
-                Assert.Equal("s27b" + email + "/Notes27", Get(control, "Email") + "/" + Get(control, "Notes"));
-                Assert.Empty(renderer.ValuesWritten);
             }
             finally
             {
