@@ -810,3 +810,7 @@ ALTER TABLE `CustomerOrganizations` MODIFY `Notes` LONGTEXT;
 -- A logged event's details hold an e-commerce order as read (ReadWebHookRequest: whole, or its first 63,999 characters):
 -- a TEXT of 64 KB refused an order of 40,000 non-ASCII characters, and the order went unlogged.
 ALTER TABLE `EventLog` MODIFY `Details` LONGTEXT;
+-- An audit entry's description, which the first commit's adapter (009) takes unbounded: a TEXT of 64 KB refused a longer
+-- one (LogToAuditTrail 3000; a portal organisation edit with long notes lost its audit row). Also on a database made before
+-- (session 27, review: the CREATE line alone left its TEXT).
+ALTER TABLE `AuditTrail` MODIFY `EventDescription` LONGTEXT;

@@ -107,13 +107,13 @@ namespace Qlm.Tests.Server
             // Session 26: IssueActivationKeyEx issues the number of keys asked for, each with its user data
             await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"numKeysToIssue\":2,\"orderID\":\"\",\"userData1\":\"ud" + product + "\""));
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE UserData1 = @u", ("@u", "ud" + product))));
-            // Session 27: a key the store refuses (an order ID over its column) answers a document with the error (before, unclosed)
-            Assert.NotNull(XDocument.Parse(await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"orderID\":\"" + new string('o', 300) + "\""))).Root.Element("error"));
             // and the key looked up by that user data is the one not disabled
             string disabled = (string)ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE UserData1 = @u LIMIT 1", ("@u", "ud" + product));
             ServerDb.Scalar("UPDATE LicenseKeys SET Disabled = 1 WHERE ActivationKey = @k", ("@k", disabled));
             Assert.Contains("<result>" + ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE UserData1 = @u AND Disabled = 0", ("@u", "ud" + product)) + "</result>",
                 await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "\"}"));
+            // Session 27: a key the store refuses (an order ID over its column) answers a document with the error (before, unclosed)
+            Assert.NotNull(XDocument.Parse(await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"orderID\":\"" + new string('o', 300) + "\""))).Root.Element("error"));
             // Session 19: the key is the existing customer's (it was stored with UserID 0)
             Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))?.ToString(),
                 ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
