@@ -429,15 +429,15 @@ namespace QlmLicenseLib
             HttpWebResponse response = null;
             try
             {
-                // Both branches append the same suffix, so the ".asmx" test has no effect on the
-                // URL that is probed or used as the cache key.
+                // Both branches append the same suffix; a root URL (the endpoint address ends it in '/')
+                // is probed at "/PingHttp", not "//PingHttp" (404 at the server, so no redirect was found).
                 if (url.ToLower().EndsWith(".asmx"))
                 {
                     url += "/PingHttp";
                 }
                 else
                 {
-                    url += "/PingHttp";
+                    url = url.TrimEnd('/') + "/PingHttp";
                 }
                 // The cache key includes the "/PingHttp" suffix and is lower-cased; an empty
                 // cached value means an earlier probe found no redirect, so the method returns

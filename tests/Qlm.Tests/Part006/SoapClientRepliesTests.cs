@@ -28,6 +28,17 @@ namespace Qlm.Tests.Part006
 
             Assert.False(signedIn);
             Assert.True(code == EServerErrorCode.Login_Error, code + " " + message);
+
+            // Session 27: the server moved behind a front that answers 301 with the path kept: the library's redirect
+            // probe finds it (for a root URL it probed "//PingHttp", 404 at the server, so each call went to the front).
+            int port = OnThisMachine.FreePort();
+            using var front = new System.Net.HttpListener();
+            front.Prefixes.Add($"http://127.0.0.1:{port}/");
+            front.Start();
+            _ = System.Threading.Tasks.Task.Run(() => { while (true) { var c = front.GetContext(); c.Response.StatusCode = 301;
+                c.Response.RedirectLocation = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + c.Request.RawUrl; c.Response.Close(); } });
+            license.MobileAppLogin($"http://127.0.0.1:{port}/", "nobody", "wrong", "d1", "phone", false, out _, out message, out code);
+            Assert.True(code == EServerErrorCode.Login_Error, code + " " + message);
         }
 
         // Job 12 over SOAP: the library's AnalyticsGetInfo reads the install of a key and computer. The server's message
