@@ -82,8 +82,9 @@ namespace Qlm.Tests.Part002
             // The DbInfo rows (none in a new database) keep their own dates: an added row is removed, a kept row given back.
             bool added = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM DbInfo")) == 0;
             object kept = added ? null : ServerDb.Scalar("SELECT LastProductUpdate FROM DbInfo ORDER BY ID LIMIT 1");
-            if (added) ServerDb.Scalar("INSERT INTO DbInfo (DbVersion, LastProductUpdate) VALUES ('1.0', @d)", ("@d", update));
-            else ServerDb.Scalar("UPDATE DbInfo SET LastProductUpdate = @d", ("@d", update));
+            object keptAffiliates = added ? null : ServerDb.Scalar("SELECT LastAffiliatesUpdate FROM DbInfo ORDER BY ID LIMIT 1");
+            if (added) ServerDb.Scalar("INSERT INTO DbInfo (DbVersion, LastProductUpdate, LastAffiliatesUpdate) VALUES ('1.0', @d, @d)", ("@d", update));
+            else ServerDb.Scalar("UPDATE DbInfo SET LastProductUpdate = @d, LastAffiliatesUpdate = @d", ("@d", update));
             try
             {
                 using var factory = ServerHost.Create("encryptArgs", "false");
@@ -92,11 +93,15 @@ namespace Qlm.Tests.Part002
                 var doc = new XmlDocument();
                 doc.LoadXml(await response.Content.ReadAsStringAsync());
                 Assert.Equal("2030-05-06 07:08:09", doc.SelectSingleNode("/QlmResponse/DateLastProductUpdate")?.InnerText);
-                // Session 14: asked by a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server applies),
-                // the reply wrote the unset last affiliates update in that calendar, which cannot hold it: HTTP 500.
+                // Session 27: a client of another calendar (ar-SA, Umm al-Qura) reads both dates in its own culture, as the
+                // library's readers do (the last affiliates update was written invariant: lost)
                 client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
                 response = await client.PostAsync("/api/v1/QlmApi/GetServerInfoEx3", new StringContent("{\"eClientLicenseKey\":\"\"}", Encoding.UTF8, "application/json"));
-                Assert.True(response.IsSuccessStatusCode, await response.Content.ReadAsStringAsync());
+                var culture = System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ar-SA");
+                QlmLicenseWebServiceExtensions.ParseServerInfoExResponse(await response.Content.ReadAsStringAsync(), out _, out _, out _, out DateTime affiliates);
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                Assert.Equal(update, affiliates);
                 // Session 27: the next client, which names no culture, is answered invariant (that culture stood as the
                 // whole server's: 1452-01-04)
                 client.DefaultRequestHeaders.Remove("X-QLM-Culture");
@@ -107,7 +112,7 @@ namespace Qlm.Tests.Part002
             finally
             {
                 if (added) ServerDb.Scalar("DELETE FROM DbInfo WHERE LastProductUpdate = @d", ("@d", update));
-                else ServerDb.Scalar("UPDATE DbInfo SET LastProductUpdate = @k", ("@k", kept ?? DBNull.Value));
+                else ServerDb.Scalar("UPDATE DbInfo SET LastProductUpdate = @k, LastAffiliatesUpdate = @a", ("@k", kept ?? DBNull.Value), ("@a", keptAffiliates ?? DBNull.Value));
             }
         }
 

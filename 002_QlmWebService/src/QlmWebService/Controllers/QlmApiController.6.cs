@@ -365,7 +365,7 @@ namespace QlmWebService.Controllers
             builder_.Append($"<DbVersion>{System.Security.SecurityElement.Escape(dbVersion_)}</DbVersion>");
             builder_.Append($"<ProductVersion>{System.Security.SecurityElement.Escape(prodVersion_)}</ProductVersion>");
             builder_.Append($"<DateLastProductUpdate>{dateLastProductUpdate_.ToString("yyyy-MM-dd HH:mm:ss")}</DateLastProductUpdate>");
-            builder_.Append($"<DateLastAffiliatesUpdate>{dateLastAffiliatesUpdate_.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</DateLastAffiliatesUpdate>");
+            builder_.Append($"<DateLastAffiliatesUpdate>{dateLastAffiliatesUpdate_.ToString("yyyy-MM-dd HH:mm:ss")}</DateLastAffiliatesUpdate>");
             builder_.Append($"<ServerLicenseKey>{System.Security.SecurityElement.Escape(serverLicKey_)}</ServerLicenseKey>");
             builder_.Append($"<PortalLicenseKey>{System.Security.SecurityElement.Escape(portalLicKey_)}</PortalLicenseKey>");
             builder_.Append($"<WebServiceVersion>{System.Security.SecurityElement.Escape(wsServerVersion_)}</WebServiceVersion>");
