@@ -90,7 +90,13 @@ namespace Qlm.Tests.Part002
             await client.PostAsync("/api/v1/QlmApi/SetServerProperties", new StringContent("{\"ePropertiesXml\":\"<QlmLicense><Public>" +
                 "<ServerProp Cat='' Name='bannedEmailProviders' Val='" + changed + "'/></Public></QlmLicense>\"}", Encoding.UTF8, "application/json"));
             object audited = ServerDb.Scalar("SELECT COUNT(*) FROM AuditTrail WHERE EventDescription LIKE @d", ("@d", "%'bannedEmailProviders' changed from '@b.example' to '" + changed + "'%"));
-            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('bannedEmailProviders', 'genericEmailProviders', 'dataTransferLocally')");
+            // Session 27: the same value sent again writes no row; a password's row names it without its values
+            foreach (string value in new[] { changed + "'/><ServerProp Cat='' Name='PWD' Val='pw1", changed + "'/><ServerProp Cat='' Name='PWD' Val='pw2" })
+                await client.PostAsync("/api/v1/QlmApi/SetServerProperties", new StringContent("{\"ePropertiesXml\":\"<QlmLicense><Public>" +
+                    "<ServerProp Cat='' Name='bannedEmailProviders' Val='" + value + "'/></Public></QlmLicense>\"}", Encoding.UTF8, "application/json"));
+            Assert.Equal("0/0", ServerDb.Scalar("SELECT CONCAT(SUM(EventDescription LIKE @d), '/', SUM(EventDescription LIKE '%''PWD'' changed from%')) " +
+                "FROM AuditTrail", ("@d", "%changed from '" + changed + "'%")));
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('bannedEmailProviders', 'genericEmailProviders', 'dataTransferLocally', 'PWD')");
             Assert.Contains("Application error", backup);
             Assert.Contains("@b.example", reply);
             Assert.Contains("@g.example", reply);

@@ -32,6 +32,7 @@ namespace Qlm.Tests.Part002
                     "{\"eCustomerEmail\":\"" + email + "\",\"includeInMailList\":false}", Encoding.UTF8, "application/json")))
                     .Content.ReadAsStringAsync();
                 Assert.DoesNotContain("<error", reply);
+                Assert.Contains("unsubscribed", reply); // Session 27: and says so
                 Assert.Equal("1,0", Convert.ToString(ServerDb.Scalar(
                     "SELECT CONCAT(Registration, ',', NoSendRegistration) FROM Customers WHERE Email=@e", ("@e", email))));
                 await client.GetAsync("/SubscribeToMailListHttp?Email=" + Uri.EscapeDataString(email) + "&addToList=true");
@@ -40,10 +41,15 @@ namespace Qlm.Tests.Part002
                 // Session 25: an address differing by an accent only left the list for this customer (MariaDB's collation).
                 await client.GetAsync("/SubscribeToMailListHttp?Email=" + Uri.EscapeDataString("má" + email.Substring(2)) + "&addToList=false");
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT NoSendRegistration FROM Customers WHERE Email=@e", ("@e", email))));
+                // Session 27: the plain form takes the customer off the list as well, and no other customer's row is marked
+                ServerDb.Scalar("INSERT INTO Customers (FullName, Email) VALUES ('Other', @o)", ("@o", "other" + email));
+                await client.GetAsync("/SubscribeToMailListHttp?Email=" + Uri.EscapeDataString(email) + "&addToList=false");
+                Assert.Equal("1,0,", Convert.ToString(ServerDb.Scalar("SELECT CONCAT(Registration, ',', NoSendRegistration, ',', " +
+                    "(SELECT COALESCE(MAX(Registration), '') FROM Customers WHERE Email=@o)) FROM Customers WHERE Email=@e", ("@e", email), ("@o", "other" + email))));
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", email));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, @o)", ("@e", email), ("@o", "other" + email));
             }
         }
     }

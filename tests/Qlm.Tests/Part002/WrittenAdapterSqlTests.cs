@@ -56,11 +56,14 @@ namespace Qlm.Tests.Part002
         public async Task ActivatingASeatKeepsTheKeysProduct() => await WithServer(async (client, product) =>
         {
             string key = await Issue(client, product, 3);
+            ServerDb.Scalar("UPDATE LicenseKeys SET UserID=7 WHERE ActivationKey=@k", ("@k", key)); // its customer (session 27)
 
             string reply = await Post(client, "ActivateKeyEx", Activate(key, product));
 
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
             Assert.Equal(product, Convert.ToInt32(Column("ProductID", key)));
+            // Session 27: and the version activated, for its customer
+            Assert.Equal("1/0/7", Column("MajorVersion", key) + "/" + Column("MinorVersion", key) + "/" + Column("UserID", key));
             // Session 26: the seat is logged with the computer's name
             Assert.Equal("box", ServerDb.Scalar("SELECT ComputerName FROM ActivationLog WHERE ActivationKey=@k", ("@k", key)));
 
@@ -76,6 +79,8 @@ namespace Qlm.Tests.Part002
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k", ("@k", key))));
             // Session 27: and marks the key released (order status 8, as the first commit's release statement)
             Assert.Equal(8L, Convert.ToInt64(Column("OrderStatus", key)));
+            // Session 27: and gives the seat back
+            Assert.Equal(1L, Convert.ToInt64(Column("AvailableLicenses", key)));
             // Session 26: a computer whose seat record the store refuses (an ID longer than its column) takes no seat and no key
             object free = Column("AvailableLicenses", key);
             string refused = await Post(client, "ActivateKeyEx", Activate(key, product).Replace("PC-" + product, new string('Z', 300)));

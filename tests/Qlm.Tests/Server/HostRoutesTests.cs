@@ -45,6 +45,8 @@ namespace Qlm.Tests.Server
             // Session 25: the refusal closes its root, as does its twin GetLicenseFileHttp's (both left open: no document)
             Assert.Matches(RootClosed, refused);
             Assert.Matches(RootClosed, await client.GetStringAsync("/GetLicenseFileHttp?is_avkey=NOKEY&is_pcid=PC1"));
+            // Session 27: the twin's refusal with its text
+            Assert.Contains("<error>The license of the license server is not valid (test).</error>", await client.GetStringAsync("/GetLicenseFileHttp?is_avkey=NOKEY&is_pcid=PC1"));
 
             QlmWebService.Global.licenseValid = true;
             string passed = await client.GetStringAsync("/ValidateLicenseHttp?is_avkey=NOKEY&is_pcid=PC1");

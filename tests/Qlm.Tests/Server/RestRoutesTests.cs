@@ -321,6 +321,8 @@ namespace Qlm.Tests.Server
             await Post(client, "ActivateKeyEx", activation);
             await Post(client, "ReleaseKeyEx3", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\",\"useActivationCount\":true}");
             Assert.Contains("<orderStatus>8</orderStatus>", await Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
+            // Session 27: the computer keeps the key, with one activation less
+            Assert.Equal("PC-" + product + "/1", ServerDb.Scalar("SELECT CONCAT(ComputerID, '/', ActivationCount) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
         });
 
         // Customers: AddUser adds the customer under the next customer id.
@@ -359,8 +361,11 @@ namespace Qlm.Tests.Server
                 "\",\"OrganizationNotes\":\"" + notes + "\",\"Domains\":\"%" + first + "@example.com\"}}");
             Assert.True(notes.Equals(ServerDb.Scalar("SELECT Notes FROM CustomerOrganizations WHERE OrganizationID = @c", ("@c", first))));
             // Session 26: a deleted organisation keeps none of its customers (an organisation added later under its ID took them in)
+            // Session 27: (and leaves a customer of another organisation in it)
+            ServerDb.Scalar("UPDATE Customers SET OrganizationID = @o WHERE Email = @e", ("@o", first + 1), ("@e", email));
             await Post(client, "DeleteOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first + ",\"OrganizationName\":\"" + first + "\"}}");
             Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
+            Assert.Equal(first + 1, Convert.ToInt32(ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", email))));
             // Session 25: an address differing by an accent only was refused as the customer's (MariaDB's collation).
             reply = await Post(client, "AddUser", "{\"customerName\":\"Ánn Example\",\"eCustomerEmail\":\"ánn" + first + "@example.com\"}");
             Assert.Equal((first + 2).ToString(), XDocument.Parse(reply).Root.Element("userID")?.Value);
