@@ -285,6 +285,12 @@ namespace Qlm.Tests.Part014
                     Assert.Equal("/qlm/" + (handler == "LogoutAsync2" ? "Account/Login" : "QlmPortal"), (await client.GetAsync(navigation.Uri)).Headers.Location?.OriginalString);
                 }
                 Assert.StartsWith("/qlm/Account/Login", (await client.GetAsync("/qlm/QlmPortal")).Headers.Location?.AbsolutePath);
+                // Signed in without the session's token cookie: the log-on the middleware sends the browser to returns under the base.
+                portal.LicenceCheckPassed(host.Services.CreateScope().ServiceProvider);
+                await portal.LogOn(client, user.UserName, Password, page: "/qlm/Account/Login");
+                string signedOut = (await client.GetAsync("/qlm/QlmPortal?ctx=1")).Headers.Location.OriginalString;
+                portal.LicenceCheckPassed(host.Services.CreateScope().ServiceProvider);
+                Assert.StartsWith("/qlm/QlmPortal?ctx=1&", (await portal.LogOn(client, user.UserName, Password, page: signedOut)).Headers.Location.PathAndQuery);
             }
             finally
             {
@@ -496,11 +502,13 @@ namespace Qlm.Tests.Part014
         public async Task ConcurrentLogOnIsAuditedWithThePageItCameFrom()
         {
             portal.LicenceCheckPassed();
-            ApplicationUser user = await portal.UserOfANewGroup(Password);
+            ApplicationUser user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+            ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID, CreationDate) VALUES (@n, @e, @c, NOW())", ("@n", user.UserName), ("@e", user.Email), ("@c", 914_600_000 + Random.Shared.Next(100_000)));
             using HttpClient first = portal.Browser(), second = portal.Browser();
             await first.GetAsync((await portal.LogOn(first, user.UserName, Password)).Headers.Location);
             portal.LicenceCheckPassed();
-            await portal.LogOn(second, user.UserName, Password, referer: new Uri("http://localhost/Account/Login"));
+            // By e-mail too, the log-on is held (sent on without a session token) while the user's own session stands.
+            Assert.EndsWith("/Home", (await portal.LogOn(second, user.Email, Password, referer: new Uri("http://localhost/Account/Login"))).Headers.Location.OriginalString);
             Assert.Contains("PreviousPage=Login", Convert.ToString(ServerDb.Scalar("SELECT EventDescription FROM AuditTrail WHERE EventDescription LIKE @u", ("@u", "Login blocked from client username=" + user.UserName + ",%"))));
             // The blocked log-on's pending sign-in (kept for the MFA code pages) ends with the next log-on there: after it and a
             // log-out the MFA page sends no code for it (it did, and that code alone signed the user in).
@@ -509,6 +517,7 @@ namespace Qlm.Tests.Part014
             await portal.LogOn(second, user.UserName, Password);
             await second.GetAsync("/Account/Logout");
             Assert.Equal("/Account/Login", (await second.GetAsync("/Account/QlmMFA")).Headers.Location?.AbsolutePath);
+            ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
         }
 
         // Job 1, a wrong password posted from the log-in page as a browser posts it (with the page as Referer): the page
@@ -716,9 +725,10 @@ namespace Qlm.Tests.Part014
             using IServiceScope circuit = portal.Services.CreateScope();
             ((IHostEnvironmentAuthenticationStateProvider)circuit.ServiceProvider.GetRequiredService<AuthenticationStateProvider>()).SetAuthenticationState(
                 Task.FromResult(new AuthenticationState(await circuit.ServiceProvider.GetRequiredService<SignInManager<ApplicationUser>>().CreateUserPrincipalAsync(user))));
+            string told = null;
             async Task<string> Popup(string current)
             {
-                var popup = new QlmChangePassword();
+                var popup = new QlmChangePassword { OnSuccess = new EventCallback<string>(null, (Action<string>)(m => told = m)) };
                 foreach (PropertyInfo injected in typeof(QlmChangePassword).GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
                     injected.SetValue(popup, circuit.ServiceProvider.GetRequiredService(injected.PropertyType));
                 await (Task)typeof(QlmChangePassword).GetMethod("OnParametersSetAsync", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(popup, null);
@@ -740,6 +750,7 @@ namespace Qlm.Tests.Part014
             using IServiceScope after = portal.Services.CreateScope();
             var changed = after.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
             Assert.True(await changed.CheckPasswordAsync(await changed.FindByIdAsync(user.Id), "P0pup-Passw0rd"));
+            Assert.NotNull(told); // the page is told, for its notice
         }
 
         // Job 1, recovery codes: a signed-in user with two-factor sign-in gets ten new recovery codes.

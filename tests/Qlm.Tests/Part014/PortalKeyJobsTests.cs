@@ -238,7 +238,7 @@ namespace Qlm.Tests.Part014
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var control = env.Attach(new QlmCreateLicenseControl(), scope);
-            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/><Property ID=\"p25\" name=\"n25\" type=\"string\" value=\"S24 v\"/><Property ID=\"p26\" name=\"n26\" type=\"int\"/></ProductProperties>"), ("@p", env.ProductId));
+            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/><Property ID=\"p25\" name=\"n25\" type=\"string\" value=\"S24 v\" defaultValue=\"S24 d\"/><Property ID=\"p26\" name=\"n26\" type=\"int\"/></ProductProperties>"), ("@p", env.ProductId));
             int other = SoapSelectorTests.PrepareServer();
             QlmServerUtils.QlmApp.productMgr.Clear();
             Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; g.MaxTrialDuration = 30; }));
@@ -315,7 +315,7 @@ namespace Qlm.Tests.Part014
             Assert.Equal(new DateTime(2031, 5, 6), ServerDb.Scalar("SELECT DATE(MaintenanceRenewalDate) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 comment", ServerDb.Scalar("SELECT Comment FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 order", ServerDb.Scalar("SELECT OrderID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
-            Assert.Matches("S24 value.*expiryDate=.2030-01-02", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
+            Assert.Matches("\"p24\".*S24 value.*expiryDate=.2030-01-02", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S26 data/" + DateTime.Today.AddDays(20).ToString("yyyy-MM-dd"), ServerDb.Scalar("SELECT CONCAT(UserData1, '/', DATE(SubscriptionExpiryDate)) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             // Session 25: an int row left empty (no value, no default) goes as 0 (before, its "" threw: no key, no message).
             Assert.Contains("name=\"n26\" category=\"\" value=\"0\"", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
@@ -343,7 +343,7 @@ namespace Qlm.Tests.Part014
             await Call(picker, "LoadLicenseDataAsync");
             // Session 20: engine 6's list as the full one: "Trial hybrid" is trial, 2 (its "Trial floating" was trial).
             await Call(picker, "SetEngineVersion", "6");
-            foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 2), ("NumberOfActivations", 3), ("LicenseModel", "Trial hybrid") })
+            foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 2), ("NumberOfActivations", 3), ("LicenseModel", "Trial hybrid"), ("IsGenericLicense", true), ("EnableMaintenancePlan", false) })
                 Set(Get(picker, "Model"), name, value);
             await Call(picker, "LoadProductsAsync");
             // Two keys of three activations each.
@@ -351,6 +351,8 @@ namespace Qlm.Tests.Part014
             Assert.Equal(before + 3, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Assert.Equal(group, ServerDb.Scalar("SELECT AffiliateID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal(2, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
+            // A generic key, without a maintenance plan: no plan date (the form's own, a year out, went with the box unticked).
+            Assert.Equal("1/", ServerDb.Scalar("SELECT CONCAT(GenericLicense, '/', IFNULL(MaintenanceRenewalDate, '')) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             SoapSelectorTests.RemoveProduct(other);
         }
 
@@ -485,6 +487,7 @@ namespace Qlm.Tests.Part014
                 control = env.Attach(new QlmCreateCustomerControl(), scope);
                 Set(control, "IsVisible", true); Set(control, "Email", "s27" + email); Set(control, "SelectedOrganization", "Old " + org);
                 await Call(control, "OnParametersSetAsync");
+                Assert.Equal("", ((System.Collections.Generic.List<string>)Get(control, "Organizations"))[0]); // the entry for none
                 await Call(control, "OnOk");
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s27" + email)));
             }
