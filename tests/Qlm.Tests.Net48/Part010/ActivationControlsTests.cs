@@ -227,19 +227,21 @@ public class ActivationControlsTests
             // the file store: the default registry store writes nothing off Windows
             control.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
             string message = null;
-            control.QlmActivate += (status, text) => message = text;
+            MelleVio.ELicenseStatus told = 0;
+            control.QlmActivate += (status, text) => { message = text; told = status; };
             Type(control, "_textBoxLicenseKey", key);
             try
             {
                 control.Activate(null, EventArgs.Empty);
 
                 Assert.StartsWith("The license could not be activated.", message);
+                // the server out of reach: the host is told the control's status, and reads it
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyInvalid, told);
+                Assert.Equal(told, control.baseProps.QlmLicenseStatus);
                 string stored = string.Empty, computerKey = string.Empty;
                 control.baseProps.license.ReadKeys(ref stored, ref computerKey);
                 Assert.Equal(string.Empty, stored);
                 // offline with this computer's key: the host is told the licence's status (it was the key's: 514)
-                MelleVio.ELicenseStatus told = 0;
-                control.QlmActivate += (status, text) => told = status;
                 ((RadioButton)typeof(DorleNor.QlmWebBasicActivationControl).GetField("qlmRadioButtonOffline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
                 string thisComputersKey = maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
                 Type(control, "_textBoxComputerKey", thisComputersKey);
@@ -332,6 +334,9 @@ public class ActivationControlsTests
                 control.Activate(null, EventArgs.Empty);
                 Assert.Equal(MelleVio.ELicenseStatus.EKeyExceededAllowedInstances, told);
                 Assert.Equal(told, control.baseProps.QlmLicenseStatus);
+                // the stored key checked again: the host reads that check's status
+                control.ValidateLicenseKey(serverKey, true);
+                Assert.Equal(MelleVio.ELicenseStatus.EKeyDemo, control.baseProps.QlmLicenseStatus);
                 // offline again, an activation key that is no key with this computer's key: refused as not valid
                 ((RadioButton)typeof(DorleNor.QlmActivationControl).GetField("QlmRadioButtonOffline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
                 Type(control, "QlmActivationTextBoxActivation", "NOT-A-KEY");

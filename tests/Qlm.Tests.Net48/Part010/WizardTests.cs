@@ -362,7 +362,8 @@ public class WizardTests
         string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 });
         var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
         var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
-        var server = LicenceServerOfTheTest(path => "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>", asked, out string url, bodies);
+        string refusal = "<ZenvoTor><error>No trial here.</error></ZenvoTor>";
+        var server = LicenceServerOfTheTest(path => refusal ?? "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>", asked, out string url, bodies);
         using (var wizard = new QlmWizardControl())
         {
             ((ISupportInitialize)wizard).BeginInit();
@@ -388,6 +389,10 @@ public class WizardTests
             try
             {
                 string result = null;
+                // refused first: the page tells the server's reason
+                ((wizardPageRegisterUser)Field(wizard, "registerUserPage")).RequestTrialLicense(ref result);
+                Assert.Contains("No trial here.", result);
+                refusal = null;
                 ((wizardPageRegisterUser)Field(wizard, "registerUserPage")).RequestTrialLicense(ref result);
                 Assert.Contains("/api/v1/QlmApi/ActivateKey", asked);
                 Assert.Contains(bodies, query => query.Contains("jane%40example.test") && query.Contains("userData1=data-1")); // the page's user data go with it
@@ -575,6 +580,12 @@ public class WizardTests
                 string email = string.Empty;
                 wizard.license.ReadKeysEx(ref storedActivationKey, ref storedActivationKey, ref email);
                 Assert.Equal("jane@example.test", email);
+                // asked again for the same key: the server counts no new activation; the host's user data go with it
+                wizard.QlmUserData = "data-64";
+                ((Button)Field(page, "actionButton")).PerformClick();
+                string again = System.Linq.Enumerable.Last(bodies);
+                Assert.Contains("\"userData1\":\"data-64\"", again);
+                Assert.Contains("\"privacyConsent\":true,\"clientVersion\":\"\",\"incrementActivationCount\":false", again);
                 // bought over it: the welcome page read "Trial: 0 days remaining"
                 activationKey = maker.CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
                 activation = "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + maker.CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features) + "</pckey></ZenvoTor>";
