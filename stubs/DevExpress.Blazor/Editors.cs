@@ -223,7 +223,9 @@ namespace DevExpress.Blazor
         {
             b.OpenElement(0, "select");
             int s = AddCommonAttributes(b, 1, "dxbl-combobox");
+            b.AddAttribute(s++, "value", Convert.ToString(Value, CultureInfo.InvariantCulture));
             b.AddAttribute(s++, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => Select(e.Value?.ToString())));
+            b.SetUpdatesAttributeName("value");
             b.OpenElement(30, "option");
             b.AddAttribute(31, "value", "");
             b.AddContent(32, NullText);
@@ -306,7 +308,8 @@ namespace DevExpress.Blazor
             b.OpenElement(0, "div");
             int s = AddCommonAttributes(b, 1, "dxbl-popup");
             b.AddAttribute(s++, "role", "dialog");
-            b.AddAttribute(s++, "style", "width:" + Width + ";max-height:" + MaxHeight);
+            b.AddAttribute(s++, "style", "width:" + Width + ";height:" + Height + ";max-height:" + MaxHeight + ";overflow:auto");
+            if (CloseOnEscape) b.AddAttribute(s++, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, e => e.Key == "Escape" ? CloseAsync() : Task.CompletedTask));
             b.OpenElement(20, "div");
             b.AddAttribute(21, "class", "dxbl-popup-header");
             b.AddContent(22, HeaderText);

@@ -249,6 +249,9 @@ namespace DevExpress.Blazor
             }
         }
 
+        /// <summary>A page size or row count that leaves the page index past the last page shows the last page.</summary>
+        protected override void OnParametersSet() { if (PageSize > 0) PageIndex = Math.Min(PageIndex, Math.Max(0, (GetVisibleRowCount() - 1) / PageSize)); }
+
         public object GetDataItem(int visibleIndex)
         {
             IList<object> rows = FilteredRows();
@@ -385,6 +388,7 @@ namespace DevExpress.Blazor
                         b.AddAttribute(52, "type", "checkbox");
                         b.AddAttribute(53, "checked", isSelected);
                         b.AddAttribute(54, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, () => ToggleRow(row)));
+                        b.AddEventStopPropagationAttribute(57, "onclick", true); // the row's click would toggle it back
                         b.CloseElement();
                     }
                     else if (c is DxGridDataColumn dc)
