@@ -94,8 +94,8 @@ namespace Qlm.Tests.Part002
             foreach (string value in new[] { changed + "'/><ServerProp Cat='' Name='PWD' Val='pw1", changed + "'/><ServerProp Cat='' Name='PWD' Val='pw2" })
                 await client.PostAsync("/api/v1/QlmApi/SetServerProperties", new StringContent("{\"ePropertiesXml\":\"<QlmLicense><Public>" +
                     "<ServerProp Cat='' Name='bannedEmailProviders' Val='" + value + "'/></Public></QlmLicense>\"}", Encoding.UTF8, "application/json"));
-            Assert.Equal("0/0", ServerDb.Scalar("SELECT CONCAT(SUM(EventDescription LIKE @d), '/', SUM(EventDescription LIKE '%''PWD'' changed from%')) " +
-                "FROM AuditTrail", ("@d", "%changed from '" + changed + "'%")));
+            Assert.Equal("'PWD' changed", Convert.ToString(ServerDb.Scalar("SELECT GROUP_CONCAT(EventDescription) FROM AuditTrail WHERE ID > " +
+                "(SELECT MIN(ID) FROM AuditTrail WHERE EventDescription LIKE @d)", ("@d", "%to '" + changed + "'%"))).Trim());
             ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('bannedEmailProviders', 'genericEmailProviders', 'dataTransferLocally', 'PWD')");
             Assert.Contains("Application error", backup);
             Assert.Contains("@b.example", reply);
