@@ -286,10 +286,8 @@ namespace Qlm.Tests.Part014
                 }
                 Assert.StartsWith("/qlm/Account/Login", (await client.GetAsync("/qlm/QlmPortal")).Headers.Location?.AbsolutePath);
                 // Signed in without the session's token cookie: the log-on the middleware sends the browser to returns under the base.
-                portal.LicenceCheckPassed(host.Services.CreateScope().ServiceProvider);
                 await portal.LogOn(client, user.UserName, Password, page: "/qlm/Account/Login");
                 string signedOut = (await client.GetAsync("/qlm/QlmPortal?ctx=1")).Headers.Location.OriginalString;
-                portal.LicenceCheckPassed(host.Services.CreateScope().ServiceProvider);
                 Assert.StartsWith("/qlm/QlmPortal?ctx=1&", (await portal.LogOn(client, user.UserName, Password, page: signedOut)).Headers.Location.PathAndQuery);
             }
             finally

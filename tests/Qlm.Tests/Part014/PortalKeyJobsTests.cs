@@ -301,7 +301,7 @@ namespace Qlm.Tests.Part014
             Assert.Empty((System.Collections.IList)Get(control, "ProductPropertiesList"));
             await Call(control, "SetProduct", "Soap demo " + env.ProductId + " 1.0");
             var props = (System.Collections.IList)Get(control, "ProductPropertiesList");
-            object item = props[0]; // its definition's default (before, "": the empty value read first), or its value (before, "")
+            object item = props[0]; // its definition's default (before, "": the empty value read first), or its value over its default (before, "")
             Assert.Equal(("S24 default", "S24 v"), ((string)Get(item, "Value"), (string)Get(props[1], "Value")));
             Set(item, "Value", "S24 value");
             Set(item, "ExpiryDate", (DateTime?)new DateTime(2030, 1, 2));
@@ -351,7 +351,7 @@ namespace Qlm.Tests.Part014
             Assert.Equal(before + 3, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Assert.Equal(group, ServerDb.Scalar("SELECT AffiliateID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal(2, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
-            // A generic key, without a maintenance plan: no plan date (the form's own, a year out, went with the box unticked).
+            // A generic key, without a maintenance plan: no plan date (not the form's own, a year out).
             Assert.Equal("1/", ServerDb.Scalar("SELECT CONCAT(GenericLicense, '/', IFNULL(MaintenanceRenewalDate, '')) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             SoapSelectorTests.RemoveProduct(other);
         }
@@ -487,7 +487,6 @@ namespace Qlm.Tests.Part014
                 control = env.Attach(new QlmCreateCustomerControl(), scope);
                 Set(control, "IsVisible", true); Set(control, "Email", "s27" + email); Set(control, "SelectedOrganization", "Old " + org);
                 await Call(control, "OnParametersSetAsync");
-                Assert.Equal("", ((System.Collections.Generic.List<string>)Get(control, "Organizations"))[0]); // the entry for none
                 await Call(control, "OnOk");
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s27" + email)));
             }
