@@ -190,6 +190,10 @@ public class WizardTests
                 wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.UserDefined;
                 wizard.QlmComputerID = "HOST-ID-43";
                 Assert.Equal("HOST-ID-43", ((Control)Field(page, "ResultTextBox")).Text);
+                // bound back to the computer's name through QlmLicenseType, the binding's alias hidden from the designer
+                // (set in code): the page shows the name again (it kept the host's ID)
+                wizard.QlmLicenseType = QlmLicenseLib.ELicenseBinding.ComputerName;
+                Assert.Equal(System.Environment.MachineName, ((Control)Field(page, "ResultTextBox")).Text);
             });
     }
 

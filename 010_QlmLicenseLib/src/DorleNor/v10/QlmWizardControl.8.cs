@@ -800,8 +800,7 @@ namespace DorleNor.v10
         }
 
         /// <summary>
-        /// The backing field licenseType is shared with QlmLicenseType, which sets the same value
-        /// without updating the engine or the wizard page.
+        /// The backing field licenseType is shared with QlmLicenseType, which sets it through this setter.
         /// </summary>
         [Category("5. QLM License Properties"),
         Description("Defines what unique identifier a license is bound to."),
@@ -865,8 +864,8 @@ namespace DorleNor.v10
         }
 
         /// <summary>
-        /// Alias of QlmLicenseBinding. It only stores the value and marks the definition dirty, and
-        /// does not forward it to the engine or refresh the offline page.
+        /// Alias of QlmLicenseBinding, hidden from the designer: a host sets it in code, after EndInit filled the
+        /// offline page's computer ID box, which it refreshes as QlmLicenseBinding does.
         /// </summary>
         [Browsable(false),
         XmlIgnore,
@@ -880,8 +879,7 @@ namespace DorleNor.v10
                 {
                     try
                     {
-                        licenseType = value;
-                        licenseDefinitionDirty = true;
+                        QlmLicenseBinding = value;
                     }
                     catch
                     {
