@@ -235,9 +235,8 @@ public class ActivationControlsTests
                 control.Activate(null, EventArgs.Empty);
 
                 Assert.StartsWith("The license could not be activated.", message);
-                // the server out of reach: the host is told the control's status, and reads it
+                // the server out of reach: the host is told the control's status (not the licence's: 514)
                 Assert.Equal(MelleVio.ELicenseStatus.EKeyInvalid, told);
-                Assert.Equal(told, control.baseProps.QlmLicenseStatus);
                 string stored = string.Empty, computerKey = string.Empty;
                 control.baseProps.license.ReadKeys(ref stored, ref computerKey);
                 Assert.Equal(string.Empty, stored);

@@ -575,7 +575,8 @@ public class WizardTests
                 string email = string.Empty;
                 wizard.license.ReadKeysEx(ref storedActivationKey, ref storedActivationKey, ref email);
                 Assert.Equal("jane@example.test", email);
-                // asked again for the same key: the server counts no new activation; the host's user data go with it
+                // asked again for the same key: the server is asked to count no new activation; the consent and the
+                // host's user data go with it
                 wizard.QlmUserData = "data-64";
                 ((Button)Field(page, "actionButton")).PerformClick();
                 string again = System.Linq.Enumerable.Last(bodies);
