@@ -167,13 +167,14 @@ namespace DevExpress.Blazor
             b.OpenElement(0, "input");
             int s = AddCommonAttributes(b, 1, "dxbl-date-edit");
             b.AddAttribute(s++, "type", "date");
-            b.AddAttribute(s++, "value", Date is DateTime d ? d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : null);
+            b.AddAttribute(s++, "value", Date is DateTime d ? d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : "");
             b.AddAttribute(s++, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e =>
             {
                 object v = DateTime.TryParse(e.Value?.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime p) ? p : null;
                 Date = v == null ? default : (T)v;
                 return DateChanged.InvokeAsync(Date);
             }));
+            b.SetUpdatesAttributeName("value");
             b.CloseElement();
         }
     }
