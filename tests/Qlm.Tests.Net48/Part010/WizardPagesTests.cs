@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DorleNor.v10;
@@ -56,9 +55,6 @@ public class WizardPagesTests
             back.PerformClick();
             Assert.Same(welcome, Field(wizard, "currentPage"));
             Assert.False(back.Visible);
-            // Only the page shown is enabled: Tab on the welcome page went on into the pages behind it (a Space
-            // there accepted the EULA unseen).
-            Assert.Equal(new Control[] { welcome }, ((Control)Field(wizard, "panelMain")).Controls.Cast<Control>().Where(page => page.Enabled));
 
             // The footer's EULA link opens the host's EULA address (here a script noting its run) and raises its EULA
             // event (it opened the how-to-get-a-computer-key address and raised that event); the offline page's how-to
@@ -164,8 +160,6 @@ public class WizardPagesTests
     [InlineData(true, "wizardPageOnlineActivation")]
     public void RegistrationGoesOnToTheActivationPageTheHostShows(bool online, string nextPage)
     {
-        System.Threading.ThreadExceptionEventHandler painted = (s, e) => { }; // the drop-down's Gdi32 region, Windows only
-        Application.ThreadException += painted;
         using (Open(false, null, out QlmWizardControl wizard, w =>
         {
             w.QlmShowOnlineActivationPage = online;
@@ -181,7 +175,6 @@ public class WizardPagesTests
             next.PerformClick();
             Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);
         }
-        Application.ThreadException -= painted;
     }
 
     [Fact]

@@ -308,7 +308,6 @@ public class WizardTests
             timer.Start();
             try
             {
-                ((QlmWizardPage)Field(wizard, "deactivationPage")).ShowPage(); // its button is pressed on the page shown
                 ((Button)Field(Field(wizard, "deactivationPage"), "nextButton")).PerformClick();
                 Assert.EndsWith("The licence was deactivated.", ((Control)Field(Field(wizard, "deactivationPage"), "detailLabel")).Text);
                 Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
@@ -547,8 +546,6 @@ public class WizardTests
         using (var window = new Form { ClientSize = wizard.Size })
         {
             var page = (QlmWizardPage)Field(wizard, "onlineActivationPage");
-            System.Threading.ThreadExceptionEventHandler painted = (s, e) => { }; // the drop-down's Gdi32 region, Windows only
-            Application.ThreadException += painted;
             window.Controls.Add(wizard);
             window.Show();
             wizard.QlmUserRegistrationPageVisibility = QlmWizardControl.EUserRegistrationPageVisibility.Always;
@@ -601,7 +598,6 @@ public class WizardTests
             {
                 wizard.license.DeleteKeys();
                 server.Stop();
-                Application.ThreadException -= painted;
             }
         }
     }

@@ -43,7 +43,7 @@ public class ScanQrCodeDialogTests
                 }
                 dialog = Application.OpenForms.OfType<DorleNor.v10.QlmScanQrCodeFrm>().FirstOrDefault();
                 dialog?.Close();
-                Application.Exit(); // under mono the window closed in its Shown event left the loop running (a paint error ended it)
+                window.Close();
             };
             Application.Run(window);
         }

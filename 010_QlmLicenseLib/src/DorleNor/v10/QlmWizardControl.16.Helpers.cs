@@ -20,9 +20,8 @@ namespace DorleNor.v10
     internal static class SharedSlot017 { public static void arrt(List<QlmWizardPage> list, int index) => list.RemoveAt(index); }
     internal static class SharedSlot019 { public static bool arrx(List<QlmWizardPage> list, QlmWizardPage page) => list.Remove(page); }
 
-    // Pages: the page shown comes to the front and only it is enabled (the pages fill the same panel; enabled behind it,
-    // their controls took the Tab key); arrv repaints it.
-    internal static class knb { public static void aqxy(QlmWizardPage page) { foreach (Control other in page.Parent.Controls) other.Enabled = other == page; page.Show(); page.BringToFront(); } }
+    // Pages: the page shown comes to the front (the pages fill the same panel); arrv repaints it.
+    internal static class knb { public static void aqxy(QlmWizardPage page) { page.Show(); page.BringToFront(); } }
     internal static class SharedSlot018 { public static void arrv(QlmWizardPage page) => page.Invalidate(); }
     internal static class irs { public static void anhi(Control c) => c.Refresh(); }
 

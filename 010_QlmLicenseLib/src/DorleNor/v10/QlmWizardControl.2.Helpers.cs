@@ -123,7 +123,7 @@ namespace DorleNor.v10
             this.footerPanel.Controls.Add(this.panelFooter);
             this.footerPanel.Controls.Add(this.buttonPanel);
 
-            // The pages fill the main panel, one over the other; ShowPage brings one forward and disables the others.
+            // The pages fill the main panel, one over the other; ShowPage brings one forward.
             this.panelMain.Dock = DockStyle.Fill;
             QlmWizardPage[] pages = { welcomePage, bundlePage, eulaPage, floatingLicensePage, activationMethodPage, privacyPolicyPage,
                 registerUserPage, onlineActivationPage, offlineActivationPage, deactivationPage };
