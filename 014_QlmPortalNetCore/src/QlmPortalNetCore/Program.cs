@@ -63,8 +63,9 @@ namespace QlmPortalNetCore
                 .AddEntityFrameworkStores<QlmIdentityDbContext>()
                 .AddSignInManager()
                 .AddDefaultTokenProviders();
-            // The session middleware's token cookie, on its path (under the path base).
-            string tokenCookiePath = ("/" + (configuration.GetValue<string>("AppSettings:PathBase") ?? "").Trim('/') + "/").Replace("//", "/");
+            // The session middleware's token cookie, on its path: the path base itself, as the sign-in cookie's ("/base/" was not
+            // sent to the base's own address "/base", where the middleware then signed the user out).
+            string tokenCookiePath = "/" + (configuration.GetValue<string>("AppSettings:PathBase") ?? "").Trim('/');
             builder.Services.ConfigureApplicationCookie(options =>
             {
                 options.LoginPath = "/Account/Login";

@@ -268,7 +268,11 @@ namespace Qlm.Tests.Part014
                 using HttpClient client = host.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
                 HttpResponseMessage kept = await client.GetAsync((await portal.LogOn(client, user.UserName, Password, page: "/qlm/Account/Login")).Headers.Location);
                 Assert.Equal("/qlm/Home", kept.Headers.Location?.OriginalString);
-                Assert.Contains(kept.Headers.GetValues("Set-Cookie"), c => c.StartsWith("QlmSessionToken=") && c.Contains("path=/qlm/"));
+                Assert.Contains(kept.Headers.GetValues("Set-Cookie"), c => c.StartsWith("QlmSessionToken=") && c.Contains("path=/qlm;"));
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/qlm/Home")).StatusCode);
+                // The base's own address (no slash after it) is sent the cookie too: the user stays signed in. Its path was "/qlm/",
+                // which the browser does not send there: the middleware signed the user out.
+                await client.GetAsync("/qlm");
                 Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/qlm/Home")).StatusCode);
 
                 // The page's language change, then its log-out (the sign-in cookie is the base's).

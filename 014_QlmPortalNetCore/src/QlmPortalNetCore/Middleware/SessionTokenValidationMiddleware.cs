@@ -86,7 +86,7 @@ namespace QlmPortalNetCore.Middleware
                     // A sign-in's token handed on to such a page (a log-on back to the change-password page) is kept as below (the
                     // cookie's first, the address's may be stale): the next page found no cookie and signed the user out.
                     if (signInManager.IsSignedIn(context.User) && context.Request.Query.TryGetValue("QlmSessionToken", out var signInToken))
-                        context.Response.Cookies.Append("QlmSessionToken", context.Request.Cookies["QlmSessionToken"] ?? signInToken.ToString(), new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, Path = $"{_pathBase}/" });
+                        context.Response.Cookies.Append("QlmSessionToken", context.Request.Cookies["QlmSessionToken"] ?? signInToken.ToString(), new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, Path = "/" + _pathBase.TrimStart('/') });
                     await _next(context);
                     return;
                 }
@@ -114,7 +114,7 @@ namespace QlmPortalNetCore.Middleware
                 {
                     // User not found, sign out
                     await signInManager.SignOutAsync();
-                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
+                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = "/" + _pathBase.TrimStart('/') });
                     context.Response.Redirect($"{_pathBase}/Account/Login");
                     return;
                 }
@@ -131,7 +131,7 @@ namespace QlmPortalNetCore.Middleware
                     // No profile found, sign out
                     sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                     await signInManager.SignOutAsync();
-                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
+                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = "/" + _pathBase.TrimStart('/') });
                     context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode($"{_pathBase}/Account/Login?Message=")}");
                     return;
                 }
@@ -217,7 +217,7 @@ namespace QlmPortalNetCore.Middleware
 
                     // Sign out the user
                     await signInManager.SignOutAsync();
-                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
+                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = "/" + _pathBase.TrimStart('/') });
 
                     // Redirect to login preserving original path using standard encoding
                     context.Response.Redirect(user == null
@@ -235,7 +235,7 @@ namespace QlmPortalNetCore.Middleware
                         HttpOnly = true,
                         Secure = false,
                         SameSite = SameSiteMode.Lax,
-                        Path = $"{_pathBase}/"
+                        Path = "/" + _pathBase.TrimStart('/')
                     });
 
                     // Remove the token from query string and redirect to clean URL
@@ -274,7 +274,7 @@ namespace QlmPortalNetCore.Middleware
                 l?.LogError(ex, sRESX);
                 sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                 await signInManager.SignOutAsync();
-                context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = $"{_pathBase}/" });
+                context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = "/" + _pathBase.TrimStart('/') });
 	            context.Response.Redirect($"{_pathBase}/Account/Login?RequestedUrl={System.Web.HttpUtility.UrlEncode(requestedUrl)}&Message=");
             }
         }
