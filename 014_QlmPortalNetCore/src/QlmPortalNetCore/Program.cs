@@ -80,6 +80,14 @@ namespace QlmPortalNetCore
                     context.HttpContext.RequestServices.GetRequiredService<ConcurrentSessionService>().UnregisterSession(token);
                     context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = tokenCookiePath });
                 };
+                // A sign-in ends the browser's sign-in before it (another user's, not logged off), as a log-off does: its session (it stayed
+                // live, and its user's log-ons were held as concurrent) and its token cookie (read first, it signed the new one out).
+                options.Events.OnSigningIn = context =>
+                {
+                    context.HttpContext.RequestServices.GetRequiredService<ConcurrentSessionService>().UnregisterSession(context.HttpContext.User.FindFirst("SessionToken")?.Value);
+                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = tokenCookiePath });
+                    return Task.CompletedTask;
+                };
             });
             // Identity renews the signed-in principal from the store (every 30 minutes): the claims the sign-ins add (the session
             // token, the affiliate) go on with it, else the session and the log-off lost the token and the session stayed live.

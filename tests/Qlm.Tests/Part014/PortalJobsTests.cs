@@ -433,7 +433,17 @@ namespace Qlm.Tests.Part014
             ServerDb.Scalar(customer, ("@e", other.Email), ("@c", 914_980_000 + Random.Shared.Next(10_000)));
             portal.LicenceCheckPassed();
             Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, other.UserName, Password)).Headers.Location)).Headers.Location?.OriginalString);
-            ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, @o)", ("@e", user.Email), ("@o", other.Email));
+
+            // Another user's log-on in that browser, with no log-off: it reaches the portal, and the session it replaces ends (its user
+            // logs on from another browser). Before, the old token's cookie (read first) signed the new log-on out at its first page,
+            // and the old session stayed live: its user's log-ons were held as concurrent until a restart.
+            ApplicationUser third = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+            ServerDb.Scalar(customer, ("@e", third.Email), ("@c", 914_970_000 + Random.Shared.Next(10_000)));
+            portal.LicenceCheckPassed();
+            Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, third.UserName, Password)).Headers.Location)).Headers.Location?.OriginalString);
+            portal.LicenceCheckPassed();
+            Assert.Contains("QlmSessionToken=", (await portal.LogOn(portal.Browser(), other.UserName, Password)).Headers.Location.Query);
+            ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, @o, @t)", ("@e", user.Email), ("@o", other.Email), ("@t", third.Email));
         }
 
         // Job 1, log-off after Identity renewed the signed-in principal (every 30 minutes; here at each request): the session
