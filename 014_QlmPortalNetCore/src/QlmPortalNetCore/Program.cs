@@ -63,8 +63,9 @@ namespace QlmPortalNetCore
                 .AddEntityFrameworkStores<QlmIdentityDbContext>()
                 .AddSignInManager()
                 .AddDefaultTokenProviders();
-            // The session middleware's token cookie, on its path (under the path base).
-            string tokenCookiePath = ("/" + (configuration.GetValue<string>("AppSettings:PathBase") ?? "").Trim('/') + "/").Replace("//", "/");
+            // The session middleware's token cookie, on its path: the path base itself, as the sign-in cookie's ("/base/" was not
+            // sent to the base's own address "/base", where the middleware then signed the user out).
+            string tokenCookiePath = "/" + (configuration.GetValue<string>("AppSettings:PathBase") ?? "").Trim('/');
             builder.Services.ConfigureApplicationCookie(options =>
             {
                 options.LoginPath = "/Account/Login";
@@ -78,6 +79,14 @@ namespace QlmPortalNetCore
                         return;
                     context.HttpContext.RequestServices.GetRequiredService<ConcurrentSessionService>().UnregisterSession(token);
                     context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = tokenCookiePath });
+                };
+                // A sign-in ends the browser's sign-in before it (another user's, not logged off), as a log-off does: its session (it stayed
+                // live, and its user's log-ons were held as concurrent) and its token cookie (read first, it signed the new one out).
+                options.Events.OnSigningIn = context =>
+                {
+                    context.HttpContext.RequestServices.GetRequiredService<ConcurrentSessionService>().UnregisterSession(context.HttpContext.User.FindFirst("SessionToken")?.Value);
+                    context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = tokenCookiePath });
+                    return Task.CompletedTask;
                 };
             });
             // Identity renews the signed-in principal from the store (every 30 minutes): the claims the sign-ins add (the session
