@@ -112,11 +112,12 @@ namespace QlmRestService
             if (Global.RefreshServerProperties || Global.serverPropertyMgr.serverPropertiesDataTable == null || Global.serverPropertyMgr.serverPropertiesDataTable.Count == 0)
             {
                 string msg;
-                // Both loads report through msg, but the value is discarded, and the refresh flag
-                // is cleared even if either load failed.
-                Global.serverPropertyMgr.InitServerProperties(Global.RefreshServerProperties, out msg);
+                // Both loads report through msg, but the value is discarded; the refresh flag is
+                // cleared only when the table was read (a failed read kept the old properties after
+                // the database was back).
+                bool loaded = Global.serverPropertyMgr.InitServerProperties(Global.RefreshServerProperties, out msg);
                 Global.serverPropertyMgr.LoadFromDb(out msg);
-                Global.RefreshServerProperties = false;
+                Global.RefreshServerProperties = !loaded;
             }
             return Global.serverPropertyMgr;
         }

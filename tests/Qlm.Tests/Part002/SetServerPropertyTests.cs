@@ -51,9 +51,23 @@ namespace Qlm.Tests.Part002
                 reply = await (await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent(activate, Encoding.UTF8, "application/json")))
                     .Content.ReadAsStringAsync();
                 Assert.Contains("<errorCode>9</errorCode>", reply);
+                // Session 28: a value set just before the database is out of reach of the properties' load is in effect
+                // once it is back (the failed load kept the old list and dropped the refresh)
+                var reach = new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString);
+                QlmWebService.Global.serverPropertyMgr = new QlmServerUtils.QlmServerPropertyMgr(reach, string.Empty);
+                await client.PostAsync("/api/v1/QlmApi/SetServerProperty", new StringContent(
+                    "{\"ePropertyName\":\"79729\",\"propertyCategory\":\"69066\",\"value\":\"PC-LATER\"}", Encoding.UTF8, "application/json"));
+                reach.ConnectionString = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=1";
+                activate = activate.Replace("PC-NEW", "PC-LATER");
+                await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent(activate, Encoding.UTF8, "application/json"));
+                reach.ConnectionString = ServerDb.OdbcConnectionString;
+                reply = await (await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent(activate, Encoding.UTF8, "application/json")))
+                    .Content.ReadAsStringAsync();
+                Assert.Contains("<errorCode>9</errorCode>", reply);
             }
             finally
             {
+                QlmWebService.Global.serverPropertyMgr = null;
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category IN ('tests', '69066') AND PropertyName IN (@n, '79729')", ("@n", name));
             }
         }

@@ -90,6 +90,14 @@ namespace Qlm.Tests.Server
                 Assert.Equal("1/2", ServerDb.Scalar("select concat(count(*),'/',sum(CallCount)) from ApiUsageMonthly where Customer=@c and IFNULL(Operation,'')=''", ("@c", customer)));
                 // Session 27: a request of a method past 16 characters was refused, and nothing more was metered
                 Assert.Equal(1, await Logged($"/{customer}/api/v1/QlmApi/GetLicenses", customer, "GetLicenses", method: "UPDATEREDIRECTREF"));
+                // Session 28: the scheduled roll-up with the database out of reach (a closed port) runs on; it threw, which stops the host
+                using var unreachable = new ServiceCollection().AddLogging().AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(
+                    new Dictionary<string, string> { ["ConnectionStrings:DefaultConnection"] = "Server=127.0.0.1;Port=1;Database=qlm;User=qlm;Password=qlm" }).Build())
+                    .AddAdvancedBackgroundServices().BuildServiceProvider();
+                var rollup = unreachable.GetServices<IHostedService>().OfType<MonthlyUsageRollupService>().Single();
+                await rollup.StartAsync(CancellationToken.None);
+                Assert.NotSame(rollup.ExecuteTask, await Task.WhenAny(rollup.ExecuteTask, Task.Delay(3000)));
+                await rollup.StopAsync(CancellationToken.None);
             }
             finally
             {

@@ -35,6 +35,8 @@ await RollupPreviousMonthAsync(stoppingToken).ConfigureAwait(false);
 
 private async Task RollupPreviousMonthAsync(CancellationToken cancellationToken)
 {
+try
+{
 using IServiceScope serviceScope = _scopeFactory.CreateScope();
 // The rollup service is resolved from a fresh scope on every pass, because this hosted service
 // lives for the whole host.
@@ -45,6 +47,13 @@ await requiredService.RollupMonthAsync(now.Year, now.Month, cancellationToken).C
 // gives December of the prior year.
 DateTime previous = now.AddMonths(-1);
 await requiredService.RollupMonthAsync(previous.Year, previous.Month, cancellationToken).ConfigureAwait(false);
+}
+// A failed pass (a database out of reach) is logged and the next tick rolls up again, as the writer service does with
+// a failed batch: thrown, it stopped the host, which stayed down after the database was back.
+catch (Exception ex) when (ex is not OperationCanceledException)
+{
+_logger.LogError(ex, "MonthlyUsageRollupService roll-up failed.");
+}
 }
 
 private static async Task<bool> WaitForNextTickAsync(PeriodicTimer timer, CancellationToken token)
