@@ -72,7 +72,7 @@ namespace Qlm.Tests.Server
                 // Session 25: with the reply's status
                 Assert.Equal(200, Convert.ToInt32(ServerDb.Scalar("select StatusCode from ApiUsageLog where Customer=@c and Operation='PingHttp'", ("@c", customer))));
                 // Session 18: GET / (no operation) and GET / with an empty SOAPAction ("") are rolled up into one row; the
-                // roll-up stored two, and its next run threw (the scheduled roll-up's throw stops the host).
+                // roll-up stored two, and its next run threw (the scheduled roll-up's throw stopped the host).
                 Assert.Equal(1, await Logged("/", customer, ""));
                 Assert.Equal(2, await Logged("/", customer, "", "\"\"", 2));
 
