@@ -72,7 +72,7 @@ namespace Qlm.Tests.Server
                 // Session 25: with the reply's status
                 Assert.Equal(200, Convert.ToInt32(ServerDb.Scalar("select StatusCode from ApiUsageLog where Customer=@c and Operation='PingHttp'", ("@c", customer))));
                 // Session 18: GET / (no operation) and GET / with an empty SOAPAction ("") are rolled up into one row; the
-                // roll-up stored two, and its next run threw (the scheduled roll-up's throw stops the host).
+                // roll-up stored two, and its next run threw (the scheduled roll-up's throw stopped the host).
                 Assert.Equal(1, await Logged("/", customer, ""));
                 Assert.Equal(2, await Logged("/", customer, "", "\"\"", 2));
 
@@ -90,6 +90,14 @@ namespace Qlm.Tests.Server
                 Assert.Equal("1/2", ServerDb.Scalar("select concat(count(*),'/',sum(CallCount)) from ApiUsageMonthly where Customer=@c and IFNULL(Operation,'')=''", ("@c", customer)));
                 // Session 27: a request of a method past 16 characters was refused, and nothing more was metered
                 Assert.Equal(1, await Logged($"/{customer}/api/v1/QlmApi/GetLicenses", customer, "GetLicenses", method: "UPDATEREDIRECTREF"));
+                // Session 28: the scheduled roll-up with the database out of reach (a closed port) runs on; it threw, which stops the host
+                using var unreachable = new ServiceCollection().AddLogging().AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(
+                    new Dictionary<string, string> { ["ConnectionStrings:DefaultConnection"] = "Server=127.0.0.1;Port=1;Database=qlm;User=qlm;Password=qlm" }).Build())
+                    .AddAdvancedBackgroundServices().BuildServiceProvider();
+                var rollup = unreachable.GetServices<IHostedService>().OfType<MonthlyUsageRollupService>().Single();
+                await rollup.StartAsync(CancellationToken.None);
+                Assert.NotSame(rollup.ExecuteTask, await Task.WhenAny(rollup.ExecuteTask, Task.Delay(3000)));
+                await rollup.StopAsync(CancellationToken.None);
             }
             finally
             {
