@@ -49,8 +49,10 @@ namespace Qlm.Tests.Part014
         private sealed class LocalStorage : Microsoft.JSInterop.IJSRuntime
         {
             private readonly Dictionary<string, string> kept = new Dictionary<string, string>();
+            public bool Refused;
             public ValueTask<T> InvokeAsync<T>(string identifier, object[] args)
             {
+                if (Refused) throw new Microsoft.JSInterop.JSException("Access is denied for this document.");
                 if (args.Length > 1) kept[(string)args[0]] = (string)args[1];
                 return new ValueTask<T>(args.Length == 1 && kept.TryGetValue((string)args[0], out string v) ? (T)(object)v : default);
             }
@@ -146,6 +148,12 @@ namespace Qlm.Tests.Part014
                 typeof(QlmPortal).GetProperty("JS", Member).SetValue(third, storage);
                 await Call(third, "OnInitializedAsync");
                 Assert.Equal(1, typeof(QlmPortal).GetField("ActivationCount", Member).GetValue(third));
+
+                // The browser refusing its storage: the layout reload of a sidebar query or Clear tells it in the error popup, as
+                // the page's ReloadLayout has it (the written load only logged it: no popup).
+                storage.Refused = true;
+                await Call(third, "ReloadLayout");
+                Assert.StartsWith("Failed to reload layout", (string)typeof(QlmPortal).GetProperty("ErrorMessage", Member).GetValue(third));
             }
             finally
             {

@@ -293,18 +293,12 @@ namespace QlmPortalNetCore.Components.Pages
             }
         }
 
+        // A failure goes to its caller, ReloadLayout, which shows it in the error popup (it was only logged here).
         private async Task LoadLayoutAsync(string key)
         {
-            try
-            {
-                string json = await JS.InvokeAsync<string>("localStorage.getItem", key);
-                if (!string.IsNullOrEmpty(json) && grid != null)
-                    grid.LoadLayout(System.Text.Json.JsonSerializer.Deserialize<GridPersistentLayout>(json));
-            }
-            catch (Exception ex)
-            {
-                LogEvent(nameof(QlmPortal), 1044, QlmPortalApp.EventType.Warning, nameof(LoadLayoutAsync), key, ex.Message);
-            }
+            string json = await JS.InvokeAsync<string>("localStorage.getItem", key);
+            if (!string.IsNullOrEmpty(json) && grid != null)
+                grid.LoadLayout(System.Text.Json.JsonSerializer.Deserialize<GridPersistentLayout>(json));
         }
 
         private Task SaveLayoutJsonAsync(string json) => StoreLayoutAsync("PortalGridLayout", json);
