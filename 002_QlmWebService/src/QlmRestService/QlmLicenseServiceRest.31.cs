@@ -172,7 +172,7 @@ namespace QlmRestService
             {
                 IPAddress ip = httpContext.Connection.RemoteIpAddress;
 
-                string strIp = ip == null ? null : ip.ToString();
+                string strIp = ip == null ? null : (ip.IsIPv4MappedToIPv6 ? ip.MapToIPv4() : ip).ToString();
 
                 // A forwarded client IP is only honoured when the immediate caller is local.
                 string strForwardedIp = GetForwardedClientIpFromLocalCaller(httpContext, strIp);

@@ -1,5 +1,8 @@
 using System;
+using System.IO;
+using System.Net;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Http;
 using Qlm.Tests.Server;
 using Xunit;
 
@@ -139,10 +142,16 @@ namespace Qlm.Tests.Part002
                 // Session 22: so does a password holding '&' (the stored one was HTML-encoded, the request's not: refused)
                 ServerDb.Scalar("UPDATE CommerceProviders SET Pwd='p&14' WHERE Name=@n", ("@n", vendor));
                 Assert.Contains("LicenseServiceError.ERR", await client.GetStringAsync(route + QlmStrings.passwordStringPurchaseOrder + "=p%2614"));
+                // Session 28: so does an allowed caller on a dual-mode socket (its address read as ::ffff:192.0.2.7: refused)
+                ServerDb.SetProperty("", "IpAddressesAllowedToGetActivationKey", "192.0.2.7");
+                QlmWebService.Global.RefreshServerProperties = true;
+                var mapped = await factory.Server.SendAsync(c => { c.Connection.RemoteIpAddress = IPAddress.Parse("::ffff:192.0.2.7");
+                    c.Request.Path = route.Split('?')[0]; c.Request.QueryString = new QueryString("?" + route.Split('?')[1] + QlmStrings.passwordStringPurchaseOrder + "=p%2614"); });
+                Assert.Contains("LicenseServiceError.ERR", await new StreamReader(mapped.Response.Body).ReadToEndAsync());
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName=@p", ("@p", property));
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName IN (@p, 'IpAddressesAllowedToGetActivationKey')", ("@p", property));
                 ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
             }
         }
