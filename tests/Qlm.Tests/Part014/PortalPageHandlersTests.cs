@@ -710,6 +710,19 @@ namespace Qlm.Tests.Part014
             public ValueTask<T> InvokeAsync<T>(string identifier, CancellationToken cancellationToken, object[] args) => InvokeAsync<T>(identifier, args);
         }
 
+        /// <summary>The notice of each OK, open until the test (the user) closes it.</summary>
+        private sealed class HeldNotices : IJSRuntime
+        {
+            public readonly System.Collections.Generic.List<TaskCompletionSource<object>> Open = new();
+            public ValueTask<T> InvokeAsync<T>(string identifier, object[] args)
+            {
+                var notice = new TaskCompletionSource<object>();
+                Open.Add(notice);
+                return new ValueTask<T>(notice.Task.ContinueWith(_ => default(T)));
+            }
+            public ValueTask<T> InvokeAsync<T>(string identifier, CancellationToken cancellationToken, object[] args) => InvokeAsync<T>(identifier, args);
+        }
+
         // Job 1, the session-timeout warning: OK in the countdown's last second keeps the user signed in while its notice is
         // open. Before, the countdown was stopped only after the notice: it ran on, reached zero and logged the user out.
         [Fact]
@@ -725,6 +738,17 @@ namespace Qlm.Tests.Part014
             Set(warning, "countdown", 1);
 
             await Call(warning, "ExtendSession");
+            // OK clicked twice (the second click comes while the first's notice is open): the second restart stops the first's
+            // warning timer (before, it ran on, and its countdown, which no later OK stopped, logged the user out).
+            var notices = new HeldNotices();
+            Set(warning, "JS", notices);
+            Task firstClick = Call(warning, "ExtendSession"), secondClick = Call(warning, "ExtendSession");
+            notices.Open[0].SetResult(null);
+            await firstClick;
+            var restarted = (System.Timers.Timer)Get(warning, "warningTimer");
+            notices.Open[1].SetResult(null);
+            await secondClick;
+            Assert.False(restarted.Enabled);
             await warning.DisposeAsync();
 
             Assert.DoesNotContain("Logout", navigation.Uri);

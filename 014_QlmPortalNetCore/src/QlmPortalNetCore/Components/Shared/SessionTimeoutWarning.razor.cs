@@ -143,7 +143,9 @@ public class SessionTimeoutWarning : ComponentBase, IAsyncDisposable
         }
         showWarning = false;
 
-        // Restart the main warning timer by reinitializing
+        // Restart the main warning timer by reinitializing (stopped again: an OK clicked twice restarts it
+        // twice, and the first restart's timer ran on: its countdown, which no later OK stopped, logged the user out)
+        warningTimer?.Stop();
         OnInitialized();
 
         // This runs as a button event callback on the dispatcher, so no InvokeAsync is needed.
