@@ -593,6 +593,15 @@ namespace QlmRestService
                                 // PCID on other servers are kept apart by the in-progress marker.
                                 lock (lockUpdateRecord)
                                 {
+                                    // A new computer takes its seat from the seats left now, not when the row was read:
+                                    // another computer's activation of this key may have taken one since.
+                                    if (!alreadyActive)
+                                    {
+                                        availLicenses = ((CalneLio.LicenseKeysDs.LicenseKeysRow)ta.GetLicenseInfo(activationKey).Rows[0]).AvailableLicenses;
+                                        if (!TryConsumeAvailableLicense(qlmContext, activationKey, pcid, computerName, isResult, ref availLicenses))
+                                            return;
+                                    }
+
                                     // A key with at most one licence stores the activation on the
                                     // key row itself. Multi-activation keys update the counters on
                                     // the key row and write a per-device record that is updated or

@@ -2,6 +2,7 @@
 // against what its callers hand it, through the REST API behind the server's licence check (the test's own
 // Global.licenseValid), the host with encryptArgs off, on the test database.
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -66,6 +67,11 @@ namespace Qlm.Tests.Part002
             Assert.Equal("1/0/7", Column("MajorVersion", key) + "/" + Column("MinorVersion", key) + "/" + Column("UserID", key));
             // Session 26: the seat is logged with the computer's name
             Assert.Equal("box", ServerDb.Scalar("SELECT ComputerName FROM ActivationLog WHERE ActivationKey=@k", ("@k", key)));
+            // Session 28: of six computers activating a key of two seats side by side, two get a key (each took its seat from
+            // the count read before the others wrote theirs: all six did, two seats still free)
+            string two = await Issue(client, product, 2);
+            var replies = await Task.WhenAll(Enumerable.Range(0, 6).Select(i => Post(client, "ActivateKeyEx", Activate(two, product).Replace("PC-" + product, "SIDE-" + i))));
+            Assert.Equal((2, 0L), (replies.Count(r => r.Contains("<pckey>")), Convert.ToInt64(Column("AvailableLicenses", two))));
 
             // Session 25: computers whose IDs differ by an accent take a seat each (MariaDB's default collation compared the
             // IDs without accents: Jurgen-PC was taken for Jürgen-PC and its key refused, "not valid").
