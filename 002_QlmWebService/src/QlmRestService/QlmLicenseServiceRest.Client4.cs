@@ -494,7 +494,13 @@ namespace QlmRestService
                                 if (gstatus0 <= 0)
                                     LogEvent(qlmContext, QlmStringTable.QlmSourceName, 11205, QlmLicenseLib.QlmEventType.Warning, Qmn_Client.qmnAPI_ActivateLicenseKey1, string.Empty, $"Releasing Cloud License Key (Activation Count). 2: LicenseKey={activation_key},ComputerID={computerID},ComputerKey={computerKey}");
                                 else
+                                {
                                     LogEvent(qlmContext, QlmStringTable.QlmSourceName, 11210, QlmLicenseLib.QlmEventType.Information, Qmn_Client.qmnAPI_ActivateLicenseKey1, string.Empty, $"Releasing Cloud License Key (Activation Count). 3: LicenseKey={activation_key},ComputerID={computerID},ComputerKey={computerKey}");
+                                    // The seat freed here counts from the key's counters as they stand now, not when the row
+                                    // was read: another computer's release of this key may have written them since.
+                                    row = (LicenseInfoDs.qryLicenseInfoRow)licenseInfoAdapter.GetLicenseInfo(activation_key).Rows[0];
+                                    (releaseCount, availableLicenses, activationInstances) = (row.ReleaseCount + 1, row.AvailableLicenses + 1, row.ActivationCount);
+                                }
 
                                 // This recomputes the key's total activation count without this
                                 // computer's activations. For example, with 5 instances on the key

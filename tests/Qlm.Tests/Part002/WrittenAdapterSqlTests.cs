@@ -72,6 +72,10 @@ namespace Qlm.Tests.Part002
             string two = await Issue(client, product, 2);
             var replies = await Task.WhenAll(Enumerable.Range(0, 6).Select(i => Post(client, "ActivateKeyEx", Activate(two, product).Replace("PC-" + product, "SIDE-" + i))));
             Assert.Equal((2, 0L), (replies.Count(r => r.Contains("<pckey>")), Convert.ToInt64(Column("AvailableLicenses", two))));
+            // and the two releasing it side by side give both seats back (each wrote the count it read before the other's: one)
+            await Task.WhenAll(Enumerable.Range(0, 6).Where(i => replies[i].Contains("<pckey>")).Select(i =>
+                Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + two + "\",\"computerID\":\"SIDE-" + i + "\"}")));
+            Assert.Equal(2L, Convert.ToInt64(Column("AvailableLicenses", two)));
 
             // Session 25: computers whose IDs differ by an accent take a seat each (MariaDB's default collation compared the
             // IDs without accents: Jurgen-PC was taken for Jürgen-PC and its key refused, "not valid").
