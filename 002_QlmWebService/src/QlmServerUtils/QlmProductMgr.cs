@@ -1768,7 +1768,11 @@ namespace QlmServerUtils
          if (m_products == null || license == null || m_products.Values == null || string.IsNullOrEmpty(licenseKey))
             return null;
 
-         foreach (QlmProduct product in m_products.Values)
+         // The products are taken under ProductsLock, as the other finders read them: a reload (another request's) clears
+         // and fills the list under it, and a key checked meanwhile was refused (product not found, or the list changed).
+         QlmProduct[] products;
+         lock (ProductsLock) products = m_products.Values.ToArray();
+         foreach (QlmProduct product in products)
          {
             try
             {

@@ -85,6 +85,12 @@ namespace Qlm.Tests.Part002
             await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" + System.Text.RegularExpressions.Regex.Match(reply,
                 "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"PC-" + product + "\",\"computerName\":\"box2\",\"qlmVersion\":\"6.0.00\"}");
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k AND ComputerName='box2'", ("@k", key))));
+            // Session 28: and validations while other requests reload the product list (as after a products upload) find the
+            // key's product (the list was read unlocked while a reload cleared and filled it: not found, or it changed)
+            var checks = Task.WhenAll(Enumerable.Range(0, 8).Select(_ => Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" +
+                System.Text.RegularExpressions.Regex.Match(reply, "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"PC-" + product + "\",\"qlmVersion\":\"6.0.00\"}")));
+            while (!checks.IsCompleted) { QlmWebService.Global.RefreshProducts = true; await Task.Delay(1); }
+            Assert.All(await checks, r => Assert.DoesNotContain("<error>", r));
             await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"Jurgen-PC\"}");
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k", ("@k", key))));
             // Session 27: and marks the key released (order status 8, as the first commit's release statement)
