@@ -2,6 +2,7 @@
 // against what its callers hand it, through the REST API behind the server's licence check (the test's own
 // Global.licenseValid), the host with encryptArgs off, on the test database.
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -66,6 +67,15 @@ namespace Qlm.Tests.Part002
             Assert.Equal("1/0/7", Column("MajorVersion", key) + "/" + Column("MinorVersion", key) + "/" + Column("UserID", key));
             // Session 26: the seat is logged with the computer's name
             Assert.Equal("box", ServerDb.Scalar("SELECT ComputerName FROM ActivationLog WHERE ActivationKey=@k", ("@k", key)));
+            // Session 28: of six computers activating a key of two seats side by side, two get a key (each took its seat from
+            // the count read before the others wrote theirs: all six did, two seats still free)
+            string two = await Issue(client, product, 2);
+            var replies = await Task.WhenAll(Enumerable.Range(0, 6).Select(i => Post(client, "ActivateKeyEx", Activate(two, product).Replace("PC-" + product, "SIDE-" + i))));
+            Assert.Equal((2, 0L), (replies.Count(r => r.Contains("<pckey>")), Convert.ToInt64(Column("AvailableLicenses", two))));
+            // and the two releasing it side by side give both seats back (each wrote the count it read before the other's: one)
+            await Task.WhenAll(Enumerable.Range(0, 6).Where(i => replies[i].Contains("<pckey>")).Select(i =>
+                Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + two + "\",\"computerID\":\"SIDE-" + i + "\"}")));
+            Assert.Equal(2L, Convert.ToInt64(Column("AvailableLicenses", two)));
 
             // Session 25: computers whose IDs differ by an accent take a seat each (MariaDB's default collation compared the
             // IDs without accents: Jurgen-PC was taken for Jürgen-PC and its key refused, "not valid").
@@ -75,6 +85,12 @@ namespace Qlm.Tests.Part002
             await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" + System.Text.RegularExpressions.Regex.Match(reply,
                 "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"PC-" + product + "\",\"computerName\":\"box2\",\"qlmVersion\":\"6.0.00\"}");
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k AND ComputerName='box2'", ("@k", key))));
+            // Session 28: and validations while other requests reload the product list (as after a products upload) find the
+            // key's product (the list was read unlocked while a reload cleared and filled it: not found, or it changed)
+            var checks = Task.WhenAll(Enumerable.Range(0, 8).Select(_ => Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" +
+                System.Text.RegularExpressions.Regex.Match(reply, "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"PC-" + product + "\",\"qlmVersion\":\"6.0.00\"}")));
+            while (!checks.IsCompleted) { QlmWebService.Global.RefreshProducts = true; await Task.Delay(1); }
+            Assert.All(await checks, r => Assert.DoesNotContain("<error>", r));
             await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"Jurgen-PC\"}");
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k", ("@k", key))));
             // Session 27: and marks the key released (order status 8, as the first commit's release statement)
