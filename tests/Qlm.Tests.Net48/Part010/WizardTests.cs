@@ -361,7 +361,7 @@ public class WizardTests
         string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 });
         var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
         var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
-        string refusal = "<ZenvoTor><error>No trial here.</error></ZenvoTor>";
+        string refusal = "<ZenvoTor><error>No trial here for Zoë Łukasz (日本).</error></ZenvoTor>";
         var server = LicenceServerOfTheTest(path => refusal ?? "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>", asked, out string url, bodies);
         using (var wizard = new QlmWizardControl())
         {
@@ -388,9 +388,10 @@ public class WizardTests
             try
             {
                 string result = null;
-                // refused first: the page tells the server's reason
+                // refused first: the page tells the server's reason, read as the server's UTF-8 (mono's WebClient read it
+                // in the locale's encoding: "Zo?? ??ukasz (??????)" under LANG=C)
                 ((wizardPageRegisterUser)Field(wizard, "registerUserPage")).RequestTrialLicense(ref result);
-                Assert.Contains("No trial here.", result);
+                Assert.Contains("No trial here for Zoë Łukasz (日本).", result);
                 refusal = null;
                 ((wizardPageRegisterUser)Field(wizard, "registerUserPage")).RequestTrialLicense(ref result);
                 Assert.Contains("/api/v1/QlmApi/ActivateKey", asked);

@@ -158,7 +158,7 @@ namespace DorleNor.v10
             string reply;
             try
             {
-                using (WebClient client = new WebClient { Proxy = license.WebServiceUtils.GetNetCoreProxy() ?? WebRequest.DefaultWebProxy })
+                using (WebClient client = new WebClient { Encoding = System.Text.Encoding.UTF8, Proxy = license.WebServiceUtils.GetNetCoreProxy() ?? WebRequest.DefaultWebProxy })
                     reply = client.DownloadString(request);
             }
             catch (WebException ex)
