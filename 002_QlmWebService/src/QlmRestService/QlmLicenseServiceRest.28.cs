@@ -136,8 +136,10 @@ namespace QlmRestService
             if (Global.RefreshProducts || Global.productMgr == null || Global.productMgr.Products.Count == 0)
             {
                 string msg;
-                QlmDbUtils.LoadProductsFromDB(qlmContext, Global.productMgr, out msg);
-                Global.RefreshProducts = false;
+                // The refresh flag is cleared only when the products were read (a failed read kept
+                // the old products after the database was back).
+                bool loaded = QlmDbUtils.LoadProductsFromDB(qlmContext, Global.productMgr, out msg);
+                Global.RefreshProducts = !loaded;
                 LogEvent(qlmContext, ServerLogNames.productManager_loaded_usingConfigs,
                                                   11120,
                                                   QlmEventType.Information, Resources.INITIALIZE,

@@ -96,6 +96,8 @@ namespace Qlm.Tests.Part002
                 await Validate(client, await Issue(client, held), held);
                 string reply = Restore("Products", rows, server);
                 Assert.True("{B6163D99-F46A-4580-BB42-BF276A507A14}".Equals(ServerDb.Scalar("SELECT `Key` FROM Products WHERE ID=@id", ("@id", id))), reply);
+                // Session 28: the products' load that follows fails (the database out of reach); once back, they are read again
+                QlmRestService.QlmLicenseServiceRest.GetProductMgr(new QlmServerHelper.QlmContext("Driver={MariaDB Unicode};Server=127.0.0.1;Port=1"));
 
                 string validated = await Validate(client, await Issue(client, id), id);
                 Assert.True(validated.Contains("<productID>" + id + "</productID>"), validated);
