@@ -291,8 +291,14 @@ namespace Qlm.Tests.Part014
                 Assert.StartsWith("/qlm/Account/Login", (await client.GetAsync("/qlm/QlmPortal")).Headers.Location?.AbsolutePath);
                 // Signed in without the session's token cookie: the log-on the middleware sends the browser to returns under the base.
                 await portal.LogOn(client, user.UserName, Password, page: "/qlm/Account/Login");
-                string signedOut = (await client.GetAsync("/qlm/QlmPortal?ctx=1")).Headers.Location.OriginalString;
-                Assert.StartsWith("/qlm/QlmPortal?ctx=1&", (await portal.LogOn(client, user.UserName, Password, page: signedOut)).Headers.Location.PathAndQuery);
+                string signedOut = (await client.GetAsync("/qlm/QlmPortal?ctx=1&c%23=2")).Headers.Location.OriginalString;
+                Uri back = (await portal.LogOn(client, user.UserName, Password, page: signedOut)).Headers.Location;
+                Assert.StartsWith("/qlm/QlmPortal?ctx=1&", back.PathAndQuery);
+                // Its clean address, and the query that the middleware adds the Referer to as RequestedUrl, keep each query name
+                // escaped (a name with '#' cut the address there; one outside ASCII threw under Kestrel: the user was signed out).
+                Assert.Equal("/qlm/QlmPortal?ctx=1&c%23=2", (await client.GetAsync(back)).Headers.Location?.OriginalString);
+                var referred = new HttpRequestMessage(HttpMethod.Get, "/qlm/QlmPortal?c%23=2") { Headers = { Referrer = back } };
+                Assert.StartsWith("?c%23=2&RequestedUrl=", (await client.SendAsync(referred)).Headers.Location?.OriginalString);
             }
             finally
             {

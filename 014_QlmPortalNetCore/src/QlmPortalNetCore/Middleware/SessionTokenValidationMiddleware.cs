@@ -249,7 +249,7 @@ namespace QlmPortalNetCore.Middleware
                         // Rebuild query string without QlmSessionToken
                         var queryParams = context.Request.Query
                             .Where(q => !q.Key.Equals("QlmSessionToken", StringComparison.OrdinalIgnoreCase))
-                            .Select(q => $"{q.Key}={Uri.EscapeDataString(q.Value.ToString())}");
+                            .Select(q => $"{Uri.EscapeDataString(q.Key)}={Uri.EscapeDataString(q.Value.ToString())}");
                         cleanPath += "?" + string.Join("&", queryParams);
                     }
                     
@@ -295,7 +295,7 @@ namespace QlmPortalNetCore.Middleware
                     
                     // Rebuild the query string properly with escaping
                     var newQueryString = "?" + string.Join("&", 
-                        queryDict.AllKeys.Select(key => $"{key}={System.Web.HttpUtility.UrlEncode(queryDict[key])}"));
+                        queryDict.AllKeys.Select(key => $"{System.Web.HttpUtility.UrlEncode(key)}={System.Web.HttpUtility.UrlEncode(queryDict[key])}"));
                     
                     context.Response.Redirect(newQueryString);
                     return;
