@@ -499,7 +499,7 @@ namespace QlmRestService
                                     // The seat freed here counts from the key's counters as they stand now, not when the row
                                     // was read: another computer's release of this key may have written them since.
                                     row = (LicenseInfoDs.qryLicenseInfoRow)licenseInfoAdapter.GetLicenseInfo(activation_key).Rows[0];
-                                    (releaseCount, availableLicenses, activationInstances) = (row.ReleaseCount + 1, row.AvailableLicenses + 1, row.ActivationCount);
+                                    (releaseCount, availableLicenses, activationInstances) = (row.ReleaseCount + 1, Math.Min(row.AvailableLicenses + 1, numLicenses), row.ActivationCount);
                                 }
 
                                 // This recomputes the key's total activation count without this

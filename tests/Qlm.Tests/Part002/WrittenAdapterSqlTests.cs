@@ -76,6 +76,12 @@ namespace Qlm.Tests.Part002
             await Task.WhenAll(Enumerable.Range(0, 6).Where(i => replies[i].Contains("<pckey>")).Select(i =>
                 Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + two + "\",\"computerID\":\"SIDE-" + i + "\"}")));
             Assert.Equal(2L, Convert.ToInt64(Column("AvailableLicenses", two)));
+            // and a release frees no seat past the key's two (the count read again under the lock was not capped: a key edited to
+            // two free while a computer held a seat had three)
+            await Post(client, "ActivateKeyEx", Activate(two, product));
+            await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + two + "\",\"xmlData\":\"<x AvailableLicenses='2' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\"}");
+            await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + two + "\",\"computerID\":\"PC-" + product + "\"}");
+            Assert.Equal(2L, Convert.ToInt64(Column("AvailableLicenses", two)));
 
             // Session 25: computers whose IDs differ by an accent take a seat each (MariaDB's default collation compared the
             // IDs without accents: Jurgen-PC was taken for Jürgen-PC and its key refused, "not valid").
