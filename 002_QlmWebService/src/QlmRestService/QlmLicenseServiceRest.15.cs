@@ -55,6 +55,7 @@ public partial class QlmLicenseServiceRest
         bool flag = false;
         Microsoft.AspNetCore.Http.HttpContext currentContext = QlmServerHelper.QlmContext.GetCurrentContext(qlmContext);
         string str2 = string.Empty;
+        bool seatsLocked = false;
         try
         {
             LogEvent(qlmContext, StringTable.GetResourceString(344183), 675, QlmLicenseLib.QlmEventType.Information, StringTable.GetResourceString(344124), string.Empty, StringTable.GetResourceString(344107));
@@ -196,7 +197,11 @@ public partial class QlmLicenseServiceRest
                 nqty = ep.Quantity;
                 LogEvent(qlmContext, StringTable.GetResourceString(344183), 775, QlmLicenseLib.QlmEventType.Warning, StringTable.GetResourceString(344124), string.Empty, StringFormatter.FormatTemplate(GetResourceForLog(qlmContext, StringTable.GetResourceString(344302)), license.NumberOfLicenses, ep.Quantity));
             }
+            // The free seats are read again and written under lockUpdateRecord, as an activation or a release of this key
+            // writes them: a release between the first read and the write below had its freed seat overwritten.
+            System.Threading.Monitor.Enter(lockUpdateRecord, ref seatsLocked);
             int availableLicenses = info.AvailableLicenses;
+            foreach (CalneLio.LicenseKeysDs.LicenseKeysRow seatsNow in adapter.GetLicenseInfo(activationKey)) availableLicenses = seatsNow.AvailableLicenses;
             if (nqty > num)
             {
                 // Growing from 5 to 8 seats adds the 3 new seats to the free count. With 2 free
@@ -269,6 +274,8 @@ public partial class QlmLicenseServiceRest
                     info.FloatingSeats,
                     activationKey);
             }
+            System.Threading.Monitor.Exit(lockUpdateRecord);
+            seatsLocked = false;
             string str6 = string.Empty;
 
             // Upgrade product properties
@@ -390,6 +397,7 @@ public partial class QlmLicenseServiceRest
         }
         finally
         {
+            if (seatsLocked) System.Threading.Monitor.Exit(lockUpdateRecord);
             // GetResult runs on every path, including after errors.
             str2 = isResult.GetResult();
             LogEvent(qlmContext, StringTable.GetResourceString(344183), 685, QlmLicenseLib.QlmEventType.Information, StringTable.GetResourceString(344194), string.Empty, StringTable.GetResourceString(347004));

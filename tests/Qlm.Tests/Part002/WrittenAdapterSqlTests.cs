@@ -82,6 +82,12 @@ namespace Qlm.Tests.Part002
             await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + two + "\",\"xmlData\":\"<x AvailableLicenses='2' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\"}");
             await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + two + "\",\"computerID\":\"PC-" + product + "\"}");
             Assert.Equal(2L, Convert.ToInt64(Column("AvailableLicenses", two)));
+            // and one-seat keys released while upgraded side by side keep their seat, free or held (the upgrade wrote the count it
+            // read before the release: no seat free and no computer)
+            string[] ones = await Task.WhenAll(Enumerable.Range(0, 4).Select(_ => Issue(client, product, 1)));
+            foreach (string one in ones) await Post(client, "ActivateKeyEx", Activate(one, product));
+            await Task.WhenAll(ones.SelectMany(one => new[] { Upgrade(client, one, product), Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + one + "\",\"computerID\":\"PC-" + product + "\"}") }));
+            Assert.Equal(4L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID=@p AND Comment='upgrade' AND AvailableLicenses + (IFNULL(ComputerID, '') <> '') = 1", ("@p", product))));
 
             // Session 25: computers whose IDs differ by an accent take a seat each (MariaDB's default collation compared the
             // IDs without accents: Jurgen-PC was taken for Jürgen-PC and its key refused, "not valid").
