@@ -78,6 +78,9 @@ namespace QlmPortal
                         productsToInclude = a.GetVisibleProductList();
                     }
 
+                    // Read under the products' lock, as their loader and finders take it: another user's page start reloads
+                    // the shared list (cleared, then filled) while this reads it.
+                    lock (productMgr.ProductsLock)
                     foreach (QlmProduct p in productMgr.Products.Values)
                     {
                         try
@@ -142,6 +145,7 @@ namespace QlmPortal
 
                 if ((QlmApp.productMgr != null))
                 {
+                    lock (productMgr.ProductsLock)
                     foreach (QlmProduct product in productMgr.Products.Values)
                     {
                         if (product != null)
@@ -185,6 +189,7 @@ namespace QlmPortal
 
                 if ((QlmApp.productMgr != null))
                 {
+                    lock (productMgr.ProductsLock)
                     foreach (QlmProduct product in productMgr.Products.Values)
                     {
                         if (product != null)

@@ -238,7 +238,7 @@ namespace Qlm.Tests.Part014
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var control = env.Attach(new QlmCreateLicenseControl(), scope);
-            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/><Property ID=\"p25\" name=\"n25\" type=\"string\" value=\"S24 v\" defaultValue=\"S24 d\"/><Property ID=\"p26\" name=\"n26\" type=\"int\"/></ProductProperties>"), ("@p", env.ProductId));
+            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x, Features = '0:1:Pro;0:2:Cloud' WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/><Property ID=\"p25\" name=\"n25\" type=\"string\" value=\"S24 v\" defaultValue=\"S24 d\"/><Property ID=\"p26\" name=\"n26\" type=\"int\"/></ProductProperties>"), ("@p", env.ProductId));
             int other = SoapSelectorTests.PrepareServer();
             QlmServerUtils.QlmApp.productMgr.Clear();
             Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; g.MaxTrialDuration = 30; }));
@@ -306,7 +306,19 @@ namespace Qlm.Tests.Part014
             Set(item, "Value", "S24 value");
             Set(item, "ExpiryDate", (DateTime?)new DateTime(2030, 1, 2));
 
-            await Call(control, "LoadProductsAsync");
+            // Another user's page start reloads the shared product list (cleared, then filled under its lock) while OK looks
+            // the product up: OK waits for the whole list (before, it read the half-filled one: no key, or "Collection was
+            // modified" ended the circuit).
+            var products = QlmServerUtils.QlmApp.productMgr;
+            var context = new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString);
+            Task ok;
+            lock (products.ProductsLock)
+            {
+                QlmServerUtils.QlmDbUtils.LoadProductsFromDB(context, products, other, out _); // the reload is at another product
+                (ok = Task.Run(() => Call(control, "LoadProductsAsync"))).Wait(1000);
+                QlmServerUtils.QlmDbUtils.LoadProductsFromDB(context, products, out _);
+            }
+            await ok;
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             // The group's issued count holds the key (before, nothing raised it, so its limits were never reached).
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT NumKeysIssued FROM Affiliates WHERE AffiliateID = @g", ("@g", group))));
@@ -343,9 +355,17 @@ namespace Qlm.Tests.Part014
             await Call(picker, "LoadLicenseDataAsync");
             // Session 20: engine 6's list as the full one: "Trial hybrid" is trial, 2 (its "Trial floating" was trial).
             await Call(picker, "SetEngineVersion", "6");
+            // A feature ticked in another user's open form is not ticked in this one, nor in its keys (before, both forms' rows
+            // held the shared product's features: its keys had "Pro" too).
+            void tick(object form, string name) => form.GetType().GetMethod("SetFeatureSelected", Member).Invoke(form, new[] { ((System.Collections.IEnumerable)Get(form, "FeaturesList")).Cast<object>().First(f => (string)Get(f, "Name") == name), true });
+            await Call(control, "SetProduct", "Soap demo " + env.ProductId + " 1.0");
+            tick(control, "Pro");
+            await Call(picker, "SetProduct", "Soap demo " + env.ProductId + " 1.0");
+            tick(picker, "Cloud");
             foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 2), ("NumberOfActivations", 3), ("LicenseModel", "Trial hybrid"), ("IsGenericLicense", true), ("EnableMaintenancePlan", false) })
                 Set(Get(picker, "Model"), name, value);
             await Call(picker, "LoadProductsAsync");
+            Assert.Equal("0:2;", ServerDb.Scalar("SELECT Features FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             // Two keys of three activations each.
             Assert.Equal(3, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
             Assert.Equal(before + 3, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));

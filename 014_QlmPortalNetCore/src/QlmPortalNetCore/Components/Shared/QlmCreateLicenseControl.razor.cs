@@ -68,6 +68,9 @@ namespace QlmPortalNetCore.Components.Shared
                 var prod = QlmApp.productMgr.FindProduct(productNameSelected);
                 if (prod != null)
                 {
+                    // The form's own copy of the product: a tick is written to the row's FeatureInfo, which in the shared
+                    // product showed as ticked in every other user's form (and went into their keys).
+                    prod = new QlmProduct(prod, false);
                     // Load features from the product
                     foreach (QlmFeatureInfo featInf in prod.Features)
                     {
