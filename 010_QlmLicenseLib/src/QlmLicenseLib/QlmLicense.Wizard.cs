@@ -1,7 +1,7 @@
 // Written (session 6): the members of the licence engine that part 010's activation wizard (DorleNor.v10.QlmWizardControl
 // and its pages) calls and that stand nowhere in the code base. Most are the wizard's names for the engine's own
 // properties and calls (one-line forwards); the request builders make the licence server address (a GET with its query)
-// that the wizard's registration page sends.
+// that the wizard's registration page sends (its registration goes through the library's AddUserEx3).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -170,13 +170,11 @@ namespace QlmLicenseLib
                 new KeyValuePair<string, string>("userData3", userData3));
         }
 
-        /// <summary>Registration of a customer (the server adds the user, and notifies it when asked).</summary>
+        /// <summary>Registration of a customer: the library's AddUserEx3 (the server's POST, no route takes a GET) adds the user
+        /// and fills the record from the reply; request is that reply. No route of the server reads notifyUser.</summary>
         public void GetCustomerRequest(string webServiceUrl, IQlmCustomerInfo customerInfo, bool notifyUser, ref string request)
         {
-            request = BuildServerRequest(webServiceUrl, "AddUserEx3",
-                new KeyValuePair<string, string>("email", customerInfo.Email), new KeyValuePair<string, string>("fullName", customerInfo.FullName),
-                new KeyValuePair<string, string>("company", customerInfo.Company), new KeyValuePair<string, string>("country", customerInfo.Country),
-                new KeyValuePair<string, string>("notifyUser", notifyUser.ToString()));
+            AddUserEx3(webServiceUrl, customerInfo, false, false, out request);
         }
 
         /// <summary>A setting of the licence server (by name and section).</summary>

@@ -362,7 +362,10 @@ public class WizardTests
         var asked = new System.Collections.Concurrent.ConcurrentQueue<string>();
         var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
         string refusal = "<ZenvoTor><error>No trial here for Zoë Łukasz (日本).</error></ZenvoTor>";
-        var server = LicenceServerOfTheTest(path => refusal ?? "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>", asked, out string url, bodies);
+        // part 002's AddUserEx3 takes a POST (a GET gets 405, no reply); its ping's reply, named by hidden values, is answered plainly
+        var server = LicenceServerOfTheTest(path => path.EndsWith("/AddUserEx3") ? string.Empty
+            : path.EndsWith("/AddUserEx5") || path.EndsWith("/Ping") ? "<ZenvoTor><result>Res_CustomerAdded</result></ZenvoTor>"
+            : refusal ?? "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>", asked, out string url, bodies);
         using (var wizard = new QlmWizardControl())
         {
             ((ISupportInitialize)wizard).BeginInit();
@@ -387,6 +390,11 @@ public class WizardTests
             wizard.QlmActivate += (sender, args) => told = args.computerKey;
             try
             {
+                // registered first (RegisterCustomer: the Check button's, past its e-mail pattern, a hidden value) through the
+                // library's AddUserEx3 (a POST of AddUserEx5); the page sent a GET of AddUserEx3 and was refused
+                var registration = new object[1];
+                Assert.True((bool)typeof(wizardPageRegisterUser).GetMethod("RegisterCustomer", Any).Invoke(Field(wizard, "registerUserPage"), registration));
+                Assert.Equal("Res_CustomerAdded", registration[0]);
                 string result = null;
                 // refused first: the page tells the server's reason, read as the server's UTF-8 (mono's WebClient read it
                 // in the locale's encoding: "Zo?? ??ukasz (??????)" under LANG=C)

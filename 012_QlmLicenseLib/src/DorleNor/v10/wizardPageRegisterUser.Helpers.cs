@@ -150,16 +150,18 @@ namespace DorleNor.v10
     internal static class KeyValidator
     {
         /// <summary>Sends a request made by the licence (its address on the licence server), through the licence's proxy
-        /// when it has one, and reads the server's reply into licenseInfo; response is the reply's message.</summary>
+        /// when it has one, and reads the server's reply into licenseInfo; response is the reply's message. A request in
+        /// XML is the server's reply already (the registration's, GetCustomerRequest).</summary>
         public static bool ProcessRequest(QlmLicense license, string request, ref ILicenseInfo licenseInfo, ref string response)
         {
             if (string.IsNullOrEmpty(request))
                 return false;
-            string reply;
+            string reply = request;
             try
             {
-                using (WebClient client = new WebClient { Encoding = System.Text.Encoding.UTF8, Proxy = license.WebServiceUtils.GetNetCoreProxy() ?? WebRequest.DefaultWebProxy })
-                    reply = client.DownloadString(request);
+                if (!request.StartsWith("<"))
+                    using (WebClient client = new WebClient { Encoding = System.Text.Encoding.UTF8, Proxy = license.WebServiceUtils.GetNetCoreProxy() ?? WebRequest.DefaultWebProxy })
+                        reply = client.DownloadString(request);
             }
             catch (WebException ex)
             {
