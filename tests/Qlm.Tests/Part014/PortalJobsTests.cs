@@ -31,6 +31,7 @@ using QlmServerUtils;
 using Xunit;
 using AffiliateService = portal::QlmPortalNetCore.Services.AffiliateService;
 using ForgotPassword = portal::QlmPortalNetCore.Components.Account.Pages.ForgotPassword;
+using QlmOrganizationsControl = portal::QlmPortalNetCore.Components.Shared.QlmOrganizationsControl;
 using ResetPassword = portal::QlmPortalNetCore.Components.Account.Pages.ResetPassword;
 using QlmChangePassword = portal::QlmPortalNetCore.Components.Shared.QlmChangePassword;
 using ApplicationUser = QlmServerHelper.Data.ApplicationUser;
@@ -293,6 +294,29 @@ namespace Qlm.Tests.Part014
                 await portal.LogOn(client, user.UserName, Password, page: "/qlm/Account/Login");
                 string signedOut = (await client.GetAsync("/qlm/QlmPortal?ctx=1")).Headers.Location.OriginalString;
                 Assert.StartsWith("/qlm/QlmPortal?ctx=1&", (await portal.LogOn(client, user.UserName, Password, page: signedOut)).Headers.Location.PathAndQuery);
+                // A page's and a popup's images as their circuit renders them (no HTTP context: the setting's base) stay under the base:
+                // the forgot-password page's logo and the organisations toolbar's icons were "qlm/images/...", which the base element
+                // sends to "/qlm/qlm/images/..." (404).
+                using (IServiceScope scope = host.Services.CreateScope())
+                {
+                    ((Microsoft.AspNetCore.Components.Routing.IHostEnvironmentNavigationManager)scope.ServiceProvider.GetRequiredService<NavigationManager>())
+                        .Initialize("http://localhost/qlm/", "http://localhost/qlm/Account/ForgotPassword");
+                    var page = new ForgotPassword();
+                    foreach (PropertyInfo injected in typeof(ForgotPassword).GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                        injected.SetValue(page, scope.ServiceProvider.GetService(injected.PropertyType));
+                    RenderFragment images = b =>
+                    {
+                        typeof(ForgotPassword).GetMethod("BuildRenderTree", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { b });
+                        b.OpenComponent<QlmOrganizationsControl>(0);
+                        b.AddComponentParameter(1, "IsVisible", true);
+                        b.CloseComponent();
+                    };
+                    await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);
+                    string html = await renderer.Dispatcher.InvokeAsync(async () => (await renderer.RenderComponentAsync<CascadingValue<int>>(
+                        ParameterView.FromDictionary(new Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = images }))).ToHtmlString());
+                    Assert.Contains("src=\"/qlm/images/qlmportal.png\"", html);
+                    Assert.Contains("src=\"/qlm/images/plus.png\"", html);
+                }
             }
             finally
             {

@@ -60,13 +60,16 @@ namespace QlmPortalNetCore.Components.Pages
 
         public static string GetImagePath(string relativePath, IConfiguration configuration)
         {
-            string pathBase = configuration.GetValue<string>("AppSettings:PathBase") ?? "";
+            // The setting's base with its leading slash, as GetLogoPath takes it.
+            string pathBase = ("/" + configuration.GetValue<string>("AppSettings:PathBase")?.Trim('/')).TrimEnd('/');
             return GetImagePath(relativePath, pathBase);
         }
 
         public static string GetLogoPath(HttpContext httpContext, IConfiguration configuration)
         {
-            string pathBase = httpContext?.Request.PathBase.Value ?? configuration.GetValue<string>("AppSettings:PathBase") ?? "";
+            // Without a request (a circuit's render), the setting's base with its leading slash, as the start takes it ("qlm" gave
+            // the relative "qlm/images/...", which the base element sends to "/qlm/qlm/images/...").
+            string pathBase = httpContext?.Request.PathBase.Value ?? ("/" + configuration.GetValue<string>("AppSettings:PathBase")?.Trim('/')).TrimEnd('/');
             try
             {
                 // Read from config or DB portal property (returns config default if not found)
