@@ -443,6 +443,18 @@ namespace Qlm.Tests.Part014
             Assert.Equal("/Home", (await client.GetAsync((await portal.LogOn(client, third.UserName, Password)).Headers.Location)).Headers.Location?.OriginalString);
             portal.LicenceCheckPassed();
             Assert.Contains("QlmSessionToken=", (await portal.LogOn(portal.Browser(), other.UserName, Password)).Headers.Location.Query);
+
+            // A token cookie that is not the session's (damaged): the user is signed out, and the session ends with it. Before, it
+            // stayed live: the user's next log-on was held as concurrent until a restart.
+            await client.GetAsync("/Account/Logout");
+            var jar = new CookieContainer();
+            using HttpClient damaged = portal.CreateDefaultClient(new Uri("http://localhost"), new CookieContainerHandler(jar));
+            portal.LicenceCheckPassed();
+            await damaged.GetAsync((await portal.LogOn(damaged, third.UserName, Password)).Headers.Location);
+            jar.Add(new Uri("http://localhost"), new Cookie("QlmSessionToken", Guid.NewGuid().ToString()));
+            Assert.StartsWith("/Account/Login?", (await damaged.GetAsync("/QlmPortal")).Headers.Location?.OriginalString);
+            portal.LicenceCheckPassed();
+            Assert.Contains("QlmSessionToken=", (await portal.LogOn(damaged, third.UserName, Password)).Headers.Location.Query);
             ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, @o, @t)", ("@e", user.Email), ("@o", other.Email), ("@t", third.Email));
         }
 

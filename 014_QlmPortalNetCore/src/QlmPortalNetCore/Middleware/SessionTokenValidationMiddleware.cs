@@ -215,7 +215,8 @@ namespace QlmPortalNetCore.Middleware
                     // Log the mismatch
                     Console.WriteLine($"Token mismatch for {email}.");
 
-                    // Sign out the user
+                    // Sign out the user; the session of the sign-in ends (a damaged token cookie left it live: each log-on held as concurrent)
+                    sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                     await signInManager.SignOutAsync();
                     context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = "/" + _pathBase.TrimStart('/') });
 
