@@ -64,9 +64,10 @@ namespace QlmLicenseLib
                 }
             }
 
-            // With neither scope selected both flags stay true and the result is true though
-            // nothing was written.
-            result = userLevelResult || machineLevelResult;
+            // Only a scope that was asked for counts: a flag left true for a scope not asked for
+            // does not make a failed write a success.
+            result = (userLevelResult && (storeKeyOption & EStoreKeysOptions.EStoreKeysPerUser) == EStoreKeysOptions.EStoreKeysPerUser)
+                || (machineLevelResult && (storeKeyOption & EStoreKeysOptions.EStoreKeysPerMachine) == EStoreKeysOptions.EStoreKeysPerMachine);
 
             return result;
         }

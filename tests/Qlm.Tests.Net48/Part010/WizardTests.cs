@@ -618,6 +618,8 @@ public class WizardTests
             ? "<QlmResponse><NewDataSet><Table><ActivationKey>" + key + "</ActivationKey></Table></NewDataSet></QlmResponse>" : string.Empty, null, out string url);
         var boxes = new System.Collections.Generic.List<string>();
         bool done = false;
+        var userStore = (System.IO.IsolatedStorage.IsolatedStorageFile)typeof(QlmLicenseLib.IsStore)
+            .GetMethod("GetUserIsolatedStorage", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         using (var wizard = WizardOnTheTestsServer(71, "WizardUnwritable", publicKey, url))
         using (var window = new Form { ClientSize = wizard.Size })
         using (var timer = new Timer { Interval = 100 })
@@ -646,19 +648,25 @@ public class WizardTests
                 page.ShowPage();
                 ((Control)Field(page, "emailTextBox")).Text = key;
                 ((Button)Field(page, "actionButton")).PerformClick();
+                // then the file store, per user (the default scope), with the key's file a folder: told too (the write
+                // counted the machine scope, not asked for, as written, so the licence was valid with nothing stored)
+                wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFile;
+                userStore.CreateDirectory(wizard.license.GUID);
+                ((Button)Field(page, "actionButton")).PerformClick();
                 done = true;
             };
             try
             {
                 window.ShowDialog();
 
-                Assert.Equal(new[] { "The license keys could not be stored." }, boxes);
+                Assert.Equal(new[] { "The license keys could not be stored.", "The license keys could not be stored." }, boxes);
             }
             finally
             {
                 Application.ThreadException -= painted;
                 server.Stop();
                 System.IO.Directory.Delete(folder, true);
+                userStore.DeleteDirectory(wizard.license.GUID);
             }
         }
     }
