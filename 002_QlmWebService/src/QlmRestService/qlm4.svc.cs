@@ -40,15 +40,15 @@ namespace QlmRestService
             string strErrorMessage = string.Empty;
             var isResult = new Brilanor.IsResult();
             isResult.WriteStartElement(StringTable.GetResourceString(38809));
-            // The license check sits outside the try, so a failure throws to the caller, and no
-            // XML result or response is written.
-            if (!CheckLicense(null, out strErrorMessage))
-            {
-                throw new Exception(strErrorMessage);
-            }
-
             try
             {
+                // The server's own license is checked inside the try, as GetActivationKeyWithExpiryDate does: a
+                // failure is written into the result (it threw to the caller, which answered 405/500 or nothing).
+                if (!CheckLicense(null, out strErrorMessage))
+                {
+                    throw new Exception(strErrorMessage);
+                }
+
                 LogEvent(qlmContext, "ActivateKey", 625, QlmEventType.Information, "QlmLicense", string.Empty, "--- Activate Key");
                 LogContextData(qlmContext);
 

@@ -84,6 +84,9 @@ namespace Qlm.Tests.Server
             string reply = await Post(client, "IsIllegalComputer", "{\"eActivationKey\":\"ABC\",\"computerID\":\"PC1\"}");
 
             Assert.Equal("The license server has no license key.", XDocument.Parse(reply).Root.Element("error").Value);
+            // Session 28: the query-string ActivateKey (GET, as the wizard's trial asks) answers the refusal (it threw: 405/500)
+            reply = await client.GetStringAsync(Api + "ActivateKey");
+            Assert.Contains("<error>The license server has no license key.</error>", reply); // (its root is a hidden name)
         }
 
         // Issue keys: IssueActivationKey makes a key of the product version for the customer's e-mail, signed by the
