@@ -281,6 +281,7 @@ namespace QlmRestService
                 // The lookup, the "last ID + 1" allocation and the insert must all happen under
                 // one lock. If two concurrent adds both ran the lookup and allocation before
                 // either inserted, they could compute the same CustomerID.
+                bool customerCreated = false;
                 lock (lockSettings)
                 {
                     string existingAffiliate = string.Empty;
@@ -536,7 +537,7 @@ namespace QlmRestService
 
                                 // Webhooks are posted only for a successful insert. Updates and
                                 // failures send no customer_created event.
-                                PostCustomerOperationHooks(qlmContext, ci, ECustomerEvent.customer_created, "customer_created", isResult);
+                                customerCreated = true;
                             }
                             else
                             {
@@ -554,6 +555,12 @@ namespace QlmRestService
                             LogEvent(qlmContext, "QlmRestApi", 9595, QlmEventType.Error, "AddNewUser", string.Empty, string.Format("Failed to get Last CustomerID."));
                         }
                     }
+                }
+
+                // Posted once the lock is released: the post waits on its subscriber, and other adds need the lock.
+                if (customerCreated)
+                {
+                    PostCustomerOperationHooks(qlmContext, ci, ECustomerEvent.customer_created, "customer_created", isResult);
                 }
             }
             catch (Exception ex)

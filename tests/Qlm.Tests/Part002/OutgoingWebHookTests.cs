@@ -50,6 +50,21 @@ namespace Qlm.Tests.Part002
                 Assert.Contains(received, r => r.StartsWith("0x") && r.Contains("\"Email\":\"" + first + "\"") && r.Contains("\"CustomerEvent\":1"));
                 Assert.Contains(received, r => r.Contains("\"Email\":\"" + second + "\""));
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook))));
+
+                // Session 28: a subscriber that keeps one customer's post unanswered holds up no other customer's add (the
+                // post was sent under the lock that every add takes: the second add waited for the first one's subscriber)
+                listener.Close();
+                listener = new HttpListener();
+                listener.Prefixes.Add(hook);
+                listener.Start();
+                var held = new TaskCompletionSource();
+                _ = Task.Run(async () => { while (true) { var context = await listener.GetContextAsync(); if (!held.TrySetResult()) context.Response.Close(); } });
+                Task third = AddUser(client, "wh3" + second);
+                await held.Task;
+                Task fourth = AddUser(client, "wh4" + second);
+                Assert.Same(fourth, await Task.WhenAny(fourth, Task.Delay(10000)));
+                listener.Close();
+                await third;
             }
             finally
             {
@@ -59,7 +74,7 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName IN ('customer_created', 'webHookRetryInterval')");
                 ServerDb.Scalar("DELETE FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook));
                 ServerDb.Scalar("DELETE FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook));
-                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@a, @b)", ("@a", first), ("@b", second));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@a, @b, @c, @d)", ("@a", first), ("@b", second), ("@c", "wh3" + second), ("@d", "wh4" + second));
             }
         }
 
