@@ -145,7 +145,6 @@ namespace QlmPortal
 
                 if ((QlmApp.productMgr != null))
                 {
-                    lock (productMgr.ProductsLock)
                     foreach (QlmProduct product in productMgr.Products.Values)
                     {
                         if (product != null)

@@ -306,19 +306,22 @@ namespace Qlm.Tests.Part014
             Set(item, "Value", "S24 value");
             Set(item, "ExpiryDate", (DateTime?)new DateTime(2030, 1, 2));
 
-            // Another user's page start reloads the shared product list (cleared, then filled under its lock) while OK looks
-            // the product up: OK waits for the whole list (before, it read the half-filled one: no key, or "Collection was
-            // modified" ended the circuit).
+            // Another user's page start reloads the shared product list (cleared, then filled under its lock) while the form
+            // fills its product list and OK looks the product up: both wait for the whole list (before, they read the
+            // half-filled one: no product offered; no key, or "Collection was modified" ended the circuit).
             var products = QlmServerUtils.QlmApp.productMgr;
             var context = new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString);
-            Task ok;
+            Task offer, ok;
             lock (products.ProductsLock)
             {
                 QlmServerUtils.QlmDbUtils.LoadProductsFromDB(context, products, other, out _); // the reload is at another product
+                Set(control, "Products", new List<string>()); // the form's list filled afresh, as at its opening
+                (offer = Task.Run(() => Call(control, "LoadProducts"))).Wait(1000);
                 (ok = Task.Run(() => Call(control, "LoadProductsAsync"))).Wait(1000);
                 QlmServerUtils.QlmDbUtils.LoadProductsFromDB(context, products, out _);
             }
-            await ok;
+            await offer; await ok;
+            Assert.Contains("Soap demo " + env.ProductId + " 1.0", (List<string>)Get(control, "Products"));
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             // The group's issued count holds the key (before, nothing raised it, so its limits were never reached).
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT NumKeysIssued FROM Affiliates WHERE AffiliateID = @g", ("@g", group))));
