@@ -376,6 +376,12 @@ namespace Qlm.Tests.Part014
             Assert.Equal(2, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
             // A generic key, without a maintenance plan: no plan date (not the form's own, a year out).
             Assert.Equal("1/", ServerDb.Scalar("SELECT CONCAT(GenericLicense, '/', IFNULL(MaintenanceRenewalDate, '')) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
+            // Two ticks, another product chosen and this one again: both boxes show ticked (before, with the form's own copy
+            // of the product: none, the kept "0:1:Pro;0:2:Cloud;" split on '/' and 'W' matched no box, and a next tick dropped both).
+            tick(control, "Cloud");
+            await Call(control, "SetProduct", "Soap demo " + other + " 1.0");
+            await Call(control, "SetProduct", "Soap demo " + env.ProductId + " 1.0");
+            Assert.Equal(new[] { "Pro", "Cloud" }, ((System.Collections.IEnumerable)Get(control, "FeaturesList")).Cast<object>().Where(f => (bool)Get(f, "IsSelected")).Select(f => (string)Get(f, "Name")));
             SoapSelectorTests.RemoveProduct(other);
         }
 

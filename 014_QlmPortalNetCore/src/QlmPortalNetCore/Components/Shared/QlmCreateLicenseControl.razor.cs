@@ -88,10 +88,10 @@ namespace QlmPortalNetCore.Components.Shared
                     // Restore previously selected features from the model if any
                     if (!string.IsNullOrEmpty(Model.Features))
                     {
-                        // Splits the stored feature string on '/' and 'W' and drops empty pieces.
-                        // A piece restores a checkbox only if it equals a feature's Value exactly,
-                        // and pieces that match nothing are ignored.
-                        char[] delimiters = { '/', 'W' };
+                        // Splits the stored feature string (the ticked Values joined, each ending in ';') on ';'
+                        // and drops empty pieces. A piece restores a checkbox only if it, with its ';', equals a
+                        // feature's Value exactly, and pieces that match nothing are ignored.
+                        char[] delimiters = { ';' };
                         var selectedFeatureValues = Model.Features.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
 
                         foreach (var featureValue in selectedFeatureValues)
@@ -100,7 +100,7 @@ namespace QlmPortalNetCore.Components.Shared
                             {
                                 // If two features share a Value, only the first one in the list is
                                 // marked.
-                                var feature = FeaturesList.FirstOrDefault(f => f.Value == featureValue);
+                                var feature = FeaturesList.FirstOrDefault(f => f.Value == featureValue + ";");
                                 if (feature != null)
                                 {
                                     feature.IsSelected = true;
