@@ -276,7 +276,7 @@ namespace QlmServerUtils
 
         /// <summary>
         /// Domains is a comma-separated list of patterns in which '%' is a wildcard. Every other
-        /// character is used as regex syntax. The match is case-sensitive.
+        /// character stands for itself and case is ignored, as in the LIKE of UpdateOrganizationByDomain.
         /// </summary>
         public bool CheckDomainMatch(string email, bool useContactsToMatchDomain)
         {
@@ -296,20 +296,20 @@ namespace QlmServerUtils
                 email=email.Trim();
                 foreach(var item in cParts)
                 {
-                    string pattern = item;
+                    string pattern = Regex.Escape(item);
                     // A pattern is anchored at each end that does not start or end with '%'. For
-                    // example, "%@acme.org" becomes ".*@acme.org$", and "sales%" becomes
+                    // example, "%@acme.org" becomes ".*@acme\.org$", and "sales%" becomes
                     // "^sales.*".
                     if (pattern.Substring(0, 1) != "%")
                     {
-                        pattern = "^" + item;
+                        pattern = "^" + pattern;
                     }
                     if (pattern.Substring(pattern.Length - 1, 1) != "%")
                     {
                         pattern = pattern + "$";
                     }
                     pattern = pattern.Replace("%", ".*");
-                    if (Regex.IsMatch(email, pattern))
+                    if (Regex.IsMatch(email, pattern, RegexOptions.IgnoreCase))
                     {
                         return true;
                     }

@@ -378,6 +378,14 @@ namespace Qlm.Tests.Server
             Assert.NotEqual(first.ToString(), ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ActivationKey = @k", ("@k", "DEL" + first))?.ToString());
             ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey = @k", ("@k", "DEL" + first));
             Assert.Contains("<error>", await Post(client, "SetUserData", "{\"eActivationKey\":\"DEL" + first + "\",\"userData\":\"x\"}"));
+            // Session 29: AddUser joins the organisation whose domains match as UpdateCustomersOrganizationByDomain's LIKE
+            // does, '.' itself and in any case (the domain match read them as regex syntax, case-sensitive)
+            ServerDb.Scalar("INSERT INTO CustomerOrganizations (OrganizationID, OrganizationName, Domains) VALUES (@c, @c, @d)",
+                ("@c", first + 3), ("@d", "%.sub" + first + ".org"));
+            await Post(client, "AddUser", "{\"customerName\":\"Eve\",\"eCustomerEmail\":\"eve@notsub" + first + ".org\"}");
+            await Post(client, "AddUser", "{\"customerName\":\"Bob\",\"eCustomerEmail\":\"bob@Mail.SUB" + first + ".org\"}");
+            Assert.Equal("bob@Mail.SUB" + first + ".org",
+                ServerDb.Scalar("SELECT GROUP_CONCAT(Email) FROM Customers WHERE OrganizationID = @c", ("@c", first + 3)));
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
