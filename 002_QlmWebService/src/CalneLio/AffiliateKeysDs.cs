@@ -32,7 +32,7 @@ namespace CalneLio.AffiliateKeysDsTableAdapters
 {
     public partial class AffiliateKeysTableAdapter : QlmTableAdapter
     {
-        public AffiliateKeysTableAdapter() : base("AffiliateKeys", "AffiliateID", false) { }
+        public AffiliateKeysTableAdapter() : base("AffiliateKeys", "AffiliateID,ComputerID", false) { }
         public virtual int DeleteByComputerID(string AffiliateID, string ComputerID) => Execute("DELETE FROM AffiliateKeys WHERE AffiliateID = ? AND ComputerID = ?", AffiliateID, ComputerID);
         public virtual int FillByComputerID(AffiliateKeysDs.AffiliateKeysDataTable dataTable, string ComputerID) => FillWith(dataTable, "WHERE ComputerID = ?", ComputerID);
         public virtual long InsertQuery(string AffiliateID, string ComputerID, long? NumIssuedEvalKeys, long? NumIssuedPermKeys) => InsertValues("AffiliateID,ComputerID,NumIssuedEvalKeys,NumIssuedPermKeys", AffiliateID, ComputerID, NumIssuedEvalKeys, NumIssuedPermKeys);

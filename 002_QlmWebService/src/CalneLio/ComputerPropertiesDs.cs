@@ -31,7 +31,7 @@ namespace CalneLio.ComputerPropertiesDsTableAdapters
 {
     public partial class ComputerPropertiesTableAdapter : QlmTableAdapter
     {
-        public ComputerPropertiesTableAdapter() : base("ComputerProperties", "ActivationKey", false) { }
+        public ComputerPropertiesTableAdapter() : base("ComputerProperties", "ActivationKey,ComputerID", false) { }
         private const string ByComputer = " WHERE ActivationKey = ? AND ComputerID = ?";
         public virtual int AddComputer(string ActivationKey, string ComputerID, int Permissions, System.DateTime ModifiedDate) => InsertValues("ActivationKey,ComputerID,Permissions,ModifiedDate", ActivationKey, ComputerID, Permissions, ModifiedDate);
         public virtual int? ComputerExists(string ActivationKey, string ComputerID) => System.Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ComputerProperties" + ByComputer, ActivationKey, ComputerID));

@@ -74,7 +74,7 @@ namespace CalneLio.ProductsDsTableAdapters
 {
     public partial class ProductsTableAdapter : QlmTableAdapter
     {
-        public ProductsTableAdapter() : base("Products", "ID", false) { }
+        public ProductsTableAdapter() : base("Products", "ID,Major,Minor", false) { }
         private ProductsDs.ProductsDataTable Get(string where, params object[] args) => GetWith<ProductsDs.ProductsDataTable>(where, args);
         public virtual int DeleteAllProducts() => Execute("DELETE FROM Products");
         public virtual int DeleteProduct(int ID, string Major, string Minor) => Execute("DELETE FROM Products WHERE ID = ? AND Major = ? AND Minor = ?", ID, Major, Minor);

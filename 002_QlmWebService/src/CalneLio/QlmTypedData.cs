@@ -152,7 +152,7 @@ namespace CalneLio
             return Execute($"INSERT INTO {table} ({string.Join(",", columns.Split(',').Select(c => "`" + c.Trim() + "`"))}) VALUES ({marks})", values); // `Key`, `separator`: reserved words
         }
 
-        /// <summary>Writes the added, changed and deleted rows of the table to the database, by the key column.</summary>
+        /// <summary>Writes the added, changed and deleted rows of the table to the database, by its key column(s).</summary>
         public virtual int Update(DataTable dataTable) => UpdateRows(dataTable.Rows.Cast<DataRow>().ToArray());
 
         private int UpdateRows(DataRow[] rows)
@@ -168,6 +168,10 @@ namespace CalneLio
         public virtual int Update(DataRow dataRow) => UpdateRows(new[] { dataRow });
 
         public virtual int Update(DataRow[] dataRows) => UpdateRows(dataRows);
+
+        // The key: a column, or the columns that tell a row (ID,Major,Minor: a product's versions share its ID).
+        private string KeyWhere => string.Join(" AND ", key.Split(',').Select(k => k + "=?"));
+        private object[] KeyOriginals(DataRow row) => key.Split(',').Select(k => row[k, DataRowVersion.Original]).ToArray();
 
         private int UpdateRow(DataRow row)
         {
@@ -186,11 +190,11 @@ namespace CalneLio
                     }
                     break;
                 case DataRowState.Modified:
-                    count = Execute($"UPDATE {table} SET {string.Join(",", columns.Select(c => c.ColumnName + "=?"))} WHERE {key}=?",
-                        columns.Select(c => row[c]).Append(row[key, DataRowVersion.Original]).ToArray());
+                    count = Execute($"UPDATE {table} SET {string.Join(",", columns.Select(c => "`" + c.ColumnName + "`=?"))} WHERE {KeyWhere}",
+                        columns.Select(c => row[c]).Concat(KeyOriginals(row)).ToArray());
                     break;
                 case DataRowState.Deleted:
-                    count = Execute($"DELETE FROM {table} WHERE {key}=?", row[key, DataRowVersion.Original]);
+                    count = Execute($"DELETE FROM {table} WHERE {KeyWhere}", KeyOriginals(row));
                     break;
             }
             if (row.RowState != DataRowState.Detached)

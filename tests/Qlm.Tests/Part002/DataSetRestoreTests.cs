@@ -33,6 +33,8 @@ namespace Qlm.Tests.Part002
 
         private static byte[] Compressed(DataTable rows)
         {
+            var form = new StringWriter(); // rows sent before and edited since: the DataSet serialized, with each row's state and before image
+            if (rows.DataSet != null) { new System.Xml.Serialization.XmlSerializer(typeof(DataSet)).Serialize(form, rows.DataSet); return IsMiscPT.CompressData(form.ToString()); }
             var backup = new DataSet();
             backup.Tables.Add(rows);
             var xml = new StringWriter();
@@ -61,11 +63,28 @@ namespace Qlm.Tests.Part002
                 customers.Rows.Add(key + "@restore.test");
                 reply = Restore("Customers", customers);
                 Assert.True(1L == Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email=@e", ("@e", key + "@restore.test"))), reply);
+                // Session 29: one of a key's two computers deleted (ComputerProperties, AffiliateKeys): the other is kept (a row was
+                // told by the key alone, so both went)
+                foreach (string table in new[] { "ComputerProperties", "AffiliateKeys" })
+                {
+                    var computers = new DataTable("Table");
+                    computers.Columns.Add(table == "AffiliateKeys" ? "AffiliateID" : "ActivationKey");
+                    computers.Columns.Add("ComputerID");
+                    computers.Rows.Add(key, "PC1");
+                    computers.Rows.Add(key, "PC2");
+                    Restore(table, computers);
+                    computers.AcceptChanges();
+                    computers.Rows[1].Delete();
+                    reply = Restore(table, computers);
+                    Assert.True("PC1".Equals(ServerDb.Scalar($"SELECT GROUP_CONCAT(ComputerID) FROM {table} WHERE {computers.Columns[0]}=@k", ("@k", key))), reply);
+                }
             }
             finally
             {
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey LIKE @k", ("@k", key + "%"));
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", key + "@restore.test"));
+                ServerDb.Scalar("DELETE FROM ComputerProperties WHERE ActivationKey=@k", ("@k", key));
+                ServerDb.Scalar("DELETE FROM AffiliateKeys WHERE AffiliateID=@k", ("@k", key));
             }
         }
 
@@ -101,6 +120,14 @@ namespace Qlm.Tests.Part002
 
                 string validated = await Validate(client, await Issue(client, id), id);
                 Assert.True(validated.Contains("<productID>" + id + "</productID>"), validated);
+
+                // Session 29: the restored version edited beside a second version of the product: the edit is written to that
+                // version only (the update named Key bare, a syntax error, and told the row by its ID alone, shared by the versions)
+                ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor) VALUES (@id, 'Second', '2', '0')", ("@id", id));
+                rows.AcceptChanges();
+                rows.Rows[0]["ProductName"] = "Edited";
+                reply = Restore("Products", rows, server);
+                Assert.True("1:Edited,2:Second".Equals(ServerDb.Scalar("SELECT GROUP_CONCAT(Major, ':', ProductName ORDER BY Major) FROM Products WHERE ID=@id", ("@id", id))), reply);
             }
             finally
             {
