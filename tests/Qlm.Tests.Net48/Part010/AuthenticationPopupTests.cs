@@ -37,6 +37,8 @@ public class AuthenticationPopupTests
         Assert.Equal(DialogResult.Cancel, dialog.DialogResult);
         Assert.False(dialog.Verified);
         Assert.Equal(EAuthProvider.None, dialog.AuthProvider);
+        // an address inside other text is no address (the library's check it called matched any part shaped like one)
+        Assert.False(ClickBasicSignIn("Ann Lee <ann@example.org>").Verified);
     }
 
     // The Facebook sign-in (the login dialog's callback handed a token, as WebView2 does not run under mono) for the

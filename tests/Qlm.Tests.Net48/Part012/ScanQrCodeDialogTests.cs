@@ -7,7 +7,7 @@ using Xunit;
 // Part 012, issue 13 job 3: the QR code dialog (DorleNor.v10.QlmScanQrCodeFrm) opened from the activation wizard's
 // offline page (its scan link), the wizard made as DorleNorExample's "wizard" case makes it. The dialog builds its link
 // from the wizard's licence server address (the web page's name is a hidden string: its key number) and product name
-// (it named the control's assembly, "DorleNor.v10") and opens. (Under
+// (it named the control's assembly, "DorleNor.v10"; escaped: "&" and "#" went in raw and cut the link) and opens. (Under
 // mono its Shown handler stops at gdi32's CreateDC, Windows only, before the code is drawn: caught here.)
 public class ScanQrCodeDialogTests
 {
@@ -20,7 +20,7 @@ public class ScanQrCodeDialogTests
         ((System.ComponentModel.ISupportInitialize)wizard).BeginInit();
         wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
         wizard.QlmProductID = 1;
-        wizard.QlmProductName = "Reader";
+        wizard.QlmProductName = "Reader & Writer #2";
         wizard.QlmMajorVersion = 1;
         wizard.QlmMinorVersion = 0;
         ((System.ComponentModel.ISupportInitialize)wizard).EndInit();
@@ -50,7 +50,7 @@ public class ScanQrCodeDialogTests
 
         Assert.NotNull(dialog);
         string link = (string)Get(dialog, "url");
-        Assert.StartsWith(wizard.QlmLicenseServerUrl + "/60335?productname=Reader&", link);
+        Assert.StartsWith(wizard.QlmLicenseServerUrl + "/60335?productname=Reader%20%26%20Writer%20%232&computername=", link);
         Assert.Contains("&model=none", link);
     }
 }

@@ -146,7 +146,7 @@ namespace DorleNor.v10
 
         internal bool ValidateBasicAuthentication(string email, string machineID)
         {
-            return global::IsUtils.IsMiscPT.IsEmailAddress(email) && !string.IsNullOrEmpty(machineID);
+            return !string.IsNullOrEmpty(email) && System.Text.RegularExpressions.Regex.IsMatch(email.Trim(), "^" + wizardPageOnlineActivation.MATCH_EMAIL_REGEXP + "$") && !string.IsNullOrEmpty(machineID);
         }
     }
 }

@@ -45,7 +45,7 @@ namespace DorleNor.v10
             // The application path is built before formatting because it is one of the values
             // placed in the URL template.
             string applicationPath = Globals.BuildApplicationPath(parent.ProductName, parent.ComputerName, parent.license.LicenseFilePath, Application.StartupPath);
-            url = string.Format(Resources.SSQlmLicenseServerAsp5, baseUrl, webPage, parent.ProductName, parent.ComputerName, parent.license.ClientIpAddress, parent.QlmVersion, parent.ServiceVersion, applicationPath, Globals.ProductLicensingModel);
+            url = string.Format(Resources.SSQlmLicenseServerAsp5, baseUrl, webPage, Uri.EscapeDataString(parent.ProductName ?? string.Empty), parent.ComputerName, parent.license.ClientIpAddress, parent.QlmVersion, parent.ServiceVersion, applicationPath, Globals.ProductLicensingModel);
             // Only one download flag is sent; when both are true, the license file flag wins.
             if (downloadLicenseFile)
             {
