@@ -501,6 +501,9 @@ namespace Qlm.Tests.Part014
             Assert.Equal("Customer 's11new@example.test' created successfully.", Get(page, "SuccessMessage"));
             Assert.Equal(CriteriaOperator.Parse("[Email] = ?", "s11new@example.test").ToString(), Get(page, "CustomerFilterCriteria")?.ToString());
             Assert.Equal(1, ((DevExpress.Blazor.DxGrid)Get(page, "grid")).GetVisibleRowCount());
+            // The filter bar shows the address as typed (before, its "True" or "False" was shown as 1 or 0: '1North...').
+            await renderer.Dispatcher.InvokeAsync(() => Call(page, "NotifyCustomerCreatedAsync", "TrueNorth+s29@Sub.Example.test"));
+            Assert.Equal("[Email] = 'TrueNorth+s29@Sub.Example.test'", typeof(QlmPortalPage).GetMethod("GetFilterText", Member).Invoke(page, null));
         }
 
         // The OK of the page's error and success popups closes them. Before, the error popup's OK reloaded the stored

@@ -67,14 +67,12 @@ namespace QlmPortalNetCore.Components.Pages
                 var baseCriteriaExpression = this.filterCriteria.ToString();
 
                 // Double quotes become single quotes first, so the 'Yes' and 'No' replacements
-                // also match values that were double-quoted. Every case-sensitive occurrence of
-                // True and False is replaced, wherever it appears in the text.
-                baseCriteriaExpression = baseCriteriaExpression
+                // also match values that were double-quoted. The values True and False become 1 and 0; a quoted text keeps
+                // them (a new customer's filter "[Email] = 'TrueNorth@...'" was shown as '1North@...').
+                baseCriteriaExpression = System.Text.RegularExpressions.Regex.Replace(baseCriteriaExpression
                     .Replace("\"", "'")
                     .Replace("'Yes'", "'1'")
-                    .Replace("'No'", "'0'")
-                    .Replace("True", "1")
-                    .Replace("False", "0");
+                    .Replace("'No'", "'0'"), @"'[^']*'|\bTrue\b|\bFalse\b", m => m.Value == "True" ? "1" : m.Value == "False" ? "0" : m.Value);
 
                 // Longer text is cut to OptionSizeLevel1 characters plus "..."; with a limit of
                 // 10, a 25-character expression comes back as 13 characters.
