@@ -312,6 +312,11 @@ namespace Qlm.Tests.Server
             // Session 20: the release's history row keeps the key's end date as SubscriptionExpiryDate, which the trial count's
             // cooldown reads (it went to UpgradeEligibilityDate, which nothing reads).
             Assert.Equal(new DateTime(2030, 1, 1), ServerDb.Scalar("SELECT DATE(SubscriptionExpiryDate) FROM LicenseKeysHistory WHERE ActivationKey=@k", ("@k", key)));
+            // Session 29: deleted from the history by key and computer, each of their rows goes, as part 009's copy of the first
+            // commit's statement deletes them (the written one took one row, LIMIT 1)
+            ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID) VALUES (@k, @pc)", ("@k", key), ("@pc", "PC-" + product));
+            await Post(client, "DeleteLicenseFromHistoryTable", "{\"eActivationKey\":\"" + key + "\",\"computerID\":\"PC-" + product + "\"}");
+            Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeysHistory WHERE ActivationKey=@k", ("@k", key))));
             // Session 27: the released key's order status is 8, as the first commit's release statements (part 009's copy of
             // the adapter) and the upgrade's status rows have it (the written statement left it as issued: 0)
             Assert.Contains("<orderStatus>8</orderStatus>", await Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
