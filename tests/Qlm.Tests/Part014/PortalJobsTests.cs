@@ -232,6 +232,11 @@ namespace Qlm.Tests.Part014
                 // and a stale token on such a page keeps the cookie too (it was stored, and the next page signed the user out).
                 await client.GetAsync("/Account/Manage/ChangePassword?QlmSessionToken=" + Guid.NewGuid());
                 Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
+                // A log-on back to such a page whose address holds an earlier log-on's token (reloaded after a log-out) keeps its own.
+                await client.GetAsync("/Account/Logout");
+                Uri stale = (await client.GetAsync("/Account/Manage/ChangePassword?QlmSessionToken=" + Guid.NewGuid())).Headers.Location;
+                await client.GetAsync((await portal.LogOn(client, user.UserName, Password, page: stale.PathAndQuery)).Headers.Location);
+                Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
             }
             finally
             {

@@ -84,9 +84,10 @@ namespace QlmPortalNetCore.Middleware
                     || path3.Contains("connect", StringComparison.OrdinalIgnoreCase))
                 {
                     // A sign-in's token handed on to such a page (a log-on back to the change-password page) is kept as below (the
-                    // cookie's first, the address's may be stale): the next page found no cookie and signed the user out.
+                    // cookie's first, the address's may be stale): the next page found no cookie and signed the user out. Of the address's,
+                    // the last: the log-on adds its own to a return address that held an earlier one (both, joined, signed the user out).
                     if (signInManager.IsSignedIn(context.User) && context.Request.Query.TryGetValue("QlmSessionToken", out var signInToken))
-                        context.Response.Cookies.Append("QlmSessionToken", context.Request.Cookies["QlmSessionToken"] ?? signInToken.ToString(), new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, Path = "/" + _pathBase.TrimStart('/') });
+                        context.Response.Cookies.Append("QlmSessionToken", context.Request.Cookies["QlmSessionToken"] ?? signInToken[^1], new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, Path = "/" + _pathBase.TrimStart('/') });
                     await _next(context);
                     return;
                 }
