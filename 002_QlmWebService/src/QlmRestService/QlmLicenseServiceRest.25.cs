@@ -305,8 +305,9 @@ namespace QlmRestService
                 {
                     // The entry key joins activation key and computer ID with an underscore;
                     // EndActivationInProgress builds the same string and must keep the same
-                    // format.
-                    string guidAndComputerID = String.Format("{0}_{1}", activationKey, computerID);
+                    // format. It is taken as the database compares the computer ID (case and
+                    // trailing blanks ignored), so one computer sent in two forms is one pair.
+                    string guidAndComputerID = String.Format("{0}_{1}", activationKey, computerID).TrimEnd().ToUpperInvariant();
                     if (!QlmWebService.Global.activationsInProgress.ContainsKey(guidAndComputerID))
                     {
                         QlmWebService.Global.activationsInProgress.Add(guidAndComputerID, timestamp);
@@ -351,7 +352,7 @@ namespace QlmRestService
                 }
                 lock (lockActivation)
                 {
-                    string guidAndComputerID = String.Format("{0}_{1}", activationKey, computerID);
+                    string guidAndComputerID = String.Format("{0}_{1}", activationKey, computerID).TrimEnd().ToUpperInvariant();
                     if (QlmWebService.Global.activationsInProgress.ContainsKey(guidAndComputerID))
                     {
                         int seconds = 10; // will try to remove after 10 seconds, in case the registration got recurring, this allows to get past immediately afterwards

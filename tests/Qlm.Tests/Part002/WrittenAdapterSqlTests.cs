@@ -82,6 +82,11 @@ namespace Qlm.Tests.Part002
             await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + two + "\",\"xmlData\":\"<x AvailableLicenses='2' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\"}");
             await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + two + "\",\"computerID\":\"PC-" + product + "\"}");
             Assert.Equal(2L, Convert.ToInt64(Column("AvailableLicenses", two)));
+            // Session 29: one computer sent side by side in two forms of its ID that the store takes as one (other case, a
+            // trailing blank) takes one seat (the in-progress marker told the forms apart: two seats, two log rows)
+            string one = await Issue(client, product, 3);
+            await Task.WhenAll(new[] { "SAME-PC", "same-pc " }.Select(pc => Post(client, "ActivateKeyEx", Activate(one, product).Replace("PC-" + product, pc))));
+            Assert.Equal(2L, Convert.ToInt64(Column("AvailableLicenses", one)));
 
             // Session 25: computers whose IDs differ by an accent take a seat each (MariaDB's default collation compared the
             // IDs without accents: Jurgen-PC was taken for Jürgen-PC and its key refused, "not valid").
