@@ -504,6 +504,9 @@ namespace Qlm.Tests.Part014
             // The filter bar shows the address as typed (before, its "True" or "False" was shown as 1 or 0: '1North...').
             await renderer.Dispatcher.InvokeAsync(() => Call(page, "NotifyCustomerCreatedAsync", "TrueNorth+s29@Sub.Example.test"));
             Assert.Equal("[Email] = 'TrueNorth+s29@Sub.Example.test'", typeof(QlmPortalPage).GetMethod("GetFilterText", Member).Invoke(page, null));
+            // So does a company's with quotes, applied by the customers' builder (before, 'Say '1' Ltd').
+            await renderer.Dispatcher.InvokeAsync(() => Call(page, "RefreshFilterAsync", CriteriaOperator.Parse("[Company] = ?", "Say \"Yes\" Ltd")));
+            Assert.Equal("[Company] = 'Say \"Yes\" Ltd'", typeof(QlmPortalPage).GetMethod("GetFilterText", Member).Invoke(page, null));
         }
 
         // The OK of the page's error and success popups closes them. Before, the error popup's OK reloaded the stored

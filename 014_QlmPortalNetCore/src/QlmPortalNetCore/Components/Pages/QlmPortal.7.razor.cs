@@ -66,13 +66,12 @@ namespace QlmPortalNetCore.Components.Pages
             {
                 var baseCriteriaExpression = this.filterCriteria.ToString();
 
-                // Double quotes become single quotes first, so the 'Yes' and 'No' replacements
-                // also match values that were double-quoted. The values True and False become 1 and 0; a quoted text keeps
-                // them (a new customer's filter "[Email] = 'TrueNorth@...'" was shown as '1North@...').
-                baseCriteriaExpression = System.Text.RegularExpressions.Regex.Replace(baseCriteriaExpression
-                    .Replace("\"", "'")
-                    .Replace("'Yes'", "'1'")
-                    .Replace("'No'", "'0'"), @"'[^']*'|\bTrue\b|\bFalse\b", m => m.Value == "True" ? "1" : m.Value == "False" ? "0" : m.Value);
+                // A double-quoted value becomes single-quoted, so the values 'Yes' and 'No' also match double-quoted ones,
+                // and the values True and False become 1 and 0; a quoted text keeps its words and quotes (a new customer's
+                // filter "[Email] = 'TrueNorth@...'" was shown as '1North@...', a company 'Say "Yes" Ltd' as 'Say '1' Ltd').
+                baseCriteriaExpression = System.Text.RegularExpressions.Regex.Replace(baseCriteriaExpression,
+                    @"'(?:[^']|'')*'|""[^""]*""|\bTrue\b|\bFalse\b", m => (m.Value[0] == '"' ? "'" + m.Value[1..^1] + "'" : m.Value)
+                        switch { "True" => "1", "False" => "0", "'Yes'" => "'1'", "'No'" => "'0'", var text => text });
 
                 // Longer text is cut to OptionSizeLevel1 characters plus "..."; with a limit of
                 // 10, a 25-character expression comes back as 13 characters.
