@@ -276,7 +276,8 @@ namespace QlmServerUtils
 
         /// <summary>
         /// Domains is a comma-separated list of patterns in which '%' is a wildcard. Every other
-        /// character stands for itself and case is ignored, as in the LIKE of UpdateOrganizationByDomain.
+        /// character stands for itself and case is ignored, as in the LIKE of UpdateOrganizationByDomain, but for '_'
+        /// (any one character in LIKE, itself here).
         /// </summary>
         public bool CheckDomainMatch(string email, bool useContactsToMatchDomain)
         {
