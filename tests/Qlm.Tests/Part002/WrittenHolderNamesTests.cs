@@ -62,9 +62,23 @@ namespace Qlm.Tests.Part002
                 info.LoadLicenseXml(xml, "PC-HOLD-1");
                 Assert.Equal(new DateTime(2031, 3, 4), info.ExpiryDate.Date);
                 Assert.Equal(ReturnStatus.Success, info.Status);
+
+                // Signed with the product's mobile key, the file kept its customer's company: "Smith & Sons" was signed as "Smith  Sons".
+                using var rsa = System.Security.Cryptography.RSA.Create(1024);
+                ServerDb.Scalar("UPDATE Products SET MPrK = @m WHERE ID = @id", ("@id", productId),
+                    ("@m", IsUtils.IsCrypt.Encrypt(rsa.ToXmlString(true), QlmLicenseLib.mf.phl(QlmLicenseLib.mf.phk()))));
+                ServerDb.Scalar("INSERT INTO Customers (FullName, Email, Company, CustomerID) VALUES ('Jo', 'jo@example.test', 'Smith & Sons', @p + 915000000)", ("@p", productId));
+                ServerDb.Scalar("UPDATE LicenseKeys SET UserID = @p + 915000000 WHERE ActivationKey = @k", ("@p", productId), ("@k", key));
+                QlmWebService.Global.RefreshProducts = true;
+                response = await client.PostAsync("/api/v1/QlmApi/GetLicenseFile", new StringContent(body.Replace("}", ",\"sign\":true}"), Encoding.UTF8, "application/json"));
+                xml = await response.Content.ReadAsStringAsync();
+                Assert.Contains("<SignatureValue>", xml);
+                info.LoadLicenseXml(xml, "PC-HOLD-1");
+                Assert.Equal("Smith & Sons", info.Company);
             }
             finally
             {
+                ServerDb.Scalar("DELETE FROM Customers WHERE CustomerID = @p + 915000000", ("@p", productId));
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", productId));
                 SoapSelectorTests.RemoveProduct(productId);
                 QlmWebService.Global.RefreshProducts = true;
