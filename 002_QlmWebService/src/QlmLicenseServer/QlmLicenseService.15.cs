@@ -402,7 +402,7 @@ namespace QlmLicenseServer
             }
         }
         /// <summary>
-        /// Removes one history record. A licenseID of -1 selects by activation key and computer ID;
+        /// Removes history records. A licenseID of -1 selects every record of the activation key and computer ID;
         /// any other value selects by record ID.
         /// </summary>
         public static void DeleteLicenseFromHistoryTable(QlmServerHelper.QlmContext qlmContext, string eActivationKey, string computerID, int licenseID, out string result)
