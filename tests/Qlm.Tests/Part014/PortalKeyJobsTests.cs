@@ -185,7 +185,13 @@ namespace Qlm.Tests.Part014
             ServerDb.Scalar("UPDATE LicenseKeys SET NumLicenses = 2, AvailableLicenses = 2 WHERE ActivationKey = @k", ("@k", seats));
             await env.Activate(seats, "PC-S25A");
             await env.Activate(seats, "PC-S25B");
-            Set(control, "SelectedLicense", new PortalLicenseRecord { ActivationKey = seats, NumLicenses = 2 });
+            var opened = ParameterView.FromDictionary(new Dictionary<string, object> { ["SelectedLicense"] = new PortalLicenseRecord { ActivationKey = seats, NumLicenses = 2 } });
+            await control.SetParametersAsync(opened);
+            // Session 29: no seat chosen, refused; the page's render for its error popup keeps the code typed (before, emptied).
+            Set(control, "DeactivationCode", "CODE-L14");
+            await Call(control, "OnVerifyAndRelease");
+            await control.SetParametersAsync(opened);
+            Assert.Equal("CODE-L14", Get(control, "DeactivationCode"));
             Set(control, "SelectedActivationLog", new portal::QlmLicenseLib.ActivationLog { ComputerID = "PC-S25B", ComputerKey = (string)ServerDb.Scalar("SELECT ComputerKey FROM ActivationLog WHERE ComputerID = 'PC-S25B' AND ActivationKey = @k", ("@k", seats)) });
             await Call(control, "OnReleaseWithoutVerification");
             Assert.Equal("PC-S25A", ServerDb.Scalar("SELECT GROUP_CONCAT(ComputerID) FROM ActivationLog WHERE ActivationKey = @k", ("@k", seats)));

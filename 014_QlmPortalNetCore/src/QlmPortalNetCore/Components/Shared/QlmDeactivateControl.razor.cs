@@ -68,10 +68,10 @@ public class QlmDeactivateControl : ComponentBase
     private string DeactivationCode { get => _deactivationCode; set => _deactivationCode = value; }
 
     /// <summary>
-    /// This runs on every parent re-render, not just when the dialog opens. While a license is
-    /// selected, any re-render clears the typed code and the invalid marker.
+    /// Once per opening (the page adds the dialog when it opens). It ran at every parameter pass, so
+    /// the page's render for a refused release's error popup cleared the typed code and the marker.
     /// </summary>
-    protected override void OnParametersSet()
+    protected override void OnInitialized()
     {
         if (SelectedLicense != null)
         {
