@@ -14,7 +14,7 @@ public static class QlmXmlEscaper
     {
       // CR, LF and tab become character references so a parser's whitespace normalization keeps
       // them. Null or empty input is returned unchanged.
-      return str.Replace("<", "&lt;").Replace(">", "&gt;").Replace("\r", "&#13;").Replace("\n", "&#10;").Replace("\t", "&#9;");
+      return str.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\r", "&#13;").Replace("\n", "&#10;").Replace("\t", "&#9;");
     }
     return str;
   }

@@ -142,6 +142,10 @@ namespace Qlm.Tests.Part002
                 // Session 22: so does a password holding '&' (the stored one was HTML-encoded, the request's not: refused)
                 ServerDb.Scalar("UPDATE CommerceProviders SET Pwd='p&14' WHERE Name=@n", ("@n", vendor));
                 Assert.Contains("LicenseServiceError.ERR", await client.GetStringAsync(route + QlmStrings.passwordStringPurchaseOrder + "=p%2614"));
+                // Session 29: GetLicensesHttp's error holding '&' (MaximumRecords "1&2", echoed) went into <error> unescaped: unreadable XML
+                if (property == "UseSsl")
+                    Assert.Contains("'1&2'", QlmServerHelper.QlmResponseBuilder.ParseResponse(await client.GetStringAsync(
+                        route + "MaximumRecords=1%262&" + QlmStrings.passwordStringPurchaseOrder + "=p%2614")).Metadata.Error);
                 // Session 28: so does an allowed caller on a dual-mode socket (its address read as ::ffff:192.0.2.7: refused)
                 ServerDb.SetProperty("", "IpAddressesAllowedToGetActivationKey", "192.0.2.7");
                 QlmWebService.Global.RefreshServerProperties = true;
