@@ -575,7 +575,8 @@ namespace Qlm.Tests.Part014
         // that the server's properties name (one on this machine), also with the page's selection empty (the grid's
         // cleared selection reaches the popup as an empty list). Before, an empty selection threw (its first licence
         // read by index) and no mail went out. A recipient's display name holding "<...>" went out as the address
-        // (RCPT TO:<Sales>), and every display name kept its quotes.
+        // (RCPT TO:<Sales>), and every display name kept its quotes. Session 29: one holding braces ({EU}) was read as a
+        // composite format by the mailer's log line: it threw, and no mail went out.
         [Fact]
         public async Task SendMailSendsTheMessageThroughTheServersSmtpSettings()
         {
@@ -592,7 +593,7 @@ namespace Qlm.Tests.Part014
                 var control = env.Attach(new QlmSendMail(), scope);
                 Set(control, "PortalSession", await env.SignedInSession(scope));
                 Set(control, "SelectedLicenses", new List<PortalLicenseRecord>());
-                Set(control, "ToAddresses", "\"Tom & Jerry <Sales>\" <buyer@example.test>");
+                Set(control, "ToAddresses", "\"Tom & Jerry <Sales> {EU}\" <buyer@example.test>");
                 Set(control, "Subject", "Your licence");
                 Set(control, "CCAddresses", "copy@example.test");
                 Set(control, "HtmlContent", "<p>Thank you</p>");
@@ -601,7 +602,7 @@ namespace Qlm.Tests.Part014
 
                 Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)), (string)Get(control, "_message"));
                 Assert.Contains("RCPT TO:<buyer@example.test>", smtp.Mail.Result);
-                Assert.Contains("To: \"Tom & Jerry <Sales>\" <buyer@example.test>", smtp.Mail.Result);
+                Assert.Contains("To: \"Tom & Jerry <Sales> {EU}\" <buyer@example.test>", smtp.Mail.Result);
                 Assert.Contains("Subject: Your licence", smtp.Mail.Result);
                 Assert.Contains("Cc: copy@example.test", smtp.Mail.Result);
                 Assert.Contains("<p>Thank you</p>", smtp.Mail.Result);
