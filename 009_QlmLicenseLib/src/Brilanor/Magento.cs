@@ -328,7 +328,7 @@ namespace Brilanor
                         lineString = lineString.Substring(1);
                     }
                     var nvc = HttpUtility.ParseQueryString(lineString);
-                    logBuilder.AppendFormat($"Parsed Url Args: {lineString}");
+                    logBuilder.Append($"Parsed Url Args: {lineString}");
                     logBuilder.AppendLine();
 
                     string quantityString = lineItem.SelectSingleNode("quantity").InnerText; 

@@ -107,7 +107,7 @@ namespace IsUtils
             try
             {
                 var msg = $"Sending SMTP email from {from} to {to} using server: {smtpServer}, port: {smtpPort}, SSL: {SmtpRequiresSSL}, logonUser {logonUser}";
-                sbLog.AppendFormat(msg);
+                sbLog.Append(msg);
                 sbLog.AppendLine();
                 IsApp.WriteInformation(msg, 105, mModuleName);
 

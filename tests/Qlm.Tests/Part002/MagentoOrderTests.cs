@@ -37,6 +37,10 @@ namespace Qlm.Tests.Part002
             actions = new Magento(new QlmContext(ServerDb.OdbcConnectionString)).WebHookHandler(order.Replace("</line-items>",
                 "<line-item><sku>?is_productid=43</sku><quantity>1</quantity></line-item></line-items>"), null, out error, out log);
             Assert.Equal(new[] { "42", "43" }, actions.Where(a => a.name == "GetActivationKey").Select(a => a.nvc["is_productid"]));
+
+            // Session 29: a SKU holding braces (its log line was read as a format: no key request)
+            actions = new Magento(new QlmContext(ServerDb.OdbcConnectionString)).WebHookHandler(order.Replace("is_minorversion=0", "is_userdata1={gold}"), null, out error, out log);
+            Assert.Equal("{gold}", Assert.Single(actions, a => a.name == "GetActivationKey").nvc["is_userdata1"]);
         }
     }
 }
