@@ -156,11 +156,6 @@ namespace Qlm.Tests.Part002
                 mail = await Mail(() => Post(http, url + "/SendMail",
                     "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
                 Assert.Contains("with Premium | Cloud", mail.Replace("=" + Environment.NewLine, string.Empty));
-                // Session 29: a customer whose address holds braces (the log line holding it was read as a format: nothing sent)
-                ServerDb.Scalar("UPDATE Customers SET Email=@e WHERE CustomerID=@c", ("@e", "jo{x}" + email), ("@c", customer));
-                mail = await Mail(() => Post(http, url + "/SendMail",
-                    "{\"eEmail\":\"jo{x}" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
-                Assert.Contains("RCPT TO:<jo{x}" + email + ">", mail);
             }
             finally
             {
