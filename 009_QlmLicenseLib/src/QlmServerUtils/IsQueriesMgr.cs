@@ -952,7 +952,7 @@ namespace QlmServerUtils
         {
             TimeSpan ts = localDate.ToUniversalTime() - localDate;
 
-            dtStart = localDate.Date.AddHours(ts.Hours);
+            dtStart = localDate.Date.AddHours(ts.TotalHours);
             dtEnd = dtStart.AddHours(24);
         }
 

@@ -604,7 +604,7 @@ namespace Qlm.Tests.Part014
         [Fact]
         public async Task SidebarQueryClickSearchesWithThatQuery()
         {
-            var query = new QlmServerUtils.IsQuery("S11 sidebar query", "LicenseKeys", "", "", true, false, "", "", "");
+            var query = new QlmServerUtils.IsQuery("S11 sidebar query", "LicenseKeys", "CreationDate >= [today_start]", "", true, false, "", "", "");
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var app = scope.ServiceProvider.GetRequiredService<portal::QlmPortalNetCore.QlmPortalApp>();
             app.GetQueriesMgr().Queries.Add(query);
@@ -629,9 +629,17 @@ namespace Qlm.Tests.Part014
                 Assert.Same(query, app.CurrentQuery);
                 // The licences are read again for the query (before, AuthenticateAsync only checked the sign-in).
                 Assert.DoesNotContain(before, (System.Collections.Generic.List<PortalLicenseRecord>)Get(page, "LicenseData"));
+
+                // Half an hour off UTC (India): the query's "today" starts at local midnight (before, 30 minutes later).
+                object zones = typeof(TimeZoneInfo).GetField("s_cachedData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                zones.GetType().GetField("_localTimeZone", Member).SetValue(zones, TimeZoneInfo.CreateCustomTimeZone("UTC+5:30", TimeSpan.FromHours(5.5), "UTC+5:30", "UTC+5:30"));
+                string where = await (Task<string>)page.GetType().GetMethod("FormatDateForSearchAsync", Member).Invoke(page, new object[] { app.SqlDateFormat, true });
+                string format = app.GetQueriesMgr().FixTimeFormat(app.GetQueriesMgr().sqlSettings.sqlDateTimeFormat);
+                Assert.Contains(DateTime.Today.ToUniversalTime().ToString(format, System.Globalization.CultureInfo.InvariantCulture), where);
             }
             finally
             {
+                TimeZoneInfo.ClearCachedData();
                 app.CurrentQuery = null;
                 app.GetQueriesMgr().Queries.Remove(query);
             }
