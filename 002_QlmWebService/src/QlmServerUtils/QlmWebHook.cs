@@ -61,18 +61,17 @@ namespace QlmServerUtils {
         #endregion Constructor
 
         /// <summary>
-        /// Hashes the UTF-16 bytes of the text, not UTF-8, and writes each byte as "0x" plus two
-        /// hex digits, so 32 bytes give a 128-character string.
+        /// Hashes the UTF-8 bytes of the text and writes each byte as two lowercase hex digits.
         /// </summary>
         public static String getHashSha256(String text)
         {
             String str = "";
-            byte[] textToHash = System.Text.Encoding.Unicode.GetBytes(text);
+            byte[] textToHash = System.Text.Encoding.UTF8.GetBytes(text);
             System.Security.Cryptography.SHA256Managed SHA256 = new System.Security.Cryptography.SHA256Managed();
             byte[] result = SHA256.ComputeHash(textToHash);
             for (int i = 0; i < result.Length; i++)
             {
-                str += "0x" + result[i].ToString("X2");
+                str += result[i].ToString("x2");
             }
             return str;
         }
