@@ -61,17 +61,18 @@ namespace QlmServerUtils {
         #endregion Constructor
 
         /// <summary>
-        /// Hashes the UTF-8 bytes of the text and writes each byte as two lowercase hex digits.
+        /// Hashes the UTF-16 bytes of the text, not UTF-8, and writes each byte as "0x" plus two
+        /// hex digits, so 32 bytes give a 128-character string.
         /// </summary>
         public static String getHashSha256(String text)
         {
             String str = "";
-            byte[] textToHash = System.Text.Encoding.UTF8.GetBytes(text);
+            byte[] textToHash = System.Text.Encoding.Unicode.GetBytes(text);
             System.Security.Cryptography.SHA256Managed SHA256 = new System.Security.Cryptography.SHA256Managed();
             byte[] result = SHA256.ComputeHash(textToHash);
             for (int i = 0; i < result.Length; i++)
             {
-                str += result[i].ToString("x2");
+                str += "0x" + result[i].ToString("X2");
             }
             return str;
         }
