@@ -576,7 +576,7 @@ namespace QlmRestService
 
                 // The document is serialized once with the same BOM setting, so the signed text
                 // and the rebuilt result agree on whether a BOM is written.
-                string strSignedXML = result.GetResult(writeBOM, false); // (mend: unescaped, whose "&amp;" removal signed "Smith & Sons" as "Smith  Sons")
+                string strSignedXML = result.GetResult(writeBOM, false); // unescaped: escaping removed every "&amp;" ("Smith & Sons" was signed as "Smith  Sons")
 
                 strSignedXML = enc.SignXml(strSignedXML, writeBOM, algorithm);
 
