@@ -1,7 +1,7 @@
 // Written for the build: the QlmLicense members that part 010's licence controls and dialogs call and no copy holds:
 // ReportErrors (read by DorleNor.QlmBaseControl: whether a failed machine-level store of the control's data is
-// reported to the user) and GetResourceString (the dialogs' texts by resource name: the library ships no resource
-// file holding them, so the texts the dialogs name are here in plain English; another name returns itself).
+// reported to the user) and GetResourceString (the dialogs' and wizard pages' texts by resource name: the library ships
+// no resource file holding them, so the texts they name are here in plain English; another name returns itself).
 using System.Collections.Generic;
 
 namespace QlmLicenseLib
@@ -19,6 +19,8 @@ namespace QlmLicenseLib
             { "NumLicensesCaption", "Number of licenses:" },
             { "OK", "OK" },
             { "Unlimited", "Unlimited" },
+            { "ActivateOnline", "Activate online" },
+            { "ActivateOffline", "Activate offline" },
         };
 
         internal static string GetResourceString(string name)

@@ -51,6 +51,11 @@ public class WizardPagesTests
             ((Button)Field(wizard, "buttonNext")).PerformClick();
             Assert.Equal(nextPage, Field(wizard, "currentPage").GetType().Name);
             Assert.True(back.Visible);
+            // the activation method page's buttons read the library's texts (they read the texts' names, "ActivateOnline")
+            object method = Field(wizard, "currentPage");
+            if (!showEula)
+                Assert.Equal(new[] { "Activate online", "Activate offline" }, System.Array.ConvertAll(new[] { "OnlineButton", "OfflineButton" },
+                    b => ((Control)method.GetType().GetField(b, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(method)).Text));
 
             back.PerformClick();
             Assert.Same(welcome, Field(wizard, "currentPage"));
