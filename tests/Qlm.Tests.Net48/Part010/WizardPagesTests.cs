@@ -103,6 +103,15 @@ public class WizardPagesTests
             using (Open(false, null, out QlmWizardControl wizard, w => { w.QlmShowWelcomePage = false; w.QlmShowActivationMethodPage = false;
                 w.QlmShowOnlineActivationPage = false; w.QlmShowOfflineActivationPage = false; w.QlmShowDeactivationPage = false; }))
                 Assert.IsType<wizardPageWelcome>(Field(wizard, "currentPage"));
+        // A licence file at the host's QlmLicenseFilePath and no bundle file: the welcome page (the licence file's rule
+        // showed the bundle page's index, -1 for none, and EndInit threw).
+        if (!showEula)
+        {
+            string licenceFile = System.IO.Path.GetTempFileName();
+            using (Open(false, null, out QlmWizardControl wizard, w => w.QlmLicenseFilePath = licenceFile))
+                Assert.IsType<wizardPageWelcome>(Field(wizard, "currentPage"));
+            System.IO.File.Delete(licenceFile);
+        }
         // The host shows the privacy policy page (no activation method page): Next on the welcome page goes to it.
         if (!showEula)
             using (Open(false, null, out QlmWizardControl wizard, w => { w.QlmShowPrivacyPolicyPage = true; w.QlmShowActivationMethodPage = false; }))

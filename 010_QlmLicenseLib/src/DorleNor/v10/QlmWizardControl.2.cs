@@ -239,12 +239,12 @@ namespace DorleNor.v10
             }
 
             // The start page is picked by the first rule that matches, in this fixed order: an
-            // existing license file, then welcome, EULA, floating license, activation method,
+            // existing license file (with a bundle page), then welcome, EULA, floating license, activation method,
             // privacy policy, applet, online, offline and deactivation. Reordering these blocks
             // changes which page opens first. If none matches, no navigation happens.
             if (!String.IsNullOrEmpty(this.licenseFilePath))
             {
-                if (File.Exists(this.licenseFilePath))
+                if (File.Exists(this.licenseFilePath) && this.navigationState != -1)
                 {
                     this.ShowPage(this.navigationState);
                     return;
