@@ -53,7 +53,8 @@ namespace QlmRestService
 			DateTime? value = null;
 			try
 			{
-				if(!drow.IsNull(key)) 
+				// DateTime.MinValue: the archive's (MigrateLicenseKey's) mark of a date the key did not have
+				if(!drow.IsNull(key) && (DateTime)DataRowUtils.GetValue(drow, key) != DateTime.MinValue)
 					value = (DateTime?)DataRowUtils.GetValue(drow, key);
 			}
 			catch{}

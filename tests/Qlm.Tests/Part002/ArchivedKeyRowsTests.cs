@@ -32,6 +32,9 @@ namespace Qlm.Tests.Part002
             license.ReleaseLicense(url, key, "PC-" + product, out string released);
             await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC2-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            // Session 30: a key with no expiry date comes back with none (it came back with 0001-01-01, the archive's mark, and
+            // its activation was refused as expired on that date)
+            ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=NULL WHERE ActivationKey=@k", ("@k", key));
             object archived = ServerDb.Scalar("SELECT " + Columns + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
 
             // Session 14: archived for a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server
