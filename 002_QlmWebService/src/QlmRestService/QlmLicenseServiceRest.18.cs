@@ -170,7 +170,7 @@ namespace QlmRestService
                 // A minimum-date expiry is stored as NULL, so a permanent license model can clear
                 // the expiry; non-permanent models only reach here with a minimum date when the
                 // server allows infinite expiry dates.
-                if (expDateNullable.HasValue && (expDateNullable.Value == IsDate.MinAspValue))
+                if (expDateNullable.HasValue && (expDateNullable.Value <= IsDate.MinAspValue))
                 {
                     expDateNullable = null;
                 }
