@@ -77,6 +77,7 @@ namespace Qlm.Tests.Part002
                 // Session 30: a permanent key renewed with no expiry (DateTime.MinValue, read as none by the renewal's own
                 // check) keeps none (it got 0001-01-01, and its activation was refused as expired on that date)
                 ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=1 WHERE ActivationKey=@k", ("@k", key));
+                QlmWebService.Global.RefreshProducts = true; // the renewal finds the key's product among the cached ones
                 Assert.True(license.RenewSubscription(url, key, DateTime.MinValue, out set), set);
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
             }
