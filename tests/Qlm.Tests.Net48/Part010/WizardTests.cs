@@ -299,6 +299,9 @@ public class WizardTests
             wizard.QlmGUID = "WizardReleaseTest";
             ((ISupportInitialize)wizard).EndInit();
             wizard.license.StoreKeys(activationKey, computerKey);
+            // the host hands the wizard its key: the pair stays stored (the offline page's box stored the key alone over it)
+            wizard.QlmActivationKey = activationKey;
+            Assert.Equal(computerKey, StoredComputerKey(wizard, out _));
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {

@@ -32,6 +32,8 @@ namespace DorleNor.v10
 
         internal TextField keyTextBox { get { return KeyTextBox; } }
 
+        internal string handledKeyText { set { last_scanned_text = value; } }
+
         internal LinkLabel helpLink { get { return ScanLink; } }
 
         internal LinkLabel scanQrLink { get { return WebLink; } }
