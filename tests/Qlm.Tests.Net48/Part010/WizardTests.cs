@@ -473,8 +473,9 @@ public class WizardTests
 
     // Online activation of an activation key made for a test product: the licence server (the test's own) knows the key
     // and answers its activation with a computer key that is no licence here (an evaluation key for this computer that
-    // expired three days ago, from the library's generator). The wizard shows the failure and stores nothing; it stored
-    // the server's computer key unchecked and reported the activation as done.
+    // expired three days ago, from the library's generator). The wizard shows the failure and keeps the pair stored
+    // before; it stored the server's computer key unchecked and reported the activation as done, and the offline page's
+    // key box, given the server's key, stored that key alone over the pair.
     // Bound to the system's identifier, the activation sends it: it sent the host's computer ID (none set), not the
     // identifier the wizard checks keys with, and part 002's server refuses a blank one ("PCID cannot be blank.").
     [Fact]
@@ -487,7 +488,7 @@ public class WizardTests
         var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
         var server = LicenceServerOfTheTest(path =>
             path.EndsWith("/GetLicenseKeyInformationEx") ? "<QlmResponse><NewDataSet><Table><ActivationKey>" + activationKey + "</ActivationKey></Table></NewDataSet></QlmResponse>"
-            : path.EndsWith("/ActivateKeyForUserEx5") ? "<ZenvoTor><result>Activated</result><pckey>" + computerKey + "</pckey></ZenvoTor>"
+            : path.EndsWith("/ActivateKeyForUserEx5") ? "<ZenvoTor><result>Activated</result><avkey>" + activationKey + "</avkey><pckey>" + computerKey + "</pckey></ZenvoTor>"
             : string.Empty, null, out string url, bodies);
         using (var wizard = WizardOnTheTestsServer(62, "WizardOnlineExpired", publicKey, url))
         using (var window = new Form { ClientSize = wizard.Size })
@@ -506,12 +507,14 @@ public class WizardTests
             timer.Start();
             try
             {
+                string stored = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
+                wizard.license.StoreKeys(activationKey, stored);
                 ((Control)Field(page, "emailTextBox")).Text = activationKey;
                 ((Button)Field(page, "actionButton")).PerformClick();
 
                 Assert.Same(wizard.QlmResultErrorImage48, ((PictureBox)Field(page, "infoIcon")).Image);
-                Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
-                Assert.Equal(string.Empty, storedActivationKey);
+                Assert.Equal(stored, StoredComputerKey(wizard, out string storedActivationKey));
+                Assert.Equal(activationKey, storedActivationKey);
 
                 string id = new QlmLicenseLib.QlmHardware().GetUniqueSystemIdentifier1();
                 using (var bound = WizardOnTheTestsServer(62, "WizardOnlineExpired", publicKey, url, QlmLicenseLib.ELicenseBinding.QlmUniqueSystemIdentifier1))

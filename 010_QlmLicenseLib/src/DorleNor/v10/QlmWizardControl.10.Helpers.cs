@@ -32,6 +32,8 @@ namespace DorleNor.v10
 
         internal TextField keyTextBox { get { return KeyTextBox; } }
 
+        /// <summary>A key the wizard itself shows in the key box: taken as handled (the page's re-entry guard), so the box's
+        /// TextChanged runs no offline activation (it stored that key alone over the stored pair).</summary>
         internal string handledKeyText { set { last_scanned_text = value; } }
 
         internal LinkLabel helpLink { get { return ScanLink; } }

@@ -476,6 +476,7 @@ namespace DorleNor.v10
 
             onlineActivationPage.emailTextBox.Enabled = !IsKeyReadOnly;
             onlineActivationPage.emailTextBox.Text = text;
+            offlineActivationPage.handledKeyText = text;
             offlineActivationPage.keyTextBox.Text = text;
             deactivationPage.searchBox.Text = text;
 

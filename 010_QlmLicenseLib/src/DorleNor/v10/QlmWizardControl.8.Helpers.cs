@@ -17,9 +17,6 @@ namespace DorleNor.v10
 
         private static void SetActivationKeyHandler(QlmWizardControl wizard, string activationKey)
         {
-            // taken by the offline page as a key already handled, so its box runs no activation (which stored the key
-            // with the page's empty computer key over the stored pair)
-            wizard.offlineActivationPage.handledKeyText = activationKey;
             wizard.SetActivationKeyText(activationKey);
         }
 
