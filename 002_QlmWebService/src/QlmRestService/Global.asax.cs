@@ -742,6 +742,7 @@ namespace QlmRestService
                     }
                     
                     Global.RefreshLoggingLevel = false;
+                    QlmDbUtils.loggingLevel = Global.loggingLevel; // the database helpers' copy, set before by a few jobs only
                 }
                 
                 return Global.loggingLevel;

@@ -162,11 +162,16 @@ namespace Qlm.Tests.Part002
             {
                 ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = 1 WHERE ID = 0");
                 QlmWebService.Global.RefreshLoggingLevel = true;
+                QlmServerUtils.QlmDbUtils.loggingLevel = 3; // the database helpers' own copy of the level, as at the start
                 license.LogEvent(url, "client", 4243, QlmEventType.Error, category, "at level 1");
                 string reply = license.UpdateDataSetEx(url, "DbInfo", Compressed(rows), false);
                 Assert.True(15 == Convert.ToInt32(ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo")), reply);
                 license.LogEvent(url, "client", 4244, QlmEventType.Information, category, "at level 15");
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM EventLog WHERE Category = @c AND EventID = 4244", ("@c", category))));
+                // Session 30: so do the database helpers (their copy kept 3 until one of a few jobs set it): the products an
+                // activation loads log their verbose event (40).
+                QlmWebService.Global.RefreshProducts = true;
+                long loads = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM EventLog WHERE EventID = 40 AND Type = 8"));
 
                 // Session 27: a restored server property is in effect at once: the blocked computer IDs (hidden names, as in
                 // SetServerPropertyTests), read from the cached properties, refuse the computer the restored row names.
@@ -177,6 +182,7 @@ namespace Qlm.Tests.Part002
                 using var client = server.CreateClient();
                 ServerDb.SetProperty("tests", "restoredProperties", "true"); // a cache that is not empty (an empty one is read again)
                 await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent(activate, Encoding.UTF8, "application/json"));
+                Assert.True(Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM EventLog WHERE EventID = 40 AND Type = 8")) > loads);
                 reply = license.UpdateDataSetEx(url, "ServerProperties", Compressed(properties), true);
                 string refused = await (await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent(activate, Encoding.UTF8, "application/json")))
                     .Content.ReadAsStringAsync();
