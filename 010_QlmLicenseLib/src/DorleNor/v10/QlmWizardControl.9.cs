@@ -362,6 +362,9 @@ namespace DorleNor.v10
 			set
 			{
 				maxDaysOfflineDuringTrial = value;
+
+				if(license != null)
+					license.MaxDaysOfflineDuringTrial = value;
 			}
 		}
 		

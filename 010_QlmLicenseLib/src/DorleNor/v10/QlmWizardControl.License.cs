@@ -47,6 +47,7 @@ namespace DorleNor.v10
             license.EnableClientLanguageDetection = enableClientLanguageDetection;
             license.Timeout = QlmTimeout;
             license.MaxDaysOffline = maxDaysOffline;
+            license.MaxDaysOfflineDuringTrial = maxDaysOfflineDuringTrial;
             license.OfflinePeriodExceededAction = offlinePeriodExceededAction;
             license.ApplicationVersion = applicationVersion;
             license.QlmRedirectorUrl = redirectorUrl;
