@@ -510,7 +510,7 @@ namespace QlmLicenseServer
                                 CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter lka = new CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter();
                                 lka.Connection.ConnectionString = qlmContext.ConnectionString;
 
-                                if (expDate != IsUtils.IsDate.MinAspValue) // if license expiry date is valid
+                                if (expDate > IsUtils.IsDate.MinAspValue) // if license expiry date is valid
                                 {
                                     bool fullSub = QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, "SetMaintenancePlanInParallelDuringSubscriptionCreation", false);
                                     if (fullSub)

@@ -234,6 +234,12 @@ namespace Qlm.Tests.Part002
             await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + key + "\",\"xmlData\":\"<x ActivationKey=\\\"'" + other +
                 "'\\\" />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\",\"qlmVersion\":\"6.0.00\"}");
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", other))));
+            // Session 30: a permanent key made a subscription with no expiry date given keeps none (it got 0001-01-01, the
+            // caller's mark of no date, and its activation was refused as expired on that date)
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=1, SubscriptionExpiryDate=NULL WHERE ActivationKey=@k", ("@k", other));
+            await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + other +
+                "\",\"xmlData\":\"<x LicenseModel='3' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\"}");
+            Assert.Equal(DBNull.Value, Column("SubscriptionExpiryDate", other));
         });
         // Job 6: an upgrade of a key of several seats clears its activations with the time of the change as the key's last
         // access (ClearActivation's date: LastAccessedDate in the other copies of the adapter); the written SQL stored it
