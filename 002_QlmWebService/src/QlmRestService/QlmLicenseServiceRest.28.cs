@@ -452,7 +452,7 @@ namespace QlmRestService
                         km.EncryptionKey = KeyNormalizer.GotDecryptedInput(km.EncryptionKey);
 
                     productName = dr.ProductName;
-                    releaseDate = dr.ReleaseDate;
+                    if (!dr.IsReleaseDateNull()) releaseDate = dr.ReleaseDate;
 
                     bool notManaged = string.IsNullOrEmpty(qlmVersion);
                     if (!notManaged)

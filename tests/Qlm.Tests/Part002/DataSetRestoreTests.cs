@@ -91,7 +91,8 @@ namespace Qlm.Tests.Part002
         // A product restored while the server holds its products (Global.productMgr, loaded by a validation) is stored (the
         // Products insert named the column Key bare, a reserved word of MariaDB: every restored product failed with a syntax
         // error), and a key of it is validated: it was refused as LICENSE_INVALID_NO_MODEL, as the restore left that cache
-        // standing (the product import drops it).
+        // standing (the product import drops it). Session 30: restored with no release date (stored NULL), its key is issued
+        // and validated (GetEK read the NULL date through the typed getter: issue and validation failed).
         [Fact]
         public async Task KeyOfARestoredProductIsValidated()
         {
@@ -108,7 +109,7 @@ namespace Qlm.Tests.Part002
             foreach (string column in new[] { "ProductName", "Major", "Minor", "GUID", "Key", "PuK", "PrK" }) rows.Columns.Add(column);
             rows.Columns.Add("ID", typeof(int));
             rows.Columns.Add("ReleaseDate", typeof(DateTime));
-            rows.Rows.Add("Restored " + id, "1", "0", Guid.NewGuid().ToString(), "{B6163D99-F46A-4580-BB42-BF276A507A14}", puk, prk, id, new DateTime(2024, 1, 1));
+            rows.Rows.Add("Restored " + id, "1", "0", Guid.NewGuid().ToString(), "{B6163D99-F46A-4580-BB42-BF276A507A14}", puk, prk, id, DBNull.Value);
             QlmWebService.Global.RefreshProducts = true;
             try
             {
