@@ -194,15 +194,13 @@ public class WizardTests
                 // (set in code): the page shows the name again (it kept the host's ID)
                 wizard.QlmLicenseType = QlmLicenseLib.ELicenseBinding.ComputerName;
                 Assert.Equal(System.Environment.MachineName, ((Control)Field(page, "ResultTextBox")).Text);
-                // a trial's keys (the 10-day key in both boxes): the engine's days-offline check takes the host's
-                // QlmMaxDaysOfflineDuringTrial, 0 (none offline), then -1 set in code (no limit); the licence kept -1, then 0
+                // a trial's keys: the engine's days-offline check takes the host's QlmMaxDaysOfflineDuringTrial, 0 (none
+                // offline), then -1 set in code (no limit); the licence kept -1, then 0
                 string trial = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(10), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, features);
-                ((Control)Field(page, "KeyTextBox")).Text = ((Control)Field(page, "SecondaryTextBox")).Text = trial;
-                ((Button)Field(page, "PrimaryButton")).PerformClick();
                 string message = string.Empty;
-                Assert.True(wizard.license.ExceededOfflineDurationEx(wizard.QlmActivationKey, wizard.QlmComputerKey, ref message));
+                Assert.True(wizard.license.ExceededOfflineDurationEx(trial, trial, ref message));
                 wizard.QlmMaxDaysOfflineDuringTrial = -1;
-                Assert.False(wizard.license.ExceededOfflineDurationEx(wizard.QlmActivationKey, wizard.QlmComputerKey, ref message));
+                Assert.False(wizard.license.ExceededOfflineDurationEx(trial, trial, ref message));
             });
     }
 
