@@ -334,11 +334,14 @@ namespace DevExpress.Blazor
             if (LayoutAutoSaving != null) await LayoutAutoSaving(new GridPersistentLayoutEventArgs { Layout = SaveLayout() });
         }
 
+        /// <summary>Rows are the same by their KeyFieldName value where the page names one (a reload makes new row objects).</summary>
+        private bool IsSameRow(object a, object b) => string.IsNullOrEmpty(KeyFieldName) ? Equals(a, b) : Equals(DataValues.Get(a, KeyFieldName), DataValues.Get(b, KeyFieldName));
+
         private async Task ToggleRow(object item)
         {
             var selected = (SelectedDataItems ?? Array.Empty<object>()).ToList();
-            if (SelectionMode == GridSelectionMode.Single) selected = selected.Contains(item) ? new List<object>() : new List<object> { item };
-            else if (!selected.Remove(item)) selected.Add(item);
+            if (SelectionMode == GridSelectionMode.Single) selected = selected.Any(s => IsSameRow(s, item)) ? new List<object>() : new List<object> { item };
+            else if (selected.RemoveAll(s => IsSameRow(s, item)) == 0) selected.Add(item);
             SelectedDataItems = selected;
             await SelectedDataItemsChanged.InvokeAsync(selected);
         }
@@ -375,7 +378,7 @@ namespace DevExpress.Blazor
                 CustomizeElement?.Invoke(rowArgs);
                 b.OpenElement(41, "tr");
                 b.SetKey(row);
-                bool isSelected = SelectedDataItems != null && SelectedDataItems.Contains(row);
+                bool isSelected = SelectedDataItems != null && SelectedDataItems.Any(s => IsSameRow(s, row));
                 b.AddAttribute(42, "class", ((isSelected ? "dxbl-grid-selected-row " : "") + rowArgs.CssClass).Trim());
                 if (!string.IsNullOrEmpty(rowArgs.Style)) b.AddAttribute(43, "style", rowArgs.Style);
                 if (AllowSelectRowByClick) b.AddAttribute(44, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ToggleRow(row)));

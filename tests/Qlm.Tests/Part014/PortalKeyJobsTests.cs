@@ -406,6 +406,8 @@ namespace Qlm.Tests.Part014
             string error = null;
             RenderFragment opened = b => { b.OpenComponent<QlmCreateLicenseControl>(0); b.AddComponentParameter(1, "IsVisible", true); b.AddComponentParameter(2, "OnError", new EventCallback<string>(null, (Action<string>)(m => error = m))); b.AddComponentReferenceCapture(3, c => form = (QlmCreateLicenseControl)c); b.CloseComponent(); };
             var session = await env.SignedInSession(scope, g => g.CanCreateKeys = true);
+            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"q30\" name=\"n30\" type=\"string\"/></ProductProperties>"), ("@p", env.ProductId));
+            QlmServerUtils.QlmApp.productMgr.Clear();
 
             var page = await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<CascadingValue<QlmPortalSession>>(
                 ParameterView.FromDictionary(new Dictionary<string, object> { ["Name"] = "PortalSession", ["Value"] = session, ["ChildContent"] = opened })));
@@ -433,6 +435,21 @@ namespace Qlm.Tests.Part014
                 Assert.Contains("AlreadyExists", error);
             }
             finally { ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email)); }
+
+            // Session 30: a row of the properties tab chosen, another product and this one again (the form makes its rows
+            // anew): the row shows chosen still, and a click unchooses it (before, the grid matched rows by object, not by
+            // the form's KeyFieldName: none showed chosen, and the click chose the row twice).
+            string product = "Soap demo " + env.ProductId + " 1.0";
+            await renderer.Dispatcher.InvokeAsync(() => { Set(form, "ActiveTab", 5); return Call(form, "SetProduct", product); });
+            object passive = typeof(Microsoft.AspNetCore.Components.Web.HtmlRenderer).GetField("_passiveHtmlRenderer", Member).GetValue(renderer);
+            DevExpress.Blazor.DxGrid grid() => ((System.Collections.IDictionary)typeof(Renderer).GetField("_componentStateById", Member).GetValue(passive)).Values.Cast<object>().Select(s => Get(s, "Component")).OfType<DevExpress.Blazor.DxGrid>().Single(g => g.KeyFieldName == "PropertyId");
+            Task click() => (Task)typeof(DevExpress.Blazor.DxGrid).GetMethod("ToggleRow", Member).Invoke(grid(), new[] { ((System.Collections.IList)Get(form, "ProductPropertiesList"))[0] });
+            await renderer.Dispatcher.InvokeAsync(click);
+            await renderer.Dispatcher.InvokeAsync(() => Call(form, "SetProduct", ""));
+            await renderer.Dispatcher.InvokeAsync(() => Call(form, "SetProduct", product));
+            Assert.Contains("dxbl-grid-selected-row", await renderer.Dispatcher.InvokeAsync(page.ToHtmlString));
+            await renderer.Dispatcher.InvokeAsync(click);
+            Assert.Empty((IReadOnlyList<object>)Get(form, "SelectedProductProperties"));
         }
 
         // Edit the details of an activation (the workstation popup's update): the user data goes to the server's
