@@ -452,7 +452,7 @@ namespace QlmRestService
                         km.EncryptionKey = KeyNormalizer.GotDecryptedInput(km.EncryptionKey);
 
                     productName = dr.ProductName;
-                    if (!dr.IsReleaseDateNull()) releaseDate = dr.ReleaseDate;
+                    releaseDate = dr.IsReleaseDateNull() ? IsUtils.IsDate.MinSqlValue : dr.ReleaseDate;
 
                     bool notManaged = string.IsNullOrEmpty(qlmVersion);
                     if (!notManaged)

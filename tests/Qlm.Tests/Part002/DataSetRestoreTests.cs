@@ -129,6 +129,11 @@ namespace Qlm.Tests.Part002
                 rows.Rows[0]["ProductName"] = "Edited";
                 reply = Restore("Products", rows, server);
                 Assert.True("1:Edited,2:Second".Equals(ServerDb.Scalar("SELECT GROUP_CONCAT(Major, ':', ProductName ORDER BY Major) FROM Products WHERE ID=@id", ("@id", id))), reply);
+                // Session 30 (review): a key with no maintenance plan is refused that version, which has no release date (GetEK
+                // left DateTime.MinValue, which the validation also gives a missing plan: the plan was taken as running past it)
+                ServerDb.Scalar("UPDATE Products SET `Key`=@k, PuK=@u, PrK=@r WHERE ID=@id",
+                    ("@k", "{B6163D99-F46A-4580-BB42-BF276A507A14}"), ("@u", puk), ("@r", prk), ("@id", id));
+                Assert.Contains("<errorCode>211</errorCode>", await Validate(client, await Issue(client, id), id, 2));
             }
             finally
             {
@@ -201,8 +206,8 @@ namespace Qlm.Tests.Part002
         private static async Task<string> Issue(HttpClient client, int product) => XDocument.Parse(await (await client.PostAsync("/api/v1/QlmApi/IssueActivationKey",
             new StringContent(RestRoutesTests.IssueJson(product), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync()).Root.Value.Trim();
 
-        private static async Task<string> Validate(HttpClient client, string key, int product) => await (await client.PostAsync("/api/v1/QlmApi/ValidateLicenseKeyEx",
+        private static async Task<string> Validate(HttpClient client, string key, int product, int major = 1) => await (await client.PostAsync("/api/v1/QlmApi/ValidateLicenseKeyEx",
             new StringContent("{\"activationKey\":\"" + key + "\",\"computerID\":\"PC1\",\"qlmVersion\":\"6.0.00\",\"productID\":" + product +
-                ",\"majorVersion\":1,\"minorVersion\":0}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                ",\"majorVersion\":" + major + ",\"minorVersion\":0}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
     }
 }
