@@ -246,8 +246,12 @@ namespace Qlm.Tests.Part014
             var control = env.Attach(new QlmCreateLicenseControl(), scope);
             ServerDb.Scalar("UPDATE Products SET ProductProperties = @x, Features = '0:1:Pro;0:2:Cloud' WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/><Property ID=\"p25\" name=\"n25\" type=\"string\" value=\"S24 v\" defaultValue=\"S24 d\"/><Property ID=\"p26\" name=\"n26\" type=\"int\"/></ProductProperties>"), ("@p", env.ProductId));
             int other = SoapSelectorTests.PrepareServer();
+            // Session 30: a product named with a full-width digit beside this one: the list is sorted, this one chosen (before,
+            // the sort threw parsing '２': no product chosen).
+            int wide = SoapSelectorTests.PrepareServer();
+            ServerDb.Scalar("UPDATE Products SET ProductName = 'Soap demo ２' WHERE ID = @p", ("@p", wide));
             QlmServerUtils.QlmApp.productMgr.Clear();
-            Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; g.MaxTrialDuration = 30; }));
+            Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; g.MaxTrialDuration = 30; g.Products += ";Soap demo ２ 1v0"; }));
             Set(control, "IsVisible", true);
             await Call(control, "OnInitializedAsync");
             await Call(control, "OnParametersSetAsync");
@@ -389,6 +393,7 @@ namespace Qlm.Tests.Part014
             await Call(control, "SetProduct", "Soap demo " + env.ProductId + " 1.0");
             Assert.Equal(new[] { "Pro", "Cloud" }, ((System.Collections.IEnumerable)Get(control, "FeaturesList")).Cast<object>().Where(f => (bool)Get(f, "IsSelected")).Select(f => (string)Get(f, "Name")));
             SoapSelectorTests.RemoveProduct(other);
+            SoapSelectorTests.RemoveProduct(wide);
         }
 
         // The create-licence popup renders as the page opens it, with its new-customer popup; OK with a bare model

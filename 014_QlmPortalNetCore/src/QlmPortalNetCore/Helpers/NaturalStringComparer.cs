@@ -23,14 +23,14 @@ namespace QlmPortalNetCore.Helpers
 
             while (posX < x.Length && posY < y.Length)
             {
-                if (char.IsDigit(x[posX]) && char.IsDigit(y[posY]))
+                if (char.IsAsciiDigit(x[posX]) && char.IsAsciiDigit(y[posY]))
                 {
                     int startX = posX;
                     int startY = posY;
 
-                    while (posX < x.Length && char.IsDigit(x[posX]))
+                    while (posX < x.Length && char.IsAsciiDigit(x[posX]))
                         posX++;
-                    while (posY < y.Length && char.IsDigit(y[posY]))
+                    while (posY < y.Length && char.IsAsciiDigit(y[posY]))
                         posY++;
 
                     long numberX = long.Parse(x.Substring(startX, posX - startX));
