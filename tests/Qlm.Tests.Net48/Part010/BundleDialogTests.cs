@@ -6,7 +6,8 @@ using Xunit;
 
 // Part 010: the wizard's bundle dialog (DorleNor.v10.QlmAddBundleProduct) offers only the bundle's products that have
 // no activation key yet, and hands back on OK the one chosen. From the wizard's bundle page, set up twice as 010's host
-// LanviTia.LicenseFrm sets it up (EndInit, then PostInitialize), it offers each product of the bundle file once.
+// LanviTia.LicenseFrm sets it up (EndInit, then PostInitialize), it offers each product of the bundle file once; a grid
+// row's Details opens that row's product.
 public class BundleDialogTests
 {
     [Fact]
@@ -54,14 +55,21 @@ public class BundleDialogTests
         wizard.PostInitialize();
         offered.Clear();
         bool accept = false;
-        object backTo = null, ranOn = null;
+        object backTo = null, ranOn = null, details = null;
         QlmWizardPage page = null;
         string[] offeredFirst = null;
         var timer = new Timer { Interval = 100 };
         timer.Tick += (s, e) =>
         {
             foreach (Form form in Application.OpenForms)
-                if (form is QlmAddBundleProduct dialog)
+                if (form is QlmBundleProductInfo info)
+                {
+                    timer.Stop();
+                    details = ((Label)typeof(QlmBundleProductInfo).GetField("nameValueLabel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(info)).Text;
+                    info.Close();
+                    return;
+                }
+                else if (form is QlmAddBundleProduct dialog)
                 {
                     timer.Stop();
                     var items = (ComboBox)typeof(QlmAddBundleProduct).GetField("productComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
@@ -82,6 +90,14 @@ public class BundleDialogTests
             window.Show();
             page = (QlmWizardPage)typeof(QlmWizardControl).GetField("bundlePage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
             page.ShowPage();
+            // A name with blanks around it in the bundle file (a product with a key): the grid shows it trimmed, and its Details
+            // opens its product.
+            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "bundle.xml"), bundle + "<P><Name> Writer </Name><SettingsFile>Reader.xml</SettingsFile><ActivationKey>A1B2C-D3E4F</ActivationKey></P></Bundle>");
+            page.PostInitialize();
+            var grid = (DataGridView)page.GetType().GetField("gridInstalled", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+            grid.Rows[0].Selected = true;
+            timer.Start();
+            page.GetType().GetMethod("gridInstalled_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { grid, new DataGridViewCellEventArgs(grid.Columns["Details"].Index, 0) });
             timer.Start();
             ((Button)page.GetType().GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
             offeredFirst = offered.ToArray();
@@ -99,5 +115,6 @@ public class BundleDialogTests
         Assert.Equal(new[] { "Reader", "Editor" }, offeredFirst);
         Assert.IsType<wizardPageActivationMethod>(ranOn);
         Assert.Same(page, backTo);
+        Assert.Equal(" Writer ", details);
     }
 }

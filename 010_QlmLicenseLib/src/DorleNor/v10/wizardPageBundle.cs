@@ -411,7 +411,7 @@ namespace DorleNor.v10
         {
             foreach (BundleProduct product in arrBundleProducts)
             {
-                if (String.Compare(product.name, productName, true) == 0)
+                if (String.Compare(product.name.Trim(), productName, true) == 0)
                     return product;
             }
             return null;
