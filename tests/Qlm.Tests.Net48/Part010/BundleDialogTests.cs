@@ -57,6 +57,7 @@ public class BundleDialogTests
         object backTo = null, ranOn = null;
         QlmWizardPage page = null;
         string[] offeredFirst = null;
+        var sorted = new List<string>();
         var timer = new Timer { Interval = 100 };
         timer.Tick += (s, e) =>
         {
@@ -93,11 +94,20 @@ public class BundleDialogTests
             ranOn = typeof(QlmWizardControl).GetField("currentPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
             ((Button)typeof(QlmWizardControl).GetField("backButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard)).PerformClick();
             backTo = typeof(QlmWizardControl).GetField("currentPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
+            // A click on the Expiry Date header sorts the page's products by date (it sorted the dates as text: 12/1/2026 last).
+            var grid = (DataGridView)page.GetType().GetField("gridInstalled", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+            foreach (var date in new[] { new System.DateTime(2027, 1, 10), new System.DateTime(2026, 12, 1), new System.DateTime(2027, 1, 9) })
+                ((wizardPageBundle)page).AddRow((System.Data.DataTable)grid.DataSource, new BundleProduct { name = "P" + date.Day, activationKey = "K", expiryDate = date });
+            typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid,
+                new object[] { new DataGridViewCellMouseEventArgs(grid.Columns["Expiry Date"].Index, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)) });
+            foreach (DataGridViewRow row in grid.Rows)
+                sorted.Add((string)row.Cells["Name"].Value);
         }
         Application.ThreadException -= painted;
         System.IO.Directory.Delete(dir, true);
         Assert.Equal(new[] { "Reader", "Editor" }, offeredFirst);
         Assert.IsType<wizardPageActivationMethod>(ranOn);
         Assert.Same(page, backTo);
+        Assert.Equal(new[] { "P1", "P9", "P10" }, sorted);
     }
 }

@@ -89,7 +89,7 @@ namespace DorleNor.v10
             pk[0] = col;
             dtInstalled.PrimaryKey = pk;
             dtInstalled.Columns.Add("ActivationKey");
-            dtInstalled.Columns.Add("Expiry Date");
+            dtInstalled.Columns.Add("Expiry Date", typeof(DateTime));
             // Holds the per-product settings file path. The column is hidden in the grid, but
             // Import and Remove read it from the selected row.
             dtInstalled.Columns.Add("SettingsFile");
@@ -122,7 +122,7 @@ namespace DorleNor.v10
                 dr["Name"] = bp.name.Trim();
                 dr["ActivationKey"] = bp.activationKey.Trim();
                 if (bp.expiryDate != DateTime.MinValue)
-                    dr["Expiry Date"] = bp.expiryDate.ToShortDateString();
+                    dr["Expiry Date"] = bp.expiryDate;
                 dr["SettingsFile"] = bp.settingsFile;
                 table.Rows.Add(dr);
             }
@@ -284,6 +284,7 @@ namespace DorleNor.v10
                         gridInstalled.Columns["Name"].AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
                         gridInstalled.Columns["ActivationKey"].AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
                         gridInstalled.Columns["Expiry Date"].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+                        gridInstalled.Columns["Expiry Date"].DefaultCellStyle.Format = "d";
                         gridInstalled.Columns["SettingsFile"].Visible = false;
                         // Placed after the styling so that a load stopped by a missing bundle file
                         // leaves automatic activation enabled for the next attempt.
