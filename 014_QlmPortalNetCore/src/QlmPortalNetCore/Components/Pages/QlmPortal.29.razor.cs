@@ -43,8 +43,8 @@ public partial class QlmPortal
         public string? IPAddress { get => IpAddress; set => IpAddress = value; }
         public string? SoftwareVersion { get; set; }
         public string? Trial { get; set; }
-        public string? UninstallDate { get; set; }
-        public string? ExpiryDate { get; set; }
+        public DateTime? UninstallDate { get; set; }
+        public DateTime? ExpiryDate { get; set; }
         public string? CustomData1 { get; set; }
         public string? CustomData2 { get; set; }
         public string? CustomData3 { get; set; }
