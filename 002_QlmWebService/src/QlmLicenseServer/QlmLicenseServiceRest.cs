@@ -177,9 +177,9 @@ namespace QlmLicenseServer
                     return;
                 }
 
-                computerKey = computerKey.Replace(" ", "");
+                computerKey = computerKey.Replace(" ", "").Replace("-", "");
                 computerKey = computerKey.Trim();
-                activationKey = activationKey.Replace(" ", "");
+                activationKey = activationKey.Replace(" ", "").Replace("-", "");
                 activationKey = activationKey.Trim();
 
                 CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter obj = new CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter();

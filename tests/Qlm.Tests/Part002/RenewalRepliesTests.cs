@@ -65,6 +65,9 @@ namespace Qlm.Tests.Part002
                 Assert.Equal(renewal, license.GetMaintenancePlanRenewalDate(url, key));
                 // Session 23: the key as the user has it (dashed), sent by the library as given, was not found (MinValue).
                 Assert.Equal(renewal, license.GetMaintenancePlanRenewalDate(url, key.Insert(10, "-").Insert(5, "-")));
+                // Session 30: so was its subscription's end date (GetSubscriptionExpiryDate took out blanks, not dashes: MinValue)
+                ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d WHERE ActivationKey=@k", ("@d", renewal), ("@k", key));
+                Assert.Equal(renewal, license.GetSubscriptionExpiryDate(url, key.Insert(10, "-").Insert(5, "-"), string.Empty, out _));
                 // Session 26: a date set, then a renewal, is stored
                 string Renewal() => Convert.ToDateTime(ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))).ToString("yyyy-MM-dd");
                 Assert.True(license.SetMaintenancePlanRenewalDate(url, key, new DateTime(2028, 5, 6), out string set), set);
