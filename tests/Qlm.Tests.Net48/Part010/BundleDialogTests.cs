@@ -111,7 +111,6 @@ public class BundleDialogTests
             ((Button)typeof(QlmWizardControl).GetField("backButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard)).PerformClick();
             backTo = typeof(QlmWizardControl).GetField("currentPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
             // A click on the Expiry Date header sorts the page's products by date (it sorted the dates as text: 12/1/2026 last).
-            grid = (DataGridView)page.GetType().GetField("gridInstalled", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
             foreach (var date in new[] { new System.DateTime(2027, 1, 10), new System.DateTime(2026, 12, 1), new System.DateTime(2027, 1, 9) })
                 ((wizardPageBundle)page).AddRow((System.Data.DataTable)grid.DataSource, new BundleProduct { name = "P" + date.Day, activationKey = "K", expiryDate = date });
             typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid,
