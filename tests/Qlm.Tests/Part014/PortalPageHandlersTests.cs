@@ -63,8 +63,7 @@ namespace Qlm.Tests.Part014
         public async Task DataViewListsTheInstallsAndExportsThemToCsv()
         {
             string install = "S11-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, ComputerName, InstalledDate, ProductName, ProductMajorVersion) VALUES (@i, 'HOST-S11', NOW(), 'S11 product', '1')", ("@i", install));
-            ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, InstalledDate, ExpiryDate) VALUES (@i, NOW(), '2026-12-01')", ("@i", install + "E"));
+            ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, ComputerName, InstalledDate, ExpiryDate, ProductName, ProductMajorVersion) VALUES (@i, 'HOST-S11', NOW(), '2026-12-01', 'S11 product', '1')", ("@i", install));
             try
             {
                 using IServiceScope scope = env.Portal.Services.CreateScope();
@@ -93,11 +92,11 @@ namespace Qlm.Tests.Part014
                 // Session 30: the expiry date is filtered as a date (before, as its text: "12/01/2026" came after "01/10/2027").
                 await renderer.Dispatcher.InvokeAsync(() => ((DevExpress.Blazor.DxGrid)Get(page, "CustomerGrid")).SetFilterCriteria(CriteriaOperator.Parse("[ExpiryDate] < #2027-01-10#")));
                 await Call(page, "Export", ".csv");
-                Assert.Contains(install + "E", Encoding.UTF8.GetString(Convert.FromBase64String((string)browser.Args[0])));
+                Assert.Contains(install, Encoding.UTF8.GetString(Convert.FromBase64String((string)browser.Args[0])));
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE InstallID IN (@i, @e)", ("@i", install), ("@e", install + "E"));
+                ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE InstallID = @i", ("@i", install));
             }
         }
 
