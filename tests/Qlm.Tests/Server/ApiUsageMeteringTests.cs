@@ -98,6 +98,11 @@ namespace Qlm.Tests.Server
                 await rollup.StartAsync(CancellationToken.None);
                 Assert.NotSame(rollup.ExecuteTask, await Task.WhenAny(rollup.ExecuteTask, Task.Delay(3000)));
                 await rollup.StopAsync(CancellationToken.None);
+                // Session 31: a request answered just before the writer stops was lost (the queue was left unsaved at the stop)
+                await pipeline(new DefaultHttpContext { RequestServices = provider, Request = { Path = $"/{customer}/api/v1/QlmApi/Stop" } });
+                foreach (var h in hosted) await h.StopAsync(CancellationToken.None);
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("select count(*) from ApiUsageLog where Customer=@c and Operation='Stop'",
+                    ("@c", customer))));
             }
             finally
             {

@@ -92,6 +92,9 @@ namespace QlmWebService.Usage
                     _logger.LogError(ex, "ApiUsageWriterService batch iteration failed.");
                 }
             }
+            // Stopping: the events still queued, and a batch whose save was cancelled, are saved before it ends.
+            while (reader.TryRead(out var evt)) batch.Add(evt);
+            if (batch.Count > 0) await PersistBatchAsync(batch, CancellationToken.None).ConfigureAwait(false);
         }
 
         private async Task PersistBatchAsync(List<ApiUsageEvent> batch, CancellationToken cancellationToken)
