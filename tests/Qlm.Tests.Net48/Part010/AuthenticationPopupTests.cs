@@ -51,8 +51,10 @@ public class AuthenticationPopupTests
     public void FacebookSignInHandsOnTheAuthorizationCodeTheServerSends()
     {
         var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        string graphEmail = "ann@example.org";
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
         var server = WizardTests.LicenceServerOfTheTest(path => path.StartsWith("/me")
-            ? "{\"id\":\"1001\",\"email\":\"ann@example.org\"}"
+            ? "{\"id\":\"1001\",\"email\":\"" + graphEmail + "\"}"
             : "<ZenvoTor><result>Signed in.</result><authorizationCode>654321</authorizationCode></ZenvoTor>", null, out string url, bodies);
         var license = new QlmLicense();
         object utils = typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(license);
@@ -110,9 +112,18 @@ public class AuthenticationPopupTests
             dialog.Shown += click;
             Assert.NotEqual(DialogResult.OK, dialog.ShowDialog());
             Assert.False(dialog.Verified);
+            // Session 31: under Turkish rules the popup's address but for case is the signed-in one (I is no capital of i there)
+            graphEmail = "ian@example.org";
+            ticks = 0;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            dialog = new QlmAuthenticationFrm(new QlmWizardControl(), license, url, "Ian@example.org", "PC-ONE") { FacebookAppId = "app-1" };
+            button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnFacebook", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            dialog.Shown += click;
+            Assert.Equal(DialogResult.OK, dialog.ShowDialog());
         }
         finally
         {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
             timer.Dispose();
             Application.ThreadException -= painted;
             System.Environment.SetEnvironmentVariable("FACEBOOK_GRAPH_URL", null);

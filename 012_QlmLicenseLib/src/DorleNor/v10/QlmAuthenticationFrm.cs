@@ -295,7 +295,7 @@ namespace DorleNor.v10
                 FacebookResponse response = result.GetAwaiter().GetResult();
                 if (response != null)
                 {
-                    Verified = string.Compare(_email, response.Email, true) == 0;
+                    Verified = string.Compare(_email, response.Email, StringComparison.OrdinalIgnoreCase) == 0;
                 }
 
                 if (_verified)
