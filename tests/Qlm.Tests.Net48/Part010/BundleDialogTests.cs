@@ -94,8 +94,16 @@ public class BundleDialogTests
             // A name with blanks around it in the bundle file (a product with a key): the grid shows it trimmed, and its Details
             // opens its product.
             System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "bundle.xml"), bundle + "<P><Name> Writer </Name><SettingsFile>Reader.xml</SettingsFile><ActivationKey>A1B2C-D3E4F</ActivationKey></P></Bundle>");
+            // a trial key read before by the wizard's licence: its expiry is not the date of the Writer's unreadable key
+            new EvmeVia.ObvaRa(5).GenerateKeyPair(out string keyPrivate, out string keyPublic);
+            var maker = new QlmLicenseLib.QlmLicense();
+            maker.DefineProduct(wizard.QlmProductID, "Trial", wizard.QlmMajorVersion, wizard.QlmMinorVersion, null, string.Empty);
+            maker.PrivateKey = keyPrivate;
+            maker.PublicKey = wizard.license.PublicKey = keyPublic;
+            wizard.license.ValidateLicenseEx(maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 }), System.Environment.MachineName);
             page.PostInitialize();
             var grid = (DataGridView)page.GetType().GetField("gridInstalled", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+            Assert.Equal(System.DBNull.Value, grid.Rows[0].Cells["Expiry Date"].Value);
             grid.Rows[0].Selected = true;
             timer.Start();
             page.GetType().GetMethod("gridInstalled_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { grid, new DataGridViewCellEventArgs(grid.Columns["Details"].Index, 0) });

@@ -125,6 +125,14 @@ public class WizardPagesTests
         {
             form.Show();
             Assert.False(((Button)Field((QlmWizardControl)form.Controls[0], "backButton")).Visible);
+            // the online page's Activate font scaled by 1.2 once, not again by the second set-up (17.28)
+            Assert.Equal(14.4f, ((QlmWizardControl)form.Controls[0]).QlmFontButtons.Size, 3);
+        }
+        // on a dark form the host's welcome image shows inverted, and stays so when set up again (it turned back)
+        using (Open(showEula, null, out QlmWizardControl dark, w => { w.QlmFormBackColor = System.Drawing.Color.Black; w.QlmWelcomePageTitleImage = new System.Drawing.Bitmap(4, 4, System.Drawing.Imaging.PixelFormat.Format24bppRgb); }))
+        {
+            dark.PostInitialize();
+            Assert.Equal(255, ((System.Drawing.Bitmap)dark.QlmWelcomePageTitleImage).GetPixel(0, 0).R);
         }
     }
 

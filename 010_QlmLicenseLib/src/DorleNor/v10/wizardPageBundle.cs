@@ -188,6 +188,7 @@ namespace DorleNor.v10
                                 // so every read below refers to the current product only.
                                 wizardParent.SettingsFile = settingsFile;
                                 wizardParent.license.LoadSettingsFromFile();
+                                wizardParent.license.ClearValidationResults();
                                 String returnMsg = String.Empty;
                                 if (!wizardParent.license.CheckFileIntegrity(settingsFile, ref returnMsg))
                                     QlmMessageBox.Show(String.Format(Properties.Resources.SettingsFileError, settingsFile, returnMsg),

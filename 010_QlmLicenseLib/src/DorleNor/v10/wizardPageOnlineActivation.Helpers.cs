@@ -183,10 +183,11 @@ namespace DorleNor.v10
             set { onlineActivationMessage = value; }
         }
 
-        /// <summary>The image as it shows on the wizard's background: inverted on a dark one.</summary>
+        /// <summary>The image as it shows on the wizard's background: inverted on a dark one (once: the pages' set-up runs
+        /// again).</summary>
         internal Image GetThemedImage(Image image)
         {
-            if (image == null || QlmFormBackColor.GetBrightness() >= 0.5f) return image;
+            if (image == null || QlmFormBackColor.GetBrightness() >= 0.5f || themedImages.Contains(image)) return image;
             Bitmap source = new Bitmap(image);
             for (int y = 0; y < source.Height; y++)
             {
@@ -196,15 +197,19 @@ namespace DorleNor.v10
                     source.SetPixel(x, y, Color.FromArgb(c.A, 255 - c.R, 255 - c.G, 255 - c.B));
                 }
             }
+            themedImages.Add(source);
             return source;
         }
+        private readonly System.Collections.Generic.HashSet<Image> themedImages = new System.Collections.Generic.HashSet<Image>();
 
-        /// <summary>Scales a button's font by the factor.</summary>
+        /// <summary>Scales a button's font by the factor: the font it had before this scaled it, as the pages' set-up runs
+        /// again (LicenseFrm's, the bundle page's RunWizard).</summary>
         internal void ScaleButtonFont(QlmButton button, double factor)
         {
-            Font font = button.Font;
-            button.Font = new Font(font.FontFamily, (float)(font.Size * factor), font.Style, font.Unit);
+            Font font = unscaledButtonFont = button.Font == scaledButtonFont ? unscaledButtonFont : button.Font;
+            button.Font = scaledButtonFont = new Font(font.FontFamily, (float)(font.Size * factor), font.Style, font.Unit);
         }
+        private Font unscaledButtonFont, scaledButtonFont;
 
         /// <summary>The wizard's help (QlmWizardControl.16.cs HandleHelpRequested).</summary>
         internal void ShowHelp() { HandleHelpRequested(this, EventArgs.Empty); }
