@@ -162,8 +162,7 @@ namespace LanviTia
             if (documentData != null)
             {
                 licenseValidator.Settings.GetDocumentKey();
-                if (!string.IsNullOrEmpty(licenseValidator.Settings.GetDocumentKey()))
-                    documentData = IsLangResource.SetResource(documentData, licenseValidator.Settings.GetDocumentKey());
+                documentData = IsLangResource.SetResource(documentData, licenseValidator.Settings.GetDocumentKey());
                 if (showDiagnostics)
                 {
                     QlmMessageBox.Show(this, StringResources.GetString(4718));

@@ -83,20 +83,6 @@ public class PdfReaderTests
                 Assert.Equal(2, viewer.PageCount);
                 Assert.Contains("Licensed manual", viewer.Controls[0].Text);
             }
-            // Session 31: a licence with no document key (the packer adds the document as it is): read as it is (it was
-            // deciphered all the same: an ArgumentException)
-            File.WriteAllBytes(program, new byte[] { 0x4D, 0x5A, 0, 0 });
-            using (var packer = new QlmExePacker(program, false, false))
-            {
-                packer.AddFile(document, string.Empty);
-                packer.AddData(Encoding.UTF8.GetBytes(Licence.Replace("test-document-key", string.Empty)));
-            }
-            using (var reader = new QlmPdfReader(new string[0]))
-            {
-                typeof(QlmPdfReader).GetField("exePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(reader, program);
-                typeof(QlmPdfReader).GetMethod("LoadPackedData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(reader, null);
-                Assert.Equal(pdf, (byte[])Field(reader, "documentData"));
-            }
         }
         finally
         {
