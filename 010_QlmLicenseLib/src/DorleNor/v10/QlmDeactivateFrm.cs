@@ -170,7 +170,7 @@ namespace DorleNor.v10
 				{
 					// The comparison ignores case, so only activations whose computer ID matches
 					// this one are listed.
-					if (String.Compare(tmpLicenseInfo.ComputerID, this.computerID, true) == 0)
+					if (String.Compare(tmpLicenseInfo.ComputerID, this.computerID, StringComparison.OrdinalIgnoreCase) == 0)
 					{
 						// The item text is the ComputerID. btnYes_Click later passes this same
 						// text as the product ID argument to Deactivate.
