@@ -36,6 +36,8 @@ namespace QlmServerUtils {
 		// Secret key used to sign payload
 		private string secretKey = "QlmLicenseSV";
 
+		// The queue's "last ID + 1" and its insert, under one lock as AddNewUser's are: two failures at once took one ID.
+		private static readonly object retryQueueLock = new object();
 
 		#region Constructor
 
@@ -162,6 +164,7 @@ namespace QlmServerUtils {
 		protected void AddToRetryQueue(string webhookUrl, string jsonContent)
         {
             long id = 0;
+            lock (retryQueueLock)
             try
             {
 				CalneLio.WebHooksQueueDsTableAdapters.WebHooksQueueTableAdapter wh = new CalneLio.WebHooksQueueDsTableAdapters.WebHooksQueueTableAdapter();

@@ -43,6 +43,14 @@ namespace Qlm.Tests.Part002
                 await AddUser(client, first);
                 Assert.Contains(first, (string)ServerDb.Scalar("SELECT Payload FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook)));
                 Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID=9150 AND Details=@d", ("@d", "Triggering customer_created webhook: " + hook)));
+                // Session 31: posts failing at once took one queue ID (last ID + 1), and the queue refused all but one of them
+                ServerDb.SetProperty("", "webHookRetryInterval", "3600");
+                using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
+                hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES WebHooksQueue READ", hold).ExecuteNonQuery();
+                var adds = Task.WhenAll(Enumerable.Range(0, 5).Select(i => AddUser(client, i + first)));
+                await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery(); await adds;
+                Assert.Equal(6L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook))));
+                ServerDb.SetProperty("", "webHookRetryInterval", "0");
 
                 listener = Listen(hook, received);
                 await AddUser(client, second);
@@ -75,6 +83,7 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook));
                 ServerDb.Scalar("DELETE FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook));
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@a, @b, @c, @d)", ("@a", first), ("@b", second), ("@c", "wh3" + second), ("@d", "wh4" + second));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email LIKE @e", ("@e", "%" + first));
             }
         }
 
