@@ -392,6 +392,11 @@ namespace Qlm.Tests.Part014
             await Call(control, "SetProduct", "Soap demo " + other + " 1.0");
             await Call(control, "SetProduct", "Soap demo " + env.ProductId + " 1.0");
             Assert.Equal(new[] { "Pro", "Cloud" }, ((System.Collections.IEnumerable)Get(control, "FeaturesList")).Cast<object>().Where(f => (bool)Get(f, "IsSelected")).Select(f => (string)Get(f, "Name")));
+            // Session 31: the group's other product chosen then, OK: its key holds none of those ticks (before, "0:3;").
+            await Call(control, "SetProduct", "Soap demo ２ 1.0");
+            await Call(control, "LoadProductsAsync");
+            Assert.Equal("1/", ServerDb.Scalar("SELECT CONCAT(COUNT(*), '/', IFNULL(MAX(Features), '')) FROM LicenseKeys WHERE ProductID = @p", ("@p", wide)));
+            ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", wide));
             SoapSelectorTests.RemoveProduct(other);
             SoapSelectorTests.RemoveProduct(wide);
         }

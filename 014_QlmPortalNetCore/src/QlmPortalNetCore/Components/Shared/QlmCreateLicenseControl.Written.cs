@@ -121,6 +121,7 @@ namespace QlmPortalNetCore.Components.Shared
             var app = GetPortalApp();
             QlmLicense license = app.License;
             license.DefineProduct(product.ID, product.Name, product.MajorVersion, product.MinorVersion, product.EncryptionKey, product.GUID);
+            UpdateFeatureString(); // the ticks the chosen product shows (Model.Features kept those of a product chosen before)
             var properties = new QlmLicenseLib.QlmProductProperties(); // the properties grid's values, as edit licence saves them; an empty one as null (the type's empty value: an int 0, as its row's IntValue reads it)
             ProductPropertiesList.ForEach(p => { var q = properties.AddProductProperty(p.PropertyId, p.Category, p.Name, p.PropertyType, string.Empty, p.Value is { Length: > 0 } v ? v : null);
                 if (p.ExpiryDate != null) q.ExpiryDate = p.ExpiryDate.Value; });
