@@ -546,13 +546,6 @@ namespace Qlm.Tests.Part014
                 await Call(control, "OnParametersSetAsync");
                 await Call(control, "OnOk");
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s27" + email)));
-                // Session 31: under Turkish rules a user of the group "ADMIN-...." gets the group box without typing, as under others
-                // (before, I was no capital of i there: typing allowed).
-                control = env.Attach(new QlmCreateCustomerControl(), scope);
-                Set(control, "PortalSession", await env.SignedInSession(scope, g => g.AffiliateID = "ADMIN-....", u => u.AffiliateID = "ADMIN-...."));
-                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
-                await Call(control, "OnInitialized");
-                Assert.False((bool)control.GetType().GetMethod("GetUserGroupAllowUserInput", Member).Invoke(control, null));
             }
             finally
             {

@@ -502,7 +502,7 @@ public class QlmCreateCustomerControl : ComponentBase
 			{
 			if (_cachedAffiliate != null && !string.IsNullOrEmpty(_cachedAffiliate.AffiliateID))
 				{
-				if (string.Compare(_cachedAffiliate.AffiliateID.Trim(), @"Admin-....", StringComparison.OrdinalIgnoreCase) != 0)
+				if (string.Compare(_cachedAffiliate.AffiliateID.Trim(), @"Admin-....", true) != 0)
 					return true;
 				}
 
