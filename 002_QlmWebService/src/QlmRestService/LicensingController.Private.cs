@@ -30,6 +30,7 @@ namespace QlmRestService
             // rejected as a duplicate leaves the marker of the running request alone. Requests
             // that return before that call still reach EndActivationInProgress.
             bool validInput = true;
+            System.Data.Common.DbConnection fraudConnection = null;
             
             try
             {
@@ -74,7 +75,7 @@ namespace QlmRestService
                 QlmFraudDetection qlmFraudDetection = new QlmFraudDetection(qlmContext,
                                                                             String.Empty,
                                                                             QlmWebService.Properties.Settings.Default.communicationEncryptionKey,
-                                                                            GetConnection(qlmContext),
+                                                                            fraudConnection = GetConnection(qlmContext),
                                                                             GetProductMgr(qlmContext),
                                                                             GetServerPropertyMgr(qlmContext),
                                                                             LoggingLevel,
@@ -793,6 +794,7 @@ namespace QlmRestService
             }
             finally
             {
+                ZallaTra.ZallaTraFactory.CloseConnection(fraudConnection);
                 // The marker is cleared even after a failure, so the same key and PCID can be
                 // retried.
                 if (validInput)

@@ -731,6 +731,7 @@ namespace QlmRestService
                             isResult.WriteResult(oQlmFraudDetection.LicenseKeyValidationMessage);
                             LogEvent(qlmContext, LOGMODULE, 2380, QlmEventType.Information, LOGCATEGORY, string.Empty, oQlmFraudDetection.LicenseKeyValidationMessage);
                         }
+                        ZallaTra.ZallaTraFactory.CloseConnection(conn);
                     }
                 }
 

@@ -139,6 +139,15 @@ namespace Qlm.Tests.Server
             Assert.DoesNotContain("<errorCode>" + (int)QlmLicenseLib.EServerErrorCode.License_ActivationOnSameDevice_InProgress + "</errorCode>", reply);
             Assert.DoesNotContain("KEY_CODE_LICENSE_EXPIRED", reply);
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
+            // Session 31: the activation closes the connection its fraud check opens (left to a collection, the database
+            // ran out of connections under load and activations failed)
+            GC.Collect(); GC.WaitForPendingFinalizers();
+            Assert.True(GC.TryStartNoGCRegion(100_000_000));
+            int open = System.IO.Directory.GetFiles("/proc/self/fd").Length; // (a connection: a socket)
+            await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product + "\",\"productID\":" + product + "}");
+            int after = System.IO.Directory.GetFiles("/proc/self/fd").Length;
+            GC.EndNoGCRegion();
+            Assert.Equal(open, after);
 
             // Session 22: the computer key of "Jürgen-PC" is refused on "Järgen-PC" (the library's written step gave the
             // engine the ID as such, where every copy Base64-encodes a non-ASCII one: the engine read both alike).
