@@ -38,6 +38,8 @@ namespace QlmServerUtils {
 
 		// The queue's "last ID + 1" and its insert, under one lock as AddNewUser's are: two failures at once took one ID.
 		private static readonly object retryQueueLock = new object();
+		// The log's "last ID + 1" and its insert too: two posts answered at once took one ID.
+		private static readonly object logLock = new object();
 
 		#region Constructor
 
@@ -259,6 +261,7 @@ namespace QlmServerUtils {
 
 		private void LogEntry(string webhookUrl, string jsonContent, int status, string response)
 		{
+			lock (logLock)
 			try
 			{
 				CalneLio.WebHooksLogDsTableAdapters.WebHooksLogTableAdapter log = new CalneLio.WebHooksLogDsTableAdapters.WebHooksLogTableAdapter();

@@ -58,6 +58,12 @@ namespace Qlm.Tests.Part002
                 Assert.Contains(received, r => r.StartsWith("0x") && r.Contains("\"Email\":\"" + first + "\"") && r.Contains("\"CustomerEvent\":1"));
                 Assert.Contains(received, r => r.Contains("\"Email\":\"" + second + "\""));
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook))));
+                // Session 31: posts answered at once took one log ID (last ID + 1), and the log refused all but one of them
+                long logged = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook)));
+                new MySqlConnector.MySqlCommand("LOCK TABLES WebHooksLog READ", hold).ExecuteNonQuery();
+                adds = Task.WhenAll(Enumerable.Range(0, 5).Select(i => AddUser(client, i + second)));
+                await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery(); await adds;
+                Assert.Equal(logged + 5, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook))));
 
                 // Session 28: a subscriber that keeps one customer's post unanswered holds up no other customer's add (the
                 // post was sent under the lock that every add takes: the second add waited for the first one's subscriber)
@@ -83,7 +89,7 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook));
                 ServerDb.Scalar("DELETE FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook));
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@a, @b, @c, @d)", ("@a", first), ("@b", second), ("@c", "wh3" + second), ("@d", "wh4" + second));
-                ServerDb.Scalar("DELETE FROM Customers WHERE Email LIKE @e", ("@e", "%" + first));
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email LIKE @e OR Email LIKE @f", ("@e", "%" + first), ("@f", "%" + second));
             }
         }
 
