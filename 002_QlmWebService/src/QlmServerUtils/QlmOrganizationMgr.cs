@@ -27,6 +27,8 @@ namespace QlmServerUtils
     {
 		const string strClassName = "QlmOrganizationMgr";
 		private QlmServerHelper.QlmContext _serverContext;
+		// The "last ID + 1" of DbAddOrganization and its insert, under one lock: two adds at once took one ID.
+		private static readonly object addOrganizationLock = new object();
 		/// <summary>
 		/// These negative sentinels are passed in place of a real organization ID. Stored IDs start
 		/// at 0, so they never collide with one. DbAddOrganization also returns
@@ -259,6 +261,7 @@ namespace QlmServerUtils
         {
             if (org != null && !String.IsNullOrEmpty(org.OrganizationName))
             {
+                lock (addOrganizationLock)
                 try
                 {
                     QlmOrganization thisOrg = DbFindOrganization(org.OrganizationName);

@@ -368,6 +368,13 @@ namespace Qlm.Tests.Server
             await Post(client, "UpdateOrganization", "{\"organizationInfo\":{\"OrganizationID\":" + first + ",\"OrganizationName\":\"" + first +
                 "\",\"OrganizationNotes\":\"" + notes + "\",\"Domains\":\"%" + first + "@example.com\"}}");
             Assert.True(notes.Equals(ServerDb.Scalar("SELECT Notes FROM CustomerOrganizations WHERE OrganizationID = @c", ("@c", first))));
+            // Session 31: organisations added at once took one ID (last ID + 1), and the store refused all but one of them
+            using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
+            hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES CustomerOrganizations READ", hold).ExecuteNonQuery();
+            var adds = Task.WhenAll(System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 5), i => Post(client, "AddOrganization", "{\"organizationInfo\":{\"OrganizationName\":\"" + first + "/" + i + "\"}}")));
+            await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery(); await adds;
+            Assert.Equal(5L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM CustomerOrganizations WHERE OrganizationName LIKE @n", ("@n", first + "/%"))));
+            ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationName LIKE @n", ("@n", first + "/%"));
             // Session 26: a deleted organisation keeps none of its customers (an organisation added later under its ID took them in)
             // Session 27: (and leaves a customer of another organisation in it)
             ServerDb.Scalar("UPDATE Customers SET OrganizationID = @o WHERE Email = @e", ("@o", first + 1), ("@e", email));
