@@ -50,7 +50,7 @@ namespace QlmRestService
       activatingOnSameComputer = false;
 
       // if the license is currently being used by the same computer it is safe to consider the activation on the same system
-      if (string.Compare(dbComputerID, pcid, true)==0)
+      if (string.Compare(dbComputerID, pcid, StringComparison.OrdinalIgnoreCase)==0)
       {
         activatingOnSameComputer = true;
         // A client that sent no version inherits the version stored on the row. The caller sees

@@ -310,7 +310,7 @@ namespace QlmRestService
                             // An empty computer ID is treated as the stored one, so a single-seat
                             // key can be released without knowing which machine holds it.
                             // Otherwise the ID must match the stored one, ignoring case.
-                            if (string.IsNullOrEmpty(computerID) || string.Compare(computerID, storedComputerID, true) == 0)
+                            if (string.IsNullOrEmpty(computerID) || string.Compare(computerID, storedComputerID, StringComparison.OrdinalIgnoreCase) == 0)
                             {
                                 //use info stored in product table
                                 computerID = storedComputerID;

@@ -122,6 +122,12 @@ namespace Qlm.Tests.Part002
             string key = await Issue(client, product, 1);
             client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(key, product)));
+            // Session 31: under Turkish rules (I is no capital of i) the computer IT-n named in other case is the same one
+            client.DefaultRequestHeaders.Remove("X-QLM-Culture"); client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
+            string it = await Issue(client, product, 1), pc = await Post(client, "ActivateKeyEx", Activate(it, product).Replace("PC-", "IT-"));
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(it, product).Replace("PC-", "it-")));
+            Assert.DoesNotContain("<error>", await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + it + "\",\"computerKey\":\"" +
+                System.Text.RegularExpressions.Regex.Match(pc, "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"it-" + product + "\",\"qlmVersion\":\"6.0.00\"}"));
         });
 
         // Job 6: an upgrade replaces the key by its new one (UpdateActivationKey's first value is the new activation key, its

@@ -52,6 +52,10 @@ namespace Qlm.Tests.Server
             license.ActivateLicense(url, key, "PC-LIB" + product, "box", "6.0.00", string.Empty, out string response);
 
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", response);
+            // Session 31: and releases it for that computer named in other case under Turkish rules (I is no capital of i)
+            license.CultureName = "tr-TR";
+            license.ReleaseLicense(url, key, "pc-lib" + product, out response);
+            Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT AvailableLicenses FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));
         }
     }
 }
