@@ -158,11 +158,11 @@ namespace QlmRestService
 
 
                 // FORMAT        
-                if (string.Compare(dataFormat, "application/xml", true) == 0)
+                if (string.Compare(dataFormat, "application/xml", StringComparison.OrdinalIgnoreCase) == 0)
                 {
                     response = ProcessGetActivationLogXmlResponse(qlmContext, context, sql, includeExtendedFields);
                 }
-                else if (string.Compare(dataFormat, "application/json", true) == 0)
+                else if (string.Compare(dataFormat, "application/json", StringComparison.OrdinalIgnoreCase) == 0)
                 {
                     response = ProcessGetActivationLogJsonResponse(qlmContext, context, sql, includeExtendedFields);
                 }

@@ -105,6 +105,10 @@ namespace Qlm.Tests.Part002
 
                 Assert.Contains("recordCount", reply);
                 Assert.Contains("LicenseServiceError.ERR", reply);
+                // Session 31: the format named in capitals is read from a client under Turkish rules (I is no capital of i)
+                client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
+                foreach (string format in new[] { "XML", "JSON" })
+                    Assert.True((await client.GetStringAsync("/GetActivationLogHttp?filter=*&format=APPLICATION/" + format)).Length > 0, format);
                 // Session 23: so does the server on Kestrel, which refused the error's line breaks as an Error header (empty reply)
                 using var kestrel = ServerHost.Listening(0, "defaultVendor", vendor, "encryptArgs", "false", "getActivationLogHttpRequiresStrictAuthentication", "false");
                 Assert.Contains("LicenseServiceError.ERR", await new System.Net.Http.HttpClient().GetStringAsync(kestrel.ClientOptions.BaseAddress + "GetActivationLogHttp?filter=*"));
