@@ -290,7 +290,7 @@ namespace QlmRestService
                             userEmail = auth.GetUserEmail(accessToken, authProvider).ToLower();
 
                             // if the email belongs to the token, return the authorization code directly
-                            if (String.Compare(userEmail, decEmail, true) == 0)
+                            if (String.Compare(userEmail, decEmail, StringComparison.OrdinalIgnoreCase) == 0)
                             {
                                 result2.WriteResultEx(Brilanor.QlmResponseFragmentTags.AUTHORIZATION_CODE, authorizationCode);
                                 r = false;

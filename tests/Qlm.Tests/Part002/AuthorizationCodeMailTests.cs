@@ -84,7 +84,7 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task CodeReturnedToASignedInCustomerIsReadByTheLibrary() => await OnServer(async (url, http, product, key) =>
         {
-            string email = $"sc{Guid.NewGuid():N}@example.test", pc = "PC-SC" + product, userInfo = QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl;
+            string email = $"si{Guid.NewGuid():N}@example.test", pc = "PC-SC" + product, userInfo = QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl;
             await Post(http, url + "/AddUser", "{\"customerName\":\"Buyer\",\"eCustomerEmail\":\"" + email + "\",\"includeInMailList\":false}");
             ServerDb.Scalar("UPDATE LicenseKeys SET UserID=(SELECT CustomerID FROM Customers WHERE Email=@e) WHERE ActivationKey=@k", ("@e", email), ("@k", key));
             int port = OnThisMachine.FreePort();
@@ -93,10 +93,10 @@ namespace Qlm.Tests.Part002
             provider.Start();
             _ = Task.Run(() =>
             {
-                var ctx = provider.GetContext();
+                for (int i = 0; i < 2; i++) { var ctx = provider.GetContext();
                 byte[] answer = Encoding.UTF8.GetBytes("{\"email\":\"" + email + "\"}");
                 ctx.Response.OutputStream.Write(answer, 0, answer.Length);
-                ctx.Response.Close();
+                ctx.Response.Close(); }
             });
             QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl = $"http://127.0.0.1:{port}/";
             try
@@ -110,6 +110,11 @@ namespace Qlm.Tests.Part002
                 string message = string.Empty;
                 license.ParseResults(reply, ref info, ref message);
                 Assert.Equal(ServerDb.Scalar("SELECT AuthCode FROM AuthTempCodes WHERE ComputerID=@p", ("@p", pc))?.ToString(), info.AuthorizationCode);
+                // Session 31: and to a client under Turkish rules naming the address in capitals (I is no capital of i there)
+                license.CultureName = "tr-TR";
+                license.RequestAuthorizationCodeForActivationEx(url, email.ToUpperInvariant(), string.Empty, pc, EAuthProvider.Google, "token", out reply);
+                info = new LicenseInfo(); license.ParseResults(reply, ref info, ref message);
+                Assert.NotEmpty(info.AuthorizationCode);
             }
             finally
             {
