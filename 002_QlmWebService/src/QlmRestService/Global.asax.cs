@@ -580,7 +580,7 @@ namespace QlmRestService
 	                                    // produced an empty masked string would leak the value.
 	                                    if (Settings.Default.showPasswordInLogs == false)
 	                                    {
-	                                        if (0 == String.Compare(key, GlobalConstants.WS_QUERY_PASSWORD, true))
+	                                        if (0 == String.Compare(key, GlobalConstants.WS_QUERY_PASSWORD, StringComparison.OrdinalIgnoreCase))
 	                                        {
 	                                            strLog = String.Format(Resources.Strings.LOG_REQUEST_KEYVAL, key, Resources.Strings.LOG_REQUEST_NOEVAL);
 	                                        }

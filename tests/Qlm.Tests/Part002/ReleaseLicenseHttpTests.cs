@@ -109,6 +109,12 @@ namespace Qlm.Tests.Part002
                 client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
                 foreach (string format in new[] { "XML", "JSON" })
                     Assert.True((await client.GetStringAsync("/GetActivationLogHttp?filter=*&format=APPLICATION/" + format)).Length > 0, format);
+                // and, logging all, masks the password named in capitals in the logged query
+                object level = ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo WHERE ID = 0");
+                ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = 255 WHERE ID = 0"); QlmWebService.Global.RefreshLoggingLevel = true;
+                await client.GetStringAsync("/GetActivationLogHttp?filter=*&IS_PASSWORD=pw" + vendor);
+                ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = @l WHERE ID = 0", ("@l", level)); QlmWebService.Global.RefreshLoggingLevel = true;
+                Assert.Null(ServerDb.Scalar("SELECT ID FROM EventLog WHERE Details LIKE @d", ("@d", "%pw" + vendor + "%")));
                 // Session 23: so does the server on Kestrel, which refused the error's line breaks as an Error header (empty reply)
                 using var kestrel = ServerHost.Listening(0, "defaultVendor", vendor, "encryptArgs", "false", "getActivationLogHttpRequiresStrictAuthentication", "false");
                 Assert.Contains("LicenseServiceError.ERR", await new System.Net.Http.HttpClient().GetStringAsync(kestrel.ClientOptions.BaseAddress + "GetActivationLogHttp?filter=*"));
