@@ -1355,7 +1355,7 @@ namespace QlmServerUtils
                     string lastComputerName = string.Empty;
                     foreach (CalneLio.LicenseKeysHistoryDs.LicenseKeysHistoryRow row in releases.Rows)
                     {
-                        if (string.Compare(lastComputerID, row.ComputerID, true) == 0 && string.Compare(lastComputerName, row.ComputerName, true) == 0)
+                        if (string.Compare(lastComputerID, row.ComputerID, StringComparison.OrdinalIgnoreCase) == 0 && string.Compare(lastComputerName, row.ComputerName, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             continue;
                         }

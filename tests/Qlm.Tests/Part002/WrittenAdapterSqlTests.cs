@@ -208,6 +208,14 @@ namespace Qlm.Tests.Part002
             ServerDb.Scalar("UPDATE LicenseKeys SET AffiliateID=@g WHERE ActivationKey=@k", ("@g", "G" + key), ("@k", key));
             try { Assert.Contains("maximum (2)", await Post(client, "ActivateKeyEx", Activate(key, product))); }
             finally { ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID=@g", ("@g", "G" + key)); }
+            // Session 31: of 2 releases allowed, one computer released as IT-n/Ix, it-n/ix, IT-n/Ix counts once under Turkish rules
+            client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
+            string one = await Issue(client, product, 1), r = string.Empty;
+            ServerDb.Scalar("UPDATE LicenseKeys SET MaxReleaseCount=2, MaxReleasePeriodInDays=9 WHERE ActivationKey=@k", ("@k", one));
+            foreach (string id in new[] { "IT-", "it-", "IT-" })
+                r = await Post(client, "ActivateKeyEx", Activate(one, product).Replace("PC-", id).Replace("box", id[0] + "x")) +
+                    await Post(client, "ReleaseKey", release.Replace(key, one).Replace("PC-", id));
+            Assert.DoesNotContain("<error>", r);
         });
 
         // Job 5: a key of one seat released from its computer is activated on another (the release clears the computer's
