@@ -1742,7 +1742,7 @@ namespace QlmServerUtils
 									string.Format("Found {0} countries that should be blocked. Blocked Countries: {1}. User country: {2}", countries.Length, countries, country));
 							foreach (string blockedCountry in blockedCountries)
 							{
-								if (string.Compare(blockedCountry, country, true) == 0)
+								if (string.Compare(blockedCountry, country, StringComparison.OrdinalIgnoreCase) == 0)
 								{
 									// The message carries the numeric value of ErrorLicenseExpired
 									// as its error code.

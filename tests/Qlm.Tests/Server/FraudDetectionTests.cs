@@ -33,6 +33,14 @@ namespace Qlm.Tests.Server
             Assert.False(fraud.ValidateLicense("NO-SUCH-KEY-" + key, string.Empty, "PC-1", "host1", "6", false, default, "6", false, false,
                 null, out _, out code));
             Assert.Equal(EServerErrorCode.License_NotFound, code);
+            // Session 31: a country listed as "it" is blocked for an address the lookup service places in IT, under Turkish rules too
+            using var geo = new System.Net.HttpListener(); int port = OnThisMachine.FreePort(); geo.Prefixes.Add($"http://127.0.0.1:{port}/"); geo.Start();
+            _ = System.Threading.Tasks.Task.Run(() => { var c = geo.GetContext(); c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes("{\"success\":true,\"country_code\":\"IT\"}")); c.Response.Close(); });
+            ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('security', 'geoLocationServiceUrl', @u, 'string'), " +
+                "(@k, 'countries', 'fr;it', 'string')", ("@u", $"http://127.0.0.1:{port}"), ("@k", key));
+            var culture = System.Globalization.CultureInfo.CurrentCulture; System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try { Assert.True(new QlmFraudDetection(context, "", "", null, null, new QlmServerPropertyMgr(context), 3, "test").IsCountryBlocked("10.1.2.3", key, "countries", out _)); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category IN ('security', @k) AND PropertyName IN ('geoLocationServiceUrl', 'countries')", ("@k", key)); }
         }
     }
 }
