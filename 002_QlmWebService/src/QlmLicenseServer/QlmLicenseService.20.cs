@@ -198,6 +198,7 @@ namespace QlmLicenseServer
         {
             IsResult ys = new IsResult();
             string ys1 = string.Empty;
+            DbConnection dbConn = null;
             try
             {
                 ys.WriteStartElement("GetDashboardInfo");
@@ -300,7 +301,7 @@ namespace QlmLicenseServer
                     }
                 }
                 ys.WriteResultEx("TotalCustomers", totalCustomersNum.ToString());
-                DbConnection dbConn = QlmLicenseServiceRest.GetConnection(qlmContext);
+                dbConn = QlmLicenseServiceRest.GetConnection(qlmContext);
 
                 IsQueriesMgr qm = new IsQueriesMgr(qlmContext, "dto", QlmLicenseServiceRest.GetServerProperty(qlmContext, "sqlDateFieldFormat", QlmWebService.Properties.Settings.Default.sqlDateFieldFormat), QlmLicenseServiceRest.GetServerProperty(qlmContext, "sqlDateTimeFormat", QlmWebService.Properties.Settings.Default.sqlDateTimeFormat), QlmLicenseServiceRest.GetServerProperty(qlmContext, "sqlDateValueFormat", QlmWebService.Properties.Settings.Default.sqlDateValueFormat), sqlSyntax);
                 qm.InitializeSqlSettings(sqlSyntax);
@@ -465,6 +466,7 @@ namespace QlmLicenseServer
             }
             finally
             {
+                ZallaTraFactory.CloseConnection(dbConn);
                 ys.WriteFullEndElement();
                 result = ys.ToString();
             }
@@ -474,6 +476,7 @@ namespace QlmLicenseServer
         {
             IsResult ys = new IsResult();
             string ys1 = string.Empty;
+            DbConnection dbConn = null;
             try
             {
                 ys.WriteStartElement("ZenvoTor");
@@ -516,7 +519,7 @@ namespace QlmLicenseServer
                     index = siteUrl.IndexOf(fileExtension);
                 }
                 string servicePath = siteUrl.Substring(0, index + fileExtension.Length);
-                DbConnection dbConn = QlmLicenseServiceRest.GetConnection(qlmContext);
+                dbConn = QlmLicenseServiceRest.GetConnection(qlmContext);
                 QlmFraudDetection fraudDetector = new QlmFraudDetection(qlmContext, servicePath, QlmLicenseServiceRest.GetCommunicationEncryptionKey(), dbConn, QlmLicenseServiceRest.GetProductMgr(qlmContext), QlmLicenseServiceRest.GetServerPropertyMgr(qlmContext), QlmLicenseServiceRest.LoggingLevel, QlmLicenseServiceRest.GetCallingUser(qlmContext));
                 try
                 {
@@ -632,6 +635,7 @@ namespace QlmLicenseServer
             }
             finally
             {
+                ZallaTraFactory.CloseConnection(dbConn);
                 ys.WriteFullEndElement();
                 result = ys.ToString();
             }

@@ -99,7 +99,7 @@ namespace Qlm.Tests.Part002
             await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\"}");
             int after = System.IO.Directory.GetFiles("/proc/self/fd").Length;
             GC.EndNoGCRegion();
-            Assert.Equal(open, after);
+            Assert.InRange(after, 0, open); // (a pool may close an idle socket meanwhile)
             // Session 28: and validations while other requests reload the product list (as after a products upload) find the
             // key's product (the list was read unlocked while a reload cleared and filled it: not found, or it changed)
             var checks = Task.WhenAll(Enumerable.Range(0, 8).Select(_ => Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" +

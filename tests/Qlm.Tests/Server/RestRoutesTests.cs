@@ -147,7 +147,7 @@ namespace Qlm.Tests.Server
             await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product + "\",\"productID\":" + product + "}");
             int after = System.IO.Directory.GetFiles("/proc/self/fd").Length;
             GC.EndNoGCRegion();
-            Assert.Equal(open, after);
+            Assert.InRange(after, 0, open); // (a pool may close an idle socket meanwhile)
 
             // Session 22: the computer key of "Jürgen-PC" is refused on "Järgen-PC" (the library's written step gave the
             // engine the ID as such, where every copy Base64-encodes a non-ASCII one: the engine read both alike).
@@ -340,6 +340,15 @@ namespace Qlm.Tests.Server
             Assert.Contains("<orderStatus>8</orderStatus>", await Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
             // Session 27: the computer keeps the key, with one activation less
             Assert.Equal("PC-" + product + "/1", ServerDb.Scalar("SELECT CONCAT(ComputerID, '/', ActivationCount) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+            // Session 31 (review): the dashboard's licence info closes the connection its fraud check opens (left to a
+            // collection, 40 side by side on a 30-connection database: 18 answered "Too many connections")
+            GC.Collect(); GC.WaitForPendingFinalizers();
+            Assert.True(GC.TryStartNoGCRegion(100_000_000));
+            int open = System.IO.Directory.GetFiles("/proc/self/fd").Length; // (a connection: a socket)
+            await Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}");
+            int after = System.IO.Directory.GetFiles("/proc/self/fd").Length;
+            GC.EndNoGCRegion();
+            Assert.InRange(after, 0, open);
         });
 
         // Customers: AddUser adds the customer under the next customer id.
@@ -472,6 +481,22 @@ namespace Qlm.Tests.Server
 
             XElement root = XDocument.Parse(reply).Root;
             Assert.Equal(((int)QlmLicenseLib.EServerErrorCode.Login_Error).ToString(), root.Element("errorCode").Value);
+        });
+
+        // Session 31 (review): the dashboard's counts close the connection they open (left to a collection, 40 side by
+        // side on a 30-connection database: 11 answered "Too many connections")
+        [Fact]
+        public async Task GetDashboardInfoClosesItsConnection() => await BehindTheLicenceCheck(async client =>
+        {
+            string json = "{\"eCustomSearch\":\"\",\"recentOrdersPeriod\":7,\"upcomingRenewalsPeriod\":7}";
+            Assert.Contains("<TotalLicenses>", await Post(client, "GetDashboardInfo", json));
+            GC.Collect(); GC.WaitForPendingFinalizers();
+            Assert.True(GC.TryStartNoGCRegion(100_000_000));
+            int open = System.IO.Directory.GetFiles("/proc/self/fd").Length;
+            await Post(client, "GetDashboardInfo", json);
+            int after = System.IO.Directory.GetFiles("/proc/self/fd").Length;
+            GC.EndNoGCRegion();
+            Assert.InRange(after, 0, open);
         });
     }
 }
