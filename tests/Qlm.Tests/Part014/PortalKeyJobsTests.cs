@@ -393,6 +393,7 @@ namespace Qlm.Tests.Part014
             await Call(control, "SetProduct", "Soap demo " + env.ProductId + " 1.0");
             Assert.Equal(new[] { "Pro", "Cloud" }, ((System.Collections.IEnumerable)Get(control, "FeaturesList")).Cast<object>().Where(f => (bool)Get(f, "IsSelected")).Select(f => (string)Get(f, "Name")));
             // Session 31: the group's other product chosen then, OK: its key holds none of those ticks (before, "0:3;").
+            ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", wide)); // (keys an earlier test left under its id)
             await Call(control, "SetProduct", "Soap demo ２ 1.0");
             await Call(control, "LoadProductsAsync");
             Assert.Equal("1/", ServerDb.Scalar("SELECT CONCAT(COUNT(*), '/', IFNULL(MAX(Features), '')) FROM LicenseKeys WHERE ProductID = @p", ("@p", wide)));
