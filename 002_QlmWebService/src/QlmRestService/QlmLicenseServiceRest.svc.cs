@@ -287,7 +287,7 @@ namespace QlmRestService
                             // ToLower is redundant with the case-insensitive compare below, but a
                             // null e-mail from GetUserEmail would throw here and be caught by the
                             // outer handler.
-                            userEmail = auth.GetUserEmail(accessToken, authProvider).ToLower();
+                            userEmail = auth.GetUserEmail(accessToken, authProvider).ToLowerInvariant();
 
                             // if the email belongs to the token, return the authorization code directly
                             if (String.Compare(userEmail, decEmail, StringComparison.OrdinalIgnoreCase) == 0)

@@ -93,8 +93,8 @@ namespace Qlm.Tests.Part002
             provider.Start();
             _ = Task.Run(() =>
             {
-                for (int i = 0; i < 2; i++) { var ctx = provider.GetContext();
-                byte[] answer = Encoding.UTF8.GetBytes("{\"email\":\"" + email + "\"}");
+                for (int i = 0; i < 3; i++) { var ctx = provider.GetContext();
+                byte[] answer = Encoding.UTF8.GetBytes("{\"email\":\"" + (i < 2 ? email : email.ToUpperInvariant()) + "\"}");
                 ctx.Response.OutputStream.Write(answer, 0, answer.Length);
                 ctx.Response.Close(); }
             });
@@ -113,6 +113,10 @@ namespace Qlm.Tests.Part002
                 // Session 31: and to a client under Turkish rules naming the address in capitals (I is no capital of i there)
                 license.CultureName = "tr-TR";
                 license.RequestAuthorizationCodeForActivationEx(url, email.ToUpperInvariant(), string.Empty, pc, EAuthProvider.Google, "token", out reply);
+                info = new LicenseInfo(); license.ParseResults(reply, ref info, ref message);
+                Assert.NotEmpty(info.AuthorizationCode);
+                // and when the provider names it in capitals (ToLower made its I a dotless i)
+                license.RequestAuthorizationCodeForActivationEx(url, email, string.Empty, pc, EAuthProvider.Google, "token", out reply);
                 info = new LicenseInfo(); license.ParseResults(reply, ref info, ref message);
                 Assert.NotEmpty(info.AuthorizationCode);
             }
