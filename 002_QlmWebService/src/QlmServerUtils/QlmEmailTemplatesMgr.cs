@@ -1298,7 +1298,7 @@ namespace QlmServerUtils
                 string items = ReplaceItemVariables(context, ItemTemplate, actions, htmlFormat, out firstDbRow);
                 // The tag is matched case-insensitively here, so a tag written in a different case
                 // in the template is still replaced.
-                result = ReplaceString(result, ITEM_TEMPLATE_TAG, items, StringComparison.CurrentCultureIgnoreCase);
+                result = ReplaceString(result, ITEM_TEMPLATE_TAG, items, StringComparison.OrdinalIgnoreCase);
 
                 if (firstDbRow != null)
                 {

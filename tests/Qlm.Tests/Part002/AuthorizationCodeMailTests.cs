@@ -33,7 +33,7 @@ namespace Qlm.Tests.Part002
             // the key sold to the customer: its UserID is the customer number the server gives (QlmDbUtils.FindUserByEmail)
             ServerDb.Scalar("UPDATE LicenseKeys SET UserID=(SELECT CustomerID FROM Customers WHERE Email=@e) WHERE ActivationKey=@k", ("@e", email), ("@k", key));
             ServerDb.SetProperty("", QlmServerHelper.QlmOptions.OPT_EMAILSERVER_LOGIN, template);
-            ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your code', '<p>Code: %AuthorizationCode%.</p>')", ("@t", template + ".html"));
+            ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'Your code', '<p>Code: %AuthorizationCode%.</p>%itemtemplate%')", ("@t", template + ".html"));
             try
             {
                 var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
@@ -59,9 +59,12 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("UPDATE Customers SET Mobile='+15551234567' WHERE Email=@e; DELETE FROM AuthTempCodes WHERE ComputerID=@p; " +
                     "DELETE FROM ServerProperties WHERE Category='smtp'", ("@e", email), ("@p", pc + "M"));
 
+                license.CultureName = "tr-TR";
                 string mail = await Mail(() => { license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out string reply); return Task.FromResult(reply); });
 
                 Assert.Contains("RCPT TO:<" + email + ">", mail);
+                // Session 31: the item tag typed with the other I is replaced under Turkish rules too
+                Assert.DoesNotContain("%itemtemplate%", mail);
                 string code = Regex.Match(mail, "Code: ([0-9]+)\\.").Groups[1].Value;
                 Assert.Equal((long)AuthMethod.Email, Convert.ToInt64(ServerDb.Scalar("SELECT AuthMethod FROM AuthTempCodes WHERE AuthCode=@c AND ComputerID=@p", ("@c", code), ("@p", pc))));
                 license.ActivateLicenseByAuthorizationCodeEx2(url, code, pc, "box", "6.0.00", string.Empty, string.Empty, email, true, out string first);
