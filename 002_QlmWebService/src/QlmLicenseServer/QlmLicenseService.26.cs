@@ -128,6 +128,7 @@ namespace QlmLicenseServer
             response = String.Empty;
 
             IsResult isResult = new IsResult();
+            System.Data.Common.DbConnection cn = null;
 
             try
             {
@@ -161,7 +162,7 @@ namespace QlmLicenseServer
                 else
                 {
                     rowsAffected = 0;
-                    System.Data.Common.DbConnection cn = QlmLicenseServiceRest.GetConnection(qlmContext);
+                    cn = QlmLicenseServiceRest.GetConnection(qlmContext);
                     System.Data.Common.DbCommand cm = ZallaTra.ZallaTraFactory.CreateCommand(cn);
                     try
                     {
@@ -192,6 +193,7 @@ namespace QlmLicenseServer
             }
             finally
             {
+                ZallaTra.ZallaTraFactory.CloseConnection(cn);
                 isResult.WriteFullEndElement();
                 response = isResult.GetResult();
             }
@@ -203,6 +205,7 @@ namespace QlmLicenseServer
             response = String.Empty;
 
             IsResult isResult = new IsResult();
+            System.Data.Common.DbConnection cn = null;
 
             try
             {
@@ -235,7 +238,7 @@ namespace QlmLicenseServer
                 else
                 {
                     rowsAffected = 0;
-                    System.Data.Common.DbConnection cn = QlmLicenseServiceRest.GetConnection(qlmContext);
+                    cn = QlmLicenseServiceRest.GetConnection(qlmContext);
                     System.Data.Common.DbCommand cm = ZallaTra.ZallaTraFactory.CreateCommand(cn);
                     try
                     {
@@ -266,6 +269,7 @@ namespace QlmLicenseServer
             }
             finally
             {
+                ZallaTra.ZallaTraFactory.CloseConnection(cn);
                 isResult.WriteFullEndElement();
                 response = isResult.GetResult();
             }
@@ -279,6 +283,7 @@ namespace QlmLicenseServer
             response = String.Empty;
 
             IsResult isResult = new IsResult();
+            System.Data.Common.DbConnection cn = null;
 
             try
             {
@@ -309,7 +314,7 @@ namespace QlmLicenseServer
                 }
                 else
                 {
-                    System.Data.Common.DbConnection cn = QlmLicenseServiceRest.GetConnection(qlmContext);
+                    cn = QlmLicenseServiceRest.GetConnection(qlmContext);
                     System.Data.Common.DbCommand cm = ZallaTra.ZallaTraFactory.CreateCommand(cn);
                     string sql = string.Empty;
                     try
@@ -344,6 +349,7 @@ namespace QlmLicenseServer
             }
             finally
             {
+                ZallaTra.ZallaTraFactory.CloseConnection(cn);
                 isResult.WriteFullEndElement();
                 response = isResult.GetResult();
             }

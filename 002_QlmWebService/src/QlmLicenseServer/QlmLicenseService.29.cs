@@ -232,6 +232,7 @@ namespace QlmLicenseServer
         public static void GetNonInstalledOrdersCountEx(QlmContext qlmContext, string eFilter, out string response)
         {
             Brilanor.IsResult scd = new Brilanor.IsResult();
+            DbConnection cn = null;
             try
             {
                 LogEvent(qlmContext, "AdminGetNonInstalledOrdersCountEx", 6050, QlmEventType.Information, "Admin Portal", string.Empty, "Start");
@@ -257,7 +258,7 @@ namespace QlmLicenseServer
                 {
                     sql = string.Format("{0} AND {1}", sql, filter);
                 }
-                DbConnection cn = QlmRestService.QlmLicenseServiceRest.GetConnection(qlmContext);
+                cn = QlmRestService.QlmLicenseServiceRest.GetConnection(qlmContext);
                 DbCommand cmd = null;
                 cmd = ZallaTra.ZallaTraFactory.CreateCommand(cn);
                 cmd.CommandText = sql;
@@ -279,6 +280,7 @@ namespace QlmLicenseServer
             }
             finally
             {
+                ZallaTra.ZallaTraFactory.CloseConnection(cn);
                 scd.WriteFullEndElement();
                 response = scd.GetResult();
             }

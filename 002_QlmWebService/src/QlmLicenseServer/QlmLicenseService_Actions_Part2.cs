@@ -29,6 +29,7 @@ namespace QlmLicenseServer
 
             int rowsAffected = 0;
             IsResult qlmResult = new IsResult();
+            DbConnection dbConnection = null;
 
             try
             {
@@ -40,7 +41,7 @@ namespace QlmLicenseServer
                     return;
                 }
 
-                DbConnection dbConnection = QlmLicenseServiceRest.GetConnection(qlmContext);
+                dbConnection = QlmLicenseServiceRest.GetConnection(qlmContext);
 
                 rowsAffected = QlmDbUtils.ResolveIllegalComputer(qlmContext, dbConnection, activationKey, computerKey);
 
@@ -67,6 +68,7 @@ namespace QlmLicenseServer
             }
             finally
             {
+                ZallaTraFactory.CloseConnection(dbConnection);
                 qlmResult.WriteFullEndElement();
                 result = qlmResult.GetResult();
             }

@@ -126,11 +126,27 @@ namespace Qlm.Tests.Part002
                 Assert.DoesNotContain("<error", reply);
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationAttempts WHERE ComputerID=@a", ("@a", gone))));
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationAttempts WHERE ComputerID=@b", ("@b", kept))));
+                // Session 31: this delete, its twins and two more admin jobs close the connection they open (left to a collection,
+                // 60 side by side on a 30-connection database: half did nothing, answered "Ok: 0", an error, or 403)
+                foreach (string op in new[] { "DeleteActivationAttempts", "DeleteEvents", "DeleteAuditTrail", "GetNonInstalledOrdersCountEx" })
+                    await OneConnectionStep(client, $"<{op} xmlns=\"{Ns}\"><eFilter>ID = 0</eFilter></{op}>");
+                await OneConnectionStep(client, $"<ResolveIllegalComputer xmlns=\"{Ns}\"><activationKey>{tag}</activationKey></ResolveIllegalComputer>");
             }
             finally
             {
                 ServerDb.Scalar("DELETE FROM ActivationAttempts WHERE ComputerID IN (@a, @b)", ("@a", gone), ("@b", kept));
             }
+        }
+
+        private static async Task OneConnectionStep(HttpClient client, string operation)
+        {
+            GC.Collect(); GC.WaitForPendingFinalizers();
+            Assert.True(GC.TryStartNoGCRegion(100_000_000));
+            int open = System.IO.Directory.GetFiles("/proc/self/fd").Length; // (a connection: a socket)
+            Assert.DoesNotContain("<error", await SoapSelectorTests.Post(client, operation));
+            int after = System.IO.Directory.GetFiles("/proc/self/fd").Length;
+            GC.EndNoGCRegion();
+            Assert.InRange(after, 0, open);
         }
     }
 }
