@@ -138,15 +138,7 @@ namespace Qlm.Tests.Part002
             }
         }
 
-        private static async Task OneConnectionStep(HttpClient client, string operation)
-        {
-            GC.Collect(); GC.WaitForPendingFinalizers();
-            Assert.True(GC.TryStartNoGCRegion(100_000_000));
-            int open = System.IO.Directory.GetFiles("/proc/self/fd").Length; // (a connection: a socket)
-            Assert.DoesNotContain("<error", await SoapSelectorTests.Post(client, operation));
-            int after = System.IO.Directory.GetFiles("/proc/self/fd").Length;
-            GC.EndNoGCRegion();
-            Assert.InRange(after, 0, open);
-        }
+        private static Task OneConnectionStep(HttpClient client, string operation) =>
+            ServerDb.AssertNoConnectionLeft(async () => Assert.DoesNotContain("<error", await SoapSelectorTests.Post(client, operation)));
     }
 }

@@ -93,13 +93,7 @@ namespace Qlm.Tests.Part002
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k AND ComputerName='box2'", ("@k", key))));
             // Session 31: a validation closes the connection its fraud check opens (left to a collection, the database ran out
             // of connections under load and validations failed)
-            GC.Collect(); GC.WaitForPendingFinalizers();
-            Assert.True(GC.TryStartNoGCRegion(100_000_000));
-            int open = System.IO.Directory.GetFiles("/proc/self/fd").Length; // (a connection: a socket)
-            await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\"}");
-            int after = System.IO.Directory.GetFiles("/proc/self/fd").Length;
-            GC.EndNoGCRegion();
-            Assert.InRange(after, 0, open); // (a pool may close an idle socket meanwhile)
+            await ServerDb.AssertNoConnectionLeft(() => Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\"}"));
             // Session 28: and validations while other requests reload the product list (as after a products upload) find the
             // key's product (the list was read unlocked while a reload cleared and filled it: not found, or it changed)
             var checks = Task.WhenAll(Enumerable.Range(0, 8).Select(_ => Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" +

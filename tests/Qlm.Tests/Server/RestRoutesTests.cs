@@ -141,13 +141,7 @@ namespace Qlm.Tests.Server
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
             // Session 31: the activation closes the connection its fraud check opens (left to a collection, the database
             // ran out of connections under load and activations failed)
-            GC.Collect(); GC.WaitForPendingFinalizers();
-            Assert.True(GC.TryStartNoGCRegion(100_000_000));
-            int open = System.IO.Directory.GetFiles("/proc/self/fd").Length; // (a connection: a socket)
-            await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product + "\",\"productID\":" + product + "}");
-            int after = System.IO.Directory.GetFiles("/proc/self/fd").Length;
-            GC.EndNoGCRegion();
-            Assert.InRange(after, 0, open); // (a pool may close an idle socket meanwhile)
+            await ServerDb.AssertNoConnectionLeft(() => Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product + "\",\"productID\":" + product + "}"));
 
             // Session 22: the computer key of "Jürgen-PC" is refused on "Järgen-PC" (the library's written step gave the
             // engine the ID as such, where every copy Base64-encodes a non-ASCII one: the engine read both alike).
@@ -342,13 +336,7 @@ namespace Qlm.Tests.Server
             Assert.Equal("PC-" + product + "/1", ServerDb.Scalar("SELECT CONCAT(ComputerID, '/', ActivationCount) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
             // Session 31 (review): the dashboard's licence info closes the connection its fraud check opens (left to a
             // collection, 40 side by side on a 30-connection database: 18 answered "Too many connections")
-            GC.Collect(); GC.WaitForPendingFinalizers();
-            Assert.True(GC.TryStartNoGCRegion(100_000_000));
-            int open = System.IO.Directory.GetFiles("/proc/self/fd").Length; // (a connection: a socket)
-            await Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}");
-            int after = System.IO.Directory.GetFiles("/proc/self/fd").Length;
-            GC.EndNoGCRegion();
-            Assert.InRange(after, 0, open);
+            await ServerDb.AssertNoConnectionLeft(() => Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
         });
 
         // Customers: AddUser adds the customer under the next customer id.
@@ -497,13 +485,7 @@ namespace Qlm.Tests.Server
         {
             string json = "{\"eCustomSearch\":\"\",\"recentOrdersPeriod\":7,\"upcomingRenewalsPeriod\":7}";
             Assert.Contains("<TotalLicenses>", await Post(client, "GetDashboardInfo", json));
-            GC.Collect(); GC.WaitForPendingFinalizers();
-            Assert.True(GC.TryStartNoGCRegion(100_000_000));
-            int open = System.IO.Directory.GetFiles("/proc/self/fd").Length;
-            await Post(client, "GetDashboardInfo", json);
-            int after = System.IO.Directory.GetFiles("/proc/self/fd").Length;
-            GC.EndNoGCRegion();
-            Assert.InRange(after, 0, open);
+            await ServerDb.AssertNoConnectionLeft(() => Post(client, "GetDashboardInfo", json));
         });
     }
 }

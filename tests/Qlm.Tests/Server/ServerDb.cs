@@ -14,6 +14,19 @@ namespace Qlm.Tests.Server
         public static string OdbcConnectionString =>
             Environment.GetEnvironmentVariable("QLM_TEST_ODBC") ?? "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm;Option=2";
 
+        /// <summary>Runs the call with the collector paused and asserts that it leaves no more open handles than before (a
+        /// connection left open is a socket; a pool may close an idle one meanwhile).</summary>
+        public static async System.Threading.Tasks.Task AssertNoConnectionLeft(Func<System.Threading.Tasks.Task> call)
+        {
+            GC.Collect(); GC.WaitForPendingFinalizers();
+            Xunit.Assert.True(GC.TryStartNoGCRegion(100_000_000));
+            int open = Directory.GetFiles("/proc/self/fd").Length;
+            await call();
+            int after = Directory.GetFiles("/proc/self/fd").Length;
+            GC.EndNoGCRegion();
+            Xunit.Assert.InRange(after, 0, open);
+        }
+
         public static string RepoFile(string relativePath)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
