@@ -814,3 +814,9 @@ ALTER TABLE `EventLog` MODIFY `Details` LONGTEXT;
 -- one (LogToAuditTrail 3000; a portal organisation edit with long notes lost its audit row). Also on a database made before
 -- (session 27, review: the CREATE line alone left its TEXT).
 ALTER TABLE `AuditTrail` MODIFY `EventDescription` LONGTEXT;
+
+-- part 002 (session 32)
+-- An install's history gets a row with its previous values at each change of its licence key (the first commit's
+-- AnalyticsUpdateInstall, no look-up first); a primary key on InstallID refused the second change's row (only logged).
+ALTER TABLE `AnalyticsInstallsHistory` DROP INDEX IF EXISTS `PRIMARY`,
+  ADD INDEX IF NOT EXISTS `IX_AnalyticsInstallsHistory_InstallID` (`InstallID`);

@@ -46,6 +46,14 @@ namespace Qlm.Tests.Part002
             Assert.NotNull(analytics.GetInstallsByDay(string.Empty, "InstalledDate", out message));
             Assert.Null(analytics.GetUsersPerDay(string.Empty, "InstalledDate", out message));
             Assert.False(string.IsNullOrWhiteSpace(message));
+            // Session 32: each change of an install's key keeps its previous values in the install's history (the second was refused)
+            var http = new System.Net.Http.HttpClient();
+            string form = url + "/AnalyticsAddInstallHttp?is_computerID=PC-H&is_computerName=box&is_productname=Demo&is_majorversion=1" +
+                "&is_minorversion=0&is_swversion=1.0&is_pckey=C1&is_avkey=K1";
+            string added = System.Xml.Linq.XDocument.Parse(http.GetStringAsync(form).Result).Root.Element("installid").Value;
+            foreach (string key in new[] { "K2", "K3" })
+                http.GetStringAsync(form.Replace("AddInstall", "UpdateInstall").Replace("K1", key) + "&is_installid=" + added).Wait();
+            Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AnalyticsInstallsHistory WHERE InstallID=@id", ("@id", added))));
 
             // Session 19: analytics switched off by the admin (server property EnableAnalytics, SetServerProperties) refuses
             // the updates and deletes (the switch was read as a property "true" (or "EnableAnalytics") of a category EnableAnalytics).
