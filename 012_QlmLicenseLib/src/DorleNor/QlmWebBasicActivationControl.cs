@@ -1379,7 +1379,8 @@ namespace DorleNor
             {
                 QlmUtility.InitializeLicenseObject(baseProps);
 
-                licenseKey = _textBoxLicenseKey.Text.Trim();
+                // Without the dashes and blanks of the shown groups: the licence server looks the key up as it keeps it.
+                licenseKey = QlmUtility.StripFormattingCharacters(_textBoxLicenseKey.Text);
                 QlmUtility.ActivateLicense(baseProps.license, baseProps.QlmWebServiceUrl, licenseKey, computerID,
                     QlmUtility.GetComputerName(), baseProps.QlmVersion, qlmUserData, ref response);
                 licenseInfo = new QlmLicenseLib.LicenseInfo();

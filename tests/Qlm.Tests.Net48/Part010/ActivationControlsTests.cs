@@ -240,6 +240,17 @@ public class ActivationControlsTests
                 string stored = string.Empty, computerKey = string.Empty;
                 control.baseProps.license.ReadKeys(ref stored, ref computerKey);
                 Assert.Equal(string.Empty, stored);
+                // typed in groups, as the control shows a key: the licence server gets the key without dashes, as it keeps
+                // keys (with them it found no record for the key, and did not activate it)
+                var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
+                var server = WizardTests.LicenceServerOfTheTest(path => string.Empty, null, out string url, bodies);
+                control.QlmWebServiceUrl = url;
+                object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control.baseProps.license);
+                utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false); // encrypted, they would need the hidden key
+                Type(control, "_textBoxLicenseKey", key.Insert(10, "-").Insert(5, "-"));
+                control.Activate(null, EventArgs.Empty);
+                server.Stop();
+                Assert.Contains(key, string.Concat(bodies));
                 // offline with this computer's key: the host is told the licence's status (it was the key's: 514)
                 ((RadioButton)typeof(DorleNor.QlmWebBasicActivationControl).GetField("qlmRadioButtonOffline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
                 string thisComputersKey = maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
