@@ -1518,7 +1518,7 @@ namespace QlmLicenseLib
         // From here on every comparison uses the lowered, trimmed copy. Patterns added through
         // UniqueSystemIdentifierExceptions are lowered for the same reason, so they are matched
         // against lower-case text.
-        identifier = identifier.ToLower().Trim();
+        identifier = identifier.ToLowerInvariant().Trim();
 
         // A value of up to two characters is too short to tell machines apart. For example, " 0 "
         // trims to "0", length 1, and is rejected.
@@ -1606,7 +1606,7 @@ namespace QlmLicenseLib
         // Exact matches ignore case, so "OEM" and "oem" are both rejected.
         foreach (string invalidSystemIdentifierExactMatch in invalidUniqueSystemIdentifiersExactMatch2)
         {
-          if (String.Compare(invalidSystemIdentifierExactMatch, identifier, true) == 0) 
+          if (String.Compare(invalidSystemIdentifierExactMatch, identifier, StringComparison.OrdinalIgnoreCase) == 0) 
           {
             return false; 
           }
@@ -1668,7 +1668,7 @@ namespace QlmLicenseLib
           exceptionsUniqueSystemIdentifiers = new List<string>();
           foreach (var exception in exceptionsUniqueSystemIdentifiersArr)
           {
-            exceptionsUniqueSystemIdentifiers.Add(exception.ToLower());
+            exceptionsUniqueSystemIdentifiers.Add(exception.ToLowerInvariant());
           }
         }
       }

@@ -15,6 +15,18 @@ namespace Qlm.Tests
         {
             var hardware = new QlmHardware();
             Assert.False(hardware.IsValidIdentifier1("XXXXXXXXXXXX"));
+            // Session 32: under Turkish rules too (there I lowers to a dotless i, so the placeholders and the host's
+            // exception patterns written with an I passed)
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try
+            {
+                Assert.False(hardware.IsValidIdentifier1("TO BE FILLED BY O.E.M."));
+                Assert.False(hardware.IsValidIdentifier2("CHASSISSERIALNUMBER"));
+                hardware.UniqueSystemIdentifierExceptions = "^VMI";
+                Assert.False(hardware.IsValidIdentifier1("vmi-0042"));
+            }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         }
     }
 }
