@@ -399,7 +399,7 @@ namespace QlmLicenseLib
                     // "Demo" gives the ProgramData path followed by "\Demo". A null ProductName or
                     // GUID becomes an empty string.
                     folder = Regex.Replace(folder, "%ProductName%", this.ProductName ?? string.Empty, RegexOptions.IgnoreCase);
-                    folder = Regex.Replace(folder, "%Guid%", this.GUID ?? string.Empty, RegexOptions.IgnoreCase);
+                    folder = Regex.Replace(folder, "%Guid%", this.GUID ?? string.Empty, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
                     folder = Environment.ExpandEnvironmentVariables(folder);
                 }
 
@@ -418,7 +418,7 @@ namespace QlmLicenseLib
                 else
                 {
                     filename = Regex.Replace(filename, "%ProductName%", this.ProductName ?? string.Empty, RegexOptions.IgnoreCase);
-                    filename = Regex.Replace(filename, "%Guid%", this.GUID ?? string.Empty, RegexOptions.IgnoreCase);
+                    filename = Regex.Replace(filename, "%Guid%", this.GUID ?? string.Empty, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
                     filename = Environment.ExpandEnvironmentVariables(filename);
                 }
 

@@ -280,6 +280,24 @@ public class WizardTests
                 wizard.QlmEncryptLicenseKeysInStore = false; // encrypted, they would need the hidden key
             },
             (wizard, page) => Assert.Contains(computerKey, System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "license.txt"))));
+        // Session 32: the folder and file named by the wizard's GUID token in capitals, under Turkish rules (I is no
+        // capital of i there): the token was left as it stood, so every product so set shared one folder and file
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+        try
+        {
+            ActivateOffline(46, "WizardCommonData", publicKey, activationKey, computerKey,
+                wizard =>
+                {
+                    wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
+                    wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFileCommonData;
+                    wizard.QlmStoreKeysCommonDataFolder = System.IO.Path.Combine(folder, "%GUID%");
+                    wizard.QlmStoreKeysCommonDataFilename = "%GUID%.txt";
+                    wizard.QlmEncryptLicenseKeysInStore = false;
+                },
+                (wizard, page) => Assert.Contains(computerKey, System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "WizardCommonDataTest", "WizardCommonDataTest.txt"))));
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
     }
 
     // Release of the stored keys (as an offline activation stores them) through the deactivation page's Deactivate
