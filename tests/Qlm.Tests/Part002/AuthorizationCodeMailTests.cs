@@ -56,6 +56,12 @@ namespace Qlm.Tests.Part002
                 ServerDb.SetProperty("smtp", "smtpPort", "1");
                 license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc + "M", out string unsent);
                 Assert.DoesNotContain("DSI_RESULT_AUTHCODE_SENT_EMAIL", unsent);
+                // Session 32: the code is stored also when another key's pending code is the same number (here each one is)
+                ServerDb.Scalar("INSERT IGNORE INTO AuthTempCodes (ActivationKey, AuthCode, ExpiryDate, FailedAttempts) " +
+                    "SELECT 'S32OTHER', seq, UTC_TIMESTAMP() + INTERVAL 1 DAY, 0 FROM seq_1000_to_999998");
+                try { license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc + "M", out unsent); }
+                finally { ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE ActivationKey='S32OTHER'"); }
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE ComputerID=@p", ("@p", pc + "M"))));
                 ServerDb.Scalar("UPDATE Customers SET Mobile='+15551234567' WHERE Email=@e; DELETE FROM AuthTempCodes WHERE ComputerID=@p; " +
                     "DELETE FROM ServerProperties WHERE Category='smtp'", ("@e", email), ("@p", pc + "M"));
 
