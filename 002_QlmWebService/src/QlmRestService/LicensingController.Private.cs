@@ -594,6 +594,14 @@ namespace QlmRestService
                                 // PCID on other servers are kept apart by the in-progress marker.
                                 lock (lockUpdateRecord)
                                 {
+                                    // A trial is counted again now: another key's trial may have been activated on this computer since the count above.
+                                    if (QlmLicenseLib.QlmLicense.IsLicenseModelTrialLicense(licenseModel) && GetServerProperty(qlmContext, "key_activation_service", "enforceMaxTrialsWhenActivating", QlmWebService.Properties.Settings.Default.enforceMaxTrialsWhenActivating)
+                                        && ExceedsNumberOfTrialLicensesPerClient(qlmContext, activationKey, pcid, computerName, productID, out validationResult))
+                                    {
+                                        WriteActivationAuditRecord(qlmContext, activationKey, pcid, computerName, validationResult, QlmAuditTrailMgr.EAuditTrailIdentifier.Server_Activation_FailedAttempt_ExceededTrials);
+                                        isResult.WriteError(validationResult, (int)QlmLicenseLib.EServerErrorCode.License_ExceededNumberOfTrialLicensesPerClient);
+                                        return;
+                                    }
                                     // A new computer takes its seat from the seats left now, not when the row was read:
                                     // another computer's activation of this key may have taken one since.
                                     if (!alreadyActive)

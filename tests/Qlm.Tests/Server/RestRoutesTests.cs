@@ -289,6 +289,18 @@ namespace Qlm.Tests.Server
             foreach (var (k, pc) in new[] { (first, "Jürgen-PC"), (second, "Jurgen-PC") })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"" + pc +
                     product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
+
+            // Session 32: of two trials activated at once on one computer (one allowed) one is refused (each counted the computer's
+            // trials before either was written: both were activated)
+            (first, second) = (XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim(),
+                XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim());
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
+            using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
+            hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES LicenseKeys READ", hold).ExecuteNonQuery();
+            var atOnce = Task.WhenAll(Array.ConvertAll(new[] { first, second }, k => Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
+                "\",\"pcid\":\"PCC-" + product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}")));
+            await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(string.Concat(await atOnce), "<pckey>[A-Z0-9]+</pckey>"));
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
