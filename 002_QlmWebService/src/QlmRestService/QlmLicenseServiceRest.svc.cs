@@ -381,9 +381,10 @@ namespace QlmRestService
         }
 
 
+        static object lockAuthCode = new object();
         /// <summary>
         /// Second step: decrypts the code, resolves it to its activation key and activates that key
-        /// for this computer. The code is deleted after activation so it cannot be used again.
+        /// for this computer. The code is deleted with its lookup, before activation, so it cannot be used again.
         /// </summary>
         public static void ActivateKeyByAuthorizationCode(QlmServerHelper.QlmContext qlmContext, string eAuthCode, string pcid, string computerName, int productID, int majorVersion, int minorVersion, string qlmVersion, string userData1, string affiliateID, int computerType, string email, string clientVersion, bool incrementActivationCount, out string response)
         {
@@ -419,7 +420,13 @@ namespace QlmRestService
                         // which reports TooManyFailedAttempts once the limit is reached.
                         authCodeMaxAttempts = GetServerProperty(qlmContext, QlmServerHelper.QlmOptions.OPT_RESEND_AUTH_CODE_MAX_ATTEMPTS, 5);
                         acMgr = new QlmServerUtils.QlmAuthorizationCodeMgr(qlmContext, authCodeMaxAttempts, QlmWebService.Properties.Settings.Default.loggingLevel);
-                        acResult = acMgr.GetActivationKey(decAuthorizationCode, out activationKey, out errorMessage);
+                        // The code is taken with its lookup, under one lock: two requests with one code at once were both activated.
+                        lock (lockAuthCode)
+                        {
+                            acResult = acMgr.GetActivationKey(decAuthorizationCode, out activationKey, out errorMessage);
+                            if (acResult == QlmServerUtils.QlmAuthorizationCodeMgr.EAuthorizationCodeResult.Success)
+                                acMgr.DeleteAuthorizationCode(decAuthorizationCode, activationKey, out errorMessage);
+                        }
                         if (acResult != QlmServerUtils.QlmAuthorizationCodeMgr.EAuthorizationCodeResult.Success)
                         {
                             if (acResult == QlmServerUtils.QlmAuthorizationCodeMgr.EAuthorizationCodeResult.NotFound)
@@ -443,9 +450,6 @@ namespace QlmRestService
                         {
                             // all good, found the activation key matching the authorization code
                             _ActivateKeyForUser(qlmContext, result, activationKey, email, pcid, computerName, productID, majorVersion, minorVersion, qlmVersion, userData1, affiliateID, computerType, true, incrementActivationCount, clientVersion, true, string.Empty);
-
-                            // delete the authorization code we used to be safe...
-                            acMgr.DeleteAuthorizationCode(decAuthorizationCode, activationKey, out errorMessage);
                         }
                     }
                     else

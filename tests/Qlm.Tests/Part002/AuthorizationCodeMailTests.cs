@@ -73,6 +73,17 @@ namespace Qlm.Tests.Part002
                 Assert.DoesNotContain("DSI_AUTHCODE", first);
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE AuthCode=@c", ("@c", code))));
                 Assert.Contains("DSI_AUTHCODE_NOT_FOUND", second);
+                // Session 32: a code sent from two computers at once activates one of them (a 3-seat key: both were activated)
+                string seats = XDocument.Parse(await Post(http, url + "/IssueActivationKey", RestRoutesTests.IssueJson(product).Replace("\"quantity\":1",
+                    "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+                ServerDb.Scalar("INSERT INTO AuthTempCodes (ActivationKey, AuthCode, ExpiryDate, FailedAttempts, ComputerID, AuthMethod) " +
+                    "VALUES (@k, @c, UTC_TIMESTAMP() + INTERVAL 1 DAY, 0, @p, 1)", ("@k", seats), ("@c", code), ("@p", pc));
+                using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
+                hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES AuthTempCodes READ", hold).ExecuteNonQuery();
+                var atOnce = Task.WhenAll(Array.ConvertAll(new[] { "A", "B" }, id => Post(http, url + "/ActivateKeyByAuthorizationCode", "{\"eAuthCode\":\"" + code +
+                    "\",\"pcid\":\"" + pc + id + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}")));
+                await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
+                Assert.Single(await atOnce, r => r.Contains("<pckey>"));
             }
             finally
             {
