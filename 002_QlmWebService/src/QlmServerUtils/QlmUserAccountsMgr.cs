@@ -21,6 +21,7 @@ namespace QlmServerUtils
         private readonly QlmContext qlmContext;
         private readonly int licenseCount;
         private readonly int loggingLevel;
+        private static readonly object addLock = new object();
 
         /// <param name="licenseCount">The portal licences the server holds (-1: not counted).</param>
         public QlmUserAccountsMgr(QlmContext qlmContext, int licenseCount, int loggingLevel, QlmIdentityUserManager identityManager)
@@ -73,7 +74,10 @@ namespace QlmServerUtils
                 SecurityAnswer = ua.SecurityAnswer ?? string.Empty,
                 AffiliateID = ua.AffiliateID ?? string.Empty,
             };
-            IdentityResult r = Users.CreateAsync(user, ua.Password).GetAwaiter().GetResult();
+            IdentityResult r;
+            // the store's unique-e-mail check and its insert, under one lock: two accounts of one e-mail added at once were both stored
+            lock (addLock)
+                r = Users.CreateAsync(user, ua.Password).GetAwaiter().GetResult();
             if (!r.Succeeded)
             {
                 message = Errors(r);

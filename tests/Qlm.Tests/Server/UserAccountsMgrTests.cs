@@ -29,7 +29,7 @@ namespace Qlm.Tests.Server
         // User accounts (AddUser/UpdateUser of the admin tools, the server's AddAspUserAccount): an account is created
         // in MariaDB's identity store with its vendor profile, read back, and a second account of the same name refused.
         [Fact]
-        public void UserAccountIsCreatedAndReadBack()
+        public async System.Threading.Tasks.Task UserAccountIsCreatedAndReadBack()
         {
             ServerDb.LoadSchema();
             using var factory = Server();
@@ -53,6 +53,14 @@ namespace Qlm.Tests.Server
             Assert.NotEqual(DBNull.Value, ServerDb.Scalar("SELECT LockoutEnd FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
             Assert.True(mgr.UpdateAspUserAccount(new QlmUserAccount { UserName = name, Email = ua.Email, VendorID = "V7" }, ref message), message);
             Assert.Equal("Q?", ServerDb.Scalar("SELECT SecurityQuestion FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
+            // Session 32: of two accounts of one e-mail added at once (two uploads) one is refused (both were stored)
+            using var scope2 = factory.Services.CreateScope();
+            using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
+            hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES AspNetUsers READ", hold).ExecuteNonQuery();
+            var adds = System.Threading.Tasks.Task.WhenAll(Array.ConvertAll(new[] { (mgr, "c"), (Manager(scope2.ServiceProvider), "d") }, m => System.Threading.Tasks.Task.Run(() =>
+                m.Item1.AddAspUserAccount(new QlmUserAccount { UserName = name + m.Item2, Password = ua.Password, Email = "o" + ua.Email }, ref message))));
+            await System.Threading.Tasks.Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
+            Assert.Single(await adds, s => s == MembershipCreateStatus.Success);
         }
 
         // The customer site's password update: the new password is taken only when the previous one matches.
