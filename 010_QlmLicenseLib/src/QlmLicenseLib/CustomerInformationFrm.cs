@@ -128,7 +128,7 @@ namespace QlmLicenseLib
                     // was just parsed.
                     this.license.ActivateLicenseForUser(
                         this.webServiceUrl,
-                        this.maskedTextBoxLicenseKey.Text,
+                        DorleNor.QlmUtility.StripFormattingCharacters(this.maskedTextBoxLicenseKey.Text),
                         this.textBoxKeyEmail.Text,
                         this.computerId,
                         Environment.MachineName,

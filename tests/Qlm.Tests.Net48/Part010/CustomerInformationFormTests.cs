@@ -33,6 +33,22 @@ public class CustomerInformationFormTests
             Assert.True(form.Show(PlainLicense(), "http://127.0.0.1:9/api/v1/QlmApi", "PC-ONE", string.Empty, null, out string response));
             Assert.Contains("127.0.0.1:9", response);
         }
+        // the customer added, the key typed in groups is activated without its dashes, as the licence server keeps keys
+        // (with them part 002's server found no record for the key, and did not activate it)
+        var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        var server = WizardTests.LicenceServerOfTheTest(path => "<ZenvoTor><result>Res_CustomerAdded</result></ZenvoTor>", null, out string url, bodies);
+        using (var form = new CustomerInformationFrm())
+        {
+            form.Shown += (s, e) =>
+            {
+                Field<MaskedTextBox>(form, "maskedTextBoxLicenseKey").Text = "A1B2C-D3E4F";
+                Field<TextBox>(form, "textBoxKeyEmail").Text = "user@example.test";
+                Field<Button>(form, "buttonOk").PerformClick();
+            };
+            form.Show(PlainLicense(), url, "PC-ONE", string.Empty, null, out _);
+        }
+        server.Stop();
+        Assert.Contains("A1B2CD3E4F", string.Concat(bodies));
     }
 
     [Fact]
