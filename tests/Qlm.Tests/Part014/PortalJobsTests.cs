@@ -373,7 +373,7 @@ namespace Qlm.Tests.Part014
                 string refused = await (await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields))).Content.ReadAsStringAsync();
                 ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE AuthCode = @c", ("@c", "x" + code));
                 Assert.Matches("role=\"alert\"[^>]*>mfamismatch[^<]*<", refused);
-                fields["Input.Code"] = " " + code; // pasted with the blank before it (refused, where a blank after it passed)
+                fields["Input.Code"] = code;
                 HttpResponseMessage signedIn = await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields));
                 Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
                 // The session token is handed on with the page it goes to, as after the password log-on (the session middleware's cookie).

@@ -374,8 +374,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
                 // Validate the MFA code
                 var isResult = new Brilanor.IsResult();
                 // Returns false on any rejection and writes the reason into isResult. The user is
-                // signed in only after this returns true. The code goes without the blanks pasted with it, as LoginWith2fa's.
-                var success = CodeGeneralizations(Input.Code.Replace(" ", string.Empty), user.Email, isResult);
+                // signed in only after this returns true.
+                var success = CodeGeneralizations(Input.Code, user.Email, isResult);
                 
                 if (!success)
                 {
