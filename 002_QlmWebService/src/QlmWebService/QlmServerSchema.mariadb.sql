@@ -820,8 +820,3 @@ ALTER TABLE `AuditTrail` MODIFY `EventDescription` LONGTEXT;
 -- AnalyticsUpdateInstall, no look-up first); a primary key on InstallID refused the second change's row (only logged).
 ALTER TABLE `AnalyticsInstallsHistory` DROP INDEX IF EXISTS `PRIMARY`,
   ADD INDEX IF NOT EXISTS `IX_AnalyticsInstallsHistory_InstallID` (`InstallID`);
--- A key's authorization code is a random number of 4 to 6 digits (RequestAuthorizationCodeForActivation), made with no
--- look-up of other keys' codes, and the first commit's readers take several keys' rows of one code (GetActivationKey,
--- DeleteEntry by code and key): a primary key on AuthCode refused a code that another key's pending code already held.
-ALTER TABLE `AuthTempCodes` DROP INDEX IF EXISTS `PRIMARY`,
-  ADD INDEX IF NOT EXISTS `IX_AuthTempCodes_AuthCode` (`AuthCode`);

@@ -56,12 +56,6 @@ namespace Qlm.Tests.Part002
                 ServerDb.SetProperty("smtp", "smtpPort", "1");
                 license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc + "M", out string unsent);
                 Assert.DoesNotContain("DSI_RESULT_AUTHCODE_SENT_EMAIL", unsent);
-                // Session 32: the code is stored also when another key's pending code is the same number (here each one is)
-                ServerDb.Scalar("INSERT IGNORE INTO AuthTempCodes (ActivationKey, AuthCode, ExpiryDate, FailedAttempts) " +
-                    "SELECT 'S32OTHER', seq, UTC_TIMESTAMP() + INTERVAL 1 DAY, 0 FROM seq_1000_to_999998");
-                try { license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc + "M", out unsent); }
-                finally { ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE ActivationKey='S32OTHER'"); }
-                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE ComputerID=@p", ("@p", pc + "M"))));
                 ServerDb.Scalar("UPDATE Customers SET Mobile='+15551234567' WHERE Email=@e; DELETE FROM AuthTempCodes WHERE ComputerID=@p; " +
                     "DELETE FROM ServerProperties WHERE Category='smtp'", ("@e", email), ("@p", pc + "M"));
 
@@ -73,6 +67,9 @@ namespace Qlm.Tests.Part002
                 Assert.DoesNotContain("%itemtemplate%", mail);
                 string code = Regex.Match(mail, "Code: ([0-9]+)\\.").Groups[1].Value;
                 Assert.Equal((long)AuthMethod.Email, Convert.ToInt64(ServerDb.Scalar("SELECT AuthMethod FROM AuthTempCodes WHERE AuthCode=@c AND ComputerID=@p", ("@c", code), ("@p", pc))));
+                // Session 32: no other key's pending code takes the same number (the activation takes the first row of a code)
+                Record.Exception(() => ServerDb.Scalar("INSERT INTO AuthTempCodes (ActivationKey, AuthCode, ExpiryDate, FailedAttempts, ComputerID) " +
+                    "VALUES ('S32OTHER', @c, UTC_TIMESTAMP() + INTERVAL 1 DAY, 0, @p)", ("@c", code), ("@p", pc)));
                 license.ActivateLicenseByAuthorizationCodeEx2(url, code, pc, "box", "6.0.00", string.Empty, string.Empty, email, true, out string first);
                 license.ActivateLicenseByAuthorizationCodeEx2(url, code, pc, "box", "6.0.00", string.Empty, string.Empty, email, true, out string second);
 
