@@ -818,7 +818,10 @@ ALTER TABLE `AuditTrail` MODIFY `EventDescription` LONGTEXT;
 -- part 002 (session 32)
 -- An install's history gets a row with its previous values at each change of its licence key (the first commit's
 -- AnalyticsUpdateInstall, no look-up first); a primary key on InstallID refused the second change's row (only logged).
-ALTER TABLE `AnalyticsInstallsHistory` DROP INDEX IF EXISTS `PRIMARY`,
+-- Its key is a numeric ID, as the first commit's backup job pages it (as LicenseKeysHistory): a deleted row of a changed
+-- data set was told by its install, and took the install's other rows with it.
+ALTER TABLE `AnalyticsInstallsHistory` ADD COLUMN IF NOT EXISTS `ID` INT NOT NULL AUTO_INCREMENT FIRST,
+  DROP INDEX IF EXISTS `PRIMARY`, ADD PRIMARY KEY (`ID`),
   ADD INDEX IF NOT EXISTS `IX_AnalyticsInstallsHistory_InstallID` (`InstallID`);
 -- A key's authorization code is a random number of 4 to 6 digits (RequestAuthorizationCodeForActivation), made with no
 -- look-up of other keys' codes, and the first commit's readers take several keys' rows of one code (GetActivationKey,

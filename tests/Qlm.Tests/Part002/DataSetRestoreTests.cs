@@ -78,6 +78,15 @@ namespace Qlm.Tests.Part002
                     reply = Restore(table, computers);
                     Assert.True("PC1".Equals(ServerDb.Scalar($"SELECT GROUP_CONCAT(ComputerID) FROM {table} WHERE {computers.Columns[0]}=@k", ("@k", key))), reply);
                 }
+                // Session 32: one of an install's two history rows (as SELECT * hands them) deleted: the other is kept (both went)
+                ServerDb.Scalar("INSERT INTO AnalyticsInstallsHistory (InstallID, ComputerID) VALUES (@k, 'PC1'), (@k, 'PC2')", ("@k", key));
+                var history = new DataSet().Tables.Add("Table");
+                var select = new MySqlConnector.MySqlDataAdapter("SELECT * FROM AnalyticsInstallsHistory WHERE InstallID=@k ORDER BY ComputerID", ServerDb.ConnectionString);
+                select.SelectCommand.Parameters.AddWithValue("@k", key);
+                select.Fill(history);
+                history.Rows[1].Delete();
+                reply = Restore("AnalyticsInstallsHistory", history);
+                Assert.True("PC1".Equals(ServerDb.Scalar("SELECT GROUP_CONCAT(ComputerID) FROM AnalyticsInstallsHistory WHERE InstallID=@k", ("@k", key))), reply);
             }
             finally
             {
@@ -85,6 +94,7 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", key + "@restore.test"));
                 ServerDb.Scalar("DELETE FROM ComputerProperties WHERE ActivationKey=@k", ("@k", key));
                 ServerDb.Scalar("DELETE FROM AffiliateKeys WHERE AffiliateID=@k", ("@k", key));
+                ServerDb.Scalar("DELETE FROM AnalyticsInstallsHistory WHERE InstallID=@k", ("@k", key));
             }
         }
 
