@@ -160,7 +160,10 @@ namespace QlmServerUtils
             user.SecurityQuestion = ua.SecurityQuestion ?? user.SecurityQuestion; // none sent (the download has none): kept, as the password
             user.SecurityAnswer = ua.SecurityAnswer ?? user.SecurityAnswer;
             user.AffiliateID = ua.AffiliateID ?? string.Empty;
-            IdentityResult r = Users.UpdateAsync(user).GetAwaiter().GetResult();
+            IdentityResult r;
+            // under the add's lock: an update and an add of one e-mail at once were both stored
+            lock (addLock)
+                r = Users.UpdateAsync(user).GetAwaiter().GetResult();
             if (r.Succeeded && !string.IsNullOrEmpty(ua.Password))
             {
                 string token = Users.GeneratePasswordResetTokenAsync(user).GetAwaiter().GetResult();

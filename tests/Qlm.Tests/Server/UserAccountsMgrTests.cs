@@ -61,6 +61,13 @@ namespace Qlm.Tests.Server
                 m.Item1.AddAspUserAccount(new QlmUserAccount { UserName = name + m.Item2, Password = ua.Password, Email = "o" + ua.Email }, ref message))));
             await System.Threading.Tasks.Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
             Assert.Single(await adds, s => s == MembershipCreateStatus.Success);
+            // Session 32 (review): an account updated to an e-mail while another of it is added: one is refused (both were stored)
+            new MySqlConnector.MySqlCommand("LOCK TABLES AspNetUsers READ", hold).ExecuteNonQuery();
+            var update = System.Threading.Tasks.Task.Run(() => mgr.UpdateAspUserAccount(new QlmUserAccount { UserName = name, Email = "p" + ua.Email }, ref message));
+            var add = System.Threading.Tasks.Task.Run(() => Manager(scope2.ServiceProvider).AddAspUserAccount(new QlmUserAccount { UserName = name + "e",
+                Password = ua.Password, Email = "p" + ua.Email }, ref message));
+            await System.Threading.Tasks.Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
+            Assert.NotEqual(await update, await add == MembershipCreateStatus.Success);
         }
 
         // The customer site's password update: the new password is taken only when the previous one matches.
