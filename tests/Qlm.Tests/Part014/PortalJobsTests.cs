@@ -373,6 +373,21 @@ namespace Qlm.Tests.Part014
                 string refused = await (await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields))).Content.ReadAsStringAsync();
                 ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE AuthCode = @c", ("@c", "x" + code));
                 Assert.Matches("role=\"alert\"[^>]*>mfamismatch[^<]*<", refused);
+                // Session 32: one code posted at once from two browsers of the user signs one in (both were signed in)
+                ServerDb.Scalar("INSERT INTO AuthTempCodes (ActivationKey, AuthCode, ExpiryDate, FailedAttempts) VALUES (@e, @c, UTC_TIMESTAMP() + INTERVAL 1 HOUR, 0)", ("@e", user.Email.Replace("-", "")), ("@c", "y" + code));
+                HttpClient[] browsers = { portal.Browser(), portal.Browser() };
+                var posts = new List<FormUrlEncodedContent>();
+                foreach (HttpClient b in browsers)
+                {
+                    await portal.LogOn(b, user.UserName, Password);
+                    posts.Add(new FormUrlEncodedContent(new Dictionary<string, string>(fields) { ["Input.Code"] = "y" + code, ["__RequestVerificationToken"] =
+                        Regex.Match(await b.GetStringAsync("/Account/QlmMFACodeInput"), "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value }));
+                }
+                using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
+                hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES AuthTempCodes READ", hold).ExecuteNonQuery();
+                var atOnce = Task.WhenAll(browsers.Select((b, i) => b.PostAsync("/Account/QlmMFACodeInput", posts[i])));
+                await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
+                Assert.Single(await atOnce, r => r.Headers.TryGetValues("Set-Cookie", out var c) && c.Any(v => v.StartsWith(".AspNetCore.Identity.Application=")));
                 fields["Input.Code"] = " " + code; // pasted with the blank before it (refused, where a blank after it passed)
                 HttpResponseMessage signedIn = await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields));
                 Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));

@@ -21,6 +21,7 @@ namespace QlmPortalNetCore.Components.Account.Pages
     {
         private const string _CName = "QlmMFACodeInput";
         private const string CssScope = "b-1xjphmljue";
+        private static readonly object CodeLock = new object();
 
         private Microsoft.AspNetCore.Identity.SignInManager<QlmServerHelper.Data.ApplicationUser> _signInManager;
         [Inject]
@@ -636,7 +637,16 @@ namespace QlmPortalNetCore.Components.Account.Pages
             {
                 var context = new QlmServerHelper.QlmContext(app.connectionString);
                 var authCodeMgr = new QlmServerUtils.QlmAuthorizationCodeMgr(context, 3, 3);
-                var codeResult = authCodeMgr.GetActivationKey(authCode, out var codeOwnerEmail, out errorMsg);
+                QlmServerUtils.QlmAuthorizationCodeMgr.EAuthorizationCodeResult codeResult;
+                string codeOwnerEmail;
+                // The code is looked up and taken under one lock: one code posted from two browsers at once signed both in.
+                lock (CodeLock)
+                {
+                    codeResult = authCodeMgr.GetActivationKey(authCode, out codeOwnerEmail, out errorMsg);
+                    // A code signs in once (as the server's REST sign-in removes it after its use); another e-mail's code stays.
+                    if (codeResult == QlmServerUtils.QlmAuthorizationCodeMgr.EAuthorizationCodeResult.Success && string.Compare(email?.Replace("-", ""), codeOwnerEmail, StringComparison.OrdinalIgnoreCase) == 0)
+                        authCodeMgr.DeleteAuthorizationCode(authCode, codeOwnerEmail, out _);
+                }
 
                 if (codeResult == QlmServerUtils.QlmAuthorizationCodeMgr.EAuthorizationCodeResult.Success)
                 {
@@ -650,8 +660,6 @@ namespace QlmPortalNetCore.Components.Account.Pages
                     else
                     {
                         result = true;
-                        // A code signs in once (as the server's REST sign-in removes it after its use).
-                        authCodeMgr.DeleteAuthorizationCode(authCode, codeOwnerEmail, out _);
                     }
                 }
                 else
