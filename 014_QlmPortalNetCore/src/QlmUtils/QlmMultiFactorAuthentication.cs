@@ -13,6 +13,7 @@ namespace QlmUtils {
         string mConnectionString;
         int mLoggingLevel;
         QlmServerHelper.QlmContext qlmContext;
+        static readonly object codeLock = new object();
 
         public QlmMultiFactorAuthentication(QlmServerHelper.QlmContext qlmContext, QlmServerUtils.QlmServerPropertyMgr serverPropertyMgr, string communicationEncryptionKey, string connectionString, int loggingLevel) {
             mServerPropertyMgr = serverPropertyMgr;
@@ -27,6 +28,7 @@ namespace QlmUtils {
         public bool SendAuthorizationCode(string uniqueCustomerIdentifier, string customerMobile, string email, string emailTemplate, string accessToken, QlmLicenseLib.EAuthProvider authProvider, Brilanor.IsResult isResult, out bool sentBySms, string QRCodeimage, string encryptedKey) {
             bool result = false;
             sentBySms = false;
+            bool locked = false;
             try {
                 isResult.WriteStartElement("MfaSendAuthorizationCode");
                 if (!String.IsNullOrEmpty(uniqueCustomerIdentifier))
@@ -48,6 +50,8 @@ namespace QlmUtils {
 
                     var exist = false;
 
+                    // The e-mail's code is looked up and stored under one lock: two sends at once for one e-mail each stored a code.
+                    System.Threading.Monitor.Enter(codeLock, ref locked);
                     var row = dbAdapter.GetDataByActivationKey(uniqueCustomerIdentifier).AsEnumerable().FirstOrDefault(r => r.Field<string>("TempCode") == "");
                     var tempCode = string.Empty;
                     if (row != null) {
@@ -89,6 +93,8 @@ namespace QlmUtils {
                         }
                         useAccountSetting = true;
                     }
+                    System.Threading.Monitor.Exit(codeLock);
+                    locked = false;
 
                     bool sendEmail = true;
                     if (!string.IsNullOrEmpty(accessToken)) {
@@ -130,6 +136,7 @@ namespace QlmUtils {
                 }
             } catch (Exception) {
             } finally {
+                if (locked) System.Threading.Monitor.Exit(codeLock);
                 isResult.WriteFullEndElement();
             }
 

@@ -246,6 +246,16 @@ namespace Qlm.Tests.Part014
             }
         }
 
+        /// <summary>Runs the calls at one instant: each reads the table, which another connection holds for 2 s (no write until then).</summary>
+        private static async Task<T[]> AtOnce<T>(string table, params Func<Task<T>>[] calls)
+        {
+            using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
+            hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES " + table + " READ", hold).ExecuteNonQuery();
+            Task<T[]> all = Task.WhenAll(calls.Select(call => call()));
+            await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
+            return await all;
+        }
+
         /// <summary>The portal page of a circuit whose request is the signed-in user with the log-on's session token.</summary>
         private static portal::QlmPortalNetCore.Components.Pages.QlmPortal SignedInPage(IServiceScope scope, string userId, string token, NavigationManager navigation)
         {
@@ -354,7 +364,11 @@ namespace Qlm.Tests.Part014
                 Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
                 Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(secondStep)).StatusCode);
 
-                string mfaPage = await client.GetStringAsync("/Account/QlmMFA");
+                // Session 32: another browser of the user asking for a code at the same instant: one code is stored (each stored its own)
+                using HttpClient other = portal.Browser();
+                await other.GetAsync((await portal.LogOn(other, user.UserName, Password)).Headers.Location);
+                string mfaPage = (await AtOnce("AuthTempCodes", () => client.GetStringAsync("/Account/QlmMFA"), () => other.GetStringAsync("/Account/QlmMFA")))[0];
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE ActivationKey = @e", ("@e", user.Email.Replace("-", "")))));
                 Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)), Regex.Match(mfaPage, "alert[^<]*<[^<]*").Value);
                 Assert.Contains("RCPT TO:<" + user.Email + ">", smtp.Mail.Result);
                 string code = Regex.Match(smtp.Mail.Result, @"Code: (\d+)").Groups[1].Value;
@@ -375,19 +389,16 @@ namespace Qlm.Tests.Part014
                 Assert.Matches("role=\"alert\"[^>]*>mfamismatch[^<]*<", refused);
                 // Session 32: one code posted at once from two browsers of the user signs one in (both were signed in)
                 ServerDb.Scalar("INSERT INTO AuthTempCodes (ActivationKey, AuthCode, ExpiryDate, FailedAttempts) VALUES (@e, @c, UTC_TIMESTAMP() + INTERVAL 1 HOUR, 0)", ("@e", user.Email.Replace("-", "")), ("@c", "y" + code));
-                HttpClient[] browsers = { portal.Browser(), portal.Browser() };
-                var posts = new List<FormUrlEncodedContent>();
-                foreach (HttpClient b in browsers)
+                using HttpClient third = portal.Browser();
+                await portal.LogOn(third, user.UserName, Password);
+                var posts = new List<Func<Task<HttpResponseMessage>>>();
+                foreach (HttpClient b in new[] { other, third })
                 {
-                    await portal.LogOn(b, user.UserName, Password);
-                    posts.Add(new FormUrlEncodedContent(new Dictionary<string, string>(fields) { ["Input.Code"] = "y" + code, ["__RequestVerificationToken"] =
-                        Regex.Match(await b.GetStringAsync("/Account/QlmMFACodeInput"), "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value }));
+                    var post = new FormUrlEncodedContent(new Dictionary<string, string>(fields) { ["Input.Code"] = "y" + code, ["__RequestVerificationToken"] =
+                        Regex.Match(await b.GetStringAsync("/Account/QlmMFACodeInput"), "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value });
+                    posts.Add(() => b.PostAsync("/Account/QlmMFACodeInput", post));
                 }
-                using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
-                hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES AuthTempCodes READ", hold).ExecuteNonQuery();
-                var atOnce = Task.WhenAll(browsers.Select((b, i) => b.PostAsync("/Account/QlmMFACodeInput", posts[i])));
-                await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
-                Assert.Single(await atOnce, r => r.Headers.TryGetValues("Set-Cookie", out var c) && c.Any(v => v.StartsWith(".AspNetCore.Identity.Application=")));
+                Assert.Single(await AtOnce("AuthTempCodes", posts.ToArray()), r => r.Headers.TryGetValues("Set-Cookie", out var c) && c.Any(v => v.StartsWith(".AspNetCore.Identity.Application=")));
                 fields["Input.Code"] = " " + code; // pasted with the blank before it (refused, where a blank after it passed)
                 HttpResponseMessage signedIn = await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields));
                 Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));
