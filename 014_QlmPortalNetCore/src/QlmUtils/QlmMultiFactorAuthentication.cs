@@ -28,7 +28,6 @@ namespace QlmUtils {
         public bool SendAuthorizationCode(string uniqueCustomerIdentifier, string customerMobile, string email, string emailTemplate, string accessToken, QlmLicenseLib.EAuthProvider authProvider, Brilanor.IsResult isResult, out bool sentBySms, string QRCodeimage, string encryptedKey) {
             bool result = false;
             sentBySms = false;
-            bool locked = false;
             try {
                 isResult.WriteStartElement("MfaSendAuthorizationCode");
                 if (!String.IsNullOrEmpty(uniqueCustomerIdentifier))
@@ -51,7 +50,7 @@ namespace QlmUtils {
                     var exist = false;
 
                     // The e-mail's code is looked up and stored under one lock: two sends at once for one e-mail each stored a code.
-                    System.Threading.Monitor.Enter(codeLock, ref locked);
+                    System.Threading.Monitor.Enter(codeLock);
                     var row = dbAdapter.GetDataByActivationKey(uniqueCustomerIdentifier).AsEnumerable().FirstOrDefault(r => r.Field<string>("TempCode") == "");
                     var tempCode = string.Empty;
                     if (row != null) {
@@ -94,7 +93,6 @@ namespace QlmUtils {
                         useAccountSetting = true;
                     }
                     System.Threading.Monitor.Exit(codeLock);
-                    locked = false;
 
                     bool sendEmail = true;
                     if (!string.IsNullOrEmpty(accessToken)) {
@@ -136,7 +134,7 @@ namespace QlmUtils {
                 }
             } catch (Exception) {
             } finally {
-                if (locked) System.Threading.Monitor.Exit(codeLock);
+                if (System.Threading.Monitor.IsEntered(codeLock)) System.Threading.Monitor.Exit(codeLock);
                 isResult.WriteFullEndElement();
             }
 

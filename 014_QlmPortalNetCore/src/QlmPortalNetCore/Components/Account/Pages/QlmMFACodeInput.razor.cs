@@ -633,20 +633,11 @@ namespace QlmPortalNetCore.Components.Account.Pages
                     isResult.WriteError(errorMsg);
                 }
             }
-            else
+            else lock (CodeLock) // a code is looked up and taken at one time: one code posted from two browsers at once signed both in
             {
                 var context = new QlmServerHelper.QlmContext(app.connectionString);
                 var authCodeMgr = new QlmServerUtils.QlmAuthorizationCodeMgr(context, 3, 3);
-                QlmServerUtils.QlmAuthorizationCodeMgr.EAuthorizationCodeResult codeResult;
-                string codeOwnerEmail;
-                // The code is looked up and taken under one lock: one code posted from two browsers at once signed both in.
-                lock (CodeLock)
-                {
-                    codeResult = authCodeMgr.GetActivationKey(authCode, out codeOwnerEmail, out errorMsg);
-                    // A code signs in once (as the server's REST sign-in removes it after its use); another e-mail's code stays.
-                    if (codeResult == QlmServerUtils.QlmAuthorizationCodeMgr.EAuthorizationCodeResult.Success && string.Compare(email?.Replace("-", ""), codeOwnerEmail, StringComparison.OrdinalIgnoreCase) == 0)
-                        authCodeMgr.DeleteAuthorizationCode(authCode, codeOwnerEmail, out _);
-                }
+                var codeResult = authCodeMgr.GetActivationKey(authCode, out var codeOwnerEmail, out errorMsg);
 
                 if (codeResult == QlmServerUtils.QlmAuthorizationCodeMgr.EAuthorizationCodeResult.Success)
                 {
@@ -660,6 +651,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
                     else
                     {
                         result = true;
+                        // A code signs in once (as the server's REST sign-in removes it after its use).
+                        authCodeMgr.DeleteAuthorizationCode(authCode, codeOwnerEmail, out _);
                     }
                 }
                 else
