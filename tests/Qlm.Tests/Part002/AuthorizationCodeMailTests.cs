@@ -81,12 +81,9 @@ namespace Qlm.Tests.Part002
                     "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
                 ServerDb.Scalar("INSERT INTO AuthTempCodes (ActivationKey, AuthCode, ExpiryDate, FailedAttempts, ComputerID, AuthMethod) " +
                     "VALUES (@k, @c, UTC_TIMESTAMP() + INTERVAL 1 DAY, 0, @p, 1)", ("@k", seats), ("@c", code), ("@p", pc));
-                using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
-                hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES AuthTempCodes READ", hold).ExecuteNonQuery();
-                var atOnce = Task.WhenAll(Array.ConvertAll(new[] { "A", "B" }, id => Post(http, url + "/ActivateKeyByAuthorizationCode", "{\"eAuthCode\":\"" + code +
-                    "\",\"pcid\":\"" + pc + id + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}")));
-                await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
-                Assert.Single(await atOnce, r => r.Contains("<pckey>"));
+                var atOnce = await ServerDb.AtOnce("AuthTempCodes", () => Task.WhenAll(Array.ConvertAll(new[] { "A", "B" }, id => Post(http, url + "/ActivateKeyByAuthorizationCode", "{\"eAuthCode\":\"" + code +
+                    "\",\"pcid\":\"" + pc + id + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"))));
+                Assert.Single(atOnce.Result, r => r.Contains("<pckey>"));
             }
             finally
             {

@@ -45,10 +45,7 @@ namespace Qlm.Tests.Part002
                 Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID=9150 AND Details=@d", ("@d", "Triggering customer_created webhook: " + hook)));
                 // Session 31: posts failing at once took one queue ID (last ID + 1), and the queue refused all but one of them
                 ServerDb.SetProperty("", "webHookRetryInterval", "3600");
-                using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
-                hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES WebHooksQueue READ", hold).ExecuteNonQuery();
-                var adds = Task.WhenAll(Enumerable.Range(0, 5).Select(i => AddUser(client, i + first)));
-                await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery(); await adds;
+                await ServerDb.AtOnce("WebHooksQueue", () => Task.WhenAll(Enumerable.Range(0, 5).Select(i => AddUser(client, i + first))));
                 Assert.Equal(6L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook))));
                 ServerDb.SetProperty("", "webHookRetryInterval", "0");
 
@@ -60,9 +57,7 @@ namespace Qlm.Tests.Part002
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook))));
                 // Session 31: posts answered at once took one log ID (last ID + 1), and the log refused all but one of them
                 long logged = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook)));
-                new MySqlConnector.MySqlCommand("LOCK TABLES WebHooksLog READ", hold).ExecuteNonQuery();
-                adds = Task.WhenAll(Enumerable.Range(0, 5).Select(i => AddUser(client, i + second)));
-                await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery(); await adds;
+                await ServerDb.AtOnce("WebHooksLog", () => Task.WhenAll(Enumerable.Range(0, 5).Select(i => AddUser(client, i + second))));
                 Assert.Equal(logged + 5, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook))));
 
                 // Session 28: a subscriber that keeps one customer's post unanswered holds up no other customer's add (the

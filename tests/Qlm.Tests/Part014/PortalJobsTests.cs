@@ -246,16 +246,6 @@ namespace Qlm.Tests.Part014
             }
         }
 
-        /// <summary>Runs the calls at one instant: each reads the table, which another connection holds for 2 s (no write until then).</summary>
-        private static async Task<T[]> AtOnce<T>(string table, params Func<Task<T>>[] calls)
-        {
-            using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
-            hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES " + table + " READ", hold).ExecuteNonQuery();
-            Task<T[]> all = Task.WhenAll(calls.Select(call => call()));
-            await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
-            return await all;
-        }
-
         /// <summary>The portal page of a circuit whose request is the signed-in user with the log-on's session token.</summary>
         private static portal::QlmPortalNetCore.Components.Pages.QlmPortal SignedInPage(IServiceScope scope, string userId, string token, NavigationManager navigation)
         {
@@ -367,7 +357,7 @@ namespace Qlm.Tests.Part014
                 // Session 32: another browser of the user asking for a code at the same instant: one code is stored (each stored its own)
                 using HttpClient other = portal.Browser();
                 await other.GetAsync((await portal.LogOn(other, user.UserName, Password)).Headers.Location);
-                string mfaPage = (await AtOnce("AuthTempCodes", () => client.GetStringAsync("/Account/QlmMFA"), () => other.GetStringAsync("/Account/QlmMFA")))[0];
+                string mfaPage = (await ServerDb.AtOnce("AuthTempCodes", () => Task.WhenAll(client.GetStringAsync("/Account/QlmMFA"), other.GetStringAsync("/Account/QlmMFA")))).Result[0];
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE ActivationKey = @e", ("@e", user.Email.Replace("-", "")))));
                 Assert.True(smtp.Mail == await Task.WhenAny(smtp.Mail, Task.Delay(10000)), Regex.Match(mfaPage, "alert[^<]*<[^<]*").Value);
                 Assert.Contains("RCPT TO:<" + user.Email + ">", smtp.Mail.Result);
@@ -398,7 +388,7 @@ namespace Qlm.Tests.Part014
                         Regex.Match(await b.GetStringAsync("/Account/QlmMFACodeInput"), "name=\"__RequestVerificationToken\" value=\"([^\"]+)\"").Groups[1].Value });
                     posts.Add(() => b.PostAsync("/Account/QlmMFACodeInput", post));
                 }
-                Assert.Single(await AtOnce("AuthTempCodes", posts.ToArray()), r => r.Headers.TryGetValues("Set-Cookie", out var c) && c.Any(v => v.StartsWith(".AspNetCore.Identity.Application=")));
+                Assert.Single((await ServerDb.AtOnce("AuthTempCodes", () => Task.WhenAll(posts.Select(post => post())))).Result, r => r.Headers.TryGetValues("Set-Cookie", out var c) && c.Any(v => v.StartsWith(".AspNetCore.Identity.Application=")));
                 fields["Input.Code"] = code;
                 HttpResponseMessage signedIn = await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields));
                 Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application="));

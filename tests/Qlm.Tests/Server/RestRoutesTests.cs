@@ -295,12 +295,9 @@ namespace Qlm.Tests.Server
             (first, second) = (XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim(),
                 XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim());
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
-            using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
-            hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES LicenseKeys READ", hold).ExecuteNonQuery();
-            var atOnce = Task.WhenAll(Array.ConvertAll(new[] { first, second }, k => Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
-                "\",\"pcid\":\"PCC-" + product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}")));
-            await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
-            Assert.Single(System.Text.RegularExpressions.Regex.Matches(string.Concat(await atOnce), "<pckey>[A-Z0-9]+</pckey>"));
+            var atOnce = await ServerDb.AtOnce("LicenseKeys", () => Task.WhenAll(Array.ConvertAll(new[] { first, second }, k => Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
+                "\",\"pcid\":\"PCC-" + product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"))));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(string.Concat(atOnce.Result), "<pckey>[A-Z0-9]+</pckey>"));
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
@@ -387,10 +384,7 @@ namespace Qlm.Tests.Server
                 "\",\"OrganizationNotes\":\"" + notes + "\",\"Domains\":\"%" + first + "@example.com\"}}");
             Assert.True(notes.Equals(ServerDb.Scalar("SELECT Notes FROM CustomerOrganizations WHERE OrganizationID = @c", ("@c", first))));
             // Session 31: organisations added at once took one ID (last ID + 1), and the store refused all but one of them
-            using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
-            hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES CustomerOrganizations READ", hold).ExecuteNonQuery();
-            var adds = Task.WhenAll(System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 5), i => Post(client, "AddOrganization", "{\"organizationInfo\":{\"OrganizationName\":\"" + first + "/" + i + "\"}}")));
-            await Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery(); await adds;
+            await ServerDb.AtOnce("CustomerOrganizations", () => Task.WhenAll(System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 5), i => Post(client, "AddOrganization", "{\"organizationInfo\":{\"OrganizationName\":\"" + first + "/" + i + "\"}}"))));
             Assert.Equal(5L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM CustomerOrganizations WHERE OrganizationName LIKE @n", ("@n", first + "/%"))));
             ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationName LIKE @n", ("@n", first + "/%"));
             // Session 26: a deleted organisation keeps none of its customers (an organisation added later under its ID took them in)

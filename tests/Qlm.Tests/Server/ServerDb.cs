@@ -27,6 +27,18 @@ namespace Qlm.Tests.Server
             Xunit.Assert.InRange(after, 0, open);
         }
 
+        /// <summary>Starts the calls at one instant: each reads the table, which another connection holds for 2 s (no write
+        /// until then); returns them ended.</summary>
+        public static async System.Threading.Tasks.Task<T> AtOnce<T>(string table, Func<T> start) where T : System.Threading.Tasks.Task
+        {
+            using var hold = new MySqlConnection(ConnectionString);
+            hold.Open(); new MySqlCommand("LOCK TABLES " + table + " READ", hold).ExecuteNonQuery();
+            T all = start();
+            await System.Threading.Tasks.Task.Delay(2000); new MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
+            await all;
+            return all;
+        }
+
         public static string RepoFile(string relativePath)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);

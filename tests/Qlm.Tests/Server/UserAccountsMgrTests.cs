@@ -55,19 +55,15 @@ namespace Qlm.Tests.Server
             Assert.Equal("Q?", ServerDb.Scalar("SELECT SecurityQuestion FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
             // Session 32: of two accounts of one e-mail added at once (two uploads) one is refused (both were stored)
             using var scope2 = factory.Services.CreateScope();
-            using var hold = new MySqlConnector.MySqlConnection(ServerDb.ConnectionString);
-            hold.Open(); new MySqlConnector.MySqlCommand("LOCK TABLES AspNetUsers READ", hold).ExecuteNonQuery();
-            var adds = System.Threading.Tasks.Task.WhenAll(Array.ConvertAll(new[] { (mgr, "c"), (Manager(scope2.ServiceProvider), "d") }, m => System.Threading.Tasks.Task.Run(() =>
-                m.Item1.AddAspUserAccount(new QlmUserAccount { UserName = name + m.Item2, Password = ua.Password, Email = "o" + ua.Email }, ref message))));
-            await System.Threading.Tasks.Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
-            Assert.Single(await adds, s => s == MembershipCreateStatus.Success);
+            var adds = await ServerDb.AtOnce("AspNetUsers", () => System.Threading.Tasks.Task.WhenAll(Array.ConvertAll(new[] { (mgr, "c"), (Manager(scope2.ServiceProvider), "d") },
+                m => System.Threading.Tasks.Task.Run(() => m.Item1.AddAspUserAccount(new QlmUserAccount { UserName = name + m.Item2, Password = ua.Password, Email = "o" + ua.Email }, ref message)))));
+            Assert.Single(adds.Result, s => s == MembershipCreateStatus.Success);
             // Session 32 (review): an account updated to an e-mail while another of it is added: one is refused (both were stored)
-            new MySqlConnector.MySqlCommand("LOCK TABLES AspNetUsers READ", hold).ExecuteNonQuery();
-            var update = System.Threading.Tasks.Task.Run(() => mgr.UpdateAspUserAccount(new QlmUserAccount { UserName = name, Email = "p" + ua.Email }, ref message));
-            var add = System.Threading.Tasks.Task.Run(() => Manager(scope2.ServiceProvider).AddAspUserAccount(new QlmUserAccount { UserName = name + "e",
-                Password = ua.Password, Email = "p" + ua.Email }, ref message));
-            await System.Threading.Tasks.Task.Delay(2000); new MySqlConnector.MySqlCommand("UNLOCK TABLES", hold).ExecuteNonQuery();
-            Assert.NotEqual(await update, await add == MembershipCreateStatus.Success);
+            var stored = await ServerDb.AtOnce("AspNetUsers", () => System.Threading.Tasks.Task.WhenAll(
+                System.Threading.Tasks.Task.Run(() => mgr.UpdateAspUserAccount(new QlmUserAccount { UserName = name, Email = "p" + ua.Email }, ref message)),
+                System.Threading.Tasks.Task.Run(() => Manager(scope2.ServiceProvider).AddAspUserAccount(new QlmUserAccount { UserName = name + "e",
+                    Password = ua.Password, Email = "p" + ua.Email }, ref message) == MembershipCreateStatus.Success)));
+            Assert.Single(stored.Result, ok => ok);
         }
 
         // The customer site's password update: the new password is taken only when the previous one matches.
