@@ -446,6 +446,13 @@ namespace QlmRestService
                         // activation count of 3 is stored back as 2, and the seat stays taken.
                         if (useActivationCount)
                         {
+                            // A key of one seat lowers its count as it stands now, not when the row was read: another
+                            // release of this computer may have lowered it since.
+                            if (numLicenses <= 1)
+                            {
+                                row = (LicenseInfoDs.qryLicenseInfoRow)licenseInfoAdapter.GetLicenseInfo(activation_key).Rows[0];
+                                (releaseCount, activationCount) = (row.ReleaseCount + 1, !row.IsActivationCountNull() ? row.ActivationCount : 0);
+                            }
                             // Only an activation count above 1 blocks the full release; a count of
                             // 0 or 1 releases the record fully.
                             if (activationCount > 1)

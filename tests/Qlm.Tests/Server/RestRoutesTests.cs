@@ -343,6 +343,12 @@ namespace Qlm.Tests.Server
             Assert.Contains("<orderStatus>8</orderStatus>", await Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
             // Session 27: the computer keeps the key, with one activation less
             Assert.Equal("PC-" + product + "/1", ServerDb.Scalar("SELECT CONCAT(ComputerID, '/', ActivationCount) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+            // Session 33: activated twice again, two such releases at once release it, as in turn (each lowered the count read
+            // before the other's write: both confirmed, the computer kept the key, one activation)
+            string release = "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\",\"useActivationCount\":true}";
+            await Post(client, "ActivateKeyEx", activation);
+            await ServerDb.AtOnce("LicenseKeys", () => Task.WhenAll(Post(client, "ReleaseKeyEx3", release), Post(client, "ReleaseKeyEx3", release)));
+            Assert.Equal("/0", ServerDb.Scalar("SELECT CONCAT(IFNULL(ComputerID, ''), '/', ActivationCount) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
             // Session 31 (review): the dashboard's licence info closes the connection its fraud check opens (left to a
             // collection, 40 side by side on a 30-connection database: 18 answered "Too many connections")
             await ServerDb.AssertNoConnectionLeft(() => Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
