@@ -446,12 +446,19 @@ namespace QlmRestService
                         // activation count of 3 is stored back as 2, and the seat stays taken.
                         if (useActivationCount)
                         {
-                            // A key of one seat lowers its count as it stands now, not when the row was read: another
-                            // release of this computer may have lowered it since.
+                            // The computer's count (on the row of a key of one seat, else in its activation log row) is
+                            // lowered as it stands now, not when it was read: another release of it may have lowered it since.
                             if (numLicenses <= 1)
                             {
                                 row = (LicenseInfoDs.qryLicenseInfoRow)licenseInfoAdapter.GetLicenseInfo(activation_key).Rows[0];
                                 (releaseCount, activationCount) = (row.ReleaseCount + 1, !row.IsActivationCountNull() ? row.ActivationCount : 0);
+                            }
+                            else
+                            {
+                                CalneLio.ActivationLogDsTableAdapters.ActivationLogTableAdapter activationLogAdapter3 = new CalneLio.ActivationLogDsTableAdapters.ActivationLogTableAdapter();
+                                QlmDbUtils.SetupAdapter(activationLogAdapter3.Connection, GetConnectionString());
+                                foreach (ActivationLogDs.ActivationLogRow row3 in activationLogAdapter3.GetActivationLogInfoEx(activation_key, computerID, computerKey).Rows)
+                                    activationCount = row3.ActivationCount;
                             }
                             // Only an activation count above 1 blocks the full release; a count of
                             // 0 or 1 releases the record fully.

@@ -349,6 +349,11 @@ namespace Qlm.Tests.Server
             await Post(client, "ActivateKeyEx", activation);
             await ServerDb.AtOnce("LicenseKeys", () => Task.WhenAll(Post(client, "ReleaseKeyEx3", release), Post(client, "ReleaseKeyEx3", release)));
             Assert.Equal("/0", ServerDb.Scalar("SELECT CONCAT(IFNULL(ComputerID, ''), '/', ActivationCount) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+            // Session 33: and so does a seat of a key of two (its computer's count stands in the activation log)
+            string two = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1", "\"quantity\":2,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+            for (int i = 0; i < 2; i++) await Post(client, "ActivateKeyEx", activation.Replace(key, two));
+            await ServerDb.AtOnce("ActivationLog", () => Task.WhenAll(Post(client, "ReleaseKeyEx3", release.Replace(key, two)), Post(client, "ReleaseKeyEx3", release.Replace(key, two))));
+            Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k", ("@k", two))));
             // Session 31 (review): the dashboard's licence info closes the connection its fraud check opens (left to a
             // collection, 40 side by side on a 30-connection database: 18 answered "Too many connections")
             await ServerDb.AssertNoConnectionLeft(() => Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
