@@ -823,3 +823,10 @@ ALTER TABLE `AuditTrail` MODIFY `EventDescription` LONGTEXT;
 ALTER TABLE `AnalyticsInstallsHistory` ADD COLUMN IF NOT EXISTS `ID` INT NOT NULL AUTO_INCREMENT FIRST,
   DROP INDEX IF EXISTS `PRIMARY`, ADD PRIMARY KEY (`ID`),
   ADD INDEX IF NOT EXISTS `IX_AnalyticsInstallsHistory_InstallID` (`InstallID`);
+
+-- part 002 (session 33)
+-- An organisation is found by its name before one is added (DbAddOrganization; AddUser's company): MariaDB's default
+-- collation weighs every character outside the BMP alike: "Labs " + U+1F601 was answered with "Labs " + U+1F600's ID.
+ALTER TABLE `CustomerOrganizations` MODIFY `OrganizationName` TEXT COLLATE utf8mb4_uca1400_as_ci;
+-- So is an e-mail template (QlmEmailTemplatesMgr.LoadTemplate): "Offer " + U+1F601 loaded "Offer " + U+1F600's.
+ALTER TABLE `EmailTemplates` MODIFY `TemplateName` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci NOT NULL;

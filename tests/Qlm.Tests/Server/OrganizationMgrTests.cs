@@ -27,6 +27,9 @@ namespace Qlm.Tests.Server
             Assert.NotNull(found);
             Assert.Equal(id, found.OrganizationID);
             Assert.Equal(id, mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name }));
+            // Session 33: a name differing by a character outside the BMP only was answered with the other's ID (collation)
+            Assert.NotEqual(mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name + "\U0001F600" }),
+                mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name + "\U0001F601" }));
         }
     }
 }
