@@ -830,3 +830,5 @@ ALTER TABLE `AnalyticsInstallsHistory` ADD COLUMN IF NOT EXISTS `ID` INT NOT NUL
 ALTER TABLE `CustomerOrganizations` MODIFY `OrganizationName` TEXT COLLATE utf8mb4_uca1400_as_ci;
 -- So is an e-mail template (QlmEmailTemplatesMgr.LoadTemplate): "Offer " + U+1F601 loaded "Offer " + U+1F600's.
 ALTER TABLE `EmailTemplates` MODIFY `TemplateName` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci NOT NULL;
+-- And a key's user data (GetActivationKeyFromUserData): "ud" + U+1F601 was answered with the key of "ud" + U+1F600.
+ALTER TABLE `LicenseKeys` MODIFY `UserData1` TEXT COLLATE utf8mb4_uca1400_as_ci;
