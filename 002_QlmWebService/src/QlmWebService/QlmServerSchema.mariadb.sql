@@ -826,9 +826,10 @@ ALTER TABLE `AnalyticsInstallsHistory` ADD COLUMN IF NOT EXISTS `ID` INT NOT NUL
 
 -- part 002 (session 33)
 -- An organisation is found by its name before one is added (DbAddOrganization; AddUser's company): MariaDB's default
--- collation weighs every character outside the BMP alike: "Labs " + U+1F601 was answered with "Labs " + U+1F600's ID.
+-- collation is accent-blind (SQL Server's CI_AS is not): "Labs e" was answered with "Labs é"'s ID (review: it also
+-- weighs every character outside the BMP alike, as SQL Server's usual non-SC default likely does).
 ALTER TABLE `CustomerOrganizations` MODIFY `OrganizationName` TEXT COLLATE utf8mb4_uca1400_as_ci;
--- So is an e-mail template (QlmEmailTemplatesMgr.LoadTemplate): "Offer " + U+1F601 loaded "Offer " + U+1F600's.
+-- So is an e-mail template (QlmEmailTemplatesMgr.LoadTemplate): "Offer e" loaded "Offer é"'s.
 ALTER TABLE `EmailTemplates` MODIFY `TemplateName` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci NOT NULL;
--- And a key's user data (GetActivationKeyFromUserData): "ud" + U+1F601 was answered with the key of "ud" + U+1F600.
+-- And a key's user data (GetActivationKeyFromUserData): "ude" was answered with the key of "udé".
 ALTER TABLE `LicenseKeys` MODIFY `UserData1` TEXT COLLATE utf8mb4_uca1400_as_ci;

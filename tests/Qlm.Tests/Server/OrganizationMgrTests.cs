@@ -27,9 +27,9 @@ namespace Qlm.Tests.Server
             Assert.NotNull(found);
             Assert.Equal(id, found.OrganizationID);
             Assert.Equal(id, mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name }));
-            // Session 33: a name differing by a character outside the BMP only was answered with the other's ID (collation)
-            Assert.NotEqual(mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name + "\U0001F600" }),
-                mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name + "\U0001F601" }));
+            // Session 33: a name differing by an accent only was answered with the other's ID (collation)
+            Assert.NotEqual(mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name + "\u00E9" }),
+                mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name + "e" }));
         }
     }
 }

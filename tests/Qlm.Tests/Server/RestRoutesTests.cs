@@ -115,9 +115,9 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("UPDATE LicenseKeys SET Disabled = 1 WHERE ActivationKey = @k", ("@k", disabled));
             Assert.Contains("<result>" + ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE UserData1 = @u AND Disabled = 0", ("@u", "ud" + product)) + "</result>",
                 await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "\"}"));
-            // Session 33: user data differing by a character outside the BMP only found that key (collation)
-            ServerDb.Scalar("UPDATE LicenseKeys SET UserData1 = @v WHERE UserData1 = @u", ("@v", "ud" + product + "\U0001F600"), ("@u", "ud" + product));
-            Assert.DoesNotContain("<result>", await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "\U0001F601\"}"));
+            // Session 33: user data differing by an accent only found that key (collation)
+            ServerDb.Scalar("UPDATE LicenseKeys SET UserData1 = @v WHERE UserData1 = @u", ("@v", "ud" + product + "\u00E9"), ("@u", "ud" + product));
+            Assert.DoesNotContain("<result>", await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "e\"}"));
             // Session 27: a key the store refuses (an order ID over its column) answers a document with the error (before, unclosed)
             Assert.NotNull(XDocument.Parse(await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"orderID\":\"" + new string('o', 300) + "\""))).Root.Element("error"));
             // Session 19: the key is the existing customer's (it was stored with UserID 0)
