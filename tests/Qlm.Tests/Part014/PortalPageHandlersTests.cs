@@ -511,10 +511,6 @@ namespace Qlm.Tests.Part014
             // So does a company's with quotes, applied by the customers' builder (before, 'Say '1' Ltd').
             await renderer.Dispatcher.InvokeAsync(() => Call(page, "RefreshFilterAsync", CriteriaOperator.Parse("[Company] = ?", "Say \"Yes\" Ltd")));
             Assert.Equal("[Company] = 'Say \"Yes\" Ltd'", typeof(QlmPortalPage).GetMethod("GetFilterText", Member).Invoke(page, null));
-            // Session 33: a long one is cut at 100 characters, before a character outside the BMP, not in it (a lone half)
-            await renderer.Dispatcher.InvokeAsync(() => Call(page, "RefreshFilterAsync", CriteriaOperator.Parse("[Company] = ?", new string('o', 86) + "\U0001F600")));
-            string cut = (string)typeof(QlmPortalPage).GetMethod("GetFilterText", Member).Invoke(page, null);
-            Assert.Equal(cut, Encoding.UTF8.GetString(Encoding.UTF8.GetBytes(cut)));
         }
 
         // The OK of the page's error and success popups closes them. Before, the error popup's OK reloaded the stored

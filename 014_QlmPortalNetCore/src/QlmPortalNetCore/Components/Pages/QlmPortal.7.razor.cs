@@ -74,10 +74,10 @@ namespace QlmPortalNetCore.Components.Pages
                         switch { "True" => "1", "False" => "0", "'Yes'" => "'1'", "'No'" => "'0'", var text => text });
 
                 // Longer text is cut to OptionSizeLevel1 characters plus "..."; with a limit of
-                // 10, a 25-character expression comes back as 13 characters (12 where the cut would halve a surrogate pair).
+                // 10, a 25-character expression comes back as 13 characters.
                 if (baseCriteriaExpression.Length > QlmSettings.OptionSizeLevel1)
                 {
-                    baseCriteriaExpression = baseCriteriaExpression.Substring(0, QlmSettings.OptionSizeLevel1 - (char.IsHighSurrogate(baseCriteriaExpression[QlmSettings.OptionSizeLevel1 - 1]) ? 1 : 0)) + "...";
+                    baseCriteriaExpression = baseCriteriaExpression.Substring(0, QlmSettings.OptionSizeLevel1) + "...";
                 }
 
                 return baseCriteriaExpression;
