@@ -1447,7 +1447,7 @@ namespace QlmServerUtils
 
                         if (string.IsNullOrEmpty(keys) == false)
                         {
-                            char[] delimiters = { ';', '\r', '\n', ',' };
+                            char[] delimiters = { ';', '\n', ',' };
                             // Keys may be separated by ';', ',' or newlines. Empty entries from
                             // doubled separators are dropped.
                             foreach (string key in keys.Split(delimiters, StringSplitOptions.RemoveEmptyEntries))

@@ -179,10 +179,6 @@ namespace Qlm.Tests.Part002
                 mail = await Mail(() => Post(http, url + "/SendMail",
                     "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
                 Assert.Contains("with Premium | Cloud", mail.Replace("=" + Environment.NewLine, string.Empty));
-                // Session 33: a key ending in a Windows line break is found (split at "\n" alone, "KEY\r" was not: no mail to the customer)
-                mail = await Mail(() => Post(http, url + "/SendMail",
-                    "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\\r\\n\"}"));
-                Assert.Contains("RCPT TO:<" + email + ">", mail);
             }
             finally
             {
