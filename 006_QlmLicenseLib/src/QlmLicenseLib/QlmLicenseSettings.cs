@@ -308,7 +308,7 @@ namespace QlmLicenseLib
         public static string CreateDeactivationCode(string activationKey, string computerID, string ckey, DateTime dt)
         {
             string tmp = "{0}|{1}|{2}|{3}";
-            string input = string.Format(tmp, activationKey.Replace("-", ""), computerID, ckey, dt.ToString("yyyy-MM-dd"));
+            string input = string.Format(tmp, activationKey.Replace("-", ""), computerID, ckey, dt.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             string code = CalculateMd5Hash(input);
             return code;
         }

@@ -340,6 +340,13 @@ public class WizardTests
                 Assert.EndsWith("The licence was deactivated.", ((Control)Field(Field(wizard, "deactivationPage"), "detailLabel")).Text);
                 Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(string.Empty, storedActivationKey);
+                // Session 33: the code made for the web page on a Thai user's computer (th-TH) is checked on the vendor's
+                // side in another culture: its day was written in the Buddhist year (2569 for 2026), so it was refused
+                var culture = System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+                string code = wizard.license.CreateDeactivationCode(activationKey, "PC-TH", QlmLicenseLib.ELicenseBinding.None);
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                Assert.True(QlmLicenseLib.QlmMisc.VerifyDeactivationCode(activationKey, "PC-TH", wizard.license.CommunicationEncryptionKey, code));
             }
             finally
             {
