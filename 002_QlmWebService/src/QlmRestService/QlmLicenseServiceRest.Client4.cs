@@ -127,7 +127,7 @@ namespace QlmRestService
                         releaseCount = row.ReleaseCount + 1;
                         numLicenses = row.NumLicenses;
                         availableLicenses = (row.AvailableLicenses + 1);
-                        activationInstances = row.ActivationCount;
+                        activationInstances = !row.IsActivationCountNull() ? row.ActivationCount : 0;
                         // With several seats, each computer's activation is looked up by its ID,
                         // so the ID cannot be empty. A single-seat key may omit it and fall back
                         // to the stored computer ID.
@@ -513,7 +513,7 @@ namespace QlmRestService
                                     // The seat freed here counts from the key's counters as they stand now, not when the row
                                     // was read: another computer's release of this key may have written them since.
                                     row = (LicenseInfoDs.qryLicenseInfoRow)licenseInfoAdapter.GetLicenseInfo(activation_key).Rows[0];
-                                    (releaseCount, availableLicenses, activationInstances) = (row.ReleaseCount + 1, Math.Min(row.AvailableLicenses + 1, numLicenses), row.ActivationCount);
+                                    (releaseCount, availableLicenses, activationInstances) = (row.ReleaseCount + 1, Math.Min(row.AvailableLicenses + 1, numLicenses), !row.IsActivationCountNull() ? row.ActivationCount : 0);
                                 }
 
                                 // This recomputes the key's total activation count without this

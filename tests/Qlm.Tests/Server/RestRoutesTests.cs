@@ -319,6 +319,10 @@ namespace Qlm.Tests.Server
 
             await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            // Session 33: so is another computer where the key's activation count is NULL (an imported row): its read threw
+            // before the computer check (error 3000 with result 0, the key released)
+            ServerDb.Scalar("UPDATE LicenseKeys SET ActivationCount=NULL WHERE ActivationKey=@k", ("@k", key));
+            Assert.Contains("<errorCode>217</errorCode>", await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-ELSEWHERE\"}"));
             reply = await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\"}");
             root = XDocument.Parse(reply).Root;
             Assert.Equal("0", root.Element("result_code")?.Value);
@@ -357,6 +361,12 @@ namespace Qlm.Tests.Server
             for (int i = 0; i < 2; i++) await Post(client, "ActivateKeyEx", activation.Replace(key, two));
             await ServerDb.AtOnce("ActivationLog", () => Task.WhenAll(Post(client, "ReleaseKeyEx3", release.Replace(key, two)), Post(client, "ReleaseKeyEx3", release.Replace(key, two))));
             Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k", ("@k", two))));
+            // Session 33: a seat of a key of two whose activation count is NULL frees it (the count read again under the lock threw
+            // after the computer's log row went: error 3000, one seat free)
+            await Post(client, "ActivateKeyEx", activation.Replace(key, two));
+            ServerDb.Scalar("UPDATE LicenseKeys SET ActivationCount=NULL WHERE ActivationKey=@k", ("@k", two));
+            await Post(client, "ReleaseKeyEx3", release.Replace(key, two));
+            Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT AvailableLicenses FROM LicenseKeys WHERE ActivationKey=@k", ("@k", two))));
             // Session 31 (review): the dashboard's licence info closes the connection its fraud check opens (left to a
             // collection, 40 side by side on a 30-connection database: 18 answered "Too many connections")
             await ServerDb.AssertNoConnectionLeft(() => Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
