@@ -13,10 +13,10 @@ namespace QlmRestService
         internal static class QlmString1
         {
             public const string GetActivationKeyFromOrder = "GetActivationKeyFromOrder";
-            public const string GetActivationKeyFromOrderResponse = "ZenvoTor";
+            public const string GetActivationKeyFromOrderResponse = "GetActivationKeyFromOrderResponse";
             public const string GetActivationKeyFromUserData = "GetActivationKeyFromUserData";
-            public const string GetActivationKeyFromUserDataResponse = "ZenvoTor";
-            public const string activationKeys = "avkey";
+            public const string GetActivationKeyFromUserDataResponse = "GetActivationKeyFromUserDataResponse";
+            public const string activationKeys = "activationKeys";
             public const string exceptionDuringTheRequestError = "exceptionDuringTheRequestError";
         }
         /// <summary>The event category of the start-up steps.</summary>

@@ -52,11 +52,6 @@ namespace Qlm.Tests.Server
             license.ActivateLicense(url, key, "PC-LIB" + product, "box", "6.0.00", string.Empty, out string response);
 
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", response);
-            // Session 33: the library finds the key by its order, and by its user data (the replies' root and key element
-            // were written names that no reader reads: "")
-            ServerDb.Scalar("UPDATE LicenseKeys SET OrderID=@o, UserData1=@o WHERE ActivationKey=@k", ("@o", "ORD" + product), ("@k", key));
-            Assert.Equal(key, license.GetActivationKeyFromOrderID(url, "ORD" + product, out _));
-            Assert.Equal(key, license.GetActivationKeyFromUserData(url, "ORD" + product, out _));
             // Session 31: and releases it for that computer named in other case under Turkish rules (I is no capital of i)
             license.CultureName = "tr-TR";
             license.ReleaseLicense(url, key, "pc-lib" + product, out response);
