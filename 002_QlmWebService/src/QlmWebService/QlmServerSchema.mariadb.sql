@@ -833,3 +833,21 @@ ALTER TABLE `CustomerOrganizations` MODIFY `OrganizationName` TEXT COLLATE utf8m
 ALTER TABLE `EmailTemplates` MODIFY `TemplateName` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci NOT NULL;
 -- And a key's user data (GetActivationKeyFromUserData): "ude" was answered with the key of "udé".
 ALTER TABLE `LicenseKeys` MODIFY `UserData1` TEXT COLLATE utf8mb4_uca1400_as_ci;
+-- And a key's order (GetActivationKeyFromOrder, UpdateOrderStatus; session 33, coll: "ORD1e" was answered with the key of
+-- "ORD1é", and set that key's status).
+ALTER TABLE `LicenseKeys` MODIFY `OrderID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
+-- And a computer's name where the trial count matches computer ID and name (session 33, coll: on one computer ID, Jurgen
+-- was refused its first trial for Jürgen's in the keys or, of a key of seats, in the log, where Karl was not; Otto for
+-- Ótto's in the history: TrialExceeded).
+ALTER TABLE `LicenseKeys` MODIFY `ComputerName` TEXT COLLATE utf8mb4_uca1400_as_ci;
+ALTER TABLE `LicenseKeysHistory` MODIFY `ComputerName` TEXT COLLATE utf8mb4_uca1400_as_ci;
+ALTER TABLE `ActivationLog` MODIFY `ComputerName` TEXT COLLATE utf8mb4_uca1400_as_ci;
+-- And a key's computer permissions (QlmComputerPropertyMgr.IsComputerIDBlocked; session 33, coll: with Jurgen-PC blocked
+-- for a key, Jürgen-PC was refused its activation, "Computer id is blocked").
+ALTER TABLE `ComputerProperties` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
+-- And a user group's ID, with the keys' that qryLicenseInfo joins it to ("Illegal mix of collations" otherwise), and a
+-- vendor's ID (QlmUserGroupMgr.DbFindAffiliate, QlmVendorsMgr.DbFindVendor; session 33, coll: "g1e" was found as group
+-- "g1é" and refused as a duplicate of it; "v1e" as vendor "v1é").
+ALTER TABLE `Affiliates` MODIFY `AffiliateID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci NOT NULL;
+ALTER TABLE `LicenseKeys` MODIFY `AffiliateID` TEXT COLLATE utf8mb4_uca1400_as_ci;
+ALTER TABLE `Vendors` MODIFY `VendorID` TEXT COLLATE utf8mb4_uca1400_as_ci;

@@ -57,6 +57,9 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("UPDATE LicenseKeys SET OrderID=@o, UserData1=@o WHERE ActivationKey=@k", ("@o", "ORD" + product), ("@k", key));
             Assert.Equal(key, license.GetActivationKeyFromOrderID(url, "ORD" + product, out _));
             Assert.Equal(key, license.GetActivationKeyFromUserData(url, "ORD" + product, out _));
+            // Session 33: an order differing by an accent only found that key (collation)
+            ServerDb.Scalar("UPDATE LicenseKeys SET OrderID=@o WHERE ActivationKey=@k", ("@o", "ORD" + product + "\u00E9"), ("@k", key));
+            Assert.Equal(string.Empty, license.GetActivationKeyFromOrderID(url, "ORD" + product + "e", out _));
             // Session 31: and releases it for that computer named in other case under Turkish rules (I is no capital of i)
             license.CultureName = "tr-TR";
             license.ReleaseLicense(url, key, "pc-lib" + product, out response);

@@ -156,6 +156,11 @@ namespace Qlm.Tests.Server
             client1.PublicKey = (string)ServerDb.Scalar("SELECT PuK FROM Products WHERE ID=@p", ("@p", product));
             client1.ValidateLicenseEx(System.Text.RegularExpressions.Regex.Match(reply, "<pckey>([A-Z0-9]+)</pckey>").Groups[1].Value, "Järgen-PC");
             Assert.NotEqual(0, (int)client1.GetStatus() & (int)MelleVio.ELicenseStatus.EKeyInvalid);
+            // Session 33: with Jurgen-PC blocked for a key, Jürgen-PC is not (its computer permissions were found without accents)
+            key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            ServerDb.Scalar("INSERT INTO ComputerProperties (ActivationKey, ComputerID, Permissions, ModifiedDate) VALUES (@k, 'Jurgen-PC', 0, NOW())", ("@k", key));
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"Jürgen-PC\",\"productID\":" +
+                product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}"));
 
             // Session 17: a 1.0 key whose maintenance plan runs until the day 2.0 was released is activated for 2.0 (the
             // renewal was read under a column no table holds, ExpiryDate, so every such key was refused a newer version).
@@ -186,6 +191,14 @@ namespace Qlm.Tests.Server
             foreach (var (k, pc, name) in new[] { (seats, "PC3-", ""), (key, "PC4-", ""), (named, "PCA-", "box") })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"" + name + "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
+            // Session 33: nor by its trials under the name with other accents, in the keys, the history or the log (collation)
+            string accent = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey=@k", ("@k", accent));
+            ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate, Disabled) " +
+                "VALUES ('OLD', @pc, 'b\u00F2x', @p, 2, '2030-01-01', 0)", ("@pc", "PCA-" + product), ("@p", product));
+            foreach (var (k, name) in new[] { (seats, "b\u00F4x"), (accent, "b\u00F6x") })
+                Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
+                    "\",\"pcid\":\"PCA-" + product + "\",\"computerName\":\"" + name + "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
             // Session 23: an activated 3-seat key is no non-installed order (the written count read ActivationCount, 0 on its row)
             ServerDb.Scalar("UPDATE LicenseKeys SET OrderDate='2099-01-01' WHERE ActivationKey=@k", ("@k", seats));
             Assert.Contains("<result>0</result>", await Post(client, "GetNonInstalledOrdersCount",
