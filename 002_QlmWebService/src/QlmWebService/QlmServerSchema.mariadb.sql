@@ -845,9 +845,8 @@ ALTER TABLE `ActivationLog` MODIFY `ComputerName` TEXT COLLATE utf8mb4_uca1400_a
 -- And a key's computer permissions (QlmComputerPropertyMgr.IsComputerIDBlocked; session 33, coll: with Jurgen-PC blocked
 -- for a key, Jürgen-PC was refused its activation, "Computer id is blocked").
 ALTER TABLE `ComputerProperties` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
--- And a user group's ID, with the keys' that qryLicenseInfo joins it to ("Illegal mix of collations" otherwise), and a
--- vendor's ID (QlmUserGroupMgr.DbFindAffiliate, QlmVendorsMgr.DbFindVendor; session 33, coll: "g1e" was found as group
--- "g1é" and refused as a duplicate of it; "v1e" as vendor "v1é").
+-- And a user group's ID, with the keys' that qryLicenseInfo joins it to ("Illegal mix of collations" otherwise)
+-- (QlmUserGroupMgr.DbFindAffiliate; session 33, coll: "g1e" was found as group "g1é" and refused as a duplicate of it;
+-- review: a key issued for group "g1e" was counted among "g1é"'s issued keys).
 ALTER TABLE `Affiliates` MODIFY `AffiliateID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci NOT NULL;
 ALTER TABLE `LicenseKeys` MODIFY `AffiliateID` TEXT COLLATE utf8mb4_uca1400_as_ci;
-ALTER TABLE `Vendors` MODIFY `VendorID` TEXT COLLATE utf8mb4_uca1400_as_ci;

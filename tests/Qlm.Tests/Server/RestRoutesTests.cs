@@ -118,6 +118,9 @@ namespace Qlm.Tests.Server
             // Session 33: user data differing by an accent only found that key (collation)
             ServerDb.Scalar("UPDATE LicenseKeys SET UserData1 = @v WHERE UserData1 = @u", ("@v", "ud" + product + "\u00E9"), ("@u", "ud" + product));
             Assert.DoesNotContain("<result>", await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "e\"}"));
+            // Session 33 (review): nor did an order differing by an accent only (its key was answered, collation)
+            await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"orderID\":\"ORD" + product + "\u00E9\""));
+            Assert.Empty(XDocument.Parse(await Post(client, "GetActivationKeyFromOrder", "{\"eOrder\":\"ORD" + product + "e\"}")).Root.Value.Trim());
             // Session 27: a key the store refuses (an order ID over its column) answers a document with the error (before, unclosed)
             Assert.NotNull(XDocument.Parse(await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"orderID\":\"" + new string('o', 300) + "\""))).Root.Element("error"));
             // Session 19: the key is the existing customer's (it was stored with UserID 0)

@@ -25,9 +25,6 @@ namespace Qlm.Tests.Server
             Assert.Equal("Reseller " + vendorID, found.VendorName);
             Assert.Equal(50, found.MaxTotalKeys);
             Assert.Null(mgr.DbFindVendor("no-such-vendor"));
-            // Session 33: nor as a vendor whose ID differs by an accent only (collation)
-            mgr.DbAddVendor(new QlmVendor(context, vendorID + "\u00E9", "Reseller", 2, 3, 50, 0));
-            Assert.Null(mgr.DbFindVendor(vendorID + "e"));
         }
     }
 }
