@@ -48,6 +48,7 @@ namespace CalneLio
             public bool GenericLicense { get => Get<bool>("GenericLicense"); set => Set("GenericLicense", value); }
             public bool IsGenericLicenseNull() => IsNull("GenericLicense");
             public int ReleaseCount { get => Get<int>("ReleaseCount"); set => Set("ReleaseCount", value); }
+            public bool IsReleaseCountNull() => IsNull("ReleaseCount");
             public int NumLicenses { get => Get<int>("NumLicenses"); set => Set("NumLicenses", value); }
             public bool IsNumLicensesNull() => IsNull("NumLicenses");
             public int AvailableLicenses { get => Get<int>("AvailableLicenses"); set => Set("AvailableLicenses", value); }

@@ -124,7 +124,7 @@ namespace QlmRestService
                         // The counters are computed ahead of time from the stored values and
                         // written only after every check below passes. For example, a stored
                         // ReleaseCount of 4 and AvailableLicenses of 2 become 5 and 3.
-                        releaseCount = row.ReleaseCount + 1;
+                        releaseCount = (!row.IsReleaseCountNull() ? row.ReleaseCount : 0) + 1;
                         numLicenses = row.NumLicenses;
                         availableLicenses = (row.AvailableLicenses + 1);
                         activationInstances = !row.IsActivationCountNull() ? row.ActivationCount : 0;
@@ -402,7 +402,7 @@ namespace QlmRestService
                                     // incremented values.
                                     licenseKeysHistoryAdapter.InsertActivationKey(row.ActivationKey,
                                         computerKey, computerID, userID, row.OrderDate, activationDate, lastAccessedDate, orderDate,
-                                        activationCount, productOrderID, GetStringField(row, "AffiliateID"), maintenanceRenewalDate, row.GenericLicense, row.ReleaseCount, releaseDate, numLicenses, row.AvailableLicenses,
+                                        activationCount, productOrderID, GetStringField(row, "AffiliateID"), maintenanceRenewalDate, row.GenericLicense, !row.IsReleaseCountNull() ? row.ReleaseCount : 0, releaseDate, numLicenses, row.AvailableLicenses,
                                         computerName, clientVersion, user_data_1, GetStringField(row, "UserData3"),
                                         receiptID, order_status, row.ProductID, row.MajorVersion, row.MinorVersion, row.Disabled,
                                         upgradeEligibilityDate, IPAddress, maintenanceDurationMonths, licenseModel, features, floatingSeats, floatingLocation, extendedProperties, computerType, ToNullableDate(offlineExpiryDate));
@@ -451,7 +451,7 @@ namespace QlmRestService
                             if (numLicenses <= 1)
                             {
                                 row = (LicenseInfoDs.qryLicenseInfoRow)licenseInfoAdapter.GetLicenseInfo(activation_key).Rows[0];
-                                (releaseCount, activationCount) = (row.ReleaseCount + 1, !row.IsActivationCountNull() ? row.ActivationCount : 0);
+                                (releaseCount, activationCount) = ((!row.IsReleaseCountNull() ? row.ReleaseCount : 0) + 1, !row.IsActivationCountNull() ? row.ActivationCount : 0);
                             }
                             else
                             {
@@ -513,7 +513,7 @@ namespace QlmRestService
                                     // The seat freed here counts from the key's counters as they stand now, not when the row
                                     // was read: another computer's release of this key may have written them since.
                                     row = (LicenseInfoDs.qryLicenseInfoRow)licenseInfoAdapter.GetLicenseInfo(activation_key).Rows[0];
-                                    (releaseCount, availableLicenses, activationInstances) = (row.ReleaseCount + 1, Math.Min(row.AvailableLicenses + 1, numLicenses), !row.IsActivationCountNull() ? row.ActivationCount : 0);
+                                    (releaseCount, availableLicenses, activationInstances) = ((!row.IsReleaseCountNull() ? row.ReleaseCount : 0) + 1, Math.Min(row.AvailableLicenses + 1, numLicenses), !row.IsActivationCountNull() ? row.ActivationCount : 0);
                                 }
 
                                 // This recomputes the key's total activation count without this

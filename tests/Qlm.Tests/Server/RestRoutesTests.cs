@@ -339,6 +339,9 @@ namespace Qlm.Tests.Server
             // before the computer check (error 3000 with result 0, the key released)
             ServerDb.Scalar("UPDATE LicenseKeys SET ActivationCount=NULL WHERE ActivationKey=@k", ("@k", key));
             Assert.Contains("<errorCode>217</errorCode>", await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-ELSEWHERE\"}"));
+            // Session 33: and where its release count is NULL (a row restored without it): its read threw the same way
+            ServerDb.Scalar("UPDATE LicenseKeys SET ReleaseCount=NULL WHERE ActivationKey=@k", ("@k", key));
+            Assert.Contains("<errorCode>217</errorCode>", await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-ELSEWHERE\"}"));
             reply = await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\"}");
             root = XDocument.Parse(reply).Root;
             Assert.Equal("0", root.Element("result_code")?.Value);
@@ -362,6 +365,8 @@ namespace Qlm.Tests.Server
                 ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}";
             await Post(client, "ActivateKeyEx", activation);
             await Post(client, "ActivateKeyEx", activation);
+            // Session 33: its release count NULL (a restored row), read again under the lock it threw (3000, key kept, status 0)
+            ServerDb.Scalar("UPDATE LicenseKeys SET ReleaseCount=NULL WHERE ActivationKey=@k", ("@k", key));
             await Post(client, "ReleaseKeyEx3", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PC-" + product + "\",\"useActivationCount\":true}");
             Assert.Contains("<orderStatus>8</orderStatus>", await Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
             // Session 27: the computer keeps the key, with one activation less
@@ -377,10 +382,10 @@ namespace Qlm.Tests.Server
             for (int i = 0; i < 2; i++) await Post(client, "ActivateKeyEx", activation.Replace(key, two));
             await ServerDb.AtOnce("ActivationLog", () => Task.WhenAll(Post(client, "ReleaseKeyEx3", release.Replace(key, two)), Post(client, "ReleaseKeyEx3", release.Replace(key, two))));
             Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k", ("@k", two))));
-            // Session 33: a seat of a key of two whose activation count is NULL frees it (the count read again under the lock threw
-            // after the computer's log row went: error 3000, one seat free)
+            // Session 33: a seat of a key of two whose activation and release counts are NULL frees it (each read again under the
+            // lock threw after the computer's log row went: error 3000, one seat free)
             await Post(client, "ActivateKeyEx", activation.Replace(key, two));
-            ServerDb.Scalar("UPDATE LicenseKeys SET ActivationCount=NULL WHERE ActivationKey=@k", ("@k", two));
+            ServerDb.Scalar("UPDATE LicenseKeys SET ActivationCount=NULL, ReleaseCount=NULL WHERE ActivationKey=@k", ("@k", two));
             await Post(client, "ReleaseKeyEx3", release.Replace(key, two));
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT AvailableLicenses FROM LicenseKeys WHERE ActivationKey=@k", ("@k", two))));
             // Session 31 (review): the dashboard's licence info closes the connection its fraud check opens (left to a
