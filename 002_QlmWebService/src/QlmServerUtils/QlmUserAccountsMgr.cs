@@ -174,6 +174,9 @@ namespace QlmServerUtils
             if (!r.Succeeded)
             {
                 message = Errors(r);
+                // refused: the values set above on the user (the store's context tracks it) are dropped, else the next
+                // account's save (an upload's loop) stored them
+                ((QlmIdentityDbContext)IdentityManager.Services.GetService(typeof(QlmIdentityDbContext))).Entry(user).Reload();
                 return false;
             }
             SaveProfile(user.Id, ua);

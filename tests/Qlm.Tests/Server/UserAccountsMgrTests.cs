@@ -64,6 +64,11 @@ namespace Qlm.Tests.Server
                 System.Threading.Tasks.Task.Run(() => Manager(scope2.ServiceProvider).AddAspUserAccount(new QlmUserAccount { UserName = name + "e",
                     Password = ua.Password, Email = "p" + ua.Email }, ref message) == MembershipCreateStatus.Success)));
             Assert.Single(stored.Result, ok => ok);
+            // Session 34: an upload's account refused (renamed to another's e-mail) is not stored by the next account's add (it was)
+            string error = string.Empty;
+            Assert.False(mgr.UpdateUserAccounts("<ArrayOfQlmUserAccount><QlmUserAccount UserName=\"" + name + "f\" PreviousUserName=\"" + name + "b\" Email=\"o" + ua.Email +
+                "\" /><QlmUserAccount UserName=\"" + name + "g\" Password=\"" + ua.Password + "\" Email=\"g" + ua.Email + "\" /></ArrayOfQlmUserAccount>", null, ref error));
+            Assert.Null(ServerDb.Scalar("SELECT Email FROM AspNetUsers WHERE UserName = @n", ("@n", name + "f")));
         }
 
         // The customer site's password update: the new password is taken only when the previous one matches.
