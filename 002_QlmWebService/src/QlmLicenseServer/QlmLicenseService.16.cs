@@ -53,7 +53,7 @@ public partial class QlmLicenseService
                         customersTableAdapter = new();
                         ConnectionStringSetter.SetConnectionString(customersTableAdapter.Connection, qlmContext.ConnectionString);
                         customersDataTable = customersTableAdapter.GetCustomerByID(licenseKey.UserID);
-                        if (customersDataTable != null)
+                        if (customersDataTable != null && customersDataTable.Rows.Count > 0)
                         {
                             dataSet = QlmRestService.QlmLicenseServiceRest.BuildDataXmlWithSettings(qlmContext, null,
                                 customersDataTable,

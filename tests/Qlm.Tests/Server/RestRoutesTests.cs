@@ -445,6 +445,9 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, UserID) VALUES (@k, @c)", ("@k", "DEL" + first), ("@c", first));
             await Post(client, "DeleteUser", "{\"eCustomerEmail\":\"first" + first + "@example.com\"}");
             Assert.NotEqual(first.ToString(), ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ActivationKey = @k", ("@k", "DEL" + first))?.ToString());
+            // Session 34: a key naming no customer (-1, as DeleteUser leaves keys with no None customer) was answered "found"
+            ServerDb.Scalar("UPDATE LicenseKeys SET UserID = -1 WHERE ActivationKey = @k", ("@k", "DEL" + first));
+            Assert.Contains("CustomerID_NotFound", await Post(client, "GetCustomerInfoFromActivationKey", "{\"eActivationKey\":\"DEL" + first + "\"}"));
             ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey = @k", ("@k", "DEL" + first));
             Assert.Contains("<error>", await Post(client, "SetUserData", "{\"eActivationKey\":\"DEL" + first + "\",\"userData\":\"x\"}"));
             // Session 29: AddUser joins the organisation whose domains match as UpdateCustomersOrganizationByDomain's LIKE
