@@ -346,7 +346,12 @@ namespace QlmRestService
                         // failed. The expiry is UTC now plus the configured days, so with the
                         // default of 10 a code issued at noon UTC on a given day expires at noon
                         // UTC ten days later. The fourth argument starts the attempt count at 0.
-                        result = taAuthCodes.Insert(activationKey, authorizationCode, DateTime.UtcNow.AddDays(authCodeValidDays), 0, pcid, (int)authMethod, null);
+                        // The delete again, with the insert under one lock: two requests at once each deleted first and both codes stood.
+                        lock (lockAuthCode)
+                        {
+                            taAuthCodes.DeleteActivationKey(activationKey);
+                            result = taAuthCodes.Insert(activationKey, authorizationCode, DateTime.UtcNow.AddDays(authCodeValidDays), 0, pcid, (int)authMethod, null);
+                        }
                         LogEvent(qlmContext, Brilanor.QlmRestEventID.EVENT_REST_AUTHCODE_STEP1_INFO, (int)Brilanor.QlmServiceEventID.EVENT_SVC_AUTHCODE_SENT_DATABASE_ROWS, QlmLicenseLib.QlmEventType.Information, QlmServerUtils.ServerObjectNames.OBJECT_REST_SERVICE, String.Empty, String.Format("Information: Inserted {0} new rows into AuthTempCodes table", result));
 
                         // message stays empty when both deliveries failed or the code was returned

@@ -56,6 +56,10 @@ namespace Qlm.Tests.Part002
                 ServerDb.SetProperty("smtp", "smtpPort", "1");
                 license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc + "M", out string unsent);
                 Assert.DoesNotContain("DSI_RESULT_AUTHCODE_SENT_EMAIL", unsent);
+                // Session 34: two requests at once leave one code (each deleted the old one before either stored its own: both stood)
+                string ask = "{\"eEmail\":\"" + email + "\",\"mobile\":\"\",\"pcid\":\"" + pc + "M\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}";
+                await ServerDb.AtOnce("AuthTempCodes", () => Task.WhenAll(Post(http, url + "/RequestAuthorizationCodeForActivation", ask), Post(http, url + "/RequestAuthorizationCodeForActivation", ask)));
+                Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE ComputerID=@p", ("@p", pc + "M"))));
                 ServerDb.Scalar("UPDATE Customers SET Mobile='+15551234567' WHERE Email=@e; DELETE FROM AuthTempCodes WHERE ComputerID=@p; " +
                     "DELETE FROM ServerProperties WHERE Category='smtp'", ("@e", email), ("@p", pc + "M"));
 
