@@ -53,6 +53,8 @@ public class BundleDialogTests
         wizard.QlmShowWelcomePage = false;
         ((System.ComponentModel.ISupportInitialize)wizard).EndInit();
         wizard.PostInitialize();
+        // no product of the bundle has a key anywhere: the host is told no valid licence (status EKeyNotFound read valid)
+        Assert.False(wizard.QlmIsLicenseValid, wizard.QlmLicenseStatus.ToString());
         offered.Clear();
         bool accept = false;
         object backTo = null, ranOn = null, details = null;

@@ -9,10 +9,11 @@ namespace DorleNor.v10
 {
     public partial class QlmWizardControl
     {
-        /// <summary>True when every bit of flag is set in status (the statuses are bit flags).</summary>
+        /// <summary>True when one flag set holds the other, as the wizard's MatchesStatusFlags (and the controls' HasStatus):
+        /// a zero status (EKeyNotFound, no key) matches every flag.</summary>
         internal static bool HasLicenseStatus(ELicenseStatus status, ELicenseStatus flag)
         {
-            return (status & flag) == flag;
+            return ((status & flag) == status) || ((status & flag) == flag);
         }
 
         private static void SetActivationKeyHandler(QlmWizardControl wizard, string activationKey)
