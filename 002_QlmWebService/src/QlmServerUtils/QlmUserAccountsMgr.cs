@@ -193,7 +193,12 @@ namespace QlmServerUtils
             }
             IdentityResult r = Users.DeleteAsync(user).GetAwaiter().GetResult();
             if (!r.Succeeded)
+            {
                 message = Errors(r);
+                // refused (deleted by another at once): the removal the store's context tracks is dropped, else the next
+                // account's save (an upload's loop) failed on it
+                ((QlmIdentityDbContext)IdentityManager.Services.GetService(typeof(QlmIdentityDbContext))).Entry(user).Reload();
+            }
             return r.Succeeded;
         }
 

@@ -69,6 +69,11 @@ namespace Qlm.Tests.Server
             Assert.False(mgr.UpdateUserAccounts("<ArrayOfQlmUserAccount><QlmUserAccount UserName=\"" + name + "f\" PreviousUserName=\"" + name + "b\" Email=\"o" + ua.Email +
                 "\" /><QlmUserAccount UserName=\"" + name + "g\" Password=\"" + ua.Password + "\" Email=\"g" + ua.Email + "\" /></ArrayOfQlmUserAccount>", null, ref error));
             Assert.Null(ServerDb.Scalar("SELECT Email FROM AspNetUsers WHERE UserName = @n", ("@n", name + "f")));
+            // Session 34 (review): two uploads deleting one account at once: the refused delete does not stop its next add (it threw)
+            await ServerDb.AtOnce("AspNetUsers", () => System.Threading.Tasks.Task.WhenAll(Array.ConvertAll(new[] { (mgr, "h"), (Manager(scope2.ServiceProvider), "i") },
+                m => System.Threading.Tasks.Task.Run(() => m.Item1.UpdateUserAccounts("<ArrayOfQlmUserAccount><QlmUserAccount UserName=\"" + name + "g\" AccountDeleted=\"true\" /><QlmUserAccount UserName=\"" +
+                    name + m.Item2 + "\" Password=\"" + ua.Password + "\" Email=\"" + m.Item2 + ua.Email + "\" /></ArrayOfQlmUserAccount>", null, ref error)))));
+            Assert.Equal(2L, ServerDb.Scalar("SELECT COUNT(*) FROM AspNetUsers WHERE UserName IN (@h, @i)", ("@h", name + "h"), ("@i", name + "i")));
         }
 
         // The customer site's password update: the new password is taken only when the previous one matches.
