@@ -86,7 +86,7 @@ namespace DorleNor.v10
             string key = wizard.LastKeyInput == null ? string.Empty : wizard.LastKeyInput.Trim();
             if (key.Length == 0 || wizard.license == null)
                 return false;
-            wizard.license.ValidateLicense(key);
+            wizard.license.ValidateLicenseEx(key, wizard.GetComputerIdentifier(key));
             ELicenseStatus status = wizard.license.GetStatus();
             return !QlmWizardControl.HasLicenseStatus(status, ELicenseStatus.EKeyInvalid)
                 && !QlmWizardControl.HasLicenseStatus(status, ELicenseStatus.EKeyProductInvalid)
