@@ -202,7 +202,7 @@ public class WizardTests
                 wizard.QlmMaxDaysOfflineDuringTrial = -1;
                 Assert.False(wizard.license.ExceededOfflineDurationEx(trial, trial, ref message));
                 // the trial's key scanned into the key box: taken at once, as the Activate button takes it (the box's check
-                // left out the computer ID and read every key bound to it but a permanent one by name invalid: not taken)
+                // left out the computer ID: all keys bound to it but an undated permanent by name read invalid, not taken)
                 ((Control)Field(page, "KeyTextBox")).Text = trial;
                 StoredComputerKey(wizard, out string scanned);
                 Assert.Equal(trial, scanned);
