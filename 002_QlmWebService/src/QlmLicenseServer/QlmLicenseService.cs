@@ -204,9 +204,8 @@ namespace QlmLicenseServer
             }
             catch (Exception ex)
             {
-                // An exception is only logged here and nothing is written to the result, so the
-                // caller gets the opened element with no error entry.
                 LogEvent(qlmContext, "QlmLic", 165, QlmEventType.Error, "IssueActivationKey", string.Empty, ex.ToString());
+                result.WriteError(ex, "IssueActivationKey");
             }
             finally
             {
