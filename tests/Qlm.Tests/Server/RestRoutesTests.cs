@@ -123,7 +123,7 @@ namespace Qlm.Tests.Server
             Assert.Empty(XDocument.Parse(await Post(client, "GetActivationKeyFromOrder", "{\"eOrder\":\"ORD" + product + "e\"}")).Root.Value.Trim());
             // Session 27: a key the store refuses (an order ID over its column) answers a document with the error (before, unclosed)
             Assert.NotNull(XDocument.Parse(await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"orderID\":\"" + new string('o', 300) + "\""))).Root.Element("error"));
-            // Session 34: one asked for with no order ID (none issued: it threw) answers its error (before, an empty reply: done)
+            // Session 34: one asked for with no order ID (none issued: it threw) answers its error (before, an empty reply)
             Assert.NotNull(XDocument.Parse(await Post(client, "IssueActivationKeyEx", IssueJson(product))).Root.Element("error"));
             // Session 19: the key is the existing customer's (it was stored with UserID 0)
             Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))?.ToString(),
