@@ -236,6 +236,17 @@ public class WizardPagesTests
             Assert.StartsWith("The floating licence store is not valid", ((Control)box("messageLabel").GetValue(page)).Text);
             Assert.Equal("Next", ((Button)Field(wizard, "buttonNext")).Text);
         }
+        // the host shows the page: its Next makes the method page current, and Back returns to it (Next only brought the
+        // method page to the front: the footer's Next ran the floating page's again, and Back skipped it to the welcome page)
+        using (Open(false, null, out QlmWizardControl wizard, w => w.QlmShowFloatingLicensePage = true))
+        {
+            var next = (Button)Field(wizard, "buttonNext");
+            next.PerformClick();
+            next.PerformClick();
+            Assert.IsType<wizardPageActivationMethod>(Field(wizard, "currentPage"));
+            ((Button)Field(wizard, "backButton")).PerformClick();
+            Assert.IsType<wizardPageFloatingLicense>(Field(wizard, "currentPage"));
+        }
         System.IO.Directory.Delete(folder, true);
     }
 }

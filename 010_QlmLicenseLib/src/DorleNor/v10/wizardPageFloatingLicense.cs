@@ -108,23 +108,23 @@ namespace DorleNor.v10
                 this.wizardParent.SetFloatingLicenseConfigured(true);
             if ((this.wizardParent.ActivationDone && this.wizardParent.OnlineActivationEnabled && this.wizardParent.OfflineActivationEnabled) || this.wizardParent.SkipActivation)
             {
-                this.wizardParent.GetPage(this.wizardParent.pageSummary).BringToFront();
+                this.wizardParent.GetPage(this.wizardParent.pageSummary).ActivatePage();
             }
             else if (this.wizardParent.ShowRegistration)
             {
-                this.wizardParent.GetPage(this.wizardParent.pageRegistration).BringToFront();
+                this.wizardParent.GetPage(this.wizardParent.pageRegistration).ActivatePage();
             }
             else if (this.wizardParent.ShowActivation)
             {
-                this.wizardParent.GetPage(this.wizardParent.pageActivation).BringToFront();
+                this.wizardParent.GetPage(this.wizardParent.pageActivation).ActivatePage();
             }
             else if (this.wizardParent.OnlineActivationEnabled)
             {
-                this.wizardParent.GetPage(this.wizardParent.pageOnlineActivation).BringToFront();
+                this.wizardParent.GetPage(this.wizardParent.pageOnlineActivation).ActivatePage();
             }
             else if (this.wizardParent.OfflineActivationEnabled)
             {
-                this.wizardParent.GetPage(this.wizardParent.pageOfflineActivation).BringToFront();
+                this.wizardParent.GetPage(this.wizardParent.pageOfflineActivation).ActivatePage();
             }
             else
             {
