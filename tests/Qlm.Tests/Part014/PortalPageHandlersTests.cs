@@ -80,6 +80,11 @@ namespace Qlm.Tests.Part014
                 string csv = Encoding.UTF8.GetString(Convert.FromBase64String((string)browser.Args[0]));
                 Assert.Contains("\"" + install + "\"", csv);
                 Assert.Contains("\"HOST-S11\"", csv);
+                // Session 35: the Word file keeps its schema's order (before, each run's properties came after its text and the
+                // table's left border after its bottom one: an error of the validator for each cell and table).
+                await Call(page, "Export", ".docx");
+                using (var docx = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.Open(new System.IO.MemoryStream(Convert.FromBase64String((string)browser.Args[0])), false))
+                    Assert.Empty(new DocumentFormat.OpenXml.Validation.OpenXmlValidator().Validate(docx));
                 // The grid (rendered as the analytics tab's data view renders it) filtered: the export holds only the rows it shows.
                 Set(page, "SelectedYear", 6);
                 await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);

@@ -1145,8 +1145,8 @@ namespace QlmPortalNetCore.Services
                         var tableProperties = new DocumentFormat.OpenXml.Wordprocessing.TableProperties();
                         var tableBorders = new DocumentFormat.OpenXml.Wordprocessing.TableBorders(
                             new DocumentFormat.OpenXml.Wordprocessing.TopBorder { Val = new DocumentFormat.OpenXml.EnumValue<DocumentFormat.OpenXml.Wordprocessing.BorderValues>(DocumentFormat.OpenXml.Wordprocessing.BorderValues.Single), Size = (DocumentFormat.OpenXml.UInt32Value)4 },
-                            new DocumentFormat.OpenXml.Wordprocessing.BottomBorder { Val = new DocumentFormat.OpenXml.EnumValue<DocumentFormat.OpenXml.Wordprocessing.BorderValues>(DocumentFormat.OpenXml.Wordprocessing.BorderValues.Single), Size = (DocumentFormat.OpenXml.UInt32Value)4 },
                             new DocumentFormat.OpenXml.Wordprocessing.LeftBorder { Val = new DocumentFormat.OpenXml.EnumValue<DocumentFormat.OpenXml.Wordprocessing.BorderValues>(DocumentFormat.OpenXml.Wordprocessing.BorderValues.Single), Size = (DocumentFormat.OpenXml.UInt32Value)4 },
+                            new DocumentFormat.OpenXml.Wordprocessing.BottomBorder { Val = new DocumentFormat.OpenXml.EnumValue<DocumentFormat.OpenXml.Wordprocessing.BorderValues>(DocumentFormat.OpenXml.Wordprocessing.BorderValues.Single), Size = (DocumentFormat.OpenXml.UInt32Value)4 },
                             new DocumentFormat.OpenXml.Wordprocessing.RightBorder { Val = new DocumentFormat.OpenXml.EnumValue<DocumentFormat.OpenXml.Wordprocessing.BorderValues>(DocumentFormat.OpenXml.Wordprocessing.BorderValues.Single), Size = (DocumentFormat.OpenXml.UInt32Value)4 },
                             new DocumentFormat.OpenXml.Wordprocessing.InsideHorizontalBorder { Val = new DocumentFormat.OpenXml.EnumValue<DocumentFormat.OpenXml.Wordprocessing.BorderValues>(DocumentFormat.OpenXml.Wordprocessing.BorderValues.Single), Size = (DocumentFormat.OpenXml.UInt32Value)4 },
                             new DocumentFormat.OpenXml.Wordprocessing.InsideVerticalBorder { Val = new DocumentFormat.OpenXml.EnumValue<DocumentFormat.OpenXml.Wordprocessing.BorderValues>(DocumentFormat.OpenXml.Wordprocessing.BorderValues.Single), Size = (DocumentFormat.OpenXml.UInt32Value)4 }
@@ -1197,7 +1197,7 @@ namespace QlmPortalNetCore.Services
                             // FontSize counts half-points. "16" is 8 pt, matching the PDF header
                             // font; "14" below is 7 pt, matching the data font.
                             runProperties.Append(new DocumentFormat.OpenXml.Wordprocessing.FontSize { Val = "16" });
-                            run.Append(runProperties);
+                            run.PrependChild(runProperties);
                             paragraph.Append(run);
 
                             cell.Append(paragraph);
@@ -1218,7 +1218,7 @@ namespace QlmPortalNetCore.Services
                                 run.Append(new DocumentFormat.OpenXml.Wordprocessing.Text(cellValue));
                                 var runProperties = new DocumentFormat.OpenXml.Wordprocessing.RunProperties();
                                 runProperties.Append(new DocumentFormat.OpenXml.Wordprocessing.FontSize { Val = "14" });
-                                run.Append(runProperties);
+                                run.PrependChild(runProperties);
                                 paragraph.Append(run);
 
                                 cell.Append(paragraph);
