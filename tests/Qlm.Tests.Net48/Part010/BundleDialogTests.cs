@@ -44,12 +44,13 @@ public class BundleDialogTests
             System.IO.File.WriteAllText(System.IO.Path.Combine(dir, name + ".xml"), signer.SignXml("<S QlmProductName=\"" + name + "\"/>", false, IsUtils.IsRSACrypt.ESignatureAlgorithm.Sha256));
             bundle += "<P><Name>" + name + "</Name><SettingsFile>" + name + ".xml</SettingsFile><ActivationKey/></P>";
         }
-        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "bundle.xml"), bundle + "</Bundle>");
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "bundle%41.xml"), bundle + "</Bundle>");
         var wizard = new QlmWizardControl();
         ((System.ComponentModel.ISupportInitialize)wizard).BeginInit();
         wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
         wizard.QlmRSAPublicKey = publicKey;
-        wizard.QlmBundleFile = System.IO.Path.Combine(dir, "bundle.xml");
+        // the bundle file's name holds "%41": the page reads that file (the name was read as a URL: "bundleA.xml", not found)
+        wizard.QlmBundleFile = System.IO.Path.Combine(dir, "bundle%41.xml");
         wizard.QlmShowWelcomePage = false;
         ((System.ComponentModel.ISupportInitialize)wizard).EndInit();
         wizard.PostInitialize();
@@ -95,7 +96,7 @@ public class BundleDialogTests
             page.ShowPage();
             // A name with blanks around it in the bundle file (a product with a key): the grid shows it trimmed, and its Details
             // opens its product.
-            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "bundle.xml"), bundle + "<P><Name> Writer </Name><SettingsFile>Reader.xml</SettingsFile><ActivationKey>A1B2C-D3E4F</ActivationKey></P></Bundle>");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "bundle%41.xml"), bundle + "<P><Name> Writer </Name><SettingsFile>Reader.xml</SettingsFile><ActivationKey>A1B2C-D3E4F</ActivationKey></P></Bundle>");
             // a trial key read before by the wizard's licence: its expiry is not the date of the Writer's unreadable key
             new EvmeVia.ObvaRa(5).GenerateKeyPair(out string keyPrivate, out string keyPublic);
             var maker = new QlmLicenseLib.QlmLicense();

@@ -167,7 +167,8 @@ namespace DorleNor.v10
                         if ((object) wizardParent.CurrentPage == (object) this)
                             this.Refresh();
                         DataSet settings = new DataSet();
-                        settings.ReadXml(wizardParent.QlmBundleFile, XmlReadMode.InferSchema);
+                        using (FileStream bundleStream = File.OpenRead(wizardParent.QlmBundleFile))
+                            settings.ReadXml(bundleStream, XmlReadMode.InferSchema);
                         // The bundle file is read with an inferred schema. Only the first table is
                         // used, and each row needs Name, SettingsFile and ActivationKey columns.
                         foreach (DataRow dr in settings.Tables[0].Rows)
