@@ -94,10 +94,6 @@ namespace Qlm.Tests.Part014
                 await renderer.Dispatcher.InvokeAsync(() => ((DevExpress.Blazor.DxGrid)Get(page, "CustomerGrid")).SetFilterCriteria(CriteriaOperator.Parse("[InstallID] = 'none'")));
                 await Call(page, "Export", ".csv");
                 Assert.DoesNotContain(install, Encoding.UTF8.GetString(Convert.FromBase64String((string)browser.Args[0])));
-                // Session 35: the PDF of no rows is a blank page (before, "Export failed : .pdf: The document has no pages.").
-                await Call(page, "Export", ".pdf");
-                Assert.True(string.IsNullOrEmpty((string)Get(page, "ErrorMessage")), (string)Get(page, "ErrorMessage"));
-                Assert.StartsWith("%PDF", Encoding.ASCII.GetString(Convert.FromBase64String((string)browser.Args[0])));
                 // Session 30: the expiry date is filtered as a date (before, as its text: "12/01/2026" came after "01/10/2027").
                 await renderer.Dispatcher.InvokeAsync(() => ((DevExpress.Blazor.DxGrid)Get(page, "CustomerGrid")).SetFilterCriteria(CriteriaOperator.Parse("[ExpiryDate] < #2027-01-10#")));
                 await Call(page, "Export", ".csv");

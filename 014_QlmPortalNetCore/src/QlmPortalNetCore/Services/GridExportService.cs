@@ -1008,9 +1008,6 @@ namespace QlmPortalNetCore.Services
                     document.Add(table);
                 }
 
-                // A grid filtered to no rows adds no table: the blank first page is kept (iText refuses a
-                // document without a page).
-                writer.PageEmpty = false;
                 document.Close();
                 return memoryStream.ToArray();
             }
