@@ -105,6 +105,13 @@ namespace Qlm.Tests.Part014
                 // that code alone signed the user in again).
                 await client.GetAsync("/Account/Logout");
                 Assert.Equal("/Account/Login", (await client.GetAsync("/Account/QlmMFA")).Headers.Location?.AbsolutePath);
+                // Session 35: Cancel on either MFA page ends a password step's pending sign-in (each Cancel post threw: the page still mailed its code).
+                foreach (var (mfaPage, cancel) in new[] { ("/Account/QlmMFA", "cancelInitial"), ("/Account/QlmMFACodeInput", "cancelForm") })
+                {
+                    await portal.LogOn(client, user.UserName, Password);
+                    Assert.EndsWith("/Account/Login", (await PostForm(client, mfaPage, cancel, new Dictionary<string, string>())).Headers.Location?.OriginalString);
+                    Assert.Equal("/Account/Login", (await client.GetAsync("/Account/QlmMFA")).Headers.Location?.AbsolutePath);
+                }
             }
             finally
             {

@@ -83,6 +83,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
         /// </summary>
         protected override async Task OnInitializedAsync()
         {
+            // A posted form binds its model from its fields, and this one has none: it was bound null, and the Cancel post threw.
+            SendCodeInput ??= new QlmMFA.SendCodeFormModel();
             QlmPortal.LogEvent(APPCLASSNAME, 64, QlmPortalApp.EventType.Information, "Loading MFA page",
                 "", "");
             if (!string.IsNullOrEmpty(ActivationKey))

@@ -109,6 +109,12 @@ namespace QlmPortalNetCore.Components.Account.Pages
 
         [SupplyParameterFromForm]
         private CodeInputModel Input { get; set; } = new CodeInputModel();
+
+        // A posted form without the code field (Cancel) binds no model, which each form needs: the Cancel post threw.
+        protected override void OnParametersSet()
+        {
+            Input ??= new CodeInputModel();
+        }
         
         [SupplyParameterFromForm]
         private int SelectedAuthMethodValue { get; set; }
