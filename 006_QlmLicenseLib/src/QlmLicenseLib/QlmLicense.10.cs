@@ -1005,7 +1005,7 @@ namespace QlmLicenseLib
 
             XmlDocument docLoader = new XmlDocument();
             docLoader.XmlResolver = null;
-            using (XmlTextReader reader = new XmlTextReader(settingsXmlFile))
+            using (XmlTextReader reader = new XmlTextReader(System.IO.File.OpenRead(settingsXmlFile)))
             {
                 reader.XmlResolver = null;
                 // This single Read call advances the reader once before Load takes over.

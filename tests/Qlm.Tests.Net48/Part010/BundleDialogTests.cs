@@ -39,10 +39,11 @@ public class BundleDialogTests
         signer.PrivateKey = privateKey;
         string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Bundle" + System.Guid.NewGuid().ToString("N")), bundle = "<Bundle>";
         System.IO.Directory.CreateDirectory(dir);
+        // the settings files' names hold "%41" too: each is read from its file (was read as a URL: "ReaderA.xml")
         foreach (string name in new[] { "Reader", "Editor" })
         {
-            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, name + ".xml"), signer.SignXml("<S QlmProductName=\"" + name + "\"/>", false, IsUtils.IsRSACrypt.ESignatureAlgorithm.Sha256));
-            bundle += "<P><Name>" + name + "</Name><SettingsFile>" + name + ".xml</SettingsFile><ActivationKey/></P>";
+            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, name + "%41.xml"), signer.SignXml("<S QlmProductName=\"" + name + "\"/>", false, IsUtils.IsRSACrypt.ESignatureAlgorithm.Sha256));
+            bundle += "<P><Name>" + name + "</Name><SettingsFile>" + name + "%41.xml</SettingsFile><ActivationKey/></P>";
         }
         System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "bundle%41.xml"), bundle + "</Bundle>");
         var wizard = new QlmWizardControl();
@@ -96,7 +97,7 @@ public class BundleDialogTests
             page.ShowPage();
             // A name with blanks around it in the bundle file (a product with a key): the grid shows it trimmed, and its Details
             // opens its product.
-            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "bundle%41.xml"), bundle + "<P><Name> Writer </Name><SettingsFile>Reader.xml</SettingsFile><ActivationKey>A1B2C-D3E4F</ActivationKey></P></Bundle>");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "bundle%41.xml"), bundle + "<P><Name> Writer </Name><SettingsFile>Reader%41.xml</SettingsFile><ActivationKey>A1B2C-D3E4F</ActivationKey></P></Bundle>");
             // a trial key read before by the wizard's licence: its expiry is not the date of the Writer's unreadable key
             new EvmeVia.ObvaRa(5).GenerateKeyPair(out string keyPrivate, out string keyPublic);
             var maker = new QlmLicenseLib.QlmLicense();
