@@ -552,6 +552,23 @@ namespace Qlm.Tests.Part014
                 await Call(control, "OnParametersSetAsync");
                 await Call(control, "OnOk");
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s27" + email)));
+                // Session 35: the portal's folder named with "%41": the form lists the countries and states of its settings files
+                // (before, each file found was read as a URL, "...A/appsettings/...": not found, the built-in lists shown).
+                string baseDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "S35" + Guid.NewGuid().ToString("N") + "%41") + "/";
+                System.IO.Directory.CreateDirectory(baseDir + "appsettings");
+                System.IO.File.WriteAllText(baseDir + "appsettings/appsettings.Countries.xml", "<countries><country name='S35 Land'/></countries>");
+                System.IO.File.WriteAllText(baseDir + "appsettings/appsettings.AccessGroups.xml", "<oags><oag name='S35 State'/></oags>");
+                object oldBase = AppContext.GetData("APP_CONTEXT_BASE_DIRECTORY");
+                AppContext.SetData("APP_CONTEXT_BASE_DIRECTORY", baseDir);
+                try
+                {
+                    control = env.Attach(new QlmCreateCustomerControl(), scope);
+                    Set(control, "IsVisible", true); Set(control, "SelectedCountry", "United States");
+                    await Call(control, "OnParametersSetAsync");
+                    Assert.Equal(new[] { "S35 Land" }, (List<string>)Get(control, "Countries"));
+                    Assert.Equal(new[] { "S35 State" }, (List<string>)Get(control, "States"));
+                }
+                finally { AppContext.SetData("APP_CONTEXT_BASE_DIRECTORY", oldBase); System.IO.Directory.Delete(baseDir, true); }
             }
             finally
             {

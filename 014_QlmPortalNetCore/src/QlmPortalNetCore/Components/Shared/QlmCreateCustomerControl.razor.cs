@@ -613,7 +613,8 @@ public class QlmCreateCustomerControl : ComponentBase
 			// no usable names or any load error falls back to the built-in list.
 			if (File.Exists(countriesParamsPath))
 				{
-				var doc = System.Xml.Linq.XDocument.Load(countriesParamsPath);
+				using var countriesFile = File.OpenRead(countriesParamsPath);
+				var doc = System.Xml.Linq.XDocument.Load(countriesFile);
 				var countriesElement = doc.Root;
 				var countryItems = countriesElement?.Elements(@"country")
 					.Select(e => e.Attribute(@"name")?.Value)
@@ -680,7 +681,8 @@ public class QlmCreateCustomerControl : ComponentBase
 				return new List<string>();
 				}
 
-			var doc = System.Xml.Linq.XDocument.Load(statesPath);
+			using var statesFile = File.OpenRead(statesPath);
+			var doc = System.Xml.Linq.XDocument.Load(statesFile);
 			var root = doc.Root;
 			var states = root?.Elements(@"oag")
 				.Select(e => e.Attribute(@"name")?.Value)
