@@ -247,6 +247,15 @@ public class WizardPagesTests
             ((Button)Field(wizard, "backButton")).PerformClick();
             Assert.IsType<wizardPageFloatingLicense>(Field(wizard, "currentPage"));
         }
+        // no activation page shown: its Next goes to the welcome page (the first); Back there stays, and Back on the floating
+        // page shown next returns to it (the first Back disabled Back for the rest of the run)
+        using (Open(false, null, out QlmWizardControl wizard, w => { w.QlmShowFloatingLicensePage = true; w.QlmShowActivationMethodPage = false;
+            w.QlmShowOnlineActivationPage = false; w.QlmShowOfflineActivationPage = false; }))
+        {
+            Button next = (Button)Field(wizard, "buttonNext"), back = (Button)Field(wizard, "backButton");
+            next.PerformClick(); next.PerformClick(); back.PerformClick(); next.PerformClick(); back.PerformClick();
+            Assert.IsType<wizardPageWelcome>(Field(wizard, "currentPage"));
+        }
         System.IO.Directory.Delete(folder, true);
     }
 }

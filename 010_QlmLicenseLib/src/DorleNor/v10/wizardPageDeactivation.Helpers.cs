@@ -22,8 +22,8 @@ namespace DorleNor.v10
         public static void anim(PictureBox p, Image value) => p.Image = value;
     }
 
-    /// <summary>Enables or disables a control (the designer's Enabled; the wizard's back button).</summary>
-    internal static class itg { public static void ankk(Control c, bool value) => c.Enabled = value; }
+    /// <summary>A control's CausesValidation (012's plain designer of the page sets it at this slot of the same three pictures).</summary>
+    internal static class itg { public static void ankk(Control c, bool value) => c.CausesValidation = value; }
     /// <summary>A text of the page's resource file; the file (wizardPageDeactivation.resx) is missing, so none then.</summary>
     internal static class pg
     {
