@@ -264,7 +264,8 @@ namespace QlmServerUtils
                 // With no resolver, external DTDs and entities in the file are not fetched while
                 // it loads.
                 doc.XmlResolver = null;
-                doc.Load(filename);
+                using (FileStream profilesStream = File.OpenRead(filename))
+                    doc.Load(profilesStream);
                 foreach (XmlNode node in doc.SelectNodes(@"ExamWebServices/WebServiceProfile"))
                 {
                     // Each profile has its own try block, so a bad entry is logged and left out

@@ -200,7 +200,8 @@ namespace QlmLicenseLib
             {
                 CheckCharacters = false
             };
-            using (XmlReader reader = XmlReader.Create(inputFile,xrs))
+            using (FileStream inputStream = File.OpenRead(inputFile))
+            using (XmlReader reader = XmlReader.Create(inputStream,xrs))
             {
                 int fileIndex = 1;
                 int count = 0;

@@ -71,6 +71,25 @@ namespace Qlm.Tests.Part002
             using var encrypting = ServerHost.Listening(0, "encryptArgs", "true");
             url = encrypting.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
             Assert.False(license.ParseResults(license.UploadEmailTemplates(url, string.Empty, new byte[] { 1, 2, 3 }), ref info, ref message), "UploadEmailTemplates");
+            // A data set file over 1 MiB, whose name holds "%41", is split in batches from the .xml written beside it, and its first
+            // batch is refused too (the .xml was read as a URL, "...A.xml": not found, thrown)
+            file = Path.Combine(Path.GetTempPath(), key + "%41.gz");
+            using (var w = new StreamWriter(new System.IO.Compression.GZipStream(File.Create(file), System.IO.Compression.CompressionLevel.Fastest)))
+            {
+                w.Write("<NewDataSet>");
+                for (int i = 0; i < 4000; i++)
+                    w.Write("<Table><Email>" + Convert.ToHexString(System.Security.Cryptography.RandomNumberGenerator.GetBytes(400)) + "</Email></Table>");
+                w.Write("</NewDataSet>");
+            }
+            try
+            {
+                Assert.False(license.UpdateDataSet(url, file, "Customers", 1000, out message), "UpdateDataSet in batches");
+                Assert.Contains("ERROR READING POST", message);
+            }
+            finally
+            {
+                foreach (string left in Directory.GetFiles(Path.GetTempPath(), key + "*")) File.Delete(left);
+            }
         }
 
         // Session 13: an e-mail template upload that stored nothing (here the server's database cannot be opened; also a

@@ -14,7 +14,8 @@ namespace Qlm.Tests.Server
         {
             // The event log that the programs set up at their start (QlmApp.Initialize), no file.
             IsUtils.IsApp.m_evtLog ??= new IsEventLog(string.Empty, "QlmTests", 0);
-            string file = Path.Combine(Path.GetTempPath(), "wsp-" + Guid.NewGuid().ToString("N") + ".xml");
+            // the file's name holds "%41": the profiles are read from that file (it was read as a URL, "wsp-A...", not found)
+            string file = Path.Combine(Path.GetTempPath(), "wsp-%41" + Guid.NewGuid().ToString("N") + ".xml");
             File.WriteAllText(file,
                 "<ExamWebServices><WebServiceProfile><Name>Local server</Name><Url>http://127.0.0.1:5000/QlmLicenseService.asmx</Url>" +
                 "<DbEngine>MySql</DbEngine><CommunicationEncryptionKey>ck</CommunicationEncryptionKey></WebServiceProfile></ExamWebServices>");
