@@ -189,7 +189,7 @@ namespace QlmServerUtils
                     {
                         try
                         {
-                            Uri fileUri = PackUriHelper.CreatePartUri(new Uri(dr.TemplateName, UriKind.Relative));
+                            Uri fileUri = PackUriHelper.CreatePartUri(new Uri(Uri.EscapeDataString(dr.TemplateName), UriKind.Relative));
                             PackagePart part = package.CreatePart(fileUri, "", CompressionOption.Maximum);
 
                             //copy email template to provider stream

@@ -136,10 +136,17 @@ namespace Qlm.Tests.Part002
                 string names = string.Empty;
                 license.DownloadEmailTemplatesNames(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, ref names);
                 Assert.Contains(",LogoMail,", "," + names + ",");
+                // Session 35: a template whose name holds '#' was left out of the download (its name read as a part URI), so
+                // uploading the download back lost it
+                ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES ('Invoice #2.html', 'Invoice', 'Dear you')");
+                byte[] templates = null;
+                license.DownloadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, ref templates);
+                license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, templates);
+                Assert.True(Equals("Dear you", ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName='Invoice #2.html'")), "template lost");
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName IN ('LogoMail.html', '.rels')");
+                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName IN ('LogoMail.html', '.rels', 'Invoice #2.html')");
                 Directory.Delete(folder, true);
                 File.Delete(package);
             }
