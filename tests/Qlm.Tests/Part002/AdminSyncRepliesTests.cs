@@ -74,13 +74,8 @@ namespace Qlm.Tests.Part002
             // A data set file over 1 MiB, whose name holds "%41", is split in batches from the .xml written beside it, and its first
             // batch is refused too (the .xml was read as a URL, "...A.xml": not found, thrown)
             file = Path.Combine(Path.GetTempPath(), key + "%41.gz");
-            using (var w = new StreamWriter(new System.IO.Compression.GZipStream(File.Create(file), System.IO.Compression.CompressionLevel.Fastest)))
-            {
-                w.Write("<NewDataSet>");
-                for (int i = 0; i < 4000; i++)
-                    w.Write("<Table><Email>" + Convert.ToHexString(System.Security.Cryptography.RandomNumberGenerator.GetBytes(400)) + "</Email></Table>");
-                w.Write("</NewDataSet>");
-            }
+            using (var w = new StreamWriter(new System.IO.Compression.GZipStream(File.Create(file), System.IO.Compression.CompressionLevel.NoCompression)))
+                w.Write("<NewDataSet>" + string.Concat(System.Linq.Enumerable.Repeat("<Table><Email>a</Email></Table>", 40000)) + "</NewDataSet>");
             try
             {
                 Assert.False(license.UpdateDataSet(url, file, "Customers", 1000, out message), "UpdateDataSet in batches");
