@@ -132,7 +132,7 @@ namespace QlmServerUtils
                         string file = files[ndx];
                         try
                         {
-                            Uri fileUri = PackUriHelper.CreatePartUri(new Uri(file, UriKind.Relative));
+                            Uri fileUri = PackUriHelper.CreatePartUri(new Uri(Uri.EscapeDataString(Path.GetFileName(file)), UriKind.Relative));
                             // The content type is empty. Every template part is tied to the
                             // package with the same relationship type.
                             PackagePart part = package.CreatePart(fileUri, "", CompressionOption.Maximum);

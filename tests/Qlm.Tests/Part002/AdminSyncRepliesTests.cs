@@ -162,10 +162,17 @@ namespace Qlm.Tests.Part002
                 license.DownloadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, ref templates);
                 license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, templates);
                 Assert.True(Equals("Dear you", ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName='Invoice #2.html'")), "template lost");
+                // Session 35: a template file whose name holds '#' was left out of the folder's package (its path read as a part
+                // URI), so its upload lost it
+                File.WriteAllText(Path.Combine(folder, "C#.html"), "Dear C#");
+                Assert.True(new QlmServerUtils.QlmEmailTemplatesMgr(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString), "ek", string.Empty)
+                    .PackageEmailTemplates(package, folder));
+                license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, File.ReadAllBytes(package));
+                Assert.True(Equals("Dear C#", ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName='C#.html'")), "template file lost");
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName IN ('LogoMail.html', '.rels', 'Invoice #2.html')");
+                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName IN ('LogoMail.html', '.rels', 'Invoice #2.html', 'C#.html')");
                 Directory.Delete(folder, true);
                 File.Delete(package);
             }
