@@ -184,7 +184,8 @@ namespace QlmServerUtils
             try
             {
                 XmlDocument _xml = new XmlDocument();
-                _xml.Load(filename);
+                using (FileStream _stream = File.OpenRead(filename))
+                    _xml.Load(_stream);
 
                 XmlNodeList _queriesNodes = _xml.SelectNodes("/queries/query");
 

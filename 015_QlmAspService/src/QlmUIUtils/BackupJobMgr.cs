@@ -381,7 +381,8 @@ namespace QlmUIUtils
 
 			try {		
 				XmlDocument backupDoc = new XmlDocument ();
-				backupDoc.Load (bm_backupFile);
+				using (FileStream backupStream = File.OpenRead (bm_backupFile))
+					backupDoc.Load (backupStream);
 
 				XmlNodeList backupList = backupDoc.SelectNodes ("BackupJobs/BackupJob");
 

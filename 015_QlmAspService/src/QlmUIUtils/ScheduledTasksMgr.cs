@@ -357,7 +357,7 @@ namespace QlmUIUtils
 				if (!File.Exists(filename)) { return false; }
 
 				XmlDocument x = new XmlDocument();
-				x.Load(filename);
+				using (FileStream fs = File.OpenRead(filename)) { x.Load(fs); }
 				bool bModified = false;
 				foreach (XmlNode xnstask in x.SelectNodes("task_list/task"))
 				{
@@ -644,7 +644,7 @@ namespace QlmUIUtils
 					try
 					{
 						xDoc = new XmlDocument();
-						xDoc.Load(sFilename);
+						using (FileStream fs = File.OpenRead(sFilename)) { xDoc.Load(fs); }
 						break;
 					}
 					catch {} // the file may be locked while it is being written, retry

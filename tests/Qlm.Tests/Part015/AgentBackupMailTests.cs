@@ -27,7 +27,7 @@ namespace Qlm.Tests.Part015
 			Settings2 settings = Settings2.Default;
 			(string server, int port, string from, string logon, string admins, string folder) before =
 				(settings.SmtpServer, settings.SmtpPort, settings.SmtpUserEmail, settings.SmtpLogonUser, settings.BackupAdminEmails, settings.BackupFolder);
-			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-backupmail-" + Path.GetRandomFileName());
+			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-backupmail-%41" + Path.GetRandomFileName());
 			Directory.CreateDirectory(dir);
 			using var eventLog = new KeptEventLog(Path.Combine(dir, "agent.log"));
 			int closedPort = OnThisMachine.FreePort();
@@ -47,9 +47,13 @@ namespace Qlm.Tests.Part015
 				settings.BackupFolder = Path.Combine(dir, "backups");
 				Task<string> mail = OnThisMachine.TakeOneMail(smtp);
 
+				File.WriteAllText(Path.Combine(dir, "BackupJobs.xml"), // the saved job, read from a folder named with %41
+					"<BackupJobs><BackupJob><Name>nightly</Name><Enabled>true</Enabled><RunEvery>1</RunEvery>" +
+					"<WebServiceProfile>local</WebServiceProfile></BackupJob></BackupJobs>");
+
 				BackupJobMgr mgr = ActionBackupServer.BackupJobMgrInit(string.Empty, string.Empty, string.Empty, string.Empty, 0,
 					IsUtils.EmailAccountProvider.Smtp, string.Empty);
-				Assert.NotNull(mgr.AddBackupJob("nightly", "true", "1", "", "local", "", "", "", "").WebSvcProfile);
+				Assert.NotNull(mgr.FindBackupJob("nightly")?.WebSvcProfile);
 				int nextRun = 0;
 				mgr.PerformBackups(new BackgroundWorker { WorkerReportsProgress = true }, 0, ref nextRun);
 

@@ -23,7 +23,7 @@ namespace Qlm.Tests.Part015
 		public void ScheduledPass_RunsTheDueTaskAndRecordsItsFailure()
 		{
 			bool skipBefore = ScheduledTasksMgr.SkipSpecialDailyTasks;
-			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-pass-" + Path.GetRandomFileName());
+			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-pass-%41" + Path.GetRandomFileName());
 			Directory.CreateDirectory(dir);
 			using var eventLog = new KeptEventLog(Path.Combine(dir, "agent.log"));
 			IsUtils.IsApp.UserDir = dir;
@@ -55,6 +55,10 @@ namespace Qlm.Tests.Part015
 				Assert.False(string.IsNullOrEmpty(actionRun.LastErrorMessage));
 				Assert.True(ran.ScheduledTaskLogger.LastRun >= before);
 				Assert.InRange(nextRun, 1, 86400);
+				// the next pass reads the run back from the logs file in the same folder: the task is not run again
+				ScheduledTasksMgr next = new ScheduledTasksMgr(null);
+				QlmScheduledTasksAction.RunScheduledTasks(next, null, ScheduledTask.ActionType.Background, ref nextRun);
+				Assert.True(next.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun <= ran.ScheduledTaskLogger.LastRun);
 			}
 			finally
 			{
