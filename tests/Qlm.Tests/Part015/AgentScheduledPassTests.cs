@@ -56,9 +56,8 @@ namespace Qlm.Tests.Part015
 				Assert.True(ran.ScheduledTaskLogger.LastRun >= before);
 				Assert.InRange(nextRun, 1, 86400);
 				// the next pass reads the run back from the logs file in the same folder: the task is not run again
-				ScheduledTasksMgr next = new ScheduledTasksMgr(null);
-				QlmScheduledTasksAction.RunScheduledTasks(next, null, ScheduledTask.ActionType.Background, ref nextRun);
-				Assert.True(next.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun <= ran.ScheduledTaskLogger.LastRun);
+				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
+				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun <= ran.ScheduledTaskLogger.LastRun);
 			}
 			finally
 			{
