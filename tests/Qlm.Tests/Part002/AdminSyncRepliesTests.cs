@@ -152,22 +152,23 @@ namespace Qlm.Tests.Part002
                 Assert.Contains(",LogoMail,", "," + names + ",");
                 // Session 35: a template whose name holds '#' was left out of the download (its name read as a part URI), so
                 // uploading the download back lost it
-                ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES ('Invoice #2.html', 'Invoice', 'Dear you')");
+                ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@n, @s, @b)",
+                    ("@n", "Invoice #2.html"), ("@s", "Invoice"), ("@b", "Dear you"));
                 byte[] templates = null;
                 license.DownloadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, ref templates);
                 license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, templates);
-                Assert.True(Equals("Dear you", ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName='Invoice #2.html'")), "template lost");
+                Assert.True(Equals("Dear you", ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName=@n", ("@n", "Invoice #2.html"))), "template lost");
                 // Session 35: a template file whose name holds '#' was left out of the folder's package (its path read as a part
                 // URI), so its upload lost it
                 File.WriteAllText(Path.Combine(folder, "C#.html"), "Dear C#");
                 Assert.True(new QlmServerUtils.QlmEmailTemplatesMgr(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString), "ek", string.Empty)
                     .PackageEmailTemplates(package, folder));
                 license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, File.ReadAllBytes(package));
-                Assert.True(Equals("Dear C#", ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName='C#.html'")), "template file lost");
+                Assert.True(Equals("Dear C#", ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName=@n", ("@n", "C#.html"))), "template file lost");
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName IN ('LogoMail.html', '.rels', 'Invoice #2.html', 'C#.html')");
+                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName IN ('LogoMail.html', '.rels', @a, @b)", ("@a", "Invoice #2.html"), ("@b", "C#.html"));
                 Directory.Delete(folder, true);
                 File.Delete(package);
             }
