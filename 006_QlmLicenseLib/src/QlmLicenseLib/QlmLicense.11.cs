@@ -398,7 +398,7 @@ namespace QlmLicenseLib
                     // variables. For example, "%ProgramData%\%ProductName%" with ProductName
                     // "Demo" gives the ProgramData path followed by "\Demo". A null ProductName or
                     // GUID becomes an empty string.
-                    folder = Regex.Replace(folder, "%ProductName%", this.ProductName ?? string.Empty, RegexOptions.IgnoreCase);
+                    folder = Regex.Replace(folder, "%ProductName%", (this.ProductName ?? string.Empty).Replace("$", "$$"), RegexOptions.IgnoreCase);
                     folder = Regex.Replace(folder, "%Guid%", this.GUID ?? string.Empty, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
                     folder = Environment.ExpandEnvironmentVariables(folder);
                 }
@@ -417,7 +417,7 @@ namespace QlmLicenseLib
                 }
                 else
                 {
-                    filename = Regex.Replace(filename, "%ProductName%", this.ProductName ?? string.Empty, RegexOptions.IgnoreCase);
+                    filename = Regex.Replace(filename, "%ProductName%", (this.ProductName ?? string.Empty).Replace("$", "$$"), RegexOptions.IgnoreCase);
                     filename = Regex.Replace(filename, "%Guid%", this.GUID ?? string.Empty, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
                     filename = Environment.ExpandEnvironmentVariables(filename);
                 }

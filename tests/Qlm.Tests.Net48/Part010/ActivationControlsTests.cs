@@ -353,6 +353,13 @@ public class ActivationControlsTests
                 Type(control, "QlmActivationTextBoxComputerKey", key);
                 control.Activate(null, EventArgs.Empty);
                 Assert.Equal("The license key is not valid.", ((Control)typeof(DorleNor.QlmActivationControl).GetField("QlmLabelResult", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Text);
+                // a product name holding "$$": the keys go to the folder and file of that name (they went to "Control$CommonData48")
+                control.baseProps.license.DeleteKeys();
+                control.baseProps.license.ProductName = "Control$$CommonData48";
+                control.baseProps.license.StoreKeysCommonDataFilename = "%ProductName%.txt";
+                Type(control, "QlmActivationTextBoxActivation", maker.CreateLicenseKeyEx4(DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, new[] { 0, 0, 0, 0 }));
+                control.Activate(null, EventArgs.Empty);
+                Assert.Contains(key, System.IO.File.ReadAllText(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Control$$CommonData48", "Control$$CommonData48.txt")));
             }
             finally
             {
