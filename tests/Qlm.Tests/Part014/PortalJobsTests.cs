@@ -579,6 +579,11 @@ namespace Qlm.Tests.Part014
             // By e-mail too, the log-on is held (sent on without a session token) while the user's own session stands.
             Assert.EndsWith("/Home", (await portal.LogOn(second, user.Email, Password, referer: new Uri("http://localhost/Account/Login"))).Headers.Location.OriginalString);
             Assert.Contains("PreviousPage=Login", Convert.ToString(ServerDb.Scalar("SELECT EventDescription FROM AuditTrail WHERE EventDescription LIKE @u", ("@u", "Login blocked from client username=" + user.UserName + ",%"))));
+            // Session 36: from a Chromebook the row names its system as its agent's platform gives it (before, the rest of the
+            // agent after the platform's ')' too, as the platform has no ';' after "CrOS").
+            second.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", "Mozilla/5.0 (X11; CrOS x86_64 14541.0.0) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0.0.0 Safari/537.36");
+            await portal.LogOn(second, user.UserName, Password);
+            Assert.NotNull(ServerDb.Scalar("SELECT ID FROM AuditTrail WHERE EventDescription LIKE @u", ("@u", "Login blocked from client username=" + user.UserName + ",%(ChromeOS x86_64 14541.0.0 | Chrome 120)%")));
             // The blocked log-on's pending sign-in (kept for the MFA code pages) ends with the next log-on there: after it and a
             // log-out the MFA page sends no code for it (it did, and that code alone signed the user in).
             await first.GetAsync("/Account/Logout");

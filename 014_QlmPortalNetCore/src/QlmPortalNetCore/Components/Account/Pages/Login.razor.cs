@@ -482,7 +482,7 @@ namespace QlmPortalNetCore.Components.Account.Pages
 								match = Regex.Match(userAgent, @"X11");
 								if (match.Success && userAgent.Contains("CrOS"))
 								{
-									var crosMatch = Regex.Match(userAgent, @"CrOS ([^;]+)");
+									var crosMatch = Regex.Match(userAgent, @"CrOS ([^;)]+)");
 									os = ("ChromeOS " + (crosMatch.Success ? crosMatch.Groups[1].Value : "")).Trim();
 								}
 								else if (userAgent.Contains("Linux") || userAgent.Contains("X11"))
