@@ -128,7 +128,7 @@ namespace IsUtils
         {
             if (!string.IsNullOrEmpty(webServiceUrl))
             {
-                if (webServiceUrl.EndsWith("Portal/AdeWebApi/", StringComparison.OrdinalIgnoreCase))
+                if (webServiceUrl.EndsWith("Portal/AdeWebApi", StringComparison.OrdinalIgnoreCase))
                 {
                     webServiceUrl = Regex.Replace(webServiceUrl, "/Portal/AdeWebApi/$", "/ADE/AdeWebApi", RegexOptions.IgnoreCase);
                     webServiceUrl = Regex.Replace(webServiceUrl, "/Portal/AdeWebApi$", "/ADE/AdeWebApi", RegexOptions.IgnoreCase);

@@ -34,6 +34,12 @@ namespace Qlm.Tests
                 "<add name='qlmData' connectionString='Server=db1;Database=qlm'/></connectionStrings></configuration>");
             string appSettings = Path.Combine(dir, "QlmLicenseServer", "appsettings.json");
             File.WriteAllText(appSettings, "{ \"ConnectionStrings\": { \"QlmLicenseServer\": \"\" }, \"QlmSettings\": { \"communicationEncryptionKey\": \"\" } }");
+            // The old Portal's web service URL (Portal/AdeWebApi) is carried over as the one under ADE.
+            Directory.CreateDirectory(Path.Combine(dir, "Portal"));
+            File.WriteAllText(Path.Combine(dir, "Portal", "Web.config"), "<configuration><appSettings><add key='QlmCommunicationEncryptionKey' value='c'/>" +
+                "<add key='QlmAdminEncryptionKey' value='a'/><add key='QlmConnectionString' value='Server=db1'/>" +
+                "<add key='QlmWebUrl' value='http://host1/Qlm/Portal/AdeWebApi'/></appSettings></configuration>");
+            File.WriteAllText(Path.Combine(dir, "Portal", "appsettings.json"), "{ \"QlmSettings\": { \"WebServiceUrl\": \"\" } }");
 
             Assert.Equal(0, RunInstaller("--update-settings", "--main-directory", "\"" + dir + "\""));
 
@@ -41,6 +47,8 @@ namespace Qlm.Tests
             Assert.Equal("{comm}", (string)root["QlmSettings"]["communicationEncryptionKey"]);
             Assert.Equal("{admin}", (string)root["QlmSettings"]["AdminEncryptionKey"]);
             Assert.Equal("Server=db1;Database=qlm;|DataDirectory|", (string)root["ConnectionStrings"]["QlmLicenseServer"]);
+            root = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "Portal", "appsettings.json")));
+            Assert.Equal("http://host1/Qlm/ADE/AdeWebApi", (string)root["QlmSettings"]["WebServiceUrl"]);
         }
 
         [Fact]
