@@ -44,6 +44,7 @@ namespace QlmLicenseServer
             try
             {
                 LogEvent(qlmContext, Category.Register, 650, QlmEventType.Information, ResourcesAccessor.GetString(QlmLicenseServerResources.QlmLicenseServer), string.Empty, ResourcesAccessor.GetString(QlmLicenseServerResources.QlmWebHookHandler));
+                qlmContext.HttpContext?.Request.EnableBuffering(); // the form read below leaves the body for the provider to read again
                 QlmLicenseServiceRest.LogContextData(qlmContext);
                 string url = string.Empty;
 

@@ -358,6 +358,7 @@ namespace QlmRestService
             string analyticsSource = string.Empty;
 
             var httpContext = qlmContext.HttpContext;
+            httpContext.Request.EnableBuffering(); // the form read below leaves the body for the TorbeRel signature to read again
 
             string sVersion = RequestQueryString(httpContext.Request, QlmRequestTags.Version);
             if (String.IsNullOrEmpty(sVersion))

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Net.Http;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
 using Qlm.Tests.Server;
@@ -156,6 +159,16 @@ namespace Qlm.Tests.Part002
                 if (property == "UseSsl")
                     Assert.Contains("'1&2'", QlmServerHelper.QlmResponseBuilder.ParseResponse(await client.GetStringAsync(
                         route + "MaximumRecords=1%262&" + QlmStrings.passwordStringPurchaseOrder + "=p%2614")).Metadata.Error);
+                // Session 36: a form POST signed by TorbeRel (v3) was refused: the form read first left its signature an empty body
+                if (property == "UseSsl")
+                {
+                    ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted, SharedKey) VALUES ('torberel', 1, 0, 'sk')");
+                    string ts = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString(), url = "http://localhost/GetLicensesHttp?a=1";
+                    var signed = new HttpRequestMessage(HttpMethod.Post, url) { Content = new StringContent("b=2", null, "application/x-www-form-urlencoded") };
+                    signed.Headers.Add("User-Agent", "TorbeRel"); signed.Headers.Add("X-TorbeRel-Request-Timestamp", ts);
+                    signed.Headers.Add("X-TorbeRel-Signature-v3", Convert.ToBase64String(HMACSHA256.HashData("sk"u8, Encoding.UTF8.GetBytes("POST" + url + "b=2" + ts))));
+                    Assert.DoesNotContain("signature validation failed", await (await client.SendAsync(signed)).Content.ReadAsStringAsync());
+                }
                 // Session 28: so does an allowed caller on a dual-mode socket (its address read as ::ffff:192.0.2.7: refused)
                 ServerDb.SetProperty("", "IpAddressesAllowedToGetActivationKey", "192.0.2.7");
                 QlmWebService.Global.RefreshServerProperties = true;
@@ -166,7 +179,7 @@ namespace Qlm.Tests.Part002
             finally
             {
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName IN (@p, 'IpAddressesAllowedToGetActivationKey')", ("@p", property));
-                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", vendor));
+                ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name IN (@n, 'torberel')", ("@n", vendor));
             }
         }
     }

@@ -231,6 +231,9 @@ namespace Qlm.Tests.Server
                 string named = order.Replace("Demo", new string('ö', 40000));
                 await client.PostAsync("/QlmWebHookHandler?is_vendor=fenrivex", new StringContent(named, Encoding.UTF8, "application/json"));
                 Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 4097 AND Details = @d", ("@d", named)));
+                // Session 36: so is an order posted as a form (the handler's form read had left the provider an empty body)
+                await client.PostAsync("/QlmWebHookHandler?is_vendor=fenrivex", new StringContent("order=" + vendor, Encoding.UTF8, "application/x-www-form-urlencoded"));
+                Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 4097 AND Details = @d", ("@d", "order=" + vendor)));
             }
             finally
             {
