@@ -253,7 +253,7 @@ namespace IsUtils
                         applicationName));
                 if (qlmDataConnectionNode != null)
                 {
-                    connectionString = Qlm4UpdateService.IsSetup.XmlGetAttributeValue(qlmDataConnectionNode);
+                    connectionString = IsConfigurationUtils.XmlGetConnectionStringValue(qlmDataConnectionNode);
                 }
                 else
                 {

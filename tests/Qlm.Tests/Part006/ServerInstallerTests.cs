@@ -49,6 +49,18 @@ namespace Qlm.Tests
             Assert.Equal("Server=db1;Database=qlm;|DataDirectory|", (string)root["ConnectionStrings"]["QlmLicenseServer"]);
             root = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "Portal", "appsettings.json")));
             Assert.Equal("http://host1/Qlm/ADE/AdeWebApi", (string)root["QlmSettings"]["WebServiceUrl"]);
+
+            // A customer site's URL is carried when it holds <add name='qlmData' connectionString=..>.
+            File.Delete(Path.Combine(dir, "Portal", "Web.config"));
+            Directory.CreateDirectory(Path.Combine(dir, "ADE", "QlmCustomerSite"));
+            File.WriteAllText(Path.Combine(dir, "ADE", "QlmCustomerSite", "Web.config"), "<configuration><connectionStrings>" +
+                "<add name='qlmData' connectionString='Server=db1'/></connectionStrings><applicationSettings>" +
+                "<Qlm構成.Properties.Settings><setting name='QlmCommunicationEncryptionKey'><value>c</value></setting>" +
+                "<setting name='QlmAdminEncryptionKey'><value>a</value></setting><setting name='QlmWebServiceUrl'>" +
+                "<value>http://host2/qlm</value></setting></Qlm構成.Properties.Settings></applicationSettings></configuration>");
+            Assert.Equal(0, RunInstaller("--update-settings", "-d", dir));
+            root = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "Portal", "appsettings.json")));
+            Assert.Equal("http://host2/qlm", (string)root["QlmSettings"]["WebServiceUrl"]);
         }
 
         [Fact]
