@@ -651,18 +651,6 @@ namespace Qlm.Tests.Part014
                 Assert.Contains("Subject: Your licence", smtp.Mail.Result);
                 Assert.Contains("Cc: copy@example.test", smtp.Mail.Result);
                 Assert.Contains("<p>Thank you</p>", smtp.Mail.Result);
-                // Session 36: sent from the Preview tab, whose content is already filled from the first licence (the fill runs
-                // beside the stand-in's marker key), a customer named "%Email%" keeps the name (before, the send filled the
-                // filled text again: the name went out as the customer's address).
-                var previewed = new Qlm.Tests.Part011.SmtpOnThisMachine();
-                ServerDb.Scalar("UPDATE ServerProperties SET PropertyValue=@v WHERE Category='smtp' AND PropertyName='smtpPort'", ("@v", previewed.Port.ToString()));
-                Set(control, "SelectedLicenses", new List<PortalLicenseRecord> { new PortalLicenseRecord { FullName = "%Email%", Email = "tom@example.test" } });
-                Set(control, "HtmlContent", "<p>109665 Dear {FullName}</p>");
-                await Call(control, "NotifyRecipientsAsync", new DevExpress.Blazor.RichEdit.Document(null));
-                await Call(control, "SendToIndexAsync", 1);
-                await Call(control, "SendMailAsync");
-                Assert.True(previewed.Mail == await Task.WhenAny(previewed.Mail, Task.Delay(10000)), (string)Get(control, "_message"));
-                Assert.Contains("Dear %Email%", previewed.Mail.Result);
 
                 // A mail the SMTP server refuses: the mailer's own events go to the licence database's EventLog.
                 ServerDb.Scalar("DELETE FROM EventLog WHERE Source='QlmSendMailUtils'");

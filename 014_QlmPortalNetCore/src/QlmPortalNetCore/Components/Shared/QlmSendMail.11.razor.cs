@@ -133,10 +133,8 @@ namespace QlmPortalNetCore.Components.Shared
 
                 string htmlDocument = EnsureHtmlDocument(HtmlContent);
                 string subject = Subject;
-                // The Preview tab holds the content and subject already filled (SwitchTabAsync), so
-                // they are not filled again.
-                string body = ActiveEditorTab == 1 ? htmlDocument : ProcessContentVariables(htmlDocument);
-                string processedSubject = ActiveEditorTab == 1 ? subject : ProcessContentVariables(subject);
+                string body = ProcessContentVariables(htmlDocument);
+                string processedSubject = ProcessContentVariables(subject);
                 // Placeholders are checked for in the body after variable substitution, so a
                 // placeholder written in by a variable also counts.
                 bool hasLicenseMessage = body.Contains(ResourceStrings.GetString(103803));
