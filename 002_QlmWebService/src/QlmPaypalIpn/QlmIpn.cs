@@ -1608,7 +1608,7 @@ namespace QlmPaypalIpn
                     if (!string.IsNullOrEmpty(s))
                     {
                         string var = "%" + s + "%";
-                        ret = ReplaceString(ret, var, RequestValue(context, s), StringComparison.CurrentCultureIgnoreCase);
+                        ret = ReplaceString(ret, var, RequestValue(context, s), StringComparison.OrdinalIgnoreCase);
                     }
                 }
 
@@ -1675,11 +1675,11 @@ namespace QlmPaypalIpn
 
                             if (!string.IsNullOrEmpty(itemValue))
                             {
-                                replacedItemTemplate = ReplaceString(replacedItemTemplate, var, itemValue, StringComparison.CurrentCultureIgnoreCase);
+                                replacedItemTemplate = ReplaceString(replacedItemTemplate, var, itemValue, StringComparison.OrdinalIgnoreCase);
                             }
                             else if (s.Contains("quantity"))
                             {
-                                replacedItemTemplate = ReplaceString(replacedItemTemplate, var, "1", StringComparison.CurrentCultureIgnoreCase);
+                                replacedItemTemplate = ReplaceString(replacedItemTemplate, var, "1", StringComparison.OrdinalIgnoreCase);
                                 logApplicationEvent(CompName, 560, EventType.Verbose, "ReplaceItemVariables", cn,
                                     string.Format("Did not find any value for quantity field. Defaulting to 1."));
                             }

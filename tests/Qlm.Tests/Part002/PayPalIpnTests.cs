@@ -32,12 +32,13 @@ namespace Qlm.Tests.Part002
                 byte[] answer = System.Text.Encoding.ASCII.GetBytes("VERIFIED");
                 ctx.Response.OutputStream.Write(answer, 0, answer.Length);
                 ctx.Response.Close();
-                _ = Task.Run(() => { for (int i = 0; i < 4; i++) { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes(i != 2 ? "VERIFIED" : "INVALID")); cart.Response.Close(); } });
+                _ = Task.Run(() => { for (int i = 0; i < 5; i++) { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes(i != 2 ? "VERIFIED" : "INVALID")); cart.Response.Close(); } });
                 return posted;
             });
             var properties = new[] { ("paypal", "paypalUrl", $"http://127.0.0.1:{port}/"), ("paypal", "qlmWebServiceUrl", "http://127.0.0.1:9/api/v1/QlmApi"),
                 ("paypal", "paypalLoggingLevel", "15"), ("", "IPN-" + id, $"&is_productid=42&is_majorversion=1&is_minorversion=0&is_userdata1={id}"),
-                ("", "IPN-Q" + id, "&is_productid=43&is_quantity=5"), ("", "IPN-O'" + id, "&is_productid=44") };
+                ("", "IPN-Q" + id, "&is_productid=43&is_quantity=5"), ("", "IPN-O'" + id, "&is_productid=44"),
+                ("", "IPN-T" + id, $"&is_productid=45&is_emailcancel=T{id}.html") };
             foreach (var (category, name, _) in properties)
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
             foreach (var (category, name, value) in properties)
@@ -82,9 +83,31 @@ namespace Qlm.Tests.Part002
                     System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
                 Assert.Equal("Paypal response:VERIFIED", Logged(30));
                 Assert.Equal(string.Empty, Logged(104));
+                // Session 36: a tag typed in capitals is filled under a Turkish culture too (its I was compared with the
+                // culture's dotted i: the cancellation mail kept %QUANTITY% in its subject, head and item)
+                ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'S %QUANTITY%', " +
+                    "'H %QUANTITY% <img src=\"data:image/png;base64,YWJj\"/><img src=\"data:image/png;base64,YWJjZGVm\"/>%ItemTemplate%I %QUANTITY% %QUANTITY1%%ItemTemplate%')", ("@t", $"T{id}.html"));
+                var smtp = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+                smtp.Start();
+                foreach (var (name, value) in new[] { ("smtpServer", "127.0.0.1"), ("smtpPort", ((IPEndPoint)smtp.LocalEndpoint).Port.ToString()), ("smtpEnableSSL", "false") })
+                    ServerDb.SetProperty("smtp", name, value);
+                Task<string> mail = OnThisMachine.TakeOneMail(smtp);
+                var cancel = new HttpRequestMessage(HttpMethod.Post, "/api/PayPalIpn/notify") { Content = new StringContent($"txn_type=subscr_cancel&subscr_id=S{id}" +
+                    $"&payer_email=buyer%40example.test&business=seller%40example.test&item_number=IPN-T{id}&quantity=2", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded") };
+                cancel.Headers.Add("X-QLM-Culture", "tr-TR");
+                await client.SendAsync(cancel);
+                Assert.True(mail.Wait(15000));
+                Assert.Contains("Subject: S 2", mail.Result);
+                Assert.Contains("/>I 2 1<br/>", mail.Result);
+                // Session 36: each inline image is shown from its own part (an image whose data began with the other's was
+                // cut: its source read the first's part and the rest of its data)
+                foreach (System.Text.RegularExpressions.Match part in System.Text.RegularExpressions.Regex.Matches(mail.Result, "Content-Id: <([^>]+)>"))
+                    Assert.Contains($"src=\"cid:{part.Groups[1].Value}\"", mail.Result);
             }
             finally
             {
+                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName=@t; DELETE FROM ServerProperties WHERE Category='smtp' AND PropertyName IN " +
+                    "('smtpServer', 'smtpPort', 'smtpEnableSSL')", ("@t", $"T{id}.html"));
                 foreach (var (category, name, _) in properties)
                     ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category=@c AND PropertyName=@n", ("@c", category), ("@n", name));
             }
