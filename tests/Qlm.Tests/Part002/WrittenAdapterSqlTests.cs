@@ -210,6 +210,14 @@ namespace Qlm.Tests.Part002
                 r = await Post(client, "ActivateKeyEx", Activate(one, product).Replace("PC-", id).Replace("box", id[0] + "x")) +
                     await Post(client, "ReleaseKey", release.Replace(key, one).Replace("PC-", id));
             Assert.DoesNotContain("<error>", r);
+            // Session 36: of 3 allowed, releases on PC, PCB, PC (dates in that order, stored out of it as a restore appends
+            // them) count 3 and the next is refused (they were counted in stored order: PC, PC, PCB gave 2)
+            string two = await Issue(client, product, 1);
+            ServerDb.Scalar("UPDATE LicenseKeys SET MaxReleaseCount=3, MaxReleasePeriodInDays=9 WHERE ActivationKey=@k", ("@k", two));
+            ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ReleaseDate) VALUES (@k, @c, 'box', NOW() - " +
+                "INTERVAL 1 DAY), (@k, @c, 'box', NOW() - INTERVAL 3 DAY), (@k, 'PCB', 'boxB', NOW() - INTERVAL 2 DAY)", ("@k", two), ("@c", "PC-" + product));
+            await Post(client, "ActivateKeyEx", Activate(two, product));
+            Assert.Contains("<errorCode>212</errorCode>", await Post(client, "ReleaseKey", release.Replace(key, two)));
         });
 
         // Job 5: a key of one seat released from its computer is activated on another (the release clears the computer's
