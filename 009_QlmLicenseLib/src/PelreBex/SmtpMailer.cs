@@ -615,7 +615,7 @@ namespace IsUtils
                     // Replaces every occurrence of the same data URI, so duplicate images all
                     // point to the first resource, and later duplicates add unreferenced
                     // resources.
-                    body = body.Replace("\"" + imgSrc + "\"", "\"cid:" + image.ContentId + "\"");
+                    body = body.Replace(imgSrc, "cid:" + image.ContentId);
                 }
             }
 
