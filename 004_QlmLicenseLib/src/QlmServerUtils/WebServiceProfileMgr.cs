@@ -609,7 +609,7 @@ namespace QlmServerUtils
                     xmlTW.WriteString(fullpath);
                     xmlTW.WriteFullEndElement();
 
-                    string pQueriesFile = wsp.QueriesFile.ToLower();
+                    string pQueriesFile = wsp.QueriesFile;
                     if (string.Compare(pQueriesFile, 0, userProfile, 0, userProfile.Length, true) == 0)
                     {
                         pQueriesFile = wsp.QueriesFile.Remove(0, userProfile.Length);

@@ -121,7 +121,7 @@ namespace IsUtils
 			try
 			{
 				string message = $"Sending SMTP email from {from} to {to} using server: {_smtpServer}, port: {_smtpPort}, SSL: {SmtpRequiresSSL}, logonUser {_logonUser}";
-				sbLog.AppendFormat(message);
+				sbLog.Append(message);
 				sbLog.AppendLine();
 				IsUtils.IsApp.WriteInformation(message, 105, THIS);
 

@@ -1151,7 +1151,7 @@ namespace QlmServerUtils
 
         private string ResolveFormatSpecifier(string originalString, DateTime localTime, string matchString)
         {
-            for (int _index = originalString.IndexOf("[" + matchString); _index != -1; _index = originalString.IndexOf("[" + matchString))
+            for (int _index = originalString.IndexOf("[" + matchString, StringComparison.Ordinal); _index != -1; _index = originalString.IndexOf("[" + matchString, StringComparison.Ordinal))
             {
                 DateTime dtDateArgument = localTime;
                 int _closingBraceIndex = originalString.IndexOf(']', _index);

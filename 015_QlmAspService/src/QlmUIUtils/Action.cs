@@ -40,11 +40,14 @@ namespace QlmUIUtils
 			return string.IsNullOrEmpty(enabled) || Convert.ToBoolean(enabled);
 		}
 
-		// run the task's query on the licence server of the profile and return its rows
-		protected static DataTable RunQuery(QlmServerUtils.WebServiceProfile wsProfile, QlmServerUtils.IsQuery query)
+		// run the task's query on the licence server of the profile and return its rows; its date placeholders
+		// ([date], [today_start]...) are filled from the run's start, as the scheduled pass prepares and logs it
+		protected static DataTable RunQuery(QlmServerUtils.WebServiceProfile wsProfile, QlmServerUtils.IsQuery query, DateTime startedAt)
 		{
+			QlmServerUtils.IsQueriesMgr queryMgr = new QlmServerUtils.IsQueriesMgr();
+			queryMgr.InitializeSqlSettings(wsProfile.DbEngine, wsProfile.SQLSettings.sqlDateTimeFormat);
 			QlmDataConnection connection = new QlmDataConnection(wsProfile, QlmLicenseLib.QlmProxyData.proxyData);
-			if (!connection.ExecuteQuery(query.Table, query.Sql, false, false, false, out string dataSet, out string result))
+			if (!connection.ExecuteQuery(query.Table, queryMgr.ParseSql(query.Sql, startedAt), false, false, false, out string dataSet, out string result))
 			{
 				throw new InvalidOperationException(result);
 			}

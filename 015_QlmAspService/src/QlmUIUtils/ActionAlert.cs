@@ -20,7 +20,7 @@ namespace QlmUIUtils
 			DateTime started = DateTime.Now;
 			try
 			{
-				DataTable rows = RunQuery(wsProfile, query);
+				DataTable rows = RunQuery(wsProfile, query, startedAt);
 				string message = string.Format("{0}: {1} record(s) match the query {2}", Name, rows.Rows.Count, query.Name);
 				MessageContents = message;
 				worker?.ReportProgress(0, this);

@@ -74,7 +74,7 @@ namespace QlmUIUtils
 						process?.WaitForExit();
 					}
 				}
-				DataTable rows = RunQuery(wsProfile, query);
+				DataTable rows = RunQuery(wsProfile, query, startedAt);
 				bool success = SendEmails(rows, out string message);
 				LogRun(scheduledTask, started, success, message);
 				return success;

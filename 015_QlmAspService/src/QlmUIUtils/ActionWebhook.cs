@@ -33,7 +33,7 @@ namespace QlmUIUtils
 			}
 			try
 			{
-				DataTable rows = RunQuery(wsProfile, query);
+				DataTable rows = RunQuery(wsProfile, query, startedAt);
 				if (rows.Rows.Count == 0)
 				{
 					LogRun(scheduledTask, started, true, "no records");

@@ -32,6 +32,7 @@ namespace Qlm.Tests.Part015
 			rows.Columns.Add("ActivationKey");
 			rows.Rows.Add("\"Tom & Jerry <Sales>\" <buyer@example.test>", "AK-RENEW-0042");
 			ActionEmail action = new ActionEmail("Renewal reminder");
+			action.EmailFrom = "Renewals {EU} <renewals@example.test>"; // braces in a sender's name
 
 			bool sent = action.SendEmails(rows, out string message);
 			listener.Stop();
@@ -41,6 +42,7 @@ namespace Qlm.Tests.Part015
 			Assert.Contains("RCPT TO:<buyer@example.test>", mail.Result);
 			Assert.Contains("To: \"Tom & Jerry <Sales>\" <buyer@example.test>", mail.Result);
 			Assert.Contains("AK-RENEW-0042", mail.Result);
+			Assert.Contains("MAIL FROM:<renewals@example.test>", mail.Result);
 		}
 	}
 }

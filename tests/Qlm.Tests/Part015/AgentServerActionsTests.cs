@@ -5,6 +5,7 @@
 // request reaches a server; the tests hold each action to its own rule.
 extern alias agent;
 using System;
+using System.Globalization;
 using System.IO;
 using QlmServerUtils;
 using Qlm.Tests.Server;
@@ -33,7 +34,7 @@ namespace Qlm.Tests.Part015
 		}
 
 		static readonly IsQuery Expiring = new IsQuery("Licenses expiring", "qlm_License",
-			"SELECT * FROM qlm_License WHERE MaintenancePlanExpiryDate < NOW()", "", false, false, "", "", "");
+			"SELECT * FROM qlm_License WHERE MaintenancePlanExpiryDate < [today_end]", "", false, false, "", "", "");
 
 		[Fact]
 		public void Alert_QueryThatGetsNoAnswer_IsLoggedAsAFailedRun()
@@ -49,7 +50,14 @@ namespace Qlm.Tests.Part015
 			Assert.Null(alert.MessageContents); // no alert text is shown for records it never got
 			Assert.Equal(ActionLogger.TaskStatus.Failed, logger.LastRunStatus);
 			Assert.False(string.IsNullOrEmpty(logger.LastErrorMessage));
+			Assert.DoesNotContain("[today_end]", logger.LastErrorMessage); // the query went out with its date filled in
 			Assert.True(logger.LastRun >= before);
+			// a culture whose collation ignores '[' (Thai): the whole token is still replaced
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+			alert.Execute(null, task, ClosedServer(), Expiring, DateTime.Now);
+			CultureInfo.CurrentCulture = culture;
+			Assert.DoesNotContain("< [", logger.LastErrorMessage);
 		}
 
 		// a disabled action is skipped without asking the server (the pass test runs an enabled one)
