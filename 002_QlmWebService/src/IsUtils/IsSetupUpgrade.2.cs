@@ -291,7 +291,7 @@ namespace IsUtils
                     if (allowedHosts != null) {
                         try {
                             var uri = new Uri(webServiceUrl);
-                            string hostValue = $"{uri.Scheme}://{uri.Host}";
+                            string hostValue = uri.Host;
                             if (SetJsonObjectValue(root.AsObject(), "AllowedHosts", hostValue)) {
                                 datachanged = true;
                             }

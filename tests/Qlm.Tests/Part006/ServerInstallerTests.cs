@@ -39,7 +39,7 @@ namespace Qlm.Tests
             File.WriteAllText(Path.Combine(dir, "Portal", "Web.config"), "<configuration><appSettings><add key='QlmCommunicationEncryptionKey' value='c'/>" +
                 "<add key='QlmAdminEncryptionKey' value='a'/><add key='QlmConnectionString' value='Server=db1'/>" +
                 "<add key='QlmWebUrl' value='http://host1/Qlm/Portal/AdeWebApi'/></appSettings></configuration>");
-            File.WriteAllText(Path.Combine(dir, "Portal", "appsettings.json"), "{ \"QlmSettings\": { \"WebServiceUrl\": \"\" } }");
+            File.WriteAllText(Path.Combine(dir, "Portal", "appsettings.json"), "{ \"QlmSettings\": { \"WebServiceUrl\": \"\" }, \"AllowedHosts\": \"*\" }");
 
             Assert.Equal(0, RunInstaller("--update-settings", "--main-directory", "\"" + dir + "\""));
 
@@ -49,6 +49,8 @@ namespace Qlm.Tests
             Assert.Equal("Server=db1;Database=qlm;|DataDirectory|", (string)root["ConnectionStrings"]["QlmLicenseServer"]);
             root = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "Portal", "appsettings.json")));
             Assert.Equal("http://host1/Qlm/ADE/AdeWebApi", (string)root["QlmSettings"]["WebServiceUrl"]);
+            // The site's host filtering takes host names only: a scheme in AllowedHosts refused every request (400).
+            Assert.Equal("host1", (string)root["AllowedHosts"]);
 
             // A customer site's URL is carried when it holds <add name='qlmData' connectionString=..>.
             File.Delete(Path.Combine(dir, "Portal", "Web.config"));
