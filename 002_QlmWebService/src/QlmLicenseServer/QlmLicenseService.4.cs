@@ -579,7 +579,7 @@ namespace QlmLicenseServer
 
                 CustomersDs.CustomersRow customerRow = null;
                 // The customer row is looked up before the delete, because the webhook below needs
-                // it and it cannot be read afterwards. -1 means the customer was not found.
+                // it and it cannot be read afterwards. -2 means the customer was not found.
                 customerID = QlmLicenseServiceRest.FindUserByEmail(sCustomerEmail, ref customerRow, isResult);
 
                 CustomersTableAdapter customersTa = new CustomersTableAdapter();
@@ -594,7 +594,7 @@ namespace QlmLicenseServer
 
                     // Key reassignment, cache refresh, notification and account deletion all run
                     // only when the row existed beforehand and the delete removed it.
-                    if (customerID != -1)
+                    if (customerID != -2)
                     {
                         // If no placeholder customer is found, or the lookup throws, newCustomerID
                         // stays -1 and the keys are still reassigned to -1.

@@ -163,9 +163,17 @@ namespace Qlm.Tests.Part002
                 Assert.Contains("\"CustomerEvent\":2", post);
                 // Session 25: signed with the server's webhook secret
                 Assert.Equal(QlmServerUtils.QlmWebHook.getHashSha256(post[(post.IndexOf(' ') + 1)..] + "secret" + tag), post[..post.IndexOf(' ')]);
+                // Session 36: a row its trimmed lookup misses (-2, not found) ran the found customer's steps: keys of
+                // UserID -2 went to the None customer and the webhook threw on no row ("user not found")
+                ServerDb.Scalar("INSERT INTO Customers (FullName, Email) VALUES ('Blank', @e)", ("@e", " " + email));
+                ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, UserID) VALUES (@k, -2)", ("@k", "WHD" + tag));
+                var blank = await client.PostAsync("/api/v1/QlmApi/DeleteUser", new StringContent("{\"eCustomerEmail\":\" " + email + "\"}", Encoding.UTF8, "application/json"));
+                Assert.DoesNotContain("<error>", await blank.Content.ReadAsStringAsync());
+                Assert.Equal("-2", ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", "WHD" + tag))?.ToString());
             }
             finally
             {
+                ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey=@k", ("@k", "WHD" + tag));
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName IN ('customer_deleted', 'webHookSecretKey')");
                 ServerDb.Scalar("DELETE FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook));
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", email));
