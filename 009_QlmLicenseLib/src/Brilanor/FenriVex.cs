@@ -192,7 +192,7 @@ namespace Brilanor
                             string item_name = GetStringValue(lineItem, "Name");
                             string quantity = GetStringValue(lineItem, "Quantity");
                             if (!String.IsNullOrEmpty(quantity))
-                                quantity = ((int)Convert.ToDouble(quantity)).ToString();    // assumes number coming as a string is ##.00, so convert to double and round down assuming they won't sell a fraction of a license, just in case some catch is supported in the default currency. This doesn't catch Yen which can use decimal places
+                                quantity = ((int)Convert.ToDouble(lineItem["Quantity"], System.Globalization.CultureInfo.InvariantCulture)).ToString();    // assumes number coming as a string is ##.00, so convert to double and round down assuming they won't sell a fraction of a license, just in case some catch is supported in the default currency. This doesn't catch Yen which can use decimal places
                             else
                                 quantity = "1";
                             string item_sku = GetStringValue(lineItem, "Sku");

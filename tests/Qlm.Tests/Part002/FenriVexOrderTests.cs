@@ -42,6 +42,13 @@ namespace Qlm.Tests.Part002
             actions = new FenriVex(new QlmContext(ServerDb.OdbcConnectionString)).WebHookHandler(PostedOrder, null, out error, out log);
             ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='custom'");
             Assert.Equal("is_productid=42", actions.First(a => a.name == "GetActivationKey").urlArgs);
+
+            // Session 37: a quantity sent as the text "3.00" was read in the server's culture: 300 under de-DE.
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try { actions = new FenriVex(new QlmContext(ServerDb.OdbcConnectionString)).WebHookHandler(PostedOrder.Replace("\"Quantity\":3.0,", "\"Quantity\":\"3.00\","), null, out error, out log); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+            Assert.Equal("3", actions.First(a => a.name == "GetActivationKey").nvc["quantity"]);
         }
     }
 }
