@@ -59,9 +59,10 @@ namespace QlmUIUtils
 			return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
 		}
 
-		// record the outcome of a run in the action's logger of the task
+		// record the run's start as the task's last start and its outcome in the action's logger of the task
 		protected void LogRun(ScheduledTask scheduledTask, DateTime started, bool success, string message)
 		{
+			scheduledTask.ScheduledTaskLogger.LastRun = started;
 			ActionLogger logger = scheduledTask.FindActionLogger(this);
 			if (logger == null)
 			{

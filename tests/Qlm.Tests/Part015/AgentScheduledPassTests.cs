@@ -58,6 +58,12 @@ namespace Qlm.Tests.Part015
 				// the next pass reads the run back from the logs file in the same folder: the task is not run again
 				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
 				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun <= ran.ScheduledTaskLogger.LastRun);
+				// a run two days later records its start, so the passes after it do not run the task again
+				mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun = DateTime.Now.AddDays(-2);
+				mgr.SaveLogs(0, ScheduledTask.ActionType.Background);
+				before = DateTime.Now.AddSeconds(-1);
+				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
+				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before);
 				// the profile the pass saved again names its queries file as it is (here a lower-cased name is another file)
 				Assert.Contains(Path.Combine(dir, "Queries.xml"), File.ReadAllText(Path.Combine(dir, "WebService.xml")));
 			}
