@@ -121,6 +121,13 @@ namespace Qlm.Tests.Server
             Assert.True(Regex.IsMatch(activated, "<pckey>[A-Z0-9]+</pckey>"), activated);
             Assert.DoesNotContain("<error>", activated);
             Assert.Equal("PC-SOAP-1", ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
+
+            // Session 37: ActivateKeyForUserEx2 stores the privacy consent it sends on the computer's row of a key of three
+            // seats, as its REST route does (the SOAP form passed it on as not set).
+            string seats = KeyOf(await Post(client, IssueKey(productId).Replace("<quantity>1", "<quantity>3").Replace("Key>false", "Key>true")));
+            await Post(client, $"<ActivateKeyForUserEx2 xmlns=\"{Ns}\"><eActivationKey>{seats}</eActivationKey><pcid>PC-SOAP-2</pcid><productID>{productId}" +
+                "</productID><majorVersion>1</majorVersion><minorVersion>0</minorVersion><privacyConsent>true</privacyConsent></ActivateKeyForUserEx2>");
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT PrivacyConsent FROM ActivationLog WHERE ActivationKey=@k", ("@k", seats))));
         });
 
         // The activation reads the key's subscription expiry date (the LicenseKeys column SubscriptionExpiryDate): a key

@@ -767,8 +767,8 @@ namespace QlmWebService.Controllers
         #region === ActivateKeyForUserEx2 ===
 
         /// <summary>
-        /// Makes exactly the same call as ActivateKeyForUserEx, including the same fixed trailing
-        /// values.
+        /// The call of ActivateKeyForUserEx with the privacy consent that this form sends (as the REST
+        /// route hands it on).
         /// </summary>
         private IActionResult ActivateKeyForUserEx2(SOAPRequestEnvelope soapRequest)
         {
@@ -796,7 +796,7 @@ namespace QlmWebService.Controllers
                     req.userData1,
                     req.affiliateID,
                     req.computerType,
-                    IsBool.IsNotSet,
+                    req.privacyConsent,
                     true,
                     string.Empty,
                     true,

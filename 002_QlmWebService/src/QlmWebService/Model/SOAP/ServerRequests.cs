@@ -18,6 +18,7 @@ namespace QlmWebService.Model.SOAP
         public string userData1 { get; set; }
         public string affiliateID { get; set; }
         public int computerType { get; set; }
+        public bool privacyConsent { get; set; }
     }
 
     public class ActivateKeyForUserEx3Request
