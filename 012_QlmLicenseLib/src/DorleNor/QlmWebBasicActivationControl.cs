@@ -1380,7 +1380,7 @@ namespace DorleNor
                 QlmUtility.InitializeLicenseObject(baseProps);
 
                 // Without the dashes and blanks of the shown groups: the licence server looks the key up as it keeps it.
-                licenseKey = QlmUtility.StripFormattingCharacters(_textBoxLicenseKey.Text);
+                licenseKey = QlmUtility.StripFormattingCharacters(activationKey);
                 QlmUtility.ActivateLicense(baseProps.license, baseProps.QlmWebServiceUrl, licenseKey, computerID,
                     QlmUtility.GetComputerName(), baseProps.QlmVersion, qlmUserData, ref response);
                 licenseInfo = new QlmLicenseLib.LicenseInfo();

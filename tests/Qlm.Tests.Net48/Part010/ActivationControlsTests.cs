@@ -249,8 +249,19 @@ public class ActivationControlsTests
                 utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false); // encrypted, they would need the hidden key
                 Type(control, "_textBoxLicenseKey", key.Insert(10, "-").Insert(5, "-"));
                 control.Activate(null, EventArgs.Empty);
+                Assert.Contains(key, string.Concat(bodies));
+                // the evaluate option chosen, another key left in the box: the evaluation key checked here is the one sent
+                // (the box's key went, and was stored with the server's computer key)
+                control.QlmEvaluationLicenseKey = key;
+                control.QlmEvaluationVisible = true;
+                Type(control, "_textBoxLicenseKey", "TYPED-KEY");
+                control.QlmEvaluationTrialChecked = true;
+                while (bodies.TryDequeue(out _)) { }
+                control.Activate(null, EventArgs.Empty);
                 server.Stop();
                 Assert.Contains(key, string.Concat(bodies));
+                control.QlmEvaluationVisible = false;
+                Type(control, "_textBoxLicenseKey", key);
                 // offline with this computer's key: the host is told the licence's status (it was the key's: 514)
                 ((RadioButton)typeof(DorleNor.QlmWebBasicActivationControl).GetField("qlmRadioButtonOffline", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Checked = true;
                 string thisComputersKey = maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
