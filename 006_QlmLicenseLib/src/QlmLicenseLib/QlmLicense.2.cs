@@ -215,12 +215,11 @@ namespace QlmLicenseLib {
             DisplayNagDialog();
             CheckLicenseFromDebugger(webServiceUrl);
             try {
-                // The computer type is detected locally. Only the legacy call sends it; the newer
-                // server path sends 0.
+                // The computer type is detected locally and sent on both server paths.
                 EComputerType computerType = DetermineComputerType();
                 string authorizationCodeEnc = wsUtils.BuildEncryptedArgs(authorizationCode, wsUtils.CommunicationEncryptionKey, encryptionEncoding);
                 if (UseNetCoreServer(webServiceUrl)) {
-                    response = this.ActivateKeyByAuthorizationCodeEx2(GetWebServiceUrl(webServiceUrl), authorizationCodeEnc, computerID, computerName, ProductID, MajorVersion, MinorVersion, qlmVersion, userData1, affiliateID, 0, email, ApplicationVersion ?? string.Empty, incrementActivationCount);
+                    response = this.ActivateKeyByAuthorizationCodeEx2(GetWebServiceUrl(webServiceUrl), authorizationCodeEnc, computerID, computerName, ProductID, MajorVersion, MinorVersion, qlmVersion, userData1, affiliateID, (int)computerType, email, ApplicationVersion ?? string.Empty, incrementActivationCount);
                 } else {
                     QlmWebService.QlmService activationService = CreateConfiguredService(webServiceUrl, GUID, enableSoapExtension);
                     // The legacy call sends the Version property in place of the qlmVersion

@@ -219,6 +219,11 @@ namespace Qlm.Tests.Part002
             Assert.NotEmpty(info.ComputerKey);
             // and the key's customer (written CUSTOMERNAME/CUSTOMERCOMPANY/CUSTOMEREMAIL: empty).
             Assert.Equal(("Ann", "Acme", code + "@example.test"), (info.FullName, info.Company, info.Email));
+            // Session 37: over REST a code activation stores the computer's type as SOAP does (REST sent 0, None)
+            string rest = XDocument.Parse(await Post(http, url + "/IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
+            ServerDb.Scalar("INSERT INTO AuthTempCodes (AuthCode, ActivationKey, ExpiryDate, FailedAttempts) VALUES (@c, @k, @d, 0)", ("@c", code + "1"), ("@k", rest), ("@d", DateTime.UtcNow.AddMinutes(10)));
+            license.ActivateLicenseByAuthorizationCodeEx2(url, code + "1", pc, "box", "6.0.00", string.Empty, string.Empty, string.Empty, true, out reply);
+            Assert.Equal(ServerDb.Scalar("SELECT ComputerType FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)), ServerDb.Scalar("SELECT ComputerType FROM LicenseKeys WHERE ActivationKey=@k", ("@k", rest)));
             ServerDb.Scalar("DELETE FROM Customers WHERE CustomerID=@c", ("@c", 903_000_000 + product));
             await Task.CompletedTask;
         });
