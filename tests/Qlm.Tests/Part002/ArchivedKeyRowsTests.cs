@@ -65,6 +65,10 @@ namespace Qlm.Tests.Part002
                 license.ArchiveLicenses(url, string.Empty, false, true, 30, ordered.AddHours(-1), ordered.AddHours(1), true, out string reply);
                 Assert.Contains("<LICENSE_COUNT>" + count + "</LICENSE_COUNT>", reply);
             }
+            // Session 37: a key revoked by the library (Disabled -1, read as revoked) is a revoked key (the query took 1 only)
+            license.RevokeLicense(url, key, true, out _);
+            license.ArchiveLicenses(url, string.Empty, true, false, 0, ordered.AddHours(-1), ordered.AddHours(1), true, out string revoked);
+            Assert.Contains("<LICENSE_COUNT>1</LICENSE_COUNT>", revoked);
         });
 
         // Session 15: a seat checked out for offline use is released again once its check-out has ended. The library's

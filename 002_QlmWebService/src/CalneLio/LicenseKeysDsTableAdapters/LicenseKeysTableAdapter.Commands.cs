@@ -55,7 +55,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                     c[25] = Q("SELECT ID, ActivationKey, MaintenanceRenewalDate FROM LicenseKeys WHERE ComputerKey = ?", 1);
                     c[26] = Q(Sel + "OrderDate >= ? AND OrderDate <= ? AND LicenseModel = ? AND (ActivationCount IS NULL OR ActivationCount = 0)", 3);
                     c[28] = Q("SELECT ID, ActivationKey, Properties, ProductID, MajorVersion, MinorVersion FROM LicenseKeys WHERE ActivationKey = ?", 1);
-                    c[29] = Q(Sel + "Disabled = 1 AND OrderDate >= ? AND OrderDate <= ?", 2);
+                    c[29] = Q(Sel + "Disabled <> 0 AND OrderDate >= ? AND OrderDate <= ?", 2);
                     c[30] = Q("SELECT ID, ActivationKey, SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey = ?", 1);
                     c[31] = Q("SELECT ID, ActivationKey, SubscriptionExpiryDate FROM LicenseKeys WHERE ComputerKey = ?", 1);
                     c[32] = Q(Sel + "ComputerID = ? AND ComputerName = ? AND ProductID = ? AND ActivationKey <> ? AND LicenseModel = 2", 4);
