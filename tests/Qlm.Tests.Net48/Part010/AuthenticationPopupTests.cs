@@ -120,9 +120,21 @@ public class AuthenticationPopupTests
             button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnFacebook", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
             dialog.Shown += click;
             Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+            // Session 37: the same user through Azure, its sign-in in MSAL's cache (beside the library), is verified alike
+            string ids = "\"home_account_id\":\"u1.t1\",\"environment\":\"login.microsoftonline.com\",\"client_id\":\"c1\",\"realm\":\"t1\"";
+            long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600;
+            System.IO.File.WriteAllBytes(typeof(QlmLicense).Assembly.Location + ".cache", System.Security.Cryptography.ProtectedData.Protect(System.Text.Encoding.UTF8.GetBytes(
+                "{\"Account\":{\"a\":{" + ids + ",\"local_account_id\":\"u1\",\"username\":\"ian@example.org\",\"authority_type\":\"MSSTS\"}},\"AccessToken\":{\"a\":{" + ids + ",\"secret\":\"az-8\",\"credential_type\":\"AccessToken\",\"target\":\"User.Read\",\"cached_at\":\"" + (end - 3600) + "\",\"expires_on\":\"" + end + "\",\"extended_expires_on\":\"" + end + "\"}},"
+                + "\"RefreshToken\":{\"a\":{" + ids + ",\"secret\":\"r\",\"credential_type\":\"RefreshToken\"}}}"), null, 0));
+            ticks = 0;
+            dialog = new QlmAuthenticationFrm(new QlmWizardControl(), license, url, "Ian@example.org", "PC-ONE") { AzureClientID = "c1", AzureTenant = "t1" };
+            button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnAzure", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            dialog.Shown += click;
+            Assert.Equal(new object[] { DialogResult.OK, EAuthProvider.Microsoft }, new object[] { dialog.ShowDialog(), dialog.AuthProvider });
         }
         finally
         {
+            System.IO.File.Delete(typeof(QlmLicense).Assembly.Location + ".cache");
             System.Globalization.CultureInfo.CurrentCulture = culture;
             timer.Dispose();
             Application.ThreadException -= painted;

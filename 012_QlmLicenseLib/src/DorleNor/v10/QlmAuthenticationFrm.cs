@@ -337,7 +337,7 @@ namespace DorleNor.v10
                 AzureResponse response = result.GetAwaiter().GetResult();
                 if (response != null)
                 {
-                    if (string.Compare(response.Email, _email, true) == 0)
+                    if (string.Compare(response.Email, _email, StringComparison.OrdinalIgnoreCase) == 0)
                     {
                         _authProvider = EAuthProvider.Microsoft;
                         _auth = response.AccessToken;
