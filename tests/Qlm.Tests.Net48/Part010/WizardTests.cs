@@ -316,7 +316,7 @@ public class WizardTests
         int[] features = { 0, 0, 0, 0 };
         string activationKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentActivation, string.Empty, features);
         string computerKey = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, features);
-        using (var wizard = new QlmWizardControl())
+        using (var wizard = new CloudKeyHost())
         {
             ((ISupportInitialize)wizard).BeginInit();
             wizard.QlmWebServiceUrl = "http://127.0.0.1:9/api/v1/QlmApi";
@@ -332,6 +332,10 @@ public class WizardTests
             // the host hands the wizard its key: the pair stays stored (the offline page's box stored the key alone over it)
             wizard.QlmActivationKey = activationKey;
             Assert.Equal(computerKey, StoredComputerKey(wizard, out _));
+            // a host loading the pair: the deactivation page shows the activation key (it showed the computer key, which a
+            // release from the page, keys in the registry, refused without asking the server)
+            wizard.Load(activationKey, computerKey);
+            Assert.Equal(activationKey.Replace("-", ""), ((Control)Field(Field(wizard, "deactivationPage"), "searchBox")).Text.Replace("-", ""));
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
@@ -770,7 +774,7 @@ public class WizardTests
     // A host's wizard (LoadKeys is its member for hosts) loading a cloud key, checked on the licence server (port 9 here,
     // closed) with the host's timeout: the library's ping blocked the wizard's thread on a task whose last steps were
     // queued to that thread, so the wizard hung for good (the thread never ended).
-    class CloudKeyHost : QlmWizardControl { internal void Load(string key) => LoadKeys(key, string.Empty, string.Empty); }
+    class CloudKeyHost : QlmWizardControl { internal void Load(string key, string computerKey = "") => LoadKeys(key, computerKey, string.Empty); }
 
     [Fact]
     public void Job1_CloudKeyCheckedOnTheServerWithTheHostsTimeoutDoesNotHang()

@@ -30,8 +30,8 @@ namespace DorleNor.v10
 
         private bool IsLicenseInitialized => license != null;
 
-        /// <summary>The computer key is kept off the deactivation page when the wizard hides it.</summary>
-        private bool IsDeactivationKeyLocked => !showOfflineActivationKey;
+        /// <summary>The computer key is kept off the deactivation page while the wizard asks for an activation key.</summary>
+        private bool IsDeactivationKeyLocked => showOfflineActivationKey;
 
         /// <summary>The key field is not editable while an activation runs.</summary>
         private bool IsKeyReadOnly => isActivating;
