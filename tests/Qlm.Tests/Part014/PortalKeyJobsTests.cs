@@ -299,6 +299,13 @@ namespace Qlm.Tests.Part014
             ServerDb.Scalar("UPDATE Affiliates SET NumKeysIssued = 100 WHERE AffiliateID = @g", ("@g", group));
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            // Session 38: so for the group read with a blank id (a user of group " " gets one stored as ''): refused (before, a
+            // group that IsAffiliateValid refuses passed the group's limits unasked: a key was made).
+            var current = scope.ServiceProvider.GetRequiredService<portal::QlmPortalNetCore.Services.AffiliateService>().GetCurrentAffiliate((QlmPortalSession)Get(control, "PortalSession"));
+            current.AffiliateID = " ";
+            await Call(control, "LoadProductsAsync");
+            current.AffiliateID = group;
+            Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             ServerDb.Scalar("UPDATE Affiliates SET NumKeysIssued = 0 WHERE AffiliateID = @g", ("@g", group));
             // A 60-day trial floating key past the group's 30 days: refused (before, only the model "trial" was held to them).
             Set(model, "ExpiresInDays", 60);

@@ -99,7 +99,7 @@ namespace QlmPortalNetCore.Components.Shared
         private bool ValidateAffiliate(QlmUserGroup affiliate, string computerID, ELicenseModel licenseModel, int increaseActivations, ref string errorMessage)
         {
             if (!Services.AffiliateService.IsAffiliateValid(affiliate, m => { }))
-                return true;
+                return false;
             if (!affiliate.CanGenerateKeys(increaseActivations, licenseModel, out _, out _, out _, out _, out _, out _, out _))
             {
                 errorMessage = QlmASPClientResources.Res_NoMoreKeys;
