@@ -116,12 +116,12 @@ public partial class QlmLicenseServiceRest
             flag = ValidateProductLicense(qlmContext, activationKey, string.Empty, true, license, product, info.ExpiryDate, ref error);
             if (!flag)
             {
-                // A failed validation still passes for a subscription (non-evaluation) license
+                // A failed validation still passes for an expiring (evaluation) license
                 // whose expiry lies within the grace period. -DaysLeft is the number of days since
                 // expiry, so 10 days past with a grace period of 30 is accepted. The caller's
                 // dtExpiry must also be in the past, so DateTime.MinValue (the "not given" value)
                 // qualifies.
-                if (!license.IsEvaluation() && (-license.DaysLeft <= GetServerProperty(qlmContext, StringTable.GetResourceString(344070), global::QlmWebService.Properties.Settings.Default.subscriptionGracePeriod)) && (dtExpiry < DateTime.UtcNow))
+                if (license.IsEvaluation() && (-license.DaysLeft <= GetServerProperty(qlmContext, StringTable.GetResourceString(344070), global::QlmWebService.Properties.Settings.Default.subscriptionGracePeriod)) && (dtExpiry < DateTime.UtcNow))
                 {
                     flag = true;
                 }

@@ -165,6 +165,11 @@ namespace Qlm.Tests.Part002
             QlmWebService.Global.RefreshProducts = true;
             reply = await Upgrade(client, upgraded.ToString(), product, 2);
             Assert.True("2".Equals(ServerDb.Scalar("SELECT MajorVersion FROM LicenseKeys WHERE ProductID=@p", ("@p", product))), reply);
+            // Session 38: a key the upgrade's own check refuses (last characters changed: no product) is not upgraded (the
+            // grace of an expired key was asked of non-evaluation keys, as a key the engine cannot read is)
+            string old = await Issue(client, product, 1), bad = old[..^3] + "ZZZ";
+            ServerDb.Scalar("UPDATE LicenseKeys SET ActivationKey=@b WHERE ActivationKey=@k", ("@b", bad), ("@k", old));
+            Assert.Contains("<error>", await Upgrade(client, bad, product));
         });
 
         // Job 6 (session 25): a reactivation on the key's computer hands back its computer key, counts no new activation and
