@@ -801,7 +801,7 @@ namespace QlmServerUtils
 								{
 									if (isResult != null)
 									{
-										isResult.WriteResultEx("newExpiryDate", defaultExpiryDate.ToString("yyyy-MM-dd HH:mm:ss"));
+										isResult.WriteResultEx("newExpiryDate", defaultExpiryDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
 									}
 								}
 

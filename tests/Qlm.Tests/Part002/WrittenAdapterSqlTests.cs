@@ -131,6 +131,11 @@ namespace Qlm.Tests.Part002
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(it, product).Replace("PC-", "it-")));
             Assert.DoesNotContain("<error>", await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + it + "\",\"computerKey\":\"" +
                 System.Text.RegularExpressions.Regex.Match(pc, "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"it-" + product + "\",\"qlmVersion\":\"6.0.00\"}"));
+            // Session 38: a subscription date moved on the server reaches a client of another calendar (th-TH) as its new expiry
+            client.DefaultRequestHeaders.Remove("X-QLM-Culture"); client.DefaultRequestHeaders.Add("X-QLM-Culture", "th-TH");
+            ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate='2030-06-01' WHERE ActivationKey=@k", ("@k", it));
+            Assert.Contains("<newExpiryDate>2030-06-01 00:00:00<", await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + it + "\",\"computerKey\":\"" +
+                System.Text.RegularExpressions.Regex.Match(pc, "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"it-" + product + "\",\"qlmVersion\":\"6.0.00\"}"));
         });
 
         // Job 6: an upgrade replaces the key by its new one (UpdateActivationKey's first value is the new activation key, its
