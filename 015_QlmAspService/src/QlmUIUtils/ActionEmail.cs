@@ -63,6 +63,7 @@ namespace QlmUIUtils
 			DateTime started = DateTime.Now;
 			if (!Enabled)
 			{
+				scheduledTask.ScheduledTaskLogger.LastRun = started;
 				return true;
 			}
 			try

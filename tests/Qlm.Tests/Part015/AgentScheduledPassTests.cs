@@ -66,6 +66,14 @@ namespace Qlm.Tests.Part015
 				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before);
 				// the profile the pass saved again names its queries file as it is (here a lower-cased name is another file)
 				Assert.Contains(Path.Combine(dir, "Queries.xml"), File.ReadAllText(Path.Combine(dir, "WebService.xml")));
+				// with its only action disabled, a run two days later still records its start (not taken up on every pass)
+				((ActionClearMaintenancePlan)task.Actions[0]).Enabled = false;
+				Assert.True(saved.Save(Path.Combine(dir, "ScheduledTasks.xml"), false));
+				mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun = DateTime.Now.AddDays(-2);
+				mgr.SaveLogs(0, ScheduledTask.ActionType.Background);
+				before = DateTime.Now.AddSeconds(-1);
+				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
+				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before);
 			}
 			finally
 			{
