@@ -170,6 +170,11 @@ public class WizardTests
                 Assert.Equal(activationKey, storedActivationKey);
                 Assert.True(wizard.QlmIsLicenseValid, wizard.QlmLicenseStatus.ToString());
                 Assert.Equal(30, wizard.license.DaysLeft);
+                // the activation key typed as its own computer key (still to be activated): refused, as the controls refuse
+                // it; the computer key stored stays (the activation key was stored in its place, and the pages showed success)
+                ((Control)Field(page, "SecondaryTextBox")).Text = activationKey;
+                ((Button)Field(page, "PrimaryButton")).PerformClick();
+                Assert.Equal(computerKey, StoredComputerKey(wizard, out _));
                 // a key that expired yesterday typed next: the welcome page shows the host's QlmMessageExpired (it showed
                 // the computer key)
                 string expired = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, features);

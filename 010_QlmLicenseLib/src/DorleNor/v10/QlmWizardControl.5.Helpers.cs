@@ -188,7 +188,7 @@ namespace DorleNor.v10
             license.ValidateLicenseEx(computerKey, computerID);
             ELicenseStatus status = license.GetStatus();
             message = status.ToString();
-            if (!LicenseStatusBits.IsValid(status))
+            if (!LicenseStatusBits.IsValid(status) || ((int)status & (int)ELicenseStatus.EKeyNeedsActivation) != 0)
                 return false;
             license.StoreKeys(activationKey, computerKey);
             return true;
