@@ -103,13 +103,12 @@ namespace QlmRestService
             return Version.TryParse(qlmVersion, out Version v) && v.Major >= 5;
         }
 
-        /// <summary>A caller is allowed unless the server property lists addresses (or is a switch set on, qlm4's
-        /// EnableIpRestrictionControl: then the exceptions list them) and its address is not among them.</summary>
+        /// <summary>A caller is allowed unless the server property lists addresses and its address is not among them.</summary>
         private static bool IsCallerAllowed(QlmContext qlmContext, string ipAddress, string source, string propertyName, string propertyExceptions, out string message)
         {
             message = string.Empty;
             string allowed = GetServerProperty(qlmContext, propertyName, string.Empty);
-            if (string.IsNullOrWhiteSpace(allowed) || (bool.TryParse(allowed, out bool on) && !on)) return true;
+            if (string.IsNullOrWhiteSpace(allowed)) return true;
             foreach (string ip in allowed.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
                 if (string.Equals(ip.Trim(), ipAddress, StringComparison.OrdinalIgnoreCase)) return true;
             string exceptions = GetServerProperty(qlmContext, propertyExceptions, string.Empty);

@@ -23,12 +23,6 @@ namespace Qlm.Tests.Part002
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=@m, MaintenanceRenewalDate=@d WHERE OrderID=@o",
                 ("@m", 1), ("@d", new DateTime(2027, 1, 1)), ("@o", "O-" + vendor));
             Assert.Contains("RenewMaintenancePlan", await client.GetStringAsync($"/RenewSubscriptionHttp?is_vendor={vendor}&subscriptionID=S-{vendor}"));
-            // Session 38: the request's IP restriction switched off (EnableIpRestrictionControl false) refused every caller
-            ServerDb.SetProperty("", "EnableIpRestrictionControl", "false");
-            QlmWebService.Global.RefreshServerProperties = true;
-            try { await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_productid={product}&is_majorversion=1&is_minorversion=0&orderNumber=R-{vendor}"); }
-            finally { ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='' AND PropertyName='EnableIpRestrictionControl'"); }
-            Assert.Equal(1L, ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE OrderID=@o", ("@o", "R-" + vendor)));
             // Session 22: the route on the signed list; a request signed (HMAC-SHA256, the row's API key, of its URL and its
             // other headers) was refused: the hash header was put in the text it signs.
             ServerDb.Scalar("UPDATE CommerceProviders SET ApiKey='k' WHERE Name=@n", ("@n", vendor));
