@@ -10,6 +10,7 @@ using System.IO;
 using Qlm.Tests.Server;
 using Xunit;
 using ActionClearMaintenancePlan = agent::QlmUIUtils.ActionClearMaintenancePlan;
+using ActionEmail = agent::QlmUIUtils.ActionEmail;
 using ActionLogger = agent::QlmUIUtils.ActionLogger;
 using QlmScheduledTasksAction = agent::QlmUIUtils.QlmScheduledTasksAction;
 using ScheduledTask = agent::QlmUIUtils.ScheduledTask;
@@ -66,14 +67,19 @@ namespace Qlm.Tests.Part015
 				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before);
 				// the profile the pass saved again names its queries file as it is (here a lower-cased name is another file)
 				Assert.Contains(Path.Combine(dir, "Queries.xml"), File.ReadAllText(Path.Combine(dir, "WebService.xml")));
-				// with its only action disabled, a run two days later still records its start (not taken up on every pass)
-				((ActionClearMaintenancePlan)task.Actions[0]).Enabled = false;
-				Assert.True(saved.Save(Path.Combine(dir, "ScheduledTasks.xml"), false));
-				mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun = DateTime.Now.AddDays(-2);
-				mgr.SaveLogs(0, ScheduledTask.ActionType.Background);
-				before = DateTime.Now.AddSeconds(-1);
-				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
-				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before);
+				// with its only action disabled (clearing plans, then e-mail), a run two days later still records its start
+				// (not taken up on every pass)
+				foreach (object disabled in new object[] { new ActionClearMaintenancePlan("Expiring", "false"),
+					new ActionEmail("Expiring") { Enabled = false } })
+				{
+					task.Actions[0] = disabled;
+					Assert.True(saved.Save(Path.Combine(dir, "ScheduledTasks.xml"), false));
+					mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun = DateTime.Now.AddDays(-2);
+					mgr.SaveLogs(0, ScheduledTask.ActionType.Background);
+					before = DateTime.Now.AddSeconds(-1);
+					QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
+					Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before, disabled.GetType().Name);
+				}
 			}
 			finally
 			{
