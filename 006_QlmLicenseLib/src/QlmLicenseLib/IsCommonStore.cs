@@ -394,7 +394,7 @@ namespace QlmLicenseLib
                 }
                 catch (Exception exc)
                 {
-                    QlmLogEvent.LogEvent(EventLogEntryType.Error, 65, cLogSource, string.Format("Failed to create folder: {0}. ", cubby, exc.Message));
+                    QlmLogEvent.LogEvent(EventLogEntryType.Error, 65, cLogSource, string.Format("Failed to create folder: {0}. {1}", cubby, exc.Message));
                     errorMessage += exc.Message;
                 }
             }

@@ -303,6 +303,21 @@ public class WizardTests
                 (wizard, page) => Assert.Contains(computerKey, System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "WizardCommonDataTest", "WizardCommonDataTest.txt"))));
         }
         finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        // Session 38: a folder the store cannot make (a file stands in its path): the host's log named it without the reason
+        string log = System.IO.Path.Combine(folder, "store.log"), blocked = System.IO.Path.Combine(folder, "file");
+        System.IO.File.Delete(log);
+        System.IO.File.WriteAllText(blocked, string.Empty);
+        QlmLicenseLib.QlmLicense.QlmLogFile = log;
+        ActivateOffline(46, "WizardCommonData", publicKey, activationKey, computerKey, wizard =>
+            {
+                wizard.QlmLicenseBinding = QlmLicenseLib.ELicenseBinding.ComputerName;
+                wizard.QlmStoreKeysLocation = QlmLicenseLib.EStoreKeysTo.EFileCommonData;
+                wizard.QlmStoreKeysCommonDataFolder = blocked + "/sub";
+                wizard.QlmEncryptLicenseKeysInStore = false;
+            }, (wizard, page) => { });
+        QlmLicenseLib.QlmLicense.QlmLogFile = string.Empty;
+        new VelsaTo.QlmLogEvent().Dispose();
+        Assert.Matches(@"Failed to create folder: .*file/sub\. \S", System.IO.File.ReadAllText(log));
     }
 
     // Release of the stored keys (as an offline activation stores them) through the deactivation page's Deactivate
