@@ -69,6 +69,10 @@ namespace Qlm.Tests.Part002
             license.RevokeLicense(url, key, true, out _);
             license.ArchiveLicenses(url, string.Empty, true, false, 0, ordered.AddHours(-1), ordered.AddHours(1), true, out string revoked);
             Assert.Contains("<LICENSE_COUNT>1</LICENSE_COUNT>", revoked);
+            // Session 38: a key of three seats is neither source's (009's commands 19 and 29 ask NumLicenses <= 1)
+            ServerDb.Scalar("UPDATE LicenseKeys SET NumLicenses=3, LicenseModel=2 WHERE ActivationKey=@k", ("@k", key));
+            license.ArchiveLicenses(url, string.Empty, true, true, 30, ordered.AddHours(-1), ordered.AddHours(1), true, out string seats);
+            Assert.Contains("<LICENSE_COUNT>0</LICENSE_COUNT>", seats);
         });
 
         // Session 15: a seat checked out for offline use is released again once its check-out has ended. The library's
@@ -101,6 +105,13 @@ namespace Qlm.Tests.Part002
             {
                 TimeZoneInfo.ClearCachedData();
             }
+            // Session 38: so does an upgrade's activation of the new key on that computer (009's command 1; its release was refused)
+            await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
+                "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
+            Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-" + product, DateTime.UtcNow.AddDays(1), out checkedOut), checkedOut);
+            await Post(http, url + "/UpgradeLicenseEx", "{\"eActivationKey\":\"" + key + "\",\"productID\":" + product +
+                ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"5.0.00\",\"expiryDuration\":-1,\"comment\":\"upgrade\"}");
+            Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OfflineExpiryDate FROM LicenseKeys WHERE ProductID=@p", ("@p", product)));
         });
 
         /// <summary>The server on a port behind its licence check (the test's own call), a product and a key issued by its REST route.</summary>

@@ -47,7 +47,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                     c[16] = Q(Sel + "OrderID = ?", 1);
                     c[17] = Q(Sel + "ReceiptID = ?", 1);
                     c[18] = Q(Sel + "1 = 0", 0);
-                    c[19] = Q(Sel + "LicenseModel = 2 AND SubscriptionExpiryDate < ? AND OrderDate >= ? AND OrderDate <= ?", 3);
+                    c[19] = Q(Sel + "LicenseModel = 2 AND SubscriptionExpiryDate < ? AND OrderDate >= ? AND OrderDate <= ? AND NumLicenses <= 1", 3);
                     c[21] = Q(Sel + "UserID = ? AND ProductID = ? AND Disabled = 0 AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ? OR SubscriptionExpiryDate = ?)", 4);
                     c[22] = Q(Sel + "ActivationKey = ?", 1);
                     c[23] = Q(Sel + "OrganizationID = ? AND ProductID = ? AND Disabled = 0 AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ?)", 3);
@@ -55,7 +55,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                     c[25] = Q("SELECT ID, ActivationKey, MaintenanceRenewalDate FROM LicenseKeys WHERE ComputerKey = ?", 1);
                     c[26] = Q(Sel + "OrderDate >= ? AND OrderDate <= ? AND LicenseModel = ? AND (ActivationCount IS NULL OR ActivationCount = 0)", 3);
                     c[28] = Q("SELECT ID, ActivationKey, Properties, ProductID, MajorVersion, MinorVersion FROM LicenseKeys WHERE ActivationKey = ?", 1);
-                    c[29] = Q(Sel + "Disabled <> 0 AND OrderDate >= ? AND OrderDate <= ?", 2);
+                    c[29] = Q(Sel + "Disabled <> 0 AND OrderDate >= ? AND OrderDate <= ? AND NumLicenses <= 1", 2);
                     c[30] = Q("SELECT ID, ActivationKey, SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey = ?", 1);
                     c[31] = Q("SELECT ID, ActivationKey, SubscriptionExpiryDate FROM LicenseKeys WHERE ComputerKey = ?", 1);
                     c[32] = Q(Sel + "ComputerID = ? AND ComputerName = ? AND ProductID = ? AND ActivationKey <> ? AND LicenseModel = 2", 4);
@@ -77,7 +77,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters
             Convert.ToInt32(Query.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE OrderDate >= ? AND OrderDate <= ? AND LicenseModel = ? AND (ActivationCount IS NULL OR ActivationCount = 0) AND (AvailableLicenses IS NULL OR NumLicenses IS NULL OR AvailableLicenses >= NumLicenses)", MinOrderDate, MaxOrderDate, LicenseModel));
 
         public virtual int ActivateOneLicense(string ComputerKey, string ComputerID, string ComputerName, int ActivationCount, int AvailableLicenses, int UserID, string AffiliateID, DateTime LastAccessedDate, DateTime ActivationDate, string IP_Address, int ComputerType, int MajorVersion, int MinorVersion, string ClientVersion, string ActivationKey) =>
-            Exec("UPDATE LicenseKeys SET ComputerKey = ?, ComputerID = ?, ComputerName = ?, ActivationCount = ?, AvailableLicenses = ?, UserID = ?, AffiliateID = ?, ActivationDate = ?, LastAccessedDate = ?, IP_Address = ?, ComputerType = ?, MajorVersion = ?, MinorVersion = ?, ClientVersion = ? WHERE ActivationKey = ?",
+            Exec("UPDATE LicenseKeys SET ComputerKey = ?, ComputerID = ?, ComputerName = ?, ActivationCount = ?, AvailableLicenses = ?, UserID = ?, AffiliateID = ?, ActivationDate = ?, LastAccessedDate = ?, IP_Address = ?, ComputerType = ?, MajorVersion = ?, MinorVersion = ?, ClientVersion = ?, OfflineExpiryDate = NULL WHERE ActivationKey = ?",
                 ComputerKey, ComputerID, ComputerName, ActivationCount, AvailableLicenses, UserID, AffiliateID, ActivationDate, LastAccessedDate, IP_Address, ComputerType, MajorVersion, MinorVersion, ClientVersion, ActivationKey);
 
         public virtual int ActivateOneLicenseWithUserData(string ComputerKey, string ComputerID, string ComputerName, int ActivationCount, int AvailableLicenses, int UserID, string UserData1, string AffiliateID, DateTime LastAccessedDate, DateTime ActivationDate, string IP_Address, int ComputerType, int MajorVersion, int MinorVersion, string ClientVersion, string ActivationKey) =>
