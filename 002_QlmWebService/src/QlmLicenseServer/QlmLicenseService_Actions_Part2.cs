@@ -400,6 +400,7 @@ namespace QlmLicenseServer
                     qlmResult.WriteError(requestResult, (int)errorCode);
                     return;
                 }
+                activationKey = activationKey.Replace(@"-", @"");
 
                 LicenseKeysTableAdapter licenseKeysTableAdapter = new LicenseKeysTableAdapter();
                 licenseKeysTableAdapter.Connection.ConnectionString = qlmContext.ConnectionString;

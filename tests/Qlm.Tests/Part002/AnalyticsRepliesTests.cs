@@ -101,6 +101,10 @@ namespace Qlm.Tests.Part002
             license.CultureName = "ar-SA";
             Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out ai, out message), message);
             Assert.Equal(dates, (ai.InstallDate, ai.LastAccessedDate));
+            // Session 38: an install the server's add stored for the key as the user has it (dashed; the add drops the
+            // dashes) was not found by that key
+            license.AnalyticsAddInstallEx(license.DefaultWebServiceUrl, "2.5", "os", "HOST-D", "PC-DASH", key.Insert(5, "-"), "", false, "p", 1, 0, null, null, null);
+            Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key.Insert(5, "-"), "PC-DASH", out ai, out message), message);
         }
 
         // Session 11: the library's DeleteInstalls deletes the installs made before its date. It sends the date as
