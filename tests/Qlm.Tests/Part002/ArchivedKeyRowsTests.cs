@@ -112,6 +112,13 @@ namespace Qlm.Tests.Part002
             await Post(http, url + "/UpgradeLicenseEx", "{\"eActivationKey\":\"" + key + "\",\"productID\":" + product +
                 ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"5.0.00\",\"expiryDuration\":-1,\"comment\":\"upgrade\"}");
             Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OfflineExpiryDate FROM LicenseKeys WHERE ProductID=@p", ("@p", product)));
+            // Session 38: and a seat change's move of the activation back onto the key row, 3 seats to 1 (009's command 2)
+            key = (string)ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID=@p", ("@p", product));
+            Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-" + product, DateTime.UtcNow.AddDays(1), out checkedOut), checkedOut);
+            foreach (int seats in new[] { 3, 1 })
+                await Post(http, url + "/UpdateLicenseInfo", "{\"eActivationKey\":\"" + key + "\",\"xmlData\":\"<x NumLicenses='" + seats +
+                    "' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\",\"qlmVersion\":\"6.0.00\"}");
+            Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OfflineExpiryDate FROM LicenseKeys WHERE ProductID=@p", ("@p", product)));
         });
 
         /// <summary>The server on a port behind its licence check (the test's own call), a product and a key issued by its REST route.</summary>
