@@ -586,6 +586,7 @@ namespace QlmLicenseLib
             ai.CustomData2 = analyticsInfo.CustomData2;
             ai.CustomData3 = analyticsInfo.CustomData3;
             ai.DaysInstalled = analyticsInfo.DaysInstalled;
+            ai.IdleDays = analyticsInfo.IdleDays;
             ai.DaysUsed = analyticsInfo.DaysUsed;
             ai.ExpiryDate = analyticsInfo.ExpiryDate;
             ai.InstallDate = analyticsInfo.InstallDate;

@@ -89,6 +89,8 @@ namespace Qlm.Tests.Part002
 
             Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out AnalyticsInfo ai, out string message), message);
             Assert.Equal((install, "HOST-INFO", "2.5", 9), (ai.InstallID, ai.ComputerName, ai.SwVersion, ai.DaysInstalled));
+            // Session 38: and the idle days the server answers (the library's copy of the reply dropped them: -1).
+            Assert.Equal(2, ai.IdleDays);
             // Session 19: for a computer with no install the REST reply left out the server's message, read as success.
             Assert.False(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-NONE", out _, out message));
             Assert.Contains(key, message);
