@@ -445,7 +445,7 @@ namespace QlmServerUtils
                         {
                             using (Stream stream = part.GetStream())
                             {
-                                if (string.Equals(part.ContentType, "application/xml"))
+                                if (string.Equals(part.ContentType, "application/vnd.openxmlformats-package.relationships+xml"))
                                 {
                                     continue;
                                 }

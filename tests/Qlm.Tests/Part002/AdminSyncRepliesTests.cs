@@ -146,6 +146,8 @@ namespace Qlm.Tests.Part002
                 Assert.True(license.ParseResults(license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi",
                     string.Empty, File.ReadAllBytes(package)), ref info, ref message), message);
                 Assert.True(Equals(body, ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName='LogoMail.html'")), "template not stored whole");
+                // Session 38: nor the package's relationships part with it (stored as a template named .rels)
+                Assert.Null(ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName='.rels'"));
                 // Session 26: and listed by its name
                 string names = string.Empty;
                 license.DownloadEmailTemplatesNames(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, ref names);
