@@ -231,7 +231,7 @@ namespace QlmRestService
                 }
                 // The decrypted key is resolved again in case it refers to a configuration value
                 // rather than a literal key.
-                activationKey = KeyNormalizer.Normalize(ResolveConfigValue(activationKey));
+                activationKey = ResolveConfigValue(activationKey);
 
                 LogEvent(qlmContext, "RenewMaintenancePlanEx", 2460, QlmLicenseLib.QlmEventType.Information, "RenewMaintenancePlan", string.Empty,
                     string.Format("entered in: activationKey: {0}, receiptID: {1}, renewalDate: {2}", activationKey, receiptID, renewalDate.ToString()));

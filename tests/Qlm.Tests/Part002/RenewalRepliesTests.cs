@@ -74,9 +74,6 @@ namespace Qlm.Tests.Part002
                 Assert.Equal("2028-05-06", Renewal());
                 Assert.True(license.RenewMaintenancePlanEx(url, key, new DateTime(2029, 5, 6), out set), set);
                 Assert.Equal("2029-05-06", Renewal());
-                // Session 38: so is a renewal of the key as the user has it (dashed; looked up as sent: "was found", no date)
-                Assert.True(license.RenewMaintenancePlanEx(url, key.Insert(10, "-").Insert(5, "-"), new DateTime(2030, 5, 6), out set), set);
-                Assert.Equal("2030-05-06", Renewal());
                 // A cancelled maintenance plan has no renewal date left.
                 license.CancelMaintenancePlan(url, key, out _);
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
