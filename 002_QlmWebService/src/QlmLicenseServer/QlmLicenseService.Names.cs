@@ -58,9 +58,9 @@ namespace QlmLicenseServer
         private const string TxLtDeletingOldProductInfo = "Deleting old product info of product {0} v{1}.{2}";
         private const string TxLtDeletePreviousRegardlessPid = "Deleting previous product info of {0}";
         private const string TxLtTypeProcessingError = "Error processing {0}: {1}";
-        private const string TxLtBufferXmlUpdatedOverwrite = "Product info of product {0} v{1}.{2} overwritten";
+        private const string TxLtBufferXmlUpdatedOverwrite = "Product info updated {0}, overwrite {1}: {2}";
         private const string TxLtException = "Exception: {0}";
-        private const string TxLtInsertingProduct = "Inserting product {0} v{1}.{2}";
+        private const string TxLtInsertingProduct = "Inserting product {0} {1} v{2}.{3}";
         private const string TxProductUniqueIDMismatch = "ProductUniqueIDMismatch";
         private const string TxProductServerVersionNewer = "ProductServerVersionNewer";
         private const string TxProductInfoDataNoProducts = "ProductInfoDataNoProducts";

@@ -2529,7 +2529,7 @@ namespace QlmPaypalIpn
                 QlmLicenseLib.QlmLicense license = CreateLicenseLibLicense();
 
                 logApplicationEvent(CompName, 460, EventType.Information, "RetrieveExistingLicenseKeys", string.Empty, 
-                    string.Format("Looking for license with query: {0} and argument: {1}", order_id, subscr_id, argName));
+                    string.Format("Looking for license with query: {0} and argument: {2}", order_id, subscr_id, argName));
 
                 string responseDataSchema = string.Empty;
                 string responseDataXml = string.Empty;

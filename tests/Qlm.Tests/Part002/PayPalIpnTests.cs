@@ -32,7 +32,7 @@ namespace Qlm.Tests.Part002
                 byte[] answer = System.Text.Encoding.ASCII.GetBytes("VERIFIED");
                 ctx.Response.OutputStream.Write(answer, 0, answer.Length);
                 ctx.Response.Close();
-                _ = Task.Run(() => { for (int i = 0; i < 5; i++) { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes(i != 2 ? "VERIFIED" : "INVALID")); cart.Response.Close(); } });
+                _ = Task.Run(() => { for (int i = 0; i < 6; i++) { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes(i != 2 ? "VERIFIED" : "INVALID")); cart.Response.Close(); } });
                 return posted;
             });
             var properties = new[] { ("paypal", "paypalUrl", $"http://127.0.0.1:{port}/"), ("paypal", "qlmWebServiceUrl", "http://127.0.0.1:9/api/v1/QlmApi"),
@@ -99,6 +99,11 @@ namespace Qlm.Tests.Part002
                 Assert.True(mail.Wait(15000));
                 Assert.Contains("Subject: S 2", mail.Result);
                 Assert.Contains("H 2 I 2 1<br/>", mail.Result);
+                // Session 39: a refund's key look-up logged the subscription id (none here) as its argument, not the one it sends
+                lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT MAX(ID) FROM EventLog"));
+                await client.PostAsync("/api/PayPalIpn/notify", new StringContent($"txn_type=web_accept&payment_status=Refunded&parent_txn_id=TXN-{id}" +
+                    $"&item_number=IPN-{id}", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
+                Assert.Equal($"Looking for license with query: TXN-{id} and argument: is_orderid=TXN-{id}", Logged(460));
             }
             finally
             {

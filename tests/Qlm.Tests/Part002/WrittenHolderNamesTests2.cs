@@ -36,6 +36,7 @@ namespace Qlm.Tests.Part002
             bool added = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM DbInfo")) == 0;
             object keptDate = added ? null : ServerDb.Scalar("SELECT LastProductUpdate FROM DbInfo ORDER BY ID LIMIT 1");
             object keptVersion = added ? null : ServerDb.Scalar("SELECT ProductVersion FROM DbInfo ORDER BY ID LIMIT 1");
+            object keptLevel = ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo WHERE ID = 0");
             using var licence = ServerHost.KeepLicence(true);
             try
             {
@@ -43,14 +44,22 @@ namespace Qlm.Tests.Part002
                     ",\"updatedUtcDate\":\"2030-01-03T00:00:00\",\"overwrite\":false}";
                 using var factory = ServerHost.Create("encryptArgs", "false");
                 using var client = factory.CreateClient();
+                ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = 36 WHERE ID = 0");
+                QlmWebService.Global.RefreshLoggingLevel = true;
                 var response = await client.PostAsync("/api/v1/QlmApi/UploadProductsEx2", new StringContent(body, Encoding.UTF8, "application/json"));
                 string reply = await response.Content.ReadAsStringAsync();
                 QlmWebService.Global.RefreshProducts = true;
                 Assert.True(uniqueId == Convert.ToString(ServerDb.Scalar("SELECT UniqueID FROM Products WHERE ID = @p", ("@p", productId))), reply);
                 Assert.Equal(modified, Convert.ToDateTime(ServerDb.Scalar("SELECT ModifiedDate FROM Products WHERE ID = @p", ("@p", productId))));
+                // Session 39: its log lines named the upload's date, overwrite switch and XML as a product and its version
+                // ("Product info of product 01/03/2030 00:00:00 vFalse.<PRODUCTS..."), and the product's name as its version
+                Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 570 AND Details LIKE @d", ("@d", $"Product info updated %, overwrite False: <PRODUCTS% ID=\"{productId}\"%")));
+                Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 1120 AND Details = @d", ("@d", $"Inserting product {productId} Hold2 {productId} v1.0")));
             }
             finally
             {
+                ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = @l WHERE ID = 0", ("@l", keptLevel ?? DBNull.Value));
+                QlmWebService.Global.RefreshLoggingLevel = true;
                 SoapSelectorTests.RemoveProduct(productId);
                 QlmWebService.Global.RefreshProducts = true;
                 if (added) ServerDb.Scalar("DELETE FROM DbInfo");
