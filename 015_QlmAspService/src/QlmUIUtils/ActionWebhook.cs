@@ -29,6 +29,7 @@ namespace QlmUIUtils
 			DateTime started = DateTime.Now;
 			if (!Enabled)
 			{
+				scheduledTask.ScheduledTaskLogger.LastRun = started;
 				return true;
 			}
 			try

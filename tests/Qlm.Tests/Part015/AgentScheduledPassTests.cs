@@ -12,6 +12,7 @@ using Xunit;
 using ActionClearMaintenancePlan = agent::QlmUIUtils.ActionClearMaintenancePlan;
 using ActionEmail = agent::QlmUIUtils.ActionEmail;
 using ActionLogger = agent::QlmUIUtils.ActionLogger;
+using ActionWebhook = agent::QlmUIUtils.ActionWebhook;
 using QlmScheduledTasksAction = agent::QlmUIUtils.QlmScheduledTasksAction;
 using ScheduledTask = agent::QlmUIUtils.ScheduledTask;
 using ScheduledTasksMgr = agent::QlmUIUtils.ScheduledTasksMgr;
@@ -67,17 +68,19 @@ namespace Qlm.Tests.Part015
 				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before);
 				// the profile the pass saved again names its queries file as it is (here a lower-cased name is another file)
 				Assert.Contains(Path.Combine(dir, "Queries.xml"), File.ReadAllText(Path.Combine(dir, "WebService.xml")));
-				// with its only action disabled (clearing plans, then e-mail), a run two days later still records its start
-				// (not taken up on every pass)
-				foreach (object disabled in new object[] { new ActionClearMaintenancePlan("Expiring", "false"),
-					new ActionEmail("Expiring") { Enabled = false } })
+				// with its only action disabled (clearing plans, then e-mail; a webhook in the tray's pass, which takes it up),
+				// a run two days later still records its start (not taken up on every pass)
+				foreach ((object disabled, ScheduledTask.ActionType pass) in new (object, ScheduledTask.ActionType)[] {
+					(new ActionClearMaintenancePlan("Expiring", "false"), ScheduledTask.ActionType.Background),
+					(new ActionEmail("Expiring") { Enabled = false }, ScheduledTask.ActionType.Background),
+					(new ActionWebhook("Expiring", "http://127.0.0.1:9/", "POST", "", false), ScheduledTask.ActionType.EmailAndAlertOnly) })
 				{
 					task.Actions[0] = disabled;
 					Assert.True(saved.Save(Path.Combine(dir, "ScheduledTasks.xml"), false));
 					mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun = DateTime.Now.AddDays(-2);
-					mgr.SaveLogs(0, ScheduledTask.ActionType.Background);
+					mgr.SaveLogs(0, pass);
 					before = DateTime.Now.AddSeconds(-1);
-					QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
+					QlmScheduledTasksAction.RunScheduledTasks(mgr, null, pass, ref nextRun);
 					Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before, disabled.GetType().Name);
 				}
 			}
