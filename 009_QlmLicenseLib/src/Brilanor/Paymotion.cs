@@ -275,7 +275,7 @@ namespace Brilanor
             {
                 DateTime expDate = DateTime.ParseExact(node.Attributes["next_expected_date"].Value, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                 nvc.Add("subscriptionID", orderID);
-                nvc.Add("is_expdate", expDate.ToString("yyyy-MM-dd"));
+                nvc.Add("is_expdate", expDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             }
         }
 

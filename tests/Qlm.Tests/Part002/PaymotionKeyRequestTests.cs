@@ -23,6 +23,15 @@ namespace Qlm.Tests.Part002
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=@m, MaintenanceRenewalDate=@d WHERE OrderID=@o",
                 ("@m", 1), ("@d", new DateTime(2027, 1, 1)), ("@o", "O-" + vendor));
             Assert.Contains("RenewMaintenancePlan", await client.GetStringAsync($"/RenewSubscriptionHttp?is_vendor={vendor}&subscriptionID=S-{vendor}"));
+            // Session 39: the order's next subscription date reaches its key request as that date (a server under th-TH
+            // wrote it in its own calendar, 2573-06-01, which the key request reads as a Gregorian year)
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            try { reply = new Brilanor.Paymotion(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString)).WebHookHandler("<order id='7' ref='R'>" +
+                "<event status_code='SA'/><products><item sku='1' quantity='1' next_expected_date='2030-06-01 00:00:00'><recurring/></item>" +
+                "</products></order>", null, out _, out _).Find(a => a.name == "GetActivationKey").nvc["is_expdate"]; }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+            Assert.Equal("2030-06-01", reply);
             // Session 22: the route on the signed list; a request signed (HMAC-SHA256, the row's API key, of its URL and its
             // other headers) was refused: the hash header was put in the text it signs.
             ServerDb.Scalar("UPDATE CommerceProviders SET ApiKey='k' WHERE Name=@n", ("@n", vendor));
