@@ -1901,18 +1901,18 @@ namespace QlmUIUtils
 								scheduledTask.ScheduledTaskLogger.LastRunStatus = ActionLogger.TaskStatus.Failed;
 							}
 						}
-						else
-						{
-							sMsg = String.Format(Properties.Resources.SENDEMAILSON_WEBPROFILENOTFOUND,
-								scheduledTask.Name);
-							IsApp.m_evtLog.WriteWarning(
-								sMsg,
-								25, m_appName);
-							scheduledTask.ScheduledTaskLogger.LastError = DateTime.Now;
-							scheduledTask.ScheduledTaskLogger.LastRun = scheduledTask.ScheduledTaskLogger.LastError;
-							scheduledTask.ScheduledTaskLogger.LastErrorMessage = sMsg;
-							scheduledTask.ScheduledTaskLogger.LastRunStatus = ActionLogger.TaskStatus.Failed;
-						}
+					}
+					else
+					{
+						sMsg = String.Format(Properties.Resources.SENDEMAILSON_WEBPROFILENOTFOUND,
+							scheduledTask.Name);
+						IsApp.m_evtLog.WriteWarning(
+							sMsg,
+							25, m_appName);
+						scheduledTask.ScheduledTaskLogger.LastError = DateTime.Now;
+						scheduledTask.ScheduledTaskLogger.LastRun = scheduledTask.ScheduledTaskLogger.LastError;
+						scheduledTask.ScheduledTaskLogger.LastErrorMessage = sMsg;
+						scheduledTask.ScheduledTaskLogger.LastRunStatus = ActionLogger.TaskStatus.Failed;
 					}
 				}
 				else

@@ -80,6 +80,15 @@ namespace Qlm.Tests.Part015
 					QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
 					Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before, disabled.GetType().Name);
 				}
+				// a due task whose profile is gone is recorded as a failed run (not taken up again on every pass)
+				task.WebServiceProfile = "gone";
+				Assert.True(saved.Save(Path.Combine(dir, "ScheduledTasks.xml"), false));
+				mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun = DateTime.Now.AddDays(-2);
+				mgr.SaveLogs(0, ScheduledTask.ActionType.Background);
+				before = DateTime.Now.AddSeconds(-1);
+				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
+				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before);
+				Assert.Equal(ActionLogger.TaskStatus.Failed, mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRunStatus);
 			}
 			finally
 			{
