@@ -83,13 +83,13 @@ namespace Qlm.Tests.Part015
 					QlmScheduledTasksAction.RunScheduledTasks(mgr, null, pass, ref nextRun);
 					Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before, disabled.GetType().Name);
 				}
-				// a due task whose profile is gone is recorded as a failed run (not taken up again on every pass)
+				// a due task whose profile is gone is recorded as a failed run (not taken up again on every pass; the tray's pass)
 				task.WebServiceProfile = "gone";
 				Assert.True(saved.Save(Path.Combine(dir, "ScheduledTasks.xml"), false));
 				mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun = DateTime.Now.AddDays(-2);
-				mgr.SaveLogs(0, ScheduledTask.ActionType.Background);
+				mgr.SaveLogs(0, ScheduledTask.ActionType.All);
 				before = DateTime.Now.AddSeconds(-1);
-				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
+				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.All, ref nextRun);
 				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before);
 				Assert.Equal(ActionLogger.TaskStatus.Failed, mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRunStatus);
 			}
