@@ -490,15 +490,17 @@ namespace Qlm.Tests.Part014
                 Assert.Null(error);
                 Assert.Equal("<data>s8</data>", ServerDb.Scalar("SELECT UserData1 FROM ActivationLog WHERE ActivationKey = @k", ("@k", key)));
 
-                // Refused (no such computer): what was typed and the alert stay through the page's render for its error popup.
+                // Refused (no such computer): what was typed stays through the page's render for its error popup. Session 39: the
+                // refusal goes to the page alone (the popup showed it again as its own alert, which it keeps for load failures).
                 var refused = env.Attach(new QlmEditLicenseDetails(), scope);
                 var opened = ParameterView.FromDictionary(new Dictionary<string, object> { ["IsVisible"] = true, ["ActivationLogToEdit"] = new portal::QlmLicenseLib.ActivationLog { ActivationKey = key, ComputerKey = "CK-S21", ComputerID = "PC-S21", UserData1 = "old" } });
                 await refused.SetParametersAsync(opened);
                 Set(refused, "UserData", "typed");
+                Set(refused, "OnUpdateError", new EventCallback<string>(null, (Action<string>)(m => error = m)));
                 await Call(refused, "HandleUpdateLicenseDetails");
                 await refused.SetParametersAsync(opened);
                 Assert.Equal("typed", Get(refused, "UserData"));
-                Assert.Equal(true, Get(refused, "hasValidationError"));
+                Assert.Equal((false, true), ((bool)Get(refused, "hasValidationError"), error != null));
             }
             finally
             {

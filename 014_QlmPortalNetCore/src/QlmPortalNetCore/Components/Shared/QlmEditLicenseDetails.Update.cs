@@ -13,8 +13,7 @@ public partial class QlmEditLicenseDetails : ComponentBase
         bool ok = await Task.Run(() => app.License.SetUserDataInActivationLog(app.webServiceUrl, ActivationKey, ComputerID, UserData, out error));
         if (!ok)
         {
-            statusMessage = error;
-            hasValidationError = true;
+            // To the page alone, as the caller has update failures (the popup's own alert is its load failures')
             await OnUpdateError.InvokeAsync(error);
         }
         return ok;
