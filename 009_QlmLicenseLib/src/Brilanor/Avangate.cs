@@ -1227,7 +1227,7 @@ namespace Brilanor
                 // FormatException. Only the date part is kept, so "2030-01-31 10:00:00" gives
                 // is_expdate "2030-01-31".
                 DateTime _exp_date = DateTime.ParseExact(expirationDate, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-                nvc.Add("is_expdate", _exp_date.ToString("yyyy-MM-dd"));
+                nvc.Add("is_expdate", _exp_date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
             }
             // Only the exact uppercase value "RENEWAL" renews. Every other license type issues a
             // new activation key.

@@ -32,6 +32,15 @@ namespace Qlm.Tests.Part002
                 "</products></order>", null, out _, out _).Find(a => a.name == "GetActivationKey").nvc["is_expdate"]; }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             Assert.Equal("2030-06-01", reply);
+            // Session 39: so does a 2Checkout (Avangate) order's licence end (th-TH wrote 2573-06-01)
+            string ipn = "REFNO=R&ORDERSTATUS=COMPLETE&IPN_DATE=1&IPN_PID[]=1&IPN_PNAME[]=P&IPN_QTY[]=1&IPN_LICENSE_TYPE[]=R&IPN_LICENSE_REF[]=L&IPN_LICENSE_EXP[]=2030-06-01 00:00:00";
+            ipn += "&SIGNATURE_SHA2_256=" + Convert.ToHexString(System.Security.Cryptography.HMACSHA256.HashData("k"u8.ToArray(), System.Text.Encoding.UTF8.GetBytes(
+                string.Concat(System.Linq.Enumerable.Select(ipn.Split('&'), f => f.Split('=')[1].Length + f.Split('=')[1]))))).ToLowerInvariant();
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            try { reply = new Brilanor.Avangate(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString)) { ProviderSharedKey = "k" }
+                .WebHookHandler(ipn, null, out _, out _).Find(a => a.name == "GetActivationKey").nvc["is_expdate"]; }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+            Assert.Equal("2030-06-01", reply);
             // Session 22: the route on the signed list; a request signed (HMAC-SHA256, the row's API key, of its URL and its
             // other headers) was refused: the hash header was put in the text it signs.
             ServerDb.Scalar("UPDATE CommerceProviders SET ApiKey='k' WHERE Name=@n", ("@n", vendor));
