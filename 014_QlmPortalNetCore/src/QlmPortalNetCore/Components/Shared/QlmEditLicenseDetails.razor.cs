@@ -125,7 +125,7 @@ public partial class QlmEditLicenseDetails : ComponentBase
         if (IsVisible && ActivationLogToEdit != null)
         {
             // Once per opening (the page adds the popup when it opens). It ran at every parameter
-            // pass, so the page's render for a refusal's error popup refilled the form and cleared the alert.
+            // pass, so the page's render for a refusal's error popup refilled the form.
             LoadActivationLogData();
         }
     }
