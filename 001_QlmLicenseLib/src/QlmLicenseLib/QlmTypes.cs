@@ -130,13 +130,14 @@ namespace QlmLicenseLib
     public enum EStatus
     {
         ELicenseRegistered = 0x2,
-        StatusInvalidTrialLicense = 0x1000000,
+        // The four Status* that ValidateLicenseOnServer refuses a key by: bits 8, 16, 128, 256, as each numbered copy.
+        StatusInvalidTrialLicense = 0x80,
         EInvalid = 0x8,
         StatusInvalidProduct = 0x10,
         EWrongKeyType = 0x20,
         ELicenseExpired = 0x40,
-        StatusLicenseExpired = 0x40,
-        StatusSubscriptionExpired = 0x40,
+        StatusLicenseExpired = 0x100,
+        StatusSubscriptionExpired = 0x8,
         ETimerTampered = 0x80,
         EMachineNotRegistered = 0x100,
         EMachineRegistered = 0x200,

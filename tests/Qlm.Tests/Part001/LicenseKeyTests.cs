@@ -53,6 +53,10 @@ namespace Qlm.Tests.Part001
             ILicenseInfo info = null;
             license.ValidateLicenseOnServerEx2("http://127.0.0.1:6010/x", key, string.Empty, "PC1", "PC1", false, ref info, out EServerErrorCode code, out string msg);
             Assert.True(code != EServerErrorCode.License_NotValid, msg);
+            // A changed key (bit 8) is refused by that check (every numbered copy refuses bits 8, 16, 128 and 256).
+            string changed = key.Substring(0, key.Length - 1) + (key[^1] == 'A' ? 'B' : 'A');
+            license.ValidateLicenseOnServerEx2("http://127.0.0.1:6010/x", changed, string.Empty, "PC1", "PC1", false, ref info, out code, out msg);
+            Assert.True(code == EServerErrorCode.License_NotValid, code + " " + msg);
         }
 
         [Fact]
