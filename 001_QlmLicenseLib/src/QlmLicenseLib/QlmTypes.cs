@@ -459,7 +459,7 @@ namespace QlmLicenseLib
         ProcessorID = 0x20,
         ProcessorManufacturer = 0x40,
         ProcessorName = 0x80,
-        All = 0xFF,
+        All = 0x3FF,
     }
 
     public enum EProductPropertyEnforce

@@ -27,6 +27,11 @@ namespace Qlm.Tests
                 Assert.False(hardware.IsValidIdentifier1("vmi-0042"));
             }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+            // Session 39: in a container (the setting QlmHardware reads) the combined identifier is the container's name;
+            // ECombinedLicenseBinding.All held neither its bit (512) nor the computer system's (256): never asked
+            System.Environment.SetEnvironmentVariable("QLM_RUNNING_IN_DOCKER_CONTAINER", "true");
+            try { hardware.GetUniqueSystemIdentifierEx2(out string log); Assert.Contains("Using DockerContainer", log); }
+            finally { System.Environment.SetEnvironmentVariable("QLM_RUNNING_IN_DOCKER_CONTAINER", null); }
         }
     }
 }
