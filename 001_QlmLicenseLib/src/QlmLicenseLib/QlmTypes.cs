@@ -555,12 +555,13 @@ namespace QlmLicenseLib
         string Url { get; set; }
     }
     /// <summary>Outcome of checking a licence against the server's record (LicenseInfo.LicenseStatus: the licence
-    /// file's status, ELicenseStatus flags); the blocking ones are flags off ELicenseStatus's permanent/demo bits.</summary>
+    /// file's status, ELicenseStatus flags): OK and Expired are its permanent and demo bits (a demo's expiry date is
+    /// checked); the blocking ones are flags off them.</summary>
     public enum LicenseStatus
     {
         NotSet = -1,
-        OK = 0,
-        Expired = 1,
+        OK = 2,
+        Expired = 4,
         ComputerIDMismatch = 0x100,
         ComputerIDBlacklisted = 0x1000000,
         KeyBlacklisted = 0x2000000,

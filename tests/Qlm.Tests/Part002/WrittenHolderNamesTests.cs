@@ -62,6 +62,9 @@ namespace Qlm.Tests.Part002
                 info.LoadLicenseXml(xml, "PC-HOLD-1");
                 Assert.Equal(new DateTime(2031, 3, 4), info.ExpiryDate.Date);
                 Assert.Equal(ReturnStatus.Success, info.Status);
+                // Session 39: read for another computer, the trial's file is refused (LicenseStatus.OK was 0: every status held it).
+                info.LoadLicenseXml(xml, "PC-OTHER");
+                Assert.Equal(ReturnStatus.Error, info.Status);
 
                 // Signed with the product's mobile key, the file kept its customer's company: "Smith & Sons" was signed as "Smith  Sons".
                 using var rsa = System.Security.Cryptography.RSA.Create(1024);
