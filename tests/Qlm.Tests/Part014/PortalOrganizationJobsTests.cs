@@ -70,6 +70,16 @@ namespace Qlm.Tests.Part014
                 Assert.Equal((int)id, listed.OrganizationID);
                 Assert.Equal("contact@example.test", listed.PrimaryContactEmail);
                 Assert.Equal(("notes", "example.test"), (listed.Notes, listed.Domains));
+
+                // A user whose group is gone since the log-on (every right denied) is not shown them all (it was: no group).
+                using IServiceScope gone = env.Portal.Services.CreateScope();
+                var other = env.Attach(new QlmOrganizationsControl(), gone);
+                QlmPortalSession session = await env.SignedInSession(gone);
+                ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", session.UserProfile.AffiliateID));
+                Set(other, "PortalSession", session);
+                Set(other, "IsVisible", true);
+                await Call(other, "OnParametersSetAsync");
+                Assert.DoesNotContain((List<OrganizationRecord>)Get(other, "Organizations"), o => o.OrganizationName == name);
             }
             finally
             {
