@@ -307,7 +307,7 @@ namespace QlmRestService
         else
         {
           LogEvent(ctx, SharedLib.s_Al_LicenseServer_WebService, 9170, QlmEventType.Information, SharedLib.s_Actions_Http, string.Empty,
-            String.Format("VerifyKeyAndRenewal(): License key '{0}', maintenance renewal date '{1}', release date '{2}'.", activationKey, dtMaintenanceRenewal, releaseDate));
+            String.Format(CultureInfo.InvariantCulture, "VerifyKeyAndRenewal(): License key '{0}', maintenance renewal date '{1}', release date '{2}'.", activationKey, dtMaintenanceRenewal, releaseDate));
 
           // An expired key is still accepted while its subscription renewal date is today or
           // later. The comparison uses local server time.

@@ -820,7 +820,7 @@ namespace QlmServerUtils
 							}
 							QlmDbUtils.LogEvent(m_qlmContext, QlmClassName, m_loggingLevel, 48, QlmEventType.Information, "FraudDetection.ValidateLicense", m_caller,
 								string.Format("Detecting server side changes. Expiry Date in DB: {0}, Expiry Date in license: {1}, NumLicenses: {2}",
-								defaultExpiryDate.ToString("G"), m_licenseValidator.license.ExpiryDate.ToString("G"), m_numberOfLicenses));
+								defaultExpiryDate.ToString("G", System.Globalization.CultureInfo.InvariantCulture), m_licenseValidator.license.ExpiryDate.ToString("G", System.Globalization.CultureInfo.InvariantCulture), m_numberOfLicenses));
 
 							// The maintenance date is not appended once the license has been
 							// reported expired.

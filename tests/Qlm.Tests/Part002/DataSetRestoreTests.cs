@@ -144,6 +144,9 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("UPDATE Products SET `Key`=@k, PuK=@u, PrK=@r WHERE ID=@id",
                     ("@k", "{B6163D99-F46A-4580-BB42-BF276A507A14}"), ("@u", puk), ("@r", prk), ("@id", id));
                 Assert.Contains("<errorCode>211</errorCode>", await Validate(client, await Issue(client, id), id, 2));
+                // Session 39: so for a client of Umm al-Qura (ar-SA): the refusal's log line wrote the 1753 dates in it and threw
+                client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
+                Assert.Contains("<errorCode>211</errorCode>", await Validate(client, await Issue(client, id), id, 2));
             }
             finally
             {

@@ -50,6 +50,12 @@ namespace Qlm.Tests.Part009
                 Assert.Equal(productId.ToString(), parts[0]);
                 Assert.Equal("PC-WEB-1", parts[1]);
                 Assert.Contains($"<avkey>{key}</avkey>", parts[2]);
+                // Session 39: so on a server of Umm al-Qura (ar-SA): its fraud check logged the key's unset expiry in that calendar and
+                // threw, and the licence file was refused
+                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("ar-SA");
+                try { Assert.Equal(productId.ToString(), await hosts.Run(context => QlmCustomerSiteApp.DownloadLicenseFile(SiteAndServer.Plain(QlmCustomerSiteApp.GetLicenseObject(QlmCustomerSiteApp.GetContext(),
+                    key, productId, 1, 0, string.Empty, out _)), new LicenseInfo { ActivationKey = key }, "PC-WEB-1", "HOST-WEB-1", string.Empty, string.Empty, out _, out _).ProductID.ToString())); }
+                finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null; }
             }
             finally
             {
