@@ -234,7 +234,7 @@ namespace QlmRestService
                             }
                             else
                             {
-                                errorMessage = string.Format(GetResource("Trial License Expired"), licenseKey, dtDbExpiryDate.ToString("MM/dd/yyyy"));
+                                errorMessage = string.Format(GetResource("Trial License Expired"), licenseKey, dtDbExpiryDate.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture));
                                 LogEvent(qlmContext, "QlmLicenseServiceRest", 9880, QlmLicenseLib.QlmEventType.Verbose, "ValidateLicense", string.Empty, errorMessage);
                             }
                         }
