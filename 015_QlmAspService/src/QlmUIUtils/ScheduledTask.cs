@@ -255,7 +255,7 @@ namespace QlmUIUtils
 
 		/// <summary>
 		/// Compares only the hour and minute of StartingAt with today, then checks whole days since
-		/// the last run using day-of-year numbers. It returns true only when enough days have
+		/// the last run using calendar dates. It returns true only when enough days have
 		/// passed and the start time has been reached today.
 		/// </summary>
 		private bool RunTimeRemaining(DateTime today, System.Text.StringBuilder sb)
@@ -293,11 +293,11 @@ namespace QlmUIUtils
 			// Example: last run on day 100, run day 102, RunEvery 3 gives a difference of 2. Since
 			// 2 < 3, the next run is today plus 1 day at the start time, and the method returns
 			// false.
-			int runDaysDiff = runDay - lastRunDay;
+			int runDaysDiff = (runDate.Date - lastRunAt.Date).Days;
 			sb.AppendFormat("lastRunDay: {0}, runDay: {1}, runDaysDiff: {2}, runEvery: {3}, lastRunAt: {4}", lastRunDay, runDay, runDaysDiff, RunEvery, _scheduledTaskLogger.LastRun);
 			sb.AppendLine();
-			// Only the size of the gap is used, so a last run on a later day of the year than
-			// today still counts as that many days away.
+			// Only the size of the gap is used, so a last run on a later day than today still
+			// counts as that many days away.
 			runDaysDiff = Math.Abs(runDaysDiff);
 			if (runDaysDiff < _runEvery)
 			{

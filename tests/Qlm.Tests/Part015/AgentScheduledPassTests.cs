@@ -92,6 +92,16 @@ namespace Qlm.Tests.Part015
 				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.All, ref nextRun);
 				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before);
 				Assert.Equal(ActionLogger.TaskStatus.Failed, mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRunStatus);
+				// a weekly task at its fixed start time, last run on Dec 30, is not due on Jan 2 (three days on)
+				task.RunEvery = 7;
+				task.ForceStartTime = true;
+				task.StartingAt = new DateTime(2000, 1, 1, 9, 0, 0);
+				Assert.True(saved.Save(Path.Combine(dir, "ScheduledTasks.xml"), false));
+				mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun = new DateTime(2025, 12, 30, 9, 0, 0);
+				mgr.SaveLogs(0, ScheduledTask.ActionType.All);
+				mgr.SimulatedTime = new DateTime(2026, 1, 2, 10, 0, 0);
+				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.All, ref nextRun);
+				Assert.Equal(new DateTime(2025, 12, 30, 9, 0, 0), mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun);
 			}
 			finally
 			{
