@@ -261,7 +261,7 @@ namespace Brilanor
             nvc.Add("subscriptionID", subscriptionID);
             nvc.Add("quantity", item.Quantity.ToString());
             if (item.CurrentPeriodEnd > DateTime.MinValue)
-                nvc.Add("is_expdate", item.CurrentPeriodEnd.ToString("yyyy-MM-dd"));
+                nvc.Add("is_expdate", item.CurrentPeriodEnd.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
             else
                 nvc.Add("is_expdate", rawData.PeriodEnd.ToString("yyyy-MM-dd"));
             action.nvc = nvc;
@@ -316,7 +316,7 @@ namespace Brilanor
 
             nvc.Add("quantity", item.Quantity.ToString());
             if (item.CurrentPeriodEnd > DateTime.MinValue)
-                nvc.Add("is_expdate", item.CurrentPeriodEnd.ToString("yyyy-MM-dd"));
+                nvc.Add("is_expdate", item.CurrentPeriodEnd.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
             else
                 nvc.Add("is_expdate", rawData.PeriodEnd.ToString("yyyy-MM-dd"));
 

@@ -41,6 +41,16 @@ namespace Qlm.Tests.Part002
                 .WebHookHandler(ipn, null, out _, out _).Find(a => a.name == "GetActivationKey").nvc["is_expdate"]; }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             Assert.Equal("2030-06-01", reply);
+            // Session 40: so does a Stripe subscription's period end, on its first invoice and on a renewal (th-TH: 2573-06-01)
+            using var api = new System.Net.HttpListener(); int port = OnThisMachine.FreePort(); api.Prefixes.Add($"http://127.0.0.1:{port}/"); api.Start();
+            _ = Task.Run(() => { while (true) { var c = api.GetContext(); c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath
+                .Contains("/subscriptions/") ? "{\"id\":\"s\",\"items\":{\"data\":[{\"current_period_end\":1906502400,\"plan\":{\"product\":\"p\"}}]}}" : "{\"metadata\":{}}")); c.Response.Close(); } });
+            Stripe.StripeConfiguration.ApiKey = "k"; Stripe.StripeConfiguration.StripeClient = new Stripe.StripeClient("k", apiBase: $"http://127.0.0.1:{port}");
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            try { foreach (string reason in new[] { "subscription_create", "subscription_cycle" }) Assert.Equal("2030-06-01", new Brilanor.QlmStripe(new QlmServerHelper.QlmContext(
+                ServerDb.OdbcConnectionString)) { ProviderApiKey = "k" }.WebHookHandler("{\"data\":{\"object\":{\"object\":\"invoice\",\"customer\":\"c\",\"billing_reason\":\"" + reason +
+                "\",\"subscription\":\"s\"}}}", null, out _, out _).Find(a => a.nvc?["is_expdate"] != null).nvc["is_expdate"]); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             // Session 22: the route on the signed list; a request signed (HMAC-SHA256, the row's API key, of its URL and its
             // other headers) was refused: the hash header was put in the text it signs.
             ServerDb.Scalar("UPDATE CommerceProviders SET ApiKey='k' WHERE Name=@n", ("@n", vendor));
