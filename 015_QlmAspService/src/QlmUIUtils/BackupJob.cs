@@ -511,7 +511,7 @@ namespace QlmUIUtils
                 if (restoreToDRSite)
                     Lic.DefaultWebServiceUrl = wsp.DisasterRecoveryUrl;
                 else
-                    Lic.DefaultWebServiceUrl = wsp.Url;
+                    Lic.DefaultWebServiceUrl = wsp.ActiveUrl;
 
                 string errorLog = string.Empty;
 
@@ -563,7 +563,7 @@ namespace QlmUIUtils
                 if (restoreToDRSite)
                     Lic.DefaultWebServiceUrl = wsp.DisasterRecoveryUrl;
                 else
-                    Lic.DefaultWebServiceUrl = wsp.Url;
+                    Lic.DefaultWebServiceUrl = wsp.ActiveUrl;
 
 
                 DateTime tBeg = DateTime.Now;
@@ -652,7 +652,7 @@ namespace QlmUIUtils
                 if (!string.IsNullOrEmpty(wsp.DisasterRecoveryUrl))
                 {
                     // The DR site must not be the site the backup was taken from.
-                    if (string.Compare(wsp.Url, wsp.DisasterRecoveryUrl, true) == 0)
+                    if (string.Compare(wsp.ActiveUrl, wsp.DisasterRecoveryUrl, true) == 0)
                     {
                         results.Add(new BackupResult(wsp.Name, string.Empty, string.Format(ResourceStrings.GetMessage(246045), Name), BackupResult.BackupResultType.Warning));
 
@@ -875,7 +875,7 @@ namespace QlmUIUtils
                 if (AlwaysBackupPrimary)
                     Lic.DefaultWebServiceUrl = wsp.Url;
                 else
-                    Lic.DefaultWebServiceUrl = wsp.Url;
+                    Lic.DefaultWebServiceUrl = wsp.ActiveUrl;
 
                 string webSvcId = wsp.Name;
 
@@ -1597,7 +1597,7 @@ namespace QlmUIUtils
                 }
                 else
                 {
-                    url = wsp.Url;
+                    url = wsp.ActiveUrl;
                 }
 
                 if (string.IsNullOrEmpty(url))
@@ -1607,7 +1607,7 @@ namespace QlmUIUtils
                 }
 
                 // Only the chosen URL is pinged, but GetServerInfo below always queries
-                // wsp.Url. The two can differ when AlwaysBackupPrimary is set.
+                // wsp.ActiveUrl. The two can differ when AlwaysBackupPrimary is set.
                 ret = Lic.Ping(url, out errorMessage, out serverDateTime);
 
                 if (ret)
@@ -1615,7 +1615,7 @@ namespace QlmUIUtils
                     string serverVersionText, serverInfo, dbVersion, dbProvider, apiVersionText = null, serverEdition;
                     DateTime serverStartTime, serverBuildTime;
 
-                    if (QlmLicenseWebServiceExtensions.ParseGetServerInfoResponse(Lic.GetServerInfo(wsp.Url), out dbVersion, out serverVersionText, out serverStartTime, out serverBuildTime,
+                    if (QlmLicenseWebServiceExtensions.ParseGetServerInfoResponse(Lic.GetServerInfo(wsp.ActiveUrl), out dbVersion, out serverVersionText, out serverStartTime, out serverBuildTime,
                                                out serverInfo))
                     {
                         if (string.IsNullOrEmpty(serverVersionText))

@@ -30,6 +30,14 @@ namespace Qlm.Tests.Part015
 			BackupResult result = Assert.Single(results);
 			Assert.Equal(BackupResult.BackupResultType.Error, result.ResultType);
 			Assert.False(Directory.Exists(Path.Combine(folder, "nightly")));
+
+			// the profile on its disaster-recovery site, the job not held to the primary: that site is the one tried
+			int drPort = OnThisMachine.FreePort();
+			wsp.DisasterRecoveryUrl = $"http://127.0.0.1:{drPort}/qlmservice";
+			wsp.UsePrimarySite = job.AlwaysBackupPrimary = false;
+			results.Clear();
+			Assert.False(job.PerformBackup(wsp, ref setFolder, 1, 100, results));
+			Assert.Contains($":{drPort}", Assert.Single(results).Summary);
 		}
 	}
 }
