@@ -321,7 +321,7 @@ namespace QlmUIUtils
 
 		/// <summary>
 		/// Returns true when the task is due now and leaves the next run time in the logger. When
-		/// the task is disabled it returns false without touching NextRunAt.
+		/// the task is disabled it returns false and leaves no next run (NextRunDate MaxValue).
 		/// </summary>
 		public bool ComputeNextRunDate(DateTime now, System.Text.StringBuilder sb)
 		{
@@ -329,6 +329,7 @@ namespace QlmUIUtils
 			if (!Enabled)
 			{
 				sb.Append("_lastRunAt.Enabled is false, ");
+				_scheduledTaskLogger.NextRunDate = DateTime.MaxValue;
 				return false;
 			}
 			sb.AppendFormat("_lastRunAt: {0}", _scheduledTaskLogger.NextRunDate);

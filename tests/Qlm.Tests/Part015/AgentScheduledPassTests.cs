@@ -102,6 +102,16 @@ namespace Qlm.Tests.Part015
 				mgr.SimulatedTime = new DateTime(2026, 1, 2, 10, 0, 0);
 				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.All, ref nextRun);
 				Assert.Equal(new DateTime(2025, 12, 30, 9, 0, 0), mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun);
+				// a disabled task whose expected run has passed does not bring the next pass forward to 30 s
+				mgr.SimulatedTime = DateTime.MinValue;
+				task.ScheduledTaskLogger.LastRun = DateTime.Now.AddHours(-1);
+				ScheduledTask off = saved.AddScheduledTask("Off", "Licenses expiring", "false", "1", "", "", "", "local", 1, "", "", 0, false, "");
+				off.AddAction(new ActionClearMaintenancePlan("Off", "true"));
+				off.ScheduledTaskLogger.NextRunDate = DateTime.Now.AddDays(-1);
+				Assert.True(saved.Save(Path.Combine(dir, "ScheduledTasks.xml"), false));
+				saved.SaveLogs(0, ScheduledTask.ActionType.All);
+				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.All, ref nextRun);
+				Assert.InRange(nextRun, 31, 86400);
 			}
 			finally
 			{
