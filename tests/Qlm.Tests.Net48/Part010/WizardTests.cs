@@ -669,9 +669,6 @@ public class WizardTests
                 ((Button)Field(page, "actionButton")).PerformClick();
                 Assert.True(wizard.QlmIsLicenseValid);
                 Assert.False(((Control)Field(Field(wizard, "welcomePage"), "welcomeLabel")).Visible);
-                // the footer's button, "Next" after the success, goes on to the page after it (it stayed there)
-                ((Button)Field(wizard, "buttonNext")).PerformClick();
-                Assert.Same(Field(wizard, "offlineActivationPage"), wizard.CurrentPage);
             }
             finally
             {

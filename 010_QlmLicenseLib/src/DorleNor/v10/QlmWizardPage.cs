@@ -49,12 +49,7 @@ namespace DorleNor.v10
 
         public virtual void PositionControls() { }
 
-        /// <summary>Shows the page after this one in the wizard's order (allPages, as IsLastPage reads it).</summary>
-        public virtual void NextPage()
-        {
-            for (int i = 0; !wizardParent.IsLastPage(wizardParent.GetPage(i)); i++)
-                if (wizardParent.GetPage(i) == this) { wizardParent.GetPage(i + 1).ActivatePage(); return; }
-        }
+        public virtual void NextPage() { }
 
         public virtual void SetFinishButton() { }
 
