@@ -174,7 +174,7 @@ namespace QlmRestService
                     bool alreadyActive = false;
                     bool offlineActivation = false;
                     bool activationFailed = false;
-                    int activationCount = 0;
+                    int activationCount = incrementActivationCount ? 1 : 0;
                     int numLicenses = 0, availLicenses = 0;
                     var row1 = ((CalneLio.LicenseKeysDs.LicenseKeysRow)tbl.Rows[0]);
 
@@ -189,8 +189,8 @@ namespace QlmRestService
 
                     if (!row1.IsActivationCountNull())
                     {
-                        // When the stored count is null, activationCount stays 0 even if
-                        // incrementing was requested.
+                        // When the stored count is null (a restored row), it counts from 0, as
+                        // the release does: the start value above.
                         activationCount = incrementActivationCount ? (row1.ActivationCount + 1) : row1.ActivationCount;
                     }
 

@@ -190,6 +190,11 @@ namespace Qlm.Tests.Part002
             Assert.Contains(computerKey, reply);
             Assert.Equal(1, Convert.ToInt32(Column("ActivationCount", key)));
             Assert.Equal("box2", Column("ComputerName", key));
+            // Session 40: a key restored without its count (NULL) counts its activation, as the release counts a NULL one from 0 (it stayed 0)
+            string restored = await Issue(client, product, 1);
+            ServerDb.Scalar("UPDATE LicenseKeys SET ActivationCount=NULL WHERE ActivationKey=@k", ("@k", restored));
+            await Post(client, "ActivateKeyEx", Activate(restored, product));
+            Assert.Equal(1, Convert.ToInt32(Column("ActivationCount", restored)));
         });
 
         // Job 5: each release counts once (the release computes the row's count plus one and hands it on, as its
