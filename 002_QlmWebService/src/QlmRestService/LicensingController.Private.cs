@@ -703,7 +703,7 @@ namespace QlmRestService
 
                                 // On a single-activation key the stored activation count is
                                 // written back. It changes only when an increment was requested
-                                // and the stored count was not null.
+                                // (a null stored count counts from 0).
                                 ta.UpdateActivationTimestampForSAK(activationCount, dtStart, dtStart, remoteAddr, clientVersion, computerName, activationKey);
                             }
                         }
