@@ -591,7 +591,7 @@ namespace QlmUIUtils
 					endTime = endTime.AddDays (1.0);
 				}
 
-				nextStartTime = endTime.Subtract (dt);
+				nextStartTime = endTime.ToUniversalTime ().Subtract (dt.ToUniversalTime ());
 			}
 			catch(System.Exception x) {
 				QlmLicenseLib.GlobalEventLog.LogException (IsApp.m_evtLog, x,

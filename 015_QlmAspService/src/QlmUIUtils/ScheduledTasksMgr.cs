@@ -1231,7 +1231,7 @@ namespace QlmUIUtils
 
 			// The interval in seconds is measured up to the earliest expected run over all tasks.
 			// For example, a run due at 12:00 with now at 11:58 gives 120.
-			TimeSpan tsNextTask = dtTime - now;
+			TimeSpan tsNextTask = dtTime.ToUniversalTime() - now.ToUniversalTime();
 			nextTask = (long)tsNextTask.TotalSeconds;
 
 			// Minimum 30 seconds

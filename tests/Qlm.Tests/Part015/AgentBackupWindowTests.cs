@@ -4,6 +4,7 @@
 extern alias agent;
 using System;
 using System.IO;
+using System.Reflection;
 using IsUtils;
 using Qlm.Tests.Server;
 using Xunit;
@@ -29,6 +30,14 @@ namespace Qlm.Tests.Part015
 
 				Assert.True(due);
 				Assert.Equal(TimeSpan.Zero, nextRun);
+				// in New York the evening before the clocks go forward (Mar 14 2027), a 9:00-9:30 window is 11 hours of the timer away
+				BackupJob morning = new BackupJob("morning", true, 1, BackupJob.RunUnits.Days, null, false, false, dir, true, false, "9:00", "9:30");
+				object zones = typeof(TimeZoneInfo).GetField("s_cachedData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+				zones.GetType().GetField("_localTimeZone", BindingFlags.NonPublic | BindingFlags.Instance)
+					.SetValue(zones, TimeZoneInfo.FindSystemTimeZoneById("America/New_York"));
+				try { Assert.False(mgr.IsBackupEnabled(morning, new DateTime(2027, 3, 13, 21, 0, 0), out nextRun)); }
+				finally { TimeZoneInfo.ClearCachedData(); }
+				Assert.Equal(TimeSpan.FromHours(11), nextRun);
 			}
 			finally
 			{

@@ -7,6 +7,7 @@
 extern alias agent;
 using System;
 using System.IO;
+using System.Reflection;
 using Qlm.Tests.Server;
 using Xunit;
 using ActionClearMaintenancePlan = agent::QlmUIUtils.ActionClearMaintenancePlan;
@@ -102,6 +103,16 @@ namespace Qlm.Tests.Part015
 				mgr.SimulatedTime = new DateTime(2026, 1, 2, 10, 0, 0);
 				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.All, ref nextRun);
 				Assert.Equal(new DateTime(2025, 12, 30, 9, 0, 0), mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun);
+				// in New York the evening before the clocks go forward (Mar 14 2027), its 9:00 run is 21 hours of the timer away, not 22
+				mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun = new DateTime(2027, 3, 7, 9, 0, 0);
+				mgr.SaveLogs(0, ScheduledTask.ActionType.All);
+				mgr.SimulatedTime = new DateTime(2027, 3, 13, 11, 0, 0);
+				object zones = typeof(TimeZoneInfo).GetField("s_cachedData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+				zones.GetType().GetField("_localTimeZone", BindingFlags.NonPublic | BindingFlags.Instance)
+					.SetValue(zones, TimeZoneInfo.FindSystemTimeZoneById("America/New_York"));
+				try { QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.All, ref nextRun); }
+				finally { TimeZoneInfo.ClearCachedData(); }
+				Assert.Equal(21 * 3600, nextRun);
 				// a disabled task whose expected run has passed does not bring the next pass forward to 30 s
 				mgr.SimulatedTime = DateTime.MinValue;
 				task.ScheduledTaskLogger.LastRun = DateTime.Now.AddHours(-1);
