@@ -77,8 +77,8 @@ namespace QlmTorbeRel
                 var properties = typeof(QlmTorbeRelContact).GetProperties();
 
                 string FirstName, LastName;
-                // A single-word name leaves both first and last name empty. A null FullName throws
-                // and is reported through errorMessage.
+                // A single-word name goes to the last name, with the first name empty. A null FullName
+                // throws and is reported through errorMessage.
                 ParseFullname(ci.FullName, out FirstName, out LastName);
 
                 string Company = string.Empty;
@@ -269,6 +269,8 @@ namespace QlmTorbeRel
                     LastName += sa[i];
                 }
             }
+            else
+                LastName = fullName;
         }
 
         private PropertyInfo GetProperty(PropertyInfo[] properties, string propertyName)

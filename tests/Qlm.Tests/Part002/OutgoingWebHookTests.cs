@@ -54,6 +54,14 @@ namespace Qlm.Tests.Part002
 
                 Assert.Contains(received, r => r.StartsWith("0x") && r.Contains("\"Email\":\"" + first + "\"") && r.Contains("\"CustomerEvent\":1"));
                 Assert.Contains(received, r => r.Contains("\"Email\":\"" + second + "\""));
+                // Session 40: the customer's CRM contact (this hook's TorbeRel step, called behind its extension licence
+                // check) sent a one-word name as neither first nor last name (part 002's copy gives it as the last name)
+                string crm = TorbeRel.NET.Core.TorbeRelApi.BaseUrl;
+                TorbeRel.NET.Core.TorbeRelApi.BaseUrl = hook + "crm";
+                var ana = new QlmLicenseLib.QlmCustomerInfo { FullName = "Ana", Email = second };
+                Assert.True(new QlmTorbeRel.QlmTorbeRel("k").AddUser(ana, new QlmTorbeRel.QlmTorbeRelContactData(), out _));
+                TorbeRel.NET.Core.TorbeRelApi.BaseUrl = crm;
+                Assert.Contains(received, r => string.Concat(r.Split()).Contains("\"name\":\"lastname\",\"value\":\"Ana\""));
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook))));
                 // Session 31: posts answered at once took one log ID (last ID + 1), and the log refused all but one of them
                 long logged = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook)));
