@@ -206,7 +206,7 @@ namespace QlmServerUtils {
 				// Only rows last tried at least retryInterval seconds ago are fetched; with 60, a
 				// row tried at 10:00:00 is due again from 10:01:00.
 				interval = new TimeSpan(0, 0, this.retryInterval);
-				entries = wh.GetEntriesToRetry(DateTime.Now.Subtract(interval));
+				entries = wh.GetEntriesToRetry(DateTime.UtcNow.Subtract(interval).ToLocalTime());
 				if (entries != null)
 				{
 					// list of successfully retried webhooks
