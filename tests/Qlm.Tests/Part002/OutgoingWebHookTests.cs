@@ -49,9 +49,9 @@ namespace Qlm.Tests.Part002
                 await ServerDb.AtOnce("WebHooksQueue", () => Task.WhenAll(Enumerable.Range(0, 5).Select(i => AddUser(client, i + first))));
                 Assert.Equal(6L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook))));
                 // the clocks went back half an hour ago: posts last tried 61 minutes ago are resent with an interval of an hour
-                DateTime utc = DateTime.UtcNow, back = utc.AddMinutes(30);
+                DateTime utc = DateTime.UtcNow, back = utc.AddMinutes(30), start = back.AddMonths(6);
                 TimeZoneInfo zone = TimeZoneInfo.CreateCustomTimeZone("DST", TimeSpan.Zero, "DST", "ST", "DT", new[] { TimeZoneInfo.AdjustmentRule.CreateAdjustmentRule(
-                    DateTime.MinValue.Date, DateTime.MaxValue.Date, TimeSpan.FromHours(1), TimeZoneInfo.TransitionTime.CreateFixedDateRule(new DateTime(1, 1, 1), 1, 1),
+                    DateTime.MinValue.Date, DateTime.MaxValue.Date, TimeSpan.FromHours(1), TimeZoneInfo.TransitionTime.CreateFixedDateRule(new DateTime(1, 1, 1), start.Month, start.Day),
                     TimeZoneInfo.TransitionTime.CreateFixedDateRule(new DateTime(1, 1, 1, back.Hour, back.Minute, 0), back.Month, back.Day)) });
                 ServerDb.Scalar("UPDATE WebHooksQueue SET LastAttempt=@t WHERE WebHookUrl=@u", ("@t", TimeZoneInfo.ConvertTimeFromUtc(utc.AddMinutes(-61), zone)), ("@u", hook));
                 object zones = typeof(TimeZoneInfo).GetField("s_cachedData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
