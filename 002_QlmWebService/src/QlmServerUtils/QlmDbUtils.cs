@@ -22,7 +22,7 @@ namespace QlmServerUtils
             public string sqlDateQuote = "#";
             public string sqlDateFieldFormat = "mm/dd/yyyy";
             public string dbEngine = "access";
-            public string sqlDateTimeFormat = "mm/dd/yyyy hh:mm AP";
+            public string sqlDateTimeFormat = "yyyy-MM-dd HH:mm:ss";
             public string sqlDateValueFormat = "yyyy-MM-dd HH:mm:ss.000";
             public string sqlWildCard = "*";
         }

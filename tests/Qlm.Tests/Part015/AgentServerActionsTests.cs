@@ -51,6 +51,8 @@ namespace Qlm.Tests.Part015
 			Assert.Equal(ActionLogger.TaskStatus.Failed, logger.LastRunStatus);
 			Assert.False(string.IsNullOrEmpty(logger.LastErrorMessage));
 			Assert.DoesNotContain("[today_end]", logger.LastErrorMessage); // the query went out with its date filled in
+			// as year-month-day and 24-hour time (the profile's default format wrote "00/18/2026 12:00 AP", minutes as the month)
+			Assert.Contains("< '" + DateTime.Today.AddDays(1).ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'", logger.LastErrorMessage);
 			Assert.True(logger.LastRun >= before);
 			// a culture whose collation ignores '[' (Thai): the whole token is still replaced
 			CultureInfo culture = CultureInfo.CurrentCulture;
