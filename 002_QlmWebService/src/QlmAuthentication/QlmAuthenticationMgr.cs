@@ -14,8 +14,9 @@ namespace QlmAuthentication
         /// <summary>User-info endpoints (settable for tests and private clouds).</summary>
         public static string GoogleUserInfoUrl = "https://openidconnect.googleapis.com/v1/userinfo";
         public static string MicrosoftUserInfoUrl = "https://graph.microsoft.com/v1.0/me";
+        public static string FacebookUserInfoUrl = "https://graph.facebook.com/me?fields=email";
 
-        /// <summary>The e-mail of the token's user (Google: "email"; Microsoft: "mail", else "userPrincipalName").
+        /// <summary>The e-mail of the token's user (Google, Facebook: "email"; Microsoft: "mail", else "userPrincipalName").
         /// Throws when the provider refuses the token or no provider of that kind can be asked.</summary>
         public string GetUserEmail(string accessToken, EAuthProvider authProvider)
         {
@@ -23,6 +24,7 @@ namespace QlmAuthentication
             {
                 EAuthProvider.Google => GoogleUserInfoUrl,
                 EAuthProvider.Microsoft => MicrosoftUserInfoUrl,
+                EAuthProvider.Facebook => FacebookUserInfoUrl,
                 _ => throw new NotSupportedException($"No social sign-in provider for {authProvider}."),
             };
             using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };

@@ -102,7 +102,8 @@ namespace Qlm.Tests.Part002
         [Fact]
         public async Task CodeReturnedToASignedInCustomerIsReadByTheLibrary() => await OnServer(async (url, http, product, key) =>
         {
-            string email = $"si{Guid.NewGuid():N}@example.test", pc = "PC-SC" + product, userInfo = QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl;
+            string email = $"si{Guid.NewGuid():N}@example.test", pc = "PC-SC" + product, userInfo = QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl,
+                fbInfo = QlmAuthentication.QlmAuthenticationMgr.FacebookUserInfoUrl;
             await Post(http, url + "/AddUser", "{\"customerName\":\"Buyer\",\"eCustomerEmail\":\"" + email + "\",\"includeInMailList\":false}");
             ServerDb.Scalar("UPDATE LicenseKeys SET UserID=(SELECT CustomerID FROM Customers WHERE Email=@e) WHERE ActivationKey=@k", ("@e", email), ("@k", key));
             int port = OnThisMachine.FreePort();
@@ -111,12 +112,12 @@ namespace Qlm.Tests.Part002
             provider.Start();
             _ = Task.Run(() =>
             {
-                for (int i = 0; i < 3; i++) { var ctx = provider.GetContext();
+                for (int i = 0; i < 4; i++) { var ctx = provider.GetContext();
                 byte[] answer = Encoding.UTF8.GetBytes("{\"email\":\"" + (i < 2 ? email : email.ToUpperInvariant()) + "\"}");
                 ctx.Response.OutputStream.Write(answer, 0, answer.Length);
                 ctx.Response.Close(); }
             });
-            QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl = $"http://127.0.0.1:{port}/";
+            QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl = QlmAuthentication.QlmAuthenticationMgr.FacebookUserInfoUrl = $"http://127.0.0.1:{port}/";
             try
             {
                 var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
@@ -137,10 +138,15 @@ namespace Qlm.Tests.Part002
                 license.RequestAuthorizationCodeForActivationEx(url, email, string.Empty, pc, EAuthProvider.Google, "token", out reply);
                 info = new LicenseInfo(); license.ParseResults(reply, ref info, ref message);
                 Assert.NotEmpty(info.AuthorizationCode);
+                // Session 41: and to a Facebook sign-in, which the wizard's sign-in popup sends (before, no provider was asked)
+                license.RequestAuthorizationCodeForActivationEx(url, email, string.Empty, pc, EAuthProvider.Facebook, "token", out reply);
+                info = new LicenseInfo(); license.ParseResults(reply, ref info, ref message);
+                Assert.NotEmpty(info.AuthorizationCode);
             }
             finally
             {
                 QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl = userInfo;
+                QlmAuthentication.QlmAuthenticationMgr.FacebookUserInfoUrl = fbInfo;
                 ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE ComputerID=@p; DELETE FROM Customers WHERE Email=@e", ("@p", pc), ("@e", email));
             }
         });
