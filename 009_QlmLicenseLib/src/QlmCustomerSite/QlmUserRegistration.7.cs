@@ -182,7 +182,7 @@ namespace QlmCustomerSite
                 // This branch formats the cutoff with SqlDateValueFormat, while the OrderDate
                 // branch at 169 uses sqlSettings.sqlDateTimeFormat. Both can be overridden from
                 // the regional properties in TryGetCustomerLicense.
-                sqlSb.Append(queriesMgr.FormatSql("System.DateTime", minimumDaysBetweenTrialsDateField, ">", diffToCompare.ToString(queriesMgr.SqlDateValueFormat), false));
+                sqlSb.Append(queriesMgr.FormatSql("System.DateTime", minimumDaysBetweenTrialsDateField, ">", diffToCompare.ToString(queriesMgr.SqlDateValueFormat, System.Globalization.CultureInfo.InvariantCulture), false));
 
                 sqlSb.Append(" ) ");
                 // Second case: a trial with no expiry date but a positive duration, placed
@@ -194,7 +194,7 @@ namespace QlmCustomerSite
                 sqlSb.Append(" AND ");
                 sqlSb.Append(queriesMgr.FormatSql("System.String", "SubscriptionDuration", " > ", "0"));
                 sqlSb.Append(" AND ");
-                string sqlDiffToCompare = diffToCompare.ToString(queriesMgr.sqlSettings.sqlDateTimeFormat);
+                string sqlDiffToCompare = diffToCompare.ToString(queriesMgr.sqlSettings.sqlDateTimeFormat, System.Globalization.CultureInfo.InvariantCulture);
                 sqlSb.Append(queriesMgr.FormatSql("System.DateTime", "OrderDate", ">", sqlDiffToCompare, false));
                 sqlSb.Append("))");
             }

@@ -7,6 +7,7 @@
 extern alias customersite;
 
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
@@ -109,9 +110,20 @@ namespace Qlm.Tests.Part009
                 // site reports no key (reply False) though the server made it.
                 Assert.Equal(keysBefore + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", productId))));
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email = @e", ("@e", email))));
+                // Session 41: with 30 days between trials, a Thai visitor's eligibility filter dates its cut-off in the year
+                // MariaDB reads (th-TH wrote 2569: this trial fell outside it; fi-FI's "08.42.09" threw, no filter asked)
+                ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('options', 'minimumDaysBetweenTrials', '30', 'int')");
+                string filter = await hosts.Run(context =>
+                {
+                    CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                    var queries = new QlmServerUtils.IsQueriesMgr(); queries.InitializeSqlSettings("MySql");
+                    return new QlmUserRegistration { Email = email }.CreateSqlFilter(queries, true, "");
+                });
+                Assert.Contains("(OrderDate > '" + DateTime.UtcNow.AddDays(-30).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), filter);
             }
             finally
             {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category = 'options' AND PropertyName = 'minimumDaysBetweenTrials'");
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", productId));
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));
                 SoapSelectorTests.RemoveProduct(productId);
