@@ -120,6 +120,7 @@ namespace Qlm.Tests.Part009
                     return new QlmUserRegistration { Email = email }.CreateSqlFilter(queries, true, "");
                 });
                 Assert.Contains("(OrderDate > '" + DateTime.UtcNow.AddDays(-30).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), filter);
+                Assert.Contains("(SubscriptionExpiryDate > '" + DateTime.UtcNow.AddDays(-30).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), filter);
             }
             finally
             {
