@@ -129,10 +129,14 @@ namespace QlmUIUtils
 				if (!smtp.SendMail(from, EmailFromDisplayName, mail[0], EmailCc, string.Empty, Name, mail[1], true, null,
 					out string errorMessage, out string logMessage))
 				{
-					message = errorMessage;
-					return false;
+					message = string.IsNullOrEmpty(message) ? errorMessage : message;
+					continue;
 				}
 				sent++;
+			}
+			if (sent < mails.Count)
+			{
+				return false;
 			}
 			message = string.Format("{0} e-mail(s) sent", sent);
 			return true;

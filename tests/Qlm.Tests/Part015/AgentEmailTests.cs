@@ -43,6 +43,17 @@ namespace Qlm.Tests.Part015
 			Assert.Contains("To: \"Tom & Jerry <Sales>\" <buyer@example.test>", mail.Result);
 			Assert.Contains("AK-RENEW-0042", mail.Result);
 			Assert.Contains("MAIL FROM:<renewals@example.test>", mail.Result);
+
+			// a customer whose mail fails (two @ in the address) does not stop the next customer's mail
+			listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			Settings2.Default.SmtpPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+			mail = OnThisMachine.TakeOneMail(listener);
+			rows.Rows[0]["Email"] = "buyer@@example.test";
+			rows.Rows.Add("next@example.test", "AK-RENEW-0043");
+			Assert.False(action.SendEmails(rows, out message));
+			listener.Stop();
+			Assert.Contains("RCPT TO:<next@example.test>", mail.Result);
 		}
 	}
 }
