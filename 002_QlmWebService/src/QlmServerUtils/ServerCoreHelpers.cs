@@ -30,7 +30,7 @@ internal static class InstanceHolder111
 
 internal static class InstanceHolder119
 {
-    public static int toj(object value) => Convert.ToInt32(value);
+    public static int toj(object value) => Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture);
     public static int ToInt32(string value) => int.TryParse(value, out int v) ? v : 0;
 }
 

@@ -121,10 +121,20 @@ namespace Qlm.Tests.Part009
                 });
                 Assert.Contains("(OrderDate > '" + DateTime.UtcNow.AddDays(-30).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), filter);
                 Assert.Contains("(SubscriptionExpiryDate > '" + DateTime.UtcNow.AddDays(-30).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), filter);
+                // Session 41: an uncapped trial (maxTrialDuration -1) asked for 45 days by an Arabic visitor was capped at 30 (the
+                // setting's "-1" did not parse in ar-SA, whose minus is "\u061C-", and the settings' default was taken)
+                ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('options', 'maxTrialDuration', '-1', 'int')");
+                Assert.Equal("45", await hosts.Run(context =>
+                {
+                    context.Request.QueryString = new QueryString($"?is_language=ar-SA&is_productid={productId}&is_majorversion=1&is_minorversion=0&is_email={email}&is_expduration=45");
+                    customersite::QlmCustomerSite.QlmCustomerSiteApp.InitializeCulture(context.Request, null);
+                    var reg = new QlmUserRegistration(); reg.InitializeValues(context.Request, true);
+                    return reg.ExpDuration.ToString(CultureInfo.InvariantCulture);
+                }));
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category = 'options' AND PropertyName = 'minimumDaysBetweenTrials'");
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category = 'options' AND PropertyName IN ('minimumDaysBetweenTrials', 'maxTrialDuration')");
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", productId));
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));
                 SoapSelectorTests.RemoveProduct(productId);
