@@ -303,9 +303,12 @@ namespace Qlm.Tests.Part014
             // group that IsAffiliateValid refuses passed the group's limits unasked: a key was made).
             var current = scope.ServiceProvider.GetRequiredService<portal::QlmPortalNetCore.Services.AffiliateService>().GetCurrentAffiliate((QlmPortalSession)Get(control, "PortalSession"));
             current.AffiliateID = " ";
+            error = null;
             await Call(control, "LoadProductsAsync");
             current.AffiliateID = group;
             Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
+            // Session 41: with the group check's reason in its error popup (before, an empty error was shown).
+            Assert.False(string.IsNullOrEmpty(error));
             ServerDb.Scalar("UPDATE Affiliates SET NumKeysIssued = 0 WHERE AffiliateID = @g", ("@g", group));
             // A 60-day trial floating key past the group's 30 days: refused (before, only the model "trial" was held to them).
             Set(model, "ExpiresInDays", 60);

@@ -98,8 +98,12 @@ namespace QlmPortalNetCore.Components.Shared
         /// keys to make), and a trial (each model the library calls one) stays within the trial limits.</summary>
         private bool ValidateAffiliate(QlmUserGroup affiliate, string computerID, ELicenseModel licenseModel, int increaseActivations, ref string errorMessage)
         {
-            if (!Services.AffiliateService.IsAffiliateValid(affiliate, m => { }))
+            string reason = null;
+            if (!Services.AffiliateService.IsAffiliateValid(affiliate, m => reason = m))
+            {
+                errorMessage = reason;
                 return false;
+            }
             if (!affiliate.CanGenerateKeys(increaseActivations, licenseModel, out _, out _, out _, out _, out _, out _, out _))
             {
                 errorMessage = QlmASPClientResources.Res_NoMoreKeys;
