@@ -825,6 +825,9 @@ namespace Qlm.Tests.Part014
             var changed = after.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
             Assert.True(await changed.CheckPasswordAsync(await changed.FindByIdAsync(user.Id), "P0pup-Passw0rd"));
             Assert.NotNull(told); // the page is told, for its notice
+            // Session 41: a user deleted while signed in is sent to the log-in page (it went to Account/InvalidUser: no page, 404)
+            ServerDb.Scalar("DELETE FROM AspNetUsers WHERE Id = @id", ("@id", user.Id));
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync((await client.GetAsync("/Account/Manage/ChangePassword")).Headers.Location)).StatusCode);
         }
 
         // Job 1, recovery codes: a signed-in user with two-factor sign-in gets ten new recovery codes.

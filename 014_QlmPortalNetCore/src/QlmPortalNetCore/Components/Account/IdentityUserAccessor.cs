@@ -22,7 +22,7 @@ namespace QlmPortalNetCore.Components.Account
         {
             ApplicationUser user = await userManager.GetUserAsync(context.User);
             if (user is null)
-                redirectManager.RedirectToWithStatus("Account/InvalidUser", $"Error: Unable to load user with ID '{userManager.GetUserId(context.User)}'.", context);
+                redirectManager.RedirectToWithStatus("Account/Login", $"Error: Unable to load user with ID '{userManager.GetUserId(context.User)}'.", context);
             return user;
         }
     }
