@@ -29,7 +29,12 @@ namespace Qlm.Tests.Part002
             await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
             // Session 21: released and activated elsewhere first, the release's history row is not the one restored
+            // Session 41: for an ar-SA client, the history row keeps the order status and computer type (a -1 was 0)
+            ServerDb.Scalar("UPDATE LicenseKeys SET OrderStatus=-1, ComputerType=-1 WHERE ActivationKey=@k", ("@k", key));
+            license.CultureName = "ar-SA";
             license.ReleaseLicense(url, key, "PC-" + product, out string released);
+            Assert.Equal("-1|-1", ServerDb.Scalar("SELECT CONCAT(OrderStatus, '|', ComputerType) FROM LicenseKeysHistory " +
+                "WHERE ActivationKey=@k", ("@k", key)));
             await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC2-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
             // Session 30: a key with no expiry date comes back with none (it came back with 0001-01-01, the archive's mark, and
