@@ -15,8 +15,8 @@ namespace QlmServerUtils
     /// <summary>Values the products file is written and read with.</summary>
     public static class Constants
     {
-        /// <summary>The date pattern of the products file's date attributes (IsDate.GetFormattedDate adds the time: "G").</summary>
-        public const string SQL_DATEVALUEFMT = "yyyy-MM-dd";
+        /// <summary>The date format of the products file's date attributes (written and parsed with it).</summary>
+        public const string SQL_DATEVALUEFMT = "yyyy-MM-dd HH:mm:ss";
         /// <summary>The version stamped on the products file (part 013's copy writes "2.0").</summary>
         public const string QLM_VERSION = "2.0";
         /// <summary>Separators of a feature line in the licence details: set, QLM_Pn, feature id, QLM_Pnb, name.</summary>

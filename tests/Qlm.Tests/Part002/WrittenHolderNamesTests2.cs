@@ -26,11 +26,10 @@ namespace Qlm.Tests.Part002
             int productId = 80000 + new Random().Next(10000);
             string uniqueId = Guid.NewGuid().ToString();
             var modified = new DateTime(2030, 1, 2, 3, 4, 5);
-            // The products file in the form QlmProductMgr.Save writes it (its attribute names, its dates through IsDate.GetFormattedDate;
-            // session 41: the written date format made it "2030-01-02 03:04:05 03:04:05", stored as 1753-01-01).
+            // The products file in the form QlmProductMgr.Save writes it (its attribute names and date format).
             string xml = $"<{QlmProductMgr.XML_PRODUCTS} Version=\"2.0\"><MASTERRECORD><{QlmProductMgr.XML_PRODUCT} {QlmProductMgr.XML_ATT_NAME}=\"Hold2 {productId}\" " +
                 $"{QlmProductMgr.XML_ATT_ID}=\"{productId}\" {QlmProductMgr.XML_ATT_MAJOR}=\"1\" {QlmProductMgr.XML_ATT_MINOR}=\"0\" {QlmProductMgr.XML_ATT_GUID}=\"{Guid.NewGuid()}\" " +
-                $"{QlmProductMgr.XML_ATT_UNIQUE_ID}=\"{uniqueId}\" {QlmProductMgr.XML_ATT_MODIFIEDDATE}=\"{IsUtils.IsDate.GetFormattedDate(modified, QlmServerUtils.Constants.SQL_DATEVALUEFMT, false)}\" " +
+                $"{QlmProductMgr.XML_ATT_UNIQUE_ID}=\"{uniqueId}\" {QlmProductMgr.XML_ATT_MODIFIEDDATE}=\"{modified.ToString(QlmServerUtils.Constants.SQL_DATEVALUEFMT)}\" " +
                 $"{QlmProductMgr.XML_ATT_STATUS}=\"Valid\" /></MASTERRECORD></{QlmProductMgr.XML_PRODUCTS}>";
             SoapSelectorTests.RemoveProduct(productId);
             // The upload stamps the DbInfo row (LastProductUpdate, ProductVersion): its own values are given back after.
