@@ -370,6 +370,10 @@ namespace QlmLicenseServer
                     licenseKeysAdapter.Connection.ConnectionString = qlmContext.ConnectionString;
                     licenseKeys = licenseKeysAdapter.GetDataByActivationKey(activationKey);
                     LogEvent(qlmContext, "QlmLicenseService", 4050, QlmEventType.Information, "UpdateLicenseInfo", string.Empty, String.Format("Getting data for activation key: {0}", activationKey));
+                    if (bLicenseModel)
+                    {
+                        bLicenseModel = ApplyLicenseModelChange(qlmContext, licenseKeys, activationKey, licenseModel, newExpiryDate, newSubscriptionDuration, qlmVersion);
+                    }
 				}
 
 				LogEvent(qlmContext, "QlmLicenseService", 930, QlmEventType.Information, "UpdateLicenseInfo", string.Empty, updateClause);
@@ -401,10 +405,6 @@ namespace QlmLicenseServer
 						sWriteResult = string.Format(QlmRestService.QlmLicenseServiceRest.GetResource("Res_UpdateLicenseInfoWithFilterSuccess"), activationKey, filter);
 					}
 
-                    if (bLicenseModel)
-                    {
-                        bLicenseModel = ApplyLicenseModelChange(qlmContext, licenseKeys, activationKey, licenseModel, newExpiryDate, newSubscriptionDuration, qlmVersion);
-                    }
                     QlmRestService.QlmLicenseServiceRest.WriteAuditTrail(qlmContext, sWriteResult + " [" + updateClause + "]", QlmRestService.QlmLicenseServiceRest.GetCallingUser(qlmContext), QlmServerUtils.QlmAuditTrailMgr.EAuditTrailIdentifier.Server_License_Updated);
 
 					// If NumLicenses has changed, update the ActivationLog table as well.

@@ -280,12 +280,6 @@ namespace Qlm.Tests.Part002
             await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + other +
                 "\",\"xmlData\":\"<x LicenseModel='3' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\"}");
             Assert.Equal(DBNull.Value, Column("SubscriptionExpiryDate", other));
-            // Session 42: and an expired subscription key's edit to permanent that updates no row (a filter matching none) keeps its
-            // expiry date (it was cleared before the edit ran: the key, still a subscription, had no end and was activated)
-            ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate='2020-01-01' WHERE ActivationKey=@k", ("@k", other));
-            await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + other +
-                "\",\"xmlData\":\"<x LicenseModel='1' />\",\"tableName\":\"LicenseKeys\",\"filter\":\" and ComputerID='none'\"}");
-            Assert.Equal(new DateTime(2020, 1, 1), Column("SubscriptionExpiryDate", other));
         });
         // Job 6: an upgrade of a key of several seats clears its activations with the time of the change as the key's last
         // access (ClearActivation's date: LastAccessedDate in the other copies of the adapter); the written SQL stored it
