@@ -249,6 +249,7 @@ namespace Qlm.Tests.Part014
             // Session 30: a product named with a full-width digit beside this one: the list is sorted, this one chosen (before,
             // the sort threw parsing '２': no product chosen).
             int wide = SoapSelectorTests.PrepareServer();
+            ServerDb.Scalar("DELETE FROM Products WHERE ProductName = 'Soap demo ２'"); // (one an earlier run that failed left)
             ServerDb.Scalar("UPDATE Products SET ProductName = 'Soap demo ２' WHERE ID = @p", ("@p", wide));
             QlmServerUtils.QlmApp.productMgr.Clear();
             Set(control, "PortalSession", await env.SignedInSession(scope, g => { g.CanCreateKeys = true; g.MaxActivationsInKey = 1; g.MaxTrialDuration = 30; g.Products += ";Soap demo ２ 1v0"; }));
