@@ -344,7 +344,7 @@ internal static class EncodingCatalog
 {
   public static Encoding vki()
   {
-    return Encoding.UTF8;
+    return new UTF8Encoding(false);
   }
 }
 

@@ -62,6 +62,10 @@ namespace Qlm.Tests.Signer
             File.Delete(signed);
             Assert.Contains("6656", Run("/4517", products, "/6323", settings, "/6685", "8", "/6692", "2", "/6388", "1"));
             Assert.False(File.Exists(signed));
+
+            // With the byte-order mark asked for (6701), the copy holds one mark and still passes the check.
+            Run("/4517", products, "/6323", settings, "/6685", "7", "/6692", "2", "/6388", "1", "/6701", "true");
+            Assert.True(license.ValidateSettingsFile(signed, out error), error);
         }
 
         [Fact]
