@@ -77,7 +77,7 @@ namespace QlmServerUtils
             IdentityResult r;
             // the store's unique-e-mail check and its insert, under one lock: two accounts of one e-mail added at once were both stored
             lock (addLock)
-                r = Users.CreateAsync(user, ua.Password).GetAwaiter().GetResult();
+                r = Users.CreateAsync(user, ua.Password ?? string.Empty).GetAwaiter().GetResult(); // none sent: refused as too short, not thrown
             if (!r.Succeeded)
             {
                 message = Errors(r);

@@ -74,6 +74,10 @@ namespace Qlm.Tests.Server
                 m => System.Threading.Tasks.Task.Run(() => m.Item1.UpdateUserAccounts("<ArrayOfQlmUserAccount><QlmUserAccount UserName=\"" + name + "g\" AccountDeleted=\"true\" /><QlmUserAccount UserName=\"" +
                     name + m.Item2 + "\" Password=\"" + ua.Password + "\" Email=\"" + m.Item2 + ua.Email + "\" /></ArrayOfQlmUserAccount>", null, ref error)))));
             Assert.Equal(2L, ServerDb.Scalar("SELECT COUNT(*) FROM AspNetUsers WHERE UserName IN (@h, @i)", ("@h", name + "h"), ("@i", name + "i")));
+            // Session 42: an upload's new account sent without a password is refused, not thrown: the next account is added (it was lost)
+            Assert.False(mgr.UpdateUserAccounts("<ArrayOfQlmUserAccount><QlmUserAccount UserName=\"" + name + "j\" Email=\"j" + ua.Email + "\" /><QlmUserAccount UserName=\"" +
+                name + "k\" Password=\"" + ua.Password + "\" Email=\"k" + ua.Email + "\" /></ArrayOfQlmUserAccount>", null, ref error));
+            Assert.Equal(1L, ServerDb.Scalar("SELECT COUNT(*) FROM AspNetUsers WHERE UserName = @n", ("@n", name + "k")));
         }
 
         // The customer site's password update: the new password is taken only when the previous one matches.
