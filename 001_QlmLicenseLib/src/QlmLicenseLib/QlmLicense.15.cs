@@ -84,6 +84,7 @@ namespace QlmLicenseLib
             DefineProduct(license.ProductID, license.ProductName, license.MajorVersion, license.MinorVersion, license.encryptionKey, license.guid);
             this.Version = license.Version;
             this.PublicKey = license.PublicKey;
+            this.PreviousPublicKeys = license.PreviousPublicKeys;
             this.BackwardCompatible = license.BackwardCompatible;
             this.DefaultWebServiceUrl = license.DefaultWebServiceUrl;
         }

@@ -57,6 +57,12 @@ namespace Qlm.Tests.Part001
             string changed = key.Substring(0, key.Length - 1) + (key[^1] == 'A' ? 'B' : 'A');
             license.ValidateLicenseOnServerEx2("http://127.0.0.1:6010/x", changed, string.Empty, "PC1", "PC1", false, ref info, out code, out msg);
             Assert.True(code == EServerErrorCode.License_NotValid, code + " " + msg);
+            // A key of the product's earlier key pair (PreviousPublicKeys) decodes there too, so it is not refused.
+            new EvmeVia.ObvaRa(5).GenerateKeyPair(out _, out string newPublicKey);
+            license.PublicKey = newPublicKey;
+            license.PreviousPublicKeys = publicKey;
+            license.ValidateLicenseOnServerEx2("http://127.0.0.1:6010/x", key, string.Empty, "PC1", "PC1", false, ref info, out code, out msg);
+            Assert.True(code != EServerErrorCode.License_NotValid, msg);
         }
 
         [Fact]
