@@ -85,6 +85,10 @@ public class CheckForUpdatesDialogTests
             using (CloseMessageBoxes(dialog, shown))
             {
                 typeof(DorleNor.v10.QlmCheckForUpdatesFrm).GetField("downloadPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, setup);
+                // the wizard's button radius (10) as its welcome page hands it on: scaled to each button's default (install 40,
+                // cancel 20) against 25, as the wizard's and its other popups' buttons are (it was clamped: 10 and 10)
+                dialog.ButtonBorderRadius = 10;
+                Assert.Equal(new[] { 16, 8 }, new[] { "btnInstall", "btnCancel" }.Select(b => ((DorleNor.QlmButton)Get(dialog, b)).BorderRadius));
                 dialog.Shown += (s, e) =>
                 {
                     var install = (Control)Get(dialog, "btnInstall");

@@ -49,7 +49,8 @@ namespace DorleNor.v10
     // TabStop: the slot after TabIndex, where the plain designers (QlmProxySettingsFrm2, QlmAuthenticationFrm) set their close button's.
     internal static class FlatAppearanceSetter { public static void tfa(ButtonBase b, bool value) => b.TabStop = value; }
     internal static class SelfHolder053 { public static void xah(Control c, Image value) => c.BackgroundImage = value; }
-    internal static class SelfHolder088 { public static void xcz(QlmButton b, int radius, int max) => b.BorderRadius = System.Math.Min(radius, max); }
+    // The radius scaled to the button's default against a base of 25, as the popup base's SetButtonBorderRadius.
+    internal static class SelfHolder088 { public static void xcz(QlmButton b, int radius, int defaultRadius) => b.BorderRadius = System.Math.Max(0, (int)System.Math.Round(radius * defaultRadius / 25d)); }
 
     // The text fields of the dialogs (TextField): the settings part 012's wizard pages set by name, in the same order.
     internal static class SelfHolder024 { public static void wyb(TextField t, Color value) => t.BorderColor = value; }
