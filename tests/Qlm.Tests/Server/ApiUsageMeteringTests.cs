@@ -92,12 +92,18 @@ namespace Qlm.Tests.Server
                 Assert.Equal(1, await Logged($"/{customer}/api/v1/QlmApi/GetLicenses", customer, "GetLicenses", method: "UPDATEREDIRECTREF"));
                 // Session 28: the scheduled roll-up with the database out of reach (a closed port) runs on; it threw, which stops the host
                 using var unreachable = new ServiceCollection().AddLogging().AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(
-                    new Dictionary<string, string> { ["ConnectionStrings:DefaultConnection"] = "Server=127.0.0.1;Port=1;Database=qlm;User=qlm;Password=qlm" }).Build())
+                    new Dictionary<string, string> { ["ConnectionStrings:DefaultConnection"] = "Server=127.0.0.1;Port=1;Database=qlm;User=qlm;Password=qlm",
+                        ["ApiUsageTracking:QueueCapacity"] = "1" }).Build())
                     .AddAdvancedBackgroundServices().BuildServiceProvider();
                 var rollup = unreachable.GetServices<IHostedService>().OfType<MonthlyUsageRollupService>().Single();
                 await rollup.StartAsync(CancellationToken.None);
                 Assert.NotSame(rollup.ExecuteTask, await Task.WhenAny(rollup.ExecuteTask, Task.Delay(3000)));
                 await rollup.StopAsync(CancellationToken.None);
+                // Session 42: a full queue (here of one, its writer not started) dropped the event it was handed unreported
+                // (DropWrite's TryWrite answers true), so no drop was counted or logged
+                var full = unreachable.GetRequiredService<IApiUsageRecorder>();
+                full.TryRecord(new ApiUsageEvent { Customer = customer });
+                Assert.False(full.TryRecord(new ApiUsageEvent { Customer = customer }));
                 // Session 31: a request answered just before the writer stops was lost (the queue was left unsaved at the stop)
                 await pipeline(new DefaultHttpContext { RequestServices = provider, Request = { Path = $"/{customer}/api/v1/QlmApi/Stop" } });
                 foreach (var h in hosted) await h.StopAsync(CancellationToken.None);

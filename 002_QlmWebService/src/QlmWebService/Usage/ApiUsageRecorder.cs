@@ -17,13 +17,13 @@ public sealed class ApiUsageRecorder : IApiUsageRecorder
         // Guards against a zero or negative configured capacity, which a bounded channel would
         // reject.
         var capacity = options.Value.QueueCapacity > 0 ? options.Value.QueueCapacity : 100_000;
-        // Many request threads write while one consumer reads; DropWrite discards the new event
-        // when full instead of waiting.
+        // Many request threads write while one consumer reads; when full, TryWrite refuses the new
+        // event without waiting (only WriteAsync waits), so TryRecord can count and log the drop.
         _channel = Channel.CreateBounded<ApiUsageEvent>(new BoundedChannelOptions(capacity)
         {
             SingleReader = true,
             SingleWriter = false,
-            FullMode = BoundedChannelFullMode.DropWrite
+            FullMode = BoundedChannelFullMode.Wait
         });
     }
 
