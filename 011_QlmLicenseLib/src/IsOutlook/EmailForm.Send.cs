@@ -1,7 +1,7 @@
 // Written for the build (issue 12): the e-mail composer's members that its pieces call and no file declares: the
 // send button's handler (OnSendClick: a send waits while the template file is in use, then goes by the provider
 // chosen), the sends through SMTP, Microsoft Graph and Gmail (one message per row of data, each with the row's
-// variables filled, while the composer sends separately; else one message to the To box), the unsupported provider,
+// variables filled, sent separately on rows; else one message to the To box), the unsupported provider,
 // the key handler of the body, the recipients of a template with a recipient field and the send mode of the data;
 // the sender box (senderCombo, which EmailForm.2.cs reads as vip); and the helpers the pieces name: whether an
 // account's settings can send (CanSend), the log calls
@@ -70,7 +70,7 @@ namespace IsOutlook
             Cursor = Cursors.WaitCursor;
             try
             {
-                if (emailer.SendSeparately)
+                if (emailer.SendSeparately && emailer.Recipients != null)
                 {
                     int sendMailTo = BccUserGroupOwner ? 3 : 1;
                     sent = emailer.SendMail(subject, body, account, ccEdit.Text, bccEdit.Text,

@@ -73,6 +73,19 @@ namespace Qlm.Tests.Part011
 				Assert.Equal("Renewal for Ada Buyer", mail.Subject);
 				Assert.Contains("Dear Ada Buyer, your licence ends on 2027-03-31.", mail.HtmlBody);
 				Assert.True(form.IsDisposed);
+
+				// the composer on a list of two addresses (its other form), the template chosen: the list is mailed
+				SmtpOnThisMachine list = new SmtpOnThisMachine();
+				object[] listArgs = { "ada@example.test;bob@example.test", templates,
+					new IsUtils.SoSmtp("Tray", "tray@localhost", "127.0.0.1", list.Port, false, "", "", true), null, null,
+					"yyyy-MM-dd", IsUtils.EmailAccountProvider.Smtp, string.Empty };
+				dynamic listForm = s_tray.GetType("IsOutlook.EmailForm", true).GetConstructors()
+					.Single(c => c.GetParameters().Length == listArgs.Length).Invoke(listArgs);
+				listForm.Show();
+				((dynamic)Member(listForm, "accountComboBox")).SelectedIndex = 1;
+				((dynamic)Member(listForm, "barButton")).PerformClick();
+				Assert.True(list.Mail.Wait(10000), "the composer closed without mailing the list");
+				Assert.Contains("RCPT TO:<bob@example.test>", list.Mail.Result);
 			}
 		}
 
