@@ -58,7 +58,7 @@ namespace IsOutlook
         /// <summary>
         /// Sends the subject and body of the editor through the account: to each row of data (its variables filled,
         /// its own recipient; sendMailTo bit 2 adds its user group's e-mail when the user group owner is copied) when
-        /// the composer sends separately, else as one message to the To box, with the attachments named in the
+        /// the composer sends separately on rows, else as one message to the To box, with the attachments named in the
         /// attachment box. The form closes once the message is sent.
         /// </summary>
         private void SendWithAccount(SoEmailAccount account)
