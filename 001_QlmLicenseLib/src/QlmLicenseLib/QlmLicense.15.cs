@@ -85,6 +85,7 @@ namespace QlmLicenseLib
             this.Version = license.Version;
             this.PublicKey = license.PublicKey;
             this.PreviousPublicKeys = license.PreviousPublicKeys;
+            this.AllowGenericKeys = license.AllowGenericKeys;
             this.BackwardCompatible = license.BackwardCompatible;
             this.DefaultWebServiceUrl = license.DefaultWebServiceUrl;
         }

@@ -57,6 +57,11 @@ namespace Qlm.Tests.Part001
             string changed = key.Substring(0, key.Length - 1) + (key[^1] == 'A' ? 'B' : 'A');
             license.ValidateLicenseOnServerEx2("http://127.0.0.1:6010/x", changed, string.Empty, "PC1", "PC1", false, ref info, out code, out msg);
             Assert.True(code == EServerErrorCode.License_NotValid, code + " " + msg);
+            // A generic key that the licence allows (AllowGenericKeys) decodes there too, so the server is skipped.
+            QlmLicense maker = Product(privateKey, publicKey);
+            maker.AllowGenericKeys = license.AllowGenericKeys = true;
+            string generic = maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentGeneric, string.Empty, new[] { 0, 0, 0, 0 });
+            Assert.True(license.ValidateLicenseOnServerEx2("http://127.0.0.1:6010/x", generic, string.Empty, "PC1", "PC1", false, ref info, out code, out msg), msg);
             // A key of the product's earlier key pair (PreviousPublicKeys) decodes there too, so it is not refused.
             new EvmeVia.ObvaRa(5).GenerateKeyPair(out _, out string newPublicKey);
             license.PublicKey = newPublicKey;
