@@ -574,8 +574,8 @@ namespace QlmRestService
 
                 LogEvent(qlmContext, StringTable.GetResourceString(474676), 2655, QlmEventType.Verbose, StringTable.GetResourceString(474665), string.Empty, string.Format(StringTable.GetResourceString(474803), "********"));
 
-                // The document is serialized once with the same BOM setting, so the signed text
-                // and the rebuilt result agree on whether a BOM is written.
+                // The document is serialized once with the same BOM setting; SignXml writes the
+                // signed text's one mark when asked.
                 string strSignedXML = result.GetResult(writeBOM, false); // unescaped: escaping removed every "&amp;" ("Smith & Sons" was signed as "Smith  Sons")
 
                 strSignedXML = enc.SignXml(strSignedXML, writeBOM, algorithm);
@@ -583,8 +583,9 @@ namespace QlmRestService
                 LogEvent(qlmContext, StringTable.GetResourceString(474676), 2660, QlmEventType.Verbose, StringTable.GetResourceString(474665), string.Empty, strSignedXML);
 
                 // A fresh result is needed because the old one still holds the unsigned content;
-                // the signed text is written raw so it is not escaped again.
-                result = new IsResult(false, false, writeBOM);
+                // the signed text is written raw so it is not escaped again, and the result adds
+                // no mark of its own (it wrote a second one: the library could not read the reply).
+                result = new IsResult(false, false, false);
 
                 result.WriteRaw(strSignedXML);
             }

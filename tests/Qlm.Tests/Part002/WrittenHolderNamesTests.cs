@@ -78,6 +78,11 @@ namespace Qlm.Tests.Part002
                 Assert.Contains("<SignatureValue>", xml);
                 info.LoadLicenseXml(xml, "PC-HOLD-1");
                 Assert.Equal("Smith & Sons", info.Company);
+                // Session 42: so with the server's writeBOM set (before, SignXml's mark and the new result's: two, read as Error).
+                using (var bom = ServerHost.Create("encryptArgs", "false", "writeBOM", "true"))
+                    response = await bom.CreateClient().PostAsync("/api/v1/QlmApi/GetLicenseFile", new StringContent(body.Replace("}", ",\"sign\":true}"), Encoding.UTF8, "application/json"));
+                (info = new LicenseInfo()).LoadLicenseXml(await response.Content.ReadAsStringAsync(), "PC-HOLD-1");
+                Assert.Equal("Smith & Sons", info.Company);
             }
             finally
             {
