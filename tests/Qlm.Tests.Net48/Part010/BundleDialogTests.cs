@@ -60,6 +60,8 @@ public class BundleDialogTests
         offered.Clear();
         bool accept = false;
         object backTo = null, ranOn = null, details = null;
+        string integrity = string.Empty;
+        bool readable = false;
         QlmWizardPage page = null;
         string[] offeredFirst = null;
         var sorted = new List<string>();
@@ -122,6 +124,9 @@ public class BundleDialogTests
             ranOn = typeof(QlmWizardControl).GetField("currentPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
             ((Button)typeof(QlmWizardControl).GetField("backButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard)).PerformClick();
             backTo = typeof(QlmWizardControl).GetField("currentPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
+            // The licence the Add leaves still reads the bundle's signed settings files, as the page's next reload checks them
+            // (it was made empty: no RSA key, each file "could not be read", no rows).
+            readable = wizard.license.CheckFileIntegrity(System.IO.Path.Combine(dir, "Reader%41.xml"), ref integrity);
             // A click on the Expiry Date header sorts the page's products by date (it sorted the dates as text: 12/1/2026 last).
             foreach (var date in new[] { new System.DateTime(2027, 1, 10), new System.DateTime(2026, 12, 1), new System.DateTime(2027, 1, 9) })
                 ((wizardPageBundle)page).AddRow((System.Data.DataTable)grid.DataSource, new BundleProduct { name = "P" + date.Day, activationKey = "K", expiryDate = date });
@@ -135,6 +140,7 @@ public class BundleDialogTests
         Assert.Equal(new[] { "Reader", "Editor" }, offeredFirst);
         Assert.IsType<wizardPageActivationMethod>(ranOn);
         Assert.Same(page, backTo);
+        Assert.True(readable, "settings file refused: " + integrity);
         Assert.Equal(" Writer ", details);
         Assert.Equal(new[] { "Writer", "P1", "P9", "P10" }, sorted); // the product without a date first
     }

@@ -98,11 +98,12 @@ namespace DorleNor.v10
 
         internal string ComputerKey { get { return computerKey; } set { computerKey = value; } }
 
-        /// <summary>Starts again from an empty licence and no keys (before another product's settings are loaded).</summary>
+        /// <summary>Starts again from a licence made anew from the wizard's settings and no keys (before another product's
+        /// settings are loaded).</summary>
         internal void ClearLicense()
         {
-            license = new QlmLicense();
             licenseDefinitionDirty = true;
+            InitializeLicense();
             ClearLicenseStatus();
         }
 
