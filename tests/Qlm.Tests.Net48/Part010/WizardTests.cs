@@ -803,6 +803,7 @@ public class WizardTests
         string key = maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.PermanentCloudActivation, string.Empty, new[] { 0, 0, 0, 0 });
         bool cloud = false;
         object[] icons = null;
+        string permanent = null, shown = null;
         var host = new System.Threading.Thread(() =>
         {
             using (var wizard = new CloudKeyHost())
@@ -820,6 +821,12 @@ public class WizardTests
                 wizard.Load(maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(-1), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 }));
                 var page = Field(wizard, "offlineActivationPage");
                 icons = new object[] { wizard.QlmResultWarningImage24, wizard.QlmResultWarningImage48, ((PictureBox)Field(page, "StatusIcon")).Image, ((PictureBox)Field(page, "InfoIcon")).Image };
+                // a permanent computer key for this computer, the host's earlier computer key set: the offline page's
+                // computer key box keeps the key loaded (its check put the wizard's earlier key there)
+                permanent = maker.CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 });
+                wizard.QlmComputerKey = "EARLIER";
+                wizard.Load(string.Empty, permanent);
+                shown = ((Control)Field(page, "SecondaryTextBox")).Text;
                 wizard.license.DeleteKeys();
             }
         }) { IsBackground = true };
@@ -828,5 +835,6 @@ public class WizardTests
         Assert.True(host.Join(30000));
         Assert.True(cloud);
         Assert.Equal(new[] { icons[0], icons[1] }, new[] { icons[2], icons[3] });
+        Assert.Equal(permanent, shown.Replace("-", ""));
     }
 }

@@ -47,7 +47,7 @@ namespace DorleNor.v10
             public static string GetMessage(QlmWizardControl w) => w.QlmMessageTrial;
             public static string Get(QlmWizardControl w) => w.QlmMessageTrial;
         }
-        private static class OfflineKeyProvider { public static string GetKey(QlmWizardControl w, string key) => w.computerKey; }
+        private static class OfflineKeyProvider { public static string GetKey(QlmWizardControl w, string key) => w.FormatKey(key); }
         private static class GuidGenerator { public static string Generate() => Guid.NewGuid().ToString(); }
 
         // The pages' images: 48 px on the result icons (PageBinder), 24 px on the activation icons (PageUpdater).
