@@ -781,6 +781,9 @@ namespace Qlm.Tests.Part014
             Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
 
             string form = await client.GetStringAsync("/Account/Manage/ChangePassword");
+            // Session 42: the page holds the kick-out watcher of the portal's pages (its circuit as /session-info has it), which sends
+            // a browser whose session another log-on took to the log-in page (it stayed on this page, seen in a browser).
+            Assert.Contains("\"locationHash\":\"" + Regex.Match(await client.GetStringAsync("/session-info"), "\"locationHash\":\"(\\w+:\\d+)\"").Groups[1].Value + "\"", form);
             var fields = new Dictionary<string, string>
             {
                 ["_handler"] = "change-password",

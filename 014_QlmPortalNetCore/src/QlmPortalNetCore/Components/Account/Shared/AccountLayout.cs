@@ -18,6 +18,7 @@ namespace QlmPortalNetCore.Components.Account.Shared
     }
 
     /// <summary>The layout of the account management pages: the management menu beside the page.</summary>
+    [Layout(typeof(QlmPortalNetCore.Components.Layout.MainLayout))]
     public class ManageLayout : LayoutComponentBase
     {
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
