@@ -293,8 +293,7 @@ namespace QlmServerHelper {
         }
 
         /// <summary>
-        /// Despite the name, this returns header names, not form field names. It returns null when
-        /// there is no request.
+        /// It returns null when there is no request.
         /// </summary>
         public static String[] HttpContextGetFormKeys(HttpContext context)
         {
@@ -302,7 +301,7 @@ namespace QlmServerHelper {
             {
                 if (context is not null && context.Request is not null)
                 {
-                    return context.Request.Headers.Keys.ToArray();
+                    return context.Request.Form.Keys.ToArray();
                 }
             }
             catch (Exception ex)

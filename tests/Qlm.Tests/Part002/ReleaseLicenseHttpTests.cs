@@ -116,8 +116,11 @@ namespace Qlm.Tests.Part002
                 object level = ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo WHERE ID = 0");
                 ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = 255 WHERE ID = 0"); QlmWebService.Global.RefreshLoggingLevel = true;
                 await client.GetStringAsync("/GetActivationLogHttp?filter=*&IS_PASSWORD=pw" + vendor);
+                // Session 42: and logs a form's fields, the password masked (it logged the header names, with empty values)
+                await client.PostAsync("/GetActivationLogHttp", new StringContent("filter=f" + vendor + "&is_password=pw" + vendor, Encoding.UTF8, "application/x-www-form-urlencoded"));
                 ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = @l WHERE ID = 0", ("@l", level)); QlmWebService.Global.RefreshLoggingLevel = true;
                 Assert.Null(ServerDb.Scalar("SELECT ID FROM EventLog WHERE Details LIKE @d", ("@d", "%pw" + vendor + "%")));
+                Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 999 AND Details = @d", ("@d", "filter=f" + vendor)));
                 // Session 23: so does the server on Kestrel, which refused the error's line breaks as an Error header (empty reply)
                 using var kestrel = ServerHost.Listening(0, "defaultVendor", vendor, "encryptArgs", "false", "getActivationLogHttpRequiresStrictAuthentication", "false");
                 Assert.Contains("LicenseServiceError.ERR", await new System.Net.Http.HttpClient().GetStringAsync(kestrel.ClientOptions.BaseAddress + "GetActivationLogHttp?filter=*"));
