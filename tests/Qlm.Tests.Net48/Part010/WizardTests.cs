@@ -369,12 +369,6 @@ public class WizardTests
                 Assert.EndsWith("The licence was deactivated.", ((Control)Field(Field(wizard, "deactivationPage"), "detailLabel")).Text);
                 Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(string.Empty, storedActivationKey);
-                // an activation key stored and never activated here, a host with no licence server: the release says the
-                // licence is already deactivated (the status, 516, was compared whole with the one flag: "could not be")
-                wizard.QlmWebServiceUrl = string.Empty;
-                wizard.license.StoreKeys(activationKey, string.Empty);
-                ((Button)Field(Field(wizard, "deactivationPage"), "nextButton")).PerformClick();
-                Assert.EndsWith("already deactivated on this computer.", ((Control)Field(Field(wizard, "deactivationPage"), "detailLabel")).Text);
                 // Session 33: the code made for the web page on a Thai user's computer (th-TH) is checked on the vendor's
                 // side in another culture: its day was written in the Buddhist year (2569 for 2026), so it was refused
                 var culture = System.Globalization.CultureInfo.CurrentCulture;

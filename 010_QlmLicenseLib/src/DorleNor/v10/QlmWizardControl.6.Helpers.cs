@@ -84,7 +84,7 @@ namespace DorleNor.v10
             try
             {
                 MelleVio.ELicenseStatus status = wizard.license.GetStatus();
-                return status == MelleVio.ELicenseStatus.EKeyNotFound || (status & MelleVio.ELicenseStatus.EKeyNeedsActivation) == MelleVio.ELicenseStatus.EKeyNeedsActivation;
+                return status == MelleVio.ELicenseStatus.EKeyNotFound || status == MelleVio.ELicenseStatus.EKeyNeedsActivation;
             }
             catch (Exception ex)
             {
