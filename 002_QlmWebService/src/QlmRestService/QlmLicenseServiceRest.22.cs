@@ -565,8 +565,8 @@ namespace QlmRestService
             }
             catch (Exception ex)
             {
-                // The customer ID is still returned from here, so a failure after the ID was
-                // allocated can return a positive ID despite the error.
+                // A failure returns -1, as the callers test, not the ID allocated for the insert.
+                customerID = -1;
                 errorMessage = string.Format(GetResource("Res_ErrorAddingCustomer"), ci.Email) + ex.Message;
                 if (isResult != null)
                 {

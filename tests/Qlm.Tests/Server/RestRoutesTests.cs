@@ -408,6 +408,9 @@ namespace Qlm.Tests.Server
 
             Assert.Equal(first + 1, Convert.ToInt32(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))));
             Assert.Equal((first + 1).ToString(), XDocument.Parse(reply).Root.Element("userID")?.Value);
+            // Session 42: one the store refuses (an e-mail past its column) was answered with the number it would have had
+            reply = await Post(client, "AddUser", "{\"customerName\":\"Long\",\"eCustomerEmail\":\"" + new string('l', 260) + first + "@example.com\"}");
+            Assert.Null(XDocument.Parse(reply).Root.Element("userID"));
             // Session 25: under the name it was added with
             Assert.Equal("Ann Example", ServerDb.Scalar("SELECT FullName FROM Customers WHERE Email = @e", ("@e", email)));
 
