@@ -238,7 +238,7 @@ namespace QlmServerUtils
                         string name = dr.TemplateName;
                         // The extension is cut from the end. For example, "Welcome.html" becomes
                         // "Welcome". Names are joined with commas and no spaces.
-                        if (name.Contains(FILE_EXTENSION, StringComparison.OrdinalIgnoreCase))
+                        if (name.EndsWith(FILE_EXTENSION, StringComparison.OrdinalIgnoreCase))
                             name = name.Substring(0, name.Length - FILE_EXTENSION.Length);
 
                         // Rows that throw are skipped, so the list may be shorter than the table.

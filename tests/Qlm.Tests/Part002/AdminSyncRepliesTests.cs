@@ -152,6 +152,10 @@ namespace Qlm.Tests.Part002
                 string names = string.Empty;
                 license.DownloadEmailTemplatesNames(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, ref names);
                 Assert.Contains(",LogoMail,", "," + names + ",");
+                // Session 42: a name holding ".html" before its end was listed cut by five characters ("Renewal.htm")
+                ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES ('Renewal.html.old', 'Old', 'Old')");
+                license.DownloadEmailTemplatesNames(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, ref names);
+                Assert.Contains(",Renewal.html.old,", "," + names + ",");
                 // Session 35: a template whose name holds '#' was left out of the download (its name read as a part URI), so
                 // uploading the download back lost it
                 ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@n, @s, @b)",
@@ -170,7 +174,7 @@ namespace Qlm.Tests.Part002
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName IN ('LogoMail.html', '.rels', @a, @b)", ("@a", "Invoice #2.html"), ("@b", "C#.html"));
+                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName IN ('LogoMail.html', '.rels', 'Renewal.html.old', @a, @b)", ("@a", "Invoice #2.html"), ("@b", "C#.html"));
                 Directory.Delete(folder, true);
                 File.Delete(package);
             }
