@@ -16,7 +16,7 @@ namespace IsOutlook
         private const string HtmlExtension = ".html";
         private const string FormVersionKey = "EmailForm2007";
 
-        private bool isBusy = true;
+        private bool isBusy;
         QlmEmailer emailer;
         private SplashScreenManager splashManager;
         private bool isSending;

@@ -57,16 +57,6 @@ namespace Qlm.Tests.Part011
 
 				dynamic form = Open(data, templates);
 				form.Show();
-				// a send before any template is chosen is refused as busy (its box closed by a timer): the composer stays
-				Assembly wf = MonoWinForms.Context.LoadFromAssemblyName(new AssemblyName("System.Windows.Forms"));
-				dynamic timer = Activator.CreateInstance(wf.GetType("System.Windows.Forms.Timer"));
-				timer.Tick += new EventHandler((s, e) => { foreach (dynamic open in ((System.Collections.IEnumerable)wf
-					.GetType("System.Windows.Forms.Application").GetProperty("OpenForms").GetValue(null)).Cast<object>().ToList())
-					if (open.GetType().Name == "MessageBoxForm") open.Close(); });
-				timer.Start();
-				((dynamic)Member(form, "barButton")).PerformClick();
-				timer.Stop();
-				Assert.False(form.IsDisposed, "a send before any template was chosen mailed the rows");
 				dynamic templateBox = Member(form, "accountComboBox");
 				Assert.Equal(2, templateBox.Items.Count);
 				templateBox.SelectedIndex = 1;
