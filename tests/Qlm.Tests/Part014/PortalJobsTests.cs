@@ -237,6 +237,10 @@ namespace Qlm.Tests.Part014
                 Uri stale = (await client.GetAsync("/Account/Manage/ChangePassword?QlmSessionToken=" + Guid.NewGuid())).Headers.Location;
                 await client.GetAsync((await portal.LogOn(client, user.UserName, Password, page: stale.PathAndQuery)).Headers.Location);
                 Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/QlmPortal")).StatusCode);
+                // The same back to a page the middleware checks: the address's two tokens were read joined ("old,new"), signed out.
+                await client.GetAsync("/Account/Logout");
+                stale = (await client.GetAsync("/QlmPortal?QlmSessionToken=" + Guid.NewGuid())).Headers.Location;
+                Assert.Equal("/QlmPortal", (await client.GetAsync((await portal.LogOn(client, user.UserName, Password, page: stale.PathAndQuery)).Headers.Location)).Headers.Location?.OriginalString);
             }
             finally
             {

@@ -171,7 +171,7 @@ namespace QlmPortalNetCore.Middleware
                 // If cookie doesn't have it, try the query string
                 if (string.IsNullOrEmpty(qlmSessionToken) && context.Request.Query.TryGetValue("QlmSessionToken", out var tokenValue))
                 {
-                    qlmSessionToken = tokenValue.ToString();
+                    qlmSessionToken = tokenValue[^1];
                 }
 
                 if (string.IsNullOrEmpty(qlmSessionToken))
