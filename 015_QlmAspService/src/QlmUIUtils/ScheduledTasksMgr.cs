@@ -946,7 +946,7 @@ namespace QlmUIUtils
 			try
 			{
 				XmlDocument x = new XmlDocument();
-				x.Load(filename);
+				using (FileStream fs = File.OpenRead(filename)) { x.Load(fs); }
 				XmlNode xnSpecialTasks = x.SelectSingleNode("task_logs");
 				if (xnSpecialTasks != null)
 				{

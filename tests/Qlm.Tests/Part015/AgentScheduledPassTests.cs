@@ -123,6 +123,11 @@ namespace Qlm.Tests.Part015
 				saved.SaveLogs(0, ScheduledTask.ActionType.All);
 				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.All, ref nextRun);
 				Assert.InRange(nextRun, 31, 86400);
+				// the day's purge, taken up by a pass that runs no task, is recorded in the logs file (not taken up on every pass)
+				ScheduledTasksMgr.SkipSpecialDailyTasks = false;
+				before = DateTime.Now.AddSeconds(-1);
+				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
+				Assert.True(mgr.GetLastRunSpecialTasks(ScheduledTask.ActionType.Background) >= before);
 			}
 			finally
 			{
