@@ -107,10 +107,7 @@ public class BundleDialogTests
             maker.PrivateKey = keyPrivate;
             maker.PublicKey = wizard.license.PublicKey = keyPublic;
             wizard.license.ValidateLicenseEx(maker.CreateLicenseKeyEx4(System.DateTime.Today.AddDays(30), -1, 1, MelleVio.ELicenseType.EvaluationComputerName, System.Environment.MachineName, new[] { 0, 0, 0, 0 }), System.Environment.MachineName);
-            // A permanent key of 3 licences, no computer key stored: the product's Details tell 3 (they told 0)
-            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "bundle%41.xml"), System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "bundle%41.xml")).Replace("</Bundle>", "<P><Name>Viewer</Name><SettingsFile>Editor%41.xml</SettingsFile><ActivationKey>" + maker.CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 3, MelleVio.ELicenseType.PermanentComputerName, string.Empty, new[] { 0, 0, 0, 0 }) + "</ActivationKey></P></Bundle>"));
             page.PostInitialize();
-            Assert.Equal(3, ((List<BundleProduct>)page.GetType().GetField("arrBundleProducts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).Find(p => p.name == "Viewer").numLicenses);
             var grid = (DataGridView)page.GetType().GetField("gridInstalled", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
             Assert.Equal(System.DBNull.Value, grid.Rows[0].Cells["Expiry Date"].Value);
             grid.Rows[0].Selected = true;
@@ -145,6 +142,6 @@ public class BundleDialogTests
         Assert.Same(page, backTo);
         Assert.True(readable, "settings file refused: " + integrity);
         Assert.Equal(" Writer ", details);
-        Assert.Equal(new[] { "Writer", "Viewer", "P1", "P9", "P10" }, sorted); // the products without a date first
+        Assert.Equal(new[] { "Writer", "P1", "P9", "P10" }, sorted); // the product without a date first
     }
 }

@@ -240,10 +240,10 @@ namespace DorleNor.v10
                                     }
                                     bool needsActivation = false;
                                     string validationMessage = String.Empty;
-                                    // With an activation key present, it is validated on its own
-                                    // first so NumberOfLicenses can be read. The call below then
-                                    // overwrites the status flags.
-                                    if (!String.IsNullOrEmpty(activationKey))
+                                    // With a computer key present, the activation key is validated
+                                    // on its own first so NumberOfLicenses can be read. The call
+                                    // below then overwrites the status flags.
+                                    if (!String.IsNullOrEmpty(computerKey))
                                     {
                                         this.ValidateLicense(wizardParent.license, activationKey,
                                             String.Empty, computerID, ref needsActivation, ref validationMessage);
