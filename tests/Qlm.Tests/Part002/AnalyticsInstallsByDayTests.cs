@@ -32,6 +32,13 @@ namespace Qlm.Tests.Part002
                     .Content.ReadAsStringAsync();
                 Assert.DoesNotContain("<error>", reply);
                 Assert.Matches("CountInstalls(>|&gt;)2(<|&lt;)", reply);
+                // Session 43: the activation date named in capitals by a client under Turkish rules (I is no capital of i) counts
+                // the activations (none), as in other cultures; the culture's compare took it for the install date (2 counted)
+                client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
+                reply = await (await client.PostAsync("/api/v1/QlmApi/AnalyticsGetInstallsByDay", new StringContent("{\"eFilter\":\"ProductName = '" +
+                    product + "'\",\"dateField\":\"ACTIVATIONDATE\"}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                Assert.DoesNotContain("<error>", reply);
+                Assert.DoesNotMatch("CountInstalls(>|&gt;)2(<|&lt;)", reply);
             }
             finally
             {
