@@ -641,8 +641,8 @@ namespace QlmLicenseServer
                       actrow.ActivationCount, // c_count
                       actcount, // c_server
                       licensekeysRow.UserID, // u_id
-                      licensekeysRow.UserData1, // d_userdata1
-                      licensekeysRow.AffiliateID,
+                      licensekeysRow.IsUserData1Null() ? "" : licensekeysRow.UserData1, // d_userdata1
+                      licensekeysRow.IsAffiliateIDNull() ? "" : licensekeysRow.AffiliateID,
                         utcNow, //d_lastaccessed
                         actrow.ActivationDate, //d_activation
                         actrow.IsIP_AddressNull() ? "" : actrow.IP_Address, // ip_address

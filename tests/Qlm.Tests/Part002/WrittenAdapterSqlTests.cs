@@ -269,6 +269,14 @@ namespace Qlm.Tests.Part002
             Assert.Equal("PC-" + product, Column("ComputerID", key));
             Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), Convert.ToDateTime(Column("ActivationDate", key)));
             ServerDb.Scalar("DELETE FROM ActivationLog WHERE ActivationKey=@k", ("@k", key));
+            // Session 43: a key whose row holds no user data and no user group (NULL) takes its activation back too (the
+            // restore read both unguarded and threw: the key was left of one seat with its activation in the log)
+            string cut = await Issue(client, product, 3);
+            await Post(client, "ActivateKeyEx", Activate(cut, product));
+            ServerDb.Scalar("UPDATE LicenseKeys SET UserData1=NULL, AffiliateID=NULL WHERE ActivationKey=@k", ("@k", cut));
+            await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + cut +
+                "\",\"xmlData\":\"<x NumLicenses='1' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\",\"qlmVersion\":\"6.0.00\"}");
+            Assert.Equal("PC-" + product, Column("ComputerID", cut));
             // Session 22: the key is not changed to another key's value given as a quoted literal (only N'..' was unquoted)
             string other = await Issue(client, product, 1);
             await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + key + "\",\"xmlData\":\"<x ActivationKey=\\\"'" + other +
