@@ -55,6 +55,7 @@ public class AuthenticationPopupTests
         var culture = System.Globalization.CultureInfo.CurrentCulture;
         var server = WizardTests.LicenceServerOfTheTest(path => path.StartsWith("/me")
             ? "{\"id\":\"1001\",\"email\":\"" + graphEmail + "\"}"
+            : path.EndsWith("/token") ? "{\"id_token\":\"h.eyJlbWFpbCI6ImlhbkBleGFtcGxlLm9yZyJ9.s\"}" // Google's: ian@example.org
             : "<ZenvoTor><result>Signed in.</result><authorizationCode>654321</authorizationCode></ZenvoTor>", null, out string url, bodies);
         var license = new QlmLicense();
         object utils = typeof(QlmLicense).GetProperty("WebServiceUtils", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(license);
@@ -131,6 +132,23 @@ public class AuthenticationPopupTests
             button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnAzure", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
             dialog.Shown += click;
             Assert.Equal(new object[] { DialogResult.OK, EAuthProvider.Microsoft }, new object[] { dialog.ShowDialog(), dialog.AuthProvider });
+            // Session 43: and through Google (its browser a shell that hands the sign-in address to the timer, which answers
+            // the popup's loopback address with a code and state; this listener gives the token)
+            string signIn = System.IO.Path.GetTempFileName();
+            timer.Tick += (s, e) =>
+            {
+                var query = System.Text.RegularExpressions.Regex.Match(System.IO.File.Exists(signIn) ? System.IO.File.ReadAllText(signIn) : "", "redirect_uri=([^&]*).*state=(\\w+)");
+                if (!query.Success)
+                    return;
+                System.IO.File.Delete(signIn);
+                System.Threading.Tasks.Task.Run(() => new System.Net.WebClient().DownloadString(System.Uri.UnescapeDataString(query.Groups[1].Value) + "?code=c1&state=" + query.Groups[2].Value));
+            };
+            QlmAuthentication.Google.GoogleAuth.TokenEndpoint = url + "/token";
+            ticks = 0;
+            dialog = new QlmAuthenticationFrm(new QlmWizardControl(), license, url, "Ian@example.org", "PC-ONE") { GoogleClientID = "g1", GoogleAuthorizationEndpoint = "/bin/sh\" \"-c\" \"echo \\\"$0\\\" > " + signIn + "\" \"" };
+            button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnGoogle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            dialog.Shown += click;
+            Assert.Equal(new object[] { DialogResult.OK, EAuthProvider.Google, "654321" }, new object[] { dialog.ShowDialog(), dialog.AuthProvider, dialog.AuthorizationCode });
         }
         finally
         {

@@ -243,7 +243,7 @@ namespace DorleNor.v10
                 GoogleResponse response = result.GetAwaiter().GetResult();
                 if (response != null)
                 {
-                    Verified = string.Compare(_email, response.email, true) == 0;
+                    Verified = string.Compare(_email, response.email, StringComparison.OrdinalIgnoreCase) == 0;
                     // For Google the stored token is the ID token, not an access token. The
                     // AccessToken property returns whichever token the last provider supplied.
                     _auth = response.IDToken;
