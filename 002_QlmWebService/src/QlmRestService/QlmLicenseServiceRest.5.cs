@@ -314,7 +314,7 @@ namespace QlmRestService
                     return;
                 }
                 bool isRename = false;
-                if (string.Compare(sCurrentEmail, customerInfo.Email, true) != 0)
+                if (string.Compare(sCurrentEmail, customerInfo.Email, StringComparison.OrdinalIgnoreCase) != 0)
                 {
                     isRename = true;
                 }

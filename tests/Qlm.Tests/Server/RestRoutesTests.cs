@@ -463,6 +463,11 @@ namespace Qlm.Tests.Server
             await Post(client, "AddUser", "{\"customerName\":\"Bob\",\"eCustomerEmail\":\"bob@Mail.SUB" + first + ".org\"}");
             Assert.Equal("bob@Mail.SUB" + first + ".org",
                 ServerDb.Scalar("SELECT GROUP_CONCAT(Email) FROM Customers WHERE OrganizationID = @c", ("@c", first + 3)));
+            // Session 43: under Turkish rules (I is no capital of i) the address given again in capitals is no other customer's
+            // (the update stops later, at FormatSqlDateTime's hidden format, as known)
+            client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
+            Assert.DoesNotContain("Res_CustomerExistsAlready", await Post(client, "UpdateUserEx", "{\"ePreviousEmail\":\"bob@Mail.SUB" + first +
+                ".org\",\"customerName\":\"Bob\",\"customerEmail\":\"bob@MAIL.SUB" + first + ".org\"}"));
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
