@@ -242,7 +242,7 @@ namespace Brilanor
         {
             // The user name is compared case-insensitively and the password case-sensitively, both
             // as the values are currently stored.
-            if (String.Compare(ValidUser, User, true) == 0)
+            if (String.Compare(ValidUser, User, StringComparison.OrdinalIgnoreCase) == 0)
             {
                 if (String.Compare(ValidPassword, Password, false) == 0)
                 {
