@@ -781,7 +781,7 @@ namespace Brilanor
                     // ignores case.
                     char[] separator = { '=' };
                     var nvc = args.Split(separator, options: StringSplitOptions.RemoveEmptyEntries);
-                    for (int idx = 0; idx < nvc.Length; idx += 2)
+                    for (int idx = 0; idx + 1 < nvc.Length; idx += 2)
                     {
                         if (string.Compare(nvc[idx], name, true) == 0)
                         {

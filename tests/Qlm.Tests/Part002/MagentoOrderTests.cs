@@ -41,6 +41,11 @@ namespace Qlm.Tests.Part002
             // Session 29: a SKU holding braces (its log line was read as a format: no key request)
             actions = new Magento(new QlmContext(ServerDb.OdbcConnectionString)).WebHookHandler(order.Replace("is_minorversion=0", "is_userdata1={gold}"), null, out error, out log);
             Assert.Equal("{gold}", Assert.Single(actions, a => a.name == "GetActivationKey").nvc["is_userdata1"]);
+
+            // Session 43: an order whose plan tag is empty has no plan (the tag's read threw: error 3000, no key)
+            var http = new Microsoft.AspNetCore.Http.DefaultHttpContext();
+            http.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?tagValues=is_maintenance_plan=");
+            Assert.Equal(0, new Magento(new QlmContext(ServerDb.OdbcConnectionString), http).MaintenancePlan);
         }
     }
 }
