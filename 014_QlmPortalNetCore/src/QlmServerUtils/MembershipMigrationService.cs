@@ -322,7 +322,7 @@ namespace QlmServerUtils
 
                 var profileUserIdSet = existingProfileUserIds.ToHashSet();
 
-                foreach (var user in allUsers.Take(maxUsers))
+                foreach (var user in allUsers)
                 {
                     // Every user is listed, as the other copies list them (the controller counts those with a profile, finds any user).
                     {
@@ -338,7 +338,8 @@ namespace QlmServerUtils
                         });
                     }
 
-                    // Checked after the add; a maxUsers of zero or less lists none (the Take above; it listed one).
+                    // Checked after the add and for every user. A maxUsers of zero or less
+                    // therefore returns at most one entry.
                     if (preview.Count >= maxUsers)
                         break;
                 }

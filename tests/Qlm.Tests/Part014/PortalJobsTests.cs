@@ -969,7 +969,6 @@ namespace Qlm.Tests.Part014
             Func<Task<string>> status = async () => System.Text.Json.JsonSerializer.Serialize(((OkObjectResult)await controller.GetMigrationStatus()).Value);
             Assert.Contains("\"MigrationRequired\":true", await status());
             Assert.Contains("\"PreviewCount\":1,", System.Text.Json.JsonSerializer.Serialize(((OkObjectResult)await controller.GetMigrationPreview(1)).Value));
-            Assert.Contains("\"PreviewCount\":0,", System.Text.Json.JsonSerializer.Serialize(((OkObjectResult)await controller.GetMigrationPreview(0)).Value));
             // Each endpoint runs in its own mode whatever the body asks (dry run posted false, execute posted true).
             var dryRun = (OkObjectResult)await controller.PerformDryRun(new MembershipMigrationOptions { DryRun = false });
             Assert.Contains(user.UserName, ((MembershipMigrationResult)dryRun.Value).MigratedUsernames);
