@@ -1058,7 +1058,7 @@ namespace Brilanor
             string orderStatus = nvc["ORDERSTATUS"];
             // The status is compared case-insensitively. Only COMPLETE and PAYMENT_AUTHORIZED
             // produce actions, and any other status is reported and stops processing.
-            if (string.IsNullOrEmpty(orderStatus) || (orderStatus.ToLower() != "complete" && orderStatus.ToLower() != "payment_authorized"))
+            if (string.IsNullOrEmpty(orderStatus) || (orderStatus.ToLowerInvariant() != "complete" && orderStatus.ToLowerInvariant() != "payment_authorized"))
             {
                 messages.AppendFormat("The order is not complete yet. OrderStatus: " + orderStatus);
                 return;

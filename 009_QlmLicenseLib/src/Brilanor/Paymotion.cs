@@ -667,7 +667,7 @@ namespace Brilanor
                     string[] tokens = tagValues.Split(delim, StringSplitOptions.RemoveEmptyEntries);
                     for (int i = 0; i < tokens.Length; i += 2)
                     {
-                        if (String.Compare(tokens[i], arg, true) == 0)
+                        if (String.Compare(tokens[i], arg, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             return tokens[i + 1];
                         }

@@ -294,7 +294,7 @@ namespace Brilanor
                         }
                     }
 
-                    if (!string.IsNullOrEmpty(urlArgs) && urlArgs.ToLower().Contains("is_productid"))
+                    if (!string.IsNullOrEmpty(urlArgs) && urlArgs.ToLowerInvariant().Contains("is_productid"))
                     {
                         // Check variant level server properties and append those
                         // settings onto our custom urlArgs.

@@ -23,6 +23,12 @@ namespace Qlm.Tests.Part002
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=@m, MaintenanceRenewalDate=@d WHERE OrderID=@o",
                 ("@m", 1), ("@d", new DateTime(2027, 1, 1)), ("@o", "O-" + vendor));
             Assert.Contains("RenewMaintenancePlan", await client.GetStringAsync($"/RenewSubscriptionHttp?is_vendor={vendor}&subscriptionID=S-{vendor}"));
+            // Session 43: a plan tag in capitals (tagValues IS_MAINTENANCE_PLAN=12) gave the key no plan under tr-TR (the culture's case rules)
+            var tagged = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, $"/GetActivationKeyWithExpiryDate?is_vendor={vendor}" +
+                $"&is_productid={product}&is_majorversion=1&is_minorversion=0&orderNumber=T-{vendor}&tagValues=IS_MAINTENANCE_PLAN%3D12");
+            tagged.Headers.Add("X-QLM-Culture", "tr-TR");
+            await client.SendAsync(tagged);
+            Assert.IsType<DateTime>(ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE OrderID=@o", ("@o", "T-" + vendor)));
             // Session 39: the order's next subscription date reaches its key request as that date (a server under th-TH
             // wrote it in its own calendar, 2573-06-01, which the key request reads as a Gregorian year)
             var culture = System.Globalization.CultureInfo.CurrentCulture;
@@ -41,6 +47,15 @@ namespace Qlm.Tests.Part002
                 .WebHookHandler(ipn, null, out _, out _).Find(a => a.name == "GetActivationKey").nvc["is_expdate"]; }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             Assert.Equal("2030-06-01", reply);
+            // Session 43: an authorized (PAYMENT_AUTHORIZED) order under tr-TR was taken as not complete (its status lower-cased in the culture)
+            ipn = ipn.Remove(ipn.IndexOf("&SIGNATURE")).Replace("COMPLETE", "PAYMENT_AUTHORIZED");
+            ipn += "&SIGNATURE_SHA2_256=" + Convert.ToHexString(System.Security.Cryptography.HMACSHA256.HashData("k"u8.ToArray(), System.Text.Encoding.UTF8.GetBytes(
+                string.Concat(System.Linq.Enumerable.Select(ipn.Split('&'), f => f.Split('=')[1].Length + f.Split('=')[1]))))).ToLowerInvariant();
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try { reply = new Brilanor.Avangate(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString)) { ProviderSharedKey = "k" }
+                .WebHookHandler(ipn, null, out _, out _).Find(a => a.name == "GetActivationKey")?.nvc["quantity"]; }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+            Assert.Equal("1", reply);
             // Session 40: so does a Stripe subscription's period end, on its first invoice and on a renewal (th-TH: 2573-06-01)
             using var api = new System.Net.HttpListener(); int port = OnThisMachine.FreePort(); api.Prefixes.Add($"http://127.0.0.1:{port}/"); api.Start();
             _ = Task.Run(() => { while (true) { var c = api.GetContext(); c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath

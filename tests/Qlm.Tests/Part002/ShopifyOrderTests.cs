@@ -49,6 +49,13 @@ namespace Qlm.Tests.Part002
 
                 Assert.Empty(none);
                 Assert.Contains("signature", refused);
+
+                // Session 43: a SKU naming its product in capitals gave no key request under tr-TR (lower-cased in the culture)
+                var culture = System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+                try { actions = new Shopify(context).WebHookHandler(order.Replace("is_productid", "IS_PRODUCTID"), null, out error, out _); }
+                finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+                Assert.Contains(actions, a => a.name == "GetActivationKey");
             }
             finally
             {
