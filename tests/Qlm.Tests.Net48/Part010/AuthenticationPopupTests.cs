@@ -132,20 +132,11 @@ public class AuthenticationPopupTests
             button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnAzure", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
             dialog.Shown += click;
             Assert.Equal(new object[] { DialogResult.OK, EAuthProvider.Microsoft }, new object[] { dialog.ShowDialog(), dialog.AuthProvider });
-            // Session 43: and through Google (its browser a shell that hands the sign-in address to the timer, which answers
-            // the popup's loopback address with a code and state; this listener gives the token)
-            string signIn = System.IO.Path.GetTempFileName();
-            timer.Tick += (s, e) =>
-            {
-                var query = System.Text.RegularExpressions.Regex.Match(System.IO.File.Exists(signIn) ? System.IO.File.ReadAllText(signIn) : "", "redirect_uri=([^&]*).*state=(\\w+)");
-                if (!query.Success)
-                    return;
-                System.IO.File.Delete(signIn);
-                System.Threading.Tasks.Task.Run(() => new System.Net.WebClient().DownloadString(System.Uri.UnescapeDataString(query.Groups[1].Value) + "?code=c1&state=" + query.Groups[2].Value));
-            };
+            // Session 43: and through Google (its browser a shell that answers the popup's loopback address with a code and
+            // the state; this listener gives the token)
             QlmAuthentication.Google.GoogleAuth.TokenEndpoint = url + "/token";
             ticks = 0;
-            dialog = new QlmAuthenticationFrm(new QlmWizardControl(), license, url, "Ian@example.org", "PC-ONE") { GoogleClientID = "g1", GoogleAuthorizationEndpoint = "/bin/sh\" \"-c\" \"echo \\\"$0\\\" > " + signIn + "\" \"" };
+            dialog = new QlmAuthenticationFrm(new QlmWizardControl(), license, url, "Ian@example.org", "PC-ONE") { GoogleClientID = "g1", GoogleAuthorizationEndpoint = "/bin/bash\" \"-c\" \"p=${0#*127.0.0.1%3A}; exec 3<>/dev/tcp/127.0.0.1/${p%%%2F*}; printf 'GET /?code=c1&state=%s HTTP/1.0\\r\\n\\r\\n' ${0##*state=} >&3; cat <&3 >/dev/null\" \"" };
             button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnGoogle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
             dialog.Shown += click;
             Assert.Equal(new object[] { DialogResult.OK, EAuthProvider.Google, "654321" }, new object[] { dialog.ShowDialog(), dialog.AuthProvider, dialog.AuthorizationCode });
