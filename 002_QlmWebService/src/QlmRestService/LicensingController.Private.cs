@@ -304,7 +304,7 @@ namespace QlmRestService
                     }
 
                     LogEvent(qlmContext, "KeyActivationService", 8005, QlmLicenseLib.QlmEventType.Information, "Key Activation Service", "", "_ActivateKeyForUser is called with activationKey=" + activationKey + ", customerID =" + customerID + " numLicenses=" + numLicenses);
-                    if (string.IsNullOrEmpty(affiliateID))
+                    if (string.IsNullOrEmpty(affiliateID) && !row1.IsAffiliateIDNull())
                     {
                         affiliateID = row1.AffiliateID;
                     }

@@ -114,6 +114,11 @@ namespace Qlm.Tests.Part002
             string revoked = await Issue(client, product, 1);
             ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=1 WHERE ActivationKey=@k", ("@k", revoked));
             Assert.DoesNotMatch("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(revoked, product)));
+            // Session 43: a key whose row holds no user group (NULL, as a restore of a row sent without it leaves) is activated
+            // (the activation read it unguarded: 3000)
+            string nogroup = await Issue(client, product, 3);
+            ServerDb.Scalar("UPDATE LicenseKeys SET AffiliateID=NULL WHERE ActivationKey=@k", ("@k", nogroup));
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(nogroup, product)));
         });
 
         // Job 2 from a client of another calendar (X-QLM-Culture ar-SA, Umm al-Qura, 1900-2077, which the server applies):
