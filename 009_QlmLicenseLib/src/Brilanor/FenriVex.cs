@@ -650,7 +650,7 @@ namespace Brilanor
                 {
                     char[] delimiterChars = { '=' };
                     string[] tokens = sDataExtFields.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
-                    for (int i = 0; i < tokens.Length; i+=2)
+                    for (int i = 0; i + 1 < tokens.Length; i+=2)
                     {
                         if(String.Compare(tokens[i], tag, true) == 0)
                             return tokens[i + 1];

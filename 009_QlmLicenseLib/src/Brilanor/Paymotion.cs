@@ -665,7 +665,7 @@ namespace Brilanor
                 {
                     char[] delim = { '=' };
                     string[] tokens = tagValues.Split(delim, StringSplitOptions.RemoveEmptyEntries);
-                    for (int i = 0; i < tokens.Length; i += 2)
+                    for (int i = 0; i + 1 < tokens.Length; i += 2)
                     {
                         if (String.Compare(tokens[i], arg, StringComparison.OrdinalIgnoreCase) == 0)
                         {

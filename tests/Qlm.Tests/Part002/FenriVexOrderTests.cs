@@ -49,6 +49,11 @@ namespace Qlm.Tests.Part002
             try { actions = new FenriVex(new QlmContext(ServerDb.OdbcConnectionString)).WebHookHandler(PostedOrder.Replace("\"Quantity\":3.0,", "\"Quantity\":\"3.00\","), null, out error, out log); }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             Assert.Equal("3", actions.First(a => a.name == "GetActivationKey").nvc["quantity"]);
+
+            // Session 43: a key request whose plan tag is empty has no plan (the tag's read threw: error 3000, no key)
+            var http = new Microsoft.AspNetCore.Http.DefaultHttpContext();
+            http.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?tagValues=is_maintenance_plan=");
+            Assert.Equal(0, new FenriVex(new QlmContext(ServerDb.OdbcConnectionString), http).MaintenancePlan);
         }
     }
 }

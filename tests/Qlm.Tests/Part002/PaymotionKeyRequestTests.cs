@@ -66,6 +66,9 @@ namespace Qlm.Tests.Part002
                 ServerDb.OdbcConnectionString)) { ProviderApiKey = "k" }.WebHookHandler("{\"data\":{\"object\":{\"object\":\"invoice\",\"customer\":\"c\",\"billing_reason\":\"" + reason +
                 "\",\"subscription\":\"s\"}}}", null, out _, out _).Find(a => a.nvc?["is_expdate"] != null).nvc["is_expdate"]); }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+            // Session 43: a key request whose plan tag is empty gets its key, with no plan (the tag's read threw: error 3000)
+            Assert.Contains("<ActivationKey>", await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}" +
+                $"&is_productid={product}&is_majorversion=1&is_minorversion=0&tagValues=is_maintenance_plan%3D"));
             // Session 22: the route on the signed list; a request signed (HMAC-SHA256, the row's API key, of its URL and its
             // other headers) was refused: the hash header was put in the text it signs.
             ServerDb.Scalar("UPDATE CommerceProviders SET ApiKey='k' WHERE Name=@n", ("@n", vendor));
