@@ -227,9 +227,8 @@ namespace QlmRestService
 
         /// <summary>
         /// Rebuilds the document node by node. Only elements, text and end tags are copied.
-        /// Whitespace, CDATA, comments and processing instructions are dropped, and names are
-        /// written without prefixes. An exception is logged and leaves the output cut short at that
-        /// point.
+        /// Whitespace, CDATA, comments and processing instructions are dropped. An exception is
+        /// logged and leaves the output cut short at that point.
         /// </summary>
         private static void CopyXmlNodes(QlmContext qlmContext, XmlTextReader tr, XmlWriter tw)
         {
@@ -242,7 +241,7 @@ namespace QlmRestService
                     XmlNodeType nType = tr.NodeType;
                     if (nType == XmlNodeType.Element)
                     {
-                        tw.WriteStartElement(tr.LocalName);
+                        tw.WriteStartElement(tr.Name);
                         if (tr.HasAttributes)
                         {
                             tr.MoveToFirstAttribute();

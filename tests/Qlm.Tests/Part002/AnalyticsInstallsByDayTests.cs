@@ -39,6 +39,14 @@ namespace Qlm.Tests.Part002
                     product + "'\",\"dateField\":\"ACTIVATIONDATE\"}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
                 Assert.DoesNotContain("<error>", reply);
                 Assert.DoesNotMatch("CountInstalls(>|&gt;)2(<|&lt;)", reply);
+                // Session 43: with the dates rewritten (processDateInGetDataSet) the data set keeps its schema's xs: names; without
+                // them the library's reader refused it ("cannot be the child table to itself") and the caller got no installs
+                using var dated = ServerHost.Create("encryptArgs", "false", "processDateInGetDataSet", "true");
+                reply = await (await dated.CreateClient().PostAsync("/api/v1/QlmApi/AnalyticsGetInstallsByDay", new StringContent("{\"eFilter\":\"ProductName = '" +
+                    product + "'\",\"dateField\":\"InstalledDate\"}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                string dataSet = string.Empty;
+                QlmLicenseLib.QlmLicenseWebServiceExtensions.ParseDataSetResponse(reply, ref dataSet, out _);
+                Assert.Equal(2L, Convert.ToInt64(QlmLicenseLib.QlmXmlUtils.LoadDataSetFromXml(dataSet).Tables[0].Rows[0]["CountInstalls"]));
             }
             finally
             {
