@@ -1082,7 +1082,7 @@ namespace QlmServerUtils
                 try
                 {
                     orgName = Utils.fixString(orgName);
-                    orgName = orgName.ToLower();
+                    orgName = orgName.ToLowerInvariant();
                     foreach (QlmOrganization org in organizations)
                     {
                         if (Utils.GetStringLength(orgName) < matchThreeLettersMin)
@@ -1090,7 +1090,7 @@ namespace QlmServerUtils
                             if (String.Compare(orgName, org.OrganizationName, true) == 0)
                                 return org;
                         }
-                        if (Utils.StringMatch(org.OrganizationName.ToLower(), orgName))
+                        if (Utils.StringMatch(org.OrganizationName.ToLowerInvariant(), orgName))
                             return org;
                     }
                 }

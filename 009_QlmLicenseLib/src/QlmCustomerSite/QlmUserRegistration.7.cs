@@ -26,7 +26,7 @@ namespace QlmCustomerSite
         {
             // Matching is by substring, so "@mail.example" also matches a provider entry such as
             // "example". Both sides are lower-cased so case does not matter.
-            emailDomain = emailDomain.ToLower();
+            emailDomain = emailDomain.ToLowerInvariant();
 
             // Not Initialized - Load Generic email providers
             if (allowedDomainList == null)
@@ -44,7 +44,7 @@ namespace QlmCustomerSite
             {
                 // An empty provider entry would match every domain, because every string contains
                 // the empty string.
-                if (emailDomain.Contains(genericProvider.ToLower()))
+                if (emailDomain.Contains(genericProvider.ToLowerInvariant()))
                 {
                     return true;
                 }
@@ -58,7 +58,7 @@ namespace QlmCustomerSite
         /// </summary>
         private bool IsBannedEmailDomain(QlmLicense license, string emailDomain)
         {
-            emailDomain = emailDomain.ToLower();
+            emailDomain = emailDomain.ToLowerInvariant();
             // Not Initialized - Load banned email providers
             if (bannedDomainList == null)
             {
@@ -76,7 +76,7 @@ namespace QlmCustomerSite
             {
                 foreach (string badProvider in bannedDomainList)
                 {
-                    if (emailDomain.Contains(badProvider.ToLower()))
+                    if (emailDomain.Contains(badProvider.ToLowerInvariant()))
                     {
                         return true;
                     }

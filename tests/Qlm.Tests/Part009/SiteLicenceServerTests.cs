@@ -131,9 +131,26 @@ namespace Qlm.Tests.Part009
                     var reg = new QlmUserRegistration(); reg.InitializeValues(context.Request, true);
                     return reg.ExpDuration.ToString(CultureInfo.InvariantCulture);
                 }));
+                // Session 43: a Turkish visitor's address in capitals passed the banned and the generic providers (the
+                // domain was lowered by the culture: "MAILINATOR" became "maılınator"); both are refused as in en-US
+                ServerDb.SetProperty("", "bannedEmailProviders", "@mailinator.com");
+                ServerDb.SetProperty("", "genericEmailProviders", "@gmail.com");
+                ServerDb.SetProperty("customerSite", "allowGenericEmailProviders", "false");
+                Func<string, Task<string>> registerInTurkish = domain => hosts.Run(context =>
+                {
+                    context.Request.QueryString = new QueryString($"?is_language=tr&is_productid={productId}&is_majorversion=1&is_minorversion=0&is_email=R{domain}");
+                    customersite::QlmCustomerSite.QlmCustomerSiteApp.InitializeCulture(context.Request, null);
+                    var reg = new QlmUserRegistration(); reg.InitializeValues(context.Request, true);
+                    reg.Register(SiteAndServer.Plain((QlmLicense)typeof(QlmUserRegistration).GetMethod("CreateLicense", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(reg, null)), out _, out string message);
+                    return message;
+                });
+                Assert.Contains("does not permit free email addresses", await registerInTurkish("@MAILINATOR.COM"));
+                Assert.Contains("forbidden to perform the requested action", await registerInTurkish("@GMAIL.COM"));
             }
             finally
             {
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('bannedEmailProviders', 'genericEmailProviders', 'allowGenericEmailProviders')");
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN ('R@MAILINATOR.COM', 'R@GMAIL.COM')");
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category = 'options' AND PropertyName IN ('minimumDaysBetweenTrials', 'maxTrialDuration')");
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", productId));
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));

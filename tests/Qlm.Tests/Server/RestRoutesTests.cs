@@ -423,6 +423,13 @@ namespace Qlm.Tests.Server
             // Session 26: a customer taken out of it (no organisation given) leaves it; its contacts are stored as given
             await Post(client, "UpdateCustomerOrganization", "{\"eOrganization\":\"\",\"customerEmail\":\"" + email + "\"}");
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
+            // Session 43: under Turkish rules (I is no capital of i) the organisation "Initech.." named in small letters was not
+            // found (both names lowered by the culture), and the customer was left in none
+            ServerDb.Scalar("UPDATE CustomerOrganizations SET OrganizationName = @n WHERE OrganizationID = @c", ("@n", "Initech" + first), ("@c", first));
+            client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
+            await Post(client, "UpdateCustomerOrganization", "{\"eOrganization\":\"initech" + first + "\",\"customerEmail\":\"" + email + "\"}");
+            client.DefaultRequestHeaders.Remove("X-QLM-Culture");
+            Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
             await Post(client, "UpdateOrganizationContacts", "{\"eOrganization\":\"" + first + "\",\"primaryContactID\":5,\"secondaryContactID\":6}");
             Assert.Equal("5/6", ServerDb.Scalar("SELECT CONCAT(PrimaryContactID, '/', SecondaryContactID) FROM CustomerOrganizations WHERE OrganizationID = @c", ("@c", first)));
             // Session 22: an organisation update the store refuses (domains past the column's size) answers an error, not "updated"
