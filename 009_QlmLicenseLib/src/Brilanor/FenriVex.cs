@@ -652,7 +652,7 @@ namespace Brilanor
                     string[] tokens = sDataExtFields.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
                     for (int i = 0; i + 1 < tokens.Length; i+=2)
                     {
-                        if(String.Compare(tokens[i], tag, true) == 0)
+                        if(String.Compare(tokens[i], tag, StringComparison.OrdinalIgnoreCase) == 0)
                             return tokens[i + 1];
                     }
                 }
