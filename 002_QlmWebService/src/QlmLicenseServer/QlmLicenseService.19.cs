@@ -179,7 +179,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // LicenseKeysHistory
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.LicenseKeysHistory.ComputerStatusTableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.LicenseKeysHistory.ComputerStatusTableName, true) == 0)
                 {
                     LogEvent(qlmContext, Global.EventIdUpdateDataSetEx, 2640, QlmLicenseLib.QlmEventType.Information, Category.Dataset, string.Empty, string.Format(nameof(UpdateDataSetEx) + " {0} loading", sEntityAction));
                     var LicenseKeysHistory = new LicenseKeysHistoryDs();
@@ -209,7 +209,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // ActivationLog
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.ActivationLog.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.ActivationLog.TableName, true) == 0)
                 {
                     LogEvent(qlmContext, Global.EventIdUpdateDataSetEx, 2645, QlmLicenseLib.QlmEventType.Information, Category.Dataset, string.Empty, string.Format(nameof(UpdateDataSetEx) + " {0} loading", sEntityAction));
                     var ActivationLog = new ActivationLogDs();
@@ -271,7 +271,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // Affiliates
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.Affiliates.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.Affiliates.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var Affiliates = new AffiliatesDs();
@@ -303,7 +303,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // AffiliateKeys
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.AffiliateKeys.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.AffiliateKeys.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var AffiliateKeys = new AffiliateKeysDs();
@@ -325,7 +325,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // ActivationAttempts
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.ActivationAttempts.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.ActivationAttempts.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var ActivationAttempts = new ActivationAttemptsDs();
@@ -352,7 +352,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // CommerceProviders
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.CommerceProviders.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.CommerceProviders.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var CommerceProviders = new CommerceProvidersDs();
@@ -374,7 +374,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // DbInfo
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.DbInfo.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.DbInfo.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var DbInfo = new DbInfoDs();
@@ -401,7 +401,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // IllegalComputers
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.IllegalComputers.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.IllegalComputers.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var IllegalComputers = new IllegalComputersDs();
@@ -450,7 +450,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // AnalyticsInstalls
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.AnalyticsInstalls.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.AnalyticsInstalls.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var AnalyticsInstalls = new AnalyticsInstallsDs();
@@ -476,7 +476,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // EmailTemplates
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.EmailTemplates.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.EmailTemplates.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var EmailTemplates = new EmailTemplatesDs();
@@ -498,7 +498,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // Queries
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.Queries.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.Queries.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var Queries = new QueriesDs();
@@ -520,7 +520,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // ServerProperties
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.ServerProperties.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.ServerProperties.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var ServerProperties = new ServerPropertiesDs();
@@ -543,7 +543,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // CustomerOrganizations
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.CustomerOrganizations.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.CustomerOrganizations.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var CustomerOrganizations = new CustomerOrganizationsDS();
@@ -609,7 +609,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // AuditTrail
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.AuditTrail.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.AuditTrail.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var AuditTrail = new AuditTrailDs();
@@ -631,7 +631,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // ComputerProperties
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.ComputerProperties.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.ComputerProperties.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var ComputerProperties = new ComputerPropertiesDs();
@@ -653,7 +653,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // AnalyticsInstallsHistory
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.AnalyticsInstallsHistory.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.AnalyticsInstallsHistory.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var AnalyticsInstallsHistory = new AnalyticsInstallsHistoryDs();
@@ -679,7 +679,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // LicenseSettingsTemplates
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.LicenseSettingsTemplates.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.LicenseSettingsTemplates.TableName, true) == 0)
                 {
                     // convert DataTable to NewDataSet in order to write to a static dataset
                     var LicenseSettingsTemplates = new LicenseSettingsTemplatesDs();

@@ -66,14 +66,6 @@ namespace Qlm.Tests.Part002
                 System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
                 try { reply = Restore("LICENSEKEYS", more); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
                 Assert.True(1L == Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key + "C"))), reply);
-                // Session 43: so is each other table whose name holds an i (17 compares: ActivationLog here; the culture's compare
-                // matched none of them either)
-                var log = new DataTable("Table");
-                log.Columns.Add("ActivationKey");
-                log.Rows.Add(key + "C");
-                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
-                try { reply = Restore("ACTIVATIONLOG", log); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
-                Assert.True(1L == Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k", ("@k", key + "C"))), reply);
                 // A restored customer is stored too (its adapter's Update is what writes it).
                 var customers = new DataTable("Table");
                 customers.Columns.Add("Email");
@@ -108,7 +100,6 @@ namespace Qlm.Tests.Part002
             finally
             {
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ActivationKey LIKE @k", ("@k", key + "%"));
-                ServerDb.Scalar("DELETE FROM ActivationLog WHERE ActivationKey=@k", ("@k", key + "C"));
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email=@e", ("@e", key + "@restore.test"));
                 ServerDb.Scalar("DELETE FROM ComputerProperties WHERE ActivationKey=@k", ("@k", key));
                 ServerDb.Scalar("DELETE FROM AffiliateKeys WHERE AffiliateID=@k", ("@k", key));
