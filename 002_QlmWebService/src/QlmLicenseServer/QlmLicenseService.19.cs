@@ -117,7 +117,7 @@ namespace QlmLicenseServer
                 // --------------------------------------------------
                 // LicenseKeys
                 // --------------------------------------------------
-                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.LicenseKeys.TableName, StringComparison.OrdinalIgnoreCase) == 0)
+                else if (string.Compare(sEntityAction, IsAssetData.DataSets.Ds.LicenseKeys.TableName, true) == 0)
                 {
                     LogEvent(qlmContext, Global.EventIdUpdateDataSetEx, 2635, QlmLicenseLib.QlmEventType.Information, Category.Dataset, string.Empty, string.Format(nameof(UpdateDataSetEx) + " {0} loading", sEntityAction));
 

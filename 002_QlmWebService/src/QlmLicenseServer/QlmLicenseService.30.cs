@@ -44,7 +44,7 @@ namespace QlmLicenseServer
 
                 conn = GetConnection(qlmContext);
                 string dateParameter = "InstalledDate";
-                if (string.Compare(dateField, "ActivationDate", StringComparison.OrdinalIgnoreCase) == 0) dateParameter = "ActivationDate";
+                if (string.Compare(dateField, "ActivationDate", true) == 0) dateParameter = "ActivationDate";
 
                 if (!string.IsNullOrEmpty(filter)) if (!filter.ToUpper().StartsWith("WHERE ")) filter = "AND " + filter;
 

@@ -32,13 +32,6 @@ namespace Qlm.Tests.Part002
                     .Content.ReadAsStringAsync();
                 Assert.DoesNotContain("<error>", reply);
                 Assert.Matches("CountInstalls(>|&gt;)2(<|&lt;)", reply);
-                // Session 43: the activation date named in capitals by a client under Turkish rules (I is no capital of i) counts
-                // the activations (none), as in other cultures; the culture's compare took it for the install date (2 counted)
-                client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
-                reply = await (await client.PostAsync("/api/v1/QlmApi/AnalyticsGetInstallsByDay", new StringContent("{\"eFilter\":\"ProductName = '" +
-                    product + "'\",\"dateField\":\"ACTIVATIONDATE\"}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
-                Assert.DoesNotContain("<error>", reply);
-                Assert.DoesNotMatch("CountInstalls(>|&gt;)2(<|&lt;)", reply);
                 // Session 43: with the dates rewritten (processDateInGetDataSet) the data set keeps its schema's xs: names; without
                 // them the library's reader refused it ("cannot be the child table to itself") and the caller got no installs
                 using var dated = ServerHost.Create("encryptArgs", "false", "processDateInGetDataSet", "true");

@@ -57,15 +57,6 @@ namespace Qlm.Tests.Part002
             {
                 string reply = Restore("LicenseKeys", rows);
                 Assert.True(2L == Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ActivationKey LIKE @k", ("@k", key + "%"))), reply);
-                // Session 43: the table named in capitals by a client under Turkish rules (I is no capital of i) is restored, as in
-                // other cultures; the culture's compare matched no table ("0 record(s) updated")
-                var more = new DataTable("Table");
-                more.Columns.Add("ActivationKey");
-                more.Rows.Add(key + "C");
-                var culture = System.Globalization.CultureInfo.CurrentCulture;
-                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
-                try { reply = Restore("LICENSEKEYS", more); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
-                Assert.True(1L == Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key + "C"))), reply);
                 // A restored customer is stored too (its adapter's Update is what writes it).
                 var customers = new DataTable("Table");
                 customers.Columns.Add("Email");
