@@ -783,7 +783,7 @@ namespace Brilanor
                     var nvc = args.Split(separator, options: StringSplitOptions.RemoveEmptyEntries);
                     for (int idx = 0; idx + 1 < nvc.Length; idx += 2)
                     {
-                        if (string.Compare(nvc[idx], name, true) == 0)
+                        if (string.Compare(nvc[idx], name, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             return nvc[idx + 1];
                         }

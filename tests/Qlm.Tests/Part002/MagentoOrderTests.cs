@@ -46,6 +46,12 @@ namespace Qlm.Tests.Part002
             var http = new Microsoft.AspNetCore.Http.DefaultHttpContext();
             http.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?tagValues=is_maintenance_plan=");
             Assert.Equal(0, new Magento(new QlmContext(ServerDb.OdbcConnectionString), http).MaintenancePlan);
+            // Session 43: a plan tag in capitals (tagValues IS_MAINTENANCE_PLAN=12) gave no plan under tr-TR (the culture's case rules)
+            http.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?tagValues=IS_MAINTENANCE_PLAN=12");
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try { Assert.Equal(12, new Magento(new QlmContext(ServerDb.OdbcConnectionString), http).MaintenancePlan); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         }
     }
 }
