@@ -480,7 +480,7 @@ namespace GarmeFen
                             m_fsw2.Path = IsUtils.IsApp.UserDir;
                             // The watcher is re-armed on each reload. Failures here are ignored so
                             // backup jobs still load.
-                            m_fsw2.Filter = Path.Combine(IsUtils.IsApp.UserDir, StringTable.Lookup(22123));
+                            m_fsw2.Filter = StringTable.Lookup(22123);
                             m_fsw2.IncludeSubdirectories = false;
                             m_fsw2.EnableRaisingEvents = true;
                         }

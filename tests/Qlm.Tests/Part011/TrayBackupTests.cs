@@ -31,6 +31,9 @@ namespace Qlm.Tests.Part011
 						"<BackupJobs><BackupJob><Name>Nightly</Name><Enabled>true</Enabled><RunEvery>1</RunEvery><RunUnit>0</RunUnit>" +
 						"<WebServiceProfile>local</WebServiceProfile><RunBetweenStart>00:00</RunBetweenStart><RunBetweenEnd>23:59</RunBetweenEnd></BackupJob></BackupJobs>");
 					tray.Start();
+					// an edit of the backup jobs' file (its name a hidden string: the key) is seen by the tray's watcher
+					File.WriteAllText(Path.Combine(tray.UserDir, "22123"), "");
+					Assert.True(System.Threading.SpinWait.SpinUntil(() => tray.Log().Contains("36110"), 5000));
 
 					tray.Call("bgWorkerBackup_DoWork", tray.Field("bgWorkerBackup"), new DoWorkEventArgs(null));
 
