@@ -682,7 +682,7 @@ namespace IsUtils
 		{
 			// Captures the src value of every img tag, case-insensitively; only values beginning
 			// with "data:image" are embedded, other URLs stay as they are.
-			var imgSrcRegex = new Regex("<img[^>]+src=\"([^\"]+)\"", RegexOptions.IgnoreCase);
+			var imgSrcRegex = new Regex("<img[^>]+src=\"([^\"]+)\"", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 			foreach (Match match in imgSrcRegex.Matches(htmlBody))
 			{
 				string src = match.Groups[1].Value;

@@ -86,6 +86,20 @@ namespace Qlm.Tests.Part011
 				((dynamic)Member(listForm, "barButton")).PerformClick();
 				Assert.True(list.Mail.Wait(10000), "the composer closed without mailing the list");
 				Assert.Contains("RCPT TO:<bob@example.test>", list.Mail.Result);
+
+				// under tr-TR a template's picture in an upper-case IMG tag goes as a linked image too (as under en-US)
+				System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+				File.WriteAllText(Path.Combine(templates, "38468"), "<html><body><IMG SRC=\"data:image/png;base64,iVBORw0KGgo=\"></body></html>");
+				SmtpOnThisMachine pictured = new SmtpOnThisMachine();
+				listArgs[2] = new IsUtils.SoSmtp("Tray", "tray@localhost", "127.0.0.1", pictured.Port, false, "", "", true);
+				dynamic pictureForm = s_tray.GetType("IsOutlook.EmailForm", true).GetConstructors().Single(c => c.GetParameters().Length == listArgs.Length).Invoke(listArgs);
+				pictureForm.Show();
+				((dynamic)Member(pictureForm, "accountComboBox")).SelectedIndex = 1;
+				((dynamic)Member(pictureForm, "barButton")).PerformClick();
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+				Assert.True(pictured.Mail.Wait(10000));
+				Assert.Contains("cid:", pictured.Mail.Result);
 			}
 		}
 
