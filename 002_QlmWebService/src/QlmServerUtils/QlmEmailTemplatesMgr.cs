@@ -749,11 +749,11 @@ namespace QlmServerUtils
                 MemoryStream stream = new MemoryStream(htmlContent);
                 htmlDoc.Load(stream);
 
-                HtmlNode headNode = htmlDoc.DocumentNode.SelectSingleNode("//head");
+                HtmlNode headNode = htmlDoc.DocumentNode.SelectSingleNode("//head/title");
                 if ((headNode == null) == false)
                 {
                     subject = headNode.InnerText;
-                    // A head holding only "&nbsp;" counts as an empty subject.
+                    // A title holding only "&nbsp;" counts as an empty subject.
                     if (string.Equals(subject, "&nbsp;"))
                     {
                         subject = string.Empty;
