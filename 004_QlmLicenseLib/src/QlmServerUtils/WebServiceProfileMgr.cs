@@ -589,7 +589,7 @@ namespace QlmServerUtils
                         xmlTW.WriteString(wsp.DataEncryptionKey);
                     xmlTW.WriteFullEndElement();
 
-                    string fullpath = wsp.ProductsFile.ToLower();
+                    string fullpath = wsp.ProductsFile;
                     // Paths that start with the user's application data folder are stored with a
                     // %APPDATA% prefix, which Load expands back.
                     if (string.Compare(fullpath, 0, userProfile, 0, userProfile.Length, true) == 0)
@@ -722,7 +722,7 @@ namespace QlmServerUtils
                     xmlTW.WriteString(wsp.DeleteLogsAfterXDays.ToString());
                     xmlTW.WriteFullEndElement();
 
-                    value = wsp.EmailTemplatesFolder.ToLower();
+                    value = wsp.EmailTemplatesFolder;
                     if (string.Compare(value, 0, userProfile, 0, userProfile.Length, true) == 0)
                     {
                         value = wsp.EmailTemplatesFolder.Remove(0, userProfile.Length);

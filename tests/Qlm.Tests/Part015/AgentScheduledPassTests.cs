@@ -67,8 +67,10 @@ namespace Qlm.Tests.Part015
 				before = DateTime.Now.AddSeconds(-1);
 				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
 				Assert.True(mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun >= before);
-				// the profile the pass saved again names its queries file as it is (here a lower-cased name is another file)
+				// the profile the pass saved again names its queries, products and templates as they are (a lower-cased name is another file)
 				Assert.Contains(Path.Combine(dir, "Queries.xml"), File.ReadAllText(Path.Combine(dir, "WebService.xml")));
+				Assert.Contains(Path.Combine(dir, "Products.xml"), File.ReadAllText(Path.Combine(dir, "WebService.xml")));
+				Assert.Contains(Path.Combine(dir, "Templates"), File.ReadAllText(Path.Combine(dir, "WebService.xml")));
 				// with its only action disabled (clearing plans, then e-mail; a webhook in the tray's pass, which takes it up),
 				// a run two days later still records its start (not taken up on every pass)
 				foreach ((object disabled, ScheduledTask.ActionType pass) in new (object, ScheduledTask.ActionType)[] {
