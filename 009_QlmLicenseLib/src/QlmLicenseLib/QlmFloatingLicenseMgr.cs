@@ -1612,9 +1612,7 @@ namespace QlmLicenseLib
 						xa.Value = name;
 						newNode.Attributes.Append(xa);
 						xa = xmldoc.CreateAttribute("ActivationDate");
-						// ActivationDate is written with the current culture, unlike the offline
-						// dates. This is why the expiry sweep also tries the "G" pattern.
-						xa.Value = DateTime.UtcNow.ToString(DATE_FORMAT);
+						xa.Value = DateTime.UtcNow.ToString(DATE_FORMAT, CultureInfo.InvariantCulture);
 						newNode.Attributes.Append(xa);
 						xa = xmldoc.CreateAttribute("Offline");
 						// A new node starts online, with DateTime.MinValue as its offline start
@@ -1851,8 +1849,7 @@ namespace QlmLicenseLib
 								catch
 								{
 									// This fallback accepts dates in the general "G" pattern of
-									// the current culture, because ActivationDate is written
-									// without the invariant culture.
+									// the current culture.
 									d = DateTime.ParseExact(creationDate, "G", null);
 								}
 								// RemoveNodeTimeout is in minutes. With a timeout of 60, a node

@@ -227,6 +227,20 @@ public class WizardPagesTests
             page.GetType().GetMethod("testConnectionButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[2]);
             Assert.Equal("The floating licence store can be used.", ((Control)box("messageLabel").GetValue(page)).Text);
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(folder, "qlmFloating.xml")));
+            // that store with a two-seat key, nodes kept 60 minutes, under de-DE: a third node is refused (the nodes'
+            // activation dates were written in the culture's form, unread by the sweep, which freed both seats at once)
+            new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+            var lic = new QlmLicenseLib.QlmLicense(false, "", "", "", false) { PrivateKey = privateKey, PublicKey = publicKey, AllowGenericKeys = true };
+            lic.DefineProduct(42, "TestProduct", 1, 0, "test-product-key", "");
+            string store = System.IO.Path.Combine(folder, "qlmFloating.xml"), key = lic.CreateLicenseKeyEx4(System.DateTime.MinValue, -1, 2, MelleVio.ELicenseType.PermanentGeneric, "", new[] { 0, 0, 0, 0 });
+            var setup = new QlmLicenseLib.QlmFloatingLicenseMgr("A", store, "", lic);
+            setup.InitializeDb(store, "", true, out _, out _);
+            setup.RegisterLicense(key, "", "PC1");
+            var seats = new QlmLicenseLib.QlmFloatingLicenseMgr("A", store, "", lic) { RemoveNodeTimeout = 60 };
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try { Assert.Equal("Activated Activated NoMoreLicenses", string.Join(" ", System.Array.ConvertAll(new[] { "A", "B", "C" }, n => seats.ActivateFloatingLicense(n, out _)))); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             // shown, a store that fails its test (SQL Server, nothing listening): the wizard's Next reads Next, enabled. The
             // page passes the pages' base's Next text, which started null, so the button kept "Close" (the hidden EULA page's).
             ((QlmWizardPage)page).ShowPage();
