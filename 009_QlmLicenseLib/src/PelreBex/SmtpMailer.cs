@@ -596,7 +596,7 @@ namespace IsUtils
         {
             // The MimeKit variant matches any img tag with a double-quoted src, in any attribute
             // order and any letter case, but only data:image sources are replaced.
-            var regex = new System.Text.RegularExpressions.Regex("<img[^>]+src=\"([^\"]+)\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            var regex = new System.Text.RegularExpressions.Regex("<img[^>]+src=\"([^\"]+)\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.CultureInvariant);
             foreach (System.Text.RegularExpressions.Match match in regex.Matches(body))
             {
                 var imgSrc = match.Groups[1].Value;

@@ -189,6 +189,12 @@ namespace Qlm.Tests.Part002
                 mail = await Mail(() => Post(http, url + "/SendMail",
                     "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
                 Assert.Contains("with Premium | Cloud", mail.Replace("=" + Environment.NewLine, string.Empty));
+                // Session 44: a template's picture in an upper-case IMG tag goes linked (cid:) under a client's tr-TR too, as under en-US
+                ServerDb.Scalar("UPDATE EmailTemplates SET EmailBody=@b WHERE TemplateName=@t", ("@b", "<IMG SRC=\"data:image/png;base64,iVBORw0KGgo=\">"), ("@t", template + ".html"));
+                http.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
+                mail = await Mail(() => Post(http, url + "/SendMail",
+                    "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
+                Assert.Contains("cid:", mail);
             }
             finally
             {

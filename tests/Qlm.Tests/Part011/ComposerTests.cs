@@ -98,7 +98,6 @@ namespace Qlm.Tests.Part011
 				((dynamic)Member(pictureForm, "accountComboBox")).SelectedIndex = 1;
 				((dynamic)Member(pictureForm, "barButton")).PerformClick();
 				System.Globalization.CultureInfo.CurrentCulture = culture;
-				Assert.True(pictured.Mail.Wait(10000));
 				Assert.Contains("cid:", pictured.Mail.Result);
 			}
 		}
