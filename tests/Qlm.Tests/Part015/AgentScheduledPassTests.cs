@@ -28,7 +28,6 @@ namespace Qlm.Tests.Part015
 			bool skipBefore = ScheduledTasksMgr.SkipSpecialDailyTasks;
 			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-pass-%41" + Path.GetRandomFileName());
 			Directory.CreateDirectory(dir);
-			Directory.CreateDirectory(Path.Combine(dir, "Templates"));
 			using var eventLog = new KeptEventLog(Path.Combine(dir, "agent.log"));
 			IsUtils.IsApp.UserDir = dir;
 			ScheduledTasksMgr.SkipSpecialDailyTasks = true;
