@@ -86,6 +86,10 @@ namespace Qlm.Tests.Part002
                 latest = await (await client.PostAsync("/api/v1/QlmApi/GetProductInfo", new StringContent("{\"eProductName\":\"Latest\",\"productID\":" +
                     id + ",\"major\":3,\"minor\":0}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
                 Assert.True(latest.Contains("<LatestVersionNotes></LatestVersionNotes>"), latest);
+                // Session 44: GetProductFeatures read the same NULL Features typed (an exception error, no features).
+                latest = await (await client.PostAsync("/api/v1/QlmApi/GetProductFeatures", new StringContent("{\"eProductName\":\"Latest\"," +
+                    "\"productID\":" + id + ",\"majorVersion\":3,\"minorVersion\":0}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                Assert.True(latest.Contains("<Features></Features>"), latest);
             }
             finally
             {
