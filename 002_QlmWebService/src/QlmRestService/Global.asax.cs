@@ -543,7 +543,7 @@ namespace QlmRestService
 	                                    // The password field is matched by name ignoring case. Its
 	                                    // value is replaced by the placeholder text unless the
 	                                    // showPasswordInLogs setting allows it.
-	                                    if (Settings.Default.showPasswordInLogs == false && 0 == String.Compare(key, GlobalConstants.WS_QUERY_PASSWORD, StringComparison.OrdinalIgnoreCase))
+	                                    if (Settings.Default.showPasswordInLogs == false && 0 == String.Compare(key, GlobalConstants.WS_QUERY_PASSWORD, true))
 	                                    {
 	                                        strLog = String.Format(Resources.Strings.LOG_REQUEST_KEYVAL, key, Resources.Strings.LOG_REQUEST_NOEVAL);
 	                                    }

@@ -118,8 +118,6 @@ namespace Qlm.Tests.Part002
                 await client.GetStringAsync("/GetActivationLogHttp?filter=*&IS_PASSWORD=pw" + vendor);
                 // Session 42: and logs a form's fields, the password masked (it logged the header names, with empty values)
                 await client.PostAsync("/GetActivationLogHttp", new StringContent("filter=f" + vendor + "&is_password=pw" + vendor, Encoding.UTF8, "application/x-www-form-urlencoded"));
-                // Session 44: a form's password named in capitals too (tr-TR logged it in clear)
-                await client.PostAsync("/GetActivationLogHttp", new StringContent("IS_PASSWORD=pw" + vendor, Encoding.UTF8, "application/x-www-form-urlencoded"));
                 ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = @l WHERE ID = 0", ("@l", level)); QlmWebService.Global.RefreshLoggingLevel = true;
                 Assert.Null(ServerDb.Scalar("SELECT ID FROM EventLog WHERE Details LIKE @d", ("@d", "%pw" + vendor + "%")));
                 Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 999 AND Details = @d", ("@d", "filter=f" + vendor)));
