@@ -310,7 +310,7 @@ namespace QlmServerUtils
                         pattern = pattern + "$";
                     }
                     pattern = pattern.Replace("%", ".*");
-                    if (Regex.IsMatch(email, pattern, RegexOptions.IgnoreCase))
+                    if (Regex.IsMatch(email, pattern, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
                     {
                         return true;
                     }

@@ -475,6 +475,10 @@ namespace Qlm.Tests.Server
             client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
             Assert.DoesNotContain("Res_CustomerExistsAlready", await Post(client, "UpdateUserEx", "{\"ePreviousEmail\":\"bob@Mail.SUB" + first +
                 ".org\",\"customerName\":\"Bob\",\"customerEmail\":\"bob@MAIL.SUB" + first + ".org\"}"));
+            // Session 44: (still Turkish) a new customer's address in capitals was left out of the organisation whose domain is in small letters
+            ServerDb.Scalar("UPDATE CustomerOrganizations SET Domains = @d WHERE OrganizationID = @c", ("@d", "%@mail" + first + ".org"), ("@c", first + 3));
+            await Post(client, "AddUser", "{\"customerName\":\"Ivy\",\"eCustomerEmail\":\"ivy@MAIL" + first + ".ORG\"}");
+            Assert.Equal((first + 3).ToString(), ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "ivy@MAIL" + first + ".ORG"))?.ToString());
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
