@@ -790,7 +790,7 @@ namespace QlmServerUtils
                 HtmlDocument htmlDoc = new HtmlDocument();
                 htmlDoc.Load(filename);
 
-                HtmlNode headNode = htmlDoc.DocumentNode.SelectSingleNode("//head");
+                HtmlNode headNode = htmlDoc.DocumentNode.SelectSingleNode("//head/title");
                 if ((headNode == null) == false)
                 {
                     subject = headNode.InnerText;
@@ -798,7 +798,7 @@ namespace QlmServerUtils
                     result = LoadModifiedDate(headNode.ParentNode, out modifiedDate, out errorMessage);
                 }
 
-                // When the head gives no subject, the first line of the .txt file beside the
+                // When the title gives no subject, the first line of the .txt file beside the
                 // template is used.
                 if (string.IsNullOrEmpty(subject) || string.Equals(subject, "&nbsp;"))
                 {

@@ -86,6 +86,13 @@ namespace Qlm.Tests.Part011
 				((dynamic)Member(listForm, "barButton")).PerformClick();
 				Assert.True(list.Mail.Wait(10000), "the composer closed without mailing the list");
 				Assert.Contains("RCPT TO:<bob@example.test>", list.Mail.Result);
+				// Session 44: the subject is the template's title (the head's whole text was read: its style rule shown and mailed)
+				File.WriteAllText(Path.Combine(templates, "38468"), "<html><head><title>Renewal</title><style>p { color: navy; }</style></head></html>");
+				dynamic titled = Open(data, templates);
+				titled.Show();
+				((dynamic)Member(titled, "accountComboBox")).SelectedIndex = 1;
+				Assert.Equal("Renewal", ((dynamic)Member(titled, "subjectEdit")).Text);
+				titled.Close();
 
 				// under tr-TR a template's picture in an upper-case IMG tag goes as a linked image too (as under en-US)
 				System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
