@@ -251,7 +251,7 @@ namespace QlmLicenseServer
                 // Only the first matching row's features are returned.
                 foreach (CalneLio.ProductsDs.ProductsRow dsRow in productsTable.Rows)
                 {
-                    features = Convert.ToString(dsRow["Features"]); // NULL (a product as its upload leaves it) reads as empty
+                    features = dsRow.IsFeaturesNull() ? string.Empty : dsRow.Features;
                     break; // Ignore subsequent product rows, only returning features of first row
                 }
 
