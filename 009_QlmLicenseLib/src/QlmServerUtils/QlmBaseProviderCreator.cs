@@ -114,8 +114,8 @@ namespace QlmServerUtils
 		{
 			// The match is a case-insensitive prefix, so any name beginning with a known provider
 			// name selects that provider.
-			string compareMe1 = providerName1.ToLower();
-			string compareMe2 = providerName2.ToLower();
+			string compareMe1 = providerName1.ToLowerInvariant();
+			string compareMe2 = providerName2.ToLowerInvariant();
 
 			if (compareMe1.StartsWith(compareMe2))
 			{

@@ -1195,7 +1195,7 @@ namespace QlmServerUtils
                         // Enum.Parse is case-sensitive here, so lowercasing means only
                         // ELicenseModel names spelled in lowercase can match text. A numeric
                         // string is also accepted by Enum.Parse and is stored as that number.
-                        strLicenseModel = strLicenseModel.ToLower();
+                        strLicenseModel = strLicenseModel.ToLowerInvariant();
                         iLicenseModel = (int)Enum.Parse(typeof(QlmAspService.ELicenseModel), strLicenseModel);
                         hashArguments["is_licensemodel"] = iLicenseModel;
                     }

@@ -29,6 +29,12 @@ namespace Qlm.Tests.Part002
             tagged.Headers.Add("X-QLM-Culture", "tr-TR");
             await client.SendAsync(tagged);
             Assert.IsType<DateTime>(ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE OrderID=@o", ("@o", "T-" + vendor)));
+            // Session 44: a licence model in capitals (is_licensemodel=TRIAL) gave the key no model (-1) under tr-TR
+            tagged = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, $"/GetActivationKeyWithExpiryDate?is_vendor={vendor}" +
+                $"&is_productid={product}&is_majorversion=1&is_minorversion=0&orderNumber=M-{vendor}&is_licensemodel=TRIAL");
+            tagged.Headers.Add("X-QLM-Culture", "tr-TR");
+            await client.SendAsync(tagged);
+            Assert.Equal(2, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE OrderID=@o", ("@o", "M-" + vendor))));
             // Session 39: the order's next subscription date reaches its key request as that date (a server under th-TH
             // wrote it in its own calendar, 2573-06-01, which the key request reads as a Gregorian year)
             var culture = System.Globalization.CultureInfo.CurrentCulture;

@@ -28,6 +28,11 @@ namespace Qlm.Tests.Server
             Assert.Equal("http://127.0.0.1/fs", provider.ProviderUrl);
             var refused = Assert.Throws<Exception>(() => new QlmProviderCreator().GetECommerceProvider(context, null, "shareit" + id, true));
             Assert.Contains("not enabled", refused.Message);
+            ServerDb.Scalar("UPDATE CommerceProviders SET Enabled=1 WHERE Name=@n", ("@n", "shareit" + id));
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try { Assert.IsType<ShareIt>(new QlmProviderCreator().GetECommerceProvider(context, null, "shareit" + id, true)); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         }
     }
 }
