@@ -1513,9 +1513,7 @@ namespace QlmServerUtils
                         writer.WriteAttributeString("MaxActivationsPerKey", GetStringData(dr, "MaxActivationsPerKey"));
                         writer.WriteAttributeString("CanSetExpiryDuration", GetStringData(dr, "CanSetExpiryDuration"));
                         writer.WriteAttributeString("DefaultExpiryDuration", GetStringData(dr, "DefaultExpiryDuration"));
-                        // This date is formatted with the current culture rather than the
-                        // invariant one, so its separators can differ from the other overload.
-                        writer.WriteAttributeString("MaxExpiryDate", GetDateTimeData(dr, "MaxExpiryDate").ToString("yyyy-MM-dd HH:mm:ss"));
+                        writer.WriteAttributeString("MaxExpiryDate", GetDateTimeData(dr, "MaxExpiryDate").ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
                         writer.WriteAttributeString("CanSetExpiryDate", GetStringData(dr, "CanSetExpiryDate"));
                         writer.WriteAttributeString("CanSetMaintenancePlan", GetStringData(dr, "CanSetMaintenancePlan"));
                         writer.WriteAttributeString("DefaultMaintenancePlan", GetStringData(dr, "DefaultMaintenancePlan"));

@@ -31,6 +31,20 @@ namespace Qlm.Tests.Server
             // Session 33: a group whose ID differs by an accent only is another group (it was found as this one: collation)
             Assert.Equal(1, mgr.DbAddUserGroup(new QlmUserGroup(context, id + "\u00E9", id + "\u00E9", -1, -1, 2, 0, string.Empty)));
             Assert.Null(mgr.DbFindAffiliate(id + "e"));
+            // Session 44: the agent's copy (the downloaded set through SaveToXml(file, set), then LoadFromXml) keeps the
+            // group's maximum expiry date in the machine's culture (th-TH wrote 2573-06-01 for 2030-06-01)
+            group.MaxExpiryDate = new DateTime(2030, 6, 1);
+            mgr.DbUpdateUserGroup(group);
+            var set = new System.IO.StringWriter();
+            mgr.DbGetAllAfilliates().WriteXml(set, System.Data.XmlWriteMode.WriteSchema);
+            string file = System.IO.Path.GetTempFileName();
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            var agent = new QlmUserGroupMgr(null);
+            Assert.True(agent.SaveToXml(file, set.ToString()) && agent.LoadFromXml(file));
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+            System.IO.File.Delete(file);
+            Assert.Equal(new DateTime(2030, 6, 1), agent.FindAffiliate(id).MaxExpiryDate);
         }
     }
 }
