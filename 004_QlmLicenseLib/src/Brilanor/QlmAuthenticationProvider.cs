@@ -571,7 +571,7 @@ namespace Brilanor
                     var index = 0;
                     while (index < arrayValues.Length)
                     {
-                        if (index + 1 < arrayValues.Length && string.Compare(arrayValues[index], property, true) == 0)
+                        if (index + 1 < arrayValues.Length && string.Compare(arrayValues[index], property, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             return arrayValues[index + 1];
                         }

@@ -42,6 +42,13 @@ namespace Qlm.Tests.Part002
                 // release does not take: "OnlyEkeySupported").
                 Assert.DoesNotContain("not valid (test)", passed);
                 Assert.Contains("<ZenvoTor><error>", passed);
+                // Session 44: the key request's plan in capitals (data_string=MAINTENANCE_PLAN=12) gave no plan under tr-TR
+                var http = new DefaultHttpContext();
+                http.Request.QueryString = new QueryString("?data_string=MAINTENANCE_PLAN=12");
+                var culture = System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+                try { Assert.Equal(12, new Brilanor.QlmAuthenticationProvider(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString), http).MaintenancePlan); }
+                finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             }
             finally
             {
