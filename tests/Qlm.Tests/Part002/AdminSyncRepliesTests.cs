@@ -175,11 +175,11 @@ namespace Qlm.Tests.Part002
                 File.WriteAllText(Path.Combine(folder, "Titled.html"), "<html><head>\n<title>Your key</title><style>p { color: navy; }</style>\n</head></html>");
                 new QlmServerUtils.QlmEmailTemplatesMgr(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString), "ek", string.Empty).PackageEmailTemplates(package, folder);
                 license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, File.ReadAllBytes(package));
-                Assert.True(Equals("Your key", ServerDb.Scalar("SELECT EmailSubject FROM EmailTemplates WHERE TemplateName='Titled.html'")), "subject");
+                Assert.True(Equals("Your key", ServerDb.Scalar("SELECT EmailSubject FROM EmailTemplates WHERE TemplateName=@n", ("@n", "Titled.html"))), "subject");
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName IN ('LogoMail.html', '.rels', 'Renewal.html.old', 'Titled.html', @a, @b)", ("@a", "Invoice #2.html"), ("@b", "C#.html"));
+                ServerDb.Scalar("DELETE FROM EmailTemplates WHERE TemplateName IN ('LogoMail.html', '.rels', 'Renewal.html.old', @a, @b, @c)", ("@a", "Invoice #2.html"), ("@b", "C#.html"), ("@c", "Titled.html"));
                 Directory.Delete(folder, true);
                 File.Delete(package);
             }
