@@ -76,12 +76,12 @@ namespace IsUtils
             {
                 if (_targetProcess != null && !_targetProcess.HasExited)
                 {
-                    // The limit may not fall below the minimum working set: a proposal below it
-                    // becomes that minimum plus one, e.g. 15000 against 204800 gives 204801, and
+                    // The limit only ever rises: if the proposal is below the current maximum, it
+                    // becomes that maximum plus one, e.g. 200000 against 300000 gives 300001, and
                     // is kept for later ticks.
-                    if (_proposedMaximum < _targetProcess.MinWorkingSet.ToInt32())
+                    if (_proposedMaximum < _targetProcess.MaxWorkingSet.ToInt32())
                     {
-                        _proposedMaximum = _targetProcess.MinWorkingSet.ToInt32() + 1;
+                        _proposedMaximum = _targetProcess.MaxWorkingSet.ToInt32() + 1;
                     }
                     _targetProcess.MaxWorkingSet = (IntPtr)_proposedMaximum;
                 }

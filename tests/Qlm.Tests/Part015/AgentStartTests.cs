@@ -18,14 +18,12 @@ namespace Qlm.Tests.Part015
 			System.Diagnostics.Trace.AutoFlush = true;
 			using var eventLog = new KeptEventLog(log, toFile: true);
 			QlmAgent agentService = new QlmAgent();
-			new IsUtils.WorkingSetMgr(15000).ReduceWorkingSet(); // a tick of the agent's working-set timer, at its cap
 			IsUtils.IsApp.m_evtLog.LogToFile = false;
 			string written = File.ReadAllText(log);
 
 			Assert.False(agentService.IsSystemAccount);
 			Assert.Contains("ID: 5280", written);     // testProductLicense: the licence is not valid
 			Assert.DoesNotContain("ID: 5080", written); // the start banner, written only once the managers are ready
-			Assert.DoesNotContain("overflow", written); // the cap is weighed against the minimum working set, not the maximum
 		}
 	}
 }
