@@ -68,6 +68,12 @@ namespace Qlm.Tests.Part009
             Assert.Equal(HttpStatusCode.Redirect, redirect.StatusCode);
             Assert.Equal("/QlmEmailLicense?is_avkey=K1", redirect.Headers.Location!.OriginalString);
             Assert.Contains("Get license details", home);
+
+            // Session 44: without localised captions the welcome texts name the site (the view showed "Welcome to {0}").
+            int plain = AddServerProperty("customerSite", "customerSiteUseLocalizedCaptions", "false");
+            try { home = WebUtility.HtmlDecode(await client.GetStringAsync("/")); }
+            finally { ServerDb.Scalar("DELETE FROM ServerProperties WHERE ID = @a", ("@a", plain)); }
+            Assert.Contains("<h1>Welcome to QLM Self Help</h1>", home);
         }
 
         // Registration API: by default it asks for the vendor whose provider authenticates the request.
@@ -388,6 +394,15 @@ namespace Qlm.Tests.Part009
             string page = WebUtility.HtmlDecode(await client.GetStringAsync("/QlmAutoActivation?is_avkey=ZZZZ-9999&is_pcid=PC-1&is_productid=99999&is_majorversion=1&is_minorversion=0"));
 
             Assert.Contains("Did not find product that matches activation key ZZZZ9999.", page);
+
+            // Session 44: with the product standing, the key the library finds invalid is refused, as web activation does.
+            ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, `Key`) VALUES (99999, 'T', '1', '0', 'abc')");
+            try
+            {
+                page = WebUtility.HtmlDecode(await client.GetStringAsync("/QlmAutoActivation?is_avkey=ZZZZ-9999&is_pcid=PC-1&is_productid=99999&is_majorversion=1&is_minorversion=0"));
+                Assert.Contains("The license key ZZZZ9999 is not valid.", page);
+            }
+            finally { ServerDb.Scalar("DELETE FROM Products WHERE ID = 99999"); }
         }
 
         private static int AddServerProperty(string category, string name, string value) =>
