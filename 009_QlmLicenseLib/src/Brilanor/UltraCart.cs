@@ -724,7 +724,7 @@ namespace Brilanor
 						string strName = nameNode.InnerText;
 						string strValue = valueNode.InnerText;
 
-						if(strName.ToLower().CompareTo("maintenance_plan") == 0)
+						if(strName.ToLowerInvariant().CompareTo("maintenance_plan") == 0)
 						{
 							if(strValue.ToLower().CompareTo("yes") == 0)
 								nMaintenancePlan = 1;
@@ -767,7 +767,7 @@ namespace Brilanor
                 foreach (XmlNode optionNode in optionNodes)
                 {
                     XmlNode nameNode = optionNode.SelectSingleNode("name");
-                    string strName = nameNode.InnerText.ToLower();
+                    string strName = nameNode.InnerText.ToLowerInvariant();
 
                     char[] delimiter = { '=' };
                     string[] words = strName.Split(delimiter);
