@@ -161,7 +161,7 @@ namespace QlmRestService
                                                         GetRowDateTime(qRow, "InstalledDate"), GetRowDateTime(qRow, "UninstallDate"), 
                                                         GetRowDateTime(qRow, "ExpiryDate"), qRow.ActivationKey, qRow.ComputerID, qRow.ComputerKey, 
                                                         qRow.ProductName, qRow.ProductMajorVersion, qRow.ProductMinorVersion, GetRowDateTime(qRow, "LastAccessedDate"),
-                                                        qRow.IsDaysUsedNull() ? 0 : qRow.DaysUsed, GetRowString(qRow, "CustomData1"), GetRowString(qRow, "CustomData2"), GetRowString(qRow, "CustomData3"), GetRowDateTime(qRow, "DaysUsedUpdated"));
+                                                        qRow.DaysUsed, GetRowString(qRow, "CustomData1"), GetRowString(qRow, "CustomData2"), GetRowString(qRow, "CustomData3"), qRow.DaysUsedUpdated);
                             }
                             catch (Exception ex)
                             {

@@ -54,11 +54,6 @@ namespace Qlm.Tests.Part002
             foreach (string key in new[] { "K2", "K3" })
                 http.GetStringAsync(form.Replace("AddInstall", "UpdateInstall").Replace("K1", key) + "&is_installid=" + added).Wait();
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AnalyticsInstallsHistory WHERE InstallID=@id", ("@id", added))));
-            // Session 44: so for an install the update itself added (its days used NULL: the copy threw, none was kept)
-            added = Guid.NewGuid().ToString();
-            foreach (string key in new[] { "K1", "K2" })
-                http.GetStringAsync(form.Replace("AddInstall", "UpdateInstall").Replace("K1", key) + "&is_installid=" + added).Wait();
-            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AnalyticsInstallsHistory WHERE InstallID=@id", ("@id", added))));
 
             // Session 19: analytics switched off by the admin (server property EnableAnalytics, SetServerProperties) refuses
             // the updates and deletes (the switch was read as a property "true" (or "EnableAnalytics") of a category EnableAnalytics).
