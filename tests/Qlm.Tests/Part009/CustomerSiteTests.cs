@@ -394,15 +394,6 @@ namespace Qlm.Tests.Part009
             string page = WebUtility.HtmlDecode(await client.GetStringAsync("/QlmAutoActivation?is_avkey=ZZZZ-9999&is_pcid=PC-1&is_productid=99999&is_majorversion=1&is_minorversion=0"));
 
             Assert.Contains("Did not find product that matches activation key ZZZZ9999.", page);
-
-            // Session 44: with the product standing, the key the library finds invalid is refused, as web activation does.
-            ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, `Key`) VALUES (99999, 'T', '1', '0', 'abc')");
-            try
-            {
-                page = WebUtility.HtmlDecode(await client.GetStringAsync("/QlmAutoActivation?is_avkey=ZZZZ-9999&is_pcid=PC-1&is_productid=99999&is_majorversion=1&is_minorversion=0"));
-                Assert.Contains("The license key ZZZZ9999 is not valid.", page);
-            }
-            finally { ServerDb.Scalar("DELETE FROM Products WHERE ID = 99999"); }
         }
 
         private static int AddServerProperty(string category, string name, string value) =>

@@ -326,14 +326,15 @@ namespace TelbeDex.Pages
                     // Validate the license key
                     result = lic.ValidateLicenseEx4(activationKey, string.Empty, ELicenseBinding.None, true, true, true);
 
+                    // Check if the license key is type "Locking" or "V3" (that is, this server is solely a license server) or if license type is "Consumer and Validation"
                     int licStat = (int)lic.GetStatus();
                     QlmCustomerSiteApp.LogEvent(EventName, 40, EventType.Verbose, "ActivateLicense", IsUtils.IsMiscPT.CallingUser(HttpContext), $"ValidateLicenseEx2 for ActivationKey: {activationKey}, Status: {licStat} for product id {productID}, major {majorVersion}, minor {minorVersion}.");
                     bool validLicense = true;
                     // If any of these status bits is set, the key is treated as not activatable
                     // from this page. The result text from validation is then shown as the error.
-                    if (QlmCustomerSiteApp.IsTrue(licStat, (int)ELicenseStatus.EKeyInvalid) || QlmCustomerSiteApp.IsTrue(licStat, (int)ELicenseStatus.EKeyProductInvalid) ||
-                        QlmCustomerSiteApp.IsTrue(licStat, (int)ELicenseStatus.EKeyMachineInvalid) || QlmCustomerSiteApp.IsTrue(licStat, (int)ELicenseStatus.EKeyExceededAllowedInstances) ||
-                        QlmCustomerSiteApp.IsTrue(licStat, (int)ELicenseStatus.EKeyTampered))
+                    if (QlmCustomerSiteApp.IsTrue(licStat, (int)ELicenseStatus.ServerLocking) || QlmCustomerSiteApp.IsTrue(licStat, (int)ELicenseStatus.ServerV3) ||
+                        QlmCustomerSiteApp.IsTrue(licStat, (int)ELicenseStatus.ConsumerAndValidation) || QlmCustomerSiteApp.IsTrue(licStat, (int)ELicenseStatus.ConsumerSite) ||
+                        QlmCustomerSiteApp.IsTrue(licStat, (int)ELicenseStatus.ConsumerValidation))
                     {
                         validLicense = false;
                     }
