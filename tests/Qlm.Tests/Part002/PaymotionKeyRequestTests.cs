@@ -38,11 +38,10 @@ namespace Qlm.Tests.Part002
             // Session 44: an UltraCart order's options in capitals (IS_FEATURES=0:1, MAINTENANCE_PLAN) gave no features, no plan under tr-TR
             ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", "ultracart" + vendor));
             string uo = DateTime.UtcNow.Ticks.ToString(), md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(uo)));
-            tagged = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, $"/GetActivationKeyWithExpiryDate?is_vendor=ultracart{vendor}&is_productid={product}" +
-                "&is_majorversion=1&is_minorversion=0") { Content = new System.Net.Http.StringContent($"<activationCodeRequest><orderId>{uo}</orderId><md5Secret>{md5}</md5Secret>" +
-                "<options><option><name>IS_FEATURES=0:1</name><value/></option><option><name>MAINTENANCE_PLAN</name><value>yes</value></option></options></activationCodeRequest>") };
-            tagged.Headers.Add("X-QLM-Culture", "tr-TR");
-            await client.SendAsync(tagged);
+            await client.SendAsync(new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, $"/GetActivationKeyWithExpiryDate?is_vendor=ultracart{vendor}" +
+                $"&is_productid={product}&is_majorversion=1&is_minorversion=0") { Headers = { { "X-QLM-Culture", "tr-TR" } }, Content = new System.Net.Http.StringContent(
+                $"<activationCodeRequest><orderId>{uo}</orderId><md5Secret>{md5}</md5Secret><options><option><name>IS_FEATURES=0:1</name><value/></option>" +
+                "<option><name>MAINTENANCE_PLAN</name><value>yes</value></option></options></activationCodeRequest>") });
             ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", "ultracart" + vendor));
             Assert.Equal("0:1;|1", ServerDb.Scalar("SELECT CONCAT(Features, '|', MaintenanceRenewalDate IS NOT NULL) FROM LicenseKeys WHERE OrderID=@o", ("@o", uo)));
             // Session 39: the order's next subscription date reaches its key request as that date (a server under th-TH
