@@ -236,6 +236,9 @@ namespace Qlm.PortalApi.Tests
                 var response = await hosts.ClientFor(email).PostAsync("/api/Licenses/DeActivateLicense",
                     new StringContent("{\"ActivationKey\":\"" + key + "\",\"ComputerID\":\"PC1\"}", System.Text.Encoding.UTF8, "application/json"));
 
+                var other = await hosts.ClientFor(email).PostAsync("/api/Licenses/DeActivateLicense",
+                    new StringContent("{\"ActivationKey\":\"NOSUCHKEY\",\"ComputerID\":\"PC1\"}", System.Text.Encoding.UTF8, "application/json"));
+                Assert.Contains("No product was found for the activation key NOSUCHKEY.", await other.Content.ReadAsStringAsync());
                 using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
                 Assert.Equal("Failed", json.RootElement.GetProperty("Message").GetString());
                 Assert.StartsWith($"Error deactivating the license key {key} on computer PC1: ", json.RootElement.GetProperty("Result").GetString());

@@ -603,7 +603,7 @@ namespace QLMPortal.API.Controllers
                 QlmServerUtils.QlmProduct prod = QlmServerUtils.QlmDbUtils.FindProduct(cn2, licenseInfo.ActivationKey, string.Empty, ql);
                 if (prod == null)
                 {
-                    return Ok(new { Result = "Failed", Message = Resources.No_Product_Found_For_AK });
+                    return Ok(new { Result = "Failed", Message = string.Format(Resources.No_Product_Found_For_AK, licenseInfo.ActivationKey) });
                 }
 
                 string result = ql.ValidateLicense(licenseInfo.ActivationKey);
