@@ -809,7 +809,7 @@ namespace Brilanor
                 {
                     char[] separator = new char[] { '=' };
                     string[] values = tagValues.Split(separator, StringSplitOptions.RemoveEmptyEntries);
-                    for( int i = 0; i < values.Length; i += 2)
+                    for( int i = 0; i + 1 < values.Length; i += 2)
                     {
                         if (String.Compare(values[i], tag, true) == 0)
                         {

@@ -64,7 +64,7 @@ namespace QlmCustomerSite
                     }
                     else if (disposableEmailDetectorUrl.ToLower().Contains("verifymail.io"))
                     {
-                        strURL = string.Format("{0}/{1}?key={2}", disposableEmailDetectorUrl, email, apikey);
+                        strURL = string.Format("{0}/{1}?key={2}", disposableEmailDetectorUrl, Uri.EscapeDataString(email ?? string.Empty), apikey);
                         String strResult = FetchContent(strURL);
                         QlmCustomerSiteApp.LogEvent("QlmUserRegistration", 471, QlmApp.EventType.Information, "IsDisposableEmail", string.Empty,
                             "Response from " + disposableEmailDetectorUrl + ": $" + strResult);

@@ -146,11 +146,18 @@ namespace Qlm.Tests.Part009
                 });
                 Assert.Contains("does not permit free email addresses", await registerInTurkish("@MAILINATOR.COM"));
                 Assert.Contains("forbidden to perform the requested action", await registerInTurkish("@GMAIL.COM"));
+                // Session 45: verifymail.io was asked about "R" with no key for R#x@example.net (the address went unescaped into its path)
+                using var api = new System.Net.HttpListener(); int port = OnThisMachine.FreePort(); api.Prefixes.Add($"http://127.0.0.1:{port}/"); api.Start();
+                _ = Task.Run(() => { while (true) { var c = api.GetContext(); c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(
+                    "{\"disposable\":" + c.Request.RawUrl.Contains("example.net?key=K").ToString().ToLower() + "}")); c.Response.Close(); } });
+                ServerDb.SetProperty("customerSite", "disposableEmailDetectorUrl", $"http://127.0.0.1:{port}/verifymail.io");
+                ServerDb.SetProperty("customerSite", "disposableEmailDetectorApiKey", "K");
+                Assert.Contains("does not permit free email addresses", await registerInTurkish("%23x@example.net"));
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('bannedEmailProviders', 'genericEmailProviders', 'allowGenericEmailProviders')");
-                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN ('R@MAILINATOR.COM', 'R@GMAIL.COM')");
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('bannedEmailProviders', 'genericEmailProviders', 'allowGenericEmailProviders', 'disposableEmailDetectorUrl', 'disposableEmailDetectorApiKey')");
+                ServerDb.Scalar("DELETE FROM Customers WHERE Email IN ('R@MAILINATOR.COM', 'R@GMAIL.COM', 'R#x@example.net')");
                 ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category = 'options' AND PropertyName IN ('minimumDaysBetweenTrials', 'maxTrialDuration')");
                 ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", productId));
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email));
