@@ -59,6 +59,11 @@ public class FenriVexServiceTests
         Environment.SetEnvironmentVariable("QBFC_COMPANY_FILE", company);
         order = JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(SalesOrder("PAY-1001")));
         Assert.Equal(lines, order["Orders"].Single()["OrderDetails"].Select(l => ((string)l["Sku"], (double)l["Quantity"])).ToArray());
+
+        // An invoice without a bill address (it is optional) is still an order, with no billing address.
+        File.WriteAllText(company, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Path.Combine(Qb, "company.xml")), "<BillAddress>.*</BillAddress>", ""));
+        order = JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(SalesOrder("PAY-1001")));
+        Assert.Equal(lines, order["Orders"].Single()["OrderDetails"].Select(l => ((string)l["Sku"], (double)l["Quantity"])).ToArray());
     }
 
     [Fact]
@@ -71,6 +76,15 @@ public class FenriVexServiceTests
             var order = JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(SalesOrder("PAY-1001")));
             var names = order["Orders"].Single()["OrderDetails"].Select(l => (string)l["Name"]).ToArray();
             Assert.Equal(new[] { "Pro Licence", "Maintenance Plan" }, names);
+
+            // An inventory part (no QLM field) after a QLM line is left out too: each line is judged on its own item.
+            string company = Path.Combine(Path.GetTempPath(), "qb-inventory-after.xml");
+            File.WriteAllText(company, File.ReadAllText(Path.Combine(Qb, "company.xml")).Replace("<InvoiceLineRet><TxnLineID>L-2", "<InvoiceLineRet>" +
+                "<ItemRef><ListID>ITEM-USB</ListID><FullName>USB Dongle</FullName></ItemRef><Quantity>1</Quantity></InvoiceLineRet><InvoiceLineRet><TxnLineID>L-2")
+                .Replace("</Company>", "<ItemInventoryRet><ListID>ITEM-USB</ListID><FullName>USB Dongle</FullName></ItemInventoryRet></Company>"));
+            Environment.SetEnvironmentVariable("QBFC_COMPANY_FILE", company);
+            order = JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(SalesOrder("PAY-1001")));
+            Assert.Equal(names, order["Orders"].Single()["OrderDetails"].Select(l => (string)l["Name"]).ToArray());
         }
         finally
         {

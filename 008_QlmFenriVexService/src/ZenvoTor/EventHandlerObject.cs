@@ -318,16 +318,16 @@ namespace ZenvoTor
 					// because of the null-conditional reads.
 					if (QlmFenriVexService.Properties.Settings.Instance.useAddress1AsCompanyName)
                     {
-                        company = invoiceRet.BillAddress.Addr1?.GetValue();
-                        addr1 = invoiceRet.BillAddress.Addr2?.GetValue();
-                        addr2 = invoiceRet.BillAddress.Addr3?.GetValue();
-                        addr3 = invoiceRet.BillAddress.Addr4?.GetValue();
+                        company = invoiceRet.BillAddress?.Addr1?.GetValue();
+                        addr1 = invoiceRet.BillAddress?.Addr2?.GetValue();
+                        addr2 = invoiceRet.BillAddress?.Addr3?.GetValue();
+                        addr3 = invoiceRet.BillAddress?.Addr4?.GetValue();
                     } else
                     {
 						company = receiveCustomerRet.CompanyName?.GetValue();
-						addr1 = invoiceRet.BillAddress.Addr1?.GetValue();
-						addr2 = invoiceRet.BillAddress.Addr2?.GetValue();
-						addr3 = invoiceRet.BillAddress.Addr3?.GetValue();
+						addr1 = invoiceRet.BillAddress?.Addr1?.GetValue();
+						addr2 = invoiceRet.BillAddress?.Addr2?.GetValue();
+						addr3 = invoiceRet.BillAddress?.Addr3?.GetValue();
 					}
 
 
@@ -381,8 +381,7 @@ namespace ZenvoTor
 
 
 
-                                // processInvoiceItem is not reset for each line, so a line of
-                                // another item type inherits the previous line's result.
+                                processInvoiceItem = false;
                                 if (invItem.ItemNonInventoryRet != null)
                                 {
                                     LogUtils.Info(log, 145, $"Processing non inventory part item {i} in invoice {invoiceRet.TxnID.GetValue()}. Type: {orInvoice.ortype}");
