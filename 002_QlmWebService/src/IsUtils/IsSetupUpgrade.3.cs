@@ -136,7 +136,7 @@ private static JsonNode FindJsonValue(JsonObject jsonObject, string keyName)
                 succeeded = false;
             }
         }
-        if (succeeded)
+        if (!succeeded)
             messages.Add("At least one IIS application pool could not be created. See messages for details.");
         return succeeded;
     }

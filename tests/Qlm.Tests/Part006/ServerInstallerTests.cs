@@ -89,6 +89,9 @@ namespace Qlm.Tests
             string dir = NewMainDirectory();
             Assert.Equal(0, RunInstaller("--uninstall", "--main-directory", dir));
             Assert.Contains("Uninstallation completed.", File.ReadAllText(Path.Combine(dir, "qlmInstaller.log")));
+            // No appcmd here: every pool fails, and the log says so.
+            Assert.Equal(1, RunInstaller("--create-pools", "-d", dir));
+            Assert.Contains("At least one IIS application pool could not be created.", File.ReadAllText(Path.Combine(dir, "qlmInstaller.log")));
         }
 
         [Fact]
