@@ -388,7 +388,16 @@ namespace Qlm.Tests.Part014
             tick(picker, "Cloud");
             foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 2), ("NumberOfActivations", 3), ("LicenseModel", "Trial hybrid"), ("IsGenericLicense", true), ("EnableMaintenancePlan", false) })
                 Set(Get(picker, "Model"), name, value);
+            // Session 45: the int row's editor in the grid is the number box, whose number goes into the key (before, a text
+            // box: "12x" typed there made OK make no key and say nothing).
+            var columns = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
+            var cell = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
+            picker.GetType().GetMethod("RenderPropertyColumns", Member).Invoke(picker, new object[] { columns });
+            ((RenderFragment<DevExpress.Blazor.GridDataColumnCellEditTemplateContext>)columns.GetFrames().Array.First(f => f.AttributeName == "CellEditTemplate").AttributeValue)(
+                new() { DataItem = ((System.Collections.IList)Get(picker, "ProductPropertiesList")).Cast<object>().First(r => (string)Get(r, "Name") == "n26") })(cell);
+            await ((EventCallback<int>)cell.GetFrames().Array.First(f => f.AttributeName == "ValueChanged").AttributeValue).InvokeAsync(7);
             await Call(picker, "LoadProductsAsync");
+            Assert.Contains("name=\"n26\" category=\"\" value=\"7\"", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("0:2;", ServerDb.Scalar("SELECT Features FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             // Two keys of three activations each.
             Assert.Equal(3, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));

@@ -69,6 +69,7 @@ namespace QlmPortalNetCore.Components.Shared
                     Category = p.Category,
                     Name = p.Name,
                     PropertyType = p.Type,
+                    IsIntValue = p.Type == "int",
                     Description = p.Help,
                     Value = Convert.ToString(p.PropValue) is { Length: > 0 } v ? v : Convert.ToString(p.DefaultValue),
                 });
