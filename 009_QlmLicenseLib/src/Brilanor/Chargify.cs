@@ -799,9 +799,8 @@ namespace Brilanor
                     char[] delimiter = new char[] { '=' };
                     var splitted = tagValues.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
                     // tagValues is split on '=' only, so it is read as alternating name/value
-                    // tokens. An odd count with a matching last name reads past the end of the
-                    // array.
-                    for (int i = 0; i < splitted.Length; i += 2)
+                    // tokens. A last name with no value is passed over.
+                    for (int i = 0; i + 1 < splitted.Length; i += 2)
                     {
                         if (string.Compare(splitted[i], tagName, true) == 0)
                         {

@@ -1047,7 +1047,7 @@ namespace Brilanor
                 {
                     char[] aSeparators = { '=' };
                     string[] strValuePairs = strTagValues.Split(aSeparators, StringSplitOptions.RemoveEmptyEntries);
-                    for (int i = 0; i < strValuePairs.Length; i = i + 2)
+                    for (int i = 0; i + 1 < strValuePairs.Length; i = i + 2)
                     {
                         if (String.Compare(strValuePairs[i], stag, true) == 0)
                             return strValuePairs[i + 1];

@@ -84,6 +84,9 @@ namespace Qlm.Tests.Part002
             // Session 43: a key request whose plan tag is empty gets its key, with no plan (the tag's read threw: error 3000)
             Assert.Contains("<ActivationKey>", await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}" +
                 $"&is_productid={product}&is_majorversion=1&is_minorversion=0&tagValues=is_maintenance_plan%3D"));
+            // Session 45: so does a Stripe key request: no plan (its tag read threw; read behind its extension licence)
+            var stripe = new Microsoft.AspNetCore.Http.DefaultHttpContext(); stripe.Request.QueryString = new("?tagValues=is_maintenance_plan=");
+            Assert.Equal(0, new Brilanor.QlmStripe(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString), stripe).MaintenancePlan);
             // Session 22: the route on the signed list; a request signed (HMAC-SHA256, the row's API key, of its URL and its
             // other headers) was refused: the hash header was put in the text it signs.
             ServerDb.Scalar("UPDATE CommerceProviders SET ApiKey='k' WHERE Name=@n", ("@n", vendor));
