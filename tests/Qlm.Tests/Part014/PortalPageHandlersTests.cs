@@ -219,22 +219,6 @@ namespace Qlm.Tests.Part014
             Assert.Equal("Trial hybrid", Get(Get(editor, "Model"), "LicenseModel"));
             var row = Assert.Single((System.Collections.Generic.List<QlmEditLicenseControl.ProductPropertyItem>)Get(editor, "ProductPropertiesList"));
             Assert.Equal("Limits Seats 7", $"{row.Category} {row.Name} {row.Value}");
-            // Session 45: an int and a bool property are edited in the number box and the check box, on the key's values
-            // (before, each in a text box).
-            props = new QlmLicenseLib.QlmProductProperties();
-            props.AddProductProperty("p45i", "Limits", "Users", "int", "", "3");
-            props.AddProductProperty("p45b", "Limits", "Cloud", "bool", "", "true");
-            Set(editor, "LicenseToEdit", new PortalLicenseRecord { ActivationKey = "AK-S11-EDIT", ProductID = env.ProductId, LicenseModel = "2", Properties = props.Serialize() });
-            await Call(editor, "OnInitializedAsync");
-            var columns = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
-            editor.GetType().GetMethod("RenderPropertyColumns", Member).Invoke(editor, new object[] { columns });
-            var edit = (RenderFragment<DevExpress.Blazor.GridDataColumnCellEditTemplateContext>)columns.GetFrames().Array.First(f => f.AttributeName == "CellEditTemplate").AttributeValue;
-            Assert.Equal(new object[] { 3, true }, ((System.Collections.Generic.List<QlmEditLicenseControl.ProductPropertyItem>)Get(editor, "ProductPropertiesList")).Select(p =>
-            {
-                var cell = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
-                edit(new() { DataItem = p })(cell);
-                return cell.GetFrames().Array.First(f => f.AttributeName is "Value" or "Checked" or "Text").AttributeValue;
-            }));
             // Session 24: a floating key keeps its model (before, its engine "6" listed none: "Permanent V7").
             Set(editor, "LicenseToEdit", new PortalLicenseRecord { ActivationKey = "AK-S11-EDIT", ProductID = env.ProductId, LicenseModel = "5" });
             await Call(editor, "OnInitializedAsync");

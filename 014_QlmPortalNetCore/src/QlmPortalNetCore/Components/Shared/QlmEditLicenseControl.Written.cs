@@ -45,7 +45,7 @@ public partial class QlmEditLicenseControl : ComponentBase
     {
         ProductPropertiesList = new QlmLicenseLib.QlmProductProperties(LicenseToEdit?.Properties).Properties.Select(p => new ProductPropertyItem
         {
-            PropertyId = p.ID, Category = p.Category, Name = p.Name, PropertyType = p.Type, IsBoolValue = p.Type == "bool", IsIntValue = p.Type == "int", Description = p.Help,
+            PropertyId = p.ID, Category = p.Category, Name = p.Name, PropertyType = p.Type, Description = p.Help,
             Value = Convert.ToString(p.PropValue), ExpiryDate = p.ExpiryDate == DateTime.MinValue ? null : p.ExpiryDate,
         }).ToList();
         RefreshPropertyDescription();
