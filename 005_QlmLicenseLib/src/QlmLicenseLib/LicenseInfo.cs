@@ -610,8 +610,7 @@ namespace QlmLicenseLib
                 // element resets them to these defaults. Here that means 0 floating seats, 1
                 // allowed activation, and -1 for IDs, versions and duration.
                 FloatingSeats = QlmXmlUtils.GetIntNodeValue(parentNode, "floatingSeats", 0);
-                // The reply's numActivationsAllowed element feeds NumLicenses.
-                NumLicenses = QlmXmlUtils.GetIntNodeValue(parentNode, "numActivationsAllowed", 1);
+                NumLicenses = QlmXmlUtils.GetIntNodeValue(parentNode, "numLicenses", 1);
                 AvailableLicenses = QlmXmlUtils.GetIntNodeValue(parentNode, "availableLicenses", -1);
 
                 UserData = QlmXmlUtils.GetStringNodeValue(parentNode, "userData", "");
@@ -626,7 +625,7 @@ namespace QlmLicenseLib
                 //Other properties
                 Features = QlmXmlUtils.GetStringNodeValue(parentNode, "features", "");
                 Duration = QlmXmlUtils.GetIntNodeValue(parentNode, "duration", -1);
-                ActivationKey = QlmXmlUtils.GetStringNodeValue(parentNode, "activationKey", "");
+                ActivationKey = QlmXmlUtils.GetStringNodeValue(parentNode, "avkey", "");
                 ComputerKey = QlmXmlUtils.GetStringNodeValue(parentNode, "pckey", "");
 
                 Company = QlmXmlUtils.GetStringNodeValue(parentNode, "userCompany", "");

@@ -71,13 +71,18 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("UPDATE Products SET MPrK = @m WHERE ID = @id", ("@id", productId),
                     ("@m", IsUtils.IsCrypt.Encrypt(rsa.ToXmlString(true), QlmLicenseLib.mf.phl(QlmLicenseLib.mf.phk()))));
                 ServerDb.Scalar("INSERT INTO Customers (FullName, Email, Company, CustomerID) VALUES ('Jo', 'jo@example.test', 'Smith & Sons', @p + 915000000)", ("@p", productId));
-                ServerDb.Scalar("UPDATE LicenseKeys SET UserID = @p + 915000000 WHERE ActivationKey = @k", ("@p", productId), ("@k", key));
+                ServerDb.Scalar("UPDATE LicenseKeys SET UserID = @p + 915000000, NumLicenses = 3 WHERE ActivationKey = @k", ("@p", productId), ("@k", key));
                 QlmWebService.Global.RefreshProducts = true;
                 response = await client.PostAsync("/api/v1/QlmApi/GetLicenseFile", new StringContent(body.Replace("}", ",\"sign\":true}"), Encoding.UTF8, "application/json"));
                 xml = await response.Content.ReadAsStringAsync();
                 Assert.Contains("<SignatureValue>", xml);
                 info.LoadLicenseXml(xml, "PC-HOLD-1");
                 Assert.Equal("Smith & Sons", info.Company);
+                // Session 45: the library's check of that file read its key and seats under names no server writes
+                // (activationKey, numActivationsAllowed): "The activation key .. does not match the key  of the license file".
+                var product = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false) { RsaPublicKey = rsa.ToXmlString(false), ValidateOnServer = false };
+                product.ValidateLicenseFileContent(string.Empty, xml, key, "PC-HOLD-1", ELicenseBinding.UserDefined, out ILicenseInfo checkedFile);
+                Assert.Equal((key, 3), (checkedFile.ActivationKey, checkedFile.NumLicenses));
                 // Session 42: so with the server's writeBOM set (before, SignXml's mark and the new result's: two, read as Error).
                 using (var bom = ServerHost.Create("encryptArgs", "false", "writeBOM", "true"))
                     response = await bom.CreateClient().PostAsync("/api/v1/QlmApi/GetLicenseFile", new StringContent(body.Replace("}", ",\"sign\":true}"), Encoding.UTF8, "application/json"));
