@@ -1018,7 +1018,7 @@ namespace Brilanor
                     string[] values = s.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
                     int i = 0;
 
-                    while (i < values.Length)
+                    while (i + 1 < values.Length)
                     {
                         if (String.Compare(values[i], property, true) == 0)
                             return values[i + 1];
