@@ -36,7 +36,7 @@ namespace DorleNor
         public bool ReadOnly { get { return textBox.ReadOnly; } set { textBox.ReadOnly = value; } }
         public int MaxLength { get { return textBox.MaxLength; } set { textBox.MaxLength = value; } }
         public HorizontalAlignment TextAlign { get { return textBox.TextAlign; } set { textBox.TextAlign = value; } }
-        public Color TextBackColor { get { return textBox.BackColor; } set { textBox.BackColor = value; } }
+        public Color TextBackColor { get { return textBox.BackColor; } set { if (value.A == 255) textBox.BackColor = value; } }
         public BorderStyle TextBorderStyle { get { return textBox.BorderStyle; } set { textBox.BorderStyle = value; } }
         public override string Text { get { return textBox.Text; } set { textBox.Text = value; } }
 

@@ -249,6 +249,15 @@ public class WizardPagesTests
             page.GetType().GetMethod("testConnectionButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[2]);
             Assert.StartsWith("The floating licence store is not valid", ((Control)box("messageLabel").GetValue(page)).Text);
             Assert.Equal("Next", ((Button)Field(wizard, "buttonNext")).Text);
+            // its Browse opens the database dialog in the wizard's text colour (Transparent, from the online page's box); Cancel
+            // keeps the path (its text boxes threw on Transparent, then its button border setter called itself: never opened)
+            QlmConnectToDbFrm2 shown = null;
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms) shown = shown ?? f as QlmConnectToDbFrm2; if (shown != null) { timer.Stop(); shown.Close(); } };
+            timer.Start();
+            Application.DoEvents();
+            page.GetType().GetMethod("browseButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[2]);
+            Assert.True(shown != null && ((Control)box("PathTextBox").GetValue(page)).Text == "Server=127.0.0.1;Port=9;Database=qlm");
         }
         // the host shows the page: its Next makes the method page current, and Back returns to it (Next only brought the
         // method page to the front: the footer's Next ran the floating page's again, and Back skipped it to the welcome page)

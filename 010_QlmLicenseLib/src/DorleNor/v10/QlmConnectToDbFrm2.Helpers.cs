@@ -49,7 +49,6 @@ namespace DorleNor.v10
     internal static class ButtonColorSetter { public static void aoyy(QlmButton b, Color value) => b.TextColor = value; }
     internal static class ButtonFontSetter { public static void apgm(QlmButton b, Font value) => b.TextFont = value; }
     internal static class jnr { public static void aozg(QlmButton b, Color value) => b.BorderColor = value; }
-    internal static class jnq { public static void aoze(wizardPopupForm f, Color value) => f.BorderColorButtons = value; }
     internal static class jaf { public static void anyi(Form f, bool value) => f.ShowInTaskbar = value; }
 
     internal static class jyt { public static void apvk(CodeTextBox t, Color value) => t.TextBackColor = value; }

@@ -276,7 +276,7 @@ namespace DorleNor.v10
             {
                 // The form is passed here as well as both buttons, so this colour also reaches the
                 // form itself.
-                jnq.aoze(this, value);
+                base.BorderColorButtons = value;
                 jnr.aozg(this.saveButton, value);
                 jnr.aozg(this.cancelButton, value);
             }
