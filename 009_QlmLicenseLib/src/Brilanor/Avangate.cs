@@ -1095,10 +1095,10 @@ namespace Brilanor
 
             // Order was successful, get the relevant fields
             char[] delimiterChars = { ',' };
-            string[] licenseRefs = nvc["IPN_LICENSE_REF[]"].Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
-            string[] licenseTypes = nvc["IPN_LICENSE_TYPE[]"].Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
+            string[] licenseRefs = nvc["IPN_LICENSE_REF[]"].Split(delimiterChars, StringSplitOptions.None);
+            string[] licenseTypes = nvc["IPN_LICENSE_TYPE[]"].Split(delimiterChars, StringSplitOptions.None);
             string[] productIDs = nvc["IPN_PID[]"].Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
-            string[] expirationDates = nvc["IPN_LICENSE_EXP[]"].Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
+            string[] expirationDates = nvc["IPN_LICENSE_EXP[]"].Split(delimiterChars, StringSplitOptions.None);
 
             int n = productIDs.Length;
             string[] quantities = nvc["IPN_QTY[]"].Split(delimiterChars, System.StringSplitOptions.RemoveEmptyEntries);

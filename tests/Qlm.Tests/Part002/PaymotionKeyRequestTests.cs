@@ -71,6 +71,14 @@ namespace Qlm.Tests.Part002
                 .WebHookHandler(ipn, null, out _, out _).Find(a => a.name == "GetActivationKey")?.nvc["quantity"]; }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             Assert.Equal("1", reply);
+            // Session 46: a cart of two whose first item has no licence fields (empty type, reference and end, one entry per
+            // item) gave the first key the second's end and failed the second (the lists dropped their empty entries)
+            ipn = "REFNO=R2&ORDERSTATUS=COMPLETE&IPN_DATE=1&IPN_PID[]=1&IPN_PID[]=2&IPN_PNAME[]=P&IPN_PNAME[]=Q&IPN_QTY[]=1&IPN_QTY[]=1&IPN_LICENSE_TYPE[]=" +
+                "&IPN_LICENSE_TYPE[]=R&IPN_LICENSE_REF[]=&IPN_LICENSE_REF[]=L&IPN_LICENSE_EXP[]=&IPN_LICENSE_EXP[]=2030-06-01 00:00:00";
+            ipn += "&SIGNATURE_SHA2_256=" + Convert.ToHexString(System.Security.Cryptography.HMACSHA256.HashData("k"u8.ToArray(), System.Text.Encoding.UTF8.GetBytes(
+                string.Concat(System.Linq.Enumerable.Select(ipn.Split('&'), f => f.Split('=')[1].Length + f.Split('=')[1]))))).ToLowerInvariant();
+            Assert.Equal(new[] { null, "2030-06-01" }, new Brilanor.Avangate(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString)) { ProviderSharedKey = "k" }
+                .WebHookHandler(ipn, null, out _, out _).FindAll(a => a.name == "GetActivationKey").ConvertAll(a => a.nvc["is_expdate"]));
             // Session 40: so does a Stripe subscription's period end, on its first invoice and on a renewal (th-TH: 2573-06-01)
             using var api = new System.Net.HttpListener(); int port = OnThisMachine.FreePort(); api.Prefixes.Add($"http://127.0.0.1:{port}/"); api.Start();
             _ = Task.Run(() => { while (true) { var c = api.GetContext(); c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath
