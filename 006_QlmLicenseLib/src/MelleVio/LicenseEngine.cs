@@ -514,7 +514,8 @@ namespace MelleVio
                       lType != ELicenseType.SubscriptionFloatingActivation &&
                       lType != ELicenseType.PermanentCloudActivation &&
                       lType != ELicenseType.TrialCloudActivation &&
-                      lType != ELicenseType.SubscriptionCloudActivation && !string.IsNullOrEmpty(tempStr))
+                      lType != ELicenseType.SubscriptionCloudActivation &&
+                      lType != ELicenseType.EvaluationGeneric && !string.IsNullOrEmpty(tempStr))
             {
                 tempStr = tempStr.ToUpperInvariant();
                 signedData += tempStr;

@@ -62,6 +62,10 @@ namespace Qlm.Tests.Part001
             maker.AllowGenericKeys = license.AllowGenericKeys = true;
             string generic = maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentGeneric, string.Empty, new[] { 0, 0, 0, 0 });
             Assert.True(license.ValidateLicenseOnServerEx2("http://127.0.0.1:6010/x", generic, string.Empty, "PC1", "PC1", false, ref info, out code, out msg), msg);
+            // A generic key with an end date made for a computer, as the server's renewal of a generic key makes it, is read
+            // with its date (the generator signed the computer ID into it, which the reader of a generic key leaves out).
+            license.ValidateLicenseEx(maker.CreateLicenseKeyEx4(new DateTime(2031, 11, 20), -1, 1, MelleVio.ELicenseType.PermanentGeneric, "PC1", new[] { 0, 0, 0, 0 }), "PC1");
+            Assert.Equal(new DateTime(2031, 11, 20), license.ExpiryDate.Date);
             // A key of the product's earlier key pair (PreviousPublicKeys) decodes there too, so it is not refused.
             new EvmeVia.ObvaRa(5).GenerateKeyPair(out _, out string newPublicKey);
             license.PublicKey = newPublicKey;
