@@ -302,10 +302,10 @@ namespace QlmLicenseServer
                         // callers can tell "nothing to match" apart from "matched zero customers".
                         if (!(String.IsNullOrEmpty(org.Domains)))
                         {
-                            // Entries are used exactly as split, with no trimming or removal of
-                            // empties. "a.com, b.org" queries " b.org" with its leading space, and
-                            // a trailing comma queries an empty domain.
-                            var domains = org.Domains.Split(',');
+                            // Entries are used as split, with no trimming; empty ones are dropped, as
+                            // the domain match drops them. "a.com, b.org" queries " b.org" with its
+                            // leading space.
+                            var domains = org.Domains.Split(',', StringSplitOptions.RemoveEmptyEntries);
                             foreach (var domain in domains)
                             {
                                 // A new adapter and connection setup is made for each domain. The

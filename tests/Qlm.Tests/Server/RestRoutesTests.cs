@@ -420,6 +420,11 @@ namespace Qlm.Tests.Server
                 ("@c", first), ("@d", "%" + first + "@example.com"));
             await Post(client, "UpdateCustomersOrganizationByDomain", "{\"eOrganization\":\"" + first + "\"}");
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
+            // Session 46: domains ending in a comma (empty entries, which the domain match drops) also joined the customer with
+            // no e-mail, the 'None' one (an empty LIKE)
+            ServerDb.Scalar("UPDATE CustomerOrganizations SET Domains = @d WHERE OrganizationID = @c", ("@d", "%" + first + "@example.com,"), ("@c", first));
+            await Post(client, "UpdateCustomersOrganizationByDomain", "{\"eOrganization\":\"" + first + "\"}");
+            Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
             // Session 26: a customer taken out of it (no organisation given) leaves it; its contacts are stored as given
             await Post(client, "UpdateCustomerOrganization", "{\"eOrganization\":\"\",\"customerEmail\":\"" + email + "\"}");
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE OrganizationID = @c", ("@c", first))));
