@@ -366,9 +366,7 @@ namespace QlmServerUtils
 
                 foreach (string query in queries)
                 {
-                    // Splitting on every "=" means a value that itself contains "=" keeps only the
-                    // text before its first "=". For example, "ud=a=b" stores "a".
-                    string[] queryPieces = query.Split(new string[] { "=" }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] queryPieces = query.Split(new string[] { "=" }, 2, StringSplitOptions.RemoveEmptyEntries);
                     if (queryPieces[0] == "pid")
                     {
                         iProductId = Convert.ToInt32(queryPieces[1]);

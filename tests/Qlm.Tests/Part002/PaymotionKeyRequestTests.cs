@@ -118,6 +118,11 @@ namespace Qlm.Tests.Part002
             await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_quantity=3&orderNumber={order}F" +
                 $"&is_productid={product}&is_majorversion=1&is_minorversion=0&is_usemultipleactivationskey=false");
             Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE OrderID=@o", ("@o", order + "F"))));
+            // Session 46: a compact value holding "=" (user data "tier=gold", Base64 padding) is stored whole, as the
+            // plain is_userdata1 stores it (it was cut at its first "=": "tier").
+            await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&orderNumber={order}U" +
+                "&user_text=" + Uri.EscapeDataString($"pid={product}&mj=1&mn=0&ud=tier=gold"));
+            Assert.Equal("tier=gold", ServerDb.Scalar("SELECT UserData1 FROM LicenseKeys WHERE OrderID=@o", ("@o", order + "U")));
         });
 
         // A key request refused by the server's own licence (the state the test's call leaves) answers the refusal,
