@@ -114,12 +114,12 @@ namespace QlmRestService
                     var mArrDecrypted = decrypted.Split('!');
 
                     long tickFromServer = DateTime.UtcNow.Ticks;
-                    long tickFromResquest = long.Parse(mArrDecrypted[1]);
+                    long tickFromResquest = long.Parse(mArrDecrypted[mArrDecrypted.Length - 1]);
                     long requestAge = (tickFromServer - tickFromResquest) / 10000000L;
 
                     if (webMethodMaximumDelay == -1 || requestAge < webMethodMaximumDelay)
                     {
-                        decData = mArrDecrypted[0];
+                        decData = decrypted.Substring(0, decrypted.LastIndexOf('!'));
                         validRequest = true;
                     }
                     else

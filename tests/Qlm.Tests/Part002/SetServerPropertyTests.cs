@@ -38,6 +38,13 @@ namespace Qlm.Tests.Part002
                     reply = await (await encrypting.CreateClient().PostAsync("/api/v1/QlmApi/GetServerProperty", new StringContent(
                         "{\"eProperty\":\"" + arg + "\"}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
                     Assert.Contains("<Value>true</Value>", reply);
+                    // Session 46: an argument holding '!' (the separator before the ticks) was cut at its first '!' and refused
+                    ServerDb.SetProperty("tests", name + "!x", "true");
+                    arg = QlmLicenseLib.IsLangResource.GetResource_New(name + "!x!" + DateTime.UtcNow.Ticks, "k23");
+                    reply = await (await encrypting.CreateClient().PostAsync("/api/v1/QlmApi/GetServerProperty", new StringContent(
+                        "{\"eProperty\":\"" + arg + "\"}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                    ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category = 'tests' AND PropertyName = @n", ("@n", name + "!x"));
+                    Assert.Contains("<Value>true</Value>", reply);
                 }
 
                 // Session 19: the new value is in effect at once: the blocked computer IDs (hidden names: the stand-in's
