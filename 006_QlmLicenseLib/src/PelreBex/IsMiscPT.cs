@@ -817,8 +817,8 @@ public partial class IsMiscPT
 		}
 		recipients = recipients.Replace(";", ",");
 		List<string> list = new List<string>();
-		// A display name that contains a comma is split into separate pieces.
-		string str = "(?<email>[^,]+(?:<[^>]+>)?)";
+		// A comma splits the list except inside a quoted display name ("Last, First" <a@b>).
+		string str = "(?<email>(?:\"[^\"]*\"|[^,])+(?:<[^>]+>)?)";
 		System.Text.RegularExpressions.MatchCollection matches = System.Text.RegularExpressions.Regex.Matches(recipients, str);
 		MimeKit.ParserOptions options = MimeKit.ParserOptions.Default.Clone();
 		options.AllowAddressesWithoutDomain = false;

@@ -195,6 +195,11 @@ namespace Qlm.Tests.Part002
                 mail = await Mail(() => Post(http, url + "/SendMail",
                     "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
                 Assert.Contains("cid:", mail);
+                // Session 46: a copy recipient named "Last, First" in quotes is mailed (the splitter cut it at its comma: lost)
+                ServerDb.SetProperty("NotificationEmailAccount", "bcc", "\"Copies, EU\" <copies" + product + "@example.test>");
+                mail = await Mail(() => Post(http, url + "/SendMail",
+                    "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
+                Assert.Contains("RCPT TO:<copies" + product + "@example.test>", mail);
             }
             finally
             {
