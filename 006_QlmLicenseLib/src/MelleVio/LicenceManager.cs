@@ -97,7 +97,7 @@ namespace MelleVio
             errMsg = string.Empty;
             LicenseEngine.ParseLicenseType(licenseKey, ref eLicenseType, ref generatedByActivation);
             string computerID = string.Empty;
-            if (eLicenseType == ELicenseType.PermanentComputerName)
+            if (eLicenseType == ELicenseType.PermanentComputerName || eLicenseType == ELicenseType.EvaluationComputerName)
             {
                 computerID = System.Environment.MachineName;
             }

@@ -39,6 +39,14 @@ namespace Qlm.Tests.Part001
             Assert.Equal(0, status & (int)MelleVio.ELicenseStatus.EKeyInvalid);
             Assert.NotEqual(0, status & (int)MelleVio.ELicenseStatus.EKeyNeedsActivation);
             Assert.Equal(3, license.Features);
+            // A computer-name key with an end date (the generator makes it an EvaluationComputerName key, signed with the
+            // machine's name) is read on its machine by ValidateLicense(key), which gave the name to PermanentComputerName alone.
+            new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out publicKey);
+            string nameKey = Product(privateKey, publicKey).CreateLicenseKeyEx4(DateTime.Today.AddDays(30), -1, 1,
+                MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 });
+            license = Product(string.Empty, publicKey);
+            license.ValidateLicense(nameKey);
+            Assert.Equal((int)MelleVio.ELicenseStatus.EKeyDemo, (int)license.GetStatus());
         }
 
         // ValidateLicenseOnServer checks the key itself first: a trial key in force (EKeyDemo) was refused as not valid.
