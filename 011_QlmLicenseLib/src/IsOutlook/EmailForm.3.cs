@@ -93,11 +93,11 @@ public partial class EmailForm : RibbonForm
             var chars = new[] { ',', ';' };
             // A null input throws here; it is caught below and the method returns an empty string.
             var emails = strEmails.Split(chars, StringSplitOptions.RemoveEmptyEntries);
-            var oDict = new Hashtable(emails.Length);
+            var oDict = new System.Collections.Specialized.OrderedDictionary(emails.Length);
             foreach (var strEmail in emails)
             {
                 const int iRepeats = 1;
-                if (!oDict.ContainsKey(strEmail.Trim()))
+                if (!oDict.Contains(strEmail.Trim()))
                 {
                     oDict.Add(strEmail.Trim(), iRepeats);
                 }

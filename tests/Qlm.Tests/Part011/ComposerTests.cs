@@ -106,6 +106,18 @@ namespace Qlm.Tests.Part011
 				((dynamic)Member(pictureForm, "barButton")).PerformClick();
 				System.Globalization.CultureInfo.CurrentCulture = culture;
 				Assert.Contains("cid:", pictured.Mail.Result);
+
+				// Session 46: quoted names with commas lost their recipients (the pieces were rejoined in Hashtable order)
+				SmtpOnThisMachine named = new SmtpOnThisMachine();
+				listArgs[0] = "\"Lee, Ann\" <ann@example.test>, \"Doe, Bob\" <bob@example.test>, \"Roe, Cy\" <cy@example.test>, \"Poe, Di\" <di@example.test>";
+				listArgs[2] = new IsUtils.SoSmtp("Tray", "tray@localhost", "127.0.0.1", named.Port, false, "", "", true);
+				dynamic namedForm = s_tray.GetType("IsOutlook.EmailForm", true).GetConstructors().Single(c => c.GetParameters().Length == listArgs.Length).Invoke(listArgs);
+				namedForm.Show();
+				((dynamic)Member(namedForm, "accountComboBox")).SelectedIndex = 1;
+				((dynamic)Member(namedForm, "barButton")).PerformClick();
+				Assert.True(named.Mail.Wait(10000), "the composer closed without mailing the named list");
+				foreach (string to in new[] { "ann", "bob", "cy", "di" })
+					Assert.Contains("RCPT TO:<" + to + "@example.test>", named.Mail.Result);
 			}
 		}
 
