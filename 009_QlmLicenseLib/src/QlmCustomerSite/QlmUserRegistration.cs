@@ -909,10 +909,8 @@ namespace QlmCustomerSite
             string[] languageAndMessages = message.Split(separatorLang, StringSplitOptions.RemoveEmptyEntries);
             foreach (string languageAndMessage in languageAndMessages)
             {
-                // An entry like "en::" leaves one element after empty entries are removed. Reading
-                // langMsg[1] then throws, and LocalizeMessage handles that by returning the raw
-                // message.
-                string[] langMsg = languageAndMessage.Split(separatorMessage, StringSplitOptions.RemoveEmptyEntries);
+                // An entry like "en::" gives an empty text, so LocalizeMessage falls back to English.
+                string[] langMsg = languageAndMessage.Split(separatorMessage, StringSplitOptions.None);
                 if (langMsg[0] == lang)
                 {
                     return langMsg[1];

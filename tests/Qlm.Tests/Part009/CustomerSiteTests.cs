@@ -94,7 +94,7 @@ namespace Qlm.Tests.Part009
         {
             string email = $"t{Guid.NewGuid():N}@example.org";
             int noAuthentication = AddServerProperty("customerSite", "registrationMethodRequiresAuthentication", "false");
-            int property = AddServerProperty("security", "blockRegistrationByIPAddress", "203.0.113.7");
+            int property = AddServerProperty("security", "blockRegistrationByIPAddress", "203.0.113.7"), message = 0;
             try
             {
                 var context = await site.Server.SendAsync(c =>
@@ -109,10 +109,20 @@ namespace Qlm.Tests.Part009
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar(
                     "SELECT COUNT(*) FROM AuditTrail WHERE EventCategory = 'CustomerSite.TrialRequest.Refused.BlockedIpAddress' AND EventDescription LIKE @e",
                     ("@e", "%" + email + "%"))));
+                // Session 46: a message with no Turkish text gave a Turkish visitor the raw message, not the English one
+                message = AddServerProperty("customerSite", "disallowedIPAddressMessage", "en::Sorry, {0} is blocked||tr::");
+                context = await site.Server.SendAsync(c =>
+                {
+                    c.Request.Path = "/QlmRegistration/Register";
+                    c.Request.QueryString = new QueryString($"?is_productid=1&is_majorversion=1&is_minorversion=0&is_email={email}");
+                    c.Request.Headers.AcceptLanguage = "tr-TR";
+                    c.Connection.RemoteIpAddress = IPAddress.Parse("203.0.113.7");
+                });
+                Assert.Contains("<string>Sorry, 203.0.113.7 is blocked</string>", await new StreamReader(context.Response.Body).ReadToEndAsync());
             }
             finally
             {
-                ServerDb.Scalar("DELETE FROM ServerProperties WHERE ID IN (@a, @b)", ("@a", noAuthentication), ("@b", property));
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE ID IN (@a, @b, @c)", ("@a", noAuthentication), ("@b", property), ("@c", message));
             }
         }
 
