@@ -277,10 +277,10 @@ namespace QlmRestService
                 // date field name matches none of the three options, so the interval is huge and
                 // the row never blocks unless the cooldown is 0 or less.
                 TimeSpan interval = DateTime.Now - referenceDate;
-                // Only whole days count: with a cooldown of 30 days, a trial referenced 29 days
+                // The whole span counts: with a cooldown of 30 days, a trial referenced 29 days
                 // and 23 hours ago still blocks, and one referenced exactly 30 days ago no longer
                 // does.
-                if (interval.Days >= minDaysBetweenTrials)
+                if (interval.TotalDays >= minDaysBetweenTrials)
                 {
                     return false;
                 }

@@ -319,6 +319,22 @@ namespace Qlm.Tests.Server
             var atOnce = await ServerDb.AtOnce("LicenseKeys", () => Task.WhenAll(Array.ConvertAll(new[] { first, second }, k => Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                 "\",\"pcid\":\"PCC-" + product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"))));
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(string.Concat(atOnce.Result), "<pckey>[A-Z0-9]+</pckey>"));
+
+            // Session 47: with 0 days between trials counted from the expiry, a computer's trial ending in 10 hours still refuses a
+            // second (the span's Days, -0.4 truncated to 0, passed it, where one ending in 48 hours refused it).
+            ServerDb.SetProperty("ServerPropSection_Registration", "ServerPropName_MinDaysBetweenTrials", "0");
+            ServerDb.SetProperty("ServerPropSection_Registration", "ServerPropName_MinDaysBetweenTrialsDateField", "ServerPropValue_MinDaysBetweenTrialsDateField_SubExpDate");
+            (first, second) = (XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim(),
+                XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim());
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
+            foreach (string k in new[] { first, second })
+            {
+                reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"PCD-" + product +
+                    "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}");
+                ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=NOW() + INTERVAL 10 HOUR WHERE ActivationKey=@a", ("@a", first));
+            }
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('ServerPropName_MinDaysBetweenTrials', 'ServerPropName_MinDaysBetweenTrialsDateField')");
+            Assert.Contains("TrialExceeded", reply);
         });
 
         // Release: a key is released by the field the clients name ("ActivationKey"); a computer the key is not
