@@ -981,10 +981,10 @@ namespace QlmLicenseLib
             // The test runs on the resolved URL, not the raw argument, so an empty or partial
             // webServiceUrl is classified by whatever GetWebServiceUrl turns it into.
             var url = GetWebServiceUrl(webServiceUrl);
-            // A URL is routed to the REST server whenever the resolved URL contains "/api"
-            // anywhere, not just in the path. For example, ".../qlmservice/api" goes to REST,
-            // while ".../qlmservice.asmx" goes to SOAP.
-            var result = url.Contains("/api");
+            // A URL is routed to the REST server when the path of the resolved URL contains
+            // "/api". For example, ".../qlmservice/api" goes to REST, while ".../qlmservice.asmx"
+            // goes to SOAP, also on a host named "api.<domain>".
+            var result = Uri.TryCreate(url, UriKind.Absolute, out Uri uri) ? uri.AbsolutePath.Contains("/api") : url.Contains("/api");
             return result;
         }
 

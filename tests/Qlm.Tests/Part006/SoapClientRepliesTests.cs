@@ -39,6 +39,14 @@ namespace Qlm.Tests.Part006
                 c.Response.RedirectLocation = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + c.Request.RawUrl; c.Response.Close(); } });
             license.MobileAppLogin($"http://127.0.0.1:{port}/", "nobody", "wrong", "d1", "phone", false, out _, out message, out code);
             Assert.True(code == EServerErrorCode.Login_Error, code + " " + message);
+
+            // Session 47: the server on a host named api.* (reached here through a proxy that takes that name alone) is
+            // asked over SOAP at its SOAP address (any "/api" in the URL, the host's too, sent it as REST: no sign-in).
+            var proxy = System.Net.Http.HttpClient.DefaultProxy;
+            System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy(factory.ClientOptions.BaseAddress, false, new[] { "^(?!http://api\\.localhost)" });
+            try { license.MobileAppLogin($"http://api.localhost:{factory.ClientOptions.BaseAddress.Port}/", "nobody", "wrong", "d1", "phone", false, out _, out message, out code); }
+            finally { System.Net.Http.HttpClient.DefaultProxy = proxy; }
+            Assert.True(code == EServerErrorCode.Login_Error, code + " " + message);
         }
 
         // Job 12 over SOAP: the library's AnalyticsGetInfo reads the install of a key and computer. The server's message
