@@ -969,7 +969,9 @@ namespace QlmLicenseLib
                             if (toRemove.Contains("."))
                                 toRemove = string.Empty;
                         }
-                        redirectUrl = response.ResponseUri.AbsoluteUri.Replace(toRemove, "");
+                        redirectUrl = response.ResponseUri.AbsoluteUri;
+                        if (redirectUrl.EndsWith(toRemove, StringComparison.Ordinal))
+                            redirectUrl = redirectUrl.Substring(0, redirectUrl.Length - toRemove.Length);
                         redirectUrl = redirectUrl.TrimEnd('/');
                         if (useCaching)
                             cacheRedirectUrls.TryAdd(url.ToLower(), redirectUrl);
