@@ -969,7 +969,7 @@ namespace QlmLicenseLib
                             if (toRemove.Contains("."))
                                 toRemove = string.Empty;
                         }
-                        redirectUrl = response.ResponseUri.AbsoluteUri;
+                        redirectUrl = response.ResponseUri.AbsoluteUri.TrimEnd('/');
                         if (redirectUrl.EndsWith(toRemove, StringComparison.Ordinal))
                             redirectUrl = redirectUrl.Substring(0, redirectUrl.Length - toRemove.Length);
                         redirectUrl = redirectUrl.TrimEnd('/');

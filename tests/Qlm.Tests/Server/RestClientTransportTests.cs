@@ -31,18 +31,16 @@ namespace Qlm.Tests.Server
 
             // Session 47: the server moved into a folder whose name starts with "Ping" (the old address answers 301 there):
             // the library's redirect probe takes the new address whole (it cut every "/Ping": "...:port/PingLicensing/api"
-            // became "...:portLicensing/api", an invalid URL, and the release threw).
+            // became "...:portLicensing/api", an invalid URL, and the release threw). The front answers the path it got.
             int port = OnThisMachine.FreePort();
             using var front = new System.Net.HttpListener();
             front.Prefixes.Add($"http://127.0.0.1:{port}/");
             front.Start();
-            _ = System.Threading.Tasks.Task.Run(async () => { using var relay = new System.Net.Http.HttpClient(); while (true) { var c = front.GetContext();
-                if (!c.Request.RawUrl.StartsWith("/PingLicensing/")) { c.Response.StatusCode = 301; c.Response.RedirectLocation = $"http://127.0.0.1:{port}/PingLicensing{c.Request.RawUrl}"; c.Response.Close(); continue; }
-                var moved = new System.Net.Http.HttpRequestMessage(new System.Net.Http.HttpMethod(c.Request.HttpMethod), url.Replace("/api/v1/QlmApi", c.Request.RawUrl.Substring(14)));
-                if (c.Request.HasEntityBody) moved.Content = new System.Net.Http.StringContent(new System.IO.StreamReader(c.Request.InputStream).ReadToEnd(), System.Text.Encoding.UTF8, "application/json");
-                var reply = await relay.SendAsync(moved); c.Response.StatusCode = (int)reply.StatusCode; await reply.Content.CopyToAsync(c.Response.OutputStream); c.Response.Close(); } });
+            _ = System.Threading.Tasks.Task.Run(() => { while (true) { var c = front.GetContext(); if (!c.Request.RawUrl.StartsWith("/PingLicensing/")) {
+                c.Response.StatusCode = 301; c.Response.RedirectLocation = $"http://127.0.0.1:{port}/PingLicensing{c.Request.RawUrl}"; }
+                c.Response.Close(System.Text.Encoding.UTF8.GetBytes(c.Request.RawUrl), false); } });
             license.ReleaseLicense($"http://127.0.0.1:{port}/api/v1/QlmApi", "TEST-KEY", "PC1", out response);
-            Assert.Contains("<error>The license server has no license key.</error>", response);
+            Assert.Equal("/PingLicensing/api/v1/QlmApi/ReleaseKeyEx4", response);
         }
 
         // QlmCli's activation at library level: the library activates a key the server issued and gets its computer
