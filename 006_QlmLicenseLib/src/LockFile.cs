@@ -72,8 +72,7 @@ class LockFile : IDisposable
                     using (StreamReader sr = new StreamReader(_fileName))
                     {
                         string sLine = sr.ReadLine();
-                        var asLockInfo = sLine.Split(cSeperators);
-                        string sHostName = asLockInfo[0];
+                        string sHostName = sLine.Substring(0, sLine.LastIndexOfAny(cSeperators));
                         // Case-insensitive host match; the node's own lock is reused without
                         // waiting or rewriting.
                         if (string.Compare(sHostName, _hostName, true) == 0)
@@ -132,8 +131,8 @@ class LockFile : IDisposable
         {
             using (StreamWriter sw = new StreamWriter(_fileName))
             {
-                // The host name comes first because CheckLockFile splits on '@' and compares only
-                // the first part.
+                // The host name comes first: CheckLockFile takes all before the last '@' (the time
+                // holds none) as the host, so a node name may hold '@'.
                 sw.WriteLine("{0}@{1}", sNodeName, DateTime.Now.ToString());
             }
             bReturn = true;

@@ -241,6 +241,16 @@ public class WizardPagesTests
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             try { Assert.Equal("Activated Activated NoMoreLicenses", string.Join(" ", System.Array.ConvertAll(new[] { "A", "B", "C" }, n => seats.ActivateFloatingLicense(n, out _)))); }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+            // node A's release waits while node a@pc2 holds the store's lock (the lock's owner was read up to its first '@',
+            // so A took a@pc2's lock for its own, went in at once and deleted it)
+            string lockPath = System.IO.Path.Combine(folder, "qlm.lck");
+            var holder = (System.IDisposable)System.Activator.CreateInstance(typeof(QlmLicenseLib.QlmLicense).Assembly.GetType("LockFile"),
+                BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new object[] { lockPath, "a@pc2" }, null);
+            var release = System.Threading.Tasks.Task.Run(() => seats.ReleaseFloatingLicense("A", out _));
+            Assert.False(release.Wait(1000));
+            Assert.True(System.IO.File.Exists(lockPath));
+            holder.Dispose();
+            Assert.True(release.Result);
             // shown, a store that fails its test (SQL Server, nothing listening): the wizard's Next reads Next, enabled. The
             // page passes the pages' base's Next text, which started null, so the button kept "Close" (the hidden EULA page's).
             ((QlmWizardPage)page).ShowPage();
