@@ -71,14 +71,15 @@ namespace QlmRestService
                     }
 
                     // Trials are counted across the current keys, the history table and the
-                    // activation log view. A trial that appears in more than one source is counted
-                    // once per source, so one trial can add more than one.
+                    // activation log view. A trial that appears in more than one source, or more
+                    // than once in one, is counted once (by its key).
                     int numberOfTrialsWithinMinimumDays = 0;
+                    HashSet<string> countedTrialKeys = new HashSet<string>();
                     if (licensesPerComputerID != null && licensesPerComputerID.Rows.Count > 0)
                     {
                         foreach (LicenseKeysDs.LicenseKeysRow licenseKeyRow in licensesPerComputerID)
                         {
-                            if (IsTrialBlockedByLicense(licenseKeyRow, countRevokedTrials, minDaysBetweenTrials, minimumDaysBetweenTrialsDateField))
+                            if (IsTrialBlockedByLicense(licenseKeyRow, countRevokedTrials, minDaysBetweenTrials, minimumDaysBetweenTrialsDateField) && countedTrialKeys.Add(licenseKeyRow.ActivationKey))
                             {
                                 numberOfTrialsWithinMinimumDays++;
                             }
@@ -103,7 +104,7 @@ namespace QlmRestService
                     {
                         foreach (LicenseKeysHistoryDs.LicenseKeysHistoryRow licenseKeyRow in licensesHistoryPerComputerID)
                         {
-                            if (IsTrialBlockedByHistory(licenseKeyRow, countRevokedTrials, minDaysBetweenTrials, minimumDaysBetweenTrialsDateField))
+                            if (IsTrialBlockedByHistory(licenseKeyRow, countRevokedTrials, minDaysBetweenTrials, minimumDaysBetweenTrialsDateField) && countedTrialKeys.Add(licenseKeyRow["ActivationKey"].ToString()))
                             {
                                 numberOfTrialsWithinMinimumDays++;
                             }
@@ -136,7 +137,7 @@ namespace QlmRestService
                             {
                                 LicenseKeysDs.LicenseKeysRow licenseRow = licenseInfo[0];
                                 // This entry may already appear on the list of trials
-                                if (licenseRow.ProductID == productID && IsTrialBlockedByLicense(licenseRow, countRevokedTrials, minDaysBetweenTrials, minimumDaysBetweenTrialsDateField))
+                                if (licenseRow.ProductID == productID && IsTrialBlockedByLicense(licenseRow, countRevokedTrials, minDaysBetweenTrials, minimumDaysBetweenTrialsDateField) && countedTrialKeys.Add(licenseRow.ActivationKey))
                                 {
                                     numberOfTrialsWithinMinimumDays++;
                                 }

@@ -299,6 +299,16 @@ namespace Qlm.Tests.Server
             foreach (string k in new[] { seats, key })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client3, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"PCB-" +
                     product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
+            // Session 47: so is a second trial where the first was released and activated again on that computer (its key row
+            // and its history row were each counted: TrialExceeded with two allowed)
+            var (once, next) = (XDocument.Parse(await Post(client3, "IssueActivationKey", IssueJson(product))).Root.Value.Trim(),
+                XDocument.Parse(await Post(client3, "IssueActivationKey", IssueJson(product))).Root.Value.Trim());
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", once), ("@b", next));
+            string again = "{\"eActivationKey\":\"" + once + "\",\"pcid\":\"PCE-" + product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}";
+            await Post(client3, "ActivateKeyEx", again);
+            await Post(client3, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + once + "\",\"computerID\":\"PCE-" + product + "\"}");
+            await Post(client3, "ActivateKeyEx", again);
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client3, "ActivateKeyEx", again.Replace(once, next)));
 
             // Session 25 (review): with one trial allowed, Jürgen-PC and Jurgen-PC are not refused their first trials for each other's
             // or Jùrgen-PC's in the key history (keys and history compared computer IDs without accents, as the log did: TrialExceeded).
