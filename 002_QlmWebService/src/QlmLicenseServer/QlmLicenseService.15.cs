@@ -436,8 +436,7 @@ namespace QlmLicenseServer
                 //
                 if (licenseID == -1)
                 {
-                    // Several rows may match the key and computer. The count is not used
-                    // afterwards.
+                    // Several rows may match the key and computer.
                     numDeleted = qlmLicenseKeysHistoryTableAdapter.DeleteOneRecord(deActivationKey, computerID);
                 }
                 else
@@ -448,8 +447,9 @@ namespace QlmLicenseServer
                 CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter qlmLicenseKeysTableAdapter = new CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter();
                 SqlUtils.SetAdapterConnection(qlmLicenseKeysTableAdapter.Connection, qlmContext.ConnectionString);
 
-                // We need to decrement the usage count.
-                qlmLicenseKeysTableAdapter.DecrementReleaseCount(deActivationKey);
+                // We need to decrement the usage count (when a row went).
+                if (numDeleted > 0)
+                    qlmLicenseKeysTableAdapter.DecrementReleaseCount(deActivationKey);
 
                 isOutput.WriteResult(string.Format(QlmRestService.QlmLicenseServiceRest.GetResource(StringTable.GetResourceString(307836)), StringTable.GetResourceString(307796), deActivationKey, computerID));
 

@@ -368,6 +368,9 @@ namespace Qlm.Tests.Server
             // Session 20: the release's history row keeps the key's end date as SubscriptionExpiryDate, which the trial count's
             // cooldown reads (it went to UpgradeEligibilityDate, which nothing reads).
             Assert.Equal(new DateTime(2030, 1, 1), ServerDb.Scalar("SELECT DATE(SubscriptionExpiryDate) FROM LicenseKeysHistory WHERE ActivationKey=@k", ("@k", key)));
+            // Session 47: a delete that finds no history row (another computer's) leaves the key's release count (lowered all the same)
+            await Post(client, "DeleteLicenseFromHistoryTable", "{\"eActivationKey\":\"" + key + "\",\"computerID\":\"PC-ELSEWHERE\"}");
+            Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT ReleaseCount FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));
             // Session 29: deleted from the history by key and computer, each of their rows goes, as part 009's copy of the first
             // commit's statement deletes them (the written one took one row, LIMIT 1)
             ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID) VALUES (@k, @pc)", ("@k", key), ("@pc", "PC-" + product));
