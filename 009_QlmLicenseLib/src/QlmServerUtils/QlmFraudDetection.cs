@@ -1388,7 +1388,7 @@ namespace QlmServerUtils
 							try
 							{
 								System.Data.DataRow row = ds.Tables[0].Rows[0];
-								if (!row.IsNull("UserID")) userId = (int)row["UserID"];
+								userId = (int)row["UserID"];
 								availableLicenses = (int)row["AvailableLicenses"];
 								numLicenses = (int)row["NumLicenses"];
 								if (!row.IsNull("ComputerID"))
@@ -1428,7 +1428,7 @@ namespace QlmServerUtils
 								// The seat counts always come from LicenseKeys, while the returned
 								// dataset stays the ActivationLog rows used for counting machines.
 								System.Data.DataRow currentRow = licKeyDs.Tables[0].Rows[0];
-								if (!currentRow.IsNull("UserID")) userId = (int)currentRow["UserID"];
+								userId = (int)currentRow["UserID"];
 								availableLicenses = (int)currentRow["AvailableLicenses"];
 								numLicenses = (int)currentRow["NumLicenses"];
 							}

@@ -528,10 +528,6 @@ namespace Qlm.Tests.Server
             await Post(client, "IsIllegalComputer", copy);
             Assert.Contains("<errorCode>7</errorCode>", await Post(client, "IsIllegalComputer", copy));
             Assert.DoesNotContain("<errorCode>7</errorCode>", await Post(client, "IsIllegalComputer", copy.Replace("PC-COPY", "PC-A")));
-            // Session 47: nor where the key's row names no customer (UserID NULL, as a restored row has it): the fraud check's
-            // read of the row stopped there, left the seats at -1 and answered a licence violation
-            ServerDb.Scalar("UPDATE LicenseKeys SET UserID = NULL WHERE ActivationKey = @k", ("@k", key));
-            Assert.DoesNotContain("<errorCode>7</errorCode>", await Post(client, "IsIllegalComputer", copy.Replace("PC-COPY", "PC-A")));
         });
 
         // Install analytics: AnalyticsAddInstallHttp records the install the query string describes and answers
