@@ -278,7 +278,7 @@ namespace QlmRestService
 
             return serverErrorCode;
         }
-        private static bool GetMultipleActivationsKeyLicenseInfo(QlmContext qlmContext, string activationKey, string pcid, ref QlmLicenseLib.ILicenseInfo licenseInfo, ref string errorMsg)
+        private static bool GetMultipleActivationsKeyLicenseInfo(QlmContext qlmContext, string activationKey, string pcid, ref QlmLicenseLib.ILicenseInfo licenseInfo, ref string errorMsg, int majorVersion, int minorVersion)
         {
             bool ret = false;
             try
@@ -305,9 +305,19 @@ namespace QlmRestService
                 if (rows.Count > 0)
                 {
                     licenseInfo = new QlmLicenseLib.LicenseInfo();
-                    // If several activation rows match the key and computer ID, only the first one
-                    // is used.
-                    licenseInfo.Initialize(rows[0]);
+                    // If several activation rows match the key and computer ID (one per product version
+                    // when several versions may be on one system), the one of the version asked for is used, else the first.
+                    DataRow versionRow = rows[0];
+                    foreach (DataRow r in rows)
+                    {
+                        QlmLicenseLib.QlmLicense keyLicense = new QlmLicenseLib.QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+                        if (QlmDbUtils.FindProduct(qlmContext, GetProductMgr(qlmContext), Convert.ToString(r["ComputerKey"]), pcid, keyLicense) != null && keyLicense.MajorVersion == majorVersion && keyLicense.MinorVersion == minorVersion)
+                        {
+                            versionRow = r;
+                            break;
+                        }
+                    }
+                    licenseInfo.Initialize(versionRow);
                     ret = true;
                 }
             }

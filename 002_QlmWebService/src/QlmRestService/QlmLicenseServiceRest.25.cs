@@ -439,7 +439,7 @@ namespace QlmRestService
             ILicenseInfo licInfo = null;
             // A match means this key was already activated on this computer ID, so this request is
             // a repeat on the same machine rather than a new one.
-            if (GetMultipleActivationsKeyLicenseInfo(qlmContext, lickey, computerID, ref licInfo, ref errorMessage) == false)
+            if (GetMultipleActivationsKeyLicenseInfo(qlmContext, lickey, computerID, ref licInfo, ref errorMessage, majorVersion, minorVersion) == false)
             {
                 // Did not found the key on the local
                 LogEvent(qlmContext, Res_Activation, 5175,

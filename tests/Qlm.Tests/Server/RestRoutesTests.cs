@@ -287,6 +287,18 @@ namespace Qlm.Tests.Server
             Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(replies, "<pckey>[A-Z0-9]+</pckey>").Count);
             Assert.Contains("<errorCode>" + (int)QlmLicenseLib.EServerErrorCode.License_ExceededMaxActivationsPerSystem + "</errorCode>", replies);
 
+            // Session 47: with several versions allowed on one system, a 3-seat key activated on one computer for 1.0, then twice
+            // for 2.0, takes two seats (the computer's row was the first found, 1.0's: each 2.0 activation took another seat).
+            using var versions = ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00", "allowMultipleProductVersionsOnSameSystem", "true");
+            using var client4 = versions.CreateClient();
+            key = XDocument.Parse(await Post(client4, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1",
+                "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
+            ServerDb.Scalar("UPDATE LicenseKeys SET MaintenanceRenewalDate='2024-06-01' WHERE ActivationKey=@k", ("@k", key));
+            foreach (int major in new[] { 1, 2, 2 })
+                Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client4, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC7-" +
+                    product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":" + major + ",\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}"));
+            Assert.Equal("1", ServerDb.Scalar("SELECT AvailableLicenses FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))?.ToString());
+
             // Session 25: with two trials allowed per computer, a 3-seat trial of this product of two versions and a second trial
             // are activated on one computer (the activation log's view joined each version's row: one trial counted twice).
             using var twoTrials = ServerHost.Create("encryptArgs", "false", "defaultQlmVersion", "6.0.00",
