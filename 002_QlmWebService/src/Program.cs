@@ -82,6 +82,8 @@ builder.Services.Configure<IdentityOptions>(options =>
 
 // Register PasswordPolicyService
 builder.Services.AddScoped<PasswordPolicyService>();
+// The membership hasher (as the portal's start): a password the portal's migration converted is checked, not thrown on
+builder.Services.AddScoped<IPasswordHasher<QlmIdentityUser>, MembershipPasswordHasher<QlmIdentityUser>>();
 #if DEBUG
 builder.Services.AddDatabaseDeveloperPageExceptionFilter();
 #endif

@@ -47,6 +47,14 @@ namespace Qlm.Tests.Part002
                 Assert.Contains("AuthenticationSucceeded", reply);
                 // Session 26: LogIn takes the right password
                 Assert.Contains("<result>" + name + "</result>", QlmLicenseWebServiceExtensions.LogIn(license, url, name, "Pw-" + name + "!9"));
+                // Session 47: a user whose old membership password the portal's migration converted ($MEMBERSHIP$v1$, SHA1 of salt
+                // and password) was refused by LogIn and AuthenticateUser with that password (Identity's default hasher threw on it).
+                byte[] salt = Guid.NewGuid().ToByteArray();
+                byte[] hash = System.Security.Cryptography.SHA1.HashData(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(salt,
+                    System.Text.Encoding.Unicode.GetBytes("Membership1!"))));
+                ServerDb.Scalar("UPDATE AspNetUsers SET PasswordHash=@h WHERE UserName=@n", ("@h", QlmServerUtils.MembershipPasswordHasher<
+                    QlmServerUtils.QlmIdentityUser>.WrapMembershipHash(Convert.ToBase64String(hash), Convert.ToBase64String(salt))), ("@n", name));
+                Assert.Contains("<result>" + name + "</result>", QlmLicenseWebServiceExtensions.LogIn(license, url, name, "Membership1!"));
             }
             finally
             {
