@@ -49,6 +49,7 @@ public class Program
             options.SignIn.RequireConfirmedAccount = false;
             PasswordPolicyService.ConfigurePasswordOptions(options, passwordPolicy);
         }).AddEntityFrameworkStores<QlmIdentityDbContext>().AddDefaultTokenProviders();
+        _ = webApplicationBuilder.Services.AddScoped<IPasswordHasher<QlmIdentityUser>, MembershipPasswordHasher<QlmIdentityUser>>(); // converted membership passwords
         WebApplication webApplication = webApplicationBuilder.Build();
         string text = webApplicationBuilder.Configuration["AppSettings:PathBase"];
         if (!string.IsNullOrEmpty(text))

@@ -369,6 +369,17 @@ namespace Qlm.Tests.Part009
                 ("PreviousPassword", "Old-pass1!"), ("NewPassword", "New-pass3!"), ("ConfirmNewPassword", "New-pass3!"));
 
             Assert.True(await CheckAndDeleteUser(name, "New-pass3!"), page);
+            // Session 47 (review): a customer whose membership password the portal's migration converted ($MEMBERSHIP$v1$) was
+            // refused with the right previous password ("Password update failed": Identity's default hasher threw on it).
+            name = await CreateUser("Old-pass1!");
+            byte[] salt = Guid.NewGuid().ToByteArray();
+            string hash = Convert.ToBase64String(System.Security.Cryptography.SHA1.HashData(salt.Concat(Encoding.Unicode.GetBytes("Membership1!")).ToArray()));
+            ServerDb.Scalar("UPDATE AspNetUsers SET PasswordHash=@h WHERE UserName=@n",
+                ("@h", MembershipPasswordHasher<QlmIdentityUser>.WrapMembershipHash(hash, Convert.ToBase64String(salt))), ("@n", name));
+            page = await CustomerSite.PostForm(client, "/QlmUpdatePassword", ("EmailAddress", name + "@example.org"),
+                ("PreviousPassword", "Membership1!"), ("NewPassword", "New-pass3!"), ("ConfirmNewPassword", "New-pass3!"));
+            Assert.DoesNotContain("Password update failed.", page);
+            Assert.True(await CheckAndDeleteUser(name, "New-pass3!"), page);
         }
 
         // Update the password: two different new passwords are refused before any account is touched.
