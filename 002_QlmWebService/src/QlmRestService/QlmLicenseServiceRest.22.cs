@@ -329,7 +329,7 @@ namespace QlmRestService
                     }
 
                     // Create an organization and associate it to the customer
-                    if (ci.OrganizationID == -2)
+                    if (ci.OrganizationID == -2 && (customerID == -2 || updateIfExists))
                     {
                         LogEvent(qlmContext, "QlmRestApi", 9326, QlmEventType.Information, "AddNewUser", string.Empty, string.Format("Organization set to autocreate for company {0} and email {1}", ci.Company, ci.Email));
                         // Organizations are auto-created only when a company name is present and

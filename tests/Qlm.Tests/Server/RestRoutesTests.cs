@@ -513,6 +513,12 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("UPDATE CustomerOrganizations SET Domains = @d WHERE OrganizationID = @c", ("@d", "%@mail" + first + ".org"), ("@c", first + 3));
             await Post(client, "AddUser", "{\"customerName\":\"Ivy\",\"eCustomerEmail\":\"ivy@MAIL" + first + ".ORG\"}");
             Assert.Equal((first + 3).ToString(), ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "ivy@MAIL" + first + ".ORG"))?.ToString());
+            client.DefaultRequestHeaders.Remove("X-QLM-Culture");
+            // Session 47: an existing customer added again with -2 (make an organisation) is refused (1901), yet the
+            // organisation was made, with that customer, no member of it, as its contact
+            Assert.Contains("1901", await Post(client, "AddUserEx3", "{\"customerName\":\"Ann\",\"eCustomerEmail\":\"" + email +
+                "\",\"customerCompany\":\"Made" + first + "\",\"updateIfExists\":false,\"organizationID\":-2}"));
+            Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM CustomerOrganizations WHERE OrganizationName = @n", ("@n", "Made" + first))));
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
