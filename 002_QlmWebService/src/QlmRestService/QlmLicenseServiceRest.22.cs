@@ -328,8 +328,9 @@ namespace QlmRestService
                         LogEvent(qlmContext, "QlmRestApi", 9325, QlmEventType.Information, "AddNewUser", string.Empty, string.Format("Found organization {0} for company {1} and email {2}", ci.OrganizationID, ci.Company, ci.Email));
                     }
 
+                    bool mayUpdate = updateIfExists && (QlmUserGroup.Compare(existingAffiliate, ci.CreatedByAffiliate) || string.Compare(ci.CreatedByAffiliate, "none", true) == 0 || string.IsNullOrEmpty(ci.CreatedByAffiliate));
                     // Create an organization and associate it to the customer
-                    if (ci.OrganizationID == -2 && (customerID == -2 || updateIfExists))
+                    if (ci.OrganizationID == -2 && (customerID == -2 || mayUpdate))
                     {
                         LogEvent(qlmContext, "QlmRestApi", 9326, QlmEventType.Information, "AddNewUser", string.Empty, string.Format("Organization set to autocreate for company {0} and email {1}", ci.Company, ci.Email));
                         // Organizations are auto-created only when a company name is present and
@@ -399,7 +400,7 @@ namespace QlmRestService
                             // An update is allowed when the affiliates match, or when the caller
                             // gives no affiliate or "none". A different named affiliate falls
                             // through to the "already exists" error.
-                            if (QlmUserGroup.Compare(existingAffiliate, ci.CreatedByAffiliate) || string.Compare(ci.CreatedByAffiliate, "none", true) == 0 || string.IsNullOrEmpty(ci.CreatedByAffiliate))
+                            if (mayUpdate)
                             {
                                 LogEvent(qlmContext, "QlmRestApi", 9575, QlmEventType.Information, "AddNewUser", string.Empty, string.Format("Preparing to update customerID {0}.", customerID));
 

@@ -519,6 +519,10 @@ namespace Qlm.Tests.Server
             Assert.Contains("1901", await Post(client, "AddUserEx3", "{\"customerName\":\"Ann\",\"eCustomerEmail\":\"" + email +
                 "\",\"customerCompany\":\"Made" + first + "\",\"updateIfExists\":false,\"organizationID\":-2}"));
             Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM CustomerOrganizations WHERE OrganizationName = @n", ("@n", "Made" + first))));
+            // (so was one with update on from another affiliate, which may not update it)
+            Assert.Contains("1901", await Post(client, "AddUserEx3", "{\"customerName\":\"Ann\",\"eCustomerEmail\":\"" + email +
+                "\",\"customerCompany\":\"Made" + first + "\",\"affiliateID\":\"Other" + first + "\",\"updateIfExists\":true,\"organizationID\":-2}"));
+            Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM CustomerOrganizations WHERE OrganizationName = @n", ("@n", "Made" + first))));
         });
 
         // Validate: a computer the illegal-computer list holds for the key is reported as illegal.
