@@ -472,6 +472,11 @@ public class WizardTests
                 string email = string.Empty;
                 wizard.license.ReadKeysEx(ref activationKey, ref computerKey, ref email);
                 Assert.Equal("jane@example.test", email);
+                // activated once, another trial is asked for only when the host allows multiple trial key requests
+                while (asked.TryDequeue(out _)) { }
+                wizard.QlmAllowMultipleTrialKeyRequests = true;
+                ((wizardPageRegisterUser)Field(wizard, "registerUserPage")).RequestTrialLicense(ref result);
+                Assert.Contains("/api/v1/QlmApi/ActivateKey", asked);
             }
             finally
             {

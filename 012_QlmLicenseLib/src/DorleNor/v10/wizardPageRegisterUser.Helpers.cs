@@ -47,7 +47,7 @@ namespace DorleNor.v10
         internal string UserData3 { get; set; } = string.Empty;
         internal string AdditionalParameters { get; set; } = string.Empty;
         internal string ProductEdition { get; set; } = string.Empty;
-        internal bool AllowReactivation { get; set; }
+        internal bool AllowReactivation => allowMultipleTrialKeyRequests;
         internal bool AutoActivate { get; set; }
         /// <summary>Registration alone: no trial key is made after the user registers.</summary>
         internal bool RegisterOnly => !generateTrialKeyAfterUserRegistration;
