@@ -240,7 +240,7 @@ namespace QlmPaypalIpn
                 string quantity = string.Empty;
                 string urlArgs = string.Empty;
                 string itemName = string.Empty;
-                if (string.IsNullOrEmpty(RequestValue(context, "item_number1")) && string.IsNullOrEmpty(RequestValue(context, "item_name2")))
+                if (string.IsNullOrEmpty(RequestValue(context, "item_number1")))
                 {
                     logApplicationEvent(CompName, 155, EventType.Information, "ProcessTransaction", callingUser, "Parse Single Item");
                     urlArgs = GetProductArgument(context);

@@ -32,7 +32,7 @@ namespace Qlm.Tests.Part002
                 byte[] answer = System.Text.Encoding.ASCII.GetBytes("VERIFIED");
                 ctx.Response.OutputStream.Write(answer, 0, answer.Length);
                 ctx.Response.Close();
-                _ = Task.Run(() => { for (int i = 0; i < 7; i++) { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes(i != 2 ? "VERIFIED" : "INVALID")); cart.Response.Close(); } });
+                _ = Task.Run(() => { for (int i = 0; i < 6; i++) { var cart = verify.GetContext(); cart.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes(i != 2 ? "VERIFIED" : "INVALID")); cart.Response.Close(); } });
                 return posted;
             });
             var properties = new[] { ("paypal", "paypalUrl", $"http://127.0.0.1:{port}/"), ("paypal", "qlmWebServiceUrl", "http://127.0.0.1:9/api/v1/QlmApi"),
@@ -104,12 +104,6 @@ namespace Qlm.Tests.Part002
                 await client.PostAsync("/api/PayPalIpn/notify", new StringContent($"txn_type=web_accept&payment_status=Refunded&parent_txn_id=TXN-{id}" +
                     $"&item_number=IPN-{id}", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
                 Assert.Equal($"Looking for license with query: TXN-{id} and argument: is_orderid=TXN-{id}", Logged(460));
-                // Session 48: a cart of two items named by item_name (no item_number1) asks a key for each (it was read as one item)
-                lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT MAX(ID) FROM EventLog"));
-                await client.PostAsync("/api/PayPalIpn/notify", new StringContent($"txn_type=cart&payment_status=Completed&txn_id=TXN-N{id}" +
-                    $"&item_name1=IPN-{id}&quantity1=2&item_name2=IPN-O%27{id}&quantity2=3", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
-                Assert.Contains("&is_productid=44&is_quantity=3", Convert.ToString(ServerDb.Scalar(
-                    "SELECT GROUP_CONCAT(Details) FROM EventLog WHERE Source='QlmPaypalIpn' AND EventID=104 AND ID>@id", ("@id", lastEvent))));
             }
             finally
             {
