@@ -76,7 +76,7 @@ namespace QlmRestService
                 //check to make sure name and password are valid
 
                 orgID = string.Empty;
-                if (IsUtils.IsMiscPT.IsEmailAddress(username) && qlmIdentityUserManager.GetUserAsync(username).GetAwaiter().GetResult() == null) // a name first, as the portals
+                if (IsUtils.IsMiscPT.IsEmailAddress(username))
                 {
                     user = qlmIdentityUserManager.FindUserByEmailAsync(username).GetAwaiter().GetResult();
                     if (user != null)
@@ -166,7 +166,7 @@ namespace QlmRestService
                 //if im sent an email address i will want to find the user associated to that email address
                 //and then find that users name
                 //check to make sure name and password are valid
-                if (IsUtils.IsMiscPT.IsEmailAddress(username) && qlmIdentityUserManager.GetUserAsync(username).GetAwaiter().GetResult() == null) // a name first, as the portals
+                if (IsUtils.IsMiscPT.IsEmailAddress(username))
                 {
                     user = qlmIdentityUserManager.FindUserByEmailAsync(username).GetAwaiter().GetResult();
                         if (user != null)

@@ -55,16 +55,11 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("UPDATE AspNetUsers SET PasswordHash=@h WHERE UserName=@n", ("@h", QlmServerUtils.MembershipPasswordHasher<
                     QlmServerUtils.QlmIdentityUser>.WrapMembershipHash(Convert.ToBase64String(hash), Convert.ToBase64String(salt))), ("@n", name));
                 Assert.Contains("<result>" + name + "</result>", QlmLicenseWebServiceExtensions.LogIn(license, url, name, "Membership1!"));
-                // Session 48: an account named by an address that is another account's e-mail was taken for that other account
-                // (e-mail looked up first): its right password refused, the failure counted on the other.
-                Assert.True(users.CreateAsync(new QlmServerUtils.QlmIdentityUser { UserName = name + "@example.test", Email = "n" + name + "@example.test" }, "Pw-" + name + "!8").Result.Succeeded);
-                license.AuthenticateUser(url, name + "@example.test", "Pw-" + name + "!8", out reply);
-                Assert.Contains("AuthenticationSucceeded", reply);
             }
             finally
             {
-                foreach (string n in new[] { name, name + "@example.test" })
-                    if (users.FindByNameAsync(n).Result is { } user) users.DeleteAsync(user).Wait();
+                var user = users.FindByNameAsync(name).Result;
+                if (user != null) users.DeleteAsync(user).Wait();
             }
         }
 

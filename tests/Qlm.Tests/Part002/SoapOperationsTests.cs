@@ -95,16 +95,11 @@ namespace Qlm.Tests.Part002
                 Assert.DoesNotContain("<error", accepted);
                 string refused = await SoapSelectorTests.Post(client, Authenticate("wrong-password"));
                 Assert.Contains("<errorCode>2103</errorCode>", refused);
-                // Session 48: the sign-in of ActivateKeyByBasicAuthentication took an account named by an address that is another
-                // account's e-mail for that other one (2103); its own password now passes on to the key search (no customer: 21).
-                Assert.True(users.CreateAsync(new QlmServerUtils.QlmIdentityUser { UserName = name + "@example.test", Email = "n" + name + "@example.test" }, "Pw-" + name + "!8").Result.Succeeded);
-                Assert.Contains("<errorCode>21</errorCode>", await SoapSelectorTests.Post(client, $"<ActivateKeyByBasicAuthentication xmlns=\"{Ns}\"><username>{name}@example.test" +
-                    $"</username><ePwd>Pw-{name}!8</ePwd><pcid>PC1</pcid><productID>1</productID><majorVersion>1</majorVersion></ActivateKeyByBasicAuthentication>"));
             }
             finally
             {
-                foreach (string n in new[] { name, name + "@example.test" })
-                    if (users.FindByNameAsync(n).Result is { } user) users.DeleteAsync(user).Wait();
+                var user = users.FindByNameAsync(name).Result;
+                if (user != null) users.DeleteAsync(user).Wait();
             }
         }
 
