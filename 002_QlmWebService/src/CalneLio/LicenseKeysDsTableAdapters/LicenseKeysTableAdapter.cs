@@ -313,6 +313,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters {
             } else {
                 this.DataAdapter.SelectCommand.Parameters[0].Value = ComputerKey;
             }
+            this.DataAdapter.SelectCommand.Parameters[1].Value = this.DataAdapter.SelectCommand.Parameters[0].Value;
             LicenseKeysDs.LicenseKeysDataTable dataTable = new LicenseKeysDs.LicenseKeysDataTable();
             this.DataAdapter.Fill(dataTable);
             return dataTable;
@@ -408,6 +409,7 @@ namespace CalneLio.LicenseKeysDsTableAdapters {
             } else {
                 this.DataAdapter.SelectCommand.Parameters[0].Value = ComputerKey;
             }
+            this.DataAdapter.SelectCommand.Parameters[1].Value = this.DataAdapter.SelectCommand.Parameters[0].Value;
             LicenseKeysDs.LicenseKeysDataTable dataTable = new LicenseKeysDs.LicenseKeysDataTable();
             this.DataAdapter.Fill(dataTable);
             return dataTable;
