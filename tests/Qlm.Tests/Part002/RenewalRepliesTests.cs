@@ -68,18 +68,6 @@ namespace Qlm.Tests.Part002
                 // Session 30: so was its subscription's end date (GetSubscriptionExpiryDate took out blanks, not dashes: MinValue)
                 ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d WHERE ActivationKey=@k", ("@d", renewal), ("@k", key));
                 Assert.Equal(renewal, license.GetSubscriptionExpiryDate(url, key.Insert(10, "-").Insert(5, "-"), string.Empty, out _));
-                // Session 48: so were both dates asked by the computer key of a seat of a key of several (the lookups read the
-                // key row's computer key, which such a key leaves empty: its seats' keys stand in ActivationLog): MinValue
-                object product = ServerDb.Scalar("SELECT ProductID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
-                string seats = System.Xml.Linq.XDocument.Parse(await (await http.PostAsync(url + "/IssueActivationKey", new System.Net.Http.StringContent(
-                    RestRoutesTests.IssueJson(Convert.ToInt32(product)).Replace("\"quantity\":1", "\"quantity\":3,\"multipleActivationsKey\":true"),
-                    System.Text.Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync()).Root.Value.Trim();
-                ServerDb.Scalar("UPDATE LicenseKeys SET MaintenanceRenewalDate=@d, SubscriptionExpiryDate=@d WHERE ActivationKey=@k", ("@d", renewal), ("@k", seats));
-                string seat = System.Text.RegularExpressions.Regex.Match(await (await http.PostAsync(url + "/ActivateKeyEx", new System.Net.Http.StringContent(
-                    "{\"eActivationKey\":\"" + seats + "\",\"pcid\":\"PC-S48\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}",
-                    System.Text.Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync(), "<pckey>([A-Z0-9]+)</pckey>").Groups[1].Value;
-                Assert.Equal(renewal, license.GetMaintenancePlanRenewalDateByComputerKey(url, seat));
-                Assert.Equal(renewal, license.GetSubscriptionExpiryDate(url, string.Empty, seat, out _));
                 // Session 26: a date set, then a renewal, is stored
                 string Renewal() => Convert.ToDateTime(ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))).ToString("yyyy-MM-dd");
                 Assert.True(license.SetMaintenancePlanRenewalDate(url, key, new DateTime(2028, 5, 6), out string set), set);

@@ -52,12 +52,12 @@ namespace CalneLio.LicenseKeysDsTableAdapters
                     c[22] = Q(Sel + "ActivationKey = ?", 1);
                     c[23] = Q(Sel + "OrganizationID = ? AND ProductID = ? AND Disabled = 0 AND (SubscriptionExpiryDate IS NULL OR SubscriptionExpiryDate > ?)", 3);
                     c[24] = Q("SELECT ID, ActivationKey, MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey = ?", 1);
-                    c[25] = Q("SELECT ID, ActivationKey, MaintenanceRenewalDate FROM LicenseKeys WHERE ComputerKey = ? OR ActivationKey IN (SELECT ActivationKey FROM ActivationLog WHERE ComputerKey = ?)", 2);
+                    c[25] = Q("SELECT ID, ActivationKey, MaintenanceRenewalDate FROM LicenseKeys WHERE ComputerKey = ?", 1);
                     c[26] = Q(Sel + "OrderDate >= ? AND OrderDate <= ? AND LicenseModel = ? AND (ActivationCount IS NULL OR ActivationCount = 0)", 3);
                     c[28] = Q("SELECT ID, ActivationKey, Properties, ProductID, MajorVersion, MinorVersion FROM LicenseKeys WHERE ActivationKey = ?", 1);
                     c[29] = Q(Sel + "Disabled <> 0 AND OrderDate >= ? AND OrderDate <= ? AND NumLicenses <= 1", 2);
                     c[30] = Q("SELECT ID, ActivationKey, SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey = ?", 1);
-                    c[31] = Q("SELECT ID, ActivationKey, SubscriptionExpiryDate FROM LicenseKeys WHERE ComputerKey = ? OR ActivationKey IN (SELECT ActivationKey FROM ActivationLog WHERE ComputerKey = ?)", 2);
+                    c[31] = Q("SELECT ID, ActivationKey, SubscriptionExpiryDate FROM LicenseKeys WHERE ComputerKey = ?", 1);
                     c[32] = Q(Sel + "ComputerID = ? AND ComputerName = ? AND ProductID = ? AND ActivationKey <> ? AND LicenseModel = 2", 4);
                     c[33] = Q(Sel + "ComputerID = ? AND ProductID = ? AND ActivationKey <> ? AND LicenseModel = 2", 3);
                     commandCollection = c;

@@ -313,7 +313,6 @@ namespace CalneLio.LicenseKeysDsTableAdapters {
             } else {
                 this.DataAdapter.SelectCommand.Parameters[0].Value = ComputerKey;
             }
-            this.DataAdapter.SelectCommand.Parameters[1].Value = this.DataAdapter.SelectCommand.Parameters[0].Value;
             LicenseKeysDs.LicenseKeysDataTable dataTable = new LicenseKeysDs.LicenseKeysDataTable();
             this.DataAdapter.Fill(dataTable);
             return dataTable;
@@ -409,7 +408,6 @@ namespace CalneLio.LicenseKeysDsTableAdapters {
             } else {
                 this.DataAdapter.SelectCommand.Parameters[0].Value = ComputerKey;
             }
-            this.DataAdapter.SelectCommand.Parameters[1].Value = this.DataAdapter.SelectCommand.Parameters[0].Value;
             LicenseKeysDs.LicenseKeysDataTable dataTable = new LicenseKeysDs.LicenseKeysDataTable();
             this.DataAdapter.Fill(dataTable);
             return dataTable;
