@@ -40,6 +40,8 @@ namespace QlmServerUtils {
 		private static readonly object retryQueueLock = new object();
 		// The log's "last ID + 1" and its insert too: two posts answered at once took one ID.
 		private static readonly object logLock = new object();
+		// One instance resends the due rows at a time: events at once each read the same row and posted it again.
+		private static readonly object retryLock = new object();
 
 		#region Constructor
 
@@ -193,6 +195,7 @@ namespace QlmServerUtils {
 
 		public void RetryFailedRequests()
 		{
+			if (!System.Threading.Monitor.TryEnter(retryLock)) return;
 			try
 			{
 				TimeSpan interval;
@@ -257,6 +260,7 @@ namespace QlmServerUtils {
 			{
                 LogEvent("RetryFailedRequests", 20, QlmApp.EventType.Error, "RetryFailedRequests", callingUser, ex.Message);
 			}
+			finally { System.Threading.Monitor.Exit(retryLock); }
 		}
 
 		private void LogEntry(string webhookUrl, string jsonContent, int status, string response)

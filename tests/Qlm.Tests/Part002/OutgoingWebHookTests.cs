@@ -80,6 +80,10 @@ namespace Qlm.Tests.Part002
                 long logged = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook)));
                 await ServerDb.AtOnce("WebHooksLog", () => Task.WhenAll(Enumerable.Range(0, 5).Select(i => AddUser(client, i + second))));
                 Assert.Equal(logged + 5, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook))));
+                // Session 48: a queued post due when events came at once was resent by each of them (each read the same row)
+                ServerDb.Scalar("INSERT INTO WebHooksQueue (WebHookUrl, NumRetries, LastAttempt, Payload) VALUES (@u, 0, NOW() - INTERVAL 1 HOUR, @p)", ("@u", hook), ("@p", "{\"Due\":\"" + tag + "\"}"));
+                await ServerDb.AtOnce("WebHooksQueue", () => Task.WhenAll(Enumerable.Range(0, 6).Select(i => AddUser(client, i + "r" + second))));
+                Assert.Single(received, r => r.Contains("\"Due\":\"" + tag));
 
                 // Session 28: a subscriber that keeps one customer's post unanswered holds up no other customer's add (the
                 // post was sent under the lock that every add takes: the second add waited for the first one's subscriber)
