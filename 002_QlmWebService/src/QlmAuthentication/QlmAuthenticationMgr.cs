@@ -16,7 +16,7 @@ namespace QlmAuthentication
         public static string MicrosoftUserInfoUrl = "https://graph.microsoft.com/v1.0/me";
         public static string FacebookUserInfoUrl = "https://graph.facebook.com/me?fields=email";
 
-        /// <summary>The e-mail of the token's user (Google, Facebook: "email"; Microsoft: its sign-in's "userPrincipalName").
+        /// <summary>The e-mail of the token's user (Google, Facebook: "email"; Microsoft: "mail", else "userPrincipalName").
         /// Throws when the provider refuses the token or no provider of that kind can be asked.</summary>
         public string GetUserEmail(string accessToken, EAuthProvider authProvider)
         {
@@ -33,7 +33,7 @@ namespace QlmAuthentication
             using var response = client.Send(request);
             response.EnsureSuccessStatusCode();
             using var doc = JsonDocument.Parse(response.Content.ReadAsStream());
-            foreach (var name in new[] { "email", "userPrincipalName", "mail" })
+            foreach (var name in new[] { "email", "mail", "userPrincipalName" })
             {
                 if (doc.RootElement.TryGetProperty(name, out var v) && v.ValueKind == JsonValueKind.String && !string.IsNullOrEmpty(v.GetString()))
                     return v.GetString();

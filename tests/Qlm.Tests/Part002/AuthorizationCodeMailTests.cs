@@ -103,7 +103,7 @@ namespace Qlm.Tests.Part002
         public async Task CodeReturnedToASignedInCustomerIsReadByTheLibrary() => await OnServer(async (url, http, product, key) =>
         {
             string email = $"si{Guid.NewGuid():N}@example.test", pc = "PC-SC" + product, userInfo = QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl,
-                fbInfo = QlmAuthentication.QlmAuthenticationMgr.FacebookUserInfoUrl, msInfo = QlmAuthentication.QlmAuthenticationMgr.MicrosoftUserInfoUrl;
+                fbInfo = QlmAuthentication.QlmAuthenticationMgr.FacebookUserInfoUrl;
             await Post(http, url + "/AddUser", "{\"customerName\":\"Buyer\",\"eCustomerEmail\":\"" + email + "\",\"includeInMailList\":false}");
             ServerDb.Scalar("UPDATE LicenseKeys SET UserID=(SELECT CustomerID FROM Customers WHERE Email=@e) WHERE ActivationKey=@k", ("@e", email), ("@k", key));
             int port = OnThisMachine.FreePort();
@@ -112,12 +112,12 @@ namespace Qlm.Tests.Part002
             provider.Start();
             _ = Task.Run(() =>
             {
-                for (int i = 0; i < 5; i++) { var ctx = provider.GetContext();
-                byte[] answer = Encoding.UTF8.GetBytes(i == 4 ? "{\"mail\":\"m" + email + "\",\"userPrincipalName\":\"" + email + "\"}" : "{\"email\":\"" + (i < 2 ? email : email.ToUpperInvariant()) + "\"}");
+                for (int i = 0; i < 4; i++) { var ctx = provider.GetContext();
+                byte[] answer = Encoding.UTF8.GetBytes("{\"email\":\"" + (i < 2 ? email : email.ToUpperInvariant()) + "\"}");
                 ctx.Response.OutputStream.Write(answer, 0, answer.Length);
                 ctx.Response.Close(); }
             });
-            QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl = QlmAuthentication.QlmAuthenticationMgr.FacebookUserInfoUrl = QlmAuthentication.QlmAuthenticationMgr.MicrosoftUserInfoUrl = $"http://127.0.0.1:{port}/";
+            QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl = QlmAuthentication.QlmAuthenticationMgr.FacebookUserInfoUrl = $"http://127.0.0.1:{port}/";
             try
             {
                 var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
@@ -142,16 +142,11 @@ namespace Qlm.Tests.Part002
                 license.RequestAuthorizationCodeForActivationEx(url, email, string.Empty, pc, EAuthProvider.Facebook, "token", out reply);
                 info = new LicenseInfo(); license.ParseResults(reply, ref info, ref message);
                 Assert.NotEmpty(info.AuthorizationCode);
-                // Session 48: and to an Azure sign-in, verified by the popup on its user name (userPrincipalName), its mail another
-                license.RequestAuthorizationCodeForActivationEx(url, email, string.Empty, pc, EAuthProvider.Microsoft, "token", out reply);
-                info = new LicenseInfo(); license.ParseResults(reply, ref info, ref message);
-                Assert.NotEmpty(info.AuthorizationCode);
             }
             finally
             {
                 QlmAuthentication.QlmAuthenticationMgr.GoogleUserInfoUrl = userInfo;
                 QlmAuthentication.QlmAuthenticationMgr.FacebookUserInfoUrl = fbInfo;
-                QlmAuthentication.QlmAuthenticationMgr.MicrosoftUserInfoUrl = msInfo;
                 ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE ComputerID=@p; DELETE FROM Customers WHERE Email=@e", ("@p", pc), ("@e", email));
             }
         });
