@@ -105,10 +105,12 @@ namespace QlmUIUtils
 			List<string[]> mails = new List<string[]>();
 			if ((SendMailTo & SendToCustomer) != 0 && rows.Columns.Contains("Email"))
 			{
+				HashSet<string> mailed = new HashSet<string>();
 				foreach (DataRow row in rows.Rows)
 				{
 					string to = Convert.ToString(row["Email"]);
-					if (!string.IsNullOrWhiteSpace(to))
+					string key = rows.Columns.Contains("ActivationKey") ? Convert.ToString(row["ActivationKey"]) : string.Empty;
+					if (!string.IsNullOrWhiteSpace(to) && mailed.Add(to.Trim() + key.Trim()))
 					{
 						mails.Add(new[] { to, FormatRecords(rows, new[] { row }) });
 					}

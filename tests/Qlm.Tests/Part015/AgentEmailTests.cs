@@ -54,6 +54,15 @@ namespace Qlm.Tests.Part015
 			Assert.False(action.SendEmails(rows, out message));
 			listener.Stop();
 			Assert.Contains("RCPT TO:<next@example.test>", mail.Result);
+
+			// a record the query gives twice (same customer and key) is mailed once, as the first commit's mailer does
+			listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			Settings2.Default.SmtpPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+			mail = OnThisMachine.TakeOneMail(listener);
+			rows.Rows[0].ItemArray = rows.Rows[1].ItemArray;
+			Assert.True(action.SendEmails(rows, out message), message);
+			Assert.Equal("1 e-mail(s) sent", message);
 		}
 	}
 }
