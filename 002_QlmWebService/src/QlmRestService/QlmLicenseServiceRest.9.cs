@@ -351,7 +351,7 @@ namespace QlmRestService
 
 				// Affiliate id is -2 when the affiliate program is enabled and -1 otherwise.
 				int affiliateId = (GetServerProperty(qlmContext, "enableAffiliateProgram", true) ? -2 : -1);
-				bool allowCustomerInfoOverwrite = GetServerProperty(qlmContext, "allowCustomerInfoOverwrite", "true", true);
+				bool allowCustomerInfoOverwrite = GetServerProperty(qlmContext, "allowCustomerInfoOverwrite", true);
 				string encStr = string.Empty;
 				bool addedNewUser = false;
 

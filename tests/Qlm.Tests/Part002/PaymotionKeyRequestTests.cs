@@ -110,6 +110,13 @@ namespace Qlm.Tests.Part002
                 Assert.Equal(1L, ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE OrderID=@o", ("@o", "H-" + vendor)));
             }
             finally { ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='Method Security'"); }
+            // Session 48: with allowCustomerInfoOverwrite off, the order's customer update of a known e-mail is refused
+            // (the setting was read as property "true" in category "allowCustomerInfoOverwrite": always on)
+            string customer = $"/UpdateUserInformation?commerceProvider={vendor}&email={vendor}@example.test&name=Ann";
+            await client.GetStringAsync(customer);
+            ServerDb.SetProperty("", "allowCustomerInfoOverwrite", "false");
+            try { Assert.Contains("<errorCode>1901</errorCode>", await client.GetStringAsync(customer + "&City=York")); }
+            finally { ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName='allowCustomerInfoOverwrite'"); }
         });
 
         // The compact user_text form of the key request ("pid=..&mj=..&sa=N") asks for single-activation keys as
