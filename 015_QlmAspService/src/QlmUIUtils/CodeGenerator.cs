@@ -1069,6 +1069,7 @@ namespace QlmUIUtils
 
                     break;
 
+                case CodeGenTarget.VB6:
                 case CodeGenTarget.VBA_Excel:
                 case CodeGenTarget.VBA_Access:
                     // This rewrites the template text itself, not the header, and runs before the
@@ -1208,8 +1209,7 @@ namespace QlmUIUtils
 
             // The directive header is prepended only when a case filled it. Other, and any target
             // with no case here, leaves result empty, so the method returns an empty string rather
-            // than the raw template. VB6 is one such target: it has a template path but no case
-            // here.
+            // than the raw template.
             if (result.Length > 0)
             {
                 // Every start and end marker in the template body is removed. A marked span such

@@ -45,6 +45,13 @@ namespace Qlm.Tests.Part015
 				Assert.Contains("[##=[ALLOW_PUBLIC_UPDATES=true]=##]", code);
 				Assert.DoesNotContain("EVAL_KEY=", code);
 				Assert.EndsWith(Environment.NewLine + "const string Serial = \"SERIAL_NUMBER\";", code);
+				// Session 48: VB6, whose template the VBA targets share, gets their header too (its code came back empty)
+				Directory.CreateDirectory(Path.Combine(root, "472013"));
+				File.WriteAllText(Path.Combine(root, "472013", "472063"), "Serial = \"[##=[SERIAL_NUMBER]=##]\"");
+				code = new CodeGenerator(root).GenerateCode(CodeGenerator.CodeGenTarget.VB6, null, product, wsp, license, "", false,
+					CodeGenerator.QlmEdition.Pro, ref filename);
+				Assert.StartsWith("[##=[SERIAL_NUMBER=SN-0007]=##]", code);
+				Assert.EndsWith(Environment.NewLine + "Serial = \"SERIAL_NUMBER\"", code);
 			}
 			finally
 			{
