@@ -47,7 +47,7 @@ namespace QlmServerUtils {
 
 		/// <summary>
 		/// The constructor runs RetryFailedRequests, so every new instance first resends queued
-		/// calls that are due before it sends anything new.
+		/// calls that are due (unless another instance is resending them) before it sends anything new.
 		/// </summary>
 		public QlmWebHook(QlmServerHelper.QlmContext qlmContext, int loggingLevel, int maxRetries, int retryInterval, string secretKey)
         {
