@@ -128,6 +128,13 @@ namespace QlmRestService
             errorMessage = string.Empty;
             if (string.IsNullOrWhiteSpace(enforceProductProperties)) return true;
             string props = row.IsNull("Properties") ? string.Empty : Convert.ToString(row["Properties"]);
+            if (props.Length == 0 && !row.IsNull("Properties")) // an empty set is its product's, as GetProductProperties reads it
+            {
+                var ada = new CalneLio.ProductsDsTableAdapters.ProductsTableAdapter();
+                ada.Connection.ConnectionString = qlmContext.ConnectionString;
+                var products = ada.GetProductInfo(row.ProductID, row.MajorVersion, row.MinorVersion);
+                if (products.Rows.Count > 0 && !products.Rows[0].IsNull("ProductProperties")) props = Convert.ToString(products.Rows[0]["ProductProperties"]);
+            }
             foreach (string name in enforceProductProperties.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
             {
                 if (props.IndexOf(name, StringComparison.OrdinalIgnoreCase) < 0)

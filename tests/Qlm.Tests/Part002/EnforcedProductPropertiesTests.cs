@@ -49,6 +49,12 @@ namespace Qlm.Tests.Part002
                 Assert.DoesNotContain("missing product properties", passed);
                 Assert.DoesNotContain("does not belong", passed);
                 Assert.DoesNotContain("<error", passed);
+
+                // A key whose own set is empty has its product's (as GetProductProperties answers): one it names passes.
+                ServerDb.Scalar("UPDATE LicenseKeys SET Properties='' WHERE ActivationKey=@k", ("@k", key));
+                ServerDb.Scalar("UPDATE Products SET ProductProperties=@p WHERE ID=@id",
+                    ("@p", "<productProperties><propertyGroup name=\"Edition\"><property name=\"Modules\" type=\"int\" value=\"2\" /></propertyGroup></productProperties>"), ("@id", productId));
+                Assert.DoesNotContain("missing product properties", await SoapSelectorTests.Post(client, ActivateEx5(key, productId, "Modules")));
             }
             finally
             {
