@@ -121,8 +121,8 @@ namespace QlmRestService
         private static bool IsCallerAllowed(QlmContext qlmContext, string ipAddress, string source, string propertyName, out string message)
             => IsCallerAllowed(qlmContext, ipAddress, source, propertyName, string.Empty, out message);
 
-        /// <summary>Each property named in the comma-separated list must stand in the licence's product properties (the key's
-        /// Properties column, as GetProductProperties reads them).</summary>
+        /// <summary>Each property named in the semicolon-separated list (as the library documents it) must stand in the
+        /// licence's product properties (the key's Properties column, as GetProductProperties reads them).</summary>
         private static bool CheckEnforcedProductProperties(QlmContext qlmContext, string enforceProductProperties, CalneLio.LicenseKeysDs.LicenseKeysRow row, out string errorMessage)
         {
             errorMessage = string.Empty;
@@ -135,7 +135,7 @@ namespace QlmRestService
                 var products = ada.GetProductInfo(row.ProductID, row.MajorVersion, row.MinorVersion);
                 if (products.Rows.Count > 0 && !products.Rows[0].IsNull("ProductProperties")) props = Convert.ToString(products.Rows[0]["ProductProperties"]);
             }
-            foreach (string name in enforceProductProperties.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+            foreach (string name in enforceProductProperties.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
             {
                 if (props.IndexOf(name, StringComparison.OrdinalIgnoreCase) < 0)
                 {

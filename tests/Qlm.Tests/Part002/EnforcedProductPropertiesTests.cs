@@ -53,8 +53,10 @@ namespace Qlm.Tests.Part002
                 // A key whose own set is empty has its product's (as GetProductProperties answers): one it names passes.
                 ServerDb.Scalar("UPDATE LicenseKeys SET Properties='' WHERE ActivationKey=@k", ("@k", key));
                 ServerDb.Scalar("UPDATE Products SET ProductProperties=@p WHERE ID=@id",
-                    ("@p", "<productProperties><propertyGroup name=\"Edition\"><property name=\"Modules\" type=\"int\" value=\"2\" /></propertyGroup></productProperties>"), ("@id", productId));
+                    ("@p", "<productProperties><propertyGroup name=\"Edition\"><property name=\"Modules\" type=\"int\" value=\"2\" /><property name=\"Qty\" type=\"int\" value=\"1\" /></propertyGroup></productProperties>"), ("@id", productId));
                 Assert.DoesNotContain("missing product properties", await SoapSelectorTests.Post(client, ActivateEx5(key, productId, "Modules")));
+                // The names are a semicolon-separated list, as the library's enforceProductProperties documents ("Edition;Qty").
+                Assert.DoesNotContain("missing product properties", await SoapSelectorTests.Post(client, ActivateEx5(key, productId, "Modules;Qty")));
             }
             finally
             {
