@@ -715,6 +715,8 @@ namespace QlmRestService
             }
         }
 
+        static object lockIssuedKeys = new object();
+
         /// <summary>
         /// Updates the number of issued keys of a user group
         /// </summary>
@@ -731,7 +733,10 @@ namespace QlmRestService
             {
                 try
                 {
-                    ret = ug.UpdateNumberOfIssuedKeys(numLicenses, licenseModel);
+                    lock (lockIssuedKeys) // the count is read, then written
+                    {
+                        ret = ug.UpdateNumberOfIssuedKeys(numLicenses, licenseModel);
+                    }
                 }
                 catch (Exception ex)
                 {

@@ -125,6 +125,15 @@ namespace Qlm.Tests.Server
             Assert.NotNull(XDocument.Parse(await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"orderID\":\"" + new string('o', 300) + "\""))).Root.Element("error"));
             // Session 34: one asked for with no order ID (none issued: it threw) answers its error (before, an empty reply)
             Assert.NotNull(XDocument.Parse(await Post(client, "IssueActivationKeyEx", IssueJson(product))).Root.Element("error"));
+            // Session 48: three keys of a user group issued at once are all counted into its issued keys (before, each read
+            // the same count and wrote it plus one: 1)
+            string group = "S48g" + product;
+            ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", group));
+            ServerDb.Scalar("INSERT INTO Affiliates (AffiliateID, AffiliateName, NumKeysIssued) VALUES (@g, @g, 0)", ("@g", group));
+            string issue = IssueJson(product).Replace("\"quantity\":1", "\"quantity\":1,\"affiliateID\":\"" + group + "\"");
+            await ServerDb.AtOnce("Affiliates", () => Task.WhenAll(Post(client, "IssueActivationKey", issue), Post(client, "IssueActivationKey", issue), Post(client, "IssueActivationKey", issue)));
+            Assert.Equal(3L, Convert.ToInt64(ServerDb.Scalar("SELECT NumKeysIssued FROM Affiliates WHERE AffiliateID = @g", ("@g", group))));
+            ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", group));
             // Session 19: the key is the existing customer's (it was stored with UserID 0)
             Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))?.ToString(),
                 ServerDb.Scalar("SELECT UserID FROM LicenseKeys WHERE ProductID = @p", ("@p", product))?.ToString());
