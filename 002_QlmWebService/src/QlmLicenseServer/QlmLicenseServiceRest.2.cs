@@ -453,7 +453,8 @@ namespace QlmLicenseServer
 								if (licenseModel == QlmAspService.ELicenseModel.lmFloatingLicensesCommuter)
 									licenseModel = bIsTimeBasedKeyStatusException ? QlmAspService.ELicenseModel.lmFloatingLicensesCommuterCancelAndReplaceException : QlmAspService.ELicenseModel.lmFloatingLicensesCommuter;
 
-								customer.DeleteLicense(license.NumberOfLicenses, licenseModel);
+								lock (QlmRestService.QlmLicenseServiceRest.lockIssuedKeys) // the lock: the count is read, then written
+									customer.DeleteLicense(license.NumberOfLicenses, licenseModel);
 							}
 							else
 							{

@@ -715,7 +715,7 @@ namespace QlmRestService
             }
         }
 
-        static object lockIssuedKeys = new object();
+        internal static object lockIssuedKeys = new object();
 
         /// <summary>
         /// Updates the number of issued keys of a user group

@@ -133,6 +133,11 @@ namespace Qlm.Tests.Server
             string issue = IssueJson(product).Replace("\"quantity\":1", "\"quantity\":1,\"affiliateID\":\"" + group + "\"");
             await ServerDb.AtOnce("Affiliates", () => Task.WhenAll(Post(client, "IssueActivationKey", issue), Post(client, "IssueActivationKey", issue), Post(client, "IssueActivationKey", issue)));
             Assert.Equal(3L, Convert.ToInt64(ServerDb.Scalar("SELECT NumKeysIssued FROM Affiliates WHERE AffiliateID = @g", ("@g", group))));
+            // and two of them deleted at once are both taken off it (before, as above: 2)
+            string delete = "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"";
+            var keys = Array.ConvertAll(new[] { "ASC", "DESC" }, o => (string)ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE AffiliateID = @g ORDER BY ID " + o + " LIMIT 1", ("@g", group)));
+            await ServerDb.AtOnce("Affiliates", () => Task.WhenAll(Post(client, "DeleteLicense", delete + keys[0] + "\"}"), Post(client, "DeleteLicense", delete + keys[1] + "\"}")));
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT NumKeysIssued FROM Affiliates WHERE AffiliateID = @g", ("@g", group))));
             ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", group));
             // Session 19: the key is the existing customer's (it was stored with UserID 0)
             Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))?.ToString(),
