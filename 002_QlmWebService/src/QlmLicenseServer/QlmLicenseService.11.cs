@@ -137,6 +137,10 @@ namespace QlmLicenseServer
                         encodedValue = property.Value.ToString();
                     }
 
+                    // a stored property keeps its row's type (the update writes the value only): encrypt by that type
+                    foreach (System.Data.DataRow row in adapter.GetValueEx(property.Name, property.Category).Rows)
+                        property.Type = Convert.ToString(row["PropertyType"]);
+
                     // encrypt password properties if the config property is set to true
                     if (QlmWebService.Properties.Settings.Default.encryptServerPropertiesPasswordValues == true)
                     {

@@ -117,7 +117,15 @@ namespace Qlm.Tests.Part002
                     "<ServerProp Cat='' Name='bannedEmailProviders' Val='" + value + "'/></Public></QlmLicense>\"}", Encoding.UTF8, "application/json"));
             Assert.Equal("'PWD' changed", Convert.ToString(ServerDb.Scalar("SELECT GROUP_CONCAT(EventDescription) FROM AuditTrail WHERE ID > " +
                 "(SELECT MIN(ID) FROM AuditTrail WHERE EventDescription LIKE @d)", ("@d", "%to '" + changed + "'%"))).Trim());
-            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('bannedEmailProviders', 'genericEmailProviders', 'dataTransferLocally', 'PWD')");
+            // Session 49: a stored plain property sent again as a password (Type ENCPASS) is read back as sent (it was encrypted
+            // by the sent type while its row kept its own, so every reader answered the cipher text)
+            ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('', 'note49', 'old', 'STRING')");
+            await client.PostAsync("/api/v1/QlmApi/SetServerProperties", new StringContent("{\"ePropertiesXml\":\"<QlmLicense><Public>" +
+                "<ServerProp Cat='' Name='note49' Val='new49' Type='ENCPASS'/></Public></QlmLicense>\"}", Encoding.UTF8, "application/json"));
+            string note = await (await client.PostAsync("/api/v1/QlmApi/GetServerProperty", new StringContent("{\"eProperty\":\"note49\"}",
+                Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE PropertyName IN ('bannedEmailProviders', 'genericEmailProviders', 'dataTransferLocally', 'PWD', 'note49')");
+            Assert.Contains("<Value>new49</Value>", note);
             Assert.Contains("Application error", backup);
             Assert.Contains("@b.example", reply);
             Assert.Contains("@g.example", reply);
