@@ -846,9 +846,7 @@ namespace QlmLicenseLib
 
         /// <summary>
         /// This builds a reply in the same shape the server sends, so that transport failures go
-        /// through ParseResults and come out as an "error" node with a false result. The exception
-        /// text is appended without escaping, so a message containing "&lt;" or "&amp;" makes the
-        /// XML invalid. ParseResults then reports a parse error instead.
+        /// through ParseResults and come out as an "error" node with a false result.
         /// </summary>
         protected string ConstructErrorResponse(string message, Exception ex)
         {
@@ -856,7 +854,7 @@ namespace QlmLicenseLib
             sb.Append("<?xml version='1.0' encoding='UTF-8'?>");
             sb.Append("<ZenvoTor><error>");
             sb.AppendLine(message);
-            sb.Append(ex.Message);
+            sb.Append(System.Security.SecurityElement.Escape(ex.Message));
             sb.Append("</error></ZenvoTor>");
             string results = sb.ToString();
             return results;

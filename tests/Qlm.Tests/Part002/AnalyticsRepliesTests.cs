@@ -159,6 +159,18 @@ namespace Qlm.Tests.Part002
             analytics.GetUsersPerDay(string.Empty, "InstalledDate", out message);
             Assert.Contains("not valid (test)", message);
             Assert.False(license.SubscribeToMailList(url, "refused@example.test", false, out message));
+
+            // Session 49: a front's failure text holding '&' (a 502 page) reaches the caller: the library's own error reply
+            // (QlmAnalytics.ConstructErrorResponse) wrote it unescaped, so its reader gave "Error parsing results".
+            int port = OnThisMachine.FreePort();
+            using var front = new System.Net.HttpListener();
+            front.Prefixes.Add($"http://127.0.0.1:{port}/");
+            front.Start();
+            _ = System.Threading.Tasks.Task.Run(() => { while (true) { var c = front.GetContext(); c.Response.StatusCode = 502;
+                byte[] page = System.Text.Encoding.UTF8.GetBytes("Gateway & proxy error"); c.Response.OutputStream.Write(page, 0, page.Length); c.Response.Close(); } });
+            license.DefaultWebServiceUrl = $"http://127.0.0.1:{port}/api/v1/QlmApi";
+            Assert.False(analytics.DeleteInstall(install, out message));
+            Assert.Contains("Gateway & proxy error", message);
         }
     }
 }
