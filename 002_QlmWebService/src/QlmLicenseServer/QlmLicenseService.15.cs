@@ -129,7 +129,6 @@ namespace QlmLicenseServer
                                     eAffiliateID = licenseRow.AffiliateID;
                                     if (!string.IsNullOrWhiteSpace(eAffiliateID))
                                     {
-                                        eAffiliateID = CommonFunctions.RemoveNonAlphaNumericCharacters(eAffiliateID);
                                         LogEvent(qlmContext, StringTable.GetResourceString(224287), 915, QlmLicenseLib.QlmEventType.Information, StringTable.GetResourceString(224920), string.Empty, string.Format(StringTable.GetResourceString(300019), eAffiliateID));
 
                                         var licenseModel = ELicenseModel.none;
