@@ -138,13 +138,15 @@ namespace Qlm.Tests.Server
             var keys = Array.ConvertAll(new[] { "ASC", "DESC" }, o => (string)ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE AffiliateID = @g ORDER BY ID " + o + " LIMIT 1", ("@g", group)));
             await ServerDb.AtOnce("Affiliates", () => Task.WhenAll(Post(client, "DeleteLicense", delete + keys[0] + "\"}"), Post(client, "DeleteLicense", delete + keys[1] + "\"}")));
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT NumKeysIssued FROM Affiliates WHERE AffiliateID = @g", ("@g", group))));
-            // Session 49: so is a deleted key of a group whose ID holds '-' and '.' (the delete looked the group up by its ID
-            // stripped of them, found none and left the count at 1)
-            ServerDb.Scalar("UPDATE Affiliates SET AffiliateID = @d WHERE AffiliateID = @g; UPDATE LicenseKeys SET AffiliateID = @d WHERE AffiliateID = @g",
-                ("@d", "S49-g." + product), ("@g", group));
-            await Post(client, "DeleteLicense", delete + ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE AffiliateID = @g ORDER BY ID LIMIT 1 OFFSET 1", ("@g", "S49-g." + product)) + "\"}");
-            Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT NumKeysIssued FROM Affiliates WHERE AffiliateID = @g", ("@g", "S49-g." + product))));
+            ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", group));
+            // Session 49: so is a deleted key of a group whose ID holds '-' and '.', as the upload stores it (the delete looked
+            // the group up by its ID stripped of them, found none and left the count at 1)
             group = "S49-g." + product;
+            ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", group));
+            await Post(client, "UploadAffiliates", "{\"eAffiliatesXml\":\"<affiliates><affiliate id='" + group + "' name='" + group + "' /></affiliates>\"}");
+            await Post(client, "IssueActivationKey", issue.Replace("S48g" + product, group));
+            await Post(client, "DeleteLicense", delete + ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE AffiliateID = @g", ("@g", group)) + "\"}");
+            Assert.Equal("0", ServerDb.Scalar("SELECT NumKeysIssued FROM Affiliates WHERE AffiliateID = @g", ("@g", group))?.ToString());
             ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID = @g", ("@g", group));
             // Session 19: the key is the existing customer's (it was stored with UserID 0)
             Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email = @e", ("@e", email))?.ToString(),
