@@ -147,7 +147,7 @@ namespace QlmCustomerSite
         /// This returns null until ConfigureHttpContextAccessor has been called, or when there is
         /// no current request.
         /// </summary>
-        private static HttpContext? CurrentHttpContext()
+        internal static HttpContext? CurrentHttpContext()
         {
             return _httpContextAccessor?.HttpContext;
         }

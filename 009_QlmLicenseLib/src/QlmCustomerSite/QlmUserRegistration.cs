@@ -472,6 +472,10 @@ namespace QlmCustomerSite
         public static HttpContext GetHttpContext()
         {
             // reference the HttpContent object through the HttpContentAccessor object.
+            if (QlmCustomerSiteApp.CurrentHttpContext() != null)
+            {
+                return QlmCustomerSiteApp.CurrentHttpContext();
+            }
             if (QlmCustomerSiteApp.GetContext() != null)
             {
                 return QlmCustomerSiteApp.GetContext().HttpContext;

@@ -109,6 +109,19 @@ namespace Qlm.Tests.Part009
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar(
                     "SELECT COUNT(*) FROM AuditTrail WHERE EventCategory = 'CustomerSite.TrialRequest.Refused.BlockedIpAddress' AND EventDescription LIKE @e",
                     ("@e", "%" + email + "%"))));
+                // Session 49: the IP rule read the address of the request that came last (a static context), so with
+                // requests at once a blocked address got through and another address was refused as blocked
+                var replies = await Task.WhenAll(Enumerable.Range(0, 40).Select(async i =>
+                {
+                    var c = await site.Server.SendAsync(r =>
+                    {
+                        r.Request.Path = "/QlmRegistration/Register";
+                        r.Request.QueryString = new QueryString($"?is_productid=1&is_majorversion=1&is_minorversion=0&is_email=p{i}{email}");
+                        r.Connection.RemoteIpAddress = IPAddress.Parse(i % 2 == 0 ? "203.0.113.7" : "203.0.113.8");
+                    });
+                    return (i, reply: await new StreamReader(c.Response.Body).ReadToEndAsync());
+                }));
+                Assert.All(replies, r => Assert.Equal(r.i % 2 == 0, r.reply.Contains("does not permit free email addresses")));
                 // Session 46: a message with no Turkish text gave a Turkish visitor the raw message, not the English one
                 message = AddServerProperty("customerSite", "disallowedIPAddressMessage", "en::Sorry, {0} is blocked||tr::");
                 context = await site.Server.SendAsync(c =>
