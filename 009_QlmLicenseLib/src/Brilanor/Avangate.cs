@@ -250,7 +250,7 @@ namespace Brilanor
                 // Each field is prefixed by its length. For example, product ID "12", name "Pro",
                 // an IPN_DATE of 14 characters and the response date give "212" + "3Pro" + "14<ipn
                 // date>" + "14<response date>". The field order is fixed by the receiving side.
-                string source = productID.Length.ToString() + productID + Encoding.UTF8.GetByteCount(productName).ToString() + productName + ipnDate.Length.ToString() + ipnDate + responseDate.Length.ToString() + responseDate;
+                string source = productID.Length.ToString() + productID + productName.Length.ToString() + productName + ipnDate.Length.ToString() + ipnDate + responseDate.Length.ToString() + responseDate;
                 string signature;
                 using (var hmacSha256 = new HMACSHA256(Encoding.UTF8.GetBytes(secretKey)))
                 {
