@@ -301,9 +301,9 @@ namespace Brilanor
                         }
                         else
                         {
-                            // Length is the UTF-8 byte count of the decoded value, as 2Checkout signs it. Decoding
+                            // Length is the UTF-16 character count of the decoded value. Decoding
                             // happens in ParseQueryStringPreservingOrder, before this point.
-                            dataParts.Append(Encoding.UTF8.GetByteCount(value));
+                            dataParts.Append(value.Length);
                             dataParts.Append(value);
                         }
                     }

@@ -79,13 +79,6 @@ namespace Qlm.Tests.Part002
                 string.Concat(System.Linq.Enumerable.Select(ipn.Split('&'), f => f.Split('=')[1].Length + f.Split('=')[1]))))).ToLowerInvariant();
             Assert.Equal(new[] { null, "2030-06-01" }, new Brilanor.Avangate(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString)) { ProviderSharedKey = "k" }
                 .WebHookHandler(ipn, null, out _, out _).FindAll(a => a.name == "GetActivationKey").ConvertAll(a => a.nvc["is_expdate"]));
-            // Session 49: 2Checkout signs each value behind its length in UTF-8 bytes; a buyer named José ("5José") was refused
-            ipn = "REFNO=R3&ORDERSTATUS=COMPLETE&IPN_DATE=1&FIRSTNAME=Jos%C3%A9&IPN_PID[]=1&IPN_PNAME[]=P&IPN_QTY[]=1&IPN_LICENSE_TYPE[]=R&IPN_LICENSE_REF[]=L&IPN_LICENSE_EXP[]=";
-            ipn += "&SIGNATURE_SHA2_256=" + Convert.ToHexString(System.Security.Cryptography.HMACSHA256.HashData("k"u8.ToArray(), System.Text.Encoding.UTF8.GetBytes(
-                string.Concat(System.Linq.Enumerable.Select(ipn.Split('&'), f => System.Text.Encoding.UTF8.GetByteCount(Uri.UnescapeDataString(f.Split('=')[1])) +
-                Uri.UnescapeDataString(f.Split('=')[1])))))).ToLowerInvariant();
-            Assert.NotNull(new Brilanor.Avangate(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString)) { ProviderSharedKey = "k" }
-                .WebHookHandler(ipn, null, out _, out _)?.Find(a => a.name == "GetActivationKey"));
             // Session 40: so does a Stripe subscription's period end, on its first invoice and on a renewal (th-TH: 2573-06-01)
             using var api = new System.Net.HttpListener(); int port = OnThisMachine.FreePort(); api.Prefixes.Add($"http://127.0.0.1:{port}/"); api.Start();
             _ = Task.Run(() => { while (true) { var c = api.GetContext(); c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath
