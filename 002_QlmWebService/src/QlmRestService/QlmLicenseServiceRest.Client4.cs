@@ -292,7 +292,7 @@ namespace QlmRestService
                         }
                         else // only one license left
                         {
-                            if (!row.IsOfflineExpiryDateNull())
+                            if (!adminMode && !row.IsOfflineExpiryDateNull())
                             {
                                 offlineExpiryDate = row.OfflineExpiryDate;
                                 TimeSpan expirya = offlineExpiryDate - DateTime.UtcNow;

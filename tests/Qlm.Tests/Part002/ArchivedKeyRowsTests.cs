@@ -124,6 +124,10 @@ namespace Qlm.Tests.Part002
                 await Post(http, url + "/UpdateLicenseInfo", "{\"eActivationKey\":\"" + key + "\",\"xmlData\":\"<x NumLicenses='" + seats +
                     "' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\",\"qlmVersion\":\"6.0.00\"}");
             Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OfflineExpiryDate FROM LicenseKeys WHERE ProductID=@p", ("@p", product)));
+            // Session 49: admin mode skips the running check-out for a one-seat key as for a seat of several (it was refused, 228)
+            Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-" + product, DateTime.UtcNow.AddDays(1), out checkedOut), checkedOut);
+            license.ReleaseLicense(url, key, "PC-" + product, string.Empty, true, false, true, out string adminReleased);
+            Assert.DoesNotContain("<error>", adminReleased);
         });
 
         /// <summary>The server on a port behind its licence check (the test's own call), a product and a key issued by its REST route.</summary>
