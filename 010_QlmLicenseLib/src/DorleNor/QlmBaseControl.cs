@@ -18,7 +18,7 @@ namespace DorleNor
     [ToolboxItem(false)]
     public class QlmBaseControl : UserControl
     {
-        public enum LicenseType { ComputerName, Generic, UserDefined, MachineCode }
+        public enum LicenseType { ComputerName, Generic, UserDefined, MachineCode = ComputerName }
 
         public QlmBaseControlProperties baseProps;
         public QlmBaseControlUIProperties basePropsUI;

@@ -82,6 +82,10 @@ public class ActivationControlsTests
                 Type(control, "txtLicenseKey", string.Empty);
                 control.LoadData(null, EventArgs.Empty);
                 Assert.Equal(key, ((Control)field("txtLicenseKey")).Text);
+                // a host whose keys are bound to the computer's name (LicenseType ComputerName): a key for this computer's
+                // name is accepted (the type gave an empty computer id, so the key was refused as another computer's)
+                control.QlmLicenseType = DorleNor.QlmBaseControl.LicenseType.ComputerName;
+                Assert.True(control.ValidateLicenseKey(maker.CreateLicenseKeyEx4(DateTime.MinValue, -1, 1, MelleVio.ELicenseType.PermanentComputerName, Environment.MachineName, new[] { 0, 0, 0, 0 }), true));
             }
             finally
             {
