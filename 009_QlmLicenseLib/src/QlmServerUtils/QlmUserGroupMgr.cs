@@ -636,12 +636,12 @@ namespace QlmServerUtils
                 {
                     arow = (AffiliatesDs.AffiliatesRow)t.Rows[0];
                 }
-                // A missing row means the group is new, whatever its Deleted flag says. A group
-                // marked deleted but never stored is therefore inserted rather than skipped.
+                // A missing row means the group is new, unless it is marked deleted: a group
+                // deleted before it was stored, or deleted already, is skipped.
                 if (arow == null)
                 {
                     // add it
-                    if (DbAddUserGroup(aff) == 1)
+                    if (aff.Deleted == false && DbAddUserGroup(aff) == 1)
                     {
                         AddAuditRecord(auditTrailMgr, qlmContext, "Added User Group: " + aff.AffiliateID, (int)QlmAuditTrailMgr.EAuditTrailIdentifier.Server_UserGroup_Added);
                     }

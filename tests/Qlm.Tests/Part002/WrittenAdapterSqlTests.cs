@@ -333,6 +333,13 @@ namespace Qlm.Tests.Part002
                 }
                 // GetServerInfo's dateLastAffiliatesUpdate: the upload stamps it, as the organisations' upload its own
                 Assert.True(ServerDb.Scalar("SELECT MAX(LastAffiliatesUpdate) FROM DbInfo") is DateTime at && at > started, "LastAffiliatesUpdate");
+                // Session 49: the group's deletion sent again (the group gone) does not store it anew
+                string deleted = "<affiliates><affiliate id='" + group + "' name='" + group + "' deleted='True' /></affiliates>";
+                foreach (int pass in new[] { 1, 2 })
+                {
+                    await Post(client, "UploadAffiliates", "{\"eAffiliatesXml\":\"" + deleted + "\",\"updatedUtcDate\":\"2026-01-01T00:00:00\"}");
+                    Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Affiliates WHERE AffiliateID=@g", ("@g", group))));
+                }
             }
             finally
             {
