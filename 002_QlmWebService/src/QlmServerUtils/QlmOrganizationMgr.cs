@@ -454,7 +454,7 @@ namespace QlmServerUtils
 
                 if ((exists == 0) || (org.OrganizationID < 0)) //either it does not exist, or it is -1, which means cannot find organization
                 {
-
+					if (org.Deleted) continue; // marked deleted with no row (or made on the client): not stored
 					// The audit record is written before the insert and is kept even if
 					// DbAddOrganization fails. DbAddOrganization assigns a fresh ID, so the ID
 					// recorded here is the in-memory one.

@@ -30,6 +30,12 @@ namespace Qlm.Tests.Server
             // Session 33: a name differing by an accent only was answered with the other's ID (collation)
             Assert.NotEqual(mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name + "\u00E9" }),
                 mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name + "e" }));
+            // Session 49: the upload's deletion sent again (the row gone) does not store the organisation anew
+            var upload = new QlmOrganizationMgr(context);
+            Assert.True(upload.LoadFromXmlContent("<organizations><organization ID='" + id + "' name='" + name + "' Deleted='True' /></organizations>"));
+            upload.TransferOrganizationToDb(new QlmAuditTrailMgr(context, 0));
+            upload.TransferOrganizationToDb(new QlmAuditTrailMgr(context, 0));
+            Assert.Null(mgr.DbFindOrganization(name));
         }
     }
 }
