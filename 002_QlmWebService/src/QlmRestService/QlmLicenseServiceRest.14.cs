@@ -261,7 +261,7 @@ namespace QlmRestService
                                         // illegal computer and an error is written. Execution does
                                         // not return here: the error code is now set, so the path
                                         // returns once the blocked-ID check has passed.
-                                        if (string.Compare(computerID.Trim(), registeredComputerId, StringComparison.OrdinalIgnoreCase) != 0)
+                                        if (string.Compare(computerID, registeredComputerId, StringComparison.OrdinalIgnoreCase) != 0)
                                         {
                                             DateTime activationDateTemp = DateTime.MinValue;
                                             if (!row.IsActivationDateNull())

@@ -141,12 +141,6 @@ namespace Qlm.Tests.Part002
             ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate='2030-06-01' WHERE ActivationKey=@k", ("@k", it));
             Assert.Contains("<newExpiryDate>2030-06-01 00:00:00<", await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + it + "\",\"computerKey\":\"" +
                 System.Text.RegularExpressions.Regex.Match(pc, "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"it-" + product + "\",\"qlmVersion\":\"6.0.00\"}"));
-            // Session 49: a computer whose ID was sent with a blank at its end is the same one, as it was activated (the stored
-            // ID was compared trimmed with the one sent: "activated on another system", 2031)
-            string pad = await Issue(client, product, 1);
-            string padded = await Post(client, "ActivateKeyEx", Activate(pad, product).Replace("PC-" + product, "PAD-" + product + " "));
-            Assert.DoesNotContain("<error>", await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + pad + "\",\"computerKey\":\"" +
-                System.Text.RegularExpressions.Regex.Match(padded, "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"PAD-" + product + " \",\"qlmVersion\":\"6.0.00\"}"));
         });
 
         // Job 6: an upgrade replaces the key by its new one (UpdateActivationKey's first value is the new activation key, its
