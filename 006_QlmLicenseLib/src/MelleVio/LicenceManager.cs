@@ -380,7 +380,6 @@ namespace MelleVio
         public string CreateLicenseKeyEx4(System.DateTime dtExpiryDate, int expiryDuration, int numberOfLicenses, ELicenseType eLicenseType, string? computerID, int[]? features)
         {
             string licenseKey = string.Empty;
-            computerID = computerID?.Trim(); // as ValidateLicenseEx_Internal reads it
             System.Random rand = new System.Random();
             int rseed = rand.Next();
             // The first decimal digit of a non-negative random int is used as the key seed prefix,

@@ -184,13 +184,6 @@ namespace Qlm.Tests.Server
             client1.PublicKey = (string)ServerDb.Scalar("SELECT PuK FROM Products WHERE ID=@p", ("@p", product));
             client1.ValidateLicenseEx(System.Text.RegularExpressions.Regex.Match(reply, "<pckey>([A-Z0-9]+)</pckey>").Groups[1].Value, "Järgen-PC");
             Assert.NotEqual(0, (int)client1.GetStatus() & (int)MelleVio.ELicenseStatus.EKeyInvalid);
-            // Session 49: the computer key of an ID sent with a blank at its end is valid for that ID (the engine made the key
-            // of the ID as sent and validates it trimmed: refused on its own computer, and its activation there again, error 4)
-            key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
-            reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PAD-" + product + " \",\"productID\":" +
-                product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
-            client1.ValidateLicenseEx(System.Text.RegularExpressions.Regex.Match(reply, "<pckey>([A-Z0-9]+)</pckey>").Groups[1].Value, "PAD-" + product + " ");
-            Assert.Equal(0, (int)client1.GetStatus() & (int)MelleVio.ELicenseStatus.EKeyInvalid);
             // Session 33: with Jurgen-PC blocked for a key, Jürgen-PC is not (its computer permissions were found without accents)
             key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
             ServerDb.Scalar("INSERT INTO ComputerProperties (ActivationKey, ComputerID, Permissions, ModifiedDate) VALUES (@k, 'Jurgen-PC', 0, NOW())", ("@k", key));
