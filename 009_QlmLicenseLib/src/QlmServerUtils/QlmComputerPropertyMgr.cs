@@ -171,8 +171,8 @@ namespace QlmServerUtils
         /// </summary>
         public void TransferComputerPropertiesToDb()
         {
-            // Pushes every in-memory entry to the database. A missing row is inserted, an existing
-            // row flagged Deleted is removed, and any other existing row gets its permissions and
+            // Pushes every in-memory entry to the database. A missing row is inserted (not one flagged
+            // Deleted), an existing row flagged Deleted is removed, and any other gets its permissions and
             // a UTC timestamp updated.
             foreach (QlmComputerProperty cp in m_ComputerPropertyList)
             {
@@ -190,7 +190,7 @@ namespace QlmServerUtils
                 // pair.
                 if (cpAdapter.ComputerExists(cp.ActivationKey, cp.ComputerID) == 0)
                 {
-                    DbAddComputerProperty(cp);
+                    if (cp.Deleted == false) DbAddComputerProperty(cp);
                 }
                 else
                 {

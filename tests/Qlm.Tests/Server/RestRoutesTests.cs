@@ -189,6 +189,11 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("INSERT INTO ComputerProperties (ActivationKey, ComputerID, Permissions, ModifiedDate) VALUES (@k, 'Jurgen-PC', 0, NOW())", ("@k", key));
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"Jürgen-PC\",\"productID\":" +
                 product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}"));
+            // Session 49: the block's deletion sent twice by the admin data sync (UploadComputerProperties) leaves no block
+            string unblock = "<computerProperties><computerProperty activationKey='" + key + "' computerID='Jurgen-PC' permissions='0' deleted='True' /></computerProperties>";
+            foreach (int pass in new[] { 1, 2 })
+                Assert.DoesNotContain("<error>", await Post(client, "UploadComputerProperties", "{\"ePropertiesXml\":\"" + unblock + "\"}"));
+            Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ComputerProperties WHERE ActivationKey=@k", ("@k", key))));
 
             // Session 17: a 1.0 key whose maintenance plan runs until the day 2.0 was released is activated for 2.0 (the
             // renewal was read under a column no table holds, ExpiryDate, so every such key was refused a newer version).
