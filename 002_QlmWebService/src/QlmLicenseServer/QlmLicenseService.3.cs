@@ -65,7 +65,7 @@ namespace QlmLicenseServer
                         try
                         {
                             oa = dr.ActivationKey;
-                            if (dr.Disabled != true)
+                            if (dr.IsDisabledNull() || dr.Disabled != true)
                                 break;
                         }
                         catch { }

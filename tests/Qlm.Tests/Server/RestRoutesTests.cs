@@ -71,6 +71,24 @@ namespace Qlm.Tests.Server
             Assert.DoesNotContain("<error>", reply);
         }
 
+        // Session 49: GetActivationKeyFromLegacyKey answers the legacy key's first key not revoked; a key whose Disabled
+        // is NULL (not revoked) threw on reading it, so the next row's revoked key was answered.
+        [Fact]
+        public async Task LegacyKeyIsAnsweredWithItsKeyNotRevoked()
+        {
+            await BehindTheLicenceCheck(async client =>
+            {
+                string legacy = "LEGACY" + Random.Shared.Next(1000000);
+                foreach (var (key, disabled) in new[] { ("LEGACYGOOD" + legacy, (object)DBNull.Value), ("LEGACYREVOKED" + legacy, 1) })
+                    ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, ProductID, MajorVersion, MinorVersion, NumLicenses, " +
+                        "AvailableLicenses, LegacyKey, Disabled) VALUES (@k, 1, '1', '0', 1, 1, @l, @d)", ("@k", key), ("@l", legacy), ("@d", disabled));
+
+                string reply = await Post(client, "GetActivationKeyFromLegacyKey", "{\"eLegacyKey\":\"" + legacy + "\"}");
+
+                Assert.Contains("<result>LEGACYGOOD" + legacy + "</result>", reply);
+            });
+        }
+
         // From the start the server's licence check refuses the REST jobs (here the operations written for this
         // API); the refusal is a well-formed result document (the result writer wrote stray text around its elements).
         [Fact]
