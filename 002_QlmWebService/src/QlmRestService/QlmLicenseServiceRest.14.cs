@@ -782,7 +782,7 @@ namespace QlmRestService
                             }
                         }
 
-                        if (numLicenses == 1)
+                        if (numLicenses == 1 && !IsString.IsNotSet(registeredComputerId))
                         {
                             if (!IsString.IsNotSet(computerName))
                             {

@@ -91,6 +91,11 @@ namespace Qlm.Tests.Part002
             await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" + System.Text.RegularExpressions.Regex.Match(reply,
                 "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"PC-" + product + "\",\"computerName\":\"box2\",\"qlmVersion\":\"6.0.00\"}");
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k AND ComputerName='box2'", ("@k", key))));
+            // Session 49: as on a one-seat key no computer holds (a computer's name was written onto the key row and answered as
+            // the registered computer's)
+            string one = await Issue(client, product, 1);
+            await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + one + "\",\"computerID\":\"PCX\",\"computerName\":\"boxX\"}");
+            Assert.Equal("", Convert.ToString(Column("ComputerName", one)));
             // Session 31: a validation closes the connection its fraud check opens (left to a collection, the database ran out
             // of connections under load and validations failed)
             await ServerDb.AssertNoConnectionLeft(() => Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\"}"));
