@@ -773,7 +773,7 @@ namespace QlmRestService
                             }
                         }
 
-                        if (!IsString.IsNotSet(userData1))
+                        if (!IsString.IsNotSet(userData1) && !IsString.IsNotSet(registeredComputerId))
                         {
                             if (string.Compare(userData1, userData1Tmp, true) != 0)
                             {

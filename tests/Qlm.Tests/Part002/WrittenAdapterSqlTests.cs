@@ -91,6 +91,10 @@ namespace Qlm.Tests.Part002
             await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" + System.Text.RegularExpressions.Regex.Match(reply,
                 "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"PC-" + product + "\",\"computerName\":\"box2\",\"qlmVersion\":\"6.0.00\"}");
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k AND ComputerName='box2'", ("@k", key))));
+            // Session 49: a computer holding no seat of the (full) key leaves the key's user data (its user data was stored and
+            // answered to the seats' holders)
+            await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerID\":\"PCZ\",\"userData1\":\"stranger\"}");
+            Assert.Equal("", Convert.ToString(Column("UserData1", key)));
             // Session 49: as on a one-seat key no computer holds (a computer's name was written onto the key row and answered as
             // the registered computer's)
             string one = await Issue(client, product, 1);
