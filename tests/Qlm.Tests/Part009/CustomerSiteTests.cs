@@ -249,7 +249,7 @@ namespace Qlm.Tests.Part009
         }
 
         // Licence information: the key is checked by the fraud detection against the licences in the database; a key
-        // it does not hold is reported as unknown, and a post without a key is marked.
+        // it does not hold is reported as unknown, and a post without a key is marked; the page's connection is closed.
         [Fact]
         public async Task LicenseInfoReportsAnUnknownKeyAndMarksAMissingOne()
         {
@@ -258,6 +258,7 @@ namespace Qlm.Tests.Part009
             string key = "ZZZZ" + Guid.NewGuid().ToString("N");
             string page = await CustomerSite.PostForm(client, "/QlmLicenseInfo", ("ActivationKey", key));
             string empty = await CustomerSite.PostForm(client, "/QlmLicenseInfo", ("ActivationKey", " "));
+            await ServerDb.AssertNoConnectionLeft(() => client.GetStringAsync("/QlmLicenseInfo?is_avkey=" + key));
 
             Assert.Contains($"The license key {key} was not found.", page);
             Assert.Contains("field-validation-error", empty);

@@ -153,7 +153,7 @@ namespace TelbeDex.Pages
                     computerName = QlmCustomerSiteApp.QueryString(HttpContext.Request, "is_cpname");
 
                 var qlmVersion = QlmCustomerSiteApp.QueryString(HttpContext.Request, "is_qlmversion");
-                var connection = QlmCustomerSiteApp.GetConnection();
+                using var connection = QlmCustomerSiteApp.GetConnection();
                 // Without a connection the method returns early, after the branding, language and
                 // column settings are loaded. In that case the page renders the form with no
                 // validation message.
