@@ -68,7 +68,7 @@ public partial class QlmLicenseServiceRest
             // The key is resolved before lookup, so the stored key and everything later uses the
             // resolved value.
             activationKey = ResolveConfigValue(activationKey);
-            DbConnection connection = GetConnection(qlmContext);
+            using DbConnection connection = GetConnection(qlmContext);
             CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter adapter = new CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter();
             adapter.Connection.ConnectionString = GetConnectionString();
             // The old key must exist in the database. A missing key throws, and the outer catch

@@ -180,6 +180,9 @@ namespace Qlm.Tests.Part002
             string old = await Issue(client, product, 1), bad = old[..^3] + "ZZZ";
             ServerDb.Scalar("UPDATE LicenseKeys SET ActivationKey=@b WHERE ActivationKey=@k", ("@b", bad), ("@k", old));
             Assert.Contains("<error>", await Upgrade(client, bad, product));
+            // Session 49: an upgrade closes the connection it opens (left to a collection, upgrades 8 at once were refused
+            // "Too many connections")
+            await ServerDb.AssertNoConnectionLeft(() => Upgrade(client, bad, product));
         });
 
         // Job 6 (session 25): a reactivation on the key's computer hands back its computer key, counts no new activation and
