@@ -74,7 +74,7 @@ namespace MelleVio
         ///</summary>
         EKeyRevoked = 0x800,
         
-        EKeyLocalTamperDetected = 0x1000,
+        EKeyLocalTamperDetected = EKeyTampered,
         
         EKeyPlatformNotSupported = 0x2000,
 

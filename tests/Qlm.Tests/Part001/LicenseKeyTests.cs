@@ -93,6 +93,27 @@ namespace Qlm.Tests.Part001
             license.ValidateLicenseEx(tampered, "PC1");
 
             Assert.NotEqual(0, (int)license.GetStatus() & (int)MelleVio.ELicenseStatus.EKeyInvalid);
+            // A trial run 10 days on, then with the clock set back: tampered (EKeyTampered, the bit the wizard and the controls
+            // test; the engine's clock check set a bit of its own, 0x1000, so they took the licence for valid).
+            new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out publicKey);
+            string trial = Product(privateKey, publicKey).CreateLicenseKeyEx4(DateTime.Today.AddDays(30), -1, 1,
+                MelleVio.ELicenseType.TrialActivation, string.Empty, new[] { 0, 0, 0, 0 });
+            string guid = "qlmtest" + Guid.NewGuid().ToString("N");
+            license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false) { PublicKey = publicKey };
+            license.DefineProduct(42, "TestProduct", 1, 0, "test-product-key", guid);
+            try
+            {
+                license.SimulatedDateTime = DateTime.Now.AddDays(10);
+                license.ValidateLicenseEx(trial, "PC1");
+                license.SimulatedDateTime = DateTime.Now;
+                license.ValidateLicenseEx(trial, "PC1");
+                Assert.NotEqual(0, (int)license.GetStatus() & (int)MelleVio.ELicenseStatus.EKeyTampered);
+            }
+            finally
+            {
+                IsCommonStore.ClearData(guid, "Control1", out _);
+                IsCommonStore.ClearData(guid, "Insertable", out _);
+            }
         }
     }
 }
