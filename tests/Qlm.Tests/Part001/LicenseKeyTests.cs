@@ -113,6 +113,7 @@ namespace Qlm.Tests.Part001
             {
                 IsCommonStore.ClearData(guid, "Control1", out _);
                 IsCommonStore.ClearData(guid, "Insertable", out _);
+                System.IO.Directory.Delete(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), guid), true);
             }
         }
     }
