@@ -451,7 +451,7 @@ namespace QlmLicenseServer
                         try
                         {
                             activationKey = row.ActivationKey;
-                            if (!row.Disabled)
+                            if (row.IsDisabledNull() || !row.Disabled)
                             {
                                 break;
                             }

@@ -115,6 +115,10 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("UPDATE LicenseKeys SET Disabled = 1 WHERE ActivationKey = @k", ("@k", disabled));
             Assert.Contains("<result>" + ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE UserData1 = @u AND Disabled = 0", ("@u", "ud" + product)) + "</result>",
                 await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "\"}"));
+            // Session 49: a key whose Disabled is NULL (as a restored row, UpdateDataSetEx, stores it) is not revoked: reading it
+            // threw, the loop went on and the next row's revoked key was answered
+            ServerDb.Scalar("UPDATE LicenseKeys SET Disabled = IF(ActivationKey = @k, NULL, 1) WHERE UserData1 = @u", ("@k", disabled), ("@u", "ud" + product));
+            Assert.Contains("<result>" + disabled + "</result>", await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "\"}"));
             // Session 33: user data differing by an accent only found that key (collation)
             ServerDb.Scalar("UPDATE LicenseKeys SET UserData1 = @v WHERE UserData1 = @u", ("@v", "ud" + product + "\u00E9"), ("@u", "ud" + product));
             Assert.DoesNotContain("<result>", await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "e\"}"));
