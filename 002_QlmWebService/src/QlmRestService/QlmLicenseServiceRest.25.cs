@@ -228,7 +228,7 @@ namespace QlmRestService
         /// </summary>
         static private bool IsTrialBlockedByLicense(LicenseKeysDs.LicenseKeysRow licenseRow, bool countRevokedTrials, int minDaysBetweenTrials, string minimumDaysBetweenTrialsDateField)
         {
-            bool revoked = licenseRow.Disabled;
+            bool revoked = !licenseRow.IsDisabledNull() && licenseRow.Disabled;
             DateTime referenceDate = DateTime.MinValue;
 
             //if we get -1 in minDaysBetweenTrials, then we will reject the trial immediately as we already know it's associated with the computer and product

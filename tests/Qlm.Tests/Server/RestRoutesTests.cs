@@ -369,6 +369,19 @@ namespace Qlm.Tests.Server
                 "\",\"pcid\":\"PCC-" + product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"))));
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(string.Concat(atOnce.Result), "<pckey>[A-Z0-9]+</pckey>"));
 
+            // Session 49: a trial whose Disabled is NULL (as a restored row, UpdateDataSetEx, stores it) is not revoked and counts:
+            // reading it threw, the count was left and a second trial let through
+            (first, second) = (XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim(),
+                XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim());
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
+            foreach (string k in new[] { first, second })
+            {
+                reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"PCN-" + first +
+                    "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}");
+                ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=NULL WHERE ActivationKey=@a", ("@a", first));
+            }
+            Assert.Contains("TrialExceeded", reply);
+
             // Session 47: with 0 days between trials counted from the expiry, a computer's trial ending in 10 hours still refuses a
             // second (the span's Days, -0.4 truncated to 0, passed it, where one ending in 48 hours refused it).
             ServerDb.SetProperty("ServerPropSection_Registration", "ServerPropName_MinDaysBetweenTrials", "0");
