@@ -189,7 +189,7 @@ namespace QlmRestService
         static private bool IsTrialBlockedByHistory(LicenseKeysHistoryDs.LicenseKeysHistoryRow licenseRow, bool countRevokedTrials,
             int minDaysBetweenTrials, string minimumDaysBetweenTrialsDateField)
         {
-            bool revoked = licenseRow.Disabled;
+            bool revoked = !licenseRow.IsNull("Disabled") && licenseRow.Disabled;
             DateTime referenceDate = DateTime.MinValue;
 
             //if we get -1 in minDaysBetweenTrials, then we will reject the trial immediately as we already know it's associated with the computer and product

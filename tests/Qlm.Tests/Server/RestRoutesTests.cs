@@ -381,6 +381,11 @@ namespace Qlm.Tests.Server
                 ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=NULL WHERE ActivationKey=@a", ("@a", first));
             }
             Assert.Contains("TrialExceeded", reply);
+            // Session 49: so does such a trial in the key history (a restored history row: its NULL threw alike)
+            ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate) " +
+                "VALUES ('OLD', @pc, 'box', @p, 2, '2030-01-01')", ("@pc", "PCN-" + second), ("@p", product));
+            Assert.Contains("TrialExceeded", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + second + "\",\"pcid\":\"PCN-" + second +
+                "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
 
             // Session 47: with 0 days between trials counted from the expiry, a computer's trial ending in 10 hours still refuses a
             // second (the span's Days, -0.4 truncated to 0, passed it, where one ending in 48 hours refused it).
