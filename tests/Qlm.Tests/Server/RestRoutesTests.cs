@@ -71,6 +71,24 @@ namespace Qlm.Tests.Server
             Assert.DoesNotContain("<error>", reply);
         }
 
+        // Session 49: GetActivationKeyFromLegacyKey answers the legacy key's first key not revoked; a key whose Disabled
+        // is NULL (not revoked) threw on reading it, so the next row's revoked key was answered.
+        [Fact]
+        public async Task LegacyKeyIsAnsweredWithItsKeyNotRevoked()
+        {
+            await BehindTheLicenceCheck(async client =>
+            {
+                string legacy = "LEGACY" + Random.Shared.Next(1000000);
+                foreach (var (key, disabled) in new[] { ("LEGACYGOOD" + legacy, (object)DBNull.Value), ("LEGACYREVOKED" + legacy, 1) })
+                    ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, ProductID, MajorVersion, MinorVersion, NumLicenses, " +
+                        "AvailableLicenses, LegacyKey, Disabled) VALUES (@k, 1, '1', '0', 1, 1, @l, @d)", ("@k", key), ("@l", legacy), ("@d", disabled));
+
+                string reply = await Post(client, "GetActivationKeyFromLegacyKey", "{\"eLegacyKey\":\"" + legacy + "\"}");
+
+                Assert.Contains("<result>LEGACYGOOD" + legacy + "</result>", reply);
+            });
+        }
+
         // From the start the server's licence check refuses the REST jobs (here the operations written for this
         // API); the refusal is a well-formed result document (the result writer wrote stray text around its elements).
         [Fact]
@@ -115,8 +133,7 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("UPDATE LicenseKeys SET Disabled = 1 WHERE ActivationKey = @k", ("@k", disabled));
             Assert.Contains("<result>" + ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE UserData1 = @u AND Disabled = 0", ("@u", "ud" + product)) + "</result>",
                 await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "\"}"));
-            // Session 49: a key whose Disabled is NULL (as a restored row, UpdateDataSetEx, stores it) is not revoked: reading it
-            // threw, the loop went on and the next row's revoked key was answered
+            // Session 49 (review): and a key whose Disabled is NULL (not revoked) is answered (it threw: the next, revoked)
             ServerDb.Scalar("UPDATE LicenseKeys SET Disabled = IF(ActivationKey = @k, NULL, 1) WHERE UserData1 = @u", ("@k", disabled), ("@u", "ud" + product));
             Assert.Contains("<result>" + disabled + "</result>", await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "\"}"));
             // Session 33: user data differing by an accent only found that key (collation)
@@ -193,6 +210,11 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("INSERT INTO ComputerProperties (ActivationKey, ComputerID, Permissions, ModifiedDate) VALUES (@k, 'Jurgen-PC', 0, NOW())", ("@k", key));
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"Jürgen-PC\",\"productID\":" +
                 product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}"));
+            // Session 49: the block's deletion sent twice by the admin data sync (UploadComputerProperties) leaves no block
+            string unblock = "<computerProperties><computerProperty activationKey='" + key + "' computerID='Jurgen-PC' permissions='0' deleted='True' /></computerProperties>";
+            foreach (int pass in new[] { 1, 2 })
+                Assert.DoesNotContain("<error>", await Post(client, "UploadComputerProperties", "{\"ePropertiesXml\":\"" + unblock + "\"}"));
+            Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ComputerProperties WHERE ActivationKey=@k", ("@k", key))));
 
             // Session 17: a 1.0 key whose maintenance plan runs until the day 2.0 was released is activated for 2.0 (the
             // renewal was read under a column no table holds, ExpiryDate, so every such key was refused a newer version).
