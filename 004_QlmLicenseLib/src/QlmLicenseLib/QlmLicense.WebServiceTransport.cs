@@ -129,7 +129,7 @@ namespace QlmLicenseLib
                 req.ReadWriteTimeout = req.Timeout;
                 try
                 {
-                    if (owner.UseProxyServer && !string.IsNullOrEmpty(owner.ProxyHost))
+                    if ((owner.UseProxyServer || owner.UseProxyHost) && !string.IsNullOrEmpty(owner.ProxyHost))
                     {
                         var wp = new System.Net.WebProxy(owner.ProxyHost, owner.ProxyPort);
                         if (!string.IsNullOrEmpty(owner.ProxyUser)) wp.Credentials = new System.Net.NetworkCredential(owner.ProxyUser, owner.ProxyPassword ?? string.Empty, owner.ProxyDomain ?? string.Empty);
@@ -182,7 +182,7 @@ namespace QlmLicenseLib
                 req.ReadWriteTimeout = req.Timeout;
                 try
                 {
-                    if (owner.UseProxyServer && !string.IsNullOrEmpty(owner.ProxyHost))
+                    if ((owner.UseProxyServer || owner.UseProxyHost) && !string.IsNullOrEmpty(owner.ProxyHost))
                     {
                         var wp = new System.Net.WebProxy(owner.ProxyHost, owner.ProxyPort);
                         if (!string.IsNullOrEmpty(owner.ProxyUser)) wp.Credentials = new System.Net.NetworkCredential(owner.ProxyUser, owner.ProxyPassword ?? string.Empty, owner.ProxyDomain ?? string.Empty);

@@ -28,6 +28,12 @@ namespace Qlm.Tests.Server
             string message = string.Empty;
             Assert.False(license.ParseResults(response, ref info, ref message));
             Assert.Contains("no license key", message);
+            // Session 49: a proxy host set alone (UseProxyHost, as the wizard's stored proxy settings leave it with the
+            // proxy box unticked) carries the call as it carries the redirect probe before it (the call went direct)
+            license.UseProxyHost = true; license.ProxyHost = "127.0.0.1"; license.ProxyPort = new Uri(url).Port;
+            license.ReleaseLicense(url.Replace("127.0.0.1", "licence.server.test"), "TEST-KEY", "PC1", out response);
+            Assert.Contains("<error>The license server has no license key.</error>", response);
+            license.UseProxyHost = false;
 
             // Session 47: the server moved into a folder whose name starts with "Ping" (the old address answers 301 there):
             // the library's redirect probe takes the new address whole (it cut every "/Ping": "...:port/PingLicensing/api"
