@@ -425,9 +425,9 @@ namespace QlmLicenseServer
                         try
                         {
                             ai.ActivationKey = row.ActivationKey;
-                            ai.LastAccessedDate = row.LastAccessedDate;
+                            if (!row.IsLastAccessedDateNull()) ai.LastAccessedDate = row.LastAccessedDate;
                             ai.InstallDate = row.InstalledDate;
-                            ai.IdleDays = (int)row["IdleDays"];
+                            if (!row.IsNull("IdleDays")) ai.IdleDays = (int)row["IdleDays"];
                             ai.DaysInstalled = (int)row["DaysInstalled"];
 
                             if (!row.IsDaysUsedNull())
