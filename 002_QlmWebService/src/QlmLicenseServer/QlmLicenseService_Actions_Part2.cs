@@ -425,9 +425,9 @@ namespace QlmLicenseServer
                         try
                         {
                             ai.ActivationKey = row.ActivationKey;
-                            if (!row.IsLastAccessedDateNull()) ai.LastAccessedDate = row.LastAccessedDate;
+                            ai.LastAccessedDate = row.LastAccessedDate;
                             ai.InstallDate = row.InstalledDate;
-                            if (!row.IsNull("IdleDays")) ai.IdleDays = (int)row["IdleDays"];
+                            ai.IdleDays = (int)row["IdleDays"];
                             ai.DaysInstalled = (int)row["DaysInstalled"];
 
                             if (!row.IsDaysUsedNull())

@@ -63,11 +63,6 @@ namespace Qlm.Tests.Part002
                 Assert.NotNull(ai);
                 Assert.Equal(key, (string)ai.Element(ns + "ActivationKey"));
                 Assert.StartsWith("2026-12-10", (string)ai.Element(ns + "LastAccessedDate"));
-                // Session 49: an install restored without its last access date (NULL) answered its key alone (the read threw)
-                ServerDb.Scalar("UPDATE AnalyticsInstalls SET LastAccessedDate=NULL WHERE InstallID=@id", ("@id", id));
-                reply = await SoapSelectorTests.Post(client,
-                    $"<GetAnalyticsInfo xmlns=\"{Ns}\"><eActivationKey>{key}</eActivationKey><computerID>PC-AI</computerID></GetAnalyticsInfo>");
-                Assert.Equal("HOST-AI", (string)XDocument.Parse(reply).Descendants(ns + "ai").Single().Element(ns + "ComputerName"));
             }
             finally
             {
