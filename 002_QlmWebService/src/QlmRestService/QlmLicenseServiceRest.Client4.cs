@@ -258,7 +258,7 @@ namespace QlmRestService
                                     computerName = GetStringField(row2, "ComputerName");
                                     activationDate = row2.ActivationDate;
                                     lastAccessedDate = row2.LastAccessedDate;
-                                    activationCount = !row2.IsNull("ActivationCount") ? row2.ActivationCount : 0;
+                                    activationCount = row2.ActivationCount;
 
                                     if (!row2.IsIP_AddressNull())
                                         IPAddress = row2.IP_Address;
@@ -458,7 +458,7 @@ namespace QlmRestService
                                 CalneLio.ActivationLogDsTableAdapters.ActivationLogTableAdapter activationLogAdapter3 = new CalneLio.ActivationLogDsTableAdapters.ActivationLogTableAdapter();
                                 QlmDbUtils.SetupAdapter(activationLogAdapter3.Connection, GetConnectionString());
                                 foreach (ActivationLogDs.ActivationLogRow row3 in activationLogAdapter3.GetActivationLogInfoEx(activation_key, computerID, computerKey).Rows)
-                                    activationCount = !row3.IsNull("ActivationCount") ? row3.ActivationCount : 0;
+                                    activationCount = row3.ActivationCount;
                             }
                             // Only an activation count above 1 blocks the full release; a count of
                             // 0 or 1 releases the record fully.

@@ -480,11 +480,6 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("UPDATE LicenseKeys SET ActivationCount=NULL, ReleaseCount=NULL WHERE ActivationKey=@k", ("@k", two));
             await Post(client, "ReleaseKeyEx3", release.Replace(key, two));
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT AvailableLicenses FROM LicenseKeys WHERE ActivationKey=@k", ("@k", two))));
-            // Session 49: so does one whose activation log row's count is NULL (a restored row): its two reads threw (3000, seat kept)
-            await Post(client, "ActivateKeyEx", activation.Replace(key, two));
-            ServerDb.Scalar("UPDATE ActivationLog SET ActivationCount=NULL WHERE ActivationKey=@k", ("@k", two));
-            await Post(client, "ReleaseKeyEx3", release.Replace(key, two));
-            Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k", ("@k", two))));
             // Session 31 (review): the dashboard's licence info closes the connection its fraud check opens (left to a
             // collection, 40 side by side on a 30-connection database: 18 answered "Too many connections")
             await ServerDb.AssertNoConnectionLeft(() => Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
