@@ -403,7 +403,7 @@ namespace Qlm.Tests.Server
                 ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=NULL WHERE ActivationKey=@a", ("@a", first));
             }
             Assert.Contains("TrialExceeded", reply);
-            // Session 49: so does such a trial in the key history (a restored history row: its NULL threw alike)
+            // Session 49: so does such a trial in the key history (a history trial whose Disabled is NULL, as `UpdateLicenseInfoEx` stores it: its NULL threw alike)
             ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate) " +
                 "VALUES ('OLD', @pc, 'box', @p, 2, '2030-01-01')", ("@pc", "PCN-" + second), ("@p", product));
             Assert.Contains("TrialExceeded", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + second + "\",\"pcid\":\"PCN-" + second +
