@@ -158,7 +158,7 @@ namespace QlmRestService
       int numLicensesPerAccount = row.NumLicenses;
 
       // verify if the key has been revoked
-      if (row.Disabled)
+      if (!row.IsDisabledNull() && row.Disabled)
       {
         errorCode = EServerErrorCode.License_Revoked;
         errorMessage = String.Format(GetResource(rh.QLMResourceNames.s_Res_License_Revoked), activationKey);

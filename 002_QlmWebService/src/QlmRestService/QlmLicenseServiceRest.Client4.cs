@@ -404,7 +404,7 @@ namespace QlmRestService
                                         computerKey, computerID, userID, row.OrderDate, activationDate, lastAccessedDate, orderDate,
                                         activationCount, productOrderID, GetStringField(row, "AffiliateID"), maintenanceRenewalDate, row.GenericLicense, !row.IsReleaseCountNull() ? row.ReleaseCount : 0, releaseDate, numLicenses, row.AvailableLicenses,
                                         computerName, clientVersion, user_data_1, GetStringField(row, "UserData3"),
-                                        receiptID, order_status, row.ProductID, row.MajorVersion, row.MinorVersion, row.Disabled,
+                                        receiptID, order_status, row.ProductID, row.MajorVersion, row.MinorVersion, !row.IsDisabledNull() && row.Disabled,
                                         upgradeEligibilityDate, IPAddress, maintenanceDurationMonths, licenseModel, features, floatingSeats, floatingLocation, extendedProperties, computerType, ToNullableDate(offlineExpiryDate));
                                 }
                                 catch (Exception ex2)

@@ -194,6 +194,12 @@ namespace Qlm.Tests.Server
             // Session 31: the activation closes the connection its fraud check opens (left to a collection, the database
             // ran out of connections under load and activations failed)
             await ServerDb.AssertNoConnectionLeft(() => Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product + "\",\"productID\":" + product + "}"));
+            // Session 49: a key whose Disabled is NULL (UpdateLicenseInfo's Disabled='NULL', the first commit's "Can be set to NULL")
+            // is activated as not revoked (its read threw: no computer key)
+            key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + key + "\",\"xmlData\":\"<x Disabled='NULL' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\"}");
+            Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PCN-" + product +
+                "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}"));
 
             // Session 22: the computer key of "Jürgen-PC" is refused on "Järgen-PC" (the library's written step gave the
             // engine the ID as such, where every copy Base64-encodes a non-ASCII one: the engine read both alike).
@@ -498,6 +504,13 @@ namespace Qlm.Tests.Server
             ServerDb.Scalar("UPDATE LicenseKeys SET ActivationCount=NULL, ReleaseCount=NULL WHERE ActivationKey=@k", ("@k", two));
             await Post(client, "ReleaseKeyEx3", release.Replace(key, two));
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT AvailableLicenses FROM LicenseKeys WHERE ActivationKey=@k", ("@k", two))));
+            // Session 49: a key whose Disabled is NULL (UpdateLicenseInfo's Disabled='NULL') released by its computer answers no
+            // error and writes its history row, not revoked, as MigrateLicenseKey's history row has it (it threw: 3000, no row)
+            key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
+            await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PCN-" + product + "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}");
+            await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + key + "\",\"xmlData\":\"<x Disabled='NULL' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\"}");
+            Assert.DoesNotContain("<error>", await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"PCN-" + product + "\"}"));
+            Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeysHistory WHERE ActivationKey=@k AND Disabled=0", ("@k", key))));
             // Session 31 (review): the dashboard's licence info closes the connection its fraud check opens (left to a
             // collection, 40 side by side on a 30-connection database: 18 answered "Too many connections")
             await ServerDb.AssertNoConnectionLeft(() => Post(client, "GetDashboardLicenseInfo", "{\"eActivationKey\":\"" + key + "\"}"));
