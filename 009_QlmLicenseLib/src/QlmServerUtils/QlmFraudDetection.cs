@@ -401,7 +401,7 @@ namespace QlmServerUtils
 				bool blacklisted = (infoRow == null);
 
 				// Determine if the key was revoked.
-				if (infoRow != null && infoRow.Disabled)
+				if (infoRow != null && !infoRow.IsDisabledNull() && infoRow.Disabled)
 				{
 					serverErrorCode = EServerErrorCode.License_Revoked;
 					m_status = StatusValue.ErrorKeyRevoked;
