@@ -37,10 +37,10 @@ namespace Qlm.PortalApi.Tests
             }
 
             /// <summary>A bearer token from the API's own token service, signed with the key the API resolves.</summary>
-            public string TokenFor(string email)
+            public string TokenFor(string email, string userName = null)
             {
                 var key = StartupExtensions.ResolveJwtSecretKey(Services.GetRequiredService<IConfiguration>());
-                return new JwtTokenService(key).GenerateToken(email, email, "logo.png", "Portal");
+                return new JwtTokenService(key).GenerateToken(userName ?? email, email, "logo.png", "Portal");
             }
         }
 

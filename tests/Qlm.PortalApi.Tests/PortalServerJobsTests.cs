@@ -58,10 +58,10 @@ namespace Qlm.PortalApi.Tests
 
             public static string Odbc => Environment.GetEnvironmentVariable("QLM_TEST_ODBC") ?? "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=qlm;User=qlm;Password=qlm;Option=2";
 
-            public HttpClient ClientFor(string email)
+            public HttpClient ClientFor(string email, string userName = null)
             {
                 var client = Api.CreateClient();
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Api.TokenFor(email));
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Api.TokenFor(email, userName));
                 return client;
             }
 
@@ -142,6 +142,24 @@ namespace Qlm.PortalApi.Tests
             using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
             Assert.Equal("Failed", json.RootElement.GetProperty("status").GetString());
             Assert.Equal("The logged in user does not exist.", json.RootElement.GetProperty("data").GetString());
+        }
+
+        // Job 2, list my licences: one who signed in by user name (the token's name, with the account's e-mail beside it,
+        // as AuthenticateAsync issues it) is looked up on the licence server by that e-mail, as the users and
+        // organisation jobs look them up. (The server's customer query is hidden and fails: it logs the filter asked.)
+        [Fact]
+        public async Task LicenceListLooksTheSignedInCustomerUpByTheirEmail()
+        {
+            string name = "lic" + Guid.NewGuid().ToString("N")[..8], email = name + "@example.test";
+
+            var response = await hosts.ClientFor(email, name).GetAsync("/api/Licenses/List");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            using var c = new MySqlConnection(PortalApiTests.Api.Db);
+            c.Open();
+            var cmd = new MySqlCommand("SELECT COUNT(*) FROM EventLog WHERE Details LIKE @f", c);
+            cmd.Parameters.AddWithValue("@f", $"%QU_EMAIL='{email}'%");
+            Assert.NotEqual(0L, Convert.ToInt64(cmd.ExecuteScalar()));
         }
 
         // Job 2, download: the latest version a licence may have is asked of the licence server (GetLatestEligibleVersion

@@ -68,7 +68,7 @@ namespace QLMPortal.API.Controllers
                 bool allFlag = false;
                 QlmLicenseLib.IQlmCustomerInfo ci = null;
                 QlmCustomerSiteApp.LogEvent("QlmLicenseController", 105, QlmServerUtils.QlmApp.EventType.Information, "GetLicenses", QlmCustomerSiteApp.CallingUser(HttpContext), "Licenses requested.");
-                string emailAddress = (HttpContext.User.FindFirst("email")?.Value) ?? HttpContext.User.Identity?.Name ?? string.Empty;
+                string emailAddress = (HttpContext.User.FindFirst(System.Security.Claims.ClaimTypes.Email)?.Value) ?? HttpContext.User.Identity?.Name ?? string.Empty;
                 ci = QlmHelper.GetCustomerInfo(ll, emailAddress);
                 if (ci == null)
                 {
