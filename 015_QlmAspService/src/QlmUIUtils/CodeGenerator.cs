@@ -212,12 +212,12 @@ namespace QlmUIUtils
             // The QlmEdition values are powers of two so they can be combined. Only an edition
             // exactly equal to Sdk skips the test and leaves both flags false; Sdk combined with
             // another value, such as 9, is still tested. For example, Pro|Docs is 5, which holds
-            // bit 1 (Pro) but not bit 2 (Enterprise), giving isPubUpdates true and isDocs false.
+            // bit 1 (Pro) and bit 4 (Docs), giving isPubUpdates and isDocs true.
             if (qlmEdition != QlmEdition.Sdk)
             {
                 // evalution and special edition special handling
                 isPubUpdates = QlmLicense.IsBitFlagSet((long)qlmEdition, (long)CodeGenerator.QlmEdition.Pro);
-                isDocs = QlmLicense.IsBitFlagSet((long)qlmEdition, (long)CodeGenerator.QlmEdition.Enterprise);
+                isDocs = QlmLicense.IsBitFlagSet((long)qlmEdition, (long)CodeGenerator.QlmEdition.Docs);
             }
 
             // flags is passed by reference, so IsWebAuthenticationRequired may write back into it.

@@ -45,6 +45,10 @@ namespace Qlm.Tests.Part015
 				Assert.Contains("[##=[ALLOW_PUBLIC_UPDATES=true]=##]", code);
 				Assert.DoesNotContain("EVAL_KEY=", code);
 				Assert.EndsWith(Environment.NewLine + "const string Serial = \"SERIAL_NUMBER\";", code);
+				// Session 50: the Docs edition's code carries its docs flag (isDocs read the Enterprise bit)
+				code = new CodeGenerator(root).GenerateCode(CodeGenerator.CodeGenTarget.DotNet, settings, product, wsp, license,
+					"", false, CodeGenerator.QlmEdition.Docs, ref filename);
+				Assert.Contains("[##=[IS_EXPORT_RELEASE=true]=##]", code);
 				// Session 48: VB6, whose template the VBA targets share, gets their header too (its code came back empty)
 				Directory.CreateDirectory(Path.Combine(root, "472013"));
 				File.WriteAllText(Path.Combine(root, "472013", "472063"), "Serial = \"[##=[SERIAL_NUMBER]=##]\"");
