@@ -135,7 +135,7 @@ namespace QlmLicenseLib
                 {
                     headers["X-QLM-DATETIME"] = epochMinutes.ToString("11451419261981");
                 }
-                if (!string.IsNullOrEmpty(a.ClientIpAddress)) headers["X-Forwarded-For"] = a.ClientIpAddress;
+                if (!string.IsNullOrEmpty(a.ClientIpAddress)) headers["X-QLM-Client-IP"] = a.ClientIpAddress;
                 return headers;
             }
         }

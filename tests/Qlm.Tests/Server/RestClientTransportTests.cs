@@ -68,9 +68,12 @@ namespace Qlm.Tests.Server
             var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
             license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
             license.WebServiceUtils.EncryptArgs = false;
+            license.ClientIpAddress = "203.0.113.7";
             license.ActivateLicense(url, key, "PC-LIB" + product, "box", "6.0.00", string.Empty, out string response);
 
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", response);
+            // Session 50: the client's address the caller hands on (as the customer site does) is the one the key records
+            Assert.Equal("203.0.113.7", ServerDb.Scalar("SELECT IP_Address FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
             // Session 31: and releases it for that computer named in other case under Turkish rules (I is no capital of i)
             license.CultureName = "tr-TR";
             license.ReleaseLicense(url, key, "pc-lib" + product, out response);
