@@ -182,6 +182,9 @@ public class ServerInstaller
         // from appsettings.json.
         if (!string.IsNullOrWhiteSpace(_webServiceUrl))
             return _webServiceUrl;
+        // An install of a v20 host runs no settings step, so the command line's URL is read here.
+        if (!string.IsNullOrWhiteSpace(_options.WebServiceUrl))
+            return _options.WebServiceUrl;
 
         // The customer site is tried before the portal; an empty extracted URL counts the same as
         // a failed read and moves on to the next file.

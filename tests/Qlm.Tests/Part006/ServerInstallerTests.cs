@@ -101,6 +101,15 @@ namespace Qlm.Tests
             // Nothing listens on port 1 of this machine: the call is refused and the installer logs the result.
             Assert.Equal(0, RunInstaller("--upgrade-schema", "-d", dir, "--webservice-url", "http://127.0.0.1:1/qlm/api"));
             Assert.Contains("Upgrading database schema using: http://127.0.0.1:1/qlm/api", File.ReadAllText(Path.Combine(dir, "qlmInstaller.log")));
+
+            // An install of a v20 host (its marker written) takes the command line's URL over the customer site's.
+            foreach (string file in new[] { @"QlmLicenseServerNetCore\upgradeTov20.txt", @"TelbeDex\appsettings.json" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, file)));
+                File.WriteAllText(Path.Combine(dir, file), "{ \"QlmSettings\": { \"WebServiceUrl\": \"http://127.0.0.1:1/site/api\" } }");
+            }
+            Assert.Equal(0, RunInstaller("--install", "-d", dir, "--webservice-url", "http://127.0.0.1:1/cli/api"));
+            Assert.Contains("Upgrading database schema using: http://127.0.0.1:1/cli/api", File.ReadAllText(Path.Combine(dir, "qlmInstaller.log")));
         }
 
         [Fact]
