@@ -133,6 +133,8 @@ public class ServerInstaller
             else
             {
                 Log("Upgrading from v20 to v20...");
+                // A v20 host runs no settings step, so the command line's URL is copied here.
+                _webServiceUrl = _options.WebServiceUrl;
             }
             
             // Ensure we have a web service URL for schema upgrade: use the default local URL when
@@ -182,9 +184,6 @@ public class ServerInstaller
         // from appsettings.json.
         if (!string.IsNullOrWhiteSpace(_webServiceUrl))
             return _webServiceUrl;
-        // An install of a v20 host runs no settings step, so the command line's URL is read here.
-        if (!string.IsNullOrWhiteSpace(_options.WebServiceUrl))
-            return _options.WebServiceUrl;
 
         // The customer site is tried before the portal; an empty extracted URL counts the same as
         // a failed read and moves on to the next file.
