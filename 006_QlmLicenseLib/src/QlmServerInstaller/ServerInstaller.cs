@@ -133,6 +133,8 @@ public class ServerInstaller
             else
             {
                 Log("Upgrading from v20 to v20...");
+                // A v20 host runs no settings step, so the command line's URL is copied here.
+                _webServiceUrl = _options.WebServiceUrl;
             }
             
             // Ensure we have a web service URL for schema upgrade: use the default local URL when
