@@ -504,6 +504,23 @@ namespace Qlm.Tests.Part014
             Assert.StartsWith("/Account/Login?", (await damaged.GetAsync("/QlmPortal")).Headers.Location?.OriginalString);
             portal.LicenceCheckPassed();
             Assert.Contains("QlmSessionToken=", (await portal.LogOn(damaged, third.UserName, Password)).Headers.Location.Query);
+
+            // Session 50: the signed-in user's e-mail changed by the licence server's account update (its UpdateUserAccount): the
+            // next page signs the user out, and the session ends with it. Before, it stayed live: the next log-on was held as concurrent.
+            await damaged.GetAsync("/Account/Logout");
+            portal.LicenceCheckPassed();
+            await damaged.GetAsync((await portal.LogOn(damaged, third.UserName, Password)).Headers.Location);
+            Assert.Equal(HttpStatusCode.OK, (await damaged.GetAsync("/QlmPortal")).StatusCode);
+            using (IServiceScope scope = portal.Services.CreateScope())
+            {
+                string message = string.Empty;
+                var accounts = new QlmUserAccountsMgr(new QlmContext(ServerDb.OdbcConnectionString), -1, 3, new QlmIdentityUserManager(scope.ServiceProvider.GetRequiredService<UserManager<QlmIdentityUser>>(),
+                    scope.ServiceProvider.GetRequiredService<SignInManager<QlmIdentityUser>>(), scope.ServiceProvider));
+                Assert.True(accounts.UpdateAspUserAccount(new QlmUserAccount { UserName = third.UserName, Email = "n" + third.Email, AffiliateID = third.AffiliateID }, ref message), message);
+            }
+            Assert.Equal("/Account/Login", (await damaged.GetAsync("/QlmPortal")).Headers.Location?.OriginalString);
+            portal.LicenceCheckPassed();
+            Assert.Contains("QlmSessionToken=", (await portal.LogOn(portal.Browser(), third.UserName, Password)).Headers.Location.Query);
             ServerDb.Scalar("DELETE FROM Customers WHERE Email IN (@e, @o, @t)", ("@e", user.Email), ("@o", other.Email), ("@t", third.Email));
         }
 

@@ -113,7 +113,8 @@ namespace QlmPortalNetCore.Middleware
                 
                 if (user == null)
                 {
-                    // User not found, sign out
+                    // User not found (deleted, or its e-mail changed), sign out; the session ends, as in the sign-outs below
+                    sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                     await signInManager.SignOutAsync();
                     context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = "/" + _pathBase.TrimStart('/') });
                     context.Response.Redirect($"{_pathBase}/Account/Login");
