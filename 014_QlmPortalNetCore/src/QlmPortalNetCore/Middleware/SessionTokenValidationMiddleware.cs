@@ -113,7 +113,7 @@ namespace QlmPortalNetCore.Middleware
                 
                 if (user == null)
                 {
-                    // User not found (deleted, or its e-mail changed), sign out; the session ends, as in the sign-outs below
+                    // User not found, sign out
                     sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                     await signInManager.SignOutAsync();
                     context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = "/" + _pathBase.TrimStart('/') });
