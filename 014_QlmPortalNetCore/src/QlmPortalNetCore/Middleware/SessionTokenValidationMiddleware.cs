@@ -114,6 +114,7 @@ namespace QlmPortalNetCore.Middleware
                 if (user == null)
                 {
                     // User not found, sign out
+                    sessions.UnregisterSession(context.User?.FindFirst("SessionToken")?.Value);
                     await signInManager.SignOutAsync();
                     context.Response.Cookies.Delete("QlmSessionToken", new CookieOptions { Path = "/" + _pathBase.TrimStart('/') });
                     context.Response.Redirect($"{_pathBase}/Account/Login");
