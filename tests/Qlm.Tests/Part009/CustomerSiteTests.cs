@@ -406,6 +406,11 @@ namespace Qlm.Tests.Part009
                 ("PreviousPassword", "x"), ("NewPassword", "Abc-123!x"), ("ConfirmNewPassword", "Abc-123!y"));
 
             Assert.Contains("The passwords you entered are mismatched.", page);
+            // Session 50: the page embedded with its title and logo hidden (is_hide_title, is_hide_logo) showed both again
+            // once posted (only its GET read the flags)
+            page = await CustomerSite.PostForm(client, "/QlmUpdatePassword?is_hide_title=true&is_hide_logo=true", ("EmailAddress", "a@example.org"),
+                ("PreviousPassword", "x"), ("NewPassword", "Abc-123!x"), ("ConfirmNewPassword", "Abc-123!y"));
+            Assert.DoesNotMatch("<h1>|qlm-header", page);
         }
 
         // Web activation: a post without key and computer ID marks both fields.

@@ -297,8 +297,8 @@ namespace TelbeDex.Pages
                 LoadLocalizedCaptions();
                 LoadRecaptchaSettings();
                 
-                // These values come only from the query string on GET. A POST builds a new model,
-                // so they start empty.
+                // These values come only from the query string. A POST builds a new model: it reads
+                // the display flags again, and the user name and sender start empty.
                 mUserName = is_username;
                 mEmailFrom = is_emailfrom;
                 ShowTitle = !is_hide_title;
@@ -326,7 +326,7 @@ namespace TelbeDex.Pages
         }
 
         // OnPost
-        public IActionResult OnPost()
+        public IActionResult OnPost(bool is_hide_title = false, bool is_hide_logo = false, bool is_hide_poweredBy = false)
         {
             string caller = string.Empty;
 
@@ -340,6 +340,10 @@ namespace TelbeDex.Pages
                 LoadThemeSettings();
                 LoadLocalizedCaptions();
                 LoadRecaptchaSettings();
+                ShowTitle = !is_hide_title;
+                ShowLogo = !is_hide_logo;
+                ShowPoweredBy = !is_hide_poweredBy;
+                if (!ShowLogo && !ShowTitle) { ShowHeader = false; }
                 
                 // ShowCaptcha comes from the server settings loaded just above, never from the
                 // posted form.
