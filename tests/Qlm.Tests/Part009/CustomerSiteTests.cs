@@ -411,6 +411,9 @@ namespace Qlm.Tests.Part009
             page = await CustomerSite.PostForm(client, "/QlmUpdatePassword?is_hide_title=true&is_hide_logo=true", ("EmailAddress", "a@example.org"),
                 ("PreviousPassword", "x"), ("NewPassword", "Abc-123!x"), ("ConfirmNewPassword", "Abc-123!y"));
             Assert.DoesNotMatch("<h1>|qlm-header", page);
+            // Session 50 (review): the reset-password page read the same flags but its view showed the header regardless
+            page = await CustomerSite.PostForm(client, "/QlmResetPassword?is_hide_title=true&is_hide_logo=true", ("UserNameOrEmail", ""));
+            Assert.DoesNotContain("qlm-header", page);
         }
 
         // Web activation: a post without key and computer ID marks both fields.
