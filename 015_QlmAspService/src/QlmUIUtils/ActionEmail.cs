@@ -95,6 +95,7 @@ namespace QlmUIUtils
 			IsUtils.SoSmtp smtp = IsUtils.IsApp.soSmtp ?? new IsUtils.SoSmtp(settings.SmtpUserName, settings.SmtpUserEmail, settings.SmtpServer,
 				settings.SmtpPort, settings.SmtpRequiresSSL, settings.SmtpLogonUser, settings.SmtpLogonPassword, true);
 			string from = string.IsNullOrEmpty(EmailFrom) ? smtp.UserEmail : EmailFrom;
+			string fromName = string.IsNullOrEmpty(EmailFromDisplayName) ? smtp.UserName : EmailFromDisplayName;
 			int sent = 0;
 			message = string.Empty;
 			if (rows.Rows.Count == 0)
@@ -128,7 +129,7 @@ namespace QlmUIUtils
 				{
 					Thread.Sleep(delayBetweenBatchEmailSendsInMilliseconds);
 				}
-				if (!smtp.SendMail(from, EmailFromDisplayName, mail[0], EmailCc, string.Empty, Name, mail[1], true, null,
+				if (!smtp.SendMail(from, fromName, mail[0], EmailCc, string.Empty, Name, mail[1], true, null,
 					out string errorMessage, out string logMessage))
 				{
 					message = string.IsNullOrEmpty(message) ? errorMessage : message;

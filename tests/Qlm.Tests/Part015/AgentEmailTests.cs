@@ -61,8 +61,11 @@ namespace Qlm.Tests.Part015
 			Settings2.Default.SmtpPort = ((IPEndPoint)listener.LocalEndpoint).Port;
 			mail = OnThisMachine.TakeOneMail(listener);
 			rows.Rows[0].ItemArray = rows.Rows[1].ItemArray;
+			action.EmailFrom = string.Empty; // no sender of its own: the account's address and name, as the first commit's mailer
+			Settings2.Default.SmtpUserName = "Renewals Desk";
 			Assert.True(action.SendEmails(rows, out message), message);
 			Assert.Equal("1 e-mail(s) sent", message);
+			Assert.Contains("From: Renewals Desk <agent@localhost>", mail.Result);
 		}
 	}
 }
