@@ -674,6 +674,8 @@ namespace QlmUIUtils
                     result += dirStringLeft + "ADDITIONAL_COMMANDS=\"" + license.AdditionalCommands.Replace("\\","/") + "\"" + dirStringRight;
                     result += dirStringLeft + "LICENSE_FILENAME=" + QlmLicense.KeyFileExtensionExKeyDash + dirStringRight;
 
+                    result += dirStringLeft + "IS_EXPORT_RELEASE=" + (isDocs ? "true" : "false") + dirStringRight;
+
                     result += dirStringLeft + "ALLOW_PUBLIC_UPDATES=" + (isPubUpdates ? "true" : "false") + dirStringRight;
 
                     result += dirStringLeft + "ALLOW_WEB_AUTHENTICATION=" + webAuthString + dirStringRight;

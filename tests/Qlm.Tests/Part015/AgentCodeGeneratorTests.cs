@@ -49,6 +49,12 @@ namespace Qlm.Tests.Part015
 				code = new CodeGenerator(root).GenerateCode(CodeGenerator.CodeGenTarget.DotNet, settings, product, wsp, license,
 					"", false, CodeGenerator.QlmEdition.Docs, ref filename);
 				Assert.Contains("[##=[IS_EXPORT_RELEASE=true]=##]", code);
+				// and so does Managed C++'s, as its twin VC's and every other target's (its line was missing)
+				Directory.CreateDirectory(Path.Combine(root, "474131"));
+				File.WriteAllText(Path.Combine(root, "474131", "472006"), "#define SERIAL \"[##=[SERIAL_NUMBER]=##]\"");
+				code = new CodeGenerator(root).GenerateCode(CodeGenerator.CodeGenTarget.ManagedCplusplus, null, product, wsp, license,
+					"", false, CodeGenerator.QlmEdition.Docs, ref filename);
+				Assert.Contains("[##=[IS_EXPORT_RELEASE=true]=##]", code);
 				// Session 48: VB6, whose template the VBA targets share, gets their header too (its code came back empty)
 				Directory.CreateDirectory(Path.Combine(root, "472013"));
 				File.WriteAllText(Path.Combine(root, "472013", "472063"), "Serial = \"[##=[SERIAL_NUMBER]=##]\"");
