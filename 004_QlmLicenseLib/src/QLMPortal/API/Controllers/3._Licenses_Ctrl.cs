@@ -367,7 +367,7 @@ namespace QLMPortal.API.Controllers
             string responseMessage = string.Empty;
             string xmlString = string.Empty;
             string computerKey = string.Empty;
-            string activationKey = activateLicense.ActivationKey.Trim();
+            string activationKey = activateLicense.ActivationKey?.Trim();
             if (string.IsNullOrEmpty(activationKey) | string.IsNullOrEmpty(activateLicense.ComputerID))
                 return Ok(new { Result = "Failed", Message = Resources.WebActivation_RequiredFields });
 
