@@ -833,8 +833,8 @@ namespace QlmCustomerSite
                 return (int)((aQ > bQ ? -1 : (aQ == bQ ? 0 : 1)) * 1000);
             });
 
-            // A best value shorter than two characters such as "*" throws at this point (LocalizeMessage
-            // catches it and returns the unlocalized text); an empty or missing header is not passed in.
+            // An empty or missing header, or a best value shorter than two characters such as "*",
+            // throws at this point. LocalizeMessage catches it and returns the unlocalized text.
             var bestLanguage = results.First().Value;
             bestLanguage = bestLanguage.Substring(0, 2);
 
@@ -866,7 +866,7 @@ namespace QlmCustomerSite
                 {
                     defaultLanguage = lang;
                 }
-                else if (!String.IsNullOrEmpty(httpContext.Request.Headers["Accept-Language"]))
+                else
                 {
                     defaultLanguage = GetPreferredLanguage(httpContext.Request.Headers["Accept-Language"]);
                 }

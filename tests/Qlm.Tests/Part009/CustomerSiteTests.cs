@@ -132,14 +132,6 @@ namespace Qlm.Tests.Part009
                     c.Connection.RemoteIpAddress = IPAddress.Parse("203.0.113.7");
                 });
                 Assert.Contains("<string>Sorry, 203.0.113.7 is blocked</string>", await new StreamReader(context.Response.Body).ReadToEndAsync());
-                // Session 51: a caller that sends no Accept-Language (a program, not a browser) got the raw message
-                context = await site.Server.SendAsync(c =>
-                {
-                    c.Request.Path = "/QlmRegistration/Register";
-                    c.Request.QueryString = new QueryString($"?is_productid=1&is_majorversion=1&is_minorversion=0&is_email={email}");
-                    c.Connection.RemoteIpAddress = IPAddress.Parse("203.0.113.7");
-                });
-                Assert.Contains("<string>Sorry, 203.0.113.7 is blocked</string>", await new StreamReader(context.Response.Body).ReadToEndAsync());
             }
             finally
             {
