@@ -179,8 +179,8 @@ namespace QlmLicenseServer
 
                 computerKey = computerKey.Replace(" ", "").Replace("-", "");
                 computerKey = computerKey.Trim();
-                activationKey = activationKey.Replace(" ", "").Replace("-", "");
-                activationKey = activationKey.Trim();
+                activationKey = activationKey?.Replace(" ", "").Replace("-", "");
+                activationKey = activationKey?.Trim();
 
                 CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter obj = new CalneLio.LicenseKeysDsTableAdapters.LicenseKeysTableAdapter();
                 obj.Connection.ConnectionString = qlmContext.ConnectionString;
