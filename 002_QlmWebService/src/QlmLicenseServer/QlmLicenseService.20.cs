@@ -161,7 +161,7 @@ namespace QlmLicenseServer
         
         private static string BuildRecentDateClause(IsQueriesMgr qm, int recentPeriod, DateTime now, string dateField, string _customSearch)
         {
-            string xiw = _customSearch.Replace("{DateField}", dateField);
+            string xiw = _customSearch?.Replace("{DateField}", dateField);
             string ix1 = string.Empty;
             TimeSpan ix2;
             DateTime ix3;

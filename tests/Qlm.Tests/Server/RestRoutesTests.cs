@@ -697,6 +697,11 @@ namespace Qlm.Tests.Server
             string json = "{\"eCustomSearch\":\"\",\"recentOrdersPeriod\":7,\"upcomingRenewalsPeriod\":7}";
             Assert.Contains("<TotalLicenses>", await Post(client, "GetDashboardInfo", json));
             await ServerDb.AssertNoConnectionLeft(() => Post(client, "GetDashboardInfo", json));
+            // Session 51: with no eCustomSearch sent, BuildRecentDateClause's Replace of it threw before its own empty check
+            // (error 3000 after the first counts)
+            string reply = await Post(client, "GetDashboardInfo", "{\"recentOrdersPeriod\":7,\"upcomingRenewalsPeriod\":7}");
+            Assert.Contains("<TotalCustomers>", reply);
+            Assert.DoesNotContain("<error>", reply);
         });
     }
 }
