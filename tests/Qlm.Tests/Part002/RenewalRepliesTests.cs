@@ -68,12 +68,10 @@ namespace Qlm.Tests.Part002
                 // Session 30: so was its subscription's end date (GetSubscriptionExpiryDate took out blanks, not dashes: MinValue)
                 ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d WHERE ActivationKey=@k", ("@d", renewal), ("@k", key));
                 Assert.Equal(renewal, license.GetSubscriptionExpiryDate(url, key.Insert(10, "-").Insert(5, "-"), string.Empty, out _));
-                // Session 51: asked by computer key alone (no eActivationKey), the key's Replace threw before the method's
-                // own empty check could look the date up by computer key (error 3000)
-                ServerDb.Scalar("UPDATE LicenseKeys SET ComputerKey='CK51' WHERE ActivationKey=@k", ("@k", key));
-                var byComputer = await http.PostAsync(url + "/GetSubscriptionExpiryDate", new System.Net.Http.StringContent(
-                    "{\"eComputerKey\":\"CK51\"}", System.Text.Encoding.UTF8, "application/json"));
-                Assert.Equal("2027-03-04 12:00:00", System.Xml.Linq.XDocument.Parse(await byComputer.Content.ReadAsStringAsync()).Root.Element("SubscriptionExpiryDate").Value);
+                // Session 51: asked by computer key alone (no activation key, sent as null), the key's Replace threw before the
+                // method's own empty check could look the date up by computer key (error 3000, MinValue)
+                ServerDb.Scalar("UPDATE LicenseKeys SET ComputerKey=@k WHERE ActivationKey=@k", ("@k", key));
+                Assert.Equal(renewal, license.GetSubscriptionExpiryDate(url, null, key, out _));
                 // Session 26: a date set, then a renewal, is stored
                 string Renewal() => Convert.ToDateTime(ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))).ToString("yyyy-MM-dd");
                 Assert.True(license.SetMaintenancePlanRenewalDate(url, key, new DateTime(2028, 5, 6), out string set), set);
