@@ -54,12 +54,16 @@ public class CheckForUpdatesDialogTests
                 downloadEnabled = ((Control)Get(dialog, "btnDownload")).Enabled;
                 progressShown = ((Control)Get(dialog, "progressBar1")).Visible;
                 installShown = ((Control)Get(dialog, "btnInstall")).Visible;
+                // An address without a scheme gets the dialog's own refusal, not the Uri parser's.
+                dialog.GetType().GetField("latestVersionUrl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, "setup.exe");
+                ((Button)Get(dialog, "btnDownload")).PerformClick();
                 dialog.Close();
             };
             dialog.ShowDialog();
 
-            Assert.Single(shown);
+            Assert.Equal(2, shown.Count);
             Assert.StartsWith("Check for Updates: Keyname does not start with a valid registry root", shown[0]);
+            Assert.Equal("Check for Updates: The download address of the update is not a valid URL.", shown[1]);
             Assert.True(downloadEnabled);
             Assert.False(progressShown);
             Assert.False(installShown);

@@ -126,7 +126,7 @@ namespace DorleNor.v10
 
     // The web download.
     internal static class SelfHolder1962 { public static WebClient tyq() => new WebClient(); }
-    internal static class SelfHolder1972 { public static Uri tys(string url) => new Uri(url); }
+    internal static class SelfHolder1972 { public static Uri tys(string url) => new Uri(url, UriKind.RelativeOrAbsolute); }
     internal static class SelfHolder222 { public static bool uaq(Uri uri) => uri.IsAbsoluteUri; }
     internal static class SelfHolder126 { public static bool xfx(WebClient w) => w.IsBusy; }
     internal static class SelfHolder127 { public static void xfz(WebClient w) => w.CancelAsync(); }
