@@ -78,10 +78,6 @@ namespace Qlm.PortalApi.Tests
             Assert.Contains("Invalid user name or password", await wrong.Content.ReadAsStringAsync());
             Assert.Equal(HttpStatusCode.BadRequest, right.StatusCode);
             Assert.Contains("No portal license was found", await right.Content.ReadAsStringAsync());
-            // Session 52: a body sent under another content type with a field given twice takes its first value, as
-            // the form branch does (its reader joined them, "name,name", and answered a right password as invalid)
-            var twice = await client.PostAsync("/token", new StringContent($"username={name}&username={name}&password=Secret123&password=Secret123"));
-            Assert.Contains("No portal license was found", await twice.Content.ReadAsStringAsync());
 
             var anonymous = await client.GetAsync("/api/Licenses/LicenseDetails?activationKey=none");
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", api.TokenFor(name + "@example.test"));

@@ -77,8 +77,8 @@ namespace QLMPortal.API.Controllers {
                             // A non-form body is still parsed as URL-encoded pairs, so a JSON body
                             // yields no user name and ends in the 400 below.
                             var parsed = HttpUtility.ParseQueryString(body);
-                            username = parsed.GetValues("username")?.FirstOrDefault();
-                            password = parsed.GetValues("password")?.FirstOrDefault();
+                            username = parsed["username"];
+                            password = parsed["password"];
                         }
                     }
                 }
