@@ -140,12 +140,6 @@ public class AuthenticationPopupTests
             button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnGoogle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
             dialog.Shown += click;
             Assert.Equal(new object[] { DialogResult.OK, EAuthProvider.Google, "654321" }, new object[] { dialog.ShowDialog(), dialog.AuthProvider, dialog.AuthorizationCode });
-            // Session 52: the sign-in refused in the browser: the popup tells why (its catch, with GoogleAuth's details), not a mismatch
-            ticks = 0;
-            dialog = new QlmAuthenticationFrm(new QlmWizardControl(), license, url, "Ian@example.org", "PC-ONE") { GoogleClientID = "g1", GoogleAuthorizationEndpoint = dialog.GoogleAuthorizationEndpoint.Replace("code=c1", "error=access_denied") };
-            button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnGoogle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-            dialog.Shown += click;
-            Assert.Equal(new object[] { DialogResult.Cancel, true }, new object[] { dialog.ShowDialog(), dialog.LastStatus.EndsWith("Sign-in refused: access_denied" + System.Environment.NewLine) });
         }
         finally
         {

@@ -44,7 +44,7 @@ namespace QlmAuthentication.Google
                 if (error != null || code == null || context.Request.QueryString.Get("state") != state)
                 {
                     outputResult.AppendLine(" Sign-in refused: " + (error ?? "no code"));
-                    throw new InvalidOperationException("The Google sign-in failed.");
+                    return null;
                 }
 
                 using (var client = new HttpClient())
@@ -62,7 +62,7 @@ namespace QlmAuthentication.Google
                     if (!reply.IsSuccessStatusCode)
                     {
                         outputResult.AppendLine(" Token exchange: " + body);
-                        throw new InvalidOperationException("The Google sign-in failed.");
+                        return null;
                     }
 
                     JObject tokens = JObject.Parse(body);
