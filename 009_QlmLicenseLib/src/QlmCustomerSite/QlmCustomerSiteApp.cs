@@ -479,7 +479,8 @@ namespace QlmCustomerSite
         {
             bool res = defaultValue;
 
-            string strAttribVal = (string)request.Query[attribute];
+            // The first found value, as QueryBool above: a key given twice reads joined ("false,false"), which no bool parses.
+            string strAttribVal = request.Query[attribute].FirstOrDefault(v => !string.IsNullOrEmpty(v));
             if (!string.IsNullOrEmpty(strAttribVal))
             {
                 try
