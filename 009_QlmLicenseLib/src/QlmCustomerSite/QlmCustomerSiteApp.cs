@@ -479,8 +479,7 @@ namespace QlmCustomerSite
         {
             bool res = defaultValue;
 
-            // The first found value, as QueryBool above: a key given twice reads joined ("false,false"), which no bool parses.
-            string strAttribVal = request.Query[attribute].FirstOrDefault(v => !string.IsNullOrEmpty(v));
+            string strAttribVal = (string)request.Query[attribute];
             if (!string.IsNullOrEmpty(strAttribVal))
             {
                 try

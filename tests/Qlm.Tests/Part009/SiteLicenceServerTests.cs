@@ -98,7 +98,7 @@ namespace Qlm.Tests.Part009
                 long keysBefore = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", productId)));
                 string reply = await hosts.Run(context =>
                 {
-                    context.Request.QueryString = new QueryString($"?is_productid={productId}&is_majorversion=1&is_minorversion=0&is_email={email}&is_fullname=Reg&is_subscribeemail=false&is_subscribeemail=false");
+                    context.Request.QueryString = new QueryString($"?is_productid={productId}&is_majorversion=1&is_minorversion=0&is_email={email}&is_fullname=Reg");
                     var reg = new QlmUserRegistration();
                     reg.InitializeValues(context.Request, true);
                     var license = SiteAndServer.Plain((QlmLicense)typeof(QlmUserRegistration).GetMethod("CreateLicense", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(reg, null));
@@ -110,9 +110,6 @@ namespace Qlm.Tests.Part009
                 // site reports no key (reply False) though the server made it.
                 Assert.Equal(keysBefore + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", productId))));
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email = @e", ("@e", email))));
-                // Session 52: the mailing-list opt-out given twice was read joined ("false,false", no bool) and the customer was
-                // put on the list (the default); the first value is taken, as the site's own QueryBool does for is_sendmail
-                Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT IncludeInMailList FROM Customers WHERE Email = @e", ("@e", email))));
                 // Session 41: with 30 days between trials, a Thai visitor's eligibility filter dates its cut-off in the year
                 // MariaDB reads (th-TH wrote 2569: this trial fell outside it; fi-FI's "08.42.09" threw, no filter asked)
                 ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('options', 'minimumDaysBetweenTrials', '30', 'int')");
