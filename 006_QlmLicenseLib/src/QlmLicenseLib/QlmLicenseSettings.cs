@@ -193,7 +193,7 @@ namespace QlmLicenseLib
                     }
                     catch { }
                 }
-                countries.AddRange(m_missingCountries);
+                countries.AddRange(System.Linq.Enumerable.Except(m_missingCountries, countries));
                 countries.Sort();
                 foreach (var s in countries)
                     Console.WriteLine(s);
