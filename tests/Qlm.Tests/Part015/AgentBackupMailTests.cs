@@ -29,7 +29,8 @@ namespace Qlm.Tests.Part015
 				(settings.SmtpServer, settings.SmtpPort, settings.SmtpUserEmail, settings.SmtpLogonUser, settings.BackupAdminEmails, settings.BackupFolder);
 			string dir = Path.Combine(Path.GetTempPath(), "qlm-agent-backupmail-%41" + Path.GetRandomFileName());
 			Directory.CreateDirectory(dir);
-			using var eventLog = new KeptEventLog(Path.Combine(dir, "agent.log"));
+			System.Diagnostics.Trace.AutoFlush = true;
+			using var eventLog = new KeptEventLog(Path.Combine(dir, "agent.log"), toFile: true);
 			int closedPort = OnThisMachine.FreePort();
 			TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);
 			smtp.Start();
@@ -43,7 +44,7 @@ namespace Qlm.Tests.Part015
 				settings.SmtpPort = ((IPEndPoint)smtp.LocalEndpoint).Port;
 				settings.SmtpUserEmail = "agent@localhost";
 				settings.SmtpLogonUser = string.Empty;
-				settings.BackupAdminEmails = "admin@localhost";
+				settings.BackupAdminEmails = "admin@localhost; admin@localhost"; // one administrator listed twice
 				settings.BackupFolder = Path.Combine(dir, "backups");
 				Task<string> mail = OnThisMachine.TakeOneMail(smtp);
 
@@ -62,6 +63,8 @@ namespace Qlm.Tests.Part015
 				Assert.Contains("Subject: Backup job status", mail.Result);
 				Assert.Contains("Content-Type: text/html", mail.Result); // the report is an HTML table
 				Assert.False(Directory.Exists(Path.Combine(dir, "backups", "nightly"))); // nothing was backed up
+				IsUtils.IsApp.m_evtLog.LogToFile = false;
+				Assert.DoesNotContain("ID: 5502", File.ReadAllText(Path.Combine(dir, "agent.log"))); // no second mail to the same address
 			}
 			finally
 			{
