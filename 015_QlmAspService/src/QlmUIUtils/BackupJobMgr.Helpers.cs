@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 
 using IsUtils;
 
@@ -64,8 +63,8 @@ namespace IsUtils.EmailU
 {
 	public static class EmailU
 	{
-		// mail the text (the report's HTML table) to the recipients (separated by ';' or ',', each address once) through the
-		// agent's SMTP server; the date format is the one the log's dates were written with
+		// mail the text (the report's HTML table) to the recipients (split by the program's own IsMiscPT.SplitEmailRecipients,
+		// each address once) through the agent's SMTP server; the date format is the one the log's dates were written with
 		public static bool SendEmail(string recipients, string subject, string body, string dateFormat, EmailAccountProvider provider)
 		{
 			QlmAgentSvc.Settings2 settings = QlmAgentSvc.Settings2.Default;
@@ -73,7 +72,7 @@ namespace IsUtils.EmailU
 			SoSmtp smtp = IsApp.soSmtp ?? new SoSmtp(settings.SmtpUserName, settings.SmtpUserEmail, settings.SmtpServer,
 				settings.SmtpPort, settings.SmtpRequiresSSL, settings.SmtpLogonUser, settings.SmtpLogonPassword, true);
 			bool ok = true;
-			foreach (string to in recipients.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(r => r.Trim()).Distinct())
+			foreach (string to in IsMiscPT.SplitEmailRecipients(recipients))
 			{
 				if (!smtp.SendMail(smtp.UserEmail, smtp.UserName, to.Trim(), string.Empty, string.Empty, subject, body,
 					true, null, out string errorMessage, out string logMessage))

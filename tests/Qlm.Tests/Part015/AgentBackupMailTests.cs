@@ -44,7 +44,7 @@ namespace Qlm.Tests.Part015
 				settings.SmtpPort = ((IPEndPoint)smtp.LocalEndpoint).Port;
 				settings.SmtpUserEmail = "agent@localhost";
 				settings.SmtpLogonUser = string.Empty;
-				settings.BackupAdminEmails = "admin@localhost; admin@localhost"; // one administrator listed twice
+				settings.BackupAdminEmails = "admin@localhost; Admin@localhost"; // one administrator listed twice, in two cases
 				settings.BackupFolder = Path.Combine(dir, "backups");
 				Task<string> mail = OnThisMachine.TakeOneMail(smtp);
 
