@@ -229,6 +229,16 @@ namespace Qlm.Tests.Part014
             Assert.Equal(session.UserProfile.AffiliateID, Column(key, "AffiliateID"));
             await control.SetParametersAsync(opened); // the page's render for the reply's error popup: what was typed stays
             Assert.Equal("PC-S8C", Get(control, "ComputerId"));
+
+            // With the licence file asked for, over the REST address, the server answering 404: the error popup tells it (before,
+            // the library's false return, its error in the reply, skipped the reply's parse and its error: nothing showed).
+            string shown = null;
+            Set(control, "OnActivationError", new EventCallback<string>(null, (Action<string>)(m => shown = m)));
+            Set(control, "DownloadLicenseFile", true);
+            Set(control, "ActivationKey", await env.IssueKey());
+            scope.ServiceProvider.GetRequiredService<QlmPortalApp>().webServiceUrl = env.Server.ClientOptions.BaseAddress + "api/v1/Missing";
+            await Call(control, "OnOkClick");
+            Assert.Contains("404", shown);
         }
 
         // Create keys (the create-licence form, loaded as the popup loads it, the form's product and licence model

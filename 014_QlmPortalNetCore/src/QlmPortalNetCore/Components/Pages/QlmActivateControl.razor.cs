@@ -512,7 +512,8 @@ public class QlmActivateControl : ComponentBase
             // are ticked.
             if (downloadLicenseFile)
             {
-                if (GetPortalApp().License.ValidateAndActivateLicenseOnServer(GetPortalApp().webServiceUrl,
+                // The return value is not used (false: the call failed, its error in the response); success is decided only by ParseResults.
+                GetPortalApp().License.ValidateAndActivateLicenseOnServer(GetPortalApp().webServiceUrl,
                         activationKey,
                         email,
                         string.Empty,
@@ -522,7 +523,7 @@ public class QlmActivateControl : ComponentBase
                         userData,
                         affiliateID,
                         default(QlmAspService.EComputerType),
-                        out response))
+                        out response);
                 {
                     if (GetPortalApp().License.ParseResults(response, ref licenseInfo, ref message))
                     {
