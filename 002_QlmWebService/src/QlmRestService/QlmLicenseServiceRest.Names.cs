@@ -110,10 +110,10 @@ namespace QlmRestService
             string allowed = GetServerProperty(qlmContext, propertyName, string.Empty);
             if (string.IsNullOrWhiteSpace(allowed)) return true;
             foreach (string ip in allowed.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
-                if (IsUtils.IsMiscPT.IsIpInList(ip.Trim(), ipAddress)) return true;
+                if (string.Equals(ip.Trim(), ipAddress, StringComparison.OrdinalIgnoreCase)) return true;
             string exceptions = GetServerProperty(qlmContext, propertyExceptions, string.Empty);
             foreach (string ip in (exceptions ?? string.Empty).Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
-                if (IsUtils.IsMiscPT.IsIpInList(ip.Trim(), ipAddress)) return true;
+                if (string.Equals(ip.Trim(), ipAddress, StringComparison.OrdinalIgnoreCase)) return true;
             message = string.Format("{0}: the address {1} is not allowed.", source, ipAddress);
             return false;
         }

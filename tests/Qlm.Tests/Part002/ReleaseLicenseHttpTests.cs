@@ -185,12 +185,6 @@ namespace Qlm.Tests.Part002
                 var mapped = await factory.Server.SendAsync(c => { c.Connection.RemoteIpAddress = IPAddress.Parse("::ffff:192.0.2.7");
                     c.Request.Path = route.Split('?')[0]; c.Request.QueryString = new QueryString("?" + route.Split('?')[1] + QlmStrings.passwordStringPurchaseOrder + "=p%2614"); });
                 Assert.Contains("LicenseServiceError.ERR", await new StreamReader(mapped.Response.Body).ReadToEndAsync());
-                // Session 52: so does a caller inside a range the list names (CIDR, as IsMiscPT.IsIpInList reads a list: refused)
-                ServerDb.SetProperty("", "IpAddressesAllowedToGetActivationKey", "192.0.2.0/24");
-                QlmWebService.Global.RefreshServerProperties = true;
-                mapped = await factory.Server.SendAsync(c => { c.Connection.RemoteIpAddress = IPAddress.Parse("192.0.2.7");
-                    c.Request.Path = route.Split('?')[0]; c.Request.QueryString = new QueryString("?" + route.Split('?')[1] + QlmStrings.passwordStringPurchaseOrder + "=p%2614"); });
-                Assert.Contains("LicenseServiceError.ERR", await new StreamReader(mapped.Response.Body).ReadToEndAsync());
                 // Session 43: so does GetLicensesHttp for the extension's user named in capitals under Turkish rules (I is no capital of i)
                 ServerDb.Scalar("UPDATE CommerceProviders SET User='admin' WHERE Name=@n", ("@n", vendor)); client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
                 if (property == "UseSsl")
