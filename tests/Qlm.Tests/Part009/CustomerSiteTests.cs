@@ -383,6 +383,8 @@ namespace Qlm.Tests.Part009
                 ("PreviousPassword", "Old-pass1!"), ("NewPassword", "New-pass3!"), ("ConfirmNewPassword", "New-pass3!"));
 
             Assert.True(await CheckAndDeleteUser(name, "New-pass3!"), page);
+            // Session 53: the form the page clears after the change still showed the address just posted
+            Assert.DoesNotContain("value=\"" + name + "@example.org\"", page);
             // Session 47 (review): a customer whose membership password the portal's migration converted ($MEMBERSHIP$v1$) was
             // refused with the right previous password ("Password update failed": Identity's default hasher threw on it).
             name = await CreateUser("Old-pass1!");

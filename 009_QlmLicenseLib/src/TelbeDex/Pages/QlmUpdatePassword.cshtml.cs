@@ -450,7 +450,8 @@ namespace TelbeDex.Pages
                     QlmCustomerSiteApp.LogEvent(kModule, 25, QlmApp.EventType.Information, "ProcessPasswordUpdate", caller, "Password updated successfully for: " + userName);
                     SuccessMessage = Resources.ResPasswordUpdateSuccess;
                     
-                    // Clear the form
+                    // Clear the form (the posted values too: the form's fields show them first)
+                    ModelState.Clear();
                     EmailAddress = string.Empty;
                     PreviousPassword = string.Empty;
                     NewPassword = string.Empty;
