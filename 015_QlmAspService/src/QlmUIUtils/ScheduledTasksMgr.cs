@@ -511,6 +511,10 @@ namespace QlmUIUtils
 					bLoaded = true;
 				}
 
+				// The logs are read before the migration below, so the newest last start wins and
+				// the logs of the other tasks are written back with it.
+				LoadLogs(actionsToProcess);
+
 				// A last_started found in the task file is moved into the logs file. The task file
 				// is then saved again, with a backup.
 				if (bModified)
@@ -518,9 +522,6 @@ namespace QlmUIUtils
 					SaveLogs(0, actionsToProcess);
 					Save(filename, true);
 				}
-
-				// The logs are read after any migration above, so the newest last start wins.
-				LoadLogs(actionsToProcess);
 			}
 			catch(Exception e)
 			{

@@ -130,6 +130,17 @@ namespace Qlm.Tests.Part015
 				before = DateTime.Now.AddSeconds(-1);
 				QlmScheduledTasksAction.RunScheduledTasks(mgr, null, ScheduledTask.ActionType.Background, ref nextRun);
 				Assert.True(mgr.GetLastRunSpecialTasks(ScheduledTask.ActionType.Background) >= before);
+				// a tasks file of an older version (a last start kept in the task) moved into the logs file keeps the logs'
+				// newer start and the other task's run (the rewritten logs file is not read as never run)
+				DateTime lastRun = DateTime.Today.AddDays(-1).AddHours(8);
+				task.ScheduledTaskLogger.LastRun = off.ScheduledTaskLogger.LastRun = lastRun;
+				saved.SaveLogs(0, ScheduledTask.ActionType.Background);
+				string tasksFile = Path.Combine(dir, "ScheduledTasks.xml");
+				File.WriteAllText(tasksFile, File.ReadAllText(tasksFile).Replace("<name>Expiring</name>",
+					"<name>Expiring</name><last_started>2000-01-05 08:00:00</last_started>"));
+				Assert.True(mgr.Load(tasksFile, ScheduledTask.ActionType.Background));
+				Assert.Equal(lastRun, mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun);
+				Assert.Equal(lastRun, mgr.FindScheduledTask("Off").ScheduledTaskLogger.LastRun);
 			}
 			finally
 			{
