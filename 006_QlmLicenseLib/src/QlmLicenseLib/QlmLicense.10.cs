@@ -32,9 +32,9 @@ namespace QlmLicenseLib
             {
                 IsStore.ClearData(guid, StoreKeysOptions, out _);
 
-                // The floating entry sits under the product guid with a "\floating" suffix.
+                // The floating entry sits under the product guid with a ".floating" suffix.
                 // Clearing the main entry alone leaves any floating license data in place.
-                IsStore.ClearData(guid + "\\floating", StoreKeysOptions, out _);
+                IsStore.ClearData(guid + ".floating", StoreKeysOptions, out _);
             }
             else if (storeKeysTo == EStoreKeysTo.ERegistry)
             {
@@ -90,7 +90,7 @@ namespace QlmLicenseLib
                 // With &=, the result is true only if both the main entry and the floating entry
                 // were cleared. errorMessage keeps the message from the second call, so it can
                 // overwrite an error from the first.
-                result &= IsStore.ClearData(guid + "\\floating", StoreKeysOptions, out errorMessage);
+                result &= IsStore.ClearData(guid + ".floating", StoreKeysOptions, out errorMessage);
             }
             else if (storeKeysTo == EStoreKeysTo.ERegistry)
             {
@@ -172,8 +172,7 @@ namespace QlmLicenseLib
                 }
                 if (deleteFloatingSettings == true)
                 {
-                    // This clears guid + ".floating", while DeleteKeys uses guid + "\floating" for
-                    // the same kind of data in the file store.
+                    // This clears guid + ".floating", the name StoreCookie writes in the file store.
                     result &= IsStore.ClearData(guid + ".floating", StoreKeysOptions, out errorMessage);
                 }
             }

@@ -45,5 +45,30 @@ namespace Qlm.Tests
                 IsStore.ClearData(license.GUID + ".DO", EStoreKeysOptions.EStoreKeysPerUserAndMachine, out string _);
             }
         }
+
+        // DeleteKeys (and DeleteAllKeys, the floating validator's DeleteKeys) clears the file store's floating entry too:
+        // the floating manager keeps its database location in the cookie "<GUID>.floating", which DeleteKeys looked for
+        // under "<GUID>\floating" (the registry's name), so the deleted licence's floating location was still read.
+        [Fact]
+        public void DeleteKeysRemovesTheStoredFloatingLocation()
+        {
+            QlmLicense license = new QlmLicense { GUID = "qlmtest" + Guid.NewGuid().ToString("N"), StoreKeysLocation = EStoreKeysTo.EFile,
+                EncryptionAlgorithm = QlmEncryptionAlgorigthm.None };
+            QlmFloatingLicenseMgr floating = new QlmFloatingLicenseMgr("node1", license);
+            string location = string.Empty;
+            try
+            {
+                floating.StoreFloatingLicenseLocation("/srv/floating.xml", out bool _, out bool _, out string _);
+                license.DeleteKeys();
+                Assert.False(floating.ReadFloatingLicenseLocation(ref location), location);
+                floating.StoreFloatingLicenseLocation("/srv/floating.xml", out bool _, out bool _, out string _);
+                license.DeleteKeys(out string _);
+                Assert.False(floating.ReadFloatingLicenseLocation(ref location), location);
+            }
+            finally
+            {
+                IsStore.ClearData(license.GUID + ".floating", EStoreKeysOptions.EStoreKeysPerUserAndMachine, out string _);
+            }
+        }
     }
 }
