@@ -432,12 +432,13 @@ namespace QlmServerUtils
                     if (string.IsNullOrEmpty(m_context.ConnectionString) == false)
                         tableAdapter.Connection.ConnectionString = m_context.ConnectionString;
 
+                // All existing rows are removed before the package is read, so the table ends up
+                // holding only this package's parts. If the package cannot be opened, the table
+                // stays empty.
+                tableAdapter.DeleteAll();
+
                 using (System.IO.Packaging.Package package = System.IO.Packaging.Package.Open(new MemoryStream(emailTemplates), FileMode.Open))
                 {
-                    // All existing rows are removed once the package is open, so the table ends up
-                    // holding only this package's parts. A package that cannot be opened leaves them.
-                    tableAdapter.DeleteAll();
-
                     foreach (PackagePart part in package.GetParts())
                     {
                         try

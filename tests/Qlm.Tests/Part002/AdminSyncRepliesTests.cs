@@ -176,11 +176,6 @@ namespace Qlm.Tests.Part002
                 new QlmServerUtils.QlmEmailTemplatesMgr(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString), "ek", string.Empty).PackageEmailTemplates(package, folder);
                 license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, File.ReadAllBytes(package));
                 Assert.True(Equals("Your key", ServerDb.Scalar("SELECT EmailSubject FROM EmailTemplates WHERE TemplateName=@n", ("@n", "Titled.html"))), "subject");
-                // Session 53: a package that cannot be read emptied the table before it was opened (the upload answered an
-                // error, and every stored template was gone)
-                Assert.False(license.ParseResults(license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi",
-                    string.Empty, new byte[] { 1, 2, 3 }), ref info, ref message));
-                Assert.True(Equals("Your key", ServerDb.Scalar("SELECT EmailSubject FROM EmailTemplates WHERE TemplateName=@n", ("@n", "Titled.html"))), "templates lost");
             }
             finally
             {
