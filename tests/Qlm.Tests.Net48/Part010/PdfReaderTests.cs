@@ -100,8 +100,11 @@ public class PdfReaderTests
     public void AboutFormStoresAGeneratedKeyAndTheCheckPasses()
     {
         new EvmeVia.ObvaRa(5).GenerateKeyPair(out string privateKey, out string publicKey);
+        // The trial records outlive their keys (CommonApplicationData/<persistence key>): a persistence key of this run's
+        // own, so no record that earlier runs on this machine left is read (their key list past its 4096 characters).
+        string persistenceKey = "PdfReaderKeyTest" + Guid.NewGuid().ToString("N");
         string licence = Licence.Replace("<ProductCode>7<", "<ProductCode>42<").Replace("<PersistenceKey>PdfReaderTest<",
-            "<PublicKey>" + System.Security.SecurityElement.Escape(publicKey) + "</PublicKey><PersistenceKey>PdfReaderKeyTest<");
+            "<PublicKey>" + System.Security.SecurityElement.Escape(publicKey) + "</PublicKey><PersistenceKey>" + persistenceKey + "<");
         var maker = new QlmLicense { AllowGenericKeys = true };
         maker.DefineProduct(42, "PdfReaderTest", 1, 0, "{0F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}", "PdfReaderKeyTest");
         maker.PrivateKey = privateKey;
@@ -154,6 +157,9 @@ public class PdfReaderTests
             validator.license.DeleteKeys();
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
+            string records = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), persistenceKey);
+            if (Directory.Exists(records))
+                Directory.Delete(records, true);
         }
     }
 }
