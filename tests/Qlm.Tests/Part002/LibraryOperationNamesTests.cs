@@ -64,7 +64,7 @@ namespace Qlm.Tests.Part002
                 computerKey + "\",\"computerID\":\"" + pc + "\",\"productID\":-1,\"majorVersion\":-1,\"minorVersion\":-1}"));
             // Session 39: so for a client of Umm al-Qura (ar-SA), a key past its own end with no end on its row: the refusal's
             // text wrote the unset date in that calendar and threw (2032)
-            key = XDocument.Parse(Post("IssueActivationKey", RestRoutesTests.IssueJson(product).Replace("2030-", "2020-"))).Root.Value.Trim();
+            key = XDocument.Parse(Post("IssueActivationKey", RestRoutesTests.IssueJson(product).Replace(System.DateTime.Today.Year + 5 + "-", "2020-"))).Root.Value.Trim();
             ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=NULL WHERE ActivationKey=@k", ("@k", key));
             client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
             Assert.Contains("<errorCode>5</errorCode>", Post("ValidateLicenseKeyEx", "{\"activationKey\":\"" + key + "\",\"computerID\":\"" + pc +

@@ -49,7 +49,7 @@ namespace Qlm.Tests.Part002
                     $"<IssueActivationKey xmlns=\"{Ns}\"><eEmail>buyer@example.test</eEmail><productId>{productId}</productId><majorVersion>1</majorVersion>" +
                     "<minorVersion>0</minorVersion><quantity>1</quantity><maintenance>false</maintenance><generic>true</generic>" +
                     "<multipleActivationsKey>false</multipleActivationsKey><qlmVersion>6.0.00</qlmVersion><features><int>0</int></features>" +
-                    "<userData1 /><affiliateID /><expiryDate>2031-03-04T00:00:00</expiryDate><expiryDuration>-1</expiryDuration></IssueActivationKey>"));
+                    "<userData1 /><affiliateID /><expiryDate>2131-03-04T00:00:00</expiryDate><expiryDuration>-1</expiryDuration></IssueActivationKey>"));
 
                 // A row without a subscription date: the expiry the licence file gives is the key's own.
                 ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate = NULL WHERE ActivationKey = @k", ("@k", key));
@@ -60,7 +60,7 @@ namespace Qlm.Tests.Part002
 
                 var info = new LicenseInfo();
                 info.LoadLicenseXml(xml, "PC-HOLD-1");
-                Assert.Equal(new DateTime(2031, 3, 4), info.ExpiryDate.Date);
+                Assert.Equal(new DateTime(2131, 3, 4), info.ExpiryDate.Date);
                 Assert.Equal(ReturnStatus.Success, info.Status);
                 // Session 39: read for another computer, the trial's file is refused (LicenseStatus.OK was 0: every status held it).
                 info.LoadLicenseXml(xml, "PC-OTHER");

@@ -55,7 +55,7 @@ namespace Qlm.Tests.Server
 
         internal static string IssueJson(int product) =>
             "{\"eEmail\":\"buyer" + product + "@example.com\",\"productId\":" + product + ",\"majorVersion\":1,\"minorVersion\":0," +
-            "\"quantity\":1,\"qlmVersion\":\"5.0.00\",\"expiryDate\":\"2030-01-01T00:00:00\",\"expiryDuration\":-1}";
+            "\"quantity\":1,\"qlmVersion\":\"5.0.00\",\"expiryDate\":\"" + (DateTime.Today.Year + 5) + "-01-01T00:00:00\",\"expiryDuration\":-1}";
 
         // Ping: the REST PingHttp answers with the ping document naming the REST service's own URL.
         [Fact]
@@ -241,21 +241,21 @@ namespace Qlm.Tests.Server
             string seats = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1",
                 "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
             key = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
-            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01', Features='0:1' WHERE ProductID=@p", ("@p", product));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2130-01-01', Features='0:1' WHERE ProductID=@p", ("@p", product));
             // Session 20: nor by another computer's nameless trial in the key history (the history's twin of the mend).
             ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate, Disabled) " +
-                "VALUES ('OLD', @pc, '', @p, 2, '2030-01-01', 0)", ("@pc", "PC9-" + product), ("@p", product));
+                "VALUES ('OLD', @pc, '', @p, 2, '2130-01-01', 0)", ("@pc", "PC9-" + product), ("@p", product));
             // Session 20: nor by another computer's trial under the same name, "box" (the sources matched ID or name, not both).
             string named = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
-            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey=@k", ("@k", named));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2130-01-01' WHERE ActivationKey=@k", ("@k", named));
             foreach (var (k, pc, name) in new[] { (seats, "PC3-", ""), (key, "PC4-", ""), (named, "PCA-", "box") })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"" + name + "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
             // Session 33: nor by its trials under the name with other accents, in the keys, the history or the log (collation)
             string accent = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
-            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey=@k", ("@k", accent));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2130-01-01' WHERE ActivationKey=@k", ("@k", accent));
             ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate, Disabled) " +
-                "VALUES ('OLD', @pc, 'b\u00F2x', @p, 2, '2030-01-01', 0)", ("@pc", "PCA-" + product), ("@p", product));
+                "VALUES ('OLD', @pc, 'b\u00F2x', @p, 2, '2130-01-01', 0)", ("@pc", "PCA-" + product), ("@p", product));
             foreach (var (k, name) in new[] { (seats, "b\u00F4x"), (accent, "b\u00F6x") })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                     "\",\"pcid\":\"PCA-" + product + "\",\"computerName\":\"" + name + "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
@@ -273,7 +273,7 @@ namespace Qlm.Tests.Server
                 "<ServerProp Cat='key_activation_service' Name='maintenancePlanPeriodInDays' Val='90'/></Public></QlmLicense>\"}");
             string trial = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
             string sub = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
-            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey=@k", ("@k", trial));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2130-01-01' WHERE ActivationKey=@k", ("@k", trial));
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=3, SubscriptionDuration=30, SubscriptionExpiryDate=NULL, OrderStatus=2, MaintenancePlanNotification=1 WHERE ActivationKey=@k", ("@k", sub));
             string both = string.Empty;
             foreach (var (k, pc) in new[] { (trial, "PC4-"), (sub, "PC5-") })
@@ -318,12 +318,12 @@ namespace Qlm.Tests.Server
                 string[] k = new string[3];
                 for (int i = 0; i < 3; i++)
                     k[i] = XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
-                ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=3, SubscriptionExpiryDate='2030-01-01', ComputerID=@pc WHERE ActivationKey IN (@a, @b)",
+                ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=3, SubscriptionExpiryDate='2130-01-01', ComputerID=@pc WHERE ActivationKey IN (@a, @b)",
                     ("@pc", pc + product), ("@a", k[0]), ("@b", k[1]));
                 ServerDb.Scalar("INSERT INTO ActivationLog (ActivationKey, ComputerID, ComputerName) VALUES (@k, @pc, @pc)", ("@k", k[1]), ("@pc", pc + product));
                 ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate, Disabled) " +
-                    "VALUES ('OLD', @pc, @pc, @p, 3, '2030-01-01', 0)", ("@pc", pc + product), ("@p", product));
-                ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey=@k", ("@k", k[2]));
+                    "VALUES ('OLD', @pc, @pc, @p, 3, '2130-01-01', 0)", ("@pc", pc + product), ("@p", product));
+                ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2130-01-01' WHERE ActivationKey=@k", ("@k", k[2]));
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k[2] +
                     "\",\"pcid\":\"" + pc + product + "\",\"computerName\":\"" + pc + product + "\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
             }
@@ -362,7 +362,7 @@ namespace Qlm.Tests.Server
             seats = XDocument.Parse(await Post(client3, "IssueActivationKey", IssueJson(product).Replace("\"quantity\":1",
                 "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
             key = XDocument.Parse(await Post(client3, "IssueActivationKey", IssueJson(product))).Root.Value.Trim();
-            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", seats), ("@b", key));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2130-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", seats), ("@b", key));
             foreach (string k in new[] { seats, key })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client3, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"PCB-" +
                     product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
@@ -370,7 +370,7 @@ namespace Qlm.Tests.Server
             // and its history row were each counted: TrialExceeded with two allowed)
             var (once, next) = (XDocument.Parse(await Post(client3, "IssueActivationKey", IssueJson(product))).Root.Value.Trim(),
                 XDocument.Parse(await Post(client3, "IssueActivationKey", IssueJson(product))).Root.Value.Trim());
-            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", once), ("@b", next));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2130-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", once), ("@b", next));
             string again = "{\"eActivationKey\":\"" + once + "\",\"pcid\":\"PCE-" + product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}";
             await Post(client3, "ActivateKeyEx", again);
             await Post(client3, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + once + "\",\"computerID\":\"PCE-" + product + "\"}");
@@ -381,9 +381,9 @@ namespace Qlm.Tests.Server
             // or Jùrgen-PC's in the key history (keys and history compared computer IDs without accents, as the log did: TrialExceeded).
             var (first, second) = (XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim(),
                 XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim());
-            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2130-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
             ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate, Disabled) " +
-                "VALUES ('OLD', @pc, 'box', @p, 2, '2030-01-01', 0)", ("@pc", "Jùrgen-PC" + product), ("@p", product));
+                "VALUES ('OLD', @pc, 'box', @p, 2, '2130-01-01', 0)", ("@pc", "Jùrgen-PC" + product), ("@p", product));
             foreach (var (k, pc) in new[] { (first, "Jürgen-PC"), (second, "Jurgen-PC") })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"" + pc +
                     product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
@@ -392,7 +392,7 @@ namespace Qlm.Tests.Server
             // trials before either was written: both were activated)
             (first, second) = (XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim(),
                 XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim());
-            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2130-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
             var atOnce = await ServerDb.AtOnce("LicenseKeys", () => Task.WhenAll(Array.ConvertAll(new[] { first, second }, k => Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k +
                 "\",\"pcid\":\"PCC-" + product + "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"))));
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(string.Concat(atOnce.Result), "<pckey>[A-Z0-9]+</pckey>"));
@@ -401,7 +401,7 @@ namespace Qlm.Tests.Server
             // reading it threw, the count was left and a second trial let through
             (first, second) = (XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim(),
                 XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim());
-            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2130-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
             foreach (string k in new[] { first, second })
             {
                 reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"PCN-" + first +
@@ -411,7 +411,7 @@ namespace Qlm.Tests.Server
             Assert.Contains("TrialExceeded", reply);
             // Session 49: so does such a trial in the key history (a history trial whose Disabled is NULL, as `UpdateLicenseInfoEx` stores it: its NULL threw alike)
             ServerDb.Scalar("INSERT INTO LicenseKeysHistory (ActivationKey, ComputerID, ComputerName, ProductID, LicenseModel, SubscriptionExpiryDate) " +
-                "VALUES ('OLD', @pc, 'box', @p, 2, '2030-01-01')", ("@pc", "PCN-" + second), ("@p", product));
+                "VALUES ('OLD', @pc, 'box', @p, 2, '2130-01-01')", ("@pc", "PCN-" + second), ("@p", product));
             Assert.Contains("TrialExceeded", await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + second + "\",\"pcid\":\"PCN-" + second +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
 
@@ -421,7 +421,7 @@ namespace Qlm.Tests.Server
             ServerDb.SetProperty("ServerPropSection_Registration", "ServerPropName_MinDaysBetweenTrialsDateField", "ServerPropValue_MinDaysBetweenTrialsDateField_SubExpDate");
             (first, second) = (XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim(),
                 XDocument.Parse(await Post(client, "IssueActivationKey", IssueJson(product))).Root.Value.Trim());
-            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2030-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
+            ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=2, SubscriptionExpiryDate='2130-01-01' WHERE ActivationKey IN (@a, @b)", ("@a", first), ("@b", second));
             foreach (string k in new[] { first, second })
             {
                 reply = await Post(client, "ActivateKeyEx", "{\"eActivationKey\":\"" + k + "\",\"pcid\":\"PCD-" + product +
@@ -462,7 +462,7 @@ namespace Qlm.Tests.Server
 
             // Session 20: the release's history row keeps the key's end date as SubscriptionExpiryDate, which the trial count's
             // cooldown reads (it went to UpgradeEligibilityDate, which nothing reads).
-            Assert.Equal(new DateTime(2030, 1, 1), ServerDb.Scalar("SELECT DATE(SubscriptionExpiryDate) FROM LicenseKeysHistory WHERE ActivationKey=@k", ("@k", key)));
+            Assert.Equal(new DateTime(DateTime.Today.Year + 5, 1, 1), ServerDb.Scalar("SELECT DATE(SubscriptionExpiryDate) FROM LicenseKeysHistory WHERE ActivationKey=@k", ("@k", key)));
             // Session 47: a delete that finds no history row (another computer's) leaves the key's release count (lowered all the same)
             await Post(client, "DeleteLicenseFromHistoryTable", "{\"eActivationKey\":\"" + key + "\",\"computerID\":\"PC-ELSEWHERE\"}");
             Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT ReleaseCount FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));
