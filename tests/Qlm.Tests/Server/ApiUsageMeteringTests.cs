@@ -76,10 +76,12 @@ namespace Qlm.Tests.Server
                 Assert.Equal(1, await Logged("/", customer, ""));
                 Assert.Equal(2, await Logged("/", customer, "", "\"\"", 2));
 
-                var now = DateTime.UtcNow;
-                for (int i = 0; i < 2; i++)
+                // Session 56: the month the request was logged in, and the months either side (each twice), as the requests
+                // may fall on either side of a month's end; the test's clock read after them took the next month.
+                var now = (DateTime)ServerDb.Scalar("select RequestDateUtc from ApiUsageLog where Customer=@c and Operation='PingHttp'", ("@c", customer));
+                for (int i = 0; i < 6; i++)
                     using (var scope = provider.CreateScope())
-                        await scope.ServiceProvider.GetRequiredService<UsageReportService>().RollupMonthAsync(now.Year, now.Month);
+                        await scope.ServiceProvider.GetRequiredService<UsageReportService>().RollupMonthAsync(now.AddMonths(i / 2 - 1).Year, now.AddMonths(i / 2 - 1).Month);
                 var calls = ServerDb.Scalar("select CallCount from ApiUsageMonthly where Customer=@c and Year=@y and Month=@m and Operation='PingHttp'",
                     ("@c", customer), ("@y", now.Year), ("@m", now.Month));
                 Assert.Equal(1L, Convert.ToInt64(calls));
