@@ -35,6 +35,8 @@ namespace Qlm.Tests.Part011
 					File.WriteAllText(Path.Combine(tray.UserDir, "22123"), "");
 					Assert.True(System.Threading.SpinWait.SpinUntil(() => tray.Log().Contains("36110"), 5000));
 
+					// the window ends at 23:59:00: in a day's last minute the job is next due at midnight
+					if (System.DateTime.Now.TimeOfDay >= new System.TimeSpan(23, 59, 0)) System.Threading.Thread.Sleep(System.TimeSpan.FromDays(1) - System.DateTime.Now.TimeOfDay);
 					tray.Call("bgWorkerBackup_DoWork", tray.Field("bgWorkerBackup"), new DoWorkEventArgs(null));
 
 					Assert.Contains("! Error testing WebService Version: Error parsing results: Name cannot begin with", tray.Log());

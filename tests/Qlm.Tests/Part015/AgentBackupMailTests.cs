@@ -56,6 +56,8 @@ namespace Qlm.Tests.Part015
 					IsUtils.EmailAccountProvider.Smtp, string.Empty);
 				Assert.NotNull(mgr.FindBackupJob("nightly")?.WebSvcProfile);
 				int nextRun = 0;
+				// the default window "0:00"-"23:59" ends at 23:59:00: in a day's last minute the job is next due at midnight
+				if (System.DateTime.Now.TimeOfDay >= new System.TimeSpan(23, 59, 0)) System.Threading.Thread.Sleep(System.TimeSpan.FromDays(1) - System.DateTime.Now.TimeOfDay);
 				mgr.PerformBackups(new BackgroundWorker { WorkerReportsProgress = true }, 0, ref nextRun);
 
 				Assert.True(mail.Wait(10000));
