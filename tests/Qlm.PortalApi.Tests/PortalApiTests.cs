@@ -14,6 +14,10 @@ using MySqlConnector;
 using QLMPortal.API;
 using Xunit;
 
+// The portal's settings are one static (QLMPortal.API.Helpers.Settings) that each host's start sets (webServiceUrl
+// too): the classes, each with a host of its own, run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Qlm.PortalApi.Tests
 {
     /// <summary>
