@@ -8,16 +8,15 @@ namespace Qlm.Tests.Part006
     [Collection("ZallaTraEngine")]
     public class LatestVersionLibraryTests
     {
-        // Job: check for updates. The library's own QlmLicense.GetLatestVersion (REST address and SOAP address, the
-        // latter switched on by its server property) and GetLatestEligibleVersion (no key: the server falls back to the
-        // latest version; behind the server's licence check, which the test passes by setting Global.licenseValid
-        // itself) against the part 002 server on this machine give the product's latest version, download address and
-        // notes (read by ParseResults).
+        // Job: check for updates. The library's own QlmLicense.GetLatestVersion (REST address and SOAP address) and
+        // GetLatestEligibleVersion (no key: the server falls back to the latest version; behind the server's licence
+        // check, which the test passes by setting Global.licenseValid itself) against the part 002 server on this
+        // machine give the product's latest version, download address and notes (read by ParseResults).
         [Fact]
         public void LibraryGetsTheLatestVersionUrlAndNotesFromTheServer()
         {
             ServerDb.LoadSchema();
-            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true"); // the SOAP address is on only when switched on
             int id = 900000 + Random.Shared.Next(90000);
             ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, ReleaseDate, LatestVersion, LatestVersionUrl, " +
                 "LatestVersionNotes) VALUES (@id, 'Latest', '2', '0', @guid, '2024-06-01', '2.3', 'http://127.0.0.1/dl/2.3', 'fixes')",
