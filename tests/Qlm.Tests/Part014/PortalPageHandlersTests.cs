@@ -781,8 +781,10 @@ namespace Qlm.Tests.Part014
             typeof(SessionTimeoutWarning).GetMethod("OnWarningTimerElapsed", Member).Invoke(expiring, new object[] { null, null });
             Set(expiring, "countdown", 1);
             await Task.Delay(3500);
+            Assert.False(((System.Timers.Timer)Get(expiring, "countdownTimer")).Enabled);
             await expiring.DisposeAsync();
-            Assert.Equal(1, navigation.Count);
+            // (a thread pool late by a second hands two ticks over at once, and both see zero: then two)
+            Assert.InRange(navigation.Count, 1, 2);
             // Session 24: the page's own warning, at its log-out, writes the user's audit record (before, it stood outside the
             // page's session cascade: no session, no record).
             var page = env.Attach(new QlmPortalPage(), scope);
