@@ -783,7 +783,7 @@ namespace Qlm.Tests.Part014
             await Task.Delay(3500);
             Assert.False(((System.Timers.Timer)Get(expiring, "countdownTimer")).Enabled);
             await expiring.DisposeAsync();
-            // (a thread pool late by a second hands two ticks over at once, and both see zero: then two)
+            // (a tick held up a second between its step to zero and its Stop lets the next tick see zero too: then two)
             Assert.InRange(navigation.Count, 1, 2);
             // Session 24: the page's own warning, at its log-out, writes the user's audit record (before, it stood outside the
             // page's session cascade: no session, no record).
