@@ -1,3 +1,3 @@
-// Written for the build (issue 12): the tray program (GarmeFen) calls the library's internal hidden-string stand-in
+// Written for the build: the tray program (GarmeFen) calls the library's internal hidden-string stand-in
 // (StringTable.Lookup) and log (Log), as its other programs do.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("GarmeFen")]

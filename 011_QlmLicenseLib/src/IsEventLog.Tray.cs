@@ -1,4 +1,4 @@
-// Written for the build (issue 12): the logging calls of part 011's tray program (GarmeFen.SysTrayFrm), a piece of
+// Written for the build: the logging calls of part 011's tray program (GarmeFen.SysTrayFrm), a piece of
 // IsEventLog: the static Append*/SafelyAppend* helpers that write to a program's default log, HandleException, and
 // the settings the tray reads under other names than the built copy gives them (LogFilePath = LogFilename, and a
 // path given turns the file log on, each line written as it comes; MaxLogFileSize = MaxLogSize, LogToEventViewer =

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the event-log calls of part 015's agent and scheduled-task classes
+// Written for the build: the event-log calls of part 015's agent and scheduled-task classes
 // (LogVerbose, LogInformation, LogWarning, LogException, WriteEntry with an event id and module), a piece of
 // IsEventLog that writes through its Write* methods of the same level.
 using System;

@@ -45,7 +45,7 @@
 //           AZURE_TENANT in the environment):
 //           prints how it closed, whether it verified the user, the provider, the authorization code and the last status
 //           (arguments plain, as for deactivate)
-//   pdfpack <pdf> <licence.xml> <out.exe>  packs a PDF for the PDF reader (session 7): copies this program to out.exe
+//   pdfpack <pdf> <licence.xml> <out.exe>  packs a PDF for the PDF reader: copies this program to out.exe
 //           (to lie beside it, so that it finds its libraries) and appends the document, enciphered with the licence's
 //           DocumentKey, then the licence text (QlmExePacker.AddFile/AddData; the reader reads them back last first)
 //   pdfreader [/licpos:1]  the licence-protected PDF reader (LanviTia.QlmPdfReader) on the tails of this program file
@@ -321,7 +321,7 @@ namespace DorleNorExample
                     object utils = typeof(QlmLicenseLib.QlmLicense).GetProperty("WebServiceUtils", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(license);
                     utils.GetType().GetProperty("EncryptArgs").SetValue(utils, false);
                     var dialog = new DorleNor.v10.QlmAuthenticationFrm(wizard, license, url, email, Environment.MachineName);
-                    // Session 9: the providers' IDs and addresses from settings (environment), so their buttons show.
+                    // The providers' IDs and addresses from settings (environment), so their buttons show.
                     dialog.GoogleClientID = Environment.GetEnvironmentVariable("GOOGLE_CLIENT_ID");
                     dialog.GoogleAuthorizationEndpoint = Environment.GetEnvironmentVariable("GOOGLE_AUTHORIZATION_URL");
                     QlmAuthentication.Google.GoogleAuth.TokenEndpoint = Environment.GetEnvironmentVariable("GOOGLE_TOKEN_URL") ?? QlmAuthentication.Google.GoogleAuth.TokenEndpoint;

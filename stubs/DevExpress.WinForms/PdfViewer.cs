@@ -1,4 +1,4 @@
-// Stand-in (session 7) for DevExpress's WinForms PDF viewer (not served by NuGet), with the members part 010's PDF reader
+// Stand-in for DevExpress's WinForms PDF viewer (not served by NuGet), with the members part 010's PDF reader
 // (LanviTia.QlmPdfReader) calls: the viewer, its ribbon page, bar items and bar controller, XtraForm and the bar and docking
 // controller. The viewer reads a PDF file or stream with the served PDF reader (PdfPig): its pages and their words, and
 // shows one page's text at a time with "Page n of N"; it draws no graphics or fonts. The bar controller makes the navigation and zoom items turn the

@@ -1,4 +1,4 @@
-// Written (session 7, issue 15): part of the stand-in for EF Core's SQL Server provider. SQL Server reads "dbo.X" as
+// Part of the stand-in for EF Core's SQL Server provider. SQL Server reads "dbo.X" as
 // X in the default schema of the database connected to; MariaDB reads it as table X of a database named dbo. As
 // UseSqlServer drops the schemas of the model's tables, this drops "dbo." ("[dbo].") from the SQL that a context
 // runs as written (FromSqlRaw...), so the name means the table of the database connected to.

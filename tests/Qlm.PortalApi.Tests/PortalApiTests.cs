@@ -105,7 +105,7 @@ namespace Qlm.PortalApi.Tests
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
             Assert.Equal("Failed", json.RootElement.GetProperty("Result").GetString());
-            // Session 51: a request with no key at all is refused as one with an empty key (it threw, answering 500)
+            // A request with no key at all is refused as one with an empty key (it threw, answering 500)
             var noKey = await client.PostAsync("/api/Licenses/ActivateLicense",
                 new StringContent("{\"ComputerID\":\"PC-1\"}", System.Text.Encoding.UTF8, "application/json"));
             Assert.Contains("Please fill in the required fields.", await noKey.Content.ReadAsStringAsync());

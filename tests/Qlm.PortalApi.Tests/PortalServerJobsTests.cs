@@ -182,7 +182,7 @@ namespace Qlm.PortalApi.Tests
             Assert.Equal("http://127.0.0.1/dl/2.3", json.RootElement.GetProperty("reason").GetString());
             Assert.Equal("fixes", json.RootElement.GetProperty("lastdate").GetString());
         }
-            // (Session 7.) A product of the test with its own key pair (a two-digit id, as the key engine reads it: a free
+            // A product of the test with its own key pair (a two-digit id, as the key engine reads it: a free
         // one, else a leftover is taken over after 200 tries), a customer and a key of it made by the library's own
         // generator; the test's rows are removed by the returned action.
         private static (int id, string key, string email, Action remove) LicenceOfANewProduct(string prefix)
@@ -216,7 +216,7 @@ namespace Qlm.PortalApi.Tests
             });
         }
 
-        // Job 2, activate (session 7): a key of a product the server holds is found with its product (by the
+        // Job 2, activate: a key of a product the server holds is found with its product (by the
         // "id.major.minor" the form sends), validated by the library against the product's keys, and handed to the
         // licence server's activation; that call encrypts its arguments with the library's protected value, which
         // does not decrypt here (the licence object is the action's own, out of the test filter's reach), and the API
@@ -241,7 +241,7 @@ namespace Qlm.PortalApi.Tests
             finally { remove(); }
         }
 
-        // Job 2, deactivate (session 7): the key's product is found from the key itself, the key validated, and the
+        // Job 2, deactivate: the key's product is found from the key itself, the key validated, and the
         // release asked of the licence server; that call stops at the library's protected value (as activation), and
         // the API answers the error with the key, the computer and the reason (its text, written for the part, had
         // dropped all three).

@@ -1,4 +1,4 @@
-// Written (session 8): what the net48 tests repeated, kept once: part 002's licence server started from its build output
+// Written for the net48 tests, kept once for all of them: part 002's licence server started from its build output
 // (a process of its own) until its ping answers. (The free port comes from tests/Qlm.Tests/Server/OnThisMachine.cs.)
 using System;
 using System.Diagnostics;

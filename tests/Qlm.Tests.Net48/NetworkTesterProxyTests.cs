@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using QlmLicenseLib;
 using Xunit;
 
-// Part 012, issue 13 job 2: the network tester's proxy button opens QlmProxySettingsFrm2; what is typed there and
+// Part 012, job 2: the network tester's proxy button opens QlmProxySettingsFrm2; what is typed there and
 // confirmed with OK becomes the licence's proxy settings.
 public class NetworkTesterProxyTests
 {

@@ -185,7 +185,7 @@ namespace QlmLicenseLib
             get { return licenseEngineLibrary == ELicenseEngineLibrary.DotNet; }
         }
 
-        // Written (session 7): the SOAP calls run the client's task-based operations with .Result, which wraps a
+        // Written for part 001: the SOAP calls run the client's task-based operations with .Result, which wraps a
         // failed call in an AggregateException; their callers catch the WebException of a failed transport. This
         // hands them the transport failure (the WCF client's CommunicationException other than a server's fault, or
         // its TimeoutException) as that WebException; null for any other exception.

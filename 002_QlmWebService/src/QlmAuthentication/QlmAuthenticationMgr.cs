@@ -1,4 +1,4 @@
-// Written for part 002 (issue 3, session 2): QlmAuthentication.QlmAuthenticationMgr, which the authorization-code
+// Written for part 002: QlmAuthentication.QlmAuthenticationMgr, which the authorization-code
 // step of the REST service (QlmLicenseServiceRest.svc.cs RequestAuthorizationCodeForActivation) calls and no copy
 // holds, written from that call (014's QlmMultiFactorAuthentication calls the same member): the e-mail address
 // that a social sign-in's access token belongs to, asked of the provider's user-info endpoint.

@@ -1,4 +1,4 @@
-// Written for part 002 (issue 3): five operations that the SOAP selector (WebServiceController) and the REST API
+// Written for part 002: five operations that the SOAP selector (WebServiceController) and the REST API
 // (QlmApiController) call and that no file holds: IsIllegalComputer, UpgradeLicenseEx, DownloadProducts,
 // DownloadUserAccounts and MobileAppLogin. Each is written from its callers (the controllers and the client's
 // QlmLicenseWebServiceExtensions) and follows the neighbouring operations it names: the licence check and the request

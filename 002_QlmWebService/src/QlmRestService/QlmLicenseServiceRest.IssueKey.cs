@@ -1,4 +1,4 @@
-// Written for part 002 (issue 3, session 2): the pieces of the key issue that QlmLicenseServiceRest.21.cs
+// Written for part 002: the pieces of the key issue that QlmLicenseServiceRest.21.cs
 // (IssueActivationKey, which every key-issuing operation reaches) calls and no file holds, written from that call:
 // the issue itself (IssueActivationKeySelf), the reseller session/credentials (RestCommon) and the reseller lookup
 // (QlmCustomerManager). This server keeps no reseller sessions or reseller logins: no reseller is authenticated

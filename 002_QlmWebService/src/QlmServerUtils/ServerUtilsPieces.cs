@@ -1,4 +1,4 @@
-// Written for part 002: members of QlmServerUtils.QlmDbUtils and QlmProduct (issue 3b's built copies, made partial
+// Written for part 002: members of QlmServerUtils.QlmDbUtils and QlmProduct (part 002's built copies, made partial
 // for them) that the licence service's pieces call and no copy holds, written from those calls.
 using System;
 using System.Data;

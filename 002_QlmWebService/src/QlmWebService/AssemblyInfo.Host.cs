@@ -1,3 +1,3 @@
-// Written for part 002 (issue 3, session 2): the controllers (build/QlmWebService) call the server's internal helpers
+// Written for part 002: the controllers (build/QlmWebService) call the server's internal helpers
 // (QlmWebServiceHelper.IsEnvelopeValid, WriteEventLog ...), as the first commit built them in one assembly.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("QlmWebService")]

@@ -718,7 +718,7 @@ FROM CustomerOrganizations o
   LEFT JOIN Customers pc ON pc.CustomerID = o.PrimaryContactID
   LEFT JOIN Customers sc ON sc.CustomerID = o.SecondaryContactID;
 
--- part 002 (session 12)
+-- part 002: the Organizations view and the 'None' customer
 -- The organisations under the name GetOrganizations' given SQL reads them (QlmLicenseService.8.cs: SELECT * FROM
 -- Organizations); the server keeps them in CustomerOrganizations, where the written OrganizationsDS adapter reads them too.
 CREATE OR REPLACE VIEW `Organizations` AS SELECT * FROM CustomerOrganizations;
@@ -728,7 +728,7 @@ CREATE OR REPLACE VIEW `Organizations` AS SELECT * FROM CustomerOrganizations;
 INSERT INTO Customers (FullName, Email, CustomerID, CreationDate)
 SELECT 'None', '', 0, NOW() FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM Customers WHERE FullName = 'None');
 
--- part 002 (session 5)
+-- part 002: the GetLatestVersion view
 -- The saved query GetLatestVersion that QlmLicenseServiceRest._GetLatestVersion filters (ReadDataSet): the product
 -- versions under the names it filters, orders and reads, taken from Products as the product manager reads them
 -- (QlmDbUtils.LoadProductsFromDB: ID, Major, Minor, ReleaseDate, LatestVersion, LatestVersionUrl, LatestVersionNotes).
@@ -737,7 +737,7 @@ SELECT p.ID AS ProductID, p.Major AS MajorVersion, p.Minor AS MinorVersion, p.Re
   p.LatestVersionUrl AS DownloadURL, p.LatestVersionNotes AS AdditionalInfo
 FROM Products p;
 
--- part 014 (session 7)
+-- part 014: the Profiles view and the licence keys' Revoked column
 -- Profiles, which the portal's session middleware reads (SessionTokenValidationMiddleware: the profile of the
 -- signed-in user joined to its customer by CustomerID, for its SessionToken): each portal user's profile
 -- (AspNet_QlmProfile) with the customer of the user's e-mail address, the link the server makes between a customer
@@ -748,15 +748,15 @@ FROM AspNet_QlmProfile prf
   JOIN AspNetUsers u ON u.Id = prf.UserId
   LEFT JOIN Customers c ON c.Email = u.Email;
 -- The revocation flag of a licence key, which the server's revocation check reads (QlmLicenseServiceRest
--- .IsLicenseKeyRevoked, before a subscription is renewed): a key without it counted as revoked. As a BIT, which the
+-- .IsLicenseKeyRevoked, before a subscription is renewed): without it every key counts as revoked. As a BIT, which the
 -- ODBC driver hands over as the boolean the check takes. It is the key's Disabled flag, which the revocation writes
 -- (LicenseKeysTableAdapter.RevokeLicense*) and the server reads as revoked; nothing writes a column of its own.
 ALTER TABLE `LicenseKeys` DROP COLUMN IF EXISTS `Revoked`, ADD COLUMN `Revoked` BIT(1) AS (IFNULL(`Disabled`, 0)) VIRTUAL;
 
--- part 002 (session 7)
+-- part 002: the customers' mail-list columns and the analytics view
 -- The customer's mail-list columns that SubscribeToMailList reads and writes (QlmLicenseServiceRest.SubscribeToMailList:
 -- the customer found by QlmUsers, the address it is handed, gets Registration 1 and NoSendRegistration 0/1). QlmUsers is
--- the customer's Email (session 24: a plain column nothing wrote, so no customer the server added was found).
+-- the customer's Email (computed, so every customer the server adds is found by it).
 ALTER TABLE `Customers` DROP COLUMN IF EXISTS `QlmUsers`, ADD COLUMN `QlmUsers` VARCHAR(255) AS (`Email`) VIRTUAL,
   ADD COLUMN IF NOT EXISTS `Registration` INT NULL, ADD COLUMN IF NOT EXISTS `NoSendRegistration` INT NULL;
 -- The analytics view that AnalyticsGetInstallsByDay and AnalyticsGetUsersPerDay count from (QlmLicenseService.30.cs:
@@ -766,87 +766,87 @@ SELECT a.InstallID AS ID, a.*, k.ActivationDate, k.UserID, k.CreationDate
 FROM AnalyticsInstalls a
   LEFT JOIN LicenseKeys k ON k.ActivationKey = a.ActivationKey;
 
--- part 002 (session 8)
+-- part 002: the server's own DbInfo row
 -- The server's own row of DbInfo (ID 0: the row that QlmLicenseService's portal steps register their keys in,
 -- RegisterPortalLicenseKey/RegisterPortalCALs(.., 0), and that UpdateLoggingLevel, DownloadQueries and the portal
 -- CAL count read). The code inserts it only in the database upgrade (UpdateDatabaseVersion) and a product upload
--- (SaveProductInfo), so on a new database every reader found no row. It holds no licence key: the server's licence
+-- (SaveProductInfo); here a new database gets it too. It holds no licence key: the server's licence
 -- check still refuses until one is registered. (ID 0 kept as given: NO_AUTO_VALUE_ON_ZERO for this one statement.)
 SET SESSION sql_mode = CONCAT(@@SESSION.sql_mode, ',NO_AUTO_VALUE_ON_ZERO');
 INSERT INTO DbInfo (ID) SELECT 0 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM DbInfo);
 SET SESSION sql_mode = REPLACE(@@SESSION.sql_mode, ',NO_AUTO_VALUE_ON_ZERO', '');
 
--- part 002 (session 15)
+-- part 002: e-mail template bodies as LONGTEXT
 -- An e-mail template's body as the mailer takes it, with its images inline (<img src="data:image/...;base64,...>",
--- SmtpSender.ProcessInlineImages): a TEXT of 64 KB refused a template with a logo, and the upload
--- (QlmEmailTemplatesMgr.UnpackageEmailTemplates) went on without it. Widened on a database made before.
+-- SmtpSender.ProcessInlineImages): a TEXT of 64 KB would refuse a template with a logo, and the upload
+-- (QlmEmailTemplatesMgr.UnpackageEmailTemplates) would go on without it. Also widens an existing database's column.
 ALTER TABLE `EmailTemplates` MODIFY `EmailBody` LONGTEXT;
 
--- part 002 (session 25)
+-- part 002: computer IDs and e-mail addresses compared with accents
 -- A computer's activation of a key of several seats is found by its computer ID, which SQL Server compares with accents
--- (Jürgen-PC is not Jurgen-PC) and MariaDB's default collation without: the second computer was answered as the first.
+-- (Jürgen-PC is not Jurgen-PC) and MariaDB's default collation without, which would answer one computer as the other.
 ALTER TABLE `ActivationLog` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
--- So are a computer's trials, in the keys and their history (session 25, review: Jurgen-PC was refused its first trial
--- as Jürgen-PC's second, TrialExceeded).
+-- So are a computer's trials, in the keys and their history (else Jurgen-PC's first trial counts as Jürgen-PC's
+-- second, TrialExceeded).
 ALTER TABLE `LicenseKeys` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
 ALTER TABLE `LicenseKeysHistory` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
--- And a key's illegal computers (session 25, review: after Jurgen-PC asked for Jürgen-PC's key and was listed, Jürgen-PC
--- was refused its own key as the illegal computer).
+-- And a key's illegal computers (else, once Jurgen-PC asks for Jürgen-PC's key and is listed, Jürgen-PC is refused its
+-- own key as the illegal computer).
 ALTER TABLE `IllegalComputers` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
--- And a computer's recorded installs (session 25, collation2: GetAnalyticsInfo of Jürgen-PC answered Jurgen-PC's install).
+-- And a computer's recorded installs (else GetAnalyticsInfo of Jürgen-PC answers Jurgen-PC's install).
 ALTER TABLE `AnalyticsInstalls` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
--- And a customer's e-mail, with the accounts' that the Profiles view joins it to (session 25, collation2: AddUser of
--- ánn@example.com was answered as ann@example.com's customer and added none; an account of ú...@ refused as u...@'s;
--- SubscribeToMailList of máil...@ took mail...@ off the list).
+-- And a customer's e-mail, with the accounts' that the Profiles view joins it to (else AddUser of ánn@example.com finds
+-- ann@example.com's customer and adds none, an account of ú...@ is refused as u...@'s, and SubscribeToMailList of
+-- máil...@ takes mail...@ off the list).
 ALTER TABLE `Customers` MODIFY `Email` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci,
   MODIFY `QlmUsers` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci AS (`Email`) VIRTUAL;
 ALTER TABLE `AspNetUsers` MODIFY `Email` VARCHAR(256) COLLATE utf8mb4_uca1400_as_ci,
   MODIFY `NormalizedEmail` VARCHAR(256) COLLATE utf8mb4_uca1400_as_ci;
 
--- part 002 (session 27)
--- An organisation's notes are a memo in the first commit's typed qryLicenseInfo (OrganizationNotes: 536870910 characters;
--- the product's LONGTEXT, NVARCHAR(MAX) on SQL Server): a TEXT of 64 KB refused longer notes (Add/UpdateOrganization).
+-- part 002: organisation notes, logged event details and audit descriptions as LONGTEXT
+-- An organisation's notes are a memo in the typed qryLicenseInfo (OrganizationNotes: 536870910 characters; the
+-- product's LONGTEXT, NVARCHAR(MAX) on SQL Server): a TEXT of 64 KB would refuse longer notes (Add/UpdateOrganization).
 ALTER TABLE `CustomerOrganizations` MODIFY `Notes` LONGTEXT;
 -- A logged event's details hold an e-commerce order as read (ReadWebHookRequest: whole, or its first 63,999 characters):
--- a TEXT of 64 KB refused an order of 40,000 non-ASCII characters, and the order went unlogged.
+-- a TEXT of 64 KB would refuse an order of 40,000 non-ASCII characters and leave the order unlogged.
 ALTER TABLE `EventLog` MODIFY `Details` LONGTEXT;
--- An audit entry's description, which the first commit's adapter (009) takes unbounded: a TEXT of 64 KB refused a longer
--- one (LogToAuditTrail 3000; a portal organisation edit with long notes lost its audit row). Also on a database made before
--- (session 27, review: the CREATE line alone left its TEXT).
+-- An audit entry's description, which part 009's adapter takes unbounded: a TEXT of 64 KB would refuse a longer one
+-- (LogToAuditTrail 3000; a portal organisation edit with long notes would lose its audit row). Also widens an existing
+-- database's column, which the CREATE line alone leaves a TEXT.
 ALTER TABLE `AuditTrail` MODIFY `EventDescription` LONGTEXT;
 
--- part 002 (session 32)
--- An install's history gets a row with its previous values at each change of its licence key (the first commit's
--- AnalyticsUpdateInstall, no look-up first); a primary key on InstallID refused the second change's row (only logged).
--- Its key is a numeric ID, as the first commit's backup job pages it (as LicenseKeysHistory): a deleted row of a changed
--- data set was told by its install, and took the install's other rows with it.
+-- part 002: the install history's numeric ID key
+-- An install's history gets a row with its previous values at each change of its licence key (AnalyticsUpdateInstall,
+-- no look-up first), so a primary key on InstallID would refuse the second change's row. Its key is a numeric ID, as
+-- the backup job pages it (as LicenseKeysHistory): a deleted row of a changed data set is told by its ID, so the
+-- install's other rows stay.
 ALTER TABLE `AnalyticsInstallsHistory` ADD COLUMN IF NOT EXISTS `ID` INT NOT NULL AUTO_INCREMENT FIRST,
   DROP INDEX IF EXISTS `PRIMARY`, ADD PRIMARY KEY (`ID`),
   ADD INDEX IF NOT EXISTS `IX_AnalyticsInstallsHistory_InstallID` (`InstallID`);
 
--- part 002 (session 33)
+-- part 002: names, user data, orders and IDs compared with accents
 -- An organisation is found by its name before one is added (DbAddOrganization; AddUser's company): MariaDB's default
--- collation is accent-blind (SQL Server's CI_AS is not): "Labs e" was answered with "Labs é"'s ID (review: it also
+-- collation is accent-blind (SQL Server's CI_AS is not) and would answer "Labs e" with "Labs é"'s ID (it also
 -- weighs every character outside the BMP alike, as SQL Server's usual non-SC default likely does).
 ALTER TABLE `CustomerOrganizations` MODIFY `OrganizationName` TEXT COLLATE utf8mb4_uca1400_as_ci;
--- So is an e-mail template (QlmEmailTemplatesMgr.LoadTemplate): "Offer e" loaded "Offer é"'s.
+-- So is an e-mail template (QlmEmailTemplatesMgr.LoadTemplate): "Offer e" would load "Offer é"'s.
 ALTER TABLE `EmailTemplates` MODIFY `TemplateName` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci NOT NULL;
--- And a key's user data (GetActivationKeyFromUserData): "ude" was answered with the key of "udé".
+-- And a key's user data (GetActivationKeyFromUserData): "ude" would be answered with the key of "udé".
 ALTER TABLE `LicenseKeys` MODIFY `UserData1` TEXT COLLATE utf8mb4_uca1400_as_ci;
--- And a key's order (GetActivationKeyFromOrder, UpdateOrderStatus; session 33, coll: "ORD1e" was answered with the key of
--- "ORD1é", and set that key's status).
+-- And a key's order (GetActivationKeyFromOrder, UpdateOrderStatus: "ORD1e" would be answered with the key of "ORD1é"
+-- and set that key's status).
 ALTER TABLE `LicenseKeys` MODIFY `OrderID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
--- And a computer's name where the trial count matches computer ID and name (session 33, coll: on one computer ID, Jurgen
--- was refused its first trial for Jürgen's in the keys or, of a key of seats, in the log, where Karl was not; Otto for
--- Ótto's in the history: TrialExceeded).
+-- And a computer's name where the trial count matches computer ID and name (else, on one computer ID, Jurgen is refused
+-- its first trial for Jürgen's in the keys or, of a key of seats, in the log, where Karl is not; Otto for Ótto's in the
+-- history: TrialExceeded).
 ALTER TABLE `LicenseKeys` MODIFY `ComputerName` TEXT COLLATE utf8mb4_uca1400_as_ci;
 ALTER TABLE `LicenseKeysHistory` MODIFY `ComputerName` TEXT COLLATE utf8mb4_uca1400_as_ci;
 ALTER TABLE `ActivationLog` MODIFY `ComputerName` TEXT COLLATE utf8mb4_uca1400_as_ci;
--- And a key's computer permissions (QlmComputerPropertyMgr.IsComputerIDBlocked; session 33, coll: with Jurgen-PC blocked
--- for a key, Jürgen-PC was refused its activation, "Computer id is blocked").
+-- And a key's computer permissions (QlmComputerPropertyMgr.IsComputerIDBlocked: else, with Jurgen-PC blocked for a key,
+-- Jürgen-PC is refused its activation, "Computer id is blocked").
 ALTER TABLE `ComputerProperties` MODIFY `ComputerID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci;
 -- And a user group's ID, with the keys' that qryLicenseInfo joins it to ("Illegal mix of collations" otherwise)
--- (QlmUserGroupMgr.DbFindAffiliate; session 33, coll: "g1e" was found as group "g1é" and refused as a duplicate of it;
--- review: a key issued for group "g1e" was counted among "g1é"'s issued keys).
+-- (QlmUserGroupMgr.DbFindAffiliate: else "g1e" is found as group "g1é" and refused as a duplicate of it, and a key
+-- issued for group "g1e" is counted among "g1é"'s issued keys).
 ALTER TABLE `Affiliates` MODIFY `AffiliateID` VARCHAR(255) COLLATE utf8mb4_uca1400_as_ci NOT NULL;
 ALTER TABLE `LicenseKeys` MODIFY `AffiliateID` TEXT COLLATE utf8mb4_uca1400_as_ci;

@@ -1,7 +1,7 @@
-// Written for part 009 (issue 10): the ODBC engine binds a command's parameters by position, to `?` markers. A command
+// Written for part 009: the ODBC engine binds a command's parameters by position, to `?` markers. A command
 // whose text names its parameters (`WHERE Email = @Email`, the customer site's reset-password lookups) has each name
 // that one of its parameters holds replaced by `?` when it runs, with its parameters in the order the names stand
-// (ExecuteScalar; ExecuteReader and ExecuteNonQuery too since session 7: the server's revocation check reads by
+// (ExecuteScalar, ExecuteReader and ExecuteNonQuery: the server's revocation check reads by
 // "@ActivationKey", SubscribeToMailList updates by "@QlmUsers").
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Written (session 6): the empty XML floating-licence store the wizard's floating-licence page copies to a new store's
+// Written for part 009: the empty XML floating-licence store the wizard's floating-licence page copies to a new store's
 // path (010 DorleNor/v10/wizardPageFloatingLicense.cs, .ttf.cs); no file of the code base holds it or ships a template.
 namespace QlmLicenseLib
 {

@@ -1,4 +1,4 @@
-// Written (session 6): the CodeTextBox settings the wizard (DorleNor.v10.QlmWizardControl) and its pages set, which
+// Written for part 010: the CodeTextBox settings the wizard (DorleNor.v10.QlmWizardControl) and its pages set, which
 // stand nowhere in the code base. Where the built text box holds the setting under another name (HoverColor,
 // BorderFocusColor, Multiline, ReadOnly, TextBackColor, TextBorderStyle) the name forwards to it; the inner box takes
 // the size settings, as in the pages' TextField; the others only store the value.

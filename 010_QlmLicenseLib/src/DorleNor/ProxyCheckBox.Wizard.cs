@@ -1,4 +1,4 @@
-// Written (session 6): the ProxyCheckBox settings the wizard (DorleNor.v10.QlmWizardControl) and its welcome page set,
+// Written for part 010: the ProxyCheckBox settings the wizard (DorleNor.v10.QlmWizardControl) and its welcome page set,
 // which stand nowhere in the code base: the hover colour is the box's HoverColor, the checked colour its OnBackColor;
 // the box colour is only stored.
 using System.Drawing;

@@ -1,5 +1,5 @@
-// Written (session 6): the QlmButton settings the wizard (DorleNor.v10.QlmWizardControl) and its pages set, which stand
-// nowhere in the code base. Where the built button holds the same setting under another name (Activecolor,
+// Written for part 010: the QlmButton settings the wizard (DorleNor.v10.QlmWizardControl) and its pages set, which
+// stand nowhere in the code base. Where the built button holds the same setting under another name (Activecolor,
 // Normalcolor, OnHovercolor, OnHoverTextColor, Iconcolor, selected, BorderColor, OnHoverBackColor, HoverBorderColor)
 // the name forwards to it; the others only store the value, like the button's other settings.
 using System.Drawing;

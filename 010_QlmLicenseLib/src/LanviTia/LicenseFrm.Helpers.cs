@@ -1,4 +1,4 @@
-// Written (session 6, R3): what LanviTia.LicenseFrm's designer names and no file holds under any name.
+// Written for part 010: what LanviTia.LicenseFrm's designer names and no file holds under any name.
 // The two colour providers of its wizard's title (system colours, as the other forms' colour providers give), and the
 // wizard settings the designer sets that the wizard holds under no name: plain values the form hands the wizard,
 // which no wizard page reads. QlmCompanyName, QlmFinishText and QlmShowHelp carry the wizard's Qlm prefix because

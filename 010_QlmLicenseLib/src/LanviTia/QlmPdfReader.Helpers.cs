@@ -1,4 +1,4 @@
-// Written (session 7): what the PDF reader (QlmPdfReader.cs) calls and that stands nowhere in the code base, from its calls
+// Written for part 010: what the PDF reader (QlmPdfReader.cs) calls and that stands nowhere in the code base, from its calls
 // and comments: the licence validator built on the packed licence (its settings: title, product, document key, last valid
 // index; the product check of the keys stored on this computer through the library's QlmLicense, as QlmServerUtils'
 // LicenseValidator checks them), the About form where the user activates, the argument and licence-file helpers, the

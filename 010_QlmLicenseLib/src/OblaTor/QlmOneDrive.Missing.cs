@@ -1,9 +1,9 @@
-// Written for the build (issue 11): the members the OneDrive provider (QlmOneDrive.cs) calls and no file of the code base
+// Written for the build: the members the OneDrive provider (QlmOneDrive.cs) calls and no file of the code base
 // holds, written from its calls. OblaTorSchemeId/OblaTorSchemeFolderId: the share address prefix that GetFileUrl puts before
 // an encoded share id ("u!..."), and the folder marker a data source of a drive folder holds besides it (the values are
 // OneDrive's public API addresses, settable so that a run can point them at this machine). QlmCultures: the status texts
 // of its progress events (the words 012's QlmGoogleDrive gives its own). DelegateAuthenticationProvider: Microsoft Graph 4's
-// provider that hands each request to a delegate; the library builds with Graph 6 (parts/006.i7.props), which dropped it,
+// provider that hands each request to a delegate; the library builds with Graph 6 (parts/006.props), which dropped it,
 // so this one hands the Authorization header the delegate sets on to Graph 6's request.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Written (session 6): the members of the licence engine that part 010's activation wizard (DorleNor.v10.QlmWizardControl
+// Written for part 010: the members of the licence engine that part 010's activation wizard (DorleNor.v10.QlmWizardControl
 // and its pages) calls and that stand nowhere in the code base. Most are the wizard's names for the engine's own
 // properties and calls (one-line forwards); the request builders make the licence server address (a GET with its query)
 // that the wizard's registration page sends (its registration goes through the library's AddUserEx3).

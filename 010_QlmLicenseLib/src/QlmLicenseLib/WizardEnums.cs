@@ -1,4 +1,4 @@
-// Written (session 6): the licence-library enums that the wizard names (QlmLicenseLib.FloatingDbFormat,
+// Written for part 010: the licence-library enums that the wizard names (QlmLicenseLib.FloatingDbFormat,
 // EIncrementActivationCount, EActivationMethod) and that no file declares; their members are the ones it names, in
 // the order it lists them (the numbers are guesses).
 namespace QlmLicenseLib

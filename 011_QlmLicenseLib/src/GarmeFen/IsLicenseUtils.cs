@@ -1,4 +1,4 @@
-// Written for the build (issue 12): the tray program's licence check (SysTrayFrm's constructor calls
+// Written for the build: the tray program's licence check (SysTrayFrm's constructor calls
 // IsLicenseUtils.ValidateLicense), which no part holds. It validates the product's own licence through the library's
 // QLM.Internal.LicenseCheck, from the keys stored on this computer and bound to the computer id it is given; with no
 // key stored, or one that the check does not accept, it refuses and gives the check's message.

@@ -1,4 +1,4 @@
-// Written for the build (issue 12): the tray's pop-up notifiers, which SysTrayFrm creates (CreateAlertNotifier,
+// Written for the build: the tray's pop-up notifiers, which SysTrayFrm creates (CreateAlertNotifier,
 // CreateSystemNotifier, PostMessageAlert) and no part holds. A notifier is a borderless window drawn from its
 // background bitmap (the key colour made transparent), with a close button bitmap and the title and content text in
 // their rectangles; Show fades it in at the bottom right of the screen, keeps it for the given time and fades it out.

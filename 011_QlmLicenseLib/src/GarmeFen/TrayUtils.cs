@@ -1,4 +1,4 @@
-// Written for the build (issue 12): helpers that the tray program (SysTrayFrm) calls and no part holds, each with
+// Written for the build: helpers that the tray program (SysTrayFrm) calls and no part holds, each with
 // the members it calls: images read from the install folder, the working-set trim after start-up, the local database
 // service, the secrets of its settings (through the library's IsCrypt text encryption, keyed by the key and salt
 // given), the start-up shortcut folder, and the SMTP and Graph mail settings it builds from its settings (the

@@ -1,4 +1,4 @@
-// Written for the build (issue 12): the e-mail composer's members that its pieces call and no file declares: the
+// Written for the build: the e-mail composer's members that its pieces call and no file declares: the
 // send button's handler (OnSendClick: a send waits while the template file is in use, then goes by the provider
 // chosen), the sends through SMTP, Microsoft Graph and Gmail (one message per row of data, each with the row's
 // variables filled, sent separately on rows; else one message to the To box), the unsupported provider,

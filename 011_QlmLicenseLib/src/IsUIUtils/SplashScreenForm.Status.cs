@@ -1,4 +1,4 @@
-// Written for the build (issue 12): what SplashScreenForm names and no part holds. TypeOfMessage: the kinds of status
+// Written for the build: what SplashScreenForm names and no part holds. TypeOfMessage: the kinds of status
 // line the form shows (UdpateStatusTextWithStatus); IsUIUtils.Properties.Resources: the status icons it puts beside
 // the line (the product's own images are not in the first commit: the system's error, warning and information icons).
 using System.Drawing;

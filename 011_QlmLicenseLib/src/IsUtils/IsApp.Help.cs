@@ -1,4 +1,4 @@
-// Written for the build (issue 12): IsApp.OpenHelpTopic, which the e-mail composer's help button calls
+// Written for the build: IsApp.OpenHelpTopic, which the e-mail composer's help button calls
 // (IsOutlook.EmailForm.OnRibbonItemClick) and no copy holds: it opens the program's help file (HELP_FILE, in the
 // install folder when it names no folder) at the topic, with the system's viewer.
 using System.Diagnostics;

@@ -1,4 +1,4 @@
-// Written for the build (issue 12): IsApp.CheckPrerequisites, which the tray program's start calls
+// Written for the build: IsApp.CheckPrerequisites, which the tray program's start calls
 // (SysTrayFrm: "A prerequisites failure only shows a message; startup goes on") and no copy holds. It checks the
 // folders the program works from, one bit each of the number given: 1 the install folder, 2 the user folder (where
 // the tasks, backup jobs and logs are kept: made when missing); false with the missing ones listed.

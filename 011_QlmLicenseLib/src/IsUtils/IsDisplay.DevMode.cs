@@ -1,4 +1,4 @@
-// Written for the build (issue 12): the Windows display-settings structure DEVMODE (wide characters, display layout)
+// Written for the build: the Windows display-settings structure DEVMODE (wide characters, display layout)
 // that IsDisplay hands to user32's EnumDisplaySettings and ChangeDisplaySettings(Ex), which no part declares; with the
 // members IsDisplay reads and sets.
 using System.Runtime.InteropServices;

@@ -1,4 +1,4 @@
-// Written for the build (issue 12): the scheduler settings the tray program (GarmeFen.SysTrayFrm.SchedulerRefresh)
+// Written for the build: the scheduler settings the tray program (GarmeFen.SysTrayFrm.SchedulerRefresh)
 // copies from its own settings on each refresh, so that the running tasks see the edits made since the last tick.
 // No part holds the class; it has the members the tray sets.
 namespace QlmUIUtils

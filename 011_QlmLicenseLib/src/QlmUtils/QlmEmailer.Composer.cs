@@ -1,4 +1,4 @@
-// Written for the build (issue 12): the members of QlmEmailer that the e-mail composer (IsOutlook.EmailForm) and the
+// Written for the build: the members of QlmEmailer that the e-mail composer (IsOutlook.EmailForm) and the
 // emailer's own send code call and no copy holds, and the types they name: the template engine's row form of
 // ProcessVariables (each "%Column%" of the emailer's columns replaced with the row's value, dates in the e-mail date
 // format and licence keys in groups, as the server's template engine QlmEmailTemplatesMgr.ReplaceVariables writes

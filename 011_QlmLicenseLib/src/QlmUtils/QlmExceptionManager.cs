@@ -1,4 +1,4 @@
-// Written for the build (issue 12): the error and trace log calls of QlmUtils.OutlookAccountData, which no part
+// Written for the build: the error and trace log calls of QlmUtils.OutlookAccountData, which no part
 // holds: each writes to the program's event log with its event id and module; GetNSErrorString also gives back the
 // text it logged.
 using System;

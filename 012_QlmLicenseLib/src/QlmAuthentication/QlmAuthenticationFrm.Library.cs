@@ -1,4 +1,4 @@
-// Written (session 6, R3): the members of the library's sign-in classes that the sign-in popup
+// Written for part 012: the members of the library's sign-in classes that the sign-in popup
 // DorleNor.v10.QlmAuthenticationFrm (012's copy) calls and no copy holds.
 // - GoogleResponse.IDToken: the ID token of a Google sign-in (the popup keeps it as the token it sends to the licence
 //   server; the profile fields beside it keep their JSON names).

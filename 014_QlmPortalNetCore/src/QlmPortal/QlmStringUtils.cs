@@ -1,4 +1,4 @@
-// Written (issue 15): the labels QlmProducts.DescribeProduct puts before each product field. The server's
+// Written for part 014: the labels QlmProducts.DescribeProduct puts before each product field. The server's
 // QlmStringUtils (QlmRestService/ServiceNames.cs) holds none of them; each label is its own name.
 namespace QlmPortal
 {

@@ -1,4 +1,4 @@
-// Written (issue 15): more of the name holders the portal's files name and no file holds (see PortalLogNames.cs):
+// Written for part 014: more of the name holders the portal's files name and no file holds (see PortalLogNames.cs):
 // audit-record kinds, event ids, log categories and the user type the e-mail lists compare with. Their values are not
 // in the repository: each name is its own text, each id a distinct number.
 namespace QlmPortalNetCore

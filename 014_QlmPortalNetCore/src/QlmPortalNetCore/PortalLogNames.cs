@@ -1,5 +1,5 @@
 // Written for the build: the log-name, page-name and message-text holders that the portal's files name and no file
-// holds (the issue names several). Their values are not in the repository: each name or text is its own name (as a
+// holds. Their values are not in the repository: each name or text is its own name (as a
 // resource lookup gives its key when the resource is missing), and each event id (a member the callers pass as an
 // id) a distinct number in the order the callers first name it.
 namespace QlmPortalNetCore

@@ -1,4 +1,4 @@
-// Written (issue 15): the flag the licence-creation control sets on the portal app after each creation
+// Written for part 014: the flag the licence-creation control sets on the portal app after each creation
 // (QlmCreateLicenseControl.9: whether the last creation made keys).
 namespace QlmPortalNetCore
 {

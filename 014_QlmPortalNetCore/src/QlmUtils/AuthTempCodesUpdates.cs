@@ -1,7 +1,7 @@
-// Written (issue 15): the two updates of a customer's temporary MFA code that 014's QlmMultiFactorAuthentication calls
-// on the AuthTempCodes adapter and that the built adapter (CalneLio, QlmServer) does not hold: the code and its expiry
-// (and, in the Ex form, the method and the encrypted key kept in Email) of the row that Insert made for the key and
-// computer ID. The values go as parameters.
+// Written for part 014: the two updates of a customer's temporary MFA code that 014's QlmMultiFactorAuthentication
+// calls on the AuthTempCodes adapter and that the built adapter (CalneLio, QlmServer) does not hold: the code and its
+// expiry (and, in the Ex form, the method and the encrypted key kept in Email) of the row that Insert made for the key
+// and computer ID. The values go as parameters.
 using CalneLio.AuthTempCodeDsTableAdapters;
 
 namespace QlmUtils

@@ -1,4 +1,4 @@
-// Written (issue 15): the QlmUtils.QlmSettings members that the portal's services call (MapSelectorValue, GetSetting,
+// Written for part 014: the QlmUtils.QlmSettings members that the portal's services call (MapSelectorValue, GetSetting,
 // AuditTrailEvent) and that no copy of QlmSettings holds. The copies of 011, 014 and 015 (QlmUtils/QlmSettings.cs,
 // another version: the QlmWeb/admin application settings and their JSON files) are not built: none holds these members
 // and they reach classes no assembly builds (README, "Part 014"). A setting is read from the portal's application

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the agent's licence check (QlmAgent.testProductLicense) calls
+// Written for the build: the agent's licence check (QlmAgent.testProductLicense) calls
 // IsUtils.Licensing, which no part holds. It checks the product's own licence through QLM.Internal.LicenseCheck,
 // from the keys stored on this computer; with none stored, or none that the check accepts, it refuses.
 using System;

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): QlmAgent reads its settings from Settings2.Default, which no part holds.
+// Written for the build: QlmAgent reads its settings from Settings2.Default, which no part holds.
 // The values come from QlmAgentSvc.settings.json beside the program (QLM_AGENT_SETTINGS names another file);
 // the version values describe the running program.
 using System;

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the agent (QlmAgentSvc, part 015) asks the licence server for a table's fields
+// Written for the build: the agent (QlmAgentSvc, part 015) asks the licence server for a table's fields
 // through the library's internal GetSchemaForTable extension: the library lets that assembly see it.
 using System.Runtime.CompilerServices;
 

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the writes to a given event log that part 015's BackupJobMgr makes through
+// Written for the build: the writes to a given event log that part 015's BackupJobMgr makes through
 // QlmLicenseLib.GlobalEventLog (no part holds the class); without a log nothing is written.
 using System;
 

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): QlmLicenseLib.LicenseWebClient, the administration client of the licence server
+// Written for the build: QlmLicenseLib.LicenseWebClient, the administration client of the licence server
 // that part 015's agent calls (ScheduledTasksMgr's daily purge, QlmDataConnection), written from its callers: a
 // QlmLicense that talks to the server whose URL it is given, through the built QlmLicense/QlmLicenseWebServiceExtensions
 // operations: the server's time comes from its Ping reply. The licence server has no operation that runs SQL:

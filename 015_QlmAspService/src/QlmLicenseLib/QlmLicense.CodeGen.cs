@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the QlmLicense members that part 015's QlmUIUtils.CodeGenerator reads and that no
+// Written for the build: the QlmLicense members that part 015's QlmUIUtils.CodeGenerator reads and that no
 // copy of QlmLicense holds under any name. The licence's settings are plain values the caller sets before it generates a
 // product's integration code; the static helpers write each value as the generator puts it into the code's header.
 // No form of these encoders stands in any file: each writes the value plainly (the number as text). Nothing here makes

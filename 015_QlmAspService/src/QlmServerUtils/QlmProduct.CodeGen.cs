@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the product's settings that part 015's QlmUIUtils.CodeGenerator writes into a
+// Written for the build: the product's settings that part 015's QlmUIUtils.CodeGenerator writes into a
 // product's integration code and that no copy of QlmProduct holds: the product's file and the name of its web-service
 // reference, set by the caller.
 namespace QlmServerUtils

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the factory helpers that part 015's QlmDataConnection calls as
+// Written for the build: the factory helpers that part 015's QlmDataConnection calls as
 // QlmServerUtils.QlmServerUtils, and the activation-option decoder its CodeGenerator calls; none stands in any
 // part. They create the built managers with the arguments given.
 namespace QlmServerUtils

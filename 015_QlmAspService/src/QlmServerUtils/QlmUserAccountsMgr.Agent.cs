@@ -1,4 +1,4 @@
-// Written for the build (issue 16): pieces of the server's user-account classes that part 015's agent
+// Written for the build: pieces of the server's user-account classes that part 015's agent
 // (QlmUIUtils.QlmDataConnection.InitializeUserAccounts) calls and no copy holds, written from that caller: the agent
 // keeps the user accounts it downloads from the licence server (DownloadUserAccounts: a data set, one row per account)
 // in the manager, marks the list filled, finds the signed-in user's account by name and keeps it in the profile.

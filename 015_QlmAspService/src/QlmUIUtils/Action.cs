@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the action of a scheduled task (e-mail, alert, clearing maintenance plans,
+// Written for the build: the action of a scheduled task (e-mail, alert, clearing maintenance plans,
 // webhook), which no part holds, from its callers: ScheduledTasksMgr loads each action from the tasks file, runs
 // it with the task's query on a licence server, duplicates and saves it; ScheduledTaskLogger keeps one logger per
 // action.

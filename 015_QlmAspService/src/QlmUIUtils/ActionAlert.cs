@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the alert action of a scheduled task (see Action.cs). Alerts are shown by a
+// Written for the build: the alert action of a scheduled task (see Action.cs). Alerts are shown by a
 // window (ScheduledTasksMgr runs them only in a UI pass); run elsewhere, the alert is written to the event log.
 using System;
 using System.ComponentModel;

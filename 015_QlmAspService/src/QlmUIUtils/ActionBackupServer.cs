@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the agent prepares its backup jobs through ActionBackupServer, which no part
+// Written for the build: the agent prepares its backup jobs through ActionBackupServer, which no part
 // holds. The backup jobs (BackupJobs.xml in the user folder) run through BackupJobMgr, set up from the agent's
 // settings (QlmAgentSvc.Settings2).
 using System;

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the action of a scheduled task that clears the maintenance plans of the
+// Written for the build: the action of a scheduled task that clears the maintenance plans of the
 // licences its query selects, through the licence server's CancelMaintenancePlanByFilter (see Action.cs).
 using System;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the e-mail action of a scheduled task (see Action.cs): the records that the
+// Written for the build: the e-mail action of a scheduled task (see Action.cs): the records that the
 // task's query selects are mailed, each customer record to its own address (send_mail_to bit 1) and the whole
 // list to the action's recipients (the other bits), through the SMTP account of the agent's settings.
 using System;

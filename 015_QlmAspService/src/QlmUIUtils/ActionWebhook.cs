@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the webhook action of a scheduled task: when the task's query selects
+// Written for the build: the webhook action of a scheduled task: when the task's query selects
 // records, the payload is sent to the endpoint with the given HTTP method (see Action.cs).
 using System;
 using System.ComponentModel;

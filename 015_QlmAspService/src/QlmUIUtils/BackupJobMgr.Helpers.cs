@@ -1,4 +1,4 @@
-// Written for the build (issue 16): what part 015's BackupJobMgr calls and no copy holds, written from its calls:
+// Written for the build: what part 015's BackupJobMgr calls and no copy holds, written from its calls:
 // BackupJob.RenameBackupJob (the job's sets live in <backup folder>/<job name>, so the folder moves with the name),
 // BackupJobComparer (the order PerformBackups runs the jobs in: by name), Win32.DeleteFileWithLogging (deletes the
 // jobs file before it is rewritten, logging a failure) and IsUtils.EmailU.EmailU.SendEmail (mails the backup log to

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the result of one table's backup or restore, as BackupJob makes it and
+// Written for the build: the result of one table's backup or restore, as BackupJob makes it and
 // BackupJobMgr reports it to the administrators (no part holds the class); GetAggregateMessages (called by BackupJob
 // as BackupLogger's, which no copy holds) joins the results into the job's last-run message.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the file and data-set helpers that part 015's BackupJob calls and no part holds,
+// Written for the build: the file and data-set helpers that part 015's BackupJob calls and no part holds,
 // written from its calls: FileIO.Helpers (folder delete, file size for the log, a temporary file), BackupUtils (the
 // restore's cancel flag, the files of a backup set) and DataSetUtils (a data set written with its schema, as a file or
 // as text, and the text cleaning of cell values before they are written as XML).

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the helpers part 015's CodeGenerator calls as QlmUtils.ObfuscateString,
+// Written for the build: the helpers part 015's CodeGenerator calls as QlmUtils.ObfuscateString,
 // QlmUtils.ReplaceTextExportStringToNewLine and gsupClass.BoolToMiniString, which stand in no file. The library's
 // QlmUtils (QlmLicenseLib.QlmUtils.Base64ToString) reads Base-64 UTF-8 text back, so a value is hidden in that form.
 using System;

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the progress monitor that a window hands to ScheduledTasksMgr; the manager
+// Written for the build: the progress monitor that a window hands to ScheduledTasksMgr; the manager
 // only keeps it, and calls none of its members.
 namespace QlmUIUtils
 {

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the copy that ScheduledTasksMgr keeps of the tasks file before saving it
+// Written for the build: the copy that ScheduledTasksMgr keeps of the tasks file before saving it
 // (IsFile.Backup; no part holds the class).
 using System.IO;
 

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the trace helpers that part 015's QlmUIUtils classes (QlmDataConnection,
+// Written for the build: the trace helpers that part 015's QlmUIUtils classes (QlmDataConnection,
 // BackupJob, BackupJobMgr) call with the application's event log as first argument; none stands in any part. They
 // write through the event log's own Write* methods, and do nothing when no event log is set up.
 using System;

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the reading of a child element's text that ScheduledTasksMgr does through
+// Written for the build: the reading of a child element's text that ScheduledTasksMgr does through
 // IsXmlNode (no part holds the class). A missing element gives the default: an empty text, false or the number.
 using System;
 using System.Xml;

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): helpers that part 015's QlmDataConnection calls and that stand in no part, from
+// Written for the build: helpers that part 015's QlmDataConnection calls and that stand in no part, from
 // its calls: the licence server's information (comfunc), a new licence information (LicenseInfoFactory), and the
 // data sets the server hands over as XML text (encode).
 using System;

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the agent's scheduled-tasks worker calls QlmScheduledTasksAction, which no
+// Written for the build: the agent's scheduled-tasks worker calls QlmScheduledTasksAction, which no
 // part holds. It hands the pass on to the scheduled tasks manager, which loads the tasks and runs those due.
 using System.ComponentModel;
 

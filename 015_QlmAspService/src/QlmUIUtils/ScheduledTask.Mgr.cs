@@ -1,4 +1,4 @@
-// Written for the build (issue 16): members that ScheduledTasksMgr reads from a task and its logger and that
+// Written for the build: members that ScheduledTasksMgr reads from a task and its logger and that
 // ScheduledTask and ScheduledTaskLogger do not hold (pieces of both classes).
 namespace QlmUIUtils
 {

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the licence server settings that the agent (QlmAgent.GetScheduledTasksMgr)
+// Written for the build: the licence server settings that the agent (QlmAgent.GetScheduledTasksMgr)
 // hands to the scheduled tasks manager, a piece of ScheduledTasksMgr.
 namespace QlmUIUtils
 {

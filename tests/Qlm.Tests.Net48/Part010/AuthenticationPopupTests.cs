@@ -113,7 +113,7 @@ public class AuthenticationPopupTests
             dialog.Shown += click;
             Assert.NotEqual(DialogResult.OK, dialog.ShowDialog());
             Assert.False(dialog.Verified);
-            // Session 31: under Turkish rules the popup's address but for case is the signed-in one (I is no capital of i there)
+            // Under Turkish rules the popup's address but for case is the signed-in one (I is no capital of i there)
             graphEmail = "ian@example.org";
             ticks = 0;
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
@@ -121,7 +121,7 @@ public class AuthenticationPopupTests
             button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnFacebook", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
             dialog.Shown += click;
             Assert.Equal(DialogResult.OK, dialog.ShowDialog());
-            // Session 37: the same user through Azure, its sign-in in MSAL's cache (beside the library), is verified alike
+            // The same user through Azure, its sign-in in MSAL's cache (beside the library), is verified alike
             string ids = "\"home_account_id\":\"u1.t1\",\"environment\":\"login.microsoftonline.com\",\"client_id\":\"c1\",\"realm\":\"t1\"";
             long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600;
             System.IO.File.WriteAllBytes(typeof(QlmLicense).Assembly.Location + ".cache", System.Security.Cryptography.ProtectedData.Protect(System.Text.Encoding.UTF8.GetBytes(
@@ -132,7 +132,7 @@ public class AuthenticationPopupTests
             button = (QlmButton)typeof(QlmAuthenticationFrm).GetField("btnAzure", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
             dialog.Shown += click;
             Assert.Equal(new object[] { DialogResult.OK, EAuthProvider.Microsoft }, new object[] { dialog.ShowDialog(), dialog.AuthProvider });
-            // Session 43: and through Google (its browser a shell that answers the popup's loopback address with a code and
+            // And through Google (its browser a shell that answers the popup's loopback address with a code and
             // the state; this listener gives the token)
             QlmAuthentication.Google.GoogleAuth.TokenEndpoint = url + "/token";
             ticks = 0;

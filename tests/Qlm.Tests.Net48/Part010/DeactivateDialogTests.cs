@@ -73,7 +73,7 @@ public class DeactivateDialogTests
                     dialog.ShowDialog();
                     var list = Field<ListView>(dialog, "LicenseListView");
                     Assert.Equal(key, Assert.Single(list.Items.Cast<ListViewItem>()).SubItems[list.Columns.IndexOf(Field<ColumnHeader>(dialog, "colActivationKey"))].Text);
-                    // Session 31: under Turkish rules this computer's ID but for case is the listed one (I is no capital of i there)
+                    // Under Turkish rules this computer's ID but for case is the listed one (I is no capital of i there)
                     System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
                     using (var lower = NewDialog(server.Url, key, "pc-it"))
                     using (var timer = new Timer { Interval = 200, Enabled = true })

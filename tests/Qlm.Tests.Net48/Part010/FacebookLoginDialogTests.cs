@@ -1,4 +1,4 @@
-// Written (session 9): part 010, job 5, the Facebook sign-in's first step. The login dialog
+// Written for part 010: job 5, the Facebook sign-in's first step. The login dialog
 // (QlmAuthentication.Facebook.FacebookLoginDialog) opens its browser at the OAuth login address it built for the app
 // (through the Facebook SDK stand-in, whose address is a port of this machine). Under mono the WebView2 browser
 // itself does not run, so the test reads the address the browser control was sent to.

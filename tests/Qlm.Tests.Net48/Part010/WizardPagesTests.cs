@@ -98,7 +98,7 @@ public class WizardPagesTests
             wizard.PostInitialize();
             Assert.False(((Button)Field(wizard, "backButton")).Visible);
         }
-        // It hides every page (no start rule holds): the welcome page stays, as its Next keeps it (session 25: none showed).
+        // It hides every page (no start rule holds): the welcome page stays, as its Next keeps it (before, none showed).
         if (!showEula)
             using (Open(false, null, out QlmWizardControl wizard, w => { w.QlmShowWelcomePage = false; w.QlmShowActivationMethodPage = false;
                 w.QlmShowOnlineActivationPage = false; w.QlmShowOfflineActivationPage = false; w.QlmShowDeactivationPage = false; }))

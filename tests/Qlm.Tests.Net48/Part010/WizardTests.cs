@@ -290,8 +290,8 @@ public class WizardTests
                 wizard.QlmEncryptLicenseKeysInStore = false; // encrypted, they would need the hidden key
             },
             (wizard, page) => Assert.Contains(computerKey, System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "license.txt"))));
-        // Session 32: the folder and file named by the wizard's GUID token in capitals, under Turkish rules (I is no
-        // capital of i there): the token was left as it stood, so every product so set shared one folder and file
+        // The folder and file named by the wizard's GUID token in capitals, under Turkish rules (I is no capital of i
+        // there), are the product's (the token was left as it stood, so every product so set shared one folder and file)
         var culture = System.Globalization.CultureInfo.CurrentCulture;
         System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
         try
@@ -308,7 +308,7 @@ public class WizardTests
                 (wizard, page) => Assert.Contains(computerKey, System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "WizardCommonDataTest", "WizardCommonDataTest.txt"))));
         }
         finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
-        // Session 38: a folder the store cannot make (a file stands in its path): the host's log named it without the reason
+        // A folder the store cannot make (a file stands in its path): the host's log names it with the reason (it had none)
         string log = System.IO.Path.Combine(folder, "store.log"), blocked = System.IO.Path.Combine(folder, "file");
         System.IO.File.Delete(log);
         System.IO.File.WriteAllText(blocked, string.Empty);
@@ -369,8 +369,8 @@ public class WizardTests
                 Assert.EndsWith("The licence was deactivated.", ((Control)Field(Field(wizard, "deactivationPage"), "detailLabel")).Text);
                 Assert.Equal(string.Empty, StoredComputerKey(wizard, out string storedActivationKey));
                 Assert.Equal(string.Empty, storedActivationKey);
-                // Session 33: the code made for the web page on a Thai user's computer (th-TH) is checked on the vendor's
-                // side in another culture: its day was written in the Buddhist year (2569 for 2026), so it was refused
+                // The code made for the web page on a Thai user's computer (th-TH) passes the vendor's check in another
+                // culture (its day was written in the Buddhist year, 2569 for 2026, so it was refused)
                 var culture = System.Globalization.CultureInfo.CurrentCulture;
                 System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
                 string code = wizard.license.CreateDeactivationCode(activationKey, "PC-TH", QlmLicenseLib.ELicenseBinding.None);

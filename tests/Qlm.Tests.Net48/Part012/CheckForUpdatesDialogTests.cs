@@ -10,7 +10,7 @@ using System.Windows.Forms;
 using QlmLicenseLib;
 using Xunit;
 
-// Part 012, issue 13 job 3: the check-for-updates dialog (DorleNor.v10.QlmCheckForUpdatesFrm) with the latest version,
+// Part 012, job 3: the check-for-updates dialog (DorleNor.v10.QlmCheckForUpdatesFrm) with the latest version,
 // download address and notes a check for updates hands it. Its download reads the downloads folder from the registry
 // under a hidden key (StringTable.Resolve gives its number), so it stops there with an error box before any request;
 // Install shows once a file is downloaded; the installer runs only after the file passes the trust check.

@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
-// Part 012, issue 13 job 3: the QR code dialog (DorleNor.v10.QlmScanQrCodeFrm) opened from the activation wizard's
+// Part 012, job 3: the QR code dialog (DorleNor.v10.QlmScanQrCodeFrm) opened from the activation wizard's
 // offline page (its scan link), the wizard made as DorleNorExample's "wizard" case makes it. The dialog builds its link
 // from the wizard's licence server address (the web page's name is a hidden string: its key number) and product name
 // (it named the control's assembly, "DorleNor.v10"; escaped: "&" and "#" went in raw and cut the link) and opens. (Under

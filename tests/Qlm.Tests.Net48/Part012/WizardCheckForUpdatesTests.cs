@@ -1,4 +1,4 @@
-// Written (session 7): part 012, issue 13 job 3, the check for updates from the wizard that part 012's dialog serves.
+// Written for part 012: job 3, the check for updates from the wizard that part 012's dialog serves.
 using System;
 using System.ComponentModel;
 using System.Data.Odbc;

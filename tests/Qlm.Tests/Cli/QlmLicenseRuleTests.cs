@@ -69,9 +69,9 @@ namespace Qlm.Tests.Cli
             Assert.Contains("127.0.0.1", response + message);
         }
 
-        // Written (session 7): over SOAP (a URL without /api) the calls run the client's task-based operations with
-        // .Result; an unreachable server's failure came wrapped in an AggregateException past the callers' catch of
-        // WebException and left the library. Now both jobs' calls report it as a failed call.
+        // Over SOAP (a URL without /api) the calls run the client's task-based operations with .Result; an unreachable
+        // server's failure, wrapped in an AggregateException past the callers' catch of WebException, does not leave the
+        // library: both jobs' calls report it as a failed call.
         [Fact]
         public void SoapCalls_ToAnUnreachableServer_ReportTheFailedCall()
         {

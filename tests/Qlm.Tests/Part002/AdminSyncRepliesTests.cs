@@ -1,4 +1,4 @@
-// Written (session 10, issue 3, branch s10-002a): jobs 8 and 9 (user data, user accounts, admin data sync) as the client
+// Written for part 002: jobs 8 and 9 (user data, user accounts, admin data sync) as the client
 // library reads the server's replies: each call below decides with ParseResults (root ZenvoTor), against the licence
 // server started on this machine with the library's argument encryption off, as the server's.
 using System;
@@ -87,8 +87,8 @@ namespace Qlm.Tests.Part002
             }
         }
 
-        // Session 13: an e-mail template upload that stored nothing (here the server's database cannot be opened; also a
-        // package it cannot read) answered an empty reply, which the library reads as success: the manager's false was dropped.
+        // An e-mail template upload that stores nothing (here the server's database cannot be opened; also a
+        // package it cannot read) answers the manager's false, not an empty reply, which the library reads as success.
         [Fact]
         public void TemplateUploadThatStoresNothingFails()
         {
@@ -104,8 +104,8 @@ namespace Qlm.Tests.Part002
                 string.Empty, new byte[] { 1, 2, 3 }), ref info, ref message));
         }
 
-        // Session 13: the template download and the download of their names dropped the manager's false the same way (here
-        // the database cannot be opened) and answered no templates as an empty reply and no names as "Success".
+        // The template download and the download of their names answer the manager's false the same way (here
+        // the database cannot be opened), not no templates as an empty reply and no names as "Success".
         [Fact]
         public void TemplateDownloadThatReadsNothingFails()
         {
@@ -123,7 +123,7 @@ namespace Qlm.Tests.Part002
             Assert.False(license.ParseResults(license.DownloadEmailTemplatesNames(url, string.Empty, ref names), ref info, ref message));
         }
 
-        // Session 15: a template whose logo is inline (a data: image, as the mailer takes it) is uploaded whole. The
+        // A template whose logo is inline (a data: image, as the mailer takes it) is uploaded whole. The
         // schema's 64 KB body refused it, and the upload answered success without it.
         [Fact]
         public void UploadedTemplateKeepsItsInlineImage()
@@ -146,32 +146,32 @@ namespace Qlm.Tests.Part002
                 Assert.True(license.ParseResults(license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi",
                     string.Empty, File.ReadAllBytes(package)), ref info, ref message), message);
                 Assert.True(Equals(body, ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName='LogoMail.html'")), "template not stored whole");
-                // Session 38: nor the package's relationships part with it (stored as a template named .rels)
+                // nor the package's relationships part with it (stored as a template named .rels)
                 Assert.Null(ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName='.rels'"));
-                // Session 26: and listed by its name
+                // and listed by its name
                 string names = string.Empty;
                 license.DownloadEmailTemplatesNames(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, ref names);
                 Assert.Contains(",LogoMail,", "," + names + ",");
-                // Session 42: a name holding ".html" before its end was listed cut by five characters ("Renewal.htm")
+                // A name holding ".html" before its end is listed whole (not cut by five characters: "Renewal.htm")
                 ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES ('Renewal.html.old', 'Old', 'Old')");
                 license.DownloadEmailTemplatesNames(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, ref names);
                 Assert.Contains(",Renewal.html.old,", "," + names + ",");
-                // Session 35: a template whose name holds '#' was left out of the download (its name read as a part URI), so
-                // uploading the download back lost it
+                // A template whose name holds '#' is in the download (its name was read as a part URI), so
+                // uploading the download back keeps it
                 ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@n, @s, @b)",
                     ("@n", "Invoice #2.html"), ("@s", "Invoice"), ("@b", "Dear you"));
                 byte[] templates = null;
                 license.DownloadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, ref templates);
                 license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, templates);
                 Assert.True(Equals("Dear you", ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName=@n", ("@n", "Invoice #2.html"))), "template lost");
-                // Session 35: a template file whose name holds '#' was left out of the folder's package (its path read as a part
-                // URI), so its upload lost it
+                // A template file whose name holds '#' is in the folder's package (its path was read as a part
+                // URI), so its upload keeps it
                 File.WriteAllText(Path.Combine(folder, "C#.html"), "Dear C#");
                 Assert.True(new QlmServerUtils.QlmEmailTemplatesMgr(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString), "ek", string.Empty)
                     .PackageEmailTemplates(package, folder));
                 license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, File.ReadAllBytes(package));
                 Assert.True(Equals("Dear C#", ServerDb.Scalar("SELECT EmailBody FROM EmailTemplates WHERE TemplateName=@n", ("@n", "C#.html"))), "template file lost");
-                // Session 44: its subject is its title (the head's whole text was read: line breaks and style rules mailed in it)
+                // Its subject is its title (the head's whole text was read: line breaks and style rules mailed in it)
                 File.WriteAllText(Path.Combine(folder, "Titled.html"), "<html><head>\n<title>Your key</title><style>p { color: navy; }</style>\n</head></html>");
                 new QlmServerUtils.QlmEmailTemplatesMgr(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString), "ek", string.Empty).PackageEmailTemplates(package, folder);
                 license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, File.ReadAllBytes(package));
@@ -185,8 +185,8 @@ namespace Qlm.Tests.Part002
             }
         }
 
-        // Session 13: the mobile app's session reset dropped its helpers' "Query failed" (here the ASP.NET user store, which
-        // it opens with SqlConnection, cannot be opened) and answered "Sessions reset successfully" for no session reset.
+        // The mobile app's session reset answers its helpers' "Query failed" (here the ASP.NET user store, which
+        // it opens with SqlConnection, cannot be opened), not "Sessions reset successfully" for no session reset.
         [Fact]
         public void SessionResetThatResetsNothingFails()
         {

@@ -1,4 +1,4 @@
-// Written (session 7, issue 3): REST AnalyticsGetInstallsByDay through the host, behind the server's licence check.
+// Written for part 002: REST AnalyticsGetInstallsByDay through the host, behind the server's licence check.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -32,7 +32,7 @@ namespace Qlm.Tests.Part002
                     .Content.ReadAsStringAsync();
                 Assert.DoesNotContain("<error>", reply);
                 Assert.Matches("CountInstalls(>|&gt;)2(<|&lt;)", reply);
-                // Session 43: with the dates rewritten (processDateInGetDataSet) the data set keeps its schema's xs: names; without
+                // With the dates rewritten (processDateInGetDataSet) the data set keeps its schema's xs: names; without
                 // them the library's reader refused it ("cannot be the child table to itself") and the caller got no installs
                 using var dated = ServerHost.Create("encryptArgs", "false", "processDateInGetDataSet", "true");
                 reply = await (await dated.CreateClient().PostAsync("/api/v1/QlmApi/AnalyticsGetInstallsByDay", new StringContent("{\"eFilter\":\"ProductName = '" +

@@ -1,4 +1,4 @@
-// Written (session 10, issue 3, branch s10-002b): job 12 (install analytics) as the client library reads the server's
+// Written for part 002: job 12 (install analytics) as the client library reads the server's
 // replies: QlmAnalytics (the library's argument encryption off, as the server's) against the licence server started on
 // this machine, its own licence taken as valid by the test's call.
 using System;
@@ -33,7 +33,7 @@ namespace Qlm.Tests.Part002
             ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, InstalledDate) VALUES (@id, NOW())", ("@id", install + "K"));
             Assert.False(analytics.RemoveInstall(install, out message));
             Assert.Contains(install, message);
-            // Session 25: and no other install is marked removed
+            // and no other install is marked removed
             Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT UninstallDate FROM AnalyticsInstalls WHERE InstallID=@id", ("@id", install + "K")));
             Assert.False(analytics.DeleteInstall(install, out message));
             Assert.False(string.IsNullOrWhiteSpace(message));
@@ -46,7 +46,7 @@ namespace Qlm.Tests.Part002
             Assert.NotNull(analytics.GetInstallsByDay(string.Empty, "InstalledDate", out message));
             Assert.Null(analytics.GetUsersPerDay(string.Empty, "InstalledDate", out message));
             Assert.False(string.IsNullOrWhiteSpace(message));
-            // Session 32: each change of an install's key keeps its previous values in the install's history (the second was refused)
+            // Each change of an install's key keeps its previous values in the install's history (the second was refused)
             var http = new System.Net.Http.HttpClient();
             string form = url + "/AnalyticsAddInstallHttp?is_computerID=PC-H&is_computerName=box&is_productname=Demo&is_majorversion=1" +
                 "&is_minorversion=0&is_swversion=1.0&is_pckey=C1&is_avkey=K1";
@@ -55,7 +55,7 @@ namespace Qlm.Tests.Part002
                 http.GetStringAsync(form.Replace("AddInstall", "UpdateInstall").Replace("K1", key) + "&is_installid=" + added).Wait();
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AnalyticsInstallsHistory WHERE InstallID=@id", ("@id", added))));
 
-            // Session 19: analytics switched off by the admin (server property EnableAnalytics, SetServerProperties) refuses
+            // Analytics switched off by the admin (server property EnableAnalytics, SetServerProperties) refuses
             // the updates and deletes (the switch was read as a property "true" (or "EnableAnalytics") of a category EnableAnalytics).
             license.SetServerProperties(url, "<QlmLicense><Public><ServerProp Cat='' Name='EnableAnalytics' Val='false'/></Public></QlmLicense>", out _);
             analytics.RemoveInstall(install, out message);
@@ -71,7 +71,7 @@ namespace Qlm.Tests.Part002
             Assert.Equal(1L, Convert.ToInt64(kept));
         }
 
-        // Session 12: the library's AnalyticsGetInfo gets the install recorded for a key and computer. The server read the
+        // The library's AnalyticsGetInfo gets the install recorded for a key and computer. The server read the
         // day counts IdleDays and DaysInstalled that its query did not give, so it stopped after the key and dates.
         [Fact]
         public void GetInfoAnswersTheInstallOfTheKeyAndComputer()
@@ -89,27 +89,27 @@ namespace Qlm.Tests.Part002
 
             Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out AnalyticsInfo ai, out string message), message);
             Assert.Equal((install, "HOST-INFO", "2.5", 9), (ai.InstallID, ai.ComputerName, ai.SwVersion, ai.DaysInstalled));
-            // Session 38: and the idle days the server answers (the library's copy of the reply dropped them: -1).
+            // and the idle days the server answers (the library's copy of the reply dropped them: -1).
             Assert.Equal(2, ai.IdleDays);
-            // Session 19: for a computer with no install the REST reply left out the server's message, read as success.
+            // For a computer with no install the REST reply carries the server's message (left out, it read as success).
             Assert.False(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-NONE", out _, out message));
             Assert.Contains(key, message);
-            // Session 25: a computer whose ID differs by an accent only was answered the other's install (MariaDB's collation).
+            // A computer whose ID differs by an accent only is not answered the other's install (MariaDB's collation).
             Assert.False(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-ÍNFO", out AnalyticsInfo other, out message), other.InstallID);
-            // Session 14: from a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server applies) the
-            // reply wrote the unset expiry and uninstall dates in that calendar, which cannot hold them: HTTP 500; and its
-            // install and last-access dates in that calendar's years, which the library reads invariant.
+            // From a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server applies) the
+            // install is read with its dates (the reply wrote the unset expiry and uninstall dates in that calendar, which cannot hold them: HTTP 500; and its
+            // install and last-access dates in that calendar's years, which the library reads invariant).
             var dates = (ai.InstallDate, ai.LastAccessedDate);
             license.CultureName = "ar-SA";
             Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key, "PC-INFO", out ai, out message), message);
             Assert.Equal(dates, (ai.InstallDate, ai.LastAccessedDate));
-            // Session 38: an install the server's add stored for the key as the user has it (dashed; the add drops the
-            // dashes) was not found by that key
+            // An install the server's add stored for the key as the user has it (dashed; the add drops the
+            // dashes) is found by that key
             license.AnalyticsAddInstallEx(license.DefaultWebServiceUrl, "2.5", "os", "HOST-D", "PC-DASH", key.Insert(5, "-"), "", false, "p", 1, 0, null, null, null);
             Assert.True(new QlmAnalytics(license).AnalyticsGetInfo(key.Insert(5, "-"), "PC-DASH", out ai, out message), message);
         }
 
-        // Session 11: the library's DeleteInstalls deletes the installs made before its date. It sends the date as
+        // The library's DeleteInstalls deletes the installs made before its date. It sends the date as
         // yyyy-MM-dd HH:mm (as every copy that names the format in plain text); the server parsed MM/dd/yyyy and answered
         // every dated call with a format error, deleting nothing.
         [Fact]
@@ -131,7 +131,7 @@ namespace Qlm.Tests.Part002
 
         // The server's licence refusal reaches the caller of the analytics calls (and of SubscribeToMailList): they
         // returned on it with nothing written, so the library read an empty reply as done (a delete that deleted nothing,
-        // the lists without their message), as UpdateProductLatestVersionInformation did before session 12.
+        // the lists without their message), as UpdateProductLatestVersionInformation also did.
         [Fact]
         public void CallsRefusedByTheServersLicenceFail()
         {
@@ -160,7 +160,7 @@ namespace Qlm.Tests.Part002
             Assert.Contains("not valid (test)", message);
             Assert.False(license.SubscribeToMailList(url, "refused@example.test", false, out message));
 
-            // Session 49: a front's failure text holding '&' (a 502 page) reaches the caller: the library's own error reply
+            // A front's failure text holding '&' (a 502 page) reaches the caller: the library's own error reply
             // (QlmAnalytics.ConstructErrorResponse) wrote it unescaped, so its reader gave "Error parsing results".
             int port = OnThisMachine.FreePort();
             using var front = new System.Net.HttpListener();

@@ -1,4 +1,4 @@
-// Written (session 12, issue 3): the rows that job 5's archive and unarchive leave, through the library's
+// Written for part 002: the rows that job 5's archive and unarchive leave, through the library's
 // ArchiveLicenses/UnarchiveLicenses over REST against the licence server on a port (the library's and the server's
 // argument encryption off), behind the server's licence check (the test's own Global.licenseValid).
 using System;
@@ -28,8 +28,8 @@ namespace Qlm.Tests.Part002
         {
             await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
-            // Session 21: released and activated elsewhere first, the release's history row is not the one restored
-            // Session 41: for an ar-SA client, the history row keeps the order status and computer type (a -1 was 0)
+            // Released and activated elsewhere first, the release's history row is not the one restored
+            // For an ar-SA client, the history row keeps the order status and computer type (a -1 was 0)
             ServerDb.Scalar("UPDATE LicenseKeys SET OrderStatus=-1, ComputerType=-1 WHERE ActivationKey=@k", ("@k", key));
             license.CultureName = "ar-SA";
             license.ReleaseLicense(url, key, "PC-" + product, out string released);
@@ -37,13 +37,14 @@ namespace Qlm.Tests.Part002
                 "WHERE ActivationKey=@k", ("@k", key)));
             await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC2-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
-            // Session 30: a key with no expiry date comes back with none (it came back with 0001-01-01, the archive's mark, and
+            // A key with no expiry date comes back with none (it came back with 0001-01-01, the archive's mark, and
             // its activation was refused as expired on that date)
             ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=NULL WHERE ActivationKey=@k", ("@k", key));
             object archived = ServerDb.Scalar("SELECT " + Columns + " FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key));
 
-            // Session 14: archived for a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server
-            // applies): the archive's log line wrote the open date range in that calendar, which cannot hold it.
+            // Archived for a client of another calendar (ar-SA, Umm al-Qura, 1900-2077, which the server
+            // applies), the key is archived (the archive's log line wrote the open date range in that calendar,
+            // which cannot hold it).
             license.CultureName = "ar-SA";
             license.ArchiveLicenses(url, key, false, false, 0, DateTime.MinValue, DateTime.MaxValue, false, out string reply);
             Assert.Contains("<LICENSE_COUNT>1</LICENSE_COUNT>", reply);
@@ -62,7 +63,7 @@ namespace Qlm.Tests.Part002
         public async Task ExpiredDaysTakesKeysExpiredThatLongAgo() => await WithKey(async (url, http, license, product, key) =>
         {
             var ordered = new DateTime(2003, 2, 1, 12, 0, 0);
-            // Session 20: an expired subscription (model 3) is no trial (the written query took keys of any model).
+            // An expired subscription (model 3) is no trial (the written query took keys of any model).
             foreach (var (expiresInDays, model, count) in new[] { (10, 2, 0), (-40, 2, 1), (-40, 3, 0) })
             {
                 ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d, OrderDate=@o, LicenseModel=@m WHERE ActivationKey=@k",
@@ -70,17 +71,17 @@ namespace Qlm.Tests.Part002
                 license.ArchiveLicenses(url, string.Empty, false, true, 30, ordered.AddHours(-1), ordered.AddHours(1), true, out string reply);
                 Assert.Contains("<LICENSE_COUNT>" + count + "</LICENSE_COUNT>", reply);
             }
-            // Session 37: a key revoked by the library (Disabled -1, read as revoked) is a revoked key (the query took 1 only)
+            // A key revoked by the library (Disabled -1, read as revoked) is a revoked key (the query took 1 only)
             license.RevokeLicense(url, key, true, out _);
             license.ArchiveLicenses(url, string.Empty, true, false, 0, ordered.AddHours(-1), ordered.AddHours(1), true, out string revoked);
             Assert.Contains("<LICENSE_COUNT>1</LICENSE_COUNT>", revoked);
-            // Session 38: a key of three seats is neither source's (009's commands 19 and 29 ask NumLicenses <= 1)
+            // A key of three seats is neither source's (009's commands 19 and 29 ask NumLicenses <= 1)
             ServerDb.Scalar("UPDATE LicenseKeys SET NumLicenses=3, LicenseModel=2 WHERE ActivationKey=@k", ("@k", key));
             license.ArchiveLicenses(url, string.Empty, true, true, 30, ordered.AddHours(-1), ordered.AddHours(1), true, out string seats);
             Assert.Contains("<LICENSE_COUNT>0</LICENSE_COUNT>", seats);
         });
 
-        // Session 15: a seat checked out for offline use is released again once its check-out has ended. The library's
+        // A seat checked out for offline use is released again once its check-out has ended. The library's
         // cloud floating licence checks out until UtcNow plus the period and releases the seats whose offline expiry lies
         // before UtcNow; the server's release compared that expiry with local time, so on a machine eight hours west of
         // UTC a check-out that ended half an hour ago was refused as still running (east of UTC, one still running was
@@ -90,7 +91,7 @@ namespace Qlm.Tests.Part002
         {
             await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
-            // Session 20: an activation again ends a running check-out (its release was refused till the check-out's end).
+            // An activation again ends a running check-out (its release was refused till the check-out's end).
             Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-" + product, DateTime.UtcNow.AddDays(1), out string checkedOut), checkedOut);
             await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
@@ -110,21 +111,21 @@ namespace Qlm.Tests.Part002
             {
                 TimeZoneInfo.ClearCachedData();
             }
-            // Session 38: so does an upgrade's activation of the new key on that computer (009's command 1; its release was refused)
+            // so does an upgrade's activation of the new key on that computer (009's command 1; its release was refused)
             await Post(http, url + "/ActivateKeyEx", "{\"eActivationKey\":\"" + key + "\",\"pcid\":\"PC-" + product +
                 "\",\"computerName\":\"box\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"6.0.00\"}");
             Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-" + product, DateTime.UtcNow.AddDays(1), out checkedOut), checkedOut);
             await Post(http, url + "/UpgradeLicenseEx", "{\"eActivationKey\":\"" + key + "\",\"productID\":" + product +
                 ",\"majorVersion\":1,\"minorVersion\":0,\"qlmVersion\":\"5.0.00\",\"expiryDuration\":-1,\"comment\":\"upgrade\"}");
             Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OfflineExpiryDate FROM LicenseKeys WHERE ProductID=@p", ("@p", product)));
-            // Session 38: and a seat change's move of the activation back onto the key row, 3 seats to 1 (009's command 2)
+            // and a seat change's move of the activation back onto the key row, 3 seats to 1 (009's command 2)
             key = (string)ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID=@p", ("@p", product));
             Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-" + product, DateTime.UtcNow.AddDays(1), out checkedOut), checkedOut);
             foreach (int seats in new[] { 3, 1 })
                 await Post(http, url + "/UpdateLicenseInfo", "{\"eActivationKey\":\"" + key + "\",\"xmlData\":\"<x NumLicenses='" + seats +
                     "' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\",\"qlmVersion\":\"6.0.00\"}");
             Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OfflineExpiryDate FROM LicenseKeys WHERE ProductID=@p", ("@p", product)));
-            // Session 49: admin mode skips the running check-out for a one-seat key as for a seat of several (it was refused, 228)
+            // Admin mode skips the running check-out for a one-seat key as for a seat of several (it was refused, 228)
             Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-" + product, DateTime.UtcNow.AddDays(1), out checkedOut), checkedOut);
             license.ReleaseLicense(url, key, "PC-" + product, string.Empty, true, false, true, out string adminReleased);
             Assert.DoesNotContain("<error>", adminReleased);

@@ -1,4 +1,4 @@
-// Written (session 9, issue 3): the server's mail through its REST routes, behind its licence check (the test's own
+// Written for part 002: the server's mail through its REST routes, behind its licence check (the test's own
 // call), with an SMTP server on this machine: the two-step activation (job 3: the library asks for an authorization
 // code for its customer's address, the server mails it, the library activates with the code from the mail) and the
 // server's SendMail operation (job 16) on a key whose rows hold every column the server's own jobs fill.
@@ -39,7 +39,7 @@ namespace Qlm.Tests.Part002
                 var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
                 license.DefineProduct(product, "Rest " + product, 1, 0, "{B6163D99-F46A-4580-BB42-BF276A507A14}", Guid.NewGuid().ToString());
                 license.WebServiceUtils.EncryptArgs = false;
-                // Session 20: a revoked key is not offered: no code is made (the key search took revoked keys too)
+                // A revoked key is not offered: no code is made (the key search took revoked keys too)
                 ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=1 WHERE ActivationKey=@k", ("@k", key));
                 license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out string refused);
                 // nor the organisation's revoked key, when the customer has none (its twin search, command 23)
@@ -50,13 +50,13 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("UPDATE LicenseKeys SET UserID=(SELECT CustomerID FROM Customers WHERE Email=@e), Disabled=0 WHERE ActivationKey=@k; " +
                     "DELETE FROM CustomerOrganizations WHERE OrganizationID=@o", ("@o", 900000 + product), ("@e", email), ("@k", key));
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE ComputerID=@p", ("@p", pc))));
-                // Session 22: a customer without a mobile number whose mail fails is not told the code was mailed
+                // A customer without a mobile number whose mail fails is not told the code was mailed
                 ServerDb.Scalar("UPDATE Customers SET Mobile='' WHERE Email=@e", ("@e", email));
                 ServerDb.SetProperty("smtp", "smtpServer", "127.0.0.1");
                 ServerDb.SetProperty("smtp", "smtpPort", "1");
                 license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc + "M", out string unsent);
                 Assert.DoesNotContain("DSI_RESULT_AUTHCODE_SENT_EMAIL", unsent);
-                // Session 34: two requests at once leave one code (each deleted the old one before either stored its own: both stood)
+                // Two requests at once leave one code (each deleted the old one before either stored its own: both stood)
                 string ask = "{\"eEmail\":\"" + email + "\",\"mobile\":\"\",\"pcid\":\"" + pc + "M\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}";
                 await ServerDb.AtOnce("AuthTempCodes", () => Task.WhenAll(Post(http, url + "/RequestAuthorizationCodeForActivation", ask), Post(http, url + "/RequestAuthorizationCodeForActivation", ask)));
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE ComputerID=@p", ("@p", pc + "M"))));
@@ -67,11 +67,11 @@ namespace Qlm.Tests.Part002
                 string mail = await Mail(() => { license.RequestAuthorizationCodeForActivation(url, email, string.Empty, pc, out string reply); return Task.FromResult(reply); });
 
                 Assert.Contains("RCPT TO:<" + email + ">", mail);
-                // Session 31: the item tag typed with the other I is replaced under Turkish rules too
+                // The item tag typed with the other I is replaced under Turkish rules too
                 Assert.DoesNotContain("%itemtemplate%", mail);
                 string code = Regex.Match(mail, "Code: ([0-9]+)\\.").Groups[1].Value;
                 Assert.Equal((long)AuthMethod.Email, Convert.ToInt64(ServerDb.Scalar("SELECT AuthMethod FROM AuthTempCodes WHERE AuthCode=@c AND ComputerID=@p", ("@c", code), ("@p", pc))));
-                // Session 32: no other key's pending code takes the same number (the activation takes the first row of a code)
+                // No other key's pending code takes the same number (the activation takes the first row of a code)
                 Record.Exception(() => ServerDb.Scalar("INSERT INTO AuthTempCodes (ActivationKey, AuthCode, ExpiryDate, FailedAttempts, ComputerID) " +
                     "VALUES ('S32OTHER', @c, UTC_TIMESTAMP() + INTERVAL 1 DAY, 0, @p)", ("@c", code), ("@p", pc)));
                 license.ActivateLicenseByAuthorizationCodeEx2(url, code, pc, "box", "6.0.00", string.Empty, string.Empty, email, true, out string first);
@@ -80,7 +80,7 @@ namespace Qlm.Tests.Part002
                 Assert.DoesNotContain("DSI_AUTHCODE", first);
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM AuthTempCodes WHERE AuthCode=@c", ("@c", code))));
                 Assert.Contains("DSI_AUTHCODE_NOT_FOUND", second);
-                // Session 32: a code sent from two computers at once activates one of them (a 3-seat key: both were activated)
+                // A code sent from two computers at once activates one of them (a 3-seat key: both were activated)
                 string seats = XDocument.Parse(await Post(http, url + "/IssueActivationKey", RestRoutesTests.IssueJson(product).Replace("\"quantity\":1",
                     "\"quantity\":3,\"multipleActivationsKey\":true"))).Root.Value.Trim();
                 ServerDb.Scalar("INSERT INTO AuthTempCodes (ActivationKey, AuthCode, ExpiryDate, FailedAttempts, ComputerID, AuthMethod) " +
@@ -97,7 +97,7 @@ namespace Qlm.Tests.Part002
         });
 
         // Job 3 with a social sign-in: a token whose user (the provider's user-info endpoint, a listener here) has the
-        // customer's address gets the code in the reply itself, under the element the library reads as the code (before,
+        // customer's address gets the code in the reply itself, under the element the library reads as the code (not
         // under one it does not read). (The reply also carries the key search's error on the column no table holds.)
         [Fact]
         public async Task CodeReturnedToASignedInCustomerIsReadByTheLibrary() => await OnServer(async (url, http, product, key) =>
@@ -129,7 +129,7 @@ namespace Qlm.Tests.Part002
                 string message = string.Empty;
                 license.ParseResults(reply, ref info, ref message);
                 Assert.Equal(ServerDb.Scalar("SELECT AuthCode FROM AuthTempCodes WHERE ComputerID=@p", ("@p", pc))?.ToString(), info.AuthorizationCode);
-                // Session 31: and to a client under Turkish rules naming the address in capitals (I is no capital of i there)
+                // and to a client under Turkish rules naming the address in capitals (I is no capital of i there)
                 license.CultureName = "tr-TR";
                 license.RequestAuthorizationCodeForActivationEx(url, email.ToUpperInvariant(), string.Empty, pc, EAuthProvider.Google, "token", out reply);
                 info = new LicenseInfo(); license.ParseResults(reply, ref info, ref message);
@@ -138,7 +138,7 @@ namespace Qlm.Tests.Part002
                 license.RequestAuthorizationCodeForActivationEx(url, email, string.Empty, pc, EAuthProvider.Google, "token", out reply);
                 info = new LicenseInfo(); license.ParseResults(reply, ref info, ref message);
                 Assert.NotEmpty(info.AuthorizationCode);
-                // Session 41: and to a Facebook sign-in, which the wizard's sign-in popup sends (before, no provider was asked)
+                // and to a Facebook sign-in, which the wizard's sign-in popup sends (its provider is asked)
                 license.RequestAuthorizationCodeForActivationEx(url, email, string.Empty, pc, EAuthProvider.Facebook, "token", out reply);
                 info = new LicenseInfo(); license.ParseResults(reply, ref info, ref message);
                 Assert.NotEmpty(info.AuthorizationCode);
@@ -153,9 +153,9 @@ namespace Qlm.Tests.Part002
 
         // Job 16: SendMail mails the named template, filled from the key's licence record (the customer's name, the
         // product, the key in groups of five, the order date in the manager's date format, the names of the key's
-        // features), to the key's customer, the server's bcc address as a blind copy (session 12: the dates were formatted
-        // with the mail account's name and the bcc address went out as a visible Cc; session 13: the feature names were
-        // looked up in a product list nothing on the server loaded, so every key read "no features selected").
+        // features), to the key's customer, the server's bcc address as a blind copy (not: the dates formatted
+        // with the mail account's name, the bcc address as a visible Cc, or the feature names looked up in a product list
+        // nothing on the server loaded, so that every key read "no features selected").
         [Fact]
         public async Task SendMailMailsTheTemplateOfTheKeyToItsCustomer() => await OnServer(async (url, http, product, key) =>
         {
@@ -181,21 +181,21 @@ namespace Qlm.Tests.Part002
                 Assert.Contains("Dear Ada Buyer, your key: " + Regex.Replace(key, ".{5}(?!$)", "$0-") + " of March 4, 2025 with Pro | Cloud", mail.Replace("=" + Environment.NewLine, string.Empty));
                 Assert.Contains("RCPT TO:<copies" + product + "@example.test>", mail);
                 Assert.DoesNotContain("Cc: copies", mail);
-                // Session 25: from the server's sender, under its name
+                // From the server's sender, under its name
                 Assert.Contains("From: \"server@localhost\" <server@localhost>", mail);
-                // Session 27: features renamed after a mail (as the product restore leaves them) are named anew in the next
+                // Features renamed after a mail (as the product restore leaves them) are named anew in the next
                 // (the mail's product list was kept as first read: the old names)
                 ServerDb.Scalar("UPDATE Products SET Features='0:1:Premium;0:2:Cloud' WHERE ID=@p", ("@p", product));
                 mail = await Mail(() => Post(http, url + "/SendMail",
                     "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
                 Assert.Contains("with Premium | Cloud", mail.Replace("=" + Environment.NewLine, string.Empty));
-                // Session 44: a template's picture in an upper-case IMG tag goes linked (cid:) under a client's tr-TR too, as under en-US
+                // A template's picture in an upper-case IMG tag goes linked (cid:) under a client's tr-TR too, as under en-US
                 ServerDb.Scalar("UPDATE EmailTemplates SET EmailBody=@b WHERE TemplateName=@t", ("@b", "<IMG SRC=\"data:image/png;base64,iVBORw0KGgo=\">"), ("@t", template + ".html"));
                 http.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
                 mail = await Mail(() => Post(http, url + "/SendMail",
                     "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
                 Assert.Contains("cid:", mail);
-                // Session 46: a copy recipient named "Last, First" in quotes is mailed (the splitter cut it at its comma: lost)
+                // A copy recipient named "Last, First" in quotes is mailed (the splitter cut it at its comma: lost)
                 ServerDb.SetProperty("NotificationEmailAccount", "bcc", "\"Copies, EU\" <copies" + product + "@example.test>");
                 mail = await Mail(() => Post(http, url + "/SendMail",
                     "{\"eEmail\":\"" + email + "\",\"emailTemplateName\":\"" + template + "\",\"activationKey\":\"" + key + "\"}"));
@@ -211,7 +211,7 @@ namespace Qlm.Tests.Part002
         // Job 3 over SOAP (the library's path to a server URL without /api): the activation by authorization code
         // (ActivateKeyByAuthorizationCodeEx2) handed the service empty strings for the e-mail and the client's version and
         // always counted the activation, where the REST route hands on what was sent; its request also named the version
-        // applicationVersion, which the client sends as appVersion. The client's version now lands on the activation.
+        // applicationVersion, which the client sends as appVersion. The client's version lands on the activation.
         [Fact]
         public async Task ActivationByCodeOverSoapStoresTheClientVersion() => await OnServer(async (url, http, product, key) =>
         {
@@ -228,7 +228,7 @@ namespace Qlm.Tests.Part002
 
             Assert.DoesNotContain("<error>", reply);
             Assert.Equal("7.7." + product, ServerDb.Scalar("SELECT ClientVersion FROM LicenseKeys WHERE ActivationKey=@k AND ComputerID=@p", ("@k", key), ("@p", pc)));
-            // Session 20: the keys come back under the names every reader reads (written ActivationKey/COMPUTERKEY: empty keys).
+            // The keys come back under the names every reader reads (written ActivationKey/COMPUTERKEY: empty keys).
             ILicenseInfo info = new LicenseInfo();
             string message = string.Empty;
             Assert.True(license.ParseResults(reply, ref info, ref message), reply);
@@ -236,7 +236,7 @@ namespace Qlm.Tests.Part002
             Assert.NotEmpty(info.ComputerKey);
             // and the key's customer (written CUSTOMERNAME/CUSTOMERCOMPANY/CUSTOMEREMAIL: empty).
             Assert.Equal(("Ann", "Acme", code + "@example.test"), (info.FullName, info.Company, info.Email));
-            // Session 37: over REST a code activation stores the computer's type as SOAP does (REST sent 0, None)
+            // Over REST a code activation stores the computer's type as SOAP does (REST sent 0, None)
             string rest = XDocument.Parse(await Post(http, url + "/IssueActivationKey", RestRoutesTests.IssueJson(product))).Root.Value.Trim();
             ServerDb.Scalar("INSERT INTO AuthTempCodes (AuthCode, ActivationKey, ExpiryDate, FailedAttempts) VALUES (@c, @k, @d, 0)", ("@c", code + "1"), ("@k", rest), ("@d", DateTime.UtcNow.AddMinutes(10)));
             license.ActivateLicenseByAuthorizationCodeEx2(url, code + "1", pc, "box", "6.0.00", string.Empty, string.Empty, string.Empty, true, out reply);

@@ -1,4 +1,4 @@
-// Written (session 9, issue 3): the Chargify order webhook as the handler gets it.
+// Written for part 002: the Chargify order webhook as the handler gets it.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -43,7 +43,7 @@ namespace Qlm.Tests.Part002
                 http.Request.Headers["X-Chargify-Webhook-Signature-Hmac-Sha-256"] =
                     Convert.ToHexString(new HMACSHA256(Encoding.UTF8.GetBytes("another-key")).ComputeHash(Encoding.UTF8.GetBytes(order)));
                 Assert.Null(provider.WebHookHandler(order, null, out error, out _));
-                // Session 45: a key request whose plan tag is empty has no plan (the tag's read threw; read behind the extension licence)
+                // A key request whose plan tag is empty has no plan (the tag's read threw; read behind the extension licence)
                 var tagged = new DefaultHttpContext(); tagged.Request.QueryString = new QueryString("?tagValues=is_maintenance_plan=");
                 Assert.Equal(0, new Brilanor.Chargify(new QlmContext(ServerDb.OdbcConnectionString), tagged).MaintenancePlan);
             }

@@ -1,4 +1,4 @@
-// Written (session 12, issue 3, branch s12-sync): job 9, a table's rows restored from a backup data set (UpdateDataSetEx,
+// Written for part 002: job 9, a table's rows restored from a backup data set (UpdateDataSetEx,
 // as the library's UpdateDataSet and the agent's restore send it) through the written adapters, against the licence server
 // started on this machine. Appended (append true), so the test leaves the other rows of the shared tables as they are.
 using System;
@@ -63,7 +63,7 @@ namespace Qlm.Tests.Part002
                 customers.Rows.Add(key + "@restore.test");
                 reply = Restore("Customers", customers);
                 Assert.True(1L == Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email=@e", ("@e", key + "@restore.test"))), reply);
-                // Session 29: one of a key's two computers deleted (ComputerProperties, AffiliateKeys): the other is kept (a row was
+                // One of a key's two computers deleted (ComputerProperties, AffiliateKeys): the other is kept (a row was
                 // told by the key alone, so both went)
                 foreach (string table in new[] { "ComputerProperties", "AffiliateKeys" })
                 {
@@ -78,7 +78,7 @@ namespace Qlm.Tests.Part002
                     reply = Restore(table, computers);
                     Assert.True("PC1".Equals(ServerDb.Scalar($"SELECT GROUP_CONCAT(ComputerID) FROM {table} WHERE {computers.Columns[0]}=@k", ("@k", key))), reply);
                 }
-                // Session 32: one of an install's two history rows (as SELECT * hands them) deleted: the other is kept (both went)
+                // One of an install's two history rows (as SELECT * hands them) deleted: the other is kept (both went)
                 ServerDb.Scalar("INSERT INTO AnalyticsInstallsHistory (InstallID, ComputerID) VALUES (@k, 'PC1'), (@k, 'PC2')", ("@k", key));
                 var history = new DataSet().Tables.Add("Table");
                 var select = new MySqlConnector.MySqlDataAdapter("SELECT * FROM AnalyticsInstallsHistory WHERE InstallID=@k ORDER BY ComputerID", ServerDb.ConnectionString);
@@ -101,7 +101,7 @@ namespace Qlm.Tests.Part002
         // A product restored while the server holds its products (Global.productMgr, loaded by a validation) is stored (the
         // Products insert named the column Key bare, a reserved word of MariaDB: every restored product failed with a syntax
         // error), and a key of it is validated: it was refused as LICENSE_INVALID_NO_MODEL, as the restore left that cache
-        // standing (the product import drops it). Session 30: restored with no release date (stored NULL), its key is issued
+        // standing (the product import drops it). Restored with no release date (stored NULL), its key is issued
         // and validated (GetEK read the NULL date through the typed getter: issue and validation failed).
         [Fact]
         public async Task KeyOfARestoredProductIsValidated()
@@ -126,25 +126,25 @@ namespace Qlm.Tests.Part002
                 await Validate(client, await Issue(client, held), held);
                 string reply = Restore("Products", rows, server);
                 Assert.True("{B6163D99-F46A-4580-BB42-BF276A507A14}".Equals(ServerDb.Scalar("SELECT `Key` FROM Products WHERE ID=@id", ("@id", id))), reply);
-                // Session 28: the products' load that follows fails (the database out of reach); once back, they are read again
+                // The products' load that follows fails (the database out of reach); once back, they are read again
                 QlmRestService.QlmLicenseServiceRest.GetProductMgr(new QlmServerHelper.QlmContext("Driver={MariaDB Unicode};Server=127.0.0.1;Port=1"));
 
                 string validated = await Validate(client, await Issue(client, id), id);
                 Assert.True(validated.Contains("<productID>" + id + "</productID>"), validated);
 
-                // Session 29: the restored version edited beside a second version of the product: the edit is written to that
+                // The restored version edited beside a second version of the product: the edit is written to that
                 // version only (the update named Key bare, a syntax error, and told the row by its ID alone, shared by the versions)
                 ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor) VALUES (@id, 'Second', '2', '0')", ("@id", id));
                 rows.AcceptChanges();
                 rows.Rows[0]["ProductName"] = "Edited";
                 reply = Restore("Products", rows, server);
                 Assert.True("1:Edited,2:Second".Equals(ServerDb.Scalar("SELECT GROUP_CONCAT(Major, ':', ProductName ORDER BY Major) FROM Products WHERE ID=@id", ("@id", id))), reply);
-                // Session 30 (review): a key with no maintenance plan is refused that version, which has no release date (GetEK
+                // A key with no maintenance plan is refused that version, which has no release date (GetEK
                 // left DateTime.MinValue, which the validation also gives a missing plan: the plan was taken as running past it)
                 ServerDb.Scalar("UPDATE Products SET `Key`=@k, PuK=@u, PrK=@r WHERE ID=@id",
                     ("@k", "{B6163D99-F46A-4580-BB42-BF276A507A14}"), ("@u", puk), ("@r", prk), ("@id", id));
                 Assert.Contains("<errorCode>211</errorCode>", await Validate(client, await Issue(client, id), id, 2));
-                // Session 39: so for a client of Umm al-Qura (ar-SA): the refusal's log line wrote the 1753 dates in it and threw
+                // so for a client of Umm al-Qura (ar-SA) (the refusal's log line wrote the 1753 dates in it and threw)
                 client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
                 Assert.Contains("<errorCode>211</errorCode>", await Validate(client, await Issue(client, id), id, 2));
             }
@@ -187,12 +187,12 @@ namespace Qlm.Tests.Part002
                 Assert.True(15 == Convert.ToInt32(ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo")), reply);
                 license.LogEvent(url, "client", 4244, QlmEventType.Information, category, "at level 15");
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM EventLog WHERE Category = @c AND EventID = 4244", ("@c", category))));
-                // Session 30: so do the database helpers (their copy kept 3 until one of a few jobs set it): the products an
+                // so do the database helpers (their copy kept 3 until one of a few jobs set it): the products an
                 // activation loads log their verbose event (40).
                 QlmWebService.Global.RefreshProducts = true;
                 long loads = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM EventLog WHERE EventID = 40 AND Type = 8"));
 
-                // Session 27: a restored server property is in effect at once: the blocked computer IDs (hidden names, as in
+                // A restored server property is in effect at once: the blocked computer IDs (hidden names, as in
                 // SetServerPropertyTests), read from the cached properties, refuse the computer the restored row names.
                 var properties = new DataTable("Table");
                 foreach (string column in new[] { "Category", "PropertyName", "PropertyValue", "PropertyType" }) properties.Columns.Add(column);

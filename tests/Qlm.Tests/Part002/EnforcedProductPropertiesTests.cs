@@ -1,4 +1,4 @@
-// Written (session 8, issue 3): activation with enforced product properties (SOAP ActivateKeyForUserEx5), behind the
+// Written for part 002: activation with enforced product properties (SOAP ActivateKeyForUserEx5), behind the
 // server's licence check.
 using System;
 using System.Net.Http;

@@ -30,7 +30,7 @@ namespace Qlm.Tests.Part002
             Assert.Equal(new[] { "ann@example.test", "Ann Lee", "Lee Ltd", "Leeds" },
                 new[] { action.nvc["email"], action.nvc["name"], action.nvc["CustomerCompany"], action.nvc["AddressCity"] });
 
-            // Session 45: a key request whose plan tag is empty has no plan (the tag's read threw; read behind the extension licence)
+            // A key request whose plan tag is empty has no plan (the tag's read threw; read behind the extension licence)
             var http = new Microsoft.AspNetCore.Http.DefaultHttpContext();
             http.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?tagValues=is_maintenance_plan=");
             Assert.Equal(0, new FastSpring(new QlmContext(ServerDb.OdbcConnectionString), http).MaintenancePlan);

@@ -9,7 +9,7 @@ namespace Qlm.Tests.Part002
     [Collection("ZallaTraEngine")]
     public class FenriVexOrderTests
     {
-        // Issue 9: the JSON that part 008's EventHandlerObj posts to QlmWebHookHandler?is_vendor=fenrivex for the sample
+        // The JSON that part 008's EventHandlerObj posts to QlmWebHookHandler?is_vendor=fenrivex for the sample
         // QuickBooks payment PAY-1001 (stubs/QuickBooksSdk/sample; its shape is checked on the 008 side in
         // tests/Qlm.Tests.Net48/FenriVexServiceTests.cs) is read by the server's FenriVex provider: the customer, and one
         // new licence per licensed line with its quantity.
@@ -43,18 +43,18 @@ namespace Qlm.Tests.Part002
             ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='custom'");
             Assert.Equal("is_productid=42", actions.First(a => a.name == "GetActivationKey").urlArgs);
 
-            // Session 37: a quantity sent as the text "3.00" was read in the server's culture: 300 under de-DE.
+            // A quantity sent as the text "3.00" is read invariant (not in the server's culture: 300 under de-DE).
             var culture = System.Globalization.CultureInfo.CurrentCulture;
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             try { actions = new FenriVex(new QlmContext(ServerDb.OdbcConnectionString)).WebHookHandler(PostedOrder.Replace("\"Quantity\":3.0,", "\"Quantity\":\"3.00\","), null, out error, out log); }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             Assert.Equal("3", actions.First(a => a.name == "GetActivationKey").nvc["quantity"]);
 
-            // Session 43: a key request whose plan tag is empty has no plan (the tag's read threw: error 3000, no key)
+            // A key request whose plan tag is empty has no plan (the tag's read threw: error 3000, no key)
             var http = new Microsoft.AspNetCore.Http.DefaultHttpContext();
             http.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?tagValues=is_maintenance_plan=");
             Assert.Equal(0, new FenriVex(new QlmContext(ServerDb.OdbcConnectionString), http).MaintenancePlan);
-            // Session 43: a plan tag in capitals (tagValues IS_MAINTENANCE_PLAN=12) gave no plan under tr-TR (the culture's case rules)
+            // A plan tag in capitals (tagValues IS_MAINTENANCE_PLAN=12) gives its plan under tr-TR too (the culture's case rules)
             http.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?tagValues=IS_MAINTENANCE_PLAN=12");
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
             try { Assert.Equal(12, new FenriVex(new QlmContext(ServerDb.OdbcConnectionString), http).MaintenancePlan); }

@@ -39,7 +39,7 @@ namespace Qlm.Tests.Part002
                 Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(latest, ref info, ref message), latest);
                 Assert.Equal("2.3", info.LatestVersion);
                 Assert.Equal("http://127.0.0.1/dl/2.3", info.LatestVersionUrl);
-                // Session 25: a major version asked for gets its own release's
+                // A major version asked for gets its own release's
                 latest = await (await client.PostAsync("/api/v1/QlmApi/GetLatestVersion", new StringContent(body.Replace("\"majorVersion\":-1",
                     "\"majorVersion\":1"), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
                 Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(latest, ref info, ref message), latest);
@@ -61,7 +61,7 @@ namespace Qlm.Tests.Part002
                 Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(eligible, ref info, ref message), eligible);
                 Assert.Equal("1v0", info.EligibleVersion);
 
-                // Session 23: the key as a client holds it, with dashes (the library sends it as given), is the stored key
+                // The key as a client holds it, with dashes (the library sends it as given), is the stored key
                 // (the written NormalizeActivationKey kept them: no row, so the newest version, 2.3, was offered).
                 eligible = await (await client.PostAsync("/api/v1/QlmApi/GetLatestEligibleVersion", new StringContent(
                     "{\"activationKey\":\"ck" + id.ToString().Insert(3, "-") + "\"," + body.Substring(1), Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
@@ -75,7 +75,7 @@ namespace Qlm.Tests.Part002
                 Assert.True(new QlmLicenseLib.QlmLicense().ParseResults(eligible, ref info, ref message), eligible);
                 Assert.Equal("1v0", info.EligibleVersion);
 
-                // Session 23: a release as the product upload leaves it (LatestVersion NULL) answers an empty latest version
+                // A release as the product upload leaves it (LatestVersion NULL) answers an empty latest version
                 // (the cast of the NULL threw: error 3000), as the maintenance branch's product manager reads the column.
                 ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, ReleaseDate) VALUES (@id, 'Latest', '3', '0', @guid, " +
                     "'2025-01-01')", ("@id", id), ("@guid", Guid.NewGuid().ToString()));
@@ -86,7 +86,7 @@ namespace Qlm.Tests.Part002
                 latest = await (await client.PostAsync("/api/v1/QlmApi/GetProductInfo", new StringContent("{\"eProductName\":\"Latest\",\"productID\":" +
                     id + ",\"major\":3,\"minor\":0}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
                 Assert.True(latest.Contains("<LatestVersionNotes></LatestVersionNotes>"), latest);
-                // Session 44: GetProductFeatures read the same NULL Features typed (an exception error, no features).
+                // So does GetProductFeatures for the same NULL Features (read typed, it threw: an exception error, no features).
                 latest = await (await client.PostAsync("/api/v1/QlmApi/GetProductFeatures", new StringContent("{\"eProductName\":\"Latest\"," +
                     "\"productID\":" + id + ",\"majorVersion\":3,\"minorVersion\":0}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
                 Assert.True(latest.Contains("<Features></Features>"), latest);
@@ -98,7 +98,7 @@ namespace Qlm.Tests.Part002
             }
         }
 
-        // Written (session 10, branch s10-002b): the library's UpdateProductLatestVersionInformation (argument encryption
+        // The library's UpdateProductLatestVersionInformation (argument encryption
         // off, as the server's) reads the reply with ParseResults, which reads the root ZenvoTor only: the server's refusal
         // (the update switched off) stood under the root UpdateProductLatestVersionInformation and read as success.
         [Fact]
@@ -114,8 +114,8 @@ namespace Qlm.Tests.Part002
             Assert.False(string.IsNullOrWhiteSpace(message));
         }
 
-        // Written (session 12, branch s12-srv): the server's own licence refusal (the state its check leaves, set by the
-        // test) returned an empty ZenvoTor reply, which the library read as a successful update.
+        // The server's own licence refusal (the state its check leaves, set by the test) is no empty ZenvoTor reply,
+        // which the library would read as a successful update.
         [Fact]
         public void LatestVersionUpdateRefusedByTheServersLicenceFails()
         {

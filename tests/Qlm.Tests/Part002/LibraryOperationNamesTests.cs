@@ -1,4 +1,4 @@
-// Written (session 10, issue 3, branch s10-002e): the client library's REST calls posted under the operation of their own
+// Written for part 002: the client library's REST calls posted under the operation of their own
 // name (job 4: validate a licence), against the licence server started on this machine behind its licence check (the
 // test's own call), arguments plain.
 using System.Net.Http;
@@ -46,7 +46,7 @@ namespace Qlm.Tests.Part002
             Assert.Equal("seat-data", ServerDb.Scalar("SELECT UserData1 FROM ActivationLog WHERE ActivationKey=@k AND ComputerID=@c",
                 ("@k", key), ("@c", pc)) as string);
 
-            // Session 20: a computer of the blocked-ID list (hidden names: the stand-in's numbers) gets its status as the
+            // A computer of the blocked-ID list (hidden names: the stand-in's numbers) gets its status as the
             // number the library reads (it was the enum's name, read as 0).
             ServerDb.SetProperty("69066", "79729", pc + "B");
             QlmWebService.Global.RefreshServerProperties = true;
@@ -57,13 +57,13 @@ namespace Qlm.Tests.Part002
             info.LoadLicenseXml(reply, pc + "B");
             Assert.True(256 == info.LicenseStatus, reply);
 
-            // Session 20: a key ended in the past with no duration (a renewal after the downgrade cleared both leaves it so) is
+            // A key ended in the past with no duration (a renewal after the downgrade cleared both leaves it so) is
             // refused as expired (the fraud check read the end date only when the duration was set: valid, no date).
             ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionDuration=NULL, SubscriptionExpiryDate='2020-01-01' WHERE ActivationKey=@k", ("@k", key));
             Assert.Contains("<errorCode>5</errorCode>", Post("ValidateLicenseKeyEx", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" +
                 computerKey + "\",\"computerID\":\"" + pc + "\",\"productID\":-1,\"majorVersion\":-1,\"minorVersion\":-1}"));
-            // Session 39: so for a client of Umm al-Qura (ar-SA), a key past its own end with no end on its row: the refusal's
-            // text wrote the unset date in that calendar and threw (2032)
+            // so for a client of Umm al-Qura (ar-SA), a key past its own end with no end on its row (the refusal's
+            // text wrote the unset date in that calendar and threw: 2032)
             key = XDocument.Parse(Post("IssueActivationKey", RestRoutesTests.IssueJson(product).Replace(System.DateTime.Today.Year + 5 + "-", "2020-"))).Root.Value.Trim();
             ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=NULL WHERE ActivationKey=@k", ("@k", key));
             client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
@@ -71,9 +71,9 @@ namespace Qlm.Tests.Part002
                 "\",\"qlmVersion\":\"6.0.00\",\"productID\":" + product + ",\"majorVersion\":1,\"minorVersion\":0}"));
         }
 
-        // Job 18 (session 11): the library's TestUrl posts TestUrl, whose route took GET only (405: a reachable server reported
+        // Job 18: the library's TestUrl posts TestUrl, whose route took GET only (405: a reachable server reported
         // as not valid); and the route answered its text again on the response that the service had started with the query
-        // string (a GET broke off). Each request now gets one reply: the echoed query string, then the service's text.
+        // string (a GET broke off). Each request gets one reply: the echoed query string, then the service's text.
         [Fact]
         public void TestUrlAnswersTheLibraryAndAGetOnce()
         {

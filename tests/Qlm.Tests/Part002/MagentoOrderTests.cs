@@ -38,15 +38,15 @@ namespace Qlm.Tests.Part002
                 "<line-item><sku>?is_productid=43</sku><quantity>1</quantity></line-item></line-items>"), null, out error, out log);
             Assert.Equal(new[] { "42", "43" }, actions.Where(a => a.name == "GetActivationKey").Select(a => a.nvc["is_productid"]));
 
-            // Session 29: a SKU holding braces (its log line was read as a format: no key request)
+            // A SKU holding braces (its log line was read as a format: no key request)
             actions = new Magento(new QlmContext(ServerDb.OdbcConnectionString)).WebHookHandler(order.Replace("is_minorversion=0", "is_userdata1={gold}"), null, out error, out log);
             Assert.Equal("{gold}", Assert.Single(actions, a => a.name == "GetActivationKey").nvc["is_userdata1"]);
 
-            // Session 43: an order whose plan tag is empty has no plan (the tag's read threw: error 3000, no key)
+            // An order whose plan tag is empty has no plan (the tag's read threw: error 3000, no key)
             var http = new Microsoft.AspNetCore.Http.DefaultHttpContext();
             http.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?tagValues=is_maintenance_plan=");
             Assert.Equal(0, new Magento(new QlmContext(ServerDb.OdbcConnectionString), http).MaintenancePlan);
-            // Session 43: a plan tag in capitals (tagValues IS_MAINTENANCE_PLAN=12) gave no plan under tr-TR (the culture's case rules)
+            // A plan tag in capitals (tagValues IS_MAINTENANCE_PLAN=12) gives its plan under tr-TR too (the culture's case rules)
             http.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?tagValues=IS_MAINTENANCE_PLAN=12");
             var culture = System.Globalization.CultureInfo.CurrentCulture;
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");

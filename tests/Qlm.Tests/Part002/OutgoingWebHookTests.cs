@@ -1,4 +1,4 @@
-// Written (session 9): the server's outgoing webhooks (QlmWebHook*, WebHooksQueue) tried through the REST AddUser and
+// Written for part 002: the server's outgoing webhooks (QlmWebHook*, WebHooksQueue) tried through the REST AddUser and
 // ActivateKeyEx events.
 using System;
 using System.Collections.Concurrent;
@@ -19,8 +19,8 @@ namespace Qlm.Tests.Part002
     {
         // A customer added through the REST API posts customer_created to the URL of the server property of that name;
         // a post that fails (nothing listens yet) is queued in WebHooksQueue, and the next webhook the server sends
-        // first resends the queued one (QlmWebHook's constructor), then takes it off the queue. Session 21: the event log names
-        // the customer event (it said license_released).
+        // first resends the queued one (QlmWebHook's constructor), then takes it off the queue. The event log names
+        // the customer event (not license_released).
         [Fact]
         public async Task FailedCustomerPostIsQueuedAndResentWithTheNextEvent()
         {
@@ -44,7 +44,7 @@ namespace Qlm.Tests.Part002
                 await AddUser(client, first);
                 Assert.Contains(first, (string)ServerDb.Scalar("SELECT Payload FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook)));
                 Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID=9150 AND Details=@d", ("@d", "Triggering customer_created webhook: " + hook)));
-                // Session 31: posts failing at once took one queue ID (last ID + 1), and the queue refused all but one of them
+                // Posts failing at once are all queued (they took one queue ID, last ID + 1, and all but one were refused)
                 ServerDb.SetProperty("", "webHookRetryInterval", "3600");
                 await ServerDb.AtOnce("WebHooksQueue", () => Task.WhenAll(Enumerable.Range(0, 5).Select(i => AddUser(client, i + first))));
                 Assert.Equal(6L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook))));
@@ -67,8 +67,8 @@ namespace Qlm.Tests.Part002
 
                 Assert.Contains(received, r => r.StartsWith("0x") && r.Contains("\"Email\":\"" + first + "\"") && r.Contains("\"CustomerEvent\":1"));
                 Assert.Contains(received, r => r.Contains("\"Email\":\"" + second + "\""));
-                // Session 40: the customer's CRM contact (this hook's TorbeRel step, called behind its extension licence
-                // check) sent a one-word name as neither first nor last name (part 002's copy gives it as the last name)
+                // The customer's CRM contact (this hook's TorbeRel step, called behind its extension licence
+                // check) gives a one-word name as the last name, as part 002's copy does (it was sent as neither)
                 string crm = TorbeRel.NET.Core.TorbeRelApi.BaseUrl;
                 TorbeRel.NET.Core.TorbeRelApi.BaseUrl = hook + "crm";
                 var ana = new QlmLicenseLib.QlmCustomerInfo { FullName = "Ana", Email = second };
@@ -76,16 +76,16 @@ namespace Qlm.Tests.Part002
                 TorbeRel.NET.Core.TorbeRelApi.BaseUrl = crm;
                 Assert.Contains(received, r => string.Concat(r.Split()).Contains("\"name\":\"lastname\",\"value\":\"Ana\""));
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksQueue WHERE WebHookUrl=@u", ("@u", hook))));
-                // Session 31: posts answered at once took one log ID (last ID + 1), and the log refused all but one of them
+                // Posts answered at once are all logged (they took one log ID, last ID + 1, and all but one were refused)
                 long logged = Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook)));
                 await ServerDb.AtOnce("WebHooksLog", () => Task.WhenAll(Enumerable.Range(0, 5).Select(i => AddUser(client, i + second))));
                 Assert.Equal(logged + 5, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM WebHooksLog WHERE WebHookUrl=@u", ("@u", hook))));
-                // Session 48: a queued post due when events came at once was resent by each of them (each read the same row)
+                // A queued post due when events come at once is resent once (each of them resent it: each read the same row)
                 ServerDb.Scalar("INSERT INTO WebHooksQueue (WebHookUrl, NumRetries, LastAttempt, Payload) VALUES (@u, 0, NOW() - INTERVAL 1 HOUR, @p)", ("@u", hook), ("@p", "{\"Due\":\"" + tag + "\"}"));
                 await ServerDb.AtOnce("WebHooksQueue", () => Task.WhenAll(Enumerable.Range(0, 6).Select(i => AddUser(client, i + "r" + second))));
                 Assert.Single(received, r => r.Contains("\"Due\":\"" + tag));
 
-                // Session 28: a subscriber that keeps one customer's post unanswered holds up no other customer's add (the
+                // A subscriber that keeps one customer's post unanswered holds up no other customer's add (the
                 // post was sent under the lock that every add takes: the second add waited for the first one's subscriber)
                 listener.Close();
                 listener = new HttpListener();
@@ -145,7 +145,7 @@ namespace Qlm.Tests.Part002
                 string post = Assert.Single(received);
                 Assert.Contains("\"Company\":\"Acme Tools\"", post);
                 Assert.Contains("\"FullName\":\"Ann " + tag + "\"", post);
-                // Session 21: the licence as the activation left it (the row read before it: no activation counted)
+                // The licence as the activation left it (the row read before it: no activation counted)
                 Assert.Contains("\"ActivationCount\":1,", post);
                 // and the release posts "Released" with the seat freed (its row too was read before the release)
                 ServerDb.SetProperty("", "Released", hook);
@@ -186,10 +186,10 @@ namespace Qlm.Tests.Part002
                 string post = Assert.Single(received);
                 Assert.Contains("\"Email\":\"" + email + "\"", post);
                 Assert.Contains("\"CustomerEvent\":2", post);
-                // Session 25: signed with the server's webhook secret
+                // Signed with the server's webhook secret
                 Assert.Equal(QlmServerUtils.QlmWebHook.getHashSha256(post[(post.IndexOf(' ') + 1)..] + "secret" + tag), post[..post.IndexOf(' ')]);
-                // Session 36: a row its trimmed lookup misses (-2, not found) ran the found customer's steps: keys of
-                // UserID -2 went to the None customer and the webhook threw on no row ("user not found")
+                // A row its trimmed lookup misses (-2, not found) is deleted without error (it ran the found customer's
+                // steps: keys of UserID -2 went to the None customer and the webhook threw on no row, "user not found")
                 ServerDb.Scalar("INSERT INTO Customers (FullName, Email) VALUES ('Blank', @e)", ("@e", " " + email));
                 ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, UserID) VALUES (@k, -2)", ("@k", "WHD" + tag));
                 var blank = await client.PostAsync("/api/v1/QlmApi/DeleteUser", new StringContent("{\"eCustomerEmail\":\" " + email + "\"}", Encoding.UTF8, "application/json"));

@@ -1,4 +1,4 @@
-// Written (session 10, issue 3, branch s10-002c): the replies that stood under roots of their own name (the sweep of
+// Written for part 002: the replies that stood under roots of their own name (the sweep of
 // every plain root of QlmLicenseServer and QlmRestService) as the client library reads them: QlmLicense, QlmAdminLicense
 // (the server installer's admin client) and their callers decide with ParseResults, which reads the root ZenvoTor only,
 // against the licence server started on this machine with the library's argument encryption off.
@@ -19,7 +19,7 @@ namespace Qlm.Tests.Part002
         // ClearEvents, ClearNotifications, ClearRegistrationAttempts, RemoveRegistrationAttempt, ...Result and
         // UpgradeProductProperties each was read as success (UnlockUserAccount also wrote no refusal at all), so were the mobile
         // app's logout and session reset (roots MobileAppLogout, MobileAppResetSessions) and its session check, whose refusal
-        // wrote no error (session 10, branch s10-002g). An unknown
+        // wrote no error. An unknown
         // customer's mail-list change fails, and an unknown key has no activated systems (under the root
         // GetActivatedSystems the library took the reply itself for the data set and listed it).
         [Fact]

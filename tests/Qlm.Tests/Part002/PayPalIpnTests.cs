@@ -66,24 +66,24 @@ namespace Qlm.Tests.Part002
                 await client.PostAsync("/api/PayPalIpn/notify", new StringContent($"txn_type=cart&payment_status=Completed&txn_id=TXN-Q{id}&item_name1=Pro&item_number1=IPN-Q{id}",
                     System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
                 Assert.EndsWith("&is_productid=43&is_quantity=5", Logged(104));
-                // Session 19: an item number holding a quote finds its property (the quote was doubled for a parameter).
+                // An item number holding a quote finds its property (the quote was doubled for a parameter).
                 lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT MAX(ID) FROM EventLog"));
                 await client.PostAsync("/api/PayPalIpn/notify", new StringContent($"txn_type=web_accept&payment_status=Completed&txn_id=TXN-O{id}&item_number=IPN-O%27{id}",
                     System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
                 Assert.Contains("&is_productid=44", Logged(104));
-                // Session 25: a notification PayPal does not verify asks for no key
+                // A notification PayPal does not verify asks for no key
                 lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT MAX(ID) FROM EventLog"));
                 await client.PostAsync("/api/PayPalIpn/notify", new StringContent(form.Replace("TXN-", "TXN-I"),
                     System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
                 Assert.Equal("Paypal response:INVALID", Logged(30));
                 Assert.Equal(string.Empty, Logged(104));
-                // Session 26: nor does a verified payment still pending
+                // nor does a verified payment still pending
                 lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT MAX(ID) FROM EventLog"));
                 await client.PostAsync("/api/PayPalIpn/notify", new StringContent(form.Replace("TXN-", "TXN-P").Replace("Completed", "Pending"),
                     System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
                 Assert.Equal("Paypal response:VERIFIED", Logged(30));
                 Assert.Equal(string.Empty, Logged(104));
-                // Session 36: a tag typed in capitals is filled under a Turkish culture too (its I was compared with the
+                // A tag typed in capitals is filled under a Turkish culture too (its I was compared with the
                 // culture's dotted i: the cancellation mail kept %QUANTITY% in its subject, head and item)
                 ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@t, 'S %QUANTITY%', " +
                     "'H %QUANTITY% %ItemTemplate%I %QUANTITY% %QUANTITY1%%ItemTemplate%')", ("@t", $"T{id}.html"));
@@ -99,7 +99,7 @@ namespace Qlm.Tests.Part002
                 Assert.True(mail.Wait(15000));
                 Assert.Contains("Subject: S 2", mail.Result);
                 Assert.Contains("H 2 I 2 1<br/>", mail.Result);
-                // Session 39: a refund's key look-up logged the subscription id (none here) as its argument, not the one it sends
+                // A refund's key look-up logs the argument it sends, not the subscription id (none here)
                 lastEvent = Convert.ToInt64(ServerDb.Scalar("SELECT MAX(ID) FROM EventLog"));
                 await client.PostAsync("/api/PayPalIpn/notify", new StringContent($"txn_type=web_accept&payment_status=Refunded&parent_txn_id=TXN-{id}" +
                     $"&item_number=IPN-{id}", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));

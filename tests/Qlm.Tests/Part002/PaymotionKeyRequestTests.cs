@@ -23,19 +23,19 @@ namespace Qlm.Tests.Part002
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=@m, MaintenanceRenewalDate=@d WHERE OrderID=@o",
                 ("@m", 1), ("@d", new DateTime(2027, 1, 1)), ("@o", "O-" + vendor));
             Assert.Contains("RenewMaintenancePlan", await client.GetStringAsync($"/RenewSubscriptionHttp?is_vendor={vendor}&subscriptionID=S-{vendor}"));
-            // Session 43: a plan tag in capitals (tagValues IS_MAINTENANCE_PLAN=12) gave the key no plan under tr-TR (the culture's case rules)
+            // A plan tag in capitals (tagValues IS_MAINTENANCE_PLAN=12) gives the key its plan under tr-TR too (the culture's case rules)
             var tagged = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, $"/GetActivationKeyWithExpiryDate?is_vendor={vendor}" +
                 $"&is_productid={product}&is_majorversion=1&is_minorversion=0&orderNumber=T-{vendor}&tagValues=IS_MAINTENANCE_PLAN%3D12");
             tagged.Headers.Add("X-QLM-Culture", "tr-TR");
             await client.SendAsync(tagged);
             Assert.IsType<DateTime>(ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE OrderID=@o", ("@o", "T-" + vendor)));
-            // Session 44: a licence model in capitals (is_licensemodel=TRIAL) gave the key no model (-1) under tr-TR
+            // A licence model in capitals (is_licensemodel=TRIAL) gives the key its model under tr-TR too (not -1)
             tagged = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, $"/GetActivationKeyWithExpiryDate?is_vendor={vendor}" +
                 $"&is_productid={product}&is_majorversion=1&is_minorversion=0&orderNumber=M-{vendor}&is_licensemodel=TRIAL");
             tagged.Headers.Add("X-QLM-Culture", "tr-TR");
             await client.SendAsync(tagged);
             Assert.Equal(2, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE OrderID=@o", ("@o", "M-" + vendor))));
-            // Session 44: an UltraCart order's options in capitals (IS_FEATURES=0:1, MAINTENANCE_PLAN) gave no features, no plan under tr-TR
+            // An UltraCart order's options in capitals (IS_FEATURES=0:1, MAINTENANCE_PLAN) give features and plan under tr-TR too
             ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted) VALUES (@n, 1, 0)", ("@n", "ultracart" + vendor));
             string uo = DateTime.UtcNow.Ticks.ToString(), md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(uo)));
             await client.SendAsync(new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, $"/GetActivationKeyWithExpiryDate?is_vendor=ultracart{vendor}" +
@@ -44,7 +44,7 @@ namespace Qlm.Tests.Part002
                 "<option><name>MAINTENANCE_PLAN</name><value>yes</value></option></options></activationCodeRequest>") });
             ServerDb.Scalar("DELETE FROM CommerceProviders WHERE Name=@n", ("@n", "ultracart" + vendor));
             Assert.Equal("0:1;|1", ServerDb.Scalar("SELECT CONCAT(Features, '|', MaintenanceRenewalDate IS NOT NULL) FROM LicenseKeys WHERE OrderID=@o", ("@o", uo)));
-            // Session 39: the order's next subscription date reaches its key request as that date (a server under th-TH
+            // The order's next subscription date reaches its key request as that date (a server under th-TH
             // wrote it in its own calendar, 2573-06-01, which the key request reads as a Gregorian year)
             var culture = System.Globalization.CultureInfo.CurrentCulture;
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
@@ -53,7 +53,7 @@ namespace Qlm.Tests.Part002
                 "</products></order>", null, out _, out _).Find(a => a.name == "GetActivationKey").nvc["is_expdate"]; }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             Assert.Equal("2030-06-01", reply);
-            // Session 39: so does a 2Checkout (Avangate) order's licence end (th-TH wrote 2573-06-01)
+            // so does a 2Checkout (Avangate) order's licence end (th-TH wrote 2573-06-01)
             string ipn = "REFNO=R&ORDERSTATUS=COMPLETE&IPN_DATE=1&IPN_PID[]=1&IPN_PNAME[]=P&IPN_QTY[]=1&IPN_LICENSE_TYPE[]=R&IPN_LICENSE_REF[]=L&IPN_LICENSE_EXP[]=2030-06-01 00:00:00";
             ipn += "&SIGNATURE_SHA2_256=" + Convert.ToHexString(System.Security.Cryptography.HMACSHA256.HashData("k"u8.ToArray(), System.Text.Encoding.UTF8.GetBytes(
                 string.Concat(System.Linq.Enumerable.Select(ipn.Split('&'), f => f.Split('=')[1].Length + f.Split('=')[1]))))).ToLowerInvariant();
@@ -62,7 +62,7 @@ namespace Qlm.Tests.Part002
                 .WebHookHandler(ipn, null, out _, out _).Find(a => a.name == "GetActivationKey").nvc["is_expdate"]; }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             Assert.Equal("2030-06-01", reply);
-            // Session 43: an authorized (PAYMENT_AUTHORIZED) order under tr-TR was taken as not complete (its status lower-cased in the culture)
+            // An authorized (PAYMENT_AUTHORIZED) order under tr-TR is taken as complete (its status was lower-cased in the culture)
             ipn = ipn.Remove(ipn.IndexOf("&SIGNATURE")).Replace("COMPLETE", "PAYMENT_AUTHORIZED");
             ipn += "&SIGNATURE_SHA2_256=" + Convert.ToHexString(System.Security.Cryptography.HMACSHA256.HashData("k"u8.ToArray(), System.Text.Encoding.UTF8.GetBytes(
                 string.Concat(System.Linq.Enumerable.Select(ipn.Split('&'), f => f.Split('=')[1].Length + f.Split('=')[1]))))).ToLowerInvariant();
@@ -71,15 +71,15 @@ namespace Qlm.Tests.Part002
                 .WebHookHandler(ipn, null, out _, out _).Find(a => a.name == "GetActivationKey")?.nvc["quantity"]; }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             Assert.Equal("1", reply);
-            // Session 46: a cart of two whose first item has no licence fields (empty type, reference and end, one entry per
-            // item) gave the first key the second's end and failed the second (the lists dropped their empty entries)
+            // A cart of two whose first item has no licence fields (empty type, reference and end, one entry per
+            // item) gives each key its own end (the lists dropped their empty entries: the first took the second's)
             ipn = "REFNO=R2&ORDERSTATUS=COMPLETE&IPN_DATE=1&IPN_PID[]=1&IPN_PID[]=2&IPN_PNAME[]=P&IPN_PNAME[]=Q&IPN_QTY[]=1&IPN_QTY[]=1&IPN_LICENSE_TYPE[]=" +
                 "&IPN_LICENSE_TYPE[]=R&IPN_LICENSE_REF[]=&IPN_LICENSE_REF[]=L&IPN_LICENSE_EXP[]=&IPN_LICENSE_EXP[]=2030-06-01 00:00:00";
             ipn += "&SIGNATURE_SHA2_256=" + Convert.ToHexString(System.Security.Cryptography.HMACSHA256.HashData("k"u8.ToArray(), System.Text.Encoding.UTF8.GetBytes(
                 string.Concat(System.Linq.Enumerable.Select(ipn.Split('&'), f => f.Split('=')[1].Length + f.Split('=')[1]))))).ToLowerInvariant();
             Assert.Equal(new[] { null, "2030-06-01" }, new Brilanor.Avangate(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString)) { ProviderSharedKey = "k" }
                 .WebHookHandler(ipn, null, out _, out _).FindAll(a => a.name == "GetActivationKey").ConvertAll(a => a.nvc["is_expdate"]));
-            // Session 40: so does a Stripe subscription's period end, on its first invoice and on a renewal (th-TH: 2573-06-01)
+            // so does a Stripe subscription's period end, on its first invoice and on a renewal (th-TH: 2573-06-01)
             using var api = new System.Net.HttpListener(); int port = OnThisMachine.FreePort(); api.Prefixes.Add($"http://127.0.0.1:{port}/"); api.Start();
             _ = Task.Run(() => { while (true) { var c = api.GetContext(); c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath
                 .Contains("/subscriptions/") ? "{\"id\":\"s\",\"items\":{\"data\":[{\"current_period_end\":1906502400,\"plan\":{\"product\":\"p\"}}]}}" : "{\"metadata\":{}}")); c.Response.Close(); } });
@@ -89,14 +89,14 @@ namespace Qlm.Tests.Part002
                 ServerDb.OdbcConnectionString)) { ProviderApiKey = "k" }.WebHookHandler("{\"data\":{\"object\":{\"object\":\"invoice\",\"customer\":\"c\",\"billing_reason\":\"" + reason +
                 "\",\"subscription\":\"s\"}}}", null, out _, out _).Find(a => a.nvc?["is_expdate"] != null).nvc["is_expdate"]); }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
-            // Session 43: a key request whose plan tag is empty gets its key, with no plan (the tag's read threw: error 3000)
+            // A key request whose plan tag is empty gets its key, with no plan (the tag's read threw: error 3000)
             Assert.Contains("<ActivationKey>", await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}" +
                 $"&is_productid={product}&is_majorversion=1&is_minorversion=0&tagValues=is_maintenance_plan%3D"));
-            // Session 45: so does a Stripe key request: no plan (its tag read threw; read behind its extension licence)
+            // so does a Stripe key request: no plan (its tag read threw; read behind its extension licence)
             var stripe = new Microsoft.AspNetCore.Http.DefaultHttpContext(); stripe.Request.QueryString = new("?tagValues=is_maintenance_plan=");
             Assert.Equal(0, new Brilanor.QlmStripe(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString), stripe).MaintenancePlan);
-            // Session 22: the route on the signed list; a request signed (HMAC-SHA256, the row's API key, of its URL and its
-            // other headers) was refused: the hash header was put in the text it signs.
+            // The route on the signed list: a request signed (HMAC-SHA256, the row's API key, of its URL and its
+            // other headers) is taken (the hash header was put in the text it signs, and it was refused).
             ServerDb.Scalar("UPDATE CommerceProviders SET ApiKey='k' WHERE Name=@n", ("@n", vendor));
             ServerDb.SetProperty("Method Security", "Forbidden Methods", "GetActivationKeyWithExpiryDate");
             try
@@ -110,7 +110,7 @@ namespace Qlm.Tests.Part002
                 Assert.Equal(1L, ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE OrderID=@o", ("@o", "H-" + vendor)));
             }
             finally { ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='Method Security'"); }
-            // Session 48: with allowCustomerInfoOverwrite off, the order's customer update of a known e-mail is refused
+            // With allowCustomerInfoOverwrite off, the order's customer update of a known e-mail is refused
             // (the setting was read as property "true" in category "allowCustomerInfoOverwrite": always on)
             string customer = $"/UpdateUserInformation?commerceProvider={vendor}&email={vendor}@example.test&name=Ann";
             await client.GetStringAsync(customer);
@@ -129,11 +129,11 @@ namespace Qlm.Tests.Part002
             await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_quantity=3&orderNumber={order}" +
                 "&user_text=" + Uri.EscapeDataString($"pid={product}&mj=1&mn=0&sa=N"));
             Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE OrderID=@o", ("@o", order))));
-            // Session 21: the plain field's "false" (the form of the request's other flags) was read as not set: 3 seats.
+            // The plain field's "false" (the form of the request's other flags) is read as false (not as not set: 3 seats).
             await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&is_quantity=3&orderNumber={order}F" +
                 $"&is_productid={product}&is_majorversion=1&is_minorversion=0&is_usemultipleactivationskey=false");
             Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT NumLicenses FROM LicenseKeys WHERE OrderID=@o", ("@o", order + "F"))));
-            // Session 46: a compact value holding "=" (user data "tier=gold", Base64 padding) is stored whole, as the
+            // A compact value holding "=" (user data "tier=gold", Base64 padding) is stored whole, as the
             // plain is_userdata1 stores it (it was cut at its first "=": "tier").
             await client.GetStringAsync($"/GetActivationKeyWithExpiryDate?is_vendor={vendor}&orderNumber={order}U" +
                 "&user_text=" + Uri.EscapeDataString($"pid={product}&mj=1&mn=0&ud=tier=gold"));

@@ -1,4 +1,4 @@
-// Written (session 9, issue 3, branch s9-002dl): admin data sync, the products download as the product manager reads it
+// Written for part 002: admin data sync, the products download as the product manager reads it
 // from the licence server started on this machine. QlmProductMgr.DownloadProduct's own licence object encrypts the request
 // with the library's hidden secret (QlmWebServiceUtils.BuildEncryptedArgs: "Padding is invalid") before any call, so the
 // test takes DownloadProduct's steps with the library's argument encryption off: QlmLicense.DownloadProducts (REST),

@@ -42,7 +42,7 @@ namespace Qlm.Tests.Part002
                 // release does not take: "OnlyEkeySupported").
                 Assert.DoesNotContain("not valid (test)", passed);
                 Assert.Contains("<ZenvoTor><error>", passed);
-                // Session 44: the key request's plan in capitals (data_string=MAINTENANCE_PLAN=12) gave no plan under tr-TR
+                // The key request's plan in capitals (data_string=MAINTENANCE_PLAN=12) gives its plan under tr-TR too
                 var http = new DefaultHttpContext();
                 http.Request.QueryString = new QueryString("?data_string=MAINTENANCE_PLAN=12");
                 var culture = System.Globalization.CultureInfo.CurrentCulture;
@@ -97,8 +97,8 @@ namespace Qlm.Tests.Part002
 
         // Job 4 through the SOAP host's plain HTTP route GetActivationLogHttp: the service writes its reply itself only
         // when extended data is asked for, and otherwise hands it back (the REST route answers it); the route dropped it
-        // and answered an empty body. Session 13: its XML form kept GetDataSetEx's error unread and answered a failed read
-        // as an empty list (here every read fails: the query's SQL is a hidden string, whose stand-in is its key).
+        // and answered an empty body. Its XML form answers GetDataSetEx's error, not a failed read as
+        // an empty list (here every read fails: the query's SQL is a hidden string, whose stand-in is its key).
         [Fact]
         public async Task GetActivationLogHttpAnswersItsReply()
         {
@@ -115,7 +115,7 @@ namespace Qlm.Tests.Part002
 
                 Assert.Contains("recordCount", reply);
                 Assert.Contains("LicenseServiceError.ERR", reply);
-                // Session 31: the format named in capitals is read from a client under Turkish rules (I is no capital of i)
+                // The format named in capitals is read from a client under Turkish rules (I is no capital of i)
                 client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
                 foreach (string format in new[] { "XML", "JSON" })
                     Assert.True((await client.GetStringAsync("/GetActivationLogHttp?filter=*&format=APPLICATION/" + format)).Length > 0, format);
@@ -123,12 +123,12 @@ namespace Qlm.Tests.Part002
                 object level = ServerDb.Scalar("SELECT LoggingLevel FROM DbInfo WHERE ID = 0");
                 ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = 255 WHERE ID = 0"); QlmWebService.Global.RefreshLoggingLevel = true;
                 await client.GetStringAsync("/GetActivationLogHttp?filter=*&IS_PASSWORD=pw" + vendor);
-                // Session 42: and logs a form's fields, the password masked (it logged the header names, with empty values)
+                // and logs a form's fields, the password masked (it logged the header names, with empty values)
                 await client.PostAsync("/GetActivationLogHttp", new StringContent("filter=f" + vendor + "&is_password=pw" + vendor, Encoding.UTF8, "application/x-www-form-urlencoded"));
                 ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = @l WHERE ID = 0", ("@l", level)); QlmWebService.Global.RefreshLoggingLevel = true;
                 Assert.Null(ServerDb.Scalar("SELECT ID FROM EventLog WHERE Details LIKE @d", ("@d", "%pw" + vendor + "%")));
                 Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 999 AND Details = @d", ("@d", "filter=f" + vendor)));
-                // Session 23: so does the server on Kestrel, which refused the error's line breaks as an Error header (empty reply)
+                // so does the server on Kestrel, which refused the error's line breaks as an Error header (empty reply)
                 using var kestrel = ServerHost.Listening(0, "defaultVendor", vendor, "encryptArgs", "false", "getActivationLogHttpRequiresStrictAuthentication", "false");
                 Assert.Contains("LicenseServiceError.ERR", await new System.Net.Http.HttpClient().GetStringAsync(kestrel.ClientOptions.BaseAddress + "GetActivationLogHttp?filter=*"));
             }
@@ -138,8 +138,8 @@ namespace Qlm.Tests.Part002
             }
         }
 
-        // Session 14, the twins of the mend above: the XML forms of RetrieveActivationKeyHttp (on by its server property) and
-        // GetLicensesHttp (on by UseSsl) kept GetDataSetEx's error unread and answered a failed read (here every read) with
+        // The twins of the case above: the XML forms of RetrieveActivationKeyHttp (on by its server property) and
+        // GetLicensesHttp (on by UseSsl) answer GetDataSetEx's error, not a failed read (here every read) as
         // an empty body or an empty list. Both read the extension's password from the request.
         [Theory]
         [InlineData("AllowRetrieveActivationKeyApi", "/api/v1/QlmApi/RetrieveActivationKeyHttp?GUID=abc&")]
@@ -159,17 +159,17 @@ namespace Qlm.Tests.Part002
                 string reply = await client.GetStringAsync(route + QlmStrings.passwordStringPurchaseOrder + "=pw14");
 
                 Assert.Contains("LicenseServiceError.ERR", reply);
-                // Session 22: so is the same request forwarded by Cloudflare (its header; GetLicensesHttp refused it, with no error)
+                // so is the same request forwarded by Cloudflare (its header; GetLicensesHttp refused it, with no error)
                 client.DefaultRequestHeaders.Add("CF-Connecting-IP", "192.0.2.7");
                 Assert.Contains("LicenseServiceError.ERR", await client.GetStringAsync(route + QlmStrings.passwordStringPurchaseOrder + "=pw14"));
-                // Session 22: so does a password holding '&' (the stored one was HTML-encoded, the request's not: refused)
+                // so does a password holding '&' (the stored one was HTML-encoded, the request's not: refused)
                 ServerDb.Scalar("UPDATE CommerceProviders SET Pwd='p&14' WHERE Name=@n", ("@n", vendor));
                 Assert.Contains("LicenseServiceError.ERR", await client.GetStringAsync(route + QlmStrings.passwordStringPurchaseOrder + "=p%2614"));
-                // Session 29: GetLicensesHttp's error holding '&' (MaximumRecords "1&2", echoed) went into <error> unescaped: unreadable XML
+                // GetLicensesHttp's error holding '&' (MaximumRecords "1&2", echoed) goes into <error> escaped (unescaped: unreadable XML)
                 if (property == "UseSsl")
                     Assert.Contains("'1&2'", QlmServerHelper.QlmResponseBuilder.ParseResponse(await client.GetStringAsync(
                         route + "MaximumRecords=1%262&" + QlmStrings.passwordStringPurchaseOrder + "=p%2614")).Metadata.Error);
-                // Session 36: a form POST signed by TorbeRel (v3) was refused: the form read first left its signature an empty body
+                // A form POST signed by TorbeRel (v3) is taken (the form read first left its signature an empty body: refused)
                 if (property == "UseSsl")
                 {
                     ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, PwdEncrypted, SharedKey) VALUES ('torberel', 1, 0, 'sk')");
@@ -179,13 +179,13 @@ namespace Qlm.Tests.Part002
                     signed.Headers.Add("X-TorbeRel-Signature-v3", Convert.ToBase64String(HMACSHA256.HashData("sk"u8, Encoding.UTF8.GetBytes("POST" + url + "b=2" + ts))));
                     Assert.DoesNotContain("signature validation failed", await (await client.SendAsync(signed)).Content.ReadAsStringAsync());
                 }
-                // Session 28: so does an allowed caller on a dual-mode socket (its address read as ::ffff:192.0.2.7: refused)
+                // so does an allowed caller on a dual-mode socket (its address read as ::ffff:192.0.2.7: refused)
                 ServerDb.SetProperty("", "IpAddressesAllowedToGetActivationKey", "192.0.2.7");
                 QlmWebService.Global.RefreshServerProperties = true;
                 var mapped = await factory.Server.SendAsync(c => { c.Connection.RemoteIpAddress = IPAddress.Parse("::ffff:192.0.2.7");
                     c.Request.Path = route.Split('?')[0]; c.Request.QueryString = new QueryString("?" + route.Split('?')[1] + QlmStrings.passwordStringPurchaseOrder + "=p%2614"); });
                 Assert.Contains("LicenseServiceError.ERR", await new StreamReader(mapped.Response.Body).ReadToEndAsync());
-                // Session 43: so does GetLicensesHttp for the extension's user named in capitals under Turkish rules (I is no capital of i)
+                // so does GetLicensesHttp for the extension's user named in capitals under Turkish rules (I is no capital of i)
                 ServerDb.Scalar("UPDATE CommerceProviders SET User='admin' WHERE Name=@n", ("@n", vendor)); client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
                 if (property == "UseSsl")
                     Assert.Contains("LicenseServiceError.ERR", await client.GetStringAsync(route + QlmStrings.userStringPurchaseOrder + "=ADMIN&" + QlmStrings.passwordStringPurchaseOrder + "=p%2614"));

@@ -1,4 +1,4 @@
-// Written (session 9, issue 3, branch s9-002dl): job 6 (subscriptions, maintenance plans) as the client library reads the
+// Written for part 002: job 6 (subscriptions, maintenance plans) as the client library reads the
 // server's replies: QlmLicense.RenewSubscription (REST RenewSubscriptionEx2), RenewMaintenancePlanEx and
 // CancelMaintenancePlanByFilter (the library's argument encryption off, as the server's) against the licence server started on this machine, whose own licence
 // check refuses.
@@ -33,7 +33,7 @@ namespace Qlm.Tests.Part002
             Assert.False(license.RenewMaintenancePlanEx(url, key, DateTime.Today.AddYears(1), out message));
             Assert.Contains("not valid (test)", message);
             Assert.False(license.CancelMaintenancePlanByFilter(url, "ActivationKey = 'NOKEY'", out string response), response);
-            // Session 10: a maintenance date set on a refused request (root SetMaintenancePlanRenewalDate: success, no message).
+            // A maintenance date set on a refused request fails (root SetMaintenancePlanRenewalDate: success, no message).
             Assert.False(license.SetMaintenancePlanRenewalDate(url, key, DateTime.Today.AddYears(1), out message));
             Assert.Contains("not valid (test)", message);
         }
@@ -63,16 +63,16 @@ namespace Qlm.Tests.Part002
                 license.WebServiceUtils.EncryptArgs = false;
 
                 Assert.Equal(renewal, license.GetMaintenancePlanRenewalDate(url, key));
-                // Session 23: the key as the user has it (dashed), sent by the library as given, was not found (MinValue).
+                // The key as the user has it (dashed), sent by the library as given, is found (not MinValue).
                 Assert.Equal(renewal, license.GetMaintenancePlanRenewalDate(url, key.Insert(10, "-").Insert(5, "-")));
-                // Session 30: so was its subscription's end date (GetSubscriptionExpiryDate took out blanks, not dashes: MinValue)
+                // so is its subscription's end date (GetSubscriptionExpiryDate took out blanks, not dashes: MinValue)
                 ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate=@d WHERE ActivationKey=@k", ("@d", renewal), ("@k", key));
                 Assert.Equal(renewal, license.GetSubscriptionExpiryDate(url, key.Insert(10, "-").Insert(5, "-"), string.Empty, out _));
-                // Session 51: asked by computer key alone (no activation key, sent as null), the key's Replace threw before the
-                // method's own empty check could look the date up by computer key (error 3000, MinValue)
+                // Asked by computer key alone (no activation key, sent as null), the date is looked up by computer key
+                // (the key's Replace threw before the method's own empty check: error 3000, MinValue)
                 ServerDb.Scalar("UPDATE LicenseKeys SET ComputerKey=@k WHERE ActivationKey=@k", ("@k", key));
                 Assert.Equal(renewal, license.GetSubscriptionExpiryDate(url, null, key, out _));
-                // Session 26: a date set, then a renewal, is stored
+                // A date set, then a renewal, is stored
                 string Renewal() => Convert.ToDateTime(ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))).ToString("yyyy-MM-dd");
                 Assert.True(license.SetMaintenancePlanRenewalDate(url, key, new DateTime(2028, 5, 6), out string set), set);
                 Assert.Equal("2028-05-06", Renewal());
@@ -81,7 +81,7 @@ namespace Qlm.Tests.Part002
                 // A cancelled maintenance plan has no renewal date left.
                 license.CancelMaintenancePlan(url, key, out _);
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT MaintenanceRenewalDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
-                // Session 30: a permanent key renewed with no expiry (DateTime.MinValue, read as none by the renewal's own
+                // A permanent key renewed with no expiry (DateTime.MinValue, read as none by the renewal's own
                 // check) keeps none (it got 0001-01-01, and its activation was refused as expired on that date)
                 ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=1 WHERE ActivationKey=@k", ("@k", key));
                 QlmWebService.Global.RefreshProducts = true; // the renewal finds the key's product among the cached ones

@@ -1,4 +1,4 @@
-// Written (session 11, issue 3, branch s11-002b): the child elements of the server's replies under the names the client
+// Written for part 002: the child elements of the server's replies under the names the client
 // library reads them (the reply elements sweep), against the licence server started on this machine behind its licence
 // check (the test's own call), arguments plain.
 using System;
@@ -35,7 +35,7 @@ namespace Qlm.Tests.Part002
             Assert.False(license.ParseResults(reply, ref info, ref message), reply);
             Assert.Equal(EServerErrorCode.License_Illegal, info.ServerErrorCode);
 
-            // Session 17: a computer the list does not hold, with no computer key yet, is not refused as illegal (the
+            // A computer the list does not hold, with no computer key yet, is not refused as illegal (the
             // listing's empty key matched it, so lifting a computer's listing did not help while another stood).
             license.IsIllegalComputerEx3(url, key, string.Empty, "PC-OTHER", "other", "6.0.00", false, QlmAspService.EComputerType.None, "1.0", out reply);
             info = new LicenseInfo();
@@ -65,7 +65,7 @@ namespace Qlm.Tests.Part002
             Assert.True(eligible == "1v0", reply);
         }
     
-        // Job 8 over REST (session 12): an organisation read through the library's GetOrganization keeps its user group and
+        // Job 8 over REST: an organisation read through the library's GetOrganization keeps its user group and
         // its members' right to acquire licences (the SOAP reply carries both); the REST reply left both out, so the library
         // read an empty group and no right. The organisation list (GetOrganizations, posted as the library posts it) holds
         // it: its given SQL reads the table Organizations, which the schema did not hold, so every list was empty.
@@ -93,11 +93,11 @@ namespace Qlm.Tests.Part002
                     System.Text.Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
                 Assert.Contains("&lt;OrganizationName&gt;Org" + id + "&lt;/OrganizationName&gt;", list);
 
-                // Session 18: a name of 8 letters or more finds the organisation whose name holds it, not one whose
+                // A name of 8 letters or more finds the organisation whose name holds it, not one whose
                 // name it holds ("Org<id> Two" gave "Org<id>").
                 ServerDb.Scalar("INSERT INTO CustomerOrganizations (OrganizationID, OrganizationName) VALUES (@i + 1, @n)", ("@i", id), ("@n", "Org" + id + " Two"));
                 Assert.Equal(id + 1, license.GetOrganization(url, -1, "Org" + id + " Two").OrganizationID);
-                // Session 19: a name holding a quote is found (its quotes were doubled for SQL before the compare).
+                // A name holding a quote is found (its quotes were doubled for SQL before the compare).
                 ServerDb.Scalar("INSERT INTO CustomerOrganizations (OrganizationID, OrganizationName) VALUES (@i + 2, @n)", ("@i", id), ("@n", "O'Reilly" + id));
                 Assert.Equal(id + 2, license.GetOrganization(url, -1, "O'Reilly" + id)?.OrganizationID);
             }

@@ -1,4 +1,4 @@
-// Written (session 10, issue 3, branch s10-002d): the REST operations whose request classes named a field otherwise than
+// Written for part 002: the REST operations whose request classes named a field otherwise than
 // the client library posts it (and the SOAP message of the same operation names it): the library's calls against the
 // licence server started on this machine, behind the server's licence check (the test's own call), arguments plain.
 using System;
@@ -45,10 +45,10 @@ namespace Qlm.Tests.Part002
                 Assert.True(users.CreateAsync(new QlmServerUtils.QlmIdentityUser { UserName = name, Email = name + "@example.test" }, "Pw-" + name + "!9").Result.Succeeded);
                 license.AuthenticateUser(url, name, "Pw-" + name + "!9", out string reply);
                 Assert.Contains("AuthenticationSucceeded", reply);
-                // Session 26: LogIn takes the right password
+                // LogIn takes the right password
                 Assert.Contains("<result>" + name + "</result>", QlmLicenseWebServiceExtensions.LogIn(license, url, name, "Pw-" + name + "!9"));
-                // Session 47: a user whose old membership password the portal's migration converted ($MEMBERSHIP$v1$, SHA1 of salt
-                // and password) was refused by LogIn and AuthenticateUser with that password (Identity's default hasher threw on it).
+                // A user whose old membership password the portal's migration converted ($MEMBERSHIP$v1$, SHA1 of salt
+                // and password) is let in by LogIn and AuthenticateUser with that password (Identity's default hasher threw on it).
                 byte[] salt = Guid.NewGuid().ToByteArray();
                 byte[] hash = System.Security.Cryptography.SHA1.HashData(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(salt,
                     System.Text.Encoding.Unicode.GetBytes("Membership1!"))));
@@ -63,8 +63,8 @@ namespace Qlm.Tests.Part002
             }
         }
 
-        // Job 11 (session 13): a wrong password given to AuthenticateUser counted toward no lockout (CheckPasswordAsync alone),
-        // so the Identity lockout (5 failures) never locked an account, and the right password was still accepted after them.
+        // Job 11: wrong passwords given to AuthenticateUser count toward the Identity lockout (5 failures), which locks
+        // the account: the right password is refused after them (CheckPasswordAsync alone counted none).
         [Fact]
         public void WrongPasswordsLockTheAccount()
         {
@@ -94,7 +94,7 @@ namespace Qlm.Tests.Part002
             }
         }
 
-        // Job 9 over REST (session 12): the library looks a product up by its vendor product id. Its REST branch sent the
+        // Job 9 over REST: the library looks a product up by its vendor product id. Its REST branch sent the
         // encrypted text "DownloadVendors" in the vendorProductID field (the SOAP branch sends the id), so no product was found.
         [Fact]
         public void VendorProductIdReachesTheServer()
@@ -112,7 +112,7 @@ namespace Qlm.Tests.Part002
             Assert.Equal(product, found);
         }
 
-        // Job 4 over REST (session 13): the library updates one computer's activation-log row. Its REST branch sent the
+        // Job 4 over REST: the library updates one computer's activation-log row. Its REST branch sent the
         // computer filter without the " and " the server's SQL joins it with (its SOAP branch sends one), so the update
         // failed on every row, and the wrapped reply was not unwrapped, so the refusal read as success. It also left out the
         // computer key and name that the SOAP branch filters by, so a computer given by its key alone was never found.
@@ -134,7 +134,7 @@ namespace Qlm.Tests.Part002
             Assert.Equal("new|bykey", ServerDb.Scalar("SELECT GROUP_CONCAT(UserData1 ORDER BY ComputerID SEPARATOR '|') FROM ActivationLog WHERE ActivationKey=@k", ("@k", key)));
         }
 
-        // Job 5 over REST (session 13): the library updates a key's rows in the history table (historyTable true). Its REST
+        // Job 5 over REST: the library updates a key's rows in the history table (historyTable true). Its REST
         // branch named the table ActivationLog where the SOAP branch (and the server's own history calls) name
         // LicenseKeysHistory, so the key's activation-log rows were changed and its history rows were not.
         [Fact]

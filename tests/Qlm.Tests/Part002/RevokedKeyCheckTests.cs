@@ -1,4 +1,4 @@
-// Written (session 11, issue 3, branch s11-002e): the server's revocation check (QlmLicenseServiceRest.IsLicenseKeyRevoked,
+// Written for part 002: the server's revocation check (QlmLicenseServiceRest.IsLicenseKeyRevoked,
 // REST IsLicenseKeyValid; also run before a subscription is renewed) on a key that was revoked.
 using System;
 using System.Net.Http;

@@ -1,4 +1,4 @@
-// Written (session 12, issue 3, branch s12-errors): the server's refusal codes as the library's written EServerErrorCode
+// Written for part 002: the server's refusal codes as the library's written EServerErrorCode
 // reads them, against the licence server started on this machine behind its licence check (the test's own call).
 using System;
 using QlmLicenseLib;

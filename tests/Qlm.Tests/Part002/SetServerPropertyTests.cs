@@ -1,4 +1,4 @@
-// Written (session 8, issue 3): REST SetServerProperty through the host, behind the server's licence check.
+// Written for part 002: REST SetServerProperty through the host, behind the server's licence check.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -30,7 +30,7 @@ namespace Qlm.Tests.Part002
                     .Content.ReadAsStringAsync();
                 Assert.DoesNotContain("<error", reply);
 
-                // Session 23: read back under the new argument encryption as the library sends it (BuildEncryptedArgs'
+                // Read back under the new argument encryption as the library sends it (BuildEncryptedArgs'
                 // GetResource_New of "name!ticks"); the written IsCrypt.Decrypt_New read another scheme and refused it.
                 using (var encrypting = ServerHost.Create("encryptArgs", "true", "useNewEncryption", "true", "communicationEncryptionKey", "k23"))
                 {
@@ -38,7 +38,7 @@ namespace Qlm.Tests.Part002
                     reply = await (await encrypting.CreateClient().PostAsync("/api/v1/QlmApi/GetServerProperty", new StringContent(
                         "{\"eProperty\":\"" + arg + "\"}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
                     Assert.Contains("<Value>true</Value>", reply);
-                    // Session 46: an argument holding '!' (the separator before the ticks) was cut at its first '!' and refused
+                    // An argument holding '!' (the separator before the ticks) is read whole (it was cut at its first '!' and refused)
                     ServerDb.SetProperty("tests", name + "!x", "true");
                     arg = QlmLicenseLib.IsLangResource.GetResource_New(name + "!x!" + DateTime.UtcNow.Ticks, "k23");
                     reply = await (await encrypting.CreateClient().PostAsync("/api/v1/QlmApi/GetServerProperty", new StringContent(
@@ -47,7 +47,7 @@ namespace Qlm.Tests.Part002
                     Assert.Contains("<Value>true</Value>", reply);
                 }
 
-                // Session 19: the new value is in effect at once: the blocked computer IDs (hidden names: the stand-in's
+                // The new value is in effect at once: the blocked computer IDs (hidden names: the stand-in's
                 // numbers), read from the cached properties, refuse the computer now named (the cache kept the old list).
                 ServerDb.SetProperty("69066", "79729", "PC-OLD");
                 QlmWebService.Global.RefreshServerProperties = true;
@@ -58,7 +58,7 @@ namespace Qlm.Tests.Part002
                 reply = await (await client.PostAsync("/api/v1/QlmApi/ActivateKeyEx", new StringContent(activate, Encoding.UTF8, "application/json")))
                     .Content.ReadAsStringAsync();
                 Assert.Contains("<errorCode>9</errorCode>", reply);
-                // Session 28: a value set just before the database is out of reach of the properties' load is in effect
+                // A value set just before the database is out of reach of the properties' load is in effect
                 // once it is back (the failed load kept the old list and dropped the refresh)
                 var reach = new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString);
                 QlmWebService.Global.serverPropertyMgr = new QlmServerUtils.QlmServerPropertyMgr(reach, string.Empty);
@@ -93,7 +93,7 @@ namespace Qlm.Tests.Part002
 
             Assert.Contains("@banned-list.example", reply);
 
-            // Session 19: the admin's lists (SetServerProperties) are answered in their place, and the backup switched off hands
+            // The admin's lists (SetServerProperties) are answered in their place, and the backup switched off hands
             // out no data set (each was read as a category of its name with the default as the property: never found).
             ServerDb.LoadSchema(odbc: true);
             using var licence = ServerHost.KeepLicence(true);
@@ -106,18 +106,18 @@ namespace Qlm.Tests.Part002
                     new StringContent("{}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
             string backup = await (await client.PostAsync("/api/v1/QlmApi/GetTableDataForBackup",
                 new StringContent("{\"eTable\":\"Customers\",\"filter\":\"\",\"maxRecords\":-1}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
-            // Session 25: a changed value's audit row names the property and both values (it held its constant's name alone).
+            // A changed value's audit row names the property and both values (it held its constant's name alone).
             string changed = "@c" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".example";
             await client.PostAsync("/api/v1/QlmApi/SetServerProperties", new StringContent("{\"ePropertiesXml\":\"<QlmLicense><Public>" +
                 "<ServerProp Cat='' Name='bannedEmailProviders' Val='" + changed + "'/></Public></QlmLicense>\"}", Encoding.UTF8, "application/json"));
             object audited = ServerDb.Scalar("SELECT COUNT(*) FROM AuditTrail WHERE EventDescription LIKE @d", ("@d", "%'bannedEmailProviders' changed from '@b.example' to '" + changed + "'%"));
-            // Session 27: the same value sent again writes no row; a password's row names it without its values
+            // The same value sent again writes no row; a password's row names it without its values
             foreach (string value in new[] { changed + "'/><ServerProp Cat='' Name='PWD' Val='pw1", changed + "'/><ServerProp Cat='' Name='PWD' Val='pw2" })
                 await client.PostAsync("/api/v1/QlmApi/SetServerProperties", new StringContent("{\"ePropertiesXml\":\"<QlmLicense><Public>" +
                     "<ServerProp Cat='' Name='bannedEmailProviders' Val='" + value + "'/></Public></QlmLicense>\"}", Encoding.UTF8, "application/json"));
             Assert.Equal("'PWD' changed", Convert.ToString(ServerDb.Scalar("SELECT GROUP_CONCAT(EventDescription) FROM AuditTrail WHERE ID > " +
                 "(SELECT MIN(ID) FROM AuditTrail WHERE EventDescription LIKE @d)", ("@d", "%to '" + changed + "'%"))).Trim());
-            // Session 49: a stored plain property sent again as a password (Type ENCPASS) is read back as sent (it was encrypted
+            // A stored plain property sent again as a password (Type ENCPASS) is read back as sent (it was encrypted
             // by the sent type while its row kept its own, so every reader answered the cipher text)
             ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('', 'note49', 'old', 'STRING')");
             await client.PostAsync("/api/v1/QlmApi/SetServerProperties", new StringContent("{\"ePropertiesXml\":\"<QlmLicense><Public>" +

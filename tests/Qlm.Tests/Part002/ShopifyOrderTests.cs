@@ -50,7 +50,7 @@ namespace Qlm.Tests.Part002
                 Assert.Empty(none);
                 Assert.Contains("signature", refused);
 
-                // Session 43: a SKU naming its product in capitals gave no key request under tr-TR (lower-cased in the culture)
+                // A SKU naming its product in capitals gives a key request under tr-TR too (it was lower-cased in the culture)
                 var culture = System.Globalization.CultureInfo.CurrentCulture;
                 System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
                 try { actions = new Shopify(context).WebHookHandler(order.Replace("is_productid", "IS_PRODUCTID"), null, out error, out _); }

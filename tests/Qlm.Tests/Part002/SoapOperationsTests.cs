@@ -1,4 +1,4 @@
-// Written (session 8, issue 3): SOAP operations of the licence server as the clients send and read them, behind the
+// Written for part 002: SOAP operations of the licence server as the clients send and read them, behind the
 // server's licence check (the test's own call): the server's DbInfo row, GetAnalyticsInfo, AuthenticateUser and
 // DeleteActivationAttempts.
 using System;
@@ -126,7 +126,7 @@ namespace Qlm.Tests.Part002
                 Assert.DoesNotContain("<error", reply);
                 Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationAttempts WHERE ComputerID=@a", ("@a", gone))));
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationAttempts WHERE ComputerID=@b", ("@b", kept))));
-                // Session 31: this delete, its twins and two more admin jobs close the connection they open (left to a collection,
+                // This delete, its twins and two more admin jobs close the connection they open (left to a collection,
                 // 60 side by side on a 30-connection database: half did nothing, answered "Ok: 0", an error, or 403)
                 foreach (string op in new[] { "DeleteActivationAttempts", "DeleteEvents", "DeleteAuditTrail", "GetNonInstalledOrdersCountEx" })
                     await OneConnectionStep(client, $"<{op} xmlns=\"{Ns}\"><eFilter>ID = 0</eFilter></{op}>");

@@ -1,4 +1,4 @@
-// Written (session 7, issue 3): REST SubscribeToMailList through the host, behind the server's licence check.
+// Written for part 002: REST SubscribeToMailList through the host, behind the server's licence check.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -13,8 +13,8 @@ namespace Qlm.Tests.Part002
     {
         // Job: a customer found by the address leaves the mail list (Registration 1, NoSendRegistration 0). The UPDATE
         // names its parameter "@QlmUsers": on the ODBC engine it was sent unbound and updated no row, while the reply
-        // said "unsubscribed". Session 24: a customer the server added (AddUser) was not found (QlmUsers held nothing), and
-        // SubscribeToMailListHttp handed the address on encrypted with encryptArgs off ("Customer not found").
+        // said "unsubscribed". A customer the server added (AddUser) is found too (QlmUsers held nothing), and
+        // SubscribeToMailListHttp hands the address on unencrypted with encryptArgs off (not "Customer not found").
         [Fact]
         public async Task UnsubscribeMarksTheCustomersRow()
         {
@@ -32,16 +32,16 @@ namespace Qlm.Tests.Part002
                     "{\"eCustomerEmail\":\"" + email + "\",\"includeInMailList\":false}", Encoding.UTF8, "application/json")))
                     .Content.ReadAsStringAsync();
                 Assert.DoesNotContain("<error", reply);
-                Assert.Contains("unsubscribed", reply); // Session 27: and says so
+                Assert.Contains("unsubscribed", reply); // and says so
                 Assert.Equal("1,0", Convert.ToString(ServerDb.Scalar(
                     "SELECT CONCAT(Registration, ',', NoSendRegistration) FROM Customers WHERE Email=@e", ("@e", email))));
                 await client.GetAsync("/SubscribeToMailListHttp?Email=" + Uri.EscapeDataString(email) + "&addToList=true");
                 Assert.Equal("1,1", Convert.ToString(ServerDb.Scalar(
                     "SELECT CONCAT(Registration, ',', NoSendRegistration) FROM Customers WHERE Email=@e", ("@e", email))));
-                // Session 25: an address differing by an accent only left the list for this customer (MariaDB's collation).
+                // An address differing by an accent only does not take this customer off the list (MariaDB's collation).
                 await client.GetAsync("/SubscribeToMailListHttp?Email=" + Uri.EscapeDataString("má" + email.Substring(2)) + "&addToList=false");
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT NoSendRegistration FROM Customers WHERE Email=@e", ("@e", email))));
-                // Session 27: the plain form takes the customer off the list as well, and no other customer's row is marked
+                // The plain form takes the customer off the list as well, and no other customer's row is marked
                 ServerDb.Scalar("INSERT INTO Customers (FullName, Email) VALUES ('Other', @o)", ("@o", "other" + email));
                 await client.GetAsync("/SubscribeToMailListHttp?Email=" + Uri.EscapeDataString(email) + "&addToList=false");
                 Assert.Equal("1,0,", Convert.ToString(ServerDb.Scalar("SELECT CONCAT(Registration, ',', NoSendRegistration, ',', " +

@@ -45,7 +45,7 @@ namespace Qlm.Tests.Part002
                 Assert.True(Check("X-TorbeRel-Signature", Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes("skPOST" + url + body))).ToLowerInvariant(), "v2"));
                 Assert.False(Check("X-TorbeRel-Signature-v3", Convert.ToBase64String(HMACSHA256.HashData("other"u8.ToArray(),
                     Encoding.UTF8.GetBytes("POST" + url + body + "9999999999999")))));
-                // Session 45: a key request whose settings end in a bare name has no plan (the read threw; behind the extension licence)
+                // A key request whose settings end in a bare name has no plan (the read threw; behind the extension licence)
                 var plan = new DefaultHttpContext(); plan.Request.QueryString = new QueryString("?portal_settings=app_id=");
                 Assert.Equal(0, new Brilanor.TorbeRel(new QlmContext(ServerDb.OdbcConnectionString), plan).MaintenancePlan);
             }

@@ -1,4 +1,4 @@
-// Written (session 11, issue 3): the SQL of the written LicenseKeys adapter (CalneLio LicenseKeysTableAdapter.Commands.cs)
+// Written for part 002: the SQL of the written LicenseKeys adapter (CalneLio LicenseKeysTableAdapter.Commands.cs)
 // against what its callers hand it, through the REST API behind the server's licence check (the test's own
 // Global.licenseValid), the host with encryptArgs off, on the test database.
 using System;
@@ -57,17 +57,17 @@ namespace Qlm.Tests.Part002
         public async Task ActivatingASeatKeepsTheKeysProduct() => await WithServer(async (client, product) =>
         {
             string key = await Issue(client, product, 3);
-            ServerDb.Scalar("UPDATE LicenseKeys SET UserID=7 WHERE ActivationKey=@k", ("@k", key)); // its customer (session 27)
+            ServerDb.Scalar("UPDATE LicenseKeys SET UserID=7 WHERE ActivationKey=@k", ("@k", key)); // its customer
 
             string reply = await Post(client, "ActivateKeyEx", Activate(key, product));
 
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", reply);
             Assert.Equal(product, Convert.ToInt32(Column("ProductID", key)));
-            // Session 27: and the version activated, for its customer
+            // and the version activated, for its customer
             Assert.Equal("1/0/7", Column("MajorVersion", key) + "/" + Column("MinorVersion", key) + "/" + Column("UserID", key));
-            // Session 26: the seat is logged with the computer's name
+            // The seat is logged with the computer's name
             Assert.Equal("box", ServerDb.Scalar("SELECT ComputerName FROM ActivationLog WHERE ActivationKey=@k", ("@k", key)));
-            // Session 28: of six computers activating a key of two seats side by side, two get a key (each took its seat from
+            // Of six computers activating a key of two seats side by side, two get a key (each took its seat from
             // the count read before the others wrote theirs: all six did, two seats still free)
             string two = await Issue(client, product, 2);
             var replies = await Task.WhenAll(Enumerable.Range(0, 6).Select(i => Post(client, "ActivateKeyEx", Activate(two, product).Replace("PC-" + product, "SIDE-" + i))));
@@ -83,27 +83,27 @@ namespace Qlm.Tests.Part002
             await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + two + "\",\"computerID\":\"PC-" + product + "\"}");
             Assert.Equal(2L, Convert.ToInt64(Column("AvailableLicenses", two)));
 
-            // Session 25: computers whose IDs differ by an accent take a seat each (MariaDB's default collation compared the
+            // Computers whose IDs differ by an accent take a seat each (MariaDB's default collation compared the
             // IDs without accents: Jurgen-PC was taken for Jürgen-PC and its key refused, "not valid").
             foreach (string pc in new[] { "Jürgen-PC", "Jurgen-PC" })
                 Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(key, product).Replace("PC-" + product, pc)));
-            // Session 26: a validation under a new computer name renames only that computer's seat; a release frees only its own
+            // A validation under a new computer name renames only that computer's seat; a release frees only its own
             await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" + System.Text.RegularExpressions.Regex.Match(reply,
                 "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"PC-" + product + "\",\"computerName\":\"box2\",\"qlmVersion\":\"6.0.00\"}");
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k AND ComputerName='box2'", ("@k", key))));
-            // Session 49: a computer holding no seat of the (full) key leaves the key's user data (its user data was stored and
+            // A computer holding no seat of the (full) key leaves the key's user data (its user data was stored and
             // answered to the seats' holders)
             await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerID\":\"PCZ\",\"userData1\":\"stranger\"}");
             Assert.Equal("", Convert.ToString(Column("UserData1", key)));
-            // Session 49: as on a one-seat key no computer holds (a computer's name was written onto the key row and answered as
+            // as on a one-seat key no computer holds (a computer's name was written onto the key row and answered as
             // the registered computer's)
             string one = await Issue(client, product, 1);
             await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + one + "\",\"computerID\":\"PCX\",\"computerName\":\"boxX\"}");
             Assert.Equal("", Convert.ToString(Column("ComputerName", one)));
-            // Session 31: a validation closes the connection its fraud check opens (left to a collection, the database ran out
+            // A validation closes the connection its fraud check opens (left to a collection, the database ran out
             // of connections under load and validations failed)
             await ServerDb.AssertNoConnectionLeft(() => Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\"}"));
-            // Session 28: and validations while other requests reload the product list (as after a products upload) find the
+            // and validations while other requests reload the product list (as after a products upload) find the
             // key's product (the list was read unlocked while a reload cleared and filled it: not found, or it changed)
             var checks = Task.WhenAll(Enumerable.Range(0, 8).Select(_ => Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + key + "\",\"computerKey\":\"" +
                 System.Text.RegularExpressions.Regex.Match(reply, "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"PC-" + product + "\",\"qlmVersion\":\"6.0.00\"}")));
@@ -111,19 +111,19 @@ namespace Qlm.Tests.Part002
             Assert.All(await checks, r => Assert.DoesNotContain("<error>", r));
             await Post(client, "ReleaseKey", "{\"fieldName\":\"ActivationKey\",\"eFieldValue\":\"" + key + "\",\"computerID\":\"Jurgen-PC\"}");
             Assert.Equal(2L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM ActivationLog WHERE ActivationKey=@k", ("@k", key))));
-            // Session 27: and marks the key released (order status 8, as the first commit's release statement)
+            // and marks the key released (order status 8, as the first commit's release statement)
             Assert.Equal(8L, Convert.ToInt64(Column("OrderStatus", key)));
-            // Session 27: and gives the seat back
+            // and gives the seat back
             Assert.Equal(1L, Convert.ToInt64(Column("AvailableLicenses", key)));
-            // Session 26: a computer whose seat record the store refuses (an ID longer than its column) takes no seat and no key
+            // A computer whose seat record the store refuses (an ID longer than its column) takes no seat and no key
             object free = Column("AvailableLicenses", key);
             string refused = await Post(client, "ActivateKeyEx", Activate(key, product).Replace("PC-" + product, new string('Z', 300)));
             Assert.Equal((false, free), (refused.Contains("<pckey>"), Column("AvailableLicenses", key)));
-            // Session 25: a revoked key is not activated
+            // A revoked key is not activated
             string revoked = await Issue(client, product, 1);
             ServerDb.Scalar("UPDATE LicenseKeys SET Disabled=1 WHERE ActivationKey=@k", ("@k", revoked));
             Assert.DoesNotMatch("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(revoked, product)));
-            // Session 43: a key whose row holds no user group (NULL, as a restore of a row sent without it leaves) is activated
+            // A key whose row holds no user group (NULL, as a restore of a row sent without it leaves) is activated
             // (the activation read it unguarded: 3000)
             string nogroup = await Issue(client, product, 3);
             ServerDb.Scalar("UPDATE LicenseKeys SET AffiliateID=NULL WHERE ActivationKey=@k", ("@k", nogroup));
@@ -139,13 +139,13 @@ namespace Qlm.Tests.Part002
             string key = await Issue(client, product, 1);
             client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(key, product)));
-            // Session 31: under Turkish rules (I is no capital of i) the computer IT-n named in other case is the same one
+            // Under Turkish rules (I is no capital of i) the computer IT-n named in other case is the same one
             client.DefaultRequestHeaders.Remove("X-QLM-Culture"); client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
             string it = await Issue(client, product, 1), pc = await Post(client, "ActivateKeyEx", Activate(it, product).Replace("PC-", "IT-"));
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", await Post(client, "ActivateKeyEx", Activate(it, product).Replace("PC-", "it-")));
             Assert.DoesNotContain("<error>", await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + it + "\",\"computerKey\":\"" +
                 System.Text.RegularExpressions.Regex.Match(pc, "<pckey>(\\w+)<").Groups[1].Value + "\",\"computerID\":\"it-" + product + "\",\"qlmVersion\":\"6.0.00\"}"));
-            // Session 38: a subscription date moved on the server reaches a client of another calendar (th-TH) as its new expiry
+            // A subscription date moved on the server reaches a client of another calendar (th-TH) as its new expiry
             client.DefaultRequestHeaders.Remove("X-QLM-Culture"); client.DefaultRequestHeaders.Add("X-QLM-Culture", "th-TH");
             ServerDb.Scalar("UPDATE LicenseKeys SET SubscriptionExpiryDate='2030-06-01' WHERE ActivationKey=@k", ("@k", it));
             Assert.Contains("<newExpiryDate>2030-06-01 00:00:00<", await Post(client, "ValidateLicenseKey", "{\"activationKey\":\"" + it + "\",\"computerKey\":\"" +
@@ -171,30 +171,30 @@ namespace Qlm.Tests.Part002
             object upgraded = ServerDb.Scalar("SELECT ActivationKey FROM LicenseKeys WHERE ProductID=@p", ("@p", product));
             Assert.NotEqual(key, upgraded);
             Assert.Contains(upgraded.ToString(), reply);
-            // Session 20: the key keeps its affiliate (the upgrade wrote the caller's empty one, not the row's it had kept)
+            // The key keeps its affiliate (the upgrade wrote the caller's empty one, not the row's it had kept)
             Assert.Equal("AFF1", Column("AffiliateID", upgraded.ToString()));
-            // Session 21: the history keeps the old key's record (it was copied from the upgraded row, after the update)
+            // The history keeps the old key's record (it was copied from the upgraded row, after the update)
             Assert.Equal("before", ServerDb.Scalar("SELECT Comment FROM LicenseKeysHistory WHERE ActivationKey=@k", ("@k", key)));
-            // Session 24: and the product's properties (the upgrade encrypted its own property filter, which with encryptArgs
+            // and the product's properties (the upgrade encrypted its own property filter, which with encryptArgs
             // off became the row filter as sent: "Missing operand")
             Assert.Contains("Tier", Column("Properties", upgraded.ToString()).ToString());
-            // Session 25: an upgrade to another version (the product's 2.0 row added) writes that version
+            // An upgrade to another version (the product's 2.0 row added) writes that version
             ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor, GUID, `Key`, ReleaseDate, PuK, PrK) SELECT ID, ProductName, " +
                 "'2', Minor, GUID, `Key`, ReleaseDate, PuK, PrK FROM Products WHERE ID=@p", ("@p", product));
             QlmWebService.Global.RefreshProducts = true;
             reply = await Upgrade(client, upgraded.ToString(), product, 2);
             Assert.True("2".Equals(ServerDb.Scalar("SELECT MajorVersion FROM LicenseKeys WHERE ProductID=@p", ("@p", product))), reply);
-            // Session 38: a key the upgrade's own check refuses (last characters changed: no product) is not upgraded (the
+            // A key the upgrade's own check refuses (last characters changed: no product) is not upgraded (the
             // grace of an expired key was asked of non-evaluation keys, as a key the engine cannot read is)
             string old = await Issue(client, product, 1), bad = old[..^3] + "ZZZ";
             ServerDb.Scalar("UPDATE LicenseKeys SET ActivationKey=@b WHERE ActivationKey=@k", ("@b", bad), ("@k", old));
             Assert.Contains("<error>", await Upgrade(client, bad, product));
-            // Session 49: an upgrade closes the connection it opens (left to a collection, upgrades 8 at once were refused
+            // An upgrade closes the connection it opens (left to a collection, upgrades 8 at once were refused
             // "Too many connections")
             await ServerDb.AssertNoConnectionLeft(() => Upgrade(client, bad, product));
         });
 
-        // Job 6 (session 25): a reactivation on the key's computer hands back its computer key, counts no new activation and
+        // Job 6: a reactivation on the key's computer hands back its computer key, counts no new activation and
         // writes the computer's new name.
         [Fact]
         public async Task ReactivationCountsNoActivation() => await WithServer(async (client, product) =>
@@ -207,7 +207,7 @@ namespace Qlm.Tests.Part002
             Assert.Contains(computerKey, reply);
             Assert.Equal(1, Convert.ToInt32(Column("ActivationCount", key)));
             Assert.Equal("box2", Column("ComputerName", key));
-            // Session 40: a key restored without its count (NULL) counts its activation, as the release counts a NULL one from 0 (it stayed 0)
+            // A key restored without its count (NULL) counts its activation, as the release counts a NULL one from 0 (it stayed 0)
             string restored = await Issue(client, product, 1);
             ServerDb.Scalar("UPDATE LicenseKeys SET ActivationCount=NULL WHERE ActivationKey=@k", ("@k", restored));
             await Post(client, "ActivateKeyEx", Activate(restored, product));
@@ -229,12 +229,12 @@ namespace Qlm.Tests.Part002
             }
 
             Assert.Equal(2, Convert.ToInt32(Column("ReleaseCount", key)));
-            // Session 21: its group allowing 2 reactivations, the next is refused naming that maximum (it named the group)
+            // Its group allowing 2 reactivations, the next is refused naming that maximum (it named the group)
             ServerDb.Scalar("INSERT INTO Affiliates (AffiliateID, MaxActivationsPerKey) VALUES (@g, 2)", ("@g", "G" + key));
             ServerDb.Scalar("UPDATE LicenseKeys SET AffiliateID=@g WHERE ActivationKey=@k", ("@g", "G" + key), ("@k", key));
             try { Assert.Contains("maximum (2)", await Post(client, "ActivateKeyEx", Activate(key, product))); }
             finally { ServerDb.Scalar("DELETE FROM Affiliates WHERE AffiliateID=@g", ("@g", "G" + key)); }
-            // Session 31: of 2 releases allowed, one computer released as IT-n/Ix, it-n/ix, IT-n/Ix counts once under Turkish rules
+            // Of 2 releases allowed, one computer released as IT-n/Ix, it-n/ix, IT-n/Ix counts once under Turkish rules
             client.DefaultRequestHeaders.Add("X-QLM-Culture", "tr-TR");
             string one = await Issue(client, product, 1), r = string.Empty;
             ServerDb.Scalar("UPDATE LicenseKeys SET MaxReleaseCount=2, MaxReleasePeriodInDays=9 WHERE ActivationKey=@k", ("@k", one));
@@ -242,7 +242,7 @@ namespace Qlm.Tests.Part002
                 r = await Post(client, "ActivateKeyEx", Activate(one, product).Replace("PC-", id).Replace("box", id[0] + "x")) +
                     await Post(client, "ReleaseKey", release.Replace(key, one).Replace("PC-", id));
             Assert.DoesNotContain("<error>", r);
-            // Session 36: of 3 allowed, releases on PC, PCB, PC (dates in that order, stored out of it as a restore appends
+            // Of 3 allowed, releases on PC, PCB, PC (dates in that order, stored out of it as a restore appends
             // them) count 3 and the next is refused (they were counted in stored order: PC, PC, PCB gave 2)
             string two = await Issue(client, product, 1);
             ServerDb.Scalar("UPDATE LicenseKeys SET MaxReleaseCount=3, MaxReleasePeriodInDays=9 WHERE ActivationKey=@k", ("@k", two));
@@ -286,7 +286,7 @@ namespace Qlm.Tests.Part002
             Assert.Equal("PC-" + product, Column("ComputerID", key));
             Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), Convert.ToDateTime(Column("ActivationDate", key)));
             ServerDb.Scalar("DELETE FROM ActivationLog WHERE ActivationKey=@k", ("@k", key));
-            // Session 43: a key whose row holds no user data and no user group (NULL) takes its activation back too (the
+            // A key whose row holds no user data and no user group (NULL) takes its activation back too (the
             // restore read both unguarded and threw: the key was left of one seat with its activation in the log)
             string cut = await Issue(client, product, 3);
             await Post(client, "ActivateKeyEx", Activate(cut, product));
@@ -294,12 +294,12 @@ namespace Qlm.Tests.Part002
             await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + cut +
                 "\",\"xmlData\":\"<x NumLicenses='1' />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\",\"qlmVersion\":\"6.0.00\"}");
             Assert.Equal("PC-" + product, Column("ComputerID", cut));
-            // Session 22: the key is not changed to another key's value given as a quoted literal (only N'..' was unquoted)
+            // The key is not changed to another key's value given as a quoted literal (only N'..' was unquoted)
             string other = await Issue(client, product, 1);
             await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + key + "\",\"xmlData\":\"<x ActivationKey=\\\"'" + other +
                 "'\\\" />\",\"tableName\":\"LicenseKeys\",\"filter\":\"\",\"qlmVersion\":\"6.0.00\"}");
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ActivationKey=@k", ("@k", other))));
-            // Session 30: a permanent key made a subscription with no expiry date given keeps none (it got 0001-01-01, the
+            // A permanent key made a subscription with no expiry date given keeps none (it got 0001-01-01, the
             // caller's mark of no date, and its activation was refused as expired on that date)
             ServerDb.Scalar("UPDATE LicenseKeys SET LicenseModel=1, SubscriptionExpiryDate=NULL WHERE ActivationKey=@k", ("@k", other));
             await Post(client, "UpdateLicenseInfo", "{\"eActivationKey\":\"" + other +
@@ -345,7 +345,7 @@ namespace Qlm.Tests.Part002
                 }
                 // GetServerInfo's dateLastAffiliatesUpdate: the upload stamps it, as the organisations' upload its own
                 Assert.True(ServerDb.Scalar("SELECT MAX(LastAffiliatesUpdate) FROM DbInfo") is DateTime at && at > started, "LastAffiliatesUpdate");
-                // Session 49: the group's deletion sent again (the group gone) does not store it anew
+                // The group's deletion sent again (the group gone) does not store it anew
                 string deleted = "<affiliates><affiliate id='" + group + "' name='" + group + "' deleted='True' /></affiliates>";
                 foreach (int pass in new[] { 1, 2 })
                 {

@@ -1,5 +1,5 @@
-// Written (session 8, issue 3, branch s8-hold): replies and rows whose names the server took from holders written in
-// session 3 (each value its own name), now the names the first commit's readers read: the licence file of a key
+// Written for part 002: replies and rows under the names the first commit's readers read (not each
+// value's own name, as the written holders gave): the licence file of a key
 // (ValidateLicenseKey's licence fields, read by the library's LicenseInfo.LoadLicenseXml) and the server info (the
 // DbInfo row's columns, as the first commit's model QlmDbContext.Models.DbInfo names them), and the authorization-code reply
 // (its root, read by the library's ParseResults as the activation wizard's QlmAuthenticationFrm reads it), and the upload
@@ -27,8 +27,8 @@ namespace Qlm.Tests.Part002
         // duration come through (the server wrote them as ExpiryDateInt, EvaluationDaysInt..., in a format of its own name),
         // also from a server under a culture with a minus sign of its own (fi-FI, U+2212; the client's X-QLM-Culture sets
         // it): the licence info view's LicenseModel (-1) was typed as text, filled in that culture, and the library's
-        // Enum.Parse threw, ending LoadLicenseXml before the expiry date. Session 19: the file's status (ELicenseStatus, here
-        // 516) read as Error: the library's LicenseStatus flags took values of a session's own (2, 4 = permanent, demo).
+        // Enum.Parse threw, ending LoadLicenseXml before the expiry date. The file's status (ELicenseStatus, here 516) is not
+        // read as Error (the library's LicenseStatus flags took values of their own: 2, 4 = permanent, demo).
         [Fact]
         public async Task LicenceFileCarriesTheKeysExpiryDate()
         {
@@ -62,7 +62,7 @@ namespace Qlm.Tests.Part002
                 info.LoadLicenseXml(xml, "PC-HOLD-1");
                 Assert.Equal(new DateTime(2131, 3, 4), info.ExpiryDate.Date);
                 Assert.Equal(ReturnStatus.Success, info.Status);
-                // Session 39: read for another computer, the trial's file is refused (LicenseStatus.OK was 0: every status held it).
+                // Read for another computer, the trial's file is refused (LicenseStatus.OK was 0: every status held it).
                 info.LoadLicenseXml(xml, "PC-OTHER");
                 Assert.Equal(ReturnStatus.Error, info.Status);
 
@@ -78,12 +78,12 @@ namespace Qlm.Tests.Part002
                 Assert.Contains("<SignatureValue>", xml);
                 info.LoadLicenseXml(xml, "PC-HOLD-1");
                 Assert.Equal("Smith & Sons", info.Company);
-                // Session 45: the library's check of that file read its key and seats under names no server writes
+                // The library's check of that file read its key and seats under names no server writes
                 // (activationKey, numActivationsAllowed): "The activation key .. does not match the key  of the license file".
                 var product = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false) { RsaPublicKey = rsa.ToXmlString(false), ValidateOnServer = false };
                 product.ValidateLicenseFileContent(string.Empty, xml, key, "PC-HOLD-1", ELicenseBinding.UserDefined, out ILicenseInfo checkedFile);
                 Assert.Equal((key, 3), (checkedFile.ActivationKey, checkedFile.NumLicenses));
-                // Session 42: so with the server's writeBOM set (before, SignXml's mark and the new result's: two, read as Error).
+                // so with the server's writeBOM set (one mark, not SignXml's and the new result's: two, read as Error).
                 using (var bom = ServerHost.Create("encryptArgs", "false", "writeBOM", "true"))
                     response = await bom.CreateClient().PostAsync("/api/v1/QlmApi/GetLicenseFile", new StringContent(body.Replace("}", ",\"sign\":true}"), Encoding.UTF8, "application/json"));
                 (info = new LicenseInfo()).LoadLicenseXml(await response.Content.ReadAsStringAsync(), "PC-HOLD-1");
@@ -120,7 +120,7 @@ namespace Qlm.Tests.Part002
                 var doc = new XmlDocument();
                 doc.LoadXml(await response.Content.ReadAsStringAsync());
                 Assert.Equal("2030-05-06 07:08:09", doc.SelectSingleNode("/QlmResponse/DateLastProductUpdate")?.InnerText);
-                // Session 27: a client of another calendar (ar-SA, Umm al-Qura) reads both dates in its own culture, as the
+                // A client of another calendar (ar-SA, Umm al-Qura) reads both dates in its own culture, as the
                 // library's readers do (the last affiliates update was written invariant: lost)
                 client.DefaultRequestHeaders.Add("X-QLM-Culture", "ar-SA");
                 response = await client.PostAsync("/api/v1/QlmApi/GetServerInfoEx3", new StringContent("{\"eClientLicenseKey\":\"\"}", Encoding.UTF8, "application/json"));
@@ -129,7 +129,7 @@ namespace Qlm.Tests.Part002
                 QlmLicenseWebServiceExtensions.ParseServerInfoExResponse(await response.Content.ReadAsStringAsync(), out _, out _, out _, out DateTime affiliates);
                 System.Globalization.CultureInfo.CurrentCulture = culture;
                 Assert.Equal(update, affiliates);
-                // Session 27: the next client, which names no culture, is answered invariant (that culture stood as the
+                // The next client, which names no culture, is answered invariant (that culture stood as the
                 // whole server's: 1452-01-04)
                 client.DefaultRequestHeaders.Remove("X-QLM-Culture");
                 response = await client.PostAsync("/api/v1/QlmApi/GetServerInfoEx3", new StringContent("{\"eClientLicenseKey\":\"\"}", Encoding.UTF8, "application/json"));

@@ -1,5 +1,5 @@
-// Written (session 8, issue 3, branch s8-hold2): jobs whose names the server took from holders written in earlier
-// sessions (each value its own name or a guess), now the names the first commit's plain code reads or writes: the
+// Written for part 002: jobs under the names the first commit's plain code reads or writes (not
+// each value's own name or a guess, as the written holders gave): the
 // products upload (a products file in the form the server's own QlmProductMgr.Save writes it: its unique id and modified date
 // land in the product row) and the portal CAL release's switch (the server property RegisterLicense, which the
 // sibling portal operations read under the same setting), and the database check's reply (its root, read by the
@@ -51,8 +51,8 @@ namespace Qlm.Tests.Part002
                 QlmWebService.Global.RefreshProducts = true;
                 Assert.True(uniqueId == Convert.ToString(ServerDb.Scalar("SELECT UniqueID FROM Products WHERE ID = @p", ("@p", productId))), reply);
                 Assert.Equal(modified, Convert.ToDateTime(ServerDb.Scalar("SELECT ModifiedDate FROM Products WHERE ID = @p", ("@p", productId))));
-                // Session 39: its log lines named the upload's date, overwrite switch and XML as a product and its version
-                // ("Product info of product 01/03/2030 00:00:00 vFalse.<PRODUCTS..."), and the product's name as its version
+                // Its log lines name the upload's date, overwrite switch and XML as such, not as a product and its version
+                // ("Product info of product 01/03/2030 00:00:00 vFalse.<PRODUCTS..."), and the product's version as such
                 Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 570 AND Details LIKE @d", ("@d", $"Product info updated %, overwrite False: <PRODUCTS% ID=\"{productId}\"%")));
                 Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 1120 AND Details = @d", ("@d", $"Inserting product {productId} Hold2 {productId} v1.0")));
             }

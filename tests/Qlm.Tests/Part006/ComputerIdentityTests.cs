@@ -15,7 +15,7 @@ namespace Qlm.Tests
         {
             var hardware = new QlmHardware();
             Assert.False(hardware.IsValidIdentifier1("XXXXXXXXXXXX"));
-            // Session 32: under Turkish rules too (there I lowers to a dotless i, so the placeholders and the host's
+            // Under Turkish rules too (there I lowers to a dotless i, so the placeholders and the host's
             // exception patterns written with an I passed)
             var culture = System.Globalization.CultureInfo.CurrentCulture;
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
@@ -27,7 +27,7 @@ namespace Qlm.Tests
                 Assert.False(hardware.IsValidIdentifier1("vmi-0042"));
             }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
-            // Session 39: in a container (the setting QlmHardware reads) the combined identifier is the container's name;
+            // In a container (the setting QlmHardware reads) the combined identifier is the container's name;
             // ECombinedLicenseBinding.All held neither its bit (512) nor the computer system's (256): never asked
             System.Environment.SetEnvironmentVariable("QLM_RUNNING_IN_DOCKER_CONTAINER", "true");
             try { hardware.GetUniqueSystemIdentifierEx2(out string log); Assert.Contains("Using DockerContainer", log); }

@@ -29,7 +29,7 @@ namespace Qlm.Tests.Part006
             Assert.False(signedIn);
             Assert.True(code == EServerErrorCode.Login_Error, code + " " + message);
 
-            // Session 27: the server moved behind a front that answers 301 with the path kept: the library's redirect
+            // The server moved behind a front that answers 301 with the path kept: the library's redirect
             // probe finds it (for a root URL it probed "//PingHttp", 404 at the server, so each call went to the front).
             int port = OnThisMachine.FreePort();
             using var front = new System.Net.HttpListener();
@@ -40,7 +40,7 @@ namespace Qlm.Tests.Part006
             license.MobileAppLogin($"http://127.0.0.1:{port}/", "nobody", "wrong", "d1", "phone", false, out _, out message, out code);
             Assert.True(code == EServerErrorCode.Login_Error, code + " " + message);
 
-            // Session 47: the server on a host named api.* (reached here through a proxy that takes that name alone) is
+            // The server on a host named api.* (reached here through a proxy that takes that name alone) is
             // asked over SOAP at its SOAP address (any "/api" in the URL, the host's too, sent it as REST: no sign-in).
             var proxy = System.Net.Http.HttpClient.DefaultProxy;
             System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy(factory.ClientOptions.BaseAddress, false, new[] { "^(?!http://api\\.localhost)" });

@@ -69,7 +69,7 @@ namespace Qlm.Tests.Part009
             Assert.Equal("/QlmEmailLicense?is_avkey=K1", redirect.Headers.Location!.OriginalString);
             Assert.Contains("Get license details", home);
 
-            // Session 44: without localised captions the welcome texts name the site (the view showed "Welcome to {0}").
+            // Without localised captions the welcome texts name the site (the view showed "Welcome to {0}").
             int plain = AddServerProperty("customerSite", "customerSiteUseLocalizedCaptions", "false");
             try { home = WebUtility.HtmlDecode(await client.GetStringAsync("/")); }
             finally { ServerDb.Scalar("DELETE FROM ServerProperties WHERE ID = @a", ("@a", plain)); }
@@ -109,8 +109,8 @@ namespace Qlm.Tests.Part009
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar(
                     "SELECT COUNT(*) FROM AuditTrail WHERE EventCategory = 'CustomerSite.TrialRequest.Refused.BlockedIpAddress' AND EventDescription LIKE @e",
                     ("@e", "%" + email + "%"))));
-                // Session 49: the IP rule read the address of the request that came last (a static context), so with
-                // requests at once a blocked address got through and another address was refused as blocked
+                // Requests at once: the IP rule reads each request's own address (it read the address of the request that
+                // came last, a static context, so a blocked address got through and another address was refused as blocked)
                 var replies = await Task.WhenAll(Enumerable.Range(0, 40).Select(async i =>
                 {
                     var c = await site.Server.SendAsync(r =>
@@ -122,7 +122,7 @@ namespace Qlm.Tests.Part009
                     return (i, reply: await new StreamReader(c.Response.Body).ReadToEndAsync());
                 }));
                 Assert.All(replies, r => Assert.Equal(r.i % 2 == 0, r.reply.Contains("does not permit free email addresses")));
-                // Session 46: a message with no Turkish text gave a Turkish visitor the raw message, not the English one
+                // A message with no Turkish text gives a Turkish visitor the English one (it gave the raw message)
                 message = AddServerProperty("customerSite", "disallowedIPAddressMessage", "en::Sorry, {0} is blocked||tr::");
                 context = await site.Server.SendAsync(c =>
                 {
@@ -183,7 +183,7 @@ namespace Qlm.Tests.Part009
             string email = $"t{Guid.NewGuid():N}@example.org";
             string key = Guid.NewGuid().ToString("N").Substring(0, 20).ToUpperInvariant();
             long customer = AddCustomerWithKey(email, key);
-            // Session 25: the key is of a product of two versions, numbered as the customer (the licence-info view joined each
+            // The key is of a product of two versions, numbered as the customer (the licence-info view joined each
             // version's row: the key was mailed twice).
             ServerDb.Scalar("INSERT INTO Products (ID, ProductName, Major, Minor) VALUES (@c, 'T', '1', '0'), (@c, 'T', '2', '0'); " +
                 "UPDATE LicenseKeys SET ProductID = @c WHERE UserID = @c", ("@c", customer));
@@ -383,10 +383,10 @@ namespace Qlm.Tests.Part009
                 ("PreviousPassword", "Old-pass1!"), ("NewPassword", "New-pass3!"), ("ConfirmNewPassword", "New-pass3!"));
 
             Assert.True(await CheckAndDeleteUser(name, "New-pass3!"), page);
-            // Session 53: the form the page clears after the change still showed the address just posted
+            // The form the page clears after the change does not show the address just posted
             Assert.DoesNotContain("value=\"" + name + "@example.org\"", page);
-            // Session 47 (review): a customer whose membership password the portal's migration converted ($MEMBERSHIP$v1$) was
-            // refused with the right previous password ("Password update failed": Identity's default hasher threw on it).
+            // A customer whose membership password the portal's migration converted ($MEMBERSHIP$v1$) changes it with the
+            // right previous password (it was refused, "Password update failed": Identity's default hasher threw on it).
             name = await CreateUser("Old-pass1!");
             byte[] salt = Guid.NewGuid().ToByteArray();
             string hash = Convert.ToBase64String(System.Security.Cryptography.SHA1.HashData(salt.Concat(Encoding.Unicode.GetBytes("Membership1!")).ToArray()));
@@ -408,12 +408,12 @@ namespace Qlm.Tests.Part009
                 ("PreviousPassword", "x"), ("NewPassword", "Abc-123!x"), ("ConfirmNewPassword", "Abc-123!y"));
 
             Assert.Contains("The passwords you entered are mismatched.", page);
-            // Session 50: the page embedded with its title and logo hidden (is_hide_title, is_hide_logo) showed both again
-            // once posted (only its GET read the flags)
+            // The page embedded with its title and logo hidden (is_hide_title, is_hide_logo) keeps both hidden once posted
+            // (it showed both again: only its GET read the flags)
             page = await CustomerSite.PostForm(client, "/QlmUpdatePassword?is_hide_title=true&is_hide_logo=true", ("EmailAddress", "a@example.org"),
                 ("PreviousPassword", "x"), ("NewPassword", "Abc-123!x"), ("ConfirmNewPassword", "Abc-123!y"));
             Assert.DoesNotMatch("<h1>|qlm-header", page);
-            // Session 50 (review): the reset-password page read the same flags but its view showed the header regardless
+            // So does the reset-password page (it read the same flags but its view showed the header regardless)
             page = await CustomerSite.PostForm(client, "/QlmResetPassword?is_hide_title=true&is_hide_logo=true", ("UserNameOrEmail", ""));
             Assert.DoesNotContain("qlm-header", page);
         }

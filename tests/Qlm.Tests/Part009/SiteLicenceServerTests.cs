@@ -1,4 +1,4 @@
-// Written (session 7, issue 10): the customer site's licence-server jobs against the licence server of part 002, both in
+// Written for part 009: the customer site's licence-server jobs against the licence server of part 002, both in
 // this process, behind the server's own licence check (Global.licenseValid, set by the test as the portal API's tests do).
 // The arguments go plain on both sides (the server's encryptArgs setting; the licence object the site's own code makes,
 // through the library's WebServiceUtils.EncryptArgs): their encryption rests on a protected value of the library that does
@@ -110,7 +110,7 @@ namespace Qlm.Tests.Part009
                 // site reports no key (reply False) though the server made it.
                 Assert.Equal(keysBefore + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", productId))));
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email = @e", ("@e", email))));
-                // Session 41: with 30 days between trials, a Thai visitor's eligibility filter dates its cut-off in the year
+                // With 30 days between trials, a Thai visitor's eligibility filter dates its cut-off in the year
                 // MariaDB reads (th-TH wrote 2569: this trial fell outside it; fi-FI's "08.42.09" threw, no filter asked)
                 ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('options', 'minimumDaysBetweenTrials', '30', 'int')");
                 string filter = await hosts.Run(context =>
@@ -121,8 +121,8 @@ namespace Qlm.Tests.Part009
                 });
                 Assert.Contains("(OrderDate > '" + DateTime.UtcNow.AddDays(-30).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), filter);
                 Assert.Contains("(SubscriptionExpiryDate > '" + DateTime.UtcNow.AddDays(-30).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), filter);
-                // Session 41: an uncapped trial (maxTrialDuration -1) asked for 45 days by an Arabic visitor was capped at 30 (the
-                // setting's "-1" did not parse in ar-SA, whose minus is "\u061C-", and the settings' default was taken)
+                // An uncapped trial (maxTrialDuration -1) asked for 45 days by an Arabic visitor keeps its 45 (it was capped at
+                // 30: the setting's "-1" did not parse in ar-SA, whose minus is "\u061C-", and the settings' default was taken)
                 ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('options', 'maxTrialDuration', '-1', 'int')");
                 Assert.Equal("45", await hosts.Run(context =>
                 {
@@ -131,8 +131,8 @@ namespace Qlm.Tests.Part009
                     var reg = new QlmUserRegistration(); reg.InitializeValues(context.Request, true);
                     return reg.ExpDuration.ToString(CultureInfo.InvariantCulture);
                 }));
-                // Session 43: a Turkish visitor's address in capitals passed the banned and the generic providers (the
-                // domain was lowered by the culture: "MAILINATOR" became "maılınator"); both are refused as in en-US
+                // A Turkish visitor's address in capitals at the banned and the generic providers is refused as in en-US (it
+                // passed both: the domain was lowered by the culture, "MAILINATOR" became "maılınator")
                 ServerDb.SetProperty("", "bannedEmailProviders", "@mailinator.com");
                 ServerDb.SetProperty("", "genericEmailProviders", "@gmail.com");
                 ServerDb.SetProperty("customerSite", "allowGenericEmailProviders", "false");
@@ -146,7 +146,8 @@ namespace Qlm.Tests.Part009
                 });
                 Assert.Contains("does not permit free email addresses", await registerInTurkish("@MAILINATOR.COM"));
                 Assert.Contains("forbidden to perform the requested action", await registerInTurkish("@GMAIL.COM"));
-                // Session 45: verifymail.io was asked about "R" with no key for R#x@example.net (the address went unescaped into its path)
+                // verifymail.io is asked about R#x@example.net with the key (it was asked about "R" with no key: the address
+                // went unescaped into its path)
                 using var api = new System.Net.HttpListener(); int port = OnThisMachine.FreePort(); api.Prefixes.Add($"http://127.0.0.1:{port}/"); api.Start();
                 _ = Task.Run(() => { while (true) { var c = api.GetContext(); c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(
                     "{\"disposable\":" + c.Request.RawUrl.Contains("example.net?key=K").ToString().ToLower() + "}")); c.Response.Close(); } });

@@ -1,4 +1,4 @@
-// Written (session 8, issues 3 and 10): web activation of the customer site (QlmWebActivation, job 2; auto-activation's page
+// Written for part 009: web activation of the customer site (QlmWebActivation, job 2; auto-activation's page
 // takes the same DownloadLicenseFile inside its handler)
 // against the licence server of part 002, both in this process (the fixture of SiteLicenceServerTests). The site's own
 // code makes the licence object for the key's product (GetLicenseObject) and asks the server for the licence file
@@ -26,7 +26,7 @@ namespace Qlm.Tests.Part009
         // The server answers ValidateLicenseKeyEx under the root the library reads (ZenvoTor; it wrote ValidateLicenseKey,
         // which left the licence file the site got unread): the site gets the key's licence file and reads its product.
         // Its elements carry the names the library reads (computerID, status, pckey...; the server's written names were
-        // ComputerID, Status, LicenseKey...). (No computer is bound: see README Part 009, session 8.)
+        // ComputerID, Status, LicenseKey...). (No computer is bound: see README, Part 009.)
         [Fact]
         public async Task WebActivationGetsTheLicenceFileOfTheKey()
         {
@@ -50,8 +50,8 @@ namespace Qlm.Tests.Part009
                 Assert.Equal(productId.ToString(), parts[0]);
                 Assert.Equal("PC-WEB-1", parts[1]);
                 Assert.Contains($"<avkey>{key}</avkey>", parts[2]);
-                // Session 39: so on a server of Umm al-Qura (ar-SA): its fraud check logged the key's unset expiry in that calendar and
-                // threw, and the licence file was refused
+                // So on a server of Umm al-Qura (ar-SA) too (its fraud check logged the key's unset expiry in that calendar and
+                // threw, and the licence file was refused)
                 System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("ar-SA");
                 try { Assert.Equal(productId.ToString(), await hosts.Run(context => QlmCustomerSiteApp.DownloadLicenseFile(SiteAndServer.Plain(QlmCustomerSiteApp.GetLicenseObject(QlmCustomerSiteApp.GetContext(),
                     key, productId, 1, 0, string.Empty, out _)), new LicenseInfo { ActivationKey = key }, "PC-WEB-1", "HOST-WEB-1", string.Empty, string.Empty, out _, out _).ProductID.ToString())); }

@@ -1,4 +1,4 @@
-// Part 011 (issue 12), job 4, from behind the tray's licence check: the e-mail composer (IsOutlook.EmailForm) is made in
+// Part 011, job 4, from behind the tray's licence check: the e-mail composer (IsOutlook.EmailForm) is made in
 // the tray's load context on a row of customer data, with the SMTP account the tray set up from its settings; a
 // template is chosen and the send button clicked, and the message reaches an SMTP server on this machine.
 using System;
@@ -86,7 +86,7 @@ namespace Qlm.Tests.Part011
 				((dynamic)Member(listForm, "barButton")).PerformClick();
 				Assert.True(list.Mail.Wait(10000), "the composer closed without mailing the list");
 				Assert.Contains("RCPT TO:<bob@example.test>", list.Mail.Result);
-				// Session 44: the subject is the template's title (the head's whole text was read: its style rule shown and mailed)
+				// The subject is the template's title (the head's whole text was read: its style rule shown and mailed)
 				File.WriteAllText(Path.Combine(templates, "38468"), "<html><head><title>Renewal</title><style>p { color: navy; }</style></head></html>");
 				dynamic titled = Open(data, templates);
 				titled.Show();
@@ -107,7 +107,7 @@ namespace Qlm.Tests.Part011
 				System.Globalization.CultureInfo.CurrentCulture = culture;
 				Assert.Contains("cid:", pictured.Mail.Result);
 
-				// Session 46: quoted names with commas lost their recipients (the pieces were rejoined in Hashtable order)
+				// Quoted names with commas keep their recipients (they were lost: the pieces were rejoined in Hashtable order)
 				SmtpOnThisMachine named = new SmtpOnThisMachine();
 				listArgs[0] = "\"Lee, Ann\" <ann@example.test>, \"Doe, Bob\" <bob@example.test>, \"Roe, Cy\" <cy@example.test>, \"Poe, Di\" <di@example.test>";
 				listArgs[2] = new IsUtils.SoSmtp("Tray", "tray@localhost", "127.0.0.1", named.Port, false, "", "", true);

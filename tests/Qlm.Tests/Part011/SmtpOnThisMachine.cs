@@ -1,4 +1,4 @@
-// Part 011 (issue 12): an SMTP server on this machine for the tray's mail: it answers one session and hands back
+// Part 011: an SMTP server on this machine for the tray's mail: it answers one session and hands back
 // what the client sent.
 using System.Net;
 using System.Net.Sockets;

@@ -1,4 +1,4 @@
-// Written (session 7): part 011 (issue 12), job 3 (backup), from behind the tray's licence check: the tray's backup
+// Written for part 011: job 3 (backup), from behind the tray's licence check: the tray's backup
 // pass runs the saved job on its profile's licence server, part 002's server on this machine (in-process, its
 // licence state left as it is: the ping route does not check it).
 using System.ComponentModel;

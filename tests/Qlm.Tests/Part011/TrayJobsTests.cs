@@ -1,4 +1,4 @@
-// Part 011 (issue 12), job 2, from behind the tray's licence check: the tray is made as its start makes it
+// Part 011, job 2, from behind the tray's licence check: the tray is made as its start makes it
 // (the check refuses), and the test calls the workers that its timers start once the check lets the window run.
 extern alias agent;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-// Part 011 (issue 12), job 3 (restore), from behind the tray's licence check: the tray's backup manager, loaded as the
+// Part 011, job 3 (restore), from behind the tray's licence check: the tray's backup manager, loaded as the
 // tray loads it, restores a backup set (one table's data set, as a backup writes it) onto the job's licence server.
 extern alias agent;
 using System.Collections.Generic;

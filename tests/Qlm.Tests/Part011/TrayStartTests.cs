@@ -1,4 +1,4 @@
-// Part 011 (issue 12), job 1: the tray starts up to its licence check, which refuses on this machine (no licence
+// Part 011, job 1: the tray starts up to its licence check, which refuses on this machine (no licence
 // key is stored for it), and the tray logs the refusal: the window is not run.
 using Xunit;
 

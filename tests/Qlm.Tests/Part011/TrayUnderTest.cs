@@ -1,4 +1,4 @@
-// Part 011 (issue 12): the tray window (GarmeFen.SysTrayFrm) made as its start makes it, in the tray's own load
+// Part 011: the tray window (GarmeFen.SysTrayFrm) made as its start makes it, in the tray's own load
 // context (GarmeFen.MonoWinForms: Mono's Windows Forms), with the install and user folders in a folder of the test.
 // Its private jobs are called by reflection, as its timers and workers call them once the licence check lets
 // Application.Run go on.

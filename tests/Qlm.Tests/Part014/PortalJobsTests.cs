@@ -358,7 +358,7 @@ namespace Qlm.Tests.Part014
                 Assert.Equal("/Account/LoginWith2fa", secondStep.AbsolutePath);
                 Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(secondStep)).StatusCode);
 
-                // Session 32: another browser of the user asking for a code at the same instant: one code is stored (each stored its own)
+                // Another browser of the user asking for a code at the same instant: one code is stored (each stored its own)
                 using HttpClient other = portal.Browser();
                 await other.GetAsync((await portal.LogOn(other, user.UserName, Password)).Headers.Location);
                 string mfaPage = (await ServerDb.AtOnce("AuthTempCodes", () => Task.WhenAll(client.GetStringAsync("/Account/QlmMFA"), other.GetStringAsync("/Account/QlmMFA")))).Result[0];
@@ -381,7 +381,7 @@ namespace Qlm.Tests.Part014
                 string refused = await (await client.PostAsync("/Account/QlmMFACodeInput", new FormUrlEncodedContent(fields))).Content.ReadAsStringAsync();
                 ServerDb.Scalar("DELETE FROM AuthTempCodes WHERE AuthCode = @c", ("@c", "x" + code));
                 Assert.Matches("role=\"alert\"[^>]*>mfamismatch[^<]*<", refused);
-                // Session 32: one code posted at once from two browsers of the user signs one in (both were signed in)
+                // One code posted at once from two browsers of the user signs one in (both were signed in)
                 ServerDb.Scalar("INSERT INTO AuthTempCodes (ActivationKey, AuthCode, ExpiryDate, FailedAttempts) VALUES (@e, @c, UTC_TIMESTAMP() + INTERVAL 1 HOUR, 0)", ("@e", user.Email.Replace("-", "")), ("@c", "y" + code));
                 using HttpClient third = portal.Browser();
                 await portal.LogOn(third, user.UserName, Password);
@@ -505,7 +505,7 @@ namespace Qlm.Tests.Part014
             portal.LicenceCheckPassed();
             Assert.Contains("QlmSessionToken=", (await portal.LogOn(damaged, third.UserName, Password)).Headers.Location.Query);
 
-            // Session 50: the signed-in user's e-mail changed by the licence server's account update (its UpdateUserAccount): the
+            // The signed-in user's e-mail changed by the licence server's account update (its UpdateUserAccount): the
             // next page signs the user out, and the session ends with it. Before, it stayed live: the next log-on was held as concurrent.
             await damaged.GetAsync("/Account/Logout");
             portal.LicenceCheckPassed();
@@ -600,7 +600,7 @@ namespace Qlm.Tests.Part014
             // By e-mail too, the log-on is held (sent on without a session token) while the user's own session stands.
             Assert.EndsWith("/Home", (await portal.LogOn(second, user.Email, Password, referer: new Uri("http://localhost/Account/Login"))).Headers.Location.OriginalString);
             Assert.Contains("PreviousPage=Login", Convert.ToString(ServerDb.Scalar("SELECT EventDescription FROM AuditTrail WHERE EventDescription LIKE @u", ("@u", "Login blocked from client username=" + user.UserName + ",%"))));
-            // Session 36: from a Chromebook the row names its system as its agent's platform gives it (before, the rest of the
+            // From a Chromebook the row names its system as its agent's platform gives it (before, the rest of the
             // agent after the platform's ')' too, as the platform has no ';' after "CrOS").
             second.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", "Mozilla/5.0 (X11; CrOS x86_64 14541.0.0) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0.0.0 Safari/537.36");
             await portal.LogOn(second, user.UserName, Password);
@@ -802,7 +802,7 @@ namespace Qlm.Tests.Part014
             Assert.Equal(HttpStatusCode.Redirect, (await portal.LogOn(client, user.UserName, Password)).StatusCode);
 
             string form = await client.GetStringAsync("/Account/Manage/ChangePassword");
-            // Session 42: the page holds the kick-out watcher of the portal's pages (its circuit as /session-info has it), which sends
+            // The page holds the kick-out watcher of the portal's pages (its circuit as /session-info has it), which sends
             // a browser whose session another log-on took to the log-in page (it stayed on this page, seen in a browser).
             Assert.Contains("\"locationHash\":\"" + Regex.Match(await client.GetStringAsync("/session-info"), "\"locationHash\":\"(\\w+:\\d+)\"").Groups[1].Value + "\"", form);
             var fields = new Dictionary<string, string>
@@ -849,7 +849,7 @@ namespace Qlm.Tests.Part014
             var changed = after.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
             Assert.True(await changed.CheckPasswordAsync(await changed.FindByIdAsync(user.Id), "P0pup-Passw0rd"));
             Assert.NotNull(told); // the page is told, for its notice
-            // Session 41: a user deleted while signed in is sent to the log-in page (it went to Account/InvalidUser: no page, 404)
+            // A user deleted while signed in is sent to the log-in page (it went to Account/InvalidUser: no page, 404)
             ServerDb.Scalar("DELETE FROM AspNetUsers WHERE Id = @id", ("@id", user.Id));
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync((await client.GetAsync("/Account/Manage/ChangePassword")).Headers.Location)).StatusCode);
         }

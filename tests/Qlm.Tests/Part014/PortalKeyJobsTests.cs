@@ -1,4 +1,4 @@
-// Written (session 8, issue 15): the portal's licence-key jobs (job 3 of issue 15) against the licence server of part 002,
+// Written for part 014: the portal's licence-key jobs (job 3) against the licence server of part 002,
 // both in this process, behind both licence checks (the portal's: LicenceCheckPassed; the server's: Global.licenseValid,
 // set by the fixture through ServerHost.KeepLicence). Each job is its component's own handler, called as its circuit
 // calls it, on a component attached to a renderer of the test (it renders nothing: the handlers' StateHasChanged calls
@@ -175,7 +175,7 @@ namespace Qlm.Tests.Part014
             Assert.NotNull(done);
             Assert.Equal(DBNull.Value, Column(key, "ComputerID"));
             Assert.Equal(1, Convert.ToInt32(Column(key, "AvailableLicenses")));
-            // Session 24: "Verify and release" logs the release too (before, it sent its skip flag as logRelease: no history row).
+            // "Verify and release" logs the release too (before, it sent its skip flag as logRelease: no history row).
             await env.Activate(key, "PC-S8A");
             Set(control, "DeactivationCode", "S24");
             await Call(control, "OnVerifyAndRelease");
@@ -187,7 +187,7 @@ namespace Qlm.Tests.Part014
             await env.Activate(seats, "PC-S25B");
             var opened = ParameterView.FromDictionary(new Dictionary<string, object> { ["SelectedLicense"] = new PortalLicenseRecord { ActivationKey = seats, NumLicenses = 2 } });
             await control.SetParametersAsync(opened);
-            // Session 29: no seat chosen, refused; the page's render for its error popup keeps the code typed (before, emptied).
+            // No seat chosen, refused; the page's render for its error popup keeps the code typed (before, emptied).
             Set(control, "DeactivationCode", "CODE-L14");
             await Call(control, "OnVerifyAndRelease");
             await control.SetParametersAsync(opened);
@@ -256,7 +256,7 @@ namespace Qlm.Tests.Part014
             var control = env.Attach(new QlmCreateLicenseControl(), scope);
             ServerDb.Scalar("UPDATE Products SET ProductProperties = @x, Features = '0:1:Pro;0:2:Cloud' WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/><Property ID=\"p25\" name=\"n25\" type=\"string\" value=\"S24 v\" defaultValue=\"S24 d\"/><Property ID=\"p26\" name=\"n26\" type=\"int\"/></ProductProperties>"), ("@p", env.ProductId));
             int other = SoapSelectorTests.PrepareServer();
-            // Session 30: a product named with a full-width digit beside this one: the list is sorted, this one chosen (before,
+            // A product named with a full-width digit beside this one: the list is sorted, this one chosen (before,
             // the sort threw parsing '２': no product chosen).
             int wide = SoapSelectorTests.PrepareServer();
             ServerDb.Scalar("DELETE FROM Products WHERE ProductName = 'Soap demo ２'"); // (one an earlier run that failed left)
@@ -300,17 +300,17 @@ namespace Qlm.Tests.Part014
             try { await Call(control, "LoadProductsAsync"); }
             finally { app.webServiceUrl = url; }
             Assert.Contains("URL: " + closed, error);
-            // Session 22: 2 activations over the group's 1 a key: refused, no key (before, nothing called the form's limit checks).
+            // 2 activations over the group's 1 a key: refused, no key (before, nothing called the form's limit checks).
             Set(model, "NumberOfActivations", 2);
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Set(model, "NumberOfActivations", 1);
-            // Session 23: the group's 100 keys (MaxTotalKeys) all issued: refused, no key (before, only trial limits were asked).
+            // The group's 100 keys (MaxTotalKeys) all issued: refused, no key (before, only trial limits were asked).
             string group = ((QlmPortalSession)Get(control, "PortalSession")).UserProfile.AffiliateID;
             ServerDb.Scalar("UPDATE Affiliates SET NumKeysIssued = 100 WHERE AffiliateID = @g", ("@g", group));
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
-            // Session 38: so for the group read with a blank id (a user of group " " gets one stored as ''): refused (before, a
+            // So for the group read with a blank id (a user of group " " gets one stored as ''): refused (before, a
             // group that IsAffiliateValid refuses passed the group's limits unasked: a key was made).
             var current = scope.ServiceProvider.GetRequiredService<portal::QlmPortalNetCore.Services.AffiliateService>().GetCurrentAffiliate((QlmPortalSession)Get(control, "PortalSession"));
             current.AffiliateID = " ";
@@ -318,7 +318,7 @@ namespace Qlm.Tests.Part014
             await Call(control, "LoadProductsAsync");
             current.AffiliateID = group;
             Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
-            // Session 41: with the group check's reason in its error popup (before, an empty error was shown).
+            // With the group check's reason in its error popup (before, an empty error was shown).
             Assert.False(string.IsNullOrEmpty(error));
             ServerDb.Scalar("UPDATE Affiliates SET NumKeysIssued = 0 WHERE AffiliateID = @g", ("@g", group));
             // A 60-day trial floating key past the group's 30 days: refused (before, only the model "trial" was held to them).
@@ -326,7 +326,7 @@ namespace Qlm.Tests.Part014
             await Call(control, "LoadProductsAsync");
             Assert.Equal(before, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             Set(model, "ExpiresInDays", 0);
-            // Session 24: a property typed in the properties grid goes into the key (before, the written OK sent none), with
+            // A property typed in the properties grid goes into the key (before, the written OK sent none), with
             // its expiry date (before, dropped); the grid is the chosen product's (before, choosing one kept the last one's).
             await Call(control, "SetProduct", "Soap demo " + other + " 1.0");
             Assert.Empty((System.Collections.IList)Get(control, "ProductPropertiesList"));
@@ -356,16 +356,16 @@ namespace Qlm.Tests.Part014
             Assert.Equal(before + 1, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM LicenseKeys WHERE ProductID = @p", ("@p", env.ProductId))));
             // The group's issued count holds the key (before, nothing raised it, so its limits were never reached).
             Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT NumKeysIssued FROM Affiliates WHERE AffiliateID = @g", ("@g", group))));
-            // Session 20: a trial_floating key (the server's list gave "Trial floating" to trial, 2: captions swapped).
+            // A trial_floating key (the server's list gave "Trial floating" to trial, 2: captions swapped).
             Assert.Equal((int)QlmAspService.ELicenseModel.trial_floating, Convert.ToInt32(ServerDb.Scalar("SELECT LicenseModel FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId))));
             Assert.Equal(new DateTime(2031, 5, 6), ServerDb.Scalar("SELECT DATE(MaintenanceRenewalDate) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 comment", ServerDb.Scalar("SELECT Comment FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S20 order", ServerDb.Scalar("SELECT OrderID FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Matches("\"p24\".*S24 value.*expiryDate=.2030-01-02", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
             Assert.Equal("S26 data/" + DateTime.Today.AddDays(20).ToString("yyyy-MM-dd"), ServerDb.Scalar("SELECT CONCAT(UserData1, '/', DATE(SubscriptionExpiryDate)) FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
-            // Session 25: an int row left empty (no value, no default) goes as 0 (before, its "" threw: no key, no message).
+            // An int row left empty (no value, no default) goes as 0 (before, its "" threw: no key, no message).
             Assert.Contains("name=\"n26\" category=\"\" value=\"0\"", (string)ServerDb.Scalar("SELECT Properties FROM LicenseKeys WHERE ProductID = @p ORDER BY ID DESC LIMIT 1", ("@p", env.ProductId)));
-            // Session 24: the key itself is a floating one (before, the OK sent no engine version: a plain activation key).
+            // The key itself is a floating one (before, the OK sent no engine version: a plain activation key).
             var made = new QlmLicense(false, "", "", "", false);
             made.DefineProduct(env.ProductId, "Soap demo " + env.ProductId, 1, 0, (string)ServerDb.Scalar("SELECT `Key` FROM Products WHERE ID=@p", ("@p", env.ProductId)), "");
             made.PublicKey = (string)ServerDb.Scalar("SELECT PuK FROM Products WHERE ID=@p", ("@p", env.ProductId));
@@ -387,7 +387,7 @@ namespace Qlm.Tests.Part014
             await Call(picker, "OnInitializedAsync");
             await Call(picker, "OnParametersSetAsync");
             await Call(picker, "LoadLicenseDataAsync");
-            // Session 20: engine 6's list as the full one: "Trial hybrid" is trial, 2 (its "Trial floating" was trial).
+            // Engine 6's list as the full one: "Trial hybrid" is trial, 2 (its "Trial floating" was trial).
             await Call(picker, "SetEngineVersion", "6");
             // A feature ticked in another user's open form is not ticked in this one, nor in its keys (before, both forms' rows
             // held the shared product's features: its keys had "Pro" too).
@@ -398,7 +398,7 @@ namespace Qlm.Tests.Part014
             tick(picker, "Cloud");
             foreach (var (name, value) in new (string, object)[] { ("Email", "buyer@example.test"), ("UserGroup", group), ("NumberOfLicenses", 2), ("NumberOfActivations", 3), ("LicenseModel", "Trial hybrid"), ("IsGenericLicense", true), ("EnableMaintenancePlan", false) })
                 Set(Get(picker, "Model"), name, value);
-            // Session 45: the int row's editor in the grid is the number box, whose number goes into the key (before, a text
+            // The int row's editor in the grid is the number box, whose number goes into the key (before, a text
             // box: "12x" typed there made OK make no key and say nothing).
             var columns = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
             var cell = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
@@ -422,7 +422,7 @@ namespace Qlm.Tests.Part014
             await Call(control, "SetProduct", "Soap demo " + other + " 1.0");
             await Call(control, "SetProduct", "Soap demo " + env.ProductId + " 1.0");
             Assert.Equal(new[] { "Pro", "Cloud" }, ((System.Collections.IEnumerable)Get(control, "FeaturesList")).Cast<object>().Where(f => (bool)Get(f, "IsSelected")).Select(f => (string)Get(f, "Name")));
-            // Session 31: the group's other product chosen then, OK: its key holds none of those ticks (before, "0:3;").
+            // The group's other product chosen then, OK: its key holds none of those ticks (before, "0:3;").
             ServerDb.Scalar("DELETE FROM LicenseKeys WHERE ProductID = @p", ("@p", wide)); // (keys an earlier test left under its id)
             await Call(control, "SetProduct", "Soap demo ２ 1.0");
             await Call(control, "LoadProductsAsync");
@@ -453,7 +453,7 @@ namespace Qlm.Tests.Part014
             var page = await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<CascadingValue<QlmPortalSession>>(
                 ParameterView.FromDictionary(new Dictionary<string, object> { ["Name"] = "PortalSession", ["Value"] = session, ["ChildContent"] = opened })));
             Assert.Contains("pcCreateLicenseResource1.HeaderText", await renderer.Dispatcher.InvokeAsync(page.ToHtmlString));
-            // Session 24: it opens with OnInitialized's model (the first product, 1 licence; before, OnInitializedAsync
+            // It opens with OnInitialized's model (the first product, 1 licence; before, OnInitializedAsync
             // replaced it with a bare one: no product, 0 licences). A bare model then for the marks.
             object model = Get(form, "Model");
             Assert.True(((string)Get(model, "Product")).Length > 0 && (int)Get(model, "NumberOfLicenses") == 1);
@@ -477,7 +477,7 @@ namespace Qlm.Tests.Part014
             }
             finally { ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", email)); }
 
-            // Session 30: a row of the properties tab chosen, another product and this one again (the form makes its rows
+            // A row of the properties tab chosen, another product and this one again (the form makes its rows
             // anew): the row shows chosen still, and a click unchooses it (before, the grid matched rows by object, not by
             // the form's KeyFieldName: none showed chosen, and the click chose the row twice).
             string product = "Soap demo " + env.ProductId + " 1.0";
@@ -513,7 +513,7 @@ namespace Qlm.Tests.Part014
                 Assert.Null(error);
                 Assert.Equal("<data>s8</data>", ServerDb.Scalar("SELECT UserData1 FROM ActivationLog WHERE ActivationKey = @k", ("@k", key)));
 
-                // Refused (no such computer): what was typed stays through the page's render for its error popup. Session 39: the
+                // Refused (no such computer): what was typed stays through the page's render for its error popup. The
                 // refusal goes to the page alone (the popup showed it again as its own alert, which it keeps for load failures).
                 var refused = env.Attach(new QlmEditLicenseDetails(), scope);
                 var opened = ParameterView.FromDictionary(new Dictionary<string, object> { ["IsVisible"] = true, ["ActivationLogToEdit"] = new portal::QlmLicenseLib.ActivationLog { ActivationKey = key, ComputerKey = "CK-S21", ComputerID = "PC-S21", UserData1 = "old" } });
@@ -576,7 +576,7 @@ namespace Qlm.Tests.Part014
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
                 Assert.Equal(org + " Inc/555 0119/Fax19/Mobile19/Address119/Address219/SelectedCountry19/SelectedState19/City19/Zip19/Notes19/UserData19/ExternalID19",
                     ServerDb.Scalar("SELECT CONCAT_WS('/', Company, Phone, Fax, Mobile, Address1, Address2, Country, State, City, Zip, Notes, UserData1, ExternalID) FROM Customers WHERE Email = @e", ("@e", "s19" + email)));
-                // Session 27: opened after another tab deleted an organisation, the form no longer offers it, and a customer is not
+                // Opened after another tab deleted an organisation, the form no longer offers it, and a customer is not
                 // linked to it (before, its organisations were the page's first load: the customer got the deleted organisation's id).
                 ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID = @i", ("@i", orgId));
                 control = env.Attach(new QlmCreateCustomerControl(), scope);
@@ -584,7 +584,7 @@ namespace Qlm.Tests.Part014
                 await Call(control, "OnParametersSetAsync");
                 await Call(control, "OnOk");
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OrganizationID FROM Customers WHERE Email = @e", ("@e", "s27" + email)));
-                // Session 35: the portal's folder named with "%41": the form lists the countries and states of its settings files
+                // The portal's folder named with "%41": the form lists the countries and states of its settings files
                 // (before, each file found was read as a URL, "...A/appsettings/...": not found, the built-in lists shown).
                 string baseDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "S35" + Guid.NewGuid().ToString("N") + "%41") + "/";
                 System.IO.Directory.CreateDirectory(baseDir + "appsettings");
@@ -652,7 +652,7 @@ namespace Qlm.Tests.Part014
         // that the server's properties name (one on this machine), also with the page's selection empty (the grid's
         // cleared selection reaches the popup as an empty list). Before, an empty selection threw (its first licence
         // read by index) and no mail went out. A recipient's display name holding "<...>" went out as the address
-        // (RCPT TO:<Sales>), and every display name kept its quotes. Session 29: one holding braces ({EU}) was read as a
+        // (RCPT TO:<Sales>), and every display name kept its quotes. One holding braces ({EU}) was read as a
         // composite format by the mailer's log line: it threw, and no mail went out.
         [Fact]
         public async Task SendMailSendsTheMessageThroughTheServersSmtpSettings()

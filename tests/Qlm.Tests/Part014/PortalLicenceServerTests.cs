@@ -1,4 +1,4 @@
-// Written (session 7, issue 15): job 3 of the portal (renew a subscription) against the licence server of part 002,
+// Written for part 014: job 3 of the portal (renew a subscription) against the licence server of part 002,
 // both in this process, behind both licence checks (the portal's: LicenceCheckPassed; the server's: Global.licenseValid,
 // set by the test as the portal API's tests do). The arguments go plain on both sides (the server's encryptArgs, the
 // portal's licence object): their encryption rests on a protected value of the library that does not decrypt here.

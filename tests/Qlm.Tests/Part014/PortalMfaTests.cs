@@ -1,4 +1,4 @@
-// Written (session 9): job 1's multi-factor paths not tried before (authenticator app, SMS) and the security question's
+// Written for part 014: job 1's multi-factor paths (authenticator app, SMS) and the security question's
 // verification, behind the licence check as PortalJobsTests drives them (its host, fixture and licence state).
 extern alias portal;
 
@@ -105,7 +105,7 @@ namespace Qlm.Tests.Part014
                 // that code alone signed the user in again).
                 await client.GetAsync("/Account/Logout");
                 Assert.Equal("/Account/Login", (await client.GetAsync("/Account/QlmMFA")).Headers.Location?.AbsolutePath);
-                // Session 35: Cancel on either MFA page ends a password step's pending sign-in (each Cancel post threw: the page still mailed its code).
+                // Cancel on either MFA page ends a password step's pending sign-in (each Cancel post threw: the page still mailed its code).
                 foreach (var (mfaPage, cancel) in new[] { ("/Account/QlmMFA", "cancelInitial"), ("/Account/QlmMFACodeInput", "cancelForm") })
                 {
                     await portal.LogOn(client, user.UserName, Password);
@@ -119,7 +119,7 @@ namespace Qlm.Tests.Part014
             }
         }
 
-        // Job 1, recovery code (written in session 9): after the password step, LoginWith2fa's "log in with a recovery code"
+        // Job 1, recovery code: after the password step, LoginWith2fa's "log in with a recovery code"
         // link leads to a page (before, none stood) where one of the user's recovery codes signs the user in, with the
         // session token the other sign-ins give, and sends the user on to the page asked for (its address with a space, a
         // letter outside ASCII and an '&'); the same code is refused the second time. Before, the link carried that address

@@ -1,4 +1,4 @@
-// Written (session 9, issue 15): job 5, options and layouts, behind both licence checks as PortalKeyJobsTests has them
+// Written for part 014: job 5, options and layouts, behind both licence checks as PortalKeyJobsTests has them
 // (its fixture; a component attached to a renderer of the test, the signed-in user as the scope's HTTP user). The
 // options popup's choice is applied by the next page; the licence detail rows' layout saved by the grid's handler is
 // restored by the page's own restore on the next visit. Both through the user's profile (AspNet_QlmProfile).

@@ -1,4 +1,4 @@
-// Written (session 9, issue 15): the portal's organisations (job 4) and options (job 5), each from its component's own
+// Written for part 014: the portal's organisations (job 4) and options (job 5), each from its component's own
 // handler, behind both licence checks as PortalKeyJobsTests has it (its fixture: part 002's server in this process, the
 // portal host behind its check; a component attached to a renderer of the test, the signed-in user's session given
 // where the layout cascades it). The organisations go to the licence database through QlmOrganizationMgr (ODBC).

@@ -1,4 +1,4 @@
-// Written (session 11, issue 15): job 2 (the data view and its export, the licence grid's refresh and filter, the
+// Written for part 014: job 2 (the data view and its export, the licence grid's refresh and filter, the
 // customers' reload), the licence editor's footer, the licence deletion's OK and the mail popup's tabs (job 3), the
 // page's answer to a customer created (job 4), and the page's error and success popups, each from the page's or
 // component's own handler, behind both licence checks as PortalKeyJobsTests has them (its fixture; a component
@@ -80,7 +80,7 @@ namespace Qlm.Tests.Part014
                 string csv = Encoding.UTF8.GetString(Convert.FromBase64String((string)browser.Args[0]));
                 Assert.Contains("\"" + install + "\"", csv);
                 Assert.Contains("\"HOST-S11\"", csv);
-                // Session 35: the Word file keeps its schema's order (before, each run's properties came after its text and the
+                // The Word file keeps its schema's order (before, each run's properties came after its text and the
                 // table's left border after its bottom one: an error of the validator for each cell and table).
                 await Call(page, "Export", ".docx");
                 using (var docx = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.Open(new System.IO.MemoryStream(Convert.FromBase64String((string)browser.Args[0])), false))
@@ -94,7 +94,7 @@ namespace Qlm.Tests.Part014
                 await renderer.Dispatcher.InvokeAsync(() => ((DevExpress.Blazor.DxGrid)Get(page, "CustomerGrid")).SetFilterCriteria(CriteriaOperator.Parse("[InstallID] = 'none'")));
                 await Call(page, "Export", ".csv");
                 Assert.DoesNotContain(install, Encoding.UTF8.GetString(Convert.FromBase64String((string)browser.Args[0])));
-                // Session 30: the expiry date is filtered as a date (before, as its text: "12/01/2026" came after "01/10/2027").
+                // The expiry date is filtered as a date (before, as its text: "12/01/2026" came after "01/10/2027").
                 await renderer.Dispatcher.InvokeAsync(() => ((DevExpress.Blazor.DxGrid)Get(page, "CustomerGrid")).SetFilterCriteria(CriteriaOperator.Parse("[ExpiryDate] < #2027-01-10#")));
                 await Call(page, "Export", ".csv");
                 Assert.Contains(install, Encoding.UTF8.GetString(Convert.FromBase64String((string)browser.Args[0])));
@@ -141,7 +141,7 @@ namespace Qlm.Tests.Part014
             Assert.Same(criteria, Get(page, "FilterPanelCriteria"));
             Assert.Equal(false, Get(page, "ShowLicenseFilterBuilder"));
             Assert.Equal(true, Get(page, "IsFilterVisible"));
-            // Session 23: a filter applied on the licence grid's second page takes the page's bound index to the first. Before,
+            // A filter applied on the licence grid's second page takes the page's bound index to the first. Before,
             // the grid moved without raising PageIndexChanged: the page's next render put it back, an empty page.
             Set(page, "LicenseData", Enumerable.Range(0, 3).Select(i => new PortalLicenseRecord { ActivationKey = "AK-S23-" + i }).ToList());
             Set(page, "CurrentPageSize", 2);
@@ -165,7 +165,7 @@ namespace Qlm.Tests.Part014
                     Assert.Contains(s.GetFrames().Array, f => f.AttributeName == "FieldName" && field.Equals(f.AttributeValue));
                 }
             }
-            // Session 23: the customers' Clear after a filter shows every customer again (before, the grid kept the filter).
+            // The customers' Clear after a filter shows every customer again (before, the grid kept the filter).
             Set(page, "customerRecords", Enumerable.Range(0, 3).Select(i => new CustomerRecord { Email = "c" + i }).ToList());
             RenderFragment customers = y => typeof(QlmPortalPage).GetMethod("RenderCustomerGrid", Member).Invoke(page, new object[] { y });
             await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<CascadingValue<int>>(
@@ -209,8 +209,8 @@ namespace Qlm.Tests.Part014
             await Call(editor, "InitializeAsync2");
             Assert.Equal(false, visible);
 
-            // Session 20: a key stored as model 2 opens with that model's caption (before, the first: "Permanent V7").
-            // Session 22: its product properties fill the properties tab (before, nothing loaded them: the tab was empty).
+            // A key stored as model 2 opens with that model's caption (before, the first: "Permanent V7").
+            // Its product properties fill the properties tab (before, nothing loaded them: the tab was empty).
             var props = new QlmLicenseLib.QlmProductProperties();
             props.AddProductProperty(Guid.NewGuid().ToString(), "Limits", "Seats", "System.Int32", "", "7");
             Set(editor, "LicenseToEdit", new PortalLicenseRecord { ActivationKey = "AK-S11-EDIT", ProductID = env.ProductId, LicenseModel = "2", Properties = props.Serialize() });
@@ -219,7 +219,7 @@ namespace Qlm.Tests.Part014
             Assert.Equal("Trial hybrid", Get(Get(editor, "Model"), "LicenseModel"));
             var row = Assert.Single((System.Collections.Generic.List<QlmEditLicenseControl.ProductPropertyItem>)Get(editor, "ProductPropertiesList"));
             Assert.Equal("Limits Seats 7", $"{row.Category} {row.Name} {row.Value}");
-            // Session 24: a floating key keeps its model (before, its engine "6" listed none: "Permanent V7").
+            // A floating key keeps its model (before, its engine "6" listed none: "Permanent V7").
             Set(editor, "LicenseToEdit", new PortalLicenseRecord { ActivationKey = "AK-S11-EDIT", ProductID = env.ProductId, LicenseModel = "5" });
             await Call(editor, "OnInitializedAsync");
             Assert.Equal("Trial floating", Get(Get(editor, "Model"), "LicenseModel"));
@@ -258,7 +258,7 @@ namespace Qlm.Tests.Part014
             Assert.Equal("", Get(Get(editor, "Model"), "Email"));
             Assert.Equal(4, Regex.Matches(await html(), "is-invalid").Count);
 
-            // Session 21: the properties tab's filter funnels (category, name, expiry date) each open their column's menu, as
+            // The properties tab's filter funnels (category, name, expiry date) each open their column's menu, as
             // the grid renders their filter cells. Before, each toggled a menu under another name ("Backup"...): none opened.
             static Microsoft.AspNetCore.Components.RenderTree.RenderTreeFrame[] Attrs(RenderFragment f)
             {
@@ -299,7 +299,7 @@ namespace Qlm.Tests.Part014
         public async Task RenewRefusedKeepsTheClearedDateMarked()
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
-            // Session 23: a subscription ending today (the server keeps the day's last second) opens on today + 7 days (it
+            // A subscription ending today (the server keeps the day's last second) opens on today + 7 days (it
             // opened on today: a renewal that changed nothing).
             var licence = new PortalLicenseRecord { ActivationKey = "AK-S18-RENEW", SubscriptionExpiryDate = DateTime.Today.AddDays(1).AddSeconds(-1) };
             var (popup, circuit, html) = await Open<QlmRenewSubscription>(scope, "SelectedLicense", licence);
@@ -785,7 +785,7 @@ namespace Qlm.Tests.Part014
             await expiring.DisposeAsync();
             // (a tick held up a second between its step to zero and its Stop lets the next tick see zero too: then two)
             Assert.InRange(navigation.Count, 1, 2);
-            // Session 24: the page's own warning, at its log-out, writes the user's audit record (before, it stood outside the
+            // The page's own warning, at its log-out, writes the user's audit record (before, it stood outside the
             // page's session cascade: no session, no record).
             var page = env.Attach(new QlmPortalPage(), scope);
             Set(page, "PortalSession", await env.SignedInSession(scope));

@@ -93,7 +93,7 @@ namespace Qlm.Tests.Part014
                 c => c.StartsWith(".AspNetCore.Identity.Application="));
         }
 
-        // Fault mended: the start selected no database engine (its settings' AppSettings:dbEngine, Odbc, was read by nothing), so
+        // Fault guarded: the start selected no database engine (its settings' AppSettings:dbEngine, Odbc, was read by nothing), so
         // in a new process the licence database was reached through OleDb, which has no connection off Windows: a refused
         // log-on (wrong password) was not written to the licence database's event log.
         [Fact]
@@ -140,7 +140,7 @@ namespace Qlm.Tests.Part014
             Assert.DoesNotContain("example.test", (await client.GetAsync("/Culture/Set?culture=fr-FR&redirectUri=https%3A%2F%2Fexample.test%2F")).Headers.Location.OriginalString);
         }
 
-        // Fault mended: the portal did not serve the scripts its document links: the framework's blazor.web.js (the SDK adds it only
+        // Fault guarded: the portal did not serve the scripts its document links: the framework's blazor.web.js (the SDK adds it only
         // for .razor content items, which the build lists none of) and js/file-download.js (the part held no wwwroot), whose
         // downloadBase64File the data view's export hands its file to (PortalPageHandlersTests.DataViewListsTheInstallsAndExportsThemToCsv).
         // In a browser the portal page started no circuit; with one, the export showed its error popup ("Could not find
@@ -160,7 +160,7 @@ namespace Qlm.Tests.Part014
             Assert.Contains(served.Values, script => script.Contains("window.downloadBase64File = function ("));
         }
 
-        // Fault mended: at the site's root the session middleware sent a failed page to "//Account/Login", another host.
+        // Fault guarded: at the site's root the session middleware sent a failed page to "//Account/Login", another host.
         [Fact]
         public async Task FailedAccountPageGoesBackToTheLocalLogInPage()
         {

@@ -1,4 +1,4 @@
-// Written (session 7, issue 16): the agent's backup pass (job 3) as its backup worker runs it from behind the
+// Written for part 015: the agent's backup pass (job 3) as its backup worker runs it from behind the
 // agent's licence check (BackupJobMgr set up by ActionBackupServer from the agent's settings, PerformBackups with a
 // worker that reports progress): a due job whose licence server does not answer fails, and the pass mails its report
 // to the administrators of the settings through the SMTP server of the settings (a listener of the test on this

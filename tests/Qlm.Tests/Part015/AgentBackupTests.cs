@@ -1,4 +1,4 @@
-// Part 015 (issue 16): the agent's backup job (job 3), from behind the agent's licence check: the test calls the job
+// Part 015: the agent's backup job (job 3), from behind the agent's licence check: the test calls the job
 // the check guards. No licence server answers on this machine here, so the test holds the job to its rule for that
 // case: nothing is backed up and no set folder is made.
 extern alias agent;

@@ -1,4 +1,4 @@
-// Part 015 (issue 16): the backup pass's rule for when a job is due (job 3): a job saved without a daily window keeps
+// Part 015: the backup pass's rule for when a job is due (job 3): a job saved without a daily window keeps
 // the whole-day window, so it is due at any time of the day. The window's default was written in a form the backup
 // manager does not read ("00:00:00.0000000"), so such a job was never due.
 extern alias agent;

@@ -1,4 +1,4 @@
-// Part 015 (issue 16): job 5, a product's integration code (CodeGenerator.GenerateCode): the generator reads the
+// Part 015: job 5, a product's integration code (CodeGenerator.GenerateCode): the generator reads the
 // target's template (its folder and file names are hidden strings, so they are the numbers the stand-in returns) and
 // writes the product's, profile's and licence's settings as directives above the template, whose markers it strips.
 extern alias agent;
@@ -45,7 +45,7 @@ namespace Qlm.Tests.Part015
 				Assert.Contains("[##=[ALLOW_PUBLIC_UPDATES=true]=##]", code);
 				Assert.DoesNotContain("EVAL_KEY=", code);
 				Assert.EndsWith(Environment.NewLine + "const string Serial = \"SERIAL_NUMBER\";", code);
-				// Session 50: the Docs edition's code carries its docs flag (isDocs read the Enterprise bit)
+				// The Docs edition's code carries its docs flag (isDocs read the Enterprise bit)
 				code = new CodeGenerator(root).GenerateCode(CodeGenerator.CodeGenTarget.DotNet, settings, product, wsp, license,
 					"", false, CodeGenerator.QlmEdition.Docs, ref filename);
 				Assert.Contains("[##=[IS_EXPORT_RELEASE=true]=##]", code);
@@ -55,7 +55,7 @@ namespace Qlm.Tests.Part015
 				code = new CodeGenerator(root).GenerateCode(CodeGenerator.CodeGenTarget.ManagedCplusplus, null, product, wsp, license,
 					"", false, CodeGenerator.QlmEdition.Docs, ref filename);
 				Assert.Contains("[##=[IS_EXPORT_RELEASE=true]=##]", code);
-				// Session 48: VB6, whose template the VBA targets share, gets their header too (its code came back empty)
+				// VB6, whose template the VBA targets share, gets their header too (its code came back empty)
 				Directory.CreateDirectory(Path.Combine(root, "472013"));
 				File.WriteAllText(Path.Combine(root, "472013", "472063"), "Serial = \"[##=[SERIAL_NUMBER]=##]\"");
 				code = new CodeGenerator(root).GenerateCode(CodeGenerator.CodeGenTarget.VB6, null, product, wsp, license, "", false,

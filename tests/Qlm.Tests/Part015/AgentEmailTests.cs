@@ -1,4 +1,4 @@
-// Part 015 (issue 16): the agent's scheduled e-mail action (job 2, e-mail campaigns through an SMTP server on this
+// Part 015: the agent's scheduled e-mail action (job 2, e-mail campaigns through an SMTP server on this
 // machine), from behind the agent's licence check: the test calls the action the check guards with the records a
 // task's query selected. The SMTP server is a small listener of the test that takes one mail.
 extern alias agent;

@@ -1,4 +1,4 @@
-// Part 015 (issue 16): the agent's cloud floating-licence reclaim (job 4), from behind the agent's licence check: the
+// Part 015: the agent's cloud floating-licence reclaim (job 4), from behind the agent's licence check: the
 // test builds the manager from the profile as the agent's reclaim worker does and runs it. Its reads of the licence
 // table and the activation log go through the library's argument encryption, whose key is a hidden value (README,
 // Part 015), so both reads fail; the manager's rule is that a failed read counts nothing and the next table is still

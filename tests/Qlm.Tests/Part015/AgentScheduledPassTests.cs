@@ -1,4 +1,4 @@
-// Part 015 (issue 16): the agent's scheduled-tasks pass (job 2), as its timer's worker runs it from behind the
+// Part 015: the agent's scheduled-tasks pass (job 2), as its timer's worker runs it from behind the
 // agent's licence check: QlmScheduledTasksAction.RunScheduledTasks loads the tasks file from the user folder, runs
 // each task that is due against its licence-server profile, records the run in the task's logger and hands back the
 // seconds to the next pass. The task's query is the profile's saved query; its action (clearing the maintenance plans

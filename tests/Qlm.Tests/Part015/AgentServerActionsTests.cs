@@ -1,4 +1,4 @@
-// Part 015 (issue 16): the scheduled actions that work on the licence server (job 2: alerts, clearing maintenance
+// Part 015: the scheduled actions that work on the licence server (job 2: alerts, clearing maintenance
 // plans), run from behind the agent's licence check: the test calls the action the check guards, inside a task as
 // the scheduled pass hands it over. The alert asks the server of the task's profile for the query's records through
 // the library, whose arguments stop at the key of the argument encryption (a hidden value: README, Part 015), so no

@@ -1,4 +1,4 @@
-// Part 015 (issue 16): the agent's start (job 1). The agent checks the product's licence as it is made
+// Part 015: the agent's start (job 1). The agent checks the product's licence as it is made
 // (QlmAgent's constructor runs testProductLicense through PrepareManagers); no key is stored on this machine, so
 // the check refuses, the refusal is logged, and nothing the check guards is prepared.
 extern alias agent;

@@ -1,4 +1,4 @@
-// Part 015 (issue 16): the agent's scheduled tasks (job 2) come from the tasks file that ScheduledTasksMgr saves and
+// Part 015: the agent's scheduled tasks (job 2) come from the tasks file that ScheduledTasksMgr saves and
 // loads: a task saved with a webhook action comes back with that action as it was saved.
 extern alias agent;
 using System.IO;

@@ -1,4 +1,4 @@
-// Part 015 (issue 16): the agent's scheduled webhook action (job 2, a webhook call to a URL on this machine), run from
+// Part 015: the agent's scheduled webhook action (job 2, a webhook call to a URL on this machine), run from
 // behind the agent's licence check: the test calls the action the check guards.
 extern alias agent;
 using System.IO;

@@ -1,4 +1,4 @@
-// Part 015 (issue 16): part 015's SOAP message types that the library builds (DeleteLicense, UploadVendors...) against
+// Part 015: part 015's SOAP message types that the library builds (DeleteLicense, UploadVendors...) against
 // the licence server's SOAP endpoint (its host in the test process, on a port of this machine): the request's wrapper
 // element is in the namespace the server reads, so the operation is found and reads the request (they named another
 // namespace and got a 400 fault). The server checks the key it is given with the hidden secret of the argument

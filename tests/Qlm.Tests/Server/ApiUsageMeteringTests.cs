@@ -46,9 +46,9 @@ namespace Qlm.Tests.Server
             // The writer runs as in the host; the roll-up is called here rather than by its scheduled service.
             var hosted = provider.GetServices<IHostedService>().OfType<ApiUsageWriterService>().ToList();
             foreach (var h in hosted) await h.StartAsync(CancellationToken.None);
-            // Session 15: a customer, operation and path longer than the schema's 200 and 2000 characters (a path of one
-            // segment, as long as a request line may be) were refused, and the writer kept saving that batch again:
-            // nothing more was metered.
+            // A customer, operation and path longer than the schema's 200 and 2000 characters (a path of one
+            // segment, as long as a request line may be) are metered, and so is what follows (they were refused, and the
+            // writer kept saving that batch again: nothing more was metered).
             string page = customer + new string('p', 2100);
             async Task<long> Logged(string path, string who, string operation, string soapAction = null, int want = 1, string method = "GET")
             {
@@ -69,14 +69,14 @@ namespace Qlm.Tests.Server
             {
                 Assert.Equal(1, await Logged("/" + page, page, page));
                 Assert.Equal(1, await Logged($"/{customer}/api/v1/QlmApi/PingHttp", customer, "PingHttp"));
-                // Session 25: with the reply's status
+                // With the reply's status
                 Assert.Equal(200, Convert.ToInt32(ServerDb.Scalar("select StatusCode from ApiUsageLog where Customer=@c and Operation='PingHttp'", ("@c", customer))));
-                // Session 18: GET / (no operation) and GET / with an empty SOAPAction ("") are rolled up into one row; the
+                // GET / (no operation) and GET / with an empty SOAPAction ("") are rolled up into one row; the
                 // roll-up stored two, and its next run threw (the scheduled roll-up's throw stopped the host).
                 Assert.Equal(1, await Logged("/", customer, ""));
                 Assert.Equal(2, await Logged("/", customer, "", "\"\"", 2));
 
-                // Session 56: the month the request was logged in, and the months either side (each twice), as the requests
+                // The month the request was logged in, and the months either side (each twice), as the requests
                 // may fall on either side of a month's end; the test's clock read after them took the next month.
                 var now = (DateTime)ServerDb.Scalar("select RequestDateUtc from ApiUsageLog where Customer=@c and Operation='PingHttp'", ("@c", customer));
                 for (int i = 0; i < 6; i++)
@@ -85,14 +85,14 @@ namespace Qlm.Tests.Server
                 var calls = ServerDb.Scalar("select CallCount from ApiUsageMonthly where Customer=@c and Year=@y and Month=@m and Operation='PingHttp'",
                     ("@c", customer), ("@y", now.Year), ("@m", now.Month));
                 Assert.Equal(1L, Convert.ToInt64(calls));
-                // Session 25: with the bytes of its reply
+                // With the bytes of its reply
                 Assert.Equal(5L, Convert.ToInt64(ServerDb.Scalar("select TotalResponseBytes from ApiUsageMonthly where Customer=@c and Operation='PingHttp'",
                     ("@c", customer))));
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("select CallCount from ApiUsageMonthly where Customer=@c and Operation=@c", ("@c", page))));
                 Assert.Equal("1/2", ServerDb.Scalar("select concat(count(*),'/',sum(CallCount)) from ApiUsageMonthly where Customer=@c and IFNULL(Operation,'')=''", ("@c", customer)));
-                // Session 27: a request of a method past 16 characters was refused, and nothing more was metered
+                // A request of a method past 16 characters is metered (it was refused, and nothing more was metered)
                 Assert.Equal(1, await Logged($"/{customer}/api/v1/QlmApi/GetLicenses", customer, "GetLicenses", method: "UPDATEREDIRECTREF"));
-                // Session 28: the scheduled roll-up with the database out of reach (a closed port) runs on; it threw, which stops the host
+                // The scheduled roll-up with the database out of reach (a closed port) runs on; it threw, which stops the host
                 using var unreachable = new ServiceCollection().AddLogging().AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(
                     new Dictionary<string, string> { ["ConnectionStrings:DefaultConnection"] = "Server=127.0.0.1;Port=1;Database=qlm;User=qlm;Password=qlm",
                         ["ApiUsageTracking:QueueCapacity"] = "1" }).Build())
@@ -101,12 +101,12 @@ namespace Qlm.Tests.Server
                 await rollup.StartAsync(CancellationToken.None);
                 Assert.NotSame(rollup.ExecuteTask, await Task.WhenAny(rollup.ExecuteTask, Task.Delay(3000)));
                 await rollup.StopAsync(CancellationToken.None);
-                // Session 42: a full queue (here of one, its writer not started) dropped the event it was handed unreported
-                // (DropWrite's TryWrite answers true), so no drop was counted or logged
+                // A full queue (here of one, its writer not started) reports the event it drops (DropWrite's TryWrite
+                // answers true, so no drop was counted or logged)
                 var full = unreachable.GetRequiredService<IApiUsageRecorder>();
                 full.TryRecord(new ApiUsageEvent { Customer = customer });
                 Assert.False(full.TryRecord(new ApiUsageEvent { Customer = customer }));
-                // Session 31: a request answered just before the writer stops was lost (the queue was left unsaved at the stop)
+                // A request answered just before the writer stops is saved (the queue was left unsaved at the stop: lost)
                 await pipeline(new DefaultHttpContext { RequestServices = provider, Request = { Path = $"/{customer}/api/v1/QlmApi/Stop" } });
                 foreach (var h in hosted) await h.StopAsync(CancellationToken.None);
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("select count(*) from ApiUsageLog where Customer=@c and Operation='Stop'",

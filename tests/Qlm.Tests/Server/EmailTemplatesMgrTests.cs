@@ -24,11 +24,11 @@ namespace Qlm.Tests.Server
             Assert.Equal("<p>Dear %%CustomerName%%</p>", body);
             Assert.True(html);
             Assert.Equal("Your licence", subject);
-            // Session 26: one stored without ".html" is found under its own name, as plain text
+            // One stored without ".html" is found under its own name, as plain text
             ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@n, 'Plain', 'Dear you')", ("@n", name + ".txt"));
             Assert.Equal("Dear you", mgr.LoadTemplate("tester", name + ".txt", out html, out _));
             Assert.False(html);
-            // Session 33: a name differing by an accent only loaded the other's template (collation)
+            // A name differing by an accent only does not load the other's template (collation)
             ServerDb.Scalar("INSERT INTO EmailTemplates (TemplateName, EmailSubject, EmailBody) VALUES (@n, 'Grin', 'grin')", ("@n", name + "\u00E9.txt"));
             Assert.NotEqual("grin", mgr.LoadTemplate("tester", name + "e.txt", out _, out _));
         }

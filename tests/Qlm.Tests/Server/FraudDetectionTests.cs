@@ -33,12 +33,12 @@ namespace Qlm.Tests.Server
             Assert.False(fraud.ValidateLicense("NO-SUCH-KEY-" + key, string.Empty, "PC-1", "host1", "6", false, default, "6", false, false,
                 null, out _, out code));
             Assert.Equal(EServerErrorCode.License_NotFound, code);
-            // Session 49: a key whose Disabled is NULL (UpdateLicenseInfo's "Can be set to NULL") is not read as revoked
+            // A key whose Disabled is NULL (UpdateLicenseInfo's "Can be set to NULL") is not read as revoked
             string nullKey = "N" + key.Substring(1);
             ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, Disabled, ProductID) VALUES (@k, NULL, 1)", ("@k", nullKey));
             fraud.ValidateLicense(nullKey, string.Empty, "PC-1", "host1", "6", false, default, "6", false, false, null, out status, out code);
             Assert.Equal(EServerErrorCode.License_NoProduct, code); // past the revoked check (was UnknownError: DBNull read)
-            // Session 31: a country listed as "it" is blocked for an address the lookup service places in IT, under Turkish rules too
+            // A country listed as "it" is blocked for an address the lookup service places in IT, under Turkish rules too
             using var geo = new System.Net.HttpListener(); int port = OnThisMachine.FreePort(); geo.Prefixes.Add($"http://127.0.0.1:{port}/"); geo.Start();
             _ = System.Threading.Tasks.Task.Run(() => { var c = geo.GetContext(); c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes("{\"success\":true,\"country_code\":\"IT\"}")); c.Response.Close(); });
             ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('security', 'geoLocationServiceUrl', @u, 'string'), " +

@@ -19,10 +19,10 @@ namespace Qlm.Tests.Server
 
             Assert.Equal(200, (int)response.StatusCode);
             Assert.Contains("<?xml", await response.Content.ReadAsStringAsync());
-            // Session 23: a page of another origin may read it (the AllowedOrigins policy, "*" unless set; it was never used)
+            // A page of another origin may read it (the AllowedOrigins policy, "*" unless set; it was never used)
             client.DefaultRequestHeaders.Add("Origin", "http://shop.example");
             Assert.Equal("*", (await client.GetAsync("/PingHttp")).Headers.GetValues("Access-Control-Allow-Origin").Single());
-            // Session 26: the IPN's health route answers healthy
+            // The IPN's health route answers healthy
             Assert.Contains("\"healthy\"", await client.GetStringAsync("/api/PayPalIpn/health"));
         }
 
@@ -42,19 +42,19 @@ namespace Qlm.Tests.Server
             ServerHost.RefuseLicence();
             string refused = await client.GetStringAsync("/ValidateLicenseHttp?is_avkey=NOKEY&is_pcid=PC1");
             Assert.Contains("<error>The license of the license server is not valid (test).</error>", refused);
-            // Session 25: the refusal closes its root, as does its twin GetLicenseFileHttp's (both left open: no document)
+            // The refusal closes its root, as does its twin GetLicenseFileHttp's (both left open: no document)
             Assert.Matches(RootClosed, refused);
             Assert.Matches(RootClosed, await client.GetStringAsync("/GetLicenseFileHttp?is_avkey=NOKEY&is_pcid=PC1"));
-            // Session 27: the twin's refusal with its text
+            // The twin's refusal with its text
             Assert.Contains("<error>The license of the license server is not valid (test).</error>", await client.GetStringAsync("/GetLicenseFileHttp?is_avkey=NOKEY&is_pcid=PC1"));
 
             QlmWebService.Global.licenseValid = true;
             string passed = await client.GetStringAsync("/ValidateLicenseHttp?is_avkey=NOKEY&is_pcid=PC1");
             Assert.DoesNotContain("license of the license server", passed);
             Assert.NotEqual(refused, passed);
-            // Session 21: the request names no key (its names are hidden), and the parse's error reaches the reply.
+            // The request names no key (its names are hidden), and the parse's error reaches the reply.
             Assert.Contains("<error", passed);
-            // Session 25: so do the parse's refusals
+            // so do the parse's refusals
             Assert.Matches(RootClosed, passed);
             Assert.Matches(RootClosed, await client.GetStringAsync("/GetLicenseFileHttp?is_avkey=NOKEY&is_pcid=PC1"));
         }

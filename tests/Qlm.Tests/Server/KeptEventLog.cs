@@ -1,4 +1,4 @@
-// Written (session 8): what the agent's tests repeated, kept once: the process-wide event log (IsUtils.IsApp.m_evtLog, as
+// Written for the agent's tests: what they repeated, kept once: the process-wide event log (IsUtils.IsApp.m_evtLog, as
 // the agent's Program.cs sets it up) and user folder set for a test and given back after it.
 using System;
 

@@ -1,4 +1,4 @@
-// Written (session 8): what the tests of several parts repeated to stand in for a server on this machine, kept once:
+// Written for the tests of several parts: what they repeated to stand in for a server on this machine, kept once:
 // a port where nothing listens, and an SMTP server that takes one mail. The net48 tests compile this file too.
 using System.IO;
 using System.Net;

@@ -27,10 +27,10 @@ namespace Qlm.Tests.Server
             Assert.NotNull(found);
             Assert.Equal(id, found.OrganizationID);
             Assert.Equal(id, mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name }));
-            // Session 33: a name differing by an accent only was answered with the other's ID (collation)
+            // A name differing by an accent only is not answered with the other's ID (collation)
             Assert.NotEqual(mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name + "\u00E9" }),
                 mgr.DbAddOrganization(new QlmOrganization(context) { OrganizationName = name + "e" }));
-            // Session 49: the upload's deletion sent again (the row gone) does not store the organisation anew
+            // The upload's deletion sent again (the row gone) does not store the organisation anew
             var upload = new QlmOrganizationMgr(context);
             Assert.True(upload.LoadFromXmlContent("<organizations><organization ID='" + id + "' name='" + name + "' Deleted='True' /></organizations>"));
             upload.TransferOrganizationToDb(new QlmAuditTrailMgr(context, 0));

@@ -28,14 +28,14 @@ namespace Qlm.Tests.Server
             string message = string.Empty;
             Assert.False(license.ParseResults(response, ref info, ref message));
             Assert.Contains("no license key", message);
-            // Session 49: a proxy host set alone (UseProxyHost, as the wizard's stored proxy settings leave it with the
+            // A proxy host set alone (UseProxyHost, as the wizard's stored proxy settings leave it with the
             // proxy box unticked) carries the call as it carries the redirect probe before it (the call went direct)
             license.UseProxyHost = true; license.ProxyHost = "127.0.0.1"; license.ProxyPort = new Uri(url).Port;
             license.ReleaseLicense(url.Replace("127.0.0.1", "licence.server.test"), "TEST-KEY", "PC1", out response);
             Assert.Contains("<error>The license server has no license key.</error>", response);
             license.UseProxyHost = false;
 
-            // Session 47: the server moved into a folder whose name starts with "Ping" (the old address answers 301 there):
+            // The server moved into a folder whose name starts with "Ping" (the old address answers 301 there):
             // the library's redirect probe takes the new address whole (it cut every "/Ping": "...:port/PingLicensing/api"
             // became "...:portLicensing/api", an invalid URL, and the release threw). The front answers the path it got.
             int port = OnThisMachine.FreePort();
@@ -72,9 +72,9 @@ namespace Qlm.Tests.Server
             license.ActivateLicense(url, key, "PC-LIB" + product, "box", "6.0.00", string.Empty, out string response);
 
             Assert.Matches("<pckey>[A-Z0-9]+</pckey>", response);
-            // Session 50: the client's address the caller hands on (as the customer site does) is the one the key records
+            // The client's address the caller hands on (as the customer site does) is the one the key records
             Assert.Equal("203.0.113.7", ServerDb.Scalar("SELECT IP_Address FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
-            // Session 31: and releases it for that computer named in other case under Turkish rules (I is no capital of i)
+            // and releases it for that computer named in other case under Turkish rules (I is no capital of i)
             license.CultureName = "tr-TR";
             license.ReleaseLicense(url, key, "pc-lib" + product, out response);
             Assert.Equal(1, Convert.ToInt32(ServerDb.Scalar("SELECT AvailableLicenses FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key))));

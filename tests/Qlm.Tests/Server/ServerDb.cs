@@ -55,7 +55,7 @@ namespace Qlm.Tests.Server
             cmd.ExecuteNonQuery();
         }
 
-        // Written (session 8): the schema load (and engine choice), and the server property set, that many tests repeated.
+        // Written for the tests: the schema load (and engine choice), and the server property set, that many tests repeated.
         public static void LoadSchema(bool odbc = false)
         {
             RunScript("002_QlmWebService/src/QlmWebService/QlmServerSchema.mariadb.sql");

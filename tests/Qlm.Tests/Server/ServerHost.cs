@@ -1,4 +1,4 @@
-// Written (session 8): the blocks the tests of several parts repeated, kept once: part 002's licence server started in
+// Written for the tests of several parts: the blocks they repeated, kept once: part 002's licence server started in
 // this process on the test database (ODBC engine, hosted services off), the library's SOAP client of it, and the server's
 // cached licence state (Global.licenseValid and licenseMessage) set by a test and given back after it.
 using System;

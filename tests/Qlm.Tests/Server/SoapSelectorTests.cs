@@ -98,7 +98,7 @@ namespace Qlm.Tests.Server
             string reply = await Post(client, $"<Ping xmlns=\"{Ns}\" />");
             Assert.Contains("<PingResponse", reply);
             Assert.Contains("<ServiceUrl>", reply);
-            // Session 23: answered 500, as SOAP faults are (at 400 the library's WCF client threw a protocol error, the fault lost)
+            // Answered 500, as SOAP faults are (at 400 the library's WCF client threw a protocol error, the fault lost)
             Assert.Contains("<faultcode>", await Post(client, $"<NoSuchOperation xmlns=\"{Ns}\" />", 500));
         }
 
@@ -122,7 +122,7 @@ namespace Qlm.Tests.Server
             Assert.DoesNotContain("<error>", activated);
             Assert.Equal("PC-SOAP-1", ServerDb.Scalar("SELECT ComputerID FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
 
-            // Session 37: ActivateKeyForUserEx2 stores the privacy consent it sends on the computer's row of a key of three
+            // ActivateKeyForUserEx2 stores the privacy consent it sends on the computer's row of a key of three
             // seats, as its REST route does (the SOAP form passed it on as not set).
             string seats = KeyOf(await Post(client, IssueKey(productId).Replace("<quantity>1", "<quantity>3").Replace("Key>false", "Key>true")));
             await Post(client, $"<ActivateKeyForUserEx2 xmlns=\"{Ns}\"><eActivationKey>{seats}</eActivationKey><pcid>PC-SOAP-2</pcid><productID>{productId}" +
@@ -187,14 +187,14 @@ namespace Qlm.Tests.Server
                 Assert.True(number > 0);
                 Assert.Contains("<errorCode>1901</errorCode>", again);
                 Assert.Equal(1L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM Customers WHERE Email=@e", ("@e", email))));
-                // Session 18: the customer asked to stay off the mailing list (the field forms stored every customer on it).
+                // The customer asked to stay off the mailing list (the field forms stored every customer on it).
                 Assert.False(Convert.ToBoolean(ServerDb.Scalar("SELECT IncludeInMailList FROM Customers WHERE Email=@e", ("@e", email))));
-                // Session 22: a customer of a lower number stored after it (a backup appended) does not give its number again
+                // A customer of a lower number stored after it (a backup appended) does not give its number again
                 ServerDb.Scalar("INSERT INTO Customers (FullName, Email, CustomerID) VALUES ('Old', @o, @n)", ("@o", "old" + email), ("@n", number - 1));
                 await Post(client, add.Replace(email, "new" + email));
                 Assert.True(Convert.ToInt64(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email=@e", ("@e", "new" + email))) > number);
 
-                // Session 21: an organisation made for a new customer (-2) names it as primary contact (it named -2, the
+                // An organisation made for a new customer (-2) names it as primary contact (it named -2, the
                 // number the customer had before the insert gave it one).
                 await Post(client, add.Replace(email, other).Replace(">0<", ">-2<").Replace("Acme", other));
                 Assert.Equal(ServerDb.Scalar("SELECT CustomerID FROM Customers WHERE Email=@e", ("@e", other)),
@@ -232,13 +232,13 @@ namespace Qlm.Tests.Server
                 QlmWebService.Global.licenseValid = true;
                 var passed = await client.PostAsync("/QlmWebHookHandler?is_vendor=fenrivex", new StringContent(order, Encoding.UTF8, "application/json"));
                 Assert.Contains("QlmWebHookHandlerResponse", await passed.Content.ReadAsStringAsync());
-                // Session 27: with information logged, the order is logged as read (40,000 non-ASCII characters: past a TEXT's 64 KB)
+                // With information logged, the order is logged as read (40,000 non-ASCII characters: past a TEXT's 64 KB)
                 ServerDb.Scalar("UPDATE DbInfo SET LoggingLevel = 15 WHERE ID = 0");
                 QlmWebService.Global.RefreshLoggingLevel = true;
                 string named = order.Replace("Demo", new string('ö', 40000));
                 await client.PostAsync("/QlmWebHookHandler?is_vendor=fenrivex", new StringContent(named, Encoding.UTF8, "application/json"));
                 Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 4097 AND Details = @d", ("@d", named)));
-                // Session 36: so is an order posted as a form (the handler's form read had left the provider an empty body)
+                // so is an order posted as a form (the handler's form read had left the provider an empty body)
                 await client.PostAsync("/QlmWebHookHandler?is_vendor=fenrivex", new StringContent("order=" + vendor, Encoding.UTF8, "application/x-www-form-urlencoded"));
                 Assert.NotNull(ServerDb.Scalar("SELECT ID FROM EventLog WHERE EventID = 4097 AND Details = @d", ("@d", "order=" + vendor)));
             }
@@ -280,7 +280,7 @@ namespace Qlm.Tests.Server
         }
 
         // IsIllegalComputer through SOAP: a computer asking for a key bound to another is listed as illegal for it, and
-        // the key's own computer is not, though its ID differs only by an accent (session 25, review: the list compared
+        // the key's own computer is not, though its ID differs only by an accent (the list compared
         // computer IDs without accents, and Jürgen-PC was refused its own key once Jurgen-PC had asked for it).
         [Fact]
         public async Task OnlyTheComputerAskingForAnotherComputersKeyIsListedIllegal() => await WithProduct(async (client, productId) =>

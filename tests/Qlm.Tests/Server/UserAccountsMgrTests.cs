@@ -45,36 +45,36 @@ namespace Qlm.Tests.Server
             Assert.Equal(name + "@example.test", ServerDb.Scalar("SELECT Email FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
             Assert.Equal("V7", mgr.GetVendorID(name));
             Assert.Equal(MembershipCreateStatus.DuplicateUserName, mgr.AddAspUserAccount(ua, ref message));
-            // Session 25: another account of an e-mail differing by an accent only was refused as the same (MariaDB's collation).
+            // Another account of an e-mail differing by an accent only is not refused as the same (MariaDB's collation).
             Assert.Equal(MembershipCreateStatus.Success, mgr.AddAspUserAccount(new QlmUserAccount { UserName = name + "b",
                 Password = ua.Password, Email = "ú" + ua.Email.Substring(1) }, ref message));
-            // Session 17: a new account of an upload is stored locked as sent (it was open), and the account downloaded
+            // A new account of an upload is stored locked as sent (it was open), and the account downloaded
             // (no security question in the data set) and uploaded back keeps its question (it was blanked).
             Assert.NotEqual(DBNull.Value, ServerDb.Scalar("SELECT LockoutEnd FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
             Assert.True(mgr.UpdateAspUserAccount(new QlmUserAccount { UserName = name, Email = ua.Email, VendorID = "V7" }, ref message), message);
             Assert.Equal("Q?", ServerDb.Scalar("SELECT SecurityQuestion FROM AspNetUsers WHERE UserName = @n", ("@n", name)));
-            // Session 32: of two accounts of one e-mail added at once (two uploads) one is refused (both were stored)
+            // Of two accounts of one e-mail added at once (two uploads) one is refused (both were stored)
             using var scope2 = factory.Services.CreateScope();
             var adds = await ServerDb.AtOnce("AspNetUsers", () => System.Threading.Tasks.Task.WhenAll(Array.ConvertAll(new[] { (mgr, "c"), (Manager(scope2.ServiceProvider), "d") },
                 m => System.Threading.Tasks.Task.Run(() => m.Item1.AddAspUserAccount(new QlmUserAccount { UserName = name + m.Item2, Password = ua.Password, Email = "o" + ua.Email }, ref message)))));
             Assert.Single(adds.Result, s => s == MembershipCreateStatus.Success);
-            // Session 32 (review): an account updated to an e-mail while another of it is added: one is refused (both were stored)
+            // An account updated to an e-mail while another of it is added: one is refused (both were stored)
             var stored = await ServerDb.AtOnce("AspNetUsers", () => System.Threading.Tasks.Task.WhenAll(
                 System.Threading.Tasks.Task.Run(() => mgr.UpdateAspUserAccount(new QlmUserAccount { UserName = name, Email = "p" + ua.Email }, ref message)),
                 System.Threading.Tasks.Task.Run(() => Manager(scope2.ServiceProvider).AddAspUserAccount(new QlmUserAccount { UserName = name + "e",
                     Password = ua.Password, Email = "p" + ua.Email }, ref message) == MembershipCreateStatus.Success)));
             Assert.Single(stored.Result, ok => ok);
-            // Session 34: an upload's account refused (renamed to another's e-mail) is not stored by the next account's add (it was)
+            // An upload's account refused (renamed to another's e-mail) is not stored by the next account's add (it was)
             string error = string.Empty;
             Assert.False(mgr.UpdateUserAccounts("<ArrayOfQlmUserAccount><QlmUserAccount UserName=\"" + name + "f\" PreviousUserName=\"" + name + "b\" Email=\"o" + ua.Email +
                 "\" /><QlmUserAccount UserName=\"" + name + "g\" Password=\"" + ua.Password + "\" Email=\"g" + ua.Email + "\" /></ArrayOfQlmUserAccount>", null, ref error));
             Assert.Null(ServerDb.Scalar("SELECT Email FROM AspNetUsers WHERE UserName = @n", ("@n", name + "f")));
-            // Session 34 (review): two uploads deleting one account at once: the refused delete does not stop its next add (it threw)
+            // Two uploads deleting one account at once: the refused delete does not stop its next add (it threw)
             await ServerDb.AtOnce("AspNetUsers", () => System.Threading.Tasks.Task.WhenAll(Array.ConvertAll(new[] { (mgr, "h"), (Manager(scope2.ServiceProvider), "i") },
                 m => System.Threading.Tasks.Task.Run(() => m.Item1.UpdateUserAccounts("<ArrayOfQlmUserAccount><QlmUserAccount UserName=\"" + name + "g\" AccountDeleted=\"true\" /><QlmUserAccount UserName=\"" +
                     name + m.Item2 + "\" Password=\"" + ua.Password + "\" Email=\"" + m.Item2 + ua.Email + "\" /></ArrayOfQlmUserAccount>", null, ref error)))));
             Assert.Equal(2L, ServerDb.Scalar("SELECT COUNT(*) FROM AspNetUsers WHERE UserName IN (@h, @i)", ("@h", name + "h"), ("@i", name + "i")));
-            // Session 42: an upload's new account sent without a password is refused, not thrown: the next account is added (it was lost)
+            // An upload's new account sent without a password is refused, not thrown: the next account is added (it was lost)
             Assert.False(mgr.UpdateUserAccounts("<ArrayOfQlmUserAccount><QlmUserAccount UserName=\"" + name + "j\" Email=\"j" + ua.Email + "\" /><QlmUserAccount UserName=\"" +
                 name + "k\" Password=\"" + ua.Password + "\" Email=\"k" + ua.Email + "\" /></ArrayOfQlmUserAccount>", null, ref error));
             Assert.Equal(1L, ServerDb.Scalar("SELECT COUNT(*) FROM AspNetUsers WHERE UserName = @n", ("@n", name + "k")));

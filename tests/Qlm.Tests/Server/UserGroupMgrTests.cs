@@ -28,10 +28,10 @@ namespace Qlm.Tests.Server
             group.UpdateNumberOfIssuedKeys(2, ELicenseModel.permanent);
             Assert.False(group.CanGenerateKeys(1, ELicenseModel.permanent, out _, out _, out _, out long issued, out _, out _, out _));
             Assert.Equal(2, issued);
-            // Session 33: a group whose ID differs by an accent only is another group (it was found as this one: collation)
+            // A group whose ID differs by an accent only is another group (it was found as this one: collation)
             Assert.Equal(1, mgr.DbAddUserGroup(new QlmUserGroup(context, id + "\u00E9", id + "\u00E9", -1, -1, 2, 0, string.Empty)));
             Assert.Null(mgr.DbFindAffiliate(id + "e"));
-            // Session 44: the agent's copy (the downloaded set through SaveToXml(file, set), then LoadFromXml) keeps the
+            // The agent's copy (the downloaded set through SaveToXml(file, set), then LoadFromXml) keeps the
             // group's maximum expiry date in the machine's culture (th-TH wrote 2573-06-01 for 2030-06-01)
             group.MaxExpiryDate = new DateTime(2030, 6, 1);
             mgr.DbUpdateUserGroup(group);

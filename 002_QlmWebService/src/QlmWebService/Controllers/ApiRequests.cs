@@ -1,4 +1,4 @@
-// Written for part 002 (issue 3, session 2): the request bodies of QlmApiController's routes that no file holds, written
+// Written for part 002: the request bodies of QlmApiController's routes that no file holds, written
 // from the routes' use of them. Each one whose fields the SOAP operation's request class (QlmWebService.Model.SOAP)
 // already holds under the same names takes them from it; the ReleaseKey forms hold the fields their routes read
 // (each adding to the one before, up to ReleaseKeyEx4's); _EmptyRequest is the body of the routes that read none.

@@ -1,4 +1,4 @@
-// Written for part 002 (issue 3, session 2): names the controllers use and no file holds, written from their use:
+// Written for part 002: names the controllers use and no file holds, written from their use:
 // the texts of the PayPal IPN controller's log (PayPalIpnRes: plain strings, the {0} where the log passes a value;
 // the two header prefixes are the request headers it leaves out of the logged form) and the two static fields that
 // WebServiceController's static constructor fills (klh: four hidden strings; kli: a lock object).

@@ -27,12 +27,12 @@ CREATE TABLE IF NOT EXISTS ApiUsageMonthly (
     UNIQUE KEY UX_ApiUsageMonthly_Key (Customer, Year, Month, Operation)
 );
 
--- Session 15: the customer, operation and path are the request's own path segments and path (ApiUsageContextResolver), as
--- long as a request line may be; a value too long for its column was refused, and the writer keeps a failed batch to save
--- again, so from that request on nothing was metered. TEXT (the unique key above becomes a hash); widened on a database
--- made before.
+-- The customer, operation and path are the request's own path segments and path (ApiUsageContextResolver), as long
+-- as a request line may be: a value too long for its column would be refused, and as the writer keeps a failed batch to
+-- save again, nothing after that request would be metered. TEXT (the unique key above becomes a hash); also widens the
+-- columns of an existing database.
 ALTER TABLE ApiUsageLog MODIFY Customer TEXT NULL, MODIFY Operation TEXT NULL, MODIFY RequestPath TEXT NULL;
 ALTER TABLE ApiUsageMonthly MODIFY Customer TEXT NOT NULL, MODIFY Operation TEXT NULL;
--- Session 27: the request's method likewise (any token; UPDATEREDIRECTREF, a registered one, has 17 characters, past
--- VARCHAR(16)); the first commit's model of the table sets no length (nvarchar(max) by EF Core's convention).
+-- The request's method likewise (any token; UPDATEREDIRECTREF, a registered one, has 17 characters, past
+-- VARCHAR(16)); the table's model sets no length (nvarchar(max) by EF Core's convention).
 ALTER TABLE ApiUsageLog MODIFY HttpMethod TEXT NULL;

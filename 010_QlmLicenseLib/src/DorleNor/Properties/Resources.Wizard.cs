@@ -1,4 +1,4 @@
-// Written (session 6): the wizard's resource entries (DorleNor.v10.QlmWizardControl and its pages); the resource file
+// Written for part 010: the wizard's resource entries (DorleNor.v10.QlmWizardControl and its pages); the resource file
 // they came from is missing and no file of the code base holds them. Texts are short, from their names; pictures are
 // blank bitmaps of the size the name gives (32x32 where it gives none, 90x60 for the logo).
 using System.Drawing;

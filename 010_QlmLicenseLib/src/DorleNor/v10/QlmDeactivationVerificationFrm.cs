@@ -1,4 +1,4 @@
-// Written (session 6): the dialog the wizard opens to deactivate by hand when the licence server cannot be reached
+// Written for part 010: the dialog the wizard opens to deactivate by hand when the licence server cannot be reached
 // (010 QlmWizardControl.6.cs, 012 QlmWizardControl.8.cs); no file of the code base holds it. It shows the computer
 // ID and the deactivation code to enter on the customer site's page, and opens that page. Plainest form.
 using System;

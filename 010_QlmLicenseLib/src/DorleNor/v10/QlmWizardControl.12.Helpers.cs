@@ -1,4 +1,4 @@
-// Written (session 6): the offline activation page's boxes under the names the wizard's pieces use (its computer ID
+// Written for part 010: the offline activation page's boxes under the names the wizard's pieces use (its computer ID
 // box and its computer key box); they stand nowhere else in the code base under these names.
 namespace DorleNor.v10
 {

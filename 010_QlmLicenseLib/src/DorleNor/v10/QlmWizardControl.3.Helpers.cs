@@ -1,4 +1,4 @@
-// Written (session 6): the wizard members that QlmWizardControl.3.cs (online activation, LoadKeys, the proxy settings)
+// Written for part 010: the wizard members that QlmWizardControl.3.cs (online activation, LoadKeys, the proxy settings)
 // calls and that stand nowhere in the code base under any name: the result colours and texts, the key formatting, the
 // reference-count look-ups and the library's IsMacOS test. Calls whose member stands under another name were pointed
 // at it in QlmWizardControl.3.cs instead (ComputerID -> GetComputerIdentifier, UserData -> QlmUserData, WebServiceUrl ->

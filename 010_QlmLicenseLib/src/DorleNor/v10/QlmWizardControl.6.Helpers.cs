@@ -1,4 +1,4 @@
-// Written (session 6): the one-line helpers that QlmWizardControl.6.cs (DeactivateLicense, SubmitLicenseRequest,
+// Written for part 010: the one-line helpers that QlmWizardControl.6.cs (DeactivateLicense, SubmitLicenseRequest,
 // IsDesignMode and the handler events) calls and that stand nowhere in the code base; each calls the library or
 // wizard member its name and call shape name (012's QlmWizardControl.8.cs, a repeat not built, makes the same
 // calls under plain names). TextResolver is shared with QlmWizardControl.16/.5/.Licensing.cs.

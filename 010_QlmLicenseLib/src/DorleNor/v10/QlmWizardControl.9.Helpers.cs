@@ -1,4 +1,4 @@
-// Written (session 6): the default pictures of the check-for-updates popup's Download and Install buttons
+// Written for part 010: the default pictures of the check-for-updates popup's Download and Install buttons
 // (QlmWizardControl.9.cs), which stand nowhere in the code base: blank 32x32 bitmaps (the size the properties name).
 using System.Drawing;
 

@@ -1,4 +1,4 @@
-// Written (session 6): the images that 010 QlmWizardControl.cs gives the wizard's fields and that stand nowhere in
+// Written for part 010: the images that 010 QlmWizardControl.cs gives the wizard's fields and that stand nowhere in
 // the code base (the control's resource file is missing): the pages' icons, drawn plainly (a round icon in the accent
 // colour, PlainIcon of wizardPageDeactivation.Helpers.cs), and no page background or banner image.
 using System.Drawing;

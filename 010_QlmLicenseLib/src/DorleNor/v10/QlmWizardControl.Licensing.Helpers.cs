@@ -1,4 +1,4 @@
-// Written (session 6): the helpers that the wizard's licensing piece (010 QlmWizardControl.Licensing.cs) calls first and
+// Written for part 010: the helpers that the wizard's licensing piece (010 QlmWizardControl.Licensing.cs) calls first and
 // that stand nowhere in the code base (those that stand are named at the call: the hardware readers of QlmHardware,
 // QlmLicense.GetBindingFromFeature, the wizard's SetPictureImage): string and flag tests over the licence status, the
 // Try/Buy Now button settings (QlmTryButtonVisibility, QlmBuyNowButtonVisibility), design time (012's copy of the

@@ -1,4 +1,4 @@
-// Written (session 6): the wizard's deactivation and floating-licence event arguments and its reference count,
+// Written for part 010: the wizard's deactivation and floating-licence event arguments and its reference count,
 // which no file declares; their fields are the ones the wizard sets (OnQlmDeactivate, OnQlmRegisterFloatingLicense:
 // the status there is a yes/no) and reads. Activation's arguments are QlmActivationControl.ActivateEventArgs.
 using System;

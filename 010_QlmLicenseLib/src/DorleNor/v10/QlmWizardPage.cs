@@ -1,4 +1,4 @@
-// Written (session 6): the base of the wizard's pages, which no file of the code base holds. Its members are the ones
+// Written for part 010: the base of the wizard's pages, which no file of the code base holds. Its members are the ones
 // the pages override and read: the owning wizard (wizardParent, ParentWizard), the finish-button action and texts.
 using System.Windows.Forms;
 

@@ -1,4 +1,4 @@
-// Written (session 6): what the bundle page (wizardPageBundle.cs) calls and that stands nowhere in the code base: the
+// Written for part 010: what the bundle page (wizardPageBundle.cs) calls and that stands nowhere in the code base: the
 // wizard's members it drives per product (SettingsFile, LoadSettings, ClearLicense, SetActivationKey, ComputerKey,
 // StoreKeys, ActivateLicense, SetWizardPages/RunWizard) and the theme it hands to the grid and the details dialog
 // (one-line forwards to the wizard's Qlm* colours and fonts), the message box and the details dialog's ApplyTheme.

@@ -1,4 +1,4 @@
-// Written (session 6): what the licence-agreement page (wizardPageEULA.cs) calls and that stands nowhere in the code
+// Written for part 010: what the licence-agreement page (wizardPageEULA.cs) calls and that stands nowhere in the code
 // base: the wizard's button causes (eCause), SetFinishButtonAppearance, HasActivationKey and the two page switches
 // its NextPage reads (ShowActivationKeyPage: the activation-method page's own setting; ShowComputerNamePage: the
 // privacy-policy page's, step three as on the welcome page), and the page's SetFinishButton(action), which records the

@@ -1,4 +1,4 @@
-// Written (session 6): the wizard members the floating-licence page (010 wizardPageFloatingLicense.cs, .ttf.cs) calls
+// Written for part 010: the wizard members the floating-licence page (010 wizardPageFloatingLicense.cs, .ttf.cs) calls
 // and that stand nowhere in the code base, and QlmConnectToDbFrm2.ApplySkin (the page's skin for the database dialog,
 // over wizardPopupForm.InitSettings). Names that stand under another name are pointed at it in the page's lines
 // (QlmFloatingLicenseFilename, canGoNext, ReadFloatingLicenseLocation, GuessFloatingDbType, DatabaseServer).

@@ -1,4 +1,4 @@
-// Written (session 6): the wizard members the online activation page (010 wizardPageOnlineActivation.cs) calls and
+// Written for part 010: the wizard members the online activation page (010 wizardPageOnlineActivation.cs) calls and
 // that stand nowhere in the code base, the page base's RefreshPage (also called by the welcome and bundle pages), and
 // the offline page's e-mail box the page copies an edited address to (no designer creates it).
 using System;

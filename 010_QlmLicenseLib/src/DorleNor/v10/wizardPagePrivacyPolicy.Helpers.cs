@@ -1,6 +1,6 @@
-// Written (session 6): what the privacy-policy page (wizardPagePrivacyPolicy.cs and its designer) calls and what stands
-// nowhere in the code base: its data (the wizard: the policy text, the step numbers), the finish-button text, the
-// wizard's consent members, Finish and flow texts, and the small helpers ControlUtils, WizardUtils, IconUtils,
+// Written for part 010: what the privacy-policy page (wizardPagePrivacyPolicy.cs and its designer) calls and what
+// stands nowhere in the code base: its data (the wizard: the policy text, the step numbers), the finish-button text,
+// the wizard's consent members, Finish and flow texts, and the small helpers ControlUtils, WizardUtils, IconUtils,
 // ModernStyleValidatorUtils, ImportExportOperations, ButtonSetupHandlers and WizardCardExtension. The "modes" the
 // page's NextPage tests are read as the wizard's page choices: configuration = the user registration page is shown,
 // import = the online activation page is shown, export = the offline one, re-import = online activation was picked.

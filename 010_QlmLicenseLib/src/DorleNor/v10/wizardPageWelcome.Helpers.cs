@@ -1,4 +1,4 @@
-// Written (session 6): what the welcome page (wizardPageWelcome.cs) calls and stands nowhere in the code base: its
+// Written for part 010: what the welcome page (wizardPageWelcome.cs) calls and stands nowhere in the code base: its
 // card layout and table-row removal, the update check (UpdateClient, one call on the licence engine), and the wizard's
 // members it reads: page lookup, the cancel button's text, the about box, and its settings, most of them the wizard's
 // own fields under the page's names (one-line forwards).

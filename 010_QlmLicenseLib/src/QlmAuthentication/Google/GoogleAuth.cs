@@ -1,4 +1,4 @@
-// Written (session 6, R3): the Google sign-in that the sign-in popup DorleNor.v10.QlmAuthenticationFrm calls
+// Written for part 010: the Google sign-in that the sign-in popup DorleNor.v10.QlmAuthenticationFrm calls
 // (GoogleAuth.Authorize, GoogleAuth.outputResult) and no file holds, written from its call: the OAuth 2.0 sign-in of an
 // installed application. The browser opens the authorization endpoint given, the answer comes back to a loopback address
 // of this machine, the code is exchanged at TokenEndpoint (settable, so a run points it at this machine) and the ID

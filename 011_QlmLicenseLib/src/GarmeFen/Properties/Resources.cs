@@ -1,4 +1,4 @@
-// Written for the build (issue 12): the four texts of the tray program's resources (GarmeFen.Properties.Resources)
+// Written for the build: the four texts of the tray program's resources (GarmeFen.Properties.Resources)
 // that SysTrayFrm formats and no part holds; the program's other texts are hidden strings (StringTable.Lookup).
 namespace GarmeFen.Properties
 {

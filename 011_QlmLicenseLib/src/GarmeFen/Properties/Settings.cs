@@ -1,4 +1,4 @@
-// Written for the build (issue 12): the tray program's user settings (GarmeFen.Properties.Settings), which SysTrayFrm
+// Written for the build: the tray program's user settings (GarmeFen.Properties.Settings), which SysTrayFrm
 // reads and saves and no part holds: one property per name it reads, with the type its use gives it. They are read
 // from the program's .config file (GarmeFen.dll.config, section userSettings/GarmeFen.Properties.Settings).
 using System.Configuration;

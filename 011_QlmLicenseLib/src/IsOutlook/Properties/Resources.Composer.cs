@@ -1,4 +1,4 @@
-// Written for the build (issue 12): the four images of the e-mail composer's ribbon (EmailForm.InitializeComponent)
+// Written for the build: the four images of the e-mail composer's ribbon (EmailForm.InitializeComponent)
 // that the resource class lacks. The first commit holds none of them (the class's resources are named by a hidden
 // string and not in the repository): each is blank, and the ribbon shows the items' captions.
 namespace IsOutlook.Properties

@@ -1,4 +1,4 @@
-// Written (session 6): ExceptionFormatter.Format, the name under which the wizard's pieces (010 QlmWizardControl*.cs)
+// Written for part 012: ExceptionFormatter.Format, the name under which the wizard's pieces (010 QlmWizardControl*.cs)
 // call the exception text that ExceptionFormatter.taw (QlmCheckForUpdatesFrm.Helpers.cs) gives; it stands nowhere else.
 using System;
 

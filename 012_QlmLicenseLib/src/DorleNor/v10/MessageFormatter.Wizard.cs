@@ -1,4 +1,4 @@
-// Written (session 6): MessageFormatter.Format, the format call the wizard's pieces make (QlmWizardControl.4/.5/.17.cs);
+// Written for part 012: MessageFormatter.Format, the format call the wizard's pieces make (QlmWizardControl.4/.5/.17.cs);
 // it stands nowhere in the code base (the built MessageFormatter, QlmCheckForUpdatesFrm.Helpers.cs, has one argument).
 namespace DorleNor.v10
 {

@@ -1,4 +1,4 @@
-// Written (session 6, R3): what the sign-in popup DorleNor.v10.QlmAuthenticationFrm (012's copy) names and no file
+// Written for part 012: what the sign-in popup DorleNor.v10.QlmAuthenticationFrm (012's copy) names and no file
 // holds under any name, written from its calls and comments.
 // - QlmCommon.ThemeColors: the designer's colours (system colours, as the other popups' colour providers give).
 // - QlmWizardForm.WebService: the licence server's authorization-code request (the library's

@@ -1,4 +1,4 @@
-// Written for the build (issue 13): the one-line helpers that the check-for-updates dialog (QlmCheckForUpdatesFrm.cs)
+// Written for the build: the one-line helpers that the check-for-updates dialog (QlmCheckForUpdatesFrm.cs)
 // calls and that no file of the code base holds; the popup dialogs' shared ones are in PopupDialogHelpers.cs. Each is
 // written from its calls: the designer setters set the member the designer writes at that place (Name, Location, Size,
 // Dock...), the others do what the lines around them and their comments say (the web client's download, the

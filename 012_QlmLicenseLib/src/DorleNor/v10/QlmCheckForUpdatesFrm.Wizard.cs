@@ -1,4 +1,4 @@
-// Written (session 6): the members of the check-for-updates dialog that the wizard's welcome page (010
+// Written for part 012: the members of the check-for-updates dialog that the wizard's welcome page (010
 // wizardPageWelcome.cs) sets and that stand nowhere in the code base: its animation and automatic-update switches and
 // its theme, handed on to the popup base's InitSettings and the dialog's own progress bar.
 using System.Drawing;

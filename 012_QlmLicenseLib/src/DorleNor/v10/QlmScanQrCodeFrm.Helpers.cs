@@ -1,4 +1,4 @@
-// Written (session 6): what part 012's QR code dialog (QlmScanQrCodeFrm.cs, .Designer.cs) names and no file holds:
+// Written for part 012: what part 012's QR code dialog (QlmScanQrCodeFrm.cs, .Designer.cs) names and no file holds:
 // its texts (CyreRen.Properties.Resources: the network tester program's resources hold none of them; short text from
 // each name, the URL parts as their names spell them), the code writer QrCode (over ZXing.Net), and its helpers.
 // Names that stand under another name are pointed at it in the dialog's lines (license.LicenseFilePath,

@@ -1,4 +1,4 @@
-// Written (session 6): what the activation-method page (012's wizardPageActivationMethod.cs) calls and what stands
+// Written for part 012: what the activation-method page (012's wizardPageActivationMethod.cs) calls and what stands
 // nowhere in the code base: its page template (the wizard's step numbers of the pages it goes on to, and the image
 // that may replace the designer's icon), the card layout, the pages' ShowPage, the wizard's page look-ups and
 // navigation (GetTemplatePage, IsPageValid, NextPage, FirstTime, the code-activation tests) and the library's button

@@ -1,4 +1,4 @@
-// Written (session 6): the one-line helpers the offline activation page (part 012's wizardPageOfflineActivation, built
+// Written for part 012: the one-line helpers the offline activation page (part 012's wizardPageOfflineActivation, built
 // with part 010's wizard) calls and that stand nowhere in the code base, written from their calls: each hands on to
 // the wizard member of part 010 that does the same (the page was written against part 012's wizard, whose members
 // part 010's wizard holds under other names: ProcessLicenseActivation, ActivateOffline, GetActivationText, the

@@ -1,4 +1,4 @@
-// Written (session 6): what the user registration page (wizardPageRegisterUser, 012's copy) calls and that stands
+// Written for part 012: what the user registration page (wizardPageRegisterUser, 012's copy) calls and that stands
 // nowhere in the code base: the wizard members it reads, its page members, the one-line helpers first called there
 // and its texts (CyreRen.Properties.Resources: the resource file is missing; texts short, from their names).
 using System;

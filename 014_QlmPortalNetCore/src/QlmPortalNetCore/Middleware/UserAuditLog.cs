@@ -1,4 +1,4 @@
-// Written (issue 15): the audit line SessionTokenValidationMiddleware writes for a user it sends back to the log-in
+// Written for part 014: the audit line SessionTokenValidationMiddleware writes for a user it sends back to the log-in
 // page (user.CreateLog(action, details)): the action and its details (as JSON) go to the portal's event log.
 using QlmServerHelper.Data;
 

@@ -1,4 +1,4 @@
-// Written (issue 15): members the portal's pieces read on its own services and no piece holds: the browser notice
+// Written for part 014: members the portal's pieces read on its own services and no piece holds: the browser notice
 // the page logs when it restores a layout, and the affiliate ID that stands for "no affiliate" (the default group,
 // which gets neither an affiliate nor a product clause in the licence filter).
 namespace QlmPortalNetCore.Services

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the texts and file names of QlmUIUtils that ScheduledTasksMgr reads from its
+// Written for the build: the texts and file names of QlmUIUtils that ScheduledTasksMgr reads from its
 // resources, which no part holds (plain strings; the placeholders follow each caller's arguments).
 namespace QlmUIUtils.Properties
 {

@@ -1,4 +1,4 @@
-// Written for the build (issue 16): the exception helper that BigIntegerCodec (and 015's EvmeVia copies) call and
+// Written for the build: the exception helper that BigIntegerCodec (and 015's EvmeVia copies) call and
 // that no part holds: CreateArgumentNull makes the ArgumentNullException for the argument it names.
 using System;
 

@@ -1,4 +1,4 @@
-// Written (issue 15): the type-inference helpers that the Razor compiler generates for QlmActivateControl's markup
+// Written for part 014: the type-inference helpers that the Razor compiler generates for QlmActivateControl's markup
 // (namespace __Blazor.<component>) and that the decompiled BuildRenderTree calls: each opens the editor and sets the
 // parameters the markup gives, in the order the call passes them.
 using System.Linq.Expressions;

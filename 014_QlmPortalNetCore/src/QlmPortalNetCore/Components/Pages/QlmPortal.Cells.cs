@@ -1,4 +1,4 @@
-// Written (issue 15): the small holders that the page's render code creates per cell, row, menu item or chart
+// Written for part 014: the small holders that the page's render code creates per cell, row, menu item or chart
 // tooltip (no piece holds them). Each keeps the fields its creator sets and renders, or runs, what the creator
 // hands it to: a link that opens the record, a radio that selects the row, the tooltip's argument and value.
 using System.Data;

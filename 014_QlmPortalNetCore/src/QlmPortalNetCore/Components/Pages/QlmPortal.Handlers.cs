@@ -1,8 +1,8 @@
-// Written (issue 15): the members that the pieces of QlmPortal call on the page and that no piece holds, written
+// Written for part 014: the members that the pieces of QlmPortal call on the page and that no piece holds, written
 // from their callers. Each handler does what its caller asks of it with the page's own members: the popups'
 // IsVisibleChanged handlers set the flag they render from, the child controls' result callbacks show the
 // success/error popup and reload the data, layouts are kept in the browser's localStorage (as the page keeps its
-// theme there; the licence detail rows' layout in the user's profile, session 9), and the data loads go through
+// theme there; the licence detail rows' layout in the user's profile), and the data loads go through
 // LicenseInfoService/CustomerService as the page's own loads do.
 using System.Data;
 using DevExpress.Blazor;

@@ -1,4 +1,4 @@
-// Written (issue 15): the steps of QlmPortal.GetSystemInfoAsync (Home.razor.cs) that no piece holds: the settings check reloads the first
+// Written for part 014: the steps of QlmPortal.GetSystemInfoAsync (Home.razor.cs) that no piece holds: the settings check reloads the first
 // chart; the record and user steps redraw the page with what was loaded.
 namespace QlmPortalNetCore.Components.Pages
 {

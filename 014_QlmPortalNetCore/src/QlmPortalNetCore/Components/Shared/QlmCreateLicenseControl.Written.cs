@@ -1,4 +1,4 @@
-// Written (issue 15): the members of the licence-creation control that its pieces call and no piece holds, from
+// Written for part 014: the members of the licence-creation control that its pieces call and no piece holds, from
 // their callers. The keys are made by the licence server (QlmLicense.CreateActivationKeyWithExpiryDateEx9 at the
 // portal's webServiceUrl, for the product, licence model and user group chosen in the form); the other handlers call the control's own pieces.
 using System.Text.RegularExpressions;
@@ -168,7 +168,7 @@ namespace QlmPortalNetCore.Components.Shared
     using DevExpress.Blazor;
     using Microsoft.AspNetCore.Components.Rendering;
 
-    /// <summary>The per-feature and per-cell holders of the properties grid (written, issue 15).</summary>
+    /// <summary>The per-feature and per-cell holders of the properties grid (written).</summary>
     public partial class QlmCreateLicenseControl
     {
         private sealed class FeatureCheckboxContext

@@ -1,4 +1,4 @@
-// Written (issue 15): the members of the licence editor that its pieces call and no piece holds, from their
+// Written for part 014: the members of the licence editor that its pieces call and no piece holds, from their
 // callers: the key names of its keyboard handler, the footer's Update and Cancel (the form's own save and close,
 // as its Ctrl+Enter and Escape), the form's loads (through the control's own loads), the feature row and the Value
 // column's cells.

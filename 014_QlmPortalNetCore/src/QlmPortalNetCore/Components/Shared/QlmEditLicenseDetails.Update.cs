@@ -1,4 +1,4 @@
-// Written (issue 15): the update that QlmEditLicenseDetails.HandleUpdateLicenseDetails calls and no piece holds:
+// Written for part 014: the update that QlmEditLicenseDetails.HandleUpdateLicenseDetails calls and no piece holds:
 // the activation's user data is written to the licence server's activation log for the key and computer.
 using Microsoft.AspNetCore.Components;
 

@@ -1,4 +1,4 @@
-// Written (issue 15): the change line of QlmEditOrganizationControl's audit text (UpdateOrganizationDescription):
+// Written for part 014: the change line of QlmEditOrganizationControl's audit text (UpdateOrganizationDescription):
 // one "field: old -> new" line for each field whose value changes.
 using System.Text;
 using Microsoft.AspNetCore.Components;

@@ -1,4 +1,4 @@
-// Written (issue 15): the members of the mail component that its pieces call and no piece holds, from their
+// Written for part 014: the members of the mail component that its pieces call and no piece holds, from their
 // callers: the template column, the component's own handlers (each calls the piece that does the work), the
 // images inlined into the mail (downloaded and put in as data URIs), and the combo box the decompiled markup builds
 // through a builder helper.

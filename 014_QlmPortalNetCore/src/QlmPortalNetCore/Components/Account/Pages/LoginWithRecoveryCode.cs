@@ -1,4 +1,4 @@
-// Written (session 9): the page of LoginWith2fa's "log in with a recovery code" link (it names
+// Written for part 014: the page of LoginWith2fa's "log in with a recovery code" link (it names
 // "Account/LoginWithRecoveryCode?ReturnUrl=..." and no part holds it), in the form of LoginWith2fa: the user of the
 // two-factor step signs in with one of the recovery codes that /Account/Manage/GenerateRecoveryCodes makes, and then
 // gets the session token and redirect that LoginWith2fa gives after its own sign-in.

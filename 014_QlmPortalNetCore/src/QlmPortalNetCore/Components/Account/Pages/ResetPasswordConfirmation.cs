@@ -1,4 +1,4 @@
-// Written (issue 15): the page a successful password reset goes to (ResetPassword names "Account/ResetPasswordConfirmation"
+// Written for part 014: the page a successful password reset goes to (ResetPassword names "Account/ResetPasswordConfirmation"
 // and no part holds it), in the form of its neighbour ForgotPasswordConfirmation.
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -1,4 +1,4 @@
-// Written (issue 15): the component that GenerateRecoveryCodes shows after new recovery codes are made (the
+// Written for part 014: the component that GenerateRecoveryCodes shows after new recovery codes are made (the
 // Identity pages' ShowRecoveryCodes, which no part holds): the status message, then the codes, one per line.
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

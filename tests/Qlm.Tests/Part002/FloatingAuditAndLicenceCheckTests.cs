@@ -1,4 +1,4 @@
-// Written (session 9, issue 3): jobs 7, 11 and 13 of the licence server through the library's own calls (REST address)
+// Written for part 002: jobs 7, 11 and 13 of the licence server through the library's own calls (REST address)
 // and the host's routes: floating location and offline check-out stored, an audit entry stored, and the server's own
 // licence check refusing from the state the server starts in (no licence key in its DbInfo row).
 using System;
@@ -11,7 +11,7 @@ using Xunit;
 namespace Qlm.Tests.Part002
 {
     [Collection("ZallaTraEngine")]
-    public class Session9JobsTests
+    public class FloatingAuditAndLicenceCheckTests
     {
         // Job 7: the library's SetFloatingLicenseLocation and CheckOutForOfflineUsage store the location and the offline
         // expiry on the key's row, and the server's GetFloatingLicenseLocation reads the location back. For a key the
@@ -39,12 +39,12 @@ namespace Qlm.Tests.Part002
                 Assert.Contains(">HKBand<", location);
                 Assert.True(license.CheckOutForOfflineUsage(url, key, "PC-S9", until, out string checkedOut), checkedOut);
                 Assert.Equal(until, ServerDb.Scalar("SELECT OfflineExpiryDate FROM LicenseKeys WHERE ActivationKey=@k", ("@k", key)));
-                // Session 25: a key of two seats keeps it on the computer's activation-log row
+                // A key of two seats keeps it on the computer's activation-log row
                 ServerDb.Scalar("INSERT INTO LicenseKeys (ActivationKey, NumLicenses) VALUES (@k, 2); " +
                     "INSERT INTO ActivationLog (ActivationKey, ComputerID) VALUES (@k, 'PC-S9'), (@k, 'PC-S8')", ("@k", key + "M"));
                 Assert.True(license.CheckOutForOfflineUsage(url, key + "M", "PC-S9", until, out checkedOut), checkedOut);
                 Assert.Equal(until, ServerDb.Scalar("SELECT OfflineExpiryDate FROM ActivationLog WHERE ActivationKey=@k AND ComputerID='PC-S9'", ("@k", key + "M")));
-                // Session 26: and only on that computer's row
+                // and only on that computer's row
                 Assert.Equal(DBNull.Value, ServerDb.Scalar("SELECT OfflineExpiryDate FROM ActivationLog WHERE ActivationKey=@k AND ComputerID='PC-S8'", ("@k", key + "M")));
 
                 Assert.False(license.SetFloatingLicenseLocation(url, key + "X", "HKBand", out _));
@@ -78,7 +78,7 @@ namespace Qlm.Tests.Part002
                 Assert.Contains("<result>OK</result>", reply);
                 Assert.Equal("4242|keys exported|admin", ServerDb.Scalar(
                     "SELECT CONCAT_WS('|', EventID, EventDescription, EventOwner) FROM AuditTrail WHERE EventCategory=@c", ("@c", category)));
-                // Session 27: a description over 64 KB is stored (the first commit's adapter takes it unbounded; before, refused)
+                // A description over 64 KB is stored (the first commit's adapter takes it unbounded)
                 Assert.Contains("<result>OK</result>", QlmLicenseWebServiceExtensions.LogToAuditTrail(license, url, category, new string('d', 70000), "admin", 4243));
             }
             finally
