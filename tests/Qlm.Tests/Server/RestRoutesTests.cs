@@ -136,10 +136,10 @@ namespace Qlm.Tests.Server
             // and a key whose Disabled is NULL (not revoked) is answered (it threw: the next, revoked)
             ServerDb.Scalar("UPDATE LicenseKeys SET Disabled = IF(ActivationKey = @k, NULL, 1) WHERE UserData1 = @u", ("@k", disabled), ("@u", "ud" + product));
             Assert.Contains("<result>" + disabled + "</result>", await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "\"}"));
-            // User data differing by an accent only found that key (collation)
+            // User data differing by an accent only does not find that key (collation)
             ServerDb.Scalar("UPDATE LicenseKeys SET UserData1 = @v WHERE UserData1 = @u", ("@v", "ud" + product + "\u00E9"), ("@u", "ud" + product));
             Assert.DoesNotContain("<result>", await Post(client, "GetActivationKeyFromUserData", "{\"eUserData\":\"ud" + product + "e\"}"));
-            // nor did an order differing by an accent only (its key was answered, collation)
+            // nor does an order differing by an accent only (no key answered, collation)
             await Post(client, "IssueActivationKeyEx", IssueJson(product).Replace("\"quantity\":1", "\"orderID\":\"ORD" + product + "\u00E9\""));
             Assert.Empty(XDocument.Parse(await Post(client, "GetActivationKeyFromOrder", "{\"eOrder\":\"ORD" + product + "e\"}")).Root.Value.Trim());
             // A key the store refuses (an order ID over its column) answers a document with the error (not an unclosed one)
