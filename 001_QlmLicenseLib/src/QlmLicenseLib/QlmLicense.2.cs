@@ -420,7 +420,7 @@ namespace QlmLicenseLib
         }
 
         /// <summary>
-        /// The Process object is not disposed. With bWait, the call blocks until the child exits.
+        /// The Process object is disposed before returning. With bWait, the call blocks until the child exits.
         /// </summary>
         private int StartProcess(string filename, string args, bool bWait, bool elevateProcessPrivileges, string workingDirectory)
         {
@@ -447,8 +447,9 @@ namespace QlmLicenseLib
                 startInfo.Verb = "open";
             }
 
-            Process process = new Process();
-            process.StartInfo = startInfo;
+            using (Process process = new Process())
+            {
+                process.StartInfo = startInfo;
 
                 process.Start();
                 if (bWait)
@@ -456,6 +457,7 @@ namespace QlmLicenseLib
                     process.WaitForExit();
                     return process.ExitCode;
                 }
+            }
             return -1;
         }
 
