@@ -199,6 +199,7 @@ namespace QlmLicenseLib
 			catch (System.Net.WebException e)
 			{
 				errorMessage += String.Format(Resources.exception + e.Message);
+				bRetVal = false;
 			}
 			catch (System.AggregateException aggregateEx)
 			{
@@ -323,8 +324,8 @@ namespace QlmLicenseLib
 					ILicenseInfo lqi = new LicenseInfo();
 					if (ParseResults(response, ref lqi, ref errorMessage))
 					{
-						// True as soon as any page parses, even if a later page fails or throws,
-						// in which case the pages already merged may be lost.
+						// True as soon as any page parses, even if a later page fails. An
+						// exception on a later page resets it to false.
 						bRetVal = true;
 						DataSet batchedDataSet = QlmXmlUtils.LoadDataSetFromXml(dataSet);
 
@@ -401,6 +402,8 @@ namespace QlmLicenseLib
 			catch (Exception e)
 			{
 				LogEvent(1, 615, THIS_MODULE, e.Message);
+				errorMessage += e.Message;
+				bRetVal = false;
 			}
 
 			return bRetVal;
@@ -458,9 +461,11 @@ namespace QlmLicenseLib
 			}
 			else
 			{
-				StreamReader sr = new StreamReader(dataSetFile, Encoding.UTF8);
-				var xml = sr.ReadToEnd();
-				dataSetInBytes = CompressStringToBytes(xml);
+				using (StreamReader sr = new StreamReader(dataSetFile, Encoding.UTF8))
+				{
+					var xml = sr.ReadToEnd();
+					dataSetInBytes = CompressStringToBytes(xml);
+				}
 			}
 
 			try
@@ -514,7 +519,10 @@ namespace QlmLicenseLib
 					sResult = mlResponse.dataSet;
 				}
 			}
-			catch (System.Net.WebException) { }
+			catch (System.Net.WebException e)
+			{
+				LogEvent(1, 585, THIS_MODULE, String.Format("GetCustomerEmails - Error: {0}", e.Message));
+			}
 
 			// Parsing runs even after a swallowed WebException, in which case sResult is still
 			// empty.

@@ -728,6 +728,7 @@ namespace QlmLicenseLib
 			catch (WebException ex)
 			{
 				errorMessage += string.Format(Resources.connexError + ex.Message);
+				res = false;
 			}
 			catch (AggregateException ae)
 			{
@@ -891,6 +892,8 @@ namespace QlmLicenseLib
 			catch (Exception ex)
 			{
 				LogEvent(1, 615, THIS_MODULE, ex.Message);
+				errorMessage += ex.Message;
+				result = false;
 			}
 			
 			return result;
@@ -991,9 +994,11 @@ namespace QlmLicenseLib
 			}
 			else
 			{
-				StreamReader sr = new StreamReader(dataSetFile, Encoding.UTF8);
-				string strDataSet = sr.ReadToEnd();
-				compressedDataSet = CompressString(strDataSet);
+				using (StreamReader sr = new StreamReader(dataSetFile, Encoding.UTF8))
+				{
+					string strDataSet = sr.ReadToEnd();
+					compressedDataSet = CompressString(strDataSet);
+				}
 			}
 
 			try

@@ -58,8 +58,9 @@ namespace QlmLicenseLib
                     responseText = response1.result;
                 }
             }
-            catch (System.Net.WebException)
+            catch (System.Net.WebException ex)
             {
+                LogEvent(1, 585, THIS_MODULE, string.Format("GetCustomerEmails - Error: {0}", ex.Message));
             }
 
             // The DataSet is built from response, the out-parameter of the call, and not from
