@@ -274,6 +274,7 @@ namespace QlmLicenseLib
         {
             this.name = fi.Name;
             this.dbtype = fi.DbType;
+            this.value = fi.Value;
         }
         public override string ToString()
         {
