@@ -150,9 +150,9 @@ namespace Brilanor
                 string date = DateTime.UtcNow.ToString("yyyyMMddHHmmss");
 
                 // Concatenate according to 2Checkout format: "length(IPN_PID)" + "IPN_PID" + "length(IPN_PNAME)" + "IPN_PNAME" + "length(IPN_DATE)" + "IPN_DATE" + "length(DATE)" + "DATE"
-                string concatenatedParams = iPN_PID.Length.ToString() + iPN_PID +
-                                      iPN_PNAME.Length.ToString() + iPN_PNAME +
-                                      iPN_DATE.Length.ToString() + iPN_DATE +
+                string concatenatedParams = Encoding.UTF8.GetByteCount(iPN_PID).ToString() + iPN_PID +
+                                      Encoding.UTF8.GetByteCount(iPN_PNAME).ToString() + iPN_PNAME +
+                                      Encoding.UTF8.GetByteCount(iPN_DATE).ToString() + iPN_DATE +
                                       date.Length.ToString() + date;
 
                 // Generate HMAC-SHA256 hash
@@ -216,10 +216,9 @@ namespace Brilanor
                             }
                             else
                             {
-                                // The length counts UTF-16 chars, not UTF-8 bytes, so a value with
-                                // non-ASCII letters gets a prefix that is smaller than its byte
-                                // count.
-                                concatenatedParamsBuilder.Append(value.Length);
+                                // The length counts UTF-8 bytes, not UTF-16 chars, so a value with
+                                // non-ASCII letters gets a prefix equal to its byte count.
+                                concatenatedParamsBuilder.Append(Encoding.UTF8.GetByteCount(value));
                                 concatenatedParamsBuilder.Append(value);
                             }
                         }
@@ -604,13 +603,14 @@ namespace Brilanor
                         if (parts.Length > 1)
                         {
                             ds.AddEvent(StringTable.GetResourceString(7999), 20, 4, DateTime.Now, StringTable.GetResourceString(7980), string.Empty, string.Format(StringTable.GetResourceString(3786), parts[1]));
-                            // If this parse fails, TryParse sets quantity to 0, and that 0 is the
-                            // fallback value for the steps below.
+                            // If this parse fails, quantity is set back to -1, so the steps below
+                            // still treat it as unresolved.
                             if (int.TryParse(parts[1], out quantity))
                             {
                                 ds.AddEvent(StringTable.GetResourceString(7999), 25, 4, DateTime.Now, StringTable.GetResourceString(7980), string.Empty, string.Format(StringTable.GetResourceString(3748), quantity));
                                 return quantity;
                             }
+                            quantity = -1;
                             ds.AddEvent(StringTable.GetResourceString(7999), 30, 4, DateTime.Now, StringTable.GetResourceString(7980), string.Empty, string.Format(StringTable.GetResourceString(7877), prodCode));
                         }
                     }
@@ -800,7 +800,7 @@ namespace Brilanor
         /// <summary>
         /// Turns one verified order into actions. The order is: status check, duplicate check,
         /// customer record, then one action per product line. The signed acknowledgement is written
-        /// last.
+        /// last, or before an early return.
         /// </summary>
         private void HandleNewImprintProducts(NameValueCollection nvc, QlmLicense qlmLicense, List<WebHookAction> actions, StringBuilder sbError, StringBuilder sbLog)
         {
@@ -812,6 +812,10 @@ namespace Brilanor
                 || (orderStatus.ToLower() != StringTable.GetResourceString(105203) && orderStatus.ToLower() != StringTable.GetResourceString(105174)))
             {
                 sbError.AppendFormat(StringTable.GetResourceString(105155) + orderStatus);
+                if (null != qlmContext.HttpContext)
+                {
+                    HttpContextWrite(GenerateSigResponse(qlmContext.HttpContext.Request, nvc, ProviderSharedKey));
+                }
                 return;
             }
 
@@ -822,6 +826,10 @@ namespace Brilanor
             if (isDuplicate)
             {
                 sbError.AppendFormat(StringTable.GetResourceString(104804) + orderNumber + StringTable.GetResourceString(104459) + duplicateLogInfo);
+                if (null != qlmContext.HttpContext)
+                {
+                    HttpContextWrite(GenerateSigResponse(qlmContext.HttpContext.Request, nvc, ProviderSharedKey));
+                }
                 return;
             }
 
@@ -1100,10 +1108,10 @@ namespace Brilanor
                 string firstParam = nvc[StringTable.GetResourceString(69754)];
                 string secretKey = ProviderSharedKey;
                 string secondParam = nvc[StringTable.GetResourceString(69719)];
-                // The amount is the sum from ComputeOrderAmount, formatted with the current
+                // The amount is the sum from ComputeOrderAmount, formatted with the invariant
                 // culture by ToString().
                 decimal orderAmount = ComputeOrderAmount(nvc);
-                string amount = orderAmount.ToString();
+                string amount = orderAmount.ToString(CultureInfo.InvariantCulture);
                 if (string.IsNullOrEmpty(amount))
                 {
                     amount = nvc[StringTable.GetResourceString(71598)];

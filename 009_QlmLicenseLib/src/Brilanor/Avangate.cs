@@ -247,10 +247,10 @@ namespace Brilanor
                 // appears both in the signed source and in the date attribute, so the receiver can
                 // rebuild the source.
                 string responseDate = DateTime.UtcNow.ToString("yyyyMMddHHmmss");
-                // Each field is prefixed by its length. For example, product ID "12", name "Pro",
+                // Each field is prefixed by its length in UTF-8 bytes. For example, product ID "12", name "Pro",
                 // an IPN_DATE of 14 characters and the response date give "212" + "3Pro" + "14<ipn
                 // date>" + "14<response date>". The field order is fixed by the receiving side.
-                string source = productID.Length.ToString() + productID + productName.Length.ToString() + productName + ipnDate.Length.ToString() + ipnDate + responseDate.Length.ToString() + responseDate;
+                string source = Encoding.UTF8.GetByteCount(productID).ToString() + productID + Encoding.UTF8.GetByteCount(productName).ToString() + productName + Encoding.UTF8.GetByteCount(ipnDate).ToString() + ipnDate + responseDate.Length.ToString() + responseDate;
                 string signature;
                 using (var hmacSha256 = new HMACSHA256(Encoding.UTF8.GetBytes(secretKey)))
                 {
@@ -301,9 +301,9 @@ namespace Brilanor
                         }
                         else
                         {
-                            // Length is the UTF-16 character count of the decoded value. Decoding
+                            // Length is the UTF-8 byte count of the decoded value. Decoding
                             // happens in ParseQueryStringPreservingOrder, before this point.
-                            dataParts.Append(value.Length);
+                            dataParts.Append(Encoding.UTF8.GetByteCount(value));
                             dataParts.Append(value);
                         }
                     }
@@ -743,8 +743,8 @@ namespace Brilanor
                         if (ps.Length > 1)
                         {
                             taEventLog.AddEvent("2Checkout", (int?)20, (short?)4, (DateTime?)System.DateTime.UtcNow, "Quantity", string.Empty, $"Found value={ps[1]}");
-                            // TryParse writes 0 into quantity on failure. The fallback below then
-                            // starts from that 0, not from -1.
+                            // TryParse writes 0 into quantity on failure, so it is set back to
+                            // -1 and the fallback below starts from -1.
                             if (int.TryParse(ps[1], out quantity))
                             {
                                 taEventLog.AddEvent("2Checkout", (int?)25, (short?)4, (DateTime?)System.DateTime.UtcNow, "Quantity", string.Empty, $"Setting quantity to {quantity}");
@@ -752,6 +752,7 @@ namespace Brilanor
                             }
                             else
                             {
+                                quantity = -1;
                                 taEventLog.AddEvent("2Checkout", (int?)30, (short?)4, (DateTime?)System.DateTime.UtcNow, "Quantity", string.Empty, $"Found PID={pid}");
                             }
                         }
@@ -1061,6 +1062,8 @@ namespace Brilanor
             if (string.IsNullOrEmpty(orderStatus) || (orderStatus.ToLowerInvariant() != "complete" && orderStatus.ToLowerInvariant() != "payment_authorized"))
             {
                 messages.AppendFormat("The order is not complete yet. OrderStatus: " + orderStatus);
+                if (qlmContext.HttpContext != null)
+                    HttpContextWrite(GenerateSigResponse(qlmContext.HttpContext.Request, nvc, ProviderSharedKey));
                 return;
             }
             string orderNumber = nvc["REFNO"];
@@ -1070,6 +1073,8 @@ namespace Brilanor
             if (CheckIfDuplicateOrder(qlmLicense, orderNumber, out licenseKey))
             {
                 messages.AppendFormat("Order " + orderNumber + " exists already. This could be a duplicate request. Error: " + licenseKey);
+                if (qlmContext.HttpContext != null)
+                    HttpContextWrite(GenerateSigResponse(qlmContext.HttpContext.Request, nvc, ProviderSharedKey));
                 return;
             }
             else

@@ -71,6 +71,13 @@ namespace Qlm.Tests.Part002
                 .WebHookHandler(ipn, null, out _, out _).Find(a => a.name == "GetActivationKey")?.nvc["quantity"]; }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             Assert.Equal("1", reply);
+            // An order whose product name has a letter outside ASCII (Café), signed with each value's length in UTF-8
+            // bytes, gives its key request (the length was counted in characters, and the order was refused)
+            ipn = "REFNO=R3&ORDERSTATUS=COMPLETE&IPN_DATE=1&IPN_PID[]=1&IPN_PNAME[]=Café&IPN_QTY[]=1&IPN_LICENSE_TYPE[]=R&IPN_LICENSE_REF[]=L&IPN_LICENSE_EXP[]=2030-06-01 00:00:00";
+            ipn += "&SIGNATURE_SHA2_256=" + Convert.ToHexString(System.Security.Cryptography.HMACSHA256.HashData("k"u8.ToArray(), System.Text.Encoding.UTF8.GetBytes(
+                string.Concat(System.Linq.Enumerable.Select(ipn.Split('&'), f => System.Text.Encoding.UTF8.GetByteCount(f.Split('=')[1]) + f.Split('=')[1]))))).ToLowerInvariant();
+            Assert.Contains(new Brilanor.Avangate(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString)) { ProviderSharedKey = "k" }
+                .WebHookHandler(ipn, null, out _, out _), a => a.name == "GetActivationKey");
             // A cart of two whose first item has no licence fields (empty type, reference and end, one entry per
             // item) gives each key its own end (the lists dropped their empty entries: the first took the second's)
             ipn = "REFNO=R2&ORDERSTATUS=COMPLETE&IPN_DATE=1&IPN_PID[]=1&IPN_PID[]=2&IPN_PNAME[]=P&IPN_PNAME[]=Q&IPN_QTY[]=1&IPN_QTY[]=1&IPN_LICENSE_TYPE[]=" +
