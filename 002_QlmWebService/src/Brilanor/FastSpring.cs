@@ -254,6 +254,7 @@ namespace Brilanor
             }
             catch (Exception ex)
             {
+                validRequest = false;
                 sbError.AppendLine(ExceptionFormatter.GetExceptionText(ex));
                 sbError.AppendLine();
             }
@@ -325,6 +326,8 @@ namespace Brilanor
             // validate
             if (!ValidateWebhookRequest(json, sbError, sbLog))
             {
+                errorMessage = sbError.ToString();
+                logMessage = sbLog.ToString();
                 return null;
             }
 
@@ -791,14 +794,14 @@ namespace Brilanor
         {
             get
             {
-                quantity = RawQuantity;
+                var result = RawQuantity;
 
-                if (quantity == -1)
+                if (result == -1)
                 {
-                    quantity = 1;
+                    result = 1;
                 }
 
-                return quantity;
+                return result;
             }
         }
 

@@ -253,6 +253,7 @@ namespace Brilanor
             }
             catch (Exception ex)
             {
+                passedValidation = false;
                 sbError.Append(ex.Message);
                 sbError.AppendLine();
             }
@@ -320,6 +321,8 @@ namespace Brilanor
             StringBuilder sbLog = new StringBuilder();
             if (!ValidateWebhookRequest(json, sbError, sbLog))
             {
+                errorMessage = sbError.ToString();
+                logMessage = sbLog.ToString();
                 return null;
             }
             
@@ -746,13 +749,13 @@ namespace Brilanor
         {
             get
             {
-                quantity = RawQuantity;
-                if (quantity == -1)
+                int result = RawQuantity;
+                if (result == -1)
                 {
-                    quantity = 1;
+                    result = 1;
                 }
 
-                return quantity;
+                return result;
             }
         }
 
