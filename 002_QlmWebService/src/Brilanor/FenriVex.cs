@@ -139,9 +139,9 @@ namespace Brilanor
                     if (ja != null)
                     {
                         Dictionary<string, object> ejo = ja[0].ToObject<Dictionary<string, object>>();
-                        mkey = ejo["realmId"].ToString();
+                        mkey = ejo["name"].ToString();
 
-                        fkey = ejo["name"].ToString();
+                        fkey = ejo["realmId"].ToString();
 
                         sbLog.AppendFormat("Key: {0}, {1}", fkey, mkey);
                         sbLog.AppendLine();
@@ -190,7 +190,7 @@ namespace Brilanor
                                     sbLog.AppendLine();
                                 }
 
-                                if (!String.IsNullOrEmpty(ostat) && String.Compare(oedat, "INSERT") == 0)
+                                if (!String.IsNullOrEmpty(ostat) && String.Compare(ologi, "INSERT") == 0)
                                 {
                                     sbLog.Append("Queueing status change.");
                                     sbLog.AppendLine();
@@ -202,7 +202,7 @@ namespace Brilanor
                                     sbLog.AppendLine();
                                     oDEE["qbo_id"] = fkey;
                                     oDEE["type"] = obid;
-                                    oDEE["timestamp"] = ostat;
+                                    oDEE["timestamp"] = oedat;
                                     oSEE.nvc = oDEE;
                                     oSEE.sendMail = false;
                                     wai.Add(oSEE);
@@ -242,8 +242,9 @@ namespace Brilanor
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                sbError.Append($"WebHookHandler: found errors {ExceptionFormatter.GetExceptionText(ex)}");
             }
             finally
             {

@@ -278,8 +278,9 @@ namespace Brilanor
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                errMsg.AppendFormat("Exception in FenriVex WebHookHandler: {0}", ex.Message);
             }
             finally
             {
