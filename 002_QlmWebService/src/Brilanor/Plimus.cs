@@ -180,12 +180,14 @@ namespace Brilanor
 					if (m_context != null)
 					{
 						string first = RequestQueryString(m_context.Request, @"FirstName");
+						string last = RequestQueryString(m_context.Request, @"LastName");
 						if (string.IsNullOrEmpty(first))
 						{
-							string last = RequestQueryString(m_context.Request, @"LastName");
 							string full = RequestQueryString(m_context.Request, @"FullName");
-							first = last + @" " + full;
+							first = full;
 						}
+						else if (!string.IsNullOrEmpty(last))
+							first = first + @" " + last;
 						return first;
 					}
 				}
