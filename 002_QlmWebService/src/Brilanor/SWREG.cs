@@ -31,8 +31,6 @@ namespace Brilanor
     }
     public override void WriteKeyStart(int nProductID, int nMajorVersion, int nMinorVersion)
     {
-      if (m_context != null)
-        WriteTheResponse("[JSON start 7493 Q.U.I.C.K. L.I.C.E.N.S.E. M.A.N.A.G.E.R. stop JSON]");
     }
     /// <summary>
     /// Keys are joined with CRLF; nothing is written to the response until WriteKeyEnd.
