@@ -234,14 +234,14 @@ namespace Brilanor
                 namespaceMgrsObject.AddNamespace("sf", "urn:sobject.enterprise.soap.sforce.com");
 
                 // Assumes the outbound message node exists and has a child; if the selection finds
-                // nothing, message is null and the resulting exception is swallowed by the catch
-                // below, so the caller gets an empty action list with whatever log text was
-                // gathered so far.
+                // nothing, message is null and the resulting exception is caught below and
+                // reported through errorMessage, and the caller gets an empty action list with
+                // whatever log text was gathered so far.
                 XmlNode notification = message.FirstChild[StringResourceLookup.GetResourceString(68707)];
                 if (notification != null)
                 {
                     // If the notification lacks this child, sfMessage is null and the next
-                    // SelectSingleNode throws, which ends in the same swallowed-exception path.
+                    // SelectSingleNode throws, which ends in the same reported-exception path.
                     XmlElement sfMessage = notification[StringResourceLookup.GetResourceString(68859)];
 
                     XmlNode id = sfMessage.SelectSingleNode("sf:Id", namespaceMgrsObject);
@@ -289,8 +289,9 @@ namespace Brilanor
                 // they stand now, before any license keys for these actions are written.
                 sb.AppendFormat("<outbound result=\"{0}\"/>", this.GetOutboundMessageResponse());
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                errorMessage = ex.Message;
             }
             finally
             {
