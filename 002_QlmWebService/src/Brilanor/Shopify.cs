@@ -305,7 +305,7 @@ namespace Brilanor
                     }
 
                     string subProd = FindJsonOrderProperty(lineItem, sbLog);
-                    if (!String.IsNullOrEmpty(subProd))
+                    if (!String.IsNullOrEmpty(subProd) && subProd != propVal)
                     {
                         if (!subProd.StartsWith("&"))
                         {
@@ -431,7 +431,7 @@ namespace Brilanor
             {
                 if (!String.IsNullOrEmpty(ProviderSharedKey))
                 {
-                    ASCIIEncoding encoding = new ASCIIEncoding();
+                    UTF8Encoding encoding = new UTF8Encoding();
                     HMACSHA256 sha256 = new HMACSHA256(encoding.GetBytes(ProviderSharedKey));
                     string final = Convert.ToBase64String(sha256.ComputeHash(encoding.GetBytes(message)));
                     if (final == signature)
