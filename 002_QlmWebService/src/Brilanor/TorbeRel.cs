@@ -288,7 +288,7 @@ namespace Brilanor
 
                         if (idx != -1)
                         {
-                            vConnect = url.Substring(0, idx - 1);
+                            vConnect = url.Substring(0, idx);
                             vConnect = vConnect + suffix;
                         }
                     }
@@ -320,7 +320,7 @@ namespace Brilanor
 
                         if (idx != -1)
                         {
-                            frontOfficeUrl = url.Substring(0, idx - 1);
+                            frontOfficeUrl = url.Substring(0, idx);
                             frontOfficeUrl = frontOfficeUrl + suffix;
                         }
                     }
@@ -690,7 +690,7 @@ namespace Brilanor
                 }
                 else
                 {
-                    sbLog.Append("{0}: not found in posted back.");
+                    sbLog.AppendFormat("{0}: not found in posted back.", fieldName);
                     sbLog.AppendLine();
                 }
             }
@@ -725,7 +725,10 @@ namespace Brilanor
                     return null;
                 }
 
-                NameValueCollection coll = JsonConvert.DeserializeObject<NameValueCollection>(json);
+                Dictionary<string, object> fields = JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
+                NameValueCollection coll = new NameValueCollection();
+                foreach (KeyValuePair<string, object> field in fields)
+                    coll.Add(field.Key, field.Value?.ToString());
                 WebHookAction wha = new WebHookAction();
 
                 wha.name = "teams/4365506/receipts";
@@ -739,8 +742,9 @@ namespace Brilanor
                 sbLog.AppendFormat("actions: {0};", actions.Count);
                 sbLog.AppendLine();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                errorLog.Append(e.Message);
             }
             finally
             {

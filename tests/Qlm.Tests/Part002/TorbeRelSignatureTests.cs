@@ -48,6 +48,16 @@ namespace Qlm.Tests.Part002
                 // A key request whose settings end in a bare name has no plan (the read threw; behind the extension licence)
                 var plan = new DefaultHttpContext(); plan.Request.QueryString = new QueryString("?portal_settings=app_id=");
                 Assert.Equal(0, new Brilanor.TorbeRel(new QlmContext(ServerDb.OdbcConnectionString), plan).MaintenancePlan);
+                // A signed JSON post gives its webhook action (the body was read as a NameValueCollection, which threw: none)
+                var hook = new DefaultHttpContext();
+                hook.Request.Method = "POST"; hook.Request.Scheme = "http"; hook.Request.Host = new HostString("127.0.0.1");
+                hook.Request.Path = "/api"; hook.Request.QueryString = new QueryString("?a=1");
+                hook.Request.Body = new MemoryStream(Encoding.UTF8.GetBytes(body));
+                hook.Request.Headers["X-TorbeRel-Request-Timestamp"] = "9999999999999";
+                hook.Request.Headers["X-TorbeRel-Signature-v3"] = Convert.ToBase64String(HMACSHA256.HashData("sk"u8.ToArray(),
+                    Encoding.UTF8.GetBytes("POST" + url + body + "9999999999999")));
+                Assert.Single(new QlmProviderCreator().GetECommerceProvider(new QlmContext(ServerDb.OdbcConnectionString), hook, name, true)
+                    .WebHookHandler(body, null, out _, out _));
             }
             finally
             {
