@@ -70,9 +70,15 @@ namespace CustomerDataLib.IllegalComputersDsTableAdapters {
         /// </summary>
         public int SelectCommandTimeout {
             get {
+                if ((SelectCommandAccessor.GetSelectCommand(Adapter) == null)) {
+                    SelectCommandAssigner.SetSelectCommand(Adapter, CommandCollection[0]);
+                }
                 return CommandTimeoutGetter.GetCommandTimeout(SelectCommandAccessor.GetSelectCommand(Adapter));
             }
             set {
+                if ((SelectCommandAccessor.GetSelectCommand(Adapter) == null)) {
+                    SelectCommandAssigner.SetSelectCommand(Adapter, CommandCollection[0]);
+                }
                 CommandTimeoutSetter.SetCommandTimeout(SelectCommandAccessor.GetSelectCommand(Adapter), value);
             }
         }
