@@ -388,5 +388,6 @@ public sealed class EllipticCurveDsa : IDisposable
     void IDisposable.Dispose()
     {
         sha.Dispose();
+        rng.Dispose();
     }
 }

@@ -414,5 +414,6 @@ public sealed class EllipticCurveDsa : IDisposable {
   void IDisposable.Dispose()
   {
     this.hash.Dispose();
+    this.rng.Dispose();
   }
 }
