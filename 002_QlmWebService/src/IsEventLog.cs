@@ -118,6 +118,8 @@ public class IsEventLog : IDisposable
             Trace.Listeners.Remove(strLogFileListener);
             strLogFileListener.Close();
         }
+        if (oLog != null)
+            oLog.Dispose();
     }
 
     private bool WriteEntry(string entry, EventLogEntryType eventType)
@@ -409,10 +411,12 @@ public class IsEventLog : IDisposable
         set
         {
             bLogToNTEventLog = value;
-            // Setting this to false only clears the flag. oLog stays set, so WriteEntry still
-            // writes to the event log.
+            // Setting this to false releases oLog, so WriteEntry no longer writes to the event
+            // log.
             if (value == true)
             {
+                if (oLog != null)
+                    oLog.Dispose();
                 oLog = new EventLog(strLogName);
                 // The event log and the source are both named strLogName. When the log is missing,
                 // it is created by registering that source. This normally needs administrative
@@ -446,6 +450,11 @@ public class IsEventLog : IDisposable
                     oLog.Source = strLogName;
                 }
             }
+            else if (oLog != null)
+            {
+                oLog.Dispose();
+                oLog = null;
+            }
         }
     }
 
@@ -462,7 +471,7 @@ public class IsEventLog : IDisposable
 
     /// <summary>
     /// When this is true by default, ClearLog is still never run until the property is assigned.
-    /// Assigning either value runs a size check, because the value itself is not tested.
+    /// Assigning true runs a size check.
     /// </summary>
     bool bClearLogFile = true;
 
@@ -476,7 +485,8 @@ public class IsEventLog : IDisposable
         set
         {
             bClearLogFile = value;
-            this.ClearLog(false);
+            if (value)
+                this.ClearLog(false);
         }
     }
 
@@ -511,6 +521,7 @@ public class IsEventLog : IDisposable
     {
         try
         {
+            IsError = false;
             bool bClear = false;
 
             if (bForce == true)
@@ -546,10 +557,15 @@ public class IsEventLog : IDisposable
                 strLogFileListener.Close();
                 File.Delete(curLogFileName);
                 strLogFileListener = new TextWriterTraceListener(curLogFileName);
-                Trace.Listeners.Add(strLogFileListener);
+                if (bLogToFile)
+                    Trace.Listeners.Add(strLogFileListener);
             }
         }
-        catch { }
+        catch (Exception ex)
+        {
+            IsError = true;
+            Error = ExceptionFormatter.GetExceptionText(ex);
+        }
 
     }
 
@@ -588,7 +604,7 @@ public class IsEventLog : IDisposable
 
                     nEntries++;
                     // if maxEntries is -1, get ALL entries
-                    if (maxEntries != -1 && nEntries > maxEntries)
+                    if (maxEntries != -1 && nEntries >= maxEntries)
                         break;
                 }
                 strLogEntries = sb.ToString();

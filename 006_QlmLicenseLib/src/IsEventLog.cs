@@ -129,13 +129,15 @@ public partial class IsEventLog : IDisposable
 
 	public void Dispose()
 	{
-		// Only the file listener is detached. The Windows event log object is not disposed here.
+		// The file listener is detached and the Windows event log object is disposed.
 		if (m_fileLog != null)
 		{
 			System.Diagnostics.Trace.Listeners.Remove(m_fileLog);
 			m_fileLog.Close();
 			
 		}
+		if (m_Log != null)
+			m_Log.Dispose();
 	}
 
 	private string m_strCurrentFile = string.Empty;
@@ -471,6 +473,8 @@ public partial class IsEventLog : IDisposable
 			m_LogToEventLog = value;
 			if ( value )
 			{
+				if (m_Log != null)
+					m_Log.Dispose();
 				m_Log = new EventLog(m_eventLogName);
 				if (!EventLog.SourceExists(m_eventLogName)) 
 				{
@@ -495,6 +499,12 @@ public partial class IsEventLog : IDisposable
 					m_Log.Source = m_eventLogName;
 				}
 			}
+			// Switching off releases the event log, so WriteEvent no longer writes to it.
+			else if (m_Log != null)
+			{
+				m_Log.Dispose();
+				m_Log = null;
+			}
 		}
 	}
 
@@ -510,9 +520,9 @@ public partial class IsEventLog : IDisposable
 		get {return m_bClearLogFile;}
 		set {
 			m_bClearLogFile = value;
-			// The setter always runs a size check, even when the value is false. It does not force
-			// a clear.
-			ClearLog(false);
+			// Setting true runs a size check. It does not force a clear.
+			if (value)
+				ClearLog(false);
 		}
 	}
 
@@ -532,6 +542,7 @@ public partial class IsEventLog : IDisposable
 	{
 		try 
 		{
+			IsError = false;
 			bool bClear = false;
 			if ( !bForce )
 			{
@@ -552,7 +563,7 @@ public partial class IsEventLog : IDisposable
 
 			if ( bClear )
 			{
-				// Requires m_fileLog to be non-null. Otherwise the exception is swallowed and
+				// Requires m_fileLog to be non-null. Otherwise the failure is reported in Error and
 				// nothing is cleared.
 				Trace.Listeners.Remove(m_fileLog);
 				m_fileLog.Close();
@@ -560,10 +571,16 @@ public partial class IsEventLog : IDisposable
 				// are lost.
 				File.Delete(m_strCurrentFile);
 				m_fileLog = new System.Diagnostics.TextWriterTraceListener(m_strCurrentFile);
-				Trace.Listeners.Add(m_fileLog);
+				// While file logging is off, the new listener is only re-added by LogToFile.
+				if (m_logToFile)
+					Trace.Listeners.Add(m_fileLog);
 			}
 		} 
-		catch{}
+		catch (Exception e)
+		{
+			IsError = true;
+			Error = e.Message;
+		}
 
 	}
 
@@ -581,9 +598,8 @@ public partial class IsEventLog : IDisposable
 				{
 					entryLogBuild.Append( entry.EntryType.ToString() + ": " + entry.TimeGenerated + " :" + entry.Message + " - ID: " + entry.InstanceId+"\r\n");
 					i++;
-					// Because i is incremented before this check, maxEntries + 1 entries are
-					// appended. -1 means no limit.
-					if ( maxEntries != -1 && i > maxEntries )
+					// At most maxEntries entries are appended. -1 means no limit.
+					if ( maxEntries != -1 && i >= maxEntries )
 						break;
 				}
 				eventLogEntries = entryLogBuild.ToString();

@@ -25,5 +25,21 @@ namespace Qlm.Tests.Part015
 			Assert.Contains("ID: 5280", written);     // testProductLicense: the licence is not valid
 			Assert.DoesNotContain("ID: 5080", written); // the start banner, written only once the managers are ready
 		}
+
+		// The agent's log file keeps its lines when clearing is switched off: setting ClearLogFile to false cleared a log
+		// past its size as setting it true does.
+		[Fact]
+		public void LogFileIsKeptWhenClearingIsSwitchedOff()
+		{
+			string log = Path.Combine(Path.GetTempPath(), "qlm-agent-clear-" + Path.GetRandomFileName() + ".log");
+			System.Diagnostics.Trace.AutoFlush = true;
+			using var eventLog = new KeptEventLog(log, toFile: true);
+			IsUtils.IsApp.m_evtLog.MaxLogSize = 1;
+			IsUtils.IsApp.m_evtLog.WriteError(new string('x', 2000));
+			IsUtils.IsApp.m_evtLog.ClearLogFile = false;
+			IsUtils.IsApp.m_evtLog.LogToFile = false;
+
+			Assert.Contains(new string('x', 2000), File.Exists(log) ? File.ReadAllText(log) : string.Empty);
+		}
 	}
 }
