@@ -92,7 +92,7 @@ public class IsMiscPT
     string[] strArray = new string[4]
     {
       "UID=",
-      "UsernName=",
+      "UserName=",
       "Password=",
       "PWD="
     };
@@ -379,7 +379,7 @@ public class IsMiscPT
               {
                 System.Configuration.Configuration config = configuration;
                 string name = str1;
-                string connectionString = string.Format("Initial Catalog={0};User ID={1};Password={2};Data Source={3}", (object) dbServer, (object) dbName, (object) dbUser, (object) dbPwd);
+                string connectionString = string.Format("Initial Catalog={0};User ID={1};Password={2};Data Source={3}", (object) dbName, (object) dbUser, (object) dbPwd, (object) dbServer);
                 string providerName = "System.Data.OleDb";
                 IsMiscPT.AddConnectionString(config, name, connectionString, providerName);
               }
