@@ -101,20 +101,26 @@ namespace IsUtils
 
             cp.Flags = CspProviderFlags.UseMachineKeyStore;
 
-            // Each RSA object generates its own fresh key of bitStrength bits, so the two objects
-            // hold different keys until PublicKey or PrivateKey is set.
+            // The CSP object generates a fresh key of bitStrength bits, and the CNG object is
+            // given the same key so that both hold the same key material.
             m_rsaKey = new RSACryptoServiceProvider(bitStrength, null);
             m_rsaKeyCng = new RSACng(bitStrength);
+            m_rsaKeyCng.ImportParameters(m_rsaKey.ExportParameters(true));
             m_rsaKey.PersistKeyInCsp = false;
         }
 
         /// <summary>
-        /// Only clears key persistence; neither RSA object is disposed here.
+        /// Clears key persistence and disposes both RSA objects.
         /// </summary>
         public void Dispose()
         {
             if (m_rsaKey != null)
+            {
                 m_rsaKey.PersistKeyInCsp = false;
+                m_rsaKey.Dispose();
+            }
+
+            m_rsaKeyCng?.Dispose();
         }
 
 #region Encrypt/Decrypt with RSA public key
@@ -126,9 +132,9 @@ namespace IsUtils
         /// </summary>
         public string Encrypt(string text, bool useOAEPPadding)
         {
-            // With no public key set, a built-in key is loaded first, which also replaces the key
-            // in both RSA objects.
-            if (string.IsNullOrEmpty(m_publicKey))
+            // With no public or private key set, a built-in key is loaded first, which also
+            // replaces the key in both RSA objects.
+            if (string.IsNullOrEmpty(m_publicKey) && string.IsNullOrEmpty(m_prk))
                 PublicKey = m_tempKeyForLader;
 
             var encryptedData = m_rsaKey.Encrypt(Encoding.ASCII.GetBytes(text), useOAEPPadding);

@@ -74,6 +74,7 @@ namespace IsUtils {
 #pragma warning disable CA1416, CA1418
             _csp = new RSACryptoServiceProvider(bitStrength);
             _cspCng = RSA.Create(bitStrength);
+            _cspCng.ImportParameters(_csp.ExportParameters(true));
             _csp.PersistKeyInCsp = false;
         }
 
@@ -83,7 +84,9 @@ namespace IsUtils {
 		public void Dispose() {
 			if (_csp != null) {
 				_csp.PersistKeyInCsp = false;
+				_csp.Dispose();
 			}
+			_cspCng?.Dispose();
 		}
 
 		/// <summary>
@@ -117,7 +120,7 @@ namespace IsUtils {
 		/// <param name="useOAEPPadding">Use optimal asymmetric encryption padding</param>
 		/// <returns>The encrypted value in base64 encoding</returns>
 		public string Encrypt(string text, bool useOAEPPadding) {
-			if (string.IsNullOrEmpty(_sPublicKey)) {
+			if (string.IsNullOrEmpty(_sPublicKey) && string.IsNullOrEmpty(_sPrivateKey)) {
 				PublicKey = c_DefaultPublicKey;
 			}
 			byte[] textToEncrypt = new UTF8Encoding().GetBytes(text);

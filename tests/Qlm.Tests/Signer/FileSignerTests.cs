@@ -69,6 +69,14 @@ namespace Qlm.Tests.Signer
         }
 
         [Fact]
+        public void AFreshKeyVerifiesWhatItSigned()
+        {
+            var rsa = new IsRSACrypt(string.Empty, 1024);
+            string signed = rsa.SignXml("<S QlmProductName=\"Demo\"/>", false, IsRSACrypt.ESignatureAlgorithm.Sha256);
+            Assert.True(rsa.VerifyXml(signed));
+        }
+
+        [Fact]
         public void MembershipUpdateSavesTheEditedDocumentAndKeepsTheOriginal()
         {
             string dir = NewFolder();
