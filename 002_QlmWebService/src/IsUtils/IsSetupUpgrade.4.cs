@@ -40,7 +40,7 @@ namespace IsUtils
                     applicationPath = "/" + applicationPath;
 
                 // Ensure not-null loop variable
-                string current = System.IO.Path.GetFullPath(physicalPath);
+                string current = string.IsNullOrEmpty(physicalPath) ? physicalPath : System.IO.Path.GetDirectoryName(physicalPath.TrimEnd('\\', '/'));
                 if (current == null)
                     current = physicalPath;
 
@@ -52,7 +52,7 @@ namespace IsUtils
                 {
                     for (int i = 0; i < segments.Length - 1; i++)
                     {
-                        string parent = System.IO.Path.GetFullPath(current);
+                        string parent = string.IsNullOrEmpty(current) ? null : System.IO.Path.GetDirectoryName(current);
                         if (parent == null)
                             parent = current;
                         current = parent;
@@ -127,7 +127,7 @@ namespace IsUtils
                     {
                         // The trailing "/" addresses the root virtual directory of the app. The
                         // path is only changed when the directory exists.
-                        var (vdirExit, vdirOut, vdirErr) = RunAppCmd($"set vdir \"{StripQuotes(fullAppPath)}/\" /physicalPath:\"{StripQuotes(physicalPath)}\"");
+                        var (vdirExit, vdirOut, vdirErr) = RunAppCmd($"set vdir \"{StripQuotes(fullAppPath)}/\" /physicalPath:\"{DoubleTrailingBackslashes(StripQuotes(physicalPath))}\"");
                         if (vdirExit != 0)
                         {
                             if (messages != null)
@@ -150,7 +150,7 @@ namespace IsUtils
                         messages.Add($"Directory not found: {physicalPath}");
                 }
 
-                var (createExit, createOut, createErr) = RunAppCmd($"add app /site.name:\"{StripQuotes(siteName)}\" /path:\"{StripQuotes(applicationPath)}\" /physicalPath:\"{StripQuotes(physicalPath)}\" /applicationPool:\"{StripQuotes(poolName)}\"");
+                var (createExit, createOut, createErr) = RunAppCmd($"add app /site.name:\"{StripQuotes(siteName)}\" /path:\"{StripQuotes(applicationPath)}\" /physicalPath:\"{DoubleTrailingBackslashes(StripQuotes(physicalPath))}\" /applicationPool:\"{StripQuotes(poolName)}\"");
 
                 if (createExit != 0)
                 {
@@ -262,6 +262,17 @@ namespace IsUtils
             if (value == null)
                 return null;
             return value.Replace("\"", string.Empty);
+        }
+
+        /// <summary>
+        /// Trailing backslashes are doubled so the closing quote of the argument is kept.
+        /// </summary>
+        private static string DoubleTrailingBackslashes(string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return value;
+            int count = value.Length - value.TrimEnd('\\').Length;
+            return value + new string('\\', count);
         }
 
         private static (int exitCode, string output, string error) RunAppCmd(string arguments)
