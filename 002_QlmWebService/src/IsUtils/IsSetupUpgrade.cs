@@ -335,7 +335,7 @@ namespace IsUtils
 
                 if (appSettingNode != null)
                 {
-                    XmlNode connectionStringAdd = appSettingNode.SelectSingleNode("//add");
+                    XmlNode connectionStringAdd = appSettingNode.SelectSingleNode("add");
 
                     if (connectionStringAdd != null)
                     {
@@ -393,9 +393,9 @@ namespace IsUtils
                 return null;
             }
 
-            // The setting is read from the element's inner text, so an element with no content
-            // gives an empty string, which the caller skips like a missing key.
-            return webConfigSettingNode.InnerText;
+            // The setting is read from the element's value attribute, so an element without one
+            // gives null or an empty string, which the caller skips like a missing key.
+            return webConfigSettingNode.Attributes?["value"]?.Value;
         }
 
         private static string MapWebConfigSettingName(string webConfigSettingName)
