@@ -212,16 +212,22 @@ namespace IsUtils
 		public static string SecureStringToString(System.Security.SecureString ss)
 		{
 			string sRet = string.Empty;
+			IntPtr bstr = IntPtr.Zero;
 
 			try
 			{
-				sRet = System.Runtime.InteropServices.Marshal.PtrToStringAuto(
-					  System.Runtime.InteropServices.Marshal.SecureStringToBSTR(ss));
+				bstr = System.Runtime.InteropServices.Marshal.SecureStringToBSTR(ss);
+				sRet = System.Runtime.InteropServices.Marshal.PtrToStringAuto(bstr);
 			}
 			catch 
 			{
 				// Any failure yields an empty string instead of an exception.
 				sRet = "";
+			}
+			finally
+			{
+				if(bstr != IntPtr.Zero)
+					System.Runtime.InteropServices.Marshal.ZeroFreeBSTR(bstr);
 			}
 			return sRet;
 		}
@@ -320,7 +326,7 @@ namespace IsUtils
 
 				dtfi.DateSeparator = dateFormat;
 			
-				ret = System.DateTime.ParseExact(dtString, dateFormat, dtfi);
+				ret = System.DateTime.ParseExact(dtString, dateFormat, System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat);
 			}
 			catch 
 			{

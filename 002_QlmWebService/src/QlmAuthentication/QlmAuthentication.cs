@@ -36,7 +36,7 @@ namespace QlmAuthentication
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(p);
+				Marshal.ZeroFreeGlobalAllocUnicode(p);
 			}
 		}
 	}

@@ -184,14 +184,20 @@ namespace IsUtils
         public static string SecureStringToString(System.Security.SecureString ss)
         {
             string unmanagedString = string.Empty;
+            IntPtr unmanagedPtr = IntPtr.Zero;
             try
             {
-                IntPtr unmanagedPtr = System.Runtime.InteropServices.Marshal.SecureStringToGlobalAllocUnicode(ss);
+                unmanagedPtr = System.Runtime.InteropServices.Marshal.SecureStringToGlobalAllocUnicode(ss);
                 unmanagedString = System.Runtime.InteropServices.Marshal.PtrToStringUni(unmanagedPtr);
             }
             catch
             {
                 unmanagedString = "";
+            }
+            finally
+            {
+                if (unmanagedPtr != IntPtr.Zero)
+                    System.Runtime.InteropServices.Marshal.ZeroFreeGlobalAllocUnicode(unmanagedPtr);
             }
             return unmanagedString;
         }

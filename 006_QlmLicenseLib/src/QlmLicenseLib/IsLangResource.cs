@@ -268,6 +268,11 @@ namespace QlmLicenseLib
             {
                 str = "";
             }
+            finally
+            {
+                if (bstr != IntPtr.Zero)
+                    System.Runtime.InteropServices.Marshal.ZeroFreeBSTR(bstr);
+            }
             return str;
         }
 
