@@ -455,10 +455,10 @@ namespace IsUtils {
 				if(xpathIterator!=null && xpathIterator.MoveNext()) {
 					XPathNavigator subNav=xpathIterator.Current;
 
-					// The result of this move is not checked, so Value is read from wherever the
-					// navigator ends up.
-					subNav.MoveToAttribute(attribute,string.Empty);
-					return subNav.Value;
+					// Value is read only when the navigator has moved onto the attribute.
+					if(subNav.MoveToAttribute(attribute,string.Empty)) {
+						return subNav.Value;
+					}
 				}
 			} catch {
 			}
@@ -491,8 +491,9 @@ namespace IsUtils {
 				if(xpathIterator.MoveNext()) {
 					XPathNavigator subNav=xpathIterator.Current;
 
-					subNav.MoveToAttribute(attribute,string.Empty);
-					strValue=subNav.Value;
+					if(subNav.MoveToAttribute(attribute,string.Empty)) {
+						strValue=subNav.Value;
+					}
 				}
 			} catch(Exception exception) {
 				IsApp.WriteException(exception,80,"IsXmlUtils::GetAttributeFromXPath()");
@@ -755,7 +756,7 @@ namespace IsUtils {
 
             // utf-16 Big Endian
             encoding = new UnicodeEncoding(true, true);  // this is the constructor for utf-16 BE with a BOM
-            if (xml.StartsWith(Encoding.ASCII.GetString(encoding.GetPreamble())))  // check for just the first 16 bits which is also the preamble
+            if (xml.StartsWith(encoding.GetString(encoding.GetPreamble())))  // check for just the first 16 bits which is also the preamble
             {
                     hasBOM = true;
                     return hasBOM;

@@ -572,10 +572,11 @@ namespace IsUtils
                     if (nodes.MoveNext())
                     {
                         XPathNavigator sub = nodes.Current;
-                        // If the attribute is missing, the navigator stays on the element and
-                        // Value returns the element's text, not an empty string.
-                        sub.MoveToAttribute(attribute, string.Empty);
-                        return sub.Value;
+                        // Value is read only when the navigator has moved onto the attribute.
+                        if (sub.MoveToAttribute(attribute, string.Empty))
+                        {
+                            return sub.Value;
+                        }
                     }
                 }
             }
@@ -613,10 +614,10 @@ namespace IsUtils
                 if (nodes.MoveNext())
                 {
                     XPathNavigator sub = nodes.Current;
-                    // As in GetAttributeFromXmlFile, a missing attribute yields the element's
-                    // text.
-                    sub.MoveToAttribute(attribute, string.Empty);
-                    strResult = sub.Value;
+                    if (sub.MoveToAttribute(attribute, string.Empty))
+                    {
+                        strResult = sub.Value;
+                    }
                 }
             }
             catch (Exception e)
