@@ -136,7 +136,7 @@ namespace IsUtils
 			try
 			{
 				string logEntry = $"sending email:{Environment.NewLine}from:{from}{Environment.NewLine}to:{to}{Environment.NewLine}SmtpServer:{SmtpServer}{Environment.NewLine}SmtpPort:{SmtpPort}{Environment.NewLine}SmtpRequiresSSL:{SmtpRequiresSSL}{Environment.NewLine}LogonUser={LogonUser}";
-				sbLog.AppendFormat(logEntry);
+				sbLog.Append(logEntry);
 				sbLog.AppendLine();
 				IsApp.WriteInformation(logEntry, 105, "SoSmtp");
 				(string displayName, string emailAddress) = ExtractDisplayNameAndEmail(from);
@@ -347,7 +347,7 @@ namespace IsUtils
 					 $"SmtpRequiresSSL:{SmtpRequiresSSL}{Environment.NewLine}" +
 					 $"LogonUser:{LogonUser}";
 
-				sbLog.AppendFormat(s);
+				sbLog.Append(s);
 				sbLog.AppendLine();
 				IsApp.WriteInformation(s, 105, "SoSmtp");
 
@@ -432,7 +432,30 @@ namespace IsUtils
 					}
 				}
 
-				mailClient.Send(message);
+				try
+				{
+					mailClient.Send(message);
+				}
+				catch
+				{
+					// release the open file streams and remove the temporary image files
+					message.Dispose();
+					if (imagesData != null)
+					{
+						foreach (ImageData failedImage in imagesData)
+						{
+							try
+							{
+								IsMiscPT.DeleteFile(failedImage.imageFile);
+							}
+							catch (Exception ex3)
+							{
+								IsApp.WriteException(ex3, $"temporary files {failedImage.imageFile}", 95, "SoSmtp");
+							}
+						}
+					}
+					throw;
+				}
 				result = true;
 
 				s = $"email sent:{Environment.NewLine}from:{from} to:{to}{Environment.NewLine}SmtpServer:{SmtpServer}{Environment.NewLine}LogonUser:{LogonUser}";
@@ -532,7 +555,10 @@ namespace IsUtils
 				foreach (ImageData id in imagesData)
 				{
 					// add image as embedded object
-					alternateView.LinkedResources.Add(id.EmbeddedResource);
+					if (id.EmbeddedResource != null)
+					{
+						alternateView.LinkedResources.Add(id.EmbeddedResource);
+					}
 				}
 
 				// add images (and other objects) to email

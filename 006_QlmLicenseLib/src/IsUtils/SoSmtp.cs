@@ -341,7 +341,7 @@ namespace IsUtils
 			{
 				string message = "Sending SMTP email from {0} to {1} using server: {2}, port: {3}, SSL: {4} and logonUser {5}. ";
 				message = string.Format(message, from, to, _smtpServer, _smtpPort, SmtpRequiresSSL, LogonUser);
-				sbLog.AppendFormat(message);
+				sbLog.Append(message);
 				sbLog.AppendLine();
 				IsApp.WriteInformation(message, 105, THIS);
 

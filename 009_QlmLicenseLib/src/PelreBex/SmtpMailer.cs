@@ -300,7 +300,7 @@ namespace IsUtils
             {
                 var msg = String.Format("Sending SMTP email from {0} to {1} using server: {2}, port: {3}, SSL: {4} and logonUser {5}. ",
                         from, to, smtpServer, smtpPort, smtpRequiresSSL, logonUser);
-                sb.AppendFormat(msg);
+                sb.Append(msg);
                 sb.AppendLine();
                 IsApp.WriteInformation(msg, 105, mModuleName);
 
