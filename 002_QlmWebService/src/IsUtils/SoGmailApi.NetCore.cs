@@ -81,10 +81,9 @@ namespace IsUtils
 
         public SoGmailApi(string credentialsFile, bool useServiceAccount)
         {
-           // The property setter already parses the file as client secrets. For service-account
-           // files that parse runs first, so a file it cannot read throws before the
-           // service-account branch.
-           CredentialsFile = credentialsFile;
+           // The path is stored without parsing; the branch below reads the file according to
+           // the service-account flag.
+           _CredentialsFile = credentialsFile;
             _UseServiceAccount = useServiceAccount;
 
             // Load account settings from file - so everything below this is optional
@@ -284,6 +283,7 @@ namespace IsUtils
         var message = new Google.Apis.Gmail.v1.Data.Message();
 
         message.Raw = LBase64UrlEncode(mimeMessage.ToString());
+        mail.Dispose();
 
         try
         {
@@ -445,6 +445,7 @@ namespace IsUtils
             var message = new Google.Apis.Gmail.v1.Data.Message();
 
             message.Raw = LBase64UrlEncode(mimeMessage.ToString());
+            mail.Dispose();
 
             // *** NOTE THIS IS NOT SYNCHRONOUS!!!
             try

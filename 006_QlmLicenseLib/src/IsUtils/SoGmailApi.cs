@@ -47,7 +47,7 @@ namespace IsUtils
 		/// </summary>
 		public SoGmailApi(string credentialsFile, bool useServiceAccount)
 		{
-			this.CredentialsFile = credentialsFile;
+			this.credentialsFile = credentialsFile;
 			this.useServiceAccount = useServiceAccount;
 
 			if (File.Exists(credentialsFile))
@@ -197,6 +197,7 @@ namespace IsUtils
 
 			var gmailService = new Message();
 			gmailService.Raw = Base64UrlEncode(signedMessage.ToString());
+			m.Dispose();
 
 			try
 			{
@@ -325,6 +326,7 @@ namespace IsUtils
 
 			var gmailService = new Message();
 			gmailService.Raw = Base64UrlEncode(signedMessage.ToString());
+			m.Dispose();
 
 			try
 			{
