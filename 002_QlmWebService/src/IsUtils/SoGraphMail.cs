@@ -299,7 +299,7 @@ namespace IsUtils
                     }
 
                     // Calculate backoff time with jitter
-                    TimeSpan backoff = CalcBackoff(prop != null && prop.GetValue(ex) is HttpResponseHeaders headerValue ? headerValue : null, attempt);
+                    TimeSpan backoff = CalcBackoff(GetResponseHeaders(ex), attempt);
                     await Task.Delay(backoff).ConfigureAwait(false);
                 }
             }
@@ -471,7 +471,7 @@ namespace IsUtils
                 var accessToken = authResult.AccessToken;
 
                 // Create a new instance of the Graph client with the acquired token
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 // The two-minute timeout applies to each send attempt separately. Retry waits are
                 // not counted in it.
                 httpClient.Timeout = TimeSpan.FromMinutes(2);
@@ -492,6 +492,25 @@ namespace IsUtils
                 retorno.errorMessage = ex.GetFullMessage();
             }
             return retorno;
+        }
+
+        private static HttpResponseHeaders GetResponseHeaders(Exception ex)
+        {
+            var value = ex.GetType().GetProperty("ResponseHeaders")?.GetValue(ex);
+            if (value is HttpResponseHeaders headers)
+            {
+                return headers;
+            }
+            if (value is IDictionary<string, IEnumerable<string>> dict)
+            {
+                var result = new HttpResponseMessage().Headers;
+                foreach (var pair in dict)
+                {
+                    result.TryAddWithoutValidation(pair.Key, pair.Value);
+                }
+                return result;
+            }
+            return null;
         }
 
         /// <summary>

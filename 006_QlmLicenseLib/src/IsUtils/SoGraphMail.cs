@@ -283,7 +283,7 @@ namespace IsUtils
                     // get an access token for the given context and resourced           
                     AuthenticationResult authResult = await confidentialClientApplication.AcquireTokenForClient(scopes).ExecuteAsync().ConfigureAwait(false); 
                     // Create HttpClient and add Authorization header
-                    var httpClient = new HttpClient
+                    using var httpClient = new HttpClient
                     {
                         BaseAddress = new Uri("https://graph.microsoft.com/v1.0/"),
                         DefaultRequestHeaders =
