@@ -390,7 +390,7 @@ namespace PelreBex
 				{
 					if( child != null
 						&& child.Name == strName
-						&& string.Compare(child.GetAttributeValue(attribute).ToString(), val, true) == 0 )
+						&& child.GetAttributeValue(attribute) != null && string.Compare(child.GetAttributeValue(attribute).ToString(), val, true) == 0 )
 					{
 						return child;
 					}
@@ -487,6 +487,8 @@ namespace PelreBex
 						IsOptions child = (IsOptions)enc.Current;
 						child.Load();
 					}
+
+					optionsKey.Close();
 				}
 			}
 			catch( Exception ex )
@@ -534,6 +536,8 @@ namespace PelreBex
 						else
 							IsRegistryKey.SetValue(optionsKey, attr.name, attr.val);
 					}
+
+					optionsKey.Close();
 				}
 			}
 			catch (Exception e)
@@ -590,6 +594,8 @@ namespace PelreBex
 					{
 						child.Save();
 					}
+
+					optionsKey.Close();
 				}
 			}
 			catch (Exception e)
@@ -671,11 +677,11 @@ namespace PelreBex
 					}
 					else if (dot.CompareTo("System.Int32") == 0)
 					{
-						attr.val   = IsXmlUtils.GetInt32Attribute(xmlNode, attr.name, 0);
+						attr.val   = IsXmlUtils.GetInt32Attribute(xmlNode, attr.name, GetAttributeValue(attr.name, 0));
 					}
 					else if (dot.CompareTo("System.Boolean") == 0)
 					{
-						attr.val   = IsXmlUtils.GetBoolAttribute(xmlNode, attr.name, false);
+						attr.val   = IsXmlUtils.GetBoolAttribute(xmlNode, attr.name, GetAttributeValue(attr.name, false));
 					}
 				}
 
@@ -685,6 +691,9 @@ namespace PelreBex
 				{
 					XmlNode childNode = (XmlNode)( en.Current );
 
+					if( childNode.NodeType != XmlNodeType.Element )
+						continue;
+
 					string id = IsXmlUtils.GetStringAttribute( childNode, "UNIQUEID", String.Empty );
 
 					IsOptions child = GetChild( childNode.Name, "UNIQUEID" );
@@ -692,7 +701,7 @@ namespace PelreBex
 					if( child == null )
 						child = GetChild( childNode.Name );
 					else
-						child = GetChild( "UNIQUEID", id );
+						child = GetChild( childNode.Name, "UNIQUEID", id );
 
 					if( child == null )
 					{
@@ -724,7 +733,7 @@ namespace PelreBex
 			{
 				IsApp.m_evtLog.WriteInformation("saving OPT file to " + strFileName, 130, "SaveToFile");
 
-				xwriter = new XmlTextWriter(strFileName, Encoding.ASCII);
+				xwriter = new XmlTextWriter(strFileName, Encoding.UTF8);
 				xwriter.Formatting = Formatting.Indented;
 				xwriter.Indentation = 4;
 

@@ -906,20 +906,22 @@ namespace IsUtils
                     }
                     else if (strType == ik.a(305012))
                     {
-                        // Unlike strings, a missing int attribute overwrites the current value
-                        // with 0.
-                        opt.val = IsXmlUtils.GetInt32Attribute(xmlNode, opt.name, 0);
+                        // Like strings, a missing int attribute keeps the current value.
+                        opt.val = IsXmlUtils.GetInt32Attribute(xmlNode, opt.name, GetAttributeValue(opt.name, 0));
                     }
                     else if (strType == ik.a(305055))
                     {
-                        // A missing bool attribute overwrites the current value with false.
-                        opt.val = IsXmlUtils.GetBoolAttribute(xmlNode, opt.name, false);
+                        // A missing bool attribute keeps the current value.
+                        opt.val = IsXmlUtils.GetBoolAttribute(xmlNode, opt.name, GetAttributeValue(opt.name, false));
                     }
 				}
 
 				// now load up the child nodes
 				foreach ( XmlNode node in xmlNode.ChildNodes ) 
 				{
+					if ( node.NodeType != XmlNodeType.Element )
+						continue;
+
 					IsOptions options = null;
 
                     // see if there is a name attribute - this could be an option object!
