@@ -422,7 +422,7 @@ namespace PelreBex
                 // The root must be found and must not be the last part, or there is nothing after
                 // it to return.
                 if (rootIndex < 0 || rootIndex >= parts.Length - 1)
-                    return $"wrong filePath: {System.IO.Path.GetFullPath(filePath)}";
+                    return string.Empty;
 
                 var resultParts = new List<string>();
                 for (int i = rootIndex + 1; i < parts.Length; i++)
@@ -431,10 +431,9 @@ namespace PelreBex
                     resultParts.Add(parts[i]);
                 }
 
-                // Every part after the root is prefixed with the literal text shown, joined by the
-                // same text. The result is stored as DefaultCustomerFolder, so changing this
-                // changes what every non-Azure file receives.
-                return $"wrong filePath: {string.Join("wrong filePath: ", resultParts)}";
+                // Every part after the root is joined with '/'. The result is stored as
+                // DefaultCustomerFolder, so changing this changes what every non-Azure file receives.
+                return string.Join("/", resultParts);
             }
             catch
             {
