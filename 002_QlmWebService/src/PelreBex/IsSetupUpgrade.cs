@@ -98,16 +98,16 @@ public partial class IsSetupUpgrade {
 				IsXmlUtils.AddStringAttribute( doc, assemblyBinding, "xmlns", "urn:schemas-microsoft-com:asm.v1" );
 			} else
 				assemblyBinding = root;
-			// Only unprefixed dependentAssembly children are matched; in a namespaced
-			// assemblyBinding this XPath finds none, so a fresh entry is appended instead.
-			foreach ( XmlNode n in assemblyBinding.SelectNodes( "dependentAssembly" ) ) {
-				XmlNode identityNode = n.SelectSingleNode( "assemblyIdentity" );
+			// Matches dependentAssembly children in the binding namespace; when none matches,
+			// a fresh entry is appended instead.
+			foreach ( XmlNode n in assemblyBinding.SelectNodes( "ns:dependentAssembly", namespaceManager ) ) {
+				XmlNode identityNode = n.SelectSingleNode( "ns:assemblyIdentity", namespaceManager );
 				if ( identityNode != null ) {
 					XmlAttribute nameAttr = identityNode.Attributes[ "name" ];
 					if ( ( nameAttr == null ? null : nameAttr.Value ) == name ) {
 						XmlAttribute publicKeyTokenAttr = identityNode.Attributes[ "publicKeyToken" ];
 						if ( ( publicKeyTokenAttr == null ? null : publicKeyTokenAttr.Value ) == publicKeyToken ) {
-							XmlNode bindingRedirectNode = n.SelectSingleNode( "bindingRedirect" );
+							XmlNode bindingRedirectNode = n.SelectSingleNode( "ns:bindingRedirect", namespaceManager );
 							if ( bindingRedirectNode != null ) {
 								// Throws if oldVersion or newVersion is missing; the outer catch
 								// then reports false and the document is not changed for this
@@ -127,13 +127,13 @@ public partial class IsSetupUpgrade {
 				}
 			}
 
-			dependentAssembly = IsXmlUtils.AddNode( doc, assemblyBinding, "dependentAssembly" );
+			dependentAssembly = assemblyBinding.AppendChild( doc.CreateElement( "dependentAssembly", assemblyBinding.NamespaceURI ) );
 
-			XmlNode assemblyIdentityNode = IsXmlUtils.AddNode( doc, dependentAssembly, "assemblyIdentity" );
+			XmlNode assemblyIdentityNode = dependentAssembly.AppendChild( doc.CreateElement( "assemblyIdentity", assemblyBinding.NamespaceURI ) );
 			IsXmlUtils.AddStringAttribute( doc, assemblyIdentityNode, "name", name );
 			IsXmlUtils.AddStringAttribute( doc, assemblyIdentityNode, "publicKeyToken", publicKeyToken );
 
-			bindingRedirect = IsXmlUtils.AddNode( doc, dependentAssembly, "bindingRedirect" );
+			bindingRedirect = dependentAssembly.AppendChild( doc.CreateElement( "bindingRedirect", assemblyBinding.NamespaceURI ) );
 			IsXmlUtils.AddStringAttribute( doc, bindingRedirect, "oldVersion", oldVersion );
 			IsXmlUtils.AddStringAttribute( doc, bindingRedirect, "newVersion", newVersion );
 			modified = true;
@@ -235,8 +235,6 @@ public partial class IsSetupUpgrade {
 					// Throws when the div has no data-sitekey attribute; the catch then leaves the
 					// page unsaved.
 					recaptchaNode.Attributes[ "data-sitekey" ].Value = puk;
-					// Writes the same attribute again, so the last value written is what is saved.
-					recaptchaNode.Attributes[ "data-sitekey" ].Value = prk;
 					modified = true;
 				}
 				if ( modified )
@@ -263,7 +261,7 @@ public partial class IsSetupUpgrade {
 	/// </summary>
 	static string GetChildValueByName( XmlNode node, string propertyName ) {
 		foreach ( XmlNode e in node.ChildNodes )
-			if ( e.Attributes[ "name" ].Value == propertyName )
+			if ( e.Attributes != null && e.Attributes[ "name" ].Value == propertyName )
 				return e.InnerText;
 		return string.Empty;
 	}
