@@ -29,7 +29,7 @@ namespace PelreBex
 
             // The key must be opened writable, or RegistryKey.SetValue throws
             // UnauthorizedAccessException. A missing subkey is skipped without logging.
-            RegistryKey key = topkey.OpenSubKey(subkey, true);
+            using RegistryKey key = topkey.OpenSubKey(subkey, true);
             if (key != null)
                 SetValue(key, name, keyValue);
         }
@@ -120,7 +120,7 @@ namespace PelreBex
             try
             {
                 // A missing subkey returns null, the same as a missing value.
-                RegistryKey key = topkey.OpenSubKey(subkey, false);
+                using RegistryKey key = topkey.OpenSubKey(subkey, false);
                 if (key != null)
                     return GetValue(key, name);
             }
@@ -172,7 +172,7 @@ namespace PelreBex
             try
             {
                 // OpenSubKey without a flag opens read-only, which is enough for reading.
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                     return GetStringValue(key, name);
             }
@@ -209,7 +209,7 @@ namespace PelreBex
             if (!System.OperatingSystem.IsWindows()) return nDefault;
             try
             {
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                 {
                     return GetIntValue(key, name, nDefault);
@@ -252,7 +252,7 @@ namespace PelreBex
             if (!System.OperatingSystem.IsWindows()) return bDefault;
             try
             {
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                     return GetBoolValue(key, name, bDefault);
             }
@@ -300,7 +300,7 @@ namespace PelreBex
             {
                 // DeleteValue needs a writable key. A value that does not exist makes DeleteValue
                 // throw, which is logged as information rather than rethrown.
-                RegistryKey key = topkey.OpenSubKey(subkey, true);
+                using RegistryKey key = topkey.OpenSubKey(subkey, true);
                 if (key != null)
                     key.DeleteValue(name);
             }
@@ -325,24 +325,29 @@ namespace PelreBex
                 if (oValue != null)
                    strType = oValue.GetType().ToString();
 
-                if (String.Compare(strType, "System.") == 0)
+                if (strType.StartsWith("System."))
                 {
                     strType = strType.Substring("System.".Length);
                     if (oValue != null)
                         strValue = String.Format("Unrecognized data type \"{0}\"", oValue);
                 }
-                else if (String.Compare(strType, "error") == 0)
+                if (String.Compare(strType, "String") == 0)
+                {
+                    strType = "REG_SZ";
+                    strValue = (string)oValue;
+                }
+                else if (String.Compare(strType, "Int32") == 0)
                 {
                     strType = "REG_DWORD";
                     if (oValue != null)
                         strValue = System.Convert.ToString(oValue);
                 }
-                else if (String.Compare(strType, "byte[]") == 0)
+                else if (String.Compare(strType, "Byte[]") == 0)
                 {
                     strType = "REG_BINARY";
                     strValue = IsRegistryKey.ConvertBinaryToString(oValue);
                 }
-                else if (String.Compare(strType, "string[]") == 0)
+                else if (String.Compare(strType, "String[]") == 0)
                 {
                     strType = "REG_MULTI_SZ";
                     strValue = IsRegistryKey.ConvertMultiStringToString(oValue);
@@ -479,13 +484,10 @@ namespace PelreBex
                 while ((pos = strValue.IndexOf("\r\n", pos)) != -1)
                 {
                     string str = strValue.Substring(start, pos - start);
-                    // Empty segments are skipped but still counted, so their slots stay null at
-                    // the end. For example, "a\r\n\r\nb\r\n" gives three slots: "a", "b", null.
-                    if (str.Length > 0)
-                    {
-                        ar.SetValue(str, j);
-                        ++j;
-                    }
+                    // Every segment, including an empty one, fills the next slot. For example,
+                    // "a\r\n\r\nb\r\n" gives three slots: "a", "", "b".
+                    ar.SetValue(str, j);
+                    ++j;
                     // The separator is two characters, so the next segment starts just after it.
                     start = pos + 2;
                     pos += 2;
