@@ -114,9 +114,9 @@ namespace QlmAuthentication.Azure
                 var ussernameResponse = GetHttpContentWithToken(GraphEndpoint, accessToken);
 
 
-                // Blocks on the task's Result; an error string returned by GetHttpContentWithToken
+                // Awaits the task's result; an error string returned by GetHttpContentWithToken
                 // fails to parse and ends up in the log.
-                var jNode = JsonNode.Parse(ussernameResponse.Result);
+                var jNode = JsonNode.Parse(await ussernameResponse);
                 loginResponse.Username = (string)jNode["mail"];
                 // Overwrites the mail value, so Username always holds userPrincipalName when
                 // parsing succeeds.
@@ -151,14 +151,13 @@ namespace QlmAuthentication.Azure
         /// <returns>String containing the results of the GET operation</returns>
         public async Task<string> GetHttpContentWithToken(string url, string token)
         {
-            var httpClient = new System.Net.Http.HttpClient();
-            System.Net.Http.HttpResponseMessage response;
+            using var httpClient = new System.Net.Http.HttpClient();
             try
             {
-                var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url);
+                using var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url);
                 //Add the token in Authorization header
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
-                response = httpClient.SendAsync(request).GetAwaiter().GetResult();
+                using var response = await httpClient.SendAsync(request);
                 var content = await response.Content.ReadAsStringAsync();
                 return content;
             }

@@ -118,13 +118,12 @@ namespace QlmAuthentication.Azure
         {
             AzureResponse response = new AzureResponse();
 
-            // The Graph call is started here but its result is only awaited by blocking on Result
-            // inside the try.
+            // The Graph call is started here and its result is awaited inside the try.
             var graphAPIResponse = GetHttpContentWithToken(graphApiEndpoint, accessToken);
 
             try
             {
-                JsonNode graphAPIObject = System.Text.Json.Nodes.JsonNode.Parse(graphAPIResponse.Result);
+                JsonNode graphAPIObject = System.Text.Json.Nodes.JsonNode.Parse(await graphAPIResponse);
 
                 response.Email = graphAPIObject["mail"].ToString();
                 // Overwrites the mail value, so Email always ends up holding userPrincipalName
@@ -152,14 +151,13 @@ namespace QlmAuthentication.Azure
 
         public async Task<string> GetHttpContentWithToken(string url, string token)
         {
-            var httpClient = new System.Net.Http.HttpClient();
-            System.Net.Http.HttpResponseMessage response;
+            using var httpClient = new System.Net.Http.HttpClient();
             try
             {
-                var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url);
+                using var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url);
                 //Add the token in Authorization header
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
-                response = httpClient.SendAsync(request).GetAwaiter().GetResult();
+                using var response = await httpClient.SendAsync(request);
                 var content = await response.Content.ReadAsStringAsync();
                 return content;
             }
