@@ -66,7 +66,7 @@ namespace QlmLicenseLib
 
             if (fileClass == StringTable.GetResourceString(8764))
             {
-                result = LineTest(GetExecFileAssociatedToExtension(fileExt, StringTable.GetResourceString(10808)), out args);
+                result = LineTest(GetExecFileAssociatedToExtension(fileExt, StringTable.GetResourceString(10808)) ?? string.Empty, out args);
                 // Any arguments LineTest split off are replaced by a fixed resource string for
                 // this extension.
                 args = StringTable.GetResourceString(10788);
