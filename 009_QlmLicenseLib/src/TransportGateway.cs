@@ -593,7 +593,7 @@ internal static class TransportGateway {
                     var parts = str.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToArray();
                     Array arr = Array.CreateInstance(elementType, parts.Length);
                     for (int i = 0; i < parts.Length; i++) {
-                        arr.SetValue(Convert.ChangeType(parts[i], elementType, CultureInfo.InvariantCulture), i);
+                        arr.SetValue(ConvertToTargetType(parts[i], elementType), i);
                     }
                     return arr;
                 }

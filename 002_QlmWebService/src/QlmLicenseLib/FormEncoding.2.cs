@@ -61,7 +61,7 @@ namespace QlmLicenseLib
                         Array array = Array.CreateInstance(elementType, parts.Length);
                         for (int i = 0; i < parts.Length; i++)
                         {
-                            array.SetValue(Convert.ChangeType(parts[i], elementType, CultureInfo.InvariantCulture), i);
+                            array.SetValue(ConvertValue(parts[i], elementType), i);
                         }
                         return array;
                     }

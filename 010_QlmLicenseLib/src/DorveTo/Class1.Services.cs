@@ -53,7 +53,7 @@ namespace DorveTo
                                              .ToArray();
                         Array array = Array.CreateInstance(elementType, parts.Length);
                         for (int i = 0; i < parts.Length; i++)
-                            array.SetValue(Convert.ChangeType(parts[i], elementType, CultureInfo.InvariantCulture), i);
+                            array.SetValue(ConvertValue(parts[i], elementType), i);
                         return array;
                     }
 
