@@ -73,11 +73,21 @@ namespace QlmLicenseLib
                     {
                         try
                         {
+                            int errorLengthBeforeAccess = errorMessage.Length;
                             SetFileAccess(filePath,
                                 GetUsersIdentity(),
                                 FileSystemRights.ListDirectory | FileSystemRights.CreateFiles | FileSystemRights.AppendData | FileSystemRights.ReadExtendedAttributes | FileSystemRights.WriteExtendedAttributes | FileSystemRights.ExecuteFile | FileSystemRights.ReadAttributes | FileSystemRights.WriteAttributes | FileSystemRights.Delete | FileSystemRights.ReadPermissions | FileSystemRights.ChangePermissions,
                                 AccessControlType.Allow,
                                 ref errorMessage);
+
+                            if (errorMessage.Length > errorLengthBeforeAccess)
+                            {
+                                SetFileAccess(filePath,
+                                    GetUsersIdentity(),
+                                    FileSystemRights.Modify,
+                                    AccessControlType.Allow,
+                                    ref errorMessage);
+                            }
                         }
                         catch (Exception exc)
                         {

@@ -98,9 +98,13 @@ namespace QlmLicenseLib
                         {
                             // Modify lets other local users rewrite the file, and
                             // ChangePermissions lets them re-grant the rule. SetPermissions
-                            // catches its own errors, so this catch only sees exceptions raised
-                            // before it runs, such as a failed account lookup.
+                            // catches its own errors and appends them to errorMessage, so a
+                            // failed rule is retried with Modify alone; this catch only sees
+                            // exceptions raised before it runs, such as a failed account lookup.
+                            int errorLength = errorMessage.Length;
                             SetPermissions(fileWithPath, GetBuiltInUsersAccount(), FileSystemRights.Modify | FileSystemRights.ChangePermissions, AccessControlType.Allow, ref errorMessage);
+                            if (errorMessage.Length > errorLength)
+                                SetPermissions(fileWithPath, GetBuiltInUsersAccount(), FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage);
                         }
                         catch (Exception file_perms_exc1)
                         {
