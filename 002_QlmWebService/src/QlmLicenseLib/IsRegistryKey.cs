@@ -21,7 +21,7 @@ namespace QlmLicenseLib
       {
         // CreateSubKey opens the key, or creates it if it is missing. Any failure here or in the
         // write returns false instead of throwing.
-        RegistryKey key = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+        using RegistryKey key = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
         if (key != null)
         {
           return SetValue(key, name, keyValue);
@@ -81,7 +81,7 @@ namespace QlmLicenseLib
     public static object GetValue(RegistryKey topkey, string subkey, string name)
     {
       // A missing subkey gives null rather than an exception.
-      RegistryKey parentKey = topkey.OpenSubKey(subkey, false);
+      using RegistryKey parentKey = topkey.OpenSubKey(subkey, false);
       if (parentKey != null)
       {
         return GetValue(parentKey, name);
@@ -101,7 +101,7 @@ namespace QlmLicenseLib
     {
       try
       {
-        RegistryKey parentKey = topkey.OpenSubKey(subkey);
+        using RegistryKey parentKey = topkey.OpenSubKey(subkey);
         if (parentKey != null)
         {
           return GetStringValue(parentKey, name);
@@ -130,7 +130,7 @@ namespace QlmLicenseLib
     [SupportedOSPlatform("windows")]
     public static int GetIntValue(RegistryKey topkey, string subkey, string name, int nDefault)
     {
-      RegistryKey parentKey = topkey.OpenSubKey(subkey);
+      using RegistryKey parentKey = topkey.OpenSubKey(subkey);
       if (parentKey != null)
       {
         return GetIntValue(parentKey, name, nDefault);
@@ -164,7 +164,7 @@ namespace QlmLicenseLib
     [SupportedOSPlatform("windows")]
     public static bool GetBoolValue(RegistryKey topkey, string subkey, string name, bool bDefault)
     {
-      RegistryKey parentKey = topkey.OpenSubKey(subkey);
+      using RegistryKey parentKey = topkey.OpenSubKey(subkey);
       if (parentKey != null)
       {
         return GetBoolValue(parentKey, name, bDefault);
@@ -187,7 +187,7 @@ namespace QlmLicenseLib
     [SupportedOSPlatform("windows")]
     public static void Delete(RegistryKey topkey, string subkey, string name)
     {
-      RegistryKey key = topkey.OpenSubKey(subkey, true);
+      using RegistryKey key = topkey.OpenSubKey(subkey, true);
       if (key != null)
       {
         // DeleteValue throws if the value does not exist.
@@ -205,6 +205,7 @@ namespace QlmLicenseLib
         RegistryKey key = topkey.OpenSubKey(subkey, false);
         if (key != null)
         {
+          key.Dispose();
           topkey.DeleteSubKeyTree(subkey);
         }
       }
@@ -249,7 +250,7 @@ namespace QlmLicenseLib
         strTypeName = "System.Byte[]";
         strRet = ConvertBinaryToString(oValue);
       }
-      else if (String.Equals(strTypeName, "System.Array"))
+      else if (String.Equals(strTypeName, "System.String[]"))
       {
         strTypeName = "System.Array";
         strRet = ConvertMultiStringToString(oValue);
@@ -269,7 +270,7 @@ namespace QlmLicenseLib
       string strHex = string.Empty;
       for (int i = 0; i < nCount; i++)
       {
-        strHex = string.Concat(strHex, ((byte)bytes[i]).ToString("X"));
+        strHex = string.Concat(strHex, ((byte)bytes[i]).ToString("X2"));
       }
       return strHex;
     }

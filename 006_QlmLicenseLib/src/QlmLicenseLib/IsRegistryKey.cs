@@ -38,7 +38,7 @@ namespace QlmLicenseLib
 			{
 				// CreateSubKey opens the subkey, creating it and any missing parents if needed.
 				// Writing a value therefore never needs the key to exist first.
-				RegistryKey key = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+				using RegistryKey key = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
 				if (key != null)
 				{
 					return SetValue(key, name, keyValue);
@@ -126,7 +126,7 @@ namespace QlmLicenseLib
 		{
 			// This opens the subkey read-only. A missing subkey gives null rather than an
 			// exception.
-			RegistryKey key = topkey.OpenSubKey(subkey, false);
+			using RegistryKey key = topkey.OpenSubKey(subkey, false);
 			if (key != null)
 			{
 				return GetValue(key, name);
@@ -166,7 +166,7 @@ namespace QlmLicenseLib
             {
                 // This overload swallows every exception and returns an empty string. The other
                 // topkey overloads let exceptions through.
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                 {
                     return GetStringValue(key, name);
@@ -215,7 +215,7 @@ namespace QlmLicenseLib
         [SupportedOSPlatform("windows")]
 		public static int GetIntValue(RegistryKey topkey, string subkey, string name, int nDefault)
 		{
-			RegistryKey key = topkey.OpenSubKey(subkey);
+			using RegistryKey key = topkey.OpenSubKey(subkey);
 			if (key != null)
 			{
 				return GetIntValue(key, name, nDefault);
@@ -286,7 +286,7 @@ namespace QlmLicenseLib
         [SupportedOSPlatform("windows")]
 		public static bool GetBoolValue(RegistryKey topkey, string subkey, string name, bool bDefault)
 		{
-			RegistryKey key = topkey.OpenSubKey(subkey);
+			using RegistryKey key = topkey.OpenSubKey(subkey);
 			if (key != null)
 			{
 				return GetBoolValue(key, name, bDefault);
@@ -330,7 +330,7 @@ namespace QlmLicenseLib
         [SupportedOSPlatform("windows")]
         public static void Delete(RegistryKey topkey, string subkey, string name)
         {
-            RegistryKey key = topkey.OpenSubKey(subkey, true);
+            using RegistryKey key = topkey.OpenSubKey(subkey, true);
             if (key != null)
             {
                 // DeleteValue throws if the value does not exist, even when the subkey does.
@@ -349,7 +349,9 @@ namespace QlmLicenseLib
         {
             // The subkey is checked first because DeleteSubKeyTree throws when the subkey is
             // absent.
-            if (topkey != null && topkey.OpenSubKey(subkey, false) != null)
+            RegistryKey key = topkey?.OpenSubKey(subkey, false);
+            key?.Dispose();
+            if (key != null)
                 topkey.DeleteSubKeyTree(subkey);
         }
 
