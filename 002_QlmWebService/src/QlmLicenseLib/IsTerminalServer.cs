@@ -70,7 +70,9 @@ namespace QlmLicenseLib
         private static int WTS_CURRENT_SESSION = -1;
         private static bool gotprocesslist = false;
         private static List<ProcessInfo> ProcessList = new List<ProcessInfo>();
+        [ThreadStatic]
         private static string searchProcessName;
+        [ThreadStatic]
         private static int searchPid;
         
         #region Dllimport
@@ -89,10 +91,13 @@ namespace QlmLicenseLib
             IntPtr buffer = IntPtr.Zero;
             uint ReturnedBytes; int SessionProtocol = 0;
             //Query WTS for the Client Protocol
-            WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SESSION, WtsInfoClass.WTSClientProtocolType, out buffer, out ReturnedBytes);
-            // The return value of the query is not checked, so the buffer is read as a 32-bit
-            // protocol value on the assumption that the query succeeded.
-            SessionProtocol = Marshal.ReadInt32(buffer);
+            if (!WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SESSION, WtsInfoClass.WTSClientProtocolType, out buffer, out ReturnedBytes))
+            {
+                return false;
+            }
+            // The buffer holds the protocol type as a 16-bit value.
+            SessionProtocol = Marshal.ReadInt16(buffer);
+            WTSFreeMemory(buffer);
 
             //Protocol type 1 or 2 is indicative of a remote session
             if (SessionProtocol == 2 || SessionProtocol == 1)
@@ -110,7 +115,9 @@ namespace QlmLicenseLib
             uint ReturnedBytes;
             //Query WTS to retrieve the Session Id
             WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SESSION, WtsInfoClass.WTSSessionId, out buffer, out ReturnedBytes);
-            return Marshal.ReadInt32(buffer); //return retrieved session number.
+            int SessionId = Marshal.ReadInt32(buffer);
+            WTSFreeMemory(buffer);
+            return SessionId; //return retrieved session number.
         }
         public static string GetTerminalServerClientNameWTSAPI()
         {
@@ -127,6 +134,7 @@ namespace QlmLicenseLib
             }
             finally
             {
+                if (buffer != IntPtr.Zero) { WTSFreeMemory(buffer); }
                 buffer = IntPtr.Zero;
             }
         }
@@ -213,8 +221,7 @@ namespace QlmLicenseLib
             // The list is enumerated only on first use; later lookups see the processes as they
             // were then, until GetAllAccountProcesses is called again.
             if (!gotprocesslist) { GetAllAccountProcesses(); }
-            // The search values live in static fields read by the predicates, so concurrent
-            // searches can overwrite each other's values.
+            // The search values live in per-thread static fields read by the predicates.
             searchProcessName = processname;
             // Find returns null when no process matches.
             return ProcessList.Find(PredicateProcessName);

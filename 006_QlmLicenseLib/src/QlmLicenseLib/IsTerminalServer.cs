@@ -121,9 +121,12 @@ namespace QlmLicenseLib
             uint bytesReturned;
             // Query the client protocol type of the WTS API.
             bool success = WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SERVER_HANDLE, WtsInfoClass.ClientProtocolType, out buffer, out bytesReturned);
-            // The protocol type comes back as a number where 0 is the console, 1 is ICA and 2 is
-            // RDP, so any non-zero value in that set counts as remote.
-            int remote = System.Runtime.InteropServices.Marshal.ReadInt32(buffer);
+            if (!success)
+                return false;
+            // The protocol type comes back as a 16-bit number where 0 is the console, 1 is ICA
+            // and 2 is RDP, so any non-zero value in that set counts as remote.
+            int remote = System.Runtime.InteropServices.Marshal.ReadInt16(buffer);
+            WTSFreeMemory(buffer);
             return (remote == 1 || remote == 2);        
         }
         /// <summary>
@@ -138,6 +141,7 @@ namespace QlmLicenseLib
             bool success = WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SERVER_HANDLE, WtsInfoClass.SessionIdInfo, out buffer, out bytesReturned);
             // The session ID is read as the first 32-bit integer of the returned buffer.
             int remote = System.Runtime.InteropServices.Marshal.ReadInt32(buffer);
+            WTSFreeMemory(buffer);
             return remote;
         }
         /// <summary>
@@ -159,6 +163,8 @@ namespace QlmLicenseLib
             }
             finally
             {
+                if (buffer != IntPtr.Zero)
+                    WTSFreeMemory(buffer);
                 buffer = IntPtr.Zero;
             }
 
@@ -281,8 +287,8 @@ namespace QlmLicenseLib
             if (!gotAllProcesses)
                 GetAllAccountProcesses();
 
-            // The search key goes through a static field because the Find predicate takes no
-            // arguments; concurrent callers share this field.
+            // The search key goes through a per-thread static field because the Find predicate
+            // takes no arguments.
             _processName = processname;
             // Names are compared exactly and with case, and Find returns null when no process
             // matches.
@@ -307,7 +313,9 @@ namespace QlmLicenseLib
 
             return pi;
         }
+        [ThreadStatic]
         static string _processName;
+        [ThreadStatic]
         static int _pid;
         private static bool LookForSingleProccess(ProcessInfo p)
         {
