@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -353,16 +354,18 @@ namespace QlmLicenseLib
             using (XmlReader childReader = reader.ReadSubtree())
             {
                 // The first Read puts the subtree reader on the element itself. ReadNode therefore
-                // returns a copy of the whole element, and that copy is nested inside the new
-                // node, so the element appears twice: an outer copy with the attributes and an
-                // inner full copy.
+                // returns a copy of the whole element, and only its children are added to the new
+                // node, which already holds the attributes.
                 childReader.Read();
 
                 XmlNode subtreeNode = xdoc.ReadNode(childReader);
 
                 if (subtreeNode != null)
                 {
-                    node.AppendChild(subtreeNode.CloneNode(true));
+                    foreach (XmlNode child in subtreeNode.ChildNodes)
+                    {
+                        node.AppendChild(child.CloneNode(true));
+                    }
                 }
 
             }
@@ -484,11 +487,14 @@ namespace QlmLicenseLib
                string digits = match.Groups[1].Value;
                int code;
                // The hex digit class lets decimal entities hold letters, for example "&#1A;".
-               // Convert.ToInt32 then throws for these, and for values too large for an int.
+               // Such entities, and values too large for an int, are kept as they are.
+               bool parsed;
                if (entity.StartsWith("&#x") || entity.StartsWith("&#X"))
-                   code = Convert.ToInt32(digits, 16);
+                   parsed = int.TryParse(digits, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out code);
                else
-                   code = Convert.ToInt32(digits, 10);
+                   parsed = int.TryParse(digits, NumberStyles.None, CultureInfo.InvariantCulture, out code);
+               if (!parsed)
+                   return entity;
 
                // Keep only valid XML 1.0 characters
                bool invalid = false;

@@ -434,9 +434,13 @@ namespace QlmLicenseLib
             {
                 string hex = match.Groups[1].Value;
                 // The base is chosen by the presence of an x, so "&#31;" is read as decimal 31 and
-                // "&#x1F;" as hex 31.
-                int code = match.Value.Contains("x") || match.Value.Contains("X") ?
-                    Convert.ToInt32(hex, 16) : Convert.ToInt32(hex, 10);
+                // "&#x1F;" as hex 31. A reference that does not parse, such as "&#1A;", is kept.
+                int code;
+                bool parsed = match.Value.Contains("x") || match.Value.Contains("X") ?
+                    int.TryParse(hex, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out code) :
+                    int.TryParse(hex, System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out code);
+                if (!parsed)
+                    return match.Value;
 
                 bool isInvalid = false;
 
