@@ -133,7 +133,7 @@ namespace QlmLicenseLib
       try
       {
         // Any failure to create or write the file returns false, so the caller retries.
-        StreamWriter streamWriter = cej.xub(this.lockFilePath);
+        StreamWriter streamWriter = new StreamWriter(new FileStream(this.lockFilePath, FileMode.CreateNew, FileAccess.Write, FileShare.None));
         try
         {
           string format = StringTable.GetResourceString(23014);
