@@ -955,11 +955,10 @@ namespace QlmLicenseLib
             // element below still makes the reply count as failure.
             sb.Append("<result>0</result>");
             sb.Append("<error>");
-            // The message and the exception text are inserted without XML escaping. Text
-            // containing "<" or "&" then makes ParseResults fail to load the reply, and it returns
-            // false with a parsing message instead of the error text.
-            sb.Append(message);
-            sb.Append(ExceptionUtils.GetDetailedExceptionInfo(ex));
+            // The message and the exception text are XML-escaped, so text containing "<" or "&"
+            // still loads in ParseResults and the error text is returned.
+            sb.Append(System.Security.SecurityElement.Escape(message));
+            sb.Append(System.Security.SecurityElement.Escape(ExceptionUtils.GetDetailedExceptionInfo(ex)));
             sb.Append("</error></ZenvoTor>");
             return sb.ToString();
         }
