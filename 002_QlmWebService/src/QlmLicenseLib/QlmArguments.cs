@@ -60,9 +60,9 @@ namespace QlmLicenseLib
 			if (String.IsNullOrEmpty(urlArgs))
 				return;
 
-			// Only the first character is dropped, so this assumes "?" leads the string. For
-			// "a=1?b" the "a" would be lost.
-			if (urlArgs.Contains("?"))
+			// Only a leading "?" is dropped. A "?" elsewhere, as in "a=1?b", stays part of the
+			// value.
+			if (urlArgs.StartsWith("?", StringComparison.Ordinal))
 			{
 				urlArgs = urlArgs.Substring(1);
 			}
