@@ -205,6 +205,14 @@ namespace QlmLicenseLib
 				userData1 = dr["UserData1"].ToString();
 			}
 			externalID = GetRowValue(dr, "ExternalID");
+			if (dr.Table.Columns["IncludeInMailList"] != null && !dr.IsNull("IncludeInMailList"))
+			{
+				includeInMailList = Convert.ToBoolean(dr["IncludeInMailList"]);
+			}
+			if (dr.Table.Columns["PrivacyConsent"] != null && !dr.IsNull("PrivacyConsent"))
+			{
+				privacyConsent = Convert.ToBoolean(dr["PrivacyConsent"]);
+			}
 			emailDistributionList = GetRowValue(dr, "EmailDistributionList");
 
 			if (!dr.IsNull("CreationDate"))

@@ -161,8 +161,13 @@ namespace QlmLicenseLib
                     ModifiedDate = (DateTime)dr["ModifiedDate"];
             }
 
-            // PrivacyConsentLastUpdate is optional for the same reason. IncludeInMailList and
-            // PrivacyConsent are never read from the row, so they stay false.
+            // IncludeInMailList, PrivacyConsent and PrivacyConsentLastUpdate are optional for the
+            // same reason.
+            if (dr.Table.Columns["IncludeInMailList"] != null && !dr.IsNull("IncludeInMailList"))
+                includeInMailList = Convert.ToBoolean(dr["IncludeInMailList"]);
+            if (dr.Table.Columns["PrivacyConsent"] != null && !dr.IsNull("PrivacyConsent"))
+                privacyConsent = Convert.ToBoolean(dr["PrivacyConsent"]);
+
             if (dr.Table.Columns["PrivacyConsentLastUpdate"] != null)
             {
                 if (!dr.IsNull("PrivacyConsentLastUpdate"))
