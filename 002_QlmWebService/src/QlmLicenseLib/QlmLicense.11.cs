@@ -42,8 +42,8 @@ namespace QlmLicenseLib
 
                     try
                     {
-                        // Only this SOAP call is wrapped for AggregateException; the other methods
-                        // let a faulted .Result escape unhandled.
+                        // This SOAP call and UploadOrganizations are wrapped for AggregateException;
+                        // the other methods let a faulted .Result escape unhandled.
                         response = qlmService.UploadComputerPropertiesAsync(QlmWebServiceUtils.soapExtension, propertiesEncrypted).Result.result;
                     }
                     catch (AggregateException ae)
@@ -120,6 +120,10 @@ namespace QlmLicenseLib
             {
                 response = ConstructErrorResponse(Resources.LocalizedString28, wexc, webServiceUrl);
             }
+            catch (AggregateException ae)
+            {
+                response = BuildErrorDetails(string.Empty, ae);
+            }
 
             licenseInfo = new LicenseInfo();
             // userStatus is declared but never used.
@@ -157,11 +161,10 @@ namespace QlmLicenseLib
                 {
                     QlmService qlmService = CreateWebServiceClient(webServiceUrl, this.GUID, enableSoapExtension);
 
-                    // The SOAP branch sends the plain userAccountsXml, while the REST branch sends
-                    // the encoded copy, so the two server paths receive different payloads.
+                    // Both the SOAP and REST branches send the encoded copy of userAccountsXml.
                     response = qlmService.UploadUserAccountsAsync(
                     QlmWebServiceUtils.soapExtension,
-                    userAccountsXml
+                    encrypted
                     ).Result.result;
                 }
 

@@ -614,7 +614,7 @@ namespace QlmLicenseLib
 						lastUpdate).Result.result;
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.error_connecting_with_web_service, webEx, webServiceUrl);
 			}
@@ -647,7 +647,7 @@ namespace QlmLicenseLib
 
 			try
 			{
-				// This encrypted value is used only by the web API path.
+				// Both the web API and the SOAP path send this encrypted value.
 				var encryptedRequest = wsUtils.BuildEncryptedArgs(userAccountsXml, wsUtils.AdminEncryptionKey, encryptionEncoding);
 				var useNetCoreServer = UseNetCoreServer(webServiceUrl);
 				if (useNetCoreServer)
@@ -657,9 +657,8 @@ namespace QlmLicenseLib
 				else
 				{
 					var service = CreateConfiguredService(webServiceUrl, GUID, enableSoapExtension);
-					// The SOAP path sends the raw XML, not the encrypted request.
 					response = service.UploadUserAccountsAsync(QlmWebServiceUtils.soapExtension,
-						userAccountsXml).Result.result;
+						encryptedRequest).Result.result;
 				}
 			}
 			catch (WebException webEx)

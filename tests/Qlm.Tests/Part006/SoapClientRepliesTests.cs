@@ -94,5 +94,18 @@ namespace Qlm.Tests.Part006
             Assert.True(license.LogEvent(factory.ClientOptions.BaseAddress.ToString(), "client", 4242, QlmEventType.Error, category, "failed"));
             Assert.Equal((int)QlmEventType.Error, Convert.ToInt32(ServerDb.Scalar("SELECT Type FROM EventLog WHERE Category = @c", ("@c", category))));
         }
+
+        // The organizations uploaded over SOAP to a server out of reach: the failed call left the library wrapped in an
+        // AggregateException; now the upload fails with the failed call in its output.
+        [Fact]
+        public void OrganizationsUploadToAnUnreachableServerOverSoapFails()
+        {
+            const string url = "http://127.0.0.1:9/qlmservice.asmx";
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+
+            Assert.False(license.UploadOrganizations(url, "<Organizations/>", DateTime.UtcNow, out string output));
+            Assert.Contains(url, output);
+        }
     }
 }
