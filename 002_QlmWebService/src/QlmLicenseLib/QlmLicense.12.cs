@@ -444,9 +444,10 @@ namespace QlmLicenseLib
             }
             catch (System.Net.WebException e)
             {
-                // The error goes into pResult, which is not returned. The caller sees null and an
-                // unchanged message.
+                // The error goes into pResult and is passed to the caller through message. The
+                // caller sees null.
                 pResult = ConstructErrorResponse(Resources.LocalizedString28, e, webServiceUrl);
+                message = pResult;
             }
             // Returns null, not an empty array, when nothing was loaded or a WebException
             // occurred.

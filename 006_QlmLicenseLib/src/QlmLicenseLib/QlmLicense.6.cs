@@ -283,6 +283,7 @@ namespace QlmLicenseLib
 			catch (WebException wex)
 			{
 				response = ConstructErrorResponse(Resources.connexError, wex, webServiceUrl);
+				message = response;
 			}
 			return lstLicInfo != null ? lstLicInfo.ToArray() : null;
 		}
