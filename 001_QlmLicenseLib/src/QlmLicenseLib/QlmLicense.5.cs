@@ -322,11 +322,10 @@ namespace QlmLicenseLib
 					GetCompressedDataSetEx(webServiceUrl, tableName, filter, currentBatchSize, ref dataSet, out response);
 
 					ILicenseInfo lqi = new LicenseInfo();
-					if (ParseResults(response, ref lqi, ref errorMessage))
+					bRetVal = ParseResults(response, ref lqi, ref errorMessage);
+					if (bRetVal)
 					{
-						// True as soon as any page parses, even if a later page fails. An
-						// exception on a later page resets it to false.
-						bRetVal = true;
+						// A later page that fails to parse or throws resets this to false.
 						DataSet batchedDataSet = QlmXmlUtils.LoadDataSetFromXml(dataSet);
 
 						if (batchedDataSet != null && batchedDataSet.Tables.Count > 0)

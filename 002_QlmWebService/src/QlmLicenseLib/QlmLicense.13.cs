@@ -523,9 +523,9 @@ namespace QlmLicenseLib
                     lic = new LicenseInfo();
 
                     GetCompressedDataSetEx(webServiceUrl, tableName, batchQuery, batchSize, ref dataSet, out ret);
-                    if (ParseResults(ret, ref lic, ref errorMessage))
+                    success = ParseResults(ret, ref lic, ref errorMessage);
+                    if (success)
                     {
-                        success = true;
                         var dataSetTemp = QlmXmlUtils.LoadDataSetFromXml(dataSet);
                         if (dataSetTemp != null)
                         {
@@ -622,8 +622,8 @@ namespace QlmLicenseLib
             {
                 LogEvent(1, 615, Resources.ERROR_ADD_RECORD_TO_QLM, e.ToString());
             }
-            // success becomes true once any batch parses, even if a later batch failed or an
-            // exception was logged.
+            // success is true only when the last batch requested parsed, even if an exception
+            // was logged.
             return success;
         }
 

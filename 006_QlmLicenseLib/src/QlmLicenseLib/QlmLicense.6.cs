@@ -810,10 +810,9 @@ namespace QlmLicenseLib
 					this.GetCompressedDataSetEx(webServiceUrl, tableName, filter, currentBatchSize, ref dataSet, out response);
 					ILicenseInfo li = new LicenseInfo();
 
-					if (ParseResults(response, ref li, ref errorMessage))
+					result = ParseResults(response, ref li, ref errorMessage);
+					if (result)
 					{
-						result = true;
-
 						DataSet temp_ds = QlmXmlUtils.LoadDataSetFromXml(dataSet);
 
 						{
