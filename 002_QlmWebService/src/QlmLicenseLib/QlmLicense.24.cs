@@ -29,19 +29,22 @@ namespace QlmLicenseLib
             {
                 LogEvent(4, 570, StringTable.GetResourceString(260748), string.Format("MaxDaysOffline: {0} - OfflinePeriodExceedAction: {1} - QlmTimerFrequency: {2}", MaxDaysOffline, OfflinePeriodExceededAction, QlmTimerFrequency));
 
-                if (inTimerCallback)
+                lock (qlmTimerEventLock)
                 {
-                    // A tick that finds another tick in progress sets entered, so its finally
-                    // block leaves the flag true. The running tick still owns the flag and clears
-                    // it itself.
-                    entered = true;
-                    LogEvent(4, 590, StringTable.GetResourceString(260748), "OfflinePeriordExceede event fired");
-                    return;
-                }
+                    if (inTimerCallback)
+                    {
+                        // A tick that finds another tick in progress leaves entered false, so its
+                        // finally block does not touch the flag. The running tick still owns the
+                        // flag and clears it itself.
+                        LogEvent(4, 590, StringTable.GetResourceString(260748), "OfflinePeriordExceede event fired");
+                        return;
+                    }
 
-                // Set only after the overlap check. Every later return, including the early ones
-                // below, goes through the finally block, which resets the flag to false.
-                inTimerCallback = true;
+                    // Set only after the overlap check. Every later return, including the early ones
+                    // below, goes through the finally block, which resets the flag to false.
+                    inTimerCallback = true;
+                    entered = true;
+                }
 
                 SignedResponse = string.Empty;
                 responseSignature = string.Empty;
@@ -133,9 +136,17 @@ namespace QlmLicenseLib
             }
             finally
             {
-                inTimerCallback = entered;
+                if (entered)
+                {
+                    lock (qlmTimerEventLock)
+                    {
+                        inTimerCallback = false;
+                    }
+                }
             }
         }
+
+        private readonly object qlmTimerEventLock = new object();
 
         /// <summary>
         /// Gets the message that describes the given license status.

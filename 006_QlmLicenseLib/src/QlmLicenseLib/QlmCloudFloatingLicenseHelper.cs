@@ -29,6 +29,7 @@ namespace QlmLicenseLib
     int qlmTimerDelayStart = 2;
     int minTimerFrequencyHostedServers = 180;
     bool inTimerCallback;
+    readonly object timerCallbackLock = new object();
     bool useActivationCount = true;
 
     QlmCloudFloatingLicenseEventArgs eventArgs = new QlmCloudFloatingLicenseEventArgs();
@@ -706,19 +707,22 @@ namespace QlmLicenseLib
 
     public void QlmTimerEvent(Object stateInfo)
     {
-      bool oldInTimerCallback = false;
+      bool entered = false;
       try
       {
         // This guards against a timer tick starting while an earlier check is still running. A
         // check may take longer than the timer period.
-        if (inTimerCallback)
+        lock (timerCallbackLock)
         {
-          oldInTimerCallback = true;
-          QlmLicense.LogEvent(QlmLicense.Severity.Verbose, 760, THIS_MODULE, String.Format("Cloud Floating License QlmTimerEvent triggered but another timer is still running."));
-          return;
-        }
+          if (inTimerCallback)
+          {
+            QlmLicense.LogEvent(QlmLicense.Severity.Verbose, 760, THIS_MODULE, String.Format("Cloud Floating License QlmTimerEvent triggered but another timer is still running."));
+            return;
+          }
 
-        inTimerCallback = true;
+          inTimerCallback = true;
+          entered = true;
+        }
         string errorMessage;
         QlmCloudFloatingLicenseErrorCode errorCode = VerifyLicense(out errorMessage);
         QlmLicense.LogEvent(QlmLicense.Severity.Verbose, 745, THIS_MODULE, String.Format("Cloud Floating License QlmTimerEvent triggered. Error Message: {0} Error Code: {1}", errorMessage, errorCode.ToString()));
@@ -743,9 +747,15 @@ namespace QlmLicenseLib
       }
       finally
       {
-        // A callback that returned early saved true here, so the flag stays set for the run still
-        // in progress. Only the run that set the flag clears it.
-        inTimerCallback = oldInTimerCallback;
+        // A callback that returned early leaves the flag set for the run still in progress. Only
+        // the run that set the flag clears it.
+        if (entered)
+        {
+          lock (timerCallbackLock)
+          {
+            inTimerCallback = false;
+          }
+        }
         QlmLicense.LogEvent(QlmLicense.Severity.Verbose, 755, THIS_MODULE, String.Format("Cloud Floating License QlmTimerEvent finished executing"));
       }
 

@@ -983,7 +983,7 @@ namespace QlmLicenseLib
         /// <param name="stateInfo"></param>
         public void QlmTimerEvent(object stateInfo)
         {
-            bool previousStillRunning = false;
+            bool entered = false;
 
             try
             {
@@ -992,14 +992,17 @@ namespace QlmLicenseLib
 
                 // Guards against overlapping timer callbacks. A second tick that arrives while the
                 // first is still validating returns at once and leaves the busy flag alone.
-                if (inTimerCallback)
+                lock (timerCallbackLock)
                 {
-                    previousStillRunning = true;
-                    LogEvent(4, 590, THIS_MODULE, string.Format("QlmTimerEvent - Skipping timer because we're still processing the previous one."));
-                    return;
-                }
+                    if (inTimerCallback)
+                    {
+                        LogEvent(4, 590, THIS_MODULE, string.Format("QlmTimerEvent - Skipping timer because we're still processing the previous one."));
+                        return;
+                    }
 
-                inTimerCallback = true;
+                    inTimerCallback = true;
+                    entered = true;
+                }
 
                 string activationKey = string.Empty;
                 string computerKey = string.Empty;
@@ -1091,11 +1094,19 @@ namespace QlmLicenseLib
             }
             finally
             {
-                // When the call was skipped as a re-entry, previousStillRunning is true, so the
-                // flag stays set for the invocation still running. Otherwise it is cleared here on
-                // every exit path, including the early returns and the thrown exception.
-                inTimerCallback = previousStillRunning;
+                // Only the call that set the flag clears it, on every exit path, including the
+                // early returns and the thrown exception. A call skipped as a re-entry leaves it
+                // set for the invocation still running.
+                if (entered)
+                {
+                    lock (timerCallbackLock)
+                    {
+                        inTimerCallback = false;
+                    }
+                }
             }
         }
+
+        private static readonly object timerCallbackLock = new object();
     }
 }
