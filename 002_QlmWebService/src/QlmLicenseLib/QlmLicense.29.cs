@@ -59,13 +59,18 @@ namespace QlmLicenseLib
 
 			// The timeout starts counting here, before the ping is queued, so time spent
 			// scheduling counts against millisecondsTimeout.
-			CancellationTokenSource cts = new CancellationTokenSource();
+			using CancellationTokenSource cts = new CancellationTokenSource();
 			cts.CancelAfter(millisecondsTimeout);
 			try
 			{
 				// ConfigureAwait(false) lets the method resume on any thread, so nothing after
 				// this await may depend on the caller's context.
-				await Task.Run(new Action(context.InvokePing), cts.Token).ConfigureAwait(false);
+				Task pingTask = Task.Run(new Action(context.InvokePing), cts.Token);
+				if (await Task.WhenAny(pingTask, Task.Delay(System.Threading.Timeout.Infinite, cts.Token)).ConfigureAwait(false) != pingTask)
+				{
+					throw new OperationCanceledException(cts.Token);
+				}
+				await pingTask.ConfigureAwait(false);
 			}
 			catch (OperationCanceledException)
 			{

@@ -266,7 +266,7 @@ namespace QlmLicenseLib
 
             // The token only stops Task.Run from starting the work. Once Ping is running it is not
             // interrupted, so a slow Ping still delays the return.
-            var cts = new CancellationTokenSource();
+            using var cts = new CancellationTokenSource();
             cts.CancelAfter(timeoutMilliseconds);
 
             try
