@@ -36,10 +36,16 @@ namespace QlmLicenseLib
 
 					// Ampersands are removed rather than escaped, so "A&B" comes back as "AB".
 					if (ch == '&') continue;
+					// A well-formed surrogate pair (a character above 0xFFFF) is kept whole.
+					if (char.IsSurrogatePair(value, i))
+					{
+						builder.Append(ch).Append(value[++i]);
+						continue;
+					}
 					// Keeps only tab, line feed, carriage return and the XML 1.0 character ranges.
 					// A C# char is a single UTF-16 unit, so it can never be 0x10000 or above. That
-					// last range therefore never matches, and surrogate halves (0xD800 to 0xDFFF)
-					// are dropped. For example, "a&b\x01c" becomes "abc".
+					// last range therefore never matches, and lone surrogate halves (0xD800 to
+					// 0xDFFF) are dropped. For example, "a&b\x01c" becomes "abc".
 					if (ch != '\x09' &&
 						  ch != '\x0A' &&
 						  ch != '\x0D' &&

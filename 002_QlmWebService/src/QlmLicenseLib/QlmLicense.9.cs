@@ -34,8 +34,14 @@ namespace QlmLicenseLib
                         // Keeps tab, line feed, carriage return and the XML 1.0 character ranges;
                         // everything else, including lone control characters such as 0x0B, is
                         // dropped. A char is a UTF-16 unit and never exceeds 0xFFFF, so the
-                        // 0x10000-0x10FFFF test can never match; surrogate halves (0xD800-0xDFFF)
-                        // fall outside the kept ranges and are removed.
+                        // 0x10000-0x10FFFF test can never match; a well-formed surrogate pair is
+                        // kept whole, while lone surrogate halves (0xD800-0xDFFF) fall outside the
+                        // kept ranges and are removed.
+                        if (char.IsHighSurrogate(c) && i + 1 < textIn.Length && char.IsLowSurrogate(textIn[i + 1]))
+                        {
+                            sb.Append(c).Append(textIn[++i]);
+                            continue;
+                        }
                         if (c == 0x9 || c == 0xA || c == 0xD ||
                             (c >= 0x20 && c <= 0xD7FF) ||
                             (c >= 0xE000 && c <= 0xFFFD) ||

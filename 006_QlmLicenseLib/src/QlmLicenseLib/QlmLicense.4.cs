@@ -806,6 +806,11 @@ namespace QlmLicenseLib
                     if (ch == '&')
                     {
                     }
+                    // A well-formed surrogate pair (a character above 0xFFFF) is kept whole.
+                    else if (char.IsSurrogatePair(text, i))
+                    {
+                        strbr.Append(ch).Append(text[++i]);
+                    }
                     else if (ch == 0x9 || ch == 0xA || ch == 0xD || (ch >= 0x20 && ch <= 0xD7FF) || (ch >= 0xE000 && ch <= 0xFFFD)
                        || (ch >= 0x10000 && ch <= 0x10FFFF))
                         strbr.Append(ch);
