@@ -187,25 +187,23 @@ namespace QlmLicenseLib
             if (root == null)
                 return false;
 
-            // The candidate list starts with the ProductInfo wrapper names, so if the lookup
-            // returns a container element, its Value joins all child texts. For example, ID 5 and
-            // versions 1 and 2 could become "512", which parses as one number. Each field only
-            // falls back to its own element when no wrapper is found.
-            XElement tmp = FindResponseElement(root, new[] { "ProductInfo", "productInfo", "ProductID", "productID" });
+            // When the reply wraps the fields in a ProductInfo element, each field is searched
+            // inside that wrapper. Otherwise the fields are searched from the root.
+            XElement info = FindResponseElement(root, new[] { "ProductInfo", "productInfo" }) ?? root;
+            XElement tmp = FindResponseElement(info, new[] { "ProductID", "productID" });
             if (tmp != null && int.TryParse(tmp.Value, out int productIDTmp))
             {
                 productID = productIDTmp;
             }
 
-            // Uses the same ordered candidate list as the product ID, so if the wrapper matches,
-            // major and minor versions read the same combined text as the ID.
-            tmp = FindResponseElement(root, new[] { "ProductInfo", "productInfo", "MajorVersion", "majorVersion" });
+            // Major and minor versions are searched in the same scope as the product ID.
+            tmp = FindResponseElement(info, new[] { "MajorVersion", "majorVersion" });
             if (tmp != null && int.TryParse(tmp.Value, out int majorVersionTmp))
             {
                 majorVersion = majorVersionTmp;
             }
 
-            tmp = FindResponseElement(root, new[] { "ProductInfo", "productInfo", "MinorVersion", "minorVersion" });
+            tmp = FindResponseElement(info, new[] { "MinorVersion", "minorVersion" });
             if (tmp != null && int.TryParse(tmp.Value, out int minorVersionTmp))
             {
                 minorVersion = minorVersionTmp;
