@@ -35,7 +35,7 @@ namespace QlmLicenseLib
 				DirectoryInfo directoryInfo = new DirectoryInfo(name);
 				FileSystemRights rights = FileSystemRights.CreateFiles | FileSystemRights.ListDirectory | FileSystemRights.AppendData | FileSystemRights.ReadAttributes | FileSystemRights.WriteAttributes | FileSystemRights.ReadExtendedAttributes | FileSystemRights.ReadPermissions | FileSystemRights.WriteExtendedAttributes;
 				string errorMessage = string.Empty;
-				if (!AddDirectorySecurity(directoryInfo, "Everyone", rights, InheritanceFlags.None, PropagationFlags.InheritOnly, AccessControlType.Allow, ref errorMessage))
+				if (!AddDirectorySecurity(directoryInfo, "Everyone", rights, InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow, ref errorMessage))
 				{
 					Logger.Log(errorMessage);
 				}
@@ -238,7 +238,7 @@ namespace QlmLicenseLib
 
 		public static string CalculateMd5Hash(string input)
 		{
-			MD5 mD = new MD5CryptoServiceProvider();
+			using MD5 mD = new MD5CryptoServiceProvider();
 			byte[] bytes = Encoding.ASCII.GetBytes(input);
 			bytes = mD.ComputeHash(bytes);
 			StringBuilder stringBuilder = new StringBuilder();

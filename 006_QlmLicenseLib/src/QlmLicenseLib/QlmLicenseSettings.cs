@@ -121,7 +121,7 @@ namespace QlmLicenseLib
                            | FileSystemRights.WriteAttributes
                            | FileSystemRights.ReadPermissions;
                 string errorMessage = string.Empty;
-                if (!AddDirectorySecurity(info, "Everyone", rights, InheritanceFlags.None, PropagationFlags.InheritOnly, AccessControlType.Allow, ref errorMessage))
+                if (!AddDirectorySecurity(info, "Everyone", rights, InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow, ref errorMessage))
                     Console.WriteLine(errorMessage);
                 else
                     Console.WriteLine("Successfully completed.");
@@ -358,7 +358,7 @@ namespace QlmLicenseLib
         /// <returns>the hash as a lowercase hex string</returns>
         public static string CalculateMd5Hash(string input)
         {
-            System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+            using System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
             byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
             byte[] hash = md5.ComputeHash(inputBytes);
             StringBuilder sb = new StringBuilder();
