@@ -323,7 +323,7 @@ namespace QlmLicenseLib
                 // element name, only plain element names create nodes; predicates or axes will
                 // fail at CreateElement. Example: "A/B/C" creates A, then B under A, then C under
                 // B.
-                xpaths = xpath.Split(new char[] { '/' });
+                xpaths = xpath.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
                 // With no parent given, creation starts at the document itself.
                 if (nodeParent == null)
                     nodeParent = doc;
@@ -473,11 +473,11 @@ namespace QlmLicenseLib
                     if (iterator.MoveNext())
                     {
                         XPathNavigator child = iterator.Current.Clone();
-                        // If the attribute is missing, the navigator stays on the matched node and
-                        // its string value is returned instead. Only the first match is used. A
-                        // missing file, a bad path or any other failure returns an empty string.
-                        child.MoveToAttribute(attribute, string.Empty);
-                        return child.Value;
+                        // If the attribute is missing, an empty string is returned. Only the first
+                        // match is used. A missing file, a bad path or any other failure returns an
+                        // empty string.
+                        if (child.MoveToAttribute(attribute, string.Empty))
+                            return child.Value;
                     }
                 }
 
@@ -524,10 +524,9 @@ namespace QlmLicenseLib
                 if (iterator.MoveNext())
                 {
                     XPathNavigator child = iterator.Current.Clone();
-                    // If the attribute is not found, the navigator stays on the matched node and
-                    // strResult receives that node's string value.
-                    child.MoveToAttribute(attribute, string.Empty);
-                    strResult = child.Value;
+                    // If the attribute is not found, strResult stays empty.
+                    if (child.MoveToAttribute(attribute, string.Empty))
+                        strResult = child.Value;
                 }
             }
             catch (Exception ex)

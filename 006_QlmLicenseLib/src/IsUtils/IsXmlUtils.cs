@@ -409,10 +409,10 @@ namespace IsUtils
             {
                 char[] delimiterChars = { '/' };
                 string[] tokens;
-                // Each segment becomes an element name, so the path must be plain names. A leading
-                // '/' gives an empty first segment, and predicates or wildcards cannot be turned
-                // into element names.
-                tokens = xpath.Split(delimiterChars);
+                // Each segment becomes an element name, so the path must be plain names. Empty
+                // segments, as from a leading '/', are skipped; predicates or wildcards cannot be
+                // turned into element names.
+                tokens = xpath.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
                 if (nodeParent == null)
                 {
                     nodeParent = doc;

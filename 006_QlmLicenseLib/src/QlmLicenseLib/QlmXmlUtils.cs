@@ -302,7 +302,7 @@ namespace QlmLicenseLib
                 char[] akSeparators = new char[] { '/' };
                 string[] astrNodes = null;
 
-                astrNodes = xpath.Split(akSeparators);
+                astrNodes = xpath.Split(akSeparators, StringSplitOptions.RemoveEmptyEntries);
 
                 // Without a parent the walk starts at the document itself, so the first segment
                 // becomes the root element.
@@ -470,15 +470,14 @@ namespace QlmLicenseLib
                     XPathNavigator nav = doc.CreateNavigator();
                     XPathNodeIterator iter = nav.Select(xpath);
 
-                    // Only the first match is used. If the attribute is absent, MoveToAttribute
-                    // fails and Value returns the text of the matched element instead.
+                    // Only the first match is used. If the attribute is absent, an empty string is
+                    // returned.
                     if (iter.MoveNext())
                     {
                         XPathNavigator xNode = iter.Current;
 
-                        xNode.MoveToAttribute(attribute, string.Empty);
-
-                        return xNode.Value;
+                        if (xNode.MoveToAttribute(attribute, string.Empty))
+                            return xNode.Value;
                     }
                 }
             }
@@ -526,11 +525,9 @@ namespace QlmLicenseLib
                 {
                     XPathNavigator subnav = iter.Current;
 
-                    // If the attribute is absent, the navigator stays on the element and its text
-                    // value is returned.
-                    subnav.MoveToAttribute(attribute, string.Empty);
-
-                    strValue = subnav.Value;
+                    // If the attribute is absent, strValue stays empty.
+                    if (subnav.MoveToAttribute(attribute, string.Empty))
+                        strValue = subnav.Value;
                 }
             }
             catch (Exception)
