@@ -146,7 +146,7 @@ internal static class RegistryAccess
             {
                 RegistryValueKind dwType = RegistryValueKind.String;
                 // Returns true only when both the create and the set report status zero.
-                bResult = RegSetValueEx(key, inPropertyName, 0, dwType, value, StringLengthHelper.UnicodeTextByteCount(value)) == 0;
+                bResult = RegSetValueEx(key, inPropertyName, 0, dwType, value, AnsiTextByteCount(value)) == 0;
             }
         }
         finally
@@ -159,6 +159,28 @@ internal static class RegistryAccess
         }
 
         return bResult;
+    }
+
+    /// <summary>
+    /// Byte count of the text as marshalled to ANSI, including the terminating zero.
+    /// </summary>
+    private static int AnsiTextByteCount(string text)
+    {
+        var p = Marshal.StringToHGlobalAnsi(text);
+        try
+        {
+            var n = 0;
+            while (Marshal.ReadByte(p, n) != 0)
+            {
+                n++;
+            }
+
+            return n + 1;
+        }
+        finally
+        {
+            Marshal.FreeHGlobal(p);
+        }
     }
 
     /// <summary>
