@@ -240,8 +240,9 @@ namespace QlmLicenseServer
                                 try
                                 {
                                     propertyName = de.Key.ToString();
-                                    // A null value keeps the previous entry's propertyValue, since
-                                    // the variable is declared outside the loop and not reset.
+                                    // A null value is stored as an empty string; the variable is
+                                    // reset for each entry.
+                                    propertyValue = string.Empty;
                                     if (de.Value != null)
                                     {
                                         propertyValue = de.Value.ToString();
