@@ -220,6 +220,9 @@ namespace QlmLicenseServer
                         majorVersion,
                         minorVersion,
                         ex.Message));
+
+                errorMessage = ex.Message;
+                return false;
             }
 
             return true;
@@ -303,8 +306,8 @@ namespace QlmLicenseServer
                 {
                     try
                     {
-                        // A failed bulk delete is only logged; the import continues and inserts
-                        // may then collide with rows still stored.
+                        // A failed bulk delete is logged and ends the import through the outer
+                        // catch before any product is written.
                         productsTableAdapter.DeleteAllProducts();
                     }
                     catch (Exception ex)
@@ -317,6 +320,8 @@ namespace QlmLicenseServer
                             uploadProductInfoSource,
                             string.Empty,
                             Tx(TxLtException, ex.Message));
+
+                        throw;
                     }
                 }
 
@@ -339,10 +344,13 @@ namespace QlmLicenseServer
 
                     if (!string.IsNullOrEmpty(statusText))
                     {
-                        // Enum.Parse is case-sensitive here and throws on an unknown status, which
-                        // aborts the whole import through the outer catch after earlier products
-                        // were already written.
-                        status = (EProductStatus)Enum.Parse(typeof(EProductStatus), statusText);
+                        // The status is matched without regard to case; a product with an unknown
+                        // status is skipped.
+                        if (!Enum.TryParse(statusText, true, out status))
+                        {
+                            ++productsSkippedCount;
+                            continue;
+                        }
                     }
 
                     ProductsRow? productsRow = GetProductRow(qlmContext, productID, majorVersion, minorVersion);
@@ -389,9 +397,9 @@ namespace QlmLicenseServer
                     if (status == EProductStatus.Deleted
                     || status == EProductStatus.DeletedUploaded)
                     {
-                        // DeleteProduct returns the affected row count, so removeCount stays zero
-                        // when ProcessProduct already removed the row.
-                        removeCount += productsTableAdapter.DeleteProduct(productID, majorVersion, minorVersion);
+                        // A stored row that ProcessProduct already removed still counts as removed.
+                        int removed = productsTableAdapter.DeleteProduct(productID, majorVersion, minorVersion);
+                        removeCount += productsRow != null ? 1 : removed;
 
                         if (status == EProductStatus.Deleted)
                         {
@@ -403,10 +411,6 @@ namespace QlmLicenseServer
                     }
                     else
                     {
-                        // Incremented for every product that is stored, so the value reported as
-                        // skipped includes inserted products as well as rejected ones.
-                        ++productsSkippedCount;
-
                         string description = GetStringAttribute(xmlNode, QrsDescription, string.Empty).Trim();
                         string author = GetStringAttribute(xmlNode, QrsAuthor, string.Empty).Trim();
                         DateTime? releaseDate = ParseOptionalDate(xmlNode, QrsReleaseDate, QrsReleaseDateFormat);
