@@ -51,8 +51,8 @@ namespace QlmLicenseServer
                     try
                     {
                         // The table is cleared before inserting so the import replaces the whole
-                        // set rather than merging with it. A failure here is logged and the loop
-                        // still runs, so new rows may sit next to old ones and collide on the key.
+                        // set rather than merging with it. A failure here is logged and rethrown,
+                        // so no rows are inserted and the method returns -1.
                         qta.DeleteAll();
                     }
                     catch (System.Exception ex)
@@ -60,6 +60,7 @@ namespace QlmLicenseServer
                         QlmLicenseService.LogEvent(qlmContext, "QlmLicenseService", 2290, QlmEventType.Error,
                             "ParseAndInsertOrganizations", string.Empty,
                             "Failed to delete organizations. " + Utils3.GetErrorMessage(ex));
+                        throw;
                     }
 
                     // Rows already inserted stay if a later insert throws, because nothing here
