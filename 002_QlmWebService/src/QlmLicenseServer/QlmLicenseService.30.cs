@@ -46,7 +46,7 @@ namespace QlmLicenseServer
                 string dateParameter = "InstalledDate";
                 if (string.Compare(dateField, "ActivationDate", true) == 0) dateParameter = "ActivationDate";
 
-                if (!string.IsNullOrEmpty(filter)) if (!filter.ToUpper().StartsWith("WHERE ")) filter = "AND " + filter;
+                if (!string.IsNullOrEmpty(filter)) filter = filter.ToUpper().StartsWith("WHERE ") ? " AND " + filter.Substring(6) : "AND " + filter;
 
                 string nativeSyntax = QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.NativeSyntax, QlmWebService.Properties.Settings.Default.sqlSyntax);
                 string commandText;
@@ -54,13 +54,13 @@ namespace QlmLicenseServer
                 {
                     commandText = string.Format("SELECT CAST({0} AS DATE) CreationDate, COUNT(ID) CountInstalls FROM vw_qlm_analytics WHERE ({0} IS NOT NULL)", dateParameter, dateParameter);
                     if (!string.IsNullOrEmpty(filter)) commandText = commandText + filter;
-                    commandText = commandText + string.Format(" GROUP BY {0} ORDER BY {0}", dateParameter);
+                    commandText = commandText + string.Format(" GROUP BY CAST({0} AS DATE) ORDER BY CAST({0} AS DATE)", dateParameter);
                 }
                 else
                 {
-                    commandText = string.Format("SELECT InstalledDate, COUNT(ID) CountInstalls FROM vw_qlm_analytics WHERE ({0} IS NOT NULL)", dateParameter, dateParameter);
+                    commandText = string.Format("SELECT {0} InstalledDate, COUNT(ID) CountInstalls FROM vw_qlm_analytics WHERE ({0} IS NOT NULL)", dateParameter, dateParameter);
                     if (!string.IsNullOrEmpty(filter)) commandText = commandText + filter;
-                    commandText = commandText + string.Format(" GROUP BY DATE_FORMAT({0}, '%Y') ORDER BY {0}", dateParameter);
+                    commandText = commandText + string.Format(" GROUP BY DATE_FORMAT({0}, '%Y-%m-%d') ORDER BY {0}", dateParameter);
                 }
 
                 System.Data.Common.DbCommand cmd = ZallaTra.ZallaTraFactory.CreateCommand(conn);
@@ -127,14 +127,14 @@ namespace QlmLicenseServer
                     if (QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.NativeSyntax, QlmWebService.Properties.Settings.Default.sqlSyntax) == ServerPropertyDefaultValues.NativeSyntax)
                     {
                         commandText = string.Format("SELECT DATE_FORMAT({0}, '%Y-%m-01') CreationDate, COUNT(DISTINCT(UserID)) CountUsers FROM vw_qlm_analytics WHERE ({0} IS NOT NULL)", dateField, dateParameter);
-                        if (!string.IsNullOrEmpty(filter)) commandText = commandText + string.Format(" {0}", filter);
+                        if (!string.IsNullOrEmpty(filter)) commandText = commandText + string.Format(" AND {0}", filter);
                         commandText = commandText + string.Format(" GROUP BY DATE_FORMAT(CreationDate, '%Y-%m') ORDER BY CreationDate", dateField);
                     }
                     else
                     {
                         commandText = string.Format("SELECT FORMAT({0}, 'yyyy-MM') CreationDate, COUNT(DISTINCT(UserID)) CountUsers FROM vw_qlm_analytics WHERE ({0} IS NOT NULL)", dateField, dateParameter);
-                        if (!string.IsNullOrEmpty(filter)) commandText = commandText + string.Format(" {0}", filter);
-                        commandText = commandText + string.Format(" GROUP BY strftime('%Y-%m', Count, 'unixepoch') ORDER BY CreationDate", dateField);
+                        if (!string.IsNullOrEmpty(filter)) commandText = commandText + string.Format(" AND {0}", filter);
+                        commandText = commandText + string.Format(" GROUP BY FORMAT({0}, 'yyyy-MM') ORDER BY CreationDate", dateField);
                     }
                 }
                 else if (dateField == "lastlogindate")
@@ -142,14 +142,14 @@ namespace QlmLicenseServer
                     if (QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext, ServerPropertyNames.NativeSyntax, QlmWebService.Properties.Settings.Default.sqlSyntax) == ServerPropertyDefaultValues.NativeSyntax)
                     {
                         commandText = string.Format("SELECT DATE_FORMAT({0}, '%Y-%m-01') LastLoginDate, COUNT(DISTINCT(UserID)) CountUsers FROM vw_qlm_analytics WHERE ({0} IS NOT NULL)", dateField, dateParameter);
-                        if (!string.IsNullOrEmpty(filter)) commandText = commandText + string.Format(" {0}", filter);
-                        commandText = commandText + string.Format(" GROUP BY DATE_FORMAT(CreationDate, '%Y-%m') ORDER BY CreationDate", dateField);
+                        if (!string.IsNullOrEmpty(filter)) commandText = commandText + string.Format(" AND {0}", filter);
+                        commandText = commandText + string.Format(" GROUP BY DATE_FORMAT({0}, '%Y-%m') ORDER BY LastLoginDate", dateField);
                     }
                     else
                     {
                         commandText = string.Format("SELECT FORMAT({0}, 'yyyy-MM') LastLoginDate, COUNT(DISTINCT(UserID)) CountUsers FROM vw_qlm_analytics WHERE ({0} IS NOT NULL)", dateField, dateParameter);
-                        if (!string.IsNullOrEmpty(filter)) commandText = commandText + string.Format(" {0}", filter);
-                        commandText = commandText + string.Format(" GROUP BY strftime('%Y-%m', Count, 'unixepoch') ORDER BY CreationDate", dateField);
+                        if (!string.IsNullOrEmpty(filter)) commandText = commandText + string.Format(" AND {0}", filter);
+                        commandText = commandText + string.Format(" GROUP BY FORMAT({0}, 'yyyy-MM') ORDER BY LastLoginDate", dateField);
                     }
                 }
                 System.Data.Common.DbCommand cmd = ZallaTra.ZallaTraFactory.CreateCommand(conn);

@@ -46,5 +46,34 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE ProductName=@p", ("@p", product));
             }
         }
+
+        // The installs of two days of one year are counted per day (they were grouped by year: one row of 3).
+        [Fact]
+        public async Task InstallsAreCountedPerDay()
+        {
+            ServerDb.LoadSchema();
+            string product = "PerDay" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            foreach (string day in new[] { "2026-03-04", "2026-03-04", "2026-03-05" })
+                ServerDb.Scalar("INSERT INTO AnalyticsInstalls (InstallID, ProductName, InstalledDate) VALUES (@id, @p, @d)",
+                    ("@id", Guid.NewGuid().ToString()), ("@p", product), ("@d", day));
+            using var licence = ServerHost.KeepLicence(true);
+            try
+            {
+                using var factory = ServerHost.Create("encryptArgs", "false", "processDateInGetDataSet", "true");
+                ZallaTra.ZallaTraFactory.Initialize("odbc");
+                string reply = await (await factory.CreateClient().PostAsync("/api/v1/QlmApi/AnalyticsGetInstallsByDay", new StringContent("{\"eFilter\":\"ProductName = '" +
+                    product + "'\",\"dateField\":\"InstalledDate\"}", Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+                string dataSet = string.Empty;
+                QlmLicenseLib.QlmLicenseWebServiceExtensions.ParseDataSetResponse(reply, ref dataSet, out _);
+                var rows = QlmLicenseLib.QlmXmlUtils.LoadDataSetFromXml(dataSet).Tables[0].Rows;
+                Assert.Equal(2, rows.Count);
+                Assert.Equal(2L, Convert.ToInt64(rows[0]["CountInstalls"]));
+                Assert.Equal(1L, Convert.ToInt64(rows[1]["CountInstalls"]));
+            }
+            finally
+            {
+                ServerDb.Scalar("DELETE FROM AnalyticsInstalls WHERE ProductName=@p", ("@p", product));
+            }
+        }
     }
 }
