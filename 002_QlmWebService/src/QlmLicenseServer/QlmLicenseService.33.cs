@@ -133,7 +133,7 @@ namespace QlmLicenseServer
                         // check session again
                         deviceSession = deviceSessionMgr.CheckDeviceSession(
                             userName, reportSessionToken,
-                            reportSessionToken, deviceId, deviceVersion, deviceName);
+                            reportUserRole, deviceId, deviceVersion, deviceName);
 
                         // Records the attempt count against the daily maximum for each forced
                         // login, whether or not the recheck succeeds.
