@@ -85,7 +85,7 @@ namespace QlmLicenseServer
                 {
                     da.Fill(ds);
                 }
-                catch { }
+                catch { throw; }
                 string data = DataSetToXml(qlmContext, ds);
 
                 if (QlmWebService.Properties.Settings.Default.encryptArgs == true)

@@ -106,5 +106,21 @@ namespace Qlm.Tests.Part002
                 ServerDb.Scalar("DELETE FROM CustomerOrganizations WHERE OrganizationID IN (@i, @i + 1, @i + 2)", ("@i", id));
             }
         }
+
+        // An organisation list the database cannot read (a filter on a column it does not hold) is answered as an error,
+        // not as an empty list.
+        [Fact]
+        public void UnreadOrganizationsListIsAnError()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            using var licence = ServerHost.KeepLicence(true);
+            using var factory = ServerHost.Listening(0, "encryptArgs", "false");
+            ZallaTra.ZallaTraFactory.Initialize("odbc");
+            string url = factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi";
+            using var http = new System.Net.Http.HttpClient();
+            string list = http.PostAsync(url + "/GetOrganizations", new System.Net.Http.StringContent("{\"eFilter\":\"NoSuchColumn=1\"}",
+                System.Text.Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+            Assert.Contains("Res_GetOrganizationsFailed", list);
+        }
     }
 }
