@@ -213,8 +213,8 @@ namespace QlmLicenseServer
                         StringTable.GetResourceString(476982), string.Empty, StringTable.GetResourceString(476964));
 
                     var command = ZallaTraFactory.CreateCommand(qlmConn);
-                    // Failures of the command itself are swallowed, so the success message is
-                    // still written even when the statement did not run.
+                    // Failures of the command itself are passed on, so the success message is
+                    // written only when the statement ran.
                     try
                     {
                         command.CommandText = sqlCommand;
@@ -222,10 +222,11 @@ namespace QlmLicenseServer
                     }
                     catch
                     {
+                        throw;
                     }
 
-                    // This is reached whether or not the command succeeded. Only failures before
-                    // it, such as creating the command, go to WriteError.
+                    // This is reached only when the command succeeded. Failures, including those
+                    // of the command itself, go to WriteError.
                     result.WriteResult(message);
                 }
                 catch (Exception ex)
