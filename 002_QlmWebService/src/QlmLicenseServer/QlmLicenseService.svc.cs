@@ -1408,8 +1408,9 @@ namespace QlmLicenseServer
                                             XmlResult.WriteError(StringTable.GetResourceString(474017) + error, 2001);
                                         }
                                     }
-                                    catch
+                                    catch (Exception ex)
                                     {
+                                        XmlResult.WriteError(StringTable.GetResourceString(474017) + ex.Message, 2001);
                                     }
                                 }
                                 finally
@@ -2825,6 +2826,7 @@ namespace QlmLicenseServer
                             }
                             catch
                             {
+                                throw;
                             }
                         }
                         XmlResult.WriteResult(QlmRestService.QlmLicenseServiceRest.GetResource(StringTable.GetResourceString(483183)));
