@@ -120,8 +120,8 @@ namespace QlmLicenseServer
                         return;
                     }
 
-                    // Only this method's own name, compared ordinal and case-insensitively, gets a
-                    // "Yes"; any other name gets "No" without reading a server property.
+                    // Only this method's own name, compared ordinal and case-insensitively, is
+                    // answered from the server property; any other name gets "No" without reading it.
                     if (String.Equals(decMethodName,
                                        ReadmeStrings.WEBMETHOD_SERVER_USES_ADMIN_ENCRYPTION,
                                        StringComparison.OrdinalIgnoreCase))
@@ -131,7 +131,8 @@ namespace QlmLicenseServer
                         boolValue = QlmRestService.QlmLicenseServiceRest.GetServerProperty(qlmContext,
                                                                                             QlmLicenseSettings.QLM_SERVERPROP_NAME_RELEASELICENSEUSEADMINENCRYPTIONKEY,
                                                                                             QlmWebService.Properties.Settings.Default.releaseLicenseUseAdminEncryptionKey);                        
-                        resp.WriteResult(String.Format("Yes, {0} requires Admin Encryption", decMethodName, boolValue));
+                        resp.WriteResult(boolValue ? String.Format("Yes, {0} requires Admin Encryption", decMethodName)
+                                                   : String.Format("No, {0} does not require Admin Encryption", decMethodName));
                         // This extra element carries the flag as "True" or "False".
                         resp.WriteResultEx(ReadmeStrings.RESOURCE_RetString14, boolValue.ToString());
                     }
