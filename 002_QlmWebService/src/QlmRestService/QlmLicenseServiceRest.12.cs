@@ -145,7 +145,7 @@ namespace QlmRestService
         userFirstName = GetHashString(args, "userFirstName", "");
         userLastName = GetHashString(args, "userLastName", "");
         institutionName = GetHashString(args, "institutionName", "");
-        email = GetHashString(args, "email", GetServerQlmVersion(qlmContext));
+        email = GetHashString(args, "email", string.Empty);
         countryCode = GetHashInt(args, "countryCode");
         postalCode = GetHashInt(args, "postalCode");
         stateCode = GetHashInt(args, "stateCode");
