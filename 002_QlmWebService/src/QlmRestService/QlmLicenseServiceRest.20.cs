@@ -234,12 +234,16 @@ namespace QlmRestService
 				// the user of the org domain may list multiple domains, so we need to test each one
 				splitterDomains = orgDomain.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries); 
 
+				if (QlmWebService.Properties.Settings.Default.genericEmailProviders != null)
 				foreach (var server in QlmWebService.Properties.Settings.Default.genericEmailProviders)
 				{
 					foreach (var split in splitterDomains)
 					{
 						// Wildcards are removed so "*.mail.com" is tested as ".mail.com".
 						domain = split.Replace("*", "").Trim();
+
+						if (domain.Length == 0)
+							continue;
 
 						// A suffix test: "@mail.com".EndsWith("mail.com") is true, and so is any
 						// provider ending with the given text.
@@ -259,12 +263,16 @@ namespace QlmRestService
 					}
 				}
 
+				if (QlmWebService.Properties.Settings.Default.bannedEmailProviders != null)
 				foreach (var server in QlmWebService.Properties.Settings.Default.bannedEmailProviders)
 				{
 					foreach (var split in splitterDomains)
 					{
-						// The banned list is matched by suffix only, without trimming the domain.
-						domain = split.Replace("*", "");
+						// The banned list is matched by suffix only.
+						domain = split.Replace("*", "").Trim();
+
+						if (domain.Length == 0)
+							continue;
 
 						if (server.EndsWith(domain))
 						{
