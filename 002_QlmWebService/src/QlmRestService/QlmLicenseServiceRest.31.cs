@@ -28,9 +28,9 @@ namespace QlmRestService
     {
         internal static string FormatCurrentSqlDate(QlmContext qlmContext)
         {
-            // CurrentInfo is the current culture's format object and the pattern is assigned on it
-            // directly, so this setting can affect later formatting that uses the same object.
-            DateTimeFormatInfo info = DateTimeFormatInfo.CurrentInfo;
+            // The pattern is assigned on a copy of the current culture's format object, so this
+            // setting does not affect later formatting that uses the culture's own object.
+            DateTimeFormatInfo info = (DateTimeFormatInfo)DateTimeFormatInfo.CurrentInfo.Clone();
 
             info.ShortDatePattern = GetServerProperty(qlmContext, StringTable.GetResourceString(473733), QlmWebService.Properties.Settings.Default.sqlDateFormat);
 
@@ -48,7 +48,7 @@ namespace QlmRestService
 
             string sqlDateFormat = GetServerProperty(qlmContext, StringTable.GetResourceString(473358), QlmWebService.Properties.Settings.Default.sqlDateFormat);
 
-            DateTimeFormatInfo info = DateTimeFormatInfo.CurrentInfo;
+            DateTimeFormatInfo info = (DateTimeFormatInfo)DateTimeFormatInfo.CurrentInfo.Clone();
 
             info.ShortDatePattern = sqlDateFormat;
 
@@ -72,13 +72,12 @@ namespace QlmRestService
 
             string sqlDateTimeFormat = GetServerProperty(qlmContext, StringTable.GetResourceString(473511), QlmWebService.Properties.Settings.Default.sqlDateTimeFormat);
 
-            DateTimeFormatInfo info = DateTimeFormatInfo.CurrentInfo;
+            DateTimeFormatInfo info = (DateTimeFormatInfo)DateTimeFormatInfo.CurrentInfo.Clone();
 
             info.ShortDatePattern = sqlDateTimeFormat;
 
-            // The time of day is cut off here as well, even though a date-time pattern is loaded,
-            // so the output holds the date with a zero time.
-            DateTime dt2 = dt.Date;
+            // The full value, including the time of day, is formatted with the date-time pattern.
+            DateTime dt2 = dt;
 
             string retVal = dt2.ToString(StringTable.GetResourceString(473168), info);
 
@@ -118,15 +117,15 @@ namespace QlmRestService
         }
 
         /// <summary>
-        /// The write is started but not awaited, so it may still be running when this returns, and
-        /// exceptions raised later in that write are not caught by this block.
+        /// Blocks on the asynchronous write. A null context makes this do nothing, and write errors
+        /// are ignored.
         /// </summary>
         public static void HttpContextBinaryWrite(HttpContext context, byte[] buffer)
         {
             try
             {
                 if (context != null)
-                    context.Response.Body.WriteAsync(buffer, 0, buffer.Length);
+                    context.Response.Body.WriteAsync(buffer, 0, buffer.Length).Wait();
             }
             catch
             {
