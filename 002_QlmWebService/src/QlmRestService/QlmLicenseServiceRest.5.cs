@@ -154,7 +154,7 @@ namespace QlmRestService
                 {
                     dataFormat = "application/xml";
                 }
-                var sql = "SELECT " + filter;
+                var sql = filter;
 
 
                 // FORMAT        
@@ -395,6 +395,7 @@ namespace QlmRestService
                     if (organization != null)
                     {
                         customerInfo.OrganizationInfo.OrganizationID = organization.OrganizationID;
+                        build.AddEntry("OrganizationID", customerInfo.OrganizationInfo.OrganizationID.ToString(), ZallaTra.WelteVik.SqlType.SqlInt, true);
                     }
                 }
                 else if (customerInfo.OrganizationInfo.OrganizationID == -3)
