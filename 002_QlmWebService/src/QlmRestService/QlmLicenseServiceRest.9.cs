@@ -339,7 +339,7 @@ namespace QlmRestService
 						ep.WriteError(badRequestMsg, 8);
 						LogEvent(qlmContext, "QlmLicenseServiceRest.UpdateUserInformation", 11030, QlmEventType.Error,
 							"Analytics", string.Empty, badRequestMsg);
-						throw new Exception(badRequestMsg);
+						return;
 					}
 				}
 
