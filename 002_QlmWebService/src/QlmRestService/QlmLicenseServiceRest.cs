@@ -52,6 +52,9 @@ namespace QlmRestService
 
                 Hashtable ht = QlmProvider.ParseUrl(httpContext, maintanencePlanStartDate, ref value);
 
+                if (ht == null)
+                    throw new Exception(string.Format(R.TO9_URLParametersError, value));
+
                 if ( (value?.Length ?? 0) > 0 )
                 {
                     LogEvent(qlmContext, Constants.fileDesc, 1020, QlmEventType.Information, Constants.emptyString, string.Empty, value);
@@ -455,11 +458,10 @@ namespace QlmRestService
 
                 // Extra name-value pairs are merged into the parsed URL table, so keys given both
                 // ways end up with a single value.
-                if (nvc != null)
+                if (nvc != null && htExtra != null)
                     QlmProvider.TransferNvcToHashtable(nvc, htExtra);
 
-                // This null check comes after the merge, so the merge runs on a table that may be
-                // null.
+                // The merge is skipped when the table is null, so this null check is reached.
                 if (htExtra == null)
                 {
                     LogEvent(qlmContext, Constants.fileDescRevoke, 1550, QlmEventType.Error, Constants.emptyString, string.Empty,
