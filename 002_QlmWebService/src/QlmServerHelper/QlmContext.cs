@@ -119,8 +119,7 @@ namespace QlmServerHelper {
         {
             this.ConnectionStringVar = connectionString;
             this.HttpContext = httpContext;
-            // GetCallingUserFromContext always returns an empty string, so RemoteUser ends up ""
-            // here.
+            // GetCallingUserFromContext returns the identity name, else the remote IP, else "".
             this.RemoteUserVar = GetCallingUserFromContext();
             InitHttpHeaders();
         }
@@ -202,7 +201,7 @@ namespace QlmServerHelper {
         {
             string callingUser = string.Empty;
 
-            GetRemoteIpAddress(this);
+            callingUser = GetCallingUser(this) ?? string.Empty;
 
             return callingUser;
         }
