@@ -612,7 +612,7 @@ namespace QlmServerUtils
             try
             {
                 queries.Remove(query);
-                queries.Insert(index, query);
+                queries.Insert(Math.Min(index, queries.Count), query);
                 status = true;
             }
             catch (Exception exc)
@@ -863,16 +863,18 @@ namespace QlmServerUtils
                             //--- Distinct
                             if (row.Table.Columns[StringTable.GetResourceString(97983)] != null)
                             {
+                                var distinctValue = Convert.ToString(row[StringTable.GetResourceString(97954)]);
                                 xtw.WriteStartElement(StringTable.GetResourceString(97983));
-                                xtw.WriteString(Convert.ToString(row[StringTable.GetResourceString(97954)]));
+                                xtw.WriteString(distinctValue);
                                 xtw.WriteEndElement();
                             }
 
                             //--- UniqueID
                             if (row.Table.Columns[StringTable.GetResourceString(90684)] != null)
                             {
+                                var uniqueIdValue = Convert.ToString(row[StringTable.GetResourceString(90684)]);
                                 xtw.WriteStartElement(StringTable.GetResourceString(97930));
-                                xtw.WriteString(Convert.ToString(row[StringTable.GetResourceString(90684)]));
+                                xtw.WriteString(uniqueIdValue);
                                 xtw.WriteEndElement();
                             }
                         }
@@ -1031,12 +1033,12 @@ namespace QlmServerUtils
                 else
                 {
                     //--- no smart dates processing : date as is
-                    sql = String.Format(StringTable.GetResourceString(167951), fieldName, op, sqlSettings.sqlDateQuote, fieldValue);
+                    sql = String.Format(StringTable.GetResourceString(167951), fieldName, op, sqlSettings.sqlDateQuote, EscapeSqlClause(fieldValue));
                 }
             }
             else if (dataType == StringTable.GetResourceString(168181))
             {
-                fieldValue = String.Format(StringTable.GetResourceString(170567), fieldValue);
+                fieldValue = String.Format(StringTable.GetResourceString(170567), long.Parse(fieldValue, NumberStyles.Integer, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
                 sql = String.Format(StringTable.GetResourceString(90361), fieldName, op, fieldValue);
             }
             else if (dataType == StringTable.GetResourceString(170748))
@@ -1102,11 +1104,11 @@ namespace QlmServerUtils
 
                 if (dataType == StringTable.GetResourceString(163854))
                 {
-                    sqlValue = String.Format(StringTable.GetResourceString(164039), sqlSettings.sqlDateQuote, fieldValue);
+                    sqlValue = String.Format(StringTable.GetResourceString(164039), sqlSettings.sqlDateQuote, EscapeSqlClause(fieldValue));
                 }
                 else if (dataType == StringTable.GetResourceString(165746))
                 {
-                    sqlValue = String.Format(StringTable.GetResourceString(165733), fieldValue);
+                    sqlValue = String.Format(StringTable.GetResourceString(165733), EscapeSqlClause(fieldValue));
                 }
                 else if (dataType == StringTable.GetResourceString(165727))
                 {
@@ -1429,6 +1431,10 @@ namespace QlmServerUtils
 
                 //--- get to the closing ]
                 var pos2 = sql.IndexOf(']', pos);
+                if (pos2 == -1)
+                {
+                    break;
+                }
 
                 //--- get all of it (the whole (+ or -)2 days..3 months,etc.
                 //--- that way we can replace it by the appropriate value)
@@ -1564,7 +1570,10 @@ namespace QlmServerUtils
                 srcQueriesMgr.LoadQueries(srcFile);
 
                 IsQueriesMgr tgtQueriesMgr = new IsQueriesMgr();
-                tgtQueriesMgr.LoadQueries(tgtFile);
+                if (tgtQueriesMgr.LoadQueries(tgtFile) == false && File.Exists(tgtFile))
+                {
+                    return status;
+                }
 
                 foreach (IsQuery srcQuery in srcQueriesMgr.queries)
                 {

@@ -457,7 +457,7 @@ namespace QlmServerUtils
             try
             {
                 queries.Remove(query);
-                queries.Insert(index, query);
+                queries.Insert(Math.Min(index, queries.Count), query);
                 ret = true;
             }
             catch (Exception ex)
@@ -1155,6 +1155,10 @@ namespace QlmServerUtils
             {
                 DateTime dtDateArgument = localTime;
                 int _closingBraceIndex = originalString.IndexOf(']', _index);
+                if (_closingBraceIndex == -1)
+                {
+                    break;
+                }
                 string _formatString = originalString.Substring(_index, (_closingBraceIndex - _index) + 1);
 
                 char[] _delimiters = new char[] { '+', '-' };
@@ -1293,7 +1297,10 @@ namespace QlmServerUtils
                 IsQueriesMgr isTgtQueriesMgr = new IsQueriesMgr(null);
 
                 isSrcQueriesMgr.LoadQueries(srcFile);
-                isTgtQueriesMgr.LoadQueries(tgtFile);
+                if (!isTgtQueriesMgr.LoadQueries(tgtFile))
+                {
+                    return false;
+                }
 
                 foreach (IsQuery _query in isSrcQueriesMgr.queries)
                 {
