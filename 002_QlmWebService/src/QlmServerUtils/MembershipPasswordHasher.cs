@@ -355,7 +355,7 @@ namespace QlmServerUtils
             if (storedAnswer.StartsWith(MIGRATION_MARKER))
             {
                 string plaintextAnswer = storedAnswer.Substring(MIGRATION_MARKER.Length);
-                return string.Equals(plaintextAnswer, providedAnswer, StringComparison.OrdinalIgnoreCase);
+                return string.Equals(plaintextAnswer.Trim(), providedAnswer.Trim(), StringComparison.OrdinalIgnoreCase);
             }
             
             // Legacy plaintext comparison (case-insensitive, matching original .NET Membership behavior)
@@ -384,7 +384,7 @@ namespace QlmServerUtils
                 
                 byte[] storedSaltBytes = Convert.FromBase64String(saltBase64);
                 byte[] storedHashBytes = Convert.FromBase64String(hashBase64);
-                byte[] providedAnswerBytes = Encoding.Unicode.GetBytes(providedAnswer.ToLowerInvariant());
+                byte[] providedAnswerBytes = Encoding.Unicode.GetBytes(providedAnswer.Trim().ToLowerInvariant());
                 
                 // Combine salt + answer
                 byte[] combined = new byte[storedSaltBytes.Length + providedAnswerBytes.Length];
