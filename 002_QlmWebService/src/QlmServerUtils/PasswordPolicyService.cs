@@ -55,7 +55,7 @@ public class PasswordPolicyService
             connection.Open();
             
             using var cmd = connection.CreateCommand();
-            cmd.CommandText = "SELECT GENP_PROPERTY, GENP_PROPVALUE, GENP_PROPTYPE FROM dbName..tb_generals_properties WHERE GENP_PROPGROUP = @propGroup";
+            cmd.CommandText = "SELECT GENP_PROPERTY, GENP_PROPVALUE, GENP_PROPTYPE FROM tb_generals_properties WHERE GENP_PROPGROUP = @propGroup";
             
             var parameter = cmd.CreateParameter();
             parameter.ParameterName = "@propGroup";
