@@ -221,6 +221,7 @@ public class QlmApp : IsApp
                 keyIsL = ke.CreateSubKey(strKeyName);
             }
 
+            using (keyIsL)
             if (keyIsL != null)
             {
                 keyIsL.SetValue(IsApp.ACTIVATIONKEY, activationKey);
@@ -243,6 +244,7 @@ public class QlmApp : IsApp
         {
             Microsoft.Win32.RegistryKey keyIsL = null;
             keyIsL = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(strKeyName, true);
+            using (keyIsL)
             if (keyIsL != null)
             {
                 keyIsL.SetValue(IsApp.ACTIVATIONKEY, activationKey);
@@ -300,6 +302,7 @@ public class QlmApp : IsApp
 
             Microsoft.Win32.RegistryKey keyIsL = null;
             keyIsL = ke.OpenSubKey(strKeyName, false);
+            using (keyIsL)
             if (keyIsL != null)
             {
                 o = keyIsL.GetValue(IsApp.LICENSEKEY);
@@ -329,6 +332,7 @@ public class QlmApp : IsApp
 
             Microsoft.Win32.RegistryKey keyIsL = null;
             keyIsL = ke.OpenSubKey(strKeyName, false);
+            using (keyIsL)
             if (keyIsL != null)
             {
 
@@ -1368,7 +1372,7 @@ public class QlmApp : IsApp
         {
             config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal);
 
-            Assembly thisExe = System.Reflection.Assembly.GetExecutingAssembly();
+            Assembly thisExe = System.Reflection.Assembly.GetEntryAssembly();
 
             ExeConfigurationFileMap fileMap = new ExeConfigurationFileMap();
             // The executable's own configuration is read from the assembly path plus ".config".
@@ -1388,7 +1392,9 @@ public class QlmApp : IsApp
                     // values are never overwritten.
                     if (userGroup.Sections[section.SectionInformation.Name] == null)
                     {
-                        config.SectionGroups["userSettings"].Sections.Add(section.SectionInformation.Name, section);
+                        ConfigurationSection copy = (ConfigurationSection)Activator.CreateInstance(section.GetType());
+                        copy.SectionInformation.SetRawXml(section.SectionInformation.GetRawXml());
+                        config.SectionGroups["userSettings"].Sections.Add(section.SectionInformation.Name, copy);
                     }
                 }
 
