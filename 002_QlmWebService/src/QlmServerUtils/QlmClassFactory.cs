@@ -43,8 +43,9 @@ namespace QlmServerUtils
         {
             try
             {
-                // A handler is added on every call and never removed, so the event gains one more
-                // copy of OnAssemblyResolve per call.
+                // Any previous registration is removed before adding, so the event holds a single
+                // copy of OnAssemblyResolve.
+                AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(OnAssemblyResolve);
                 AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(OnAssemblyResolve);
                 string dllPath = string.Empty;
 
@@ -65,6 +66,7 @@ namespace QlmServerUtils
                 // Loaded types are cached by ProviderName, so each plug-in DLL is searched once; a
                 // lookup that fails is not cached and is retried on the next call.
                 if (htClassProviders != null)
+                lock (htClassProviders)
                 {
                     if (htClassProviders.ContainsKey(provider.ProviderName))
                     {
@@ -76,8 +78,8 @@ namespace QlmServerUtils
                         myType = FindType(dllPath, provider.ProviderClass);
                         if (myType != null)
                         {
-                            // Hashtable.Add throws on a duplicate key, so two concurrent first
-                            // calls for the same provider can make one of them fail.
+                            // Access is serialized by the lock above, so concurrent first calls
+                            // for the same provider do not add a duplicate key.
                             htClassProviders.Add(provider.ProviderName, myType);
                         }
                     }
@@ -245,10 +247,13 @@ namespace QlmServerUtils
                         // here and is only logged, leaving no providers registered.
                         _providersMgr.AddProvider(provider);
 
-                        // NextSibling walks every sibling node after the first Provider, not only
-                        // Provider elements, so a comment or other element between entries is read
-                        // as a provider too.
+                        // NextSibling walks every sibling node after the first Provider; nodes that
+                        // are not Provider elements are skipped.
                         xmlNodeProvider = xmlNodeProvider.NextSibling;
+                        while (xmlNodeProvider != null && xmlNodeProvider.Name != "Provider")
+                        {
+                            xmlNodeProvider = xmlNodeProvider.NextSibling;
+                        }
                     } while (xmlNodeProvider != null);
                 }
             }

@@ -31,9 +31,10 @@ namespace QlmServerUtils
         {
             try
             {
-                // This handler is added again on every call and never removed, so each call adds
-                // one more subscription; the handler returns only assemblies already loaded whose
-                // full name matches exactly, and null otherwise.
+                // Any earlier subscription is removed first, so the event holds a single copy; the
+                // handler returns only assemblies already loaded whose full name matches exactly,
+                // and null otherwise.
+                AppDomain.CurrentDomain.AssemblyResolve -= AssemblyResolve;
                 AppDomain.CurrentDomain.AssemblyResolve += AssemblyResolve;
                 string dllPath = String.Empty;
 
@@ -53,6 +54,7 @@ namespace QlmServerUtils
                 Type classType = null;
                 // The cache key is the lower-cased provider name, so names that differ only by
                 // case share one cached type.
+                lock (assemblyTable)
                 if (assemblyTable == null || !assemblyTable.ContainsKey(prov.ProviderName.ToLower()))
                 {
                     // Combining with a rooted path in ProviderDll discards providersDir, so the
@@ -66,9 +68,8 @@ namespace QlmServerUtils
                     // every call.
                     if (classType != null)
                     {
-                        // Hashtable.Add throws on a duplicate key; two concurrent first calls for
-                        // the same provider can both reach this line, and the second one then
-                        // fails.
+                        // The lock above serializes the lookup and the add, so two concurrent
+                        // first calls for the same provider do not add a duplicate key.
                         assemblyTable.Add(prov.ProviderName.ToLower(), classType);
                     }
                 }
@@ -138,8 +139,7 @@ namespace QlmServerUtils
                         XmlNode providersNode = doc.SelectSingleNode("providers");
                         XmlNode providerItemNode = providersNode.FirstChild;
 
-                        // Every sibling node is read as a provider, so a comment or text node here
-                        // makes the lookups below return null and ends loading at that point.
+                        // Sibling nodes that are not elements, such as comments, are skipped.
                         do
                         {
                             XmlNode nameNode = providerItemNode.SelectSingleNode("name");
@@ -223,6 +223,10 @@ namespace QlmServerUtils
                             providersMgr.AddProvider(prov);
 
                             XmlNode nextNode = providerItemNode.NextSibling;
+                            while (nextNode != null && nextNode.NodeType != XmlNodeType.Element)
+                            {
+                                nextNode = nextNode.NextSibling;
+                            }
                             providerItemNode = nextNode;
                         } while (providerItemNode != null);
                     }
