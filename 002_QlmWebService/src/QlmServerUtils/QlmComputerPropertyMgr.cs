@@ -131,7 +131,8 @@ namespace QlmServerUtils
                 // result as 0.
                 if (existingComputer.GetValueOrDefault() == 0 && existingComputer.HasValue)
                 {
-                    DbAddComputerProperty(computerProperty);
+                    if (!computerProperty.Deleted)
+                        DbAddComputerProperty(computerProperty);
                 }
                 else
                 {
@@ -437,6 +438,7 @@ namespace QlmServerUtils
                         writer.WriteAttributeString("ActivationKey", cp.ActivationKey.Replace(" ", string.Empty));
                         writer.WriteAttributeString("ComputerID", cp.ComputerID);
                         writer.WriteAttributeString("Permissions", cp.Permissions.ToString());
+                        if (cp.Deleted) writer.WriteAttributeString("Deleted", cp.Deleted.ToString());
                         writer.WriteEndElement();
                     }
                 }
@@ -458,9 +460,10 @@ namespace QlmServerUtils
         public bool SaveToXml(string filename, string dataSet)
         {
             bool result = false;
+            XmlTextWriter writer = null;
             try
             {
-                XmlTextWriter writer = new XmlTextWriter(filename, new UTF8Encoding(false));
+                writer = new XmlTextWriter(filename, new UTF8Encoding(false));
                 writer.Formatting = Formatting.Indented;
                 writer.WriteProcessingInstruction("version", "0.1");
                 writer.WriteStartElement("ComputerProperties");
@@ -488,6 +491,10 @@ namespace QlmServerUtils
             catch (Exception ex)
             {
                 IsUtils.IsApp.WriteException(ex, string.Format("QlmUserMgr.SaveToXml {0}", filename), 40, "Error saving the computer properties dataset to a file.");
+            }
+            finally
+            {
+                if (writer != null) writer.Close();
             }
             return result;
         }

@@ -585,6 +585,7 @@ namespace QlmServerUtils
                     xmlWriter.WriteAttributeString("activationKey", prop.ActivationKey.Replace("-", ""));
                     xmlWriter.WriteAttributeString("computerID", prop.ComputerID);
                     xmlWriter.WriteAttributeString("permissions", prop.Permissions.ToString());
+                    if (prop.Deleted) xmlWriter.WriteAttributeString("deleted", prop.Deleted.ToString());
                     xmlWriter.WriteEndElement();
                 }
 
@@ -610,9 +611,10 @@ namespace QlmServerUtils
         public bool SaveToXml(string filename, string dataSet)
         {
             bool bSuccess = false;
+            XmlTextWriter xmlWriter = null;
             try
             {
-                XmlTextWriter xmlWriter = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
+                xmlWriter = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
 
                 xmlWriter.Formatting = Formatting.Indented;
                 xmlWriter.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
@@ -644,6 +646,10 @@ namespace QlmServerUtils
             catch (System.Exception exc)
             {
                 IsApp.WriteException(exc, String.Format("Exception saving computer properties {0}", filename), 40, QlmComputerPropertyMgrTag);
+            }
+            finally
+            {
+                if (xmlWriter != null) xmlWriter.Close();
             }
             return bSuccess;
         }
