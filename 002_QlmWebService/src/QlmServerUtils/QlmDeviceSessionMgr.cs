@@ -341,7 +341,8 @@ namespace QlmServerUtils
             }
             catch (Exception)
             {
-                // Silent fail
+                // Errors are passed on to the caller
+                throw;
             }
         }
 
@@ -371,12 +372,12 @@ namespace QlmServerUtils
                         {
                             sessions.Add(new DeviceSession
                             {
-                                DeviceID = reader[StringTable.GetResourceString(96784)] == null ? null : reader[StringTable.GetResourceString(96784)].ToString(),
-                                DeviceName = reader[StringTable.GetResourceString(96775)] == null ? null : reader[StringTable.GetResourceString(96775)].ToString(),
+                                DeviceID = reader[StringTable.GetResourceString(96784)] == DBNull.Value ? null : reader[StringTable.GetResourceString(96784)].ToString(),
+                                DeviceName = reader[StringTable.GetResourceString(96775)] == DBNull.Value ? null : reader[StringTable.GetResourceString(96775)].ToString(),
                                 LoginDate = (DateTime)reader[StringTable.GetResourceString(97020)],
                                 LastActivity = (DateTime)reader[StringTable.GetResourceString(90938)],
-                                IPAddress = reader[StringTable.GetResourceString(91764)] == null ? null : reader[StringTable.GetResourceString(91764)].ToString(),
-                                UserAgent = reader[StringTable.GetResourceString(91754)] == null ? null : reader[StringTable.GetResourceString(91754)].ToString()
+                                IPAddress = reader[StringTable.GetResourceString(91764)] == DBNull.Value ? null : reader[StringTable.GetResourceString(91764)].ToString(),
+                                UserAgent = reader[StringTable.GetResourceString(91754)] == DBNull.Value ? null : reader[StringTable.GetResourceString(91754)].ToString()
                             });
                         }
                     }
