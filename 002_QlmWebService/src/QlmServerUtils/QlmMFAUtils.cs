@@ -20,11 +20,11 @@ namespace QlmServerUtils
         public static string CreateQRCode(string encryptedKey, string email)
         {
             string issuer = "valbeFen License Manager";
-            QRCodeGenerator qrGenerator = new QRCodeGenerator();
-            QRCodeData qrCodeData = qrGenerator.CreateQrCode($"otpauth://totp/{issuer}:{email}?secret={encryptedKey}&issuer={issuer}", QRCodeGenerator.ECCLevel.Q);
-            QRCode qrCode = new QRCode(qrCodeData);
-            Bitmap qrCodeAsBitmap = qrCode.GetGraphic(20);
             string imgBase64 = string.Empty;
+            using (QRCodeGenerator qrGenerator = new QRCodeGenerator())
+            using (QRCodeData qrCodeData = qrGenerator.CreateQrCode($"otpauth://totp/{issuer}:{email}?secret={encryptedKey}&issuer={issuer}", QRCodeGenerator.ECCLevel.Q))
+            using (QRCode qrCode = new QRCode(qrCodeData))
+            using (Bitmap qrCodeAsBitmap = qrCode.GetGraphic(20))
             using (MemoryStream memoryStream = new MemoryStream())
             {
                 qrCodeAsBitmap.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
@@ -49,6 +49,8 @@ namespace QlmServerUtils
         {
             bool success = false;
             string encryptedKey = GetEncryptedKey(email, connectionString);
+            if (string.IsNullOrEmpty(encryptedKey))
+                return false;
             var otp = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(DecryptKey(encryptedKey, dataEncryptionString)));
             long matchedStep;
             // A window of (0,0) accepts only the code for the current time step, with no allowance
