@@ -236,9 +236,9 @@ namespace QlmServerUtils
             string val = kp.Puk;
             if (includeKeyRollDate)
             {
-                // The date is written with the current culture, while parsing uses the invariant
-                // culture with the same format string.
-                val = val + KeySeparator + kp.RotationDate.ToString(IsDateTime.SerializationFormat);
+                // The date is written with the invariant culture, matching the culture and format
+                // string used when parsing.
+                val = val + KeySeparator + kp.RotationDate.ToString(IsDateTime.SerializationFormat, System.Globalization.CultureInfo.InvariantCulture);
             }
             if (includePrivateKey)
             {

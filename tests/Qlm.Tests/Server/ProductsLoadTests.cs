@@ -27,5 +27,24 @@ namespace Qlm.Tests.Server
             Assert.Equal("PUBLIC-KEY", product.PublicKey);
             Assert.Null(mgr.FindProduct(id, 3, 0));
         }
+
+        // A product's earlier keys keep the date they were rolled over on when a server under a culture of another
+        // calendar (ar-SA, Umm al-Qura) saves them: the date was written in that calendar and read back invariant.
+        [Fact]
+        public void PreviousKeysKeepTheirRotationDateUnderAnotherCalendar()
+        {
+            var rotated = new DateTime(2024, 5, 3, 14, 7, 9, DateTimeKind.Utc);
+            var keys = new QlmKeysManager();
+            keys.PreviousEccKeys.Add(new QlmKeyPair("PUBLIC-KEY", string.Empty, rotated));
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ar-SA");
+            string saved;
+            try { saved = keys.SerializePreviousEncryptionKeys(true, false, false); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+
+            QlmKeyPair read = Assert.Single(new QlmKeysManager().DeserializePreviousEncryptionKeys(saved));
+            Assert.Equal("PUBLIC-KEY", read.Puk);
+            Assert.Equal(rotated, read.RotationDate.ToUniversalTime());
+        }
     }
 }
