@@ -43,7 +43,7 @@ namespace QlmServerUtils
                   {
                       var myVer = new Version(this.MajorVersion, this.MinorVersion);
                       var targetVer = new Version(p.MajorVersion, p.MinorVersion);
-                      result = (myVer > targetVer) ? 1 : -1;
+                      result = myVer.CompareTo(targetVer);
                   }
                   catch (Exception ex1)
                   {
@@ -246,10 +246,10 @@ namespace QlmServerUtils
          {
             if ( feature != null )
             {
-               if ( feature.Set == featureSet )
+               if ( feature.Set == featureSet && featureID == feature.Id )
                {
                   result = feature;
-                  if ( featureID == feature.Id ) break;
+                  break;
                }
             }
          }
