@@ -380,6 +380,8 @@ namespace QlmServerUtils
                 items = queryString.Split(separators, StringSplitOptions.RemoveEmptyEntries);
                 for (index = 0; index < items.Length; ++index)
                 {
+                    try
+                    {
                     separators = null;
                     separators = new string[] { StringTable.GetResourceString(232351) };
                     // RemoveEmptyEntries drops an empty value. An item such as "name=" then has
@@ -446,6 +448,11 @@ namespace QlmServerUtils
                     {
                         IsUtils.IsBool avkeyMultipleUsers = IsUtils.IsBool.ConvertToIsBool(pair[1]);
                         hashArguments[StringTable.GetResourceString(255094)] = avkeyMultipleUsers;
+                    }
+                    }
+                    catch
+                    {
+                        // skip only this item
                     }
                 }
             }

@@ -345,9 +345,9 @@ namespace QlmServerUtils
         /// </summary>
         protected static void ParseQueryString(Hashtable hashArguments, string queryString, string dateTimeFormat)
         {
-            // One try covers the whole loop. A piece with no value (queryPieces[1] missing) or a
-            // non-numeric number stops parsing of all later pieces, while pieces already stored
-            // stay in the table. Nothing is reported to the caller.
+            // Each piece has its own try. A piece with no value (queryPieces[1] missing) or a
+            // non-numeric number is skipped, and the later pieces are still parsed. Nothing is
+            // reported to the caller.
             try
             {
                 string[] queries = queryString.Split(new string[] { "&" }, StringSplitOptions.RemoveEmptyEntries);
@@ -366,6 +366,8 @@ namespace QlmServerUtils
 
                 foreach (string query in queries)
                 {
+                    try
+                    {
                     string[] queryPieces = query.Split(new string[] { "=" }, 2, StringSplitOptions.RemoveEmptyEntries);
                     if (queryPieces[0] == "pid")
                     {
@@ -432,6 +434,11 @@ namespace QlmServerUtils
                     {
                         IsUtils.IsBool ymp = IsUtils.IsBool.ConvertToIsBool(queryPieces[1]);
                         hashArguments["is_yearly_maintenance_plan"] = ymp;
+                    }
+                    }
+                    catch
+                    {
+                        // skip only this piece
                     }
                 }
             }

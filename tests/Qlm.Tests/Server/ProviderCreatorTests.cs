@@ -34,5 +34,20 @@ namespace Qlm.Tests.Server
             try { Assert.IsType<ShareIt>(new QlmProviderCreator().GetECommerceProvider(context, null, "shareit" + id, true)); }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         }
+
+        // An order's product link packs its arguments in user_text: one left empty (no user data) no longer loses the
+        // arguments after it (the product and its version).
+        [Fact]
+        public void OrderArgumentsAfterAnEmptyOneAreRead()
+        {
+            var http = new Microsoft.AspNetCore.Http.DefaultHttpContext();
+            http.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?user_text=" + Uri.EscapeDataString("ud=&pid=7&mj=2"));
+            string error = string.Empty;
+
+            System.Collections.Hashtable arguments = QlmProvider.ParseUrl(http, "yyyy-MM-dd", ref error);
+
+            Assert.Equal(7, arguments["is_productid"]);
+            Assert.Equal(2, arguments["is_majorversion"]);
+        }
     }
 }
