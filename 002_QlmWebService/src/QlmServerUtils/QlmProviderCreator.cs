@@ -50,8 +50,9 @@ public partial class QlmProviderCreator : QlmBaseProviderCreator
                 provider = base.CreateProvider(qlmContext, context, providerName);
             }
         }
-        catch(Exception)
+        catch(Exception ex)
         {
+            System.Diagnostics.Trace.TraceError($"Failed to create provider '{providerName}': {ex}");
         }
 
         return provider;
