@@ -901,13 +901,14 @@ namespace QlmServerUtils
                         }
                     }
 
-                    // True only when at least one row was updated. Exceptions are swallowed and
-                    // return false, with errorMessage possibly empty.
+                    // True only when at least one row was updated. Exceptions return false,
+                    // with the exception text in errorMessage.
                     ret = (rowAffected > 0);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                errorMessage = ExceptionFormatter.GetExceptionText(ex);
             }
 
             return ret;
