@@ -444,7 +444,7 @@ namespace QlmServerUtils
                 writer.Formatting = Formatting.Indented;
                 IsUtils.IsXmlUtils.WriteXmlSchemaTo(writer);
                 // Header
-                writer.WriteStartElement("NewDataSet");
+                writer.WriteStartElement("dataset");
 
                 // ds is always null at this point, so the string is always parsed.
                 if (ds == null)
