@@ -341,11 +341,15 @@ namespace QlmServerUtils
                         // COMMUNICATION ENCRYPTION SETTINGS
                         wsp.CommunicationEncryptionKey = IsXmlUtils.GetNodeInnerText(node, "communicationEncryptionKey");
 
-                        string encryptionKey = IsXmlUtils.GetNodeInnerText(node, "UserEncryptionKey");
+                        string encryptionKey = IsXmlUtils.GetNodeInnerText(node, "adminEncryptionKey");
                         if (encryptionKey.IsNullOrEmpty())
                         {
-                            // When UserEncryptionKey is absent, the admin key falls back to the
-                            // communication key.
+                            encryptionKey = IsXmlUtils.GetNodeInnerText(node, "UserEncryptionKey");
+                        }
+                        if (encryptionKey.IsNullOrEmpty())
+                        {
+                            // When neither adminEncryptionKey nor UserEncryptionKey is present, the
+                            // admin key falls back to the communication key.
                             encryptionKey = wsp.CommunicationEncryptionKey;
                         }
 
@@ -681,10 +685,11 @@ namespace QlmServerUtils
                 tmpList = (ArrayList)m_wspList.Clone();
             }
 
+            XmlTextWriter w = null;
             try
             {
                 // Create a new instance of the XmlTextWriter
-                XmlTextWriter w = new XmlTextWriter(sourceFile, Encoding.UTF8);
+                w = new XmlTextWriter(sourceFile, Encoding.UTF8);
 
                 // Set indenting so it's easier to read human-wise
                 w.Formatting = Formatting.Indented;
@@ -819,6 +824,7 @@ namespace QlmServerUtils
                         // WEB SERVICE CREDENTIALS
                         if (wsp.WSCredentials != null)
                         {
+                            w.WriteStartElement("wsCredentials");
 
                             if (!wsp.WSCredentials.User.IsNullOrEmpty())
                             {
@@ -843,15 +849,13 @@ namespace QlmServerUtils
                                 w.WriteEndElement(); // wsDomain
                             }
 
-                            w.WriteStartElement("login");
-                            Int32 auth = (Int32)wsp.WSCredentials.Authentication;
-                            w.WriteString(Conv.ToString(auth));
-                            w.WriteEndElement(); // login
+                            w.WriteEndElement(); // wsCredentials
                         }
 
                     }
 
                     // DATABASE SETTINGS
+                    w.WriteStartElement("sqlDatabase");
                     {
                         {
                             w.WriteStartElement("server");
@@ -879,7 +883,38 @@ namespace QlmServerUtils
                                 w.WriteEndElement(); // password
                             }
                         }
+
+                        if (wsp.WSCredentials != null)
+                        {
+                            w.WriteStartElement("login");
+                            Int32 auth = (Int32)wsp.WSCredentials.Authentication;
+                            w.WriteString(Conv.ToString(auth));
+                            w.WriteEndElement(); // login
+                        }
+
+                        {
+                            w.WriteStartElement("date");
+                            w.WriteString(wsp.SQLSettings.sqlDateFieldFormat);
+                            w.WriteEndElement(); // date
+                        }
+
+                        {
+                            w.WriteStartElement("dateTime");
+                            w.WriteString(wsp.SQLSettings.sqlDateTimeFormat);
+                            w.WriteEndElement(); // dateTime
+                        }
+
+                        {
+                            w.WriteStartElement("datevalue");
+                            w.WriteString(wsp.SQLSettings.sqlDateValueFormat);
+                            w.WriteEndElement(); // datevalue
+                        }
+
+                        w.WriteStartElement("engine");
+                        w.WriteString(wsp.SQLSettings.dbEngine);
+                        w.WriteEndElement(); // engine
                     }
+                    w.WriteEndElement(); // sqlDatabase
 
                     // CUSTOMER PORTAL API URL
                     w.WriteStartElement("customerPortalApiUrl");
@@ -909,35 +944,17 @@ namespace QlmServerUtils
                     w.WriteString(wsp.AzureClientID);
                     w.WriteEndElement(); // clientID
 
-                    {
-                        w.WriteStartElement("date");
-                        w.WriteString(wsp.SQLSettings.sqlDateFieldFormat);
-                        w.WriteEndElement(); // date
-                    }
-
-                    {
-                        w.WriteStartElement("dateTime");
-                        w.WriteString(wsp.SQLSettings.sqlDateTimeFormat);
-                        w.WriteEndElement(); // dateTime
-                    }
-
-                    {
-                        w.WriteStartElement("datevalue");
-                        w.WriteString(wsp.SQLSettings.sqlDateValueFormat);
-                        w.WriteEndElement(); // datevalue
-                    }
-
-                    w.WriteStartElement("engine");
-                    w.WriteString(wsp.SQLSettings.dbEngine);
-                    w.WriteEndElement(); // engine
-
+                    w.WriteStartElement("logging");
                     w.WriteStartElement("level");
                     w.WriteString(Conv.ToString(wsp.LoggingLevel));
                     w.WriteEndElement(); // level
+                    w.WriteEndElement(); // logging
 
+                    w.WriteStartElement("customerPortal");
                     w.WriteStartElement("enabled");
                     w.WriteString(Conv.ToString(wsp.Enabled));
                     w.WriteEndElement(); // enabled
+                    w.WriteEndElement(); // customerPortal
 
                     w.WriteStartElement("licenseKeyGroupSize");
                     w.WriteString(Conv.ToString(wsp.LicenseKeyFormatGroupSize));
@@ -1007,6 +1024,11 @@ namespace QlmServerUtils
             catch (Exception ex)
             {
                 IsApp.m_evtLog.WriteException(ex, "Error saving web service profiles to "+ sourceFile, 10, THIS_FILE);
+            }
+            finally
+            {
+                if (w != null)
+                    w.Close();
             }
 
             return rtn;

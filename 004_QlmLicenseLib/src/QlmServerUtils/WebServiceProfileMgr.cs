@@ -527,10 +527,11 @@ namespace QlmServerUtils
                 wsProfiles = new ArrayList(m_wsProfiles);
             }
 
+            XmlTextWriter xmlTW = null;
             try
             {
 
-                XmlTextWriter xmlTW = new XmlTextWriter(filename, Encoding.UTF8);
+                xmlTW = new XmlTextWriter(filename, Encoding.UTF8);
                 xmlTW.Formatting = System.Xml.Formatting.Indented;
                 xmlTW.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
                 xmlTW.WriteStartElement("ExamWebServices");
@@ -764,6 +765,11 @@ namespace QlmServerUtils
             catch (System.Exception ex)
             {
                 IsApp.m_evtLog.WriteException(ex, string.Format("Unable to save web service profile to file: {0}", filename), 10, m_className);
+            }
+            finally
+            {
+                if (xmlTW != null)
+                    xmlTW.Close();
             }
 
             return success;
