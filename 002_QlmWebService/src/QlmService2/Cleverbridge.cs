@@ -349,7 +349,7 @@ public class Cleverbridge : ECommerceProvider
 			// A missing or unparseable quantity counts as one.
 			if (quantity == -1)
 			{
-				quantity = 1;
+				return 1;
 			}
 			return quantity;
 		}

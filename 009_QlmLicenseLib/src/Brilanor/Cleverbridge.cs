@@ -394,7 +394,7 @@ namespace Brilanor
 				// a request without QUANTITY yields 1, while QUANTITY=5 yields 5.
 				quantity = RawQuantity;
 				if (quantity == -1) {
-					quantity = 1;
+					return 1;
 				}
 				return quantity;
 			}
