@@ -42,6 +42,10 @@ namespace QlmService2
 		{
 			get
 			{
+				if (!StringHasValueChecker.IsNullOrEmpty(orderID) || m_context == null)
+				{
+					return orderID;
+				}
 				return RequestQueryString(HttpRequestAccessor.GetRequest(m_context), StringResourceLookup.GetResourceString(140615));
 			}
 		}

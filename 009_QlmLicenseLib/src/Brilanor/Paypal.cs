@@ -165,6 +165,10 @@ namespace Brilanor
         {
             get
             {
+                if (!string.IsNullOrEmpty(orderID) || m_context == null)
+                {
+                    return orderID;
+                }
                 return RequestQueryString(m_context.Request, "txn_id");
             }
         }
