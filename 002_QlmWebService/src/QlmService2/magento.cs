@@ -632,10 +632,10 @@ namespace QlmService2
         /// </summary>
         public override int Quantity {
             get {
-                quantity = RawQuantity;
-                if (quantity == -1)
-                    quantity = 1;
-                return quantity;
+                int qty = RawQuantity;
+                if (qty == -1)
+                    qty = 1;
+                return qty;
             }
         }
 

@@ -685,17 +685,17 @@ namespace Brilanor
         #region quantity
         /// <summary>
         /// Maps the -1 "not set" marker to a default of one. Any value already found is kept as is,
-        /// so an explicit 0 from the request stays 0. This getter also writes the result back into
-        /// quantity, so once it has run, RawQuantity returns 1 instead of -1.
+        /// so an explicit 0 from the request stays 0. The default is not written back into
+        /// quantity, so RawQuantity still returns -1.
         /// </summary>
         public override int Quantity
         {
             get
             {
-                quantity = RawQuantity;
-                if (quantity == -1)
-                    quantity = 1;
-                return quantity;
+                int qty = RawQuantity;
+                if (qty == -1)
+                    qty = 1;
+                return qty;
             }
         }
 
