@@ -21,6 +21,8 @@ namespace QlmWebService
 
         public static IOptions<QlmWebServiceSettings> _config;
 
+        private static readonly object serverPropertyLock = new object();
+
        
         internal static bool IsEnvelopeValid(SOAPRequestEnvelope soapRequest)
         {
@@ -133,6 +135,8 @@ namespace QlmWebService
             QlmContext serverDb;
             string outMsg;
 
+            lock (serverPropertyLock)
+            {
             if (Global.serverPropertyMgr == null)
             {
                 serverDb = new QlmContext(GetConnectionString());
@@ -151,6 +155,7 @@ namespace QlmWebService
             Global.RefreshServerProperties = false;
 
             return Global.serverPropertyMgr;
+            }
         }
 
         internal static string GetServerProperty(string property, string configValue)
@@ -232,6 +237,11 @@ namespace QlmWebService
             catch (Exception ex)
             {
                 WriteEventLog(aspSource, 1195, QlmEventType.Error, "GetServerConnection", string.Empty, Utils.GetExceptionDetails(ex));
+                if (conn != null)
+                {
+                    conn.Dispose();
+                    conn = null;
+                }
             }
 
 
