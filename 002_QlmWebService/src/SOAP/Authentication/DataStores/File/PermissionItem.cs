@@ -14,7 +14,7 @@ namespace SOAP.Authentication.DataStores.File
 
         public PermissionItem(string service, IEnumerable<string> allowedOperations, IEnumerable<string> deniedOperations)
         {
-            if (allowedOperations != null && deniedOperations != null)
+            if (allowedOperations == null && deniedOperations == null)
             {
                 throw new System.InvalidOperationException("At least one of allowedOperations or deniedOperations must be specified.");
             }
