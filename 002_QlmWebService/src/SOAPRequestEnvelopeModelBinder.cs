@@ -20,7 +20,7 @@ public class SOAPRequestEnvelopeModelBinder : IModelBinder
     {
         // Reflects into a private field of DefaultModelMetadata; if the field is absent this stays
         // null and the required flag is never changed.
-        isRequiredFieldInfo = typeof(DefaultModelMetadata).GetField("_isRequired3", BindingFlags.NonPublic | BindingFlags.Instance);
+        isRequiredFieldInfo = typeof(DefaultModelMetadata).GetField("_isRequired", BindingFlags.NonPublic | BindingFlags.Instance);
     }
 
     public SOAPRequestEnvelopeModelBinder(Dictionary<Type, (ModelMetadata, IModelBinder)> binders)
