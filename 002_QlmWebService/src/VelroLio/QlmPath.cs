@@ -25,14 +25,14 @@ public class QlmPath
             var parentFolder = Path.GetDirectoryName(folder);
 
             // logging
-            logMessage += $"Folder =>> {folder}/n/r";
+            logMessage += $"Folder =>> {folder}{Environment.NewLine}";
 
             // if the parent folder doesn't exist, call this procedure again (recursivity!!!)
             if (!Directory.Exists(parentFolder))
                 CreateFolderTree(parentFolder, ref logMessage);
 
             // logging
-            logMessage +=  $"Creating Folder =>> {folder}/n/r";
+            logMessage +=  $"Creating Folder =>> {folder}{Environment.NewLine}";
             // creating folder
             Directory.CreateDirectory(folder);
         }
