@@ -121,6 +121,15 @@ public class QlmLogEvent : IDisposable
                             catch
                             {
                                 // Log file name cannot be null inside this catch
+                                try
+                                {
+                                    iLogger?.Dispose();
+                                }
+                                catch
+                                {
+                                    // Not expecting to get here
+                                }
+                                iLogger = null;
                                 QlmLogFile = $"{logFolder}{Path.DirectorySeparatorChar}{logName}{counter}{logExtension}";
                             }
                         }

@@ -107,6 +107,19 @@ namespace VelsaTo
                                 }
                                 catch
                                 {
+                                    // A writer opened before the failure is closed, so its file
+                                    // handle is not left open when the next name is tried.
+                                    if (eventLogFileHandle != null)
+                                    {
+                                        try
+                                        {
+                                            eventLogFileHandle.Close();
+                                        }
+                                        catch
+                                        {
+                                        }
+                                        eventLogFileHandle = null;
+                                    }
                                     // Replaces the shared file name, so later opens and readers of
                                     // QlmLogFile see the fallback name.
                                     QlmLogFile = string.Format("{0}/{1}_{2}{3}", devName, fileName, idx, ext);
