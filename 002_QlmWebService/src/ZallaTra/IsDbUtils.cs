@@ -422,7 +422,8 @@ namespace ZallaTra
             {
                 if (!IsWindows()) return false;
                 var cmd = ZallaTraFactory.CreateCommand(connection);
-                var rawName = new SqlConnectionStringBuilder(ConfigUtils.GetConnectionString(connection))["User ID"].ToString();
+                var builder = new DbConnectionStringBuilder { ConnectionString = ConfigUtils.GetConnectionString(connection) };
+                var rawName = (builder.ContainsKey("Uid") ? builder["Uid"] : builder["User ID"]).ToString();
                 // Add user to role:
                 cmd.CommandText = $"grant \"{roleName}\" to \"{rawName}\"";
                 reader = ZallaTraFactory.ExecuteReader(cmd);
@@ -576,7 +577,7 @@ namespace ZallaTra
         public static bool FixDateFormat(string date, ref string newDate)
         {
             var result = false;
-            var formatDateTime = @"yyyy-MM-dd HH.mm.ss.ffff";
+            var formatDateTime = @"yyyy-MM-dd HH:mm:ss";
             try
             {
                 var dateConverted = DateTime.ParseExact(date, formatDateTime, CultureInfo.InvariantCulture);
@@ -598,7 +599,7 @@ namespace ZallaTra
                 newDate = newDate.Replace('-', '/');
                 try
                 {
-                    var dateConverted = DateTime.ParseExact(newDate, formatDateTime, CultureInfo.InvariantCulture);
+                    var dateConverted = DateTime.ParseExact(newDate, formatDateTime.Replace('-', '/'), CultureInfo.InvariantCulture);
                     result = true;
                 }
                 catch
