@@ -53,12 +53,12 @@ namespace ZallaTra
         public static void InitializeSyntax(string syntax)
         {
             syntax = syntax.Trim();
-            // Any value containing "sql" selects Sql, including one containing "accessosql". So
-            // the MsAccess branch below is never reached, and every input selects Sql.
-            if (syntax.IndexOf("sql", StringComparison.OrdinalIgnoreCase) != -1)
-                _syntax = SqlSyntax.Sql;
-            else if (syntax.IndexOf("accessosql", StringComparison.OrdinalIgnoreCase) != -1)
+            // Any value containing "access" (such as "msaccess") selects MsAccess. Every other
+            // input selects Sql.
+            if (syntax.IndexOf("access", StringComparison.OrdinalIgnoreCase) != -1)
                 _syntax = SqlSyntax.MsAccess;
+            else if (syntax.IndexOf("sql", StringComparison.OrdinalIgnoreCase) != -1)
+                _syntax = SqlSyntax.Sql;
             else
                 _syntax = SqlSyntax.Sql;
         }
@@ -313,6 +313,11 @@ namespace ZallaTra
             if (_engine == DbEngine.Sql)
                 StripProviderFromSqlConnection(connection as SqlConnection);
             DbCommand command = CreateCommand(connection);
+            if (command == null)
+            {
+                errorMessage = "Unable to create a command.";
+                return rc;
+            }
 
             // Table and column names are concatenated as given with no quoting. With an empty
             // array the result is "ADD PRIMARY KEY ()".
@@ -333,7 +338,7 @@ namespace ZallaTra
             {
                 // The command runs through DbCommand directly, not through ExecuteNonQuery in this
                 // class, so the connection must already be open. Under OleDb with the check
-                // failing, command is null and this line throws outside the try block.
+                // failing, the method has already returned false before this point.
                 _ = command.ExecuteNonQuery();
                 rc = true;
             }
@@ -442,6 +447,11 @@ namespace ZallaTra
             if (_engine == DbEngine.Sql)
                 StripProviderFromSqlConnection(connection as SqlConnection);
             DbCommand command = CreateCommand(connection);
+            if (command == null)
+            {
+                errorMessage = "Unable to create a command.";
+                return rc;
+            }
 
             // The table name is concatenated without quoting. Whether TRUNCATE TABLE is accepted
             // depends on the engine behind the connection.

@@ -28,5 +28,22 @@ namespace Qlm.Tests.Server
             Assert.Equal(" Revoked = 1", mgr.FormatSql("System.Boolean", "Revoked", "=", "true"));
             Assert.Equal(" Email like '%o''brien%'", mgr.FormatSql("System.String", "Email", "like", "o'brien"));
         }
+
+        // The server's sqlSyntax setting "msaccess" (the value its Access branches compare with) selects the Access
+        // syntax of the SQL the server builds; every value selected Sql.
+        [Fact]
+        public void MsAccessSyntaxSettingSelectsAccessSyntax()
+        {
+            var kept = ZallaTra.ZallaTraFactory.Syntax;
+            try
+            {
+                ZallaTra.ZallaTraFactory.InitializeSyntax("msaccess");
+                Assert.Equal(ZallaTra.ZallaTraFactory.SqlSyntax.MsAccess, ZallaTra.ZallaTraFactory.Syntax);
+            }
+            finally
+            {
+                ZallaTra.ZallaTraFactory.InitializeSyntax(kept == ZallaTra.ZallaTraFactory.SqlSyntax.MsAccess ? "msaccess" : "Sql");
+            }
+        }
     }
 }
