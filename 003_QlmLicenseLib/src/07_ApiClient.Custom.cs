@@ -150,7 +150,7 @@ internal static partial class JsonSerialization
                             str.Append(HttpUtility.UrlEncode(string.Join("\n", list)));
                         continue;
                     }
-                    str.Append(HttpUtility.UrlEncode(obj.ToString()));
+                    str.Append(HttpUtility.UrlEncode(Convert.ToString(obj, CultureInfo.InvariantCulture)));
                 }
                 result = str.ToString();
             }
@@ -244,7 +244,7 @@ internal static partial class JsonSerialization
                     else if (val is bool boolVal)
                         result.Append(boolVal ? "Y" : "N");
                     else
-                        result.Append(HttpUtility.UrlEncode(val.ToString()));
+                        result.Append(HttpUtility.UrlEncode(Convert.ToString(val, CultureInfo.InvariantCulture)));
                 }
             }
         }
