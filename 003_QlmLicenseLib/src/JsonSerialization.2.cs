@@ -59,10 +59,10 @@ internal static partial class JsonSerialization
                             var array = Array.CreateInstance(elementType, parts.Length);
                             for (int index = 0; index < parts.Length; index++)
                             {
-                                // Each part goes through Convert.ChangeType, not ConvertValue, so
-                                // enum or Guid element types from text are handled only if Convert
-                                // supports them; a bad part throws.
-                                array.SetValue(Convert.ChangeType(parts[index], elementType, CultureInfo.InvariantCulture), index);
+                                // Each part goes through ConvertValue, so enum, Guid and nullable
+                                // element types from text are handled as for single values; a bad
+                                // part throws.
+                                array.SetValue(ConvertValue(parts[index], elementType), index);
                             }
 
                             result = array;
