@@ -107,7 +107,7 @@ internal class LockFile : IDisposable {
     private bool TryWriteLock(string token) {
         bool written = false;
         try {
-            StreamWriter writer = new StreamWriter(lockFilePath);
+            StreamWriter writer = new StreamWriter(new FileStream(lockFilePath, FileMode.CreateNew, FileAccess.Write, FileShare.None));
             try {
                 DateTime now = Clock.laq();
                 writer.Write(StringTable.jkz(9398), token, now.ToString());

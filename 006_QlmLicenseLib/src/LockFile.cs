@@ -129,7 +129,7 @@ class LockFile : IDisposable
         bool bReturn = false;
         try
         {
-            using (StreamWriter sw = new StreamWriter(_fileName))
+            using (StreamWriter sw = new StreamWriter(new FileStream(_fileName, FileMode.CreateNew, FileAccess.Write, FileShare.None)))
             {
                 // The host name comes first: CheckLockFile takes all before the last '@' (the time
                 // holds none) as the host, so a node name may hold '@'.

@@ -71,9 +71,9 @@ namespace QlmLicenseLib
                 if (state == LockState.Released)
                 {
                     int c = 0;
-                    // Reached only when no file existed or the wait loop saw it disappear; another
-                    // writer can still create the file between that check and this write, and
-                    // CreateText overwrites it.
+                    // Reached only when no file existed or the wait loop saw it disappear; if
+                    // another writer creates the file between that check and this write, the
+                    // write fails and is retried until the timeout below.
                     while (!TryWriteLock(sMachName))
                     {
                         // Timeout.
@@ -239,7 +239,7 @@ namespace QlmLicenseLib
 
             try
             {
-                using (StreamWriter f = File.CreateText(m_sResourceName))
+                using (StreamWriter f = new StreamWriter(new FileStream(m_sResourceName, FileMode.CreateNew, FileAccess.Write, FileShare.None)))
                 {
                     DateTime dtNow = DateTime.Now;
                     // The time uses the local clock and current culture formatting; the reading
