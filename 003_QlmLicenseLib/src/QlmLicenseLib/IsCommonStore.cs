@@ -174,6 +174,7 @@ public class IsCommonStore
 		{
 			errorMesesage += $"{exn}";
 			VelsaTo.Log( VelsaTo.EventLogEntryType.Error, 20, BaseClassName, $"{exn}" );
+			throw;
 		}
 	}
 
