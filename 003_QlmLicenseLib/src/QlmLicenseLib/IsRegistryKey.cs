@@ -29,7 +29,7 @@ namespace QlmLicenseLib
             {
                 // The subkey is opened writable. It is null when the subkey does not exist, and
                 // then nothing is written and the result stays false.
-                RegistryKey nKey = topkey.OpenSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using RegistryKey nKey = topkey.OpenSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
                 if (nKey != null)
                 {
                     bReturn = SetValue(nKey, name, keyValue);
@@ -96,7 +96,7 @@ namespace QlmLicenseLib
         {
             // The subkey is opened read-only. A missing subkey gives null, the same result as a
             // missing value.
-            RegistryKey nKey = topkey.OpenSubKey(subkey, false);
+            using RegistryKey nKey = topkey.OpenSubKey(subkey, false);
             if (nKey != null)
                 return nKey.GetValue(name);
             else
@@ -116,7 +116,7 @@ namespace QlmLicenseLib
             // error.
             try
             {
-                RegistryKey nKey = topkey.OpenSubKey(subkey);
+                using RegistryKey nKey = topkey.OpenSubKey(subkey);
                 if (nKey != null)
                 {
                     return GetStringValue(nKey, name);
@@ -145,7 +145,7 @@ namespace QlmLicenseLib
         [SupportedOSPlatform("windows")]
         public static int GetIntValue(RegistryKey topkey, string subkey, string name, int nDefault)
         {
-            RegistryKey nKey = topkey.OpenSubKey(subkey);
+            using RegistryKey nKey = topkey.OpenSubKey(subkey);
             if (nKey != null)
             {
                 return GetIntValue(nKey, name, nDefault);
@@ -186,7 +186,7 @@ namespace QlmLicenseLib
         [SupportedOSPlatform("windows")]
         public static bool GetBoolValue(RegistryKey topkey, string subkey, string name, bool bDefault)
         {
-            RegistryKey nKey = topkey.OpenSubKey(subkey);
+            using RegistryKey nKey = topkey.OpenSubKey(subkey);
             if (nKey != null)
             {
                 return GetBoolValue(nKey, name, bDefault);
@@ -222,7 +222,7 @@ namespace QlmLicenseLib
         {
             // The subkey is opened writable. DeleteValue throws when the named value does not
             // exist.
-            RegistryKey nKey = topkey.OpenSubKey(subkey, true);
+            using RegistryKey nKey = topkey.OpenSubKey(subkey, true);
             if (nKey != null)
                 nKey.DeleteValue(name);
             return;
@@ -235,7 +235,9 @@ namespace QlmLicenseLib
             {
                 // The existence check is there because DeleteSubKeyTree throws when the subkey is
                 // absent. It deletes the subkey together with everything beneath it.
-                if (topkey.OpenSubKey(subkey, false) != null)
+                RegistryKey probe = topkey.OpenSubKey(subkey, false);
+                probe?.Dispose();
+                if (probe != null)
                     topkey.DeleteSubKeyTree(subkey);
             }
         }
@@ -251,14 +253,14 @@ namespace QlmLicenseLib
             string sValueType = "String";
 
             if (oValue != null)
-                sValueType = oValue.GetType().ToString();
+                sValueType = oValue.GetType().Name;
 
             if (sValueType.Equals("Byte[]"))
             {
                 sValueType = "Binary";
                 if (oValue != null)
                 {
-                    Results = string.Format("hex:{0}", oValue);
+                    Results = string.Format("hex:{0}", ConvertBinaryToString(oValue));
                 }
             }
             else if (sValueType.Equals("String"))
@@ -272,9 +274,9 @@ namespace QlmLicenseLib
             else if (sValueType.Equals("Int32"))
             {
                 sValueType = "Uint32";
-                Results = ConvertBinaryToString(oValue);
+                Results = Convert.ToString(oValue);
             }
-            else if (sValueType.Equals("string[]"))
+            else if (sValueType.Equals("String[]"))
             {
                 sValueType = "Multi_String";
                 Results = ConvertMultiStringToString(oValue);
