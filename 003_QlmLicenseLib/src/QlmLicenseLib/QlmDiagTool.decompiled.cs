@@ -59,7 +59,7 @@ public partial class QlmLicense : IQlmLicense, IDisposable
 	/// </summary>
 	public virtual Process[] GetRunningInstances()
 	{
-		Process[] array = new Process[1];
+		Process[] array = null;
 		try
 		{
 			string text = ProcessNameFormatter.Format(ProcessArrayProvider.GetAll()[0]);
