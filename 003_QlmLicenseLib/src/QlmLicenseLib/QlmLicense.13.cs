@@ -306,9 +306,10 @@ namespace QlmLicenseLib
             // GetOrganization uses.
             retOi.Name = oi.Name;
             retOi.OrgID = oi.OrgID;
-            // This direction reads Company and not Notes, while ConvertQlmOrganizationInfo writes
-            // Notes and not Company. A round trip therefore doesn't carry either field across.
+            // This direction reads Company and Notes, while ConvertQlmOrganizationInfo writes
+            // Notes and not Company. A round trip therefore doesn't carry Company across.
             retOi.Company = oi.Company;
+            retOi.Notes = oi.Notes;
             retOi.AcquireLicenses = oi.AcquireLicenses;
             retOi.UserGroupID = oi.UserGroupID;
             retOi.Domains = oi.Domains;
