@@ -36,6 +36,15 @@ namespace QlmLicenseLib
 						continue;
 					}
 
+					if (char.IsSurrogatePair(a, i))
+					{
+						stringBuilder.Append(c).Append(a[i + 1]);
+
+						i++;
+
+						continue;
+					}
+
 					if (c == '\t' || c == '\n' || c == '\r' || (c >= ' ' && c <= '\ud7ff') || (c >= '\ue000' && c <= '\ufffd') || (c >= 0x10000 && c <= 0x10FFFF))
 					{
 						stringBuilder.Append(c);
