@@ -262,8 +262,8 @@ namespace QlmLicenseLib
                 else
                 {
                     webService = ServiceClientFactory.Create(this, webServiceUrl, BindingFactory.Create(this), enableSoapExtension);
-                    // This route passes userAccountsXml as given, not qlmInput.
-                    response = UserAccountsResponseReader.Read(UserAccountsRequestFactory.Send(webService, QlmWebServiceUtils.soapExtension, userAccountsXml)).result;
+                    // This route also passes the encrypted qlmInput.
+                    response = UserAccountsResponseReader.Read(UserAccountsRequestFactory.Send(webService, QlmWebServiceUtils.soapExtension, qlmInput)).result;
                 }
             }
             catch (WebException ex)
