@@ -57,14 +57,18 @@ namespace QlmLicenseLib
                     QlmService service = ServiceClientFactory.BindWebService(this, webServiceUrl, BindingFactory.GetAssemblyUrl(this), enableSoapExtension);
                     GetCustomersEmailsRequest request = new GetCustomersEmailsRequest(QlmWebServiceUtils.soapExtension, encUserName, actKey);
                     // .Result blocks until the asynchronous call finishes. A failure comes back
-                    // wrapped in an AggregateException, and the WebException handler below does
-                    // not catch that.
+                    // wrapped in an AggregateException, which is swallowed below like a
+                    // WebException.
                     GetCustomersEmailsResponse response = service.GetCustomerEmailsAsync(request).Result;
                     result = response.result;
                     dataset = response.dataSet;
                 }
             }
             catch (WebException ex)
+            {
+                //swallow the exception
+            }
+            catch (AggregateException ex)
             {
                 //swallow the exception
             }
@@ -163,6 +167,12 @@ namespace QlmLicenseLib
                 // processing carries on with whatever dataSet was set before the failure.
                 response = WebExceptionHandler.ThrowWebException(
                    this, ErrorContextProvider.GetCustomerInfoFailure, webEx, webServiceUrl);
+            }
+            catch (AggregateException ex)
+            {
+                // A failed SOAP call comes back wrapped by .Result; its text goes into response
+                // the same way.
+                response = ExceptionMessageFormatter.GetMessage(ErrorContextProvider.GetCustomerInfoFailure, ex.GetBaseException(), webServiceUrl);
             }
 
             // Conversion runs even after a failure, so the return value depends only on whether
@@ -269,14 +279,14 @@ namespace QlmLicenseLib
                             catch { } //swallow the exception on missing fields
 
                             // -1 is the value used when the OEM code is missing, DBNull or not
-                            // numeric. TryParse writes 0 when it fails, so text that cannot be
-                            // parsed gives 0 and not -1.
+                            // numeric. TryParse writes 0 when it fails, so -1 is set again for
+                            // text that cannot be parsed.
                             int oemCode = -1;
                             try
                             {
                                 if (!DBNull.Value.Equals(dr[Constants.DataSet_Fields.CustomerOEMCode]))
                                 {
-                                    Int32.TryParse(Convert.ToString(dr[Constants.DataSet_Fields.CustomerOEMCode]), out oemCode);
+                                    if (!Int32.TryParse(Convert.ToString(dr[Constants.DataSet_Fields.CustomerOEMCode]), out oemCode)) oemCode = -1;
                                 }
                             }
                             catch { } //swallow the exception on missing fields
@@ -530,7 +540,7 @@ namespace QlmLicenseLib
                     {
                         if (!DBNull.Value.Equals(dr[Constants.DataSet_Fields.CustomerOEMCode]))
                         {
-                            Int32.TryParse(Convert.ToString(dr[Constants.DataSet_Fields.CustomerOEMCode]), out oemCode);
+                            if (!Int32.TryParse(Convert.ToString(dr[Constants.DataSet_Fields.CustomerOEMCode]), out oemCode)) oemCode = -1;
                         }
                     }
                     catch { } //swallow the exception on missing fields

@@ -58,7 +58,7 @@ namespace QlmLicenseLib
                     responseText = response1.result;
                 }
             }
-            catch (System.Net.WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is System.Net.WebException ex)
             {
                 LogEvent(1, 585, THIS_MODULE, string.Format("GetCustomerEmails - Error: {0}", ex.Message));
             }
@@ -126,7 +126,7 @@ namespace QlmLicenseLib
                     responseText = response1.dataSet;
                 }
             }
-            catch (System.Net.WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is System.Net.WebException ex)
             {
                 // After a web error, response holds the error text and responseText stays empty,
                 // so no DataSet is produced.

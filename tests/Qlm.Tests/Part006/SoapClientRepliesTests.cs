@@ -95,6 +95,21 @@ namespace Qlm.Tests.Part006
             Assert.Equal((int)QlmEventType.Error, Convert.ToInt32(ServerDb.Scalar("SELECT Type FROM EventLog WHERE Category = @c", ("@c", category))));
         }
 
+        // The customer lists over SOAP from a server out of reach: .Result wrapped the failed call in an AggregateException,
+        // past the methods' WebException catch, and it left the library. Now the lists are null and the customers' reply
+        // holds the failed call.
+        [Fact]
+        public void CustomerListsFromAnUnreachableServerOverSoapAreNull()
+        {
+            const string url = "http://127.0.0.1:9/qlmservice.asmx";
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+
+            Assert.Null(license.GetCustomerEmails(url));
+            Assert.Null(license.GetCustomersInfo(url, "Email", "=", "'nobody@example.com'", out string response));
+            Assert.Contains(url, response);
+        }
+
         // The organizations uploaded over SOAP to a server out of reach: the failed call left the library wrapped in an
         // AggregateException; now the upload fails with the failed call in its output.
         [Fact]
