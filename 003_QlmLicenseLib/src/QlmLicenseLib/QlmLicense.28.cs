@@ -68,13 +68,28 @@ namespace QlmLicenseLib
                     {
                         //attempt service call using original method, call could have been made to an older QLM backend that doesnt have the new service published as well
                         bool timeout = ExceptionHelper.GetHResult(e) == -2146233088;
-                        // Only an AggregateException with this HResult triggers the older call;
-                        // any other HResult leaves the message empty. An exception from this retry
+                        // A wrapped fault or an AggregateException with this HResult triggers the older call;
+                        // any other error's text becomes the message. An exception from the HResult retry
                         // is not caught here.
-                        if (timeout)
+                        if (e.InnerException is FaultException<GetDashboardInfoExRequest>)
+                        {
+                            try
+                            {
+                                message = service.GetDashboardInfoAsync(QlmWebServiceUtils.soapExtension, encryptedFilter,
+                                    recentOrders, upcomingRenewals).Result.result;
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else if (timeout)
                         {
                             message = service.GetDashboardInfoAsync(QlmWebServiceUtils.soapExtension, encryptedFilter,
                                 recentOrders, upcomingRenewals).Result.result;
+                        }
+                        else
+                        {
+                            message = e.GetBaseException().Message;
                         }
                         
                     }
