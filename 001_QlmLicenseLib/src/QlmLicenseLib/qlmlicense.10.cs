@@ -24,7 +24,7 @@ public partial class QlmLicense : IQlmLicense, IDisposable
 
             try
             {
-                System.Net.NetworkInformation.Ping pingSender = new System.Net.NetworkInformation.Ping();
+                using System.Net.NetworkInformation.Ping pingSender = new System.Net.NetworkInformation.Ping();
                 string address = "www.google.com";
                 // The echo payload is 32 zero bytes.
                 byte[] buffer = new byte[32];

@@ -293,7 +293,7 @@ namespace QlmLicenseLib
 
             try
             {
-                Ping ping = PingFactory.Create();
+                using Ping ping = PingFactory.Create();
                 string host = ResourceStringLookup.Get(80972);
                 // A 32-byte payload is sent as the ping data.
                 byte[] buffer = new byte[32];

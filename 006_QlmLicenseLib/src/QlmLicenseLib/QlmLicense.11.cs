@@ -352,7 +352,7 @@ namespace QlmLicenseLib
 
             try
             {
-                System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
+                using System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
                 string host = "www.google.com";
                 byte[] buffer = new byte[32];
                 System.Net.NetworkInformation.PingOptions pingOptions = new System.Net.NetworkInformation.PingOptions();
