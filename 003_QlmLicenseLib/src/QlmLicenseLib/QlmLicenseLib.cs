@@ -228,7 +228,7 @@ namespace QlmLicenseLib
 							customerPhone, customerFax, customerMobile, customerCompany,
 							customerAddress1, customerAddress2, customerCity, customerState,
 							customerZip, customerCountry, customerIP, customerNotes,
-							includeInMailList, affiliateID, privacyConsent).Result.response;
+							includeInMailList, affiliateID, privacyConsent).GetAwaiter().GetResult().response;
 				}
 			}
 			catch (WebException e)
