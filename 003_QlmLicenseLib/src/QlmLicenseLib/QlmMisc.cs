@@ -156,7 +156,7 @@ public class QlmMisc
         }
         catch { }
       }
-      list.AddRange(m_Countries);
+      foreach (String c in m_Countries) if (!list.Contains(c)) list.Add(c);
       list.Sort();
 
       foreach (String s in list) Console.WriteLine(s);
