@@ -685,10 +685,8 @@ using System.Threading;
                     bProtocolSet = true;
                 }
 
-                // TLS 1.3 is added only if the current setting already includes it, so this step
-                // never turns TLS 1.3 on by itself.
-                if (IsFlagSet(communicationProtocolType, 12288) &&
-                    ServicePointManager.SecurityProtocol.HasFlag(SecurityProtocolType.Tls13))
+                // TLS 1.3 is added when its bits are requested, like the other protocols.
+                if (IsFlagSet(communicationProtocolType, 12288))
                 {
                     if (bProtocolSet)
                         ServicePointManager.SecurityProtocol = ServicePointManager.SecurityProtocol | SecurityProtocolType.Tls13;

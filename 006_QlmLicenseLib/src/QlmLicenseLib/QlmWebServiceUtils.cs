@@ -626,10 +626,7 @@ namespace QlmLicenseLib
                     }
                     communicationProtocolSet = true;
                 }
-                // Tls13 is only added when the current process-wide protocol already includes it;
-                // since earlier branches may have just replaced SecurityProtocol with Tls, Tls11
-                // or Tls12 alone, a combined request can lose Tls13 here.
-                if (IsFlagSet(communicationProtocolType, (int)SecurityProtocolType.Tls13) && System.Net.ServicePointManager.SecurityProtocol.HasFlag(SecurityProtocolType.Tls13))
+                if (IsFlagSet(communicationProtocolType, (int)SecurityProtocolType.Tls13))
                 {
                     if (communicationProtocolSet)
                     {
