@@ -151,9 +151,9 @@ internal static class RegistryInterop {
             if (keyresult == 0) {
                 RegistryValueKind rvk = RegistryValueKind.String;
                 // lpValueName and lpData are marshalled as ANSI strings, and the size passed is
-                // val.Length in characters with no terminating null counted. A null val throws
+                // val.Length plus one for the terminating null. A null val throws
                 // here, and that is not caught in this method.
-                int num = RegSetValueEx(hkey, valuename, 0, rvk, val, val.Length);
+                int num = RegSetValueEx(hkey, valuename, 0, rvk, val, val.Length + 1);
                 if (num == ERROR_SUCCESS) {
                     flag = true;
                 }
@@ -214,7 +214,7 @@ internal static class RegistryInterop {
             }
             // Only REG_SZ, DWORD and QWORD are decoded; any other type, such as expandable or
             // multi-string values, gives null.
-            return lpType == RegistryValueKind.String ? Marshal.PtrToStringAuto(zero) : lpType == RegistryValueKind.DWord ? Marshal.ReadInt32(zero) : lpType == RegistryValueKind.QWord ? Marshal.ReadInt64(zero) : null;
+            return lpType == RegistryValueKind.String ? Marshal.PtrToStringAnsi(zero) : lpType == RegistryValueKind.DWord ? Marshal.ReadInt32(zero) : lpType == RegistryValueKind.QWord ? Marshal.ReadInt64(zero) : null;
         } finally {
             if (IntPtr.Zero != zero) {
                 Marshal.FreeHGlobal(zero);
