@@ -168,6 +168,19 @@ namespace VelsaTo {
                                 }
                                 catch {
 
+                                    if( logWriter != null ) {
+
+                                        try {
+
+                                            logWriter.Close();
+
+                                        }
+                                        catch { }
+
+                                        logWriter = null;
+
+                                    }
+
                                     // The next attempt uses this derived name. logFile keeps it
                                     // afterwards, so later reopens go straight to the fallback
                                     // file.
