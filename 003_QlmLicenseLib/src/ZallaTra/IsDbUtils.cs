@@ -140,15 +140,14 @@ public class IsDbUtils {
             drSrc = cmdSelect.ExecuteReader();
 
             var anyRows = drSrc.HasRows;
+            var rows = 0;
 
             if (anyRows)
                 while (drSrc.Read()) {
                     // Create an insert sql statement to copy the current row
-                    var value = StringBuilderText.jxd(SingletonHolder503.xod(drSrc, srcField));
+                    var value = StringBuilderText.jxd(SingletonHolder503.xod(drSrc, srcField))?.Replace("'", "''");
 
                     var sqlInsert = string.Format(StringTable.jkz(33698), tgtTable, tgtField, value, srcField, value);
-
-                    var rows = 0;
 
                     // Execute the insert statement on the target database
                     using var cmdInsert = connection2.CreateCommand();
