@@ -156,6 +156,10 @@ namespace ZallaTra
                         sb.Append("'");
                     }
                 }
+                else if (jk.DataType == SqlType.SqlNull)
+                {
+                    sb.Append(jk.Value);
+                }
                 else
                 {
                     sb.Append("'");
@@ -219,13 +223,13 @@ namespace ZallaTra
 
                 if (jk2.DataType == SqlType.SqlNVarChar && sqlSyntax == ZallaTraFactory.SqlSyntax.Sql)
                 {
-                    sb.Append(" = N'");
+                    sb.Append(jk2.ComparisonOperator + "N'");
                     sb.Append(jk2.Value);
                     sb.Append("'");
                 }
                 else
                 {
-                    sb.Append(" = '");
+                    sb.Append(jk2.ComparisonOperator + "'");
                     sb.Append(jk2.Value);
                     sb.Append("'");
                 }
@@ -258,13 +262,13 @@ namespace ZallaTra
 
                 if (jk2.DataType == SqlType.SqlNVarChar && sqlSyntax == ZallaTraFactory.SqlSyntax.Sql)
                 {                 
-                    sb.Append(" = N'");
+                    sb.Append(jk2.ComparisonOperator + "N'");
                     sb.Append(jk2.Value);
                     sb.Append("'");
                 }
                 else
                 {                    
-                    sb.Append(" = '");
+                    sb.Append(jk2.ComparisonOperator + "'");
                     sb.Append(jk2.Value);
                     sb.Append("'");
                 }

@@ -141,7 +141,11 @@ namespace ZallaTra
 
 				dataItem = (SqlFieldEntry) entries[index];
 				bool isSqlServer = syntax == ZallaTraFactory.SqlSyntax.Sql;
-				if (dataItem.Type == SqlType.SqlNVarChar && isSqlServer)
+				if (dataItem.Type == SqlType.SqlNull || String.Compare (dataItem.Value, "NULL", true) == 0)
+				{
+					builder.Append ("NULL");
+				}
+				else if (dataItem.Type == SqlType.SqlNVarChar && isSqlServer)
 				{
 					builder.Append (" N'" + dataItem.Value + "'");
 				}
@@ -201,11 +205,11 @@ namespace ZallaTra
 				bool isSqlServer = syntax == ZallaTraFactory.SqlSyntax.Sql;
 				if (dataItem.Type == SqlType.SqlNVarChar && isSqlServer)					
 				{
-					builder.Append (dataItem.ColumnName + " = N'" + dataItem.Value + "'");
+					builder.Append (dataItem.ColumnName + " " + dataItem.ComparisonOperator + " N'" + dataItem.Value + "'");
 				}
 				else
 				{
-					builder.Append (dataItem.ColumnName + " = '" + dataItem.Value + "'");	
+					builder.Append (dataItem.ColumnName + " " + dataItem.ComparisonOperator + " '" + dataItem.Value + "'");	
 				}
 
 				if (index != numUpdateItems - 1)
@@ -238,11 +242,11 @@ namespace ZallaTra
 				bool isSqlServer = syntax == ZallaTraFactory.SqlSyntax.Sql;
 				if (dataItem.Type == SqlType.SqlNVarChar && isSqlServer)
 				{
-					builder.Append (dataItem.ColumnName + " N'" + dataItem.Value + "'");
+					builder.Append (dataItem.ColumnName + " " + dataItem.ComparisonOperator + " N'" + dataItem.Value + "'");
 				}
 				else
 				{
-					builder.Append (dataItem.ColumnName + " '" + dataItem.Value + "'");
+					builder.Append (dataItem.ColumnName + " " + dataItem.ComparisonOperator + " '" + dataItem.Value + "'");
 				}
 
 				if (index != numDeleteItems - 1)
