@@ -351,8 +351,8 @@ namespace ZallaTra
         }
         
         /// <summary>
-        /// These overloads default constraint to empty and allowNull to false. The constraint value
-        /// is never used in building the statement.
+        /// These overloads default constraint to empty and allowNull to false. A constraint that is
+        /// given is appended to the ALTER statement.
         /// </summary>
         public static bool AddColumn(DbConnection connection, string table, string column, string type, string defaultValue, out string errorMessage)
         {
@@ -394,6 +394,8 @@ namespace ZallaTra
                     // as given. The default is applied afterward by a separate UPDATE.
                     commandText = String.Format("ALTER TABLE [{0}] ADD {1} {2}", table, column, type);
                 }
+                if (!String.IsNullOrEmpty(constraint))
+                    commandText += " " + constraint;
                 command.CommandText = commandText;
                 try
                 {

@@ -508,6 +508,11 @@ namespace ZallaTra
                     sql = string.Format("ALTER TABLE {0} ADD {1} {2}", table, column, type);
                 }
 
+                if (!string.IsNullOrEmpty(constraint))
+                {
+                    sql += " " + constraint;
+                }
+
                 cmd.CommandText = sql;
                 // ExecuteReader is used so that a closed connection is opened first. The empty
                 // using block disposes the reader at once.
