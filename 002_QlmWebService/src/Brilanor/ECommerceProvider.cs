@@ -1421,8 +1421,11 @@ namespace Brilanor
         public static string CalcHMACSHA256Hash(string message, string sharedKey)
         {
             byte[] key = Encoding.UTF8.GetBytes(sharedKey);
-            byte[] rawHash = new HMACSHA256(key).ComputeHash(Encoding.UTF8.GetBytes(message));
-            return string.Join("", rawHash.ToList().Select(b => b.ToString("X2")).ToArray());
+            using (var hmac = new HMACSHA256(key))
+            {
+                byte[] rawHash = hmac.ComputeHash(Encoding.UTF8.GetBytes(message));
+                return string.Join("", rawHash.ToList().Select(b => b.ToString("X2")).ToArray());
+            }
         }
         /// <summary>
         /// Keyed HMAC-SHA256, Base64 encoded (44 characters).

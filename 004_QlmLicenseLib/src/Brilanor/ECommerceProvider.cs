@@ -1593,12 +1593,14 @@ namespace Brilanor
 		{
 			// ASCII encoding turns every non-ASCII key character into '?', so keys with such
 			// characters give a different MAC than a UTF-8 key would.
-			HMACSHA256 hmac = new HMACSHA256(
-				Encoding.ASCII.GetBytes(sharedKey));   
-			byte[] hashValue = hmac.ComputeHash(
-				Encoding.UTF8.GetBytes(message));
-			return string.Join("",
-				hashValue.ToList().Select(b => b.ToString(var.Decode("ID\",>#-{,-l,>;:XX"))).ToArray());
+			using (HMACSHA256 hmac = new HMACSHA256(
+				Encoding.ASCII.GetBytes(sharedKey)))
+			{
+				byte[] hashValue = hmac.ComputeHash(
+					Encoding.UTF8.GetBytes(message));
+				return string.Join("",
+					hashValue.ToList().Select(b => b.ToString(var.Decode("ID\",>#-{,-l,>;:XX"))).ToArray());
+			}
 		}
 
 		public static string CalcHMACSHA256HashBase64(string message, string sharedKey)
