@@ -324,10 +324,10 @@ namespace CalneLio.AffiliatesDsTableAdapters {
                 " OR\r\n                        ([AFFL_CHECKSUM_UWB_MX] = ?)) AND ((? = 1 AND [AFFL_CRT" +
                 "_THUMBPRINT] IS NULL) OR\r\n                        ([AFFL_CRT_THUMBPRINT] = ?))))";
             this._commandCollection[6].CommandType = global::System.Data.CommandType.Text;
-            // The source column is the original key, read from the current version of that field.
+            // The source column is the key, read from the original version of that field.
             // This lets the delete find the row by the key it had when loaded, even after the key
             // field was edited.
-            this._commandCollection[6].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("AFFIL_ID", global::System.Data.OleDb.OleDbType.VarWChar, 32, global::System.Data.ParameterDirection.Input, 0, 0, "Original_AFFIL_ID", global::System.Data.DataRowVersion.Current, false, null));
+            this._commandCollection[6].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("AFFIL_ID", global::System.Data.OleDb.OleDbType.VarWChar, 32, global::System.Data.ParameterDirection.Input, 0, 0, "AFFIL_ID", global::System.Data.DataRowVersion.Original, false, null));
             this._commandCollection[7] = new global::System.Data.OleDb.OleDbCommand();
             this._commandCollection[7].Connection = this.Connection;
             this._commandCollection[7].CommandText = "SELECT AFFIL_ID, NAME, DELETED, ACTIVE_STATUS, LAST_DOWNLOAD, LAST_DOWNLOAD_ATTEMP" +
@@ -344,10 +344,10 @@ namespace CalneLio.AffiliatesDsTableAdapters {
                 "M_UWB_MN, AFFL_CHECKSUM_UWB_MX, AFFL_CRT_THUMBPRINT FROM Affiliates WHERE (AFFIL_" +
                 "ID = ?)";
             this._commandCollection[7].CommandType = global::System.Data.CommandType.Text;
-            // The statement filters on AFFIL_ID but binds a parameter labelled GATHER_STATISTICS
-            // of type Integer. Because binding is positional, whatever value sits in this single
+            // The statement filters on AFFIL_ID and binds a text parameter sourced from AFFIL_ID.
+            // Because binding is positional, whatever value sits in this single
             // parameter is what gets compared with AFFIL_ID.
-            this._commandCollection[7].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("GATHER_STATISTICS", global::System.Data.OleDb.OleDbType.Integer, 0, global::System.Data.ParameterDirection.Input, 0, 0, "GATHER_STATISTICS", global::System.Data.DataRowVersion.Current, false, null));
+            this._commandCollection[7].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("AFFIL_ID", global::System.Data.OleDb.OleDbType.VarWChar, 32, global::System.Data.ParameterDirection.Input, 0, 0, "AFFIL_ID", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[8] = new global::System.Data.OleDb.OleDbCommand();
             this._commandCollection[8].Connection = this.Connection;
             // Reads only the key column. This is a lightweight way to list or count affiliates
@@ -427,6 +427,10 @@ namespace CalneLio.AffiliatesDsTableAdapters {
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("COMMENTS", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "COMMENTS", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("LAST_ERROR", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "LAST_ERROR", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("USE_SILENT_MODE", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "USE_SILENT_MODE", global::System.Data.DataRowVersion.Current, false, null));
+            // USE_SSL_CONNECTION is added after USE_SILENT_MODE, so it lands in the "?" of its
+            // own column. Because binding is purely positional, moving an Add call
+            // moves the value to another column.
+            this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("USE_SSL_CONNECTION", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "USE_SSL_CONNECTION", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("AUTO_START_VPN_CONNECTION", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "AUTO_START_VPN_CONNECTION", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("RETRY_CONNECTIONS_COUNT", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "RETRY_CONNECTIONS_COUNT", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("RETRY_DELAY_INTERVAL_SECONDS", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "RETRY_DELAY_INTERVAL_SECONDS", global::System.Data.DataRowVersion.Current, false, null));
@@ -438,10 +442,6 @@ namespace CalneLio.AffiliatesDsTableAdapters {
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_USERNAME", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_USERNAME", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_PASSWORD", global::System.Data.OleDb.OleDbType.BigInt, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_PASSWORD", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_PASWORD_CONFIGURED", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_PASWORD_CONFIGURED", global::System.Data.DataRowVersion.Current, false, null));
-            // USE_SSL_CONNECTION is added after NTLM_PASWORD_CONFIGURED, so it lands in whatever
-            // "?" comes next in the text. Because binding is purely positional, moving an Add call
-            // moves the value to another column.
-            this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("USE_SSL_CONNECTION", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "USE_SSL_CONNECTION", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_USE_AUTH_2", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_USE_AUTH_2", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_USE_ANONYMOUS", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_USE_ANONYMOUS", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[11].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_USE_KEY_EXCHANGE", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_USE_KEY_EXCHANGE", global::System.Data.DataRowVersion.Current, false, null));
@@ -481,13 +481,15 @@ namespace CalneLio.AffiliatesDsTableAdapters {
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("DELETED", global::System.Data.OleDb.OleDbType.BigInt, 0, global::System.Data.ParameterDirection.Input, 0, 0, "DELETED", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("ACTIVE_STATUS", global::System.Data.OleDb.OleDbType.BigInt, 0, global::System.Data.ParameterDirection.Input, 0, 0, "ACTIVE_STATUS", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("LAST_DOWNLOAD", global::System.Data.OleDb.OleDbType.BigInt, 0, global::System.Data.ParameterDirection.Input, 0, 0, "LAST_DOWNLOAD", global::System.Data.DataRowVersion.Current, false, null));
-            // LAST_DOWNLOAD_ATTEMPT is not added between LAST_DOWNLOAD and TIME_LEFT_TO_DOWNLOAD.
-            // Every later value therefore binds one "?" earlier than its column name suggests.
+            // LAST_DOWNLOAD_ATTEMPT is added between LAST_DOWNLOAD and TIME_LEFT_TO_DOWNLOAD.
+            // Every later value therefore binds to the "?" of its own column.
+            this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("LAST_DOWNLOAD_ATTEMPT", global::System.Data.OleDb.OleDbType.BigInt, 0, global::System.Data.ParameterDirection.Input, 0, 0, "LAST_DOWNLOAD_ATTEMPT", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("TIME_LEFT_TO_DOWNLOAD", global::System.Data.OleDb.OleDbType.VarWChar, 0x7fffffff, global::System.Data.ParameterDirection.Input, 0, 0, "TIME_LEFT_TO_DOWNLOAD", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("TIME_TILL_NEXT_DOWNLOAD", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "TIME_TILL_NEXT_DOWNLOAD", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("COMMENTS", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "COMMENTS", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("LAST_ERROR", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "LAST_ERROR", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("USE_SILENT_MODE", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "USE_SILENT_MODE", global::System.Data.DataRowVersion.Current, false, null));
+            this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("USE_SSL_CONNECTION", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "USE_SSL_CONNECTION", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("AUTO_START_VPN_CONNECTION", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "AUTO_START_VPN_CONNECTION", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("RETRY_CONNECTIONS_COUNT", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "RETRY_CONNECTIONS_COUNT", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("RETRY_DELAY_INTERVAL_SECONDS", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "RETRY_DELAY_INTERVAL_SECONDS", global::System.Data.DataRowVersion.Current, false, null));
@@ -499,7 +501,6 @@ namespace CalneLio.AffiliatesDsTableAdapters {
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_USERNAME", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_USERNAME", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_PASSWORD", global::System.Data.OleDb.OleDbType.BigInt, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_PASSWORD", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_PASWORD_CONFIGURED", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_PASWORD_CONFIGURED", global::System.Data.DataRowVersion.Current, false, null));
-            this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("USE_SSL_CONNECTION", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "USE_SSL_CONNECTION", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_USE_AUTH_2", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_USE_AUTH_2", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_USE_ANONYMOUS", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_USE_ANONYMOUS", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[12].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_USE_KEY_EXCHANGE", global::System.Data.OleDb.OleDbType.Boolean, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_USE_KEY_EXCHANGE", global::System.Data.DataRowVersion.Current, false, null));
@@ -532,9 +533,9 @@ namespace CalneLio.AffiliatesDsTableAdapters {
             this._commandCollection[13].CommandText = "UPDATE Affiliates SET SMB_SHARE_TYPE = ?, NTLM_USE_AUTH_2 = ? WHERE (AFFIL_ID = ?" +
                 ")";
             this._commandCollection[13].CommandType = global::System.Data.CommandType.Text;
-            // The first parameter fills the first "?" (SMB_SHARE_TYPE) even though it is labelled
-            // and sourced as LAST_DOWNLOAD_ATTEMPT. The name plays no part in binding.
-            this._commandCollection[13].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("LAST_DOWNLOAD_ATTEMPT", global::System.Data.OleDb.OleDbType.BigInt, 8, global::System.Data.ParameterDirection.Input, 0, 0, "LAST_DOWNLOAD_ATTEMPT", global::System.Data.DataRowVersion.Current, false, null));
+            // The first parameter fills the first "?" (SMB_SHARE_TYPE) and is labelled
+            // and sourced as SMB_SHARE_TYPE. The name plays no part in binding.
+            this._commandCollection[13].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("SMB_SHARE_TYPE", global::System.Data.OleDb.OleDbType.BigInt, 8, global::System.Data.ParameterDirection.Input, 0, 0, "SMB_SHARE_TYPE", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[13].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NTLM_USE_AUTH_2", global::System.Data.OleDb.OleDbType.BigInt, 8, global::System.Data.ParameterDirection.Input, 0, 0, "NTLM_USE_AUTH_2", global::System.Data.DataRowVersion.Current, false, null));
             // The key comes from the Original row version, so an edited key still locates the
             // stored row. A key that matches no row updates nothing and raises no error.
@@ -546,9 +547,8 @@ namespace CalneLio.AffiliatesDsTableAdapters {
             this._commandCollection[14].CommandText = "UPDATE Affiliates SET COMMENTS = ? WHERE (EXPECT_POSITIVE_CONFIRMATION = ?) AND" +
                 " (AFFIL_ID = ?)";
             this._commandCollection[14].CommandType = global::System.Data.CommandType.Text;
-            // Integer is 32-bit, so a value bound here must fit in Int32. A larger value overflows
-            // during binding instead of being truncated silently.
-            this._commandCollection[14].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("LAST_DOWNLOAD_ATTEMPT", global::System.Data.OleDb.OleDbType.Integer, 0, global::System.Data.ParameterDirection.Input, 0, 0, "LAST_DOWNLOAD_ATTEMPT", global::System.Data.DataRowVersion.Current, false, null));
+            // The comment is bound as text from the COMMENTS field, with no fixed width limit.
+            this._commandCollection[14].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("COMMENTS", global::System.Data.OleDb.OleDbType.VarWChar, 0x7fffffff, global::System.Data.ParameterDirection.Input, 0, 0, "COMMENTS", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[14].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("EXPECT_POSITIVE_CONFIRMATION", global::System.Data.OleDb.OleDbType.Integer, 0, global::System.Data.ParameterDirection.Input, 0, 0, "EXPECT_POSITIVE_CONFIRMATION", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[14].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("Original_AFFIL_ID", global::System.Data.OleDb.OleDbType.VarWChar, 32, global::System.Data.ParameterDirection.Input, 0, 0, "AFFIL_ID", global::System.Data.DataRowVersion.Original, false, null));
             this._commandCollection[15] = new global::System.Data.OleDb.OleDbCommand();
@@ -560,7 +560,7 @@ namespace CalneLio.AffiliatesDsTableAdapters {
             this._commandCollection[15].CommandType = global::System.Data.CommandType.Text;
             // Positional binding again applies: this value is written to USE_SSL_CONNECTION, the
             // first "?", whatever its label says.
-            this._commandCollection[15].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("LAST_DOWNLOAD_ATTEMPT", global::System.Data.OleDb.OleDbType.BigInt, 8, global::System.Data.ParameterDirection.Input, 0, 0, "LAST_DOWNLOAD_ATTEMPT", global::System.Data.DataRowVersion.Current, false, null));
+            this._commandCollection[15].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("USE_SSL_CONNECTION", global::System.Data.OleDb.OleDbType.BigInt, 8, global::System.Data.ParameterDirection.Input, 0, 0, "USE_SSL_CONNECTION", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[15].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("ENABLE_FRAGMENTATION", global::System.Data.OleDb.OleDbType.BigInt, 8, global::System.Data.ParameterDirection.Input, 0, 0, "ENABLE_FRAGMENTATION", global::System.Data.DataRowVersion.Current, false, null));
             // The original key is matched exactly. Duplicate keys would update every matching row,
             // and a missing key updates none.
