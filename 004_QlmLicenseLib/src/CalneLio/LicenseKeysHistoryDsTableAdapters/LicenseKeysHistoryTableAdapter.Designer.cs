@@ -83,13 +83,14 @@ namespace CalneLio.LicenseKeysHistoryDsTableAdapters {
 "@LicenseKey)";
             this._commandCollection[10].CommandType = global::System.Data.CommandType.Text;
             this._commandCollection[10].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("ExpirationDateSave", global::System.Data.OleDb.OleDbType.VarWChar, 255, global::System.Data.ParameterDirection.Input, 0, 0, "ExpirationDateSave", global::System.Data.DataRowVersion.Current, false, null));
+            this._commandCollection[10].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("Status", global::System.Data.OleDb.OleDbType.VarWChar, 100, global::System.Data.ParameterDirection.Input, 0, 0, "Status", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[10].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("NumActivations", global::System.Data.OleDb.OleDbType.Integer, 0, global::System.Data.ParameterDirection.Input, 0, 0, "NumActivations", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[10].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("LicenseKey", global::System.Data.OleDb.OleDbType.VarWChar, 100, global::System.Data.ParameterDirection.Input, 0, 0, "LicenseKey", global::System.Data.DataRowVersion.Current, false, null));
             this._commandCollection[11] = new global::System.Data.OleDb.OleDbCommand();
             this._commandCollection[11].Connection = this.Connection;
             this._commandCollection[11].CommandText = "INSERT INTO dbo.LicenseKeysHistory(LicenseKey, ExpirationDateTime, IsTimeLimited)\r\n" +
 "SELECT L.LicenseKey, dateadd(ss,DurLimitSeconds,isnull(FirstUseDateTime,EnteredI" +
-"nDateTime)) as dt, TL.IsTimeLimited as TL, S.Deleted\r\n" +
+"nDateTime)) as dt, TL.IsTimeLimited as TL\r\n" +
 "FROM   dbo.Macecurl__Mergent_LicenseKeys L\r\n" +
 "JOIN   dbo.Macecurl__Mergent_LicenseKeysSale S ON  S.LicenseKey = L.LicenseKey\r\n" +
 "LEFT JOIN  dbo.Macecurl__Mergent_VTAB8ZLicenseKeys V ON V.LicenseKey = L.LicenseKe" +
@@ -220,6 +221,7 @@ namespace CalneLio.LicenseKeysHistoryDsTableAdapters {
 "FROM            dbo.LicenseKeysHistory\r\n" +
 "WHERE        (LkID = @LkID)";
             this._commandCollection[18].CommandType = global::System.Data.CommandType.Text;
+            this._commandCollection[18].Parameters.Add(new global::System.Data.OleDb.OleDbParameter("LkID", global::System.Data.OleDb.OleDbType.Integer, 0, global::System.Data.ParameterDirection.Input, 0, 0, "LkID", global::System.Data.DataRowVersion.Current, false, null));
         }
     }
 }
