@@ -421,6 +421,18 @@ using System.Diagnostics;
             return ((n1 & (int)a) == (int)a );
         }
 
+        private bool EventSourceExists( string source )
+        {
+            try
+            {
+                return System.Diagnostics.EventLog.SourceExists(source);
+            }
+            catch (System.Security.SecurityException)
+            {
+                return false;
+            }
+        }
+
         public bool LogToFile
         {			
             get
@@ -506,7 +518,7 @@ using System.Diagnostics;
                     this.m_vEventLog = new System.Diagnostics.EventLog(this.m_strEventLogName);
                     
                     if ( ! 
-                        System.Diagnostics.EventLog.SourceExists(this.m_strEventLogName) )
+                        EventSourceExists(this.m_strEventLogName) )
                     {
                         try
                         {
@@ -629,11 +641,20 @@ using System.Diagnostics;
                 {
                     Trace.Listeners.Remove(this.m_vTextWriterTraceListener);
                     m_vTextWriterTraceListener.Close();
-                    System.IO.File.Delete(this.actualTraceFilename);
-                    // The new listener reuses the same path, so trace output keeps going to a
-                    // fresh, empty file.
+                    try
+                    {
+                        System.IO.File.Delete(this.actualTraceFilename);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        this.IsError = true;
+                        this.Error = ex.Message;
+                    }
+                    // The new listener reuses the same path, so while file logging is on, trace
+                    // output keeps going to a fresh, empty file once the delete succeeds.
                     this.m_vTextWriterTraceListener = new System.Diagnostics.TextWriterTraceListener(this.actualTraceFilename);
-                    Trace.Listeners.Add(this.m_vTextWriterTraceListener);
+                    if (this.m_bFlagLogFile)
+                        Trace.Listeners.Add(this.m_vTextWriterTraceListener);
                 }
             }
             catch { }

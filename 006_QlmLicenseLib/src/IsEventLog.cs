@@ -476,7 +476,12 @@ public partial class IsEventLog : IDisposable
 				if (m_Log != null)
 					m_Log.Dispose();
 				m_Log = new EventLog(m_eventLogName);
-				if (!EventLog.SourceExists(m_eventLogName)) 
+				// Without the rights to search every log, SourceExists throws a SecurityException;
+				// the source is then taken as missing and its creation below reports the failure.
+				bool sourceExists = false;
+				try { sourceExists = EventLog.SourceExists(m_eventLogName); }
+				catch (System.Security.SecurityException) { }
+				if (!sourceExists) 
 				{
 					try 
 					{
@@ -568,8 +573,17 @@ public partial class IsEventLog : IDisposable
 				Trace.Listeners.Remove(m_fileLog);
 				m_fileLog.Close();
 				// The old file is deleted and recreated at the same path, so its earlier contents
-				// are lost.
-				File.Delete(m_strCurrentFile);
+				// are lost. If the delete fails, the failure is reported and logging goes on to
+				// the same file.
+				try
+				{
+					File.Delete(m_strCurrentFile);
+				}
+				catch (Exception e)
+				{
+					IsError = true;
+					Error = e.Message;
+				}
 				m_fileLog = new System.Diagnostics.TextWriterTraceListener(m_strCurrentFile);
 				// While file logging is off, the new listener is only re-added by LogToFile.
 				if (m_logToFile)
