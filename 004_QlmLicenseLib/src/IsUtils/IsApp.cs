@@ -197,7 +197,7 @@ namespace IsUtils
 				// so both sources yield the same root.
 				if (string.IsNullOrEmpty(InstallDir))
 				{
-					InstallDir = AppDomain.CurrentDomain.BaseDirectory;
+					InstallDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 					if (InstallDir.EndsWith(@"\bin", StringComparison.InvariantCultureIgnoreCase))
 					{
 						InstallDir = Path.GetDirectoryName(InstallDir);

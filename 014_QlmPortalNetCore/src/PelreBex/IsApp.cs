@@ -147,7 +147,7 @@ namespace PelreBex
 
 				if (string.IsNullOrEmpty(InstallDir))
 				{
-					InstallDir = AppDomain.CurrentDomain.BaseDirectory;
+					InstallDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 					if (InstallDir.EndsWith("\\bin", StringComparison.InvariantCultureIgnoreCase))
 						InstallDir = Path.GetDirectoryName(InstallDir);
 				}
