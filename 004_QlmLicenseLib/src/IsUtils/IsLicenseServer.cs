@@ -25,12 +25,19 @@ namespace IsUtils
             string strDateTimeFormat;
 
             strDateTimeFormat = "M/d/yyyy h:mm:ss tt";
-            // This changes the culture of the calling thread, and the change stays after the
-            // method returns.
+            // This changes the culture of the calling thread until the method returns.
+            CultureInfo prevCulture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = ci;
-            // The string round trip drops fractions of a second. AssumeUniversal reads the text as
-            // UTC and hands back the result converted to local time.
-            return (DateTime.ParseExact(dt.ToString(strDateTimeFormat), strDateTimeFormat, ci.DateTimeFormat, DateTimeStyles.AssumeUniversal));
+            try
+            {
+                // The string round trip drops fractions of a second. AssumeUniversal reads the text as
+                // UTC and hands back the result converted to local time.
+                return (DateTime.ParseExact(dt.ToString(strDateTimeFormat), strDateTimeFormat, ci.DateTimeFormat, DateTimeStyles.AssumeUniversal));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = prevCulture;
+            }
         }
 
         /// <summary>
@@ -43,10 +50,9 @@ namespace IsUtils
             string strDateTimeFormat;
 
             strDateTimeFormat = "M/d/yyyy h:mm:ss tt";
-            Thread.CurrentThread.CurrentCulture = ci;
             // The text must match the pattern exactly, for example "1/5/2003 3:04:05 PM". With no
             // offset in it, the text is read as local time and the result is converted to UTC.
-            return (DateTime.ParseExact(localDate, strDateTimeFormat, ci.DateTimeFormat, DateTimeStyles.AdjustToUniversal));
+            return (DateTime.ParseExact(localDate, strDateTimeFormat, ci.DateTimeFormat, DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal));
         }
 
         /// <summary>

@@ -228,8 +228,7 @@ namespace IsUtils
             string iDate = "en-US";
             System.Globalization.CultureInfo myCI = new System.Globalization.CultureInfo(iDate);
             String format = "";
-            System.Threading.Thread.CurrentThread.CurrentCulture = myCI;
-            return DateTime.ParseExact(dt.ToString(format), format, myCI.DateTimeFormat,
+            return DateTime.ParseExact(dt.ToString(format, myCI), format, myCI.DateTimeFormat,
                                          System.Globalization.DateTimeStyles.AssumeUniversal);
         }
         public static DateTime LocalToUtc(string localDate)
@@ -237,9 +236,8 @@ namespace IsUtils
             string iDate = "en-US";
             System.Globalization.CultureInfo myCI = new System.Globalization.CultureInfo(iDate);
             String format = "";
-            System.Threading.Thread.CurrentThread.CurrentCulture = myCI;
             return DateTime.ParseExact(localDate, format, myCI.DateTimeFormat,
-                                         System.Globalization.DateTimeStyles.AdjustToUniversal);
+                                         System.Globalization.DateTimeStyles.AssumeLocal | System.Globalization.DateTimeStyles.AdjustToUniversal);
         }
         public static DateTime DatePartOnly(DateTime dt)
         {
