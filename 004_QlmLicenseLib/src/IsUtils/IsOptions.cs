@@ -608,9 +608,8 @@ namespace IsUtils
                         if (string.Compare(opt.Name, strName) == 0)
                         {
                             // The value compare is case-insensitive. A matching child with no such
-                            // attribute returns a null value, so ToString throws; the exception is
-                            // logged, the search stops, and null is returned.
-                            if (string.Compare(opt.GetAttributeValue(attribute).ToString(), val, true) == 0)
+                            // attribute is skipped, and the search moves on to the next child.
+                            if (opt.GetAttributeValue(attribute) != null && string.Compare(opt.GetAttributeValue(attribute).ToString(), val, true) == 0)
                             {
                                 return opt;
                             }
@@ -653,7 +652,7 @@ namespace IsUtils
 				RegistryKey hklm = Registry.LocalMachine;
 				string strKey = Path.Combine(ik.a(322713), IsApp.MANUFACTURER_NAME);
 				strKey = Path.Combine(strKey, IsApp.PRODUCT_NAME);
-				RegistryKey rk = hklm.OpenSubKey(strKey);
+				using RegistryKey rk = hklm.OpenSubKey(strKey);
 				// If the key is missing, nothing is loaded at this level, and child objects are
 				// not visited.
 				if ( rk != null ) 
@@ -695,7 +694,7 @@ namespace IsUtils
 			{
 				IsApp.m_evtLog.WriteException( ex, 85, ik.a(322734) );
 				// Registry load failures reach the caller, while Save() only logs them.
-				throw ex;
+				throw;
 			}
 		}
 
@@ -719,7 +718,7 @@ namespace IsUtils
 				RegistryKey hklm = Registry.LocalMachine;
 				string strKey = Path.Combine( ik.a(322750), IsApp.MANUFACTURER_NAME );
 				strKey = Path.Combine( strKey, IsApp.PRODUCT_NAME );
-				RegistryKey rk = hklm.OpenSubKey( strKey, true );
+				using RegistryKey rk = hklm.OpenSubKey( strKey, true );
 				if ( rk != null ) 
 				{
 					// Attribute type is not checked here, so a non-Default attribute can be
@@ -771,7 +770,7 @@ namespace IsUtils
 				RegistryKey hklm = Registry.LocalMachine;
 				string strKey = Path.Combine( ik.a(322885), IsApp.MANUFACTURER_NAME );
 				strKey = Path.Combine( strKey, IsApp.PRODUCT_NAME );
-				RegistryKey rk = hklm.OpenSubKey( strKey, true );
+				using RegistryKey rk = hklm.OpenSubKey( strKey, true );
 				if ( rk != null ) 
 				{
 					IDictionaryEnumerator it = m_htAttributes.GetEnumerator();
@@ -785,7 +784,7 @@ namespace IsUtils
 						{
 							if ( opt.encrypt ) 
 							{
-								string strValue = IsCrypt.Encrypt( (string)opt.val, IsApp.ISGUIDE );
+								string strValue = IsCrypt.Encrypt( (string)opt.val, opt.encryptionKey.Length == 0 ? IsApp.ISGUIDE : opt.encryptionKey );
 								IsRegistryKey.SetValue( rk, opt.name, strValue );
 							} 
 							else 
@@ -937,7 +936,7 @@ namespace IsUtils
                     }
                     else
                     {
-                        options = GetChild(ik.a(305074), strOptionsName);
+                        options = GetChild(node.Name, ik.a(305074), strOptionsName);
                     }
 
                     if (options == null)
@@ -1045,7 +1044,7 @@ namespace IsUtils
 								{
 									// An encrypted attribute must hold a string, or the cast
 									// throws and only that attribute is skipped.
-									val = IsCrypt.Encrypt( (string)opt.val, IsApp.ISGUIDE );
+									val = IsCrypt.Encrypt( (string)opt.val, opt.encryptionKey.Length == 0 ? IsApp.ISGUIDE : opt.encryptionKey );
 								} 
 								else 
 								{
