@@ -31,10 +31,12 @@ namespace IsUtils
             RegistryKey key;
 
             // Opened writable; a missing subkey means nothing is written and nothing is logged.
-            // The opened key is not disposed here.
-            key = topkey.OpenSubKey(subkey, true);
-            if (key != null)
-                SetValue(key, name, keyValue);
+            // The opened key is disposed once the write completes.
+            using (key = topkey.OpenSubKey(subkey, true))
+            {
+                if (key != null)
+                    SetValue(key, name, keyValue);
+            }
         }
 
         // SetValue
@@ -81,7 +83,7 @@ namespace IsUtils
             catch (ObjectDisposedException e)
             {
                 IsApp.WriteException(e,
-                                     string.Format("key={0}, name={1}", key.Name, name),
+                                     string.Format("name={0}", name),
                                      15, MODULE);
             }
             catch (UnauthorizedAccessException e)
@@ -140,9 +142,11 @@ namespace IsUtils
                 RegistryKey key;
 
                 // A missing subkey falls through to the null return without logging.
-                key = topkey.OpenSubKey(subkey, false);
-                if (key != null)
-                    return GetValue(key, name);
+                using (key = topkey.OpenSubKey(subkey, false))
+                {
+                    if (key != null)
+                        return GetValue(key, name);
+                }
             }
             catch (System.Exception e)
             {
@@ -195,7 +199,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                     return GetStringValue(key, name);
             }
@@ -245,7 +249,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                     return GetIntValue(key, name, nDefault);
             }
@@ -299,7 +303,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                     return GetBoolValue(key, name, bDefault);
             }
@@ -354,7 +358,7 @@ namespace IsUtils
             {
                 // DeleteValue without the throw flag set throws when the value is missing, so
                 // deleting an absent value is logged as information.
-                RegistryKey key = topkey.OpenSubKey(subkey, true);
+                using RegistryKey key = topkey.OpenSubKey(subkey, true);
                 if (key != null)
                     key.DeleteValue(name);
             }

@@ -24,7 +24,7 @@ namespace IsUtils {
 			if (!OperatingSystem.IsWindows()) {
 				return;
 			}
-			RegistryKey regkey = topkey.OpenSubKey(subkey, true);
+			using RegistryKey regkey = topkey.OpenSubKey(subkey, true);
 			if (regkey != null) {
 				SetValue(regkey, name, keyValue);
 			}
@@ -59,7 +59,7 @@ namespace IsUtils {
 				IsApp.WriteException(e, $"key={key.Name}, name={name}", 10, c_ModuleName);
 			}
 			catch (ObjectDisposedException e) {
-				IsApp.WriteException(e, $"key={key.Name}, name={name}", 15, c_ModuleName);
+				IsApp.WriteException(e, $"name={name}", 15, c_ModuleName);
 			}
 			catch (UnauthorizedAccessException e) {
 				IsApp.WriteException(e, $"key={key.Name}, name={name}", 20, c_ModuleName);
@@ -106,7 +106,7 @@ namespace IsUtils {
 				return null;
 			}
 			try {
-				RegistryKey regkey = topkey.OpenSubKey(subkey, false);
+				using RegistryKey regkey = topkey.OpenSubKey(subkey, false);
 				if (regkey != null) {
 					return GetValue(regkey, name);
 				}
@@ -162,7 +162,7 @@ namespace IsUtils {
 				return string.Empty;
 			}
 			try {
-				RegistryKey regkey = topkey.OpenSubKey(subkey);
+				using RegistryKey regkey = topkey.OpenSubKey(subkey);
 				if (regkey != null) {
 					return GetStringValue(regkey, name);
 				}
@@ -212,7 +212,7 @@ namespace IsUtils {
 				return nDefault;
 			}
 			try {
-				RegistryKey regkey = topkey.OpenSubKey(subkey);
+				using RegistryKey regkey = topkey.OpenSubKey(subkey);
 				if (regkey != null) {
 					return GetIntValue(regkey, name, nDefault);
 				}
@@ -277,7 +277,7 @@ namespace IsUtils {
 				return bDefault;
 			}
 			try {
-				RegistryKey regkey = topkey.OpenSubKey(subkey);
+				using RegistryKey regkey = topkey.OpenSubKey(subkey);
 				if (regkey != null) {
 					return GetBoolValue(regkey, name, bDefault);
 				}
@@ -327,7 +327,7 @@ namespace IsUtils {
 			}
 
 			try {
-				RegistryKey regkey = topkey.OpenSubKey(subkey, true);
+				using RegistryKey regkey = topkey.OpenSubKey(subkey, true);
 				if (regkey != null) {
 					regkey.DeleteValue(name);
 				}
