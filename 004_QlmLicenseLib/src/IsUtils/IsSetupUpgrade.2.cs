@@ -503,9 +503,10 @@ namespace IsUtils
                         }
                     }
 
-                    // This runs after the loops above whenever appSettings exists. It passes the
-                    // string "0" for DatabaseType through the string updater.
-                    changed |= UpdatePropertyValueCaseInsensitive(qlmCustomerSiteSettings, "DatabaseType", "0");
+                    // This runs after the loops above whenever appSettings exists. When web.config
+                    // has no integer DatabaseType, it passes the string "0" through the string updater.
+                    if (!int.TryParse(getApplicationSetting(customerPortalAppSettings, "DatabaseType"), out _))
+                        changed |= UpdatePropertyValueCaseInsensitive(qlmCustomerSiteSettings, "DatabaseType", "0");
                 }
 
                 // The data-factory lookup is gated by the same flag as the connection keys.
