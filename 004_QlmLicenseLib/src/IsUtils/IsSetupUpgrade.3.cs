@@ -127,7 +127,7 @@ namespace IsUtils
 							JProperty property = GetPropertyCaseInsensitive((JObject)propertyCs.Value, "CSItean");
 							if (property != null)
 							{
-								if (property.Value<string>() != connectionString)
+								if (property.Value.Value<string>() != connectionString)
 								{
 									property.Value = connectionString;
 									changed = true;
@@ -246,7 +246,7 @@ namespace IsUtils
 				// Value<string>() converts non-string tokens, so a numeric or boolean value is
 				// compared by its text form. Setting the same value again is not reported as a
 				// change.
-				if (property.Value<string>() != newValue)
+				if (property.Value.Value<string>() != newValue)
 				{
 					property.Value = newValue;
 					return true;
