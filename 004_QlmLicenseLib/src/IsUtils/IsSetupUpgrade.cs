@@ -349,7 +349,7 @@ namespace IsUtils
 			{
 				// Returns on the first child whose key equals propertyName; comparison is
 				// case-sensitive.
-				if (childNode.Attributes["key"].Value == propertyName) return true;
+				if (childNode.Attributes?["key"]?.Value == propertyName) return true;
 			}
 
 			return false;
@@ -361,7 +361,7 @@ namespace IsUtils
 		{
 			foreach (XmlNode childNode in node.ChildNodes)
 			{
-				if (childNode.Attributes["name"].Value == propertyName) return childNode.InnerText;
+				if (childNode.Attributes?["name"]?.Value == propertyName) return childNode.InnerText;
 			}
 
 			return string.Empty;
