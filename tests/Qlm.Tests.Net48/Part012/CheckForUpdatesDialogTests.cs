@@ -34,6 +34,16 @@ public class CheckForUpdatesDialogTests
         return timer;
     }
 
+    // Mono's stand-in browser engine keeps one "initialized" flag for all its browsers, and any browser's shutdown
+    // (its Dispose, or its finalizer when an earlier test left a dialog undisposed) clears it: a browser made before that
+    // and shown after it finds no navigation, and its Refresh, when a message box disables the dialog, throws. Earlier
+    // browsers are finalized first.
+    public CheckForUpdatesDialogTests()
+    {
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+    }
+
     [Fact]
     public void DownloadStopsAtTheHiddenDownloadsFolderKeyBeforeAnyRequest()
     {
