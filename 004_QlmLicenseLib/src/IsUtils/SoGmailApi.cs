@@ -43,10 +43,9 @@ namespace IsUtils
 
 		public SoGmailApi(string credentialsFile, bool useServiceAccount)
 		{
-			// Going through the property loads secrets from the file whenever it exists. In
-			// service-account mode that parse runs too, before the JSON below replaces
-			// serviceCredentials.
-			CredentialsFile = credentialsFile;
+			// The field is set directly, so the file is parsed only once below, in the format
+			// that matches the chosen mode.
+			mCredentialsFile = credentialsFile;
 			mUseServiceAccount = useServiceAccount;
 
 			// If the file is absent, secrets and serviceCredentials stay null, and the first send
@@ -142,7 +141,7 @@ namespace IsUtils
 
 			// The OAuth path does not call this; it only strips one leading newline.
 			body = RemoveBom(body);
-			var emailMessage = new MailMessage();
+			using var emailMessage = new MailMessage();
 			emailMessage.IsBodyHtml = true;
 			emailMessage.Subject = subject;
 			result.errorMessage = string.Empty;
@@ -229,7 +228,7 @@ namespace IsUtils
 				if (!credential.RequestAccessTokenAsync(CancellationToken.None).Result)
 					throw new InvalidOperationException(IsConst.LABEL_AUTH_ERROR);
 
-				var service = new GmailService(new BaseClientService.Initializer() { HttpClientInitializer = credential, ApplicationName = mApplicationName });
+				using var service = new GmailService(new BaseClientService.Initializer() { HttpClientInitializer = credential, ApplicationName = mApplicationName });
 
 				var execution = service.Users.Messages.Send(message, "me");
 				var response = execution.Execute();	// Send the message
@@ -291,7 +290,7 @@ namespace IsUtils
 				body = body.Substring(1);
 			}
 
-			var emailMessage = new MailMessage();
+			using var emailMessage = new MailMessage();
 			emailMessage.IsBodyHtml = true;
 			emailMessage.Subject = subject;
 			result.errorMessage = string.Empty;
@@ -363,7 +362,7 @@ namespace IsUtils
 				}
 
 				// create the gmail service using our authorized user credentials.
-				var service = new GmailService(new BaseClientService.Initializer() { HttpClientInitializer = credential, ApplicationName = mApplicationName });
+				using var service = new GmailService(new BaseClientService.Initializer() { HttpClientInitializer = credential, ApplicationName = mApplicationName });
 
 				var execution = service.Users.Messages.Send(message, "me");
 				var response = execution.Execute();     // Send the message

@@ -214,7 +214,7 @@ namespace IsUtils
 				if (!credential.RequestAccessTokenAsync(CancellationToken.None).Result)
 					throw new InvalidOperationException("Access token failed.");
 
-				var service = new GmailService(new BaseClientService.Initializer()
+				using var service = new GmailService(new BaseClientService.Initializer()
 				{
 					HttpClientInitializer = credential,
 					ApplicationName = applicationName,
@@ -339,7 +339,7 @@ namespace IsUtils
 					throw new Exception("Authentication failed or timed out.");
 				}
 
-				var service = new GmailService(new BaseClientService.Initializer()
+				using var service = new GmailService(new BaseClientService.Initializer()
 				{
 					HttpClientInitializer = credential,
 					ApplicationName = applicationName,
