@@ -105,10 +105,10 @@ public class IsMiscPT {
     public static bool IsWindows2012() {
         try {
             var os = Environment.OSVersion;
-            IsOS(OsAnyServer);
-            // Major 6, minor 2 is the version pair checked here. Only that exact pair returns
-            // true.
-            if (os.Version.Major == 6 && os.Version.Minor == 2) {
+            var isServer = IsOS(OsAnyServer);
+            // Major 6, minor 2 on a server system is the version pair checked here. Only that
+            // exact pair returns true.
+            if (isServer && os.Version.Major == 6 && os.Version.Minor == 2) {
                 return true;
             }
         }catch {
