@@ -43,7 +43,7 @@ namespace PelreBex
 
         public string Encrypt(string text, bool useOAEPPadding)
         {
-            if (string.IsNullOrEmpty(publicKeyXml))
+            if (string.IsNullOrEmpty(publicKeyXml) && string.IsNullOrEmpty(privateKeyXml))
             {
                 PublicKey = defaultPublicKey;
             }
@@ -94,7 +94,7 @@ namespace PelreBex
                 {
                     key02 = elem.InnerXml;
                 }
-                privateKey = String.Format(@"<RSAKeyValue><Modulus>{0}</Modulus><Exponent>{1}</Exponent></RSAKeyValue>", key01, key02);
+                privateKey = String.Format(@"<RSAKeyValue><Modulus>{0}</Modulus><Exponent>{1}</Exponent></RSAKeyValue>", key02, key01);
                 success = true;
             }
             catch
@@ -187,7 +187,7 @@ namespace PelreBex
             // Add the reference to the SignedXml document.
             signedXml.AddReference(GenerateReference(signatureAlgorithm));
             // Set the signing key
-            signedXml.SigningKey = rsaCng;
+            signedXml.SigningKey = rsaProvider;
             // Compute the signature.
             signedXml.ComputeSignature();
             return signedXml;
@@ -209,7 +209,7 @@ namespace PelreBex
             }
             else
             {
-                reference.DigestMethod = "http://www.w3.org/2001/04/xmlenc#sha1";
+                reference.DigestMethod = SignedXml.XmlDsigSHA1Url;
             }
             // Now return the finished reference element
             return reference;
@@ -256,7 +256,7 @@ namespace PelreBex
                 cspParameters.KeyContainerName = containerName;
             }
             cspParameters.Flags = CspProviderFlags.UseMachineKeyStore;
-            rsaProvider = new RSACryptoServiceProvider(bitStrength, null);
+            rsaProvider = new RSACryptoServiceProvider(bitStrength, cspParameters);
             rsaCng = new RSACng(bitStrength);
             rsaProvider.PersistKeyInCsp = false;
         }
@@ -266,6 +266,11 @@ namespace PelreBex
             if (rsaProvider != null)
             {
                 rsaProvider.PersistKeyInCsp = false;
+                rsaProvider.Dispose();
+            }
+            if (rsaCng != null)
+            {
+                rsaCng.Dispose();
             }
         }
         #endregion
