@@ -26,10 +26,10 @@ namespace PelreBex
                     string pattVersionCurrent = string.Format("{0}.{1}", currentDxVersion.Major, currentDxVersion.Minor);
 					pattVersionNew = string.Format("{0}.{1}", devExpressVersionNew.Major, devExpressVersionNew.Minor);	
 
-					// The two-part swap runs first, so by the time the four-part pattern is
-					// searched, its leading major.minor may already be rewritten; the four-part
-					// replace then only hits text the first pass left untouched.
-					rowNew=line.Replace(pattVersionCurrent,pattVersionNew);
+					// The four-part swap runs first, so the full version is rewritten whole; the
+					// two-part major.minor replace then only hits text the first pass left
+					// untouched.
+					rowNew=line;
                     // If the current version was built from only two or three parts, Build or
                     // Revision is -1 and this pattern reads like 23.1.-1.-1, which will not occur
                     // in the file.
@@ -37,7 +37,7 @@ namespace PelreBex
 
 					pattVersionNew2 = string.Format("{0}.{1}.{2}.{3}", devExpressVersionNew.Major, devExpressVersionNew.Minor,devExpressVersionNew.Build,devExpressVersionNew.Revision);
 
-                    rowNew = rowNew.Replace(pattVersionCurrent2, pattVersionNew2);
+                    rowNew = rowNew.Replace(pattVersionCurrent2, pattVersionNew2).Replace(pattVersionCurrent, pattVersionNew);
                     // Every line is rejoined with Environment.NewLine, so the rewritten file
                     // always ends with a newline and uses the platform's line ending regardless of
                     // the original.
@@ -240,7 +240,7 @@ namespace PelreBex
                 XmlNode IsDataServicesSettingsNode = webConfigXml.SelectSingleNode("/configuration/applicationSettings/IsNetDataService.My.MySettings"); ;
                 if (IsDataServicesSettingsNode != null)
                 {
-                    XmlNode IsConnectionStringsNode= IsDataServicesSettingsNode.SelectSingleNode("connectionString/add");
+                    XmlNode IsConnectionStringsNode= IsDataServicesSettingsNode.SelectSingleNode("/configuration/connectionStrings/add");
                     if (IsConnectionStringsNode != null)
                     {
                         string webConfigConnectionString=null;
