@@ -52,8 +52,9 @@ namespace QLMPortal.API.Helpers
         {
             QlmContext context = new QlmContext(GetConnectionString());
             string siteRoot = string.Empty;
-            propertyMgr = new QlmServerPropertyMgr(context, Settings.communicationEncryptionKey);
-            propertyMgr.InitServerProperties(true, out siteRoot);
+            QlmServerPropertyMgr mgr = new QlmServerPropertyMgr(context, Settings.communicationEncryptionKey);
+            mgr.InitServerProperties(true, out siteRoot);
+            propertyMgr = mgr;
         }
 
         /// <summary>
