@@ -224,7 +224,7 @@ namespace QlmCustomerSite
               // When there is no web root, the content root is used, so a template name is
               // resolved against the site root first.
               var contentRootPath = webHostEnvironment.WebRootPath ?? webHostEnvironment.ContentRootPath;
-              string sTemplatePath = System.IO.Path.Combine(contentRootPath, emailTemplate);
+              string sTemplatePath = System.IO.Path.Combine(contentRootPath, System.IO.Path.GetFileName(emailTemplate));
               sEmailBody = LoadTemplateFile(GetHttpContext(), sTemplatePath);
               // An empty body is not treated as fatal; the code continues and may send an email
               // with an empty body.
@@ -388,7 +388,7 @@ namespace QlmCustomerSite
             string.Format("Loading email template {0} from DB failed. Trying to load a file.", emailTemplate));
             var contentRootPath = webHostEnvironment.WebRootPath ?? webHostEnvironment.ContentRootPath;
 
-            sTemplatePath = System.IO.Path.Combine(contentRootPath, emailTemplateFailed);
+            sTemplatePath = System.IO.Path.Combine(contentRootPath, System.IO.Path.GetFileName(emailTemplateFailed));
           }
 
           sEmailBody = LoadTemplateFile(GetHttpContext(), sTemplatePath);

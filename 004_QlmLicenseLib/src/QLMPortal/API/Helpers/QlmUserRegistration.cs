@@ -356,7 +356,7 @@ namespace QLMPortal.API.Helpers
                     if (string.IsNullOrEmpty(sEmail))
                     {
                         QlmCustomerSiteApp.LogEvent("EmailLicense", 140, QlmApp.EventType.Information, sMethod, "", String.Format("Attempting to Load Email Template from site directory.  Template: {0}", m_EmailTemplate));
-                        sTemplate = m_EmailTemplate;
+                        sTemplate = Path.GetFileName(m_EmailTemplate);
                         sEmail = LoadTemplate(null, sTemplate);
 
                         if (string.IsNullOrEmpty(sEmail))
@@ -829,9 +829,12 @@ namespace QLMPortal.API.Helpers
                     {
                         Byte[] buffer = new byte[1000];
                         int bytesRead = 0;
+                        Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
                         while ((bytesRead = sourceStream.Read(buffer, 0, 1000)) != 0)
                         {
-                            returnValue += System.Text.Encoding.UTF8.GetString(buffer, 0, bytesRead);
+                            char[] chars = new char[decoder.GetCharCount(buffer, 0, bytesRead)];
+                            int charCount = decoder.GetChars(buffer, 0, bytesRead, chars, 0);
+                            returnValue += new string(chars, 0, charCount);
                         }
                     } // end using
                 }
