@@ -139,13 +139,13 @@ namespace QLMPortal.API.Helpers
                 showDeactivationVerificationCode = ParseBool(appSettings["ShowDeactivationVerificationCode"]);
 
                 // Collection settings
-                registrationArgs = new List<string>();
-                // Each load gives these lists new, empty instances, and nothing from configuration
-                // fills them here. Code that kept a reference from an earlier Initialize call
+                registrationArgs = ParseList(appSettings.GetSection("registrationArgs"));
+                // Each load gives these lists new instances, filled from the matching configuration
+                // arrays or left empty when absent. Code that kept a reference from an earlier Initialize call
                 // still holds the old list, not the one now on the property.
-                thirdPartyRegistrationFields = new List<string>();
-                bannedEmailProviders = new List<string>();
-                genericEmailProviders = new List<string>();
+                thirdPartyRegistrationFields = ParseList(appSettings.GetSection("thirdPartyRegistrationFields"));
+                bannedEmailProviders = ParseList(appSettings.GetSection("bannedEmailProviders"));
+                genericEmailProviders = ParseList(appSettings.GetSection("genericEmailProviders"));
 
                 // Other settings
                 azureService = ParseBool(appSettings["AzureService"]);
@@ -155,6 +155,22 @@ namespace QLMPortal.API.Helpers
                 // The message puts a fixed prefix before the inner exception's own text.
                 throw new InvalidOperationException($"Error loading configuration settings: {ex.Message}", ex);
             }
+        }
+
+        /// <summary>
+        /// Reads the values of a configuration array section into a new list, empty when absent
+        /// </summary>
+        private static List<string> ParseList(IConfigurationSection section)
+        {
+            var list = new List<string>();
+            foreach (var child in section.GetChildren())
+            {
+                if (child.Value != null)
+                {
+                    list.Add(child.Value);
+                }
+            }
+            return list;
         }
 
         /// <summary>
