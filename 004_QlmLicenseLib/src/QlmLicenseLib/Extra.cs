@@ -194,15 +194,15 @@ namespace QlmLicenseLib
                     hdCollection.Add(oHd);
                 }
             
-            var searcher2 =
+            using var searcher2 =
                 new ManagementObjectSearcher(Static.ProdDescription);
-            var hdCol = searcher2.Get();
+            using var hdCol = searcher2.Get();
 
             foreach (var hd in hdCollection)
             {
                 foreach (ManagementObject hdi in hdCol)
                 {
-                    if (hdi["SystemCreationClassName"].ToString() == hd.DeviceID)
+                    if (hdi["Tag"].ToString() == hd.DeviceID)
                     {
                         var serial = hdi["SerialNumber"];
                         if (serial == null || ((serial.ToString() == string.Empty) || serial.ToString()[0] == Convert.ToChar(0x1f)))
