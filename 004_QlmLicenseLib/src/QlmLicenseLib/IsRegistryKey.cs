@@ -26,7 +26,7 @@ namespace QlmLicenseLib
             {
                 // Opens the subkey, creating it and any missing parents; every failure, including
                 // access denial, is reported only as false.
-                RegistryKey key = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using RegistryKey key = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
 
                 if (key != null)
                 {
@@ -79,7 +79,7 @@ namespace QlmLicenseLib
         public static object GetValue(RegistryKey topkey, string subkey, string name)
         {
             // Opened read-only; a missing subkey yields null, whereas a null topkey still throws.
-            RegistryKey key = topkey.OpenSubKey(subkey, false);
+            using RegistryKey key = topkey.OpenSubKey(subkey, false);
             if (key != null)
             {
                 return GetValue(key, name);
@@ -98,7 +98,7 @@ namespace QlmLicenseLib
         {
             try
             {
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                 {
                     return GetStringValue(key, name);
@@ -127,7 +127,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static int GetIntValue(RegistryKey topkey, string subkey, string name, int nDefault)
         {
-            RegistryKey key = topkey.OpenSubKey(subkey);
+            using RegistryKey key = topkey.OpenSubKey(subkey);
             if (key != null)
             {
                 return GetIntValue(key, name, nDefault);
@@ -162,7 +162,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static bool GetBoolValue(RegistryKey topkey, string subkey, string name, bool bDefault)
         {
-            RegistryKey key = topkey.OpenSubKey(subkey);
+            using RegistryKey key = topkey.OpenSubKey(subkey);
             if (key != null)
             {
                 return GetBoolValue(key, name, bDefault);
@@ -187,7 +187,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static void Delete(RegistryKey topkey, string subkey, string name)
         {
-            RegistryKey key = topkey.OpenSubKey(subkey, true);
+            using RegistryKey key = topkey.OpenSubKey(subkey, true);
             if (key != null)
             {
                 // Throws if the value is absent under an existing subkey; a missing subkey is
@@ -202,8 +202,10 @@ namespace QlmLicenseLib
             if (topkey != null)
             {
                 // Checked first because DeleteSubKeyTree throws when the subkey does not exist.
-                if (topkey.OpenSubKey(subkey, false) != null)
+                RegistryKey existing = topkey.OpenSubKey(subkey, false);
+                if (existing != null)
                 {
+                    existing.Close();
                     topkey.DeleteSubKeyTree(subkey);
                 }
             }
