@@ -418,7 +418,7 @@ namespace QlmLicenseLib
 
             try
             {
-                WindowsIdentity currentIdentity = System.Security.Principal.WindowsIdentity.GetCurrent();
+                using WindowsIdentity currentIdentity = System.Security.Principal.WindowsIdentity.GetCurrent();
                 WindowsPrincipal principal = new WindowsPrincipal(currentIdentity);
                 // Any failure to get the identity or check the role is reported as not an
                 // administrator rather than thrown.
@@ -475,8 +475,8 @@ namespace QlmLicenseLib
             Encoding encoding;
             if (QlmXmlUtils.HasBOM(settingsXml, out encoding))
             {
-                string bom = Encoding.UTF8.GetString(encoding.GetPreamble());
-                // Removes as many characters as the preamble takes when decoded as UTF-8. The log
+                string bom = encoding.GetString(encoding.GetPreamble());
+                // Removes as many characters as the preamble takes when decoded in its own encoding. The log
                 // text notes that a wrong encoding switch here could corrupt all later decoding of
                 // this string.
                 settingsXml = settingsXml.Remove(0, bom.Length);

@@ -907,7 +907,7 @@ namespace QlmLicenseLib
 
             try
             {
-                var identity = System.Security.Principal.WindowsIdentity.GetCurrent();
+                using var identity = System.Security.Principal.WindowsIdentity.GetCurrent();
                 var principal = new System.Security.Principal.WindowsPrincipal(identity);
                 isAdmin = principal.IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
             }
