@@ -252,7 +252,7 @@ namespace QlmLicenseLib
                 else
                 {
                     service = GetWebService(webServiceUrl, this.GUID, this.enableSoapExtension);
-                    response = service.UploadUserAccountsAsync(QlmWebServiceUtils.soapExtension, userAccountsXml).Result.result;
+                    response = service.UploadUserAccountsAsync(QlmWebServiceUtils.soapExtension, encryptedAccount).Result.result;
                 }
             }
             catch (WebException ex)
