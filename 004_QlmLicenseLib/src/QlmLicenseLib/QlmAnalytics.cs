@@ -759,7 +759,13 @@ namespace QlmLicenseLib
                     if (installedDateNode != null)
                     {
                         if (analyticsInfo != null)
-                            analyticsInfo.InstallID = installedDateNode.InnerText;
+                            try
+                            {
+                                analyticsInfo.InstallDate = DateTime.ParseExact(installedDateNode.InnerText, ik.a(19618), CultureInfo.InvariantCulture);
+                            }
+                            catch
+                            {
+                            }
                     }
 
                     var warningMessageNode = responseNode.SelectSingleNode(ik.a(19596));
