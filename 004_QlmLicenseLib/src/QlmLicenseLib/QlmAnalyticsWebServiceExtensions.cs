@@ -112,7 +112,7 @@ namespace QlmLicenseLib
                     // Turning off the resolver stops the document from fetching external entities
                     // or a DTD while it loads.
                     xml.XmlResolver = null;
-                    xml.LoadXml(response);
+                    xml.LoadXml(response.TrimStart());
 
                     // The first lookup searches the whole document. The second lookup is reached
                     // only when the first finds nothing.

@@ -173,7 +173,7 @@ namespace QlmLicenseLib
                     // A null resolver keeps LoadXml from fetching external DTDs or entities named
                     // in the response.
                     doc.XmlResolver = null;
-                    doc.LoadXml(xmlResponse);
+                    doc.LoadXml(xmlResponse.TrimStart());
 
                     // Try <AnalyticsInfo> root element or <ai>
                     XmlNode aiNode = doc.SelectSingleNode("//AnalyticsInfo") ?? doc.SelectSingleNode("//ai");
