@@ -266,7 +266,7 @@ namespace QlmLicenseLib
             }
             else //Not encoded - need to encode it before sending it...
             {
-                StreamReader streamReader = new StreamReader(dataSetFile, Encoding.UTF8);
+                using StreamReader streamReader = new StreamReader(dataSetFile, Encoding.UTF8);
 
                 string contents = streamReader.ReadToEnd();
 
@@ -291,8 +291,10 @@ namespace QlmLicenseLib
     
                     Task<QlmAspService.UpdateDataSetResponse> t_update = qs.UpdateDataSetAsync(QlmWebServiceUtils.soapExtension, epk, array);
     
-                    response = t_update.Result.result;
+                    response = t_update.GetAwaiter().GetResult().result;
                 }
+
+                retVal = true;
             }
             catch (WebException e)
             {
@@ -417,7 +419,7 @@ namespace QlmLicenseLib
     
                     Task<QlmAspService.GetCustomersInfoResponse> t_response = qs.GetCustomersInfoAsync(request);
     
-                    response = t_response.Result.result;
+                    response = t_response.GetAwaiter().GetResult().result;
                     sResult = t_response.Result.dataSet;
                 }
             }

@@ -1014,7 +1014,7 @@ namespace QlmLicenseLib
 					response = ws.UpdateDataSetAsync(QlmWebServiceUtils.soapExtension, encryptedTable, compressedDataSet).Result.result;
 				}
 			}
-			catch (WebException wex)
+			catch (Exception failure) when (AsWebException(failure) is WebException wex)
 			{
 				response = ConstructErrorResponse(Resources.connexError, wex, webServiceUrl);
 			}
