@@ -47,7 +47,7 @@ namespace QlmLicenseLib
                 else
                 {
                     QlmService proxy = GetProxy(webServiceUrl, GUID, enableSoapExtension);
-                    response = proxy.SetProductPropertiesAsync(QlmWebServiceUtils.soapExtension, encKey, customProperties).Result.response;
+                    response = proxy.SetProductPropertiesAsync(QlmWebServiceUtils.soapExtension, encKey, customProperties).GetAwaiter().GetResult().response;
                 }
             }
             catch (WebException webEx)
@@ -270,9 +270,9 @@ namespace QlmLicenseLib
                         response = proxy.GetLatestEligibleVersionAsync(QlmWebServiceUtils.soapExtension,
                             activationKey,
                             computerKey,
-                            ProductID,
-                            MajorVersion,
-                            MinorVersion)
+                            productID,
+                            majorVersion,
+                            minorVersion)
                             .Result.result;
                     }
                 }

@@ -41,13 +41,12 @@ namespace QlmLicenseLib
                     }
                     else
                     {
-                        // The legacy path passes the ProductID, MajorVersion and MinorVersion
-                        // properties, not the method arguments. Only the .NET Core path uses the
-                        // values the caller supplied.
+                        // The legacy path passes the values the caller supplied, as the .NET Core
+                        // path does.
                         var service = CreateConfiguredService(webServiceUrl, GUID, enableSoapExtension);
                         response =
                             service.GetLatestEligibleVersionAsync(QlmWebServiceUtils.soapExtension, activationKey,
-                                                                  computerKey, ProductID, MajorVersion, MinorVersion).Result.@result;
+                                                                  computerKey, productID, majorVersion, minorVersion).Result.@result;
                     }
                 }
 

@@ -1006,7 +1006,7 @@ namespace QlmLicenseLib
                     response = qlm.SetProductPropertiesAsync(QlmWebServiceUtils.soapExtension, encryptedActivationKey, customProperties).Result.response;
                 }
             }
-            catch (System.Net.WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is System.Net.WebException ex)
             {
                 response = ConstructErrorResponse(Resources.KeyResponseWebServiceError, ex, webServiceUrl);
             }

@@ -50,6 +50,7 @@ namespace Qlm.Tests.Part002
         public void EligibleVersionReachesTheLibrary()
         {
             ServerDb.LoadSchema(odbc: true);
+            ServerDb.SetProperty("security", "enableLegacyWebService", "true");
             using var licence = ServerHost.KeepLicence(true);
             using var factory = ServerHost.Listening(0, "encryptArgs", "false");
             ZallaTra.ZallaTraFactory.Initialize("odbc");
@@ -63,6 +64,10 @@ namespace Qlm.Tests.Part002
             string eligible = license.GetEligibleVersion(url, key, string.Empty, product, 1, 0, out _, out _, out _, out string reply);
 
             Assert.True(eligible == "1v0", reply);
+            // The SOAP address asks for the product and version the caller names, as the REST address does.
+            string soapEligible = license.GetEligibleVersion(factory.ClientOptions.BaseAddress.ToString(), key, string.Empty, product, 1, 0,
+                out _, out _, out _, out string soapReply);
+            Assert.True(soapEligible == "1v0", soapReply);
         }
     
         // Job 8 over REST: an organisation read through the library's GetOrganization keeps its user group and
