@@ -341,9 +341,9 @@ return result;
 // Setting XmlResolver to null stops the document from resolving external entities while loading.
 var document = new System.Xml.XmlDocument() { XmlResolver = null };
 document.LoadXml(soapResponse);
-// The "soap" prefix is used without a namespace manager, so this selection can throw; any
+// Envelope and Body are matched by local name, so no namespace manager is needed; any
 // exception ends in an empty result.
-System.Xml.XmlNode node = document.SelectSingleNode("soap:Envelope/soap:Body/*[1]/*[1]");
+System.Xml.XmlNode node = document.SelectSingleNode("/*[local-name()='Envelope']/*[local-name()='Body']/*[1]/*[1]");
 if (node!=null)
 {
 result = node.InnerXml;
