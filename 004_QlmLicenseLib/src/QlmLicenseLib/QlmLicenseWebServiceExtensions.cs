@@ -162,10 +162,10 @@ namespace QlmLicenseLib
 			var csv = FindElement(xml, "csvDocument");
 			if (csv != null)
 			{
-				// Throws if csvDocument has no child node. The first node's text is still
+				// Yields an empty dataset if csvDocument has no child node. The first node's text is still
 				// entity-encoded, so it is HTML-decoded; e.g. "&amp;lt;" becomes "&lt;" after
 				// ToString and then "<" after decoding.
-				dataSet = csv.FirstNode.ToString();
+				dataSet = csv.FirstNode?.ToString() ?? string.Empty;
 				dataSet = WebUtility.HtmlDecode(dataSet);
 			}
 			else
