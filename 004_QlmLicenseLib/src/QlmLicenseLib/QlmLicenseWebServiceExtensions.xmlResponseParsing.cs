@@ -131,9 +131,8 @@ public static partial class QlmLicenseWebServiceExtensions
         if (dbVersionElement != null)
             dbVersion = dbVersionElement.Value;
 
-        // productVersion is filled from the same database version element as dbVersion, so both
-        // outputs come back equal whenever that element is present.
-        var productVersionElement = GetElement(doc, "databaseVersion", "DatabaseVersion");
+        // productVersion is filled from its own product version element, separate from dbVersion.
+        var productVersionElement = GetElement(doc, "productVersion", "ProductVersion");
         if (productVersionElement != null)
             productVersion = productVersionElement.Value;
 
