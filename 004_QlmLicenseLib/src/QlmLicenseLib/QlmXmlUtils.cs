@@ -779,6 +779,10 @@ namespace QlmLicenseLib
 		{
 			bool result = false;
 			byte[] bytes = Encoding.UTF8.GetBytes(xml);
+			if (bytes.Length < 4)
+			{
+				Array.Resize(ref bytes, 4);
+			}
 			encoding = Encoding.Default;
 			if (bytes[0] == 0 && bytes[1] == 0 && bytes[2] == 254 && bytes[3] == 255)
 			{
