@@ -157,7 +157,7 @@ internal static class RegistryNative
 
             RegistryValueKind valueKind = RegistryValueKind.String;
 
-            rtn = RegSetValueEx(hkey, aValueName, 0, valueKind, aValue, aValue.Length + 1) == ERROR_SUCCESS;
+            rtn = RegSetValueEx(hkey, aValueName, 0, valueKind, aValue, RegistryWOW6432.AnsiByteCount(aValue)) == ERROR_SUCCESS;
             return rtn;
         }
         finally

@@ -134,7 +134,7 @@ namespace QlmLicenseLib
 
                 // The value is written as an ANSI string, which is how GetRegistryValue decodes
                 // it.
-                retVal = RegSetValueEx(outKey, inPropertyName, 0, valType, value, value.Length) == 0;
+                retVal = RegSetValueEx(outKey, inPropertyName, 0, valType, value, AnsiByteCount(value)) == 0;
 
             }
             finally
@@ -156,6 +156,21 @@ namespace QlmLicenseLib
             uint Reserved = 0;
             // KEY_ALL_ACCESS (0xF003F)
             return RegDeleteKeyEx(inHive, inKeyName, 0xF003F | (int)RW3264, Reserved);
+        }
+
+        internal static int AnsiByteCount(string s)
+        {
+            IntPtr p = Marshal.StringToHGlobalAnsi(s);
+            try
+            {
+                int n = 0;
+                while (Marshal.ReadByte(p, n) != 0) n++;
+                return n + 1;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(p);
+            }
         }
 
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
