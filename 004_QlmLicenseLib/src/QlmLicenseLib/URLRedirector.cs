@@ -35,10 +35,9 @@ namespace QlmLicenseLib {
                     node = xmlDoc.SelectSingleNode("/active");
                     if (node != null) {
                         activeUrl = node.InnerText;
-                        // TryAdd keeps an existing entry, so a reload does not replace a cached
-                        // address.
+                        // A fresh address replaces any existing entry, including a cached default.
                         if (!string.IsNullOrEmpty(activeUrl) && useCaching)
-                            cacheActiveUrls.TryAdd(redirectorUrl.ToLower(), activeUrl);
+                            cacheActiveUrls[redirectorUrl.ToLower()] = activeUrl;
                     }
                 }
             } catch {
