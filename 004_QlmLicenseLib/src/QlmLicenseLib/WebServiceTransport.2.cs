@@ -54,9 +54,7 @@ namespace QlmLicenseLib {
 			}
 
 			public
-#if NET8_0_OR_GREATER
 				async
-#endif
 				Task<string> CallAsync(string webServiceName, string method, string dispidOrMethodName, IDictionary<string, object> args, CancellationToken token) {
 				token.ThrowIfCancellationRequested();
 				// Prefer calling the check method directly on the license object
