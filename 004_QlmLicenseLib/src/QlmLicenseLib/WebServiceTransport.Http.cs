@@ -33,8 +33,8 @@ namespace QlmLicenseLib
                     baseUrl
                 };
 
-                // The token is not passed to GetAsync or PostAsync, so only the per-request
-                // timeout bounds each attempt.
+                // The token is passed to GetAsync and PostAsync; the per-request timeout
+                // also bounds each attempt.
                 using (var httpClient = new HttpClient())
                 {
                     httpClient.Timeout = TimeSpan.FromMilliseconds(timeoutMs);
@@ -46,7 +46,7 @@ namespace QlmLicenseLib
                         try
                         {
                             // 1) Try GET
-                            var response = await httpClient.GetAsync(url).ConfigureAwait(false);
+                            var response = await httpClient.GetAsync(url, ct).ConfigureAwait(false);
 
                             // 2) Try POST
                             if (!response.IsSuccessStatusCode)
@@ -54,7 +54,7 @@ namespace QlmLicenseLib
                                 var postContent = new StringContent("", Encoding.UTF8, "text/xml");
                                 // The POST response replaces the GET response, so only the POST
                                 // status and body are judged from here on.
-                                response = await httpClient.PostAsync(url, postContent).ConfigureAwait(false);
+                                response = await httpClient.PostAsync(url, postContent, ct).ConfigureAwait(false);
                             }
 
                             if (!response.IsSuccessStatusCode)
