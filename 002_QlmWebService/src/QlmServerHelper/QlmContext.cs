@@ -147,15 +147,16 @@ namespace QlmServerHelper {
         }
 
         /// <summary>
-        /// Stores a new one-entry collection in HttpContext.Items and replaces any earlier one
-        /// under the same key, so only the last call's pair is kept. Any failure, such as a null
-        /// HttpContext, is swallowed.
+        /// Adds the pair to the collection already in HttpContext.Items, or to a new one stored
+        /// there, so earlier calls' pairs are kept. Any failure, such as a null HttpContext, is
+        /// swallowed.
         /// </summary>
         public void AddToRequestQuery(string key, string value)
         {
             try
             {
-                var qsCol = new NameValueCollection();
+                this.HttpContext.Items.TryGetValue(StringTable.GetResourceString(127369), out object items);
+                var qsCol = items as NameValueCollection ?? new NameValueCollection();
                 qsCol[key] = value;
                 this.HttpContext.Items[StringTable.GetResourceString(127369)] = qsCol;
             }

@@ -173,8 +173,13 @@ namespace QlmServerHelper
             try
             {
                 // add the value to the query    
-                NameValueCollection updatedQueryString = new NameValueCollection();
-                HttpContext.Items["QlmQuery"] = updatedQueryString;
+                HttpContext.Items.TryGetValue("QlmQuery", out object existingQuery);
+                NameValueCollection updatedQueryString = existingQuery as NameValueCollection;
+                if (updatedQueryString == null)
+                {
+                    updatedQueryString = new NameValueCollection();
+                    HttpContext.Items["QlmQuery"] = updatedQueryString;
+                }
                 updatedQueryString.Add(key, value);
             }
             catch { }
