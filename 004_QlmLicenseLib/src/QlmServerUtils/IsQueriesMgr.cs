@@ -202,7 +202,11 @@ namespace QlmServerUtils
                 }                         
             }
             
-            catch {}
+            catch (Exception e)
+            {
+                bStatus = false;
+                errorMessage += e.Message;
+            }
         
             return bStatus;
         }
@@ -711,6 +715,14 @@ namespace QlmServerUtils
             catch (Exception exc)
             {
                 IsApp.WriteException(exc, string.Format("SaveQueries filename=[{0}]", filename), 45, XCN);
+            }
+            finally
+            {
+                if (xtw != null && xtw.WriteState != WriteState.Closed)
+                {
+                    try { xtw.Close(); }
+                    catch { }
+                }
             }
             return bStatus;
         }
@@ -1232,7 +1244,7 @@ namespace QlmServerUtils
                     char c1 = s[i];
                     // Takes the text after the sign and drops the trailing quote. For
                     // "['TodayStart+30d']" the sign is at index 12 and s1 becomes "30d".
-                    string s1 = s.Substring(i + 1, s.Length - i - 2);
+                    string s1 = s.Substring(i + 1, s.Length - i - 3);
                     s1 = s1.Trim();
                     char letter = 'd';
                     // Only a letter in the last position counts as a unit. A letter other than d,
@@ -1319,7 +1331,8 @@ namespace QlmServerUtils
                 srcMgr.LoadQueries(srcFile);
 
                 IsQueriesMgr tgtMgr = new IsQueriesMgr(null);
-                tgtMgr.LoadQueries(tgtFile);
+                if (!tgtMgr.LoadQueries(tgtFile))
+                    return false;
 
                 foreach (IsQuery query in srcMgr.m_colQueries) 
                 {

@@ -611,13 +611,14 @@ namespace QlmServerUtils
         public bool SaveQueries(string filename, DataSet ds)
         {
             bool _ret = false;
+            XmlTextWriter _xml = null;
 
             try
             {
                 string newLocalName = string.Empty;
                 IsPath.BackupFile(filename, "bak", out newLocalName);
 
-                XmlTextWriter _xml = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
+                _xml = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
 
                 _xml.Formatting = Formatting.Indented;
                 _xml.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
@@ -698,6 +699,13 @@ namespace QlmServerUtils
             catch (Exception ex)
             {
                 IsApp.WriteException(ex, string.Format("Exception saving queries from {0}", filename), 45, classname);
+            }
+            finally
+            {
+                if (_xml != null && _xml.WriteState != WriteState.Closed)
+                {
+                    _xml.Close();
+                }
             }
 
             return _ret;
