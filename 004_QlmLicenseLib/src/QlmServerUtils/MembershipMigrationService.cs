@@ -125,9 +125,18 @@ namespace QlmServerUtils
                 if (!options.DryRun)
                 {
                     // Profiles are only queued in the loop and written in one SaveChangesAsync
-                    // call; if this save throws, the outer catch reports a critical error even
-                    // though UsersMigrated already counts every queued profile.
-                    await _identityDbContext.SaveChangesAsync();
+                    // call; if this save throws, the migrated count and names are cleared and
+                    // the outer catch reports a critical error.
+                    try
+                    {
+                        await _identityDbContext.SaveChangesAsync();
+                    }
+                    catch
+                    {
+                        result.UsersMigrated = 0;
+                        result.MigratedUsernames.Clear();
+                        throw;
+                    }
                 }
 
                 // Success depends only on per-user failures, so a run where every user was skipped

@@ -96,8 +96,8 @@ namespace QlmServerUtils
 
                             // Adding only tracks the profile. Nothing is written until the single
                             // SaveChangesAsync after the loop, so this per-user catch never sees
-                            // database errors. A failed save reaches the outer catch with
-                            // UsersMigrated already counted.
+                            // database errors. A failed save reaches the outer catch, which clears
+                            // the migrated count and names, as no profile was written.
                             _identityDbContext.QlmProfiles.Add(profile);
 
                             _logger?.LogInformation("Created profile for user: {Username}", user.UserName);
@@ -143,6 +143,8 @@ namespace QlmServerUtils
             catch (Exception ex)
             {
                 _logger?.LogError(ex, "Critical error during profile migration");
+                result.UsersMigrated = 0;
+                result.MigratedUsernames.Clear();
                 result.Success = false;
                 result.Message = $"Critical error during migration: {ex.Message}";
                 result.Errors.Add(new MembershipMigrationError
