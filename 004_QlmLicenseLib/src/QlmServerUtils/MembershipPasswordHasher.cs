@@ -80,6 +80,15 @@ namespace QlmServerUtils
                 return VerifyCodeMembershipPassword(hashedPassword, providedPassword);
             }
 
+            // Handle migrated Membership hashes: $MIGRATED$[salt]$V1$[hash]
+            if (hashedPassword.StartsWith(MigratedMembershipPrefix))
+            {
+                string[] migratedParts = hashedPassword.Substring(MigratedMembershipPrefix.Length).Split('$');
+                return migratedParts.Length == 3 && VerifyUnicodeSha1(providedPassword, migratedParts[2], migratedParts[0])
+                    ? PasswordVerificationResult.SuccessRehashNeeded
+                    : PasswordVerificationResult.Failed;
+            }
+
             // Standard ASP.NET Identity verification (handles traditional identity passwords safely)
             return _identityHasher.VerifyHashedPassword(user, hashedPassword, providedPassword);
         }
@@ -271,10 +280,10 @@ namespace QlmServerUtils
             try
             {
                 string[] parts = storedAnswer.Substring(MigratedAnswerPrefix.Length).Split('$');
-                if (parts.Length != 2) return false;
+                if (parts.Length != 2 && parts.Length != 3) return false;
                 
                 string saltBase64 = parts[0];
-                string storedHashBase64 = parts[1];
+                string storedHashBase64 = parts[parts.Length - 1];
                 
                 byte[] saltBytes = Convert.FromBase64String(saltBase64);
                 byte[] answerBytes = Encoding.Unicode.GetBytes(providedAnswer.ToLowerInvariant());
