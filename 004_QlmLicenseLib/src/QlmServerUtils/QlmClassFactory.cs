@@ -35,9 +35,9 @@ public class QlmClassFactory
     {
         try
         {
-            // A handler is added on every call and never removed, so repeated calls stack
-            // duplicate subscriptions; each one only returns an assembly that is already loaded in
-            // the domain.
+            // The handler is removed before being added, so repeated calls keep a single
+            // subscription; it only returns an assembly that is already loaded in the domain.
+            System.AppDomain.CurrentDomain.AssemblyResolve -= OnAssemblyResolve;
             System.AppDomain.CurrentDomain.AssemblyResolve += OnAssemblyResolve;
 
             string assemblyPath = string.Empty;
@@ -66,9 +66,12 @@ public class QlmClassFactory
                 if (providerType != null)
                 {
                     // The cache key is the lower-cased provider name, so vendor names differing
-                    // only in case share one cached type; Hashtable.Add throws on a duplicate key
-                    // if two callers miss the cache at once.
-                    providerTypes.Add(provider.ProviderName.ToLower(), providerType);
+                    // only in case share one cached type; writes are serialised and overwrite an
+                    // entry stored by a caller that missed the cache at the same time.
+                    lock (providerTypes.SyncRoot)
+                    {
+                        providerTypes[provider.ProviderName.ToLower()] = providerType;
+                    }
                 }
             }
 
