@@ -147,7 +147,8 @@ namespace QlmServerUtils
                 if (ret == 0)
                 {
                     // need to add to DB
-                    DbAddComputerProperty(cp);
+                    if (!cp.Deleted)
+                        DbAddComputerProperty(cp);
                 }
                 else
                 {
@@ -472,16 +473,16 @@ namespace QlmServerUtils
         }
 
         /// <summary>
-        /// This writer never emits Deleted, so entries marked deleted come back as live when the
-        /// file is reloaded. The writer is closed only on success; an exception leaves the file
-        /// handle to the finalizer.
+        /// This writer emits Deleted only for entries marked deleted, as SaveToXml does. The
+        /// writer is closed on success and on failure.
         /// </summary>
         public bool SaveToXmlFile(string filename)
         {
             bool ret = false;
+            XmlTextWriter writer = null;
             try
             {
-                XmlTextWriter writer = new XmlTextWriter(filename, Encoding.UTF8);
+                writer = new XmlTextWriter(filename, Encoding.UTF8);
 
                 writer.Formatting = Formatting.Indented;
 
@@ -497,6 +498,10 @@ namespace QlmServerUtils
                     writer.WriteAttributeString("QlmComputerID", cp.ComputerID);
 
                     writer.WriteAttributeString("Permissions", cp.Permissions.ToString());
+                    if (cp.Deleted)
+                    {
+                        writer.WriteAttributeString("Deleted", cp.Deleted.ToString());
+                    }
                     writer.WriteEndElement();
                 }
                 writer.WriteFullEndElement();
@@ -509,6 +514,10 @@ namespace QlmServerUtils
             {
                 IsApp.WriteException(ex, String.Format("{0}: SaveToXml exception to {1}", m_ClassName, filename),
                         10, "SaveToXmlFile");
+                if (writer != null)
+                {
+                    try { writer.Close(); } catch { }
+                }
             }
             return ret;
         }
@@ -517,9 +526,10 @@ namespace QlmServerUtils
         public bool SaveToXml(string filename, string dataSet)
         {
             bool ret = false;
+            XmlTextWriter writer = null;
             try
             {
-                XmlTextWriter writer = new XmlTextWriter(filename, Encoding.UTF8);
+                writer = new XmlTextWriter(filename, Encoding.UTF8);
 
                 writer.Formatting = Formatting.Indented;
 
@@ -552,6 +562,10 @@ namespace QlmServerUtils
             {
                 IsApp.WriteException(ex, String.Format("{0}: SaveToXml exception to {1}", m_ClassName, filename),
                         40, "SaveToXml");
+                if (writer != null)
+                {
+                    try { writer.Close(); } catch { }
+                }
             }
             return ret;
         }

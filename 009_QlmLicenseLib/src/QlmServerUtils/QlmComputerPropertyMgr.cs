@@ -570,10 +570,11 @@ namespace QlmServerUtils
         public bool SaveToXmlFile(string filename)
         {
             bool bSuccess = false;
+            XmlTextWriter xmlWriter = null;
             try
             {
                 // Creates the file or overwrites an existing one.
-                XmlTextWriter xmlWriter = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
+                xmlWriter = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
 
                 xmlWriter.Formatting = Formatting.Indented;
                 xmlWriter.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
@@ -598,6 +599,10 @@ namespace QlmServerUtils
             catch (System.Exception exc)
             {
                 IsApp.WriteException(exc, String.Format("Exception saving computer properties {0}", filename), 10, QlmComputerPropertyMgrTag);
+            }
+            finally
+            {
+                if (xmlWriter != null) xmlWriter.Close();
             }
             return bSuccess;
         }
