@@ -280,7 +280,7 @@ namespace QlmServerUtils
             }
             catch
             {
-                // Silent fail
+                throw;
             }
         }
 
