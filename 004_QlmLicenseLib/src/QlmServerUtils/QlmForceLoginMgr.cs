@@ -126,7 +126,7 @@ namespace QlmServerUtils
                     SELECT COUNT(*) 
                     FROM TBL_ACCOUNT_CHOOSER_ATTEMPT 
                     WHERE USER_NAME = @userName 
-                    AND TRUNC(ATTEMPT_DATETIME) = TRUNC(SYSDATE)", conn))
+                    AND CAST(ATTEMPT_DATETIME AS DATE) = CAST(GETDATE() AS DATE)", conn))
                 {
                     cmd.Parameters.AddWithValue("@userName", userName);
                     conn.Open();
