@@ -137,7 +137,7 @@ namespace QlmServerUtils
         {
             string toRet = kp.Puk;
             if (includeKeyRollDate)
-                toRet += PARAM_SEPARATOR + kp.RotationDate.ToString("yyyy-MM-ddTHH:mm:ss.fffffffZ");
+                toRet += PARAM_SEPARATOR + kp.RotationDate.ToString("yyyy-MM-ddTHH:mm:ss.fffffffZ", CultureInfo.InvariantCulture);
             if (includePrivateKey)
             {
                 if (encryptData)
