@@ -43,6 +43,10 @@ namespace QlmServerUtils
             bool result = false;
 
             string key = GetEncryptedKey(email, connectionString);
+            if (string.IsNullOrEmpty(key))
+            {
+                return result;
+            }
             // The stored value is encrypted, so it is decrypted back to Base32 before it becomes
             // the TOTP secret.
             Totp totp = new(secretKey: Base32Encoding.ToBytes(DecryptKey(key, dataEncryptionString)));
