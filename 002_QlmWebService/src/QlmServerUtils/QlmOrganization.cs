@@ -289,9 +289,9 @@ namespace QlmServerUtils
             {
                 char[] cs=new char[]{','};
 
-                // Dropping empty entries keeps Substring(0,1) below from running on a zero-length
-                // item.
-                string[] cParts=customerDomains.Split(cs, StringSplitOptions.RemoveEmptyEntries);
+                // Entries are trimmed, so "a.com, b.com" works; dropping empty entries keeps
+                // Substring(0,1) below from running on a zero-length item.
+                string[] cParts=customerDomains.Split(cs, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
 
                 // A null email throws here.
                 email=email.Trim();

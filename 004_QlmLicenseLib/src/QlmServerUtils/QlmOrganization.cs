@@ -180,7 +180,7 @@ namespace QlmServerUtils
             if (!string.IsNullOrEmpty(matchDomains))
             {
                 char[] badiff = [','];
-                string[] domainsArray = matchDomains.Split(badiff, System.StringSplitOptions.RemoveEmptyEntries);
+                string[] domainsArray = matchDomains.Split(badiff, System.StringSplitOptions.RemoveEmptyEntries | System.StringSplitOptions.TrimEntries);
                 email = email.Trim();
                 foreach (string next in domainsArray)
                 {
@@ -191,7 +191,7 @@ namespace QlmServerUtils
                         // matches.
                         nextDomain = "^" + next;
                     }
-                    if (nextDomain.Substring(nextDomain.Length - 2, 1) != "%")
+                    if (nextDomain.Length < 2 || nextDomain.Substring(nextDomain.Length - 2, 1) != "%")
                     {
                         nextDomain += "$";
                     }

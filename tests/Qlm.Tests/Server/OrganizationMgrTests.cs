@@ -37,5 +37,13 @@ namespace Qlm.Tests.Server
             upload.TransferOrganizationToDb(new QlmAuditTrailMgr(context, 0));
             Assert.Null(mgr.DbFindOrganization(name));
         }
+
+        // Domains listed with a space after each comma: the addresses of the later domains match too.
+        [Fact]
+        public void DomainListedAfterACommaAndASpaceMatches()
+        {
+            var org = new QlmOrganization(new QlmContext(ServerDb.OdbcConnectionString)) { Domains = "%@one.example, %@two.example" };
+            Assert.True(org.CheckDomainMatch("ann@two.example", false));
+        }
     }
 }
