@@ -929,7 +929,7 @@ namespace QlmServerUtils
             bool ret = false;
             try
             {
-                XmlTextWriter xwriter = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
+                using XmlTextWriter xwriter = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
                 xwriter.WriteStartDocument();
                 xwriter.WriteStartElement("organizations");
                 xwriter.Formatting = System.Xml.Formatting.Indented;

@@ -875,7 +875,7 @@ namespace QlmServerUtils
          bool bRet = false;
          try
          {
-            XmlTextWriter xwriter = new XmlTextWriter(filename, Encoding.UTF8);
+            using XmlTextWriter xwriter = new XmlTextWriter(filename, Encoding.UTF8);
 
             xwriter.Formatting = Formatting.Indented;
             xwriter.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
