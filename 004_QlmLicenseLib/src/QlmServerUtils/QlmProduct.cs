@@ -91,8 +91,8 @@ namespace QlmServerUtils
 		}
 
 		/// <summary>
-		/// Orders first by Name, then by major.minor version. Equal versions still return -1, never
-		/// 0, so two otherwise equal products never compare as equal.
+		/// Orders first by Name, then by major.minor version. Equal name and version compare as
+		/// equal (0).
 		/// </summary>
 		public int CompareTo(object other)
 		{
@@ -115,7 +115,7 @@ namespace QlmServerUtils
 
 						// System.Version throws on negative parts, for example the default
 						// ID-style -1; the error is logged and result stays 0.
-						result = myVer > opVer == true ? 1 : -1;
+						result = myVer.CompareTo(opVer);
 					}
                     catch( Exception ex)
                     {
