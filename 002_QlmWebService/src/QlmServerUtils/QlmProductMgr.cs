@@ -662,9 +662,9 @@ namespace QlmServerUtils
             XmlDocument doc = new XmlDocument();
             doc.Load(filename);
 
-            // Clearing happens outside ProductsLock, so readers that hold the lock can still see
-            // the list change beneath them while the load runs.
-            m_products.Clear();
+            // Clearing happens under ProductsLock, so readers that hold the lock do not see the
+            // list change beneath them.
+            lock (ProductsLock) m_products.Clear();
 
             bool mustSave = false;
             XmlNode xmlRoot = doc.SelectSingleNode("//" + XML_PRODUCTS);
@@ -1034,7 +1034,7 @@ namespace QlmServerUtils
             xmlSettings.NewLineHandling = NewLineHandling.Entitize;
             xmlSettings.Indent = true;
             xmlSettings.Encoding = Encoding.UTF8;
-            XmlWriter xmlWriter = XmlWriter.Create(filename, xmlSettings);
+            using XmlWriter xmlWriter = XmlWriter.Create(filename, xmlSettings);
 
             xmlWriter.WriteStartDocument();
             xmlWriter.WriteStartElement(XML_PRODUCTS);
@@ -1131,7 +1131,7 @@ namespace QlmServerUtils
             xmlSettings.NewLineHandling = NewLineHandling.Entitize;
             xmlSettings.Indent = true;
             xmlSettings.Encoding = Encoding.UTF8;
-            XmlWriter xmlWriter = XmlWriter.Create(filename, xmlSettings);
+            using XmlWriter xmlWriter = XmlWriter.Create(filename, xmlSettings);
             xmlWriter.WriteStartDocument();
             xmlWriter.WriteStartElement(XML_PRODUCTS);
             xmlWriter.WriteAttributeString("Version", Constants.QLM_VERSION);
@@ -1526,7 +1526,8 @@ namespace QlmServerUtils
             int latestMajor = -1;
             int latestMinor = -1;
 
-            // The list is enumerated here without ProductsLock.
+            // The list is enumerated here under ProductsLock.
+            lock (ProductsLock)
             foreach (QlmProduct product in m_products.Values)
             {
                if (!product.IncludeInCheckForUpdates)
@@ -1599,6 +1600,7 @@ namespace QlmServerUtils
 
          try
          {
+            lock (ProductsLock)
             foreach (QlmProduct product in m_products.Values)
             {
                if (productToRemove == product)

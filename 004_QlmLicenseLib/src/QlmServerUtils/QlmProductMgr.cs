@@ -500,7 +500,7 @@ namespace QlmServerUtils
 
           // The list is cleared only after the file parses, so a malformed file leaves the
           // previous products in place; a file that does not exist also leaves them untouched.
-          m_Products.Clear();
+          lock (ProductsLock) { m_Products.Clear(); }
 
           bool mustSave = false;
           XmlNode productsNode = doc.SelectSingleNode("/" + XML_PRODUCTS);
@@ -567,9 +567,9 @@ namespace QlmServerUtils
             int id = -1;
             try
             {
-              // Convert.ToInt16 limits IDs and versions to -32768..32767; a value out of range or
+              // IDs are read as Int32 and versions with Convert.ToInt16; a value out of range or
               // not numeric leaves the default instead.
-              id = Convert.ToInt16(strID);
+              id = Convert.ToInt32(strID);
             }
             catch { }
 
@@ -863,6 +863,7 @@ namespace QlmServerUtils
             Save(filename, QlmVersionManagerDlg.INTN_INITIATOR_DOWNLOAD_FULL);
             File.SetLastWriteTimeUtc(filename, dtFileLastModifiedUtc);
             ProductsUpdated(filename, string.Empty, string.Empty, QlmVersionManagerDlg.INTN_INITIATOR_UPDATE_PRODUCT_FILE);
+            result = true;
           }
         }
       }
@@ -871,8 +872,7 @@ namespace QlmServerUtils
         IsApp.WriteException(excp, 15, MODULE_NAME);
       }
 
-      // The result is never set to true, so this always returns false even when products were
-      // removed and saved.
+      // The result is true only when products were removed and saved.
       return result;
     }
 
@@ -885,6 +885,7 @@ namespace QlmServerUtils
     {
       bool result = false;
 
+      XmlWriter writer = null;
       try
       {
         IsApp.m_evtLog.WriteInformation( string.Format("Saving Qlm Products to '{0}'", filename), 140, MODULE_NAME );
@@ -898,7 +899,7 @@ namespace QlmServerUtils
         settings.Indent = true;
         settings.Encoding = System.Text.Encoding.UTF8;
 
-        XmlWriter writer = XmlWriter.Create(filename, settings);
+        writer = XmlWriter.Create(filename, settings);
         writer.WriteProcessingInstruction("xml", "version=\"1.0\"");
         // The file is written with the current QlmConst.ProductVersion, whatever version was read,
         // so loading and saving upgrades the version attribute.
@@ -906,6 +907,7 @@ namespace QlmServerUtils
         writer.WriteAttributeString("Version", QlmConst.ProductVersion);
 
         writer.WriteStartElement("VENDOR");
+        writer.WriteEndElement();
 
         string strPifV = string.Empty;
         lock (ProductsLock)
@@ -949,8 +951,8 @@ namespace QlmServerUtils
           }
         }
 
-        // WriteFullEndElement closes VENDOR; Close then ends the still-open PRODUCTS root, so
-        // products are nested inside VENDOR while Load reads /PRODUCTS/PRODUCT.
+        // WriteFullEndElement closes the PRODUCTS root, so products sit directly under it where
+        // Load reads /PRODUCTS/PRODUCT.
         writer.WriteFullEndElement();
         writer.Close();
 
@@ -963,6 +965,7 @@ namespace QlmServerUtils
       catch (System.Exception excp)
       {
         IsApp.WriteException(excp, string.Format("Failed to save Qlm products to '{0}'", filename), 10, MODULE_NAME);
+        if (writer != null) { try { writer.Close(); } catch { } }
         // Unlike Load, failures are rethrown after logging, so callers of Save must handle
         // exceptions.
         throw excp;
@@ -979,6 +982,7 @@ namespace QlmServerUtils
     {
       bool result = false;
 
+      XmlWriter writer = null;
       try
       {
         IsApp.m_evtLog.WriteInformation( string.Format("Saving Qlm Products to '{0}'", filename), 145, MODULE_NAME );
@@ -991,11 +995,11 @@ namespace QlmServerUtils
         settings.Indent = true;
         settings.Encoding = System.Text.Encoding.UTF8;
 
-        XmlWriter writer = XmlWriter.Create(filename, settings);
+        writer = XmlWriter.Create(filename, settings);
         writer.WriteProcessingInstruction("xml", "version=\"1.0\"");
         // This overload writes the web service's dataset layout, a namespaced root holding
         // NewDataSet, instead of the PRODUCTS format that Load reads.
-        writer.WriteStartElement(QlmConst.DataWebServiceName);
+        writer.WriteStartElement(QlmConst.DataWebServiceName, QlmConst.DataWebServiceNamespace);
         writer.WriteAttributeString("xmlns", QlmConst.DataWebServiceNamespace);
         writer.WriteStartElement("NewDataSet");
 
@@ -1114,6 +1118,7 @@ namespace QlmServerUtils
       catch (System.Exception excp)
       {
         IsApp.WriteException(excp, string.Format("Failed to save Qlm products to '{0}'", filename), 25, MODULE_NAME);
+        if (writer != null) { try { writer.Close(); } catch { } }
         throw excp;
       }
       return result;
@@ -1358,7 +1363,8 @@ namespace QlmServerUtils
       {
         int foundMajor = -1;
         int foundMinor = -1;
-        // This loop runs without ProductsLock, unlike the Find methods.
+        // This loop runs under ProductsLock, like the Find methods.
+        lock (ProductsLock)
         foreach (QlmProduct product in m_Products.Values)
         {
           if (product.IncludeInCheckForUpdates == false)
@@ -1437,6 +1443,7 @@ namespace QlmServerUtils
     {
       try
       {
+        lock (ProductsLock)
         foreach (QlmProduct product in m_Products.Values)
         {
           if (productToRemove == product)
