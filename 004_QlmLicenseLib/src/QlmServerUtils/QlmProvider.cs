@@ -382,9 +382,9 @@ public partial class QlmProvider
 
 	/// <summary>
 	/// Parses "KEY=value&amp;KEY=value" from user_text into is_* keys. Later duplicates of a key
-	/// overwrite earlier ones. One catch covers the whole loop, so the first bad token (non-numeric
-	/// PROD_ID, or a token with no '=', which makes parsedTokens[1] throw) stops all remaining
-	/// tokens without reporting anything. Unknown keys are ignored.
+	/// overwrite earlier ones. Each token has its own catch, so a bad token (non-numeric PROD_ID,
+	/// or a token with no '=', which makes parsedTokens[1] throw) is skipped without reporting
+	/// anything, and the remaining tokens are still read. Unknown keys are ignored.
 	/// </summary>
 	protected static void ParseQueryString(System.Collections.Hashtable hashArguments, string queryString, string dateTimeFormat)
 	{
@@ -414,6 +414,8 @@ public partial class QlmProvider
 			int nLenTokens1 = tokens.GetLength(0);
 			for (int i = 0; i <= nLenTokens1 - 1; i++)
 			{
+				try
+				{
 				// RemoveEmptyEntries means "A=" gives a single element. Values that contain '='
 				// are cut at the first '='.
 				string[] parsedTokens = tokens[i].Split(secondTokens, StringSplitOptions.RemoveEmptyEntries);
@@ -476,6 +478,10 @@ public partial class QlmProvider
 				{
 					floating = IsUtils.IsBool.ConvertToIsBool(parsedTokens[1]);
 					hashArguments["is_floating"] = floating;
+				}
+				}
+				catch (Exception ) // ignore this token and go on with the next one
+				{
 				}
 			} // *** END OF FOR LOOP
 		}
@@ -1539,10 +1545,9 @@ public partial class QlmProvider
 			{
 				retVal = true;
 
-				// Splitting on a literal '?' assumes the value has already been URL-decoded. If it
-				// holds only "%3F" and no '?', firstTokens has one element, indexing [1] throws,
-				// and the catch leaves the value as it was.
-				string[] firstTokens = value.Split(new char[] { '?' }, StringSplitOptions.RemoveEmptyEntries);
+				// Split on the encoded "%3F" marker. If nothing follows it, firstTokens has one
+				// element, indexing [1] throws, and the catch leaves the value as it was.
+				string[] firstTokens = value.Split(new string[] { "%3F" }, StringSplitOptions.RemoveEmptyEntries);
 				string[] secondTokens = firstTokens[1].Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
 				value = firstTokens[0];
 				if (!hashArguments.Contains(secondTokens[0]))
