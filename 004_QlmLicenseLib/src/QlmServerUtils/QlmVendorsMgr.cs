@@ -414,12 +414,12 @@ namespace QlmServerUtils
         public bool SaveToXml(string filename)
         {
             bool b_bResult = false;
+            XmlTextWriter xmlw = null;
 
             try
             {
-                // The writer is closed only on success; if a write throws, the file handle stays
-                // open until collected.
-                XmlTextWriter xmlw = new XmlTextWriter(filename, Encoding.UTF8);
+                // The writer is closed in the finally block, whether or not a write throws.
+                xmlw = new XmlTextWriter(filename, Encoding.UTF8);
                 xmlw.Formatting = Formatting.Indented;
                 xmlw.WriteProcessingInstruction(ik.a(79725), ik.a(77837));
 
@@ -448,6 +448,11 @@ namespace QlmServerUtils
             {
                 IsApp.WriteException(ex, string.Format(ik.a(73849), filename), 10, ik.a(77547));
             }
+            finally
+            {
+                if (xmlw != null)
+                    xmlw.Close();
+            }
 
             return b_bResult;
         }
@@ -456,10 +461,11 @@ namespace QlmServerUtils
         {
             DataSet ds = null;
             bool b = false;
+            XmlTextWriter xmlw = null;
 
             try
             {
-                XmlTextWriter xmlw = new XmlTextWriter(filename, Encoding.UTF8);
+                xmlw = new XmlTextWriter(filename, Encoding.UTF8);
                 xmlw.Formatting = Formatting.Indented;
                 xmlw.WriteProcessingInstruction(ik.a(77693), ik.a(77689));
 
@@ -498,6 +504,11 @@ namespace QlmServerUtils
             catch (Exception ex)
             {
                 IsApp.WriteException(ex, string.Format(ik.a(75923), filename), 40, ik.a(75956));
+            }
+            finally
+            {
+                if (xmlw != null)
+                    xmlw.Close();
             }
 
             return b;

@@ -475,7 +475,7 @@ namespace QlmServerUtils
             bool retVal = false;
             try
             {
-                XmlTextWriter writer = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
+                using XmlTextWriter writer = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
                 writer.Formatting = Formatting.Indented;
                 // A processing instruction is written in place of WriteStartDocument.
                 // numKeysIssued and editable are not written, so a later load restores them as 0
@@ -494,8 +494,6 @@ namespace QlmServerUtils
                 }
                 // Closes the root element with an explicit end tag even when the list is empty.
                 writer.WriteFullEndElement();
-                // A failure before this line leaves the writer open, so the file handle stays open
-                // until the writer is collected.
                 writer.Close();
                 retVal = true;
             }
@@ -516,7 +514,7 @@ namespace QlmServerUtils
             bool retVal = false;
             try
             {
-                XmlTextWriter writer = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
+                using XmlTextWriter writer = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
                 writer.Formatting = Formatting.Indented;
                 writer.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
                 writer.WriteStartElement("Vendors");
