@@ -138,7 +138,7 @@ namespace QlmServerUtils {
 			try
 			{
 				// add content 
-				HttpContent content = new StringContent(jsonContent);
+				HttpContent content = new StringContent(jsonContent, System.Text.Encoding.UTF8, "application/json");
                 requestMessage = new HttpRequestMessage(HttpMethod.Post, String.Empty);
                 requestMessage.Content = new StringContent(String.Empty, System.Text.Encoding.UTF8, "application/json");
                 requestMessage.Content = content;
@@ -154,7 +154,16 @@ namespace QlmServerUtils {
 				postTask.ContinueWith(
 					responseTask =>
 					{
-						System.Diagnostics.Debug.Print(responseTask.Result.StatusCode.ToString());
+						try
+						{
+							using (var response = responseTask.Result)
+								System.Diagnostics.Debug.Print(response.StatusCode.ToString());
+						}
+						finally
+						{
+							requestMessage.Dispose();
+							httpClient.Dispose();
+						}
 					});
 			}
 			catch (Exception ex)

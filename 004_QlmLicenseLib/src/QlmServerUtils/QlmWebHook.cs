@@ -112,7 +112,7 @@ namespace QlmServerUtils {
         protected bool InvokeAsync(string whUrl, string jsonContent) {
             bool ok = false;
             try {
-                var content = new StringContent(jsonContent);
+                var content = new StringContent(jsonContent, Encoding.UTF8, "application/json");
 
                 var httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, "");
                 httpRequestMessage.Headers.Add("qlm-fsc-hash", getHashSha256(jsonContent + SECRET_KEY)); // additional security
@@ -126,7 +126,14 @@ namespace QlmServerUtils {
                 var sendTask = client.SendAsync(httpRequestMessage)
                            .ContinueWith((responseTask) =>
                             {
-                                Console.WriteLine("Response: {0}", responseTask.Result);
+                                try {
+                                    using (var response = responseTask.Result) {
+                                        Console.WriteLine("Response: {0}", response);
+                                    }
+                                } finally {
+                                    httpRequestMessage.Dispose();
+                                    client.Dispose();
+                                }
                             });
             } catch (Exception e) {
                 LogEvent(SOURCE, 6, EventType.Error, "InvokeAsync", callingUser, e.Message);
