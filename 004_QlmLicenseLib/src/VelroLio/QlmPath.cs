@@ -37,7 +37,7 @@ namespace VelroLio
         /// </summary>
         public static string GetHome()
         {
-            if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+            if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
             {
                 return Environment.GetEnvironmentVariable("USERPROFILE");
             }
