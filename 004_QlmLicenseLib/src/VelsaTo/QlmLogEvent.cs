@@ -122,7 +122,7 @@ namespace VelsaTo
                                     }
                                     // Replaces the shared file name, so later opens and readers of
                                     // QlmLogFile see the fallback name.
-                                    QlmLogFile = string.Format("{0}/{1}_{2}{3}", devName, fileName, idx, ext);
+                                    QlmLogFile = Path.Combine(devName, string.Format("{0}_{1}{2}", fileName, idx, ext));
                                 }
                                 idx++;
                             }
