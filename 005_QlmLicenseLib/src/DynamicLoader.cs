@@ -109,7 +109,7 @@ internal class DynamicLoader
 	{
 		bool bOk = false;
 		string bstrFingerPrint = ProcessNameReader.yav();
-		bool bHasFingerPrint = StringChecks.lny(bstrFingerPrint);
+		bool bHasFingerPrint = !StringChecks.lny(bstrFingerPrint);
 		if (bHasFingerPrint == true)
 		{
 			try
