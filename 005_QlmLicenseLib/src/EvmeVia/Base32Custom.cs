@@ -138,6 +138,11 @@ public static class Base32Custom
 
         // Each character carries 5 bits, so the length rounds down to whole bytes; for example 7
         // characters give 35 bits, which is 4 bytes.
+        var rem = bytes.Count % 8;
+        if (rem == 1 || rem == 3 || rem == 6)
+        {
+            throw new FormatException("Invalid Base32Custom string");
+        }
         byte[] result = new byte[bytes.Count * 5 / 8];
         for (int i = 0; i < bytes.Count; ++i)
         {

@@ -99,6 +99,10 @@ public static class Base32Custom {
     } catch (KeyNotFoundException ex) {
       throw new FormatException("Value has invalid characters.", ex);
     }
+    var remainder = values.Count % 8;
+    if (remainder == 1 || remainder == 3 || remainder == 6) {
+      throw new FormatException("Value has invalid number of characters.");
+    }
     byte[] result = new byte[values.Count * 5 / 8];
     for (var i = 0; i < values.Count; ++i) {
       var byteIndex = i * 5 / 8;
