@@ -122,8 +122,8 @@ public class IsEventLog : IDisposable
         set
         {
             clearLogFile = value;
-            // Setting this property runs a size check and may rotate the log file, whatever value
-            // is assigned.
+            // Setting this property runs a size check, which may rotate the log file when the
+            // value is true.
             ClearLog(false);
         }
     }
@@ -217,9 +217,10 @@ public class IsEventLog : IDisposable
             logToNTEventLog = value;
             if (value == true)
             {
-                // A new EventLog object is created on every true assignment, replacing any earlier
-                // one. A false assignment only clears the flag, so eventLog stays non-null and
-                // writes still reach it through WriteNTEvent.
+                // A new EventLog object is created on every true assignment, replacing and
+                // disposing any earlier one. A false assignment only clears the flag, so eventLog
+                // stays non-null but WriteNTEvent skips it.
+                eventLog?.Dispose();
                 eventLog = new EventLog(eventSource);
                 if (!EventLog.SourceExists(eventSource))
                 {
@@ -308,6 +309,7 @@ public class IsEventLog : IDisposable
             Trace.Listeners.Remove(fileListener);
             fileListener.Dispose();
         }
+        eventLog?.Dispose();
     }
 
     private bool WriteNTEvent(string message, EventLogEntryType type)
@@ -328,7 +330,7 @@ public class IsEventLog : IDisposable
             // file listener gets every message that passes the level filter even when no EventLog
             // object exists.
             Trace.WriteLine(string.Format(format, type, DateTime.Now.ToString(), message, eventID.ToString(), appName + " | " + module));
-            if (eventLog is object)
+            if (logToNTEventLog && eventLog is object)
             {
                 // Only calls with a non-empty module get the application name and module appended
                 // to the event log text. The trace line above always carries them.
@@ -620,7 +622,7 @@ public class IsEventLog : IDisposable
                 // With no current file, because LogToFile was never enabled, an unforced clear
                 // does nothing. A forced clear reaches the rotation, and any exception there is
                 // swallowed by the catch below.
-                if (!string.IsNullOrEmpty(currentLogFile))
+                if (clearLogFile && !string.IsNullOrEmpty(currentLogFile))
                 {
                     if (File.Exists(currentLogFile))
                     {
@@ -645,15 +647,18 @@ public class IsEventLog : IDisposable
             }
 
             // A rotation removes and disposes the listener first so the file handle is released
-            // before File.Delete. A new listener is then added on the same path, which restarts
-            // the log as an empty file.
+            // before File.Delete. A new listener is then created on the same path, which restarts
+            // the log as an empty file, and attached only while LogToFile is on.
             if (bLog)
             {
                 Trace.Listeners.Remove(fileListener);
                 fileListener.Dispose();
                 File.Delete(currentLogFile);
                 fileListener = new TextWriterTraceListener(currentLogFile);
-                Trace.Listeners.Add(fileListener);
+                if (logToFile)
+                {
+                    Trace.Listeners.Add(fileListener);
+                }
             }
         }
         catch
