@@ -101,7 +101,7 @@ namespace IsUtils
                     AssemblyObj = Assembly.GetCallingAssembly();
 
 	            InstallDir = DirectoryNameGetter.GetDirectoryName(AssemblyLocationGetter.GetLocation(AssemblyObj));                
-                if (string.Equals(InstallDir, "bin", StringComparison.InvariantCultureIgnoreCase))
+                if (string.Equals(Path.GetFileName(InstallDir), "bin", StringComparison.InvariantCultureIgnoreCase))
                     InstallDir = DirectoryNameGetter.GetDirectoryName(InstallDir);
                 SOFTWARE_VERSION = StringConverter.Convert(AssemblyNameConverter.GetVersion(AssemblyNameReader.GetName(AssemblyObj)));
 
@@ -122,7 +122,7 @@ namespace IsUtils
     	        if (StringChecks.IsNullOrEmpty(InstallDir))
                 {
                     InstallDir = isDir.GetCurrent();
-                    if (string.Equals(InstallDir, "bin", StringComparison.InvariantCultureIgnoreCase))
+                    if (string.Equals(Path.GetFileName(InstallDir), "bin", StringComparison.InvariantCultureIgnoreCase))
                         InstallDir = DirectoryNameGetter.GetDirectoryName(InstallDir);
                     ISTrace.Print(MessageFormatter2.Format(ResourceStrings.Get(25415), InstallDir), 10, ResourceStrings.Get(24592));
                 }
