@@ -693,7 +693,7 @@ namespace IsUtils
 			catch (Exception ex) 
 			{
 				IsApp.m_evtLog.WriteException( ex, 85, ik.a(322734) );
-				// Registry load failures reach the caller, while Save() only logs them.
+				// Registry load failures reach the caller, as Save() failures do.
 				throw;
 			}
 		}
@@ -804,9 +804,10 @@ namespace IsUtils
 			} 
 			catch (Exception ex) 
 			{
-				// Failures are logged, and the save ends early. Attributes and children after the
-				// failing one are not written.
+				// Failures are logged and rethrown, and the save ends early. Attributes and children
+				// after the failing one are not written.
 				IsApp.m_evtLog.WriteException( ex, 95, ik.a(319399) );
+				throw;
 			}
 		}
 

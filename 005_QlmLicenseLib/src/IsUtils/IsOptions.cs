@@ -579,7 +579,7 @@ namespace IsUtils
                 string strKeyName = Path.Combine(@"Software\", IsApp.MANUFACTURER_NAME);
                 strKeyName = Path.Combine(strKeyName, IsApp.PRODUCT_NAME);
 
-                RegistryKey pKey = rkey.OpenSubKey(strKeyName);
+                using (RegistryKey pKey = rkey.OpenSubKey(strKeyName))
                 //check if we got it
                 if (pKey != null)
                 {
@@ -647,6 +647,7 @@ namespace IsUtils
                 RegistryKey pKey = rkey.OpenSubKey(strKeyName, true);
                 
                 //check if we got it
+                using (pKey)
                 if (pKey != null)
                 {
                     OptionAttribute oa = (OptionAttribute)mOptionValues[strAttribute];
@@ -694,7 +695,7 @@ namespace IsUtils
                 string strKeyName = Path.Combine(@"Software\", IsApp.MANUFACTURER_NAME);
                 strKeyName = Path.Combine(strKeyName, IsApp.PRODUCT_NAME);
 
-                RegistryKey pKey = rkey.OpenSubKey(strKeyName, true);
+                using (RegistryKey pKey = rkey.OpenSubKey(strKeyName, true))
 
                 //check if we got it
                 if (pKey != null)
@@ -737,6 +738,7 @@ namespace IsUtils
             catch (Exception e)
             {
                 IsApp.m_evtLog.LogException(e, 95, string.Empty);
+                throw;
             }
         }
         
@@ -819,11 +821,11 @@ namespace IsUtils
                     }
                     else if (String.Compare(dataType, IsApp.TYPE_INTEGER) == 0)
                     {
-                        optAttribute.val = XmlUtils.GetAttributeIntValue(xmlNode, optAttribute.name, 0);
+                        optAttribute.val = XmlUtils.GetAttributeIntValue(xmlNode, optAttribute.name, GetAttributeValue(optAttribute.name, 0));
                     }
                     else if (String.Compare(dataType, IsApp.TYPE_BOOLEAN) == 0)
                     {
-                        optAttribute.val = XmlUtils.GetAttributeBoolValue(xmlNode, optAttribute.name, false);
+                        optAttribute.val = XmlUtils.GetAttributeBoolValue(xmlNode, optAttribute.name, GetAttributeValue(optAttribute.name, false));
                     }
                 }
 
@@ -841,7 +843,7 @@ namespace IsUtils
                     if (option == null)
                         option = GetChild(child.Name);
                     else
-                        option = GetChild("name", value);
+                        option = GetChild(child.Name, "name", value);
 
                     if (option == null)
                     {
