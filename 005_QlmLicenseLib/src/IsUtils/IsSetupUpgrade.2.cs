@@ -97,9 +97,13 @@ namespace IsUtils
                             if (pos >= 0)
                             {
                                 end = line.IndexOf("\\", pos + 1);
+                                if (end < 0)
+                                {
+                                    continue;
+                                }
                                 // The version text runs from just after the marker up to the next
                                 // backslash; a marker with no backslash after it leaves end at -1,
-                                // giving a negative length, and Substring throws.
+                                // and that line is skipped.
                                 result = line.Substring(pos + marker.Length, end - pos - marker.Length);
                                 if (!string.IsNullOrEmpty(result))
                                 {
