@@ -86,7 +86,7 @@ namespace IsUtils
 
             if (!String.IsNullOrEmpty(webServiceUrl))
             {
-                if (webServiceUrl.EndsWith("Lansato.BizProcess.CorrespondenceLogging.Services", StringComparison.OrdinalIgnoreCase))
+                if (webServiceUrl.EndsWith("Lansato.BizProcess.CorrespondenceLogging.Services", StringComparison.OrdinalIgnoreCase) || webServiceUrl.EndsWith("Qlm.BizProcess.CorrespondenceLogging.Services.QlmDataAccess", StringComparison.OrdinalIgnoreCase))
                 {
                     webServiceUrl = NormalizeServiceUrl(webServiceUrl);
                     messages.Add($"Using web service URL {webServiceUrl}");
@@ -100,7 +100,7 @@ namespace IsUtils
 
         private static string NormalizeServiceUrl(string webServiceUrl)
         {
-            if (!string.IsNullOrEmpty(webServiceUrl) && webServiceUrl.EndsWith("Lansato.BizProcess.CorrespondenceLogging.Services", StringComparison.OrdinalIgnoreCase))
+            if (!string.IsNullOrEmpty(webServiceUrl) && (webServiceUrl.EndsWith("Lansato.BizProcess.CorrespondenceLogging.Services", StringComparison.OrdinalIgnoreCase) || webServiceUrl.EndsWith("Qlm.BizProcess.CorrespondenceLogging.Services.QlmDataAccess", StringComparison.OrdinalIgnoreCase)))
             {
                 webServiceUrl = System.Text.RegularExpressions.Regex.Replace(webServiceUrl, "Lansato.BizProcess.CorrespondenceLogging.Services/*", "Lansato.BizProcess.CorrespondenceLogging.Services/./", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 webServiceUrl = System.Text.RegularExpressions.Regex.Replace(webServiceUrl, "Qlm.BizProcess.CorrespondenceLogging.Services.QlmDataAccess/*", "Lansato.BizProcess.CorrespondenceLogging.Services/./", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
