@@ -198,8 +198,7 @@ private static JsonNode FindJsonValue(JsonObject jsonObject, string keyName)
         }
         if (messages != null)
           messages.Add("Process model identity/profile configuration returned a non-zero exit code.");
-        // A non-zero appcmd exit code here still reports success; only an exception returns false.
-        return true;
+        return false;
       }
       catch (Exception ex)
       {

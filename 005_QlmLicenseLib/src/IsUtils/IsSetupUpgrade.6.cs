@@ -85,7 +85,7 @@ namespace IsUtils
                 string fullPath = "";
                 for (int i = 0; i < urlSegments.Length; i++)
                 {
-                    if (urlSegments[i].TrimEnd('/').StartsWith("/", StringComparison.OrdinalIgnoreCase))
+                    if (!urlSegments[i].EndsWith("/", StringComparison.Ordinal) && Path.HasExtension(urlSegments[i]))
                     {
                         break;
                     }
@@ -291,7 +291,7 @@ namespace IsUtils
                 {
                     XmlUtils.AddToMessages(messages, ResourceStrings.kol(93795));
                 }
-                return true;
+                return false;
             }
             catch (Exception ex)
             {
