@@ -133,13 +133,13 @@ namespace IsUtils
                     SingletonHolder052.ncg(document, assemblyBinding, ResourceStrings.kol(16133), ResourceStrings.kol(16197));
                 }
 
-                IEnumerator enumerator = SingletonHolder041.nbk(SingletonHolder040.nbi(assemblyBinding, ResourceStrings.kol(16153)));
+                IEnumerator enumerator = SingletonHolder041.nbk(assemblyBinding.SelectNodes("*[local-name()='" + ResourceStrings.kol(16153) + "']"));
                 try
                 {
                     while (EnumeratorMoveNext.mud(enumerator))
                     {
                         XmlNode dependentAssembly = (XmlNode)EnumeratorCurrent.mtr(enumerator);
-                        XmlNode identity = SingletonHolder045.nbs(dependentAssembly, ResourceStrings.kol(16190));
+                        XmlNode identity = dependentAssembly.SelectSingleNode("*[local-name()='" + ResourceStrings.kol(16190) + "']");
                         if (identity == null)
                         {
                             continue;
@@ -159,7 +159,7 @@ namespace IsUtils
                             continue;
                         }
 
-                        XmlNode bindingRedirect = SingletonHolder045.nbs(dependentAssembly, ResourceStrings.kol(16119));
+                        XmlNode bindingRedirect = dependentAssembly.SelectSingleNode("*[local-name()='" + ResourceStrings.kol(16119) + "']");
                         if (bindingRedirect != null)
                         {
                             string currentOldVersion = SingletonHolder277.ntq(SingletonHolder076.nec(SingletonHolder075.nea(bindingRedirect), ResourceStrings.kol(16025)));
