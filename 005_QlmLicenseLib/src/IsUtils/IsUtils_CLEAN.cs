@@ -37,6 +37,7 @@ namespace IsUtils
             if (key != null)
             {
                 SetValue(key, name, keyValue);
+                key.Close();
             }
         }
 
@@ -148,7 +149,7 @@ namespace IsUtils
                 //-------------------------------------------------------
                 // Open/create sub-key, if it does not exist:
                 //-------------------------------------------------------
-                RegistryKey key = topkey.CreateSubKey(subkey, false);
+                using (RegistryKey key = topkey.CreateSubKey(subkey, false))
                 if (key != null)
                 {
                     return key.GetValue(name);
@@ -215,7 +216,7 @@ namespace IsUtils
             {
                 // OpenSubKey does not create a key. A missing subkey returns "" without logging
                 // anything, unlike GetValue above.
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using (RegistryKey key = topkey.OpenSubKey(subkey))
                 if (key != null)
                 {
                     return IsRegistryKey.GetStringValue(key, name);
@@ -267,7 +268,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using (RegistryKey key = topkey.OpenSubKey(subkey))
                 if (key != null)
                 {
                     return GetIntValue(key, name, nDefault);
@@ -328,7 +329,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using (RegistryKey key = topkey.OpenSubKey(subkey))
                 if (key != null)
                 {
                     return GetBoolValue(key, name, bDefault);
@@ -379,7 +380,7 @@ namespace IsUtils
                 return;
             try
             {
-                RegistryKey key = topkey.CreateSubKey(subkey, true);
+                using (RegistryKey key = topkey.CreateSubKey(subkey, true))
                 if (key != null)
                 {
                     // DeleteValue throws when the name does not exist, so a missing value is
@@ -430,7 +431,7 @@ namespace IsUtils
                     sType = "Binary";
                     sConvertedValue = IsRegistryKey.ConvertBinaryToString(oValue);
                 }
-                else if (sType != null && sType.Equals("System.Array"))
+                else if (sType != null && sType.Equals("System.String[]"))
                 {
                     sType = "MultiString";
                     sConvertedValue = IsRegistryKey.ConvertMultiStringToString(oValue);
