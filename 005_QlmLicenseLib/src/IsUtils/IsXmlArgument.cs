@@ -43,7 +43,6 @@ namespace IsUtils
 
 		public Byte [] GetByteFragment()
 		{
-			writer.WriteEndElement();
 			String s = GetStringFragment();
 
 			return new UTF8Encoding(false, false).GetBytes(s);
@@ -52,7 +51,8 @@ namespace IsUtils
 		public String GetStringFragment()
 		{
 			writer.WriteEndElement();
-			String s = System.Text.Encoding.ASCII.GetString(stream.ToArray(), 0, (int)stream.Length);
+			writer.Flush();
+			String s = System.Text.Encoding.UTF8.GetString(stream.ToArray(), 0, (int)stream.Length);
 
 			return s;
 		}
