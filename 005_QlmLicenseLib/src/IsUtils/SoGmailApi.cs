@@ -49,9 +49,8 @@ namespace IsUtils
         /// </summary>
         public SoGmailApi(string credentialsFile, bool useServiceAccount)
         {
-            // This goes through the CredentialsFile setter, which reads an existing file as OAuth
-            // client secrets before the mode is checked below.
-            this.CredentialsFile = credentialsFile;
+            // The path is stored directly; the file is read below according to the mode.
+            this.credentialsFile = credentialsFile;
             this.useServiceAccount = useServiceAccount;
             if (File.Exists(credentialsFile))
             {
@@ -193,6 +192,7 @@ namespace IsUtils
             Message msg = new Message();
             // Raw must be base64url. "+" and "/" are swapped for "-" and "_" in Base64UrlEncode.
             msg.Raw = Base64UrlEncode(mimeMessage.ToString());
+            message.Dispose();
             try
             {
                 // The service account impersonates senderEmail through the User field. The "me"
@@ -314,6 +314,7 @@ namespace IsUtils
             MimeKit.MimeMessage mimeMessage = MimeKit.MimeMessage.CreateFromMailMessage(message);
             Message msg = new Message();
             msg.Raw = Base64UrlEncode(mimeMessage.ToString());
+            message.Dispose();
             try
             {
                 // A null credential means the 60 second sign-in window ran out (see
