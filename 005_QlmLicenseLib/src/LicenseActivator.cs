@@ -46,6 +46,11 @@ internal partial class LicenseActivator : IsUtils.IsApp
 					IsApp.StdOut(UtString.GetResourceString(IsApp.m_ResourceMgr, ResourceStrings.Get(27702)));
 					return 0;
 				}
+				if (num + 1 >= this.m_Args.Length)
+				{
+					IsApp.StdOut(UtString.GetResourceString(IsApp.m_ResourceMgr, "L_ERR_BADARGS"));
+					return 0;
+				}
 				string text = this.m_Args[num + 1];
 				bool flag3 = !UtString.StringDatIs1Or0(text);
 				if (flag3)
@@ -56,7 +61,7 @@ internal partial class LicenseActivator : IsUtils.IsApp
 				// Reset so the USERID position cannot stand in for a missing PASSWORD.
 				num = -1;
 				bool flag4 = UtArgs.GetArgValue(this.m_Args, "PASSWORD", ref num) > -1;
-				if (!flag4)
+				if (!flag4 || num + 1 >= this.m_Args.Length)
 				{
 					IsApp.StdOut(UtString.GetResourceString(IsApp.m_ResourceMgr, "L_ERR_BADARGS"));
 					return 0;
@@ -67,7 +72,7 @@ internal partial class LicenseActivator : IsUtils.IsApp
 				try
 				{
 					QlmLicense m_License = IsApp.GetM_License(false, string.Empty, string.Empty, string.Empty, false);
-					IsApp.StdOut(string.Format("Creating Fingerprint for userid {0} password {1}", text, text2));
+					IsApp.StdOut(string.Format("Creating Fingerprint for userid {0}", text));
 					num2 = m_License.GetFingerprintForLogin(text, text2);
 					LogWriter.Write("Success : Fingerprint {0}", num2);
 				}

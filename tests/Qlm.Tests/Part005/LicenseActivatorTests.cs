@@ -14,7 +14,8 @@ namespace Qlm.Tests
         public void PrintsTheLoginFingerprint()
         {
             string output = FingerPrintTests.Run(Program, "USERID", "1", "PASSWORD", "secret");
-            Assert.Contains("Creating Fingerprint for userid 1 password secret", output);
+            Assert.Contains("Creating Fingerprint for userid 1", output);
+            Assert.DoesNotContain("secret", output);
             string line = Array.Find(output.Split(Environment.NewLine), l => l.StartsWith("Success : Fingerprint "));
             Assert.NotNull(line);
             uint first = uint.Parse(line.Substring("Success : Fingerprint ".Length));
@@ -29,6 +30,8 @@ namespace Qlm.Tests
             string output = FingerPrintTests.Run(Program, "USERID", "1");
             Assert.Contains("L_ERR_BADARGS", output);
             Assert.DoesNotContain("Creating Fingerprint", output);
+            Assert.Contains("L_ERR_BADARGS", FingerPrintTests.Run(Program, "PASSWORD", "secret", "USERID"));
+            Assert.Contains("L_ERR_BADARGS", FingerPrintTests.Run(Program, "USERID", "1", "PASSWORD"));
         }
     }
 }
