@@ -175,7 +175,7 @@ namespace PelreBex
                 // Cc
                 if (cc != null && cc != "")
                 {
-                    TOs = cc.Split(',');
+                    TOs = cc.Replace(";", ",").Split(',');
                     foreach (var ccs in TOs)
                     {
                         if (ccs.Trim() != "")
@@ -192,7 +192,7 @@ namespace PelreBex
                 // Bcc
                 if (bcc != null && bcc != "")
                 {
-                    TOs = bcc.Split(',');
+                    TOs = bcc.Replace(";", ",").Split(',');
                     foreach (var bccs in TOs)
                     {
                         if (bccs.Trim() != "")
@@ -329,7 +329,7 @@ namespace PelreBex
             out string errorMessage, out string logMessage)
         {
 
-            MailMessage mailMessage;
+            MailMessage mailMessage = null;
             NetworkCredential credentials;
             logMessage = string.Empty;
             errorMessage = string.Empty;
@@ -349,14 +349,14 @@ namespace PelreBex
                 MailAddress senderMailAddress = new MailAddress(from, fromDisplayName);
                 mailMessage.From = senderMailAddress;
 
-                // The legacy path does not skip blank entries, so a trailing separator yields an
-                // empty address that MailAddressCollection.Add rejects with an exception.
+                // Blank entries, e.g. from a trailing separator, are skipped so that
+                // MailAddressCollection.Add never receives an empty address.
                 string[] Tos = to.Split(chars);
                 foreach (var tos in Tos)
                 {
                     // The literal "Address/Email" is ignored in any letter case, so that exact
                     // text is never sent to as an address.
-                    if (!String.Equals(tos, "Address/Email", StringComparison.InvariantCultureIgnoreCase))
+                    if (!string.IsNullOrWhiteSpace(tos) && !String.Equals(tos, "Address/Email", StringComparison.InvariantCultureIgnoreCase))
                     {
                         mailMessage.To.Add(tos);
                     }
@@ -367,7 +367,7 @@ namespace PelreBex
                     Tos = cc.Split(chars);
                     foreach (var ccs in Tos)
                     {
-                        if (!String.Equals(ccs, "Address/Email", StringComparison.InvariantCultureIgnoreCase))
+                        if (!string.IsNullOrWhiteSpace(ccs) && !String.Equals(ccs, "Address/Email", StringComparison.InvariantCultureIgnoreCase))
                         {
                             mailMessage.CC.Add(ccs);
                         }
@@ -379,7 +379,7 @@ namespace PelreBex
                     Tos = bcc.Split(chars);
                     foreach (var bccs in Tos)
                     {
-                        if (!String.Equals(bccs, "Address/Email", StringComparison.InvariantCultureIgnoreCase))
+                        if (!string.IsNullOrWhiteSpace(bccs) && !String.Equals(bccs, "Address/Email", StringComparison.InvariantCultureIgnoreCase))
                         {
                             mailMessage.Bcc.Add(bccs);
                         }
@@ -416,6 +416,7 @@ namespace PelreBex
 
                 // A new System.Net.Mail client replaces the field on every call; credentials are
                 // set even when the logon user is empty.
+                smtpClient?.Dispose();
                 smtpClient = new SmtpClient();
                 // Set Configuration for SMTP
                 smtpClient.UseDefaultCredentials = false;
@@ -453,8 +454,8 @@ namespace PelreBex
                             {
                                 linkedResource.Dispose();
                             }
-                            alternateView.LinkedResources.Dispose();
                             alternateView.LinkedResources.Clear();
+                            alternateView.LinkedResources.Dispose();
                         }
                     }
                     mailMessage.AlternateViews.Dispose();
@@ -497,6 +498,8 @@ namespace PelreBex
             }
             finally
             {
+                smtpClient?.Dispose();
+                mailMessage?.Dispose();
                 logMessage = QlmCommon.GetStringFromStringBuilder(sbLog);
             }
 
@@ -649,7 +652,7 @@ namespace PelreBex
                     // Replace changes every copy of the same data string, and later matches still
                     // come from the original text because the match list was built before this
                     // loop.
-                    htmlBody = htmlBody.Replace(url, "cid:" + attachment.ContentId);
+                    htmlBody = htmlBody.Replace(match.Value, "cid:" + attachment.ContentId);
                 }
             }
             bodyBuilder.HtmlBody = htmlBody;

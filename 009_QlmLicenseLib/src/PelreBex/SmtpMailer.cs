@@ -295,6 +295,7 @@ namespace IsUtils
             logMessage = string.Empty;
             errorMessage = string.Empty;
             var sb = new StringBuilder();
+            MailMessage objEmail = null;
 
             try
             {
@@ -304,9 +305,10 @@ namespace IsUtils
                 sb.AppendLine();
                 IsApp.WriteInformation(msg, 105, mModuleName);
 
+                objSmtpMail?.Dispose();
                 objSmtpMail = new SmtpClient();
 
-                MailMessage objEmail = new MailMessage();
+                objEmail = new MailMessage();
 
                 objSmtpMail.Host = smtpServer;
                 objSmtpMail.Port = smtpPort;
@@ -453,6 +455,8 @@ namespace IsUtils
             }
             finally
             {
+                objSmtpMail?.Dispose();
+                objEmail?.Dispose();
                 logMessage = sb.ToString();
             }
             return retVal;
