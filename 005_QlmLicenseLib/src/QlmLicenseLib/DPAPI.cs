@@ -157,6 +157,9 @@ namespace QlmLicenseLib
                 // The output buffer is released in finally so it is freed even if the copy throws;
                 // a zero pointer after a failed call is also passed here.
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(cipherTextBlob.DataPointer);
+                System.Runtime.InteropServices.Marshal.Copy(new byte[plainTextBlob.DataLength], 0, plainTextBlob.DataPointer, plainTextBlob.DataLength);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(plainTextBlob.DataPointer);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(entropyBlob.DataPointer);
             }
 
             // cipherTextBin stays null when CryptProtectData returned false.
@@ -233,6 +236,8 @@ namespace QlmLicenseLib
             {
                 // Freed in finally for the same reason as the output buffer in ProtectDataCore.
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(plainTextBlob.DataPointer);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(cipherTextBlob.DataPointer);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(entropyBlob.DataPointer);
             }
 
             if (((plainTextBin != null)))
