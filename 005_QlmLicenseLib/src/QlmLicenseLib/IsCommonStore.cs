@@ -115,7 +115,8 @@ namespace QlmLicenseLib
                             // instead. AddFileRights catches its own exceptions, so it only
                             // reaches here when GetLocalIdentity throws, and that call is repeated
                             // here.
-                            AddFileRights(fullPath, GetLocalIdentity(), FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage);
+                            try { AddFileRights(fullPath, GetLocalIdentity(), FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage); }
+                            catch (Exception ex) { errorMessage = string.Concat(errorMessage, ex.GenerateMessage()); }
                         }
                     // The write is reported as successful even when granting access rights failed.
                     // Rights failures show only in errorMessage and the log.

@@ -111,10 +111,10 @@ namespace QlmLicenseLib
                             QlmLogEvent.LogEvent(EventLogEntryType.Error, 11, cLogSource, file_perms_exc1.Message);
                             // Necessary to manage scenario when only a subset of file permissions are allowed.
                             errorMessage += file_perms_exc1.Message;
-                            // This retries with Modify alone. It runs outside any catch, so a
-                            // second exception reaches the outer handler and the method returns
-                            // false although the file was already written.
-                            SetPermissions(fileWithPath, GetBuiltInUsersAccount(), FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage);
+                            // This retries with Modify alone. A second exception is only added to
+                            // errorMessage, because the file was already written.
+                            try { SetPermissions(fileWithPath, GetBuiltInUsersAccount(), FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage); }
+                            catch (Exception file_perms_exc2) { errorMessage += file_perms_exc2.Message; }
                         }
                     }
                     bSuccess = true;
