@@ -25,7 +25,7 @@ namespace QlmLicenseLib
             {
                 // CreateSubKey opens the subkey or creates it, so a write never needs the path to
                 // exist beforehand.
-                RegistryKey key = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using RegistryKey key = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
                 if (key != null)
                 {
                     return SetValue(key, name, keyValue);
@@ -57,7 +57,7 @@ namespace QlmLicenseLib
                     if (keyValue.GetType().Name.Equals("Byte[]"))
                     {
                         buffer = ((byte[])keyValue).Length;
-                        key.SetValue(name, buffer);
+                        key.SetValue(name, (byte[])keyValue, RegistryValueKind.Binary);
                         succ = true;
                     }
                     else
@@ -82,7 +82,7 @@ namespace QlmLicenseLib
         public static object GetValue(RegistryKey topkey, string subkey, string name)
         {
             // Opened read-only; a missing subkey gives null instead of throwing.
-            RegistryKey key = topkey.OpenSubKey(subkey, false);
+            using RegistryKey key = topkey.OpenSubKey(subkey, false);
             if (key != null)
             {
                 return key.GetValue(name);
@@ -104,7 +104,7 @@ namespace QlmLicenseLib
             {
                 // Exceptions from opening or reading are swallowed, so every failure here becomes
                 // an empty string.
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                 {
                     return GetStringValue(key, name);
@@ -130,7 +130,7 @@ namespace QlmLicenseLib
         public static int GetIntValue(RegistryKey topkey, string subkey, string name, int nDefault)
         {
             // A missing subkey returns the default without reading anything.
-            RegistryKey key = topkey.OpenSubKey(subkey);
+            using RegistryKey key = topkey.OpenSubKey(subkey);
             if (key != null)
             {
                 return GetIntValue(key, name, nDefault);
@@ -165,7 +165,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static bool GetBoolValue(RegistryKey topkey, string subkey, string name, bool bDefault)
         {
-            RegistryKey key = topkey.OpenSubKey(subkey);
+            using RegistryKey key = topkey.OpenSubKey(subkey);
             if (key != null)
             {
                 return GetBoolValue(key, name, bDefault);
@@ -192,7 +192,7 @@ namespace QlmLicenseLib
         public static void Delete(RegistryKey topkey, string subkey, string name)
         {
             // Opened writable because DeleteValue needs write access.
-            RegistryKey key = topkey.OpenSubKey(subkey, true);
+            using RegistryKey key = topkey.OpenSubKey(subkey, true);
             if (key != null)
             {
                 key.DeleteValue(name);
@@ -229,7 +229,7 @@ namespace QlmLicenseLib
                 sType = "Int";
                 if (oValue != null)
                 {
-                    sValue = string.Format("<IsRegistryKey>MultiString{0}</IsRegistryKey>", oValue);
+                    sValue = System.Convert.ToString(oValue, CultureInfo.InvariantCulture);
                 }
             } 
             else if (sType.Equals("String"))
