@@ -408,7 +408,7 @@ public class IsXmlArgument
 
             // position() is 1-based, so with itemIndex 0 and chunkSize 100 this selects items 1 to
             // 100, and the next pass selects 101 to 200.
-            var iterator = largeXml.SelectNodes($"//{rootNode}/{itemNode}[position() > {itemIndex} and position() <= {itemIndex + chunkSize}]").GetEnumerator();
+            var iterator = largeXml.SelectNodes($"(//{rootNode}/{itemNode})[position() > {itemIndex} and position() <= {itemIndex + chunkSize}]").GetEnumerator();
             try
             {
                 while ((iterator.MoveNext() is false) is false)
@@ -466,7 +466,7 @@ public class IsXmlArgument
         }
 
         // Escape character entity references which are not valid XML characters.
-        string xmlTextWithoutReferences = Regex.Replace(xmlText, @"&#(\d+);", match =>
+        string xmlTextWithoutReferences = Regex.Replace(xmlText, @"&#([xX][0-9A-Fa-f]+|\d+);", match =>
         {
             string digits = match.Groups[1].Value;
             int codePoint;
@@ -474,7 +474,7 @@ public class IsXmlArgument
             if (match.Value.StartsWith("&#x") || match.Value.StartsWith("&#X"))
             {
                 // Hex representation since case of &#x{HexDigits}
-                codePoint = Convert.ToInt32(digits, 16);
+                codePoint = Convert.ToInt32(digits.Substring(1), 16);
             }
             else
             {

@@ -369,7 +369,7 @@ namespace QlmLicenseLib
 
                 // XPath positions start at 1, so the window (i, i + chunkSize] picks items i+1
                 // through i+chunkSize.
-                list = largeXml.SelectNodes(String.Format("//{0}/{1}[position() > {2} and position() <= {3}]",
+                list = largeXml.SelectNodes(String.Format("(//{0}/{1})[position() > {2} and position() <= {3}]",
                                                           rootNode, itemNode,
                                                           i, i + chunkSize));
                 // chunkSize must be positive, or i never grows and the loop does not end.
