@@ -257,7 +257,7 @@ namespace QlmLicenseLib
 
             // The raw result goes straight to the parser without the "ERROR" prefix check used
             // elsewhere. A plain-text error does not start with "<", so it yields a default
-            // AnalyticsInfo.
+            // AnalyticsInfo with that text as its general error.
             return DeserializeAnalyticsInfo(result);
         }
 
@@ -299,7 +299,7 @@ namespace QlmLicenseLib
             try
             {
                 // A non-empty result that does not start with "<" after trimming is not parsed.
-                // The caller then gets a default AnalyticsInfo with no general error set.
+                // The caller then gets a default AnalyticsInfo with the result text as its general error.
                 if (result.Trim().StartsWith("<"))
                 {
                     XmlDocument document = new XmlDocument();
@@ -373,6 +373,10 @@ namespace QlmLicenseLib
                     {
                         analyticsInfo.m_generalError = error.InnerText;
                     }
+                }
+                else
+                {
+                    analyticsInfo.m_generalError = result;
                 }
             }
             catch (Exception e)

@@ -152,7 +152,7 @@ namespace QlmLicenseLib
         /// <summary>
         /// This never throws. Null or empty input and XML errors are all reported through
         /// ErrorMessage, and a response that does not start with '&lt;' yields an info object with
-        /// default values and no error.
+        /// default values and that text as its error.
         /// </summary>
         private static QlmAspService.AnalyticsInfo ParseAnalyticsInfo(string xmlResponse)
         {
@@ -240,6 +240,10 @@ namespace QlmLicenseLib
                     {
                         info.ErrorMessage = errorNode.InnerText;
                     }
+                }
+                else
+                {
+                    info.ErrorMessage = xmlResponse;
                 }
             }
             catch (Exception ex)
