@@ -163,8 +163,8 @@ namespace QlmLicenseLib
             if (CanConvert(dr, CustomerFieldNames.CustomerID))
                 this.customerID = StringHelper.AvoidNull(dr[CustomerFieldNames.CustomerID]);
 
-            if (CanConvert(dr, CustomerFieldNames.CreatedByAffiliate))
-                this.createdByAffiliate = StringHelper.AvoidNull(dr[CustomerFieldNames.CreatedByAffiliate]);
+            if (CanConvert(dr, CustomerFieldNames.IpAddress))
+                this.ipAddress = StringHelper.AvoidNull(dr[CustomerFieldNames.IpAddress]);
 
             if (CanConvert(dr, CustomerFieldNames.OrganizationID))
             {
