@@ -107,6 +107,10 @@ namespace QlmLicenseLib
 
 					if (noFullSign)
 					{
+						stream.Seek(FullSign.Length - EvalSign.Length, System.IO.SeekOrigin.Current);
+						stream.Read(sign, 0, EvalSign.Length);
+						stream.Seek(-EvalSign.Length, System.IO.SeekOrigin.Current);
+
 						if (!ArraysMatch(sign, EvalSign))
 						{
 							// If neither signature sits at the expected place, the file is scanned
@@ -201,7 +205,7 @@ namespace QlmLicenseLib
 				
 				try
 				{		
-					fileStream = System.IO.File.Open(filename, FileMode.Open);
+					fileStream = System.IO.File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 					
 					fileData = new byte[fileStream.Length];
 					// The read length is cast to Int32, so this is meant for files under 2 GB.
