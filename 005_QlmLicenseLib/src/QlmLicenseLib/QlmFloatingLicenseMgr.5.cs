@@ -81,6 +81,7 @@ namespace QlmLicenseLib
 						XmlAttribute xmlAttribute2 = SingletonHolder289.CreateAttribute(xmlDB, computerNode);
 						SingletonHolder077.SetValue(xmlAttribute2, node);
 						SingletonHolder285.Append(SingletonHolder075.GetAttributes(xmlElement), xmlAttribute2);
+						documentElement.AppendChild(xmlElement);
 					}
 					SingletonHolder049.Save(xmlDB, this.dbPath);
 				}
@@ -158,6 +159,7 @@ namespace QlmLicenseLib
 							XmlAttribute xmlAttribute2 = SingletonHolder289.CreateAttribute(xmlDB, record.Owner);
 							SingletonHolder077.SetValue(xmlAttribute2, record.Stamp);
 							SingletonHolder285.Append(SingletonHolder075.GetAttributes(xmlElement), xmlAttribute2);
+							documentElement.AppendChild(xmlElement);
 						}
 					}
 					SingletonHolder049.Save(xmlDB, this.dbPath);

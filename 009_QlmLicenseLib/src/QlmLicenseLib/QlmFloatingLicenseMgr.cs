@@ -1251,6 +1251,7 @@ namespace QlmLicenseLib
                         XmlAttribute xa = doc.CreateAttribute(attrName);
                         xa.Value = attrValue;
                         newNode.Attributes.Append(xa);
+                        pn.AppendChild(newNode);
                     }
 
                     //save the document
@@ -1326,6 +1327,7 @@ namespace QlmLicenseLib
                             XmlAttribute xa = doc.CreateAttribute(setting2.Second);
                             xa.Value = setting2.Third;
                             newNode.Attributes.Append(xa);
+                            pn.AppendChild(newNode);
                         }
                     }
 
