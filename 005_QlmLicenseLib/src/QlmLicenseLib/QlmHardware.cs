@@ -1078,7 +1078,7 @@ public class QlmHardware : IQlmHardware
 
                 if (Utils.IsNullOrEmpty(operatingSystem) && !runtime)
                 {
-                    var key = Microsoft.Win32.Registry.LocalMachine
+                    using var key = Microsoft.Win32.Registry.LocalMachine
                         .OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion");
 
                     operatingSystem = (string)key.GetValue("productName");
