@@ -356,19 +356,21 @@ namespace QlmLicenseLib
                 s.Verb = StringResourceLookup.GetString(39538);
             }
 
-            var p = new Process();
-            p.StartInfo = s;
-            p.Start();
-
-            // Without waiting, -1 is returned, so the caller cannot tell it apart from the initial
-            // result value.
-            if (!bWait)
+            using (var p = new Process())
             {
-                return -1;
-            }
+                p.StartInfo = s;
+                p.Start();
 
-            p.WaitForExit();
-            return p.ExitCode;
+                // Without waiting, -1 is returned, so the caller cannot tell it apart from the initial
+                // result value.
+                if (!bWait)
+                {
+                    return -1;
+                }
+
+                p.WaitForExit();
+                return p.ExitCode;
+            }
         }
 
         private void FetchLicenseContent(string webServiceUrl, string activationKey, string computerID,
