@@ -107,9 +107,9 @@ public partial class QlmLicense : IQlmLicense, IDisposable
 
                 try
                 {
-                    // The async SOAP call is blocked on with GetAwaiter().GetResult(), so this
-                    // method stays synchronous for callers.
-                    QlmAspService.AddUserEx3Response responseWithResult = webService.AddUserEx3Async(QlmWebServiceUtils.soapExtension, qlmInfo, updateIfExists, createUserAccount).GetAwaiter().GetResult();
+                    // The async SOAP call is blocked on with Result, so this method stays
+                    // synchronous for callers and failures arrive as an AggregateException.
+                    QlmAspService.AddUserEx3Response responseWithResult = webService.AddUserEx3Async(QlmWebServiceUtils.soapExtension, qlmInfo, updateIfExists, createUserAccount).Result;
                     response = responseWithResult.response;
                 }
                 catch (AggregateException aggEx)
@@ -454,7 +454,7 @@ public partial class QlmLicense : IQlmLicense, IDisposable
                                                         customerInfo.AddToMailingList,
                                                         customerInfo.AffiliateID,
                                                         customerInfo.PrivacyConsent,
-                                                        QlmService.EnumHelper.ConvertToQlmService(customerInfo.CustomerType)).GetAwaiter().GetResult().response;
+                                                        QlmService.EnumHelper.ConvertToQlmService(customerInfo.CustomerType)).Result.response;
                 }
                 catch (AggregateException aggEx)
                 {
