@@ -186,9 +186,9 @@ namespace QlmLicenseLib
                 else
                 {
                     QlmLicenseLib.QlmWebService.QlmService svc = ServiceClientFactory.sax(this, webServiceUrl, ServiceConfigProvider.sav(this), enableSoapExtension);
-                    // On the SOAP path the method returns the untouched success value, false, even
-                    // when the call succeeds; only the response text tells the caller more.
+                    // On the SOAP path, as over HTTP, any non-empty reply counts as success.
                     response = ResponseMessageParser.sez(svc.TestUrl());
+                    success = !String.IsNullOrEmpty(response);
                 }
             }
             catch (WebException ex)
