@@ -412,7 +412,7 @@ namespace QlmLicenseLib
 
                     if (m_UseSessionInfoFile)
                     {
-                        string fileToSend = Path.Combine(dataSetFile, "TEMP_DATASET.tdg");
+                        string fileToSend = Path.Combine(Path.GetTempPath(), "TEMP_DATASET.tdg");
 
                         bool m_ZipBeforeSending = m_Extension.Equals(".xml") || m_Extension.Equals(".qlu");
                         if (m_ZipBeforeSending)
