@@ -299,7 +299,7 @@ namespace QlmLicenseLib
             {
                 // Element paths are resolved from the parsed result node downward, so the first
                 // segment must match the ServerInfo element name exactly.
-                var dt1 = ElementPathFinder.FindElement(xmlNode!, new string[] { "ServerInfo", "DateLastProductUpdate" });
+                var dt1 = ElementPathFinder.FindElement(xmlNode!, new string[] { "ServerInfo", "ProductVersion" });
 
                 if (dt1 != null)
                     productVersion = ElementTextReader.ReadText(dt1);
