@@ -218,11 +218,14 @@ namespace QlmLicenseLib
             XElement element = root.FindDescendantWithOrWithoutNamespacePrefix(elementName, char.ToLower(elementName[0]) + elementName.Substring(1));
             if (element != null)
             {
-                // Descendants("string") matches only elements named "string" in no namespace. It
+                // Elements whose local name is "string" match in any namespace. It
                 // also collects nested ones at any depth, in document order.
-                foreach (XElement child in element.Descendants("string"))
+                foreach (XElement child in element.Descendants())
                 {
-                    collection.Add(child.Value);
+                    if (child.Name.LocalName == "string")
+                    {
+                        collection.Add(child.Value);
+                    }
                 }
             }
             XElement resultElement = root.FindDescendantWithOrWithoutNamespacePrefix("ErrMsg", "errMsg");
