@@ -1035,6 +1035,11 @@ namespace QlmLicenseLib
 			 */
 			bAdjusted = Encoding.UTF8.GetBytes(
 				xml);
+			// Short input is padded with zeros so the checks below can read four bytes.
+			if (bAdjusted.Length < 4)
+			{
+				Array.Resize(ref bAdjusted, 4);
+			}
 			encoding = Encoding.Default;
 			// Checked first, so this prefix wins over the other marks.
 			if (bAdjusted[0] == 43 && bAdjusted[1] == 47 && bAdjusted[2] == 118)
