@@ -102,7 +102,7 @@ namespace QlmLicenseLib
 				while (enumerator.MoveNext())
 				{
 					ResultData current = enumerator.Current;
-					AddItem(current.Item, current.ItemType);
+					AddItem(current.ItemValue, current.ItemType);
 				}
 			}
 		}
@@ -139,7 +139,7 @@ namespace QlmLicenseLib
 				_RD = new ResultData(item, itemType);
 				if (parent != null)
 				{
-					parent.Children.Add(_RD);
+					parent.Details.Add(_RD);
 				}
 				else
 				{
