@@ -191,7 +191,6 @@ namespace ZallaTra
                     {
                         string value = reader[srcField].ToString().Replace("'", "''");
                         string targetSql = String.Format(ResourceStrings.GetString(54810), tgtTable, tgtField, value, srcField, value);
-                        count = 0;
 
                         using (DbCommand targetCommand = connection2.CreateCommand())
                         {
@@ -489,6 +488,7 @@ namespace ZallaTra
 
                 command.CommandText = spSql;
                 reader = command.ExecuteReader();
+                reader.Close();
                 GrantPermission(connection, spName, spRole, ref errorMessage);
             }
             catch (Exception ex)
