@@ -56,13 +56,13 @@ namespace ZallaTra
             engine = ByteConverter.Normalize(engine);
 
             // The match is case-sensitive, and "Sql" is checked first, so any value containing it
-            // selects the Sql engine even if it also contains "OleDB". Any value containing
-            // neither selects OleDb.
+            // selects the Sql engine even if it also contains "OleDB". A value containing "Odbc"
+            // but not "Sql" selects Odbc. Any other value selects OleDb.
             if (engine.IndexOf("Sql") != -1)
             { dbEngine = DbEngine.Sql; }
             else
             {
-                if (engine.IndexOf("OleDB") != -1)
+                if (engine.IndexOf("Odbc") != -1)
                 { dbEngine = DbEngine.Odbc; }
                 else
                 { dbEngine = DbEngine.OleDb; }
