@@ -177,6 +177,10 @@ internal static class DerInteger
             Array.Copy(value, 0, array, 1, value.Length);
             value = array;
         }
+        else
+        {
+            value = (byte[])value.Clone();
+        }
 
         Array.Reverse(value);
         return new System.Numerics.BigInteger(value);
