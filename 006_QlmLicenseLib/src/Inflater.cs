@@ -353,8 +353,13 @@ internal sealed class Inflater
 
 		internal void ReadStoredBytes(byte[] target, int offset, int count)
 		{
-			int read = stream.Read(target, offset, count);
-			Position += read << 3;
+			int read;
+			while (count > 0 && (read = stream.Read(target, offset, count)) > 0)
+			{
+				Position += read << 3;
+				offset += read;
+				count -= read;
+			}
 		}
 	}
 
@@ -389,7 +394,7 @@ internal sealed class Inflater
 			TotalWritten += count;
 			if (count >= WindowSize)
 			{
-				Array.Copy(source, offset, data, 0, WindowSize);
+				Array.Copy(source, offset + count - WindowSize, data, 0, WindowSize);
 				position = 0;
 				return;
 			}
