@@ -336,6 +336,8 @@ namespace IsUtils
 			errorMessage = string.Empty;
 
 			StringBuilder sbLog = new StringBuilder();
+			MailMessage m = null;
+			List<ImageData> MailImages = null;
 
 			try
 			{
@@ -346,8 +348,9 @@ namespace IsUtils
 				IsApp.WriteInformation(message, 105, THIS);
 
 				// Setup mail component
+				_mc?.Dispose();
 				_mc = new SmtpClient();
-				MailMessage m = new MailMessage();
+				m = new MailMessage();
 
 				// Set server name and port
 				_mc.Host = _smtpServer;
@@ -413,7 +416,6 @@ namespace IsUtils
 
 				// Set Body
 				m.Body = "";
-				List<ImageData> MailImages = null;
 
 				// logging
 				sbLog.AppendFormat("Setting email body - HtmlFormat: {0}", htmlBody);
@@ -424,7 +426,7 @@ namespace IsUtils
 					// Set a HTML body
 					MailImages = new List<ImageData>();
 					// Fills MailImages with temporary files written from the body's data URIs;
-					// they are deleted after a successful send.
+					// they are deleted after the send.
 					ProcessMessage(m, body, MailImages, sbLog);
 				}
 				else
@@ -514,6 +516,24 @@ namespace IsUtils
 				// the log message and the application log.
 				sbLog.Append(string.Format("Stack Trace: {0}", ex.StackTrace)); sbLog.AppendLine();
 				IsApp.WriteException(ex, sbLog.ToString(), 115, THIS);
+
+				// Release the file streams held by the message and remove the temporary images.
+				m?.Dispose();
+				if (MailImages != null)
+				{
+					foreach (ImageData imageData in MailImages)
+					{
+						try
+						{
+							imageData.Resource?.Dispose();
+							File.Delete(imageData.imageFile);
+						}
+						catch (Exception deleteEx)
+						{
+							IsApp.WriteException(deleteEx, string.Format("Error deleting temporary email attachment image {0}.", imageData.imageFile), 95, THIS);
+						}
+					}
+				}
 			}
 			finally
 			{
