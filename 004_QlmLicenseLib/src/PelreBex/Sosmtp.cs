@@ -257,11 +257,12 @@ namespace PelreBex
 
         /// <summary>
         /// Older sender built on System.Net.Mail; it embeds images through temp files and cleans
-        /// them up only on the success path.
+        /// them up after sending or on failure.
         /// </summary>
         public bool SendMail_Old(string from, string fromDisplayName, string to, string cc, string bcc, string subject, string body, bool htmlBody, List<string> attachments, out string errorMessage, out string logMessage)
         {
-            MailMessage msg;
+            MailMessage msg = null;
+            List<ImageData> imagesData = null;
             bool result = false;
             logMessage = string.Empty;
             errorMessage = string.Empty;
@@ -276,6 +277,7 @@ namespace PelreBex
                 IsApp.WriteInformation(sLog, 105, moduleName);
              
                 NetworkCredential login = new NetworkCredential(logonUser, logonPassword);
+                smtp?.Dispose();
                 smtp = new SmtpClient();
                 smtp.UseDefaultCredentials = false;
                 smtp.Host = smtpServer;
@@ -323,7 +325,7 @@ namespace PelreBex
                 msg.Subject = subject;
                 msg.Body = "";
 
-                List<ImageData> imagesData=null;
+                imagesData=null;
                
                 sbLog.AppendFormat($@"PrepareMessage HTMLBody:{htmlBody}");
                 sbLog.AppendLine();
@@ -403,6 +405,23 @@ namespace PelreBex
             }
             catch (Exception e)
             {
+                msg?.Dispose();
+                if (imagesData != null)
+                {
+                    foreach (ImageData imgD in imagesData)
+                    {
+                        try
+                        {
+                            imgD.lr?.Dispose();
+                            if (imgD.imageFile != null)
+                                File.Delete(imgD.imageFile);
+                        }
+                        catch (Exception ex)
+                        {
+                            IsApp.WriteException(ex, string.Format(@"Error al borrar el fichero:{0}", imgD.imageFile), 95, moduleName);
+                        }
+                    }
+                }
                 sbLog.Append(string.Format(@"Ex_SendMail : {0}", e.Message));
                 sbLog.AppendLine();
                 sbLog.Append(string.Format(@"INNER_SendMail : {0}", e.InnerException));
@@ -422,8 +441,7 @@ namespace PelreBex
         }
 
         /// <summary>
-        /// Any failure building the view is only written to sbLog, so the message may go out with
-        /// an empty body.
+        /// Any failure building the view is written to sbLog and then rethrown to the caller.
         /// </summary>
         public void ProcessMessage(MailMessage mailMessage, string body, List<ImageData> imagesData,StringBuilder sbLog)
         {
@@ -448,6 +466,7 @@ namespace PelreBex
             catch (Exception e)
             {
                 sbLog.AppendFormat($@"Exception ProcessMessage:{e.Message}");
+                throw;
             }
         }
 
@@ -569,9 +588,9 @@ namespace PelreBex
                         ImageData id = new ImageData();
                         imagesData.Add(id);
 
-                        // Example: a random name such as "abc.xyz" with image 2 and source text
-                        // "foo" becomes "abc.xyz2.pngfoo" in the temp folder.
-                        string fileName = Path.GetRandomFileName() + iPicImage.ToString() + ".png" + imageSrc;
+                        // Example: a random name such as "abc.xyz" with image 2 becomes
+                        // "abc.xyz2.png" in the temp folder.
+                        string fileName = Path.GetRandomFileName() + iPicImage.ToString() + ".png";
                         id.imageFile = Path.Combine(Path.GetTempPath(), fileName);
 
                         using (FileStream fs = new FileStream(id.imageFile, FileMode.Create))

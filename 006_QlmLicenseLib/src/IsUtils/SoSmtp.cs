@@ -576,6 +576,7 @@ namespace IsUtils
 			catch (Exception ex)
 			{
 				sbLog.AppendFormat("Error creating alternate view. Exception: {0}\n", ex.Message);
+				throw;
 			}
 
 		}
