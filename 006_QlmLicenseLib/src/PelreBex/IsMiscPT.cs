@@ -220,16 +220,16 @@ public partial class IsMiscPT
 	}
 
 	/// <summary>
-	/// Windows NT 6.2 is the version shared by Windows 8 and Server 2012; the IsOS result is
-	/// ignored, so only the version number decides.
+	/// Windows NT 6.2 is the version shared by Windows 8 and Server 2012; the IsOS server check
+	/// tells the two apart.
 	/// </summary>
 	public static bool IsWindows2012()
 	{
 		try
 		{
 			System.OperatingSystem osVersion = System.Environment.OSVersion;
-			IsOS(29);
-			if (osVersion.Version.Major == 6 && osVersion.Version.Minor == 2)
+			bool isServer = IsOS(OsAnyServer);
+			if (isServer && osVersion.Version.Major == 6 && osVersion.Version.Minor == 2)
 			{
 				return true;
 			}
@@ -423,8 +423,8 @@ public partial class IsMiscPT
 	}
 
 	/// <summary>
-	/// A new setting gets its text as InnerXml, so markup in the value is parsed; an existing one
-	/// gets InnerText, so it is escaped. Null settingValue throws.
+	/// Both a new and an existing setting get the text as InnerText, so it is escaped. Null
+	/// settingValue throws.
 	/// </summary>
 	public static void SaveUserSettingDefault(System.Configuration.ClientSettingsSection clientSection, string settingName, object settingValue)
 	{
@@ -447,7 +447,7 @@ public partial class IsMiscPT
 			setting.Value = new System.Configuration.SettingValueElement();
 			System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
 			setting.Value.ValueXml = doc.CreateElement("value");
-			setting.Value.ValueXml.InnerXml = settingValue.ToString();
+			setting.Value.ValueXml.InnerText = settingValue.ToString();
 		}
 		else
 		{
