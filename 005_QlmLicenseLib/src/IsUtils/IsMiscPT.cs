@@ -155,6 +155,7 @@ namespace IsUtils
 
                 // Any failure while adding is swallowed, so callers get no sign that the entry was
                 // not added.
+                config.ConnectionStrings.ConnectionStrings.Remove(name);
                 config.ConnectionStrings.ConnectionStrings.Add(settings);
             }
             catch
@@ -177,10 +178,10 @@ namespace IsUtils
                 var doc = new XmlDocument();
 
                 doc.Load(configFile);
-                // Only applicationSettings elements whose name attribute equals a dictionary key
-                // are changed, and only their first setting/value child. One matching key is
+                // Only setting elements under applicationSettings whose name attribute equals a
+                // dictionary key are changed, and only their first value child. One matching key is
                 // enough per element.
-                foreach (XmlNode node in doc.SelectNodes("//applicationSettings"))
+                foreach (XmlNode node in doc.SelectNodes("//applicationSettings//setting"))
                 {
                     // Node attributes
                     string nameAttr = node.GetAttributeValue("name", string.Empty);
@@ -189,7 +190,7 @@ namespace IsUtils
                     {
                         if (nameAttr == item.Key)
                         {
-                            node.SelectSingleNode("setting/value").InnerText = item.Value;
+                            node.SelectSingleNode("value").InnerText = item.Value;
                             break;
                         }
                     }
@@ -219,7 +220,7 @@ namespace IsUtils
                 XmlNode node;
 
                 doc.Load(configFile);
-                nodes = doc.SelectNodes("//appSettings");
+                nodes = doc.SelectNodes("//appSettings/add");
 
                 foreach (var val in properties)
                 {
@@ -266,9 +267,9 @@ namespace IsUtils
             try
             {
                 var os = System.Environment.OSVersion;
-                IsOS(OS_ANYSERVER);
-                // This returns true only for OS version 6.2. Any exception leaves it false.
-                if ((os.Version.Major == 6) && (os.Version.Minor == 2))
+                // This returns true only for a server OS with version 6.2 or 6.3. Any exception
+                // leaves it false.
+                if (IsOS(OS_ANYSERVER) && (os.Version.Major == 6) && (os.Version.Minor == 2 || os.Version.Minor == 3))
                     ret = true;
             }
             catch
@@ -289,15 +290,17 @@ namespace IsUtils
 
             // Both spellings of the WOW6432Node path are tried in turn.
             string subkey = @"SOFTWARE\WOW6432Node\" + key;
-            if (Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subkey, false) != null)
+            using (var regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subkey, false))
             {
-                return true;
+                if (regKey != null)
+                    return true;
             }
 
             subkey = @"SOFTWARE\Wow6432Node\" + key;
-            if (Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subkey, false) != null)
+            using (var regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subkey, false))
             {
-                return true;
+                if (regKey != null)
+                    return true;
             }
 
             return false;
@@ -830,12 +833,12 @@ namespace IsUtils
                 // Any format other than "xml" or "json" returns the error text as it is.
                 if (format == "xml")
                 {
-                    ret = string.Format("<{0}_Response><error>{1}</error></{0}_Response>", tag, error);
+                    ret = string.Format("<{0}_Response><error>{1}</error></{0}_Response>", tag, System.Security.SecurityElement.Escape(error));
                 }
                 else if (format == "json")
                 {
                     // Doubled braces produce literal braces in the JSON text.
-                    ret = string.Format("{{ \"{0}_Response\": {{ \"error\": \"{1}\" }}}}", tag, error);
+                    ret = string.Format("{{ \"{0}_Response\": {{ \"error\": \"{1}\" }}}}", tag, HttpUtility.JavaScriptStringEncode(error));
                 }
             }
             catch 
@@ -854,9 +857,9 @@ namespace IsUtils
             var words = (ips.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries));
             foreach (var ip in words)
             {
-                // Entries containing '-' go to IpIsInRange; every other entry must equal userIP as
+                // Entries containing '/' go to IpIsInRange; every other entry must equal userIP as
                 // text, ignoring case.
-                if ((ip.Contains("-") && IpIsInRange(ip, userIP)) ||
+                if ((ip.Contains("/") && IpIsInRange(ip, userIP)) ||
                     (string.Compare(ip, userIP, true) == 0))
                 {
                     return true;
@@ -925,8 +928,8 @@ namespace IsUtils
         /// </summary>
         public static bool IsEmailAddress(string email)
         {
-            // IsMatch is not anchored, so it is true when any part of the text fits the pattern.
-            return (!string.IsNullOrEmpty(email) && Regex.IsMatch(email, EMAIL_REGEX));
+            // The match is anchored, so it is true only when the whole text fits the pattern.
+            return (!string.IsNullOrEmpty(email) && Regex.IsMatch(email, "\\A(?:" + EMAIL_REGEX + ")\\z"));
         }
 
         public static NameValueCollection ConvertQueryStringToNvc(string query)

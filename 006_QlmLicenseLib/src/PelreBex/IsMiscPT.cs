@@ -123,14 +123,15 @@ public partial class IsMiscPT
 	}
 
 	/// <summary>
-	/// A failed Add, such as a duplicate name, is swallowed, so callers cannot tell whether the
-	/// entry was written.
+	/// An entry with the same name is replaced. A failed Add is swallowed, so callers cannot tell
+	/// whether the entry was written.
 	/// </summary>
 	public static void AddConnectionString(System.Configuration.Configuration config, string name, string connectionString, string providerName)
 	{
 		try
 		{
 			System.Configuration.ConnectionStringSettings connString = new System.Configuration.ConnectionStringSettings(name, connectionString, providerName);
+			config.ConnectionStrings.ConnectionStrings.Remove(name);
 			config.ConnectionStrings.ConnectionStrings.Add(connString);
 		}
 		catch
@@ -220,8 +221,8 @@ public partial class IsMiscPT
 	}
 
 	/// <summary>
-	/// Windows NT 6.2 is the version shared by Windows 8 and Server 2012; the IsOS server check
-	/// tells the two apart.
+	/// Windows NT 6.2 is the version shared by Windows 8 and Server 2012, 6.3 that of Windows 8.1
+	/// and Server 2012 R2; the IsOS server check tells them apart.
 	/// </summary>
 	public static bool IsWindows2012()
 	{
@@ -229,7 +230,7 @@ public partial class IsMiscPT
 		{
 			System.OperatingSystem osVersion = System.Environment.OSVersion;
 			bool isServer = IsOS(OsAnyServer);
-			if (isServer && osVersion.Version.Major == 6 && osVersion.Version.Minor == 2)
+			if (isServer && osVersion.Version.Major == 6 && (osVersion.Version.Minor == 2 || osVersion.Version.Minor == 3))
 			{
 				return true;
 			}
@@ -314,9 +315,8 @@ public partial class IsMiscPT
 			System.Configuration.Configuration config = System.Configuration.ConfigurationManager.OpenMappedExeConfiguration(fileMap, System.Configuration.ConfigurationUserLevel.None);
 			if (clearConnectionStrings)
 			{
-				// Clearing is done before adding, so names added below cannot collide with old
-				// entries; without clearing, a name already present is silently skipped by
-				// AddConnectionString.
+				// Clearing is done before adding, so no old entries remain; without clearing, a
+				// name already present is replaced by AddConnectionString.
 				config.ConnectionStrings.ConnectionStrings.Clear();
 			}
 			if (dbType == DbType.MsAccess)
@@ -655,8 +655,8 @@ public partial class IsMiscPT
 	}
 
 	/// <summary>
-	/// Tag and error go in as they are, with no XML or JSON escaping; formats other than xml or
-	/// json return the bare error.
+	/// The error is escaped for XML or JSON; formats other than xml or json return the bare
+	/// error.
 	/// </summary>
 	public static string BuildErrorResponse(string tag, string error, string format)
 	{
@@ -665,11 +665,11 @@ public partial class IsMiscPT
 		{
 			if (format == "xml")
 			{
-				resp = $"<{tag}>{error}</{tag}>";
+				resp = $"<{tag}>{System.Security.SecurityElement.Escape(error)}</{tag}>";
 			}
 			else if (format == "json")
 			{
-				resp = $"{{\"{tag}\": \"{error}\"}}";
+				resp = $"{{\"{tag}\": \"{System.Web.HttpUtility.JavaScriptStringEncode(error)}\"}}";
 			}
 		}
 		catch
@@ -737,7 +737,7 @@ public partial class IsMiscPT
 		{
 			return false;
 		}
-		return System.Text.RegularExpressions.Regex.IsMatch(email, EmailPattern);
+		return System.Text.RegularExpressions.Regex.IsMatch(email, "\\A(?:" + EmailPattern + ")\\z");
 	}
 
 	public static System.Collections.Specialized.NameValueCollection ConvertQueryStringToNvc(string query)
