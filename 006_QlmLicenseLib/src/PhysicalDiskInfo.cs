@@ -20,9 +20,11 @@ internal class PhysicalDiskInfo
         if (!OperatingSystem.IsWindows()) return null;
 
         List<PhysicalDiskInfo> retList = new List<PhysicalDiskInfo>();
-        ManagementObjectSearcher theSearcher = new ManagementObjectSearcher("SELECT InterfaceType, Model, DeviceID FROM Win32_DiskDrive");
+        using ManagementObjectSearcher theSearcher = new ManagementObjectSearcher("SELECT InterfaceType, Model, DeviceID FROM Win32_DiskDrive");
+        using ManagementObjectCollection driveCol = theSearcher.Get();
 
-        foreach (ManagementObject currentObj in theSearcher.Get())
+        foreach (ManagementObject currentObj in driveCol)
+        using (currentObj)
         {
             PhysicalDiskInfo theItem = new PhysicalDiskInfo();
             theItem.InterfaceType = currentObj["InterfaceType"].ToString();
@@ -32,12 +34,13 @@ internal class PhysicalDiskInfo
             retList.Add(theItem);
         }
 
-        theSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_PhysicalMedia");
-        ManagementObjectCollection diskCol = theSearcher.Get();
+        using ManagementObjectSearcher mediaSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_PhysicalMedia");
+        using ManagementObjectCollection diskCol = mediaSearcher.Get();
 
         foreach (PhysicalDiskInfo item in retList)
         {
             foreach (ManagementObject theDisk in diskCol)
+            using (theDisk)
             {
                 String currentTag = theDisk["Tag"].ToString();
                 if (currentTag == item.DeviceId)
