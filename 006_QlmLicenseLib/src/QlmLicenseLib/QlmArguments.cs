@@ -4,6 +4,7 @@ using System.Text;
 using System.Web;
 using System.IO;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace QlmLicenseLib
@@ -59,7 +60,7 @@ namespace QlmLicenseLib
             if (typeof(T).IsEnum)
                 return (T)Enum.Parse(typeof(T), arg.Value, true);
 
-            return (T)Convert.ChangeType(arg.Value, typeof(T));
+            return (T)Convert.ChangeType(arg.Value, typeof(T), CultureInfo.InvariantCulture);
         }
 
         public void DeserializeQueryString(string urlArgs)
