@@ -61,8 +61,8 @@ namespace QlmLicenseLib
         {
           if (!this.MatchesSignature(signatureBuffer, md))
           {
-            // When the expected trailer is missing, the whole file is scanned backwards for either
-            // signature.
+            // When the expected trailer is missing, the file before the current position is scanned
+            // backwards for either signature.
             if (!this.FindSignature(signatureBuffer, out eval))
             {
               throw new IndexOutOfRangeException("No valid signature was found.");
@@ -178,13 +178,13 @@ namespace QlmLicenseLib
     {
       eval = false;
       bool result = false;
-      long length = me.Length;
-      me.Seek(0L, SeekOrigin.End);
-      // Offsets are tried from the end towards the start, so the signature closest to the end is
-      // found first.
-      for (int i = 0; i < me.Length - mc.Length; i++)
+      long length = me.Position;
+      me.Seek(length, SeekOrigin.Begin);
+      // Offsets are tried from the current position towards the start, so the signature closest to
+      // that position is found first.
+      for (int i = 0; i < length - mc.Length; i++)
       {
-        me.Seek(-i, SeekOrigin.End);
+        me.Seek(length - i, SeekOrigin.Begin);
         me.Seek(-mc.Length, SeekOrigin.Current);
         me.Read(data, 0, mc.Length);
         me.Seek(-mc.Length, SeekOrigin.Current);
