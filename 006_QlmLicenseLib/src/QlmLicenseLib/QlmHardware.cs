@@ -1213,7 +1213,7 @@ namespace QlmLicenseLib
 
           if (string.IsNullOrEmpty(operatingSystem) && !isWindows64)
           {
-            RegistryKey regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion");
+            using RegistryKey regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion");
             operatingSystem = (string)regKey.GetValue("productName");
           }
         }
@@ -2284,17 +2284,17 @@ namespace QlmLicenseLib
         {
           WebClient client = new WebClient();
           // The IP address and key are placed straight into the query string. The response is
-          // expected to be JSON with a "success" flag and a "country_code" field.
+          // expected to be JSON with an optional "success" flag and a "country_code" field.
           string url = $"{serviceUrl}/{ipAddress}?access_key={apiKey}";
           json = GetResponce(url);
 
           if (!string.IsNullOrEmpty(json))
           {
             JsonNode data = JsonNode.Parse(json);
-            // The country code is returned only when "success" is present and true. A missing
-            // field, a parse error or a failed request gives an empty string, while json still
-            // holds whatever text was received.
-            var success = data != null && (bool)data["success"];
+            // The country code is returned unless "success" is present and false. A missing
+            // country code, a parse error or a failed request gives an empty string, while json
+            // still holds whatever text was received.
+            var success = data != null && (data["success"] == null || (bool)data["success"]);
 
             if (success)
             {
