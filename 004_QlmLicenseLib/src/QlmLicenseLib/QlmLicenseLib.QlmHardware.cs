@@ -268,7 +268,8 @@ public class QlmHardware : IQlmHardware
 		{
 			return string.Empty;
 		}
-		WindowsPrincipal windowsPrincipal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
+		using WindowsIdentity windowsIdentity = WindowsIdentity.GetCurrent();
+		WindowsPrincipal windowsPrincipal = new WindowsPrincipal(windowsIdentity);
 		if (windowsPrincipal != null)
 		{
 			result = windowsPrincipal.Identity.Name;
@@ -878,7 +879,8 @@ public class QlmHardware : IQlmHardware
 				}
 				if (string.IsNullOrEmpty(text) && !flag)
 				{
-					text = (string)Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion").GetValue("productName");
+					using RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion");
+					text = (string)registryKey.GetValue("productName");
 				}
 			}
 			catch

@@ -346,7 +346,8 @@ namespace QlmLicenseLib
 				return string.Empty;
 			}
 
-			WindowsPrincipal principal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
+			using WindowsIdentity identity = WindowsIdentity.GetCurrent();
+			WindowsPrincipal principal = new WindowsPrincipal(identity);
 
 			if (principal != null)
 			{
