@@ -524,7 +524,7 @@ namespace QlmLicenseLib
 
  
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.LIC_STUDIO_UNKNOWN_SERVER_ERROR, webEx, webServiceUrl);
 			}
@@ -579,7 +579,7 @@ namespace QlmLicenseLib
 					response = qlmService.SetFloatingLicenseLocationAsync(QlmWebServiceUtils.soapExtension, activationKeyEnc, location).Result.result;
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.LIC_STUDIO_UNKNOWN_SERVER_ERROR, webEx, webServiceUrl);
 			}
@@ -805,7 +805,7 @@ namespace QlmLicenseLib
                     response = qlmService.UploadServerPropertiesAsync(QlmWebServiceUtils.soapExtension, propertiesXmlEnc).Result.result;
                 }
             }
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.LIC_STUDIO_UNKNOWN_SERVER_ERROR, webEx, webServiceUrl);
 			}
@@ -854,7 +854,7 @@ namespace QlmLicenseLib
 
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.LIC_STUDIO_UNKNOWN_SERVER_ERROR, webEx, webServiceUrl);
 			}
@@ -901,7 +901,7 @@ namespace QlmLicenseLib
 				}
 					
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.LIC_STUDIO_UNKNOWN_SERVER_ERROR, webEx, webServiceUrl);
 			}

@@ -110,6 +110,20 @@ namespace Qlm.Tests.Part006
             Assert.Contains(url, response);
         }
 
+        // The floating licence's location asked over SOAP from a server out of reach: the failed call left the library
+        // wrapped in an AggregateException; now no location is given and the message holds the failed call.
+        [Fact]
+        public void FloatingLicenseLocationFromAnUnreachableServerOverSoapIsEmpty()
+        {
+            const string url = "http://127.0.0.1:9/qlmservice.asmx";
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+
+            Assert.False(license.GetFloatingLicenseLocation(url, "3144-F6C3-CB1B-B692", out string location, out string message));
+            Assert.Equal(string.Empty, location);
+            Assert.Contains(url, message);
+        }
+
         // The organizations uploaded over SOAP to a server out of reach: the failed call left the library wrapped in an
         // AggregateException; now the upload fails with the failed call in its output.
         [Fact]
