@@ -153,6 +153,10 @@ namespace QlmLicenseLib
                     // write result is reported for both.
                     ret = userLevelResult = machineLevelResult = IsCommonStore.WriteData(_appName, _fileName, data, out errorMessage);
                 }
+                else if (storeKeysTo == EStoreKeysTo.ERegistry)
+                {
+                    ret = false;
+                }
             } while (false);
 
             return ret;
@@ -899,16 +903,16 @@ namespace QlmLicenseLib
         {
 
             StringBuilder buff = new StringBuilder(128);
-            // This is built by string concatenation rather than through XmlDocument. Only invalid
-            // characters are removed, not markup characters.
+            // This is built by string concatenation rather than through XmlDocument. Invalid
+            // characters are removed and markup characters are escaped.
             buff.Append("<?xml version='1.0' encoding='UTF-8'?>");
             buff.Append("<ZenvoTor><result>");
-            string result = RemoveInvalidXmlCharacters(message);
+            string result = System.Security.SecurityElement.Escape(RemoveInvalidXmlCharacters(message));
 
             buff.AppendLine(result);
             if (ex != null)
             {
-                string strException = RemoveInvalidXmlCharacters(ex.Message);
+                string strException = System.Security.SecurityElement.Escape(RemoveInvalidXmlCharacters(ex.Message));
                 buff.Append(strException);
             }
             buff.Append("</result></ZenvoTor>");
