@@ -669,7 +669,7 @@ namespace QlmLicenseLib
                     strResults = _qlmService.LogInAsync(user, encPassword).Result;
                 }
             }
-            catch (WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is WebException ex)
             {
                 // A connection failure is turned into an error response, so ParseResults reports
                 // it through errorMessage.
@@ -704,7 +704,7 @@ namespace QlmLicenseLib
                     strResults = _qlmService.MobileAppLoginAsync(user, encPassword, deviceId, deviceName, forceLogin).Result;
                 }
             }
-            catch (WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is WebException ex)
             {
                 strResults = ConstructErrorResponse(Resources.ag, ex, webServiceUrl);
             }
@@ -748,7 +748,7 @@ namespace QlmLicenseLib
                     strResults = _qlmService.MobileAppVerifySessionExAsync(user, encPassword, deviceId, deviceName).Result;
                 }
             }
-            catch (WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is WebException ex)
             {
                 strResults = ConstructErrorResponse(Resources.ag, ex, webServiceUrl);
             }
@@ -817,7 +817,7 @@ namespace QlmLicenseLib
                     strResults = _qlmService.MobileAppLogoutAsync(encUser, deviceId, sessionToken).Result;
                 }
             }
-            catch (WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is WebException ex)
             {
                 strResults = ConstructErrorResponse(Resources.ag, ex, webServiceUrl);
             }

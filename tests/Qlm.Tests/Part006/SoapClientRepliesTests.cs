@@ -136,5 +136,18 @@ namespace Qlm.Tests.Part006
             Assert.False(license.UploadOrganizations(url, "<Organizations/>", DateTime.UtcNow, out string output));
             Assert.Contains(url, output);
         }
+
+        // Signing in over SOAP to a server out of reach: the failed call left Login wrapped in an AggregateException;
+        // now the sign-in fails with the failed call in its message.
+        [Fact]
+        public void LoginToAnUnreachableServerOverSoapFails()
+        {
+            const string url = "http://127.0.0.1:9/qlmservice.asmx";
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+
+            Assert.False(license.Login(url, "nobody", "wrong", out string message));
+            Assert.Contains(url, message);
+        }
     }
 }
