@@ -915,7 +915,7 @@ namespace QlmLicenseLib
                 else
                     {
                     QlmService ws = CreateConfiguredService(webServiceUrl, GUID, enableSoapExtension);
-                    var task = ws.GetOrganizationsAsync(new QlmAspService.GetOrganizationsRequest(QlmWebServiceUtils.soapExtension, eFilter, dataSet));
+                    var task = ws.GetOrganizationsAsync(new QlmAspService.GetOrganizationsRequest(QlmWebServiceUtils.soapExtension, eFilter, eDataSet));
                     var result = task.Result;
                     response = result.result;
                     eDataSet = result.eDataSet;
