@@ -186,7 +186,7 @@ namespace QlmLicenseLib
             {
                 // Only the first child node is used, so any content after it inside dataSet is
                 // dropped.
-                dataSet = node.FirstNode.ToString();
+                dataSet = node.FirstNode?.ToString() ?? string.Empty;
                 // When the first node is text, ToString escapes it again. Decoding restores the
                 // markup: for example, the text "<a/>" serializes as "&lt;a/&gt;" and decodes back
                 // to "<a/>".
