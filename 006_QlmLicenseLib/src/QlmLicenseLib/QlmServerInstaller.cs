@@ -250,6 +250,9 @@ namespace QlmLicenseLib
                             // Runs whether or not the call succeeded. After a failure the pointer
                             // is still zero from its default.
                             NativeCrypt.LocalFree(l_cipherBlob.DataPointer);
+                            Marshal.Copy(new byte[l_plainTextBlob.DataSize], 0, l_plainTextBlob.DataPointer, l_plainTextBlob.DataSize);
+                            Marshal.FreeHGlobal(l_plainTextBlob.DataPointer);
+                            Marshal.FreeHGlobal(l_entropyBlob.DataPointer);
                     }
 
                     // Base64 makes the binary cipher safe to keep as text, for example as a
@@ -352,6 +355,8 @@ namespace QlmLicenseLib
                             // Frees the buffer that CryptUnprotectData allocated. If the call
                             // failed, the pointer is still zero from its default.
                             NativeCrypt.LocalFree(l_plainTextBlob.DataPointer);
+                            Marshal.FreeHGlobal(l_cipherTextBlob.DataPointer);
+                            Marshal.FreeHGlobal(l_entropyBlob.DataPointer);
                     }
 
                     if (l_clearTextBytes != null)
