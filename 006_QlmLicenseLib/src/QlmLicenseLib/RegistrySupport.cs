@@ -37,7 +37,7 @@ internal static class NativeRegistry
 
     /// <summary>
     /// Both strings are marshalled as ANSI, so cbData must be a byte count of the ANSI form; the
-    /// caller passes the character count, which leaves out the terminating null.
+    /// caller passes that byte count including the terminating null.
     /// </summary>
     [DllImport("advapi32.dll", SetLastError = true)]
     static extern int RegSetValueEx(
@@ -147,8 +147,8 @@ internal static class NativeRegistry
                 return result;
             }
 
-                // valueData must not be null; its Length is read before the call.
-                var rs = RegSetValueEx(hKresult, valueName, 0, RegistryValueKind.String, valueData, valueData.Length);
+                // valueData must not be null.
+                var rs = RegSetValueEx(hKresult, valueName, 0, RegistryValueKind.String, valueData, AnsiByteCount(valueData));
                 result= rs == 0;
 
         }
@@ -167,6 +167,24 @@ internal static class NativeRegistry
     /// Returns the raw Win32 status code, where 0 means deleted; the key must have no subkeys for
     /// the call to succeed.
     /// </summary>
+    private static int AnsiByteCount(string s)
+    {
+        IntPtr p = Marshal.StringToHGlobalAnsi(s);
+        try
+        {
+            int n = 0;
+            while (Marshal.ReadByte(p, n) != 0)
+            {
+                n++;
+            }
+            return n + 1;
+        }
+        finally
+        {
+            Marshal.FreeHGlobal(p);
+        }
+    }
+
     public static long DeleteKey(UIntPtr hKey, string regPath, RegSAM regsam)
     {
         uint Reserved = 0;
@@ -177,7 +195,7 @@ internal static class NativeRegistry
 
     /// <summary>
     /// Two-call pattern: the first query returns only the size, the second fills a buffer of
-    /// exactly that size.
+    /// that size plus one terminating byte.
     /// </summary>
     [SupportedOSPlatform("windows")]
     private static object ReadRegValue(UIntPtr hKey, string valueName)
@@ -196,7 +214,8 @@ internal static class NativeRegistry
                 return null;
             }
             // Allocate buffer and retrieve value
-            retBuff = Marshal.AllocHGlobal(valueSize);
+            retBuff = Marshal.AllocHGlobal(valueSize + 1);
+            Marshal.WriteByte(retBuff, valueSize, 0);
             result = RegQueryValueEx(hKey, valueName, 0, ref lpType, retBuff, ref valueSize);
 
             if (result != 0)
