@@ -86,7 +86,8 @@ namespace QlmServerInstaller
 
                 // A nonzero exit also covers runs without elevation, since enabling a feature
                 // needs admin rights.
-                if (exitCode2 != 0)
+                // 3010 is ERROR_SUCCESS_REBOOT_REQUIRED: the feature was enabled but a restart is pending.
+                if (exitCode2 != 0 && exitCode2 != 3010)
                 {
 
                     result.ErrorMessage = $"Installation command failed (DISM Enable-Feature). Exit code: {exitCode2}";
@@ -97,6 +98,7 @@ namespace QlmServerInstaller
                 var (exitCode3, stdOut3, stdErr3) = RunProcessCaptureOutput("dism.exe", checkCmd);
                 result.StdOut += Environment.NewLine + stdOut3;
                 result.StdErr += Environment.NewLine + stdErr3;
+                result.ExitCode = exitCode3;
 
                 if (exitCode3 == 0)
                 {
