@@ -105,7 +105,7 @@ class RsaSigner : IDisposable
         paramXmlStream.Flush();
         paramXmlStream.Position = 0;
 
-        doc.Load(paramXmlStream);
+        doc.Load(new StreamReader(paramXmlStream, Encoding.UTF8));
 
         SignedXml signedXml = this.CreateSignedXml(doc);
         XmlElement xmlDigitalSignature = signedXml.GetXml();

@@ -133,7 +133,7 @@ class RsaXmlSigner : IDisposable
         System.IO.MemoryStream ms = new System.IO.MemoryStream(System.Text.UTF8Encoding.UTF8.GetBytes(sigDoc));
         ms.Flush();
         ms.Position = 0;
-        doc.Load(ms);
+        doc.Load(new System.IO.StreamReader(ms, System.Text.Encoding.UTF8));
 
         // Files will be signed and digitized with the private key.
         XmlElement signature = SignDoc(doc).GetXml();

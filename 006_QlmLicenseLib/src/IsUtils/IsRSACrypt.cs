@@ -227,7 +227,7 @@ namespace IsUtils {
 			MemoryStream strm = new MemoryStream(Encoding.UTF8.GetBytes(xmlFragment));
 			strm.Flush();
 			strm.Position = 0;
-			xmlDocument.Load(strm);
+			xmlDocument.Load(new StreamReader(strm, Encoding.UTF8));
 			XmlElement xmlSignature = GetSignedXml(xmlDocument, signatureAlgorithm).GetXml();
 			xmlDocument.DocumentElement.AppendChild(xmlDocument.ImportNode(xmlSignature, true));
 			MemoryStream ms = new MemoryStream();
