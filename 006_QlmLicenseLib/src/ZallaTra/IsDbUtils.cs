@@ -131,6 +131,7 @@ namespace ZallaTra
 
                 if (reader.HasRows)
                 {
+                    int i = 0;
                     while (reader.Read())
                     {
                         object srcValue = reader[srcField];
@@ -141,7 +142,6 @@ namespace ZallaTra
                             tgtField,
                             srcField);
 
-                        int i = 0;
                         using (DbCommand updaterCommand = ZallaTraFactory.CreateCommand(connection2))
                         {
                             try
@@ -354,7 +354,8 @@ namespace ZallaTra
                 {
                     command.CommandText = spSql;
                     reader = ZallaTraFactory.ExecuteReader(command);
-                    GrantPermission(connection, spName, spRole, ref errorMessage);
+                    reader.Close();
+                    bSuccess = GrantPermission(connection, spName, spRole, ref errorMessage) || !IsWindows();
                 }
             }
             catch (Exception e)
@@ -622,7 +623,7 @@ namespace ZallaTra
                 // not correct format
             }
 
-            newDate = newDate.Replace('-', '/');
+            newDate = newDate.Replace('/', '-');
             try
             {
                 DateTime testDate = DateTime.ParseExact(newDate, reqFormat, System.Globalization.CultureInfo.InvariantCulture);
