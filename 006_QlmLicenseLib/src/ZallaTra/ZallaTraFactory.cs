@@ -375,7 +375,12 @@ namespace ZallaTra
                     pos = type.IndexOf("text");
                     if (pos != -1)
                     {
-                        ret = type.Replace("text", "nvarchar");
+                        if (type.IndexOf("longtext") != -1)
+                            ret = type.Replace("longtext", "nvarchar(MAX)");
+                        else if (type.IndexOf("(") == -1)
+                            ret = type.Replace("text", "nvarchar(255)");
+                        else
+                            ret = type.Replace("text", "nvarchar");
                     }
                     else
                     {
