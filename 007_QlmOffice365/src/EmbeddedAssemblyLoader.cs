@@ -64,6 +64,7 @@ internal class EmbeddedAssemblyLoader
    {
       byte[] buffer;
       string path;
+      Stream manifestResourceStream = null;
       // The lock serializes the stream seeks and the per-entry cache, so two threads asking for
       // one name never load it twice.
       System.Threading.Monitor.Enter(syncRoot);
@@ -71,7 +72,7 @@ internal class EmbeddedAssemblyLoader
       {
          // When this resource is absent the method returns null, so the runtime goes on with its
          // own probing.
-         Stream manifestResourceStream = typeof(EmbeddedAssemblyLoader).Assembly.GetManifestResourceStream(decoder(119));
+         manifestResourceStream = typeof(EmbeddedAssemblyLoader).Assembly.GetManifestResourceStream(decoder(119));
          // The index is read only on the first resolve that finds the stream, and is cached in
          // entries after that.
          if (manifestResourceStream != null && entries == null)
@@ -117,6 +118,7 @@ internal class EmbeddedAssemblyLoader
       finally
       {
          System.Threading.Monitor.Exit(syncRoot);
+         manifestResourceStream?.Dispose();
       }
    }
 
