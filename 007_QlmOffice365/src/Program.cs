@@ -78,9 +78,11 @@ static class Program
                 Application.Run(new QlmOffice365.MainFrm());
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            // Do nothing
+            // Report the error and return a failure code
+            Environment.ExitCode = 1;
+            MessageBox.Show(ex.Message, "QLM", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 
