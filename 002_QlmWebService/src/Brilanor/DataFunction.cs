@@ -245,9 +245,11 @@ namespace Brilanor
                     retValue = await response.Content.ReadAsStringAsync();
                 }
             }
-            catch(Exception)
+            catch(Exception ex)
             {
                 retValue = "";
+                _sbError.AppendFormat("Error: {0}", ExceptionFormatter.GetExceptionText(ex));
+                _sbError.AppendLine();
             }
             return retValue;
 

@@ -116,6 +116,11 @@ namespace Brilanor
                 // their defaults.
                 result.responseText = responseResult;
 
+                if (string.IsNullOrEmpty(responseResult))
+                {
+                    result.error = "Failed to get order details";
+                }
+
                 this.sbLog.AppendFormat("ProcessResponseAsync_7: {0}", result.responseText);
                 this.sbLog.AppendLine();
 
@@ -266,6 +271,8 @@ namespace Brilanor
             catch (Exception ex)
             {
                 result = "";
+                this.sbError.AppendFormat("PostHttpClientWithHeaderAsync: Exception: {0}", ex.Message);
+                this.sbError.AppendLine();
             }
 
             return result;
