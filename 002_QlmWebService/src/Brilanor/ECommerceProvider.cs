@@ -912,9 +912,9 @@ namespace Brilanor
         {
             get
             {
-                // With a context, every read replaces any value set earlier with the one from the
-                // request. A missing or non-numeric value gives 0.
-                if (m_context != null)
+                // With a context and no plan set, the value comes from the request. A missing or
+                // non-numeric value gives 0.
+                if (m_context != null && maintenancePlan == 0)
                 {
                     string strMaint = string.Empty;
                     try
@@ -954,9 +954,9 @@ namespace Brilanor
         {
             get
             {
-                // With a context, every read takes the form value first and then the query string,
-                // overwriting any value set earlier. A missing value yields an empty string.
-                if (m_context != null)
+                // With a context and no value set, a read takes the form value first and then the
+                // query string. A missing value yields an empty string.
+                if (m_context != null && string.IsNullOrEmpty(affiliateID))
                 {
                     //Not used in the URL, rather as a POST VARIABLE
                     affiliateID = RequestForm(m_context.Request, QlmStrings.affiliateIDStringDone);
@@ -978,9 +978,9 @@ namespace Brilanor
         {
             get
             {
-                // Same lookup order as AffiliateID: form first, then query string, overwriting any
-                // set value on every read.
-                if (m_context != null)
+                // Same lookup order as AffiliateID: form first, then query string, when no value is
+                // set.
+                if (m_context != null && string.IsNullOrEmpty(expiryDate))
                 {
                     //Not used in the URL, rather as a POST VARIABLE
                     expiryDate = RequestForm(m_context.Request, QlmStrings.expiryDateStringDone);

@@ -1010,7 +1010,7 @@ namespace Brilanor
         {
             get
             {
-                if (this.m_context != null)
+                if (this.m_context != null && this.maintenancePlan == (int)EMaintenancePlan.None)
                 {
                     string strRes = string.Empty;
                     try
@@ -1068,7 +1068,7 @@ namespace Brilanor
         {
             get 
             {
-                if (this.m_context != null)
+                if (this.m_context != null && string.IsNullOrEmpty(this.affiliateID))
                 {
                     this.affiliateID = this.RequestForm(this.m_context.Request, "is_affiliateid");
 
@@ -1096,7 +1096,7 @@ namespace Brilanor
         {
             get
             {
-                if (this.m_context != null)
+                if (this.m_context != null && string.IsNullOrEmpty(this.expiryDate))
                 {
                     this.expiryDate = this.RequestForm(this.m_context.Request, "is_expdate");
 
@@ -1408,7 +1408,7 @@ namespace Brilanor
 
         protected string GetInnerXml(XmlNode node, string tag)
         {
-            return node.SelectSingleNode(tag).InnerText;
+            return node.SelectSingleNode(tag)?.InnerText ?? string.Empty;
         }
 
         protected string AddToNvc(NameValueCollection nvc, XmlNode node, string tag)
