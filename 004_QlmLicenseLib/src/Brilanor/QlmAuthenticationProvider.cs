@@ -496,7 +496,7 @@ namespace Brilanor
                 quantity = RawQuantity;
                 if (quantity == -1)
                 {
-                    quantity = 1;
+                    return 1;
                 }
                 return quantity;
             }
@@ -565,9 +565,8 @@ namespace Brilanor
 
                 if (!string.IsNullOrEmpty(strDataValues))
                 {
-                    // Dropping empty entries shifts the pairing. For example, "a==1" splits into
-                    // ["a","1"].
-                    string[] arrayValues = strDataValues.Split(new[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                    // Empty values keep their place, so "a==b=1" gives a→"" and b→1.
+                    string[] arrayValues = strDataValues.Split(new[] { '=' }, StringSplitOptions.None);
                     var index = 0;
                     while (index < arrayValues.Length)
                     {

@@ -437,10 +437,10 @@ namespace Brilanor
             {
                 // -1 means no quantity was supplied; it is reported as 1. The raw value keeps -1
                 // so callers can tell a missing quantity from an explicit one.
-                quantity = RawQuantity;
-                if (quantity == -1)
-                    quantity = 1;
-                return quantity;
+                int q = RawQuantity;
+                if (q == -1)
+                    q = 1;
+                return q;
             }
         }
 
@@ -494,10 +494,10 @@ namespace Brilanor
                 if (!string.IsNullOrEmpty(tagValues))
                 {
                     char[] sep = { '=' };
-                    // RemoveEmptyEntries moves later pairs out of step when a value is empty, and
-                    // an odd count makes tv[i + 1] throw on the last name.
-                    string[] tv = tagValues.Split(sep, StringSplitOptions.RemoveEmptyEntries);
-                    for (int i = 0; i < tv.Length; i += 2)
+                    // Empty values keep their place so later pairs stay in step, and a trailing
+                    // name without a value is skipped.
+                    string[] tv = tagValues.Split(sep, StringSplitOptions.None);
+                    for (int i = 0; i + 1 < tv.Length; i += 2)
                     {
                         if (string.Compare(tv[i], keyName, true) == 0)
                             return tv[i + 1];
