@@ -778,7 +778,8 @@ namespace Brilanor
 
                     if (strName.CompareTo(fieldName) == 0)
                     {
-                        strValue = words[1];
+                        XmlNode valueNode = optionNode.SelectSingleNode("value");
+                        strValue = words.Length > 1 ? words[1] : (valueNode != null ? valueNode.InnerText : string.Empty);
                         break;
                     }
                 }
