@@ -959,7 +959,7 @@ namespace Brilanor
                 quantity = RawQuantity;
                 if (quantity == -1)
                 {
-                    quantity = 1;
+                    return 1;
                 }
                 return quantity;
             }

@@ -288,14 +288,13 @@ namespace QlmService2 {
         }
 
         /// <summary>
-        /// Maps the -1 "not read" marker to 1. This writes 1 back into the field, so after a
-        /// Quantity read, RawQuantity also returns 1 instead of -1.
+        /// Maps the -1 "not read" marker to 1 without storing it, so RawQuantity still reports -1.
         /// </summary>
         public override int Quantity {
             get {
                 quantity = RawQuantity;
                 if (quantity == -1) {
-                    quantity = 1;
+                    return 1;
                 }
 
                 return quantity;

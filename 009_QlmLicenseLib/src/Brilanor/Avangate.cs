@@ -702,7 +702,7 @@ namespace Brilanor
                 // counts as a single unit.
                 quantity = RawQuantity;
                 if (quantity == -1)
-                    quantity = 1;
+                    return 1;
                 return quantity;
             }
         }

@@ -594,7 +594,7 @@ namespace Brilanor
             {
                 quantity = RawQuantity;
                 if (quantity == -1)
-                    quantity = 1; // default
+                    return 1; // default
 
                 return quantity;
             }

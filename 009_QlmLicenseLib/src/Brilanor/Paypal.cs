@@ -347,7 +347,7 @@ namespace Brilanor
                 quantity = RawQuantity;
                 if (quantity == -1)
                 {
-                    quantity = 1;
+                    return 1;
                 }
                 return quantity;
             }

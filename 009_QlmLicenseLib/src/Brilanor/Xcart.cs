@@ -263,14 +263,14 @@ namespace Brilanor {
         }
 
         /// <summary>
-        /// Quantity treats -1 as "not given" and returns 1 in that case. It also stores the result,
-        /// so after the first read a later RawQuantity returns 1 rather than -1.
+        /// Quantity treats -1 as "not given" and returns 1 in that case without storing it, so a
+        /// later RawQuantity still returns -1.
         /// </summary>
         public override int Quantity {
             get {
                 quantity = RawQuantity;
                 if (quantity == -1)
-                    quantity = 1;
+                    return 1;
                 return quantity;
             }
         }

@@ -152,6 +152,11 @@ namespace Brilanor {
                         // lookups then depend on GetDictValue and AddToNvc accepting null.
                         try {
                             customer = (Dictionary<string, object>)data["customer"];
+                        }
+                        catch {
+                            //Do nothing
+                        }
+                        try {
                             address = (Dictionary<string, object>)data["address"];
                         }
                         catch {
@@ -424,10 +429,10 @@ namespace Brilanor {
         #region Quantity
         public override int Quantity {
             get {
-                quantity = RawQuantity;
-                if (quantity == -1)
-                    quantity = 1;
-                return quantity;
+                int nQuantity = RawQuantity;
+                if (nQuantity == -1)
+                    nQuantity = 1;
+                return nQuantity;
             }
         }
         #endregion Quantity
