@@ -342,7 +342,7 @@ namespace QlmService2 {
 
                     try {
                         if (maintStr == null || maintStr == string.Empty) {
-                            maintStr = RequestQueryString(m_context.Request, "maint_plan");
+                            maintStr = RequestForm(m_context.Request, "maint_plan");
                         }
                         maint_plan = Convert.ToInt32(maintStr);
                     } catch (Exception) {

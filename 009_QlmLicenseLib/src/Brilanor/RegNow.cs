@@ -349,7 +349,7 @@ namespace Brilanor
                     try
                     {
                         if (sis_maintenance_plan == null || sis_maintenance_plan == String.Empty)
-                            sis_maintenance_plan = RequestQueryString(m_context.Request, "yearly_maintenance_plan");
+                            sis_maintenance_plan = RequestForm(m_context.Request, "yearly_maintenance_plan");
 
                         retVal = Convert.ToInt32(sis_maintenance_plan);
                     }
