@@ -288,6 +288,7 @@ namespace Brilanor
                 // Produces the acknowledgement text for the log only; it reflects m_strKeys as
                 // they stand now, before any license keys for these actions are written.
                 sb.AppendFormat("<outbound result=\"{0}\"/>", this.GetOutboundMessageResponse());
+                errorMessage = sbError.ToString();
             }
             catch (Exception ex)
             {

@@ -335,7 +335,7 @@ namespace Brilanor
                 if (rnode != null)
                 {
                     // The sObject element is cast without a null check; a Notification lacking
-                    // sObject throws, and the empty catch below swallows it, returning no actions.
+                    // sObject throws, and the catch below records it, returning no actions.
                     System.Xml.XmlElement el = (System.Xml.XmlElement)rnode["sObject"];
                     System.Xml.XmlNode orderNode = el.SelectSingleNode("sf:OrderNumber", xmlnsManager2);
                     if (orderNode != null)
@@ -374,14 +374,18 @@ namespace Brilanor
                 // is still empty at this point unless keys were written earlier on this instance.
                 sbLog.AppendFormat("Response to SF: {0}", GetOutboundMessageResponse());
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                sbLog.AppendFormat("Exception: {0}", ex.Message);
+                sbLog.AppendLine();
+                sbError.AppendFormat("Exception: {0}\n", ex.Message);
             }
             finally
             {
-                // The log is returned even when parsing fails, since the catch block records
-                // nothing itself.
+                // The log is returned even when parsing fails, along with anything the catch
+                // block recorded.
                 logMessage = sbLog.ToString();
+                errorMessage = sbError.ToString();
             }
             return actions;
         }
@@ -447,12 +451,17 @@ namespace Brilanor
             // FirstChild is taken as the order element; a leading XML declaration or comment would
             // become the root instead and the lookups below would find nothing.
             var root = xmlDoc.FirstChild;
+            string email = this.customerEmail;
             if (createCustomerAction != null)
             {
                 string s = AddToNvc(createCustomerAction.nvc, root, "CustomerName");
                 sbLog.AppendFormat("Parsed customer name: {0}", s);
                 s = AddToNvc(createCustomerAction.nvc, root, "CustomerEmail");
                 sbLog.AppendFormat("Parsed customer email: {0}", s);
+                if (!string.IsNullOrEmpty(s))
+                {
+                    email = s;
+                }
             }
             var nodes = root.SelectNodes("OrderItems/OrderItem");
             foreach (System.Xml.XmlNode n in nodes)
@@ -477,9 +486,9 @@ namespace Brilanor
                 action.nvc.Add("quantity", ((int)quantity).ToString());
                 action.nvc.Add("orderNumber", orderid);
                 action.sendMail = true;
-                // This uses the customerEmail field, not the email just parsed into the customer
-                // action, so it is empty unless set elsewhere beforehand.
-                action.nvc.Add("is_email", this.customerEmail);
+                // This uses the email just parsed into the customer action, or the customerEmail
+                // field when none was parsed.
+                action.nvc.Add("is_email", email);
             }
         }
 
@@ -751,9 +760,9 @@ namespace Brilanor
                     // tagValues is split on "=" only, and entries are taken as name, value pairs,
                     // for example "a=1=b=2" gives a→1 and b→2. Names compare case-insensitively.
                     // Empty pieces are removed, which shifts the pairing, and a trailing name with
-                    // no value throws.
+                    // no value is ignored.
                     string[] tagValueParts = tagValues.Split(split, StringSplitOptions.RemoveEmptyEntries);
-                    for (int i = 0; i < tagValueParts.Length; i += 2)
+                    for (int i = 0; i + 1 < tagValueParts.Length; i += 2)
                     {
                         if (string.Compare(tagValueParts[i], varname, true) == 0)
                         {
