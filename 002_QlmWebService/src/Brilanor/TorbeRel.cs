@@ -35,6 +35,7 @@ namespace Brilanor
         public TorbeRel(QlmContext qlmContext, HttpContext m_context)
             : base(qlmContext, m_context)
         {
+            Name = "TorbeRel";
             Init();
         }
 
@@ -179,7 +180,8 @@ namespace Brilanor
 
             string host = getQlmLicenseServerUrl();
             bool netCoreVersion = true;
-            getRequestUrl(out netCoreVersion);
+            if (m_context is not null)
+                getRequestUrl(out netCoreVersion);
             string frontOfficeUrl = getFrontOfficeApp();
 
             foreach (LicenseInfoDs.qryLicenseInfoRow row in dt.Rows)

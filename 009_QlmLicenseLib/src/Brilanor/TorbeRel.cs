@@ -42,6 +42,7 @@ namespace Brilanor
         }
         public TorbeRel(QlmServerHelper.QlmContext qlmContext, HttpContext m_context) : base(qlmContext, m_context)
         {
+            Name = "TorbeRel";
             Init();
         }
         void Init()
@@ -168,7 +169,10 @@ namespace Brilanor
             bool isdotnet = true;
             // Only the out flag is used here. It selects extension-less endpoints for the .NET
             // Core site and ".aspx" endpoints for the classic one.
-            GetComparableHost(out isdotnet);
+            if (m_context != null)
+            {
+                GetComparableHost(out isdotnet);
+            }
             string portal = GetQlmPortalUrl();
 
             foreach (LicenseInfoDs.qryLicenseInfoRow row in dt.Rows)
@@ -554,8 +558,14 @@ namespace Brilanor
                     // The ampersand fix-up is applied in v1 and v2 but not in v3.
                     uri = FixQueryString(uri);
 
-                    // Get the requestBody
-                    string requestBody = ReadWebHookInput();
+                    // Get the requestBody. It is left empty for GET, HEAD and DELETE requests.
+                    string requestBody = string.Empty;
+                    if (!string.Equals(requestMethod, "GET", StringComparison.OrdinalIgnoreCase)
+                        && !string.Equals(requestMethod, "HEAD", StringComparison.OrdinalIgnoreCase)
+                        && !string.Equals(requestMethod, "DELETE", StringComparison.OrdinalIgnoreCase))
+                    {
+                        requestBody = ReadWebHookInput();
+                    }
 
                     // Formula: requestMethod + requestUri + requestBody
                     string toSign = ProviderSharedKey+ requestMethod +  uri + requestBody;
