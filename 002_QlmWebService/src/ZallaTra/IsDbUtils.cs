@@ -330,7 +330,8 @@ namespace ZallaTra
 
                 cmd.CommandText = spSql;
                 reader = ZallaTraFactory.ExecuteReader(cmd);
-                GrantPermission(connection, spName, spRole, ref errorMessage);
+                reader.Close();
+                result = GrantPermission(connection, spName, spRole, ref errorMessage) || !IsWindows();
             }
             catch (Exception ex)
             {

@@ -188,12 +188,12 @@ namespace Dal
 
                 if (dataReader1.HasRows)
                 {
+                    int n = 0;
                     while (dataReader1.Read())
                     {
                         object srcVal = dataReader1[srcField];
                         string strVal = srcVal.ToString();
                         string sql2 = "UPDATE {0} Set {1}={2} Where {3}={4}";
-                        int n = 0;
                         using (DbCommand cmd2 = ZallaTraFactory.CreateCommand(connection2))
                         {
                             try
@@ -482,8 +482,9 @@ namespace Dal
                 cmd.CommandText = sql;
 
                 dr = ZallaTraFactory.ExecuteReader(cmd);
+                dr.Close();
 
-                GrantPermission(connection, spName, spRole, ref errorMessage);
+                result = GrantPermission(connection, spName, spRole, ref errorMessage) || !OperatingSystem.IsWindows();
 
             }
             catch (Exception ex)
@@ -794,7 +795,7 @@ namespace Dal
 
             }
 
-            newDate = newDate.Replace('-', '/');
+            newDate = newDate.Replace('/', '-');
             try
             {
                 DateTime.ParseExact(newDate, dateFormat, CultureInfo.InvariantCulture);
