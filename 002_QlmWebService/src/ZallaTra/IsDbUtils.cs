@@ -260,7 +260,7 @@ namespace ZallaTra
             catch (Exception ex)
             {
                 errorMessage = $"Unable to check stored procedure {sp}:" + ex.Message;
-                result = true;
+                result = false;
             }
             finally
             {

@@ -128,6 +128,7 @@ public class IsDbUtils
             select = $"SELECT {srcField} FROM {srcTable}";
             cmd.CommandText = select;
             rdr = ZallaTraFactory.ExecuteReader(cmd);
+            cnt = 0;
             if (rdr.HasRows)
             {
                 while (rdr.Read())
@@ -135,7 +136,6 @@ public class IsDbUtils
                     val = rdr[srcField].ToString();
                     string safeVal = val.Replace("'", "''");
                     update = $" UPDATE {tgtTable} SET  {tgtField} = '{safeVal}' WHERE  {srcField} = '{safeVal}'";
-                    cnt = 0;
                     using (var cmd1 = ZallaTraFactory.CreateCommand(connection2))
                     {
                         try
@@ -249,7 +249,7 @@ public class IsDbUtils
         catch (Exception ex)
         {
             errorMessage = $"Error al eliminar el sp {sp} : {ex.Message}";
-            suc = true;
+            suc = false;
         }
         finally
         {
@@ -549,7 +549,7 @@ public class IsDbUtils
         bool suc = false;
         string orig = date;
         string.Format("{0}", date);
-        string format = "dd/mm/yyyy HH:mm:ss";
+        string format = "dd/MM/yyyy HH:mm:ss";
         try
         {
             _ = DateTime.ParseExact(date, format, CultureInfo.InvariantCulture);
