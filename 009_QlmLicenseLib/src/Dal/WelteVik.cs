@@ -110,7 +110,7 @@ namespace Dal
 
 				StatementEntry entry = new StatementEntry();
 				entry.FieldName = fld;
-				entry.Value = val.Replace("'", "''");
+				entry.Value = (val ?? string.Empty).Replace("'", "''");
 				entry.LogicalOperator = sqlOperator;
 				entry.ValueKind = sqlType;
                 entry.ComparisonOperator = comparisonOperator;
@@ -147,6 +147,10 @@ namespace Dal
                 if (entry.ValueKind == SqlType.SqlNVarChar && syntax == ZallaTraFactory.SqlSyntax.TSQL)
                 {
                     sb.Append("N'" + entry.Value + "'");
+                }
+                else if (entry.ValueKind == SqlType.SqlNull)
+                {
+                    sb.Append(entry.Value);
                 }
                 else
                 {
@@ -200,14 +204,15 @@ namespace Dal
                 StatementEntry entry = (StatementEntry)updates[i];
 
                 sb.Append(entry.FieldName);
+                sb.Append(entry.ComparisonOperator);
 
                 if (entry.ValueKind == SqlType.SqlNVarChar && syntax == ZallaTraFactory.SqlSyntax.TSQL)
                 {
-                    sb.Append("=N'" + entry.Value + "'");
+                    sb.Append("N'" + entry.Value + "'");
                 }
                 else
                 {
-                    sb.Append("='" + entry.Value + "'");
+                    sb.Append("'" + entry.Value + "'");
                 }
 
                 if (i != n - 1)
@@ -234,14 +239,15 @@ namespace Dal
                 StatementEntry entry = (StatementEntry)updates[i];
 
                 sb.Append(entry.FieldName);
+                sb.Append(entry.ComparisonOperator);
 
                 if (entry.ValueKind == SqlType.SqlNVarChar && syntax == ZallaTraFactory.SqlSyntax.TSQL)
                 {
-                    sb.Append("=N'" + entry.Value + "'");
+                    sb.Append("N'" + entry.Value + "'");
                 }
                 else
                 {
-                    sb.Append("='" + entry.Value + "'");
+                    sb.Append("'" + entry.Value + "'");
                 }
 
                 if (i != n - 1)
