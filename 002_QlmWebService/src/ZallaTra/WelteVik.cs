@@ -106,6 +106,7 @@ namespace ZallaTra
             }
             catch
             {
+                throw;
             }
         }
 

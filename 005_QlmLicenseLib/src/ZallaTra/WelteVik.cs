@@ -105,6 +105,7 @@ namespace ZallaTra
             }
             catch
             {
+                throw;
             }
         }
 
