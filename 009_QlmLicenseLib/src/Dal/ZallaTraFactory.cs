@@ -321,7 +321,7 @@ namespace Dal
             if (syntax == SqlSyntax.Sql)
             {
                 if (dataType.IndexOf("text") != -1)
-                    return dataType.Replace("text", "nvarchar");
+                    return dataType.IndexOf("(") != -1 ? dataType.Replace("text", "nvarchar") : dataType.Replace("text", "nvarchar(255)");
                 else if (dataType.IndexOf("memo") != -1)
                     return dataType.Replace("memo", "nvarchar(MAX)");
                 else if (dataType.IndexOf("number") != -1)
