@@ -672,13 +672,12 @@ namespace QlmCustomerSite
             string connStr = QlmWebService.Properties.Settings.Default.qlmConnectionString;
 
             // Fallback order: the qlmConnectionString setting, then the named
-            // "qlmConnectionString" entry in the config, then a local default when no entries
-            // exist. If entries exist but none has that name, the indexer returns null and this
-            // throws.
+            // "qlmConnectionString" entry in the config, then a local default when no entry
+            // with that name exists.
             if (connStr.Length == 0)
             {
                 ConnectionStringSettingsCollection settingsCollection = System.Configuration.ConfigurationManager.ConnectionStrings;
-                if (settingsCollection.Count == 0)
+                if (settingsCollection.Count == 0 || settingsCollection["qlmConnectionString"] == null)
                 {
                     // local db !
                     connStr = @"Provider=MSOLEDBSQL; Data Source=localhost; Initial Catalog=qlm_db; User Id=qlm_user; Password=YOUR_PASSWORD; TrustServerCertificate=true;";
