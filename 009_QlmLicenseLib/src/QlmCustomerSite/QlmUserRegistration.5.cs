@@ -123,7 +123,7 @@ namespace QlmCustomerSite
         {
             try
             {
-                WebClient client = new WebClient();
+                using (WebClient client = new WebClient())
                 // make the request
                 using (Stream stream = client.OpenRead(url))
                 using (StreamReader sr = new StreamReader(stream))
