@@ -416,12 +416,15 @@ namespace QlmCustomerSite
                         UTF8Encoding ConvFile = new UTF8Encoding();
                         byte[] buf = new byte[1000];
                         int nBytes = 0;
-                        // Decoding each 1000-byte block separately can split a multi-byte UTF-8
-                        // character across two reads and corrupt it. The string is also rebuilt on
-                        // each pass.
-                        while ((nBytes = fsTemplateFile.Read(buf, 0, 1000)) != 0)
+                        // The 1000-byte blocks are collected and decoded once, so a multi-byte UTF-8
+                        // character split across two reads stays intact.
+                        using (MemoryStream msTemplate = new MemoryStream())
                         {
-                            sMessageTemplate += Encoding.UTF8.GetString(buf, 0, nBytes);
+                            while ((nBytes = fsTemplateFile.Read(buf, 0, 1000)) != 0)
+                            {
+                                msTemplate.Write(buf, 0, nBytes);
+                            }
+                            sMessageTemplate = Encoding.UTF8.GetString(msTemplate.ToArray());
                         }
                     }
                 }
