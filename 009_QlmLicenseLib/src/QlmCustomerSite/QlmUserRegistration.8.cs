@@ -180,7 +180,7 @@ namespace QlmCustomerSite
         private void PostEmailLicense(ILicenseInfo license)
         {
             // Only one email job runs at a time. The call is skipped while avj is set.
-            if (!avj)
+            if (!avj && !backgroundWorker.IsBusy)
             {
                 // Handlers are removed before being added so that repeated calls never attach them
                 // twice.
@@ -209,6 +209,8 @@ namespace QlmCustomerSite
 
         private void BgWorker_RunWorkerCompletedEmailLicense(object sender, RunWorkerCompletedEventArgs e)
         {
+            avj = false;
+            if (e.Error != null || e.Cancelled) return;
             Tuple<bool, string> result = (Tuple<bool, string>)e.Result;
             bool statusOk = result.Item1;
             string responseMessage = result.Item2;
