@@ -450,13 +450,24 @@ namespace QlmLicenseLib
                 // gives 31 and "&#65;" gives 65.
                 var effectiveValue = match.Groups[1].Value;
                 int valueDecimal;
-                if (match.Value.Contains("x") || match.Value.Contains("X"))
+                try
                 {
-                    valueDecimal = Convert.ToInt32(effectiveValue, 16);
+                    if (match.Value.Contains("x") || match.Value.Contains("X"))
+                    {
+                        valueDecimal = Convert.ToInt32(effectiveValue, 16);
+                    }
+                    else
+                    {
+                        valueDecimal = Convert.ToInt32(effectiveValue, 10);
+                    }
                 }
-                else
+                catch (FormatException)
                 {
-                    valueDecimal = Convert.ToInt32(effectiveValue, 10);
+                    return match.Value;
+                }
+                catch (OverflowException)
+                {
+                    return match.Value;
                 }
 
                 var invalidCharacter = false;
