@@ -18,16 +18,15 @@ namespace QlmLicenseLib
                 resource = IsLangResource.GetResource(resource, encryptionKey);
             }
 
-            // OpenOrCreate keeps any existing stream content, which the append below relies on.
+            // OpenOrCreate keeps any existing stream content, so it is cleared below.
             Trinet.Core.IO.Ntfs.AlternateDataStreamInfo ads = Trinet.Core.IO.Ntfs.FileSystem.GetAlternateDataStream(
                 targetFile, streamName, FileMode.OpenOrCreate);
 
             using (FileStream fs = ads.OpenWrite())
             {
-                // Seeking to the end appends, so packing twice into the same stream leaves both
-                // payloads one after the other, and an unpack reads them back together as one
-                // block.
-                fs.Seek(0, SeekOrigin.End);
+                // Clearing the stream first means packing twice into the same stream leaves only
+                // the new payload, which an unpack reads back as one block.
+                fs.SetLength(0);
                 fs.Write(resource, 0, resource.Length);
             }
             return;

@@ -33,13 +33,13 @@ namespace QlmLicenseLib
                 dataBytes = IsLangResource.GetResource(dataBytes, encryptionKey);
             }
 
-            // OpenOrCreate keeps any data already in the named stream, so repeated calls add to it
-            // rather than replace it.
+            // OpenOrCreate keeps any data already in the named stream, so it is cleared below and
+            // repeated calls replace it rather than add to it.
             using (FileStream fs = QlmAlternateStreams.FileSystem.GetAlternateDataStream(targetFile, streamName, FileMode.OpenOrCreate).OpenWrite())
             {
-                // Writing starts at the current end of the stream, so a second package call leaves
-                // the earlier data in front of the new data.
-                fs.Seek(0, System.IO.SeekOrigin.End); //append to the end of the stream
+                // The stream is emptied before writing, so a second package call leaves only the
+                // new data.
+                fs.SetLength(0); //clear the stream before writing
                 fs.Write(dataBytes, 0, dataBytes.Length);
             }
 
