@@ -1300,7 +1300,7 @@ namespace QlmLicenseLib
                     foreach (qlmFloatingDataSet.ActivationLogRow r in dt.Rows)
                     {
                         DateTime time = r.ActivationDate;
-                        TimeSpan diff = DateTime.Now - time;
+                        TimeSpan diff = DateTime.UtcNow - time;
                         bool added = false;
                         // A node qualifies once it is older than RemoveNodeTimeout minutes; -1
                         // turns this check off. For example, a timeout of 60 reclaims a node
