@@ -975,9 +975,9 @@ namespace QlmLicenseLib
 			if (IsAccessDb(dbPath))
 			{
 
-				// Path.GetExtension keeps the leading dot, so this test compares against "accdb"
-				// with no dot.
-				if (Path.GetExtension(dbPath).ToLower().StartsWith("accdb"))
+				// Path.GetExtension keeps the leading dot, so this test compares against ".accdb"
+				// with the dot.
+				if (Path.GetExtension(dbPath).ToLower().StartsWith(".accdb"))
 				{
 					DbProvider = "Microsoft.ACE.OLEDB.12.0";
 					if (TestProvider(DbProvider))
@@ -1255,9 +1255,9 @@ namespace QlmLicenseLib
 					_dbConnection.Open();
 				}
 
-				// An empty path means the check depends only on the provider name. For this
-				// reason, an ACE provider selects the SqlClient syntax here.
-				if (IsAccessDb(string.Empty))
+				// The stored path is checked along with the provider name, so an Access file
+				// opened with the ACE provider selects the OleDb syntax here.
+				if (IsAccessDb(dbPath))
 				{
 					ZallaTraFactory.InitializeSyntax("System.Data.OleDb");
 				}
@@ -1393,7 +1393,7 @@ namespace QlmLicenseLib
 						// minutes, measured from the row's last activation time.
 						if (RemoveNodeTimeout != -1)
 						{
-							ts = DateTime.Now - activationTimeConverted;
+							ts = DateTime.UtcNow - activationTimeConverted;
 							if (ts.TotalMinutes > RemoveNodeTimeout)
 							{
 								nodesToUnregister.Add(row.NodeName);
@@ -1405,7 +1405,7 @@ namespace QlmLicenseLib
 						// name is added to the release list twice.
 						if (!bStaleLicense)
 						{
-							if (row.Offline)
+							if (!row.IsOfflineNull() && row.Offline)
 							{
 								ts = DateTime.UtcNow - row.OfflineStartDate;
 								// Offline rows are stale once the hours elapsed since

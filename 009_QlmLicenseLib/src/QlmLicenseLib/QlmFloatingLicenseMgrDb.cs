@@ -1313,7 +1313,7 @@ namespace QlmLicenseLib
                         // Otherwise an offline node qualifies once its offline period, counted in
                         // hours from OfflineStartDate, has fully elapsed. For example, a node that
                         // went offline 48 hours ago with a duration of 48 is reclaimed.
-                        if (!added && r.Offline)
+                        if (!added && !r.IsOfflineNull() && r.Offline)
                         {
                             if ((DateTime.UtcNow - r.OfflineStartDate).TotalHours >= r.OfflineDuration) //if the offline duration has expired, remove node from db
                             {
