@@ -443,7 +443,8 @@ namespace QlmLicenseLib
 				return this.Ping(webServiceUrl, out response, out serverDate);
 			}
 
-			PingData result = this.PingAsync(webServiceUrl, this.Timeout).ConfigureAwait(false).GetAwaiter().GetResult();
+			int timeout = this.Timeout;
+			PingData result = Task.Run(() => this.PingAsync(webServiceUrl, timeout)).GetAwaiter().GetResult();
 			if (result != null)
 			{
 				response = result.response;
