@@ -529,18 +529,20 @@ namespace QlmLicenseLib
                 startInfo.Verb = "open";
             }
 
-            Process proc = new Process();
-            proc.StartInfo = startInfo;
-            proc.Start();
-
-            // Without waiting, the exit code cannot be known yet, so -1 is returned as soon as the
-            // process has started.
-            if (bWait)
+            using (Process proc = new Process())
             {
-                proc.WaitForExit();
-                return proc.ExitCode;
+                proc.StartInfo = startInfo;
+                proc.Start();
+
+                // Without waiting, the exit code cannot be known yet, so -1 is returned as soon as the
+                // process has started.
+                if (bWait)
+                {
+                    proc.WaitForExit();
+                    return proc.ExitCode;
+                }
+                return -1;
             }
-            return -1;
         }
 
         /// <summary>
