@@ -507,7 +507,7 @@ namespace QlmLicenseLib
             else
             {
                 // Load the file in the dataset and transform it into an XML string.
-                string xmlFileContents = new StreamReader(dataSetFile, Encoding.UTF8).ReadToEnd(); 
+                string xmlFileContents = File.ReadAllText(dataSetFile, Encoding.UTF8); 
 
                 theDataAsBytes = StringToBytes(xmlFileContents);
             }
@@ -571,8 +571,9 @@ namespace QlmLicenseLib
                     response = result.result;
                 }
             }
-            catch (WebException)
+            catch (WebException e)
             {
+                LogEvent(1, 585, THIS_MODULE, string.Format("GetCustomerEmails - Error: {0}", e.Message));
             }
 
             retVal = QlmXmlUtils.LoadDataSetFromXml(retDataSet);
