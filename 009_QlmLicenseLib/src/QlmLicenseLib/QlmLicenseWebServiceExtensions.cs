@@ -204,10 +204,10 @@ namespace QlmLicenseLib
             var dataSetElement = GetDescendantByLocalName(root, "dataSet");
             if (dataSetElement != null)
             {
-                // Expects the dataSet element to have at least one child node. A child that is
+                // An empty dataSet element yields empty text. A child that is
                 // escaped text, such as "&lt;Users&gt;", is decoded back into markup by the next
                 // line.
-                dataSet = dataSetElement.FirstNode.ToString();
+                dataSet = dataSetElement.FirstNode?.ToString() ?? string.Empty;
                 dataSet = WebUtility.HtmlDecode(dataSet);
             }
             else
