@@ -257,8 +257,9 @@ namespace QlmLicenseLib
                 {
                     if (string.Compare(authRule.IdentityReference.Value, account, true) == 0)
                     {
+                        if (authRule.AccessControlType == AccessControlType.Deny)
+                            return false;
                         result = true;
-                        break;
                     }
                 }
             }

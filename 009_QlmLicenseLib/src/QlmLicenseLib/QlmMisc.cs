@@ -112,7 +112,10 @@ namespace QlmLicenseLib
                     catch { }
                 }
 
-                countryNameList.AddRange(CountryNotIncludedInCultureLibrary);
+                foreach (string extraCountry in CountryNotIncludedInCultureLibrary)
+                {
+                    if (!countryNameList.Contains(extraCountry)) countryNameList.Add(extraCountry);
+                }
                 countryNameList.Sort();
 
                 foreach (string country in countryNameList)
@@ -182,7 +185,11 @@ namespace QlmLicenseLib
                 {
                     if (string.Compare(x.IdentityReference.Value, account, true) == 0)
                     {
-                        return true;
+                        if (x.AccessControlType == AccessControlType.Deny)
+                        {
+                            return false;
+                        }
+                        ok = true;
                     }
                 }
             }
