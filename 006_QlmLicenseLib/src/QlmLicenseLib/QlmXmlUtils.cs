@@ -848,11 +848,13 @@ namespace QlmLicenseLib
             // The check runs on the UTF-8 bytes of the string, not on raw file bytes. A leading
             // U+FEFF character therefore encodes as EF BB BF and is reported as UTF-8.
             byte[] data = Encoding.UTF8.GetBytes(xml);
+            if (data.Length < 4)
+                Array.Resize(ref data, 4);
             // This is the result when no mark matches. On .NET 10, Encoding.Default is UTF-8.
             encoding = Encoding.Default;
 
-            // The data indexer is used without a length check. An empty string throws, and the
-            // last branch reads four bytes.
+            // Shorter data is padded with zeros to the four bytes the last branch reads, so an
+            // empty string gives false.
             if ((data[0] == 0x2b && data[1] == 0x2f && data[2] == 0x76))
             {
                 encoding = Encoding.UTF7;

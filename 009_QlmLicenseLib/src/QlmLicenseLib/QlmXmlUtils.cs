@@ -294,13 +294,13 @@ namespace QlmLicenseLib
       {
         char[] separator = { '/' };
         string[] restOfPath;
-        restOfPath = xpath.Split(separator);
+        restOfPath = xpath.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 
         if (nodeParent == null)
           nodeParent = doc;
 
         // Each segment is resolved relative to the node found or created in the previous step, so
-        // segments must be plain element names. A leading '/' produces an empty first segment.
+        // segments must be plain element names. Empty segments, such as one from a leading '/', are dropped.
         for (int i = 0; i < restOfPath.GetLength(0); i++)
         {
           xmlNode = nodeParent.SelectSingleNode(restOfPath[i]);
@@ -776,6 +776,8 @@ namespace QlmLicenseLib
     {
       bool bHasBOM = false;
       byte[] bytes = System.Text.Encoding.UTF8.GetBytes(xml);
+      if (bytes.Length < 4)
+        Array.Resize(ref bytes, 4);
       // Falls back to the default encoding with false when no known byte-order mark leads the
       // text. The leading bytes are compared against the marker of each encoding named below.
       encoding = System.Text.Encoding.Default;
