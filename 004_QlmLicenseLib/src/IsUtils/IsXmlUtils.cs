@@ -440,9 +440,9 @@ namespace IsUtils
       string xpath,
       bool bCreate) 
     {
-      // The first lookup uses the whole path from the document, not from nodeParent. Creation
-      // happens only when that lookup fails and bCreate is set.
-      XmlNode node = doc.SelectSingleNode(xpath);
+      // The first lookup resolves the path from nodeParent, or from the document when it is null.
+      // Creation happens only when that lookup fails and bCreate is set.
+      XmlNode node = (nodeParent != null ? nodeParent : doc).SelectSingleNode(xpath);
       if (node == null && bCreate)
         {
         char[] delimiter = new char[] {'/'};
@@ -630,10 +630,10 @@ namespace IsUtils
           if (xPathIterator.MoveNext())
           {
             XPathNavigator xPathNavigator = xPathIterator.Current;
-            // The result of MoveToAttribute is not checked. If the attribute is absent, the
-            // navigator stays on the element and Value is the element's text content.
-            xPathNavigator.MoveToAttribute (attribute, string.Empty);
-            return xPathNavigator.Value;
+            // If the attribute is absent, the navigator stays on the element and an empty
+            // string is returned.
+            if (xPathNavigator.MoveToAttribute (attribute, string.Empty))
+              return xPathNavigator.Value;
           }
         }
       }
@@ -677,8 +677,8 @@ namespace IsUtils
         if (sub.MoveNext())
         {
           XPathNavigator subnav = sub.Current;
-          subnav.MoveToAttribute(attribute, string.Empty);
-          attr = subnav.Value;
+          if (subnav.MoveToAttribute(attribute, string.Empty))
+            attr = subnav.Value;
         }
       }
       catch (Exception e)

@@ -396,13 +396,13 @@ namespace IsUtils
         }
 
         /// <summary>
-        /// Looks the full xpath up from the document root, not from nodeParent. With bCreate set
-        /// and no match, each '/'-separated segment is resolved or created in turn below
+        /// Looks the xpath up from nodeParent, or from the document if nodeParent is null. With
+        /// bCreate set and no match, each '/'-separated segment is resolved or created in turn below
         /// nodeParent, or below the document if nodeParent is null.
         /// </summary>
         public static XmlNode SelectSingleNode(XmlDocument doc, XmlNode nodeParent, string xpath, bool bCreate)
         {
-            XmlNode node = doc.SelectSingleNode(xpath);
+            XmlNode node = (nodeParent ?? doc).SelectSingleNode(xpath);
             // The non-short-circuit '&' evaluates both operands. The result is the same as '&&'
             // here.
             if (node == null & bCreate)

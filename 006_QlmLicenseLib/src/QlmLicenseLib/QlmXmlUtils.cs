@@ -289,9 +289,9 @@ namespace QlmLicenseLib
 
         public static XmlNode SelectSingleNode(XmlDocument doc, XmlNode nodeParent, string xpath, bool bCreate)
         {
-            XmlNode xmlNode = doc.SelectSingleNode(xpath);
+            XmlNode xmlNode = (nodeParent ?? doc).SelectSingleNode(xpath);
 
-            // The first lookup runs against the whole document, not nodeParent. Creation runs only
+            // The first lookup runs against nodeParent, or the document when it is null. Creation runs only
             // when that lookup fails and bCreate is set. The single '&' evaluates both operands,
             // which is harmless for two plain values.
             if (xmlNode == null & bCreate)
