@@ -724,6 +724,9 @@ namespace IsUtils
             //00 00 FE FF UTF-32, big-endian
             //2B 2F 76 UTF-7
             bytes = Encoding.UTF8.GetBytes(xml);
+            if (bytes.Length < 4) {
+                Array.Resize(ref bytes, 4);
+            }
             switch (bytes[0]) {
             case 0x2B:
                 if (bytes[1] == 0x2F && bytes[2] == 0x76) {

@@ -889,13 +889,16 @@ namespace IsUtils
         /// <summary>
         /// The string is re-encoded as UTF-8 before its leading bytes are checked. A UTF-16 or
         /// UTF-32 mark in the original text therefore cannot appear as FF FE, FE FF or 00 00 FE FF
-        /// here. Fewer than 4 bytes can throw IndexOutOfRangeException, for example when the FF FE
-        /// and FE FF checks fail and the UTF-32 check reads bytes[3].
+        /// here. Fewer than 4 bytes are padded with zeros, so a short string returns false.
         /// </summary>
         public static bool HasBOM(string xml, out Encoding encoding)
         {
             bool bResult = false;
             Byte[] bytes = Encoding.UTF8.GetBytes(xml);
+            if (bytes.Length < 4)
+            {
+                Array.Resize(ref bytes, 4);
+            }
             // When no mark is found, encoding is Encoding.Default and the method returns false.
             encoding = Encoding.Default;
             if (bytes[0] == 0x2b && bytes[1] == 0x2f && bytes[2] == 0x76)
