@@ -733,7 +733,8 @@ namespace QlmLicenseLib
             // Session -1 with a zero server handle queries the current session on the local
             // server.
             WTSQuerySessionInformation(IntPtr.Zero, CurrentSession, WtsInfoClass.ClientProtocolType, out buffer, out bytesReturned);
-            int protocolType = Marshal.ReadInt32(buffer);
+            int protocolType = Marshal.ReadInt16(buffer);
+            WTSFreeMemory(buffer);
             // Only protocol types 1 and 2 count as a terminal session. Any other value, including
             // 0 for the console, returns false.
             if (protocolType != 1 && protocolType != 2)
@@ -748,7 +749,9 @@ namespace QlmLicenseLib
             IntPtr buffer = IntPtr.Zero;
             uint bytesReturned;
             WTSQuerySessionInformation(IntPtr.Zero, CurrentSession, WtsInfoClass.SessionId, out buffer, out bytesReturned);
-            return Marshal.ReadInt32(buffer);
+            int sessionId = Marshal.ReadInt32(buffer);
+            WTSFreeMemory(buffer);
+            return sessionId;
         }
 
         public static string GetTerminalServerClientNameWTSAPI()
@@ -902,7 +905,7 @@ namespace QlmLicenseLib
             {
                 // Unlike GetNumberOfInstances, this match is case-sensitive. Find returns null
                 // when no process matches.
-                if (pInfo.ProcessName.Equals(m_ProcessName))
+                if (pInfo.ProcessName.Equals(processname))
                     return true;
                 else
                     return false;
