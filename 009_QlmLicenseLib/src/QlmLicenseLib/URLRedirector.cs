@@ -37,10 +37,9 @@ namespace QlmLicenseLib
                     XmlNode node = xdoc.SelectSingleNode("QlmRedirection/activeNetCoreUrl");
                     if (node != null) {
                         activeUrl = node.InnerText;
-                        // TryAdd keeps an existing entry, so a reload returns the fresh URL
-                        // without replacing the cached one.
+                        // The fresh URL replaces any existing entry, so a reload refreshes the cache.
                         if (!String.IsNullOrEmpty(activeUrl) && useCaching)
-                            cacheActiveUrls.TryAdd(redirectorUrl.ToLower(), activeUrl);
+                            cacheActiveUrls[redirectorUrl.ToLower()] = activeUrl;
                     }
                 }
             } catch {
