@@ -421,6 +421,7 @@ namespace IsUtils {
 			}
 			catch (Exception e) {
 				IsApp.WriteException(e, 105, c_ModuleName);
+				data = null;
 			}
 			return data;
 		}
@@ -469,6 +470,9 @@ namespace IsUtils {
 					startIndex = nCount;
 					if (subStr.Length > 0) {
 						oMultiStr.SetValue(subStr, iCounter);
+					}
+					else {
+						oMultiStr.SetValue(string.Empty, iCounter);
 					}
 					iCounter++;
 				}
