@@ -143,7 +143,8 @@ namespace IsUtils
             foreach(string recipient in recipients)
             {
                 // Entries without '<' are treated as a bare address with no display name.
-                int interValue = recipient.IndexOf('<');
+                string trimmedRecipient = recipient.Trim();
+                int interValue = trimmedRecipient.IndexOf('<');
                 string displayName = string.Empty;
                 string address;
                 if (interValue == -1)
@@ -154,8 +155,8 @@ namespace IsUtils
                 {
                     try
                     {
-                        displayName = recipient.Substring(0, interValue).Trim();
-                        address = recipient.Trim().Substring(interValue+1, recipient.Length-interValue-2);
+                        displayName = trimmedRecipient.Substring(0, interValue).Trim();
+                        address = trimmedRecipient.Substring(interValue+1, trimmedRecipient.Length-interValue-2);
                     } catch
                     {
                         address = recipient;
