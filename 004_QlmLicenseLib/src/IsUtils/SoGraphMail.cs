@@ -174,7 +174,7 @@ namespace IsUtils
                     try
                     {
                         name = item.Substring(0, GTPos).Trim();
-                        address = item.Trim().Substring(GTPos + 1, item.Length - GTPos - 2);
+                        address = item.Substring(GTPos + 1, item.TrimEnd().Length - GTPos - 2);
                     }
                     catch
                     {
@@ -287,13 +287,13 @@ namespace IsUtils
                     }
 
                     // If reading any one file throws, this assignment is never reached. The mail
-                    // then goes out with no file attachments at all, and only errorMessage
-                    // reflects it.
+                    // is then not sent, and errorMessage reflects it.
                     email.Attachments = fileAttachments;
                 }
                 catch (Exception ex)
                 {
                     result.errorMessage = $"Error attaching files: {ex.Message}";
+                    return result;
                 }
             }
 
@@ -326,15 +326,18 @@ namespace IsUtils
 
                 // The bearer token is fixed in the default headers once. All retry attempts reuse
                 // that same token.
-                var graphServiceClient = new GraphServiceClient(new HttpClient
+                using (var httpClient = new HttpClient
                 {
                     BaseAddress = new Uri("https://graph.microsoft.com/v1.0/"),
                     DefaultRequestHeaders =
                     {
                         Authorization = new AuthenticationHeaderValue("Bearer", authResult.AccessToken)
                     }
-                });
-                await PostSendMailWithRetryAsync(graphServiceClient, senderEmail, email).ConfigureAwait(false);
+                })
+                {
+                    var graphServiceClient = new GraphServiceClient(httpClient);
+                    await PostSendMailWithRetryAsync(graphServiceClient, senderEmail, email).ConfigureAwait(false);
+                }
                 result.result = true;
                 
             }
@@ -365,14 +368,24 @@ namespace IsUtils
                 }
                 catch (ServiceException graphException)
                 {
-                    // Only ServiceException is retried. Any other exception leaves the loop at
-                    // once and is recorded by the caller's catch.
+                    // Only ServiceException and ODataError are retried. Any other exception leaves
+                    // the loop at once and is recorded by the caller's catch.
                     if ((attempt >= MaxAttempts) || !IsRetryableStatusCode(graphException.ResponseStatusCode))
                     {
                         throw;
                     }
 
                     TimeSpan delay = GetRetryDelay(graphException.ResponseHeaders, attempt);
+                    await Task.Delay(delay).ConfigureAwait(false);
+                }
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError odataError)
+                {
+                    if ((attempt >= MaxAttempts) || !IsRetryableStatusCode(odataError.ResponseStatusCode))
+                    {
+                        throw;
+                    }
+
+                    TimeSpan delay = GetRetryDelay(odataError.ResponseHeaders, attempt);
                     await Task.Delay(delay).ConfigureAwait(false);
                 }
             }
@@ -413,6 +426,21 @@ namespace IsUtils
             // to 4 wait 1, 2, 4 and 8 seconds. Attempt 5 rethrows before it would wait, so this
             // never reaches the 60 s cap.
             return Min(TimeSpan.FromSeconds(Math.Pow(2, attempt - 1)));
+        }
+
+        private static TimeSpan GetRetryDelay(IDictionary<string, IEnumerable<string>> responseHeaders, int attempt)
+        {
+            using (var response = new HttpResponseMessage())
+            {
+                if (responseHeaders != null)
+                {
+                    foreach (var header in responseHeaders)
+                    {
+                        response.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                    }
+                }
+                return GetRetryDelay(response.Headers, attempt);
+            }
         }
 
         private static TimeSpan Min(TimeSpan delay)

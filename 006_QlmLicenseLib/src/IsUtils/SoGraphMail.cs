@@ -255,15 +255,15 @@ namespace IsUtils
                 } catch (Exception ex)
                 {
                     result.errorMessage = string.Format("Error processing email attachments. Error: {0}", ex.Message);
+                    return result;
                 }
             }
             
 
             if (imageAttachments != null)
             {
-                // File attachments may be absent here, either because none were given or because
-                // reading failed. In that case a list is created so the inline images still get
-                // attached.
+                // File attachments may be absent here because none were given. In that case a list
+                // is created so the inline images still get attached.
                 if (message.Attachments == null) { message.Attachments = new List<Microsoft.Graph.Models.Attachment>(); }
                 foreach (var imageAttachment in imageAttachments)
                 {
@@ -307,6 +307,8 @@ namespace IsUtils
 
         private async Task SendMailWithRetryAsync(GraphServiceClient client, string senderEmail, Microsoft.Graph.Models.Message message)
         {
+            for (int attempt = 1; ; attempt++)
+            {
             try
             {
                 await client.Users[senderEmail].SendMail.PostAsync(new Microsoft.Graph.Users.Item.SendMail.SendMailPostRequestBody
@@ -316,9 +318,13 @@ namespace IsUtils
                 }).ConfigureAwait(false);
                 return;
             }
-            catch (Microsoft.Graph.Models.ODataErrors.ODataError ex) when (ShouldRetry(ex.ResponseStatusCode))
+            catch (Microsoft.Graph.Models.ODataErrors.ODataError ex) when (attempt < MAX_SEND_RETRIES && ShouldRetry(ex.ResponseStatusCode))
             {
-                throw;
+                using var response = new HttpResponseMessage();
+                foreach (var header in ex.ResponseHeaders ?? new Dictionary<string, IEnumerable<string>>())
+                    response.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                await Task.Delay(GetRetryDelay(response.Headers, attempt)).ConfigureAwait(false);
+            }
             }
         }
 
