@@ -498,9 +498,9 @@ namespace QlmLicenseLib
 				string sRow = strValue.Substring(iEnd, nIndex-iEnd);
 				nIndex+=cMultiSZNULL.Length;
 				iEnd = nIndex;
-				// An empty entry leaves its array slot null. For example, "a&#&#b&#" gives {"a",
-				// null, "b"}.
-				if (sRow.Length > 0) aStrings.SetValue(sRow, aCount);
+				// An empty entry is kept as an empty string. For example, "a&#&#b&#" gives {"a",
+				// "", "b"}.
+				aStrings.SetValue(sRow, aCount);
 				aCount++;
 			}
 			return aStrings;
