@@ -515,6 +515,7 @@ namespace QlmLicenseLib
                 {
                     //PermanentRedirect
                     string redirectUrl = exResponse.Headers["Location"];
+                    exResponse.Close();
                     //do another request for the new url
                     System.Net.HttpWebRequest redirectRequest = (HttpWebRequest)System.Net.WebRequest.Create(redirectUrl);
                     response = (System.Net.HttpWebResponse)redirectRequest.GetResponse();
