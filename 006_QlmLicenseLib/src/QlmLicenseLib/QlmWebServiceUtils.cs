@@ -518,11 +518,14 @@ namespace QlmLicenseLib
                     exResponse.Close();
                     //do another request for the new url
                     System.Net.HttpWebRequest redirectRequest = (HttpWebRequest)System.Net.WebRequest.Create(redirectUrl);
+                    exResponse.Close();
                     response = (System.Net.HttpWebResponse)redirectRequest.GetResponse();
                 }
                 else
                 {
                     // throw (ex) restarts the stack trace at this line.
+                    if (exResponse != null)
+                        exResponse.Close();
                     throw (ex);
                 }
             }

@@ -668,12 +668,17 @@ namespace QlmLicenseLib
                 if (resp != null && resp.StatusCode == HttpStatusCode.PermanentRedirect)
                 {
                     var newReq = (HttpWebRequest)WebRequest.Create(resp.Headers["Location"]);
+                    resp.Close();
 
                     //The next request will automatically follow redirects
                     response = (HttpWebResponse)newReq.GetResponse();
                 }
                 else
                 {
+                    if (resp != null)
+                    {
+                        resp.Close();
+                    }
                     throw wex;
                 }
             }
@@ -799,7 +804,7 @@ namespace QlmLicenseLib
                     firstValueSet = true;
                 }
 
-                if (IsFlagSet(communicationProtocolType, 12288) && ServicePointManager.SecurityProtocol.HasFlag(SecurityProtocolType.Tls13))
+                if (IsFlagSet(communicationProtocolType, 12288))
                 {
                     if (firstValueSet)
                     {
