@@ -920,9 +920,12 @@ namespace QlmLicenseLib
                 if (errorResponse != null && errorResponse.StatusCode == HttpStatusCode.PermanentRedirect)
                 {
                     tempurl = errorResponse.Headers.Get(StringResourceLookup.GetString(52935));
-                    // The follow-up request takes no proxy or credentials from the original
+                    errorResponse.Close();
+                    // The follow-up request takes the proxy and credentials of the original
                     // request, and a second 308 is thrown to the caller.
                     tempWebRequest = (HttpWebRequest)WebRequest.Create(tempurl);
+                    tempWebRequest.Proxy = request.Proxy;
+                    tempWebRequest.Credentials = request.Credentials;
 
                     webResponse = (HttpWebResponse)tempWebRequest.GetResponse();
                 }
@@ -1063,10 +1066,8 @@ namespace QlmLicenseLib
                     communicationProtocolTypeSupported = true;
                 }
 
-                // TLS 1.3 is added only when the current process-wide value already carries the
-                // Tls13 flag; when an earlier branch in this call has replaced that value with
-                // Tls, Tls11 or Tls12 alone, this condition is false.
-                if (AreFlagsMatched(communicationProtocolType, (int)SecurityProtocolType.Tls13) && ServicePointManager.SecurityProtocol.HasFlag(SecurityProtocolType.Tls13))
+                // TLS 1.3 follows the same rule as the protocols above.
+                if (AreFlagsMatched(communicationProtocolType, (int)SecurityProtocolType.Tls13))
                 {
 
                     if (communicationProtocolTypeSupported)

@@ -498,8 +498,8 @@ namespace QlmLicenseLib
         }
         /// <summary>
         /// Handles only 308 Permanent Redirect by hand with one extra request to the Location
-        /// header. That extra request gets no proxy and no credentials, and any other WebException
-        /// is rethrown.
+        /// header. That extra request gets the proxy and credentials of the first, and any other
+        /// WebException is rethrown.
         /// </summary>
         private static System.Net.HttpWebResponse GetResponse(HttpWebRequest request)
         {
@@ -518,7 +518,8 @@ namespace QlmLicenseLib
                     exResponse.Close();
                     //do another request for the new url
                     System.Net.HttpWebRequest redirectRequest = (HttpWebRequest)System.Net.WebRequest.Create(redirectUrl);
-                    exResponse.Close();
+                    redirectRequest.Proxy = request.Proxy;
+                    redirectRequest.Credentials = request.Credentials;
                     response = (System.Net.HttpWebResponse)redirectRequest.GetResponse();
                 }
                 else
