@@ -591,12 +591,12 @@ namespace QlmServerUtils
                     xmlTW.WriteFullEndElement();
 
                     string fullpath = wsp.ProductsFile;
-                    // Paths that start with the user's application data folder are stored with a
-                    // %APPDATA% prefix, which Load expands back.
+                    // Paths that start with the vendor folder in application data are stored with a
+                    // %APPDATA% prefix plus that folder, which Load expands back.
                     if (string.Compare(fullpath, 0, userProfile, 0, userProfile.Length, true) == 0)
                     {
                         fullpath = wsp.ProductsFile.Remove(0, userProfile.Length);
-                        fullpath = fullpath.Insert(0, "%APPDATA%");
+                        fullpath = fullpath.Insert(0, Path.Combine("%APPDATA%", "daltaTec"));
                     }
                     else
                     {
@@ -614,7 +614,7 @@ namespace QlmServerUtils
                     if (string.Compare(pQueriesFile, 0, userProfile, 0, userProfile.Length, true) == 0)
                     {
                         pQueriesFile = wsp.QueriesFile.Remove(0, userProfile.Length);
-                        pQueriesFile = pQueriesFile.Insert(0, "%APPDATA%");
+                        pQueriesFile = pQueriesFile.Insert(0, Path.Combine("%APPDATA%", "daltaTec"));
                     }
                     xmlTW.WriteStartElement("QueriesFile");
                     xmlTW.WriteString(pQueriesFile);
@@ -727,7 +727,7 @@ namespace QlmServerUtils
                     if (string.Compare(value, 0, userProfile, 0, userProfile.Length, true) == 0)
                     {
                         value = wsp.EmailTemplatesFolder.Remove(0, userProfile.Length);
-                        value = value.Insert(0, "%APPDATA%");
+                        value = value.Insert(0, Path.Combine("%APPDATA%", "daltaTec"));
                     }
 
                     xmlTW.WriteStartElement("EmailTemplatesFolder");
