@@ -32,7 +32,8 @@ namespace QlmServerHelper {
 
         /// <summary>
         /// The connection string with any "Provider=Microsoft.ACE.OLEDB.12.0;" clause removed, with
-        /// any spacing around '=' and before ';'. A null or empty value is returned unchanged.
+        /// any spacing around '=' and before ';', and a last such clause with no ';'. A null or empty
+        /// value is returned unchanged.
         /// </summary>
         public string SqlConnectionString
         {
@@ -44,7 +45,7 @@ namespace QlmServerHelper {
                 }
                 else
                 {
-                    return Regex.Replace(ConnectionStringVar, "Provider\\s*=\\s*Microsoft.ACE.OLEDB.12.0\\s*;", string.Empty);
+                    return Regex.Replace(ConnectionStringVar, "Provider\\s*=\\s*Microsoft.ACE.OLEDB.12.0\\s*(;|$)", string.Empty);
                 }
             }
         }

@@ -30,11 +30,10 @@ namespace QlmServerHelper
                     return _connectionString;
 
                 // Removes every "Provider=...;" pair in any letter case, including the spaces
-                // after its semicolon. A Provider pair with no trailing semicolon is left in
-                // place.
+                // after its semicolon, and a last Provider pair with no trailing semicolon.
                 return System.Text.RegularExpressions.Regex.Replace(
                     _connectionString,
-                    @"(?i)Provider\s*=\s*[^;]+;\s*",
+                    @"(?i)Provider\s*=\s*[^;]+(;\s*|$)",
                     string.Empty
                     );
             }
@@ -134,11 +133,12 @@ namespace QlmServerHelper
 
         public void AddToRequestQuery(string key, string value)
         {
-            // Each call replaces the whole "MergedQueryParameters" item with a new collection that
-            // holds only this one pair. Earlier pairs are not kept. A missing HttpContext is
+            // Each call adds this pair to the "MergedQueryParameters" item, creating the collection
+            // when it is missing. Earlier pairs are kept. A missing HttpContext is
             // swallowed.
             try {
-                var merged = new System.Collections.Specialized.NameValueCollection();
+                var merged = (HttpContext.Items.TryGetValue("MergedQueryParameters", out var existing) ? existing as System.Collections.Specialized.NameValueCollection : null)
+                    ?? new System.Collections.Specialized.NameValueCollection();
                 merged.Add(key, value);
                 HttpContext.Items["MergedQueryParameters"] = merged;
             } catch { }
@@ -170,9 +170,8 @@ namespace QlmServerHelper
         private string getCallingUser()
         {
             string remoteUser = string.Empty;
-            // The IP address returned here is discarded, so this method always returns an empty
-            // string.
-            QlmContext.GetRemoteIpAddress(this);
+            // Returns the identity name, or the remote IP address when there is no name.
+            remoteUser = QlmContext.GetCallingUser(this);
             return remoteUser;
         }
 
