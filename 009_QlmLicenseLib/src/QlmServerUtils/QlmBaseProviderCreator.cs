@@ -103,8 +103,9 @@ namespace QlmServerUtils
                     provider = new Brilanor.QlmAuthenticationProvider(qlmContext);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                throw new Exception(string.Format("Failed to create extension {0}", providerName), ex);
             }
 
             return provider;
