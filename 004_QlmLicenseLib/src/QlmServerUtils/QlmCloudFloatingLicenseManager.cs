@@ -98,8 +98,8 @@ public partial class QlmCloudFloatingLicenseManager
             var cutoffTime = DateTime.UtcNow.AddMinutes(-_inactivityThresholdInMinutes);
             // The fixed "yyyy-MM-dd HH:mm:ss" form keeps the literal independent of the current
             // culture. The 24-hour HH makes 14:05 come out as "14:05:00" rather than "02:05:00".
-            var cutoffStr = cutoffTime.ToString("yyyy-MM-dd HH:mm:ss");
-            var nowStr = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
+            var cutoffStr = cutoffTime.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+            var nowStr = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             // The two tables are scanned one after the other and their counts are added. A license
             // that appears in both can be released twice and counted in both totals.
             result += ReclaimFromLicenseInfo(qlm, cutoffStr, nowStr);

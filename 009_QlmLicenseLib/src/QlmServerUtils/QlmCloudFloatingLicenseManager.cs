@@ -1,6 +1,7 @@
 using QlmLicenseLib;
 using System;
 using System.Data;
+using System.Globalization;
 
 namespace QlmServerUtils
 {
@@ -55,8 +56,8 @@ namespace QlmServerUtils
 				// The text is spliced into SQL between sqlDateQuote marks, so it must stay in a
 				// sortable, culture-free layout that the database compares correctly against its
 				// date columns.
-				string lastAccessedCutoffUtc = dt.ToString("yyyy-MM-dd HH:mm:ss");
-				string offlineExpiryCutoffUtc = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
+				string lastAccessedCutoffUtc = dt.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+				string offlineExpiryCutoffUtc = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 				// Each pass returns its own counts, and they are summed. If the first pass throws,
 				// the catch below skips the second pass, and the totals logged stay at whatever
 				// was added before the throw.
