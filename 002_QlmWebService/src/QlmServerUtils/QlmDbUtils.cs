@@ -480,7 +480,7 @@ namespace QlmServerUtils
                     }
                     i++;
                 }
-                strWhere = string.Format(StringTable.GetResourceString(75948), tableName);
+                strWhere = string.Format(StringTable.GetResourceString(75948), tableName) + strWhere;
             }
             catch(Exception ex)
             {
@@ -533,12 +533,17 @@ namespace QlmServerUtils
                 cmd.CommandText = sql;
 
                 System.Data.Common.DbDataReader dr = cmd.ExecuteReader();
-				if (dr.Read())
+				try
 				{
-					userID = System.Convert.ToInt32(dr[fieldName]);
+					if (dr.Read())
+					{
+						userID = System.Convert.ToInt32(dr[fieldName]);
+					}
 				}
-				
-				dr.Close();
+				finally
+				{
+					dr.Close();
+				}
             }
             catch (Exception ex)
             {

@@ -572,7 +572,7 @@ namespace QlmServerUtils
                     if (iWhereClause < (whereClauses.Count - 1)) whereClause += ",";
                 }
 
-                whereClause = string.Format("UPDATE {0} SET ", tableName);
+                whereClause = string.Format("UPDATE {0} SET ", tableName) + whereClause;
             }
             catch (Exception ex)
             {
@@ -634,11 +634,17 @@ namespace QlmServerUtils
                 emailParameter.Value = (object)email ?? DBNull.Value;
                 cmd.Parameters.Add(emailParameter);
                 DbDataReader r = cmd.ExecuteReader() ;
-                if (r.Read())
+                try
                 {
-                    userID = Convert.ToInt32(r[fieldName]);
+                    if (r.Read())
+                    {
+                        userID = Convert.ToInt32(r[fieldName]);
+                    }
                 }
-                r.Close();
+                finally
+                {
+                    r.Close();
+                }
             }
             catch (Exception ex)
             {
