@@ -353,8 +353,7 @@ namespace QlmServerUtils
         /// <returns>List of active device sessions</returns>
         public List<DeviceSession> GetActiveSessionsForUser(string userName)
         {
-            // The list is made before the query, so on an error the rows read so far are still
-            // returned instead of an exception.
+            // Errors reach the caller as exceptions, not as an empty or partial list.
             List<DeviceSession> sessions = new List<DeviceSession>();
 
             try
@@ -385,7 +384,8 @@ namespace QlmServerUtils
             }
             catch (Exception)
             {
-                // Silent fail - return collected list on error
+                // Errors are passed on to the caller
+                throw;
             }
 
             return sessions;

@@ -286,7 +286,8 @@ namespace QlmServerUtils
             }
             catch (Exception)
             {
-                // Ignore errors
+                // Pass errors to the caller so it knows sessions may still be active
+                throw;
             }
         }
 
@@ -331,10 +332,11 @@ namespace QlmServerUtils
             }
             catch (Exception)
             {
-                // Ignore errors
+                // Pass errors to the caller rather than returning an incomplete list
+                throw;
             }
             
-            // Errors yield an empty or partial list rather than an exception.
+            // Errors are raised as exceptions rather than yielding an empty or partial list.
             return sessions;
         }
 
