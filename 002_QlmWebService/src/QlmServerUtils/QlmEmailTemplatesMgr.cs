@@ -432,14 +432,14 @@ namespace QlmServerUtils
                     if (string.IsNullOrEmpty(m_context.ConnectionString) == false)
                         tableAdapter.Connection.ConnectionString = m_context.ConnectionString;
 
-                // All existing rows are removed before the package is read, so the table ends up
-                // holding only this package's parts. If the package cannot be opened, the table
-                // stays empty.
-                tableAdapter.DeleteAll();
-
+                // All existing rows are removed once the package is open and its parts are listed,
+                // so the table ends up holding only this package's parts. If the package cannot be
+                // opened, the stored templates are kept.
                 using (System.IO.Packaging.Package package = System.IO.Packaging.Package.Open(new MemoryStream(emailTemplates), FileMode.Open))
                 {
-                    foreach (PackagePart part in package.GetParts())
+                    PackagePartCollection parts = package.GetParts();
+                    tableAdapter.DeleteAll();
+                    foreach (PackagePart part in parts)
                     {
                         try
                         {
@@ -913,16 +913,15 @@ namespace QlmServerUtils
             endIndex = body.IndexOf(CONTENT_END);
             if (endIndex == -1)
             {
-                // When the end tag is missing, the end is placed CONTENT_END.Length characters
-                // before the end of the text. The footer Substring then stays in range and yields
-                // an empty footer.
-                endIndex = body.Length - CONTENT_END.Length;
+                // When the end tag is missing, the content runs to the end of the text and the
+                // footer is empty.
+                endIndex = body.Length;
             }
             if (startIndex != -1)
             {
                 header = body.Substring(0, startIndex);
                 content = body.Substring(startIndex + CONTENT_START.Length, endIndex - startIndex - CONTENT_START.Length);
-                footer = body.Substring(endIndex + CONTENT_END.Length);
+                footer = (endIndex < body.Length) ? body.Substring(endIndex + CONTENT_END.Length) : string.Empty;
 
                 return;
             }
@@ -1743,16 +1742,20 @@ namespace QlmServerUtils
                     modifiedDate = DateTime.Now;
                 }
 
-                HtmlNode node = htmlDoc.CreateElement("meta");
-                // The name and format match what LoadModifiedDate reads back. A new meta element
-                // is appended on every save.
-                node.Attributes.Add("name", "qlm-modifiedDate");
-                node.Attributes.Add("content", modifiedDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
-
                 // The meta tag goes into the title's parent, so the file must have a title
                 // element.
                 HtmlNode headNode = titleNode.ParentNode;
-                headNode.AppendChild(node);
+
+                // The name and format match what LoadModifiedDate reads back. The first date meta
+                // element, the one it reads, is updated; a new one is appended only when none exists.
+                HtmlNode node = headNode.SelectSingleNode("meta[@name='modifiedDate' or @name='qlm-modifiedDate']");
+                if (node == null)
+                {
+                    node = htmlDoc.CreateElement("meta");
+                    node.Attributes.Add("name", "qlm-modifiedDate");
+                    headNode.AppendChild(node);
+                }
+                node.SetAttributeValue("content", modifiedDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
 
                 htmlDoc.Save(filename);
             }

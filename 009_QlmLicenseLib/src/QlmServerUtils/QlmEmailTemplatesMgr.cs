@@ -98,9 +98,9 @@ namespace QlmServerUtils
 					{
 						try
 						{
-							// Each file's path, as given, becomes the part URI, so the name stored
-							// in the package is whatever path string Directory.GetFiles returned.
-							Uri uri = PackUriHelper.CreatePartUri(new Uri(text, UriKind.Relative));
+							// Each file's name, without its folder, becomes the part URI, so the
+							// name stored in the package is the template's file name.
+							Uri uri = PackUriHelper.CreatePartUri(new Uri(Path.GetFileName(text), UriKind.Relative));
 							PackagePart packagePart = package.CreatePart(uri, "text/html", CompressionOption.Normal);
 							using (FileStream fileStream = new FileStream(text, FileMode.Open, FileAccess.Read))
 							{
@@ -339,12 +339,13 @@ namespace QlmServerUtils
 				{
 					emailTemplatesTableAdapter.Connection.ConnectionString = serverContext.ConnectionString;
 				}
-				// Every stored template is deleted before the package is opened. If the package is
-				// unreadable or a part fails, the table is left empty or only partly filled.
-				emailTemplatesTableAdapter.DeleteAll();
+				// Every stored template is deleted once the package has been opened and its parts
+				// listed. If a part fails, the table is left only partly filled.
 				using (Package package = Package.Open(new MemoryStream(emailTemplates), FileMode.Open))
 				{
-					foreach (PackagePart part in package.GetParts())
+					PackagePartCollection parts = package.GetParts();
+					emailTemplatesTableAdapter.DeleteAll();
+					foreach (PackagePart part in parts)
 					{
 						try
 						{
@@ -678,16 +679,15 @@ namespace QlmServerUtils
 				int num3 = body.IndexOf("***qlm_content_end***");
 				if (num3 == -1)
 				{
-					// With no end tag, num3 is set so that the footer Substring starts exactly at
-					// body.Length and yields an empty string. The content then runs to the tag
-					// length before the end, so the last characters of the body are dropped.
-					num3 = body.Length - "***qlm_content_end***".Length;
+					// With no end tag, the content runs to the end of the body and the footer is
+					// empty.
+					num3 = body.Length;
 				}
 				if (num2 != -1)
 				{
 					header = body.Substring(0, num2);
 					content = body.Substring(num2 + "***qlm_content_start***".Length, num3 - num2 - "***qlm_content_start***".Length);
-					footer = body.Substring(num3 + "***qlm_content_end***".Length);
+					footer = (num3 < body.Length) ? body.Substring(num3 + "***qlm_content_end***".Length) : string.Empty;
 				}
 				else
 				{
@@ -696,10 +696,8 @@ namespace QlmServerUtils
 				return;
 			}
 			body = body.Replace(text, "");
-			// After removing the tag, the start index is moved back by the tag length, so the
-			// search for the next row begins a little before the position where the tag used to
-			// be.
-			num -= text.Length;
+			// After removing the tag, the search for the next row begins at the position where
+			// the tag used to be.
 			int num4 = body.IndexOf("<tr", num);
 			// The second "<tr" after the tag begins the item row. Everything before it, including
 			// the first row, which is taken as the table heading, becomes the header.
@@ -773,12 +771,16 @@ namespace QlmServerUtils
 				{
 					modifiedDate = DateTime.UtcNow;
 				}
-				// A new meta element is appended on every save. Because ReadModifiedDate stops at
-				// the first match, any earlier modifiedDate meta still takes precedence.
-				HtmlAgilityPack.HtmlNode htmlNode2 = htmlDocument.CreateElement("meta");
-				htmlNode2.Attributes.Add("name", "modifiedDate");
-				htmlNode2.Attributes.Add("content", modifiedDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
-				htmlNode.ParentNode.AppendChild(htmlNode2);
+				// The first modifiedDate meta element, the one ReadModifiedDate reads, is updated
+				// in place. A new one is appended only when none exists.
+				HtmlAgilityPack.HtmlNode htmlNode2 = htmlNode.ParentNode.SelectSingleNode("meta[@name='modifiedDate' or @name='qlm-modifiedDate']");
+				if (htmlNode2 == null)
+				{
+					htmlNode2 = htmlDocument.CreateElement("meta");
+					htmlNode2.Attributes.Add("name", "modifiedDate");
+					htmlNode.ParentNode.AppendChild(htmlNode2);
+				}
+				htmlNode2.SetAttributeValue("content", modifiedDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
 				htmlDocument.Save(filename);
 			}
 			catch (Exception ex)

@@ -176,6 +176,9 @@ namespace Qlm.Tests.Part002
                 new QlmServerUtils.QlmEmailTemplatesMgr(new QlmServerHelper.QlmContext(ServerDb.OdbcConnectionString), "ek", string.Empty).PackageEmailTemplates(package, folder);
                 license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, File.ReadAllBytes(package));
                 Assert.True(Equals("Your key", ServerDb.Scalar("SELECT EmailSubject FROM EmailTemplates WHERE TemplateName=@n", ("@n", "Titled.html"))), "subject");
+                // A damaged package leaves the stored templates (they were deleted before it was opened)
+                license.UploadEmailTemplates(factory.ClientOptions.BaseAddress.ToString().TrimEnd('/') + "/api/v1/QlmApi", string.Empty, new byte[] { 1, 2, 3 });
+                Assert.True(Equals("Your key", ServerDb.Scalar("SELECT EmailSubject FROM EmailTemplates WHERE TemplateName=@n", ("@n", "Titled.html"))), "templates lost");
             }
             finally
             {
