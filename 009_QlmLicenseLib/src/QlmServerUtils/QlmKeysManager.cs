@@ -173,7 +173,7 @@ namespace QlmServerUtils
             string puk = kp.Puk;
             //For backwards compatibility this field is optional.
             if (includeKeyRollDate)
-                puk += FieldSeparator + kp.RotationDate.ToString("yyyy-MM-dd HH:mm:ss");
+                puk += FieldSeparator + kp.RotationDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             
 
             if (includePrivateKey)
