@@ -26,10 +26,10 @@ namespace QlmServerUtils
             string accountName = email;
             string content = $"otpauth://totp/{issuer}:{accountName}?secret={encryptedKey}&issuer={issuer}";
 
-            QRCoder.QRCodeGenerator qrGenerator = new QRCoder.QRCodeGenerator();
-            QRCoder.QRCode qrCode = new QRCoder.QRCode(qrGenerator.CreateQrCode(content, QRCoder.QRCodeGenerator.ECCLevel.Q, false, false, QRCoder.QRCodeGenerator.EciMode.Default, -1));
+            using QRCoder.QRCodeGenerator qrGenerator = new QRCoder.QRCodeGenerator();
+            using QRCoder.QRCode qrCode = new QRCoder.QRCode(qrGenerator.CreateQrCode(content, QRCoder.QRCodeGenerator.ECCLevel.Q, false, false, QRCoder.QRCodeGenerator.EciMode.Default, -1));
             // Twenty pixels per module sets the image size.
-            Bitmap qrCodeImage = qrCode.GetGraphic(20);
+            using Bitmap qrCodeImage = qrCode.GetGraphic(20);
 
             string base64Image;
             using (MemoryStream ms = new MemoryStream())
