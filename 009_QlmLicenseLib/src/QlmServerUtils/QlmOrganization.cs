@@ -245,7 +245,7 @@ namespace QlmServerUtils
 
         /// <summary>
         /// Domains are comma-separated patterns where % is a wildcard; unwildcarded ends are
-        /// anchored with $.
+        /// anchored with ^ and $.
         /// </summary>
         public bool CheckDomainMatch(string email, bool useContactsToMatchDomain)
         {
@@ -261,15 +261,14 @@ namespace QlmServerUtils
                 foreach (string domain in domainArray)
                 {
                     string testEmail = domain;
-                    // An entry that is empty after splitting cannot occur, but a single-character
-                    // entry passes this check only if it is "%".
+                    // An entry that is empty after splitting cannot occur, so the first
+                    // character is always present.
                     if (testEmail.Substring(0, 1) != "%")
                     {
-                        testEmail = "$" + domain;
+                        testEmail = "^" + domain;
                     }
-                    // Checks the second-to-last character, not the last, so a trailing % alone
-                    // does not suppress the appended $.
-                    if (testEmail.Substring(testEmail.Length - 2, 1) != "%")
+                    // Checks the last character, so a trailing % suppresses the appended $.
+                    if (testEmail.Substring(testEmail.Length - 1, 1) != "%")
                     {
                         testEmail += "$";
                     }
