@@ -694,7 +694,7 @@ namespace QlmServerUtils
 					// This attribute is required. Every other attribute falls back to a default.
 					string orgName = orgNode.Attributes["organizationName"].Value;
 
-					string orgNewID = IsXmlUtils.GetStringAttribute(orgNode, "organizationNewID", "");
+					string orgNewID = IsXmlUtils.GetStringAttribute(orgNode, "newid", IsXmlUtils.GetStringAttribute(orgNode, "organizationNewID", ""));
 					int primaryContactID;
 					int secondaryContactID;
 					string userGroupID;
@@ -825,8 +825,9 @@ namespace QlmServerUtils
 		public bool SaveToXml(string filename, string dataSet)
 		{
 			bool result = false;
+			XmlTextWriter writer = null;
 			try {
-				XmlTextWriter writer = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
+				writer = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
 				writer.Formatting = Formatting.Indented;
 				writer.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
 				writer.WriteStartElement("organizations");
@@ -857,6 +858,11 @@ namespace QlmServerUtils
 			catch (Exception e)
 			{
 				IsApp.WriteException(e, $"Exception saving organizations {filename}", 40, MODULE);
+			}
+			finally
+			{
+				if (writer != null)
+					writer.Close();
 			}
 			return result;
 		}
