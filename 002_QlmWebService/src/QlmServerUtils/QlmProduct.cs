@@ -392,11 +392,10 @@ namespace QlmServerUtils
                result += featureSetSeparator;
             }
          }
-         // Only trailing ';' characters are trimmed, so a separator ending in any other character
-         // stays on the end of the result.
-         while ( string.IsNullOrWhiteSpace ( result ) == false && result [ result.Length - 1 ] == ';' )
+         // The trailing featureSetSeparator is trimmed, whatever the separator.
+         while ( string.IsNullOrWhiteSpace ( result ) == false && string.IsNullOrEmpty ( featureSetSeparator ) == false && result.EndsWith ( featureSetSeparator, StringComparison.Ordinal ) )
          {
-            result = result.Remove ( result.Length - 1, 1 );
+            result = result.Remove ( result.Length - featureSetSeparator.Length, featureSetSeparator.Length );
          }
          return result;
       }

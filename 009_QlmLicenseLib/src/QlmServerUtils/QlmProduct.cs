@@ -91,9 +91,9 @@ namespace QlmServerUtils
 					{
 						Version version = new Version( MajorVersion, MinorVersion );
 						Version otherVersion = new Version( p.MajorVersion, p.MinorVersion );
-						// Equal versions give -1, never 0, so two products with the same name and
-						// version never compare as equal.
-						res = ( version > otherVersion ) ? 1 : -1;
+						// Equal versions give 0, so two products with the same name and
+						// version compare as equal.
+						res = version.CompareTo( otherVersion );
 					}
 					catch( Exception e )
 					{
@@ -493,12 +493,24 @@ namespace QlmServerUtils
 			{
 				var features = fList.Split( sepFeature, StringSplitOptions.RemoveEmptyEntries );
 				var set = Convert.ToInt32( features[0] );
-				var id = Convert.ToInt32( features[1] );
+				List<QlmFeatureInfo> qlmFeatureInfo = null;
+				for( int i = 1; i < features.Length; i++ )
+				{
+					var id = Convert.ToInt32( features[i] );
 
-				// Find not necessarily first because a requested feature might not be registered.
-				// ex: product has all features, but requested ones are 1:1, and 1:4096.
-				// The 1:1 is not available, so things are mixed up with a simple index.
-				var qlmFeatureInfo = QlmFeatureInfo.FindFeaturesInfo( this.Features, set, id );
+					// Find not necessarily first because a requested feature might not be registered.
+					// ex: product has all features, but requested ones are 1:1, and 1:4096.
+					// The 1:1 is not available, so things are mixed up with a simple index.
+					var found = QlmFeatureInfo.FindFeaturesInfo( this.Features, set, id );
+					if( found != null )
+					{
+						if( qlmFeatureInfo == null )
+						{
+							qlmFeatureInfo = new List<QlmFeatureInfo>();
+						}
+						qlmFeatureInfo.AddRange( found );
+					}
+				}
 				if( qlmFeatureInfo != null )
 				{
 					featureNames += CreateFeatureNames( qlmFeatureInfo );
@@ -507,9 +519,9 @@ namespace QlmServerUtils
 			}
 
 			// remove last feature separator
-			while( !String.IsNullOrEmpty( featureNames ) && featureNames[featureNames.Length - 1] == ';' )
+			while( !String.IsNullOrEmpty( featureNames ) && !String.IsNullOrEmpty( featureSetSeparator ) && featureNames.EndsWith( featureSetSeparator, StringComparison.Ordinal ) )
 			{
-				featureNames = featureNames.Remove( featureNames.Length - 1, 1 );
+				featureNames = featureNames.Remove( featureNames.Length - featureSetSeparator.Length, featureSetSeparator.Length );
 			}
 
 			return featureNames;
