@@ -516,9 +516,9 @@ namespace QlmServerUtils
             {
                 try
                 {
-                    // Unlike the SqlClient path, this path does not clear m_providers before
-                    // loading. When initializeAllProviders is true and providers are already
-                    // loaded, the rows are appended to them.
+                    // As in the SqlClient path, the list is cleared before loading, so a forced
+                    // reload replaces the providers already loaded.
+                    m_providers.Clear();
                     CalneLio.CommerceProvidersDsTableAdapters.CommerceProvidersTableAdapter adapter = new CalneLio.CommerceProvidersDsTableAdapters.CommerceProvidersTableAdapter();
                     adapter.Connection.ConnectionString = m_connectionString;
                     CalneLio.CommerceProvidersDs.CommerceProvidersDataTable dt = adapter.GetAllProviders();
