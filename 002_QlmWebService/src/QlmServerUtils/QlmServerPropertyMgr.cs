@@ -65,6 +65,7 @@ namespace QlmServerUtils
         public QlmServerPropertyMgr(QlmContext qlmContext)
         {
             this.qlmContext = qlmContext;
+            this.auditTrailMgr = new QlmAuditTrailMgr(qlmContext, loggingLevel);
         }
 
         public QlmServerPropertyMgr(QlmContext qlmContext, string ek)

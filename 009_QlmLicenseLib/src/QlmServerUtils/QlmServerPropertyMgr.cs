@@ -40,6 +40,7 @@ namespace QlmServerUtils
 		public QlmServerPropertyMgr(QlmContext qlmContext)
 		{
 			this.m_qlmContext = qlmContext;
+			this.m_AuditTrailMgr = new QlmAuditTrailMgr(qlmContext, m_loggingLevel);
 		}
 
 		//Constructor
@@ -945,8 +946,10 @@ namespace QlmServerUtils
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                errorMessage = ex.Message;
+                LogEvent(QlmServerPropertyMgr.SERVER_PROPERTIES_MANAGER, 135, EventType.Error, "SetServerProperty", string.Empty, ex.Message);
             }
             return ret;
 		}
