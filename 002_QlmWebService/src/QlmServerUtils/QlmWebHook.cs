@@ -129,7 +129,8 @@ namespace QlmServerUtils {
 		}
 
 		/// <summary>
-		/// The send is started but not awaited, so this always returns false whatever the outcome.
+		/// The send is started but not awaited: true means it was started. A failed send or an
+		/// error status is logged and queued for retry when it completes.
 		/// </summary>
 		protected bool InvokeAsync(string whUrl, string jsonContent)
 		{
@@ -156,8 +157,16 @@ namespace QlmServerUtils {
 					{
 						try
 						{
-							using (var response = responseTask.Result)
-								System.Diagnostics.Debug.Print(response.StatusCode.ToString());
+							bool completed = responseTask.Status == System.Threading.Tasks.TaskStatus.RanToCompletion;
+							if (!completed || !responseTask.Result.IsSuccessStatusCode)
+							{
+								LogEvent("QlmWebHook", 6, QlmApp.EventType.Error, "Invoke", callingUser,
+									completed ? responseTask.Result.StatusCode.ToString() : (responseTask.Exception?.GetBaseException().Message ?? "Request canceled"));
+								AddToRetryQueue(whUrl, jsonContent);
+							}
+							if (completed)
+								using (var response = responseTask.Result)
+									System.Diagnostics.Debug.Print(response.StatusCode.ToString());
 						}
 						finally
 						{
@@ -165,6 +174,8 @@ namespace QlmServerUtils {
 							httpClient.Dispose();
 						}
 					});
+
+				retVal = true;
 			}
 			catch (Exception ex)
 			{

@@ -90,7 +90,7 @@ namespace QlmServerUtils
 
       try
       {
-        HttpContent content = new StringContent(jsonContent); 
+        HttpContent content = new StringContent(jsonContent, System.Text.Encoding.UTF8, "application/json"); 
 
         HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "/");
         request.Content = new StringContent("", System.Text.Encoding.UTF8, "application/json");
@@ -105,7 +105,28 @@ namespace QlmServerUtils
 
         Task<HttpResponseMessage> response = client.SendAsync(request);
 
-        response.ContinueWith(task => Console.WriteLine("Response: {0}", task.Result));
+        response.ContinueWith(task =>
+        {
+          bool completed = task.Status == TaskStatus.RanToCompletion;
+          if (!completed || !task.Result.IsSuccessStatusCode)
+          {
+            string details = completed ? task.Result.StatusCode.ToString() : (task.Exception?.GetBaseException().Message ?? "Request canceled");
+            LogEvent(MODULE_NAME, 6, QlmApp.EventType.Error, "Invoke", callingUser, details);
+            AddToRetryQueue(whUrl, jsonContent);
+          }
+          else
+          {
+            Console.WriteLine("Response: {0}", task.Result);
+          }
+          if (completed)
+          {
+            task.Result.Dispose();
+          }
+          request.Dispose();
+          client.Dispose();
+        });
+
+        retVal = true;
 
       }
       catch (Exception ex)
