@@ -540,9 +540,10 @@ namespace QlmServerUtils
                 arrWebServiceProfiles = new ArrayList(mProfiles);
             }
 
+            XmlTextWriter writer = null;
             try
             {
-                XmlTextWriter writer = new XmlTextWriter(strFilepath, Encoding.UTF8);
+                writer = new XmlTextWriter(strFilepath, Encoding.UTF8);
                 writer.Formatting = Formatting.Indented;
                 writer.WriteProcessingInstruction("xml", @"version='1.0' encoding='UTF-8'");
                 writer.WriteStartElement("profiles");
@@ -787,14 +788,21 @@ namespace QlmServerUtils
                     writer.WriteFullEndElement();
                 }
                 writer.WriteFullEndElement();
-                // Close is reached only on success; if an exception is thrown, the writer is left
-                // open and the file may be incomplete.
+                // If an exception is thrown, the writer is closed in the finally block and the
+                // file may be incomplete.
                 writer.Close();
                 ret = true;
             }
             catch (Exception theException)
             {
                 IsApp.m_evtLog.WriteException(theException, String.Format("Exception saving profiles {0}", strFilepath), 10, ACLASSNAME);
+            }
+            finally
+            {
+                if (writer != null)
+                {
+                    writer.Close();
+                }
             }
 
             return ret;
