@@ -98,10 +98,11 @@ namespace QlmWebService.Properties
                 if (hasConfigValue("genericEmailProviders"))
                 {
                     var coll = new StringCollection();
-                    // The bound array goes to AddRange without a null check, unlike
-                    // registrationArgs.
+                    // A plain value with no list items binds to null, which leaves the collection
+                    // empty, as for registrationArgs.
                     var arr = _config.GetSection("genericEmailProviders").Get<string[]>();
-                    coll.AddRange(arr);
+                    if (arr != null)
+                        coll.AddRange(arr);
                     return coll;
                 }
                 else
@@ -121,7 +122,8 @@ namespace QlmWebService.Properties
                 {
                     var coll = new StringCollection();
                     var arr = _config.GetSection("bannedEmailProviders").Get<string[]>();
-                    coll.AddRange(arr);
+                    if (arr != null)
+                        coll.AddRange(arr);
                     return coll;
                 }
                 else
@@ -2180,9 +2182,10 @@ namespace QlmWebService.Properties
                 StringCollection coll = new StringCollection();
                 if (hasConfigValue("activationByFieldAllowedFields"))
                 {
-                    // The bound array is passed to AddRange without a null check.
+                    // A plain value with no list items binds to null and adds nothing.
                     var arr = _config.GetSection("activationByFieldAllowedFields").Get<string[]>();
-                    coll.AddRange(arr);
+                    if (arr != null)
+                        coll.AddRange(arr);
                     return coll;
                 }
                 else
@@ -2207,9 +2210,10 @@ namespace QlmWebService.Properties
                 StringCollection coll = new StringCollection();
                 if (hasConfigValue("sharedFields"))
                 {
-                    // The bound array is passed to AddRange without a null check.
+                    // A plain value with no list items binds to null and adds nothing.
                     var arr = _config.GetSection("sharedFields").Get<string[]>();
-                    coll.AddRange(arr);
+                    if (arr != null)
+                        coll.AddRange(arr);
                     return coll;
                 }
                 else

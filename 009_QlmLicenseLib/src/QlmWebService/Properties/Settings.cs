@@ -92,7 +92,8 @@ namespace QlmWebService.Properties {
                 {
                     var ar = _config.GetSection("AppSettings:genericEmailProviders").Get<string[]>();
                     System.Collections.Specialized.StringCollection col = new System.Collections.Specialized.StringCollection();
-                    col.AddRange(ar);
+                    if (ar != null)
+                        col.AddRange(ar);
                     return col;
                 }
 
@@ -110,7 +111,8 @@ namespace QlmWebService.Properties {
                 {
                     var ar = _config.GetSection("AppSettings:bannedEmailProviders").Get<string[]>();
                     System.Collections.Specialized.StringCollection col = new System.Collections.Specialized.StringCollection();
-                    col.AddRange(ar);
+                    if (ar != null)
+                        col.AddRange(ar);
                     return col;
                 }
          
@@ -1630,7 +1632,8 @@ namespace QlmWebService.Properties {
                 if (SectionExists("AppSettings:activationByFieldAllowedFields"))
                 {
                     var ar = _config.GetSection("AppSettings:activationByFieldAllowedFields").Get<string[]>();
-                    col.AddRange(ar);
+                    if (ar != null)
+                        col.AddRange(ar);
                     return col;
                 }
 
@@ -1651,7 +1654,8 @@ namespace QlmWebService.Properties {
                 if (SectionExists("AppSettings:sharedFields"))
                 {
                     var ar = _config.GetSection("AppSettings:sharedFields").Get<string[]>();
-                    col.AddRange(ar);
+                    if (ar != null)
+                        col.AddRange(ar);
                     return col;
                 }
                 col.Add("LicenseID");
