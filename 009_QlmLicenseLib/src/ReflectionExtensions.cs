@@ -55,7 +55,7 @@ internal static class ReflectionExtensions
         // Now check the interfaces
         foreach (var iface in type.GetInterfaces())
         {
-            method = FindMethodRecursive(iface, name, types);
+            method = iface.GetMethod(name, types);
 
             if (method != null)
             {
