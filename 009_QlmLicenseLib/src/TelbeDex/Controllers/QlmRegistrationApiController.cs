@@ -86,8 +86,7 @@ namespace TelbeDex.Controllers
         [HttpGet("Register")]
         public IActionResult Register()
         {
-            // Sent as the reply when registration fails. It stays empty unless Register assigned
-            // it before throwing.
+            // Sent as the reply. When registration fails it holds the error message.
             string response = string.Empty;
 
             // initialize the application
@@ -95,8 +94,8 @@ namespace TelbeDex.Controllers
 
             // handle web service call
             QlmUserRegistration reg = new QlmUserRegistration(webHostEnvironment);
-            // A failure here is only logged as event 10. Execution still falls through, so the
-            // caller always gets a reply below.
+            // A failure here is logged as event 10 and its message becomes the reply. Execution
+            // still falls through, so the caller always gets a reply below.
             try
             {
                 // log context data
@@ -166,6 +165,7 @@ namespace TelbeDex.Controllers
             {
                 // log event 
                 QlmCustomerSiteApp.LogEvent(_webServiceName, 10, QlmServerUtils.QlmApp.EventType.Error, _webServiceName, QlmCustomerSiteApp.CallingUser(HttpContext), ex.Message);
+                response = ex.Message;
             }
 
             // return custom response
