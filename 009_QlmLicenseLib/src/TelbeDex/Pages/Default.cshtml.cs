@@ -446,8 +446,8 @@ namespace TelbeDex.Pages
                     System.Threading.Thread.CurrentThread.CurrentCulture = newCulture;
                     System.Threading.Thread.CurrentThread.CurrentUICulture = newCulture;
 
-                    // Update the culture used by the resources
-                    QlmCustomerSite.Resources.ResourceCulture = newCulture;
+                    // Let the resources follow this request's CurrentUICulture
+                    QlmCustomerSite.Resources.ResourceCulture = null;
                 }
             }
             catch

@@ -576,7 +576,7 @@ namespace TelbeDex.Pages
                     System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CreateSpecificCulture(languageCode);
                     System.Globalization.CultureInfo.CurrentCulture = culture;
                     System.Globalization.CultureInfo.CurrentUICulture = culture;
-                    QlmCustomerSite.Resources.ResourceCulture = culture;
+                    QlmCustomerSite.Resources.ResourceCulture = null;
                 }
             }
             catch { }

@@ -699,8 +699,8 @@ namespace TelbeDex.Pages
                     System.Globalization.CultureInfo.CurrentCulture = culture;
                     System.Globalization.CultureInfo.CurrentUICulture = culture;
                     
-                    // Update resource manager culture info
-                    QlmCustomerSite.Resources.ResourceCulture = culture;
+                    // Let the resources follow this request's CurrentUICulture
+                    QlmCustomerSite.Resources.ResourceCulture = null;
                 }
             }
             catch

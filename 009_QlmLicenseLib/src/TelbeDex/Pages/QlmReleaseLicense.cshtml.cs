@@ -475,7 +475,7 @@ namespace TelbeDex.Pages
                     CultureInfo.CurrentUICulture = ci;
                     Thread.CurrentThread.CurrentCulture = ci;
                     Thread.CurrentThread.CurrentUICulture = ci;
-                    QlmCustomerSite.Resources.ResourceCulture = ci;
+                    QlmCustomerSite.Resources.ResourceCulture = null;
                 }
             }
             catch

@@ -637,7 +637,7 @@ namespace TelbeDex.Pages
                     CultureInfo ci = CultureInfo.CreateSpecificCulture(language);
                     CultureInfo.CurrentCulture = ci;
                     CultureInfo.CurrentUICulture = ci;
-                    Resources.ResourceCulture = ci;
+                    Resources.ResourceCulture = null;
                 }
             }
             catch

@@ -1376,8 +1376,8 @@ namespace TelbeDex.Pages
                     CultureInfo.CurrentCulture = specificCulture;
                     CultureInfo.CurrentUICulture = specificCulture;
 
-                    // Resource lookups use this culture for localized captions.
-                    QlmCustomerSite.Resources.ResourceCulture = specificCulture;
+                    // Resource lookups follow this request's CurrentUICulture for localized captions.
+                    QlmCustomerSite.Resources.ResourceCulture = null;
                 }
             }
             catch
