@@ -694,7 +694,7 @@ namespace TelbeDex.Pages
                     CultureInfo specificCulture = CultureInfo.CreateSpecificCulture(culture);
                     CultureInfo.CurrentCulture = specificCulture;
                     CultureInfo.CurrentUICulture = specificCulture;
-                    Resources.ResourceCulture = specificCulture;
+                    Resources.ResourceCulture = null;
                 }
             }
             catch { }
