@@ -794,12 +794,12 @@ namespace TelbeDex.Pages
             {
                 if (!string.IsNullOrEmpty(language))
                 {
-                    // ResourceCulture is set along with the thread cultures, so resource strings
-                    // resolve in the selected language.
+                    // ResourceCulture is cleared so resource strings resolve through the
+                    // per-request UI culture, in the selected language.
                     var cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture(language);
                     System.Globalization.CultureInfo.CurrentCulture = cultureInfo;
                     System.Globalization.CultureInfo.CurrentUICulture = cultureInfo;
-                    QlmCustomerSite.Resources.ResourceCulture = cultureInfo;
+                    QlmCustomerSite.Resources.ResourceCulture = null;
                 }
             }
             catch
