@@ -226,7 +226,9 @@ namespace TelbeDex.Pages
                     if (bDoRedirect)
                     {
                         // Registration is done and auto-redirect is enabled - redirect to target URL
-                        return RedirectWhenDone();
+                        var doneResult = RedirectWhenDone();
+                        if (doneResult != null) return doneResult;
+                        ShowDoneButton = true;
                     }
                     else
                     {
@@ -1015,7 +1017,12 @@ namespace TelbeDex.Pages
             }
             catch (Exception ex)
             {
-                // After an exception, any status set so far is still saved by finally.
+                // After an exception, an InProgress status becomes Failed before finally saves it.
+                if (_registrationStatus == RegistrationStatus.InProgress)
+                {
+                    _registrationStatus = RegistrationStatus.Failed;
+                    IsRegisterButtonEnabled = true;
+                }
                 QlmCustomerSiteApp.LogEvent("QlmRegistrationForm", 110, EventType.Error, "QlmRegistrationForm.btnRegister_Click",
                     QlmCustomerSiteApp.CallingUser(HttpContext), ex.Message);
                 // Ensure privacy policy is visible on error
