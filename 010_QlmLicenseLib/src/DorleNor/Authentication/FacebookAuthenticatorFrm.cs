@@ -25,6 +25,7 @@ namespace DorleNor.Authentication
         
         private static readonly HttpClient HttpClient = new HttpClient();
         static Microsoft.Web.WebView2.Core.CoreWebView2CookieManager _cookieManager;
+        static Form _lastAuthWindow;
 
         private const int AccessTokenSoftLimit = 512;
 
@@ -102,6 +103,10 @@ namespace DorleNor.Authentication
             // task is already completed by then: either the redirect handler, the load failure
             // path or OnFormClosed has set it.
             _ = handler.AuthWindow.ShowDialog();
+            // The last window is kept so Logout can still use its cookie manager; the one before
+            // it is disposed here.
+            _lastAuthWindow?.Dispose();
+            _lastAuthWindow = handler.AuthWindow;
             return await handler.ResultSource.Task;
         }
 
@@ -186,9 +191,8 @@ namespace DorleNor.Authentication
                 // Make sure the link presented a 200 OK response
                 if (!response.IsSuccessStatusCode)
                 {
-                    // A non-success status still yields an empty, non-null profile, so the caller
-                    // stores the token anyway.
-                    return response1;
+                    // A non-success status yields null, so the caller does not store the token.
+                    return null;
                 }
 
                 var resultContent = await response.Content.ReadAsStringAsync();
@@ -209,10 +213,10 @@ namespace DorleNor.Authentication
             catch (Exception)
             {
                 // Okuma hatası
+                return null;
             }
 
-            // Read or parse errors are swallowed, so the caller gets a profile that may be partly
-            // filled.
+            // Read or parse errors return null, so the caller never gets a partly filled profile.
             return response1;
         }
 
@@ -221,7 +225,7 @@ namespace DorleNor.Authentication
             if (element.TryGetProperty(name, out var result))
             {
                 // GetString throws when the property is not a JSON string or null; the caller's
-                // catch then stops filling the remaining fields.
+                // catch then returns null.
                 return result.GetString();
             }
 

@@ -20,6 +20,7 @@ namespace DorleNor.Authentication
     {
         private static string currentAccessToken;
         private static CoreWebView2CookieManager cookieManager;
+        private static Form lastLoginForm;
 
         /// <summary>Access token of the last successful sign-in.</summary>
         private static string CurrentAccessToken
@@ -91,6 +92,11 @@ namespace DorleNor.Authentication
             // ShowDialog runs a modal message loop, so the async handlers keep running while it
             // blocks. By the time it returns, a handler has already completed the task.
             session.LoginForm.ShowDialog();
+            // The last form is kept so Logout can still use its cookie manager; the one before it
+            // is disposed here.
+            if (lastLoginForm != null)
+                lastLoginForm.Dispose();
+            lastLoginForm = session.LoginForm;
 
             // Faults set by OnFormShown are rethrown here and turned into null by
             // AuthenticateAsync.
@@ -152,8 +158,8 @@ namespace DorleNor.Authentication
 
             FacebookResponse response = new FacebookResponse();
 
-            // Any network or parse failure leaves a non-null response with unset fields rather
-            // than throwing.
+            // A failed request or a network or parse failure returns null rather than a response
+            // with unset fields.
             try
             {
                 string url = StringTable.Resolve(49848);
@@ -174,9 +180,12 @@ namespace DorleNor.Authentication
                     if (!String.IsNullOrEmpty(response.error) && Regex.IsMatch(response.error, StringTable.Resolve(56590)))
                         response.message = String.Concat(StringTable.Resolve(57144), response.error, StringTable.Resolve(56034));
                 }
+                else
+                    return null;
             }
             catch (Exception)
             {
+                return null;
             }
 
             return response;
@@ -186,7 +195,7 @@ namespace DorleNor.Authentication
         {
             JsonElement property;
             // GetString throws when the property is not a JSON string. The catch in
-            // FetchResponseAsync then returns the response with only the fields read so far.
+            // FetchResponseAsync then returns null.
             if (element.TryGetProperty(name, out property))
                 return property.GetString();
 
@@ -277,9 +286,8 @@ namespace DorleNor.Authentication
                         FacebookResponse response = await FetchResponseAsync(pendingUrl);
                         if (response != null)
                         {
-                            // FetchResponseAsync returns null only for a blank token; after a
-                            // failed request it still returns an object with empty fields, so the
-                            // token is stored in that case as well.
+                            // FetchResponseAsync returns null for a blank token and after a failed
+                            // request, so the token is stored only with a read profile.
                             CurrentAccessToken = pendingUrl;
                             response.access_token = pendingUrl;
                         }
