@@ -95,8 +95,8 @@ namespace DorleNor
 				if (flag2)
 				{
 					this.isResizing = true;
-					// The text area is hidden while it has no text; the check is made only on
-					// resize, not when Text is set.
+					// The text area is hidden while it has no text; the check is made on
+					// resize and when Text is set.
 					this.textBox.Visible = !string.IsNullOrEmpty(this.textBox.Text);
 					this.textBox.Top = 0;
 					// Example: height 40 with zero padding and margin gives a text height of 40.
@@ -177,13 +177,12 @@ namespace DorleNor
 		{
 			get
 			{
-				// TextColor reads and writes the background colour, not the text's foreground
-				// colour.
-				return this.BackColor;
+				// TextColor reads and writes the text's foreground colour.
+				return this.textBox.ForeColor;
 			}
 			set
 			{
-				this.BackColor = value;
+				this.textBox.ForeColor = value;
 			}
 		}
 
@@ -258,6 +257,7 @@ namespace DorleNor
 			set
 			{
 				this.textBox.Text = value;
+				this.textBox.Visible = !string.IsNullOrEmpty(value);
 			}
 		}
 
@@ -308,13 +308,13 @@ namespace DorleNor
 
 		/// <summary>
 		/// Draws the whole check box itself: background fill, one-pixel border, and an X in the
-		/// accent colour when checked. The square's side comes from the clip rectangle's width, so
-		/// a partial repaint draws at the clip's size.
+		/// accent colour when checked. The square's side comes from the check box's client width, so
+		/// a partial repaint still draws at the full size.
 		/// </summary>
 		private void OnCheckBoxPaint(object a, PaintEventArgs b)
 		{
 			int inset = 3;
-			Rectangle bounds = b.ClipRectangle;
+			Rectangle bounds = this.checkBox.ClientRectangle;
 			int size = bounds.Width;
 			using (SolidBrush brush = new SolidBrush(this.checkBox.BackColor))
 			{
