@@ -20,12 +20,12 @@ namespace DorleNor
 
 
         /// <summary>
-        /// Left empty on purpose so no background is erased before OnPaint; with
-        /// AllPaintingInWmPaint set, OnPaint is responsible for every pixel.
+        /// With AllPaintingInWmPaint set, the background is painted in the same buffered
+        /// WM_PAINT pass as OnPaint, so no separate erase happens.
         /// </summary>
         protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs e)
         {
-            
+            base.OnPaintBackground(e);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -35,7 +35,7 @@ namespace DorleNor
             using (System.Drawing.SolidBrush borderBrush = new System.Drawing.SolidBrush(this.BackColor))
             using (System.Drawing.Pen borderPen = new System.Drawing.Pen(borderBrush, 2f))
             {
-                e.Graphics.DrawRectangle(borderPen, e.ClipRectangle);
+                e.Graphics.DrawRectangle(borderPen, this.ClientRectangle);
             }
         }
 

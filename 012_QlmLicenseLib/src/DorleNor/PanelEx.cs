@@ -16,19 +16,20 @@ namespace DorleNor
         }
 
         /// <summary>
-        /// Left empty on purpose: with AllPaintingInWmPaint and double buffering, skipping the
-        /// erase avoids flicker; OnPaint draws the edge.
+        /// With AllPaintingInWmPaint and double buffering, the background is painted in the same
+        /// buffered WM_PAINT pass as OnPaint, so no separate erase happens; OnPaint draws the edge.
         /// </summary>
         protected override void OnPaintBackground(PaintEventArgs e)
         {
+            base.OnPaintBackground(e);
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            // Only the clipped area is outlined, so partial repaints draw edges at the clip
-            // bounds.
-            e.Graphics.DrawRectangle(new Pen(BackColor, 2f), e.ClipRectangle);
+            // The whole client area is outlined, so partial repaints still draw the edges at the
+            // panel's bounds.
+            e.Graphics.DrawRectangle(new Pen(BackColor, 2f), ClientRectangle);
         }
 
         public override Rectangle DisplayRectangle
