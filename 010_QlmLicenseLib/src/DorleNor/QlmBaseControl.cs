@@ -260,6 +260,7 @@ namespace DorleNor
                     }
                 }
             }
+            dlg.Dispose();
         }
 
         protected override void Dispose( bool disposing )

@@ -196,7 +196,7 @@ namespace CyreRen
 
 		private void ShowProxySettings()
 		{
-			DorleNor.v10.QlmProxySettingsFrm2 qlmProxySettingsFrm = new DorleNor.v10.QlmProxySettingsFrm2(this.proxyEnabled, this.proxyUser, this.proxyDomain, this.proxyPwd, this.proxyHost, this.proxyPort);
+			using DorleNor.v10.QlmProxySettingsFrm2 qlmProxySettingsFrm = new DorleNor.v10.QlmProxySettingsFrm2(this.proxyEnabled, this.proxyUser, this.proxyDomain, this.proxyPwd, this.proxyHost, this.proxyPort);
 			if (qlmProxySettingsFrm.ShowDialog(this) != DialogResult.OK)
 			{
 				return;
