@@ -620,8 +620,14 @@ namespace DorleNor
 				RectangleF rect = new RectangleF(0f, 0f, Width, Height);
 				regionPath = CreateRoundedPath(rect, borderRadius);
 				// Clips the control to the rounded shape so the corners outside the arcs show the
-				// parent. The old region and regionPath are not disposed here.
+				// parent. The old region and regionPath are disposed once the new region is set.
+				Region oldRegion = Region;
 				Region = new Region(regionPath);
+				if (oldRegion != null)
+				{
+					oldRegion.Dispose();
+				}
+				regionPath.Dispose();
 				lastRegionSize = Size;
 				lastRegionRadius = borderRadius;
 			}

@@ -471,7 +471,13 @@ namespace DorleNor {
 			if (_lastRegionSize != Size || _lastRegionRadius != _borderRadius) {
 				System.Drawing.RectangleF bounds = new System.Drawing.RectangleF(0f, 0f, (float)Width, (float)Height);
 				regionPath = CreateRoundedPath(bounds, _borderRadius);
+				// The old region and regionPath are disposed once the new region is set.
+				Region oldRegion = Region;
 				Region = new Region(regionPath);
+				if (oldRegion != null) {
+					oldRegion.Dispose();
+				}
+				regionPath.Dispose();
 				_lastRegionSize = Size;
 				_lastRegionRadius = _borderRadius;
 			}
