@@ -37,7 +37,7 @@ namespace DorleNor
 
         /// <summary>
         /// Runs this() first so the controls exist before they are filled. The proxy-host checkbox
-        /// is not set here, so the host and port fields start disabled.
+        /// is checked when a host is given, so the host and port fields start enabled with it.
         /// </summary>
         public QlmProxySettingsFrm(bool proxyEnabled, string proxyUser, string proxyDomain, SecureString proxyPwd,
             string proxyHost, int proxyPort) : this()
@@ -48,8 +48,9 @@ namespace DorleNor
             this.txtProxyPwd.Text = IsUtils.Strings.fromSecureString(proxyPwd);
             this.txtProxyUser.Text = proxyUser;
             this.txtProxyHost.Text = proxyHost;
+            this.chkProxyHost.Checked = !string.IsNullOrEmpty(proxyHost);
             // NumericUpDown throws ArgumentOutOfRangeException when the value is outside the
-            // Minimum and Maximum set in InitializeComponent (-1 to 131072).
+            // Minimum and Maximum set in InitializeComponent (-1 to 65535).
             this.numPort.Value = proxyPort;
         }
 
@@ -250,7 +251,7 @@ namespace DorleNor
             // numPort
             //
             this.numPort.Location = new Point(118, 217);
-            this.numPort.Maximum = new decimal(new int[] { 131072, 0, 0, 0 });
+            this.numPort.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
             this.numPort.Minimum = new decimal(new int[] { 1, 0, 0, int.MinValue });
             this.numPort.Name = StringResources.GetString(73583);
             this.numPort.Size = new Size(120, 22);

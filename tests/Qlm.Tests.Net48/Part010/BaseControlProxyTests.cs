@@ -18,6 +18,7 @@ public class BaseControlProxyTests
             control.baseProps.InitializeLicense();
             var timer = new Timer { Interval = 200 };
             string reopened = null;
+            bool reopenedHostChecked = false;
             timer.Tick += (s, e) =>
             {
                 var dialog = Application.OpenForms.Count > 0 ? Application.OpenForms[Application.OpenForms.Count - 1] as DorleNor.QlmProxySettingsFrm : null;
@@ -30,6 +31,7 @@ public class BaseControlProxyTests
                 {
                     reopened = ((CheckBox)Field("chkProxyEnabled")).Checked + " " + Field("txtProxyUser").Text + " " + Field("txtProxyHost").Text + ":"
                         + ((NumericUpDown)Field("numPort")).Value + " " + Field("txtProxyPwd").Text + ((TextBox)Field("txtProxyPwd")).PasswordChar;
+                    reopenedHostChecked = ((CheckBox)Field("chkProxyHost")).Checked && Field("txtProxyHost").Enabled;
                     ((Button)Field("btnCancel")).PerformClick();
                     return;
                 }
@@ -60,6 +62,8 @@ public class BaseControlProxyTests
             timer.Start();
             show();
             Assert.Equal("True proxyuser 127.0.0.1:3128 pw*", reopened);
+            // with a host set, its option is on and the host can be edited
+            Assert.True(reopenedHostChecked);
         }
     }
 }
