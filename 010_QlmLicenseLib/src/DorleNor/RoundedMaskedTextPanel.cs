@@ -278,9 +278,9 @@ namespace DorleNor
         [System.ComponentModel.DesignerSerializationVisibilityAttribute(System.ComponentModel.DesignerSerializationVisibility.Hidden)]
         public bool InsertKeyMode
         {
-            // Maps to ReadOnly, the same flag the ReadOnly property sets.
-            get { return this.InnerMaskBox.ReadOnly; }
-            set { this.InnerMaskBox.ReadOnly = value; }
+            // True forces overwrite typing; false leaves the inner box on its default insert mode.
+            get { return this.InnerMaskBox.InsertKeyMode == System.Windows.Forms.InsertKeyMode.Overwrite; }
+            set { this.InnerMaskBox.InsertKeyMode = value ? System.Windows.Forms.InsertKeyMode.Overwrite : System.Windows.Forms.InsertKeyMode.Default; }
         }
 
         [System.ComponentModel.DesignerSerializationVisibilityAttribute(System.ComponentModel.DesignerSerializationVisibility.Hidden)]
