@@ -380,7 +380,7 @@ namespace DorleNor.v10
             this.saveButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.saveButton.BackColor = jqk.apes();
             this.saveButton.BackgroundImageLayout = ImageLayout.Stretch;
-            ButtonRegionApplier.aoxs(this.saveButton, 2);
+            ButtonRegionApplier.aoxs(this.saveButton, 20);
             jqm.apew(this.saveButton, "Speichern");
             jqo.apfa(this.saveButton, jqn.apey());
             jqp.apfc(this.saveButton, ActiveColorProvider.antm());
