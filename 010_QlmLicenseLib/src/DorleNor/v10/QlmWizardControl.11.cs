@@ -76,7 +76,7 @@ namespace DorleNor.v10
                     onlineActivationPage.actionButton.QlmHighlightColor = value;
                     onlineActivationPage.secondaryButton.QlmHighlightColor = value;
                     offlineActivationPage.activateButton.QlmHighlightColor = value;
-                    offlineActivationPage.secondaryButton.QlmBackColor = value;
+                    offlineActivationPage.secondaryButton.QlmHighlightColor = value;
                     floatingLicensePage.browseButton.QlmHighlightColor = value;
                     floatingLicensePage.testConnectionButton.QlmHighlightColor = value;
                     floatingLicensePage.databaseTypeCombo.QlmHighlightColor = value;
