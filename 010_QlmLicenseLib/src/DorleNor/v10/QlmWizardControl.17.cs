@@ -119,9 +119,10 @@ namespace DorleNor.v10
                     throw Win32ErrorFactory.CreateException(status);
                 }
 
-                // The buffer is allocated at the size reported by the first call, then the same
-                // call is repeated to fill it; only status 0 is accepted.
-                buffer = MemoryBuffers.Allocate(size);
+                // The buffer is allocated one pointer-size larger than the size reported by the
+                // first call, so the read of size ANSI bytes from one pointer-size in stays inside
+                // it; then the same call is repeated to fill it; only status 0 is accepted.
+                buffer = MemoryBuffers.Allocate(size + PointerSizeProvider.GetSize());
                 status = SharedSlot047.Invoke(name, 1, buffer, ref size);
                 if (status != 0)
                 {

@@ -439,9 +439,10 @@ namespace DorleNor.v10
 					throw QlmError.Create(hr);
 				}
 
-				bufferOut = Marshal.AllocHGlobal(size);
-				// The second call fills the buffer allocated from the reported size. Only 0 counts
-				// as success here.
+				// One pointer-size more than the reported size, so the read of size bytes from
+				// bufferOut + IntPtr.Size below stays inside the buffer.
+				bufferOut = Marshal.AllocHGlobal(size + IntPtr.Size);
+				// The second call fills the buffer. Only 0 counts as success here.
 				hr = QlmEncryption.ProtectMemoryMachineScope(name, 1, bufferOut, out size);
 
 				if (hr != 0)
