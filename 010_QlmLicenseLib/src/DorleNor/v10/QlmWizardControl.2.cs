@@ -103,6 +103,7 @@ namespace DorleNor.v10
                         this.Parent.Location = new Point(d.X - dragStartPoint.X, d.Y - dragStartPoint.Y);
                         return;
                     }
+                    d = this.Parent.PointToClient(d);
                 }
                 this.Location = new Point(d.X - dragStartPoint.X, d.Y - dragStartPoint.Y);
             }
