@@ -510,7 +510,7 @@ public partial class wizardPageOnlineActivation : QlmWizardPage, IDisposable
 		Margin = new Padding(24, 20, 24, 56);
 		Size = new Size(598, 452);
 		Load += OnPageLoad;
-		AutoValidateChanged += OnPageVisibleChanged;
+		VisibleChanged += OnPageVisibleChanged;
 		((ISupportInitialize)headerIcon).EndInit();
 		((ISupportInitialize)secondaryButton).EndInit();
 		((ISupportInitialize)helpIcon).EndInit();
