@@ -885,6 +885,7 @@ namespace DorleNor.v10
             // The dialog is modal and owned by this page, so it stays above the wizard and out of
             // the taskbar.
             dlg.ShowDialog(this);
+            dlg.Dispose();
         }
 
         private void wizardPageWelcome_Load(object sender, EventArgs e)

@@ -546,6 +546,7 @@ namespace DorleNor.v10
 
             oFrmAppdetails.ShowInTaskbar = false;
             oFrmAppdetails.ShowDialog(this);
+            oFrmAppdetails.Dispose();
         }
 
         private void wizardPageWelcome_Resize(object sender, EventArgs e)
