@@ -105,6 +105,9 @@ namespace DorveTo {
                 // The output buffer is allocated by the native API and must be released with
                 // LocalFree, not Marshal.FreeHGlobal.
                 DPAPI.NativeMethods.LocalFree(cE3.Data);
+                global::System.Runtime.InteropServices.Marshal.Copy(new byte[cE.Size], 0, cE.Data, cE.Size);
+                Marshal.FreeHGlobal(cE.Data);
+                Marshal.FreeHGlobal(cE2.Data);
             }
             if (array3 != null)
             {
@@ -178,6 +181,8 @@ namespace DorveTo {
             {
                 // The decrypted buffer comes from the native API and must be freed with LocalFree.
                 DPAPI.NativeMethods.LocalFree(cE3.Data);
+                Marshal.FreeHGlobal(cE.Data);
+                Marshal.FreeHGlobal(cE2.Data);
             }
             if (array2 != null)
             {
