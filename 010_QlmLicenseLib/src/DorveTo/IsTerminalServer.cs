@@ -127,7 +127,8 @@ namespace DorveTo
                 out bytes); 
             // The buffer holds the protocol code of the current session. 0 is the local console,
             // and 1 and 2 are remote protocols, so only those two count as a terminal session.
-            retVal = Marshal.ReadInt32(ptr); 
+            retVal = Marshal.ReadInt16(ptr); 
+            WTSFreeMemory(ptr); 
             if (retVal == 1 || retVal == 2) 
                 return true; 
             return false; 
@@ -151,7 +152,9 @@ namespace DorveTo
                 out bytes); 
             // This reads the first four bytes of the returned buffer as the session id. In a
             // terminal session the id is not 0.
-            return Marshal.ReadInt32(ptr); 
+            int sessionId = Marshal.ReadInt32(ptr); 
+            WTSFreeMemory(ptr); 
+            return sessionId; 
         } 
 
         /// <summary>  
@@ -175,6 +178,8 @@ namespace DorveTo
             } 
             finally 
             { 
+                if (ptr != IntPtr.Zero) 
+                    WTSFreeMemory(ptr); 
                 ptr = IntPtr.Zero; 
             } 
             return mysession; 
