@@ -465,7 +465,12 @@ namespace DorveTo
                 if (error != null && error.StatusCode == (HttpStatusCode)308)
                 {
                     // 308 Permanent Redirect
-                    response = (HttpWebResponse)((HttpWebRequest)HttpWebRequest.Create(error.Headers["Location"])).GetResponse();
+                    string location = error.Headers["Location"];
+                    error.Close();
+                    HttpWebRequest redirected = (HttpWebRequest)HttpWebRequest.Create(location);
+                    redirected.Proxy = request.Proxy;
+                    redirected.Credentials = request.Credentials;
+                    response = (HttpWebResponse)redirected.GetResponse();
                 }
                 else
                     throw;
@@ -520,8 +525,9 @@ namespace DorveTo
             bool firstSet = false;
             if (communicationProtocolType == 0)
             {
+                bool hadNewerTls = System.Net.ServicePointManager.SecurityProtocol.HasFlag((System.Net.SecurityProtocolType)12288);
                 System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
-                if (System.Net.ServicePointManager.SecurityProtocol.HasFlag((System.Net.SecurityProtocolType)12288))
+                if (hadNewerTls)
                     System.Net.ServicePointManager.SecurityProtocol = System.Net.ServicePointManager.SecurityProtocol | (System.Net.SecurityProtocolType)12288;
                 return;
             }
@@ -568,14 +574,11 @@ namespace DorveTo
 
             if (ContainsProtocolFlags(communicationProtocolType, 12288))
             {
-                if (System.Net.ServicePointManager.SecurityProtocol.HasFlag((System.Net.SecurityProtocolType)12288))
-                {
-                    if (firstSet)
-                        System.Net.ServicePointManager.SecurityProtocol = System.Net.ServicePointManager.SecurityProtocol | (System.Net.SecurityProtocolType)12288;
-                    else
-                        System.Net.ServicePointManager.SecurityProtocol = (System.Net.SecurityProtocolType)12288;
-                    firstSet = true;
-                }
+                if (firstSet)
+                    System.Net.ServicePointManager.SecurityProtocol = System.Net.ServicePointManager.SecurityProtocol | (System.Net.SecurityProtocolType)12288;
+                else
+                    System.Net.ServicePointManager.SecurityProtocol = (System.Net.SecurityProtocolType)12288;
+                firstSet = true;
             }
         }
 
