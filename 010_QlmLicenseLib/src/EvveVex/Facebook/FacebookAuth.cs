@@ -62,38 +62,47 @@ namespace EvveVex.Facebook
                 // call creates a new WebView2 and adds its own subscription.
                 webView.NavigationCompleted += WebView_NavigationCompleted;
             }
+            else
+            {
+                webView.Dispose();
+            }
         }
 
         private static async void WebView_NavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
         {
-            // The handler does nothing if the browser core has not been created.
-            if (webView.CoreWebView2 == null)
+            // The scripts run on the view that raised the event, not the static field, which a
+            // later Logout call may already have replaced; that view is disposed afterwards.
+            var view = (WebView2)sender;
+            view.NavigationCompleted -= WebView_NavigationCompleted;
+            // The scripts are skipped if the browser core has not been created.
+            if (view.CoreWebView2 != null)
             {
-                return;
+                string script = "await navigator.cookieStore.get('c_user');";
+                await view.CoreWebView2.ExecuteScriptAsync(script);
+                await view.CoreWebView2.ExecuteScriptAsync("localStorage.clear(); sessionStorage.clear();");
             }
-
-            string script = "await navigator.cookieStore.get('c_user');";
-            await webView.CoreWebView2.ExecuteScriptAsync(script);
-            await webView.CoreWebView2.ExecuteScriptAsync("localStorage.clear(); sessionStorage.clear();");
+            view.Dispose();
         }
 
 
         public static async Task<FacebookResponse> Authenticate(string facebookAppId, string extendedPermissions, string facebookOAuthRedirectUri)
         {
-            var facebookLoginDialog = new FacebookLoginDialog(facebookAppId, extendedPermissions, facebookOAuthRedirectUri);
-            // ShowDialog blocks until the dialog closes, so the OAuth result is read only
-            // afterwards.
-            facebookLoginDialog.ShowDialog();
-
-            FacebookResponse fBResp = await HandleOAuthResult(facebookLoginDialog.FacebookOAuthResult);
-
-            // The result is null when the dialog produced no result or the login failed.
-            if (fBResp != null)
+            using (var facebookLoginDialog = new FacebookLoginDialog(facebookAppId, extendedPermissions, facebookOAuthRedirectUri))
             {
-                fBResp.AccessToken = facebookLoginDialog.FacebookOAuthResult.AccessToken;
-            }
+                // ShowDialog blocks until the dialog closes, so the OAuth result is read only
+                // afterwards.
+                facebookLoginDialog.ShowDialog();
 
-            return fBResp;
+                FacebookResponse fBResp = await HandleOAuthResult(facebookLoginDialog.FacebookOAuthResult);
+
+                // The result is null when the dialog produced no result or the login failed.
+                if (fBResp != null)
+                {
+                    fBResp.AccessToken = facebookLoginDialog.FacebookOAuthResult.AccessToken;
+                }
+
+                return fBResp;
+            }
         }
 
         private static async Task<FacebookResponse> HandleOAuthResult(FacebookOAuthResult result)
