@@ -203,7 +203,9 @@ public partial class IsEventLog : IDisposable
     /// </summary>
     public void Dispose()
     {
-        // Only the file listener is released here; evLog is not disposed.
+        // The file listener and evLog are released here.
+        if(this.evLog != null)
+            this.evLog.Dispose();
         if(this.fileListener != null)
         {
             // The listener is removed from the global Trace.Listeners before disposal so no later
@@ -662,11 +664,25 @@ public partial class IsEventLog : IDisposable
 
                 // A new EventLog object is created every time true is assigned, replacing any
                 // earlier one.
+                if(this.evLog != null)
+                    this.evLog.Dispose();
                 this.evLog = new EventLog(this.eventSourceName);
                 // Creating a source writes to the registry, which normally needs administrative
                 // rights. Source is assigned only after creation succeeds, so on failure evLog has
                 // no source.
-                if(!EventLog.SourceExists(this.eventSourceName))
+                bool bSourceExists;
+                try
+                {
+                    bSourceExists = EventLog.SourceExists(this.eventSourceName);
+                }
+                catch(System.Security.SecurityException)
+                {
+                    this.bErrorOccured = true;
+                    this.errorString = "Cannot log to NT event log --> cannot check the source " +
+                        this.eventSourceName;
+                    return;
+                }
+                if(!bSourceExists)
                 {
                     // other wise reg settings are not used
                     try
@@ -775,12 +791,13 @@ public partial class IsEventLog : IDisposable
             if(bDelete)
             {
                 // The listener is detached and disposed before the delete so the file is not held
-                // open. A new listener then recreates the file at the same path.
+                // open. A new listener then writes to the same path, registered only while file logging is on.
                 System.Diagnostics.Trace.Listeners.Remove(this.fileListener);
                 this.fileListener.Dispose();
                 System.IO.File.Delete(this.currentLogFile);
                 this.fileListener = new TextWriterTraceListener(this.currentLogFile);
-                System.Diagnostics.Trace.Listeners.Add(this.fileListener);
+                if(this.bLogToFile)
+                    System.Diagnostics.Trace.Listeners.Add(this.fileListener);
             }
         // in case of UnauthorizedAccessException - catch all from any exceptions
         // because cannot delete log file
