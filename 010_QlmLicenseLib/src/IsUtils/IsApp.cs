@@ -120,14 +120,29 @@ namespace IsUtils
                         totalSizeAvailable += allDrives[index].AvailableFreeSpace;
                     index++;
                 }
-                // The sixth placeholder, labelled machine model, is filled with SOFTWARE_VERSION.
-                sysInfo = string.Format(str, Environment.MachineName, QlmFileUtils.GetTotalMemoryInGB(), QlmFileUtils.ConvertBytesToMegabytes(totalSizeAvailable).ToString() + " MB", Environment.ProcessorCount, QlmMachine.GetServerMachineType(), SOFTWARE_VERSION);
+                // The sixth placeholder, labelled machine model, is filled with the model reported by WMI.
+                sysInfo = string.Format(str, Environment.MachineName, QlmFileUtils.GetTotalMemoryInGB(), QlmFileUtils.ConvertBytesToMegabytes(totalSizeAvailable).ToString() + " MB", Environment.ProcessorCount, QlmMachine.GetServerMachineType(), GetMachineModel());
             }
             catch (Exception e)
             {
                 IsLog.Exception(e, 25, _IS_FILE_);
             }
             return sysInfo;
+        }
+
+        private static string GetMachineModel()
+        {
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Model FROM Win32_ComputerSystem"))
+            using (ManagementObjectCollection results = searcher.Get())
+            {
+                foreach (ManagementObject mo in results)
+                {
+                    object model = mo["Model"];
+                    if (model != null)
+                        return model.ToString();
+                }
+            }
+            return String.Empty;
         }
 
         // Write both license files
