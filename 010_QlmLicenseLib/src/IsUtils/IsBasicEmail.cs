@@ -30,7 +30,10 @@ namespace IsUtils
                 else if (current >= 32 && current <= 127)
                     output = "%" + Convert.ToString(current, 16);
                 else
-                    output = "%" + Convert.ToString(current, 16);
+                {
+                    foreach (byte b in System.Text.Encoding.UTF8.GetBytes(s[n].ToString()))
+                        output += "%" + b.ToString("x2");
+                }
                 if (output.Length > 0)
                 {
                     // Replaces the single character at n with its escape; s grows, but only to the
@@ -56,7 +59,7 @@ namespace IsUtils
             {
                 // Subject and body are encoded separately, so their own '&' and '?' cannot be read
                 // as mailto separators.
-                string s = Encode("mailto:" + strEmail);
+                string s = "mailto:" + Encode(strEmail);
                 string subject = Encode(strSubject);
                 string s2 = s + "?Subject=" + subject;
                 string strBody2 = Encode(strBody);
