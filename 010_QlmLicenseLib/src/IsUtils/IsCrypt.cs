@@ -58,17 +58,24 @@ namespace IsUtils
 		public static string SecureStringToString(System.Security.SecureString ss)
 		{
 			string s = string.Empty;
+			IntPtr p = IntPtr.Zero;
 			try
 			{
 				// Any failure, such as a null SecureString, yields an empty string instead of an
 				// exception.
+				p = System.Runtime.InteropServices.
+					Marshal.SecureStringToGlobalAllocUnicode(ss);
 				s = System.Runtime.InteropServices.
-					Marshal.PtrToStringAuto(System.Runtime.InteropServices.
-					Marshal.SecureStringToGlobalAllocUnicode(ss));
+					Marshal.PtrToStringAuto(p);
 			}
 			catch
 			{
 				s = "";
+			}
+			finally
+			{
+				if (p != IntPtr.Zero)
+					System.Runtime.InteropServices.Marshal.ZeroFreeGlobalAllocUnicode(p);
 			}
 			return s;
 		}
