@@ -30,7 +30,7 @@ namespace IsUtils
 			System.Threading.Thread.CurrentThread.CurrentCulture = ci;
 			string dateFormat = "dd.MM.yyyy HH:mm:ss";
 			return DateTime.ParseExact(localDate, dateFormat,
-				ci.DateTimeFormat, DateTimeStyles.AdjustToUniversal);
+				ci.DateTimeFormat, DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal);
 		}
 
 		public static DateTime DatePartOnly(DateTime dt)
