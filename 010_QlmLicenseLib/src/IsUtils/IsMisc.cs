@@ -304,14 +304,23 @@ public class IsMisc {
         // All three queries share one try block, so a failure in an earlier query skips the later
         // ones. Whatever was found before the failure is still returned.
         try {
-            foreach (ManagementObject manObj in new ManagementObjectSearcher(securityCenterV1Path, "SELECT * FROM AntiVirusProduct").Get()) {
-                AddAntivirusApp(foundApps, "Antivirus", manObj, filters);
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(securityCenterV1Path, "SELECT * FROM AntiVirusProduct"))
+            using (ManagementObjectCollection results = searcher.Get()) {
+                foreach (ManagementObject manObj in results) {
+                    AddAntivirusApp(foundApps, "Antivirus", manObj, filters);
+                }
             }
-            foreach (ManagementObject manObj in new ManagementObjectSearcher(securityCenterV1Path, "SELECT * FROM AntiSpywareProduct").Get()) {
-                AddAntivirusApp(foundApps, "AntiSpyware", manObj, filters);
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(securityCenterV1Path, "SELECT * FROM AntiSpywareProduct"))
+            using (ManagementObjectCollection results = searcher.Get()) {
+                foreach (ManagementObject manObj in results) {
+                    AddAntivirusApp(foundApps, "AntiSpyware", manObj, filters);
+                }
             }
-            foreach (ManagementObject manObj in new ManagementObjectSearcher(securityCenterV1Path, "SELECT * FROM FirewallProduct").Get()) {
-                AddAntivirusApp(foundApps, "AntiFirewall", manObj, filters);
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(securityCenterV1Path, "SELECT * FROM FirewallProduct"))
+            using (ManagementObjectCollection results = searcher.Get()) {
+                foreach (ManagementObject manObj in results) {
+                    AddAntivirusApp(foundApps, "AntiFirewall", manObj, filters);
+                }
             }
         }
         catch (Exception ex) {

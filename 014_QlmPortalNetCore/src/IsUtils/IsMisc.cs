@@ -412,29 +412,29 @@ namespace IsUtils
 			try
 			{
 				//create object searcher
-				ManagementObjectSearcher searcher =
-						new ManagementObjectSearcher(strQuery, "SELECT * FROM AntivirusProduct");
-
-				foreach (ManagementObject queryObj in searcher.Get())
+				using (ManagementObjectSearcher searcher =
+						new ManagementObjectSearcher(strQuery, "SELECT * FROM AntivirusProduct"))
+				using (ManagementObjectCollection results = searcher.Get())
+				foreach (ManagementObject queryObj in results)
 				{
 					ReadAppInfo(listApps, "Antivirus Product", queryObj, filters);
 				}
 
 
 				//create object searcher
-				searcher =
-						new ManagementObjectSearcher(strQuery, "SELECT * FROM AntiSpywareProduct");
-
-				foreach (ManagementObject queryObj in searcher.Get())
+				using (ManagementObjectSearcher searcher =
+						new ManagementObjectSearcher(strQuery, "SELECT * FROM AntiSpywareProduct"))
+				using (ManagementObjectCollection results = searcher.Get())
+				foreach (ManagementObject queryObj in results)
 				{
 					ReadAppInfo(listApps, "Anti Spyware Product", queryObj, filters);
 				}
 
 				//create object searcher
-				searcher =
-						new ManagementObjectSearcher(strQuery, "SELECT * FROM FirewallProduct");
-
-				foreach (ManagementObject queryObj in searcher.Get())
+				using (ManagementObjectSearcher searcher =
+						new ManagementObjectSearcher(strQuery, "SELECT * FROM FirewallProduct"))
+				using (ManagementObjectCollection results = searcher.Get())
+				foreach (ManagementObject queryObj in results)
 				{
 					ReadAppInfo(listApps, "Firewall Product", queryObj, filters);
 				}
