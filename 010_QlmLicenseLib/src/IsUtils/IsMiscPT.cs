@@ -192,7 +192,7 @@ namespace IsUtils
                 XmlDocument xDoc = new XmlDocument();
                 xDoc.Load(configFile);
 
-                XmlNodeList xNodes = xDoc.GetElementsByTagName("applicationSettings");
+                XmlNodeList xNodes = xDoc.SelectNodes("//applicationSettings//setting");
 
                 // The first property whose key equals the element's name attribute sets that
                 // element's child "value". The method returns true only after the save succeeds.
@@ -232,7 +232,7 @@ namespace IsUtils
                 x.Load(configFile);
 
                 bool bFound = false;
-                xNodes = x.GetElementsByTagName("appSettings");
+                xNodes = x.SelectNodes("//appSettings/add");
                 foreach (var kvpTmp in properties)
                 {
                     kvp = kvpTmp;
@@ -249,10 +249,10 @@ namespace IsUtils
                     }
 
                     // A key with no matching appSettings element is appended as an "add" element
-                    // directly under the configuration root.
+                    // under appSettings, or under the configuration root when that section is absent.
                     if (!bFound)
                     {
-                        XmlNode xn = x.SelectSingleNode("configuration");
+                        XmlNode xn = x.SelectSingleNode("configuration/appSettings") ?? x.SelectSingleNode("configuration");
                         XmlElement xel = x.CreateElement("add");
                         xn.AppendChild(xel);
 
@@ -296,7 +296,7 @@ namespace IsUtils
 
                 config.Save();
             }
-            catch { }
+            catch { throw; }
         }
 
         public static bool IsWindows2012()
@@ -734,9 +734,9 @@ namespace IsUtils
             {
                 // The authenticated name is used first and the request host name is the fallback.
                 // A null context gives an empty string.
-                s = HttpContext.Current.User.Identity.Name;
+                s = context.User.Identity.Name;
                 if (string.IsNullOrEmpty(s))
-                    s = HttpContext.Current.Request.UserHostName;
+                    s = context.Request.UserHostName;
             }
 
             return s;
@@ -828,7 +828,7 @@ namespace IsUtils
             {
                 ip = saIps[i];
 
-                if ((string.Equals(ip, "All") && IpIsInRange(ip, userIP)) || (string.Compare(ip, userIP, true) == 0))
+                if (string.Equals(ip, "All") || IpIsInRange(ip, userIP) || (string.Compare(ip, userIP, true) == 0))
                     return true;
             }
 
@@ -982,8 +982,7 @@ namespace IsUtils
                 if (!string.IsNullOrEmpty(ep))
                 {
 
-                    // Matches ending in "com", in any case, are left out of the result.
-                    if (!ep.EndsWith("com", StringComparison.OrdinalIgnoreCase))
+                    // Each match is parsed on its own.
                     {
                         try
                         {
