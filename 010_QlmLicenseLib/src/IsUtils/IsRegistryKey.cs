@@ -30,7 +30,10 @@ namespace IsUtils
             Microsoft.Win32.RegistryKey regKey = topkey.OpenSubKey(subkey, true);
             if (regKey != null)
             {
-                SetValue(regKey, name, keyValue);
+                using (regKey)
+                {
+                    SetValue(regKey, name, keyValue);
+                }
             }
         }
 
@@ -161,13 +164,16 @@ namespace IsUtils
 
             try
             {
-                // The key opened here is never disposed in this method.
+                // The key opened here is disposed once the value has been read.
                 Microsoft.Win32.RegistryKey regKey = topkey.OpenSubKey(subkey, false);
                 if (regKey != null)
                 {
                     // Failures inside the inner overload are reported there and come back as null,
                     // so this catch only sees errors from opening the subkey.
-                    objValue = GetValue(regKey, name);
+                    using (regKey)
+                    {
+                        objValue = GetValue(regKey, name);
+                    }
                 }
             }
             catch (Exception e)
@@ -247,7 +253,10 @@ namespace IsUtils
                 Microsoft.Win32.RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                 {
-                    retValue = GetStringValue(key, name);
+                    using (key)
+                    {
+                        retValue = GetStringValue(key, name);
+                    }
                 }
             }
             catch (Exception ex)
@@ -312,7 +321,10 @@ namespace IsUtils
                 {
                     // The default is returned both when the subkey is missing and when the read
                     // fails.
-                    return GetIntValue(key, name, nDefault);
+                    using (key)
+                    {
+                        return GetIntValue(key, name, nDefault);
+                    }
                 }
             }
             catch (Exception ex)
@@ -388,7 +400,10 @@ namespace IsUtils
                 Microsoft.Win32.RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                 {
-                    return GetBoolValue(key, name, bDefault);
+                    using (key)
+                    {
+                        return GetBoolValue(key, name, bDefault);
+                    }
                 }
             }
             catch (Exception ex)
@@ -453,7 +468,10 @@ namespace IsUtils
                 Microsoft.Win32.RegistryKey regKey = topkey.OpenSubKey(subkey, true);
                 if (regKey != null)
                 {
-                    regKey.DeleteValue(name);
+                    using (regKey)
+                    {
+                        regKey.DeleteValue(name);
+                    }
                 }
             }
             catch (Exception e)
