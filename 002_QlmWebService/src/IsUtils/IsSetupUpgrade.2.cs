@@ -74,11 +74,11 @@ namespace IsUtils
             if (File.Exists(target1)) {
                 messages.Add($"--- {target1} から WebServiceUrl/暗号化キーを抽出");
                 // The keys and connection string returned here are discarded. Only the service URL
-                // is taken from this file.
+                // is taken from this file, also when the file lacks a key or the connection string.
                 if (ExtractQlmSettingsFromCustomerSiteWebConfig(
                     target1, auxPath,
                     out var ekey, out var akey, out var conn,
-                    out var wsurl, out var emsg)) {
+                    out var wsurl, out var emsg) || !string.IsNullOrEmpty(wsurl)) {
                     if (!string.IsNullOrEmpty(wsurl)) {
                         webServiceUrl = wsurl;
                     }

@@ -2242,7 +2242,7 @@ namespace IsUtils
                 messages.Add(String.Concat(StringResources.GetString(123339), siteConfigFile));
                 // Only the service URL is taken from the site config. Its keys and connection
                 // string are ignored.
-                if (ExtractQlmSettingsFromCustomerSiteWebConfig(siteConfigFile, applicationName, out siteCommunicationKey, out siteAdminKey, out siteConnectionString, out siteWebServiceUrl, out siteMessage))
+                if (ExtractQlmSettingsFromCustomerSiteWebConfig(siteConfigFile, applicationName, out siteCommunicationKey, out siteAdminKey, out siteConnectionString, out siteWebServiceUrl, out siteMessage) || !String.IsNullOrEmpty(siteWebServiceUrl))
                 {
                     if (!String.IsNullOrEmpty(siteWebServiceUrl))
                     {

@@ -63,6 +63,14 @@ namespace Qlm.Tests
             Assert.Equal(0, RunInstaller("--update-settings", "-d", dir));
             root = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "Portal", "appsettings.json")));
             Assert.Equal("http://host2/qlm", (string)root["QlmSettings"]["WebServiceUrl"]);
+
+            // The site's URL is carried too when the site holds no keys and no connection string.
+            File.WriteAllText(Path.Combine(dir, "ADE", "QlmCustomerSite", "Web.config"), "<configuration><applicationSettings>" +
+                "<Qlm構成.Properties.Settings><setting name='QlmWebServiceUrl'><value>http://host3/qlm</value></setting>" +
+                "</Qlm構成.Properties.Settings></applicationSettings></configuration>");
+            Assert.Equal(0, RunInstaller("--update-settings", "-d", dir));
+            root = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "Portal", "appsettings.json")));
+            Assert.Equal("http://host3/qlm", (string)root["QlmSettings"]["WebServiceUrl"]);
         }
 
         [Fact]
