@@ -55,6 +55,13 @@ namespace IsUtils
             byte[] pbCertEncoded,
             int cbCertEncoded);
 
+        [DllImport("Crypt32.dll", SetLastError = true)]
+        static extern IntPtr CertDuplicateCertificateContext(IntPtr pCertContext);
+
+        [DllImport("Crypt32.dll", SetLastError = true)]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        static extern bool CertFreeCertificateContext(IntPtr pCertContext);
+
         [StructLayout(LayoutKind.Sequential)]
         private struct SubjectInfo
         {
@@ -163,13 +170,14 @@ namespace IsUtils
 
             SignerOutput signResult = new SignerOutput();
             bool result = false;
+            X509Certificate2 certObj = null;
 
             try
             {
                 exception = string.Empty;
 
                 // 1. 加载证书并准备证书结构体
-                X509Certificate2 certObj = new X509Certificate2(certPath, certPassword);
+                certObj = new X509Certificate2(certPath, certPassword);
                 pSignerCert = PrepareCertStruct(certObj);
 
                 // 2. 准备文件信息结构体
@@ -221,10 +229,11 @@ namespace IsUtils
             {
                 // Each pointer is released only if its Prepare call returned, so a failure part
                 // way through leaves later pointers at zero and they are skipped.
-                if (pSignerCert != IntPtr.Zero) Marshal.DestroyStructure(pSignerCert, typeof(SignatureInfo));
-                if (pFileInfo != IntPtr.Zero) Marshal.DestroyStructure(pFileInfo, typeof(SubjectInfo));
-                if (pSignerParams != IntPtr.Zero) Marshal.DestroyStructure(pSignerParams, typeof(SignerContext));
-                if (pProviderInfo != IntPtr.Zero) Marshal.DestroyStructure(pProviderInfo, typeof(SignerProviderInfo));
+                if (pSignerCert != IntPtr.Zero) { Marshal.DestroyStructure(pSignerCert, typeof(SignatureInfo)); FreeCertStruct(pSignerCert); }
+                if (pFileInfo != IntPtr.Zero) { Marshal.DestroyStructure(pFileInfo, typeof(SubjectInfo)); FreeFileStruct(pFileInfo); }
+                if (pSignerParams != IntPtr.Zero) { Marshal.DestroyStructure(pSignerParams, typeof(SignerContext)); Marshal.FreeHGlobal(pSignerParams); }
+                if (pProviderInfo != IntPtr.Zero) { Marshal.DestroyStructure(pProviderInfo, typeof(SignerProviderInfo)); FreeProviderStruct(pProviderInfo); }
+                if (certObj != null) certObj.Reset();
             }
 
             return result;
@@ -258,18 +267,19 @@ namespace IsUtils
             }
             catch (CryptographicException ce)
             {
-                string.Format("数字签名过程中发生错误: {0}", ce.Message);
+                throw new CryptographicException(string.Format("数字签名过程中发生错误: {0}", ce.Message), ce);
             }
             catch (Exception ex)
             {
                 // 处理其他异常
                 _ = ex.Message;
+                throw;
             }
             finally
             {
-                if (pSignerCert != IntPtr.Zero) Marshal.DestroyStructure(pSignerCert, typeof(SignatureInfo));
-                if (pFileInfo != IntPtr.Zero) Marshal.DestroyStructure(pFileInfo, typeof(SubjectInfo));
-                if (pSignerParams != IntPtr.Zero) Marshal.DestroyStructure(pSignerParams, typeof(SignerContext));
+                if (pSignerCert != IntPtr.Zero) { Marshal.DestroyStructure(pSignerCert, typeof(SignatureInfo)); FreeCertStruct(pSignerCert); }
+                if (pFileInfo != IntPtr.Zero) { Marshal.DestroyStructure(pFileInfo, typeof(SubjectInfo)); FreeFileStruct(pFileInfo); }
+                if (pSignerParams != IntPtr.Zero) { Marshal.DestroyStructure(pSignerParams, typeof(SignerContext)); Marshal.FreeHGlobal(pSignerParams); }
             }
         }
 
@@ -407,7 +417,7 @@ namespace IsUtils
             // The lookup throws if no store holds the thumbprint, which happens after the store
             // record block has already been allocated.
             X509Certificate2 cert = GetCertificateByThumbprint(thumbprint);
-            IntPtr pCertContext = CertCreateCertificateContext(0x00010001, cert.RawData, cert.RawData.Length); // X509_ASN_ENCODING | PKCS_7_ASN_ENCODING
+            IntPtr pCertContext = CertDuplicateCertificateContext(cert.Handle);
 
             CertStoreInfo storeInfo = new CertStoreInfo
             {
@@ -475,21 +485,56 @@ namespace IsUtils
             return ptr;
         }
 
+        private static void FreeCertStruct(IntPtr ptr)
+        {
+            SignatureInfo signerCert = Marshal.PtrToStructure<SignatureInfo>(ptr);
+            if (signerCert.Attribute.CertStoreInfo != IntPtr.Zero)
+            {
+                CertStoreInfo storeInfo = Marshal.PtrToStructure<CertStoreInfo>(signerCert.Attribute.CertStoreInfo);
+                if (storeInfo.CertStoreHandle != IntPtr.Zero) CertFreeCertificateContext(storeInfo.CertStoreHandle);
+                Marshal.FreeHGlobal(signerCert.Attribute.CertStoreInfo);
+            }
+            Marshal.FreeHGlobal(ptr);
+        }
+
+        private static void FreeFileStruct(IntPtr ptr)
+        {
+            SubjectInfo subjectInfo = Marshal.PtrToStructure<SubjectInfo>(ptr);
+            if (subjectInfo.Subject.SignerFileInfo != IntPtr.Zero)
+            {
+                SignerBlobInfo fileInfo = Marshal.PtrToStructure<SignerBlobInfo>(subjectInfo.Subject.SignerFileInfo);
+                Marshal.FreeHGlobal(fileInfo.FileName);
+                Marshal.FreeHGlobal(subjectInfo.Subject.SignerFileInfo);
+            }
+            Marshal.FreeHGlobal(subjectInfo.SubjectIndex);
+            Marshal.FreeHGlobal(ptr);
+        }
+
+        private static void FreeProviderStruct(IntPtr ptr)
+        {
+            SignerProviderInfo providerInfo = Marshal.PtrToStructure<SignerProviderInfo>(ptr);
+            Marshal.FreeHGlobal(providerInfo.ProviderName);
+            Marshal.FreeHGlobal(providerInfo.Union.KeyPointer);
+            Marshal.FreeHGlobal(ptr);
+        }
+
         static void SignFile(IntPtr pSubjectInfo, IntPtr pSignerCert, IntPtr pSignatureInfo, IntPtr pProviderInfo)
         {
-            // A non-zero return is treated as failure and turned into an exception from the last
-            // Win32 error. SetLastError on the import is what makes that error available here.
-            if (SignerSign(pSubjectInfo, pSignerCert, pSignatureInfo, pProviderInfo, null, IntPtr.Zero, IntPtr.Zero) != 0)
+            // A non-zero return is the failure HRESULT and is turned into an exception directly.
+            // The last Win32 error is not consulted, since the call need not set it.
+            int hr = SignerSign(pSubjectInfo, pSignerCert, pSignatureInfo, pProviderInfo, null, IntPtr.Zero, IntPtr.Zero);
+            if (hr != 0)
             {
-                Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
+                Marshal.ThrowExceptionForHR(hr);
             }
         }
 
         static void SignFileEx(uint flags, IntPtr pSubjectInfo, IntPtr pSignerCert, IntPtr pSignatureInfo, IntPtr pProviderInfo, out SignerOutput signerContext)
         {
-            if (SignerSignEx(flags, pSubjectInfo, pSignerCert, pSignatureInfo, pProviderInfo, null, IntPtr.Zero, IntPtr.Zero, out signerContext) != 0)
+            int hr = SignerSignEx(flags, pSubjectInfo, pSignerCert, pSignatureInfo, pProviderInfo, null, IntPtr.Zero, IntPtr.Zero, out signerContext);
+            if (hr != 0)
             {
-                Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
+                Marshal.ThrowExceptionForHR(hr);
             }
         }
 
