@@ -159,13 +159,13 @@ namespace IsUtils
 					winTrustData.UiContext = 0;
 
 					// call WinVerifyTrust in same process
-					int result = WinVerifyTrust(INVALID_HANDLE_VALUE, guidVerify, winTrustData);
+					int result = WinVerifyTrust(INVALID_HANDLE_VALUE, ref guidVerify, ref winTrustData);
 
 					// release the verification state
 					winTrustData.StateAction = WTD_STATEACTION_CLOSE;
 					// The close call reuses the same struct so the state handle from the verify
 					// call is freed; its own result is ignored.
-					WinVerifyTrust(INVALID_HANDLE_VALUE, guidVerify, winTrustData);
+					WinVerifyTrust(INVALID_HANDLE_VALUE, ref guidVerify, ref winTrustData);
 
 					// Any nonzero result counts as untrusted; the hex code is kept so the cause
 					// can be looked up.
@@ -200,8 +200,8 @@ namespace IsUtils
 		[DllImport("wintrust.dll", EntryPoint = "WinVerifyTrust", ExactSpelling = true, CharSet = CharSet.Unicode)]
 		private static extern int WinVerifyTrust(
 			IntPtr hWnd,
-			Guid pgActionID,
-			TrustData pWinTrustData);
+			[In] ref Guid pgActionID,
+			[In, Out] ref TrustData pWinTrustData);
 
 
 		// these declarations have been converted from native to managed code
@@ -248,9 +248,10 @@ namespace IsUtils
 				var signer = System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromSignedFile(filePath);
 				var cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(signer);
 				string subject = cert.Subject;
-				// A plain substring test on the subject name, so a short pin like "Co" matches
-				// many subjects.
-				if (subject.IndexOf(pinnedPublisher, StringComparison.OrdinalIgnoreCase) >= 0)
+				string simpleName = cert.GetNameInfo(System.Security.Cryptography.X509Certificates.X509NameType.SimpleName, false);
+				// The pin must equal either the whole subject name or the signer's simple name.
+				if (string.Equals(subject, pinnedPublisher, StringComparison.OrdinalIgnoreCase)
+					|| string.Equals(simpleName, pinnedPublisher, StringComparison.OrdinalIgnoreCase))
 					return true;
 				error = pinnedPublisher;
 				return false;

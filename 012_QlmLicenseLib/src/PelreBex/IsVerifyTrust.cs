@@ -22,7 +22,7 @@ namespace PelreBex
             /// <summary>WinTrust / chain verification failed or the file is not trusted.</summary>
             NotTrusted,
 
-            /// <summary>Signer subject does not contain the pinned publisher.</summary>
+            /// <summary>Signer subject or simple name does not equal the pinned publisher.</summary>
             PublisherMismatch
         }
 
@@ -214,9 +214,12 @@ namespace PelreBex
                 // false result with the exception text.
                 var cert = new X509Certificate2(X509Certificate.CreateFromSignedFile(filePath));
                 var subject = cert.Subject;
-                // This is a case-insensitive substring test, so "example" matches a subject of
-                // "CN=Example Ltd, O=Example Ltd".
-                if (subject.IndexOf(pinnedPublisher, StringComparison.OrdinalIgnoreCase) < 0)
+                var simpleName = cert.GetNameInfo(X509NameType.SimpleName, false);
+                // The pin must equal, ignoring case, either the whole subject or the signer's
+                // simple name: "Example Ltd" matches a subject of "CN=Example Ltd, O=Example Ltd",
+                // "example" does not.
+                if (!string.Equals(subject, pinnedPublisher, StringComparison.OrdinalIgnoreCase)
+                    && !string.Equals(simpleName, pinnedPublisher, StringComparison.OrdinalIgnoreCase))
                 {
                     error = pinnedPublisher;
                     return false;
