@@ -647,8 +647,10 @@ namespace IsUtils
 					if (true != IsGlobals.SelHasNotMoreElements(sel))
 					{
 						XPathNavigator sub = IsGlobals.SelGetCurrentElement(sel);
-						IsGlobals.SubFindAttribute(sub, attribute, String.Empty);
-						return IsGlobals.SubGetInnerText(sub);
+						if (IsGlobals.SubFindAttribute(sub, attribute, String.Empty))
+						{
+							return IsGlobals.SubGetInnerText(sub);
+						}
 					}
 				}
 			}
@@ -689,8 +691,10 @@ namespace IsUtils
 				if (true != IsGlobals.SelHasNotMoreElements(sel))
 				{
 					XPathNavigator sub = IsGlobals.SelGetCurrentElement(sel);
-					IsGlobals.SubFindAttribute(sub, attribute, String.Empty);
-					value = IsGlobals.SubGetInnerText(sub);
+					if (IsGlobals.SubFindAttribute(sub, attribute, String.Empty))
+					{
+						value = IsGlobals.SubGetInnerText(sub);
+					}
 				}
 			}
 			catch(System.Exception ex)
@@ -1016,7 +1020,7 @@ namespace IsUtils
 				&& ((0 == bytes[0]) && (0 == bytes[1]))
 				&& ((254 == bytes[2]) && (255 == bytes[3])))
 			{
-				encoding = Encoding.UTF32;
+				encoding = new UTF32Encoding(true, true);
 				bResult = true;
 			}
 			
