@@ -203,6 +203,10 @@ namespace IsUtils
 				ExceptionLogger.LogException(ex, 40, "InsertMessage");
 				m_xmlDoc = null;
 			}
+			finally
+			{
+				if( srXml != null ) srXml.Close();
+			}
 
 			return m_xmlDoc != null;
 		}
@@ -269,11 +273,17 @@ namespace IsUtils
 		}
 
 		/// <summary>
-		/// This writes through the writer created in Initialize, which has been closed by then, and
-		/// the counters are kept separately from InsertMessage.
+		/// This writes through the writer created in Initialize while it is open, otherwise through
+		/// InsertMessage, and on the writer path the counters are kept separately from InsertMessage.
 		/// </summary>
 		public void AddMessage( EType eType, string strDescription, string strComment )
 		{
+			if( m_xmlWriter == null || m_xmlWriter.WriteState == WriteState.Closed )
+			{
+				InsertMessage( eType, strDescription, strComment );
+				return;
+			}
+
 			m_nLogMsg++;
 
 			m_xmlWriter.WriteStartElement( "Message" );
@@ -353,6 +363,8 @@ namespace IsUtils
 
 				XmlNodeHelper.SetAttribute( m_xmlDoc, xmlMsg, "Time", m_nLogMsg.ToString() );
 
+				m_nLogMsg++;
+
 				XmlNodeHelper.AppendNode( m_xmlDoc, xmlMsg, "Description" ).InnerText = strDescription;
 
 				XmlNodeHelper.AppendNode( m_xmlDoc, xmlMsg, "Action" ).InnerText = "";
@@ -385,7 +397,7 @@ namespace IsUtils
 		/// <summary>
 		/// Gets the message count of the XML report.
 		/// </summary>
-		public int MessageCount => m_nLogMsg + 1;
+		public int MessageCount => m_nLogMsg;
 
 		/// <summary>
 		/// Gets the number of errors found in the XML report.

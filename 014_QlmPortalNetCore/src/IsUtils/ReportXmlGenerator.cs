@@ -34,7 +34,7 @@ namespace IsUtils
 		private int												m_nMessageCount;
 		public int MessageCount
 		{
-			get { return m_nMessageCount + 1; }				// zero based array to one based for users
+			get { return m_nMessageCount; }				// messages written so far; 0 for none
 		}
 
 		public int NumErrors
@@ -154,15 +154,13 @@ namespace IsUtils
 					// is parsed.
 					m_Document.XmlResolver = null;
 
-					// Load the document
-					StreamReader stream = File.OpenText(m_strFileName);
-
-					//Load the document
-					string str = stream.ReadToEnd();
-					m_Document.LoadXml(str);
-
-					// Close stream
-					stream.Close();
+					// Load the document; the stream is closed also when the XML is malformed
+					using (StreamReader stream = File.OpenText(m_strFileName))
+					{
+						//Load the document
+						string str = stream.ReadToEnd();
+						m_Document.LoadXml(str);
+					}
 				}
 				catch (XmlException e)
 				{
@@ -300,6 +298,7 @@ namespace IsUtils
 				// Message
 				XmlNode xmlMessage = IsXmlUtils.AddNode(m_Document, xmlMessageContainer, "message");
 				IsXmlUtils.AddStringAttribute(m_Document, xmlMessage, "index", m_nMessageCount.ToString());
+				++m_nMessageCount;
 
 				// Image
 				string imgNode = string.Empty;
