@@ -45,8 +45,8 @@ namespace IsUtils
             Win32.SHFILEOPSTRUCT lpFileOp = new Win32.SHFILEOPSTRUCT();
             // Function code 2 asks the shell to copy; Move uses 1 and Delete uses 3.
             lpFileOp.wFunc = 2;
-            // The buffers from StringToHGlobalUni belong to the caller, and these methods never
-            // release them.
+            // The buffers from StringToHGlobalUni belong to the caller, and these methods
+            // release them once the shell call returns.
             lpFileOp.pFrom = Marshal.StringToHGlobalUni(from);
             lpFileOp.pTo = Marshal.StringToHGlobalUni(to);
             lpFileOp.fFlags = flags;
@@ -56,7 +56,10 @@ namespace IsUtils
             lpFileOp.fAnyOperationsAborted = 0;
             // Only a zero return counts as success, so a non-zero shell error code comes back as
             // false with no further detail.
-            return Win32.SHFileOperation(ref lpFileOp) == 0;
+            bool ok = Win32.SHFileOperation(ref lpFileOp) == 0;
+            Marshal.FreeHGlobal(lpFileOp.pFrom);
+            Marshal.FreeHGlobal(lpFileOp.pTo);
+            return ok;
         }
 
         public static bool Delete(string file)
@@ -76,7 +79,9 @@ namespace IsUtils
             lpFileOp.hNameMappings = IntPtr.Zero;
             lpFileOp.lpszProgressTitle = "";
             lpFileOp.fAnyOperationsAborted = 0;
-            return Win32.SHFileOperation(ref lpFileOp) == 0;
+            bool ok = Win32.SHFileOperation(ref lpFileOp) == 0;
+            Marshal.FreeHGlobal(lpFileOp.pFrom);
+            return ok;
         }
 
         public static bool Move(string source, string dest)
@@ -100,7 +105,10 @@ namespace IsUtils
             lpFileOp.hNameMappings = IntPtr.Zero;
             lpFileOp.lpszProgressTitle = "";
             lpFileOp.fAnyOperationsAborted = 0;
-            return Win32.SHFileOperation(ref lpFileOp) == 0;
+            bool ok = Win32.SHFileOperation(ref lpFileOp) == 0;
+            Marshal.FreeHGlobal(lpFileOp.pFrom);
+            Marshal.FreeHGlobal(lpFileOp.pTo);
+            return ok;
         }
     }
 }

@@ -80,6 +80,9 @@ namespace PelreBex
             FileOp.lpszProgressTitle = "";
 
             var fResult = Win32.SHFileOperation(ref FileOp);
+            // The path lists are released once the shell call has returned.
+            Marshal.FreeHGlobal(FileOp.pFrom);
+            Marshal.FreeHGlobal(FileOp.pTo);
             // Any nonzero result counts as failure; fAnyOperationsAborted is not read, so a cancel
             // that still returns zero counts as success.
             if (fResult != 0)
@@ -120,6 +123,7 @@ namespace PelreBex
             FileOp.lpszProgressTitle = "";
 
             var fResult = Win32.SHFileOperation(ref FileOp);
+            Marshal.FreeHGlobal(FileOp.pFrom);
             if (fResult != 0)
                 return false;
 
@@ -148,6 +152,8 @@ namespace PelreBex
             FileOp.lpszProgressTitle = "";
 
             var fResult = Win32.SHFileOperation(ref FileOp);
+            Marshal.FreeHGlobal(FileOp.pFrom);
+            Marshal.FreeHGlobal(FileOp.pTo);
             if (fResult != 0)
                 return false;
 
