@@ -453,8 +453,9 @@ namespace IsUtils
 		}
 
 		/// <summary>
-		/// Setting a file that exists replaces ClientSecrets with the file's contents. A missing
-		/// file leaves the current secrets unchanged.
+		/// Setting a file that exists reloads the credentials from it, as the constructor does: as
+		/// service-account JSON in service-account mode, otherwise as OAuth client secrets. A
+		/// missing file leaves the current credentials unchanged.
 		/// </summary>
 		public string CredentialsFile {
 			get { return this.credentialsFile; }
@@ -464,9 +465,19 @@ namespace IsUtils
 
 				if (File.Exists(this.credentialsFile))
 				{
-					using (var stream = new FileStream(this.credentialsFile, FileMode.Open, FileAccess.Read))
+					if (this.useServiceAccount)
 					{
-						this.clientSecret = GoogleClientSecrets.FromStream(stream).Secrets;
+						using (var stream = new StreamReader(this.credentialsFile))
+						{
+							this.gmailCreds = JsonConvert.DeserializeObject<GmailCredentials>(stream.ReadToEnd());
+						}
+					}
+					else
+					{
+						using (var stream = new FileStream(this.credentialsFile, FileMode.Open, FileAccess.Read))
+						{
+							this.clientSecret = GoogleClientSecrets.FromStream(stream).Secrets;
+						}
 					}
 				}
 			}

@@ -133,8 +133,8 @@ namespace IsUtils
             m.IsBodyHtml = true;
             m.Subject = subject;
 
-            // Each entry is a file path that Attachment opens straight away. The attachment
-            // streams are not disposed in this method.
+            // Each entry is a file path that Attachment opens straight away. The message and its
+            // attachment streams are disposed once the raw text has been built.
             if (attachments != null)
             {
                 foreach (string i in attachments)
@@ -180,6 +180,7 @@ namespace IsUtils
             {
                 Raw = Base64UrlEncode(mime.ToString())
             };
+            m.Dispose();
 
             try
             {
@@ -253,7 +254,7 @@ namespace IsUtils
 
             //첨부파일이 있는경우 base64 인코딩과 동일하게 맞춰주어야 함
             //글씨체 등을 참조하기 위해 html에서 맨 처음 글자는 바이트 오더마크(3byte, 0xEFBBBF)가 추가됨
-            if (body.Contains("\ufeff"))
+            if (body.StartsWith("\ufeff", StringComparison.Ordinal))
                 body = body.Substring(1);
 
             System.Net.Mail.MailMessage m = new System.Net.Mail.MailMessage();
@@ -302,6 +303,7 @@ namespace IsUtils
             {
                 Raw = Base64UrlEncode(mime.ToString())
             };
+            m.Dispose();
 
             try
             {
@@ -399,13 +401,23 @@ namespace IsUtils
             {
                 credentialsFile = value;
 
-                // This always parses the file as OAuth client secrets, even when UseServiceAccount
-                // is true. If the file does not exist, the current cs is kept.
+                // The file is parsed as a service account key when UseServiceAccount is true, and
+                // as OAuth client secrets otherwise. If the file does not exist, the current credentials are kept.
                 if (File.Exists(credentialsFile))
                 {
-                    using (var stream = new FileStream(credentialsFile, FileMode.Open, FileAccess.Read))
+                    if (useServiceAccount == true)
                     {
-                        cs = Google.Apis.Auth.OAuth2.GoogleClientSecrets.Load(stream).Secrets;
+                        using (StreamReader sr = new StreamReader(credentialsFile))
+                        {
+                            gmailCredentials = JsonConvert.DeserializeObject<GmailCredentials>(sr.ReadToEnd());
+                        }
+                    }
+                    else
+                    {
+                        using (var stream = new FileStream(credentialsFile, FileMode.Open, FileAccess.Read))
+                        {
+                            cs = Google.Apis.Auth.OAuth2.GoogleClientSecrets.Load(stream).Secrets;
+                        }
                     }
                 }
             }
