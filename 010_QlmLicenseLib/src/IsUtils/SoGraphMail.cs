@@ -172,14 +172,14 @@ namespace IsUtils
 
         /// <summary>
         /// Splits on both ';' and ','. Null or empty input gives null, which later leaves that
-        /// recipient field unset. Empty entries, such as from a trailing ';', are kept.
+        /// recipient field unset. Empty entries, such as from a trailing ';', are dropped.
         /// </summary>
         List<string> SplitEmailAddress(string str)
         {
             if (string.IsNullOrEmpty(str))
                 return null;
 
-            var ret = str.Split(';', ',');
+            var ret = str.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
             if (ret == null)
                 return null;
             if (ret.Length == 0)
@@ -187,8 +187,8 @@ namespace IsUtils
 
             var ret2 = ret.ToList();
             var ret3 = ret.ToList();
-            ret3.RemoveAll(t => t.ToLower().Contains("undisclosed-recipients"));
-            return ret2;
+            ret3.RemoveAll(t => string.IsNullOrWhiteSpace(t) || t.ToLower().Contains("undisclosed-recipients"));
+            return ret3;
         }
 
         /// <summary>
@@ -400,7 +400,7 @@ namespace IsUtils
                 IConfidentialClientApplication confidentialClientApplication = ConfidentialClientApplicationBuilder
                     .Create(_ClientID)
                     .WithClientSecret(_ClientSecret)
-                    .WithAuthority(new Uri($"{MICROSOFT_GRAPH_API_CLIENT_ID}{_TenantID}"), true)
+                    .WithAuthority(AzureCloudInstance.AzurePublic, _TenantID, true)
                     .Build();
 
 
