@@ -89,8 +89,13 @@ public class LordenexGlowTextBox : Panel
 		// An empty panel in the designer shows hint text instead of the glow.
 		if (this.DesignMode && this.Controls.Count == 0)
 		{
-			e.Graphics.DrawString("Double-click To add Controls", new Font("Arial", 8f, FontStyle.Bold), Brushes.Black, new Point(20, 20));
-			e.Graphics.DrawString("Client Area", new Font("Arial", 7f, FontStyle.Bold), new SolidBrush(Color.FromArgb(255, 240, 240, 240)), new Point(base.Width - 75, base.Height - 17));
+			using (Font hintFont = new Font("Arial", 8f, FontStyle.Bold))
+			using (Font areaFont = new Font("Arial", 7f, FontStyle.Bold))
+			using (SolidBrush areaBrush = new SolidBrush(Color.FromArgb(255, 240, 240, 240)))
+			{
+				e.Graphics.DrawString("Double-click To add Controls", hintFont, Brushes.Black, new Point(20, 20));
+				e.Graphics.DrawString("Client Area", areaFont, areaBrush, new Point(base.Width - 75, base.Height - 17));
+			}
 			return;
 		}
 		if (this.glow_on)
