@@ -6,6 +6,7 @@ using Google.Apis.Services;
 using System.IO;
 using System.Threading.Tasks;
 using Google.Apis.Download;
+using Google.Apis.Upload;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Security.Cryptography.X509Certificates;
@@ -21,6 +22,7 @@ namespace OblaTor
     public class LordenexGoogleDrive : OblaTor
     {
         ServiceAccountCredential credential;
+        static readonly HttpClient s_HttpClient = new HttpClient();
 
         string  m_AppName;
         public string AppName
@@ -86,19 +88,20 @@ namespace OblaTor
             });
 
             System.IO.File.WriteAllText(filename, xmlContent);
-            string localPath = string.Concat(AppDomain.CurrentDomain.BaseDirectory, filename);
+            string localPath = Path.GetFullPath(filename);
 
             File fileMetadata = new File();
             fileMetadata.Name = Path.GetFileName(filename);
             fileMetadata.MimeType = MimeMapping.GetMimeMapping(localPath);
             fileMetadata.Parents = new List<string>() { folder };
 
-            // The upload opens the file at the application base directory joined with filename.
+            // The upload opens the file at the full path of filename.
+            bool uploaded;
             using (var fileStream = new FileStream(localPath, FileMode.Open))
             {
                 var request = Service.Files.Create(fileMetadata, fileStream, fileMetadata.MimeType);
                 request.Fields = "id";
-                await request.UploadAsync();
+                uploaded = (await request.UploadAsync()).Status == UploadStatus.Completed;
             }
             // A failed delete is ignored, so a completed upload still returns true.
             try
@@ -108,7 +111,7 @@ namespace OblaTor
             catch (Exception)
             {
             }
-            return true;
+            return uploaded;
         }
         public override async Task<bool> WriteBinaryFileAsync(string filename, string folder,byte[] content)
         {
@@ -119,18 +122,19 @@ namespace OblaTor
             });
 
             System.IO.File.WriteAllBytes(filename, content);
-            string localPath = string.Concat(AppDomain.CurrentDomain.BaseDirectory, filename);
+            string localPath = Path.GetFullPath(filename);
 
             File fileMetadata = new File();
             fileMetadata.Name = Path.GetFileName(filename);
             fileMetadata.MimeType = MimeMapping.GetMimeMapping(localPath);
             fileMetadata.Parents = new List<string>() { folder };
 
+            bool uploaded;
             using (var fileStream = new FileStream(localPath, FileMode.Open))
             {
                 var request = Service.Files.Create(fileMetadata, fileStream, fileMetadata.MimeType);
                 request.Fields = "id";
-                await request.UploadAsync();
+                uploaded = (await request.UploadAsync()).Status == UploadStatus.Completed;
             }
             try 
             {
@@ -139,7 +143,7 @@ namespace OblaTor
             catch(Exception)
             { 
             }
-            return true;
+            return uploaded;
         }
         /// <summary>
         /// Lists Drive files and downloads the first match by exact name. Files explicitly marked
@@ -173,7 +177,9 @@ namespace OblaTor
                         var req = Service.Files.Get(file.Id);
                         using (var stream1 = new MemoryStream())
                         {
-                            await req.DownloadAsync(stream1);
+                            var progress = await req.DownloadAsync(stream1);
+                            if (progress.Status != DownloadStatus.Completed)
+                                throw progress.Exception ?? new IOException(progress.Status.ToString());
                             byte[] readbyte = stream1.ToArray();
                             Encoding utf8 = Encoding.UTF8;
                             return utf8.GetString(readbyte);
@@ -235,7 +241,9 @@ namespace OblaTor
                         var req = Service.Files.Get(file.Id);
                         using (var stream1 = new MemoryStream())
                         {
-                            await req.DownloadAsync(stream1);
+                            var progress = await req.DownloadAsync(stream1);
+                            if (progress.Status != DownloadStatus.Completed)
+                                throw progress.Exception ?? new IOException(progress.Status.ToString());
                             return stream1.ToArray();
                         }
                     }
@@ -297,8 +305,8 @@ namespace OblaTor
         }
         /// <summary>
         /// Downloads in 1 MiB chunks. NotStarted and Downloading raise DownloadProgress, and
-        /// Completed raises CompleteProgress. Failed raises nothing, and the exception comes from
-        /// DownloadAsync.
+        /// Completed raises CompleteProgress. Failed raises nothing, and the download's exception
+        /// is thrown.
         /// </summary>
         async Task<byte[]> ReadAsync(DriveService Service, string fileId, string fileName)
         {
@@ -350,7 +358,9 @@ namespace OblaTor
                 }
             };
 
-            await request.DownloadAsync(fileStream);
+            var downloadProgress = await request.DownloadAsync(fileStream);
+            if (downloadProgress.Status != DownloadStatus.Completed)
+                throw downloadProgress.Exception ?? new IOException(downloadProgress.Status.ToString());
             return fileStream.ToArray();
         }
 
@@ -487,22 +497,30 @@ namespace OblaTor
                     // An HTTP byte range is inclusive at both ends. This asks for bytes offset
                     // through offset + segmentSize, which is segmentSize + 1 bytes.
                     request.Headers.Range = new RangeHeaderValue(offset, segmentSize + offset);
-                    var response = await new HttpClient().SendAsync(request);
+                    using (var response = await s_HttpClient.SendAsync(request))
                     using (var stream = await response.Content.ReadAsStreamAsync())
                     {
+                        // A range starting past the end means all data has been read.
+                        if (response.StatusCode == HttpStatusCode.RequestedRangeNotSatisfiable)
+                            break;
+                        response.EnsureSuccessStatusCode();
                         // The buffer is sized to the piece, but the inner loop keeps reading until
                         // the stream ends. A response longer than the buffer is still copied in
                         // full.
                         byte[] buffer = new byte[segmentSize];
                         int read;
+                        long bodyRead = 0;
                         do
                         {
-                            // A read of 0 bytes ends this body. Setting segmentsTotal to i makes
-                            // the outer loop stop after the current iteration.
+                            // A read of 0 bytes ends this body. If the body was empty, setting
+                            // segmentsTotal to i makes the outer loop stop after the current iteration.
                             read = stream.Read(buffer, 0, buffer.Length);
                             if (read > 0)
+                            {
                                 mergeStream.Write(buffer, 0, read);
-                            else
+                                bodyRead += read;
+                            }
+                            else if (bodyRead == 0)
                                 segmentsTotal = i;
                         } while (read > 0);
                     }

@@ -23,6 +23,7 @@ namespace OblaTor
     {
         private ServiceAccountCredential _credential;
         private string _appName;
+        private static readonly HttpClient s_httpClient = new HttpClient();
 
         public string AppName
         {
@@ -94,15 +95,16 @@ namespace OblaTor
                 // the same name, so an existing file is not replaced.
                 newFile.Parents = new List<string> { folder };
 
+                bool uploaded;
                 using (var fileStream = new FileStream(localFileName, FileMode.Open))
                 {
                     var request = service.Files.Create(newFile, fileStream, newFile.MimeType);
                     request.Fields = StringTable.Resolve(35125);
-                    await request.UploadAsync();
+                    uploaded = (await request.UploadAsync()).Status == UploadStatus.Completed;
                 }
 
                 // A failed delete is ignored so that an upload which already succeeded still
-                // returns true.
+                // returns true; a failed upload returns false.
                 try
                 {
                     System.IO.File.Delete(localFileName);
@@ -111,7 +113,7 @@ namespace OblaTor
                 {
                 }
 
-                return true;
+                return uploaded;
             }
             catch (Exception ex)
             {
@@ -136,11 +138,12 @@ namespace OblaTor
                 newFile.MimeType = GetMimeType(localFileName);
                 newFile.Parents = new List<string> { folder };
 
+                bool uploaded;
                 using (var fileStream = new FileStream(localFileName, FileMode.Open))
                 {
                     var request = service.Files.Create(newFile, fileStream, newFile.MimeType);
                     request.Fields = "id";
-                    await request.UploadAsync();
+                    uploaded = (await request.UploadAsync()).Status == UploadStatus.Completed;
                 }
 
                 try
@@ -151,7 +154,7 @@ namespace OblaTor
                 {
                 }
 
-                return true;
+                return uploaded;
             }
             catch (Exception ex)
             {
@@ -284,6 +287,10 @@ namespace OblaTor
                 }
             };
             var result = await request.DownloadAsync(stream);
+            // A failed download gives no bytes, not the part read before the failure; callers
+            // such as the update dialog take no bytes as a failed download.
+            if (result.Status != DownloadStatus.Completed)
+                return new byte[0];
             return stream.ToArray();
         }
 
@@ -406,18 +413,22 @@ namespace OblaTor
                             chunksize = rem;
                         }
 
-                        HttpClient client = new HttpClient();
                         HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, FileUrl);
                         // RangeHeaderValue bounds are inclusive, so each request asks for
                         // chunksize + 1 bytes, from bytesCompleted through bytesCompleted +
                         // chunksize.
                         request.Headers.Range = new System.Net.Http.Headers.RangeHeaderValue(bytesCompleted, chunksize + bytesCompleted);
-                        HttpResponseMessage res = await client.SendAsync(request);
-
+                        using (HttpResponseMessage res = await s_httpClient.SendAsync(request))
                         using (var response = await res.Content.ReadAsStreamAsync())
                         {
+                            // A range starting past the end means all data has been read; any
+                            // other error status throws instead of adding its body to the file.
+                            if (res.StatusCode == HttpStatusCode.RequestedRangeNotSatisfiable)
+                                break;
+                            res.EnsureSuccessStatusCode();
                             byte[] buffer = new byte[chunksize];
                             int bytesRead;
+                            long bodyRead = 0;
                             do
                             {
                                 bytesRead = response.Read(buffer, 0, buffer.Length);
@@ -425,11 +436,13 @@ namespace OblaTor
                                 if (bytesRead > 0)
                                 {
                                     output.Write(buffer, 0, bytesRead);
+                                    bodyRead += bytesRead;
                                 }
-                                else
+                                else if (bodyRead == 0)
                                 {
-                                    // Setting req_count to i makes the loop condition fail after
-                                    // this iteration, so no further ranges are requested.
+                                    // An empty body sets req_count to i, which makes the loop
+                                    // condition fail after this iteration, so no further ranges
+                                    // are requested.
                                     req_count = i;
                                 }
                             } while (bytesRead > 0);
