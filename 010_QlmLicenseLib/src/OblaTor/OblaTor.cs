@@ -62,9 +62,8 @@ namespace OblaTor
     /// <returns>Content of the file, or an null in case of error</returns>
     public virtual Task<byte[]> ReadBinaryAsync(string filename)
     {
-      // Returns no task at all rather than a task holding null, so callers must check the task
-      // itself for null before awaiting it.
-      return null;
+      // Already completed, yielding the documented null content for "nothing read".
+      return Task.FromResult<byte[]>(null);
     }
 
     /// <summary>
@@ -97,8 +96,8 @@ namespace OblaTor
     /// <returns>Content of the file, or an null in case of error</returns>
     public virtual Task<byte[]> ReadBytesFromUrlAsync(string url)
     {
-      // Same as ReadBinaryAsync: the task itself is null, not its result.
-      return null;
+      // Same as ReadBinaryAsync: the result is null, not the task itself.
+      return Task.FromResult<byte[]>(null);
     }
   }
 }

@@ -61,16 +61,16 @@ namespace OblaTor
         public virtual Task<bool> WriteBinaryFileAsync(string filename, string folder, byte[] content) => Task.FromResult(false);
         public virtual Task<string> ReadTextAsync(string filename) => Task.FromResult(string.Empty);
         /// <summary>
-        /// This returns a null Task, not a Task holding null, so an override is needed before
-        /// awaiting it.
+        /// This returns a completed Task holding null content, so it can be awaited unless
+        /// overridden.
         /// </summary>
-        public virtual Task<byte[]> ReadBinaryAsync(string filename) => null;
+        public virtual Task<byte[]> ReadBinaryAsync(string filename) => Task.FromResult<byte[]>(null);
         public virtual QlmCloudFileInfo GetFileInfo(string url) => null;
         public virtual string GetFileUrl(string url) => string.Empty;
         /// <summary>
-        /// This also returns a null Task unless overridden.
+        /// This also returns a Task holding null content unless overridden.
         /// </summary>
-        public virtual Task<byte[]> ReadBytesFromUrlAsync(string url) => null;
+        public virtual Task<byte[]> ReadBytesFromUrlAsync(string url) => Task.FromResult<byte[]>(null);
     }
 }
 
