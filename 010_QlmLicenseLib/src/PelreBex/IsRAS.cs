@@ -316,11 +316,11 @@ namespace PelreBex
 					names[i].dwSize = entrySize;
 				RasEnumEntries(null, null, names, ref bufferSize, out count);
 			}
-			// The array length follows the buffer and not count. With zero entries it still has
-			// one element and stays null.
-			entries = new string[names.Length];
+			// The array length follows count, capped at the buffer size. With zero entries it is
+			// empty.
+			entries = new string[Math.Min(count, names.Length)];
 			if (count > 0)
-				for (int m = 0; m < names.Length; m++)
+				for (int m = 0; m < entries.Length; m++)
 					entries[m] = names[m].szEntryName;
 		}
 
@@ -381,11 +381,13 @@ namespace PelreBex
 			connection.hrasconn = IntPtr.Zero;
 			count = 0;
 			bufferSize = Marshal.SizeOf(typeof(RASCONN));
-			if (RasEnumConnectionsA(ref connection, ref bufferSize, ref count) != 0)
+			RASCONN[] connections = new RASCONN[] { connection };
+			if (RasEnumConnections(connections, ref bufferSize, out count) != 0)
 			{
 				connected = false;
 				return;
 			}
+			connection = connections[0];
 
 			if (count > 0)
 			{
@@ -502,7 +504,14 @@ namespace PelreBex
 			result = RasDial(IntPtr.Zero, null, ref dialParams, -1, notifier, ref connectionHandle);
 
 			if (result != 0)
+			{
 				errorMsg = GetErrorMessage((uint)result);
+				if (connectionHandle != IntPtr.Zero)
+				{
+					RasHangUp(connectionHandle);
+					connectionHandle = IntPtr.Zero;
+				}
+			}
 			return(result);
 		}
 
@@ -510,7 +519,7 @@ namespace PelreBex
 		{
 			int dialConnection = 0;
 			// The InternetDial option value is taken from this enum member as it stands.
-			uint flags = (uint) IsRAS.RasState.StateTwo;
+			uint flags = (uint) IsRAS.RasState.StateOne;
 			return((int)InternetDial(IntPtr.Zero, connection, flags, ref dialConnection, 0));
 		}
 

@@ -158,10 +158,11 @@ namespace PelreBex
 			    RasEnumEntries(null, null, aEntryName, ref iSize, out iEntries);
 		    }
 
-			entries = new string[aEntryName.Length];
+			// The array length follows the entry count, so with no entries it is empty.
+			entries = new string[Math.Min(iEntries, aEntryName.Length)];
 			if (iEntries > 0)
 			{
-				for (j = 0; j < aEntryName.Length; j++)
+				for (j = 0; j < entries.Length; j++)
 				{
 					entries[j] = aEntryName[j].szEntryName;
 				}
@@ -223,7 +224,10 @@ namespace PelreBex
 			connected = true;
 
 			connection.dwSize = Marshal.SizeOf(typeof(RASCONN));
-			ret = RasEnumConnectionsA(ref connection, ref j, ref key);
+			// The structure follows the platform's character set, so the matching API is called.
+			RASCONN[] connections = { connection };
+			ret = (int)RasEnumConnections(connections, ref j, out key);
+			connection = connections[0];
 			if (ret != 0)
 			{
 				connected = false;
@@ -363,6 +367,12 @@ namespace PelreBex
 			if (returnCode != 0)
 			{
 				errorMsg = GetErrorMessage((uint)returnCode);
+				// A failed dial can still return a handle, which must be hung up to free it.
+				if (connectionHandle != IntPtr.Zero)
+				{
+					RasHangUp(connectionHandle);
+					connectionHandle = IntPtr.Zero;
+				}
 			}
 
 			return returnCode;
@@ -371,7 +381,8 @@ namespace PelreBex
 		public int DialAttended(string connection)
 		{
 			int whatever = 0;
-			return InternetDial(IntPtr.Zero, connection, 2, ref whatever, 0);
+			// 1 forces an online connection and lets the dial prompt show; 2 would force it unattended.
+			return InternetDial(IntPtr.Zero, connection, 1, ref whatever, 0);
 		}
 
     [DllImport("rasapi32.dll", CharSet = CharSet.Auto)]
