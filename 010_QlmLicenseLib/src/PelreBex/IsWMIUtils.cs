@@ -23,12 +23,13 @@ namespace PelreBex
 				// This lists every instance of the class and compares the property's text with
 				// strValue, so it costs one full enumeration per call. It returns the first match,
 				// or null when nothing matches.
-				foreach ( ManagementObject mo in new ManagementClass( strScope, strClass, null ).GetInstances() )
+				using ( ManagementClass mc = new ManagementClass( strScope, strClass, null ) )
+				using ( ManagementObjectCollection moc = mc.GetInstances() )
+				foreach ( ManagementObject mo in moc )
 				{
-					// An instance whose property is null throws here. That exception ends the
-					// whole search and is logged, so null is returned even if a later instance
-					// would have matched.
-					if ( mo[ strProperty ].ToString() == strValue )
+					// An instance whose property is null is skipped, so a later instance
+					// can still match.
+					if ( mo[ strProperty ] != null && mo[ strProperty ].ToString() == strValue )
 					{
 						return mo;
 					}
@@ -70,7 +71,9 @@ namespace PelreBex
 				
 				mos.Query = sq; 
 				
-				foreach ( ManagementObject mo in mos.Get() )
+				using ( mos )
+				using ( ManagementObjectCollection moc = mos.Get() )
+				foreach ( ManagementObject mo in moc )
 				{
 					return mo; 
 				} 
@@ -425,7 +428,9 @@ namespace PelreBex
 			{			
 				var searcher = new ManagementObjectSearcher( strSqlStatement ); 				
 				
-				foreach ( ManagementObject managementObj in searcher.Get( ) ) 
+				using ( searcher )
+				using ( ManagementObjectCollection results = searcher.Get( ) )
+				foreach ( ManagementObject managementObj in results ) 
 				{					
 					string name = ( string )managementObj["name"]; 
 					
