@@ -147,7 +147,7 @@ namespace QlmAuthentication.Azure
         public async Task<string> GetHttpContentWithToken(string url, string token)
         {
             var httpClient = new HttpClient();
-            HttpResponseMessage response;
+            HttpResponseMessage response = null;
             try
             {
                 var request = new HttpRequestMessage(HttpMethod.Get, url);
@@ -161,6 +161,11 @@ namespace QlmAuthentication.Azure
                 // Failures come back as the exception text rather than a thrown error, so callers
                 // get a string either way.
                 return ex.ToString();
+            }
+            finally
+            {
+                response?.Dispose();
+                httpClient.Dispose();
             }
         }
         public async Task<bool> Logout()

@@ -141,7 +141,7 @@ namespace QlmAuthentication.Azure
 
         public async Task<string> GetHttpContentWithToken(string url, string token)
         {
-            var httpClient = new HttpClient();
+            using var httpClient = new HttpClient();
             try
             {
                 var httpRequestMessage = new HttpRequestMessage(HttpMethod.Get, url);
@@ -149,7 +149,7 @@ namespace QlmAuthentication.Azure
                 httpRequestMessage.Headers.Authorization =
                     new AuthenticationHeaderValue("Bearer", token);
                 // A non-success status does not throw, and its body is returned like any other.
-                var httpResponseMessage = await httpClient.SendAsync(httpRequestMessage);
+                using var httpResponseMessage = await httpClient.SendAsync(httpRequestMessage);
 
                 var contentStream = await httpResponseMessage.Content.ReadAsStringAsync();
 
