@@ -412,7 +412,7 @@ namespace IsUtils {
 			try {
 				int i = 0;
 				int dataIndex = 0;
-				while (i < nStrSize) {
+				while (i + 1 < nStrSize) {
 					int val = int.Parse(strValue.Substring(i, 2), NumberStyles.AllowHexSpecifier);
 					data[dataIndex] = Convert.ToByte(val);
 					i += 2;

@@ -433,11 +433,11 @@ namespace QlmLicenseLib
 			if (nLength < 2) return null;
 
 			// The string is read in pairs, one byte per two hex digits. For example, "0aff" gives
-			// 2 bytes, {0x0A, 0xFF}.
+			// 2 bytes, {0x0A, 0xFF}; an odd final character is dropped.
 			byte[] aVal = new byte[nLength/2];
 			int ii = 0;
 			int jj = 0;
-			while(ii < nLength)
+			while(ii + 1 < nLength)
 			{
 				int intVal = int.Parse(strValue.Substring(ii,2), System.Globalization.NumberStyles.AllowHexSpecifier);
 				aVal[jj] = Convert.ToByte(intVal);

@@ -34,12 +34,11 @@ namespace QlmLicenseLib
 		/// <param name="keyValue">值</param>
 		public static bool			SetValue(RegistryKey topkey,string subkey,string name,object keyValue){
 			try{
-				// The opened key is not disposed here; the same holds for every other OpenSubKey
-				// call in this class.
+				// The opened key is disposed once the value has been written.
 				RegistryKey xKey = topkey.OpenSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
                 if ((xKey != null))
 				{
-					return SetValue(xKey,name,keyValue);
+					using (xKey) return SetValue(xKey,name,keyValue);
 				}//if			 
 			}
 			catch(System.Security.SecurityException){
@@ -114,7 +113,7 @@ namespace QlmLicenseLib
 			RegistryKey xKey = topkey.OpenSubKey(subkey, false);
             if (xKey != null)
 			{
-				return GetValue(xKey,name);
+				using (xKey) return GetValue(xKey,name);
 			}//end if
 
 			return null;
@@ -147,7 +146,7 @@ namespace QlmLicenseLib
 			try{
 				RegistryKey xKey = topkey.OpenSubKey(subkey);
                 if (xKey != null)
-					return GetStringValue(xKey,name);
+					using (xKey) return GetStringValue(xKey,name);
 			}
 			catch{
 			}
@@ -188,7 +187,7 @@ namespace QlmLicenseLib
 		public static int		GetIntValue(RegistryKey topkey,string subkey,string name,int nDefault){
 			RegistryKey xKey = topkey.OpenSubKey(subkey);
             if (xKey != null)
-				return GetIntValue(xKey,name,nDefault);
+				using (xKey) return GetIntValue(xKey,name,nDefault);
 
 			return nDefault;
 		}//end(GetIntValue)
@@ -237,7 +236,7 @@ namespace QlmLicenseLib
 		public static bool		GetBoolValue(RegistryKey topkey,string subkey,string name,bool bDefault){
 			RegistryKey xKey = topkey.OpenSubKey(subkey);
             if (xKey != null)
-				return GetBoolValue(xKey,name,bDefault);
+				using (xKey) return GetBoolValue(xKey,name,bDefault);
 
 			return bDefault;
 		}//end(GetBoolValue)
@@ -290,8 +289,10 @@ namespace QlmLicenseLib
 			if(topkey!=null)
 			{
                 // DeleteSubKey throws if the subkey has children of its own.
-                if (topkey.OpenSubKey(subkey) != null)
+                RegistryKey xKey = topkey.OpenSubKey(subkey);
+                if (xKey != null)
 				{
+					xKey.Close();
 					topkey.DeleteSubKey(subkey);
 				}//end if
 			}//end if
@@ -320,7 +321,7 @@ namespace QlmLicenseLib
 				xvType = "REG_BINARY";
 
 				if(oValue != null)
-					xreturn = string.Format("0x{0}", oValue);
+					xreturn = string.Format("0x{0}", ConvertBinaryToString(oValue));
 			}
 			else if(string.Equals(xvType, typeof(int).ToString(), StringComparison.OrdinalIgnoreCase))
 			{
@@ -387,7 +388,7 @@ namespace QlmLicenseLib
 			int j = 0, k = 0;
 			while(true)
 			{
-				if(j < i)
+				if(j + 1 < i)
 				{
 					string xsteptemp = strValue.Substring(j, 2);
 					// AllowHexSpecifier takes the pair as bare hex with no "0x" prefix; a non-hex
