@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Schema;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace QlmLicenseLib
@@ -283,7 +284,8 @@ namespace QlmLicenseLib
                 next.Read();
                 var value = destionation.ReadNode(next);
                 if (value != null)
-                    destinationElement.InnerText = value.Value;
+                    while (value.FirstChild != null)
+                        destinationElement.AppendChild(value.FirstChild);
             }
 
             return destinationElement;
@@ -358,14 +360,17 @@ namespace QlmLicenseLib
             // Rewrites numeric character references that name characters XML forbids into hex
             // form. For example, "&#1;" becomes "&#x1;", while "&#65;" and "&#x9;" are returned
             // unchanged. Groups[1] is the Id group, because it is the only capture group.
-            xmlText = Regex.Replace(xmlText, @"&#x?(?<Id>\w+);", m =>
+            xmlText = Regex.Replace(xmlText, @"&#[xX]?(?<Id>\w+);", m =>
             {
                 string id = m.Groups[1].Value;
                 int code;
+                bool parsed;
                 if (m.Value.StartsWith("&#x") || m.Value.StartsWith("&#X"))
-                    code = Convert.ToInt32(id, 16);
+                    parsed = int.TryParse(id, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out code);
                 else
-                    code = Convert.ToInt32(id, 10);
+                    parsed = int.TryParse(id, NumberStyles.None, CultureInfo.InvariantCulture, out code);
+                if (!parsed)
+                    return m.Value;
 
                 bool invalid = false;
                 if (code < 0x20)
