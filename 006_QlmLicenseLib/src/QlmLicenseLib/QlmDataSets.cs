@@ -60,6 +60,10 @@ namespace QlmLicenseLib
                 // Equal codes compare as 0 whatever their group. Codes fall into three groups: 1,
                 // 4 and 7 rank lowest, 2, 5 and 8 sit in the middle, and 3, 6 and 9 rank highest.
                 if (licenseModelA_value == licenseModelB_value) return 0;
+                // Two codes of the lowest or of the highest group order by value, so the sign
+                // turns when the arguments swap.
+                if ((licenseModelA_value == 1 || licenseModelA_value == 4 || licenseModelA_value == 7) && (licenseModelB_value == 1 || licenseModelB_value == 4 || licenseModelB_value == 7)) return licenseModelA_value.CompareTo(licenseModelB_value);
+                if ((licenseModelA_value == 3 || licenseModelA_value == 6 || licenseModelA_value == 9) && (licenseModelB_value == 3 || licenseModelB_value == 6 || licenseModelB_value == 9)) return licenseModelA_value.CompareTo(licenseModelB_value);
                 //trial is the smallest
                 if (licenseModelA_value == 1 || licenseModelA_value == 4 || licenseModelA_value == 7) return -1;
                 //perpetual is the biggest

@@ -19,7 +19,16 @@ namespace QlmLicenseLib
 				{
 					return 0;
 				}
-				// Codes 1, 7 and 4 always sort before any different code.
+				// Codes within the same group order by value.
+				if ((num == 1 || num == 7 || num == 4) && (num2 == 1 || num2 == 7 || num2 == 4))
+				{
+					return num.CompareTo(num2);
+				}
+				if ((num == 3 || num == 6 || num == 9) && (num2 == 3 || num2 == 6 || num2 == 9))
+				{
+					return num.CompareTo(num2);
+				}
+				// Codes 1, 7 and 4 always sort before any code outside that group.
 				if (num == 1L)
 				{
 					return -1;
