@@ -14,7 +14,7 @@ namespace QlmLicenseLib
 
 			using (FileStream myStream = new NTFSAlternateDataStreamInfo(targetFile, streamName).Open(FileMode.OpenOrCreate))
 			{
-				myStream.Seek(0, SeekOrigin.End);
+				myStream.SetLength(0);
 				myStream.Write(data, 0, data.Length);
 
 				myStream.Close ();
