@@ -1189,7 +1189,10 @@ namespace QlmLicenseLib
                     {
                         if (!runningUnderServiceId)
                         {
-                            result = (string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion").GetValue("productName");
+                            using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion"))
+                            {
+                                result = (string)key.GetValue("productName");
+                            }
                         }
                     }
                 }
