@@ -719,8 +719,9 @@ namespace QlmLicenseLib
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    errorMessage = ex.Message;
                 }
                 finally
                 {
@@ -781,8 +782,9 @@ namespace QlmLicenseLib
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    errorMessage = ex.Message;
                 }
                 finally
                 {

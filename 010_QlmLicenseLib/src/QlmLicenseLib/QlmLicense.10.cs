@@ -434,8 +434,9 @@ namespace QlmLicenseLib
                                                 }
                                         }
                                 }
-                                catch
+                                catch (System.Exception Ex)
                                 {
+                                        errorMessage = ExceptionFormatter.GetMessage(Ex);
                                 }
                         }
 
@@ -495,8 +496,9 @@ namespace QlmLicenseLib
                                                 }
                                         }
                                 }
-                                catch
+                                catch (System.Exception Ex)
                                 {
+                                        errorMessage = ExceptionFormatter.GetMessage(Ex);
                                 }
                         }
 
@@ -521,6 +523,14 @@ namespace QlmLicenseLib
                                         // the result.
                                         if (c == '&')
                                                 continue;
+
+                                        if (char.IsHighSurrogate(c) && i + 1 < StringLengthHelper.GetLength(text) && char.IsLowSurrogate(CharAt.Get(text, i + 1)))
+                                        {
+                                                CharAppender.Append(result, c);
+                                                CharAppender.Append(result, CharAt.Get(text, i + 1));
+                                                i++;
+                                                continue;
+                                        }
 
                                         if (c == '\t' || c == '\n' || c == '\r'
                                                 || (c >= ' ' && c <= 0xD7FF)
