@@ -37,7 +37,7 @@ namespace QlmLicenseLib
                     // Reassigning here makes the catch block report the address actually
                     // contacted.
                     webServiceUrl = ServiceUrlResolver.GetServiceUrl(ws);
-                    response = UserAccountsUploadSoapClient.UploadUserAccounts(ws, userAccountsXml);
+                    response = UserAccountsUploadSoapClient.UploadUserAccounts(ws, encryptedusers);
                 }
             }
             catch (System.Net.WebException ex)
