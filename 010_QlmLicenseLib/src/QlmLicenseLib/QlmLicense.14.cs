@@ -292,12 +292,13 @@ namespace QlmLicenseLib
                     {
                         // The SOAP call may fail with this HResult; in that case only, the request
                         // is retried through the plain data-set call, which fills the same byte
-                        // array. Any other SoapException is swallowed here, leaving
-                        // compressedDataSet null and response empty.
+                        // array. Any other SoapException is passed on to the caller.
                         if (HResultReader.GetHResult(ex) == -2146233087)
                         {
                             response = DataSetSoapFallbackClient.GetDataSetEx(wsDbAccess, encTable, filter, ref compressedDataSet);
                         }
+                        else
+                            throw;
                     }
                 }
             }
@@ -357,12 +358,14 @@ namespace QlmLicenseLib
                     catch (SoapException ex)
                     {
                         // Same retry as in GetCompressedDataSetEx2: only this HResult falls back
-                        // to the plain data-set call; every other SoapException leaves
-                        // compressedDataSet null and response empty.
+                        // to the plain data-set call; every other SoapException is passed on
+                        // to the caller.
                         if (HResultReader.GetHResult(ex) == -2146233087)
                         {
                             response = DataSetSoapFallbackClient.GetDataSetEx(wsDbAccess, encTable, filter, ref compressedDataSet);
                         }
+                        else
+                            throw;
                     }
                 }
             }
@@ -580,9 +583,9 @@ namespace QlmLicenseLib
             }
             catch (WebException ex)
             {
-                // The handled error text goes into xmlResponse, which is not returned, so after a
-                // WebException the caller gets null and message is not set by this handler.
-                xmlResponse = WebExceptionHandler.Handle(this, ErrorContextProvider.GetContext(), ex, webServiceUrl);
+                // The handled error text goes into message, and after a WebException the caller
+                // gets null.
+                message = WebExceptionHandler.Handle(this, ErrorContextProvider.GetContext(), ex, webServiceUrl);
             }
 
             // Null, not an empty array, signals failure, a failed validation or an empty message.
