@@ -728,7 +728,7 @@ namespace QlmLicenseLib
 			}
 			catch (WebException ex)
 			{
-				errorMessage += string.Format(Resources.connexError + ex.Message);
+				errorMessage += Resources.connexError + ex.Message;
 				res = false;
 			}
 			catch (AggregateException ae)

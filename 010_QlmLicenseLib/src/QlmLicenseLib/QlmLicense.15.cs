@@ -315,7 +315,7 @@ namespace QlmLicenseLib
 			}
 			catch (WebException ex)
 			{
-				errorMessage = errorMessage + string.Format(GetLastWebErrorMessage() + ex.Message);
+				errorMessage = errorMessage + GetLastWebErrorMessage() + ex.Message;
 			}
 			catch (SoapException ex2)
 			{
@@ -336,6 +336,10 @@ namespace QlmLicenseLib
 						errorMessage = errorMessage + parseError;
 						result = false;
 					}
+				}
+				else
+				{
+					errorMessage = errorMessage + ex2.Message;
 				}
 			}
 			return result;

@@ -87,6 +87,32 @@ namespace Qlm.Tests.Part002
             }
         }
 
+        // A data set upload that the server answers with an error whose body holds braces (a JSON reply) fails with that
+        // reply in the message (the message was read as a format string, and its FormatException left the call).
+        [Fact]
+        public void UploadAnsweredWithJsonErrorFails()
+        {
+            int port = OnThisMachine.FreePort();
+            using var server = new System.Net.HttpListener();
+            server.Prefixes.Add($"http://127.0.0.1:{port}/");
+            server.Start();
+            _ = System.Threading.Tasks.Task.Run(() => { while (true) { var c = server.GetContext(); c.Response.StatusCode = 500;
+                c.Response.Close(System.Text.Encoding.UTF8.GetBytes("{\"title\":\"refused\"}"), false); } });
+            var license = new QlmLicense(false, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".gz");
+            File.WriteAllText(file, "not a data set");
+            try
+            {
+                Assert.False(license.UpdateDataSet($"http://127.0.0.1:{port}/api/v1/QlmApi", file, "Customers", 100, out string message));
+                Assert.Contains("refused", message);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         // An e-mail template upload that stores nothing (here the server's database cannot be opened; also a
         // package it cannot read) answers the manager's false, not an empty reply, which the library reads as success.
         [Fact]
