@@ -292,22 +292,24 @@ namespace QlmLicenseLib
 
             try
             {
-                var ping = new Ping();
-                var host = "1.1.1.1";
-                var buffer = new byte[32];
-                var options = new PingOptions();
-                var timeout = GetPingTimeout();
-                // -1 from GetPingTimeout means no timeout is configured, so a 2000 ms wait is
-                // used.
-                if (timeout == -1)
+                using (var ping = new Ping())
                 {
-                    timeout = 2000;
-                }
+                    var host = "1.1.1.1";
+                    var buffer = new byte[32];
+                    var options = new PingOptions();
+                    var timeout = GetPingTimeout();
+                    // -1 from GetPingTimeout means no timeout is configured, so a 2000 ms wait is
+                    // used.
+                    if (timeout == -1)
+                    {
+                        timeout = 2000;
+                    }
 
-                var pingable = ping.Send(host, timeout, buffer, options);
-                if (pingable?.Status == IPStatus.Success)
-                {
-                    enabled = true;
+                    var pingable = ping.Send(host, timeout, buffer, options);
+                    if (pingable?.Status == IPStatus.Success)
+                    {
+                        enabled = true;
+                    }
                 }
             }
             catch (Exception ex)
