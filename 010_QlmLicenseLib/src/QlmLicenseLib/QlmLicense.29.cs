@@ -59,7 +59,7 @@ namespace QlmLicenseLib
                             logFailedCount++;
                         }
                     }
-                    logDateTimeStr = DateTime.Now.ToString("yyyy-MMM-dd hh:mm:ss.fff");
+                    logDateTimeStr = DateTime.Now.ToString("yyyy-MMM-dd HH:mm:ss.fff");
                     logTypeStr = eType.ToString();
                     logIDStr = eventID.ToString();
                     logStr = string.Format("{0}, {1}, {2}, {3}, {4}",
