@@ -490,12 +490,12 @@ namespace QlmLicenseLib
                 StringComparer.Ordinal.Compare(rootName, "ErrorMessage");
 
                 // Descendants searches the whole document, not only the root's direct children.
-                // The chain gives priority by name, not position. If any "organization" element
-                // exists, the first one wins, even when an "organizations" element comes earlier
-                // in the document.
-                XElement organizationResponseElement = xmldoc.Descendants("organization").FirstOrDefault() ??
-                    xmldoc.Descendants("organizations").FirstOrDefault() ??
-                    xmldoc.Descendants("organization_response").FirstOrDefault();
+                // The chain gives priority by name, not position. If any "organization_response"
+                // element exists, the first one wins. Otherwise the first "organization" element
+                // wins, even when an "organizations" element comes earlier in the document.
+                XElement organizationResponseElement = xmldoc.Descendants("organization_response").FirstOrDefault() ??
+                    xmldoc.Descendants("organization").FirstOrDefault() ??
+                    xmldoc.Descendants("organizations").FirstOrDefault();
 
                 // A reply that has none of the three element names, such as an error reply, yields
                 // null rather than an empty object.
