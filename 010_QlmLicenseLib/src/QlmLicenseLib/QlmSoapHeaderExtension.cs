@@ -114,12 +114,12 @@ namespace QlmLicenseLib
             // return null instead of throwing.
             if (UnrecognizedPropertyInfo != null)
             {
-                // Get the ConfigurationElementCollection value from the Unrecognized property.
-                System.Configuration.ConfigurationElementCollection coll = (System.Configuration.ConfigurationElementCollection)UnrecognizedPropertyInfo.GetValue(ws, null);
+                // Use the configured SoapExtensionTypes collection as the target of the add.
+                System.Configuration.ConfigurationElementCollection coll = (System.Configuration.ConfigurationElementCollection)ws.SoapExtensionTypes;
                 if (coll != null)
                 {
-                    // LockItem has to be cleared before BaseAdd. Otherwise the collection returned
-                    // by Unrecognized refuses changes.
+                    // LockItem has to be cleared before BaseAdd. Otherwise the collection
+                    // refuses changes.
                     System.Reflection.PropertyInfo LockItemPropertyInfo = typeof(System.Configuration.ConfigurationElement).GetProperty("LockItem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
                     if (LockItemPropertyInfo != null)
                     {
@@ -206,8 +206,8 @@ namespace QlmLicenseLib
 
             if (UnrecognizedPropertyInfo != null)
             {
-                // Get the ConfigurationElementCollection value from the Unrecognized property.
-                System.Configuration.ConfigurationElementCollection coll = (System.Configuration.ConfigurationElementCollection)UnrecognizedPropertyInfo.GetValue(ws, null);
+                // Use the configured SoapExtensionTypes collection, the one the add went to.
+                System.Configuration.ConfigurationElementCollection coll = (System.Configuration.ConfigurationElementCollection)ws.SoapExtensionTypes;
 
                 if (coll != null)
                 {
@@ -436,9 +436,9 @@ namespace QlmLicenseLib
 
                 try
                 {                    
-                        // Setting MustUnderstand marks the header as handled, so the server does
+                        // Setting DidUnderstand marks the header as handled, so the server does
                         // not reject the message for an unprocessed mandatory header.
-                        header.MustUnderstand = true;
+                        header.DidUnderstand = true;
                     
                     break;
                 }
