@@ -771,7 +771,7 @@ namespace IsUtils
 
         /// <summary>
         /// Writes Name__0 through Name__(n-1). Higher-numbered attributes from an earlier, longer
-        /// array are not removed, so ReadArrayProperty would still return them.
+        /// array are removed, so ReadArrayProperty returns only the new ones.
         /// </summary>
         public static void WriteArrayProperty(XmlDocument doc, XmlAttributeCollection dictAttributes, string strObject, string strProperty, string[] values)
         {
@@ -786,6 +786,10 @@ namespace IsUtils
                         dictAttributes.Append(att);
                     }
                     dictAttributes[key].Value = values[i];
+                }
+                for (int i = values.Length; dictAttributes[string.Format("{0}{1}{2}", strProperty, INSTANCE_SEPARATOR, i)] != null; i++)
+                {
+                    dictAttributes.Remove(dictAttributes[string.Format("{0}{1}{2}", strProperty, INSTANCE_SEPARATOR, i)]);
                 }
             }
             catch (Exception e)

@@ -697,9 +697,8 @@ namespace QlmLicenseLib
         {
             try
             {
-                // Only indices 0 to values.Length-1 are written. Items left from a longer earlier
-                // array remain in place, and ReadArrayProperty still returns them if their indices
-                // are contiguous with the new ones.
+                // Indices 0 to values.Length-1 are written. Items left from a longer earlier array
+                // are removed below, so ReadArrayProperty returns only the new ones.
                 for (int i = 0; i < values.Length; i++)
                 {
                     string strArrayItemName = string.Format("{0}{1}{2}", strProperty, INSTANCE_SEPARATOR, i);
@@ -713,6 +712,11 @@ namespace QlmLicenseLib
                     }
 
                     dictAttributes[strArrayItemName].Value = values[i];
+                }
+
+                for (int i = values.Length; dictAttributes[string.Format("{0}{1}{2}", strProperty, INSTANCE_SEPARATOR, i)] != null; i++)
+                {
+                    dictAttributes.Remove(dictAttributes[string.Format("{0}{1}{2}", strProperty, INSTANCE_SEPARATOR, i)]);
                 }
             }
             catch (Exception)
@@ -909,15 +913,16 @@ namespace QlmLicenseLib
         {
             DataSet xds = new DataSet("NewDataSet");
 
-            // The reader parses the string as element content. Schema and data come from the same
-            // reader in sequence, so the data read starts where the schema read stopped.
+            // The reader parses the string as element content. ReadXmlSchema consumes it (data
+            // without an inline schema is read whole to infer one), so the data is read through a
+            // second reader over the same text.
             XmlReader xr = new XmlTextReader(xmlContent, XmlNodeType.Element, null) { XmlResolver = null };
 
             // Empty content leaves the DataSet named "NewDataSet" with no tables.
             if (xmlContent.Length > 0)
             {
                 xds.ReadXmlSchema(xr);
-                xds.ReadXml(xr);
+                xds.ReadXml(new XmlTextReader(xmlContent, XmlNodeType.Element, null) { XmlResolver = null }, XmlReadMode.IgnoreSchema);
             }
 
             return xds;

@@ -422,10 +422,9 @@ namespace QlmLicenseLib
         public static XmlNode SelectSingleNode(XmlDocument doc, XmlNode nodeParent, string xpath, bool bCreate)
         {
             string[] nodes;
-            // The existence check runs against the whole document and ignores nodeParent.
-            // Creation, however, walks downward from nodeParent, so a relative xpath may be found
-            // in one place and created in another.
-            XmlNode node = doc.SelectSingleNode(xpath);
+            // The existence check runs from nodeParent, or from the document when it is null,
+            // which is where creation walks downward from.
+            XmlNode node = (nodeParent != null ? nodeParent : doc).SelectSingleNode(xpath);
             if (node == null && bCreate)
             {
                 char[] separator = new char[] { '/' };
@@ -925,6 +924,15 @@ namespace QlmLicenseLib
                     // Write the value
                     dictAttributes[strTemp].Value = values[nIndex];
                 }
+
+                // Remove items left over from a longer array written earlier
+                for (int nIndex = values.Length; ; nIndex++)
+                {
+                    strTemp = string.Format(StringResources.GetString(38989), strProperty, StringResources.GetString(39702), nIndex);
+                    if (dictAttributes[strTemp] == null)
+                        break;
+                    dictAttributes.Remove(dictAttributes[strTemp]);
+                }
             }
             catch (Exception)
             {
@@ -1119,21 +1127,21 @@ namespace QlmLicenseLib
             // When no mark is recognised, encoding is left as the system default ANSI code page
             // and the method returns false.
             encoding = System.Text.Encoding.Default;
-            // Only two bytes are guaranteed here. The UTF-7 and UTF-8 cases read data[2], which
-            // throws IndexOutOfRangeException for a two-byte string that starts with 0x2B or 0xEF.
+            // Only two bytes are guaranteed here, so the UTF-7 and UTF-8 cases check for a third
+            // byte before reading data[2].
             if (data.Length > 1)
             {
                 switch (data[0])
                 {
                     case 0x2B:
-                        if (data[1] == 0x2F && data[2] == 0x76)
+                        if (data.Length > 2 && data[1] == 0x2F && data[2] == 0x76)
                         {
                             encoding = System.Text.Encoding.UTF7;
                             bomFound = true;
                         }
                         break;
                     case 0xEF:
-                        if (data[1] == 0xBB && data[2] == 0xBF)
+                        if (data.Length > 2 && data[1] == 0xBB && data[2] == 0xBF)
                         {
                             encoding = System.Text.Encoding.UTF8;
                             bomFound = true;
@@ -1154,7 +1162,7 @@ namespace QlmLicenseLib
                         }
                         break;
                     case 0x00:
-                        // The UTF-32 case is the only one that checks its own length, because it
+                        // The UTF-32 case also checks its own length, because it
                         // needs four bytes.
                         if ((data.Length > 3) && (data[1] == 0x00 && data[2] == 0xFE && data[3] == 0xFF))
                         {
@@ -1206,10 +1214,10 @@ namespace QlmLicenseLib
             // LoadDataSetFromXml returns null for the same input.
             if (String.IsNullOrEmpty(xmlContent) == false)
             {
-                // The schema and the data are read through the same reader, so ReadXml only sees
-                // what ReadXmlSchema did not consume.
+                // ReadXmlSchema consumes the reader, so the data is read through a second reader
+                // over the same text.
                 result.ReadXmlSchema(reader);
-                result.ReadXml(reader);
+                result.ReadXml(new XmlTextReader(xmlContent, XmlNodeType.Element, null), XmlReadMode.IgnoreSchema);
             }
             return result;
         }
