@@ -150,7 +150,7 @@ public class SmtpMailer
         try
         {
             string logstr = $"Sending email... from = {from} to = {to} SmtpServer = {this.SmtpServer} SmtpPort = {this.SmtpPort} SmtpRequiresSSL = {this.SmtpRequiresSSL} LogonUser= {this.LogonUser}";
-            sbLog.AppendFormat( logstr );
+            sbLog.Append( logstr );
             sbLog.AppendLine();
             DiagnosticsLogger.Info( logstr );
             // Extract just the name from the display name
@@ -358,7 +358,7 @@ public class SmtpMailer
         try
         {
             string logstr = $"Sending email... from = {from} to = {to} SmtpServer = {this.SmtpServer} SmtpPort = {this.SmtpPort} SmtpRequiresSSL = {this.SmtpRequiresSSL} LogonUser= {this.LogonUser}";
-            sbLog.AppendFormat(logstr);
+            sbLog.Append(logstr);
             sbLog.AppendLine();
             DiagnosticsLogger.Info(logstr);
 
@@ -440,17 +440,32 @@ public class SmtpMailer
             sbLog.Append("done.");
             sbLog.AppendLine();
 
-            if (attachments != null)
+            try
             {
-                foreach (String attachment in attachments)
+                if (attachments != null)
                 {
-                    sbLog.AppendFormat("Adding attachment {0}", attachment);
-                    sbLog.AppendLine();
-                    message.Attachments.Add(new Attachment(attachment));
+                    foreach (String attachment in attachments)
+                    {
+                        sbLog.AppendFormat("Adding attachment {0}", attachment);
+                        sbLog.AppendLine();
+                        message.Attachments.Add(new Attachment(attachment));
+                    }
                 }
-            }
 
-            this.smtpClient.Send(message);
+                this.smtpClient.Send(message);
+            }
+            catch
+            {
+                message.Dispose();
+                if (imagesData != null)
+                {
+                    foreach (ImageData data in imagesData)
+                    {
+                        try { File.Delete(data.imageFile); } catch { }
+                    }
+                }
+                throw;
+            }
 
             outvalue = true;
             logstr = $"E-mail sent. from = {from} to = {to} SmtpServer = {this.smtpServer} LogonUser= {this.logonUser}";
@@ -554,7 +569,8 @@ public class SmtpMailer
 
             foreach (var i in imagesData )
             {
-                htmlView.LinkedResources.Add( i.linkedResource );
+                if ( i.linkedResource != null )
+                    htmlView.LinkedResources.Add( i.linkedResource );
             }
 
             mailMessage.AlternateViews.Add( htmlView );
@@ -648,7 +664,7 @@ public class SmtpMailer
                     imagesData.Add(imageData);
 
                     // Create a image temp file
-                    fileName = Path.GetTempFileName() + imageCount.ToString() + "." + format;
+                    fileName = Path.GetRandomFileName() + imageCount.ToString() + "." + format.Substring(format.IndexOf('/') + 1);
                     imageData.imageFile = Path.Combine(Path.GetTempPath(), fileName);
 
                     // write as file
@@ -696,7 +712,7 @@ public class SmtpMailer
 
         foreach (Match match in matches)
         {
-            var src = match.Groups[1].Value;
+            var src = match.Value.Substring(match.Groups[1].Index - match.Index - "data:image/".Length, match.Groups[2].Index + match.Groups[2].Length - match.Groups[1].Index + "data:image/".Length);
             if (src.Contains("base64,"))
             {
                 var imageBytes = Convert.FromBase64String(src.Split(new char[] { ',' })[1]);

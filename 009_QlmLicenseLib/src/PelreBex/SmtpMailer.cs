@@ -289,13 +289,13 @@ namespace IsUtils
             bool htmlBody, List<string> attachments, out string errorMessage, out string logMessage)
         {
             // Older send path on System.Net.Mail. Inline images are written to temp files and
-            // deleted after the send. Those files are only removed when the send succeeds, because
-            // cleanup sits inside the try.
+            // deleted after the send; after a failed send the finally block deletes them.
             var retVal = false;
             logMessage = string.Empty;
             errorMessage = string.Empty;
             var sb = new StringBuilder();
             MailMessage objEmail = null;
+            List<ImageData> imagesData = null;
 
             try
             {
@@ -359,7 +359,6 @@ namespace IsUtils
                 objEmail.Subject = subject;
                 objEmail.Body = "";
 
-                List<ImageData> imagesData = null;
                 sb.AppendFormat("Setting email body - HtmlFormat: {0}", htmlBody);
                 sb.AppendLine();
                 if (htmlBody)
@@ -457,6 +456,14 @@ namespace IsUtils
             {
                 objSmtpMail?.Dispose();
                 objEmail?.Dispose();
+                // Left only by a failed send: the message above has released the files.
+                if (imagesData != null)
+                {
+                    foreach (ImageData id in imagesData)
+                    {
+                        try { System.IO.File.Delete(id.imageFile); } catch { }
+                    }
+                }
                 logMessage = sb.ToString();
             }
             return retVal;
@@ -479,12 +486,12 @@ namespace IsUtils
             {
                 System.Net.Mail.AlternateView htmlView = System.Net.Mail.AlternateView.CreateAlternateViewFromString(msg, Encoding.UTF8, "text/html");
 
-                // Every entry in imagesData must have InlineResource set. An entry added just
-                // before a failure in ProcessImages has it null, which makes Add throw and drops
-                // the whole HTML view.
+                // An entry added just before a failure in ProcessImages has InlineResource null;
+                // it is skipped so that the HTML view is still sent.
                 for (int i = 0; i < imagesData.Count; i++)
                 {
-                    htmlView.LinkedResources.Add(imagesData[i].InlineResource);
+                    if (imagesData[i].InlineResource != null)
+                        htmlView.LinkedResources.Add(imagesData[i].InlineResource);
                 }
                 mailMessage.AlternateViews.Add(htmlView);
             }
