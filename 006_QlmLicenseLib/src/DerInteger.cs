@@ -15,11 +15,11 @@ internal static class DerInteger
 
         byte[] array2;
         int num = 0;
-        // Zero encodes as 02 00 with no content bytes.
+        // Zero encodes as 02 01 00, one zero content byte, as DER requires.
         if (value == 0L)
         {
-            array2 = new byte[2];
-            array2[1] = 0;
+            array2 = new byte[3];
+            array2[1] = 1;
         }
         else if (array.Length < 128)
         {

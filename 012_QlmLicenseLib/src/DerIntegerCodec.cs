@@ -13,12 +13,13 @@ internal static class DerIntegerCodec
         Array.Reverse(array);
         int lengthBytes = 0;
         byte[] array2;
-        // Zero is written as tag plus a zero length with no content bytes.
+        // Zero is written as tag, length 1 and a single zero content byte, as DER requires.
         if (a == 0)
         {
             array2 = new byte[]
             {
                 2,
+                1,
                 0
             };
         }

@@ -22,12 +22,12 @@ namespace System.Numerics
             }
             int num = 0;
             byte[] aa;
-            // Zero is encoded as tag 02 and length 00 with no content octets, so the header alone
-            // is returned.
+            // Zero is encoded as tag 02 and length 01 with a single zero content octet.
             if (BigIntegerIsZeroTest.AreEqual(a, 0L))
             {
-                aa = new byte[2];
-                aa[1] = 0;
+                aa = new byte[3];
+                aa[1] = 1;
+                aa[2] = 0;
             }
             else if (array.Length < 128)
             {
