@@ -67,7 +67,7 @@ namespace VelsaTo
 						{
 							string str = Path.GetDirectoryName(qkv);
 							string extension = Path.GetExtension(qkv);
-							string fileText = FileBytesReader.Read(qkv);
+							string fileText = Path.GetFileNameWithoutExtension(qkv);
 							int num2 = 0;
 							while (true)
 							{
@@ -113,7 +113,7 @@ namespace VelsaTo
 								catch
 								{
 									// When opening fails, the file name is rebuilt from the
-									// original folder, extension, attempt counter and file text,
+									// original folder, extension, attempt counter and base name,
 									// so the next try targets a different file.
 									qkv = String.Format(StringResources.GetString(27487), new object[] { str, extension, num2, fileText });
 								}
