@@ -133,15 +133,18 @@ namespace ZallaTra
                 {
                     while (reader.Read())
                     {
-                        var param = $"{reader[srcField]}";
-                        var insertSql = $"UPDATE {tgtTable} SET {tgtField} = {param} WHERE {srcField} = {param}";
+                        var insertSql = $"UPDATE {tgtTable} SET {tgtField} = @fieldValue WHERE {srcField} = @fieldValue";
                         var counter = 0;
 
                         var cmd  =connection2.CreateCommand();
                         try
                         {
                             cmd.CommandText  = insertSql;
-                            cmd.Cancel();
+                            var param = cmd.CreateParameter();
+                            param.ParameterName = "@fieldValue";
+                            param.Value = reader[srcField];
+                            cmd.Parameters.Add(param);
+                            cmd.ExecuteNonQuery();
                             counter++;                        
                         }
                         catch (Exception ex)
@@ -277,7 +280,7 @@ namespace ZallaTra
             catch (Exception ex)
             {
                 errorMessage = $"Failed to drop stored procedure {sp}: {ex.Message}";
-                result = true;
+                result = false;
             }
             finally
             {
@@ -346,8 +349,9 @@ namespace ZallaTra
 
                 cmd.CommandText = spSql;
                 reader = cmd.ExecuteReader();
+                reader.Close();
 
-                GrantPermission(connection, spName, spRole, ref errorMessage);
+                result = GrantPermission(connection, spName, spRole, ref errorMessage);
             }
             catch (Exception ex)
             {
@@ -413,8 +417,12 @@ namespace ZallaTra
                 {
                     case -2147217900:
                     case -2146232060:
-                        errorMessage = $"{roleName} already exists"; 
-                        break;
+                        if (ex.Message.IndexOf("already exists", StringComparison.OrdinalIgnoreCase) >= 0)
+                        {
+                            errorMessage = $"{roleName} already exists"; 
+                            break;
+                        }
+                        goto default;
                     default:
                         errorMessage = $"Failed to create role {roleName}: {ex.Message}"; 
                         result = false; 
