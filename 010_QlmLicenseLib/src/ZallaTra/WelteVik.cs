@@ -69,7 +69,7 @@ namespace ZallaTra
                 SqlEntry sqlEntry = new SqlEntry();
                 sqlEntry.FieldName = fld;
                 sqlEntry.SqlOperator = sqlOperator;
-                sqlEntry.Value = val.Replace("'", "''");
+                sqlEntry.Value = (val ?? string.Empty).Replace("'", "''");
                 sqlEntry.DataType = sqlType;
                 sqlEntry.ComparisonOperator = comparisonOperator;
                 _whereClauses.Add(sqlEntry);
@@ -156,11 +156,11 @@ namespace ZallaTra
                 stringBuilder.Append(col1.FieldName);
                 if (col1.DataType == SqlType.SqlNVarChar && this._sqlSyntax == ZallaTraFactory.SqlSyntax.SqlServer)
                 {
-                    stringBuilder.Append(" = N'" + col1.Value + "'");
+                    stringBuilder.Append(" " + col1.ComparisonOperator + " N'" + col1.Value + "'");
                 }
                 else
                 {
-                    stringBuilder.Append(" = '" + col1.Value + "'");
+                    stringBuilder.Append(" " + col1.ComparisonOperator + " '" + col1.Value + "'");
                 }
                 if (index2 != count2 - 1)
                 {
@@ -206,6 +206,8 @@ namespace ZallaTra
                 }
                 ++index2;
             }
+            if (count1 > 0)
+                stringBuilder.Append(" )");
             return stringBuilder.ToString();
         }
 
