@@ -65,6 +65,7 @@ public class gGlowGroupBox : Panel
 		set
 		{
 			this.effect_type = value;
+			this.Invalidate();
 		}
 	}
 
@@ -76,8 +77,13 @@ public class gGlowGroupBox : Panel
 		e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
 		if (this.DesignMode && this.Controls.Count == 0)
 		{
-			e.Graphics.DrawString("You can add one or more controls", new Font("Arial", 8f, FontStyle.Bold), Brushes.Black, new Point(20, 20));
-			e.Graphics.DrawString("to'Group Box' Controls", new Font("Arial", 7f, FontStyle.Bold), new SolidBrush(Color.FromArgb(255, 240, 240, 240)), new Point(base.Width - 75, base.Height - 17));
+			using (Font font = new Font("Arial", 8f, FontStyle.Bold))
+			using (Font font2 = new Font("Arial", 7f, FontStyle.Bold))
+			using (SolidBrush solidBrush = new SolidBrush(Color.FromArgb(255, 240, 240, 240)))
+			{
+				e.Graphics.DrawString("You can add one or more controls", font, Brushes.Black, new Point(20, 20));
+				e.Graphics.DrawString("to'Group Box' Controls", font2, solidBrush, new Point(base.Width - 75, base.Height - 17));
+			}
 			return;
 		}
 		if (this.glow_on)
@@ -186,7 +192,10 @@ public class gGlowGroupBox : Panel
 								}
 								// Filled after the rings, so the solid core covers their inner
 								// halves.
-								e.Graphics.FillPath(new SolidBrush(color), graphicsPath2);
+								using (SolidBrush solidBrush2 = new SolidBrush(color))
+								{
+									e.Graphics.FillPath(solidBrush2, graphicsPath2);
+								}
 							}
 							finally
 							{
