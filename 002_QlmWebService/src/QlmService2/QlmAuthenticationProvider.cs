@@ -436,15 +436,15 @@ namespace QlmService2
         {
             get
             {
-                // Assigning 1 to the shared field below means that after the first call
-                // RawQuantity also returns 1 and no longer reads the request.
-                quantity = RawQuantity;
-                if (quantity == -1)
+                // The default of 1 is kept in a local, so RawQuantity still reports -1 when no
+                // quantity was given.
+                int q = RawQuantity;
+                if (q == -1)
                 {
                     // Always return a quantity of at least one.
-                    quantity = 1;
+                    q = 1;
                 }
-                return quantity;
+                return q;
             }
         }
         public override int RawQuantity

@@ -112,7 +112,7 @@ public class QlmAuthenticationProvider : ECommerceProvider
     public override string WriteKeyEnd()
     {
         string text = string.Empty;
-        responseEnd += "</key></keyresult>";
+        responseEnd += "</key></activationkey>";
         return text;
     }
 
@@ -493,12 +493,12 @@ public class QlmAuthenticationProvider : ECommerceProvider
     {
         get
         {
-            quantity = RawQuantity;
-            if (quantity == -1)
+            int num = RawQuantity;
+            if (num == -1)
             {
-                quantity = 1;
+                num = 1;
             }
-            return quantity;
+            return num;
         }
     }
 
@@ -561,9 +561,9 @@ public class QlmAuthenticationProvider : ECommerceProvider
             {
                 char[] separator = new char[1] { '=' };
                 string[] array = text.Split(separator, StringSplitOptions.RemoveEmptyEntries);
-                // An odd number of pieces with the name last makes num + 1 run past the array and
-                // throw IndexOutOfRangeException.
-                for (int num = 0; num < array.Length; num += 2)
+                // An odd number of pieces leaves the last name without a value, so that name is
+                // skipped.
+                for (int num = 0; num + 1 < array.Length; num += 2)
                 {
                     if (string.Compare(array[num], name, true) == 0)
                     {

@@ -687,16 +687,15 @@ namespace Brilanor
         {
             get
             {
-                // The value -1 means "not supplied" and becomes 1. Because the defaulted 1 is
-                // written back into the field, any RawQuantity read after this one returns 1
-                // rather than -1.
-                this.quantity = this.RawQuantity;
-                if (this.quantity == -1)
+                // The value -1 means "not supplied" and becomes 1. The defaulted 1 is not written
+                // back into the field, so a later RawQuantity read still returns -1.
+                int q = this.RawQuantity;
+                if (q == -1)
                 {
-                    this.quantity = 1;
+                    q = 1;
                 }
 
-                return this.quantity;
+                return q;
             }
         }
 

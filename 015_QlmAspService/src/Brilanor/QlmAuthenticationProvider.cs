@@ -748,18 +748,19 @@ namespace Brilanor
         /// </summary>
         public override int Quantity
         {
-            // Recomputed on every read and written back into the shared quantity field.
+            // Recomputed on every read; the shared quantity field that RawQuantity caches is left
+            // alone.
             get
             {
                 // If we have not yet read the value, check the query string to
                 // see if the value is overridden there.
-                quantity = GetQtyFromURL();
+                int q = GetQtyFromURL();
                 // -1 means no value was found. It is mapped to 1, so Quantity never returns -1.
-                if (quantity == -1)
+                if (q == -1)
                 {
-                    quantity = 1;
+                    q = 1;
                 }
-                return quantity;
+                return q;
             }
         }
 
