@@ -61,10 +61,12 @@ namespace CalneLio.ActivationLogDsTableAdapters {
         /// </summary>
         public int SelectCommandTimeout {
             get {
-                return this.Adapter.SelectCommand.CommandTimeout;
+                return this.CommandCollection[0].CommandTimeout;
             }
             set {
-                this.Adapter.SelectCommand.CommandTimeout = value;
+                foreach (int i in new int[] { 0, 5, 6, 7, 8, 9 }) {
+                    this.CommandCollection[i].CommandTimeout = value;
+                }
             }
         }
         

@@ -2337,10 +2337,12 @@ namespace CalneLio.ActivationLogDsTableAdapters {
         
         public int SelectCommandTimeout {
             get {
-                return ((int)(this.Adapter.SelectCommand.CommandTimeout));
+                return ((int)(this.CommandCollection[0].CommandTimeout));
             }
             set {
-                this.Adapter.SelectCommand.CommandTimeout = value;
+                foreach (int i in new int[] { 0, 5, 6, 7, 8, 9 }) {
+                    this.CommandCollection[i].CommandTimeout = value;
+                }
             }
         }
         

@@ -38,8 +38,14 @@ namespace CalneLio.ActivationLogDsTableAdapters
 
         public int SelectCommandTimeout
         {
-            get { return this.Adapter.SelectCommand.CommandTimeout; }
-            set { this.Adapter.SelectCommand.CommandTimeout = value; }
+            get { return this.CommandCollection[0].CommandTimeout; }
+            set
+            {
+                foreach (int i in new int[] { 0, 5, 6, 7, 8, 9 })
+                {
+                    this.CommandCollection[i].CommandTimeout = value;
+                }
+            }
         }
 
         [System.Diagnostics.DebuggerNonUserCode]
