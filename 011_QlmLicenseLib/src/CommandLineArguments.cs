@@ -106,7 +106,7 @@ class CommandLineArguments
 
     private static bool checkArg(string arg, ref string value)
     {
-        if (arg.Substring(0, 1) == "/" || arg.Substring(0, 1) == "-")
+        if (arg.Length > 0 && (arg.Substring(0, 1) == "/" || arg.Substring(0, 1) == "-"))
         {
             return false;
         }
