@@ -516,7 +516,7 @@ internal static class TransportGateway {
                                 if (pi.HasDefaultValue) args[i] = pi.DefaultValue;
                                 else args[i] = pi.ParameterType.IsValueType ? Activator.CreateInstance(pi.ParameterType) : null;
                             } else {
-                                args[i] = ConvertToTargetType(provided, pi.ParameterType);
+                                args[i] = ConvertToTargetType(provided, pi.ParameterType.IsByRef ? pi.ParameterType.GetElementType() : pi.ParameterType);
                             }
                         }
 

@@ -265,7 +265,7 @@ internal static partial class ConversionHelpers
                             }
                             else
                             {
-                                array4[i] = Convert.ChangeType(parameterValue, parameter.ParameterType);
+                                array4[i] = Convert.ChangeType(parameterValue, parameter.ParameterType.IsByRef ? parameter.ParameterType.GetElementType() : parameter.ParameterType);
                             }
                         }
 

@@ -193,7 +193,7 @@ internal static partial class LicenseRequests {
                                     args[i] = parameter.ParameterType.IsValueType ? Activator.CreateInstance(parameter.ParameterType) : null;
                             }
                             else {
-                                args[i] = Convert.ChangeType(value, parameter.ParameterType);
+                                args[i] = Convert.ChangeType(value, parameter.ParameterType.IsByRef ? parameter.ParameterType.GetElementType() : parameter.ParameterType);
                             }
                         }
 

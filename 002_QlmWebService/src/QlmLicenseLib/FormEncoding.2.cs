@@ -397,7 +397,7 @@ namespace QlmLicenseLib
                                 }
                                 else
                                 {
-                                    array3[k] = AsyncSoapCaller.ConvertValue(obj3, pi.ParameterType);
+                                    array3[k] = AsyncSoapCaller.ConvertValue(obj3, pi.ParameterType.IsByRef ? pi.ParameterType.GetElementType() : pi.ParameterType);
                                 }
                             }
                             object obj4 = mi.Invoke(obj2, array3);
