@@ -368,6 +368,26 @@ internal static partial class LicenseRequests
                     continue;
                 }
 
+                // Sequences are joined as at the top level.
+                var propertyEnumerable = propertyValue as IEnumerable;
+                if (propertyEnumerable != null)
+                {
+                    var propertyList = SingletonHolder129.nif();
+                    foreach (object collectionItem in propertyEnumerable)
+                    {
+                        string itemText = collectionItem != null ? StringConverter.lal(collectionItem) : null;
+                        SingletonHolder130.nih(propertyList, itemText ?? string.Empty);
+                    }
+
+                    if (propertyList.Count > 0)
+                    {
+                        StringBuilderAppender.kzv(formPayload, UrlEncoder.zsd(SingletonHolder353.nzm(ResourceStrings.kol(57114), propertyList)));
+                    }
+
+                    propertyIndex++;
+                    continue;
+                }
+
                 // Anything else is written through StringConverter.lal and URL encoded.
                 StringBuilderAppender.kzv(formPayload, UrlEncoder.zsd(StringConverter.lal(propertyValue)));
                 propertyIndex++;

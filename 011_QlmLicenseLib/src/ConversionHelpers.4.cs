@@ -300,6 +300,19 @@ internal static partial class ConversionHelpers
                 {
                     sb.Append(b ? StringTable.Lookup(162527) : StringTable.Lookup(162517));
                 }
+                else if (value is IEnumerable enumerable)
+                {
+                    var items = new List<string>();
+                    foreach (object item in enumerable)
+                    {
+                        items.Add((item != null ? item.ToString() : null) ?? string.Empty);
+                    }
+
+                    if (items.Count > 0)
+                    {
+                        sb.Append(WebUtility.UrlEncode(string.Join(StringTable.Lookup(102045), items)));
+                    }
+                }
                 else
                 {
                     sb.Append(WebUtility.UrlEncode(value.ToString()));

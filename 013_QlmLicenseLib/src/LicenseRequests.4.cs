@@ -231,6 +231,15 @@ internal static partial class LicenseRequests
         {
           StringBuilderAppender.vnm(builder, flag ? StringTable.uza(65447) : StringTable.uza(65465));
         }
+        else if (propertyValue is IEnumerable items)
+        {
+          // Sequences are joined as at the top level.
+          List<string> parts = ListFactory.wpg();
+          foreach (object item in items)
+            ListAdder.wqg(parts, (item != null ? ObjectFormatter.vns(item) : null) ?? string.Empty);
+          if (ListCounter.wpe(parts) > 0)
+            StringBuilderAppender.vnm(builder, StringEncoder.wqk(ListJoiner.yik(StringTable.uza(63308), parts)));
+        }
         else
         {
           StringBuilderAppender.vnm(builder, StringEncoder.wqk(ObjectFormatter.vns(propertyValue)));

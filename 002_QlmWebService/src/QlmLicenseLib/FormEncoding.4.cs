@@ -151,8 +151,7 @@ namespace QlmLicenseLib
 
             /// <summary>
             /// Property order follows reflection order, which the runtime does not guarantee.
-            /// Sequence-valued properties have no join branch here, so they are written with
-            /// ToString.
+            /// Sequence-valued properties are joined as in BuildQueryString.
             /// </summary>
             private static void AppendObjectProperties(StringBuilder sb, string prefix, object obj, ref bool first)
             {
@@ -221,6 +220,19 @@ namespace QlmLicenseLib
                     else if (value is bool flag)
                     {
                         sb.Append(flag ? StringTable.GetResourceString(105772) : StringTable.GetResourceString(105848));
+                    }
+                    else if (value is IEnumerable items)
+                    {
+                        var values = new List<string>();
+                        foreach (object item in items)
+                        {
+                            values.Add((item != null ? item.ToString() : null) ?? string.Empty);
+                        }
+
+                        if (values.Count > 0)
+                        {
+                            sb.Append(Uri.EscapeDataString(string.Join(StringTable.GetResourceString(104783), values)));
+                        }
                     }
                     else
                     {

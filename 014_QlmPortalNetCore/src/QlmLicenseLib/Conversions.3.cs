@@ -215,9 +215,22 @@ internal static partial class Conversions
                                     case bool flag:
                                         sb.Append(flag ? StringLookup.GetString(181221) : StringLookup.GetString(181219));
                                         break;
+                                    case IEnumerable enumerable:
+                                        {
+                                            // Enumerable property values are joined as at the top
+                                            // level.
+                                            var values = new List<string>();
+                                            foreach (var item in enumerable)
+                                            {
+                                                values.Add(item?.ToString() ?? string.Empty);
+                                            }
+                                            if (values.Count > 0)
+                                            {
+                                                sb.Append(Uri.EscapeDataString(string.Join(StringLookup.GetString(182706), values)));
+                                            }
+                                            break;
+                                        }
                                     default:
-                                        // Enumerable property values are not joined here. They are
-                                        // written through their own ToString.
                                         sb.Append(Uri.EscapeDataString(arg.ToString()));
                                         break;
                                 }
