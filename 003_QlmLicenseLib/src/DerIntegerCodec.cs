@@ -12,10 +12,11 @@ internal static class DerIntegerCodec
 
 		int lengthBytes = 0;
 		byte[] result;
+		// Zero is written as 02 01 00, a single zero content byte.
 		if (value == BigInteger.Zero)
 		{
-			result = new byte[2];
-			result[1] = 0;
+			result = new byte[3];
+			result[1] = 1;
 		}
 		else if (content.Length < 128)
 		{
@@ -162,7 +163,11 @@ internal static class DerIntegerCodec
 			Array.Copy(data, 0, padded, 1, data.Length);
 			data = padded;
 		}
-		// This reverses the caller's array in place unless it was padded above.
+		else
+		{
+			// A copy is reversed, so the caller's array is left as it was.
+			data = (byte[])data.Clone();
+		}
 		Array.Reverse<byte>(data);
 		return new BigInteger(data);
 	}

@@ -15,13 +15,12 @@ internal static class DerIntegerCodec
 
         int prefixLength = 0;
         byte[] buffer;
-        // Zero is written as 02 00 with no content bytes, although ToByteArray returns one zero
-        // byte.
+        // Zero is written as 02 01 00, a single zero content byte.
         if (value.IsZero)
         {
-            buffer = new byte[2];
+            buffer = new byte[3];
             // length: 1 byte
-            buffer[1] = 0x00;
+            buffer[1] = 0x01;
         }
         else if (b.Length < 128)
         {
@@ -136,6 +135,7 @@ internal static class DerIntegerCodec
             value = newValue;
         }
 
+        value = (byte[])value.Clone();
         Array.Reverse(value);
         return new BigInteger(value);
     }

@@ -154,6 +154,11 @@ internal static class DerIntegerCodec
             Array.Copy(a, 0, padded, 1, a.Length);
             a = padded;
         }
+        else
+        {
+            // A copy is reversed, so the caller's array is left as it was.
+            a = (byte[])a.Clone();
+        }
         Array.Reverse(a);
         return new BigInteger(a);
     }
