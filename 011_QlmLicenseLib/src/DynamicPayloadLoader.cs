@@ -122,6 +122,7 @@ internal class DynamicPayloadLoader {
     static bool ExtractPayload(string folder, string fallbackFolder, Stream source, out string filePath, ref string error) {
         bool result;
         bool extracted = false;
+        bool writing = false;
         filePath = string.Empty;
         try
         {
@@ -139,6 +140,7 @@ internal class DynamicPayloadLoader {
                 try { Holder406.agaf(folder); } catch { folder = fallbackFolder; filePath = PathCombiner.aeeb(folder, StringTable.Lookup(117737)); }
             }
             StaticHolder118.avqg(4, 30, StringTable.Lookup(117662), MessageFormatter2.aepn(StringTable.Lookup(117331), filePath));
+            writing = true;
             using (Stream target = dzu.amwn(filePath))
             {
                 byte[] buffer = new byte[0x1000];
@@ -163,6 +165,10 @@ internal class DynamicPayloadLoader {
             // Appends to the caller's error text and does not replace it, so messages from several
             // calls accumulate.
             error = string.Concat(error, exception.Message);
+            if (writing)
+            {
+                DeleteFileIfExists(filePath);
+            }
         }
         result = extracted;
         return result;
