@@ -82,7 +82,7 @@ internal class LockFile : IDisposable {
                 return LockState.Free;
             }
             // Waits for the other holder to delete the file. Once waitedMs passes maxWaitMs (60000
-            // ms, about 1200 sleeps of 50 ms), every later pass tries to delete it as stale.
+            // ms, about 1200 sleeps of 50 ms), it is deleted as stale; a failed delete ends the wait.
             while (FileChecker.lod(lockFilePath)) {
                 // waitedMs is an instance field that is never reset, so the budget is shared
                 // across calls on this object.
@@ -92,6 +92,7 @@ internal class LockFile : IDisposable {
                         FileRemover.lor(lockFilePath);
                     } catch (Exception ex) {
                         EventLogger.neb(2, 180, StringTable.jkz(10735), MessageFormatter.lhl("Could not remove stale lock file for '{0}', Error: {1}", lockFilePath, ExceptionFormatter.jwp(ex)));
+                        throw;
                     }
                 }
                 waitedMs += retryDelayMs;

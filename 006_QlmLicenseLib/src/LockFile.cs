@@ -93,8 +93,8 @@ class LockFile : IDisposable
                 return LockStatus.Unlocked;
             }
 
-            // Waits for the holder to release; after 60000 ms the lock counts as stale and
-            // deletion is tried on every pass.
+            // Waits for the holder to release; after 60000 ms the lock counts as stale and is
+            // deleted. A stale file that cannot be deleted refuses the lock as busy.
             while (File.Exists(_fileName))
             {
                 // The elapsed time lives in a field, so the constructor's single check is its only
@@ -109,6 +109,7 @@ class LockFile : IDisposable
                     catch (Exception e)
                     {
                         QlmLicense.LogEvent(2, 180, MY_NAME, string.Format("Failed to delete lock file {0}. Error: {1}", _fileName, e.Message));
+                        throw;
                     }
                 }
                 _timeElapsed += _sleepMs;

@@ -123,6 +123,7 @@ internal class FileLock : IDisposable
                     catch (Exception ex)
                     {
                         Logger.Log(LT.Debug, 180, LN.PathLock, string.Format("{0} Error:{1}", _lockFilePath, ex.Message));
+                        throw;
                     }
                 }
 
@@ -149,9 +150,9 @@ internal class FileLock : IDisposable
         bool success = false;
         try
         {
-            using (var writer = File.CreateText(_lockFilePath))
+            using (var writer = new StreamWriter(new FileStream(_lockFilePath, FileMode.CreateNew, FileAccess.Write)))
             {
-                writer.WriteLine(string.Empty, LockValue, DateTime.Now.ToString());
+                writer.WriteLine("{0}@{1}", LockValue, DateTime.Now.ToString());
             }
             success = true;
         }

@@ -125,13 +125,14 @@ internal class FileLock : IDisposable
                     {
                         // Remove the lock file that expired
                         EventLogger.Log(EventLogEntryType.Information, 175, StringTable.Resolve(107360), StringTable.Resolve(110973) + _lockFilePath);
-                        // Once expired, deletion is retried on every pass until the file is gone,
-                        // so the loop ends only when the file disappears.
+                        // Once expired, the file is deleted; if that fails the lock is refused as
+                        // held.
                         File.Delete(_lockFilePath);
                     }
                     catch (Exception ex)
                     {
                         EventLogger.Log(EventLogEntryType.Warning, 180, StringTable.Resolve(107360), StringTable.Resolve(110933) + _lockFilePath + ex.ToString());
+                        throw;
                     }
                 }
 
@@ -159,9 +160,9 @@ internal class FileLock : IDisposable
 
         try
         {
-            // Overwrites any existing file, so between the existence check and this write another
-            // process could still win the race.
-            using (StreamWriter sw = new StreamWriter(_lockFilePath))
+            // Fails if the file exists, so a process that wrote it between the existence check and
+            // this write keeps its lock.
+            using (StreamWriter sw = new StreamWriter(new FileStream(_lockFilePath, FileMode.CreateNew, FileAccess.Write)))
             {
                 DateTime now = DateTime.Now;
                 sw.Write(StringTable.Resolve(117999), requestId, now.ToString());

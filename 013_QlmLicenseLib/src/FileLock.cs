@@ -115,6 +115,7 @@ internal class FileLock : IDisposable
                     catch (Exception deleteEx)
                     {
                         Logger3.aatx(2, 180, StringTable.uza(18107), string.Format(StringTable.uza(20412), filePath, deleteEx.Message));
+                        throw;
                     }
                 }
                 totalWaitTimeElapsedMilliseconds += checkIntervalMilliseconds;
@@ -136,9 +137,8 @@ internal class FileLock : IDisposable
         bool lockSucceeded = false;
         try
         {
-            // CreateText overwrites any existing file, so a lock written by someone else in
-            // between is replaced.
-            using (StreamWriter sw = File.CreateText(filePath))
+            // Fails if the file exists, so a lock written by someone else in between is kept.
+            using (StreamWriter sw = new StreamWriter(new FileStream(filePath, FileMode.CreateNew, FileAccess.Write)))
             {
                 DateTime now = DateTime.Now;
                 sw.WriteLine(StringTable.uza(29014), owner, now.ToString());

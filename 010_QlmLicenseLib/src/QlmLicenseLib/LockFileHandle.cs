@@ -197,6 +197,8 @@ namespace QlmLicenseLib
                                     String.Format("Error releasing the lock " +
                                     "'{0}', error: '{1}'.", m_sResourceName,
                                     ex.ToString()));
+                                // A stale lock that cannot be removed ends the wait as a conflict.
+                                throw;
                             }
                         }
 

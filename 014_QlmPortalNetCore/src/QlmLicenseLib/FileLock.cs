@@ -124,6 +124,7 @@ namespace QlmLicenseLib
                             catch (Exception ex)
                             {
                                 QlmLicense.LogEvent(4, 702, LogSource, string.Format("Failed to delete lock file {0}; {1}", lockFilePath, ex.Message));
+                                throw;
                             }
                         }
                         waitedTime += sleepInterval;
@@ -154,7 +155,7 @@ namespace QlmLicenseLib
             bool result = false;
             try
             {
-                using (StreamWriter writer = new StreamWriter(lockFilePath))
+                using (StreamWriter writer = new StreamWriter(new FileStream(lockFilePath, FileMode.CreateNew, FileAccess.Write)))
                 {
                     writer.WriteLine("{0} locked at {1}", nodeName, DateTime.Now);
                 }

@@ -95,8 +95,7 @@ namespace QlmLicenseLib
 					}
 
 					// Waits until the file is gone; after timeout (60000 ms, about 1200 sleeps of
-					// 50 ms) each pass tries to delete it as stale, so the loop ends only when it
-					// disappears.
+					// 50 ms) it is deleted as stale, and a failed delete ends the wait as an error.
 					while (File.Exists (lockPath))
 					{
 						if (elapsed > timeout)
@@ -109,6 +108,7 @@ namespace QlmLicenseLib
 							catch (Exception E)
 							{
 								QlmLogger.LogMessage (2, 180, LockSource, "QLM An error occurred while deleting a stale lock file " + lockPath + ". The error reported is " + E.ToString ());
+								throw;
 							}
 						}
 
@@ -138,7 +138,7 @@ namespace QlmLicenseLib
 			bool fileWritten = false;
 			try
 			{
-				using (StreamWriter sw = File.CreateText (lockPath))
+				using (StreamWriter sw = new StreamWriter (new FileStream (lockPath, FileMode.CreateNew, FileAccess.Write)))
 				{
 					DateTime now = DateTime.Now;
 					sw.WriteLine ("{0}@{1}", lockString, now.ToString ());
