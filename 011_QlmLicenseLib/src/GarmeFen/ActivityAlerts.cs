@@ -34,8 +34,9 @@ namespace GarmeFen
                 // 12:00 runs only after 12:10. A default lastRun makes it due on the first pass.
                 if ((DateTime.Now - alert.lastRun).TotalMinutes > alert.frequencyInMinutes)
                 {
-                    // lastRun is not updated here.
+                    // lastRun is updated after the alert runs.
                     RunAlert(alert);
+                    alert.lastRun = DateTime.Now;
                 }
             }
         }
