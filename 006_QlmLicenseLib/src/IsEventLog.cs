@@ -430,8 +430,8 @@ public partial class IsEventLog : IDisposable
 						m_strCurrentFile = expandedLogFile;
 						Trace.Listeners.Add(m_fileLog);
 					}
-					// In case the listener has been removed
-					else if (! Trace.Listeners.Contains(m_fileLog))
+					// In case the listener has been removed and the file is the same
+					else if (! Trace.Listeners.Contains(m_fileLog) && 0 == string.Compare(expandedLogFile,m_strCurrentFile,true))
 					{
 						Trace.Listeners.Add(m_fileLog);
 					}
@@ -449,14 +449,17 @@ public partial class IsEventLog : IDisposable
 				else if ( m_fileLog != null )
 				{
 					Trace.Listeners.Remove(m_fileLog);
-					// The listener is closed but the reference is kept. Re-enabling re-adds this
-					// closed listener instead of creating a new one.
+					// The listener is closed but the reference is kept. Re-enabling with the same
+					// file re-adds this closed listener instead of creating a new one.
 					m_fileLog.Close();
 				}
 			} 
 			catch ( Exception e)
 			{
 				Console.WriteLine(e.Message);
+				IsError = true;
+				Error = e.Message;
+				m_logToFile = m_fileLog != null && Trace.Listeners.Contains(m_fileLog);
 			}
 		}
 	}

@@ -146,6 +146,10 @@ public class IsEventLog: IDisposable
 			Trace.Listeners.Remove(this.fileListener);
 			this.fileListener.Close();
 		}
+		if (this.eventLog != null)
+		{
+			this.eventLog.Dispose();
+		}
 	}
 
 	private bool WriteEvent(string message, EventLogEntryType type)
@@ -435,8 +439,8 @@ public class IsEventLog: IDisposable
 			try
 			{
 				this.logToFile = value;
-				// Enabling attaches the listener once; if it is already attached under a different
-				// full path, the old file is closed and the new path opened.
+				// Enabling attaches the listener once; if its full path differs from the requested
+				// one, the old file is closed and the new path opened.
 				if (value)
 				{
 					string fileName = Path.GetFullPath(this.logFilename);
@@ -446,7 +450,7 @@ public class IsEventLog: IDisposable
 						this.currentLogFile = fileName;
 						Trace.Listeners.Add(this.fileListener);
 					}
-					else if (!Trace.Listeners.Contains(this.fileListener))
+					else if (!Trace.Listeners.Contains(this.fileListener) && string.Compare(fileName, this.currentLogFile, true) == 0)
 					{
 						Trace.Listeners.Add(this.fileListener);
 					}
@@ -461,8 +465,8 @@ public class IsEventLog: IDisposable
 				}
 				else if (this.fileListener != null)
 				{
-					// Disabling closes the listener but keeps the reference, so a later enable
-					// re-adds the closed listener through the Contains branch.
+					// Disabling closes the listener but keeps the reference, so a later enable with
+					// the same path re-adds the closed listener through the Contains branch.
 					Trace.Listeners.Remove(this.fileListener);
 					this.fileListener.Close();
 				}
@@ -470,6 +474,9 @@ public class IsEventLog: IDisposable
 			catch (Exception x)
 			{
 				Console.WriteLine(x.Message);
+				this.IsError = true;
+				this.Error = x.Message;
+				this.logToFile = this.fileListener != null && Trace.Listeners.Contains(this.fileListener);
 			}
 		}
 	}
@@ -488,28 +495,28 @@ public class IsEventLog: IDisposable
 				// A new EventLog is created on every true assignment; SourceExists and
 				// CreateEventSource usually need administrative rights, and a failure leaves
 				// Source unset with the reason in Error.
-				this.eventLog = new EventLog(this.eventLogName);
-				if (!EventLog.SourceExists(this.eventLogName))
+				if (this.eventLog != null)
 				{
-					try
+					this.eventLog.Dispose();
+				}
+				try
+				{
+					this.eventLog = new EventLog(this.eventLogName);
+					if (!EventLog.SourceExists(this.eventLogName))
 					{
 						EventLog.CreateEventSource(this.eventLogName, this.eventLogName);
-						this.eventLog.Source = this.eventLogName;
 					}
-					catch (ArgumentException)
-					{
-						this.IsError = true;
-						this.Error = StringTable.Lookup(60328);
-					}
-					catch (Exception)
-					{
-						this.IsError = true;
-						this.Error = string.Concat(StringTable.Lookup(60313), this.eventLogName);
-					}
-				}
-				else
-				{
 					this.eventLog.Source = this.eventLogName;
+				}
+				catch (ArgumentException)
+				{
+					this.IsError = true;
+					this.Error = StringTable.Lookup(60328);
+				}
+				catch (Exception)
+				{
+					this.IsError = true;
+					this.Error = string.Concat(StringTable.Lookup(60313), this.eventLogName);
 				}
 			}
 		}
@@ -536,7 +543,7 @@ public class IsEventLog: IDisposable
 		set
 		{
 			this.clearLogFile = value;
-			// Assigning this property checks the size at once, whether the value is true or false.
+			// Assigning this property checks the size at once when the value is true.
 			ClearLog(bForce: false);
 		}
 	}
@@ -574,7 +581,7 @@ public class IsEventLog: IDisposable
 			{
 				clear = true;
 			}
-			else if (this.currentLogFile.Length > 0 && File.Exists(this.currentLogFile))
+			else if (this.clearLogFile && this.currentLogFile.Length > 0 && File.Exists(this.currentLogFile))
 			{
 				FileInfo fileInfo = new FileInfo(this.currentLogFile);
 				// maxLogSize counts kilobytes, so the default of 1 truncates once the file reaches
@@ -590,16 +597,24 @@ public class IsEventLog: IDisposable
 			{
 				// The listener must be removed and closed before File.Delete so the file handle is
 				// released; the new listener reopens the same path empty. With bForce set and no
-				// file listener yet, this throws and the outer catch swallows it.
+				// file listener yet, this throws and the outer catch records it in Error.
 				Trace.Listeners.Remove(this.fileListener);
 				this.fileListener.Close();
-				File.Delete(this.currentLogFile);
-				this.fileListener = new TextWriterTraceListener(this.currentLogFile);
-				Trace.Listeners.Add(this.fileListener);
+				try
+				{
+					File.Delete(this.currentLogFile);
+				}
+				finally
+				{
+					this.fileListener = new TextWriterTraceListener(this.currentLogFile);
+					Trace.Listeners.Add(this.fileListener);
+				}
 			}
 		}
-		catch
+		catch (Exception ex)
 		{
+			this.IsError = true;
+			this.Error = ex.Message;
 		}
 	}
 
