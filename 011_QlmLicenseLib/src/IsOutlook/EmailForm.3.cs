@@ -68,12 +68,19 @@ public partial class EmailForm : RibbonForm
         {
             // Copies only the current selection as plain text and suppresses the key so the combo
             // does not handle Ctrl+C itself.
-            Clipboard.SetText(bodyEditor.Document.GetText(bodyEditor.Document.Selection));
+            var selectedText = bodyEditor.Document.GetText(bodyEditor.Document.Selection);
+            if (!string.IsNullOrEmpty(selectedText))
+            {
+                Clipboard.SetText(selectedText);
+            }
             e.SuppressKeyPress = true;
         }
 
-        // Runs on every key, and throws if no account is selected.
-        OnSignatureKeyDown(account.Text, htmlEditorText, isBusy);
+        // Runs on every key, and is skipped if no account is selected.
+        if (account != null)
+        {
+            OnSignatureKeyDown(account.Text, htmlEditorText, isBusy);
+        }
     }
 
     public QlmEmailer EmailHelper => emailer;

@@ -142,6 +142,13 @@ namespace Qlm.Tests.Part011
 
 				Assert.True(editor.Enabled);
 				Assert.Contains("Hello %Name%", (string)editor.Document.Text);
+
+				// Ctrl+C with nothing selected in the editor copies nothing (the key handler threw: the clipboard takes no empty text)
+				Assembly winForms = MonoWinForms.Context.LoadFromAssemblyName(new AssemblyName("System.Windows.Forms"));
+				object ctrlC = Activator.CreateInstance(winForms.GetType("System.Windows.Forms.KeyEventArgs", true),
+					Enum.ToObject(winForms.GetType("System.Windows.Forms.Keys", true), 0x20000 | 0x43));
+				((object)form).GetType().GetMethod("HandleKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { editor, ctrlC });
+				Assert.True(((dynamic)ctrlC).SuppressKeyPress);
 				form.Close();
 			}
 		}
