@@ -53,7 +53,7 @@ namespace IsOutlook
          {
             // Opened writable because the reordered value is written back; a missing profile key
             // returns null and the following read throws into the catch below.
-            RegistryKey oHKCU_Profiles_ProfileKey =
+            using RegistryKey oHKCU_Profiles_ProfileKey =
                Registry.CurrentUser.OpenSubKey(StringTable.Lookup(55922) + strProfile + StringTable.Lookup(55834), true);
 
             Byte[] byValue = (Byte[])oHKCU_Profiles_ProfileKey.GetValue(StringTable.Lookup(56014));
@@ -130,11 +130,13 @@ namespace IsOutlook
 
                 if ((regPrivateProfileKey == null) || (subkeysNo == 0))
                 {
+                    regPrivateProfileKey?.Dispose();
                     regPrivateProfileKey = Registry.CurrentUser.OpenSubKey(StringTable.Lookup(53889));
                     subkeysNo = (regPrivateProfileKey == null) ? 0 : regPrivateProfileKey.SubKeyCount;
 
                     if ((regPrivateProfileKey == null) || (subkeysNo == 0))
                     {
+                        regPrivateProfileKey?.Dispose();
                         regPrivateProfileKey = Registry.CurrentUser.OpenSubKey(StringTable.Lookup(54641));
                         subkeysNo = (regPrivateProfileKey == null) ? 0 : regPrivateProfileKey.SubKeyCount;
                         IsApp.m_evtLog.WriteInformation("Found Win31 Profiles: " + subkeysNo, 60, "General exception");
@@ -148,6 +150,7 @@ namespace IsOutlook
                 // After the last fallback the key can still be null, and the method then returns
                 // an empty list.
                 if (regPrivateProfileKey != null)
+                using (regPrivateProfileKey)
                 {
                     string[] arrKeys = regPrivateProfileKey.GetSubKeyNames();
                     // Loops to the count read earlier rather than arrKeys.Length; if subkeys
@@ -182,7 +185,7 @@ namespace IsOutlook
                 string[] arrAccounts = null;
                 int accountsNo = 0;
                 int i = 0;
-                RegistryKey regOutlookExpKey = Registry.CurrentUser.OpenSubKey(StringTable.Lookup(49643));
+                using RegistryKey regOutlookExpKey = Registry.CurrentUser.OpenSubKey(StringTable.Lookup(49643));
                 // A missing accounts key gives null here and throws, so the outer catch returns an
                 // empty list.
                 accountsNo = regOutlookExpKey.SubKeyCount;
@@ -195,7 +198,7 @@ namespace IsOutlook
                     // account does not stop the rest from being listed.
                     try
                     {
-                        RegistryKey oAccountKey = regOutlookExpKey.OpenSubKey(strKey);
+                        using RegistryKey oAccountKey = regOutlookExpKey.OpenSubKey(strKey);
                         Object oAccountName = oAccountKey.GetValue(StringTable.Lookup(49185));
                         // Only accounts whose type value converts to 3 are listed; a non-numeric
                         // value throws and skips just this account.
@@ -244,7 +247,7 @@ namespace IsOutlook
                 string strBase = StringTable.Lookup(49728) + strProfile + StringTable.Lookup(50279);
                 // Opened read-only; a missing profile makes this null and the whole list comes
                 // back empty through the outer catch.
-                RegistryKey oHK_OutlookAdvancedKey = Registry.CurrentUser.OpenSubKey(strBase);
+                using RegistryKey oHK_OutlookAdvancedKey = Registry.CurrentUser.OpenSubKey(strBase);
                 int iAccount = 0;
 
                 iAccount = oHK_OutlookAdvancedKey.SubKeyCount;
@@ -255,7 +258,7 @@ namespace IsOutlook
                     String strACBase = arrAccounts[i];
                     try
                     {
-                        RegistryKey oHK_AccountKey = oHK_OutlookAdvancedKey.OpenSubKey(strACBase);
+                        using RegistryKey oHK_AccountKey = oHK_OutlookAdvancedKey.OpenSubKey(strACBase);
                         // Only subkeys that have this marker value are treated as accounts; others
                         // are skipped silently.
                         if (oHK_AccountKey.GetValue(StringTable.Lookup(50245)) != null)
