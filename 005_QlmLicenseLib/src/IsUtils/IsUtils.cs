@@ -137,13 +137,14 @@ namespace IsUtils
         public static byte[] Encrypt(byte[] clearData, byte[] Key, byte[] IV)
         {
             MemoryStream ms = new MemoryStream();
-            Aes alg = Aes.Create();
+            using Aes alg = Aes.Create();
             alg.Key = Key;
             alg.IV = IV;
             // Close must run before ToArray, because it writes the final padded block; reading the
             // stream earlier returns truncated ciphertext.
-            CryptoStream cs = new CryptoStream(ms,
-                alg.CreateEncryptor(), CryptoStreamMode.Write);
+            using ICryptoTransform encryptor = alg.CreateEncryptor();
+            using CryptoStream cs = new CryptoStream(ms,
+                encryptor, CryptoStreamMode.Write);
             cs.Write(clearData, 0, clearData.Length);
             cs.Close();
             byte[] cipherData = ms.ToArray();
@@ -156,13 +157,14 @@ namespace IsUtils
             try
             {
                 MemoryStream ms = new MemoryStream();
-                Aes alg = Aes.Create();
+                using Aes alg = Aes.Create();
 
                 alg.Key = Key;
                 alg.IV = IV;
 
-                CryptoStream cs = new CryptoStream(ms,
-                    alg.CreateDecryptor(), CryptoStreamMode.Write);
+                using ICryptoTransform decryptor = alg.CreateDecryptor();
+                using CryptoStream cs = new CryptoStream(ms,
+                    decryptor, CryptoStreamMode.Write);
 
                 // A wrong key or IV usually surfaces on Close as a padding failure and is caught
                 // below.

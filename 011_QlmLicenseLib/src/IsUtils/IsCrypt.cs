@@ -24,15 +24,18 @@ namespace IsUtils
             // The caller supplies the key and IV; their lengths must be ones AES accepts, or
             // setting them throws.
             MemoryStream msEncrypt = new MemoryStream();
-            Aes aes = Aes.Create();
+            using (Aes aes = Aes.Create()) {
             aes.Key = Key;
             aes.IV = IV;
-            CryptoStream csEncrypt = new CryptoStream(msEncrypt, aes.CreateEncryptor(), CryptoStreamMode.Write);
+            using (ICryptoTransform encryptor = aes.CreateEncryptor())
+            using (CryptoStream csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write)) {
             csEncrypt.Write(clearData, 0, clearData.Length);
             // Flushing the final block writes the last padded block; without it, ToArray would
             // miss the tail of the cipher text.
             csEncrypt.FlushFinalBlock();
             return msEncrypt.ToArray();
+            }
+            }
         }
 
         /// <summary>
@@ -44,16 +47,19 @@ namespace IsUtils
             // Create a memory stream for the output.
             MemoryStream msDecrypt = new MemoryStream();
             // Create a new AES object.
-            Aes aes = Aes.Create();
+            using (Aes aes = Aes.Create()) {
             aes.Key = Key;
             aes.IV = IV;
             // Create a CryptoStream using the memory stream and the AES key. 
-            CryptoStream csDecrypt = new CryptoStream(msDecrypt, aes.CreateDecryptor(), CryptoStreamMode.Write);
+            using (ICryptoTransform decryptor = aes.CreateDecryptor())
+            using (CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Write)) {
             // A wrong key, IV or corrupted input makes this or FlushFinalBlock throw on bad
             // padding.
             csDecrypt.Write(cipherData, 0, cipherData.Length);
             csDecrypt.FlushFinalBlock();
             decrypt = msDecrypt.ToArray();
+            }
+            }
             }
             catch (Exception ex) {
                 if (IsApp.m_evtLog != null) {
@@ -68,13 +74,20 @@ namespace IsUtils
 
         public static string SecureStringToString(System.Security.SecureString ss) {
             string sOut = string.Empty;
+            IntPtr bstr = IntPtr.Zero;
             try {
                 // Any failure, including a null argument, yields an empty string instead of an
                 // exception.
-                sOut = System.Runtime.InteropServices.Marshal.PtrToStringUni(System.Runtime.InteropServices.Marshal.SecureStringToBSTR(ss));
+                bstr = System.Runtime.InteropServices.Marshal.SecureStringToBSTR(ss);
+                sOut = System.Runtime.InteropServices.Marshal.PtrToStringUni(bstr);
             }
             catch (Exception ex) {
                 sOut = "";
+            }
+            finally {
+                if (bstr != IntPtr.Zero) {
+                    System.Runtime.InteropServices.Marshal.ZeroFreeBSTR(bstr);
+                }
             }
             return sOut;
         }
