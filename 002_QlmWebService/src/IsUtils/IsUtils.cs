@@ -280,10 +280,11 @@ namespace IsUtils
 
 			System.Threading.Thread.CurrentThread.CurrentCulture = culture;
 
-			// The text must match the format exactly, or ParseExact throws.
+			// The text must match the format exactly, or ParseExact throws. It is read as local
+			// time and converted to UTC.
 			return System.DateTime.ParseExact(localDate, 
 				fmt, culture.DateTimeFormat, 
-				System.Globalization.DateTimeStyles.AdjustToUniversal);
+				System.Globalization.DateTimeStyles.AssumeLocal | System.Globalization.DateTimeStyles.AdjustToUniversal);
 			
 		}
 

@@ -27,7 +27,7 @@ namespace IsUtils
             System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             // Side effect as above: the thread culture becomes en-US; a mismatching string throws
             // FormatException.
-            return DateTime.ParseExact(localDate, dateFormat, culture.DateTimeFormat, DateTimeStyles.AdjustToUniversal);
+            return DateTime.ParseExact(localDate, dateFormat, culture.DateTimeFormat, DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal);
         }
 
         public static DateTime DatePartOnly(DateTime dt) {
@@ -77,9 +77,9 @@ namespace IsUtils
             // Any parse failure returns the current local time instead of throwing.
             DateTime dt = DateTime.Now;
             try {
-                var culture = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat;
-                // Changes the current culture's format object, so the pattern change outlasts this
-                // call.
+                // A copy of the current culture's format object is changed, so the thread's
+                // culture keeps its own pattern and a read-only culture does not throw.
+                var culture = (DateTimeFormatInfo)System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.Clone();
                 culture.ShortDatePattern = dateFormat;
                 dt = DateTime.ParseExact(dtString, dateFormat, culture);
                 return dt;
@@ -95,7 +95,7 @@ namespace IsUtils
                 if (dt == DateTime.MinValue) {
                     dt = DateTime.Now;
                 }
-                var culture = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat;
+                var culture = (DateTimeFormatInfo)System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.Clone();
                 culture.ShortDatePattern = dateFormat;
                 if (convertToUtc) {
                     dt = dt.ToUniversalTime();

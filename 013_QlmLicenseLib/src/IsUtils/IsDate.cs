@@ -32,8 +32,8 @@ public class IsDate
 
     format = "yyyy-MM-dd HH:mm:ss";
 
-    // The string must match the pattern exactly; the result has Kind Utc.
-    return DateTime.ParseExact(localDate, format, ci.DateTimeFormat, DateTimeStyles.AdjustToUniversal);
+    // The string must match the pattern exactly; it is read as local time and converted to UTC.
+    return DateTime.ParseExact(localDate, format, ci.DateTimeFormat, DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal);
   }
 
   public static DateTime DatePartOnly(DateTime dt) => new DateTime(dt.Year, dt.Month, dt.Day);

@@ -368,10 +368,10 @@ public static System.DateTime LocalToUtc(System.String localDate)
  CultureInfo provider = CultureInfo.InvariantCulture;
  System.Threading.Thread.CurrentThread.CurrentCulture = provider;
  string format = "M/d/yyyy h:mm:ss tt"; // to account for 2 digit day and months without leading zeros
- // AdjustToUniversal returns a Utc-kind value. The input must match "M/d/yyyy h:mm:ss tt" exactly
- // in the invariant culture, for example "3/7/2024 1:05:09 PM"; any other shape throws
- // FormatException.
- return DateTime.ParseExact(localDate, format, provider, DateTimeStyles.AdjustToUniversal);
+ // The input is read as local time and converted to a Utc-kind value. It must match
+ // "M/d/yyyy h:mm:ss tt" exactly in the invariant culture, for example "3/7/2024 1:05:09 PM";
+ // any other shape throws FormatException.
+ return DateTime.ParseExact(localDate, format, provider, DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal);
 } // LocalToUtc
 /// <summary>
 /// remove the time portion of the datetime
