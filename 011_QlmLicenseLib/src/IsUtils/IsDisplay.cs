@@ -111,9 +111,9 @@ namespace IsUtils
 			{
 				int device = 0;
 				DisplayDevice d = new ();
-                // The same buffer is reused for every device; each call overwrites the fields read
-                // below, and cb at offset 0 stays untouched.
-                while (EnumDisplayDevices(null, device, d.Data, 0))
+                // A fresh buffer is created for every device, so no characters from the previous
+                // adapter remain in the fields read below.
+                while (EnumDisplayDevices(null, device, (d = new DisplayDevice()).Data, 0))
 				{
 					// Incremented before the filters, because the continue statements below would
 					// otherwise repeat the same index forever.
@@ -414,9 +414,9 @@ namespace IsUtils
                 if (screen.DeviceName != screenName)
                     continue;
 
-                // Both edge comparisons are inclusive, so X equal to the right edge still counts
-                // as on screen.
-                if (rectangle.X <= screen.Bounds.X + screen.Bounds.Width)
+                // The left edge is inclusive and the right edge exclusive, so X equal to the right
+                // edge does not count as on screen.
+                if (rectangle.X < screen.Bounds.X + screen.Bounds.Width)
                 {
                     if (rectangle.X >= screen.Bounds.X)
                         isCompletelyOnScreen = true;
@@ -424,7 +424,7 @@ namespace IsUtils
 
                 // Each vertical failure leaves isTopLeftCornerInArea false, so the result is
                 // false.
-                if (rectangle.Y > screen.Bounds.Y + screen.Bounds.Height)
+                if (rectangle.Y >= screen.Bounds.Y + screen.Bounds.Height)
                     break;
 
                 if (rectangle.Y < screen.Bounds.Y)

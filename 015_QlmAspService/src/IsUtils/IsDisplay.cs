@@ -269,6 +269,8 @@ public class IsDisplay
         }//endwhile(EnumDisplaySettings...
 
         iDevNum++;
+        // A fresh buffer for the next device, so no characters of this device's strings remain.
+        dd=new DisplayDevice();
       }//endwhile(EnumDisplayDevices(nu...
     }
     catch(Exception eX)
@@ -516,15 +518,15 @@ public class IsDisplay
       foreach(Screen screen in screens)
       { if(screen.DeviceName==screenName)
         { screenWithChanges=screens[iScreenWithChanges];
-          // Only the rectangle's top-left corner is tested, and the right and bottom edges count
-          // as inside. On a screen at X 0 with width 1920, X = 1920 passes.
+          // Only the rectangle's top-left corner is tested; the right and bottom edges lie
+          // outside. On a screen at X 0 with width 1920, X = 1920 fails.
           if(rectangle.X >= screenWithChanges.Bounds.X
-             &&rectangle.X <= screenWithChanges.Bounds.X +
+             &&rectangle.X < screenWithChanges.Bounds.X +
                                 screenWithChanges.Bounds.Width)
             left=true;
 
           if(rectangle.Y >= screenWithChanges.Bounds.Y
-             &&rectangle.Y <= screenWithChanges.Bounds.Y +
+             &&rectangle.Y < screenWithChanges.Bounds.Y +
                                   screenWithChanges.Bounds.Height)
             top=true;
           break;
