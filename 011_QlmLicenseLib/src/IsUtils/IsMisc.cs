@@ -151,7 +151,7 @@ public class IsMisc
             }
             if (lnMaxSize > 0)
             {
-                currentProcess.MaxWorkingSet = currentProcess.MaxWorkingSet;
+                currentProcess.MaxWorkingSet = (IntPtr)lnMaxSize;
             }
             IsLog.Info(string.Concat("SetWorkingSet: completed for ProcessId: ", currentProcess.Id));
         }
@@ -252,9 +252,12 @@ public class IsMisc
     /// </summary>
     public static string CalculateMd5Hash(string input)
     {
-        MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
         byte[] bytes = Encoding.ASCII.GetBytes(input);
-        byte[] array = mD5CryptoServiceProvider.ComputeHash(bytes);
+        byte[] array;
+        using (MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider())
+        {
+            array = mD5CryptoServiceProvider.ComputeHash(bytes);
+        }
         StringBuilder stringBuilder = new StringBuilder();
         byte[] array2 = array;
         foreach (byte b in array2)
@@ -279,8 +282,9 @@ public class IsMisc
         {
             // The three classes are queried in turn. An exception stops the remaining queries, but
             // the entries already gathered are still returned.
-            ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(text, "SELECT displayName, productState, pathToSignedProductExe FROM AntiVirusProduct");
-            using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = managementObjectSearcher.Get().GetEnumerator())
+            using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(text, "SELECT displayName, productState, pathToSignedProductExe FROM AntiVirusProduct"))
+            using (ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get())
+            using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = managementObjectCollection.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
@@ -288,8 +292,9 @@ public class IsMisc
                     GetAntivirusInfo(list, "Type 1:", managementObject, filters);
                 }
             }
-            managementObjectSearcher = new ManagementObjectSearcher(text, "SELECT displayName, productState, pathToSignedProductExe FROM FirewallProduct");
-            using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = managementObjectSearcher.Get().GetEnumerator())
+            using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(text, "SELECT displayName, productState, pathToSignedProductExe FROM FirewallProduct"))
+            using (ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get())
+            using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = managementObjectCollection.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
@@ -297,8 +302,9 @@ public class IsMisc
                     GetAntivirusInfo(list, "Type 2:", managementObject2, filters);
                 }
             }
-            managementObjectSearcher = new ManagementObjectSearcher(text, "SELECT displayName, productState, pathToSignedProductExe FROM AntiSpyWareProduct");
-            using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = managementObjectSearcher.Get().GetEnumerator())
+            using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(text, "SELECT displayName, productState, pathToSignedProductExe FROM AntiSpyWareProduct"))
+            using (ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get())
+            using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = managementObjectCollection.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {

@@ -177,9 +177,8 @@ namespace IsUtils
                 }
                 if (lnMaxSize > 0)
                 {
-                    // Assigns MaxWorkingSet its own current value, so lnMaxSize only decides
-                    // whether this assignment runs and is never applied.
-                    hCurrProc.MaxWorkingSet = hCurrProc.MaxWorkingSet;       // leave max as is
+                    // The value is taken as bytes; zero or negative leaves the maximum unchanged.
+                    hCurrProc.MaxWorkingSet = new IntPtr(lnMaxSize);         // bytes
                 }
 
                 Log.Dump("WorkingSet:" + hCurrProc.WorkingSet64, 10, "IsMisc:SetWorkingSet()");

@@ -357,7 +357,7 @@ namespace IsUtils
 		public static string CalculateMd5Hash(string input)
 		{
 			// step 1, calculate MD5 hash from input
-			MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+			using MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
 			// A null input throws here. The hash covers the UTF-8 bytes, not UTF-16.
 			byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
 			byte[] hash = md5.ComputeHash(inputBytes);
