@@ -47,8 +47,9 @@ namespace PelreBex
 
             parameters.Flags = CspProviderFlags.UseMachineKeyStore;
 
-            rsaCryptoServiceProvider = new RSACryptoServiceProvider(bitStrength, null);
+            rsaCryptoServiceProvider = new RSACryptoServiceProvider(bitStrength, parameters);
             rsaCNG = new RSACng(bitStrength);
+            rsaCNG.ImportParameters(rsaCryptoServiceProvider.ExportParameters(true));
             rsaCryptoServiceProvider.PersistKeyInCsp = false;
         }
 

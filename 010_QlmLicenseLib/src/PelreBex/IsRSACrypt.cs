@@ -68,6 +68,7 @@ namespace PelreBex
 			// Create a new instance of the RSACryptoServiceProvider class.
 			this.m_RSACryptoServiceProvider = new RSACryptoServiceProvider(bitStrength, csp);
 			this.m_RSACng = new RSACng(bitStrength);
+			this.m_RSACng.ImportParameters(this.m_RSACryptoServiceProvider.ExportParameters(true));
 			this.m_RSACryptoServiceProvider.PersistKeyInCsp = false;
 		}
 

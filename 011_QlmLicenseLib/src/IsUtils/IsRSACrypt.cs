@@ -135,14 +135,19 @@ namespace IsUtils
         cspParams.KeyContainerName = containerName;
       cspParams.Flags = CspProviderFlags.UseMachineKeyStore;
       m_RSAProviderCng = new RSACng(bitStrength);
-      m_RSAProvider = new RSACryptoServiceProvider(bitStrength, null);
+      m_RSAProvider = new RSACryptoServiceProvider(bitStrength, cspParams);
       m_RSAProvider.PersistKeyInCsp = false;
     }
 
     public void Dispose()
     {
       if (m_RSAProvider != null)
+      {
         m_RSAProvider.PersistKeyInCsp = false;
+        m_RSAProvider.Dispose();
+      }
+      if (m_RSAProviderCng != null)
+        m_RSAProviderCng.Dispose();
     }
 
     #endregion //Construction and Destruction
@@ -174,7 +179,7 @@ namespace IsUtils
         var privateKeyNetSdk2 = m_RSAProvider.ToXmlString(true);
         var publicKeyNetSdk2 = m_RSAProvider.ToXmlString(false);
 
-        privateKey = string.Format("PrivateKey_Y", privateKeyNetSdk2);
+        privateKey = privateKeyNetSdk2;
 
         XmlNode n = null;
         {
@@ -297,7 +302,7 @@ namespace IsUtils
       XmlDocument xmlDoc = new XmlDocument();
       xmlDoc.LoadXml(xmlFragment);
       SignedXml signedXml = new SignedXml(xmlDoc);
-      XmlNodeList nodeList = xmlDoc.GetElementsByTagName("ds:Signature");
+      XmlNodeList nodeList = xmlDoc.GetElementsByTagName("Signature", SignedXml.XmlDsigNamespaceUrl);
       if (nodeList.Count <= 0)
       {
         throw new CryptographicException("ds:Signature");
@@ -321,10 +326,10 @@ namespace IsUtils
       }
       else
       {
-        signedXml.SignedInfo.CanonicalizationMethod = "http://www.w3.org/2000/09/xmldsig#base64";
-        signedXml.SignedInfo.SignatureMethod = "http://www.w3.org/2000/09/xmldsig#base64";
+        signedXml.SignedInfo.CanonicalizationMethod = SignedXml.XmlDsigC14NTransformUrl;
+        signedXml.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
       }
-      signedXml.SigningKey = m_RSAProviderCng;
+      signedXml.SigningKey = m_RSAProvider;
       Reference reference = GetXmlSignReference(signatureAlgorithm);
       signedXml.AddReference(reference);
       signedXml.ComputeSignature();

@@ -99,8 +99,9 @@ namespace PelreBex
             csp.Flags = CspProviderFlags.UseMachineKeyStore;
 
             //get a cryptographic service provider and specify the bit size
-            _rsaKeyPairCsp = new RSACryptoServiceProvider(bitStrength, null);
+            _rsaKeyPairCsp = new RSACryptoServiceProvider(bitStrength, csp);
             _rsaKeyPairCng = new RSACng(bitStrength);
+            _rsaKeyPairCng.ImportParameters(_rsaKeyPairCsp.ExportParameters(true));
 
             //specify that the key is not to be persisted in the csp
             _rsaKeyPairCsp.PersistKeyInCsp = false;
@@ -359,7 +360,7 @@ namespace PelreBex
             SignedXml signedXml = new SignedXml(Doc);
 
             //get all signed xml nodes
-            XmlNodeList nodeList = Doc.GetElementsByTagName(SignedXml.XmlDsigNamespaceUrl);
+            XmlNodeList nodeList = Doc.GetElementsByTagName("Signature", SignedXml.XmlDsigNamespaceUrl);
             if (nodeList.Count <= 0)
             {
                 throw new CryptographicException("Verification failed: No Signature was found in the document");

@@ -47,8 +47,9 @@ namespace IsUtils
             if (!string.IsNullOrEmpty(containerName))
                 csp.KeyContainerName = containerName;
 
-            RsaKey = new RSACryptoServiceProvider(bitStrength, null);
+            RsaKey = new RSACryptoServiceProvider(bitStrength, csp);
             RsaCng = new RSACng(bitStrength);
+            RsaCng.ImportParameters(RsaKey.ExportParameters(true));
             RsaKey.PersistKeyInCsp = false;
         }
 
