@@ -23,7 +23,7 @@ namespace IsUtils
             if (!WzSession.IsLoaded())
                 return;
 
-            RegistryKey registryKey = topkey.OpenSubKey(subkey, true);
+            using (RegistryKey registryKey = topkey.OpenSubKey(subkey, true))
             if (registryKey != null)
             {
                 registryKey.SetValue(name, keyValue);
@@ -112,7 +112,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey registryKey = topkey.OpenSubKey(subkey, false);
+                using (RegistryKey registryKey = topkey.OpenSubKey(subkey, false))
                 if (registryKey != null)
                 {
                     return registryKey.GetValue(name);
@@ -165,7 +165,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey registryKey = topkey.OpenSubKey(subkey);
+                using (RegistryKey registryKey = topkey.OpenSubKey(subkey))
                 if (registryKey != null)
                 {
                     return GetStringValue(registryKey, name);
@@ -207,7 +207,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey registryKey = topkey.OpenSubKey(subkey);
+                using (RegistryKey registryKey = topkey.OpenSubKey(subkey))
                 if (registryKey != null)
                 {
                     return GetIntValue(registryKey, name, nDefault);
@@ -261,7 +261,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey registryKey = topkey.OpenSubKey(subkey);
+                using (RegistryKey registryKey = topkey.OpenSubKey(subkey))
                 if (registryKey != null)
                 {
                     return GetBoolValue(registryKey, name, bDefault);
@@ -306,7 +306,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey registryKey = topkey.OpenSubKey(subkey, true);
+                using (RegistryKey registryKey = topkey.OpenSubKey(subkey, true))
                 if (registryKey != null)
                 {
                     // DeleteValue throws when the name is absent, so deleting a value that was
