@@ -534,6 +534,9 @@ public partial class IsSetupUpgrade
                     }
                 }
 
+                if (joAppSettings[CJsonConfigSettings.LoginSchemaApi] == null)
+                    joAppSettings[CJsonConfigSettings.LoginSchemaApi] = new JObject();
+
                 foreach (var strAppSetting in conn2StrAppSetMap)
                 {
                     string value = ReadChildAttributeValue(appSettings, strAppSetting.Value);
@@ -613,7 +616,7 @@ public partial class IsSetupUpgrade
     {
         // The key is placed inside single quotes in the XPath text. A key containing an apostrophe
         // would make the expression invalid and throw, and all callers pass fixed names.
-        XmlNode? node = appSettings.SelectSingleNode($"//add[@key='{key}']");
+        XmlNode? node = appSettings.SelectSingleNode($"add[@key='{key}']");
         if (node == null)
             return null;
 
