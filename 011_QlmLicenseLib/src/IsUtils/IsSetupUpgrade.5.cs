@@ -40,10 +40,10 @@ namespace IsUtils
 				string[] parts = applicationPath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 				if (parts.Length > 1)
 				{
-					// Walks up parts.Length - 1 further directory levels; Path.GetDirectoryName
+					// Walks up parts.Length - 2 further directory levels; Path.GetDirectoryName
 					// returns null at a root, so the path then stays at the root instead of
 					// becoming null.
-					for (int i = 0; i < parts.Length - 1; i++)
+					for (int i = 0; i < parts.Length - 2; i++)
 					{
 						string upperPath = Path.GetDirectoryName(parentPath);
 						if (upperPath == null)
@@ -53,10 +53,10 @@ namespace IsUtils
 
 					// Recursion creates the enclosing application first, using the physical
 					// directory walked up one level per extra path segment. For "/a/b" with
-					// physicalPath C:\web\a\b, the parent gets C:\web\a. The recursive call keeps
-					// the full applicationPath, passes parentPoolName as its pool and ignores its
-					// result.
-					CreateIISApplication(siteName, applicationPath, parentPath, parentPoolName, messages);
+					// physicalPath C:\web\a\b, the parent gets C:\web\a. The recursive call uses
+					// the first path segment as its applicationPath, passes parentPoolName as its
+					// pool and ignores its result.
+					CreateIISApplication(siteName, $"/{parts[0]}", parentPath, parentPoolName, messages);
 				}
 
 

@@ -47,23 +47,17 @@ namespace IsUtils
 				}
 
 				// Directory of the physical path, falling back to the path itself at a root, so
-				// the walk below never ends on null.
+				// the parent's path is never null.
 				string parentDir = Path.GetDirectoryName(physicalPath);
 				if (parentDir == null) parentDir = physicalPath;
 				string[] segments = applicationPath.Trim('/').Split('/', StringSplitOptions.RemoveEmptyEntries);
 
-				// For a nested path, walk up the physical directories
+				// For a nested path, the parent application is the path without its last segment
 				if (segments.Length > 1)
 				{
-					// Takes one step up per parent segment. For "/a/b/c" with "C:\w\a\b\c" it does
-					// two steps from "C:\w\a\b" and gives "C:\w" for "/a/b"; this assumes the
-					// physical folders mirror the virtual path.
-					for (int i = 0; i < segments.Length - 1; i++)
-					{
-						string upperDir = Path.GetDirectoryName(parentDir);
-						if (upperDir == null) upperDir = parentDir;
-						parentDir = upperDir;
-					}
+					// The parent's physical directory is parentDir itself. For "/a/b/c" with
+					// "C:\w\a\b\c", "/a/b" gets "C:\w\a\b"; this assumes the physical folders
+					// mirror the virtual path.
 
 					// Recursively create parent site paths
 					string parentAppPath = "/" + String.Join("/", segments, 0, segments.Length - 1);
