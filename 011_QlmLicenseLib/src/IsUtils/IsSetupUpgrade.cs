@@ -131,9 +131,9 @@ namespace IsUtils
                     doc.AddAttribute(assemblyBindingNode, StringTable.Lookup(68413), StringTable.Lookup(67793));
                 }
 
-                foreach (XmlNode dependentAssembly in assemblyBindingNode.SelectNodes(StringTable.Lookup(68359)))
+                foreach (XmlNode dependentAssembly in assemblyBindingNode.SelectNodes(StringTable.Lookup(68359), nsManager))
                 {
-                    var assemblyIdentity = dependentAssembly.SelectSingleNode(StringTable.Lookup(68517));
+                    var assemblyIdentity = dependentAssembly.SelectSingleNode(StringTable.Lookup(68517), nsManager);
                     if (assemblyIdentity == null)
                         continue;
 
@@ -145,7 +145,7 @@ namespace IsUtils
                     if (tokenAttr?.Value != publicKeyToken)
                         continue;
 
-                    var bindingRedirect = dependentAssembly.SelectSingleNode(StringTable.Lookup(65744));
+                    var bindingRedirect = dependentAssembly.SelectSingleNode(StringTable.Lookup(65744), nsManager);
                     if (bindingRedirect != null)
                     {
                         var oldVersionAttr = bindingRedirect.Attributes[StringTable.Lookup(66340)];

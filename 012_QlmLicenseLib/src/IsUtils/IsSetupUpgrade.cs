@@ -131,9 +131,9 @@ namespace IsUtils
                         CreateNamedAttribute(config, StringTable.Resolve(74430), StringTable.Resolve(74276)));
                 }
 
-                foreach (XmlNode dependentAssembly in assemblyBinding.SelectNodes(StringTable.Resolve(74420)))
+                foreach (XmlNode dependentAssembly in assemblyBinding.SelectNodes(StringTable.Resolve(74420), nsmgr))
                 {
-                    var assemblyIdentity = dependentAssembly.SelectSingleNode(StringTable.Resolve(74490));
+                    var assemblyIdentity = dependentAssembly.SelectSingleNode(StringTable.Resolve(74490), nsmgr);
                     if (assemblyIdentity == null)
                     {
                         continue;
@@ -154,7 +154,7 @@ namespace IsUtils
                     // Only an existing redirect is rewritten; a matching dependentAssembly without
                     // a redirect is left as is and reported unchanged. Both attributes must
                     // already exist or the indexer returns null and the exception is swallowed.
-                    var bindingRedirect = dependentAssembly.SelectSingleNode(StringTable.Resolve(81213));
+                    var bindingRedirect = dependentAssembly.SelectSingleNode(StringTable.Resolve(81213), nsmgr);
                     if (bindingRedirect != null
                         && (bindingRedirect.Attributes[StringTable.Resolve(81171)].Value != oldVersion
                             || bindingRedirect.Attributes[StringTable.Resolve(81160)].Value != newVersion))
