@@ -58,6 +58,9 @@ namespace IsUtils
         [DllImport("Crypt32.dll", SetLastError = true)]
         static extern IntPtr CertDuplicateCertificateContext(IntPtr pCertContext);
 
+        [DllImport("Mssign32.dll", SetLastError = true)]
+        static extern int SignerFreeSignerContext(IntPtr pSignerContext);
+
         [DllImport("Crypt32.dll", SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
         static extern bool CertFreeCertificateContext(IntPtr pCertContext);
@@ -191,13 +194,15 @@ namespace IsUtils
 
                 // 4. 执行签名
                 SignFileEx(0, pFileInfo, pSignerCert, pSignerParams, pProviderInfo, out signResult);
+                FreeSignerOutput(signResult);
+                signResult = new SignerOutput();
 
                 // 5. 执行时间戳 (如果存在)
                 if (!string.IsNullOrWhiteSpace(timestampUrl))
                 {
                     // The same subject structure used for signing is passed again, so the
                     // timestamp is applied to the file that was just signed. It reuses signResult
-                    // as its output, which replaces the value from the signing call.
+                    // as its output once the signing call's context has been freed.
                     TimeStampFileEx(0, pFileInfo, timestampUrl, out signResult);
                 }
 
@@ -233,6 +238,7 @@ namespace IsUtils
                 if (pFileInfo != IntPtr.Zero) { Marshal.DestroyStructure(pFileInfo, typeof(SubjectInfo)); FreeFileStruct(pFileInfo); }
                 if (pSignerParams != IntPtr.Zero) { Marshal.DestroyStructure(pSignerParams, typeof(SignerContext)); Marshal.FreeHGlobal(pSignerParams); }
                 if (pProviderInfo != IntPtr.Zero) { Marshal.DestroyStructure(pProviderInfo, typeof(SignerProviderInfo)); FreeProviderStruct(pProviderInfo); }
+                FreeSignerOutput(signResult);
                 if (certObj != null) certObj.Reset();
             }
 
@@ -508,6 +514,25 @@ namespace IsUtils
             }
             Marshal.FreeHGlobal(subjectInfo.SubjectIndex);
             Marshal.FreeHGlobal(ptr);
+        }
+
+        /// <summary>
+        /// The native Ex calls write a signer context pointer at the start of the out structure;
+        /// it is freed here.
+        /// </summary>
+        private static void FreeSignerOutput(SignerOutput output)
+        {
+            IntPtr buffer = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(SignerOutput)));
+            try
+            {
+                Marshal.StructureToPtr(output, buffer, false);
+                IntPtr context = Marshal.ReadIntPtr(buffer);
+                if (context != IntPtr.Zero) SignerFreeSignerContext(context);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
         }
 
         private static void FreeProviderStruct(IntPtr ptr)

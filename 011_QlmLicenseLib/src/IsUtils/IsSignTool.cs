@@ -37,6 +37,8 @@ namespace IsUtils
                 // Signing must run before timestamping, because the timestamp countersigns the
                 // signature this call writes into the file.
                 SignEx(0u, intPtr2, intPtr, intPtr3, intPtr4, out pSvRet);
+                FreeSignerContext(pSvRet);
+                pSvRet = default;
                 // A null or empty URL skips timestamping, and the file keeps an untimestamped
                 // signature.
                 if (!string.IsNullOrEmpty(timestampUrl))
@@ -73,24 +75,29 @@ namespace IsUtils
             {
                 // Each pointer is released only if it was allocated; a failure partway through
                 // leaves the later pointers at zero.
+                FreeSignerContext(pSvRet);
                 if (intPtr != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(intPtr, typeof(SignerSignatureInfo));
+                    FreeSignerCertificateBlob(intPtr);
                 }
 
                 if (intPtr2 != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(intPtr2, typeof(SignerSubjectInfo));
+                    FreeProcessBlob(intPtr2);
                 }
 
                 if (intPtr3 != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(intPtr3, typeof(SignerCertStoreInfo));
+                    Marshal.FreeHGlobal(intPtr3);
                 }
 
                 if (intPtr4 != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(intPtr4, typeof(SignerProviderInfo));
+                    FreeProviderBlob(intPtr4);
                 }
             }
 
@@ -123,22 +130,26 @@ namespace IsUtils
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
                 if (intPtr != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(intPtr, typeof(SignerSignatureInfo));
+                    FreeSignerCertificateBlob(intPtr);
                 }
 
                 if (intPtr2 != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(intPtr2, typeof(SignerSubjectInfo));
+                    FreeProcessBlob(intPtr2);
                 }
 
                 if (intPtr3 != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(intPtr3, typeof(SignerCertStoreInfo));
+                    Marshal.FreeHGlobal(intPtr3);
                 }
             }
         }
@@ -386,6 +397,70 @@ namespace IsUtils
         [DllImport("Crypt32.dll", EntryPoint = "CertCreateCertificateContext", CharSet = CharSet.Unicode, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
         private static extern IntPtr CertCreateCertificateContext(int dwCertEncodingType, byte[] pbCertEncoded, int cbCertEncoded);
 
+        [DllImport("Crypt32.dll", EntryPoint = "CertFreeCertificateContext", SetLastError = true)]
+        private static extern bool CertFreeCertificateContext(IntPtr pCertContext);
+
+        [DllImport("Mssign32.dll", EntryPoint = "SignerFreeSignerContext", SetLastError = true)]
+        private static extern int SignerFreeSignerContext(IntPtr pSignerContext);
+
+        private static void FreeSignerContext(SignerContext context)
+        {
+            // The native call stores a context pointer at the start of the out structure.
+            IntPtr buffer = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(SignerContext)));
+            try
+            {
+                Marshal.StructureToPtr(context, buffer, fDeleteOld: false);
+                IntPtr pointer = Marshal.ReadIntPtr(buffer);
+                if (pointer != IntPtr.Zero)
+                {
+                    SignerFreeSignerContext(pointer);
+                }
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
+        }
+
+        private static void FreeSignerCertificateBlob(IntPtr pointer)
+        {
+            SignerSignatureInfo v2 = (SignerSignatureInfo)Marshal.PtrToStructure(pointer, typeof(SignerSignatureInfo));
+            if (v2.Attributes.BlobPointer != IntPtr.Zero)
+            {
+                SignerBlobInfo v = (SignerBlobInfo)Marshal.PtrToStructure(v2.Attributes.BlobPointer, typeof(SignerBlobInfo));
+                if (v.SignedInfoPointer != IntPtr.Zero)
+                {
+                    CertFreeCertificateContext(v.SignedInfoPointer);
+                }
+
+                Marshal.FreeHGlobal(v2.Attributes.BlobPointer);
+            }
+
+            Marshal.FreeHGlobal(pointer);
+        }
+
+        private static void FreeProcessBlob(IntPtr pointer)
+        {
+            SignerSubjectInfo v = (SignerSubjectInfo)Marshal.PtrToStructure(pointer, typeof(SignerSubjectInfo));
+            Marshal.FreeHGlobal(v.IndexPointer);
+            if (v.Subject.FileInfoPointer != IntPtr.Zero)
+            {
+                SignerFileInfo v2 = (SignerFileInfo)Marshal.PtrToStructure(v.Subject.FileInfoPointer, typeof(SignerFileInfo));
+                Marshal.FreeHGlobal(v2.FileNamePointer);
+                Marshal.FreeHGlobal(v.Subject.FileInfoPointer);
+            }
+
+            Marshal.FreeHGlobal(pointer);
+        }
+
+        private static void FreeProviderBlob(IntPtr pointer)
+        {
+            SignerProviderInfo v = (SignerProviderInfo)Marshal.PtrToStructure(pointer, typeof(SignerProviderInfo));
+            Marshal.FreeHGlobal(v.ProviderNamePointer);
+            Marshal.FreeHGlobal(v.Union.ProviderPointer);
+            Marshal.FreeHGlobal(pointer);
+        }
+
         /// <summary>
         /// Declared in sequential layout, so field order and types must match the native structure
         /// exactly or the size and offsets will be wrong.
@@ -462,7 +537,8 @@ namespace IsUtils
         }
 
         /// <summary>
-        /// Filled by the Ex calls through out parameters; it is not used after those calls return.
+        /// Filled by the Ex calls through out parameters; afterwards it is only read to free the
+        /// signer context it points to.
         /// </summary>
         internal struct SignerContext
         {

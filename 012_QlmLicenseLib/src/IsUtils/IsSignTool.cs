@@ -150,8 +150,8 @@ namespace IsUtils
         }
 
         /// <summary>
-        /// Thumbprint variant of SignWithCert. It reports nothing: every exception is caught and
-        /// dropped, so callers cannot tell success from failure.
+        /// Thumbprint variant of SignWithCert. It returns nothing: every exception reaches the
+        /// caller, so a return means the file was signed.
         /// </summary>
         public static void SignWithThumbprint(string appPath, string thumbprint, string timestampUrl)
         {
@@ -180,9 +180,11 @@ namespace IsUtils
             }
             catch (CryptographicException)
             {
+                throw;
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

@@ -137,10 +137,12 @@ namespace IsUtils
 			catch (CryptographicException ex)
 			{
 				IsSr.ThrowWithMethod.Format(ex.ExMessage());
+				throw;
 			}
 			catch (Exception ex)
 			{
 				ex.ExMessage();
+				throw;
 			}
 			finally
 			{

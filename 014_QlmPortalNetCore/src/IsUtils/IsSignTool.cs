@@ -132,10 +132,12 @@ namespace IsUtils
 			catch (CryptographicException ex)
 			{
 				string exception = string.Format("Cryptographic exception: \"{0}\"", ex.Message);
+				throw;
 			}
 			catch (Exception ex)
 			{
 				string exception = ex.Message;
+				throw;
 			}
 			finally
 			{

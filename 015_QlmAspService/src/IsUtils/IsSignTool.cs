@@ -261,9 +261,8 @@ namespace IsUtils {
 		#region Sign with certificate thumbprint
 
 		/// <summary>
-		/// Nothing is returned and every exception is swallowed, so the caller cannot tell whether
-		/// the file was signed. No provider info is built, so SignerSign receives a zero provider
-		/// pointer.
+		/// Nothing is returned and every exception reaches the caller, so a return means the file
+		/// was signed. No provider info is built, so SignerSign receives a zero provider pointer.
 		/// </summary>
 		public static void SignWithThumbprint(string? appPath, string thumbprint, string? timestampUrl) {
 			// init these unmanaged pointers to zero
@@ -293,7 +292,8 @@ namespace IsUtils {
 					TimeStamp(pSubjectInfo, timestampUrl);
 				}
 			} catch (Exception) {
-				// signing errors are not reported to the caller
+				// signing errors are reported to the caller
+				throw;
 			} finally {
 				// release unmanaged structures
 				if (pSigningCert != IntPtr.Zero) {
