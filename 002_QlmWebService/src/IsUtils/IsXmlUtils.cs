@@ -318,7 +318,7 @@ namespace IsUtils {
 
 				// Each segment is resolved relative to the node found or created for the segment
 				// before it, so the segments must be plain child names.
-				arrSlashes=xpath.Split(separators);
+				arrSlashes=xpath.Split(separators, StringSplitOptions.RemoveEmptyEntries);
 				if(nodeParent==null) {
 					nodeParent=doc;
 				}

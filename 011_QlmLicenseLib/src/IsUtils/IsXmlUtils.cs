@@ -403,7 +403,7 @@ namespace IsUtils;
             {
                 char[] delimiter = new char[] { '/' };
                 string[] xpaths = null;
-                xpaths = xpath.Split(delimiter);
+                xpaths = xpath.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
 
                 // With no parent given, the path is built from the document root.
                 if (nodeParent == null)
@@ -570,8 +570,8 @@ namespace IsUtils;
                     if (nodes.MoveNext())
                     {
                         XPathNavigator navigator = nodes.Current;
-                        navigator.MoveToAttribute(attribute, string.Empty);
-                        return navigator.Value;
+                        if (navigator.MoveToAttribute(attribute, string.Empty))
+                            return navigator.Value;
                     }
                 }
             }
@@ -615,8 +615,8 @@ namespace IsUtils;
                 if (iter.MoveNext())
                 {
                     XPathNavigator subNav = iter.Current;
-                    subNav.MoveToAttribute(attribute, string.Empty);
-                    strAttribText = subNav.Value;
+                    if (subNav.MoveToAttribute(attribute, string.Empty))
+                        strAttribText = subNav.Value;
                 }
             }
             catch (Exception ex1)

@@ -378,10 +378,10 @@ namespace IsUtils
             if (nodeResult == null && bCreate)
             {
                 // Each segment between '/' is used both as a child query and as a new element
-                // name. Only plain element names work here; predicates, attributes or a leading
-                // '/' produce a segment that CreateElement or SelectSingleNode rejects, and that
-                // exception is not caught.
-                string[] nodes = xpath.Split(new char[] { '/' });
+                // name. Only plain element names work here; predicates or attributes produce a
+                // segment that CreateElement or SelectSingleNode rejects, and that exception is
+                // not caught. Empty segments, as from a leading '/', are skipped.
+                string[] nodes = xpath.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
                 if (nodeParent == null)
                     nodeParent = doc;
                 for (int i = 0; i < nodes.Length; i++)
@@ -525,11 +525,10 @@ namespace IsUtils
                     if (nodeIterator.MoveNext())
                     {
                         XPathNavigator nav = nodeIterator.Current;
-                        // The return value of MoveToAttribute is ignored. If the attribute is
-                        // absent, the navigator stays on the element and Value returns the
-                        // element's text content instead.
-                        nav.MoveToAttribute(attribute, string.Empty);
-                        return nav.Value;
+                        // If the attribute is absent, the navigator stays on the element, so
+                        // nothing is returned from here and the result is an empty string.
+                        if (nav.MoveToAttribute(attribute, string.Empty))
+                            return nav.Value;
 
                     }
                 }
@@ -567,10 +566,9 @@ namespace IsUtils
                 if (nodeIterator.MoveNext())
                 {
                     System.Xml.XPath.XPathNavigator navNew = nodeIterator.Current;
-                    // As above, a missing attribute leaves the navigator on the element, so its
-                    // text is returned.
-                    navNew.MoveToAttribute(attribute, string.Empty);
-                    result = navNew.Value;
+                    // As above, a missing attribute leaves the result empty.
+                    if (navNew.MoveToAttribute(attribute, string.Empty))
+                        result = navNew.Value;
 
                 }
             }

@@ -619,7 +619,7 @@ namespace IsUtils
 				// to nodeParent. Each missing segment becomes an element with no namespace. For
 				// example, "a/b/c" with only "a" present appends "b" under "a" and "c" under "b",
 				// then returns "c".
-				arr = xpath.Split(chars);
+				arr = xpath.Split(chars, StringSplitOptions.RemoveEmptyEntries);
 
 				if (nodeParent == null)
 				{
@@ -853,11 +853,9 @@ namespace IsUtils
 						XPathNavigator	nav = iter.Current;
 
 						// If the attribute is missing, MoveToAttribute returns false and leaves
-						// nav on the selected node. nav.Value then yields that node's text rather
-						// than an attribute value.
-						nav.MoveToAttribute(attribute, string.Empty);
-
-						return nav.Value;
+						// nav on the selected node, so an empty string is returned below.
+						if (nav.MoveToAttribute(attribute, string.Empty))
+							return nav.Value;
 					}
 				}
 			}
@@ -908,11 +906,9 @@ namespace IsUtils
 				{
 					var xpData = iter.Current;
 
-					// As above, a missing attribute leaves xpData on the selected node, and its
-					// text is returned instead.
-					xpData.MoveToAttribute(attribute, string.Empty);
-
-					value = xpData.Value;
+					// As above, a missing attribute leaves the value empty.
+					if (xpData.MoveToAttribute(attribute, string.Empty))
+						value = xpData.Value;
 				}
 			}
 			catch (Exception ex)

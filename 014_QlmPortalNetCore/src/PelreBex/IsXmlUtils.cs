@@ -489,7 +489,7 @@ namespace PelreBex
 				char [] separators = new char[] { (char)BlobArrayReader.GetInt32(193) };
 				// Each segment is both queried and used as an element name, so it must be a valid
 				// XML name. Anything else makes CreateElement throw, and nothing here catches it.
-				string [] arrPath = xpath.Split ( separators );
+				string [] arrPath = xpath.Split ( separators, StringSplitOptions.RemoveEmptyEntries );
 				if ( nodeParent == null )
 					nodeParent = doc;
 				foreach ( string str in arrPath )
@@ -673,10 +673,9 @@ namespace PelreBex
 					{
 						XPathNavigator xPathNavigator = xPathIterator.Current;
 						// If the attribute is missing, MoveToAttribute returns false and the
-						// navigator stays on the element. Value below is then the element's text,
-						// not an empty string.
-						xPathNavigator.MoveToAttribute(attribute, string.Empty);
-						return xPathNavigator.Value;
+						// navigator stays on the element, so an empty string is returned below.
+						if (xPathNavigator.MoveToAttribute(attribute, string.Empty))
+							return xPathNavigator.Value;
 					} // if
 				} // if
 			} 
@@ -725,10 +724,9 @@ namespace PelreBex
 				if(xPathIterator.MoveNext())
 				{
 					XPathNavigator xPathNavigator = xPathIterator.Current;
-					// As in GetAttributeFromXmlFile, a missing attribute yields the element's
-					// text.
-					xPathNavigator.MoveToAttribute( attribute, string.Empty);
-					strValue=xPathNavigator.Value;
+					// As in GetAttributeFromXmlFile, a missing attribute leaves the value empty.
+					if (xPathNavigator.MoveToAttribute( attribute, string.Empty))
+						strValue=xPathNavigator.Value;
 				} // if
 			}
 			catch(Exception ex)

@@ -408,7 +408,7 @@ namespace IsUtils
 			{
 				// Segments are used as element names, so the creation path only works for plain
 				// name paths without predicates or axes.
-				arrNd = xpath.Split(new char[] { '/' } );
+				arrNd = xpath.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 				if( nodeParent == null)
 				{
 					nodeParent = doc;
@@ -572,9 +572,9 @@ namespace IsUtils
 					if(iter.MoveNext())
 					{
 						XPathNavigator nav = iter.Current;
-						nav.MoveToAttribute(attribute, string.Empty);
-						// Return value.
-						return nav.Value;
+						// Return value; a missing attribute gives an empty string below.
+						if(nav.MoveToAttribute(attribute, string.Empty))
+							return nav.Value;
 					}
 				}
 			}
@@ -615,8 +615,8 @@ namespace IsUtils
 				if(iter.MoveNext())
 				{
 					curnav = iter.Current;
-					curnav.MoveToAttribute(attribute, string.Empty);
-					retVal = curnav.Value;
+					if(curnav.MoveToAttribute(attribute, string.Empty))
+						retVal = curnav.Value;
 				}
 			}
 			catch(Exception ex)
