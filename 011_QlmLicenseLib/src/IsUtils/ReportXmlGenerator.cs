@@ -106,9 +106,11 @@ public class ReportXmlGenerator
 			try
 			{
 				readerDoc = new XmlDocument();
-				StreamReader streamReader = new StreamReader(m_strFileName);
-				readerDoc.InnerXml = streamReader.ReadToEnd();
-				streamReader.Close();
+				using (StreamReader streamReader = new StreamReader(m_strFileName))
+				{
+					readerDoc.InnerXml = streamReader.ReadToEnd();
+					streamReader.Close();
+				}
 			}
 			catch (XmlException ex)
 			{
@@ -239,12 +241,12 @@ public class ReportXmlGenerator
 		if (xmlNode.HasChildNodes)
 		{
 			// The next message number is taken from the existing child count, so a report with
-			// three entries gets 3 for the new one.
-			nNumMessages = xmlNode.ChildNodes.Count;
+			// three entries gets 4 for the new one.
+			nNumMessages = xmlNode.ChildNodes.Count + 1;
 		}
 		else
 		{
-			nNumMessages = 0;
+			nNumMessages = 1;
 		}
 		XmlNode xmlNode2 = XmlUtils.CreateXmlNode(readerDoc, xmlNode, StringTable.Lookup(96302));
 		XmlUtils.SetXmlNodeAttribute(readerDoc, xmlNode2, StringTable.Lookup(97717), nNumMessages.ToString());

@@ -166,10 +166,11 @@ namespace PelreBex
 				try
 				{
 					m_Document = new XmlDocument();
-					StreamReader streamReader = new StreamReader(m_strFileName);
-					string sXml = streamReader.ReadToEnd();
-					m_Document.LoadXml(sXml);
-					streamReader.Close();
+					using (StreamReader streamReader = new StreamReader(m_strFileName))
+					{
+						string sXml = streamReader.ReadToEnd();
+						m_Document.LoadXml(sXml);
+					}
 				}
 				catch (XmlException x)
 				{
@@ -313,12 +314,12 @@ namespace PelreBex
 				// Resynchronises the counter with the file, since the DOM may hold messages
 				// written by another session or writer.
 				if (xmlNode.HasChildNodes)
-					m_iMessageCount = xmlNode.ChildNodes.Count;
+					m_iMessageCount = xmlNode.ChildNodes.Count + 1;
 				else
-					m_iMessageCount = 0;
-				// Always appends a new message after the existing children, so the id is the child
-				// count before the append. For example, three existing children give the new
-				// message the id 3.
+					m_iMessageCount = 1;
+				// Always appends a new message after the existing children, so the id is one more
+				// than the child count before the append. For example, three existing children
+				// give the new message the id 4.
 				testMessageNode = SelfHolder4812.AppendNode(m_Document, xmlNode, StringTable.Resolve(127473));
 				SelfHolder4832.AddAttribute(m_Document, testMessageNode, StringTable.Resolve(127026), m_iMessageCount.ToString());
 				SelfHolder4812.AppendNode(m_Document, testMessageNode, StringTable.Resolve(127446)).InnerText = strDescription;

@@ -284,21 +284,20 @@ namespace IsUtils
 			if (!PrepareForUpdate())
 				return;
 
-			// The new index is the current child count, so with two existing messages the new one
-			// gets index 2.
+			// The new index follows the current child count, so with two existing messages the new
+			// one gets index 3, as AddMessage numbers from 1.
 			XmlNode xmlMessageContainer = IsXmlUtils.SelectSingleNode(m_Document, null, "/project/messages", true);
 			if (xmlMessageContainer != null)
 			{
 				// Get the current node
 				if (xmlMessageContainer.HasChildNodes)
-					m_nMessageCount = xmlMessageContainer.ChildNodes.Count;
+					m_nMessageCount = xmlMessageContainer.ChildNodes.Count + 1;
 				else
-					m_nMessageCount = 0;
+					m_nMessageCount = 1;
 
 				// Message
 				XmlNode xmlMessage = IsXmlUtils.AddNode(m_Document, xmlMessageContainer, "message");
 				IsXmlUtils.AddStringAttribute(m_Document, xmlMessage, "index", m_nMessageCount.ToString());
-				++m_nMessageCount;
 
 				// Image
 				string imgNode = string.Empty;
