@@ -188,6 +188,7 @@ namespace IsUtils
             Message gmailMessage = new Message();
             // Gmail's raw field takes the whole RFC 822 message, encoded as URL-safe base64.
             gmailMessage.Raw = this.Base64UrlEncode(mimeMessage.ToString());
+            mailMessage.Dispose();
 
             try
             {
@@ -214,7 +215,11 @@ namespace IsUtils
 
                 // "me" means the account the credential acts for, which here is the impersonated
                 // sender.
-                Message response = new GmailService(initializer).Users.Messages.Send(gmailMessage, "me").Execute();
+                Message response;
+                using (GmailService gmailService = new GmailService(initializer))
+                {
+                    response = gmailService.Users.Messages.Send(gmailMessage, "me").Execute();
+                }
                 String logMessage = "";
                 // Success depends only on the SENT label. If Gmail returns no labels, the result
                 // stays false with an empty error message. Otherwise the labels seen before SENT,
@@ -320,6 +325,7 @@ namespace IsUtils
             MimeMessage mimeMessage = mailMessage.ToMimeMessage();
             Message gmailMessage = new Message();
             gmailMessage.Raw = this.Base64UrlEncode(mimeMessage.ToString());
+            mailMessage.Dispose();
 
             try
             {
@@ -337,7 +343,11 @@ namespace IsUtils
 
                 // In this mode "me" is the user who completed browser sign-in. The fromEmail
                 // header does not choose the mailbox that sends.
-                Message response = new GmailService(initializer).Users.Messages.Send(gmailMessage, "me").Execute();
+                Message response;
+                using (GmailService gmailService = new GmailService(initializer))
+                {
+                    response = gmailService.Users.Messages.Send(gmailMessage, "me").Execute();
+                }
                 String logMessage = "";
                 if (response.LabelIds.Count > 0)
                 {
