@@ -194,7 +194,7 @@ namespace IsUtils
                     try
                     {
                         name = recipient.Substring(0, textChar).Trim();
-                        email = recipient.Trim().Substring(textChar + 1, recipient.Length - textChar - 2);
+                        email = recipient.Substring(textChar + 1, recipient.TrimEnd().Length - textChar - 2);
                     }
                     catch
                     {

@@ -115,14 +115,14 @@ namespace IsUtils
             {
                 // Splits on both ';' and ','. A display name that contains a comma is therefore
                 // split into two entries. Empty pieces from doubled or trailing separators are
-                // removed, but entries made only of spaces are kept.
+                // removed, and entries made only of spaces are dropped below.
                 var splitedRecipients = recipients.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
                 if (splitedRecipients != null && splitedRecipients.Length > 0)
                 {
                     var recipientsList = splitedRecipients.ToList();
                     // Any recipient that contains the placeholder address, in any letter case, is
                     // dropped. A list that held only placeholders comes back empty, not null.
-                    recipientsList.RemoveAll(r => r.Contains("empty@empty.com", StringComparison.OrdinalIgnoreCase));
+                    recipientsList.RemoveAll(r => string.IsNullOrWhiteSpace(r) || r.Contains("empty@empty.com", StringComparison.OrdinalIgnoreCase));
                     return recipientsList;
                 }
             }
@@ -180,16 +180,17 @@ namespace IsUtils
             var list = new List<Recipient>();
             foreach (var addr in addresses)
             {
-                int openBracket = addr.IndexOf('<');
+                string trimmed = addr.Trim();
+                int openBracket = trimmed.IndexOf('<');
                 string displayName = string.Empty;
-                string email = addr.Trim();
+                string email = trimmed;
 
                 if (openBracket >= 0)
                 {
                     try
                     {
-                        displayName = addr.Substring(0, openBracket).Trim();
-                        email = addr.Trim().Substring(openBracket + 1, (addr.Length - openBracket - 2));
+                        displayName = trimmed.Substring(0, openBracket).Trim();
+                        email = trimmed.Substring(openBracket + 1, (trimmed.Length - openBracket - 2));
                     }
                     catch
                     {

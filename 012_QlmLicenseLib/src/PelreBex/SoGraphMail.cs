@@ -67,14 +67,14 @@ namespace PelreBex
         {
             if (!String.IsNullOrEmpty(recipients))
             {
-                // Entries are split on ';' or ','. They are not trimmed, and empty entries from a
-                // trailing separator are kept.
+                // Entries are split on ';' or ','. They are not trimmed; empty or blank entries,
+                // as from a trailing separator, are dropped.
                 string[] recipientsArray = recipients.Split(new char[2] { ';', ',' });
                 if(recipientsArray != null)
                     if(recipientsArray.Length > 0)
                     {
                         List<string> recipientsList = recipientsArray.ToList();
-                        recipientsList.RemoveAll(x => x.StartsWith("undefined", StringComparison.OrdinalIgnoreCase));
+                        recipientsList.RemoveAll(x => string.IsNullOrWhiteSpace(x) || x.StartsWith("undefined", StringComparison.OrdinalIgnoreCase));
                         return recipientsList;
                     }                    
             }

@@ -90,11 +90,12 @@ namespace IsUtils
             if ((!String.IsNullOrEmpty(recipients)))
             {
                 // Both ';' and ',' separate addresses. Entries are not trimmed here;
-                // ConvertRecipients trims them.
+                // ConvertRecipients trims them. Empty or blank entries are dropped.
                 var sortedarr = recipients.Split(new char[] { ';', ',' });
                 if (sortedarr != null && sortedarr.Length > 0)
                 {
                     var sortedList =  sortedarr.ToList<String>();
+                    sortedList.RemoveAll(String.IsNullOrWhiteSpace);
                     return sortedList;
                 }
             }
@@ -141,7 +142,7 @@ namespace IsUtils
                         // This takes the text between '<' and the final character, expecting "Name
                         // <addr>". If the substring goes out of range, the untrimmed recipient is
                         // used as the address.
-                        store_email = recipient.Trim().Substring(idx + 1, recipient.Length - idx - 2);
+                        store_email = recipient.Substring(idx + 1, recipient.TrimEnd().Length - idx - 2);
                     }
                     catch
                     {

@@ -171,7 +171,7 @@ namespace IsUtils
                     try
                     {
                         contactName = email.Substring(0, n).Trim();
-                        recipientAddress = email.Trim().Substring(n + 1, email.Length - n - 2);
+                        recipientAddress = email.Substring(n + 1, email.TrimEnd().Length - n - 2);
                     }
                     catch
                     {
