@@ -127,10 +127,10 @@ namespace PelreBex
                 if (assembly == null)
                     assembly = Assembly.GetCallingAssembly();
 
-                InstallDir = Path.GetDirectoryName(assembly.Location);
+                InstallDir = String.IsNullOrEmpty(assembly.Location) ? "" : Path.GetDirectoryName(assembly.Location);
                 // Steps up out of a trailing bin folder, so C:\Prog\bin becomes C:\Prog and data
                 // folders resolve next to it.
-                if (InstallDir.EndsWith("bin", StringComparison.InvariantCultureIgnoreCase))
+                if (!String.IsNullOrEmpty(InstallDir) && InstallDir.EndsWith("bin", StringComparison.InvariantCultureIgnoreCase))
                     InstallDir = Path.GetDirectoryName(InstallDir);
 
                 SOFTWARE_VERSION = assembly.GetName().Version.ToString();

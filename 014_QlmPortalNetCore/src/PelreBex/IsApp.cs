@@ -125,7 +125,7 @@ namespace PelreBex
 				InstallDir = Path.GetDirectoryName(assembly.Location);
 				// Only a trailing "\bin" is stripped, so an exe under a bin folder resolves to its
 				// parent, which is used as the install folder.
-				if (InstallDir.EndsWith("\\bin", StringComparison.InvariantCultureIgnoreCase))
+				if (!String.IsNullOrEmpty(InstallDir) && InstallDir.EndsWith("\\bin", StringComparison.InvariantCultureIgnoreCase))
 					InstallDir = Path.GetDirectoryName(InstallDir);
 
 				// Replaces the default version string with the entry assembly's version. If the
