@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Text;
 using System.IO;
 using System.Xml;
+using System.Text.RegularExpressions;
 using IsUtils;
 using CalneLio;
 using static QlmServerUtils.QlmDbUtils;
@@ -587,11 +588,11 @@ namespace QlmServerUtils
                         _xml.WriteFullEndElement();
 
                         _xml.Close();
-
-                        _ret = true;
                     }
 
                     System.IO.File.WriteAllText(filename, _sw.ToString());
+
+                    _ret = true;
                 }
             }
             catch (Exception ex)
@@ -1141,7 +1142,7 @@ namespace QlmServerUtils
 
                             if (_token != _fieldName)
                             {
-                                query.Sql = query.Sql.Replace(_token, _fieldName);
+                                query.Sql = Regex.Replace(query.Sql, @"(?<=^|[ \[\]=<>])" + Regex.Escape(_token) + @"(?=$|[ \[\]=<>])", _fieldName.Replace("$", "$$"));
                                 query.Selected = true;
                                 _bModified = true;
                             }
@@ -1312,7 +1313,7 @@ namespace QlmServerUtils
 
                 foreach (IsQuery _query in isSrcQueriesMgr.queries)
                 {
-                    if (!isTgtQueriesMgr.QueryExists(_query.Name))
+                    if (!isTgtQueriesMgr.QueryExists(_query.Name) && (queryNames == null || Array.Exists(queryNames, n => String.Compare(n, _query.Name, true) == 0)))
                     {
                         isTgtQueriesMgr.AddQuery(_query);
                     }

@@ -29,6 +29,16 @@ namespace Qlm.Tests.Server
             Assert.Equal(" Email like '%o''brien%'", mgr.FormatSql("System.String", "Email", "like", "o'brien"));
         }
 
+        // The repair of saved searches (RepairQueries) gives a column name its declared casing where it stands as a name,
+        // and leaves a literal value that holds the same word (every occurrence was replaced: 'ann@Email.example').
+        [Fact]
+        public void SearchCasingFixLeavesLiteralValues()
+        {
+            var query = new IsQuery("By mail", "qryLicenseInfo", "email = 'ann@email.example'", "", false, false, "", "", "");
+            Assert.True(new IsQueriesMgr().FixSearchCasing(query, new System.Collections.Hashtable { ["email"] = "Email" }));
+            Assert.Equal("Email = 'ann@email.example'", query.Sql);
+        }
+
         // The server's sqlSyntax setting "msaccess" (the value its Access branches compare with) selects the Access
         // syntax of the SQL the server builds; every value selected Sql.
         [Fact]
