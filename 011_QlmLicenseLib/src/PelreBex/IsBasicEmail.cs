@@ -100,11 +100,12 @@ namespace PelreBex
 		{
 			SmtpClient client = null;
 			Attachment data = null;
+			MailMessage message = null;
 			bool blRet = false;
 			try
 			{
 
-				MailMessage message = new MailMessage(from, to, subject, body);
+				message = new MailMessage(from, to, subject, body);
 
 				// A null or empty attachment path sends the message without an attachment.
 				if (!string.IsNullOrEmpty(attachment))
@@ -125,6 +126,15 @@ namespace PelreBex
 			catch (Exception ex)
 			{
                 Trace.WriteLine(ex.Message);
+			}
+			finally
+			{
+				if (data != null)
+					data.Dispose();
+				if (message != null)
+					message.Dispose();
+				if (client != null)
+					client.Dispose();
 			}
 			return blRet;
 		}
