@@ -280,9 +280,8 @@ namespace PelreBex
                     {
                         if (string.Equals(name, pair.Key))
                         {
-                            // A matching element without an "address" child throws here. The catch
-                            // then returns false and the file is not saved.
-                            clientEndpoint.SelectSingleNode("address").InnerText = pair.Value;
+                            // The "address" attribute of a matching element is set, or added if absent.
+                            ((XmlElement)clientEndpoint).SetAttribute("address", pair.Value);
                             break;
                         }
                     }
@@ -612,8 +611,8 @@ namespace PelreBex
                 {
                     foreach (XmlNode node in compilers)
                     {
-                        // This indexer looks up an attribute by its literal name.
-                        XmlAttribute attribute = node.Attributes["providerOption[@name='CompilerVersion']"];
+                        // This looks up the value attribute of the CompilerVersion provider option.
+                        XmlAttribute attribute = node.SelectSingleNode("providerOption[@name='CompilerVersion']/@value") as XmlAttribute;
                         if (attribute != null)
                         {
                             string value = "v4.0";
@@ -667,9 +666,9 @@ namespace PelreBex
                 settingElement.Value = new SettingValueElement();
                 xmlDoc = new XmlDocument();
                 settingElement.Value.ValueXml = xmlDoc.CreateElement("value");
-                // InnerXml parses the value as markup, so a value that is not well-formed XML
-                // throws. A null settingValue throws in either branch.
-                settingElement.Value.ValueXml.InnerXml = settingValue.ToString();
+                // InnerText escapes markup in the value. A null settingValue throws in either
+                // branch.
+                settingElement.Value.ValueXml.InnerText = settingValue.ToString();
             }
             else
             {
@@ -1233,9 +1232,8 @@ namespace PelreBex
         {
             if (string.IsNullOrEmpty(input) == false)
             {
-                // Only lone quotes are doubled. An existing "''" pair is left as it is, so "it's"
-                // becomes "it''s" and "it''s" stays the same.
-                return Regex.Replace(input, @"(?<!')'(?!')", "''");
+                // Every quote is doubled, so "it's" becomes "it''s".
+                return input.Replace("'", "''");
             }
             return input;
         }
