@@ -767,7 +767,7 @@ namespace PelreBex
                                 if (attribute.encrypt)
                                 {
                                     // store the encrypted value in the registry
-                                    string encryptedValue = UIEncrypt.Encrypt((string)attribute.val, IsApp.ISGUIDE);
+                                    string encryptedValue = UIEncrypt.Encrypt((string)attribute.val, string.IsNullOrEmpty(attribute.encryptionKey) ? IsApp.ISGUIDE : attribute.encryptionKey);
                                     key.SetValue(attribute.name, encryptedValue);
                                 }
                                 else
@@ -816,12 +816,13 @@ namespace PelreBex
 
                     // locate the root node of the options
                     var rootNode = cfgDoc.GetNode(cfgDoc, StringTable.Lookup(94950), false);
+                    if (rootNode != null)
                     {
                         rv = true;
-                    }
 
-                    // load the options from the root node
-                    this.LoadFromNode(cfgDoc, rootNode);
+                        // load the options from the root node
+                        this.LoadFromNode(cfgDoc, rootNode);
+                    }
                 }
             }
             catch (Exception e)
@@ -922,7 +923,7 @@ namespace PelreBex
                     }
                     else
                     {
-                        option = this.GetChild(StringTable.Lookup(93479), rootnode_name);
+                        option = this.GetChild(valuesNode.Name, StringTable.Lookup(93479), rootnode_name);
                     }
 
                     if (option == null)
@@ -1040,7 +1041,7 @@ namespace PelreBex
                                     s = "";
                                     if (attribute.val != null)
                                     {
-                                        s = UIEncrypt.Encrypt((string)attribute.val, IsApp.ISGUIDE);
+                                        s = UIEncrypt.Encrypt((string)attribute.val, string.IsNullOrEmpty(attribute.encryptionKey) ? IsApp.ISGUIDE : attribute.encryptionKey);
                                     }
                                 }
                                 else

@@ -643,8 +643,8 @@ namespace IsUtils
             }
         }
         /// <summary>
-        /// Returns true only when the whole document was parsed and applied. Errors are logged and
-        /// then rethrown, so false is never returned to the caller.
+        /// Returns true only when the whole document was parsed and applied; a document without
+        /// an "options" root returns false. Errors are logged and then rethrown.
         /// </summary>
         public virtual bool LoadFromFile(string strFileName)
         {
@@ -664,8 +664,11 @@ namespace IsUtils
                     xmlDocument.Load(fs);
 
                     xmlOptions = IsXmlUtils.GetNode(xmlDocument, xmlDocument, "options", false);
-                    LoadFromNode(xmlDocument, xmlOptions);
-                    bRtnVal = true;
+                    if (xmlOptions != null)
+                    {
+                        LoadFromNode(xmlDocument, xmlOptions);
+                        bRtnVal = true;
+                    }
                 }
                 finally
                 {
