@@ -195,9 +195,8 @@ namespace PelreBex
 				RasEnumEntries(null, null, entries, ref bufferSize, out count);
 			}
 
-			// When there are no entries, the array keeps the length of the probe buffer, and its
-			// slots stay null.
-			_entries = new string[entries.Length];
+			// When there are no entries, the array is empty.
+			_entries = new string[count > 0 ? entries.Length : 0];
 			if (count > 0)
 			{
 				for (int i = 0; i < entries.Length; i++)
@@ -272,14 +271,16 @@ namespace PelreBex
 			int count = 0;
 			bufferSize = Marshal.SizeOf(typeof(IsRAS.RASCONN));
 
-			// The ANSI entry point is given a single structure, so only the first active
+			// The entry point is given a single structure, so only the first active
 			// connection is read; with more than one, the call may report a buffer-size error, and
 			// this method then treats the state as disconnected.
-			if (RasEnumConnectionsA(ref connection, ref bufferSize, ref count) != 0)
+			IsRAS.RASCONN[] connections = new IsRAS.RASCONN[] { connection };
+			if (RasEnumConnections(connections, ref bufferSize, out count) != 0)
 			{
 				_connected = false;
 				return;
 			}
+			connection = connections[0];
 
 			if (count > 0)
 			{
@@ -449,6 +450,12 @@ namespace PelreBex
 				// A nonzero result is a RAS error code, so it is turned into text here. The
 				// numeric code is still returned to the caller.
 				errorMsg = GetErrorText((uint)ret);
+				// A failed dial can still return a handle, which must be hung up to free it.
+				if (_handle != IntPtr.Zero)
+				{
+					RasHangUp(_handle);
+					_handle = IntPtr.Zero;
+				}
 			}
 			return ret;
 		}
@@ -462,7 +469,7 @@ namespace PelreBex
 		{
 			// The dialer writes its connection number here, but it is not kept.
 			int connectionNumber = 0;
-			uint flags = 2;
+			uint flags = 1;
 			return InternetDial(IntPtr.Zero, connection, flags, ref connectionNumber, 0);
 		}
 
