@@ -118,7 +118,7 @@ namespace PelreBex
                             {
                                 url.eProtocol = Protocol.Gopher;
                             }
-                            else if (string.Compare(strAddr, "sock", true) == 0)
+                            else if (string.Compare(strAddr, "socks", true) == 0)
                             {
                                 url.eProtocol = Protocol.Socks;
                             }
