@@ -41,8 +41,8 @@ namespace PelreBex
 
         [DllImport("wintrust.dll", ExactSpelling = true, SetLastError = false, CharSet = CharSet.Unicode)]
         private static extern int WinVerifyTrust(IntPtr hwnd,
-                                                 Guid pgActionID,
-                                                 WinTrustData pWVTData);
+                                                 [In] ref Guid pgActionID,
+                                                 [In, Out] ref WinTrustData pWVTData);
 
         private struct WinTrustFileInfo
         {
@@ -82,7 +82,7 @@ namespace PelreBex
         /// <summary>
         /// Run WinVerifyTrust on the supplied executable. Returns true only when
         /// the Authenticode chain validates and, when a publisher is given, the
-        /// signer's subject contains it (case-insensitive substring match).
+        /// signer's subject or its common name equals it (case-insensitive).
         /// </summary>
         public static bool IsFileTrusted(string filePath, string pinnedPublisher, out VerifyFailure failureReason, out string detail)
         {
@@ -154,9 +154,9 @@ namespace PelreBex
                         UiPolicy = 0
                     };
 
-                    int verifyResult = WinVerifyTrust(INVALID_HANDLE_VALUE, actionId, data);
+                    int verifyResult = WinVerifyTrust(INVALID_HANDLE_VALUE, ref actionId, ref data);
                     data.ProvFlags = WTD_STATEACTION_CLOSE;
-                    WinVerifyTrust(INVALID_HANDLE_VALUE, actionId, data);
+                    WinVerifyTrust(INVALID_HANDLE_VALUE, ref actionId, ref data);
                     if (verifyResult != 0)
                     {
                         statusCode = StringTable.Lookup(44893) + verifyResult.ToString(StringTable.Lookup(42415));
@@ -177,17 +177,17 @@ namespace PelreBex
         }
 
         /// <summary>
-        /// Read the signer certificate's Subject and check whether it contains
-        /// the pinned publisher string (case-insensitive).
+        /// Read the signer certificate's Subject and check whether it or its common
+        /// name equals the pinned publisher string (case-insensitive).
         /// </summary>
         public static bool SignerSubjectMatchesPublisher(string filePath, string pinnedPublisher, out string error)
         {
             error = string.Empty;
             try
             {
-                using var cert = System.Security.Cryptography.X509Certificates.X509Certificate2.CreateFromSignedFile(filePath);
-                var subject = cert.Subject ?? string.Empty;
-                if (subject.IndexOf(pinnedPublisher, StringComparison.OrdinalIgnoreCase) >= 0)
+                using var cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromSignedFile(filePath));
+                var subject = cert.GetNameInfo(System.Security.Cryptography.X509Certificates.X509NameType.SimpleName, false) ?? string.Empty;
+                if (string.Equals(subject, pinnedPublisher, StringComparison.OrdinalIgnoreCase) || string.Equals(cert.Subject, pinnedPublisher, StringComparison.OrdinalIgnoreCase))
                     return true;
 
                 error = pinnedPublisher; // detail = pinned name (for diagnostics)
