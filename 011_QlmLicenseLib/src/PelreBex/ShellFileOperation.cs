@@ -44,6 +44,8 @@ namespace PelreBex
 			sh_struct.hwnd = IntPtr.Zero;
 			sh_struct.lpszProgressTitle = "";
 			int ret_val = Win32.SHFileOperation( ref sh_struct );
+			Marshal.FreeHGlobal(sh_struct.pFrom);
+			Marshal.FreeHGlobal(sh_struct.pTo);
 			if(ret_val != 0)	
 			{
 				return false;
@@ -70,6 +72,7 @@ namespace PelreBex
 			sh_struct.lpszProgressTitle = "";
 
 			int ret_val = Win32.SHFileOperation( ref sh_struct );
+			Marshal.FreeHGlobal(sh_struct.pFrom);
 			if(ret_val != 0)
 			{
 				return false;
@@ -93,6 +96,8 @@ namespace PelreBex
 			sh_struct.hwnd = IntPtr.Zero;
 			sh_struct.lpszProgressTitle = "";
 			int ret_val = Win32.SHFileOperation( ref sh_struct );
+			Marshal.FreeHGlobal(sh_struct.pFrom);
+			Marshal.FreeHGlobal(sh_struct.pTo);
 			if(ret_val != 0)	
 			{
 				return false;
