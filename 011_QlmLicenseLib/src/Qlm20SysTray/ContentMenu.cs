@@ -76,13 +76,12 @@ namespace Qlm20SysTray
             Items.Add(Host);
 
             // Pass BackColor if any
-            if (control.BackColor == SystemColors.Control)
+            if (control.BackColor != SystemColors.Control)
             {
-                control.BackColor = SystemColors.MenuHighlight;
+                // The popup takes the control's color when it differs from the default Control
+                // gray; the hosted control's own color is left as it is.
+                BackColor = control.BackColor;
             }
-            // The popup takes the control's color, so after the substitution above the menu
-            // background always matches the hosted control rather than the default Control gray.
-            BackColor = control.BackColor;
 
             // Size of menu
             base.ClientSize = new Size(
