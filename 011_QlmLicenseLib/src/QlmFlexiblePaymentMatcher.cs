@@ -15,8 +15,8 @@ IJsonSerializer
 static string EscapeJsonString(
 string raw)
 {
-// Whitespace-only input also yields an empty string, not escaped spaces.
-if (string.IsNullOrWhiteSpace(raw))
+// Whitespace-only input is escaped like any other value.
+if (string.IsNullOrEmpty(raw))
 return string.Empty;
 System.Text.StringBuilder builder =
 new System.Text.StringBuilder();
