@@ -120,6 +120,8 @@ namespace QlmLicenseLib
                 // Runs whether or not the call succeeded. If it failed, the pointer is still zero,
                 // and LocalFree accepts a null handle.
                 DPAPI.CryptoNative.LocalFree(l_outDataBlob.DataPointer);
+                Marshal.FreeHGlobal(l_inDataBlob.DataPointer);
+                Marshal.FreeHGlobal(l_entropyBlob.DataPointer);
             }
 
             if (l_cipherBytes != null)
@@ -189,6 +191,8 @@ namespace QlmLicenseLib
             finally
             {
                 DPAPI.CryptoNative.LocalFree(l_outDataBlob.DataPointer);
+                Marshal.FreeHGlobal(l_inDataBlob.DataPointer);
+                Marshal.FreeHGlobal(l_entropyBlob.DataPointer);
             }
 
             if (l_clearBytes != null)
