@@ -20,7 +20,7 @@ namespace QlmLicenseLib
         {
             try
             {
-                RegistryKey key = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using RegistryKey key = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
 
                 if (key != null)
                 {
@@ -85,7 +85,7 @@ namespace QlmLicenseLib
         [SupportedOSPlatform("windows")]
         public static Object GetValue(RegistryKey topkey, string subkey, string name)
         {
-            RegistryKey key = topkey.OpenSubKey(subkey, false);
+            using RegistryKey key = topkey.OpenSubKey(subkey, false);
 
             if (key != null)
             {
@@ -106,7 +106,7 @@ namespace QlmLicenseLib
         {
             try
             {
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using RegistryKey key = topkey.OpenSubKey(subkey);
 
                 if (key != null)
                 {
@@ -137,7 +137,7 @@ namespace QlmLicenseLib
         [SupportedOSPlatform("windows")]
         public static int GetIntValue(RegistryKey topkey, string subkey, string name, int nDefault)
         {
-            RegistryKey key = topkey.OpenSubKey(subkey);
+            using RegistryKey key = topkey.OpenSubKey(subkey);
 
             if (key != null)
             {
@@ -175,7 +175,7 @@ namespace QlmLicenseLib
         [SupportedOSPlatform("windows")]
         public static bool GetBoolValue(RegistryKey topkey, string subkey, string name, bool bDefault)
         {
-            RegistryKey key = topkey.OpenSubKey(subkey);
+            using RegistryKey key = topkey.OpenSubKey(subkey);
 
             if (key != null)
             {
@@ -202,7 +202,7 @@ namespace QlmLicenseLib
         [SupportedOSPlatform("windows")]
         public static void Delete(RegistryKey topkey, string subkey, string name) 
         {
-            RegistryKey key = topkey.OpenSubKey(subkey, true);
+            using RegistryKey key = topkey.OpenSubKey(subkey, true);
 
             if (key != null)
             {
@@ -215,8 +215,10 @@ namespace QlmLicenseLib
         {
             if (topkey != null)
             {
-                if (topkey.OpenSubKey(subkey,false) != null)
+                RegistryKey key = topkey.OpenSubKey(subkey,false);
+                if (key != null)
                 {
+                    key.Close();
                     topkey.DeleteSubKeyTree(subkey);
                 }
             }
@@ -253,12 +255,12 @@ namespace QlmLicenseLib
                     strValue = oValue.ToString();
                 }
             }
-            else if (String.Compare(vFuel, "Object",false) == 0)
+            else if (String.Compare(vFuel, "Object",false) == 0 && oValue is byte[])
             {
                 vFuel = "REG_BINARY";
                 strValue = ConvertBinaryToString(oValue);
             }
-            else if (String.Compare(vFuel, "String[]",false) == 0)
+            else if (oValue is string[])
             {
                 vFuel = "REG_MULTI_SZ";
                 strValue = ConvertMultiStringToString(oValue);
