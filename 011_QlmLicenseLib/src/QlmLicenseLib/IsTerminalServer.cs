@@ -101,7 +101,9 @@ namespace QlmLicenseLib
             // ClientProtocolType 0 is the console, 1 is ICA and 2 is RDP, so any remote protocol
             // counts as a terminal server session.
             bool res = WTSQuerySessionInformation(System.IntPtr.Zero, IsTerminalServer.SERVER_CURRENT, WtsInfoClass.ClientProtocolType, out buffer, out lenght);
-            returnValue = Marshal.ReadInt32(buffer);
+            if (!res || buffer == IntPtr.Zero) return false;
+            returnValue = Marshal.ReadInt16(buffer);
+            WTSFreeMemory(buffer);
             if (returnValue == 1) return true;
             if (returnValue == 2) return true;
             return false;
@@ -114,6 +116,7 @@ namespace QlmLicenseLib
             uint lenght;
             bool res = WTSQuerySessionInformation(System.IntPtr.Zero, IsTerminalServer.SERVER_CURRENT, WtsInfoClass.SessionIdInfo, out buffer, out lenght);
             int result = Marshal.ReadInt32(buffer);
+            WTSFreeMemory(buffer);
             return result;
 
         }
@@ -132,7 +135,7 @@ namespace QlmLicenseLib
             }
             finally
             {
-                buffer = System.IntPtr.Zero;
+                if (buffer != IntPtr.Zero) WTSFreeMemory(buffer);
             }
             return returnString;
         }
@@ -294,8 +297,8 @@ namespace QlmLicenseLib
         [StructLayout(LayoutKind.Sequential)]
         private struct WtsProcessInfo
         {
-            public Int32 ProcessId;
             public Int32 SessionId;
+            public Int32 ProcessId;
             public IntPtr ProcessNamePointer;
             public IntPtr UserSidPointer;
         }
