@@ -384,9 +384,9 @@ namespace QlmLicenseLib
 				workingNode = doc.CreateElement(rootNode);
 				doc.AppendChild(workingNode);
 
-				// Picks the items whose position is greater than index, within every matching
-				// root.
-				nodeList = largeXml.SelectNodes(String.Format("//{0}/{1}[position()>{2}]", rootNode, itemNode, index, index + chunkSize));
+				// Picks the items whose position is greater than index and at most index +
+				// chunkSize, within every matching root.
+				nodeList = largeXml.SelectNodes(String.Format("//{0}/{1}[position()>{2} and position()<={3}]", rootNode, itemNode, index, index + chunkSize));
 
 				XmlNode createNode = null;
 
@@ -454,7 +454,7 @@ namespace QlmLicenseLib
 				// Second pass: raw forbidden characters.
 				string xmlTextClean = Regex.Replace(xmlText, "&#[0-9a-fA-F]+;", delegate(Match match)
 				{
-					string word = match.Value.Substring(1);
+					string word = match.Value.Substring(2, match.Value.Length - 3);
 
 					int code;
 
@@ -494,7 +494,7 @@ namespace QlmLicenseLib
 
 					if (isCharValid == false)
 					{
-						result = string.Format("&#x{0};", code);
+						result = string.Format("&#x{0:X};", code);
 					}
 					else
 					{
@@ -543,7 +543,7 @@ namespace QlmLicenseLib
 						if (sb == null)
 							sb = new StringBuilder((xmlTextClean.Substring(0, i)));
 
-						sb.Append(string.Format("&#x{0:X2}", Convert.ToInt32(ch))); // Replace with hex value
+						sb.Append(string.Format("&#x{0:X2};", Convert.ToInt32(ch))); // Replace with hex value
 					}
 					else
 					{
