@@ -15,8 +15,8 @@ namespace QlmLicenseLib
             QlmAlternateStreams.AlternateDataStreamInfo s = QlmAlternateStreams.AlternateDataStreamInfo.CreateNew(targetFile, streamName, FileMode.OpenOrCreate);
             using (FileStream resFile = s.OpenStream())
             {
-                // Find end of the stream
-                resFile.Seek(0, SeekOrigin.End);
+                // Discard any earlier content of the stream
+                resFile.SetLength(0);
 
                 // Write stream to alternate data stream
                 resFile.Write(data, 0, data.Length);

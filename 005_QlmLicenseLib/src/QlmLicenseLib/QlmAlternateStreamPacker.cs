@@ -36,10 +36,9 @@ namespace QlmLicenseLib
       FileStream stream = WritableStreamOpener.OpenWrite(adsInfo);
       try
       {
-        // Seeking to the end appends after any existing content instead of overwriting it, so each
-        // call adds another block. Unpacking reads the whole stream as one block, so a stream
-        // written more than once returns all the blocks together.
-        StreamSeeker.Seek(stream, 0L, SeekOrigin.End);
+        // Any existing content is discarded, so the stream holds exactly one block, which
+        // unpacking reads as one block.
+        stream.SetLength(0);
         StreamWriter2.Write(stream, data, 0, data.Length);
       }
       finally

@@ -17,10 +17,10 @@ namespace QlmLicenseLib
             var info = QlmAlternateStreams.CreateAlternateStream(targetFile, streamName, FileMode.OpenOrCreate);
             using (var stream = QlmAlternateStreams.OpenAlternateStream(info))
             {
-                // Seeking to the end appends, so packing into a target that already has this
-                // stream adds a second payload after the first; the reader then takes the whole
-                // stream as one buffer.
-                stream.Seek(0, SeekOrigin.End);
+                // Any earlier content of this stream is discarded, so the stream holds exactly
+                // one payload; the reader takes the whole stream as one buffer.
+                stream.SetLength(0);
+                stream.Seek(0, SeekOrigin.Begin);
                 stream.Write(bytes, 0, bytes.Length);
             }
 

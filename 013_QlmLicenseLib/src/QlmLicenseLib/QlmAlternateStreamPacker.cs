@@ -30,10 +30,9 @@ namespace QlmLicenseLib
             QlmAlternateStreams.AlternateDataStreamInfo targetStream = QlmAlternateStreams.CreateStream(targetFile, streamName, FileMode.OpenOrCreate);
             using (FileStream fsWrite = QlmAlternateStreams.OpenForWrite(targetStream))
             {
-                // Seeking to the end appends, so when the stream already holds data the new bytes
-                // follow it instead of replacing it; with OpenOrCreate an existing stream keeps
-                // its prior contents.
-                fsWrite.Seek(0, SeekOrigin.End);
+                // With OpenOrCreate an existing stream keeps its prior contents, so it is cleared
+                // first and the new bytes replace them.
+                fsWrite.SetLength(0);
                 fsWrite.Write(data, 0, data.Length);
             }
         }

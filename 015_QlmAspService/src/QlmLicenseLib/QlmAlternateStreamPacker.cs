@@ -18,12 +18,12 @@ namespace QlmLicenseLib
             {
                 bytes = QlmStringCoder.EncryptRSA(bytes, encryptionKey);
             }
-            // OpenOrCreate plus the seek to the end appends, so packing twice leaves both payloads
-            // in the stream and a later unpack reads them as one block.
+            // OpenOrCreate keeps any earlier content, so the stream is cleared first and holds
+            // exactly one payload, which a later unpack reads as one block.
             FileStream fs = File.Open(targetFile + ":" + streamName, FileMode.OpenOrCreate);
             try
             {
-                fs.Seek(0, SeekOrigin.End);
+                fs.SetLength(0);
                 fs.Write(bytes, 0, bytes.Length);
             }
             finally
