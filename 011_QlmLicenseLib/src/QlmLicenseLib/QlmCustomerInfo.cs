@@ -184,9 +184,9 @@ namespace QlmLicenseLib
                 customerID = SQLUtils.ParseString(dr["CustomerID"]);
             }
 
-            if (!dr.IsNull("CreatedByAffiliate"))
+            if (!dr.IsNull("IpAddress"))
             {
-                createdByAffiliate = SQLUtils.ParseString(dr["CreatedByAffiliate"]);
+                ipAddress = SQLUtils.ParseString(dr["IpAddress"]);
             }
 
             if (!dr.IsNull("OrganizationID"))

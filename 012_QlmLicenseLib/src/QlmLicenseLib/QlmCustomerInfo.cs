@@ -86,8 +86,8 @@ namespace QlmLicenseLib
                 createdByAffiliate = dr["CreatedByAffiliate"].ToString();
             if (!dr.IsNull("CustomerID"))
                 customerID = dr["CustomerID"].ToString();
-            if (!dr.IsNull("CreatedByAffiliate"))
-                createdByAffiliate = dr["CreatedByAffiliate"].ToString();
+            if (!dr.IsNull("IpAddress"))
+                ipAddress = dr["IpAddress"].ToString();
             // The cast assumes the column holds a boxed int, so a long or decimal column throws
             // InvalidCastException. The value is stored in organizationInfo, which the field
             // initializer has already created before this constructor body runs.

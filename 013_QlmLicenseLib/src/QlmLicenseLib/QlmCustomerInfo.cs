@@ -170,8 +170,8 @@ namespace QlmLicenseLib
                 this.createdByAffiliate = StringUtil.RemoveSpaceQuotes(dr[QlmDefaults.CreatedByAffiliateDatabaseField]);
             if (!dr.IsNull(QlmDefaults.CustomerIDDatabaseField))
                 this.customerID = StringUtil.RemoveSpaceQuotes(dr[QlmDefaults.CustomerIDDatabaseField]);
-            if (!dr.IsNull(QlmDefaults.CreatedByAffiliateDatabaseField))
-                this.createdByAffiliate = StringUtil.RemoveSpaceQuotes(dr[QlmDefaults.CreatedByAffiliateDatabaseField]);
+            if (!dr.IsNull("IpAddress"))
+                this.ipAddress = StringUtil.RemoveSpaceQuotes(dr["IpAddress"]);
             if (!dr.IsNull(QlmDefaults.OrganizationIDDatabaseField))
                 this.organizationInfo.OrganizationID = (int)dr[QlmDefaults.OrganizationIDDatabaseField];
             if (!dr.IsNull(QlmDefaults.LoginNameDatabaseField))

@@ -145,9 +145,8 @@ namespace QlmLicenseLib
 			if (!dr.IsNull(QlmLicenseAttributes._CustomerID)) 
 				customerID = dr[QlmLicenseAttributes._CustomerID].ToString();
 
-			// Same column as the affiliate read above; it assigns the same value again.
-			if (!dr.IsNull(QlmLicenseAttributes._CustomerCreatedByAffiliate)) 
-				createdByAffiliate = dr[QlmLicenseAttributes._CustomerCreatedByAffiliate].ToString();
+			if (!dr.IsNull("IpAddress")) 
+				ipAddress = dr["IpAddress"].ToString();
 
 			if (!dr.IsNull(QlmLicenseAttributes._OrganizationID)) 
 				OrganizationID = (int)dr[QlmLicenseAttributes._OrganizationID];
@@ -211,7 +210,6 @@ namespace QlmLicenseLib
 			address2 = ci.Address2;
 			state = ci.State;
 			country = ci.Country;
-			// Copies the IP address, which the DataRow constructor never sets.
 			ipAddress = ci.IpAddress;
 			zip = ci.Zip;
 			city = ci.City;
