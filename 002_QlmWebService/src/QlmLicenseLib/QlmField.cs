@@ -79,13 +79,14 @@ namespace QlmLicenseLib
 		}
 
 		/// <summary>
-		/// Copies the name and database type only; Value of the copy starts null. A null argument
-		/// throws NullReferenceException.
+		/// Copies the name, database type and value. A null argument throws
+		/// NullReferenceException.
 		/// </summary>
 		public QlmField(QlmField fi)
 		{
 			name = fi.Name;
 			dbType = fi.DbType;
+			value = fi.Value;
 		}
 
 		/// <summary>

@@ -37,13 +37,13 @@ namespace QlmLicenseLib
         }
 
         /// <summary>
-        /// Copies Name and DbType only, so Value starts as null. A null fi throws
-        /// NullReferenceException.
+        /// Copies Name, DbType and Value. A null fi throws NullReferenceException.
         /// </summary>
         public QlmField(QlmField fi)
         {
             this.name = fi.Name;
             this.dbType = fi.DbType;
+            this.qlmValue = fi.Value;
         }
 
         public override string ToString()

@@ -51,14 +51,14 @@ namespace QlmLicenseLib
         }
 
         /// <summary>
-        /// Only the name and type are taken from the source field. The new field's Value starts as
-        /// null.
+        /// The name, type and value are taken from the source field.
         /// </summary>
         public QlmField(QlmField fi)
         {
             // A null argument throws NullReferenceException here.
             this.name = fi.Name;
             this.dbtype = fi.DbType;
+            this.value = fi.Value;
         }
 
         /// <summary>

@@ -73,13 +73,14 @@ namespace QlmLicenseLib
         }
 
         /// <summary>
-        /// Copies only name and DbType. Value is left null, so the copy describes the same field
-        /// but holds no data.
+        /// Copies name, DbType and Value, so the copy describes the same field and holds the
+        /// same data.
         /// </summary>
         public QlmField(QlmField fi)
         {
             this.name = fi.Name;
             this.dbtype = fi.DbType;
+            this.value = fi.Value;
         }
 
         /// <summary>

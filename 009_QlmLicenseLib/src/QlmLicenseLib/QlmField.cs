@@ -44,13 +44,13 @@ namespace QlmLicenseLib
         }
 
         /// <summary>
-        /// The copy takes the name and database type but not the value, which stays null; a null
-        /// source throws.
+        /// The copy takes the name, database type and value; a null source throws.
         /// </summary>
         public QlmField(QlmField fi)
         {
             name = fi.Name;
             dbtype = fi.DbType;
+            value = fi.Value;
         }
 
         // Methods

@@ -71,6 +71,7 @@ namespace QlmLicenseLib
         {
             this.Name = fi.Name;
             this.DbType = fi.DbType;
+            this.Value = fi.Value;
         }
 
         /// <summary>

@@ -42,12 +42,13 @@ namespace QlmLicenseLib
         }
 
         /// <summary>
-        /// Copies only Name and DbType from fi, so Value starts as null.
+        /// Copies Name, DbType and Value from fi.
         /// </summary>
         public QlmField(QlmField fi)
         {
             this._name = fi.Name;
             this._dbtype = fi.DbType;
+            this._value = fi.Value;
         }
 
         /// <summary>

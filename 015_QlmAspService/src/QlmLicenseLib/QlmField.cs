@@ -63,12 +63,13 @@ public class QlmField
     }
 
     /// <summary>
-    /// Copies only the name and type; the value is left null.
+    /// Copies the name, type and value.
     /// </summary>
     public QlmField(QlmField fi)
     {
         name = SingletonHolder119.bayt(fi);
         dbType = SingletonHolder121.bayx(fi);
+        value = fi.Value;
     }
 
     /// <summary>
