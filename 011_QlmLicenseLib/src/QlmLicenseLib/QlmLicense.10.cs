@@ -61,7 +61,7 @@ namespace QlmLicenseLib
             process.Start();
 
             int exitCode;
-            // When not waiting, the Process object is left undisposed and the caller gets -1, so
+            // When not waiting, the caller gets -1, so
             // -1 cannot be told apart from a real exit code of -1.
             if (waitForExit)
             {
@@ -73,6 +73,7 @@ namespace QlmLicenseLib
                 exitCode = -1;
             }
 
+            process.Dispose();
             return exitCode;
         }
 
