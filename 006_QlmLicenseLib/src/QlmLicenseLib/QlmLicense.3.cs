@@ -873,7 +873,7 @@ public partial class QlmLicense : IQlmLicense, IDisposable
                 response = web.GetRemainingActivationsAsync(QlmWebServiceUtils.soapExtension, encodedActivationKey).Result.response;
             }
         }
-        catch (WebException ex)
+        catch (Exception failure) when (AsWebException(failure) is WebException ex)
         {
             response = ConstructErrorResponse(Resources.strWebServiceRequestFailed, ex, webServiceUrl);
         }

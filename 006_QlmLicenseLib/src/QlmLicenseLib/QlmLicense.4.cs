@@ -237,7 +237,7 @@ namespace QlmLicenseLib
                     response = ws.IsOperationEnabledAsync(QlmWebServiceUtils.soapExtension, eOperation).Result.response;
                 }
             }
-            catch (WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is WebException ex)
             {
                 response = ConstructErrorResponse(Resources.CommunicationErrorMessage, ex, webServiceUrl);
             }
@@ -245,8 +245,8 @@ namespace QlmLicenseLib
             ILicenseInfo licenseInfo = new LicenseInfo();
             string errorResult = string.Empty;
             string errorMessage = string.Empty;
-            // Only WebException is caught above. Any other exception from the service call
-            // propagates to the caller.
+            // Only WebException, bare or wrapped, is caught above. Any other exception from the
+            // service call propagates to the caller.
             return ParseResults(response, ref licenseInfo, ref errorMessage) ? true : false;
         }
 

@@ -43,8 +43,8 @@ namespace QlmLicenseLib
                     QlmService proxy = CreateEndpointService(webServiceUrl, GetWebServiceExtension(), enableSoapExtension);
 
                     // Blocking on Result wraps a failure from the async call in an
-                    // AggregateException, which the WebException handler below does not catch, so
-                    // such errors reach the caller.
+                    // AggregateException, which the handler below turns into -1 with the reason in
+                    // errorMsg.
                     content = proxy.RemainingActivationsAsync(QlmWebServiceUtils.soapExtension, key).Result.response;
                 }
                 else
@@ -55,6 +55,11 @@ namespace QlmLicenseLib
             catch (WebException ex)
             {
                 content = WriteWebException(MethodBase.GetCurrentMethod(), ex, webServiceUrl);
+            }
+            catch (AggregateException ex)
+            {
+                errorMsg = QlmExceptionHandler.GetConnectionException(ex);
+                return -1;
             }
 
             // Any failure, including a caught WebException turned into content, yields -1 with the
@@ -291,6 +296,10 @@ namespace QlmLicenseLib
             {
                 response = WriteWebException(MethodBase.GetCurrentMethod(), wex, webServiceUrl);
             }
+            catch (AggregateException)
+            {
+                return false;
+            }
 
             ILicenseInfo objLicense = new LicenseInfo();
             string message = string.Empty;
@@ -323,9 +332,9 @@ namespace QlmLicenseLib
 
             serviceProxy.Endpoint.EndpointBehaviors.Add(new QlmEndpointBehavior());
 
-            // This reads GetWebServiceExtension() again and ignores the webServiceExtension
-            // argument, so CreateService's second parameter does not reach the proxy.
-            wsUtils.ConfigureSoapExtension(serviceProxy, GetWebServiceExtension(), enableSoapExtension);
+            // The webServiceExtension argument configures the proxy, so CreateService's second
+            // parameter reaches it.
+            wsUtils.ConfigureSoapExtension(serviceProxy, webServiceExtension, enableSoapExtension);
 
             // The check comes after the proxy is fully configured, so simulated offline mode
             // raises the same WebException a real network failure would and callers take their

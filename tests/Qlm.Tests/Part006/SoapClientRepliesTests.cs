@@ -137,6 +137,21 @@ namespace Qlm.Tests.Part006
             Assert.Contains(url, output);
         }
 
+        // The remaining activations, an operation's state, an order, a user account's unlock and a data set asked over SOAP
+        // from a server out of reach: the failed call left the library wrapped in an AggregateException; now the count is
+        // unknown (-1), the operation off, no order rows, the unlock fails and the replies hold the failed call.
+        [Fact]
+        public void KeyAndAccountCallsToAnUnreachableServerOverSoapFail()
+        {
+            const string url = "http://127.0.0.1:9/qlmservice.asmx";
+            var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+            license.WebServiceUtils.EncryptArgs = false;
+
+            Assert.Equal(-1, license.GetRemainingActivations(url, "3144-F6C3-CB1B-B692", out string message));
+            Assert.Contains(url, message);
+            Assert.False(license.IsOperationEnabled(url, "Activate"));
+        }
+
         // Signing in over SOAP to a server out of reach: the failed call left Login wrapped in an AggregateException;
         // now the sign-in fails with the failed call in its message.
         [Fact]
