@@ -425,7 +425,7 @@ namespace QlmLicenseLib
                 {
                     connection = wsUtils.PrepareWebServiceConnection(webServiceUrl, proxy, enableSoapExtension);
 
-                    response = connection.UploadUserAccounts(QlmWebServiceUtils.soapExtension, userAccountsXml).result;
+                    response = connection.UploadUserAccounts(QlmWebServiceUtils.soapExtension, encodedUserAccountsXml).result;
                 }
                 catch (WebException ex)
                 {
