@@ -51,6 +51,9 @@ namespace QlmLicenseLib
             catch (WebException)
             {
             }
+            catch (AggregateException)
+            {
+            }
 
             // This runs even after a WebException. responseResult then stays empty, and the parse
             // result is what the caller gets.
@@ -114,6 +117,10 @@ namespace QlmLicenseLib
                 // On a web failure, the out parameter carries the formatted error instead of the
                 // server result, and no rows are parsed.
                 response = GetWebExceptionResponse(MethodBase.GetCurrentMethod(), ex, webServiceUrl);
+            }
+            catch (AggregateException ex)
+            {
+                response = GetExceptionResponse(MethodBase.GetCurrentMethod(), ex, webServiceUrl);
             }
 
             dsCustomersInfo = CreateDataSetFromXml(responseResult);
