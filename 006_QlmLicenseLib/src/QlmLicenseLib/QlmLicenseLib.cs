@@ -660,7 +660,7 @@ namespace QlmLicenseLib
                     query = response1.dataSet;
                 }
             }
-            catch (System.Net.WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is System.Net.WebException ex)
             {
                 response = ConstructErrorResponse(Resources.KeyResponseWebServiceError, ex, webServiceUrl);
             }

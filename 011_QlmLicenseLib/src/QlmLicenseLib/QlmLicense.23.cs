@@ -58,10 +58,9 @@ namespace QlmLicenseLib
 
           QlmAspService.GetOrderRequest qlmGetOrderRequest = new QlmAspService.GetOrderRequest(encryptedRequest, dataSet);
 
-          // .Result blocks the calling thread until the asynchronous call completes; a failure
-          // arrives wrapped in an AggregateException, which the WebException handler below does
-          // not catch.
-          QlmAspService.GetOrderResponse qlmGetOrderResponse = qlm.GetOrderAsync(qlmGetOrderRequest).Result;
+          // GetResult blocks the calling thread until the asynchronous call completes; a failure
+          // is rethrown unwrapped, so the WebException handler below can catch it.
+          QlmAspService.GetOrderResponse qlmGetOrderResponse = qlm.GetOrderAsync(qlmGetOrderRequest).GetAwaiter().GetResult();
 
           response = qlmGetOrderResponse.result;
 

@@ -150,6 +150,8 @@ namespace Qlm.Tests.Part006
             Assert.Equal(-1, license.GetRemainingActivations(url, "3144-F6C3-CB1B-B692", out string message));
             Assert.Contains(url, message);
             Assert.False(license.IsOperationEnabled(url, "Activate"));
+            Assert.Null(license.GetOrder(url, "1", out string response));
+            Assert.Contains(url, response);
         }
 
         // Signing in over SOAP to a server out of reach: the failed call left Login wrapped in an AggregateException;
