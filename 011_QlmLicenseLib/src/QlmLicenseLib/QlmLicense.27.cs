@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using System.Net;
 using System.IO;
@@ -57,7 +58,7 @@ namespace QlmLicenseLib
                         ""Floating"": ""{3}"",
                         ""ProductProperties"": ""{4}"",
                         ""Password"": ""{5}""
-                    }}", c, expiryDate.Date, quantity, floating, productProperties, GetWebServicePasswordHash()));
+                    }}", c, expiryDate.Date.ToString(CultureInfo.InvariantCulture), quantity, floating, HttpUtility.JavaScriptStringEncode(productProperties), GetWebServicePasswordHash()));
                     HttpUtils.RequestType requestType = new HttpUtils.RequestType()
                     {
                         Url = webServiceUrl + @"RenewSubscriptionEx2",
@@ -79,10 +80,12 @@ namespace QlmLicenseLib
                     {
                         // Only an AggregateException with this HResult gets a second attempt,
                         // repeating the call without the password hash; any other
-                        // AggregateException is swallowed and leaves returnString empty, which
-                        // WasSuccess then has to judge.
+                        // AggregateException is turned into the error text, which
+                        // WasSuccess then reports as a failure.
                         if (aggregateException.HResult == -2146233088)
                             returnString = wsService.RenewSubscriptionExAsync(QlmWebServiceUtils.soapExtension, c, expiryDate, quantity, floating, productProperties).Result.response;
+                        else
+                            returnString = string.Format(StringData.ExceptionAt, webServiceUrl, GetInnerMostException(aggregateException));
                     }
                 }
             }
@@ -139,7 +142,7 @@ namespace QlmLicenseLib
                     {{
                         ""WebServicePassword"": ""{0}"",
                         ""RenewalDate"": ""{1}""                        
-                    }}", GetWebServicePasswordHash(), renewalDate.Date);
+                    }}", GetWebServicePasswordHash(), renewalDate.Date.ToString(CultureInfo.InvariantCulture));
 
                     HttpUtils.RequestType requestType = new HttpUtils.RequestType()
                     {
