@@ -19,7 +19,7 @@ namespace QlmLicenseLib
 			// rather than throwing.
 			try
 			{
-				WindowsIdentity current = WindowsIdentity.GetCurrent();
+				using WindowsIdentity current = WindowsIdentity.GetCurrent();
 				WindowsPrincipal windowsPrincipal = new WindowsPrincipal(current);
 				result = windowsPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
 			}
