@@ -264,15 +264,15 @@ namespace QlmLicenseLib
         {
             PingData pingData = new PingData() { webServiceUrl = webServiceUrl, response = String.Empty, serverDate = DateTime.MinValue };
 
-            // The token only stops Task.Run from starting the work. Once Ping is running it is not
-            // interrupted, so a slow Ping still delays the return.
+            // The token stops Task.Run from starting the work and ends the wait once the timeout
+            // runs out, so a slow Ping does not delay the return past it.
             using var cts = new CancellationTokenSource();
             cts.CancelAfter(timeoutMilliseconds);
 
             try
             {
                 // Start the actual Ping operation as a task
-                await System.Threading.Tasks.Task.Run(() => Ping(webServiceUrl, out pingData.response, out pingData.serverDate), cts.Token).ConfigureAwait(false);
+                await System.Threading.Tasks.Task.WhenAny(System.Threading.Tasks.Task.Run(() => Ping(webServiceUrl, out pingData.response, out pingData.serverDate), cts.Token), System.Threading.Tasks.Task.Delay(System.Threading.Timeout.Infinite, cts.Token)).Unwrap().ConfigureAwait(false);
             }
             catch (OperationCanceledException)
             {

@@ -196,7 +196,7 @@ namespace QlmLicenseLib
           {
             if (num != 0)
             {
-              task = Task.Run(Context.FillPingResponse, Cancellation.Token).ConfigureAwait(false);
+              task = Task.WhenAny(Task.Run(Context.FillPingResponse, Cancellation.Token), Task.Delay(System.Threading.Timeout.Infinite, Cancellation.Token)).Unwrap().ConfigureAwait(false);
               awaiter = task.GetAwaiter();
               if (!awaiter.IsCompleted)
               {
@@ -252,12 +252,14 @@ namespace QlmLicenseLib
           // released before the task is completed.
           State = -2;
           Context = null;
+          Cancellation?.Dispose();
           Cancellation = null;
           Builder.SetException(exception);
           return;
         }
         State = -2;
         Context = null;
+        Cancellation?.Dispose();
         Cancellation = null;
         Builder.SetResult(result);
       }

@@ -154,6 +154,23 @@ namespace Qlm.Tests.Part006
             Assert.Contains(url, response);
         }
 
+        // A ping with a timeout to a server that takes the connection and never answers: the token only kept the ping from
+        // starting, so the wait ran on to the transport's own limit; now it ends at the timeout given.
+        [Fact]
+        public void PingWithTimeoutToAServerThatNeverAnswersTimesOut()
+        {
+            var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
+                var ping = license.PingWithTimeoutAsync($"http://127.0.0.1:{((System.Net.IPEndPoint)silent.LocalEndpoint).Port}/qlmservice.asmx", 500);
+                Assert.True(ping.Wait(TimeSpan.FromSeconds(10)), "the ping outlived its timeout");
+                Assert.Contains("timed out", ping.Result.response);
+            }
+            finally { silent.Stop(); }
+        }
+
         // Signing in over SOAP to a server out of reach: the failed call left Login wrapped in an AggregateException;
         // now the sign-in fails with the failed call in its message.
         [Fact]
