@@ -709,7 +709,7 @@ namespace QlmLicenseLib
 						encryptedRequest).Result.result;
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.error_connecting_with_web_service, webEx, webServiceUrl);
 			}
@@ -762,7 +762,7 @@ namespace QlmLicenseLib
 						encryptedRequest, ua).Result.result;
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.error_connecting_with_web_service, webEx, webServiceUrl);
 			}
@@ -813,7 +813,7 @@ namespace QlmLicenseLib
 						encryptedRequest, ua).Result.result;
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.error_connecting_with_web_service, webEx, webServiceUrl);
 			}
@@ -859,7 +859,7 @@ namespace QlmLicenseLib
 						encryptedRequest).Result.result;
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.error_connecting_with_web_service, webEx, webServiceUrl);
 			}
@@ -906,7 +906,7 @@ namespace QlmLicenseLib
 						lastVendorUpdate).Result.result;
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.error_connecting_with_web_service, webEx, webServiceUrl);
 			}
@@ -951,7 +951,7 @@ namespace QlmLicenseLib
 						encryptedRequest).Result.result;
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.error_connecting_with_web_service, webEx, webServiceUrl);
 			}
@@ -1020,7 +1020,7 @@ namespace QlmLicenseLib
 					dataSet = result.dataSet;
 				}
 			} //end try
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.error_connecting_with_web_service, webEx, webServiceUrl);
 			} //end catch
@@ -1079,7 +1079,7 @@ namespace QlmLicenseLib
 					dataSet = result.dataSet;
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.error_connecting_with_web_service, webEx, webServiceUrl);
 			}
@@ -1134,7 +1134,7 @@ namespace QlmLicenseLib
 					dataSet = result.dataSet;
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.error_connecting_with_web_service, webEx, webServiceUrl);
 			}
@@ -1197,7 +1197,7 @@ namespace QlmLicenseLib
 					dataSet = result.dataSet;
 				}
 			}
-			catch (WebException webEx)
+			catch (Exception failure) when (AsWebException(failure) is WebException webEx)
 			{
 				response = ConstructErrorResponse(Resources.error_connecting_with_web_service, webEx, webServiceUrl);
 			}

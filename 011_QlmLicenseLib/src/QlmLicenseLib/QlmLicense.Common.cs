@@ -55,7 +55,7 @@ namespace QlmLicenseLib
                 else
                 {
                     service = CreateQlmWebServiceClient(webServiceUrl, GetWebServiceProxy(), enableSoapExtension);
-                    UnlockUserAccountResponse r = service.UnlockUserAccountAsync(QlmWebServiceUtils.soapExtension, encryptedUserAccount).Result; licInfoXml = r.result;
+                    UnlockUserAccountResponse r = service.UnlockUserAccountAsync(QlmWebServiceUtils.soapExtension, encryptedUserAccount).GetAwaiter().GetResult(); licInfoXml = r.result;
                 }
             }
             catch (System.Net.WebException e)
@@ -113,7 +113,7 @@ namespace QlmLicenseLib
                 else
                 {
                     service = CreateQlmWebServiceClient(webServiceUrl, GetWebServiceProxy(), enableSoapExtension);
-                    CreateUserAccountResponse r = service.CreateUserAccountAsync(QlmWebServiceUtils.soapExtension, encryptedUserAccount, ua).Result; licInfoXml = r.result;
+                    CreateUserAccountResponse r = service.CreateUserAccountAsync(QlmWebServiceUtils.soapExtension, encryptedUserAccount, ua).GetAwaiter().GetResult(); licInfoXml = r.result;
                 }
             }
             catch (System.Net.WebException e)
@@ -162,7 +162,7 @@ namespace QlmLicenseLib
                 else
                 {
                     service = CreateQlmWebServiceClient(webServiceUrl, GetWebServiceProxy(), enableSoapExtension);
-                    UpdateUserAccountResponse r = service.UpdateUserAccountAsync(QlmWebServiceUtils.soapExtension, encryptedUserAccount, ua).Result; licInfoXml = r.result;
+                    UpdateUserAccountResponse r = service.UpdateUserAccountAsync(QlmWebServiceUtils.soapExtension, encryptedUserAccount, ua).GetAwaiter().GetResult(); licInfoXml = r.result;
                 }
             }
             catch (System.Net.WebException e)
@@ -210,7 +210,7 @@ namespace QlmLicenseLib
                 else
                 {
                     service = CreateQlmWebServiceClient(webServiceUrl, GetWebServiceProxy(), enableSoapExtension);
-                    DeleteUserAccountResponse r = service.DeleteUserAccountAsync(QlmWebServiceUtils.soapExtension, encryptedUserAccount).Result; licInfoXml = r.result;
+                    DeleteUserAccountResponse r = service.DeleteUserAccountAsync(QlmWebServiceUtils.soapExtension, encryptedUserAccount).GetAwaiter().GetResult(); licInfoXml = r.result;
                 }
             }
             catch (System.Net.WebException e)
@@ -266,7 +266,7 @@ namespace QlmLicenseLib
                 else
                 {
                     service = CreateQlmWebServiceClient(webServiceUrl, GetWebServiceProxy(), enableSoapExtension);
-                    UploadVendorsResponse r = service.UploadVendorsAsync(QlmWebServiceUtils.soapExtension, encryptedVendors, lastVendorUpdate).Result; response = r.result;
+                    UploadVendorsResponse r = service.UploadVendorsAsync(QlmWebServiceUtils.soapExtension, encryptedVendors, lastVendorUpdate).GetAwaiter().GetResult(); response = r.result;
                 }
             }
             catch (System.Net.WebException e)
@@ -321,7 +321,7 @@ namespace QlmLicenseLib
                 else
                 {
                     service = CreateQlmWebServiceClient(webServiceUrl, GetWebServiceProxy(), enableSoapExtension);
-                    UploadECommerceProvidersResponse r = service.UploadECommerceProvidersAsync(QlmWebServiceUtils.soapExtension, encryptedProviders).Result; response = r.result;
+                    UploadECommerceProvidersResponse r = service.UploadECommerceProvidersAsync(QlmWebServiceUtils.soapExtension, encryptedProviders).GetAwaiter().GetResult(); response = r.result;
                 }
             }
             catch (System.Net.WebException e)
@@ -387,9 +387,9 @@ namespace QlmLicenseLib
                 {   
                     service = CreateQlmWebServiceClient(webServiceUrl, GetWebServiceProxy(), enableSoapExtension);
                     GetDataSetFromFeaturesRequest r = new GetDataSetFromFeaturesRequest(QlmWebServiceUtils.soapExtension, encryptedFeatures, filterString, featureOperator, dataSet);
-                    // Result blocks the calling thread until the request completes, so this method
+                    // GetResult blocks the calling thread until the request completes, so this method
                     // behaves synchronously on both paths.
-                    GetDataSetFromFeaturesResponse inv_res = service.GetDataSetFromFeaturesAsync(r).Result;
+                    GetDataSetFromFeaturesResponse inv_res = service.GetDataSetFromFeaturesAsync(r).GetAwaiter().GetResult();
                     response = inv_res.result;
                     dataSet = inv_res.dataSet;
                 }
@@ -455,7 +455,7 @@ namespace QlmLicenseLib
                 {
                     service = CreateQlmWebServiceClient(webServiceUrl, GetWebServiceProxy(), enableSoapExtension);
                     GetDataSetRequest r = new GetDataSetRequest(QlmWebServiceUtils.soapExtension, encryptedValue, filter, dataSet);
-                    GetDataSetResponse inv_res = service.GetDataSetAsync(r).Result;
+                    GetDataSetResponse inv_res = service.GetDataSetAsync(r).GetAwaiter().GetResult();
                     dataSet = inv_res.dataSet;
                     response = inv_res.result;
                 }

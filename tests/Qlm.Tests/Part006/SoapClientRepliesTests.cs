@@ -152,6 +152,11 @@ namespace Qlm.Tests.Part006
             Assert.False(license.IsOperationEnabled(url, "Activate"));
             Assert.Null(license.GetOrder(url, "1", out string response));
             Assert.Contains(url, response);
+            Assert.False(license.UnlockUserAccount(url, "nobody", out message));
+            Assert.Contains(url, message);
+            string dataSet = string.Empty;
+            license.GetDataSet(url, "1=1", ref dataSet, out response);
+            Assert.Contains(url, response);
         }
 
         // A ping with a timeout to a server that takes the connection and never answers: the token only kept the ping from
