@@ -588,7 +588,7 @@ namespace QlmLicenseLib
                                                                      expiryDate,
                                                                      expiryDuration,
                                                                      string.Empty,
-                                                                     0,
+                                                                     -1,
                                                                      comment,
                                                                      (int)licenseModel);
                 else

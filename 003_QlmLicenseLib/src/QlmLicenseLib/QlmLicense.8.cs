@@ -101,15 +101,14 @@ namespace QlmLicenseLib
                 {
                     // Ex5 takes features as an int array, and the argument order differs from Ex4:
                     // the counts and flags come before qlmVersion, and vendor is never sent. An
-                    // empty order ID and a status of 0 are passed.
-                    response = wsUtils.CreateActivationKeyWithExpiryDateEx5(GetUrl(webServiceUrl), email, password, enableSoapExtension, numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration, String.Empty, 0, comment, (int)licenseModel);
+                    // empty order ID and a status of -1 are passed.
+                    response = wsUtils.CreateActivationKeyWithExpiryDateEx5(GetUrl(webServiceUrl), email, password, enableSoapExtension, numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration, String.Empty, -1, comment, (int)licenseModel);
                 }
                 else
                 {
                     QlmService service = GetQlmService(webServiceUrl, GetProxy(), enableSoapExtension);
-                    // On the SOAP path this call always sends -1 as the order status and an empty
-                    // order ID, while the netcore path above sends 0. The two servers therefore
-                    // receive different status values for the same call.
+                    // On the SOAP path this call also sends -1 as the order status and an empty
+                    // order ID.
                     response = service.CreateActivationKeyWithExpiryDateEx5(QlmWebServiceUtils.soapExtension, email, password, enableSoapExtension, numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration, String.Empty, -1, comment, (int)licenseModel).results;
                 }
             }

@@ -435,9 +435,8 @@ namespace QlmLicenseLib
             {
                 if (UseNetCoreServer(webServiceUrl))
                 {
-                    // The REST call sends order status 0, while the SOAP call below sends -1 for
-                    // the same position.
-                    response = QlmLicenseWebServiceExtensions.IssueActivationKeyEx3(this, this.GetWebServiceUrl(webServiceUrl), encryptedEmail, this.ProductID, this.MajorVersion, this.MinorVersion, numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration, string.Empty, 0, comment, (int)licenseModel);
+                    // The REST call sends order status -1, as the SOAP call below does.
+                    response = QlmLicenseWebServiceExtensions.IssueActivationKeyEx3(this, this.GetWebServiceUrl(webServiceUrl), encryptedEmail, this.ProductID, this.MajorVersion, this.MinorVersion, numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration, string.Empty, -1, comment, (int)licenseModel);
                 }
                 else
                 {

@@ -130,14 +130,13 @@ namespace QlmLicenseLib
                 // vendor argument is accepted but not passed to either server.
                 if (UseNetCoreServer(webServiceUrl))
                 {
-                    // The empty string fills the order ID slot and 0 fills the order status slot.
-                    // The SOAP branch below sends -1 for the same status slot, so the two servers
-                    // receive different status values for the same call.
+                    // The empty string fills the order ID slot and -1 fills the order status slot,
+                    // as in the SOAP branch below.
                     response = CreateActivationKeyWithExpiryDateEx5NetCore(ToNetCoreUrl(webServiceUrl), user,
                             this.ProductID, this.MajorVersion, this.MinorVersion,
                             numKeysToCreate, numSeats, numFloatingSeats, maintenance,
                             genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1,
-                            affiliateID, expiryDate, expiryDuration, string.Empty, 0, comment,
+                            affiliateID, expiryDate, expiryDuration, string.Empty, -1, comment,
                             (int)licenseModel);
                 }
                 else // try the SOAP API

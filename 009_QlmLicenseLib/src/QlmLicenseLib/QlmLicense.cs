@@ -593,11 +593,10 @@ namespace QlmLicenseLib
                 var newEmail = wsUtils.ProtectArgument(email, wsUtils.AdminEncryptionKey, encryptionEncoding);
                 if (UseNetCoreServer(webServiceUrl))
                 {
-                    // On the REST path a zero order status is sent, while SOAP gets -1, so the two
-                    // servers see different order-status values for the same request.
+                    // Both the REST and the SOAP path send -1 as the order status.
                     response = this.IssueActivationKeyEx3(GetWebServiceUrl(webServiceUrl), newEmail, this.ProductID, this.MajorVersion, this.MinorVersion, numKeysToCreate, numSeats,
                         numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration,         
-                        string.Empty, 0, comment, (int)licenseModel);
+                        string.Empty, -1, comment, (int)licenseModel);
                     return;
                 }
                 QlmService service = CreateService(webServiceUrl, GUID, enableSoapExtension);

@@ -32,11 +32,10 @@ namespace QlmLicenseLib
                 if (UseNetCoreServer(webServiceUrl))
                 {
                     string serviceUrl = ResolveServiceUrl(webServiceUrl);
-                    // The order ID is always empty here and the order status is fixed at 0, while
-                    // the SOAP branch below sends -1 for the same argument, so the two servers get
-                    // different status values for the same call.
+                    // The order ID is always empty here and the order status is fixed at -1, as
+                    // in the SOAP branch below.
                     response = NetCoreCreateActivationKeyWithExpiryDateEx5(serviceUrl, encryptionKey, GetProductName(), GetMajorVersion(), GetMinorVersion(),
-                                        numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration, string.Empty, 0, comment, (int)licenseModel
+                                        numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration, string.Empty, -1, comment, (int)licenseModel
 
                     );
                 }

@@ -280,7 +280,7 @@ namespace QlmLicenseLib
                                     expiryDate,
                                     expiryDuration,
                                     String.Empty,
-                                    0,
+                                    -1,
                                     comment,
                                     (int)licenseModel);
                 }

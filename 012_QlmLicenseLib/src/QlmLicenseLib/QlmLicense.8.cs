@@ -105,7 +105,7 @@ namespace QlmLicenseLib
                                                                                numFloatingSeats,
                                                                                maintenance, genericLicense,  useMultipleActivationsKey, qlmVersion, 
                                                                                userData1, affiliateID, vendor, 
-                                                                               expiryDate, expiryDuration, string.Empty, 0, comment, (int)licenseModel).results;
+                                                                               expiryDate, expiryDuration, string.Empty, -1, comment, (int)licenseModel).results;
 
                 }
 

@@ -69,8 +69,8 @@ public partial class QlmLicense : IQlmLicense
 
             if (UseNetCoreServer(webServiceUrl))
             {
-                // The newer path sends an empty order ID and 0 as the order status.
-                response = NetCoreCreateActivationKeyWithExpiryDateEx5(GetServiceUrl(webServiceUrl), encEmail, GetAuthID(), GetAccount(), GetProduct(), numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration, string.Empty, 0, comment, (int)licenseModel);
+                // The newer path sends an empty order ID and -1 as the order status.
+                response = NetCoreCreateActivationKeyWithExpiryDateEx5(GetServiceUrl(webServiceUrl), encEmail, GetAuthID(), GetAccount(), GetProduct(), numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration, string.Empty, -1, comment, (int)licenseModel);
             }
             else
             {

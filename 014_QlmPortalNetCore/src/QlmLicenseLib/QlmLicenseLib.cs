@@ -466,13 +466,13 @@ namespace QlmLicenseLib
                     response = QlmLicenseWebServiceExtensions.IssueActivationKeyEx3(this,
                         GetWebServiceUrl(webServiceUrl), encryptedEmail, ProductID, MajorVersion, MinorVersion, numKeysToCreate, 
                         numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features,
-                        userData1, affiliateID, expiryDate, expiryDuration, string.Empty, 0, comment, (int)licenseModel);
+                        userData1, affiliateID, expiryDate, expiryDuration, string.Empty, -1, comment, (int)licenseModel);
                 else
                 {
                     QlmWebService.QlmService ws = CreateServiceClient(webServiceUrl, this.GUID, enableSoapExtension);
-                    // The legacy path sends an empty order ID and an order status of -1. The
-                    // newer-server path above sends 0 for the same argument. The legacy reply
-                    // carries its text in results, not response.
+                    // The legacy path sends an empty order ID and an order status of -1, as the
+                    // newer-server path above does. The legacy reply carries its text in results,
+                    // not response.
                     response = ws.IssueActivationKeyEx3Async(QlmWebServiceUtils.soapExtension,
                             encryptedEmail, ProductID, MajorVersion, MinorVersion,
                             numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense,

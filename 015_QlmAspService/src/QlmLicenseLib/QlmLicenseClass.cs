@@ -404,7 +404,7 @@ namespace QlmLicenseLib
 					// generic come before the version and features. The direct-post and SOAP
 					// helpers each expect their own order, so keep the two branches matched when
 					// adding parameters.
-					response = InstanceHolder244.Invoke(this, ServiceUrlBuilder.ResolveEndpoint(this, webServiceUrl), eemailStr, InstanceHolder226.Get(this), InstanceHolder227.Get(this), InstanceHolder228.Get(this), numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration, string.Empty, 0, comment, (int)licenseModel);
+					response = InstanceHolder244.Invoke(this, ServiceUrlBuilder.ResolveEndpoint(this, webServiceUrl), eemailStr, InstanceHolder226.Get(this), InstanceHolder227.Get(this), InstanceHolder228.Get(this), numKeysToCreate, numSeats, numFloatingSeats, maintenance, genericLicense, useMultipleActivationsKey, qlmVersion, features, userData1, affiliateID, expiryDate, expiryDuration, string.Empty, -1, comment, (int)licenseModel);
 				}
 				else
 				{
