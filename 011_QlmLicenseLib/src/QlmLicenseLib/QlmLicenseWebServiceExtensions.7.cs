@@ -78,7 +78,7 @@ namespace QlmLicenseLib
                 ("eXmlVersionInformation", eXmlVersionInformation),
                 ("productID", productID),
                 ("majorVersion", majorVersion),
-                ("minorVersion ", minorVersion),
+                ("minorVersion", minorVersion),
             };
             // The remote operation name carries an Ex2 suffix that the method name lacks. Renaming
             // either side does not change the other.
@@ -188,7 +188,7 @@ namespace QlmLicenseLib
             var fields = new (string, object)[]
             {
                 ("eOrganization", eOrganization),
-                ("primaryContactID ", primaryContactID),
+                ("primaryContactID", primaryContactID),
                 ("secondaryContactID", secondaryContactID)
             };
             response = ServiceInvoker.CallWebService(instance, webServiceUrl, "UpdateOrganizationContacts", fields);
