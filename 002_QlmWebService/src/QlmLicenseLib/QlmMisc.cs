@@ -100,7 +100,7 @@ namespace QlmLicenseLib
 						CultureInfo cultureInfo = cultures[num];
 						try
 						{
-							RegionInfo regionInfo = new RegionInfo(cultureInfo.LCID);
+							RegionInfo regionInfo = new RegionInfo(cultureInfo.Name);
 							if (!countries.Contains(regionInfo.DisplayName))
 							{
 								countries.Add(regionInfo.DisplayName);

@@ -86,7 +86,7 @@ public class QlmMisc
                         FileSystemRights.WriteAttributes |
                         FileSystemRights.WriteExtendedAttributes);
 
-            bool ret = QlmMisc.AddDirectorySecurity(dInfo, @"Everyone", rights, InheritanceFlags.None, PropagationFlags.InheritOnly, 
+            bool ret = QlmMisc.AddDirectorySecurity(dInfo, @"Everyone", rights, InheritanceFlags.None, PropagationFlags.None, 
               AccessControlType.Allow, ref sErr); 
             if (!ret)
             {

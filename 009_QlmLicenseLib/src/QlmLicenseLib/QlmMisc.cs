@@ -40,7 +40,7 @@ namespace QlmLicenseLib
 
                 string errorMessage = string.Empty;
 
-                if (!AddDirectorySecurity(dInfo, "Everyone", rights, InheritanceFlags.None, PropagationFlags.InheritOnly, AccessControlType.Allow, ref errorMessage))
+                if (!AddDirectorySecurity(dInfo, "Everyone", rights, InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow, ref errorMessage))
                 {
                     Console.WriteLine(errorMessage);
                     return;

@@ -30,7 +30,7 @@ namespace QlmLicenseLib
                     | FileSystemRights.ReadExtendedAttributes | FileSystemRights.WriteExtendedAttributes | FileSystemRights.ReadAttributes
                     | FileSystemRights.WriteAttributes | FileSystemRights.ReadPermissions;
                 string str = string.Empty;
-                if (!AddDirectorySecurity(dInfo, "Everyone", rights, InheritanceFlags.None, PropagationFlags.InheritOnly, AccessControlType.Allow, ref str))
+                if (!AddDirectorySecurity(dInfo, "Everyone", rights, InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow, ref str))
                 {
                     Console.WriteLine(str);
                 }
@@ -110,7 +110,7 @@ namespace QlmLicenseLib
                     CultureInfo CInfo = CInfoList[cnt];
                     try
                     {
-                        RegionInfo rInfo = new RegionInfo(CInfo.LCID);
+                        RegionInfo rInfo = new RegionInfo(CInfo.Name);
                         // Several cultures share one region, so names are added only once.
                         if (!Countries.Contains(rInfo.EnglishName))
                             Countries.Add(rInfo.EnglishName);

@@ -30,7 +30,7 @@ namespace QlmLicenseLib
 				System.IO.DirectoryInfo dInfo = new System.IO.DirectoryInfo(appDataFolder);
 				System.Security.AccessControl.FileSystemRights fileSystemRights = System.Security.AccessControl.FileSystemRights.ListDirectory | System.Security.AccessControl.FileSystemRights.CreateFiles | System.Security.AccessControl.FileSystemRights.AppendData | System.Security.AccessControl.FileSystemRights.ReadExtendedAttributes | System.Security.AccessControl.FileSystemRights.WriteExtendedAttributes | System.Security.AccessControl.FileSystemRights.ReadAttributes | System.Security.AccessControl.FileSystemRights.WriteAttributes | System.Security.AccessControl.FileSystemRights.ReadPermissions;
 				var errorMessage = string.Empty;
-				bool flag3 = !AddDirectorySecurity(dInfo,  QlmResources.STR_NetworkService, fileSystemRights,  System.Security.AccessControl.InheritanceFlags.None,  System.Security.AccessControl.PropagationFlags.InheritOnly,  System.Security.AccessControl.AccessControlType.Allow,  ref errorMessage);
+				bool flag3 = !AddDirectorySecurity(dInfo,  QlmResources.STR_NetworkService, fileSystemRights,  System.Security.AccessControl.InheritanceFlags.None,  System.Security.AccessControl.PropagationFlags.None,  System.Security.AccessControl.AccessControlType.Allow,  ref errorMessage);
 				if (flag3)
 				{
 					Console.WriteLine(errorMessage);
@@ -131,7 +131,7 @@ namespace QlmLicenseLib
 					System.Globalization.RegionInfo region;
 					try
 					{
-						region = new System.Globalization.RegionInfo(culture.LCID);
+						region = new System.Globalization.RegionInfo(culture.Name);
 						string regionName = region.EnglishName;
 						bool containsRegion =  countries.Contains(regionName);
 						if (!containsRegion)

@@ -42,7 +42,7 @@ namespace QlmLicenseLib
                     "NT Authority\\LOCAL SERVICE",
                     FileSystemRights.Read | FileSystemRights.CreateFiles | FileSystemRights.CreateDirectories | FileSystemRights.WriteExtendedAttributes | FileSystemRights.WriteAttributes,
                     System.Security.AccessControl.InheritanceFlags.None,
-                    System.Security.AccessControl.PropagationFlags.InheritOnly,
+                    System.Security.AccessControl.PropagationFlags.None,
                     System.Security.AccessControl.AccessControlType.Allow,
                     ref errorMessage);
                 if (ret)

@@ -41,9 +41,7 @@ public class QlmMisc
 			// its permissions, without delete or full write.
 			FileSystemRights rights = FileSystemRights.ListDirectory | FileSystemRights.CreateFiles | FileSystemRights.AppendData | FileSystemRights.ReadExtendedAttributes | FileSystemRights.WriteExtendedAttributes | FileSystemRights.ReadAttributes | FileSystemRights.WriteAttributes | FileSystemRights.ReadPermissions;
 			string text = string.Empty;
-			// InheritOnly with InheritanceFlags.None gives a rule with no target, since
-			// inherit-only applies only to children and no children are flagged to inherit.
-			bool failed = !AddDirectorySecurity(dir, StringTable.uza(24686), rights, InheritanceFlags.None, PropagationFlags.InheritOnly, AccessControlType.Allow, ref text);
+			bool failed = !AddDirectorySecurity(dir, StringTable.uza(24686), rights, InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow, ref text);
 			if (failed)
 			{
 				ErrorLogger2.vic(text);

@@ -69,7 +69,7 @@ public class QlmMisc
             if (!QlmMisc.AddDirectorySecurity(directoryInfo, @"BUILTIN\users",
                  fsRights,
                 InheritanceFlags.None,
-                PropagationFlags.InheritOnly,
+                PropagationFlags.None,
                 AccessControlType.Allow,
                 ref Err))
                 Message.showInformation_CB(Err);
@@ -133,7 +133,7 @@ public class QlmMisc
 
                 try
                 {
-                    var region = new RegionInfo(culture.LCID);
+                    var region = new RegionInfo(culture.Name);
                     if (!lst.Contains(region.EnglishName))
                         lst.Add(region.EnglishName);
                 }
