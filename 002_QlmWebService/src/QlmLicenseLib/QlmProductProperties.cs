@@ -169,13 +169,18 @@ namespace QlmLicenseLib
 
                         if (pp.Type == StringTable.GetResourceString(492245))
                         {
-                            // One try covers both conversions. If the default parses but the value
-                            // does not, the default is kept and the value stays unset. A bad
-                            // default skips both.
+                            // Each conversion has its own try, so a bad default or value leaves
+                            // only that one unset.
                             try
                             {
                                 if (string.IsNullOrEmpty(defaultVal) == false)
                                     pp.DefaultValue = Convert.ToInt32(defaultVal);
+                            }
+                            catch
+                            {
+                            }
+                            try
+                            {
                                 if (string.IsNullOrEmpty(val) == false)
                                     pp.PropValue = Convert.ToInt32(val);
                             }

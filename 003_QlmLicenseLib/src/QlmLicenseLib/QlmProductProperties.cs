@@ -299,11 +299,14 @@ namespace QlmLicenseLib
                     {
                         try
                         {
-                            // The default value is converted before the value, so when only the
-                            // value is malformed, the default has already been set.
+                            // The default value and the value are converted separately, so a
+                            // malformed one leaves the other set.
                             if (!string.IsNullOrEmpty(defaultValue))
                                 ppropProduct.DefaultValue = Convert.ToInt32(defaultValue);
-
+                        }
+                        catch { }
+                        try
+                        {
                             if (!string.IsNullOrEmpty(value))
                                 ppropProduct.Value = Convert.ToInt32(value);
                         }

@@ -126,6 +126,10 @@ namespace QlmLicenseLib
                         {
                             if (!string.IsNullOrEmpty(defaultValue))
                                 _newItem.DefaultValue = Convert.ToInt32(defaultValue);
+                        }
+                        catch { }
+                        try
+                        {
                             if (!string.IsNullOrEmpty(value))
                                 _newItem.PropValue = Convert.ToInt32(value);
                         }

@@ -148,6 +148,10 @@ namespace QlmLicenseLib
                         {
                             if (!string.IsNullOrEmpty(defaultValue))
                                 pprop.DefaultValue = Convert.ToInt32(defaultValue);
+                        }
+                        catch { }
+                        try
+                        {
                             if (!string.IsNullOrEmpty(propValue))
                                 pprop.PropValue = Convert.ToInt32(propValue);
                         }

@@ -158,12 +158,18 @@ namespace QlmLicenseLib
 
 					if (pp.Type == "int")
 					{
-						// An unparsable default skips parsing of the value too, so both keep their
-						// prior contents.
+						// An unparsable default or value keeps its prior contents; the other is
+						// still parsed.
 						try
 						{
 							if (!string.IsNullOrEmpty(defaultValue))
 								pp.DefaultValue = int.Parse(defaultValue);
+						}
+						catch
+						{
+						}
+						try
+						{
 							if (!string.IsNullOrEmpty(value))
 								pp.Value = int.Parse(value);
 						}

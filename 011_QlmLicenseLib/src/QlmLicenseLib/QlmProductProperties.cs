@@ -175,14 +175,20 @@ namespace QlmLicenseLib
                     if (pp.TypeName == StringTable.Lookup(113021))
                     {
                         // A non-numeric integer default or value is ignored, so the property keeps
-                        // whatever it had; a bad default also skips parsing the value.
+                        // whatever it had; the default and the value are parsed separately.
                         try
                         {
                             if (!String.IsNullOrEmpty(defaultValue))
                             {
                                 pp.DefaultPropertyValue = Convert.ToInt32(defaultValue);
                             }
+                        }
+                        catch
+                        {
+                        }
 
+                        try
+                        {
                             if (!String.IsNullOrEmpty(value))
                             {
                                 pp.Value = Convert.ToInt32(value);

@@ -154,6 +154,12 @@ namespace QlmLicenseLib
                             {
                                 product.DefaultPropertyValue = int.Parse(defaultValue);
                             }
+                        }
+                        catch
+                        {
+                        }
+                        try
+                        {
                             if (!string.IsNullOrWhiteSpace(propertyValue))
                             {
                                 product.PropertyValue = int.Parse(propertyValue);

@@ -133,14 +133,20 @@ public class QlmProductProperties : IQlmProductProperties
                 string propValue = QlmXmlUtils.GetStringAttribute(currentPPNode, "PropValue", string.Empty);
                 if (currentPP.Type == "Numeric")
                 {
-                    // Both numbers share one try, so a bad DefaultValue also leaves PropValue
-                    // unset. Overflow and format errors are ignored.
+                    // Each number has its own try, so a bad DefaultValue leaves PropValue
+                    // parsed. Overflow and format errors are ignored.
                     try
                     {
                         if (!string.IsNullOrEmpty(defaultValue))
                         {
                             currentPP.DefaultValue = Convert.ToInt32(defaultValue);
                         }
+                    }
+                    catch
+                    {
+                    }
+                    try
+                    {
                         if (!string.IsNullOrEmpty(propValue))
                         {
                             currentPP.PropValue = Convert.ToInt32(propValue);

@@ -254,7 +254,7 @@ namespace Qlm.Tests.Part014
         {
             using IServiceScope scope = env.Portal.Services.CreateScope();
             var control = env.Attach(new QlmCreateLicenseControl(), scope);
-            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x, Features = '0:1:Pro;0:2:Cloud' WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/><Property ID=\"p25\" name=\"n25\" type=\"string\" value=\"S24 v\" defaultValue=\"S24 d\"/><Property ID=\"p26\" name=\"n26\" type=\"int\"/></ProductProperties>"), ("@p", env.ProductId));
+            ServerDb.Scalar("UPDATE Products SET ProductProperties = @x, Features = '0:1:Pro;0:2:Cloud' WHERE ID = @p", ("@x", "<ProductProperties><Property ID=\"p24\" name=\"n24\" type=\"string\" defaultValue=\"S24 default\"/><Property ID=\"p25\" name=\"n25\" type=\"string\" value=\"S24 v\" defaultValue=\"S24 d\"/><Property ID=\"p26\" name=\"n26\" type=\"int\"/><Property ID=\"p27\" name=\"n27\" type=\"int\" defaultValue=\"none\" value=\"3\"/></ProductProperties>"), ("@p", env.ProductId));
             int other = SoapSelectorTests.PrepareServer();
             // A product named with a full-width digit beside this one: the list is sorted, this one chosen (before,
             // the sort threw parsing '２': no product chosen).
@@ -334,6 +334,7 @@ namespace Qlm.Tests.Part014
             var props = (System.Collections.IList)Get(control, "ProductPropertiesList");
             object item = props[0]; // its definition's default (before, "": the empty value read first), or its value over its default (before, "")
             Assert.Equal(("S24 default", "S24 v"), ((string)Get(item, "Value"), (string)Get(props[1], "Value")));
+            Assert.Equal("3", (string)Get(props[3], "Value")); // an int's value beside a default that is no number (before, the bad default skipped it: "")
             Set(item, "Value", "S24 value");
             Set(item, "ExpiryDate", (DateTime?)new DateTime(2030, 1, 2));
 
