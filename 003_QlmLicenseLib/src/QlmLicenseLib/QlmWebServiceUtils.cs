@@ -569,9 +569,10 @@ using System.Threading;
                     // The Location header is used as given; a relative value makes Create throw,
                     // which the caller reports as an error message.
                     string newUrl = resp.Headers["Location"];
-                    // The follow-up request does not copy the proxy from the original request, so
-                    // it uses the default proxy settings.
+                    resp.Close();
+                    // The follow-up request takes the proxy of the original request.
                     var newReq = (HttpWebRequest)HttpWebRequest.Create(newUrl);
+                    newReq.Proxy = req.Proxy;
                     response = (HttpWebResponse)newReq.GetResponse();
                 }
                 else

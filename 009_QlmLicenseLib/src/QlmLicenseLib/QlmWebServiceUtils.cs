@@ -612,7 +612,7 @@ namespace QlmLicenseLib
                         }
 
                         //Trim the url end (Default.aspx, WcfRedirectionTest.svc, SoapService.asmx) from the redirect url. 
-                        redirectUrl = response.ResponseUri.AbsoluteUri.Replace(extraValue, String.Empty);
+                        redirectUrl = string.IsNullOrEmpty(extraValue) ? response.ResponseUri.AbsoluteUri : response.ResponseUri.AbsoluteUri.Replace(extraValue, String.Empty);
                         if (useCaching)
                         {
                             // TryAdd keeps the first value stored for a key, so a later redirect
@@ -668,6 +668,7 @@ namespace QlmLicenseLib
                 if (resp != null && resp.StatusCode == HttpStatusCode.PermanentRedirect)
                 {
                     var newReq = (HttpWebRequest)WebRequest.Create(resp.Headers["Location"]);
+                    newReq.Proxy = req.Proxy;
                     resp.Close();
 
                     //The next request will automatically follow redirects
@@ -1119,7 +1120,7 @@ namespace QlmLicenseLib
                             }
                         }
 
-                        redirectUrl = response.ResponseUri.AbsoluteUri.Replace(extraValue, String.Empty);
+                        redirectUrl = string.IsNullOrEmpty(extraValue) ? response.ResponseUri.AbsoluteUri : response.ResponseUri.AbsoluteUri.Replace(extraValue, String.Empty);
                         
                         // Remove trailing / to be consistent with the original behavior
                         redirectUrl = redirectUrl.TrimEnd('/');

@@ -663,7 +663,7 @@ namespace QlmLicenseLib
                             }
                         }
 
-                        redirectUrl = httpWebResponse.ResponseUri.ToString().Replace(returnUrl, "");
+                        redirectUrl = string.IsNullOrEmpty(returnUrl) ? httpWebResponse.ResponseUri.ToString() : httpWebResponse.ResponseUri.ToString().Replace(returnUrl, "");
 
                         if (useCaching == true)
                         {
@@ -715,8 +715,11 @@ namespace QlmLicenseLib
                 if (errorResponse != null && errorResponse.StatusCode == System.Net.HttpStatusCode.PermanentRedirect)
                 {
                     string newUrl = errorResponse.Headers[StringTable.Lookup(100329)];
+                    errorResponse.Close();
 
+                    System.Net.IWebProxy proxy = request.Proxy;
                     request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(newUrl);
+                    request.Proxy = proxy;
                     httpWebResponse = (System.Net.HttpWebResponse)request.GetResponse();
                 }
                 else
@@ -895,7 +898,7 @@ namespace QlmLicenseLib
 
             // -----------------------------------------------------------------
             if ((MatchesProtocolFlags(communicationProtocolType, 12288) == true) &&
-                (System.Net.ServicePointManager.SecurityProtocol.HasFlag(System.Net.SecurityProtocolType.Tls13) == true))
+                (changedFlag == false || System.Net.ServicePointManager.SecurityProtocol.HasFlag(System.Net.SecurityProtocolType.Tls13) == false))
             {
                 if (changedFlag == true)
                 {
@@ -1196,7 +1199,7 @@ namespace QlmLicenseLib
                             }
                         }
 
-                        redirectUrl = httpWebResponse.ResponseUri.ToString().Replace(returnUrl, "");
+                        redirectUrl = string.IsNullOrEmpty(returnUrl) ? httpWebResponse.ResponseUri.ToString() : httpWebResponse.ResponseUri.ToString().Replace(returnUrl, "");
                         redirectUrl = redirectUrl.TrimEnd('/');
 
                         if (useCaching == true)

@@ -656,7 +656,7 @@ namespace QlmLicenseLib
                             }
                         }
 
-                        redirectUrl = httpWebResponse.ResponseUri.ToString().Replace(urlFragment, ""); // get the prefix for the URL
+                        redirectUrl = string.IsNullOrEmpty(urlFragment) ? httpWebResponse.ResponseUri.ToString() : httpWebResponse.ResponseUri.ToString().Replace(urlFragment, ""); // get the prefix for the URL
                                         
                         // Store in cache
                         if (useCaching)
@@ -724,10 +724,12 @@ namespace QlmLicenseLib
                 if ((response != null) && (response.StatusCode == System.Net.HttpStatusCode.PermanentRedirect))
                 {
                     string header = response.Headers[HttpResponseHeader.Location];
+                    response.Close();
 
-                    // The follow-up request is built fresh from the Location header, so settings
-                    // made on the first request, such as Proxy, are not carried over.
+                    // The follow-up request is built fresh from the Location header and takes the
+                    // first request's Proxy.
                     var newWebRequest = (HttpWebRequest)WebRequest.Create(header);
+                    newWebRequest.Proxy = httpWebRequest.Proxy;
 
                     httpWebResponse = (HttpWebResponse)newWebRequest.GetResponse();
                 }
@@ -868,10 +870,7 @@ namespace QlmLicenseLib
                     TLSEnabled = true;
                 }
 
-                // Tls13 is only kept when the current global value already carries the Tls13 bit.
-                // After an earlier match replaced the value, that bit is absent, so Tls13 is only
-                // applied when it is the first match and was already set.
-                if (IsProtocolFlagSet(communicationProtocolType, (int)SecurityProtocolType.Tls13) && ServicePointManager.SecurityProtocol.HasFlag(SecurityProtocolType.Tls13))
+                if (IsProtocolFlagSet(communicationProtocolType, (int)SecurityProtocolType.Tls13))
                 {
                     if (TLSEnabled)
                     {
@@ -1221,7 +1220,7 @@ namespace QlmLicenseLib
                             }
                         }
 
-                        redirectUrl = httpWebResponse.ResponseUri.ToString().Replace(urlFragment, ""); // get the prefix for the URL
+                        redirectUrl = string.IsNullOrEmpty(urlFragment) ? httpWebResponse.ResponseUri.ToString() : httpWebResponse.ResponseUri.ToString().Replace(urlFragment, ""); // get the prefix for the URL
 
                         // Trailing slashes are trimmed so that the caller can append paths without
                         // doubling them.

@@ -683,9 +683,7 @@ namespace QlmLicenseLib
                     protocolChanged = true;
                 }
 
-                // Tls13 is added only when the value at this point already holds Tls13, which
-                // depends on the assignments made earlier in this call.
-                if (IsProtocolFlagSet(communicationProtocolType, (int)System.Net.SecurityProtocolType.Tls13) && System.Net.ServicePointManager.SecurityProtocol.HasFlag(System.Net.SecurityProtocolType.Tls13))
+                if (IsProtocolFlagSet(communicationProtocolType, (int)System.Net.SecurityProtocolType.Tls13))
                 {
                     if (protocolChanged)
                         System.Net.ServicePointManager.SecurityProtocol = System.Net.ServicePointManager.SecurityProtocol | System.Net.SecurityProtocolType.Tls13;

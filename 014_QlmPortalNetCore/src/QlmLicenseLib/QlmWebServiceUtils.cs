@@ -553,7 +553,7 @@ namespace QlmLicenseLib {
 
 						if (pos != -1)
 						{
-							redirectUrl = response.ResponseUri.AbsoluteUri.Replace(extraValues, "");
+							redirectUrl = string.IsNullOrEmpty(extraValues) ? response.ResponseUri.AbsoluteUri : response.ResponseUri.AbsoluteUri.Replace(extraValues, "");
 
 							if (useCaching)
 							{
@@ -731,7 +731,7 @@ namespace QlmLicenseLib {
 			
 			if (QlmWebServiceUtils.IsProtocolFlagSet(communicationProtocolType, (int)SecurityProtocolType.Tls13))
 			{
-				if (ServicePointManager.SecurityProtocol.HasFlag(SecurityProtocolType.Tls13))
+				if (!protocolCleared || !ServicePointManager.SecurityProtocol.HasFlag(SecurityProtocolType.Tls13))
 				{
 					if (protocolCleared)
 					{
@@ -1088,7 +1088,7 @@ namespace QlmLicenseLib {
 
                         if (pos != -1)
                         {
-                            redirectUrl = response.ResponseUri.AbsoluteUri.Replace(extraValues, "");
+                            redirectUrl = string.IsNullOrEmpty(extraValues) ? response.ResponseUri.AbsoluteUri : response.ResponseUri.AbsoluteUri.Replace(extraValues, "");
 
                             //
                             // Remove any trailing slash from the redirected address.

@@ -579,12 +579,14 @@ namespace QlmLicenseLib
             {
                 HttpWebResponse hwr = (HttpWebResponse)ex.Response;
                 // Only a 308 PermanentRedirect is followed, and only once; any other failure is
-                // rethrown. The second request is built from the Location header alone, so the
-                // first request's proxy, credentials and timeouts are not carried over.
+                // rethrown. The second request is built from the Location header and takes the
+                // first request's proxy.
                 if (hwr != null && hwr.StatusCode == HttpStatusCode.PermanentRedirect)
                 {
                     string sNewLocation = hwr.Headers["Location"];
+                    hwr.Close();
                     HttpWebRequest hwr2 = (HttpWebRequest)HttpWebRequest.Create(sNewLocation); // Request new
+                    hwr2.Proxy = request.Proxy;
                     queryResponse = (HttpWebResponse)hwr2.GetResponse(); // Do it again.
                 }
                 else
@@ -704,7 +706,7 @@ namespace QlmLicenseLib
 
             if (HasFlag(communicationProtocolType, (int)SecurityProtocolType.Tls13) == true)
             {
-                if (ServicePointManager.SecurityProtocol.Equals(SecurityProtocolType.Tls13))
+                if (!ServicePointManager.SecurityProtocol.Equals(SecurityProtocolType.Tls13))
                 {
                     if (isAssigned == true)
                         ServicePointManager.SecurityProtocol = ServicePointManager.SecurityProtocol | SecurityProtocolType.Tls13;
