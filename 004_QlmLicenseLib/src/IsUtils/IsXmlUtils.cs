@@ -452,7 +452,7 @@ namespace IsUtils
         // Each '/'-separated segment is resolved as a child of the previous one and created as an
         // element when absent. For example, "a/b/c" creates whichever of a, b and c are missing
         // and returns c.
-        xpaths = xpath.Split(delimiter);
+        xpaths = xpath.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
 
         // A null parent means the path is built from the document root.
         if (! (nodeParent != null) )

@@ -298,7 +298,7 @@ namespace QlmLicenseLib
 				char[] separator = new char[]{'/'};
 				// Each '/' segment is looked up under the node built so far and created when
 				// absent. A path like "a/b/c" therefore creates only the levels that are missing.
-				string[] array = xpath.Split(separator);
+				string[] array = xpath.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 				if (nodeParent == null)
 				{
 					nodeParent = doc;

@@ -307,7 +307,7 @@ namespace IsUtils
             if (node == null && bCreate) {
                 // Each segment is treated as a plain child element name. For example, "a/b/c"
                 // reuses an existing <a>, then adds <b> and <c> only where they are absent.
-                string[] arrNames = xpath.Split('/');
+                string[] arrNames = xpath.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
                 if (nodeParent == null) {
                     nodeParent = doc;
                 }

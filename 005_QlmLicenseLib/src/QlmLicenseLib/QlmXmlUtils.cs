@@ -365,7 +365,7 @@ namespace QlmLicenseLib
 			bMissing = (nodeSingle == null) & bCreate;
 			if (bMissing)
 			{
-				tags = xpath.Split(sep);
+				tags = xpath.Split(sep, StringSplitOptions.RemoveEmptyEntries);
 				if (nodeParent == null)
 				{
 					nodeParent = doc;

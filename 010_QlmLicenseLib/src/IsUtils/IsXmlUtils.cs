@@ -481,7 +481,7 @@ namespace IsUtils
 
 				//split the xpath, link it together while traversing
 				//the expression and creating nodes along the way
-				nodes = xpath.Split(split);
+				nodes = xpath.Split(split, StringSplitOptions.RemoveEmptyEntries);
 
 				for (int i=0;i<nodes.Length;i++)
 				{

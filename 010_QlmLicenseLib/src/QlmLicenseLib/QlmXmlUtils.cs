@@ -429,10 +429,10 @@ namespace QlmLicenseLib
             {
                 char[] separator = new char[] { '/' };
                 // The path is split on '/' alone, so each segment is used both as an XPath step
-                // and as an element name. A leading '/' yields an empty first segment, and
-                // predicates or attribute steps make CreateElement throw, since this method does
-                // not catch.
-                nodes = xpath.Split(separator);
+                // and as an element name. Empty segments, such as the one before a leading '/',
+                // are dropped; predicates or attribute steps make CreateElement throw, since this
+                // method does not catch.
+                nodes = xpath.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 
                 // If Parent is null, start from the root
                 if (nodeParent == null)

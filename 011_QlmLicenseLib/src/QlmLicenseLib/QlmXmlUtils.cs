@@ -283,7 +283,7 @@ namespace QlmLicenseLib
                 var array = xpath.Split(new[]
                 {
                     '/'
-                });
+                }, StringSplitOptions.RemoveEmptyEntries);
                 if (nodeParent == null)
                 {
                     nodeParent = doc;
@@ -780,6 +780,10 @@ namespace QlmLicenseLib
             // therefore shows up as the UTF-8 signature, not as the marker of the encoding the
             // file was in.
             array = Encoding.UTF8.GetBytes(xml);
+            if (array.Length < 4)
+            {
+                Array.Resize(ref array, 4);
+            }
             // The checks run in order and the first match wins. UTF-16 little-endian is checked
             // before UTF-32 big-endian.
             var result = array[0] == 239 && array[1] == 187 && array[2] == 191;

@@ -862,10 +862,11 @@ namespace IsUtils
         public static bool HasBOM(string xml, out Encoding encoding)
         {
             bool result = false;
-            // The first test reads three bytes and the UTF-32 test reads four, so a string whose
-            // UTF-8 form is shorter throws IndexOutOfRangeException. An empty string throws on the
-            // very first test. Nothing here catches it.
+            // The first test reads three bytes and the UTF-32 test reads four, so a shorter
+            // UTF-8 form is padded with zeros, and an empty string returns false.
             byte[] bytes = Encoding.UTF8.GetBytes(xml);
+            if (bytes.Length < 4)
+                Array.Resize(ref bytes, 4);
             encoding = Encoding.ASCII;
             if (bytes[0] == 43 && bytes[1] == 47 && bytes[2] == 118)
             {

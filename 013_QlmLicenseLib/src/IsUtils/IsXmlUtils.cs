@@ -1351,14 +1351,15 @@ namespace IsUtils
 			// The string is re-encoded as UTF-8 before the checks, so the bytes tested are this
 			// re-encoding, not whatever bytes the text was originally read from.
 			bytes    = Encoding.UTF8.GetBytes(xml);
+			if (bytes.Length < 4)
+				Array.Resize(ref bytes, 4);
 			// ASCII is what the caller gets back whenever no signature matches and the method
 			// returns false.
 			encoding = Encoding.ASCII;
 
 			// The leading bytes are compared against known byte-order-mark signatures,
-			// longest-specific first within each group. There is no catch here, so the UTF-8 form
-			// of xml must be long enough for each comparison made. An empty or one-byte string
-			// throws IndexOutOfRangeException instead of returning false.
+			// longest-specific first within each group. A shorter UTF-8 form is padded with zeros
+			// above, so an empty or one-byte string returns false.
 			if (bytes[0] == 43 && bytes[1] == 47 && bytes[2] == 118)
 			{
 				encoding = Encoding.UTF7;

@@ -363,7 +363,7 @@ namespace QlmLicenseLib
             if (xmlNodeElement == null && bCreate == true)
             {
                 char[] split = { '/' };
-                string[] strNodes = xpath.Split(split);
+                string[] strNodes = xpath.Split(split, StringSplitOptions.RemoveEmptyEntries);
                 int i;
 
                 if (nodeParent == null)
@@ -886,6 +886,8 @@ namespace QlmLicenseLib
         {
             bool bRet = false;
             byte[] buf = Encoding.UTF8.GetBytes(xml);
+            if (buf.Length < 4)
+                Array.Resize(ref buf, 4);
             encoding = Encoding.Default;
 
             if (buf[0] == 0x2B && buf[1] == 0x2F && buf[2] == 0x76)

@@ -892,6 +892,8 @@ namespace IsUtils
 		{
 			bool retVal = false;
 			byte[] bom = Encoding.UTF8.GetBytes(xml);
+			if (bom.Length < 4)
+				Array.Resize(ref bom, 4);
 			// Encoding.Default is reported when no mark matches and the method returns false.
 			encoding = Encoding.Default;
 

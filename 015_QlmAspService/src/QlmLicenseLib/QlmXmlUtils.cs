@@ -281,7 +281,7 @@ public class QlmXmlUtils
         if (xmlNode == null && bCreate)
         {
             char[] separator = new char[1] { '/' };
-            string[] array = xpath.Split(separator);
+            string[] array = xpath.Split(separator, StringSplitOptions.RemoveEmptyEntries);
             if (nodeParent == null)
             {
                 nodeParent = doc;
@@ -721,9 +721,11 @@ public class QlmXmlUtils
     {
         bool flag = false;
         // The string is re-encoded as UTF-8 and its leading bytes are compared. Checks run in
-        // order and the first match wins. Encoding.Default is returned when nothing matches. The
-        // string must encode to at least four bytes for every check to be reached.
+        // order and the first match wins. Encoding.Default is returned when nothing matches. A
+        // shorter UTF-8 form is padded with zeros to the four bytes the checks read.
         byte[] bytes = Encoding.UTF8.GetBytes(xml);
+        if (bytes.Length < 4)
+            Array.Resize(ref bytes, 4);
         encoding = Encoding.Default;
         if (bytes[0] == 43 && bytes[1] == 47 && bytes[2] == 118)
         {
