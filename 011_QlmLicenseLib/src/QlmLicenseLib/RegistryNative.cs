@@ -115,7 +115,7 @@ internal static class RegistryNative
             if (num == 0)
             {
                 RegistryValueKind RvkType = RegistryValueKind.String;
-                int test = RegSetValueEx(hKey, valueName, 0, RvkType, value, value.Length);
+                int test = RegSetValueEx(hKey, valueName, 0, RvkType, value, AnsiByteCount(value));
                 // True only when both creating the key and setting the value report status 0.
                 result = test == 0 ? true : false;
             }
@@ -130,6 +130,25 @@ internal static class RegistryNative
             }
         }
         return result;
+    }
+
+    private static int AnsiByteCount(string s)
+    {
+        // Size in bytes of the ANSI form of the string, including its terminating null.
+        IntPtr p = Marshal.StringToHGlobalAnsi(s);
+        try
+        {
+            int n = 0;
+            while (Marshal.ReadByte(p, n) != 0)
+            {
+                n++;
+            }
+            return n + 1;
+        }
+        finally
+        {
+            Marshal.FreeHGlobal(p);
+        }
     }
 
     public static long OpenKeyAllAccess(UIntPtr rootKey, string subKey, RegSAM view)
