@@ -19,7 +19,7 @@ namespace QlmLicenseLib
     {
         /// <summary>
         /// Static, so cached addresses are shared by all instances and persist for the process
-        /// lifetime; TryAdd never overwrites an existing entry.
+        /// lifetime; a newly fetched address replaces an existing entry, the default never does.
         /// </summary>
         private static readonly ConcurrentDictionary<string, string> cacheActiveUrls = new ConcurrentDictionary<string, string>();
 
@@ -37,7 +37,7 @@ namespace QlmLicenseLib
 
             else
             {
-                // reload bypasses the cache read only; a later TryAdd still cannot replace the
+                // reload bypasses the cache read; a newly fetched valid address replaces the
                 // stored address.
                 if (reload == false && useCaching == true && cacheActiveUrls.TryGetValue(redirectorUrl.Key(), out trueurl) == true && trueurl.IsAValidUrl())
                 {
@@ -80,7 +80,7 @@ namespace QlmLicenseLib
 
                             if (useCaching == true && trueurl.IsAValidUrl())
                             {
-                                cacheActiveUrls.TryAdd(redirectorUrl.Key(), trueurl);
+                                cacheActiveUrls[redirectorUrl.Key()] = trueurl;
 
                             }
 

@@ -52,10 +52,10 @@ namespace QlmLicenseLib
                     if (node != null)
                     {
                         returnUrl = node.InnerText;
-                        // TryAdd keeps an existing entry, so a reload returns the fresh address
-                        // but leaves the cached value unchanged.
+                        // The fresh address replaces an existing entry, so a reload also
+                        // updates the cached value.
                         if (!String.IsNullOrEmpty(returnUrl) && useCaching)
-                            cacheActiveUrls.TryAdd(redirectorUrl.ToLower(), returnUrl);
+                            cacheActiveUrls[redirectorUrl.ToLower()] = returnUrl;
                     }
                 }
             }
