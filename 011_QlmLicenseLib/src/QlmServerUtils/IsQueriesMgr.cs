@@ -1127,16 +1127,22 @@ namespace QlmServerUtils
                 srcQueryMgr.LoadQueries(srcFile);
 
                 IsQueriesMgr tgtQueryMgr = new IsQueriesMgr();
-                tgtQueryMgr.LoadQueries(tgtFile);
+                if (!tgtQueryMgr.LoadQueries(tgtFile))
+                {
+                    return false;
+                }
                 foreach (IsQuery queryToMerge in srcQueryMgr.m_Queries)
                 {
+                    if (queryNames != null && !Array.Exists(queryNames, n => string.Compare(n, queryToMerge.QueryName, true) == 0))
+                    {
+                        continue;
+                    }
                     if (tgtQueryMgr.QueryExists(queryToMerge.QueryName) == false)
                     {
                         tgtQueryMgr.AddQuery(queryToMerge);
                     }
                 }
-                tgtQueryMgr.SaveQueries(tgtFile);
-                bRes = true;
+                bRes = tgtQueryMgr.SaveQueries(tgtFile);
             }
             catch (Exception ex)
             {
