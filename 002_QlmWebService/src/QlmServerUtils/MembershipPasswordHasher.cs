@@ -118,8 +118,15 @@ namespace QlmServerUtils
                 return VerifyCodeMembershipPassword(hashedPassword, providedPassword);
             }
 
-            // Otherwise, verify using Identity's PBKDF2 verification
-            return _identityHasher.VerifyHashedPassword(user, hashedPassword, providedPassword);
+            // Otherwise, verify using Identity's PBKDF2 verification; a value it cannot decode fails
+            try
+            {
+                return _identityHasher.VerifyHashedPassword(user, hashedPassword, providedPassword);
+            }
+            catch (FormatException)
+            {
+                return PasswordVerificationResult.Failed;
+            }
         }
 
         /// <summary>

@@ -61,8 +61,15 @@ namespace QlmServerUtils
             }
 
             // Any value without a known prefix goes to the Identity hasher, which reads its own
-            // format marker from the decoded bytes.
-            return _identityHasher.VerifyHashedPassword(user, hashedPassword, providedPassword);
+            // format marker from the decoded bytes. A value it cannot decode fails.
+            try
+            {
+                return _identityHasher.VerifyHashedPassword(user, hashedPassword, providedPassword);
+            }
+            catch (FormatException)
+            {
+                return PasswordVerificationResult.Failed;
+            }
         }
 
         private PasswordVerificationResult VerifyPlainTextResetPassword(string hashedPassword, string providedPassword)
@@ -311,7 +318,7 @@ namespace QlmServerUtils
 
         public static string WrapSecurityAnswer(string membershipAnswerHash, string passwordSalt)
         {
-            return $"{MEMBERSHIP_HASH_PREFIX}{passwordSalt}${membershipAnswerHash}";
+            return $"{ENCRYPTED_PREFIX}{passwordSalt}${membershipAnswerHash}";
         }
 
         public static bool IsHashedSecurityAnswer(string securityAnswer)
