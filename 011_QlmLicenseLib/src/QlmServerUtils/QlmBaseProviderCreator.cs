@@ -18,7 +18,7 @@ namespace QlmServerUtils
 			
 			if (qlmContext != null)
 			{
-				this.providersMgr = QlmServerUtils.QlmProvidersMgr.CreateProvidersMgrFromDb(qlmContext.connectionString);
+				this.providersMgr = QlmServerUtils.QlmProvidersMgr.CreateProvidersMgrFromDb(qlmContext.ConnectionString);
 			}
 			else
 			{
