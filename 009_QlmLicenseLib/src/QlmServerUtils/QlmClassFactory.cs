@@ -131,8 +131,8 @@ namespace QlmServerUtils
                     }
                     XmlDocument doc = new XmlDocument();
                     doc.Load(fileName);
-                    // An empty providers element leaves FirstChild null, and the loop then throws;
-                    // the outer catch logs it and loads no providers.
+                    // A providers element with no provider element leaves the first node null, and
+                    // the loop then throws; the outer catch logs it and loads no providers.
                     if (doc.HasChildNodes)
                     {
                         providersTable = new Hashtable(5);
@@ -140,6 +140,10 @@ namespace QlmServerUtils
                         XmlNode providerItemNode = providersNode.FirstChild;
 
                         // Sibling nodes that are not elements, such as comments, are skipped.
+                        while (providerItemNode != null && providerItemNode.NodeType != XmlNodeType.Element)
+                        {
+                            providerItemNode = providerItemNode.NextSibling;
+                        }
                         do
                         {
                             XmlNode nameNode = providerItemNode.SelectSingleNode("name");

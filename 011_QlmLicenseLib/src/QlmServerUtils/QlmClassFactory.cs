@@ -39,8 +39,9 @@ namespace QlmServerUtils
 			{
 				AppDomain currentDomain = AppDomain.CurrentDomain;
 
-				// The handler is added on every call and never removed, so repeated calls stack
-				// duplicate handlers on the current domain.
+				// The handler is removed before it is added, so repeated calls keep a single
+				// handler on the current domain.
+				currentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
 				currentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 				string assemblyFile = string.Empty;
 				// Without a manager no provider can be found; this returns null rather than
@@ -133,11 +134,20 @@ namespace QlmServerUtils
 					XmlNode xmlNode;
 					QlmClassFactory.m_providers = new Hashtable(5);
 					XmlNode node = doc.SelectSingleNode("QlmProviders");
-					// Assumes every child of the root is a provider element; a comment or text
-					// node would fail the required lookups below.
+					// Children of the root that are not elements, such as comments or text
+					// nodes, are skipped.
 					node = node.FirstChild;
 					for (;;)
 					{
+						if (node.NodeType != XmlNodeType.Element)
+						{
+							node = node.NextSibling;
+							if (node == null)
+							{
+								break;
+							}
+							continue;
+						}
 						XmlNode providerNameNode = node.SelectSingleNode("ProviderName");
 						XmlNode vendorNode = node.SelectSingleNode("Vendor");
 						XmlNode productNameNode = node.SelectSingleNode("ProductName");
