@@ -273,7 +273,8 @@ namespace QlmServerUtils
 
             // Request headers are tried first and the socket address only last, so a header value,
             // when present, takes precedence over the connection's remote address.
-            string ipAddress = request.Headers[StringTable.GetResourceString(84652)].ToString();
+            // A header passed through proxies holds a comma-separated chain; the first entry is the client.
+            string ipAddress = request.Headers[StringTable.GetResourceString(84652)].ToString().Split(',')[0].Trim();
 
             if (string.IsNullOrEmpty(ipAddress))
             {

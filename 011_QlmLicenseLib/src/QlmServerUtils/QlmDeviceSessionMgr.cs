@@ -222,6 +222,8 @@ namespace QlmServerUtils
 
             // Check X-Forwarded-For header (proxy/load balancer)
             string ipAddress = request.Headers["X-Forwarded-For"];
+            if (!string.IsNullOrWhiteSpace(ipAddress))
+                ipAddress = ipAddress.Split(',')[0].Trim();
             // Whitespace-only values count as absent here, so the next source is tried.
             if (string.IsNullOrWhiteSpace(ipAddress))
                 ipAddress = request.Headers["X-Real-IP"];
