@@ -76,7 +76,7 @@ namespace QlmServerUtils
                     string encryptionKEy = string.Empty;
                     if (keysNRotation.Length > 1)
                     {
-                        if (StringChecks.IsAllDigits(keysNRotation[1]) == false)
+                        if (StringChecks.IsAllDigits(keysNRotation[1]) == true)
                         {
                             try
                             {
