@@ -45,6 +45,9 @@ namespace QlmServerUtils
                 image.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
                 base64String = Convert.ToBase64String(memoryStream.ToArray());
             }
+            image.Dispose();
+            qrCode.Dispose();
+            qrGenerator.Dispose();
             
             return base64String;
         }
@@ -74,9 +77,13 @@ namespace QlmServerUtils
         public static bool VerifyMicrosoftAuthCode(string email, string authCode, string connectionString, string dataEncryptionString)
         {
             bool result = false;
-            // An account with no stored key reaches here as an empty string, which is passed
-            // through decryption and Base32 decoding.
-            byte[] key = Base32Encoding.ToBytes(DecryptKey(GetEncryptedKey(email, connectionString), dataEncryptionString));
+            // An account with no stored key reaches here as an empty string and cannot verify.
+            string storedKey = GetEncryptedKey(email, connectionString);
+            if (string.IsNullOrEmpty(storedKey) == true)
+            {
+                return false;
+            }
+            byte[] key = Base32Encoding.ToBytes(DecryptKey(storedKey, dataEncryptionString));
             var otp = new Totp(key);
             long matchingTimeStepWindow;
             // A window of (0, 0) accepts only the code for the current time step, so a device
