@@ -257,17 +257,15 @@ namespace QlmServerUtils
                     if (domainTuneUp.Substring(0, 1) != "%") {
                         domainTuneUp = "^" + domain;
                     }
-                    // This checks the second-to-last character, not the last. "%@x.com%" therefore
-                    // still gets "$" and needs the address to end in "%" after the rewrite; a
-                    // pattern one character long throws here.
-                    if (domainTuneUp.Substring(domainTuneUp.Length - 2, 1) != "%") {
+                    // This checks the last character, so a pattern ending in "%" gets no "$".
+                    if (domainTuneUp.Substring(domainTuneUp.Length - 1, 1) != "%") {
                         domainTuneUp = domainTuneUp + "$";
                     }
                     // Other characters keep their regex meaning, so "." in a domain matches any
                     // character.
                     domainTuneUp = domainTuneUp.Replace("%", ".*");
-                    // The match is case-sensitive.
-                    if (Regex.IsMatch(email, domainTuneUp) == true) {
+                    // The match is case-insensitive.
+                    if (Regex.IsMatch(email, domainTuneUp, RegexOptions.IgnoreCase) == true) {
                         return true;
                     }
                 }
