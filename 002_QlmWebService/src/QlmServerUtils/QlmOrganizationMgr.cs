@@ -619,7 +619,10 @@ namespace QlmServerUtils
                     foreach (DataRow dr in qryOrganizationsDT.Rows)
                     {
                         // Rows come from the view sorted by name, so the list keeps that order.
-                        organizations.Add(ORGANIZATIONS1(dr));
+                        // A row that cannot be converted gives null and is skipped.
+                        QlmOrganization org = ORGANIZATIONS1(dr);
+                        if (org != null)
+                            organizations.Add(org);
                     }
                     ret = true;
                     lastUpdate = DateTime.Now;
@@ -881,7 +884,7 @@ namespace QlmServerUtils
             try
             {
                 bool hasData;
-                XmlTextWriter xwriter = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
+                using XmlTextWriter xwriter = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
                 CreateXml(xwriter, false, out hasData);               
                 xwriter.Close();
                 ret = true;
@@ -1071,8 +1074,8 @@ namespace QlmServerUtils
         }
 
         /// <summary>
-        /// Names shorter than 8 characters are first compared exactly, ignoring case, before
-        /// Utils.StringMatch is tried. Any exception ends the search with null.
+        /// Names shorter than 8 characters are compared exactly, ignoring case; longer ones through
+        /// Utils.StringMatch. Any exception ends the search with null.
         /// </summary>
         public QlmOrganization FindOrganization(string orgName)
         {
@@ -1089,6 +1092,7 @@ namespace QlmServerUtils
                         {
                             if (String.Compare(orgName, org.OrganizationName, true) == 0)
                                 return org;
+                            continue;
                         }
                         if (Utils.StringMatch(org.OrganizationName.ToLowerInvariant(), orgName))
                             return org;

@@ -523,7 +523,7 @@ namespace QlmServerUtils
                         DbUpdateOrganization(org);
                     }
                 }
-                catch { }
+                catch (Exception e) { QlmEventLog.AddLogEntry(e.Message); }
             }
         }
 
@@ -665,10 +665,11 @@ namespace QlmServerUtils
                 {
                     foreach (DataRow row in dataTable.Rows)
                     {
-                        // DbParseDataRow returns null on a parse error, and unlike LoadFromDataSet
-                        // that null is added to the list.
+                        // DbParseDataRow returns null on a parse error, and as in LoadFromDataSet
+                        // that null is skipped.
                         QlmOrganization org = DbParseDataRow(row);
-                        qlmOrgs.Add(org);
+                        if (org != null)
+                            qlmOrgs.Add(org);
                     }
 
                     result = true;
@@ -1020,7 +1021,7 @@ namespace QlmServerUtils
 
             try
             {
-                var writer = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
+                using var writer = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
 
                 writer.Formatting = Formatting.Indented;
                 writer.WriteStartDocument();
@@ -1195,11 +1196,12 @@ namespace QlmServerUtils
                         {
                             if (string.Compare(orgName, org.Name, true) == 0)
                                 return org;
+                            continue;
                         }
                         // A name of MIN_ORG_NAME_LEN characters or more matches any organization
                         // whose name contains it, so "industries" finds the first of several such
-                        // names in list order. A short name that misses the exact match still
-                        // falls through to this containment test.
+                        // names in list order. A short name that misses the exact match skips
+                        // this containment test.
                         if (org.Name.ToLower().Contains(orgName))
                             return org;
                     }

@@ -33,6 +33,9 @@ namespace Qlm.Tests.Server
             // The upload's deletion sent again (the row gone) does not store the organisation anew
             var upload = new QlmOrganizationMgr(context);
             Assert.True(upload.LoadFromXmlContent("<organizations><organization ID='" + id + "' name='" + name + "' Deleted='True' /></organizations>"));
+            // A name shorter than eight characters is matched whole only, not as a part of a longer name
+            Assert.Null(upload.FindOrganization(name.Substring(0, 7)));
+            Assert.NotNull(upload.FindOrganization(name.Substring(0, 8)));
             upload.TransferOrganizationToDb(new QlmAuditTrailMgr(context, 0));
             upload.TransferOrganizationToDb(new QlmAuditTrailMgr(context, 0));
             Assert.Null(mgr.DbFindOrganization(name));
