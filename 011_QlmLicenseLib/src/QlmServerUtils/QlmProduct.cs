@@ -33,8 +33,7 @@ public partial class QlmProduct : System.IComparable
 					// version logs and keeps the name result of 0.
 					System.Version thisVersion = new System.Version(this.MajorVersion, this.MinorVersion);
 					System.Version otherVersion = new System.Version(product.MajorVersion, product.MinorVersion);
-					System.Boolean isNewer = thisVersion > otherVersion;
-					retVal = ((!isNewer) ? -1 : 1);
+					retVal = thisVersion.CompareTo(otherVersion);
 				}
 				catch (System.Exception ex)
 				{
