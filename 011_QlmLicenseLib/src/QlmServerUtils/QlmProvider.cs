@@ -368,7 +368,7 @@ namespace QlmServerUtils
                              0 == items[0].CompareTo(QlmAuthConstants.PackageRevokeField))
                     {
                         IsUtils.IsBool n = CommonUtils.ParseIsBool(items[1]);
-                        hashArguments[QlmAuthConstants.PackageRevokeField] = n;
+                        hashArguments[QlmAuthConstants.RevokeField] = n;
                     }
                 }
             }
@@ -426,8 +426,8 @@ namespace QlmServerUtils
                     }
                     if (value.Length != 0)
                     {
-                        // A features string that fails to parse is dropped without adding to
-                        // errorMessage.
+                        // A features string that fails to parse is passed on to the outer catch,
+                        // which adds it to errorMessage.
                         try
                         {
                             ParseSpecialCharacters(hashArguments, ref value);
@@ -436,6 +436,7 @@ namespace QlmServerUtils
                         }
                         catch
                         {
+                            throw;
                         }
                     }
                 }
