@@ -31,12 +31,11 @@ namespace QlmServerUtils
         }
 
         /// <summary>
-        /// Compares by caption text, reversed argument order: a positive result means obj sorts
-        /// after this caption.
+        /// Compares by caption text: a positive result means this caption sorts after obj.
         /// </summary>
         public int CompareTo(object obj)
         {
-            return string.Compare(Convert.ToString(obj), this.Caption);
+            return string.Compare(this.Caption, Convert.ToString(obj));
         }
 
         public string Caption

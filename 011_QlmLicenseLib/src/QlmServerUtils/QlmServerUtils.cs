@@ -259,9 +259,9 @@ public class QlmLicenseModel : IComparable<QlmLicenseModel>
         }
         public int CompareTo(object obj)
         {
-            // The argument is on the left, so the sign is reversed from the usual x.CompareTo(y)
-            // convention. A null obj converts to an empty string.
-            return Convert.ToString(obj).CompareTo(ToString());
+            // This instance is on the left, following the usual x.CompareTo(y) convention.
+            // A null obj converts to an empty string.
+            return String.Compare(ToString(), Convert.ToString(obj));
         }
         //
         //  Properties
