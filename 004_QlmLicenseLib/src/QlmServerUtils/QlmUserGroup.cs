@@ -950,17 +950,19 @@ namespace QlmServerUtils
 			ta.Connection.ConnectionString = connectionString;
 			AffiliateKeysDs.AffiliateKeysDataTable dt = new AffiliateKeysDs.AffiliateKeysDataTable();
 			
-			// Only the first row for the computer ID is used; any further rows are ignored.
+			// Only this group's row for the computer ID is used; rows of other groups are ignored.
 			ta.FillByComputerID(dt, computerID);
 
-			if (dt.Rows.Count > 0)
+			foreach (AffiliateKeysDs.AffiliateKeysRow r in dt.Rows)
 			{
-				AffiliateKeysDs.AffiliateKeysRow r = (AffiliateKeysDs.AffiliateKeysRow) dt.Rows[0];
+				if (string.Compare(Convert.ToString(r["AffiliateID"]).Trim(), AffiliateID, true) != 0)
+					continue;
 
 				numIssuedPermKeys = r.NumIssuedPermKeys;
 				numIssuedEvalKeys = r.NumIssuedEvalKeys;
 
 				bResult = true;
+				break;
 			}
 
 			return bResult;

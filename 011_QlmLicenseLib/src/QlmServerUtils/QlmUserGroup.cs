@@ -913,10 +913,10 @@ namespace QlmServerUtils
 
       #region Internal methods      
       /// <summary>
-      /// Loads the per-computer issued counts for computerID into the ref arguments. Only the first
-      /// matching row is used. When no row is found it returns false and leaves the ref values as
+      /// Loads the per-computer issued counts for computerID into the ref arguments. Only the row
+      /// for this group is used. When no row is found it returns false and leaves the ref values as
       /// the caller set them, so callers initialise them to 0 first. The lookup is by computerID
-      /// alone, not by this group's AffiliateID.
+      /// and this group's AffiliateID.
       /// </summary>
       public bool GetAffilateData(string computerID, ref long numIssuedEvalKeys, ref long numIssuedPermKeys)
       {
@@ -930,9 +930,17 @@ namespace QlmServerUtils
          affiliateKeysTable = new AffiliateKeysDs.AffiliateKeysDataTable();
          affiliateKeysTA.FillBy(affiliateKeysTable, computerID);
 
-         if (affiliateKeysTable.Rows.Count > 0)
+         foreach (AffiliateKeysDs.AffiliateKeysRow row in affiliateKeysTable.Rows)
          {
-            keyRow = (AffiliateKeysDs.AffiliateKeysRow)affiliateKeysTable.Rows[0];
+            if (Compare(Convert.ToString(row[0]).Trim(), this.AffiliateID))
+            {
+               keyRow = row;
+               break;
+            }
+         }
+
+         if (keyRow != null)
+         {
             numIssuedPermKeys = keyRow.NumPermKeysIssued;
             numIssuedEvalKeys = keyRow.NumEvalKeysIssued;
          }

@@ -28,6 +28,10 @@ namespace Qlm.Tests.Server
             group.UpdateNumberOfIssuedKeys(2, ELicenseModel.permanent);
             Assert.False(group.CanGenerateKeys(1, ELicenseModel.permanent, out _, out _, out _, out long issued, out _, out _, out _));
             Assert.Equal(2, issued);
+            // A computer that has a key of one group gets a key of another group too (the other group's count was read)
+            string error = string.Empty;
+            Assert.True(group.AddLicenseKey("pc-" + id, MelleVio.ELicenseType.Trial, 1, ref error));
+            Assert.True(new QlmUserGroup(context, id + "b", id + "b", -1, -1, 2, 0, string.Empty).AddLicenseKey("pc-" + id, MelleVio.ELicenseType.Trial, 1, ref error));
             // A group whose ID differs by an accent only is another group (it was found as this one: collation)
             Assert.Equal(1, mgr.DbAddUserGroup(new QlmUserGroup(context, id + "\u00E9", id + "\u00E9", -1, -1, 2, 0, string.Empty)));
             Assert.Null(mgr.DbFindAffiliate(id + "e"));
