@@ -299,9 +299,9 @@ namespace QlmServerUtils
         {
             if (m_vendors != null)
             {
-                // The existence check goes through FindVendor, so it compares the given key
-                // against vendor emails.
-                if (this.FindVendor(VendorID) != null)
+                // The existence check goes through FindVendorByID, so it compares the given key
+                // against vendor IDs.
+                if (this.FindVendorByID(VendorID) != null)
                     return true;
             }
             return false;
@@ -582,9 +582,9 @@ namespace QlmServerUtils
 
                 docWriter.WriteStartElement("", VENDORS, "");
 
-                // The string argument is passed to the DataSet constructor, which uses it as the
-                // data set's name.
-                DataSet ds = new DataSet(dataSet);
+                // The string argument is read as XML content into the data set.
+                DataSet ds = new DataSet();
+                ds.ReadXml(new StringReader(dataSet));
 
                 if (ds != null)
                 {
