@@ -483,8 +483,9 @@ namespace QlmServerUtils
                 }
 
                 // Must come after the swap, because Save writes m_wsProfiles and would otherwise
-                // write the old list without the new Guids or repaired paths.
-                if (saveFile)
+                // write the old list without the new Guids or repaired paths. Save writes the
+                // default file only, so it runs only when that file was loaded.
+                if (saveFile && string.Compare(Path.GetFullPath(filename), Path.GetFullPath(Path.Combine(IsApp.UserDir, "WebService.xml")), true) == 0)
                     Save();
 
                 success = true;

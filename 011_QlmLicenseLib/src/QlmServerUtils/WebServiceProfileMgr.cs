@@ -481,9 +481,11 @@ namespace QlmServerUtils
                     m_profilelist = list;
                 }
                 // Save runs only after the new list is in place, because Save writes from the
-                // current list. It runs whenever an ID was made up or a path was repaired, so the
-                // next load reads the same IDs and paths instead of making new ones.
-                if (guidUpdated)
+                // current list. It runs whenever an ID was made up or a path was repaired while
+                // loading the default file, which is the one Save writes, so the next load reads
+                // the same IDs and paths instead of making new ones.
+                string defaultConfigFile = IO.PathCombine(IsUtils.IsApp.UserDir, "QlmService.config");
+                if (guidUpdated && string.Compare(System.IO.Path.GetFullPath(filename), System.IO.Path.GetFullPath(defaultConfigFile), true) == 0)
                 {
                     Save();
                 }

@@ -29,6 +29,9 @@ namespace Qlm.Tests.Server
                 Assert.Equal("http://127.0.0.1:5000/QlmLicenseService.asmx", profile.Url);
                 Assert.Equal("MySql", profile.DbEngine);
                 Assert.False(string.IsNullOrEmpty(profile.Guid));
+                // The Guid made for another file's profile is not saved over the default file (WebService.xml)
+                string saved = Path.Combine(IsUtils.IsApp.UserDir, "WebService.xml");
+                Assert.False(File.Exists(saved) && File.ReadAllText(saved).Contains(profile.Guid));
                 Assert.Null(mgr.Find("Other server"));
             }
             finally
