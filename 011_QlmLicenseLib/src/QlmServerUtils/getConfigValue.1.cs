@@ -60,7 +60,7 @@ namespace QlmServerUtils
 
                                 // Rows are applied one by one. If several rows hit the same
                                 // setting, the last row read wins.
-                                ConfigurePasswordPolicy(settings, name, key, value);
+                                ConfigurePasswordPolicy(settings, name, value, key);
                             }
                         }
                     }
