@@ -5,6 +5,7 @@ namespace QlmUIUtils
     public class AbortableBackgroundWorker : BackgroundWorker
     {
         private System.Threading.Thread swt;
+        private readonly object swtLock = new object();
 
         protected override void OnDoWork(DoWorkEventArgs e)
         {
@@ -13,6 +14,7 @@ namespace QlmUIUtils
             try
             {
                 base.OnDoWork(e);
+                lock (swtLock) { swt = null; }
             }
             catch (System.Threading.ThreadAbortException)
             {
@@ -20,16 +22,20 @@ namespace QlmUIUtils
                 // Without ResetAbort the abort would be rethrown at the end of the catch, and the
                 // run would end as an error instead of a cancellation.
                 System.Threading.Thread.ResetAbort();
+                lock (swtLock) { swt = null; }
             }
         }
 
         public void Abort()
         {
-            if (swt != null)
+            lock (swtLock)
             {
-                swt.Abort();
-                // Cleared so a repeated Abort call does nothing.
-                swt = null;
+                if (swt != null)
+                {
+                    swt.Abort();
+                    // Cleared so a repeated Abort call does nothing.
+                    swt = null;
+                }
             }
         }
     }
