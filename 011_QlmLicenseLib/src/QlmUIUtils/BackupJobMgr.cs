@@ -632,12 +632,18 @@ namespace QlmUIUtils
 
 						GetTimeFromString(backupJob.RunBetweenStart, ref hour, ref minute);
 
-						// If RunBetweenEnd is empty or unparsable, 08:00 is not used as a
-						// fallback, because the parse throws before the defaults take effect.
+						// If RunBetweenEnd is empty or unparsable, 08:00 is used as a
+						// fallback.
 						int endHour = 8;
 						int endMinute = 0;
 
-						GetTimeFromString(backupJob.RunBetweenEnd, ref endHour, ref endMinute);
+						try
+						{
+							GetTimeFromString(backupJob.RunBetweenEnd, ref endHour, ref endMinute);
+						}
+						catch
+						{
+						}
 
 						DateTime endTime = ComputeEndTime(now, hour, minute, endHour, endMinute);
 						DateTime startTime = ComputeStartTime(now, hour, minute, endTime);
@@ -904,6 +910,7 @@ namespace QlmUIUtils
 		public bool PerformBackup(BackupJob backupJob, int tableBackupTimeout, List<BackupResult> results)
 		{
 			bool bresult = false;
+			bool marked = false;
 
 			try
 			{
@@ -913,7 +920,9 @@ namespace QlmUIUtils
 				{
 					string backupFolder = this.backupFolder;
 
-					if (!this.MarkBackupRunning(backupJob, results))
+					marked = this.MarkBackupRunning(backupJob, results);
+
+					if (!marked)
 						return false;
 
 					// The logs are reloaded and then saved after copying, so this job's logger
@@ -940,9 +949,9 @@ namespace QlmUIUtils
 			}
 			finally
 			{
-                // This runs even when MarkBackupRunning refused because another job holds the
-                // marker, so that other job's marker file is deleted here as well.
-                this.BackupDone();
+                // The marker file is deleted only when this job wrote it.
+                if (marked)
+                    this.BackupDone();
 			}
 
 			return bresult;

@@ -668,8 +668,7 @@ namespace QlmUIUtils
 
 		/// <summary>
 		/// The format "H:mm" accepts both "9:05" and "09:05", with "HH:mm" as a fallback. Both
-		/// parses use the current culture. If neither matches, the exception goes to the caller, so
-		/// a job with an unreadable or empty end time counts as not due.
+		/// parses use the current culture. If neither matches, the exception goes to the caller.
 		/// </summary>
 		void ParseTime(string timeStr, ref int hour, ref int minute)
 		{
@@ -709,7 +708,10 @@ namespace QlmUIUtils
 						int endHour = 8;
 						int endMinute = 0;
 
-						ParseTime (backupJob.RunBetweenEnd, ref endHour, ref endMinute);
+						try {
+							ParseTime (backupJob.RunBetweenEnd, ref endHour, ref endMinute);
+						} catch {
+						}
 						
 						//compute end time
 						DateTime dtScheduledEndTime = DateTime.MinValue;				
@@ -952,18 +954,20 @@ namespace QlmUIUtils
 
 		/// <summary>
 		/// Returns false without backing up when the job has no profile or another backup is marked
-		/// running. The finally block removes the running marker on every path.
+		/// running. The finally block removes the running marker when this job wrote it.
 		/// </summary>
 		public bool PerformBackup (BackupJob backupJob, int tableBackupTimeout, List<BackupResult> results)
 		{
 			bool bresult = false;
+			bool marked = false;
 
 			try {
 				QlmServerUtils.WebServiceProfile wsp = backupJob.WebSvcProfile;
 				if (wsp != null) {
 					string backupFolder = m_backupFolder;					
 
-					if (!MarkBackupRunning (backupJob, results)) {	
+					marked = MarkBackupRunning (backupJob, results);
+					if (!marked) {	
 						return false;				
 					}	
 					// The logs are reloaded just before the backup, so the last-run data from
@@ -985,7 +989,8 @@ namespace QlmUIUtils
 					"ERROR: Failed to perform backup.  Backup job name: " + 
 					backupJob.Name, 5575, "BackupJobMgr");
 			} finally {
-				BackupDone ();
+				if (marked)
+					BackupDone ();
 			}  
 
 			return bresult;

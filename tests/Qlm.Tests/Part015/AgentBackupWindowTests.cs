@@ -30,6 +30,9 @@ namespace Qlm.Tests.Part015
 
 				Assert.True(due);
 				Assert.Equal(TimeSpan.Zero, nextRun);
+				// a window whose end time is in a form the manager does not read (12-hour) ends at 08:00
+				BackupJob evening = new BackupJob("evening", true, 1, BackupJob.RunUnits.Days, null, false, false, dir, true, false, "22:00", "07:00 AM");
+				Assert.True(mgr.IsBackupEnabled(evening, DateTime.Today.AddHours(23), out nextRun));
 				// in New York the evening before the clocks go forward (Mar 14 2027), a 9:00-9:30 window is 11 hours of the timer away
 				BackupJob morning = new BackupJob("morning", true, 1, BackupJob.RunUnits.Days, null, false, false, dir, true, false, "9:00", "9:30");
 				object zones = typeof(TimeZoneInfo).GetField("s_cachedData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
