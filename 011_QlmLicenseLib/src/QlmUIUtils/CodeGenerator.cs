@@ -213,7 +213,7 @@ namespace QlmUIUtils
                      if (wsp != null)
                      {
                         code = code + string.Format(StringTable.Lookup(28747), prefix, Holder329.Get(wsp));
-                        code = code + string.Format(StringTable.Lookup(28699), prefix, Holder336.Get(wsp));
+                        code = code + string.Format(StringTable.Lookup(28699), prefix, Holder349.Get(wsp));
                      }
                      if (license != null)
                      {
