@@ -154,9 +154,9 @@ namespace QlmUIUtils
 
                                     DataColumn dc = dt.Columns[c];
                                     string rowVersion = string.Empty;
-                                    // This assumes the first table has a RowVersion column; the
+                                    // The RowVersion column may be absent from the first table; the
                                     // value is only used in the log entry.
-                                    if (!dr.IsNull("RowVersion"))
+                                    if (dt.Columns.Contains("RowVersion") && !dr.IsNull("RowVersion"))
                                     {
                                         rowVersion = dr["RowVersion"].ToString();
                                     }
