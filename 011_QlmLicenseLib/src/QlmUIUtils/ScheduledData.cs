@@ -32,9 +32,13 @@ namespace QlmUIUtils
         {
             get
             {
+                if (MyAction == null)
+                {
+                    return String.Empty;
+                }
                 string nameSpace = (MyAction.GetType().ToString());
                 // Takes the second dot-separated segment of the runtime type's full name, so it
-                // throws when MyAction is null or the name has no dot, and it changes if the
+                // throws when the name has no dot, and it changes if the
                 // namespace depth changes.
                 return (nameSpace.Split('.')[1]);
             }
@@ -162,13 +166,14 @@ namespace QlmUIUtils
             {
                 ActionLogger result = null;
 
-                // The loop does not stop at the first match, so when several loggers share the
-                // type the last one is removed, while FindActionLogger returns the first.
+                // The loop stops at the first match, so when several loggers share the
+                // type the first one is removed, as FindActionLogger returns the first.
                 foreach (ActionLogger logger in ActionLoggers)
                 {
                     if (logger.LoggerAction.GetType() == tp)
                     {
                         result = logger;
+                        break;
                     }
                 }
 

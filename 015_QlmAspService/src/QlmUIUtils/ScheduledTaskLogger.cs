@@ -114,8 +114,8 @@ namespace QlmUIUtils
             return null;
         }
         /// <summary>
-        /// Unlike FindActionLogger, the loop runs to the end, so only the last matching logger is
-        /// removed and any earlier duplicates stay. Exceptions are swallowed and nothing is
+        /// Like FindActionLogger, the loop stops at the first match, so only the first matching
+        /// logger is removed and any later duplicates stay. Exceptions are swallowed and nothing is
         /// reported.
         /// </summary>
         public void DeleteActionLogger(Type tp)
@@ -128,6 +128,7 @@ namespace QlmUIUtils
                     if( al.LoggerAction.GetType().Equals(tp))
                     {
                         ta = al;
+                        break;
                     }
                 }
                 if( ta != null )
