@@ -335,16 +335,15 @@ namespace QlmUIUtils
             int todayDay = todayAtStart.DayOfYear;
             DateTime lastRanAt = this.ScheduledTaskLogger.LastRanAt;
             int lastRanDay = lastRanAt.DayOfYear;
-            // The gap is taken from day-of-year numbers, so the year is ignored. Across New Year
-            // the raw value is negative: last run on day 365, today day 2 gives -363.
-            int daysSinceLastRun = todayDay - lastRanDay;
+            // The gap is the number of calendar days between the last run's date and today's
+            // date, so it stays correct across New Year.
+            int daysSinceLastRun = (todayAtStart.Date - lastRanAt.Date).Days;
 
             sb.AppendFormat(StringTable.Lookup(31384), lastRanDay, todayDay, daysSinceLastRun, this.RunEvery, m_stLogger.LastRanAt.ToString(StringTable.Lookup(32040)));
             sb.AppendLine();
 
-            // Taking the absolute value turns a year-wrap gap like -363 into 363, which then
-            // counts as due. A last run in the same calendar day a year ago gives 0 and is treated
-            // as not due.
+            // Taking the absolute value treats a last run dated after today as a gap of the same
+            // size.
             daysSinceLastRun = Math.Abs(daysSinceLastRun);
             if (daysSinceLastRun < m_runEvery)
             {
@@ -504,16 +503,15 @@ namespace QlmUIUtils
 
             System.TimeSpan diff = new System.TimeSpan();
 
-            // StartingOn set to MinValue means there is no start date. Only the date part of the
-            // current time is compared, so a StartingOn with a time of day makes its own day count
-            // as not yet started.
+            // StartingOn set to MinValue means there is no start date. Only the date parts of the
+            // current time and of StartingOn are compared, so the task may start on its start day.
             if (this.StartingOn != System.DateTime.MinValue)
             {
                 // This uses the system clock, not the now parameter, so callers passing another
                 // time still get today's date for this check.
                 System.DateTime dtNow = System.DateTime.Now;
 
-                diff = dtNow.Date - m_startingOn;
+                diff = dtNow.Date - m_startingOn.Date;
 
                 if (diff.TotalDays < 0)
                 {

@@ -440,7 +440,7 @@ namespace QlmUIUtils
 			if (StartingOn != DateTime.MinValue)
 			{
 				DateTime dateTime = DateTime.UtcNow.ToLocalTime();
-				value = dateTime.Subtract(_startingOn);
+				value = dateTime.Date.Subtract(_startingOn.Date);
 				if (value.TotalDays < 0.0)
 				{
 					flag = false;

@@ -141,6 +141,9 @@ namespace Qlm.Tests.Part015
 				Assert.True(mgr.Load(tasksFile, ScheduledTask.ActionType.Background));
 				Assert.Equal(lastRun, mgr.FindScheduledTask("Expiring").ScheduledTaskLogger.LastRun);
 				Assert.Equal(lastRun, mgr.FindScheduledTask("Off").ScheduledTaskLogger.LastRun);
+				// a task whose start date is today, at a later time of the day, may start today
+				off.StartingOn = DateTime.Today.AddDays(1).AddSeconds(-1);
+				Assert.True(off.CheckStartCriteria(DateTime.Now, false, false));
 			}
 			finally
 			{
