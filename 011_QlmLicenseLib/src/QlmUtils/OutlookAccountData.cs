@@ -49,9 +49,8 @@ namespace QlmUtils
 
 			try
 			{
-				// Starts its own Application here rather than reusing the shared instance from
-				// GetOutlookApp.
-				Application nApp = new NetOffice.OutlookApi.Application();
+				// Reuses the shared instance from GetOutlookApp.
+				Application nApp = OutlookAccountData.GetOutlookApp();
 
 				if(nApp == null)
 				{
@@ -247,7 +246,7 @@ namespace QlmUtils
 					}
 
 					// Add attachment
-					Attachment attach = mailitem.Attachments.Add(strImgFileName, (object)OlAttachmentType.olEmbeddeditem, null, @"<img src=""cid:QlmImage" + iEmbedCnt);
+					Attachment attach = mailitem.Attachments.Add(strImgFileName, (object)OlAttachmentType.olByValue, null, @"<img src=""cid:QlmImage" + iEmbedCnt);
 					String strIDString = "QlmImage" + iEmbedCnt;
 					PropertyAccessor oAccessor = attach.PropertyAccessor;
 					// This sets the attachment's content ID, which the cid: URL in the body refers

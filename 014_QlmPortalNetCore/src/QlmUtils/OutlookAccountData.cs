@@ -65,8 +65,8 @@ namespace QlmUtils
             //
             try
             {
-                // Makes its own Application instead of reusing the cached one from GetOutlookApp.
-                Application olApp = new Application();
+                // Reuses the cached Application from GetOutlookApp.
+                Application olApp = GetOutlookApp();
 
                 if (olApp != null)
                 {
@@ -237,7 +237,7 @@ namespace QlmUtils
                             fs.Close();
                             // The file is written to disk first because attachments are added from
                             // a path, not from bytes.
-                            Attachment attachment = m_olMail.Attachments.Add(fn, OlAttachmentType.olEmbeddeditem, null, "Toast.IMG.File.Name" + cnt.ToString());
+                            Attachment attachment = m_olMail.Attachments.Add(fn, OlAttachmentType.olByValue, null, "Toast.IMG.File.Name" + cnt.ToString());
                             string contentId = "Toast.IMG.File.CID." + cnt.ToString();
                             attachment.PropertyAccessor.SetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E", contentId);
                             // Replacing the whole marker removes this occurrence, so the next

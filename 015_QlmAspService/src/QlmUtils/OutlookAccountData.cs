@@ -49,9 +49,8 @@ namespace QlmUtils
             OutlookAccountData acctData = null;
             try
             {
-                // A new Application object is created here rather than the cached one from
-                // GetOutlookApp.
-                m.Application outlook = new m.Application();
+                // Reuses the cached Application from GetOutlookApp.
+                m.Application outlook = GetOutlookApp();
                 if (outlook != null)
                 {
                     m_outlookNamespace = outlook.GetNamespace("MAPI");
@@ -273,7 +272,7 @@ namespace QlmUtils
 
                             // The attachment is added before the temp file is deleted, since the
                             // file must still exist when Outlook reads it.
-                            m.Attachment attach = msgItem.Attachments.Add(tempFile, e.OlAttachmentType.olEmbeddeditem, null, "QL234510jkug1" + index);
+                            m.Attachment attach = msgItem.Attachments.Add(tempFile, e.OlAttachmentType.olByValue, null, "QL234510jkug1" + index);
                             string fileName = "QL232345Pw271abchQL1" + index;
                             // This sets the content id property on the attachment, so the
                             // reference that replaces the block can point to the embedded image by
