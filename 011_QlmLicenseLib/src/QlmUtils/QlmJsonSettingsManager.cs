@@ -552,7 +552,7 @@ namespace QlmUtils {
 
                     if (typeName == "ArrayOfString")
                     {
-                        if (string.Equals(valueElement.ToString(), ""))
+                        if (!string.Equals(valueElement.ToString(), ""))
                         {
                             var list = new List<string>();
                             foreach (var child in valueElement.Descendants().Where(x => x.Name.LocalName == "Value"))
