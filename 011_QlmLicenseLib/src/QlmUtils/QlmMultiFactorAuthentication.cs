@@ -208,8 +208,9 @@ DevelopmentHelper.Reflection("N35ULY0xC446QD77"));
                     isResult.AddErrorInfo(QlmMessages.ERRC__9999_VERIFY_LOG_FILES);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                isResult?.AddErrorInfo(ex.ErrorFormatMessage());
             }
             finally
             {

@@ -132,7 +132,8 @@ namespace QlmUtils {
                 else {
                     isResult.WriteError("Missing activationKey, cannot send the authorization code.");
                 }
-            } catch (Exception) {
+            } catch (Exception ex) {
+                isResult.WriteError(ex.Message);
             } finally {
                 if (System.Threading.Monitor.IsEntered(codeLock)) System.Threading.Monitor.Exit(codeLock);
                 isResult.WriteFullEndElement();
