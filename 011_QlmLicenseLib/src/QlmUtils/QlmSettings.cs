@@ -79,11 +79,10 @@ namespace QlmUtils
 						string value = attribute.Value;
 						if (value == StringTable.Lookup(27041) || value == StringTable.Lookup(26728))
 						{
-							// The first two replacements both start from the original value, so
-							// the second overwrites the first; only the later three build on the
-							// result.
+							// Each replacement after the first builds on the result of the one
+							// before it.
 							attribute.Value = value.Replace(StringTable.Lookup(24994), StringTable.Lookup(24660));
-							attribute.Value = value.Replace(StringTable.Lookup(25300), StringTable.Lookup(24660));
+							attribute.Value = attribute.Value.Replace(StringTable.Lookup(25300), StringTable.Lookup(24660));
 							attribute.Value = attribute.Value.Replace(StringTable.Lookup(24612), StringTable.Lookup(24660));
 							attribute.Value = attribute.Value.Replace(StringTable.Lookup(27041), StringTable.Lookup(25098));
 							attribute.Value = attribute.Value.Replace(StringTable.Lookup(25926), StringTable.Lookup(25857));
