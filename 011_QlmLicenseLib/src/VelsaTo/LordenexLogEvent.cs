@@ -98,9 +98,9 @@ public class LordenexLogEvent : IDisposable
                                           + "." + assembly.GetName().Version.Minor.ToString()
                                           + "." + assembly.GetName().Version.Build.ToString()
                                           + "." + assembly.GetName().Version.Revision.ToString();
-                                    // The format uses only {0}..{2}, so only the timestamp, entry
-                                    // type text and empty key appear; extra arguments are ignored.
-                                    msge = System.String.Format("Démarrage de {0} avec comme paramètre {1} version {2}",
+                                    // The format uses the name, module and version arguments;
+                                    // the other arguments are ignored.
+                                    msge = System.String.Format("Démarrage de {4} avec comme paramètre {3} version {5}",
                                         dateheure, EventLogEntryType.Information.ToString(), key, module,
                                         name, ver, AssemblyInfoReader.GetInfo(assembly));
                                     writer.WriteLine(msge);
@@ -114,7 +114,7 @@ public class LordenexLogEvent : IDisposable
                                         dateheure = System.DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss");
                                         name = entry.GetName().Name;
                                         ver = entry.GetName().Version.ToString();
-                                        msge = System.String.Format("Démarrage de {0} ",
+                                        msge = System.String.Format("Démarrage de {4} version {5}",
                                             dateheure, EventLogEntryType.Information.ToString(), key, module,
                                             name, ver, AssemblyInfoReader.GetInfo(entry));
                                         writer.WriteLine(msge);
@@ -125,8 +125,13 @@ public class LordenexLogEvent : IDisposable
                             }
                             catch
                             {
-                                // A failure after the writer opened also lands here, leaving the
-                                // writer set for the next pass to overwrite.
+                                // A failure after the writer opened also lands here; the writer
+                                // is closed before the next pass.
+                                if (writer != null)
+                                {
+                                    try { writer.Close(); } catch { }
+                                    writer = null;
+                                }
                                 fLogEvent = String.Format(StringTable.Lookup(57491),
                                     directory, archiveName, archive, archiveExtension);
                             }
