@@ -138,7 +138,7 @@ namespace ZallaTra
 
                 dataReader = QlmDal.ExecuteReader(command);
 
-                result = true;
+                result = QlmDal.Read(dataReader);
             }
             catch (Exception ex)
             {
@@ -340,7 +340,7 @@ namespace ZallaTra
             }
             catch (Exception ex)
             {
-                result = true;
+                result = false;
 
                 errorMessage = $"Error in getting store procedure [{sp}]. {ex.GetHtmlMessage()}";
             }
