@@ -77,7 +77,7 @@ public class WelteVik(ZallaTraFactory.SqlSyntax sqlSyntax)
             var ie = new SqlEntry();
             // normal add
             ie.FieldName = fld;
-            ie.Value = val.Replace(@"'", @"''");
+            ie.Value = (val ?? string.Empty).Replace(@"'", @"''");
             ie.DataType = sqlType;
             ie.Operator = sqlOperator;
             ie.ComparisonOperator = comparisonOperator;
@@ -110,7 +110,8 @@ public class WelteVik(ZallaTraFactory.SqlSyntax sqlSyntax)
             var ie = (SqlEntry)entries[index];
             var combo = ie.DataType == SqlType.SqlNVarChar && syntax == ZallaTraFactory.SqlSyntax.Sql;
             if (combo) sb.Append(@"N'" + ie.Value + @"'");
-            else sb.Append(@"'" + ie.Value + @"'");
+            else if (ie.DataType != SqlType.SqlNull) sb.Append(@"'" + ie.Value + @"'");
+            else sb.Append(ie.Value);
             if (index != lastOne - 1) sb.Append(@",");
             index++;
         }
@@ -151,8 +152,8 @@ public class WelteVik(ZallaTraFactory.SqlSyntax sqlSyntax)
         {
             var ie = (SqlEntry)whereEntries[index];
             var combo = ie.DataType == SqlType.SqlNVarChar && syntax == ZallaTraFactory.SqlSyntax.Sql;
-            if (combo) sb.Append(ie.FieldName + @"=N'" + ie.Value + @"'");
-            else sb.Append(ie.FieldName + @"='" + ie.Value + @"'");
+            if (combo) sb.Append(ie.FieldName + ie.ComparisonOperator + @"N'" + ie.Value + @"'");
+            else sb.Append(ie.FieldName + ie.ComparisonOperator + @"'" + ie.Value + @"'");
             var combo1 = index != lastOne - 1;
             if (combo1) sb.Append(@" " + ie.Operator + @" ");
             index++;
@@ -177,8 +178,8 @@ public class WelteVik(ZallaTraFactory.SqlSyntax sqlSyntax)
         {
             var ie = (SqlEntry)whereEntries[index];
             var combo = ie.DataType == SqlType.SqlNVarChar && syntax == ZallaTraFactory.SqlSyntax.Sql;
-            if (combo) sb.Append(ie.FieldName + @"=N'" + ie.Value + @"'");
-            else sb.Append(ie.FieldName + @"='" + ie.Value + @"'");
+            if (combo) sb.Append(ie.FieldName + ie.ComparisonOperator + @"N'" + ie.Value + @"'");
+            else sb.Append(ie.FieldName + ie.ComparisonOperator + @"'" + ie.Value + @"'");
             var combo1 = index != lastOne - 1;
             if (combo1) sb.Append(@" " + ie.Operator + @" ");
             index++;
