@@ -459,7 +459,7 @@ namespace ZallaTra
 
             // Table and column names are wrapped in brackets and inserted as text, not as
             // parameters. The constraint name is always C01.
-            var sql = new StringBuilder(String.Format("ALTER TABLE [{0}] ADD CONSTRAINT [C01] PRIMARY KEY ", table));
+            var sql = new StringBuilder(String.Format("ALTER TABLE [{0}] ADD CONSTRAINT [C01] PRIMARY KEY (", table));
 
             var n = 0;
 
