@@ -83,6 +83,10 @@ internal static class DerIntegerCodec
             {
                 throw new ArgumentException($"{StringTable.Resolve(32286)}{int.MaxValue}{StringTable.Resolve(32718)}");
             }
+            if (lengthBytes > a.Length - 2)
+            {
+                throw new ArgumentException(StringTable.Resolve(32383));
+            }
             for (int i = 0; i < lengthBytes; i++)
             {
                 length = (length << 8) | a[i + 2];
