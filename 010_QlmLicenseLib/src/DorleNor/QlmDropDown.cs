@@ -290,8 +290,11 @@ namespace DorleNor
                 // The handle from CreateRoundRectRgn is released straight after the Region is
                 // built from it. A new handle is made on every paint, so without this delete each
                 // repaint would hold one more GDI object.
+                Region oldRegion = this.Region;
                 this.Region = Region.FromHrgn(ptr);
                 DeleteObject(ptr);
+                if (oldRegion != null)
+                    oldRegion.Dispose();
             }
         }
     }

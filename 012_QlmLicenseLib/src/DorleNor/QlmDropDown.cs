@@ -14,6 +14,8 @@ namespace DorleNor
     {
         [DllImport("Gdi32.dll")]
         static extern IntPtr CreateRoundRectRgn(int nLeftRect, int nTopRect, int nRightRect, int nBottomRect, int nWidthEllipse, int nHeightEllipse);
+        [DllImport("Gdi32.dll")]
+        static extern bool DeleteObject(IntPtr hObject);
         // variables
         #region Variables
         private Color hoverColor;
@@ -171,7 +173,11 @@ namespace DorleNor
                 // The rounded region is rebuilt on every paint so it follows the current Width and
                 // Height. The ellipse width and height both equal borderRadius; at the default 2
                 // on a 200 by 35 control, only the corners are trimmed.
-                Region = Region.FromHrgn(CreateRoundRectRgn(0, 0, Width, Height, borderRadius, borderRadius));
+                IntPtr hRgn = CreateRoundRectRgn(0, 0, Width, Height, borderRadius, borderRadius);
+                Region oldRegion = Region;
+                Region = Region.FromHrgn(hRgn);
+                DeleteObject(hRgn);
+                oldRegion?.Dispose();
             }
         }
     }
