@@ -487,6 +487,10 @@ namespace DorleNor.v10
                 {
                     btnQlm.Enabled = true;
                 }
+                if (authorizationCodeFrm != null)
+                {
+                    authorizationCodeFrm.Dispose();
+                }
             }
         }
 

@@ -159,10 +159,12 @@ namespace DorleNor.v10
                 // the provider.
                 if (codeForm.ShowDialog(this) != DialogResult.OK)
                 {
+                    codeForm.Dispose();
                     return;
                 }
 
                 _authorizationCode = codeForm.AuthorizationCode;
+                codeForm.Dispose();
                 _authProvider = EAuthProvider.Qlm;
                 // The dialog closes with OK even when the code is empty. Callers must check
                 // Verified rather than DialogResult alone.
