@@ -92,6 +92,24 @@ public class CheckForUpdatesDialogTests
         File.WriteAllText(setup, "#!/bin/sh\ntouch '" + marker + "'\n");
         System.Diagnostics.Process.Start("chmod", "+x '" + setup + "'").WaitForExit();
         var shown = new List<string>();
+        // the download's server names the file (header name and marker: hidden strings, their numbers), as the usual
+        // header does: after a marker, not at its start
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            using (var client = listener.AcceptTcpClient())
+            {
+                var stream = client.GetStream();
+                var reader = new StreamReader(stream);
+                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                byte[] reply = System.Text.Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\n46519: 46477; 46491\"update.sh\"\r\nContent-Length: 0\r\n\r\n");
+                stream.Write(reply, 0, reply.Length);
+            }
+        });
+        var web = new WebClient();
+        web.DownloadString("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/setup.sh");
+        listener.Stop();
         try
         {
             var license = new QlmLicense(true, string.Empty, string.Empty, string.Empty, false);
@@ -99,12 +117,17 @@ public class CheckForUpdatesDialogTests
             using (CloseMessageBoxes(dialog, shown))
             {
                 typeof(DorleNor.v10.QlmCheckForUpdatesFrm).GetField("downloadPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, setup);
+                typeof(DorleNor.v10.QlmCheckForUpdatesFrm).GetField("webClient", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, web);
                 // the wizard's button radius (10) as its welcome page hands it on: scaled to each button's default (install 40,
                 // cancel 20) against 25, as the wizard's and its other popups' buttons are (it was clamped: 10 and 10)
                 dialog.ButtonBorderRadius = 10;
                 Assert.Equal(new[] { 16, 8 }, new[] { "btnInstall", "btnCancel" }.Select(b => ((DorleNor.QlmButton)Get(dialog, b)).BorderRadius));
                 dialog.Shown += (s, e) =>
                 {
+                    // the download done: the file takes the server's name, which Install then runs (the name's length
+                    // overran the header: an error box, the file kept its download name)
+                    dialog.GetType().GetMethod("_webClient_DownloadFileCompleted", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(dialog, new object[] { web, new System.ComponentModel.AsyncCompletedEventArgs(null, false, null) });
                     var install = (Control)Get(dialog, "btnInstall");
                     install.Visible = true;   // as after a finished download
                     ((Button)install).PerformClick();
@@ -116,6 +139,7 @@ public class CheckForUpdatesDialogTests
             Assert.Single(shown);
             Assert.StartsWith("Check for Updates: The update was not installed: ", shown[0]);
             Assert.False(File.Exists(marker));
+            Assert.True(File.Exists(Path.Combine(dir, "update.sh")));
         }
         finally
         {

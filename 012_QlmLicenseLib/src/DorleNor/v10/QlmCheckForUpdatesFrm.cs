@@ -206,8 +206,8 @@ namespace DorleNor.v10
                                 string folder = SelfHolder143.xhf(downloadPath);
                                 // The substring starts one character past the end of the marker,
                                 // which skips the character that follows it. Its length is the
-                                // header length minus the marker length minus 2.
-                                string fileName = SelfHolder144.xhh(sTmp1, iStart + SelfHolder385.une(sTmp2) + 1, SelfHolder385.une(sTmp1) - SelfHolder385.une(sTmp2) - 2);
+                                // header length minus the start index, the marker length and 2.
+                                string fileName = SelfHolder144.xhh(sTmp1, iStart + SelfHolder385.une(sTmp2) + 1, SelfHolder385.une(sTmp1) - iStart - SelfHolder385.une(sTmp2) - 2);
                                 // Only the last path segment is kept, so a header value that holds
                                 // directories cannot move the file out of the download folder.
                                 fileName = System.IO.Path.GetFileName(fileName);
@@ -216,20 +216,22 @@ namespace DorleNor.v10
                                 if (!String.IsNullOrWhiteSpace(fileName) && fileName != "." && fileName != "..")
                                 {
                                     fileName = SelfHolder145.xhj(folder, fileName);
+                                    bool keepName = false;
                                     if (SelfHolder1752.txa(fileName))
                                     {
                                         // If the user declines to overwrite an existing file with
-                                        // the server's name, the method returns before the
-                                        // progress and button reset below. The file then stays
-                                        // under its download-time name, and Install is not
-                                        // enabled.
-                                        if (SelfHolder147.xhn(this, MessageFormatter.szv(SelfHolder146.xhl(), fileName), SelfHolder120.xfl(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No) return;
-                                        SelfHolder306.uhc(fileName);
+                                        // the server's name, the file stays under its
+                                        // download-time name and the reset below still runs.
+                                        if (SelfHolder147.xhn(this, MessageFormatter.szv(SelfHolder146.xhl(), fileName), SelfHolder120.xfl(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No) keepName = true;
+                                        else SelfHolder306.uhc(fileName);
                                     }
-                                    SelfHolder148.xhp(downloadPath, fileName);
-                                    // downloadPath now follows the renamed file, which is the path
-                                    // btnInstall_Click verifies and runs.
-                                    downloadPath = fileName;
+                                    if (!keepName)
+                                    {
+                                        SelfHolder148.xhp(downloadPath, fileName);
+                                        // downloadPath now follows the renamed file, which is the path
+                                        // btnInstall_Click verifies and runs.
+                                        downloadPath = fileName;
+                                    }
                                 }
                             }
                         }
@@ -313,6 +315,12 @@ namespace DorleNor.v10
                         }
                         downloadPath = SelfHolder145.xhj(getDownloadsFolder(), SelfHolder331.uja(cloudFileInfo));
                     }
+                    else
+                    {
+                        ButtonVisibilitySetter.tfm(btnDownload, true);
+                        SelfHolder482.uur(this, SelfHolder213.xmq(), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
                 }
                 else
                 {
@@ -377,19 +385,31 @@ namespace DorleNor.v10
         /// </summary>
         private async Task<byte[]> downloadFromCloud(OblaTor.OblaTor cloud, string url, string saveToPath)
         {
-            byte[] data = await SelfHolder212.xmo(cloud, latestVersionUrl);
-            if (data.Length != 0)
+            try
             {
-                SelfHolder1832.txq(saveToPath, data);
+                byte[] data = await SelfHolder212.xmo(cloud, latestVersionUrl);
+                if (data.Length != 0)
+                {
+                    SelfHolder1832.txq(saveToPath, data);
+                }
+                else
+                {
+                    lblProgress.Text = SelfHolder213.xmq();
+                    SelfHolder133.xgl(progressBar1, 0);
+                    ButtonEnabledSetter.syn(btnInstall, false);
+                    ButtonVisibilitySetter.tfm(btnDownload, true);
+                }
+                return data;
             }
-            else
+            catch (Exception ex)
             {
                 lblProgress.Text = SelfHolder213.xmq();
                 SelfHolder133.xgl(progressBar1, 0);
                 ButtonEnabledSetter.syn(btnInstall, false);
                 ButtonVisibilitySetter.tfm(btnDownload, true);
+                SelfHolder482.uur(this, ExceptionFormatter.taw(ex), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return new byte[0];
             }
-            return data;
         }
 
         /// <summary>
@@ -557,8 +577,10 @@ namespace DorleNor.v10
                     ExitHandler.tbc(5);
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                SelfHolder482.uur(this, ExceptionFormatter.taw(ex), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
