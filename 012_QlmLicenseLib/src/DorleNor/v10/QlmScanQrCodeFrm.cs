@@ -16,6 +16,9 @@ namespace DorleNor.v10
         [DllImport("gdi32.dll")]
         static extern IntPtr CreateDC(string lpszDriver, string lpszDevice, string lpszOutput, IntPtr lpInitData);
 
+        [DllImport("gdi32.dll")]
+        static extern bool DeleteDC(IntPtr hdc);
+
         /// <summary>
         /// These are GetDeviceCaps indexes: VERTRES is the logical vertical resolution and
         /// DESKTOPVERTRES is the physical one.
@@ -123,6 +126,7 @@ namespace DorleNor.v10
             IntPtr dc = CreateDC(null, name, null, IntPtr.Zero);
             int logicalScreenHeight = GetDeviceCaps(dc, (int)DeviceCap.VERTRES);
             int physicalScreenHeight = GetDeviceCaps(dc, (int)DeviceCap.DESKTOPVERTRES);
+            DeleteDC(dc);
             // Physical height over logical height, e.g. 2160 over 1440 gives 1.5. A logical height
             // of zero would give infinity or NaN rather than an exception, since this is float
             // division.
