@@ -670,10 +670,10 @@ public partial class QlmWizardControl : UserControl, ISupportInitialize
 			// Each channel is a weighted mix: 55% from the button border color and 45% from the
 			// current footer color. For example, values of 100 and 20 give 100*0.55 + 20*0.45 =
 			// 64. The cast to int truncates, so 64.9 would become 64.
-			int component1 = (int)(ColorSaturationReader.Read(ref borderColor) * weight + ColorSaturationReader.Read(ref footerColor) * (1 - weight));
-			int component2 = (int)(ColorHueReader.Read(ref borderColor) * weight + ColorHueReader.Read(ref footerColor) * (1 - weight));
-			int component3 = (int)(ColorBrightnessReader.Read(ref borderColor) * weight + ColorBrightnessReader.Read(ref footerColor) * (1 - weight));
-			PanelBackColorWriter.SetColor(ButtonPanel, ColorFactory.Create(component1, component2, component3));
+			int component1 = (int)(borderColor.R * weight + footerColor.R * (1 - weight));
+			int component2 = (int)(borderColor.G * weight + footerColor.G * (1 - weight));
+			int component3 = (int)(borderColor.B * weight + footerColor.B * (1 - weight));
+			PanelBackColorWriter.SetColor(ButtonPanel, Color.FromArgb(component1, component2, component3));
 		}
 		catch
 		{
