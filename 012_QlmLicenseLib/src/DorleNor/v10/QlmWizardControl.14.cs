@@ -164,10 +164,13 @@ namespace DorleNor.v10
                     this.registerUserPage.checkButton.FlatAppearance.BorderColor = value;
                     this.registerUserPage.licenseButton.BackColor = value;
                     this.registerUserPage.licenseButton.FlatAppearance.BorderColor = value;
-                    // The accept, print and EULA buttons get only the flat border here, not the
-                    // background colour.
+                    // The accept, print and EULA buttons get both the background colour and the
+                    // flat border here.
+                    this.privacyPolicyPage.acceptButton.BackColor = value;
                     this.privacyPolicyPage.acceptButton.FlatAppearance.BorderColor = value;
+                    this.privacyPolicyPage.printButton.BackColor = value;
                     this.privacyPolicyPage.printButton.FlatAppearance.BorderColor = value;
+                    this.eulaPage.acceptEulaButton.BackColor = value;
                     this.eulaPage.acceptEulaButton.FlatAppearance.BorderColor = value;
                     this.Refresh();
                     this.PerformLayout();
