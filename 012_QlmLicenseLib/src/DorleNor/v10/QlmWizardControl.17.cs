@@ -228,7 +228,7 @@ namespace DorleNor.v10
 				// goes through the public property, so the page also becomes visible again.
 				if (showOnlineActivationPage && showOfflineActivationPage)
 				{
-					QlmActivationMethodPage = true;
+					QlmShowActivationMethodPage = true;
 				}
 			}
 		}
@@ -250,7 +250,7 @@ namespace DorleNor.v10
 				// one, so the method page is switched back on.
 				if (showOnlineActivationPage && showOfflineActivationPage)
 				{
-					QlmActivationMethodPage = true;
+					QlmShowActivationMethodPage = true;
 				}
 			}
 		}
