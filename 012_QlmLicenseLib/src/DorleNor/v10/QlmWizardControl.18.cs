@@ -615,10 +615,9 @@ SQL Server example: Data Source=localhost;Initial Catalog=qlmFloating")]
                 return;
             }
 
-            // Each pass moves to the entry below the top and pops the top, so the loop unwinds all
-            // the way to the first visited page. For example, [A,B,C] becomes [A,B] with current
-            // B, then [A] with current A.
-            while (navigationStack.Count > 1)
+            // This moves to the entry below the top and pops the top, stepping back one page. For
+            // example, [A,B,C] becomes [A,B] with current B.
+            if (navigationStack.Count > 1)
             {
                 currentPage = navigationStack[navigationStack.Count - 2];
                 if (navigationStack.Count > 1)
@@ -627,8 +626,7 @@ SQL Server example: Data Source=localhost;Initial Catalog=qlmFloating")]
                 }
             }
 
-            // After unwinding, only one entry remains, so this passes false whenever the stack
-            // held at least one page.
+            // Back stays enabled only while there is still an earlier page below the current one.
             NavigationButtonUpdater.yvi(this, navigationStack.Count > 1);
             // Hiding before showing forces the page's visibility handlers to run again, even when
             // it was already on screen.
