@@ -83,6 +83,7 @@ public class WizardTests
             window.Show();
             var page = (QlmWizardPage)Field(wizard, "deactivationPage");
             page.ShowPage();
+            Assert.NotNull(((PictureBox)Field(page, "thumbnail")).Image); // the status picture, tinted as the page's other icons (it was cleared)
 
             ((Button)Field(page, "nextButton")).PerformClick();
 

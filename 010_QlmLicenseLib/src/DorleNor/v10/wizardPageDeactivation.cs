@@ -107,9 +107,8 @@ namespace DorleNor.v10
 				TextSetter.vjo(descriptionLabel, khn.aqmw(wizardParent));
 				ImageUpdater.anim(warningIcon, SharedSlot480.atbj(SharedSlot479.atbh(this), iyr.anvg(warningIcon)));
 				ImageUpdater.anim(logoPicture, SharedSlot480.atbj(SharedSlot479.atbh(this), iyr.anvg(logoPicture)));
-				// The thumbnail image is cleared whenever the lookup is non-null, unlike the other
-				// two icons, which are replaced.
-				ImageUpdater.anim(thumbnail, null);
+				// The thumbnail image is tinted like the other two icons.
+				ImageUpdater.anim(thumbnail, SharedSlot480.atbj(SharedSlot479.atbh(this), iyr.anvg(thumbnail)));
 			}
 			// Refreshing here, on load and on show keeps the page current whichever of these runs
 			// last.

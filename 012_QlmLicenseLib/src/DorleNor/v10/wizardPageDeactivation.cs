@@ -38,9 +38,8 @@ namespace DorleNor.v10
 
                 iconPicture.Image = wizardParent.RecolorImage(iconPicture.Image);
                 headerIcon.Image = wizardParent.RecolorImage(headerIcon.Image);
-                // The status image is cleared instead of tinted, so it shows nothing once a wizard
-                // is attached.
-                statusPicture.Image = null;
+                // The status image is tinted like the other icons once a wizard is attached.
+                statusPicture.Image = wizardParent.RecolorImage(statusPicture.Image);
             }
             SetStyles();
         }
