@@ -184,6 +184,10 @@ namespace DorleNor.v10
 
                     this.ResultTextBox.Text = SelfHolder3512.GetText(InstanceHolder079.GetWizard(this));
                 }
+                else
+                {
+                    last_scanned_text = string.Empty;
+                }
             }
         }
 
@@ -225,6 +229,7 @@ namespace DorleNor.v10
 
             // Modal: this handler only returns after the scan form closes.
             frm.ShowDialog(this);
+            frm.Dispose();
             return;
         }
 
