@@ -219,10 +219,9 @@ public class wizardPopupForm : Form {
   private void popupHeader_MouseMove(object sender, MouseEventArgs e) {
     if (!_popupDragging) return;
 
-    Point screenLocation = PointToScreen(e.Location);
     Location = new Point(
-        screenLocation.X - _popupDragStart.X,
-        screenLocation.Y - _popupDragStart.Y);
+        Location.X + e.X - _popupDragStart.X,
+        Location.Y + e.Y - _popupDragStart.Y);
   }
 
   private void popupHeader_MouseUp(object sender, MouseEventArgs e) {
