@@ -170,7 +170,9 @@ namespace EvmeVia
                 left = 8 - nextMod8;
                 if (imod8 < nextMod8)
                 {
-                    raw[ibyte] |= (byte)(ret[i] << left);
+                    // A char that starts past the final byte only holds leftover bits.
+                    if (ibyte < raw.Length)
+                        raw[ibyte] |= (byte)(ret[i] << left);
                 }
                 else
                 {
