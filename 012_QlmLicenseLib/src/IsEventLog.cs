@@ -161,11 +161,11 @@ public class IsEventLog : IDisposable
         try
         {
             // Log File
-            System.Diagnostics.Trace.WriteLine(string.Format("TimeStamp = {0}; Message = {1}; Version = {2}; EventID = {3}; Module = {4}", eType, System.DateTime.Now.ToString(), strEvent,
-                eventID.ToString(), m_sXmlPackageVersion + "  " + module));
+            System.Diagnostics.Trace.WriteLine(string.Format("TimeStamp = {0}; Message = {1}; Version = {2}; EventID = {3}; Module = {4}", System.DateTime.Now.ToString(), strEvent, m_sXmlPackageVersion,
+                eventID.ToString(), module));
 
             // Write To Windows Event Log
-            if (m_wLogEvent is not null)
+            if (m_wLogEvent is not null && m_bUseNTEventLog)
             {
                 // The version and module are appended only when a module is given. This changes
                 // the local copy only; the trace line above already used the original text.
@@ -534,8 +534,8 @@ public class IsEventLog : IDisposable
 
         set
         {
-            // Setting false only records the flag. WindowsEventLog stays assigned, so event log
-            // writes continue.
+            // Setting false only records the flag. WindowsEventLog stays assigned, but event log
+            // writes stop until the flag is set to true again.
             m_bUseNTEventLog = value;
 
             // If The User Wants To Use The NT Event Log
@@ -682,8 +682,17 @@ public class IsEventLog : IDisposable
                 System.Diagnostics.Trace.Listeners.Add(m_TextTracer);
             }
         }
-        catch
+        catch (Exception ex)
         {
+            IsError = true;
+            Error = "Log File Exception : " + ex.ToString();
+
+            // Restart file tracing if the listener was already closed
+            if (m_TextTracer is not null && !System.Diagnostics.Trace.Listeners.Contains(m_TextTracer))
+            {
+                m_TextTracer = new TextWriterTraceListener(m_sOldLogFileName);
+                System.Diagnostics.Trace.Listeners.Add(m_TextTracer);
+            }
         }
     }
 
