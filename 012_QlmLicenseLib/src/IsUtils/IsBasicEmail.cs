@@ -96,14 +96,14 @@ namespace IsUtils
 			{
 				// Any failure, including a missing attachment file or an unreachable server, lands
 				// in the catch and returns false after a message box.
-				MailMessage message = new MailMessage(from, to, subject, body);
+				using (MailMessage message = new MailMessage(from, to, subject, body))
+				using (SmtpClient client = new SmtpClient(smtpServer))
+				{
+					System.Net.Mail.Attachment stop = new System.Net.Mail.Attachment(attachment);
 
-				SmtpClient client = new SmtpClient(smtpServer);
-
-				System.Net.Mail.Attachment stop = new System.Net.Mail.Attachment(attachment);
-
-				message.Attachments.Add(stop);
-				client.Send(message);
+					message.Attachments.Add(stop);
+					client.Send(message);
+				}
 
 				ok = true;
 			}
