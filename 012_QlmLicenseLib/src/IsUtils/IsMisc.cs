@@ -59,14 +59,14 @@ namespace IsUtils
 
             if (date1len > 0)
             {
-                // Convert.ToInt16 throws on non-numeric text or values outside -32768..32767; an
+                // Convert.ToInt32 throws on non-numeric text or values outside the Int32 range; an
                 // empty field from a doubled separator converts to 0.
-                d1 = Convert.ToInt16(date1[0]);  // set date
+                d1 = Convert.ToInt32(date1[0]);  // set date
             }
 
             if (date2len > 0)
             {
-                d2 = Convert.ToInt16(date2[0]);  // set date
+                d2 = Convert.ToInt32(date2[0]);  // set date
             }
 
             if (d1 != d2)
@@ -78,12 +78,12 @@ namespace IsUtils
 
             if (date1len > 1)
             {
-                m1 = Convert.ToInt16(date1[1]);  // set date
+                m1 = Convert.ToInt32(date1[1]);  // set date
             }
 
             if (date2len > 1)
             {
-                m2 = Convert.ToInt16(date2[1]);  // set date
+                m2 = Convert.ToInt32(date2[1]);  // set date
             }
 
             if (m1 != m2)
@@ -93,12 +93,12 @@ namespace IsUtils
 
             if (date1len > 2)
             {
-                y1 = Convert.ToInt16(date1[2]);  // set date
+                y1 = Convert.ToInt32(date1[2]);  // set date
             }
 
             if (date2len > 2)
             {
-                y2 = Convert.ToInt16(date2[2]);  // set date
+                y2 = Convert.ToInt32(date2[2]);  // set date
             }
 
             return (y1 - y2);
@@ -208,9 +208,9 @@ namespace IsUtils
             int pos2;
             int len;
 
-            // The match is case-sensitive and finds only the first "password=", so "Password=" or
-            // a second occurrence stays visible.
-            if ((pos1 = connectionString.IndexOf(PWD)) == -1)
+            // The match ignores case and finds only the first "password=", so a second
+            // occurrence stays visible.
+            if ((pos1 = connectionString.IndexOf(PWD, StringComparison.OrdinalIgnoreCase)) == -1)
             {
                 return connectionString;
             }
@@ -305,26 +305,16 @@ namespace IsUtils
         {
             List<string> res = new List<string>();
 
-            // SecurityCenter is queried on the local machine. If one class is missing, the
-            // exception aborts the remaining queries, but entries already gathered are still
-            // returned.
+            // SecurityCenter is queried on the local machine. If one class is missing, its query
+            // is skipped and the remaining queries still run.
             string scope = @"\\" + Environment.MachineName + @"\root\SecurityCenter";
             try
             {
-                foreach (ManagementObject instance in new ManagementClass(scope, "AntiVirusProduct", null).GetInstances())
-                {
-                    DetectAntiVirusApp(res, "AntiVirusProduct", instance, filters);
-                }
+                DetectAntivirusClass(res, scope, "AntiVirusProduct", filters);
 
-                foreach (ManagementObject instance in new ManagementClass(scope, "AntiVirusSoftware", null).GetInstances())
-                {
-                    DetectAntiVirusApp(res, "AntiVirusSoftware", instance, filters);
-                }
+                DetectAntivirusClass(res, scope, "AntiVirusSoftware", filters);
 
-                foreach (ManagementObject instance in new ManagementClass(scope, "FirewallProduct", null).GetInstances())
-                {
-                    DetectAntiVirusApp(res, "FirewallProduct", instance, filters);
-                }
+                DetectAntivirusClass(res, scope, "FirewallProduct", filters);
             }
             catch (Exception e)
             {
@@ -332,6 +322,27 @@ namespace IsUtils
             }
 
             return res;
+        }
+        private static void DetectAntivirusClass(List<string> res, string scope, string className, List<string> filters)
+        {
+            try
+            {
+                using (ManagementClass mc = new ManagementClass(scope, className, null))
+                using (ManagementObjectCollection instances = mc.GetInstances())
+                {
+                    foreach (ManagementObject instance in instances)
+                    {
+                        using (instance)
+                        {
+                            DetectAntiVirusApp(res, className, instance, filters);
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Log.Dump(e.StackTrace);
+            }
         }
         private static void DetectAntiVirusApp(List<string> ls, string className, ManagementObject instance, List<string> filters)
         {

@@ -406,9 +406,8 @@ namespace IsUtils
 			// Initialize
 			strQuery = @"\\" + Environment.MachineName + @"\root\SecurityCenter";
 
-			// The three queries run in order. A failure in one, such as a missing SecurityCenter
-			// namespace or a bad productState, skips the rest, and the partly filled list is still
-			// returned.
+			// The three queries run in order. A failure in one, such as a missing class or a bad
+			// productState, skips the rest of that query only, and the others still run.
 			try
 			{
 				//create object searcher
@@ -419,8 +418,13 @@ namespace IsUtils
 				{
 					ReadAppInfo(listApps, "Antivirus Product", queryObj, filters);
 				}
-
-
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine(ex.Message);
+			}
+			try
+			{
 				//create object searcher
 				using (ManagementObjectSearcher searcher =
 						new ManagementObjectSearcher(strQuery, "SELECT * FROM AntiSpywareProduct"))
@@ -429,7 +433,13 @@ namespace IsUtils
 				{
 					ReadAppInfo(listApps, "Anti Spyware Product", queryObj, filters);
 				}
-
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine(ex.Message);
+			}
+			try
+			{
 				//create object searcher
 				using (ManagementObjectSearcher searcher =
 						new ManagementObjectSearcher(strQuery, "SELECT * FROM FirewallProduct"))
