@@ -239,12 +239,13 @@ namespace PelreBex
         /// <param name="providerName">Name of the provider.</param>
         public static void AddConnectionString(Configuration config, string name, string connectionString, string providerName)
         {
-            // Any failure is swallowed, including a name that already exists, so the caller cannot
-            // tell whether the entry was added.
+            // An entry with the same name is replaced. Any failure is swallowed, so the caller
+            // cannot tell whether the entry was added.
             try
             {
                 ConnectionStringSettings csSettings = new ConnectionStringSettings(name, connectionString, providerName);
                 // add it to connection strings section
+                config.ConnectionStrings.ConnectionStrings.Remove(name);
                 config.ConnectionStrings.ConnectionStrings.Add(csSettings);
             }
             catch
@@ -368,9 +369,8 @@ namespace PelreBex
             try
             {
                 OperatingSystem os = Environment.OSVersion;
-                IsOS(OsAnyServer);
-                // True only for OS version 6.2.
-                if (os.Version.Major == 6 && os.Version.Minor == 2)
+                // True only for a server OS with version 6.2.
+                if (IsOS(OsAnyServer) && os.Version.Major == 6 && os.Version.Minor == 2)
                 {
                     flag = true;
                 }
@@ -499,8 +499,8 @@ namespace PelreBex
                 map.RoamingUserConfigFilename = webConfig;
                 config = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
 
-                // Clearing must happen before the adds. Otherwise an existing name makes Add fail,
-                // AddConnectionString swallows the failure, and the old entry stays.
+                // Clearing must happen before the adds. Otherwise an existing name is replaced by
+                // AddConnectionString and other old entries stay.
                 if (clearConnectionStrings == true)
                 {
                     config.ConnectionStrings.ConnectionStrings.Clear();

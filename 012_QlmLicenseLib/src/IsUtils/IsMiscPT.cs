@@ -164,6 +164,7 @@ namespace IsUtils
             try
             {
                 var setting = new ConnectionStringSettings(name, connectionString, providerName);
+                config.ConnectionStrings.ConnectionStrings.Remove(name);
                 config.ConnectionStrings.ConnectionStrings.Add(setting);
             }
             catch
@@ -269,7 +270,8 @@ namespace IsUtils
             try
             {
                 OperatingSystem os = Environment.OSVersion;
-                IsOS(OsAnyServer);
+                if (!IsOS(OsAnyServer))
+                    return false;
                 if (os.Version.Major != 6 || os.Version.Minor != 2)
                     return false;
                 else
@@ -291,11 +293,11 @@ namespace IsUtils
                 return false;
 
             string key = string.Format(StringTable.Resolve(125087), value);
-            if (!string.IsNullOrEmpty((string)Registry.LocalMachine.GetValue(key, StringTable.Resolve(125758))))
+            if (!string.IsNullOrEmpty((string)Registry.LocalMachine.OpenSubKey(key)?.GetValue(null, StringTable.Resolve(125758))))
                 return true;
 
             key = string.Format(StringTable.Resolve(125555), value);
-            if (!string.IsNullOrEmpty((string)Registry.LocalMachine.GetValue(key, StringTable.Resolve(125758))))
+            if (!string.IsNullOrEmpty((string)Registry.LocalMachine.OpenSubKey(key)?.GetValue(null, StringTable.Resolve(125758))))
                 return true;
 
             return false;
@@ -510,7 +512,7 @@ namespace IsUtils
 
                 XmlDocument doc = new XmlDocument();
                 oSetting.Value.ValueXml = doc.CreateElement(StringTable.Resolve(127889));
-                oSetting.Value.ValueXml.InnerXml = settingValue.ToString();
+                oSetting.Value.ValueXml.InnerText = settingValue.ToString();
             }
             else
             {
