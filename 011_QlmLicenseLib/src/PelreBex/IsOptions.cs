@@ -911,6 +911,8 @@ namespace PelreBex
                 // iterate the child nodes
                 foreach (XmlNode valuesNode in xmlNode.ChildNodes)
                 {
+                    if (valuesNode.NodeType != XmlNodeType.Element)
+                        continue;
                     // A child element is matched to an existing child in two steps. First, a child
                     // with the same element name whose lookup attribute is non-empty is sought. If
                     // one exists, the child is found again by that attribute's value; otherwise it

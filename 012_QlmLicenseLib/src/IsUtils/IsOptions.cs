@@ -309,12 +309,12 @@ namespace IsUtils
                     if (attribute.val != null)
                     {
                         String strType = Convert.ToString(attribute.val.GetType());
-                        if (String.Compare(strType, "Int32", true) == 0)
+                        if (String.Compare(strType, "System.Int32", true) == 0)
                             nRtnVal = int.Parse(Convert.ToString(attribute.val));
-                        else if (String.Compare(strType, "Bool", true) == 0)
+                        else if (String.Compare(strType, "System.Boolean", true) == 0)
                             nRtnVal = Convert.ToInt32(attribute.val);
                         else
-                            nRtnVal = (int)attribute.val;
+                            nRtnVal = Convert.ToInt32(attribute.val);
                     }
                 }
             }
@@ -500,7 +500,7 @@ namespace IsUtils
                 String kKey = @"SOFTWARE\" + IsApp.MANUFACTURER_NAME;
                 kKey = kKey + IsApp.PRODUCT_NAME;
 
-                RegistryKey rkKey = rkLM.OpenSubKey(kKey);
+                using (RegistryKey rkKey = rkLM.OpenSubKey(kKey))
 
                 if (rkKey != null)
                 {
@@ -561,7 +561,7 @@ namespace IsUtils
                 kKey = kKey + IsApp.PRODUCT_NAME;
 
                 // The key is opened writable and is not created if it is missing.
-                RegistryKey rkKey = rkLM.OpenSubKey(kKey, true);
+                using (RegistryKey rkKey = rkLM.OpenSubKey(kKey, true))
                 if (rkKey != null)
                 {
                     OptionAttribute attribute = (OptionAttribute)m_attributeList[strAttribute];
@@ -607,7 +607,7 @@ namespace IsUtils
                 String kKey = @"SOFTWARE\" + IsApp.MANUFACTURER_NAME;
                 kKey = kKey + IsApp.PRODUCT_NAME;
 
-                RegistryKey rkKey = rkLM.OpenSubKey(kKey, true);
+                using (RegistryKey rkKey = rkLM.OpenSubKey(kKey, true))
                 if (rkKey != null)
                 {
                     IDictionaryEnumerator enumerator = m_attributeList.GetEnumerator();
@@ -708,7 +708,7 @@ namespace IsUtils
                 {
                     OptionAttribute attribute = (OptionAttribute)enumerator.Value;
                     String strType = Convert.ToString(attribute.dataType);
-                    if (String.Compare(strType, "String", true) == 0)
+                    if (String.Compare(strType, "System.String", true) == 0)
                     {
                         String strValue = IsXmlUtils.GetAttributeValue(xmlNode, attribute.name, "");
                         // An empty or missing XML attribute keeps the current value. Null becomes
@@ -730,11 +730,11 @@ namespace IsUtils
                             }
                         }
                     }
-                    else if (String.Compare(strType, "Int32", true) == 0)
+                    else if (String.Compare(strType, "System.Int32", true) == 0)
                     {
                         attribute.val = IsXmlUtils.GetAttributeValue(xmlNode, attribute.name, 0);
                     }
-                    else if (String.Compare(strType, "Bool", true) == 0)
+                    else if (String.Compare(strType, "System.Boolean", true) == 0)
                     {
                         attribute.val = IsXmlUtils.GetAttributeValue(xmlNode, attribute.name, false);
                     }
@@ -742,6 +742,8 @@ namespace IsUtils
 
                 foreach (XmlNode childNode in xmlNode.ChildNodes)
                 {
+                    if (childNode.NodeType != XmlNodeType.Element)
+                        continue;
                     // The child's "name" XML attribute is used to tell apart sibling elements that
                     // share an element name.
                     strDefaultValue = IsXmlUtils.GetAttributeValue(childNode, "name", string.Empty);
@@ -750,7 +752,7 @@ namespace IsUtils
                     if (child == null)
                         child = GetChild(childNode.Name);
                     else
-                        child = GetChild("name", strDefaultValue);
+                        child = GetChild(childNode.Name, "name", strDefaultValue);
 
                     // A new child takes its attributes from the XML through parse and gets a
                     // "name" attribute. LoadFromNode then fills in their values.
