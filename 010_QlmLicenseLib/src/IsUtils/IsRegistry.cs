@@ -134,7 +134,7 @@ namespace IsUtils
             string strTopKey;
 
             // Lets determine the root hive and the rest of the path
-            strSubkey = StripTopKeyFromKeyPath(strPath);
+            strSubkey = strPath.IndexOf('\\') != -1 ? StripTopKeyFromKeyPath(strPath) : "";
 
             // The key comes back null when the first segment is not one of the full hive names
             // that GetTopKey matches.
@@ -247,13 +247,14 @@ namespace IsUtils
                 object obj = key.GetValue(strOldName);
 
                 // Write data associated to new key
-                RegistryKey newKey = GetWritableKey(key);
+                using RegistryKey newKey = GetWritableKey(key);
                 // The new value is written before the old one is deleted, so a failed write leaves
                 // the original value in place.
                 newKey.SetValue(strNewName, obj);
 
                 // Delete old key
-                newKey.DeleteValue(strOldName);
+                if (String.Compare(strNewName, strOldName, true) != 0)
+                    newKey.DeleteValue(strOldName);
             }
             catch
             {
@@ -278,7 +279,7 @@ namespace IsUtils
             if (oKey != null)
             {
                 Type pType = oKey.GetType();
-                strType = pType.ToString();
+                strType = pType.Name;
             }
 
             if (String.Compare(strType, "Byte[]") == 0)
@@ -289,7 +290,7 @@ namespace IsUtils
                     strValue = IsVariant.VarToString("IsRegistry::GetInfo()", oKey, oKey);
                 }
             }
-            else if (String.Compare(strType, "<Unknown Data Type>") == 0)
+            else if (String.Compare(strType, "<Unknown Data Type>") == 0 || String.Compare(strType, "String") == 0)
             {
                 // treat unknown data type as a string
                 strType = "REG_SZ";
@@ -298,22 +299,15 @@ namespace IsUtils
                     strValue = oKey.ToString();
                 }
             }
-            else if (String.Compare(strType, "System.Int32") == 0)
+            else if (String.Compare(strType, "Int32") == 0)
             {
                 strType = "REG_DWORD";
                 if (oKey != null)
                 {
-                    byte[] byteList = (byte[])oKey;
-                    foreach (byte b in byteList)
-                    {
-                        // Each byte becomes two uppercase hex digits, for example 10 and 255 give
-                        // "0AFF".
-                        string strByte = String.Format("{0:X2}", b);
-                        strValue += strByte;
-                    }
+                    strValue = oKey.ToString();
                 }
             }
-            else if (String.Compare(strType, "System.String[]") == 0)
+            else if (String.Compare(strType, "String[]") == 0)
             {
                 strType = "REG_MULTI_SZ";
                 if (oKey != null)
@@ -347,9 +341,8 @@ namespace IsUtils
             {
                 // Get data associated with old key
                 string strName = strNames[i];
-                // The data kind is not passed on, so SetValue infers it from the .NET type of the
-                // data.
-                keyTgt.SetValue(strName, keySrc.GetValue(strName));
+                // The data is copied unexpanded with the source value kind.
+                keyTgt.SetValue(strName, keySrc.GetValue(strName, null, RegistryValueOptions.DoNotExpandEnvironmentNames), keySrc.GetValueKind(strName));
             }
 
             return true;
@@ -364,13 +357,11 @@ namespace IsUtils
         /// <returns></returns>
         static public bool CopyKey(RegistryKey keyToCopy, RegistryKey keyParent, string strNewKeyName)
         {
-            RegistryKey keyTmp, keyTarget;
-
             // Get the number of sub keys of the key to copy
             int iSubCount = keyToCopy.SubKeyCount;
 
             // Create the key to hold the new entry
-            keyTarget = keyParent.CreateSubKey(strNewKeyName);
+            using RegistryKey keyTarget = keyParent.CreateSubKey(strNewKeyName);
 
             // Get the names of the sub keys
             string[] strNames = keyToCopy.GetSubKeyNames();
@@ -390,7 +381,7 @@ namespace IsUtils
                 // still returns true.
                 try
                 {
-                    keyTmp = keyToCopy.OpenSubKey(strName);
+                    using RegistryKey keyTmp = keyToCopy.OpenSubKey(strName);
                     // Subkey names contain no backslash, so GetFileName leaves the name as it is.
                     string strNewName = System.IO.Path.GetFileName(strName);
                     // The recursion descends through the whole tree, one call for each subkey.
@@ -426,16 +417,17 @@ namespace IsUtils
                 DeconstructKeyPath(strStartKey, ref startKey, ref strSubkey);
 
                 // Only the direct children of the start key are searched, not deeper levels.
-                RegistryKey child = startKey.OpenSubKey(strSubkey);
+                using RegistryKey child = startKey.OpenSubKey(strSubkey);
                 strFolders = child.GetSubKeyNames();
 
                 while (iLoop < strFolders.Length)
                 {
+                    RegistryKey key = null;
                     try
                     {
                         // The children are opened read-only; the key returned on a match is left
                         // open for the caller.
-                        RegistryKey key = child.OpenSubKey(strFolders[iLoop]);
+                        key = child.OpenSubKey(strFolders[iLoop]);
 
                         if (key != null)
                         {
@@ -444,10 +436,12 @@ namespace IsUtils
                             // the next child.
                             if (String.Compare((string)key.GetValue(strNameToFind), strValueToFind, true) == 0)
                                 return key;
+                            key.Close();
                         }
                     }
                     catch (Exception ex)
                     {
+                        key?.Close();
                         IsApp.WriteException(ex, 15, "Error in FindKey()");
                     }
 

@@ -196,7 +196,7 @@ namespace IsUtils
         public static void DeconstructKeyPath(string strPath, ref RegistryKey key, ref string strSubkey)
         {
             string strTopKey = GetTopKeyFromKeyPath(strPath);
-            strSubkey = StripTopKeyFromKeyPath(strPath);
+            strSubkey = strPath.IndexOf(@"\") != -1 ? StripTopKeyFromKeyPath(strPath) : "";
             // Comparison in GetTopKey is exact and case-sensitive, so an unknown or differently
             // cased root leaves key null.
             key = GetTopKey(strTopKey);
@@ -300,11 +300,14 @@ namespace IsUtils
                 // Read through the key as passed, which may be read-only; only the writes go
                 // through the reopened handle.
                 object ov = key.GetValue(strOldName);
-                RegistryKey keyWr = GetWritableKey(key);
+                using RegistryKey keyWr = GetWritableKey(key);
                 // Write the new name before deleting the old one, so if the write fails the
                 // original value is still there and false is returned.
                 keyWr.SetValue(strNewName, ov);
-                keyWr.DeleteValue(strOldName);
+                if (string.Compare(strNewName, strOldName, true) != 0)
+                {
+                    keyWr.DeleteValue(strOldName);
+                }
             }
             catch
             {
@@ -323,11 +326,11 @@ namespace IsUtils
             string strVa = "";
             strType = "String";
 
-            // Only a non-null value has a runtime type; the type name comes from Type.ToString().
+            // Only a non-null value has a runtime type; the type name comes from Type.Name.
             if (oKey != null)
             {
                 Type t = oKey.GetType();
-                strType = t.ToString();
+                strType = t.Name;
             }
 
             // A null value keeps the default "String" and so takes this branch, returning
@@ -341,7 +344,7 @@ namespace IsUtils
                     strValue = string.Format("文字列 \"{0}\"", oKey, oKey);
                 }
             }
-            else if (string.Compare(strType, "String") == 0)
+            else if (string.Compare(strType, "Int32") == 0)
             {
                 //32ビット整数の場合
                 strType = "REG_DWORD";
@@ -398,12 +401,12 @@ namespace IsUtils
             }
             int iCount = keySrc.ValueCount;
             string[] lps = keySrc.GetValueNames();
-            // Names are read once up front; values are copied with the kind SetValue picks for the
-            // object returned by GetValue.
+            // Names are read once up front; values are copied unexpanded with the source value
+            // kind.
             for (int i = 0; i < iCount; i++)
             {
                 string lp = lps[i];
-                keyTgt.SetValue(lp, keySrc.GetValue(lp));
+                keyTgt.SetValue(lp, keySrc.GetValue(lp, null, RegistryValueOptions.DoNotExpandEnvironmentNames), keySrc.GetValueKind(lp));
             }
             return true;
         }
@@ -421,7 +424,7 @@ namespace IsUtils
             string[] lpStrSubkeys = keyToCopy.GetSubKeyNames();
             // CreateSubKey opens an existing key too, so copying onto an existing name merges into
             // it and overwrites values with the same names.
-            RegistryKey lpNewKey = keyParent.CreateSubKey(strNewKeyName);
+            using RegistryKey lpNewKey = keyParent.CreateSubKey(strNewKeyName);
             if (lpNewKey == null)
             {
                 return false;
@@ -435,7 +438,7 @@ namespace IsUtils
                 try
                 {
                     //次のキーからコピーする。。
-                    RegistryKey lpSubkey = keyToCopy.OpenSubKey(subkey);
+                    using RegistryKey lpSubkey = keyToCopy.OpenSubKey(subkey);
                     // A subkey name from GetSubKeyNames holds no backslash, so this keeps the name
                     // unchanged.
                     string strBefKeyName = System.IO.Path.GetFileName(subkey);
@@ -461,20 +464,20 @@ namespace IsUtils
         {
             try
             {
-                RegistryKey? newKey = null;
                 RegistryKey? baseKey = null;
                 string subKey = "";
                 DeconstructKeyPath(strStartKey, ref baseKey, ref subKey);
                 // Only the direct children of this key are searched, not deeper levels.
-                newKey = baseKey.OpenSubKey(subKey);
+                using RegistryKey? newKey = baseKey.OpenSubKey(subKey);
                 string[] subkeys = newKey.GetSubKeyNames();
                 for (int i = 0; i < subkeys.Length; i++)
                 {
+                    RegistryKey? foundKey = null;
                     try
                     {
                         // A child that cannot be opened gives null and is skipped without a
                         // message.
-                        RegistryKey foundKey = newKey.OpenSubKey(subkeys[i]);
+                        foundKey = newKey.OpenSubKey(subkeys[i]);
                         if (foundKey != null)
                         {
                             // The value is cast to string, so a non-string value throws and is
@@ -484,13 +487,19 @@ namespace IsUtils
                             // open.
                             if (string.Compare((string)foundKey.GetValue(strNameToFind), strValueToFind, true) == 0)
                             {
-                                return foundKey;
+                                RegistryKey matchedKey = foundKey;
+                                foundKey = null;
+                                return matchedKey;
                             }
                         }
                     }
                     catch (Exception ex)
                     {
                         IsMessage.ShowError(ex, 15, "");
+                    }
+                    finally
+                    {
+                        foundKey?.Close();
                     }
                 }
             }
