@@ -28,7 +28,10 @@ namespace IsUtils
             RegistryKey nkey = topkey.OpenSubKey(subkey, true);
             if (nkey != null)
             {
-                IsRegistryKey.SetValue(nkey, name, keyValue);
+                using (nkey)
+                {
+                    IsRegistryKey.SetValue(nkey, name, keyValue);
+                }
             }
 
             return;
@@ -119,7 +122,10 @@ namespace IsUtils
                 RegistryKey key = topkey.OpenSubKey(subkey, false);
                 if (key != null)
                 {
-                    return IsRegistryKey.GetValue(key, name);
+                    using (key)
+                    {
+                        return IsRegistryKey.GetValue(key, name);
+                    }
                 }
             }
             catch (System.Exception Ex)
@@ -181,7 +187,10 @@ namespace IsUtils
                 RegistryKey hSubKey = IsRegistryKey.GetKey(topkey, subkey);
                 if (hSubKey != null)
                 {
-                    return IsRegistryKey.GetStringValue(hSubKey, name);
+                    using (hSubKey)
+                    {
+                        return IsRegistryKey.GetStringValue(hSubKey, name);
+                    }
                 }
             }
             catch (System.Exception Ex)
@@ -239,7 +248,10 @@ namespace IsUtils
                 RegistryKey key = IsRegistryKey.GetKey(topkey, subkey);
                 if (key != null)
                 {
-                    return IsRegistryKey.GetIntValue(key, name, nDefault);
+                    using (key)
+                    {
+                        return IsRegistryKey.GetIntValue(key, name, nDefault);
+                    }
                 }
             }
             catch (System.Exception Ex)
@@ -312,7 +324,10 @@ namespace IsUtils
                 RegistryKey key = IsRegistryKey.GetKey(topkey, subkey);
                 if (key != null)
                 {
-                    return IsRegistryKey.GetBoolValue(key, name, bDefault);
+                    using (key)
+                    {
+                        return IsRegistryKey.GetBoolValue(key, name, bDefault);
+                    }
                 }
             }
             catch (System.Exception Ex)
@@ -370,7 +385,10 @@ namespace IsUtils
                 {
                     // DeleteValue throws when the name does not exist, so a missing value is
                     // logged here instead of being ignored.
-                    key.DeleteValue(name);
+                    using (key)
+                    {
+                        key.DeleteValue(name);
+                    }
                 }
             }
             catch (System.Exception Ex)
