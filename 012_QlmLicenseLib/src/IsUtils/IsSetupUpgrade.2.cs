@@ -95,7 +95,7 @@ namespace IsUtils
 
                         // The end marker is searched from start + 1, not from the end of the
                         // prefix, so a marker inside the prefix itself would be found first; if no
-                        // marker follows, end is -1 and Substring throws.
+                        // marker follows, the line is skipped.
                         var start = line.IndexOf(versionPrefix, 0);
                         if (start == -1)
                         {
@@ -103,6 +103,11 @@ namespace IsUtils
                         }
 
                         var end = line.IndexOf(StringTable.Resolve(80334), start + 1);
+                        if (end == -1)
+                        {
+                            continue;
+                        }
+
                         var versionText = line.Substring(start + versionPrefix.Length,
                             end - start - versionPrefix.Length);
                         if (!string.IsNullOrEmpty(versionText))
@@ -209,9 +214,9 @@ namespace IsUtils
 
         private static string NormalizeLegacyPath(string input)
         {
-            // The pattern resource is first tested as plain text, so the regex replace only runs
-            // when that literal text appears in the input.
-            if (input.IndexOf(Resources.Regex_ValuePathOptionalTail, StringComparison.OrdinalIgnoreCase) >= 0)
+            // The pattern resource is first tested against the input, so the regex replace only
+            // runs when the pattern matches.
+            if (Regex.IsMatch(input, Resources.Regex_ValuePathOptionalTail, RegexOptions.IgnoreCase))
             {
                 input = Regex.Replace(input, Resources.Regex_ValuePathOptionalTail, Resources.Regex_ValuePathTail,
                     RegexOptions.IgnoreCase);
@@ -299,9 +304,8 @@ namespace IsUtils
                     {
                         var appSettingKey = appSettingKeys[i];
                         string keyValue = null;
-                        // The XPath starts with "//", so it searches the whole document rather
-                        // than only this appSettings node, and the first matching add element
-                        // anywhere wins.
+                        // The XPath is relative to this appSettings node, so only add elements
+                        // within it are searched, and the first matching add element wins.
                         keyValue = GetChildNodeText(appSettingsNode, appSettingKey);
                         if (!string.IsNullOrEmpty(keyValue))
                         {
@@ -374,7 +378,7 @@ namespace IsUtils
         {
             // The key is inserted into the XPath unquoted-escaped, so a key containing an
             // apostrophe would make the expression invalid and throw.
-            var node = appSettingsNode.SelectSingleNode($@"//add[@key='{settingKey}']");
+            var node = appSettingsNode.SelectSingleNode($@".//add[@key='{settingKey}']");
             return node?.InnerText;
         }
 
