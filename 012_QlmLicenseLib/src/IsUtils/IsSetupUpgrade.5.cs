@@ -105,7 +105,7 @@ namespace IsUtils
                 }
 
                 // Authority includes the port only when it is not the scheme default.
-                return $"{uri.Scheme}://{uri.Authority}{basePath.TrimStart('/')}";
+                return $"{uri.Scheme}://{uri.Authority}{(basePath.Length > 1 ? basePath : string.Empty)}";
             }
             catch
             {
