@@ -148,7 +148,7 @@ namespace IsUtils
 
 			body = RemoveBom(body);
 
-			MailMessage m = new MailMessage();
+			using MailMessage m = new MailMessage();
 			m.Subject = subject;
 			m.Body = body;
 			m.From = new System.Net.Mail.MailAddress(fromEmail);
@@ -281,7 +281,7 @@ namespace IsUtils
 				body = body.Substring(1);
 			}
 
-			MailMessage m = new MailMessage();
+			using MailMessage m = new MailMessage();
 			m.Subject = subject;
 			m.Body = body;
 			m.From = new System.Net.Mail.MailAddress(fromEmail);
@@ -380,7 +380,7 @@ namespace IsUtils
 		/// </summary>
 		private static async Task<UserCredential> GetUserCredential(ClientSecrets clientSecret, string[] scopes, TimeSpan wait)
 		{
-			var cts = new CancellationTokenSource();
+			using var cts = new CancellationTokenSource();
 			// The token passed to AuthorizeAsync is cancelled when the wait ends, which ends the
 			// wait for the browser consent.
 			cts.CancelAfter(wait); // Wait for this time before giving up

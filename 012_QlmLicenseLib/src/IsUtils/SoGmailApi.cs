@@ -145,7 +145,7 @@ public class SoGmailApi
     // The body is set as HTML, so a leading BOM character would otherwise become part of the sent
     // content.
     body = SoGmailApi.RemoveBom(body);
-    MailMessage oMessage = new MailMessage();
+    using MailMessage oMessage = new MailMessage();
     oMessage.Body = body;
     oMessage.IsBodyHtml = true;
     oMessage.From = new MailAddress(fromEmail);
@@ -168,7 +168,7 @@ public class SoGmailApi
     int emailOk = 0;
 
     // TO
-    recipient = recipients.Split(delimiters);
+    recipient = recipients.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
     // Unlike CC and BCC, the TO list has no null or empty check.
     for (emailOk = 0; emailOk < recipient.Length; emailOk++)
     {
@@ -183,7 +183,7 @@ public class SoGmailApi
     // CC
     if (!string.IsNullOrWhiteSpace(ccRecipients))
     {
-      recipient = ccRecipients.Split(delimiters);
+      recipient = ccRecipients.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
       for (emailOk = 0; emailOk < recipient.Length; emailOk++)
       {
         address = recipient[emailOk];
@@ -197,7 +197,7 @@ public class SoGmailApi
     // BCC
     if (!string.IsNullOrWhiteSpace(bccRecipients))
     {
-      recipient = bccRecipients.Split(delimiters);
+      recipient = bccRecipients.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
       for (emailOk = 0; emailOk < recipient.Length; emailOk++)
       {
         address = recipient[emailOk];
@@ -289,11 +289,11 @@ public class SoGmailApi
     result.errorMessage = string.Empty;
     result.result = false;
 
-    if (body.StartsWith("<body"))
+    if (body.StartsWith("\uFEFF", StringComparison.Ordinal))
     {
       body = body.Substring(1);
     }
-    MailMessage oMessage = new MailMessage();
+    using MailMessage oMessage = new MailMessage();
     oMessage.Body = body;
     oMessage.IsBodyHtml = true;
     oMessage.From = new MailAddress(fromEmail);
@@ -314,7 +314,7 @@ public class SoGmailApi
     int emailOk = 0;
 
     // TO
-    recipient = recipients.Split(delimiters);
+    recipient = recipients.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
     for (emailOk = 0; emailOk < recipient.Length; emailOk++)
     {
       address = recipient[emailOk];
@@ -327,7 +327,7 @@ public class SoGmailApi
     // CC
     if (string.IsNullOrWhiteSpace(ccRecipients) == false)
     {
-      recipient = ccRecipients.Split(delimiters);
+      recipient = ccRecipients.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
       for (emailOk = 0; emailOk < recipient.Length; emailOk++)
       {
         address = recipient[emailOk];
@@ -341,7 +341,7 @@ public class SoGmailApi
     // BCC
     if (string.IsNullOrWhiteSpace(bccRecipients) == false)
     {
-      recipient = bccRecipients.Split(delimiters);
+      recipient = bccRecipients.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
       for (emailOk = 0; emailOk < recipient.Length; emailOk++)
       {
         address = recipient[emailOk];
@@ -434,7 +434,7 @@ public class SoGmailApi
   /// </summary>
   private static async Task<UserCredential> RetrieveCredential(ClientSecrets ClientSecret, string[] scopes, TimeSpan timeout)
   {
-    CancellationTokenSource cts = new CancellationTokenSource();
+    using CancellationTokenSource cts = new CancellationTokenSource();
     cts.CancelAfter(timeout);
 
     try
