@@ -78,12 +78,14 @@ namespace IsUtils
                 {
                     // The limit only ever rises: if the proposal is below the current maximum, it
                     // becomes that maximum plus one, e.g. 200000 against 300000 gives 300001, and
-                    // is kept for later ticks.
-                    if (_proposedMaximum < _targetProcess.MaxWorkingSet.ToInt32())
+                    // is kept for later ticks while it fits in an int.
+                    long current = _targetProcess.MaxWorkingSet.ToInt64();
+                    long cap = _proposedMaximum < current ? current + 1 : _proposedMaximum;
+                    if (cap <= int.MaxValue)
                     {
-                        _proposedMaximum = _targetProcess.MaxWorkingSet.ToInt32() + 1;
+                        _proposedMaximum = (int)cap;
                     }
-                    _targetProcess.MaxWorkingSet = (IntPtr)_proposedMaximum;
+                    _targetProcess.MaxWorkingSet = (IntPtr)cap;
                 }
             }
             catch (System.PlatformNotSupportedException ex)
@@ -106,7 +108,8 @@ namespace IsUtils
 
         public void Start()
         {
-            // Each call makes a fresh timer without stopping an earlier one; call Stop first.
+            // Each call stops an earlier timer and makes a fresh one.
+            Stop();
             _timer = new System.Timers.Timer();
             _timer.Interval = _Interval;
             _timer.Elapsed += new ElapsedEventHandler(_timer_Elapsed);
@@ -118,6 +121,8 @@ namespace IsUtils
             if (_timer != null)
             {
                 _timer.Stop();
+                _timer.Elapsed -= _timer_Elapsed;
+                _timer.Dispose();
                 _timer = null;
             }
         }

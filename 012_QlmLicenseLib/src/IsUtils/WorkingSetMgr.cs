@@ -65,11 +65,14 @@ public class WorkingSetMgr : MarshalByRefObject
     {
       if (process != null && !process.HasExited)
       {
+        process.Refresh();
         // The cap is never set below the current working set; it is raised to one byte above it
         // instead.
-        if (maxWorkingSet < (int)process.WorkingSet64)
-          maxWorkingSet = (int)process.WorkingSet64 + 1;
-        process.MaxWorkingSet = (IntPtr)maxWorkingSet;
+        long current = process.WorkingSet64;
+        long cap = maxWorkingSet < current ? current + 1 : maxWorkingSet;
+        if (cap <= int.MaxValue)
+          maxWorkingSet = (int)cap;
+        process.MaxWorkingSet = (IntPtr)cap;
       }
     }
     catch (PlatformNotSupportedException ex)
@@ -92,6 +95,7 @@ public class WorkingSetMgr : MarshalByRefObject
 
   public void Start()
   {
+    Stop();
     timer = new System.Timers.Timer();
     timer.Enabled = true;
     // Set after Enabled, so the first tick uses this interval; Elapsed fires on a pool thread.
@@ -105,6 +109,8 @@ public class WorkingSetMgr : MarshalByRefObject
     if (timer != null)
     {
       timer.Stop();
+      timer.Elapsed -= OnTimerElapsed;
+      timer.Dispose();
       // A later Start creates a fresh timer rather than reusing this one.
       timer = null;
     }
