@@ -158,7 +158,7 @@ int inset, borderRadius;
 // client area.
 bounds=new Rectangle(left, top, ClientSize.Width - 1, ClientSize.Height - 1);
 GraphicsPath fillPath=CreateRoundedPath(bounds, cornerRadius);
-try { SolidBrush brush=new SolidBrush(this.ForeColor);
+try { SolidBrush brush=new SolidBrush(normalColor);
 try { e.Graphics.FillPath(brush, fillPath); }
 finally { if ((brush != null)) { brush.Dispose(); } } }
 finally { if ((fillPath != null)) { fillPath.Dispose(); } }
