@@ -134,9 +134,11 @@ namespace PelreBex
                 };
 
                 IntPtr fileInfoPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WinTrustFileInfo)));
+                bool marshalled = false;
                 try
                 {
                     Marshal.StructureToPtr(fileInfo, fileInfoPtr, false);
+                    marshalled = true;
 
                     var data = new WinTrustData
                     {
@@ -166,6 +168,8 @@ namespace PelreBex
                 }
                 finally
                 {
+                    if (marshalled)
+                        Marshal.DestroyStructure(fileInfoPtr, typeof(WinTrustFileInfo));
                     Marshal.FreeHGlobal(fileInfoPtr);
                 }
             }

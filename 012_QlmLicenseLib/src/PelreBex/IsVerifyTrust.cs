@@ -154,11 +154,13 @@ namespace PelreBex
                     KnownSubject = IntPtr.Zero
                 };
                 var fileInfoPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WinTrustFileInfo)));
+                var marshalled = false;
                 try
                 {
                     // fileInfoPtr must stay allocated until both WinVerifyTrust calls have
                     // returned, which is why it is freed only in the finally block.
                     Marshal.StructureToPtr(fileInfo, fileInfoPtr, false);
+                    marshalled = true;
                     var trustData = new WinTrustData
                     {
                         StructSize = (uint)Marshal.SizeOf(typeof(WinTrustData)),
@@ -193,6 +195,11 @@ namespace PelreBex
                 }
                 finally
                 {
+                    if (marshalled)
+                    {
+                        Marshal.DestroyStructure(fileInfoPtr, typeof(WinTrustFileInfo));
+                    }
+
                     Marshal.FreeHGlobal(fileInfoPtr);
                 }
             }
