@@ -52,10 +52,10 @@ namespace PelreBex
         {
             // Flush first so text the writer still holds reaches the stream before it is read.
             writer.Flush();
-            UnicodeEncoding oUnicodeEncoding = new UnicodeEncoding();
+            Encoding oEncoding = new UTF8Encoding(false);
             // GetBuffer exposes the whole internal buffer, which can be longer than the written
             // data, so only Length bytes are read.
-            return oUnicodeEncoding.GetString(oMemoryStream.GetBuffer(), 0, (int)oMemoryStream.Length);
+            return oEncoding.GetString(oMemoryStream.GetBuffer(), 0, (int)oMemoryStream.Length);
         }
         public void AddElement(string tag, string innerText)
         {
