@@ -320,6 +320,8 @@ namespace PelreBex
             logMessage = "";
             errorMessage = "";
             StringBuilder sb = new StringBuilder();
+            MailMessage m = null;
+            List<ImageData> imagesData = null;
 
             const String MethodName = "SendMail_System.Net";
 
@@ -343,7 +345,7 @@ namespace PelreBex
                 // carry over.
                 client = new System.Net.Mail.SmtpClient();
                 // Construct message
-                MailMessage m = new MailMessage();
+                m = new MailMessage();
                 client.Host = SmtpServer;
                 client.Port = SmtpPort;
                 client.EnableSsl = SmtpRequiresSSL;
@@ -355,9 +357,9 @@ namespace PelreBex
                 MailAddress fromAddress = new MailAddress(from, fromDisplayName);
                 m.From = fromAddress;
 
-                // Unlike the MailKit path, the list is not trimmed, so each entry is passed as is
-                // to MailAddressCollection.Add.
-                string[] strEmails = to.Split(new char[] { ';', ',' });
+                // Unlike the MailKit path, the list is not trimmed. Empty entries are dropped and
+                // each other entry is passed as is to MailAddressCollection.Add.
+                string[] strEmails = to.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
                 for (i = 0; i < strEmails.Length; i++)
                 {
                     if (string.Compare(strEmails[i], SoXml.ConstEmptyValue, true) != 0)
@@ -367,7 +369,7 @@ namespace PelreBex
                 }
                 if (!string.IsNullOrEmpty(cc))
                 {
-                    strEmails = cc.Split(new char[] { ';', ',' });
+                    strEmails = cc.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
                     for (i = 0; i < strEmails.Length; i++)
                     {
                         if (string.Compare(strEmails[i], SoXml.ConstEmptyValue, true) != 0)
@@ -378,7 +380,7 @@ namespace PelreBex
                 }
                 if (!string.IsNullOrEmpty(bcc))
                 {
-                    strEmails = bcc.Split(new char[] { ';', ',' });
+                    strEmails = bcc.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
                     for (i = 0; i < strEmails.Length; i++)
                     {
                         if (string.Compare(strEmails[i], SoXml.ConstEmptyValue, true) != 0)
@@ -390,7 +392,7 @@ namespace PelreBex
 
                 m.Subject = subject;
                 m.Body = "";
-                List<ImageData> imagesData = null;
+                imagesData = null;
 
                 sb.AppendFormat("HtmlBody: {0}. Content is as followed:", htmlBody);
                 KnownError.Log(sb);
@@ -487,6 +489,24 @@ namespace PelreBex
                 sb.AppendLine(Subroutines.FormatString("Message:: {0}", ex.Message));
                 KnownError.Log(sb);
                 KnownError.Log(ex, sb.ToString(), 115, ClassName);
+                m?.Dispose();
+                client.Dispose();
+                if (imagesData != null)
+                {
+                    foreach (ImageData imageData in imagesData)
+                    {
+                        try
+                        {
+                            imageData.linkedResource?.Dispose();
+                            File.Delete(imageData.imageFile);
+                        }
+                        catch (Exception deleteEx)
+                        {
+                            KnownError.Log(deleteEx, Subroutines.FormatString("Failed to delete temporary file {0}.", imageData.imageFile), 95, ClassName);
+                        }
+                    }
+                    imagesData.Clear();
+                }
             }
             finally
             {
@@ -517,7 +537,9 @@ namespace PelreBex
 
                 foreach (ImageData id in imagesData)
                 {
-                    av1.LinkedResources.Add(id.linkedResource);
+                    // An entry left without a resource by a body-processing error is skipped.
+                    if (id.linkedResource != null)
+                        av1.LinkedResources.Add(id.linkedResource);
                 }
 
                 mailMessage.AlternateViews.Add(av1);
@@ -525,6 +547,7 @@ namespace PelreBex
             } catch (Exception ex)
             {
                 sbLog.AppendFormat("Create alternate view or linking image failed: {0}.", ex.ToString());
+                throw;
             }
         }
 
@@ -575,7 +598,7 @@ namespace PelreBex
                 while (pos != -1)
                 {
                     pos = retVal.IndexOf(strPattern);
-                    if (pos > 0)
+                    if (pos >= 0)
                     {
                         dataPos = retVal.IndexOf(strBase64, pos + strPattern.Length);
                         // The loop stops when ";base64," does not follow the image prefix, leaving
