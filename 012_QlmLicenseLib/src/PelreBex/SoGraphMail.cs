@@ -325,10 +325,10 @@ namespace PelreBex
                     }
                     catch (System.Exception ex)
                     {
-                        // If any file fails to read, no file attachments are set at all. The send
-                        // still goes ahead, and this text remains in errorMessage even if the send
-                        // succeeds.
+                        // If any file fails to read, the mail is not sent and this text is
+                        // returned in errorMessage.
                         result.errorMessage=$"Error reading attachment: {ex.Message}";
+                        return result;
                     }
                 }
                 // After processing images, add any inline image attachments to the main message
@@ -361,14 +361,16 @@ namespace PelreBex
                 string accessToken = authResult.AccessToken;
 
                 // Create the Microsoft Graph client
-                var httpClient = new HttpClient();
-                // The bearer token is fixed on this client's default headers, so every Graph call
-                // made through it uses this token.
-                httpClient.BaseAddress = new Uri("https://graph.microsoft.com/v1.0/");
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-                var graphClient = new GraphServiceClient(httpClient, null, null);
+                using (var httpClient = new HttpClient())
+                {
+                    // The bearer token is fixed on this client's default headers, so every Graph call
+                    // made through it uses this token.
+                    httpClient.BaseAddress = new Uri("https://graph.microsoft.com/v1.0/");
+                    httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+                    var graphClient = new GraphServiceClient(httpClient, null, null);
 
-                await SendMessageWithRetryAsync(graphClient, fromEmail, message).ConfigureAwait(false);
+                    await SendMessageWithRetryAsync(graphClient, fromEmail, message).ConfigureAwait(false);
+                }
 
    
                 result.result = true;
