@@ -253,7 +253,7 @@ namespace DorleNorExample
                     if (args.Length > 1)
                     {
                         var user = EvveVex.Facebook.FacebookAuth.GetUserDetails(args[1]).Result;
-                        Console.WriteLine("id={0} email={1} name={2} {3}", user.UserId, user.Email, user.FirstName, user.LastName);
+                        Console.WriteLine(user == null ? "not signed in" : string.Format("id={0} email={1} name={2} {3}", user.UserId, user.Email, user.FirstName, user.LastName));
                         return 0;
                     }
                     var response = EvveVex.Facebook.FacebookAuth.Authenticate("example-app", "email", string.Empty).Result;

@@ -7,7 +7,7 @@ using Xunit;
 
 // Part 010, job 5: sign in with Facebook. The sign-in's user lookup (EvveVex.Facebook.FacebookAuth.GetUserDetails)
 // reads the user from the Graph API through the Facebook SDK stand-in (stubs/Facebook), pointed here at a small
-// Graph answer served on this machine; when the Graph API cannot be reached the sign-in gets an empty user.
+// Graph answer served on this machine; when the Graph API cannot be reached the sign-in gets no user.
 [Collection("FacebookGraphUrl")]
 public class FacebookSignInTests
 {
@@ -48,16 +48,14 @@ public class FacebookSignInTests
     }
 
     [Fact]
-    public void UnreachableGraphGivesAnEmptyUser()
+    public void UnreachableGraphGivesNoUser()
     {
         Environment.SetEnvironmentVariable("FACEBOOK_GRAPH_URL", "http://127.0.0.1:" + OnThisMachine.FreePort() + "/");
         try
         {
             var user = EvveVex.Facebook.FacebookAuth.GetUserDetails("token-1").Result;
 
-            Assert.NotNull(user);
-            Assert.Null(user.UserId);
-            Assert.Null(user.Email);
+            Assert.Null(user);
         }
         finally
         {

@@ -23,8 +23,7 @@ namespace EvveVex.Facebook
 
         public static async Task<FacebookResponse> GetUserDetails(string accessToken)
         {
-            // On a FacebookApiException the caller gets this object with its fields unset, never
-            // null.
+            // On a FacebookApiException the caller gets null.
             FacebookResponse fr = new FacebookResponse();
             try
             {
@@ -37,6 +36,7 @@ namespace EvveVex.Facebook
             }
             catch (FacebookApiException)
             {
+                return null;
             }
 
             return fr;

@@ -26,6 +26,7 @@ namespace QlmAuthentication.Facebook
             }
             catch (FacebookApiException)
             {
+                return null;
             }
 
             return res;
