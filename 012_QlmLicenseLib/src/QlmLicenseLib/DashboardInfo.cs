@@ -96,10 +96,11 @@ namespace QlmLicenseLib
                 xmlDoc.XmlResolver = null;
                 xmlDoc.LoadXml(results);
 
-                // The XPath "/QLM|DASHBOARDINFO" is a union: it matches a root element named QLM
+                // A DASHBOARDINFO element directly under a QLM root is used first. Otherwise the
+                // XPath "/QLM|DASHBOARDINFO" is a union: it matches a root element named QLM
                 // or one named DASHBOARDINFO, taking the first in document order. If neither is
                 // the root, no property changes and the method still returns true.
-                XmlNode rootNode = xmlDoc.SelectSingleNode("/QLM|DASHBOARDINFO");
+                XmlNode rootNode = xmlDoc.SelectSingleNode("/QLM/DASHBOARDINFO") ?? xmlDoc.SelectSingleNode("/QLM|DASHBOARDINFO");
                 if (rootNode != null)
                 {
                     {
