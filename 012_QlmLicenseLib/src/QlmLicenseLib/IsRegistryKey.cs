@@ -16,7 +16,7 @@ namespace QlmLicenseLib
             try {
                 // CreateSubKey opens the subkey if it exists or creates it, with write access to
                 // the subtree. Every exception is turned into a false result.
-                Microsoft.Win32.RegistryKey   key = topkey.CreateSubKey(subkey, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using Microsoft.Win32.RegistryKey   key = topkey.CreateSubKey(subkey, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
                 if (key != null) {
                     return SetValue(key, name, keyValue);
                 }
@@ -73,7 +73,7 @@ namespace QlmLicenseLib
         public static object GetValue(Microsoft.Win32.RegistryKey topkey, string subkey, string name)
         {
             // Returns null if either the subkey or the value is missing.
-            Microsoft.Win32.RegistryKey key = topkey.OpenSubKey(subkey);
+            using Microsoft.Win32.RegistryKey key = topkey.OpenSubKey(subkey);
             if (key != null) {
                 return GetValue(key, name);
             }
@@ -91,7 +91,7 @@ namespace QlmLicenseLib
         public static string GetStringValue(Microsoft.Win32.RegistryKey topkey, string subkey, string name)
         {
             try {
-                Microsoft.Win32.RegistryKey   key = topkey.OpenSubKey(subkey);
+                using Microsoft.Win32.RegistryKey   key = topkey.OpenSubKey(subkey);
                 if (key != null) {
                     return GetStringValue(key, name);
                 }
@@ -121,7 +121,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static int GetIntValue(Microsoft.Win32.RegistryKey topkey, string subkey, string name, int nDefault)
         {
-            Microsoft.Win32.RegistryKey   key = topkey.OpenSubKey(subkey);
+            using Microsoft.Win32.RegistryKey   key = topkey.OpenSubKey(subkey);
 
             if (key != null) {
                 return GetIntValue(key, name, nDefault);
@@ -158,7 +158,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static bool GetBoolValue(Microsoft.Win32.RegistryKey topkey, string subkey, string name, bool bDefault)
         {
-            Microsoft.Win32.RegistryKey   key = topkey.OpenSubKey(subkey);
+            using Microsoft.Win32.RegistryKey   key = topkey.OpenSubKey(subkey);
 
             if (key != null) {
                 return IsRegistryKey.GetBoolValue(key, name, bDefault);
@@ -188,7 +188,7 @@ namespace QlmLicenseLib
         public static void Delete(Microsoft.Win32.RegistryKey topkey, string subkey, string name)
         {
             // The subkey is opened writable because DeleteValue needs write access.
-            Microsoft.Win32.RegistryKey   key = topkey.OpenSubKey(subkey, true);
+            using Microsoft.Win32.RegistryKey   key = topkey.OpenSubKey(subkey, true);
             if (key != null) {
                 key.DeleteValue(name);
             }
@@ -200,7 +200,9 @@ namespace QlmLicenseLib
             if (topkey != null) {
                 // Deletion is attempted only when the subkey exists, so a missing subkey is a
                 // silent no-op.
-                if (topkey.OpenSubKey(subkey) != null) {
+                Microsoft.Win32.RegistryKey   key = topkey.OpenSubKey(subkey);
+                if (key != null) {
+                    key.Dispose();
                     topkey.DeleteSubKey(subkey);
                 }
             }
@@ -216,10 +218,10 @@ namespace QlmLicenseLib
             if (oValue != null) {
                 // The result depends on the runtime type name of the value. A null value keeps the
                 // type "Undefined" and returns an empty string.
-                strType = oValue.GetType().ToString();
+                strType = oValue.GetType().Name;
             }
 
-            if (strType == "Object") {
+            if (strType == "Int32") {
                 strType = "System.Byte";
                 if (oValue != null) {
                     strMsg = string.Format("{0:X2} ", oValue);
@@ -231,7 +233,7 @@ namespace QlmLicenseLib
                     strMsg = Convert.ToString(oValue);
                 }
             }
-            else if (strType == "Int32") {
+            else if (strType == "Byte[]") {
                 strType = "System.DWORD";
                 strMsg = ConvertBinaryToString(oValue);
             }
