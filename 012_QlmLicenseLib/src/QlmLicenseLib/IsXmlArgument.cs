@@ -238,10 +238,10 @@ namespace QlmLicenseLib
                         count = count + 1;
                         if ((count == chunkSize))
                         {
-                            // The path is built by joining the temp folder and inputFile as given,
+                            // The path is built by joining the temp folder and the file name of inputFile,
                             // followed by the file counter, so the counter runs 1, 2, 3 across the
                             // files of one split.
-                            string outputFile = System.IO.Path.GetTempPath() + "\\" + inputFile + System.Convert.ToString(fileCounter) + ".xml";
+                            string outputFile = System.IO.Path.GetTempPath() + "\\" + System.IO.Path.GetFileName(inputFile) + System.Convert.ToString(fileCounter) + ".xml";
                             xmlDocument.Save(outputFile);
                             outputFiles.Add(outputFile);
                             count = 0;
@@ -263,7 +263,7 @@ namespace QlmLicenseLib
                 // back.
                 if (count > 0)
                 {
-                    string outputFile = System.IO.Path.GetTempPath() + "\\" + inputFile + System.Convert.ToString(fileCounter) + ".xml";
+                    string outputFile = System.IO.Path.GetTempPath() + "\\" + System.IO.Path.GetFileName(inputFile) + System.Convert.ToString(fileCounter) + ".xml";
                     xmlDocument.Save(outputFile);
                     outputFiles.Add(outputFile);
                 }
