@@ -149,6 +149,7 @@ namespace QlmLicenseLib
         {
             _name = fi.Name;
             _dbType = fi.DbType;
+            _value = fi.Value;
         }
 
         /// <summary>
