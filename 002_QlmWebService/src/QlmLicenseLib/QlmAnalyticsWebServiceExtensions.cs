@@ -252,6 +252,10 @@ namespace QlmLicenseLib
                         analyticsInfo.ErrorMessage = errorNode.InnerText;
                     }
                 }
+                else
+                {
+                    analyticsInfo.ErrorMessage = response;
+                }
             }
             catch (Exception ex)
             {

@@ -291,7 +291,8 @@ namespace QlmLicenseLib
             try
             {
                 // A reply that doesn't start with this marker after trimming isn't parsed at all.
-                // The caller then gets an AnalyticsInfo with default fields and no ErrorMessage.
+                // The caller then gets an AnalyticsInfo with default fields and the reply as its
+                // ErrorMessage.
                 if (response.Trim().StartsWith(ResourceStringLookup.GetString(46376), StringComparison.Ordinal))
                 {
                     XmlDocument document = new XmlDocument();
@@ -368,6 +369,10 @@ namespace QlmLicenseLib
                     {
                         info.ErrorMessage = errorNode.InnerText;
                     }
+                }
+                else
+                {
+                    info.ErrorMessage = response;
                 }
             }
             catch (Exception ex)

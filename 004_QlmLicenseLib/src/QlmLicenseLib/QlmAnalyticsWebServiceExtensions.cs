@@ -105,7 +105,8 @@ namespace QlmLicenseLib
             try
             {
                 // Only a reply that begins with an XML declaration is parsed, after leading
-                // whitespace is skipped. Any other text returns an empty object with no error set.
+                // whitespace is skipped. Any other text returns an empty object with that text as
+                // its error.
                 if (response.TrimStart().StartsWith("<?xml"))
                 {
                     var xml = new System.Xml.XmlDocument();
@@ -161,6 +162,10 @@ namespace QlmLicenseLib
                     {
                         info.ErrorMessage = error.InnerText;
                     }
+                }
+                else
+                {
+                    info.ErrorMessage = response;
                 }
             }
             catch (System.Exception ex)

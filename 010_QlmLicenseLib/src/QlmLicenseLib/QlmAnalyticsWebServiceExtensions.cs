@@ -300,8 +300,8 @@ namespace QlmLicenseLib
 
             try
             {
-                // Only replies that look like XML are parsed. Any other non-empty text is dropped,
-                // and the result keeps default values with an empty Error.
+                // Only replies that look like XML are parsed. Any other non-empty text becomes the
+                // Error of a result with default values.
                 if (eAnalytics.Trim().StartsWith("<", StringComparison.Ordinal))
                 {
                     var xmlDoc = new XmlDocument();
@@ -383,6 +383,10 @@ namespace QlmLicenseLib
                     {
                         info.Error = responseEL.InnerText;
                     }
+                }
+                else
+                {
+                    info.Error = eAnalytics;
                 }
             }
             catch (Exception ex)

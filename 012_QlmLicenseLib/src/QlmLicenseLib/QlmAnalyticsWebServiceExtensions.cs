@@ -225,6 +225,8 @@ namespace QlmLicenseLib
 					if (errorNode != null)
 						response.Error = errorNode.InnerText;
 				}
+				else
+					response.Error = "XmlToAnalyticsInfo(xmlString: (string))" + ": unexpected reply header";
 			}catch (Exception ex)																	                      // NOSONAR
 				{	response.Error = "XmlToAnalyticsInfo(xmlString: (string))" + ": EXCEPTION: " + ExceptionFormatter.Format(ex);
 				}

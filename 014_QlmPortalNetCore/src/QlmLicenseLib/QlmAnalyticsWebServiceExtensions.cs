@@ -289,8 +289,8 @@ namespace QlmLicenseLib
                 return analyticsInfo;
             }
 
-            // A non-empty response that does not start with '<' falls through and comes back as a
-            // blank AnalyticsInfo with no ErrorMessage.
+            // A non-empty response that does not start with '<' comes back as the ErrorMessage of
+            // a blank AnalyticsInfo.
             try
             {
                 // Check if this is XML (AnalyticsInfo structure)
@@ -378,6 +378,10 @@ namespace QlmLicenseLib
                     {
                         analyticsInfo.ErrorMessage = root.InnerText;
                     }
+                }
+                else
+                {
+                    analyticsInfo.ErrorMessage = response;
                 }
             }
             catch (Exception ex)
