@@ -79,9 +79,8 @@ public class QlmArguments : IQlmArguments
     {
         if (string.IsNullOrEmpty(urlArgs)) return;
 
-        // Only the first character is dropped, so this assumes the '?' leads the string; a '?'
-        // found later cuts off the first character of a name instead.
-        if (urlArgs.Contains('?')) urlArgs = urlArgs[1..];
+        // Only a leading '?' is dropped; a '?' found later is left in place.
+        if (urlArgs.StartsWith('?')) urlArgs = urlArgs[1..];
 
         // Names and values come back URL-decoded; a repeated name yields one entry whose values
         // are joined with commas.
