@@ -133,6 +133,7 @@ public partial class QlmFloatingLicenseMgr : QlmFloatingBase
                     var xmlAttribute = AttributeFactory.CreateAttribute(xmlDocument, attributeName);
                     AttributeSetter.SetValue(xmlAttribute, value);
                     AttributeAppender.Append(ElementCast.Cast(xmlElement), xmlAttribute);
+                    ChildAppender.AppendChild(xmlDocument.DocumentElement, xmlElement);
                 }
 
                 // The save runs inside the lock scope so no other holder of the same lock name can
@@ -209,6 +210,7 @@ public partial class QlmFloatingLicenseMgr : QlmFloatingBase
                         var xmlAttribute = AttributeFactory.CreateAttribute(xmlDocument, entry.ProductName);
                         AttributeSetter.SetValue(xmlAttribute, entry.ProductVersion);
                         AttributeAppender.Append(ElementCast.Cast(xmlElement), xmlAttribute);
+                        ChildAppender.AppendChild(xmlDocument.DocumentElement, xmlElement);
                     }
                 }
 
