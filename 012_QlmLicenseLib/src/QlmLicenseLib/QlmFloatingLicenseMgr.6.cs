@@ -412,7 +412,7 @@ namespace QlmLicenseLib
                             // example, with a lifetime of 30 a seat allocated 30 units ago is
                             // released. A missing allocation date defaults to DateTime.MinValue,
                             // which gives a very large age.
-                            if (InstanceHolder426.Read(ref age) >= lifetime)
+                            if (lifetime != -1 && InstanceHolder426.Read(ref age) >= lifetime)
                             {
                                 expiredList.Add(keyGuid);
                                 expired = true;
