@@ -1277,7 +1277,7 @@ namespace QlmLicenseLib
                         foreach (qlmFloatingDataSet.ActivationLogRow row in RowCollectionAccessor.GetRows(info))
                         {
                             var lastAccess = LastAccessReader.Get(row);
-                            var sinceLastAccess = DateDifferenceCalculator.Subtract(Clock.Now(), lastAccess);
+                            var sinceLastAccess = DateDifferenceCalculator.Subtract(SelfHolder3532.Now(), lastAccess);
                             var removed = false;
                             bool expired;
                             // An interval of -1 turns off heartbeat expiry, so only the offline
