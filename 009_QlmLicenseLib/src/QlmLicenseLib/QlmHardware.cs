@@ -1205,7 +1205,8 @@ namespace QlmLicenseLib
                     // because that only runs when the OS is not 64-bit.
                     if (string.IsNullOrEmpty(retVal) && !is64)
                     {
-                        retVal = (string)Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion").GetValue("productName");
+                        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion"))
+                            retVal = (string)key.GetValue("productName");
                     }
                 }
                 catch

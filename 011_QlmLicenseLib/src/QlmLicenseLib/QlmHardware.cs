@@ -1259,7 +1259,7 @@ namespace QlmLicenseLib
                     {
                         // On a 32-bit system, the standard registry view is read directly. A
                         // missing key throws, the catch swallows it, and the caption stays empty.
-                        var currentVersionKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion");
+                        using var currentVersionKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion");
                         caption = (string)currentVersionKey.GetValue("productName");
                     }
                 }

@@ -1004,8 +1004,10 @@ namespace QlmLicenseLib
                     }
                     if (string.IsNullOrEmpty(result) && !is64BitOperatingSystem)
                     {
-                        RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion");
-                        result = (string)key.GetValue("productName");
+                        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion"))
+                        {
+                            result = (string)key.GetValue("productName");
+                        }
                     }
                 }
                 catch

@@ -1432,7 +1432,7 @@ namespace QlmLicenseLib
                     {
                         // This path runs only on a 32-bit system when the first read returned
                         // nothing.
-                        RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion");
+                        using RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion");
 
                         result = (string)key.GetValue("productName");
                     }
