@@ -315,18 +315,19 @@ public partial class QlmLicense : IQlmLicense, IDisposable
         else
             startInfo.Verb = MessageKeys.Resolve(112032);
 
-        process = new Process();
-
-        process.StartInfo = startInfo;
-
-        process.Start();
-        if (bWait)
+        using (process = new Process())
         {
-            process.WaitForExit();
-            exitCode = process.ExitCode;
+            process.StartInfo = startInfo;
+
+            process.Start();
+            if (bWait)
+            {
+                process.WaitForExit();
+                exitCode = process.ExitCode;
+            }
+            else
+                exitCode = -1;
         }
-        else
-            exitCode = -1;
 
         return exitCode;
     }
