@@ -167,9 +167,9 @@ public partial class QlmLicense : IQlmLicense, IDisposable
             {
                 // Get web service
                 var service = ServiceClientFactory.CreateServiceClient(this, webServiceUrl, ProxyConfigProvider.GetCredentials(this), enableSoapExtension);
-                // The caller's current dataSet is sent along with the filter. The response's
-                // eDataSet then replaces it after decryption.
-                var request = new GetOrganizationsRequest(QlmWebServiceUtils.soapExtension, data, dataSet);
+                // An empty output buffer is sent along with the filter. The response's
+                // eDataSet then replaces dataSet after decryption.
+                var request = new GetOrganizationsRequest(QlmWebServiceUtils.soapExtension, data, downloadedData);
                 var webResponse = service.GetOrganizations(request);
 
 
