@@ -259,11 +259,10 @@ namespace QlmLicenseLib
                 else
                 {
                     QlmService QlmService = GetQlmService(webServiceUrl, GetListenerKey(), enableSoapExtension);
-                    // Unlike the other upload methods, the SOAP path sends userAccountsXml as
-                    // given rather than the encrypted args, so the two transports carry different
-                    // payloads for the same call.
+                    // As with the other upload methods, the SOAP path sends the encrypted args,
+                    // so both transports carry the same payload for the same call.
                     response = QlmService.UploadUserAccounts(QlmWebServiceUtils.soapExtension,
-                                                             userAccountsXml).result;
+                                                             args).result;
                 }
             }
             catch (WebException wEx)
