@@ -639,7 +639,12 @@ namespace QlmLicenseLib
 							DecompressFile(dataSetFile, xmlFile);
 						}
 
-						lstXmlFiles = IsXmlArgument.SplitXmlFile(xmlFile, "Table", batchSize, ref errorMessage);
+						try
+						{
+							lstXmlFiles = IsXmlArgument.SplitXmlFile(xmlFile, "Table", batchSize, ref errorMessage);
+						}
+						finally
+						{
 						if (ext == ".gz" || ext == ".zip")
 						{
 							try
@@ -647,6 +652,7 @@ namespace QlmLicenseLib
 								File.Delete(xmlFile);
 							}
 							catch { }
+						}
 						}
 						deleteXmlFiles = true;
 					}
@@ -667,6 +673,8 @@ namespace QlmLicenseLib
 					// The flag is false for the first batch and true for every later one. The
 					// server can therefore tell the opening batch apart from the ones that follow.
 					bool initialRequest = false;
+					try
+					{
 					foreach (string xmlFile in lstXmlFiles)
 					{
 
@@ -709,8 +717,7 @@ namespace QlmLicenseLib
 						}
 						else
 						{
-							// The first failed batch stops the upload. Earlier batches stay sent,
-							// and the split files not yet processed are not deleted.
+							// The first failed batch stops the upload. Earlier batches stay sent.
 							errorMessage += message;
 							return false;
 						}
@@ -722,6 +729,17 @@ namespace QlmLicenseLib
 								File.Delete(xmlFile);
 							}
 							catch { }
+						}
+					}
+					}
+					finally
+					{
+						if (deleteXmlFiles)
+						{
+							foreach (string remainingFile in lstXmlFiles)
+							{
+								try { File.Delete(remainingFile); } catch { }
+							}
 						}
 					}
 				}

@@ -385,12 +385,18 @@ namespace QlmLicenseLib
                         {
                             FileCopier.Copy(this, dataSetFile, tempFile);
                         }
-                        dataFiles = DataSetImporter.Import(tempFile, StringTable.Resolve(76028), batchSize, ref errorMessage);
-                        if (csv)
+                        try
                         {
-                            // The copy is only needed while the importer reads it; failure to
-                            // delete is ignored so the upload can continue.
-                            try { File.Delete(tempFile); } catch { }
+                            dataFiles = DataSetImporter.Import(tempFile, StringTable.Resolve(76028), batchSize, ref errorMessage);
+                        }
+                        finally
+                        {
+                            if (csv)
+                            {
+                                // The copy is only needed while the importer reads it; failure to
+                                // delete is ignored so the upload can continue.
+                                try { File.Delete(tempFile); } catch { }
+                            }
                         }
                         // Batch files produced by the importer are temporary and are deleted after
                         // each successful upload.
@@ -411,6 +417,8 @@ namespace QlmLicenseLib
                     else
                     {
                         bool overwrite = false;
+                        try
+                        {
                         foreach (string dataFile in dataFiles)
                         {
                             System.Xml.XmlDocument doc = new XmlDocument();
@@ -450,8 +458,7 @@ namespace QlmLicenseLib
 
                                 result = false;
                                 // Stops at the first rejected batch, so earlier batches stay
-                                // uploaded and the remaining temporary batch files, including this
-                                // one, are not deleted.
+                                // uploaded.
                                 break;
                             }
 
@@ -460,14 +467,26 @@ namespace QlmLicenseLib
                                 try { File.Delete(dataFile); } catch { }
                             }
                         }
+                        }
+                        finally
+                        {
+                            if (deleteTempDataFiles)
+                            {
+                                foreach (string remainingFile in dataFiles)
+                                {
+                                    try { File.Delete(remainingFile); } catch { }
+                                }
+                            }
+                        }
                     }
                 }
             }
             catch (System.Net.WebException ex)
             {
                 // Network failures end the upload; the message holds context plus the formatted
-                // exception, and result stays as set by the last batch.
+                // exception, and result is false.
                 errorMessage += string.Format(ErrorContextProvider.GetErrorContext() + ExceptionFormatter.Format(ex));
+                result = false;
             }
             catch (AggregateException ex)
             {
