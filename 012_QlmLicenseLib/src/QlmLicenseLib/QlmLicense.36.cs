@@ -131,13 +131,17 @@ namespace QlmLicenseLib
 					QlmService W = ServiceClientFactory.CreateServiceClient(this, webServiceUrl, ProxyConfigProvider.GetCredentials(this), enableSoapExtension);
 
 					// .Result blocks until the async WCF call completes; a failure surfaces as an
-					// AggregateException, which the WebException handler below does not catch.
+					// AggregateException, which is handled below.
 					response = W.GetFloatingLicenseLocationAsync(QlmWebServiceUtils.soapExtension, encryptedKey).Result.result;
 				}
 			}
 			catch (WebException e)
 			{
 				response = WebExceptionHandler.HandleWebException(this, ErrorContextProvider.GetErrorContext(), e, webServiceUrl);
+			}
+			catch (AggregateException e)
+			{
+				response = ErrorResponseBuilder.FormatError(ErrorContextProvider.GetErrorContext(), e, webServiceUrl);
 			}
 
 			// Parsing runs even after a WebException, so the handler's text is passed through the
