@@ -224,7 +224,7 @@ namespace QlmLicenseLib
             if (enableMultibyte)
             {
                 var b = Encoding.Unicode.GetBytes(plainString);
-                bool match = b.Length == plainString.Length;
+                bool match = Encoding.UTF8.GetByteCount(plainString) == plainString.Length;
                 return match? plainString : Convert.ToBase64String(b);
             }
             return plainString;
