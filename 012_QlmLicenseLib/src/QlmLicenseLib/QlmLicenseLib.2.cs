@@ -111,8 +111,8 @@ namespace QlmLicenseLib
                         if (hr == HR_Timeout)
                         {
                             // Retries only when the HResult matches HR_Timeout; any other
-                            // AggregateException is dropped and leaves response empty and
-                            // compressedDataSet null. The retry calls the older
+                            // AggregateException sets response to the underlying error message
+                            // and leaves compressedDataSet null. The retry calls the older
                             // GetCompressedDataSet operation, which takes no maxRecords, so the
                             // record limit is not applied on this path.
                             QlmAspService.GetCompressedDataSetRequest req = new QlmAspService.GetCompressedDataSetRequest(QlmWebServiceUtils.soapExtension, encryptedTable, filter, compressedDataSet);
@@ -121,6 +121,8 @@ namespace QlmLicenseLib
                             response = editionResp.result;
                             compressedDataSet = editionResp.compressedDataSet;
                         }
+                        else
+                            response = ae.GetBaseException().Message;
                     }
                 }
             }
@@ -175,8 +177,8 @@ namespace QlmLicenseLib
                     catch (System.AggregateException ae)
                     {
                         // Only the timeout HResult triggers a retry. For any other inner failure
-                        // the exception is swallowed, so the caller gets an empty response and a
-                        // null buffer, with no error reason.
+                        // the caller gets the underlying error message in response and a
+                        // null buffer.
                         int hr = ExceptionHelper.GetHResult(ae);
                         const int HR_Timeout = -2146233088;
                         if (hr == HR_Timeout)
@@ -191,6 +193,8 @@ namespace QlmLicenseLib
                             response = editionResp.result;
                             compressedDataSet = editionResp.compressedDataSet;
                         }
+                        else
+                            response = ae.GetBaseException().Message;
                     }
                 }
             }
