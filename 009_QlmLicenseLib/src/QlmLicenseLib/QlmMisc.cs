@@ -296,7 +296,7 @@ namespace QlmLicenseLib
         public static string CalculateMd5Hash(string input)
         {
             // step 1, calculate MD5 hash from input
-            MD5 md5 = new MD5CryptoServiceProvider();
+            using MD5 md5 = new MD5CryptoServiceProvider();
             byte[] inputBytes = ASCIIEncoding.UTF8.GetBytes(input);
             byte[] hash = md5.ComputeHash(inputBytes);
 

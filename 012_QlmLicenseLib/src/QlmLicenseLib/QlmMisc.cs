@@ -108,12 +108,12 @@ namespace QlmLicenseLib
                     }
                     catch { }
                 }
-                countries.AddRange(countryNames);
-                countries.Sort();
-                foreach (string s in countries)
+                foreach (string name in countryNames)
                 {
-                    System.Windows.Forms.MessageBox.Show(s);
+                    if (!countries.Contains(name))
+                        countries.Add(name);
                 }
+                countries.Sort();
             }
             catch 
             { 
@@ -240,9 +240,12 @@ namespace QlmLicenseLib
         public static string CalculateMd5Hash(string input)
         {
             // Use input string to calculate MD5 hash
-            MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
-            byte[] inputBytes = Encoding.UTF8.GetBytes(input);
-            byte[] hash = md5.ComputeHash(inputBytes);
+            byte[] hash;
+            using (MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider())
+            {
+                byte[] inputBytes = Encoding.UTF8.GetBytes(input);
+                hash = md5.ComputeHash(inputBytes);
+            }
             // Convert the byte array to hexadecimal string
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < hash.Length; i++)

@@ -252,7 +252,7 @@ public class QlmMisc
 
 	public static string CalculateMd5Hash(string input)
 	{
-		MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
+		using MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
 		byte[] array = EncodingCatalog.vki().GetBytes(input);
 		array = mD5CryptoServiceProvider.ComputeHash(array);
 		StringBuilder stringBuilder = new StringBuilder();

@@ -406,7 +406,9 @@ namespace QlmLicenseLib
 
             countries.Sort();
             // The fixed list is appended after sorting, so it stays in its own order at the end.
-            countries.AddRange(OldCountries);
+            foreach (string name in OldCountries)
+                if (!countries.Contains(name))
+                    countries.Add(name);
 
             foreach (string country in countries)
             {
@@ -542,7 +544,7 @@ namespace QlmLicenseLib
         public static string CalculateMd5Hash(string input)
         {
             // step 1, calculate MD5 hash from input
-            MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+            using MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
             // Hashes the UTF-8 bytes of the input. Changing the encoding would change the hash of
             // any non-ASCII text. A null input throws, and the caller gets the exception.
             byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
