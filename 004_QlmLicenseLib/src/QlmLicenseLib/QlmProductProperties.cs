@@ -459,8 +459,8 @@ namespace QlmLicenseLib
 		public static string ClearUnsetProductProperties(char leftSeparator, char rightSeparator, string message)
 		{
 			// Removes placeholders such as "{Name1}" when the separators are '{' and '}'. The
-			// separators go into the pattern unescaped, so regex characters need care.
-			return new Regex(string.Format("{0}\\w[\\w\\d]*{1}", leftSeparator, rightSeparator)).Replace(message, string.Empty);
+			// separators are escaped, so regex characters can serve as well.
+			return new Regex(string.Format("{0}\\w[\\w\\d]*{1}", Regex.Escape(leftSeparator.ToString()), Regex.Escape(rightSeparator.ToString()))).Replace(message, string.Empty);
 		}
 
 		public static string GetNewGuid()

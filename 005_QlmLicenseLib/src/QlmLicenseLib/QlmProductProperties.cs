@@ -565,7 +565,7 @@ namespace QlmLicenseLib
         /// </summary>
         public static string ClearUnsetProductProperties(char leftSeparator, char rightSeparator, string message)
         {
-            var searchString = string.Format(CultureInfo.CurrentCulture, "{0}.*?{1}", leftSeparator, rightSeparator);
+            var searchString = string.Format(CultureInfo.CurrentCulture, "{0}.*?{1}", Regex.Escape(leftSeparator.ToString()), Regex.Escape(rightSeparator.ToString()));
             var regEx = new Regex(searchString);
             var retVal = regEx.Replace(message, string.Empty);
             return retVal;

@@ -398,7 +398,7 @@ namespace QlmLicenseLib
         /// <returns>processed message</returns>
         public static string ClearUnsetProductProperties(char leftSeparator, char rightSeparator, string message)
         {
-            string pattern = string.Format(@"{0}Properties\\..+?(?={1}){1}", leftSeparator, rightSeparator);
+            string pattern = string.Format(@"{0}Properties\\..+?(?={1}){1}", System.Text.RegularExpressions.Regex.Escape(leftSeparator.ToString()), System.Text.RegularExpressions.Regex.Escape(rightSeparator.ToString()));
             System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(pattern);
             string newMsg = regex.Replace(message, string.Empty);
             return newMsg;

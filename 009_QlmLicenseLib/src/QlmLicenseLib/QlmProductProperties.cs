@@ -428,7 +428,7 @@ namespace QlmLicenseLib
         /// <param name="message">The message for which the unset properties need to be removed</param>
         public static string ClearUnsetProductProperties(char leftSeparator, char rightSeparator, string message)
         {
-            var properties = new Regex(string.Format(@"{0}Properties\..+?(?={1}){1}", leftSeparator, rightSeparator));
+            var properties = new Regex(string.Format(@"{0}Properties\..+?(?={1}){1}", Regex.Escape(leftSeparator.ToString()), Regex.Escape(rightSeparator.ToString())));
 
             // Remove the items
             return properties.Replace(message, string.Empty);

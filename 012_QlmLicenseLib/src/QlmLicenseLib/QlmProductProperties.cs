@@ -504,10 +504,9 @@ namespace QlmLicenseLib
 		public static string ClearUnsetProductProperties(char leftSeparator, char rightSeparator, string message)
 		{
 			string ret = message;
-			// Both characters go inside a regex character class, so every occurrence of either is
-			// removed. A separator that is special inside a class, such as ']' or '\\', changes
-			// the pattern.
-			var regexPattern = string.Format("[{0}{1}]", leftSeparator, rightSeparator);
+			// Both characters are escaped and matched as alternatives, so every occurrence of
+			// either is removed.
+			var regexPattern = string.Format("{0}|{1}", Regex.Escape(leftSeparator.ToString()), Regex.Escape(rightSeparator.ToString()));
 			var regex = new Regex( regexPattern );
 			ret = regex.Replace( ret, string.Empty );
 			return ret;
