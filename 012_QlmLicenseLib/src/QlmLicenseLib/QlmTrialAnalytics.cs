@@ -92,6 +92,7 @@ namespace QlmLicenseLib
         }
 
 		private int minConversionPeriod = 0;
+		private bool hasConversionPeriod = false;
         public int MinConversionPeriod
         {
             get { return minConversionPeriod; }
@@ -174,6 +175,7 @@ namespace QlmLicenseLib
             numTrialsAfterPurchase = 0;
             maxConversionPeriod = 0;
             minConversionPeriod = 0;
+            hasConversionPeriod = false;
             averageConversionPeriod = 0;
 
             numErrors = 0;
@@ -241,10 +243,11 @@ namespace QlmLicenseLib
 					    {
 						    maxConversionPeriod = conversionPeriod;
 					    }
-					    else if (conversionPeriod <= minConversionPeriod)
+					    if (!hasConversionPeriod || conversionPeriod < minConversionPeriod)
 					    {
 						    minConversionPeriod = conversionPeriod;
 					    }
+					    hasConversionPeriod = true;
 
 					    // Only periods other than -1 are summed, and Load divides this total by
 					    // numConvertedTrials to get the average.
