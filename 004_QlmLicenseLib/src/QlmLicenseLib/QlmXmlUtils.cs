@@ -431,10 +431,9 @@ namespace QlmLicenseLib
 					if (xpathNodeIterator.MoveNext())
 					{
 						XPathNavigator current = xpathNodeIterator.Current;
-						// The same applies here: a missing attribute leaves the navigator on the
-						// element, so the element's value is returned.
-						current.MoveToAttribute(attribute, string.Empty);
-						return current.Value;
+						// A missing attribute gives an empty string.
+						if (current.MoveToAttribute(attribute, string.Empty))
+							return current.Value;
 					}
 				}
 			}
@@ -461,8 +460,8 @@ namespace QlmLicenseLib
 		}
 
 		/// <summary>
-		/// If the attribute is absent, MoveToAttribute returns false, the navigator stays on the
-		/// matched node, and that node's value is returned instead.
+		/// If the attribute is absent, MoveToAttribute returns false and an empty string is
+		/// returned.
 		/// </summary>
 		public static string GetAttributeFromXPath(XPathNavigator nav, string xpath, string attribute)
 		{
@@ -473,8 +472,8 @@ namespace QlmLicenseLib
 				if (xpathNodeIterator.MoveNext())
 				{
 					XPathNavigator current = xpathNodeIterator.Current;
-					current.MoveToAttribute(attribute, string.Empty);
-					result = current.Value;
+					if (current.MoveToAttribute(attribute, string.Empty))
+						result = current.Value;
 				}
 			}
 			catch (Exception)

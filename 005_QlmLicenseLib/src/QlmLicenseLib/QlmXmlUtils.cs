@@ -555,12 +555,11 @@ namespace QlmLicenseLib
 					if (itr.MoveNext())
 					{
 						sub = itr.Current;
-						// If the attribute is absent, the navigator stays on the element and the
-						// element's string value is returned.
-						sub.MoveToAttribute(
+						// If the attribute is absent, strTarget is left as it is.
+						if (sub.MoveToAttribute(
 							attribute,
-							string.Empty);
-						strTarget = sub.Value;
+							string.Empty))
+							strTarget = sub.Value;
 					}
 				}
 			}
@@ -608,10 +607,10 @@ namespace QlmLicenseLib
 				if (itr.MoveNext())
 				{
 					sub = itr.Current;
-					sub.MoveToAttribute(
+					if (sub.MoveToAttribute(
 						attribute,
-						string.Empty);
-					strTarget = sub.Value;
+						string.Empty))
+						strTarget = sub.Value;
 				}
 			}
 			catch {}

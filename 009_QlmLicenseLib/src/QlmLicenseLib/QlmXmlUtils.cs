@@ -441,10 +441,10 @@ namespace QlmLicenseLib
           if (iter.MoveNext())
           {
             System.Xml.XPath.XPathNavigator nav = iter.Current;
-            // If the attribute is missing, MoveToAttribute returns false and the navigator stays
-            // on the element, so the element's text value is returned instead of an empty string.
-            nav.MoveToAttribute(attribute, "");
-            return nav.Value;
+            // If the attribute is missing, MoveToAttribute returns false and an empty string is
+            // returned.
+            if (nav.MoveToAttribute(attribute, ""))
+              return nav.Value;
           }
         }
       }
@@ -493,10 +493,9 @@ namespace QlmLicenseLib
         if (iter.MoveNext())
         {
           System.Xml.XPath.XPathNavigator nav2 = iter.Current;
-          // A missing attribute leaves nav2 on the selected node, and that node's value is
-          // returned.
-          nav2.MoveToAttribute(attribute, "");
-          strResult = nav2.Value;
+          // A missing attribute leaves strResult as it is.
+          if (nav2.MoveToAttribute(attribute, ""))
+            strResult = nav2.Value;
         }
       }
       catch (Exception e)

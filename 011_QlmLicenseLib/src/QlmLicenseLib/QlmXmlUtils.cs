@@ -428,10 +428,9 @@ namespace QlmLicenseLib
                     if (flag2)
                     {
                         var xPathNavigator2 = xPathNodeIterator.Current;
-                        // As in GetAttributeFromXPath, when the attribute is missing the element's
-                        // own text is returned instead.
-                        xPathNavigator2.MoveToAttribute(attribute, string.Empty);
-                        return xPathNavigator2.Value;
+                        // As in GetAttributeFromXPath, a missing attribute gives an empty string.
+                        if (xPathNavigator2.MoveToAttribute(attribute, string.Empty))
+                            return xPathNavigator2.Value;
                     }
                 }
             }
@@ -476,10 +475,9 @@ namespace QlmLicenseLib
                 if (hasItems)
                 {
                     var xPathNavigator = xPathNodeIterator.Current;
-                    // If the attribute is missing, the move fails and the navigator stays on the
-                    // element. Value then returns the element's text, not an empty string.
-                    xPathNavigator.MoveToAttribute(attribute, string.Empty);
-                    text = xPathNavigator.Value;
+                    // If the attribute is missing, text stays an empty string.
+                    if (xPathNavigator.MoveToAttribute(attribute, string.Empty))
+                        text = xPathNavigator.Value;
                 }
             }
             catch (Exception)

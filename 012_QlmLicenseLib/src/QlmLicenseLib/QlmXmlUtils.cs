@@ -291,11 +291,10 @@ namespace QlmLicenseLib {
 					XPathNodeIterator iterator = navigator.Select(xpath);
 					if (iterator.MoveNext()) {
 						XPathNavigator current = iterator.Current;
-						// The result of MoveToAttribute is ignored. If the attribute is missing,
-						// the navigator stays on the element and its text value is returned
-						// instead.
-						current.MoveToAttribute(attribute, string.Empty);
-						return current.Value;
+						// If the attribute is missing, string.Empty is returned.
+						if (current.MoveToAttribute(attribute, string.Empty)) {
+							return current.Value;
+						}
 					}
 				}
 			} catch {
@@ -321,10 +320,10 @@ namespace QlmLicenseLib {
 				XPathNodeIterator iterator = nav.Select(xpath);
 				if (iterator.MoveNext()) {
 					XPathNavigator current = iterator.Current;
-					// This has the same fallback: a missing attribute returns the selected
-					// element's value.
-					current.MoveToAttribute(attribute, string.Empty);
-					value = current.Value;
+					// A missing attribute leaves value as string.Empty.
+					if (current.MoveToAttribute(attribute, string.Empty)) {
+						value = current.Value;
+					}
 				}
 			} catch (Exception) {
 			}
@@ -507,24 +506,23 @@ namespace QlmLicenseLib {
 			bool hasBom = false;
 			byte[] bytes = Encoding.UTF8.GetBytes(xml);
 			// When no pattern matches, the method returns false and the encoding out value stays
-			// UTF7Encoding.
-			encoding = new UTF7Encoding();
+			// UTF8Encoding.
+			encoding = new UTF8Encoding();
 			// Compares the first bytes of the string re-encoded as UTF-8, not of the original file
-			// bytes. A string of fewer than four bytes throws IndexOutOfRange here, since nothing
-			// guards the length.
-			if (bytes[0] == 43 && bytes[1] == 47 && bytes[2] == 118) {
-				encoding = new UTF8Encoding();
+			// bytes. Each pattern is only tested when enough bytes are present.
+			if (bytes.Length >= 3 && bytes[0] == 43 && bytes[1] == 47 && bytes[2] == 118) {
+				encoding = new UTF7Encoding();
 				hasBom = true;
-			} else if (bytes[0] == 239 && bytes[1] == 187 && bytes[2] == 191) {
+			} else if (bytes.Length >= 3 && bytes[0] == 239 && bytes[1] == 187 && bytes[2] == 191) {
 				encoding = Encoding.UTF8;
 				hasBom = true;
-			} else if (bytes[0] == 255 && bytes[1] == 254) {
+			} else if (bytes.Length >= 2 && bytes[0] == 255 && bytes[1] == 254) {
 				encoding = Encoding.Unicode;
 				hasBom = true;
-			} else if (bytes[0] == 254 && bytes[1] == 255) {
+			} else if (bytes.Length >= 2 && bytes[0] == 254 && bytes[1] == 255) {
 				encoding = new UnicodeEncoding(true, true);
 				hasBom = true;
-			} else if (bytes[0] == 0 && bytes[1] == 0 && bytes[2] == 254 && bytes[3] == 255) {
+			} else if (bytes.Length >= 4 && bytes[0] == 0 && bytes[1] == 0 && bytes[2] == 254 && bytes[3] == 255) {
 				encoding = new UTF32Encoding(true, true);
 				hasBom = true;
 			}

@@ -518,8 +518,8 @@ namespace QlmLicenseLib
 
         /// <summary>
         /// Only the first node matched by xpath is used. If the attribute is absent,
-        /// MoveToAttribute returns false and the navigator stays on the element, so the element's
-        /// text value is returned. Load or xpath errors give an empty string.
+        /// MoveToAttribute returns false and an empty string is returned. Load or xpath errors
+        /// give an empty string too.
         /// </summary>
         public static string GetAttributeFromXmlFile(string strXmlFile, string xpath, string attribute)
         {
@@ -534,8 +534,8 @@ namespace QlmLicenseLib
                     {
 
                         XPathNavigator subNav = iter.Current;
-                        subNav.MoveToAttribute(attribute, string.Empty);
-                        return subNav.Value;
+                        if (subNav.MoveToAttribute(attribute, string.Empty))
+                            return subNav.Value;
                     } 
                 }
             }
@@ -576,8 +576,8 @@ namespace QlmLicenseLib
                 if (iter.MoveNext())
                 {
                     XPathNavigator subNav = iter.Current;
-                    subNav.MoveToAttribute(attribute, string.Empty);
-                    strValue = subNav.Value;
+                    if (subNav.MoveToAttribute(attribute, string.Empty))
+                        strValue = subNav.Value;
                 }
             }
             catch (Exception)

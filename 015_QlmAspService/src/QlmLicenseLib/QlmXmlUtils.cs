@@ -413,11 +413,10 @@ public class QlmXmlUtils
                 if (xPathNodeIterator.MoveNext())
                 {
                     XPathNavigator current = xPathNodeIterator.Current!;
-                    // If the attribute is absent, MoveToAttribute returns false and the navigator
-                    // stays on the element. Value then returns the element's text, not an empty
-                    // string.
-                    current.MoveToAttribute(attribute, string.Empty);
-                    return current.Value;
+                    // If the attribute is absent, MoveToAttribute returns false and an empty
+                    // string is returned.
+                    if (current.MoveToAttribute(attribute, string.Empty))
+                        return current.Value;
                 }
             }
         }
@@ -456,10 +455,10 @@ public class QlmXmlUtils
             if (xPathNodeIterator.MoveNext())
             {
                 XPathNavigator current = xPathNodeIterator.Current!;
-                // This has the same behaviour as above: a missing attribute yields the matched
-                // node's text.
-                current.MoveToAttribute(attribute, string.Empty);
-                return current.Value;
+                // This has the same behaviour as above: a missing attribute yields an empty
+                // string.
+                if (current.MoveToAttribute(attribute, string.Empty))
+                    return current.Value;
             }
             return empty;
         }
