@@ -231,9 +231,10 @@ internal static class RegistryNative
             if (createResult == 0)
             {
                 kind = RegistryValueKind.String;
-                // The value is stored as a string kind. The byte count passed is value.Length, so
-                // a null value throws here before the call is made.
-                setResult = RegistryNative.RegSetValueEx(key, valueName, 0, kind, value, value.Length);
+                // The value is stored as a string kind. The byte count passed is the size of the
+                // ANSI form of value including its terminator, so a null value throws here before
+                // the call is made.
+                setResult = RegistryNative.RegSetValueEx(key, valueName, 0, kind, value, AnsiByteCount(value));
                 if (setResult == 0)
                 {
                     success = true;
@@ -250,6 +251,27 @@ internal static class RegistryNative
         // Returns true only when the key was created or opened and the value was then set, both
         // with result code 0.
         return success;
+    }
+
+    /// <summary>
+    /// Returns the size in bytes of the ANSI form of a string, including the terminating zero.
+    /// </summary>
+    private static int AnsiByteCount(string s)
+    {
+        IntPtr p = Marshal.StringToHGlobalAnsi(s);
+        try
+        {
+            int n = 0;
+            while (Marshal.ReadByte(p, n) != 0)
+            {
+                n++;
+            }
+            return n + 1;
+        }
+        finally
+        {
+            Marshal.FreeHGlobal(p);
+        }
     }
 
     /// <summary>
