@@ -29,7 +29,8 @@ namespace DorleNor
             base.OnPaint(e);
             // The whole client area is outlined, so partial repaints still draw the edges at the
             // panel's bounds.
-            e.Graphics.DrawRectangle(new Pen(BackColor, 2f), ClientRectangle);
+            using (Pen pen = new Pen(BackColor, 2f))
+                e.Graphics.DrawRectangle(pen, ClientRectangle);
         }
 
         public override Rectangle DisplayRectangle
