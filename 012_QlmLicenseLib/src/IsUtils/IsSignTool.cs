@@ -45,6 +45,9 @@ namespace IsUtils
         [DllImport("Crypt32.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall, SetLastError = true)]
         private static extern IntPtr CertCreateCertificateContext(int dwMsgAndCertEncodingType, byte[] pbCertEncoded, int cbCertEncoded);
 
+        [DllImport("Crypt32.dll", SetLastError = true)]
+        private static extern bool CertFreeCertificateContext(IntPtr pCertContext);
+
         /// <summary>
         /// Signs appPath with the certificate in a password-protected file and, when timestampUrl
         /// is not blank, timestamps it afterwards. Returns true only if every step finished without
@@ -128,21 +131,25 @@ namespace IsUtils
                 if (psSigner != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(psSigner, typeof(CertSubjectInfo));
+                    FreeCertSubjectInfo(psSigner);
                 }
 
                 if (psSignerCertStoreInfo != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(psSignerCertStoreInfo, typeof(FileSubjectInfo));
+                    FreeFileSubjectInfo(psSignerCertStoreInfo);
                 }
 
                 if (psSignerSpcIndirectDataContentInfo != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(psSignerSpcIndirectDataContentInfo, typeof(SignatureInfo));
+                    Marshal.FreeHGlobal(psSignerSpcIndirectDataContentInfo);
                 }
 
                 if (psSignerProviderInfo != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(psSignerProviderInfo, typeof(SignerCert));
+                    FreeSignerCert(psSignerProviderInfo);
                 }
             }
 
@@ -158,7 +165,7 @@ namespace IsUtils
             IntPtr psSigner = IntPtr.Zero;
             IntPtr psSignerCertStoreInfo = IntPtr.Zero;
             IntPtr psSignerSpcIndirectDataContentInfo = IntPtr.Zero;
-            // Never assigned here, so the fourth signing argument is always zero in this path.
+            // Built from the store certificate's private key, or zero when it has none.
             IntPtr psSignerProviderInfo = IntPtr.Zero;
 
             try
@@ -166,6 +173,7 @@ namespace IsUtils
                 psSigner = GetSignerCertPtr(thumbprint);
                 psSignerCertStoreInfo = GetAppCertPtr(appPath);
                 psSignerSpcIndirectDataContentInfo = GetSignerSPCIndirectDataContentInfoPtr();
+                psSignerProviderInfo = GetSignerSigningCertSHA1HashDataUsingSHA256Ptr(GetPendingCertificatesPtr(thumbprint));
 
                 SafeSignerSignEx(
                     psSignerCertStoreInfo,
@@ -191,16 +199,24 @@ namespace IsUtils
                 if (psSigner != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(psSigner, typeof(CertSubjectInfo));
+                    FreeCertSubjectInfo(psSigner);
                 }
 
                 if (psSignerCertStoreInfo != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(psSignerCertStoreInfo, typeof(FileSubjectInfo));
+                    FreeFileSubjectInfo(psSignerCertStoreInfo);
                 }
 
                 if (psSignerSpcIndirectDataContentInfo != IntPtr.Zero)
                 {
                     Marshal.DestroyStructure(psSignerSpcIndirectDataContentInfo, typeof(SignatureInfo));
+                    Marshal.FreeHGlobal(psSignerSpcIndirectDataContentInfo);
+                }
+
+                if (psSignerProviderInfo != IntPtr.Zero)
+                {
+                    FreeSignerCert(psSignerProviderInfo);
                 }
             }
         }
@@ -429,6 +445,33 @@ namespace IsUtils
             return ptr;
         }
 
+        private static void FreeFileSubjectInfo(IntPtr ptr)
+        {
+            FileSubjectInfo info = (FileSubjectInfo)Marshal.PtrToStructure(ptr, typeof(FileSubjectInfo));
+            FileInfo2 file = (FileInfo2)Marshal.PtrToStructure(info.Union.FileInfoPtr, typeof(FileInfo2));
+            Marshal.FreeHGlobal(file.FileName);
+            Marshal.FreeHGlobal(info.Union.FileInfoPtr);
+            Marshal.FreeHGlobal(info.Index);
+            Marshal.FreeHGlobal(ptr);
+        }
+
+        private static void FreeCertSubjectInfo(IntPtr ptr)
+        {
+            CertSubjectInfo info = (CertSubjectInfo)Marshal.PtrToStructure(ptr, typeof(CertSubjectInfo));
+            CertStoreInfo store = (CertStoreInfo)Marshal.PtrToStructure(info.Union.CertStoreInfoPtr, typeof(CertStoreInfo));
+            CertFreeCertificateContext(store.SigningCertPtr);
+            Marshal.FreeHGlobal(info.Union.CertStoreInfoPtr);
+            Marshal.FreeHGlobal(ptr);
+        }
+
+        private static void FreeSignerCert(IntPtr ptr)
+        {
+            SignerCert info = (SignerCert)Marshal.PtrToStructure(ptr, typeof(SignerCert));
+            Marshal.FreeHGlobal(info.KeyContainerPtr);
+            Marshal.FreeHGlobal(info.Union.CertPtr);
+            Marshal.FreeHGlobal(ptr);
+        }
+
         private static void SafeSignerSignEx(IntPtr psSigner, IntPtr psSignerCertStoreInfo, IntPtr psSignerSpcIndirectDataContentInfo, IntPtr psSignerSigningCertSHA1HashDataUsingSHA256)
         {
             int _ret = SignerSign(
@@ -442,9 +485,8 @@ namespace IsUtils
 
             if (_ret != 0)
             {
-                // The native call returns an HRESULT, but the exception is built from the thread's
-                // last Win32 error instead.
-                Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
+                // The native call returns an HRESULT, and the exception is built from it.
+                Marshal.ThrowExceptionForHR(_ret);
             }
         }
 
@@ -462,7 +504,7 @@ namespace IsUtils
 
             if (_ret != 0)
             {
-                Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
+                Marshal.ThrowExceptionForHR(_ret);
             }
         }
 
