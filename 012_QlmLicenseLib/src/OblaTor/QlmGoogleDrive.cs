@@ -204,12 +204,13 @@ namespace OblaTor
                 clientService.ApplicationName = _appName;
                 DriveService service = new DriveService(clientService);
 
-                Uri uri = new Uri(filename);
+                Uri uri;
+                Uri.TryCreate(filename, UriKind.Absolute, out uri);
                 string fileId = string.Empty;
                 // Uri.IsFile is true for local paths, which skip the link parse and go straight to
-                // the search by name. A plain name that is not an absolute URI makes the Uri
-                // constructor throw.
-                if (!uri.IsFile)
+                // the search by their file name. A plain name that is not an absolute URI is also
+                // searched by name.
+                if (uri != null && !uri.IsFile)
                 {
                     fileId = GetFileId(filename);
                 }
@@ -223,7 +224,7 @@ namespace OblaTor
                 var request = service.Files.List();
                 // One List call returns a single page of results, so only files in that page are
                 // matched by exact name. Trashed files are skipped.
-                var files = (await request.ExecuteAsync()).Files.Where(o => o.Name == filename && o.Trashed != true).ToList();
+                var files = (await request.ExecuteAsync()).Files.Where(o => o.Name == (uri != null && uri.IsFile ? System.IO.Path.GetFileName(filename) : filename) && o.Trashed != true).ToList();
                 if (files.Count > 0)
                 {
                     // The first match is returned, and other files with the same name are ignored.
@@ -345,11 +346,11 @@ namespace OblaTor
 
         private string GetFileId(string url)
         {
-            // The lookbehind takes everything after the first "/d/", then strips leading '/' and
-            // 'd' characters and trailing slashes. For example, ".../file/d/ABC/" gives "ABC".
+            // The lookbehind takes the path segment after the first "/d/", up to the next '/', '?'
+            // or '#'. For example, ".../file/d/ABC/" gives "ABC".
             // When the URL has no "/d/" segment, the value of the "id" query parameter is used
             // instead.
-            string result = new Regex(@"(?<=/d/)(.*)", RegexOptions.IgnoreCase).Match(url).Value.TrimStart(new char[] { '/', 'd' }).TrimEnd('/');
+            string result = new Regex(@"(?<=/d/)([^/?#]+)", RegexOptions.IgnoreCase).Match(url).Value;
             if (string.IsNullOrEmpty(result))
             {
                 var uri = new Uri(url);
