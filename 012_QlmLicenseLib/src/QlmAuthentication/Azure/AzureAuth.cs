@@ -125,10 +125,10 @@ namespace QlmAuthentication.Azure
             {
                 JsonNode graphAPIObject = System.Text.Json.Nodes.JsonNode.Parse(await graphAPIResponse);
 
-                response.Email = graphAPIObject["mail"].ToString();
+                response.Email = graphAPIObject["mail"]?.ToString();
                 // Overwrites the mail value, so Email always ends up holding userPrincipalName
-                // when both are present.
-                response.Email = graphAPIObject["userPrincipalName"].ToString();
+                // when both are present, and mail when the profile has no userPrincipalName.
+                response.Email = graphAPIObject["userPrincipalName"]?.ToString() ?? response.Email;
             }
             catch (Exception ex)
             {
