@@ -194,7 +194,7 @@ internal class RsaXmlSigner : IDisposable
 	private string ExportKeyXml(bool IncludePrivate)
 	{
 		RSAParameters RSAParams = _rsa.ExportParameters(IncludePrivate);
-		string KeyString = "<RSAKeyValue>";
+		string KeyString = "<RSAKeyValue><Modulus>{0}</Modulus><Exponent>{1}</Exponent><P>{2}</P><Q>{3}</Q><DP>{4}</DP><DQ>{5}</DQ><InverseQ>{6}</InverseQ><D>{7}</D></RSAKeyValue>";
 		string returnedString = string.Format(KeyString,
 			RSAParams.Modulus != null ? Convert.ToBase64String(RSAParams.Modulus) : null,
 			RSAParams.Exponent != null ? Convert.ToBase64String(RSAParams.Exponent) : null,
