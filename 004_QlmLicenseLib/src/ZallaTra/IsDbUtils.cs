@@ -315,6 +315,7 @@ public class IsDbUtils
                 return false;
             cmd.CommandText = spSql;
             rdr = ZallaTraFactory.ExecuteReader(cmd);
+            rdr.Close();
             GrantPermission(connection, spName, spRole, ref errorMessage);
         }
         catch (Exception ex)

@@ -413,6 +413,7 @@ namespace ZallaTra
                 QlmDal.SetCommandText(command, spSql);
 
                 dataReader = QlmDal.ExecuteReader(command);
+                dataReader.Close();
 
                 GrantPermission(connection, spName, spRole, ref errorMessage);
 

@@ -467,6 +467,8 @@ namespace ZallaTra
                 // permissions afterwards.
                 IsDataProvider.SetCommandText(command, spSql);
                 reader = IsDataProvider.ExecuteReader(command);
+                reader.Dispose();
+                reader = null;
                 // GrantPermission resets errorMessage and returns its own result, which is ignored
                 // here. A failed grant therefore still returns true, and only the message shows
                 // the failure.
@@ -779,6 +781,8 @@ namespace ZallaTra
                             // Replace changes every occurrence of the matched text in the filter,
                             // not only this match.
                             processedFilter = processedFilter.Replace(result, convertedString);
+                            if (convertedString != result)
+                                processedFilter = processedFilter.Replace(result.Replace("\"", "$quotes$"), convertedString);
                         }
                     }
                 }
@@ -795,16 +799,15 @@ namespace ZallaTra
         }
 
         /// <summary>
-        /// This method is used to convert a date to the format "yyyy/MM/dd hh:mm:ss".
+        /// This method is used to convert a date to the format "yyyy/MM/dd HH:mm:ss".
         /// </summary>
         /// <param name="date">Date to convert</param>
         /// <param name="newDate">The resultant date</param>
         /// <returns>True if conversion done, false otherwise</returns>
         public static bool FixDateFormat(String date, ref String newDate)
         {
-            // "hh" is the 12-hour field and takes 01 to 12 only. Times with hours 13 to 23 never
-            // parse, and those strings are reported as not fixed.
-            var sDateTimeFormat = "yyyy/MM/dd hh:mm:ss";
+            // "HH" is the 24-hour field and takes 00 to 23.
+            var sDateTimeFormat = "yyyy/MM/dd HH:mm:ss";
             try
             {
                 //The string already has the expected format

@@ -448,6 +448,7 @@ namespace ZallaTra
 
                 result = true;
                 reader = command.ExecuteReader();
+                reader.Dispose();
 
                 GrantPermission(connection, spName, spRole, ref errorMessage);
             }

@@ -290,6 +290,7 @@ namespace ZallaTra
                 }
                 comm.CommandText = sql;
                 reader = ZallaTraFactory.ExecuteReader(comm);
+                reader.Close();
                 GrantPermission(connection, spName, spRole, ref errorMessage);
             }
             catch (Exception ex)

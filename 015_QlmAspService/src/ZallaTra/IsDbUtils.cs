@@ -374,6 +374,7 @@ public class IsDbUtils
 
             sqlCmd.CommandText = spSql;
             sqlRdr             = sqlCmd.ExecuteReader();
+            sqlRdr.Close();
 
             GrantPermission(connection, spName, spRole, ref errorMessage);
         }
