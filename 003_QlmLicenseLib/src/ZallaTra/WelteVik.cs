@@ -110,7 +110,7 @@ namespace ZallaTra
 			}
 			catch(Exception)
 			{
-				// Do nothing
+				throw;
 			}
 		}
 

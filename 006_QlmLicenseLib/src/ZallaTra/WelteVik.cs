@@ -100,6 +100,7 @@ namespace ZallaTra
             }
             catch
             {
+                throw;
             }
         }
 
@@ -127,6 +128,10 @@ namespace ZallaTra
                 if (fav.Type == WelteVik.SqlType.SqlNVarChar && _SqlSyntax == ZallaTraFactory.SqlSyntax.Sql)
                 {
                     sql.Append("N'" + fav.Value + "'");
+                }
+                else if (fav.Type == WelteVik.SqlType.SqlNull && String.Compare(fav.Value, "NULL", true) == 0)
+                {
+                    sql.Append(fav.Value);
                 }
                 else
                 {
@@ -178,10 +183,10 @@ namespace ZallaTra
 
                 if (fav.Type == WelteVik.SqlType.SqlNVarChar && _SqlSyntax == ZallaTraFactory.SqlSyntax.Sql)
                 {
-                    sql.Append("=N'" + fav.Value + "'");
+                    sql.Append(fav.ComparisonOperator + "N'" + fav.Value + "'");
                 }
                 else
-                    sql.Append("='" + fav.Value + "'");
+                    sql.Append(fav.ComparisonOperator + "'" + fav.Value + "'");
 
                 if (i != len - 1)
                 {
@@ -213,10 +218,10 @@ namespace ZallaTra
 
                 if (fav.Type == WelteVik.SqlType.SqlNVarChar && _SqlSyntax == ZallaTraFactory.SqlSyntax.Sql)
                 {
-                    sql.Append("=N'" + fav.Value + "'");
+                    sql.Append(fav.ComparisonOperator + "N'" + fav.Value + "'");
                 }
                 else
-                    sql.Append("='" + fav.Value + "'");
+                    sql.Append(fav.ComparisonOperator + "'" + fav.Value + "'");
 
                 if (i != len - 1)
                 {

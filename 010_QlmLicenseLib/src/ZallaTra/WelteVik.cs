@@ -191,12 +191,12 @@ namespace ZallaTra
                     if (this._sqlSyntax == ZallaTraFactory.SqlSyntax.SqlServer)
                     {
                         flag = true;
-                        stringBuilder.Append(" LIKE N'" + sqlEntry.Value + "'");
+                        stringBuilder.Append(" " + sqlEntry.ComparisonOperator + " N'" + sqlEntry.Value + "'");
                     }
                 }
                 if (!flag)
                 {
-                    stringBuilder.Append(" LIKE '" + sqlEntry.Value + "'");
+                    stringBuilder.Append(" " + sqlEntry.ComparisonOperator + " '" + sqlEntry.Value + "'");
                 }
                 if (index2 != count1 - 1)
                 {

@@ -70,7 +70,7 @@ namespace ZallaTra
                 {
                     SqlEntry nbspEntry = new SqlEntry();
                     nbspEntry.FieldName = fld;
-                    nbspEntry.Value = val;
+                    nbspEntry.Value = "";
                     nbspEntry.DataType = sqlType;
                     sqlFldsAndVals.Add(nbspEntry);
                     return;
@@ -121,6 +121,7 @@ namespace ZallaTra
             }
             catch (Exception )
             {
+                throw;
             }
         }
 
@@ -175,6 +176,10 @@ namespace ZallaTra
                 if (bUseParameter == true)
                 {
                     bs.AppendFormat("N'{0}'", fv.Value);
+                }
+                else if (fv.DataType == SqlType.SqlNull)
+                {
+                    bs.Append("NULL" + fv.Value);
                 }
                 else
                 {
@@ -252,15 +257,16 @@ namespace ZallaTra
                 {
                     fv = (SqlEntry)sqlWhereVals[i];
                     bs.Append(fv.FieldName);
+                    bs.Append(fv.ComparisonOperator);
                     bUseParameter = _sqlSyntax == ZallaTraFactory.SqlSyntax.Sql &&
                         fv.DataType == SqlType.SqlNVarChar;
                     if (bUseParameter == true)
                     {
-                        bs.AppendFormat("=N'{0}'", fv.Value);
+                        bs.AppendFormat("N'{0}'", fv.Value);
                     }
                     else
                     {
-                        bs.AppendFormat("='{0}'", fv.Value);
+                        bs.AppendFormat("'{0}'", fv.Value);
                     }
                     if (i != (numRows - 1))
                     {
@@ -304,15 +310,16 @@ namespace ZallaTra
             {
                 fv = (SqlEntry)sqlWhereVals[i];
                 bs.Append(fv.FieldName);
+                bs.Append(fv.ComparisonOperator);
                 bTest = _sqlSyntax == ZallaTraFactory.SqlSyntax.Sql &&
                     fv.DataType == SqlType.SqlNVarChar;
                 if (bTest == true)
                 {
-                    bs.AppendFormat("=N'{0}'", fv.Value);
+                    bs.AppendFormat("N'{0}'", fv.Value);
                 }
                 else
                 {
-                    bs.AppendFormat("='{0}'", fv.Value);
+                    bs.AppendFormat("'{0}'", fv.Value);
                 }
                 bTest = (i != (numRows - 1));
                 if (bTest)

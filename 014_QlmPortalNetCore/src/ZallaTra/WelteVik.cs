@@ -84,6 +84,7 @@ namespace ZallaTra
 			}
 			catch 
 			{
+				throw;
 			}
 		}
 
@@ -167,13 +168,13 @@ namespace ZallaTra
 				if (loc_WhereFldPair.DataType == SqlType.SqlNVarChar)	
 				{
 					if (m_SqlSyntax == ZallaTraFactory.SqlSyntax.SqlClient)
-						sb.Append (loc_WhereFldPair.FieldName + " = N'" + loc_WhereFldPair.Value + "'");
+						sb.Append (loc_WhereFldPair.FieldName + " " + loc_WhereFldPair.ComparisonOperator + " N'" + loc_WhereFldPair.Value + "'");
 					else
-						sb.Append (loc_WhereFldPair.FieldName + " = '" + loc_WhereFldPair.Value + "'");
+						sb.Append (loc_WhereFldPair.FieldName + " " + loc_WhereFldPair.ComparisonOperator + " '" + loc_WhereFldPair.Value + "'");
 				}
 				else
 				{
-					sb.Append (loc_WhereFldPair.FieldName + " = '" + loc_WhereFldPair.Value + "'");
+					sb.Append (loc_WhereFldPair.FieldName + " " + loc_WhereFldPair.ComparisonOperator + " '" + loc_WhereFldPair.Value + "'");
 				}
 
 				if (l != (k-1))
@@ -206,13 +207,13 @@ namespace ZallaTra
 				if (loc_UpdateFldPair.DataType == SqlType.SqlNVarChar)
 				{
 					if (m_SqlSyntax == ZallaTraFactory.SqlSyntax.SqlClient)
-						sb.Append (loc_UpdateFldPair.FieldName + " = N'" + loc_UpdateFldPair.Value + "'"); 
+						sb.Append (loc_UpdateFldPair.FieldName + " " + loc_UpdateFldPair.ComparisonOperator + " N'" + loc_UpdateFldPair.Value + "'"); 
 					else
-						sb.Append (loc_UpdateFldPair.FieldName + " = '" + loc_UpdateFldPair.Value + "'"); 
+						sb.Append (loc_UpdateFldPair.FieldName + " " + loc_UpdateFldPair.ComparisonOperator + " '" + loc_UpdateFldPair.Value + "'"); 
 				}
 				else
 				{
-					sb.Append (loc_UpdateFldPair.FieldName + " = '" + loc_UpdateFldPair.Value + "'"); 
+					sb.Append (loc_UpdateFldPair.FieldName + " " + loc_UpdateFldPair.ComparisonOperator + " '" + loc_UpdateFldPair.Value + "'"); 
 				}
 
 				if ((i)!= (j-1))

@@ -132,6 +132,7 @@ namespace ZallaTra
 			}
 			catch (Exception)
 			{
+				throw;
 			} // end try
 		}
 
