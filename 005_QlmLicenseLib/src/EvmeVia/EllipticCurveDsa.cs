@@ -140,7 +140,7 @@ public sealed class EllipticCurveDsa : IDisposable
 
         Buffer.BlockCopy(hash, 0, result, 0, length);
 
-        return (new BigInteger(result) >> 1).ToByteArray(length, true);
+        return (new BigInteger(result, isUnsigned: true) >> 1).ToByteArray(length, true);
     }
 
     /// <summary>
@@ -411,7 +411,7 @@ public sealed class EllipticCurveDsa : IDisposable
 
         rBits = (rBits + e) % SubgroupOrder;
 
-        BigInteger sBits = (ri - (privateKeyPoint * rBits)) % SubgroupOrder;
+        BigInteger sBits = ((ri - (privateKeyPoint * rBits)) % SubgroupOrder + SubgroupOrder) % SubgroupOrder;
 
         byte[] signature = new byte[SignatureLength];
 

@@ -309,7 +309,7 @@ namespace EvmeVia
             EllipticCurvePoint point = curve.Multiply(basePoint, k);
 
             BigInteger r = (point.X + z) % subgroupOrder;
-            BigInteger s = (k - q * r) % subgroupOrder;
+            BigInteger s = ((k - q * r) % subgroupOrder + subgroupOrder) % subgroupOrder;
 
             byte[] signature = new byte[SignatureLength];
 

@@ -42,7 +42,7 @@ namespace EvmeVia
                 throw new ArgumentOutOfRangeException("subgroupOrder", subgroupOrder, "Must be non-zero.");
             }
 
-            if (basePoint.X >= subgroupOrder || basePoint.Y >= subgroupOrder)
+            if (EllipticCurve.Multiply(curve, basePoint, subgroupOrder) != EllipticCurve.TrivialPoint)
             {
                 throw new ArgumentOutOfRangeException("basePoint", basePoint, "Must have order equal to the order of the subgroup it generates.");
             }
@@ -109,7 +109,7 @@ namespace EvmeVia
 
             Buffer.BlockCopy(mdBytes, 0, tdBytes, 0, KeyLength);
 
-            return (new BigInteger(tdBytes) >> 1).ToByteArray(KeyLength);
+            return (new BigInteger(tdBytes, isUnsigned: true) >> 1).ToByteArray(KeyLength);
         }
 
         private bool PrivateKeyIsValid(BigInteger value) => value != 0L && value < SubgroupOrder && BigInteger.GreatestCommonDivisor(value, SubgroupOrder) == 1L;
@@ -305,7 +305,7 @@ namespace EvmeVia
 
             var r = (X.X + digestValue) % SubgroupOrder;
 
-            var s = (rand - privateValue * r) % SubgroupOrder;
+            var s = ((rand - privateValue * r) % SubgroupOrder + SubgroupOrder) % SubgroupOrder;
 
             var signature = new byte[SignatureLength];
 

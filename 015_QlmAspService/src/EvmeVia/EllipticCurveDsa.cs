@@ -260,7 +260,7 @@ public sealed class EllipticCurveDsa : IDisposable
 
         var c = point.X;
         c = (c + hashValue) % SubgroupOrder;
-        var v = (k - privateScalar * c) % SubgroupOrder;
+        var v = ((k - privateScalar * c) % SubgroupOrder + SubgroupOrder) % SubgroupOrder;
 
         var cBytes = c.ToByteArray(KeyLength);
         var vBytes = v.ToByteArray(KeyLength);
