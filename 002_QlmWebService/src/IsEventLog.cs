@@ -363,10 +363,10 @@ public class IsEventLog : IDisposable
                     }
                     else
                     {
-                        // A listener that ClearLog or Dispose removed is added back here. If it is
-                        // still registered but the file name has changed (compared ignoring case),
-                        // it is replaced with one on the new file.
-                        if (!Trace.Listeners.Contains(strLogFileListener))
+                        // A listener that ClearLog or Dispose removed is added back here while the
+                        // file name is unchanged. If the file name has changed (compared ignoring
+                        // case), it is replaced with one on the new file.
+                        if (!Trace.Listeners.Contains(strLogFileListener) && string.Compare(strLogFile, curLogFileName, true) == 0)
                         {
                             Trace.Listeners.Add(strLogFileListener);
                         }

@@ -461,8 +461,8 @@ using System.Diagnostics;
                         else
                         {
                             // A listener that was closed by the false branch is re-added here
-                            // without being recreated.
-                            if ( ! Trace.Listeners.Contains( this.m_vTextWriterTraceListener ) )
+                            // without being recreated while the file name is unchanged.
+                            if ( ! Trace.Listeners.Contains( this.m_vTextWriterTraceListener ) && String.Compare( filename, this.actualTraceFilename, true ) == 0 )
                                 Trace.Listeners.Add( this.m_vTextWriterTraceListener );
                             else if ( String.Compare( filename, this.actualTraceFilename, true ) == 0 )
                                 return;
@@ -507,8 +507,7 @@ using System.Diagnostics;
 
             set 
             {
-                // Setting false does not clear m_vEventLog, so writes to the event log go on after
-                // the flag is turned off.
+                // Setting false clears m_vEventLog, so writes to the event log stop.
                 m_bNTEventLog = value;
 
                 if ( value )
@@ -545,6 +544,8 @@ using System.Diagnostics;
                     else
                         this.m_vEventLog.Source = this.m_strEventLogName;
                 }
+                else
+                    this.m_vEventLog = null;
             }
         }
 

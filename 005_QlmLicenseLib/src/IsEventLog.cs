@@ -169,10 +169,10 @@ public class IsEventLog : IDisposable
                     else
                     {
                         // The listener can already exist but be detached after LogToFile was set
-                        // to false, so it is re-added rather than recreated. When it is already
-                        // attached, it is replaced only if the resolved path changed, compared
+                        // to false, so it is re-added rather than recreated while the resolved
+                        // path is unchanged. It is replaced if the resolved path changed, compared
                         // case-insensitively.
-                        if (!System.Diagnostics.Trace.Listeners.Contains(fileListener))
+                        if (!System.Diagnostics.Trace.Listeners.Contains(fileListener) && string.Compare(logFilename, currentLogFile, true) == 0)
                         {
                             System.Diagnostics.Trace.Listeners.Add(fileListener);
                         }

@@ -603,7 +603,7 @@ public partial class IsEventLog : IDisposable
                     string f = Environment.ExpandEnvironmentVariables(this.sLogFilename);
                 
                     // There are three cases: no listener yet, a listener that exists but is not
-                    // registered, or a registered listener whose file name has changed.
+                    // registered and keeps its file name, or a listener whose file name has changed.
                     if(this.fileListener == null)
                     {
                         // create a filelogtracelistener
@@ -612,7 +612,7 @@ public partial class IsEventLog : IDisposable
                         this.currentLogFile = f;
                         System.Diagnostics.Trace.Listeners.Add(this.fileListener);
                     }
-                    else if(!System.Diagnostics.Trace.Listeners.Contains(this.fileListener))
+                    else if(!System.Diagnostics.Trace.Listeners.Contains(this.fileListener) && string.Compare(f, this.currentLogFile, true) == 0)
                     {
                         // add it to the list of listeners
                         System.Diagnostics.Trace.Listeners.Add(this.fileListener);
@@ -708,6 +708,8 @@ public partial class IsEventLog : IDisposable
                     this.evLog.Source = this.eventSourceName;
                 }
             }
+            else
+                this.evLog = null;
         }
     }
 

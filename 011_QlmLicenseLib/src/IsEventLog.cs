@@ -519,6 +519,8 @@ public class IsEventLog: IDisposable
 					this.Error = string.Concat(StringTable.Lookup(60313), this.eventLogName);
 				}
 			}
+			else
+				this.eventLog = null;
 		}
 	}
 
@@ -607,7 +609,8 @@ public class IsEventLog: IDisposable
 				finally
 				{
 					this.fileListener = new TextWriterTraceListener(this.currentLogFile);
-					Trace.Listeners.Add(this.fileListener);
+					if (this.logToFile)
+						Trace.Listeners.Add(this.fileListener);
 				}
 			}
 		}

@@ -485,10 +485,10 @@ public class IsEventLog : IDisposable
                     }
 
                     // Restores log file tracing
-                    if (!(System.Diagnostics.Trace.Listeners.Contains(m_TextTracer)))
+                    if (!(System.Diagnostics.Trace.Listeners.Contains(m_TextTracer)) && string.Compare(sFileName, m_sOldLogFileName, true) == 0)
                     {
                         // This re-attaches the existing listener after logging to file was turned
-                        // off. The file name is not rechecked on this path.
+                        // off, while the file name is unchanged.
                         System.Diagnostics.Trace.Listeners.Add(m_TextTracer);
                         return;
                     }
@@ -679,7 +679,8 @@ public class IsEventLog : IDisposable
 
                 // Starts a new log file
                 m_TextTracer = new TextWriterTraceListener(m_sOldLogFileName);
-                System.Diagnostics.Trace.Listeners.Add(m_TextTracer);
+                if (m_bUseLogFile)
+                    System.Diagnostics.Trace.Listeners.Add(m_TextTracer);
             }
         }
         catch (Exception ex)

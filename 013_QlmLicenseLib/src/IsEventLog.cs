@@ -481,7 +481,7 @@ public class IsEventLog : IDisposable
 					string filePath = Environment.ExpandEnvironmentVariables(m_strLogFilename);
 					
 					// There are three cases. With no listener yet, one is created. If the listener
-					// was removed earlier, the same one is re-added. If the expanded path changed
+					// was removed earlier, a new one is added for the current path. If the expanded path changed
 					// (compared without regard to case), the old listener is replaced.
 					if (m_txtTraceListen == null)
 					{
@@ -494,6 +494,8 @@ public class IsEventLog : IDisposable
 					}
 					else if (Trace.Listeners.Contains(m_txtTraceListen) == false)
 					{
+						m_txtTraceListen = new TextWriterTraceListener(filePath);
+						m_strOldLogFilename = filePath;
 						Trace.Listeners.Add(m_txtTraceListen);
 					}
 					else if (string.Compare(filePath, m_strOldLogFilename, true) != 0)
@@ -565,6 +567,8 @@ public class IsEventLog : IDisposable
 				else
 					m_EventLog.Source = m_strEventLogName;
 			}
+			else
+				m_EventLog = null;
 		}
 	}
 	
@@ -645,9 +649,11 @@ public class IsEventLog : IDisposable
 				Trace.Listeners.Remove(m_txtTraceListen);
 				m_txtTraceListen.Close();
 				System.IO.File.Delete(m_strOldLogFilename);
-				// The new file is created at the same path, so writing continues in an empty file.
+				// The new file is created at the same path, so writing continues in an empty file
+				// when LogToFile is on.
 				m_txtTraceListen = new TextWriterTraceListener(m_strOldLogFilename);
-				Trace.Listeners.Add(m_txtTraceListen);
+				if (m_bLogToFile)
+					Trace.Listeners.Add(m_txtTraceListen);
 			}
 		}
 		catch	{	// who really cares about an exception here
@@ -682,8 +688,8 @@ public class IsEventLog : IDisposable
 						continue;
 
 					// The check runs after the entry is appended. For example, maxEntries 5 yields
-					// 6 entries and 0 yields 1.
-					if (currentEntry > maxEntries)
+					// 5 entries and 0 yields 1.
+					if (currentEntry >= maxEntries)
 						break;
 				}
 				

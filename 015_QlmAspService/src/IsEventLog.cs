@@ -459,10 +459,9 @@ public class IsEventLog: IDisposable {
 						Trace.Listeners.Add(_logFile);
 					}
 					else {
-						// Re-enabling after a disable re-adds the existing listener. A path change
-						// is only picked up on a later call, while the listener is still
-						// registered.
-						if( ! (Trace.Listeners.Contains(_logFile) == true)) {
+						// Re-enabling after a disable re-adds the existing listener while the path
+						// is unchanged. A changed path restarts the listener on the new file.
+						if( ! (Trace.Listeners.Contains(_logFile) == true) && string.Compare(strFile, _logCurrentFileName, true) == 0) {
 							Trace.Listeners.Add(_logFile);
 						}
 						else {
@@ -532,6 +531,9 @@ public class IsEventLog: IDisposable {
 	            	_evtLog.Source	= _eventLog;
 				}
             }    
+            else {
+                _evtLog = null;
+            }
         }
     }
 
@@ -600,7 +602,9 @@ public class IsEventLog: IDisposable {
 				_logFile!.Dispose();
 				File.Delete(_logCurrentFileName);
 				_logFile = new TextWriterTraceListener(_logCurrentFileName);
-				Trace.Listeners.Add(_logFile);
+				if(_doLogToFile) {
+					Trace.Listeners.Add(_logFile);
+				}
 			}
 		}
 		catch {
