@@ -117,18 +117,20 @@ namespace IsUtils
         public static bool SendSmtpMail( string smtpServer, string to, string from, string subject, string body, string attachment )
         {
             System.Net.Mail.Attachment attachmentObj = null;
+            MailMessage mail = null;
+            SmtpClient client = null;
             bool bRet = false;
 
             try
             {
-                MailMessage mail = new MailMessage( from, to, subject, body );
+                mail = new MailMessage( from, to, subject, body );
 
                 // The attachment is required: a null or missing path throws, and the mail is not
                 // sent.
                 attachmentObj = new System.Net.Mail.Attachment( attachment );
                 mail.Attachments.Add( attachmentObj );
 
-                SmtpClient client = new SmtpClient( smtpServer );
+                client = new SmtpClient( smtpServer );
                 client.Send( mail );
                 bRet = true;
             }
@@ -136,6 +138,15 @@ namespace IsUtils
             {
                 // Errors are logged and reported only through the false return value.
                 ErrorLogger2.vic( ExceptionFormatter.viw( ex ) );
+            }
+            finally
+            {
+                if( attachmentObj != null )
+                    attachmentObj.Dispose();
+                if( mail != null )
+                    mail.Dispose();
+                if( client != null )
+                    client.Dispose();
             }
             
             return bRet;

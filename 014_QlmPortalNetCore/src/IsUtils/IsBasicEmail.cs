@@ -34,13 +34,13 @@ namespace IsUtils
 
             try
             {
-                MailMessage mail = new MailMessage(from, to, subject, body);
+                using MailMessage mail = new MailMessage(from, to, subject, body);
 
                 attachment1 = new Attachment(attachment);
 
                 mail.Attachments.Add(attachment1);
 
-                SmtpClient smtp = new SmtpClient(smtpServer);
+                using SmtpClient smtp = new SmtpClient(smtpServer);
 
                 smtp.Send(mail);
 

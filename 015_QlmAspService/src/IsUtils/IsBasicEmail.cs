@@ -111,7 +111,7 @@ namespace IsUtils
 
             try
             {
-                MailMessage message = new(from, to, subject, body);
+                using MailMessage message = new(from, to, subject, body);
 
                 // A null or empty path means no attachment. Otherwise the file must be readable
                 // when the message is built.
@@ -121,7 +121,7 @@ namespace IsUtils
                     message.Attachments.Add(attach);
                 }
 
-                SmtpClient client = new SmtpClient(smtpServer);
+                using SmtpClient client = new SmtpClient(smtpServer);
 
                 client.Send(message);
 
