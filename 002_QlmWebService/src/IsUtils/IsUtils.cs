@@ -48,13 +48,13 @@ namespace IsUtils
 		// Equal operator
 		public static bool operator ==(IsBool x, IsBool y) 
 		{ 
-			return x.value == y.value; 
+			return ReferenceEquals(x, y) || (x is not null && y is not null && x.value == y.value); 
 		}
 
 		// Not-Equal operator
 		public static bool operator !=(IsBool x, IsBool y) 
 		{ 
-			return x.value != y.value; 
+			return !(x == y); 
 		}
 
 		/// <summary>

@@ -38,11 +38,11 @@ namespace IsUtils
         }
         public static bool operator ==(IsBool x, IsBool y)
         {
-            return x.value == y.value;
+            return ReferenceEquals(x, y) || (x is not null && y is not null && x.value == y.value);
         }
         public static bool operator !=(IsBool x, IsBool y)
         {
-            return x.value != y.value;
+            return !(x == y);
         }
         /// <summary>
         /// Negation flips the sign, so unset stays unset.
@@ -87,8 +87,8 @@ namespace IsUtils
         }
         public override bool Equals(object o)
         {
-            // A null or non-IsBool argument throws inside the cast or the comparison and is
-            // reported as not equal.
+            // A non-IsBool argument throws inside the cast and is reported as not equal; null is
+            // not equal.
             try
             {
                 return (bool)(this == (IsBool)o);

@@ -457,13 +457,13 @@ namespace IsUtils
         public static bool operator ==(IsBool x, IsBool y)
         {
             // Compares the stored ints only, so a new IsBool(1) equals IsTrue. A null operand
-            // throws NullReferenceException when its value is read.
-            return x.value == y.value;
+            // equals only null.
+            return ReferenceEquals(x, y) || (x is not null && y is not null && x.value == y.value);
         }
 
         public static bool operator !=(IsBool x, IsBool y)
         {
-            return x.value != y.value;
+            return !(x == y);
         }
 
         public static IsBool operator !(IsBool x)
@@ -508,8 +508,8 @@ namespace IsUtils
         {
             try
             {
-                // The cast throws for an object of another type and the null operand throws on
-                // value access; both end up as false through the catch.
+                // The cast throws for an object of another type, which ends up as false through
+                // the catch; null is not equal.
                 return (bool)(this == (IsBool)o);
             }
             catch

@@ -40,15 +40,14 @@ namespace IsUtils
         }
 
         /// <summary>
-        /// A null operand throws NullReferenceException here; Equals catches that and returns
-        /// false.
+        /// Two null operands are equal; one null operand is not equal to an instance.
         /// </summary>
         public static bool operator ==(IsBool x, IsBool y) {
-            return x.value == y.value;
+            return ReferenceEquals(x, y) || (x is not null && y is not null && x.value == y.value);
         }
 
         public static bool operator !=(IsBool x, IsBool y) {
-            return ! (x.value == y.value);
+            return ! (x == y);
         }
 
         /// <summary>
@@ -93,8 +92,8 @@ namespace IsUtils
         public override bool Equals(object o)
         {
             try {
-                // A non-IsBool argument makes the cast throw, and null makes == throw; both are
-                // reported as not equal.
+                // A non-IsBool argument makes the cast throw, which is reported as not equal;
+                // null is not equal.
                 return this == (IsBool) o;
             } catch {
                 return false;

@@ -26,9 +26,9 @@ public class IsBool
 
     public static explicit operator int(IsBool x) => x.value;
 
-    public static bool operator ==(IsBool x, IsBool y) => x.value == y.value;
+    public static bool operator ==(IsBool x, IsBool y) => ReferenceEquals(x, y) || (x is not null && y is not null && x.value == y.value);
 
-    public static bool operator !=(IsBool x, IsBool y) => x.value != y.value;
+    public static bool operator !=(IsBool x, IsBool y) => !(x == y);
 
     /// <summary>
     /// Negation keeps unset as unset, since -0 is 0.

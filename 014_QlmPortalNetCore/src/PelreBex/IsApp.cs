@@ -505,16 +505,16 @@ namespace PelreBex
 		}
 
 		/// <summary>
-		/// Both operands must be non-null, since both are dereferenced.
+		/// A null operand equals only null.
 		/// </summary>
 		public static bool operator ==(IsBool x, IsBool y)
 		{
-			return x.value == y.value;
+			return ReferenceEquals(x, y) || (x is not null && y is not null && x.value == y.value);
 		}
 
 		public static bool operator !=(IsBool x, IsBool y)
 		{
-			return x.value != y.value ? true : false;
+			return !(x == y);
 		}
 
 		public static IsBool operator !(IsBool x)
@@ -560,7 +560,7 @@ namespace PelreBex
 		{
 			try
 			{
-				// A non-IsBool or null argument ends in the catch and returns false.
+				// A non-IsBool argument ends in the catch and returns false; null is not equal.
 				return this == (IsBool)o;
 			}
 			catch

@@ -78,7 +78,7 @@ namespace IsUtils
     /// <param name="x">left operand</param>
     /// <param name="y">right operand</param>
     /// <returns></returns>
-    static public bool operator == ( IsBool x, IsBool y ) { return x.value==y.value; }
+    static public bool operator == ( IsBool x, IsBool y ) { return ReferenceEquals(x, y) || (x is not null && y is not null && x.value == y.value); }
 
     /// <summary>
     /// bit-wise not-equal operator for IsBool
@@ -86,7 +86,7 @@ namespace IsUtils
     /// <param name="x">left operand</param>
     /// <param name="y">right operand</param>
     /// <returns></returns>
-    static public bool operator != ( IsBool x, IsBool y ) { return x.value!=y.value; }
+    static public bool operator != ( IsBool x, IsBool y ) { return !(x==y); }
 
     /// <summary>
     /// logical NOT operator
@@ -146,7 +146,7 @@ namespace IsUtils
       {
 #pragma warning disable
         // The cast throws for any object that is not an IsBool, and the catch turns that into
-        // false. A null argument reaches the == operator and throws there, which is also caught.
+        // false. A null argument is not equal.
         return this==(IsBool)o; // may through Exception if o not convertibel to IsBool
 #pragma warning restore
       }
