@@ -76,11 +76,17 @@ namespace DorveTo {
                 return string.Empty;
             }
             string text = string.Empty;
+            System.IntPtr bstr = System.IntPtr.Zero;
             try {
-                text = Marshal.PtrToStringBSTR(Marshal.SecureStringToBSTR(ss));
+                bstr = Marshal.SecureStringToBSTR(ss);
+                text = Marshal.PtrToStringBSTR(bstr);
             }
             catch {
                 text = "";
+            }
+            finally {
+                if (bstr != System.IntPtr.Zero)
+                    Marshal.ZeroFreeBSTR(bstr);
             }
             return text;
         }

@@ -104,6 +104,11 @@ public class IsLangResource
         {
             s = "";
         }
+        finally
+        {
+            if (ptr != IntPtr.Zero)
+                Marshal.ZeroFreeBSTR(ptr);
+        }
         string result = s;
         return result;
     }

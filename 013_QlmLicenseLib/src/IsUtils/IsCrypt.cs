@@ -70,16 +70,23 @@ public class IsCrypt
   public static string SecureStringToString(SecureString ss)
   {
     string str = string.Empty;
+    IntPtr bstr = IntPtr.Zero;
 
     try
     {
-      // The BSTR from SecureStringToBSTR is not freed here; any failure returns an empty string
+      // The BSTR from SecureStringToBSTR is zeroed and freed below; any failure returns an empty string
       // rather than throwing.
-      str = Marshal.PtrToStringBSTR(Marshal.SecureStringToBSTR(ss));
+      bstr = Marshal.SecureStringToBSTR(ss);
+      str = Marshal.PtrToStringBSTR(bstr);
     }
     catch
     {
       str = "";
+    }
+    finally
+    {
+      if (bstr != IntPtr.Zero)
+        Marshal.ZeroFreeBSTR(bstr);
     }
 
     return str;

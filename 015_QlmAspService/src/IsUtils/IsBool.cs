@@ -281,14 +281,21 @@ namespace IsUtils
     public static System.String SecureStringToString ( SecureString ss )
     {
       string strOut = string.Empty;
+      IntPtr bstr = IntPtr.Zero;
       try
       {
         // Any failure, including a null SecureString, yields an empty string.
-        strOut = System.Runtime.InteropServices.Marshal.PtrToStringAuto (System.Runtime.InteropServices.Marshal.SecureStringToBSTR (ss));
+        bstr = System.Runtime.InteropServices.Marshal.SecureStringToBSTR (ss);
+        strOut = System.Runtime.InteropServices.Marshal.PtrToStringAuto (bstr);
       }
       catch
       {
         strOut = "";
+      }
+      finally
+      {
+        if (bstr != IntPtr.Zero)
+          System.Runtime.InteropServices.Marshal.ZeroFreeBSTR (bstr);
       }
       return strOut;
     }

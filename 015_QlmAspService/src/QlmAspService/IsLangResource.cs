@@ -89,14 +89,21 @@ namespace QlmAspService
                 return string.Empty;
             }
             string s = string.Empty;
+            System.IntPtr bstr = System.IntPtr.Zero;
             try
             {
                 // Any failure yields an empty string, the same result as a null input.
-                s = Marshal.PtrToStringUni(Marshal.SecureStringToBSTR(ss));
+                bstr = Marshal.SecureStringToBSTR(ss);
+                s = Marshal.PtrToStringUni(bstr);
             }
             catch
             {
                 s = "";
+            }
+            finally
+            {
+                if (bstr != System.IntPtr.Zero)
+                    Marshal.ZeroFreeBSTR(bstr);
             }
             return s;
         }
