@@ -285,22 +285,34 @@ namespace IsUtils
          // skipped, but entries already added are still returned.
          try
          {
-           var searcher = new ManagementObjectSearcher(scope, "SELECT * FROM AntivirusProduct");
-           foreach (ManagementObject o in searcher.Get())
+           using (var searcher = new ManagementObjectSearcher(scope, "SELECT * FROM AntivirusProduct"))
+           using (ManagementObjectCollection results = searcher.Get())
            {
-            IsMisc.processAVRecord(list, "AntivirusProduct", o, filters);
+              foreach (ManagementObject o in results)
+              {
+                 using (o)
+                    IsMisc.processAVRecord(list, "AntivirusProduct", o, filters);
+              }
            }
 
-           searcher = new ManagementObjectSearcher(scope, "SELECT * FROM AntiSpywareProduct");
-           foreach (ManagementObject o in searcher.Get())
+           using (var searcher = new ManagementObjectSearcher(scope, "SELECT * FROM AntiSpywareProduct"))
+           using (ManagementObjectCollection results = searcher.Get())
            {
-            IsMisc.processAVRecord(list, "AntiSpywareProduct", o, filters);
+              foreach (ManagementObject o in results)
+              {
+                 using (o)
+                    IsMisc.processAVRecord(list, "AntiSpywareProduct", o, filters);
+              }
            }
 
-           searcher = new ManagementObjectSearcher(scope, "SELECT * FROM FirewallProduct");
-           foreach (ManagementObject o in searcher.Get())
+           using (var searcher = new ManagementObjectSearcher(scope, "SELECT * FROM FirewallProduct"))
+           using (ManagementObjectCollection results = searcher.Get())
            {
-            IsMisc.processAVRecord(list, "FirewallProduct", o, filters);
+              foreach (ManagementObject o in results)
+              {
+                 using (o)
+                    IsMisc.processAVRecord(list, "FirewallProduct", o, filters);
+              }
            }
          }
          catch (System.Exception ex)
@@ -371,12 +383,12 @@ namespace IsUtils
                updated = "Up to date";
                break;
             case 0x00040010:
-               enabled = "Enabled";
-               updated = "Up to date";
-               break;
-            case 0x00041000:
                enabled = "Disabled";
                updated = "Out of date";
+               break;
+            case 0x00041000:
+               enabled = "Enabled";
+               updated = "Up to date";
                break;
             case 0x00041010:
                enabled = "Enabled";
@@ -391,28 +403,28 @@ namespace IsUtils
                updated = "Up to date";
                break;
             case 0x00060010:
-               enabled = "Enabled";
-               updated = "Up to date";
+               enabled = "Disabled";
+               updated = "Out of date";
                break;
             case 0x00060100:
                enabled = "Disabled";
                updated = "Up to date";
                break;
             case 0x00060110:
-               enabled = "Enabled";
-               updated = "Up to date";
-               break;
-            case 0x00061000:
                enabled = "Disabled";
                updated = "Out of date";
+               break;
+            case 0x00061000:
+               enabled = "Enabled";
+               updated = "Up to date";
                break;
             case 0x00061010:
                enabled = "Enabled";
                updated = "Out of date";
                break;
             case 0x00061100:
-               enabled = "Disabled";
-               updated = "Out of date";
+               enabled = "Enabled";
+               updated = "Up to date";
                break;
             case 0x00061110:
                enabled = "Enabled";

@@ -416,7 +416,8 @@ namespace IsUtils
 				using (ManagementObjectCollection results = searcher.Get())
 				foreach (ManagementObject queryObj in results)
 				{
-					ReadAppInfo(listApps, "Antivirus Product", queryObj, filters);
+					using (queryObj)
+						ReadAppInfo(listApps, "Antivirus Product", queryObj, filters);
 				}
 			}
 			catch (Exception ex)
@@ -431,7 +432,8 @@ namespace IsUtils
 				using (ManagementObjectCollection results = searcher.Get())
 				foreach (ManagementObject queryObj in results)
 				{
-					ReadAppInfo(listApps, "Anti Spyware Product", queryObj, filters);
+					using (queryObj)
+						ReadAppInfo(listApps, "Anti Spyware Product", queryObj, filters);
 				}
 			}
 			catch (Exception ex)
@@ -446,7 +448,8 @@ namespace IsUtils
 				using (ManagementObjectCollection results = searcher.Get())
 				foreach (ManagementObject queryObj in results)
 				{
-					ReadAppInfo(listApps, "Firewall Product", queryObj, filters);
+					using (queryObj)
+						ReadAppInfo(listApps, "Firewall Product", queryObj, filters);
 				}
 			}
 			catch (Exception ex)
@@ -527,48 +530,48 @@ namespace IsUtils
 			{
 				if (toHex == 262144)
 				{
-					modNumber = "On";
-					err = "Out of date";
+					modNumber = "Off";
+					err = "Up to date";
 				}
 				else if (toHex == 266240)
 				{
-					modNumber = "Off";
-					err = "Out of date";
+					modNumber = "On";
+					err = "Up to date";
 				}
 				else if (toHex == 393216)
 				{
-					modNumber = "On";
+					modNumber = "Off";
 					err = "Up to date";
 				}
 				else if (toHex == 266256)
 				{
 					modNumber = "On";
-					err = "Up to date";
+					err = "Out of date";
 				}
 				else if (toHex == 393232)
-				{
-					modNumber = "On";
-					err = "Up to date";
-				}
-				else if (toHex == 393488)
-				{
-					modNumber = "On";
-					err = "Up to date";
-				}
-				else if (toHex == 397312)
 				{
 					modNumber = "Off";
 					err = "Out of date";
 				}
-				else if (toHex == 397328)
+				else if (toHex == 393488)
 				{
 					modNumber = "Off";
+					err = "Out of date";
+				}
+				else if (toHex == 397312)
+				{
+					modNumber = "On";
 					err = "Up to date";
+				}
+				else if (toHex == 397328)
+				{
+					modNumber = "On";
+					err = "Out of date";
 				}
 				else if (toHex == 397584)
 				{
-					modNumber = "Off";
-					err = "Up to date";
+					modNumber = "On";
+					err = "Out of date";
 				}
 			}
 			#endregion
