@@ -881,7 +881,7 @@ namespace IsUtils
 
         public static bool IsEmailAddress(string email)
         {
-            return !string.IsNullOrEmpty(email) && Regex.IsMatch(email, sEmailPattern);
+            return !string.IsNullOrEmpty(email) && Regex.IsMatch(email, @"\A(?:" + sEmailPattern + @")\z");
         }
 
         public static NameValueCollection ConvertQueryStringToNvc(string query)

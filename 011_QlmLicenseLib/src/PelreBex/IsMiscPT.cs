@@ -1129,7 +1129,7 @@ namespace PelreBex
         /// </returns>
         public static bool IsEmailAddress(string email)
         {
-            return !string.IsNullOrEmpty(email) && Regex.IsMatch(email, EmailRegex);
+            return !string.IsNullOrEmpty(email) && Regex.IsMatch(email, @"\A(?:" + EmailRegex + @")\z");
         }
 
         #endregion

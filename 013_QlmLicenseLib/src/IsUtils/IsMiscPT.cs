@@ -202,7 +202,7 @@ namespace IsUtils {
                         while (ienum2.MoveNext()) {
                             XmlNode appNode = (XmlNode)ienum2.Current;
 
-                            if (appNode.SelectSingleNode("key", string.Empty) != item.Key)
+                            if (appNode.SelectSingleNode("@key", string.Empty) != item.Key)
                                 continue;
                             ((XmlElement)appNode).SetAttribute("value", item.Value);
 
@@ -412,8 +412,8 @@ namespace IsUtils {
 
 
         /// <summary>
-        /// A new setting gets settingValue as InnerXml, so markup in it is parsed. An existing
-        /// setting gets it as InnerText, so it is escaped. A null settingValue throws.
+        /// A new or existing setting gets settingValue as InnerText, so markup in it is escaped.
+        /// A null settingValue throws.
         /// </summary>
         static public void SaveUserSettingDefault(ClientSettingsSection clientSection, string settingName, object settingValue) {
             if (clientSection == null)
@@ -443,7 +443,7 @@ namespace IsUtils {
                 setting.Value = new SettingValueElement();
                 XmlDocument x = new XmlDocument();
                 setting.Value.ValueXml = x.CreateElement("value");
-                setting.Value.ValueXml.InnerXml = settingValue.ToString();
+                setting.Value.ValueXml.InnerText = settingValue.ToString();
             } else {
                 // The existing element is removed and re-added rather than edited in place; either
                 // way it ends up in the collection once.
@@ -673,9 +673,8 @@ namespace IsUtils {
         }
 
         /// <summary>
-        /// Entries are split on ';' or ','. Because &amp;&amp; binds tighter than ||, an entry
-        /// containing '*' goes through IpIsInRange, and every entry is also compared to userIP as a
-        /// whole, ignoring case.
+        /// Entries are split on ';' or ','. An entry containing '/' goes through IpIsInRange, and
+        /// every entry is also compared to userIP as a whole, ignoring case.
         /// </summary>
         public static bool IsIpInList(string ips, string userIP) {
             string[] ipArray;
@@ -684,7 +683,7 @@ namespace IsUtils {
             ipArray = ips.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (; i < ipArray.Length; i++) {
                 ip = ipArray[i];
-                if (ip.Contains("*") && IpIsInRange(ip, userIP) || string.Compare(ip, userIP, true) == 0) {
+                if (ip.Contains("/") && IpIsInRange(ip, userIP) || string.Compare(ip, userIP, true) == 0) {
                     return true;
                 }
             }
@@ -736,7 +735,7 @@ namespace IsUtils {
         }
 
         public static bool IsEmailAddress(string email) {
-            return !string.IsNullOrEmpty(email) && Regex.IsMatch(email, reAddress);
+            return !string.IsNullOrEmpty(email) && Regex.IsMatch(email, @"\A(?:" + reAddress + @")\z");
         }
 
         /// <summary>
@@ -787,7 +786,7 @@ namespace IsUtils {
         }
 
         /// <summary>
-        /// Drops null and empty entries, and any entry equal, ignoring case, to that exact text.
+        /// Drops null and empty entries, and any entry containing mailto, ignoring case.
         /// </summary>
         public static List<string> ProcessEmailRecipients(List<string> recipients) {
             List<string> finalRecipients = new List<string>();
@@ -795,7 +794,7 @@ namespace IsUtils {
             if (recipients != null) {
                 foreach (var recipient in recipients) {
                     if (!string.IsNullOrEmpty(recipient)) {
-                        if (string.Compare(recipient, "([Mm][Aa][Ii][Ll][Tt][Oo])", true) != 0) {
+                        if (!Regex.IsMatch(recipient, "([Mm][Aa][Ii][Ll][Tt][Oo])")) {
                             finalRecipients.Add(recipient);
                         
                         }
@@ -823,7 +822,7 @@ namespace IsUtils {
 
             List<string> result = new List<string>();
             const string pattern = @"(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*|""(?:[\x01-\x08\x0b\x0c\x0e-\x1f\x21\x23-\x5b\x5d-\x7f]|\\[\x01-\x09\x0b\x0c\x0e-\x7f])*"")@(?:(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?|\[(?:(?:(2(5[0-5]|[0-4][0-9])|1[0-9][0-9]|[1-9]?[0-9]))\.){3}(?:(2(5[0-5]|[0-4][0-9])|1[0-9][0-9]|[1-9]?[0-9])|[a-z0-9-]*[a-z0-9]:(?:[\x01-\x08\x0b\x0c\x0e-\x1f\x21-\x5a\x53-\x7f]|\\[\x01-\x09\x0b\x0c\x0e-\x7f])+)\])";
-            var matches = Regex.Matches(recipients, pattern);
+            var matches = Regex.Matches(recipients, pattern, RegexOptions.IgnoreCase);
             var parserOptions = ParserOptions.Default.Clone();
             // Addresses without a domain are rejected by the parser. Entries that fail to parse
             // are skipped rather than thrown.

@@ -429,11 +429,10 @@ namespace IsUtils
                 setting = new System.Configuration.SettingElement(settingName, System.Configuration.SettingsSerializeAs.String);
                 setting.Value = new System.Configuration.SettingValueElement();
                 XmlDocument newDoc = new XmlDocument();
-                // A new value is stored as InnerXml, so markup in the value is parsed as XML. An
-                // existing value is set through InnerText below, which escapes it, so the two
-                // paths treat special characters differently.
+                // A new value is stored as InnerText, like an existing value below, so markup in
+                // the value is escaped.
                 setting.Value.ValueXml = newDoc.CreateElement(ResourceStrings.GetMessage(2110));
-                setting.Value.ValueXml.InnerXml = settingValue.ToString();
+                setting.Value.ValueXml.InnerText = settingValue.ToString();
             }
             else
             {
