@@ -478,7 +478,7 @@ namespace IsUtils
                 // example SOFTWARE\Acme\Tool. If that key is missing, nothing is read or written
                 // and no error is raised. Children read the same key, so an attribute name shared
                 // by a parent and a child maps to one registry value.
-                RegistryKey manufacturerKey = rk.OpenSubKey(sku);
+                using RegistryKey manufacturerKey = rk.OpenSubKey(sku);
                 if (manufacturerKey != null)
                 {
                     IDictionaryEnumerator en = attributes.GetEnumerator();
@@ -536,7 +536,7 @@ namespace IsUtils
 
                 // The key is opened writable. Writing under HKLM usually needs elevated rights,
                 // and a denial is logged and reported as false.
-                RegistryKey manufacturerKey = rk.OpenSubKey(sku, true);
+                using RegistryKey manufacturerKey = rk.OpenSubKey(sku, true);
 
                 if (manufacturerKey != null)
                 {
@@ -579,7 +579,7 @@ namespace IsUtils
                 string sku = @"SOFTWARE\" + IsApp.MANUFACTURER_NAME;
                 sku = sku + @"\" + IsApp.PRODUCT_NAME;
 
-                RegistryKey manufacturerKey = rk.OpenSubKey(sku, true);
+                using RegistryKey manufacturerKey = rk.OpenSubKey(sku, true);
                 if (manufacturerKey != null)
                 {
                     IDictionaryEnumerator en = attributes.GetEnumerator();

@@ -473,7 +473,7 @@ namespace IsUtils
 
 				// A missing key leaves every attribute and child at its current value without
 				// error; children are loaded only when this key exists.
-				RegistryKey? key = appKey.OpenSubKey(strKey);
+				using RegistryKey? key = appKey.OpenSubKey(strKey);
 				if (key != null)
 				{
 					IDictionaryEnumerator enumerator = attributes.GetEnumerator();
@@ -535,7 +535,7 @@ namespace IsUtils
 
 				// Opened writable; a missing key makes the save a silent no-op that still returns
 				// true.
-				RegistryKey? key = appKey.OpenSubKey(strKey, true);
+				using RegistryKey? key = appKey.OpenSubKey(strKey, true);
 				if (key != null)
 				{
 					OptionAttribute? attr = (OptionAttribute?)attributes[strAttribute];
@@ -574,7 +574,7 @@ namespace IsUtils
 				string strKey = Path.Combine(@"SOFTWARE\", IsApp.MANUFACTURER_NAME);
 				strKey = Path.Combine(strKey, IsApp.PRODUCT_NAME);
 
-				RegistryKey? key = appKey.OpenSubKey(strKey, true);
+				using RegistryKey? key = appKey.OpenSubKey(strKey, true);
 
 				if (key != null)
 				{
@@ -656,9 +656,8 @@ namespace IsUtils
 				while (enumerator.MoveNext())
 				{
 					OptionAttribute attr = (OptionAttribute)enumerator.Value;
-					// dataType is the CLR type name ("String", "Int32", "Boolean"); the "int32"
-					// and "boolean" checks below are case-sensitive Contains calls and never match
-					// those names, so only string attributes are read from the node.
+					// dataType is the CLR type name ("String", "Int32", "Boolean"), matched by the
+					// case-sensitive Contains checks below.
 					string strVal = Os.ToString(attr.dataType);
 
 					if (strVal.Contains("String"))
@@ -688,9 +687,9 @@ namespace IsUtils
 								attr.val = string.Empty;
 						}
 					}
-					else if (strVal.Contains("int32"))
+					else if (strVal.Contains("Int32"))
 						attr.val = XML.getAttriValueInt(xmlNode, attr.name, 0);
-					else if (strVal.Contains("boolean"))
+					else if (strVal.Contains("Boolean"))
 						attr.val = XML.getAttriValueBool(xmlNode, attr.name, false);
 				}
 
@@ -702,14 +701,13 @@ namespace IsUtils
 				{
 					strName = XML.getAttriValue(childNode, "name", "");
 
-					// A child whose "name" attribute is non-empty is looked up again by
-					// GetChild("name", strName), i.e. a child whose element name is the literal
-					// "name" and whose attribute "name" equals the group element's name.
+					// When children carry a non-empty "name" attribute, the child is looked up
+					// by its element name and the "name" value read from the element.
 					options = GetChild(childNode.Name, "name");
 					if (options == null)
 						options = GetChild(childNode.Name);
 					else
-						options = GetChild("name", strName);
+						options = GetChild(childNode.Name, "name", strName);
 
 					if (options == null)
 					{
@@ -800,12 +798,12 @@ namespace IsUtils
 										// attribute's key when one is set.
 										sEncrypt = Crypto.EncryptString((string)attr.val, IsApp.ISGUIDE);
 									}
-									// Values are written as child elements, while LoadFromNode
-									// reads them from XML attributes via XML.getAttriValue.
-									XML.writeElementString(xwriter, attr.name, sEncrypt);
+									// Values are written as XML attributes, which LoadFromNode
+									// reads via XML.getAttriValue.
+									xwriter.WriteAttributeString(attr.name, sEncrypt);
 								} // if( attr.encrypt )
 								else
-									XML.writeElementString(xwriter, attr.name, Os.ToString(attr.val));
+									xwriter.WriteAttributeString(attr.name, Os.ToString(attr.val));
 							} // if( attr.val != null )
 						}
 					}

@@ -615,7 +615,7 @@ namespace IsUtils
                     IsApp.MANUFACTURER_NAME);
 
                 strFolderName = Path.Combine(strFolderName, IsApp.PRODUCT_NAME);
-                RegistryKey runkey = folder.OpenSubKey(strFolderName);
+                using RegistryKey runkey = folder.OpenSubKey(strFolderName);
                 // A missing key leaves every value in this node and its children untouched; the
                 // key is never created on load.
                 if (runkey != null)
@@ -686,7 +686,7 @@ namespace IsUtils
                     IsApp.MANUFACTURER_NAME);
 
                 strFolderName = Path.Combine(strFolderName, IsApp.PRODUCT_NAME);
-                RegistryKey runkey = folder.OpenSubKey(strFolderName, true);
+                using RegistryKey runkey = folder.OpenSubKey(strFolderName, true);
                 // A missing key is not created, and the method still returns true; it also returns
                 // true when strAttribute is not a known attribute.
                 if (runkey != null)
@@ -744,7 +744,7 @@ namespace IsUtils
                     IsApp.MANUFACTURER_NAME);
                 strFolderName = Path.Combine(strFolderName,
                     IsApp.PRODUCT_NAME);
-                RegistryKey runkey = folder.OpenSubKey(strFolderName, true);
+                using RegistryKey runkey = folder.OpenSubKey(strFolderName, true);
                 if (runkey != null)
                 {
                     IDictionaryEnumerator itor;
@@ -901,7 +901,7 @@ namespace IsUtils
                     if (child == null)
                         child = this.GetChild(childNode.Name);
                     else
-                        child = this.GetChild("Name", attribute);
+                        child = this.GetChild(childNode.Name, "Name", attribute);
 
                     // A node with no matching child becomes a new child built from the element's
                     // own XML attributes, plus a "Name" string attribute holding the text read
