@@ -163,11 +163,13 @@ namespace IsUtils
             // Only one RASCONN is passed by ref, so only the first connection can be reported. Any
             // nonzero return, including a buffer too small for several connections, is treated as
             // not connected.
-            if (RasEnumConnectionsA(ref recent, ref count, ref size) != 0)
+            RASCONN[] recents = new RASCONN[] { recent };
+            if (RasEnumConnections(recents, ref count, out size) != 0)
             {
                 connected = false;
                 return;
             }
+            recent = recents[0];
 
             if (size > 0)
             {
@@ -249,13 +251,20 @@ namespace IsUtils
 
             // The message is filled in only on failure, and the raw code is returned either way.
             if (retVal != 0)
+            {
                 errorMsg = GetErrorMessage((uint)retVal);
+                if (connectionHandle != IntPtr.Zero)
+                {
+                    RasHangUp(connectionHandle);
+                    connectionHandle = IntPtr.Zero;
+                }
+            }
             return retVal;
         }
         public int DialAttended(string connection)
         {
             int result = 0;
-            uint flags = 2;
+            uint flags = 0x2000;
             // The return value of InternetDial is passed to the caller unchanged.
             return InternetDial(IntPtr.Zero, connection, flags, ref result, 0);
         }

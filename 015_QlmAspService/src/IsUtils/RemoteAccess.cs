@@ -311,7 +311,7 @@ namespace IsUtils
 		}
 
 		/// <summary>
-		/// Reads only the first active connection, through the single-struct overload. Statistics,
+		/// Reads only the first active connection, through a one-element array. Statistics,
 		/// name and handle come from that connection alone, and connectionHandle is replaced, so
 		/// Disconnect(bool) then targets it.
 		/// </summary>
@@ -332,11 +332,13 @@ namespace IsUtils
 			int count = 0;
 			bufferSize = Marshal.SizeOf(typeof(RASCONN));
 
-			if (RasEnumConnectionsA(ref connection, ref bufferSize, ref count) != 0)
+			RASCONN[] connections = new RASCONN[] { connection };
+			if (RasEnumConnections(connections, ref bufferSize, out count) != 0)
 			{
 				connected = false;
 				return;
 			}
+			connection = connections[0];
 
 			if (count > 0)
 			{
@@ -484,18 +486,23 @@ namespace IsUtils
 			if (ret != 0)
 			{
 				errorMsg = GetErrorText((uint)ret);
+				if (connectionHandle != IntPtr.Zero)
+				{
+					RasHangUp(connectionHandle);
+					connectionHandle = IntPtr.Zero;
+				}
 			}
 			return ret;
 		}
 
 		/// <summary>
-		/// The InternetDial result and flag value are passed through unchanged, and the connection
-		/// id it fills is discarded.
+		/// The InternetDial result is passed through unchanged, and the connection id it fills is
+		/// discarded. Flag 1 forces an online connection and lets the dial prompt show.
 		/// </summary>
 		public int DialAttended(string connection)
 		{
 			int connectionId = 0;
-			uint flags = 2u;
+			uint flags = 1u;
 			return InternetDial(IntPtr.Zero, connection, flags, ref connectionId, 0u);
 		}
 
