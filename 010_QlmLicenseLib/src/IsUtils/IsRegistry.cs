@@ -244,13 +244,13 @@ namespace IsUtils
             try
             {
                 // Get data associated with old key
-                object obj = key.GetValue(strOldName);
+                object obj = key.GetValue(strOldName, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
 
                 // Write data associated to new key
                 using RegistryKey newKey = GetWritableKey(key);
                 // The new value is written before the old one is deleted, so a failed write leaves
                 // the original value in place.
-                newKey.SetValue(strNewName, obj);
+                newKey.SetValue(strNewName, obj, key.GetValueKind(strOldName));
 
                 // Delete old key
                 if (String.Compare(strNewName, strOldName, true) != 0)

@@ -188,13 +188,13 @@ namespace IsUtils
             bool b = true;
             try
             {
-                // When the old name does not exist, o is null. SetValue then throws, and the
+                // When the old name does not exist, o is null. The write then throws, and the
                 // method returns false.
-                object o = key.GetValue(strOldName);
-                RegistryKey keyWritable = IsRegistry.GetWritableKey(key);
+                object o = key.GetValue(strOldName, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
+                using RegistryKey keyWritable = IsRegistry.GetWritableKey(key);
                 // The new value is written before the old one is deleted, so a failed write leaves
                 // the original in place.
-                keyWritable.SetValue(strNewName,o);
+                keyWritable.SetValue(strNewName,o,key.GetValueKind(strOldName));
                 keyWritable.DeleteValue(strOldName);
             }
             catch {b=false;}
@@ -244,9 +244,8 @@ namespace IsUtils
             for (i = 0; i < iCnt; ++i)
             {
                 s = sNames[i];
-                // The value kind is inferred from the object's .NET type, not copied from the
-                // source.
-                keyTgt.SetValue(s,keySrc.GetValue(s));
+                // The value kind is copied from the source, and the data is read unexpanded.
+                keyTgt.SetValue(s,keySrc.GetValue(s,null,RegistryValueOptions.DoNotExpandEnvironmentNames),keySrc.GetValueKind(s));
             }
             return true;
         }
@@ -261,7 +260,7 @@ namespace IsUtils
             string[] sNames = keyToCopy.GetSubKeyNames();
             // CreateSubKey also opens an existing key, so copying onto an existing name merges
             // values and overwrites those with the same name.
-            RegistryKey keyTgt = keyParent.CreateSubKey(strNewKeyName);
+            using RegistryKey keyTgt = keyParent.CreateSubKey(strNewKeyName);
             if ( keyTgt == null ) return false;
             IsRegistry.CopyValues(keyToCopy,keyTgt);
 
@@ -272,7 +271,7 @@ namespace IsUtils
                 {
                     // A subkey that fails to open or copy is logged and skipped, and the method
                     // still returns true.
-                    RegistryKey keyCheckType = keyToCopy.OpenSubKey(s);
+                    using RegistryKey keyCheckType = keyToCopy.OpenSubKey(s);
                     string strSubKey = IsString.Trim(s);
                     IsRegistry.CopyKey(keyCheckType ,keyTgt,strSubKey);
                 }
@@ -293,23 +292,27 @@ namespace IsUtils
                 string _strSubkey = String.Empty;
                 string[] sSubKeys = null;
                 IsRegistry.DeconstructKeyPath(strStartKey,ref keyParent,ref _strSubkey);
-                RegistryKey key = keyParent.OpenSubKey(_strSubkey);
+                using RegistryKey key = keyParent.OpenSubKey(_strSubkey);
                 sSubKeys = key.GetSubKeyNames();
                 // Only the immediate children of the start key are searched. The value comparison
                 // ignores case, and a missing value compares as null.
                 for (int i = 0; i < sSubKeys.Length; ++i)
                 {
+                    RegistryKey trialKey = null;
                     try
                     {
                         // The returned key is read-only, and the caller is responsible for closing
                         // it.
-                        RegistryKey trialKey = key.OpenSubKey(sSubKeys[i], false);
+                        trialKey = key.OpenSubKey(sSubKeys[i], false);
                         if ( trialKey != null )
+                        {
                             if ( String.Compare((string)trialKey.GetValue(strNameToFind), strValueToFind, true) == 0 )
                                 return trialKey;
+                            trialKey.Close();
+                        }
                     }
                     catch( Exception e )
-                    { IsException.Report(e,15,"IsRegistry.FindKey()"); }
+                    { trialKey?.Close(); IsException.Report(e,15,"IsRegistry.FindKey()"); }
                 }
 
             }

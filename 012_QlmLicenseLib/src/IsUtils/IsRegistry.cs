@@ -299,11 +299,11 @@ namespace IsUtils
             {
                 // Read through the key as passed, which may be read-only; only the writes go
                 // through the reopened handle.
-                object ov = key.GetValue(strOldName);
+                object ov = key.GetValue(strOldName, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
                 using RegistryKey keyWr = GetWritableKey(key);
                 // Write the new name before deleting the old one, so if the write fails the
                 // original value is still there and false is returned.
-                keyWr.SetValue(strNewName, ov);
+                keyWr.SetValue(strNewName, ov, key.GetValueKind(strOldName));
                 if (string.Compare(strNewName, strOldName, true) != 0)
                 {
                     keyWr.DeleteValue(strOldName);

@@ -202,17 +202,19 @@ namespace IsUtils
 			try
 			{
 				// see if key is present
-				object val = key.GetValue(strOldName);
+				object val = key.GetValue(strOldName, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
 
 				// rename via creation of new value and deletion of old
-				RegistryKey writeableKey = GetWritableKey(key);
-				// The new value is written before the old one is deleted, so a failed write leaves
-				// the original in place. A missing old value makes val null, SetValue throws, and
-				// the method returns false.
-				writeableKey.SetValue(strNewName, val);
+				using (RegistryKey writeableKey = GetWritableKey(key))
+				{
+					// The new value is written before the old one is deleted, so a failed write leaves
+					// the original in place. A missing old value makes val null, the write throws, and
+					// the method returns false.
+					writeableKey.SetValue(strNewName, val, key.GetValueKind(strOldName));
 
-				// delete old value
-				writeableKey.DeleteValue(strOldName);
+					// delete old value
+					writeableKey.DeleteValue(strOldName);
+				}
 			}
 			catch
 			{
@@ -235,19 +237,19 @@ namespace IsUtils
 				strType = type.ToString();
 			}
 
-			if (strType == "Byte")
+			if (strType == "System.Byte")
 			{
 				strType = "Byte";
 				if (oKey != null)
 					strValue = String.Format("{0} (0x{1:X2})", oKey, oKey);
 			}
-			else if (strType == "Int32")
+			else if (strType == "System.Int32")
 			{
 				strType = "Int32";
 				if (oKey != null)
 					strValue = oKey.ToString();
 			}
-			else if (strType == "Byte[]")
+			else if (strType == "System.Byte[]")
 			{
 				strType = "Byte Array";
 				if (oKey != null)
@@ -263,7 +265,7 @@ namespace IsUtils
 					}
 				}
 			}
-			else if (strType == "String[]")
+			else if (strType == "System.String[]")
 			{
 				strType = "Multiple String";
 				if (oKey != null)
@@ -291,7 +293,7 @@ namespace IsUtils
 			// get all value names
 			int nValueCount = keySrc.ValueCount;
 
-			// SetValue below infers the kind from each value's runtime type.
+			// SetValue below keeps each value's registry kind.
 			string[] strValueNames = keySrc.GetValueNames();
 			for (int i = 0; i < nValueCount; i++)
 			{
@@ -299,7 +301,7 @@ namespace IsUtils
 				string strValueName = strValueNames[i];
 
 				// copy to target
-				keyTgt.SetValue(strValueName, keySrc.GetValue(strValueName));
+				keyTgt.SetValue(strValueName, keySrc.GetValue(strValueName, null, RegistryValueOptions.DoNotExpandEnvironmentNames), keySrc.GetValueKind(strValueName));
 			}
 
 			// success
@@ -334,17 +336,21 @@ namespace IsUtils
 				try
 				{
 					// copy that subkey recursively
-					RegistryKey keyToRecurseCopy = keyToCopy.OpenSubKey(strSubkeyName);
-					// Each child is copied under the name returned by IsFile.BackupFile, not under
-					// its own name.
-					string strSubkeyNameToCopy = IsFile.BackupFile(strSubkeyName);
-					IsRegistry.CopyKey(keyToRecurseCopy, keyNew, strSubkeyNameToCopy);
+					using (RegistryKey keyToRecurseCopy = keyToCopy.OpenSubKey(strSubkeyName))
+					{
+						// Each child is copied under the name returned by IsFile.BackupFile, not under
+						// its own name.
+						string strSubkeyNameToCopy = IsFile.BackupFile(strSubkeyName);
+						IsRegistry.CopyKey(keyToRecurseCopy, keyNew, strSubkeyNameToCopy);
+					}
 				}
 				catch (Exception ex)
 				{
 					IsMessageBox.Show("Error copying registry key: " + ex.Message);
 				}
 			}
+
+			keyNew.Close();
 
 			// success
 			return true;
@@ -356,11 +362,12 @@ namespace IsUtils
 			RegistryKey rootKey;
 			string rootSubkey;
 			string[] strRootSubkeyNames;
+			RegistryKey startKey = null;
 			
 			try
 			{
 				// get start key information
-				RegistryKey startKey = null;
+				startKey = null;
 				rootSubkey = string.Empty;
 				rootKey = null;
 
@@ -375,19 +382,23 @@ namespace IsUtils
 				// check each subkey of the start key for the desired name and value
 				for (int rootSubkeyIndex = 0; rootSubkeyIndex < strRootSubkeyNames.GetLength(0); rootSubkeyIndex++)
 				{
+					RegistryKey rootSubkey2 = null;
 					try
 					{
-						RegistryKey rootSubkey2 = startKey.OpenSubKey(strRootSubkeyNames[rootSubkeyIndex]);
+						rootSubkey2 = startKey.OpenSubKey(strRootSubkeyNames[rootSubkeyIndex]);
 						if ((object)rootSubkey2 != null)
 						{
 							// Matching ignores case. A value that is not a string makes the cast
 							// throw, and that subkey is skipped through the catch below.
 							if (String.Compare((string)rootSubkey2.GetValue(strNameToFind), strValueToFind, true) == 0)
 								return rootSubkey2;
+							rootSubkey2.Close();
 						}
 					}
 					catch (Exception ex)
 					{
+						if ((object)rootSubkey2 != null)
+							rootSubkey2.Close();
 						IsError.Set(ex, 15, strThisClass);
 					}
 				}
@@ -395,6 +406,11 @@ namespace IsUtils
 			catch (Exception ex)
 			{
 				IsError.Set(ex, 20, strThisClass);
+			}
+			finally
+			{
+				if ((object)startKey != null)
+					startKey.Close();
 			}
 
 			// not found

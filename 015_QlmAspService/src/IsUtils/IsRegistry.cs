@@ -173,11 +173,11 @@ namespace IsUtils
             {
                 // The value is read through the given key, which may be read-only. The writes go
                 // through a writable copy of the same key.
-                Object value = key.GetValue(strOldName);
-                RegistryKey parent = IsRegistry.GetWritableKey(key);
+                Object value = key.GetValue(strOldName, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
+                using RegistryKey parent = IsRegistry.GetWritableKey(key);
                 // The new value is written before the old one is deleted, so a failed write leaves
                 // the original in place. If both names are the same, the delete removes the value.
-                parent.SetValue(strNewName, value);
+                parent.SetValue(strNewName, value, key.GetValueKind(strOldName));
                 parent.DeleteValue(strOldName);
             }
             catch { b = false; }
@@ -268,7 +268,7 @@ namespace IsUtils
             for (int index = 0; index < iCount; index++)
             {
                 String name = names[index];
-                keyTgt.SetValue(name, keySrc.GetValue(name));
+                keyTgt.SetValue(name, keySrc.GetValue(name, null, RegistryValueOptions.DoNotExpandEnvironmentNames), keySrc.GetValueKind(name));
             }
             return true;
         }
@@ -283,7 +283,7 @@ namespace IsUtils
             String[] arrSubKeyNames = arrSubKeyNames = keyToCopy.GetSubKeyNames();
             // CreateSubKey also opens an existing key, so copying onto an existing name merges
             // into it.
-            RegistryKey keyTgt = keyParent.CreateSubKey(strNewKeyName);
+            using RegistryKey keyTgt = keyParent.CreateSubKey(strNewKeyName);
             if (keyTgt == null)
                 return false;
             IsRegistry.CopyValues(keyToCopy, keyTgt);
@@ -293,7 +293,7 @@ namespace IsUtils
                 try
                 {
                     String strKeyName = arrSubKeyNames[i];
-                    RegistryKey subKey = keyToCopy.OpenSubKey(strKeyName);
+                    using RegistryKey subKey = keyToCopy.OpenSubKey(strKeyName);
                     String strKey = IsPath.getFilename(strKeyName);
                     IsRegistry.CopyKey(subKey, keyTgt, strKey);
                 }
@@ -313,9 +313,9 @@ namespace IsUtils
         {
             RegistryKey keyTopLevel = null;
             String strBase = String.Empty;
-            RegistryKey key;
+            RegistryKey key = null;
             String[] arrSubkeys;
-            RegistryKey keyHit;
+            RegistryKey keyHit = null;
             int iIndex;
 
             try
@@ -336,13 +336,15 @@ namespace IsUtils
                             // logged and the search goes on to the next one.
                             if (IsString.eqi((String)keyHit.GetValue(strNameToFind), strValueToFind))
                                 return (keyHit);
+                            keyHit.Close();
                         }
                     }
-                    catch (Exception e) { aex.catchException(e, "IsRegistry::find()/2"); }
+                    catch (Exception e) { keyHit?.Close(); aex.catchException(e, "IsRegistry::find()/2"); }
                     iIndex++;
                 }
             }
             catch (Exception e) { aex.catchException(e, "IsRegistry::find()/2"); }
+            finally { key?.Close(); }
             return (null);
         }
         #endregion
