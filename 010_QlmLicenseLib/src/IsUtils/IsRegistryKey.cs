@@ -51,13 +51,10 @@ namespace IsUtils
                 if (keyValue != null)
                 {
                     // The match is on the exact runtime type name, so only string arrays take this
-                    // branch. Convert.ToInt32 on an array goes through IConvertible, which arrays
-                    // do not implement, so this path ends in the catch below and the value is not
-                    // written.
+                    // branch; they are stored as they are, as multi-string data.
                     if (keyValue.GetType().ToString().Equals("System.String[]"))
                     {
-                        int nValue = Convert.ToInt32(keyValue);
-                        key.SetValue(name, nValue);
+                        key.SetValue(name, keyValue);
                     }
                     else
                     {

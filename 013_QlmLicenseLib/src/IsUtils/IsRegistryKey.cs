@@ -32,20 +32,21 @@ namespace IsUtils
             // subkey yields null and the call does nothing.
             rKey = topkey.OpenSubKey(subkey, true);
             if (rKey != null)
+            {
                 IsRegistryKey.SetValue(rKey, name, keyValue);
+                rKey.Close();
+            }
         }
 
         /// <summary>
         /// Sets a registry value in the specified key.
-        /// Values of the matching type are converted to an integer before being stored.
+        /// Array values, such as binary or multi-string data, are stored as they are.
         /// </summary>
         /// <param name="key">The registry key to operate on.</param>
         /// <param name="name">The name of the registry value to set.</param>
         /// <param name="keyValue">The value to set.</param>
         public static void SetValue(RegistryKey key, String name, Object keyValue)
         {
-            int nValue;
-
             if (DebuggerAttachChecker.IsAttached() == false)
                 return;
 
@@ -53,8 +54,7 @@ namespace IsUtils
             {
                 if ((keyValue != null) && (keyValue.GetType().ToString().Contains("[]") == true))
                 {
-                    nValue = Convert.ToInt32(keyValue);
-                    key.SetValue(name, nValue);
+                    key.SetValue(name, keyValue);
                 }
                 else if (keyValue != null)
                     key.SetValue(name, keyValue);
@@ -135,6 +135,7 @@ namespace IsUtils
                 if (key != null)
                 {
                     value = IsRegistryKey.GetValue(key, name);
+                    key.Close();
                     return (value);
                 }
             }
@@ -207,6 +208,7 @@ namespace IsUtils
                 if (key != null)
                 {
                     strValue = IsRegistryKey.GetStringValue(key, name);
+                    key.Close();
                     return strValue;
                 }
             }
@@ -272,6 +274,7 @@ namespace IsUtils
                 if (key != null)
                 {
                     nValue = IsRegistryKey.GetIntValue(key, name, nDefault);
+                    key.Close();
                     return (nValue);
                 }
             }
@@ -348,6 +351,7 @@ namespace IsUtils
                 if (key != null)
                 {
                     bValue = IsRegistryKey.GetBoolValue(key, name, bDefault);
+                    key.Close();
                     return (bValue);
                 }
             }
@@ -406,7 +410,16 @@ namespace IsUtils
                 // absent, and that error is logged rather than rethrown.
                 rkey = topkey.OpenSubKey(subkey, true);
                 if (rkey != null)
-                    rkey.DeleteValue(name);
+                {
+                    try
+                    {
+                        rkey.DeleteValue(name);
+                    }
+                    finally
+                    {
+                        rkey.Close();
+                    }
+                }
             }
             catch (Exception e)
             {

@@ -30,7 +30,7 @@ namespace IsUtils
             if (!IsRegistry.IsSupported())
                 return;
 
-            RegistryKey key = IsRegistry.OpenSubKey(topkey, subkey, true);
+            using RegistryKey key = IsRegistry.OpenSubKey(topkey, subkey, true);
             if (key != null)
                 SetValue(key, name, keyValue);
         }
@@ -49,14 +49,7 @@ namespace IsUtils
                 object oValue = keyValue;
                 if (oValue != null)
                 {
-                    string sType = Convert.ToString(oValue.GetType());
-                    if (sType.Equals("System.String[]"))
-                    {
-                        int nValue = Convert.ToInt32(oValue);
-                        key.SetValue(name, nValue);
-                    }
-                    else
-                        key.SetValue(name, oValue);
+                    key.SetValue(name, oValue);
                 }
             }
             catch (ArgumentNullException ex)
@@ -119,7 +112,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey key = IsRegistry.OpenSubKey(topkey, subkey, false);
+                using RegistryKey key = IsRegistry.OpenSubKey(topkey, subkey, false);
                 if (key != null)
                     oValue = GetValue(key, name);
             }
@@ -169,7 +162,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey key = IsRegistry.GetKey(topkey, subkey);
+                using RegistryKey key = IsRegistry.GetKey(topkey, subkey);
                 if (key != null)
                     strValue = GetStringValue(key, name);
             }
@@ -214,7 +207,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey key = IsRegistry.GetKey(topkey, subkey);
+                using RegistryKey key = IsRegistry.GetKey(topkey, subkey);
                 if (key != null)
                     return GetIntValue(key, name, nDefault);
             }
@@ -263,7 +256,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey key = IsRegistry.GetKey(topkey, subkey);
+                using RegistryKey key = IsRegistry.GetKey(topkey, subkey);
                 if (key != null)
                     return GetBoolValue(key, name, bDefault);
             }
@@ -309,7 +302,7 @@ namespace IsUtils
 
             try
             {
-                RegistryKey key = IsRegistry.OpenSubKey(topkey, subkey, true);
+                using RegistryKey key = IsRegistry.OpenSubKey(topkey, subkey, true);
                 if (key != null)
                     key.DeleteValue(name);
             }
