@@ -205,6 +205,11 @@ namespace IsUtils
                             { "GoogleApiKey", "GoogleApiKey" },
                             { "MicrosoftGraphTenant", "MicrosoftGraphTenant" },
                             { "MicrosoftGraphClientID", "MicrosoftGraphClientID" },
+                        { "ValueCannotBeNegativeMessageInCart", "ValueCannotBeNegativeMessageInCart" },
+                        { "ValueIsRequiredMessageInCart", "ValueIsRequiredMessageInCart" },
+                        { "InvalidValueErrorMessageInCart", "InvalidValueErrorMessageInCart" },
+                        { "ValueIsRequiredErrorMessageInCart", "ValueIsRequiredErrorMessageInCart" },
+                        { "MaximumQuantityPerLineItemMessage", "MaximumQuantityPerLineItemMessage" },
                         { "QlmManagerWebServiceUrl", "QlmManagerWebServiceUrl" }
                     };
 
@@ -227,11 +232,6 @@ namespace IsUtils
                         { "WebsiteUsageType", "WebsiteUsageType" },
                         { "SubscriptionExpiryNotificationPeriodInDays", "SubscriptionExpiryNotificationPeriodInDays" },
                         { "ActivationFailedAttemptsAllowedBeforeCaptcha", "ActivationFailedAttemptsAllowedBeforeCaptcha" },
-                        { "ValueCannotBeNegativeMessageInCart", "ValueCannotBeNegativeMessageInCart" },
-                        { "ValueIsRequiredMessageInCart", "ValueIsRequiredMessageInCart" },
-                        { "InvalidValueErrorMessageInCart", "InvalidValueErrorMessageInCart" },
-                        { "ValueIsRequiredErrorMessageInCart", "ValueIsRequiredErrorMessageInCart" },
-                        { "MaximumQuantityPerLineItemMessage", "MaximumQuantityPerLineItemMessage" },
                         { "SearchKeyPhraseMinLength", "SearchKeyPhraseMinLength" }
                     };
 
@@ -278,7 +278,7 @@ namespace IsUtils
                 }
 
                 XmlNode connectionStringNode = xmlDoc.SelectSingleNode("configuration/connectionStrings");
-                if (connectionStringNode != null)
+                if (includeConnectionSettings && connectionStringNode != null)
                 {
                     // QlmManager is tried first and QlmManager2 second; the first match wins.
                     XmlNode addNode = connectionStringNode.SelectSingleNode("add[@name='QlmManager']");

@@ -241,8 +241,8 @@ namespace IsUtils
                     { "NumberOfSubscribeItems", "NumberOfSubscribeItems" }
                 };
 
-                    // These entries are added only when includeConnectionSettings is false.
-                    if (includeConnectionSettings == false)
+                    // These entries are added only when includeConnectionSettings is true.
+                    if (includeConnectionSettings)
                     {
                         keyMap.Add("ConnectionString", "ConnectionString");
                         keyMap.Add("OracleDatabaseUser", "OracleDatabaseUser");
