@@ -185,7 +185,7 @@ namespace IsUtils
             }
 
 
-            if (result)
+            if (!result)
             {
                 messages.Add("Uruchom polecenie ręcznie ze względu na brak uprawnień");
             }

@@ -171,7 +171,7 @@ namespace IsUtils
                     success = false;
             }
 
-            if (success)
+            if (!success)
                 messages.Add("Some Application Pools may not have been created successfully.");
 
             return success;
