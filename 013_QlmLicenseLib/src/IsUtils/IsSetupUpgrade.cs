@@ -90,6 +90,9 @@ public partial class IsSetupUpgrade
                 continue;
 
             int indexOfAppBlockEnd = line.IndexOf("-->", indexOfAppBlockStart + 1);
+
+            if (indexOfAppBlockEnd == -1)
+                continue;
             
             value = line.Substring(indexOfAppBlockStart + prop.Length, indexOfAppBlockEnd - indexOfAppBlockStart - prop.Length);
             
@@ -183,7 +186,7 @@ public partial class IsSetupUpgrade
     {
         // The value is returned unchanged when the segment is absent.
         if (value.IndexOf("http://+:", StringComparison.OrdinalIgnoreCase) >= 0)
-            value = Regex.Replace(value, "http://+:", "http://localhost:", RegexOptions.IgnoreCase);
+            value = Regex.Replace(value, Regex.Escape("http://+:"), "http://localhost:", RegexOptions.IgnoreCase);
 
         return value;
     }
@@ -234,7 +237,7 @@ public partial class IsSetupUpgrade
                 root["OfflineAccess"] = new JObject();
             
             Newtonsoft.Json.Linq.JObject webFiles = (Newtonsoft.Json.Linq.JObject)root["OfflineAccess"];
-            var webFilesNode = xmlDoc.SelectSingleNode("WebFilesPath");
+            var webFilesNode = xmlDoc.SelectSingleNode("//WebFilesPath");
 
             if (webFilesNode != null)
             {
@@ -271,7 +274,7 @@ public partial class IsSetupUpgrade
                 }
             }
 
-            var host = xmlDoc.SelectSingleNode("WebFilesPath");
+            var host = xmlDoc.SelectSingleNode("//WebFilesPath");
 
             if (host != null)
             {
