@@ -39,6 +39,9 @@ namespace IsUtils
 		[DllImport("Crypt32.dll", CharSet = CharSet.Unicode, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 		private static extern IntPtr CertCreateCertificateContext(int enc, byte[] pb, int cb);
 
+		[DllImport("Crypt32.dll", SetLastError = true)]
+		private static extern bool CertFreeCertificateContext(IntPtr pCertContext);
+
 		/// <summary>
 		/// Signs an executable file using a certificate .pfx file.
 		/// </summary>
@@ -50,11 +53,12 @@ namespace IsUtils
 			IntPtr pProviderInfo = IntPtr.Zero;
 			SignerContext sInfo = new SignerContext();
 			bool res = false;
+			X509Certificate2 cert = null;
 
 			try
 			{
 				exception = string.Empty;
-				X509Certificate2 cert = new X509Certificate2(certPath, certPassword);
+				cert = new X509Certificate2(certPath, certPassword);
 				pSignerCert = CreateSignerCert(cert);
 				pSubjectInfo = CreateSubjectInfo(appPath);
 				pSignatureAlgorithm = CreateSignatureAlgorithmInfo();
@@ -109,6 +113,14 @@ namespace IsUtils
 
 				if (pProviderInfo != IntPtr.Zero)
 					Marshal.DestroyStructure(pProviderInfo, typeof(KeyProviderInfo));
+
+				FreeSignerCert(pSignerCert);
+				FreeSubjectInfo(pSubjectInfo);
+				Marshal.FreeCoTaskMem(pSignatureAlgorithm);
+				FreeProviderInfo(pProviderInfo);
+
+				if (cert != null)
+					cert.Reset();
 			}
 
 			return res;
@@ -136,8 +148,7 @@ namespace IsUtils
 			}
 			catch (CryptographicException ex)
 			{
-				IsSr.ThrowWithMethod.Format(ex.ExMessage());
-				throw;
+				throw new CryptographicException(IsSr.ThrowWithMethod.Format(ex.ExMessage()), ex);
 			}
 			catch (Exception ex)
 			{
@@ -160,7 +171,45 @@ namespace IsUtils
 				{
 					Marshal.DestroyStructure(pSignatureAlgorithm, typeof(SignatureInfo));
 				}
+
+				FreeSignerCert(pSignerCert);
+				FreeSubjectInfo(pSubjectInfo);
+				Marshal.FreeCoTaskMem(pSignatureAlgorithm);
 			}
+		}
+
+		private static void FreeSignerCert(IntPtr ptr)
+		{
+			if (ptr == IntPtr.Zero)
+				return;
+			CertSubjectInfo info = (CertSubjectInfo)Marshal.PtrToStructure(ptr, typeof(CertSubjectInfo));
+			SubjectFileDetails details = (SubjectFileDetails)Marshal.PtrToStructure(info.SubjectUnion.CertPointer, typeof(SubjectFileDetails));
+			if (details.FileName != IntPtr.Zero)
+				CertFreeCertificateContext(details.FileName);
+			Marshal.FreeCoTaskMem(info.SubjectUnion.CertPointer);
+			Marshal.FreeCoTaskMem(ptr);
+		}
+
+		private static void FreeSubjectInfo(IntPtr ptr)
+		{
+			if (ptr == IntPtr.Zero)
+				return;
+			SubjectInfo info = (SubjectInfo)Marshal.PtrToStructure(ptr, typeof(SubjectInfo));
+			SubjectFileInfo fileInfo = (SubjectFileInfo)Marshal.PtrToStructure(info.SubjectUnion.FilePointer, typeof(SubjectFileInfo));
+			Marshal.FreeCoTaskMem(fileInfo.FileName);
+			Marshal.FreeCoTaskMem(info.SubjectUnion.FilePointer);
+			Marshal.FreeCoTaskMem(info.IndexPointer);
+			Marshal.FreeCoTaskMem(ptr);
+		}
+
+		private static void FreeProviderInfo(IntPtr ptr)
+		{
+			if (ptr == IntPtr.Zero)
+				return;
+			KeyProviderInfo info = (KeyProviderInfo)Marshal.PtrToStructure(ptr, typeof(KeyProviderInfo));
+			Marshal.FreeCoTaskMem(info.CertPointer);
+			Marshal.FreeCoTaskMem(info.KeyProviderUnion.ContainerPointer);
+			Marshal.FreeCoTaskMem(ptr);
 		}
 
 		// Methods for creating _Signature file memory structures
@@ -309,6 +358,7 @@ namespace IsUtils
 					X509Certificate2Collection foundCerts = store.Certificates.Find(X509FindType.FindByThumbprint, st, validOnly: false);
 					if (foundCerts.Count < 1)
 					{
+						store.Close();
 						ix++;
 						continue;
 					}
