@@ -619,9 +619,7 @@ namespace IsUtils
                                                                                           TimeSpan timeout)
     {
 
-        // This CancellationTokenSource is never disposed; its timer stays pending until the
-        // timeout elapses.
-        CancellationTokenSource cancellation = new CancellationTokenSource();
+        using CancellationTokenSource cancellation = new CancellationTokenSource();
 
         try
         {

@@ -441,7 +441,7 @@ namespace IsUtils
         {
             UserCredential credential = null;
 
-            CancellationTokenSource source = new CancellationTokenSource();
+            using CancellationTokenSource source = new CancellationTokenSource();
             string credPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             credPath = Path.Combine(credPath, ResourceStrings.kol(19246));
             // Cancellation after ts bounds how long an unattended sign-in can block. On timeout

@@ -458,7 +458,7 @@ namespace IsUtils
 
         private static async Task<UserCredential> GetCreds(ClientSecrets clientSecrets, String[] scopes, System.TimeSpan timeOut)
         {
-            var cts = new CancellationTokenSource();
+            using var cts = new CancellationTokenSource();
 
             try
             {

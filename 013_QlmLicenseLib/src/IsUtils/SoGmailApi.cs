@@ -184,6 +184,7 @@ namespace IsUtils
 			// throw to the caller instead of being reported in the result.
 			var message = MimeMessage.CreateFromMailMessage(mailMessage);
 			Message gmailMessage = new Message { Raw = Base64Encode(message.ToString()) };
+			mailMessage.Dispose();
 			try
 			{
 				// The service account acts as senderEmail, so "me" in the Send call refers to that
@@ -245,8 +246,7 @@ namespace IsUtils
 		{
 			SoSendMailResult result = new SoSendMailResult { errorMessage = String.Empty };
 			result.result = false;
-			if (body.StartsWith("<div dir=\"ltr\">"))
-				body = body.Substring(1);
+			body = RemoveBom(body);
 			var mailMessage = new MailMessage();
 			mailMessage.Body = body;
 			if (attachments != null)
@@ -280,6 +280,7 @@ namespace IsUtils
 			// the caller directly.
 			var message = MimeMessage.CreateFromMailMessage(mailMessage);
 			Message gmailMessage = new Message { Raw = Base64Encode(message.ToString()) };
+			mailMessage.Dispose();
 			try
 			{
 				// The user has one minute to finish consent. On timeout GetCredentialAsync returns
@@ -428,6 +429,10 @@ namespace IsUtils
 				// exceptions propagate to SendMailOAuth's catch block.
 				QlmStringUtils.ShowWinFormsMessageBox("Authentication attempt caceled by timeout");
 				return null;
+			}
+			finally
+			{
+				q_objCancelationTokenSource.Dispose();
 			}
 		}
 	}

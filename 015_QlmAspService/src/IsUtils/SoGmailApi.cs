@@ -209,7 +209,7 @@ namespace IsUtils
             // Everything from here up to the try block runs outside the catch, so a bad address, a
             // missing attachment file or a null recipients string throws to the caller instead of
             // landing in errorMessage.
-            MailMessage msg = new MailMessage();
+            using MailMessage msg = new MailMessage();
             SoSendMailResult result = new SoSendMailResult();
             string sender = "";
 
@@ -395,7 +395,7 @@ namespace IsUtils
         /// </summary>
         public async Task<SoSendMailResult> SendMailOAuth(string fromEmail, string recipients, string ccRecipients, string bccRecipients, string subject, string body, List<string> attachments)
         {
-            MailMessage msg = new MailMessage();
+            using MailMessage msg = new MailMessage();
             SoSendMailResult result = new SoSendMailResult();
             string sender = "";
 
@@ -681,7 +681,7 @@ namespace IsUtils
         private static async Task<UserCredential> GetCredential(ClientSecrets secrets, string[] scopes, TimeSpan timeout)
         {
             // give the user the timeout to respond to the request else it will be cancelled
-            CancellationTokenSource cancellation = new CancellationTokenSource();
+            using CancellationTokenSource cancellation = new CancellationTokenSource();
             // The timeout covers the whole browser consent flow; when it elapses, AuthorizeAsync
             // is cancelled and null is returned.
             cancellation.CancelAfter(timeout);
