@@ -124,8 +124,8 @@ namespace PelreBex
         /// </summary>
         public void Start()
         {
-            // Each call makes a fresh timer; calling Start twice leaves the earlier timer running
-            // with no reference to stop it.
+            // Each call stops an earlier timer and makes a fresh one.
+            Stop();
             _periodTimer = new System.Timers.Timer();
             _periodTimer.Elapsed  += new ElapsedEventHandler(TimeInterval);
             _periodTimer.AutoReset = true;

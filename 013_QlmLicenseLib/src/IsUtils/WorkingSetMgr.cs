@@ -129,13 +129,14 @@ public class WorkingSetMgr : MarshalByRefObject
                 return;
             // The cap must not fall below the minimum working set; raising it to one above keeps
             // the pair valid.
-            if (this.maximumWorkingSetInMB < (int)this.process.MinWorkingSet)
+            long maximumBytes = (long)this.maximumWorkingSetInMB * 1024L * 1024L;
+            if (maximumBytes < (long)this.process.MinWorkingSet)
             {
-                this.maximumWorkingSetInMB = (int)this.process.MinWorkingSet + 1;
+                maximumBytes = (long)this.process.MinWorkingSet + 1;
             }
             // The same number is compared with MinWorkingSet and assigned as the pointer value, so
             // both are in the same unit.
-            this.process.MaxWorkingSet = (IntPtr)this.maximumWorkingSetInMB;
+            this.process.MaxWorkingSet = (IntPtr)maximumBytes;
         }
         catch (PlatformNotSupportedException ex)
         {
@@ -158,10 +159,15 @@ public class WorkingSetMgr : MarshalByRefObject
     }
 
     /// <summary>
-    /// Calling Start again replaces the timer without stopping the old one.
+    /// Calling Start again stops and replaces the existing timer.
     /// </summary>
     public void Start()
     {
+        if (this.timer != null)
+        {
+            this.timer.Stop();
+            this.timer.Dispose();
+        }
         this.timer = new System.Timers.Timer();
         this.timer.AutoReset = true;
         this.timer.Interval = this.interval;

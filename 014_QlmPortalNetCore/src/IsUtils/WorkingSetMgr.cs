@@ -129,6 +129,7 @@ namespace IsUtils
         /// </summary>
         public void Start()
         {
+            Stop();
             timer = new System.Timers.Timer();
             timer.Interval = interval;
             timer.Elapsed +=

@@ -70,6 +70,7 @@ namespace PelreBex
 
         public void Start()
         {
+            Stop();
             timer = new System.Timers.Timer();
             timer.AutoReset = true;
             timer.Interval = interval;
