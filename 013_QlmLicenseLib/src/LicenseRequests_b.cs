@@ -112,8 +112,8 @@ internal static partial class LicenseRequests
                             CharAppender.vuy(dictionaryBuilder, ',');
                         }
                         firstEntry = false;
-                        StringBuilderAppender.vnm(StringBuilderAppender.vnm(CharAppender.vuy(dictionaryBuilder, '"'), InstanceHolder291.ajxh(InstanceHolder272.ajvv(DictionaryEntryValueReader.xar(ref entry)))), StringTable.uza(72621));
-                        StringBuilderAppender.vnm(dictionaryBuilder, InstanceHolder292.ajxj(DictionaryEntryKeyReader.xav(ref entry)));
+                        StringBuilderAppender.vnm(StringBuilderAppender.vnm(CharAppender.vuy(dictionaryBuilder, '"'), InstanceHolder291.ajxh(InstanceHolder272.ajvv(DictionaryEntryKeyReader.xav(ref entry)))), StringTable.uza(72621));
+                        StringBuilderAppender.vnm(dictionaryBuilder, InstanceHolder292.ajxj(DictionaryEntryValueReader.xar(ref entry)));
                     }
                 }
                 finally {
@@ -276,8 +276,8 @@ internal static partial class LicenseRequests
                             CharAppender.vuy(dictionaryBuilder, ',');
                         }
                         firstEntry = false;
-                        StringBuilderAppender.vnm(StringBuilderAppender.vnm(CharAppender.vuy(dictionaryBuilder, '"'), InstanceHolder291.ajxh(InstanceHolder272.ajvv(DictionaryEntryValueReader.xar(ref entry)))), StringTable.uza(77980));
-                        StringBuilderAppender.vnm(dictionaryBuilder, InstanceHolder292.ajxj(DictionaryEntryKeyReader.xav(ref entry)));
+                        StringBuilderAppender.vnm(StringBuilderAppender.vnm(CharAppender.vuy(dictionaryBuilder, '"'), InstanceHolder291.ajxh(InstanceHolder272.ajvv(DictionaryEntryKeyReader.xav(ref entry)))), StringTable.uza(77980));
+                        StringBuilderAppender.vnm(dictionaryBuilder, InstanceHolder292.ajxj(DictionaryEntryValueReader.xar(ref entry)));
                     }
                 }
                 finally {
