@@ -256,7 +256,7 @@ namespace PelreBex
                     typeof(RsaPkCs1Sha256SignatureDescription),
                     "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256"
                 );
-                signedXml.SignedInfo.CanonicalizationMethod = "CANONICALIZATION_METHOD_URL";
+                signedXml.SignedInfo.CanonicalizationMethod = SignedXml.XmlDsigExcC14NTransformUrl;
                 signedXml.SignedInfo.SignatureMethod = "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256";
             }
             else

@@ -64,11 +64,16 @@ namespace PelreBex {
             _rsaProvider = new RSACryptoServiceProvider(bitStrength, null);
             _rsaProvider.PersistKeyInCsp = false;
             _rsaCng = new RSACng(bitStrength);
+            _rsaCng.ImportParameters(_rsaProvider.ExportParameters(true));
         }
 
         public void Dispose() {
             if (_rsaProvider != null) {
                 _rsaProvider.PersistKeyInCsp = false;
+                _rsaProvider.Dispose();
+            }
+            if (_rsaCng != null) {
+                _rsaCng.Dispose();
             }
         }
 
@@ -258,11 +263,11 @@ namespace PelreBex {
 
             if (signatureAlgorithm == ESignatureAlgorithm.Sha256) {
                 CryptoConfig.AddAlgorithm(typeof(RsaPkCs1Sha256SignatureDescription), "http://www.w3.org/2000/09/xmldsig#rsa-sha256");
-                signedXml.SignedInfo.CanonicalizationMethod = "http://www.w3.org/2000/09/xmldsig#rsa-sha256";
+                signedXml.SignedInfo.CanonicalizationMethod = SignedXml.XmlDsigExcC14NTransformUrl;
                 signedXml.SignedInfo.SignatureMethod = "http://www.w3.org/2000/09/xmldsig#rsa-sha256";
             } else {
                 signedXml.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
-                signedXml.SignedInfo.CanonicalizationMethod = SignedXml.XmlDsigRSASHA1Url;
+                signedXml.SignedInfo.CanonicalizationMethod = SignedXml.XmlDsigCanonicalizationUrl;
             }
 
             // Create a reference to be signed.
