@@ -303,9 +303,9 @@ public partial class IsSetupUpgrade
                 var recaptchaNode = doc.DocumentNode.SelectNodes("//div").Where(x => x.Id.EqualsInv("rcResponse")).FirstOrDefault();
                 if (recaptchaNode != null)
                 {
-                    // The data-sitekey attribute receives prk and data-secretkey receives puk.
-                    recaptchaNode.Attributes["data-sitekey"].Value = prk;
-                    recaptchaNode.Attributes["data-secretkey"].Value = puk;
+                    // The data-sitekey attribute receives puk and data-secretkey receives prk.
+                    recaptchaNode.Attributes["data-sitekey"].Value = puk;
+                    recaptchaNode.Attributes["data-secretkey"].Value = prk;
                     changed = true;
                 }
 
@@ -336,7 +336,7 @@ public partial class IsSetupUpgrade
     {
         foreach (XmlNode childNode in node.ChildNodes)
         {
-            if (string.Equals(childNode.Attributes["expectedValue"].Value, value))
+            if (string.Equals(childNode.Attributes?["expectedValue"]?.Value, value))
             {
                 return childNode.InnerText;
             }
