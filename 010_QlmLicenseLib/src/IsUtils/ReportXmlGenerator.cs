@@ -162,6 +162,10 @@ namespace IsUtils
 			{
 				ExceptionLogger.LogException(ex, 30, "XmlTextWriter");
 			}
+			finally
+			{
+				if( m_xmlWriter != null ) m_xmlWriter.Close();
+			}
 		}
 
 		/// <summary>

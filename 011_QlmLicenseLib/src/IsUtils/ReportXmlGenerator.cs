@@ -95,6 +95,11 @@ public class ReportXmlGenerator
 		{
 			UtilsUtils.LogUtilityErrors(ex6, 30, "ReportXmlGenerator");
 		}
+		finally
+		{
+			if (writer != null)
+				writer.Close();
+		}
 	}
 
 	private bool OpenExisting()

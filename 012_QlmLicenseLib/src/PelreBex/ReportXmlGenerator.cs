@@ -150,6 +150,11 @@ namespace PelreBex
 			{
 				XPathErrorLogger.LogException(exp, 30, StringTable.Resolve(124177));
 			}
+			finally
+			{
+				if (m_writer != null)
+					m_writer.Close();
+			}
 		}
 
 		/// <summary>

@@ -94,6 +94,11 @@ namespace PelreBex
             {
                 SetupCommon.Log(e, 30, "ReportXmlGenerator::Initialize: ");
             }
+            finally
+            {
+                if (xmlWriter != null)
+                    xmlWriter.Close();
+            }
         }
 
         private bool LoadXMLAsDOM()
@@ -105,10 +110,12 @@ namespace PelreBex
                 try
                 {
                     m_doc = new XmlDocument();
-                    StreamReader reader = File.OpenText(m_strFileName);
-                    string strContents = reader.ReadToEnd();
-                    m_doc.LoadXml(strContents);
-                    reader.Close();
+                    using (StreamReader reader = File.OpenText(m_strFileName))
+                    {
+                        string strContents = reader.ReadToEnd();
+                        m_doc.LoadXml(strContents);
+                        reader.Close();
+                    }
                 }
                 catch (System.Xml.XmlException e)
                 {
@@ -237,11 +244,10 @@ namespace PelreBex
                 XmlNode node = Common.SelectNodeByDOM(m_doc, null, "TelveTorReport/Verifications", true);
                 if (node != null)
                 {
-                    // The running message number is taken from the text of the Verifications node.
-                    // Text that is not a valid integer makes Convert.ToInt32 throw, and nothing
-                    // here catches that exception.
+                    // The running message number is the count of Verification elements already
+                    // under the Verifications node.
                     if (Common.StringCompare(node.InnerText, string.Empty, true) != 0)
-                        m_iNumMessages = Convert.ToInt32(node.InnerText);
+                        m_iNumMessages = node.SelectNodes("Verification").Count;
                     else
                         m_iNumMessages = 0;
 
@@ -270,8 +276,8 @@ namespace PelreBex
             get
             {
                 // This reports one more than the counter. After three AddMessage calls it returns
-                // 4. InsertMessage resets the counter to the number read from the Verifications
-                // text, or to 0, so it may differ from the number of entries actually written.
+                // 4. InsertMessage resets the counter to the number of Verification entries already
+                // present, or to 0, so it may differ from the number of entries actually written.
                 return m_iNumMessages + 1;
             }
         }

@@ -101,6 +101,11 @@ namespace IsUtils
             {
                 ErrorHandlerApp.WriteErrorLog(e, 30, ResourceStrings.GetMessage(30484));
             }
+            finally
+            {
+                if (m_TextWriter != null)
+                    m_TextWriter.Close();
+            }
         }
         //End of initialize XML file
 
@@ -113,7 +118,7 @@ namespace IsUtils
                 try
                 {
                     m_XmlDocument = IsXMLUtils.NewXmlDocument();
-                    System.IO.StreamReader streamreader = IsStreamUtils.OpenText(this.m_strFileName);
+                    using System.IO.StreamReader streamreader = IsStreamUtils.OpenText(this.m_strFileName);
                     string strXML = IsXMLUtils.LoadXml_ReadToEnd(streamreader);
                     IsXMLUtils.LoadXml(m_XmlDocument, strXML);
                     IsStreamUtils.Close(streamreader);
