@@ -351,6 +351,7 @@ namespace IsUtils
 				sbLog.AppendLine();
 				IsApp.WriteInformation(s, 105, "SoSmtp");
 
+				mailClient?.Dispose();
 				mailClient = new System.Net.Mail.SmtpClient();
 				MailMessage message = new MailMessage();
 				mailClient.Host = this.SmtpServer;

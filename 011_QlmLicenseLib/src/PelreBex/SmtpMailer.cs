@@ -128,9 +128,9 @@ namespace PelreBex
 
 
                 char[] delimiters = new char[] { ';', ',' };
-                // Only the To list has leading and trailing separators trimmed, so "a@x;b@y;" does
-                // not produce an empty last entry. Entries are not trimmed of spaces, so "a@x;
-                // b@y" passes " b@y" on as it stands.
+                // The To, Cc and Bcc lists have leading and trailing separators trimmed, so
+                // "a@x;b@y;" does not produce an empty last entry. Entries are not trimmed of
+                // spaces, so "a@x; b@y" passes " b@y" on as it stands.
                 to = to.Trim(delimiters);
                 var toArray = to.Split(delimiters);
                 foreach (var toItem in toArray)
@@ -147,7 +147,7 @@ namespace PelreBex
 
                 if (!String.IsNullOrEmpty(cc))
                 {
-                    toArray = cc.Split(delimiters);
+                    toArray = cc.Trim(delimiters).Split(delimiters);
                     foreach (var toItem in toArray)
                     {
                         if (!string.Equals(toItem, "NOREPLY@company-a.example", StringComparison.OrdinalIgnoreCase))
@@ -160,7 +160,7 @@ namespace PelreBex
 
                 if (!String.IsNullOrEmpty(bcc))
                 {
-                    toArray = bcc.Split(delimiters);
+                    toArray = bcc.Trim(delimiters).Split(delimiters);
                     foreach (var toItem in toArray)
                     {
                         if (!string.Equals(toItem, "NOREPLY@company-a.example", StringComparison.OrdinalIgnoreCase))
@@ -312,6 +312,7 @@ namespace PelreBex
                 QlmLicenseLib.QlmLicense.ErrorLog(prefix, 105, "SoSmtp");
 
                 // Setup SMTP Client
+                _smtpClient?.Dispose();
                 _smtpClient = new SmtpClient();
                 m = new MailMessage();
 
@@ -329,9 +330,8 @@ namespace PelreBex
                 m.From = mailAddressFrom;
 
                 char[] delimiters = new char[] { ';', ',' };
-                // No delimiters are trimmed here, so a trailing separator produces an empty entry
-                // that is passed to m.To.Add.
-                toArray = to.Split(delimiters);
+                // Empty entries, as from a trailing or doubled separator, are dropped.
+                toArray = to.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
 
                 for (i = 0; i < toArray.Length; i++)
                 {
@@ -343,7 +343,7 @@ namespace PelreBex
 
                 if (!String.IsNullOrEmpty(cc))
                 {
-                    toArray = cc.Split(delimiters);
+                    toArray = cc.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
                     for (i = 0; i < toArray.Length; i++)
                     {
                         sendTo = toArray[i];
@@ -354,7 +354,7 @@ namespace PelreBex
 
                 if (!String.IsNullOrEmpty(bcc))
                 {
-                    toArray = bcc.Split(delimiters);
+                    toArray = bcc.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
                     for (i = 0; i < toArray.Length; i++)
                     {
                         sendTo = toArray[i];

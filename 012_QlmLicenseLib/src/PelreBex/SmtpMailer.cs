@@ -173,7 +173,7 @@ namespace PelreBex
                 }
                 if (!string.IsNullOrEmpty(cc))
                 {
-                    strEmails = cc.Split(new char[] { ';', ',' });
+                    strEmails = cc.Trim(new char[] { ';', ',' }).Split(new char[] { ';', ',' });
                     foreach (string strEmail in strEmails)
                     {
                         if (string.Compare(strEmail, SoXml.ConstEmptyValue, true) != 0)
@@ -186,7 +186,7 @@ namespace PelreBex
 
                 if (!string.IsNullOrEmpty(bcc))
                 {
-                    strEmails = bcc.Split(new char[] { ';', ',' });
+                    strEmails = bcc.Trim(new char[] { ';', ',' }).Split(new char[] { ';', ',' });
                     foreach (string strEmail in strEmails)
                     {
                         if (string.Compare(strEmail, SoXml.ConstEmptyValue, true) != 0)

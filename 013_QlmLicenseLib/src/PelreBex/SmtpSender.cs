@@ -179,8 +179,8 @@ namespace PelreBex
 
         // Can have multiple recipients
         char[] separators = { ';', ',' };
-        // Trimming stops a leading or trailing separator in To from producing an empty entry. Cc
-        // and Bcc are split without this trim.
+        // Trimming stops a leading or trailing separator in To, Cc or Bcc from producing an empty
+        // entry.
         to = to.Trim(separators);
         var recipients = to.Split(separators);
         foreach (var recipient in recipients)
@@ -200,7 +200,7 @@ namespace PelreBex
 
         if (!string.IsNullOrEmpty(cc))
         {
-          recipients = cc.Split(separators);
+          recipients = cc.Trim(separators).Split(separators);
           foreach (var recipient in recipients)
           {
             if (!string.Equals(recipient, @"nobody@jalnelin.com", StringComparison.OrdinalIgnoreCase))
@@ -217,7 +217,7 @@ namespace PelreBex
 
         if (!string.IsNullOrEmpty(bcc))
         {
-          recipients = bcc.Split(separators);
+          recipients = bcc.Trim(separators).Split(separators);
           foreach (var recipient in recipients)
           {
             if (!string.Equals(recipient, @"nobody@jalnelin.com", StringComparison.OrdinalIgnoreCase))
@@ -386,7 +386,7 @@ namespace PelreBex
         message.From = new MailAddress(from, fromDisplayName);
 
         // Can have multiple recipients
-        recipients = to.Split(new char[] { ';', ',' });
+        recipients = to.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
         for (int x = 0; x <= recipients.Length - 1; x++)
         {
           string recipient = recipients[x];
@@ -398,7 +398,7 @@ namespace PelreBex
 
         if (!string.IsNullOrEmpty(cc))
         {
-          recipients = cc.Split(new char[] { ';', ',' });
+          recipients = cc.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
           for (int x = 0; x <= recipients.Length - 1; x++)
           {
             string recipient = recipients[x];
@@ -411,7 +411,7 @@ namespace PelreBex
 
         if (!string.IsNullOrEmpty(bcc))
         {
-          recipients = bcc.Split(new char[] { ';', ',' });
+          recipients = bcc.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
           for (int x = 0; x <= recipients.Length - 1; x++)
           {
             string recipient = recipients[x];
@@ -457,6 +457,8 @@ namespace PelreBex
           }
         }
 
+        try
+        {
         client.Send(message);
 
         returnValue = true;
@@ -466,6 +468,11 @@ namespace PelreBex
 
         // Debug-level logging for successful send
         SoUtils.LogDebug(sentInfo, ViaEventLog.ViaEventId.EmailSent, MODULE);
+
+        }
+        finally
+        {
+        client.Dispose();
 
         // Message resources are released before the temporary image files are deleted, because the
         // linked resources and attachments can hold those files open.
@@ -514,6 +521,7 @@ namespace PelreBex
           }
 
           imageList.Clear();
+        }
         }
       }
       catch (Exception ex)
@@ -614,7 +622,7 @@ namespace PelreBex
           nextStartIndex = body.IndexOf(targetStart);
 
           // Handle image encoding part to binary format
-          if (nextStartIndex > 0)
+          if (nextStartIndex >= 0)
           {
             endIndex = body.IndexOf(base64Marker, nextStartIndex + targetStart.Length);
             // With no ";base64," after the marker, the loop stops and any remaining data URIs stay
@@ -676,9 +684,9 @@ namespace PelreBex
     private void ProcessBodyImages(BodyBuilder bodyBuilder, string body)
     {
       MimeEntity image;
-      // Only src values in double quotes are matched, and at least one character must follow the
-      // closing quote before ">".
-      var matches = new Regex(@"<img(?:.+?)src=""(.+?)""(.+?)>", RegexOptions.IgnoreCase).Matches(body);
+      // Only src values in double quotes are matched, and any characters may follow the closing
+      // quote before ">".
+      var matches = new Regex(@"<img(?:.+?)src=""(.+?)""(.*?)>", RegexOptions.IgnoreCase).Matches(body);
       foreach (Match m in matches)
       {
         string src = m.Groups[1].Value;
