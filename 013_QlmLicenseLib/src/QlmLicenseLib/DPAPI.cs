@@ -154,8 +154,8 @@ namespace QlmLicenseLib
             byte[] cipherBlob = null;
             byte[] entBlob = null;
             byte[] encryptedBytes = null;
-            NativeMethods.DataBlob dataIn;
-            NativeMethods.DataBlob entropyBlock;
+            NativeMethods.DataBlob dataIn = new NativeMethods.DataBlob();
+            NativeMethods.DataBlob entropyBlock = new NativeMethods.DataBlob();
             NativeMethods.PromptStruct flagsStruct;
             NativeMethods.DataBlob dataOut;
 
@@ -209,6 +209,8 @@ namespace QlmLicenseLib
             {
                 // Any failure while preparing buffers gives null, the same result as a failed
                 // protect call.
+                Marshal.FreeHGlobal(dataIn.DataPointer);
+                Marshal.FreeHGlobal(entropyBlock.DataPointer);
                 return encryptedText;
             }
 
@@ -232,6 +234,8 @@ namespace QlmLicenseLib
             {
                 // Free dataOut.pbData
                 NativeMethods.LocalFree(dataOut.DataPointer);
+                Marshal.FreeHGlobal(dataIn.DataPointer);
+                Marshal.FreeHGlobal(entropyBlock.DataPointer);
             }
 
             // -----------------------------
@@ -262,8 +266,8 @@ namespace QlmLicenseLib
             // Holds the decrypted clear text in binary form
             byte[] byteDecryptedText = null;
 
-            NativeMethods.DataBlob cipherBlock;
-            NativeMethods.DataBlob entropyBlock;
+            NativeMethods.DataBlob cipherBlock = new NativeMethods.DataBlob();
+            NativeMethods.DataBlob entropyBlock = new NativeMethods.DataBlob();
             NativeMethods.PromptStruct flagsStruct;
             NativeMethods.DataBlob dataOut;
 
@@ -312,6 +316,8 @@ namespace QlmLicenseLib
             }
             catch
             {
+                Marshal.FreeHGlobal(cipherBlock.DataPointer);
+                Marshal.FreeHGlobal(entropyBlock.DataPointer);
                 return clearText;
             }
 
@@ -337,6 +343,8 @@ namespace QlmLicenseLib
                 // -----------------------------
                 // Free dataOut.pbData
                 NativeMethods.LocalFree(dataOut.DataPointer);
+                Marshal.FreeHGlobal(cipherBlock.DataPointer);
+                Marshal.FreeHGlobal(entropyBlock.DataPointer);
             }
 
             // Decoded as UTF-16, matching the encoding used in ProtectDataCore.
