@@ -23,7 +23,7 @@ namespace QlmLicenseLib
             {
                 // The subkey is opened for writing and is never created here. If it is missing,
                 // the method returns false.
-                var regK = topkey.OpenSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using var regK = topkey.OpenSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
                 if (regK != null)
                 {
                     return (SetValue(regK, name, keyValue));
@@ -95,7 +95,7 @@ namespace QlmLicenseLib
         public static object GetValue(RegistryKey topkey, string subkey, string name)
         {
             // The key is opened read-only. A missing subkey returns null rather than throwing.
-            var regK = topkey.OpenSubKey(subkey, false);
+            using var regK = topkey.OpenSubKey(subkey, false);
             if (regK != null)
             {
                 return (GetValue(regK, name));
@@ -118,7 +118,7 @@ namespace QlmLicenseLib
             {
                 // Any failure, including a missing subkey or a non-string value, yields an empty
                 // string.
-                var regK = topkey.OpenSubKey(subkey);
+                using var regK = topkey.OpenSubKey(subkey);
                 if (regK != null)
                     return (GetStringValue(regK, name));
             }
@@ -148,7 +148,7 @@ namespace QlmLicenseLib
         public static int GetIntValue(RegistryKey topkey, string subkey, string name, int nDefault)
         {
             // A missing subkey yields the caller's default.
-            var regK = topkey.OpenSubKey(subkey);
+            using var regK = topkey.OpenSubKey(subkey);
             if (regK != null)
             {
                 return (GetIntValue(regK, name, nDefault));
@@ -188,7 +188,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static bool GetBoolValue(RegistryKey topkey, string subkey, string name, bool bDefault)
         {
-            var regK = topkey.OpenSubKey(subkey);
+            using var regK = topkey.OpenSubKey(subkey);
             if (regK != null)
             {
                 return (GetBoolValue(regK, name, bDefault));
@@ -219,7 +219,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static void Delete(RegistryKey topkey, string subkey, string name)
         {
-            var regK = topkey.OpenSubKey(subkey, true);
+            using var regK = topkey.OpenSubKey(subkey, true);
             if (regK != null)
             {
                 // DeleteValue throws if the named value does not exist. A missing subkey is

@@ -26,7 +26,7 @@ namespace QlmLicenseLib
             {
                 // Opens with write access, since the value is set through this handle; a missing
                 // subkey yields null and the method returns false.
-                RegistryKey key = topkey.OpenSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using RegistryKey key = topkey.OpenSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
                 if (key != null)
                 {
                     return SetValue(key, name, keyValue);
@@ -104,7 +104,7 @@ namespace QlmLicenseLib
         {
             // Read-only open; a missing subkey gives null. Unlike SetValue, this is not wrapped in
             // try, so access errors reach the caller.
-            RegistryKey key = topkey.OpenSubKey(subkey, false);
+            using RegistryKey key = topkey.OpenSubKey(subkey, false);
             if (key != null)
             {
                 return GetValue(key, name);
@@ -135,7 +135,7 @@ namespace QlmLicenseLib
         {
             try
             {
-                RegistryKey key = topkey.OpenSubKey(subkey);
+                using RegistryKey key = topkey.OpenSubKey(subkey);
                 if (key != null)
                 {
                     return GetStringValue(key, name);
@@ -177,7 +177,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static int GetIntValue(RegistryKey topkey, string subkey, string name, int nDefault)
         {
-            RegistryKey key = topkey.OpenSubKey(subkey);
+            using RegistryKey key = topkey.OpenSubKey(subkey);
 
             if (key != null)
             {
@@ -234,7 +234,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static bool GetBoolValue(RegistryKey topkey, string subkey, string name, bool bDefault)
         {
-            RegistryKey key = topkey.OpenSubKey(subkey);
+            using RegistryKey key = topkey.OpenSubKey(subkey);
 
             if (key != null)
             {
@@ -273,7 +273,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static void Delete(RegistryKey topkey, string subkey, string name)
         {
-            RegistryKey key = topkey.OpenSubKey(subkey, true);
+            using RegistryKey key = topkey.OpenSubKey(subkey, true);
 
             if (key != null)
             {
