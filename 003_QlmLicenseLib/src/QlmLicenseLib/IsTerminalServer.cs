@@ -144,10 +144,12 @@ public static class IsTerminalServer
       uint numWtsProcesses = 0;
 
       // Try a pinvoke that retrieves information about the Termininal Server
-      WTSQuerySessionInformation(System.IntPtr.Zero, WTS_CURRENT_SERVER_HANDLE, WtsInfoClass.ClientProtocolType, out serverName, out numWtsProcesses);
-      // The protocol type is read as a 32-bit value from the returned buffer; values 1 and 2 are
+      if (!WTSQuerySessionInformation(System.IntPtr.Zero, WTS_CURRENT_SERVER_HANDLE, WtsInfoClass.ClientProtocolType, out serverName, out numWtsProcesses))
+         return false;
+      // The protocol type is read as a 16-bit value from the returned buffer; values 1 and 2 are
       // treated as a remote session, anything else as local.
-      int wtsProtocolType = System.Runtime.InteropServices.Marshal.ReadInt32(serverName);
+      int wtsProtocolType = System.Runtime.InteropServices.Marshal.ReadInt16(serverName);
+      WTSFreeMemory(serverName);
       return wtsProtocolType == 1 || wtsProtocolType == 2;
    }
 
@@ -163,6 +165,7 @@ public static class IsTerminalServer
       // Try a pinvoke that retrieves information about the Termininal Server Session ID        
       WTSQuerySessionInformation(System.IntPtr.Zero, WTS_CURRENT_SERVER_HANDLE, WtsInfoClass.SessionIdInfo, out serverName, out numWtsProcesses);
       int wtsSessionID = System.Runtime.InteropServices.Marshal.ReadInt32(serverName);
+      WTSFreeMemory(serverName);
       return wtsSessionID;
    }
 
@@ -184,7 +187,8 @@ public static class IsTerminalServer
       }
       finally
       {
-         // Clearing the local pointer does not free the buffer returned by the query.
+         if (serverName != System.IntPtr.Zero)
+            WTSFreeMemory(serverName);
          serverName = System.IntPtr.Zero;
       }
       return name;

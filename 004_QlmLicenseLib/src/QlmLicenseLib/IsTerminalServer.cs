@@ -86,12 +86,13 @@ namespace QlmLicenseLib
             IntPtr buff = System.IntPtr.Zero;
             uint pBytesReturned;
 
-            // currentId is -1, which asks about the session of the calling process. The return
-            // value is not checked, so if the query fails the buffer is read as it stands.
-            WTSQuerySessionInformation(IntPtr.Zero, currentId, WTS_INFO_CLASS.WTSClientProtocolType, out buff, out pBytesReturned);
-            // The buffer returned by the query is read but never handed to WTSFreeMemory, so each
-            // call leaves it allocated.
-            Int32 getInt = Marshal.ReadInt32(buff);
+            // currentId is -1, which asks about the session of the calling process. A failed
+            // query counts as a local session.
+            if (!WTSQuerySessionInformation(IntPtr.Zero, currentId, WTS_INFO_CLASS.WTSClientProtocolType, out buff, out pBytesReturned))
+                return false;
+            // The protocol type is a two-byte value.
+            Int32 getInt = Marshal.ReadInt16(buff);
+            WTSFreeMemory(buff);
             // The value 1 or 2 is treated as a remote session. Any other value, including 0 for
             // the console, returns false.
             if (getInt == 1 || getInt == 2)
@@ -104,7 +105,9 @@ namespace QlmLicenseLib
             IntPtr buff = System.IntPtr.Zero;
             uint pBytesReturned;
             WTSQuerySessionInformation(IntPtr.Zero, currentId, WTS_INFO_CLASS.WTSSessionId, out buff, out pBytesReturned);
-            return Marshal.ReadInt32(buff);
+            int sessionId = Marshal.ReadInt32(buff);
+            WTSFreeMemory(buff);
+            return sessionId;
         }
 
         public static string GetTerminalServerClientNameWTSAPI()
@@ -121,7 +124,8 @@ namespace QlmLicenseLib
             }
             finally
             {
-                // Clearing the local pointer does not release the buffer returned by the query.
+                if (buff != IntPtr.Zero)
+                    WTSFreeMemory(buff);
                 buff = IntPtr.Zero;
             }
             return name;

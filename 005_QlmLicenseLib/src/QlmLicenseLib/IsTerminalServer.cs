@@ -76,11 +76,13 @@ namespace QlmLicenseLib
         {
             IntPtr pSessionInfo = IntPtr.Zero;
             uint count = 0;
-            WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SESSION,
-                WtsInfoClass.ClientProtocolType, out pSessionInfo, out count);
-            // ClientProtocolType holds a USHORT, but four bytes are read; per the enum notes, 1 is
-            // the legacy value, 2 is RDP and 0 is the console.
-            int retVal = System.Runtime.InteropServices.Marshal.ReadInt32(pSessionInfo);
+            if (!WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SESSION,
+                WtsInfoClass.ClientProtocolType, out pSessionInfo, out count))
+                return false;
+            // ClientProtocolType holds a USHORT; per the enum notes, 1 is the legacy value, 2 is
+            // RDP and 0 is the console.
+            int retVal = System.Runtime.InteropServices.Marshal.ReadInt16(pSessionInfo);
+            WTSFreeMemory(pSessionInfo);
             // Both the legacy value and RDP count as a remote session; the console session returns
             // false.
             return (retVal == 1 || retVal == 2) ? true : false;
@@ -193,6 +195,7 @@ namespace QlmLicenseLib
             out sidBuffer, out byteCount);
             // The SessionId class returns a ULONG, read here as a signed 32-bit value.
             int sessionId = Marshal.ReadInt32(sidBuffer);
+            WTSFreeMemory(sidBuffer);
             return sessionId;
         }
 
@@ -217,8 +220,8 @@ namespace QlmLicenseLib
             }
             finally
             {
-                // Only the local pointer is cleared here; the buffer itself is not passed to
-                // WTSFreeMemory.
+                if (sidBuffer != IntPtr.Zero)
+                    WTSFreeMemory(sidBuffer);
                 sidBuffer = IntPtr.Zero;
             }
             return result;

@@ -108,7 +108,8 @@ namespace QlmLicenseLib
             int terminalser;
             if (WTSQuerySessionInformation(System.IntPtr.Zero, WTS_CURRENT_SESSION, WtsInfoClass.ClientProtocolType, out buffer, out bytesReturned))
             {
-                terminalser = Marshal.ReadInt32(buffer);
+                terminalser = Marshal.ReadInt16(buffer);
+                WTSFreeMemory(buffer);
                 // Protocol type 0 means a console session; 1 and 2 are the remote protocol types,
                 // so any other value or a failed query returns false.
                 if (terminalser == 1)
@@ -136,6 +137,7 @@ namespace QlmLicenseLib
             if (WTSQuerySessionInformation(System.IntPtr.Zero, WTS_CURRENT_SESSION, WtsInfoClass.SessionIdInfo, out buffer, out bytesReturned))
             {
                 sessionId = Marshal.ReadInt32(buffer);
+                WTSFreeMemory(buffer);
             }
 
             return sessionId;
@@ -162,6 +164,8 @@ namespace QlmLicenseLib
             }
             finally
             {
+                if (buffer != System.IntPtr.Zero)
+                    WTSFreeMemory(buffer);
                 buffer = System.IntPtr.Zero;
             }
 

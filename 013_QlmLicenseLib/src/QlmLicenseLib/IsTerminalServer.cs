@@ -132,7 +132,7 @@ namespace QlmLicenseLib
             ref int cchReferencedDomainName,
             out SID_NAME_USE peUse);
 
-        [DllImport("Wtsapi32.dll", SetLastError = true)]
+        [DllImport("Wtsapi32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
         static extern bool WTSQuerySessionInformation(
             System.IntPtr hServer,
             int sessionId,
@@ -165,7 +165,10 @@ namespace QlmLicenseLib
             uint responseLength = 0;
 
             bool success = WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SESSION, WtsInfoClass.ClientProtocolType, out serverHandle, out responseLength);
-            int test = Marshal.ReadInt32(serverHandle);
+            if (!success)
+                return false;
+            int test = Marshal.ReadInt16(serverHandle);
+            WTSFreeMemory(serverHandle);
 
             // ClientProtocolType is 0 for the console session; 1 and 2 are the remote protocol
             // types.
@@ -186,6 +189,7 @@ namespace QlmLicenseLib
 
             bool success = WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SESSION, WtsInfoClass.SessionIdValue, out serverHandle, out responseLength);
             retValue = Marshal.ReadInt32(serverHandle);
+            WTSFreeMemory(serverHandle);
             return retValue;
         }
 
@@ -212,6 +216,8 @@ namespace QlmLicenseLib
             }
             finally
             {
+                if (serverHandle != IntPtr.Zero)
+                    WTSFreeMemory(serverHandle);
                 serverHandle = IntPtr.Zero;
             }
             return windowServerNameQ;

@@ -119,7 +119,8 @@ namespace QlmLicenseLib
             // protocols.
             if (WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SESSION, WtsInfoClass.ClientProtocolType, out pInfo, out bytesReturned))
             {
-                int retVal = System.Runtime.InteropServices.Marshal.ReadInt32(pInfo);
+                int retVal = System.Runtime.InteropServices.Marshal.ReadInt16(pInfo);
+                WTSFreeMemory(pInfo);
                 if (retVal == 1 || retVal == 2) return true;
             }
 
@@ -137,7 +138,9 @@ namespace QlmLicenseLib
             // The return value is not checked, so if the query fails pInfo stays zero and the read
             // below fails.
             WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SESSION, WtsInfoClass.SessionIdInfo, out pInfo, out bytesReturned);
-            return System.Runtime.InteropServices.Marshal.ReadInt32(pInfo);
+            int sessionId = System.Runtime.InteropServices.Marshal.ReadInt32(pInfo);
+            WTSFreeMemory(pInfo);
+            return sessionId;
         }
 
         /// <summary>
@@ -159,6 +162,8 @@ namespace QlmLicenseLib
             }
             finally
             {
+                if (pInfo != IntPtr.Zero)
+                    WTSFreeMemory(pInfo);
                 pInfo = IntPtr.Zero;
             }
             return clientName;
