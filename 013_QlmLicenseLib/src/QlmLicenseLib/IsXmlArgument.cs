@@ -183,7 +183,7 @@ namespace QlmLicenseLib
                     if (!isRecordRead)
                         break;
 
-                    if (reader.IsStartElement() && reader.Name.Equals(xmlTag))
+                    if (reader.NodeType == XmlNodeType.Element && reader.Name.Equals(xmlTag))
                     {
                         XmlNode xnode = null;
                         try
@@ -235,7 +235,7 @@ namespace QlmLicenseLib
                         }
                     }
                     // Keeps the parent node reached before the sections
-                    else if (nodeSource == null && reader.NodeType == XmlNodeType.Element && reader.Name.Equals("#comment"))
+                    else if (nodeSource == null && reader.NodeType == XmlNodeType.Comment)
                     {
                         XmlDocument document = new XmlDocument();
                         nodeSource = document.ReadNode(reader);
@@ -308,7 +308,7 @@ namespace QlmLicenseLib
 
                 // The XPath is built from the names as given, so rootNode and itemNode must be
                 // valid XPath name steps.
-                xmlNodeList = largeXml.SelectNodes("//" + rootNode + "/" + itemNode + "[position() >= " + itemCounter + " and position() < " + (itemCounter + chunkSize) + "]");
+                xmlNodeList = largeXml.SelectNodes("//" + rootNode + "/" + itemNode + "[position() > " + itemCounter + " and position() <= " + (itemCounter + chunkSize) + "]");
                 itemCounter += chunkSize;
                 newChild = null;
                 foreach (XmlNode xmlNode in xmlNodeList)
@@ -353,9 +353,9 @@ namespace QlmLicenseLib
             string text = xmlText;
             if (!string.IsNullOrEmpty(xmlText))
             {
-                xmlText = Regex.Replace(xmlText, @"<\!--.*?-->", (m) =>
+                xmlText = Regex.Replace(xmlText, @"&#(?:[xX]0*([0-9a-fA-F]{1,6})|0*([0-9]{1,7}));", (m) =>
                 {
-                    string value = m.Groups[1].Value;
+                    string value = m.Groups[1].Value + m.Groups[2].Value;
                     int charValue;
                     if (m.Value.Contains("x") || m.Value.Contains("X"))
                         charValue = Convert.ToInt32(value, 16);
@@ -422,7 +422,7 @@ namespace QlmLicenseLib
                     while ((line = sr.ReadLine()) != null)
                     {
                         bool str;
-                        string p = "&#(?![xX]0*[9aAdD]?)([xX]?([9a-eA-E]|([0-8a-fA-F]{2}))|1[9] | 2[9])?;";
+                        string p = "&#(?:[xX]0*(?:[0-8bBcCeEfF]|1[0-9a-fA-F]|[fF]{3}[eEfF])|0*(?:[0-8]|1[12]|1[4-9]|2[0-9]|3[01]|6553[45]));";
                         string goodString = CleanInvalidXmlChars(line, p, out str);
                         // Each changed line is added to the error text in full, between new lines.
                         // The cleaned line is written either way.

@@ -376,7 +376,7 @@ namespace QlmLicenseLib
                 var root = xmlDoc.CreateElement(rootNode);
                 xmlDoc.AppendChild(root);
 
-                var source = largeXml.SelectNodes($"/{rootNode}/{itemNode}[position() >= {p} and position() < {p + chunkSize}]");
+                var source = largeXml.SelectNodes($"/{rootNode}/{itemNode}[position() > {p} and position() <= {p + chunkSize}]");
                 p = p + chunkSize;
 
                 XmlNode clone = null;
