@@ -870,11 +870,8 @@ namespace QlmLicenseLib
         public string GetOperatingSystem()
         {
             string operatingSystem = string.Empty;
-            if (System.Diagnostics.Debugger.IsAttached)
-            {
-                var hardware = new QlmHardware();
-                operatingSystem = hardware.GetOperatingSystem();
-            }
+            var hardware = new QlmHardware();
+            operatingSystem = hardware.GetOperatingSystem();
             return operatingSystem;
         }
 
