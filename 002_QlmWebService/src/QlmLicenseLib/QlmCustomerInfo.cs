@@ -250,8 +250,8 @@ namespace QlmLicenseLib
 		}
 
 		/// <summary>
-		/// Copies fields from another customer. PrivacyConsentLastUpdate, TransientData and
-		/// CustomerEvent are not copied, and the organization keeps only its id.
+		/// Copies fields from another customer. TransientData and CustomerEvent are not copied,
+		/// and the organization keeps only its id.
 		/// </summary>
 		public QlmCustomerInfo(IQlmCustomerInfo ci)
 		{
@@ -273,6 +273,7 @@ namespace QlmLicenseLib
 			customerID = ci.CustomerID;
 			includeInMailList = ci.IncludeInMailList;
 			privacyConsent = ci.PrivacyConsent;
+			privacyConsentLastUpdate = ci.PrivacyConsentLastUpdate;
 			organizationInfo.OrganizationID = ci.OrganizationID;
 			creationDate = ci.CreationDate;
 			modifiedDate = ci.ModifiedDate;

@@ -183,8 +183,8 @@ public class QlmCustomerInfo : IQlmCustomerInfo
     }
 
     /// <summary>
-    /// Copies from any IQlmCustomerInfo. TransientData, PrivacyConsentLastUpdate and CustomerEvent
-    /// are left at their defaults. The organization object is not shared; only its ID is copied
+    /// Copies from any IQlmCustomerInfo. TransientData and CustomerEvent are left at their
+    /// defaults. The organization object is not shared; only its ID is copied
     /// into this instance's own object.
     /// </summary>
     public QlmCustomerInfo(IQlmCustomerInfo ci)
@@ -207,6 +207,7 @@ public class QlmCustomerInfo : IQlmCustomerInfo
         customerID = ci.CustomerID;
         includeInMailList = ci.IncludeInMailList;
         privacyConsent = ci.PrivacyConsent;
+        privacyConsentLastUpdate = ci.PrivacyConsentLastUpdate;
         OrganizationInfo.OrganizationID = ci.OrganizationID;
         loginName = ci.LoginName;
         userData1 = ci.UserData1;

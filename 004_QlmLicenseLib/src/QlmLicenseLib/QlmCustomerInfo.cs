@@ -162,8 +162,8 @@ namespace QlmLicenseLib
         }
 
         /// <summary>
-        /// Copy constructor. PrivacyConsentLastUpdate, TransientData and CustomerEvent are not
-        /// copied and keep their defaults.
+        /// Copy constructor. TransientData and CustomerEvent are not copied and keep their
+        /// defaults.
         /// </summary>
         public QlmCustomerInfo(IQlmCustomerInfo ci)
         {
@@ -185,6 +185,7 @@ namespace QlmLicenseLib
             this.customerID = ci.CustomerID;
             this.includeInMailList = ci.IncludeInMailList;
             this.privacyConsent = ci.PrivacyConsent;
+            this.privacyConsentLastUpdate = ci.PrivacyConsentLastUpdate;
             // Copies only the organization ID into this instance's own organization object, not
             // the source's organization reference.
             this.organizationInfo.OrganizationID = ci.OrganizationID;

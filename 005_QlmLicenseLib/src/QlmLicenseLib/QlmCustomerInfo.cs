@@ -252,6 +252,7 @@ namespace QlmLicenseLib
             customerID = ci.CustomerID;
             includeInMailList = ci.IncludeInMailList;
             privacyConsent = ci.PrivacyConsent;
+            privacyConsentLastUpdate = ci.PrivacyConsentLastUpdate;
             organizationInfo.OrganizationID = ci.OrganizationID;
             creationDate = ci.CreationDate;
             modifiedDate = ci.ModifiedDate;

@@ -196,8 +196,8 @@ namespace QlmLicenseLib
 
         /// <summary>
         /// Copies the organization id only, not the caller's organization object, so the two
-        /// instances do not share organization data. PrivacyConsentLastUpdate, TransientData and
-        /// CustomerEvent are not copied and keep their defaults.
+        /// instances do not share organization data. TransientData and CustomerEvent are not
+        /// copied and keep their defaults.
         /// </summary>
         public QlmCustomerInfo(IQlmCustomerInfo ci)
         {
@@ -219,6 +219,7 @@ namespace QlmLicenseLib
             this.customerID = ci.CustomerID;
             this.includeInMailList = ci.IncludeInMailList;
             this.privacyConsent = ci.PrivacyConsent;
+            this.privacyConsentLastUpdate = ci.PrivacyConsentLastUpdate;
             this.organizationInfo.OrganizationID = ci.OrganizationID;
             this.creationDate = ci.CreationDate;
             this.modifiedDate = ci.ModifiedDate;

@@ -291,6 +291,7 @@ namespace QlmLicenseLib
             CustomerID = ci.CustomerID;
             IncludeInMailList = ci.IncludeInMailList;
             PrivacyConsent = ci.PrivacyConsent;
+            PrivacyConsentLastUpdate = ci.PrivacyConsentLastUpdate;
             OrganizationID = ci.OrganizationID;
             CreationDate = ci.CreationDate;
             ModifiedDate = ci.ModifiedDate;

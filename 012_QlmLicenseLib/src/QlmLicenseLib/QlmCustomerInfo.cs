@@ -132,8 +132,8 @@ namespace QlmLicenseLib
         }
 
         /// <summary>
-        /// Copies from any IQlmCustomerInfo. PrivacyConsentLastUpdate, TransientData and
-        /// CustomerEvent are not copied and keep their defaults.
+        /// Copies from any IQlmCustomerInfo. TransientData and CustomerEvent are not copied and
+        /// keep their defaults.
         /// </summary>
         public QlmCustomerInfo(IQlmCustomerInfo ci)
         {
@@ -155,6 +155,7 @@ namespace QlmLicenseLib
             customerID = ci.CustomerID;
             includeInMailList = ci.IncludeInMailList;
             privacyConsent = ci.PrivacyConsent;
+            privacyConsentLastUpdate = ci.PrivacyConsentLastUpdate;
             organizationInfo.OrganizationID = ci.OrganizationID;
             creationDate = ci.CreationDate;
             modifiedDate = ci.ModifiedDate;

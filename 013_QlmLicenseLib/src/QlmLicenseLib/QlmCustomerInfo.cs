@@ -251,6 +251,7 @@ namespace QlmLicenseLib
             this.customerID = ci.CustomerID;
             this.includeInMailList = ci.IncludeInMailList;
             this.privacyConsent = ci.PrivacyConsent;
+            this.privacyConsentLastUpdate = ci.PrivacyConsentLastUpdate;
             // Only the ID is copied into this instance's own organization object. The source's
             // organization object is not shared, and its other details are not carried over.
             this.organizationInfo.OrganizationID = ci.OrganizationID;

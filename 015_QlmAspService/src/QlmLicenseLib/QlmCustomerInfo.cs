@@ -218,6 +218,7 @@ namespace QlmLicenseLib
 			customerID = ci.CustomerID;
 			includeInMailList = ci.IncludeInMailList;
 			privacyConsent = ci.PrivacyConsent;
+			privacyConsentLastUpdate = ci.PrivacyConsentLastUpdate;
 			// Writes into this object's own organization, so only the ID is copied, not the
 			// source's organization object.
 			OrganizationID = ci.OrganizationID;
@@ -226,8 +227,7 @@ namespace QlmLicenseLib
 			externalID = ci.ExternalID;
 			emailDistributionList = ci.EmailDistributionList;
 			creationDate = ci.CreationDate;
-			// PrivacyConsentLastUpdate, TransientData and CustomerEvent are not copied and keep
-			// their defaults.
+			// TransientData and CustomerEvent are not copied and keep their defaults.
 			modifiedDate = ci.ModifiedDate;
 		}
 		/// <summary>
