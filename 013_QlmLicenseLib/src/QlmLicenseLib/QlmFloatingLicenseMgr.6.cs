@@ -316,7 +316,7 @@ namespace QlmLicenseLib
             int ret = -1;
             // The flag's value is saved here and restored in finally, so a throw cannot leave it
             // cleared.
-            bool savedState = HolderNode498.Get(this);
+            bool savedState = HolderNode499.Get(this);
             HolderNode499.Set(this, false);
 
             try
