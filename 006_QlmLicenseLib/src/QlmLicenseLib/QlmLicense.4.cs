@@ -974,7 +974,7 @@ namespace QlmLicenseLib
                 // the constructed error text instead, and the method returns false.
                 retval = ParseResults(response, ref licenseInfo, ref output) ? true : false;
             }
-            catch (WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is WebException ex)
             {
                 output = ConstructErrorResponse(Resources.CommunicationErrorMessage, ex, webServiceUrl);
             }
@@ -1021,7 +1021,7 @@ namespace QlmLicenseLib
                 ILicenseInfo licenseInfo = new LicenseInfo();
                 retval = ParseResults(response, ref licenseInfo, ref output) ? true : false;
             }
-            catch (WebException ex)
+            catch (Exception failure) when (AsWebException(failure) is WebException ex)
             {
                 output = ConstructErrorResponse(Resources.CommunicationErrorMessage, ex, webServiceUrl);
             }

@@ -136,7 +136,7 @@ namespace QlmLicenseLib
 				else
 				{
 					QlmWebService.QlmService qlmService = HolderNode154.CreateService(this, webServiceUrl, HolderNode153.GetProxySettings(this), enableSoapExtension);
-					text = qlmService.UpdateCustomersOrganizationByDomainAsync(QlmWebServiceUtils.soapExtension, encryptedKey).Result.result;
+					text = qlmService.UpdateCustomersOrganizationByDomainAsync(QlmWebServiceUtils.soapExtension, encryptedKey).GetAwaiter().GetResult().result;
 				}
 				// A fresh license info object is created for each call. Only the bool and the
 				// output text are passed back to the caller.

@@ -124,8 +124,9 @@ namespace Qlm.Tests.Part006
             Assert.Contains(url, message);
         }
 
-        // The organizations uploaded over SOAP to a server out of reach: the failed call left the library wrapped in an
-        // AggregateException; now the upload fails with the failed call in its output.
+        // The organizations uploaded over SOAP to a server out of reach, and a customer's or a domain's customers' organization
+        // set there: the failed call left the library wrapped in an AggregateException; now each fails with the failed call
+        // in its output.
         [Fact]
         public void OrganizationsUploadToAnUnreachableServerOverSoapFails()
         {
@@ -134,6 +135,10 @@ namespace Qlm.Tests.Part006
             license.WebServiceUtils.EncryptArgs = false;
 
             Assert.False(license.UploadOrganizations(url, "<Organizations/>", DateTime.UtcNow, out string output));
+            Assert.Contains(url, output);
+            Assert.False(license.UpdateCustomersOrganizationByDomain(url, "Example", out output));
+            Assert.Contains(url, output);
+            Assert.False(license.UpdateCustomerOrganization(url, "Example", "ann@email.example", out output));
             Assert.Contains(url, output);
         }
 
