@@ -198,7 +198,7 @@ namespace QlmLicenseLib
 			}
 			catch (System.Net.WebException e)
 			{
-				errorMessage += String.Format(Resources.exception + e.Message);
+				errorMessage += Resources.exception + e.Message;
 				bRetVal = false;
 			}
 			catch (System.AggregateException aggregateEx)

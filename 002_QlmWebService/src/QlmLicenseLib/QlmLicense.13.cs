@@ -388,7 +388,7 @@ namespace QlmLicenseLib
             }
             catch (WebException err)
             {
-                errorMessage = errorMessage + String.Format(Resources.LocalizedString28 + err.ToString());
+                errorMessage = errorMessage + Resources.LocalizedString28 + err.ToString();
             }
             catch (AggregateException e)
             {

@@ -190,7 +190,7 @@ namespace QlmLicenseLib
             }
             catch (WebException ex)
             {
-                errorMessage += string.Format(GetWebServiceErrorMessageEx() + ex.ToString());
+                errorMessage += GetWebServiceErrorMessageEx() + ex.ToString();
             }
             catch (AggregateException ex)
             {

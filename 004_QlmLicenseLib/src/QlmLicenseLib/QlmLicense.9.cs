@@ -561,7 +561,7 @@ namespace QlmLicenseLib
             }
             catch (System.Net.WebException e)
             {
-                errorMessage += String.Format(Resources.Res_ExceptionContactingLicenseServer + e.Message);
+                errorMessage += Resources.Res_ExceptionContactingLicenseServer + e.Message;
             }
             catch (AggregateException ex)
             {

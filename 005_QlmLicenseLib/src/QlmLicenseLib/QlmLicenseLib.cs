@@ -516,7 +516,7 @@ namespace QlmLicenseLib
             catch (WebException exLicense)
             {
                 // The fixed web-error text comes first, followed by the exception's own message.
-                errorMessage += string.Format(QlmUtils.GetErrorMessageForWebException() + exLicense.Message);
+                errorMessage += QlmUtils.GetErrorMessageForWebException() + exLicense.Message;
             }
             catch (AggregateException m_AggregateException)
             {

@@ -213,7 +213,7 @@ namespace QlmLicenseLib
             }
             catch (WebException e)
             {
-                errorMessage += string.Format(Resources.ResExceptionContactingLicenseServer + e.Message);
+                errorMessage += Resources.ResExceptionContactingLicenseServer + e.Message;
             }
             catch (AggregateException ae)
             {

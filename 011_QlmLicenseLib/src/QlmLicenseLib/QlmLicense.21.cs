@@ -178,7 +178,7 @@ namespace QlmLicenseLib
             }
             catch (WebException wex)
             {
-                errorMessage = errorMessage + string.Format(GetWebServiceErrorHeader() + Exceptions.ListAllExceptions(wex));
+                errorMessage = errorMessage + GetWebServiceErrorHeader() + Exceptions.ListAllExceptions(wex);
             }
             catch (AggregateException aex)
             {

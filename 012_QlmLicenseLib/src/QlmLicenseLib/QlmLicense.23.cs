@@ -485,7 +485,7 @@ namespace QlmLicenseLib
             {
                 // Network failures end the upload; the message holds context plus the formatted
                 // exception, and result is false.
-                errorMessage += string.Format(ErrorContextProvider.GetErrorContext() + ExceptionFormatter.Format(ex));
+                errorMessage += ErrorContextProvider.GetErrorContext() + ExceptionFormatter.Format(ex);
                 result = false;
             }
             catch (AggregateException ex)

@@ -514,9 +514,9 @@ namespace QlmLicenseLib
             // Thrown when the local file cannot be found or communication to the server fails miserable.
             catch (WebException ex)
             {
-                // The prefix is concatenated before String.Format runs, so braces inside the
-                // exception message would be read as format items.
-                errorMessage += String.Format(GetWebExceptionPrefix() + ex.Message);
+                // The prefix and the exception message are appended as plain text, so braces
+                // inside the exception message are kept as they are.
+                errorMessage += GetWebExceptionPrefix() + ex.Message;
             }
             // Trap Transport connection error.
             catch (AggregateException exception)

@@ -181,7 +181,7 @@ namespace QlmLicenseLib
             }
             catch (WebException ex)
             {
-                errorMessage += string.Format(Resources.Res_ExceptionContactingLicenseServer + ex.Message);
+                errorMessage += Resources.Res_ExceptionContactingLicenseServer + ex.Message;
             }
             catch (AggregateException ex)
             {

@@ -391,7 +391,7 @@ namespace QlmLicenseLib
             catch (System.Net.WebException ex)
             {
                 // Transport errors are appended to errorMessage, and ret keeps its current value.
-                errorMessage = errorMessage + String.Format(ServiceNameProvider.GetErrorContext() + ex.ToString());
+                errorMessage = errorMessage + ServiceNameProvider.GetErrorContext() + ex.ToString();
             }
             catch (AggregateException ae)
             {
