@@ -22,7 +22,7 @@ public partial class QlmLicense : IQlmLicense, IDisposable
         var filter = string.Empty;
         try
         {
-            filter = "productKey='{0}'"
+            filter = "filter={0}>{1}"
                 .FormatWith(fieldName, -1L);
             var dataSet = string.Empty;
             string response;
@@ -171,7 +171,7 @@ public partial class QlmLicense : IQlmLicense, IDisposable
                 // can keep the loop going.
                 if (pKeyStart != 0)
                 {
-                    filter += "filter={0}>={1}&filter={0}<{2}"
+                    filter += "filter={0}>{1}&filter={0}<{2}"
                         .FormatWith(primaryKey, pKeyStart, maxKey);
                     pKeyStart = 0;
                 }
