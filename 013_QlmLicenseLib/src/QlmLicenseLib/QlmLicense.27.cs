@@ -298,6 +298,41 @@ namespace QlmLicenseLib
 		}
 
 		/// <summary>
+		/// Pings the WS Service bounded by the given timeout instead of the Timeout property.
+		/// </summary>
+		private bool PingWithTimeout(String? webServiceUrl, int timeout, out string? response, out DateTime serverDate)
+		{
+			response = String.Empty;
+			serverDate = DateTime.MinValue;
+
+			if (String.IsNullOrEmpty(webServiceUrl))
+			{
+				webServiceUrl = ActiveWebServiceHost;
+			}
+
+			if (String.IsNullOrEmpty(webServiceUrl))
+			{
+				return false;
+			}
+
+			if (timeout == -1)
+			{
+				return wsUtils.PingEx(webServiceUrl, out response, out serverDate);
+			}
+
+			var asyncResult = wsUtils.PingAsync(webServiceUrl, timeout).ConfigureAwait(false).GetAwaiter().GetResult();
+
+			if (asyncResult == null)
+			{
+				return false;
+			}
+
+			response = asyncResult.response;
+			serverDate = asyncResult.serverDate;
+			return serverDate != DateTime.MinValue;
+		}
+
+		/// <summary>
 		/// Calls the Ping method of the WS Service in the background.
 		/// Returns a PingData object containing the response from the request.
 		/// </summary>
@@ -360,7 +395,11 @@ namespace QlmLicenseLib
 
 			worker.WorkerSupportsCancellation = false;
 			worker.WorkerReportsProgress = false;
-			worker.DoWork += PingWorkerDoWork;
+			worker.DoWork += (sender, e) =>
+			{
+				e.Result = pingData;
+				_ = PingWithTimeout(pingData.webServiceUrl, timeout, out pingData.response, out pingData.serverDate);
+			};
 			worker.RunWorkerCompleted += PingWorkerCompleted;
 			// The task always completes with pingData, even when the worker was cancelled or
 			// threw, so it never faults. Check serverDate for success.
