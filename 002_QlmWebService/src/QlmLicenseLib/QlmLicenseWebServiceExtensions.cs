@@ -315,22 +315,17 @@ namespace QlmLicenseLib
             if (root == null)
                 return false;
             var valueElement = FindResponseElement(root, elementName, Char.ToUpper(elementName[0]) + elementName.Substring(1));
-            if (valueElement != null)
-            {
-                int x;
-                if (int.TryParse(valueElement.Value, out x))
-                    value = x;
-            }
+            bool parsed = valueElement == null || int.TryParse(valueElement.Value, out value);
             XElement statusElement = FindResponseElement(root, "Status");
             if (statusElement != null)
             {
                 result = statusElement.Value;
-                return true;
+                return parsed;
             }
             var resultElement = FindResponseElement(root, "ErrorMessage", "Message");
             if (resultElement != null)
                 result = resultElement.Value;
-            return true;
+            return parsed;
         }
         //----------------------------------------------------------------------
         public static bool ParseBytesResponse(string response, string elementName, out byte[] bytes, out string result)

@@ -99,7 +99,6 @@ namespace QlmLicenseLib
 		public static bool ParseIntResponse(string response, string elementName, out int value, out string result)
 		{
 			XElement xml = null;
-			int i;
 
 			bool ret = false;
 
@@ -116,10 +115,9 @@ namespace QlmLicenseLib
 			else
 			{
 				XElement x = ElementFinder.FindElement(xml, new string[] { elementName, char.ToLower(elementName[0]) + elementName.Substring(1) });
-				// value stays 0 when the element is missing or its text is not an int, so a
-				// genuine 0 cannot be told apart from a failure.
-				if ((x != null) && (int.TryParse(x.Value, out i)))
-					value = i;
+				// value stays 0 when the element is missing or its text is not an int; the latter
+				// returns false.
+				bool parsed = (x == null) || (int.TryParse(x.Value, out value));
 
 				XElement resursl = ElementFinder.FindElement(xml, new string[] { "Result" });
 				if (resursl == null)
@@ -131,7 +129,7 @@ namespace QlmLicenseLib
 				else
 					result = resursl.Value;
 
-				ret = true;
+				ret = parsed;
 			}
 
 			return ret;

@@ -361,17 +361,16 @@ namespace QlmLicenseLib
 				return false;
 
 			var valueNode = FindElement(xml, elementName, elementName.Substring(0, 1).ToUpper() + elementName.Substring(1));
-			// Unparsable or out-of-range numbers leave value at 0; the current culture governs
-			// parsing.
-			if (valueNode != null && int.TryParse(valueNode.Value, out var parsed))
-				value = parsed;
+			// Unparsable or out-of-range numbers leave value at 0 and return false; the current
+			// culture governs parsing.
+			bool parsed = valueNode == null || int.TryParse(valueNode.Value, out value);
 
 			// <RMSResult>
 			var modern = FindElement(xml, "rmsResult");
 			if (modern != null)
 			{
 				result = modern.ToString();
-				return true;
+				return parsed;
 			}
 
 			// <RMSResultDescription>
@@ -379,7 +378,7 @@ namespace QlmLicenseLib
 			if (legacy != null)
 				result = legacy.ToString();
 
-			return true;
+			return parsed;
 		}
 
 		/// <summary>

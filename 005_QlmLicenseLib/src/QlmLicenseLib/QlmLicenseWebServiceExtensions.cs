@@ -97,8 +97,8 @@ namespace QlmLicenseLib
             }
 
             XElement element = root.FindDescendantWithOrWithoutNamespacePrefix(elementName, char.ToLower(elementName[0]) + elementName.Substring(1));
-            // TryParse writes 0 to value when it fails, so the body needs no code of its own.
-            if (element != null && int.TryParse(element.Value, out value)) {}
+            // TryParse writes 0 to value when it fails, and the failure is returned.
+            bool parsed = element == null || int.TryParse(element.Value, out value);
 
             XElement errorElement = root.FindDescendantWithOrWithoutNamespacePrefix("ErrMsg");
             if (errorElement != null)
@@ -114,7 +114,7 @@ namespace QlmLicenseLib
                 }
             }
 
-            return true;
+            return parsed;
         }
 
         #endregion

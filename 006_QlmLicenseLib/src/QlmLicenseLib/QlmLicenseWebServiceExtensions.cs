@@ -383,9 +383,9 @@ namespace QlmLicenseLib
         }
 
         /// <summary>
-        /// value stays 0 when the element is missing or not an integer. A reply of "0" cannot be
-        /// told apart from a missing one. int.TryParse uses the current culture, so group
-        /// separators follow the machine's settings.
+        /// value stays 0 when the element is missing or not an integer, and the return is false
+        /// when it is not an integer. A reply of "0" cannot be told apart from a missing one.
+        /// int.TryParse uses the current culture, so group separators follow the machine's settings.
         /// </summary>
         public static bool ParseIntResponse(string response, string elementName, out int value, out string result)
         {
@@ -397,23 +397,20 @@ namespace QlmLicenseLib
                 return false;
 
             var node = FindElement(root, elementName, char.ToUpper(elementName[0]) + elementName.Substring(1));
-            if (node != null && int.TryParse(node.Value, out var i))
-            {
-                value = i;
-            }
+            bool parsed = node == null || int.TryParse(node.Value, out value);
 
             node = FindElement(root, "ZenvoTor");
             if (node != null)
             {
                 result = node.ToString();
-                return true;
+                return parsed;
             }
 
             node = FindElement(root, "result", "Result");
             if (node != null)
                 result = node.ToString();
 
-            return true;
+            return parsed;
         }
 
         /// <summary>

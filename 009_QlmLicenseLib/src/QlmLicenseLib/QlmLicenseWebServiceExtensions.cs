@@ -441,16 +441,13 @@ namespace QlmLicenseLib
             }
 
             var valueElement = GetDescendantByLocalName(root, elementName, char.ToUpper(elementName[0]) + elementName.Substring(1));
-            if (valueElement != null && int.TryParse(valueElement.Value, out var parsedValue))
-            {
-                value = parsedValue;
-            }
+            bool parsed = valueElement == null || int.TryParse(valueElement.Value, out value);
 
             var zenvoTor = GetDescendantByLocalName(root, "ZenvoTor");
             if (zenvoTor != null)
             {
                 result = zenvoTor.ToString();
-                return true;
+                return parsed;
             }
 
             var resultElement = GetDescendantByLocalName(root, "result", "Result");
@@ -459,7 +456,7 @@ namespace QlmLicenseLib
                 result = resultElement.ToString();
             }
 
-            return true;
+            return parsed;
         }
 
         /// <summary>

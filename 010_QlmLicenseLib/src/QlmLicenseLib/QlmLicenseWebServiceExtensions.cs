@@ -344,27 +344,22 @@ namespace QlmLicenseLib
                 return false;
 
             XElement element = FindElementByPath(xmlElement, new string[] { elementName, $"{char.ToUpper(elementName[0])}{elementName.Substring(1)}" });
-            if (element is not null)
-            {
-                // A missing element, or text that is not a valid Int32 in the current culture
-                // (including overflow), leaves value at 0. This cannot be told apart from a real
-                // 0.
-                if (int.TryParse(element.Value, out var intValue))
-                    value = intValue;
-            }
+            // A missing element, or text that is not a valid Int32 in the current culture
+            // (including overflow), leaves value at 0; such text returns false.
+            bool parsed = element is null || int.TryParse(element.Value, out value);
 
             XElement resultElement = FindElementByPath(xmlElement, StringResources.GetString(44006));
             if (resultElement is not null)
             {
                 result = resultElement.DecompressBase64CData();
-                return true;
+                return parsed;
             }
 
             XElement exceptionElement = FindElementByPath(xmlElement, StringResources.GetString(43910), StringResources.GetString(41878));
             if (exceptionElement is not null)
                 result = exceptionElement.DecompressBase64CData();
 
-            return true;
+            return parsed;
         }
 
         public static bool ParseBytesResponse(string response, string elementName, out byte[] bytes, out string result)

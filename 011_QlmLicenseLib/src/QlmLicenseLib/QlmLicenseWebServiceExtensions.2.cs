@@ -68,10 +68,9 @@ namespace QlmLicenseLib
             if (xRoot != null)
             {
                 XElement e = xRoot.Element(elementName) ?? xRoot.Element(elementName[0].ToString().ToLowerInvariant() + elementName[1..]);
-                // A missing or non-numeric element leaves value at 0, which cannot be told apart
-                // from a real 0 sent by the server.
-                if (e != null && int.TryParse(e.Value, out int i))
-                    value = i;
+                // A missing or non-numeric element leaves value at 0; a non-numeric one returns
+                // false.
+                bool parsed = e == null || int.TryParse(e.Value, out value);
                 XElement xError = xRoot.Element("Error");
                 if (xError != null)
                 {
@@ -83,7 +82,7 @@ namespace QlmLicenseLib
                     if (xMessage != null)
                         result = xMessage.Value;
                 }
-                return true;
+                return parsed;
             }
             return false;
         }

@@ -118,13 +118,9 @@ namespace QlmLicenseLib
 				elementName,
 				char.ToLower(elementName[0]) + elementName.Substring(1)
 			});
-			int parsed;
 			// int.TryParse uses the current culture, and out-of-range text such as "3000000000"
 			// fails instead of overflowing.
-			if (xElement != null && int.TryParse(xElement.Value, out parsed))
-			{
-				value = parsed;
-			}
+			bool parsed = xElement == null || int.TryParse(xElement.Value, out value);
 
 			XElement xElement2 = QlmLicenseWebService.FindQLMElement(xDocument.Root, new string[]
 			{
@@ -133,7 +129,7 @@ namespace QlmLicenseLib
 			if (xElement2 != null)
 			{
 				result = SelfHolder0302.ToText(xElement2);
-				return true;
+				return parsed;
 			}
 
 			XElement xElement3 = QlmLicenseWebService.FindQLMElement(xDocument.Root, new string[]
@@ -145,7 +141,7 @@ namespace QlmLicenseLib
 			{
 				result = SelfHolder0302.ToText(xElement3);
 			}
-			return true;
+			return parsed;
 		}
 
 		/// <summary>

@@ -68,9 +68,9 @@ namespace QlmLicenseLib
             return bStatus;
         }
         /// <summary>
-        /// The result of int.TryParse is overwritten below, so the return only reports whether the
-        /// XML parsed. A missing or non-numeric element leaves value at 0, and a caller cannot tell
-        /// that apart from a real zero.
+        /// The return is false when the XML does not parse or the element holds a non-numeric
+        /// value. A missing element leaves value at 0, and a caller cannot tell that apart from a
+        /// real zero.
         /// </summary>
         public static bool ParseIntResponse(string response, string elementName, out int value, out string result)
         {
@@ -99,7 +99,7 @@ namespace QlmLicenseLib
                     result = resultElement.Value.ToString();
                 }
 
-                bStatus = true;
+                bStatus = (element == null) || bStatus;
             }
 
             return bStatus;

@@ -329,26 +329,22 @@ namespace QlmLicenseLib
                 return false;
 
             XElement resultElement = FindElement(root, elementName, char.ToUpper(elementName[0]) + elementName.Substring(1));
-            if (resultElement != null)
-            {
-                // This parse uses the current culture. Non-numeric or out-of-range text leaves
-                // value at 0, which cannot be told apart from a real 0.
-                if (int.TryParse(resultElement.Value, out int iValue))
-                    value = iValue;
-            }
+            // This parse uses the current culture. Non-numeric or out-of-range text leaves
+            // value at 0 and returns false.
+            bool parsed = resultElement == null || int.TryParse(resultElement.Value, out value);
 
             XElement resultMsgElement = FindElement(root, "description");
             if (resultMsgElement != null)
             {
                 result = resultMsgElement.ToString();
-                return true;
+                return parsed;
             }
 
             XElement resultMsgElement2 = FindElement(root, "result", "Result");
             if (resultMsgElement2 != null)
                 result = resultMsgElement2.ToString();
 
-            return true;
+            return parsed;
         }
     }
 }

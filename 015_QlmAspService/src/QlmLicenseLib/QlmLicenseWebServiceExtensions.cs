@@ -439,22 +439,16 @@ namespace QlmLicenseLib
             }
 
             XElement element = FindElementByPath(root, elementName, elementName[..1].ToLower() + elementName[1..]);
-            if (element != null)
-            {
-                // On a missing element or unparsable text, value stays 0, so a real zero cannot be
-                // told apart from a failure.
-                if (int.TryParse(element.Value, out int intValue))
-                {
-                    value = intValue;
-                }
-            }
+            // On a missing element or unparsable text, value stays 0, and unparsable text returns
+            // false.
+            bool parsed = element == null || int.TryParse(element.Value, out value);
 
             element = FindElementByPath(root, "ValidationStatus");
             if (element != null)
             {
                 result = Convert.ToString(element);
 
-                return true;
+                return parsed;
             }
 
             element = FindElementByPath(root, "ExportDatasetStatus", "Error");
@@ -463,7 +457,7 @@ namespace QlmLicenseLib
                 result = Convert.ToString(element);
             }
 
-            return true;
+            return parsed;
         }
 
         public static bool ParseBytesResponse(string response, string elementName, out byte[]? bytes, out string result)
