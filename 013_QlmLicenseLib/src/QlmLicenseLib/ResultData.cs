@@ -59,6 +59,7 @@ namespace QlmLicenseLib
         public ResultData(string item, int imageIndex, ResultData.EItemType itemType)
         {
             ItemValue = item;
+            ItemType = itemType;
 
             bool imageIndex1check;
             if (imageIndex == -1)
@@ -78,14 +79,13 @@ namespace QlmLicenseLib
             {
                 ImageIndex = imageIndex;
             }
-            ItemType = itemType;
         }
 
         public ResultData(string item, ResultData.EItemType itemType)
         {
             ItemValue = item;
-            imageIndex = GetImageIndexFromType();
             ItemType = itemType;
+            imageIndex = GetImageIndexFromType();
         }
 
         /// <summary>
