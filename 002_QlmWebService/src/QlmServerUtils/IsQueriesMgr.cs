@@ -351,6 +351,7 @@ namespace QlmServerUtils
         {
             //--- we will store all queries in this table
             DataTable dataTable;
+            bool result = true;
 
             try
             {
@@ -409,6 +410,7 @@ namespace QlmServerUtils
                     }
                     catch (Exception)
                     {
+                        result = false;
                     }
                 }
             }
@@ -417,7 +419,7 @@ namespace QlmServerUtils
                 return false;
             }
 
-            return true;
+            return result;
         }
 
         #region Cbn

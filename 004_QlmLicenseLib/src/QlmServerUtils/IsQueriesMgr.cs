@@ -310,6 +310,7 @@ namespace QlmServerUtils
         //**********************************************************************
         public bool LoadFromDataSet(string dataSet) 
         {
+            bool result = true;
             try
             {
                 m_colQueries.Clear();
@@ -351,9 +352,9 @@ namespace QlmServerUtils
 						
                         m_colQueries.Add(query);
                     }
-                    catch (Exception) { continue; }
+                    catch (Exception) { result = false; }
                 }
-                return true;
+                return result;
             }
             catch(Exception)
             {

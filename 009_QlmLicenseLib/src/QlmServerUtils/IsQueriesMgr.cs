@@ -269,6 +269,7 @@ namespace QlmServerUtils
         /// <returns></returns>
         public bool LoadFromDataSet(string dataSet)
         {
+            bool ret = true;
             try
             {
                 queries.Clear();
@@ -323,10 +324,11 @@ namespace QlmServerUtils
                     }
                     catch (Exception)
                     {
+                        ret = false;
                     }
                 }
 
-                return true;
+                return ret;
             }
             catch (Exception)
             {

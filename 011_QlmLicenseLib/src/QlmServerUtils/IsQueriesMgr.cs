@@ -231,6 +231,7 @@ namespace QlmServerUtils
         {
             DataTable dt;
             DataSet ds;
+            bool result = true;
 
             try
             {
@@ -282,10 +283,11 @@ namespace QlmServerUtils
                     }
                     catch (Exception)
                     {
-                        // Just skip this query
+                        // Just skip this query, and report the load as incomplete
+                        result = false;
                     }
                 }
-                return true;
+                return result;
             }
             catch (Exception)
             {

@@ -309,6 +309,7 @@ namespace QlmServerUtils
 		public bool LoadFromDataSet(string dataSet)
 		{
 			DataTable dataTable = null;
+			bool bRet = true;
 
 			try
 			{
@@ -354,10 +355,11 @@ namespace QlmServerUtils
 					}
 					catch
 					{
+						bRet = false;
 					}
 				}
 
-				return true;
+				return bRet;
 			}
 			catch
 			{
@@ -428,9 +430,8 @@ namespace QlmServerUtils
 			}
 			else
 			{
-				// For every other engine the date quote is set from today's formatted date rather
-				// than from a fixed delimiter character.
-				this.sqlSettings.sqlDateQuote = QlmFormatDate(QlmFileUtilities.Today);
+				// Every other engine delimits date literals with a single quote.
+				this.sqlSettings.sqlDateQuote = "'";
 				this.sqlSettings.sqlWildCard = "%";
 			}
 			//
@@ -600,12 +601,12 @@ namespace QlmServerUtils
 						writer.WriteEndElement(); // QlmData
 
 						writer.Close();
-						bRet = true;
 					}
 
-					// The file is written after the writer is closed and bRet is set, so a write
-					// failure is logged while bRet has already been set to true.
+					// The file is written after the writer is closed, and bRet is only set once
+					// the write has succeeded.
 					QlmFileUtilities.WriteTextFile(filename, sw.ToString());
+					bRet = true;
 				}
 			}
 			catch (Exception ex)
@@ -711,6 +712,10 @@ namespace QlmServerUtils
 			{
 				ErrorLogger.LogException(ex, string.Format(QlmString.IS_QUERIES_ERROR_SAVING, filename), 45, QlmString.IS_QUERIES_SAVE_QUERIES_DS_SRC);
 			}
+			finally
+			{
+				if (writer != null) writer.Close();
+			}
 
 			return bRet;
 		}
@@ -802,8 +807,9 @@ namespace QlmServerUtils
 								// culture's default pattern instead of sqlDateTimeFormat.
 								funcRes = string.Format(
 									DateTimeFormatInfo.GetInstance(CultureInfo.InvariantCulture),
-									"{0} {1} '{2}' AND '{3}'",
+									"{0} {1} {2}{3}{2} AND {2}{4}{2}",
 									fieldName,
+									op,
 									this.sqlSettings.sqlDateQuote,
 									start, end
 								);
@@ -811,8 +817,9 @@ namespace QlmServerUtils
 							else
 							{
 								funcRes = QlmStringUtils.FormatSimpleWithInvariantCulture(
-									"{0} {1} '{2}' AND '{3}'",
+									"{0} {1} {2}{3}{2} AND {2}{4}{2}",
 									fieldName,
+									op,
 									this.sqlSettings.sqlDateQuote,
 									start.ToString(sqlSettings.sqlDateTimeFormat),
 									end.ToString(sqlSettings.sqlDateTimeFormat)
@@ -1381,7 +1388,7 @@ namespace QlmServerUtils
 
 				// Load the target qlm file
 				IsQueriesMgr qmTgt = new(null);
-				qmTgt.LoadQueries(tgtFile);
+				if (!qmTgt.LoadQueries(tgtFile)) return false;
 
 				// For every query in the resource manager
 				foreach (IsQuery serverQmQuery in qmSrc.queries)

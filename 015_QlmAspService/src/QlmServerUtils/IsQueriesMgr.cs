@@ -233,6 +233,7 @@ namespace QlmServerUtils
     ////////////////////////////////////////////////////////////////////////////////////////////
 		public bool LoadFromDataSet(string dataSet)
 		{
+			bool result = true;
 			try {
 				// Clear list
 				oListQuery.Clear();
@@ -274,14 +275,14 @@ namespace QlmServerUtils
             oListQuery.Add( query);
           }
 					catch( Exception)
-					{}
+					{ result = false; }
 				}
       }
 			catch( Exception)
 			{
 				return false;
 			}
-      return true;
+      return result;
     }
 
     private string GetDataRowValue(DataRow row, string field)
