@@ -1327,7 +1327,9 @@ namespace QlmServerUtils
                     {
                         if (config.SectionGroups[ik.a(347976)].Sections[section.SectionInformation.Name] == null)
                         {
-                            config.SectionGroups[ik.a(347976)].Sections.Add(section.SectionInformation.Name, section);
+                            ConfigurationSection copy = (ConfigurationSection)Activator.CreateInstance(section.GetType());
+                            copy.SectionInformation.SetRawXml(section.SectionInformation.GetRawXml());
+                            config.SectionGroups[ik.a(347976)].Sections.Add(section.SectionInformation.Name, copy);
                         }
                     }
 

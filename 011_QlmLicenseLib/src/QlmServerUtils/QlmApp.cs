@@ -991,7 +991,11 @@ namespace QlmServerUtils
           foreach (ConfigurationSection section in oldUserSettings.Sections)
           {
             if (userSettings.Sections[section.SectionInformation.Name] == null)
-              config.SectionGroups[StringTable.Lookup(134769)].Sections.Add(section.SectionInformation.Name, section);
+            {
+              ConfigurationSection copy = (ConfigurationSection)Activator.CreateInstance(section.GetType());
+              copy.SectionInformation.SetRawXml(section.SectionInformation.GetRawXml());
+              config.SectionGroups[StringTable.Lookup(134769)].Sections.Add(section.SectionInformation.Name, copy);
+            }
           }
 
           config.SaveAs(strFile, ConfigurationSaveMode.Full, true);

@@ -1274,7 +1274,9 @@ namespace QlmServerUtils
                         {
                             // Only sections missing from the user's file are copied, so values the
                             // user already has are left alone.
-                            config.SectionGroups[StringTable.Get(309263)].Sections.Add(section.SectionInformation.Name, section);
+                            ConfigurationSection copy = (ConfigurationSection)Activator.CreateInstance(section.GetType());
+                            copy.SectionInformation.SetRawXml(section.SectionInformation.GetRawXml());
+                            config.SectionGroups[StringTable.Get(309263)].Sections.Add(section.SectionInformation.Name, copy);
                         }
                     }
 

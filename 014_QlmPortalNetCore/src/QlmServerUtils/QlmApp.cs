@@ -910,7 +910,9 @@ namespace QlmServerUtils
                     {
                         if (udataConfigSections.Sections[section.SectionInformation.Name] == null)
                         {
-                            udataConfig.SectionGroups[GROUP_USERSETTINGS].Sections.Add(section.SectionInformation.Name, section);
+                            var copy = (System.Configuration.ConfigurationSection)Activator.CreateInstance(section.GetType());
+                            copy.SectionInformation.SetRawXml(section.SectionInformation.GetRawXml());
+                            udataConfig.SectionGroups[GROUP_USERSETTINGS].Sections.Add(section.SectionInformation.Name, copy);
                         }
                     }
                     // Full save mode with forceSaveAll set writes every property, not just the
