@@ -219,10 +219,13 @@ namespace QlmServerUtils
             }
             catch (Exception ex)
             {
-                // The error is logged through qlm, so a null context reaching this handler raises
-                // a NullReferenceException out of the method.
+                // The error is logged through qlm when a context is present; with no context it is
+                // not logged.
                 string msg = "An error occured while logging audit trail event: " + ex.Message;
-                qlm.LogError(THIS_SUB_NAME, iLoggingLevel, 15, QlmEventType.Error, "Add Audit Trail", string.Empty, msg);
+                if (qlm != null)
+                {
+                    qlm.LogError(THIS_SUB_NAME, iLoggingLevel, 15, QlmEventType.Error, "Add Audit Trail", string.Empty, msg);
+                }
             }
 
             return bDone;
