@@ -22,10 +22,9 @@ namespace QlmServerUtils
             for (int i = 0; i < assemblies.Length; i++)
             {
                 Assembly assembly = assemblies[i];
-                // Matches when the requested name is a substring of a loaded assembly's full name,
-                // so the first loaded assembly whose name contains it wins, even if another is a
-                // closer match.
-                if (assembly.FullName.Contains ( args.Name ))
+                // Matches when the requested name equals a loaded assembly's full name or its
+                // short name.
+                if (assembly.FullName == args.Name || assembly.GetName ().Name == args.Name)
                     return assembly;
             }
             return null;
@@ -35,8 +34,9 @@ namespace QlmServerUtils
         {
             try
             {
-                // This adds a new handler on every call, so after several calls the same resolver
-                // is registered several times and runs once per registration.
+                // The handler is removed before it is added, so the resolver stays registered
+                // only once however many times this is called.
+                AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler ( ResolveAssembly );
                 AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler ( ResolveAssembly );
 
                 string providerDir = string.Empty;

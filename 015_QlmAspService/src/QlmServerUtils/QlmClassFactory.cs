@@ -46,8 +46,9 @@ namespace QlmServerUtils
       {
         // Making sure that multiple versions of the same binaries are successfully referenced
         AppDomain currentDomain = AppDomain.CurrentDomain;
-        // The handler is added on every call and never removed, so each call adds one more
-        // subscription; lookups still resolve the same way since all copies return the same match.
+        // The handler is removed before it is added, so it stays subscribed once however many
+        // times this is called.
+        currentDomain.AssemblyResolve -= new ResolveEventHandler(ResolveEventHandler);
         currentDomain.AssemblyResolve += new ResolveEventHandler(ResolveEventHandler);
 
         string path = string.Empty;
