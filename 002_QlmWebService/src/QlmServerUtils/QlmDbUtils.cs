@@ -1152,12 +1152,14 @@ namespace QlmServerUtils
                 {
                     sb.AppendFormat(StringTable.GetResourceString(92815), assemblyPath);
                     sb.AppendLine();
+                    valid = false;
                 }
             }
             catch (Exception ex)
             {
                 sb.AppendFormat(StringTable.GetResourceString(92436), ex.Message);
                 sb.AppendLine();
+                valid = false;
             }
             finally
             {

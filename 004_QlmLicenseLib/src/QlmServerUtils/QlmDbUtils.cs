@@ -1140,8 +1140,8 @@ namespace QlmServerUtils
         #region ValidateDataSet
         /// <summary>
         /// Checks every table for constraint, null and max-length violations, and collects messages
-        /// in result. If the helper assembly is not found, only a message is added and the return
-        /// value stays true.
+        /// in result. If the helper assembly is not found, a message is added and false is
+        /// returned.
         /// </summary>
         public static bool ValidateDataSet(DataSet dataSet, out string result)
         {
@@ -1243,6 +1243,7 @@ namespace QlmServerUtils
                 {
                     sb.AppendFormat(QlmLicenseLib.ToolStripStrings.Error_CouldntFindSQLServerAssembly, pathName);
                     sb.AppendLine();
+                    valid = false;
                 }
                 #endregion // get assembly
             }
@@ -1250,6 +1251,7 @@ namespace QlmServerUtils
             {
                 sb.AppendFormat(QlmLicenseLib.ToolStripStrings.Error_ValidatingDatabaseIntegrity, ex.Message);
                 sb.AppendLine();
+                valid = false;
             }
             finally
             {

@@ -1113,7 +1113,7 @@ namespace QlmServerUtils
                     dotNet404DLLpath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), @"Microsoft.NET\Framework64\v4.0.30319\System.Data.Dll");
                 }
 
-                // When no dll exists, only a message is recorded and success stays true.
+                // When no dll exists, a message is recorded and success is false.
                 if (File.Exists(dotNet404DLLpath))
                 {
                     Assembly classesAssembly = Assembly.LoadFrom(dotNet404DLLpath);
@@ -1169,14 +1169,15 @@ namespace QlmServerUtils
                 {
                     logBuilder.AppendFormat("The file {0} does not exist.", dotNet404DLLpath);
                     logBuilder.AppendLine();
+                    success = false;
                 }
             }
             catch (Exception ex)
             {
-                // An exception is reported in result only; success keeps whatever value it had
-                // reached.
+                // An exception is reported in result and makes the data set count as not valid.
                 logBuilder.AppendFormat("Exception: {0}", ex.Message);
                 logBuilder.AppendLine();
+                success = false;
             }
             finally
             {

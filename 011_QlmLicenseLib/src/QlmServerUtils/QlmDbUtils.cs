@@ -1022,12 +1022,14 @@ namespace QlmServerUtils
             {
                 sb.AppendFormat("Error FindDbDataTables. Unable to locate the missing file {0}.", assemblyFile);
                 sb.AppendLine();
+                ret = false;
             }
         }
         catch (Exception e)
         {
             sb.AppendFormat("Error validating the DataSet. {0}", QlmCommon.FlattenException(e));
             sb.AppendLine();
+            ret = false;
         }
         finally
         {

@@ -908,10 +908,12 @@ namespace QlmServerUtils
                 } else {
                     sbError.AppendFormat("Could not find the assembly {0}", assemblyPath);
                     sbError.AppendLine();
+                    resultStatus = false;
                 }
             } catch (Exception ex) {
                 sbError.AppendFormat("Validation Error: {0}", ex.Message);
                 sbError.AppendLine();
+                resultStatus = false;
             } finally {
                 result = sbError.ToString();
             }

@@ -1242,12 +1242,14 @@ public partial class QlmDbUtils
             {
                 resultBuilder.AppendFormat(QlmServerUtilsResources.Res_ValidationErrorPrecompiledXmlSchemaNotFound_1Arg, filePath);
                 resultBuilder.AppendLine();
+                success = false;
             }
         }
         catch (Exception ex)
         {
             resultBuilder.AppendFormat(QlmServerUtilsResources.Res_ValidationErrorDatasetsStructureDifferent_1Arg, ex.Message);
             resultBuilder.AppendLine();
+            success = false;
         }
         finally
         {

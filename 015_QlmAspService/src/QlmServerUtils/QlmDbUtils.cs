@@ -1347,12 +1347,14 @@ namespace QlmServerUtils
 				{
 					sb.AppendFormat("Assembly not found: {0}", assemblyFilePath);
 					sb.AppendLine();
+					retVal = false;
 				}
 			}
 			catch (Exception ex)
 			{
 				sb.AppendFormat("{0}", ex.Message);
 				sb.AppendLine();
+				retVal = false;
 			}
 			finally
 			{

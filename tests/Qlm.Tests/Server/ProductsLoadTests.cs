@@ -46,5 +46,14 @@ namespace Qlm.Tests.Server
             Assert.Equal("PUBLIC-KEY", read.Puk);
             Assert.Equal(rotated, read.RotationDate.ToUniversalTime());
         }
+
+        // A data set that could not be checked (the framework assembly the check runs through is not found here) is
+        // not reported valid: it was, with only the message saying so.
+        [Fact]
+        public void DataSetThatCouldNotBeCheckedIsNotReportedValid()
+        {
+            Assert.False(QlmDbUtils.ValidateDataSet(new System.Data.DataSet(), out string result));
+            Assert.NotEmpty(result);
+        }
     }
 }
