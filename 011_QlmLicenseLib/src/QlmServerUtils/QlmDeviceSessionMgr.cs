@@ -277,14 +277,13 @@ namespace QlmServerUtils
 
                     connection.Open();
 
-                    // Failures are ignored, so the caller cannot tell whether any session was
-                    // ended.
+                    // Failures are passed on, so the caller knows sessions may still be active.
                     command.ExecuteNonQuery();
                 }
             }
             catch (Exception)
             {
-                // Don't throw
+                throw;
             }
         }
 

@@ -351,7 +351,8 @@ namespace QlmServerUtils
             }
             catch (Exception)
             {
-                // Silently fail
+                // Propagate so callers know the sessions may still be active
+                throw;
             }
         }
 

@@ -225,6 +225,8 @@ namespace QlmServerUtils
             }
             catch (Exception)
             {
+                // Passed on, so the caller knows sessions may still be active
+                throw;
             }
         }
 

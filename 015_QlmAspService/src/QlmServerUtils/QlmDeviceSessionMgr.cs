@@ -323,9 +323,9 @@ namespace QlmServerUtils
             }
             catch (Exception ex)
             {
-                // Failures are swallowed, and the caller gets no sign that sessions were left
-                // active.
+                // Failures are passed on, so the caller knows sessions may still be active.
                 System.Diagnostics.Debug.WriteLine("Error forcing logout: " + ex.Message);
+                throw;
             }
         }
 
