@@ -138,8 +138,9 @@ namespace QlmServerUtils
 				{
 					using (SqlCommand cmd = new SqlCommand("spHost_GetTodaysForceLoginAttempts", conn))
 					{
-						// CommandType is left as Text here, unlike the other two calls, so the
-						// name is sent as plain command text with the parameter attached.
+						// CommandType is set to StoredProcedure, as in the other two calls, so the
+						// name is run as a procedure with the parameter bound.
+						cmd.CommandType = CommandType.StoredProcedure;
 						cmd.Parameters.AddWithValue("@UserName", userName);
 						conn.Open();
 						object result = cmd.ExecuteScalar();
