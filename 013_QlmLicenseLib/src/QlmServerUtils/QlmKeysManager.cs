@@ -117,7 +117,7 @@ namespace QlmServerUtils
                                 // Both sides format with the current culture, so text written
                                 // under one culture's day and month names may not parse under
                                 // another.
-                                dt = DateTime.ParseExact(pair[1], "ddddMMMdyyHH:mm:sszzz", CultureInfo.CurrentCulture);
+                                dt = DateTime.ParseExact(pair[1], "ddddMMMddyyHH:mm:sszzz", CultureInfo.CurrentCulture);
                             }
                             catch (Exception ex)
                             {
@@ -154,7 +154,7 @@ namespace QlmServerUtils
             string keyStr = kp.PublicKey;
             if (includeKeyRollDate)
             {
-                keyStr += KEY_PAIR_SEPARATOR_FIELD + kp.RotationDate.ToString("ddddMMMdyyHH:mm:sszzz");
+                keyStr += KEY_PAIR_SEPARATOR_FIELD + kp.RotationDate.ToString("ddddMMMddyyHH:mm:sszzz");
             }
             if (includePrivateKey)
             {
