@@ -53,9 +53,9 @@ namespace QlmServerUtils
                 return false;
             var otp = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(DecryptKey(encryptedKey, dataEncryptionString)));
             long matchedStep;
-            // A window of (0,0) accepts only the code for the current time step, with no allowance
-            // for clock drift in either direction.
-            if (otp.VerifyTotp(authCode, out matchedStep, new OtpNet.VerificationWindow(0, 0)))
+            // The RFC-recommended window also accepts the step just before and just after the
+            // current one, allowing for a code typed near a step boundary or slight clock drift.
+            if (otp.VerifyTotp(authCode, out matchedStep, OtpNet.VerificationWindow.RfcSpecifiedNetworkDelay))
                 success = true;
 
             return success;

@@ -50,9 +50,9 @@ namespace QlmServerUtils
             // The stored value is encrypted, so it is decrypted back to Base32 before it becomes
             // the TOTP secret.
             Totp totp = new(secretKey: Base32Encoding.ToBytes(DecryptKey(key, dataEncryptionString)));
-            // A window of 0/0 accepts only the code for the current time step, so a code typed
-            // just after the step changes is rejected.
-            bool success = totp.VerifyTotp(authCode, out _, new VerificationWindow(previous: 0, future: 0));
+            // The RFC-recommended window also accepts the steps just before and after the current
+            // one, so a code typed just after the step changes still passes.
+            bool success = totp.VerifyTotp(authCode, out _, VerificationWindow.RfcSpecifiedNetworkDelay);
 
             if (success)
             {

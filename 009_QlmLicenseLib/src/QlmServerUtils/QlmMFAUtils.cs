@@ -55,11 +55,11 @@ namespace QlmServerUtils
         {
             bool retVal = false;
 
-            // Thirty-second steps, SHA-1, six digits, and a zero window: only the code for the
-            // current step is accepted, with no allowance for clock drift.
+            // Thirty-second steps, SHA-1, six digits, and the RFC-recommended window: the codes of
+            // the steps just before and after the current one are accepted too.
             Totp totp = new(OtpNet.Base32Encoding.ToBytes(DecryptKey(GetEncryptedKey(email, connectionString), dataEncryptionString)), 30, OtpHashMode.Sha1, 6, null);
             long result;
-            if (totp.VerifyTotp(authCode, out result, new VerificationWindow(0, 0)))
+            if (totp.VerifyTotp(authCode, out result, VerificationWindow.RfcSpecifiedNetworkDelay))
             {
                 retVal = true;
             }

@@ -86,9 +86,9 @@ namespace QlmServerUtils
             byte[] key = Base32Encoding.ToBytes(DecryptKey(storedKey, dataEncryptionString));
             var otp = new Totp(key);
             long matchingTimeStepWindow;
-            // A window of (0, 0) accepts only the code for the current time step, so a device
-            // clock that is one step off fails.
-            bool keyIsValid = otp.VerifyTotp(authCode, out matchingTimeStepWindow, new VerificationWindow(0, 0));
+            // The RFC-recommended window also accepts the steps just before and after the current
+            // one, so a device clock that is one step off still passes.
+            bool keyIsValid = otp.VerifyTotp(authCode, out matchingTimeStepWindow, VerificationWindow.RfcSpecifiedNetworkDelay);
             if (keyIsValid == true)
             {
                 result = true;

@@ -26,14 +26,14 @@ namespace QlmServerUtils
 
             string message = $"{StringTable.uza(51907)}{issuer}{StringTable.uza(51927)}{email}{StringTable.uza(52559)}{encryptedKey}{StringTable.uza(51891)}{issuer}";
 
-            QRCodeGenerator qrGenerator = new QRCodeGenerator();
+            using (QRCodeGenerator qrGenerator = new QRCodeGenerator())
             // ECC level Q lets roughly a quarter of the code be damaged and still scan, at the
             // cost of a denser symbol.
-            QRCodeData qrCodeData = qrGenerator.CreateQrCode(message, QRCodeGenerator.ECCLevel.Q);
-            QRCode qrCode = new QRCode(qrCodeData);
+            using (QRCodeData qrCodeData = qrGenerator.CreateQrCode(message, QRCodeGenerator.ECCLevel.Q))
+            using (QRCode qrCode = new QRCode(qrCodeData))
             // Each QR module is drawn 20 pixels wide, so a 33-module symbol becomes a
             // 660-pixel-square image.
-            Bitmap qrCodeImage = qrCode.GetGraphic(20);
+            using (Bitmap qrCodeImage = qrCode.GetGraphic(20))
 
             using (var stream = new MemoryStream())
             {
@@ -69,9 +69,9 @@ namespace QlmServerUtils
             // for that decides the outcome here.
             Totp totp = new Totp(Base32Encoding.ToBytes(plainTextKey), 30, OtpHashMode.Sha1, 6, null);
 
-            // A window of (0, 0) accepts only the current 30-second step. A code typed just after
-            // a step boundary, or from a device with a skewed clock, fails.
-            if (totp.VerifyTotp(authCode, out timeStepMatched, new VerificationWindow(0, 0)))
+            // The RFC-recommended window also accepts the step just before and just after the
+            // current one, so a code typed near a step boundary or with slight clock skew passes.
+            if (totp.VerifyTotp(authCode, out timeStepMatched, VerificationWindow.RfcSpecifiedNetworkDelay))
                 isValidCode = true;
 
             return isValidCode;

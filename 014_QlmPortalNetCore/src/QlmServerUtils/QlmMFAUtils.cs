@@ -20,7 +20,10 @@ namespace QlmServerUtils
             string qrValue = uri;
             // Error correction level Q lets the code survive about a quarter of its modules being
             // damaged; each module is drawn 20 pixels wide.
-            Bitmap qrBitmap = new QRCode(new QRCoder.QRCodeGenerator().CreateQrCode(qrValue, QRCodeGenerator.ECCLevel.Q, false, false, QRCodeGenerator.EciMode.Default, -1)).GetGraphic(20);
+            using QRCoder.QRCodeGenerator qrGenerator = new QRCoder.QRCodeGenerator();
+            using QRCodeData qrData = qrGenerator.CreateQrCode(qrValue, QRCodeGenerator.ECCLevel.Q, false, false, QRCodeGenerator.EciMode.Default, -1);
+            using QRCode qrCode = new QRCode(qrData);
+            using Bitmap qrBitmap = qrCode.GetGraphic(20);
             using (MemoryStream memoryStream = new MemoryStream())
             {
                 // Save the Bitmap to the MemoryStream
@@ -46,11 +49,11 @@ namespace QlmServerUtils
         {
             
             bool result = false;
-            // The default VerificationWindow accepts only the current time step, so a code from
-            // the previous step is rejected.
+            // The RFC-recommended window also accepts the codes of the steps just before and
+            // after the current one.
             var totp = new Totp(Base32Encoding.ToBytes(DecryptKey(GetEncryptedKey(email,connectionString), dataEncryptionString)));
 
-            if (totp.VerifyTotp(authCode, out _, new VerificationWindow()))
+            if (totp.VerifyTotp(authCode, out _, VerificationWindow.RfcSpecifiedNetworkDelay))
             {
                result = true;
             }

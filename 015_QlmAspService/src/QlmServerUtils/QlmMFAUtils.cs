@@ -26,12 +26,13 @@ namespace QlmServerUtils
             string str = string.Empty;
             string issuer = Utils._DefaultTotpUserName;
             string text = string.Format("otpauth://totp/{0}:{1}?secret={2}{3}{0}", issuer, email, encryptedKey, ResourceStrings.GetMessage(13844));
-            QRCodeGenerator qrcodeGenerator = new QRCodeGenerator();
+            using (QRCodeGenerator qrcodeGenerator = new QRCodeGenerator())
             // ECC level Q lets the code still scan with part of the image damaged or covered.
-            QRCodeData qrCodeData = qrcodeGenerator.CreateQrCode(text, QRCodeGenerator.ECCLevel.Q);
+            using (QRCodeData qrCodeData = qrcodeGenerator.CreateQrCode(text, QRCodeGenerator.ECCLevel.Q))
+            using (QRCode qrCode = new QRCode(qrCodeData))
             // Each QR module is drawn 20 pixels wide, so the image size grows with the length of
             // the URI.
-            Bitmap bitmap = new QRCode(qrCodeData).GetGraphic(20);
+            using (Bitmap bitmap = qrCode.GetGraphic(20))
             using (MemoryStream memoryStream = new MemoryStream())
             {
                 bitmap.Save(memoryStream, ImageFormat.Png);
@@ -62,9 +63,9 @@ namespace QlmServerUtils
             string key = QlmMFAUtils.DecryptKey(encryptedKey, dataEncryptionString);
             Totp totp = new Totp(Base32Encoding.ToBytes(key), 30, OtpHashMode.Sha1, 6);
             long timeStepMatched;
-            // A window of (0, 0) accepts only the current 30-second step, so a code typed just
-            // after its step rolls over is rejected.
-            return totp.VerifyTotp(authCode, out timeStepMatched, new VerificationWindow(0, 0));
+            // The RFC-recommended window also accepts the steps just before and after the current
+            // one, so a code typed just after its step rolls over still passes.
+            return totp.VerifyTotp(authCode, out timeStepMatched, VerificationWindow.RfcSpecifiedNetworkDelay);
         }
         
         /// <summary>
