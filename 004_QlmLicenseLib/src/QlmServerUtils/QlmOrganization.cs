@@ -184,21 +184,21 @@ namespace QlmServerUtils
                 email = email.Trim();
                 foreach (string next in domainsArray)
                 {
-                    string nextDomain = next;
+                    string nextDomain = Regex.Escape(next);
                     if (nextDomain.Substring(0, 1) != "%")
                     {
-                        // For example, "acme.com" becomes "^acme.com$", so only the exact text
+                        // For example, "acme.com" becomes "^acme\.com$", so only the exact text
                         // matches.
-                        nextDomain = "^" + next;
+                        nextDomain = "^" + nextDomain;
                     }
                     if (nextDomain.Length < 2 || nextDomain.Substring(nextDomain.Length - 2, 1) != "%")
                     {
                         nextDomain += "$";
                     }
-                    // For example, "%@acme.com" becomes ".*@acme.com$", which matches any address
+                    // For example, "%@acme.com" becomes ".*@acme\.com$", which matches any address
                     // that ends in that domain.
                     nextDomain = nextDomain.Replace("%", ".*");
-                    if (Regex.IsMatch(email, nextDomain))
+                    if (Regex.IsMatch(email, nextDomain, RegexOptions.IgnoreCase))
                     {
                         // The first matching entry ends the search.
                         return true;

@@ -260,23 +260,23 @@ namespace QlmServerUtils
 
                 foreach (string domain in domainArray)
                 {
-                    string testEmail = domain;
+                    string testEmail = Regex.Escape(domain);
                     // An entry that is empty after splitting cannot occur, so the first
                     // character is always present.
                     if (testEmail.Substring(0, 1) != "%")
                     {
-                        testEmail = "^" + domain;
+                        testEmail = "^" + testEmail;
                     }
                     // Checks the last character, so a trailing % suppresses the appended $.
                     if (testEmail.Substring(testEmail.Length - 1, 1) != "%")
                     {
                         testEmail += "$";
                     }
-                    // Other regex characters in the pattern, such as dots, keep their regex
-                    // meaning.
+                    // Other regex characters in the pattern, such as dots, are escaped and match
+                    // only themselves.
                     testEmail = testEmail.Replace("%", ".*");
 
-                    if (Regex.IsMatch(email, testEmail))
+                    if (Regex.IsMatch(email, testEmail, RegexOptions.IgnoreCase))
                     {
                         return true;
                     }

@@ -251,18 +251,17 @@ namespace QlmServerUtils
                 string[] domainList = domains.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
                 email = email.Trim();
                 foreach (string domain in domainList) {
-                    string domainTuneUp = domain;
+                    string domainTuneUp = Regex.Escape(domain);
                     // Substring(0, 1) needs a non-empty entry; RemoveEmptyEntries keeps a lone
                     // space, so a list such as "a, b" leaves " b" with its space.
                     if (domainTuneUp.Substring(0, 1) != "%") {
-                        domainTuneUp = "^" + domain;
+                        domainTuneUp = "^" + domainTuneUp;
                     }
                     // This checks the last character, so a pattern ending in "%" gets no "$".
                     if (domainTuneUp.Substring(domainTuneUp.Length - 1, 1) != "%") {
                         domainTuneUp = domainTuneUp + "$";
                     }
-                    // Other characters keep their regex meaning, so "." in a domain matches any
-                    // character.
+                    // Other characters are escaped, so "." in a domain matches only a dot.
                     domainTuneUp = domainTuneUp.Replace("%", ".*");
                     // The match is case-insensitive.
                     if (Regex.IsMatch(email, domainTuneUp, RegexOptions.IgnoreCase) == true) {

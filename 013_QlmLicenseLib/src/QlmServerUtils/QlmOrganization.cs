@@ -253,19 +253,19 @@ namespace QlmServerUtils
                 email = email.Trim();
                 foreach (var item in theDomains)
                 {
-                    String item1 = item;
+                    String item1 = Regex.Escape(item);
                     // Entries are not trimmed, so "a.com, b.com" yields " b.com", and that entry
                     // needs the leading space to match.
                     if (item1.Substring(0, 1) != "%")
                     {
-                        item1 = "^" + item;
+                        item1 = "^" + item1;
                     }
                     if (item1.Substring((item1.Length - 1), 1) != "%")
                     {
                         item1 += "$";
                     }
                     item1 = item1.Replace("%", ".*");
-                    if (Regex.IsMatch(email, item1))
+                    if (Regex.IsMatch(email, item1, RegexOptions.IgnoreCase))
                     {
                         return true;
                     }

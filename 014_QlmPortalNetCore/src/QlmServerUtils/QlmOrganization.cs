@@ -276,15 +276,15 @@ namespace QlmServerUtils
 
                 foreach (string domain in domains)
                 {
-                    string s = domain;
+                    string s = Regex.Escape(domain);
                     // No entry is empty after the split, so both Substring calls always have a
                     // character to read.
                     if (s.Substring(0, 1) != "%")
-                        s = "^" + domain;
+                        s = "^" + s;
                     if (s.Substring(s.Length - 1, 1) != "%")
                         s = s + "$";
                     s = s.Replace("%", ".*");
-                    if (Regex.IsMatch(email, @s))
+                    if (Regex.IsMatch(email, @s, RegexOptions.IgnoreCase))
                         return true;
                 }
             }

@@ -234,22 +234,22 @@ namespace QlmServerUtils
                 email = email.Trim();
                 foreach (string organizationDomain in domainList)
                 {
-                    string organizationDomainPattern = organizationDomain;
+                    string organizationDomainPattern = Regex.Escape(organizationDomain);
                     // A pattern that does not start with % is anchored to the start of the
                     // address.
                     if (organizationDomainPattern.Substring(0, 1) != "%")
                     {
-                        organizationDomainPattern = "^" + organizationDomain;
+                        organizationDomainPattern = "^" + organizationDomainPattern;
                     }
                     if (organizationDomainPattern.Substring(organizationDomainPattern.Length - 2, 1) != "%")
                     {
                         organizationDomainPattern = organizationDomainPattern + "$";
                     }
                     // Example: "%@example.com" has no leading anchor, gets "$" added and becomes
-                    // ".*@example.com$", so any address ending in "@example.com" matches.
+                    // ".*@example\.com$", so any address ending in "@example.com" matches.
                     organizationDomainPattern = organizationDomainPattern.Replace("%", ".*");
 
-                    if (Regex.IsMatch(email, organizationDomainPattern))
+                    if (Regex.IsMatch(email, organizationDomainPattern, RegexOptions.IgnoreCase))
                     {
                         return true;
                     }
