@@ -1009,10 +1009,9 @@ namespace QlmServerUtils
       }
 
       /// <summary>
-      /// The search name is trimmed and lowercased. The first entry in list order that either
-      /// equals it (ignoring case) or starts with it is returned, so "acme" matches "Acme Corp"
-      /// when that entry comes first. The exact comparison is tried only for search names shorter
-      /// than 8 characters.
+      /// The search name is trimmed and lowercased. The first entry in list order that equals it
+      /// (ignoring case), for search names shorter than 8 characters, or that starts with it, for
+      /// longer ones, is returned, so "acme" does not match "Acme Corp".
       /// </summary>
       public QlmOrganization FindOrganization(string orgName)
       {
@@ -1035,7 +1034,7 @@ namespace QlmServerUtils
                   }
 
                   // if the org name starts with the searched name it is acceptable
-                  if (org.OrganizationName.ToLower().StartsWith(orgName))
+                  else if (org.OrganizationName.ToLower().StartsWith(orgName))
                   {
                      return org;
                   }

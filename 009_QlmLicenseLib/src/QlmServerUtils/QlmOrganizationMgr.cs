@@ -962,9 +962,9 @@ namespace QlmServerUtils
 		}
 
 		/// <summary>
-		/// The first organization in list order wins. Names shorter than 8 characters may match
-		/// exactly, but every name is also tried as a case-insensitive prefix. For example, "acme"
-		/// returns "Acme Labs" if that entry comes before "Acme".
+		/// The first organization in list order wins. Names shorter than 8 characters must match
+		/// exactly; longer names are tried as a case-insensitive prefix. For example, "acme"
+		/// returns "Acme" only, not "Acme Labs".
 		/// </summary>
 		public QlmOrganization FindOrganization(string orgName)
 		{
@@ -988,8 +988,8 @@ namespace QlmServerUtils
 						}
 
 						// ToLower follows the current culture, while the lookup key was lowered
-						// the same way above.
-						if (org.OrganizationName.ToLower().StartsWith(orgName))
+						// the same way above. Short names match only exactly.
+						if (orgName.Length >= maxOrgNameSize && org.OrganizationName.ToLower().StartsWith(orgName))
 						{
 							// found a match
 							return org;

@@ -843,9 +843,10 @@ namespace QlmServerUtils
         {
             DataSet ds = null;
             bool retval = false;
+            XmlTextWriter writer = null;
             try
             {
-                XmlTextWriter writer = new XmlTextWriter(filename, Encoding.UTF8);
+                writer = new XmlTextWriter(filename, Encoding.UTF8);
                 writer.Formatting = System.Xml.Formatting.Indented;
                 writer.WriteProcessingInstruction("xml", "version=\"1.0\" encoding=\"utf-8\"");
                 writer.WriteStartElement("organizations");
@@ -873,6 +874,11 @@ namespace QlmServerUtils
             catch (Exception ex)
             {
                 QlmCommon.LogException(ex, filename, 40, "SaveToXml");
+            }
+            finally
+            {
+                if (writer != null)
+                    writer.Close();
             }
             return retval;
         }
@@ -937,14 +943,13 @@ namespace QlmServerUtils
                     {
                         // Queries shorter than eight characters after escaping need an exact,
                         // case-insensitive match, so a short name like "Acme" cannot hit every org
-                        // that merely contains it. Here the escaped query is compared with the raw
-                        // org name, so a short name holding regex metacharacters does not take
-                        // this branch.
-                        if (orgName.Length < minNameFraction && string.Compare(orgName, org.OrganizationName, true) == 0)
+                        // that merely contains it. The exact comparison uses the unescaped query.
+                        if (orgName.Length < minNameFraction)
                         {
-                            return org;
+                            if (string.Compare(System.Text.RegularExpressions.Regex.Unescape(orgName), org.OrganizationName, true) == 0)
+                                return org;
                         }
-                        else if (System.Text.RegularExpressions.Regex.IsMatch(System.Text.RegularExpressions.Regex.Escape(org.OrganizationName), orgName))
+                        else if (System.Text.RegularExpressions.Regex.IsMatch(org.OrganizationName, orgName))
                         {
                             return org;
                         }

@@ -826,7 +826,7 @@ namespace QlmServerUtils
             bool ret = false;
             try
             {
-                var xwriter = new XmlTextWriter(filename, Encoding.UTF8);
+                using var xwriter = new XmlTextWriter(filename, Encoding.UTF8);
                 xwriter.Formatting = Formatting.Indented;
                 xwriter.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
                 xwriter.WriteStartElement("Organizations");

@@ -853,7 +853,7 @@ namespace QlmServerUtils
             bool success = false;
             try
             {
-                XmlTextWriter textWriter = new XmlTextWriter(filename, Encoding.UTF8);
+                using XmlTextWriter textWriter = new XmlTextWriter(filename, Encoding.UTF8);
                 textWriter.Formatting = Formatting.Indented;
                 textWriter.WriteProcessingInstruction("xml", "version=\"1.0\" encoding=\"UTF-8\"");
                 textWriter.WriteStartElement("QVMOrganizations");
