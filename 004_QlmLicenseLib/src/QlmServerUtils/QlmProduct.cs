@@ -520,11 +520,10 @@ namespace QlmServerUtils
                     }
                 }
 
-				// Only trailing ';' characters are trimmed, so the separator is fully removed only
-				// when it is made of ';'.
-				while (string.IsNullOrEmpty(s) == false && s[s.Length - 1] == ';')
+				// Trailing separators are trimmed, whatever the separator.
+				while (string.IsNullOrEmpty(featureSetSeparator) == false && s.EndsWith(featureSetSeparator, StringComparison.Ordinal))
 				{
-					s = s.Remove(s.Length - 1, 1);
+					s = s.Remove(s.Length - featureSetSeparator.Length);
 				}
             }
             return s;

@@ -357,14 +357,13 @@ public partial class QlmProduct : System.IComparable
 				}
 			}
 			retVal += this.GetFeatureNames(features);
-			// The caller's separator is appended after every set. Only trailing ';' characters are
-			// trimmed afterwards, so any other separator stays at the end.
+			// The caller's separator is appended after every set and trimmed from the end
+			// afterwards, whatever the separator.
 			retVal += featureSetSeparator;
 		}
-		// Also strips ';' from the end of the last feature name itself.
-		while (!string.IsNullOrEmpty(retVal) && retVal[retVal.Length - 1] == ';')
+		while (!string.IsNullOrEmpty(featureSetSeparator) && retVal.EndsWith(featureSetSeparator, StringComparison.Ordinal))
 		{
-			retVal = retVal.Remove(retVal.Length - 1, 1);
+			retVal = retVal.Remove(retVal.Length - featureSetSeparator.Length);
 		}
 		return retVal;
 	}

@@ -48,9 +48,8 @@ namespace QlmServerUtils
         }
 
         /// <summary>
-        /// Products are ordered by Name first and then by major.minor version. Equal versions
-        /// return -1 rather than 0, so two entries with the same name and version never compare
-        /// equal, which matters to sorts and searches that depend on a consistent 0.
+        /// Products are ordered by Name first and then by major.minor version. Equal names and
+        /// versions return 0, which matters to sorts and searches that depend on a consistent 0.
         /// </summary>
         public int CompareTo(object other)
         {
@@ -67,7 +66,7 @@ namespace QlmServerUtils
                     {
                         Version thisVersion = new Version(this.MajorVersion, this.MinorVersion);
                         Version otherVersion = new Version(otherProduct.MajorVersion, otherProduct.MinorVersion);
-                        result = (thisVersion > otherVersion) ? 1 : -1;
+                        result = thisVersion.CompareTo(otherVersion);
                     }
                     catch (Exception ex)
                     {
@@ -459,8 +458,8 @@ namespace QlmServerUtils
             }
 
             // Remove any unwanted separators from the end
-            while (convertedStr.Length != 0 && convertedStr[convertedStr.Length - 1] == ';')
-                convertedStr = convertedStr.Remove(convertedStr.Length - 1, 1);
+            while (!string.IsNullOrEmpty(featureSetSeparator) && convertedStr.EndsWith(featureSetSeparator, StringComparison.Ordinal))
+                convertedStr = convertedStr.Remove(convertedStr.Length - featureSetSeparator.Length);
 
             return convertedStr;
         }

@@ -475,9 +475,9 @@ namespace QlmServerUtils
             }
 
             // discard any trailing featureSetSeparators
-            while (string.IsNullOrEmpty(temp) == false && temp[temp.Length - 1] == '\n')
+            while (string.IsNullOrEmpty(featureSetSeparator) == false && temp.EndsWith(featureSetSeparator, StringComparison.Ordinal))
             {
-                temp = temp.Remove(temp.Length - 1, 1);
+                temp = temp.Remove(temp.Length - featureSetSeparator.Length);
             }
 
             return temp;

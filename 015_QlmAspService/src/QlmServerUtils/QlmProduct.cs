@@ -487,11 +487,10 @@ namespace QlmServerUtils
                 }
             }
 
-            // Only trailing ';' characters are trimmed. A different featureSetSeparator stays at
-            // the end of the result.
-            while ((!string.IsNullOrEmpty(result) && (result[result.Length - 1] == ';')))
+            // Trailing featureSetSeparators are trimmed, whatever the separator.
+            while (!string.IsNullOrEmpty(featureSetSeparator) && result.EndsWith(featureSetSeparator, StringComparison.Ordinal))
             {
-                result = result.Remove(result.Length - 1, 1);
+                result = result.Remove(result.Length - featureSetSeparator.Length);
             }
             return result;
         }
