@@ -541,7 +541,7 @@ namespace QlmServerUtils
                 XmlDocument xDoc = new XmlDocument();
                 xDoc.Load(filename);
 
-                this.productList.Clear();
+                lock (ProductsLock) this.productList.Clear();
                 Boolean changed = false;
 
                 XmlNode nodeLicenses = xDoc.SelectSingleNode("LICENSES");
@@ -995,7 +995,7 @@ namespace QlmServerUtils
                 settings.Indent = true;
                 settings.Encoding = Encoding.UTF8;
 
-                XmlWriter writer = XmlWriter.Create(filename, settings);
+                using XmlWriter writer = XmlWriter.Create(filename, settings);
 
                 writer.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
                 writer.WriteStartElement("LICENSES");
@@ -1084,7 +1084,7 @@ namespace QlmServerUtils
                 settings.Indent = true;
                 settings.Encoding = Encoding.UTF8;
 
-                XmlWriter writer = XmlWriter.Create(filename, settings);
+                using XmlWriter writer = XmlWriter.Create(filename, settings);
 
                 writer.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
                 writer.WriteStartElement("LICENSES");
@@ -1454,6 +1454,7 @@ namespace QlmServerUtils
                 Int32 majorVersionLargest = -1;
                 Int32 minorVersionLargest = -1;
 
+                lock (ProductsLock)
                 foreach (QlmProduct p in this.productList.Values)
                 {
                     if (p.IncludeInCheckForUpdates && (p.ID == productID) && p.ReleaseDate <= maintenanceRenewalDate)
@@ -1513,6 +1514,7 @@ namespace QlmServerUtils
         {
             try
             {
+                lock (ProductsLock)
                 foreach (QlmProduct product in productList.Values)
                 {
                     if (productToRemove == product)

@@ -377,7 +377,7 @@ namespace QlmServerUtils
                 xmldoc.Load(filename);
                 // The list is cleared before any product is parsed, so a load that fails partway
                 // leaves only the products read so far.
-                m_Products.Clear();
+                lock (objMutex) m_Products.Clear();
                 bool bUpgraded = false;
 
                 XmlNode nodeProducts = xmldoc.SelectSingleNode(XML_PRODUCTS);
@@ -685,7 +685,7 @@ namespace QlmServerUtils
                 settings.NewLineHandling = NewLineHandling.Entitize;
                 settings.Indent = true;
                 settings.Encoding = Encoding.UTF8;
-                XmlWriter writer = XmlWriter.Create(filename, settings);
+                using XmlWriter writer = XmlWriter.Create(filename, settings);
                 writer.WriteProcessingInstruction("xml", "version=\"1.0\" encoding=\"utf-8\"");
                 writer.WriteStartElement(XML_PRODUCTS);
                 writer.WriteAttributeString(XML_ATT_VERSION, XML_FILE_VERSION);
@@ -777,7 +777,7 @@ namespace QlmServerUtils
                 settings.NewLineHandling = NewLineHandling.Entitize;
                 settings.Indent = true;
                 settings.Encoding = Encoding.UTF8;
-                XmlWriter writer = XmlWriter.Create(filename, settings);
+                using XmlWriter writer = XmlWriter.Create(filename, settings);
                 writer.WriteProcessingInstruction("xml", "version=\"1.0\" encoding=\"utf-8\"");
                 writer.WriteStartElement(XML_PRODUCTS);
                 writer.WriteAttributeString(XML_ATT_VERSION, XML_FILE_VERSION);
@@ -1061,7 +1061,8 @@ namespace QlmServerUtils
             {
                 int foundMajor = -1;
                 int foundMinor = -1;
-                // This loop reads the list without taking ProductsLock, unlike the Find methods.
+                // This loop reads the list under the lock, as the Find methods do.
+                lock (objMutex)
                 foreach (QlmProduct product in m_Products.Values)
                 {
                     if (product.IncludeInCheckForUpdates && product.ID == productID)
@@ -1119,6 +1120,7 @@ namespace QlmServerUtils
             bool bResult = false;
             try
             {
+                lock (objMutex)
                 foreach (QlmProduct product in m_Products.Values)
                 {
                     // Removing and then breaking at once keeps the enumerator from being used

@@ -510,7 +510,10 @@ namespace QlmServerUtils
                 QlmFile.LoadFromFile(xmldoc, filename);
                 // From here on, an exception leaves the list holding only the products read so
                 // far.
-                Products.Clear();
+                lock (ProductsLock)
+                {
+                    Products.Clear();
+                }
                 bool upgraded = false;
                 XmlNode node = xmldoc.SelectSingleNode("PRODUCTS");
                 if (node != null)
@@ -878,7 +881,7 @@ namespace QlmServerUtils
         {
             string sBackupFilename = null;
             XmlWriterSettings settings;
-            XmlWriter xmlWriter;
+            XmlWriter xmlWriter = null;
             string encryptedKey;
             bool result = false;
             try
@@ -945,21 +948,28 @@ namespace QlmServerUtils
                 QlmCommon.LogException(ex, "QlmProductMgr.Save - File \"" + filename + "\"", 10, "QlmProductMgr.Save");
                 throw ex;
             }
+            finally
+            {
+                if (xmlWriter != null)
+                {
+                    xmlWriter.Close();
+                }
+            }
             return result;
         }
 
         /// <summary>
         /// Writes a product file straight from a serialised data set, without touching the
         /// in-memory list and without raising ProductsUpdated. The sPrivateKey and sMPrivateKey
-        /// columns are written as they are into the encrypted-key attributes, so Load will run them
-        /// through Decrypt. Missing optional columns are skipped, while a missing required column
+        /// columns are encrypted into the encrypted-key attributes, which Load runs through
+        /// Decrypt. Missing optional columns are skipped, while a missing required column
         /// throws and is rethrown.
         /// </summary>
         public bool Save(string filename, string dataSet, string initiator)
         {
             string sBackupFilename = null;
             XmlWriterSettings settings;
-            XmlWriter xmlWriter;
+            XmlWriter xmlWriter = null;
             DataSet ds;
             string sProductID;
             bool result = false;
@@ -1042,7 +1052,7 @@ namespace QlmServerUtils
                         }
                         try
                         {
-                            xmlWriter.WriteAttributeString(XML_ATT_EPRIVATE_KEY, Convert.ToString(drProducts["sPrivateKey"]).Trim());
+                            xmlWriter.WriteAttributeString(XML_ATT_EPRIVATE_KEY, QlmCommon.Encrypt(Convert.ToString(drProducts["sPrivateKey"]).Trim(), QlmCommon.GetProtectionKey()));
                             xmlWriter.WriteAttributeString(XML_ATT_PUBLIC_KEY, Convert.ToString(drProducts["sPublicKey"]).Trim());
                         }
                         catch
@@ -1064,7 +1074,7 @@ namespace QlmServerUtils
                         }
                         try
                         {
-                            xmlWriter.WriteAttributeString(XML_ATT_MOBILE_EPRIVATE_KEY, Convert.ToString(drProducts["sMPrivateKey"]).Trim());
+                            xmlWriter.WriteAttributeString(XML_ATT_MOBILE_EPRIVATE_KEY, QlmCommon.Encrypt(Convert.ToString(drProducts["sMPrivateKey"]).Trim(), QlmCommon.GetProtectionKey()));
                             xmlWriter.WriteAttributeString(XML_ATT_MOBILE_PUBLIC_KEY, Convert.ToString(drProducts["sMPublicKey"]).Trim());
                         }
                         catch
@@ -1116,6 +1126,13 @@ namespace QlmServerUtils
             {
                 QlmCommon.LogException(ex, "QlmProductMgr.Save - File \"" + filename + "\"", 25, "QlmProductMgr.Save2");
                 throw ex;
+            }
+            finally
+            {
+                if (xmlWriter != null)
+                {
+                    xmlWriter.Close();
+                }
             }
             return result;
         }
@@ -1317,7 +1334,7 @@ namespace QlmServerUtils
         /// Picks the highest version, by major and then minor, of a product that is available to
         /// customers and released on or before the renewal date. Only the date parts are compared.
         /// For example, with 1.5, 2.0 and 2.3, where 2.3 is released after the renewal date, the
-        /// result is 2.0. Returns null when nothing qualifies. This scan takes no lock.
+        /// result is 2.0. Returns null when nothing qualifies. The scan runs under ProductsLock.
         /// </summary>
         public QlmProduct FindLatestProductVersion(int productID, DateTime maintenanceRenewalDate)
         {
@@ -1326,23 +1343,26 @@ namespace QlmServerUtils
             {
                 int iMajorVersion = -1;
                 int iMinorVersion = -1;
-                foreach (QlmProduct product in m_products.Values)
+                lock (this.ProductsLock)
                 {
-                    if (product.AvailableToCustomers && (product.ProductID == productID) && (QlmDateTime.IsSameOrEarlierDateOnly(product.ReleaseDate, maintenanceRenewalDate)))
+                    foreach (QlmProduct product in m_products.Values)
                     {
-                        // A higher major resets the best minor to this product's minor, so a later
-                        // 2.0 beats an earlier 1.9.
-                        if (product.MajorVersion > iMajorVersion)
+                        if (product.AvailableToCustomers && (product.ProductID == productID) && (QlmDateTime.IsSameOrEarlierDateOnly(product.ReleaseDate, maintenanceRenewalDate)))
                         {
-                            iMajorVersion = product.MajorVersion;
-                            iMinorVersion = product.MinorVersion;
-                            productResult = product;
-                            continue;
-                        }
-                        if ((product.MajorVersion == iMajorVersion) && (product.MinorVersion > iMinorVersion))
-                        {
-                            iMinorVersion = product.MinorVersion;
-                            productResult = product;
+                            // A higher major resets the best minor to this product's minor, so a later
+                            // 2.0 beats an earlier 1.9.
+                            if (product.MajorVersion > iMajorVersion)
+                            {
+                                iMajorVersion = product.MajorVersion;
+                                iMinorVersion = product.MinorVersion;
+                                productResult = product;
+                                continue;
+                            }
+                            if ((product.MajorVersion == iMajorVersion) && (product.MinorVersion > iMinorVersion))
+                            {
+                                iMinorVersion = product.MinorVersion;
+                                productResult = product;
+                            }
                         }
                     }
                 }
@@ -1390,13 +1410,16 @@ namespace QlmServerUtils
             bool bRemoved = false;
             try
             {
-                foreach (QlmProduct product in m_products.Values)
+                lock (this.ProductsLock)
                 {
-                    if (productToRemove == product)
+                    foreach (QlmProduct product in m_products.Values)
                     {
-                        m_products.Remove(product.Key);
-                        bRemoved = true;
-                        return bRemoved;
+                        if (productToRemove == product)
+                        {
+                            m_products.Remove(product.Key);
+                            bRemoved = true;
+                            return bRemoved;
+                        }
                     }
                 }
             }

@@ -452,7 +452,7 @@ namespace QlmServerUtils
         XmlDocument doc = new XmlDocument();
         doc.Load(filename);
 
-        this.m_productList.Clear();
+        lock (ProductsLock) this.m_productList.Clear();
         bool mustSave = false;
 
         XmlNode infoNode = doc.SelectSingleNode("PRODUCTS");
@@ -806,7 +806,7 @@ namespace QlmServerUtils
         // The products file is backed up first
         IsPath.BackupFile(filename, "QLM_product_Backup_", out filenameBU);
 
-        XmlWriter writer = XmlWriter.Create(filename, settings);
+        using XmlWriter writer = XmlWriter.Create(filename, settings);
 
         // Insert XML syntax
         writer.WriteProcessingInstruction("metapub", "Bridavex 2010");
@@ -872,8 +872,8 @@ namespace QlmServerUtils
           }
         }
 
-        // The writer is not disposed in the catch path, so an exception while writing can leave
-        // the file handle open until finalization.
+        // The writer is disposed on the catch path too, so an exception while writing does not
+        // leave the file handle open.
         writer.WriteFullEndElement();
         writer.Close();
 
@@ -908,7 +908,7 @@ namespace QlmServerUtils
         // The products file is backed up first
         IsPath.BackupFile(filename, "QLM_product_Backup_", out filenameBU);
 
-        XmlWriter writer = XmlWriter.Create(filename, settings);
+        using XmlWriter writer = XmlWriter.Create(filename, settings);
 
         // Insert XML syntax
         writer.WriteProcessingInstruction("metapub", "Bridavex 2010");
@@ -1218,6 +1218,7 @@ namespace QlmServerUtils
         int maxMajorVer = -1;
         int maxMinorVer = -1;
 
+        lock (ProductsLock)
         foreach (QlmProduct prod in this.Products.Values)
         {
           if (prod.IncludeInCheckForUpdates == false)
@@ -1279,6 +1280,7 @@ namespace QlmServerUtils
 
       try
       {
+        lock (ProductsLock)
         foreach (QlmProduct product in this.Products.Values)
         {
           if (productToRemove == product)

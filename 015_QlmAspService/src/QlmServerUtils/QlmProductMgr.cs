@@ -473,7 +473,7 @@ namespace QlmServerUtils
                 doc.Load(filename);
                 // The list is cleared only after the XML has parsed. A file that is missing or
                 // malformed leaves the current products in place.
-                this.m_Products.Clear();
+                lock ((this.ProductsLock)) this.m_Products.Clear();
                 bool documentChanged = false;
                 XmlNode productsNode = doc.SelectSingleNode(ResourceStrings.GetMessage(38183));
                 if (productsNode != null)
@@ -876,6 +876,11 @@ namespace QlmServerUtils
                 modAPI.LogException(exception, string.Format(ResourceStrings.GetMessage(87667), filename), 10, ResourceStrings.GetMessage(45629));
                 throw;
             }
+            finally
+            {
+                if (writer != null)
+                    writer.Close();
+            }
             return flag;
         }
 
@@ -1042,6 +1047,11 @@ namespace QlmServerUtils
             {
                 modAPI.LogException(exception, string.Format(ResourceStrings.GetMessage(77093), filename), 25, ResourceStrings.GetMessage(88666));
                 throw;
+            }
+            finally
+            {
+                if (writer != null)
+                    writer.Close();
             }
             return flag;
         }
@@ -1227,7 +1237,7 @@ namespace QlmServerUtils
         }
 
         /// <summary>
-        /// This takes no lock, unlike the other lookups. Only products available to customers with
+        /// This takes the lock, like the other lookups. Only products available to customers with
         /// a release date on or before the given date are considered. For example, with eligible
         /// versions 1.5, 2.0 and 2.1 it returns 2.1. The result is null if none qualify.
         /// </summary>
@@ -1239,6 +1249,7 @@ namespace QlmServerUtils
                 // Starting at -1 lets any major version of 0 or higher become the first candidate.
                 int num = -1;
                 int num2 = -1;
+                lock ((this.ProductsLock))
                 foreach (QlmProduct product in this.m_Products.Values)
                 {
                     if (!product.AvailableToCustomers || (product.ProductID != productID))
@@ -1295,6 +1306,7 @@ namespace QlmServerUtils
         {
             try
             {
+                lock ((this.ProductsLock))
                 foreach (QlmProduct product in this.m_Products.Values)
                 {
                     if (!Equals(productToRemove, product))
