@@ -728,9 +728,8 @@ namespace QlmServerUtils
         /// <returns></returns>
         public bool ContainsProviderByName(string providerName)
         {
-            // This is a case-sensitive substring match, so "Shop" also matches "WebShop". An empty
-            // name matches any provider.
-            return Providers.Any(p => p.ProviderName.Contains(providerName));
+            // This is a case-sensitive match on the whole provider name.
+            return Providers.Any(p => string.Equals(p.ProviderName, providerName));
         }
 
 
