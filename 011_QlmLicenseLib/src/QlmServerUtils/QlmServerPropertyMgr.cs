@@ -1181,9 +1181,9 @@ namespace QlmServerUtils
 				}
 
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
-
+				errorMessage = ex.Message;
 			}
 			return success;
 		}

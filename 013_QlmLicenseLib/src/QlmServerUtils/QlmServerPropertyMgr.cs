@@ -1159,13 +1159,15 @@ namespace QlmServerUtils
                             WriteAuditTrail(specifics, caller, QlmAuditTrailMgr.EAuditTrailIdentifier.Server_Property_Modified);
                         }
                     }
-                    // Exceptions from the lookup or the update are swallowed, and false is
-                    // returned with whatever errorMessage was set before.
+                    // Exceptions from the lookup or the update are logged, and false is
+                    // returned with the exception message in errorMessage.
                     ret = rowAffected > 0;
                 }
             }
-            catch (Exception)
+            catch (Exception ee)
             {
+                errorMessage = QlmExceptionMgr.GetExceptionMessage(ee);
+                EventLogging(CLASS_NAME + ".SetServerProperty", 135, EventType.Error, EVENT_SOURCE_SERVER, caller, errorMessage);
             }
             return ret;
         }
@@ -1271,10 +1273,10 @@ namespace QlmServerUtils
                                 if (!String.IsNullOrEmpty(category) && 
                                     !Lib.IsStringValueEqual(category, row["Category"].ToString()))
                                     continue;
-                                // The match tests whether the given property text contains the
-                                // row's name, not whether they are equal. The first such row in
-                                // table order is changed, and the loop stops.
-                                if (property.Contains(name))
+                                // The match tests whether the given property text equals the
+                                // row's name. The first such row in table order is changed, and
+                                // the loop stops.
+                                if (String.Equals(property, name))
                                 {
                                     Lib.DebugPrintln(property);
                                     Lib.SetValueString(row, "Value", value);

@@ -973,7 +973,7 @@ namespace QlmServerUtils
 
         /// <summary>
         /// Updates an existing row only; names not found in ServerProperties return false without
-        /// inserting. Any exception is swallowed and reported only through the false return value.
+        /// inserting. Any exception returns false with its message in errorMessage.
         /// </summary>
         public bool SetServerProperty(string category, string name, string value, out string errorMessage)
         {
@@ -1040,8 +1040,9 @@ namespace QlmServerUtils
                     result = num > 0;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                errorMessage = ex.Message;
             }
 
             return result;
