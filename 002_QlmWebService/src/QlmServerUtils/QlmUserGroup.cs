@@ -609,12 +609,15 @@ namespace QlmServerUtils
             affiliateKeysTableAdapter.Connection.ConnectionString = this.connectionString;
             CalneLio.AffiliateKeysDs.AffiliateKeysDataTable affiliateKeysDataTable = new CalneLio.AffiliateKeysDs.AffiliateKeysDataTable();
             affiliateKeysTableAdapter.FillByComputerID(affiliateKeysDataTable, computerID);
-            if (affiliateKeysDataTable.Rows.Count > 0)
+            foreach (CalneLio.AffiliateKeysDs.AffiliateKeysRow affiliateKeysRow in affiliateKeysDataTable.Rows)
             {
-                CalneLio.AffiliateKeysDs.AffiliateKeysRow affiliateKeysRow = (CalneLio.AffiliateKeysDs.AffiliateKeysRow)affiliateKeysDataTable.Rows[0];
+                // Rows of other groups for the same computer are skipped.
+                if (string.Compare(Convert.ToString(affiliateKeysRow["AffiliateID"]).Trim(), this.AffiliateID, true) != 0)
+                    continue;
                 numIssuedEvalKeys = affiliateKeysRow.NumIssuedEvalKeys;
                 numIssuedPermKeys = affiliateKeysRow.NumIssuedPermKeys;
                 result = true;
+                break;
             }
             return result;
         }

@@ -649,7 +649,7 @@ namespace QlmServerUtils
             AffiliateKeysDs.AffiliateKeysDataTable dtAffiliateKeysDataTable = new AffiliateKeysDs.AffiliateKeysDataTable();
             // Only the first matching row is used. When no row is found, the ref arguments keep
             // the values the caller passed in.
-            taAffiliates.FillByAffiliateIDandComputerID(dtAffiliateKeysDataTable, computerID);
+            taAffiliates.FillByAffiliateIDandComputerID(dtAffiliateKeysDataTable, AffiliateID, computerID);
 
             bool retval = false;
             if (dtAffiliateKeysDataTable.Rows.Count > 0)

@@ -657,12 +657,15 @@ namespace QlmServerUtils
             adapter.Connection.ConnectionString = connectionString;
             AffiliateKeysDs.AffiliateKeysDataTable dataTable = new AffiliateKeysDs.AffiliateKeysDataTable();
             adapter.FillByComputerID(dataTable, computerID);
-            if (dataTable.Rows.Count > 0)
+            foreach (AffiliateKeysDs.AffiliateKeysRow row in dataTable.Rows)
             {
-                AffiliateKeysDs.AffiliateKeysRow row = (AffiliateKeysDs.AffiliateKeysRow)dataTable.Rows[0];
+                // Rows of other affiliates for the same computer are skipped.
+                if (string.Compare(Convert.ToString(row["AffiliateID"]).Trim(), AffiliateID, true) != 0)
+                    continue;
                 numIssuedEvalKeys = row.NumIssuedEvalKeys;
                 numIssuedPermKeys = row.NumIssuedPermKeys;
                 result = true;
+                break;
             }
             return result;
         }

@@ -627,16 +627,18 @@ namespace QlmServerUtils
 
             qlmDocsData_AffiliateKeysTableAdapter.FillByComputerID( affiliateKeys, computerID );
 
-            if ( affiliateKeys.Rows.Count <= 0 )
-				return false;
-
-			var qlmData =
-				affiliateKeys.Rows[ 0 ] as AffiliateKeysDs.AffiliateKeysRow;
+            foreach ( AffiliateKeysDs.AffiliateKeysRow qlmData in affiliateKeys.Rows )
+			{
+				// Rows of other affiliates for the same computer are skipped.
+				if ( string.Compare( Convert.ToString( qlmData[ "AffiliateID" ] ).Trim(), AffiliateName, true ) != 0 )
+					continue;
 
             numIssuedPermKeys = qlmData.NumPermKeys;
             numIssuedEvalKeys = qlmData.NumTrialKeys;
 
-			return true;
+				return true;
+			}
+			return false;
 		}
 
 		/// <summary>
