@@ -254,15 +254,11 @@ namespace QlmServerUtils
             long? result = null;
             CalneLio.VendorsDS.VendorsRow row;
             CalneLio.VendorsDSTableAdapters.VendorsTableAdapter adapter = new CalneLio.VendorsDSTableAdapters.VendorsTableAdapter();
-            // Falls back to the adapter's own default connection when there is no context or its
-            // connection string is empty. The ConnectionString setter does not affect this read,
-            // while the writes use m_connectionString.
-            if (this.m_qlmContext != null)
+            // Falls back to the adapter's own default connection when the connection string is
+            // empty; the writes use m_connectionString too.
+            if (!string.IsNullOrEmpty(this.m_connectionString))
             {
-                if (!string.IsNullOrEmpty(this.m_qlmContext.ConnectionString))
-                {
-                    adapter.Connection.ConnectionString = m_qlmContext.ConnectionString;
-                }
+                adapter.Connection.ConnectionString = m_connectionString;
             }
             CalneLio.VendorsDS.VendorsDataTable vendors = adapter.GetDataByVendorID(this.m_vendorID);
             if (vendors.Rows.Count > 0)

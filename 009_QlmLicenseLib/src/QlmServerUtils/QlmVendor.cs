@@ -63,7 +63,7 @@ namespace QlmServerUtils
             if (qlmContext != null)
             {
                 // Copied once, so a later change to the context's connection string does not reach
-                // this vendor; GetTotalNumberOfIssuedKeys reads the context directly instead.
+                // this vendor.
                 this.db = qlmContext.ConnectionString;
             }
         }
@@ -271,11 +271,10 @@ namespace QlmServerUtils
         {
             CalneLio.VendorsDSTableAdapters.VendorsTableAdapter adapter = new CalneLio.VendorsDSTableAdapters.VendorsTableAdapter();
 
-            // Without a usable context the adapter keeps its default connection, which may differ
-            // from the db field used by the other queries.
-            if (this.qlmContext != null && !string.IsNullOrEmpty(this.qlmContext.ConnectionString))
+            // Without a connection string the adapter keeps its default connection.
+            if (!string.IsNullOrEmpty(this.db))
             {
-                ((DbConnection)adapter.Connection).ConnectionString = this.qlmContext.ConnectionString;
+                ((DbConnection)adapter.Connection).ConnectionString = this.db;
             }
 
             CalneLio.VendorsDS.VendorsDataTable table = adapter.GetDataByVendorID(this.vendorID);

@@ -208,17 +208,16 @@ namespace QlmServerUtils
         }
 
         /// <summary>
-        /// Reads the issued count from the database using the context's connection string when it
-        /// has one. Otherwise it uses the adapter's default connection, unlike the other methods,
-        /// which use mCnnStr. Returns 0 when the vendor row is missing.
+        /// Reads the issued count from the database using mCnnStr, like the other methods, when it
+        /// is set; otherwise the adapter's default connection. Returns 0 when the vendor row is missing.
         /// </summary>
         public long GetTotalNumberOfIssuedKeys()
         {
             long? maxTotalKeys = 0;
 
             CalneLio.VendorsDSTableAdapters.VendorsTableAdapter vendoTA = new CalneLio.VendorsDSTableAdapters.VendorsTableAdapter();
-            if ( (mQlmContext != null) && (String.IsNullOrEmpty(QlmServerUtils.GetSqlConnectionString(mQlmContext)) == false) )
-                vendoTA.Connection.ConnectionString = QlmServerUtils.GetSqlConnectionString(mQlmContext);
+            if (String.IsNullOrEmpty(mCnnStr) == false)
+                vendoTA.Connection.ConnectionString = mCnnStr;
 
             CalneLio.VendorsDS.VendorsDataTable vendorsDT = vendoTA.GetDataByVendorID(mVendorID);
             

@@ -74,6 +74,7 @@ namespace QlmServerUtils
                 result = true;
             }
 
+            sKeysTableAdapter.Connection.Close();
             return result;
         }
 
@@ -85,6 +86,7 @@ namespace QlmServerUtils
 
             // Returns true only if at least one row for this vendor and computer was removed.
             long numRowsDeleted = sKeysTableAdapter.DeleteKeyByComputerID(this.mVendorID, computerID);
+            sKeysTableAdapter.Connection.Close();
 
             return numRowsDeleted > 0;
         }
@@ -142,6 +144,7 @@ namespace QlmServerUtils
                     numRowsAffected = sKeysTableAdapter.AddKey(this.mVendorID, computerID, (long?)numIssuedEvalKeys, (long?)numIssuedPermKeys);
                 }
 
+                sKeysTableAdapter.Connection.Close();
                 result = numRowsAffected > 0;
 
                 if (!result)
@@ -191,6 +194,7 @@ namespace QlmServerUtils
             {
                 numRowsAffected = sKeysTableAdapter.UpdateKeyByComputerID((long?)numIssuedEvalKeys, (long?)numIssuedPermKeys, this.mVendorID, computerID);
             }
+            sKeysTableAdapter.Connection.Close();
             return numRowsAffected > 0;
         }
 
@@ -234,14 +238,12 @@ namespace QlmServerUtils
         {
             long? value = 0;
             VendorsDSTableAdapters.VendorsTableAdapter vendorsTableAdapter = new VendorsDSTableAdapters.VendorsTableAdapter();
-            // The context connection string is used only when it is present and non-empty; the
+            // The configured connection string is used only when it is non-empty; the
             // adapter's default connection applies otherwise. The adapter connection is not
             // explicitly opened here.
-            if (this.sContext != null){
-                if (!string.IsNullOrEmpty(this.sContext.ConnectionString))
-                {
-                    ApplicationSettings.Get_SqlConnection(vendorsTableAdapter.Connection, this.sContext.ConnectionString);
-                }
+            if (!string.IsNullOrEmpty(this.mConnectionString))
+            {
+                ApplicationSettings.Get_SqlConnection(vendorsTableAdapter.Connection, this.mConnectionString);
             }
 
             VendorsDS.VendorsDataTable vendorsDataTable = vendorsTableAdapter.GetDataByVendorID(this.mVendorID);

@@ -259,14 +259,9 @@ namespace QlmServerUtils
         {
             long? numKeysIssued = 0;
             VendorsDSTableAdapters.VendorsTableAdapter adapter = new VendorsDSTableAdapters.VendorsTableAdapter();
-            // Only the context's connection string is used here, not one assigned through the
-            // ConnectionString setter. Without a context, the adapter keeps its own default
-            // connection.
-            if (null != m_QlmContext)
-            {
-                if ((!String.IsNullOrEmpty(m_QlmContext.ConnectionString)))
-                    adapter.Connection.ConnectionString = m_QlmContext.ConnectionString;
-            }
+            // Without a connection string, the adapter keeps its own default connection.
+            if ((!String.IsNullOrEmpty(m_ConnectionString)))
+                adapter.Connection.ConnectionString = m_ConnectionString;
             VendorsDS.VendorsDataTable table = adapter.GetDataByVendorID(this.m_VendorID);
             if (table.Rows.Count > 0)
             {

@@ -28,7 +28,7 @@ namespace QlmServerUtils
 			m_qlmContext = qlmContext;
 
 			// Without a context the connection string stays empty until ConnectionString is set.
-			// All adapters here except the total lookup depend on it.
+			// All adapters here depend on it.
 			if (qlmContext != null)
 			{
 				m_connectionString = QlmServices.GetConnectionString(qlmContext);
@@ -255,14 +255,10 @@ namespace QlmServerUtils
 			CalneLio.VendorsDS.VendorsDataTable vendorsDataTable;
 			CalneLio.VendorsDS.VendorsRow vendorsRow;
 			CalneLio.VendorsDSTableAdapters.VendorsTableAdapter vendorsTableAdapter = new CalneLio.VendorsDSTableAdapters.VendorsTableAdapter();
-			// This reads through the context's connection string, not the one set via
-			// ConnectionString. Without a context, the adapter's own default connection is used.
-			if (m_qlmContext != null)
+			// Without a connection string, the adapter's own default connection is used.
+			if (String.IsNullOrEmpty(m_connectionString) == false)
 			{
-				if (String.IsNullOrEmpty(QlmServices.GetConnectionString(m_qlmContext)) == false)
-				{
-					SqlConnectionInit.UpdateConnection(vendorsTableAdapter.Connection, QlmServices.GetConnectionString(m_qlmContext));
-				}
+				SqlConnectionInit.UpdateConnection(vendorsTableAdapter.Connection, m_connectionString);
 			}
 			vendorsDataTable = vendorsTableAdapter.GetDataByVendorID(m_vendorID);
 			// When the vendor has no row the total is 0, which makes CanGenerateKeys true whenever

@@ -25,6 +25,11 @@ namespace Qlm.Tests.Server
             Assert.Equal("Reseller " + vendorID, found.VendorName);
             Assert.Equal(50, found.MaxTotalKeys);
             Assert.Null(mgr.DbFindVendor("no-such-vendor"));
+
+            // A vendor made without a context and given its connection string reads its issued total where it writes it.
+            var bare = new QlmVendor(null, vendorID, "Reseller " + vendorID, 2, 3, 50, 0) { ConnectionString = ServerDb.OdbcConnectionString };
+            Assert.True(bare.UpdateNumberOfIssuedKeys(3));
+            Assert.Equal(3, bare.GetTotalNumberOfIssuedKeys());
         }
     }
 }
