@@ -26,6 +26,7 @@ namespace QlmServerUtils {
         private int _maxRetries = 5;	// max retries
         private int _retryInterval = 60;// seconds
         private string SECRET_KEY = "<secret-key>"; //a secret key for coding the POST request to verify the authenticity
+        private static readonly object _logLock = new object();
         #endregion
 
         #region Construction
@@ -106,8 +107,7 @@ namespace QlmServerUtils {
         }
 
         /// <summary>
-        /// Returns false in every case, since ok is never set; the send result is only written to
-        /// the console.
+        /// Returns true once the send is started; a failed send is logged and queued for retry.
         /// </summary>
         protected bool InvokeAsync(string whUrl, string jsonContent) {
             bool ok = false;
@@ -127,7 +127,10 @@ namespace QlmServerUtils {
                            .ContinueWith((responseTask) =>
                             {
                                 try {
-                                    using (var response = responseTask.Result) {
+                                    if (responseTask.IsFaulted || responseTask.IsCanceled) {
+                                        LogEvent(SOURCE, 6, EventType.Error, "InvokeAsync", callingUser, Convert.ToString(responseTask.Exception));
+                                        AddToRetryQueue(whUrl, jsonContent);
+                                    } else using (var response = responseTask.Result) {
                                         Console.WriteLine("Response: {0}", response);
                                     }
                                 } finally {
@@ -135,6 +138,7 @@ namespace QlmServerUtils {
                                     client.Dispose();
                                 }
                             });
+                ok = true;
             } catch (Exception e) {
                 LogEvent(SOURCE, 6, EventType.Error, "InvokeAsync", callingUser, e.Message);
             }
@@ -207,7 +211,7 @@ namespace QlmServerUtils {
         }
 
         private void LogWebhook(string webhookUrl, string jsonContent, int status, string response) {
-            try {
+            lock (_logLock) try {
                 WebHooksLogDsTableAdapters.WebHooksLogTableAdapter w = new WebHooksLogDsTableAdapters.WebHooksLogTableAdapter();
                 w.Connection.ConnectionString = _ql.ConnectionString;
                 // IDs are generated as last ID plus one, starting at 0 on an empty table.

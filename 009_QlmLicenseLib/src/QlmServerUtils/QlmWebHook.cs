@@ -24,6 +24,7 @@ namespace QlmServerUtils
     private int _maxRetries = 5;
     private int _retryInterval = 60;   // Seconds
     private string _secretKey = "YOUR-WEBHOOK-SECRET-KEY";
+    private static readonly object _logLock = new object();
 
     public QlmWebHook(QlmContext qlmContext, int loggingLevel, int maxRetries, int retryInterval, string secretKey)
     {
@@ -218,7 +219,7 @@ namespace QlmServerUtils
 
     private void AddToLog(string webhookUrl, string jsonContent, int responseCode, string responseBody)
     {
-      try
+      lock (_logLock) try
       {
         WebHooksLogTableAdapter wbLog = new WebHooksLogTableAdapter();
 

@@ -29,6 +29,7 @@ namespace QlmServerUtils
         private int miMaxRetries = 5;
         private int miRetryInterval = 60;
         private string mSecretKey = "QUX3Rxd2@#$";
+        private static readonly object moLogIdLock = new object();
 
         /// <summary>
         /// A generic handler to InvokeWebhooks. 
@@ -122,9 +123,21 @@ namespace QlmServerUtils
 
                 task.ContinueWith((taskwithmsg) =>
                 {
-                    var response = taskwithmsg.Result;
-                    Console.WriteLine("UserCallback: {0}", response);
+                    if (taskwithmsg.IsFaulted || taskwithmsg.IsCanceled)
+                    {
+                        LogEvent(msFILE, 6, QlmApp.EventType.Error, "InvokeAsync", callingUser, Convert.ToString(taskwithmsg.Exception));
+                        AddToRetryQueue(whUrl, jsonContent);
+                    }
+                    else
+                    {
+                        var response = taskwithmsg.Result;
+                        Console.WriteLine("UserCallback: {0}", response);
+                        response.Dispose();
+                    }
+                    request.Dispose();
+                    client.Dispose();
                 });
+                result = true;
             }
             catch (Exception ex)
             {
@@ -228,6 +241,8 @@ namespace QlmServerUtils
                 WebHooksLogTableAdapter da = new WebHooksLogTableAdapter();
                 da.Connection.ConnectionString = ConnectionString.GetNewConnection(moQlmContext);
 
+                lock (moLogIdLock)
+                {
                 // calculate the LogID
                 long? newLogId = da.GetMaxLogID();
                 if (newLogId.HasValue)
@@ -237,6 +252,7 @@ namespace QlmServerUtils
 
                 // execute insert
                 da.Insert(webHook, status, DateTime.Now, request, response, newLogId.Value);
+                }
             }
             catch (Exception ex)
             {

@@ -134,8 +134,17 @@ namespace QlmServerUtils
                 };
                 var task = Client.SendAsync(request).ContinueWith(responseTask =>
                 {
-                    Console.WriteLine("Response: {0}", responseTask.Result);
+                    if (responseTask.IsFaulted || responseTask.IsCanceled)
+                    {
+                        LogEvent("QlmWebHook", 35, QlmApp.EventType.Error, "InvokeWH_Async", callingUser, Convert.ToString(responseTask.Exception));
+                        AddToRetryQueue(whUrl, jsonContent);
+                    }
+                    else using (var response = responseTask.Result)
+                        Console.WriteLine("Response: {0}", response);
+                    request.Dispose();
+                    Client.Dispose();
                 });
+                bSuccess = true;
             }
             catch (System.Exception ex)
             {
@@ -256,11 +265,12 @@ namespace QlmServerUtils
         private int mLoggingLevel;
         private string mSecretKey = "";
         private int mRetryInterval;
+        private static readonly object mLogLock = new object();
         #region Logging events...
 
         private void logWebHookResult(string webhookUrl, string jsonContent, int status, string response)
         {
-            try
+            lock (mLogLock) try
             {
                 CalneLio.WebHooksLogDsTableAdapters.WebHooksLogTableAdapter webHooksLogTableAdapter = new CalneLio.WebHooksLogDsTableAdapters.WebHooksLogTableAdapter();
                 webHooksLogTableAdapter.Connection.ConnectionString = this.mQlmContext.ConnectionString;

@@ -35,6 +35,7 @@ namespace QlmServerUtils
         int _maxRetries = 5;
         int _retryInterval = 60;
         string _secretKey = string.Empty;
+        static readonly object _logLock = new object();
 
         // ***************************************************
         // Constructor 
@@ -150,16 +151,24 @@ namespace QlmServerUtils
                 httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 httpClient.SendAsync(request).ContinueWith(responseTask =>
                 {
-                    Console.Write("Response: " + responseTask.Result);
+                    if (responseTask.IsFaulted || responseTask.IsCanceled)
+                    {
+                        LogEvent(strClassName, 6, EventType.Error, MsgCode.msgModuleStarting, callingUser, Convert.ToString(responseTask.Exception));
+                        AddToRetryQueue(whUrl, jsonContent);
+                    }
+                    else using (var response = responseTask.Result)
+                        Console.Write("Response: " + response);
+                    request.Dispose();
+                    httpClient.Dispose();
                 });
+                result = true;
             }
             catch (Exception ex)
             {
                 LogEvent(strClassName, 6, EventType.Error, MsgCode.msgModuleStarting, callingUser, ex.Message);
             }
 
-            // Always returns false because the send is not awaited; callers cannot use the result
-            // to tell delivery.
+            // True means the send was started; a failed send is logged and queued for retry.
             return result;
         }
 
@@ -270,7 +279,7 @@ namespace QlmServerUtils
 
         private void WriteWebHookLog(string url, string jsonRequest, int status, string jsonResult)
         {
-            try
+            lock (_logLock) try
             {
                 var adapterLog = new WebHooksLogTableAdapter();
                 adapterLog.Connection.ConnectionString = _qlmContext.ConnectionString;
