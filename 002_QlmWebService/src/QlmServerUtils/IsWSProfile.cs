@@ -107,6 +107,12 @@ public partial class WebServiceProfile : IComparable
 		this.customerPortalAPIUrl = source.customerPortalAPIUrl;
 		this.customerPortalAppUrl = source.customerPortalAppUrl;
 		this.customerSiteUrl = source.customerSiteUrl;
+		this.recaptchaSiteKey = source.recaptchaSiteKey;
+		this.recaptchaSecretKey = source.recaptchaSecretKey;
+		this.googleClientID = source.googleClientID;
+		this.facebookAppID = source.facebookAppID;
+		this.azureClientID = source.azureClientID;
+		this.qlmVersion = source.qlmVersion;
 	}
 
 	/// <summary>

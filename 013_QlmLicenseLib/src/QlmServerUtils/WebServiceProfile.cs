@@ -117,6 +117,12 @@ namespace QlmServerUtils
             customerPortalAPIUrl=source.customerPortalAPIUrl;
             customerPortalAppUrl=source.customerPortalAppUrl;
             customerSiteUrl=source.customerSiteUrl;
+            recaptchaSiteKey=source.recaptchaSiteKey;
+            recaptchaSecretKey=source.recaptchaSecretKey;
+            googleClientID=source.googleClientID;
+            facebookAppID=source.facebookAppID;
+            azureClientID=source.azureClientID;
+            qlmVersion=source.qlmVersion;
         }
 
 		#region IComparable Members

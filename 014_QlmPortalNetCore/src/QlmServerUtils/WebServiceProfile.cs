@@ -124,8 +124,7 @@ namespace QlmServerUtils
 
         /// <summary>
         /// Copy constructor. this() runs first, so every field not copied below keeps its default
-        /// instead of the source's value. That covers LoggingLevel, both license key group sizes,
-        /// the reCAPTCHA keys, the Google, Facebook and Azure IDs, and QlmVersion.
+        /// instead of the source's value. That covers LoggingLevel and both license key group sizes.
         /// </summary>
         public WebServiceProfile(WebServiceProfile source) : this()
         {
@@ -159,6 +158,12 @@ namespace QlmServerUtils
             this._customerPortalAPIUrl      = source._customerPortalAPIUrl;
             this._customerPortalAppUrl      = source._customerPortalAppUrl;
             this._customerSiteUrl           = source._customerSiteUrl;
+            this._recaptchaSiteKey          = source._recaptchaSiteKey;
+            this._recaptchaSecretKey        = source._recaptchaSecretKey;
+            this._googleClientId            = source._googleClientId;
+            this._facebookAppId             = source._facebookAppId;
+            this._azureClientId             = source._azureClientId;
+            this._qlmVersion                = source._qlmVersion;
         }
         #endregion
 
