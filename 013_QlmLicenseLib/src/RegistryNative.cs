@@ -89,10 +89,10 @@ internal static class RegistryNative
             if (flag2)
             {
                 RegistryValueKind v = RegistryValueKind.String;
-                // The size passed is the character count, so the stored ANSI string has no
-                // terminating null byte; for "abc" dataSize is 3. A null value throws here and no
+                // The size passed is the ANSI byte count including the terminating null byte;
+                // for "abc" dataSize is 4. A null value throws here and no
                 // exception handler catches it.
-                int num = RegSetValueEx(uintPtr, valueName, 0, v, value, value.Length);
+                int num = RegSetValueEx(uintPtr, valueName, 0, v, value, AnsiByteCount(value));
                 result = (num == 0);
             }
         }
@@ -104,6 +104,24 @@ internal static class RegistryNative
             }
         }
         return result;
+    }
+
+    private static int AnsiByteCount(string s)
+    {
+        IntPtr p = Marshal.StringToHGlobalAnsi(s);
+        try
+        {
+            int n = 0;
+            while (Marshal.ReadByte(p, n) != 0)
+            {
+                n++;
+            }
+            return n + 1;
+        }
+        finally
+        {
+            Marshal.FreeHGlobal(p);
+        }
     }
 
     /// <summary>

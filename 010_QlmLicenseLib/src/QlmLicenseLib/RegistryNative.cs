@@ -81,7 +81,7 @@ internal static class RegistryNative
 				return result;
 			}
 			RegistryValueKind rvk = RegistryValueKind.String;
-			result = RegSetValueEx(num, valueName, 0, rvk, value, value.Length) == 0;
+			result = RegSetValueEx(num, valueName, 0, rvk, value, AnsiByteCount(value)) == 0;
 		}
 		finally
 		{
@@ -91,6 +91,25 @@ internal static class RegistryNative
 			}
 		}
 		return result;
+	}
+
+	private static int AnsiByteCount(string s)
+	{
+		// Size in bytes of the ANSI form of the string, including its terminating null.
+		IntPtr p = Marshal.StringToHGlobalAnsi(s);
+		try
+		{
+			int n = 0;
+			while (Marshal.ReadByte(p, n) != 0)
+			{
+				n++;
+			}
+			return n + 1;
+		}
+		finally
+		{
+			Marshal.FreeHGlobal(p);
+		}
 	}
 
 	public static long QueryKeyInfo(nuint hive, string subKey, RegSAM view)
