@@ -709,9 +709,11 @@ class RegistryLicenseStore
 					}
 					try
 					{
-						// In this 32-bit machine branch the return code is not inspected, so only
-						// exceptions mark failure.
-						RegistryKeyRemover.DeleteKey(LocalMachineHiveHandle, keyPath, RegSAM.WOW64_64Key);
+						// In this 32-bit machine branch a return code of 5 or an exception marks failure.
+						if (RegistryKeyRemover.DeleteKey(LocalMachineHiveHandle, keyPath, RegSAM.WOW64_64Key) == 5L)
+						{
+							success = false;
+						}
 					}
 					catch (Exception ex)
 					{

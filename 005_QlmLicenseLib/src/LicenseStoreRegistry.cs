@@ -744,9 +744,11 @@ internal class LicenseStoreRegistry
                     }
                     try
                     {
-                        // The status of this delete is ignored, so a refused HKLM 64-bit delete on
-                        // a non-WoW64 system does not set result false.
-                        NativeRegistryKeyRemover.DeleteKey(LocalMachineHive, regKeyStore, RegSAM.WOW64_64Key);
+                        // A refused HKLM 64-bit delete (status 5) sets result false.
+                        if (NativeRegistryKeyRemover.DeleteKey(LocalMachineHive, regKeyStore, RegSAM.WOW64_64Key) == 5L)
+                        {
+                            result = false;
+                        }
                     }
                     catch (System.Exception e)
                     {

@@ -237,7 +237,7 @@ internal class RegistryStore
                                                           ) == false
                         ){
                             aRegistryError = aRegistryError + string.Format( "Error writing HKLM 32 bit registry entry {0}. Data: {1}" 
-                                                                           , baseKey
+                                                                           , wow64RegistryLocation
                                                                            , aLicFile 
                                                                            );
 
@@ -1115,11 +1115,22 @@ internal class RegistryStore
                         retval = false;
                     }
 
-                    // The return code of this delete is not checked; only an exception marks a
-                    // failure.
                     try
                     {
-                        RegistryNative.DeleteKeyForView( LocalMachineHive, baseKey, QlmLicenseLib.RegSAM.WOW64_64Key );
+                        var hresult = RegistryNative.DeleteKeyForView( LocalMachineHive, baseKey, QlmLicenseLib.RegSAM.WOW64_64Key );
+                        if( hresult == AccessDenied )
+                        {
+                            strError = string.Format( "Error deleting per machine WOW64_64Key for 32 bit app. Error: {0}. ", hresult );
+                            aRegistryError = aRegistryError + strError;
+
+                            LogEvent( 220
+                                    , strError
+                                    , baseKey
+                                    , aBaseKey
+                                    );
+
+                            retval = false;
+                        }
                     }
                     catch (Exception e)
                     {

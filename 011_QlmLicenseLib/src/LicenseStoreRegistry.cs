@@ -653,7 +653,8 @@ internal class LicenseStoreRegistry
                     }
                     try
                     {
-                        StaticHolder464.DeleteKey(LocalMachineHiveHandle, strKeyPath, RegSAM.WOW64_64Key);
+                        if (StaticHolder464.DeleteKey(LocalMachineHiveHandle, strKeyPath, RegSAM.WOW64_64Key) == accessDeniedCode)
+                            bOk = false;
                     }
                     catch (Exception ex1)
                     {

@@ -700,8 +700,11 @@ succeeded = false;
 
 try
 {
-// The returned status is not compared here, so only an exception marks this step as failed.
-RegistryStatusReader.aerz(LocalMachineHandle, keyPath, RegSAM.WOW64_64Key);
+// An access-denied status or an exception marks this step as failed.
+if (RegistryStatusReader.aerz(LocalMachineHandle, keyPath, RegSAM.WOW64_64Key) == AccessDeniedStatus)
+{
+succeeded = false;
+}
 }
 catch (Exception ex)
 {

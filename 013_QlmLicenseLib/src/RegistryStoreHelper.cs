@@ -136,7 +136,7 @@ class RegistryStoreHelper
                         var wowPath = (!(StringChecks.vho(basePath)) ? StringReplacer.vro(keyPath, StringTable.uza(23900), StringTable.uza(23856)) : keyPath);
                         if (!(HolderNode038.abyl(RegHive.HKEY_LOCAL_MACHINE, wowPath, RegSAM.WOW64_32Key, "", valueName)))
                         {
-                            message = StringConcatenator.vms(message, MessageFormatter4.vxo(StringTable.uza(24285), keyPath, valueName));
+                            message = StringConcatenator.vms(message, MessageFormatter4.vxo(StringTable.uza(24285), wowPath, valueName));
                             HolderNode036.abyh(message, wowPath, basePath, 255);
                         }
                         else
@@ -687,9 +687,15 @@ class RegistryStoreHelper
                     }
                     try
                     {
-                        // This call's status is not compared with 5, so only an exception marks
-                        // this step as failed.
-                        HolderNode047.abzd(HkeyLocalMachine, keyPath, RegSAM.WOW64_64Key);
+                        // A status of 5 or an exception marks this step as failed.
+                        long status = 0L;
+                        if ((status = HolderNode047.abzd(HkeyLocalMachine, keyPath, RegSAM.WOW64_64Key)) == 5L)
+                        {
+                            entry = MessageFormatter2.viu(StringTable.uza(39774), status);
+                            message = StringConcatenator.vms(message, entry);
+                            HolderNode036.abyh(entry, keyPath, basePath, 220);
+                            success = false;
+                        }
                     }
                     catch (Exception ex)
                     {

@@ -151,7 +151,7 @@ namespace QlmLicenseLib {
                             }
 
                             if (!RegistryAccess.SetStringValue(RegHive.HKEY_LOCAL_MACHINE, productKey32, RegSAM.WOW64_32Key, "", data)) {
-                                errorMessage += ": " + String.Format(QlmLicense.QlmLicenseLibraryConstants.QlmCouldNotStoreLicenseString32, productKey, data);
+                                errorMessage += ": " + String.Format(QlmLicense.QlmLicenseLibraryConstants.QlmCouldNotStoreLicenseString32, productKey32, data);
                                 LogStoreRegistryMessage(errorMessage, productKey32, overrideKeyStoreRegistry, 255);
                             }
                             else {
@@ -638,10 +638,14 @@ namespace QlmLicenseLib {
                         }
                         // 64-bit Key
                         try {
-                            // The return code is discarded in this branch, so only an exception
-                            // marks it as failed. The version 8 branch above instead also checks
-                            // for code 5.
-                            RegistryAccess.DeleteKey(LocalMachineHive, productKey, RegSAM.WOW64_64Key);
+                            // A return code of 5 or an exception marks this step as failed.
+                            long regResult = RegistryAccess.DeleteKey(LocalMachineHive, productKey, RegSAM.WOW64_64Key);
+                            if (regResult == 5) {
+                                string aRResult = "HKEY_LOCAL_MACHINE deletion result: " + regResult;
+                                errorMessage += aRResult;
+                                LogStoreRegistryMessage(aRResult, productKey, overrideKeyStoreRegistry, 220);
+                                result = false;
+                            }
                         }
                         catch (Exception e) {
                             string aRResult = "Could not delete machine level license from registry: " + ExceptionFormatter.GetExceptionText(e);

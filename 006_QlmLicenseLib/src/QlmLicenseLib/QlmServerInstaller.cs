@@ -694,7 +694,7 @@ internal class RegistryStore
 
                         if (!NativeRegistry.TrySetStringValue(QlmLicenseLib.RegHive.HKEY_LOCAL_MACHINE, registrySubKey, QlmLicenseLib.RegSAM.WOW64_32Key, string.Empty, key))
                         {
-                            strErrors = strErrors + string.Format("Error writing HKLM 32 bit registry entry {0}. Data: {1}", strSubKey, key);
+                            strErrors = strErrors + string.Format("Error writing HKLM 32 bit registry entry {0}. Data: {1}", registrySubKey, key);
                             LogRegistryEvent(strErrors, registrySubKey, strBaseRegistryPath, 255);
                         }
                         else
@@ -1312,9 +1312,15 @@ internal class RegistryStore
                     // For 32 bit process in 64 bit OS, delete key in 64 bits area
                     try
                     {
-                        // The native result is not checked here, so only an exception marks this
-                        // step as failed.
-                        NativeRegistry.DeleteKey(LocalMachineKey, strSubKey, QlmLicenseLib.RegSAM.WOW64_64Key);
+                        long lResult = 0;
+
+                        if ((lResult = NativeRegistry.DeleteKey(LocalMachineKey, strSubKey, QlmLicenseLib.RegSAM.WOW64_64Key)) == ERROR_ACCESS_DENIED)
+                        {
+                            string strErr = string.Format("Error deleting per machine WOW64_64Key for 32 bit app. Error: {0}. ", lResult);
+                            strErrors = strErrors + strErr;
+                            LogRegistryEvent(strErr, strSubKey, strBaseRegistryPath, 220);
+                            bRes = false;
+                        }
                     }
                     catch (Exception exc)
                     {

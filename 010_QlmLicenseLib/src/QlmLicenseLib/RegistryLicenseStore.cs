@@ -711,9 +711,11 @@ namespace QlmLicenseLib
                         }
                         try
                         {
-                            // The return code is not compared here, so in this branch only an
-                            // exception fails the 64-bit per-machine check.
-                            bhy.yov(LocalMachineHive, text, RegSAM.WOW64_64Key);
+                            // A return code of 5 or an exception fails the 64-bit per-machine check.
+                            if (bhy.yov(LocalMachineHive, text, RegSAM.WOW64_64Key) == 5L)
+                            {
+                                flag = false;
+                            }
                         }
                         catch (Exception ex9)
                         {
