@@ -28,7 +28,7 @@ public class QlmPath
             logMessage += $"Folder =>> {folder}{Environment.NewLine}";
 
             // if the parent folder doesn't exist, call this procedure again (recursivity!!!)
-            if (!Directory.Exists(parentFolder))
+            if (!string.IsNullOrEmpty(parentFolder) && !Directory.Exists(parentFolder))
                 CreateFolderTree(parentFolder, ref logMessage);
 
             // logging

@@ -21,7 +21,7 @@ namespace VelroLio
          logMessage += String.Format("QlmPath.CreateFolderTree requested to create new '{0}' folder.", folder);
 
          string parentFolder = Path.GetDirectoryName(folder);
-         if (!Directory.Exists(parentFolder))
+         if (!String.IsNullOrEmpty(parentFolder) && !Directory.Exists(parentFolder))
          {
             CreateFolderTree(parentFolder, ref logMessage);
          }

@@ -19,7 +19,7 @@ namespace VelroLio
                 {
                     string str = "";
                     str = Path.GetDirectoryName(folder);
-                    if (!Directory.Exists(str))
+                    if (!string.IsNullOrEmpty(str) && !Directory.Exists(str))
                     {
                         CreateFolderTree(str, ref logMessage);
                     }

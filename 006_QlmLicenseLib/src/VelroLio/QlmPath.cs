@@ -24,7 +24,7 @@ namespace VelroLio
 					// GetDirectoryName returns null for a root. The recursive call then does
 					// nothing, because of the null check above.
 					var parentFolder = Path.GetDirectoryName(folder);
-					if (!Directory.Exists(parentFolder))
+					if (!string.IsNullOrEmpty(parentFolder) && !Directory.Exists(parentFolder))
 					{
 						CreateFolderTree(parentFolder, ref logMessage);
 					}

@@ -25,7 +25,7 @@ namespace VelroLio
 				{
 					logMessage += String.Format(StringResources.GetString(26785), folder);
 					string parent = Path.GetDirectoryName(folder);
-					if (!Directory.Exists(parent))
+					if (!string.IsNullOrEmpty(parent) && !Directory.Exists(parent))
 					{
 						// Recursion builds the tree top-down, so each parent exists before its
 						// child is created; a null folder stops the recursion.

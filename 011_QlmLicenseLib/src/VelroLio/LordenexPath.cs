@@ -17,7 +17,7 @@ public class LordenexPath
         {
             logMessage += String.Format(StringTable.Lookup(59620), folder);
             parent = Path.GetDirectoryName(folder);
-            if (!Directory.Exists(parent))
+            if (!string.IsNullOrEmpty(parent) && !Directory.Exists(parent))
                 CreateFolderTree(parent, ref logMessage);
             logMessage += "Создать " + folder + "<br/>";
             Directory.CreateDirectory(folder);

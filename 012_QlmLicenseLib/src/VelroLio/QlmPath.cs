@@ -20,7 +20,7 @@ namespace VelroLio
                     // Create the parent folders first
                     string parentFolder = Path.GetDirectoryName(folder);
 
-                    if (Directory.Exists(parentFolder) != true)
+                    if (string.IsNullOrEmpty(parentFolder) != true && Directory.Exists(parentFolder) != true)
                     {
                         // Recursion stops at the root, where Path.GetDirectoryName returns null
                         // and the null check ends the call.

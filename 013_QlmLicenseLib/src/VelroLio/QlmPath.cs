@@ -27,7 +27,7 @@ namespace VelroLio
 
                     // Missing ancestors are created first by recursion, so the log lists the
                     // outermost folder before the inner ones.
-                    if (!Directory.Exists(parent))
+                    if (!string.IsNullOrEmpty(parent) && !Directory.Exists(parent))
                     {
                         CreateFolderTree(parent, ref logMessage);
                     }

@@ -16,7 +16,7 @@ namespace VelroLio
                 parentFolder = Path.GetDirectoryName(folder);
                 logMessage += string.Format(ResourceStrings.GetString(350807), folder);
                 // A root has a null parent, and the recursive call stops on null.
-                if (!Directory.Exists(parentFolder))
+                if (!string.IsNullOrEmpty(parentFolder) && !Directory.Exists(parentFolder))
                     CreateFolderTree(parentFolder, ref logMessage);
                 logMessage += string.Format(ResourceStrings.GetString(351493), folder);
                 Directory.CreateDirectory(folder);
