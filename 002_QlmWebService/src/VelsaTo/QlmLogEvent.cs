@@ -130,7 +130,9 @@ public class QlmLogEvent : IDisposable
                                     // Not expecting to get here
                                 }
                                 iLogger = null;
-                                QlmLogFile = $"{logFolder}{Path.DirectorySeparatorChar}{logName}{counter}{logExtension}";
+                                QlmLogFile = string.IsNullOrEmpty(logFolder)
+                                    ? $"{logName}{counter}{logExtension}"
+                                    : $"{logFolder}{Path.DirectorySeparatorChar}{logName}{counter}{logExtension}";
                             }
                         }
                     }

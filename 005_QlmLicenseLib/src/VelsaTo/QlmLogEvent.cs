@@ -71,7 +71,9 @@ public class QlmLogEvent(): IDisposable
                             catch
                             {
                                 // The file may be locked; try an alternate file name
-                                qlmLogFile = string.Format("{0}/{1}_{2}{3}", folder, fileName, i, extension);
+                                qlmLogFile = string.IsNullOrEmpty(folder)
+                                    ? string.Format("{0}_{1}{2}", fileName, i, extension)
+                                    : string.Format("{0}/{1}_{2}{3}", folder, fileName, i, extension);
                             }
                         }
                     }

@@ -106,7 +106,9 @@ namespace VelsaTo
                                     // The folder, name and extension are taken once, from the name
                                     // set before the first try, so the numbers never stack up, as
                                     // in "log_0_1".
-                                    s_logFile = string.Format("{0}/{1}_{2}{3}", folder, name, attempt, extension);
+                                    s_logFile = string.IsNullOrEmpty(folder)
+                                        ? string.Format("{0}_{1}{2}", name, attempt, extension)
+                                        : string.Format("{0}/{1}_{2}{3}", folder, name, attempt, extension);
                                 }
                             }
                         }

@@ -95,7 +95,9 @@ namespace VelsaTo
                                     // The counter comes from the original name each time, so
                                     // suffixes never stack. If all 100 attempts fail, the writer
                                     // stays null and the event is dropped.
-                                    QlmLogFile = string.Format("{0}\\{1}_{2}{3}", dir, name, i, ext);
+                                    QlmLogFile = string.IsNullOrEmpty(dir)
+                                        ? string.Format("{0}_{1}{2}", name, i, ext)
+                                        : string.Format("{0}\\{1}_{2}{3}", dir, name, i, ext);
                                 }
                             }
                         }
