@@ -206,7 +206,7 @@ namespace ZallaTra
                     while (reader.Read())
                     {
                         value = reader[srcField].ToString().Replace("'", "''");
-                        Sql2 = string.Format("insert into '{0}' ( '{1}') values ( '{2}')", tgtTable, tgtField, value, srcField, value);
+                        Sql2 = string.Format("insert into {0} ( {1}) values ( '{2}')", tgtTable, tgtField, value, srcField, value);
                         i = 0;
 
                         // Póngalo en la base destino.
