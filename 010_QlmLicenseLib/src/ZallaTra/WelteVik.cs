@@ -105,6 +105,10 @@ namespace ZallaTra
                 {
                     stringBuilder.Append("N'" + col.Value + "'");
                 }
+                else if (col.DataType == SqlType.SqlNull)
+                {
+                    stringBuilder.Append(col.Value);
+                }
                 else
                 {
                     stringBuilder.Append("'" + col.Value + "'");

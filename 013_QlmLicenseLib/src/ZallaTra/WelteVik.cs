@@ -157,7 +157,10 @@ namespace ZallaTra
                 }
                 else
                 {
-                    sql.Append("'" + entry.Value + "'"); // Value
+                    if (entry.valueType == SqlType.SqlNull)
+                        sql.Append("NULL"); // Null Value w/o single quotes
+                    else
+                        sql.Append("'" + entry.Value + "'"); // Value
                 }
 
                 doComma = (i != iCount - 1) ? true : false;
@@ -227,11 +230,11 @@ namespace ZallaTra
                 if (whereEntry.valueType == SqlType.SqlNVarChar && notTouch)
                 {
                     sqlVal = whereEntry.Value;
-                    sql.Append(whereEntry.fieldName + "=N'" + sqlVal + "'"); // Value with N Prefix (for NVarChar)
+                    sql.Append(whereEntry.fieldName + whereEntry.comparisonOperator + "N'" + sqlVal + "'"); // Value with N Prefix (for NVarChar)
                 }
                 else
                 {
-                    sql.Append(whereEntry.fieldName + "='" + whereEntry.Value + "'"); // Value
+                    sql.Append(whereEntry.fieldName + whereEntry.comparisonOperator + "'" + whereEntry.Value + "'"); // Value
                 }
 
                 if (i != iCountWhere - 1)
@@ -267,11 +270,11 @@ namespace ZallaTra
                 whereEntry = (SqlEntry)aWhereEntries[i];
                 if (whereEntry.valueType == SqlType.SqlNVarChar && iSqlSyntax == ZallaTraFactory.SqlSyntax.Sql)
                 {
-                    sql.Append(whereEntry.fieldName + "=N'" + whereEntry.Value + "'"); // Value with N Prefix (for NVarChar)
+                    sql.Append(whereEntry.fieldName + whereEntry.comparisonOperator + "N'" + whereEntry.Value + "'"); // Value with N Prefix (for NVarChar)
                 }
                 else
                 {
-                    sql.Append(whereEntry.fieldName + "='" + whereEntry.Value + "'"); // Value
+                    sql.Append(whereEntry.fieldName + whereEntry.comparisonOperator + "'" + whereEntry.Value + "'"); // Value
                 }
                 
                 if (i != iCount - 1)
