@@ -70,10 +70,8 @@ namespace ZallaTra
 
         public static string StripProviderFromConnectionString(string connectionString)
         {
-            // The pattern is greedy, so everything from "provider=" up to the last ";Data Source"
-            // is replaced. A string with no ";Data Source" after the provider key is returned
-            // unchanged.
-            return Regex.Replace(connectionString, "provider\\s*=\\s*.*;Data Source", "Data Source", RegexOptions.IgnoreCase);
+            // Only the provider key, up to and including its ';', is removed; the other keys stay.
+            return Regex.Replace(connectionString, "provider\\s*=[^;]*;?", "", RegexOptions.IgnoreCase);
         }
 
         /// <summary>

@@ -75,13 +75,12 @@ namespace ZallaTra
 		}
 		#region Provider specific methods
 		/// <summary>
-		/// The character class includes ';', '=', spaces and braces, so the match runs past the
-		/// provider value and removes every following key until it hits a character outside the
-		/// set. For example, "Server=a;Provider=SQLOLEDB" becomes "Server=a;".
+		/// The match stops at the first ';' after the provider value, so only the provider key and
+		/// its separator are removed. For example, "Server=a;Provider=SQLOLEDB" becomes "Server=a;".
 		/// </summary>
 		public static string StripProviderFromConnectionString(string connectionString)
 		{
-			string returnValue = Regex.Replace(connectionString, @"PROVIDER=([A-Za-z\.0-9\;\=\{\}\s\(\)]+)", "", RegexOptions.IgnoreCase);
+			string returnValue = Regex.Replace(connectionString, @"PROVIDER=([^;]*);?", "", RegexOptions.IgnoreCase);
 			return returnValue;
 		}
 		/// <summary>
@@ -463,7 +462,7 @@ namespace ZallaTra
 			
 			
 			#region Create Table
-			sqlcommand.Append("ALTER TABLE " + table);
+			sqlcommand.Append("ALTER TABLE " + table + " ADD PRIMARY KEY (");
 			for (int i = 0; i < columns.Length; i++)
 			{
 				if (i > 0)
