@@ -673,7 +673,7 @@ namespace Brilanor
         /// </summary>
         public virtual string CalculateSha256(string input, string secretKey)
         {
-            SHA256 sha256 = SHA256.Create();
+            using SHA256 sha256 = SHA256.Create();
             byte[] source = Encoding.UTF8.GetBytes(input);
             byte[] target = sha256.ComputeHash(source);
 
@@ -1433,7 +1433,8 @@ namespace Brilanor
         public static string CalcHMACSHA256HashBase64(string message, string sharedKey)
         {
             byte[] key = Encoding.UTF8.GetBytes(sharedKey);
-            return Convert.ToBase64String(new HMACSHA256(key).ComputeHash(Encoding.UTF8.GetBytes(message)));
+            using var hmac = new HMACSHA256(key);
+            return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(message)));
         }
 
         /// <summary>
@@ -1441,7 +1442,7 @@ namespace Brilanor
         /// </summary>
         public string CalcMD5Hash(string input)
         {
-            var hash = MD5.Create();
+            using var hash = MD5.Create();
 
             byte[] source = Encoding.UTF8.GetBytes(input);
             var target = hash.ComputeHash(source);

@@ -712,7 +712,7 @@ namespace Brilanor
 		/// </summary>
 		public virtual string CalculateSha256(string input, string secretKey)
 		{
-			SHA256 sha256 = SHA256.Create();
+			using SHA256 sha256 = SHA256.Create();
 			byte[] bytes = Encoding.UTF8.GetBytes(input);
 			bytes = sha256.ComputeHash(bytes);
 
@@ -1617,7 +1617,7 @@ namespace Brilanor
 
 		public string CalcMD5Hash(string input)
 		{
-			var md5 = new MD5CryptoServiceProvider();
+			using var md5 = new MD5CryptoServiceProvider();
 			byte[] hashValue = md5.ComputeHash(
 				Encoding.UTF8.GetBytes(input));
 			return string.Join("",

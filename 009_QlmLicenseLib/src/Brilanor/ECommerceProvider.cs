@@ -646,7 +646,7 @@ namespace Brilanor
 
         public virtual string CalculateSha256(string input, string secretKey)
         {
-            var sha256 = SHA256.Create();
+            using var sha256 = SHA256.Create();
             byte[] bHash = Encoding.UTF8.GetBytes(input);
             bHash = sha256.ComputeHash(bHash);
             var sb = new StringBuilder();
@@ -1491,21 +1491,21 @@ namespace Brilanor
 
         public static string CalcHMACSHA256Hash(string message, string sharedKey)
         {
-            var hasher = new HMACSHA256(System.Text.Encoding.ASCII.GetBytes(sharedKey));
+            using var hasher = new HMACSHA256(System.Text.Encoding.ASCII.GetBytes(sharedKey));
             var hashValue = hasher.ComputeHash(System.Text.Encoding.UTF8.GetBytes(message));
             return String.Join("", hashValue.ToList().Select(b => b.ToString("x2")).ToArray());
         }
 
         public static string CalcHMACSHA256HashBase64(string message, string sharedKey)
         {
-            var hasher = new HMACSHA256(System.Text.Encoding.ASCII.GetBytes(sharedKey));
+            using var hasher = new HMACSHA256(System.Text.Encoding.ASCII.GetBytes(sharedKey));
             return Convert.ToBase64String(hasher.ComputeHash(System.Text.Encoding.UTF8.GetBytes(message)));
         }
 
         public string CalcMD5Hash(string input)
         {
             // step 1, calculate MD5 hash from input
-            MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+            using MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
             byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
             byte[] hash = md5.ComputeHash(inputBytes);
 

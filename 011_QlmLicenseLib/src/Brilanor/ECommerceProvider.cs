@@ -729,7 +729,7 @@ namespace Brilanor
         /// </summary>
         public virtual string CalculateSha256(string input, string secretKey)
         {
-            SHA256 sHA256 = System.Security.Cryptography.SHA256.Create();
+            using SHA256 sHA256 = System.Security.Cryptography.SHA256.Create();
             byte[] hash = sHA256.ComputeHash(System.Text.Encoding.UTF8.GetBytes(input));
             StringBuilder sb = new StringBuilder();
             byte c; int i;
@@ -1633,13 +1633,15 @@ namespace Brilanor
         /// </summary>
         public static string CalcHMACSHA256Hash(string message, string sharedKey)
         {
-            byte[] hash = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(sharedKey)).ComputeHash(System.Text.Encoding.UTF8.GetBytes(message));
+            using var hmac = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(sharedKey));
+            byte[] hash = hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(message));
             return String.Join("", hash.ToList().Select(b => b.ToString("x2")).ToArray());
         }
 
         public static string CalcHMACSHA256HashBase64(string message, string sharedKey)
         {
-            return Convert.ToBase64String(new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(sharedKey)).ComputeHash(System.Text.Encoding.UTF8.GetBytes(message)));
+            using var hmac = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(sharedKey));
+            return Convert.ToBase64String(hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(message)));
         }
 
         /// <summary>
@@ -1647,7 +1649,7 @@ namespace Brilanor
         /// </summary>
         public string CalcMD5Hash(string input)
         {
-            MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
+            using MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
 
             byte[] data = x.ComputeHash(System.Text.Encoding.UTF8.GetBytes(input));
             StringBuilder sb = new StringBuilder();

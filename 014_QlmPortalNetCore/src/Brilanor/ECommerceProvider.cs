@@ -680,7 +680,7 @@ namespace Brilanor {
 			// This produces a hex digest of the UTF-8 input, two lowercase digits per byte, 64
 			// characters in all.
 			StringBuilder sb = new StringBuilder();
-			SHA256 hasher = SHA256.Create();
+			using SHA256 hasher = SHA256.Create();
 			Byte[] bytes = Encoding.UTF8.GetBytes(input);
 			bytes = hasher.ComputeHash(bytes);
 
@@ -1544,7 +1544,7 @@ namespace Brilanor {
 			// The key is encoded as ASCII, so non-ASCII characters become '?'. Only the message is
 			// UTF-8.
 			byte[] keyBytes = System.Text.Encoding.ASCII.GetBytes(sharedKey);
-			HMACSHA256 hmacsha256 = new HMACSHA256(keyBytes);
+			using HMACSHA256 hmacsha256 = new HMACSHA256(keyBytes);
 
 			byte[] bytReturn = hmacsha256.ComputeHash(System.Text.Encoding.UTF8.GetBytes(message));
 
@@ -1555,7 +1555,7 @@ namespace Brilanor {
 		public static string CalcHMACSHA256HashBase64(string message, string sharedKey) {
 
 			byte[] keyBytes = System.Text.Encoding.ASCII.GetBytes(sharedKey);
-			HMACSHA256 hmacsha256 = new HMACSHA256(keyBytes);
+			using HMACSHA256 hmacsha256 = new HMACSHA256(keyBytes);
 
 			byte[] bytReturn = hmacsha256.ComputeHash(System.Text.Encoding.UTF8.GetBytes(message));
 
@@ -1568,7 +1568,7 @@ namespace Brilanor {
 		/// </summary>
 		public string CalcMD5Hash(string input) {
 			// The hex digest is 32 characters, two per byte of the 16-byte MD5 hash.
-			MD5CryptoServiceProvider mDAlgorithm = new MD5CryptoServiceProvider();
+			using MD5CryptoServiceProvider mDAlgorithm = new MD5CryptoServiceProvider();
 			Byte[] bytes = Encoding.UTF8.GetBytes(input);
 			bytes = mDAlgorithm.ComputeHash(bytes);
 
