@@ -118,10 +118,10 @@ namespace Brilanor
 		{
 			this.tw.WriteStartElement("Error");
 			WriteErrorCode(errorCode);
-			this.tw.WriteFullEndElement();
             this._error = true;
             this.tw.WriteValue(msg);
 			this.tw.WriteRaw("<do-not-remove />");
+			this.tw.WriteFullEndElement();
 		}
 		public virtual void WriteErrorCode(int errorCode)
 		{
@@ -254,9 +254,9 @@ namespace Brilanor
             }
             else
             {
-                if (bytes.Length >= 7 && bytes[0] == 239 && bytes[1] == 187 && bytes[4] == 191)
+                if (bytes.Length >= 3 && bytes[0] == 239 && bytes[1] == 187 && bytes[2] == 191)
                 {
-                    result = System.Text.Encoding.UTF8.GetString(bytes, 7, bytes.Length - 7);
+                    result = System.Text.Encoding.UTF8.GetString(bytes, 3, bytes.Length - 3);
                 }
                 else
                 {
