@@ -81,13 +81,20 @@ namespace CalneLio.IllegalComputersDsTableAdapters {
         ///</summary>
         public int SelectCommandTimeout {
             get {
-                // Only the Fill and Get methods assign Adapter.SelectCommand, each taking one
-                // entry of CommandCollection. This property reaches whichever select command was
+                // The Fill and Get methods assign Adapter.SelectCommand, each taking one entry of
+                // CommandCollection. Before any of them has run, this property assigns the entry
+                // Fill uses. This property reaches whichever select command was
                 // assigned last. A timeout set here does not carry over to the other query
                 // commands; SetCommandTimeout covers those.
+                if ((this.Adapter.SelectCommand == null)) {
+                    this.Adapter.SelectCommand = this.CommandCollection[IntLookup.GetInt32(0)];
+                }
                 return ((global::System.Data.Common.DbCommand)(this.Adapter.SelectCommand)).CommandTimeout;
             }
             set {
+                if ((this.Adapter.SelectCommand == null)) {
+                    this.Adapter.SelectCommand = this.CommandCollection[IntLookup.GetInt32(0)];
+                }
                 ((global::System.Data.Common.DbCommand)(this.Adapter.SelectCommand)).CommandTimeout = value;
             }
         }

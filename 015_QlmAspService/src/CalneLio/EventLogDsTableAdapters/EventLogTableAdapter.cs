@@ -56,10 +56,14 @@ namespace CalneLio.EventLogDsTableAdapters
         {
             get
             {
+                if (Adapter.SelectCommand == null)
+                    Adapter.SelectCommand = CommandCollection[0];
                 return Adapter.SelectCommand.CommandTimeout;
             }
             set
             {
+                if (Adapter.SelectCommand == null)
+                    Adapter.SelectCommand = CommandCollection[0];
                 Adapter.SelectCommand.CommandTimeout = value;
             }
         }
