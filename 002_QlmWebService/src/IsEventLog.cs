@@ -555,10 +555,16 @@ public class IsEventLog : IDisposable
                 // longer held open. A new listener then recreates the file under the same name.
                 Trace.Listeners.Remove(strLogFileListener);
                 strLogFileListener.Close();
-                File.Delete(curLogFileName);
-                strLogFileListener = new TextWriterTraceListener(curLogFileName);
-                if (bLogToFile)
-                    Trace.Listeners.Add(strLogFileListener);
+                try
+                {
+                    File.Delete(curLogFileName);
+                }
+                finally
+                {
+                    strLogFileListener = new TextWriterTraceListener(curLogFileName);
+                    if (bLogToFile)
+                        Trace.Listeners.Add(strLogFileListener);
+                }
             }
         }
         catch (Exception ex)

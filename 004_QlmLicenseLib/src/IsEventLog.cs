@@ -117,12 +117,14 @@ using System.Diagnostics;
 
         public void Dispose()
         {
-            // Only the file listener is detached and closed. The event log object is left alone.
+            // The file listener is detached and closed, and the event log object is disposed.
             if ( m_vTextWriterTraceListener != null )          
             {
                 Trace.Listeners.Remove( m_vTextWriterTraceListener );
                 m_vTextWriterTraceListener.Close();
             }
+            if ( m_vEventLog != null )
+                m_vEventLog.Dispose();
         }
 
         // Methods
@@ -513,7 +515,9 @@ using System.Diagnostics;
                 if ( value )
                 {
                     // A new EventLog object is created every time true is assigned, and the old
-                    // one is not disposed.
+                    // one is disposed.
+                    if ( this.m_vEventLog != null )
+                        this.m_vEventLog.Dispose();
                     this.m_vEventLog = new System.Diagnostics.EventLog(this.m_strEventLogName);
                     
                     if ( ! 

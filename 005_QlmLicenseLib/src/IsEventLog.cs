@@ -653,11 +653,17 @@ public class IsEventLog : IDisposable
             {
                 Trace.Listeners.Remove(fileListener);
                 fileListener.Dispose();
-                File.Delete(currentLogFile);
-                fileListener = new TextWriterTraceListener(currentLogFile);
-                if (logToFile)
+                try
                 {
-                    Trace.Listeners.Add(fileListener);
+                    File.Delete(currentLogFile);
+                }
+                finally
+                {
+                    fileListener = new TextWriterTraceListener(currentLogFile);
+                    if (logToFile)
+                    {
+                        Trace.Listeners.Add(fileListener);
+                    }
                 }
             }
         }

@@ -796,10 +796,16 @@ public partial class IsEventLog : IDisposable
                 // open. A new listener then writes to the same path, registered only while file logging is on.
                 System.Diagnostics.Trace.Listeners.Remove(this.fileListener);
                 this.fileListener.Dispose();
-                System.IO.File.Delete(this.currentLogFile);
-                this.fileListener = new TextWriterTraceListener(this.currentLogFile);
-                if(this.bLogToFile)
-                    System.Diagnostics.Trace.Listeners.Add(this.fileListener);
+                try
+                {
+                    System.IO.File.Delete(this.currentLogFile);
+                }
+                finally
+                {
+                    this.fileListener = new TextWriterTraceListener(this.currentLogFile);
+                    if(this.bLogToFile)
+                        System.Diagnostics.Trace.Listeners.Add(this.fileListener);
+                }
             }
         // in case of UnauthorizedAccessException - catch all from any exceptions
         // because cannot delete log file

@@ -71,6 +71,8 @@ public partial class IsEventLog : IDisposable
             Trace.Listeners.Remove(m_fileListener);
             m_fileListener.Close();
         }
+        if (m_WindowsEventLog != null)
+            m_WindowsEventLog.Dispose();
     }
 
     private int m_nValue= 0;
@@ -372,6 +374,7 @@ public partial class IsEventLog : IDisposable
 			if (value)
 			{
 				// The event log and its source share the same name.
+				if (m_WindowsEventLog != null) m_WindowsEventLog.Dispose();
 				m_WindowsEventLog = new EventLog(m_strLogName);
 				if (EventLog.SourceExists(m_strLogName))
 					m_WindowsEventLog.Source = m_strLogName;
@@ -488,9 +491,15 @@ public partial class IsEventLog : IDisposable
 				// the delete. A new listener then reopens the same path.
 				Trace.Listeners.Remove(m_fileListener);
 				m_fileListener.Close();
-				File.Delete(m_strCurrentFilename);
-				m_fileListener = new TextWriterTraceListener(m_strCurrentFilename);
-				Trace.Listeners.Add(m_fileListener);
+				try
+				{
+					File.Delete(m_strCurrentFilename);
+				}
+				finally
+				{
+					m_fileListener = new TextWriterTraceListener(m_strCurrentFilename);
+					Trace.Listeners.Add(m_fileListener);
+				}
 			}
 		}
 		catch
@@ -511,9 +520,9 @@ public partial class IsEventLog : IDisposable
 				foreach(EventLogEntry entry in m_WindowsEventLog.Entries)
 				{
 					// A value of -1 means no limit. The check runs before the append, so with 2
-					// entries are appended while nCount is 0, 1 and 2.
+					// entries are appended while nCount is 0 and 1.
 					if(maxEntries != -1)
-					if(nCount > maxEntries) break;
+					if(nCount >= maxEntries) break;
 					sb.Append(entry.EntryType.ToString() + " Date:" + entry.TimeGenerated.ToString() + " Message:" + entry.Message + " Instanced:" + entry.InstanceId.ToString() + "\r");
 					nCount++;
 				}

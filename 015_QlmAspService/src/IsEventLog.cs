@@ -126,6 +126,8 @@ public class IsEventLog: IDisposable {
 			Trace.Listeners.Remove(_logFile);
 			_logFile.Dispose();
 		}
+		if(_evtLog != null)
+			_evtLog.Dispose();
 	}
 
 	// First cover our core calls
@@ -500,7 +502,8 @@ public class IsEventLog: IDisposable {
         set{
             _doLogToWinEvtLog = value;
             if(value) {
-    			// A new EventLog object is created each time this is set to true.
+    			// A new EventLog object is created each time this is set to true; the previous one is disposed.
+    			if(_evtLog != null) _evtLog.Dispose();
     			_evtLog = new EventLog(_eventLog);
 
 				if (!EventLog.SourceExists(_eventLog)) {
@@ -600,10 +603,14 @@ public class IsEventLog: IDisposable {
 				// is released. A fresh listener then recreates the same path.
 				Trace.Listeners.Remove(_logFile);
 				_logFile!.Dispose();
-				File.Delete(_logCurrentFileName);
-				_logFile = new TextWriterTraceListener(_logCurrentFileName);
-				if(_doLogToFile) {
-					Trace.Listeners.Add(_logFile);
+				try {
+					File.Delete(_logCurrentFileName);
+				}
+				finally {
+					_logFile = new TextWriterTraceListener(_logCurrentFileName);
+					if(_doLogToFile) {
+						Trace.Listeners.Add(_logFile);
+					}
 				}
 			}
 		}
