@@ -780,7 +780,7 @@ namespace IsUtils
             var matches = Regex.Matches(recipients, pattern);
             var parserOptions = ParserOptions.Default.Clone();
             parserOptions.AllowAddressesWithoutDomain = false;
-            foreach (var group in matches.Select(match => match.Groups["3"].Value.Trim()))
+            foreach (var group in matches.Select(match => (match.Groups["2"].Success ? match.Groups["2"].Value : match.Groups["3"].Value).Trim()))
             {
                 if (string.IsNullOrEmpty(group) || group.Equals("smtp:", StringComparison.OrdinalIgnoreCase))
                     continue;
