@@ -592,9 +592,9 @@ namespace IsUtils
                         {
                             if (attribute.encrypt)
                             {
-                                // Encrypted values are written with IsApp.ISGUIDE, whatever the
-                                // attribute's encryptionKey is.
-                                String val = IsEncrypt.EncryptStringAES((String)attribute.val, IsApp.ISGUIDE);
+                                // Encrypted with the attribute's own key, or IsApp.ISGUIDE when that
+                                // key is empty, so the value round-trips with Load.
+                                String val = IsEncrypt.EncryptStringAES((String)attribute.val, attribute.encryptionKey.Length == 0 ? IsApp.ISGUIDE : attribute.encryptionKey);
                                 manufacturerKey.SetValue(attribute.name, val);
                             }
                             else
@@ -828,10 +828,9 @@ namespace IsUtils
                                     val = string.Empty;
                                     if (attribute.val != null)
                                     {
-                                        // Encrypted values are written with IsApp.ISGUIDE, so
-                                        // LoadFromNode can decrypt them when the attribute's own
-                                        // key is empty.
-                                        val = IsEncrypt.EncryptStringAES((String)attribute.val, IsApp.ISGUIDE);
+                                        // Encrypted with the attribute's own key, or IsApp.ISGUIDE
+                                        // when that key is empty, as LoadFromNode decrypts them.
+                                        val = IsEncrypt.EncryptStringAES((String)attribute.val, attribute.encryptionKey.Length == 0 ? IsApp.ISGUIDE : attribute.encryptionKey);
                                     }
                                     xwriter.WriteAttributeString(attribute.name, val);
                                 }

@@ -460,7 +460,8 @@ namespace IsUtils
 					if (child != null && (0 == string.Compare(child.Name, strName)))
 					{
 						// The value comparison ignores case. The child name comparison does not.
-						if (0 == string.Compare(child.GetAttributeValue(attribute).ToString(), val, true))
+						object objVal = child.GetAttributeValue(attribute);
+						if (objVal != null && 0 == string.Compare(objVal.ToString(), val, true))
 						{
 							return child;
 						}
@@ -523,7 +524,7 @@ namespace IsUtils
 				strKey = System.IO.Path.Combine(strKey, IsApp.PRODUCT_NAME);
 				// Opened read-only. If the key is missing, nothing is loaded, and children are not
 				// visited.
-				RegistryKey roots = manroot.OpenSubKey(strKey);
+				using RegistryKey roots = manroot.OpenSubKey(strKey);
 
 				if (roots != null)
 				{
@@ -583,7 +584,7 @@ namespace IsUtils
 				RegistryKey manroot = Registry.LocalMachine;
 				string strKey = System.IO.Path.Combine(@"SOFTWARE\", IsApp.MANUFACTURER_NAME);
 				strKey = System.IO.Path.Combine(strKey, IsApp.PRODUCT_NAME);
-				RegistryKey roots = manroot.OpenSubKey(strKey, true);
+				using RegistryKey roots = manroot.OpenSubKey(strKey, true);
 				if (roots != null)
 				{
 					OptionAttribute option = (OptionAttribute)m_hash[strAttribute];
@@ -629,7 +630,7 @@ namespace IsUtils
 				RegistryKey manroot = Registry.LocalMachine;
 				string strKey = System.IO.Path.Combine(@"SOFTWARE\", IsApp.MANUFACTURER_NAME);
 				strKey = System.IO.Path.Combine(strKey, IsApp.PRODUCT_NAME);
-				RegistryKey roots = manroot.OpenSubKey(strKey, true);
+				using RegistryKey roots = manroot.OpenSubKey(strKey, true);
 				if (roots != null)
 				{
 					IDictionaryEnumerator ide = m_hash.GetEnumerator();
@@ -645,7 +646,12 @@ namespace IsUtils
 						{
 							if (option.encrypt)
 							{
-								string sNewvalue = IsCrypt.Encrypt((string)option.val, IsApp.ISGUIDE);
+								string strEncryptionKey = option.encryptionKey;
+								if (strEncryptionKey.Length == 0)
+								{
+									strEncryptionKey = IsApp.ISGUIDE;
+								}
+								string sNewvalue = IsCrypt.Encrypt((string)option.val, strEncryptionKey);
 
 								IsRegistryKey.SetValue(roots, option.name, sNewvalue);
 							}
@@ -784,7 +790,7 @@ namespace IsUtils
 					if (cChild == null)
 						cChild = GetChild(child.Name);
 					else
-						cChild = GetChild(Constants.PARENT_ATTR, str);
+						cChild = GetChild(child.Name, Constants.PARENT_ATTR, str);
 
 					if (cChild == null)
 					{
@@ -879,9 +885,14 @@ namespace IsUtils
 							{
 								if (option.encrypt)
 								{
-									// Always encrypted with IsApp.ISGUIDE, not with the
-									// attribute's own encryptionKey.
-									string val = IsCrypt.Encrypt((string)option.val, IsApp.ISGUIDE);
+									// Encrypted with the attribute's own encryptionKey, or
+									// IsApp.ISGUIDE when that key is empty.
+									string strEncryptionKey = option.encryptionKey;
+									if (strEncryptionKey.Length == 0)
+									{
+										strEncryptionKey = IsApp.ISGUIDE;
+									}
+									string val = IsCrypt.Encrypt((string)option.val, strEncryptionKey);
 
 									xwriter.WriteAttributeString(option.name, val);
 								}

@@ -764,7 +764,7 @@ namespace IsUtils
                                 // Encrypt it.
                                 //
                                 String strEncrypted =
-                                    QlmUtility.Encrypt((string)attrib.val, IsApp.ISGUIDE);
+                                    QlmUtility.Encrypt((string)attrib.val, String.IsNullOrEmpty(attrib.encryptionKey) ? IsApp.ISGUIDE : attrib.encryptionKey);
                                 runkey.SetValue(attrib.name, strEncrypted);
                             }
                             else
@@ -997,7 +997,7 @@ namespace IsUtils
                                 //
                                 strValue = string.Empty;
                                 if (att.val != null)
-                                    strValue = QlmUtility.Encrypt((string)att.val, IsApp.ISGUIDE);
+                                    strValue = QlmUtility.Encrypt((string)att.val, String.IsNullOrEmpty(att.encryptionKey) ? IsApp.ISGUIDE : att.encryptionKey);
                             }
                             else
                             {
