@@ -382,7 +382,16 @@ namespace PelreBex
 			count = 0;
 			bufferSize = Marshal.SizeOf(typeof(RASCONN));
 			RASCONN[] connections = new RASCONN[] { connection };
-			if (RasEnumConnections(connections, ref bufferSize, out count) != 0)
+			uint ret = RasEnumConnections(connections, ref bufferSize, out count);
+			// With two or more active connections one structure is too small (603); the call is
+			// repeated with room for all of them, and the first is examined.
+			if (ret == 603 && bufferSize >= connection.dwSize)
+			{
+				connections = new RASCONN[bufferSize / connection.dwSize];
+				connections[0].dwSize = connection.dwSize;
+				ret = RasEnumConnections(connections, ref bufferSize, out count);
+			}
+			if (ret != 0)
 			{
 				connected = false;
 				return;
@@ -499,6 +508,8 @@ namespace PelreBex
 			dialParams.szUserName = userName;
 
 			notifier = IntPtr.Zero;
+			// RasDial needs a null handle to start a new connection.
+			connectionHandle = IntPtr.Zero;
 			// A null notifier makes RasDial block until the dial ends. The handle is written into
 			// connectionHandle so Disconnect(bool) can use it.
 			result = RasDial(IntPtr.Zero, null, ref dialParams, -1, notifier, ref connectionHandle);

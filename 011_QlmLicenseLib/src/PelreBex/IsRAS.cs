@@ -271,11 +271,17 @@ namespace PelreBex
 			int count = 0;
 			bufferSize = Marshal.SizeOf(typeof(IsRAS.RASCONN));
 
-			// The entry point is given a single structure, so only the first active
-			// connection is read; with more than one, the call may report a buffer-size error, and
-			// this method then treats the state as disconnected.
+			// Only the first active connection is read. With more than one, a single structure is
+			// too small (603), so the call is repeated with room for all of them.
 			IsRAS.RASCONN[] connections = new IsRAS.RASCONN[] { connection };
-			if (RasEnumConnections(connections, ref bufferSize, out count) != 0)
+			uint ret = RasEnumConnections(connections, ref bufferSize, out count);
+			if (ret == 603 && bufferSize >= connection.dwSize)
+			{
+				connections = new IsRAS.RASCONN[bufferSize / connection.dwSize];
+				connections[0].dwSize = connection.dwSize;
+				ret = RasEnumConnections(connections, ref bufferSize, out count);
+			}
+			if (ret != 0)
 			{
 				_connected = false;
 				return;
@@ -442,6 +448,8 @@ namespace PelreBex
 			dialParams.szDomain = domain;
 
 			IntPtr notifier = IntPtr.Zero;
+			// RasDial needs a null handle to start a new connection.
+			_handle = IntPtr.Zero;
 			// A notifier type of -1 with a zero notifier makes RasDial run synchronously. _handle
 			// receives the new connection handle, which Disconnect(bool) later uses.
 			int ret = RasDial(IntPtr.Zero, null, ref dialParams, -1, notifier, ref _handle);

@@ -227,6 +227,14 @@ namespace PelreBex
 			// The structure follows the platform's character set, so the matching API is called.
 			RASCONN[] connections = { connection };
 			ret = (int)RasEnumConnections(connections, ref j, out key);
+			// With two or more active connections one structure is too small (603); the call is
+			// repeated with room for all of them, and the first is examined.
+			if (ret == 603 && j >= connection.dwSize)
+			{
+				connections = new RASCONN[j / connection.dwSize];
+				connections[0].dwSize = connection.dwSize;
+				ret = (int)RasEnumConnections(connections, ref j, out key);
+			}
 			connection = connections[0];
 			if (ret != 0)
 			{
@@ -362,6 +370,8 @@ namespace PelreBex
 			rasDialParams.szPhoneNumber = string.Empty;
 			rasDialParams.szCallbackNumber = string.Empty;
 			rasConnHandle = IntPtr.Zero;
+			// RasDial needs a null handle to start a new connection.
+			connectionHandle = IntPtr.Zero;
 
 			returnCode = RasDial(IntPtr.Zero, null, ref rasDialParams, -1, rasConnHandle, ref connectionHandle);
 			if (returnCode != 0)

@@ -42,7 +42,7 @@ namespace IsUtils
 		private static extern int FormatMessage(int dwFlags,IntPtr lpSource,int dwMessageId, int dwLanguageId, StringBuilder lpBuffer, int nSize, int Arguments);
 
 
-		[DllImport("Rasapi32.dll", EntryPoint="RasEnumConnectionsA", SetLastError=true)]
+		[DllImport("Rasapi32.dll", EntryPoint="RasEnumConnections", CharSet=CharSet.Auto, SetLastError=true)]
 		internal static extern int RasEnumConnectionsA
 			(ref RASCONN lprasconn,
 			ref int lpcb,
@@ -299,10 +299,10 @@ namespace IsUtils
 				RasEnumEntries (null, null, rasEntryName, ref cb, out cEntries);
 			}
 
-			this._entries = new string[rasEntryName.Length];
+			this._entries = new string[cEntries];
 			if (cEntries > 0)
 			{
-				for (int i = 0; i < rasEntryName.Length  ; ++i)
+				for (int i = 0; i < cEntries  ; ++i)
 					this._entries[i] = rasEntryName[i].szEntryName;
 			}
 		}
@@ -373,8 +373,17 @@ namespace IsUtils
 			connection.hrasconn = IntPtr.Zero;
 			entrySize = Marshal.SizeOf(typeof(RASCONN));
 
-			// Only one RASCONN is passed, so only the first active connection is examined.
-			if ( RasEnumConnectionsA(ref connection, ref entrySize, ref connectionSize) == 0 )
+			// Only the first active connection is examined.
+			int enumRet = RasEnumConnectionsA(ref connection, ref entrySize, ref connectionSize);
+			if ( enumRet == (int)ConnectionCodes.Code603 && entrySize >= connection.dwSize )
+			{
+				RASCONN[] all = new RASCONN[entrySize / connection.dwSize];
+				all[0].dwSize = connection.dwSize;
+				enumRet = (int)RasEnumConnections(all, ref entrySize, out connectionSize);
+				if ( enumRet == 0 && connectionSize > 0 )
+					connection = all[0];
+			}
+			if ( enumRet == 0 )
 			{
 				if ( connectionSize > 0 ) // no error
 				{
@@ -527,12 +536,18 @@ namespace IsUtils
 			callback = IntPtr.Zero; 
 			// A null phonebook selects the default one. With no notifier the call blocks until
 			// dialing finishes, and the new handle lands in _handle.
+			this._handle = IntPtr.Zero;
 			status = RasDial(IntPtr.Zero,null,ref p,-1,callback,ref this._handle); 
 			// errorMsg is written only on failure. On success it keeps whatever the caller passed
 			// in.
 			if ( status !=0 )
 			{
 				errorMsg = GetErrorMessage((uint)status);
+				if ( this._handle != IntPtr.Zero )
+				{
+					RasHangUp(this._handle);
+					this._handle = IntPtr.Zero;
+				}
 			}
 
 			return status;
@@ -541,7 +556,7 @@ namespace IsUtils
 		public int DialAttended( string connection )
 		{
 			int nResult = 0;
-			uint flags = (uint)2;
+			uint flags = (uint)1;
 			return InternetDial(IntPtr.Zero,connection,flags,ref nResult,0);
 		}
 
