@@ -92,7 +92,7 @@ namespace PelreBex
             try
             {
                 string sLog = $@"SendMail from:{from} to:{to} smtpserver:{smtpServer} smtpPort:{smtpPort} smtpSSL:{SmtpRequiresSSL} user:{logonUser}";
-                sbLog.AppendFormat(sLog);
+                sbLog.Append(sLog);
                 sbLog.AppendLine();
                 IsApp.WriteInformation(sLog, 105, moduleName);
                 string displayName=string.Empty;
@@ -272,7 +272,7 @@ namespace PelreBex
             try
             {
                 string sLog = $@"SendMail_Old from:{from} to:{to} smtpserver:{smtpServer} smtpPort:{smtpPort} smtpSSL:{SmtpRequiresSSL} user:{logonUser}";
-                sbLog.AppendFormat(sLog);
+                sbLog.Append(sLog);
                 sbLog.AppendLine();
                 IsApp.WriteInformation(sLog, 105, moduleName);
              

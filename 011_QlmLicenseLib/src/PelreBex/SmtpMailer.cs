@@ -106,7 +106,7 @@ namespace PelreBex
             try
             {
                 string prefix = $"SendMail: From={from}; To={to}; SmtpServer={_smtpServer}; SmtpPort={_smtpPort}; Enabled={Enabled}; LogonUser={_logonUser}";
-                sbLog.AppendFormat(prefix);
+                sbLog.Append(prefix);
                 sbLog.AppendLine();
                 QlmLicenseLib.QlmLicense.ErrorLog(prefix, 105, "SoSmtp");
 
@@ -307,7 +307,7 @@ namespace PelreBex
             try
             {
                 string prefix = $"SendMail_Old({from},{to},{_smtpServer},{_smtpPort},{_smtpRequiresSsl},{_logonUser});";
-                sbLog.AppendFormat(prefix);
+                sbLog.Append(prefix);
                 sbLog.AppendLine();
                 QlmLicenseLib.QlmLicense.ErrorLog(prefix, 105, "SoSmtp");
 

@@ -141,7 +141,7 @@ namespace PelreBex
                     SmtpPort,
                     SmtpRequiresSSL,
                     LogonUser);
-                sbLog.AppendFormat(logText);
+                sbLog.Append(logText);
                 KnownError.Log(sbLog);
                 KnownError.Log(logText, 105, ClassName);
 
@@ -335,7 +335,7 @@ namespace PelreBex
                     SmtpPort,
                     SmtpRequiresSSL,
                     LogonUser);
-                sb.AppendFormat(logText);
+                sb.Append(logText);
                 KnownError.Log(sb);
                 KnownError.Log(logText, 105, ClassName);
 

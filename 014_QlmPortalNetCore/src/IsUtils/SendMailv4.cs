@@ -161,9 +161,9 @@ namespace IsUtils
                 if (match.Success)
                 {
                     // Email-адрес
-                    string email = match.Groups[2].Value;
+                    string email = match.Groups["email"].Value.Trim();
                     // Отображаемое имя
-                    string displayName = match.Groups[1].Value;
+                    string displayName = friendlyEmail.Substring(0, match.Index).Trim().Trim('"').Trim();
                     return (displayName, email);
                 }
                 else
@@ -214,7 +214,7 @@ namespace IsUtils
             {
                 string diagnosticLog = $"from={from}, to='{to}', this.m_smtpServer={this.m_smtpServer}, this.m_smtpPort={this.m_smtpPort}, SmtpRequiresSSL={SmtpRequiresSSL}, this.m_logonUser={this.m_logonUser}";
 
-                sbLog.AppendFormat(diagnosticLog);
+                sbLog.Append(diagnosticLog);
                 sbLog.AppendLine();
 
                 IsApp.WriteInformation(diagnosticLog, 28, csModule);
