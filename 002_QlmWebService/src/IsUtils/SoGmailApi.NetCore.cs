@@ -211,7 +211,7 @@ namespace IsUtils
 
         SoSendMailResult result = new SoSendMailResult();
 
-        MailMessage mail = new MailMessage();
+        using MailMessage mail = new MailMessage();
 
 
         body = RemoveBom(body);
@@ -386,7 +386,7 @@ namespace IsUtils
             if (body.StartsWith(StringTable.GetResourceString(44196)))
                 body = body.Substring(1);
 
-		MailMessage mail = new MailMessage();
+		using MailMessage mail = new MailMessage();
 
             mail.Subject = subject;
             mail.From = new System.Net.Mail.MailAddress(fromEmail);

@@ -132,7 +132,7 @@ namespace IsUtils
             SoSendMailResult result = new SoSendMailResult();
             body = RemoveBom(body);
 
-            System.Net.Mail.MailMessage message = new MailMessage();
+            using System.Net.Mail.MailMessage message = new MailMessage();
             message.Subject = subject;
             message.Body = body;
             message.Sender = new MailAddress(fromEmail);
@@ -265,7 +265,7 @@ namespace IsUtils
             {
                 body = body.Substring(1);
             }
-            MailMessage message = new MailMessage();
+            using MailMessage message = new MailMessage();
             message.Subject = subject;
             message.Body = body;
             message.Sender = new MailAddress(fromEmail);

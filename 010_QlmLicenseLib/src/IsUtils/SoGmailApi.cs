@@ -127,7 +127,7 @@ namespace IsUtils
             //글씨체 등을 참조하기 위해 html에서 맨 처음 글자는 바이트 오더마크(3byte, 0xEFBBBF)가 추가됨
             body = RemoveBom(body);
 
-            System.Net.Mail.MailMessage m = new System.Net.Mail.MailMessage();
+            using System.Net.Mail.MailMessage m = new System.Net.Mail.MailMessage();
             m.Body = body;
             m.From = new MailAddress(fromEmail);
             m.IsBodyHtml = true;
@@ -257,7 +257,7 @@ namespace IsUtils
             if (body.StartsWith("\ufeff", StringComparison.Ordinal))
                 body = body.Substring(1);
 
-            System.Net.Mail.MailMessage m = new System.Net.Mail.MailMessage();
+            using System.Net.Mail.MailMessage m = new System.Net.Mail.MailMessage();
             m.Body = body;
             m.From = new MailAddress(fromEmail);
             m.IsBodyHtml = true;

@@ -128,7 +128,7 @@ namespace IsUtils
             // A leading byte order mark would otherwise appear as a stray character at the start
             // of the HTML body.
             body = RemoveBom(body);
-            MailMessage mailMessage = new MailMessage();
+            using MailMessage mailMessage = new MailMessage();
             mailMessage.IsBodyHtml = true;
 
             mailMessage.From = new MailAddress(fromEmail);
@@ -270,7 +270,7 @@ namespace IsUtils
             {
                 body = body.MidStr(1);
             }
-            MailMessage mailMessage = new MailMessage();
+            using MailMessage mailMessage = new MailMessage();
             mailMessage.IsBodyHtml = true;
             mailMessage.Body = body;
             mailMessage.From = new MailAddress(fromEmail);

@@ -67,8 +67,8 @@ namespace IsUtils
         public SoGmailApi(string credentialsFile, bool useServiceAccount)
         {
             // 16.1.0.1::21022023::Replace the web server SMTP email sending capability with a Gmail API equivalent 
-            CredentialsFile = credentialsFile;
             this.useServiceAccount = useServiceAccount;
+            CredentialsFile = credentialsFile;
             
             // 18.4.0.3::05042024::Change the gmail service parameter to secure
             if (File.Exists(credentialsFile))
@@ -192,12 +192,12 @@ namespace IsUtils
             SoSendMailResult result = new SoSendMailResult();
             result.errorMessage = string.Empty;
             result.result = false;
-            var mail = new System.Net.Mail.MailMessage();
+            using var mail = new System.Net.Mail.MailMessage();
             mail.Subject = subject;
             mail.IsBodyHtml = true;
-            mail.Body = body;
             // 18.4.0.3::05042024::Addition RemoveBom
             body = RemoveBom(body);
+            mail.Body = body;
             // Address parsing and attachment loading run before the try block, so a malformed
             // address or a missing attachment file throws to the caller rather than being reported
             // in the result.
@@ -342,8 +342,12 @@ namespace IsUtils
             result.errorMessage = string.Empty;
             result.result = false;
             if (body.StartsWith("<![CDATA["))
-                body = body.Substring(1);
-            var mail = new System.Net.Mail.MailMessage();
+            {
+                body = body.Substring("<![CDATA[".Length);
+                if (body.EndsWith("]]>"))
+                    body = body.Substring(0, body.Length - "]]>".Length);
+            }
+            using var mail = new System.Net.Mail.MailMessage();
             mail.Subject = subject;
             mail.IsBodyHtml = true;
             mail.Body = body;
@@ -520,7 +524,7 @@ namespace IsUtils
             {
                 this.gmailCredentialsFileFullPath = value;
                 // A path that does not exist is stored but leaves the current secrets unchanged.
-                if (File.Exists(this.gmailCredentialsFileFullPath))
+                if (!this.useServiceAccount && File.Exists(this.gmailCredentialsFileFullPath))
                 {
                     using FileStream stream = new FileStream(this.gmailCredentialsFileFullPath, FileMode.Open, FileAccess.Read);
                     this.secrets = GoogleClientSecrets.FromStream(stream).Secrets;

@@ -73,12 +73,12 @@ namespace IsUtils
         /// </summary>
         public SoGmailApi(string credentialsFile, bool useServiceAccount)
         {
+            // The service account flag is set first, so the CredentialsFile setter reads the file
+            // as client secrets only when no service account is used; the branch below then reads
+            // it according to that flag.
+            UseServiceAccount = useServiceAccount;
             // capture the login credentials
             CredentialsFile = credentialsFile;
-            // CredentialsFile is assigned first, and its setter already loads the file as client
-            // secrets; the branch below then reads the same file again according to the service
-            // account flag.
-            UseServiceAccount = useServiceAccount;
 
             // ensure that we have a credentials file
             if (File.Exists(credentialsFile))
@@ -657,13 +657,13 @@ namespace IsUtils
             get { return credentialsFileValue; }
             set
             {
-                // The file is always read as client secrets, even when it holds service account
-                // JSON; if the file does not exist, the previously loaded clientSecrets is kept
-                // unchanged.
+                // The file is read as client secrets unless a service account is used, whose file
+                // holds service account JSON; if the file does not exist, the previously loaded
+                // clientSecrets is kept unchanged.
                 credentialsFileValue = value;
 
                 // see if the credentials file exists
-                if (File.Exists(credentialsFileValue))
+                if (!UseServiceAccount && File.Exists(credentialsFileValue))
                 {
                     // read the ClientSecrets file contents 
                     using (var stream = new FileStream(credentialsFileValue, FileMode.Open, FileAccess.Read))
