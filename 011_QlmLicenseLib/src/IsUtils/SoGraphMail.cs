@@ -347,7 +347,7 @@ namespace IsUtils
                 var authResult = await app.AcquireTokenForClient(scopes).ExecuteAsync().ConfigureAwait(false);
                 string accessToken = authResult.AccessToken;
 
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 httpClient.BaseAddress = new Uri("");
                 httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("", accessToken);
                 var client = new GraphServiceClient(httpClient);

@@ -120,7 +120,7 @@ namespace IsUtils
                         outList = split.ToList();
                         List<string> removeList = split.ToList();
                         removeList.RemoveAll(item => (item.Equals(Pelrirex.ResString.GetResDefaultString("WorkItemEmail"), StringComparison.OrdinalIgnoreCase)));
-                        return outList;
+                        return removeList;
                     }
                 }            
             }
@@ -318,12 +318,12 @@ namespace IsUtils
                 var accessToken = authenticationResult.AccessToken;
 
                 // Create a Graph client
-                var graphServiceClient = new GraphServiceClient(
-                    new HttpClient
+                using var httpClient = new HttpClient
                     {
                         BaseAddress = new Uri("https://graph.microsoft.com/v1.0/"),
                          DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("bearer", accessToken) }
-                    });
+                    };
+                var graphServiceClient = new GraphServiceClient(httpClient);
 
                 // The result becomes true only when the post returns without throwing.
                 await PostSendMailWithRetryAsync(graphServiceClient, this._senderEmail, message).ConfigureAwait(false);

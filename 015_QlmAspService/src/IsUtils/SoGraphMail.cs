@@ -397,7 +397,7 @@ namespace IsUtils
                 var result = await app.AcquireTokenForClient(scopes).ExecuteAsync().ConfigureAwait(false);
                 string accessToken = result.AccessToken;
 
-                HttpClient httpClient = new HttpClient();
+                using HttpClient httpClient = new HttpClient();
                 // Graph SDK request paths are resolved against this base address. The bearer
                 // header is sent on every request from this client.
                 httpClient.BaseAddress = new Uri(MICROSOFT_GRAPH_API);
