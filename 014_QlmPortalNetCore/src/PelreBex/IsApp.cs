@@ -152,7 +152,7 @@ namespace PelreBex
 						InstallDir = Path.GetDirectoryName(InstallDir);
 				}
 				WriteInformation(string.Format("Install directory set to: {0}", InstallDir), (int)EventIDs.ConfigurationChange, "IsApp.Initialize");
-				WriteInformation(string.Format("User directory set to: {0}", InstallDir, UserDir), (int)EventIDs.ConfigurationChange, "IsApp.Initialize");
+				WriteInformation(string.Format("User directory set to: {0}", UserDir), (int)EventIDs.ConfigurationChange, "IsApp.Initialize");
 			}
 			catch(Exception exc)
 			{
