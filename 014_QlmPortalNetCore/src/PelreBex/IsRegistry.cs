@@ -39,7 +39,7 @@ namespace PelreBex
             {
                 for (int i = 0; i < dataTypes.GetLength(0); i++)
                 {
-                    if (string.Compare(dataTypes[i].caption, strDataType, true) == 0)
+                    if ((dataTypes[i] != null) && (string.Compare(dataTypes[i].caption, strDataType, true) == 0))
                     {
                         return dataTypes[i];
                     }
@@ -58,7 +58,7 @@ namespace PelreBex
             {
                 for (int i = 0; i < dataTypes.GetLength(0); i++)
                 {
-                    if (string.Compare(dataTypes[i].type, strDataType, true) == 0)
+                    if ((dataTypes[i] != null) && (string.Compare(dataTypes[i].type, strDataType, true) == 0))
                     {
                         return dataTypes[i];
                     }
@@ -96,15 +96,17 @@ namespace PelreBex
                 string[] subKeyNames = key.GetSubKeyNames();
                 for (int i = 0; i < subKeyNames.GetLength(0); i++)
                 {
+                    RegistryKey key3 = null;
                     try
                     {
-                        RegistryKey key3 = key.OpenSubKey(subKeyNames[i]);
+                        key3 = key.OpenSubKey(subKeyNames[i]);
                         // A child whose value is not a string fails the cast, is logged, and the
                         // search moves on to the next child.
                         if ((key3 != null) && (string.Compare((string) key3.GetValue(strNameToFind), strValueToFind, true) == 0))
                         {
                             // The matching child key is returned open, so the caller must dispose
                             // it.
+                            key.Close();
                             return key3;
                         }
                     }
@@ -112,7 +114,12 @@ namespace PelreBex
                     {
                         IsApp.WriteException(exception, 15, "IsRegistry");
                     }
+                    if (key3 != null)
+                    {
+                        key3.Close();
+                    }
                 }
+                key.Close();
             }
             catch (Exception exception2)
             {
@@ -139,7 +146,7 @@ namespace PelreBex
                 strType = "RegistrySZ";
                 if (oKey != null)
                 {
-                    strValue = string.Format("{0}  ( 0x{0} )", oKey, oKey);
+                    strValue = oKey.ToString();
                 }
             }
             else if (strType == "None")
@@ -302,15 +309,18 @@ namespace PelreBex
                 string keyName = subKeyNames[i];
                 try
                 {
-                    RegistryKey key2 = keyToCopy.OpenSubKey(keyName);
-                    string fileName = Path.GetFileName(keyName);
-                    CopyKey(key2, key, fileName);
+                    using (RegistryKey key2 = keyToCopy.OpenSubKey(keyName))
+                    {
+                        string fileName = Path.GetFileName(keyName);
+                        CopyKey(key2, key, fileName);
+                    }
                 }
                 catch (Exception exception)
                 {
                     Console.WriteLine("Exception in F: " + exception.Message);
                 }
             }
+            key.Close();
             return true;
         }
   
@@ -320,11 +330,13 @@ namespace PelreBex
             try
             {
                 object obj2 = key.GetValue(strOldName);
-                RegistryKey writableKey = GetWritableKey(key);
-                // The new name is written before the old one is deleted, so a failure part way
-                // leaves the original value in place.
-                writableKey.SetValue(strNewName, obj2);
-                writableKey.DeleteValue(strOldName);
+                using (RegistryKey writableKey = GetWritableKey(key))
+                {
+                    // The new name is written before the old one is deleted, so a failure part way
+                    // leaves the original value in place.
+                    writableKey.SetValue(strNewName, obj2);
+                    writableKey.DeleteValue(strOldName);
+                }
             }
             catch
             {
