@@ -276,7 +276,7 @@ namespace QlmLicenseLib
 			{
 				// DeleteValue throws when the value does not exist; only a missing subkey is
 				// skipped quietly.
-				xKey.DeleteValue(name);
+				using (xKey) xKey.DeleteValue(name);
 			}//end if
 		}//end(Delete)
 

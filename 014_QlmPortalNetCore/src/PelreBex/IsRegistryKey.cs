@@ -42,7 +42,8 @@ public class IsRegistryKey
 		// from opening the subkey reach the caller.
 		if ((key = topkey.OpenSubKey(subkey, true)) != null)
 		{
-			SetValue(key, name, keyValue);
+			using (key)
+				SetValue(key, name, keyValue);
 		}
 	}
 
@@ -167,10 +168,11 @@ public class IsRegistryKey
 			// Any failure, including a null topkey, is logged and yields null.
 			if ((key = topkey.OpenSubKey(subkey, false)) != null)
 			{
-				if ((keyValue = IsRegistryKey.GetValue(key, name)) != null)
-				{
-					return keyValue;
-				}
+				using (key)
+					if ((keyValue = IsRegistryKey.GetValue(key, name)) != null)
+					{
+						return keyValue;
+					}
 			}
 		} catch (Exception Ex) {
 			IsApp.WriteException(Ex, 
@@ -246,7 +248,8 @@ public class IsRegistryKey
 		{
 			if ((key = topkey.OpenSubKey(subkey)) != null)
 			{
-				return GetStringValue(key, name);
+				using (key)
+					return GetStringValue(key, name);
 			}
 		}
 		catch (Exception Ex)
@@ -310,7 +313,8 @@ public class IsRegistryKey
 		{
 			if ((key = topkey.OpenSubKey(subkey)) != null)
 			{
-				return GetIntValue(key, name, nDefault);
+				using (key)
+					return GetIntValue(key, name, nDefault);
 			}
 		}
 		catch (Exception Ex)
@@ -389,7 +393,8 @@ public class IsRegistryKey
 		{
 			if ((key = topkey.OpenSubKey(subkey)) != null)
 			{
-				return GetBoolValue(key, name, bDefault);
+				using (key)
+					return GetBoolValue(key, name, bDefault);
 			}
 		}
 		catch (Exception Ex)
@@ -457,7 +462,8 @@ public class IsRegistryKey
 			// is absent, which is only logged.
 			if ((key = topkey.OpenSubKey(subkey, true)) != null)
 			{
-				key.DeleteValue(name);
+				using (key)
+					key.DeleteValue(name);
 			}
 		}
 		catch (Exception Ex)
