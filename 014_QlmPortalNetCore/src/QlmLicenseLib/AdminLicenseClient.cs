@@ -780,18 +780,22 @@ namespace QlmLicenseLib
                         }
                         catch (AggregateException ex)
                         {
-                            int errorCode = Marshal.GetHRForException(ex);
-                            // Only an AggregateException whose HRESULT equals this one value
+                            int errorCode = Marshal.GetHRForException(ex.InnerException ?? ex);
+                            // Only an AggregateException whose inner HRESULT equals this one value
                             // causes a retry through the older UpgradeDatabaseAsync operation.
                             // That operation takes no repair options, so repairOptions is dropped
-                            // on this path. Any other AggregateException is caught here and not
-                            // rethrown, which leaves response empty for ParseResults below.
+                            // on this path. Any other failure is passed on as its inner exception
+                            // to the shared handlers below, which log and report it.
                             if (errorCode == -2147467263)
                             {
                                 response = wsService.UpgradeDatabaseAsync(
                                             QlmWebServiceUtils.soapExtension,
                                             version
                                             ).Result.response;
+                            }
+                            else
+                            {
+                                throw ex.InnerException ?? ex;
                             }
                         }
                     }
