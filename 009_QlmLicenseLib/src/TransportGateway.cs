@@ -964,7 +964,7 @@ internal static class TransportGateway {
                     foreach (var it in ie) items.Add(it?.ToString() ?? string.Empty);
                     if (items.Count > 0) sb.Append(Uri.EscapeDataString(string.Join(",", items)));
                 } else {
-                    sb.Append(Uri.EscapeDataString(kv.Value.ToString()));
+                    sb.Append(Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
                 }
             }
 
@@ -1014,7 +1014,7 @@ internal static class TransportGateway {
                     // and "False".
                     sb.Append(bv ? "true" : "false");
                 } else {
-                    sb.Append(Uri.EscapeDataString(v.ToString()));
+                    sb.Append(Uri.EscapeDataString(Convert.ToString(v, CultureInfo.InvariantCulture)));
                 }
             }
         }

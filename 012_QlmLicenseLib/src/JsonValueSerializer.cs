@@ -108,7 +108,7 @@ internal static partial class LicenseRequests
                 }
                 else
                 {
-                    builder.Append(Uri.EscapeDataString(kvp.Value.ToString()));
+                    builder.Append(Uri.EscapeDataString(Convert.ToString(kvp.Value, CultureInfo.InvariantCulture)));
                 }
             }
             return builder.ToString();

@@ -109,7 +109,7 @@ namespace QlmLicenseLib
                     }
                     else
                     {
-                        builder.Append(Uri.EscapeDataString(pair.Value.ToString()));
+                        builder.Append(Uri.EscapeDataString(Convert.ToString(pair.Value, CultureInfo.InvariantCulture)));
                     }
                 }
 
@@ -236,7 +236,7 @@ namespace QlmLicenseLib
                     }
                     else
                     {
-                        sb.Append(Uri.EscapeDataString(value.ToString()));
+                        sb.Append(Uri.EscapeDataString(Convert.ToString(value, CultureInfo.InvariantCulture)));
                     }
                 }
             }
@@ -333,7 +333,7 @@ namespace QlmLicenseLib
                     }
                     else
                     {
-                        builder.Append(Uri.EscapeDataString(pair.Value.ToString()));
+                        builder.Append(Uri.EscapeDataString(Convert.ToString(pair.Value, CultureInfo.InvariantCulture)));
                     }
                 }
 

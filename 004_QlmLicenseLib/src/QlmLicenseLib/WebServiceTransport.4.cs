@@ -100,7 +100,7 @@ namespace QlmLicenseLib
                             sb.Append(Uri.EscapeDataString(kv.Value.ToString()));
                     }
                     else
-                        sb.Append(Uri.EscapeDataString(kv.Value.ToString()));
+                        sb.Append(Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
                 }
                 return sb.ToString();
             }
@@ -154,7 +154,7 @@ namespace QlmLicenseLib
                             sb.Append(b ? "true" : "false");
                         }
                         else
-                            sb.Append(Uri.EscapeDataString(v.ToString()));
+                            sb.Append(Uri.EscapeDataString(Convert.ToString(v, CultureInfo.InvariantCulture)));
                     }
                 }
             }
@@ -243,7 +243,7 @@ namespace QlmLicenseLib
                                     sb.Append(Uri.EscapeDataString(kv.Value.ToString()));
                             }
                             else
-                                sb.Append(Uri.EscapeDataString(kv.Value.ToString()));
+                                sb.Append(Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
                         }
                     }
                     else

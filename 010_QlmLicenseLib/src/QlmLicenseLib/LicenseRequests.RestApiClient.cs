@@ -116,7 +116,7 @@ namespace QlmLicenseLib
                             }
                             continue;
                         }
-                        builder.Append(Uri.EscapeDataString(current.Value.ToString()));
+                        builder.Append(Uri.EscapeDataString(Convert.ToString(current.Value, CultureInfo.InvariantCulture)));
                     }
                 }
                 return builder.ToString();
@@ -197,7 +197,7 @@ namespace QlmLicenseLib
                         builder.Append(flag ? StringResources.GetString(49090) : StringResources.GetString(49100));
                     }
                     else {
-                        builder.Append(Uri.EscapeDataString(obj2.ToString()));
+                        builder.Append(Uri.EscapeDataString(Convert.ToString(obj2, CultureInfo.InvariantCulture)));
                     }
                 }
             }
@@ -265,7 +265,7 @@ namespace QlmLicenseLib
                                 }
                                 continue;
                             }
-                            builder.Append(Uri.EscapeDataString(current.Value.ToString()));
+                            builder.Append(Uri.EscapeDataString(Convert.ToString(current.Value, CultureInfo.InvariantCulture)));
                             continue;
                         }
                         if (!flag) {

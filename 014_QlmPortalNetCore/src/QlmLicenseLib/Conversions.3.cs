@@ -89,7 +89,7 @@ internal static partial class Conversions
                                 {
                                     if (keyValuePair.Value is not IEnumerable enumerable || keyValuePair.Value is string)
                                     {
-                                        stringBuilder.Append(Uri.EscapeDataString(keyValuePair.Value.ToString()));
+                                        stringBuilder.Append(Uri.EscapeDataString(Convert.ToString(keyValuePair.Value, CultureInfo.InvariantCulture)));
                                         continue;
                                     }
                                     var values = new List<string>();
@@ -231,7 +231,7 @@ internal static partial class Conversions
                                             break;
                                         }
                                     default:
-                                        sb.Append(Uri.EscapeDataString(arg.ToString()));
+                                        sb.Append(Uri.EscapeDataString(Convert.ToString(arg, CultureInfo.InvariantCulture)));
                                         break;
                                 }
                             }
@@ -314,7 +314,7 @@ internal static partial class Conversions
                                     {
                                         if (keyValuePair.Value is not IEnumerable enumerable || keyValuePair.Value is string)
                                         {
-                                            stringBuilder.Append(Uri.EscapeDataString(keyValuePair.Value.ToString()));
+                                            stringBuilder.Append(Uri.EscapeDataString(Convert.ToString(keyValuePair.Value, CultureInfo.InvariantCulture)));
                                             continue;
                                         }
                                         var values = new List<string>();

@@ -66,7 +66,7 @@ namespace QlmLicenseLib
                         foreach (var item in enumerable) items.Add(item?.ToString() ?? string.Empty);
                         if (items.Count > 0) sb.Append(Uri.EscapeDataString(string.Join(",", items)));
                     }
-                    else sb.Append(Uri.EscapeDataString(kvp.Value.ToString()));
+                    else sb.Append(Uri.EscapeDataString(Convert.ToString(kvp.Value, System.Globalization.CultureInfo.InvariantCulture)));
                 }
                 return sb.ToString();
             }
@@ -118,7 +118,7 @@ namespace QlmLicenseLib
                         if (str != null) sb.Append(Uri.EscapeDataString(str));
                         else if (propValue is DateTime dt) sb.Append(Uri.EscapeDataString(QlmLicense.GMDateToString(dt)));
                         else if (propValue is bool b) sb.Append(b ? "true" : "false");
-                        else sb.Append(Uri.EscapeDataString(propValue.ToString()));
+                        else sb.Append(Uri.EscapeDataString(Convert.ToString(propValue, System.Globalization.CultureInfo.InvariantCulture)));
                     }
                 }
             }
@@ -161,7 +161,7 @@ namespace QlmLicenseLib
                         foreach (var item in enumerable) items.Add(item?.ToString() ?? string.Empty);
                         if (items.Count > 0) sb.Append(Uri.EscapeDataString(string.Join(",", items)));
                     }
-                    else sb.Append(Uri.EscapeDataString(kvp.Value.ToString()));
+                    else sb.Append(Uri.EscapeDataString(Convert.ToString(kvp.Value, System.Globalization.CultureInfo.InvariantCulture)));
                 }
                 return sb.ToString();
             }
