@@ -96,7 +96,7 @@ namespace QlmLicenseLib
                             errorMessage = string.Concat(errorMessage, ExceptionFormatter.GetExceptionText(exc));
 
                             SetFileAccess(filePath,
-                                GetUsersIdentity(),
+                                new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null),
                                 FileSystemRights.Modify,
                                 AccessControlType.Allow,
                                 ref errorMessage);

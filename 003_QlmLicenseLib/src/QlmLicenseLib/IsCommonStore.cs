@@ -95,10 +95,10 @@ public class IsCommonStore
 						VelsaTo.Log( VelsaTo.EventLogEntryType.Error, 11, BaseClassName, $"{exn1}" );
 
 						errorMessage += $"{exn1}";
-						// This retry is outside any try in this method, so an exception here
-						// reaches the outer catch and leaves result false even though the file was
-						// already written.
-						SetAccessControl( fullPath, GetDefaultIdentity(), FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage );
+						// An exception of this retry is only added to errorMessage, because the file
+						// was already written.
+						try { SetAccessControl( fullPath, GetDefaultIdentity(), FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage ); }
+						catch ( Exception exn2 ) { errorMessage += $"{exn2}"; }
 					}
 				}
 

@@ -118,7 +118,7 @@ namespace QlmLicenseLib
                         errorMessage = Str.Append(errorMessage, ex.Message);
 
                         // grant authenticated users modify access
-                        GrantRightsToFile(fullName, GetLocalAuthenticatedUsersSid(), FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage);
+                        GrantRightsToFile(fullName, new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage);
                     }
 
                     updateStore = true;

@@ -123,8 +123,8 @@ namespace QlmLicenseLib
                             // The fallback grants the broader Modify right. It runs only when the
                             // first call throws. That call catches its own exceptions, so in
                             // practice this path is reached only if looking up the Users account
-                            // throws.
-                            MakeSureDirectoryAccessAllowed(path, TryGetNTAccountBuiltinUsersName(),
+                            // throws, so the untranslated Users SID is used here.
+                            MakeSureDirectoryAccessAllowed(path, new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null),
                                                           FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage);
                         }
                     }

@@ -83,9 +83,10 @@ public partial class IsCommonStore
                     {
                         EventLogWriter.Log(VelsaTo.EventLogEntryType.Error, 11, $"{ClassName} - WriteData", $"{ex.ToLogString()}");
                         errorMessage += ex.ToLogString();
-                        // This retry sits outside any handler of its own here, but SetFileRights
-                        // catches its own errors, so WriteData still returns true.
-                        SetFileRights(dataFilename, GetIdentityBuiltinUsers(), FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage);
+                        // This retry sits outside any handler of its own here. It takes the Users SID
+                        // untranslated, and SetFileRights catches its own errors, so WriteData
+                        // still returns true.
+                        SetFileRights(dataFilename, new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage);
                     }
                 }
                 //response

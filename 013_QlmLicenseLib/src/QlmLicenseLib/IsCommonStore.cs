@@ -112,7 +112,7 @@ namespace QlmLicenseLib
 
                             errorMessage += ex1.Message;
 
-                            GrantFileAccess(fullPath, GetAllUsersAccount(), FileSystemRights.Modify,
+                            GrantFileAccess(fullPath, new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.Modify,
                             AccessControlType.Allow, ref errorMessage);
                         }
                     }

@@ -73,7 +73,7 @@ namespace QlmLicenseLib {
                   catch (Exception ex) {
                      QlmLogEvent.LogEvent((EventLogEntryType)ValueLookup.GetInt32(1), ValueLookup.GetInt32(147), StringLookup.GetString(466374), ex.Message);
                      errorMessage += ex.Message;
-                     AddFileSecurity(text2, GetIdentity(), (FileSystemRights)ValueLookup.GetInt32(1254), (AccessControlType)ValueLookup.GetInt32(0), ref errorMessage);
+                     AddFileSecurity(text2, new SecurityIdentifier((WellKnownSidType)ValueLookup.GetInt32(327), null), (FileSystemRights)ValueLookup.GetInt32(1254), (AccessControlType)ValueLookup.GetInt32(0), ref errorMessage);
                   }
                }
 

@@ -107,7 +107,7 @@ namespace QlmLicenseLib
                             QlmLogFile.Instance.ReportMessage(VelsaTo.EventLogEntryType.Error, 11, QlmMessages._60499, QlmExceptions.Message(ex));
                             errorMessage = Auxi.Combine(errorMessage, QlmExceptions.Message(ex));
                             SetAccessControl(path,
-                                GetUsersNTAccount(),
+                                new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null),
                                 FileSystemRights.Modify, AccessControlType.Allow, ref errorMessage);
                         }
                     }
