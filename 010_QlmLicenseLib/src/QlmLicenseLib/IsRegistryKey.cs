@@ -271,7 +271,7 @@ namespace QlmLicenseLib
 		/// <param name="subkey">指定项</param>
 		/// <param name="name">名称</param>
 		public static void		Delete(RegistryKey topkey,string subkey,string name){
-			RegistryKey xKey = topkey.OpenSubKey(subkey,true);
+			using RegistryKey xKey = topkey.OpenSubKey(subkey,true);
             if (xKey != null)
 			{
 				// DeleteValue throws when the value does not exist; only a missing subkey is

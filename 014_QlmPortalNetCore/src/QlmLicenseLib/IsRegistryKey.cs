@@ -42,7 +42,7 @@ namespace QlmLicenseLib
             {
                 // CreateSubKey opens the subkey if it exists and creates it if not, so writes
                 // never fail for a missing path. A null result falls through to return false.
-                RegistryKey openedKey = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using RegistryKey openedKey = topkey.CreateSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree);
 
                 if (openedKey != null)
                 {
@@ -127,7 +127,7 @@ namespace QlmLicenseLib
         public static Object GetValue(RegistryKey topkey, String subkey, String name)
         {
             // Opened read-only. A missing subkey yields null rather than an exception.
-            RegistryKey openedKey = topkey.OpenSubKey(subkey, false);
+            using RegistryKey openedKey = topkey.OpenSubKey(subkey, false);
 
             if (openedKey != null)
             {
@@ -163,7 +163,7 @@ namespace QlmLicenseLib
             {
                 // Catching here also absorbs the cast failure in the key overload, so a non-string
                 // value reads as an empty string.
-                RegistryKey openedKey = topkey.OpenSubKey(subkey);
+                using RegistryKey openedKey = topkey.OpenSubKey(subkey);
 
                 if (openedKey != null)
                 {
@@ -213,7 +213,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatformAttribute("windows")]
         public static int GetIntValue(RegistryKey topkey, String subkey, String name, int nDefault)
         {
-            RegistryKey openedKey = topkey.OpenSubKey(subkey);
+            using RegistryKey openedKey = topkey.OpenSubKey(subkey);
 
             if (openedKey != null)
             {
@@ -272,7 +272,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatformAttribute("windows")]
         public static bool GetBoolValue(RegistryKey topkey, String subkey, String name, bool bDefault)
         {
-            RegistryKey openedKey = topkey.OpenSubKey(subkey);
+            using RegistryKey openedKey = topkey.OpenSubKey(subkey);
 
             if (openedKey != null)
             {
@@ -313,7 +313,7 @@ namespace QlmLicenseLib
         [System.Runtime.Versioning.SupportedOSPlatformAttribute("windows")]
         public static void Delete(RegistryKey topkey, String subkey, String name)
         {
-            RegistryKey openedKey = topkey.OpenSubKey(subkey, true);
+            using RegistryKey openedKey = topkey.OpenSubKey(subkey, true);
 
             if (openedKey != null)
             {
@@ -335,7 +335,7 @@ namespace QlmLicenseLib
             {
                 // Existence is tested first because DeleteSubKeyTree throws when the subkey is
                 // absent.
-                RegistryKey openedKey = topkey.OpenSubKey(subkey, false);
+                using RegistryKey openedKey = topkey.OpenSubKey(subkey, false);
 
                 if (openedKey != null)
                 {
@@ -409,7 +409,7 @@ namespace QlmLicenseLib
             iByteCount = aByte.GetLength(0);
             for (i = 0; i < iByteCount; i++)
             {
-                String temp = String.Format("%03d", aByte[i].ToString("000")); //$NON-NLS-1$
+                String temp = String.Format("{0:0000}", aByte[i]); //$NON-NLS-1$
                 retValue = retValue + temp;
             }
             return retValue;

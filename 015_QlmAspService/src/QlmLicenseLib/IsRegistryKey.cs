@@ -295,7 +295,8 @@ namespace QlmLicenseLib
             {
                 // Checking first avoids the ArgumentException DeleteSubKeyTree throws for a
                 // missing subkey, so deleting an absent key is a no-op.
-                if (topkey.OpenSubKey(subkey, false) != null)
+                using RegistryKey key = topkey.OpenSubKey(subkey, false);
+                if (key != null)
                 {
                     topkey.DeleteSubKeyTree(subkey);
                 }
