@@ -302,10 +302,10 @@ namespace QlmLicenseLib
 			// Whitespace is allowed and the semicolon is optional. "&#x1;" becomes
 			// "[INVALID-XML-CHAR:U+0001]" and "&#x41;" is kept. More than eight hex digits throw
 			// OverflowException.
-			string hexEscapePattern = @"&#\s*(?:x|X)\s*([0-9a-fA-F]+);?";
+			string hexEscapePattern = @"&#\s*(?:(?:x|X)\s*([0-9a-fA-F]+)|([0-9]+));?";
 			processedText = Regex.Replace(processedText, hexEscapePattern, match =>
 			{
-				string digits = match.Groups[1].Value;
+				string digits = match.Groups[1].Success ? match.Groups[1].Value : match.Groups[2].Value;
 				int code;
 				if (match.Value.Contains("x") || match.Value.Contains("X"))
 				{
