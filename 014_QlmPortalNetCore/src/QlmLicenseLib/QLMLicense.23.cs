@@ -181,10 +181,6 @@ public partial class QlmLicense : IQlmLicense, IDisposable
         {     
             var xDocument = XDocument.Parse(xml); 
             string sessionToken = xDocument.Root?.Element("Result")?.Attribute("token")?.Value; 
-            // When Result carries no token attribute, the root's Version attribute is used
-            // instead.
-            if (string.IsNullOrEmpty(sessionToken)) 
-                sessionToken = xDocument.Root?.Attribute("Version")?.Value.ToString();
             if (string.IsNullOrWhiteSpace(sessionToken))
                return null;
             
