@@ -124,6 +124,11 @@ namespace QlmLicenseLib
             if (!dr.IsNull("UserData1"))
                 this.userData1 = dr["UserData1"].ToString();
 
+            if (dr.Table.Columns["IncludeInMailList"] != null && !dr.IsNull("IncludeInMailList"))
+                this.includeInMailList = Convert.ToBoolean(dr["IncludeInMailList"]);
+            if (dr.Table.Columns["PrivacyConsent"] != null && !dr.IsNull("PrivacyConsent"))
+                this.privacyConsent = Convert.ToBoolean(dr["PrivacyConsent"]);
+
             // These two columns may be absent from the row's table; GetValue then yields an empty
             // string instead of throwing.
             this.externalID = GetValue(dr, "ExternalID");

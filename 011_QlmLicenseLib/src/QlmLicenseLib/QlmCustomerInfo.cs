@@ -213,6 +213,16 @@ namespace QlmLicenseLib
                 userData1 = SQLUtils.ParseString(dr["UserData1"]);
             }
 
+            if (dr.HasColumn("IncludeInMailList") && !dr.IsNull("IncludeInMailList"))
+            {
+                includeInMailList = Convert.ToBoolean(dr["IncludeInMailList"]);
+            }
+
+            if (dr.HasColumn("PrivacyConsent") && !dr.IsNull("PrivacyConsent"))
+            {
+                privacyConsent = Convert.ToBoolean(dr["PrivacyConsent"]);
+            }
+
             // These two columns may be missing from older tables. GetSafeString returns an empty
             // string instead of throwing, so the field is never null here, unlike the others.
             ExternalID = GetSafeString(dr, "ExternalID");

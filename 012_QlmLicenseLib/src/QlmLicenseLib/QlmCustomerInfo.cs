@@ -105,6 +105,10 @@ namespace QlmLicenseLib
                 UserData1 = dr["UserData1"].ToString();
             externalID = ReadString(dr, "ExternalID");
             emailDistributionList = ReadString(dr, "EmailDistributionList");
+            if (dr.Table.Columns.Contains("IncludeInMailList") && !dr.IsNull("IncludeInMailList"))
+                includeInMailList = Convert.ToBoolean(dr["IncludeInMailList"]);
+            if (dr.Table.Columns.Contains("PrivacyConsent") && !dr.IsNull("PrivacyConsent"))
+                privacyConsent = Convert.ToBoolean(dr["PrivacyConsent"]);
             if (!dr.IsNull("CreationDate"))
                 CreationDate = (DateTime)dr["CreationDate"];
             // These two dates are read only when the table has the column, so rows from tables

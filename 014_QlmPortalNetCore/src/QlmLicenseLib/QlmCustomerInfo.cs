@@ -125,9 +125,9 @@ namespace QlmLicenseLib
         public QlmCustomerInfo(DataRow dr)
         {
             // Every column read with IsNull must exist in the table, or IsNull throws
-            // ArgumentException. Only ExternalID, EmailDistributionList, ModifiedDate and
-            // PrivacyConsentLastUpdate may be absent. IncludeInMailList and PrivacyConsent are not
-            // read from the row and stay false.
+            // ArgumentException. Only ExternalID, EmailDistributionList, ModifiedDate,
+            // PrivacyConsentLastUpdate, IncludeInMailList and PrivacyConsent may be absent.
+            // IncludeInMailList and PrivacyConsent stay false when the column is missing or DBNull.
             if (!dr.IsNull("FullName"))
             {
                 fullName = dr["FullName"].ToString();
@@ -211,6 +211,14 @@ namespace QlmLicenseLib
             if (!dr.IsNull("UserData1"))
             {
                 userData1 = dr["UserData1"].ToString();
+            }
+            if (dr.Table.Columns["IncludeInMailList"] != null && !dr.IsNull("IncludeInMailList"))
+            {
+                includeInMailList = Convert.ToBoolean(dr["IncludeInMailList"]);
+            }
+            if (dr.Table.Columns["PrivacyConsent"] != null && !dr.IsNull("PrivacyConsent"))
+            {
+                privacyConsent = Convert.ToBoolean(dr["PrivacyConsent"]);
             }
             // These two columns may be absent. GetRowValue then gives an empty string, so the
             // fields become empty rather than null when the column is missing or DBNull.
