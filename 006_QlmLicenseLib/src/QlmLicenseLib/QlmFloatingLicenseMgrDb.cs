@@ -1260,7 +1260,7 @@ namespace QlmLicenseLib
                         // A node that already expired by idle time is not added a second time.
                         // This keeps the returned count equal to the number of distinct rows
                         // released.
-                        if (!expire && row.Offline)
+                        if (!expire && !row.IsOfflineNull() && row.Offline)
                         {
                             TimeSpan ts2 = DateTime.UtcNow - row.OfflineStartDate;
                             // OfflineDuration is measured in hours. Example: a node that went

@@ -1504,7 +1504,7 @@ namespace QlmLicenseLib
 
 							// A node already marked expired by the timeout is skipped here, so it
 							// is never added to the list twice.
-							if (!expired && row.Offline)
+							if (!expired && !row.IsOfflineNull() && row.Offline)
 							{
 								TimeSpan offlineTime = DateTime.Now - row.OfflineDate;
 								// OfflineDuration is in hours, compared against the hours since

@@ -329,17 +329,18 @@ namespace QlmLicenseLib
 			{
 				return false;
 			}
+			string dbProvider = DbProvider;
 			if (IsValidODBC(newPath))
 			{
-				if (Path.GetExtension(newPath).ToLower().StartsWith("system.data.oledb"))
+				if (Path.GetExtension(newPath).ToLower().StartsWith(".mdb"))
 				{
-					DbProvider = "system.data.oledb";
+					DbProvider = "Microsoft.Jet.OLEDB.4.0";
 					if (TestProvider(DbProvider))
 					{
 						return true;
 					}
 				}
-				DbProvider = "system.data.SQL";
+				DbProvider = dbProvider;
 				if (TestProvider(DbProvider))
 				{
 					result = true;
@@ -1129,7 +1130,7 @@ namespace QlmLicenseLib
 			if (!IsDbUtils.ColumnExists(qlmConn, table, fieldName, ref message))
 			{
 				result = ZallaTraFactory.AddColumn(qlmConn, table, fieldName, dataType, defaultValue, string.Empty, allowNull, out message);
-				if (result)
+				if (!result)
 				{
 					message = $"Adding column {table}.{fieldName} to database - FAILED!";
 				}
@@ -1175,7 +1176,7 @@ namespace QlmLicenseLib
 							list.Add(row.NodeName);
 							flag = true;
 						}
-						if (!flag && row.Offline)
+						if (!flag && !row.IsOfflineNull() && row.Offline)
 						{
 							TimeSpan timeSpan2 = DateTime.UtcNow - row.OfflineStartDate;
 							// Offline duration is treated as hours. Example: started 10:00 UTC
