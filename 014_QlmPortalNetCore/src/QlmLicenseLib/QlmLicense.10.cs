@@ -182,7 +182,7 @@ namespace QlmLicenseLib
                     {
                         // Only this one HRESULT is turned into a report that ParseResults then
                         // reads. Any other failure propagates to the caller.
-                        if (Marshal.GetHRForException(exception) != -2147012894)
+                        if (Marshal.GetHRForException(exception.GetBaseException()) != -2147012894)
                         {
                             throw exception;
                         }
@@ -251,7 +251,7 @@ namespace QlmLicenseLib
                 string strA = this.wsUtils.EncryptData(userAccountsXml, this.wsUtils.AdminEncryptionKey, this.encryptionEncoding);
                 if (!this.UseNetCoreServer(webServiceUrl))
                 {
-                    response = this.CreateServiceClient(webServiceUrl, this.GUID, this.enableSoapExtension).UploadUserAccountsAsync(QlmWebServiceUtils.soapExtension, userAccountsXml).Result.result;
+                    response = this.CreateServiceClient(webServiceUrl, this.GUID, this.enableSoapExtension).UploadUserAccountsAsync(QlmWebServiceUtils.soapExtension, strA).Result.result;
                 }
                 else
                 {
