@@ -292,7 +292,7 @@ namespace QlmLicenseLib
 			errorMessage = string.Empty;
 			try
 			{
-				Ping ping = new Ping();
+				using Ping ping = new Ping();
 				string host = ik.a(350059);
 				byte[] buffer = new byte[32];
 				PingOptions options = new PingOptions();

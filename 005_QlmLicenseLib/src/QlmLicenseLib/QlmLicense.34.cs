@@ -262,7 +262,7 @@ namespace QlmLicenseLib
 
             try
             {
-                Ping pingSender = new Ping();
+                using Ping pingSender = new Ping();
                 host = StringResourceLookup.Get(66476);
                 pingOptions = new PingOptions();
                 timeout = ServerIdResolver.Resolve(this);

@@ -292,7 +292,7 @@ namespace QlmLicenseLib
             errorMessage = string.Empty;
             try
             {
-                Ping ping = new Ping();
+                using Ping ping = new Ping();
                 string host = StringTable.Lookup(380062);
                 // The 32-byte payload is all zero bytes.
                 byte[] buffer = new byte[32];

@@ -389,7 +389,7 @@ namespace QlmLicenseLib
 
             try
             {
-                Ping ping = new Ping();
+                using Ping ping = new Ping();
                 string host = ResourceStrings.GetString(393143);
                 byte[] buffer = new byte[32];
                 PingOptions options = new PingOptions();
