@@ -105,6 +105,8 @@ namespace QlmLicenseLib
                     QlmService service = CreateServiceClient(webServiceUrl, this.GUID, this.enableSoapExtension);
 
                     response = service.TestUrlAsync().Result;
+
+                    return string.IsNullOrEmpty(response) == false;
                 }
             }
 			catch (System.Net.WebException e)
