@@ -100,8 +100,7 @@ public partial class QlmLicense : IQlmLicense, IDisposable
                 catch (AggregateException agEx)
                 {
 			        // Only this one HRESULT switches to the older DownloadQueries call. Any other
-			        // AggregateException is absorbed here, leaving eDataSet and response as they
-			        // were before the call.
+			        // AggregateException is passed on to the caller.
 			        if (Marshal.GetHRForException(agEx) == ValueLookup.GetInt32(1144))
                     {
                         // QlmService.DownloadQueriesExAsync() uses an enhanced version of the QlmService.wsdl.  Older webservices do not support DownloadQueriesExAsync()
@@ -115,6 +114,10 @@ public partial class QlmLicense : IQlmLicense, IDisposable
                         response = aRet.result;
 
                         eDataSet = aRet.eDataSet;
+                    }
+                    else
+                    {
+                        throw;
                     }
                 }
             }
