@@ -118,7 +118,7 @@ namespace QlmLicenseLib
                 else
                 {
                     QlmService service = GetWebServiceInstance(webServiceUrl, CreateBinding(), enableSoapExtension);
-                    response = service.AuthenticateUserAsync(QlmWebServiceUtils.soapExtension, username, encryptedPassword).Result.response;
+                    response = service.AuthenticateUserAsync(QlmWebServiceUtils.soapExtension, username, encryptedPassword).GetAwaiter().GetResult().response;
                 }
             }
             catch (WebException ex)

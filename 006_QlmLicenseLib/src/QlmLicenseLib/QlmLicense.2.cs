@@ -288,7 +288,7 @@ namespace QlmLicenseLib {
                     QlmWebService.QlmService activationService = CreateConfiguredService(webServiceUrl, GUID, enableSoapExtension);
                     response = activationService.AuthenticateUserAsync(QlmWebServiceUtils.soapExtension, username, eValue).Result.response;
                 }
-            } catch (WebException ex) {
+            } catch (Exception failure) when (AsWebException(failure) is WebException ex) {
                 response = ConstructErrorResponse("AuthenticateUser", ex, webServiceUrl);
             }
         }

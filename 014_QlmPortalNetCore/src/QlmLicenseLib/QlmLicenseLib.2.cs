@@ -38,7 +38,7 @@ public partial class QlmLicense : IQlmLicense, IDisposable
         QlmWebService.QlmService ws = CreateServiceClient(webServiceUrl, GUID, enableSoapExtension);
         // Result blocks until the SOAP call finishes, so this method stays synchronous for
         // callers.
-        response = ws.AuthenticateUserAsync(QlmWebServiceUtils.soapExtension, username, encryptedPassword).Result.response;
+        response = ws.AuthenticateUserAsync(QlmWebServiceUtils.soapExtension, username, encryptedPassword).GetAwaiter().GetResult().response;
       }
     }
     catch (System.Net.WebException we)

@@ -181,8 +181,8 @@ namespace Qlm.Tests.Part006
             finally { silent.Stop(); }
         }
 
-        // Signing in over SOAP to a server out of reach: the failed call left Login wrapped in an AggregateException;
-        // now the sign-in fails with the failed call in its message.
+        // Signing in over SOAP to a server out of reach: the failed call left Login and AuthenticateUser wrapped in an
+        // AggregateException; now the sign-in fails with the failed call in its message, and the check in its response.
         [Fact]
         public void LoginToAnUnreachableServerOverSoapFails()
         {
@@ -192,6 +192,8 @@ namespace Qlm.Tests.Part006
 
             Assert.False(license.Login(url, "nobody", "wrong", out string message));
             Assert.Contains(url, message);
+            license.AuthenticateUser(url, "nobody", "wrong", out string response);
+            Assert.Contains(url, response);
         }
     }
 }
