@@ -343,9 +343,9 @@ public class QlmProductProperties : IQlmProductProperties
             if (!String.IsNullOrEmpty(dbValue))
             {
                 if (dbValue == "Yes")
-                    val1 = false;
-                else if (dbValue == "No")
                     val1 = true;
+                else if (dbValue == "No")
+                    val1 = false;
                 else
                     val1 = Convert.ToBoolean(dbValue);
             }
@@ -585,7 +585,7 @@ public class QlmProductProperties : IQlmProductProperties
                 // Add and Subtract change the current number by the incoming one, with unchecked
                 // int arithmetic. Any other operation leaves the value as it is, but ExpiryDate is
                 // still copied. Both values must be boxed ints or the casts throw.
-                if (ppTarget.Type == "Numeric" && pp.Operation != EProductPropertyOperation.None)
+                if (string.Equals(ppTarget.Type, "Numeric", StringComparison.OrdinalIgnoreCase) && pp.Operation != EProductPropertyOperation.None)
                 {
                     int currentValue = (int)ppTarget.PropValue;
                     int deltaValue = (int)pp.PropValue;
