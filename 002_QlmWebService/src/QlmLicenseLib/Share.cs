@@ -121,7 +121,7 @@ namespace QlmLicenseLib
 
 			// Both paths are made full first, so relative input is resolved against the current
 			// directory.
-			return System.IO.Path.GetFullPath(path).StartsWith(System.IO.Path.GetFullPath(m_path), StringComparison.OrdinalIgnoreCase);
+			return null != m_path && System.IO.Path.GetFullPath(path).StartsWith(System.IO.Path.GetFullPath(m_path), StringComparison.OrdinalIgnoreCase);
 		}
 	}
 }

@@ -116,7 +116,7 @@ namespace QlmLicenseLib
 			}
 			// Case-insensitive prefix test, so a path shorter than this share's path never
 			// matches.
-			return path.ToLower().StartsWith(this.path.ToLower());
+			return null != this.path && path.ToLower().StartsWith(this.path.ToLower());
 		}
 	}
 }

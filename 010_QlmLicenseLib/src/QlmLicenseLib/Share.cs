@@ -184,7 +184,7 @@ namespace QlmLicenseLib
 				{
 					// The match is case-insensitive and looks for the share path anywhere in the
 					// argument, not only at its start.
-					result = path.ToUpper().Contains(this.path.ToUpper());
+					result = null != this.path && path.ToUpper().Contains(this.path.ToUpper());
 				}
 			}
 			return result;

@@ -286,7 +286,7 @@ namespace QlmLicenseLib
             // An empty or null path matches every file-system share.
             if (null == path || 0 == path.Length) return true;
             // This is a case-insensitive prefix test against the share's local path.
-            return path.ToLower().StartsWith(this.m_path.ToLower());
+            return null != this.m_path && path.ToLower().StartsWith(this.m_path.ToLower());
         }
     }
 }

@@ -348,8 +348,8 @@ namespace QlmLicenseLib
 				return true;
 
 			// Leading and trailing backslashes are ignored, e.g. "\data\" matches "data"; the
-			// comparison is culture-sensitive and case-sensitive, and throws if m_Path is null.
-			return string.Compare( path.Trim( '\\' ), m_Path.Trim( '\\' ) ) == 0;
+			// comparison is culture-sensitive and case-sensitive.
+			return null != m_Path && string.Compare( path.Trim( '\\' ), m_Path.Trim( '\\' ) ) == 0;
 		}
 	}
 }
