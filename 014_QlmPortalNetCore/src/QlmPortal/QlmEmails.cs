@@ -86,7 +86,7 @@ namespace QlmPortal
                     }
                     else
                     {
-                        sqlQuery = sqlQuery + " AND " + query;
+                        sqlQuery = sqlQuery + (advancedMode ? " AND " : " Where ") + query;
                     }
                 }
                 dbCmd = ZallaTraFactory.CreateCommand(dbCon);
@@ -95,7 +95,7 @@ namespace QlmPortal
 
                 if (!string.IsNullOrEmpty(sqlQuery))
                 {
-                    dbCmd.CommandText = dbCmd.CommandText + " Where " + sqlQuery;
+                    dbCmd.CommandText = sqlQuery;
                 }
                 dbCmd.CommandText = dbCmd.CommandText + subSelect;
 
@@ -139,7 +139,7 @@ namespace QlmPortal
                     //load all emails owned by their organization
                     int myOrgID = QlmPortalPage.GetSafeOrganizationID();
                     advancedMode = false;
-                    query = query + " AND ([OrganisationOwner] = " + myOrgID.ToString() + ")";
+                    query = (string.IsNullOrEmpty(query) ? "" : query + " AND ") + "([OrganisationOwner] = " + myOrgID.ToString() + ")";
                 }
                 else if (usergroup != null && usergroup.AffiliateID != null)
                 {
@@ -178,7 +178,7 @@ namespace QlmPortal
                 }
                 if (!string.IsNullOrEmpty(query))
                 {
-                    sqlQuery = sqlQuery + " Where " + query;
+                    sqlQuery = sqlQuery + (advancedMode ? " AND " : " Where ") + query;
                 }
                 DbCommand dbCmd = ZallaTraFactory.CreateCommand(conn);
                 dbCmd.CommandText = "SELECT EmailID, Email, Timestamp_EmailCreated, FirstName, LastName, CompanyName, EmailNotes, Call_Office, Call_Mobile, Call_Other, Address_City, Address_Street, Address_Country, Address_ZIP, OrganisationOwner  FROM qlm_emails";
@@ -186,7 +186,7 @@ namespace QlmPortal
                
                 if (!string.IsNullOrEmpty(sqlQuery))
                 {
-                    dbCmd.CommandText = dbCmd.CommandText + " Where " + sqlQuery;
+                    dbCmd.CommandText = sqlQuery;
                 }
                 dbCmd.CommandText = dbCmd.CommandText + subSelect;
                 dbCmd.CommandType = CommandType.Text;
@@ -232,7 +232,7 @@ namespace QlmPortal
                     //load all emails owned by their organization
                     orgId = QlmPortalPage.GetSafeOrganizationID();
                     advancedMode = false;
-                    query = query + " AND ([OrganisationOwner] = " + orgId.ToString() + ")";
+                    query = (string.IsNullOrEmpty(query) ? "" : query + " AND ") + "([OrganisationOwner] = " + orgId.ToString() + ")";
                 }
                 else if (usergroup != null && usergroup.AffiliateID != null)
                 {
@@ -270,7 +270,7 @@ namespace QlmPortal
                 }
                 if (!string.IsNullOrEmpty(query))
                 {
-                    sqlQuery = sqlQuery + " Where " + query;
+                    sqlQuery = sqlQuery + (advancedMode ? " AND " : " Where ") + query;
                 }
                 string currentFilterQuery;
                 if(string.IsNullOrEmpty(searchFilter))
@@ -279,7 +279,7 @@ namespace QlmPortal
                 }
                 else
                 {
-                    currentFilterQuery = "'" + searchFilter.Replace("'", "''") + "'";
+                    currentFilterQuery = "%" + searchFilter + "%";
                 }
 
                 int rowNumber = beginIndex + 1;
@@ -287,13 +287,20 @@ namespace QlmPortal
                 rowNumber = endIndex + 1;
                 string lastRow = rowNumber.ToString();
                 dbCmd = ZallaTraFactory.CreateCommand(dbCon);
-                dbCmd.CommandText = "SELECT tgrid.* FROM (SELECT ROW_NUMBER() OVER(ORDER BY EmailID) AS 'ekuell', qlm_emails.EmailID, qlm_emails.Email, qlm_emails.Timestamp_EmailCreated, qlm_emails.FirstName, qlm_emails.LastName, qlm_emails.CompanyName, qlm_emails.EmailNotes, qlm_emails.Call_Office, qlm_emails.Call_Mobile, qlm_emails.Call_Other, qlm_emails.Address_City, qlm_emails.Address_Street, qlm_emails.Address_Country, qlm_emails.Address_ZIP, qlm_emails.OrganisationOwner  FROM qlm_emails WHERE 1=" +
-                    currentFilterQuery + "" + sqlQuery +
+                dbCmd.CommandText = "SELECT tgrid.* FROM (SELECT ROW_NUMBER() OVER(ORDER BY EmailID) AS 'ekuell', q.* FROM (" + sqlQuery + ") AS q WHERE 1=1" +
+                    (string.IsNullOrEmpty(currentFilterQuery) ? "" : " AND q.Email LIKE @Filter") +
                     ") as tgrid  WHERE tgrid.ekuell >= " + firstRow + " and tgrid.ekuell <= " + lastRow;
+                if (!string.IsNullOrEmpty(currentFilterQuery))
+                {
+                    DbParameter filterParameter = dbCmd.CreateParameter();
+                    filterParameter.ParameterName = "@Filter";
+                    filterParameter.Value = currentFilterQuery;
+                    dbCmd.Parameters.Add(filterParameter);
+                }
                 QlmPortalPage.LogEvent("sys_getRecordsPaginated", 3, QlmApp.EventType.warning, "Affiliate", "", $"fgetRecordsPaginated SQL: " +
                     $"{searchFilter ?? ""}, {beginIndex}, {endIndex}");
 
-                drSql = dbCmd.ExecuteReader();
+                drSql = ZallaTraFactory.ExecuteReader(dbCmd);
                 dataTable = new DataTable();
                 dataTable.Load(drSql);
                 if (dbCon != null)
@@ -338,10 +345,10 @@ namespace QlmPortal
                 else
                 {
                     query = this.app.queriesMgr.ParseSql(this.app.CurrentQuery.Sql);
-                    if (!String.IsNullOrEmpty(email))
-                    {
-                        query = query + " AND ([Email] = '" + email.Replace("'", "''") + "')";
-                    }
+                }
+                if (!String.IsNullOrEmpty(email))
+                {
+                    query = (string.IsNullOrEmpty(query) ? "" : query + " AND ") + "([Email] = '" + email.Replace("'", "''") + "')";
                 }
                 dataTable = getRecords(usergroup, query, out response);
                 QlmPortalPage.LogEvent("sys_GetEmails", 2, QlmApp.EventType.warning, "GetEmails", "", $"Got records: count={(dataTable != null ? dataTable.Rows.Count : 0)}");
@@ -455,11 +462,11 @@ namespace QlmPortal
                     {
                         if (string.IsNullOrEmpty(query))
                         {
-                            query = "@OrgId=" + l;
+                            query = "([OrganisationOwner] = " + l + ")";
                         }
                         else
                         {
-                            query = query + ", @OrgId=" + l;
+                            query = query + " AND ([OrganisationOwner] = " + l + ")";
                         }
                     }
                 }
@@ -585,6 +592,7 @@ namespace QlmPortal
             catch (Exception ex)
             {
                 string response = QlmASPClientResources.Res_ErrorGettingEmails + "  " + ex.Message;
+                QlmPortalPage.LogEvent("sys_GetEmailRecord", 0, QlmApp.EventType.error, "GetEmails", "", response);
                 return null;
             }
             finally
@@ -675,8 +683,9 @@ namespace QlmPortal
                     dbConnection.Open();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                QlmPortalPage.LogEvent("sys_Get1Connection", 0, QlmApp.EventType.error, "GetEmails", "", ex.Message);
 
             }
 
