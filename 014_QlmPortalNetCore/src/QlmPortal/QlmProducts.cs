@@ -69,6 +69,10 @@ namespace QlmPortal
                     string msg = string.Empty;
 
                     PopulateDllWithProducts(out msg);
+                    if (!string.IsNullOrEmpty(msg))
+                    {
+                        response += msg;
+                    }
 
                     bool vendorIdIsSet = !string.IsNullOrEmpty(vendorId) && !vendorId.Contains("None") && !vendorId.Contains("<All>");
                     string[] productsToInclude = null;
