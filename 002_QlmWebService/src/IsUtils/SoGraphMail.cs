@@ -432,9 +432,9 @@ namespace IsUtils
                     }
                     catch (Exception ex)
                     {
-                        // Attachment errors are recorded the same way and sending continues. Files
-                        // added before the failure stay attached.
+                        // Attachment errors are recorded the same way and the mail is not sent.
                         retorno.errorMessage = $"Microsoft Graph send mail, Error processing attachments: {ex.GetFullMessage()}";
+                        return retorno;
                     }
                     
                 }

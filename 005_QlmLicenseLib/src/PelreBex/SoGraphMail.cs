@@ -240,17 +240,18 @@ namespace PelreBex
                         }
                     }
                     // Attachments are assigned only after every file has been read. If any read
-                    // throws, no file attachments are sent, but the mail still goes out. Paths
-                    // that fail the check are skipped without any message.
+                    // throws, the mail is not sent. Paths that fail the check are skipped without
+                    // any message.
                     message.Attachments = list;
                 }
                 catch (Exception ex2)
                 {
                     sendMailResult.errorMessage = MessageFormatter2.kxh(ResourceStrings.kol(16546), ExceptionFormatter.mdm(ex2));
+                    return sendMailResult;
                 }
             }
             // Inline images are appended after the file attachments. The list is created here when
-            // there were no file attachments or their reading failed.
+            // there were no file attachments.
             if (inlineAttachments != null)
             {
                 if (message.Attachments == null)

@@ -348,9 +348,8 @@ namespace IsUtils
             message.CcRecipients = ParseRecipients(ccRecipient);
             message.BccRecipients = ParseRecipients(bccRecipient);
 
-            // Files that do not exist are skipped without any error text. Attachments is assigned
-            // only after the loop, so an exception while reading any file drops all file
-            // attachments, but the mail is still sent.
+            // Files that do not exist are skipped without any error text. An exception while
+            // reading any file stops the send and is reported in the result.
             if (attachments != null)
             {
                 try
@@ -380,7 +379,7 @@ namespace IsUtils
                 catch (Exception ex)
                 {
                     result.errorMessage = $"AddAttachment-List<string> has error. -{ex.Message}";
-
+                    return result;
                 }
             }
 

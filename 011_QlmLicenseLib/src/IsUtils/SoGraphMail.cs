@@ -312,9 +312,9 @@ namespace IsUtils
                 }
                 catch (Exception ex)
                 {
-                    // Files read before the failure are not attached, because the list is assigned
-                    // only after the loop completes. The send still goes ahead.
+                    // A read failure stops the send and is reported in the result.
                     result.errorMessage = $"Unable to read or attach file. Error: {ex.Message}";
+                    return result;
                 }
             }
 

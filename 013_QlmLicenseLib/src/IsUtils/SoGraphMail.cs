@@ -248,9 +248,9 @@ namespace IsUtils
                 }
                 catch (Exception ex)
                 {
-                    // The mail is still sent after this failure, with no file attachments, because
-                    // message.Attachments is never assigned.
+                    // The mail is not sent after this failure; the result reports the error.
                     sendMailResult.errorMessage = "Failed to process attachment: " + ex.ToString();
+                    return sendMailResult;
                 }
             }
 

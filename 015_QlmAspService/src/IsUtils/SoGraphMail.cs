@@ -357,9 +357,9 @@ namespace IsUtils
 
                 catch ( Exception ex)
                 {
-                    // A read failure leaves Attachments unset and the send goes ahead. The inline
-                    // images below then get a fresh list.
+                    // A read failure stops the send and is reported in the result.
                     smr.errorMessage = "Unable to add attachments. " + ex.Message;
+                    return smr;
                 }
 
 
