@@ -336,9 +336,9 @@ using System.Threading;
                     }
                     if (this.proxyUser != null && this.proxyUser.Length > 0)
                     {
-                        // Setting a proxy user switches the binding to Transport security, which
-                        // requires an https endpoint.
-                        binding.Security.Mode = BasicHttpSecurityMode.Transport;
+                        // Setting a proxy user switches the binding to Transport security for an https
+                        // endpoint, or to TransportCredentialOnly for an http one.
+                        binding.Security.Mode = svc.Endpoint.Address.Uri.Scheme == Uri.UriSchemeHttps ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.TransportCredentialOnly;
                         binding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
                         binding.Security.Transport.ProxyCredentialType = HttpProxyCredentialType.Basic;
                         svc.ClientCredentials.UserName.UserName = String.Format(ResourceStringLookup.jkz(16720), this.proxyDomain, this.proxyUser);
@@ -369,6 +369,7 @@ using System.Threading;
                 binding.Security.Transport.ClientCredentialType = HttpClientCredentialType.Windows;
                 svc.ClientCredentials.UserName.UserName = String.Format(ResourceStringLookup.jkz(16720), webServiceCredentials.Domain, webServiceCredentials.UserName);
                 svc.ClientCredentials.UserName.Password = webServiceCredentials.Password;
+                svc.ClientCredentials.Windows.ClientCredential = new System.Net.NetworkCredential(webServiceCredentials.UserName, webServiceCredentials.Password, webServiceCredentials.Domain);
             }
 
             if (enableRedirectUrl)

@@ -142,10 +142,10 @@ namespace QlmLicenseLib
                 if (useNewEncryption)
                 {
                     text = SecurityUtils.DecryptString(encryptedValue, key);
-                    // Only the part before the first '!' is kept, so a payload that itself
-                    // contains '!' is cut short on this path.
-                    args = text.Split('!', StringSplitOptions.None);
-                    cleanValue = args[0];
+                    // Everything from the last '!' on is dropped, so a payload that itself
+                    // contains '!' is kept whole on this path.
+                    int lastSep = text.LastIndexOf('!');
+                    cleanValue = lastSep >= 0 ? text.Substring(0, lastSep) : text;
                     success = true;
                 }
                 else
@@ -649,7 +649,7 @@ namespace QlmLicenseLib
                     // webProxy is non-null here because both branches above set it.
                     if (!String.IsNullOrEmpty(ProxyUser))
                     {
-                        httpBinding.Security.Mode = BasicHttpSecurityMode.Transport;
+                        httpBinding.Security.Mode = svc.Endpoint.Address.Uri.Scheme == Uri.UriSchemeHttps ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.TransportCredentialOnly;
                         httpBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
                         httpBinding.Security.Transport.ProxyCredentialType = HttpProxyCredentialType.Basic;
 
@@ -680,6 +680,7 @@ namespace QlmLicenseLib
 
                 svc.ClientCredentials.UserName.UserName = String.Format(StringResourceLookup.GetString(64831), webServiceCredentials.GetUserDomain(), webServiceCredentials.GetUserName());
                 svc.ClientCredentials.UserName.Password = webServiceCredentials.GetUserPassword();
+                svc.ClientCredentials.Windows.ClientCredential = new System.Net.NetworkCredential(webServiceCredentials.GetUserName(), webServiceCredentials.GetUserPassword(), webServiceCredentials.GetUserDomain());
             }
 
             //After applied proxy settings,check if redirection flag is true

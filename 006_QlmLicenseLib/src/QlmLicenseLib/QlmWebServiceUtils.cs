@@ -72,10 +72,10 @@ namespace QlmLicenseLib
                 if (useNewEncryption == true)
                 {
                     string usr = QlmLicenseLib.IsLangResource.SetResource_New(enUserPass, langPwd);
-                    // Only the text before the first '!' is kept, so a decoded value that itself
-                    // holds '!' is cut short here.
-                    string[] tokens = usr.Split(new char[] { '!' });
-                    outputString = tokens[0];
+                    // Everything from the last '!' on, the tick stamp, is dropped, so a decoded
+                    // value that itself holds '!' is kept whole.
+                    int lastSep = usr.LastIndexOf('!');
+                    outputString = lastSep >= 0 ? usr.Substring(0, lastSep) : usr;
                     outputWS = true;
                 }
                 else
@@ -301,12 +301,12 @@ namespace QlmLicenseLib
                         basicHttpBinding.UseDefaultWebProxy = false; webProxy = new WebProxy(ProxyHost, ProxyPort);
                         QlmLicense.LogEvent(TraceLevel.Verbose, 15, THIS_MODULE, $"Setting proxy to: {ProxyHost} at port {ProxyPort}");
                     }
-                    // A proxy user switches the binding to Transport security, which needs an
-                    // https endpoint. The same user is also set on webProxy so the redirect probe
-                    // can pass the proxy.
+                    // A proxy user switches the binding to Transport security for an https
+                    // endpoint, or to TransportCredentialOnly for an http one. The same user is
+                    // also set on webProxy so the redirect probe can pass the proxy.
                     if (ProxyUser != null && ProxyUser.Length > 0)
                     {
-                        basicHttpBinding.Security.Mode = BasicHttpSecurityMode.Transport;
+                        basicHttpBinding.Security.Mode = svc.Endpoint.Address.Uri.Scheme == Uri.UriSchemeHttps ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.TransportCredentialOnly;
                         basicHttpBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
                         basicHttpBinding.Security.Transport.ProxyCredentialType = HttpProxyCredentialType.Basic;
                         svc.ClientCredentials.UserName.UserName = string.Format("{0}\\{1}", ProxyDomain, ProxyUser);
@@ -334,6 +334,7 @@ namespace QlmLicenseLib
                 basicHttpBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.Windows;
                 svc.ClientCredentials.UserName.UserName = string.Format("{0}\\{1}", webServiceCredentials.Domain, webServiceCredentials.User);
                 svc.ClientCredentials.UserName.Password = webServiceCredentials.Password;
+                svc.ClientCredentials.Windows.ClientCredential = new NetworkCredential(webServiceCredentials.User, webServiceCredentials.Password, webServiceCredentials.Domain);
             }
             if (enableRedirectUrl)
             {

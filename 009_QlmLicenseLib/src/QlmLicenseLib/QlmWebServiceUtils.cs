@@ -94,10 +94,10 @@ namespace QlmLicenseLib
                 if (useNewEncryption)
                 {
                     string unCryptResult_New = IsLangResource.SetResource_New(source, palette);
-                    // The new format is "arg!ticks", and only the text before the first '!' is
-                    // returned as the argument.
-                    string[] vals_New = unCryptResult_New.Split('!');
-                    output = vals_New[0];
+                    // The new format is "arg!ticks", and the text before the last '!' is returned
+                    // as the argument.
+                    int lastSep = unCryptResult_New.LastIndexOf('!');
+                    output = lastSep >= 0 ? unCryptResult_New.Substring(0, lastSep) : unCryptResult_New;
                     isDecrypted = true;
                     return isDecrypted;
                 }
@@ -395,7 +395,7 @@ namespace QlmLicenseLib
                     if (ProxyUser != null && ProxyUser.Length > 0)
                     {
                         // This is how we indicate that we need to use proxy user credentials.
-                        binding.Security.Mode = BasicHttpSecurityMode.Transport;
+                        binding.Security.Mode = svc.Endpoint.Address.Uri.Scheme == Uri.UriSchemeHttps ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.TransportCredentialOnly;
                         binding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
                         binding.Security.Transport.ProxyCredentialType = HttpProxyCredentialType.Basic;
 
@@ -435,6 +435,7 @@ namespace QlmLicenseLib
                 // Here we setup the Windows user
                 svc.ClientCredentials.UserName.UserName = string.Format("{0}\\{1}", webServiceCredentials.Domain, webServiceCredentials.User);
                 svc.ClientCredentials.UserName.Password = webServiceCredentials.Password;
+                svc.ClientCredentials.Windows.ClientCredential = new System.Net.NetworkCredential(webServiceCredentials.User, webServiceCredentials.Password, webServiceCredentials.Domain);
             }
 
             if (enableRedirectUrl)

@@ -93,9 +93,9 @@ namespace QlmLicenseLib
                 {
                     saltValueString = StringCrypto.Decrypt(cipherText, password);
 
-                    string[] saltValueSplitString = saltValueString.Split('!', System.StringSplitOptions.None);
+                    int lastSep = saltValueString.LastIndexOf('!');
 
-                    text = saltValueSplitString[0];
+                    text = lastSep >= 0 ? saltValueString.Substring(0, lastSep) : saltValueString;
 
                     result = true;
                 }
@@ -482,7 +482,7 @@ namespace QlmLicenseLib
 
                     if (this.ProxyUser != null && this.ProxyUser.Length > 0)
                     {
-                        binding.Security.Mode = System.ServiceModel.BasicHttpSecurityMode.Transport;
+                        binding.Security.Mode = svc.Endpoint.Address.Uri.Scheme == System.Uri.UriSchemeHttps ? System.ServiceModel.BasicHttpSecurityMode.Transport : System.ServiceModel.BasicHttpSecurityMode.TransportCredentialOnly;
                         binding.Security.Transport.ClientCredentialType = System.ServiceModel.HttpClientCredentialType.None;
 
                         // For the proxy server to use Basic authentication
@@ -515,6 +515,7 @@ namespace QlmLicenseLib
 
                 svc.ClientCredentials.UserName.UserName = string.Format(StringTable.Lookup(100577), webServiceCredentials.Domain, webServiceCredentials.UserName);
                 svc.ClientCredentials.UserName.Password = webServiceCredentials.Password;
+                svc.ClientCredentials.Windows.ClientCredential = new System.Net.NetworkCredential(webServiceCredentials.UserName, webServiceCredentials.Password, webServiceCredentials.Domain);
             }
 
             if (this.enableRedirectUrl == true)

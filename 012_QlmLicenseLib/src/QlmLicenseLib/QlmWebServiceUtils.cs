@@ -208,12 +208,12 @@ namespace QlmLicenseLib
                 {
                     decryptedString = CryptoHelper.aes_DecryptString(response, guid);
 
-                    // Only the text before the first '!' is kept, so any later fields, such as a
-                    // trailing tick count, are discarded. The guid serves only as the decryption
-                    // key here and is not compared.
-                    String[] splitString = decryptedString.Split('!', StringSplitOptions.None);
+                    // Everything from the last '!' on, the trailing tick count, is discarded, so a
+                    // value holding '!' is kept whole. The guid serves only as the decryption key
+                    // here and is not compared.
+                    int lastSep = decryptedString.LastIndexOf('!');
 
-                    result = splitString[0];
+                    result = lastSep >= 0 ? decryptedString.Substring(0, lastSep) : decryptedString;
 
                     retValue = true;
                 }
@@ -432,9 +432,9 @@ namespace QlmLicenseLib
                     // Credentials for proxy
                     if (ProxyUser != null && ProxyUser.Length > 0)
                     {
-                        // Proxy basic authentication requires transport security, so this switches
-                        // the binding to Transport mode.
-                        binding.Security.Mode = BasicHttpSecurityMode.Transport;
+                        // Proxy basic authentication switches the binding to Transport mode for an
+                        // https endpoint, or to TransportCredentialOnly for an http one.
+                        binding.Security.Mode = svc.Endpoint.Address.Uri.Scheme == Uri.UriSchemeHttps ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.TransportCredentialOnly;
                         binding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
                         binding.Security.Transport.ProxyCredentialType = HttpProxyCredentialType.Basic;
 
@@ -467,6 +467,7 @@ namespace QlmLicenseLib
 
                 svc.ClientCredentials.UserName.UserName = string.Format(MessageKeys.Resolve(22312), webServiceCredentials.entUserDomain, webServiceCredentials.wsUserName);
                 svc.ClientCredentials.UserName.Password = webServiceCredentials.wsUserPwd;
+                svc.ClientCredentials.Windows.ClientCredential = new System.Net.NetworkCredential(webServiceCredentials.wsUserName, webServiceCredentials.wsUserPwd, webServiceCredentials.entUserDomain);
             }
 
             if (enableRedirectUrl)

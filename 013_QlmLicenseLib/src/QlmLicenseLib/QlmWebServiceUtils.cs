@@ -103,13 +103,13 @@ namespace QlmLicenseLib
                     sWebParamValueRes = string.Empty;
                     return true;
                 }
-                // The new format keeps only the first '!' segment, so the trailing ticks are
-                // dropped. Any '!' inside the value itself would also cut it short here.
+                // The new format drops everything from the last '!' on, so the trailing ticks are
+                // removed while any '!' inside the value itself is kept.
                 if (useNewEncryption)
                 {
                     slParamValue = InstanceHolder078.Decrypt(sWebParamValue, communicationKey);
-                    uparts = slParamValue.Split('!', StringSplitOptions.None);
-                    sWebParamValueRes = uparts[0];
+                    int lastSep = slParamValue.LastIndexOf('!');
+                    sWebParamValueRes = lastSep >= 0 ? slParamValue.Substring(0, lastSep) : slParamValue;
                     retResult = true;
                 }
                 else
@@ -386,11 +386,11 @@ namespace QlmLicenseLib
                         webProxy = new System.Net.WebProxy(ProxyHost, ProxyPort);
                         Logger3.Log(4, 15, StringTable.Get(27313), string.Format(StringTable.Get(27957), ProxyHost, ProxyPort));
                     }
-                    // Proxy credentials switch the binding to Transport security, so the endpoint
-                    // must then be reached over HTTPS.
+                    // Proxy credentials switch the binding to Transport security for an HTTPS
+                    // endpoint, or to TransportCredentialOnly for an HTTP endpoint.
                     if (ProxyUser != null && ProxyUser.Length > 0)
                     {
-                        basicHttpBinding.Security.Mode = System.ServiceModel.BasicHttpSecurityMode.Transport;
+                        basicHttpBinding.Security.Mode = svc.Endpoint.Address.Uri.Scheme == Uri.UriSchemeHttps ? System.ServiceModel.BasicHttpSecurityMode.Transport : System.ServiceModel.BasicHttpSecurityMode.TransportCredentialOnly;
                         basicHttpBinding.Security.Transport.ClientCredentialType = System.ServiceModel.HttpClientCredentialType.None;
                         basicHttpBinding.Security.Transport.ProxyCredentialType = System.ServiceModel.HttpProxyCredentialType.Basic;
                         // The user name is built from domain and user through a StringTable
@@ -419,6 +419,7 @@ namespace QlmLicenseLib
                 basicHttpBinding.Security.Transport.ClientCredentialType = System.ServiceModel.HttpClientCredentialType.Windows;
                 svc.ClientCredentials.UserName.UserName = string.Format(StringTable.Get(37737), webServiceCredentials.Domain, webServiceCredentials.UserName);
                 svc.ClientCredentials.UserName.Password = webServiceCredentials.Password;
+                svc.ClientCredentials.Windows.ClientCredential = new System.Net.NetworkCredential(webServiceCredentials.UserName, webServiceCredentials.Password, webServiceCredentials.Domain);
             }
 
             if (enableRedirectUrl)
@@ -565,6 +566,8 @@ namespace QlmLicenseLib
             catch (System.Net.WebException e)
             {
                 errorMessage = e.Message;
+                if (e.Response != null)
+                    e.Response.Close();
             }
             catch (System.Exception e)
             {
@@ -910,9 +913,9 @@ namespace QlmLicenseLib
             try
             {
                 sHost = url;
-                // The StartsWith test adds the marker to the end of the URL when the URL does not
-                // start with it.
-                if (!sHost.StartsWith(StringTable.Get(53860)))
+                // The marker is added to the end of the URL when the URL does not already end
+                // with it.
+                if (!sHost.EndsWith(StringTable.Get(53860)))
                     sHost = sHost + StringTable.Get(53860);
                 sHost = sHost + StringTable.Get(53958);
                 if (useCaching)
@@ -969,6 +972,8 @@ namespace QlmLicenseLib
             catch (System.Net.WebException e)
             {
                 errorMessage = e.Message;
+                if (e.Response != null)
+                    e.Response.Close();
             }
             catch (System.Exception e)
             {

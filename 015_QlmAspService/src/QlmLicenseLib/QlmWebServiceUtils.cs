@@ -133,10 +133,10 @@ namespace QlmLicenseLib
                 if (useNewEncryption == true)
                 {
                     string decryptedResponse = GenLib.QlmCrypto.QlmCrypto.DecrToStr(responseMessage, key);
-                    // Only the text before the first '!' is returned. The trailing timestamp is
-                    // neither checked nor returned, and this mode does no UID or key check.
-                    parts = decryptedResponse.Split('!');
-                    csData = parts[0];
+                    // The text before the last '!' is returned. The trailing timestamp is neither
+                    // checked nor returned, and this mode does no UID or key check.
+                    int lastSep = decryptedResponse.LastIndexOf('!');
+                    csData = lastSep >= 0 ? decryptedResponse.Substring(0, lastSep) : decryptedResponse;
                     ok = true;
                     return ok;
                 }
@@ -372,7 +372,7 @@ namespace QlmLicenseLib
                     // Use this if you have credentials
                     if ((ProxyUser != null) && (ProxyUser.Length > 0))
                     {
-                        bhb.Security.Mode = BasicHttpSecurityMode.Transport;
+                        bhb.Security.Mode = svc.Endpoint.Address.Uri.Scheme == Uri.UriSchemeHttps ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.TransportCredentialOnly;
                         bhb.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
                         bhb.Security.Transport.ProxyCredentialType = HttpProxyCredentialType.Basic;
                         svc.ClientCredentials.UserName.UserName = string.Format("{0}\\{1}", ProxyDomain, ProxyUser);
@@ -397,6 +397,7 @@ namespace QlmLicenseLib
                 bhb.Security.Transport.ClientCredentialType = HttpClientCredentialType.Windows;
                 svc.ClientCredentials.UserName.UserName = string.Format("{0}\\{1}", webServiceCredentials.DomainName, webServiceCredentials.UserName);
                 svc.ClientCredentials.UserName.Password = webServiceCredentials.Password;
+                svc.ClientCredentials.Windows.ClientCredential = new System.Net.NetworkCredential(webServiceCredentials.UserName, webServiceCredentials.Password, webServiceCredentials.DomainName);
             }
 
             // ---------------------------------------------------------------------

@@ -47,6 +47,15 @@ namespace Qlm.Tests.Part006
             try { license.MobileAppLogin($"http://api.localhost:{factory.ClientOptions.BaseAddress.Port}/", "nobody", "wrong", "d1", "phone", false, out _, out message, out code); }
             finally { System.Net.Http.HttpClient.DefaultProxy = proxy; }
             Assert.True(code == EServerErrorCode.Login_Error, code + " " + message);
+
+            // The server over http through a proxy (here the server itself) set with a user: the proxy user switched the
+            // binding to https alone, so each call failed before it was sent.
+            license.WebServiceUtils.UseProxy = true;
+            license.WebServiceUtils.ProxyHost = "127.0.0.1";
+            license.WebServiceUtils.ProxyPort = factory.ClientOptions.BaseAddress.Port;
+            license.WebServiceUtils.ProxyUser = "someone";
+            license.MobileAppLogin(factory.ClientOptions.BaseAddress.ToString(), "nobody", "wrong", "d1", "phone", false, out _, out message, out code);
+            Assert.True(code == EServerErrorCode.Login_Error, code + " " + message);
         }
 
         // Job 12 over SOAP: the library's AnalyticsGetInfo reads the install of a key and computer. The server's message
