@@ -242,7 +242,7 @@ namespace QlmLicenseLib
         /// </summary>
         /// <param name="dInfo">Directory to check permissions of</param>
         /// <param name="account">Account</param> 
-        /// <returns>true if security permissions exist</returns>
+        /// <returns>true if the account has no deny rule and is allowed the rights that FixRSAPermissions grants</returns>
         [System.Runtime.Versioning.SupportedOSPlatform("windows")]
         public static bool CheckDirectorySecurity(DirectoryInfo dInfo, string account, ref string errorMessage)
         {
@@ -253,15 +253,19 @@ namespace QlmLicenseLib
 
                 var retVal = dSecurity.GetAccessRules(true, true, typeof(System.Security.Principal.NTAccount));
                 var authRules = dSecurity.GetAccessRules(true, true, typeof(System.Security.Principal.NTAccount));
+                var needed = FileSystemRights.ListDirectory | FileSystemRights.CreateFiles | FileSystemRights.AppendData | FileSystemRights.ReadExtendedAttributes
+                           | FileSystemRights.WriteExtendedAttributes | FileSystemRights.ReadAttributes | FileSystemRights.WriteAttributes | FileSystemRights.ReadPermissions;
+                FileSystemRights allowed = 0;
                 foreach (FileSystemAccessRule authRule in authRules)
                 {
                     if (string.Compare(authRule.IdentityReference.Value, account, true) == 0)
                     {
                         if (authRule.AccessControlType == AccessControlType.Deny)
                             return false;
-                        result = true;
+                        allowed |= authRule.FileSystemRights;
                     }
                 }
+                result = (allowed & needed) == needed;
             }
             catch (Exception ex)
             {

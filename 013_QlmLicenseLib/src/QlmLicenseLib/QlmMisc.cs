@@ -166,17 +166,27 @@ public class QlmMisc
 			// Passing true for both flags includes explicit and inherited rules, and identities
 			// are translated to account names so they can be compared as text.
 			AuthorizationRuleCollection rules = directorySecurity.GetAccessRules(true, true, typeof(NTAccount));
+			FileSystemRights needed = FileSystemRights.ListDirectory | FileSystemRights.CreateFiles | FileSystemRights.AppendData | FileSystemRights.ReadExtendedAttributes | FileSystemRights.WriteExtendedAttributes | FileSystemRights.ReadAttributes | FileSystemRights.WriteAttributes | FileSystemRights.ReadPermissions;
+			FileSystemRights allowed = 0;
+			FileSystemRights denied = 0;
 			foreach (FileSystemAccessRule rule in rules)
 			{
 				// The comparison ignores case.
 				bool flag = string.Compare(rule.IdentityReference.Value, account, true) == 0;
 				if (flag)
 				{
-					// Only the presence of any rule for the account is checked, whatever its
-					// rights, allow or deny type, or whether it is inherited.
-					return true;
+					// Allow and deny rights for the account are gathered, whether inherited or not.
+					if (rule.AccessControlType == AccessControlType.Deny)
+					{
+						denied |= rule.FileSystemRights;
+					}
+					else
+					{
+						allowed |= rule.FileSystemRights;
+					}
 				}
 			}
+			result = (allowed & needed) == needed && (denied & needed) == 0;
 		}
 		catch (Exception ex)
 		{
