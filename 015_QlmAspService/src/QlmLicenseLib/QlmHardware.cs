@@ -1116,8 +1116,9 @@ namespace QlmLicenseLib
                         {
                             // If the key is missing, OpenSubKey returns null and the call throws.
                             // The catch then leaves OSName empty.
-                            OSName = (String)Registry.LocalMachine.OpenSubKey(
-  @"Software\Microsoft\Windows NT\CurrentVersion").GetValue("productName");
+                            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(
+  @"Software\Microsoft\Windows NT\CurrentVersion"))
+                                OSName = (String)key.GetValue("productName");
                         }
                     }
                 }
