@@ -29,7 +29,7 @@ namespace IsUtils
             {
                 // Loading the file with its password happens first, so a bad path or password
                 // fails before any unmanaged memory is allocated.
-                X509Certificate2 cert = new X509Certificate2(certPath, certPassword);
+                using X509Certificate2 cert = new X509Certificate2(certPath, certPassword);
                 intPtr = GetSignerCertificateBlob(cert);
                 intPtr2 = GetProcessBlob(appPath);
                 intPtr3 = GetCertStoreInfoBlob();

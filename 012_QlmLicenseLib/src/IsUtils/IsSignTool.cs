@@ -70,7 +70,7 @@ namespace IsUtils
             {
                 // Loading the file here throws CryptographicException for a wrong password or
                 // unreadable format, which the first catch turns into import messages.
-                X509Certificate2 cert = new X509Certificate2(certPath, certPassword);
+                using X509Certificate2 cert = new X509Certificate2(certPath, certPassword);
 
                 psSigner = GetSignerCertPtr(cert);
                 psSignerCertStoreInfo = GetAppCertPtr(appPath);

@@ -51,6 +51,9 @@ namespace IsUtils
 		  int dwCertEncodingType,
 		  byte[] pbCertEncoded,
 		  int cbCertEncoded);
+		
+		[DllImport("Crypt32.dll", SetLastError = true)]
+		private static extern bool CertFreeCertificateContext(IntPtr pCertContext);
 		#endregion
 		
 		#region Sign with thumbprint/cert
@@ -65,13 +68,14 @@ namespace IsUtils
 			IntPtr cert = IntPtr.Zero;
 			IntPtr providerAndKeyContainer = IntPtr.Zero;
 			bool result = false;
+			X509Certificate2 certificate = null;
 			exception = string.Empty;
 			
 			try
 			{
 				// A wrong password or a missing file throws CryptographicException here, which the
 				// first catch turns into the readable messages.
-				X509Certificate2 certificate = new X509Certificate2(certPath, certPassword);
+				certificate = new X509Certificate2(certPath, certPassword);
 				cert = CreateCertObject(certificate);
 				assemblyFile = CreateSubjectInfoObject(appPath);
 				machineContext = CreateSignatureInfoObject();
@@ -87,7 +91,7 @@ namespace IsUtils
 			catch (System.Security.Cryptography.CryptographicException ex)
 			{
 				int errorHResult = Marshal.GetHRForException(ex);
-				if (errorHResult == -2147023570) // wrong password
+				if (errorHResult == -2147024810) // wrong password
 					exception = string.Format("The entered certificate password is invalid"); 
 				else if (errorHResult == -2147024894) // file not found
 					exception = string.Format("The file \"{0}\" could not be found", certPath);
@@ -101,13 +105,27 @@ namespace IsUtils
 			finally
 			{
 				if (cert != IntPtr.Zero)
+				{
 					Marshal.DestroyStructure(cert, typeof(SignerCertInfo));
+					FreeCertObject(cert);
+				}
 				if (assemblyFile != IntPtr.Zero)
+				{
 					Marshal.DestroyStructure(assemblyFile, typeof(SignerSubjectInfo));
+					FreeSubjectInfoObject(assemblyFile);
+				}
 				if (machineContext != IntPtr.Zero)
+				{
 					Marshal.DestroyStructure(machineContext, typeof(SignatureInfo));
+					Marshal.FreeHGlobal(machineContext);
+				}
 				if (providerAndKeyContainer != IntPtr.Zero)
+				{
 					Marshal.DestroyStructure(providerAndKeyContainer, typeof(CryptKeyProvInfo));
+					FreeProviderInfoObject(providerAndKeyContainer);
+				}
+				if (certificate != null)
+					certificate.Dispose();
 			}
 			
 			return result;
@@ -142,11 +160,20 @@ namespace IsUtils
 			finally
 			{
 				if (cert != IntPtr.Zero)
+				{
 					Marshal.DestroyStructure(cert, typeof(SignerCertInfo));
+					FreeCertObject(cert);
+				}
 				if (assemblyFile != IntPtr.Zero)
+				{
 					Marshal.DestroyStructure(assemblyFile, typeof(SignerSubjectInfo));
+					FreeSubjectInfoObject(assemblyFile);
+				}
 				if (machineContext != IntPtr.Zero)
+				{
 					Marshal.DestroyStructure(machineContext, typeof(SignatureInfo));
+					Marshal.FreeHGlobal(machineContext);
+				}
 			}
 		}
 		
@@ -308,6 +335,40 @@ namespace IsUtils
 			providerAndKeyContainerPtr = Marshal.AllocHGlobal(Marshal.SizeOf(providerInfo));
 			Marshal.StructureToPtr(providerInfo, providerAndKeyContainerPtr, false);
 			return providerAndKeyContainerPtr;
+		}
+		
+		private static void FreeSubjectInfoObject(IntPtr ptr)
+		{
+			var info = (SignerSubjectInfo)Marshal.PtrToStructure(ptr, typeof(SignerSubjectInfo));
+			Marshal.FreeHGlobal(info.IndexPointer);
+			if (info.Subject.FileInfo != IntPtr.Zero)
+			{
+				var fileInfo = (CertStoreInfo)Marshal.PtrToStructure(info.Subject.FileInfo, typeof(CertStoreInfo));
+				Marshal.FreeHGlobal(fileInfo.CertStore);
+				Marshal.FreeHGlobal(info.Subject.FileInfo);
+			}
+			Marshal.FreeHGlobal(ptr);
+		}
+		
+		private static void FreeCertObject(IntPtr ptr)
+		{
+			var info = (SignerCertInfo)Marshal.PtrToStructure(ptr, typeof(SignerCertInfo));
+			if (info.Union.BlobInfo != IntPtr.Zero)
+			{
+				var selector = (CertSelector)Marshal.PtrToStructure(info.Union.BlobInfo, typeof(CertSelector));
+				if (selector.Subject != IntPtr.Zero)
+					CertFreeCertificateContext(selector.Subject);
+				Marshal.FreeHGlobal(info.Union.BlobInfo);
+			}
+			Marshal.FreeHGlobal(ptr);
+		}
+		
+		private static void FreeProviderInfoObject(IntPtr ptr)
+		{
+			var info = (CryptKeyProvInfo)Marshal.PtrToStructure(ptr, typeof(CryptKeyProvInfo));
+			Marshal.FreeHGlobal(info.ProviderName);
+			Marshal.FreeHGlobal(info.KeyContainer.ContainerName);
+			Marshal.FreeHGlobal(ptr);
 		}
 		#endregion
 		

@@ -152,6 +152,9 @@ namespace IsUtils {
 			int cbCertEncoded
 		);
 
+		[DllImport("Crypt32.dll", SetLastError = true)]
+		private static extern bool CertFreeCertificateContext(IntPtr pCertContext);
+
 		#endregion
 
 		#region Sign with certificate store
@@ -182,7 +185,7 @@ namespace IsUtils {
 			// wrap everything up in a try/catch block
 			try {
 				// create cert object
-				X509Certificate2 cert = new(certPath, certPassword);
+				using X509Certificate2 cert = new(certPath, certPassword);
 
 				// make signing cert pointer
 				pSigningCert = getSigningCertPointer(cert);
@@ -237,18 +240,22 @@ namespace IsUtils {
 					// This runs whether or not signing succeeded. The zero check covers the case
 					// where an earlier step threw.
 					Marshal.DestroyStructure(pSigningCert, typeof(SignerCertInfo));
+					freeSigningCertPointer(pSigningCert);
 				}
 
 				if (pSubjectInfo != IntPtr.Zero) {
 					Marshal.DestroyStructure(pSubjectInfo, typeof(SignerSubjectInfo));
+					freeSubjectInfoPointer(pSubjectInfo);
 				}
 
 				if (pSignatureInfo != IntPtr.Zero) {
 					Marshal.DestroyStructure(pSignatureInfo, typeof(SignerSignatureInfo));
+					Marshal.FreeHGlobal(pSignatureInfo);
 				}
 
 				if (pProviderInfo != IntPtr.Zero) {
 					Marshal.DestroyStructure(pProviderInfo, typeof(SignerProviderInfo));
+					freeProviderInfoPointer(pProviderInfo);
 				}
 			}
 
@@ -298,14 +305,17 @@ namespace IsUtils {
 				// release unmanaged structures
 				if (pSigningCert != IntPtr.Zero) {
 					Marshal.DestroyStructure(pSigningCert, typeof(SignerCertInfo));
+					freeSigningCertPointer(pSigningCert);
 				}
 
 				if (pSubjectInfo != IntPtr.Zero) {
 					Marshal.DestroyStructure(pSubjectInfo, typeof(SignerSubjectInfo));
+					freeSubjectInfoPointer(pSubjectInfo);
 				}
 
 				if (pSignatureInfo != IntPtr.Zero) {
 					Marshal.DestroyStructure(pSignatureInfo, typeof(SignerSignatureInfo));
+					Marshal.FreeHGlobal(pSignatureInfo);
 				}
 			}
 		}
@@ -562,6 +572,39 @@ namespace IsUtils {
 
 			// return unmanaged pointer
 			return pInfo2;
+		}
+
+		private static void freeSubjectInfoPointer(IntPtr a) {
+			// release the index, the file name, the file info and the structure itself
+			var subjectInfo = (SignerSubjectInfo)Marshal.PtrToStructure(a, typeof(SignerSubjectInfo));
+			Marshal.FreeHGlobal(subjectInfo.IndexPointer);
+			if (subjectInfo.SubjectUnion.FileInfo != IntPtr.Zero) {
+				var fileInfo = (SignerFileInfo)Marshal.PtrToStructure(subjectInfo.SubjectUnion.FileInfo, typeof(SignerFileInfo));
+				Marshal.FreeCoTaskMem(fileInfo.FileName);
+				Marshal.FreeHGlobal(subjectInfo.SubjectUnion.FileInfo);
+			}
+			Marshal.FreeHGlobal(a);
+		}
+
+		private static void freeSigningCertPointer(IntPtr a) {
+			// release the certificate context, the store info and the structure itself
+			var signingCert = (SignerCertInfo)Marshal.PtrToStructure(a, typeof(SignerCertInfo));
+			if (signingCert.CertUnion.StoreInfo != IntPtr.Zero) {
+				var storeInfo = (SignerCertStoreInfo)Marshal.PtrToStructure(signingCert.CertUnion.StoreInfo, typeof(SignerCertStoreInfo));
+				if (storeInfo.SigningCert != IntPtr.Zero) {
+					CertFreeCertificateContext(storeInfo.SigningCert);
+				}
+				Marshal.FreeHGlobal(signingCert.CertUnion.StoreInfo);
+			}
+			Marshal.FreeHGlobal(a);
+		}
+
+		private static void freeProviderInfoPointer(IntPtr a) {
+			// release the provider and key container names and the structure itself
+			var info = (SignerProviderInfo)Marshal.PtrToStructure(a, typeof(SignerProviderInfo));
+			Marshal.FreeCoTaskMem(info.ProviderName);
+			Marshal.FreeCoTaskMem(info.ProviderUnion.PrivateKeyInfo);
+			Marshal.FreeHGlobal(a);
 		}
 
 		/// <summary>
