@@ -58,6 +58,11 @@ namespace PelreBex
             if (rsaCryptoServiceProvider != null)
             {
                 rsaCryptoServiceProvider.PersistKeyInCsp = false;
+                rsaCryptoServiceProvider.Dispose();
+            }
+            if (rsaCNG != null)
+            {
+                rsaCNG.Dispose();
             }
 		}
 
@@ -89,7 +94,7 @@ namespace PelreBex
 
         public string Encrypt(string text, bool useOAEPPadding)
         {
-            if (string.IsNullOrEmpty(publicKeyValue))
+            if (string.IsNullOrEmpty(publicKeyValue) && string.IsNullOrEmpty(privateKeyValue))
             {
                 PublicKey = defaultPublicKey;
             }

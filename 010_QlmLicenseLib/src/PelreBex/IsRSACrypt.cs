@@ -77,6 +77,11 @@ namespace PelreBex
 			if (this.m_RSACryptoServiceProvider != null)
 			{
 				this.m_RSACryptoServiceProvider.PersistKeyInCsp = false;
+				this.m_RSACryptoServiceProvider.Dispose();
+			}
+			if (this.m_RSACng != null)
+			{
+				this.m_RSACng.Dispose();
 			}
 		}
 
@@ -104,7 +109,7 @@ namespace PelreBex
 		public string Encrypt(string text, bool useOAEPPadding)
 		{
 			// Before encrypting, checks whether a public key is set
-			if (string.IsNullOrEmpty(this.m_PublicKey))
+			if (string.IsNullOrEmpty(this.m_PublicKey) && string.IsNullOrEmpty(this.m_PrivateKey))
 			{
 				this.PublicKey = this.m_XMLKey;
 			}

@@ -162,7 +162,7 @@ namespace IsUtils
 
     public string Encrypt(string text, bool useOAEPPadding)
     {
-      if (string.IsNullOrEmpty(m_PublicKey)) PublicKey = m_DefaultPublicKey;
+      if (string.IsNullOrEmpty(m_PublicKey) && string.IsNullOrEmpty(m_PrivateKey)) PublicKey = m_DefaultPublicKey;
       byte[] data = Encoding.Unicode.GetBytes(text);
       byte[] encryptedData = m_RSAProvider.Encrypt(data, useOAEPPadding);
       return Convert.ToBase64String(encryptedData);

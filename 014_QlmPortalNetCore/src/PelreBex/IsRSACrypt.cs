@@ -114,6 +114,11 @@ namespace PelreBex
             if (_rsaKeyPairCsp != null)
             {
                 _rsaKeyPairCsp.PersistKeyInCsp = false;
+                _rsaKeyPairCsp.Dispose();
+            }
+            if (_rsaKeyPairCng != null)
+            {
+                _rsaKeyPairCng.Dispose();
             }
         }
 
@@ -169,8 +174,8 @@ namespace PelreBex
         /// <returns>The encrypted data</returns>
         public string Encrypt(string text, bool useOAEPPadding)
         {
-            //use the default public key if no public key was set
-            if (string.IsNullOrEmpty(_publicKeyXmlString))
+            //use the default public key if no public or private key was set
+            if (string.IsNullOrEmpty(_publicKeyXmlString) && string.IsNullOrEmpty(_privateKeyXmlString))
             {
                 PublicKey = _privateCspPublicKey;
             }
@@ -414,7 +419,7 @@ namespace PelreBex
             if (signatureAlgorithm == ESignatureAlgorithm.Sha256)
             {
                 reference.AddTransform(new XmlDsigExcC14NTransform());
-                reference.DigestMethod = "http://www.w3.org/2001/04/xmldsigmore#sha256";
+                reference.DigestMethod = "http://www.w3.org/2001/04/xmlenc#sha256";
             }
             else
             {

@@ -71,7 +71,12 @@ namespace IsUtils
         public void Dispose()
         {
             if (RsaKey != null)
+            {
                 RsaKey.PersistKeyInCsp = false;
+                RsaKey.Dispose();
+            }
+            if (RsaCng != null)
+                RsaCng.Dispose();
         }
         #endregion
 
@@ -117,7 +122,7 @@ namespace IsUtils
         #region Encryption
         public string Encrypt(string text, bool useOAEPPadding)
         {
-            if (string.IsNullOrEmpty(fPublicKeyXml))
+            if (string.IsNullOrEmpty(fPublicKeyXml) && string.IsNullOrEmpty(fPrivateKeyXml))
             {
                 PublicKey = privateKeyResponseData;
             }
