@@ -304,13 +304,13 @@ namespace IsUtils {
 		}
 
 		/// <summary>
-		/// The full path is looked up from the document root first. Only when that fails and
+		/// The full path is looked up from nodeParent (or the document) first. Only when that fails and
 		/// bCreate is set is the path walked segment by segment under nodeParent, creating each
 		/// missing element. For example, "a/b/c" where only "a" exists appends "b" under "a" and
 		/// then "c" under "b", and returns "c".
 		/// </summary>
 		public static XmlNode SelectSingleNode(XmlDocument doc,XmlNode nodeParent,string xpath,bool bCreate) {
-			XmlNode xmlNode=doc.SelectSingleNode(xpath);
+			XmlNode xmlNode=(nodeParent!=null ? nodeParent : doc).SelectSingleNode(xpath);
 
 			if(xmlNode==null && bCreate) {
 				string[] arrSlashes=null;

@@ -296,14 +296,13 @@ namespace IsUtils
         }
 
         /// <summary>
-        /// Looks up xpath from the document root. With bCreate, every missing '/'-separated segment
-        /// is created beneath nodeParent, or beneath the document if nodeParent is null.
+        /// Looks up xpath from nodeParent, or from the document if nodeParent is null. With bCreate,
+        /// every missing '/'-separated segment is created beneath the same node.
         /// </summary>
         public static XmlNode SelectSingleNode(XmlDocument doc, XmlNode nodeParent, string xpath, bool bCreate)
         {
-            // The existence check always runs against doc, not nodeParent. A relative path can
-            // therefore be found or missed differently from the creation walk below.
-            XmlNode node = doc.SelectSingleNode(xpath);
+            // The existence check runs against nodeParent, as the creation walk below does.
+            XmlNode node = (nodeParent ?? doc).SelectSingleNode(xpath);
             if (node == null && bCreate) {
                 // Each segment is treated as a plain child element name. For example, "a/b/c"
                 // reuses an existing <a>, then adds <b> and <c> only where they are absent.

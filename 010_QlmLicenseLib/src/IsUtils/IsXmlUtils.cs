@@ -464,10 +464,10 @@ namespace IsUtils
 
 		public static XmlNode SelectSingleNode(XmlDocument doc, XmlNode nodeParent, string xpath, bool bCreate)
 		{
-			// The whole xpath is tried against the document first. Only when that finds nothing
-			// and bCreate is set is the path walked step by step from nodeParent, or from the
-			// document when nodeParent is null. Without bCreate a missing node returns null.
-			XmlNode					xmlNode = doc.SelectSingleNode(xpath);
+			// The whole xpath is tried against nodeParent, or the document when nodeParent is null,
+			// first. Only when that finds nothing and bCreate is set is the path walked step by step
+			// from there. Without bCreate a missing node returns null.
+			XmlNode					xmlNode = (nodeParent ?? doc).SelectSingleNode(xpath);
 			string[]				nodes   = null;
 			
 			if(( null==xmlNode)&&(bCreate))

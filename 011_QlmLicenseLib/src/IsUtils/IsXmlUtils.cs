@@ -391,14 +391,14 @@ namespace IsUtils;
         }
 
         /// <summary>
-        /// The whole xpath is tried against the document first. Creation is attempted only when
-        /// nothing matched and bCreate is true. Each '/'-separated step is then looked up under the
-        /// node found by the step before it, and a new element is appended when that step is
-        /// missing. With bCreate false, a miss returns null.
+        /// The whole xpath is tried against nodeParent (or the document) first. Creation is
+        /// attempted only when nothing matched and bCreate is true. Each '/'-separated step is then
+        /// looked up under the node found by the step before it, and a new element is appended when
+        /// that step is missing. With bCreate false, a miss returns null.
         /// </summary>
         public static XmlNode SelectSingleNode(XmlDocument doc, XmlNode nodeParent, string xpath, bool bCreate)
         {
-            XmlNode node = doc.SelectSingleNode(xpath);
+            XmlNode node = (nodeParent ?? doc).SelectSingleNode(xpath);
             if ((node == null) & (bCreate))
             {
                 char[] delimiter = new char[] { '/' };

@@ -368,13 +368,12 @@ namespace IsUtils
             }
         }
         /// <summary>
-        /// The first lookup runs against the whole document, not nodeParent. Creation then starts
-        /// from nodeParent, or from the document when nodeParent is null. Without bCreate, a miss
-        /// returns null.
+        /// The first lookup and then the creation start from nodeParent, or from the document when
+        /// nodeParent is null. Without bCreate, a miss returns null.
         /// </summary>
         public static XmlNode SelectSingleNode(XmlDocument doc, XmlNode nodeParent, string xpath, bool bCreate)
         {
-            XmlNode nodeResult = doc.SelectSingleNode(xpath);
+            XmlNode nodeResult = (nodeParent ?? doc).SelectSingleNode(xpath);
             if (nodeResult == null && bCreate)
             {
                 // Each segment between '/' is used both as a child query and as a new element

@@ -480,10 +480,10 @@ namespace PelreBex
 		public static XmlNode SelectSingleNode( XmlDocument doc,XmlNode nodeParent, string xpath,bool bCreate)
 		{
 			XmlNode	n;
-			// The first lookup evaluates the whole path against the document, not nodeParent. Any
-			// match is returned as is and nodeParent is ignored. With bCreate false, a miss
+			// The first lookup evaluates the whole path against nodeParent, or against the document
+			// when nodeParent is null. Any match is returned as is. With bCreate false, a miss
 			// returns null.
-			n = doc.SelectSingleNode ( xpath );
+			n = ( nodeParent != null ? nodeParent : doc ).SelectSingleNode ( xpath );
 			if ( n == null && bCreate )
 			{
 				char [] separators = new char[] { (char)BlobArrayReader.GetInt32(193) };

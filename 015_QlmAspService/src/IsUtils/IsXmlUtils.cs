@@ -394,7 +394,7 @@ namespace IsUtils
 		}
 
 		/// <summary>
-		/// The first lookup runs against the whole document. When bCreate is set and nothing
+		/// The first lookup runs against nodeParent (or the document). When bCreate is set and nothing
 		/// matches, each '/'-separated segment is resolved under nodeParent (or the document) and
 		/// created if missing. For example, "a/b/c" with only "a" present creates "b" under "a" and
 		/// "c" under "b", then returns "c".
@@ -403,7 +403,7 @@ namespace IsUtils
 		{
 			XmlNode retVal;
 			string[] arrNd;
-			retVal = doc.SelectSingleNode(xpath);
+			retVal = (nodeParent ?? doc).SelectSingleNode(xpath);
 			if( retVal == null && bCreate) 
 			{
 				// Segments are used as element names, so the creation path only works for plain
