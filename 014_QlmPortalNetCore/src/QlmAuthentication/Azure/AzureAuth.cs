@@ -111,13 +111,12 @@ namespace QlmAuthentication.Azure
 
             var uriResponse = await GetHttpContentWithToken(uri, accessToken);
 
-            uriResponse.Replace("@odata.context", "odatacontext");
+            uriResponse = uriResponse.Replace("@odata.context", "odatacontext");
 
             try
             {
                 JsonNode parsedJson = JsonNode.Parse(uriResponse);
-                userDetails.Username = parsedJson["odatalength"].ToString();
-                userDetails.Username = parsedJson["odatacontext"].ToString();
+                userDetails.Username = parsedJson?["userPrincipalName"]?.ToString();
             }
             catch (Exception ex)
             {
@@ -144,7 +143,7 @@ namespace QlmAuthentication.Azure
             using var httpClient = new HttpClient();
             try
             {
-                var httpRequestMessage = new HttpRequestMessage(HttpMethod.Get, url);
+                using var httpRequestMessage = new HttpRequestMessage(HttpMethod.Get, url);
 
                 httpRequestMessage.Headers.Authorization =
                     new AuthenticationHeaderValue("Bearer", token);
