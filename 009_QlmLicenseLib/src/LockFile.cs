@@ -155,7 +155,7 @@ class LockFile : IDisposable
         bool bResult = false;
         try
         {
-            using (StreamWriter oWriter = new StreamWriter(sFileName))
+            using (StreamWriter oWriter = new StreamWriter(new FileStream(sFileName, FileMode.CreateNew, FileAccess.Write, FileShare.None)))
             {
                 // The '@' separator is what CheckLock splits on, so a node name containing '@'
                 // would no longer match itself.

@@ -137,7 +137,7 @@ namespace QlmLicenseLib
 			bool result = false;
 			try
 			{
-				using (StreamWriter streamWriter = new StreamWriter(m_lockFile))
+				using (StreamWriter streamWriter = new StreamWriter(new FileStream(m_lockFile, FileMode.CreateNew, FileAccess.Write, FileShare.None)))
 				{
 					// DateTime.Now is written in the current culture's format; only the text
 					// before '@' is read back.

@@ -146,7 +146,7 @@ namespace QlmLicenseLib
         bool retVal = false;
         try
         {
-            using (StreamWriter w = new StreamWriter(m_lockFile))
+            using (StreamWriter w = new StreamWriter(new FileStream(m_lockFile, FileMode.CreateNew, FileAccess.Write, FileShare.None)))
             {
                 // The first line is "node@time"; Lock relies on the node name coming before the
                 // '@'.
