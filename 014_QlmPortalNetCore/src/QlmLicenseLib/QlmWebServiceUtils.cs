@@ -138,9 +138,9 @@ namespace QlmLicenseLib {
 				if (useNewEncryption) {
 					values = IsLangResource.SetResource_New(encData, encryptionKey).Split(new char[] {','},
 						StringSplitOptions.None);
-					// Only the first comma-separated field is returned, which drops the ticks
+					// Every field but the last is rejoined with commas, which drops the ticks
 					// EncryptData appends after a comma.
-					decryptedData = values[0];
+					decryptedData = values.Length > 1 ? string.Join(",", values, 0, values.Length - 1) : values[0];
 					retVal = true;
 				}
 				else {
@@ -461,7 +461,7 @@ namespace QlmLicenseLib {
 			}
 		}
 
-		private void SetTimeout(QlmAspService.QlmServiceSoapClient svc, int timeout)
+		private void SetTimeout(QlmWebService.QlmService svc, int timeout)
 		{
 			if (timeout != -1)
 			{
@@ -612,12 +612,15 @@ namespace QlmLicenseLib {
                      // in its Location header is fetched with a new request, so the proxy and
                      // credentials set on webReq do not carry over. A missing Location header
                      // makes Create throw, and the caller reports that as an error.
-                     response = (HttpWebResponse)((HttpWebRequest)WebRequest.Create(errorResponse.Headers["Location"])).GetResponse();
+                     string location = errorResponse.Headers["Location"];
+                     errorResponse.Close();
+                     response = (HttpWebResponse)((HttpWebRequest)WebRequest.Create(location)).GetResponse();
                  }
                  else
                  {
                      // Other failures keep their stack and reach the caller, which turns them into
                      // errorMessage.
+                     errorResponse?.Close();
                      throw;
                  }
              }
