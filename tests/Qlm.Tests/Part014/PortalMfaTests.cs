@@ -279,6 +279,8 @@ namespace Qlm.Tests.Part014
                 Assert.Equal("/Account/LoginWith2fa", (await portal.LogOn(client, user.UserName, Password)).Headers.Location.AbsolutePath);
 
                 string mfaPage = await client.GetStringAsync("/Account/QlmMFA");
+                // The page offers its send buttons (before, neither was ever shown).
+                Assert.Contains("Send Microsoft Authenticator QR Code</button>", mfaPage);
                 Assert.True(sms.Message == await Task.WhenAny(sms.Message, Task.Delay(10000)), Regex.Match(mfaPage, "alert[^<]*<[^<]*").Value);
                 Assert.Contains("/Accounts/" + sid + "/Messages.json", sms.Message.Result);
                 Assert.Contains("To=+15550000002", sms.Message.Result);

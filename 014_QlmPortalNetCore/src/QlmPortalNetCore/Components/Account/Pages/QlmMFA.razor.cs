@@ -62,8 +62,8 @@ namespace QlmPortalNetCore.Components.Account.Pages
         /// </summary>
         [SupplyParameterFromForm] private int SelectedAuthMethodValue { get; set; } = 0;
 
-        private bool ShowEmailOrSmsButton { get; set; } = false;
-        private bool ShowMicrosoftAuthenticatorButton { get; set; } = false;
+        private bool ShowEmailOrSmsButton { get; set; } = true;
+        private bool ShowMicrosoftAuthenticatorButton { get; set; } = true;
         private bool IsEmailEnabled { get; set; } = false;
         private bool IsSmsEnabled { get; set; } = false;
         private string? ResultMessage { get; set; }
@@ -120,7 +120,10 @@ namespace QlmPortalNetCore.Components.Account.Pages
                 session.SelectedAuthMethodValue = SelectedAuthMethodValue;
                 PortalSession.StoreInSession(HttpContext, session);
             }
-            await SendCode(false);
+            if (HttpMethods.IsGet(HttpContext.Request.Method))
+            {
+                await SendCode(false);
+            }
         }
 
         /// <summary>
