@@ -677,7 +677,7 @@ namespace QlmPortalNetCore.Components.Account.Pages
                     {
                         errorMsg = string.Format(QlmASPClientResources.Res_MFA_AuthCodeTooManyFailedAttempts, authCode);
                     }
-                    else if (string.IsNullOrEmpty(errorMsg))
+                    else
                     {
                         errorMsg = string.Format(QlmASPClientResources.Res_MFA_AuthCodeError, authCode, errorMsg);
                     }
