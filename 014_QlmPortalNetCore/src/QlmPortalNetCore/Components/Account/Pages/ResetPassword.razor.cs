@@ -95,7 +95,7 @@ public partial class ResetPassword : ComponentBase
                 {
                     var connectionString = QlmPortalApp.GetConnectionString();
                     var userName = user.UserName ?? string.Empty;
-                    MembershipPasswordHasher<ApplicationUser>.InvalidateOldMembershipPasswordAsync(connectionString, userName);
+                    await MembershipPasswordHasher<ApplicationUser>.InvalidateOldMembershipPasswordAsync(connectionString, userName);
                 }
 
                 var homeUrl = new Uri(new Uri(NavigationManager.BaseUri), "Account/ResetPasswordConfirmation").ToString();
