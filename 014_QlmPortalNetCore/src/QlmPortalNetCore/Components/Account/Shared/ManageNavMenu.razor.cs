@@ -62,7 +62,7 @@ namespace QlmPortalNetCore.Components.Account.Shared
             // match leaves index 0 (Profile).
             if (NavigationManager.Uri.Contains("Account/ManageInfoPortal"))
                 ActiveTabIndex = 2;
-            if (NavigationManager.Uri.Contains("Account/PrivacyPortal"))
+            if (NavigationManager.Uri.Contains("Account/ExternalLogins"))
                 ActiveTabIndex = 3;
             // Without the external-logins tab, later tabs shift down one: two-factor goes from 4
             // to 3, personal data from 5 to 4.
