@@ -173,15 +173,14 @@ namespace QlmPortalNetCore.Components.Pages
 						}
 						else
 						{
-							if (!sortedByCount[i].Key.Equals("other", StringComparison.OrdinalIgnoreCase)) // case-insensitive
-								iOtherCount += sortedByCount[i].Value;
+							iOtherCount += sortedByCount[i].Value;
 						}
 					}
 
-					// if "other" wasn't found, and we have extra, create the item
-					if (!bOtherFound && iOtherCount > 0)
+					// if we have extra, create the "other" item or add to the one already kept
+					if (iOtherCount > 0)
 					{
-						dikoNew["other"] = iOtherCount;
+						dikoNew["other"] = (bOtherFound ? dikoNew["other"] : 0) + iOtherCount;
                     }
 
 					ChartRevenueByQuarter = BuildChartData(dikoNew);
