@@ -178,10 +178,11 @@ namespace QlmPortalNetCore.Components.Pages
                     string result;
                     if (query.StartsWith(ResourceStrings.GetString(180385), StringComparison.OrdinalIgnoreCase))
                     {
-                        // Any case-insensitive "where" in the remaining text selects AND;
+                        // A top-level WHERE has its condition grouped and the filter added with AND;
                         // otherwise a new WHERE is added.
-                        result = query.Contains("where", StringComparison.OrdinalIgnoreCase)
-                            ? $"{query} AND ({securityCriteria}) {orderByClause}"
+                        var whereIndex = FindTopLevelWhere(query);
+                        result = whereIndex >= 0
+                            ? $"{query[..(whereIndex + 5)]} ({query[(whereIndex + 5)..]}) AND ({securityCriteria}) {orderByClause}"
                             : $"{query} WHERE ({securityCriteria}) {orderByClause}";
                     }
                     else
@@ -211,12 +212,33 @@ namespace QlmPortalNetCore.Components.Pages
             return querySql;
         }
 
+        private static int FindTopLevelWhere(string sql)
+        {
+            int depth = 0;
+            bool inQuote = false, inBracket = false;
+            for (int i = 0; i < sql.Length; i++)
+            {
+                char c = sql[i];
+                if (inQuote) { if (c == '\'') inQuote = false; continue; }
+                if (inBracket) { if (c == ']') inBracket = false; continue; }
+                if (c == '\'') inQuote = true;
+                else if (c == '[') inBracket = true;
+                else if (c == '(') depth++;
+                else if (c == ')') depth--;
+                else if (depth == 0 && string.Compare(sql, i, "where", 0, 5, StringComparison.OrdinalIgnoreCase) == 0
+                    && (i == 0 || !(char.IsLetterOrDigit(sql[i - 1]) || sql[i - 1] == '_' || sql[i - 1] == '.'))
+                    && (i + 5 >= sql.Length || !(char.IsLetterOrDigit(sql[i + 5]) || sql[i + 5] == '_')))
+                    return i;
+            }
+            return -1;
+        }
+
         private static string RemoveSqlComments(string sql)
         {
             try
             {
-                var pattern = @"(\[.+\]|\S+\.\S+)?\s*/\*.*\*/";
-                return Regex.Replace(sql, pattern, string.Empty, RegexOptions.IgnoreCase);
+                var pattern = @"/\*.*?\*/";
+                return Regex.Replace(sql, pattern, " ", RegexOptions.IgnoreCase);
             }
             catch (Exception ex)
             {
