@@ -21,7 +21,7 @@ namespace QlmPortalNetCore.Components.Pages
             // reloads.
             DateTime nextUpdate = CacheExpiry.HasValue
                 ? CacheExpiry.Value
-                : DateTime.UtcNow.AddSeconds(20);
+                : DateTime.UtcNow.AddSeconds(-20);
 
             // Round the end bound up to a whole second, because the format below has no fractional
             // part. For example, 12:00:05.250 becomes 12:00:06.250 and then 12:00:06.000, so the
