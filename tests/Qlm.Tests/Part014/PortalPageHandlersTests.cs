@@ -85,15 +85,17 @@ namespace Qlm.Tests.Part014
                 await Call(page, "Export", ".docx");
                 using (var docx = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.Open(new System.IO.MemoryStream(Convert.FromBase64String((string)browser.Args[0])), false))
                     Assert.Empty(new DocumentFormat.OpenXml.Validation.OpenXmlValidator().Validate(docx));
-                // The grid (rendered as the analytics tab's data view renders it) filtered: the export holds only the rows it shows.
+                // The grid (rendered as the analytics tab's data view renders it) filtered: the export holds only the rows it shows;
+                // filtered to none, no file is sent and the no-records popup shows (before, an empty file was sent).
                 Set(page, "SelectedYear", 6);
                 await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);
                 RenderFragment analytics = b => typeof(QlmPortalPage).GetMethod("RenderAnalyticsPage", Member).Invoke(page, new object[] { b });
                 await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<CascadingValue<int>>(
                     ParameterView.FromDictionary(new System.Collections.Generic.Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = analytics })));
                 await renderer.Dispatcher.InvokeAsync(() => ((DevExpress.Blazor.DxGrid)Get(page, "CustomerGrid")).SetFilterCriteria(CriteriaOperator.Parse("[InstallID] = 'none'")));
+                browser.Identifier = null;
                 await Call(page, "Export", ".csv");
-                Assert.DoesNotContain(install, Encoding.UTF8.GetString(Convert.FromBase64String((string)browser.Args[0])));
+                Assert.Equal(("No records found in : DataViewRecords", null), (Get(page, "ErrorMessage"), browser.Identifier));
                 // The expiry date is filtered as a date (before, as its text: "12/01/2026" came after "01/10/2027").
                 await renderer.Dispatcher.InvokeAsync(() => ((DevExpress.Blazor.DxGrid)Get(page, "CustomerGrid")).SetFilterCriteria(CriteriaOperator.Parse("[ExpiryDate] < #2027-01-10#")));
                 await Call(page, "Export", ".csv");

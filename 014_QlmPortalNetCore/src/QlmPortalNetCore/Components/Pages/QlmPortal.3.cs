@@ -39,7 +39,7 @@ namespace QlmPortalNetCore.Components.Pages
                     $"ExportTo{fileFormat}.Record dataSource.Count={DataViewRecords?.Count ?? 0}");
 
                 // This check looks at all loaded records, not at the grid rows. A grid filtered
-                // down to nothing still passes here and goes on with an empty exportList.
+                // down to nothing still passes here and is stopped after its rows are collected.
                 if (DataViewRecords == null || DataViewRecords.Count == 0)
                 {
                     ErrorMessage = $"No records found in : DataViewRecords";
@@ -73,6 +73,14 @@ namespace QlmPortalNetCore.Components.Pages
                     // list instance is passed on. This path is logged as a warning.
                     exportList = DataViewRecords;
                     LogEvent("QlmPortal", 834, QlmPortalApp.EventType.Warning, "export", "", "exportList = DataViewRecords");
+                }
+
+                if (exportList == null || exportList.Count == 0)
+                {
+                    ErrorMessage = $"No records found in : DataViewRecords";
+                    ShowErrorPopup = true;
+                    StateHasChanged();
+                    return;
                 }
 
                 // An empty column layout stops the export before any file is built.
