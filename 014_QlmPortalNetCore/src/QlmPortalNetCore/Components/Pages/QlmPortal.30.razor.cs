@@ -36,8 +36,9 @@ namespace QlmPortalNetCore.Components.Pages
                 await ClearSelectionAsync(global::BlobArrayReader.GetInt32(1) != 0);
                 LogEvent(global::ResourceStrings.GetString(110633), global::BlobArrayReader.GetInt32(805), (QlmServerUtils.QlmApp.EventType)global::BlobArrayReader.GetInt32(8), global::ResourceStrings.GetString(110890), "", global::ResourceStrings.GetString(110861));
             }
-            catch
+            catch (System.Exception ex)
             {
+                System.Console.Error.WriteLine(ex);
             }
         }
         #endregion private async Task ClearSelectionAndLogAsync()
