@@ -40,7 +40,7 @@ namespace QlmPortalNetCore.Components.Pages
                 LogEvent("QlmPortal", 2973, QlmApp.EventType.Error, "QlmPortal", "", "ApplyFilter error: " + ex.Message);
                 ErrorMessage = "Error applying filter: " + ex.Message;
                 ShowErrorPopup = true;
-                StateHasChanged();
+                await InvokeAsync(StateHasChanged);
             }
         }
 
