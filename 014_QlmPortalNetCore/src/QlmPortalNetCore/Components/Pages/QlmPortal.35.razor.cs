@@ -162,8 +162,14 @@ namespace QlmPortalNetCore.Components.Pages
 							// The queryName argument is used as the SQL date-time format for this
 							// parse only; the previous format is put back once ParseSql returns.
 							GetPortalApp().GetQueriesMgr().sqlSettings.sqlDateTimeFormat = queryName;
-							filter = GetPortalApp().GetQueriesMgr().ParseSql(query.Sql);
-							GetPortalApp().GetQueriesMgr().sqlSettings.sqlDateTimeFormat = localDateTimeFormat;
+							try
+							{
+								filter = GetPortalApp().GetQueriesMgr().ParseSql(query.Sql);
+							}
+							finally
+							{
+								GetPortalApp().GetQueriesMgr().sqlSettings.sqlDateTimeFormat = localDateTimeFormat;
+							}
 						}
 						catch (Exception ex)
 						{
@@ -254,7 +260,7 @@ namespace QlmPortalNetCore.Components.Pages
 							}
 							else
 							{
-								filter = app_products.ToString();
+								filter = string.Format("V.PRODUCTID+V.VERSION IN ({0})", app_products.ToString());
 							}
 						}
 					}
