@@ -111,7 +111,7 @@ namespace QlmPortalNetCore.Components.Pages
                     NotInstalled = installedCount + nonInstalledCount;
                     UsingHealthCheck = installedCount;
                     string sFiter = dateFilter;
-                    if (!string.IsNullOrEmpty(sFiter)) sFiter = sFiter + " where ";
+                    if (!string.IsNullOrEmpty(sFiter)) sFiter = sFiter + " and ";
                     sFiter = sFiter + " AVG_DAYS_USED = 0";
                     // Each RowFilter assignment replaces the previous one, and Count is read right
                     // after it. A filter string that cannot be parsed throws, and the catch
@@ -119,15 +119,15 @@ namespace QlmPortalNetCore.Components.Pages
                     dataTableView.RowFilter = sFiter;
                     PossibleActiveCustomers = dataTableView.Count;
                     LogEvent(LOGCATEGORIES.QLM_PORTAL, 855, QlmPortalApp.EventType.TRACE, LOGSUBCATEGORIES.DBQUERY, "", "Filter: " + sFiter);
-                    if (!string.IsNullOrEmpty(sFiter)) sFiter = sFiter + " where ";
+                    if (!string.IsNullOrEmpty(sFiter)) sFiter = sFiter + " and ";
                     sFiter = sFiter + BuildFieldCondition("DAYSSINCELASTUSE", "THRESHOLD");
                     dataTableView.RowFilter = sFiter;
                     ActiveCustomers = dataTableView.Count;
                     LogEvent(LOGCATEGORIES.QLM_PORTAL, 856, QlmPortalApp.EventType.TRACE, LOGSUBCATEGORIES.DBQUERY, "", "Filter: " + sFiter);
                     dataTableView.RowFilter = null;
                     string sFiterPossibleActiveCustomers = sFiter;
-                    if (!string.IsNullOrEmpty(sFiterPossibleActiveCustomers)) sFiterPossibleActiveCustomers = sFiterPossibleActiveCustomers + " where ";
-                    sFiterPossibleActiveCustomers = sFiterPossibleActiveCustomers + $" (ACTIONDAYS <= {QlmServerUtils.QlmApp.activeCustomerThreshold}";
+                    if (!string.IsNullOrEmpty(sFiterPossibleActiveCustomers)) sFiterPossibleActiveCustomers = sFiterPossibleActiveCustomers + " and ";
+                    sFiterPossibleActiveCustomers = sFiterPossibleActiveCustomers + $" (ACTIONDAYS <= {QlmServerUtils.QlmApp.activeCustomerThreshold})";
 
                     dataTableView.RowFilter = sFiterPossibleActiveCustomers;
                     // This count is plotted as "# possible active customers", while
