@@ -104,7 +104,7 @@ namespace QlmPortalNetCore.Components.Pages
                     // Null or empty product names fall into the catch-all group. Other names are
                     // trimmed, so names that differ only by surrounding spaces share one count.
                     string productName = row[ResourceStrings.GetString(115655)]?.ToString();
-                    if (string.IsNullOrEmpty(productName))
+                    if (string.IsNullOrWhiteSpace(productName))
                     {
                         productName = ResourceStrings.GetString(115561);
                     }
@@ -147,16 +147,18 @@ namespace QlmPortalNetCore.Components.Pages
                     }
                     else
                     {
-                        // Skip the catch-all category to avoid double counting
-                        if (!sortedProducts[i].Key.Equals(ResourceStrings.GetString(115561), StringComparison.OrdinalIgnoreCase))
-                        {
-                            othersTotal += sortedProducts[i].Value;
-                        }
+                        // Remaining products, the catch-all category included, are summed together
+                        othersTotal += sortedProducts[i].Value;
                     }
                 }
 
-                // Add the catch-all category if there are remaining products
-                if (!chartSeries.Keys.Any(k => k.Equals(ResourceStrings.GetString(115561), StringComparison.OrdinalIgnoreCase)) && othersTotal > 0)
+                // Add the remaining products to the catch-all category
+                var catchAllKey = chartSeries.Keys.FirstOrDefault(k => k.Equals(ResourceStrings.GetString(115561), StringComparison.OrdinalIgnoreCase));
+                if (catchAllKey != null && othersTotal > 0)
+                {
+                    chartSeries[catchAllKey] += othersTotal;
+                }
+                else if (othersTotal > 0)
                 {
                     chartSeries[ResourceStrings.GetString(115561)] = othersTotal;
                 }

@@ -177,7 +177,7 @@ public partial class QlmPortal : ComponentBase
 
                 // Trimming and lower-casing merge names that differ only in case or outer spaces,
                 // so "Pro " and "pro" count as one slice.
-                if (string.IsNullOrEmpty(name))
+                if (string.IsNullOrWhiteSpace(name))
                     name = "<unknown>";
                 else
                     name = name.Trim().ToLower();

@@ -97,14 +97,13 @@ namespace QlmPortalNetCore.Components.Pages
                     // A missing cell holds DBNull rather than null, and its ToString() is empty,
                     // so it also counts as "(Unknown)".
                     string lsName = ((lx == null) ? null : lx.ToString()); 
-                    if (string.IsNullOrEmpty(lsName)) 
+                    if (string.IsNullOrWhiteSpace(lsName)) 
                     { 
                         lsName = "(Unknown)"; 
                     } 
                     else 
                     { 
-                        // Trimming makes names that differ only by outer spaces share one count. A
-                        // blank name trims to an empty key, not "(Unknown)".
+                        // Trimming makes names that differ only by outer spaces share one count.
                         lsName = lsName.Trim(); 
                     } 
                     if (loCounts.ContainsKey(lsName)) 
