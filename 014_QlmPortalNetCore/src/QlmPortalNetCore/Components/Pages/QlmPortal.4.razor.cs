@@ -68,6 +68,8 @@ namespace QlmPortalNetCore.Components.Pages
             }
             catch (Exception e)
             {
+                System.Diagnostics.Trace.TraceError(e.ToString());
+                CachedDataSet = null;
             }
 
             return CachedDataSet;
