@@ -137,16 +137,14 @@ namespace QlmPortalNetCore.Components.Pages
                         continue; 
                     }
                     KeyValuePair<string, int> loItem3 = loSortedCounts[lnIdx]; 
-                    if (!loItem3.Key.Equals("(Unknown)", StringComparison.OrdinalIgnoreCase)) 
-                    { 
-                        lnOtherCount += loItem3.Value; 
-                    } 
+                    lnOtherCount += loItem3.Value; 
                 }
                 if (lnOtherCount > 0) 
                 { 
                     // Rows ranked past the top ten are summed into the "(Unknown)" slice, so the
                     // chart shows at most 11 points.
-                    loChartData["(Unknown)"] = lnOtherCount; 
+                    loChartData.TryGetValue("(Unknown)", out int lnUnknownCount); 
+                    loChartData["(Unknown)"] = lnUnknownCount + lnOtherCount; 
                 } 
                 ChartDataFiltered = BuildChartData(loChartData); 
                 int lnTotal = ChartDataFiltered.Sum(p => p.Value); 
