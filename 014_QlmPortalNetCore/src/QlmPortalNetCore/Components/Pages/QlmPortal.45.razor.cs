@@ -14,7 +14,7 @@ namespace QlmPortalNetCore.Components.Pages
             try
             {
                 await JS.InvokeAsync<object>("SayTitle", "Page Changed", Value.ToString());
-                LogEvent("QLM.PortalLib.Common.Diag.Event", 935, QlmPortalApp.EventType.Critical, "Connection Request", "", $"Message: chart page changed to {Value}");
+                LogEvent("QLM.PortalLib.Common.Diag.Event", 935, QlmPortalApp.EventType.Information, "Connection Request", "", $"Message: chart page changed to {Value}");
             }
             catch (Microsoft.JSInterop.JSDisconnectedException)
             {
