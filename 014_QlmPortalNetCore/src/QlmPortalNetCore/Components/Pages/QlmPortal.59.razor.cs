@@ -11,15 +11,17 @@ namespace QlmPortalNetCore.Components.Pages
 {
     public partial class QlmPortal : ComponentBase, global::System.IAsyncDisposable
     {
+        private bool savedFiltersApplied;
+
         /// <summary>
-        /// Runs after every render, not only the first, so the saved filters are reapplied and the
-        /// grid is reset each time; firstRender is never checked.
+        /// Runs after every render, but applies the saved filters only once, after the needed grid
+        /// references are available; the grid is reset each time.
         /// </summary>
         protected override async global::System.Threading.Tasks.Task OnAfterRenderAsync(bool firstRender)
         {
             try
             {
-                if (!string.IsNullOrEmpty(initialFilterText))
+                if (!savedFiltersApplied && !string.IsNullOrEmpty(initialFilterText))
                 {
                     // Skipped while the grid reference is null; Blazor sets component references
                     // only after a render, so the filter takes effect on a later pass.
@@ -34,7 +36,7 @@ namespace QlmPortalNetCore.Components.Pages
                         LogEvent("OnAfterRenderAsync", 1027, QlmPortalApp.EventType.Event, "QlmPortal", "", "Initial filter applied for page: " + initialFilterText);
                     }
                 }
-                if (!string.IsNullOrEmpty(regularFilterText))
+                if (!savedFiltersApplied && !string.IsNullOrEmpty(regularFilterText))
                 {
                     if (grid != null)
                     {
@@ -46,9 +48,10 @@ namespace QlmPortalNetCore.Components.Pages
                     }
                 }
 
+                savedFiltersApplied |= (string.IsNullOrEmpty(initialFilterText) || grid2 != null) && (string.IsNullOrEmpty(regularFilterText) || grid != null);
                 await ResetGridAsync();
             }
-            catch (Exception ex) { LogEvent("OnAfterRenderAsync", 1029, QlmPortalApp.EventType.Error, "QlmPortal", "", "Error: " + ex.Message); }
+            catch (Exception ex) { savedFiltersApplied = true; LogEvent("OnAfterRenderAsync", 1029, QlmPortalApp.EventType.Error, "QlmPortal", "", "Error: " + ex.Message); }
         }
 
         public async global::System.Threading.Tasks.Task SelectedCustomerNameChanged(string customerName)
