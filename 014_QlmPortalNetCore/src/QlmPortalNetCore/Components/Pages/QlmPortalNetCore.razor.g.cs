@@ -73,6 +73,7 @@ namespace QlmPortalNetCore.Components.Pages
                 var deletedCount = BlobArrayReader.GetInt32(0);
                 var failedCount = BlobArrayReader.GetInt32(0);
                 var failedItems = new global::System.Collections.Generic.List<string>();
+                var deletedItems = new global::System.Collections.Generic.List<string>();
                 
                 // Process each selected item
                 foreach (var item in selectedItems)
@@ -85,6 +86,7 @@ namespace QlmPortalNetCore.Components.Pages
                         if (success)
                         {
                             deletedCount++;
+                            deletedItems.Add(item);
                             LogEvent(ResourceStrings.GetString(81417), BlobArrayReader.GetInt32(1006), (QlmPortalApp.EventType)BlobArrayReader.GetInt32(8), ResourceStrings.GetString(81535), "", ResourceStrings.GetString(81834) + item);
                         }
                         else
@@ -105,7 +107,7 @@ namespace QlmPortalNetCore.Components.Pages
                 if (deletedCount > BlobArrayReader.GetInt32(0))
                 {
                     var removedCount = BlobArrayReader.GetInt32(0);
-                    foreach (var item in selectedItems)
+                    foreach (var item in deletedItems)
                     {
                         // Find the matching record in DataViewRecords
                         var foundIndex = DataViewRecords?.FindIndex(r => r.InstallID == item);
