@@ -807,12 +807,13 @@ public class QlmCreateCustomerControl : ComponentBase
 				LogEvent(@"CreateCustomerResource1.razor", 239, QlmPortalApp.EventType.Error, @"CreateCustomerResource1", @"", @"Customer was not created");
 
 				string message = responseMessage ?? @"Unknown error";
+				string email = Email;
 				ClearAllFields();
 				await CloseOut();
 				await OnCreateError.InvokeAsync(message);
 				await OnCreateResult.InvokeAsync(new QlmPortalNetCore.Models.CreateCustomerResult
 					{
-					Email = Email,
+					Email = email,
 					Error = message
 					});
 				}
@@ -820,6 +821,7 @@ public class QlmCreateCustomerControl : ComponentBase
 		catch (Exception ex)
 			{
 			LogEvent(@"CreateCustomerResource1.razor", 240, QlmPortalApp.EventType.Error, @"CreateCustomerResource1", @"", @"Error in CreateCustomer(): " + ex.Message);
+			string email = Email;
 			ClearAllFields();
 			await CloseOut();
 
@@ -837,7 +839,7 @@ public class QlmCreateCustomerControl : ComponentBase
 			await OnCreateError.InvokeAsync(message);
 			await OnCreateResult.InvokeAsync(new QlmPortalNetCore.Models.CreateCustomerResult
 				{
-				Email = Email,
+				Email = email,
 				Error = message
 				});
 			}
@@ -853,6 +855,7 @@ public class QlmCreateCustomerControl : ComponentBase
 		// Stays -1 unless a numeric custid node is read from the server reply. OnOk treats -1 as
 		// failure, even when the server reported success but the ID could not be parsed.
 		int newCustomerID = -1;
+		responseMessage = null;
 		try 
 			{
 			// Despite its name, this holds the ID of the selected organization, and it is what
