@@ -138,6 +138,7 @@ public partial class QlmCreateLicenseControl : ComponentBase
             }
 
             string product1 = null;
+            bool productSwitched = false;
             // The product switch must come before features and productProperties, because the
             // productProperties step compares against Model.Product after this change.
             if (defaultValues.TryGetValue("product", out string productValue) && !string.IsNullOrWhiteSpace(productValue))
@@ -152,6 +153,7 @@ public partial class QlmCreateLicenseControl : ComponentBase
                     if (Products.Contains(product1))
                     {
                         Model.Product = product1;
+                        productSwitched = true;
                         GetPrimaryGrid().SetValue("product", product1);
                         LoadFeatures();
                         RefreshProductProperties();
@@ -232,7 +234,7 @@ public partial class QlmCreateLicenseControl : ComponentBase
                     // merged.
                     if (!string.IsNullOrEmpty(product1) && string.Equals(product1, currentSelectedProductId, StringComparison.OrdinalIgnoreCase))
                     {
-                        if (product == null)
+                        if (product == null || productSwitched)
                         {
                             product = QlmApp.productMgr.FindProduct(currentSelectedProductId);
                         }
