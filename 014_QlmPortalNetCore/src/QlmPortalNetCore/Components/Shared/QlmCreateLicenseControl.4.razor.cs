@@ -128,7 +128,7 @@ namespace QlmPortalNetCore.Components.Shared
                     {
                         WriteEvent(Name, 1008, QlmApp.EventType.Warning, PortalSection.General, "", "error.Text set to: " + message);
                     }
-                    WriteEvent(Name, 1009, QlmApp.EventType.Information, PortalSection.General, "", $"Email list loaded. {Emails.Count} items added.");
+                    WriteEvent(Name, 1009, QlmApp.EventType.Information, PortalSection.General, "", $"Email list loaded. {Emails?.Count ?? 0} items added.");
                     if (Emails != null)
                     {
                         WriteEvent(Name, 1010, QlmApp.EventType.Information, PortalSection.General, "", $"KB Emails.Count = {Emails.Count}");

@@ -54,7 +54,7 @@ namespace QlmPortalNetCore.Components.Shared
                                 {
                                     QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("QlmEditLicenseControl:GetEmails", 285, QlmApp.EventType.WARNING, "", "", "Error getting emails: " + errMess);
                                 }
-                                QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("QlmEditLicenseControl:GetEmails", 286, QlmApp.EventType.DETAIL, "", "", $"Retrieved {Emails.Count} emails.");
+                                QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("QlmEditLicenseControl:GetEmails", 286, QlmApp.EventType.DETAIL, "", "", $"Retrieved {Emails?.Count ?? 0} emails.");
 
                             }
                             else
