@@ -204,7 +204,7 @@ namespace DevExpress.Blazor
         [Parameter] public bool AllowColumnReorder { get; set; }
         [Parameter] public bool AllowSelectRowByClick { get; set; }
         [Parameter] public bool VirtualScrollingEnabled { get; set; }
-        [Parameter] public string VerticalScrollBarMode { get; set; }
+        [Parameter] public ScrollBarMode VerticalScrollBarMode { get; set; }
         [Parameter] public GridColumnResizeMode ColumnResizeMode { get; set; }
         [Parameter] public GridSelectionMode SelectionMode { get; set; } = GridSelectionMode.Multiple;
         [Parameter] public GridEditMode EditMode { get; set; }

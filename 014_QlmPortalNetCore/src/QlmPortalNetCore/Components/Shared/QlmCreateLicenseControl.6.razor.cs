@@ -582,7 +582,7 @@ namespace QlmPortalNetCore.Components.Shared
             builder.AddComponentParameter(11, "ShowGroupPanel", true);
             builder.AddComponentParameter(12, "PagerVisible", false);
             builder.AddComponentParameter(13, "VirtualScrollingEnabled", true);
-            builder.AddComponentParameter(14, "VerticalScrollBarMode", "ScrollBarMode.Auto");
+            builder.AddComponentParameter(14, "VerticalScrollBarMode", ScrollBarMode.Auto);
             builder.AddComponentParameter(15, "style", "height: 300px;");
             builder.AddComponentParameter(16, "EditMode", GetProductEditMode());
             // The grid identifies rows by PropertyId for selection and editing. Every item in
