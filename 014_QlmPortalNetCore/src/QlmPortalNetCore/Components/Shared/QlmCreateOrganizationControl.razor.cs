@@ -158,11 +158,15 @@ namespace QlmPortalNetCore.Components.Shared
         LogEvent("QlmPortalControls", 353, QlmPortalApp.EventType.Verbose, "BuildCustomersListAsync",
           string.Empty, "Building customers list from N3NetCore Emails...");
 
-        // With no AffiliateID in the session, the customer query falls back to a fixed affiliate
-        // instead of running with an empty ID.
-        var affiliateIdToUse = string.IsNullOrWhiteSpace(_cachedAffiliateID)
-          ? "310"
-          : _cachedAffiliateID;
+        // With no AffiliateID in the session, no customers are loaded
+        // instead of running the query with an empty ID.
+        if (string.IsNullOrWhiteSpace(_cachedAffiliateID))
+        {
+          Customers = new List<string>();
+          StateHasChanged();
+          return;
+        }
+        var affiliateIdToUse = _cachedAffiliateID;
 
         LogEvent("QlmPortalControls", 354, QlmPortalApp.EventType.Operation, "BuildCustomersListAsync",
           string.Empty, $"[BUILD] Using AffiliateID: {affiliateIdToUse}, Cached AffiliateID: {_cachedAffiliateID}");
