@@ -280,6 +280,9 @@ namespace Qlm.Tests.Part014
                 await circuit.InvokeAsync(funnel);
                 Assert.Contains(Attrs(cell), f => "filter-dropdown-menu".Equals(f.AttributeValue));
             }
+            // The properties tab opened renders its grid (before, the grid took its scroll bar mode as text: the tab threw).
+            await circuit.InvokeAsync(() => { Set(editor, "ActiveTab", 5); typeof(ComponentBase).GetMethod("StateHasChanged", Member).Invoke(editor, null); });
+            Assert.Contains("dxbl-grid", await html());
         }
 
         // Edit customer, the form's one check: Save with the e-mail cleared is refused and marks the e-mail box. Before, the

@@ -447,7 +447,7 @@ namespace QlmPortalNetCore.Components.Shared
             // Virtual scrolling only works with a bounded height, which the fixed 300px style
             // below provides. That is also why the pager is hidden.
             builder.AddComponentParameter(15, "VirtualScrollingEnabled", true);
-            builder.AddComponentParameter(16, "VerticalScrollBarMode", "ScrollBarMode.Auto");
+            builder.AddComponentParameter(16, "VerticalScrollBarMode", ScrollBarMode.Auto);
             builder.AddComponentParameter(17, "style", "height: 300px;");
             // With cell editing, Value and ExpiryDate use the custom edit templates defined in
             // RenderPropertyColumns. Category and Name supply none.
