@@ -449,6 +449,7 @@ WHERE Users.UserID IN (" + strOrgIDs + @")";
                 ShowDeleteOrganization = false;
 
                 SelectedOrganizationToDelete = null;
+                SelectedOrganizations = Array.Empty<object>();
                 await LoadOrganizations();
             }
             else
