@@ -148,6 +148,8 @@ private const string ClassName = "QlmPortalOptionsControl";
 		private async Task DoCancel() {
 			try {
 				LogEvent(306, QlmServerUtils.QlmApp.EventType.EntryIsFYI, ClassName, "User cancelled options dialog");
+				ErrorMessage = string.Empty;
+				IsErrorMessage = false;
 
 				await IsVisibleChanged.InvokeAsync(false);
 			} catch (Exception exc) {
