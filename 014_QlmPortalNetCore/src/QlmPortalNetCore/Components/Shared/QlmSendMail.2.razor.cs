@@ -61,7 +61,7 @@ namespace QlmPortalNetCore.Components.Shared
                 return $"image/bmp";
             
             if (bytes.Length >= 12 && bytes[8] == 0x57 && bytes[9] == 0x45 && bytes[10] == 0x42 && bytes[11] == 0x50)
-                return $"image/tif";
+                return $"image/webp";
             
             return $"image/jpeg"; // fallback
         }
@@ -242,13 +242,13 @@ namespace QlmPortalNetCore.Components.Shared
                 // top of the loop.
                 if (c == '<')
                 {
-                    Match tagMatch = Regex.Match(html.Substring(i), @"<(img|IMG)\b");
+                    Match tagMatch = Regex.Match(html.Substring(i), @"^<(img|IMG)\b");
                     if (tagMatch.Success)
                     {
                         bool skipWatermark = false;
                         if (inAttributeVal)
                         {
-                            if (tagName == "a" || tagName == "defs"  || tagName == "g" || tagName == "clipPath" || tagName == "font-face")
+                            if (tagName == "a" || tagName == "defs"  || tagName == "g" || tagName == "clippath" || tagName == "font-face")
                             {
                                 int j = sb.Length - 1;
                                 while (j >= 0 && char.IsWhiteSpace(sb[j]))
