@@ -218,6 +218,7 @@ namespace QlmPortalNetCore.Components.Shared
 
                         var param = cmd.CreateParameter();
                         if (!isSqlServer) param.ParameterName = ResourceStrings.GetString(124964);
+                        else param.ParameterName = paramName;
                         param.Value = userGroup.AffiliateID;
                         cmd.Parameters.Add(param);
 
