@@ -33,7 +33,7 @@ public partial class QlmSendMail
                     _dotNetRef = DotNetObjectReference.Create(this);
                 }
 
-                await _jsModule?.InvokeVoidAsync(
+                await _jsModule.InvokeVoidAsync(
                                     "charMapRuleBinder.initialize",
                                     designEditor,
                                     _dotNetRef);
@@ -51,7 +51,7 @@ public partial class QlmSendMail
         {
             try
             {
-                var htmlContent = $"<iframe id='previewFrame' srcdoc='{JsonSerializer.Serialize(HtmlContent)}' style='width:100%; height:100%; border:none;'></iframe>";
+                var htmlContent = $"<iframe id='previewFrame' srcdoc='{System.Net.WebUtility.HtmlEncode(HtmlContent)}' style='width:100%; height:100%; border:none;'></iframe>";
                 await JS.InvokeVoidAsync("ReplaceElementContentWithHtml", htmlContent);
             }
             catch (JSDisconnectedException) { }
@@ -101,7 +101,7 @@ public partial class QlmSendMail
                     _dotNetRef = DotNetObjectReference.Create(this);
                 }
 
-                await _jsModule?.InvokeVoidAsync(
+                await _jsModule.InvokeVoidAsync(
                     "charMapRuleBinder.initialize",
                     designEditor,
                     _dotNetRef);
