@@ -683,6 +683,11 @@ namespace Qlm.Tests.Part014
             Assert.Contains(DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd"), filter);
         }
 
+        // A mail template written in capitals loses its wrapping tags at both ends (before, "</P></BODY></HTML>" stayed in the body).
+        [Fact]
+        public void MailTemplateInCapitalsLosesItsWrappingTags()
+            => Assert.Equal("Thank you", typeof(QlmSendMail).GetMethod("SanitizeHtml", Member).Invoke(new QlmSendMail(), new object[] { "<HTML><BODY><P>Thank you</P></BODY></HTML>" }));
+
         // Send mail, the popup's Design/Preview tabs (once the editor has loaded its document): the preview opens and the
         // design tab comes back. Before, each change
         // went straight to SwitchTabAsync, which marks a switch as running and leaves the mark to the component's

@@ -185,7 +185,7 @@ namespace QlmPortalNetCore.Components.Shared
             // "</p></body></html>" on the next step, leaving "Hi".
             content = Regex.Replace(content, @"^(\s*(?:<html[^>]*>|</html>|<body[^>]*>|</body>|<head.*?</head>|<img[^>]*>|</?p>\s*)+)+", "", RegexOptions.IgnoreCase);
 
-            content = Regex.Replace(content, @"(\s*(?:<img[^>]*>|<html[^>]*>|</html>|<body[^>]*>|</body>|<head.*?</head>|</?p>\s*)+)+$", "");
+            content = Regex.Replace(content, @"(\s*(?:<img[^>]*>|<html[^>]*>|</html>|<body[^>]*>|</body>|<head.*?</head>|</?p>\s*)+)+$", "", RegexOptions.IgnoreCase);
 
             content = Regex.Replace(content, "SANITIZE_PATTERN_1", "", RegexOptions.IgnoreCase);
 
