@@ -106,7 +106,7 @@ namespace QlmPortalNetCore.Components.Shared
                     if (ActiveEditorTab == 0)
                     {
                         // Pour WYSIWYG : extraire le contenu du DIV
-                        var match = Regex.Match(modalDescr, @"<div[^>]*>(.*?)</div>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                        var match = Regex.Match(modalDescr, @"<div[^>]*>(.*)</div>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                         string content = match.Success ? match.Groups[1].Value : modalDescr;
 
                         // Extraire style div pour conserver la classe CSS initiale
