@@ -169,5 +169,14 @@ namespace Qlm.Tests.Part014
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
             Assert.StartsWith("/Account/Login?", response.Headers.Location.OriginalString);
         }
+
+        // Fault guarded: a product name with a digit run longer than a long (twenty digits) made the sort throw.
+        [Fact]
+        public void ProductNamesWithLongNumbersSort()
+        {
+            var names = new List<string> { "Pro 100000000000000000000", "Pro 99", "Pro 7" };
+            names.Sort(portal::QlmPortalNetCore.Helpers.NaturalStringComparer.Instance);
+            Assert.Equal(new[] { "Pro 7", "Pro 99", "Pro 100000000000000000000" }, names);
+        }
     }
 }

@@ -33,10 +33,7 @@ namespace QlmPortalNetCore.Helpers
                     while (posY < y.Length && char.IsAsciiDigit(y[posY]))
                         posY++;
 
-                    long numberX = long.Parse(x.Substring(startX, posX - startX));
-                    long numberY = long.Parse(y.Substring(startY, posY - startY));
-
-                    int numberResult = numberX.CompareTo(numberY);
+                    int numberResult = CompareDigitRuns(x, startX, posX, y, startY, posY);
                     if (numberResult != 0)
                         return numberResult;
 
@@ -52,6 +49,27 @@ namespace QlmPortalNetCore.Helpers
             }
 
             return x.Length.CompareTo(y.Length);
+        }
+
+        private static int CompareDigitRuns(string x, int startX, int endX, string y, int startY, int endY)
+        {
+            while (startX < endX && char.GetNumericValue(x[startX]) == 0)
+                startX++;
+            while (startY < endY && char.GetNumericValue(y[startY]) == 0)
+                startY++;
+
+            int lengthResult = (endX - startX).CompareTo(endY - startY);
+            if (lengthResult != 0)
+                return lengthResult;
+
+            for (; startX < endX; startX++, startY++)
+            {
+                int digitResult = char.GetNumericValue(x[startX]).CompareTo(char.GetNumericValue(y[startY]));
+                if (digitResult != 0)
+                    return digitResult;
+            }
+
+            return 0;
         }
     }
 }
