@@ -210,10 +210,12 @@ public partial class BlazorWebProfile
 				if (user != null)
 				{
 					user.AffiliateID = value;
-					_userManager?.UpdateAsync(user).GetAwaiter().GetResult();
+					var result = _userManager?.UpdateAsync(user).GetAwaiter().GetResult();
+					if (result != null && !result.Succeeded)
+						throw new InvalidOperationException(string.Join("; ", result.Errors.Select(e => e.Description)));
 				}
 			}
-			catch { }
+			catch { throw; }
 		}
 	}
 
@@ -244,7 +246,7 @@ public partial class BlazorWebProfile
 				existing.LastModified = DateTime.UtcNow;
 				dbContext.SaveChanges();
 			}
-			catch { }
+			catch { throw; }
 		}
 	}
 
@@ -297,7 +299,7 @@ public partial class BlazorWebProfile
 				existing.LastModified = DateTime.UtcNow;
 				dbContext.SaveChanges();
 			}
-			catch { }
+			catch { throw; }
 		}
 	}
 
@@ -342,7 +344,7 @@ public partial class BlazorWebProfile
 				existing.LastModified = DateTime.UtcNow;
 				dbContext.SaveChanges();
 			}
-			catch { }
+			catch { throw; }
 		}
 	}
 
