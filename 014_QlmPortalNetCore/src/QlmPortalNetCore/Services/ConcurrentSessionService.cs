@@ -58,8 +58,8 @@ public class ConcurrentSessionService
                 // removal below, so the entry stays.
                 await System.Threading.Tasks.Task.Delay(grace - elapsed, cancellationToken);
             }
-            // Removing the entry after the wait means only one sign-in pays the delay.
-            _recentlyKickedOutUsers.TryRemove(userId, out _);
+            // Removing the entry after the wait, only if it still holds the same time, means later sign-ins skip the delay.
+            _recentlyKickedOutUsers.TryRemove(new System.Collections.Generic.KeyValuePair<string, System.DateTime>(userId, kickedOutTime));
         }
     }
 }
