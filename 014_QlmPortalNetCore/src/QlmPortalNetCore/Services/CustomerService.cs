@@ -56,11 +56,11 @@ public sealed class CustomerService
             await using SqlConnection conn = new SqlConnection(connectionString);
             await conn.OpenAsync(ct);
             await using SqlCommand cmd = conn.CreateCommand();
-            // Only the filtered query names the account1 schema. The unfiltered one uses the
-            // unqualified name, which resolves through the connecting user's default schema.
+            // Both the filtered and the unfiltered query name the account1 schema. The retry below
+            // uses the unqualified name, which resolves through the connecting user's default schema.
             cmd.CommandText = (filterByAffiliate
                 ? "SELECT TOP 1000 * FROM account1.iUsers WHERE AffiliateID = @AffiliateID ORDER BY CreatedDateTime DESC"
-                : "SELECT TOP 1000 * FROM iUsers ORDER BY CreatedDateTime DESC");
+                : "SELECT TOP 1000 * FROM account1.iUsers ORDER BY CreatedDateTime DESC");
             if (filterByAffiliate)
             {
                 cmd.Parameters.Add(new SqlParameter("@AffiliateID", System.Data.SqlDbType.NVarChar) { Value = affiliateId });
@@ -132,7 +132,7 @@ public sealed class CustomerService
             await conn.OpenAsync(ct);
             await using SqlCommand cmd = conn.CreateCommand();
             // No TOP limit applies here, so every row with this Email is returned.
-            cmd.CommandText = "SELECT * FROM iUsers WHERE Email = @Email";
+            cmd.CommandText = "SELECT * FROM account1.iUsers WHERE Email = @Email";
             cmd.Parameters.Add(new SqlParameter("@Email", System.Data.SqlDbType.NVarChar) { Value = email });
 
             SqlDataReader reader;
