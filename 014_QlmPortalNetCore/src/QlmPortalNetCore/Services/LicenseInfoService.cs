@@ -163,6 +163,9 @@ public sealed class LicenseInfoService
                 var trimmed = selectOrWhere.TrimStart();
                 if (trimmed.StartsWith("select", StringComparison.OrdinalIgnoreCase))
                 {
+                    if (Regex.IsMatch(trimmed, @"\border\s+by\b", RegexOptions.IgnoreCase)
+                        && !Regex.IsMatch(trimmed, @"^select\s+(all\s+|distinct\s+)?top\b|\boffset\b", RegexOptions.IgnoreCase))
+                        trimmed += " OFFSET 0 ROWS";
                     countSql = "SELECT COUNT(1) FROM ( " + trimmed + " ) AS q";
                 }
                 else
