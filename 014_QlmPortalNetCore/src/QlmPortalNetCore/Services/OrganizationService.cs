@@ -163,19 +163,21 @@ namespace QlmPortalNetCore.Services
 
                 // Permission rows are deleted before the organization row, so no permission is
                 // left pointing at a removed organization.
+                using var tx = conn.BeginTransaction();
                 const string deletePermissionsSql =
                     "DELETE FROM [Permissions] WHERE [OrganizationID] = @organizationId";
 
-                using var deletePermissionsCmd = new SqlCommand(deletePermissionsSql, conn);
+                using var deletePermissionsCmd = new SqlCommand(deletePermissionsSql, conn, tx);
                 deletePermissionsCmd.Parameters.AddWithValue("@organizationId", organizationId);
                 await deletePermissionsCmd.ExecuteNonQueryAsync(ct);
 
                 const string deleteOrganizationSql =
                     "DELETE FROM [Organization] WHERE [OrganizationID] = @organizationId";
 
-                using var deleteOrganizationCmd = new SqlCommand(deleteOrganizationSql, conn);
+                using var deleteOrganizationCmd = new SqlCommand(deleteOrganizationSql, conn, tx);
                 deleteOrganizationCmd.Parameters.AddWithValue("@organizationId", organizationId);
                 int rows = await deleteOrganizationCmd.ExecuteNonQueryAsync(ct);
+                await tx.CommitAsync(ct);
                 // Zero rows means no organization had this id. The method then returns false and
                 // logs a warning, but any permission rows with that id have already been deleted.
                 bool ok = rows > 0;
