@@ -59,10 +59,11 @@ namespace QlmPortalNetCore.Services
         public async Task<TimeZoneInfo> GetPortalTimeZoneAsync()
         {
             // Return cached timezone if available and not expired
-            if (_timezoneLoaded && _cachedTimeZone != null && (DateTime.UtcNow - _lastLoadTime) < _cacheExpiration)
+            var cachedTimeZone = _cachedTimeZone;
+            if (_timezoneLoaded && cachedTimeZone != null && (DateTime.UtcNow - _lastLoadTime) < _cacheExpiration)
             {
                 // While the cached value is fresh, this path returns without taking the lock.
-                return _cachedTimeZone;
+                return cachedTimeZone;
             }
 
             // An await cannot appear inside a lock, so the query below uses the synchronous Open
@@ -151,13 +152,14 @@ namespace QlmPortalNetCore.Services
         {
             // This never loads from the database and never checks expiry. Before the first async
             // load finishes, or after ClearCache, it returns the local zone without caching it.
-            if (!_timezoneLoaded || _cachedTimeZone == null)
+            var cachedTimeZone = _cachedTimeZone;
+            if (!_timezoneLoaded || cachedTimeZone == null)
             {
                 // Return local timezone as fallback
                 return TimeZoneInfo.Local;
             }
 
-            return _cachedTimeZone;
+            return cachedTimeZone;
         }
 
         /// <summary>
@@ -209,9 +211,10 @@ namespace QlmPortalNetCore.Services
                 return portalDateTime;
 
             var portalTimeZone = await GetPortalTimeZoneAsync();
-            // The Kind of the input is not reset here, so a Local-kind value with a non-local zone
-            // throws ArgumentException. A time inside a spring-forward gap also throws.
-            return TimeZoneInfo.ConvertTimeToUtc(portalDateTime.Value, portalTimeZone);
+            // The Kind of the input is reset to Unspecified so the value is read as portal time.
+            // A time inside a spring-forward gap still throws.
+            var portalKind = DateTime.SpecifyKind(portalDateTime.Value, DateTimeKind.Unspecified);
+            return TimeZoneInfo.ConvertTimeToUtc(portalKind, portalTimeZone);
         }
 
         /// <summary>
