@@ -34,9 +34,11 @@ namespace QlmPortalNetCore
 
             var queryCollection = System.Web.HttpUtility.ParseQueryString(uriBuilder.Query);
 
-            // Scheme, port and user info of returnUrl are dropped; only fragment, host and path
-            // are kept, in that order.
-            var urlPath = $"{uriBuilder.Fragment}{uriBuilder.Host}{uriBuilder.Path}";
+            // Scheme, authority and path of an absolute returnUrl are kept here; a relative one keeps
+            // its host and path. The fragment is appended last.
+            var urlPath = Uri.IsWellFormedUriString(returnUrl, UriKind.Absolute)
+                ? uriBuilder.Uri.GetLeftPart(UriPartial.Path)
+                : $"{uriBuilder.Host}{uriBuilder.Path}";
 
             StringBuilder url = new StringBuilder();
 
@@ -47,6 +49,8 @@ namespace QlmPortalNetCore
             // The original query follows the sidebar flag and is re-encoded by the parsed
             // collection.
             url.Append($"{ResourceStrings.GetString(47130)}{queryCollection}");
+
+            url.Append(uriBuilder.Fragment);
 
 
 
