@@ -324,7 +324,7 @@ namespace QlmServerHelper
         }
 
         /// <summary>
-        /// Returns the Http Context header keys for the requester
+        /// Returns the Http Context form keys for the requester
         /// </summary>
         /// <param name="context"></param>
         /// <returns></returns>
@@ -334,7 +334,7 @@ namespace QlmServerHelper
             {
                 if (context != null && context.Request != null)
                 {
-                    return context.Request.Headers.Keys.ToArray();
+                    return context.Request.Form.Keys.ToArray();
                 }
             }
             catch { }

@@ -242,13 +242,13 @@ namespace QlmServerHelper
         }
 
         /// <summary>
-        /// Despite the name, this returns header names, not form field names.
+        /// Returns the form field names of the request.
         /// </summary>
         public static string[] HttpContextGetFormKeys(HttpContext context)
         {
             try{
                 if ((context != null) && (context.Request != null))
-                    return context.Request.Headers.Keys.ToArray();
+                    return context.Request.Form.Keys.ToArray();
             }
             catch{}
             return null;

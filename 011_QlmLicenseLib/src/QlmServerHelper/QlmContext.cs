@@ -102,11 +102,10 @@ namespace QlmServerHelper
         {
             try
             {
-                NameValueCollection nvc = new NameValueCollection();
+                NameValueCollection nvc = (this.HttpContext.Items.TryGetValue("QueryString", out object existing) ? existing as NameValueCollection : null) ?? new NameValueCollection();
                 nvc.Add(key, value);
-                // Each call stores a new collection under the "QueryString" item, so only the most
-                // recent key and value survive. Earlier calls are replaced, not merged. Any
-                // failure, including a null HttpContext, is swallowed and leaves nothing stored.
+                // Each call adds to the collection stored under the "QueryString" item, so earlier
+                // pairs are kept. Any failure, including a null HttpContext, is swallowed.
                 this.HttpContext.Items["QueryString"] = nvc;
             }
             catch

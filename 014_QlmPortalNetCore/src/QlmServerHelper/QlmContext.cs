@@ -135,7 +135,7 @@ namespace QlmServerHelper
         {
             try
             {
-                var dict = new NameValueCollection();
+                var dict = HttpContext.Items.TryGetValue(ResourceStrings.GetString(464439), out var existing) && existing is NameValueCollection current ? current : new NameValueCollection();
                 HttpContext.Items[ResourceStrings.GetString(464439)] = dict;
                 dict.Add(key, value);
             }
@@ -256,7 +256,7 @@ namespace QlmServerHelper
             try
             {
                 if (context != null && context.Request != null)
-                    return context.Request.Headers.Keys.ToArray<string>();
+                    return context.Request.Form.Keys.ToArray<string>();
             }
             catch
             {

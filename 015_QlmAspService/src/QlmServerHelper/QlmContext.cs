@@ -212,7 +212,7 @@ namespace QlmServerHelper
         }
 
         /// <summary>
-        /// From the current http request context, get us the list of keys from the header collection
+        /// From the current http request context, get us the list of keys from the form collection
         /// </summary>
 
         public static string[] HttpContextGetFormKeys(HttpContext context)
@@ -221,9 +221,8 @@ namespace QlmServerHelper
             {
                 if (context != null && context.Request != null)
                 {
-                    // Despite the name, these are header keys, not form keys; null is returned
-                    // when there is no request.
-                    return Enumerable.ToArray<string>(context.Request.Headers.Keys);
+                    // Null is returned when there is no request.
+                    return Enumerable.ToArray<string>(context.Request.Form.Keys);
                 }
             }
             catch
