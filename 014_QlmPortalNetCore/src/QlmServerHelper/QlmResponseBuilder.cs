@@ -182,7 +182,7 @@ public static class QlmResponseBuilder
     string result = string.Empty;
     if (string.IsNullOrEmpty(filter) == false)
     {
-      result = "ABS(" + filter;
+      result = filter;
     }
     // With -1 no ORDER BY or paging clause is added. Offset 200 and batch 50 fetch rows 201 to
     // 250.
