@@ -333,7 +333,7 @@ namespace QlmServerUtils
                             UserId = user.Id,
                             Username = user.UserName ?? user.Id,
                             Email = user.Email,
-                            EmailConfirmed = true,
+                            EmailConfirmed = user.EmailConfirmed,
                             IsApproved = true,
                             WillBeMigrated = !profileUserIdSet.Contains(user.Id),
                             Roles = (await _userManager.GetRolesAsync(user)).ToList()

@@ -980,6 +980,8 @@ namespace Qlm.Tests.Part014
             // The preview lists the user, with its role, as one the migration gives a profile (the flag was never set: each counted as having one).
             var preview = (portal::QlmServerUtils.MembershipUserPreview)((OkObjectResult)await controller.GetUserMigrationStatus(user.UserName)).Value;
             Assert.Equal((true, "Role" + user.UserName), (preview.WillBeMigrated, Assert.Single(preview.Roles)));
+            // It shows the user's e-mail as not confirmed (before, every user was shown confirmed).
+            Assert.False(preview.EmailConfirmed);
 
             // The status counts the users without a profile (this one among them), the preview lists as many as asked (one of two).
             Assert.True((await serverUsers.CreateAsync(new QlmIdentityUser { UserName = "mu" + Guid.NewGuid().ToString("N").Substring(0, 8) }, Password)).Succeeded);
