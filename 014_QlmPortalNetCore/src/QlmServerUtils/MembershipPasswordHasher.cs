@@ -261,10 +261,12 @@ namespace QlmServerUtils
 
             // Wrapped "v1" format
             if (storedAnswer.StartsWith("$MEMBERSHIP$ANSWER$v1$"))
-                return string.Equals(
-                    storedAnswer.Substring("$MEMBERSHIP$ANSWER$v1$".Length),
-                    providedAnswer,
-                    StringComparison.OrdinalIgnoreCase);
+            {
+                string[] parts = storedAnswer.Substring("$MEMBERSHIP$ANSWER$v1$".Length).Split('$');
+                if (parts.Length != 2)
+                    return false;
+                return VerifySecurityAnswerHash("$MEMBERSHIP$ANSWER$pbkdf2$" + parts[0] + "|" + parts[1], providedAnswer);
+            }
 
             // Plaintext answer
             return string.Equals(storedAnswer.Trim(), providedAnswer.Trim(), StringComparison.OrdinalIgnoreCase);
