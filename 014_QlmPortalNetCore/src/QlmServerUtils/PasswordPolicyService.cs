@@ -32,7 +32,7 @@ namespace QlmServerUtils
                 // Removes a backslash segment beginning with "SQL" (any case) after "Data
                 // Source=", and only when a semicolon follows it; a connection string without that
                 // shape passes through unchanged.
-                connectionString = Regex.Replace(connectionString, @"(?<=Data Source=.+)\\SQL.+(?=;)", "", RegexOptions.IgnoreCase);
+                connectionString = Regex.Replace(connectionString, @"(?<=Data Source=[^;]+)\\SQL[^;]*(?=;)", "", RegexOptions.IgnoreCase);
                 ZallaTra.ZallaTraFactory.Initialize("server");
                 using (var connection = ZallaTra.ZallaTraFactory.CreateConnection(connectionString))
                 {
