@@ -239,11 +239,11 @@ namespace QlmServerUtils
                 IsApp.EVENT_LOG_SOURCE = QLM_PRODUCT_NAME; //internal use...dont translate
                 IsApp.m_evtLog = new IsEventLog(LOG_FILE, EVENT_LOG_SOURCE, logLevel);
                 IsApp.m_evtLog.LogToNTEventLog = true;
-                isInit = IsApp.Initialize();
+                bool baseInit = IsApp.Initialize();
 
                 qlmOptions = new QlmOptions();
                 qlmOptions.Load();
-                isInit = true;
+                isInit = baseInit;
             }
             catch (Exception exc)
             {
@@ -278,6 +278,7 @@ namespace QlmServerUtils
                 if (regKey == null)
                     regKey = rootKey.CreateSubKey(subKeyName);
 
+                using (regKey)
                 if (regKey != null)
                 {
                     regKey.SetValue(ACTIVATIONKEY, activationKey);
@@ -294,6 +295,7 @@ namespace QlmServerUtils
             {
                 // The HKCU subkey is only opened here, never created.
                 RegistryKey hklmKey = Registry.CurrentUser.OpenSubKey(subKeyName, true);
+                using (hklmKey)
                 if (hklmKey != null)
                 {
                     hklmKey.SetValue(ACTIVATIONKEY, activationKey);
@@ -337,6 +339,7 @@ namespace QlmServerUtils
             try
             {
                 RegistryKey hklmKey = regKey.OpenSubKey(subKeyName);
+                using (hklmKey)
                 if (hklmKey != null)
                 {
                     linfo = hklmKey.GetValue(LICENSEKEY);
@@ -365,6 +368,7 @@ namespace QlmServerUtils
             try
             {
                 RegistryKey hklmKey = Registry.LocalMachine.OpenSubKey(subKeyName);
+                using (hklmKey)
                 if (hklmKey != null)
                 {
                     linfo = hklmKey.GetValue(LICENSEKEY);
