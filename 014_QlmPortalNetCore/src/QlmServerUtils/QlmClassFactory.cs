@@ -53,10 +53,17 @@ namespace QlmServerUtils {
                 ht1 = new System.Collections.Hashtable(6);
 
                 root = doc.SelectSingleNode(ResourceStrings.GetString(131287));
-                // Each sibling under the selected element describes one provider.
+                // Each element sibling under the selected element describes one provider; other
+                // nodes are skipped.
                 root = root.FirstChild;
 
                 while (true) {
+                    if (root.NodeType != XmlNodeType.Element) {
+                        root = root.NextSibling;
+                        if (root == null)
+                            break;
+                        continue;
+                    }
                     XmlNode node = root.SelectSingleNode(ResourceStrings.GetString(131293));
                     node1 = root.SelectSingleNode(ResourceStrings.GetString(131112));
                     node2 = root.SelectSingleNode(ResourceStrings.GetString(131108));
