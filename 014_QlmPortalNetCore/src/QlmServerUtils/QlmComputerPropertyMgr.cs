@@ -124,9 +124,9 @@ namespace QlmServerUtils
 					adapter.Connection.ConnectionString = _qlmContext.ConnectionString;
 				}
 				int? num3 = adapter.ComputerExists(current.ActivationKey, current.ComputerID);
-				// Whether to insert is decided before Deleted is looked at. A null count does not
+				// Entries marked Deleted are never inserted. A null count does not
 				// equal 0, so it goes on to delete or update.
-				if (num3 == 0)
+				if (num3 == 0 && !current.Deleted)
 				{
 					DbAddComputerProperty(current);
 				}
@@ -421,14 +421,18 @@ namespace QlmServerUtils
 				xmlTextWriter.Formatting = Formatting.Indented;
 				xmlTextWriter.WriteProcessingInstruction(ResourceStrings.GetString(132682), ResourceStrings.GetString(146614));
 				xmlTextWriter.WriteStartElement(ResourceStrings.GetString(146586));
-				// No deletion attribute is written here, so reloading this file reads every entry
-				// as not deleted.
+				// The deletion attribute is written only when true, matching the loader's default
+				// of false.
 				foreach (QlmComputerProperty current in _computerProperties)
 				{
 					xmlTextWriter.WriteStartElement(ResourceStrings.GetString(146668));
 					xmlTextWriter.WriteAttributeString(ResourceStrings.GetString(146651), current.ActivationKey.Replace(ResourceStrings.GetString(146439), ""));
 					xmlTextWriter.WriteAttributeString(ResourceStrings.GetString(146890), current.ComputerID);
 					xmlTextWriter.WriteAttributeString(ResourceStrings.GetString(144168), current.Permissions.ToString());
+					if (current.Deleted)
+					{
+						xmlTextWriter.WriteAttributeString(ResourceStrings.GetString(133764), current.Deleted.ToString());
+					}
 					xmlTextWriter.WriteEndElement();
 				}
 				xmlTextWriter.WriteFullEndElement();
@@ -445,9 +449,10 @@ namespace QlmServerUtils
 		public bool SaveToXml(string filename, string dataSet)
 		{
 			bool flag = false;
+			XmlTextWriter xmlTextWriter = null;
 			try
 			{
-				XmlTextWriter xmlTextWriter = new XmlTextWriter(filename, Encoding.UTF8);
+				xmlTextWriter = new XmlTextWriter(filename, Encoding.UTF8);
 				xmlTextWriter.Formatting = Formatting.Indented;
 				xmlTextWriter.WriteProcessingInstruction(ResourceStrings.GetString(144585), ResourceStrings.GetString(144589));
 				xmlTextWriter.WriteStartElement(ResourceStrings.GetString(144624));
@@ -472,6 +477,13 @@ namespace QlmServerUtils
 			catch (Exception ex)
 			{
 				IsApp.WriteException(ex, string.Format(ResourceStrings.GetString(144660), filename), 31, ResourceStrings.GetString(142214));
+			}
+			finally
+			{
+				if (xmlTextWriter != null && xmlTextWriter.WriteState != WriteState.Closed)
+				{
+					xmlTextWriter.Close();
+				}
 			}
 			return flag;
 		}
