@@ -1576,12 +1576,16 @@ namespace QlmServerUtils
                 {
                     using (FileStream fs = new FileStream(templateFile, FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
-                        // Each 1000-byte chunk is decoded separately.
+                        // The decoder keeps its state between chunks, so a character split
+                        // across two 1000-byte chunks is decoded whole.
+                        Decoder decoder = Encoding.UTF8.GetDecoder();
                         Byte[] buffer = new Byte[1000];
                         int read = 0;
                         while ((read = fs.Read(buffer, 0, 1000)) != 0)
                         {
-                            template += Encoding.UTF8.GetString(buffer, 0, read);
+                            char[] chars = new char[decoder.GetCharCount(buffer, 0, read)];
+                            decoder.GetChars(buffer, 0, read, chars, 0);
+                            template += new string(chars);
                         }
                     }
                 }

@@ -1644,11 +1644,11 @@ namespace QlmServerUtils
 
                 if (File.Exists(templateFile))
                 {
-                    // The file is read in chunks of 1000 bytes, and each chunk is decoded
-                    // separately as UTF-8.
+                    // The file is read in chunks of 1000 bytes and decoded as UTF-8; the decoder
+                    // keeps a character split between two chunks.
                     using (FileStream SourceStream = new FileStream(templateFile, FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
-                        UTF8Encoding encode = new UTF8Encoding();  // Convert the bytes read to characters
+                        Decoder decoder = new UTF8Encoding().GetDecoder();  // Convert the bytes read to characters
 
                         // Byte array to hold what we get from the file when we call Read
                         byte[] ReadBuffer = new byte[1000];
@@ -1658,7 +1658,9 @@ namespace QlmServerUtils
                         while ((BytesRead = SourceStream.Read(ReadBuffer, 0, 1000)) != 0)
                         {
                             // Get the chars from the stream
-                            result += Encoding.UTF8.GetString(ReadBuffer, 0, BytesRead); ;
+                            char[] chars = new char[decoder.GetCharCount(ReadBuffer, 0, BytesRead)];
+                            decoder.GetChars(ReadBuffer, 0, BytesRead, chars, 0);
+                            result += new string(chars);
                         }
                     }
                 }

@@ -1229,11 +1229,14 @@ namespace QlmServerUtils
 				}
 				using (FileStream fileStream = new FileStream(emailTemplate, FileMode.Open, FileAccess.Read, FileShare.Read))
 				{
+					Decoder decoder = Encoding.UTF8.GetDecoder();
 					byte[] array = new byte[1000];
 					int num = 0;
 					while ((num = fileStream.Read(array, 0, 1000)) != 0)
 					{
-						result += Encoding.UTF8.GetString(array, 0, num);
+						char[] chars = new char[decoder.GetCharCount(array, 0, num)];
+						decoder.GetChars(array, 0, num, chars, 0);
+						result += new string(chars);
 					}
 				}
 			}

@@ -1573,12 +1573,15 @@ namespace QlmServerUtils
                {
                   buffer = new byte[1000];
                   bytesRead = 0;
+                  Decoder decoder = Encoding.UTF8.GetDecoder();
 
                   // The file is read in 1000-byte chunks, each decoded as UTF-8, and a missing
                   // file yields an empty string.
                   while ((bytesRead = fileStream.Read(buffer, 0, 1000)) != 0)
                   {
-                     content = content + Encoding.UTF8.GetString(buffer, 0, bytesRead);
+                     char[] chars = new char[decoder.GetCharCount(buffer, 0, bytesRead)];
+                     decoder.GetChars(buffer, 0, bytesRead, chars, 0);
+                     content = content + new string(chars);
                   }
                }
             }

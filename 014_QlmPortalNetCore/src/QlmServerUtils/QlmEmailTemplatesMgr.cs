@@ -114,7 +114,7 @@ namespace QlmServerUtils
                         string filename = data[i];
                         try
                         {
-                            Uri partUriDocument = PackUriHelper.CreatePartUri(new System.Uri(filename, UriKind.Relative));
+                            Uri partUriDocument = PackUriHelper.CreatePartUri(new System.Uri(Path.GetFileName(filename), UriKind.Relative));
                             PackagePart packagePartDocument = package.CreatePart(partUriDocument, "", CompressionOption.Maximum);
 
                             using (FileStream fileStream = new FileStream(filename, FileMode.Open, FileAccess.Read))
@@ -1278,12 +1278,14 @@ namespace QlmServerUtils
                 {
                     using (FileStream fs = new FileStream(templateFile, FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
-                        new UTF8Encoding();
+                        Decoder decoder = new UTF8Encoding().GetDecoder();
                         int read = 0;
                         byte[] buffer = new byte[1000];
                         while ((read = fs.Read(buffer, 0, 1000)) != 0)
                         {
-                            template += Encoding.UTF8.GetString(buffer, 0, read);
+                            char[] chars = new char[decoder.GetCharCount(buffer, 0, read)];
+                            decoder.GetChars(buffer, 0, read, chars, 0);
+                            template += new string(chars);
                         }
                     }
                 }
