@@ -122,10 +122,9 @@ namespace QlmServerUtils
                 using (SqlConnection conn = new SqlConnection(connString))
                 {
                     using (SqlCommand cmd = new SqlCommand(@"
-                        SELECT CAST((
-                            SELECT COUNT(*) FROM ForceLoginAttempt 
+                        DELETE FROM ForceLoginAttempt 
                             WHERE attemptTime < DATEADD(DAY, -@DaysToKeep, GETUTCDATE())
-                        ) AS INT) AS DeleteCount
+                        SELECT CAST(@@ROWCOUNT AS INT) AS DeleteCount
                     ", conn))
                     {
                         cmd.CommandType = System.Data.CommandType.Text;
