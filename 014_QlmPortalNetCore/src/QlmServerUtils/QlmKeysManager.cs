@@ -273,9 +273,9 @@ namespace QlmServerUtils
 
           // The private key is optionnal in the serialized format, since we may send only public keys to WKSs when
           // distributing bucket encryption keys (qid#1842)
-          if (arrayKeyVal.Length > 4)
+          if (arrayKeyVal.Length > 2)
           {
-            prk = IsCrypt.Decrypt(arrayKeyVal[4], KeyProvider.a(KeyProvider.a()));
+            prk = IsCrypt.Decrypt(arrayKeyVal[2], KeyProvider.a(KeyProvider.a()));
           }
 
           // Field 0 is always taken as the public key; the private key stays empty when it is
@@ -304,7 +304,7 @@ namespace QlmServerUtils
       {
         // Format: Puk[;;date][;;Prk]!! in that order. For example, a pair with only a date gives
         // "P;;<date>!!". A pair with no rotation date writes DateTime.MinValue.
-        result += _SeparatorIndex + kp.RotationDate.ToString("yyyy/MM/dd");
+        result += _SeparatorIndex + kp.RotationDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
       }
       if (includePrivateKey)
       {
