@@ -314,10 +314,11 @@ namespace QlmServerUtils
 				// entries from doubled separators are dropped. Within one call, a repeated name
 				// overwrites the earlier value.
 				string[] CS			= queryString.Split(SS, StringSplitOptions.RemoveEmptyEntries);		
-				// Any failure ends the whole loop silently, keeping only the entries parsed before
-				// it. This includes an entry with no value (Ss[1] out of range), a non-integer
+				// Any failure silently skips that entry, and the remaining entries are still
+				// parsed. This includes an entry with no value (Ss[1] out of range), a non-integer
 				// number or a bad date. Unknown names are ignored.
 				for ( ;  (CS.Length - iIndex) > 0; iIndex += 1) {
+					try {
 					string[] Ss = CS[iIndex].Split(AssStr, StringSplitOptions.RemoveEmptyEntries);
 
 					if (Ss[0] == "is_quantity") {
@@ -366,9 +367,16 @@ namespace QlmServerUtils
 						dt = IsUtils.IsDate.ParseDate(Ss[1], dateTimeFormat);
 						hashArguments["is_expdate"] = dt;
 					}
-					else if (Ss[0] == "is_maintenance_plan" || Ss[0] == "is_revoke") {
+					else if (Ss[0] == "is_maintenance_plan") {
 						IsUtils.IsBool dt = IsUtils.IsBool.ConvertToIsBool(Ss[1]);
 						hashArguments["is_maintenance_plan"] = dt;
+					}
+					else if (Ss[0] == "is_revoke") {
+						bool revokeBool = Convert.ToBoolean(Ss[1]);
+						hashArguments["is_revoke"] = revokeBool;
+					}
+					}
+					catch (Exception) {
 					}
 				}
 			} 
@@ -566,7 +574,7 @@ namespace QlmServerUtils
 			try {
 				// Either of the two request names is accepted, the multiple-keys name first. The
 				// result is always stored under "is_usemultipleactivationskey".
-				if (!hashArguments.Contains("is_usemultipleactivationkeys") && !hashArguments.Contains("is_usesingleactivationkey")) {
+				if (!hashArguments.Contains("is_usemultipleactivationskey") && !hashArguments.Contains("is_usesingleactivationkey")) {
                     IsUtils.IsBool useMultipleActivationKeys = IsUtils.IsBool.IsNotSet;
 					string useMultipleActivationsKeys	= RequestQueryStringEx(context.Request, "is_usemultipleactivationskey");
 					if (useMultipleActivationsKeys.Length == 0)
