@@ -442,21 +442,21 @@ namespace QlmServerUtils
                                     // other number leaves the password as read.
                                     bool pwdEncrypted = reader["PwdEncrypted"] != DBNull.Value && Convert.ToInt32(reader["PwdEncrypted"]) == 1;
 
-                                    // After a decrypt attempt the flag is always cleared, so every
-                                    // provider in memory is marked as holding a plain password. If
-                                    // decryption throws, the stored text is kept and only logged.
+                                    // The flag is cleared once the password is decrypted. If
+                                    // decryption throws, the stored text is kept with the flag
+                                    // set, and only logged.
                                     if (pwdEncrypted)
                                     {
                                         try
                                         {
                                             password = QlmLicenseLib.IsLangResource.SetResource(password, QlmLicenseLib.mf.phl(QlmLicenseLib.mf.phk()), System.Text.Encoding.Unicode);
+                                            pwdEncrypted = false;
                                         }
                                         catch (Exception ex)
                                         {
                                             sbLog.Append($"Error decrypting password for provider {name}. Error: {ex.Message}");
                                             sbLog.AppendLine();
                                         }
-                                        pwdEncrypted = false;
                                     }
 
                                     QlmProvider provider = new QlmProvider(
@@ -589,15 +589,15 @@ namespace QlmServerUtils
                                     try
                                     {
                                         password = QlmLicenseLib.IsLangResource.SetResource(password, QlmLicenseLib.mf.phl(QlmLicenseLib.mf.phk()), System.Text.Encoding.Unicode);
+                                        // As in the SqlClient path, the flag is cleared only when
+                                        // decryption succeeded.
+                                        pwdEncrypted = false;
                                     }
                                     catch (Exception ex)
                                     {
                                         sbLog.Append($"Error decrypting password for provider {name}. Error: {ex.Message}");
                                         sbLog.AppendLine();
                                     }
-                                    // As in the SqlClient path, the flag is cleared even when
-                                    // decryption failed.
-                                    pwdEncrypted = false;
                                 }
 
                                 string url = string.Empty;

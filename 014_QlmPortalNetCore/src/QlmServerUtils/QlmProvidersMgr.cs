@@ -353,9 +353,9 @@ namespace QlmServerUtils
             sbLog.Append("Initializing Commerce Providers");
             sbLog.AppendLine();
 
-            // The database is read only when the list is empty or a full load is asked for. Rows
-            // are appended without clearing the list first, so a full load over existing providers
-            // can leave two entries with the same name.
+            // The database is read only when the list is empty or a full load is asked for. The
+            // list is cleared once the query succeeds, so a full load replaces the providers
+            // already held.
             if (Providers.Count == 0 || initializeAllProviders)
             {
                 try
@@ -363,6 +363,7 @@ namespace QlmServerUtils
                     CommerceProvidersDsTableAdapters.CommerceProvidersTableAdapter brilaNorTa = new CommerceProvidersDsTableAdapters.CommerceProvidersTableAdapter();
                     brilaNorTa.Connection.ConnectionString = m_connectionString;
                     CommerceProvidersDs.CommerceProvidersDataTable providerTable = brilaNorTa.GetAllProviders();
+                    m_providers.Clear();
                     sbLog.Append("Reading providers from database");
                     sbLog.AppendLine();
                     if (providerTable != null)
@@ -429,18 +430,18 @@ namespace QlmServerUtils
                                     {
                                         try
                                         {
-                                            // The provider is always built with the encrypted flag
-                                            // cleared, even when this call throws; a row that
-                                            // fails here keeps its stored text and only gets a log
+                                            // The encrypted flag is cleared only once the
+                                            // password is decrypted; a row that fails here keeps
+                                            // its stored text with the flag set, and gets a log
                                             // entry.
                                             providerPwd = IsLangResource.SetResource(providerPwd, KeyProvider.a(KeyProvider.a()), Encoding.Unicode);
+                                            providerPwdEncrypted = false;
                                         }
                                         catch (Exception ex)
                                         {
                                             sbLog.AppendLine();
                                             sbLog.Append($"Username & password encryption error - "+ providerName + " : "+ex.Message);
                                         }
-                                        providerPwdEncrypted = false;
                                     }
 
                                     // Unlike the name, class, dll, user and password columns, Url

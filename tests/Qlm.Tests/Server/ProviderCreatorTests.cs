@@ -35,6 +35,22 @@ namespace Qlm.Tests.Server
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         }
 
+        // A provider whose stored password is marked encrypted but cannot be decrypted keeps the encrypted flag, so its
+        // stored text is not taken for a plain password.
+        [Fact]
+        public void PasswordThatFailsToDecryptStaysMarkedEncrypted()
+        {
+            ServerDb.LoadSchema(odbc: true);
+            string name = "fastspring" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("INSERT INTO CommerceProviders (Name, Enabled, Pwd, PwdEncrypted) VALUES (@n, 1, 'plain text', 1)", ("@n", name));
+            var mgr = new QlmProvidersMgr(ServerDb.OdbcConnectionString);
+            var log = new System.Text.StringBuilder();
+
+            mgr.InitializeCommerceProviders(true, ref log);
+
+            Assert.True(mgr.FindProvider(name).PwdEncrypted);
+        }
+
         // An order's product link packs its arguments in user_text: one left empty (no user data) no longer loses the
         // arguments after it (the product and its version).
         [Fact]
