@@ -1387,9 +1387,9 @@ namespace QlmServerUtils
             bool ok = false;
             try
             {
-                // The writer overwrites any existing file. It is closed only on the success path,
-                // so an exception part way leaves the file handle to be released by finalization.
-                XmlTextWriter writer = new XmlTextWriter(filename, Encoding.UTF8);
+                // The writer overwrites any existing file. It is closed on every path, so an
+                // exception part way does not leave the file handle open.
+                using XmlTextWriter writer = new XmlTextWriter(filename, Encoding.UTF8);
                 writer.Formatting = Formatting.Indented;
                 // The declaration is written as a processing instruction, so the UTF-8 label
                 // always appears in the file.
@@ -1482,7 +1482,7 @@ namespace QlmServerUtils
             bool ok = false;
             try
             {
-                XmlTextWriter writer = new XmlTextWriter(filename, Encoding.UTF8);
+                using XmlTextWriter writer = new XmlTextWriter(filename, Encoding.UTF8);
                 writer.Formatting = Formatting.Indented;
                 writer.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
                 writer.WriteStartElement("affiliates");

@@ -943,7 +943,7 @@ namespace QlmServerUtils
             {
                 // An existing file is overwritten. Encoding.UTF8 writes a byte-order mark ahead of
                 // the declaration.
-                XmlTextWriter writer = new(filename, Encoding.UTF8);
+                using XmlTextWriter writer = new(filename, Encoding.UTF8);
                 writer.Formatting = Formatting.Indented;
                 writer.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
                 writer.WriteStartElement("ZenvoTor");
@@ -1052,7 +1052,7 @@ namespace QlmServerUtils
 
             try
             {
-                XmlTextWriter writer = new(filename, Encoding.UTF8);
+                using XmlTextWriter writer = new(filename, Encoding.UTF8);
                 writer.Formatting = Formatting.Indented;
                 writer.WriteProcessingInstruction("xml", "version='1.0' encoding='utf-8'");
                 writer.WriteStartElement("ZenvoTor");
@@ -1119,10 +1119,9 @@ namespace QlmServerUtils
                         writer.WriteAttributeString("CanSetProductProperties", this.GetStringValue(ar, "CanSetProductProperties"));
 
                         // A missing or null date becomes DateTime.MinValue and is written in the
-                        // same fixed pattern. The other overload passes InvariantCulture here;
-                        // this call does not.
+                        // same fixed pattern. Both overloads pass InvariantCulture here.
                         DateTime date = this.GetDateTimeValue(ar, "MaxExpiryDate");
-                        writer.WriteAttributeString("MaxExpiryDate", date.ToString("yyyy-MM-dd'T'HH:mm:ss.fffffff'Z'"));
+                        writer.WriteAttributeString("MaxExpiryDate", date.ToString("yyyy-MM-dd'T'HH:mm:ss.fffffff'Z'", CultureInfo.InvariantCulture));
                         writer.WriteAttributeString("MaxSubscriptionKeys", this.GetStringValue(ar, "MaxSubscriptionKeys"));
                         writer.WriteAttributeString("CanViewAnalytics", this.GetStringValue(ar, "CanViewAnalytics"));
                         writer.WriteAttributeString("CanSeeAllOrganizations", this.GetStringValue(ar, "CanSeeAllOrganizations"));
