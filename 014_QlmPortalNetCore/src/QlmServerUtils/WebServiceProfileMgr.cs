@@ -208,6 +208,7 @@ namespace QlmServerUtils
 
 				string strAnonSamPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Anonymous SA\Templates");
 				bool bDirtyWSPMgr = false;
+				bool bLoadError = false;
 
 				XmlDocument xml = new XmlDocument();
 				xml.Load(filename);
@@ -439,6 +440,7 @@ namespace QlmServerUtils
 					}
 					catch (Exception e)
 					{
+						bLoadError = true;
 						IsApp.m_evtLog.WriteException(e, String.Format("WebServiceProfileMgr.Load exception when loading {0} profile, {1}", node.Name, e.Message));
 					}
 				}
@@ -448,7 +450,7 @@ namespace QlmServerUtils
 					m_arrWebServiceProfiles = arrWSP;
 				}
 
-				if (bDirtyWSPMgr) // save changes to webservice profile mgr
+				if (bDirtyWSPMgr && !bLoadError && String.Compare(Path.GetFullPath(filename), Path.GetFullPath(Path.Combine(IsApp.UserDir, IsConst.QlmServerWebServiceProfileMgrFile)), StringComparison.OrdinalIgnoreCase) == 0) // save changes to webservice profile mgr
 				{
 					Save(); // 3.5.1.4
 				}
@@ -480,15 +482,17 @@ namespace QlmServerUtils
 				arrWSP = new ArrayList(m_arrWebServiceProfiles);
 			}
 
+			XmlTextWriter xw = null;
 			try
 			{
-				XmlTextWriter xw = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
+				xw = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
 
 				xw.Formatting = Formatting.Indented;
 
 				xw.WriteProcessingInstruction("xml", "version=\"1.0\" ");
 				xw.WriteStartElement("WebServiceProfileMgr");
 				xw.WriteAttributeString("lastModified", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+				xw.WriteStartElement("WebServiceProfiles");
 
 				foreach (WebServiceProfile wsp in arrWSP)
 				{
@@ -733,6 +737,7 @@ namespace QlmServerUtils
 					xw.WriteFullEndElement();
 				}
 
+				xw.WriteFullEndElement(); // End WebServiceProfiles
 				xw.WriteFullEndElement(); // End WebServiceProfileMgr
 				xw.Close();
 				result = true;
@@ -740,6 +745,11 @@ namespace QlmServerUtils
 			catch (Exception e)
 			{
 				IsApp.m_evtLog.WriteException(e, String.Format("WebServiceProfileMgr.Save() cannot create file '{0}'", filename));
+			}
+			finally
+			{
+				if (xw != null)
+					xw.Close();
 			}
 
 			return result;
