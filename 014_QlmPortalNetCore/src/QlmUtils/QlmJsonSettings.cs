@@ -28,7 +28,7 @@ namespace QlmUtils
             set { _QlmWeb = value; }
         }
         //version of this settings -- useful for implementing upgrades in the future
-        int _SettingsVersion = 4;
+        int _SettingsVersion = CurrentVersion;
         public int SettingsVersion
         {
             get {
