@@ -453,11 +453,15 @@ namespace QlmUtils {
                     // When both names parse as versions, they are compared numerically. For
                     // example, "10.0" sorts before "2.1", although an ordinal string comparison
                     // would put "2.1" first.
-                    if (Version.TryParse(ta, out Version? va) && Version.TryParse(tb, out Version? vb))
+                    bool oka = Version.TryParse(ta, out Version? va);
+                    bool okb = Version.TryParse(tb, out Version? vb);
+                    if (oka && okb)
                         return vb.CompareTo(va);
 
-                    // A non-version folder name falls back to a reverse case-insensitive text
-                    // comparison.
+                    // A non-version folder name ranks after the versioned ones; two of them fall
+                    // back to a reverse case-insensitive text comparison.
+                    if (oka != okb)
+                        return oka ? -1 : 1;
                     return string.Compare(tb, ta, StringComparison.OrdinalIgnoreCase);
                 }
                 catch

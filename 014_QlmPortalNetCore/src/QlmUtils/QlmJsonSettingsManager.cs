@@ -331,14 +331,20 @@ namespace QlmUtils
                 try
                 {
                     // The version is the name of the file's immediate parent folder; for files in
-                    // deeper subfolders it is not a version and the ordinal fallback applies.
+                    // deeper subfolders it is not a version, and such files rank after versioned ones.
                     var versionA = Path.GetFileName(Path.GetDirectoryName(a)); // e.g., "1.1.27.0"
                     var versionB = Path.GetFileName(Path.GetDirectoryName(b));
 
                     // Use System.Version comparison
-                    if (Version.TryParse(versionA, out Version verA) && Version.TryParse(versionB, out Version verB))
+                    var okA = Version.TryParse(versionA, out Version verA);
+                    var okB = Version.TryParse(versionB, out Version verB);
+                    if (okA && okB)
                     {
                         return verB.CompareTo(verA); // Descending
+                    }
+                    if (okA != okB)
+                    {
+                        return okA ? -1 : 1;
                     }
 
                     // Fallback to string comparison
@@ -515,8 +521,8 @@ namespace QlmUtils
                 return name;
             }
 
-            // char.ToUpper uses the current culture.
-            var firstChar = char.ToUpper(name[0]);
+            // char.ToUpperInvariant ignores the current culture.
+            var firstChar = char.ToUpperInvariant(name[0]);
             return firstChar + name.Substring(1);
         }
         private static JsonSerializerOptions GetJsonOptions()

@@ -406,8 +406,13 @@ namespace QlmUtils
                 {
                     string folderA = Path.GetFileName(Path.GetDirectoryName(a)!);
                     string folderB = Path.GetFileName(Path.GetDirectoryName(b)!);
-                    if (Version.TryParse(folderA, out Version? versionA) && Version.TryParse(folderB, out Version? versionB))
+                    bool okA = Version.TryParse(folderA, out Version? versionA);
+                    bool okB = Version.TryParse(folderB, out Version? versionB);
+                    if (okA && okB)
                         return versionB.CompareTo(versionA);
+                    // A folder that is not a version ranks after the versioned ones.
+                    if (okA != okB)
+                        return okA ? -1 : 1;
                     return string.Compare(folderB, folderA, StringComparison.OrdinalIgnoreCase);
                 }
                 catch
@@ -575,9 +580,9 @@ namespace QlmUtils
             if (String.IsNullOrEmpty(name))
                 return name;
 
-            // Upper-cases only the first character, using the current culture: "isEnabled" becomes
+            // Upper-cases only the first character, ignoring the current culture: "isEnabled" becomes
             // "IsEnabled". Nothing else in the name changes.
-            return char.ToUpper(name[0]) + name.Substring(1);
+            return char.ToUpperInvariant(name[0]) + name.Substring(1);
         }
 
         /// <summary>
