@@ -141,15 +141,14 @@ namespace QlmUtils
                 {
                     string name = node.Attributes["name"].Value;
                     {
-                        // A name is rewritten only if it holds one of these two markers. Only
-                        // ".%CUST%" and "@MarkedMachine" are then removed, so a marked name
-                        // without either of them stays the same.
+                        // A name is rewritten only if it holds one of these two markers, and
+                        // both markers are then removed from it.
                         if (name.Contains(@"MarkedMachineMarked@") ||
                             name.Contains(@"BuildReleaseValue@"))
                         {
                             node.Attributes["name"].Value = name
-                                .Replace(@".%CUST%", "")
-                                .Replace(@"@MarkedMachine", "");
+                                .Replace(@"MarkedMachineMarked@", "")
+                                .Replace(@"BuildReleaseValue@", "");
                         }
                     }
                 }
@@ -191,9 +190,9 @@ namespace QlmUtils
                     if (configFileAlreadyExists)
                     {
                         string strAssmVer = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-                        // The current settings file is named after the assembly version, for
-                        // example "3.1.0.0.config".
-                        string destConfigFile = Path.Combine(tgtFolder,strAssmVer + @".config");
+                        // The current settings file is in a folder named after the assembly
+                        // version, for example "3.1.0.0\user.config".
+                        string destConfigFile = Path.Combine(tgtFolder, strAssmVer, @"user.config");
                         // The early return happens only when this versioned file is present.
                         // Otherwise the search for an earlier version continues with tgtFolder as
                         // the base.
@@ -235,8 +234,8 @@ namespace QlmUtils
                 {
                     foreach (string appVerPath in appVerPaths)
                     {
-                        // Only subfolders whose names start with "_" are taken as build folders.
-                        string[] appBldCnfgPaths = Directory.GetDirectories(appVerPath, @"_*");
+                        // Every subfolder is taken as a candidate build folder.
+                        string[] appBldCnfgPaths = Directory.GetDirectories(appVerPath);
                         if (appBldCnfgPaths.Length > 0)
                         {
                             string[] appBldPaths = appBldCnfgPaths;
@@ -342,7 +341,7 @@ namespace QlmUtils
                     if (configFileAlreadyExists)
                     {
                         string strAssmVer = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-                        string destConfigFile = Path.Combine(tgtFolder,strAssmVer + @".config");
+                        string destConfigFile = Path.Combine(tgtFolder, strAssmVer, @"user.config");
                         IsUtils.IsApp.m_evtLog.WriteInformation(
                             $"New settings file found: {tgtFolder}",
                             6, "CopyNet4SettingsToNet6");
@@ -378,17 +377,15 @@ namespace QlmUtils
                 {
                     foreach (string appVerPath in appVerPaths)
                     {
-                        string[] appBldCnfgPaths = Directory.GetDirectories(appVerPath, @"_*");
+                        string[] appBldCnfgPaths = Directory.GetDirectories(appVerPath);
                         if (appBldCnfgPaths.Length > 0)
                         {
                             string[] appBldPaths = appBldCnfgPaths;
                             foreach (string appBldPath in appBldPaths)
                             {
-                                // There is no try/catch here. A build folder whose name is not a
-                                // Version aborts the whole search, and the method then returns
-                                // false through the outer catch.
-                                Version bldVerNum = new Version(Path.GetFileName(appBldPath));
-                                if (bldVerNum > maxVerNum)
+                                // A build folder whose name is not a Version is skipped.
+                                if (Version.TryParse(Path.GetFileName(appBldPath), out Version bldVerNum) &&
+                                    bldVerNum > maxVerNum)
                                 {
                                     maxVerNum = bldVerNum;
                                     maxVerPath = appBldPath;
@@ -642,7 +639,7 @@ namespace QlmUtils
             // case-sensitive. Nested groups are not searched.
             foreach (XmlNode node in sectionGroup.ChildNodes)
             {
-                XmlAttribute idAttr = node.Attributes[@"name"];
+                XmlAttribute idAttr = node.Attributes?[@"name"];
                 if (idAttr != null)
                 {
                     if (idAttr.Value == sectionName)
@@ -724,7 +721,7 @@ namespace QlmUtils
             string repairedSettings = null;
             try
             {
-                // Any read, regex or write error is swallowed, and the file keeps its previous
+                // Any read, regex or write error is logged, and the file keeps its previous
                 // content.
                 string userSettings = File.ReadAllText(configPath);
                 // The regex runs only when one of these markers is present anywhere in the file.
@@ -742,8 +739,11 @@ namespace QlmUtils
                     }
                 }
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                IsUtils.IsApp.m_evtLog.WriteException(ex, "Error repairing assembly references in the config file: " +
+                    configPath, 127, "RepairUserConfigAssemblyReferences");
+            }
         }
 
     }
