@@ -50,7 +50,9 @@ namespace QlmWebService.Properties {
                 if (HasConfigValue("genericEmailProviders")) {
                     string[] genericProvidersValues = Microsoft.Extensions.Configuration.ConfigurationBinder.Get<string[]>(_config.GetSection("genericEmailProviders"));
                     System.Collections.Specialized.StringCollection genericProviders = new System.Collections.Specialized.StringCollection();
-                    genericProviders.AddRange(genericProvidersValues);
+                    if ((genericProvidersValues != null)) {
+                        genericProviders.AddRange(genericProvidersValues);
+                    }
                     return genericProviders;
                 }
                 return null;
@@ -62,7 +64,9 @@ namespace QlmWebService.Properties {
                 if (HasConfigValue("bannedEmailProviders")) {
                     string[] bannedProvidersValues = Microsoft.Extensions.Configuration.ConfigurationBinder.Get<string[]>(_config.GetSection("bannedEmailProviders"));
                     System.Collections.Specialized.StringCollection bannedProviders = new System.Collections.Specialized.StringCollection();
-                    bannedProviders.AddRange(bannedProvidersValues);
+                    if ((bannedProvidersValues != null)) {
+                        bannedProviders.AddRange(bannedProvidersValues);
+                    }
                     return bannedProviders;
                 }
                 return null;
@@ -1245,7 +1249,9 @@ namespace QlmWebService.Properties {
                 if (HasConfigValue("activationByFieldAllowedFields")) {
                     string[] values = Microsoft.Extensions.Configuration.ConfigurationBinder.Get<string[]>(_config.GetSection("activationByFieldAllowedFields"));
                     global::System.Collections.Specialized.StringCollection collection = new global::System.Collections.Specialized.StringCollection();
-                    collection.AddRange(values);
+                    if ((values != null)) {
+                        collection.AddRange(values);
+                    }
                     return collection;
                 }
                 global::System.Collections.Specialized.StringCollection result = new global::System.Collections.Specialized.StringCollection();
@@ -1261,7 +1267,9 @@ namespace QlmWebService.Properties {
                 if (HasConfigValue("sharedFields")) {
                     string[] values = Microsoft.Extensions.Configuration.ConfigurationBinder.Get<string[]>(_config.GetSection("sharedFields"));
                     global::System.Collections.Specialized.StringCollection collection = new global::System.Collections.Specialized.StringCollection();
-                    collection.AddRange(values);
+                    if ((values != null)) {
+                        collection.AddRange(values);
+                    }
                     return collection;
                 }
                 global::System.Collections.Specialized.StringCollection result = new global::System.Collections.Specialized.StringCollection();
