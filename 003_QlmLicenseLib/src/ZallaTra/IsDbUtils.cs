@@ -269,7 +269,7 @@ public class IsDbUtils {
             }
         } catch (Exception e) {
             errorMessage = MessageFormatter.lhl(StringTable.jkz(48755), sp, ExceptionFormatter.jwp(e));
-            success = true;
+            success = false;
         } finally {
             dr?.Dispose();
         }

@@ -382,7 +382,7 @@ namespace ZallaTra
             catch (Exception ex)
             {
                 errorMessage = String.Format(ResourceStrings.GetString(42380), sp, ExceptionFormatter.GetExceptionInfo(ex));
-                returnValue = true;
+                returnValue = false;
             }
             finally
             {

@@ -276,7 +276,7 @@ namespace ZallaTra
             catch (Exception e)
             {
                 errorMessage = string.Format("Exception checking existence of stored procedure {0}. Exception: {1}.", sp, e.Message);
-                bFound = true;
+                bFound = false;
             }
             finally
             {

@@ -373,7 +373,7 @@ namespace Dal
             catch (Exception ex)
             {
                 errorMessage = string.Format("Exception checking existence of stored procedure {0}. Exception: {1}.", sp, ex.Message);
-                result = true;
+                result = false;
             }
             finally
             {

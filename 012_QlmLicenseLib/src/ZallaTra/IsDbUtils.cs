@@ -361,10 +361,10 @@ namespace ZallaTra
             {
                 errorMessage = String.Format("Failed while checking if sp {0} exists. Error : {1}",
                                              sp, e.Message);
-                // When the check itself fails the method answers true. A caller that then skips
-                // creation treats an unknown state as "exists"; errorMessage tells the two cases
+                // When the check itself fails the method answers false, so a caller does
+                // not treat an unknown state as "exists"; errorMessage tells the two cases
                 // apart.
-                retVal = true;
+                retVal = false;
             }
             finally
             {

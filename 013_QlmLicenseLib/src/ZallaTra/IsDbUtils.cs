@@ -378,7 +378,7 @@ namespace ZallaTra
             }
             catch (Exception e)
             {
-                result = true;
+                result = false;
                 errorMessage = $"Error al verificar el SP {sp}. {e.Message}";
             }
             finally

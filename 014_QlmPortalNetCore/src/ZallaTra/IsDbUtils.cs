@@ -204,7 +204,7 @@ namespace ZallaTra
             catch (Exception ex)
             {
                 errorMessage = string.Format("خطای در هنگام چک کردن وجود سازی رویه ذخیره شده {0} به دلیل {1}", sp, ex.Message);
-                ret = true;
+                ret = false;
             }
             finally
             {
@@ -227,6 +227,20 @@ namespace ZallaTra
         private static string EscapeIdentifier(string value)
         {
             return value == null ? null : value.Replace("]", "]]");
+        }
+        private static bool RoleExists(DbConnection connection, string roleName)
+        {
+            try
+            {
+                DbCommand comm = ZallaTraFactory.CreateCommand(connection);
+                comm.CommandText = "SELECT DATABASE_PRINCIPAL_ID(N'" + EscapeLiteral(roleName) + "')";
+                object result = comm.ExecuteScalar();
+                return result != null && result != DBNull.Value;
+            }
+            catch
+            {
+                return false;
+            }
         }
         public static bool AddView(DbConnection connection, string schema, string viewName, string viewSql, ref string errorMessage)
         {
@@ -357,7 +371,7 @@ namespace ZallaTra
             catch (Exception ex)
             {
                 int hr = System.Runtime.InteropServices.Marshal.GetHRForException(ex);
-                if (hr == -2146232060 || hr == -2146233079)
+                if ((hr == -2146232060 || hr == -2146233079) && RoleExists(connection, roleName))
                 {
                     errorMessage = "نقش " + roleName + " قبلا پشتیبانی سازی شده است";
                     ret = true;

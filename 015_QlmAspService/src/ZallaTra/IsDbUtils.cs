@@ -300,7 +300,7 @@ public class IsDbUtils
         {
             errorMessage = "" + $"Error when checking if stored procedure: {sp} exists Exception: {ex.JsonSerialize()}";
 
-            result = true;
+            result = false;
         }
         finally
         {
