@@ -106,7 +106,11 @@ namespace ZallaTra
 			{
 				SqlEntry loc_InsertRow = (SqlEntry) m_FldValNames[i];
 
-				if (loc_InsertRow.DataType == WelteVik.SqlType.SqlNVarChar)
+				if (String.Compare(loc_InsertRow.Value, "NULL", true) == 0)
+				{
+					sb.Append("NULL");
+				}
+				else if (loc_InsertRow.DataType == WelteVik.SqlType.SqlNVarChar)
 				{
 					if (m_SqlSyntax == ZallaTraFactory.SqlSyntax.SqlClient)
 					{
