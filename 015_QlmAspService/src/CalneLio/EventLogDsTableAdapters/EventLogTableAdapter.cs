@@ -223,7 +223,7 @@ namespace CalneLio.EventLogDsTableAdapters
             _commandCollection = new OleDbCommand[3];
             _commandCollection[0] = new OleDbCommand();
             _commandCollection[0].Connection = Connection;
-            _commandCollection[0].CommandText = "DELETE FROM EventLog\r\nWHERE (DATEDIFF(Day, LoggedDate, GETDATE()) >= 60)";
+            _commandCollection[0].CommandText = "SELECT ID, [Source], EventID, [Type], LoggedDate, Category, [User], Details FROM EventLog";
             _commandCollection[0].CommandType = System.Data.CommandType.Text;
             _commandCollection[1] = new OleDbCommand();
             _commandCollection[1].Connection = Connection;
