@@ -170,6 +170,10 @@ namespace EvmeVia
             {
                 throw new FormatException(ik.a(238121), exception);
             }
+            if (list.Count % 8 == 1 || list.Count % 8 == 3 || list.Count % 8 == 6)
+            {
+                throw new FormatException(ik.a(237925));
+            }
             // Leftover bits that don't fill a whole byte are dropped. For example, 2 characters
             // are 10 bits and give 1 byte.
             byte[] buffer = new byte[(list.Count * 5) / 8];

@@ -153,6 +153,8 @@ namespace EvmeVia
                 // check throws.
                 throw new ArgumentException("The string contains invalid characters", keyex);
             }
+            if (bytes.Count % 8 == 1 || bytes.Count % 8 == 3 || bytes.Count % 8 == 6)
+                throw new ArgumentException("Invalid number of characters in string value");
             // Each symbol holds 5 bits and leftover bits that fill no whole byte are dropped; 2
             // symbols give 10 bits and so 1 byte.
             var result = new byte[bytes.Count * 5 / 8];

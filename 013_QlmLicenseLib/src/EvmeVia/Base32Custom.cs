@@ -137,6 +137,10 @@ public static class Base32Custom
         {
             throw new ArgumentException("Invalid Base32Custom character(s) encountered.", ex);
         }
+        if (list.Count % 8 == 1 || list.Count % 8 == 3 || list.Count % 8 == 6)
+        {
+            throw new FormatException("Invalid number of characters.");
+        }
         // Leftover bits that do not fill a whole byte are dropped. Example: 2 characters carry 10
         // bits and produce 1 byte.
         byte[] array = new byte[list.Count * 5 / 8];

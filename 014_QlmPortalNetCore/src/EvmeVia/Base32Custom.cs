@@ -166,6 +166,10 @@ namespace EvmeVia
             {
                 throw new FormatException("Malformed DiCharacters mapping.", exception);
             }
+            if (list.Count%8 == 1 || list.Count%8 == 3 || list.Count%8 == 6)
+            {
+                throw new FormatException("Malformed DiCharacters ending.");
+            }
             // Leftover bits that do not fill a byte are dropped: 2 characters give 10 bits, so 1
             // byte.
             byte[] buffer = new byte[(list.Count*mc)/8];

@@ -128,6 +128,9 @@ namespace EvmeVia {
                 throw new FormatException(ResourceStrings.GetMessage(391391), ex);
             }
 
+            if (values.Count % 8 == 1 || values.Count % 8 == 3 || values.Count % 8 == 6)
+                throw new FormatException(ResourceStrings.GetMessage(391210));
+
             // Each character holds 5 bits, so whole bytes are count*5/8; 2 characters give 1 byte
             // and their 2 leftover bits are dropped.
             byte[] result = new byte[values.Count * 5 / 8];
