@@ -52,12 +52,13 @@ namespace IsUIUtils
                 if (m_strIsolatedStorageName.Length>0)
                 {
                     IsolatedStorageFileStream isoStream = null;
+                    IsolatedStorageFile isoTableFile = null;
                     try
                     {
                         // The store is scoped by user, assembly and domain, so each user gets a
                         // separate file per application; SetDisplayOrder must open the same scope
                         // to find it.
-                        IsolatedStorageFile isoTableFile = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly | IsolatedStorageScope.Domain, null, null);
+                        isoTableFile = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly | IsolatedStorageScope.Domain, null, null);
                         // FileMode.Create truncates any earlier file, so the stored order always
                         // reflects only the latest call.
                         isoStream = new IsolatedStorageFileStream(m_strIsolatedStorageName, FileMode.Create, isoTableFile);
@@ -74,6 +75,7 @@ namespace IsUIUtils
                         // The stream is closed even when serialization throws, before the outer
                         // catch discards the error.
                         if (isoStream!=null) isoStream.Close();
+                        if (isoTableFile!=null) isoTableFile.Dispose();
                     }
                 }
             }
@@ -144,7 +146,10 @@ namespace IsUIUtils
                     bMustOpen = true;
             }
             if (!bMustOpen)
+            {
+                isoTableFile.Dispose();
                 return;
+            }
             IsolatedStorageFileStream isoStream = new IsolatedStorageFileStream(m_strIsolatedStorageName, 
                 FileMode.Open, isoTableFile);
             try
@@ -170,6 +175,7 @@ namespace IsUIUtils
             finally
             {
                 isoStream.Close();
+                isoTableFile.Dispose();
             }
         }
 
