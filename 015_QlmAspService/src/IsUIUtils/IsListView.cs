@@ -53,8 +53,8 @@ namespace IsUIUtils
                 Items[index + 1].Tag = Items[index].Tag;
                 Items[index].Tag = tempItem;
 
-                // The old item is not deselected, so under MultiSelect both rows stay selected and
-                // the next call moves the upper one.
+                // The old item is deselected so that only the moved row stays selected.
+                Items[index].Selected = false;
                 Items[index + 1].Selected = true;
                 EnsureVisible(index + 1);
                 Focus();

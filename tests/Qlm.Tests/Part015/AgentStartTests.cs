@@ -41,5 +41,21 @@ namespace Qlm.Tests.Part015
 
 			Assert.Contains(new string('x', 2000), File.Exists(log) ? File.ReadAllText(log) : string.Empty);
 		}
+
+		// The agent's list view moves a row down step by step: the row it left stayed selected, so the second move took
+		// that upper row and swapped the two back.
+		[Fact]
+		public void ListViewRowMovesDownTwice()
+		{
+			using var list = new agent::IsUIUtils.IsListView { MultiSelect = true };
+			list.CreateControl();
+			foreach (string text in new[] { "a", "b", "c" })
+				list.Items.Add(text);
+			list.Items[0].Selected = true;
+			list.MoveListViewItem(false);
+			list.MoveListViewItem(false);
+
+			Assert.Equal("a", list.Items[2].Text);
+		}
 	}
 }
