@@ -87,7 +87,7 @@ namespace IsUIUtils
                     {
                     if (m_selected != null)
                         {
-                        if (m_selected.HasChanged() == false)
+                        if (m_selected == displayForm)
                             {
                             IsEventLog.Warning(IsApp.m_evtLog, "" + id + "", 15, "ShowView");
                             return m_selected;
@@ -121,10 +121,10 @@ namespace IsUIUtils
                     }
                 finally
                     {
-                    // Runs on every path, so both colours end as ButtonShadow whatever was set in
+                    // Runs on every path, so both colours end as Window whatever was set in
                     // the try block.
-                    m_parentPanel.Parent.BackColor = SystemColors.ButtonShadow;
-                    displayForm.BackColor = SystemColors.ButtonShadow;
+                    m_parentPanel.Parent.BackColor = SystemColors.Window;
+                    displayForm.BackColor = SystemColors.Window;
                     }
                 }
             else
