@@ -112,12 +112,12 @@ public class IsCommandLineParser
                     // KLUDGE: To support old value only with out true or false...
                     // If the user has ommitted a value, then they must want the "true" value.
                     // The value is on the next command...
-                    if (args.Length > nValIdx + 1)
+                    if (args.Length > nValIdx)
                     {
-                        strVal = args[nValIdx + 1];
-                        if (String.IsNullOrEmpty(strVal))
+                        strVal = args[nValIdx];
+                        if (strVal.StartsWith("-", StringComparison.Ordinal) || strVal.StartsWith("/", StringComparison.Ordinal))
                         {
-                            // If no value is present, that means the old switch is what is used, so we'll return true.
+                            // If the next token is another option, no value is present, that means the old switch is what is used, so we'll return true.
                             bRetVal = true;
                         }
                         else
@@ -133,6 +133,11 @@ public class IsCommandLineParser
                         bRetVal = true;
                     }
                 }
+            }
+            else
+            {
+                // Switch given without a value, treat it like a true activating flag.
+                bRetVal = true;
             }
 
             nIndex = nValIdx;
