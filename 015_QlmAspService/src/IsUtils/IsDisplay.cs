@@ -210,7 +210,7 @@ public class IsDisplay
 		{ 
 			String SS;
 			SS = "{0}x{1}-{2}c-{3}hz";
-			return String.Format(SS, width, height, freq, depth);
+			return String.Format(SS, width, height, depth, freq);
 		}
 	}//endclass..
 		#endregion Nested Structs..
