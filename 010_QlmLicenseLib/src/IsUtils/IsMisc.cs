@@ -275,7 +275,7 @@ public class IsMisc {
     /// <param name="input">Input string.</param>
     /// <returns>Calculated MD5 hash.</returns>
     public static string CalculateMd5Hash(string input) {
-        MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+        using MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
         // ASCII encoding turns every non-ASCII character into '?', so different inputs can give
         // the same hash.
         byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(input);

@@ -279,7 +279,7 @@ namespace IsUtils
         {
             StringBuilder sb;
 
-            MD5CryptoServiceProvider md5Hasher = new MD5CryptoServiceProvider();
+            using MD5CryptoServiceProvider md5Hasher = new MD5CryptoServiceProvider();
 
             // ASCII encoding turns every non-ASCII character into '?', so different inputs can
             // give the same hash.

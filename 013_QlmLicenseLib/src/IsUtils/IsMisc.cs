@@ -250,8 +250,7 @@ namespace IsUtils
          Byte baseByte;
          StringBuilder md5Hash = new StringBuilder();
 
-         MD5CryptoServiceProvider md5Hasher = null;
-         md5Hasher = new MD5CryptoServiceProvider();
+         using MD5CryptoServiceProvider md5Hasher = new MD5CryptoServiceProvider();
 
          // The string is hashed as UTF-8, so the same text always gives the same digest.
          baseData = System.Text.Encoding.UTF8.GetBytes(input);

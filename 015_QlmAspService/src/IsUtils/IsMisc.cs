@@ -450,7 +450,7 @@ namespace IsUtils
         //------------------------------------------------------------------
         public static string CalculateMd5Hash(string input)
         {
-            var md5 = System.Security.Cryptography.MD5.Create();
+            using var md5 = System.Security.Cryptography.MD5.Create();
             // ASCII encoding turns every non-ASCII character into '?', so different non-ASCII
             // inputs can give the same digest.
             var inputBytes = Encoding.ASCII.GetBytes(input);
