@@ -368,7 +368,7 @@ namespace IsUtils
         {
             foreach (XmlNode binding in assemblyBinding.ChildNodes)
             {
-                if (string.Equals(binding.Attributes[StringTable.Resolve(81636)].Value, name,
+                if (binding.Attributes != null && string.Equals(binding.Attributes[StringTable.Resolve(81636)].Value, name,
                         StringComparison.CurrentCultureIgnoreCase))
                 {
                     // Returns the first case-insensitive match; later children with the same name

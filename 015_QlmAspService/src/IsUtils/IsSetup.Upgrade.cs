@@ -465,8 +465,13 @@ namespace IsUtils
         {
             foreach (System.Xml.XmlNode node in xmlNode.ChildNodes)
             {
-                // The same rule applies here: one child lacking the key attribute ends the search
-                // with an exception rather than skipping it.
+                if (node.Attributes == null)
+                {
+                    continue;
+                }
+
+                // The same rule applies here: one element child lacking the key attribute ends the
+                // search with an exception rather than skipping it.
                 var name13 = node.Attributes[ResourceStrings.GetMessage(60560)].Value;
                 if (name13 == attValue)
                 {
