@@ -142,11 +142,11 @@ namespace IsUtils
 
                 if (!string.IsNullOrEmpty(customerPortalScheme))
                 {
-                    // filePath is the full combined path, so these comparisons only match when the
-                    // resource text equals that whole path, not just a file name.
-                    if (!string.Equals(filePath, ResourceStrings.GetMessage(154370), StringComparison.OrdinalIgnoreCase))
+                    // filePath is the full combined path, so each excluded entry is joined onto
+                    // rootFolder the same way before it is compared.
+                    if (!string.Equals(filePath, Path.Combine(rootFolder, ResourceStrings.GetMessage(154370)), StringComparison.OrdinalIgnoreCase))
                     {
-                        if (!string.Equals(filePath, ResourceStrings.GetMessage(159990), StringComparison.OrdinalIgnoreCase))
+                        if (!string.Equals(filePath, Path.Combine(rootFolder, ResourceStrings.GetMessage(159990)), StringComparison.OrdinalIgnoreCase))
                         {
                             hasModified |= SetStringProperty(obj, ResourceStrings.GetMessage(160005), customerPortalScheme);
                         }
