@@ -187,7 +187,7 @@ public partial class IsSetupUpgrade
 
             // Generate a new JWT secret key if the deployed value is missing or a known
             // publicly-readable placeholder.
-            if (!UpdateJwtSecretKeyIfRequired(jsonPath, messages))
+            if (!UpdateJwtSecretKeyIfRequired(Path.Combine(mainDirectory, @"appserver\appsettings.production.json"), messages))
             {
                 overallResult = false;
             }
