@@ -85,9 +85,9 @@ namespace IsUtils
                             strKey = strSplitedServer.Substring(i + 1,
                                 strSplitedServer.Length - i - 1);
                             String strProtocol = strSplitedServer.Substring(0, i);
-                            // Only values containing the character 0xFF1A go through Uri, which
+                            // Only values containing a scheme prefix ("://") go through Uri, which
                             // takes the host and the numeric port from it.
-                            if (strKey.IndexOf(System.Convert.ToChar(0xFF1A)) != -1)
+                            if (strKey.IndexOf("://") != -1)
                             {
                                 URI = new Uri(strKey);
                                 url.strAddress = URI.Host;
