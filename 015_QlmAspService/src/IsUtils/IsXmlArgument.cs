@@ -47,7 +47,7 @@ namespace IsUtils
 		public byte [] GetByteFragment()
 		{
 			_writer.Flush();
-			string fragment = ToString();
+			string fragment = GetStringFragment();
 			return new UTF8Encoding(false, false).GetBytes(fragment);
 		}
 
