@@ -251,12 +251,17 @@ namespace PelreBex
 		public void AddMessage(EType eType, string strDescription, string strComment)
 		{
 			string strImagePath = string.Empty;
+
+			// Once Initialize has closed the writer, the row is added through the document instead.
+			if (m_writer == null || m_writer.WriteState == WriteState.Closed)
+			{
+				InsertMessage(eType, strDescription, strComment);
+				return;
+			}
 			
 			// Increments before writing, so the first message written by this writer gets the id
 			// 1.
 			m_iMessageCount ++;
-			// Requires an open writer. Initialize closes its writer before returning, so another
-			// open writer must exist before this is called.
 			m_writer.WriteStartElement(StringTable.Resolve(130655));
 		
 			m_writer.WriteAttributeString(StringTable.Resolve(130702), Convert.ToString(m_iMessageCount));
@@ -339,6 +344,7 @@ namespace PelreBex
 				SelfHolder4812.AppendNode(m_Document, rootNode, StringTable.Resolve(127446)).InnerText = StringTable.Resolve(127031);
 				SelfHolder4812.AppendNode(m_Document, rootNode, StringTable.Resolve(127432)).InnerText = strComment;
 				SelfHolder4812.AppendNode(m_Document, rootNode, StringTable.Resolve(127428)).InnerText = strImagePath;
+				m_Document.Save(m_strFileName);
 			}
 		}
 		#endregion

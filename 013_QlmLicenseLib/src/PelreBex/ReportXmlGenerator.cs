@@ -183,13 +183,17 @@ namespace PelreBex
 
         public void AddMessage(EType eType, string strDescription, string strComment)
         {
+            // Once Initialize has closed the writer, the row is added through the document instead.
+            if (xmlWriter == null || xmlWriter.WriteState == WriteState.Closed)
+            {
+                InsertMessage(eType, strDescription, strComment);
+                return;
+            }
+
             // Incremented before writing, so the MessageRow attributes start at 1 and follow the
             // order of the calls.
             ++m_iNumMessages;
 
-            // AddMessage requires xmlWriter to be open. Initialize closes the writer before it
-            // returns, so calling this method afterwards fails unless the writer has been reopened
-            // elsewhere.
             xmlWriter.WriteStartElement("Verification");
             xmlWriter.WriteAttributeString("MessageRow", Convert.ToString(m_iNumMessages));
             xmlWriter.WriteStartElement("Label");
@@ -267,6 +271,7 @@ namespace PelreBex
                     Common.AddNodeByDOM(m_doc, detailsNode, "Label").InnerText = "Comment";
                     Common.AddNodeByDOM(m_doc, detailsNode, "TextForTable").InnerText = strComment;
                     Common.AddNodeByDOM(m_doc, detailsNode, "ImageSource").InnerText = strRelativeImagePath;
+                    m_doc.Save(m_strFileName);
                 }
             }
         }

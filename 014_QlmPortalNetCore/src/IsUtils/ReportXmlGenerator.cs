@@ -314,6 +314,7 @@ namespace IsUtils
 
 				// Image
 				IsXmlUtils.AddNode(m_Document, xmlMessage, "image").InnerText = imgNode;
+				m_Document.Save(m_strFileName);
 			}
 		}
 	}

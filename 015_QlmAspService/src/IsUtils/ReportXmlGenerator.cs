@@ -191,6 +191,13 @@ namespace IsUtils
         //Write a message row to the report file
         public void AddMessage(ReportXmlGenerator.EType eType, string strDescription, string strComment)
         {
+            // Once Initialize has closed the writer, the row is added through the document instead.
+            if (m_TextWriter == null || m_TextWriter.WriteState == System.Xml.WriteState.Closed)
+            {
+                InsertMessage(eType, strDescription, strComment);
+                return;
+            }
+
             // The count goes up before it is written, so the first row gets number 1.
             this.m_iMessageCount++;
 
@@ -245,7 +252,6 @@ namespace IsUtils
             //End of Comment
 
             m_TextWriter.WriteEndElement();
-            m_TextWriter.WriteEndElement();
         }
 
         public void InsertMessage(ReportXmlGenerator.EType eType, string strDescription, string strComment)
@@ -284,6 +290,7 @@ namespace IsUtils
                 IsXMLUtils.SetNodeText(IsXMLUtils.NewChildNode(m_XmlDocument, commentNode, ResourceStrings.GetMessage(27161)), ResourceStrings.GetMessage(27281));
                 IsXMLUtils.SetNodeText(IsXMLUtils.NewChildNode(m_XmlDocument, commentNode, ResourceStrings.GetMessage(27249)), strComment);
                 IsXMLUtils.SetNodeText(IsXMLUtils.NewChildNode(m_XmlDocument, commentNode, ResourceStrings.GetMessage(27305)), strErrorImagePath);
+                m_XmlDocument.Save(m_strFileName);
             }
         }
 
