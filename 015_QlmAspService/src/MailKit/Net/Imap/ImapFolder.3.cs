@@ -142,7 +142,7 @@ namespace MailKit.Net.Imap {
 
 			public void OnExpunge (object? sender, MessageEventArgs e)
 			{
-				int position = FindIndex (e.Index, false);
+				int position = FindIndex (e.Index, true);
 				int i;
 
 				if (position == -1)
@@ -151,7 +151,8 @@ namespace MailKit.Net.Imap {
 				// An expunge shifts every later sequence number down by one. For example,
 				// summaries at 3, 5 and 8 become 3 and 7 after 5 is expunged, so the list stays
 				// sorted.
-				MessageSummaries.RemoveAt (position);
+				if (position < MessageSummaries.Count && MessageSummaries[position].Index == e.Index)
+					MessageSummaries.RemoveAt (position);
 
 				for (i = position; i < MessageSummaries.Count; i++) {
 					var message = (MessageSummary) MessageSummaries[i];
