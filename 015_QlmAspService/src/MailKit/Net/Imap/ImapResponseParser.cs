@@ -29,7 +29,6 @@ namespace MailKit.Net.Imap {
 
 					if (following.Type == AccessRightsKind.OpenParen || following.Type == AccessRightsKind.CloseParen || following.Type == AccessRightsKind.Atom) {
 						engine.Stream.UngetToken (token);
-						engine.Stream.UngetToken (ImapResponse.Empty);
 						return true;
 					}
 				}
