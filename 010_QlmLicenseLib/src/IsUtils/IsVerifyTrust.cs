@@ -245,8 +245,8 @@ namespace IsUtils
 			{
 				// This throws when the file carries no signature, and the catch reports that as a
 				// mismatch.
-				var signer = System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromSignedFile(filePath);
-				var cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(signer);
+				using var signer = System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromSignedFile(filePath);
+				using var cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(signer);
 				string subject = cert.Subject;
 				string simpleName = cert.GetNameInfo(System.Security.Cryptography.X509Certificates.X509NameType.SimpleName, false);
 				// The pin must equal either the whole subject name or the signer's simple name.

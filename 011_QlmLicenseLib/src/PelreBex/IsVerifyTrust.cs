@@ -189,7 +189,8 @@ namespace PelreBex
             error = string.Empty;
             try
             {
-                using var cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromSignedFile(filePath));
+                using var signedCert = System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromSignedFile(filePath);
+                using var cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(signedCert);
                 var subject = cert.GetNameInfo(System.Security.Cryptography.X509Certificates.X509NameType.SimpleName, false) ?? string.Empty;
                 if (string.Equals(subject, pinnedPublisher, StringComparison.OrdinalIgnoreCase) || string.Equals(cert.Subject, pinnedPublisher, StringComparison.OrdinalIgnoreCase))
                     return true;

@@ -219,7 +219,8 @@ namespace PelreBex
             {
                 // Reading the certificate from an unsigned file throws, and that ends up as a
                 // false result with the exception text.
-                var cert = new X509Certificate2(X509Certificate.CreateFromSignedFile(filePath));
+                using var signedCert = X509Certificate.CreateFromSignedFile(filePath);
+                using var cert = new X509Certificate2(signedCert);
                 var subject = cert.Subject;
                 var simpleName = cert.GetNameInfo(X509NameType.SimpleName, false);
                 // The pin must equal, ignoring case, either the whole subject or the signer's

@@ -177,7 +177,8 @@ namespace IsUtils
             {
                 // This reads the signer certificate without validating it. That is why
                 // IsFileTrusted runs only after WinVerifyTrust succeeds.
-                var cert = new X509Certificate2(X509Certificate.CreateFromSignedFile(filePath));
+                using var signedCert = X509Certificate.CreateFromSignedFile(filePath);
+                using var cert = new X509Certificate2(signedCert);
 
                 string subject = cert.Subject;
                 // This is a case-insensitive substring test anywhere in the subject, so a pin of

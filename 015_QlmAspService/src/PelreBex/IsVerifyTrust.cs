@@ -246,7 +246,8 @@ namespace PelreBex
                 // CreateFromSignedFile only pulls the signer certificate out of the file without
                 // checking trust, so this is safe to rely on only after IsAuthenticodeTrusted
                 // passes.
-                X509Certificate2 cert = new X509Certificate2(X509Certificate.CreateFromSignedFile(filePath));
+                using X509Certificate signedCert = X509Certificate.CreateFromSignedFile(filePath);
+                using X509Certificate2 cert = new X509Certificate2(signedCert);
                 string subject = cert.Subject ?? string.Empty;
                 // This is a case-insensitive substring test. For example, pin "foo" matches
                 // subject "CN=Foo Bar, O=Foo", and it also matches any subject that merely
