@@ -58,6 +58,8 @@ namespace PelreBex
 
             // Only the return code is inspected, and any nonzero value is reported as false.
             int retval = Win32.SHFileOperation(ref gg);
+            Marshal.FreeHGlobal(gg.pFrom);
+            Marshal.FreeHGlobal(gg.pTo);
             if (retval != 0)
                 return false;
             return true;
@@ -89,6 +91,7 @@ namespace PelreBex
             gg.fFlags = (ushort)Win32.FileOperationFlags.FOF_NOCONFIRMATION;
 
             int retval = Win32.SHFileOperation(ref gg);
+            Marshal.FreeHGlobal(gg.pFrom);
             if (retval != 0)
                 return false;
             return true;
@@ -114,6 +117,8 @@ namespace PelreBex
             gg.fAnyOperationsAborted = 0;
 
             int retval = Win32.SHFileOperation(ref gg);
+            Marshal.FreeHGlobal(gg.pFrom);
+            Marshal.FreeHGlobal(gg.pTo);
             if (retval != 0)
                 return false;
             return true;
