@@ -217,7 +217,7 @@ namespace QlmLicenseLib
                     if (!string.IsNullOrEmpty(data))
                     {
                         // try to move it
-                        WriteData(name, data, storeUser);
+                        WriteData(name, data, favorMachineLevelLicenseKey ? GetMachineIsolatedStorage() : GetUserIsolatedStorage());
                     }
 
                 }

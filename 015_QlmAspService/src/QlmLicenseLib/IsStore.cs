@@ -304,12 +304,12 @@ namespace QlmLicenseLib
                         data = ReadDataFromFile(name);
                         if (!String.IsNullOrEmpty(data))
                         {
-                            // The value found in a data file is written into whichever store the
-                            // enumeration last assigned to isoStore, so the next read finds it in
+                            // The value found in a data file is written into this assembly's
+                            // store of the preferred scope, so the next read finds it in
                             // a store without touching the folders again. Any failure here is
                             // caught by the outer handler and the data already read is still
                             // returned.
-                            WriteData(name, data, isoStore);
+                            WriteData(name, data, favorPerMachineKeys ? IsolatedStorageMachine() : IsolatedStorageUser());
                         }
                     }
                 }
