@@ -24,9 +24,9 @@ namespace QlmLicenseLib
             /// <returns>JSON string</returns>
             private static string FormatValue(Object a)
             {
-                // A null value yields an empty string, not the JSON literal null, so a null
-                // dictionary entry or property produces "key": with no value after it.
-                if (a == null) return string.Empty;
+                // A null value yields the JSON literal null, so a null dictionary entry or
+                // property produces "key":null.
+                if (a == null) return "null";
                 var sb = new StringBuilder();
                 // Check object type
                 // ReSharper disable once UsePatternMatching
