@@ -855,6 +855,10 @@ namespace QlmLicenseLib
                             analyticsInfo.ErrorMessage = nodeErrorMessage.InnerText;
                         }
                         message = nodeErrorMessage.InnerText;
+                        if (!String.IsNullOrEmpty(nodeErrorMessage.InnerText))
+                        {
+                            retVal = false;
+                        }
                     }
 
                     // A Response node replaces any text taken from ErrorMessage, so when both are
@@ -1015,8 +1019,10 @@ namespace QlmLicenseLib
             System.Text.StringBuilder b = new System.Text.StringBuilder(128);
             b.Append("<PortalResponse> ");
             b.Append("<Response>FALSE</Response> ");
+            b.Append("<ErrorMessage>");
             b.AppendLine(message);
             b.Append(ExceptionFormatter.DisplayErrorMessage(ex));
+            b.Append("</ErrorMessage>");
             b.Append("</PortalResponse>");
             return b.ToString();
         }
