@@ -330,7 +330,7 @@ namespace QlmLicenseLib
 				return string.Format( "{0}{1}", DefaultServerNameProvider.GetServerName(), m_NetName );
 			}
 			else {
-				return string.Format( "{0}{1}", m_Server, m_NetName );
+				return string.Format( @"\\{0}\{1}", m_Server.Trim( '\\' ), m_NetName );
 			}
 		}
 		/// <summary>
