@@ -713,8 +713,8 @@ namespace QlmLicenseLib
         /// <returns></returns>
         public override bool IsDbFileValid(string dbFile)
         {
-            return string.Compare(dbFile.Trim(), "http", true) == 0 ||
-string.Compare(dbFile.Trim(), "ftp", true) == 0;
+            return string.Compare(Path.GetExtension(dbFile.Trim()), ".mdb", true) == 0 ||
+string.Compare(Path.GetExtension(dbFile.Trim()), ".accdb", true) == 0;
         }
 
         /// <summary>
