@@ -85,9 +85,9 @@ namespace QlmLicenseLib
                     QlmService service = GetQlmWebService(webServiceUrl, GetHandler(), enableSoapExtension);
                     QlmAspService.GetDataSetEx2Request request = new QlmAspService.GetDataSetEx2Request(QlmWebServiceUtils.soapExtension, encryptedTable,
                     filter, maxRecords, distinctFieldValue, uniqueIDField, dataSet);
-                    // Blocking on .Result makes the call synchronous, and failures from the async
-                    // call arrive wrapped in an AggregateException.
-                    QlmAspService.GetDataSetEx2Response result = service.GetDataSetEx2Async(request).Result;
+                    // Blocking on the awaiter makes the call synchronous, and failures from the async
+                    // call arrive unwrapped.
+                    QlmAspService.GetDataSetEx2Response result = service.GetDataSetEx2Async(request).GetAwaiter().GetResult();
                     response = result.result;
                     dataSet = result.dataSet;
                 }
@@ -382,7 +382,7 @@ namespace QlmLicenseLib
                 else
                 {
                     var qlmService = GetQlmWebService(webServiceUrl, GetHandler(), enableSoapExtension);
-                    response = qlmService.EnableGenericAsync(QlmWebServiceUtils.soapExtension, fieldName, encryptedValue, enable).Result.result;
+                    response = qlmService.EnableGenericAsync(QlmWebServiceUtils.soapExtension, fieldName, encryptedValue, enable).GetAwaiter().GetResult().result;
                 }
             }
             catch (WebException wex)
