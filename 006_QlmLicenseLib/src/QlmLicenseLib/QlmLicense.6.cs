@@ -855,16 +855,16 @@ namespace QlmLicenseLib
 
 												try
 												{
-													// The key may come back as Int32 or Int64. Any other
-													// type fails the cast, and the batch is re-requested
-													// with batch size -1.
+													// The key may come back as Int32, Int64 or Decimal. A
+													// value that does not convert fails, and the batch is
+													// re-requested with batch size -1.
 													if (value.GetType().Name == "Int32")
 													{
 														lastIdInfile = (int)value;
 													}
 													else
 													{
-														lastIdInfile = (Int64)value;
+														lastIdInfile = Convert.ToInt64(value);
 													}
 												}
 												catch (Exception)

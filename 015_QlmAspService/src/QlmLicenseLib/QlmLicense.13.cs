@@ -539,16 +539,16 @@ namespace QlmLicenseLib
                                 {
                                     try
                                     {
-                                        // The type is compared by name. Decimal keys go through an
-                                        // int cast and all other types through a long cast. Any
-                                        // cast failure lands in the catch block below.
+                                        // The type is compared by name. Decimal keys and all other
+                                        // types are converted to long. Any conversion failure
+                                        // lands in the catch block below.
                                         if (obj.GetType().ToString() == "System.Decimal")
                                         {
-                                            lastId = (int)obj;
+                                            lastId = Convert.ToInt64(obj);
                                         }
                                         else
                                         {
-                                            lastId = (long)obj;
+                                            lastId = Convert.ToInt64(obj);
                                         }
                                     }
                                     catch
