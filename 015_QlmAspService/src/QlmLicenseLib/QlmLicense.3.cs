@@ -92,7 +92,7 @@ namespace QlmLicenseLib
 
         /// <summary>
         /// Returns the exit code only when bWait is true, otherwise -1 right after the start. The
-        /// Process object is not disposed here.
+        /// Process object is disposed before returning.
         /// </summary>
         private int StartProcessInternal(string exeFilename, string args, bool bWait, bool elevatedPrivileges, string workingDirectory)
         {
@@ -113,13 +113,15 @@ namespace QlmLicenseLib
             else
                 si.Verb = StringDecoder.GetMessage(489227);
 
-            var p = new Process();
-            p.StartInfo = si;
-            p.Start();
-            if (bWait)
+            using (var p = new Process())
             {
-                p.WaitForExit();
-                return p.ExitCode;
+                p.StartInfo = si;
+                p.Start();
+                if (bWait)
+                {
+                    p.WaitForExit();
+                    return p.ExitCode;
+                }
             }
 
             return -1;
