@@ -284,15 +284,18 @@ namespace QlmLicenseLib
 					{
 						// When the code extracted from the aggregate exception equals this value,
 						// the call is retried through the older AddUser operation with each
-						// customer field passed separately. Any other code leaves response empty
-						// and the exception is not rethrown, so IsAddUserResponseValid below
-						// decides the result.
+						// customer field passed separately. Any other code is rethrown to the
+						// caller.
 						if (ExceptionHelper.ExtractAggregateException(ex) == -2146233088)
 						{
 							// The email passed here is encString, the encrypted form, not
 							// customerInfo.CustomerEmail, so the fallback carries the same value
 							// as the primary request.
 							response = InstanceHolder420.GetResult(InstanceHolder419.AddUser(qlmService, QlmWebServiceUtils.soapExtension, customerInfo.CustomerName, encString, customerInfo.CustomerPhone, customerInfo.CustomerFax, customerInfo.CustomerMobile, customerInfo.CustomerCompany, customerInfo.CustomerAddress1, customerInfo.CustomerAddress2, customerInfo.CustomerCity, customerInfo.CustomerState, customerInfo.CustomerZip, customerInfo.CustomerCountry, customerInfo.CustomerIP, customerInfo.CustomerNotes, customerInfo.IncludedInMailList, customerInfo.AffiliateID, updateIfExists, customerInfo.PrivacyConsent)).response;
+						}
+						else
+						{
+							throw;
 						}
 					}
 				}
@@ -390,11 +393,14 @@ namespace QlmLicenseLib
 					{
 						// When the extracted code equals this value, the update is retried through
 						// UpdateUserEx, which takes no CreateUserAccount argument, so that flag is
-						// dropped on this path. Other codes leave response empty without
-						// rethrowing.
+						// dropped on this path. Other codes are rethrown to the caller.
 						if (ExceptionHelper.ExtractAggregateException(ex) == -2146233088)
 						{
 							response = InstanceHolder426.GetResult(InstanceHolder425.UpdateUserEx(qlmService, QlmWebServiceUtils.soapExtension, text, customerInfo.CustomerName, customerInfo.CustomerEmail, customerInfo.CustomerPhone, customerInfo.CustomerFax, customerInfo.CustomerMobile, customerInfo.CustomerCompany, customerInfo.CustomerAddress1, customerInfo.CustomerAddress2, customerInfo.CustomerCity, customerInfo.CustomerState, customerInfo.CustomerZip, customerInfo.CustomerCountry, customerInfo.CustomerIP, customerInfo.CustomerNotes, customerInfo.IncludedInMailList, customerInfo.AffiliateID, customerInfo.PrivacyConsent)).response;
+						}
+						else
+						{
+							throw;
 						}
 					}
 				}
