@@ -607,6 +607,12 @@ namespace QlmLicenseLib
 				{
 					ch = inputString[i];
 
+					if (char.IsHighSurrogate(ch) && i + 1 < length && char.IsLowSurrogate(inputString[i + 1]))
+					{
+						sb.Append(ch).Append(inputString[++i]);
+						continue;
+					}
+
 					if (ch != '&' &&
 						(ch == 0x9 ||
 						ch == 0xA ||
