@@ -97,7 +97,7 @@ namespace QlmLicenseLib
                 else
                 {
                     QlmWebService.QlmService client = ServiceClientFactory.CreateService(this, webServiceUrl, ProxyFactoryHelper.GetCredentials(this), enableSoapExtension);
-                    var result = client.GetOrganizations(new QlmAspService.GetOrganizationsRequest(QlmWebServiceUtils.soapExtension, xml, dataSet));
+                    var result = client.GetOrganizations(new QlmAspService.GetOrganizationsRequest(QlmWebServiceUtils.soapExtension, xml, ds));
 
                     response = result.Body.result;
                     ds = result.Body.eDataSet;
@@ -366,6 +366,10 @@ namespace QlmLicenseLib
                             ds = result2.Body.eDataSet;
 
                             response = result2.Body.result;
+                        }
+                        else
+                        {
+                            response = QlmWebServiceSupport.UseOriginalWebErrorMessage(ServiceNameProvider.GetErrorContext(), ex, webServiceUrl);
                         }
                     }
                 }
