@@ -255,11 +255,11 @@ namespace QlmLicenseLib
                                 qlmLogWriter.AutoFlush = true;
                                 break;
                             }
-                            catch { qlmLogFile = string.Format("{0}_{1}{2}", curPath, curName, fileNumber, curExt); }
+                            catch { qlmLogFile = Path.Combine(curPath, string.Format("{0}_{1}{2}", curName, fileNumber, curExt)); }
                             fileNumber++;
                         }
                     }
-                    string logMsg = string.Format("{0} - {1} - {2} - {3}\r\n", DateTime.Now.ToString("u"), eType.ToString(), eventID.ToString(), module, msg);
+                    string logMsg = string.Format("{0} - {1} - {2} - {3} - {4}\r\n", DateTime.Now.ToString("u"), eType.ToString(), eventID.ToString(), module, msg);
                     qlmLogWriter.Write(logMsg);
                 }
             }
@@ -548,10 +548,10 @@ namespace QlmLicenseLib
                     // named in the server response.
                     xmlDoc.XmlResolver = null;
                     xmlDoc.LoadXml(results);
-                    // The "soap" prefix is used here without a namespace manager; any exception
-                    // from this lookup or from LoadXml falls to the outer catch, so malformed or
-                    // unexpected input yields defaultValue with errorMsg left empty.
-                    XmlNode head = xmlDoc.SelectSingleNode("soap:Envelope/soap:Body");
+                    // Envelope and Body are matched by local name, whatever their namespace; any
+                    // exception from LoadXml falls to the outer catch, so malformed input
+                    // yields defaultValue with errorMsg left empty.
+                    XmlNode head = xmlDoc.SelectSingleNode("*[local-name()='Envelope']/*[local-name()='Body']");
                     if (head != null)
                     {
                         XmlNode errorNode = head.SelectSingleNode("errmsg");
@@ -594,10 +594,10 @@ namespace QlmLicenseLib
                     // named in the server response.
                     xmlDoc.XmlResolver = null;
                     xmlDoc.LoadXml(results);
-                    // The "soap" prefix is used here without a namespace manager; any exception
-                    // from this lookup or from LoadXml falls to the outer catch, so malformed or
-                    // unexpected input yields defaultValue with errorMsg left empty.
-                    XmlNode head = xmlDoc.SelectSingleNode("soap:Envelope/soap:Body");
+                    // Envelope and Body are matched by local name, whatever their namespace; any
+                    // exception from LoadXml falls to the outer catch, so malformed input
+                    // yields defaultValue with errorMsg left empty.
+                    XmlNode head = xmlDoc.SelectSingleNode("*[local-name()='Envelope']/*[local-name()='Body']");
                     if (head != null)
                     {
                         XmlNode errorNode = head.SelectSingleNode("errmsg");
