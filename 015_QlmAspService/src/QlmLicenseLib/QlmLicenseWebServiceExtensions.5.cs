@@ -336,9 +336,8 @@ namespace QlmLicenseLib
             var root = SingletonHolder2644.LoadRootElement(response);
             if (root != null)
             {
-                // productVersion is read from the QlmVersion path, the same path that qlmVersion
-                // may also come from.
-                var resultElement = SingletonHolder2654.Descendant(root, new[] { "InfoTextEncrypted", "QlmVersion" });
+                // productVersion is read from the ProductVersion path.
+                var resultElement = SingletonHolder2654.Descendant(root, new[] { "InfoTextEncrypted", "ProductVersion" });
                 if (resultElement != null)
                 {
                     productVersion = ElementTextReader.ReadValue(resultElement);
