@@ -192,7 +192,8 @@ public class QlmMisc
             dSecurity.GetAccessRules(true, true, typeof(NTAccount));
             foreach (FileSystemAccessRule accessRule in dSecurity.GetAccessRules(true, true, typeof(NTAccount)))
             {
-                if (accessRule.IdentityReference.Value.Contains(account))
+                if (accessRule.AccessControlType == AccessControlType.Allow
+                    && accessRule.IdentityReference.Value.IndexOf(account, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     return true;
                 }
