@@ -718,6 +718,8 @@ namespace QlmLicenseLib
                     {
                         if (pp.Name != null)
                         {
+                            if (displayString.Length > 0)
+                                displayString += Environment.NewLine;
                             displayString += String.Format("{0} - {1}", pp.Name, pp.GetValue().ToString());
                         }
                     }
