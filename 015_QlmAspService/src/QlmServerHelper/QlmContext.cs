@@ -76,13 +76,18 @@ namespace QlmServerHelper
         {
             try
             {
-                // Each call builds a new collection and replaces the stored item, so only the last
-                // key/value pair added survives.
-                NameValueCollection a = new NameValueCollection();
+                // Pairs are added to the collection already stored for this request, which is
+                // created on first use.
+                string k = ResourceStrings.GetMessage(363349);
+                NameValueCollection a = this.HttpContext.Items.TryGetValue(k, out object existing) ? existing as NameValueCollection : null;
+                if (a == null)
+                {
+                    a = new NameValueCollection();
+                }
                 a.Add(key, value);
                 // Any failure, including a null HttpContext, is swallowed and the value is
                 // silently not stored.
-                this.HttpContext.Items[ResourceStrings.GetMessage(363349)] = a;
+                this.HttpContext.Items[k] = a;
             }
             catch
             {
