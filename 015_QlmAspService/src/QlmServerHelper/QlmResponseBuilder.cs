@@ -228,8 +228,8 @@ namespace QlmServerHelper
             if (nextOffsetNode != null && long.TryParse(nextOffsetNode.InnerText, out var nextOffsetVal))
                 metadata.NextOffset = nextOffsetVal;
 
-            // Reads a Count element, while the builder writes RecordCount.
-            var countNode = doc.SelectSingleNode("//Count");
+            // Reads the RecordCount element that the builder writes.
+            var countNode = doc.SelectSingleNode("//RecordCount");
             if (countNode != null && int.TryParse(countNode.InnerText, out var countVal))
                 metadata.Count = countVal;
 
