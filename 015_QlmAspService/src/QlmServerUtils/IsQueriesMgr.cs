@@ -605,9 +605,11 @@ namespace QlmServerUtils
 
              if( row.Table.Columns[ ResourceStrings.GetMessage( 82771)] != null)
              {
-               // SqlTableJoins
+               // SqlTableJoins: the value is read before the element is opened, so a missing
+               // column leaves no element open.
+               string joins = Convert.ToString( row[ ResourceStrings.GetMessage( 82829)]);
                xmlWriter.WriteStartElement( ResourceStrings.GetMessage( 82815));
-               xmlWriter.WriteString( Convert.ToString( row[ ResourceStrings.GetMessage( 82829)]));
+               xmlWriter.WriteString( joins);
                xmlWriter.WriteEndElement();
              }
 						}
@@ -628,6 +630,8 @@ namespace QlmServerUtils
 			catch( Exception e)
 			{
 				XmlLib.xmlwritems.response( e, $"An error occurred while saving queries file '{filename}'", 45, "error");
+				if( xmlWriter != null)
+					xmlWriter.Close();
 			}
 			return result;
 		}
@@ -708,7 +712,7 @@ namespace QlmServerUtils
 						else
 						{
 							result = String.Format(
-								"{0} {1} {2}{2}{3}{2}",
+								"{0} {1} {2}{3}{2}",
 								fieldName,
 								op,
 								this.sqlSettings.sqlDateQuote,
@@ -731,7 +735,7 @@ namespace QlmServerUtils
 						else
 						{
 							result = String.Format(
-								"{0} {1} {2}{2}{3}{2}",
+								"{0} {1} {2}{3}{2}",
 								fieldName,
 								op,
 								this.sqlSettings.sqlDateQuote,
@@ -741,7 +745,7 @@ namespace QlmServerUtils
 				}
 				else // if( smartProcessing == false)
 				{
-					result = String.Format( "{0} {1} {2}{2}{3}{2}",
+					result = String.Format( "{0} {1} {2}{3}{2}",
 						fieldName,
 						op,
 						this.sqlSettings.sqlDateQuote,
@@ -1041,6 +1045,8 @@ namespace QlmServerUtils
         //         |        |
         //        [x........]
         int closeBracket = sql.IndexOf( ']', startIndex);
+        if( closeBracket == -1)
+          break;
         string replaceString = sql.Substring( startIndex, closeBracket - startIndex + 1);
 
         // Determine if the variable holds a + or - offset
@@ -1146,7 +1152,8 @@ namespace QlmServerUtils
         sourceQueries.LoadQueries( srcFile);
 
         targetQueries = new IsQueriesMgr();
-        targetQueries.LoadQueries( tgtFile);
+        if( !targetQueries.LoadQueries( tgtFile))
+          return false;
 
         // For each source query, add it to the target if it doesn't exist there already
         foreach( IsQuery q in sourceQueries.oListQuery)
