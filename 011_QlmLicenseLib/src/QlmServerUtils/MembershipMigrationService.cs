@@ -174,13 +174,14 @@ public class MembershipMigrationService
     }
 
     /// <summary>
-    /// Format 0 stores a plain password, which is hashed here. Formats 2 and up get 32 random bytes
+    /// Format 0 stores a plain password, which is hashed here, and format 1 is wrapped so that
+    /// MembershipPasswordHasher verifies it. Formats 2 and up get 32 random bytes
     /// in Base64, so no typed password can match and the user has to reset it.
     /// </summary>
     private string ConvertPasswordHash(string? hash, string? salt, int format) => format switch
     {
         0 => HashValue(hash!),                                   // Clear → hash
-        1 => hash + salt,                                        // Hashed → hash combined with salt
+        1 => MembershipPasswordHasher<QlmIdentityUser>.WrapMembershipHash(hash!, salt!), // Hashed → wrapped for MembershipPasswordHasher
         2 => Convert.ToBase64String(System.Security.Cryptography.RandomNumberGenerator.GetBytes(32)), // Encrypted → force reset
         _ => Convert.ToBase64String(System.Security.Cryptography.RandomNumberGenerator.GetBytes(32))
     };

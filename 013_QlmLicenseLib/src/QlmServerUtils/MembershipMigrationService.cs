@@ -222,17 +222,18 @@ namespace QlmServerUtils
             string passwordSalt,
             int passwordFormat)
         {
-            // Format 0 is run through the Identity password hasher. Formats 1, 2 and any other
-            // value return the salt followed by the hash, unchanged.
+            // Format 0 is run through the Identity password hasher and format 1 is wrapped so that
+            // MembershipPasswordHasher verifies it. Format 2 and any other value get a marker
+            // that forces a password reset.
             switch (passwordFormat)
             {
                 case 1: // Hashed
-                    return passwordSalt + passwordHash;
+                    return MembershipPasswordHasher<QlmIdentityUser>.WrapMembershipHash(passwordHash, passwordSalt);
                 case 0: // Cleartext
                     return ConvertLegacyTokenToIdentityHash(passwordHash);
                 case 2: // Encrypted
                 default:
-                    return passwordSalt + passwordHash;
+                    return MembershipPasswordHasher<QlmIdentityUser>.CreatePasswordResetMarker();
             }
         }
         #endregion

@@ -211,15 +211,14 @@ namespace QlmServerUtils
             string membershipPasswordSalt,
             int passwordFormat)
         {
-            // Only format 0 produces a value that later verifies against the user's password;
-            // formats 1 and 2 and any unknown value store a string that is not a hasher-produced
-            // hash, so sign-in with the old password will not succeed through the standard hasher.
+            // Format 0 is hashed anew and format 1 is wrapped so that MembershipPasswordHasher
+            // verifies it; format 2 and any unknown value get a marker that forces a password reset.
             return passwordFormat switch
             {
                 0 => EncodePassword(membershipPasswordHash), // Clear
-                1 => string.Concat(membershipPasswordHash, membershipPasswordSalt), // Hashed
-                2 => Guid.NewGuid().ToString(), // Encrypted
-                _ => Guid.NewGuid().ToString()
+                1 => MembershipPasswordHasher<QlmIdentityUser>.WrapMembershipHash(membershipPasswordHash, membershipPasswordSalt), // Hashed
+                2 => MembershipPasswordHasher<QlmIdentityUser>.CreatePasswordResetMarker(), // Encrypted
+                _ => MembershipPasswordHasher<QlmIdentityUser>.CreatePasswordResetMarker()
             };
         }
 
