@@ -59,8 +59,8 @@ namespace QlmServerUtils
                 }
             }
             provider = CreateProvider(qlmContext, context, providerName);
-            // CreateProvider returns null both for unsupported names and for construction
-            // failures, so both end up in this exception.
+            // CreateProvider returns null for unsupported names, so they end up in this exception;
+            // construction failures propagate with their original cause.
             if (provider == null)
             {
                 throw new Exception(string.Format(QlmStringsRes.Get(QlmStringsRes.QlmBaseProviderCreator3), providerName));
@@ -92,6 +92,7 @@ namespace QlmServerUtils
             }
             catch (Exception)
             {
+                throw;
             }
             return provider;
         }
