@@ -461,9 +461,8 @@ namespace QlmServerUtils
         // Unlike the DataSet and database loaders, this loader replaces the list. A bad node
         // throws after the clear, which leaves the list partly filled.
         _computerProperties.Clear();
-        // The table name is used as a relative XPath from the document node, so it only matches
-        // the root element.
-        XmlNodeList nodes = doc.SelectNodes(CalneLio.ComputerPropertiesDs.ComputerPropertiesTableName);
+        // The rows are read as the row elements directly under the root element.
+        XmlNodeList nodes = doc.SelectNodes("/" + CalneLio.ComputerPropertiesDs.RootName + "/" + CalneLio.ComputerPropertiesDs.RowName);
         QlmComputerProperty cp;
         foreach (XmlNode node in nodes)
         {
@@ -563,9 +562,10 @@ namespace QlmServerUtils
     public bool SaveToXml(string filename, string dataSet)
     {
       bool rc = false;
+      XmlTextWriter tw = null;
       try
       {
-        XmlTextWriter tw = new XmlTextWriter(filename, Encoding.UTF8);
+        tw = new XmlTextWriter(filename, Encoding.UTF8);
         tw.Formatting = Formatting.Indented;
         tw.WriteStartDocument();
         tw.WriteComment("System Configuration File Version 1.0");
@@ -597,6 +597,10 @@ namespace QlmServerUtils
       {
         QlmServerHelper.LogFile.WriteEventLog (ex, String.Format("SaveToXml(filename, dataSet): \r\nfilename:{0}", filename),
           40, "SaveToXml");
+      }
+      finally
+      {
+        if (tw != null) tw.Close();
       }
       return rc;
     }
