@@ -354,7 +354,7 @@ namespace QlmServerUtils
                                 // node, the file keeps the write time it just got.
                                 if ((lastModified != DateTime.Today))
                                 {
-                                    File.SetLastWriteTimeUtc(filename, lastModified.ToUniversalTime());
+                                    File.SetLastWriteTimeUtc(filename, DateTime.SpecifyKind(lastModified, DateTimeKind.Utc));
                                 }
                             }
                         }
@@ -389,11 +389,11 @@ namespace QlmServerUtils
                         adapter.Connection.ConnectionString = this.qlmContext.ConnectionString;
                     }
                 }
-                // The table is emptied before the package is opened. A package that fails to open,
-                // or parts that fail to read, leave those templates gone.
-                adapter.DeleteAll();
+                // The table is emptied once the package has been opened. Parts that fail to read
+                // leave those templates gone.
                 using (Package package = Package.Open(new MemoryStream(emailTemplates), FileMode.Open))
                 {
+                    adapter.DeleteAll();
                     foreach (PackagePart part in package.GetParts())
                     {
                         try
@@ -418,9 +418,9 @@ namespace QlmServerUtils
                                 // The bytes are decoded as UTF-16, matching the Encoding.Unicode
                                 // encoding used when the database package was built.
                                 string sourceContent = Encoding.Unicode.GetString(buffer);
-                                // A date equal to today means no date was found in the template,
-                                // so null is stored instead of today's date.
-                                if ((DateTime.Equals(lastModified, DateTime.Today)))
+                                // A date equal to today or MinValue means no date was found in the
+                                // template, so null is stored instead.
+                                if ((DateTime.Equals(lastModified, DateTime.Today) || DateTime.Equals(lastModified, DateTime.MinValue)))
                                 {
                                     adapter.SetTemplate(filename, subject, sourceContent, (DateTime?)null);
                                 }
@@ -834,7 +834,7 @@ namespace QlmServerUtils
             // The placeholder is removed before searching, so startIndex is shifted back by its
             // length to stay in range of the shorter body.
             body = body.Replace(placeholder, "");
-            startIndex -= placeholder.Length;
+            startIndex = Math.Max(0, startIndex - placeholder.Length);
             contentStart = body.IndexOf(ResourceStrings.GetMessage(51668), startIndex);
             contentStart = body.IndexOf(ResourceStrings.GetMessage(51668), (contentStart + 4));
             header = body.Substring(0, contentStart);
@@ -915,7 +915,20 @@ namespace QlmServerUtils
                 {
                     modifiedDate = DateTime.UtcNow;
                 }
+                HtmlNodeCollection oldNodes = subjectNode.ParentNode.SelectNodes(ResourceStrings.GetMessage(51810));
+                if ((oldNodes != null))
+                {
+                    foreach (HtmlNode oldNode in oldNodes)
+                    {
+                        HtmlAttribute oldId = oldNode.Attributes["Id"];
+                        if ((oldId != null) && (String.Equals(oldId.Value, "LastModified") || String.Equals(oldId.Value, "clsLastModified")))
+                        {
+                            oldNode.Remove();
+                        }
+                    }
+                }
                 HtmlNode lastModifiedNode = doc.CreateElement(ResourceStrings.GetMessage(38011));
+                lastModifiedNode.Attributes.Add("Id", "LastModified");
                 lastModifiedNode.Attributes.Add("Value", "Last Modified");
                 lastModifiedNode.Attributes.Add("File", modifiedDate.ToString("O", CultureInfo.InvariantCulture));
                 subjectNode.ParentNode.AppendChild(lastModifiedNode);
