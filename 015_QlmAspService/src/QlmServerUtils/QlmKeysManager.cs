@@ -81,6 +81,8 @@ namespace QlmServerUtils
                                 Logger.LogError($"{Resources.LIC_INVALID_ENC_KEYD_DECODE} {val}\n{ex.ExceptionInfo()}", 21, Constants.LogCategory.LICENSE);
                             }
                         }
+                        else if (subItems.Length == 2)
+                            puk = subItems[1].StringDecrypt(Utility.LocalKeySymmetric);
                         if (subItems.Length > 2)
                             puk = subItems[2].StringDecrypt(Utility.LocalKeySymmetric);
                     }
