@@ -325,7 +325,8 @@ namespace QlmServerUtils
             }
             catch (Exception)
             {
-                // Return empty list on error
+                // Passed on, so the caller does not take a failed read for no sessions
+                throw;
             }
 
             return sessions;

@@ -363,7 +363,7 @@ namespace QlmServerUtils
         /// <returns>List of active device sessions</returns>
         public List<DeviceSession> GetActiveSessionsForUser(string userName)
         {
-            // Never returns null; an empty list also means no active sessions or a failed query.
+            // Never returns null; a failed query is passed on, so an empty list means no active sessions.
             List<DeviceSession> sessions = new List<DeviceSession>();
 
             try
@@ -401,7 +401,8 @@ namespace QlmServerUtils
             }
             catch (Exception)
             {
-                // Silently fail
+                // Passed on, so the caller does not take a failed read for no sessions
+                throw;
             }
 
             return sessions;

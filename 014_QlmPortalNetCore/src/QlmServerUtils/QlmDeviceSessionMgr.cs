@@ -267,6 +267,8 @@ namespace QlmServerUtils
             }
             catch (Exception)
             {
+                // Passed on, so the caller does not take a failed read for no sessions
+                throw;
             }
 
             return sessions;

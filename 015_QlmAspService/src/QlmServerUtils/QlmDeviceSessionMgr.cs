@@ -369,10 +369,10 @@ namespace QlmServerUtils
             catch (Exception ex)
             {
                 System.Diagnostics.Debug.WriteLine("Error getting active sessions: " + ex.Message);
+                throw;
             }
 
-            // When an error occurs, the rows read before the failure are still returned. An empty
-            // list can therefore mean either no active sessions or a failure.
+            // An error is passed on to the caller, so an empty list means no active sessions.
             return sessions;
         }
 
