@@ -491,7 +491,9 @@ namespace QlmServerUtils
 						// the old values against the new ones.
 						QlmOrganization existingOrg = DbFindOrganization(org.OrganizationID);
 
-						if (existingOrg != null)
+						// The update runs even when no field changed; the audit record is written
+						// only when a field changed and the update succeeded.
+						if (DbUpdateOrganization(org) > 0 && existingOrg != null)
 						{
 							// Check if any changes were actually made
 							string auditMessage;
@@ -504,10 +506,6 @@ namespace QlmServerUtils
 									QlmServerHelper.QlmContext.GetCallingUser(_serverContext));
 							}
 						}
-
-						// The update runs even when no field changed. In that case only the audit
-						// record is skipped.
-						DbUpdateOrganization(org);
                     }                    
                 }
             }           

@@ -361,10 +361,11 @@ namespace QlmServerUtils
 
                 // The existence test runs before the Deleted test. So an organization that is
                 // absent from the database, or has a negative ID (such as the -1 default from a
-                // file with no OrganizationID attribute), is always added, even when it is marked
-                // Deleted.
+                // file with no OrganizationID attribute), is added, unless it is marked Deleted,
+                // in which case it is skipped.
                 if (_customerOrganizationsTableAdapter.OrganizationExists(org.OrganizationID) == 0 || org.OrganizationID < 0)
                 {
+                    if (org.Deleted) continue;
                     // The audit record is written before the insert, and the insert's return value
                     // is discarded.
                     auditTrailMgr.AddAuditTrailRecord((int)EventLogMessage.Organization_Add, "Server Admin", $"Organization {org.OrganizationName ?? "(null)"} (ID: {org.OrganizationID}) was not found in the database, so was added", QlmContext.GetCallingUser(this.qlmContext));
@@ -394,16 +395,17 @@ namespace QlmServerUtils
                     // audit comparison would see the new values on both sides and report no
                     // change.
                     var existingOrg = DbFindOrganization(org.OrganizationID);
-                    if (existingOrg != null)
+                    // The update is sent whether or not a difference was found and whether or not
+                    // the row could be read. The audit record is written only when the row was
+                    // read, a difference was found and the update succeeded.
+                    int updated = DbUpdateOrganization(org);
+                    if (existingOrg != null && updated > 0)
                     {
                         if (this.GetOrganizationChanges(org, existingOrg, out var auditMessage))
                         {
                             auditTrailMgr.AddAuditTrailRecord((int)EventLogMessage.Organization_Update, "Changed Property", auditMessage, QlmContext.GetCallingUser(this.qlmContext));
                         }
                     }
-                    // The update is sent whether or not a difference was found and whether or not
-                    // the row could be read. The audit record is written only when both hold.
-                    _ = DbUpdateOrganization(org);
                 }
             }
         }
