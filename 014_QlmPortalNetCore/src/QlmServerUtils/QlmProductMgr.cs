@@ -310,12 +310,12 @@ namespace QlmServerUtils
 
               prod.LatestVersionUrl = row[XML_ATT_LATEST_VERSION_URL].ToString().Trim();
 
-              prod.LatestVersionNotes = System.Text.RegularExpressions.Regex.Replace(prod.LatestVersionNotes, "[\\r\\n|\\n|\\r|<br>]+", "<br>");
+              prod.LatestVersionNotes = System.Text.RegularExpressions.Regex.Replace(prod.LatestVersionNotes, "(\\r\\n|\\n|\\r|<br>)+", "<br>");
 
               try
               {
                 prod.ProductData = row[XML_ATT_PRODUCTDATA].ToString().Trim();
-                prod.ProductData = System.Text.RegularExpressions.Regex.Replace(prod.ProductData, "[\\r\\n|\\n|\\r|<br>]+", "<br>");
+                prod.ProductData = System.Text.RegularExpressions.Regex.Replace(prod.ProductData, "(\\r\\n|\\n|\\r|<br>)+", "<br>");
               }
               catch { }
 
@@ -492,7 +492,7 @@ namespace QlmServerUtils
           {
             try
             {
-              dtModified = IsDate.ParseDate(strModified, "dd MMM yyyy HH:mm:ss");
+              dtModified = IsDate.ParseDate(strModified, "yyyy-MM-dd HH:mm:ss");
             }
             catch { }
           }
@@ -533,7 +533,7 @@ namespace QlmServerUtils
           catch { }
 
           DateTime dtUploaded = DateTime.Now;
-          string strUploaded = IsXmlUtils.GetStringAttribute(productNode, XML_ATT_UPLOADED_DATE, string.Empty);
+          string strUploaded = IsXmlUtils.GetStringAttribute(productNode, XML_ATT_UPLOADED_DATE, IsXmlUtils.GetStringAttribute(productNode, XML_ATT_RELEASEDATE, string.Empty));
           if (strUploaded.Length > 0)
           {
             try { dtUploaded = IsDate.ParseDate(strUploaded, "yyyy-MM-dd HH:mm:ss"); }
@@ -580,7 +580,7 @@ namespace QlmServerUtils
           if (attr != null)
           {
             prod.LatestVersionNotes = attr.Value;
-            prod.LatestVersionNotes = System.Text.RegularExpressions.Regex.Replace(prod.LatestVersionNotes, @"[\r\n|\n|\r|<br>]+", @"<br>");
+            prod.LatestVersionNotes = System.Text.RegularExpressions.Regex.Replace(prod.LatestVersionNotes, @"(\r\n|\n|\r|<br>)+", @"<br>");
           }
 
           try
@@ -589,7 +589,7 @@ namespace QlmServerUtils
             if (attr != null)
             {
               prod.ProductData = attr.Value;
-              prod.ProductData = System.Text.RegularExpressions.Regex.Replace(prod.ProductData, @"[\r\n|\n|\r|<br>]+", @"<br>");
+              prod.ProductData = System.Text.RegularExpressions.Regex.Replace(prod.ProductData, @"(\r\n|\n|\r|<br>)+", @"<br>");
             }
           }
           catch { }
@@ -779,6 +779,8 @@ namespace QlmServerUtils
           File.SetLastWriteTimeUtc(filename, dtFileLastModifiedUtc);
           ProductsUpdated(filename, string.Empty, string.Empty, "(UpdateLocalProducts)");
         }
+
+        loaded = true;
       }
       catch (Exception ex)
       {
