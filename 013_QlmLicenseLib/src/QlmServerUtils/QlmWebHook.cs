@@ -103,7 +103,7 @@ namespace QlmServerUtils
 
             try
             {
-                HttpContent content = new StringContent(jsonContent);
+                HttpContent content = new StringContent(jsonContent, Encoding.UTF8, "application/json");
 
                 // use object initializer here!!        
                 request = new HttpRequestMessage()

@@ -117,9 +117,9 @@ namespace QlmServerUtils
             bool bSuccess = false;
             try
             {
-                HttpContent httpContent = new StringContent(jsonContent); ;
+                HttpContent httpContent = new StringContent(jsonContent, System.Text.Encoding.UTF8, "application/json"); ;
 
-                request = new HttpRequestMessage(HttpMethod.Post, "api/Customers/HandleCustomerEvent");
+                request = new HttpRequestMessage(HttpMethod.Post, String.Empty);
 
                 request.Headers.Add("X-QLM-Signature", getHashSha256(jsonContent + this.mSecretKey));
 

@@ -133,7 +133,7 @@ namespace QlmServerUtils
 
             try
             {
-                var content = new StringContent(jsonContent);
+                var content = new StringContent(jsonContent, Encoding.UTF8, "application/json");
                 // The relative address is empty, so the request goes to the client's BaseAddress
                 // set below.
                 HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "");
@@ -142,8 +142,8 @@ namespace QlmServerUtils
 
                 request.Headers.Add("User-Info", getHashSha256(jsonContent + _secretKey));
 
-                // This replaces the empty JSON content set above, so the body is sent with the
-                // StringContent default media type.
+                // This replaces the empty JSON content set above; the body keeps the JSON media
+                // type.
                 request.Content = content;
 
                 var httpClient = new HttpClient();
