@@ -68,18 +68,22 @@ namespace QlmServerUtils
 
         // Types are cached by lower-cased vendor name, so the plug-in library is loaded at most
         // once per vendor per process; a failed lookup is not cached and is retried on the next
-        // call.
-        if (m_htTypes != null && m_htTypes.ContainsKey(provider.vendor.ToLower()))
+        // call. The lookup and the add are made under one lock, so two concurrent calls for
+        // the same vendor do not both add it.
+        lock (m_htTypes)
         {
-          type = (Type)m_htTypes[provider.vendor.ToLower()];
-        }
-        else
-        {
-          path = Path.Combine(providersDir, provider.assemblyFile);
-          type = GetProviderTypeFromConfig(path, provider.assembly);
+          if (m_htTypes.ContainsKey(provider.vendor.ToLower()))
+          {
+            type = (Type)m_htTypes[provider.vendor.ToLower()];
+          }
+          else
+          {
+            path = Path.Combine(providersDir, provider.assemblyFile);
+            type = GetProviderTypeFromConfig(path, provider.assembly);
 
-          if (type != null)
-            m_htTypes.Add(provider.vendor.ToLower(), type);
+            if (type != null)
+              m_htTypes.Add(provider.vendor.ToLower(), type);
+          }
         }
 
         // Here path is still empty when the type came from the cache, but a cached type is never
