@@ -191,7 +191,7 @@ namespace QlmServerUtils
                         // matches.
                         nextDomain = "^" + nextDomain;
                     }
-                    if (nextDomain.Length < 2 || nextDomain.Substring(nextDomain.Length - 2, 1) != "%")
+                    if (!nextDomain.EndsWith("%"))
                     {
                         nextDomain += "$";
                     }

@@ -260,9 +260,10 @@ namespace QlmServerUtils
 
                 foreach (string domain in domainArray)
                 {
-                    string testEmail = Regex.Escape(domain);
-                    // An entry that is empty after splitting cannot occur, so the first
-                    // character is always present.
+                    string testEmail = Regex.Escape(domain.Trim());
+                    // An entry that is blank, such as the space after a trailing comma, is skipped.
+                    if (testEmail.Length == 0)
+                        continue;
                     if (testEmail.Substring(0, 1) != "%")
                     {
                         testEmail = "^" + testEmail;

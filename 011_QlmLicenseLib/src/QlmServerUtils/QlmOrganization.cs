@@ -251,9 +251,12 @@ namespace QlmServerUtils
                 string[] domainList = domains.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
                 email = email.Trim();
                 foreach (string domain in domainList) {
-                    string domainTuneUp = Regex.Escape(domain);
-                    // Substring(0, 1) needs a non-empty entry; RemoveEmptyEntries keeps a lone
-                    // space, so a list such as "a, b" leaves " b" with its space.
+                    string domainTuneUp = Regex.Escape(domain.Trim());
+                    // Entries are trimmed, so a list such as "a, b" gives "b"; a blank entry is
+                    // skipped, as Substring(0, 1) needs a non-empty one.
+                    if (domainTuneUp.Length == 0) {
+                        continue;
+                    }
                     if (domainTuneUp.Substring(0, 1) != "%") {
                         domainTuneUp = "^" + domainTuneUp;
                     }

@@ -253,9 +253,13 @@ namespace QlmServerUtils
                 email = email.Trim();
                 foreach (var item in theDomains)
                 {
-                    String item1 = Regex.Escape(item);
-                    // Entries are not trimmed, so "a.com, b.com" yields " b.com", and that entry
-                    // needs the leading space to match.
+                    String item1 = Regex.Escape(item.Trim());
+                    // Entries are trimmed, so "a.com, b.com" yields "b.com"; a blank entry is
+                    // skipped.
+                    if (item1.Length == 0)
+                    {
+                        continue;
+                    }
                     if (item1.Substring(0, 1) != "%")
                     {
                         item1 = "^" + item1;

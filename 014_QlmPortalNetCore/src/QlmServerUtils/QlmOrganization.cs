@@ -276,9 +276,11 @@ namespace QlmServerUtils
 
                 foreach (string domain in domains)
                 {
-                    string s = Regex.Escape(domain);
-                    // No entry is empty after the split, so both Substring calls always have a
-                    // character to read.
+                    string s = Regex.Escape(domain.Trim());
+                    // A blank entry is skipped, so both Substring calls always have a character
+                    // to read.
+                    if (s.Length == 0)
+                        continue;
                     if (s.Substring(0, 1) != "%")
                         s = "^" + s;
                     if (s.Substring(s.Length - 1, 1) != "%")

@@ -234,14 +234,18 @@ namespace QlmServerUtils
                 email = email.Trim();
                 foreach (string organizationDomain in domainList)
                 {
-                    string organizationDomainPattern = Regex.Escape(organizationDomain);
+                    string organizationDomainPattern = Regex.Escape(organizationDomain.Trim());
+                    if (organizationDomainPattern.Length == 0)
+                    {
+                        continue;
+                    }
                     // A pattern that does not start with % is anchored to the start of the
                     // address.
                     if (organizationDomainPattern.Substring(0, 1) != "%")
                     {
                         organizationDomainPattern = "^" + organizationDomainPattern;
                     }
-                    if (organizationDomainPattern.Substring(organizationDomainPattern.Length - 2, 1) != "%")
+                    if (!organizationDomainPattern.EndsWith("%"))
                     {
                         organizationDomainPattern = organizationDomainPattern + "$";
                     }
