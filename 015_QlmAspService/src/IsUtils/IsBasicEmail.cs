@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Net.Mail;
+using System.Text;
 
 namespace IsUtils
 {
@@ -80,13 +81,17 @@ namespace IsUtils
                 }
                 else if (iChar >= 32 && iChar <= 127)
                 {
-                    // Both this branch and the next produce the same escape, so no character is
+                    // This branch and the next both escape the character, so no character is
                     // left as it is.
                     HexVal = "%" + iChar.ToString("X2");
                 }
                 else
                 {
-                    HexVal = "%" + iChar.ToString("X2");
+                    HexVal = "";
+                    foreach (byte b in Encoding.UTF8.GetBytes(((char)iChar).ToString()))
+                    {
+                        HexVal += "%" + b.ToString("X2");
+                    }
                 }
 
                 if (HexVal.Length > 0)
