@@ -163,11 +163,11 @@ namespace IsUtils
 									 byte[] IV)
 		{
 			MemoryStream ms = new MemoryStream();
-            SymmetricAlgorithm alg = Aes.Create();
+            using SymmetricAlgorithm alg = Aes.Create();
 
 			alg.Key = Key;
 			alg.IV = IV;
-			CryptoStream cs = new CryptoStream(ms, alg.CreateEncryptor(), CryptoStreamMode.Write);
+			using CryptoStream cs = new CryptoStream(ms, alg.CreateEncryptor(), CryptoStreamMode.Write);
 
             cs.Write(clearData, 0, clearData.Length);
 			// Close flushes the final padded block into the stream; ToArray before it would miss
@@ -262,12 +262,9 @@ namespace IsUtils
 			string	    fmt = "yyyy-MM-dd HH:mm:ss";
 			System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo("en-US");
 
-			// This changes the culture of the calling thread for all later work on it.
-			System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-
 			// The value is written and read back as UTC, so seconds are kept but fractions of a
 			// second are dropped and the result is local time.
-			return System.DateTime.ParseExact(dt.ToString(fmt), 
+			return System.DateTime.ParseExact(dt.ToString(fmt, culture), 
 				fmt, culture.DateTimeFormat, 
 				System.Globalization.DateTimeStyles.AssumeUniversal);
 			
@@ -277,8 +274,6 @@ namespace IsUtils
 		{
 			string	    fmt = "yyyy-MM-dd HH:mm:ss";
 			System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo("en-US");
-
-			System.Threading.Thread.CurrentThread.CurrentCulture = culture;
 
 			// The text must match the format exactly, or ParseExact throws. It is read as local
 			// time and converted to UTC.

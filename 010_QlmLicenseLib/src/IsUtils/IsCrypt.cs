@@ -19,10 +19,10 @@ namespace IsUtils
 		public static byte[] Encrypt(byte[] clearData, byte[] Key, byte[] IV)
 		{
 			var ms = new System.IO.MemoryStream();
-			var alg = Aes.Create();
+			using var alg = Aes.Create();
 			alg.Key = Key;
 			alg.IV = IV;
-			var cs = new CryptoStream(ms, alg.CreateEncryptor(), CryptoStreamMode.Write);
+			using var cs = new CryptoStream(ms, alg.CreateEncryptor(), CryptoStreamMode.Write);
 			cs.Write(clearData, 0, clearData.Length);
 			// Closing flushes the final padded block; reading ms before this would miss it.
 			cs.Close();

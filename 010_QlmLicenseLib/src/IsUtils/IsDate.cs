@@ -6,28 +6,24 @@ namespace IsUtils
 	public class IsDate
 	{
 		/// <summary>
-		/// Sets the calling thread's culture to de-DE as a side effect. Round-tripping through a
-		/// seconds-precision string drops milliseconds. The value is read as UTC and returned as
+		/// Round-tripping through a seconds-precision string drops milliseconds. The value is read as UTC and returned as
 		/// local time.
 		/// </summary>
 		public static DateTime UtcToLocal(DateTime dt)
 		{
 			CultureInfo ci = new CultureInfo("de-DE");
-			System.Threading.Thread.CurrentThread.CurrentCulture = ci;
 			string dateFormat = "dd.MM.yyyy HH:mm:ss";
-			return DateTime.ParseExact(dt.ToString(dateFormat), dateFormat,
+			return DateTime.ParseExact(dt.ToString(dateFormat, ci), dateFormat,
 				ci.DateTimeFormat, DateTimeStyles.AssumeUniversal);
 		}
 
 		/// <summary>
 		/// Expects "dd.MM.yyyy HH:mm:ss", e.g. "31.12.2020 23:00:00". The value is taken as local
-		/// time and returned as UTC. Wrong format throws FormatException. Also changes the thread
-		/// culture.
+		/// time and returned as UTC. Wrong format throws FormatException.
 		/// </summary>
 		public static DateTime LocalToUtc(string localDate)
 		{
 			CultureInfo ci = new CultureInfo("de-DE");
-			System.Threading.Thread.CurrentThread.CurrentCulture = ci;
 			string dateFormat = "dd.MM.yyyy HH:mm:ss";
 			return DateTime.ParseExact(localDate, dateFormat,
 				ci.DateTimeFormat, DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal);

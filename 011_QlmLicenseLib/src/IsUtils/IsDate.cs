@@ -12,11 +12,9 @@ namespace IsUtils
         public static DateTime UtcToLocal(DateTime dt) {
             string dateFormat = "yyyy-MM-dd HH:mm:ss";
             CultureInfo culture = new CultureInfo("en-US");
-            // Side effect: the calling thread's culture is set to en-US.
-            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             // Formatting to text drops sub-second precision. AssumeUniversal without
             // AdjustToUniversal returns a Local-kind value, converted to local time.
-            return DateTime.ParseExact(dt.ToString(dateFormat), dateFormat, culture.DateTimeFormat, DateTimeStyles.AssumeUniversal);
+            return DateTime.ParseExact(dt.ToString(dateFormat, culture), dateFormat, culture.DateTimeFormat, DateTimeStyles.AssumeUniversal);
         }
 
         public static DateTime LocalToUtc(string localDate) {
@@ -24,9 +22,7 @@ namespace IsUtils
             // time and converted to UTC.
             string dateFormat = "MM-dd-yyyy HH:mm:ss";
             CultureInfo culture = new CultureInfo("en-US");
-            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-            // Side effect as above: the thread culture becomes en-US; a mismatching string throws
-            // FormatException.
+            // A mismatching string throws FormatException.
             return DateTime.ParseExact(localDate, dateFormat, culture.DateTimeFormat, DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal);
         }
 

@@ -19,12 +19,12 @@ public class IsCrypt
   {
     MemoryStream ms = new MemoryStream();
 
-    Aes alg = Aes.Create();
+    using Aes alg = Aes.Create();
 
     alg.Key = Key;
     alg.IV = IV;
 
-    CryptoStream cs = new CryptoStream(ms, alg.CreateEncryptor(), CryptoStreamMode.Write);
+    using CryptoStream cs = new CryptoStream(ms, alg.CreateEncryptor(), CryptoStreamMode.Write);
 
     cs.Write(clearData, 0, clearData.Length);
 

@@ -11,15 +11,11 @@ public class IsDate
 
     CultureInfo ci = new CultureInfo("en-US");
 
-    // This changes the culture of the calling thread for all later code on it, not just this
-    // method.
-    Thread.CurrentThread.CurrentCulture = ci;
-
     format = "yyyy-MM-dd HH:mm:ss";
 
     // Formatting drops sub-second precision and the Kind; parsing back as universal yields local
     // time, so 12:00:00 UTC at UTC+2 gives 14:00:00.
-    return DateTime.ParseExact(dt.ToString(format), format, ci.DateTimeFormat, DateTimeStyles.AssumeUniversal);
+    return DateTime.ParseExact(dt.ToString(format, ci), format, ci.DateTimeFormat, DateTimeStyles.AssumeUniversal);
   }
 
   public static DateTime LocalToUtc(string localDate)
@@ -27,8 +23,6 @@ public class IsDate
     string format = string.Empty;
 
     CultureInfo ci = new CultureInfo("en-US");
-
-    Thread.CurrentThread.CurrentCulture = ci;
 
     format = "yyyy-MM-dd HH:mm:ss";
 

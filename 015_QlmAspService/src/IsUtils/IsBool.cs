@@ -227,11 +227,12 @@ namespace IsUtils
     public static byte[] Encrypt ( byte[] clearData, byte[] Key, byte[] IV )
         {
             var ms = new MemoryStream();
-            var alg = Aes.Create ();
+            using var alg = Aes.Create ();
             // Aes accepts only 16, 24 or 32-byte keys and a 16-byte IV; other lengths throw.
             alg.Key = Key;
             alg.IV = IV;
-            var cs = new CryptoStream( ms, alg.CreateEncryptor(), CryptoStreamMode.Write );
+            using var encryptor = alg.CreateEncryptor();
+            using var cs = new CryptoStream( ms, encryptor, CryptoStreamMode.Write );
             cs.Write( clearData, 0, clearData.Length );
             // Closing the stream flushes the final padded block. Reading ms before Close would
             // drop that block. Output length is the input length rounded up to the next multiple
@@ -357,13 +358,11 @@ namespace IsUtils
 public static System.DateTime UtcToLocal(System.DateTime dt)
 {
  CultureInfo provider = CultureInfo.InvariantCulture;
- // This permanently changes the culture of the calling thread, not only of this parse.
- System.Threading.Thread.CurrentThread.CurrentCulture = provider;
  string format = "M/d/yyyy h:mm:ss tt";  // to account for 2 digit day and months without leading zeros
  // The date is printed without its Kind and parsed back as universal. ParseExact then returns it
  // converted to local time with Kind Local. The format drops fractional seconds, so the result is
  // truncated to whole seconds.
- return DateTime.ParseExact(dt.ToString(format), format, provider, DateTimeStyles.AssumeUniversal);
+ return DateTime.ParseExact(dt.ToString(format, provider), format, provider, DateTimeStyles.AssumeUniversal);
 } // UtcToLocal
 /// <summary>
 /// convert localized date to Utc
@@ -373,7 +372,6 @@ public static System.DateTime UtcToLocal(System.DateTime dt)
 public static System.DateTime LocalToUtc(System.String localDate)
 {
  CultureInfo provider = CultureInfo.InvariantCulture;
- System.Threading.Thread.CurrentThread.CurrentCulture = provider;
  string format = "M/d/yyyy h:mm:ss tt"; // to account for 2 digit day and months without leading zeros
  // The input is read as local time and converted to a Utc-kind value. It must match
  // "M/d/yyyy h:mm:ss tt" exactly in the invariant culture, for example "3/7/2024 1:05:09 PM";
