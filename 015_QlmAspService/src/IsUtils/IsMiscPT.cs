@@ -621,9 +621,8 @@ namespace IsUtils
             {
                 var iPrincipal = context.User;
                 result = (iPrincipal?.Identity?.Name) ?? string.Empty;
-                // When a user name is present, the remote IP address replaces it in the result. An
-                // anonymous caller yields an empty string.
-                if (!string.IsNullOrWhiteSpace(result))
+                // When no user name is present, the remote IP address is returned instead.
+                if (string.IsNullOrWhiteSpace(result))
                 {
                     var connection = context.Connection;
                     result = (connection?.RemoteIpAddress?.ToString()) ?? string.Empty;
