@@ -391,7 +391,7 @@ namespace IsUtils
                     string strTypeName = attrib.val.GetType().ToString();
                     if (strTypeName.ToUpper().Equals("INT"))
                         retVal = Int32.Parse(Convert.ToString(attrib.val));
-                    else if (strTypeName.ToUpper().Equals("BOOL"))
+                    else if (strTypeName.ToUpper().Equals("SYSTEM.BOOLEAN"))
                         retVal = Convert.ToInt32(attrib.val);
                     else
                         retVal = (int)attrib.val;
