@@ -538,10 +538,10 @@ namespace IsUtils
                     }
                 }
 
-                if (includeConnectionSettings == false)
+                if (includeConnectionSettings == true)
                 {
                     // The connection string is read here only when includeConnectionSettings is
-                    // false, and only from the standard connectionStrings section, not from the
+                    // true, and only from the standard connectionStrings section, not from the
                     // Settings node. An XPath starting with "//" searches the whole document, so
                     // these lookups are not limited to the node passed in.
                     XmlNode sectionNode = IsXml.SelectSingleNode(webConfig, "//configuration");
