@@ -339,7 +339,7 @@ namespace IsUtils
                     if (oValue != null)
                         strValue = Convert.ToString(oValue);
                 }
-                else if (strType.Equals("NULL"))
+                else if (strType.Equals("System.String"))
                 {
                     strType = "String";
                     if (oValue != null)
@@ -530,7 +530,7 @@ namespace IsUtils
         public RsaPkCs1Sha256SignatureDescription()
         {
             KeyAlgorithm = "System.Security.Cryptography.RSACryptoServiceProvider";
-            DigestAlgorithm = "System.Security.Cryptography.SHA256Cryptography.RSACryptoServiceProvider";
+            DigestAlgorithm = typeof(SHA256Managed).FullName;
             FormatterAlgorithm = typeof(RSAPKCS1SignatureFormatter).FullName;
             DeformatterAlgorithm = typeof(RSAPKCS1SignatureDeformatter).FullName;
         }
