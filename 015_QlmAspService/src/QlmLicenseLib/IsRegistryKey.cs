@@ -326,7 +326,7 @@ namespace QlmLicenseLib
                     cRet = string.Format(@"{0}", oValue);
                 }
             }
-            else if (cValue == "String")
+            else if (cValue == "String" || cValue == "System.String")
             {
                 cValue = "System.String";
 
