@@ -272,6 +272,7 @@ namespace QlmLicenseLib
             sid_type = sidUsed;
         }
 
+        [ThreadStatic]
         static string name;
 
         /// <summary>
@@ -294,6 +295,7 @@ namespace QlmLicenseLib
         /// </summary>
         /// <param name="pid"></param>
         /// <returns></returns>
+        [ThreadStatic]
         static int id;
         /// <summary>
         /// Returns null when the pid is not in the cached list.
