@@ -496,9 +496,9 @@ namespace QlmLicenseLib
             HttpWebResponse httpResponse = null;
             try
             {
-                if (url.ToLower().EndsWith("/service.asmx?WSDL") == true)
-                    url = url + "/service.asmx";
-                else
+                if (url.ToLower().EndsWith("/service.asmx?wsdl") == true)
+                    url = url.Substring(0, url.Length - "?WSDL".Length);
+                else if (url.ToLower().EndsWith("/service.asmx") == false)
                     url = url + "/service.asmx";
                 // ------------------------------------------------------------------------------------
                 if (useCaching == true)
