@@ -499,5 +499,6 @@ public sealed class EllipticCurveDsa : IDisposable
     void IDisposable.Dispose()
     {
         hashAlgorithm.Dispose();
+        randomNumberGenerator.Dispose();
     }
 }

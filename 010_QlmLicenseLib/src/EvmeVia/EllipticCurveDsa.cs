@@ -394,6 +394,7 @@ namespace EvmeVia
         void IDisposable.Dispose()
         {
             this.sha1.Dispose();
+            this.rng.Dispose();
         }
     }
 

@@ -365,6 +365,6 @@ namespace EvmeVia
             return r == (vg.X + z) % subgroupOrder;
         }
         #endregion
-        void IDisposable.Dispose() => hash.Dispose();
+        void IDisposable.Dispose() { hash.Dispose(); rng.Dispose(); }
     }
 }

@@ -440,7 +440,7 @@ namespace EvmeVia
 		/// <summary>
 		/// Releases all resource used by this object.
 		/// </summary>
-		void IDisposable.Dispose () => sha1.Clear ();
+		void IDisposable.Dispose () { sha1.Clear (); random.Dispose (); }
 
 		#endregion
 	}

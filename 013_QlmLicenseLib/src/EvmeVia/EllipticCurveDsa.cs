@@ -362,6 +362,6 @@ namespace EvmeVia
             return rValue == (P.X + digest) % SubgroupOrder;
         }
 
-        void IDisposable.Dispose() => hashAlgorithm.Dispose();
+        void IDisposable.Dispose() { hashAlgorithm.Dispose(); rng.Dispose(); }
     }
 }

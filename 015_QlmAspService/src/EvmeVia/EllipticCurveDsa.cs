@@ -315,6 +315,7 @@ public sealed class EllipticCurveDsa : IDisposable
     void IDisposable.Dispose()
     {
         _sha1.Dispose();
+        _randomNumberGenerator.Dispose();
     }
 
     #endregion
