@@ -595,6 +595,9 @@ public class IsEventLog : IDisposable
 
                 foreach (EventLogEntry oEntry in oLog.Entries)
                 {
+                    // if maxEntries is -1, get ALL entries
+                    if (maxEntries != -1 && nEntries >= maxEntries)
+                        break;
                     // get the log entries
                     sb.Append(string.Concat(new string[]
                     {
@@ -609,9 +612,6 @@ public class IsEventLog : IDisposable
                     }));
 
                     nEntries++;
-                    // if maxEntries is -1, get ALL entries
-                    if (maxEntries != -1 && nEntries >= maxEntries)
-                        break;
                 }
                 strLogEntries = sb.ToString();
             }

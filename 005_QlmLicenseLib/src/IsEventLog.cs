@@ -685,12 +685,9 @@ public class IsEventLog : IDisposable
                 int nCnt = 0;
                 // Entries are read from the start of the log, so when there is a limit this
                 // returns the first maxEntries entries in the log. A maxEntries of -1 means no
-                // limit. A value of 0 or below, other than -1, still returns one entry, because
-                // the count is checked only after an append.
+                // limit.
                 foreach (EventLogEntry o in eventLog.Entries)
                 {
-                    sb.Append(o.EntryType.ToString() + " | " + o.TimeGenerated.ToString() + " | " + o.Source + " | " + Convert.ToString(o.InstanceId) + Environment.NewLine);
-                    nCnt = nCnt + 1;
                     if (maxEntries != -1)
                     {
                         if (nCnt >= maxEntries)
@@ -698,6 +695,8 @@ public class IsEventLog : IDisposable
                             break;
                         }
                     }
+                    sb.Append(o.EntryType.ToString() + " | " + o.TimeGenerated.ToString() + " | " + o.Source + " | " + Convert.ToString(o.InstanceId) + Environment.NewLine);
+                    nCnt = nCnt + 1;
                 }
 
                 sReturn = sb.ToString();

@@ -613,11 +613,11 @@ public partial class IsEventLog : IDisposable
 				int i = 0;
 				foreach (EventLogEntry entry in entryCollection)
 				{
-					entryLogBuild.Append( entry.EntryType.ToString() + ": " + entry.TimeGenerated + " :" + entry.Message + " - ID: " + entry.InstanceId+"\r\n");
-					i++;
 					// At most maxEntries entries are appended. -1 means no limit.
 					if ( maxEntries != -1 && i >= maxEntries )
 						break;
+					entryLogBuild.Append( entry.EntryType.ToString() + ": " + entry.TimeGenerated + " :" + entry.Message + " - ID: " + entry.InstanceId+"\r\n");
+					i++;
 				}
 				eventLogEntries = entryLogBuild.ToString();
 			}

@@ -838,14 +838,13 @@ public partial class IsEventLog : IDisposable
             // CRLF-terminated line.
             foreach(EventLogEntry i in this.evLog.Entries)
             {
+                // -1 means no limit.
+                if(maxEntries != -1 && nCount >= maxEntries)
+                    break;
                 le = i;
                 sb.Append(le.EntryType + ":" + le.TimeGenerated + " " + le.Message + " " + le.InstanceId + "\r\n");
 
                 nCount++;
-                // -1 means no limit. The check follows the append, so 0 or a negative value other
-                // than -1 still returns one entry.
-                if(maxEntries != -1 && nCount >= maxEntries)
-                    break;
             }
 
 

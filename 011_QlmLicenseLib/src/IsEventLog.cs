@@ -637,6 +637,12 @@ public class IsEventLog: IDisposable
 				{
 					while (enumerator.MoveNext())
 					{
+						// A maxEntries of -1 reads every entry; any other value stops after that
+						// many, so zero reads none.
+						if (maxEntries != -1 && count >= maxEntries)
+						{
+							break;
+						}
 						EventLogEntry entry = (EventLogEntry)enumerator.Current;
 						string[] parts = new string[8];
 						parts[0] = entry.EntryType.ToString();
@@ -649,17 +655,6 @@ public class IsEventLog: IDisposable
 						parts[7] = StringTable.Lookup(59143);
 						stringBuilder.Append(string.Concat(parts));
 						count++;
-						// A maxEntries of -1 reads every entry; any other value stops after that
-						// many, and zero or another negative number still appends the first entry
-						// before the count check.
-						if (maxEntries == -1)
-						{
-							continue;
-						}
-						if (count >= maxEntries)
-						{
-							break;
-						}
 					}
 				}
 				finally

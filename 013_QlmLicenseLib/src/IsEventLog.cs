@@ -679,18 +679,13 @@ public class IsEventLog : IDisposable
 				// string.
 				foreach (EventLogEntry entry in m_EventLog.Entries)
 				{
+					// A value of -1 lists every entry; otherwise at most maxEntries are listed.
+					if (maxEntries != -1 && currentEntry >= maxEntries)
+						break;
+
 					strLogEntries.Append(entry.EntryType.ToString() + " Date: " + entry.TimeGenerated.ToString() + " Message: " + entry.Message + " EventID: " + entry.InstanceId.ToString() + Environment.NewLine);
 
 					currentEntry++;
-					
-					// A value of -1 lists every entry.
-					if (maxEntries == -1)
-						continue;
-
-					// The check runs after the entry is appended. For example, maxEntries 5 yields
-					// 5 entries and 0 yields 1.
-					if (currentEntry >= maxEntries)
-						break;
 				}
 				
 				returnval = strLogEntries.ToString();

@@ -535,6 +535,7 @@ public class IsEventLog: IDisposable {
 				}
             }    
             else {
+                if(_evtLog != null) _evtLog.Dispose();
                 _evtLog = null;
             }
         }
@@ -614,7 +615,9 @@ public class IsEventLog: IDisposable {
 				}
 			}
 		}
-		catch {
+		catch(Exception e) {
+			IsError = true;
+			Error = e.Message;
 		}
 	}
 
@@ -626,16 +629,13 @@ public class IsEventLog: IDisposable {
 				System.Text.StringBuilder s = new System.Text.StringBuilder();
 				int count = 0;
 				foreach(EventLogEntry entry in _evtLog.Entries) {
-					s.Append(entry.EntryType.ToString() + ResourceStrings.GetMessage(24227) + entry.TimeGenerated.ToString() + ResourceStrings.GetMessage(24240) + entry.Source + ResourceStrings.GetMessage(23066) + entry.InstanceId.ToString() + ResourceStrings.GetMessage(23062));
-					count++;
 					// -1 lists every entry. Any other value stops the loop once that many entries
-					// have been appended.
-					if(maxEntries == -1) {
-						continue;
-					}
-					if(count >= maxEntries) {
+					// have been appended, so 0 lists none.
+					if(maxEntries != -1 && count >= maxEntries) {
 						break;
 					}
+					s.Append(entry.EntryType.ToString() + ResourceStrings.GetMessage(24227) + entry.TimeGenerated.ToString() + ResourceStrings.GetMessage(24240) + entry.Source + ResourceStrings.GetMessage(23066) + entry.InstanceId.ToString() + ResourceStrings.GetMessage(23062));
+					count++;
 				}
 				result = s.ToString();
 			}
