@@ -716,7 +716,7 @@ namespace IsUtils
 				n = 0;
 				while(true)
 				{
-					strProp = "@" + strProperty + "." + n;
+					strProp = strProperty + "." + n;
 					string strValue = string.Empty;
 					if( dictAttributes[strProp] != null)
 					{
@@ -748,7 +748,7 @@ namespace IsUtils
 
 			totalCount = arr.Count;
 			// The result is padded to minItems; the padding slots are null, not empty strings.
-			// Example: "@Port.0" and "@Port.1" found with minItems 4 gives a length-4 array whose
+			// Example: "Port.0" and "Port.1" found with minItems 4 gives a length-4 array whose
 			// last two entries are null.
 			if(minItems > totalCount)
 			{
@@ -773,7 +773,7 @@ namespace IsUtils
 				n = 0;
 				while(n < values.Length)
 				{
-					strAttr = "@" + strProperty + "." + n;
+					strAttr = strProperty + "." + n;
 					if( dictAttributes[strAttr] == null)
 					{
 						xat = doc.CreateAttribute(strAttr);
