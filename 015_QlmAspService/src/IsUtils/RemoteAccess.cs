@@ -311,7 +311,7 @@ namespace IsUtils
 		}
 
 		/// <summary>
-		/// Reads only the first active connection, through a one-element array. Statistics,
+		/// Reads only the first active connection. Statistics,
 		/// name and handle come from that connection alone, and connectionHandle is replaced, so
 		/// Disconnect(bool) then targets it.
 		/// </summary>
@@ -333,7 +333,16 @@ namespace IsUtils
 			bufferSize = Marshal.SizeOf(typeof(RASCONN));
 
 			RASCONN[] connections = new RASCONN[] { connection };
-			if (RasEnumConnections(connections, ref bufferSize, out count) != 0)
+			uint ret = RasEnumConnections(connections, ref bufferSize, out count);
+			// With more than one connection the one-slot buffer is too small (603); the call is
+			// repeated with room for all of them.
+			if (ret == 603u && bufferSize != 0)
+			{
+				connections = new RASCONN[bufferSize / Marshal.SizeOf(typeof(RASCONN))];
+				connections[0] = connection;
+				ret = RasEnumConnections(connections, ref bufferSize, out count);
+			}
+			if (ret != 0u)
 			{
 				connected = false;
 				return;
@@ -478,6 +487,8 @@ namespace IsUtils
 			dialParams.szDomain = domain;
 
 			IntPtr notifier = IntPtr.Zero;
+			// A handle left from an earlier dial would make RasDial resume that one instead.
+			connectionHandle = IntPtr.Zero;
 			// The handle is written into connectionHandle through ref, so a later Disconnect(bool)
 			// hangs up this dial.
 			int ret = RasDial(IntPtr.Zero, null, ref dialParams, -1, notifier, ref connectionHandle);
