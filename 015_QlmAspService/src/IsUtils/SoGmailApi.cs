@@ -402,10 +402,10 @@ namespace IsUtils
             result.errorMessage = string.Empty;
             result.result = false;
             // see if we there is a Byte Order Marker on the front of the message body - if so we can't send the message as base 64 encoded
-            if (body.StartsWith("?"))
+            if (body.StartsWith("\uFEFF", StringComparison.Ordinal))
             {
-                // Exactly one leading '?' character is removed, whatever it stands for; this path
-                // does not call RemoveBom.
+                // Exactly one leading byte order mark character is removed; this path does not
+                // call RemoveBom.
                 body = body.Substring(1);
             }
 
