@@ -242,7 +242,7 @@ namespace QlmUtils
                             attachment.PropertyAccessor.SetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E", contentId);
                             // Replacing the whole marker removes this occurrence, so the next
                             // IndexOf finds the next image instead of looping on the same one.
-                            htmlText = htmlText.Replace(startImageId + startTag + endImageId + endTag + "[@@end]\"", "<img src='cid:" + contentId + "[@@end]\"");
+                            htmlText = htmlText.Replace(startImageId + startTag + endImageId + endTag + "[@@end]\"", "<img src=\"cid:" + contentId + "\"");
                             try
                             {
                                 // The attachment already holds a copy, so the temp file is only
