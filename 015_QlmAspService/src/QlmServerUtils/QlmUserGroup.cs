@@ -855,9 +855,9 @@ namespace QlmServerUtils
 			numTrialKeysIssued = 0;
 			numSubscriptionKeysIssued = 0;
 
-			// MaxTotalKeys is not consulted when all three per-type limits are -1, and the out
-			// counts stay 0 in that case.
-			if ( MaxSubscriptionKeys == -1 &&
+			// When the total and all three per-type limits are -1, the out counts stay 0.
+			if ( MaxTotalKeys == -1 &&
+				MaxSubscriptionKeys == -1 &&
 				MaxPermKeys == -1 &&
 				MaxTrialKeys == -1 )
 				return true;
