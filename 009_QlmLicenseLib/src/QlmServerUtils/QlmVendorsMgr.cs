@@ -478,8 +478,6 @@ namespace QlmServerUtils
                 using XmlTextWriter writer = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
                 writer.Formatting = Formatting.Indented;
                 // A processing instruction is written in place of WriteStartDocument.
-                // numKeysIssued and editable are not written, so a later load restores them as 0
-                // and true.
                 writer.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
                 writer.WriteStartElement("Vendors");
                 foreach (QlmVendor license in this.Vendors)
@@ -490,6 +488,8 @@ namespace QlmServerUtils
                     writer.WriteAttributeString("maxEvalKeysPerComputerID", license.MaxEvalKeysPerComputerID.ToString());
                     writer.WriteAttributeString("maxPermKeysPerComputerID", license.MaxPermKeysPerComputerID.ToString());
                     writer.WriteAttributeString("maxTotalKeys", license.MaxTotalKeys.ToString());
+                    writer.WriteAttributeString("numKeysIssued", license.NumKeysIssued.ToString());
+                    writer.WriteAttributeString("editable", license.Editable.ToString());
                     writer.WriteEndElement();
                 }
                 // Closes the root element with an explicit end tag even when the list is empty.
@@ -531,6 +531,7 @@ namespace QlmServerUtils
                         writer.WriteAttributeString("maxEvalKeysPerComputerID", SafeGetTableValue(row, "MaxEvalKeysPerComputerID"));
                         writer.WriteAttributeString("maxPermKeysPerComputerID", SafeGetTableValue(row, "MaxPermKeysPerComputerID"));
                         writer.WriteAttributeString("maxTotalKeys", SafeGetTableValue(row, "MaxTotalKeys"));
+                        writer.WriteAttributeString("numKeysIssued", SafeGetTableValue(row, "NumKeysIssued"));
                         writer.WriteEndElement();
                     }
 

@@ -377,6 +377,8 @@ namespace QlmServerUtils
 					xmlW.WriteAttributeString( "ExpirationDays", Convert.ToString( v.ExpirationDays ) );
 					xmlW.WriteAttributeString( "ExpirationSecs", Convert.ToString( v.ExpirationSecs ) );
 					xmlW.WriteAttributeString( "NumOfKeysIssues", Convert.ToString( v.NumOfKeysIssues ) );
+					xmlW.WriteAttributeString( "NumKeysIssued", Convert.ToString( v.NumOfKeysIssued ) );
+					xmlW.WriteAttributeString( "ExpirationDate", Convert.ToString( v.ExpDateActive ) );
 					xmlW.WriteEndElement();
 				}
 
@@ -398,9 +400,9 @@ namespace QlmServerUtils
 		{
 			bool bResult = false;
 
+			XmlTextWriter xmlW = null;
 			try
 			{
-				XmlTextWriter xmlW;
 				// replace it
 				xmlW = new XmlTextWriter( filename, Encoding.UTF8 );
 				xmlW.Formatting = Formatting.Indented;
@@ -433,6 +435,11 @@ namespace QlmServerUtils
 			catch ( Exception e )
 			{
 				QlmUtils.LogEvent( QlmConstants.QLM_SVC_SOURCE, 40, CalneLio.QlmApp.EventType.ERROR, QlmConstants.SOLUTION_NAME, sClassName, e.Message + Environment.NewLine + "When saving Vendors from DataSet to XML file " + filename );
+			}
+			finally
+			{
+				if ( xmlW != null )
+					xmlW.Close();
 			}
 			return bResult;
 		}

@@ -30,6 +30,14 @@ namespace Qlm.Tests.Server
             var bare = new QlmVendor(null, vendorID, "Reseller " + vendorID, 2, 3, 50, 0) { ConnectionString = ServerDb.OdbcConnectionString };
             Assert.True(bare.UpdateNumberOfIssuedKeys(3));
             Assert.Equal(3, bare.GetTotalNumberOfIssuedKeys());
+            // The agent's copy (the downloaded set through SaveToXml(file, set), then LoadFromXml) keeps the issued total
+            var set = new System.IO.StringWriter();
+            mgr.DbGetAllVendors().WriteXml(set, System.Data.XmlWriteMode.WriteSchema);
+            string file = System.IO.Path.GetTempFileName();
+            var agent = new QlmVendorsMgr(null);
+            Assert.True(agent.SaveToXml(file, set.ToString()) && agent.LoadFromXml(file));
+            System.IO.File.Delete(file);
+            Assert.Equal(3, agent.FindVendorByID(vendorID).NumKeysIssued);
         }
     }
 }
