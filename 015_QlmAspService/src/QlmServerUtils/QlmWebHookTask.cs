@@ -19,8 +19,8 @@ namespace QlmServerUtils
         // Send the customer info to each URL: queue it when possible, otherwise send it now
         public void Invoke(string webhookUrl, IQlmCustomerInfo ci)
         {
-            // Any exception is logged and not rethrown, and it also skips every URL after the one
-            // that failed.
+            // Any exception is logged and not rethrown; a failure on one URL does not stop the
+            // URLs after it.
             try
             {
                 // A null or blank address list sends nothing.
@@ -47,10 +47,17 @@ namespace QlmServerUtils
                             });
 
                         // A false return means the hook was not queued, so it is sent at once.
-                        if (!QueueWebHook(urlString, jsonString))
+                        try
                         {
-                            // Send web hook now
-                            SendWebHook(urlString, jsonString);
+                            if (!QueueWebHook(urlString, jsonString))
+                            {
+                                // Send web hook now
+                                SendWebHook(urlString, jsonString);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            logError(mcn+".Invoke", 30, QlmApp.EventType.Error, "Exception = ", callingUser, ex.Message);
                         }
                     }
                 }
