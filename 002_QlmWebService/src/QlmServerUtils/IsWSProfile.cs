@@ -50,7 +50,7 @@ public partial class WebServiceProfile : IComparable
 	private string dbServer = "localhost";
 	private string dbName = "QlmLicenseWebServices";
 	private string dbUser = "QlmLicenseWebServices";
-	private string dbPwd = "~catsmeow";
+	private string dbPwd = String.Empty;
 	/// <summary>
 	/// Defaults to Warning (3), which covers errors and warnings.
 	/// </summary>

@@ -242,7 +242,7 @@ namespace QlmServerUtils
             set { _dbUser = value; }
         }
 
-        private string _dbPassword = "ph52DbCpl31";
+        private string _dbPassword = string.Empty;
         public string DbPassword
         {
             get { return _dbPassword; }
