@@ -182,9 +182,10 @@ namespace QlmUIUtils
                             }
 
                             bool replaced = false;
-                            // Values without those characters have matches of the \W pattern
-                            // replaced, and are written back only when a replacement happened.
-                            string nameNew = nameVal.ReplaceRgxAndTest("\\W", ref replaced);
+                            // Values without those characters have other control characters that
+                            // XML does not allow replaced, and are written back only when a
+                            // replacement happened.
+                            string nameNew = nameVal.ReplaceRgxAndTest("[\\x00-\\x08\\x0B\\x0C\\x0E-\\x1F]", ref replaced);
                             if (replaced)
                                 dr[colStrVal] = nameNew;
                         }
