@@ -232,9 +232,10 @@ namespace QlmUtils
                             // "1logo.png".
                             string fn = System.IO.Path.GetTempPath() + cnt.ToString() + startTag;
                             byte[] mdata = Convert.FromBase64String(endTag);
-                            System.IO.FileStream fs = new System.IO.FileStream(fn, System.IO.FileMode.Create);
-                            fs.Write(mdata, 0, mdata.Length);
-                            fs.Close();
+                            using (System.IO.FileStream fs = new System.IO.FileStream(fn, System.IO.FileMode.Create))
+                            {
+                                fs.Write(mdata, 0, mdata.Length);
+                            }
                             // The file is written to disk first because attachments are added from
                             // a path, not from bytes.
                             Attachment attachment = m_olMail.Attachments.Add(fn, OlAttachmentType.olByValue, null, "Toast.IMG.File.Name" + cnt.ToString());

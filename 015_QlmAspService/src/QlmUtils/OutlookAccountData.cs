@@ -266,9 +266,10 @@ namespace QlmUtils
                                 throw new IOException("Image file name resolves outside the temporary folder: " + imageName);
                             }
 
-                            FileStream fs = new FileStream(tempFile, FileMode.Create);
-                            fs.Write(decodedBytes, 0, decodedBytes.Length);
-                            fs.Dispose();
+                            using (FileStream fs = new FileStream(tempFile, FileMode.Create))
+                            {
+                                fs.Write(decodedBytes, 0, decodedBytes.Length);
+                            }
 
                             // The attachment is added before the temp file is deleted, since the
                             // file must still exist when Outlook reads it.
