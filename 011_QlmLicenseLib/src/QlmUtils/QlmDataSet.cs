@@ -67,9 +67,9 @@ namespace QlmUtils
 			}
 			catch
 			{
-				// If the first write fails, an empty string is written instead. This second write
-				// is not guarded.
-				row[fieldName] = string.Empty;
+				// If the write fails, the exception is passed on to the caller and the row keeps
+				// its previous value.
+				throw;
 			}
 		}
 	}

@@ -66,8 +66,9 @@ namespace QlmUtils
             }
             catch
             {
-                // This fallback is not guarded, so a missing column throws to the caller.
-                row[fieldName] = string.Empty;
+                // If the assignment fails, the exception is passed on to the caller and the row
+                // keeps its previous value.
+                throw;
             }
         }
 

@@ -62,9 +62,9 @@ namespace QlmUtils
             }
             catch
             {
-                // If the assignment fails, an empty string is written instead; a missing column
-                // throws again from here.
-                row[fieldName] = "";
+                // If the assignment fails, the exception is passed on to the caller and the row
+                // keeps its previous value.
+                throw;
             }
         }
     }
