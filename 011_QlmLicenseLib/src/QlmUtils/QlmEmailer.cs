@@ -323,9 +323,14 @@ namespace QlmUtils
 								string emailCcRecipients = BuildCcRecipients(recipients, sendMailTo, args, additionalRecipients);
 								IsApp.m_evtLog.LogInformation(string.Format(StringTable.Lookup(19885), activationKey, recipient, recipients), 55, StringTable.Lookup(19777));
 
-								result &= SendSimpleMail(recipient, emailCcRecipients, ccRecipients, emailSubject, emailBody,
-												reportsToInclude, accountData, emailFrom, emailFromDisplayName, out errorMessage);
-								actualRecipients = actualRecipients + recipient + StringTable.Lookup(19714) + emailCcRecipients;
+								bool sent = SendSimpleMail(recipient, emailCcRecipients, ccRecipients, emailSubject, emailBody,
+												reportsToInclude, accountData, emailFrom, emailFromDisplayName, out string sendError);
+								if (!sent)
+								{
+									errorMessage = sendError;
+								}
+								result &= sent;
+								actualRecipients = AppendRecipients(actualRecipients, recipient + StringTable.Lookup(19714) + emailCcRecipients);
 
 								// Sleep for a number of milliseconds between emails if required
 								if (delayBetweenBatchEmailSendsInMilliseconds > 0)

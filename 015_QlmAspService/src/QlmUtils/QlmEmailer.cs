@@ -545,8 +545,12 @@ namespace QlmUtils {
                                 string ccList = AddAdditionalCcRecipients(ccRecipients, sendMailTo, ef, teamRecipients);
                                 AppLogger.appEvtLogger(IsApp.m_evtLog, $"Sending email for license {activationKey} to {recipient}, cc: {ccRecipients}", 55, "IsUtils.QlmEmailer: HandleEmailContentTagsForSpecialTable:");
 
-                                result &= SendSimpleMail(recipient, ccList, bccRecipients, mailSubject, mailBody, attachments, accountData, emailFrom, emailFromDisplayName, out errorMessage);
-                                actualRecipients = actualRecipients + recipient + "; " + ccList;
+                                bool sent = SendSimpleMail(recipient, ccList, bccRecipients, mailSubject, mailBody, attachments, accountData, emailFrom, emailFromDisplayName, out string sendError);
+                                if (!sent) {
+                                    errorMessage = sendError;
+                                }
+                                result &= sent;
+                                actualRecipients = BuildActualRecipientsList(actualRecipients.TrimEnd(), recipient + "; " + ccList);
 
                                 if (delayBetweenBatchEmailSendsInMilliseconds > 0) {
                                     Thread.Sleep(delayBetweenBatchEmailSendsInMilliseconds);

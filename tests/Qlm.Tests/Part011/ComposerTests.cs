@@ -121,6 +121,33 @@ namespace Qlm.Tests.Part011
 			}
 		}
 
+		// rows mailed separately, the first without an address: the send fails with that row's error, though a later row is mailed
+		[Fact]
+		public void SeparateMails_KeepTheErrorOfARowThatFailed()
+		{
+			SmtpOnThisMachine smtp = new SmtpOnThisMachine();
+			using (TrayUnderTest tray = new TrayUnderTest().Start())
+			{
+				DataTable data = new DataTable();
+				data.Columns.Add("19077");
+				data.Rows.Add(string.Empty);
+				data.Rows.Add("ada@example.test");
+				Type emailerType = s_tray.GetType("QlmUtils.QlmEmailer", true);
+				object[] ctorArgs = { data.Rows.Cast<DataRow>().ToList(), data.Columns.Cast<DataColumn>().ToList(), tray.UserDir,
+					null, null, null, null, false, false, "yyyy-MM-dd" };
+				object emailer = emailerType.GetConstructors().Single(c => c.GetParameters().Length == ctorArgs.Length).Invoke(ctorArgs);
+				object account = Activator.CreateInstance(s_tray.GetType("QlmUtils.SoSmtpEmailAccount", true),
+					new IsUtils.SoSmtp("Tray", "tray@localhost", "127.0.0.1", smtp.Port, false, "", "", true));
+				object[] args = { "Renewal", "Your licence ends soon.", account, string.Empty, string.Empty, 0, 1, string.Empty, string.Empty, 0, null, null };
+				bool sent = (bool)emailerType.GetMethods().Single(m => m.Name == "SendMail" && m.GetParameters().Length == args.Length).Invoke(emailer, args);
+
+				Assert.True(smtp.Mail.Wait(10000));
+				Assert.Contains("RCPT TO:<ada@example.test>", smtp.Mail.Result);
+				Assert.False(sent);
+				Assert.NotEmpty((string)args[10]);
+			}
+		}
+
 		// a template chosen after the blank entry (which the composer selects first, and which turns the editor off)
 		// is shown in an editor that can be edited
 		[Fact]
