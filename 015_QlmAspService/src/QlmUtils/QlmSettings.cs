@@ -104,10 +104,9 @@ namespace QlmUtils
 						if (type.Contains(ResourceStrings.GetMessage(268458)) || type.Contains(ResourceStrings.GetMessage(274789)))
 						{
 							node.Attributes["type"].Value = type.Replace(ResourceStrings.GetMessage(274875), ResourceStrings.GetMessage(274906));
-							// Both replacements start from the original type value, so this
-							// assignment discards the result of the one above; only the later
-							// lines build on the current attribute value.
-							node.Attributes["type"].Value = type.Replace(ResourceStrings.GetMessage(276810), ResourceStrings.GetMessage(274906));
+							// Only the replacement above starts from the original type value;
+							// this one and the later lines build on the current attribute value.
+							node.Attributes["type"].Value = node.Attributes["type"].Value.Replace(ResourceStrings.GetMessage(276810), ResourceStrings.GetMessage(274906));
 							// From here on each replacement works on the attribute's current
 							// value, so the order of these three lines decides which replacements
 							// can see text produced by an earlier one.
@@ -216,7 +215,7 @@ namespace QlmUtils
 					if (exactpath)
 					{
 						string newVer = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-						string newPath = IsStr.joinFldPath(tgtFolder, $"{newVer}\\net6.0-windows\\win-x86");
+						string newPath = IsStr.joinFldPath(IsStr.joinFldPath(tgtFolder, $"{newVer}\\net6.0-windows\\win-x86"), Path.GetFileName(ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal).FilePath));
 
 						if (IsFile.DoesFileExist(newPath))
 						{
@@ -395,11 +394,8 @@ namespace QlmUtils
 							{
 								foreach (string dir2 in dirs2)
 								{
-									// There is no try around this parse, so any subfolder whose
-									// name is not a version aborts the whole search through the
-									// outer catch and returns false.
-									var curr = new Version(Path.GetFileName(dir2));
-									if (ver.CompareTo(curr) < 0)
+									// Any subfolder whose name is not a version is skipped.
+									if (Version.TryParse(Path.GetFileName(dir2), out var curr) && ver.CompareTo(curr) < 0)
 									{
 										ver = curr;
 										assemblyFolder = dir2;
@@ -628,8 +624,8 @@ namespace QlmUtils
 				{
 					assemblyNode = (System.Xml.XmlNode)enumAssemblyXmlNodes.Current;
 					// Child nodes with no attributes, such as text or comments, give null here and
-					// would throw on the indexer; matching is by exact, case-sensitive name.
-					typeAttrib = assemblyNode.Attributes["name"];
+					// are skipped; matching is by exact, case-sensitive name.
+					typeAttrib = assemblyNode.Attributes?["name"];
 					if ((typeAttrib != null) && (string.Equals(typeAttrib.Value, attribName)))
 					{
 						i = true;
@@ -655,7 +651,7 @@ namespace QlmUtils
 		 */
 		static void documentNode(System.Xml.XmlDocument configDoc, System.Xml.XmlNode newConfigNode, string newNodeValue)
 		{
-			System.Xml.XmlNode newNode = configDoc.CreateElement("Section");
+			System.Xml.XmlNode newNode = configDoc.CreateElement("section");
 
 			newNode.Attributes.Append(configDoc.CreateAttribute("name"));
 			newNode.Attributes.Append(configDoc.CreateAttribute("type"));
