@@ -162,6 +162,10 @@ internal static class BigIntegerCodec
 			ByteArrayCopier.avuc(a, 0, array, 1, a.Length);
 			a = array;
 		}
+		else
+		{
+			a = (byte[])a.Clone();
+		}
 		Array.Reverse(a);
 		return new global::System.Numerics.BigInteger(a);
 	}

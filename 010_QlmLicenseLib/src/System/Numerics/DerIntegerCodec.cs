@@ -195,9 +195,11 @@ namespace System.Numerics
                     ArrayCopier.Copy(a, 0, array, 1, a.Length);
                     a = array;
                 }
+                else
+                {
+                    a = (byte[])a.Clone();
+                }
             }
-            // The caller's array is reversed in place unless it was replaced by the padded copy
-            // above.
             ArrayWiper.Reverse(a);
             return new BigInteger(a);
         }

@@ -126,8 +126,9 @@ internal static class BigIntegerCodec
             BigInteger bigIntegerInverse = new BigInteger(content);
             return bigIntegerInverse;
         }
-        Array.Reverse(Content);
-        BigInteger bigInteger = new BigInteger(Content);
+        Byte[] reversed = (Byte[])Content.Clone();
+        Array.Reverse(reversed);
+        BigInteger bigInteger = new BigInteger(reversed);
         return bigInteger;
     }
 
