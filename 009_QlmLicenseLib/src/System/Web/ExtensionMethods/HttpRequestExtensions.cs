@@ -33,8 +33,8 @@ namespace System.Web.ExtensionMethods
 			writer.Write(request.Method);
 			writer.Write(" " + request.Path);
 			// Needs IServerVariablesFeature from the server. When it is absent, Get returns null
-			// and the indexer throws.
-			writer.WriteLine(" " + request.HttpContext.Features.Get<IServerVariablesFeature>()["SERVER_PROTOCOL"]);
+			// and the protocol is left empty.
+			writer.WriteLine(" " + request.HttpContext.Features.Get<IServerVariablesFeature>()?["SERVER_PROTOCOL"]);
 		}
 
 		static void WriteHeaders(HttpRequest request, StringWriter writer)

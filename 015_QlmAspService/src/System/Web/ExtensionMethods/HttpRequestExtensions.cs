@@ -33,10 +33,10 @@ namespace System.Web.ExtensionMethods
             output.Write(request.Method);
             output.Write(ResourceStrings.GetMessage(324529) + request.GetEncodedPathAndQuery());
 
-            // Returns null when the server offers no server-variables feature, and the indexer
-            // then throws.
+            // Returns null when the server offers no server-variables feature, and the value
+            // is then left empty.
             var items = request.HttpContext.Features.Get<IServerVariablesFeature>();
-            output.WriteLine(ResourceStrings.GetMessage(324529) + items[ResourceStrings.GetMessage(324556)]);
+            output.WriteLine(ResourceStrings.GetMessage(324529) + items?[ResourceStrings.GetMessage(324556)]);
         }
 
         private static void WriteHeaders(HttpRequest request, StringWriter output)
