@@ -161,6 +161,10 @@ namespace ZallaTra
 				{
 					stringBuilder.Append(ResourceStrings.GetMessage(377654) + theEntryDetails.Value + ResourceStrings.GetMessage(377673));
 				}
+				else if (theEntryDetails.Type == SqlType.SqlNull)
+				{
+					stringBuilder.Append(theEntryDetails.Value);
+				}
 				else
 				{
 					stringBuilder.Append(ResourceStrings.GetMessage(377673) + theEntryDetails.Value + ResourceStrings.GetMessage(377673));
