@@ -320,7 +320,7 @@ namespace ZallaTra
 
                 if (source.IndexOf("value[", StringComparison.OrdinalIgnoreCase) != -1)
                 {
-                    return source.Replace("value[", "[]");
+                    return source.Replace("value[", "[value]");
                 }
 
                 if (source.IndexOf("date[", StringComparison.OrdinalIgnoreCase) != -1)
