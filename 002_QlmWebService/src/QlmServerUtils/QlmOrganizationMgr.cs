@@ -303,6 +303,7 @@ namespace QlmServerUtils
                         LogEvent(_serverContext, null, strClassName, 106, QlmApp.EventType.Error,
                                "QlmOrganizationMgr.DbAddOrganization", "",
                                $"Exception adding organization name: {org.OrganizationName}, ID:{id} to table. ConnectionString: {((_serverContext != null) ? MaskConnectionString(_serverContext.ConnectionString) : string.Empty)}. Error: {ex.Message}");
+                        return (int)FIND_EXISTING_ORGANIZATION;
                     }
 
                     LogEvent(_serverContext, null, strClassName, 105, QlmApp.EventType.Information,

@@ -293,8 +293,8 @@ namespace QlmServerUtils
                int newPK = 0;
 
                // The key is max(OrganizationID) + 1. With a last ID of 41 the new row gets 42. An
-               // empty table (null result) or a negative maximum gives 0. If the query throws, the
-               // insert still goes ahead with 0.
+               // empty table (null result) or a negative maximum gives 0. If the query throws, no
+               // insert is made and FIND_EXISTING_ORGANIZATION is returned.
                try
                {
                   // Get the maximum id number of the current records in the Organization table. 
@@ -318,6 +318,7 @@ namespace QlmServerUtils
                catch (Exception ex)
                {
                   LogEvent(_qlmContext, null, _logChannel, 106, EventType.Error, _logChannel, "", $"SERVER: Unable to add organization '{org.OrganizationName}' id={newPK} - Exception: {ex.Message}");
+                  return FIND_EXISTING_ORGANIZATION;
                }
 
                LogEvent(_qlmContext, null, _logChannel, 105, EventType.Information, _logChannel, "", $"SERVER: Attempting to add organization to database. Name='{org.OrganizationName}' OrgID={newPK}");

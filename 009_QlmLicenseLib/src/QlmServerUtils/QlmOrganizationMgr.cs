@@ -235,8 +235,8 @@ namespace QlmServerUtils
 						if (maxOrgID != null)
 						{
 							// The scalar is unboxed as long first, so the query must return a
-							// 64-bit value. Any other type throws and is caught below, leaving
-							// orgID at 0.
+							// 64-bit value. Any other type throws and is caught below, and no
+							// organization is added.
 							orgID = (int)(long)maxOrgID;
 							if (orgID < 0)
 							{
@@ -251,6 +251,7 @@ namespace QlmServerUtils
 					catch (Exception ex)
 					{
 						LogEvent(_qlmContext, null, MODULE, 106, EventType.Error, $"{nameof(QlmOrganizationMgr)}.{nameof(DbAddOrganization)}", "", $"Exception adding organization name: {org.OrganizationName}, ID:{orgID} to table. Error: {ex.Message}");
+						return QlmOrganizationMgr.FIND_EXISTING_ORGANIZATION;
 					}
 
 					LogEvent(_qlmContext, null, MODULE, 105, EventType.Information, $"{nameof(QlmOrganizationMgr)}.{nameof(DbAddOrganization)}", "", $"Adding organization name: {org.OrganizationName}, ID:{orgID} to table.");

@@ -245,9 +245,8 @@ namespace QlmServerUtils
                     try
                     {
                         // GetNextID comes back boxed as a long and is narrowed to int. A result of
-                        // 41 gives id 42, and a negative result gives 0. A null result or an
-                        // exception leaves the id at 0, and the insert is still attempted with
-                        // that id.
+                        // 41 gives id 42, and a negative result gives 0. A null result leaves
+                        // the id at 0; an exception returns -1 without an insert.
                         Object obj = taCustomerTable.GetNextID();
                         if (obj != null)
                         {
@@ -262,6 +261,7 @@ namespace QlmServerUtils
                     {
                         LogEvent(_qlmContext, null, "DbOrgMgr_AddOrganization", 106, QlmApp.EventType.Information, "DbOrgMgr_AddOrganization", "",
                                 string.Format("org-name: {0} newCustID: {1} {2}", org.OrganizationName, newCustID, QlmCommon.GetExceptionMessage(excep)));
+                        return retval;
                     }
                     LogEvent(_qlmContext, null, "DbOrgMgr_AddOrganization", 105, QlmApp.EventType.Information, "DbOrgMgr_AddOrganization", "",
                                   string.Format("org-name: {0}, newCustID: {1}", org.OrganizationName, newCustID));

@@ -238,8 +238,8 @@ namespace QlmServerUtils
                             customerID = (int)(long)response;
 
                             // A negative result from NextID gives ID 0, otherwise the next ID is
-                            // one past the returned value, e.g. 41 gives 42. If NextID throws or
-                            // returns null, customerID stays 0.
+                            // one past the returned value, e.g. 41 gives 42. If NextID returns
+                            // null, customerID stays 0; if it throws, the method returns -1.
                             if (customerID < 0)
                             {
                                 customerID = 0;
@@ -253,6 +253,7 @@ namespace QlmServerUtils
                     catch (Exception ex)
                     {
                         LogEvent(this.qlmContext, null, Process.GetCurrentProcess().ProcessName, 106, QlmApp.EventType.Information, Process.GetCurrentProcess().ProcessName, "", "Failed to single row from sp_NextCustomerID: Org=" + org.Name + " CustomerID=" + customerID.ToString() + " Details=" + ex.Message);
+                        return -1;
                     }
 
                     LogEvent(this.qlmContext, null, Process.GetCurrentProcess().ProcessName, 105, QlmApp.EventType.Information, Process.GetCurrentProcess().ProcessName, "", "Got single row from sp_NextCustomerID: Org=" + org.Name + " CustomerID=" + customerID.ToString());
