@@ -1157,12 +1157,10 @@ namespace QlmServerUtils
 
                 ILicenseInfo linfo = new LicenseInfo();
                 string message = string.Empty;
-                // The downloaded file is loaded only when its license key validates. The return
-                // value of Load is ignored.
+                // The downloaded file is loaded only when its license key validates.
                 if (aLicense.GetLicenseInfo(strXmlKey, ref linfo, ref message))
                 {
-                    Load(strXmlUrl);
-                    bResult = true;
+                    bResult = Load(strXmlUrl);
                 }
                 else
                 {

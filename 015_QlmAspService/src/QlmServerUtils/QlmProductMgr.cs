@@ -1347,8 +1347,7 @@ namespace QlmServerUtils
                 string notDefined = string.Empty;
                 if (license.Initialize(response, ref licenseInfo, ref notDefined))
                 {
-                    this.Load(val);
-                    flag = true;
+                    flag = this.Load(val);
                 }
                 else
                 {
@@ -1657,8 +1656,8 @@ namespace QlmServerUtils
         }
 
         /// <summary>
-        /// For each product here, the product with the same ID and version in pmgr is passed back
-        /// to pmgr.AddProduct when its modified date is not later than this one's. pmgr is
+        /// For each product here, the product with the same ID and version in pmgr is removed from
+        /// pmgr when its modified date is not later than this one's. pmgr is
         /// returned, or null when this list is missing.
         /// </summary>
         public QlmProductMgr GetModifiedProducts(QlmProductMgr pmgr)
@@ -1677,7 +1676,7 @@ namespace QlmServerUtils
                     {
                         if (product.ModifiedDate <= productToFind.ModifiedDate)
                         {
-                            pmgr.AddProduct(product);
+                            pmgr.RemoveProduct(product);
                         }
                     }
                 }
