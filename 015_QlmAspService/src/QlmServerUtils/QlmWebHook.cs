@@ -91,9 +91,8 @@ namespace QlmServerUtils
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Method = "POST";
 
-                // The body is encoded as ASCII while the signature hashes the UTF-8 text, so they
-                // match only when the JSON holds plain ASCII characters.
-                byte[] data = Encoding.ASCII.GetBytes(jsonContent);
+                // The body is encoded as UTF-8, the same encoding the signature hashes.
+                byte[] data = Encoding.UTF8.GetBytes(jsonContent);
                 httpWebRequest.ContentLength = data.Length;
                 // The signature is the lowercase hex SHA-256 of the JSON text followed by the
                 // shared secret, so a receiver must hash the exact body bytes it got plus the same
