@@ -238,9 +238,9 @@ namespace QlmUtils {
                 catch (Exception ex)
                 {
                     LogError(110, IsUtils.IsAppName, $"{nameof(QlmJsonSettingsManager)} - Reload error - {ex.GetAppErrorMessage()}");
-                    // A parse or read error leaves defaults in memory without overwriting the
-                    // file. The broken file stays on disk until the next Save.
-                    this.m_Settings = new QlmJsonSettings();
+                    // A parse or read error keeps the settings loaded before; defaults only when
+                    // none were loaded yet.
+                    this.m_Settings ??= new QlmJsonSettings();
                 }
 
                 this.m_LastCheck = DateTime.Now;

@@ -171,9 +171,9 @@ namespace QlmUtils
                 }
                 catch (Exception ex)
                 {
-                    // Defaults are kept in memory only, and the file on disk is not overwritten.
+                    // The settings loaded before stay in use; defaults only when none were loaded yet.
                     LogEventError(1009, "LoadSettings", $"Error loading QLM settings 1 : {ex.Message}");
-                    _settings = new QlmJsonSettings();
+                    _settings ??= new QlmJsonSettings();
                 }
                 // Set even after a failed load, so a broken file is retried at most once per
                 // timeout window.

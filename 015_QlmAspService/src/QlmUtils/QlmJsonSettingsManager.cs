@@ -3,6 +3,7 @@ using System.Text;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Reflection;
+using System.Globalization;
 using IsUtils;
 using static LibCore.DumpUtils;
 
@@ -203,7 +204,7 @@ namespace QlmUtils
                 catch (Exception ex)
                 {
                     LogError(110, MODULE, $"Failed to load settings: {DumpException(ex)}");
-                    _settings = new QlmJsonSettings();
+                    _settings ??= new QlmJsonSettings();
                 }
 
                 _lastReload = DateTime.Now;
@@ -535,9 +536,9 @@ namespace QlmUtils
                         }
                         else if (pi.PropertyType == typeof(DateTime) || pi.PropertyType == typeof(DateTime?))
                         {
-                            // Parses using the current culture, so the same text can give
-                            // different dates on machines with different regional settings.
-                            if (DateTime.TryParse(rawValue, out dateVal))
+                            // Parses using the invariant culture, matching how the dashboard
+                            // settings are written.
+                            if (DateTime.TryParse(rawValue, CultureInfo.InvariantCulture, DateTimeStyles.None, out dateVal))
                             {
                                 value = dateVal;
                             }
