@@ -394,7 +394,7 @@ namespace ZallaTra
             catch (Exception ex)
             {
                 var errorCode = Marshal.GetHRForException(ex);
-                if (errorCode == unchecked((int)0x80040E14) || errorCode == unchecked((int)0x80131904))
+                if (errorCode == unchecked((int)0x80040E14) || (ex as SqlException)?.Number == 15023)
                 {
                     errorMessage = $"User {roleName} created but not added to role {ConfigUtils.ApplicationAdministratorRole}";
                 }

@@ -149,13 +149,14 @@ public class IsDbUtils
             {
                 string id = sqlRdr[srcField].ToString();
 
-                strInsert = $"INSERT INTO {tgtTable} ({tgtField}) " + $"SELECT {id} WHERE NOT EXISTS (SELECT {srcField} FROM {tgtTable} WHERE {srcField}={id})";
+                strInsert = $"INSERT INTO {tgtTable} ({tgtField}) " + $"SELECT @id WHERE NOT EXISTS (SELECT {tgtField} FROM {tgtTable} WHERE {tgtField}=@id)";
 
                 DbCommand sqlCmd2 = connection2.CreateCommand();
 
                 try
                 {
                     sqlCmd2.CommandText = strInsert;
+                    AddParameter(sqlCmd2, "@id", sqlRdr[srcField]);
                     _                   = sqlCmd2.ExecuteNonQuery();
                     row += 1;
                 }
@@ -199,7 +200,7 @@ public class IsDbUtils
 
             if (DbUtils.IsSqlSvr(connection.Database))
             {
-                strDropSp = $"IF EXISTS (SELECT {view})   DROP VIEW {view}";
+                strDropSp = $"IF OBJECT_ID(N'{view}', 'V') IS NOT NULL   DROP VIEW {view}";
             }
             else
             {
@@ -376,7 +377,7 @@ public class IsDbUtils
             sqlRdr             = sqlCmd.ExecuteReader();
             sqlRdr.Close();
 
-            GrantPermission(connection, spName, spRole, ref errorMessage);
+            result = GrantPermission(connection, spName, spRole, ref errorMessage) || !DbUtils.IsWindows();
         }
         catch (Exception ex)
         {
@@ -459,7 +460,7 @@ public class IsDbUtils
                 case -2146233087:
 
                     break;
-                case -2146232060: //Role already exists
+                case -2146232060 when (ex as System.Data.SqlClient.SqlException)?.Number == 15023: //Role already exists
 
                     errorMessage = $"Role {roleName} exists.  " + "This does not cause an issue.";
 
