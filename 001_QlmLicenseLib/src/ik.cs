@@ -1,4 +1,4 @@
-// Stand-in for the missing hidden-string lookup class `ik` (BUILD.md, hidden strings): its code and
+// Stand-in for the missing hidden-string lookup class `ik`: its code and
 // data are not in the project. ik.a(n) returns the key itself, as text.
 internal static class ik
 {

@@ -1,5 +1,5 @@
-// Written for part 002: stand-ins of the string-lookup classes whose code and data are missing (BUILD.md, hidden
-// strings), one each, in the global namespace where their callers (QlmLicenseServer, QlmRestService, Brilanor,
+// Written for part 002: stand-ins of the string-lookup classes whose code and data are missing,
+// one each, in the global namespace where their callers (QlmLicenseServer, QlmRestService, Brilanor,
 // QlmService2) find them. Each returns its key: StringResourceLookup.GetResourceString(n) the number n as text; the
 // named resources their own names.
 public static class StringResourceLookup

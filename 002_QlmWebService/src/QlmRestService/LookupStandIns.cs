@@ -1,4 +1,4 @@
-// Written for part 002: stand-ins of the lookup classes whose code and data are missing (BUILD.md, hidden strings).
+// Written for part 002: stand-ins of the lookup classes whose code and data are missing.
 // Each returns its key: PublicConstants.PUBLIC_n is the number n as text; PropConstants and QlmLicenseServerResources
 // hold their own names; ResourcesAccessor.GetString returns the name it is given. IsUtils.PT holds the plain
 // delimiters and the header name its callers name.

@@ -1,4 +1,4 @@
-// Stand-in for a hidden value (BUILD.md, Hidden strings): the server's data key, which the server's files name and no
+// Stand-in for a hidden value: the server's data key, which the server's files name and no
 // file holds (QlmDbUtils, QlmApp, QlmProductMgr: mf, Misc; QlmKeysManager; QlmServerPropertyMgr: SerialNumberInfo).
 // Like the string-lookup stand-ins, each member returns its key: phk its own name, phl the seed it is given.
 namespace QlmLicenseLib

@@ -1,7 +1,6 @@
 // The texts of QlmLicenseLib.Resources that the built files name and that no copy of the class holds
 // (there is no resource file in the repository). Written from the names and their callers, as plain
-// strings. Short names (ag, w, x...) and LocalizedTextNN are hidden-string keys: they return the key
-// itself (BUILD.md, hidden strings).
+// strings. Short names (ag, w, x...) and LocalizedTextNN are hidden-string keys: they return the key itself.
 namespace QlmLicenseLib
 {
     internal partial class Resources

@@ -1,7 +1,7 @@
 // Written for the build: the helpers that the licence controls (QlmBaseControl, QlmBaseControlProperties,
 // QlmExpressLicenseValidationControl) call and that no file of the code base holds. Most stand for one call on the
 // licence engine (QlmLicense) and hand on to it; the texts are the controls' plain messages. SecurityUtils' keys are
-// hidden values (their data is missing): a stand-in, like the string lookups (BUILD.md).
+// hidden values (their data is missing): a stand-in, like the string lookups.
 using System;
 using System.Drawing;
 using System.Security;

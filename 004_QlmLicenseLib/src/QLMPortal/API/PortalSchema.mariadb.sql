@@ -1,4 +1,4 @@
--- Part 004, the portal web API, on MariaDB (in place of SQL Server; BUILD.md, Hosts). Written: the part ships no
+-- Part 004, the portal web API, on MariaDB (in place of SQL Server). Written: the part ships no
 -- schema. Apply after the server schema (002 QlmServerSchema.mariadb.sql); safe to apply again.
 -- 1. The identity store of ApplicationDbContext (IdentityDbContext<IdentityUser>, as EF Core lays it out).
 CREATE TABLE IF NOT EXISTS `AspNetRoles` (
