@@ -26,7 +26,7 @@ namespace DorleNor.v10
         internal bool LastNameRequired => userRegistrationCompanyRequired;
         internal bool CountryRequired => userRegistrationCountryRequired;
 
-        // The page's Next goes to the online or the offline activation page (012's page order, QlmWizardControl.18.cs: its
+        // The page's Next goes to the online or the offline activation page (012's page order, QlmWizardControl.PageOrder.cs: its
         // fifthPageIndex and pageIndexDeactivation are the online and offline pages' places), as the privacy page's does.
         internal bool ShowDeactivationPage => QlmShowOfflineActivationPage;
         internal int fifthPageIndex => StepFiveValue;
