@@ -1,5 +1,5 @@
 // Members of WebServiceTransport that its pieces call and that no copy holds (the SOAP piece
-// WebServiceTransport.2.cs and the WCF piece WebServiceTransport.5.cs stay out of the build, see
+// WebServiceTransport.SoapCalls.cs and the WCF piece WebServiceTransport.WcfCalls.cs stay out of the build, see
 // build/QlmLicenseLib/parts/004.props). Written from their callers.
 using System;
 using System.Collections.Generic;
