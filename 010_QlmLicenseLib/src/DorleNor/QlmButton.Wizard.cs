@@ -9,7 +9,7 @@ namespace DorleNor
 {
     public partial class QlmButton
     {
-        // The wizard's colour properties (QlmWizardControl.11.cs): hover glow, hover text, border and back colour.
+        // The wizard's colour properties (QlmWizardControl.ButtonColors.cs): hover glow, hover text, border and back colour.
         public Color QlmHighlightColor { get { return OnHovercolor; } set { OnHovercolor = value; Invalidate(); } }
         public Color QlmHighlightForeColor { get { return OnHoverTextColor; } set { OnHoverTextColor = value; } }
         public Color QlmBorderColor { get { return BorderColor; } set { BorderColor = value; Invalidate(); } }

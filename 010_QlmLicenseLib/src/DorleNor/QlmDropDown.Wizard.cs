@@ -1,5 +1,5 @@
 // Written for part 010: the drop-down's settings that the wizard's pages and theme set (wizardPageRegisterUser's
-// designer, QlmWizardControl.11/.12) and that stand nowhere in the code base. Where the combo box base already holds
+// designer, QlmWizardControl.ButtonColors/.Fonts) and that stand nowhere in the code base. Where the combo box base already holds
 // the setting (item colours, border colour, button state, custom colours, the list's length) they are forwards to
 // it; the others are kept as set.
 using System.ComponentModel;

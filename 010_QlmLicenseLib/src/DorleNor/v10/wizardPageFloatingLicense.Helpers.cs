@@ -24,7 +24,7 @@ namespace DorleNor.v10
 
     public partial class QlmWizardControl
     {
-        // The page numbers GetPage takes (the step values QlmWizardControl.16.cs gives allPages' order).
+        // The page numbers GetPage takes (the step values QlmWizardControl.Navigation.cs gives allPages' order).
         internal int pageSummary { get { return StepOneValue - 1; } }
 
         internal int pageActivation { get { return StepTwoValue; } }

@@ -68,7 +68,7 @@ namespace DorleNor.v10
             if (updateTextBox && onlineActivationPage != null) onlineActivationPage.emailTextBox.Text = Email;
         }
 
-        /// <summary>The online page's activate button: the wizard's online activation (QlmWizardControl.5.cs).</summary>
+        /// <summary>The online page's activate button: the wizard's online activation (QlmWizardControl.ActivationMethods.cs).</summary>
         internal void HandleActivateClick(object sender, EventArgs e) { ActivateOnline(); }
 
         /// <summary>Consent is asked when the wizard shows its privacy policy page.</summary>
@@ -211,7 +211,7 @@ namespace DorleNor.v10
         }
         private Font unscaledButtonFont, scaledButtonFont;
 
-        /// <summary>The wizard's help (QlmWizardControl.16.cs HandleHelpRequested).</summary>
+        /// <summary>The wizard's help (QlmWizardControl.Navigation.cs HandleHelpRequested).</summary>
         internal void ShowHelp() { HandleHelpRequested(this, EventArgs.Empty); }
     }
 }

@@ -1,4 +1,4 @@
-// Written for part 010: the one-line helpers QlmWizardControl.13.cs (the wizard's fonts, colours and language) and the
+// Written for part 010: the one-line helpers QlmWizardControl.Titles.cs (the wizard's fonts, colours and language) and the
 // deactivation page call and that stand nowhere in the code base, the language files of the wizard's texts (written
 // and read as XML beside the resource base name), and the activation method page's description under the name the
 // wizard uses.

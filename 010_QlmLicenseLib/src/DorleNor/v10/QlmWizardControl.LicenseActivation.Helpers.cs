@@ -1,7 +1,7 @@
-// Written for part 010: the wizard members that QlmWizardControl.3.cs (online activation, LoadKeys, the proxy settings)
+// Written for part 010: the wizard members that QlmWizardControl.LicenseActivation.cs (online activation, LoadKeys, the proxy settings)
 // calls and that stand nowhere in the code base under any name: the result colours and texts, the key formatting, the
 // reference-count look-ups and the library's IsMacOS test. Calls whose member stands under another name were pointed
-// at it in QlmWizardControl.3.cs instead (ComputerID -> GetComputerIdentifier, UserData -> QlmUserData, WebServiceUrl ->
+// at it in QlmWizardControl.LicenseActivation.cs instead (ComputerID -> GetComputerIdentifier, UserData -> QlmUserData, WebServiceUrl ->
 // QlmWebServiceUrl, BuyNowUrl -> QlmBuyNowUrl, IncrementActivationCountMethod -> QlmIncrementActivationCount,
 // UseEmailAsKey -> QlmShowCustomerEmailInsteadOfActivationKey, UseRegisteredUser -> QlmShowUserRegistrationPage,
 // DemoLicenseMessage -> QlmMessageTrial, SetActivationKeyText -> UpdatePageText, SetResultText ->
@@ -49,7 +49,7 @@ namespace DorleNor.v10
             }
         }
 
-        /// <summary>Shows the key in the pages' key fields (UpdatePageText; called so by QlmWizardControl.8's helpers).</summary>
+        /// <summary>Shows the key in the pages' key fields (UpdatePageText; called so by QlmWizardControl.LicenseProperties's helpers).</summary>
         internal void SetActivationKeyText(string text) => UpdatePageText(text);
 
         /// <summary>Before an activation the saved proxy settings are applied to the licence.</summary>

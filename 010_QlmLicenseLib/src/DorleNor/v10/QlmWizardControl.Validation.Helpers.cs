@@ -1,4 +1,4 @@
-// Written for part 010: the one-line helpers that QlmWizardControl.4.cs (licence validation, the remaining-days bar,
+// Written for part 010: the one-line helpers that QlmWizardControl.Validation.cs (licence validation, the remaining-days bar,
 // the result messages) first calls, and that stand nowhere in the code base. They are nested in the wizard because
 // several forward to its private members (ApplyLicenseStatus, InitializeLicense, SetProgressValue, SetProgressStep,
 // UpdateTrialButton, UpdateRemainingDays, ShowActivationMessage, IsTrue). The same helpers serve the wizard's other

@@ -1,4 +1,4 @@
-// Written for part 010: what QlmWizardControl.8.cs (the wizard's licence properties) calls and stands nowhere in the
+// Written for part 010: what QlmWizardControl.LicenseProperties.cs (the wizard's licence properties) calls and stands nowhere in the
 // code base: the licence status flag test (HasLicenseStatus), the string helpers its setters use (StringHelper), the
 // step that follows a new activation key (SetActivationKeyHandler: the key is shown in the pages' key boxes through
 // SetActivationKeyText, as the wizard's key loading does) and ResolveText, the computer key text the offline page's

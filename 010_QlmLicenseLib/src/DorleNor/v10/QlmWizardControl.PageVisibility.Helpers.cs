@@ -1,4 +1,4 @@
-// Written for part 010: what QlmWizardControl.14.cs (the wizard's GUI properties) calls and that stands nowhere in the
+// Written for part 010: what QlmWizardControl.PageVisibility.cs (the wizard's GUI properties) calls and that stands nowhere in the
 // code base: the wizard's page switches and licence-state checks, the button sizing, and the welcome page's deactivate
 // link, update-check switch and link refresh, and the online page's key box under the name the wizard uses.
 using System.Drawing;

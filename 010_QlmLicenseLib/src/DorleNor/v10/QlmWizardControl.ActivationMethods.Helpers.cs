@@ -1,4 +1,4 @@
-// Written for part 010: the one-line helpers the wizard's activation, analytics and key-store code (QlmWizardControl.5.cs)
+// Written for part 010: the one-line helpers the wizard's activation, analytics and key-store code (QlmWizardControl.ActivationMethods.cs)
 // calls and that stand nowhere in the code base. Each hands on to one call on the licence engine (QlmLicense,
 // QlmAnalytics) or to a member of the wizard; the messages are the wizard's plain texts.
 using System;

@@ -1,4 +1,4 @@
-// Written for part 010: what 010's wizard piece QlmWizardControl.10.cs sets on its pages and no file of the code base
+// Written for part 010: what 010's wizard piece QlmWizardControl.FormStyle.cs sets on its pages and no file of the code base
 // holds: each page's FormBackColor and FormLeftColor (one piece of the page base), and, on the offline activation page
 // (012's, built), the names 010's wizard pieces give its controls, forwarded to the controls 012's designer creates
 // under other names (the ones 012's own wizard sets in the same places: caption TitleLabel, key box KeyTextBox, the

@@ -1,4 +1,4 @@
-// Written for part 010: what QlmWizardControl.11.cs (the wizard's colour properties) calls and stands nowhere in the code
+// Written for part 010: what QlmWizardControl.ButtonColors.cs (the wizard's colour properties) calls and stands nowhere in the code
 // base: the wizard's highlight colours (their defaults are those the .11 aliases declare), SetupWizard (the redraw that
 // follows a colour change), the page frame colour (QlmWizardPage.QlmBorderColor, drawn round each page) and the page
 // buttons .11 names, which forward to the buttons the built pages (part 012's) hold under other names: the

@@ -1,5 +1,5 @@
 // Written for part 010: the default pictures of the check-for-updates popup's Download and Install buttons
-// (QlmWizardControl.9.cs), which stand nowhere in the code base: blank 32x32 bitmaps (the size the properties name).
+// (QlmWizardControl.ActivationOptions.cs), which stand nowhere in the code base: blank 32x32 bitmaps (the size the properties name).
 using System.Drawing;
 
 namespace DorleNor.v10
