@@ -3,7 +3,7 @@
 // chosen), the sends through SMTP, Microsoft Graph and Gmail (one message per row of data, each with the row's
 // variables filled, sent separately on rows; else one message to the To box), the unsupported provider,
 // the key handler of the body, the recipients of a template with a recipient field and the send mode of the data;
-// the sender box (senderCombo, which EmailForm.2.cs reads as vip); and the helpers the pieces name: whether an
+// the sender box (senderCombo, which EmailForm.AccountLoading.cs reads as vip); and the helpers the pieces name: whether an
 // account's settings can send (CanSend), the log calls
 // (ErrorLogger3, Tracer), the caption of the insert-symbol command (RibbonCommands), the file-in-use check
 // (IsUtils.IsData) and the provider of an account (IsUtils.BaseEmailer).
