@@ -1,8 +1,8 @@
 namespace QlmLicenseLib
 {
     /// <summary>
-    /// Written from its callers (FormEncoding.2.cs, FormEncoding.6.cs), no file holds it: the comparer of the form
-    /// encoder's known method names. Ordinal, as FormEncoding.3.cs builds the same set ("The match is case-sensitive").
+    /// Written from its callers (FormEncoding.AsyncSoapCaller.cs, FormEncoding.ValueFormatting.cs), no file holds it: the comparer of the form
+    /// encoder's known method names. Ordinal, as FormEncoding.SoapRequests.cs builds the same set ("The match is case-sensitive").
     /// </summary>
     internal static class Holder313
     {
