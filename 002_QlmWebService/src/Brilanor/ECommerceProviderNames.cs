@@ -47,7 +47,7 @@ public static class XmlUtilities
 /// <summary>The database helpers the server's files call.</summary>
 public static partial class Sql
 {
-    /// <summary>Points an adapter's (closed) connection at the database of the request (QlmLicenseService.19.cs).</summary>
+    /// <summary>Points an adapter's (closed) connection at the database of the request (QlmLicenseService.DataSetUpdate.cs).</summary>
     public static void UpdateSchemaInfo(DbConnection connection, string connectionString) => SetSqlConnectionString(connection, connectionString);
 
     /// <summary>Points a (closed) connection at the given connection string.</summary>

@@ -33,7 +33,7 @@ namespace Brilanor
         /// <summary>An unknown product: id, major, minor version.</summary>
         public const string ident_unknown = "Unknown product: id {0}, version {1}.{2}.";
 
-        /// <summary>Named texts of the REST service's log lines (QlmLicenseService.10.cs): a lookup by name of texts the
+        /// <summary>Named texts of the REST service's log lines (QlmLicenseService.PropertyUploads.cs): a lookup by name of texts the
         /// code base does not hold, so each returns its name (as the hidden-string stand-ins do).</summary>
         internal static class ResourceUtils
         {

@@ -1,4 +1,4 @@
-// Written for part 002: adapter members the licence service's pieces call (QlmLicenseService.8/.13/.19/.22.cs) and no
+// Written for part 002: adapter members the licence service's pieces call (QlmLicenseService.Downloads/.UserAccounts/.DataSetUpdate/.DatabaseUpgrade.cs) and no
 // adapter holds, written from those calls ('?' parameters; the columns are those of QlmServerSchema.mariadb.sql).
 using System;
 using System.Data;

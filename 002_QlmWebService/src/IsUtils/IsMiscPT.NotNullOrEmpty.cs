@@ -1,4 +1,4 @@
-// Written for part 002: the members of IsUtils.IsMiscPT that QlmLicenseServiceRest.32.cs and QlmLicenseService.2.cs call and no copy holds
+// Written for part 002: the members of IsUtils.IsMiscPT that QlmLicenseServiceRest.32.cs and QlmLicenseService.WebHooks.cs call and no copy holds
 // (a partial piece of the library's IsMiscPT, built from 006_QlmLicenseLib/src/PelreBex/IsMiscPT.cs).
 namespace IsUtils;
 
@@ -21,7 +21,7 @@ public partial class IsMiscPT
 		return sb.ToString();
 	}
 
-	/// <summary>The query string as the request already holds it, parsed (QlmLicenseService.2.cs).</summary>
+	/// <summary>The query string as the request already holds it, parsed (QlmLicenseService.WebHooks.cs).</summary>
 	public static System.Collections.Specialized.NameValueCollection ConvertQueryStringToNvc(System.Collections.Specialized.NameValueCollection query)
 	{
 		return query;

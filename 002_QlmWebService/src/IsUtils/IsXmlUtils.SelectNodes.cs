@@ -1,4 +1,4 @@
-// Written for part 002: the member of IsUtils.IsXmlUtils that QlmLicenseService.13.cs calls and no copy holds (a piece
+// Written for part 002: the member of IsUtils.IsXmlUtils that QlmLicenseService.UserAccounts.cs calls and no copy holds (a piece
 // of the library's IsXmlUtils, 006's copy).
 using System.Xml;
 

@@ -14,9 +14,9 @@ public enum QlmEventType
   Warning = 2,
   Information = 4,
   Verbose = 8,
-  /// <summary>Debug and full-debug logging levels that the server's log calls name (QlmLicenseService.12.cs, QlmLicenseServiceRest.22.cs).</summary>
+  /// <summary>Debug and full-debug logging levels that the server's log calls name (QlmLicenseService.ProductImport.cs, QlmLicenseServiceRest.22.cs).</summary>
   Debug = 16,
   FullDebug = 32,
-  /// <summary>Named by the e-commerce webhook's log line (QlmLicenseService.2.cs).</summary>
+  /// <summary>Named by the e-commerce webhook's log line (QlmLicenseService.WebHooks.cs).</summary>
   CrossReference = 64
 }

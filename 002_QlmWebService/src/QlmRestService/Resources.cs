@@ -9,7 +9,7 @@ namespace QlmRestService
         /// <summary>The event source of the e-mail verification's errors (QlmLicenseServiceRest.20.cs).</summary>
         public const string LicenseKey = "LicenseKey";
 
-        /// <summary>Element and operation names of the order look-ups (QlmLicenseService.2.cs).</summary>
+        /// <summary>Element and operation names of the order look-ups (QlmLicenseService.WebHooks.cs).</summary>
         internal static class QlmString1
         {
             public const string GetActivationKeyFromOrder = "GetActivationKeyFromOrder";

@@ -1115,7 +1115,7 @@ namespace QlmWebService.Properties
         public const string GeneralPTShortDateTimeFormatString = "yyyy-MM-dd HH:mm";
         public const string RestService = "QlmRestService";
         public const string LicenseKey = "LicenseKey";
-        /// <summary>The schema scripts UpgradeDatabase runs (QlmLicenseService.28.cs): the index check counts the
+        /// <summary>The schema scripts UpgradeDatabase runs (QlmLicenseService.InstallHelpers.cs): the index check counts the
         /// database's indexes, the update script is the schema file's (applied by .ci/run), so here it only checks.</summary>
         public static class QlmResources
         {
@@ -1184,7 +1184,7 @@ internal class TsLicenseServerException : Exception
     public TsLicenseServerException(string message) : base(message) { }
 }
 
-/// <summary>The error the e-commerce webhook raises for a URL it cannot handle (QlmLicenseService.2.cs).</summary>
+/// <summary>The error the e-commerce webhook raises for a URL it cannot handle (QlmLicenseService.WebHooks.cs).</summary>
 internal class QLMException : Exception
 {
     public QLMException(string message) : base(message) { }

@@ -1,5 +1,5 @@
 // Written for part 002: QlmProviderCreator.SQLProvidersValidate, which the SOAP operation
-// ValidateQlmProviders (QlmLicenseService.21.cs) calls and no copy holds, written from that call: an empty string
+// ValidateQlmProviders (QlmLicenseService.SetupValidation.cs) calls and no copy holds, written from that call: an empty string
 // when every provider the creator names can be created, else the names that could not (the failure detail).
 namespace QlmServerUtils;
 

@@ -719,7 +719,7 @@ FROM CustomerOrganizations o
   LEFT JOIN Customers sc ON sc.CustomerID = o.SecondaryContactID;
 
 -- part 002: the Organizations view and the 'None' customer
--- The organisations under the name GetOrganizations' given SQL reads them (QlmLicenseService.8.cs: SELECT * FROM
+-- The organisations under the name GetOrganizations' given SQL reads them (QlmLicenseService.Downloads.cs: SELECT * FROM
 -- Organizations); the server keeps them in CustomerOrganizations, where the written OrganizationsDS adapter reads them too.
 CREATE OR REPLACE VIEW `Organizations` AS SELECT * FROM CustomerOrganizations;
 
@@ -759,7 +759,7 @@ ALTER TABLE `LicenseKeys` DROP COLUMN IF EXISTS `Revoked`, ADD COLUMN `Revoked` 
 -- the customer's Email (computed, so every customer the server adds is found by it).
 ALTER TABLE `Customers` DROP COLUMN IF EXISTS `QlmUsers`, ADD COLUMN `QlmUsers` VARCHAR(255) AS (`Email`) VIRTUAL,
   ADD COLUMN IF NOT EXISTS `Registration` INT NULL, ADD COLUMN IF NOT EXISTS `NoSendRegistration` INT NULL;
--- The analytics view that AnalyticsGetInstallsByDay and AnalyticsGetUsersPerDay count from (QlmLicenseService.30.cs:
+-- The analytics view that AnalyticsGetInstallsByDay and AnalyticsGetUsersPerDay count from (QlmLicenseService.Analytics.cs:
 -- ID, InstalledDate or ActivationDate, UserID, CreationDate): each recorded install with its licence key's dates and user.
 CREATE OR REPLACE VIEW `vw_qlm_analytics` AS
 SELECT a.InstallID AS ID, a.*, k.ActivationDate, k.UserID, k.CreationDate

@@ -51,7 +51,7 @@ namespace QlmWebService
 {
     internal partial class Resources
     {
-        /// <summary>The request fields and settings the e-commerce webhook reads (QlmLicenseService.2.cs).</summary>
+        /// <summary>The request fields and settings the e-commerce webhook reads (QlmLicenseService.WebHooks.cs).</summary>
         internal static class QlmEcommerce2
         {
             public const string amount = "amount";

@@ -1,5 +1,5 @@
 // Written for part 002: members of ZallaTra.ZallaTraFactory and ZallaTra.IsDbUtils that the licence service's pieces
-// call (QlmLicenseService.8/.22/.26.cs) and no copy holds: point an adapter's connection at a connection string, set a
+// call (QlmLicenseService.Downloads/.DatabaseUpgrade/.EventCleanup.cs) and no copy holds: point an adapter's connection at a connection string, set a
 // command's text, close a connection.
 using System.Data;
 
