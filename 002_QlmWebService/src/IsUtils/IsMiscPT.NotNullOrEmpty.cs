@@ -1,4 +1,4 @@
-// Written for part 002: the members of IsUtils.IsMiscPT that QlmLicenseServiceRest.32.cs and QlmLicenseService.WebHooks.cs call and no copy holds
+// Written for part 002: the members of IsUtils.IsMiscPT that QlmLicenseServiceRest.FieldReaders.cs and QlmLicenseService.WebHooks.cs call and no copy holds
 // (a partial piece of the library's IsMiscPT, built from 006_QlmLicenseLib/src/PelreBex/IsMiscPT.cs).
 namespace IsUtils;
 

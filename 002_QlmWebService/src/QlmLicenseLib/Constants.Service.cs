@@ -1,5 +1,5 @@
 // Written for part 002: the members of QlmLicenseLib.Constants that the licence service's pieces name as event sources
-// and categories (QlmLicenseService.EventCleanup.cs, QlmLicenseServiceRest.22.cs) and no file holds (a piece of 3b's
+// and categories (QlmLicenseService.EventCleanup.cs, QlmLicenseServiceRest.Webhooks.cs) and no file holds (a piece of 3b's
 // Constants.cs, built in QlmServer); the server property that ReleasePortalCAL checks is the one its sibling portal
 // operations (QlmLicenseService.PortalLicenses.cs) read under the same setting's default: RegisterLicense.
 namespace QlmLicenseLib

@@ -1,4 +1,4 @@
-// Written for part 002: QlmLicenseLib.GeneralConstants, the server property names that QlmLicenseServiceRest.27.cs
+// Written for part 002: QlmLicenseLib.GeneralConstants, the server property names that QlmLicenseServiceRest.MultipleActivations.cs
 // reads (category and names of the activation service's settings, in the snake_case of its other properties such as
 // key_activation_service/enable_generic_keys_features); no file holds it. Named only by the server, so built with it.
 namespace QlmLicenseLib

@@ -14,7 +14,7 @@ public enum QlmEventType
   Warning = 2,
   Information = 4,
   Verbose = 8,
-  /// <summary>Debug and full-debug logging levels that the server's log calls name (QlmLicenseService.ProductImport.cs, QlmLicenseServiceRest.22.cs).</summary>
+  /// <summary>Debug and full-debug logging levels that the server's log calls name (QlmLicenseService.ProductImport.cs, QlmLicenseServiceRest.Webhooks.cs).</summary>
   Debug = 16,
   FullDebug = 32,
   /// <summary>Named by the e-commerce webhook's log line (QlmLicenseService.WebHooks.cs).</summary>

@@ -4,10 +4,10 @@ namespace QlmLicenseLib
 {
     public partial class QlmLicense
     {
-        /// <summary>An activation key as the server's tables hold it: no dashes, trimmed, upper case (QlmLicenseServiceRest.2.cs).</summary>
+        /// <summary>An activation key as the server's tables hold it: no dashes, trimmed, upper case (QlmLicenseServiceRest.LatestVersion.cs).</summary>
         public static string NormalizeActivationKey(string activationKey) => activationKey?.Replace("-", "").Trim().ToUpperInvariant();
 
-        /// <summary>The customer id the webhook's power-parameter form passes for a new customer (QlmLicenseServiceRest.9.cs):
+        /// <summary>The customer id the webhook's power-parameter form passes for a new customer (QlmLicenseServiceRest.UserInformation.cs):
         /// no copy gives a value; empty, as the other forms pass it.</summary>
         public const string VersionLteTrial = "";
     }

@@ -1,5 +1,5 @@
 // Written for part 002: QlmLicense.eValidationStatus, the names under which the licence server
-// (QlmLicenseServiceRest.27.cs) tests the flags of QlmLicense.GetStatus(); no copy holds it. Where the library's
+// (QlmLicenseServiceRest.MultipleActivations.cs) tests the flags of QlmLicense.GetStatus(); no copy holds it. Where the library's
 // ELicenseStatus has the same flag it takes its value (key invalid, key for another product, wrong version, expired).
 // The library sets no flag for a key expiring after the release date, a maintenance renewal after the release date or
 // an expired maintenance plan: those three take bits above ELicenseStatus's, which GetStatus() never returns.

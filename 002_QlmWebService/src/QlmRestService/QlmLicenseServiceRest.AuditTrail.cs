@@ -1,5 +1,6 @@
 // Written for part 002: QlmLicenseServiceRest.WriteAuditTrail and WriteActivationAuditRecord, which the server's
-// operations (QlmLicenseService .ListUploads, .LicenseDeletion, .Archiving; QlmLicenseServiceRest .2, .18, .23 to .27, Client4,
+// operations (QlmLicenseService .ListUploads, .LicenseDeletion, .Archiving; QlmLicenseServiceRest .LatestVersion, .OrderKeys, .RequestValidation, .UserLookup,
+// .TrialLimits, .ActivationValidation, .MultipleActivations, Client4,
 // LicensingController.Private.cs) call and no file holds, written from their calls: one audit trail record per call,
 // with the identifier's number and its dotted name as category (as QlmUserGroupMgr writes its records).
 using QlmServerHelper;

@@ -1,5 +1,5 @@
 // Written for part 002: QlmLicenseServiceRest.GetDbInfo, which the server's operations (QlmLicenseService .Downloads, .ServerInfo, .ExtensionLicenses,
-// .PortalLicenses, .EventCleanup, .Archiving, .InstallHelpers; QlmLicenseServiceRest .28, Global.asax.cs) call and no file holds, written from their calls: the server's
+// .PortalLicenses, .EventCleanup, .Archiving, .InstallHelpers; QlmLicenseServiceRest .ServerSettings, Global.asax.cs) call and no file holds, written from their calls: the server's
 // DbInfo row (its licence keys, logging level, versions) read from the request's database.
 using QlmServerHelper;
 

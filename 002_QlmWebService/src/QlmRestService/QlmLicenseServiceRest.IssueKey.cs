@@ -1,4 +1,4 @@
-// Written for part 002: the pieces of the key issue that QlmLicenseServiceRest.21.cs
+// Written for part 002: the pieces of the key issue that QlmLicenseServiceRest.IssueActivationKey.cs
 // (IssueActivationKey, which every key-issuing operation reaches) calls and no file holds, written from that call:
 // the issue itself (IssueActivationKeySelf), the reseller session/credentials (RestCommon) and the reseller lookup
 // (QlmCustomerManager). This server keeps no reseller sessions or reseller logins: no reseller is authenticated
@@ -59,7 +59,7 @@ namespace QlmRestService
     {
         /// <summary>
         /// Issues numKeysToIssue activation keys of the product version for the provider's customer (else customerID): each key made by CreateLicenseKey
-        /// (.29.cs) under the product's keys (GetEK, as UpgradeLicense defines the licence), stored as a LicenseKeys row
+        /// (.DataSets.cs) under the product's keys (GetEK, as UpgradeLicense defines the licence), stored as a LicenseKeys row
         /// and written to the provider's result (WriteKeyStart/WriteKey/WriteKeyEnd). False (with the error written) on failure.
         /// </summary>
         internal static bool IssueActivationKeySelf(QlmContext qlmContext, Brilanor.ECommerceProvider ep, int customerID,

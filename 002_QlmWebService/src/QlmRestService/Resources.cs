@@ -1,12 +1,12 @@
 // Written for part 002: QlmRestService.Resources, the texts that the REST service's files (Global.asax.cs,
-// QlmLicenseServiceRest.28.cs) name as Resources.Strings.* and Resources.INITIALIZE and no file holds (neither
+// QlmLicenseServiceRest.ServerSettings.cs) name as Resources.Strings.* and Resources.INITIALIZE and no file holds (neither
 // QlmWebService.Resources nor QlmLicenseLib.Resources has them), written from their uses: only the members called.
 // In the callers' namespace, so their "Resources" is this class.
 namespace QlmRestService
 {
     internal static class Resources
     {
-        /// <summary>The event source of the e-mail verification's errors (QlmLicenseServiceRest.20.cs).</summary>
+        /// <summary>The event source of the e-mail verification's errors (QlmLicenseServiceRest.AccessChecks.cs).</summary>
         public const string LicenseKey = "LicenseKey";
 
         /// <summary>Element and operation names of the order look-ups (QlmLicenseService.WebHooks.cs).</summary>

@@ -969,7 +969,7 @@ namespace QlmLicenseLib
     {
         public static string GetExceptionMessage(Exception ex) => ex?.Message ?? string.Empty;
     }
-    // Element names of the ValidateLicenseKey reply (QlmLicenseServiceRest.14.cs): the names the library's readers read.
+    // Element names of the ValidateLicenseKey reply (QlmLicenseServiceRest.KeyValidation.cs): the names the library's readers read.
     // The *Int elements as the server's QlmFraudDetection writes the same licence fields into the same reply (features,
     // duration, expiryDate...) and LicenseInfo.LoadLicenseXml reads them.
     public static class QlmConstants
@@ -1134,7 +1134,7 @@ namespace QlmWebService.Properties
 }
 namespace QlmRestService
 {
-    /// <summary>Log texts the REST pieces name beside the licence check (QlmLicenseServiceRest.28.cs).</summary>
+    /// <summary>Log texts the REST pieces name beside the licence check (QlmLicenseServiceRest.ServerSettings.cs).</summary>
     internal static class ServerLogNames
     {
         public const string productManager_loaded_usingConfigs = "productManager_loaded_usingConfigs";

@@ -33,7 +33,7 @@ namespace QlmServerUtils
         }
 
         /// <summary>
-        /// The form the REST service calls (QlmLicenseServiceRest.22.cs): the Identity users are those of the request's
+        /// The form the REST service calls (QlmLicenseServiceRest.Webhooks.cs): the Identity users are those of the request's
         /// own services.
         /// </summary>
         public QlmUserAccountsMgr(QlmContext qlmContext, int licenseCount, int loggingLevel)

@@ -44,7 +44,7 @@ public static class ExceptionMessageExtensions
     public static string ToWordyString(this Exception ex) => ExceptionFormatter.GetExceptionText(ex);
 }
 
-/// <summary>The stored key texts of a product row (QlmLicenseServiceRest.28.cs GetEK): the text without the padding the
+/// <summary>The stored key texts of a product row (QlmLicenseServiceRest.ServerSettings.cs GetEK): the text without the padding the
 /// column may keep, as QlmDbUtils reads the same Products columns (Key, PuK, Previous_EncryptionKeys).</summary>
 public static class KeyNormalizer
 {
@@ -54,7 +54,7 @@ public static class KeyNormalizer
     public static string Normalize(string value) => value == null ? null : value.Trim().Replace("-", "").ToUpperInvariant();
 }
 
-/// <summary>Field reads of the REST service's data readers (QlmLicenseServiceRest.32.cs): the field as text, "" for DBNull.</summary>
+/// <summary>Field reads of the REST service's data readers (QlmLicenseServiceRest.FieldReaders.cs): the field as text, "" for DBNull.</summary>
 public static class ReaderUtils
 {
     public static string GetString(System.Data.Common.DbDataReader reader, string fieldName)
@@ -64,7 +64,7 @@ public static class ReaderUtils
     }
 }
 
-/// <summary>Column reads of typed rows (QlmLicenseServiceRest.32.cs): the column's value, DBNull as stored.</summary>
+/// <summary>Column reads of typed rows (QlmLicenseServiceRest.FieldReaders.cs): the column's value, DBNull as stored.</summary>
 public static class DataRowUtils
 {
     public static object GetValue(System.Data.DataRow row, string fieldName) => row[fieldName];
@@ -215,7 +215,7 @@ public static class StringFormatter
 
 namespace IsUtils
 {
-    /// <summary>The exception as the server's logs show it (QlmLicenseServiceRest.28.cs): its messages.</summary>
+    /// <summary>The exception as the server's logs show it (QlmLicenseServiceRest.ServerSettings.cs): its messages.</summary>
     public static class IsOthers
     {
         public static string DisplayException(Exception ex) => Utils.GetAllMessages(ex);

@@ -5,7 +5,7 @@ namespace QlmWebService
 {
     internal static class DateTimeFormatInfoExtensions
     {
-        // Takes the server's SQL date pattern as the format's date pattern, as QlmLicenseServiceRest.31.cs does by hand.
+        // Takes the server's SQL date pattern as the format's date pattern, as QlmLicenseServiceRest.HttpContext.cs does by hand.
         internal static void SetCastConvert(this DateTimeFormatInfo fmt, string pattern)
         {
             fmt.ShortDatePattern = pattern;
