@@ -1,5 +1,5 @@
 // Written for part 002: the query-string (HTTP GET/POST) forms of five REST operations that the controllers
-// call (QlmApiController, WebServiceController.5.cs) and no file holds: GetLicenseFileHttp and the four Analytics*Http.
+// call (QlmApiController, WebServiceController.KeyCreation.cs) and no file holds: GetLicenseFileHttp and the four Analytics*Http.
 // Each reads its arguments from the request as its neighbours do (ParseLicenseRequest as ValidateLicenseHttp does;
 // ExtractAnalyticsArguments, the is_* query fields), hands them to the operation that stands, and writes the result
 // document into the reply.
