@@ -3,7 +3,7 @@ using Microsoft.EntityFrameworkCore;
 namespace QlmDbContext.Models;
 
 /// <summary>
-/// The model hook that QlmDbContext.2.cs fills: the read-only projections (Qry*, Vw*) without a key are mapped
+/// The model hook that QlmDbContext.ApiUsage.cs fills: the read-only projections (Qry*, Vw*) without a key are mapped
 /// keyless, then the partial configuration runs.
 /// </summary>
 public partial class QlmDbContext
