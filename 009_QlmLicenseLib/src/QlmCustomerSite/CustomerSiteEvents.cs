@@ -1,4 +1,4 @@
-// Written for the build: the event IDs that QlmUserRegistration logs under (QlmUserRegistration.5.cs); no file of
+// Written for the build: the event IDs that QlmUserRegistration logs under (QlmUserRegistration.FormSubmission.cs); no file of
 // the code base declares them.
 namespace QlmCustomerSite
 {
