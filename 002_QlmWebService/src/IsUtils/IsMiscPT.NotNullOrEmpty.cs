@@ -1,5 +1,5 @@
 // Written for part 002: the members of IsUtils.IsMiscPT that QlmLicenseServiceRest.FieldReaders.cs and QlmLicenseService.WebHooks.cs call and no copy holds
-// (a partial piece of the library's IsMiscPT, built from 006_QlmLicenseLib/src/PelreBex/IsMiscPT.cs).
+// (a partial piece of the library's IsMiscPT, built from 006_QlmLicenseLib/src/IsUtils/IsMiscPT.cs).
 namespace IsUtils;
 
 public partial class IsMiscPT

@@ -84,7 +84,7 @@ namespace MelleVio
         ConsumerAndValidation = 0x10000,
         ConsumerSite = 0x20000,
         ConsumerValidation = 0x40000,
-        // Named by the licence server's validation (002 QlmLicenseServiceRest.14.cs); no copy gives their values.
+        // Named by the licence server's validation (002 QlmLicenseServiceRest.KeyValidation.cs); no copy gives their values.
         EKeyUnknown = 0x80000,
         License_ValidationLibError = 0x100000,
         License_ComputerIDNotRegistered = 0x200000,

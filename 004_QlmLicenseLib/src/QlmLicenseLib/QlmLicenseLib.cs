@@ -234,7 +234,7 @@ namespace QlmLicenseLib
         //License binding for the end-user
         private ELicenseBinding licenseBinding;
         //Set of All QLM V6 License Models (All but client side floating)
-        // v6LicenseModels, inTimerCallback, qlmLogFile, qlmLogWriter and hostedServers stand in part 001 (QlmLicense.14.cs).
+        // v6LicenseModels, inTimerCallback, qlmLogFile, qlmLogWriter and hostedServers stand in part 001 (QlmLicense.ComputerType.cs).
 
         //Known file signatures.
         //Sorted by start position, converted hex into ulong

@@ -64,7 +64,7 @@ public enum ELicenseModel
 	permanent_cloud = 7,
 	trial_cloud = 8,
 	subscription_cloud = 9,
-	// Named by the licence server (002 QlmLicenseServiceRest.20.cs, QlmLicenseService/QlmLicenseServiceRest.2.cs); no copy gives their values.
+	// Named by the licence server (002 QlmLicenseServiceRest.AccessChecks.cs, QlmLicenseServer/QlmLicenseServiceRest.RequestHelpers.cs); no copy gives their values.
 	lmFloatingLicensesCommuter = 10,
 	lmFloatingLicensesCommuterCancelAndReplaceException = 11,
 	Undefined = -1,

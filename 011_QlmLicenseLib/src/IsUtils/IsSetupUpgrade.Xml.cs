@@ -1,6 +1,6 @@
 // Members of IsUtils.IsSetupUpgrade that its built pieces call and no built piece holds, written from their
 // callers in IsUtils.IsSetupUpgrade.cs of this part. StripConnectionStringEntry, called by part 002.s
-// IsSetupUpgrade.2.cs, is the member of part 002's IsSetupUpgrade.cs, which stays out (parts/002.props).
+// IsSetupUpgrade.AppSettings.cs, is the member of part 002's IsSetupUpgrade.cs, which stays out (parts/002.props).
 using System;
 using System.Text.RegularExpressions;
 using System.Xml;

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Qlm.Tests.Server
 {
-    // The licence server's SOAP endpoint (part 002 WebServiceController.2.cs, the operation selector): envelopes posted
+    // The licence server's SOAP endpoint (part 002 WebServiceController.OperationSelector.cs, the operation selector): envelopes posted
     // to the service URL, each operation answered by its controller piece through the service layer.
     [Collection("ZallaTraEngine")]
     public class SoapSelectorTests

@@ -1,5 +1,5 @@
 // Written for part 010: the dialog the wizard opens to deactivate by hand when the licence server cannot be reached
-// (010 QlmWizardControl.Deactivation.cs, 012 QlmWizardControl.8.cs); no file of the code base holds it. It shows the computer
+// (010 QlmWizardControl.Deactivation.cs, 012 QlmWizardControl.OfflineActivation.cs); no file of the code base holds it. It shows the computer
 // ID and the deactivation code to enter on the customer site's page, and opens that page. Plainest form.
 using System;
 using System.Diagnostics;

@@ -1,6 +1,6 @@
 // Written for part 010: the one-line helpers that QlmWizardControl.Deactivation.cs (DeactivateLicense, SubmitLicenseRequest,
 // IsDesignMode and the handler events) calls and that stand nowhere in the code base; each calls the library or
-// wizard member its name and call shape name (012's QlmWizardControl.8.cs, a repeat not built, makes the same
+// wizard member its name and call shape name (012's QlmWizardControl.OfflineActivation.cs, a repeat not built, makes the same
 // calls under plain names). TextResolver is shared with QlmWizardControl.Navigation/.ActivationMethods/.Licensing.cs.
 using System;
 using System.ComponentModel;

@@ -1,5 +1,5 @@
 // Written for part 010: the wizard's members that 010 QlmWizardControl.Initialization.cs calls and that stand nowhere in the code
-// base: its designer part (InitializeComponent; 010 has none, 012's QlmWizardControl.21.cs lays out 012's own
+// base: its designer part (InitializeComponent; 010 has none, 012's QlmWizardControl.Designer.cs lays out 012's own
 // fields: here the same header/left/main/footer layout in plainest form over 010's fields), the page creation
 // (the step indexes and page list of QlmWizardControl.Navigation.cs, then each page's Initialize), the setup and caption,
 // the status update (the licence-status refreshes of QlmWizardControl.Licensing.cs, which nothing called), the

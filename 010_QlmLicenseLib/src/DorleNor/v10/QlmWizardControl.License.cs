@@ -1,5 +1,5 @@
 // Written for part 010: the wizard's licence engine. Nothing in 010's wizard made its `license`; 012's version of the
-// wizard (QlmWizardControl.3.cs, not built) rebuilds it in InitializeLicense, called first by its activation,
+// wizard (012 QlmWizardControl.Initialization.cs, not built) rebuilds it in InitializeLicense, called first by its activation,
 // validation and connection check (where 010 calls ActivationStarter.Start / aqus) and by its LoadData before the keys
 // are read (here: EndInit's WizardInitializer, before the pages' PostInitialize). Written from that method and from
 // 010's settings, which mark licenseDefinitionDirty and hand their values to the engine under these names.

@@ -1,6 +1,6 @@
 // Written for part 010: the one-line helpers that QlmWizardControl.Navigation.cs (page order and history, the close/minimise/
 // help handlers, the floating-licence database) calls and that stand nowhere in the code base, written from their
-// calls; their meaning is read from 012's version of the same methods (QlmWizardControl.18.cs/.19.cs, not built).
+// calls; their meaning is read from 012's version of the same methods (QlmWizardControl.PageOrder.cs, .Navigation.cs, not built).
 // The floating-licence calls go to the built QlmFloatingBase (009): InitializeDb, GetDbData, RegisterLicense,
 // PublishFloatingLicenseLocation, IsFloatingLicenseActivated... Also the page's WizardControl (the owning wizard)
 // that AddPages sets. Helpers that reach the wizard's private fields are nested in the wizard.

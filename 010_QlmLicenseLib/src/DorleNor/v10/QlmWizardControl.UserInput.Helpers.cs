@@ -1,7 +1,7 @@
 // Written for part 010: the one-line helpers that 010's wizard piece QlmWizardControl.UserInput.cs calls (image scaling, the
 // UNC-name query, the buy-now-in-app browser, the back and link handlers) and the in-app browser dialog QlmBrowserFrm;
 // none of them stands in the code base. Each helper does the one thing its name and call shape say; where 012's version
-// of the wizard (QlmWizardControl.19.cs/.20.cs, not built) writes the same line plainly, the helper is that line.
+// of the wizard (012 QlmWizardControl.Navigation.cs, .Display.cs, not built) writes the same line plainly, the helper is that line.
 // Wizard members are reached through their public/internal names (QlmBuyNowUrl, QlmBuyNowInApp, NavigateBack...).
 using System;
 using System.ComponentModel;

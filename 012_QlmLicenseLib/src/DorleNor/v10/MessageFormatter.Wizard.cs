@@ -1,4 +1,4 @@
-// Written for part 012: MessageFormatter.Format, the format call the wizard's pieces make (QlmWizardControl.4/.5/.17.cs);
+// Written for part 012: MessageFormatter.Format, the format call the wizard's pieces make (010 QlmWizardControl.Validation.cs, .ActivationMethods.cs, .UserInput.cs);
 // it stands nowhere in the code base (the built MessageFormatter, QlmCheckForUpdatesFrm.Helpers.cs, has one argument).
 namespace DorleNor.v10
 {

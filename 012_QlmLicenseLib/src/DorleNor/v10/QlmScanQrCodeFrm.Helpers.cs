@@ -85,7 +85,7 @@ namespace DorleNor.v10
 
     public partial class QlmWizardControl
     {
-        // ComputerName: H7's (QlmWizardControl.3.Helpers.cs).
+        // ComputerName: H7's (010 QlmWizardControl.LicenseActivation.Helpers.cs).
 
         /// <summary>The licence library's version.</summary>
         internal string ServiceVersion { get { return typeof(QlmLicenseLib.QlmLicense).Assembly.GetName().Version.ToString(); } }
