@@ -15,7 +15,7 @@ using Xunit;
 namespace Qlm.Tests.Part002
 {
     [Collection("ZallaTraEngine")]
-    public class WrittenHolderNamesTests2
+    public class AdminSyncNamesTests
     {
         // Admin data sync: a products file as QlmProductMgr.Save writes it, uploaded without overwrite (REST UploadProductsEx2),
         // gives the product row the file's unique id and modified date (the server read them as GUID and Modified).
