@@ -13,7 +13,7 @@ namespace DorleNor.v10
             // one higher and navigationState starts at 0 instead of -1. For example, StepOneValue
             // is 2 here and 1 in the other branch. This condition must stay the same as the one in
             // AddPages.
-            if ((StringEmptyChecker.uyw(kfo.aqiy(this)) == false) && (FileExistence.Exists(kfo.aqiy(this)) == true))
+            if ((StringEmptyChecker.uyw(BundleFileGetter.Get(this)) == false) && (FileExistence.Exists(BundleFileGetter.Get(this)) == true))
             {
                 navigationState = 0;
                 activationAttempts = 1;
@@ -59,13 +59,13 @@ namespace DorleNor.v10
             result = string.Empty;
             DateTime lastChecked = default(DateTime);
 
-            if (mu.vae(kfa.aqhw(this), string.Empty, ref result, ref lastChecked) == true)
+            if (ConnectionPinger.Ping(WizardLicenseGetter.Get(this), string.Empty, ref result, ref lastChecked) == true)
             {
-                SharedSlot014.arrn(this, EConnectionStatus.Online);
+                ConnectionStatusSetter.Set(this, EConnectionStatus.Online);
             }
             else
             {
-                SharedSlot014.arrn(this, EConnectionStatus.Offline);
+                ConnectionStatusSetter.Set(this, EConnectionStatus.Offline);
             }
 
             return connectionStatus;
@@ -80,7 +80,7 @@ namespace DorleNor.v10
 
             // This must match the check in InitializeStepIndexes. The bundle page at position 0 is
             // what the shifted step values account for.
-            if ((StringEmptyChecker.uyw(kfo.aqiy(this)) == false) && (FileExistence.Exists(kfo.aqiy(this)) == true))
+            if ((StringEmptyChecker.uyw(BundleFileGetter.Get(this)) == false) && (FileExistence.Exists(BundleFileGetter.Get(this)) == true))
             {
                 this.allPages.Add(this.bundlePage);
                 this.bundlePage.WizardControl = this;
@@ -125,7 +125,7 @@ namespace DorleNor.v10
         internal void SetNavigationEnabled(bool apply)
         {
             BoolSetter.anma(backButton, apply);
-            irs.anhi(statusLabel);
+            ControlRedrawer.Redraw(statusLabel);
         }
 
         /// <summary>
@@ -137,31 +137,31 @@ namespace DorleNor.v10
             // as it is.
             if (currentPageIndex == 0)
             {
-                knc.aqya(this, false);
+                BackButtonVisibilitySetter.Set(this, false);
                 return;
             }
 
             // Remove the most recent pages until only one remains.
-            while (kfh.aqik(this.historyPages) > 1)
+            while (PageListCounter.Count(this.historyPages) > 1)
             {
                 // Each pass moves currentPage to the entry before the last and then drops the last
                 // one. For example, with 4 entries the loop runs three times and ends on the first
                 // entry, leaving one in the history.
-                this.currentPage = SharedSlot016.arrr(historyPages, kfh.aqik(this.historyPages) - 2);
+                this.currentPage = PageListIndexer.GetAt(historyPages, PageListCounter.Count(this.historyPages) - 2);
 
-                if (kfh.aqik(this.historyPages) > 1)
+                if (PageListCounter.Count(this.historyPages) > 1)
                 {
-                    SharedSlot017.arrt(historyPages, kfh.aqik(historyPages) - 1);
+                    PageListIndexRemover.RemoveAt(historyPages, PageListCounter.Count(historyPages) - 1);
                 }
             }
 
             // Show the back button as appropriate.
-            knc.aqya(this, (kfh.aqik(historyPages) > 1));
+            BackButtonVisibilitySetter.Set(this, (PageListCounter.Count(historyPages) > 1));
 
-            SharedSlot018.arrv(this.currentPage);
+            PageInvalidator.Invalidate(this.currentPage);
 
             // Change to the new page.
-            knb.aqxy(this.currentPage);
+            WizardPageShower.Show(this.currentPage);
         }
 
         /// <summary>
@@ -176,31 +176,31 @@ namespace DorleNor.v10
             }
 
             // Determine if we are on the second to last page.
-            if (kfh.aqik(this.historyPages) > 1)
+            if (PageListCounter.Count(this.historyPages) > 1)
             {
                 // With two or more entries the target is the one before the last. With a single
                 // entry the wizard stays on that entry.
-                this.currentPage = SharedSlot016.arrr(historyPages, kfh.aqik(historyPages) - 2);
+                this.currentPage = PageListIndexer.GetAt(historyPages, PageListCounter.Count(historyPages) - 2);
             }
             else
             {
-                this.currentPage = SharedSlot016.arrr(historyPages, kfh.aqik(historyPages) - 1);
+                this.currentPage = PageListIndexer.GetAt(historyPages, PageListCounter.Count(historyPages) - 1);
             }
 
-            SharedSlot018.arrv(this.currentPage);
+            PageInvalidator.Invalidate(this.currentPage);
 
             // The last entry is removed only while more than one remains, so back navigation never
             // empties the history.
-            if (kfh.aqik(historyPages) > 1)
+            if (PageListCounter.Count(historyPages) > 1)
             {
-                SharedSlot017.arrt(historyPages, kfh.aqik(historyPages) - 1);
+                PageListIndexRemover.RemoveAt(historyPages, PageListCounter.Count(historyPages) - 1);
             }
 
             // Show the back button as appropriate.
-            knc.aqya(this, (kfh.aqik(historyPages) > 1));
+            BackButtonVisibilitySetter.Set(this, (PageListCounter.Count(historyPages) > 1));
 
             // Change to the new page.
-            knb.aqxy(this.currentPage);
+            WizardPageShower.Show(this.currentPage);
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace DorleNor.v10
                     // Remove the page once found.
                     if ((object)p == (object)page)
                     {
-                        SharedSlot019.arrx(historyPages, p);
+                        PageListRemover.Remove(historyPages, p);
                         break;
                     }
                 }
@@ -242,30 +242,30 @@ namespace DorleNor.v10
             }
 
             // Find Current page
-            this.currentPage = SharedSlot016.arrr(allPages, pageIndex);
+            this.currentPage = PageListIndexer.GetAt(allPages, pageIndex);
 
             // If there are no pages in the list, add the page. Otherwise, add the page if it is not already the last page in the list. (This will avoid adding it twice.)
-            if (kfh.aqik(historyPages) == 0)
+            if (PageListCounter.Count(historyPages) == 0)
             {
                 // With an empty history, the page always becomes the first entry.
-                SharedSlot015.arrp(historyPages, SharedSlot016.arrr(allPages, pageIndex));
+                PageListAdder.Add(historyPages, PageListIndexer.GetAt(allPages, pageIndex));
             }
-            else if ((object)SharedSlot016.arrr(historyPages, kfh.aqik(historyPages) - 1) != (object)SharedSlot016.arrr(allPages, pageIndex))
+            else if ((object)PageListIndexer.GetAt(historyPages, PageListCounter.Count(historyPages) - 1) != (object)PageListIndexer.GetAt(allPages, pageIndex))
             {
-                SharedSlot015.arrp(historyPages, SharedSlot016.arrr(allPages, pageIndex));
+                PageListAdder.Add(historyPages, PageListIndexer.GetAt(allPages, pageIndex));
             }
 
             // Show the back button as appropriate.
-            knc.aqya(this, (kfh.aqik(historyPages) > 1));
+            BackButtonVisibilitySetter.Set(this, (PageListCounter.Count(historyPages) > 1));
 
             // Change to the new page.
             if (this.currentPage != null)
             {
-                knb.aqxy(this.currentPage);
+                WizardPageShower.Show(this.currentPage);
                 // This is only reached when currentPage is not null, so a missing page is returned
                 // without being shown.
                 BoolSetter.anma(currentPage, true);
-                SharedSlot018.arrv(this.currentPage);
+                PageInvalidator.Invalidate(this.currentPage);
             }
             return this.currentPage;
         }
@@ -277,7 +277,7 @@ namespace DorleNor.v10
         /// </summary>
         private void HandleCloseRequest(object sender, EventArgs e)
         {
-            SharedSlot020.arrz(this);
+            WizardBackNavigator.NavigateBack(this);
         }
 
         private void HandleLinkClicked(object sender, EventArgs e)
@@ -303,13 +303,13 @@ namespace DorleNor.v10
             // there is none. Failures while closing are ignored.
             if (closeHandler != null)
             {
-                ktm.arkv(closeHandler);
+                CloseHandlerInvoker.Invoke(closeHandler);
             }
-            else if (SharedSlot021.arsb(this))
+            else if (CloseFormOnFinishGetter.Get(this))
             {
                 try 
                 { 
-                    SharedSlot022.arsd(jfc.aoic(this));
+                    HostFormCloser.Close(ParentFormFinder.Find(this));
                 }
                 catch
                 {
@@ -326,7 +326,7 @@ namespace DorleNor.v10
             // Any failure to minimize the form is ignored, so the request can fail silently.
             try
             {
-                SharedSlot023.arsf(jfc.aoic(this), FormWindowState.Minimized);
+                FormWindowStateSetter.Set(ParentFormFinder.Find(this), FormWindowState.Minimized);
             }
             catch
             {
@@ -339,15 +339,15 @@ namespace DorleNor.v10
         /// </summary>
         private void HandleHelpRequested(object sender, EventArgs e)
         {
-            // The page's own help is used only when the page exists and the SharedSlot024 check
+            // The page's own help is used only when the page exists and the PageDisabledChecker check
             // returns false. Otherwise the control-level help runs.
-            if ((currentPage != null) && (SharedSlot024.arsh(currentPage) == false))
+            if ((currentPage != null) && (PageDisabledChecker.IsDisabled(currentPage) == false))
             {
-                SharedSlot025.Invoke(currentPage);
+                WizardPageActivator.Activate(currentPage);
                 return;
             }
 
-            SharedSlot026.arsl(this, sender, e);
+            HowToGetComputerKeyRaiser.Raise(this, sender, e);
         }
 
         #endregion
@@ -356,16 +356,16 @@ namespace DorleNor.v10
         {
             // When the condition is false, nothing is activated and the method still reports
             // success.
-            if ((kge.aqke(this) == true) && (floatingLicense != null))
+            if ((ShowFloatingLicensePageGetter.Get(this) == true) && (floatingLicense != null))
             {
                 // Activation is attempted only while isActivating is false, but the save call
                 // below runs every time the outer condition holds.
                 if (isActivating == false)
                 {
-                    isActivating = SharedSlot027.arsn(floatingLicense, activationKey, computerKey, TextResolver.Resolve(this, computerKey));
+                    isActivating = FloatingLicenseRegistrar.Register(floatingLicense, activationKey, computerKey, TextResolver.Resolve(this, computerKey));
                 }
 
-                SharedSlot028.arsp(floatingLicense, LicenseKeyReader3.Read(license), activationKey, floatingLicenseDbPath);
+                FloatingLicenseLocationPublisher.Publish(floatingLicense, LicenseKeyReader3.Read(license), activationKey, floatingLicenseDbPath);
                 return isActivating;
             }
             return true;
@@ -380,15 +380,15 @@ namespace DorleNor.v10
             // text.
             if (StringEmptyChecker.uyw(floatingDbPath))
             {
-                message = SharedSlot029.arsr();
+                message = EmptyFloatingDbPathMessage.Get();
                 return false;
             }
 
             // Environment variables are expanded before the path is checked, resolved or tested
             // for existence.
-            floatingDbPath = EnvironmentExpander.wxq(floatingDbPath);
+            floatingDbPath = EnvironmentExpander.Expand(floatingDbPath);
 
-            if (SharedSlot030.Invoke(this, floatingDbPath))
+            if (FileMarkerChecker.ContainsEitherMarker(this, floatingDbPath))
             {
                 // Resolution is only tried for paths that do not contain this resource string.
                 if (StringContainsChecker.wqc(floatingDbPath, StringResources.GetString(138972)) == false)
@@ -399,7 +399,7 @@ namespace DorleNor.v10
                     {
                         // If resolution throws, this is treated like an empty result, so the user
                         // is asked whether to carry on.
-                        resolvedPath = SharedSlot031.arsv(this, floatingDbPath);
+                        resolvedPath = FloatingDbPathResolver.Resolve(this, floatingDbPath);
                     }
                     catch
                     {
@@ -410,10 +410,10 @@ namespace DorleNor.v10
                     {
                         // Answering Yes keeps the unresolved path, which then goes on to the
                         // existence check.
-                        if (MessageDisplayer.Show(this, SharedSlot032.arsx(), jym.apuw(), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning) == DialogResult.No)
+                        if (MessageDisplayer.Show(this, FloatingDbFolderNotFoundMessage.Get(), ErrorCaptionText.Get(), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning) == DialogResult.No)
                         {
-                            errorMessage = SharedSlot032.arsx();
-                            SharedSlot033.arsz(this, null, null);
+                            errorMessage = FloatingDbFolderNotFoundMessage.Get();
+                            RegisterFloatingLicenseRaiser.Raise(this, null, null);
                             return false;
                         }
                     }
@@ -423,15 +423,15 @@ namespace DorleNor.v10
                     }
                 }
 
-                // A missing file is reported three ways: through errorMessage, the SharedSlot033
+                // A missing file is reported three ways: through errorMessage, the RegisterFloatingLicenseRaiser
                 // call and a message box.
                 if (FileExistence.Exists(floatingDbPath) == false)
                 {
-                    string fileError = StringFormatter.Format(SharedSlot034.artb(), floatingDbPath);
+                    string fileError = StringFormatter.Format(FloatingDbNotFoundFormat.Get(), floatingDbPath);
 
                     errorMessage = fileError;
-                    SharedSlot033.arsz(this, null, null);
-                    MessageDisplay.ShowMessage(this, fileError, jym.apuw(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                    RegisterFloatingLicenseRaiser.Raise(this, null, null);
+                    MessageDisplay.ShowMessage(this, fileError, ErrorCaptionText.Get(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
                     return false;
                 }
             }
@@ -457,14 +457,14 @@ namespace DorleNor.v10
             message = string.Empty;
 
             // On failure, message holds whatever the call wrote into it.
-            if (SharedSlot035.artd(this, floatingLicenseDbPath, ref message) == false)
+            if (FloatingDbPathValidator.Validate(this, floatingLicenseDbPath, ref message) == false)
             {
                 return false;
             }
 
-            if (SharedSlot036.artf(this, floatingLicenseDbPath))
+            if (FloatingDbFormatChecker.UsesDatabase(this, floatingLicenseDbPath))
             {
-                floatingLicense = SharedSlot038.artj(floatingLicenseDbPath, floatingDbPassword, SharedSlot037.arth(this, floatingLicenseDbPath), license, computerID);
+                floatingLicense = FloatingDbManagerFactory.Create(floatingLicenseDbPath, floatingDbPassword, FloatingDbProviderGetter.Get(this, floatingLicenseDbPath), license, computerID);
             }
             else
             {
@@ -475,21 +475,21 @@ namespace DorleNor.v10
                 {
                     try
                     {
-                        SharedSlot040.artn(SharedSlot039.artl(), floatingLicenseDbPath);
+                        FloatingLicenseFileCreator.Create(FloatingLicenseFileTemplateFactory.Create(), floatingLicenseDbPath);
                         DiagnosticLog.Write(4, 185, StringResources.GetString(138918), StringFormatter.Format(StringResources.GetString(137619), floatingLicenseDbPath));
                     }
                     catch (Exception ex)
                     {
                         message = ExceptionFormatter.taw(ex);
-                        MessageDisplayer.Show(this, ExceptionFormatter.taw(ex), SharedSlot041.artp(this), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageDisplayer.Show(this, ExceptionFormatter.taw(ex), WizardProductNameGetter.Get(this), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return false;
                     }
                 }
 
-                floatingLicense = SharedSlot042.artr(computerID, floatingLicenseDbPath, "", license);
+                floatingLicense = FloatingFileManagerFactory.Create(computerID, floatingLicenseDbPath, "", license);
             }
 
-            SharedSlot043.artt(floatingLicense, false);
+            FloatingOfflineModeSetter.Set(floatingLicense, false);
 
             // The path is stored only after floatingLicense has been set up.
             // ActivateFloatingLicense later passes this field to the save call.
@@ -499,9 +499,9 @@ namespace DorleNor.v10
 
             try
             {
-                bool usingNew = kgh.aqkk(this);
+                bool usingNew = AdministratorChecker.IsAdministrator(this);
 
-                if (cfx.aaku(floatingLicense, ref existingKey, ref userName, ref cachedKey, ref cachedPassPhrase, ref extraInfo, ref extraDetails) == true)
+                if (FloatingDbDataReader.Read(floatingLicense, ref existingKey, ref userName, ref cachedKey, ref cachedPassPhrase, ref extraInfo, ref extraDetails) == true)
                 {
                     // Both the cached key and the pass phrase must be non-empty for the license to
                     // count as activating.
@@ -513,7 +513,7 @@ namespace DorleNor.v10
                     else
                     {
                         DiagnosticLog.Write(4, 190, StringResources.GetString(138918), StringFormatter.Format(StringResources.GetString(137599), userName));
-                        kgv.aqlm(this, true);
+                        LicenseDefinitionDirtySetter.Set(this, true);
                     }
 
                     // An empty existing key forces usingNew to true. Otherwise canGoNext is set
@@ -530,38 +530,38 @@ namespace DorleNor.v10
 
                 if ((isActivating == true) && (canGoNext == true))
                 {
-                    kgh.aqkk(this);
+                    AdministratorChecker.IsAdministrator(this);
                 }
 
                 // wrongPass receives text from this call, which is appended to the failure message
                 // below.
-                if (cfv.aakq(floatingLicense, floatingLicenseDbPath, floatingDbPassword, usingNew, ref saveStatus, ref wrongPass) == true)
+                if (FloatingDbInitializer.Initialize(floatingLicense, floatingLicenseDbPath, floatingDbPassword, usingNew, ref saveStatus, ref wrongPass) == true)
                 {
                     // activationKey is only read back when the call reported that something was
                     // saved.
                     if (saveStatus == true)
                     {
-                        activationKey = byk.zvu(floatingLicense);
+                        activationKey = FloatingActivationKeyReader.Read(floatingLicense);
                     }
 
-                    if (kgh.aqkk(this))
+                    if (AdministratorChecker.IsAdministrator(this))
                     {
-                        kol.aras(this);
+                        FloatingLicenseLocationStorer.Store(this);
                     }
                     returnStatus = true;
 
                     // On success, errorMessage carries the success text as well, so readers of
                     // errorMessage see the latest outcome either way.
-                    message = SharedSlot044.artv();
+                    message = FloatingLicenseActivatedMessage.Get();
                     errorMessage = message;
                     canGoNext = returnStatus;
-                    SharedSlot033.arsz(this, null, null);
+                    RegisterFloatingLicenseRaiser.Raise(this, null, null);
                 }
                 else
                 {
-                    message = MessageJoiner.Join(SharedSlot045.artx(), wrongPass);
+                    message = MessageJoiner.Join(FloatingDbOpenFailedMessage.Get(), wrongPass);
                     errorMessage = message;
-                    SharedSlot033.arsz(this, null, null);
+                    RegisterFloatingLicenseRaiser.Raise(this, null, null);
                 }
             }
             catch (Exception ex)
@@ -570,8 +570,8 @@ namespace DorleNor.v10
                 errorMessage = ExceptionFormatter.taw(ex);
 
                 message = ExceptionFormatter.taw(ex);    
-                MessageDisplay.ShowMessage(this, ExceptionFormatter.taw(ex), jym.apuw(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1);            
-                SharedSlot033.arsz(this, null, null);                
+                MessageDisplay.ShowMessage(this, ExceptionFormatter.taw(ex), ErrorCaptionText.Get(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1);            
+                RegisterFloatingLicenseRaiser.Raise(this, null, null);                
             }
 
             // canGoNext always ends up equal to the returned value, whichever path was taken.
@@ -602,20 +602,20 @@ namespace DorleNor.v10
 
                 // The path is expanded the same way as in TryValidateComputerKey, so both methods
                 // see the same file.
-                floatingLicenseDbPath = EnvironmentExpander.wxq(floatingLicenseDbPath);
+                floatingLicenseDbPath = EnvironmentExpander.Expand(floatingLicenseDbPath);
 
-                if (SharedSlot036.artf(this, floatingLicenseDbPath))
+                if (FloatingDbFormatChecker.UsesDatabase(this, floatingLicenseDbPath))
                 {
-                    floatingLicense = SharedSlot038.artj(floatingLicenseDbPath, floatingDbPassword, SharedSlot037.arth(this, floatingLicenseDbPath), license, computerID);
+                    floatingLicense = FloatingDbManagerFactory.Create(floatingLicenseDbPath, floatingDbPassword, FloatingDbProviderGetter.Get(this, floatingLicenseDbPath), license, computerID);
                 }
                 else
                 {
-                    floatingLicense = ksr.arjf(computerID, license);
+                    floatingLicense = FloatingNodeManagerFactory.Create(computerID, license);
                 }
 
                 // Passing false here means the database is opened rather than treated as new. The
                 // message field receives the call's own text.
-                if (cfv.aakq(floatingLicense, floatingLicenseDbPath, floatingDbPassword, false, ref saveStatus, ref message) == true)
+                if (FloatingDbInitializer.Initialize(floatingLicense, floatingLicenseDbPath, floatingDbPassword, false, ref saveStatus, ref message) == true)
                 {
                     // The result depends on the SharedSlot046 call, not only on the open
                     // succeeding.
@@ -625,9 +625,9 @@ namespace DorleNor.v10
             catch (Exception ex)
             {
                 errorMessage = ExceptionFormatter.taw(ex);
-                MessageDisplay.ShowMessage(this, ExceptionFormatter.taw(ex), jym.apuw(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                MessageDisplay.ShowMessage(this, ExceptionFormatter.taw(ex), ErrorCaptionText.Get(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1);
                 message = ExceptionFormatter.taw(ex);
-                SharedSlot033.arsz(this, null, null);
+                RegisterFloatingLicenseRaiser.Raise(this, null, null);
             }
 
             return returnStatus;

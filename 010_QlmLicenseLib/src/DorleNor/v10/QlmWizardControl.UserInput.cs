@@ -84,7 +84,7 @@ namespace DorleNor.v10
         private string GetPlatformName(string path)
         {
             string result = string.Empty;
-            if (SharedSlot030.Invoke(this, path))
+            if (FileMarkerChecker.ContainsEitherMarker(this, path))
             {
                 if (PointerSizeProvider.GetSize() * 8 != 64)
                 {
@@ -284,7 +284,7 @@ namespace DorleNor.v10
             {
                 if (RegistrationStateCheck.Check(this) || RegistrationTrialCheck.Check(this) || RegistrationOfflineCheck.Check(this))
                 {
-                    SharedSlot025.Invoke(welcomePage);
+                    WizardPageActivator.Activate(welcomePage);
                     return;
                 }
             }

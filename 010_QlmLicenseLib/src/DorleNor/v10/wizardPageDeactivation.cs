@@ -137,7 +137,7 @@ namespace DorleNor.v10
 
 		public override void NextPage()
 		{
-			SharedSlot018.arrv(this);
+			PageInvalidator.Invalidate(this);
 		}
 
 		public override void SetFinishButton()
