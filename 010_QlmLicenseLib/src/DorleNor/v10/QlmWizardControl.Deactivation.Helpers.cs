@@ -204,27 +204,27 @@ namespace DorleNor.v10
     }
 
     // The wizard's look, in the order wizardPopupForm.InitSettings takes it.
-    internal static class StyleSource01 { internal static Color Get(QlmWizardControl w) { return w.QlmFormBackColor; } }
-    internal static class StyleSource02 { internal static Color Get(QlmWizardControl w) { return w.QlmFormHeaderBackColor; } }
-    internal static class StyleSource03 { internal static Color Get(QlmWizardControl w) { return w.QlmFormHeaderForeColor; } }
-    internal static class StyleSource04 { internal static Color Get(QlmWizardControl w) { return w.QlmFormLeftPanelColor; } }
-    internal static class StyleSource05 { internal static Color Get(QlmWizardControl w) { return w.QlmFormFooterColor; } }
-    internal static class StyleSource06 { internal static Color Get(QlmWizardControl w) { return w.QlmForeColorControls; } }
-    internal static class StyleSource07 { internal static Color Get(QlmWizardControl w) { return w.QlmForeColorText; } }
-    internal static class StyleSource08 { internal static Color Get(QlmWizardControl w) { return w.QlmForeColorResult; } }
-    internal static class StyleSource09 { internal static Color Get(QlmWizardControl w) { return w.QlmBackColorButtons; } }
-    internal static class StyleSource10 { internal static Color Get(QlmWizardControl w) { return w.QlmForeColorButtons; } }
-    internal static class StyleSource11 { internal static Color Get(QlmWizardControl w) { return w.QlmHoverBackColorButtons; } }
-    internal static class StyleSource12 { internal static Color Get(QlmWizardControl w) { return w.QlmHoverForeColorButtons; } }
-    internal static class StyleSource13 { internal static Color Get(QlmWizardControl w) { return w.QlmHoverColor; } }
-    internal static class StyleSource14 { internal static Color Get(QlmWizardControl w) { return w.QlmBackColorText; } }
-    internal static class StyleSource15 { internal static Color Get(QlmWizardControl w) { return w.QlmBorderColorText; } }
-    internal static class StyleSource16 { internal static Font Get(QlmWizardControl w) { return w.QlmFontButtons; } }
-    internal static class StyleSource17 { internal static Font Get(QlmWizardControl w) { return w.QlmFontLabels; } }
-    internal static class StyleSource18 { internal static Font Get(QlmWizardControl w) { return w.QlmFontText; } }
-    internal static class ColorStyleSource { internal static Color Get(QlmWizardControl w) { return w.QlmBorderColorButtons; } }
-    internal static class FirstSizeSource { internal static int Get(QlmWizardControl w) { return w.QlmButtonBorderRadius; } }
-    internal static class SecondSizeSource { internal static int Get(QlmWizardControl w) { return w.QlmTextFieldBorderRadius; } }
+    internal static class FormBackColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmFormBackColor; } }
+    internal static class FormHeaderBackColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmFormHeaderBackColor; } }
+    internal static class FormHeaderForeColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmFormHeaderForeColor; } }
+    internal static class FormLeftPanelColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmFormLeftPanelColor; } }
+    internal static class FormFooterColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmFormFooterColor; } }
+    internal static class ControlsForeColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmForeColorControls; } }
+    internal static class TextForeColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmForeColorText; } }
+    internal static class ResultForeColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmForeColorResult; } }
+    internal static class ButtonsBackColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmBackColorButtons; } }
+    internal static class ButtonsForeColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmForeColorButtons; } }
+    internal static class ButtonsHoverBackColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmHoverBackColorButtons; } }
+    internal static class ButtonsHoverForeColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmHoverForeColorButtons; } }
+    internal static class HoverColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmHoverColor; } }
+    internal static class TextBackColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmBackColorText; } }
+    internal static class TextBorderColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmBorderColorText; } }
+    internal static class ButtonsFontSource { internal static Font Get(QlmWizardControl w) { return w.QlmFontButtons; } }
+    internal static class LabelsFontSource { internal static Font Get(QlmWizardControl w) { return w.QlmFontLabels; } }
+    internal static class TextFontSource { internal static Font Get(QlmWizardControl w) { return w.QlmFontText; } }
+    internal static class ButtonsBorderColorSource { internal static Color Get(QlmWizardControl w) { return w.QlmBorderColorButtons; } }
+    internal static class ButtonBorderRadiusSource { internal static int Get(QlmWizardControl w) { return w.QlmButtonBorderRadius; } }
+    internal static class TextFieldBorderRadiusSource { internal static int Get(QlmWizardControl w) { return w.QlmTextFieldBorderRadius; } }
 
     internal static class DialogShower { internal static DialogResult Show(Form form, IWin32Window owner) { return form.ShowDialog(owner); } }
 
