@@ -95,9 +95,9 @@ namespace DorleNor.v10
     }
 
     /// <summary>The wizard downloads the licence file (first) and the product properties (second).</summary>
-    internal static class FirstStoreOption { internal static bool Get(QlmWizardControl wizard) { return wizard.QlmDownloadLicenseFile; } }
+    internal static class DownloadLicenseFileOption { internal static bool Get(QlmWizardControl wizard) { return wizard.QlmDownloadLicenseFile; } }
 
-    internal static class SecondStoreOption { internal static bool Get(QlmWizardControl wizard) { return wizard.QlmDownloadProductProperties; } }
+    internal static class DownloadProductPropertiesOption { internal static bool Get(QlmWizardControl wizard) { return wizard.QlmDownloadProductProperties; } }
 
     internal static class StoredValueRemover { internal static void Remove(QlmWizardControl wizard, string name) { wizard.license.DeleteCookie(name); } }
 
@@ -157,10 +157,10 @@ namespace DorleNor.v10
     }
 
     /// <summary>The licence server's address, the base of the QR code's link.</summary>
-    internal static class QrCodeDataSource { internal static string Get(QlmWizardControl wizard) { return wizard.QlmLicenseServerUrl; } }
+    internal static class LicenseServerUrlSource { internal static string Get(QlmWizardControl wizard) { return wizard.QlmLicenseServerUrl; } }
 
     /// <summary>The QR code dialog's title.</summary>
-    internal static class QrCodeAddressSource { internal static string Get() { return "Deactivate with a QR code"; } }
+    internal static class QrCodeCaptionText { internal static string Get() { return "Deactivate with a QR code"; } }
 
     internal static class QrCodeFormFactory
     {
@@ -171,7 +171,7 @@ namespace DorleNor.v10
     }
 
     /// <summary>The customer site, where a licence is deactivated by hand.</summary>
-    internal static class LicenseSource { internal static string Get(QlmWizardControl wizard) { return wizard.QlmCustomerSiteUrl; } }
+    internal static class CustomerSiteUrlSource { internal static string Get(QlmWizardControl wizard) { return wizard.QlmCustomerSiteUrl; } }
 
     internal static class DeactivationKeyBuilder
     {

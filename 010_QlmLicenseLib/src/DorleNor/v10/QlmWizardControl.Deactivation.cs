@@ -68,12 +68,12 @@ namespace DorleNor.v10
                 // Captured before the stored values are removed, because the "already deactivated"
                 // branch depends on this earlier state.
                 bool released = LicenseStatusChecker.Check(this, ref errorMessage);
-                if (FirstStoreOption.Get(this))
+                if (DownloadLicenseFileOption.Get(this))
                 {
                     StoredValueRemover.Remove(this, StringResources.GetString(123075));
                     StoredValueRemover.Remove(this, StringResources.GetString(123115));
                 }
-                if (SecondStoreOption.Get(this))
+                if (DownloadProductPropertiesOption.Get(this))
                 {
                     StoredValueRemover.Remove(this, StringResources.GetString(123111));
                     StoredValueRemover.Remove(this, StringResources.GetString(123019));
@@ -118,7 +118,7 @@ namespace DorleNor.v10
                     {
                         // Both offline paths set IsActivated without any confirmation from a
                         // server. Closing the dialog is treated as completion.
-                        QlmScanQrCodeFrm qrCodeForm = QrCodeFormFactory.Create(this, QrCodeAddressSource.Get(), QrCodeDataSource.Get(this), StringResources.GetString(123069), FirstStoreOption.Get(this), SecondStoreOption.Get(this));
+                        QlmScanQrCodeFrm qrCodeForm = QrCodeFormFactory.Create(this, QrCodeCaptionText.Get(), LicenseServerUrlSource.Get(this), StringResources.GetString(123069), DownloadLicenseFileOption.Get(this), DownloadProductPropertiesOption.Get(this));
                         FormStyler.Apply(qrCodeForm, FormBackColorSource.Get(this), FormHeaderBackColorSource.Get(this), FormHeaderForeColorSource.Get(this), FormLeftPanelColorSource.Get(this), FormFooterColorSource.Get(this), ControlsForeColorSource.Get(this), TextForeColorSource.Get(this), ResultForeColorSource.Get(this), ButtonsBackColorSource.Get(this), ButtonsForeColorSource.Get(this), ButtonsHoverBackColorSource.Get(this), ButtonsHoverForeColorSource.Get(this), HoverColorSource.Get(this), TextBackColorSource.Get(this), TextBorderColorSource.Get(this), ButtonsFontSource.Get(this), LabelsFontSource.Get(this), TextFontSource.Get(this), new System.Nullable<System.Drawing.Color>(ButtonsBorderColorSource.Get(this)), new System.Nullable<int>(ButtonBorderRadiusSource.Get(this)), new System.Nullable<int>(TextFieldBorderRadiusSource.Get(this)));
                         DialogShower.Show(qrCodeForm, this);
                         IsActivated = true;
@@ -128,7 +128,7 @@ namespace DorleNor.v10
                     {
                         string computerKeyText = TextResolver.Resolve(this, key);
                         deactivationKey = DeactivationKeyBuilder.Build(license, key, computerKeyText, QlmLicenseLib.ELicenseBinding.None);
-                        QlmDeactivationVerificationFrm verificationForm = VerificationFormFactory.Create(LicenseSource.Get(this), computerKeyText, deactivationKey, false);
+                        QlmDeactivationVerificationFrm verificationForm = VerificationFormFactory.Create(CustomerSiteUrlSource.Get(this), computerKeyText, deactivationKey, false);
                         FormStyler.Apply(verificationForm, FormBackColorSource.Get(this), FormHeaderBackColorSource.Get(this), FormHeaderForeColorSource.Get(this), FormLeftPanelColorSource.Get(this), FormFooterColorSource.Get(this), ControlsForeColorSource.Get(this), TextForeColorSource.Get(this), ResultForeColorSource.Get(this), ButtonsBackColorSource.Get(this), ButtonsForeColorSource.Get(this), ButtonsHoverBackColorSource.Get(this), ButtonsHoverForeColorSource.Get(this), HoverColorSource.Get(this), TextBackColorSource.Get(this), TextBorderColorSource.Get(this), ButtonsFontSource.Get(this), LabelsFontSource.Get(this), TextFontSource.Get(this), new System.Nullable<System.Drawing.Color>(ButtonsBorderColorSource.Get(this)), new System.Nullable<int>(ButtonBorderRadiusSource.Get(this)), new System.Nullable<int>(TextFieldBorderRadiusSource.Get(this)));
                         DialogShower.Show(verificationForm, this);
                         IsActivated = true;
