@@ -248,7 +248,7 @@ namespace DorleNor.v10
 
     internal static class UsageModeReader { internal static LicenseUsageMode GetUsageMode() { return LicenseManager.UsageMode; } }
 
-    internal static class DelegateCombiner { internal static Delegate Combine2(Delegate a, Delegate b) { return Delegate.Combine(a, b); } }
+    internal static class DelegateCombiner { internal static Delegate Combine(Delegate a, Delegate b) { return Delegate.Combine(a, b); } }
 
-    internal static class DelegateRemover { internal static Delegate Remove2(Delegate source, Delegate value) { return Delegate.Remove(source, value); } }
+    internal static class DelegateRemover { internal static Delegate Remove(Delegate source, Delegate value) { return Delegate.Remove(source, value); } }
 }

@@ -235,7 +235,7 @@ namespace DorleNor.v10
                 do
                 {
                     qlmCloseHandler2 = qlmCloseHandler;
-                    QlmWizardControl.QlmCloseHandler value2 = (QlmWizardControl.QlmCloseHandler)DelegateCombiner.Combine2(qlmCloseHandler2, value);
+                    QlmWizardControl.QlmCloseHandler value2 = (QlmWizardControl.QlmCloseHandler)DelegateCombiner.Combine(qlmCloseHandler2, value);
                     // CompareExchange returns the value it found in the field. If that differs
                     // from the snapshot, another thread won the race and the loop retries from the
                     // fresh value.
@@ -251,7 +251,7 @@ namespace DorleNor.v10
                     QlmWizardControl.QlmCloseHandler qlmCloseHandler2 = qlmCloseHandler;
                     // Removing a handler that was never added leaves the delegate unchanged, and
                     // the exchange still succeeds.
-                    QlmWizardControl.QlmCloseHandler value2 = (QlmWizardControl.QlmCloseHandler)DelegateRemover.Remove2(qlmCloseHandler2, value);
+                    QlmWizardControl.QlmCloseHandler value2 = (QlmWizardControl.QlmCloseHandler)DelegateRemover.Remove(qlmCloseHandler2, value);
                     qlmCloseHandler = Interlocked.CompareExchange<QlmWizardControl.QlmCloseHandler>(ref closeHandler, value2, qlmCloseHandler2);
                     if ((object)qlmCloseHandler == (object)qlmCloseHandler2)
                     {
@@ -270,7 +270,7 @@ namespace DorleNor.v10
                 do
                 {
                     previous = qlmBuyNowHandler;
-                    value2 = (QlmWizardControl.QlmBuyNowHandler)DelegateCombiner.Combine2(previous, value);
+                    value2 = (QlmWizardControl.QlmBuyNowHandler)DelegateCombiner.Combine(previous, value);
                     qlmBuyNowHandler = Interlocked.CompareExchange<QlmWizardControl.QlmBuyNowHandler>(ref buyNowHandler, value2, previous);
                 }
                 while ((object)qlmBuyNowHandler != (object)previous);
@@ -281,7 +281,7 @@ namespace DorleNor.v10
                 while (true)
                 {
                     QlmWizardControl.QlmBuyNowHandler previous = qlmBuyNowHandler;
-                    QlmWizardControl.QlmBuyNowHandler value2 = (QlmWizardControl.QlmBuyNowHandler)DelegateRemover.Remove2(previous, value);
+                    QlmWizardControl.QlmBuyNowHandler value2 = (QlmWizardControl.QlmBuyNowHandler)DelegateRemover.Remove(previous, value);
                     qlmBuyNowHandler = Interlocked.CompareExchange<QlmWizardControl.QlmBuyNowHandler>(ref buyNowHandler, value2, previous);
                     if ((object)qlmBuyNowHandler == (object)previous)
                     {
@@ -298,7 +298,7 @@ namespace DorleNor.v10
                 while (true)
                 {
                     QlmWizardControl.QlmTryHandler qlmTryHandler2 = qlmTryHandler;
-                    QlmWizardControl.QlmTryHandler value2 = (QlmWizardControl.QlmTryHandler)DelegateCombiner.Combine2(qlmTryHandler2, value);
+                    QlmWizardControl.QlmTryHandler value2 = (QlmWizardControl.QlmTryHandler)DelegateCombiner.Combine(qlmTryHandler2, value);
                     qlmTryHandler = Interlocked.CompareExchange<QlmWizardControl.QlmTryHandler>(ref tryHandler, value2, qlmTryHandler2);
                     if ((object)qlmTryHandler == (object)qlmTryHandler2)
                     {
@@ -314,7 +314,7 @@ namespace DorleNor.v10
                 do
                 {
                     qlmTryHandler2 = qlmTryHandler;
-                    value2 = (QlmWizardControl.QlmTryHandler)DelegateRemover.Remove2(qlmTryHandler2, value);
+                    value2 = (QlmWizardControl.QlmTryHandler)DelegateRemover.Remove(qlmTryHandler2, value);
                     qlmTryHandler = Interlocked.CompareExchange<QlmWizardControl.QlmTryHandler>(ref tryHandler, value2, qlmTryHandler2);
                 }
                 while ((object)qlmTryHandler != (object)qlmTryHandler2);
@@ -328,7 +328,7 @@ namespace DorleNor.v10
                 while (true)
                 {
                     QlmWizardControl.QlmHowToGetComputerKeyHandler qlmHowToGetComputerKeyHandler2 = qlmHowToGetComputerKeyHandler;
-                    QlmWizardControl.QlmHowToGetComputerKeyHandler value2 = (QlmWizardControl.QlmHowToGetComputerKeyHandler)DelegateCombiner.Combine2(qlmHowToGetComputerKeyHandler2, value);
+                    QlmWizardControl.QlmHowToGetComputerKeyHandler value2 = (QlmWizardControl.QlmHowToGetComputerKeyHandler)DelegateCombiner.Combine(qlmHowToGetComputerKeyHandler2, value);
                     qlmHowToGetComputerKeyHandler = Interlocked.CompareExchange<QlmWizardControl.QlmHowToGetComputerKeyHandler>(ref computerKeyHelpHandler, value2, qlmHowToGetComputerKeyHandler2);
                     if ((object)qlmHowToGetComputerKeyHandler == (object)qlmHowToGetComputerKeyHandler2)
                     {
@@ -344,7 +344,7 @@ namespace DorleNor.v10
                 do
                 {
                     qlmHowToGetComputerKeyHandler2 = qlmHowToGetComputerKeyHandler;
-                    value2 = (QlmWizardControl.QlmHowToGetComputerKeyHandler)DelegateRemover.Remove2(qlmHowToGetComputerKeyHandler2, value);
+                    value2 = (QlmWizardControl.QlmHowToGetComputerKeyHandler)DelegateRemover.Remove(qlmHowToGetComputerKeyHandler2, value);
                     qlmHowToGetComputerKeyHandler = Interlocked.CompareExchange<QlmWizardControl.QlmHowToGetComputerKeyHandler>(ref computerKeyHelpHandler, value2, qlmHowToGetComputerKeyHandler2);
                 }
                 while ((object)qlmHowToGetComputerKeyHandler != (object)qlmHowToGetComputerKeyHandler2);

@@ -37,7 +37,7 @@ namespace QlmLicenseLib.QlmAspService {
                     // The combined list is rebuilt from previous on every pass, never from a list
                     // read earlier. A retry therefore always merges value into the latest stored
                     // handlers.
-                    AnalyticsGetAllInstallsCompletedEventHandler combined = (AnalyticsGetAllInstallsCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    AnalyticsGetAllInstallsCompletedEventHandler combined = (AnalyticsGetAllInstallsCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     // CompareExchange stores the new list only if the field still holds the list
                     // this pass started from, and it always returns whatever the field held at
                     // that moment. If another thread subscribed or unsubscribed in between, that
@@ -57,7 +57,7 @@ namespace QlmLicenseLib.QlmAspService {
                     // The reduced list is derived from previous on each pass. If value is not
                     // currently subscribed, the loop still runs and writes back a list built from
                     // the current one.
-                    AnalyticsGetAllInstallsCompletedEventHandler remaining = (AnalyticsGetAllInstallsCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    AnalyticsGetAllInstallsCompletedEventHandler remaining = (AnalyticsGetAllInstallsCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     // Same rule as in add: the reduced list is published only if the field is
                     // unchanged since it was read. Otherwise the removal is recomputed against the
                     // newer list.
@@ -77,7 +77,7 @@ namespace QlmLicenseLib.QlmAspService {
                 AnalyticsGetInstallsByDayCompletedEventHandler previous;
                 do {
                     previous = current;
-                    AnalyticsGetInstallsByDayCompletedEventHandler combined = (AnalyticsGetInstallsByDayCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    AnalyticsGetInstallsByDayCompletedEventHandler combined = (AnalyticsGetInstallsByDayCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = Interlocked.CompareExchange(ref analyticsGetInstallsByDayCompleted, combined, previous);
                 }
                 while ((object)current != (object)previous);
@@ -87,7 +87,7 @@ namespace QlmLicenseLib.QlmAspService {
                 AnalyticsGetInstallsByDayCompletedEventHandler previous;
                 do {
                     previous = current;
-                    AnalyticsGetInstallsByDayCompletedEventHandler remaining = (AnalyticsGetInstallsByDayCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    AnalyticsGetInstallsByDayCompletedEventHandler remaining = (AnalyticsGetInstallsByDayCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = Interlocked.CompareExchange(ref analyticsGetInstallsByDayCompleted, remaining, previous);
                 }
                 while ((object)current != (object)previous);
@@ -104,7 +104,7 @@ namespace QlmLicenseLib.QlmAspService {
                 AnalyticsGetUsersPerDayCompletedEventHandler previous;
                 do {
                     previous = current;
-                    AnalyticsGetUsersPerDayCompletedEventHandler combined = (AnalyticsGetUsersPerDayCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    AnalyticsGetUsersPerDayCompletedEventHandler combined = (AnalyticsGetUsersPerDayCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = Interlocked.CompareExchange(ref analyticsGetUsersPerDayCompleted, combined, previous);
                 }
                 while ((object)current != (object)previous);
@@ -114,7 +114,7 @@ namespace QlmLicenseLib.QlmAspService {
                 AnalyticsGetUsersPerDayCompletedEventHandler previous;
                 do {
                     previous = current;
-                    AnalyticsGetUsersPerDayCompletedEventHandler remaining = (AnalyticsGetUsersPerDayCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    AnalyticsGetUsersPerDayCompletedEventHandler remaining = (AnalyticsGetUsersPerDayCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = Interlocked.CompareExchange(ref analyticsGetUsersPerDayCompleted, remaining, previous);
                 }
                 while ((object)current != (object)previous);
@@ -131,7 +131,7 @@ namespace QlmLicenseLib.QlmAspService {
                 AnalyticsDeleteInstallCompletedEventHandler previous;
                 do {
                     previous = current;
-                    AnalyticsDeleteInstallCompletedEventHandler combined = (AnalyticsDeleteInstallCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    AnalyticsDeleteInstallCompletedEventHandler combined = (AnalyticsDeleteInstallCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = Interlocked.CompareExchange(ref analyticsDeleteInstallCompleted, combined, previous);
                 }
                 while ((object)current != (object)previous);
@@ -141,7 +141,7 @@ namespace QlmLicenseLib.QlmAspService {
                 AnalyticsDeleteInstallCompletedEventHandler previous;
                 do {
                     previous = current;
-                    AnalyticsDeleteInstallCompletedEventHandler remaining = (AnalyticsDeleteInstallCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    AnalyticsDeleteInstallCompletedEventHandler remaining = (AnalyticsDeleteInstallCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = Interlocked.CompareExchange(ref analyticsDeleteInstallCompleted, remaining, previous);
                 }
                 while ((object)current != (object)previous);
@@ -158,7 +158,7 @@ namespace QlmLicenseLib.QlmAspService {
                 AnalyticsDeleteInstallsCompletedEventHandler previous;
                 do {
                     previous = current;
-                    AnalyticsDeleteInstallsCompletedEventHandler combined = (AnalyticsDeleteInstallsCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    AnalyticsDeleteInstallsCompletedEventHandler combined = (AnalyticsDeleteInstallsCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = Interlocked.CompareExchange(ref analyticsDeleteInstallsCompleted, combined, previous);
                 }
                 while ((object)current != (object)previous);
@@ -168,7 +168,7 @@ namespace QlmLicenseLib.QlmAspService {
                 AnalyticsDeleteInstallsCompletedEventHandler previous;
                 do {
                     previous = current;
-                    AnalyticsDeleteInstallsCompletedEventHandler remaining = (AnalyticsDeleteInstallsCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    AnalyticsDeleteInstallsCompletedEventHandler remaining = (AnalyticsDeleteInstallsCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = Interlocked.CompareExchange(ref analyticsDeleteInstallsCompleted, remaining, previous);
                 }
                 while ((object)current != (object)previous);
@@ -185,7 +185,7 @@ namespace QlmLicenseLib.QlmAspService {
                 RemoteLogEventCompletedEventHandler previous;
                 do {
                     previous = current;
-                    RemoteLogEventCompletedEventHandler combined = (RemoteLogEventCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    RemoteLogEventCompletedEventHandler combined = (RemoteLogEventCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = Interlocked.CompareExchange(ref remoteLogEventCompleted, combined, previous);
                 }
                 while ((object)current != (object)previous);
@@ -195,7 +195,7 @@ namespace QlmLicenseLib.QlmAspService {
                 RemoteLogEventCompletedEventHandler previous;
                 do {
                     previous = current;
-                    RemoteLogEventCompletedEventHandler remaining = (RemoteLogEventCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    RemoteLogEventCompletedEventHandler remaining = (RemoteLogEventCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = Interlocked.CompareExchange(ref remoteLogEventCompleted, remaining, previous);
                 }
                 while ((object)current != (object)previous);

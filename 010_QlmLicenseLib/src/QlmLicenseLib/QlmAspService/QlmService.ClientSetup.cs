@@ -61,7 +61,7 @@ namespace QlmLicenseLib.QlmAspService {
                     original = current;
                     // The combined delegate is a new object; the field is never mutated in place,
                     // so a reader that already took the old list keeps a consistent snapshot.
-                    MobileAppLogoutCompletedEventHandler combined = (MobileAppLogoutCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    MobileAppLogoutCompletedEventHandler combined = (MobileAppLogoutCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     // Retry when another thread swapped the field between the read and this
                     // exchange; the loop ends only once the combined list was built from the value
                     // actually replaced, so a concurrent subscription is never dropped.
@@ -73,7 +73,7 @@ namespace QlmLicenseLib.QlmAspService {
                 MobileAppLogoutCompletedEventHandler original;
                 do {
                     original = current;
-                    MobileAppLogoutCompletedEventHandler reduced = (MobileAppLogoutCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    MobileAppLogoutCompletedEventHandler reduced = (MobileAppLogoutCompletedEventHandler)DelegateRemover.Remove(original, value);
                     // Same retry rule as the add accessor: the reduced list is stored only if the
                     // field still holds the snapshot it was derived from, otherwise it is
                     // recomputed from the newer value.
@@ -89,7 +89,7 @@ namespace QlmLicenseLib.QlmAspService {
                 MobileAppResetSessionsCompletedEventHandler original;
                 do {
                     original = current;
-                    MobileAppResetSessionsCompletedEventHandler combined = (MobileAppResetSessionsCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    MobileAppResetSessionsCompletedEventHandler combined = (MobileAppResetSessionsCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     // Same lock-free exchange as the logout event: retried until the field still
                     // matches the snapshot the new list came from.
                     current = System.Threading.Interlocked.CompareExchange(ref this.mobileAppResetSessionsCompleted, combined, original);
@@ -100,7 +100,7 @@ namespace QlmLicenseLib.QlmAspService {
                 MobileAppResetSessionsCompletedEventHandler original;
                 do {
                     original = current;
-                    MobileAppResetSessionsCompletedEventHandler reduced = (MobileAppResetSessionsCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    MobileAppResetSessionsCompletedEventHandler reduced = (MobileAppResetSessionsCompletedEventHandler)DelegateRemover.Remove(original, value);
                     // Removal follows the same exchange-and-retry rule, so a concurrent add is not
                     // undone.
                     current = System.Threading.Interlocked.CompareExchange(ref this.mobileAppResetSessionsCompleted, reduced, original);
@@ -115,7 +115,7 @@ namespace QlmLicenseLib.QlmAspService {
                 PingHttpCompletedEventHandler original;
                 do {
                     original = current;
-                    PingHttpCompletedEventHandler combined = (PingHttpCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    PingHttpCompletedEventHandler combined = (PingHttpCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     // Same lock-free exchange as the other events; a lost race recomputes from the
                     // returned value.
                     current = System.Threading.Interlocked.CompareExchange(ref this.pingHttpCompleted, combined, original);
@@ -126,7 +126,7 @@ namespace QlmLicenseLib.QlmAspService {
                 PingHttpCompletedEventHandler original;
                 do {
                     original = current;
-                    PingHttpCompletedEventHandler reduced = (PingHttpCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    PingHttpCompletedEventHandler reduced = (PingHttpCompletedEventHandler)DelegateRemover.Remove(original, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this.pingHttpCompleted, reduced, original);
                 } while ((object)current != (object)original);
             }
@@ -139,7 +139,7 @@ namespace QlmLicenseLib.QlmAspService {
                 PingCompletedEventHandler original;
                 do {
                     original = current;
-                    PingCompletedEventHandler combined = (PingCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    PingCompletedEventHandler combined = (PingCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     // Same lock-free exchange as the other events; a lost race recomputes from the
                     // returned value.
                     current = System.Threading.Interlocked.CompareExchange(ref this.pingCompleted, combined, original);
@@ -150,7 +150,7 @@ namespace QlmLicenseLib.QlmAspService {
                 PingCompletedEventHandler original;
                 do {
                     original = current;
-                    PingCompletedEventHandler reduced = (PingCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    PingCompletedEventHandler reduced = (PingCompletedEventHandler)DelegateRemover.Remove(original, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this.pingCompleted, reduced, original);
                 } while ((object)current != (object)original);
             }
@@ -163,7 +163,7 @@ namespace QlmLicenseLib.QlmAspService {
                 IsIllegalComputerCompletedEventHandler original;
                 do {
                     original = current;
-                    IsIllegalComputerCompletedEventHandler combined = (IsIllegalComputerCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    IsIllegalComputerCompletedEventHandler combined = (IsIllegalComputerCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     // Same lock-free exchange as the other events; a lost race recomputes from the
                     // returned value.
                     current = System.Threading.Interlocked.CompareExchange(ref this.isIllegalComputerCompleted, combined, original);
@@ -174,7 +174,7 @@ namespace QlmLicenseLib.QlmAspService {
                 IsIllegalComputerCompletedEventHandler original;
                 do {
                     original = current;
-                    IsIllegalComputerCompletedEventHandler reduced = (IsIllegalComputerCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    IsIllegalComputerCompletedEventHandler reduced = (IsIllegalComputerCompletedEventHandler)DelegateRemover.Remove(original, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this.isIllegalComputerCompleted, reduced, original);
                 } while ((object)current != (object)original);
             }
@@ -187,7 +187,7 @@ namespace QlmLicenseLib.QlmAspService {
                 IsIllegalComputerExCompletedEventHandler original;
                 do {
                     original = current;
-                    IsIllegalComputerExCompletedEventHandler combined = (IsIllegalComputerExCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    IsIllegalComputerExCompletedEventHandler combined = (IsIllegalComputerExCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     // Same lock-free exchange as the other events; a lost race recomputes from the
                     // returned value.
                     current = System.Threading.Interlocked.CompareExchange(ref this.isIllegalComputerExCompleted, combined, original);
@@ -198,7 +198,7 @@ namespace QlmLicenseLib.QlmAspService {
                 IsIllegalComputerExCompletedEventHandler original;
                 do {
                     original = current;
-                    IsIllegalComputerExCompletedEventHandler reduced = (IsIllegalComputerExCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    IsIllegalComputerExCompletedEventHandler reduced = (IsIllegalComputerExCompletedEventHandler)DelegateRemover.Remove(original, value);
                     current = System.Threading.Interlocked.CompareExchange(ref this.isIllegalComputerExCompleted, reduced, original);
                 } while ((object)current != (object)original);
             }

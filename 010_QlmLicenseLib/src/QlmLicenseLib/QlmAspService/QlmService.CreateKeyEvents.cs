@@ -21,7 +21,7 @@ namespace QlmLicenseLib.QlmAspService {
                     // A new combined list is built on every pass rather than editing the field in
                     // place. Readers that already hold the old list keep a consistent snapshot
                     // while the swap is attempted.
-                    TestUrlCompletedEventHandler combined = (TestUrlCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    TestUrlCompletedEventHandler combined = (TestUrlCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     // CompareExchange stores the combined list only if the field still holds the
                     // list this pass started from, and it returns whatever the field held. If
                     // another thread subscribed or unsubscribed in the meantime, the loop retries
@@ -40,7 +40,7 @@ namespace QlmLicenseLib.QlmAspService {
                     // Removal follows the same retry rule as add. Because the swap stores whatever
                     // reduced list is built here, a result of null leaves the field null rather
                     // than an empty list.
-                    TestUrlCompletedEventHandler reduced = (TestUrlCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    TestUrlCompletedEventHandler reduced = (TestUrlCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     // Removal succeeds only against the list it was computed from. A racing add
                     // between the read and the swap forces a retry, so that handler is not dropped
                     // by this removal.
@@ -58,7 +58,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateActivationKeyCompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateActivationKeyCompletedEventHandler combined = (CreateActivationKeyCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    CreateActivationKeyCompletedEventHandler combined = (CreateActivationKeyCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref createActivationKeyCompletedHandler, combined, previous);
                 } while (!object.ReferenceEquals(current, previous));
             }
@@ -67,7 +67,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateActivationKeyCompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateActivationKeyCompletedEventHandler reduced = (CreateActivationKeyCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    CreateActivationKeyCompletedEventHandler reduced = (CreateActivationKeyCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref createActivationKeyCompletedHandler, reduced, previous);
                 } while (!object.ReferenceEquals(current, previous));
             }
@@ -84,7 +84,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateOrderCompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateOrderCompletedEventHandler combined = (CreateOrderCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    CreateOrderCompletedEventHandler combined = (CreateOrderCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref pdf, combined, previous);
                 } while (!object.ReferenceEquals(current, previous));
             }
@@ -93,7 +93,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateOrderCompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateOrderCompletedEventHandler reduced = (CreateOrderCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    CreateOrderCompletedEventHandler reduced = (CreateOrderCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref pdf, reduced, previous);
                 } while (!object.ReferenceEquals(current, previous));
             }
@@ -108,7 +108,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateComputerBoundTrialKeyCompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateComputerBoundTrialKeyCompletedEventHandler combined = (CreateComputerBoundTrialKeyCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    CreateComputerBoundTrialKeyCompletedEventHandler combined = (CreateComputerBoundTrialKeyCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref createComputerBoundTrialKeyCompletedHandler, combined, previous);
                 } while (!object.ReferenceEquals(current, previous));
             }
@@ -117,7 +117,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateComputerBoundTrialKeyCompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateComputerBoundTrialKeyCompletedEventHandler reduced = (CreateComputerBoundTrialKeyCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    CreateComputerBoundTrialKeyCompletedEventHandler reduced = (CreateComputerBoundTrialKeyCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref createComputerBoundTrialKeyCompletedHandler, reduced, previous);
                 } while (!object.ReferenceEquals(current, previous));
             }
@@ -133,7 +133,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateComputerBoundTrialKeyExCompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateComputerBoundTrialKeyExCompletedEventHandler combined = (CreateComputerBoundTrialKeyExCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    CreateComputerBoundTrialKeyExCompletedEventHandler combined = (CreateComputerBoundTrialKeyExCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref createComputerBoundTrialKeyExCompletedHandler, combined, previous);
                 } while (!object.ReferenceEquals(current, previous));
             }
@@ -142,7 +142,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateComputerBoundTrialKeyExCompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateComputerBoundTrialKeyExCompletedEventHandler reduced = (CreateComputerBoundTrialKeyExCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    CreateComputerBoundTrialKeyExCompletedEventHandler reduced = (CreateComputerBoundTrialKeyExCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref createComputerBoundTrialKeyExCompletedHandler, reduced, previous);
                 } while (!object.ReferenceEquals(current, previous));
             }
@@ -157,7 +157,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateActivationKeyWithExpiryDateEx4CompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateActivationKeyWithExpiryDateEx4CompletedEventHandler combined = (CreateActivationKeyWithExpiryDateEx4CompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    CreateActivationKeyWithExpiryDateEx4CompletedEventHandler combined = (CreateActivationKeyWithExpiryDateEx4CompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref createActivationKeyWithExpiryDateEx4CompletedHandler, combined, previous);
                 } while (!object.ReferenceEquals(current, previous));
             }
@@ -166,7 +166,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateActivationKeyWithExpiryDateEx4CompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateActivationKeyWithExpiryDateEx4CompletedEventHandler reduced = (CreateActivationKeyWithExpiryDateEx4CompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    CreateActivationKeyWithExpiryDateEx4CompletedEventHandler reduced = (CreateActivationKeyWithExpiryDateEx4CompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref createActivationKeyWithExpiryDateEx4CompletedHandler, reduced, previous);
                 } while (!object.ReferenceEquals(current, previous));
             }

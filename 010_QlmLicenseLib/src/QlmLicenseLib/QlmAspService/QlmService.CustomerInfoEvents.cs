@@ -20,7 +20,7 @@ namespace QlmLicenseLib.QlmAspService {
                     // The combined value is built from the local snapshot, not from a fresh read
                     // of the field, so the compare-and-swap below is checking against exactly the
                     // value it used.
-                    GetLicenseInfoCompletedEventHandler combined = (GetLicenseInfoCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    GetLicenseInfoCompletedEventHandler combined = (GetLicenseInfoCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     // The value is stored only if the field still holds the snapshot it was built
                     // from. Otherwise CompareExchange returns the newer value and the loop
                     // rebuilds from it, so a handler added at the same time on another thread is
@@ -36,7 +36,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetLicenseInfoCompletedEventHandler previous;
                 do {
                     previous = current;
-                    GetLicenseInfoCompletedEventHandler reduced = (GetLicenseInfoCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    GetLicenseInfoCompletedEventHandler reduced = (GetLicenseInfoCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     // Same retry rule as adding a handler: a removal that races with another
                     // change is redone against the newer value, so neither change is lost.
                     current = System.Threading.Interlocked.CompareExchange(ref getLicenseInfoCompletedHandler, reduced, previous);
@@ -52,7 +52,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetActivationLogLicenseInfoCompletedEventHandler previous;
                 do {
                     previous = current;
-                    GetActivationLogLicenseInfoCompletedEventHandler combined = (GetActivationLogLicenseInfoCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    GetActivationLogLicenseInfoCompletedEventHandler combined = (GetActivationLogLicenseInfoCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref activationLogLicenseInfoCompletedHandler, combined, previous);
                 } while ((object)current != (object)previous);
             }
@@ -62,7 +62,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetActivationLogLicenseInfoCompletedEventHandler previous;
                 do {
                     previous = current;
-                    GetActivationLogLicenseInfoCompletedEventHandler reduced = (GetActivationLogLicenseInfoCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    GetActivationLogLicenseInfoCompletedEventHandler reduced = (GetActivationLogLicenseInfoCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref activationLogLicenseInfoCompletedHandler, reduced, previous);
                 } while ((object)current != (object)previous);
             }
@@ -76,7 +76,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetAnalyticsInfoCompletedEventHandler previous;
                 do {
                     previous = current;
-                    GetAnalyticsInfoCompletedEventHandler combined = (GetAnalyticsInfoCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    GetAnalyticsInfoCompletedEventHandler combined = (GetAnalyticsInfoCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref analyticsInfoCompletedHandler, combined, previous);
                 } while ((object)current != (object)previous);
             }
@@ -86,7 +86,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetAnalyticsInfoCompletedEventHandler previous;
                 do {
                     previous = current;
-                    GetAnalyticsInfoCompletedEventHandler reduced = (GetAnalyticsInfoCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    GetAnalyticsInfoCompletedEventHandler reduced = (GetAnalyticsInfoCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref analyticsInfoCompletedHandler, reduced, previous);
                 } while ((object)current != (object)previous);
             }
@@ -100,7 +100,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetCustomersInfoCompletedEventHandler previous;
                 do {
                     previous = current;
-                    GetCustomersInfoCompletedEventHandler combined = (GetCustomersInfoCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    GetCustomersInfoCompletedEventHandler combined = (GetCustomersInfoCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref customersInfoCompletedHandler, combined, previous);
                 } while ((object)current != (object)previous);
             }
@@ -110,7 +110,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetCustomersInfoCompletedEventHandler previous;
                 do {
                     previous = current;
-                    GetCustomersInfoCompletedEventHandler reduced = (GetCustomersInfoCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    GetCustomersInfoCompletedEventHandler reduced = (GetCustomersInfoCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref customersInfoCompletedHandler, reduced, previous);
                 } while ((object)current != (object)previous);
             }
@@ -124,7 +124,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetCustomerInfoCompletedEventHandler previous;
                 do {
                     previous = current;
-                    GetCustomerInfoCompletedEventHandler combined = (GetCustomerInfoCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    GetCustomerInfoCompletedEventHandler combined = (GetCustomerInfoCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref customerInfoCompletedHandler, combined, previous);
                 } while ((object)current != (object)previous);
             }
@@ -134,7 +134,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetCustomerInfoCompletedEventHandler previous;
                 do {
                     previous = current;
-                    GetCustomerInfoCompletedEventHandler reduced = (GetCustomerInfoCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    GetCustomerInfoCompletedEventHandler reduced = (GetCustomerInfoCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref customerInfoCompletedHandler, reduced, previous);
                 } while ((object)current != (object)previous);
             }
@@ -148,7 +148,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetCustomerInfoFromActivationKeyCompletedEventHandler previous;
                 do {
                     previous = current;
-                    GetCustomerInfoFromActivationKeyCompletedEventHandler combined = (GetCustomerInfoFromActivationKeyCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    GetCustomerInfoFromActivationKeyCompletedEventHandler combined = (GetCustomerInfoFromActivationKeyCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref customerInfoFromActivationKeyCompletedHandler, combined, previous);
                 } while ((object)current != (object)previous);
             }
@@ -158,7 +158,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetCustomerInfoFromActivationKeyCompletedEventHandler previous;
                 do {
                     previous = current;
-                    GetCustomerInfoFromActivationKeyCompletedEventHandler reduced = (GetCustomerInfoFromActivationKeyCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    GetCustomerInfoFromActivationKeyCompletedEventHandler reduced = (GetCustomerInfoFromActivationKeyCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange(ref customerInfoFromActivationKeyCompletedHandler, reduced, previous);
                 } while ((object)current != (object)previous);
             }

@@ -27,7 +27,7 @@ namespace QlmLicenseLib.QlmAspService
 					// The new handler list is built from the local snapshot, never from the live
 					// field. That keeps each attempt based on one consistent value even when
 					// another thread writes the field in between.
-					GetOrganizationsCompletedEventHandler getOrganizationsCompletedEventHandler = (GetOrganizationsCompletedEventHandler)(object)DelegateCombiner.Combine2(getOrganizationsCompletedEventHandler3, value);
+					GetOrganizationsCompletedEventHandler getOrganizationsCompletedEventHandler = (GetOrganizationsCompletedEventHandler)(object)DelegateCombiner.Combine(getOrganizationsCompletedEventHandler3, value);
 					// Publish the new list only if the field still holds the snapshot it was built
 					// from. CompareExchange returns whatever the field held at that moment, and
 					// the loop condition uses that value to tell whether another thread got in
@@ -51,7 +51,7 @@ namespace QlmLicenseLib.QlmAspService
 					// Removal follows the same retry pattern as add. If another thread changes the
 					// list between the read and the exchange, the removal is redone against the
 					// newer list, so that thread's change is kept.
-					GetOrganizationsCompletedEventHandler getOrganizationsCompletedEventHandler = (GetOrganizationsCompletedEventHandler)(object)DelegateRemover.Remove2(getOrganizationsCompletedEventHandler3, value);
+					GetOrganizationsCompletedEventHandler getOrganizationsCompletedEventHandler = (GetOrganizationsCompletedEventHandler)(object)DelegateRemover.Remove(getOrganizationsCompletedEventHandler3, value);
 					getOrganizationsCompletedEventHandler2 = Interlocked.CompareExchange<GetOrganizationsCompletedEventHandler>(ref getOrganizationsCompleted, getOrganizationsCompletedEventHandler, getOrganizationsCompletedEventHandler3);
 				}
 				while ((object)getOrganizationsCompletedEventHandler2 != (object)getOrganizationsCompletedEventHandler3);
@@ -70,7 +70,7 @@ namespace QlmLicenseLib.QlmAspService
 				do
 				{
 					updateCustomersOrganizationByDomainCompletedEventHandler3 = updateCustomersOrganizationByDomainCompletedEventHandler2;
-					UpdateCustomersOrganizationByDomainCompletedEventHandler updateCustomersOrganizationByDomainCompletedEventHandler = (UpdateCustomersOrganizationByDomainCompletedEventHandler)(object)DelegateCombiner.Combine2(updateCustomersOrganizationByDomainCompletedEventHandler3, value);
+					UpdateCustomersOrganizationByDomainCompletedEventHandler updateCustomersOrganizationByDomainCompletedEventHandler = (UpdateCustomersOrganizationByDomainCompletedEventHandler)(object)DelegateCombiner.Combine(updateCustomersOrganizationByDomainCompletedEventHandler3, value);
 					// The exchange targets only this event's field, so traffic on the other events
 					// never forces a retry here.
 					updateCustomersOrganizationByDomainCompletedEventHandler2 = Interlocked.CompareExchange<UpdateCustomersOrganizationByDomainCompletedEventHandler>(ref updateCustomersOrganizationByDomainCompleted, updateCustomersOrganizationByDomainCompletedEventHandler, updateCustomersOrganizationByDomainCompletedEventHandler3);
@@ -84,7 +84,7 @@ namespace QlmLicenseLib.QlmAspService
 				do
 				{
 					updateCustomersOrganizationByDomainCompletedEventHandler3 = updateCustomersOrganizationByDomainCompletedEventHandler2;
-					UpdateCustomersOrganizationByDomainCompletedEventHandler updateCustomersOrganizationByDomainCompletedEventHandler = (UpdateCustomersOrganizationByDomainCompletedEventHandler)(object)DelegateRemover.Remove2(updateCustomersOrganizationByDomainCompletedEventHandler3, value);
+					UpdateCustomersOrganizationByDomainCompletedEventHandler updateCustomersOrganizationByDomainCompletedEventHandler = (UpdateCustomersOrganizationByDomainCompletedEventHandler)(object)DelegateRemover.Remove(updateCustomersOrganizationByDomainCompletedEventHandler3, value);
 					updateCustomersOrganizationByDomainCompletedEventHandler2 = Interlocked.CompareExchange<UpdateCustomersOrganizationByDomainCompletedEventHandler>(ref updateCustomersOrganizationByDomainCompleted, updateCustomersOrganizationByDomainCompletedEventHandler, updateCustomersOrganizationByDomainCompletedEventHandler3);
 				}
 				while ((object)updateCustomersOrganizationByDomainCompletedEventHandler2 != (object)updateCustomersOrganizationByDomainCompletedEventHandler3);
@@ -103,7 +103,7 @@ namespace QlmLicenseLib.QlmAspService
 				do
 				{
 					updateCustomerOrganizationCompletedEventHandler3 = updateCustomerOrganizationCompletedEventHandler2;
-					UpdateCustomerOrganizationCompletedEventHandler updateCustomerOrganizationCompletedEventHandler = (UpdateCustomerOrganizationCompletedEventHandler)(object)DelegateCombiner.Combine2(updateCustomerOrganizationCompletedEventHandler3, value);
+					UpdateCustomerOrganizationCompletedEventHandler updateCustomerOrganizationCompletedEventHandler = (UpdateCustomerOrganizationCompletedEventHandler)(object)DelegateCombiner.Combine(updateCustomerOrganizationCompletedEventHandler3, value);
 					// A retry here happens only when another add or remove on this event won the
 					// race.
 					updateCustomerOrganizationCompletedEventHandler2 = Interlocked.CompareExchange<UpdateCustomerOrganizationCompletedEventHandler>(ref updateCustomerOrganizationCompleted, updateCustomerOrganizationCompletedEventHandler, updateCustomerOrganizationCompletedEventHandler3);
@@ -117,7 +117,7 @@ namespace QlmLicenseLib.QlmAspService
 				do
 				{
 					updateCustomerOrganizationCompletedEventHandler3 = updateCustomerOrganizationCompletedEventHandler2;
-					UpdateCustomerOrganizationCompletedEventHandler updateCustomerOrganizationCompletedEventHandler = (UpdateCustomerOrganizationCompletedEventHandler)(object)DelegateRemover.Remove2(updateCustomerOrganizationCompletedEventHandler3, value);
+					UpdateCustomerOrganizationCompletedEventHandler updateCustomerOrganizationCompletedEventHandler = (UpdateCustomerOrganizationCompletedEventHandler)(object)DelegateRemover.Remove(updateCustomerOrganizationCompletedEventHandler3, value);
 					updateCustomerOrganizationCompletedEventHandler2 = Interlocked.CompareExchange<UpdateCustomerOrganizationCompletedEventHandler>(ref updateCustomerOrganizationCompleted, updateCustomerOrganizationCompletedEventHandler, updateCustomerOrganizationCompletedEventHandler3);
 				}
 				while ((object)updateCustomerOrganizationCompletedEventHandler2 != (object)updateCustomerOrganizationCompletedEventHandler3);
@@ -136,7 +136,7 @@ namespace QlmLicenseLib.QlmAspService
 				do
 				{
 					updateOrganizationContactsCompletedEventHandler3 = updateOrganizationContactsCompletedEventHandler2;
-					UpdateOrganizationContactsCompletedEventHandler updateOrganizationContactsCompletedEventHandler = (UpdateOrganizationContactsCompletedEventHandler)(object)DelegateCombiner.Combine2(updateOrganizationContactsCompletedEventHandler3, value);
+					UpdateOrganizationContactsCompletedEventHandler updateOrganizationContactsCompletedEventHandler = (UpdateOrganizationContactsCompletedEventHandler)(object)DelegateCombiner.Combine(updateOrganizationContactsCompletedEventHandler3, value);
 					// The loop ends once the field still matched the snapshot, which means this
 					// thread's list is the one now stored.
 					updateOrganizationContactsCompletedEventHandler2 = Interlocked.CompareExchange<UpdateOrganizationContactsCompletedEventHandler>(ref updateOrganizationContactsCompleted, updateOrganizationContactsCompletedEventHandler, updateOrganizationContactsCompletedEventHandler3);
@@ -150,7 +150,7 @@ namespace QlmLicenseLib.QlmAspService
 				do
 				{
 					updateOrganizationContactsCompletedEventHandler3 = updateOrganizationContactsCompletedEventHandler2;
-					UpdateOrganizationContactsCompletedEventHandler updateOrganizationContactsCompletedEventHandler = (UpdateOrganizationContactsCompletedEventHandler)(object)DelegateRemover.Remove2(updateOrganizationContactsCompletedEventHandler3, value);
+					UpdateOrganizationContactsCompletedEventHandler updateOrganizationContactsCompletedEventHandler = (UpdateOrganizationContactsCompletedEventHandler)(object)DelegateRemover.Remove(updateOrganizationContactsCompletedEventHandler3, value);
 					updateOrganizationContactsCompletedEventHandler2 = Interlocked.CompareExchange<UpdateOrganizationContactsCompletedEventHandler>(ref updateOrganizationContactsCompleted, updateOrganizationContactsCompletedEventHandler, updateOrganizationContactsCompletedEventHandler3);
 				}
 				while ((object)updateOrganizationContactsCompletedEventHandler2 != (object)updateOrganizationContactsCompletedEventHandler3);
@@ -169,7 +169,7 @@ namespace QlmLicenseLib.QlmAspService
 				do
 				{
 					downloadUserAccountsCompletedEventHandler3 = downloadUserAccountsCompletedEventHandler2;
-					DownloadUserAccountsCompletedEventHandler downloadUserAccountsCompletedEventHandler = (DownloadUserAccountsCompletedEventHandler)(object)DelegateCombiner.Combine2(downloadUserAccountsCompletedEventHandler3, value);
+					DownloadUserAccountsCompletedEventHandler downloadUserAccountsCompletedEventHandler = (DownloadUserAccountsCompletedEventHandler)(object)DelegateCombiner.Combine(downloadUserAccountsCompletedEventHandler3, value);
 					// The field is written only through this exchange inside add and remove, which
 					// keeps changes to it atomic.
 					downloadUserAccountsCompletedEventHandler2 = Interlocked.CompareExchange<DownloadUserAccountsCompletedEventHandler>(ref downloadUserAccountsCompleted, downloadUserAccountsCompletedEventHandler, downloadUserAccountsCompletedEventHandler3);
@@ -183,7 +183,7 @@ namespace QlmLicenseLib.QlmAspService
 				do
 				{
 					downloadUserAccountsCompletedEventHandler3 = downloadUserAccountsCompletedEventHandler2;
-					DownloadUserAccountsCompletedEventHandler downloadUserAccountsCompletedEventHandler = (DownloadUserAccountsCompletedEventHandler)(object)DelegateRemover.Remove2(downloadUserAccountsCompletedEventHandler3, value);
+					DownloadUserAccountsCompletedEventHandler downloadUserAccountsCompletedEventHandler = (DownloadUserAccountsCompletedEventHandler)(object)DelegateRemover.Remove(downloadUserAccountsCompletedEventHandler3, value);
 					downloadUserAccountsCompletedEventHandler2 = Interlocked.CompareExchange<DownloadUserAccountsCompletedEventHandler>(ref downloadUserAccountsCompleted, downloadUserAccountsCompletedEventHandler, downloadUserAccountsCompletedEventHandler3);
 				}
 				while ((object)downloadUserAccountsCompletedEventHandler2 != (object)downloadUserAccountsCompletedEventHandler3);
@@ -201,7 +201,7 @@ namespace QlmLicenseLib.QlmAspService
 				do
 				{
 					downloadQueriesCompletedEventHandler3 = downloadQueriesCompletedEventHandler2;
-					DownloadQueriesCompletedEventHandler downloadQueriesCompletedEventHandler = (DownloadQueriesCompletedEventHandler)(object)DelegateCombiner.Combine2(downloadQueriesCompletedEventHandler3, value);
+					DownloadQueriesCompletedEventHandler downloadQueriesCompletedEventHandler = (DownloadQueriesCompletedEventHandler)(object)DelegateCombiner.Combine(downloadQueriesCompletedEventHandler3, value);
 					// If the exchange fails, the returned value becomes the next snapshot and the
 					// combined list is rebuilt from it.
 					downloadQueriesCompletedEventHandler2 = Interlocked.CompareExchange<DownloadQueriesCompletedEventHandler>(ref downloadQueriesCompleted, downloadQueriesCompletedEventHandler, downloadQueriesCompletedEventHandler3);
@@ -217,7 +217,7 @@ namespace QlmLicenseLib.QlmAspService
 					downloadQueriesCompletedEventHandler3 = downloadQueriesCompletedEventHandler2;
 					// Whatever list the remove step yields is published only if the field is
 					// unchanged since it was read.
-					DownloadQueriesCompletedEventHandler downloadQueriesCompletedEventHandler = (DownloadQueriesCompletedEventHandler)(object)DelegateRemover.Remove2(downloadQueriesCompletedEventHandler3, value);
+					DownloadQueriesCompletedEventHandler downloadQueriesCompletedEventHandler = (DownloadQueriesCompletedEventHandler)(object)DelegateRemover.Remove(downloadQueriesCompletedEventHandler3, value);
 					downloadQueriesCompletedEventHandler2 = Interlocked.CompareExchange<DownloadQueriesCompletedEventHandler>(ref downloadQueriesCompleted, downloadQueriesCompletedEventHandler, downloadQueriesCompletedEventHandler3);
 				}
 				while ((object)downloadQueriesCompletedEventHandler2 != (object)downloadQueriesCompletedEventHandler3);

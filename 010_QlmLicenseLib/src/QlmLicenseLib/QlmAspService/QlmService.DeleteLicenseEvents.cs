@@ -19,7 +19,7 @@ namespace QlmLicenseLib.QlmAspService {
                 UploadECommerceProvidersCompletedEventHandler original;
                 do {
                     original = current;
-                    UploadECommerceProvidersCompletedEventHandler combined = (UploadECommerceProvidersCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    UploadECommerceProvidersCompletedEventHandler combined = (UploadECommerceProvidersCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     current = Interlocked.CompareExchange(ref uploadECommerceProvidersCompleted, combined, original);
                 } while ((object)current != (object)original);
             }
@@ -28,7 +28,7 @@ namespace QlmLicenseLib.QlmAspService {
                 UploadECommerceProvidersCompletedEventHandler original;
                 do {
                     original = current;
-                    UploadECommerceProvidersCompletedEventHandler reduced = (UploadECommerceProvidersCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    UploadECommerceProvidersCompletedEventHandler reduced = (UploadECommerceProvidersCompletedEventHandler)DelegateRemover.Remove(original, value);
                     current = Interlocked.CompareExchange(ref uploadECommerceProvidersCompleted, reduced, original);
                 } while ((object)current != (object)original);
             }
@@ -40,7 +40,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteLicenseCompletedEventHandler original;
                 do {
                     original = current;
-                    DeleteLicenseCompletedEventHandler combined = (DeleteLicenseCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    DeleteLicenseCompletedEventHandler combined = (DeleteLicenseCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     current = Interlocked.CompareExchange(ref deleteLicenseCompleted, combined, original);
                 } while ((object)current != (object)original);
             }
@@ -49,7 +49,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteLicenseCompletedEventHandler original;
                 do {
                     original = current;
-                    DeleteLicenseCompletedEventHandler reduced = (DeleteLicenseCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    DeleteLicenseCompletedEventHandler reduced = (DeleteLicenseCompletedEventHandler)DelegateRemover.Remove(original, value);
                     current = Interlocked.CompareExchange(ref deleteLicenseCompleted, reduced, original);
                 } while ((object)current != (object)original);
             }
@@ -61,7 +61,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteLicenseFromHistoryTableCompletedEventHandler original;
                 do {
                     original = current;
-                    DeleteLicenseFromHistoryTableCompletedEventHandler combined = (DeleteLicenseFromHistoryTableCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    DeleteLicenseFromHistoryTableCompletedEventHandler combined = (DeleteLicenseFromHistoryTableCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     current = Interlocked.CompareExchange(ref deleteLicenseFromHistoryTableCompleted, combined, original);
                 } while ((object)current != (object)original);
             }
@@ -70,7 +70,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteLicenseFromHistoryTableCompletedEventHandler original;
                 do {
                     original = current;
-                    DeleteLicenseFromHistoryTableCompletedEventHandler reduced = (DeleteLicenseFromHistoryTableCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    DeleteLicenseFromHistoryTableCompletedEventHandler reduced = (DeleteLicenseFromHistoryTableCompletedEventHandler)DelegateRemover.Remove(original, value);
                     current = Interlocked.CompareExchange(ref deleteLicenseFromHistoryTableCompleted, reduced, original);
                 } while ((object)current != (object)original);
             }
@@ -82,7 +82,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteLicenseFromHistoryTableExCompletedEventHandler original;
                 do {
                     original = current;
-                    DeleteLicenseFromHistoryTableExCompletedEventHandler combined = (DeleteLicenseFromHistoryTableExCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    DeleteLicenseFromHistoryTableExCompletedEventHandler combined = (DeleteLicenseFromHistoryTableExCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     current = Interlocked.CompareExchange(ref deleteLicenseFromHistoryTableExCompleted, combined, original);
                 } while ((object)current != (object)original);
             }
@@ -91,7 +91,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteLicenseFromHistoryTableExCompletedEventHandler original;
                 do {
                     original = current;
-                    DeleteLicenseFromHistoryTableExCompletedEventHandler reduced = (DeleteLicenseFromHistoryTableExCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    DeleteLicenseFromHistoryTableExCompletedEventHandler reduced = (DeleteLicenseFromHistoryTableExCompletedEventHandler)DelegateRemover.Remove(original, value);
                     current = Interlocked.CompareExchange(ref deleteLicenseFromHistoryTableExCompleted, reduced, original);
                 } while ((object)current != (object)original);
             }
@@ -103,7 +103,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteMultipleActivationsKeyLicenseCompletedEventHandler original;
                 do {
                     original = current;
-                    DeleteMultipleActivationsKeyLicenseCompletedEventHandler combined = (DeleteMultipleActivationsKeyLicenseCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    DeleteMultipleActivationsKeyLicenseCompletedEventHandler combined = (DeleteMultipleActivationsKeyLicenseCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     current = Interlocked.CompareExchange(ref deleteMultipleActivationsKeyLicenseCompleted, combined, original);
                 } while ((object)current != (object)original);
             }
@@ -112,7 +112,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteMultipleActivationsKeyLicenseCompletedEventHandler original;
                 do {
                     original = current;
-                    DeleteMultipleActivationsKeyLicenseCompletedEventHandler reduced = (DeleteMultipleActivationsKeyLicenseCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    DeleteMultipleActivationsKeyLicenseCompletedEventHandler reduced = (DeleteMultipleActivationsKeyLicenseCompletedEventHandler)DelegateRemover.Remove(original, value);
                     current = Interlocked.CompareExchange(ref deleteMultipleActivationsKeyLicenseCompleted, reduced, original);
                 } while ((object)current != (object)original);
             }
@@ -124,7 +124,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteSingleActivationKeyLicenseCompletedEventHandler original;
                 do {
                     original = current;
-                    DeleteSingleActivationKeyLicenseCompletedEventHandler combined = (DeleteSingleActivationKeyLicenseCompletedEventHandler)DelegateCombiner.Combine2(original, value);
+                    DeleteSingleActivationKeyLicenseCompletedEventHandler combined = (DeleteSingleActivationKeyLicenseCompletedEventHandler)DelegateCombiner.Combine(original, value);
                     current = Interlocked.CompareExchange(ref deleteSingleActivationKeyLicenseCompleted, combined, original);
                 } while ((object)current != (object)original);
             }
@@ -133,7 +133,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteSingleActivationKeyLicenseCompletedEventHandler original;
                 do {
                     original = current;
-                    DeleteSingleActivationKeyLicenseCompletedEventHandler reduced = (DeleteSingleActivationKeyLicenseCompletedEventHandler)DelegateRemover.Remove2(original, value);
+                    DeleteSingleActivationKeyLicenseCompletedEventHandler reduced = (DeleteSingleActivationKeyLicenseCompletedEventHandler)DelegateRemover.Remove(original, value);
                     current = Interlocked.CompareExchange(ref deleteSingleActivationKeyLicenseCompleted, reduced, original);
                 } while ((object)current != (object)original);
             }

@@ -13,10 +13,10 @@ namespace QlmLicenseLib.QlmAspService {
                 do {
                     j = l;
                     // k is built from the local snapshot j, never from the field, so the field is
-                    // changed only through the CompareExchange below. Combine2 may run more than
+                    // changed only through the CompareExchange below. Combine may run more than
                     // once under contention, so it must have no side effects beyond returning the
                     // new delegate.
-                    k = ((GetActivationAttemptsSchemaCompletedEventHandler)(DelegateCombiner.Combine2(j, value)));
+                    k = ((GetActivationAttemptsSchemaCompletedEventHandler)(DelegateCombiner.Combine(j, value)));
                     // CompareExchange stores k only if the field still holds j, the snapshot k was
                     // built from. It always returns the value the field held just before the call.
                     // If another thread subscribed or unsubscribed in between, that value differs
@@ -30,10 +30,10 @@ namespace QlmLicenseLib.QlmAspService {
                 GetActivationAttemptsSchemaCompletedEventHandler j, k;
                 do {
                     j = l;
-                    // Remove2 works on the snapshot j. When the loop retries, it is called again
+                    // Remove works on the snapshot j. When the loop retries, it is called again
                     // on the newer list, so the removal is applied to whatever list actually gets
                     // published.
-                    k = ((GetActivationAttemptsSchemaCompletedEventHandler)(DelegateRemover.Remove2(j, value)));
+                    k = ((GetActivationAttemptsSchemaCompletedEventHandler)(DelegateRemover.Remove(j, value)));
                     // The remove loop mirrors add. A removal based on a stale snapshot is never
                     // stored, so a concurrent add cannot be silently dropped by an unsubscribe
                     // that raced with it.
@@ -50,7 +50,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetActivationLogSchemaCompletedEventHandler j, k;
                 do {
                     j = m;
-                    k = ((GetActivationLogSchemaCompletedEventHandler)(DelegateCombiner.Combine2(j, value)));
+                    k = ((GetActivationLogSchemaCompletedEventHandler)(DelegateCombiner.Combine(j, value)));
                     // This loop uses m where the others use l. The logic is the same: retry until
                     // the field still equals the snapshot j.
                     m = System.Threading.Interlocked.CompareExchange(ref activationLogHandler, k, j);
@@ -62,7 +62,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetActivationLogSchemaCompletedEventHandler j, k;
                 do {
                     j = l;
-                    k = ((GetActivationLogSchemaCompletedEventHandler)(DelegateRemover.Remove2(j, value)));
+                    k = ((GetActivationLogSchemaCompletedEventHandler)(DelegateRemover.Remove(j, value)));
                     l = System.Threading.Interlocked.CompareExchange(ref activationLogHandler, k, j);
                 }
                 while (((object)l != (object)j));
@@ -76,7 +76,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetAuditTrailSchemaCompletedEventHandler j, k;
                 do {
                     j = l;
-                    k = ((GetAuditTrailSchemaCompletedEventHandler)(DelegateCombiner.Combine2(j, value)));
+                    k = ((GetAuditTrailSchemaCompletedEventHandler)(DelegateCombiner.Combine(j, value)));
                     l = System.Threading.Interlocked.CompareExchange(ref auditTrailHandler, k, j);
                 }
                 while (((object)l != (object)j));
@@ -86,7 +86,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetAuditTrailSchemaCompletedEventHandler j, k;
                 do {
                     j = l;
-                    k = ((GetAuditTrailSchemaCompletedEventHandler)(DelegateRemover.Remove2(j, value)));
+                    k = ((GetAuditTrailSchemaCompletedEventHandler)(DelegateRemover.Remove(j, value)));
                     l = System.Threading.Interlocked.CompareExchange(ref auditTrailHandler, k, j);
                 }
                 while (((object)l != (object)j));
@@ -100,7 +100,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetLicenseHistoryInfoSchemaCompletedEventHandler j, k;
                 do {
                     j = l;
-                    k = ((GetLicenseHistoryInfoSchemaCompletedEventHandler)(DelegateCombiner.Combine2(j, value)));
+                    k = ((GetLicenseHistoryInfoSchemaCompletedEventHandler)(DelegateCombiner.Combine(j, value)));
                     // This backing field follows a different naming pattern from the others, but
                     // the exchange is on the same field this accessor read above, as the loop
                     // requires.
@@ -113,7 +113,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetLicenseHistoryInfoSchemaCompletedEventHandler j, k;
                 do {
                     j = l;
-                    k = ((GetLicenseHistoryInfoSchemaCompletedEventHandler)(DelegateRemover.Remove2(j, value)));
+                    k = ((GetLicenseHistoryInfoSchemaCompletedEventHandler)(DelegateRemover.Remove(j, value)));
                     l = System.Threading.Interlocked.CompareExchange(ref getLicenseHistoryInfoSchemaCompleted, k, j);
                 }
                 while (((object)l != (object)j));
@@ -127,7 +127,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetIllegalComputersSchemaCompletedEventHandler j, k;
                 do {
                     j = l;
-                    k = ((GetIllegalComputersSchemaCompletedEventHandler)(DelegateCombiner.Combine2(j, value)));
+                    k = ((GetIllegalComputersSchemaCompletedEventHandler)(DelegateCombiner.Combine(j, value)));
                     // The compare-exchange targets the field read at the top of this accessor.
                     // Reading one field and exchanging on another would let the loop publish a
                     // list built from the wrong snapshot.
@@ -140,7 +140,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetIllegalComputersSchemaCompletedEventHandler j, k;
                 do {
                     j = l;
-                    k = ((GetIllegalComputersSchemaCompletedEventHandler)(DelegateRemover.Remove2(j, value)));
+                    k = ((GetIllegalComputersSchemaCompletedEventHandler)(DelegateRemover.Remove(j, value)));
                     l = System.Threading.Interlocked.CompareExchange(ref getIllegalComputersSchemaCompleted, k, j);
                 }
                 while (((object)l != (object)j));
@@ -154,7 +154,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetAnalyticsInstallsSchemaCompletedEventHandler j, k;
                 do {
                     j = l;
-                    k = ((GetAnalyticsInstallsSchemaCompletedEventHandler)(DelegateCombiner.Combine2(j, value)));
+                    k = ((GetAnalyticsInstallsSchemaCompletedEventHandler)(DelegateCombiner.Combine(j, value)));
                     l = System.Threading.Interlocked.CompareExchange(ref analyticsInstallsHandler, k, j);
                 }
                 while (((object)l != (object)j));
@@ -164,7 +164,7 @@ namespace QlmLicenseLib.QlmAspService {
                 GetAnalyticsInstallsSchemaCompletedEventHandler j, k;
                 do {
                     j = l;
-                    k = ((GetAnalyticsInstallsSchemaCompletedEventHandler)(DelegateRemover.Remove2(j, value)));
+                    k = ((GetAnalyticsInstallsSchemaCompletedEventHandler)(DelegateRemover.Remove(j, value)));
                     l = System.Threading.Interlocked.CompareExchange(ref analyticsInstallsHandler, k, j);
                 }
                 while (((object)l != (object)j));

@@ -22,7 +22,7 @@ namespace QlmLicenseLib.QlmAspService {
                     upload = intent;
                     // Delegates are immutable, so combining yields a new list and the snapshot
                     // other threads may be invoking is never altered in place.
-                    UploadServerPropertiesCompletedEventHandler newIntent = (UploadServerPropertiesCompletedEventHandler)(DelegateCombiner.Combine2(upload, value));
+                    UploadServerPropertiesCompletedEventHandler newIntent = (UploadServerPropertiesCompletedEventHandler)(DelegateCombiner.Combine(upload, value));
                     // CompareExchange returns the value the field held before the call; if another
                     // thread changed the field since the snapshot was taken, that newer value
                     // comes back, the swap is skipped and the loop retries with it.
@@ -41,7 +41,7 @@ namespace QlmLicenseLib.QlmAspService {
                     // Removing a handler that is not subscribed leaves the list as it was, and the
                     // swap still succeeds. Removing the last handler can leave the field null,
                     // which the next add combines from.
-                    UploadServerPropertiesCompletedEventHandler newIntent = (UploadServerPropertiesCompletedEventHandler)(DelegateRemover.Remove2(upload, value));
+                    UploadServerPropertiesCompletedEventHandler newIntent = (UploadServerPropertiesCompletedEventHandler)(DelegateRemover.Remove(upload, value));
                     intent = System.Threading.Interlocked.CompareExchange(ref this.uploadServerPropertiesCompleted, newIntent, upload);
                 }
                 while ((object)intent != (object)upload);
@@ -58,7 +58,7 @@ namespace QlmLicenseLib.QlmAspService {
                 do
                 {
                     upload = intent;
-                    UploadServerPropertiesExCompletedEventHandler newIntent = (UploadServerPropertiesExCompletedEventHandler)(DelegateCombiner.Combine2(upload, value));
+                    UploadServerPropertiesExCompletedEventHandler newIntent = (UploadServerPropertiesExCompletedEventHandler)(DelegateCombiner.Combine(upload, value));
                     intent = System.Threading.Interlocked.CompareExchange(ref this.uploadServerPropertiesExCompleted, newIntent, upload);
                 }
                 while ((object)intent != (object)upload);
@@ -70,7 +70,7 @@ namespace QlmLicenseLib.QlmAspService {
                 do
                 {
                     upload = intent;
-                    UploadServerPropertiesExCompletedEventHandler newIntent = (UploadServerPropertiesExCompletedEventHandler)(DelegateRemover.Remove2(upload, value));
+                    UploadServerPropertiesExCompletedEventHandler newIntent = (UploadServerPropertiesExCompletedEventHandler)(DelegateRemover.Remove(upload, value));
                     intent = System.Threading.Interlocked.CompareExchange(ref this.uploadServerPropertiesExCompleted, newIntent, upload);
                 }
                 while ((object)intent != (object)upload);
@@ -87,7 +87,7 @@ namespace QlmLicenseLib.QlmAspService {
                 do
                 {
                     upload = intent;
-                    SetServerPropertiesCompletedEventHandler newIntent = (SetServerPropertiesCompletedEventHandler)(DelegateCombiner.Combine2(upload, value));
+                    SetServerPropertiesCompletedEventHandler newIntent = (SetServerPropertiesCompletedEventHandler)(DelegateCombiner.Combine(upload, value));
                     intent = System.Threading.Interlocked.CompareExchange(ref this.setServerPropertiesCompleted, newIntent, upload);
                 }
                 while ((object)intent != (object)upload);
@@ -100,7 +100,7 @@ namespace QlmLicenseLib.QlmAspService {
                 do
                 {
                     upload = intent;
-                    SetServerPropertiesCompletedEventHandler newIntent = (SetServerPropertiesCompletedEventHandler)(DelegateRemover.Remove2(upload, value));
+                    SetServerPropertiesCompletedEventHandler newIntent = (SetServerPropertiesCompletedEventHandler)(DelegateRemover.Remove(upload, value));
                     intent = System.Threading.Interlocked.CompareExchange(ref this.setServerPropertiesCompleted, newIntent, upload);
                 }
                 while ((object)intent != (object)upload);
@@ -116,7 +116,7 @@ namespace QlmLicenseLib.QlmAspService {
                 do
                 {
                     upload = intent;
-                    SetServerPropertyCompletedEventHandler newIntent = (SetServerPropertyCompletedEventHandler)(DelegateCombiner.Combine2(upload, value));
+                    SetServerPropertyCompletedEventHandler newIntent = (SetServerPropertyCompletedEventHandler)(DelegateCombiner.Combine(upload, value));
                     intent = System.Threading.Interlocked.CompareExchange(ref this.setServerPropertyCompleted, newIntent, upload);
                 }
                 while ((object)intent != (object)upload);
@@ -128,7 +128,7 @@ namespace QlmLicenseLib.QlmAspService {
                 do
                 {
                     upload = intent;
-                    SetServerPropertyCompletedEventHandler newIntent = (SetServerPropertyCompletedEventHandler)(DelegateRemover.Remove2(upload, value));
+                    SetServerPropertyCompletedEventHandler newIntent = (SetServerPropertyCompletedEventHandler)(DelegateRemover.Remove(upload, value));
                     intent = System.Threading.Interlocked.CompareExchange(ref this.setServerPropertyCompleted, newIntent, upload);
                 }
                 while ((object)intent != (object)upload);
@@ -144,7 +144,7 @@ namespace QlmLicenseLib.QlmAspService {
                 do
                 {
                     upload = intent;
-                    UploadUserAccountsCompletedEventHandler newIntent = (UploadUserAccountsCompletedEventHandler)(DelegateCombiner.Combine2(upload, value));
+                    UploadUserAccountsCompletedEventHandler newIntent = (UploadUserAccountsCompletedEventHandler)(DelegateCombiner.Combine(upload, value));
                     intent = System.Threading.Interlocked.CompareExchange(ref this.uploadUserAccountsCompleted, newIntent, upload);
                 }
                 while ((object)intent != (object)upload);
@@ -156,7 +156,7 @@ namespace QlmLicenseLib.QlmAspService {
                 do
                 {
                     upload = intent;
-                    UploadUserAccountsCompletedEventHandler newIntent = (UploadUserAccountsCompletedEventHandler)(DelegateRemover.Remove2(upload, value));
+                    UploadUserAccountsCompletedEventHandler newIntent = (UploadUserAccountsCompletedEventHandler)(DelegateRemover.Remove(upload, value));
                     intent = System.Threading.Interlocked.CompareExchange(ref this.uploadUserAccountsCompleted, newIntent, upload);
                 }
                 while ((object)intent != (object)upload);
@@ -172,7 +172,7 @@ namespace QlmLicenseLib.QlmAspService {
                 do
                 {
                     upload = intent;
-                    UnlockUserAccountCompletedEventHandler newIntent = (UnlockUserAccountCompletedEventHandler)(DelegateCombiner.Combine2(upload, value));
+                    UnlockUserAccountCompletedEventHandler newIntent = (UnlockUserAccountCompletedEventHandler)(DelegateCombiner.Combine(upload, value));
                     intent = System.Threading.Interlocked.CompareExchange(ref this.unlockUserAccountCompleted, newIntent, upload);
                 }
                 while ((object)intent != (object)upload);
@@ -184,7 +184,7 @@ namespace QlmLicenseLib.QlmAspService {
                 do
                 {
                     upload = intent;
-                    UnlockUserAccountCompletedEventHandler newIntent = (UnlockUserAccountCompletedEventHandler)(DelegateRemover.Remove2(upload, value));
+                    UnlockUserAccountCompletedEventHandler newIntent = (UnlockUserAccountCompletedEventHandler)(DelegateRemover.Remove(upload, value));
                     intent = System.Threading.Interlocked.CompareExchange(ref this.unlockUserAccountCompleted, newIntent, upload);
                 }
                 while ((object)intent != (object)upload);

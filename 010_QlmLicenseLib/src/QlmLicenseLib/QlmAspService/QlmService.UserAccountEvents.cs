@@ -20,7 +20,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateUserAccountCompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateUserAccountCompletedEventHandler combined = (CreateUserAccountCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    CreateUserAccountCompletedEventHandler combined = (CreateUserAccountCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<CreateUserAccountCompletedEventHandler>(ref this.createUserAccountCompleted, combined, previous);
                 } while ((object)current != (object)previous);
             }
@@ -29,7 +29,7 @@ namespace QlmLicenseLib.QlmAspService {
                 CreateUserAccountCompletedEventHandler previous;
                 do {
                     previous = current;
-                    CreateUserAccountCompletedEventHandler reduced = (CreateUserAccountCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    CreateUserAccountCompletedEventHandler reduced = (CreateUserAccountCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<CreateUserAccountCompletedEventHandler>(ref this.createUserAccountCompleted, reduced, previous);
                 } while ((object)current != (object)previous);
             }
@@ -42,7 +42,7 @@ namespace QlmLicenseLib.QlmAspService {
                 UpdateUserAccountCompletedEventHandler previous;
                 do {
                     previous = current;
-                    UpdateUserAccountCompletedEventHandler combined = (UpdateUserAccountCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    UpdateUserAccountCompletedEventHandler combined = (UpdateUserAccountCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<UpdateUserAccountCompletedEventHandler>(ref this.updateUserAccountCompleted, combined, previous);
                 } while ((object)current != (object)previous);
             }
@@ -51,7 +51,7 @@ namespace QlmLicenseLib.QlmAspService {
                 UpdateUserAccountCompletedEventHandler previous;
                 do {
                     previous = current;
-                    UpdateUserAccountCompletedEventHandler reduced = (UpdateUserAccountCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    UpdateUserAccountCompletedEventHandler reduced = (UpdateUserAccountCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<UpdateUserAccountCompletedEventHandler>(ref this.updateUserAccountCompleted, reduced, previous);
                 } while ((object)current != (object)previous);
             }
@@ -64,7 +64,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteUserAccountCompletedEventHandler previous;
                 do {
                     previous = current;
-                    DeleteUserAccountCompletedEventHandler combined = (DeleteUserAccountCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    DeleteUserAccountCompletedEventHandler combined = (DeleteUserAccountCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<DeleteUserAccountCompletedEventHandler>(ref this.deleteUserAccountCompleted, combined, previous);
                 } while ((object)current != (object)previous);
             }
@@ -73,7 +73,7 @@ namespace QlmLicenseLib.QlmAspService {
                 DeleteUserAccountCompletedEventHandler previous;
                 do {
                     previous = current;
-                    DeleteUserAccountCompletedEventHandler reduced = (DeleteUserAccountCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    DeleteUserAccountCompletedEventHandler reduced = (DeleteUserAccountCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<DeleteUserAccountCompletedEventHandler>(ref this.deleteUserAccountCompleted, reduced, previous);
                 } while ((object)current != (object)previous);
             }
@@ -86,7 +86,7 @@ namespace QlmLicenseLib.QlmAspService {
                 UploadAffiliatesCompletedEventHandler previous;
                 do {
                     previous = current;
-                    UploadAffiliatesCompletedEventHandler combined = (UploadAffiliatesCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    UploadAffiliatesCompletedEventHandler combined = (UploadAffiliatesCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<UploadAffiliatesCompletedEventHandler>(ref this.uploadAffiliatesCompleted, combined, previous);
                 } while ((object)current != (object)previous);
             }
@@ -95,7 +95,7 @@ namespace QlmLicenseLib.QlmAspService {
                 UploadAffiliatesCompletedEventHandler previous;
                 do {
                     previous = current;
-                    UploadAffiliatesCompletedEventHandler reduced = (UploadAffiliatesCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    UploadAffiliatesCompletedEventHandler reduced = (UploadAffiliatesCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<UploadAffiliatesCompletedEventHandler>(ref this.uploadAffiliatesCompleted, reduced, previous);
                 } while ((object)current != (object)previous);
             }
@@ -108,7 +108,7 @@ namespace QlmLicenseLib.QlmAspService {
                 UploadOrganizationsCompletedEventHandler previous;
                 do {
                     previous = current;
-                    UploadOrganizationsCompletedEventHandler combined = (UploadOrganizationsCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    UploadOrganizationsCompletedEventHandler combined = (UploadOrganizationsCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<UploadOrganizationsCompletedEventHandler>(ref this.uploadOrganizationsCompleted, combined, previous);
                 } while ((object)current != (object)previous);
             }
@@ -117,7 +117,7 @@ namespace QlmLicenseLib.QlmAspService {
                 UploadOrganizationsCompletedEventHandler previous;
                 do {
                     previous = current;
-                    UploadOrganizationsCompletedEventHandler reduced = (UploadOrganizationsCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    UploadOrganizationsCompletedEventHandler reduced = (UploadOrganizationsCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<UploadOrganizationsCompletedEventHandler>(ref this.uploadOrganizationsCompleted, reduced, previous);
                 } while ((object)current != (object)previous);
             }
@@ -130,7 +130,7 @@ namespace QlmLicenseLib.QlmAspService {
                 UploadVendorsCompletedEventHandler previous;
                 do {
                     previous = current;
-                    UploadVendorsCompletedEventHandler combined = (UploadVendorsCompletedEventHandler)DelegateCombiner.Combine2(previous, value);
+                    UploadVendorsCompletedEventHandler combined = (UploadVendorsCompletedEventHandler)DelegateCombiner.Combine(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<UploadVendorsCompletedEventHandler>(ref this.uploadVendorsCompleted, combined, previous);
                 } while ((object)current != (object)previous);
             }
@@ -139,7 +139,7 @@ namespace QlmLicenseLib.QlmAspService {
                 UploadVendorsCompletedEventHandler previous;
                 do {
                     previous = current;
-                    UploadVendorsCompletedEventHandler reduced = (UploadVendorsCompletedEventHandler)DelegateRemover.Remove2(previous, value);
+                    UploadVendorsCompletedEventHandler reduced = (UploadVendorsCompletedEventHandler)DelegateRemover.Remove(previous, value);
                     current = System.Threading.Interlocked.CompareExchange<UploadVendorsCompletedEventHandler>(ref this.uploadVendorsCompleted, reduced, previous);
                 } while ((object)current != (object)previous);
             }
