@@ -30,9 +30,9 @@ namespace DorleNor
       set
       {
         this.primaryBackColor = value;
-        if (!ios.anbk((Control) this))
+        if (!HandleCreatedGetter.Get((Control) this))
           return;
-        iol.anaw((Control) this);
+        ControlInvalidator.Invalidate((Control) this);
       }
     }
 
@@ -45,9 +45,9 @@ namespace DorleNor
       set
       {
         this.secondaryBackColor = value;
-        if (!ios.anbk((Control) this))
+        if (!HandleCreatedGetter.Get((Control) this))
           return;
-        iol.anaw((Control) this);
+        ControlInvalidator.Invalidate((Control) this);
       }
     }
 
@@ -60,9 +60,9 @@ namespace DorleNor
       set
       {
         this.gradientMode = value;
-        if (!ios.anbk((Control) this))
+        if (!HandleCreatedGetter.Get((Control) this))
           return;
-        iol.anaw((Control) this);
+        ControlInvalidator.Invalidate((Control) this);
       }
     }
 
@@ -75,9 +75,9 @@ namespace DorleNor
       set
       {
         this.borderType = value;
-        if (!ios.anbk((Control) this))
+        if (!HandleCreatedGetter.Get((Control) this))
           return;
-        iol.anaw((Control) this);
+        ControlInvalidator.Invalidate((Control) this);
       }
     }
 
@@ -90,9 +90,9 @@ namespace DorleNor
       set
       {
         this.borderColor = value;
-        if (!ios.anbk((Control) this))
+        if (!HandleCreatedGetter.Get((Control) this))
           return;
-        iol.anaw((Control) this);
+        ControlInvalidator.Invalidate((Control) this);
       }
     }
 
@@ -105,9 +105,9 @@ namespace DorleNor
       set
       {
         this.borderWidth = value;
-        if (!ios.anbk((Control) this))
+        if (!HandleCreatedGetter.Get((Control) this))
           return;
-        iol.anaw((Control) this);
+        ControlInvalidator.Invalidate((Control) this);
       }
     }
 
@@ -120,9 +120,9 @@ namespace DorleNor
       set
       {
         this.cornerRadius = value;
-        if (!ios.anbk((Control) this))
+        if (!HandleCreatedGetter.Get((Control) this))
           return;
-        iol.anaw((Control) this);
+        ControlInvalidator.Invalidate((Control) this);
       }
     }
 
@@ -135,18 +135,18 @@ namespace DorleNor
         // a plain rectangle.
         if (this.cornerCurve != CornerCurveMode.None)
         {
-          Rectangle rectangle = iqi.aneo((Control) this);
+          Rectangle rectangle = ClientRectangleGetter.Get((Control) this);
           // Radius is capped at half the width, so two opposite arcs never overlap; e.g. width 50,
           // radius 40 gives 25.
-          if (this.cornerRadius > iqc.anec(ref rectangle) / 2)
-            num = iqj.aneq(iqc.anec(ref rectangle) / 2);
+          if (this.cornerRadius > RectangleWidthGetter.Get(ref rectangle) / 2)
+            num = HalfLengthPassThrough.Get(RectangleWidthGetter.Get(ref rectangle) / 2);
           else
             num = this.cornerRadius;
           // Caps the width-limited radius again at half the height, so a wide short panel still
           // fits: height 20 turns 25 into 10.
-          rectangle = iqi.aneo((Control) this);
-          if (num > iqd.anee(ref rectangle) / 2)
-            num = iqj.aneq(iqd.anee(ref rectangle) / 2);
+          rectangle = ClientRectangleGetter.Get((Control) this);
+          if (num > RectangleHeightGetter.Get(ref rectangle) / 2)
+            num = HalfLengthPassThrough.Get(RectangleHeightGetter.Get(ref rectangle) / 2);
         }
         return num;
       }
@@ -161,16 +161,16 @@ namespace DorleNor
       set
       {
         this.cornerCurve = value;
-        if (!ios.anbk((Control) this))
+        if (!HandleCreatedGetter.Get((Control) this))
           return;
-        iol.anaw((Control) this);
+        ControlInvalidator.Invalidate((Control) this);
       }
     }
 
     public RoundedPanel()
     {
-      iqm.anew((Control) this);
-      iqn.aney((Control) this);
+      PanelStylesInitializer.Initialize((Control) this);
+      PanelAppearanceInitializer.Initialize((Control) this);
     }
 
     internal void InitializeStyles()
@@ -184,50 +184,50 @@ namespace DorleNor
       // flicker.
       ControlStyleApplier.anba((Control) this, ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.DoubleBuffer, true);
       ControlStyleApplier.anba((Control) this, ControlStyles.ContainerControl, false);
-      iqo.anfa((Control) this);
+      ControlStylesUpdater.Update((Control) this);
     }
 
     internal void InitializeAppearance()
     {
-      oz.vei((Control) this);
-      iqq.anfe((Control) this, ColorPalette.anfc());
-      iqr.anfg((Control) this, BorderStyle.None);
-      ru.vjs((Control) this, false);
+      LayoutSuspender.Suspend((Control) this);
+      ControlBackColorSetter.Set((Control) this, ColorPalette.anfc());
+      PanelBorderStyleSetter.Set((Control) this, BorderStyle.None);
+      LayoutResumer.Resume((Control) this, false);
     }
 
     protected override void OnPaintBackground(PaintEventArgs a)
     {
       try
       {
-        ior.anbi((Control) this, a);
-        ipv.ando(iou.anbo(a), System.Drawing.Drawing2D.SmoothingMode.AntiAlias);
-        GraphicsPath anfi = iqs.anfi((Control) this);
-        Rectangle rectangle = iqi.aneo((Control) this);
-        Rectangle clientRectangle = iqi.aneo((Control) this);
+        ParentBackgroundPainter.Paint((Control) this, a);
+        GraphicsSmoothingSetter.Set(PaintGraphicsGetter.Get(a), System.Drawing.Drawing2D.SmoothingMode.AntiAlias);
+        GraphicsPath anfi = BorderPathCreator.Create((Control) this);
+        Rectangle rectangle = ClientRectangleGetter.Get((Control) this);
+        Rectangle clientRectangle = ClientRectangleGetter.Get((Control) this);
         // A zero-size client area would give a zero-size gradient rectangle, which the gradient
         // brush does not accept, so each zero dimension is padded by one pixel.
-        if (iqc.anec(ref clientRectangle) == 0)
-          iqt.anfk(ref rectangle, iqc.anec(ref rectangle) + 1);
-        clientRectangle = iqi.aneo((Control) this);
-        if (iqd.anee(ref clientRectangle) == 0)
-          iqu.anfm(ref rectangle, iqd.anee(ref rectangle) + 1);
+        if (RectangleWidthGetter.Get(ref clientRectangle) == 0)
+          RectangleWidthSetter.Set(ref rectangle, RectangleWidthGetter.Get(ref rectangle) + 1);
+        clientRectangle = ClientRectangleGetter.Get((Control) this);
+        if (RectangleHeightGetter.Get(ref clientRectangle) == 0)
+          RectangleHeightSetter.Set(ref rectangle, RectangleHeightGetter.Get(ref rectangle) + 1);
         // With no gradient mode, both ends use the primary colour, so the fill is solid and the
         // vertical direction has no visible effect.
         LinearGradientBrush anfo = this.gradientMode == LinearGradientMode.None
-          ? iqv.anfo(rectangle, this.primaryBackColor, this.primaryBackColor, System.Drawing.Drawing2D.LinearGradientMode.Vertical)
-          : iqv.anfo(rectangle, this.primaryBackColor, this.secondaryBackColor, (System.Drawing.Drawing2D.LinearGradientMode) this.gradientMode);
-        iqh.anem(iou.anbo(a), anfo, anfi);
-        iqw.anfq(anfo);
+          ? GradientBrushCreator.Create(rectangle, this.primaryBackColor, this.primaryBackColor, System.Drawing.Drawing2D.LinearGradientMode.Vertical)
+          : GradientBrushCreator.Create(rectangle, this.primaryBackColor, this.secondaryBackColor, (System.Drawing.Drawing2D.LinearGradientMode) this.gradientMode);
+        PathFiller.Fill(PaintGraphicsGetter.Get(a), anfo, anfi);
+        BrushDisposer.Dispose(anfo);
         if (this.borderType == BorderStyle.FixedSingle)
         {
-          Pen anfq = ipg.ancm(this.borderColor, this.borderWidth);
-          ipi.ancq(iou.anbo(a), anfq, anfi);
-          iqx.anfs(anfq);
+          Pen anfq = PenCreator.Create(this.borderColor, this.borderWidth);
+          PathDrawer.Draw(PaintGraphicsGetter.Get(a), anfq, anfi);
+          PenDisposer.Dispose(anfq);
         }
         else if (this.borderType == BorderStyle.Fixed3D)
-          iqy.anfu(iou.anbo(a), iqi.aneo((Control) this));
-        iqw.anfq(anfo);
-        iqz.anfw(anfi);
+          BorderCornersDrawer.Draw(PaintGraphicsGetter.Get(a), ClientRectangleGetter.Get((Control) this));
+        BrushDisposer.Dispose(anfo);
+        PathDisposer.Dispose(anfi);
       }
       catch (Exception ex)
       {
@@ -236,39 +236,39 @@ namespace DorleNor
 
     protected internal GraphicsPath CreateBorderPath()
     {
-      GraphicsPath ancc = ipb.ancc();
+      GraphicsPath ancc = PathCreator.Create();
       // A 3D border is always a plain rectangle, with no rounded corners.
       if (this.borderType == BorderStyle.Fixed3D)
       {
-        ipe.anci(ancc, iqi.aneo((Control) this));
+        PathRectangleAdder.Add(ancc, ClientRectangleGetter.Get((Control) this));
       }
       else
       {
         try
         {
           int num1 = 0;
-          Rectangle rectangle = iqi.aneo((Control) this);
+          Rectangle rectangle = ClientRectangleGetter.Get((Control) this);
           int num2 = 0;
           if (this.borderType == BorderStyle.FixedSingle)
           {
             // A wide pen is drawn centred on the path, so the path is pulled in by half the pen
             // width; e.g. width 6 moves it 3 pixels, so the stroke stays in the control.
             if (this.borderWidth > 1)
-              num2 = iqj.aneq(ira.anfy((Control) this) / 2);
-            num1 = irb.anga((Control) this);
+              num2 = HalfLengthPassThrough.Get(BorderWidthGetter.Get((Control) this) / 2);
+            num1 = EffectiveCornerRadiusGetter.Get((Control) this);
           }
           else if (this.borderType == BorderStyle.None)
-            num1 = irb.anga((Control) this);
+            num1 = EffectiveCornerRadiusGetter.Get((Control) this);
           if (num1 == 0)
           {
-            ipe.anci(ancc, irc.angc(rectangle, -num2, -num2));
+            PathRectangleAdder.Add(ancc, RectangleInflater.Inflate(rectangle, -num2, -num2));
           }
           else
           {
             // Right and bottom edges are one pixel inside the client size, less the inset, because
             // a path drawn on the size itself would fall outside the visible area.
-            int num4 = iqc.anec(ref rectangle) - 1 - num2;
-            int num5 = iqd.anee(ref rectangle) - 1 - num2;
+            int num4 = RectangleWidthGetter.Get(ref rectangle) - 1 - num2;
+            int num5 = RectangleHeightGetter.Get(ref rectangle) - 1 - num2;
             // A corner that is not selected gets a 1-pixel arc, which looks square but keeps the
             // path made of four connected arcs; a selected corner gets a diameter of twice the
             // radius.
@@ -276,19 +276,19 @@ namespace DorleNor
             // The arcs are added clockwise from the top right, starting at 270, 0, 90 and 180
             // degrees, so that each arc follows on from the one before and closing the figure
             // draws the straight edges between them.
-            ird.ange(ancc, num4 - num8, num2, num8, num8, 270f, 90f);
+            PathArcAdder.Add(ancc, num4 - num8, num2, num8, num8, 270f, 90f);
             int num10 = (cornerCurve & CornerCurveMode.BottomRight) == CornerCurveMode.None ? 1 : num1 * 2;
-            ird.ange(ancc, num4 - num10, num5 - num10, num10, num10, 0.0f, 90f);
+            PathArcAdder.Add(ancc, num4 - num10, num5 - num10, num10, num10, 0.0f, 90f);
             int num12 = (cornerCurve & CornerCurveMode.BottomLeft) == CornerCurveMode.None ? 1 : num1 * 2;
-            ird.ange(ancc, num2, num5 - num12, num12, num12, 90f, 90f);
+            PathArcAdder.Add(ancc, num2, num5 - num12, num12, num12, 90f, 90f);
             int num14 = (cornerCurve & CornerCurveMode.TopLeft) == CornerCurveMode.None ? 1 : num1 * 2;
-            ird.ange(ancc, num2, num2, num14, num14, 180f, 90f);
-            ire.angg(ancc);
+            PathArcAdder.Add(ancc, num2, num2, num14, num14, 180f, 90f);
+            PathFigureCloser.Close(ancc);
           }
         }
         catch (Exception ex)
         {
-          ipe.anci(ancc, iqi.aneo((Control) this));
+          PathRectangleAdder.Add(ancc, ClientRectangleGetter.Get((Control) this));
         }
       }
       return ancc;
@@ -302,17 +302,17 @@ namespace DorleNor
     {
       // Anti-aliasing is switched off so these one-pixel lines stay sharp instead of blurring over
       // two pixels.
-      ipv.ando(a, System.Drawing.Drawing2D.SmoothingMode.Default);
-      irg.angk(a, irf.angi(), iqa.andy(ref b), iqb.anea(ref b), iqc.anec(ref b) - 1, iqb.anea(ref b));
-      irg.angk(a, irf.angi(), iqa.andy(ref b), iqb.anea(ref b), iqa.andy(ref b), iqd.anee(ref b) - 1);
-      irg.angk(a, irh.angm(), iqa.andy(ref b) + 1, iqb.anea(ref b) + 1, iqc.anec(ref b) - 1, iqb.anea(ref b) + 1);
-      irg.angk(a, irh.angm(), iqa.andy(ref b) + 1, iqb.anea(ref b) + 1, iqa.andy(ref b) + 1, iqd.anee(ref b) - 1);
-      irg.angk(a, iri.ango(), iqa.andy(ref b) + 1, iqd.anee(ref b) - 2, iqc.anec(ref b) - 2, iqd.anee(ref b) - 2);
-      irg.angk(a, iri.ango(), iqc.anec(ref b) - 2, iqb.anea(ref b) + 1, iqc.anec(ref b) - 2, iqd.anee(ref b) - 2);
-      irg.angk(a, irj.angq(), iqa.andy(ref b), iqd.anee(ref b) - 1, iqc.anec(ref b) - 1, iqd.anee(ref b) - 1);
-      irg.angk(a, irj.angq(), iqc.anec(ref b) - 1, iqb.anea(ref b), iqc.anec(ref b) - 1, iqd.anee(ref b) - 1);
+      GraphicsSmoothingSetter.Set(a, System.Drawing.Drawing2D.SmoothingMode.Default);
+      LineDrawer.Draw(a, ControlDarkPen.Get(), RectangleXGetter.Get(ref b), RectangleYGetter.Get(ref b), RectangleWidthGetter.Get(ref b) - 1, RectangleYGetter.Get(ref b));
+      LineDrawer.Draw(a, ControlDarkPen.Get(), RectangleXGetter.Get(ref b), RectangleYGetter.Get(ref b), RectangleXGetter.Get(ref b), RectangleHeightGetter.Get(ref b) - 1);
+      LineDrawer.Draw(a, ControlDarkDarkPen.Get(), RectangleXGetter.Get(ref b) + 1, RectangleYGetter.Get(ref b) + 1, RectangleWidthGetter.Get(ref b) - 1, RectangleYGetter.Get(ref b) + 1);
+      LineDrawer.Draw(a, ControlDarkDarkPen.Get(), RectangleXGetter.Get(ref b) + 1, RectangleYGetter.Get(ref b) + 1, RectangleXGetter.Get(ref b) + 1, RectangleHeightGetter.Get(ref b) - 1);
+      LineDrawer.Draw(a, ControlLightPen.Get(), RectangleXGetter.Get(ref b) + 1, RectangleHeightGetter.Get(ref b) - 2, RectangleWidthGetter.Get(ref b) - 2, RectangleHeightGetter.Get(ref b) - 2);
+      LineDrawer.Draw(a, ControlLightPen.Get(), RectangleWidthGetter.Get(ref b) - 2, RectangleYGetter.Get(ref b) + 1, RectangleWidthGetter.Get(ref b) - 2, RectangleHeightGetter.Get(ref b) - 2);
+      LineDrawer.Draw(a, ControlLightLightPen.Get(), RectangleXGetter.Get(ref b), RectangleHeightGetter.Get(ref b) - 1, RectangleWidthGetter.Get(ref b) - 1, RectangleHeightGetter.Get(ref b) - 1);
+      LineDrawer.Draw(a, ControlLightLightPen.Get(), RectangleWidthGetter.Get(ref b) - 1, RectangleYGetter.Get(ref b), RectangleWidthGetter.Get(ref b) - 1, RectangleHeightGetter.Get(ref b) - 1);
     }
 
-    public static int ToRoundedPixels(double a) => irm.angw(irl.angu(irk.angs(InstanceHolder311.alxa(ref a))));
+    public static int ToRoundedPixels(double a) => PixelCountPassThrough.Get(DoubleToInt32Converter.ToInt32(MathRounder.Round(DoubleRefReader.Read(ref a))));
   }
 }

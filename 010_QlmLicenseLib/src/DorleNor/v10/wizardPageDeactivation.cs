@@ -188,8 +188,8 @@ namespace DorleNor.v10
 			ControlReleaser.tdk(logoPicture);
 			ControlReleaser.tdk(warningIcon);
 			ControlReleaser.tdk(thumbnail);
-			oz.vei(layoutPanel);
-			oz.vei(this);
+			LayoutSuspender.Suspend(layoutPanel);
+			LayoutSuspender.Suspend(this);
 			itg.ankk(logoPicture, value: false);
 			ImageUpdater.anim(logoPicture, SharedSlot486.atbv());
 			LocationSetter.tdy(logoPicture, new Point(13, 12));
@@ -404,7 +404,7 @@ namespace DorleNor.v10
 			ControlFocusSetter.thq(thumbnail);
 			iyb.anua(layoutPanel, value: false);
 			ControlClearer.tho(layoutPanel);
-			ru.vjs(this, false);
+			LayoutResumer.Resume(this, false);
 		}
 	}
 }
