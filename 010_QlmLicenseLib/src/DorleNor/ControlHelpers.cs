@@ -77,7 +77,7 @@ namespace DorleNor
         public static Color tgk() => Color.LightSkyBlue;
     }
 
-    internal static class SelfHolder408
+    internal static class PanelBackColorProvider
     {
         public static Color GetColor() => SystemColors.Control;
     }

@@ -2107,7 +2107,7 @@ namespace DorleNor
          // 
          // _pnlMain
          // 
-         this._pnlMain.BackColor = SelfHolder408.Get();
+         this._pnlMain.BackColor = PanelBackColorProvider.Get();
          this._pnlMain.BackColor2 = FormColorProvider.Get();
          this._pnlMain.BorderColor = ColorProvider3.Get();
          this._pnlMain.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;

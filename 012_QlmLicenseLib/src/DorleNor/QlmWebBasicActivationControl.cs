@@ -2110,7 +2110,7 @@ namespace DorleNor
             // qlmActivationPanel
             // 
             resources.ApplyResources(this.qlmActivationPanel, StringTable.Resolve(63504));
-            this.qlmActivationPanel.PrimaryBackColor = SelfHolder408.GetColor();
+            this.qlmActivationPanel.PrimaryBackColor = PanelBackColorProvider.GetColor();
             this.qlmActivationPanel.SecondaryBackColor = FormColorProvider.GetColor();
             this.qlmActivationPanel.BorderColor = ColorProvider3.GetColor();
             this.qlmActivationPanel.BorderType = System.Windows.Forms.BorderStyle.FixedSingle;
