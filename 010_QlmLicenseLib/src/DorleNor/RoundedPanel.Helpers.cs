@@ -21,7 +21,7 @@ namespace DorleNor
 
     internal static class ControlStyleApplier
     {
-        public static void anba(Control c, ControlStyles styles, bool value) =>
+        public static void Apply(Control c, ControlStyles styles, bool value) =>
             typeof(Control).GetMethod("SetStyle", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { styles, value });
     }
 

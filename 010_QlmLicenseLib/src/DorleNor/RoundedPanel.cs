@@ -177,13 +177,13 @@ namespace DorleNor
     {
       // The panel repaints on resize because the rounded path and the gradient both depend on the
       // client size.
-      ControlStyleApplier.anba((Control) this, ControlStyles.ResizeRedraw, true);
-      ControlStyleApplier.anba((Control) this, ControlStyles.UserMouse, true);
-      ControlStyleApplier.anba((Control) this, ControlStyles.SupportsTransparentBackColor, true);
+      ControlStyleApplier.Apply((Control) this, ControlStyles.ResizeRedraw, true);
+      ControlStyleApplier.Apply((Control) this, ControlStyles.UserMouse, true);
+      ControlStyleApplier.Apply((Control) this, ControlStyles.SupportsTransparentBackColor, true);
       // User painting with double buffering draws the whole background in one pass, which avoids
       // flicker.
-      ControlStyleApplier.anba((Control) this, ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.DoubleBuffer, true);
-      ControlStyleApplier.anba((Control) this, ControlStyles.ContainerControl, false);
+      ControlStyleApplier.Apply((Control) this, ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.DoubleBuffer, true);
+      ControlStyleApplier.Apply((Control) this, ControlStyles.ContainerControl, false);
       ControlStylesUpdater.Update((Control) this);
     }
 
