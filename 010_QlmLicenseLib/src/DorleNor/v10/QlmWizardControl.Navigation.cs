@@ -391,7 +391,7 @@ namespace DorleNor.v10
             if (FileMarkerChecker.ContainsEitherMarker(this, floatingDbPath))
             {
                 // Resolution is only tried for paths that do not contain this resource string.
-                if (StringContainsChecker.wqc(floatingDbPath, StringResources.GetString(138972)) == false)
+                if (StringContainsChecker.Includes(floatingDbPath, StringResources.GetString(138972)) == false)
                 {
                     string resolvedPath = string.Empty;
 

@@ -22,18 +22,18 @@ namespace DorleNor.v10
     internal static class StringContainsChecker
     {
         public static bool Contains(string value, string part) => value.Contains(part);
-        public static bool wqc(string value, string part) => value.Contains(part);
+        public static bool Includes(string value, string part) => value.Contains(part);
     }
 
     // The UNC name of a mapped path (ReadNativeString): mpr's WNetGetUniversalName, info level 1 (UNIVERSAL_NAME_INFO).
-    internal static class SharedSlot047
+    internal static class UniversalNameQuery
     {
         [DllImport("mpr.dll", CharSet = CharSet.Ansi)]
         private static extern int WNetGetUniversalName(string localPath, int infoLevel, IntPtr buffer, ref int bufferSize);
 
-        public static int Invoke(string localPath, int infoLevel, IntPtr buffer, ref int bufferSize) => WNetGetUniversalName(localPath, infoLevel, buffer, ref bufferSize);
+        public static int Query(string localPath, int infoLevel, IntPtr buffer, ref int bufferSize) => WNetGetUniversalName(localPath, infoLevel, buffer, ref bufferSize);
     }
-    internal static class SharedSlot048 { public static string Invoke(IntPtr pointer, int length) => Marshal.PtrToStringAnsi(pointer, length); }
+    internal static class AnsiStringReader { public static string Read(IntPtr pointer, int length) => Marshal.PtrToStringAnsi(pointer, length); }
     internal static class PointerSizeProvider { public static int GetSize() => IntPtr.Size; }
     internal static class IntToSizeConverter { public static IntPtr Convert(int value) => new IntPtr(value); }
     internal static class Win32ErrorFactory { public static Exception CreateException(int code) => new Win32Exception(code); }
@@ -63,19 +63,19 @@ namespace DorleNor.v10
 
     // Buy now in the app (OnActivateClick).
     internal static class ActivationUrlReader { public static string GetUrl(QlmWizardControl w) => w.QlmBuyNowUrl; }
-    internal static class SharedSlot049 { public static bool Invoke(QlmWizardControl w) => w.QlmBuyNowInApp; }
+    internal static class BuyNowInAppGetter { public static bool Get(QlmWizardControl w) => w.QlmBuyNowInApp; }
     internal static class SharedSlot050 { public static bool Invoke(QlmWizardControl w) => w.QlmBuyNowInAppRetrieveActivationKey; }
     internal static class UniqueIdFactory { public static Guid Create() => Guid.NewGuid(); }
-    internal static class SharedSlot051 { public static string Invoke(QlmWizardControl w) => w.QlmProductName; }
-    internal static class SharedSlot052 { public static string Invoke(QlmWizardControl w) => w.QlmBuyNowInAppCloseCaption; }
-    internal static class SharedSlot053 { public static Size Invoke(QlmWizardControl w) => w.QlmBuyNowInAppWindowSize; }
-    internal static class SharedSlot054
+    internal static class WizardProductNameGetter { public static string Get(QlmWizardControl w) => w.QlmProductName; }
+    internal static class BuyNowCloseCaptionGetter { public static string Get(QlmWizardControl w) => w.QlmBuyNowInAppCloseCaption; }
+    internal static class BuyNowWindowSizeGetter { public static Size Get(QlmWizardControl w) => w.QlmBuyNowInAppWindowSize; }
+    internal static class BrowserFormFactory
     {
-        public static QlmBrowserFrm Invoke(QlmWizardControl w, string title, string url, string closeCaption, Size size) => new QlmBrowserFrm(w, title, url, closeCaption, size);
+        public static QlmBrowserFrm Create(QlmWizardControl w, string title, string url, string closeCaption, Size size) => new QlmBrowserFrm(w, title, url, closeCaption, size);
     }
     internal static class ParentFormReader { public static Control GetParentForm(Control c) => c.TopLevelControl; }
-    internal static class SharedSlot055 { public static Icon Invoke(Form form) => form.Icon; }
-    internal static class SharedSlot056 { public static void Invoke(Form form, Icon icon) => form.Icon = icon; }
+    internal static class FormIconGetter { public static Icon Get(Form form) => form.Icon; }
+    internal static class FormIconSetter { public static void Set(Form form, Icon icon) => form.Icon = icon; }
     internal static class FormShower { public static DialogResult ShowDialog(Form form, IWin32Window owner) => form.ShowDialog(owner); }
     // The purchase made in the browser carries the request id as its user data; the key is read back by it.
     internal static class SharedSlot057
@@ -109,17 +109,17 @@ namespace DorleNor.v10
     internal static class ProcessFileNameSetter { public static void Set(ProcessStartInfo info, string fileName) => info.FileName = fileName; }
     internal static class ShellExecuteSetter { public static void Set(ProcessStartInfo info, bool value) => info.UseShellExecute = value; }
     internal static class ProcessStarter { public static Process Start(ProcessStartInfo info) => Process.Start(info); }
-    internal static class SharedSlot060 { public static void Invoke(QlmWizardControl w, object sender, EventArgs e) => w.OnQlmBuyNow(sender, e); }
+    internal static class BuyNowEventRaiser { public static void Raise(QlmWizardControl w, object sender, EventArgs e) => w.OnQlmBuyNow(sender, e); }
 
     // Back button: the welcome page while a key, a registration or a trial is pending, else the previous page.
-    internal static class SharedSlot061 { public static void Invoke(QlmWizardControl w, bool value) => w.SetNavigationEnabled(value); }
+    internal static class NavigationEnabler { public static void SetEnabled(QlmWizardControl w, bool value) => w.SetNavigationEnabled(value); }
     internal static class RegistrationStateCheck { public static bool Check(QlmWizardControl w) => !w.IsActivated; }
     internal static class RegistrationTrialCheck
     {
         public static bool Check(QlmWizardControl w) => (w.licenseStatus & (int)MelleVio.ELicenseStatus.EKeyDemo) != 0;
     }
     internal static class RegistrationOfflineCheck { public static bool Check(QlmWizardControl w) => w.QlmShowUserRegistrationPage; }
-    internal static class SharedSlot062 { public static void Invoke(QlmWizardControl w, object sender, EventArgs e) => w.NavigateBack(); }
+    internal static class BackNavigator { public static void NavigateBack(QlmWizardControl w, object sender, EventArgs e) => w.NavigateBack(); }
 
     // Initialisation and logging.
     internal static class LoggingSwitch { public static bool IsEnabled(QlmWizardControl w) => w.Verbose; }
@@ -127,11 +127,11 @@ namespace DorleNor.v10
     // EndInit: the licence is made from the settings given (as 012's LoadData does first), then the pages are set up
     // (their PostInitialize reads it: the registration page's user, the floating page's cookie, the bundle products).
     internal static class WizardInitializer { public static void Initialize(QlmWizardControl w) { w.InitializeLicense(); w.PostInitialize(); } }
-    internal static class SharedSlot063 { public static void Invoke(QlmWizardControl w) => w.PerformLayout(); }
+    internal static class WizardLayoutPerformer { public static void PerformLayout(QlmWizardControl w) => w.PerformLayout(); }
     // The status label is centred in its panel.
-    internal static class SharedSlot064
+    internal static class HorizontalCenterer
     {
-        public static void Invoke(QlmWizardControl w, Control c)
+        public static void Center(QlmWizardControl w, Control c)
         {
             if (c.Parent != null)
             {
@@ -148,7 +148,7 @@ namespace DorleNor.v10
     internal static class DisposableReleaser
     {
         public static void Release(IDisposable item) => item.Dispose();
-        public static void vce(IDisposable item) => item.Dispose();
+        public static void Dispose(IDisposable item) => item.Dispose();
     }
     internal static class ImageWidthReader { public static int GetWidth(Image image) => image.Width; }
     internal static class ImageHeightReader { public static int GetHeight(Image image) => image.Height; }

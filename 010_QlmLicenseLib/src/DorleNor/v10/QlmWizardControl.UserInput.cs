@@ -113,7 +113,7 @@ namespace DorleNor.v10
                 // The first call passes a pointer-sized dummy buffer so the native call reports
                 // the needed size; status 234 is treated as the only acceptable result here, any
                 // other code throws.
-                int status = SharedSlot047.Invoke(name, 1, IntToSizeConverter.Convert(PointerSizeProvider.GetSize()), ref size);
+                int status = UniversalNameQuery.Query(name, 1, IntToSizeConverter.Convert(PointerSizeProvider.GetSize()), ref size);
                 if (status != 234)
                 {
                     throw Win32ErrorFactory.CreateException(status);
@@ -123,7 +123,7 @@ namespace DorleNor.v10
                 // first call, so the read of size ANSI bytes from one pointer-size in stays inside
                 // it; then the same call is repeated to fill it; only status 0 is accepted.
                 buffer = MemoryBuffers.Allocate(size + PointerSizeProvider.GetSize());
-                status = SharedSlot047.Invoke(name, 1, buffer, ref size);
+                status = UniversalNameQuery.Query(name, 1, buffer, ref size);
                 if (status != 0)
                 {
                     throw Win32ErrorFactory.CreateException(status);
@@ -132,7 +132,7 @@ namespace DorleNor.v10
                 // The string is read starting one pointer-size past the buffer start, so the
                 // leading pointer-sized field is skipped; on a 64-bit process the offset is 8
                 // bytes, on 32-bit 4.
-                result = SharedSlot048.Invoke(new System.IntPtr(PointerConverter.ToInteger(ref buffer) + PointerSizeProvider.GetSize()), size);
+                result = AnsiStringReader.Read(new System.IntPtr(PointerConverter.ToInteger(ref buffer) + PointerSizeProvider.GetSize()), size);
                 // Text after the first null character is dropped. If no null is present, IndexOf
                 // returns -1 and Substring throws, which the finally still covers for the buffer
                 // release.
@@ -192,7 +192,7 @@ namespace DorleNor.v10
             {
                 try
                 {
-                    if (SharedSlot049.Invoke(this))
+                    if (BuyNowInAppGetter.Get(this))
                     {
                         string requestId = string.Empty;
                         string url = ActivationUrlReader.GetUrl(this);
@@ -209,8 +209,8 @@ namespace DorleNor.v10
                         try
                         {
                             DiagnosticLog.Write(4, 165, StringResources.GetString(136348), StringFormatter.Format(StringResources.GetString(136333), url));
-                            QlmBrowserFrm browserForm = SharedSlot054.Invoke(this, SharedSlot051.Invoke(this), url, SharedSlot052.Invoke(this), SharedSlot053.Invoke(this));
-                            SharedSlot056.Invoke(browserForm, SharedSlot055.Invoke((System.Windows.Forms.Form)ParentFormReader.GetParentForm(this)));
+                            QlmBrowserFrm browserForm = BrowserFormFactory.Create(this, WizardProductNameGetter.Get(this), url, BuyNowCloseCaptionGetter.Get(this), BuyNowWindowSizeGetter.Get(this));
+                            FormIconSetter.Set(browserForm, FormIconGetter.Get((System.Windows.Forms.Form)ParentFormReader.GetParentForm(this)));
                             FormShower.ShowDialog(browserForm, this);
                         }
                         catch (System.Exception ex)
@@ -270,7 +270,7 @@ namespace DorleNor.v10
             }
 
             // Runs on every path, including an empty URL.
-            SharedSlot060.Invoke(this, sender, e);
+            BuyNowEventRaiser.Raise(this, sender, e);
         }
 
         /// <summary>
@@ -279,7 +279,7 @@ namespace DorleNor.v10
         /// </summary>
         private void OnNextButtonClick(object sender, System.EventArgs e)
         {
-            SharedSlot061.Invoke(this, true);
+            NavigationEnabler.SetEnabled(this, true);
             if (AvailabilityChecker.IsAvailable(this))
             {
                 if (RegistrationStateCheck.Check(this) || RegistrationTrialCheck.Check(this) || RegistrationOfflineCheck.Check(this))
@@ -289,7 +289,7 @@ namespace DorleNor.v10
                 }
             }
 
-            SharedSlot062.Invoke(this, sender, e);
+            BackNavigator.NavigateBack(this, sender, e);
         }
 
         public void BeginInit()
@@ -318,12 +318,12 @@ namespace DorleNor.v10
 
             ControlNameSetter.tec(this, StringResources.GetString(135503));
             WizardInitializer.Initialize(this);
-            SharedSlot063.Invoke(this);
+            WizardLayoutPerformer.PerformLayout(this);
         }
 
         private void OnStatusLabelClick(object sender, System.EventArgs e)
         {
-            SharedSlot064.Invoke(this, statusLabel);
+            HorizontalCenterer.Center(this, statusLabel);
         }
 
         /// <summary>

@@ -81,7 +81,7 @@ namespace DorleNor.v10
 				}
 				if (num2 == 0)
 				{
-					DisposableReleaser.vce(components);
+					DisposableReleaser.Dispose(components);
 				}
 			}
 			// Base disposal runs on both paths, after owned components are released only when
