@@ -141,10 +141,10 @@ namespace DorleNor.v10
     }
 
     // Image scaling (ScaleImage, ResizeImage, SetPictureImage).
-    internal static class SharedSlot065 { public static bool Invoke(decimal a, decimal b) => a == b; }
-    internal static class SharedSlot066 { public static Graphics Invoke(Control c) => c.CreateGraphics(); }
-    internal static class SharedSlot067 { public static float Invoke(Graphics g) => g.DpiX; }
-    internal static class SharedSlot068 { public static decimal Invoke(float value) => (decimal)value; }
+    internal static class DecimalEqualityChecker { public static bool AreEqual(decimal a, decimal b) => a == b; }
+    internal static class ControlGraphicsFactory { public static Graphics Create(Control c) => c.CreateGraphics(); }
+    internal static class HorizontalDpiGetter { public static float Get(Graphics g) => g.DpiX; }
+    internal static class FloatToDecimalConverter { public static decimal Convert(float value) => (decimal)value; }
     internal static class DisposableReleaser
     {
         public static void Release(IDisposable item) => item.Dispose();
@@ -155,40 +155,40 @@ namespace DorleNor.v10
     internal static class IntToDecimalConverter { public static decimal Convert(int value) => value; }
     internal static class DecimalMultiplier { public static decimal Multiply(decimal a, decimal b) => a * b; }
     internal static class DecimalToIntConverter { public static int Convert(decimal value) => (int)value; }
-    internal static class SharedSlot069 { public static object Invoke(Image image) => image.Tag; }
-    internal static class SharedSlot070 { public static Bitmap Invoke(int width, int height) => new Bitmap(width, height); }
-    internal static class SharedSlot071 { public static float Invoke(Image image) => image.HorizontalResolution; }
-    internal static class SharedSlot072 { public static float Invoke(Image image) => image.VerticalResolution; }
-    internal static class SharedSlot073 { public static void Invoke(Bitmap bitmap, float x, float y) => bitmap.SetResolution(x, y); }
-    internal static class SharedSlot074 { public static Graphics Invoke(Image image) => Graphics.FromImage(image); }
-    internal static class SharedSlot075 { public static void Invoke(Graphics g, CompositingMode mode) => g.CompositingMode = mode; }
-    internal static class SharedSlot076 { public static void Invoke(Graphics g, CompositingQuality quality) => g.CompositingQuality = quality; }
-    internal static class SharedSlot077 { public static void Invoke(Graphics g, InterpolationMode mode) => g.InterpolationMode = mode; }
+    internal static class ImageTagGetter { public static object Get(Image image) => image.Tag; }
+    internal static class BitmapFactory { public static Bitmap Create(int width, int height) => new Bitmap(width, height); }
+    internal static class HorizontalResolutionGetter { public static float Get(Image image) => image.HorizontalResolution; }
+    internal static class VerticalResolutionGetter { public static float Get(Image image) => image.VerticalResolution; }
+    internal static class BitmapResolutionSetter { public static void Set(Bitmap bitmap, float x, float y) => bitmap.SetResolution(x, y); }
+    internal static class ImageGraphicsFactory { public static Graphics Create(Image image) => Graphics.FromImage(image); }
+    internal static class CompositingModeSetter { public static void Set(Graphics g, CompositingMode mode) => g.CompositingMode = mode; }
+    internal static class CompositingQualitySetter { public static void Set(Graphics g, CompositingQuality quality) => g.CompositingQuality = quality; }
+    internal static class InterpolationModeSetter { public static void Set(Graphics g, InterpolationMode mode) => g.InterpolationMode = mode; }
     internal static class SmoothingModeSetter { public static void Set(Graphics g, SmoothingMode mode) => g.SmoothingMode = mode; }
-    internal static class SharedSlot078 { public static void Invoke(Graphics g, PixelOffsetMode mode) => g.PixelOffsetMode = mode; }
-    internal static class SharedSlot079 { public static ImageAttributes Invoke() => new ImageAttributes(); }
-    internal static class SharedSlot080 { public static void Invoke(ImageAttributes attributes, WrapMode mode) => attributes.SetWrapMode(mode); }
-    internal static class SharedSlot081
+    internal static class PixelOffsetModeSetter { public static void Set(Graphics g, PixelOffsetMode mode) => g.PixelOffsetMode = mode; }
+    internal static class ImageAttributesFactory { public static ImageAttributes Create() => new ImageAttributes(); }
+    internal static class WrapModeSetter { public static void Set(ImageAttributes attributes, WrapMode mode) => attributes.SetWrapMode(mode); }
+    internal static class ImageDrawer
     {
-        public static void Invoke(Graphics g, Image image, Rectangle destination, int x, int y, int width, int height, GraphicsUnit unit, ImageAttributes attributes)
+        public static void Draw(Graphics g, Image image, Rectangle destination, int x, int y, int width, int height, GraphicsUnit unit, ImageAttributes attributes)
             => g.DrawImage(image, destination, x, y, width, height, unit, attributes);
     }
     // Marks a scaled bitmap so that ScaleImage leaves it as it is.
-    internal static class SharedSlot082 { public static void Invoke(Image image, bool value) => image.Tag = value; }
-    internal static class SharedSlot083 { public static Image Invoke(QlmWizardControl w, Image image) => w.ScaleImage(image); }
+    internal static class ImageTagSetter { public static void Set(Image image, bool value) => image.Tag = value; }
+    internal static class WizardImageScaler { public static Image Scale(QlmWizardControl w, Image image) => w.ScaleImage(image); }
     internal static class ImageListImagesReader { public static ImageList.ImageCollection GetImages(ImageList list) => list.Images; }
     internal static class ImageCollectionIndexer { public static Image GetByKey(ImageList.ImageCollection images, string key) => images[key]; }
 
     // The footer's EULA link (linkEULA): its address, then the host's event.
-    internal static class SharedSlot084 { public static string Invoke(QlmWizardControl w) => w.QlmEULAUrl; }
-    internal static class SharedSlot085 { public static void Invoke(QlmWizardControl w, object sender, EventArgs e) => w.OnQlmEULA(sender, e); }
+    internal static class EulaUrlGetter { public static string Get(QlmWizardControl w) => w.QlmEULAUrl; }
+    internal static class EulaEventRaiser { public static void Raise(QlmWizardControl w, object sender, EventArgs e) => w.OnQlmEULA(sender, e); }
 
     internal static class EncodingProvider4 { public static Encoding GetEncoding() => Encoding.UTF8; }
     internal static class EncodingProvider2 { public static Encoding GetEncoding() => Encoding.Unicode; }
     internal static class LicenseBindingReader { public static QlmLicenseLib.ELicenseBinding GetBinding(QlmWizardControl w) => w.QlmLicenseBinding; }
     internal static class FeaturesReader { public static int GetFeatures(QlmWizardControl w) => w.license != null ? w.license.Features : 0; }
     internal static class FlagChecker { public static bool HasFlag(int value, int flag) => (value & flag) != 0; }
-    internal static class SharedSlot086 { public static void Invoke(MouseEventHandler handler, object sender, MouseEventArgs e) => handler(sender, e); }
+    internal static class MouseHandlerInvoker { public static void Invoke(MouseEventHandler handler, object sender, MouseEventArgs e) => handler(sender, e); }
 
     /// <summary>
     /// The in-app browser the Buy Now button opens (QlmBuyNowInApp): the store's page at the window size the wizard

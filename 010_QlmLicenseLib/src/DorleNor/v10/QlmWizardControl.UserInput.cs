@@ -333,12 +333,12 @@ namespace DorleNor.v10
         /// </summary>
         internal System.Drawing.Image ScaleImage(System.Drawing.Image image)
         {
-            if (SharedSlot065.Invoke(dpiScale, decimal.Zero))
+            if (DecimalEqualityChecker.AreEqual(dpiScale, decimal.Zero))
             {
-                System.Drawing.Graphics screenGraphics = SharedSlot066.Invoke(this);
+                System.Drawing.Graphics screenGraphics = ControlGraphicsFactory.Create(this);
                 try
                 {
-                    dpiScale = SharedSlot068.Invoke(SharedSlot067.Invoke(screenGraphics) / 96f);
+                    dpiScale = FloatToDecimalConverter.Convert(HorizontalDpiGetter.Get(screenGraphics) / 96f);
                 }
                 finally
                 {
@@ -369,7 +369,7 @@ namespace DorleNor.v10
             {
                 // When this image check gives true, the image is returned unscaled; errors from
                 // the check are ignored and scaling goes ahead.
-                if (image != null && SharedSlot069.Invoke(image) != null && (bool)SharedSlot069.Invoke(image))
+                if (image != null && ImageTagGetter.Get(image) != null && (bool)ImageTagGetter.Get(image))
                 {
                     return image;
                 }
@@ -379,25 +379,25 @@ namespace DorleNor.v10
             }
 
             System.Drawing.Rectangle destination = new System.Drawing.Rectangle(0, 0, width, height);
-            System.Drawing.Bitmap bitmap = SharedSlot070.Invoke(width, height);
+            System.Drawing.Bitmap bitmap = BitmapFactory.Create(width, height);
             // Copies the source resolution onto the new bitmap so its physical size matches.
-            SharedSlot073.Invoke(bitmap, SharedSlot071.Invoke(image), SharedSlot072.Invoke(image));
-            System.Drawing.Graphics graphics = SharedSlot074.Invoke(bitmap);
+            BitmapResolutionSetter.Set(bitmap, HorizontalResolutionGetter.Get(image), VerticalResolutionGetter.Get(image));
+            System.Drawing.Graphics graphics = ImageGraphicsFactory.Create(bitmap);
             try
             {
-                SharedSlot075.Invoke(graphics, System.Drawing.Drawing2D.CompositingMode.SourceCopy);
-                SharedSlot076.Invoke(graphics, System.Drawing.Drawing2D.CompositingQuality.HighQuality);
-                SharedSlot077.Invoke(graphics, System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic);
+                CompositingModeSetter.Set(graphics, System.Drawing.Drawing2D.CompositingMode.SourceCopy);
+                CompositingQualitySetter.Set(graphics, System.Drawing.Drawing2D.CompositingQuality.HighQuality);
+                InterpolationModeSetter.Set(graphics, System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic);
                 SmoothingModeSetter.Set(graphics, System.Drawing.Drawing2D.SmoothingMode.HighQuality);
-                SharedSlot078.Invoke(graphics, System.Drawing.Drawing2D.PixelOffsetMode.HighQuality);
-                System.Drawing.Imaging.ImageAttributes attributes = SharedSlot079.Invoke();
+                PixelOffsetModeSetter.Set(graphics, System.Drawing.Drawing2D.PixelOffsetMode.HighQuality);
+                System.Drawing.Imaging.ImageAttributes attributes = ImageAttributesFactory.Create();
                 try
                 {
                     // Flip-tiling the edges keeps the bicubic filter from blending in transparent
                     // pixels around the border.
-                    SharedSlot080.Invoke(attributes, System.Drawing.Drawing2D.WrapMode.TileFlipXY);
-                    SharedSlot081.Invoke(graphics, image, destination, 0, 0, ImageWidthReader.GetWidth(image), ImageHeightReader.GetHeight(image), System.Drawing.GraphicsUnit.Pixel, attributes);
-                    SharedSlot082.Invoke(bitmap, true);
+                    WrapModeSetter.Set(attributes, System.Drawing.Drawing2D.WrapMode.TileFlipXY);
+                    ImageDrawer.Draw(graphics, image, destination, 0, 0, ImageWidthReader.GetWidth(image), ImageHeightReader.GetHeight(image), System.Drawing.GraphicsUnit.Pixel, attributes);
+                    ImageTagSetter.Set(bitmap, true);
                 }
                 finally
                 {
@@ -432,22 +432,22 @@ namespace DorleNor.v10
                 }
 
                 System.Drawing.Rectangle destination = new System.Drawing.Rectangle(0, 0, width, height);
-                System.Drawing.Bitmap bitmap = SharedSlot070.Invoke(width, height);
-                SharedSlot073.Invoke(bitmap, SharedSlot071.Invoke(image), SharedSlot072.Invoke(image));
-                System.Drawing.Graphics graphics = SharedSlot074.Invoke(bitmap);
+                System.Drawing.Bitmap bitmap = BitmapFactory.Create(width, height);
+                BitmapResolutionSetter.Set(bitmap, HorizontalResolutionGetter.Get(image), VerticalResolutionGetter.Get(image));
+                System.Drawing.Graphics graphics = ImageGraphicsFactory.Create(bitmap);
                 try
                 {
-                    SharedSlot075.Invoke(graphics, System.Drawing.Drawing2D.CompositingMode.SourceCopy);
-                    SharedSlot076.Invoke(graphics, System.Drawing.Drawing2D.CompositingQuality.HighQuality);
-                    SharedSlot077.Invoke(graphics, System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic);
+                    CompositingModeSetter.Set(graphics, System.Drawing.Drawing2D.CompositingMode.SourceCopy);
+                    CompositingQualitySetter.Set(graphics, System.Drawing.Drawing2D.CompositingQuality.HighQuality);
+                    InterpolationModeSetter.Set(graphics, System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic);
                     SmoothingModeSetter.Set(graphics, System.Drawing.Drawing2D.SmoothingMode.HighQuality);
-                    SharedSlot078.Invoke(graphics, System.Drawing.Drawing2D.PixelOffsetMode.HighQuality);
-                    System.Drawing.Imaging.ImageAttributes attributes = SharedSlot079.Invoke();
+                    PixelOffsetModeSetter.Set(graphics, System.Drawing.Drawing2D.PixelOffsetMode.HighQuality);
+                    System.Drawing.Imaging.ImageAttributes attributes = ImageAttributesFactory.Create();
                     try
                     {
-                        SharedSlot080.Invoke(attributes, System.Drawing.Drawing2D.WrapMode.TileFlipXY);
-                        SharedSlot081.Invoke(graphics, image, destination, 0, 0, ImageWidthReader.GetWidth(image), ImageHeightReader.GetHeight(image), System.Drawing.GraphicsUnit.Pixel, attributes);
-                        SharedSlot082.Invoke(bitmap, true);
+                        WrapModeSetter.Set(attributes, System.Drawing.Drawing2D.WrapMode.TileFlipXY);
+                        ImageDrawer.Draw(graphics, image, destination, 0, 0, ImageWidthReader.GetWidth(image), ImageHeightReader.GetHeight(image), System.Drawing.GraphicsUnit.Pixel, attributes);
+                        ImageTagSetter.Set(bitmap, true);
                     }
                     finally
                     {
@@ -481,7 +481,7 @@ namespace DorleNor.v10
         {
             try
             {
-                ImageUpdater.Update(pictureBox, SharedSlot083.Invoke(this, ImageCollectionIndexer.GetByKey(ImageListImagesReader.GetImages(imageList), key)));
+                ImageUpdater.Update(pictureBox, WizardImageScaler.Scale(this, ImageCollectionIndexer.GetByKey(ImageListImagesReader.GetImages(imageList), key)));
             }
             catch
             {
@@ -494,12 +494,12 @@ namespace DorleNor.v10
         /// </summary>
         private void OnLinkLabelClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
         {
-            if (!StringEmptyChecker.IsNullOrEmpty(SharedSlot084.Invoke(this)))
+            if (!StringEmptyChecker.IsNullOrEmpty(EulaUrlGetter.Get(this)))
             {
                 try
                 {
                     System.Diagnostics.ProcessStartInfo startInfo = ProcessInfoFactory.Create();
-                    ProcessFileNameSetter.Set(startInfo, SharedSlot084.Invoke(this));
+                    ProcessFileNameSetter.Set(startInfo, EulaUrlGetter.Get(this));
                     ShellExecuteSetter.Set(startInfo, true);
                     ProcessStarter.Start(startInfo);
                 }
@@ -508,7 +508,7 @@ namespace DorleNor.v10
                 }
             }
 
-            SharedSlot085.Invoke(this, sender, e);
+            EulaEventRaiser.Raise(this, sender, e);
         }
 
         /// <summary>
@@ -551,7 +551,7 @@ namespace DorleNor.v10
                 return;
             }
 
-            SharedSlot086.Invoke(handler, this, e);
+            MouseHandlerInvoker.Invoke(handler, this, e);
         }
 
         private void OnChildMouseEnter(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -570,7 +570,7 @@ namespace DorleNor.v10
                 return;
             }
 
-            SharedSlot086.Invoke(handler, this, e);
+            MouseHandlerInvoker.Invoke(handler, this, e);
         }
 
         private void OnChildMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -581,7 +581,7 @@ namespace DorleNor.v10
                 return;
             }
 
-            SharedSlot086.Invoke(handler, this, e);
+            MouseHandlerInvoker.Invoke(handler, this, e);
         }
 
         private void OnChildMouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -592,7 +592,7 @@ namespace DorleNor.v10
                 return;
             }
 
-            SharedSlot086.Invoke(handler, this, e);
+            MouseHandlerInvoker.Invoke(handler, this, e);
         }
 
         /// <summary>
