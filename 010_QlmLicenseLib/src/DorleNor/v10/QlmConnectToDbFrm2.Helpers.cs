@@ -12,16 +12,16 @@ using System.Windows.Forms;
 
 namespace DorleNor.v10
 {
-    internal static class jyz { public static string apvw() => "Configure the database server."; }
-    internal static class jza { public static string apvy() => "The server and the database to use."; }
-    internal static class jzb { public static string apwa() => "SQL Server connection:"; }
-    internal static class jzc { public static string apwc() => "Database:"; }
+    internal static class DatabaseDialogHeaderText { public static string Get() => "Configure the database server."; }
+    internal static class DatabaseDialogTitleText { public static string Get() => "The server and the database to use."; }
+    internal static class DatabaseServerLabelText { public static string Get() => "SQL Server connection:"; }
+    internal static class DatabaseNameLabelText { public static string Get() => "Database:"; }
 
-    internal static class qk { public static Color vgy() => HoverColors.GetColor(); }
-    internal static class jqk { public static Color apes() => ButtonColors.GetColor(); }
-    internal static class ixo { public static Color anta() => PanelColors.GetColor(); }
-    internal static class jqn { public static Cursor apey() => Cursors.Hand; }
-    internal static class jrt { public static Cursor aphk() => Cursors.IBeam; }
+    internal static class HoverColorSource { public static Color Get() => HoverColors.GetColor(); }
+    internal static class ButtonColorSource { public static Color Get() => ButtonColors.GetColor(); }
+    internal static class PanelColorSource { public static Color Get() => PanelColors.GetColor(); }
+    internal static class HandCursorProvider { public static Cursor Get() => Cursors.Hand; }
+    internal static class IBeamCursorProvider { public static Cursor Get() => Cursors.IBeam; }
 
     internal static class jqj { public static void apeq(QlmButton b, bool value) => b.Active = value; }
     internal static class jnl { public static void aoyu(QlmButton b, Color value) => b.ActiveBorderColor = value; }

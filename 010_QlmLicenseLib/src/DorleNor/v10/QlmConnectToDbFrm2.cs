@@ -40,10 +40,10 @@ namespace DorleNor.v10
             this.databaseNameBox.Text = database;
             // The texts set by the designer are replaced after parsing. The other constructor
             // skips this step and the call below, so it keeps the designer's texts and layout.
-            this.headerLabel.Text = jyz.apvw();
-            this.titleLabel.Text = jza.apvy();
-            this.serverLabel.Text = jzb.apwa();
-            this.databaseLabel.Text = jzc.apwc();
+            this.headerLabel.Text = DatabaseDialogHeaderText.Get();
+            this.titleLabel.Text = DatabaseDialogTitleText.Get();
+            this.serverLabel.Text = DatabaseServerLabelText.Get();
+            this.databaseLabel.Text = DatabaseNameLabelText.Get();
             // This is called only after all controls are created and filled, because it is given
             // the header, button and content panels and the header label.
             InitControls(this.headerPanel, null, this.buttonPanel, this.contentPanel, this.headerLabel);
@@ -376,13 +376,13 @@ namespace DorleNor.v10
             // saveButton
             // 
             jqj.apeq(this.saveButton, false);
-            jnl.aoyu(this.saveButton, qk.vgy());
+            jnl.aoyu(this.saveButton, HoverColorSource.Get());
             this.saveButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.saveButton.BackColor = jqk.apes();
+            this.saveButton.BackColor = ButtonColorSource.Get();
             this.saveButton.BackgroundImageLayout = ImageLayout.Stretch;
             ButtonRegionApplier.aoxs(this.saveButton, 20);
             jqm.apew(this.saveButton, "Speichern");
-            jqo.apfa(this.saveButton, jqn.apey());
+            jqo.apfa(this.saveButton, HandCursorProvider.Get());
             jqp.apfc(this.saveButton, ActiveColorProvider.antm());
             this.saveButton.Font = new Font("Segoe UI", 12f, FontStyle.Regular, GraphicsUnit.Point, 0);
             jqq.apfe(this.saveButton, ColorPalette.anfc());
@@ -401,8 +401,8 @@ namespace DorleNor.v10
             this.saveButton.Location = new Point(335, 5);
             this.saveButton.Margin = new Padding(4, 5, 4, 5);
             this.saveButton.Name = "btn_Speichern";
-            jnm.aoyw(this.saveButton, jqk.apes());
-            jno.aoza(this.saveButton, qk.vgy());
+            jnm.aoyw(this.saveButton, ButtonColorSource.Get());
+            jno.aoza(this.saveButton, HoverColorSource.Get());
             jnp.aozc(this.saveButton, ColorPalette2.anto());
             jrf.apgi(this.saveButton, false);
             this.saveButton.Size = new Size(94, 28);
@@ -416,13 +416,13 @@ namespace DorleNor.v10
             // cancelButton
             // 
             jqj.apeq(this.cancelButton, false);
-            jnl.aoyu(this.cancelButton, qk.vgy());
+            jnl.aoyu(this.cancelButton, HoverColorSource.Get());
             this.cancelButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.cancelButton.BackColor = jqk.apes();
+            this.cancelButton.BackColor = ButtonColorSource.Get();
             this.cancelButton.BackgroundImageLayout = ImageLayout.Stretch;
             ButtonRegionApplier.aoxs(this.cancelButton, 20);
             jqm.apew(this.cancelButton, "Abbrechen");
-            jqo.apfa(this.cancelButton, jqn.apey());
+            jqo.apfa(this.cancelButton, HandCursorProvider.Get());
             jqp.apfc(this.cancelButton, ActiveColorProvider.antm());
             this.cancelButton.Font = new Font("Segoe UI", 12f, FontStyle.Regular, GraphicsUnit.Point, 0);
             jqq.apfe(this.cancelButton, ColorPalette.anfc());
@@ -441,8 +441,8 @@ namespace DorleNor.v10
             this.cancelButton.Location = new Point(437, 5);
             this.cancelButton.Margin = new Padding(4, 5, 4, 5);
             this.cancelButton.Name = "btn_Abbrechen";
-            jnm.aoyw(this.cancelButton, jqk.apes());
-            jno.aoza(this.cancelButton, qk.vgy());
+            jnm.aoyw(this.cancelButton, ButtonColorSource.Get());
+            jno.aoza(this.cancelButton, HoverColorSource.Get());
             jnp.aozc(this.cancelButton, ColorPalette2.anto());
             jrf.apgi(this.cancelButton, false);
             this.cancelButton.Size = new Size(94, 28);
@@ -489,9 +489,9 @@ namespace DorleNor.v10
             // 
             this.databaseServerBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.databaseServerBox.BackColor = FormColors.vek();
-            jqo.apfa(this.databaseServerBox, jrt.aphk());
+            jqo.apfa(this.databaseServerBox, IBeamCursorProvider.Get());
             this.databaseServerBox.Font = new Font("Segoe UI", 12f);
-            this.databaseServerBox.ForeColor = ixo.anta();
+            this.databaseServerBox.ForeColor = PanelColorSource.Get();
             this.databaseServerBox.Location = new Point(211, 63);
             this.databaseServerBox.Margin = new Padding(0);
             this.databaseServerBox.Name = "tdb";
@@ -503,9 +503,9 @@ namespace DorleNor.v10
             // 
             this.databaseNameBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.databaseNameBox.BackColor = FormColors.vek();
-            jqo.apfa(this.databaseNameBox, jrt.aphk());
+            jqo.apfa(this.databaseNameBox, IBeamCursorProvider.Get());
             this.databaseNameBox.Font = new Font("Segoe UI", 12f);
-            this.databaseNameBox.ForeColor = ixo.anta();
+            this.databaseNameBox.ForeColor = PanelColorSource.Get();
             this.databaseNameBox.Location = new Point(211, 97);
             this.databaseNameBox.Margin = new Padding(0);
             this.databaseNameBox.Name = "tcz";
@@ -525,7 +525,7 @@ namespace DorleNor.v10
             // 
             // headerPanel
             // 
-            this.headerPanel.BackColor = ixo.anta();
+            this.headerPanel.BackColor = PanelColorSource.Get();
             this.headerPanel.Controls.Add(this.headerLabel);
             this.headerPanel.Dock = DockStyle.Top;
             this.headerPanel.Location = new Point(0, 0);
@@ -535,7 +535,7 @@ namespace DorleNor.v10
             // 
             // buttonPanel
             // 
-            this.buttonPanel.BackColor = ixo.anta();
+            this.buttonPanel.BackColor = PanelColorSource.Get();
             this.buttonPanel.Controls.Add(this.saveButton);
             this.buttonPanel.Controls.Add(this.cancelButton);
             this.buttonPanel.Dock = DockStyle.Bottom;
