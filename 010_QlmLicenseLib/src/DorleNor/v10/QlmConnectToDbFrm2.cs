@@ -177,10 +177,10 @@ namespace DorleNor.v10
             {
                 // Each colour goes through two setters per button. Both buttons always receive the
                 // same values.
-                jnl.aoyu(this.saveButton, value);
-                jnm.aoyw(this.saveButton, value);
-                jnl.aoyu(this.cancelButton, value);
-                jnm.aoyw(this.cancelButton, value);
+                ButtonActiveBorderColorSetter.Set(this.saveButton, value);
+                ButtonSelectedBorderColorSetter.Set(this.saveButton, value);
+                ButtonActiveBorderColorSetter.Set(this.cancelButton, value);
+                ButtonSelectedBorderColorSetter.Set(this.cancelButton, value);
             }
         }
 
@@ -192,8 +192,8 @@ namespace DorleNor.v10
         {
             set
             {
-                jyt.apvk(this.databaseNameBox, value);
-                jyt.apvk(this.databaseServerBox, value);
+                TextBoxBackColorSetter.Set(this.databaseNameBox, value);
+                TextBoxBackColorSetter.Set(this.databaseServerBox, value);
             }
         }
 
@@ -205,8 +205,8 @@ namespace DorleNor.v10
         {
             set
             {
-                ButtonColorSetter.aoyy(this.saveButton, value);
-                ButtonColorSetter.aoyy(this.cancelButton, value);
+                ButtonTextColorSetter.Set(this.saveButton, value);
+                ButtonTextColorSetter.Set(this.cancelButton, value);
             }
         }
 
@@ -218,8 +218,8 @@ namespace DorleNor.v10
         {
             set
             {
-                jno.aoza(this.saveButton, value);
-                jno.aoza(this.cancelButton, value);
+                ButtonHoverColorSetter.Set(this.saveButton, value);
+                ButtonHoverColorSetter.Set(this.cancelButton, value);
             }
         }
 
@@ -231,8 +231,8 @@ namespace DorleNor.v10
         {
             set
             {
-                jnp.aozc(this.saveButton, value);
-                jnp.aozc(this.cancelButton, value);
+                ButtonHoverTextColorSetter.Set(this.saveButton, value);
+                ButtonHoverTextColorSetter.Set(this.cancelButton, value);
             }
         }
 
@@ -244,12 +244,12 @@ namespace DorleNor.v10
         {
             set
             {
-                jro.apha(this.databaseNameBox, value);
-                jro.apha(this.databaseServerBox, value);
+                TextBoxHoverColorSetter.Set(this.databaseNameBox, value);
+                TextBoxHoverColorSetter.Set(this.databaseServerBox, value);
                 // HoverColor writes the same button setting as HoverBackColorButtons. Whichever of
                 // the two is set last wins for the buttons.
-                jno.aoza(this.saveButton, value);
-                jno.aoza(this.cancelButton, value);
+                ButtonHoverColorSetter.Set(this.saveButton, value);
+                ButtonHoverColorSetter.Set(this.cancelButton, value);
             }
         }
 
@@ -261,8 +261,8 @@ namespace DorleNor.v10
         {
             set
             {
-                BorderColorSetter.aphc(this.databaseNameBox, value);
-                BorderColorSetter.aphc(this.databaseServerBox, value);
+                BorderColorSetter.Set(this.databaseNameBox, value);
+                BorderColorSetter.Set(this.databaseServerBox, value);
             }
         }
 
@@ -277,8 +277,8 @@ namespace DorleNor.v10
                 // The form is passed here as well as both buttons, so this colour also reaches the
                 // form itself.
                 base.BorderColorButtons = value;
-                jnr.aozg(this.saveButton, value);
-                jnr.aozg(this.cancelButton, value);
+                ButtonBorderColorWriter.Set(this.saveButton, value);
+                ButtonBorderColorWriter.Set(this.cancelButton, value);
             }
         }
 
@@ -304,8 +304,8 @@ namespace DorleNor.v10
         {
             set
             {
-                TextFieldRadiusApplier.apvm(this.databaseServerBox, value);
-                TextFieldRadiusApplier.apvm(this.databaseNameBox, value);
+                TextFieldRadiusApplier.Apply(this.databaseServerBox, value);
+                TextFieldRadiusApplier.Apply(this.databaseNameBox, value);
             }
         }
 
@@ -375,82 +375,82 @@ namespace DorleNor.v10
             // 
             // saveButton
             // 
-            jqj.apeq(this.saveButton, false);
-            jnl.aoyu(this.saveButton, HoverColorSource.Get());
+            ButtonActiveSetter.Set(this.saveButton, false);
+            ButtonActiveBorderColorSetter.Set(this.saveButton, HoverColorSource.Get());
             this.saveButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.saveButton.BackColor = ButtonColorSource.Get();
             this.saveButton.BackgroundImageLayout = ImageLayout.Stretch;
-            ButtonRegionApplier.aoxs(this.saveButton, 20);
-            jqm.apew(this.saveButton, "Speichern");
-            jqo.apfa(this.saveButton, HandCursorProvider.Get());
-            jqp.apfc(this.saveButton, ActiveColorProvider.antm());
+            ButtonBorderRadiusSetter.Set(this.saveButton, 20);
+            ButtonCaptionSetter.Set(this.saveButton, "Speichern");
+            ControlCursorSetter.Set(this.saveButton, HandCursorProvider.Get());
+            ButtonDisabledColorSetter.Set(this.saveButton, ActiveColorProvider.antm());
             this.saveButton.Font = new Font("Segoe UI", 12f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            jqq.apfe(this.saveButton, ColorPalette.anfc());
-            jqr.apfg(this.saveButton, null);
-            jqs.apfi(this.saveButton, null);
-            jqt.apfk(this.saveButton, null);
-            jqu.apfm(this.saveButton, null);
-            jqv.apfo(this.saveButton, 0);
-            jqw.apfq(this.saveButton, 0);
-            jqx.apfs(this.saveButton, true);
-            jqy.apfu(this.saveButton, 0d);
-            jqz.apfw(this.saveButton, true);
-            jra.apfy(this.saveButton, 50d);
+            ButtonGradientColorSetter.Set(this.saveButton, ColorPalette.anfc());
+            ButtonHoverImageSetter.Set(this.saveButton, null);
+            ButtonHoverBackgroundImageSetter.Set(this.saveButton, null);
+            ButtonPressedImageSetter.Set(this.saveButton, null);
+            ButtonPressedBackgroundImageSetter.Set(this.saveButton, null);
+            ButtonBorderWidthSetter.Set(this.saveButton, 0);
+            ButtonImageOffsetSetter.Set(this.saveButton, 0);
+            ButtonShowImageSetter.Set(this.saveButton, true);
+            ButtonGradientAngleSetter.Set(this.saveButton, 0d);
+            ButtonUseGradientSetter.Set(this.saveButton, true);
+            ButtonGradientPercentSetter.Set(this.saveButton, 50d);
             this.saveButton.ImeMode = ImeMode.Off;
-            jre.apgg(this.saveButton, false);
+            ButtonIsDefaultSetter.Set(this.saveButton, false);
             this.saveButton.Location = new Point(335, 5);
             this.saveButton.Margin = new Padding(4, 5, 4, 5);
             this.saveButton.Name = "btn_Speichern";
-            jnm.aoyw(this.saveButton, ButtonColorSource.Get());
-            jno.aoza(this.saveButton, HoverColorSource.Get());
-            jnp.aozc(this.saveButton, ColorPalette2.anto());
-            jrf.apgi(this.saveButton, false);
+            ButtonSelectedBorderColorSetter.Set(this.saveButton, ButtonColorSource.Get());
+            ButtonHoverColorSetter.Set(this.saveButton, HoverColorSource.Get());
+            ButtonHoverTextColorSetter.Set(this.saveButton, ColorPalette2.anto());
+            ButtonShowFocusSetter.Set(this.saveButton, false);
             this.saveButton.Size = new Size(94, 28);
             this.saveButton.TabIndex = 56;
             this.saveButton.Text = "Speichern";
-            ContentAlignApplier.aoqo(this.saveButton, ContentAlignment.MiddleCenter);
-            ButtonColorSetter.aoyy(this.saveButton, ColorPalette2.anto());
-            ButtonFontSetter.apgm(this.saveButton, new Font("Segoe UI", 11f));
+            ContentAlignApplier.Apply(this.saveButton, ContentAlignment.MiddleCenter);
+            ButtonTextColorSetter.Set(this.saveButton, ColorPalette2.anto());
+            ButtonFontSetter.Set(this.saveButton, new Font("Segoe UI", 11f));
             this.saveButton.Click += new EventHandler(this.Btn_Speichern_Click);
             // 
             // cancelButton
             // 
-            jqj.apeq(this.cancelButton, false);
-            jnl.aoyu(this.cancelButton, HoverColorSource.Get());
+            ButtonActiveSetter.Set(this.cancelButton, false);
+            ButtonActiveBorderColorSetter.Set(this.cancelButton, HoverColorSource.Get());
             this.cancelButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.cancelButton.BackColor = ButtonColorSource.Get();
             this.cancelButton.BackgroundImageLayout = ImageLayout.Stretch;
-            ButtonRegionApplier.aoxs(this.cancelButton, 20);
-            jqm.apew(this.cancelButton, "Abbrechen");
-            jqo.apfa(this.cancelButton, HandCursorProvider.Get());
-            jqp.apfc(this.cancelButton, ActiveColorProvider.antm());
+            ButtonBorderRadiusSetter.Set(this.cancelButton, 20);
+            ButtonCaptionSetter.Set(this.cancelButton, "Abbrechen");
+            ControlCursorSetter.Set(this.cancelButton, HandCursorProvider.Get());
+            ButtonDisabledColorSetter.Set(this.cancelButton, ActiveColorProvider.antm());
             this.cancelButton.Font = new Font("Segoe UI", 12f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            jqq.apfe(this.cancelButton, ColorPalette.anfc());
-            jqr.apfg(this.cancelButton, null);
-            jqs.apfi(this.cancelButton, null);
-            jqt.apfk(this.cancelButton, null);
-            jqu.apfm(this.cancelButton, null);
-            jqv.apfo(this.cancelButton, 0);
-            jqw.apfq(this.cancelButton, 0);
-            jqx.apfs(this.cancelButton, true);
-            jqy.apfu(this.cancelButton, 0d);
-            jqz.apfw(this.cancelButton, true);
-            jra.apfy(this.cancelButton, 50d);
+            ButtonGradientColorSetter.Set(this.cancelButton, ColorPalette.anfc());
+            ButtonHoverImageSetter.Set(this.cancelButton, null);
+            ButtonHoverBackgroundImageSetter.Set(this.cancelButton, null);
+            ButtonPressedImageSetter.Set(this.cancelButton, null);
+            ButtonPressedBackgroundImageSetter.Set(this.cancelButton, null);
+            ButtonBorderWidthSetter.Set(this.cancelButton, 0);
+            ButtonImageOffsetSetter.Set(this.cancelButton, 0);
+            ButtonShowImageSetter.Set(this.cancelButton, true);
+            ButtonGradientAngleSetter.Set(this.cancelButton, 0d);
+            ButtonUseGradientSetter.Set(this.cancelButton, true);
+            ButtonGradientPercentSetter.Set(this.cancelButton, 50d);
             this.cancelButton.ImeMode = ImeMode.Off;
-            jre.apgg(this.cancelButton, false);
+            ButtonIsDefaultSetter.Set(this.cancelButton, false);
             this.cancelButton.Location = new Point(437, 5);
             this.cancelButton.Margin = new Padding(4, 5, 4, 5);
             this.cancelButton.Name = "btn_Abbrechen";
-            jnm.aoyw(this.cancelButton, ButtonColorSource.Get());
-            jno.aoza(this.cancelButton, HoverColorSource.Get());
-            jnp.aozc(this.cancelButton, ColorPalette2.anto());
-            jrf.apgi(this.cancelButton, false);
+            ButtonSelectedBorderColorSetter.Set(this.cancelButton, ButtonColorSource.Get());
+            ButtonHoverColorSetter.Set(this.cancelButton, HoverColorSource.Get());
+            ButtonHoverTextColorSetter.Set(this.cancelButton, ColorPalette2.anto());
+            ButtonShowFocusSetter.Set(this.cancelButton, false);
             this.cancelButton.Size = new Size(94, 28);
             this.cancelButton.TabIndex = 57;
             this.cancelButton.Text = "Abbrechen";
-            ContentAlignApplier.aoqo(this.cancelButton, ContentAlignment.MiddleCenter);
-            ButtonColorSetter.aoyy(this.cancelButton, ColorPalette2.anto());
-            ButtonFontSetter.apgm(this.cancelButton, new Font("Segoe UI", 11f));
+            ContentAlignApplier.Apply(this.cancelButton, ContentAlignment.MiddleCenter);
+            ButtonTextColorSetter.Set(this.cancelButton, ColorPalette2.anto());
+            ButtonFontSetter.Set(this.cancelButton, new Font("Segoe UI", 11f));
             this.cancelButton.Click += new EventHandler(this.Btn_Abbrechen_Click);
             // 
             // titleLabel
@@ -489,7 +489,7 @@ namespace DorleNor.v10
             // 
             this.databaseServerBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.databaseServerBox.BackColor = FormColors.vek();
-            jqo.apfa(this.databaseServerBox, IBeamCursorProvider.Get());
+            ControlCursorSetter.Set(this.databaseServerBox, IBeamCursorProvider.Get());
             this.databaseServerBox.Font = new Font("Segoe UI", 12f);
             this.databaseServerBox.ForeColor = PanelColorSource.Get();
             this.databaseServerBox.Location = new Point(211, 63);
@@ -497,13 +497,13 @@ namespace DorleNor.v10
             this.databaseServerBox.Name = "tdb";
             this.databaseServerBox.Size = new Size(318, 32);
             this.databaseServerBox.TabIndex = 3;
-            jrv.apho(this.databaseServerBox, HorizontalAlignment.Left);
+            TextBoxTextAlignSetter.Set(this.databaseServerBox, HorizontalAlignment.Left);
             // 
             // databaseNameBox
             // 
             this.databaseNameBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.databaseNameBox.BackColor = FormColors.vek();
-            jqo.apfa(this.databaseNameBox, IBeamCursorProvider.Get());
+            ControlCursorSetter.Set(this.databaseNameBox, IBeamCursorProvider.Get());
             this.databaseNameBox.Font = new Font("Segoe UI", 12f);
             this.databaseNameBox.ForeColor = PanelColorSource.Get();
             this.databaseNameBox.Location = new Point(211, 97);
@@ -511,7 +511,7 @@ namespace DorleNor.v10
             this.databaseNameBox.Name = "tcz";
             this.databaseNameBox.Size = new Size(318, 32);
             this.databaseNameBox.TabIndex = 5;
-            jrv.apho(this.databaseNameBox, HorizontalAlignment.Left);
+            TextBoxTextAlignSetter.Set(this.databaseNameBox, HorizontalAlignment.Left);
             // 
             // databaseLabel
             // 
@@ -567,7 +567,7 @@ namespace DorleNor.v10
             this.Controls.Add(this.buttonPanel);
             this.FormBorderStyle = FormBorderStyle.None;
             this.Name = "Datenbankverbindung konfigurieren";
-            jaf.anyi(this, false);
+            ShowInTaskbarSetter.Set(this, false);
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = StringResources.GetString(79430);
             this.headerPanel.ResumeLayout(false);
