@@ -12,14 +12,14 @@ namespace DorleNor.v10
     internal static class TextSetter
     {
         public static void SetText(Control c, string value) => c.Text = value;
-        public static void vjo(Control c, string value) => c.Text = value;
+        public static void Set(Control c, string value) => c.Text = value;
     }
 
     internal static class ImageUpdater
     {
         public static void SetImage(PictureBox p, Image value) => p.Image = value;
         public static void Update(PictureBox p, Image value) => p.Image = value;
-        public static void anim(PictureBox p, Image value) => p.Image = value;
+        public static void Set(PictureBox p, Image value) => p.Image = value;
     }
 
     /// <summary>A control's CausesValidation (012's plain designer of the page sets it at this slot of the same three pictures).</summary>
@@ -103,7 +103,7 @@ namespace DorleNor.v10
             page.Invalidate(true);
         }
 
-        public static void aror(QlmWizardPage page) => Refresh(page);
+        public static void RefreshPage(QlmWizardPage page) => Refresh(page);
     }
 
     // The designer's images: the logo (32 px), the warning (24 px) and the status thumbnail (45 px).

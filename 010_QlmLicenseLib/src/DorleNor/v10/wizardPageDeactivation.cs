@@ -48,13 +48,13 @@ namespace DorleNor.v10
 		public wizardPageDeactivation()
 		{
 			InitializeComponent();
-			TextSetter.vjo(detailLabel, string.Empty);
-			TextSetter.vjo(optionLabel, SharedSlot476.atbb());
-			TextSetter.vjo(cancelButton, SharedSlot477.atbd());
-			TextSetter.vjo(titleLabel, SharedSlot478.atbf());
+			TextSetter.Set(detailLabel, string.Empty);
+			TextSetter.Set(optionLabel, DeactivationPromptText.Get());
+			TextSetter.Set(cancelButton, DeactivationCancelText.Get());
+			TextSetter.Set(titleLabel, DeactivationHeadingText.Get());
 			// The cancel button text is set twice with the same value; the second call repeats the
 			// first.
-			TextSetter.vjo(cancelButton, SharedSlot477.atbd());
+			TextSetter.Set(cancelButton, DeactivationCancelText.Get());
 		}
 
 		protected override void Dispose(bool disposing)
@@ -94,7 +94,7 @@ namespace DorleNor.v10
 			int num;
 			// When the lookup returns null, icons and description keep their designer values, but
 			// the page is still refreshed below.
-			if (SharedSlot479.atbh(this) != null)
+			if (ParentWizardGetter.Get(this) != null)
 			{
 				num = 0;
 			}
@@ -104,20 +104,20 @@ namespace DorleNor.v10
 			}
 			if (num == 0)
 			{
-				TextSetter.vjo(descriptionLabel, khn.aqmw(wizardParent));
-				ImageUpdater.anim(warningIcon, SharedSlot480.atbj(SharedSlot479.atbh(this), iyr.anvg(warningIcon)));
-				ImageUpdater.anim(logoPicture, SharedSlot480.atbj(SharedSlot479.atbh(this), iyr.anvg(logoPicture)));
+				TextSetter.Set(descriptionLabel, DeactivatePageCaptionGetter.Get(wizardParent));
+				ImageUpdater.Set(warningIcon, ThemedImageGetter.Get(ParentWizardGetter.Get(this), PictureImageGetter.Get(warningIcon)));
+				ImageUpdater.Set(logoPicture, ThemedImageGetter.Get(ParentWizardGetter.Get(this), PictureImageGetter.Get(logoPicture)));
 				// The thumbnail image is tinted like the other two icons.
-				ImageUpdater.anim(thumbnail, SharedSlot480.atbj(SharedSlot479.atbh(this), iyr.anvg(thumbnail)));
+				ImageUpdater.Set(thumbnail, ThemedImageGetter.Get(ParentWizardGetter.Get(this), PictureImageGetter.Get(thumbnail)));
 			}
 			// Refreshing here, on load and on show keeps the page current whichever of these runs
 			// last.
-			DeactivationPageRefresher.aror(this);
+			DeactivationPageRefresher.RefreshPage(this);
 		}
 
 		private void nextButton_Click(object a, EventArgs b)
 		{
-			SharedSlot481.atbl(SharedSlot479.atbh(this), a, b);
+			WizardDeactivator.Deactivate(ParentWizardGetter.Get(this), a, b);
 			int num;
 			// The wizard is told to advance only when this flag is set; the click is forwarded
 			// first regardless.
@@ -131,7 +131,7 @@ namespace DorleNor.v10
 			}
 			if (num == 0)
 			{
-				SharedSlot483.atbp(wizardParent, this, SharedSlot482.atbn(), true);
+				NextButtonSetter.Set(wizardParent, this, WizardFinishText.Get(), true);
 			}
 		}
 
@@ -142,14 +142,14 @@ namespace DorleNor.v10
 
 		public override void SetFinishButton()
 		{
-			SharedSlot483.atbp(wizardParent, this, jzh.apwm(), true);
+			NextButtonSetter.Set(wizardParent, this, DeactivationCloseText.Get(), true);
 			// The finish button on this page cancels rather than completes the wizard.
-			SharedSlot484.atbr(this, EFinishButtonAction.Cancel);
+			FinishButtonActionSetter.Set(this, EFinishButtonAction.Cancel);
 		}
 
 		private void OnPageLoad(object a, EventArgs b)
 		{
-			DeactivationPageRefresher.aror(this);
+			DeactivationPageRefresher.RefreshPage(this);
 		}
 
 		public override void PositionControls()
@@ -163,43 +163,43 @@ namespace DorleNor.v10
 
 		private void cancelButton_Click(object a, EventArgs b)
 		{
-			SharedSlot485.atbt(SharedSlot479.atbh(this));
+			TryEventRaiser.Raise(ParentWizardGetter.Get(this));
 		}
 
 		private void OnPageShown(object a, EventArgs b)
 		{
-			DeactivationPageRefresher.aror(this);
+			DeactivationPageRefresher.RefreshPage(this);
 		}
 
 		private void InitializeComponent()
 		{
 			ComponentResourceManager componentResourceManager = ResourceManagerFactory.tcs(TypeHandleProvider.tcq(typeof(wizardPageDeactivation).TypeHandle));
-			logoPicture = iws.anri();
+			logoPicture = PictureBoxFactory.Create();
 			optionLabel = LabelFactory.tcy();
 			cancelButton = ButtonFactory.wur();
-			searchBox = jrq.aphe();
-			warningIcon = iws.anri();
-			thumbnail = iws.anri();
+			searchBox = CodeTextBoxFactory.Create();
+			warningIcon = PictureBoxFactory.Create();
+			thumbnail = PictureBoxFactory.Create();
 			detailLabel = LabelFactory.tcy();
 			descriptionLabel = LabelFactory.tcy();
 			titleLabel = LabelFactory.tcy();
-			layoutPanel = kas.apzi();
+			layoutPanel = TableLayoutPanelFactory.Create();
 			nextButton = ButtonFactory.wur();
 			ControlReleaser.tdk(logoPicture);
 			ControlReleaser.tdk(warningIcon);
 			ControlReleaser.tdk(thumbnail);
 			LayoutSuspender.Suspend(layoutPanel);
 			LayoutSuspender.Suspend(this);
-			itg.ankk(logoPicture, value: false);
-			ImageUpdater.anim(logoPicture, SharedSlot486.atbv());
+			CausesValidationSetter.Set(logoPicture, value: false);
+			ImageUpdater.Set(logoPicture, DeactivationLogoImage.Get());
 			LocationSetter.tdy(logoPicture, new Point(13, 12));
 			MarginSetter.vvp(logoPicture, new Padding(8, 12, 8, 8));
 			SelfHolder206.xmb(logoPicture, new Size(32, 32));
 			ControlNameSetter.tec(logoPicture, StringResources.GetString(88364));
 			SizeSetter.tee(logoPicture, new Size(32, 32));
-			keh.aqgm(logoPicture, PictureBoxSizeMode.StretchImage);
+			SizeModeSetter.Set(logoPicture, PictureBoxSizeMode.StretchImage);
 			TabIndexSetter.teg(logoPicture, 53);
-			ixg.ansk(logoPicture, value: false);
+			ControlTabStopSetter.Set(logoPicture, value: false);
 			AutoSizeSetter.tfg(optionLabel, value: true);
 			SelfHolder2832.xsa(layoutPanel, optionLabel, 3);
 			FontApplier.anvc(optionLabel, FontFactory.tes(StringResources.GetString(76524), 12f));
@@ -208,7 +208,7 @@ namespace DorleNor.v10
 			ControlNameSetter.tec(optionLabel, StringResources.GetString(77126));
 			SizeSetter.tee(optionLabel, new Size(101, 19));
 			TabIndexSetter.teg(optionLabel, 2);
-			TextSetter.vjo(optionLabel, StringResources.GetString(77076));
+			TextSetter.Set(optionLabel, StringResources.GetString(77076));
 			ButtonActiveSetter.Set(cancelButton, value: false);
 			ButtonActiveBorderColorSetter.Set(cancelButton, ButtonColorSource.Get());
 			AutoSizeSetter.tfg(cancelButton, value: true);
@@ -235,7 +235,7 @@ namespace DorleNor.v10
 			ButtonIsDefaultSetter.Set(cancelButton, value: false);
 			LocationSetter.tdy(cancelButton, new Point(9, 198));
 			MarginSetter.vvp(cancelButton, new Padding(4, 5, 4, 5));
-			SharedSlot100.aryd(cancelButton, new Size(0, 31));
+			MaximumSizeSetter.Set(cancelButton, new Size(0, 31));
 			SelfHolder206.xmb(cancelButton, new Size(109, 31));
 			ControlNameSetter.tec(cancelButton, StringResources.GetString(86332));
 			ButtonSelectedBorderColorSetter.Set(cancelButton, ButtonColorSource.Get());
@@ -244,7 +244,7 @@ namespace DorleNor.v10
 			ButtonShowFocusSetter.Set(cancelButton, value: false);
 			SizeSetter.tee(cancelButton, new Size(139, 31));
 			TabIndexSetter.teg(cancelButton, 4);
-			TextSetter.vjo(cancelButton, StringResources.GetString(76501));
+			TextSetter.Set(cancelButton, StringResources.GetString(76501));
 			ContentAlignApplier.Apply(cancelButton, ContentAlignment.MiddleCenter);
 			ButtonTextColorSetter.Set(cancelButton, ColorPalette2.anto());
 			ButtonFontSetter.Set(cancelButton, FontFactory.tes(StringResources.GetString(76524), 12f));
@@ -253,43 +253,43 @@ namespace DorleNor.v10
 			PanelBackColorWriter.tdq(searchBox, ActiveColorProvider.antm());
 			TextBoxHoverColorSetter.Set(searchBox, HoverColorSource.Get());
 			BorderColorSetter.Set(searchBox, ActiveColorProvider.antm());
-			jrr.aphg(searchBox, HoverColorSource.Get());
-			jrs.aphi(searchBox, 1);
+			BorderFocusColorSetter.Set(searchBox, HoverColorSource.Get());
+			BorderSizeSetter.Set(searchBox, 1);
 			SelfHolder2832.xsa(layoutPanel, searchBox, 4);
 			ControlCursorSetter.Set(searchBox, IBeamCursorProvider.Get());
-			jrw.aphq(searchBox, value: false);
-			jru.aphm(searchBox, value: false);
+			CodeTextBoxMultilineSetter.Set(searchBox, value: false);
+			IsPasswordSetter.Set(searchBox, value: false);
 			LocationSetter.tdy(searchBox, new Point(8, 155));
-			jrx.aphs(searchBox, "");
+			MaskSetter.Set(searchBox, "");
 			ControlNameSetter.tec(searchBox, StringResources.GetString(75151));
-			jry.aphu(searchBox, value: false);
+			ReadOnlySetter.Set(searchBox, value: false);
 			SizeSetter.tee(searchBox, new Size(512, 32));
 			TabIndexSetter.teg(searchBox, 3);
 			TextBoxTextAlignSetter.Set(searchBox, HorizontalAlignment.Left);
-			TextBoxBackColorSetter.Set(searchBox, iqk.anes());
-			jyw.apvq(searchBox, BorderStyle.None);
-			jrz.aphw(searchBox, 32);
-			jsa.aphy(searchBox, new Size(512, 32));
-			klq.aqvc(searchBox, searchBox_TextChanged);
-			itg.ankk(warningIcon, value: false);
-			ImageUpdater.anim(warningIcon, SharedSlot487.atbx());
+			TextBoxBackColorSetter.Set(searchBox, WindowColor.Get());
+			TextBorderStyleSetter.Set(searchBox, BorderStyle.None);
+			TextBoxHeightSetter.Set(searchBox, 32);
+			TextBoxSizeSetter.Set(searchBox, new Size(512, 32));
+			TextChangedBinder.Bind(searchBox, searchBox_TextChanged);
+			CausesValidationSetter.Set(warningIcon, value: false);
+			ImageUpdater.Set(warningIcon, DeactivationWarningImage.Get());
 			LocationSetter.tdy(warningIcon, new Point(526, 160));
 			MarginSetter.vvp(warningIcon, new Padding(3, 8, 3, 3));
 			SelfHolder206.xmb(warningIcon, new Size(24, 24));
 			ControlNameSetter.tec(warningIcon, StringResources.GetString(78823));
 			SizeSetter.tee(warningIcon, new Size(24, 24));
-			keh.aqgm(warningIcon, PictureBoxSizeMode.StretchImage);
+			SizeModeSetter.Set(warningIcon, PictureBoxSizeMode.StretchImage);
 			TabIndexSetter.teg(warningIcon, 44);
-			ixg.ansk(warningIcon, value: false);
-			itg.ankk(thumbnail, value: false);
-			ImageUpdater.anim(thumbnail, SharedSlot488.atbz());
+			ControlTabStopSetter.Set(warningIcon, value: false);
+			CausesValidationSetter.Set(thumbnail, value: false);
+			ImageUpdater.Set(thumbnail, DeactivationThumbnailImage.Get());
 			LocationSetter.tdy(thumbnail, new Point(5, 254));
 			MarginSetter.vvp(thumbnail, new Padding(0, 20, 0, 3));
 			ControlNameSetter.tec(thumbnail, StringResources.GetString(75162));
 			SizeSetter.tee(thumbnail, new Size(45, 45));
-			keh.aqgm(thumbnail, PictureBoxSizeMode.StretchImage);
+			SizeModeSetter.Set(thumbnail, PictureBoxSizeMode.StretchImage);
 			TabIndexSetter.teg(thumbnail, 43);
-			ixg.ansk(thumbnail, value: false);
+			ControlTabStopSetter.Set(thumbnail, value: false);
 			AutoSizeSetter.tfg(detailLabel, value: true);
 			SelfHolder2832.xsa(layoutPanel, detailLabel, 3);
 			FontApplier.anvc(detailLabel, FontFactory.tes(StringResources.GetString(76524), 12f));
@@ -299,7 +299,7 @@ namespace DorleNor.v10
 			ControlNameSetter.tec(detailLabel, StringResources.GetString(74540));
 			SizeSetter.tee(detailLabel, new Size(119, 19));
 			TabIndexSetter.teg(detailLabel, 6);
-			TextSetter.vjo(detailLabel, StringResources.GetString(74324));
+			TextSetter.Set(detailLabel, StringResources.GetString(74324));
 			AutoSizeSetter.tfg(descriptionLabel, value: true);
 			SelfHolder2832.xsa(layoutPanel, descriptionLabel, 5);
 			FontApplier.anvc(descriptionLabel, FontFactory.tes(StringResources.GetString(76524), 12f));
@@ -309,7 +309,7 @@ namespace DorleNor.v10
 			ControlNameSetter.tec(descriptionLabel, StringResources.GetString(88260));
 			SizeSetter.tee(descriptionLabel, new Size(586, 57));
 			TabIndexSetter.teg(descriptionLabel, 1);
-			TextSetter.vjo(descriptionLabel, pg.vew(componentResourceManager, StringResources.GetString(88215)));
+			TextSetter.Set(descriptionLabel, ResourceTextReader.ReadOrNull(componentResourceManager, StringResources.GetString(88215)));
 			AutoSizeSetter.tfg(titleLabel, value: true);
 			SelfHolder2832.xsa(layoutPanel, titleLabel, 2);
 			FontApplier.anvc(titleLabel, FontFactory.tes(StringResources.GetString(76524), 20f));
@@ -319,35 +319,35 @@ namespace DorleNor.v10
 			ControlNameSetter.tec(titleLabel, StringResources.GetString(78554));
 			SizeSetter.tee(titleLabel, new Size(216, 33));
 			TabIndexSetter.teg(titleLabel, 0);
-			TextSetter.vjo(titleLabel, StringResources.GetString(78578));
+			TextSetter.Set(titleLabel, StringResources.GetString(78578));
 			SelfHolder2842.xsc(layoutPanel, 5);
-			kax.apzs(kav.apzo(layoutPanel), kaw.apzq(SizeType.Absolute, 52f));
-			kax.apzs(kav.apzo(layoutPanel), kaw.apzq(SizeType.Percent, 23.14f));
-			kax.apzs(kav.apzo(layoutPanel), kaw.apzq(SizeType.Percent, 53.27f));
-			kax.apzs(kav.apzo(layoutPanel), kaw.apzq(SizeType.Percent, 23.59f));
-			kax.apzs(kav.apzo(layoutPanel), kaw.apzq(SizeType.Absolute, 74f));
-			kaz.apzw(kay.apzu(layoutPanel), logoPicture, 0, 0);
-			kaz.apzw(kay.apzu(layoutPanel), detailLabel, 1, 5);
-			kaz.apzw(kay.apzu(layoutPanel), thumbnail, 0, 5);
-			kaz.apzw(kay.apzu(layoutPanel), titleLabel, 1, 0);
-			kaz.apzw(kay.apzu(layoutPanel), warningIcon, 4, 3);
-			kaz.apzw(kay.apzu(layoutPanel), descriptionLabel, 0, 1);
-			kaz.apzw(kay.apzu(layoutPanel), optionLabel, 0, 2);
-			kaz.apzw(kay.apzu(layoutPanel), searchBox, 0, 3);
-			kaz.apzw(kay.apzu(layoutPanel), cancelButton, 0, 4);
-			kaz.apzw(kay.apzu(layoutPanel), nextButton, 2, 4);
+			ColumnStyleAdder.Add(ColumnStylesGetter.Get(layoutPanel), ColumnStyleFactory.Create(SizeType.Absolute, 52f));
+			ColumnStyleAdder.Add(ColumnStylesGetter.Get(layoutPanel), ColumnStyleFactory.Create(SizeType.Percent, 23.14f));
+			ColumnStyleAdder.Add(ColumnStylesGetter.Get(layoutPanel), ColumnStyleFactory.Create(SizeType.Percent, 53.27f));
+			ColumnStyleAdder.Add(ColumnStylesGetter.Get(layoutPanel), ColumnStyleFactory.Create(SizeType.Percent, 23.59f));
+			ColumnStyleAdder.Add(ColumnStylesGetter.Get(layoutPanel), ColumnStyleFactory.Create(SizeType.Absolute, 74f));
+			TableControlAdder.Add(TableControlsGetter.Get(layoutPanel), logoPicture, 0, 0);
+			TableControlAdder.Add(TableControlsGetter.Get(layoutPanel), detailLabel, 1, 5);
+			TableControlAdder.Add(TableControlsGetter.Get(layoutPanel), thumbnail, 0, 5);
+			TableControlAdder.Add(TableControlsGetter.Get(layoutPanel), titleLabel, 1, 0);
+			TableControlAdder.Add(TableControlsGetter.Get(layoutPanel), warningIcon, 4, 3);
+			TableControlAdder.Add(TableControlsGetter.Get(layoutPanel), descriptionLabel, 0, 1);
+			TableControlAdder.Add(TableControlsGetter.Get(layoutPanel), optionLabel, 0, 2);
+			TableControlAdder.Add(TableControlsGetter.Get(layoutPanel), searchBox, 0, 3);
+			TableControlAdder.Add(TableControlsGetter.Get(layoutPanel), cancelButton, 0, 4);
+			TableControlAdder.Add(TableControlsGetter.Get(layoutPanel), nextButton, 2, 4);
 			DockSetter.tdw(layoutPanel, DockStyle.Fill);
 			LocationSetter.tdy(layoutPanel, new Point(0, 0));
 			ControlNameSetter.tec(layoutPanel, StringResources.GetString(74567));
 			PaddingSetter2.tea(layoutPanel, new Padding(5, 0, 0, 0));
 			SelfHolder2902.xso(layoutPanel, 6);
-			kbd.aqae(kbb.aqaa(layoutPanel), kbc.aqac(SizeType.Absolute, 52f));
-			kbd.aqae(kbb.aqaa(layoutPanel), kbe.aqag());
-			kbd.aqae(kbb.aqaa(layoutPanel), kbe.aqag());
-			kbd.aqae(kbb.aqaa(layoutPanel), kbe.aqag());
-			kbd.aqae(kbb.aqaa(layoutPanel), kbe.aqag());
-			kbd.aqae(kbb.aqaa(layoutPanel), kbe.aqag());
-			kbd.aqae(kbb.aqaa(layoutPanel), kbc.aqac(SizeType.Absolute, 20f));
+			RowStyleAdder.Add(RowStylesGetter.Get(layoutPanel), RowStyleFactory.Create(SizeType.Absolute, 52f));
+			RowStyleAdder.Add(RowStylesGetter.Get(layoutPanel), DefaultRowStyleFactory.Create());
+			RowStyleAdder.Add(RowStylesGetter.Get(layoutPanel), DefaultRowStyleFactory.Create());
+			RowStyleAdder.Add(RowStylesGetter.Get(layoutPanel), DefaultRowStyleFactory.Create());
+			RowStyleAdder.Add(RowStylesGetter.Get(layoutPanel), DefaultRowStyleFactory.Create());
+			RowStyleAdder.Add(RowStylesGetter.Get(layoutPanel), DefaultRowStyleFactory.Create());
+			RowStyleAdder.Add(RowStylesGetter.Get(layoutPanel), RowStyleFactory.Create(SizeType.Absolute, 20f));
 			SizeSetter.tee(layoutPanel, new Size(598, 452));
 			TabIndexSetter.teg(layoutPanel, 54);
 			ButtonActiveSetter.Set(nextButton, value: false);
@@ -376,7 +376,7 @@ namespace DorleNor.v10
 			ButtonIsDefaultSetter.Set(nextButton, value: false);
 			LocationSetter.tdy(nextButton, new Point(169, 198));
 			MarginSetter.vvp(nextButton, new Padding(4, 5, 4, 5));
-			SharedSlot100.aryd(nextButton, new Size(0, 31));
+			MaximumSizeSetter.Set(nextButton, new Size(0, 31));
 			SelfHolder206.xmb(nextButton, new Size(109, 31));
 			ControlNameSetter.tec(nextButton, StringResources.GetString(74662));
 			ButtonSelectedBorderColorSetter.Set(nextButton, ButtonColorSource.Get());
@@ -385,7 +385,7 @@ namespace DorleNor.v10
 			ButtonShowFocusSetter.Set(nextButton, value: false);
 			SizeSetter.tee(nextButton, new Size(139, 31));
 			TabIndexSetter.teg(nextButton, 54);
-			TextSetter.vjo(nextButton, StringResources.GetString(74301));
+			TextSetter.Set(nextButton, StringResources.GetString(74301));
 			ContentAlignApplier.Apply(nextButton, ContentAlignment.MiddleCenter);
 			ButtonTextColorSetter.Set(nextButton, ColorPalette2.anto());
 			ButtonFontSetter.Set(nextButton, FontFactory.tes(StringResources.GetString(76524), 12f));
@@ -397,12 +397,12 @@ namespace DorleNor.v10
 			ControlNameSetter.tec(this, StringResources.GetString(76447));
 			PaddingSetter2.tea(this, new Padding(24, 20, 24, 56));
 			SizeSetter.tee(this, new Size(598, 452));
-			ixy.antu(this, OnPageLoad);
-			jkk.aoss(this, OnPageShown);
+			LoadEventBinder.Bind(this, OnPageLoad);
+			VisibleChangedBinder.Bind(this, OnPageShown);
 			ControlFocusSetter.thq(logoPicture);
 			ControlFocusSetter.thq(warningIcon);
 			ControlFocusSetter.thq(thumbnail);
-			iyb.anua(layoutPanel, value: false);
+			ControlLayoutResumer.Resume(layoutPanel, value: false);
 			ControlClearer.tho(layoutPanel);
 			LayoutResumer.Resume(this, false);
 		}
