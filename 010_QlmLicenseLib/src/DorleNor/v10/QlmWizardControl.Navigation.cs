@@ -171,7 +171,7 @@ namespace DorleNor.v10
         {
             if (this.currentPageIndex == 0)
             {
-                itg.ankk(backButton, false);
+                CausesValidationSetter.Set(backButton, false);
                 return;
             }
 

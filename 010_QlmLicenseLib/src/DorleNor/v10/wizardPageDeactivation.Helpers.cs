@@ -23,11 +23,11 @@ namespace DorleNor.v10
     }
 
     /// <summary>A control's CausesValidation (012's plain designer of the page sets it at this slot of the same three pictures).</summary>
-    internal static class itg { public static void ankk(Control c, bool value) => c.CausesValidation = value; }
+    internal static class CausesValidationSetter { public static void Set(Control c, bool value) => c.CausesValidation = value; }
     /// <summary>A text of the page's resource file; the file (wizardPageDeactivation.resx) is missing, so none then.</summary>
-    internal static class pg
+    internal static class ResourceTextReader
     {
-        public static string vew(System.ComponentModel.ComponentResourceManager resources, string name)
+        public static string ReadOrNull(System.ComponentModel.ComponentResourceManager resources, string name)
         {
             try
             {
@@ -39,16 +39,16 @@ namespace DorleNor.v10
             }
         }
     }
-    internal static class iyr { public static Image anvg(PictureBox p) => p.Image; }
-    internal static class iws { public static PictureBox anri() => new PictureBox(); }
-    internal static class jrq { public static CodeTextBox aphe() => new CodeTextBox(); }
-    internal static class kas { public static TableLayoutPanel apzi() => new TableLayoutPanel(); }
-    internal static class keh { public static void aqgm(PictureBox p, PictureBoxSizeMode value) => p.SizeMode = value; }
-    internal static class ixg { public static void ansk(Control c, bool value) => c.TabStop = value; }
-    internal static class SharedSlot100 { public static void aryd(Control c, Size value) => c.MaximumSize = value; }
-    internal static class iyb { public static void anua(Control c, bool value) => c.ResumeLayout(value); }
-    internal static class ixy { public static void antu(UserControl c, EventHandler handler) => c.Load += handler; }
-    internal static class jkk { public static void aoss(Control c, EventHandler handler) => c.VisibleChanged += handler; }
+    internal static class PictureImageGetter { public static Image Get(PictureBox p) => p.Image; }
+    internal static class PictureBoxFactory { public static PictureBox Create() => new PictureBox(); }
+    internal static class CodeTextBoxFactory { public static CodeTextBox Create() => new CodeTextBox(); }
+    internal static class TableLayoutPanelFactory { public static TableLayoutPanel Create() => new TableLayoutPanel(); }
+    internal static class SizeModeSetter { public static void Set(PictureBox p, PictureBoxSizeMode value) => p.SizeMode = value; }
+    internal static class ControlTabStopSetter { public static void Set(Control c, bool value) => c.TabStop = value; }
+    internal static class MaximumSizeSetter { public static void Set(Control c, Size value) => c.MaximumSize = value; }
+    internal static class LayoutResumer { public static void Resume(Control c, bool value) => c.ResumeLayout(value); }
+    internal static class LoadEventBinder { public static void Bind(UserControl c, EventHandler handler) => c.Load += handler; }
+    internal static class VisibleChangedBinder { public static void Bind(Control c, EventHandler handler) => c.VisibleChanged += handler; }
 
     // The search box (a CodeTextBox).
     internal static class jrr { public static void aphg(CodeTextBox t, Color value) => t.BorderFocusColor = value; }
