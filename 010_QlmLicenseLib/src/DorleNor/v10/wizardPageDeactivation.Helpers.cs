@@ -51,17 +51,17 @@ namespace DorleNor.v10
     internal static class VisibleChangedBinder { public static void Bind(Control c, EventHandler handler) => c.VisibleChanged += handler; }
 
     // The search box (a CodeTextBox).
-    internal static class jrr { public static void aphg(CodeTextBox t, Color value) => t.BorderFocusColor = value; }
-    internal static class jrs { public static void aphi(CodeTextBox t, int value) => t.BorderSize = value; }
-    internal static class jrw { public static void aphq(CodeTextBox t, bool value) => t.Multiline = value; }
-    internal static class jru { public static void aphm(CodeTextBox t, bool value) => t.IsPassword = value; }
-    internal static class jrx { public static void aphs(CodeTextBox t, string value) => t.Mask = value; }
-    internal static class jry { public static void aphu(CodeTextBox t, bool value) => t.ReadOnly = value; }
-    internal static class jrz { public static void aphw(CodeTextBox t, int value) => t.TextBoxHeight = value; }
-    internal static class jsa { public static void aphy(CodeTextBox t, Size value) => t.TextBoxSize = value; }
-    internal static class jyw { public static void apvq(CodeTextBox t, BorderStyle value) => t.TextBorderStyle = value; }
-    internal static class klq { public static void aqvc(CodeTextBox t, EventHandler handler) => t.TextChanged += handler; }
-    internal static class iqk { public static Color anes() => SystemColors.Window; }
+    internal static class BorderFocusColorSetter { public static void Set(CodeTextBox t, Color value) => t.BorderFocusColor = value; }
+    internal static class BorderSizeSetter { public static void Set(CodeTextBox t, int value) => t.BorderSize = value; }
+    internal static class CodeTextBoxMultilineSetter { public static void Set(CodeTextBox t, bool value) => t.Multiline = value; }
+    internal static class IsPasswordSetter { public static void Set(CodeTextBox t, bool value) => t.IsPassword = value; }
+    internal static class MaskSetter { public static void Set(CodeTextBox t, string value) => t.Mask = value; }
+    internal static class ReadOnlySetter { public static void Set(CodeTextBox t, bool value) => t.ReadOnly = value; }
+    internal static class TextBoxHeightSetter { public static void Set(CodeTextBox t, int value) => t.TextBoxHeight = value; }
+    internal static class TextBoxSizeSetter { public static void Set(CodeTextBox t, Size value) => t.TextBoxSize = value; }
+    internal static class TextBorderStyleSetter { public static void Set(CodeTextBox t, BorderStyle value) => t.TextBorderStyle = value; }
+    internal static class TextChangedBinder { public static void Bind(CodeTextBox t, EventHandler handler) => t.TextChanged += handler; }
+    internal static class WindowColor { public static Color Get() => SystemColors.Window; }
 
     // The table layout.
     internal static class kav { public static TableLayoutColumnStyleCollection apzo(TableLayoutPanel p) => p.ColumnStyles; }
