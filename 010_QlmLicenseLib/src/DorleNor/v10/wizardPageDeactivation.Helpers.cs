@@ -64,15 +64,15 @@ namespace DorleNor.v10
     internal static class WindowColor { public static Color Get() => SystemColors.Window; }
 
     // The table layout.
-    internal static class kav { public static TableLayoutColumnStyleCollection apzo(TableLayoutPanel p) => p.ColumnStyles; }
-    internal static class kaw { public static ColumnStyle apzq(SizeType type, float width) => new ColumnStyle(type, width); }
-    internal static class kax { public static int apzs(TableLayoutColumnStyleCollection c, ColumnStyle style) => c.Add(style); }
-    internal static class kay { public static TableLayoutControlCollection apzu(TableLayoutPanel p) => p.Controls; }
-    internal static class kaz { public static void apzw(TableLayoutControlCollection c, Control control, int column, int row) => c.Add(control, column, row); }
-    internal static class kbb { public static TableLayoutRowStyleCollection aqaa(TableLayoutPanel p) => p.RowStyles; }
-    internal static class kbc { public static RowStyle aqac(SizeType type, float height) => new RowStyle(type, height); }
-    internal static class kbd { public static int aqae(TableLayoutRowStyleCollection c, RowStyle style) => c.Add(style); }
-    internal static class kbe { public static RowStyle aqag() => new RowStyle(); }
+    internal static class ColumnStylesGetter { public static TableLayoutColumnStyleCollection Get(TableLayoutPanel p) => p.ColumnStyles; }
+    internal static class ColumnStyleFactory { public static ColumnStyle Create(SizeType type, float width) => new ColumnStyle(type, width); }
+    internal static class ColumnStyleAdder { public static int Add(TableLayoutColumnStyleCollection c, ColumnStyle style) => c.Add(style); }
+    internal static class TableControlsGetter { public static TableLayoutControlCollection Get(TableLayoutPanel p) => p.Controls; }
+    internal static class TableControlAdder { public static void Add(TableLayoutControlCollection c, Control control, int column, int row) => c.Add(control, column, row); }
+    internal static class RowStylesGetter { public static TableLayoutRowStyleCollection Get(TableLayoutPanel p) => p.RowStyles; }
+    internal static class RowStyleFactory { public static RowStyle Create(SizeType type, float height) => new RowStyle(type, height); }
+    internal static class RowStyleAdder { public static int Add(TableLayoutRowStyleCollection c, RowStyle style) => c.Add(style); }
+    internal static class DefaultRowStyleFactory { public static RowStyle Create() => new RowStyle(); }
 
     // The page's texts (012's copy: Resources.DeactivationDetailText, CancelButtonText, DeactivationTitleText;
     // FinishButtonText and CloseButtonText for the wizard's finish button).
