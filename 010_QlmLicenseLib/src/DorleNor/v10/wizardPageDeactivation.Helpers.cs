@@ -76,22 +76,22 @@ namespace DorleNor.v10
 
     // The page's texts (012's copy: Resources.DeactivationDetailText, CancelButtonText, DeactivationTitleText;
     // FinishButtonText and CloseButtonText for the wizard's finish button).
-    internal static class SharedSlot476 { public static string atbb() => "Enter the activation key to release from this computer:"; }
-    internal static class SharedSlot477 { public static string atbd() => Properties.Resources.Cancel; }
-    internal static class SharedSlot478 { public static string atbf() => "Deactivate License"; }
-    internal static class SharedSlot482 { public static string atbn() => QlmWizardControl.FinishText; }
-    internal static class jzh { public static string apwm() => Properties.Resources.CloseButtonText; }
+    internal static class DeactivationPromptText { public static string Get() => "Enter the activation key to release from this computer:"; }
+    internal static class DeactivationCancelText { public static string Get() => Properties.Resources.Cancel; }
+    internal static class DeactivationHeadingText { public static string Get() => "Deactivate License"; }
+    internal static class WizardFinishText { public static string Get() => QlmWizardControl.FinishText; }
+    internal static class DeactivationCloseText { public static string Get() => Properties.Resources.CloseButtonText; }
 
     // The wizard, as the page reaches it.
-    internal static class SharedSlot479 { public static QlmWizardControl atbh(QlmWizardPage page) => page.ParentWizard; }
-    internal static class khn { public static string aqmw(QlmWizardControl w) => w.QlmDeactivatePageCaption; }
-    internal static class SharedSlot480 { public static Image atbj(QlmWizardControl w, Image image) => w.GetThemedImage(image); }
-    internal static class SharedSlot481 { public static void atbl(QlmWizardControl w, object sender, EventArgs e) => w.Deactivate(sender, e); }
-    internal static class SharedSlot483 { public static void atbp(QlmWizardControl w, QlmWizardPage page, string text, bool show) => w.SetNextButton(page, text, show); }
+    internal static class ParentWizardGetter { public static QlmWizardControl Get(QlmWizardPage page) => page.ParentWizard; }
+    internal static class DeactivatePageCaptionGetter { public static string Get(QlmWizardControl w) => w.QlmDeactivatePageCaption; }
+    internal static class ThemedImageGetter { public static Image Get(QlmWizardControl w, Image image) => w.GetThemedImage(image); }
+    internal static class WizardDeactivator { public static void Deactivate(QlmWizardControl w, object sender, EventArgs e) => w.Deactivate(sender, e); }
+    internal static class NextButtonSetter { public static void Set(QlmWizardControl w, QlmWizardPage page, string text, bool show) => w.SetNextButton(page, text, show); }
     /// <summary>Sets the action only: the page's SetFinishButton calls this, so it must not call SetFinishButton again.</summary>
-    internal static class SharedSlot484 { public static void atbr(QlmWizardPage page, QlmWizardPage.EFinishButtonAction action) => page.FinishButtonAction = action; }
+    internal static class FinishButtonActionSetter { public static void Set(QlmWizardPage page, QlmWizardPage.EFinishButtonAction action) => page.FinishButtonAction = action; }
     /// <summary>The page's Cancel: the user goes on with the trial (012: UsingTrial), the wizard's Try event.</summary>
-    internal static class SharedSlot485 { public static void atbt(QlmWizardControl w) => w.OnQlmTry(w, EventArgs.Empty); }
+    internal static class TryEventRaiser { public static void Raise(QlmWizardControl w) => w.OnQlmTry(w, EventArgs.Empty); }
 
     /// <summary>Lays the page out again (its text or the wizard's settings changed).</summary>
     internal static class DeactivationPageRefresher
