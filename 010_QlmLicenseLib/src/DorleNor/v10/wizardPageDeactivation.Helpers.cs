@@ -107,9 +107,9 @@ namespace DorleNor.v10
     }
 
     // The designer's images: the logo (32 px), the warning (24 px) and the status thumbnail (45 px).
-    internal static class SharedSlot486 { public static Image atbv() => PlainIcon.Draw(32, SystemColors.Highlight); }
-    internal static class SharedSlot487 { public static Image atbx() => PlainIcon.Draw(24, Color.Orange); }
-    internal static class SharedSlot488 { public static Image atbz() => PlainIcon.Draw(45, SystemColors.ControlDark); }
+    internal static class DeactivationLogoImage { public static Image Get() => PlainIcon.Draw(32, SystemColors.Highlight); }
+    internal static class DeactivationWarningImage { public static Image Get() => PlainIcon.Draw(24, Color.Orange); }
+    internal static class DeactivationThumbnailImage { public static Image Get() => PlainIcon.Draw(45, SystemColors.ControlDark); }
 
     /// <summary>A plain round icon of the given size and colour.</summary>
     internal static class PlainIcon
