@@ -46,7 +46,7 @@ namespace DorleNor.v10
     internal static class SizeModeSetter { public static void Set(PictureBox p, PictureBoxSizeMode value) => p.SizeMode = value; }
     internal static class ControlTabStopSetter { public static void Set(Control c, bool value) => c.TabStop = value; }
     internal static class MaximumSizeSetter { public static void Set(Control c, Size value) => c.MaximumSize = value; }
-    internal static class LayoutResumer { public static void Resume(Control c, bool value) => c.ResumeLayout(value); }
+    internal static class ControlLayoutResumer { public static void Resume(Control c, bool value) => c.ResumeLayout(value); }
     internal static class LoadEventBinder { public static void Bind(UserControl c, EventHandler handler) => c.Load += handler; }
     internal static class VisibleChangedBinder { public static void Bind(Control c, EventHandler handler) => c.VisibleChanged += handler; }
 
