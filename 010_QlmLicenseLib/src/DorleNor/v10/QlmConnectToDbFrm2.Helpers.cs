@@ -17,7 +17,7 @@ namespace DorleNor.v10
     internal static class DatabaseServerLabelText { public static string Get() => "SQL Server connection:"; }
     internal static class DatabaseNameLabelText { public static string Get() => "Database:"; }
 
-    internal static class HoverColorSource { public static Color Get() => HoverColors.GetColor(); }
+    internal static class PaletteHoverColorSource { public static Color Get() => HoverColors.GetColor(); }
     internal static class ButtonColorSource { public static Color Get() => ButtonColors.GetColor(); }
     internal static class PanelColorSource { public static Color Get() => PanelColors.GetColor(); }
     internal static class HandCursorProvider { public static Cursor Get() => Cursors.Hand; }

@@ -376,7 +376,7 @@ namespace DorleNor.v10
             // saveButton
             // 
             ButtonActiveSetter.Set(this.saveButton, false);
-            ButtonActiveBorderColorSetter.Set(this.saveButton, HoverColorSource.Get());
+            ButtonActiveBorderColorSetter.Set(this.saveButton, PaletteHoverColorSource.Get());
             this.saveButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.saveButton.BackColor = ButtonColorSource.Get();
             this.saveButton.BackgroundImageLayout = ImageLayout.Stretch;
@@ -402,7 +402,7 @@ namespace DorleNor.v10
             this.saveButton.Margin = new Padding(4, 5, 4, 5);
             this.saveButton.Name = "btn_Speichern";
             ButtonSelectedBorderColorSetter.Set(this.saveButton, ButtonColorSource.Get());
-            ButtonHoverColorSetter.Set(this.saveButton, HoverColorSource.Get());
+            ButtonHoverColorSetter.Set(this.saveButton, PaletteHoverColorSource.Get());
             ButtonHoverTextColorSetter.Set(this.saveButton, ColorPalette2.anto());
             ButtonShowFocusSetter.Set(this.saveButton, false);
             this.saveButton.Size = new Size(94, 28);
@@ -416,7 +416,7 @@ namespace DorleNor.v10
             // cancelButton
             // 
             ButtonActiveSetter.Set(this.cancelButton, false);
-            ButtonActiveBorderColorSetter.Set(this.cancelButton, HoverColorSource.Get());
+            ButtonActiveBorderColorSetter.Set(this.cancelButton, PaletteHoverColorSource.Get());
             this.cancelButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.cancelButton.BackColor = ButtonColorSource.Get();
             this.cancelButton.BackgroundImageLayout = ImageLayout.Stretch;
@@ -442,7 +442,7 @@ namespace DorleNor.v10
             this.cancelButton.Margin = new Padding(4, 5, 4, 5);
             this.cancelButton.Name = "btn_Abbrechen";
             ButtonSelectedBorderColorSetter.Set(this.cancelButton, ButtonColorSource.Get());
-            ButtonHoverColorSetter.Set(this.cancelButton, HoverColorSource.Get());
+            ButtonHoverColorSetter.Set(this.cancelButton, PaletteHoverColorSource.Get());
             ButtonHoverTextColorSetter.Set(this.cancelButton, ColorPalette2.anto());
             ButtonShowFocusSetter.Set(this.cancelButton, false);
             this.cancelButton.Size = new Size(94, 28);

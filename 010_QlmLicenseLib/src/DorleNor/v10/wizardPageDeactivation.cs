@@ -239,7 +239,7 @@ namespace DorleNor.v10
 			SelfHolder206.xmb(cancelButton, new Size(109, 31));
 			ControlNameSetter.tec(cancelButton, StringResources.GetString(86332));
 			ButtonSelectedBorderColorSetter.Set(cancelButton, ButtonColorSource.Get());
-			ButtonHoverColorSetter.Set(cancelButton, HoverColorSource.Get());
+			ButtonHoverColorSetter.Set(cancelButton, PaletteHoverColorSource.Get());
 			ButtonHoverTextColorSetter.Set(cancelButton, ColorPalette2.anto());
 			ButtonShowFocusSetter.Set(cancelButton, value: false);
 			SizeSetter.tee(cancelButton, new Size(139, 31));
@@ -251,9 +251,9 @@ namespace DorleNor.v10
 			ClickHandlerBinder.tfe(cancelButton, cancelButton_Click);
 			AnchorSetter.tek(searchBox, AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
 			PanelBackColorWriter.tdq(searchBox, ActiveColorProvider.antm());
-			TextBoxHoverColorSetter.Set(searchBox, HoverColorSource.Get());
+			TextBoxHoverColorSetter.Set(searchBox, PaletteHoverColorSource.Get());
 			BorderColorSetter.Set(searchBox, ActiveColorProvider.antm());
-			BorderFocusColorSetter.Set(searchBox, HoverColorSource.Get());
+			BorderFocusColorSetter.Set(searchBox, PaletteHoverColorSource.Get());
 			BorderSizeSetter.Set(searchBox, 1);
 			SelfHolder2832.xsa(layoutPanel, searchBox, 4);
 			ControlCursorSetter.Set(searchBox, IBeamCursorProvider.Get());
@@ -380,7 +380,7 @@ namespace DorleNor.v10
 			SelfHolder206.xmb(nextButton, new Size(109, 31));
 			ControlNameSetter.tec(nextButton, StringResources.GetString(74662));
 			ButtonSelectedBorderColorSetter.Set(nextButton, ButtonColorSource.Get());
-			ButtonHoverColorSetter.Set(nextButton, HoverColorSource.Get());
+			ButtonHoverColorSetter.Set(nextButton, PaletteHoverColorSource.Get());
 			ButtonHoverTextColorSetter.Set(nextButton, ColorPalette2.anto());
 			ButtonShowFocusSetter.Set(nextButton, value: false);
 			SizeSetter.tee(nextButton, new Size(139, 31));
