@@ -52,8 +52,8 @@ class CheckedTextPanel : Panel
 		// step still runs.
 		try
 		{
-ControlFormInitializer.tdm(this);
-AutoSizeSetter.tfg(this, true);
+OwnLayoutSuspender.Suspend(this);
+AutoSizeSetter.Set(this, true);
 axr.vvd(this, AutoSizeMode.GrowAndShrink);
 BorderStyleSetter.vvf(this, BorderStyle.None);
 axt.vvh(this, new Size(0, 0));
@@ -62,17 +62,17 @@ PaddingSetter.vvl(this, new Padding(0));
 axw.vvn(this, new Padding(0));
 textBox = TextBoxFactory.tdc();
 checkBox = CheckBoxFactory.tde();
-ControlAdder2.tdu(ControlParentProvider.the(this), textBox);
-ControlAdder2.tdu(ControlParentProvider.the(this), checkBox);
-LocationSetter.tdy(checkBox, new Point(0, 0));
-SizeSetter.tee(checkBox, new Size(16, 16));
-AutoSizeSetter.tfg(checkBox, false);
+ChildControlAdder.Add(OwnControlsGetter.Get(this), textBox);
+ChildControlAdder.Add(OwnControlsGetter.Get(this), checkBox);
+LocationSetter.Set(checkBox, new Point(0, 0));
+SizeSetter.Set(checkBox, new Size(16, 16));
+AutoSizeSetter.Set(checkBox, false);
 axx.vvp(checkBox, new Padding(2, 2, 0, 0));
-PaddingSetter2.tea(checkBox, new Padding(2, 2, 0, 0));
+ControlPaddingSetter.Set(checkBox, new Padding(2, 2, 0, 0));
 TextSetter.szf(checkBox, "");
 FlatStyleSetter.teq(checkBox, FlatStyle.Standard);
-TabStopSetter.teo(ControlCollectionGetter.tem(checkBox), 0);
-AnchorSetter.tek(checkBox, AnchorStyles.Left);
+FlatBorderSizeSetter.Set(FlatAppearanceGetter.Get(checkBox), 0);
+AnchorSetter.Set(checkBox, AnchorStyles.Left);
 axy.vvr(checkBox, Appearance.Button);
 axz.vvt(checkBox, new PaintEventHandler(PaintCheckBox));
 avi.vql(checkBox, new EventHandler(OnCheckBoxChanged));
@@ -81,20 +81,20 @@ ReadOnlySetter2.tgs(textBox, true);
 BorderSetter.tgm(textBox, BorderStyle.None);
 MultilineSetter.tgq(textBox, true);
 BackColorSetter.tdq(textBox, ColorConverter.vvx(this));
-FontSetter.teu(textBox, FontFactory.tes(StringTable.Resolve(33728), 12f));
+FontSetter.teu(textBox, FontFactory.Create(StringTable.Resolve(33728), 12f));
 ForeColorSetter.tey(textBox, BackColorProvider.tdo());
-ControlNameSetter.tec(textBox, StringTable.Resolve(33336));
+ControlNameSetter.Set(textBox, StringTable.Resolve(33336));
 TextSetter.szf(textBox, "");
 ButtonTextSetter.vft(textBox, aur.vpd(checkBox));
 WidthSetter.vpf(textBox, SelfHolder407.uow(this));
 auq.vpb(textBox, SelfHolder406.uou(this) - SelfHolder419.upu(checkBox));
-AnchorSetter.tek(textBox, AnchorStyles.Left | AnchorStyles.Right);
+AnchorSetter.Set(textBox, AnchorStyles.Left | AnchorStyles.Right);
 apu.vfn(textBox, aup.voz(checkBox));
 		}
 		catch {}
 		finally
 		{
-AutoScrollSetter.ths(this, true);
+OwnLayoutResumer.Resume(this, true);
 		}
 	}
 	protected override void OnResize(EventArgs e)
@@ -122,7 +122,7 @@ auq.vpb(textBox, SelfHolder406.uou(this) - SelfHolder419.upu(checkBox));
 ButtonTextSetter.vft(checkBox, 2);
 apu.vfn(checkBox, 0);
 axx.vvp(checkBox, new Padding(2, 2, 0, 0));
-PaddingSetter2.tea(checkBox, new Padding(2, 2, 0, 0));
+ControlPaddingSetter.Set(checkBox, new Padding(2, 2, 0, 0));
 		resizing = false;
 	}
 	void OnCheckBoxChanged(object sender, EventArgs e)

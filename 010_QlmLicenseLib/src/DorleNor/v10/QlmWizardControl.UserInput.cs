@@ -312,11 +312,11 @@ namespace DorleNor.v10
         {
             if (initialized)
             {
-                ControlNameSetter.tec(this, StringResources.GetString(136803));
+                ControlNameSetter.Set(this, StringResources.GetString(136803));
                 return;
             }
 
-            ControlNameSetter.tec(this, StringResources.GetString(135503));
+            ControlNameSetter.Set(this, StringResources.GetString(135503));
             WizardInitializer.Initialize(this);
             WizardLayoutPerformer.PerformLayout(this);
         }

@@ -1,5 +1,5 @@
 // Written for part 010: the one-line helpers the deactivation page of the wizard (010 wizardPageDeactivation.cs) calls
-// and that stand nowhere in the code base (those that stand, e.g. LocationSetter.tdy, are named at the call). Each
+// and that stand nowhere in the code base (those that stand, e.g. LocationSetter.Set, are named at the call). Each
 // stands for one member access of a control or of the wizard (012's copy of the page names the wizard's members:
 // the deactivation runs, the flag it sets, the finish button, the themed icons). The three designer images are
 // drawn plainly (the page's resource file is missing).

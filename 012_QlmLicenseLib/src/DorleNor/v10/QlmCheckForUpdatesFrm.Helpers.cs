@@ -16,60 +16,60 @@ using System.Windows.Forms;
 namespace DorleNor.v10
 {
     // Designer: creating and laying out the controls.
-    internal static class ContainerFactory { public static IContainer vgb() => new Container(); }
-    internal static class TypeHandleProvider { public static Type tcq(RuntimeTypeHandle handle) => Type.GetTypeFromHandle(handle); }
-    internal static class ResourceManagerFactory { public static ComponentResourceManager tcs(Type type) => new ComponentResourceManager(type); }
-    internal static class PanelFactory { public static Panel tcu() => new Panel(); }
-    internal static class ButtonFactory { public static QlmButton wur() => new QlmButton(); }
-    internal static class LabelFactory { public static Label tcy() => new Label(); }
-    internal static class SelfHolder197 { public static QlmProgressBar xlj() => new QlmProgressBar(); }
-    internal static class SelfHolder198 { public static WebBrowser xll() => new WebBrowser(); }
-    internal static class ControlChildrenClearer { public static void tdi(Control c) => c.SuspendLayout(); }
-    internal static class ControlFormInitializer { public static void tdm(Control c) => c.SuspendLayout(); }
-    internal static class ControlAutoSizeSetter { public static void thm(Control c, bool performLayout) => c.ResumeLayout(performLayout); }
-    internal static class AutoScrollSetter { public static void ths(Control c, bool performLayout) => c.ResumeLayout(performLayout); }
-    internal static class ControlClearer { public static void tho(Control c) => c.PerformLayout(); }
-    internal static class PanelBackColorWriter { public static void tdq(Control c, Color value) => c.BackColor = value; }
-    internal static class ChildrenProvider { public static Control.ControlCollection tds(Control c) => c.Controls; }
-    internal static class ControlParentProvider { public static Control.ControlCollection the(Control c) => c.Controls; }
-    internal static class ControlAdder2 { public static void tdu(Control.ControlCollection controls, Control c) => controls.Add(c); }
-    internal static class DockSetter { public static void tdw(Control c, DockStyle value) => c.Dock = value; }
-    internal static class LocationSetter { public static void tdy(Control c, Point value) => c.Location = value; }
-    internal static class ControlNameSetter { public static void tec(Control c, string value) => c.Name = value; }
-    internal static class SizeSetter { public static void tee(Control c, Size value) => c.Size = value; }
-    internal static class TabIndexSetter { public static void teg(Control c, int value) => c.TabIndex = value; }
-    internal static class AnchorSetter { public static void tek(Control c, AnchorStyles value) => c.Anchor = value; }
-    internal static class AutoSizeSetter { public static void tfg(Control c, bool value) => c.AutoSize = value; }
-    internal static class ImeModeSetter { public static void tge(Control c, ImeMode value) => c.ImeMode = value; }
-    internal static class PaddingSetter2 { public static void tea(Control c, Padding value) => c.Padding = value; }
-    internal static class MarginSetter { public static void vvp(Control c, Padding value) => c.Margin = value; }
-    internal static class ClickHandlerBinder { public static void tfe(Control c, EventHandler handler) => c.Click += handler; }
-    internal static class AutoValidateSetter { public static void wwb(QlmButton b, AutoValidate value) => b.AutoValidate = value; }
-    internal static class ControlCollectionGetter { public static FlatButtonAppearance tem(ButtonBase b) => b.FlatAppearance; }
-    internal static class TabStopSetter { public static void teo(FlatButtonAppearance a, int value) => a.BorderSize = value; }
-    internal static class SelfHolder202 { public static void xlt(QlmButton b, bool value) => b.ShowImage = value; }
-    internal static class SelfHolder203 { public static void xlv(Label l, FlatStyle value) => l.FlatStyle = value; }
-    internal static class SelfHolder184 { public static void xkj(QlmProgressBar p, Color value) => p.BarColor = value; }
-    internal static class SelfHolder205 { public static void xlz(WebBrowser w, bool value) => w.IsWebBrowserContextMenuEnabled = value; }
-    internal static class SelfHolder206 { public static void xmb(Control c, Size value) => c.MinimumSize = value; }
-    internal static class SelfHolder207 { public static void xmd(WebBrowser w, WebBrowserDocumentCompletedEventHandler handler) => w.DocumentCompleted += handler; }
-    internal static class AutoScaleDimensionsSetter { public static void tgy(ContainerControl c, SizeF value) => c.AutoScaleDimensions = value; }
-    internal static class AutoScaleModeSetter { public static void tha(ContainerControl c, AutoScaleMode value) => c.AutoScaleMode = value; }
-    internal static class ClientSizeSetter { public static void thc(Form f, Size value) => f.ClientSize = value; }
-    internal static class BorderStyleSetter2 { public static void thg(Form f, FormBorderStyle value) => f.FormBorderStyle = value; }
-    internal static class StartPositionSetter { public static void vnf(Form f, FormStartPosition value) => f.StartPosition = value; }
-    internal static class LoadHandlerBinder { public static void vnj(Form f, EventHandler handler) => f.Load += handler; }
-    internal static class LayoutApplier { public static void wpt(wizardPopupForm f, Panel header, Panel left, Panel footer, Panel body, Label title) => f.InitControls(header, left, footer, body, title); }
-    internal static class SelfHolder054 { public static Font xaj(string family, float size, FontStyle style, GraphicsUnit unit) => new Font(family, size, style, unit); }
-    internal static class FontFactory { public static Font tes(string family, float size) => new Font(family, size); }
+    internal static class ContainerFactory { public static IContainer Create() => new Container(); }
+    internal static class TypeHandleProvider { public static Type FromHandle(RuntimeTypeHandle handle) => Type.GetTypeFromHandle(handle); }
+    internal static class ResourceManagerFactory { public static ComponentResourceManager Create(Type type) => new ComponentResourceManager(type); }
+    internal static class PanelFactory { public static Panel Create() => new Panel(); }
+    internal static class ButtonFactory { public static QlmButton Create() => new QlmButton(); }
+    internal static class LabelFactory { public static Label Create() => new Label(); }
+    internal static class ProgressBarFactory { public static QlmProgressBar Create() => new QlmProgressBar(); }
+    internal static class WebBrowserFactory { public static WebBrowser Create() => new WebBrowser(); }
+    internal static class PanelLayoutSuspender { public static void Suspend(Control c) => c.SuspendLayout(); }
+    internal static class OwnLayoutSuspender { public static void Suspend(Control c) => c.SuspendLayout(); }
+    internal static class PanelLayoutResumer { public static void Resume(Control c, bool performLayout) => c.ResumeLayout(performLayout); }
+    internal static class OwnLayoutResumer { public static void Resume(Control c, bool performLayout) => c.ResumeLayout(performLayout); }
+    internal static class LayoutPerformer { public static void Perform(Control c) => c.PerformLayout(); }
+    internal static class PanelBackColorWriter { public static void SetColor(Control c, Color value) => c.BackColor = value; }
+    internal static class PanelControlsGetter { public static Control.ControlCollection Get(Control c) => c.Controls; }
+    internal static class OwnControlsGetter { public static Control.ControlCollection Get(Control c) => c.Controls; }
+    internal static class ChildControlAdder { public static void Add(Control.ControlCollection controls, Control c) => controls.Add(c); }
+    internal static class DockSetter { public static void Set(Control c, DockStyle value) => c.Dock = value; }
+    internal static class LocationSetter { public static void Set(Control c, Point value) => c.Location = value; }
+    internal static class ControlNameSetter { public static void Set(Control c, string value) => c.Name = value; }
+    internal static class SizeSetter { public static void Set(Control c, Size value) => c.Size = value; }
+    internal static class TabIndexSetter { public static void Set(Control c, int value) => c.TabIndex = value; }
+    internal static class AnchorSetter { public static void Set(Control c, AnchorStyles value) => c.Anchor = value; }
+    internal static class AutoSizeSetter { public static void Set(Control c, bool value) => c.AutoSize = value; }
+    internal static class ImeModeSetter { public static void Set(Control c, ImeMode value) => c.ImeMode = value; }
+    internal static class ControlPaddingSetter { public static void Set(Control c, Padding value) => c.Padding = value; }
+    internal static class MarginSetter { public static void Set(Control c, Padding value) => c.Margin = value; }
+    internal static class ClickHandlerBinder { public static void Bind(Control c, EventHandler handler) => c.Click += handler; }
+    internal static class AutoValidateSetter { public static void Set(QlmButton b, AutoValidate value) => b.AutoValidate = value; }
+    internal static class FlatAppearanceGetter { public static FlatButtonAppearance Get(ButtonBase b) => b.FlatAppearance; }
+    internal static class FlatBorderSizeSetter { public static void Set(FlatButtonAppearance a, int value) => a.BorderSize = value; }
+    internal static class ButtonShowImageSetter { public static void Set(QlmButton b, bool value) => b.ShowImage = value; }
+    internal static class LabelFlatStyleSetter { public static void Set(Label l, FlatStyle value) => l.FlatStyle = value; }
+    internal static class ProgressBarColorSetter { public static void Set(QlmProgressBar p, Color value) => p.BarColor = value; }
+    internal static class BrowserContextMenuSetter { public static void Set(WebBrowser w, bool value) => w.IsWebBrowserContextMenuEnabled = value; }
+    internal static class MinimumSizeSetter { public static void Set(Control c, Size value) => c.MinimumSize = value; }
+    internal static class DocumentCompletedBinder { public static void Bind(WebBrowser w, WebBrowserDocumentCompletedEventHandler handler) => w.DocumentCompleted += handler; }
+    internal static class AutoScaleDimensionsSetter { public static void Set(ContainerControl c, SizeF value) => c.AutoScaleDimensions = value; }
+    internal static class AutoScaleModeSetter { public static void Set(ContainerControl c, AutoScaleMode value) => c.AutoScaleMode = value; }
+    internal static class ClientSizeSetter { public static void Set(Form f, Size value) => f.ClientSize = value; }
+    internal static class FormBorderStyleSetter { public static void Set(Form f, FormBorderStyle value) => f.FormBorderStyle = value; }
+    internal static class StartPositionSetter { public static void Set(Form f, FormStartPosition value) => f.StartPosition = value; }
+    internal static class LoadHandlerBinder { public static void Bind(Form f, EventHandler handler) => f.Load += handler; }
+    internal static class LayoutApplier { public static void Apply(wizardPopupForm f, Panel header, Panel left, Panel footer, Panel body, Label title) => f.InitControls(header, left, footer, body, title); }
+    internal static class StyledFontFactory { public static Font Create(string family, float size, FontStyle style, GraphicsUnit unit) => new Font(family, size, style, unit); }
+    internal static class FontFactory { public static Font Create(string family, float size) => new Font(family, size); }
 
     // Designer colours (those of the popup dialogs, PopupDialogHelpers.cs) and the buttons' images: the dialog's resource
     // file is not in the code base, so none (the DownloadImage/InstallImage settings can set them).
-    internal static class SelfHolder096 { public static Color xdp() => Color.AliceBlue; }
-    internal static class SelfHolder199 { public static Color xln() => Color.White; }
-    internal static class DefaultBrushProvider { public static Color wll() => SystemColors.Control; }
-    internal static class SelfHolder201 { public static Image xlr() => null; }
-    internal static class SelfHolder204 { public static Image xlx() => null; }
+    internal static class AliceBlueColor { public static Color Get() => Color.AliceBlue; }
+    internal static class WhiteColor { public static Color Get() => Color.White; }
+    internal static class SystemControlColor { public static Color Get() => SystemColors.Control; }
+    internal static class InstallButtonImage { public static Image Get() => null; }
+    internal static class DownloadButtonImage { public static Image Get() => null; }
 
     // Controls and the form.
     // The designer lays the progress label and bar over the centred download button and the install button at the right:

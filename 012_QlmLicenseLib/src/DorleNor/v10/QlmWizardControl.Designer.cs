@@ -14,10 +14,10 @@ namespace DorleNor.v10
             this.components = new Container();
             ComponentResourceManager resources = new ComponentResourceManager(typeof(QlmWizardControl));
             this.HeaderPanel = new Panel();
-            this.closeButton = ButtonFactory.wur();
+            this.closeButton = ButtonFactory.Create();
             this.statusLabel = new Label();
-            this.nextButton = ButtonFactory.wur();
-            this.backButton2 = ButtonFactory.wur();
+            this.nextButton = ButtonFactory.Create();
+            this.backButton2 = ButtonFactory.Create();
             this.logoPictureBox = new PictureBox();
             this.LeftPanel = new Panel();
             this.bottomPanel = new Panel();
@@ -37,9 +37,9 @@ namespace DorleNor.v10
             this.FooterPanel = new Panel();
             this.ButtonPanel = new Panel();
             this.layoutPanel = new TableLayoutPanel();
-            this.backButton3 = ButtonFactory.wur();
-            this.NextButton = ButtonFactory.wur();
-            this.buyNowButton = ButtonFactory.wur();
+            this.backButton3 = ButtonFactory.Create();
+            this.NextButton = ButtonFactory.Create();
+            this.buyNowButton = ButtonFactory.Create();
             this.browseFolderDialog = dap.aaax();
             this.imageListSmall = new ImageList(this.components);
             this.openLicenseDialog = FileDialogFactory.tdg();
@@ -88,7 +88,7 @@ namespace DorleNor.v10
             ButtonTabSetter.wwf(this.closeButton, BackColorProvider.tdo());
             FlatStyleSetter.teq(this.closeButton, FlatStyle.Flat);
             this.closeButton.Font = new Font(StringTable.Resolve(72428), 8.25F, FontStyle.Regular, GraphicsUnit.Point);
-            this.closeButton.ForeColor = SelfHolder199.xln();
+            this.closeButton.ForeColor = WhiteColor.Get();
             SelfHolder001.wwh(this.closeButton, Color.Empty);
             SelfHolder002.wwj(this.closeButton, daq.aaaz());
             SelfHolder003.wwl(this.closeButton, null);
@@ -115,7 +115,7 @@ namespace DorleNor.v10
             SelfHolder016.wxl(this.closeButton, PictureBoxSizeMode.Zoom);
             this.closeButton.TabIndex = 22;
             FlatAppearanceSetter.tfa(this.closeButton, false);
-            ButtonForeColorSetter.wqd(this.closeButton, SelfHolder199.xln());
+            ButtonForeColorSetter.wqd(this.closeButton, WhiteColor.Get());
             SelfHolder017.wxn(this.closeButton, new Font(StringTable.Resolve(72428), 8.25F, FontStyle.Regular, GraphicsUnit.Point));
             SelfHolder018.wxp(this.closeButton, TextImageRelation.ImageBeforeText);
             EnabledSetter.tfc(this.closeButton, false);
@@ -147,7 +147,7 @@ namespace DorleNor.v10
             ButtonTabSetter.wwf(this.nextButton, BackColorProvider.tdo());
             FlatStyleSetter.teq(this.nextButton, FlatStyle.Flat);
             this.nextButton.Font = new Font(StringTable.Resolve(72428), 8.25F, FontStyle.Regular, GraphicsUnit.Point);
-            this.nextButton.ForeColor = SelfHolder199.xln();
+            this.nextButton.ForeColor = WhiteColor.Get();
             SelfHolder001.wwh(this.nextButton, Color.Empty);
             SelfHolder002.wwj(this.nextButton, SelfHolder200.xlp());
             SelfHolder003.wwl(this.nextButton, null);
@@ -174,7 +174,7 @@ namespace DorleNor.v10
             SelfHolder016.wxl(this.nextButton, PictureBoxSizeMode.Zoom);
             this.nextButton.TabIndex = 6;
             FlatAppearanceSetter.tfa(this.nextButton, false);
-            ButtonForeColorSetter.wqd(this.nextButton, SelfHolder199.xln());
+            ButtonForeColorSetter.wqd(this.nextButton, WhiteColor.Get());
             SelfHolder017.wxn(this.nextButton, new Font(StringTable.Resolve(72428), 8.25F, FontStyle.Regular, GraphicsUnit.Point));
             SelfHolder018.wxp(this.nextButton, TextImageRelation.ImageBeforeText);
             EnabledSetter.tfc(this.nextButton, false);

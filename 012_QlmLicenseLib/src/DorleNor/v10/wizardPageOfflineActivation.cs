@@ -468,7 +468,7 @@ namespace DorleNor.v10
             this.ResultTextBox.Size = new global::System.Drawing.Size(518, 32);
             this.ResultTextBox.TabIndex = 5;
             this.ResultTextBox.TextAlign = global::System.Windows.Forms.HorizontalAlignment.Left;
-            this.ResultTextBox.TextBoxBackColor = DefaultBrushProvider.wll();
+            this.ResultTextBox.TextBoxBackColor = SystemControlColor.Get();
             this.ResultTextBox.TextBoxBorderStyle = global::System.Windows.Forms.BorderStyle.None;
             this.ResultTextBox.TextBoxHeight = 32;
             this.ResultTextBox.TextBoxSize = new global::System.Drawing.Size(518, 32);

@@ -40,7 +40,7 @@ namespace DorleNor.v10
             this.logoPicture.Image = dwz.abtl();
             this.logoPicture.Location = new System.Drawing.Point(13, 12);
             this.logoPicture.Margin = new System.Windows.Forms.Padding(8, 12, 8, 8);
-            SelfHolder206.xmb(this.logoPicture, new System.Drawing.Size(32, 32));
+            MinimumSizeSetter.Set(this.logoPicture, new System.Drawing.Size(32, 32));
             this.logoPicture.Name = StringTable.Resolve(50182);
             this.logoPicture.Size = new System.Drawing.Size(32, 32);
             this.logoPicture.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
@@ -116,7 +116,7 @@ namespace DorleNor.v10
             this.offlineButton.Location = new System.Drawing.Point(9, 194);
             this.offlineButton.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             dar.aabb(this.offlineButton, new System.Drawing.Size(0, 31));
-            SelfHolder206.xmb(this.offlineButton, new System.Drawing.Size(109, 31));
+            MinimumSizeSetter.Set(this.offlineButton, new System.Drawing.Size(109, 31));
             this.offlineButton.Name = StringTable.Resolve(50670);
             ButtonBorderColorSetter.wqb(this.offlineButton, SystemColorProvider.tfk());
             ButtonHoverBackColorSetter.wqf(this.offlineButton, ButtonColorProvider.tfy());
@@ -136,7 +136,7 @@ namespace DorleNor.v10
             this.infoIcon.Image = InstanceHolder087.abft();
             this.infoIcon.Location = new System.Drawing.Point(534, 162);
             this.infoIcon.Margin = new System.Windows.Forms.Padding(3, 10, 3, 3);
-            SelfHolder206.xmb(this.infoIcon, new System.Drawing.Size(24, 24));
+            MinimumSizeSetter.Set(this.infoIcon, new System.Drawing.Size(24, 24));
             this.infoIcon.Name = StringTable.Resolve(50329);
             this.infoIcon.Size = new System.Drawing.Size(24, 24);
             this.infoIcon.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
@@ -147,7 +147,7 @@ namespace DorleNor.v10
             this.alertIcon.Image = InstanceHolder088.abfv();
             this.alertIcon.Location = new System.Drawing.Point(5, 250);
             this.alertIcon.Margin = new System.Windows.Forms.Padding(0, 20, 0, 3);
-            SelfHolder206.xmb(this.alertIcon, new System.Drawing.Size(45, 45));
+            MinimumSizeSetter.Set(this.alertIcon, new System.Drawing.Size(45, 45));
             this.alertIcon.Name = StringTable.Resolve(45063);
             this.alertIcon.Size = new System.Drawing.Size(48, 48);
             this.alertIcon.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
@@ -196,7 +196,7 @@ namespace DorleNor.v10
             this.activateButton.Location = new System.Drawing.Point(170, 194);
             this.activateButton.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             dar.aabb(this.activateButton, new System.Drawing.Size(0, 31));
-            SelfHolder206.xmb(this.activateButton, new System.Drawing.Size(109, 31));
+            MinimumSizeSetter.Set(this.activateButton, new System.Drawing.Size(109, 31));
             this.activateButton.Name = StringTable.Resolve(50249);
             ButtonBorderColorSetter.wqb(this.activateButton, SystemColorProvider.tfk());
             ButtonHoverBackColorSetter.wqf(this.activateButton, ButtonColorProvider.tfy());
