@@ -85,9 +85,9 @@ FontSetter.teu(textBox, FontFactory.Create(StringTable.Resolve(33728), 12f));
 ForeColorSetter.tey(textBox, BackColorProvider.tdo());
 ControlNameSetter.Set(textBox, StringTable.Resolve(33336));
 TextSetter.szf(textBox, "");
-ButtonTextSetter.vft(textBox, aur.vpd(checkBox));
-WidthSetter.vpf(textBox, SelfHolder407.uow(this));
-auq.vpb(textBox, SelfHolder406.uou(this) - SelfHolder419.upu(checkBox));
+ControlLeftSetter.Set(textBox, aur.vpd(checkBox));
+WidthSetter.vpf(textBox, OwnHeightGetter.Get(this));
+auq.vpb(textBox, OwnWidthGetter.Get(this) - ControlWidthGetter.Get(checkBox));
 AnchorSetter.Set(textBox, AnchorStyles.Left | AnchorStyles.Right);
 apu.vfn(textBox, aup.voz(checkBox));
 		}
@@ -106,20 +106,20 @@ OwnLayoutResumer.Resume(this, true);
 		// call from running the layout a second time.
 		if(resizing) return;
 		resizing = true;
-ButtonEnabledSetter.syn(textBox, !StringHelper.tcg(TextReader3.szj(textBox)));
+ControlVisibleSetter.Set(textBox, !StringHelper.tcg(TextReader3.szj(textBox)));
 apu.vfn(textBox, 0);
 // The padding struct is passed by ref, so it is read again before each use. The width is the panel
 // width minus two values from each of the two paddings.
 Padding padding = ayd.vwb(this);
-int width = SelfHolder407.uow(this) - aye.vwd(ref padding);
+int width = OwnHeightGetter.Get(this) - aye.vwd(ref padding);
 padding = ayd.vwb(this);
 width -= ayf.vwf(ref padding);
 padding = ayg.vwh(this);
 width -= aye.vwd(ref padding);
 padding = ayg.vwh(this);
 WidthSetter.vpf(textBox, width - ayf.vwf(ref padding));
-auq.vpb(textBox, SelfHolder406.uou(this) - SelfHolder419.upu(checkBox));
-ButtonTextSetter.vft(checkBox, 2);
+auq.vpb(textBox, OwnWidthGetter.Get(this) - ControlWidthGetter.Get(checkBox));
+ControlLeftSetter.Set(checkBox, 2);
 apu.vfn(checkBox, 0);
 axx.vvp(checkBox, new Padding(2, 2, 0, 0));
 ControlPaddingSetter.Set(checkBox, new Padding(2, 2, 0, 0));
@@ -267,7 +267,7 @@ ControlPaddingSetter.Set(checkBox, new Padding(2, 2, 0, 0));
 		{
 			// ReadOnly is stored inverted: a read-only panel hides the check box.
 			ayo.vwx(this, !value);
-			ButtonVisibilitySetter.tfm(checkBox, !value);
+			ControlEnabledSetter.Set(checkBox, !value);
 		}
 	}
 	[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]

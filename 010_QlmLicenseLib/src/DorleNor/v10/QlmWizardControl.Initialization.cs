@@ -156,7 +156,7 @@ namespace DorleNor.v10
             HtmlElement linkElement = sender as HtmlElement;
             if (linkElement != null)
             {
-                SelfHolder192.xkz(linkElement.GetAttribute("href"), "", false, ProcessWindowStyle.Normal, true);
+                ProcessRunner.Run(linkElement.GetAttribute("href"), "", false, ProcessWindowStyle.Normal, true);
                 // Returning false cancels the browser's own navigation, so the link opens only in
                 // the external process.
                 e.ReturnValue = false;

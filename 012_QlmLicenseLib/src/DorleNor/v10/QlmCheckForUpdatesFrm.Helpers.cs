@@ -73,42 +73,42 @@ namespace DorleNor.v10
 
     // Controls and the form.
     // The designer lays the progress label and bar over the centred download button and the install button at the right:
-    // syn shows and hides (the progress while downloading, Install once a file is there); tfm enables the download
-    // button, which moves to the left while the progress shows.
-    internal static class ButtonEnabledSetter { public static void syn(Control c, bool value) => c.Visible = value; }
-    internal static class ButtonVisibilitySetter { public static void tfm(Control c, bool value) => c.Enabled = value; }
-    internal static class ButtonTextSetter { public static void vft(Control c, int value) => c.Left = value; }
-    internal static class SelfHolder406 { public static int uou(Control c) => c.Width; }
-    internal static class SelfHolder407 { public static int uow(Control c) => c.Height; }
-    internal static class SelfHolder419 { public static int upu(Control c) => c.Width; }
-    internal static class SelfHolder124 { public static Image xft(QlmButton b) => b.Image; }
-    internal static class SelfHolder125 { public static void xfv(Form f) => f.Hide(); }
-    internal static class SelfHolder128 { public static Form xgb(Form f) => f.Owner; }
-    internal static class OwnerHorizontalPositionProvider { public static int vpd(Form f) => f.Right; }
-    internal static class OwnerVerticalPositionProvider { public static int vox(Form f) => f.Bottom; }
-    internal static class SelfHolder129 { public static void xgd(Control c, int value) => c.Left = value; }
-    internal static class SelfHolder130 { public static void xgf(Control c, int value) => c.Top = value; }
-    internal static class SelfHolder133 { public static void xgl(ProgressBar p, int value) => p.Value = value; }
-    internal static class SelfHolder134 { public static int xgn(ProgressBar p) => p.Value; }
-    internal static class SelfHolder155 { public static void xid(ProgressBar p, int value) => p.Minimum = value; }
-    internal static class SelfHolder156 { public static void xif(ProgressBar p, int value) => p.Maximum = value; }
-    internal static class SelfHolder169 { public static void xjf(Control c, MethodInvoker method) => c.Invoke(method); }
-    internal static class SelfHolder482 { public static DialogResult uur(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => MessageBox.Show(owner, text, caption, buttons, icon); }
-    internal static class SelfHolder147 { public static DialogResult xhn(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) => MessageBox.Show(owner, text, caption, buttons, icon, defaultButton); }
+    // ControlVisibleSetter shows and hides (the progress while downloading, Install once a file is there);
+    // ControlEnabledSetter enables the download button, which moves to the left while the progress shows.
+    internal static class ControlVisibleSetter { public static void Set(Control c, bool value) => c.Visible = value; }
+    internal static class ControlEnabledSetter { public static void Set(Control c, bool value) => c.Enabled = value; }
+    internal static class ControlLeftSetter { public static void Set(Control c, int value) => c.Left = value; }
+    internal static class OwnWidthGetter { public static int Get(Control c) => c.Width; }
+    internal static class OwnHeightGetter { public static int Get(Control c) => c.Height; }
+    internal static class ControlWidthGetter { public static int Get(Control c) => c.Width; }
+    internal static class ButtonImageGetter { public static Image Get(QlmButton b) => b.Image; }
+    internal static class FormHider { public static void Hide(Form f) => f.Hide(); }
+    internal static class FormOwnerGetter { public static Form Get(Form f) => f.Owner; }
+    internal static class OwnerHorizontalPositionProvider { public static int Get(Form f) => f.Right; }
+    internal static class OwnerVerticalPositionProvider { public static int Get(Form f) => f.Bottom; }
+    internal static class FormLeftSetter { public static void Set(Control c, int value) => c.Left = value; }
+    internal static class FormTopSetter { public static void Set(Control c, int value) => c.Top = value; }
+    internal static class ProgressValueSetter { public static void Set(ProgressBar p, int value) => p.Value = value; }
+    internal static class ProgressValueGetter { public static int Get(ProgressBar p) => p.Value; }
+    internal static class ProgressMinimumSetter { public static void Set(ProgressBar p, int value) => p.Minimum = value; }
+    internal static class ProgressMaximumSetter { public static void Set(ProgressBar p, int value) => p.Maximum = value; }
+    internal static class ControlInvoker { public static void Invoke(Control c, MethodInvoker method) => c.Invoke(method); }
+    internal static class OwnedMessageBox { public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => MessageBox.Show(owner, text, caption, buttons, icon); }
+    internal static class OwnedQuestionBox { public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) => MessageBox.Show(owner, text, caption, buttons, icon, defaultButton); }
 
     // The release notes' browser.
-    internal static class SelfHolder185 { public static HtmlDocument xkl(WebBrowser w) => w.Document; }
-    internal static class SelfHolder186 { public static bool xkn(HtmlDocument a, HtmlDocument b) => a == b; }
-    internal static class SelfHolder187 { public static void xkp(WebBrowser w, string html) => w.DocumentText = html; }
-    internal static class SelfHolder188 { public static HtmlDocument xkr(HtmlDocument d, bool replaceInHistory) => d.OpenNew(replaceInHistory); }
-    internal static class SelfHolder189 { public static void xkt(HtmlDocument d, string html) => d.Write(html); }
-    internal static class SelfHolder190 { public static bool xkv(HtmlElement a, HtmlElement b) => a != b; }
-    internal static class SelfHolder191 { public static string xkx(HtmlElement e, string name) => e.GetAttribute(name); }
-    internal static class SelfHolder192
+    internal static class BrowserDocumentGetter { public static HtmlDocument Get(WebBrowser w) => w.Document; }
+    internal static class HtmlDocumentComparer { public static bool AreSame(HtmlDocument a, HtmlDocument b) => a == b; }
+    internal static class BrowserDocumentTextSetter { public static void Set(WebBrowser w, string html) => w.DocumentText = html; }
+    internal static class HtmlDocumentOpener { public static HtmlDocument OpenNew(HtmlDocument d, bool replaceInHistory) => d.OpenNew(replaceInHistory); }
+    internal static class HtmlDocumentWriter { public static void Write(HtmlDocument d, string html) => d.Write(html); }
+    internal static class HtmlElementComparer { public static bool AreDifferent(HtmlElement a, HtmlElement b) => a != b; }
+    internal static class HtmlAttributeGetter { public static string Get(HtmlElement e, string name) => e.GetAttribute(name); }
+    internal static class ProcessRunner
     {
         /// <summary>Starts a program or opens a document (a link) with its arguments, window style and the shell, and
         /// waits for it to end when asked.</summary>
-        public static void xkz(string fileName, string arguments, bool waitForExit, ProcessWindowStyle windowStyle, bool useShellExecute)
+        public static void Run(string fileName, string arguments, bool waitForExit, ProcessWindowStyle windowStyle, bool useShellExecute)
         {
             ProcessStartInfo info = new ProcessStartInfo(fileName, arguments) { WindowStyle = windowStyle, UseShellExecute = useShellExecute };
             using (Process process = Process.Start(info))
@@ -117,12 +117,12 @@ namespace DorleNor.v10
             }
         }
     }
-    internal static class SelfHolder193 { public static void xlb(HtmlElementEventArgs e, bool value) => e.ReturnValue = value; }
-    internal static class SelfHolder194 { public static HtmlElementCollection xld(HtmlDocument d, string tagName) => d.GetElementsByTagName(tagName); }
-    internal static class SelfHolder195 { public static System.Collections.IEnumerator xlf(HtmlElementCollection c) => c.GetEnumerator(); }
+    internal static class HtmlEventReturnValueSetter { public static void Set(HtmlElementEventArgs e, bool value) => e.ReturnValue = value; }
+    internal static class ElementsByTagNameGetter { public static HtmlElementCollection Get(HtmlDocument d, string tagName) => d.GetElementsByTagName(tagName); }
+    internal static class HtmlElementEnumeratorGetter { public static System.Collections.IEnumerator Get(HtmlElementCollection c) => c.GetEnumerator(); }
     internal static class SelfHolder446 { public static bool MoveNext2(System.Collections.IEnumerator e) => e.MoveNext(); }
     internal static class SelfHolder434 { public static object GetCurrent(System.Collections.IEnumerator e) => e.Current; }
-    internal static class SelfHolder196 { public static void xlh(HtmlElement e, HtmlElementEventHandler handler) => e.Click += handler; }
+    internal static class HtmlElementClickBinder { public static void Bind(HtmlElement e, HtmlElementEventHandler handler) => e.Click += handler; }
 
     // The web download.
     internal static class SelfHolder1962 { public static WebClient tyq() => new WebClient(); }

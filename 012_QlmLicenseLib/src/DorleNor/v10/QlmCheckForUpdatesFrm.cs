@@ -45,7 +45,7 @@ namespace DorleNor.v10
             this.verifyUpdateTrust = verifyUpdateTrust;
             this.pinnedPublisher = pinnedPublisher;
             InitializeComponent();
-            ButtonEnabledSetter.syn(webBrowser, true);
+            ControlVisibleSetter.Set(webBrowser, true);
             showReleaseNotes(webBrowser, latestVersionNotes);
             lblTitle.Text = SelfHolder120.xfl();
             btnDownload.Text = SelfHolder121.xfn();
@@ -53,14 +53,14 @@ namespace DorleNor.v10
             btnCancel.Text = SelfHolder123.xfr();
             // The download button's offset is half the width left over beside it, for example a
             // form 707 wide and a button 160 wide give (707 - 160) / 2 = 273.
-            ButtonTextSetter.vft(btnDownload, (SelfHolder406.uou(this) - SelfHolder419.upu(btnDownload)) / 2);
+            ControlLeftSetter.Set(btnDownload, (OwnWidthGetter.Get(this) - ControlWidthGetter.Get(btnDownload)) / 2);
             LayoutApplier.Apply(this, pnlHeader, null, pnlBottom, pnlContent, lblTitle);
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Image DownloadImage
         {
-            get { return SelfHolder124.xft(btnDownload); }
+            get { return ButtonImageGetter.Get(btnDownload); }
             set
             {
                 // A null image is ignored, so the designer or default image stays in place.
@@ -71,7 +71,7 @@ namespace DorleNor.v10
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Image InstallImage
         {
-            get { return SelfHolder124.xft(btnInstall); }
+            get { return ButtonImageGetter.Get(btnInstall); }
             set
             {
                 if (value != null)
@@ -83,13 +83,13 @@ namespace DorleNor.v10
 
         void btnClose_Click(object sender, EventArgs e)
         {
-            SelfHolder125.xfv(this);
+            FormHider.Hide(this);
             FormCloser.vmh(this);
         }
 
         void btnCancel_Click(object sender, EventArgs e)
         {
-            SelfHolder125.xfv(this);
+            FormHider.Hide(this);
             FormCloser.vmh(this);
         }
 
@@ -110,13 +110,13 @@ namespace DorleNor.v10
 
         void QlmCheckForUpdatesFrm_Load(object sender, EventArgs e)
         {
-            Form t = SelfHolder128.xgb(this);
+            Form t = FormOwnerGetter.Get(this);
             if (t != null)
             {
                 // The dialog is placed using the owner's positions minus the dialog's own width
                 // and height. This applies only when the form has an owner.
-                SelfHolder129.xgd(this, OwnerHorizontalPositionProvider.vpd(t) - SelfHolder406.uou(this));
-                SelfHolder130.xgf(this, OwnerVerticalPositionProvider.vox(t) - SelfHolder407.uow(this));
+                FormLeftSetter.Set(this, OwnerHorizontalPositionProvider.Get(t) - OwnWidthGetter.Get(this));
+                FormTopSetter.Set(this, OwnerVerticalPositionProvider.Get(t) - OwnHeightGetter.Get(this));
             }
         }
 
@@ -134,8 +134,8 @@ namespace DorleNor.v10
             long bytes = 0;
             try
             {
-                SelfHolder133.xgl(progressBar1, SelfHolder132.xgj(e));
-                if (SelfHolder134.xgn(progressBar1) >= 100)
+                ProgressValueSetter.Set(progressBar1, SelfHolder132.xgj(e));
+                if (ProgressValueGetter.Get(progressBar1) >= 100)
                 {
                     lblProgress.Text = SelfHolder135.xgp();
                 }
@@ -179,11 +179,11 @@ namespace DorleNor.v10
                 errorText = SelfHolder323.uik(ExceptionFormatter.taw(SelfHolder141.xhb(e)), StringTable.Resolve(47773), errorText);
                 if (!LicenseKeyValidator.tcg(errorText))
                 {
-                    SelfHolder482.uur(this, errorText, SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    OwnedMessageBox.Show(this, errorText, SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 // Showing the download button again lets the user start over; the install button
                 // stays disabled after a failed download.
-                ButtonVisibilitySetter.tfm(btnDownload, true);
+                ControlEnabledSetter.Set(btnDownload, true);
                 return;
             }
 
@@ -222,7 +222,7 @@ namespace DorleNor.v10
                                         // If the user declines to overwrite an existing file with
                                         // the server's name, the file stays under its
                                         // download-time name and the reset below still runs.
-                                        if (SelfHolder147.xhn(this, MessageFormatter.szv(SelfHolder146.xhl(), fileName), SelfHolder120.xfl(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No) keepName = true;
+                                        if (OwnedQuestionBox.Show(this, MessageFormatter.szv(SelfHolder146.xhl(), fileName), SelfHolder120.xfl(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No) keepName = true;
                                         else SelfHolder306.uhc(fileName);
                                     }
                                     if (!keepName)
@@ -240,19 +240,19 @@ namespace DorleNor.v10
             }
             catch (Exception ex)
             {
-                SelfHolder482.uur(this, ExceptionFormatter.taw(ex), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                OwnedMessageBox.Show(this, ExceptionFormatter.taw(ex), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             // This reset also runs after a failed rename, so a file kept under its original name
             // can still be installed.
             lblProgress.Text = String.Empty;
-            SelfHolder133.xgl(progressBar1, 100);
+            ProgressValueSetter.Set(progressBar1, 100);
             btnDownload.Text = SelfHolder121.xfn();
             // The install button's offset is the form width minus its own width minus a 20 margin,
             // for example 707 - 160 - 20 = 527.
-            ButtonTextSetter.vft(btnInstall, SelfHolder406.uou(this) - SelfHolder419.upu(btnInstall) - 20);
-            ButtonEnabledSetter.syn(btnInstall, true);
-            ButtonVisibilitySetter.tfm(btnDownload, true);
+            ControlLeftSetter.Set(btnInstall, OwnWidthGetter.Get(this) - ControlWidthGetter.Get(btnInstall) - 20);
+            ControlVisibleSetter.Set(btnInstall, true);
+            ControlEnabledSetter.Set(btnDownload, true);
         }
 
         private void deleteDownloadedFile()
@@ -283,8 +283,8 @@ namespace DorleNor.v10
                 // download button stays available.
                 if (!isURL(latestVersionUrl))
                 {
-                    ButtonVisibilitySetter.tfm(btnDownload, true);
-                    SelfHolder482.uur(this, SelfHolder150.xht(), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    ControlEnabledSetter.Set(btnDownload, true);
+                    OwnedMessageBox.Show(this, SelfHolder150.xht(), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
@@ -317,8 +317,8 @@ namespace DorleNor.v10
                     }
                     else
                     {
-                        ButtonVisibilitySetter.tfm(btnDownload, true);
-                        SelfHolder482.uur(this, SelfHolder213.xmq(), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        ControlEnabledSetter.Set(btnDownload, true);
+                        OwnedMessageBox.Show(this, SelfHolder213.xmq(), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                 }
@@ -332,19 +332,19 @@ namespace DorleNor.v10
                 {
                     // Overwriting is checked only when the file already exists. Choosing No leaves
                     // the dialog unchanged and starts no download.
-                    if (SelfHolder1752.txa(downloadPath) && SelfHolder147.xhn(this, MessageFormatter.szv(SelfHolder146.xhl(), downloadPath), SelfHolder120.xfl(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
+                    if (SelfHolder1752.txa(downloadPath) && OwnedQuestionBox.Show(this, MessageFormatter.szv(SelfHolder146.xhl(), downloadPath), SelfHolder120.xfl(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                     {
                         return;
                     }
                 }
 
-                ButtonTextSetter.vft(btnDownload, 20);
-                ButtonVisibilitySetter.tfm(btnDownload, false);
-                ButtonEnabledSetter.syn(lblProgress, true);
-                ButtonEnabledSetter.syn(progressBar1, true);
+                ControlLeftSetter.Set(btnDownload, 20);
+                ControlEnabledSetter.Set(btnDownload, false);
+                ControlVisibleSetter.Set(lblProgress, true);
+                ControlVisibleSetter.Set(progressBar1, true);
                 PanelBackColorWriter.SetColor(lblProgress, SelfHolder454.usn());
-                SelfHolder155.xid(progressBar1, 0);
-                SelfHolder156.xif(progressBar1, 100);
+                ProgressMinimumSetter.Set(progressBar1, 0);
+                ProgressMaximumSetter.Set(progressBar1, 100);
 
                 if (cloudDrive == null)
                 {
@@ -375,7 +375,7 @@ namespace DorleNor.v10
                         message = StringJoiner.szx(message, ExceptionFormatter.taw(SelfHolder162.xir(ex)));
                     }
                 }
-                SelfHolder482.uur(this, message, SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                OwnedMessageBox.Show(this, message, SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -395,19 +395,19 @@ namespace DorleNor.v10
                 else
                 {
                     lblProgress.Text = SelfHolder213.xmq();
-                    SelfHolder133.xgl(progressBar1, 0);
-                    ButtonEnabledSetter.syn(btnInstall, false);
-                    ButtonVisibilitySetter.tfm(btnDownload, true);
+                    ProgressValueSetter.Set(progressBar1, 0);
+                    ControlVisibleSetter.Set(btnInstall, false);
+                    ControlEnabledSetter.Set(btnDownload, true);
                 }
                 return data;
             }
             catch (Exception ex)
             {
                 lblProgress.Text = SelfHolder213.xmq();
-                SelfHolder133.xgl(progressBar1, 0);
-                ButtonEnabledSetter.syn(btnInstall, false);
-                ButtonVisibilitySetter.tfm(btnDownload, true);
-                SelfHolder482.uur(this, ExceptionFormatter.taw(ex), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                ProgressValueSetter.Set(progressBar1, 0);
+                ControlVisibleSetter.Set(btnInstall, false);
+                ControlEnabledSetter.Set(btnDownload, true);
+                OwnedMessageBox.Show(this, ExceptionFormatter.taw(ex), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return new byte[0];
             }
         }
@@ -451,24 +451,24 @@ namespace DorleNor.v10
         /// </summary>
         private void cloudDrive_CompleteProgress(object sender, OblaTor.CloudDriveEventArgs e)
         {
-            SelfHolder169.xjf(progressBar1, new MethodInvoker(showDownloadComplete));
+            ControlInvoker.Invoke(progressBar1, new MethodInvoker(showDownloadComplete));
         }
 
         private void cloudDrive_DownloadProgress(object sender, OblaTor.CloudDriveEventArgs e)
         {
             try
             {
-                SelfHolder169.xjf(progressBar1, new MethodInvoker(() =>
+                ControlInvoker.Invoke(progressBar1, new MethodInvoker(() =>
                 {
                     // The percentage is bytes received * 100 / the file's total size, for example
                     // 512,000 * 100 / 1,024,000 = 50. A total size of zero would throw here,
                     // inside the marshalled call.
                     int percentage = (int)(SelfHolder209.xmh(e) * 100L / SelfHolder273.ueo(cloudFileInfo));
-                    SelfHolder133.xgl(progressBar1, percentage);
+                    ProgressValueSetter.Set(progressBar1, percentage);
                 }));
-                SelfHolder169.xjf(lblProgress, new MethodInvoker(() =>
+                ControlInvoker.Invoke(lblProgress, new MethodInvoker(() =>
                 {
-                    if (SelfHolder134.xgn(progressBar1) >= 100)
+                    if (ProgressValueGetter.Get(progressBar1) >= 100)
                     {
                         lblProgress.Text = SelfHolder135.xgp();
                         return;
@@ -566,7 +566,7 @@ namespace DorleNor.v10
                 // on every click, so a file changed after download is checked again.
                 if (!verifyFile(downloadPath, out verifyErrorText))
                 {
-                    SelfHolder482.uur(this, MessageFormatter.szv(SelfHolder182.xkf(), verifyErrorText), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    OwnedMessageBox.Show(this, MessageFormatter.szv(SelfHolder182.xkf(), verifyErrorText), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 runInstaller(downloadPath);
@@ -579,7 +579,7 @@ namespace DorleNor.v10
             }
             catch (Exception ex)
             {
-                SelfHolder482.uur(this, ExceptionFormatter.taw(ex), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                OwnedMessageBox.Show(this, ExceptionFormatter.taw(ex), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -696,13 +696,13 @@ namespace DorleNor.v10
         /// </summary>
         private void showReleaseNotes(WebBrowser browser, string html)
         {
-            if (SelfHolder186.xkn(SelfHolder185.xkl(browser), null))
+            if (HtmlDocumentComparer.AreSame(BrowserDocumentGetter.Get(browser), null))
             {
-                SelfHolder187.xkp(browser, html);
+                BrowserDocumentTextSetter.Set(browser, html);
                 return;
             }
-            SelfHolder188.xkr(SelfHolder185.xkl(browser), true);
-            SelfHolder189.xkt(SelfHolder185.xkl(browser), html);
+            HtmlDocumentOpener.OpenNew(BrowserDocumentGetter.Get(browser), true);
+            HtmlDocumentWriter.Write(BrowserDocumentGetter.Get(browser), html);
         }
 
         /// <summary>
@@ -712,10 +712,10 @@ namespace DorleNor.v10
         private void releaseNotesLink_Click(object sender, HtmlElementEventArgs e)
         {
             HtmlElement link = sender as HtmlElement;
-            if (SelfHolder190.xkv(link, null))
+            if (HtmlElementComparer.AreDifferent(link, null))
             {
-                SelfHolder192.xkz(SelfHolder191.xkx(link, StringTable.Resolve(56704)), "", false, ProcessWindowStyle.Normal, true);
-                SelfHolder193.xlb(e, false);
+                ProcessRunner.Run(HtmlAttributeGetter.Get(link, StringTable.Resolve(56704)), "", false, ProcessWindowStyle.Normal, true);
+                HtmlEventReturnValueSetter.Set(e, false);
             }
         }
 
@@ -725,12 +725,12 @@ namespace DorleNor.v10
         /// </summary>
         private void webBrowser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            System.Collections.IEnumerator links = SelfHolder195.xlf(SelfHolder194.xld(SelfHolder185.xkl(webBrowser), StringTable.Resolve(56190)));
+            System.Collections.IEnumerator links = HtmlElementEnumeratorGetter.Get(ElementsByTagNameGetter.Get(BrowserDocumentGetter.Get(webBrowser), StringTable.Resolve(56190)));
             try
             {
                 while (SelfHolder446.MoveNext2(links))
                 {
-                    SelfHolder196.xlh((HtmlElement)SelfHolder434.GetCurrent(links), new HtmlElementEventHandler(releaseNotesLink_Click));
+                    HtmlElementClickBinder.Bind((HtmlElement)SelfHolder434.GetCurrent(links), new HtmlElementEventHandler(releaseNotesLink_Click));
                 }
             }
             finally
@@ -915,7 +915,7 @@ namespace DorleNor.v10
             ControlNameSetter.Set(progressBar1, StringTable.Resolve(54101));
             SizeSetter.Set(progressBar1, new Size(235, 15));
             TabIndexSetter.Set(progressBar1, 61);
-            ButtonEnabledSetter.syn(progressBar1, false);
+            ControlVisibleSetter.Set(progressBar1, false);
 
             ButtonVisibleSetter.wvz(btnInstall, false);
             ButtonBackColorSetter.wpz(btnInstall, SystemColorProvider.tfk());
@@ -962,7 +962,7 @@ namespace DorleNor.v10
             SelfHolder017.wxn(btnInstall, FontFactory.Create(StringTable.Resolve(56220), 11f));
             SelfHolder018.wxp(btnInstall, TextImageRelation.ImageBeforeText);
             EnabledSetter.tfc(btnInstall, false);
-            ButtonEnabledSetter.syn(btnInstall, false);
+            ControlVisibleSetter.Set(btnInstall, false);
             SelfHolder019.wxr(btnInstall, 0);
             ClickHandlerBinder.Bind(btnInstall, new EventHandler(btnInstall_Click));
 
@@ -975,7 +975,7 @@ namespace DorleNor.v10
             SizeSetter.Set(lblProgress, new Size(56, 19));
             TabIndexSetter.Set(lblProgress, 59);
             lblProgress.Text = StringTable.Resolve(59320);
-            ButtonEnabledSetter.syn(lblProgress, false);
+            ControlVisibleSetter.Set(lblProgress, false);
 
             ButtonVisibleSetter.wvz(btnDownload, false);
             ButtonBackColorSetter.wpz(btnDownload, SystemColorProvider.tfk());
@@ -1070,11 +1070,11 @@ namespace DorleNor.v10
         private void showDownloadComplete()
         {
             lblProgress.Text = SelfHolder208.xmf();
-            SelfHolder133.xgl(progressBar1, 100);
+            ProgressValueSetter.Set(progressBar1, 100);
             btnDownload.Text = SelfHolder121.xfn();
-            ButtonTextSetter.vft(btnInstall, SelfHolder406.uou(this) - SelfHolder419.upu(btnInstall) - 20);
-            ButtonEnabledSetter.syn(btnInstall, true);
-            ButtonVisibilitySetter.tfm(btnDownload, true);
+            ControlLeftSetter.Set(btnInstall, OwnWidthGetter.Get(this) - ControlWidthGetter.Get(btnInstall) - 20);
+            ControlVisibleSetter.Set(btnInstall, true);
+            ControlEnabledSetter.Set(btnDownload, true);
         }
 
         private System.ComponentModel.IContainer components = null;

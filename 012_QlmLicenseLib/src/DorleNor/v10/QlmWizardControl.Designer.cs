@@ -235,7 +235,7 @@ namespace DorleNor.v10
             // 
             // logoPictureBox
             // 
-            ButtonVisibilitySetter.tfm(this.logoPictureBox, false);
+            ControlEnabledSetter.Set(this.logoPictureBox, false);
             this.logoPictureBox.Image = (Image)resources.GetObject(StringTable.Resolve(123587));
             this.logoPictureBox.Name = StringTable.Resolve(130364);
             this.logoPictureBox.Size = new Size(90, 60);
@@ -251,7 +251,7 @@ namespace DorleNor.v10
             this.LeftPanel.Name = StringTable.Resolve(130347);
             this.LeftPanel.Size = new Size(102, 512);
             this.LeftPanel.TabIndex = 9;
-            ButtonEnabledSetter.syn(this.LeftPanel, false);
+            ControlVisibleSetter.Set(this.LeftPanel, false);
             // 
             // bottomPanel
             // 
@@ -335,7 +335,7 @@ namespace DorleNor.v10
             this.bundlePage.Size = new Size(660, 512);
             this.bundlePage.TabIndex = 3;
             daw.aabl(this.bundlePage, null);
-            ButtonEnabledSetter.syn(this.bundlePage, false);
+            ControlVisibleSetter.Set(this.bundlePage, false);
             // 
             // activationMethodPage
             // 

@@ -36,7 +36,7 @@ namespace DorleNor.v10
             ((System.ComponentModel.ISupportInitialize)(this.activateButton)).BeginInit();
             this.contentPanel.SuspendLayout();
             this.SuspendLayout();
-            ButtonVisibilitySetter.tfm(this.logoPicture, false);
+            ControlEnabledSetter.Set(this.logoPicture, false);
             this.logoPicture.Image = dwz.abtl();
             this.logoPicture.Location = new System.Drawing.Point(13, 12);
             this.logoPicture.Margin = new System.Windows.Forms.Padding(8, 12, 8, 8);
