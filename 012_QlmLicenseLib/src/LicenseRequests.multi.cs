@@ -70,7 +70,7 @@ static internal partial class LicenseRequests
 
                         // A null tag becomes an empty string so the operation name is always
                         // derived from a non-null value.
-                        Operation = SelfHolder340.ujs(Tag ?? global::System.String.Empty);
+                        Operation = TextTrimmer.Trim(Tag ?? global::System.String.Empty);
 
                         // Null parameters skip the scan, leaving the operation taken from the tag.
                         if (Parameters != null)
@@ -95,7 +95,7 @@ static internal partial class LicenseRequests
 
                                         if (Value != null)
                                         {
-                                            Operation = SelfHolder340.ujs(SelfHolder0302.ToText(Value));
+                                            Operation = TextTrimmer.Trim(SelfHolder0302.ToText(Value));
                                         }
 
                                         // The key is removed from a copy, so the caller's

@@ -23,7 +23,7 @@ namespace QlmLicenseLib
             {
                 // Cache is used only when not reloading, caching is on, and the cached value is
                 // non-empty; keys are the normalized redirector address.
-                if (!reload && useCaching && CacheReader.amht(cacheActiveUrls, StringNormalizer.wsf(redirectorUrl), ref cachedUrl) && !StringHelper.tcg(cachedUrl))
+                if (!reload && useCaching && CacheReader.amht(cacheActiveUrls, StringNormalizer.ToLower(redirectorUrl), ref cachedUrl) && !StringHelper.tcg(cachedUrl))
                 {
                     activeUrl = cachedUrl;
                 }
@@ -54,7 +54,7 @@ namespace QlmLicenseLib
                                 // Only a non-empty address read from the reply is cached, so a
                                 // blank node never overrides later lookups.
                                 if (!StringHelper.tcg(cachedUrl) && useCaching)
-                                    CacheWriter.amib(cacheActiveUrls, StringNormalizer.wsf(redirectorUrl), cachedUrl);
+                                    CacheWriter.amib(cacheActiveUrls, StringNormalizer.ToLower(redirectorUrl), cachedUrl);
                             }
                         }
                         finally
@@ -69,7 +69,7 @@ namespace QlmLicenseLib
                         // On failure the default is cached under the redirector key, so later
                         // cached calls skip the redirector until a reload.
                         if (useCaching && !StringHelper.tcg(defaultWebServiceUrl))
-                            CacheWriter.amib(cacheActiveUrls, StringNormalizer.wsf(redirectorUrl), defaultWebServiceUrl);
+                            CacheWriter.amib(cacheActiveUrls, StringNormalizer.ToLower(redirectorUrl), defaultWebServiceUrl);
                     }
 
                     // Missing node, empty value or failure all end with the default address being

@@ -47,7 +47,7 @@ namespace ZallaTra
         /// <param name="engine">Database connection type(MS Access/SQL) or connection string</param>
         public static void Initialize(string engine)
         {
-            engine = StringNormalizer.wsf(engine);
+            engine = StringNormalizer.ToLower(engine);
             // The "Sql" test runs before the "DSN=" test. Any value containing "Sql" anywhere
             // selects SQL Server, even if it also contains a DSN. Anything that matches neither
             // test falls back to OLE DB.
@@ -72,7 +72,7 @@ namespace ZallaTra
         /// <param name="syntax">Indicates command syntax to be used</param>
         public static void InitializeSyntax(string syntax)
         {
-            syntax = StringNormalizer.wsf(syntax);
+            syntax = StringNormalizer.ToLower(syntax);
             // The "Sql" test runs first, so a value matching both tests becomes Sql. The fallback
             // is also Sql, which means only a Jet provider string without "Sql" in it selects MS
             // Access syntax.
@@ -417,7 +417,7 @@ namespace ZallaTra
         {
             // Only Sql syntax rewrites the type. Any other syntax returns the normalized input
             // unchanged.
-            type = StringNormalizer.wsf(type);
+            type = StringNormalizer.ToLower(type);
             switch (syntax)
             {
                 case ZallaTraFactory.SqlSyntax.Sql:

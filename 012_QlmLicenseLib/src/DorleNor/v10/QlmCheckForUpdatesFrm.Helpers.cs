@@ -125,76 +125,76 @@ namespace DorleNor.v10
     internal static class HtmlElementClickBinder { public static void Bind(HtmlElement e, HtmlElementEventHandler handler) => e.Click += handler; }
 
     // The web download.
-    internal static class SelfHolder1962 { public static WebClient tyq() => new WebClient(); }
-    internal static class SelfHolder1972 { public static Uri tys(string url) => new Uri(url, UriKind.RelativeOrAbsolute); }
-    internal static class SelfHolder222 { public static bool uaq(Uri uri) => uri.IsAbsoluteUri; }
-    internal static class SelfHolder126 { public static bool xfx(WebClient w) => w.IsBusy; }
-    internal static class SelfHolder127 { public static void xfz(WebClient w) => w.CancelAsync(); }
-    internal static class SelfHolder157 { public static void xih(WebClient w, AsyncCompletedEventHandler handler) => w.DownloadFileCompleted += handler; }
-    internal static class SelfHolder158 { public static void xij(WebClient w, DownloadProgressChangedEventHandler handler) => w.DownloadProgressChanged += handler; }
-    internal static class SelfHolder159 { public static void xil(WebClient w, Uri address, string fileName) => w.DownloadFileAsync(address, fileName); }
-    internal static class SelfHolder328 { public static WebHeaderCollection uiu(WebClient w) => w.ResponseHeaders; }
-    internal static class SelfHolder0602 { public static string tod(WebHeaderCollection headers, string name) => headers[name]; }
-    internal static class SelfHolder132 { public static int xgj(ProgressChangedEventArgs e) => e.ProgressPercentage; }
-    internal static class SelfHolder136 { public static long xgr(DownloadProgressChangedEventArgs e) => e.BytesReceived; }
-    internal static class SelfHolder139 { public static bool xgx(AsyncCompletedEventArgs e) => e.Cancelled; }
-    internal static class SelfHolder141 { public static Exception xhb(AsyncCompletedEventArgs e) => e.Error; }
-    internal static class SelfHolder291 { public static string ufy(string url) => Path.GetFileName(new Uri(url).LocalPath); }
-    internal static class SelfHolder171 { public static object xjj(string keyName, string valueName, object defaultValue) => Microsoft.Win32.Registry.GetValue(keyName, valueName, defaultValue); }
+    internal static class WebClientFactory { public static WebClient Create() => new WebClient(); }
+    internal static class UriFactory { public static Uri Create(string url) => new Uri(url, UriKind.RelativeOrAbsolute); }
+    internal static class AbsoluteUriChecker { public static bool IsAbsolute(Uri uri) => uri.IsAbsoluteUri; }
+    internal static class WebClientBusyChecker { public static bool IsBusy(WebClient w) => w.IsBusy; }
+    internal static class DownloadCanceller { public static void Cancel(WebClient w) => w.CancelAsync(); }
+    internal static class DownloadCompletedBinder { public static void Bind(WebClient w, AsyncCompletedEventHandler handler) => w.DownloadFileCompleted += handler; }
+    internal static class DownloadProgressBinder { public static void Bind(WebClient w, DownloadProgressChangedEventHandler handler) => w.DownloadProgressChanged += handler; }
+    internal static class FileDownloadStarter { public static void Start(WebClient w, Uri address, string fileName) => w.DownloadFileAsync(address, fileName); }
+    internal static class ResponseHeadersGetter { public static WebHeaderCollection Get(WebClient w) => w.ResponseHeaders; }
+    internal static class HeaderValueGetter { public static string Get(WebHeaderCollection headers, string name) => headers[name]; }
+    internal static class ProgressPercentageGetter { public static int Get(ProgressChangedEventArgs e) => e.ProgressPercentage; }
+    internal static class BytesReceivedGetter { public static long Get(DownloadProgressChangedEventArgs e) => e.BytesReceived; }
+    internal static class DownloadCancelledGetter { public static bool Get(AsyncCompletedEventArgs e) => e.Cancelled; }
+    internal static class DownloadErrorGetter { public static Exception Get(AsyncCompletedEventArgs e) => e.Error; }
+    internal static class UrlFileNameGetter { public static string Get(string url) => Path.GetFileName(new Uri(url).LocalPath); }
+    internal static class RegistryEntryReader { public static object Read(string keyName, string valueName, object defaultValue) => Microsoft.Win32.Registry.GetValue(keyName, valueName, defaultValue); }
 
     // Strings, files and exceptions.
     internal static partial class ExceptionFormatter { public static string taw(Exception ex) => ex.Message; }
-    internal static class SelfHolder162 { public static Exception xir(Exception ex) => ex.InnerException; }
+    internal static class InnerExceptionGetter { public static Exception Get(Exception ex) => ex.InnerException; }
     internal static partial class LicenseKeyValidator { public static bool tcg(string value) => string.IsNullOrEmpty(value); }
     internal static partial class MessageFormatter { public static string szv(string format, object arg0) => string.Format(format, arg0); }
-    internal static class SelfHolder211 { public static string xmm(string format, object arg0, object arg1, object arg2) => string.Format(format, arg0, arg1, arg2); }
+    internal static class ThreeArgumentFormatter { public static string Format(string format, object arg0, object arg1, object arg2) => string.Format(format, arg0, arg1, arg2); }
     internal static class StringJoiner { public static string szx(string a, string b) => string.Concat(a, b); }
     internal static class SelfHolder323 { public static string uik(string a, string b, string c) => string.Concat(a, b, c); }
     internal static class SelfHolder0302 { public static string ToText(object value) => Convert.ToString(value); }
-    internal static class SelfHolder137 { public static string xgt(ref long value) => value.ToString(); }
-    internal static class StringNormalizer { public static string wsf(string value) => value.ToLowerInvariant(); }
-    internal static class SelfHolder317 { public static bool uhy(string value, string prefix) => value.StartsWith(prefix, StringComparison.Ordinal); }
-    internal static class SelfHolder310 { public static bool uhk(string value, string part) => value.Contains(part); }
-    internal static class SelfHolder142 { public static int xhd(string value, string part) => value.IndexOf(part, StringComparison.Ordinal); }
+    internal static class LongTextConverter { public static string ToText(ref long value) => value.ToString(); }
+    internal static class StringNormalizer { public static string ToLower(string value) => value.ToLowerInvariant(); }
+    internal static class OrdinalPrefixChecker { public static bool StartsWith(string value, string prefix) => value.StartsWith(prefix, StringComparison.Ordinal); }
+    internal static class TextContainsChecker { public static bool Contains(string value, string part) => value.Contains(part); }
+    internal static class OrdinalIndexFinder { public static int IndexOf(string value, string part) => value.IndexOf(part, StringComparison.Ordinal); }
     internal static class SelfHolder144 { public static string xhh(string value, int start, int length) => value.Substring(start, length); }
     internal static class SelfHolder385 { public static int une(string value) => value.Length; }
-    internal static class SelfHolder340 { public static string ujs(string value) => value.Trim(); }
-    internal static class SelfHolder152 { public static string xhx(string value, char separator) => value.Replace(' ', separator); }
-    internal static class SelfHolder153
+    internal static class TextTrimmer { public static string Trim(string value) => value.Trim(); }
+    internal static class SpaceReplacer { public static string Replace(string value, char separator) => value.Replace(' ', separator); }
+    internal static class CloudFileNameCleaner
     {
         /// <summary>The cloud file's name with the characters a file name can't hold left out.</summary>
-        public static string xhz(Form owner, string name) => string.Concat(name.Split(Path.GetInvalidFileNameChars()));
+        public static string Clean(Form owner, string name) => string.Concat(name.Split(Path.GetInvalidFileNameChars()));
     }
-    internal static class SelfHolder143 { public static string xhf(string path) => Path.GetDirectoryName(path); }
+    internal static class PathDirectoryGetter { public static string Get(string path) => Path.GetDirectoryName(path); }
     internal static class SelfHolder145 { public static string xhj(string a, string b) => Path.Combine(a, b); }
     internal static class SelfHolder1752 { public static bool txa(string path) => File.Exists(path); }
     internal static class SelfHolder306 { public static void uhc(string path) => File.Delete(path); }
-    internal static class SelfHolder148 { public static void xhp(string source, string destination) => File.Move(source, destination); }
-    internal static class SelfHolder1832 { public static void txq(string path, byte[] data) => File.WriteAllBytes(path, data); }
+    internal static class FileMover { public static void Move(string source, string destination) => File.Move(source, destination); }
+    internal static class FileBytesWriter { public static void Write(string path, byte[] data) => File.WriteAllBytes(path, data); }
     internal static class SelfHolder0332 { public static void tma(string message) => Trace.WriteLine(message); }
-    internal static class SelfHolder175 { public static bool xjr(string program) => File.Exists(program); }
+    internal static class ProgramExistsChecker { public static bool Exists(string program) => File.Exists(program); }
 
     // The installer and its trust check.
-    internal static class SelfHolder0442 { public static ProcessStartInfo tmx() => new ProcessStartInfo(); }
-    internal static class SelfHolder0452 { public static void tmz(ProcessStartInfo p, string value) => p.FileName = value; }
-    internal static class SelfHolder172 { public static void xjl(ProcessStartInfo p, string value) => p.Arguments = value; }
-    internal static class SelfHolder0462 { public static void tnb(ProcessStartInfo p, bool value) => p.UseShellExecute = value; }
-    internal static class SelfHolder173 { public static void xjn(ProcessStartInfo p, bool value) => p.CreateNoWindow = value; }
-    internal static class SelfHolder174 { public static void xjp(ProcessStartInfo p, ProcessWindowStyle value) => p.WindowStyle = value; }
-    internal static class SelfHolder0472 { public static Process tnd(ProcessStartInfo p) => Process.Start(p); }
+    internal static class StartInfoFactory { public static ProcessStartInfo Create() => new ProcessStartInfo(); }
+    internal static class StartInfoFileNameSetter { public static void Set(ProcessStartInfo p, string value) => p.FileName = value; }
+    internal static class StartInfoArgumentsSetter { public static void Set(ProcessStartInfo p, string value) => p.Arguments = value; }
+    internal static class StartInfoShellExecuteSetter { public static void Set(ProcessStartInfo p, bool value) => p.UseShellExecute = value; }
+    internal static class StartInfoNoWindowSetter { public static void Set(ProcessStartInfo p, bool value) => p.CreateNoWindow = value; }
+    internal static class StartInfoWindowStyleSetter { public static void Set(ProcessStartInfo p, ProcessWindowStyle value) => p.WindowStyle = value; }
+    internal static class InstallerProcessStarter { public static Process Start(ProcessStartInfo p) => Process.Start(p); }
     internal static class ExitHandler { public static void tbc(int exitCode) => Environment.Exit(exitCode); }
-    internal static class SelfHolder177
+    internal static class InstallerTrustChecker
     {
-        public static bool xjv(string filePath, string pinnedPublisher, ref PelreBex.IsVerifyTrust.VerifyFailure failure, ref string detail)
+        public static bool IsTrusted(string filePath, string pinnedPublisher, ref PelreBex.IsVerifyTrust.VerifyFailure failure, ref string detail)
             => PelreBex.IsVerifyTrust.IsFileTrusted(filePath, pinnedPublisher, out failure, out detail);
     }
 
     // The cloud drives (OblaTor) and the licence's product properties.
-    internal static class SelfHolder165
+    internal static class ProductPropertySettingReader
     {
         /// <summary>The value of the product property (category, name) in the given product properties XML;
         /// empty, with the parse error in error, when it can't be read.</summary>
-        public static string xix(QlmLicenseLib.QlmLicense license, string productPropertiesXml, string category, string name, ref string error)
+        public static string GetSetting(QlmLicenseLib.QlmLicense license, string productPropertiesXml, string category, string name, ref string error)
         {
             string message;
             QlmLicenseLib.IQlmProductProperties properties = license.ParseProductProperties(productPropertiesXml, out message);
@@ -207,17 +207,17 @@ namespace DorleNor.v10
             return string.Empty;
         }
     }
-    internal static class LicenseInfoProvider { public static string wrn(QlmLicenseLib.QlmLicense license) => license.ProductName; }
-    internal static class SelfHolder166 { public static OblaTor.QlmGoogleDrive xiz() => new OblaTor.QlmGoogleDrive(); }
-    internal static class SelfHolder167 { public static void xjb(OblaTor.QlmGoogleDrive drive, string appName, string clientId, string clientSecret) => drive.Init(appName, clientId, clientSecret); }
-    internal static class SelfHolder168 { public static OblaTor.QlmOneDrive xjd(string clientId, bool readOnly) => new OblaTor.QlmOneDrive(clientId, readOnly); }
-    internal static class SelfHolder272 { public static QlmCloudFileInfo uem(OblaTor.OblaTor drive, string url) => drive.GetFileInfo(url); }
-    internal static class SelfHolder273 { public static long ueo(QlmCloudFileInfo info) => info.FileLength; }
-    internal static class SelfHolder331 { public static string uja(QlmCloudFileInfo info) => info.FileName; }
-    internal static class SelfHolder218 { public static void uai(QlmCloudFileInfo info, string value) => info.FileName = value; }
-    internal static class SelfHolder212 { public static Task<byte[]> xmo(OblaTor.OblaTor drive, string url) => drive.ReadBytesFromUrlAsync(url); }
-    internal static class SelfHolder209 { public static long xmh(OblaTor.CloudDriveEventArgs e) => e.DownloadBytes; }
-    internal static class SelfHolder210 { public static object xmj(OblaTor.CloudDriveEventArgs e) => e.Status; }
+    internal static class LicenseProductNameGetter { public static string Get(QlmLicenseLib.QlmLicense license) => license.ProductName; }
+    internal static class GoogleDriveFactory { public static OblaTor.QlmGoogleDrive Create() => new OblaTor.QlmGoogleDrive(); }
+    internal static class GoogleDriveInitializer { public static void Init(OblaTor.QlmGoogleDrive drive, string appName, string clientId, string clientSecret) => drive.Init(appName, clientId, clientSecret); }
+    internal static class OneDriveFactory { public static OblaTor.QlmOneDrive Create(string clientId, bool readOnly) => new OblaTor.QlmOneDrive(clientId, readOnly); }
+    internal static class CloudFileInfoGetter { public static QlmCloudFileInfo Get(OblaTor.OblaTor drive, string url) => drive.GetFileInfo(url); }
+    internal static class CloudFileLengthGetter { public static long Get(QlmCloudFileInfo info) => info.FileLength; }
+    internal static class CloudFileNameGetter { public static string Get(QlmCloudFileInfo info) => info.FileName; }
+    internal static class CloudFileNameSetter { public static void Set(QlmCloudFileInfo info, string value) => info.FileName = value; }
+    internal static class CloudBytesReader { public static Task<byte[]> ReadAsync(OblaTor.OblaTor drive, string url) => drive.ReadBytesFromUrlAsync(url); }
+    internal static class CloudDownloadBytesGetter { public static long Get(OblaTor.CloudDriveEventArgs e) => e.DownloadBytes; }
+    internal static class CloudStatusGetter { public static object Get(OblaTor.CloudDriveEventArgs e) => e.Status; }
 
     // The dialog's texts (plain).
     internal static class SelfHolder120 { public static string xfl() => "Check for Updates"; }

@@ -29,7 +29,7 @@ namespace DorleNor.v10
         QlmCloudFileInfo cloudFileInfo = null;
         QlmLicenseLib.QlmLicense license;
 
-        WebClient webClient = SelfHolder1962.tyq();
+        WebClient webClient = WebClientFactory.Create();
         public QlmCheckForUpdatesFrm(QlmLicenseLib.QlmLicense license, string latestVersion, string latestVersionUrl, string latestVersionNotes, bool exitProcessAfterInstall) :
             this(license,latestVersion,latestVersionUrl,latestVersionNotes,exitProcessAfterInstall,true,string.Empty)
         {
@@ -97,11 +97,11 @@ namespace DorleNor.v10
         {
             // Cancelling is attempted only while the client reports it is busy. Errors from
             // cancelling are ignored, because the download is being abandoned anyway.
-            if (SelfHolder126.xfx(webClient))
+            if (WebClientBusyChecker.IsBusy(webClient))
             {
                 try
                 {
-                    SelfHolder127.xfz(webClient);
+                    DownloadCanceller.Cancel(webClient);
                 }
                 catch
                 { }
@@ -134,7 +134,7 @@ namespace DorleNor.v10
             long bytes = 0;
             try
             {
-                ProgressValueSetter.Set(progressBar1, SelfHolder132.xgj(e));
+                ProgressValueSetter.Set(progressBar1, ProgressPercentageGetter.Get(e));
                 if (ProgressValueGetter.Get(progressBar1) >= 100)
                 {
                     lblProgress.Text = SelfHolder135.xgp();
@@ -143,8 +143,8 @@ namespace DorleNor.v10
                 {
                     // The progress text shows kilobytes, for example 3,145,728 bytes received /
                     // 1024 = 3072 KB.
-                    bytes = SelfHolder136.xgr(e) / 1024L;
-                    lblProgress.Text = SelfHolder323.uik(SelfHolder137.xgt(ref bytes), StringTable.Resolve(41902), SelfHolder138.xgv());
+                    bytes = BytesReceivedGetter.Get(e) / 1024L;
+                    lblProgress.Text = SelfHolder323.uik(LongTextConverter.ToText(ref bytes), StringTable.Resolve(41902), SelfHolder138.xgv());
                 }
             }
             catch
@@ -153,11 +153,11 @@ namespace DorleNor.v10
 
         private void _webClient_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
-            if (SelfHolder139.xgx(e))
+            if (DownloadCancelledGetter.Get(e))
             {
                 this.cancelWebDownload();
             }
-            else if (SelfHolder141.xhb(e) != null)
+            else if (DownloadErrorGetter.Get(e) != null)
             {
                 // Each failed download is retried until versionDownloadRetryCount reaches
                 // maxRetries, so with maxRetries = 3 there are up to four attempts in all. Only
@@ -176,7 +176,7 @@ namespace DorleNor.v10
                 this.cancelWebDownload();
                 // The final error text joins the last exception with any text gathered earlier,
                 // such as a failed delete, so earlier causes stay visible.
-                errorText = SelfHolder323.uik(ExceptionFormatter.taw(SelfHolder141.xhb(e)), StringTable.Resolve(47773), errorText);
+                errorText = SelfHolder323.uik(ExceptionFormatter.taw(DownloadErrorGetter.Get(e)), StringTable.Resolve(47773), errorText);
                 if (!LicenseKeyValidator.tcg(errorText))
                 {
                     OwnedMessageBox.Show(this, errorText, SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -191,19 +191,19 @@ namespace DorleNor.v10
             // the response header, when one is present.
             try
             {
-                WebHeaderCollection headers = SelfHolder328.uiu(webClient);
+                WebHeaderCollection headers = ResponseHeadersGetter.Get(webClient);
                 if (headers != null)
                 {
-                    string sTmp1 = SelfHolder0602.tod(headers, StringTable.Resolve(46519));
+                    string sTmp1 = HeaderValueGetter.Get(headers, StringTable.Resolve(46519));
                     string sTmp2 = StringTable.Resolve(46491);
                     if (!LicenseKeyValidator.tcg(sTmp1))
                     {
-                        if (SelfHolder310.uhk(sTmp1, StringTable.Resolve(46477)))
+                        if (TextContainsChecker.Contains(sTmp1, StringTable.Resolve(46477)))
                         {
-                            int iStart = SelfHolder142.xhd(sTmp1, sTmp2);
+                            int iStart = OrdinalIndexFinder.IndexOf(sTmp1, sTmp2);
                             if (iStart != -1)
                             {
-                                string folder = SelfHolder143.xhf(downloadPath);
+                                string folder = PathDirectoryGetter.Get(downloadPath);
                                 // The substring starts one character past the end of the marker,
                                 // which skips the character that follows it. Its length is the
                                 // header length minus the start index, the marker length and 2.
@@ -227,7 +227,7 @@ namespace DorleNor.v10
                                     }
                                     if (!keepName)
                                     {
-                                        SelfHolder148.xhp(downloadPath, fileName);
+                                        FileMover.Move(downloadPath, fileName);
                                         // downloadPath now follows the renamed file, which is the path
                                         // btnInstall_Click verifies and runs.
                                         downloadPath = fileName;
@@ -271,7 +271,7 @@ namespace DorleNor.v10
 
         private bool isURL(string url)
         {
-            return SelfHolder222.uaq(SelfHolder1972.tys(url));
+            return AbsoluteUriChecker.IsAbsolute(UriFactory.Create(url));
         }
 
         private void startDownload(bool askOverwrite)
@@ -293,27 +293,27 @@ namespace DorleNor.v10
                 cloudDrive = createCloudDrive(latestVersionUrl);
                 if (cloudDrive != null)
                 {
-                    cloudFileInfo = SelfHolder272.uem(cloudDrive, latestVersionUrl);
+                    cloudFileInfo = CloudFileInfoGetter.Get(cloudDrive, latestVersionUrl);
                     if (cloudFileInfo != null)
                     {
                         // When the cloud file reports no name, one is built from license data with
                         // '_' separators plus a fixed suffix.
-                        if (LicenseKeyValidator.tcg(SelfHolder331.uja(cloudFileInfo)))
+                        if (LicenseKeyValidator.tcg(CloudFileNameGetter.Get(cloudFileInfo)))
                         {
-                            SelfHolder218.uai(cloudFileInfo, StringJoiner.szx(SelfHolder152.xhx(LicenseInfoProvider.wrn(license), '_'), StringTable.Resolve(46253)));
+                            CloudFileNameSetter.Set(cloudFileInfo, StringJoiner.szx(SpaceReplacer.Replace(LicenseProductNameGetter.Get(license), '_'), StringTable.Resolve(46253)));
                         }
                         else
                         {
-                            SelfHolder218.uai(cloudFileInfo, SelfHolder153.xhz(this, SelfHolder331.uja(cloudFileInfo)));
+                            CloudFileNameSetter.Set(cloudFileInfo, CloudFileNameCleaner.Clean(this, CloudFileNameGetter.Get(cloudFileInfo)));
                             // If the reworked name is empty, or its result has length 0, the
                             // license-based fallback name is used instead, so downloadPath never
                             // ends in an empty file name.
-                            if (LicenseKeyValidator.tcg(SelfHolder331.uja(cloudFileInfo)) || SelfHolder385.une(SelfHolder340.ujs(SelfHolder331.uja(cloudFileInfo))) == 0)
+                            if (LicenseKeyValidator.tcg(CloudFileNameGetter.Get(cloudFileInfo)) || SelfHolder385.une(TextTrimmer.Trim(CloudFileNameGetter.Get(cloudFileInfo))) == 0)
                             {
-                                SelfHolder218.uai(cloudFileInfo, StringJoiner.szx(SelfHolder152.xhx(LicenseInfoProvider.wrn(license), '_'), StringTable.Resolve(46253)));
+                                CloudFileNameSetter.Set(cloudFileInfo, StringJoiner.szx(SpaceReplacer.Replace(LicenseProductNameGetter.Get(license), '_'), StringTable.Resolve(46253)));
                             }
                         }
-                        downloadPath = SelfHolder145.xhj(getDownloadsFolder(), SelfHolder331.uja(cloudFileInfo));
+                        downloadPath = SelfHolder145.xhj(getDownloadsFolder(), CloudFileNameGetter.Get(cloudFileInfo));
                     }
                     else
                     {
@@ -324,7 +324,7 @@ namespace DorleNor.v10
                 }
                 else
                 {
-                    string fileName = SelfHolder291.ufy(latestVersionUrl);
+                    string fileName = UrlFileNameGetter.Get(latestVersionUrl);
                     downloadPath = SelfHolder145.xhj(getDownloadsFolder(), fileName);
                 }
 
@@ -350,10 +350,10 @@ namespace DorleNor.v10
                 {
                     // A new client is created for every attempt, so handlers are attached only to
                     // the client that is doing the current download.
-                    webClient = SelfHolder1962.tyq();
-                    SelfHolder157.xih(webClient, new AsyncCompletedEventHandler(_webClient_DownloadFileCompleted));
-                    SelfHolder158.xij(webClient, new DownloadProgressChangedEventHandler(_webClient_DownloadProgressChanged));
-                    SelfHolder159.xil(webClient, SelfHolder1972.tys(latestVersionUrl), downloadPath);
+                    webClient = WebClientFactory.Create();
+                    DownloadCompletedBinder.Bind(webClient, new AsyncCompletedEventHandler(_webClient_DownloadFileCompleted));
+                    DownloadProgressBinder.Bind(webClient, new DownloadProgressChangedEventHandler(_webClient_DownloadProgressChanged));
+                    FileDownloadStarter.Start(webClient, UriFactory.Create(latestVersionUrl), downloadPath);
                     return;
                 }
 
@@ -368,11 +368,11 @@ namespace DorleNor.v10
                 string message = ExceptionFormatter.taw(ex);
                 // The inner exception's text is appended only when it is non-empty, so the message
                 // does not end with a blank part.
-                if (SelfHolder162.xir(ex) != null)
+                if (InnerExceptionGetter.Get(ex) != null)
                 {
-                    if (!LicenseKeyValidator.tcg(ExceptionFormatter.taw(SelfHolder162.xir(ex))))
+                    if (!LicenseKeyValidator.tcg(ExceptionFormatter.taw(InnerExceptionGetter.Get(ex))))
                     {
-                        message = StringJoiner.szx(message, ExceptionFormatter.taw(SelfHolder162.xir(ex)));
+                        message = StringJoiner.szx(message, ExceptionFormatter.taw(InnerExceptionGetter.Get(ex)));
                     }
                 }
                 OwnedMessageBox.Show(this, message, SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -387,10 +387,10 @@ namespace DorleNor.v10
         {
             try
             {
-                byte[] data = await SelfHolder212.xmo(cloud, latestVersionUrl);
+                byte[] data = await CloudBytesReader.ReadAsync(cloud, latestVersionUrl);
                 if (data.Length != 0)
                 {
-                    SelfHolder1832.txq(saveToPath, data);
+                    FileBytesWriter.Write(saveToPath, data);
                 }
                 else
                 {
@@ -420,13 +420,13 @@ namespace DorleNor.v10
         private OblaTor.OblaTor createCloudDrive(string url)
         {
             string error = null;
-            string normalizedUrl = StringNormalizer.wsf(url);
-            if (SelfHolder317.uhy(normalizedUrl, StringTable.Resolve(45500)))
+            string normalizedUrl = StringNormalizer.ToLower(url);
+            if (OrdinalPrefixChecker.StartsWith(normalizedUrl, StringTable.Resolve(45500)))
             {
-                string clientSecret = SelfHolder165.xix(license, string.Empty, StringTable.Resolve(45456), StringTable.Resolve(45446), ref error);
-                string clientId = SelfHolder165.xix(license, string.Empty, StringTable.Resolve(45456), StringTable.Resolve(45530), ref error);
-                OblaTor.QlmGoogleDrive googleDrive = SelfHolder166.xiz();
-                SelfHolder167.xjb(googleDrive, StringTable.Resolve(45510), clientId, clientSecret);
+                string clientSecret = ProductPropertySettingReader.GetSetting(license, string.Empty, StringTable.Resolve(45456), StringTable.Resolve(45446), ref error);
+                string clientId = ProductPropertySettingReader.GetSetting(license, string.Empty, StringTable.Resolve(45456), StringTable.Resolve(45530), ref error);
+                OblaTor.QlmGoogleDrive googleDrive = GoogleDriveFactory.Create();
+                GoogleDriveInitializer.Init(googleDrive, StringTable.Resolve(45510), clientId, clientSecret);
                 // Both progress events are wired here, so every drive returned by this method
                 // reports to the same handlers.
                 googleDrive.DownloadProgress += cloudDrive_DownloadProgress;
@@ -434,9 +434,9 @@ namespace DorleNor.v10
                 return googleDrive;
             }
 
-            if (SelfHolder317.uhy(normalizedUrl, StringTable.Resolve(45093)) || SelfHolder317.uhy(normalizedUrl, StringTable.Resolve(45134)) || SelfHolder310.uhk(normalizedUrl, StringTable.Resolve(51625)))
+            if (OrdinalPrefixChecker.StartsWith(normalizedUrl, StringTable.Resolve(45093)) || OrdinalPrefixChecker.StartsWith(normalizedUrl, StringTable.Resolve(45134)) || TextContainsChecker.Contains(normalizedUrl, StringTable.Resolve(51625)))
             {
-                OblaTor.QlmOneDrive oneDrive = SelfHolder168.xjd(SelfHolder165.xix(license, string.Empty, StringTable.Resolve(45456), StringTable.Resolve(51681), ref error), true);
+                OblaTor.QlmOneDrive oneDrive = OneDriveFactory.Create(ProductPropertySettingReader.GetSetting(license, string.Empty, StringTable.Resolve(45456), StringTable.Resolve(51681), ref error), true);
                 oneDrive.DownloadProgress += cloudDrive_DownloadProgress;
                 oneDrive.CompleteProgress += cloudDrive_CompleteProgress;
                 return oneDrive;
@@ -463,7 +463,7 @@ namespace DorleNor.v10
                     // The percentage is bytes received * 100 / the file's total size, for example
                     // 512,000 * 100 / 1,024,000 = 50. A total size of zero would throw here,
                     // inside the marshalled call.
-                    int percentage = (int)(SelfHolder209.xmh(e) * 100L / SelfHolder273.ueo(cloudFileInfo));
+                    int percentage = (int)(CloudDownloadBytesGetter.Get(e) * 100L / CloudFileLengthGetter.Get(cloudFileInfo));
                     ProgressValueSetter.Set(progressBar1, percentage);
                 }));
                 ControlInvoker.Invoke(lblProgress, new MethodInvoker(() =>
@@ -475,13 +475,13 @@ namespace DorleNor.v10
                     }
                     // Until any bytes arrive, only the drive-reported value is shown, without a
                     // size.
-                    if (SelfHolder209.xmh(e) > 0L)
+                    if (CloudDownloadBytesGetter.Get(e) > 0L)
                     {
-                        long bytes = SelfHolder209.xmh(e) / 1024L;
-                        lblProgress.Text = SelfHolder211.xmm(StringTable.Resolve(39681), SelfHolder0302.ToText(SelfHolder210.xmj(e)), SelfHolder137.xgt(ref bytes), SelfHolder138.xgv());
+                        long bytes = CloudDownloadBytesGetter.Get(e) / 1024L;
+                        lblProgress.Text = ThreeArgumentFormatter.Format(StringTable.Resolve(39681), SelfHolder0302.ToText(CloudStatusGetter.Get(e)), LongTextConverter.ToText(ref bytes), SelfHolder138.xgv());
                         return;
                     }
-                    lblProgress.Text = MessageFormatter.szv(StringTable.Resolve(39798), SelfHolder0302.ToText(SelfHolder210.xmj(e)));
+                    lblProgress.Text = MessageFormatter.szv(StringTable.Resolve(39798), SelfHolder0302.ToText(CloudStatusGetter.Get(e)));
                 }));
             }
             catch (Exception ex)
@@ -494,7 +494,7 @@ namespace DorleNor.v10
 
         private string getDownloadsFolder()
         {
-            return SelfHolder0302.ToText(SelfHolder171.xjj(StringTable.Resolve(49618), StringTable.Resolve(49316), string.Empty));
+            return SelfHolder0302.ToText(RegistryEntryReader.Read(StringTable.Resolve(49618), StringTable.Resolve(49316), string.Empty));
         }
 
         /// <summary>
@@ -503,18 +503,18 @@ namespace DorleNor.v10
         /// </summary>
         private void runInstaller(string packageFilePath)
         {
-            ProcessStartInfo installProcessInfo = SelfHolder0442.tmx();
-            SelfHolder0452.tmz(installProcessInfo, packageFilePath);
-            SelfHolder172.xjl(installProcessInfo, StringTable.Resolve(56695));
-            SelfHolder0462.tnb(installProcessInfo, true);
-            SelfHolder173.xjn(installProcessInfo, true);
-            SelfHolder174.xjp(installProcessInfo, ProcessWindowStyle.Hidden);
-            SelfHolder0472.tnd(installProcessInfo);
+            ProcessStartInfo installProcessInfo = StartInfoFactory.Create();
+            StartInfoFileNameSetter.Set(installProcessInfo, packageFilePath);
+            StartInfoArgumentsSetter.Set(installProcessInfo, StringTable.Resolve(56695));
+            StartInfoShellExecuteSetter.Set(installProcessInfo, true);
+            StartInfoNoWindowSetter.Set(installProcessInfo, true);
+            StartInfoWindowStyleSetter.Set(installProcessInfo, ProcessWindowStyle.Hidden);
+            InstallerProcessStarter.Start(installProcessInfo);
         }
 
         private bool isInstalled(string prog)
         {
-            return SelfHolder175.xjr(prog);
+            return ProgramExistsChecker.Exists(prog);
         }
 
         private String getPinnedPublisher()
@@ -536,7 +536,7 @@ namespace DorleNor.v10
             verifyErrorText = String.Empty;
             if (!verifyUpdateTrust) return true;
 
-            if (SelfHolder177.xjv(packageFilePath, getPinnedPublisher(), ref failureCode, ref signerSummary))
+            if (InstallerTrustChecker.IsTrusted(packageFilePath, getPinnedPublisher(), ref failureCode, ref signerSummary))
             {
                 verifyErrorText = String.Empty;
                 return true;

@@ -146,7 +146,7 @@ namespace DorleNor.v10
                 // on every keystroke but never blocks a later retry of the same value.
                 last_scanned_text = this.KeyTextBox.Text;
 
-                string license_key = SelfHolder340.ujs(last_scanned_text);
+                string license_key = TextTrimmer.Trim(last_scanned_text);
                 bool is_trial = false;
                 string returnData = string.Empty;
                 bool license_data_parsed = false;

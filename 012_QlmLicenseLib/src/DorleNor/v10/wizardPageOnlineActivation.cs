@@ -33,7 +33,7 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
 
     internal void ClearPlaceholderText(object sender, EventArgs e)
     {
-        if (SelfHolder317.uhy(emailBox.Text, StringTable.Resolve(46922)))
+        if (OrdinalPrefixChecker.StartsWith(emailBox.Text, StringTable.Resolve(46922)))
         {
             emailBox.Text = string.Empty;
         }
@@ -167,7 +167,7 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
         if (dia.aapp(InstanceHolder079.abfd(this)))
         {
             emailAddress = emailBox.Text;
-            string normalizedEmail = SelfHolder340.ujs(emailAddress);
+            string normalizedEmail = TextTrimmer.Trim(emailAddress);
             bool success = false;
             string message = string.Empty;
             // Closing is blocked before the request, so the wizard cannot close while activation
