@@ -220,19 +220,19 @@ namespace DorleNor.v10
     internal static class CloudStatusGetter { public static object Get(OblaTor.CloudDriveEventArgs e) => e.Status; }
 
     // The dialog's texts (plain).
-    internal static class SelfHolder120 { public static string xfl() => "Check for Updates"; }
-    internal static class SelfHolder121 { public static string xfn() => "Download"; }
-    internal static class SelfHolder122 { public static string xfp() => "Install"; }
-    internal static class SelfHolder123 { public static string xfr() => "Cancel"; }
-    internal static class SelfHolder135 { public static string xgp() => "Download complete"; }
-    internal static class SelfHolder138 { public static string xgv() => "KB"; }
-    internal static class SelfHolder146 { public static string xhl() => "The file {0} already exists. Do you want to replace it?"; }
-    internal static class SelfHolder150 { public static string xht() => "The download address of the update is not a valid URL."; }
-    internal static class SelfHolder160 { public static string xin() => "Downloading..."; }
-    internal static class SelfHolder178 { public static string xjx() => "The downloaded file could not be found."; }
-    internal static class SelfHolder179 { public static string xjz() => "The file is not signed by the expected publisher ({0})."; }
-    internal static class SelfHolder180 { public static string xkb() => "The file's signature is not trusted ({0})."; }
-    internal static class SelfHolder182 { public static string xkf() => "The update was not installed: {0}"; }
-    internal static class SelfHolder208 { public static string xmf() => "Download complete"; }
-    internal static class SelfHolder213 { public static string xmq() => "The download failed."; }
+    internal static class UpdateTitleText { public static string Get() => "Check for Updates"; }
+    internal static class UpdateDownloadText { public static string Get() => "Download"; }
+    internal static class UpdateInstallText { public static string Get() => "Install"; }
+    internal static class UpdateCancelText { public static string Get() => "Cancel"; }
+    internal static class DownloadCompleteText { public static string Get() => "Download complete"; }
+    internal static class KilobyteUnitText { public static string Get() => "KB"; }
+    internal static class FileExistsQuestionText { public static string Get() => "The file {0} already exists. Do you want to replace it?"; }
+    internal static class InvalidDownloadUrlText { public static string Get() => "The download address of the update is not a valid URL."; }
+    internal static class DownloadingText { public static string Get() => "Downloading..."; }
+    internal static class DownloadedFileMissingText { public static string Get() => "The downloaded file could not be found."; }
+    internal static class UnexpectedPublisherText { public static string Get() => "The file is not signed by the expected publisher ({0})."; }
+    internal static class UntrustedSignatureText { public static string Get() => "The file's signature is not trusted ({0})."; }
+    internal static class UpdateNotInstalledText { public static string Get() => "The update was not installed: {0}"; }
+    internal static class FinalDownloadCompleteText { public static string Get() => "Download complete"; }
+    internal static class DownloadFailedText { public static string Get() => "The download failed."; }
 }

@@ -47,10 +47,10 @@ namespace DorleNor.v10
             InitializeComponent();
             ControlVisibleSetter.Set(webBrowser, true);
             showReleaseNotes(webBrowser, latestVersionNotes);
-            lblTitle.Text = SelfHolder120.xfl();
-            btnDownload.Text = SelfHolder121.xfn();
-            btnInstall.Text = SelfHolder122.xfp();
-            btnCancel.Text = SelfHolder123.xfr();
+            lblTitle.Text = UpdateTitleText.Get();
+            btnDownload.Text = UpdateDownloadText.Get();
+            btnInstall.Text = UpdateInstallText.Get();
+            btnCancel.Text = UpdateCancelText.Get();
             // The download button's offset is half the width left over beside it, for example a
             // form 707 wide and a button 160 wide give (707 - 160) / 2 = 273.
             ControlLeftSetter.Set(btnDownload, (OwnWidthGetter.Get(this) - ControlWidthGetter.Get(btnDownload)) / 2);
@@ -137,14 +137,14 @@ namespace DorleNor.v10
                 ProgressValueSetter.Set(progressBar1, ProgressPercentageGetter.Get(e));
                 if (ProgressValueGetter.Get(progressBar1) >= 100)
                 {
-                    lblProgress.Text = SelfHolder135.xgp();
+                    lblProgress.Text = DownloadCompleteText.Get();
                 }
                 else
                 {
                     // The progress text shows kilobytes, for example 3,145,728 bytes received /
                     // 1024 = 3072 KB.
                     bytes = BytesReceivedGetter.Get(e) / 1024L;
-                    lblProgress.Text = SelfHolder323.uik(LongTextConverter.ToText(ref bytes), StringTable.Resolve(41902), SelfHolder138.xgv());
+                    lblProgress.Text = SelfHolder323.uik(LongTextConverter.ToText(ref bytes), StringTable.Resolve(41902), KilobyteUnitText.Get());
                 }
             }
             catch
@@ -179,7 +179,7 @@ namespace DorleNor.v10
                 errorText = SelfHolder323.uik(ExceptionFormatter.taw(DownloadErrorGetter.Get(e)), StringTable.Resolve(47773), errorText);
                 if (!LicenseKeyValidator.tcg(errorText))
                 {
-                    OwnedMessageBox.Show(this, errorText, SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    OwnedMessageBox.Show(this, errorText, UpdateTitleText.Get(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 // Showing the download button again lets the user start over; the install button
                 // stays disabled after a failed download.
@@ -222,7 +222,7 @@ namespace DorleNor.v10
                                         // If the user declines to overwrite an existing file with
                                         // the server's name, the file stays under its
                                         // download-time name and the reset below still runs.
-                                        if (OwnedQuestionBox.Show(this, MessageFormatter.szv(SelfHolder146.xhl(), fileName), SelfHolder120.xfl(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No) keepName = true;
+                                        if (OwnedQuestionBox.Show(this, MessageFormatter.szv(FileExistsQuestionText.Get(), fileName), UpdateTitleText.Get(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No) keepName = true;
                                         else SelfHolder306.uhc(fileName);
                                     }
                                     if (!keepName)
@@ -240,14 +240,14 @@ namespace DorleNor.v10
             }
             catch (Exception ex)
             {
-                OwnedMessageBox.Show(this, ExceptionFormatter.taw(ex), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                OwnedMessageBox.Show(this, ExceptionFormatter.taw(ex), UpdateTitleText.Get(), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             // This reset also runs after a failed rename, so a file kept under its original name
             // can still be installed.
             lblProgress.Text = String.Empty;
             ProgressValueSetter.Set(progressBar1, 100);
-            btnDownload.Text = SelfHolder121.xfn();
+            btnDownload.Text = UpdateDownloadText.Get();
             // The install button's offset is the form width minus its own width minus a 20 margin,
             // for example 707 - 160 - 20 = 527.
             ControlLeftSetter.Set(btnInstall, OwnWidthGetter.Get(this) - ControlWidthGetter.Get(btnInstall) - 20);
@@ -284,7 +284,7 @@ namespace DorleNor.v10
                 if (!isURL(latestVersionUrl))
                 {
                     ControlEnabledSetter.Set(btnDownload, true);
-                    OwnedMessageBox.Show(this, SelfHolder150.xht(), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    OwnedMessageBox.Show(this, InvalidDownloadUrlText.Get(), UpdateTitleText.Get(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
@@ -318,7 +318,7 @@ namespace DorleNor.v10
                     else
                     {
                         ControlEnabledSetter.Set(btnDownload, true);
-                        OwnedMessageBox.Show(this, SelfHolder213.xmq(), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        OwnedMessageBox.Show(this, DownloadFailedText.Get(), UpdateTitleText.Get(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                 }
@@ -332,7 +332,7 @@ namespace DorleNor.v10
                 {
                     // Overwriting is checked only when the file already exists. Choosing No leaves
                     // the dialog unchanged and starts no download.
-                    if (SelfHolder1752.txa(downloadPath) && OwnedQuestionBox.Show(this, MessageFormatter.szv(SelfHolder146.xhl(), downloadPath), SelfHolder120.xfl(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
+                    if (SelfHolder1752.txa(downloadPath) && OwnedQuestionBox.Show(this, MessageFormatter.szv(FileExistsQuestionText.Get(), downloadPath), UpdateTitleText.Get(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                     {
                         return;
                     }
@@ -357,7 +357,7 @@ namespace DorleNor.v10
                     return;
                 }
 
-                lblProgress.Text = SelfHolder160.xin();
+                lblProgress.Text = DownloadingText.Get();
                 // The returned task is not awaited, so exceptions from the cloud download do not
                 // reach the catch below. Completion is signalled through
                 // cloudDrive_CompleteProgress instead.
@@ -375,7 +375,7 @@ namespace DorleNor.v10
                         message = StringJoiner.szx(message, ExceptionFormatter.taw(InnerExceptionGetter.Get(ex)));
                     }
                 }
-                OwnedMessageBox.Show(this, message, SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                OwnedMessageBox.Show(this, message, UpdateTitleText.Get(), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -394,7 +394,7 @@ namespace DorleNor.v10
                 }
                 else
                 {
-                    lblProgress.Text = SelfHolder213.xmq();
+                    lblProgress.Text = DownloadFailedText.Get();
                     ProgressValueSetter.Set(progressBar1, 0);
                     ControlVisibleSetter.Set(btnInstall, false);
                     ControlEnabledSetter.Set(btnDownload, true);
@@ -403,11 +403,11 @@ namespace DorleNor.v10
             }
             catch (Exception ex)
             {
-                lblProgress.Text = SelfHolder213.xmq();
+                lblProgress.Text = DownloadFailedText.Get();
                 ProgressValueSetter.Set(progressBar1, 0);
                 ControlVisibleSetter.Set(btnInstall, false);
                 ControlEnabledSetter.Set(btnDownload, true);
-                OwnedMessageBox.Show(this, ExceptionFormatter.taw(ex), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                OwnedMessageBox.Show(this, ExceptionFormatter.taw(ex), UpdateTitleText.Get(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return new byte[0];
             }
         }
@@ -470,7 +470,7 @@ namespace DorleNor.v10
                 {
                     if (ProgressValueGetter.Get(progressBar1) >= 100)
                     {
-                        lblProgress.Text = SelfHolder135.xgp();
+                        lblProgress.Text = DownloadCompleteText.Get();
                         return;
                     }
                     // Until any bytes arrive, only the drive-reported value is shown, without a
@@ -478,7 +478,7 @@ namespace DorleNor.v10
                     if (CloudDownloadBytesGetter.Get(e) > 0L)
                     {
                         long bytes = CloudDownloadBytesGetter.Get(e) / 1024L;
-                        lblProgress.Text = ThreeArgumentFormatter.Format(StringTable.Resolve(39681), SelfHolder0302.ToText(CloudStatusGetter.Get(e)), LongTextConverter.ToText(ref bytes), SelfHolder138.xgv());
+                        lblProgress.Text = ThreeArgumentFormatter.Format(StringTable.Resolve(39681), SelfHolder0302.ToText(CloudStatusGetter.Get(e)), LongTextConverter.ToText(ref bytes), KilobyteUnitText.Get());
                         return;
                     }
                     lblProgress.Text = MessageFormatter.szv(StringTable.Resolve(39798), SelfHolder0302.ToText(CloudStatusGetter.Get(e)));
@@ -545,13 +545,13 @@ namespace DorleNor.v10
             switch (failureCode)
             {
                 case PelreBex.IsVerifyTrust.VerifyFailure.FileMissing:
-                    verifyErrorText = SelfHolder178.xjx();
+                    verifyErrorText = DownloadedFileMissingText.Get();
                     break;
                 case PelreBex.IsVerifyTrust.VerifyFailure.PublisherMismatch:
-                    verifyErrorText = MessageFormatter.szv(SelfHolder179.xjz(), signerSummary);
+                    verifyErrorText = MessageFormatter.szv(UnexpectedPublisherText.Get(), signerSummary);
                     break;
                 default:
-                    verifyErrorText = MessageFormatter.szv(SelfHolder180.xkb(), signerSummary);
+                    verifyErrorText = MessageFormatter.szv(UntrustedSignatureText.Get(), signerSummary);
                     break;
             }
             return false;
@@ -566,7 +566,7 @@ namespace DorleNor.v10
                 // on every click, so a file changed after download is checked again.
                 if (!verifyFile(downloadPath, out verifyErrorText))
                 {
-                    OwnedMessageBox.Show(this, MessageFormatter.szv(SelfHolder182.xkf(), verifyErrorText), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    OwnedMessageBox.Show(this, MessageFormatter.szv(UpdateNotInstalledText.Get(), verifyErrorText), UpdateTitleText.Get(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 runInstaller(downloadPath);
@@ -579,7 +579,7 @@ namespace DorleNor.v10
             }
             catch (Exception ex)
             {
-                OwnedMessageBox.Show(this, ExceptionFormatter.taw(ex), SelfHolder120.xfl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                OwnedMessageBox.Show(this, ExceptionFormatter.taw(ex), UpdateTitleText.Get(), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -1069,9 +1069,9 @@ namespace DorleNor.v10
 
         private void showDownloadComplete()
         {
-            lblProgress.Text = SelfHolder208.xmf();
+            lblProgress.Text = FinalDownloadCompleteText.Get();
             ProgressValueSetter.Set(progressBar1, 100);
-            btnDownload.Text = SelfHolder121.xfn();
+            btnDownload.Text = UpdateDownloadText.Get();
             ControlLeftSetter.Set(btnInstall, OwnWidthGetter.Get(this) - ControlWidthGetter.Get(btnInstall) - 20);
             ControlVisibleSetter.Set(btnInstall, true);
             ControlEnabledSetter.Set(btnDownload, true);
