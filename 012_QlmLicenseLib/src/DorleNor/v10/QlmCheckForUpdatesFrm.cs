@@ -933,7 +933,7 @@ namespace DorleNor.v10
             LabelForeColorWriter.tey(btnInstall, FormColorProvider.tgg());
             SelfHolder001.wwh(btnInstall, SelfHolder454.usn());
             SelfHolder002.wwj(btnInstall, InstallButtonImage.Get());
-            ButtonShowImageSetter.Set(btnInstall, true);
+            UpdateButtonShowImageSetter.Set(btnInstall, true);
             SelfHolder003.wwl(btnInstall, null);
             SelfHolder004.wwn(btnInstall, null);
             SelfHolder005.wwp(btnInstall, null);
@@ -993,7 +993,7 @@ namespace DorleNor.v10
             LabelForeColorWriter.tey(btnDownload, FormColorProvider.tgg());
             SelfHolder001.wwh(btnDownload, SelfHolder454.usn());
             SelfHolder002.wwj(btnDownload, DownloadButtonImage.Get());
-            ButtonShowImageSetter.Set(btnDownload, true);
+            UpdateButtonShowImageSetter.Set(btnDownload, true);
             SelfHolder003.wwl(btnDownload, null);
             SelfHolder004.wwn(btnDownload, null);
             SelfHolder005.wwp(btnDownload, null);
