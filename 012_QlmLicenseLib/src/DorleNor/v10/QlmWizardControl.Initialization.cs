@@ -204,7 +204,7 @@ namespace DorleNor.v10
         internal void ConfigureProxySettings()
         {
             QlmProxySettingsFrm2 proxy = ProxyFormFactory.tbg(this.proxyEnabled, this.proxyUser, this.proxyDomain, this.proxyPwd, this.proxyHost, this.proxyPort);
-            SelfHolder2732.xrg(proxy, cjo.ysw(this), cjp.ysy(this), cjq.yta(this), cjr.ytc(this), cjs.yte(this),
+            PopupFormThemeApplier.ApplyTheme(proxy, cjo.ysw(this), cjp.ysy(this), cjq.yta(this), cjr.ytc(this), cjs.yte(this),
                 cjt.ytg(this), cju.yti(this), cjv.ytk(this), cjw.ytm(this), cjx.yto(this),
                 HoverColorReader.ytq(this), cjz.yts(this), HoverBackColorReader.ytu(this), ckb.ytw(this),
                 ckc.yty(this), ckd.yua(this), cke.yuc(this), ckf.yue(this),

@@ -225,7 +225,7 @@ namespace DorleNor.v10
 			}
 
 			QlmBundleProductInfo v = BundleProductInfoFactory.Create(details, true);
-			SelfHolder2732.ApplyStyle(v,
+			PopupFormThemeApplier.ApplyStyle(v,
 				BackColorReader.Read(this), ForeColorReader.Read(this), TextBackColorReader.Read(this), TextForeColorReader.Read(this),
 				ButtonBackColorReader.Read(this), ButtonForeColorReader.Read(this), PanelBackColorReader.Read(this), PanelForeColorReader.Read(this),
 				GridBackColorReader.Read(this), GridForeColorReader.Read(this), HoverColorReader.Read(this), HeaderColorReader.Read(this),
@@ -277,7 +277,7 @@ namespace DorleNor.v10
             {
                 d = AuthenticationFormFactory.Create(this, license, TimeoutReader.Read(this), email, customTitle);
 
-                SelfHolder2732.ApplyStyle(d,
+                PopupFormThemeApplier.ApplyStyle(d,
                     BackColorReader.Read(this), ForeColorReader.Read(this), TextBackColorReader.Read(this), TextForeColorReader.Read(this),
                     ButtonBackColorReader.Read(this), ButtonForeColorReader.Read(this), PanelBackColorReader.Read(this), PanelForeColorReader.Read(this),
                     GridBackColorReader.Read(this), GridForeColorReader.Read(this), HoverColorReader.Read(this), HeaderColorReader.Read(this),
@@ -310,7 +310,7 @@ namespace DorleNor.v10
             {
                 d = AuthenticationFormFactory.Create(this, license, TimeoutReader.Read(this), email, customTitle);
 
-                SelfHolder2732.ApplyStyle(d,
+                PopupFormThemeApplier.ApplyStyle(d,
                     BackColorReader.Read(this), ForeColorReader.Read(this), TextBackColorReader.Read(this), TextForeColorReader.Read(this),
                     ButtonBackColorReader.Read(this), ButtonForeColorReader.Read(this), PanelBackColorReader.Read(this), PanelForeColorReader.Read(this),
                     GridBackColorReader.Read(this), GridForeColorReader.Read(this), HoverColorReader.Read(this), HeaderColorReader.Read(this),
@@ -340,7 +340,7 @@ namespace DorleNor.v10
                 {
                     QlmAuthorizationCodeFrm authFrm = SelfHolder2512.CreateForm(message);
 
-                    SelfHolder2732.ApplyStyle(authFrm,
+                    PopupFormThemeApplier.ApplyStyle(authFrm,
                         BackColorReader.Read(this), ForeColorReader.Read(this), TextBackColorReader.Read(this), TextForeColorReader.Read(this),
                         ButtonBackColorReader.Read(this), ButtonForeColorReader.Read(this), PanelBackColorReader.Read(this), PanelForeColorReader.Read(this),
                         GridBackColorReader.Read(this), GridForeColorReader.Read(this), HoverColorReader.Read(this), HeaderColorReader.Read(this),
@@ -400,7 +400,7 @@ namespace DorleNor.v10
 
             d = UserPasswordFormFactory.Create(username);
 
-            SelfHolder2732.ApplyStyle(d,
+            PopupFormThemeApplier.ApplyStyle(d,
                 BackColorReader.Read(this), ForeColorReader.Read(this), TextBackColorReader.Read(this), TextForeColorReader.Read(this),
                 ButtonBackColorReader.Read(this), ButtonForeColorReader.Read(this), PanelBackColorReader.Read(this), PanelForeColorReader.Read(this),
                 GridBackColorReader.Read(this), GridForeColorReader.Read(this), HoverColorReader.Read(this), HeaderColorReader.Read(this),

@@ -28,35 +28,35 @@ namespace DorleNor.v10
     }
 
     // The wizard the page belongs to (null until the page is initialized).
-    internal static class InstanceHolder079 { public static QlmWizardControl GetWizard(QlmWizardPage page) => page.ParentWizard; }
+    internal static class PageWizardProvider { public static QlmWizardControl GetWizard(QlmWizardPage page) => page.ParentWizard; }
 
     // The page's texts.
     internal static class HeadingTextProvider { public static string Get() => "Offline Activation"; }
-    internal static class InstanceHolder076 { public static string GetText() => "Enter your Activation Key:"; }
+    internal static class ActivationKeyLabelTextProvider { public static string GetText() => "Enter your Activation Key:"; }
     internal static class Step1TextProvider { public static string Get() => "Step 1: Send this Computer ID to get your Computer Key."; }
     internal static class Step2TextProvider { public static string Get() => "Step 2: Enter your Computer Key:"; }
-    internal static class SelfHolder3602 { public static string GetText() => "Scan QR Code"; }
+    internal static class ScanLinkTextProvider { public static string GetText() => "Scan QR Code"; }
     internal static class ScanMessageProvider { public static string Get() => "Enter your Activation Key first."; }
-    internal static class SelfHolder4992 { public static string GetTitle(QlmWizardControl wizard) => wizard.QlmOfflineActivationPageCaption; }
+    internal static class OfflinePageCaptionProvider { public static string GetTitle(QlmWizardControl wizard) => wizard.QlmOfflineActivationPageCaption; }
     internal static class WizardCaptionProvider { public static string Get(QlmWizardControl wizard) => wizard.QlmProductName; }
 
     // The page's images and colours.
     internal static class LogoImageProvider { public static Image Get() => Properties.Resources.cloud_offline_32x32_blue; }
-    internal static class InstanceHolder087 { public static Image GetImage() => Properties.Resources.Help; }
-    internal static class InstanceHolder088 { public static Image GetImage() => Properties.Resources.Information; }
-    internal static class InstanceHolder080 { public static Image ThemeImage(QlmWizardControl wizard, Image image) => wizard.GetSkinnedImage(image); }
+    internal static class HelpImageProvider { public static Image GetImage() => Properties.Resources.Help; }
+    internal static class InformationImageProvider { public static Image GetImage() => Properties.Resources.Information; }
+    internal static class SkinnedImageProvider { public static Image ThemeImage(QlmWizardControl wizard, Image image) => wizard.GetSkinnedImage(image); }
     internal static class LinkColorProvider { public static Color Get() => SystemColors.HotTrack; }
     internal static partial class ButtonColorProvider { public static Color Get() => SystemColors.HotTrack; }
 
     // The finish button: its texts, the last-page test, the button text and the page's action.
-    internal static class InstanceHolder082 { public static string Get() => QlmWizardPage.FinishButtonText; }
-    internal static class SelfHolder039 { public static string Get() => QlmWizardPage.NextButtonText; }
-    internal static class InstanceHolder096 { public static bool IsLastPage(QlmWizardControl wizard, QlmWizardPage page) => wizard.IsLastPage(page); }
-    internal static class InstanceHolder083
+    internal static class FinishButtonTextProvider { public static string Get() => QlmWizardPage.FinishButtonText; }
+    internal static class NextButtonTextProvider { public static string Get() => QlmWizardPage.NextButtonText; }
+    internal static class LastPageTester { public static bool IsLastPage(QlmWizardControl wizard, QlmWizardPage page) => wizard.IsLastPage(page); }
+    internal static class FinishButtonUpdater
     {
         public static void SetButtonText(QlmWizardControl wizard, QlmWizardPage page, string text, bool enabled) => wizard.UpdateFinishButton(page, text, enabled);
     }
-    internal static class InstanceHolder084
+    internal static class PageFinishActionSetter
     {
         // Only the action is set: the page's SetFinishButton calls this, so SetFinishButtonAction would call it again.
         public static void SetAction(QlmWizardPage page, QlmWizardPage.EFinishButtonAction action) => page.FinishButtonAction = action;
@@ -74,7 +74,7 @@ namespace DorleNor.v10
 
     // The activation: the key text typed (recorded, checked), the activation itself, its completion, the licence
     // state and the stored keys.
-    internal static class SelfHolder3512 { public static string GetText(QlmWizardControl wizard) => wizard.GetActivationText(); }
+    internal static class ActivationTextProvider { public static string GetText(QlmWizardControl wizard) => wizard.GetActivationText(); }
     internal static class ScannedTextRecorder { public static void Record(QlmWizardControl wizard, string text) => wizard.LastKeyInput = text; }
 
     /// <summary>The recorded text is a key when, trimmed, it is not empty and the wizard's licence does not find it
@@ -129,7 +129,7 @@ namespace DorleNor.v10
     }
     internal static class HelpUrlProvider { public static string Get(QlmWizardControl wizard) => wizard.QlmHowToGetComputerKeyUrl; }
     // Environment variables expanded, as the property says (009's copy of 012's other SelfHolder1882 call expands them).
-    internal static class SelfHolder1882 { public static string Format(string url) => Environment.ExpandEnvironmentVariables(url); }
+    internal static class UrlVariableExpander { public static string Format(string url) => Environment.ExpandEnvironmentVariables(url); }
 
     // The QR code form: the licence server address it builds its page address from, its title (empty: the form's
     // own), the download options, and the wizard's theme in the order of wizardPopupForm.InitSettings.
@@ -138,28 +138,28 @@ namespace DorleNor.v10
     internal static class ScanFormOptions { public static string Get() => string.Empty; }
     internal static class ScanFormCaption { public static bool Get(QlmWizardControl wizard) => wizard.QlmDownloadLicenseFile; }
     internal static class ScanFormIcon { public static bool Get(QlmWizardControl wizard) => wizard.QlmDownloadProductProperties; }
-    internal static class SelfHolder2522 { public static Color Get(QlmWizardControl w) => w.QlmFormBackColor; }
-    internal static class SelfHolder2532 { public static Color Get(QlmWizardControl w) => w.QlmFormHeaderBackColor; }
-    internal static class SelfHolder2542 { public static Color Get(QlmWizardControl w) => w.QlmFormHeaderForeColor; }
-    internal static class SelfHolder2552 { public static Color Get(QlmWizardControl w) => w.QlmFormLeftPanelColor; }
-    internal static class SelfHolder2562 { public static Color Get(QlmWizardControl w) => w.QlmFormFooterColor; }
-    internal static class SelfHolder2572 { public static Color Get(QlmWizardControl w) => w.QlmForeColorControls; }
-    internal static class SelfHolder2582 { public static Color Get(QlmWizardControl w) => w.QlmForeColorText; }
-    internal static class SelfHolder2592 { public static Color Get(QlmWizardControl w) => w.QlmForeColorResult; }
-    internal static class SelfHolder2602 { public static Color Get(QlmWizardControl w) => w.QlmBackColorButtons; }
-    internal static class SelfHolder2612 { public static Color Get(QlmWizardControl w) => w.QlmForeColorButtons; }
-    internal static class SelfHolder2622 { public static Color Get(QlmWizardControl w) => w.QlmHoverBackColorButtons; }
-    internal static class SelfHolder2632 { public static Color Get(QlmWizardControl w) => w.QlmHoverForeColorButtons; }
-    internal static class SelfHolder2642 { public static Color Get(QlmWizardControl w) => w.QlmHoverColor; }
-    internal static class SelfHolder2652 { public static Color Get(QlmWizardControl w) => w.QlmBackColorText; }
-    internal static class SelfHolder2662 { public static Color Get(QlmWizardControl w) => w.QlmBorderColorText; }
-    internal static class SelfHolder2672 { public static Font Get(QlmWizardControl w) => w.QlmFontButtons; }
-    internal static class SelfHolder2682 { public static Font Get(QlmWizardControl w) => w.QlmFontLabels; }
-    internal static class SelfHolder2692 { public static Font Get(QlmWizardControl w) => w.QlmFontText; }
-    internal static class SelfHolder2702 { public static Color Get(QlmWizardControl w) => w.QlmBorderColorButtons; }
-    internal static class SelfHolder2712 { public static int Get(QlmWizardControl w) => w.QlmButtonBorderRadius; }
-    internal static class SelfHolder2722 { public static int Get(QlmWizardControl w) => w.QlmTextFieldBorderRadius; }
-    internal static class SelfHolder2732
+    internal static class ScanFormBackColor { public static Color Get(QlmWizardControl w) => w.QlmFormBackColor; }
+    internal static class ScanFormHeaderBackColor { public static Color Get(QlmWizardControl w) => w.QlmFormHeaderBackColor; }
+    internal static class ScanFormHeaderForeColor { public static Color Get(QlmWizardControl w) => w.QlmFormHeaderForeColor; }
+    internal static class ScanFormLeftPanelColor { public static Color Get(QlmWizardControl w) => w.QlmFormLeftPanelColor; }
+    internal static class ScanFormFooterColor { public static Color Get(QlmWizardControl w) => w.QlmFormFooterColor; }
+    internal static class ScanFormControlsForeColor { public static Color Get(QlmWizardControl w) => w.QlmForeColorControls; }
+    internal static class ScanFormTextForeColor { public static Color Get(QlmWizardControl w) => w.QlmForeColorText; }
+    internal static class ScanFormResultForeColor { public static Color Get(QlmWizardControl w) => w.QlmForeColorResult; }
+    internal static class ScanFormButtonsBackColor { public static Color Get(QlmWizardControl w) => w.QlmBackColorButtons; }
+    internal static class ScanFormButtonsForeColor { public static Color Get(QlmWizardControl w) => w.QlmForeColorButtons; }
+    internal static class ScanFormButtonsHoverBackColor { public static Color Get(QlmWizardControl w) => w.QlmHoverBackColorButtons; }
+    internal static class ScanFormButtonsHoverForeColor { public static Color Get(QlmWizardControl w) => w.QlmHoverForeColorButtons; }
+    internal static class ScanFormHoverColor { public static Color Get(QlmWizardControl w) => w.QlmHoverColor; }
+    internal static class ScanFormTextBackColor { public static Color Get(QlmWizardControl w) => w.QlmBackColorText; }
+    internal static class ScanFormTextBorderColor { public static Color Get(QlmWizardControl w) => w.QlmBorderColorText; }
+    internal static class ScanFormButtonsFont { public static Font Get(QlmWizardControl w) => w.QlmFontButtons; }
+    internal static class ScanFormLabelsFont { public static Font Get(QlmWizardControl w) => w.QlmFontLabels; }
+    internal static class ScanFormTextFont { public static Font Get(QlmWizardControl w) => w.QlmFontText; }
+    internal static class ScanFormButtonsBorderColor { public static Color Get(QlmWizardControl w) => w.QlmBorderColorButtons; }
+    internal static class ScanFormButtonBorderRadius { public static int Get(QlmWizardControl w) => w.QlmButtonBorderRadius; }
+    internal static class ScanFormTextFieldBorderRadius { public static int Get(QlmWizardControl w) => w.QlmTextFieldBorderRadius; }
+    internal static class PopupFormThemeApplier
     {
         public static void ApplyTheme(wizardPopupForm form, Color formBackColor, Color formHeaderBackColor, Color formHeaderForeColor,
             Color formLeftPanelColor, Color formFooterColor, Color foreColorControls, Color foreColorText, Color foreColorResult,

@@ -17,10 +17,10 @@ namespace DorleNor.v10
         public wizardPageOfflineActivation()
         {
             this.InitializeComponent();
-            this.Step3Label.Text = InstanceHolder076.GetText();
+            this.Step3Label.Text = ActivationKeyLabelTextProvider.GetText();
             this.Step1Label.Text = Step1TextProvider.Get();
             this.Step2Label.Text = Step2TextProvider.Get();
-            this.ScanLink.Text = SelfHolder3602.GetText();
+            this.ScanLink.Text = ScanLinkTextProvider.GetText();
             this.HeadingLabel.Text = HeadingTextProvider.Get();
             // Drag-and-drop is enabled in code, so key and secondary text can be dropped in as
             // well as typed.
@@ -49,31 +49,31 @@ namespace DorleNor.v10
         {
             // The title comes from the wizard and is only set once a wizard is attached. The image
             // theming and result text below call GetWizard without that check.
-            if (InstanceHolder079.GetWizard(this) != null)
+            if (PageWizardProvider.GetWizard(this) != null)
             {
-                this.TitleLabel.Text = SelfHolder4992.GetTitle(this.wizardParent);
+                this.TitleLabel.Text = OfflinePageCaptionProvider.GetTitle(this.wizardParent);
             }
-            this.StatusIcon.Image = InstanceHolder080.ThemeImage(InstanceHolder079.GetWizard(this), this.StatusIcon.Image);
-            this.LogoPicture.Image = InstanceHolder080.ThemeImage(InstanceHolder079.GetWizard(this), this.LogoPicture.Image);
-            this.InfoIcon.Image = InstanceHolder080.ThemeImage(InstanceHolder079.GetWizard(this), this.InfoIcon.Image);
-            this.ResultTextBox.Text = SelfHolder3512.GetText(InstanceHolder079.GetWizard(this));
+            this.StatusIcon.Image = SkinnedImageProvider.ThemeImage(PageWizardProvider.GetWizard(this), this.StatusIcon.Image);
+            this.LogoPicture.Image = SkinnedImageProvider.ThemeImage(PageWizardProvider.GetWizard(this), this.LogoPicture.Image);
+            this.InfoIcon.Image = SkinnedImageProvider.ThemeImage(PageWizardProvider.GetWizard(this), this.InfoIcon.Image);
+            this.ResultTextBox.Text = ActivationTextProvider.GetText(PageWizardProvider.GetWizard(this));
             this.PositionControls();
         }
 
         private void PrimaryButton_Click(object sender, global::System.EventArgs e)
         {
-            WizardEventForwarder.ForwardActivateClick(InstanceHolder079.GetWizard(this), sender, e);
-            ButtonLayoutHelper.Arrange(InstanceHolder079.GetWizard(this), this.PrimaryButton, 1.2);
+            WizardEventForwarder.ForwardActivateClick(PageWizardProvider.GetWizard(this), sender, e);
+            ButtonLayoutHelper.Arrange(PageWizardProvider.GetWizard(this), this.PrimaryButton, 1.2);
 
             // The button text is only changed while the wizard may close. Otherwise
             // SetFinishButton's Cancel label is left in place.
             if (this.wizardParent.canClose)
             {
-                bool is_last_page = InstanceHolder096.IsLastPage(this.wizardParent, this);
-                InstanceHolder083.SetButtonText(
+                bool is_last_page = LastPageTester.IsLastPage(this.wizardParent, this);
+                FinishButtonUpdater.SetButtonText(
                     this.wizardParent,
                     this,
-                    is_last_page == true ? InstanceHolder082.Get() : SelfHolder039.Get(),
+                    is_last_page == true ? FinishButtonTextProvider.Get() : NextButtonTextProvider.Get(),
                     true
                 );
             }
@@ -90,21 +90,21 @@ namespace DorleNor.v10
             // button shows Finish on the last page and Next on any other page.
             if (this.wizardParent.canClose == true)
             {
-                if (InstanceHolder096.IsLastPage(this.wizardParent, this))
+                if (LastPageTester.IsLastPage(this.wizardParent, this))
                 {
-                    InstanceHolder083.SetButtonText(this.wizardParent, this, InstanceHolder082.Get(), true);
-                    InstanceHolder084.SetAction(this, QlmWizardPage.EFinishButtonAction.Finish);
+                    FinishButtonUpdater.SetButtonText(this.wizardParent, this, FinishButtonTextProvider.Get(), true);
+                    PageFinishActionSetter.SetAction(this, QlmWizardPage.EFinishButtonAction.Finish);
                 }
                 else
                 {
-                    InstanceHolder083.SetButtonText(this.wizardParent, this, SelfHolder039.Get(), true);
-                    InstanceHolder084.SetAction(this, QlmWizardPage.EFinishButtonAction.Next);
+                    FinishButtonUpdater.SetButtonText(this.wizardParent, this, NextButtonTextProvider.Get(), true);
+                    PageFinishActionSetter.SetAction(this, QlmWizardPage.EFinishButtonAction.Next);
                 }
             }
             else
             {
-                InstanceHolder083.SetButtonText(this.wizardParent, this, SelfHolder2452.xpc(), true);
-                InstanceHolder084.SetAction(this, QlmWizardPage.EFinishButtonAction.Cancel);
+                FinishButtonUpdater.SetButtonText(this.wizardParent, this, SelfHolder2452.xpc(), true);
+                PageFinishActionSetter.SetAction(this, QlmWizardPage.EFinishButtonAction.Cancel);
             }
         }
 
@@ -117,13 +117,13 @@ namespace DorleNor.v10
         {
             // Layout can run on Load or Resize before the page is attached to a wizard. In that
             // case nothing is arranged.
-            if (InstanceHolder079.GetWizard(this) == null)
+            if (PageWizardProvider.GetWizard(this) == null)
             {
                 return;
             }
 
             // The same arrange call with the 1.2 factor also runs after the activate click.
-            ButtonLayoutHelper.Arrange(InstanceHolder079.GetWizard(this), this.PrimaryButton, 1.2);
+            ButtonLayoutHelper.Arrange(PageWizardProvider.GetWizard(this), this.PrimaryButton, 1.2);
             this.PrimaryButton.Anchor = global::System.Windows.Forms.AnchorStyles.Right;
         }
 
@@ -134,13 +134,13 @@ namespace DorleNor.v10
             // could run the activation again for the same key.
             if (last_scanned_text == this.KeyTextBox.Text)
             {
-                this.ResultTextBox.Text = SelfHolder3512.GetText(InstanceHolder079.GetWizard(this));
+                this.ResultTextBox.Text = ActivationTextProvider.GetText(PageWizardProvider.GetWizard(this));
                 return;
             }
 
-            ScannedTextRecorder.Record(InstanceHolder079.GetWizard(this), this.KeyTextBox.Text);
+            ScannedTextRecorder.Record(PageWizardProvider.GetWizard(this), this.KeyTextBox.Text);
 
-            if (ScannedTextValidator.IsValid(InstanceHolder079.GetWizard(this)) == true)
+            if (ScannedTextValidator.IsValid(PageWizardProvider.GetWizard(this)) == true)
             {
                 // The text is remembered only after it passes validation. Invalid text is recorded
                 // on every keystroke but never blocks a later retry of the same value.
@@ -153,10 +153,10 @@ namespace DorleNor.v10
 
                 // Closing is turned off before the activation runs. The finish button then offers
                 // Cancel until something else sets canClose back to true.
-                InstanceHolder079.GetWizard(this).canClose = false;
+                PageWizardProvider.GetWizard(this).canClose = false;
 
                 OfflineActivationRunner.Activate(
-                    InstanceHolder079.GetWizard(this),
+                    PageWizardProvider.GetWizard(this),
                     license_key,
                     true,
                     true,
@@ -166,23 +166,23 @@ namespace DorleNor.v10
                     ref license_data_parsed
                 );
 
-                if (InstanceHolder079.GetWizard(this).activated)
+                if (PageWizardProvider.GetWizard(this).activated)
                 {
-                    ActivationCompletionHandler.Complete(InstanceHolder079.GetWizard(this));
+                    ActivationCompletionHandler.Complete(PageWizardProvider.GetWizard(this));
 
                     // The same key is copied to the online activation and deactivation pages so
                     // that later wizard steps start from the key that was just activated.
-                    InstanceHolder079.GetWizard(this).onlineActivationPage.emailTextBox.Text = license_key;
-                    InstanceHolder079.GetWizard(this).deactivationPage.searchBox.Text = license_key;
+                    PageWizardProvider.GetWizard(this).onlineActivationPage.emailTextBox.Text = license_key;
+                    PageWizardProvider.GetWizard(this).deactivationPage.searchBox.Text = license_key;
 
                     // The license state is refreshed before the key is stored. The result text is
                     // then read last, after both steps have run.
-                    LicenseStateRefresher.Refresh(InstanceHolder079.GetWizard(this));
+                    LicenseStateRefresher.Refresh(PageWizardProvider.GetWizard(this));
                     // The secondary box's text is stored together with the key as it is at the
                     // moment of activation. Text typed into it afterwards is not passed here.
-                    LicenseKeyStorer.Store(InstanceHolder079.GetWizard(this), license_key, this.SecondaryTextBox.Text);
+                    LicenseKeyStorer.Store(PageWizardProvider.GetWizard(this), license_key, this.SecondaryTextBox.Text);
 
-                    this.ResultTextBox.Text = SelfHolder3512.GetText(InstanceHolder079.GetWizard(this));
+                    this.ResultTextBox.Text = ActivationTextProvider.GetText(PageWizardProvider.GetWizard(this));
                 }
                 else
                 {
@@ -205,27 +205,27 @@ namespace DorleNor.v10
         {
             // The error is shown only when there is no scan source and the key box is empty as
             // well. If either one holds text, the scan form opens.
-            if (string.IsNullOrEmpty(ScanSourceProvider.Get(InstanceHolder079.GetWizard(this))))
+            if (string.IsNullOrEmpty(ScanSourceProvider.Get(PageWizardProvider.GetWizard(this))))
             {
                 if (string.IsNullOrEmpty(this.KeyTextBox.Text))
                 {
-                    global::System.Windows.Forms.MessageBox.Show(this, ScanMessageProvider.Get(), WizardCaptionProvider.Get(InstanceHolder079.GetWizard(this)), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Error);
+                    global::System.Windows.Forms.MessageBox.Show(this, ScanMessageProvider.Get(), WizardCaptionProvider.Get(PageWizardProvider.GetWizard(this)), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Error);
                     return;
                 }
             }
 
             QlmScanQrCodeFrm frm = new QlmScanQrCodeFrm(
-                InstanceHolder079.GetWizard(this),
+                PageWizardProvider.GetWizard(this),
                 ScanFormOptions.Get(),
-                ScanFormSource.Get(InstanceHolder079.GetWizard(this)),
+                ScanFormSource.Get(PageWizardProvider.GetWizard(this)),
                 global::StringTable.Resolve(60335),
-                ScanFormCaption.Get(InstanceHolder079.GetWizard(this)),
-                ScanFormIcon.Get(InstanceHolder079.GetWizard(this))
+                ScanFormCaption.Get(PageWizardProvider.GetWizard(this)),
+                ScanFormIcon.Get(PageWizardProvider.GetWizard(this))
             );
 
             // Each theme value is read from the wizard when the link is clicked, so the scan form
             // matches the wizard's current theme.
-            SelfHolder2732.ApplyTheme(frm, SelfHolder2522.Get(InstanceHolder079.GetWizard(this)), SelfHolder2532.Get(InstanceHolder079.GetWizard(this)), SelfHolder2542.Get(InstanceHolder079.GetWizard(this)), SelfHolder2552.Get(InstanceHolder079.GetWizard(this)), SelfHolder2562.Get(InstanceHolder079.GetWizard(this)), SelfHolder2572.Get(InstanceHolder079.GetWizard(this)), SelfHolder2582.Get(InstanceHolder079.GetWizard(this)), SelfHolder2592.Get(InstanceHolder079.GetWizard(this)), SelfHolder2602.Get(InstanceHolder079.GetWizard(this)), SelfHolder2612.Get(InstanceHolder079.GetWizard(this)), SelfHolder2622.Get(InstanceHolder079.GetWizard(this)), SelfHolder2632.Get(InstanceHolder079.GetWizard(this)), SelfHolder2642.Get(InstanceHolder079.GetWizard(this)), SelfHolder2652.Get(InstanceHolder079.GetWizard(this)), SelfHolder2662.Get(InstanceHolder079.GetWizard(this)), SelfHolder2672.Get(InstanceHolder079.GetWizard(this)), SelfHolder2682.Get(InstanceHolder079.GetWizard(this)), SelfHolder2692.Get(InstanceHolder079.GetWizard(this)), new global::System.Nullable<global::System.Drawing.Color>(SelfHolder2702.Get(InstanceHolder079.GetWizard(this))), new global::System.Nullable<int>(SelfHolder2712.Get(InstanceHolder079.GetWizard(this))), new global::System.Nullable<int>(SelfHolder2722.Get(InstanceHolder079.GetWizard(this))));
+            PopupFormThemeApplier.ApplyTheme(frm, ScanFormBackColor.Get(PageWizardProvider.GetWizard(this)), ScanFormHeaderBackColor.Get(PageWizardProvider.GetWizard(this)), ScanFormHeaderForeColor.Get(PageWizardProvider.GetWizard(this)), ScanFormLeftPanelColor.Get(PageWizardProvider.GetWizard(this)), ScanFormFooterColor.Get(PageWizardProvider.GetWizard(this)), ScanFormControlsForeColor.Get(PageWizardProvider.GetWizard(this)), ScanFormTextForeColor.Get(PageWizardProvider.GetWizard(this)), ScanFormResultForeColor.Get(PageWizardProvider.GetWizard(this)), ScanFormButtonsBackColor.Get(PageWizardProvider.GetWizard(this)), ScanFormButtonsForeColor.Get(PageWizardProvider.GetWizard(this)), ScanFormButtonsHoverBackColor.Get(PageWizardProvider.GetWizard(this)), ScanFormButtonsHoverForeColor.Get(PageWizardProvider.GetWizard(this)), ScanFormHoverColor.Get(PageWizardProvider.GetWizard(this)), ScanFormTextBackColor.Get(PageWizardProvider.GetWizard(this)), ScanFormTextBorderColor.Get(PageWizardProvider.GetWizard(this)), ScanFormButtonsFont.Get(PageWizardProvider.GetWizard(this)), ScanFormLabelsFont.Get(PageWizardProvider.GetWizard(this)), ScanFormTextFont.Get(PageWizardProvider.GetWizard(this)), new global::System.Nullable<global::System.Drawing.Color>(ScanFormButtonsBorderColor.Get(PageWizardProvider.GetWizard(this))), new global::System.Nullable<int>(ScanFormButtonBorderRadius.Get(PageWizardProvider.GetWizard(this))), new global::System.Nullable<int>(ScanFormTextFieldBorderRadius.Get(PageWizardProvider.GetWizard(this))));
 
             // Modal: this handler only returns after the scan form closes.
             frm.ShowDialog(this);
@@ -237,11 +237,11 @@ namespace DorleNor.v10
         {
             // An empty help URL skips the browser launch, but the click is still forwarded to the
             // wizard below.
-            if (string.IsNullOrEmpty(HelpUrlProvider.Get(InstanceHolder079.GetWizard(this))) == false)
+            if (string.IsNullOrEmpty(HelpUrlProvider.Get(PageWizardProvider.GetWizard(this))) == false)
             {
                 try
                 {
-                    string url = SelfHolder1882.Format(HelpUrlProvider.Get(InstanceHolder079.GetWizard(this)));
+                    string url = UrlVariableExpander.Format(HelpUrlProvider.Get(PageWizardProvider.GetWizard(this)));
                     var processStartInfo = new global::System.Diagnostics.ProcessStartInfo();
                     processStartInfo.FileName = url;
                     // UseShellExecute is required so that a URL opens in the default handler.
@@ -255,7 +255,7 @@ namespace DorleNor.v10
                 }
             }
 
-            WizardLinkForwarder.ForwardHelpClick(InstanceHolder079.GetWizard(this), sender, e);
+            WizardLinkForwarder.ForwardHelpClick(PageWizardProvider.GetWizard(this), sender, e);
             return;
         }
 
@@ -274,12 +274,12 @@ namespace DorleNor.v10
 
         private void StatusIcon_Click(object sender, global::System.EventArgs e)
         {
-            WizardHelpLauncher.Show(InstanceHolder079.GetWizard(this));
+            WizardHelpLauncher.Show(PageWizardProvider.GetWizard(this));
         }
 
         private void InfoIcon_Click(object sender, global::System.EventArgs e)
         {
-            WizardHelpLauncher.Show(InstanceHolder079.GetWizard(this));
+            WizardHelpLauncher.Show(PageWizardProvider.GetWizard(this));
         }
 
         #region Component Designer generated code
@@ -503,7 +503,7 @@ namespace DorleNor.v10
             // StatusIcon
             // 
             this.StatusIcon.Cursor = global::System.Windows.Forms.Cursors.Hand;
-            this.StatusIcon.Image = InstanceHolder087.GetImage();
+            this.StatusIcon.Image = HelpImageProvider.GetImage();
             this.StatusIcon.Location = new global::System.Drawing.Point(529, 154);
             this.StatusIcon.Margin = new global::System.Windows.Forms.Padding(0, 10, 3, 3);
             this.StatusIcon.MinimumSize = new global::System.Drawing.Size(24, 24);
@@ -517,7 +517,7 @@ namespace DorleNor.v10
             // InfoIcon
             // 
             this.InfoIcon.Cursor = global::System.Windows.Forms.Cursors.Hand;
-            this.InfoIcon.Image = InstanceHolder088.GetImage();
+            this.InfoIcon.Image = InformationImageProvider.GetImage();
             this.InfoIcon.Location = new global::System.Drawing.Point(8, 353);
             this.InfoIcon.MinimumSize = new global::System.Drawing.Size(45, 45);
             this.InfoIcon.Name = global::StringTable.Resolve(62834);

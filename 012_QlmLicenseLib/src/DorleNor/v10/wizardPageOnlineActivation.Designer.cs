@@ -133,7 +133,7 @@ namespace DorleNor.v10
             SelfHolder019.wxr(this.offlineButton, 0);
             this.offlineButton.Click += new System.EventHandler(this.OnOfflineButtonClick);
             BackgroundImageSetter.tgc(this.infoIcon, BackgroundImageLayoutProvider.tga());
-            this.infoIcon.Image = InstanceHolder087.abft();
+            this.infoIcon.Image = HelpImageProvider.GetImage();
             this.infoIcon.Location = new System.Drawing.Point(534, 162);
             this.infoIcon.Margin = new System.Windows.Forms.Padding(3, 10, 3, 3);
             MinimumSizeSetter.Set(this.infoIcon, new System.Drawing.Size(24, 24));
@@ -144,7 +144,7 @@ namespace DorleNor.v10
             ControlVisibilitySetter.tfu(this.infoIcon, false);
             this.infoIcon.Click += new System.EventHandler(this.OnInfoIconClick);
             BackgroundImageSetter.tgc(this.alertIcon, BackgroundImageLayoutProvider.tga());
-            this.alertIcon.Image = InstanceHolder088.abfv();
+            this.alertIcon.Image = InformationImageProvider.GetImage();
             this.alertIcon.Location = new System.Drawing.Point(5, 250);
             this.alertIcon.Margin = new System.Windows.Forms.Padding(0, 20, 0, 3);
             MinimumSizeSetter.Set(this.alertIcon, new System.Drawing.Size(45, 45));

@@ -22,7 +22,7 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
     public wizardPageOnlineActivation()
     {
         InitializeComponent();
-        emailLabel.Text = InstanceHolder076.abex();
+        emailLabel.Text = ActivationKeyLabelTextProvider.GetText();
         offlineButton.Text = InstanceHolder077.abez();
         descriptionLabel.Text = dwn.absn();
     }
@@ -45,7 +45,7 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
 
     internal void OnEmailBoxValidating(object sender, CancelEventArgs e)
     {
-        if (dwt.absz(InstanceHolder079.abfd(this)))
+        if (dwt.absz(PageWizardProvider.GetWizard(this)))
         {
             canProceed = dwu.abtb(this);
             return;
@@ -69,29 +69,29 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
     {
         // Re-evaluated on every click, so a result left over from an earlier validation cannot
         // enable the action.
-        canProceed = dwt.absz(InstanceHolder079.abfd(this)) && dwu.abtb(this);
+        canProceed = dwt.absz(PageWizardProvider.GetWizard(this)) && dwu.abtb(this);
         if (canProceed)
         {
-            dww.abtf(InstanceHolder079.abfd(this), emailBox.Text);
+            dww.abtf(PageWizardProvider.GetWizard(this), emailBox.Text);
         }
         else
         {
-            dwx.abth(InstanceHolder079.abfd(this));
+            dwx.abth(PageWizardProvider.GetWizard(this));
         }
         // Runs after the success or failure branch, so it sees the updated page state.
-        dug.abnz(InstanceHolder079.abfd(this), sender, e);
+        dug.abnz(PageWizardProvider.GetWizard(this), sender, e);
         // Buttons are only rearranged when the wizard may close; otherwise the existing navigation
         // stays.
         if (wizardParent.canClose)
         {
             // A consent status that is already Published is not published again.
-            if (dir.aaqx(InstanceHolder079.abfd(this)) && dsq.abkt(wizardParent) != QlmWizardControl.EPrivacyConsentStatus.Published)
+            if (dir.aaqx(PageWizardProvider.GetWizard(this)) && dsq.abkt(wizardParent) != QlmWizardControl.EPrivacyConsentStatus.Published)
             {
                 dsp.abkr(wizardParent);
             }
-            bool isLastPage = InstanceHolder096.abgl(wizardParent, this);
+            bool isLastPage = LastPageTester.IsLastPage(wizardParent, this);
             // The last page gets the finish caption; any other page gets the next caption.
-            InstanceHolder083.abfl(wizardParent, this, isLastPage ? InstanceHolder082.abfj() : SelfHolder039.wzf(), true);
+            FinishButtonUpdater.SetButtonText(wizardParent, this, isLastPage ? FinishButtonTextProvider.Get() : NextButtonTextProvider.Get(), true);
         }
     }
 
@@ -108,19 +108,19 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
     {
         if (wizardParent.canClose)
         {
-            if (InstanceHolder096.abgl(wizardParent, this))
+            if (LastPageTester.IsLastPage(wizardParent, this))
             {
-                InstanceHolder083.abfl(wizardParent, this, InstanceHolder082.abfj(), true);
-                InstanceHolder084.abfn(this, QlmWizardPage.EFinishButtonAction.Finish);
+                FinishButtonUpdater.SetButtonText(wizardParent, this, FinishButtonTextProvider.Get(), true);
+                PageFinishActionSetter.SetAction(this, QlmWizardPage.EFinishButtonAction.Finish);
                 return;
             }
-            InstanceHolder083.abfl(wizardParent, this, SelfHolder039.wzf(), true);
-            InstanceHolder084.abfn(this, QlmWizardPage.EFinishButtonAction.Next);
+            FinishButtonUpdater.SetButtonText(wizardParent, this, NextButtonTextProvider.Get(), true);
+            PageFinishActionSetter.SetAction(this, QlmWizardPage.EFinishButtonAction.Next);
             return;
         }
         // When the wizard cannot close, the only choice offered is Cancel.
-        InstanceHolder083.abfl(wizardParent, this, SelfHolder2452.xpc(), true);
-        InstanceHolder084.abfn(this, QlmWizardPage.EFinishButtonAction.Cancel);
+        FinishButtonUpdater.SetButtonText(wizardParent, this, SelfHolder2452.xpc(), true);
+        PageFinishActionSetter.SetAction(this, QlmWizardPage.EFinishButtonAction.Cancel);
     }
 
     private void OnPageLoad(object sender, EventArgs e)
@@ -136,12 +136,12 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
 
     private void OnOfflineButtonClick(object sender, EventArgs e)
     {
-        InstanceHolder085.abfp(InstanceHolder079.abfd(this));
+        InstanceHolder085.abfp(PageWizardProvider.GetWizard(this));
     }
 
     private void ActivateWithEmail(object sender, EventArgs e)
     {
-        if (dwt.absz(InstanceHolder079.abfd(this)))
+        if (dwt.absz(PageWizardProvider.GetWizard(this)))
         {
             canProceed = dwu.abtb(this);
         }
@@ -155,16 +155,16 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
         {
             messageLabel.Text = string.Empty;
             alertIcon.Image = null;
-            infoIcon.Image = dgr.aamx(InstanceHolder079.abfd(this));
+            infoIcon.Image = dgr.aamx(PageWizardProvider.GetWizard(this));
             return;
         }
-        if (!InstanceHolder097.abgn(InstanceHolder079.abfd(this)) && !InstanceHolder098.abgp(InstanceHolder079.abfd(this)))
+        if (!InstanceHolder097.abgn(PageWizardProvider.GetWizard(this)) && !InstanceHolder098.abgp(PageWizardProvider.GetWizard(this)))
         {
             SelfHolder223.uas(emailAddress, emailBox.Text);
         }
         // emailAddress is overwritten only here, after the compare above has used the previous
         // value.
-        if (dia.aapp(InstanceHolder079.abfd(this)))
+        if (dia.aapp(PageWizardProvider.GetWizard(this)))
         {
             emailAddress = emailBox.Text;
             string normalizedEmail = TextTrimmer.Trim(emailAddress);
@@ -172,20 +172,20 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
             string message = string.Empty;
             // Closing is blocked before the request, so the wizard cannot close while activation
             // is running.
-            InstanceHolder079.abfd(this).canClose = false;
+            PageWizardProvider.GetWizard(this).canClose = false;
             bool warning = false;
-            dvw.abrf(InstanceHolder079.abfd(this), normalizedEmail, true, true, true, ref success, ref message, ref warning);
+            dvw.abrf(PageWizardProvider.GetWizard(this), normalizedEmail, true, true, true, ref success, ref message, ref warning);
             // The outcome is read from the wizard's flag rather than the success variable.
-            if (InstanceHolder079.abfd(this).activationSucceeded)
+            if (PageWizardProvider.GetWizard(this).activationSucceeded)
             {
-                dvx.abrh(InstanceHolder079.abfd(this));
+                dvx.abrh(PageWizardProvider.GetWizard(this));
                 // The offline and deactivation pages receive the normalized address, not the raw
                 // text.
-                InstanceHolder079.abfd(this).offlineActivationPage.oit.Text = normalizedEmail;
-                InstanceHolder079.abfd(this).deactivationPage.odv.Text = normalizedEmail;
-                bak.wap(InstanceHolder079.abfd(this), normalizedEmail);
-                dvy.abrj(InstanceHolder079.abfd(this));
-                InstanceHolder079.abfd(this).offlineActivationPage.oiu.Text = SelfHolder3512.xxg(InstanceHolder079.abfd(this));
+                PageWizardProvider.GetWizard(this).offlineActivationPage.oit.Text = normalizedEmail;
+                PageWizardProvider.GetWizard(this).deactivationPage.odv.Text = normalizedEmail;
+                bak.wap(PageWizardProvider.GetWizard(this), normalizedEmail);
+                dvy.abrj(PageWizardProvider.GetWizard(this));
+                PageWizardProvider.GetWizard(this).offlineActivationPage.oiu.Text = ActivationTextProvider.GetText(PageWizardProvider.GetWizard(this));
             }
         }
     }
@@ -198,25 +198,25 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
     public override void PostInitialize()
     {
         // Without a wizard there are no images or title to apply, but layout still runs.
-        if (InstanceHolder079.abfd(this) != null)
+        if (PageWizardProvider.GetWizard(this) != null)
         {
             titleLabel.Text = SelfHolder5012.yiu(wizardParent);
-            infoIcon.Image = InstanceHolder080.abff(InstanceHolder079.abfd(this), infoIcon.Image);
-            logoPicture.Image = InstanceHolder080.abff(InstanceHolder079.abfd(this), logoPicture.Image);
-            alertIcon.Image = InstanceHolder080.abff(InstanceHolder079.abfd(this), alertIcon.Image);
-            dvv.abrd(InstanceHolder079.abfd(this), activateButton, 1.2);
+            infoIcon.Image = SkinnedImageProvider.ThemeImage(PageWizardProvider.GetWizard(this), infoIcon.Image);
+            logoPicture.Image = SkinnedImageProvider.ThemeImage(PageWizardProvider.GetWizard(this), logoPicture.Image);
+            alertIcon.Image = SkinnedImageProvider.ThemeImage(PageWizardProvider.GetWizard(this), alertIcon.Image);
+            dvv.abrd(PageWizardProvider.GetWizard(this), activateButton, 1.2);
         }
         DeactivationPageSetup.zqp(this);
     }
 
     private void OnInfoIconClick(object sender, EventArgs e)
     {
-        dwg.abrz(InstanceHolder079.abfd(this));
+        dwg.abrz(PageWizardProvider.GetWizard(this));
     }
 
     private void OnAlertIconClick(object sender, EventArgs e)
     {
-        dwg.abrz(InstanceHolder079.abfd(this));
+        dwg.abrz(PageWizardProvider.GetWizard(this));
     }
 
     private bool ValidateEmail()
@@ -228,8 +228,8 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
             if (dti.abmd(emailBox.Text, StringTable.Resolve(46809)))
             {
                 isValid = true;
-                duk.aboh(InstanceHolder079.abfd(this), dgl.aaml(InstanceHolder079.abfd(this)), false);
-                dwy.abtj(InstanceHolder079.abfd(this), dgr.aamx(InstanceHolder079.abfd(this)), false);
+                duk.aboh(PageWizardProvider.GetWizard(this), dgl.aaml(PageWizardProvider.GetWizard(this)), false);
+                dwy.abtj(PageWizardProvider.GetWizard(this), dgr.aamx(PageWizardProvider.GetWizard(this)), false);
             }
         }
         return isValid;
