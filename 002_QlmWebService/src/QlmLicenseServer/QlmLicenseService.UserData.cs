@@ -420,8 +420,8 @@ public partial class QlmLicenseService
                         QlmServerUtils.QlmProduct product = null;
                         if (licenseKey.IsMajorVersionNull() == false)
                         {
-                            var majorVersion = InstanceHolder119.ToInt32(licenseKey.MajorVersion);
-                            var minorVersion = InstanceHolder119.ToInt32(licenseKey.MinorVersion);
+                            var majorVersion = IntegerConversion.ToInt32(licenseKey.MajorVersion);
+                            var minorVersion = IntegerConversion.ToInt32(licenseKey.MinorVersion);
                             product = QlmServerUtils.QlmDbUtils.FindProduct(
                                 qlmContext,
                                 licenseKey.ProductID,

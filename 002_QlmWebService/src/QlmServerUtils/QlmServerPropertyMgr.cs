@@ -337,7 +337,7 @@ namespace QlmServerUtils
 					if (rows.Length > 0)
 					{
 						// If no row matches or the conversion throws, configValue is returned.
-						result = InstanceHolder111.tnt(rows[0].PropertyValue);
+						result = BooleanConversion.ToBoolean(rows[0].PropertyValue);
 						this.LogEvent("QlmServerPropertyMgr.GetServerProperty", 35, EventType.Information, QlmAppCategory.ServerConfig, callingUser, String.Format(@"VALUE='{0}' PROP='{1}'", (Boolean)result, property));
 					}
 					else
@@ -384,7 +384,7 @@ namespace QlmServerUtils
 
 					if (rows.Length > 0)
 					{
-						result = InstanceHolder119.toj(rows[0].PropertyValue);
+						result = IntegerConversion.ToInt32Invariant(rows[0].PropertyValue);
 						this.LogEvent(@"QlmServerPropertyMgr.GetServerProperty", 55, EventType.Information, QlmAppCategory.ServerConfig, callingUser, String.Format(@"PROP={0} VALUE={1}", property, result));
 					}
 					else
@@ -519,7 +519,7 @@ namespace QlmServerUtils
 					ServerPropertiesRow dr = (ServerPropertiesRow)GetServerPropertyDataRow(callingUser, category, property);
 					if (dr != null)
 					{
-						result = InstanceHolder111.tnt(dr.PropertyValue);
+						result = BooleanConversion.ToBoolean(dr.PropertyValue);
 					}
 					else
 					{
@@ -568,7 +568,7 @@ namespace QlmServerUtils
 					ServerPropertiesRow dr = (ServerPropertiesRow)GetServerPropertyDataRow(callingUser, category, property);
 					if (dr != null)
 					{
-						result = InstanceHolder119.toj(dr.PropertyValue);
+						result = IntegerConversion.ToInt32Invariant(dr.PropertyValue);
 					}
 					else
 					{
@@ -629,7 +629,7 @@ namespace QlmServerUtils
                         string.Empty, ExceptionFormatter.GetExceptionText(ex));
 
                     this.LogEvent("QlmMonitorMgrXXX.InitServerProperties", 101, QlmApp.EventType.Error, "QlmMonitorMgr.InitServerProperties",
-                        string.Empty, ExceptionTypeGetter.tbw(ex));
+                        string.Empty, ExceptionTypeGetter.GetStackTrace(ex));
                     result = false;
                 }
             }
@@ -661,7 +661,7 @@ namespace QlmServerUtils
                     try
                     {
                         XmlNode xNode = (XmlNode)ienum.Current;
-                        if (InstanceHolder104.tnf(xNode) != null)
+                        if (NodeAttributesGetter.GetAttributes(xNode) != null)
                         {
                             QlmServerProperty temp = new QlmServerProperty();
 
@@ -987,7 +987,7 @@ namespace QlmServerUtils
                                     if (property == prop)
                                     {
                                         // now update the DataRow
-                                        Logger.swb(property);
+                                        Logger.LogPropertyUpdate(property);
                                         dr["PropertyValue"] = value;
                                         break;
                                     }

@@ -18,25 +18,25 @@ internal static class InstanceHolder114
     public static Encoding tnz() => Encoding.Unicode;
 }
 
-internal static class InstanceHolder104
+internal static class NodeAttributesGetter
 {
-    public static XmlAttributeCollection tnf(XmlNode node) => node.Attributes;
+    public static XmlAttributeCollection GetAttributes(XmlNode node) => node.Attributes;
 }
 
-internal static class InstanceHolder111
+internal static class BooleanConversion
 {
-    public static bool tnt(object value) => Convert.ToBoolean(value);
+    public static bool ToBoolean(object value) => Convert.ToBoolean(value);
 }
 
-internal static class InstanceHolder119
+internal static class IntegerConversion
 {
-    public static int toj(object value) => Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture);
+    public static int ToInt32Invariant(object value) => Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture);
     public static int ToInt32(string value) => int.TryParse(value, out int v) ? v : 0;
 }
 
 internal static class ExceptionTypeGetter
 {
-    public static string tbw(Exception ex) => ex.StackTrace;
+    public static string GetStackTrace(Exception ex) => ex.StackTrace;
 }
 
 namespace QlmServerUtils
@@ -44,7 +44,7 @@ namespace QlmServerUtils
     /// <summary>The trace of a server property being changed.</summary>
     internal static class Logger
     {
-        public static void swb(string property) => System.Diagnostics.Trace.WriteLine("Server property updated: " + property);
+        public static void LogPropertyUpdate(string property) => System.Diagnostics.Trace.WriteLine("Server property updated: " + property);
     }
 }
 
