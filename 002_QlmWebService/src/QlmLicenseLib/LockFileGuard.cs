@@ -149,7 +149,7 @@ namespace QlmLicenseLib
       }
       catch (Exception ex)
       {
-        QlmLicense.LogEvent(4, 190, StringTable.GetResourceString(22963), InstanceHolder008.FormatWithArgs(StringTable.GetResourceString(17394), this.lockFilePath, nodeName, ExceptionFormatter.GetExceptionText(ex)));
+        QlmLicense.LogEvent(4, 190, StringTable.GetResourceString(22963), ArgsFormatter.FormatWithArgs(StringTable.GetResourceString(17394), this.lockFilePath, nodeName, ExceptionFormatter.GetExceptionText(ex)));
       }
       return flag;
     }

@@ -1062,7 +1062,7 @@ namespace QlmLicenseLib
       if(InstanceHolder118.StringCompare(InstanceHolder117.ToUpper(DbProvider), StringTable.GetResourceString(106115)) == true)
       {
         ConnectionStringSetter.SetConnectionString(oleDbConnection,
-                                                   InstanceHolder008.FormatWithArgs(StringTable.GetResourceString(105842),
+                                                   ArgsFormatter.FormatWithArgs(StringTable.GetResourceString(105842),
                                                                                     DbProvider,
                                                                                     dbPath, IsLangResource.SecureStringToString(dbPasswordSecure)));
         // Only the provider and path are logged. The password is part of the connection string but
@@ -1073,7 +1073,7 @@ namespace QlmLicenseLib
       else
       {
         ConnectionStringSetter.SetConnectionString(oleDbConnection,
-                                                   InstanceHolder008.FormatWithArgs(StringTable.GetResourceString(100093),
+                                                   ArgsFormatter.FormatWithArgs(StringTable.GetResourceString(100093),
                                                                                     DbProvider,
                                                                                     dbPath, IsLangResource.SecureStringToString(dbPasswordSecure)));
         QlmLicense.LogEvent(EventLogEntryType.Information, EventIds.FloatingAccessConnection, StringTable.GetResourceString(105745),

@@ -327,7 +327,7 @@ public partial class QlmLicenseService
         }
         catch (Exception ex)
         {
-            var desc = InstanceHolder008.FormatWithArgs(QlmRestService.QlmLicenseServiceRest.GetResource("Service_Exception"),
+            var desc = ArgsFormatter.FormatWithArgs(QlmRestService.QlmLicenseServiceRest.GetResource("Service_Exception"),
                 activationKey, computerID,
                 ExceptionFormatter.GetExceptionText(ex));
             responseXml.WriteError(desc, 3000);
@@ -402,10 +402,10 @@ public partial class QlmLicenseService
 
                     if (!StringChecks.IsNullOrEmpty(customProperties))
                     {
-                        var xmlDocument = InstanceHolder075.CreateDocument();
-                        InstanceHolder077.SetResolver(xmlDocument, null);
-                        InstanceHolder078.LoadXml(xmlDocument, customProperties);
-                        var xmlNode = InstanceHolder103.SelectSingleNode(xmlDocument,
+                        var xmlDocument = XmlDocumentCreator.CreateDocument();
+                        XmlResolverSetter.SetResolver(xmlDocument, null);
+                        XmlTextLoader.LoadXml(xmlDocument, customProperties);
+                        var xmlNode = SingleNodeSelector.SelectSingleNode(xmlDocument,
                             StringTable.GetResourceString(275754));
                         if (xmlNode != null)
                         {
@@ -445,7 +445,7 @@ public partial class QlmLicenseService
 
                         if (product != null)
                         {
-                            if (TrySignLicenseXml(qlmContext, product, InstanceHolder126.GetInnerXml(xmlDocument),
+                            if (TrySignLicenseXml(qlmContext, product, InnerXmlGetter.GetInnerXml(xmlDocument),
                                     QlmWebService.Properties.Settings.Default.writeBOM, out var signedProperties))
                             {
                                 customProperties = signedProperties;

@@ -173,27 +173,27 @@ internal static class IStrings
     public static string Replace(string s, string oldValue, string newValue) => string.IsNullOrEmpty(s) || string.IsNullOrEmpty(oldValue) ? s : s.Replace(oldValue, newValue);
     public static string Strip(string s) => s?.Trim();
 }
-internal static class InstanceHolder008
+internal static class ArgsFormatter
 {
     public static string FormatWithArgs(string format, params object[] args) => string.Format(format ?? string.Empty, args);
 }
-internal static class InstanceHolder075
+internal static class XmlDocumentCreator
 {
     public static System.Xml.XmlDocument CreateDocument() => new System.Xml.XmlDocument();
 }
-internal static class InstanceHolder077
+internal static class XmlResolverSetter
 {
     public static void SetResolver(System.Xml.XmlDocument document, System.Xml.XmlResolver resolver) => document.XmlResolver = resolver;
 }
-internal static class InstanceHolder078
+internal static class XmlTextLoader
 {
     public static void LoadXml(System.Xml.XmlDocument document, string xml) => document.LoadXml(xml);
 }
-internal static class InstanceHolder103
+internal static class SingleNodeSelector
 {
     public static System.Xml.XmlNode SelectSingleNode(System.Xml.XmlDocument document, string xpath) => document.SelectSingleNode(xpath);
 }
-internal static class InstanceHolder126
+internal static class InnerXmlGetter
 {
     public static string GetInnerXml(System.Xml.XmlDocument document) => document.InnerXml;
 }
