@@ -172,9 +172,9 @@ namespace QlmLicenseLib
                                     {
                                         object obj = null;
                                         // Candidate keys start from the list produced by
-                                        // Holder313.vxg, then the parameter's own name, then extra
+                                        // KnownMethodNameComparer.Get, then the parameter's own name, then extra
                                         // aliases for some parameter names.
-                                        List<string> list = new List<string>((IEnumerable<string>)(object)Holder313.vxg());
+                                        List<string> list = new List<string>((IEnumerable<string>)(object)KnownMethodNameComparer.Get());
                                         list.Add(p.Name);
                                         if (p.Name.Equals(StringTable.GetResourceString(102801), StringComparison.OrdinalIgnoreCase))
                                         {
@@ -224,8 +224,8 @@ namespace QlmLicenseLib
                                             {
                                                 // An argument is taken from the first dictionary
                                                 // entry whose key appears among the candidates,
-                                                // under the comparer that Holder313.vxg supplies.
-                                                if (list.Contains(kv.Key, (IEqualityComparer<string>)Holder313.vxg()))
+                                                // under the comparer that KnownMethodNameComparer.Get supplies.
+                                                if (list.Contains(kv.Key, (IEqualityComparer<string>)KnownMethodNameComparer.Get()))
                                                 {
                                                     obj = kv.Value;
                                                     break;

@@ -239,11 +239,11 @@ namespace QlmLicenseLib {
 
             /// <summary>
             /// Builds the set of known method names once per type, before the first use. The
-            /// comparer comes from Holder313.vxg(), and it decides whether lookups ignore case and
+            /// comparer comes from KnownMethodNameComparer.Get(), and it decides whether lookups ignore case and
             /// how duplicate entries collapse.
             /// </summary>
             static FormEncoder() {
-                HashSet<string> b = new(Holder313.vxg()) {
+                HashSet<string> b = new(KnownMethodNameComparer.Get()) {
                     StringTable.GetResourceString(73367),
                     StringTable.GetResourceString(73070),
                     StringTable.GetResourceString(73043),
