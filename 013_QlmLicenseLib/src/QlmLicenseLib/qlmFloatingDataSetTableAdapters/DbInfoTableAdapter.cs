@@ -219,7 +219,7 @@ namespace QlmLicenseLib.qlmFloatingDataSetTableAdapters
         private void InitConnection()
         {
             _connection = new OleDbConnection();
-            _connection.ConnectionString = InstanceHolder366.akdf(InstanceHolder365.akdd());
+            _connection.ConnectionString = FloatingConnectionStringReader.GetConnectionString(LibrarySettingsProvider.GetSettings());
         }
 
         [System.Diagnostics.DebuggerNonUserCode]

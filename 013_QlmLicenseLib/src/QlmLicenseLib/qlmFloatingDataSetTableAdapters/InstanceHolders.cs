@@ -2,13 +2,13 @@
 // call: the library's settings, and the floating licence database's connection string in them.
 namespace QlmLicenseLib.qlmFloatingDataSetTableAdapters
 {
-    internal static class InstanceHolder365
+    internal static class LibrarySettingsProvider
     {
-        internal static global::QlmLicenseLib.Properties.Settings akdd() => global::QlmLicenseLib.Properties.Settings.Default;
+        internal static global::QlmLicenseLib.Properties.Settings GetSettings() => global::QlmLicenseLib.Properties.Settings.Default;
     }
 
-    internal static class InstanceHolder366
+    internal static class FloatingConnectionStringReader
     {
-        internal static string akdf(global::QlmLicenseLib.Properties.Settings settings) => settings.qlmFloatingConnectionString;
+        internal static string GetConnectionString(global::QlmLicenseLib.Properties.Settings settings) => settings.qlmFloatingConnectionString;
     }
 }
