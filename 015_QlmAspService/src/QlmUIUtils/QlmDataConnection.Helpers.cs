@@ -1,5 +1,5 @@
 // Written for the build: helpers that part 015's QlmDataConnection calls and that stand in no part, from
-// its calls: the licence server's information (comfunc), a new licence information (LicenseInfoFactory), and the
+// its calls: the licence server's information (ServerDbInfoReader), a new licence information (LicenseInfoFactory), and the
 // data sets the server hands over as XML text (encode).
 using System;
 using System.Data;
@@ -7,7 +7,7 @@ using System.IO;
 
 namespace QlmUIUtils
 {
-	public static class comfunc
+	public static class ServerDbInfoReader
 	{
 		// no server asked yet: nothing known, every date the earliest
 		public static QlmLicenseLib.DbInfo GetServerInfo()

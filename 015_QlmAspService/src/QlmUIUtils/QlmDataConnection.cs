@@ -54,7 +54,7 @@ namespace QlmUIUtils
         /// <summary>
         /// check for Server Database version
         /// </summary>
-        private DbInfo m_serverInfo = comfunc.GetServerInfo();
+        private DbInfo m_serverInfo = ServerDbInfoReader.GetServerInfo();
         private DateTime m_lastCustomerUpdate = DateTime.MinValue;
 
         #region Constructors
@@ -105,7 +105,7 @@ namespace QlmUIUtils
             try
             {
                 QlmLicenseLib.QlmLicense license = GetLicenseObject();
-                m_serverInfo = comfunc.GetServerInfo(license, wsp.Url);
+                m_serverInfo = ServerDbInfoReader.GetServerInfo(license, wsp.Url);
             }
             catch
             {
