@@ -44,7 +44,7 @@ class CheckedTextPanel : Panel
 		}
 	}
 	Color textColor = BackColorProvider.tdo();
-	Color shadowColor = ButtonColorProvider.tfy();
+	Color shadowColor = ButtonColorProvider.GetControlColor();
 	Color frameColor = ColorProvider2.tfw();
 	public CheckedTextPanel()
 	{
@@ -57,7 +57,7 @@ AutoSizeSetter.Set(this, true);
 axr.vvd(this, AutoSizeMode.GrowAndShrink);
 BorderStyleSetter.vvf(this, BorderStyle.None);
 axt.vvh(this, new Size(0, 0));
-ImageLayoutSetter.vvj(this, ImageLayout.None);
+ImageLayoutSetter.Set(this, ImageLayout.None);
 PaddingSetter.vvl(this, new Padding(0));
 axw.vvn(this, new Padding(0));
 textBox = TextBoxFactory.tdc();
@@ -70,7 +70,7 @@ AutoSizeSetter.Set(checkBox, false);
 axx.vvp(checkBox, new Padding(2, 2, 0, 0));
 ControlPaddingSetter.Set(checkBox, new Padding(2, 2, 0, 0));
 TextSetter.szf(checkBox, "");
-FlatStyleSetter.teq(checkBox, FlatStyle.Standard);
+FlatStyleSetter.Set(checkBox, FlatStyle.Standard);
 FlatBorderSizeSetter.Set(FlatAppearanceGetter.Get(checkBox), 0);
 AnchorSetter.Set(checkBox, AnchorStyles.Left);
 axy.vvr(checkBox, Appearance.Button);
@@ -81,7 +81,7 @@ ReadOnlySetter2.tgs(textBox, true);
 BorderSetter.tgm(textBox, BorderStyle.None);
 MultilineSetter.tgq(textBox, true);
 BackColorSetter.tdq(textBox, ColorConverter.vvx(this));
-FontSetter.teu(textBox, FontFactory.Create(StringTable.Resolve(33728), 12f));
+FontSetter.Set(textBox, FontFactory.Create(StringTable.Resolve(33728), 12f));
 ForeColorSetter.tey(textBox, BackColorProvider.tdo());
 ControlNameSetter.Set(textBox, StringTable.Resolve(33336));
 TextSetter.szf(textBox, "");
@@ -145,7 +145,7 @@ ControlPaddingSetter.Set(checkBox, new Padding(2, 2, 0, 0));
 			SelfHolder455.usp(this, value);
 			// For one specific colour, the children take the parent's colour instead, or a fixed
 			// colour when there is no parent. Any other value is copied to both children.
-			if(ayj.vwn(value, SelfHolder454.usn()))
+			if(ayj.vwn(value, PopupTransparentColorProvider.Get()))
 			{
 				var color = ControlHost.vwp(this) != null ? ColorConverter.vvx(ControlHost.vwp(this)) : ColorFactory.tew();
 				BackColorSetter.tdq(textBox, color);
@@ -279,7 +279,7 @@ ControlPaddingSetter.Set(checkBox, new Padding(2, 2, 0, 0));
 		}
 		set
 		{
-			FontSetter.teu(textBox, value);
+			FontSetter.Set(textBox, value);
 		}
 	}
 	void PaintCheckBox(object sender, PaintEventArgs e){

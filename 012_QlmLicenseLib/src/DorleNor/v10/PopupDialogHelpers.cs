@@ -8,49 +8,49 @@ using System.Windows.Forms;
 
 namespace DorleNor.v10
 {
-    internal static class ButtonVisibleSetter { public static void wvz(QlmButton b, bool value) => b.IsToggle = value; }
-    internal static class ButtonBackColorSetter { public static void wpz(QlmButton b, Color value) => b.Activecolor = value; }
-    internal static class ButtonBorderColorSetter { public static void wqb(QlmButton b, Color value) => b.Normalcolor = value; }
-    internal static class ButtonForeColorSetter { public static void wqd(QlmButton b, Color value) => b.ForeColor = value; }
-    internal static class ButtonHoverBackColorSetter { public static void wqf(QlmButton b, Color value) => b.OnHovercolor = value; }
-    internal static class ButtonHoverForeColorSetter { public static void wqh(QlmButton b, Color value) => b.OnHoverTextColor = value; }
-    internal static class ButtonBorderSetter { public static void wql(QlmButton b, Color value) => b.BorderColor = value; }
-    internal static class ButtonSizeSetter { public static void wov(QlmButton b, int value) => b.BorderRadius = value; }
-    internal static class ButtonTextSetter2 { public static void wwd(QlmButton b, string value) => b.ButtonText = value; }
-    internal static class BackgroundImageSetter
+    internal static class PopupButtonToggleSetter { public static void Set(QlmButton b, bool value) => b.IsToggle = value; }
+    internal static class PopupButtonActiveColorSetter { public static void Set(QlmButton b, Color value) => b.Activecolor = value; }
+    internal static class PopupButtonNormalColorSetter { public static void Set(QlmButton b, Color value) => b.Normalcolor = value; }
+    internal static class ButtonForeColorSetter { public static void Set(QlmButton b, Color value) => b.ForeColor = value; }
+    internal static class ButtonHoverBackColorSetter { public static void Set(QlmButton b, Color value) => b.OnHovercolor = value; }
+    internal static class ButtonHoverForeColorSetter { public static void Set(QlmButton b, Color value) => b.OnHoverTextColor = value; }
+    internal static class ButtonBorderSetter { public static void Set(QlmButton b, Color value) => b.BorderColor = value; }
+    internal static class PopupButtonBorderRadiusSetter { public static void Set(QlmButton b, int value) => b.BorderRadius = value; }
+    internal static class PopupButtonCaptionSetter { public static void Set(QlmButton b, string value) => b.ButtonText = value; }
+    internal static class PopupDisabledColorOrCursorSetter
     {
-        public static void tgc(QlmButton b, Color value) => b.DisabledColor = value;
-        public static void tgc(Control c, Cursor value) => c.Cursor = value;
+        public static void Set(QlmButton b, Color value) => b.DisabledColor = value;
+        public static void Set(Control c, Cursor value) => c.Cursor = value;
     }
-    internal static class ButtonTabSetter { public static void wwf(QlmButton b, Color value) => b.FocusColor = value; }
-    internal static class ButtonAlignSetter { public static void wgz(QlmButton b, ContentAlignment value) => b.TextAlign = value; }
-    internal static class ImageLayoutSetter { public static void vvj(Control c, ImageLayout value) => c.BackgroundImageLayout = value; }
-    internal static class ResizeSetter { public static void vnd(Form f, bool value) => f.ShowInTaskbar = value; }
-    internal static class SelfHolder001 { public static void wwh(QlmButton b, Color value) => b.GradientColor = value; }
-    internal static class SelfHolder002 { public static void wwj(QlmButton b, Image value) => b.Image = value; }
-    internal static class SelfHolder003 { public static void wwl(QlmButton b, Image value) => b.HoverImage = value; }
-    internal static class SelfHolder004 { public static void wwn(QlmButton b, Image value) => b.PressedImage = value; }
-    internal static class SelfHolder005 { public static void wwp(QlmButton b, ImageList value) => b.ImageList = value; }
-    internal static class SelfHolder006 { public static void wwr(QlmButton b, int value) => b.ImageIndex = value; }
-    internal static class SelfHolder007 { public static void wwt(QlmButton b, int value) => b.ImagePadding = value; }
-    internal static class SelfHolder008 { public static void wwv(QlmButton b, bool value) => b.RoundedCorners = value; }
-    internal static class SelfHolder009 { public static void wwx(QlmButton b, double value) => b.GradientAngle = value; }
-    internal static class SelfHolder010 { public static void wwz(QlmButton b, bool value) => b.DrawBorder = value; }
-    internal static class SelfHolder011 { public static void wxb(QlmButton b, double value) => b.HoverTransparency = value; }
-    internal static class SelfHolder012 { public static void wxd(QlmButton b, Image value) => b.Iconimage = value; }
-    internal static class SelfHolder013 { public static void wxf(QlmButton b, ContentAlignment value) => b.ImageAlign = value; }
-    internal static class SelfHolder014 { public static void wxh(Control c, bool value) => c.CausesValidation = value; }
-    internal static class SelfHolder015 { public static void wxj(QlmButton b, bool value) => b.ShowFocus = value; }
-    internal static class SelfHolder016 { public static void wxl(QlmButton b, PictureBoxSizeMode value) => b.SizeMode = value; }
-    internal static class SelfHolder017 { public static void wxn(QlmButton b, Font value) => b.TextFont = value; }
-    internal static class SelfHolder018 { public static void wxp(ButtonBase b, TextImageRelation value) => b.TextImageRelation = value; }
-    internal static class SelfHolder019 { public static void wxr(QlmButton b, int value) => b.TextOffset = value; }
-    internal static class FlatStyleSetter { public static void teq(ButtonBase b, FlatStyle value) => b.FlatStyle = value; }
+    internal static class PopupButtonFocusColorSetter { public static void Set(QlmButton b, Color value) => b.FocusColor = value; }
+    internal static class PopupButtonTextAlignSetter { public static void Set(QlmButton b, ContentAlignment value) => b.TextAlign = value; }
+    internal static class ImageLayoutSetter { public static void Set(Control c, ImageLayout value) => c.BackgroundImageLayout = value; }
+    internal static class PopupShowInTaskbarSetter { public static void Set(Form f, bool value) => f.ShowInTaskbar = value; }
+    internal static class PopupButtonGradientColorSetter { public static void Set(QlmButton b, Color value) => b.GradientColor = value; }
+    internal static class PopupButtonImageSetter { public static void Set(QlmButton b, Image value) => b.Image = value; }
+    internal static class PopupButtonHoverImageSetter { public static void Set(QlmButton b, Image value) => b.HoverImage = value; }
+    internal static class PopupButtonPressedImageSetter { public static void Set(QlmButton b, Image value) => b.PressedImage = value; }
+    internal static class PopupButtonImageListSetter { public static void Set(QlmButton b, ImageList value) => b.ImageList = value; }
+    internal static class PopupButtonImageIndexSetter { public static void Set(QlmButton b, int value) => b.ImageIndex = value; }
+    internal static class PopupButtonImagePaddingSetter { public static void Set(QlmButton b, int value) => b.ImagePadding = value; }
+    internal static class PopupButtonRoundedCornersSetter { public static void Set(QlmButton b, bool value) => b.RoundedCorners = value; }
+    internal static class PopupButtonGradientAngleSetter { public static void Set(QlmButton b, double value) => b.GradientAngle = value; }
+    internal static class PopupButtonDrawBorderSetter { public static void Set(QlmButton b, bool value) => b.DrawBorder = value; }
+    internal static class PopupButtonHoverTransparencySetter { public static void Set(QlmButton b, double value) => b.HoverTransparency = value; }
+    internal static class PopupButtonIconImageSetter { public static void Set(QlmButton b, Image value) => b.Iconimage = value; }
+    internal static class PopupButtonImageAlignSetter { public static void Set(QlmButton b, ContentAlignment value) => b.ImageAlign = value; }
+    internal static class PopupControlCausesValidationSetter { public static void Set(Control c, bool value) => c.CausesValidation = value; }
+    internal static class PopupButtonShowFocusSetter { public static void Set(QlmButton b, bool value) => b.ShowFocus = value; }
+    internal static class PopupButtonSizeModeSetter { public static void Set(QlmButton b, PictureBoxSizeMode value) => b.SizeMode = value; }
+    internal static class PopupButtonTextFontSetter { public static void Set(QlmButton b, Font value) => b.TextFont = value; }
+    internal static class PopupTextImageRelationSetter { public static void Set(ButtonBase b, TextImageRelation value) => b.TextImageRelation = value; }
+    internal static class PopupButtonTextOffsetSetter { public static void Set(QlmButton b, int value) => b.TextOffset = value; }
+    internal static class FlatStyleSetter { public static void Set(ButtonBase b, FlatStyle value) => b.FlatStyle = value; }
     // TabStop: the slot after TabIndex, where the plain designers (QlmProxySettingsFrm2, QlmAuthenticationFrm) set their close button's.
-    internal static class FlatAppearanceSetter { public static void tfa(ButtonBase b, bool value) => b.TabStop = value; }
-    internal static class SelfHolder053 { public static void xah(Control c, Image value) => c.BackgroundImage = value; }
+    internal static class PopupButtonTabStopSetter { public static void Set(ButtonBase b, bool value) => b.TabStop = value; }
+    internal static class PopupControlBackgroundImageSetter { public static void Set(Control c, Image value) => c.BackgroundImage = value; }
     // The radius scaled to the button's default against a base of 25, as the popup base's SetButtonBorderRadius.
-    internal static class SelfHolder088 { public static void xcz(QlmButton b, int radius, int defaultRadius) => b.BorderRadius = System.Math.Max(0, (int)System.Math.Round(radius * defaultRadius / 25d)); }
+    internal static class PopupScaledBorderRadiusSetter { public static void Set(QlmButton b, int radius, int defaultRadius) => b.BorderRadius = System.Math.Max(0, (int)System.Math.Round(radius * defaultRadius / 25d)); }
 
     // The text fields of the dialogs (TextField): the settings part 012's wizard pages set by name, in the same order.
     internal static class SelfHolder024 { public static void wyb(TextField t, Color value) => t.BorderColor = value; }

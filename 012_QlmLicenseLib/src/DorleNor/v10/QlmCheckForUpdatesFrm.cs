@@ -64,7 +64,7 @@ namespace DorleNor.v10
             set
             {
                 // A null image is ignored, so the designer or default image stays in place.
-                if (value != null) SelfHolder002.wwj(btnDownload, value);
+                if (value != null) PopupButtonImageSetter.Set(btnDownload, value);
             }
         }
 
@@ -76,7 +76,7 @@ namespace DorleNor.v10
             {
                 if (value != null)
                 {
-                    SelfHolder002.wwj(btnInstall, value);
+                    PopupButtonImageSetter.Set(btnInstall, value);
                 }
             }
         }
@@ -84,13 +84,13 @@ namespace DorleNor.v10
         void btnClose_Click(object sender, EventArgs e)
         {
             FormHider.Hide(this);
-            FormCloser.vmh(this);
+            FormCloser.Close(this);
         }
 
         void btnCancel_Click(object sender, EventArgs e)
         {
             FormHider.Hide(this);
-            FormCloser.vmh(this);
+            FormCloser.Close(this);
         }
 
         void cancelWebDownload()
@@ -342,7 +342,7 @@ namespace DorleNor.v10
                 ControlEnabledSetter.Set(btnDownload, false);
                 ControlVisibleSetter.Set(lblProgress, true);
                 ControlVisibleSetter.Set(progressBar1, true);
-                PanelBackColorWriter.SetColor(lblProgress, SelfHolder454.usn());
+                PanelBackColorWriter.SetColor(lblProgress, PopupTransparentColorProvider.Get());
                 ProgressMinimumSetter.Set(progressBar1, 0);
                 ProgressMaximumSetter.Set(progressBar1, 100);
 
@@ -588,7 +588,7 @@ namespace DorleNor.v10
         {
             set
             {
-                LabelForeColorWriter.tey(lblProgress, value);
+                LabelForeColorWriter.SetColor(lblProgress, value);
             }
         }
 
@@ -597,12 +597,12 @@ namespace DorleNor.v10
         {
             set
             {
-                ButtonBackColorSetter.wpz(btnDownload, value);
-                ButtonBorderColorSetter.wqb(btnDownload, value);
-                ButtonBackColorSetter.wpz(btnInstall, value);
-                ButtonBorderColorSetter.wqb(btnInstall, value);
-                ButtonBackColorSetter.wpz(btnCancel, value);
-                ButtonBorderColorSetter.wqb(btnCancel, value);
+                PopupButtonActiveColorSetter.Set(btnDownload, value);
+                PopupButtonNormalColorSetter.Set(btnDownload, value);
+                PopupButtonActiveColorSetter.Set(btnInstall, value);
+                PopupButtonNormalColorSetter.Set(btnInstall, value);
+                PopupButtonActiveColorSetter.Set(btnCancel, value);
+                PopupButtonNormalColorSetter.Set(btnCancel, value);
             }
         }
 
@@ -611,8 +611,8 @@ namespace DorleNor.v10
         {
             set
             {
-                SelfHolder051.xad(this, value);
-                ButtonBorderSetter.wql(btnClose, value);
+                PopupControlBackColorSetter.Set(this, value);
+                ButtonBorderSetter.Set(btnClose, value);
             }
         }
 
@@ -630,9 +630,9 @@ namespace DorleNor.v10
             set
             {
                 base.BorderColorButtons = value;
-                ButtonBorderSetter.wql(btnDownload, value);
-                ButtonBorderSetter.wql(btnInstall, value);
-                ButtonBorderSetter.wql(btnCancel, value);
+                ButtonBorderSetter.Set(btnDownload, value);
+                ButtonBorderSetter.Set(btnInstall, value);
+                ButtonBorderSetter.Set(btnCancel, value);
             }
         }
 
@@ -641,9 +641,9 @@ namespace DorleNor.v10
         {
             set
             {
-                SelfHolder088.xcz(btnDownload, value, 40);
-                SelfHolder088.xcz(btnInstall, value, 40);
-                SelfHolder088.xcz(btnCancel, value, 20);
+                PopupScaledBorderRadiusSetter.Set(btnDownload, value, 40);
+                PopupScaledBorderRadiusSetter.Set(btnInstall, value, 40);
+                PopupScaledBorderRadiusSetter.Set(btnCancel, value, 20);
             }
         }
 
@@ -652,9 +652,9 @@ namespace DorleNor.v10
         {
             set
             {
-                ButtonForeColorSetter.wqd(btnDownload, value);
-                ButtonForeColorSetter.wqd(btnInstall, value);
-                ButtonForeColorSetter.wqd(btnCancel, value);
+                ButtonForeColorSetter.Set(btnDownload, value);
+                ButtonForeColorSetter.Set(btnInstall, value);
+                ButtonForeColorSetter.Set(btnCancel, value);
             }
         }
 
@@ -663,9 +663,9 @@ namespace DorleNor.v10
         {
             set
             {
-                ButtonHoverBackColorSetter.wqf(btnDownload, value);
-                ButtonHoverBackColorSetter.wqf(btnInstall, value);
-                ButtonHoverBackColorSetter.wqf(btnCancel, value);
+                ButtonHoverBackColorSetter.Set(btnDownload, value);
+                ButtonHoverBackColorSetter.Set(btnInstall, value);
+                ButtonHoverBackColorSetter.Set(btnCancel, value);
                 ProgressBarColorSetter.Set(progressBar1, value);
             }
         }
@@ -675,9 +675,9 @@ namespace DorleNor.v10
         {
             set
             {
-                ButtonHoverForeColorSetter.wqh(btnDownload, value);
-                ButtonHoverForeColorSetter.wqh(btnInstall, value);
-                ButtonHoverForeColorSetter.wqh(btnCancel, value);
+                ButtonHoverForeColorSetter.Set(btnDownload, value);
+                ButtonHoverForeColorSetter.Set(btnInstall, value);
+                ButtonHoverForeColorSetter.Set(btnCancel, value);
             }
         }
 
@@ -740,7 +740,7 @@ namespace DorleNor.v10
                 IDisposable disposable = links as IDisposable;
                 if (disposable != null)
                 {
-                    StreamDisposer.tcm(disposable);
+                    StreamDisposer.Dispose(disposable);
                 }
             }
         }
@@ -749,7 +749,7 @@ namespace DorleNor.v10
         {
             if (disposing && (components != null))
             {
-                StreamDisposer.tcm(components);
+                StreamDisposer.Dispose(components);
             }
             base.Dispose(disposing);
         }
@@ -771,12 +771,12 @@ namespace DorleNor.v10
             pnlContent = PanelFactory.Create();
             webBrowser = WebBrowserFactory.Create();
             PanelLayoutSuspender.Suspend(pnlHeader);
-            ControlReleaser.tdk(btnClose);
-            ControlReleaser.tdk(btnCancel);
+            PopupInitializationStarter.BeginInit(btnClose);
+            PopupInitializationStarter.BeginInit(btnCancel);
             PanelLayoutSuspender.Suspend(pnlBottom);
             PanelLayoutSuspender.Suspend(pnlActions);
-            ControlReleaser.tdk(btnInstall);
-            ControlReleaser.tdk(btnDownload);
+            PopupInitializationStarter.BeginInit(btnInstall);
+            PopupInitializationStarter.BeginInit(btnDownload);
             PanelLayoutSuspender.Suspend(pnlContent);
             OwnLayoutSuspender.Suspend(this);
 
@@ -789,105 +789,105 @@ namespace DorleNor.v10
             SizeSetter.Set(pnlHeader, new Size(707, 38));
             TabIndexSetter.Set(pnlHeader, 95);
 
-            ButtonVisibleSetter.wvz(btnClose, false);
-            ButtonBackColorSetter.wpz(btnClose, SelfHolder454.usn());
+            PopupButtonToggleSetter.Set(btnClose, false);
+            PopupButtonActiveColorSetter.Set(btnClose, PopupTransparentColorProvider.Get());
             AnchorSetter.Set(btnClose, AnchorStyles.Top | AnchorStyles.Right);
             AutoValidateSetter.Set(btnClose, AutoValidate.Disable);
-            PanelBackColorWriter.SetColor(btnClose, SelfHolder454.usn());
-            ButtonBorderSetter.wql(btnClose, BackColorProvider.tdo());
-            ButtonSizeSetter.wov(btnClose, 6);
-            ButtonTextSetter2.wwd(btnClose, null);
-            ButtonTabSetter.wwf(btnClose, BackColorProvider.tdo());
-            FlatStyleSetter.teq(btnClose, FlatStyle.Flat);
-            FontSetter.teu(btnClose, StyledFontFactory.Create(StringTable.Resolve(57639), 8.25f, FontStyle.Regular, GraphicsUnit.Point));
-            LabelForeColorWriter.tey(btnClose, WhiteColor.Get());
-            SelfHolder001.wwh(btnClose, Color.Empty);
-            SelfHolder002.wwj(btnClose, SelfHolder200.xlp());
-            SelfHolder003.wwl(btnClose, null);
-            SelfHolder004.wwn(btnClose, null);
-            SelfHolder005.wwp(btnClose, null);
-            SelfHolder006.wwr(btnClose, 0);
-            SelfHolder007.wwt(btnClose, 0);
-            SelfHolder008.wwv(btnClose, false);
-            SelfHolder009.wwx(btnClose, 0d);
-            SelfHolder010.wwz(btnClose, false);
-            SelfHolder011.wxb(btnClose, 0d);
-            SelfHolder053.xah(btnClose, SelfHolder200.xlp());
-            SelfHolder012.wxd(btnClose, null);
-            SelfHolder013.wxf(btnClose, ContentAlignment.MiddleCenter);
-            SelfHolder014.wxh(btnClose, false);
+            PanelBackColorWriter.SetColor(btnClose, PopupTransparentColorProvider.Get());
+            ButtonBorderSetter.Set(btnClose, BackColorProvider.tdo());
+            PopupButtonBorderRadiusSetter.Set(btnClose, 6);
+            PopupButtonCaptionSetter.Set(btnClose, null);
+            PopupButtonFocusColorSetter.Set(btnClose, BackColorProvider.tdo());
+            FlatStyleSetter.Set(btnClose, FlatStyle.Flat);
+            FontSetter.Set(btnClose, StyledFontFactory.Create(StringTable.Resolve(57639), 8.25f, FontStyle.Regular, GraphicsUnit.Point));
+            LabelForeColorWriter.SetColor(btnClose, WhiteColor.Get());
+            PopupButtonGradientColorSetter.Set(btnClose, Color.Empty);
+            PopupButtonImageSetter.Set(btnClose, PopupCloseImageProvider.Get());
+            PopupButtonHoverImageSetter.Set(btnClose, null);
+            PopupButtonPressedImageSetter.Set(btnClose, null);
+            PopupButtonImageListSetter.Set(btnClose, null);
+            PopupButtonImageIndexSetter.Set(btnClose, 0);
+            PopupButtonImagePaddingSetter.Set(btnClose, 0);
+            PopupButtonRoundedCornersSetter.Set(btnClose, false);
+            PopupButtonGradientAngleSetter.Set(btnClose, 0d);
+            PopupButtonDrawBorderSetter.Set(btnClose, false);
+            PopupButtonHoverTransparencySetter.Set(btnClose, 0d);
+            PopupControlBackgroundImageSetter.Set(btnClose, PopupCloseImageProvider.Get());
+            PopupButtonIconImageSetter.Set(btnClose, null);
+            PopupButtonImageAlignSetter.Set(btnClose, ContentAlignment.MiddleCenter);
+            PopupControlCausesValidationSetter.Set(btnClose, false);
             LocationSetter.Set(btnClose, new Point(665, 3));
             ControlNameSetter.Set(btnClose, StringTable.Resolve(55860));
-            ButtonBorderColorSetter.wqb(btnClose, SelfHolder454.usn());
-            ButtonHoverBackColorSetter.wqf(btnClose, BackColorProvider.tdo());
-            ButtonHoverForeColorSetter.wqh(btnClose, ColorFactory.tew());
+            PopupButtonNormalColorSetter.Set(btnClose, PopupTransparentColorProvider.Get());
+            ButtonHoverBackColorSetter.Set(btnClose, BackColorProvider.tdo());
+            ButtonHoverForeColorSetter.Set(btnClose, ColorFactory.tew());
             MarginSetter.Set(btnClose, new Padding(5));
-            SelfHolder015.wxj(btnClose, false);
+            PopupButtonShowFocusSetter.Set(btnClose, false);
             SizeSetter.Set(btnClose, new Size(30, 30));
-            SelfHolder016.wxl(btnClose, PictureBoxSizeMode.Zoom);
+            PopupButtonSizeModeSetter.Set(btnClose, PictureBoxSizeMode.Zoom);
             TabIndexSetter.Set(btnClose, 75);
-            FlatAppearanceSetter.tfa(btnClose, false);
-            ButtonForeColorSetter.wqd(btnClose, WhiteColor.Get());
-            SelfHolder017.wxn(btnClose, StyledFontFactory.Create(StringTable.Resolve(57639), 8.25f, FontStyle.Regular, GraphicsUnit.Point));
-            SelfHolder018.wxp(btnClose, TextImageRelation.ImageBeforeText);
+            PopupButtonTabStopSetter.Set(btnClose, false);
+            ButtonForeColorSetter.Set(btnClose, WhiteColor.Get());
+            PopupButtonTextFontSetter.Set(btnClose, StyledFontFactory.Create(StringTable.Resolve(57639), 8.25f, FontStyle.Regular, GraphicsUnit.Point));
+            PopupTextImageRelationSetter.Set(btnClose, TextImageRelation.ImageBeforeText);
             EnabledSetter.tfc(btnClose, false);
-            SelfHolder019.wxr(btnClose, 10);
+            PopupButtonTextOffsetSetter.Set(btnClose, 10);
             ClickHandlerBinder.Bind(btnClose, new EventHandler(btnClose_Click));
 
             AutoSizeSetter.Set(lblTitle, true);
-            FontSetter.teu(lblTitle, FontFactory.Create(StringTable.Resolve(56220), 12f));
-            LabelForeColorWriter.tey(lblTitle, ColorFactory.tew());
+            FontSetter.Set(lblTitle, FontFactory.Create(StringTable.Resolve(56220), 12f));
+            LabelForeColorWriter.SetColor(lblTitle, ColorFactory.tew());
             LocationSetter.Set(lblTitle, new Point(6, 9));
             ControlNameSetter.Set(lblTitle, StringTable.Resolve(57607));
             SizeSetter.Set(lblTitle, new Size(130, 19));
             TabIndexSetter.Set(lblTitle, 58);
             lblTitle.Text = StringTable.Resolve(57701);
 
-            ButtonVisibleSetter.wvz(btnCancel, false);
-            ButtonBackColorSetter.wpz(btnCancel, SystemColorProvider.tfk());
+            PopupButtonToggleSetter.Set(btnCancel, false);
+            PopupButtonActiveColorSetter.Set(btnCancel, SystemColorProvider.GetAccentColor());
             AnchorSetter.Set(btnCancel, AnchorStyles.Top | AnchorStyles.Right);
             AutoValidateSetter.Set(btnCancel, AutoValidate.Disable);
-            PanelBackColorWriter.SetColor(btnCancel, SystemColorProvider.tfk());
-            ImageLayoutSetter.vvj(btnCancel, ImageLayout.Stretch);
-            ButtonBorderSetter.wql(btnCancel, BackColorProvider.tdo());
-            ButtonSizeSetter.wov(btnCancel, 20);
-            ButtonTextSetter2.wwd(btnCancel, StringTable.Resolve(56263));
-            BackgroundImageSetter.tgc(btnCancel, BackgroundImageLayoutProvider.tga());
-            ButtonTabSetter.wwf(btnCancel, BackColorProvider.tdo());
-            FlatStyleSetter.teq(btnCancel, FlatStyle.Flat);
-            FontSetter.teu(btnCancel, FontFactory.Create(StringTable.Resolve(56220), 11f));
-            LabelForeColorWriter.tey(btnCancel, ColorFactory.tew());
-            SelfHolder001.wwh(btnCancel, SelfHolder454.usn());
-            SelfHolder002.wwj(btnCancel, null);
-            SelfHolder003.wwl(btnCancel, null);
-            SelfHolder004.wwn(btnCancel, null);
-            SelfHolder005.wwp(btnCancel, null);
-            SelfHolder006.wwr(btnCancel, 0);
-            SelfHolder007.wwt(btnCancel, 0);
-            SelfHolder008.wwv(btnCancel, true);
-            SelfHolder009.wwx(btnCancel, 0d);
-            SelfHolder010.wwz(btnCancel, true);
-            SelfHolder011.wxb(btnCancel, 50d);
-            SelfHolder012.wxd(btnCancel, null);
-            SelfHolder013.wxf(btnCancel, ContentAlignment.MiddleLeft);
+            PanelBackColorWriter.SetColor(btnCancel, SystemColorProvider.GetAccentColor());
+            ImageLayoutSetter.Set(btnCancel, ImageLayout.Stretch);
+            ButtonBorderSetter.Set(btnCancel, BackColorProvider.tdo());
+            PopupButtonBorderRadiusSetter.Set(btnCancel, 20);
+            PopupButtonCaptionSetter.Set(btnCancel, StringTable.Resolve(56263));
+            PopupDisabledColorOrCursorSetter.Set(btnCancel, PopupDisabledColorProvider.Get());
+            PopupButtonFocusColorSetter.Set(btnCancel, BackColorProvider.tdo());
+            FlatStyleSetter.Set(btnCancel, FlatStyle.Flat);
+            FontSetter.Set(btnCancel, FontFactory.Create(StringTable.Resolve(56220), 11f));
+            LabelForeColorWriter.SetColor(btnCancel, ColorFactory.tew());
+            PopupButtonGradientColorSetter.Set(btnCancel, PopupTransparentColorProvider.Get());
+            PopupButtonImageSetter.Set(btnCancel, null);
+            PopupButtonHoverImageSetter.Set(btnCancel, null);
+            PopupButtonPressedImageSetter.Set(btnCancel, null);
+            PopupButtonImageListSetter.Set(btnCancel, null);
+            PopupButtonImageIndexSetter.Set(btnCancel, 0);
+            PopupButtonImagePaddingSetter.Set(btnCancel, 0);
+            PopupButtonRoundedCornersSetter.Set(btnCancel, true);
+            PopupButtonGradientAngleSetter.Set(btnCancel, 0d);
+            PopupButtonDrawBorderSetter.Set(btnCancel, true);
+            PopupButtonHoverTransparencySetter.Set(btnCancel, 50d);
+            PopupButtonIconImageSetter.Set(btnCancel, null);
+            PopupButtonImageAlignSetter.Set(btnCancel, ContentAlignment.MiddleLeft);
             ImeModeSetter.Set(btnCancel, ImeMode.Off);
-            SelfHolder014.wxh(btnCancel, false);
+            PopupControlCausesValidationSetter.Set(btnCancel, false);
             LocationSetter.Set(btnCancel, new Point(600, 5));
             ControlPaddingSetter.Set(btnCancel, new Padding(4, 5, 4, 5));
             ControlNameSetter.Set(btnCancel, StringTable.Resolve(56135));
-            ButtonBorderColorSetter.wqb(btnCancel, SystemColorProvider.tfk());
-            ButtonHoverBackColorSetter.wqf(btnCancel, ButtonColorProvider.tfy());
-            ButtonHoverForeColorSetter.wqh(btnCancel, ColorFactory.tew());
-            SelfHolder015.wxj(btnCancel, false);
+            PopupButtonNormalColorSetter.Set(btnCancel, SystemColorProvider.GetAccentColor());
+            ButtonHoverBackColorSetter.Set(btnCancel, ButtonColorProvider.GetControlColor());
+            ButtonHoverForeColorSetter.Set(btnCancel, ColorFactory.tew());
+            PopupButtonShowFocusSetter.Set(btnCancel, false);
             SizeSetter.Set(btnCancel, new Size(94, 28));
-            SelfHolder016.wxl(btnCancel, PictureBoxSizeMode.Normal);
+            PopupButtonSizeModeSetter.Set(btnCancel, PictureBoxSizeMode.Normal);
             TabIndexSetter.Set(btnCancel, 56);
             btnCancel.Text = StringTable.Resolve(56263);
-            ButtonForeColorSetter.wqd(btnCancel, ColorFactory.tew());
-            SelfHolder017.wxn(btnCancel, FontFactory.Create(StringTable.Resolve(56220), 11f));
-            SelfHolder018.wxp(btnCancel, TextImageRelation.ImageBeforeText);
+            ButtonForeColorSetter.Set(btnCancel, ColorFactory.tew());
+            PopupButtonTextFontSetter.Set(btnCancel, FontFactory.Create(StringTable.Resolve(56220), 11f));
+            PopupTextImageRelationSetter.Set(btnCancel, TextImageRelation.ImageBeforeText);
             EnabledSetter.tfc(btnCancel, false);
-            SelfHolder019.wxr(btnCancel, 0);
+            PopupButtonTextOffsetSetter.Set(btnCancel, 0);
             ClickHandlerBinder.Bind(btnCancel, new EventHandler(btnCancel_Click));
 
             PanelBackColorWriter.SetColor(pnlBottom, ColorProvider3.tgk());
@@ -911,65 +911,65 @@ namespace DorleNor.v10
 
             LocationSetter.Set(progressBar1, new Point(250, 31));
             PanelBackColorWriter.SetColor(progressBar1, SystemControlColor.Get());
-            ProgressBarColorSetter.Set(progressBar1, ButtonColorProvider.tfy());
+            ProgressBarColorSetter.Set(progressBar1, ButtonColorProvider.GetControlColor());
             ControlNameSetter.Set(progressBar1, StringTable.Resolve(54101));
             SizeSetter.Set(progressBar1, new Size(235, 15));
             TabIndexSetter.Set(progressBar1, 61);
             ControlVisibleSetter.Set(progressBar1, false);
 
-            ButtonVisibleSetter.wvz(btnInstall, false);
-            ButtonBackColorSetter.wpz(btnInstall, SystemColorProvider.tfk());
+            PopupButtonToggleSetter.Set(btnInstall, false);
+            PopupButtonActiveColorSetter.Set(btnInstall, SystemColorProvider.GetAccentColor());
             AutoValidateSetter.Set(btnInstall, AutoValidate.Disable);
-            PanelBackColorWriter.SetColor(btnInstall, SystemColorProvider.tfk());
-            ImageLayoutSetter.vvj(btnInstall, ImageLayout.Stretch);
-            ButtonBorderSetter.wql(btnInstall, BackColorProvider.tdo());
-            ButtonSizeSetter.wov(btnInstall, 40);
-            ButtonTextSetter2.wwd(btnInstall, StringTable.Resolve(56253));
-            BackgroundImageSetter.tgc(btnInstall, BackgroundImageLayoutProvider.tga());
-            ButtonTabSetter.wwf(btnInstall, BackColorProvider.tdo());
+            PanelBackColorWriter.SetColor(btnInstall, SystemColorProvider.GetAccentColor());
+            ImageLayoutSetter.Set(btnInstall, ImageLayout.Stretch);
+            ButtonBorderSetter.Set(btnInstall, BackColorProvider.tdo());
+            PopupButtonBorderRadiusSetter.Set(btnInstall, 40);
+            PopupButtonCaptionSetter.Set(btnInstall, StringTable.Resolve(56253));
+            PopupDisabledColorOrCursorSetter.Set(btnInstall, PopupDisabledColorProvider.Get());
+            PopupButtonFocusColorSetter.Set(btnInstall, BackColorProvider.tdo());
             FlatBorderSizeSetter.Set(FlatAppearanceGetter.Get(btnInstall), 0);
-            FlatStyleSetter.teq(btnInstall, FlatStyle.Flat);
-            FontSetter.teu(btnInstall, FontFactory.Create(StringTable.Resolve(56220), 11f));
-            LabelForeColorWriter.tey(btnInstall, FormColorProvider.tgg());
-            SelfHolder001.wwh(btnInstall, SelfHolder454.usn());
-            SelfHolder002.wwj(btnInstall, InstallButtonImage.Get());
+            FlatStyleSetter.Set(btnInstall, FlatStyle.Flat);
+            FontSetter.Set(btnInstall, FontFactory.Create(StringTable.Resolve(56220), 11f));
+            LabelForeColorWriter.SetColor(btnInstall, FormColorProvider.tgg());
+            PopupButtonGradientColorSetter.Set(btnInstall, PopupTransparentColorProvider.Get());
+            PopupButtonImageSetter.Set(btnInstall, InstallButtonImage.Get());
             UpdateButtonShowImageSetter.Set(btnInstall, true);
-            SelfHolder003.wwl(btnInstall, null);
-            SelfHolder004.wwn(btnInstall, null);
-            SelfHolder005.wwp(btnInstall, null);
-            SelfHolder006.wwr(btnInstall, 0);
-            SelfHolder007.wwt(btnInstall, 0);
-            SelfHolder008.wwv(btnInstall, true);
-            SelfHolder009.wwx(btnInstall, 0d);
-            SelfHolder010.wwz(btnInstall, true);
-            SelfHolder011.wxb(btnInstall, 0d);
-            SelfHolder053.xah(btnInstall, InstallButtonImage.Get());
-            SelfHolder012.wxd(btnInstall, null);
-            SelfHolder013.wxf(btnInstall, ContentAlignment.MiddleLeft);
-            SelfHolder014.wxh(btnInstall, true);
+            PopupButtonHoverImageSetter.Set(btnInstall, null);
+            PopupButtonPressedImageSetter.Set(btnInstall, null);
+            PopupButtonImageListSetter.Set(btnInstall, null);
+            PopupButtonImageIndexSetter.Set(btnInstall, 0);
+            PopupButtonImagePaddingSetter.Set(btnInstall, 0);
+            PopupButtonRoundedCornersSetter.Set(btnInstall, true);
+            PopupButtonGradientAngleSetter.Set(btnInstall, 0d);
+            PopupButtonDrawBorderSetter.Set(btnInstall, true);
+            PopupButtonHoverTransparencySetter.Set(btnInstall, 0d);
+            PopupControlBackgroundImageSetter.Set(btnInstall, InstallButtonImage.Get());
+            PopupButtonIconImageSetter.Set(btnInstall, null);
+            PopupButtonImageAlignSetter.Set(btnInstall, ContentAlignment.MiddleLeft);
+            PopupControlCausesValidationSetter.Set(btnInstall, true);
             LocationSetter.Set(btnInstall, new Point(544, 7));
             ControlNameSetter.Set(btnInstall, StringTable.Resolve(55961));
-            ButtonBorderColorSetter.wqb(btnInstall, SystemColorProvider.tfk());
-            ButtonHoverBackColorSetter.wqf(btnInstall, ButtonColorProvider.tfy());
-            ButtonHoverForeColorSetter.wqh(btnInstall, ColorFactory.tew());
+            PopupButtonNormalColorSetter.Set(btnInstall, SystemColorProvider.GetAccentColor());
+            ButtonHoverBackColorSetter.Set(btnInstall, ButtonColorProvider.GetControlColor());
+            ButtonHoverForeColorSetter.Set(btnInstall, ColorFactory.tew());
             MarginSetter.Set(btnInstall, new Padding(5));
-            SelfHolder015.wxj(btnInstall, false);
+            PopupButtonShowFocusSetter.Set(btnInstall, false);
             SizeSetter.Set(btnInstall, new Size(160, 47));
-            SelfHolder016.wxl(btnInstall, PictureBoxSizeMode.Normal);
+            PopupButtonSizeModeSetter.Set(btnInstall, PictureBoxSizeMode.Normal);
             TabIndexSetter.Set(btnInstall, 60);
             btnInstall.Text = StringTable.Resolve(56253);
-            ButtonForeColorSetter.wqd(btnInstall, FormColorProvider.tgg());
-            SelfHolder017.wxn(btnInstall, FontFactory.Create(StringTable.Resolve(56220), 11f));
-            SelfHolder018.wxp(btnInstall, TextImageRelation.ImageBeforeText);
+            ButtonForeColorSetter.Set(btnInstall, FormColorProvider.tgg());
+            PopupButtonTextFontSetter.Set(btnInstall, FontFactory.Create(StringTable.Resolve(56220), 11f));
+            PopupTextImageRelationSetter.Set(btnInstall, TextImageRelation.ImageBeforeText);
             EnabledSetter.tfc(btnInstall, false);
             ControlVisibleSetter.Set(btnInstall, false);
-            SelfHolder019.wxr(btnInstall, 0);
+            PopupButtonTextOffsetSetter.Set(btnInstall, 0);
             ClickHandlerBinder.Bind(btnInstall, new EventHandler(btnInstall_Click));
 
             AutoSizeSetter.Set(lblProgress, true);
-            PanelBackColorWriter.SetColor(lblProgress, SelfHolder454.usn());
+            PanelBackColorWriter.SetColor(lblProgress, PopupTransparentColorProvider.Get());
             LabelFlatStyleSetter.Set(lblProgress, FlatStyle.Flat);
-            FontSetter.teu(lblProgress, FontFactory.Create(StringTable.Resolve(56220), 12f));
+            FontSetter.Set(lblProgress, FontFactory.Create(StringTable.Resolve(56220), 12f));
             LocationSetter.Set(lblProgress, new Point(250, 5));
             ControlNameSetter.Set(lblProgress, StringTable.Resolve(59773));
             SizeSetter.Set(lblProgress, new Size(56, 19));
@@ -977,52 +977,52 @@ namespace DorleNor.v10
             lblProgress.Text = StringTable.Resolve(59320);
             ControlVisibleSetter.Set(lblProgress, false);
 
-            ButtonVisibleSetter.wvz(btnDownload, false);
-            ButtonBackColorSetter.wpz(btnDownload, SystemColorProvider.tfk());
+            PopupButtonToggleSetter.Set(btnDownload, false);
+            PopupButtonActiveColorSetter.Set(btnDownload, SystemColorProvider.GetAccentColor());
             AutoValidateSetter.Set(btnDownload, AutoValidate.Disable);
-            PanelBackColorWriter.SetColor(btnDownload, SystemColorProvider.tfk());
-            ImageLayoutSetter.vvj(btnDownload, ImageLayout.Stretch);
-            ButtonBorderSetter.wql(btnDownload, BackColorProvider.tdo());
-            ButtonSizeSetter.wov(btnDownload, 40);
-            ButtonTextSetter2.wwd(btnDownload, StringTable.Resolve(55899));
-            BackgroundImageSetter.tgc(btnDownload, BackgroundImageLayoutProvider.tga());
-            ButtonTabSetter.wwf(btnDownload, BackColorProvider.tdo());
+            PanelBackColorWriter.SetColor(btnDownload, SystemColorProvider.GetAccentColor());
+            ImageLayoutSetter.Set(btnDownload, ImageLayout.Stretch);
+            ButtonBorderSetter.Set(btnDownload, BackColorProvider.tdo());
+            PopupButtonBorderRadiusSetter.Set(btnDownload, 40);
+            PopupButtonCaptionSetter.Set(btnDownload, StringTable.Resolve(55899));
+            PopupDisabledColorOrCursorSetter.Set(btnDownload, PopupDisabledColorProvider.Get());
+            PopupButtonFocusColorSetter.Set(btnDownload, BackColorProvider.tdo());
             FlatBorderSizeSetter.Set(FlatAppearanceGetter.Get(btnDownload), 0);
-            FlatStyleSetter.teq(btnDownload, FlatStyle.Flat);
-            FontSetter.teu(btnDownload, FontFactory.Create(StringTable.Resolve(56220), 11f));
-            LabelForeColorWriter.tey(btnDownload, FormColorProvider.tgg());
-            SelfHolder001.wwh(btnDownload, SelfHolder454.usn());
-            SelfHolder002.wwj(btnDownload, DownloadButtonImage.Get());
+            FlatStyleSetter.Set(btnDownload, FlatStyle.Flat);
+            FontSetter.Set(btnDownload, FontFactory.Create(StringTable.Resolve(56220), 11f));
+            LabelForeColorWriter.SetColor(btnDownload, FormColorProvider.tgg());
+            PopupButtonGradientColorSetter.Set(btnDownload, PopupTransparentColorProvider.Get());
+            PopupButtonImageSetter.Set(btnDownload, DownloadButtonImage.Get());
             UpdateButtonShowImageSetter.Set(btnDownload, true);
-            SelfHolder003.wwl(btnDownload, null);
-            SelfHolder004.wwn(btnDownload, null);
-            SelfHolder005.wwp(btnDownload, null);
-            SelfHolder006.wwr(btnDownload, 0);
-            SelfHolder007.wwt(btnDownload, 0);
-            SelfHolder008.wwv(btnDownload, true);
-            SelfHolder009.wwx(btnDownload, 0d);
-            SelfHolder010.wwz(btnDownload, true);
-            SelfHolder011.wxb(btnDownload, 0d);
-            SelfHolder053.xah(btnDownload, DownloadButtonImage.Get());
-            SelfHolder012.wxd(btnDownload, null);
-            SelfHolder013.wxf(btnDownload, ContentAlignment.MiddleLeft);
-            SelfHolder014.wxh(btnDownload, true);
+            PopupButtonHoverImageSetter.Set(btnDownload, null);
+            PopupButtonPressedImageSetter.Set(btnDownload, null);
+            PopupButtonImageListSetter.Set(btnDownload, null);
+            PopupButtonImageIndexSetter.Set(btnDownload, 0);
+            PopupButtonImagePaddingSetter.Set(btnDownload, 0);
+            PopupButtonRoundedCornersSetter.Set(btnDownload, true);
+            PopupButtonGradientAngleSetter.Set(btnDownload, 0d);
+            PopupButtonDrawBorderSetter.Set(btnDownload, true);
+            PopupButtonHoverTransparencySetter.Set(btnDownload, 0d);
+            PopupControlBackgroundImageSetter.Set(btnDownload, DownloadButtonImage.Get());
+            PopupButtonIconImageSetter.Set(btnDownload, null);
+            PopupButtonImageAlignSetter.Set(btnDownload, ContentAlignment.MiddleLeft);
+            PopupControlCausesValidationSetter.Set(btnDownload, true);
             LocationSetter.Set(btnDownload, new Point(5, 7));
             ControlNameSetter.Set(btnDownload, StringTable.Resolve(58946));
-            ButtonBorderColorSetter.wqb(btnDownload, SystemColorProvider.tfk());
-            ButtonHoverBackColorSetter.wqf(btnDownload, ButtonColorProvider.tfy());
-            ButtonHoverForeColorSetter.wqh(btnDownload, ColorFactory.tew());
+            PopupButtonNormalColorSetter.Set(btnDownload, SystemColorProvider.GetAccentColor());
+            ButtonHoverBackColorSetter.Set(btnDownload, ButtonColorProvider.GetControlColor());
+            ButtonHoverForeColorSetter.Set(btnDownload, ColorFactory.tew());
             MarginSetter.Set(btnDownload, new Padding(5));
-            SelfHolder015.wxj(btnDownload, false);
+            PopupButtonShowFocusSetter.Set(btnDownload, false);
             SizeSetter.Set(btnDownload, new Size(160, 47));
-            SelfHolder016.wxl(btnDownload, PictureBoxSizeMode.Normal);
+            PopupButtonSizeModeSetter.Set(btnDownload, PictureBoxSizeMode.Normal);
             TabIndexSetter.Set(btnDownload, 30);
             btnDownload.Text = StringTable.Resolve(55899);
-            ButtonForeColorSetter.wqd(btnDownload, FormColorProvider.tgg());
-            SelfHolder017.wxn(btnDownload, FontFactory.Create(StringTable.Resolve(56220), 11f));
-            SelfHolder018.wxp(btnDownload, TextImageRelation.ImageBeforeText);
+            ButtonForeColorSetter.Set(btnDownload, FormColorProvider.tgg());
+            PopupButtonTextFontSetter.Set(btnDownload, FontFactory.Create(StringTable.Resolve(56220), 11f));
+            PopupTextImageRelationSetter.Set(btnDownload, TextImageRelation.ImageBeforeText);
             EnabledSetter.tfc(btnDownload, false);
-            SelfHolder019.wxr(btnDownload, 0);
+            PopupButtonTextOffsetSetter.Set(btnDownload, 0);
             ClickHandlerBinder.Bind(btnDownload, new EventHandler(btnDownload_Click));
 
             ChildControlAdder.Add(PanelControlsGetter.Get(pnlContent), webBrowser);
@@ -1049,20 +1049,20 @@ namespace DorleNor.v10
             ChildControlAdder.Add(OwnControlsGetter.Get(this), pnlHeader);
             ChildControlAdder.Add(OwnControlsGetter.Get(this), pnlBottom);
             FormBorderStyleSetter.Set(this, FormBorderStyle.None);
-            ControlLocalizer.thk(this, StringTable.Resolve(56157));
-            ResizeSetter.vnd(this, false);
+            PopupControlNameWriter.Set(this, StringTable.Resolve(56157));
+            PopupShowInTaskbarSetter.Set(this, false);
             StartPositionSetter.Set(this, FormStartPosition.CenterParent);
             this.Text = StringTable.Resolve(56157);
             LoadHandlerBinder.Bind(this, new EventHandler(QlmCheckForUpdatesFrm_Load));
             PanelLayoutResumer.Resume(pnlHeader, false);
             LayoutPerformer.Perform(pnlHeader);
-            ControlFocusSetter.thq(btnClose);
-            ControlFocusSetter.thq(btnCancel);
+            PopupInitializationFinisher.EndInit(btnClose);
+            PopupInitializationFinisher.EndInit(btnCancel);
             PanelLayoutResumer.Resume(pnlBottom, false);
             PanelLayoutResumer.Resume(pnlActions, false);
             LayoutPerformer.Perform(pnlActions);
-            ControlFocusSetter.thq(btnInstall);
-            ControlFocusSetter.thq(btnDownload);
+            PopupInitializationFinisher.EndInit(btnInstall);
+            PopupInitializationFinisher.EndInit(btnDownload);
             PanelLayoutResumer.Resume(pnlContent, false);
             OwnLayoutResumer.Resume(this, false);
         }

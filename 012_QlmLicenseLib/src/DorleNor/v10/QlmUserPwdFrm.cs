@@ -94,10 +94,10 @@ namespace DorleNor.v10
     {
       set
       {
-        ButtonBackColorSetter.wpz(this.buttonOk, value);
-        ButtonBorderColorSetter.wqb(this.buttonOk, value);
-        ButtonBackColorSetter.wpz(this.buttonCancel, value);
-        ButtonBorderColorSetter.wqb(this.buttonCancel, value);
+        PopupButtonActiveColorSetter.Set(this.buttonOk, value);
+        PopupButtonNormalColorSetter.Set(this.buttonOk, value);
+        PopupButtonActiveColorSetter.Set(this.buttonCancel, value);
+        PopupButtonNormalColorSetter.Set(this.buttonCancel, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -108,7 +108,7 @@ namespace DorleNor.v10
       set
       {
         SelfHolder051.xad(this, value);
-        ButtonBorderSetter.wql(this.buttonClose, value);
+        ButtonBorderSetter.Set(this.buttonClose, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -136,8 +136,8 @@ namespace DorleNor.v10
       set
       {
         base.BorderColorButtons = value;
-        ButtonBorderSetter.wql(this.buttonOk, value);
-        ButtonBorderSetter.wql(this.buttonCancel, value);
+        ButtonBorderSetter.Set(this.buttonOk, value);
+        ButtonBorderSetter.Set(this.buttonCancel, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -145,8 +145,8 @@ namespace DorleNor.v10
     {
       set
       {
-        SelfHolder088.xcz(this.buttonOk, value, 20);
-        SelfHolder088.xcz(this.buttonCancel, value, 20);
+        PopupScaledBorderRadiusSetter.Set(this.buttonOk, value, 20);
+        PopupScaledBorderRadiusSetter.Set(this.buttonCancel, value, 20);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -161,8 +161,8 @@ namespace DorleNor.v10
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
     public override Color ForeColorButtons
     {
-      set { ButtonForeColorSetter.wqd(this.buttonOk, value);
-        ButtonForeColorSetter.wqd(this.buttonCancel, value);
+      set { ButtonForeColorSetter.Set(this.buttonOk, value);
+        ButtonForeColorSetter.Set(this.buttonCancel, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -170,8 +170,8 @@ namespace DorleNor.v10
     {
       set
       {
-        ButtonHoverBackColorSetter.wqf(this.buttonOk, value);
-        ButtonHoverBackColorSetter.wqf(this.buttonCancel, value);
+        ButtonHoverBackColorSetter.Set(this.buttonOk, value);
+        ButtonHoverBackColorSetter.Set(this.buttonCancel, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -179,8 +179,8 @@ namespace DorleNor.v10
     {
       set
       {
-        ButtonHoverForeColorSetter.wqh(this.buttonOk, value);
-        ButtonHoverForeColorSetter.wqh(this.buttonCancel, value);
+        ButtonHoverForeColorSetter.Set(this.buttonOk, value);
+        ButtonHoverForeColorSetter.Set(this.buttonCancel, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -192,8 +192,8 @@ namespace DorleNor.v10
       {
         SelfHolder024.wyb(this.textBoxPassword, value);
         SelfHolder024.wyb(this.textBoxUser, value);
-        ButtonHoverBackColorSetter.wqf(this.buttonOk, value);
-        ButtonHoverBackColorSetter.wqf(this.buttonCancel, value);
+        ButtonHoverBackColorSetter.Set(this.buttonOk, value);
+        ButtonHoverBackColorSetter.Set(this.buttonCancel, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -261,98 +261,98 @@ namespace DorleNor.v10
       panelContent.SuspendLayout();
       SuspendLayout();
 
-      ButtonVisibleSetter.wvz(buttonOk, false);
-      ButtonBackColorSetter.wpz(buttonOk, SystemColorProvider.tfk());
+      PopupButtonToggleSetter.Set(buttonOk, false);
+      PopupButtonActiveColorSetter.Set(buttonOk, SystemColorProvider.tfk());
       buttonOk.Anchor = AnchorStyles.Top | AnchorStyles.Right;
       buttonOk.AutoValidate = AutoValidate.Disable;
       buttonOk.BackColor = SystemColorProvider.tfk();
-      ImageLayoutSetter.vvj(buttonOk, ImageLayout.Stretch);
-      ButtonBorderSetter.wql(buttonOk, BackColorProvider.tdo());
-      ButtonSizeSetter.wov(buttonOk, 20);
-      ButtonTextSetter2.wwd(buttonOk, StringTable.Resolve(52708));
-      BackgroundImageSetter.tgc(buttonOk, BackgroundImageLayoutProvider.tga());
-      ButtonTabSetter.wwf(buttonOk, BackColorProvider.tdo());
-      FlatStyleSetter.teq(buttonOk, FlatStyle.Flat);
+      ImageLayoutSetter.Set(buttonOk, ImageLayout.Stretch);
+      ButtonBorderSetter.Set(buttonOk, BackColorProvider.tdo());
+      PopupButtonBorderRadiusSetter.Set(buttonOk, 20);
+      PopupButtonCaptionSetter.Set(buttonOk, StringTable.Resolve(52708));
+      PopupDisabledColorOrCursorSetter.Set(buttonOk, BackgroundImageLayoutProvider.tga());
+      PopupButtonFocusColorSetter.Set(buttonOk, BackColorProvider.tdo());
+      FlatStyleSetter.Set(buttonOk, FlatStyle.Flat);
       buttonOk.Font = new Font(StringTable.Resolve(37542), 11F);
       buttonOk.ForeColor = ColorFactory.tew();
-      SelfHolder001.wwh(buttonOk, SelfHolder454.usn());
-      SelfHolder002.wwj(buttonOk, null);
-      SelfHolder003.wwl(buttonOk, null);
-      SelfHolder004.wwn(buttonOk, null);
-      SelfHolder005.wwp(buttonOk, null);
-      SelfHolder006.wwr(buttonOk, 0);
-      SelfHolder007.wwt(buttonOk, 0);
-      SelfHolder008.wwv(buttonOk, true);
-      SelfHolder009.wwx(buttonOk, 0d);
-      SelfHolder010.wwz(buttonOk, true);
-      SelfHolder011.wxb(buttonOk, 50d);
-      SelfHolder012.wxd(buttonOk, null);
-      SelfHolder013.wxf(buttonOk, ContentAlignment.MiddleLeft);
+      PopupButtonGradientColorSetter.Set(buttonOk, SelfHolder454.usn());
+      PopupButtonImageSetter.Set(buttonOk, null);
+      PopupButtonHoverImageSetter.Set(buttonOk, null);
+      PopupButtonPressedImageSetter.Set(buttonOk, null);
+      PopupButtonImageListSetter.Set(buttonOk, null);
+      PopupButtonImageIndexSetter.Set(buttonOk, 0);
+      PopupButtonImagePaddingSetter.Set(buttonOk, 0);
+      PopupButtonRoundedCornersSetter.Set(buttonOk, true);
+      PopupButtonGradientAngleSetter.Set(buttonOk, 0d);
+      PopupButtonDrawBorderSetter.Set(buttonOk, true);
+      PopupButtonHoverTransparencySetter.Set(buttonOk, 50d);
+      PopupButtonIconImageSetter.Set(buttonOk, null);
+      PopupButtonImageAlignSetter.Set(buttonOk, ContentAlignment.MiddleLeft);
       buttonOk.ImeMode = ImeMode.Off;
-      SelfHolder014.wxh(buttonOk, false);
+      PopupControlCausesValidationSetter.Set(buttonOk, false);
       buttonOk.Location = new System.Drawing.Point(227, 2);
       buttonOk.Margin = new Padding(4, 5, 4, 5);
       buttonOk.Name = StringTable.Resolve(45739);
-      ButtonBorderColorSetter.wqb(buttonOk, SystemColorProvider.tfk());
-      ButtonHoverBackColorSetter.wqf(buttonOk, ButtonColorProvider.tfy());
-      ButtonHoverForeColorSetter.wqh(buttonOk, ColorFactory.tew());
-      SelfHolder015.wxj(buttonOk, false);
+      PopupButtonNormalColorSetter.Set(buttonOk, SystemColorProvider.tfk());
+      ButtonHoverBackColorSetter.Set(buttonOk, ButtonColorProvider.tfy());
+      ButtonHoverForeColorSetter.Set(buttonOk, ColorFactory.tew());
+      PopupButtonShowFocusSetter.Set(buttonOk, false);
       buttonOk.Size = new System.Drawing.Size(94, 28);
-      SelfHolder016.wxl(buttonOk, PictureBoxSizeMode.Normal);
+      PopupButtonSizeModeSetter.Set(buttonOk, PictureBoxSizeMode.Normal);
       buttonOk.TabIndex = 0;
       buttonOk.Text = StringTable.Resolve(52708);
-      ButtonForeColorSetter.wqd(buttonOk, ColorFactory.tew());
-      SelfHolder017.wxn(buttonOk, new Font(StringTable.Resolve(37542), 11F));
-      SelfHolder018.wxp(buttonOk, TextImageRelation.ImageBeforeText);
+      ButtonForeColorSetter.Set(buttonOk, ColorFactory.tew());
+      PopupButtonTextFontSetter.Set(buttonOk, new Font(StringTable.Resolve(37542), 11F));
+      PopupTextImageRelationSetter.Set(buttonOk, TextImageRelation.ImageBeforeText);
       EnabledSetter.tfc(buttonOk, false);
-      SelfHolder019.wxr(buttonOk, 0);
+      PopupButtonTextOffsetSetter.Set(buttonOk, 0);
       buttonOk.Click += new System.EventHandler(buttonOk_Click);
-      ButtonVisibleSetter.wvz(buttonCancel, false);
-      ButtonBackColorSetter.wpz(buttonCancel, SystemColorProvider.tfk());
+      PopupButtonToggleSetter.Set(buttonCancel, false);
+      PopupButtonActiveColorSetter.Set(buttonCancel, SystemColorProvider.tfk());
       buttonCancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
       buttonCancel.AutoValidate = AutoValidate.Disable;
       buttonCancel.BackColor = SystemColorProvider.tfk();
-      ImageLayoutSetter.vvj(buttonCancel, ImageLayout.Stretch);
-      ButtonBorderSetter.wql(buttonCancel, BackColorProvider.tdo());
-      ButtonSizeSetter.wov(buttonCancel, 20);
-      ButtonTextSetter2.wwd(buttonCancel, StringTable.Resolve(43220));
-      BackgroundImageSetter.tgc(buttonCancel, BackgroundImageLayoutProvider.tga());
+      ImageLayoutSetter.Set(buttonCancel, ImageLayout.Stretch);
+      ButtonBorderSetter.Set(buttonCancel, BackColorProvider.tdo());
+      PopupButtonBorderRadiusSetter.Set(buttonCancel, 20);
+      PopupButtonCaptionSetter.Set(buttonCancel, StringTable.Resolve(43220));
+      PopupDisabledColorOrCursorSetter.Set(buttonCancel, BackgroundImageLayoutProvider.tga());
       buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-      ButtonTabSetter.wwf(buttonCancel, BackColorProvider.tdo());
-      FlatStyleSetter.teq(buttonCancel, FlatStyle.Flat);
+      PopupButtonFocusColorSetter.Set(buttonCancel, BackColorProvider.tdo());
+      FlatStyleSetter.Set(buttonCancel, FlatStyle.Flat);
       buttonCancel.Font = new Font(StringTable.Resolve(37542), 11F);
       buttonCancel.ForeColor = ColorFactory.tew();
-      SelfHolder001.wwh(buttonCancel, SelfHolder454.usn());
-      SelfHolder002.wwj(buttonCancel, null);
-      SelfHolder003.wwl(buttonCancel, null);
-      SelfHolder004.wwn(buttonCancel, null);
-      SelfHolder005.wwp(buttonCancel, null);
-      SelfHolder006.wwr(buttonCancel, 0);
-      SelfHolder007.wwt(buttonCancel, 0);
-      SelfHolder008.wwv(buttonCancel, true);
-      SelfHolder009.wwx(buttonCancel, 0d);
-      SelfHolder010.wwz(buttonCancel, true);
-      SelfHolder011.wxb(buttonCancel, 50d);
-      SelfHolder012.wxd(buttonCancel, null);
-      SelfHolder013.wxf(buttonCancel, ContentAlignment.MiddleLeft);
+      PopupButtonGradientColorSetter.Set(buttonCancel, SelfHolder454.usn());
+      PopupButtonImageSetter.Set(buttonCancel, null);
+      PopupButtonHoverImageSetter.Set(buttonCancel, null);
+      PopupButtonPressedImageSetter.Set(buttonCancel, null);
+      PopupButtonImageListSetter.Set(buttonCancel, null);
+      PopupButtonImageIndexSetter.Set(buttonCancel, 0);
+      PopupButtonImagePaddingSetter.Set(buttonCancel, 0);
+      PopupButtonRoundedCornersSetter.Set(buttonCancel, true);
+      PopupButtonGradientAngleSetter.Set(buttonCancel, 0d);
+      PopupButtonDrawBorderSetter.Set(buttonCancel, true);
+      PopupButtonHoverTransparencySetter.Set(buttonCancel, 50d);
+      PopupButtonIconImageSetter.Set(buttonCancel, null);
+      PopupButtonImageAlignSetter.Set(buttonCancel, ContentAlignment.MiddleLeft);
       buttonCancel.ImeMode = ImeMode.Off;
-      SelfHolder014.wxh(buttonCancel, false);
+      PopupControlCausesValidationSetter.Set(buttonCancel, false);
       buttonCancel.Location = new System.Drawing.Point(329, 2);
       buttonCancel.Margin = new Padding(4, 5, 4, 5);
       buttonCancel.Name = StringTable.Resolve(43247);
-      ButtonBorderColorSetter.wqb(buttonCancel, SystemColorProvider.tfk());
-      ButtonHoverBackColorSetter.wqf(buttonCancel, ButtonColorProvider.tfy());
-      ButtonHoverForeColorSetter.wqh(buttonCancel, ColorFactory.tew());
-      SelfHolder015.wxj(buttonCancel, false);
+      PopupButtonNormalColorSetter.Set(buttonCancel, SystemColorProvider.tfk());
+      ButtonHoverBackColorSetter.Set(buttonCancel, ButtonColorProvider.tfy());
+      ButtonHoverForeColorSetter.Set(buttonCancel, ColorFactory.tew());
+      PopupButtonShowFocusSetter.Set(buttonCancel, false);
       buttonCancel.Size = new System.Drawing.Size(94, 28);
-      SelfHolder016.wxl(buttonCancel, PictureBoxSizeMode.Normal);
+      PopupButtonSizeModeSetter.Set(buttonCancel, PictureBoxSizeMode.Normal);
       buttonCancel.TabIndex = 1;
       buttonCancel.Text = StringTable.Resolve(43220);
-      ButtonForeColorSetter.wqd(buttonCancel, ColorFactory.tew());
-      SelfHolder017.wxn(buttonCancel, new Font(StringTable.Resolve(37542), 11F));
-      SelfHolder018.wxp(buttonCancel, TextImageRelation.ImageBeforeText);
+      ButtonForeColorSetter.Set(buttonCancel, ColorFactory.tew());
+      PopupButtonTextFontSetter.Set(buttonCancel, new Font(StringTable.Resolve(37542), 11F));
+      PopupTextImageRelationSetter.Set(buttonCancel, TextImageRelation.ImageBeforeText);
       EnabledSetter.tfc(buttonCancel, false);
-      SelfHolder019.wxr(buttonCancel, 0);
+      PopupButtonTextOffsetSetter.Set(buttonCancel, 0);
       buttonCancel.Click += new System.EventHandler(buttonCancel_Click);
       labelTitle.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
       labelTitle.AutoSize = true;
@@ -377,15 +377,15 @@ namespace DorleNor.v10
       labelHeader.Text = StringTable.Resolve(45804);
       buttonClose.Anchor = AnchorStyles.Top | AnchorStyles.Right;
       buttonClose.BackColor = SelfHolder454.usn();
-      SelfHolder053.xah(buttonClose, SelfHolder200.xlp());
-      SelfHolder012.wxd(buttonClose, null);
+      PopupControlBackgroundImageSetter.Set(buttonClose, SelfHolder200.xlp());
+      PopupButtonIconImageSetter.Set(buttonClose, null);
       buttonClose.Location = new System.Drawing.Point(400, 4);
       buttonClose.Name = StringTable.Resolve(52620);
       buttonClose.Size = new System.Drawing.Size(32, 32);
-      SelfHolder016.wxl(buttonClose, PictureBoxSizeMode.Zoom);
+      PopupButtonSizeModeSetter.Set(buttonClose, PictureBoxSizeMode.Zoom);
       buttonClose.TabIndex = 75;
-      FlatAppearanceSetter.tfa(buttonClose, false);
-      SelfHolder019.wxr(buttonClose, 10);
+      PopupButtonTabStopSetter.Set(buttonClose, false);
+      PopupButtonTextOffsetSetter.Set(buttonClose, 10);
       buttonClose.Click += new System.EventHandler(buttonClose_Click);
       panelTop.BackColor = ColorProvider3.tgk();
       panelTop.Controls.Add(buttonClose);
@@ -440,7 +440,7 @@ namespace DorleNor.v10
       SelfHolder025.wyd(textBoxUser, SystemColorProvider.tfk());
       SelfHolder027.wyh(textBoxUser, ButtonColorProvider.tfy());
       SelfHolder028.wyj(textBoxUser, 1);
-      BackgroundImageSetter.tgc(textBoxUser, TextBoxCursorProvider.tgi());
+      PopupDisabledColorOrCursorSetter.Set(textBoxUser, TextBoxCursorProvider.tgi());
       SelfHolder031.wyp(textBoxUser, false);
       SelfHolder2332.xoe(textBoxUser, false);
       SelfHolder029.wyl(textBoxUser, false);
@@ -463,7 +463,7 @@ namespace DorleNor.v10
       SelfHolder025.wyd(textBoxPassword, SystemColorProvider.tfk());
       SelfHolder027.wyh(textBoxPassword, ButtonColorProvider.tfy());
       SelfHolder028.wyj(textBoxPassword, 1);
-      BackgroundImageSetter.tgc(textBoxPassword, TextBoxCursorProvider.tgi());
+      PopupDisabledColorOrCursorSetter.Set(textBoxPassword, TextBoxCursorProvider.tgi());
       SelfHolder031.wyp(textBoxPassword, false);
       SelfHolder2332.xoe(textBoxPassword, false);
       SelfHolder029.wyl(textBoxPassword, true);
@@ -505,7 +505,7 @@ namespace DorleNor.v10
       Controls.Add(panelBottom);
       FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
       ControlLocalizer.thk(this, StringTable.Resolve(41361));
-      ResizeSetter.vnd(this, false);
+      PopupShowInTaskbarSetter.Set(this, false);
       StartPosition = FormStartPosition.CenterParent;
       Text = StringTable.Resolve(41361);
       Load += new System.EventHandler(QlmUserPwdFrm_Load);

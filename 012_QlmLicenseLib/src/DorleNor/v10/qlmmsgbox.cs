@@ -96,10 +96,10 @@ namespace DorleNor.v10
             {
                 // The button border colour follows the back colour, so a later BorderColorButtons
                 // assignment is needed for a contrasting border.
-                ButtonBackColorSetter.wpz(btnOK, value);
-                ButtonBorderColorSetter.wqb(btnOK, value);
-                ButtonBackColorSetter.wpz(btnCancel, value);
-                ButtonBorderColorSetter.wqb(btnCancel, value);
+                PopupButtonActiveColorSetter.Set(btnOK, value);
+                PopupButtonNormalColorSetter.Set(btnOK, value);
+                PopupButtonActiveColorSetter.Set(btnCancel, value);
+                PopupButtonNormalColorSetter.Set(btnCancel, value);
             }
         }
 
@@ -119,8 +119,8 @@ namespace DorleNor.v10
         {
             set
             {
-                ButtonForeColorSetter.wqd(btnOK, value);
-                ButtonForeColorSetter.wqd(btnCancel, value);
+                ButtonForeColorSetter.Set(btnOK, value);
+                ButtonForeColorSetter.Set(btnCancel, value);
             }
         }
 
@@ -129,8 +129,8 @@ namespace DorleNor.v10
         {
             set
             {
-                ButtonHoverBackColorSetter.wqf(btnOK, value);
-                ButtonHoverBackColorSetter.wqf(btnCancel, value);
+                ButtonHoverBackColorSetter.Set(btnOK, value);
+                ButtonHoverBackColorSetter.Set(btnCancel, value);
             }
         }
 
@@ -139,8 +139,8 @@ namespace DorleNor.v10
         {
             set
             {
-                ButtonHoverForeColorSetter.wqh(btnOK, value);
-                ButtonHoverForeColorSetter.wqh(btnCancel, value);
+                ButtonHoverForeColorSetter.Set(btnOK, value);
+                ButtonHoverForeColorSetter.Set(btnCancel, value);
             }
         }
 
@@ -153,8 +153,8 @@ namespace DorleNor.v10
         {
             set
             {
-                ButtonHoverBackColorSetter.wqf(btnOK, value);
-                ButtonHoverBackColorSetter.wqf(btnCancel, value);
+                ButtonHoverBackColorSetter.Set(btnOK, value);
+                ButtonHoverBackColorSetter.Set(btnCancel, value);
             }
         }
 
@@ -177,8 +177,8 @@ namespace DorleNor.v10
                 // Only this override passes the value to the base class as well, so the base keeps
                 // its own copy of the button border colour.
                 base.BorderColorButtons = value;
-                ButtonBorderSetter.wql(btnOK, value);
-                ButtonBorderSetter.wql(btnCancel, value);
+                ButtonBorderSetter.Set(btnOK, value);
+                ButtonBorderSetter.Set(btnCancel, value);
             }
         }
 
@@ -221,82 +221,82 @@ namespace DorleNor.v10
             // 
             // btnOK
             // 
-            ButtonVisibleSetter.wvz(btnOK, false);
-            ButtonBackColorSetter.wpz(btnOK, ButtonColorProvider.tfy());
+            PopupButtonToggleSetter.Set(btnOK, false);
+            PopupButtonActiveColorSetter.Set(btnOK, ButtonColorProvider.tfy());
             btnOK.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             btnOK.BackColor = SystemColorProvider.tfk();
-            ImageLayoutSetter.vvj(btnOK, System.Windows.Forms.ImageLayout.Stretch);
-            ButtonSizeSetter.wov(btnOK, 20);
-            ButtonTextSetter2.wwd(btnOK, StringTable.Resolve(55431));
-            BackgroundImageSetter.tgc(btnOK, BackgroundImageLayoutProvider.tga());
-            ButtonTabSetter.wwf(btnOK, BackColorProvider.tdo());
+            ImageLayoutSetter.Set(btnOK, System.Windows.Forms.ImageLayout.Stretch);
+            PopupButtonBorderRadiusSetter.Set(btnOK, 20);
+            PopupButtonCaptionSetter.Set(btnOK, StringTable.Resolve(55431));
+            PopupDisabledColorOrCursorSetter.Set(btnOK, BackgroundImageLayoutProvider.tga());
+            PopupButtonFocusColorSetter.Set(btnOK, BackColorProvider.tdo());
             btnOK.Font = new System.Drawing.Font(StringTable.Resolve(57306), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            SelfHolder001.wwh(btnOK, SelfHolder454.usn());
-            SelfHolder002.wwj(btnOK, null);
-            SelfHolder003.wwl(btnOK, null);
-            SelfHolder004.wwn(btnOK, null);
-            SelfHolder005.wwp(btnOK, null);
-            SelfHolder006.wwr(btnOK, 0);
-            SelfHolder007.wwt(btnOK, 0);
-            SelfHolder008.wwv(btnOK, true);
-            SelfHolder009.wwx(btnOK, 0D);
-            SelfHolder010.wwz(btnOK, true);
-            SelfHolder011.wxb(btnOK, 50D);
+            PopupButtonGradientColorSetter.Set(btnOK, SelfHolder454.usn());
+            PopupButtonImageSetter.Set(btnOK, null);
+            PopupButtonHoverImageSetter.Set(btnOK, null);
+            PopupButtonPressedImageSetter.Set(btnOK, null);
+            PopupButtonImageListSetter.Set(btnOK, null);
+            PopupButtonImageIndexSetter.Set(btnOK, 0);
+            PopupButtonImagePaddingSetter.Set(btnOK, 0);
+            PopupButtonRoundedCornersSetter.Set(btnOK, true);
+            PopupButtonGradientAngleSetter.Set(btnOK, 0D);
+            PopupButtonDrawBorderSetter.Set(btnOK, true);
+            PopupButtonHoverTransparencySetter.Set(btnOK, 50D);
             btnOK.ImeMode = System.Windows.Forms.ImeMode.Off;
-            SelfHolder014.wxh(btnOK, false);
+            PopupControlCausesValidationSetter.Set(btnOK, false);
             btnOK.Location = new System.Drawing.Point(147, 5);
             btnOK.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             btnOK.Name = StringTable.Resolve(56163);
-            ButtonBorderColorSetter.wqb(btnOK, SystemColorProvider.tfk());
-            ButtonHoverBackColorSetter.wqf(btnOK, ButtonColorProvider.tfy());
-            ButtonHoverForeColorSetter.wqh(btnOK, ColorFactory.tew());
-            SelfHolder015.wxj(btnOK, false);
+            PopupButtonNormalColorSetter.Set(btnOK, SystemColorProvider.tfk());
+            ButtonHoverBackColorSetter.Set(btnOK, ButtonColorProvider.tfy());
+            ButtonHoverForeColorSetter.Set(btnOK, ColorFactory.tew());
+            PopupButtonShowFocusSetter.Set(btnOK, false);
             btnOK.Size = new System.Drawing.Size(94, 28);
             btnOK.TabIndex = 56;
             btnOK.Text = StringTable.Resolve(55431);
-            ButtonAlignSetter.wgz(btnOK, System.Drawing.ContentAlignment.MiddleCenter);
-            ButtonForeColorSetter.wqd(btnOK, ColorFactory.tew());
-            SelfHolder017.wxn(btnOK, new System.Drawing.Font(StringTable.Resolve(57306), 11F));
+            PopupButtonTextAlignSetter.Set(btnOK, System.Drawing.ContentAlignment.MiddleCenter);
+            ButtonForeColorSetter.Set(btnOK, ColorFactory.tew());
+            PopupButtonTextFontSetter.Set(btnOK, new System.Drawing.Font(StringTable.Resolve(57306), 11F));
             btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
             // btnCancel
             // 
-            ButtonVisibleSetter.wvz(btnCancel, false);
-            ButtonBackColorSetter.wpz(btnCancel, ButtonColorProvider.tfy());
+            PopupButtonToggleSetter.Set(btnCancel, false);
+            PopupButtonActiveColorSetter.Set(btnCancel, ButtonColorProvider.tfy());
             btnCancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             btnCancel.BackColor = SystemColorProvider.tfk();
-            ImageLayoutSetter.vvj(btnCancel, System.Windows.Forms.ImageLayout.Stretch);
-            ButtonSizeSetter.wov(btnCancel, 20);
-            ButtonTextSetter2.wwd(btnCancel, StringTable.Resolve(55428));
-            BackgroundImageSetter.tgc(btnCancel, BackgroundImageLayoutProvider.tga());
-            ButtonTabSetter.wwf(btnCancel, BackColorProvider.tdo());
+            ImageLayoutSetter.Set(btnCancel, System.Windows.Forms.ImageLayout.Stretch);
+            PopupButtonBorderRadiusSetter.Set(btnCancel, 20);
+            PopupButtonCaptionSetter.Set(btnCancel, StringTable.Resolve(55428));
+            PopupDisabledColorOrCursorSetter.Set(btnCancel, BackgroundImageLayoutProvider.tga());
+            PopupButtonFocusColorSetter.Set(btnCancel, BackColorProvider.tdo());
             btnCancel.Font = new System.Drawing.Font(StringTable.Resolve(57306), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            SelfHolder001.wwh(btnCancel, SelfHolder454.usn());
-            SelfHolder002.wwj(btnCancel, null);
-            SelfHolder003.wwl(btnCancel, null);
-            SelfHolder004.wwn(btnCancel, null);
-            SelfHolder005.wwp(btnCancel, null);
-            SelfHolder006.wwr(btnCancel, 0);
-            SelfHolder007.wwt(btnCancel, 0);
-            SelfHolder008.wwv(btnCancel, true);
-            SelfHolder009.wwx(btnCancel, 0D);
-            SelfHolder010.wwz(btnCancel, true);
-            SelfHolder011.wxb(btnCancel, 50D);
+            PopupButtonGradientColorSetter.Set(btnCancel, SelfHolder454.usn());
+            PopupButtonImageSetter.Set(btnCancel, null);
+            PopupButtonHoverImageSetter.Set(btnCancel, null);
+            PopupButtonPressedImageSetter.Set(btnCancel, null);
+            PopupButtonImageListSetter.Set(btnCancel, null);
+            PopupButtonImageIndexSetter.Set(btnCancel, 0);
+            PopupButtonImagePaddingSetter.Set(btnCancel, 0);
+            PopupButtonRoundedCornersSetter.Set(btnCancel, true);
+            PopupButtonGradientAngleSetter.Set(btnCancel, 0D);
+            PopupButtonDrawBorderSetter.Set(btnCancel, true);
+            PopupButtonHoverTransparencySetter.Set(btnCancel, 50D);
             btnCancel.ImeMode = System.Windows.Forms.ImeMode.Off;
-            SelfHolder014.wxh(btnCancel, false);
+            PopupControlCausesValidationSetter.Set(btnCancel, false);
             btnCancel.Location = new System.Drawing.Point(249, 5);
             btnCancel.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             btnCancel.Name = StringTable.Resolve(55549);
-            ButtonBorderColorSetter.wqb(btnCancel, SystemColorProvider.tfk());
-            ButtonHoverBackColorSetter.wqf(btnCancel, ButtonColorProvider.tfy());
-            ButtonHoverForeColorSetter.wqh(btnCancel, ColorFactory.tew());
-            SelfHolder015.wxj(btnCancel, false);
+            PopupButtonNormalColorSetter.Set(btnCancel, SystemColorProvider.tfk());
+            ButtonHoverBackColorSetter.Set(btnCancel, ButtonColorProvider.tfy());
+            ButtonHoverForeColorSetter.Set(btnCancel, ColorFactory.tew());
+            PopupButtonShowFocusSetter.Set(btnCancel, false);
             btnCancel.Size = new System.Drawing.Size(94, 28);
             btnCancel.TabIndex = 57;
             btnCancel.Text = StringTable.Resolve(55428);
-            ButtonAlignSetter.wgz(btnCancel, System.Drawing.ContentAlignment.MiddleCenter);
-            ButtonForeColorSetter.wqd(btnCancel, ColorFactory.tew());
-            SelfHolder017.wxn(btnCancel, new System.Drawing.Font(StringTable.Resolve(57306), 11F));
+            PopupButtonTextAlignSetter.Set(btnCancel, System.Drawing.ContentAlignment.MiddleCenter);
+            ButtonForeColorSetter.Set(btnCancel, ColorFactory.tew());
+            PopupButtonTextFontSetter.Set(btnCancel, new System.Drawing.Font(StringTable.Resolve(57306), 11F));
             btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
             // 
             // captionLabel
@@ -363,7 +363,7 @@ namespace DorleNor.v10
             Controls.Add(this.pnlBottom);
             FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             Name = StringTable.Resolve(56863);
-            ResizeSetter.vnd(this, false);
+            PopupShowInTaskbarSetter.Set(this, false);
             StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             Text = StringTable.Resolve(55365);
             pnlTitle.ResumeLayout(false);
