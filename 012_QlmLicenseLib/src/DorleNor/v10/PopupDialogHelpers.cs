@@ -53,21 +53,21 @@ namespace DorleNor.v10
     internal static class PopupScaledBorderRadiusSetter { public static void Set(QlmButton b, int radius, int defaultRadius) => b.BorderRadius = System.Math.Max(0, (int)System.Math.Round(radius * defaultRadius / 25d)); }
 
     // The text fields of the dialogs (TextField): the settings part 012's wizard pages set by name, in the same order.
-    internal static class SelfHolder024 { public static void wyb(TextField t, Color value) => t.BorderColor = value; }
-    internal static class SelfHolder025 { public static void wyd(TextField t, Color value) => t.BorderFocusColor = value; }
-    internal static class SelfHolder027 { public static void wyh(TextField t, Color value) => t.BorderHoverColor = value; }
-    internal static class SelfHolder028 { public static void wyj(TextField t, int value) => t.BorderSize = value; }
-    internal static class SelfHolder029 { public static void wyl(TextField t, bool value) => t.IsPassword = value; }
-    internal static class SelfHolder030 { public static void wyn(TextField t, HorizontalAlignment value) => t.TextAlign = value; }
-    internal static class SelfHolder031 { public static void wyp(TextField t, bool value) => t.IsMultiline = value; }
-    internal static class SelfHolder032 { public static void wyr(TextField t, string value) => t.Mask = value; }
-    internal static class SelfHolder033 { public static void wyt(TextField t, bool value) => t.ReadOnly = value; }
-    internal static class SelfHolder034 { public static void wyv(TextField t, int value) => t.TextBoxHeight = value; }
-    internal static class SelfHolder035 { public static void wyx(TextField t, Size value) => t.TextBoxSize = value; }
-    internal static class SelfHolder2312 { public static void xoa(TextField t, Color value) => t.TextBoxBackColor = value; }
-    internal static class SelfHolder2322 { public static void xoc(TextField t, int value) => t.BorderRadius = value; }
-    internal static class SelfHolder2332 { public static void xoe(TextField t, bool value) => t.IsUnderlined = value; }
-    internal static class SelfHolder2342 { public static void xog(TextField t, BorderStyle value) => t.TextBoxBorderStyle = value; }
+    internal static class PopupTextFieldBorderColorSetter { public static void Set(TextField t, Color value) => t.BorderColor = value; }
+    internal static class PopupTextFieldBorderFocusColorSetter { public static void Set(TextField t, Color value) => t.BorderFocusColor = value; }
+    internal static class PopupTextFieldBorderHoverColorSetter { public static void Set(TextField t, Color value) => t.BorderHoverColor = value; }
+    internal static class PopupTextFieldBorderSizeSetter { public static void Set(TextField t, int value) => t.BorderSize = value; }
+    internal static class PopupTextFieldPasswordSetter { public static void Set(TextField t, bool value) => t.IsPassword = value; }
+    internal static class PopupTextFieldTextAlignSetter { public static void Set(TextField t, HorizontalAlignment value) => t.TextAlign = value; }
+    internal static class PopupTextFieldMultilineSetter { public static void Set(TextField t, bool value) => t.IsMultiline = value; }
+    internal static class PopupTextFieldMaskSetter { public static void Set(TextField t, string value) => t.Mask = value; }
+    internal static class PopupTextFieldReadOnlySetter { public static void Set(TextField t, bool value) => t.ReadOnly = value; }
+    internal static class PopupTextFieldTextBoxHeightSetter { public static void Set(TextField t, int value) => t.TextBoxHeight = value; }
+    internal static class PopupTextFieldTextBoxSizeSetter { public static void Set(TextField t, Size value) => t.TextBoxSize = value; }
+    internal static class PopupTextFieldTextBoxBackColorSetter { public static void Set(TextField t, Color value) => t.TextBoxBackColor = value; }
+    internal static class PopupTextFieldBorderRadiusSetter { public static void Set(TextField t, int value) => t.BorderRadius = value; }
+    internal static class PopupTextFieldUnderlineSetter { public static void Set(TextField t, bool value) => t.IsUnderlined = value; }
+    internal static class PopupTextFieldTextBoxBorderStyleSetter { public static void Set(TextField t, BorderStyle value) => t.TextBoxBorderStyle = value; }
 
     // Controls and forms.
     internal static class LabelTextWriter { public static void szf(Control c, string value) => c.Text = value; }

@@ -116,8 +116,8 @@ namespace DorleNor.v10
     {
       set
       {
-        SelfHolder2312.xoa(this.textBoxPassword, value);
-        SelfHolder2312.xoa(this.textBoxUser, value);
+        PopupTextFieldTextBoxBackColorSetter.Set(this.textBoxPassword, value);
+        PopupTextFieldTextBoxBackColorSetter.Set(this.textBoxUser, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -125,8 +125,8 @@ namespace DorleNor.v10
     {
       set
       {
-        SelfHolder025.wyd(this.textBoxPassword, value);
-        SelfHolder025.wyd(this.textBoxUser, value);
+        PopupTextFieldBorderFocusColorSetter.Set(this.textBoxPassword, value);
+        PopupTextFieldBorderFocusColorSetter.Set(this.textBoxUser, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -154,8 +154,8 @@ namespace DorleNor.v10
     {
       set
       {
-        SelfHolder2322.xoc(this.textBoxUser, value);
-        SelfHolder2322.xoc(this.textBoxPassword, value);
+        PopupTextFieldBorderRadiusSetter.Set(this.textBoxUser, value);
+        PopupTextFieldBorderRadiusSetter.Set(this.textBoxPassword, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -190,8 +190,8 @@ namespace DorleNor.v10
       // HoverBackColorButtons is set last decides the buttons' hover colour.
       set
       {
-        SelfHolder024.wyb(this.textBoxPassword, value);
-        SelfHolder024.wyb(this.textBoxUser, value);
+        PopupTextFieldBorderColorSetter.Set(this.textBoxPassword, value);
+        PopupTextFieldBorderColorSetter.Set(this.textBoxUser, value);
         ButtonHoverBackColorSetter.Set(this.buttonOk, value);
         ButtonHoverBackColorSetter.Set(this.buttonCancel, value);
       }
@@ -436,50 +436,50 @@ namespace DorleNor.v10
       labelUser.Text = StringTable.Resolve(52733);
       textBoxUser.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
       textBoxUser.BackColor = SystemColorProvider.tfk();
-      SelfHolder024.wyb(textBoxUser, ButtonColorProvider.tfy());
-      SelfHolder025.wyd(textBoxUser, SystemColorProvider.tfk());
-      SelfHolder027.wyh(textBoxUser, ButtonColorProvider.tfy());
-      SelfHolder028.wyj(textBoxUser, 1);
+      PopupTextFieldBorderColorSetter.Set(textBoxUser, ButtonColorProvider.tfy());
+      PopupTextFieldBorderFocusColorSetter.Set(textBoxUser, SystemColorProvider.tfk());
+      PopupTextFieldBorderHoverColorSetter.Set(textBoxUser, ButtonColorProvider.tfy());
+      PopupTextFieldBorderSizeSetter.Set(textBoxUser, 1);
       PopupDisabledColorOrCursorSetter.Set(textBoxUser, TextBoxCursorProvider.tgi());
-      SelfHolder031.wyp(textBoxUser, false);
-      SelfHolder2332.xoe(textBoxUser, false);
-      SelfHolder029.wyl(textBoxUser, false);
+      PopupTextFieldMultilineSetter.Set(textBoxUser, false);
+      PopupTextFieldUnderlineSetter.Set(textBoxUser, false);
+      PopupTextFieldPasswordSetter.Set(textBoxUser, false);
       textBoxUser.Location = new System.Drawing.Point(147, 68);
       textBoxUser.Margin = new Padding(2);
-      SelfHolder032.wyr(textBoxUser, "");
+      PopupTextFieldMaskSetter.Set(textBoxUser, "");
       textBoxUser.Name = StringTable.Resolve(52250);
       textBoxUser.Padding = new Padding(2);
-      SelfHolder033.wyt(textBoxUser, false);
+      PopupTextFieldReadOnlySetter.Set(textBoxUser, false);
       textBoxUser.Size = new System.Drawing.Size(245, 32);
       textBoxUser.TabIndex = 5;
-      SelfHolder030.wyn(textBoxUser, HorizontalAlignment.Left);
-      SelfHolder2312.xoa(textBoxUser, SelfHolder449.usd());
-      SelfHolder2342.xog(textBoxUser, System.Windows.Forms.BorderStyle.None);
-      SelfHolder034.wyv(textBoxUser, 32);
-      SelfHolder035.wyx(textBoxUser, new System.Drawing.Size(245, 32));
+      PopupTextFieldTextAlignSetter.Set(textBoxUser, HorizontalAlignment.Left);
+      PopupTextFieldTextBoxBackColorSetter.Set(textBoxUser, SelfHolder449.usd());
+      PopupTextFieldTextBoxBorderStyleSetter.Set(textBoxUser, System.Windows.Forms.BorderStyle.None);
+      PopupTextFieldTextBoxHeightSetter.Set(textBoxUser, 32);
+      PopupTextFieldTextBoxSizeSetter.Set(textBoxUser, new System.Drawing.Size(245, 32));
       textBoxPassword.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
       textBoxPassword.BackColor = SystemColorProvider.tfk();
-      SelfHolder024.wyb(textBoxPassword, ButtonColorProvider.tfy());
-      SelfHolder025.wyd(textBoxPassword, SystemColorProvider.tfk());
-      SelfHolder027.wyh(textBoxPassword, ButtonColorProvider.tfy());
-      SelfHolder028.wyj(textBoxPassword, 1);
+      PopupTextFieldBorderColorSetter.Set(textBoxPassword, ButtonColorProvider.tfy());
+      PopupTextFieldBorderFocusColorSetter.Set(textBoxPassword, SystemColorProvider.tfk());
+      PopupTextFieldBorderHoverColorSetter.Set(textBoxPassword, ButtonColorProvider.tfy());
+      PopupTextFieldBorderSizeSetter.Set(textBoxPassword, 1);
       PopupDisabledColorOrCursorSetter.Set(textBoxPassword, TextBoxCursorProvider.tgi());
-      SelfHolder031.wyp(textBoxPassword, false);
-      SelfHolder2332.xoe(textBoxPassword, false);
-      SelfHolder029.wyl(textBoxPassword, true);
+      PopupTextFieldMultilineSetter.Set(textBoxPassword, false);
+      PopupTextFieldUnderlineSetter.Set(textBoxPassword, false);
+      PopupTextFieldPasswordSetter.Set(textBoxPassword, true);
       textBoxPassword.Location = new System.Drawing.Point(147, 104);
       textBoxPassword.Margin = new Padding(2);
-      SelfHolder032.wyr(textBoxPassword, "");
+      PopupTextFieldMaskSetter.Set(textBoxPassword, "");
       textBoxPassword.Name = StringTable.Resolve(43205);
       textBoxPassword.Padding = new Padding(2);
-      SelfHolder033.wyt(textBoxPassword, false);
+      PopupTextFieldReadOnlySetter.Set(textBoxPassword, false);
       textBoxPassword.Size = new System.Drawing.Size(245, 32);
       textBoxPassword.TabIndex = 9;
-      SelfHolder030.wyn(textBoxPassword, HorizontalAlignment.Left);
-      SelfHolder2312.xoa(textBoxPassword, SelfHolder449.usd());
-      SelfHolder2342.xog(textBoxPassword, System.Windows.Forms.BorderStyle.None);
-      SelfHolder034.wyv(textBoxPassword, 32);
-      SelfHolder035.wyx(textBoxPassword, new System.Drawing.Size(245, 32));
+      PopupTextFieldTextAlignSetter.Set(textBoxPassword, HorizontalAlignment.Left);
+      PopupTextFieldTextBoxBackColorSetter.Set(textBoxPassword, SelfHolder449.usd());
+      PopupTextFieldTextBoxBorderStyleSetter.Set(textBoxPassword, System.Windows.Forms.BorderStyle.None);
+      PopupTextFieldTextBoxHeightSetter.Set(textBoxPassword, 32);
+      PopupTextFieldTextBoxSizeSetter.Set(textBoxPassword, new System.Drawing.Size(245, 32));
       labelPassword.BackColor = SelfHolder454.usn();
       labelPassword.Font = new Font(StringTable.Resolve(37542), 11F);
       labelPassword.ForeColor = ColorProvider2.tfw();
