@@ -201,7 +201,7 @@ internal class LicenseLoader2
             finally
             {
                 if (fs != null)
-                    StreamDisposer.tcm(fs);
+                    StreamDisposer.Dispose(fs);
             }
 
             // Set only after the whole stream is copied and the file is closed.

@@ -61,7 +61,7 @@ namespace QlmLicenseLib
                         {
                             // The client is released even when download or XML parsing throws.
                             if (client != null)
-                                StreamDisposer.tcm(client);
+                                StreamDisposer.Dispose(client);
                         }
                     }
                     catch

@@ -70,22 +70,22 @@ namespace DorleNor.v10
     internal static class PopupTextFieldTextBoxBorderStyleSetter { public static void Set(TextField t, BorderStyle value) => t.TextBoxBorderStyle = value; }
 
     // Controls and forms.
-    internal static class LabelTextWriter { public static void szf(Control c, string value) => c.Text = value; }
-    internal static class LabelForeColorWriter { public static void tey(Control c, Color value) => c.ForeColor = value; }
-    internal static class FontSetter { public static void teu(Control c, Font value) => c.Font = value; }
-    internal static class SelfHolder051 { public static void xad(Control c, Color value) => c.BackColor = value; }
-    internal static class DialogHelper { public static void vmf(Form f, DialogResult value) => f.DialogResult = value; }
-    internal static class FormCloser { public static void vmh(Form f) => f.Close(); }
-    internal static class DesignerBinder { public static void vmv(Form f, IButtonControl value) => f.AcceptButton = value; }
-    internal static class ControlAdder { public static void vnb(Form f, IButtonControl value) => f.CancelButton = value; }
-    internal static class ControlLocalizer { public static void thk(Control c, string value) => c.Name = value; }
-    internal static class ControlReleaser { public static void tdk(System.ComponentModel.ISupportInitialize c) => c.BeginInit(); }
-    internal static class ControlFocusSetter { public static void thq(System.ComponentModel.ISupportInitialize c) => c.EndInit(); }
-    internal static class StreamDisposer { public static void tcm(System.IDisposable d) => d.Dispose(); }
-    internal static class SelfHolder2832 { public static void xsa(TableLayoutPanel p, Control c, int value) => p.SetColumnSpan(c, value); }
-    internal static class SelfHolder2842 { public static void xsc(TableLayoutPanel p, int value) => p.ColumnCount = value; }
-    internal static class SelfHolder2902 { public static void xso(TableLayoutPanel p, int value) => p.RowCount = value; }
-    internal static class SelfHolder539 { public static System.Security.SecureString uzb(string value) => IsUtils.Strings.toSecureString(value); }
+    internal static class LabelTextWriter { public static void SetText(Control c, string value) => c.Text = value; }
+    internal static class LabelForeColorWriter { public static void SetColor(Control c, Color value) => c.ForeColor = value; }
+    internal static class FontSetter { public static void Set(Control c, Font value) => c.Font = value; }
+    internal static class PopupControlBackColorSetter { public static void Set(Control c, Color value) => c.BackColor = value; }
+    internal static class PopupDialogResultSetter { public static void Set(Form f, DialogResult value) => f.DialogResult = value; }
+    internal static class FormCloser { public static void Close(Form f) => f.Close(); }
+    internal static class PopupAcceptButtonSetter { public static void Set(Form f, IButtonControl value) => f.AcceptButton = value; }
+    internal static class PopupCancelButtonSetter { public static void Set(Form f, IButtonControl value) => f.CancelButton = value; }
+    internal static class PopupControlNameWriter { public static void Set(Control c, string value) => c.Name = value; }
+    internal static class PopupInitializationStarter { public static void BeginInit(System.ComponentModel.ISupportInitialize c) => c.BeginInit(); }
+    internal static class PopupInitializationFinisher { public static void EndInit(System.ComponentModel.ISupportInitialize c) => c.EndInit(); }
+    internal static class StreamDisposer { public static void Dispose(System.IDisposable d) => d.Dispose(); }
+    internal static class PopupTableColumnSpanSetter { public static void Set(TableLayoutPanel p, Control c, int value) => p.SetColumnSpan(c, value); }
+    internal static class PopupTableColumnCountSetter { public static void Set(TableLayoutPanel p, int value) => p.ColumnCount = value; }
+    internal static class PopupTableRowCountSetter { public static void Set(TableLayoutPanel p, int value) => p.RowCount = value; }
+    internal static class PopupPasswordProtector { public static System.Security.SecureString Protect(string value) => IsUtils.Strings.toSecureString(value); }
 
     // The dialogs' texts (plain).
     internal static class SelfHolder059 { public static string xat() => "OK"; }

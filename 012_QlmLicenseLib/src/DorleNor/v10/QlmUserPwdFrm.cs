@@ -17,13 +17,13 @@ namespace DorleNor.v10
       InitializeComponent();
       // These calls come after InitializeComponent, so they replace the texts it sets from the
       // string table.
-      LabelTextWriter.szf(this.textBoxUser, user);
-      LabelTextWriter.szf(this.labelHeader, SelfHolder3792.xzk());
-      LabelTextWriter.szf(this.labelTitle, SelfHolder3802.xzm());
-      LabelTextWriter.szf(this.labelUser, SelfHolder3812.xzo());
-      LabelTextWriter.szf(this.labelPassword, SelfHolder3822.xzq());
-      LabelTextWriter.szf(this.buttonOk, SelfHolder2442.xpa());
-      LabelTextWriter.szf(this.buttonCancel, SelfHolder2452.xpc());
+      LabelTextWriter.SetText(this.textBoxUser, user);
+      LabelTextWriter.SetText(this.labelHeader, SelfHolder3792.xzk());
+      LabelTextWriter.SetText(this.labelTitle, SelfHolder3802.xzm());
+      LabelTextWriter.SetText(this.labelUser, SelfHolder3812.xzo());
+      LabelTextWriter.SetText(this.labelPassword, SelfHolder3822.xzq());
+      LabelTextWriter.SetText(this.buttonOk, SelfHolder2442.xpa());
+      LabelTextWriter.SetText(this.buttonCancel, SelfHolder2452.xpc());
       // Runs after the texts are set, once all panels and the header label exist.
       InitControls(this.panelTop, null, this.panelBottom, this.panelContent, this.labelHeader);
     }
@@ -33,18 +33,18 @@ namespace DorleNor.v10
     /// </summary>
     private void buttonClose_Click(object sender, EventArgs e)
     {
-      DialogHelper.vmf(this, DialogResult.Cancel);
-      FormCloser.vmh(this);
+      PopupDialogResultSetter.Set(this, DialogResult.Cancel);
+      FormCloser.Close(this);
     }
     private void buttonCancel_Click(object sender, EventArgs e)
     {
-      DialogHelper.vmf(this, DialogResult.Cancel);
-      FormCloser.vmh(this);
+      PopupDialogResultSetter.Set(this, DialogResult.Cancel);
+      FormCloser.Close(this);
     }
     private void buttonOk_Click(object sender, EventArgs e)
     {
-      DialogHelper.vmf(this, DialogResult.OK);
-      FormCloser.vmh(this);
+      PopupDialogResultSetter.Set(this, DialogResult.OK);
+      FormCloser.Close(this);
     }
     /// <summary>
     /// Returns the field's current text, which may differ from the name passed to the constructor
@@ -60,7 +60,7 @@ namespace DorleNor.v10
     /// </summary>
     public SecureString Password
     {
-      get { return SelfHolder539.uzb(this.textBoxPassword.Text); }
+      get { return PopupPasswordProtector.Protect(this.textBoxPassword.Text); }
     }
     private void QlmUserPwdFrm_Load(object sender, EventArgs e)
     {
@@ -75,9 +75,9 @@ namespace DorleNor.v10
     {
       set
       {
-        LabelForeColorWriter.tey(this.labelTitle, value);
-        LabelForeColorWriter.tey(this.labelUser, value);
-        LabelForeColorWriter.tey(this.labelPassword, value);
+        LabelForeColorWriter.SetColor(this.labelTitle, value);
+        LabelForeColorWriter.SetColor(this.labelUser, value);
+        LabelForeColorWriter.SetColor(this.labelPassword, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -85,8 +85,8 @@ namespace DorleNor.v10
     {
       set
       {
-        LabelForeColorWriter.tey(this.textBoxUser, value);
-        LabelForeColorWriter.tey(this.textBoxPassword, value);
+        LabelForeColorWriter.SetColor(this.textBoxUser, value);
+        LabelForeColorWriter.SetColor(this.textBoxPassword, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -107,7 +107,7 @@ namespace DorleNor.v10
       // background.
       set
       {
-        SelfHolder051.xad(this, value);
+        PopupControlBackColorSetter.Set(this, value);
         ButtonBorderSetter.Set(this.buttonClose, value);
       }
     }
@@ -208,9 +208,9 @@ namespace DorleNor.v10
     {
       set
       {
-        FontSetter.teu(this.labelTitle, value);
-        FontSetter.teu(this.labelUser, value);
-        FontSetter.teu(this.labelPassword, value);
+        FontSetter.Set(this.labelTitle, value);
+        FontSetter.Set(this.labelUser, value);
+        FontSetter.Set(this.labelPassword, value);
       }
     }
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -218,8 +218,8 @@ namespace DorleNor.v10
     {
       set
       {
-        FontSetter.teu(this.textBoxPassword, value);
-        FontSetter.teu(this.textBoxUser, value);
+        FontSetter.Set(this.textBoxPassword, value);
+        FontSetter.Set(this.textBoxUser, value);
       }
     }
     protected override void Dispose(bool disposing)
@@ -228,7 +228,7 @@ namespace DorleNor.v10
       // whatever the branch.
       if (disposing && (components != null))
       {
-        StreamDisposer.tcm(components);
+        StreamDisposer.Dispose(components);
       }
       base.Dispose(disposing);
     }
@@ -252,9 +252,9 @@ namespace DorleNor.v10
       textBoxPassword = new TextField();
       labelPassword = new Label();
       panelContent = new Panel();
-      ControlReleaser.tdk(buttonOk);
-      ControlReleaser.tdk(buttonCancel);
-      ControlReleaser.tdk(buttonClose);
+      PopupInitializationStarter.BeginInit(buttonOk);
+      PopupInitializationStarter.BeginInit(buttonCancel);
+      PopupInitializationStarter.BeginInit(buttonClose);
       panelTop.SuspendLayout();
       panelBottom.SuspendLayout();
       tableLayoutPanel.SuspendLayout();
@@ -357,7 +357,7 @@ namespace DorleNor.v10
       labelTitle.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
       labelTitle.AutoSize = true;
       labelTitle.BackColor = SelfHolder454.usn();
-      SelfHolder2832.xsa(tableLayoutPanel, labelTitle, 4);
+      PopupTableColumnSpanSetter.Set(tableLayoutPanel, labelTitle, 4);
       labelTitle.Font = new Font(StringTable.Resolve(37542), 11F);
       labelTitle.ForeColor = ColorProvider2.tfw();
       labelTitle.Location = new System.Drawing.Point(3, 10);
@@ -404,7 +404,7 @@ namespace DorleNor.v10
       panelBottom.Size = new System.Drawing.Size(436, 33);
       panelBottom.TabIndex = 78;
       tableLayoutPanel.AutoSize = true;
-      SelfHolder2842.xsc(tableLayoutPanel, 4);
+      PopupTableColumnCountSetter.Set(tableLayoutPanel, 4);
       tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 10F));
       tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 26F));
       tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 54F));
@@ -418,7 +418,7 @@ namespace DorleNor.v10
       tableLayoutPanel.Font = new Font(StringTable.Resolve(37542), 12F);
       tableLayoutPanel.Location = new System.Drawing.Point(0, 0);
       tableLayoutPanel.Name = StringTable.Resolve(37522);
-      SelfHolder2902.xso(tableLayoutPanel, 3);
+      PopupTableRowCountSetter.Set(tableLayoutPanel, 3);
       tableLayoutPanel.RowStyles.Add(new RowStyle());
       tableLayoutPanel.RowStyles.Add(new RowStyle());
       tableLayoutPanel.RowStyles.Add(new RowStyle());
@@ -495,23 +495,23 @@ namespace DorleNor.v10
       panelContent.Name = StringTable.Resolve(52276);
       panelContent.Size = new System.Drawing.Size(436, 158);
       panelContent.TabIndex = 81;
-      DesignerBinder.vmv(this, buttonOk);
+      PopupAcceptButtonSetter.Set(this, buttonOk);
       AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
       AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
-      ControlAdder.vnb(this, buttonCancel);
+      PopupCancelButtonSetter.Set(this, buttonCancel);
       ClientSize = new System.Drawing.Size(436, 224);
       Controls.Add(panelContent);
       Controls.Add(panelTop);
       Controls.Add(panelBottom);
       FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
-      ControlLocalizer.thk(this, StringTable.Resolve(41361));
+      PopupControlNameWriter.Set(this, StringTable.Resolve(41361));
       PopupShowInTaskbarSetter.Set(this, false);
       StartPosition = FormStartPosition.CenterParent;
       Text = StringTable.Resolve(41361);
       Load += new System.EventHandler(QlmUserPwdFrm_Load);
-      ControlFocusSetter.thq(buttonOk);
-      ControlFocusSetter.thq(buttonCancel);
-      ControlFocusSetter.thq(buttonClose);
+      PopupInitializationFinisher.EndInit(buttonOk);
+      PopupInitializationFinisher.EndInit(buttonCancel);
+      PopupInitializationFinisher.EndInit(buttonClose);
       panelTop.ResumeLayout(false);
       panelTop.PerformLayout();
       panelBottom.ResumeLayout(false);

@@ -306,7 +306,7 @@ namespace DorleNor.v10
 
             NavigationButtonUpdater.yvi(this, false);
             ImageSetter.szh(this.deactivationPage.iconPicture, null);
-            LabelTextWriter.szf(this.backButton2, ckv.yvk());
+            LabelTextWriter.SetText(this.backButton2, ckv.yvk());
         }
 
         private void StoreKeysToFile(string values)
