@@ -88,23 +88,23 @@ namespace DorleNor.v10
     internal static class PopupPasswordProtector { public static System.Security.SecureString Protect(string value) => IsUtils.Strings.toSecureString(value); }
 
     // The dialogs' texts (plain).
-    internal static class SelfHolder059 { public static string xat() => "OK"; }
-    internal static class SelfHolder060 { public static string xav() => "Cancel"; }
-    internal static class SelfHolder2442 { public static string xpa() => "OK"; }
-    internal static class SelfHolder2452 { public static string xpc() => "Cancel"; }
-    internal static class SelfHolder3792 { public static string xzk() => "Sign in"; }
-    internal static class SelfHolder3802 { public static string xzm() => "Enter your user name and password."; }
-    internal static class SelfHolder3812 { public static string xzo() => "User name:"; }
-    internal static class SelfHolder3822 { public static string xzq() => "Password:"; }
+    internal static class PopupMessageBoxOkText { public static string Get() => "OK"; }
+    internal static class PopupMessageBoxCancelText { public static string Get() => "Cancel"; }
+    internal static class PopupOkText { public static string Get() => "OK"; }
+    internal static class PopupCancelText { public static string Get() => "Cancel"; }
+    internal static class PopupSignInText { public static string Get() => "Sign in"; }
+    internal static class PopupSignInPromptText { public static string Get() => "Enter your user name and password."; }
+    internal static class PopupUserNameLabelText { public static string Get() => "User name:"; }
+    internal static class PopupPasswordLabelText { public static string Get() => "Password:"; }
 
     // The colours of that designer: button and panel blue, white texts, the highlight as focus colour.
-    internal static class SelfHolder454 { public static Color usn() => Color.Transparent; }
-    internal static class BackgroundImageLayoutProvider { public static Color tga() => SystemColors.ControlDark; }
-    internal static partial class ButtonColorProvider { public static Color tfy() => SystemColors.Control; }
-    internal static partial class SystemColorProvider { public static Color tfk() => Color.LightSkyBlue; }
-    internal static class SelfHolder449 { public static Color usd() => SystemColors.Window; }
-    internal static class TextBoxCursorProvider { public static Cursor tgi() => Cursors.IBeam; }
-    internal static class SelfHolder200 { public static Image xlp() => DorleNor.Properties.Resources.close; }
+    internal static class PopupTransparentColorProvider { public static Color Get() => Color.Transparent; }
+    internal static class PopupDisabledColorProvider { public static Color Get() => SystemColors.ControlDark; }
+    internal static partial class ButtonColorProvider { public static Color GetControlColor() => SystemColors.Control; }
+    internal static partial class SystemColorProvider { public static Color GetAccentColor() => Color.LightSkyBlue; }
+    internal static class PopupWindowColorProvider { public static Color Get() => SystemColors.Window; }
+    internal static class TextBoxCursorProvider { public static Cursor Get() => Cursors.IBeam; }
+    internal static class PopupCloseImageProvider { public static Image Get() => DorleNor.Properties.Resources.close; }
 }
 
 namespace DorleNor.v10

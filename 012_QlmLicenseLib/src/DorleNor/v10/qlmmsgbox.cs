@@ -27,8 +27,8 @@ namespace DorleNor.v10
             captionLabel.Text = caption;
             // Replaces the button text set in InitializeComponent, so the constructor's value is
             // the one shown.
-            btnOK.Text = SelfHolder059.xat();
-            btnCancel.Text = SelfHolder060.xav();
+            btnOK.Text = PopupMessageBoxOkText.Get();
+            btnCancel.Text = PopupMessageBoxCancelText.Get();
             // Runs after the texts are assigned, so the layout pass sees the final title and
             // caption rather than the designer defaults.
             InitControls(pnlTitle, null, pnlBottom, pnlMessage, lblTitle);
@@ -222,16 +222,16 @@ namespace DorleNor.v10
             // btnOK
             // 
             PopupButtonToggleSetter.Set(btnOK, false);
-            PopupButtonActiveColorSetter.Set(btnOK, ButtonColorProvider.tfy());
+            PopupButtonActiveColorSetter.Set(btnOK, ButtonColorProvider.GetControlColor());
             btnOK.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            btnOK.BackColor = SystemColorProvider.tfk();
+            btnOK.BackColor = SystemColorProvider.GetAccentColor();
             ImageLayoutSetter.Set(btnOK, System.Windows.Forms.ImageLayout.Stretch);
             PopupButtonBorderRadiusSetter.Set(btnOK, 20);
             PopupButtonCaptionSetter.Set(btnOK, StringTable.Resolve(55431));
-            PopupDisabledColorOrCursorSetter.Set(btnOK, BackgroundImageLayoutProvider.tga());
+            PopupDisabledColorOrCursorSetter.Set(btnOK, PopupDisabledColorProvider.Get());
             PopupButtonFocusColorSetter.Set(btnOK, BackColorProvider.tdo());
             btnOK.Font = new System.Drawing.Font(StringTable.Resolve(57306), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            PopupButtonGradientColorSetter.Set(btnOK, SelfHolder454.usn());
+            PopupButtonGradientColorSetter.Set(btnOK, PopupTransparentColorProvider.Get());
             PopupButtonImageSetter.Set(btnOK, null);
             PopupButtonHoverImageSetter.Set(btnOK, null);
             PopupButtonPressedImageSetter.Set(btnOK, null);
@@ -247,8 +247,8 @@ namespace DorleNor.v10
             btnOK.Location = new System.Drawing.Point(147, 5);
             btnOK.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             btnOK.Name = StringTable.Resolve(56163);
-            PopupButtonNormalColorSetter.Set(btnOK, SystemColorProvider.tfk());
-            ButtonHoverBackColorSetter.Set(btnOK, ButtonColorProvider.tfy());
+            PopupButtonNormalColorSetter.Set(btnOK, SystemColorProvider.GetAccentColor());
+            ButtonHoverBackColorSetter.Set(btnOK, ButtonColorProvider.GetControlColor());
             ButtonHoverForeColorSetter.Set(btnOK, ColorFactory.tew());
             PopupButtonShowFocusSetter.Set(btnOK, false);
             btnOK.Size = new System.Drawing.Size(94, 28);
@@ -262,16 +262,16 @@ namespace DorleNor.v10
             // btnCancel
             // 
             PopupButtonToggleSetter.Set(btnCancel, false);
-            PopupButtonActiveColorSetter.Set(btnCancel, ButtonColorProvider.tfy());
+            PopupButtonActiveColorSetter.Set(btnCancel, ButtonColorProvider.GetControlColor());
             btnCancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            btnCancel.BackColor = SystemColorProvider.tfk();
+            btnCancel.BackColor = SystemColorProvider.GetAccentColor();
             ImageLayoutSetter.Set(btnCancel, System.Windows.Forms.ImageLayout.Stretch);
             PopupButtonBorderRadiusSetter.Set(btnCancel, 20);
             PopupButtonCaptionSetter.Set(btnCancel, StringTable.Resolve(55428));
-            PopupDisabledColorOrCursorSetter.Set(btnCancel, BackgroundImageLayoutProvider.tga());
+            PopupDisabledColorOrCursorSetter.Set(btnCancel, PopupDisabledColorProvider.Get());
             PopupButtonFocusColorSetter.Set(btnCancel, BackColorProvider.tdo());
             btnCancel.Font = new System.Drawing.Font(StringTable.Resolve(57306), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            PopupButtonGradientColorSetter.Set(btnCancel, SelfHolder454.usn());
+            PopupButtonGradientColorSetter.Set(btnCancel, PopupTransparentColorProvider.Get());
             PopupButtonImageSetter.Set(btnCancel, null);
             PopupButtonHoverImageSetter.Set(btnCancel, null);
             PopupButtonPressedImageSetter.Set(btnCancel, null);
@@ -287,8 +287,8 @@ namespace DorleNor.v10
             btnCancel.Location = new System.Drawing.Point(249, 5);
             btnCancel.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             btnCancel.Name = StringTable.Resolve(55549);
-            PopupButtonNormalColorSetter.Set(btnCancel, SystemColorProvider.tfk());
-            ButtonHoverBackColorSetter.Set(btnCancel, ButtonColorProvider.tfy());
+            PopupButtonNormalColorSetter.Set(btnCancel, SystemColorProvider.GetAccentColor());
+            ButtonHoverBackColorSetter.Set(btnCancel, ButtonColorProvider.GetControlColor());
             ButtonHoverForeColorSetter.Set(btnCancel, ColorFactory.tew());
             PopupButtonShowFocusSetter.Set(btnCancel, false);
             btnCancel.Size = new System.Drawing.Size(94, 28);

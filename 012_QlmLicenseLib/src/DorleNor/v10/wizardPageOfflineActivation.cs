@@ -103,7 +103,7 @@ namespace DorleNor.v10
             }
             else
             {
-                FinishButtonUpdater.SetButtonText(this.wizardParent, this, SelfHolder2452.xpc(), true);
+                FinishButtonUpdater.SetButtonText(this.wizardParent, this, PopupCancelText.Get(), true);
                 PageFinishActionSetter.SetAction(this, QlmWizardPage.EFinishButtonAction.Cancel);
             }
         }
@@ -375,10 +375,10 @@ namespace DorleNor.v10
             // PrimaryButton
             // 
             this.PrimaryButton.Active = false;
-            this.PrimaryButton.ActiveColor = SystemColorProvider.tfk();
+            this.PrimaryButton.ActiveColor = SystemColorProvider.GetAccentColor();
             this.PrimaryButton.AutoSize = true;
             this.PrimaryButton.AutoValidate = global::System.Windows.Forms.AutoValidate.Disable;
-            this.PrimaryButton.BackColor = SystemColorProvider.tfk();
+            this.PrimaryButton.BackColor = SystemColorProvider.GetAccentColor();
             this.PrimaryButton.BackgroundImageLayout = global::System.Windows.Forms.ImageLayout.Stretch;
             this.PrimaryButton.BorderColor = BackColorProvider.tdo();
             this.PrimaryButton.BorderRadius = 25;
@@ -389,7 +389,7 @@ namespace DorleNor.v10
             this.PrimaryButton.FlatStyle = global::System.Windows.Forms.FlatStyle.Flat;
             this.PrimaryButton.Font = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 12F);
             this.PrimaryButton.ForeColor = ColorFactory.GetColor();
-            this.PrimaryButton.GHoverColor = SelfHolder454.usn();
+            this.PrimaryButton.GHoverColor = PopupTransparentColorProvider.Get();
             this.PrimaryButton.GIndeterProgressColor1 = null;
             this.PrimaryButton.GIndeterProgressColor2 = null;
             this.PrimaryButton.GIndeterProgressMoveDownColor = null;
@@ -409,7 +409,7 @@ namespace DorleNor.v10
             this.PrimaryButton.MaximumSize = new global::System.Drawing.Size(0, 31);
             this.PrimaryButton.MinimumSize = new global::System.Drawing.Size(109, 31);
             this.PrimaryButton.Name = global::StringTable.Resolve(3041);
-            this.PrimaryButton.OnHoverBorderColor = SystemColorProvider.tfk();
+            this.PrimaryButton.OnHoverBorderColor = SystemColorProvider.GetAccentColor();
             this.PrimaryButton.OnHoverButtonColor = ButtonColorProvider.Get();
             this.PrimaryButton.OnHoverTextColor = ColorFactory.GetColor();
             this.PrimaryButton.ShowShadow = false;
@@ -427,9 +427,9 @@ namespace DorleNor.v10
             // SecondaryTextBox
             // 
             this.SecondaryTextBox.Anchor = global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left | global::System.Windows.Forms.AnchorStyles.Right;
-            this.SecondaryTextBox.BackColor = SystemColorProvider.tfk();
+            this.SecondaryTextBox.BackColor = SystemColorProvider.GetAccentColor();
             this.SecondaryTextBox.BorderColor = ButtonColorProvider.Get();
-            this.SecondaryTextBox.BorderFocusColor = SystemColorProvider.tfk();
+            this.SecondaryTextBox.BorderFocusColor = SystemColorProvider.GetAccentColor();
             this.SecondaryTextBox.BorderHoverColor = ButtonColorProvider.Get();
             this.SecondaryTextBox.BorderSize = 1;
             this.card_panel.SetColumnSpan(this.SecondaryTextBox, 4);
@@ -443,7 +443,7 @@ namespace DorleNor.v10
             this.SecondaryTextBox.Size = new global::System.Drawing.Size(518, 32);
             this.SecondaryTextBox.TabIndex = 9;
             this.SecondaryTextBox.TextAlign = global::System.Windows.Forms.HorizontalAlignment.Left;
-            this.SecondaryTextBox.TextBoxBackColor = SelfHolder449.usd();
+            this.SecondaryTextBox.TextBoxBackColor = PopupWindowColorProvider.Get();
             this.SecondaryTextBox.TextBoxBorderStyle = global::System.Windows.Forms.BorderStyle.None;
             this.SecondaryTextBox.TextBoxHeight = 32;
             this.SecondaryTextBox.TextBoxSize = new global::System.Drawing.Size(518, 32);
@@ -452,9 +452,9 @@ namespace DorleNor.v10
             // ResultTextBox
             // 
             this.ResultTextBox.Anchor = global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left | global::System.Windows.Forms.AnchorStyles.Right;
-            this.ResultTextBox.BackColor = SystemColorProvider.tfk();
+            this.ResultTextBox.BackColor = SystemColorProvider.GetAccentColor();
             this.ResultTextBox.BorderColor = ButtonColorProvider.Get();
-            this.ResultTextBox.BorderFocusColor = SystemColorProvider.tfk();
+            this.ResultTextBox.BorderFocusColor = SystemColorProvider.GetAccentColor();
             this.ResultTextBox.BorderHoverColor = ButtonColorProvider.Get();
             this.ResultTextBox.BorderSize = 1;
             this.card_panel.SetColumnSpan(this.ResultTextBox, 4);
@@ -476,9 +476,9 @@ namespace DorleNor.v10
             // KeyTextBox
             // 
             this.KeyTextBox.Anchor = global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left | global::System.Windows.Forms.AnchorStyles.Right;
-            this.KeyTextBox.BackColor = SystemColorProvider.tfk();
+            this.KeyTextBox.BackColor = SystemColorProvider.GetAccentColor();
             this.KeyTextBox.BorderColor = ButtonColorProvider.Get();
-            this.KeyTextBox.BorderFocusColor = SystemColorProvider.tfk();
+            this.KeyTextBox.BorderFocusColor = SystemColorProvider.GetAccentColor();
             this.KeyTextBox.BorderHoverColor = ButtonColorProvider.Get();
             this.KeyTextBox.BorderSize = 1;
             this.card_panel.SetColumnSpan(this.KeyTextBox, 4);
@@ -494,7 +494,7 @@ namespace DorleNor.v10
             this.KeyTextBox.Size = new global::System.Drawing.Size(518, 32);
             this.KeyTextBox.TabIndex = 3;
             this.KeyTextBox.TextAlign = global::System.Windows.Forms.HorizontalAlignment.Left;
-            this.KeyTextBox.TextBoxBackColor = SelfHolder449.usd();
+            this.KeyTextBox.TextBoxBackColor = PopupWindowColorProvider.Get();
             this.KeyTextBox.TextBoxBorderStyle = global::System.Windows.Forms.BorderStyle.None;
             this.KeyTextBox.TextBoxHeight = 32;
             this.KeyTextBox.TextBoxSize = new global::System.Drawing.Size(518, 32);
@@ -598,19 +598,19 @@ namespace DorleNor.v10
             // HelpButton
             // 
             this.HelpButton.Active = false;
-            this.HelpButton.ActiveColor = SelfHolder454.usn();
+            this.HelpButton.ActiveColor = PopupTransparentColorProvider.Get();
             this.HelpButton.AutoValidate = global::System.Windows.Forms.AutoValidate.Disable;
-            this.HelpButton.BackColor = SelfHolder454.usn();
+            this.HelpButton.BackColor = PopupTransparentColorProvider.Get();
             this.HelpButton.BackgroundImageLayout = global::System.Windows.Forms.ImageLayout.None;
             this.HelpButton.BorderColor = BackColorProvider.tdo();
             this.HelpButton.BorderRadius = 12;
             this.HelpButton.ButtonText = "";
             this.HelpButton.Cursor = global::System.Windows.Forms.Cursors.Hand;
-            this.HelpButton.DisabledColor = SelfHolder454.usn();
+            this.HelpButton.DisabledColor = PopupTransparentColorProvider.Get();
             this.HelpButton.FlatStyle = global::System.Windows.Forms.FlatStyle.Flat;
             this.HelpButton.Font = new global::System.Drawing.Font(global::StringTable.Resolve(59946), 12F);
             this.HelpButton.ForeColor = ColorFactory.GetColor();
-            this.HelpButton.GHoverColor = SelfHolder454.usn();
+            this.HelpButton.GHoverColor = PopupTransparentColorProvider.Get();
             this.HelpButton.GIndeterProgressColor1 = AccentColorProvider.GetColor();
             this.HelpButton.GIndeterProgressColor2 = null;
             this.HelpButton.GIndeterProgressMoveDownColor = null;
@@ -630,9 +630,9 @@ namespace DorleNor.v10
             this.HelpButton.Margin = new global::System.Windows.Forms.Padding(0, 10, 4, 5);
             this.HelpButton.MinimumSize = new global::System.Drawing.Size(24, 24);
             this.HelpButton.Name = global::StringTable.Resolve(64448);
-            this.HelpButton.OnHoverBorderColor = SelfHolder454.usn();
-            this.HelpButton.OnHoverButtonColor = SelfHolder454.usn();
-            this.HelpButton.OnHoverTextColor = SelfHolder449.usd();
+            this.HelpButton.OnHoverBorderColor = PopupTransparentColorProvider.Get();
+            this.HelpButton.OnHoverButtonColor = PopupTransparentColorProvider.Get();
+            this.HelpButton.OnHoverTextColor = PopupWindowColorProvider.Get();
             this.HelpButton.Padding = new global::System.Windows.Forms.Padding(5);
             this.HelpButton.ShowShadow = false;
             this.HelpButton.Size = new global::System.Drawing.Size(25, 25);

@@ -119,7 +119,7 @@ public partial class wizardPageOnlineActivation : QlmWizardPage
             return;
         }
         // When the wizard cannot close, the only choice offered is Cancel.
-        FinishButtonUpdater.SetButtonText(wizardParent, this, SelfHolder2452.xpc(), true);
+        FinishButtonUpdater.SetButtonText(wizardParent, this, PopupCancelText.Get(), true);
         PageFinishActionSetter.SetAction(this, QlmWizardPage.EFinishButtonAction.Cancel);
     }
 
