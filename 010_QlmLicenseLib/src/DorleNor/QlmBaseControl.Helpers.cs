@@ -197,7 +197,7 @@ namespace DorleNor
     internal static class ActivateButtonTextGetter { public static string GetText() => "Activate"; }
     internal static class TrialButtonTextGetter { public static string GetText() => "Try"; }
 
-    internal static class FormColors { public static Color GetColor() => SystemColors.Control; public static Color vek() => GetColor(); }
+    internal static class FormColors { public static Color GetColor() => SystemColors.Control; public static Color GetBackColor() => GetColor(); }
     internal static class PanelColorProvider { public static Color GetColor() => SystemColors.ControlLight; }
 
     /// <summary>The control's logo: the code base holds no picture for it.</summary>

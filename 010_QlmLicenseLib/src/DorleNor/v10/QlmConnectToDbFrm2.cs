@@ -488,7 +488,7 @@ namespace DorleNor.v10
             // databaseServerBox
             // 
             this.databaseServerBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            this.databaseServerBox.BackColor = FormColors.vek();
+            this.databaseServerBox.BackColor = FormColors.GetBackColor();
             ControlCursorSetter.Set(this.databaseServerBox, IBeamCursorProvider.Get());
             this.databaseServerBox.Font = new Font("Segoe UI", 12f);
             this.databaseServerBox.ForeColor = PanelColorSource.Get();
@@ -502,7 +502,7 @@ namespace DorleNor.v10
             // databaseNameBox
             // 
             this.databaseNameBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            this.databaseNameBox.BackColor = FormColors.vek();
+            this.databaseNameBox.BackColor = FormColors.GetBackColor();
             ControlCursorSetter.Set(this.databaseNameBox, IBeamCursorProvider.Get());
             this.databaseNameBox.Font = new Font("Segoe UI", 12f);
             this.databaseNameBox.ForeColor = PanelColorSource.Get();
@@ -560,7 +560,7 @@ namespace DorleNor.v10
             // 
             this.AutoScaleDimensions = new SizeF(96f, 96f);
             this.AutoScaleMode = AutoScaleMode.Dpi;
-            this.BackColor = FormColors.vek();
+            this.BackColor = FormColors.GetBackColor();
             this.ClientSize = new Size(546, 215);
             this.Controls.Add(this.contentPanel);
             this.Controls.Add(this.headerPanel);
