@@ -66,7 +66,6 @@ namespace DorleNor.v10
     internal static class BuyNowInAppGetter { public static bool Get(QlmWizardControl w) => w.QlmBuyNowInApp; }
     internal static class SharedSlot050 { public static bool Invoke(QlmWizardControl w) => w.QlmBuyNowInAppRetrieveActivationKey; }
     internal static class UniqueIdFactory { public static Guid Create() => Guid.NewGuid(); }
-    internal static class WizardProductNameReader { public static string Get(QlmWizardControl w) => w.QlmProductName; }
     internal static class BuyNowCloseCaptionGetter { public static string Get(QlmWizardControl w) => w.QlmBuyNowInAppCloseCaption; }
     internal static class BuyNowWindowSizeGetter { public static Size Get(QlmWizardControl w) => w.QlmBuyNowInAppWindowSize; }
     internal static class BrowserFormFactory

@@ -209,7 +209,7 @@ namespace DorleNor.v10
                         try
                         {
                             DiagnosticLog.Write(4, 165, StringResources.GetString(136348), StringFormatter.Format(StringResources.GetString(136333), url));
-                            QlmBrowserFrm browserForm = BrowserFormFactory.Create(this, WizardProductNameReader.Get(this), url, BuyNowCloseCaptionGetter.Get(this), BuyNowWindowSizeGetter.Get(this));
+                            QlmBrowserFrm browserForm = BrowserFormFactory.Create(this, WizardProductNameGetter.Get(this), url, BuyNowCloseCaptionGetter.Get(this), BuyNowWindowSizeGetter.Get(this));
                             FormIconSetter.Set(browserForm, FormIconGetter.Get((System.Windows.Forms.Form)ParentFormReader.GetParentForm(this)));
                             FormShower.ShowDialog(browserForm, this);
                         }

@@ -47,7 +47,6 @@ namespace DorleNor.v10
     internal static class AutoValidateSetter { public static void Set(QlmButton b, AutoValidate value) => b.AutoValidate = value; }
     internal static class FlatAppearanceGetter { public static FlatButtonAppearance Get(ButtonBase b) => b.FlatAppearance; }
     internal static class FlatBorderSizeSetter { public static void Set(FlatButtonAppearance a, int value) => a.BorderSize = value; }
-    internal static class UpdateButtonShowImageSetter { public static void Set(QlmButton b, bool value) => b.ShowImage = value; }
     internal static class LabelFlatStyleSetter { public static void Set(Label l, FlatStyle value) => l.FlatStyle = value; }
     internal static class ProgressBarColorSetter { public static void Set(QlmProgressBar p, Color value) => p.BarColor = value; }
     internal static class BrowserContextMenuSetter { public static void Set(WebBrowser w, bool value) => w.IsWebBrowserContextMenuEnabled = value; }

@@ -933,7 +933,7 @@ namespace DorleNor.v10
             LabelForeColorWriter.SetColor(btnInstall, FormColorProvider.tgg());
             PopupButtonGradientColorSetter.Set(btnInstall, PopupTransparentColorProvider.Get());
             PopupButtonImageSetter.Set(btnInstall, InstallButtonImage.Get());
-            UpdateButtonShowImageSetter.Set(btnInstall, true);
+            ButtonShowImageSetter.Set(btnInstall, true);
             PopupButtonHoverImageSetter.Set(btnInstall, null);
             PopupButtonPressedImageSetter.Set(btnInstall, null);
             PopupButtonImageListSetter.Set(btnInstall, null);
@@ -993,7 +993,7 @@ namespace DorleNor.v10
             LabelForeColorWriter.SetColor(btnDownload, FormColorProvider.tgg());
             PopupButtonGradientColorSetter.Set(btnDownload, PopupTransparentColorProvider.Get());
             PopupButtonImageSetter.Set(btnDownload, DownloadButtonImage.Get());
-            UpdateButtonShowImageSetter.Set(btnDownload, true);
+            ButtonShowImageSetter.Set(btnDownload, true);
             PopupButtonHoverImageSetter.Set(btnDownload, null);
             PopupButtonPressedImageSetter.Set(btnDownload, null);
             PopupButtonImageListSetter.Set(btnDownload, null);
