@@ -52,7 +52,7 @@ namespace Qlm.Tests.Part014
                 foreach (PropertyInfo injected in typeof(QlmRenewSubscription).GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
                     injected.SetValue(control, scope.ServiceProvider.GetService(injected.PropertyType));
                 object[] args = { key, new DateTime(2027, 3, 15), null };
-                typeof(QlmRenewSubscription).GetMethod("RenewSubscription", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, args);
+                Assert.True((bool)typeof(QlmRenewSubscription).GetMethod("RenewSubscription", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, args), (string)args[2]);
 
                 Assert.Equal(new DateTime(2027, 3, 15, 23, 59, 59), Convert.ToDateTime(ServerDb.Scalar("SELECT SubscriptionExpiryDate FROM LicenseKeys WHERE ActivationKey = @k", ("@k", key))));
             }
