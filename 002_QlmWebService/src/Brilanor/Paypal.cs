@@ -199,8 +199,12 @@ namespace Brilanor
 		{
 			get
 			{
-				// The order ID is always read from the request, even when orderID was set from the
-				// hashtable.
+				// An ID already set from the hashtable wins over the request; without an HTTP context
+				// the request cannot be read, so the stored value is returned unchanged.
+				if (!StringHasValueChecker.IsNullOrEmpty(orderID) || (object)m_context == null)
+				{
+					return orderID;
+				}
 				return RequestQueryString(HttpRequestAccessor.tbk(m_context), StringResourceLookup.GetResourceString(220238));
 			}
 		}
