@@ -92,6 +92,11 @@ namespace Qlm.Tests.Server
                 Assert.Equal("1/2", ServerDb.Scalar("select concat(count(*),'/',sum(CallCount)) from ApiUsageMonthly where Customer=@c and IFNULL(Operation,'')=''", ("@c", customer)));
                 // A request of a method past 16 characters is metered (it was refused, and nothing more was metered)
                 Assert.Equal(1, await Logged($"/{customer}/api/v1/QlmApi/GetLicenses", customer, "GetLicenses", method: "UPDATEREDIRECTREF"));
+                // After an event the database refuses (an address past its column's 64 characters), later requests are metered
+                // (the refused batch was saved again on every pass, and nothing more was metered)
+                provider.GetRequiredService<IApiUsageRecorder>().TryRecord(new ApiUsageEvent { Customer = customer, RequestDateUtc = DateTime.UtcNow, IpAddress = new string('1', 65) });
+                await Task.Delay(1000);
+                Assert.Equal(1, await Logged($"/{customer}/api/v1/QlmApi/AfterRefused", customer, "AfterRefused"));
                 // The scheduled roll-up with the database out of reach (a closed port) runs on; it threw, which stops the host
                 using var unreachable = new ServiceCollection().AddLogging().AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(
                     new Dictionary<string, string> { ["ConnectionStrings:DefaultConnection"] = "Server=127.0.0.1;Port=1;Database=qlm;User=qlm;Password=qlm",

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
@@ -77,8 +78,8 @@ namespace QlmWebService.Usage
                         // Cancellation during the save throws OperationCanceledException, which
                         // leaves the loop through the break below.
                         await PersistBatchAsync(batch, stoppingToken).ConfigureAwait(false);
-                        // The batch is cleared only after a successful save, so after a failure
-                        // the same events are saved again on the next pass.
+                        // The batch is cleared only after a successful save, so when the database
+                        // cannot be reached the same events are saved again on the next pass.
                         batch.Clear();
                         continue;
                     }
@@ -86,6 +87,13 @@ namespace QlmWebService.Usage
                 catch (OperationCanceledException)
                 {
                     break;
+                }
+                catch (DbUpdateException ex)
+                {
+                    // The database refused the batch's rows: saved again, they would be refused on
+                    // every pass and hold back every later event.
+                    _logger.LogError(ex, "ApiUsageWriterService dropped a batch the database refused.");
+                    batch.Clear();
                 }
                 catch (Exception ex)
                 {
