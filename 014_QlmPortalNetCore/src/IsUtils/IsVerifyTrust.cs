@@ -62,7 +62,7 @@ namespace IsUtils
 
         /// <summary>
         /// Authenticode 파일 서명 판정.
-        /// pinnedPublisher가 있으면 서명 주체에 해당 문자열이 포함돼야 유효로 본다.
+        /// pinnedPublisher가 있으면 서명 주체 또는 단순 이름이 해당 문자열과 같아야 유효로 본다.
         /// </summary>
         public static bool IsFileTrusted(string filePath, string pinnedPublisher, out VerifyFailure failureReason, out string detail)
         {
@@ -83,7 +83,7 @@ namespace IsUtils
                 return false;
             }
 
-            // 게시자 기대값이 설정돼 있으면 서명 주체에 그 문자열이 포함되는지 확인한다.
+            // 게시자 기대값이 설정돼 있으면 서명 주체 또는 단순 이름이 그 문자열과 같은지 확인한다.
             if (!string.IsNullOrEmpty(pinnedPublisher)
                 && !SignerSubjectMatchesPublisher(filePath, pinnedPublisher, out detail))
             {
@@ -168,7 +168,7 @@ namespace IsUtils
             }
         }
 
-        /// <summary>서명된 파일에서 서명 주체를 읽어 기대 게시자 문자열 포함 여부를 판정한다.</summary>
+        /// <summary>서명된 파일에서 서명 주체를 읽어 기대 게시자 문자열과의 일치 여부를 판정한다.</summary>
         public static bool SignerSubjectMatchesPublisher(string filePath, string pinnedPublisher, out string error)
         {
             error = "";
@@ -181,9 +181,11 @@ namespace IsUtils
                 using var cert = new X509Certificate2(signedCert);
 
                 string subject = cert.Subject;
-                // This is a case-insensitive substring test anywhere in the subject, so a pin of
-                // "abc" also matches "CN=XABCY".
-                if (subject.IndexOf(pinnedPublisher, StringComparison.OrdinalIgnoreCase) >= 0)
+                string simpleName = cert.GetNameInfo(X509NameType.SimpleName, false);
+                // This is a case-insensitive test of the whole subject or the simple name, so a
+                // pin of "abc" does not match "CN=XABCY".
+                if (string.Equals(subject, pinnedPublisher, StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(simpleName, pinnedPublisher, StringComparison.OrdinalIgnoreCase))
                 {
                     return true;
                 }

@@ -25,7 +25,7 @@ namespace PelreBex
             FileMissing,
             /// <summary>Authenticode signature did not pass WinVerifyTrust WINTRUST_ACTION_GENERIC_VERIFY_V2.</summary>
             NotTrusted,
-            /// <summary>Publisher pinned but signer (leaf) certificate subject does not contain the pinned substring.</summary>
+            /// <summary>Publisher pinned but neither the signer (leaf) certificate subject nor its simple name equals the pin.</summary>
             PublisherMismatch
         }
 
@@ -120,10 +120,10 @@ namespace PelreBex
 
         /// <summary>
         /// Returns true if the given file has a trusted Authenticode signature.
-        /// Optionally verifies the signer publisher name contains the pinned string.
+        /// Optionally verifies the signer publisher name equals the pinned string.
         /// </summary>
         /// <param name="filePath">Path to the file to inspect (e.g. downloaded client installer).</param>
-        /// <param name="pinnedPublisher">Optional substring that must appear in the leaf certificate subject; empty skips the publisher check.</param>
+        /// <param name="pinnedPublisher">Optional leaf certificate subject or simple name that the signer must have; empty skips the publisher check.</param>
         /// <param name="failureReason">If verification fails, reason for the failure (FileMissing, NotTrusted, PublisherMismatch).</param>
         /// <param name="detail">Optional detail: error message for NotTrusted, or pinned publisher for PublisherMismatch.</param>
         /// <returns>True if file is trusted, exists, and any publisher pin matches.</returns>
@@ -232,12 +232,12 @@ namespace PelreBex
         }
 
         /// <summary>
-        /// Leaf certificate subject must contain the pinned string (case-insensitive).
+        /// Leaf certificate subject or simple name must equal the pinned string (case-insensitive).
         /// </summary>
         /// <param name="filePath">Signed installer path.</param>
-        /// <param name="pinnedPublisher">Required substring of the leaf subject.</param>
+        /// <param name="pinnedPublisher">Required leaf subject or simple name.</param>
         /// <param name="error">Empty when match succeeds; otherwise the pinned publisher or the error message.</param>
-        /// <returns>True when the signer subject contains the pinned substring.</returns>
+        /// <returns>True when the signer subject or simple name equals the pin.</returns>
         public static bool SignerSubjectMatchesPublisher(string filePath, string pinnedPublisher, out string error)
         {
             error = string.Empty;
@@ -249,10 +249,11 @@ namespace PelreBex
                 using X509Certificate signedCert = X509Certificate.CreateFromSignedFile(filePath);
                 using X509Certificate2 cert = new X509Certificate2(signedCert);
                 string subject = cert.Subject ?? string.Empty;
-                // This is a case-insensitive substring test. For example, pin "foo" matches
-                // subject "CN=Foo Bar, O=Foo", and it also matches any subject that merely
-                // contains those letters.
-                if (subject.IndexOf(pinnedPublisher, StringComparison.OrdinalIgnoreCase) >= 0)
+                string simpleName = cert.GetNameInfo(X509NameType.SimpleName, false);
+                // This is a case-insensitive test of the whole subject or the simple name. For
+                // example, pin "Foo Bar" matches subject "CN=Foo Bar, O=Foo"; pin "foo" does not.
+                if (string.Equals(subject, pinnedPublisher, StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(simpleName, pinnedPublisher, StringComparison.OrdinalIgnoreCase))
                     return true;
 
                 // On mismatch the error holds the pinned value; on an exception it holds the
