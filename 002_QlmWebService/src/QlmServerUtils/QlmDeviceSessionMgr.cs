@@ -270,13 +270,15 @@ namespace QlmServerUtils
                 return null;
 
             var request = context.HttpContext.Request;
+            var remoteAddress = context.HttpContext.Connection?.RemoteIpAddress;
 
-            // Request headers are tried first and the socket address only last, so a header value,
-            // when present, takes precedence over the connection's remote address.
-            // A header passed through proxies holds a comma-separated chain; the first entry is the client.
-            string ipAddress = request.Headers[StringTable.GetResourceString(84652)].ToString().Split(',')[0].Trim();
+            // Request headers are tried first and the socket address only last, but the headers are
+            // believed only from a proxy on this machine (a loopback connection): any other client can
+            // write them itself. The proxy appends the address it saw, so the chain's last entry is the client.
+            bool fromProxy = remoteAddress != null && System.Net.IPAddress.IsLoopback(remoteAddress);
+            string ipAddress = fromProxy ? request.Headers[StringTable.GetResourceString(84652)].ToString().Split(',')[^1].Trim() : null;
 
-            if (string.IsNullOrEmpty(ipAddress))
+            if (fromProxy && string.IsNullOrEmpty(ipAddress))
             {
                 ipAddress = request.Headers[StringTable.GetResourceString(84053)].ToString();
             }

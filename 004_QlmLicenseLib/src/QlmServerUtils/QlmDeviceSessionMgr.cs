@@ -219,17 +219,20 @@ namespace QlmServerUtils
                 return null;
 
             var request = context.HttpContext.Request;
-            // X-Forwarded-For can hold a comma-separated chain of addresses; the whole header
-            // value is returned as-is, not just the first entry.
-            string ipAddress = request.Headers["X-Forwarded-For"];
+            // The proxy headers are believed only from a proxy on this machine (a loopback connection).
+            // X-Forwarded-For can hold a comma-separated chain of addresses; the last entry is the one
+            // that proxy added.
+            var remoteIp = context.HttpContext.Connection?.RemoteIpAddress;
+            bool fromProxy = remoteIp != null && System.Net.IPAddress.IsLoopback(remoteIp);
+            string ipAddress = fromProxy ? request.Headers["X-Forwarded-For"].ToString().Split(',')[^1].Trim() : null;
             
-            if (string.IsNullOrEmpty(ipAddress))
+            if (fromProxy && string.IsNullOrEmpty(ipAddress))
             {
                 ipAddress = request.Headers["X-Real-IP"];
             }
 
-            // Falls back to the socket's remote address only when neither proxy header is present;
-            // this can still be null if the connection has no remote address.
+            // Falls back to the socket's remote address when no proxy header is taken; this can
+            // still be null if the connection has no remote address.
             if (string.IsNullOrEmpty(ipAddress))
             {
                 ipAddress = context.HttpContext.Connection?.RemoteIpAddress?.ToString();

@@ -219,12 +219,15 @@ namespace QlmServerUtils
 
             HttpRequest request = context.HttpContext.Request;
             
-            // Check for forwarded IP first (for load balancers/proxies)
-            string ip = request.Headers["X-Forwarded-For"];
+            // Check for forwarded IP first (for load balancers/proxies), believed only from a proxy
+            // on this machine (a loopback connection)
+            var remoteIp = context.HttpContext.Connection?.RemoteIpAddress;
+            bool fromProxy = remoteIp != null && System.Net.IPAddress.IsLoopback(remoteIp);
+            string ip = fromProxy ? request.Headers["X-Forwarded-For"].ToString().Split(',')[^1].Trim() : null;
             
-            // The forwarding headers take priority over the socket address; the X-Forwarded-For
-            // value is returned whole, so with several proxies it can be a comma-separated list.
-            if (string.IsNullOrEmpty(ip))
+            // The forwarding headers take priority over the socket address; of the X-Forwarded-For
+            // list, the last entry, the one that proxy added, is taken.
+            if (fromProxy && string.IsNullOrEmpty(ip))
             {
                 ip = request.Headers["X-Real-IP"];
             }

@@ -220,12 +220,14 @@ namespace QlmServerUtils
 
             HttpRequest request = context.TryGetHttpContext().Request;
 
-            // Check X-Forwarded-For header (proxy/load balancer)
-            string ipAddress = request.Headers["X-Forwarded-For"];
+            // Check X-Forwarded-For header (a proxy on this machine: a loopback connection)
+            System.Net.IPAddress remoteIp = context.TryGetHttpContext().Connection?.RemoteIpAddress;
+            bool fromProxy = remoteIp != null && System.Net.IPAddress.IsLoopback(remoteIp);
+            string ipAddress = fromProxy ? (string)request.Headers["X-Forwarded-For"] : null;
             if (!string.IsNullOrWhiteSpace(ipAddress))
-                ipAddress = ipAddress.Split(',')[0].Trim();
+                ipAddress = ipAddress.Split(',')[^1].Trim(); // the entry that proxy added
             // Whitespace-only values count as absent here, so the next source is tried.
-            if (string.IsNullOrWhiteSpace(ipAddress))
+            if (fromProxy && string.IsNullOrWhiteSpace(ipAddress))
                 ipAddress = request.Headers["X-Real-IP"];
 
             if (string.IsNullOrWhiteSpace(ipAddress))

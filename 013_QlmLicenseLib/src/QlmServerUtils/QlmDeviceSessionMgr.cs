@@ -285,15 +285,18 @@ namespace QlmServerUtils
                 
             HttpRequest req = context.HttpContext.Request;
             
-            // Check X-Forwarded-For header first (if behind proxy/load balancer)
-            string ip = req.Headers["X-Forwarded-For"];
-            if (string.IsNullOrEmpty(ip))
+            // Check X-Forwarded-For header first (if behind a proxy on this machine: a loopback
+            // connection); its last entry is the one that proxy added
+            System.Net.IPAddress? peer = context.HttpContext.Connection?.RemoteIpAddress;
+            bool fromProxy = peer != null && System.Net.IPAddress.IsLoopback(peer);
+            string ip = fromProxy ? req.Headers["X-Forwarded-For"].ToString().Split(',')[^1].Trim() : null;
+            if (fromProxy && string.IsNullOrEmpty(ip))
             {
                 ip = req.Headers["X-Real-IP"];
             }
 
-            // The socket address is used only when neither forwarding header is present, so behind
-            // a proxy it would be the proxy's address.
+            // The socket address is used when no forwarding header is taken, so behind a proxy on
+            // another machine it is that proxy's address.
             if (string.IsNullOrEmpty(ip))
             {
                 if(context.HttpContext.Connection != null)

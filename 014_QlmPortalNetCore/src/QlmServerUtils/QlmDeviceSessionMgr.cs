@@ -173,9 +173,12 @@ namespace QlmServerUtils
             var request = context.HttpContext?.Request;
             if (request == null) return null;
 
-            var clientIp = request.Headers["X-Forwarded-For"];
+            // The forwarding headers are believed only from a proxy on this machine; the last address is the one it added.
+            var remoteIp = context.HttpContext.Connection?.RemoteIpAddress;
+            var fromProxy = remoteIp != null && System.Net.IPAddress.IsLoopback(remoteIp);
+            var clientIp = fromProxy ? request.Headers["X-Forwarded-For"].ToString().Split(',')[^1].Trim() : null;
 
-            if (string.IsNullOrEmpty(clientIp))
+            if (fromProxy && string.IsNullOrEmpty(clientIp))
                 clientIp = request.Headers["X-Real-IP"];
 
             if (string.IsNullOrEmpty(clientIp))

@@ -255,11 +255,14 @@ namespace QlmServerUtils
 
             // Check for forwarded IP (behind proxy/load balancer)
             var HttpContext_Request = context.HttpContext.Request;
-            // The whole X-Forwarded-For header is returned as is. When several proxies appended to
-            // it, the value is a comma-separated list and not a single address.
-            string ipAddress = HttpContext_Request.Headers["X-Forwarded-For"].ToString();
+            // The forwarding headers are believed only from a proxy on this machine (a loopback
+            // connection). Of the comma-separated X-Forwarded-For list, the last entry, the one that
+            // proxy added, is taken.
+            var remoteIp = context.HttpContext.Connection?.RemoteIpAddress;
+            bool fromProxy = remoteIp != null && System.Net.IPAddress.IsLoopback(remoteIp);
+            string ipAddress = fromProxy ? HttpContext_Request.Headers["X-Forwarded-For"].ToString().Split(',')[^1].Trim() : null;
 
-            if (string.IsNullOrEmpty(ipAddress))
+            if (fromProxy && string.IsNullOrEmpty(ipAddress))
             {
                 ipAddress = HttpContext_Request.Headers["X-Real-IP"].ToString();
             }

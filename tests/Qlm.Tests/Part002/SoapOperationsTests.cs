@@ -138,6 +138,21 @@ namespace Qlm.Tests.Part002
             }
         }
 
+        // Sessions: the client address a device session records is the connection's, unless the connection is a proxy on
+        // this machine, whose own forwarding header (its name a hidden string: its key here) then names the client in the
+        // entry it added last. Before, any client's own header was taken, and its first entry.
+        [Fact]
+        public void SessionAddressTakesTheForwardingHeaderOnlyFromALocalProxy()
+        {
+            var http = new Microsoft.AspNetCore.Http.DefaultHttpContext();
+            http.Connection.RemoteIpAddress = System.Net.IPAddress.Parse("192.0.2.7");
+            http.Request.Headers["84652"] = "192.0.2.99";
+            Assert.Equal("192.0.2.7", QlmServerUtils.QlmDeviceSessionMgr.GetClientIPAddress(new QlmServerHelper.QlmContext("", http)));
+            http.Connection.RemoteIpAddress = System.Net.IPAddress.Loopback;
+            http.Request.Headers["84652"] = "192.0.2.99, 192.0.2.7";
+            Assert.Equal("192.0.2.7", QlmServerUtils.QlmDeviceSessionMgr.GetClientIPAddress(new QlmServerHelper.QlmContext("", http)));
+        }
+
         private static Task OneConnectionStep(HttpClient client, string operation) =>
             ServerDb.AssertNoConnectionLeft(async () => Assert.DoesNotContain("<error", await SoapSelectorTests.Post(client, operation)));
     }
