@@ -306,6 +306,35 @@ namespace Qlm.Tests.Part014
             }
         }
 
+        // Job 1, a code sent by e-mail: the MFA sender logs at the portal's logging level (read from the server's settings).
+        // Before, it got a number read from another setting (a URL), which fell back to 7: with the portal logging errors
+        // alone, the mailer still wrote its information events.
+        [Fact]
+        public async Task CodeMailLogsAtThePortalsLoggingLevel()
+        {
+            using IServiceScope scope = portal.Services.CreateScope();
+            var app = portal.LicenceCheckPassed(scope.ServiceProvider);
+            string template = "MfaLevel" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='Gateway' AND PropertyName='SendEmailFormat'");
+            ServerDb.Scalar("INSERT INTO ServerProperties (Category, PropertyName, PropertyValue, PropertyType) VALUES ('Gateway', 'SendEmailFormat', @t, 'string')", ("@t", template));
+            int level = app.spMgr.LoggingLevel;
+            ApplicationUser user = null;
+            try
+            {
+                user = await portal.UserOfANewGroup(Password, setUser: u => u.Email = u.UserName + "@example.test");
+                app.spMgr.LoggingLevel = 1;
+                await scope.ServiceProvider.GetRequiredService<portal::QlmPortalNetCore.Services.MFACodeService>()
+                    .SendCodeForUserAsync(false, user, new Microsoft.AspNetCore.Http.DefaultHttpContext());
+                Assert.Equal(0L, Convert.ToInt64(ServerDb.Scalar("SELECT COUNT(*) FROM EventLog WHERE Details LIKE @d", ("@d", "Email Template: " + template + ",%"))));
+            }
+            finally
+            {
+                app.spMgr.LoggingLevel = level;
+                ServerDb.Scalar("DELETE FROM ServerProperties WHERE Category='Gateway' AND PropertyName='SendEmailFormat'");
+                Remove(user);
+            }
+        }
+
         internal sealed class RecordingNavigation : NavigationManager
         {
             public RecordingNavigation(string baseUri = "http://localhost/", string uri = "http://localhost/Account/VerifySecurityQuestion") => Initialize(baseUri, uri);

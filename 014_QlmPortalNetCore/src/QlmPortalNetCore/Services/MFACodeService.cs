@@ -115,7 +115,8 @@ public class MFACodeService
             // This audit entry is written before any check, so every attempt is logged even when
             // it fails later.
             QlmPortalNetCore.Components.Pages.QlmPortal.LogEvent("SendCodeForUserAsync", (int)(EErrorCode.Ok - 53), QlmPortalApp.EventType.Audit, "Session", "", "SendCodeForUserAsync - Sending code for user " + user.UserName);
-            int mfaServerSetting = portalApp.spMgr.GetServerPropertyNow(httpContext, "Gateway", "ServiceUrl", 7);
+            // The MFA sender's logging level: the portal's, read from the server's settings.
+            int mfaServerSetting = portalApp.spMgr.LoggingLevel;
 
             String code = String.Empty;
             String strMfaResponse = String.Empty;
