@@ -31,6 +31,7 @@ using QlmServerUtils;
 using Xunit;
 using AffiliateService = portal::QlmPortalNetCore.Services.AffiliateService;
 using ForgotPassword = portal::QlmPortalNetCore.Components.Account.Pages.ForgotPassword;
+using ManageNavMenu = portal::QlmPortalNetCore.Components.Account.Shared.ManageNavMenu;
 using QlmOrganizationsControl = portal::QlmPortalNetCore.Components.Shared.QlmOrganizationsControl;
 using ResetPassword = portal::QlmPortalNetCore.Components.Account.Pages.ResetPassword;
 using QlmChangePassword = portal::QlmPortalNetCore.Components.Shared.QlmChangePassword;
@@ -331,6 +332,25 @@ namespace Qlm.Tests.Part014
             {
                 ServerDb.Scalar("DELETE FROM Customers WHERE Email = @e", ("@e", user.Email));
             }
+        }
+
+        // Change password: on the change-password page the account menu marks its Password tab, which leads there (the tab
+        // that led there was labelled Email, and the one labelled Password led to the other page).
+        [Fact]
+        public async Task AccountMenuMarksThePasswordTabOnTheChangePasswordPage()
+        {
+            using IServiceScope scope = portal.Services.CreateScope();
+            ((Microsoft.AspNetCore.Components.Routing.IHostEnvironmentNavigationManager)scope.ServiceProvider.GetRequiredService<NavigationManager>())
+                .Initialize("http://localhost/", "http://localhost/Account/ChangePasswordPortal");
+            var menu = new ManageNavMenu();
+            foreach (PropertyInfo injected in typeof(ManageNavMenu).GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).Where(p => p.IsDefined(typeof(InjectAttribute))))
+                injected.SetValue(menu, scope.ServiceProvider.GetService(injected.PropertyType));
+            await (Task)typeof(ManageNavMenu).GetMethod("OnInitializedAsync", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, null);
+            RenderFragment tabs = b => typeof(ManageNavMenu).GetMethod("BuildRenderTree", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { b });
+            await using var renderer = new Microsoft.AspNetCore.Components.Web.HtmlRenderer(scope.ServiceProvider, Microsoft.Extensions.Logging.Abstractions.NullLoggerFactory.Instance);
+            string html = await renderer.Dispatcher.InvokeAsync(async () => (await renderer.RenderComponentAsync<CascadingValue<int>>(
+                ParameterView.FromDictionary(new Dictionary<string, object> { ["Value"] = 0, ["ChildContent"] = tabs }))).ToHtmlString());
+            Assert.Matches("dxbl-active[^>]*>Password<", html);
         }
 
         // Job 1, multi-factor sign-in by e-mail: the password step sends a user with two-factor sign-in on to the second

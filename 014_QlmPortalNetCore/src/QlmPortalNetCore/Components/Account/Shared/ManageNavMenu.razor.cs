@@ -21,8 +21,8 @@ namespace QlmPortalNetCore.Components.Account.Shared
                 // Each tab uses four sequence numbers (start to start+3), so starts must stay at
                 // least four apart: 4, 9, 14, 18, 22, 27.
                 AddTab(tabs, 4, "tab-icon icon-profile", "Profile", ProfilePortal);
-                AddTab(tabs, 9, "tab-icon icon-email", "Email", ChangePasswordPortal);
-                AddTab(tabs, 14, "tab-icon icon-password", "Password", ManageInfoPortal);
+                AddTab(tabs, 9, "tab-icon icon-password", "Password", ChangePasswordPortal);
+                AddTab(tabs, 14, "tab-icon icon-email", "Email", ManageInfoPortal);
                 // Tab order defines ActiveTabIndex, so adding or removing a tab means updating the
                 // index mapping in OnInitializedAsync.
                 if (HasExternalLogins)
