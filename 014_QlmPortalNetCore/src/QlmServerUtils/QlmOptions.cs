@@ -38,7 +38,7 @@ namespace QlmServerUtils
         /// Check whether a field is required for web-based self-activations
         /// </summary>
         /// <param name="field">The field name</param>
-        /// <returns>True if the field is in the list, false otherwise</returns>
+        /// <returns>False if the field is in the list of optional fields, true otherwise</returns>
         public static bool IsFieldRequired(string field)
         {
             // Optional fields
@@ -68,9 +68,9 @@ namespace QlmServerUtils
                 || (String.Compare("OrgUDField6", field, true) == 0)
                 || (String.Compare("OrgUDField7", field, true) == 0)
                 || (String.Compare("OrgUDField8", field, true) == 0))
-                return true;
+                return false;
 
-            return false;
+            return true;
         }
 
         /// <summary>
