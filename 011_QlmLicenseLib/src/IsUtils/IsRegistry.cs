@@ -48,7 +48,7 @@ namespace IsUtils
             {
                 maDataTypes = new DataType[5];
                 maDataTypes[0] = new DataType(1,"REG_SZ","String");
-                maDataTypes[1] = new DataType(2,"REG_SZ","Dword");
+                maDataTypes[1] = new DataType(2,"REG_DWORD","Dword");
                 maDataTypes[2] = new DataType(3,"REG_MULTI_SZ","Multi-String");
                 maDataTypes[3] = new DataType(4,"REG_EXPAND_SZ","Expandable String");
                 maDataTypes[4] = new DataType(7,"REG_BINARY","Binary Data");

@@ -21,7 +21,7 @@ namespace PelreBex
             {
                 dataTypes = new DataType[6];
                 dataTypes[0] = new DataType(1, "RegistrySZ", "Registry  String");
-                dataTypes[1] = new DataType(4, "RegistrySZ", "Registry  Dword");
+                dataTypes[1] = new DataType(4, "RegistryDword", "Registry  Dword");
                 dataTypes[3] = new DataType(3, "RegistryBinary", "Registry  Binary");
                 dataTypes[4] = new DataType(7, "RegistryMultiSZ", "Registry  MultiString");
                 dataTypes[5] = new DataType(0x25, "File", "File");
