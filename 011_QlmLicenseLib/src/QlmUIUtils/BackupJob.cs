@@ -1306,13 +1306,14 @@ namespace QlmUIUtils
             long lastKeyValue = 0L;
             long startValue = 0L;
             // A numeric key starts from a value the server returns, or -1 if none. A positional
-            // key starts from the table's current RecordOffset.
+            // key starts the table's RecordOffset again at the first row.
             if (backupTable.VersionInformation.KeyIsNumeric)
             {
                 startValue = GetStartKeyValue(qlmLicense, backupTable.TableName, backupTable.VersionInformation.KeyField);
             }
             else
             {
+                backupTable.RecordOffset = 0;
                 startValue = backupTable.RecordOffset;
             }
             string sFilter = string.Empty;
@@ -1374,10 +1375,9 @@ namespace QlmUIUtils
                                 else
                                 {
                                     // RecordOffset lives on the BackupTable object, so the offset
-                                    // carries across passes, and across calls that reuse the same
-                                    // instance. For example, offset 0 with a batch of 500 rows
-                                    // gives 500, which the next filter reads through
-                                    // BuildBatchFilter.
+                                    // carries across the passes of this call. For example, offset 0
+                                    // with a batch of 500 rows gives 500, which the next filter reads
+                                    // through BuildBatchFilter.
                                     backupTable.RecordOffset = backupTable.RecordOffset + dsBatch.Tables[0].Rows.Count;
                                     lastKeyValue = backupTable.RecordOffset;
                                 }

@@ -1219,15 +1219,16 @@ namespace QlmUIUtils
             long startId = 0L;
 
             // Tables with an id column start from the value GetGreatestIdValue returns, which is
-            // -1 when the lookup fails or finds no rows. Tables without one resume from RowOffset,
-            // which this method advances on the table object itself, so a second run on the same
-            // BackupTable starts where the last one stopped.
+            // -1 when the lookup fails or finds no rows. Tables without one page from RowOffset,
+            // which this method advances on the table object itself, so each run starts it again
+            // at the first row.
             if (backupTable.CurrentBackupVersionInformation.NumericalPrimaryKey)
             {
                 startId = GetGreatestIdValue(lic, backupTable.TableName, backupTable.CurrentBackupVersionInformation.TablePrimaryKey);
             }
             else
             {
+                backupTable.LastOffset = 0L;
                 startId = backupTable.LastOffset;
             }
 
