@@ -21,6 +21,7 @@ using Xunit;
 using PortalLicenseRecord = portal::QlmPortalNetCore.Services.LicenseInfoService.LicenseRecord;
 using QlmEditLicenseControl = portal::QlmPortalNetCore.Components.Shared.QlmEditLicenseControl;
 using QlmEditCustomerControl = portal::QlmPortalNetCore.Components.Shared.QlmEditCustomerControl;
+using QlmCreateCustomerControl = portal::QlmPortalNetCore.Components.Shared.QlmCreateCustomerControl;
 using CustomerRecord = portal::QlmPortalNetCore.Services.CustomerService.CustomerRecord;
 using QlmRenewSubscription = portal::QlmPortalNetCore.Components.Shared.QlmRenewSubscription;
 using QlmPortalPage = portal::QlmPortalNetCore.Components.Pages.QlmPortal;
@@ -295,6 +296,43 @@ namespace Qlm.Tests.Part014
 
             await circuit.InvokeAsync(() => Call(editor, "SaveChanges"));
             Assert.Contains(" form-control field-error\"", await html());
+        }
+
+        // Enter in the customer forms' memo boxes (notes, user data) is left to the box, for a new line; in a one-line box it
+        // still submits the form (refused here: no e-mail). The key bubbles as in a browser: each enclosing element's
+        // handler, inner first, up to one that stops it. Before, a memo's Enter reached the form's handler, which saved
+        // (edit) or submitted (create) the form.
+        [Fact]
+        public async Task EnterInAMemoBoxDoesNotSubmitTheCustomerForms()
+        {
+            using IServiceScope scope = env.Portal.Services.CreateScope();
+            foreach (var (form, body, refused) in new (IComponent, string, string)[] {
+                (env.Attach(new QlmEditCustomerControl(), scope), "RenderPopupBody", "_validationErrors"),
+                (env.Attach(new QlmCreateCustomerControl(), scope), "RenderBody", "ValidationStatus") })
+            {
+                var b = new Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder();
+                form.GetType().GetMethod(body, Member).Invoke(form, new object[] { b });
+                var frames = b.GetFrames().Array.Take(b.GetFrames().Count).ToArray();
+                async Task PressEnter(Type editor)
+                {
+                    int at = Array.FindIndex(frames, f => f.FrameType == Microsoft.AspNetCore.Components.RenderTree.RenderTreeFrameType.Component && f.ComponentType == editor);
+                    for (int i = at; i >= 0; i--)
+                    {
+                        if (frames[i].FrameType != Microsoft.AspNetCore.Components.RenderTree.RenderTreeFrameType.Element || i + frames[i].ElementSubtreeLength <= at)
+                            continue;
+                        var attrs = frames.Skip(i + 1).TakeWhile(f => f.FrameType == Microsoft.AspNetCore.Components.RenderTree.RenderTreeFrameType.Attribute).ToArray();
+                        if (attrs.FirstOrDefault(f => f.AttributeName == "onkeydown").AttributeValue is Func<Microsoft.AspNetCore.Components.Web.KeyboardEventArgs, Task> handler)
+                            await handler(new Microsoft.AspNetCore.Components.Web.KeyboardEventArgs { Key = "Enter" });
+                        if (attrs.Any(f => f.AttributeName == "__internal_stopPropagation_onkeydown" && true.Equals(f.AttributeValue)))
+                            return;
+                    }
+                }
+
+                await PressEnter(typeof(DevExpress.Blazor.DxMemo));
+                Assert.Empty((System.Collections.IDictionary)Get(form, refused));
+                await PressEnter(typeof(DevExpress.Blazor.DxTextBox));
+                Assert.Single((System.Collections.IDictionary)Get(form, refused));
+            }
         }
 
         // Renew subscription, the popup's check: OK with the date cleared is refused, and the box stays empty and marked when the

@@ -733,7 +733,8 @@ public class QlmCreateCustomerControl : ComponentBase
 	private async Task HandleKeyDown(KeyboardEventArgs e)
 		{
 		// Enter submits and Escape cancels from anywhere inside the form, because the handler sits
-		// on the container div. PreventDefault is off, so keys still reach the editors.
+		// on the container div; only a memo keeps Enter for a new line (see RenderTextEditor).
+		// PreventDefault is off, so keys still reach the editors.
 		if (e.Key == @"Enter")
 			{
 			await OnOk();
@@ -1197,6 +1198,14 @@ public class QlmCreateCustomerControl : ComponentBase
 		// Rows keeps its slot 12 whether or not it is emitted, so the other numbers never shift.
 		builder.OpenRegion(sequence);
 		OpenFormGroup(builder, captionKey);
+		if (rows > 0)
+			{
+			// Enter in a memo starts a new line: the wrapper stops the memo's keys from bubbling up
+			// to the form and hands every key but Enter to HandleKeyDown itself.
+			builder.OpenElement(17, "div");
+			builder.AddAttribute(18, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, e => e.Key == @"Enter" ? Task.CompletedTask : HandleKeyDown(e)));
+			builder.AddEventStopPropagationAttribute(19, "onkeydown", true);
+			}
 		builder.OpenComponent<TEditor>(10);
 		// Updates the bound field on every keystroke, so pressing Enter submits the text just
 		// typed rather than the value from the last blur.
@@ -1210,6 +1219,10 @@ public class QlmCreateCustomerControl : ComponentBase
 		builder.AddComponentParameter(15, "TextChanged", EventCallback.Factory.Create<string>(this, setText));
 		builder.AddComponentParameter(16, "TextExpression", textExpression);
 		builder.CloseComponent();
+		if (rows > 0)
+			{
+			builder.CloseElement();
+			}
 		builder.CloseElement();
 		builder.CloseRegion();
 		}

@@ -168,8 +168,8 @@ namespace QlmPortalNetCore.Components.Shared
         #region Private Methods
 
         /// <summary>
-        /// Enter anywhere inside the body saves, including inside a memo field, because key events
-        /// bubble up from the editors to this handler. Escape cancels.
+        /// Enter inside the body saves, except inside a memo field, whose wrapper keeps Enter for a
+        /// new line (see MemoEditor). Escape cancels.
         /// </summary>
         private async Task HandleKeyDown(KeyboardEventArgs e)
         {
@@ -952,6 +952,11 @@ namespace QlmPortalNetCore.Components.Shared
 
         private RenderFragment MemoEditor(string value, Action<string> setter, Expression<Func<string>> expression) => builder =>
         {
+            // Enter in a memo starts a new line: the wrapper stops the memo's keys from bubbling up to
+            // the body and hands every key but Enter to HandleKeyDown itself.
+            builder.OpenElement(7, "div");
+            builder.AddAttribute(8, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, e => e.Key == "Enter" ? Task.CompletedTask : HandleKeyDown(e)));
+            builder.AddEventStopPropagationAttribute(9, "onkeydown", true);
             builder.OpenComponent<DxMemo>(0);
             builder.AddComponentParameter(1, "BindValueMode", BindValueMode.OnInput);
             builder.AddComponentParameter(2, "Rows", 3);
@@ -960,6 +965,7 @@ namespace QlmPortalNetCore.Components.Shared
             builder.AddComponentParameter(5, "TextChanged", EventCallback.Factory.Create<string>(this, setter));
             builder.AddComponentParameter(6, "TextExpression", expression);
             builder.CloseComponent();
+            builder.CloseElement();
         };
 
         private RenderFragment FilteringComboBoxEditor(List<string> data, string nullText, string? value, Action<string> setter, Expression<Func<string?>> expression) => builder =>
