@@ -333,7 +333,7 @@ namespace QlmOffice365
                             list.Add(new QlmCustomerInfo
                             {
                                 FullName = contact.givenName,
-                                Email = contact.emailAddresses[0].address.ToString(),
+                                Email = (contact.emailAddresses.Count <= 0) ? "" : contact.emailAddresses[0].address.ToString(),
                                 Mobile = (contact.mobilePhone == null) ? string.Empty : string.Join(",", contact.mobilePhone),
                                 Company = (contact.companyName == null) ? "" : contact.companyName.ToString(),
                                 Notes = contact.personalNotes,

@@ -53,7 +53,7 @@ public class Office365JobsTests : IDisposable
         var contact = new JObject
         {
             ["givenName"] = name,
-            ["emailAddresses"] = new JArray(new JObject { ["address"] = email, ["name"] = name }),
+            ["emailAddresses"] = email == null ? new JArray() : new JArray(new JObject { ["address"] = email, ["name"] = name }),
             ["businessPhones"] = new JArray("+44 20 7946 0001"),
             ["mobilePhone"] = "+44 7700 900001",
             ["companyName"] = name + " Ltd",
@@ -90,6 +90,7 @@ public class Office365JobsTests : IDisposable
     {
         for (int i = 0; i < 12; i++)
             AddToMailbox("Contact " + i, "contact" + i + "@example.test", "London");
+        AddToMailbox("No Mail", null, "London"); // a contact without an e-mail address is handed on too
         Settings()["licenseServerUrl"] = "http://127.0.0.1:" + OnThisMachine.FreePort() + "/api/v1/QlmApi";
 
         using (var form = NewCopy())
@@ -97,7 +98,7 @@ public class Office365JobsTests : IDisposable
             form.AddContastsAsync(false).Wait();
 
             var results = Results(form);
-            Assert.Equal(Enumerable.Range(0, 12).Select(i => "contact" + i + "@example.test"), results.Select(r => r.Split(':')[0]));
+            Assert.Equal(Enumerable.Range(0, 12).Select(i => "contact" + i + "@example.test").Concat(new[] { "" }), results.Select(r => r.Split(':')[0]));
             Assert.All(results, r => Assert.Contains("ConnectFailure (Connection refused) - ConnectFailure - URL: " + Settings()["licenseServerUrl"], r));
         }
     }
