@@ -1441,6 +1441,7 @@ namespace QlmUIUtils
                     "Failed to write XML data file {0} from table {1}.", 
                     sOutFile, filename);
                 ErrorLogger3.LogError(IsApp.m_evtLog, ex, sError, 5805, StringTable.Lookup(3334));
+                return false;
             }
             return true;
         }
@@ -1477,6 +1478,10 @@ namespace QlmUIUtils
                             CompressFile(sTempFile, sOutFile);
                             QlmFile.FileDelete(sTempFile);
                         }
+                        else
+                        {
+                            return false;
+                        }
                     }
                     else
                     {
@@ -1489,6 +1494,7 @@ namespace QlmUIUtils
             {
                 string sErrorMsg = string.Format(StringTable.Lookup(3537), sOutFile, filename);
                 ErrorLogger3.LogError(IsApp.m_evtLog, ex, sErrorMsg, 5806, StringTable.Lookup(1554));
+                return false;
             }
             return true;
         }

@@ -1353,8 +1353,7 @@ namespace QlmUIUtils
         }
 
         /// <summary>
-        /// Always returns true. Write errors are only logged, so the caller can't tell whether the
-        /// file was written.
+        /// Returns false when writing the file fails; the error is logged.
         /// </summary>
         private bool SaveDataSetAsXml(string tableName, DataSet ds, string backupFolder)
         {
@@ -1383,14 +1382,15 @@ namespace QlmUIUtils
 
                 nsIsEvtLog.IsEventLog.WriteError(IsApp.m_evtLog,
                                                  ex, message, 5805, ResourceStrings.GetMessage(279290));
+                return false;
             }
 
             return true;
         }
 
         /// <summary>
-        /// Always returns true. Write errors are only logged, so a failed save still counts as a
-        /// successful table backup.
+        /// Returns false when writing the file fails, so a failed save does not count as a
+        /// successful table backup; the error is logged.
         /// </summary>
         private bool SaveDataSetCompressed(string tableName, DataSet ds, string backupFolder)
         {
@@ -1422,6 +1422,10 @@ namespace QlmUIUtils
                             SaveCompressedBytesToFile(tempFile, outFile);
                             File.Delete(tempFile);
                         }
+                        else
+                        {
+                            return false;
+                        }
                     }
                     else
                     {
@@ -1436,6 +1440,7 @@ namespace QlmUIUtils
 
                 nsIsEvtLog.IsEventLog.WriteError(IsApp.m_evtLog,
                                                  ex, message, 5806, ResourceStrings.GetMessage(293547));
+                return false;
             }
 
             return true;

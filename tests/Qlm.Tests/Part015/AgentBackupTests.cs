@@ -3,7 +3,9 @@
 // case: nothing is backed up and no set folder is made.
 extern alias agent;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
+using System.Reflection;
 using QlmServerUtils;
 using Qlm.Tests.Server;
 using Xunit;
@@ -38,6 +40,24 @@ namespace Qlm.Tests.Part015
 			results.Clear();
 			Assert.False(job.PerformBackup(wsp, ref setFolder, 1, 100, results));
 			Assert.Contains($":{drPort}", Assert.Single(results).Summary);
+		}
+
+		// A table's file that cannot be written (a folder stands at its name) fails the table, saved as XML or compressed.
+		// Before, the error was only logged and the table counted as backed up.
+		[Fact]
+		public void Backup_TableFileNotWritten_FailsTheTable()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "qlm-agent-backup-" + Path.GetRandomFileName());
+			BackupJob job = new BackupJob("nightly", folder);
+			DataSet ds = new DataSet();
+			ds.Tables.Add("Customers").Columns.Add("Email");
+			ds.Tables[0].Rows.Add("ann@example.test");
+			foreach (var (save, extension) in new[] { ("SaveDataSetAsXml", 285527), ("SaveDataSetCompressed", 292960) })
+			{
+				Directory.CreateDirectory(Path.Combine(folder, "Customers" + ResourceStrings.GetMessage(extension)));
+				Assert.False((bool)typeof(BackupJob).GetMethod(save, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(job, new object[] { "Customers", ds, folder }));
+			}
+			Directory.Delete(folder, true);
 		}
 	}
 }
