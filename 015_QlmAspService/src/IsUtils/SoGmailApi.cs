@@ -138,10 +138,10 @@ namespace IsUtils
             {
                 // initialize the Credentials object
                 this.credentials = new GmailCredentials();
-                // set the ClientID
-                this.credentials.ClientID = this.ClientID;
-                // set the ClientSecret
-                this.credentials.ClientSecret = this.ClientSecret;
+                // the ClientID is the service account's email
+                this.credentials.ClientEmail = this.ClientID;
+                // the ClientSecret is its private key
+                this.credentials.PrivateKey = this.ClientSecret;
             }
 
             // populate our credentials
