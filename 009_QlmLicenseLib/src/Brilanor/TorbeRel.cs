@@ -564,7 +564,7 @@ namespace Brilanor
                         && !string.Equals(requestMethod, "HEAD", StringComparison.OrdinalIgnoreCase)
                         && !string.Equals(requestMethod, "DELETE", StringComparison.OrdinalIgnoreCase))
                     {
-                        requestBody = ReadWebHookInput();
+                        requestBody = ReadBodyFromRequest(context.Request);
                     }
 
                     // Formula: requestMethod + requestUri + requestBody
@@ -650,7 +650,7 @@ namespace Brilanor
                     && !string.Equals(requestMethod, "HEAD", StringComparison.OrdinalIgnoreCase)
                     && !string.Equals(requestMethod, "DELETE", StringComparison.OrdinalIgnoreCase))
                 {
-                    requestBody = ReadWebHookInput();
+                    requestBody = ReadBodyFromRequest(context.Request);
                 }
 
                 // Formula: method + uri + requestBody + timestamp (no separators)
