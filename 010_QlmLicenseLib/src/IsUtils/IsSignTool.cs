@@ -465,10 +465,9 @@ namespace IsUtils
             if (cert == null || !cert.HasPrivateKey)
                 return IntPtr.Zero;
 
-            // This cast assumes the private key is a CSP key. A key of another kind makes the cast
-            // throw InvalidCastException, which the caller's general handler turns into a plain
-            // message.
-            ICspAsymmetricAlgorithm key = (ICspAsymmetricAlgorithm)cert.PrivateKey;
+            // A key of another kind than a CSP key (a CNG key) is null here, so signing also runs
+            // without provider details for it.
+            ICspAsymmetricAlgorithm key = cert.PrivateKey as ICspAsymmetricAlgorithm;
             if (key == null)
                 return IntPtr.Zero;
 

@@ -317,9 +317,9 @@ namespace IsUtils
                 return IntPtr.Zero;
             }
 
-            // The cast throws if the private key is not a CSP key, so CNG keys cannot take this
-            // path.
-            ICspAsymmetricAlgorithm cspAsymmetricAlgorithm = (ICspAsymmetricAlgorithm)cert.PrivateKey;
+            // A private key that is not a CSP key (a CNG key) is null here, and signing is called
+            // with a zero provider pointer for it too.
+            ICspAsymmetricAlgorithm cspAsymmetricAlgorithm = cert.PrivateKey as ICspAsymmetricAlgorithm;
             if (cspAsymmetricAlgorithm == null)
             {
                 return IntPtr.Zero;

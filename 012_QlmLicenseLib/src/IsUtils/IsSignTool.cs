@@ -418,9 +418,9 @@ namespace IsUtils
                 return IntPtr.Zero;
             }
 
-            // A private key that does not implement ICspAsymmetricAlgorithm makes this cast throw
-            // InvalidCastException, which SignWithCert reports as a plain message.
-            ICspAsymmetricAlgorithm privateKey = (ICspAsymmetricAlgorithm)cert.PrivateKey;
+            // A private key that does not implement ICspAsymmetricAlgorithm (a CNG key) is null
+            // here, so signing receives no provider block for it either.
+            ICspAsymmetricAlgorithm privateKey = cert.PrivateKey as ICspAsymmetricAlgorithm;
             if (privateKey == null)
             {
                 return IntPtr.Zero;

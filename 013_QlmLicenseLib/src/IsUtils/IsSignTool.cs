@@ -296,10 +296,9 @@ namespace IsUtils
 				return IntPtr.Zero;
 			}
 
-			// The cast throws InvalidCastException when the private key does not implement
-			// ICspAsymmetricAlgorithm; in SignWithCert the general catch reports this as a
-			// message.
-			ICspAsymmetricAlgorithm key = (ICspAsymmetricAlgorithm)cert.PrivateKey;
+			// A private key that does not implement ICspAsymmetricAlgorithm (a CNG key) is null
+			// here and also gives IntPtr.Zero.
+			ICspAsymmetricAlgorithm key = cert.PrivateKey as ICspAsymmetricAlgorithm;
 			if (key == null)
 			{
 				return IntPtr.Zero;

@@ -318,9 +318,9 @@ namespace IsUtils
 			if (cert == null || !cert.HasPrivateKey)
 				return IntPtr.Zero;
 	
-			// This is a direct cast, so a key that does not implement ICspAsymmetricAlgorithm
-			// throws InvalidCastException. The null check below only covers a null PrivateKey.
-			ICspAsymmetricAlgorithm asAlgorithm = (ICspAsymmetricAlgorithm)cert.PrivateKey;
+			// A key that does not implement ICspAsymmetricAlgorithm (a CNG key) is null here, so
+			// SignerSignEx also receives no provider info for it.
+			ICspAsymmetricAlgorithm asAlgorithm = cert.PrivateKey as ICspAsymmetricAlgorithm;
 	
 			if (asAlgorithm == null)
 				return IntPtr.Zero;

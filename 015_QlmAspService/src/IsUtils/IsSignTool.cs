@@ -532,7 +532,7 @@ namespace IsUtils {
 		/// <summary>
 		/// Returns zero when there is no certificate, no private key, or a null key. A zero result
 		/// is still passed on to SignFileEx as the provider pointer. A private key that does not
-		/// implement ICspAsymmetricAlgorithm throws at the cast below.
+		/// implement ICspAsymmetricAlgorithm (a CNG key) counts as a null key.
 		/// </summary>
 		private static IntPtr getProviderInfoPointer(X509Certificate2 a) {
 			// check cert validity
@@ -542,7 +542,7 @@ namespace IsUtils {
 			}
 
 			// get cert private key
-			var privateKey = (ICspAsymmetricAlgorithm)a.PrivateKey;
+			var privateKey = a.PrivateKey as ICspAsymmetricAlgorithm;
 
 			// check to make sure there is a key
 			if (privateKey == null) {
