@@ -21,7 +21,8 @@ namespace ZallaTra
 		public enum SqlSyntax
 		{
 			Sql,
-			MsAccess
+			MsAccess,
+			SqlClient = Sql
 		}
 
 		/// <summary>
