@@ -86,8 +86,8 @@ namespace IsUtils
             if (useServiceAccount)
             {
                 credentials = new GmailCredentials();
-                credentials.ClientId = this.clientID;
-                credentials.ClientSecret = this.clientSecret;
+                credentials.ClientEmail = this.clientID;
+                credentials.PrivateKey = this.clientSecret;
             }
             ClientSecrets secrets = new ClientSecrets();
             secrets.ClientId = this.clientID;

@@ -75,13 +75,13 @@ namespace IsUtils
             _Senderemail = senderAddress.Trim();
             _ImageHandling = imageHandling;
 
-            // For a service account, only ClientId and ClientSecret are filled in here.
-            // ClientEmail and PrivateKey stay unset, and SendMailFromService needs both.
+            // For a service account, the ID is its e-mail and the secret its private key: the
+            // ClientEmail and PrivateKey that SendMailFromService needs.
             if (useServiceAccount == true)
             {
                 gmailCredentials = new GmailCredentials();
-                gmailCredentials.ClientId = _ClientID;
-                gmailCredentials.ClientSecret = _ClientSecret;
+                gmailCredentials.ClientEmail = _ClientID;
+                gmailCredentials.PrivateKey = _ClientSecret;
             }
 
             // cs is always built so that SendMailOAuth can run after UseServiceAccount is switched

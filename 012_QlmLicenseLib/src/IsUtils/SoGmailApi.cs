@@ -87,11 +87,11 @@ public class SoGmailApi
     this.mImageHandling = imageHandling;
     if (useServiceAccount)
     {
-      // Only ClientId and ClientSecret are filled in here. SendMailFromService also reads
-      // ClientEmail and PrivateKey from this object.
+      // The ID is the service account's e-mail and the secret its private key, the ClientEmail
+      // and PrivateKey that SendMailFromService reads from this object.
       this.mGmailCredentials = new GmailCredentials();
-      this.mGmailCredentials.ClientId = this.mClientId;
-      this.mGmailCredentials.ClientSecret = this.mClientSecret;
+      this.mGmailCredentials.ClientEmail = this.mClientId;
+      this.mGmailCredentials.PrivateKey = this.mClientSecret;
     }
     // mClientSecrets is built in both modes, so switching UseServiceAccount later still leaves the
     // OAuth path with the id and secret.

@@ -85,8 +85,8 @@ namespace IsUtils
 			if (useServiceAccount)
 			{
 				this.gmailCredentials = new GmailCredentials();
-				this.gmailCredentials.SetClientID(this.clientID);
-				this.gmailCredentials.SetClientSecret(this.clientSecret);
+				this.gmailCredentials.client_email = this.clientID;
+				this.gmailCredentials.private_key = this.clientSecret;
 			}
 			ClientSecrets credentials = new ClientSecrets();
 			credentials.ClientId = this.clientID;
